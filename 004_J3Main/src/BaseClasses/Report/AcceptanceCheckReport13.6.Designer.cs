@@ -1,0 +1,462 @@
+namespace J3Main.BaseClasses.Report {
+    public partial class AcceptanceCheckReport13 : DevExpress.XtraReports.UI.XtraReport {
+        private DevExpress.XtraReports.UI.DetailBand Detail;
+        private DevExpress.XtraReports.UI.TopMarginBand TopMargin;
+        private DevExpress.XtraReports.UI.BottomMarginBand BottomMargin;
+        private DevExpress.XtraReports.UI.PageHeaderBand PageHeader;
+        private DevExpress.XtraReports.UI.ReportHeaderBand ReportHeader;
+        private DevExpress.XtraReports.UI.ReportFooterBand ReportFooter;
+        private DevExpress.XtraReports.UI.XRTable vline_detail_right;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow34;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell113;
+        private DevExpress.XtraReports.UI.XRTable vline_detail_left;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow63;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell114;
+        private DevExpress.XtraReports.UI.XRTable xrTable20;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow35;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell239;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell248;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell240;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell241;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell246;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell254;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell245;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell242;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell253;
+        private DevExpress.XtraReports.UI.XRTable xrTable4;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow8;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell26;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell24;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell25;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell27;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell28;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell29;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell30;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell31;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell32;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell33;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell34;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell35;
+        private DevExpress.XtraReports.UI.XRTableCell cThickness31;
+        private DevExpress.XtraReports.UI.XRTable xrTable3;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow9;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell36;
+        private DevExpress.XtraReports.UI.XRTable hline_pgheader_top;
+        private DevExpress.XtraReports.UI.XRTableRow line_top_pg;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell37;
+        private DevExpress.XtraReports.UI.XRTable xrTable2;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow7;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell6;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell7;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell12;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell13;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell14;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell15;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell16;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell17;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell18;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell19;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell20;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell21;
+        private DevExpress.XtraReports.UI.XRTable xrTable1;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow1;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell3;
+        private DevExpress.XtraReports.UI.XRTable hline_header_top;
+        private DevExpress.XtraReports.UI.XRTableRow line_top;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell222;
+        private DevExpress.XtraReports.UI.XRTable xrTable_PF;
+        private DevExpress.XtraReports.UI.XRTableCell cThickness3;
+        private DevExpress.XtraReports.UI.XRTable vline_header_right;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow3;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell4;
+        private DevExpress.XtraReports.UI.XRTable vline_header_left;
+        private DevExpress.XtraReports.UI.XRPictureBox piclogo;
+        private DevExpress.XtraReports.UI.XRTable hline_footer_top;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow23;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell256;
+        private DevExpress.XtraReports.UI.XRTable hline_footer_bottom;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow31;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell82;
+        private DevExpress.XtraReports.UI.XRTable vline_footer_right;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow30;
+        private DevExpress.XtraReports.UI.XRTableCell xrTableCell81;
+        private DevExpress.XtraReports.UI.XRTable vline_footer_left;
+        private DevExpress.XtraReports.UI.XRTableRow xrTableRow29;
+        private DevExpress.XtraReports.UI.XRLabel xrLabel6;
+        private DevExpress.XtraReports.UI.XRLabel xrLabel5;
+
+        void InitializeComponentPart6() {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AcceptanceCheckReport13));
+            (this.xrTableCell245).Font = new System.Drawing.Font("맑은 고딕", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
+            (this.xrTableCell245).Name = "xrTableCell245";
+            (this.xrTableCell245).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 0, 0, 0, 100F);
+            (this.xrTableCell245).StylePriority.UseBorders = false;
+            (this.xrTableCell245).StylePriority.UseFont = false;
+            (this.xrTableCell245).StylePriority.UsePadding = false;
+            (this.xrTableCell245).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell245).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell245).Weight = 0.10020993539572118D;
+            (this.xrTableCell242).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.xrTableCell242).Dpi = 100F;
+            (this.xrTableCell242).Font = new System.Drawing.Font("맑은 고딕", 9.75F);
+            (this.xrTableCell242).Name = "xrTableCell242";
+            (this.xrTableCell242).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 5, 0, 0, 100F);
+            (this.xrTableCell242).StylePriority.UseBorders = false;
+            (this.xrTableCell242).StylePriority.UseFont = false;
+            (this.xrTableCell242).StylePriority.UsePadding = false;
+            (this.xrTableCell242).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell242).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
+            (this.xrTableCell242).Weight = 0.06467773462319706D;
+            (this.xrTableCell253).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.xrTableCell253).Dpi = 100F;
+            (this.xrTableCell253).Font = new System.Drawing.Font("맑은 고딕", 9.75F);
+            (this.xrTableCell253).Name = "xrTableCell253";
+            (this.xrTableCell253).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 5, 0, 0, 100F);
+            (this.xrTableCell253).StylePriority.UseBorders = false;
+            (this.xrTableCell253).StylePriority.UseFont = false;
+            (this.xrTableCell253).StylePriority.UsePadding = false;
+            (this.xrTableCell253).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell253).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
+            (this.xrTableCell253).Weight = 0.13574211537487893D;
+            (this.xrTableRow35).Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] {
+            this.xrTableCell239,
+            this.xrTableCell248,
+            this.xrTableCell240,
+            this.xrTableCell241,
+            this.xrTableCell246,
+            this.xrTableCell254});
+            (this.xrTableRow35).Dpi = 100F;
+            (this.xrTableRow35).Name = "xrTableRow35";
+            (this.xrTableRow35).Weight = 1.7916857695371635D;
+            (this.xrTableCell239).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.xrTableCell239).Dpi = 100F;
+            (this.xrTableCell239).Font = new System.Drawing.Font("Times New Roman", 9F);
+            (this.xrTableCell239).Name = "xrTableCell239";
+            (this.xrTableCell239).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 0, 0, 0, 100F);
+            (this.xrTableCell239).StylePriority.UseBorders = false;
+            (this.xrTableCell239).StylePriority.UseFont = false;
+            (this.xrTableCell239).StylePriority.UsePadding = false;
+            (this.xrTableCell239).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell239).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell239).Weight = 0.05196070492209294D;
+            (this.xrTableCell248).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.xrTableCell248).Dpi = 100F;
+            (this.xrTableCell248).Font = new System.Drawing.Font("맑은 고딕", 9.75F);
+            (this.xrTableCell248).Name = "xrTableCell248";
+            (this.xrTableCell248).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 5, 0, 0, 100F);
+            (this.xrTableCell248).StylePriority.UseBorders = false;
+            (this.xrTableCell248).StylePriority.UseFont = false;
+            (this.xrTableCell248).StylePriority.UsePadding = false;
+            (this.xrTableCell248).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell248).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleLeft;
+            (this.xrTableCell248).Weight = 0.2226887492576956D;
+            (this.xrTableCell240).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.xrTableCell240).Dpi = 100F;
+            (this.xrTableCell240).Font = new System.Drawing.Font("맑은 고딕", 9.75F);
+            (this.xrTableCell240).Name = "xrTableCell240";
+            (this.xrTableCell240).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 5, 0, 0, 100F);
+            (this.xrTableCell240).StylePriority.UseBorders = false;
+            (this.xrTableCell240).StylePriority.UseFont = false;
+            (this.xrTableCell240).StylePriority.UsePadding = false;
+            (this.xrTableCell240).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell240).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleLeft;
+            (this.xrTableCell240).Weight = 0.5084726431731842D;
+            (this.xrTableCell241).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.xrTableCell241).Dpi = 100F;
+            (this.xrTableCell241).Font = new System.Drawing.Font("맑은 고딕", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
+            (this.xrTableCell241).Name = "xrTableCell241";
+            (this.xrTableCell241).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 0, 0, 0, 100F);
+            (this.xrTableCell241).StylePriority.UseBorders = false;
+            (this.xrTableCell241).StylePriority.UseFont = false;
+            (this.xrTableCell241).StylePriority.UsePadding = false;
+            (this.xrTableCell241).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell241).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell241).Weight = 0.10020993539572118D;
+            (this.xrTableCell246).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.xrTableCell246).Dpi = 100F;
+            (this.xrTableCell246).Font = new System.Drawing.Font("맑은 고딕", 9.75F);
+            (this.xrTableCell246).Name = "xrTableCell246";
+            (this.xrTableCell246).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 5, 0, 0, 100F);
+            (this.xrTableCell246).StylePriority.UseBorders = false;
+            (this.xrTableCell246).StylePriority.UseFont = false;
+            (this.xrTableCell246).StylePriority.UsePadding = false;
+            (this.xrTableCell246).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell246).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
+            (this.xrTableCell246).Weight = 0.06467773462319706D;
+            (this.xrTableCell254).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.xrTableCell254).Dpi = 100F;
+            (this.xrTableCell254).Font = new System.Drawing.Font("맑은 고딕", 9.75F);
+            (this.xrTableCell254).Name = "xrTableCell254";
+            (this.xrTableCell254).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 5, 0, 0, 100F);
+            (this.xrTableCell254).StylePriority.UseBorders = false;
+            (this.xrTableCell254).StylePriority.UseFont = false;
+            (this.xrTableCell254).StylePriority.UsePadding = false;
+            (this.xrTableCell254).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell254).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
+            (this.xrTableCell254).Weight = 0.13574211537487893D;
+            (this.ReportHeader).Controls.AddRange(new DevExpress.XtraReports.UI.XRControl[] {
+            this.vline_header_right,
+            this.vline_header_left,
+            this.hline_header_top,
+            this.xrTable1,
+            this.piclogo});
+            (this.ReportHeader).Dpi = 100F;
+            (this.ReportHeader).HeightF = 182F;
+            (this.ReportHeader).Name = "ReportHeader";
+            (this.vline_header_right).Dpi = 100F;
+            (this.vline_header_right).LocationFloat = new DevExpress.Utils.PointFloat(728F, 0F);
+            (this.vline_header_right).Name = "vline_header_right";
+            (this.vline_header_right).Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] {
+            this.xrTableRow3});
+            (this.vline_header_right).SizeF = new System.Drawing.SizeF(2F, 182F);
+            (this.xrTableRow3).Borders = DevExpress.XtraPrinting.BorderSide.All;
+            (this.xrTableRow3).BorderWidth = 1F;
+            (this.xrTableRow3).Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] {
+            this.xrTableCell4});
+            (this.xrTableRow3).Dpi = 100F;
+            (this.xrTableRow3).Name = "xrTableRow3";
+            (this.xrTableRow3).StylePriority.UseBorders = false;
+            (this.xrTableRow3).StylePriority.UseBorderWidth = false;
+            (this.xrTableRow3).Weight = 0.01973280101836011D;
+            (this.xrTableCell4).Dpi = 100F;
+            (this.xrTableCell4).Font = new System.Drawing.Font("맑은 고딕", 9F);
+            (this.xrTableCell4).Name = "xrTableCell4";
+            (this.xrTableCell4).StylePriority.UseFont = false;
+            (this.xrTableCell4).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell4).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell4).Weight = 0.9710741378746898D;
+            (this.vline_header_left).Dpi = 100F;
+            (this.vline_header_left).LocationFloat = new DevExpress.Utils.PointFloat(0F, 0F);
+            (this.vline_header_left).Name = "vline_header_left";
+            (this.vline_header_left).Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] {
+            this.xrTableRow1});
+            (this.vline_header_left).SizeF = new System.Drawing.SizeF(2F, 182F);
+            (this.xrTableRow1).Borders = DevExpress.XtraPrinting.BorderSide.All;
+            (this.xrTableRow1).BorderWidth = 1F;
+            (this.xrTableRow1).Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] {
+            this.xrTableCell3});
+            (this.xrTableRow1).Dpi = 100F;
+            (this.xrTableRow1).Name = "xrTableRow1";
+            (this.xrTableRow1).StylePriority.UseBorders = false;
+            (this.xrTableRow1).StylePriority.UseBorderWidth = false;
+            (this.xrTableRow1).Weight = 0.01973280101836011D;
+            (this.xrTableCell3).Dpi = 100F;
+            (this.xrTableCell3).Font = new System.Drawing.Font("맑은 고딕", 9F);
+            (this.xrTableCell3).Name = "xrTableCell3";
+            (this.xrTableCell3).StylePriority.UseFont = false;
+            (this.xrTableCell3).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell3).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell3).Weight = 0.9710741378746898D;
+            (this.hline_header_top).Dpi = 100F;
+            (this.hline_header_top).LocationFloat = new DevExpress.Utils.PointFloat(0F, 0F);
+            (this.hline_header_top).Name = "hline_header_top";
+            (this.hline_header_top).Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] {
+            this.line_top});
+            (this.hline_header_top).SizeF = new System.Drawing.SizeF(730F, 2F);
+            (this.line_top).Borders = DevExpress.XtraPrinting.BorderSide.All;
+            (this.line_top).BorderWidth = 1F;
+            (this.line_top).Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] {
+            this.xrTableCell222});
+            (this.line_top).Dpi = 100F;
+            (this.line_top).Name = "line_top";
+            (this.line_top).StylePriority.UseBorders = false;
+            (this.line_top).StylePriority.UseBorderWidth = false;
+            (this.line_top).Weight = 0.019515957051125382D;
+            (this.xrTableCell222).Dpi = 100F;
+            (this.xrTableCell222).Font = new System.Drawing.Font("맑은 고딕", 9F);
+            (this.xrTableCell222).Name = "xrTableCell222";
+            (this.xrTableCell222).StylePriority.UseFont = false;
+            (this.xrTableCell222).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell222).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell222).Weight = 0.9710741378746898D;
+            (this.piclogo).Borders = DevExpress.XtraPrinting.BorderSide.None;
+            (this.piclogo).Dpi = 100F;
+            (this.piclogo).Image = ((System.Drawing.Image)(resources.GetObject("piclogo.Image")));
+            (this.piclogo).ImageAlignment = DevExpress.XtraPrinting.ImageAlignment.MiddleLeft;
+            (this.piclogo).LocationFloat = new DevExpress.Utils.PointFloat(51F, 8F);
+            (this.piclogo).Name = "piclogo";
+            (this.piclogo).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 0, 0, 0, 100F);
+            (this.piclogo).SizeF = new System.Drawing.SizeF(34F, 34F);
+            (this.piclogo).Sizing = DevExpress.XtraPrinting.ImageSizeMode.StretchImage;
+            (this.piclogo).StylePriority.UseBorders = false;
+            (this.piclogo).StylePriority.UsePadding = false;
+            (this.ReportFooter).Controls.AddRange(new DevExpress.XtraReports.UI.XRControl[] {
+            this.hline_footer_top,
+            this.hline_footer_bottom,
+            this.vline_footer_right,
+            this.vline_footer_left,
+            this.xrLabel6,
+            this.xrLabel5,
+            this.xrTable_PF});
+            (this.ReportFooter).Dpi = 100F;
+            (this.ReportFooter).HeightF = 490F;
+            (this.ReportFooter).Name = "ReportFooter";
+            (this.hline_footer_top).Dpi = 100F;
+            (this.hline_footer_top).LocationFloat = new DevExpress.Utils.PointFloat(0F, 0F);
+            (this.hline_footer_top).Name = "hline_footer_top";
+            (this.hline_footer_top).Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] {
+            this.xrTableRow23});
+            (this.hline_footer_top).SizeF = new System.Drawing.SizeF(730F, 2F);
+            (this.xrTableRow23).Borders = DevExpress.XtraPrinting.BorderSide.None;
+            (this.xrTableRow23).BorderWidth = 1F;
+            (this.xrTableRow23).Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] {
+            this.xrTableCell256});
+            (this.xrTableRow23).Dpi = 100F;
+            (this.xrTableRow23).Name = "xrTableRow23";
+            (this.xrTableRow23).StylePriority.UseBorders = false;
+            (this.xrTableRow23).StylePriority.UseBorderWidth = false;
+            (this.xrTableRow23).Weight = 0.019515957051125382D;
+            (this.xrTableCell256).Borders = DevExpress.XtraPrinting.BorderSide.All;
+            (this.xrTableCell256).Dpi = 100F;
+            (this.xrTableCell256).Font = new System.Drawing.Font("맑은 고딕", 9F);
+            (this.xrTableCell256).Name = "xrTableCell256";
+            (this.xrTableCell256).StylePriority.UseBorders = false;
+            (this.xrTableCell256).StylePriority.UseFont = false;
+            (this.xrTableCell256).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell256).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell256).Weight = 0.9710741378746898D;
+            (this.hline_footer_bottom).Dpi = 100F;
+            (this.hline_footer_bottom).LocationFloat = new DevExpress.Utils.PointFloat(0F, 104F);
+            (this.hline_footer_bottom).Name = "hline_footer_bottom";
+            (this.hline_footer_bottom).Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] {
+            this.xrTableRow31});
+            (this.hline_footer_bottom).SizeF = new System.Drawing.SizeF(730F, 2F);
+            (this.xrTableRow31).Borders = DevExpress.XtraPrinting.BorderSide.None;
+            (this.xrTableRow31).BorderWidth = 1F;
+            (this.xrTableRow31).Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] {
+            this.xrTableCell82});
+            (this.xrTableRow31).Dpi = 100F;
+            (this.xrTableRow31).Name = "xrTableRow31";
+            (this.xrTableRow31).StylePriority.UseBorders = false;
+            (this.xrTableRow31).StylePriority.UseBorderWidth = false;
+            (this.xrTableRow31).Weight = 0.019515957051125382D;
+            (this.xrTableCell82).Borders = DevExpress.XtraPrinting.BorderSide.All;
+            (this.xrTableCell82).Dpi = 100F;
+            (this.xrTableCell82).Font = new System.Drawing.Font("맑은 고딕", 9F);
+            (this.xrTableCell82).Name = "xrTableCell82";
+            (this.xrTableCell82).StylePriority.UseBorders = false;
+            (this.xrTableCell82).StylePriority.UseFont = false;
+            (this.xrTableCell82).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell82).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell82).Weight = 0.9710741378746898D;
+            (this.vline_footer_right).Dpi = 100F;
+            (this.vline_footer_right).LocationFloat = new DevExpress.Utils.PointFloat(728F, 0F);
+            (this.vline_footer_right).Name = "vline_footer_right";
+            (this.vline_footer_right).Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] {
+            this.xrTableRow30});
+            (this.vline_footer_right).SizeF = new System.Drawing.SizeF(2.08F, 105F);
+            (this.xrTableRow30).Borders = DevExpress.XtraPrinting.BorderSide.All;
+            (this.xrTableRow30).BorderWidth = 1F;
+            (this.xrTableRow30).Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] {
+            this.xrTableCell81});
+            (this.xrTableRow30).Dpi = 100F;
+            (this.xrTableRow30).Name = "xrTableRow30";
+            (this.xrTableRow30).StylePriority.UseBorders = false;
+            (this.xrTableRow30).StylePriority.UseBorderWidth = false;
+            (this.xrTableRow30).Weight = 0.004228457361077166D;
+            (this.xrTableCell81).Dpi = 100F;
+            (this.xrTableCell81).Font = new System.Drawing.Font("맑은 고딕", 9F);
+            (this.xrTableCell81).Name = "xrTableCell81";
+            (this.xrTableCell81).StylePriority.UseFont = false;
+            (this.xrTableCell81).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell81).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell81).Weight = 0.9710741378746898D;
+            (this.vline_footer_left).Dpi = 100F;
+            (this.vline_footer_left).LocationFloat = new DevExpress.Utils.PointFloat(0F, 0F);
+            (this.vline_footer_left).Name = "vline_footer_left";
+            (this.vline_footer_left).Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] {
+            this.xrTableRow29});
+            (this.vline_footer_left).SizeF = new System.Drawing.SizeF(2.08F, 105F);
+            (this.xrTableRow29).Borders = DevExpress.XtraPrinting.BorderSide.All;
+            (this.xrTableRow29).BorderWidth = 1F;
+            (this.xrTableRow29).Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] {
+            this.xrTableCell36});
+            (this.xrTableRow29).Dpi = 100F;
+            (this.xrTableRow29).Name = "xrTableRow29";
+            (this.xrTableRow29).StylePriority.UseBorders = false;
+            (this.xrTableRow29).StylePriority.UseBorderWidth = false;
+            (this.xrTableRow29).Weight = 0.004228457361077166D;
+            (this.xrTableCell36).Dpi = 100F;
+            (this.xrTableCell36).Font = new System.Drawing.Font("맑은 고딕", 9F);
+            (this.xrTableCell36).Name = "xrTableCell36";
+            (this.xrTableCell36).StylePriority.UseFont = false;
+            (this.xrTableCell36).StylePriority.UseTextAlignment = false;
+            (this.xrTableCell36).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.xrTableCell36).Weight = 0.9710741378746898D;
+            (this.xrLabel6).Borders = DevExpress.XtraPrinting.BorderSide.None;
+            (this.xrLabel6).CanGrow = false;
+            (this.xrLabel6).Dpi = 100F;
+            (this.xrLabel6).Font = new System.Drawing.Font("맑은 고딕", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
+            (this.xrLabel6).LocationFloat = new DevExpress.Utils.PointFloat(481.1198F, 106F);
+            (this.xrLabel6).Multiline = true;
+            (this.xrLabel6).Name = "xrLabel6";
+            (this.xrLabel6).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 10, 0, 0, 100F);
+            (this.xrLabel6).SizeF = new System.Drawing.SizeF(249.8802F, 24.74999F);
+            (this.xrLabel6).StylePriority.UseBorders = false;
+            (this.xrLabel6).StylePriority.UseFont = false;
+            (this.xrLabel6).StylePriority.UsePadding = false;
+            (this.xrLabel6).StylePriority.UseTextAlignment = false;
+            (this.xrLabel6).Text = "D-101-02 Rev.0\r";
+            (this.xrLabel6).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
+            (this.xrLabel5).Borders = DevExpress.XtraPrinting.BorderSide.None;
+            (this.xrLabel5).CanGrow = false;
+            (this.xrLabel5).Dpi = 100F;
+            (this.xrLabel5).Font = new System.Drawing.Font("맑은 고딕", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
+            (this.xrLabel5).LocationFloat = new DevExpress.Utils.PointFloat(0F, 106F);
+            (this.xrLabel5).Name = "xrLabel5";
+            (this.xrLabel5).Padding = new DevExpress.XtraPrinting.PaddingInfo(10, 0, 0, 0, 100F);
+            (this.xrLabel5).SizeF = new System.Drawing.SizeF(249.8802F, 24.74999F);
+            (this.xrLabel5).StylePriority.UseBorders = false;
+            (this.xrLabel5).StylePriority.UseFont = false;
+            (this.xrLabel5).StylePriority.UsePadding = false;
+            (this.xrLabel5).StylePriority.UseTextAlignment = false;
+            (this.xrLabel5).Text = "㈜샘플산업";
+            (this.xrLabel5).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleLeft;
+            (this.cThickness3).Borders = DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Top | DevExpress.XtraPrinting.BorderSide.Bottom | DevExpress.XtraPrinting.BorderSide.Right;
+            (this.cThickness3).Dpi = 100F;
+            (this.cThickness3).Font = new System.Drawing.Font("맑은 고딕", 9F);
+            (this.cThickness3).Name = "cThickness3";
+            (this.cThickness3).Padding = new DevExpress.XtraPrinting.PaddingInfo(0, 0, 0, 0, 100F);
+            (this.cThickness3).StylePriority.UseBorders = false;
+            (this.cThickness3).StylePriority.UseFont = false;
+            (this.cThickness3).StylePriority.UsePadding = false;
+            (this.cThickness3).StylePriority.UseTextAlignment = false;
+            (this.cThickness3).TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
+            (this.cThickness3).Weight = 0.08637427528748381D;
+            this.Bands.AddRange(new DevExpress.XtraReports.UI.Band[] {
+            this.Detail,
+            this.TopMargin,
+            this.BottomMargin,
+            this.PageHeader,
+            this.ReportHeader,
+            this.ReportFooter});
+            (this.ExportOptions.Html).ExportMode = DevExpress.XtraPrinting.HtmlExportMode.SingleFilePageByPage;
+            (this.ExportOptions.Image).ExportMode = DevExpress.XtraPrinting.ImageExportMode.SingleFilePageByPage;
+            (this.ExportOptions.MailMessage).ExportMode = DevExpress.XtraPrinting.HtmlExportMode.SingleFilePageByPage;
+            (this.ExportOptions.Mht).ExportMode = DevExpress.XtraPrinting.HtmlExportMode.SingleFilePageByPage;
+            (this.ExportOptions.Xlsx).ExportMode = DevExpress.XtraPrinting.XlsxExportMode.SingleFilePageByPage;
+            this.Margins = new System.Drawing.Printing.Margins(51, 45, 70, 60);
+            this.PageHeight = 1169;
+            this.PageWidth = 827;
+            this.PaperKind = System.Drawing.Printing.PaperKind.A4;
+            this.Version = "15.2";
+            ((System.ComponentModel.ISupportInitialize)(this.vline_detail_right)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.vline_detail_left)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.xrTable20)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.xrTable4)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.xrTable3)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.hline_pgheader_top)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.xrTable2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.xrTable1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.xrTable_PF)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.vline_header_right)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.vline_header_left)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.hline_header_top)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.hline_footer_top)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.hline_footer_bottom)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.vline_footer_right)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.vline_footer_left)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this)).EndInit();
+        }
+    }
+}

@@ -1,0 +1,646 @@
+#pragma warning disable 1591
+
+namespace J3Main.BaseClasses.Report
+{
+    using DevExpress.XtraReports.UI;
+    using System;
+    using System.Data;
+    using System.Drawing;
+    using System.Linq;
+
+    public partial class AllalorPurchaseOrderReport : DevExpress.XtraReports.UI.XtraReport
+    {
+        /// <summary>
+        /// Drops product lines whose first 18 columns sum to zero, orders the rest by product
+        /// group, and returns exactly rowCount rows. Extra rows are cut off and missing ones are
+        /// padded with blank rows. The passed table is changed in place: rows are removed and a
+        /// "sort" column is added. A second call on the same table throws on the duplicate column.
+        /// </summary>
+        private DataTable GetFirstNRows(DataTable sourceTable, int rowCount)
+        {
+            for (int i = 0; i < sourceTable.Rows.Count; i++)
+            {
+                double num2 = 0.0;
+                // A row whose first column is empty is kept without checking its quantities.
+                // Otherwise each of the first 18 columns, taken by position, must hold numeric
+                // text, or double.Parse throws.
+                if (sourceTable.Rows[i][0].ToString() != "")
+                {
+                    for (int j = 0; j < 0x12; j++)
+                    {
+                        num2 += double.Parse(sourceTable.Rows[i][j].ToString());
+                    }
+                    if (num2 == 0.0)
+                    {
+                        sourceTable.Rows.RemoveAt(i);
+                        // Step back so the row that moved up into slot i is checked on the next
+                        // pass.
+                        i--;
+                    }
+                }
+            }
+            sourceTable.Columns.Add("sort", typeof(int));
+            // The position in this list is the print order of the group, so 어패럴/도복 gets 0 and the
+            // empty group gets 5. A row whose pgroup matches none of these keeps DBNull in sort,
+            // and Field<int> then throws when the rows are ordered below.
+            string[] strArray = new string[] { "어패럴/도복", "ACC", "벨트", "보호대", "수련용품", "" };
+            for (int k = 0; k < strArray.Length; k++)
+            {
+                for (int m = 0; m < sourceTable.Rows.Count; m++)
+                {
+                    if (sourceTable.Rows[m]["pgroup"].ToString() == strArray[k])
+                    {
+                        sourceTable.Rows[m]["sort"] = k;
+                    }
+                }
+            }
+            // OrderBy is stable, so lines within one group keep their incoming order.
+            var source = from row in sourceTable.AsEnumerable()
+                         orderby row.Field<int>("sort")
+                         select row;
+            // Clone copies the columns, including sort, but no rows.
+            DataTable table = sourceTable.Clone();
+            foreach (DataRow row2 in source)
+            {
+                table.ImportRow(row2);
+            }
+            DataTable table2 = sourceTable.Clone();
+            for (int i = 0; (i < rowCount) && (i < sourceTable.Rows.Count); i++)
+            {
+                table2.ImportRow(table.Rows[i]);
+            }
+            // Example: 3 remaining lines and rowCount 5 add 2 padding rows. Only price is set on
+            // them; every other column stays DBNull, which ToString turns into an empty string.
+            if (table2.Rows.Count < rowCount)
+            {
+                for (int n = table2.Rows.Count; n < rowCount; n++)
+                {
+                    table2.Rows.Add(table2.NewRow());
+                    table2.Rows[n]["price"] = 0;
+                }
+            }
+            return table2;
+        }
+
+        /// <summary>
+        /// Overwrites the 18 size columns of every row with the labels of its group. It also
+        /// records each row's group in m_d_pgroup by row position, replacing whatever SetNorm
+        /// stored there. Groups other than the four named ones, including 수련용품 and the empty group,
+        /// use Martial. The same table instance is returned.
+        /// </summary>
+        public DataTable SetNorm_2(DataTable dt)
+        {
+            this.m_d_pgroup = new string[dt.Rows.Count];
+            int index = 0;
+            foreach (DataRow row in dt.Rows)
+            {
+                string type1 = row["pgroup"].ToString();
+                switch (type1)
+                {
+                    case "어패럴/도복":
+                        this.SetSize_2(row, this.Apparel);
+                        break;
+
+                    case "ACC":
+                        this.SetSize_2(row, this.ACC);
+                        break;
+
+                    case "벨트":
+                        this.SetSize_2(row, this.Belt);
+                        break;
+
+                    case "보호대":
+                        this.SetSize_2(row, this.Protector);
+                        break;
+
+                    default:
+                        this.SetSize_2(row, this.Martial);
+                        break;
+                }
+                this.m_d_pgroup[index] = row["pgroup"].ToString();
+                index++;
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// size needs at least 18 entries. Index 0 goes to free and index k (1 to 17) to column
+        /// d(90 + 10k), so size[5] goes to d140 and size[17] to d260.
+        /// </summary>
+        public DataRow SetSize_2(DataRow dataRow, string[] size)
+        {
+            dataRow["free"] = size[0];
+            dataRow["d100"] = size[1];
+            dataRow["d110"] = size[2];
+            dataRow["d120"] = size[3];
+            dataRow["d130"] = size[4];
+            dataRow["d140"] = size[5];
+            dataRow["d150"] = size[6];
+            dataRow["d160"] = size[7];
+            dataRow["d170"] = size[8];
+            dataRow["d180"] = size[9];
+            dataRow["d190"] = size[10];
+            dataRow["d200"] = size[11];
+            dataRow["d210"] = size[12];
+            dataRow["d220"] = size[13];
+            dataRow["d230"] = size[14];
+            dataRow["d240"] = size[15];
+            dataRow["d250"] = size[0x10];
+            dataRow["d260"] = size[0x11];
+            return dataRow;
+        }
+
+        /// <summary>
+        /// Counts the detail rows of order m_iMidx per name and price. The result is ordered by
+        /// that count descending, so row 0 holds the largest count. Example: lines A, A, A, B give
+        /// counts 3 and 1, so d_size is 3 and d_itmes is 2. Returns false, leaving both fields
+        /// unchanged, when the query yields null or no rows.
+        /// </summary>
+        private bool GetSize()
+        {
+            string str = string.Empty;
+            str = " SELECT * FROM ";
+            str = str + " (SELECT a.pnorm, a.pname, a.price, COUNT(pname)AS size FROM buy_ord_d AS a  WHERE a.midx = " + this.m_iMidx.ToString();
+            str = str + " GROUP BY pname ,price)AS t order by size desc ";
+            this.m_sizeTable = GVar.Db.GetDataTable(str, true, false);
+            if (this.m_sizeTable == null)
+            {
+                return false;
+            }
+            if (this.m_sizeTable.Rows.Count == 0)
+            {
+                return false;
+            }
+            if (this.m_sizeTable.Rows[0][0].ToString() == null)
+            {
+                return false;
+            }
+            this.d_size = int.Parse(this.m_sizeTable.Rows[0]["size"].ToString());
+            this.d_itmes = this.m_sizeTable.Rows.Count;
+            return true;
+        }
+
+        private void SetNorm()
+        {
+            string str = string.Empty;
+            str = " SELECT a.pnorm, a.pname ";
+            // The WHEN branches are tried in order and the first match wins. Parent codes 200,
+            // 205, 207 and 215 are kept out of 어패럴/도복 even under the Apparel top category. Code
+            // 134 is 어패럴/도복 under any category, and anything unmatched becomes 기타.
+            str = (((str + " , CASE WHEN((pc.cate1_name = '[1]Apparel' AND pc.parent_code != 215 AND pc.parent_code != 207 AND pc.parent_code != 200 AND pc.parent_code != 205)||( pc.parent_code = 134)) THEN '어패럴/도복' WHEN pc.parent_code = 133 OR pc.parent_code = 207 THEN 'ACC' WHEN pc.parent_code = 135 OR pc.parent_code = 215 THEN '벨트' WHEN pc.parent_code = 136 OR pc.parent_code = 200 THEN '보호대' WHEN pc.parent_code = 127 OR pc.parent_code = 137 THEN '수련용품' ELSE '기타' END AS 'group' " + " FROM buy_ord_d AS a " + " INNER JOIN product_m p ON a.pcode = p.code " + " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code " + " INNER JOIN product_category2 AS pc2 ON p.prod_cate_code2 = pc2.code " + " INNER JOIN product_category3 AS pc3 ON p.prod_cate_code3 = pc3.code ")) + " WHERE a.midx = " + this.m_iMidx.ToString()) + " group by a.pname, pc.cate1_name " + " order by a.pnorm desc ";
+            DataTable table = GVar.Db.GetDataTable(str, true, false);
+            this.m_d_pgroup = new string[table.Rows.Count];
+            this.m_d_pname = new string[table.Rows.Count];
+            // m_d_pgroup and m_d_pname are parallel: index i of each describes the same result
+            // row.
+            for (int i = 0; i < table.Rows.Count; i++)
+            {
+                this.m_d_pgroup[i] = table.Rows[i]["group"].ToString();
+                this.m_d_pname[i] = table.Rows[i]["pname"].ToString();
+            }
+        }
+
+        /// <summary>
+        /// For each row, puts the sum of the 18 size quantities into dSum and dSum × price into
+        /// supamt, and adds each size into its column total. Example: free 2 and d110 3 at price
+        /// 15,000 give dSum 5 and supamt 75,000. Column totals are added to without being reset
+        /// here, so each call counts the rows again. Only rows 0 to 4 are kept in the per-line
+        /// fields that the footer adds up; later rows still reach the column totals.
+        /// </summary>
+        private void SetSummary()
+        {
+            double num = 0.0;
+            double num2 = 0.0;
+            double num3 = 0.0;
+            double num4 = 0.0;
+            double num5 = 0.0;
+            double num6 = 0.0;
+            double num7 = 0.0;
+            double num8 = 0.0;
+            double num9 = 0.0;
+            double num10 = 0.0;
+            double num11 = 0.0;
+            double num12 = 0.0;
+            double num13 = 0.0;
+            double num14 = 0.0;
+            double num15 = 0.0;
+            double num16 = 0.0;
+            double num17 = 0.0;
+            double num18 = 0.0;
+            double num20 = 0.0;
+            double num21 = 0.0;
+            for (int i = 0; i < this.m_dtTable_qty.Rows.Count; i++)
+            {
+                num20 = 0.0;
+                num21 = 0.0;
+                // Empty text (DBNull) is skipped and counts as zero; any other non-numeric text
+                // makes double.Parse throw.
+                if (this.m_dtTable_qty.Rows[i]["free"].ToString() != "")
+                {
+                    num = double.Parse(this.m_dtTable_qty.Rows[i]["free"].ToString());
+                    this.m_d_free_Total += num;
+                    num20 += num;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d100"].ToString() != "")
+                {
+                    num2 = double.Parse(this.m_dtTable_qty.Rows[i]["d100"].ToString());
+                    this.m_d_100_Total += num2;
+                    num20 += num2;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d110"].ToString() != "")
+                {
+                    num3 = double.Parse(this.m_dtTable_qty.Rows[i]["d110"].ToString());
+                    this.m_d_110_Total += num3;
+                    num20 += num3;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d120"].ToString() != "")
+                {
+                    num4 = double.Parse(this.m_dtTable_qty.Rows[i]["d120"].ToString());
+                    this.m_d_120_Total += num4;
+                    num20 += num4;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d130"].ToString() != "")
+                {
+                    num5 = double.Parse(this.m_dtTable_qty.Rows[i]["d130"].ToString());
+                    this.m_d_130_Total += num5;
+                    num20 += num5;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d140"].ToString() != "")
+                {
+                    num6 = double.Parse(this.m_dtTable_qty.Rows[i]["d140"].ToString());
+                    this.m_d_140_Total += num6;
+                    num20 += num6;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d150"].ToString() != "")
+                {
+                    num7 = double.Parse(this.m_dtTable_qty.Rows[i]["d150"].ToString());
+                    this.m_d_150_Total += num7;
+                    num20 += num7;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d160"].ToString() != "")
+                {
+                    num8 = double.Parse(this.m_dtTable_qty.Rows[i]["d160"].ToString());
+                    this.m_d_160_Total += num8;
+                    num20 += num8;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d170"].ToString() != "")
+                {
+                    num9 = double.Parse(this.m_dtTable_qty.Rows[i]["d170"].ToString());
+                    this.m_d_170_Total += num9;
+                    num20 += num9;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d180"].ToString() != "")
+                {
+                    num10 = double.Parse(this.m_dtTable_qty.Rows[i]["d180"].ToString());
+                    this.m_d_180_Total += num10;
+                    num20 += num10;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d190"].ToString() != "")
+                {
+                    num11 = double.Parse(this.m_dtTable_qty.Rows[i]["d190"].ToString());
+                    this.m_d_190_Total += num11;
+                    num20 += num11;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d200"].ToString() != "")
+                {
+                    num12 = double.Parse(this.m_dtTable_qty.Rows[i]["d200"].ToString());
+                    this.m_d_200_Total += num12;
+                    num20 += num12;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d210"].ToString() != "")
+                {
+                    num13 = double.Parse(this.m_dtTable_qty.Rows[i]["d210"].ToString());
+                    this.m_d_210_Total += num13;
+                    num20 += num13;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d220"].ToString() != "")
+                {
+                    num14 = double.Parse(this.m_dtTable_qty.Rows[i]["d220"].ToString());
+                    this.m_d_220_Total += num14;
+                    num20 += num14;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d230"].ToString() != "")
+                {
+                    num15 = double.Parse(this.m_dtTable_qty.Rows[i]["d230"].ToString());
+                    this.m_d_230_Total += num15;
+                    num20 += num15;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d240"].ToString() != "")
+                {
+                    num16 = double.Parse(this.m_dtTable_qty.Rows[i]["d240"].ToString());
+                    this.m_d_240_Total += num16;
+                    num20 += num16;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d250"].ToString() != "")
+                {
+                    num17 = double.Parse(this.m_dtTable_qty.Rows[i]["d250"].ToString());
+                    this.m_d_250_Total += num17;
+                    num20 += num17;
+                }
+                if (this.m_dtTable_qty.Rows[i]["d260"].ToString() != "")
+                {
+                    num18 = double.Parse(this.m_dtTable_qty.Rows[i]["d260"].ToString());
+                    this.m_d_260_Total += num18;
+                    num20 += num18;
+                }
+                this.m_dtTable_qty.Rows[i]["dSum"] = num20;
+                // price has no empty check, so a row with an empty price throws here.
+                num21 = num20 * double.Parse(this.m_dtTable_qty.Rows[i]["price"].ToString());
+                this.m_dtTable_qty.Rows[i]["supamt"] = num21;
+                switch (i)
+                {
+                    case 0:
+                        this.m_d1_Qty_Sum = num20;
+                        this.m_d1Sup_Amt_Sum = num21;
+                        break;
+
+                    case 1:
+                        this.m_d2_Qty_Sum = num20;
+                        this.m_d2Sup_Amt_Sum = num21;
+                        break;
+
+                    case 2:
+                        this.m_d3_Qty_Sum = num20;
+                        this.m_d3Sup_Amt_Sum = num21;
+                        break;
+
+                    case 3:
+                        this.m_d4_Qty_Sum = num20;
+                        this.m_d4Sup_Amt_Sum = num21;
+                        break;
+
+                    case 4:
+                        this.m_d5_Qty_Sum = num20;
+                        this.m_d5Sup_Amt_Sum = num21;
+                        break;
+                }
+            }
+        }
+
+        private void ClearData()
+        {
+            // Blanks every detail and footer label; header labels keep their text.
+            this.d_style_no.Text = "";
+            this.d_pname.Text = "";
+            this.d_color.Text = "";
+            this.d_pgroup.Text = "";
+            this.d_free.Text = "";
+            this.d_100.Text = "";
+            this.d_110.Text = "";
+            this.d_120.Text = "";
+            this.d_130.Text = "";
+            this.d_140.Text = "";
+            this.d_150.Text = "";
+            this.d_160.Text = "";
+            this.d_170.Text = "";
+            this.d_180.Text = "";
+            this.d_190.Text = "";
+            this.d_200.Text = "";
+            this.d_210.Text = "";
+            this.d_220.Text = "";
+            this.d_230.Text = "";
+            this.d_240.Text = "";
+            this.d_250.Text = "";
+            this.d_260.Text = "";
+            this.d_sum_qty.Text = "";
+            this.d_buyprice.Text = "";
+            this.d_sup_amt.Text = "";
+            this.d_free_total.Text = "";
+            this.d_100_total.Text = "";
+            this.d_110_total.Text = "";
+            this.d_120_total.Text = "";
+            this.d_130_total.Text = "";
+            this.d_140_total.Text = "";
+            this.d_150_total.Text = "";
+            this.d_160_total.Text = "";
+            this.d_170_total.Text = "";
+            this.d_180_total.Text = "";
+            this.d_190_total.Text = "";
+            this.d_200_total.Text = "";
+            this.d_210_total.Text = "";
+            this.d_220_total.Text = "";
+            this.d_230_total.Text = "";
+            this.d_240_total.Text = "";
+            this.d_250_total.Text = "";
+            this.d_260_total.Text = "";
+            this.d_qty_total.Text = "";
+            this.d_sup_amt_total.Text = "";
+            this.d_vat_total.Text = "";
+            this.d_price_total.Text = "";
+        }
+
+        private void SetPageHeader()
+        {
+            // Only the first row supplies header data; an empty table throws here.
+            DataRow row = this.m_dtTable_qty.Rows[0];
+            // Long text first gets a smaller font and is then cut: the company name shrinks above
+            // 30 characters and is cut to 45.
+            if (row["comp_alias"].ToString().Length > 30)
+            {
+                this.d_cname.Font = new Font("맑은 고딕", 6f);
+            }
+            else
+            {
+                this.d_cname.Font = new Font("맑은 고딕", 7f);
+            }
+            if (row["comp_alias"].ToString().Length > 0x2d)
+            {
+                this.d_cname.Text = row["comp_alias"].ToString().Substring(0, 0x2d);
+            }
+            else
+            {
+                this.d_cname.Text = row["comp_alias"].ToString();
+            }
+            this.d_charge.Text = row["ename"].ToString();
+            // The address shrinks above 40 characters and is cut to 55.
+            if (row["addr_m"].ToString().Length > 40)
+            {
+                this.d_address.Font = new Font("맑은 고딕", 5f);
+            }
+            else
+            {
+                this.d_address.Font = new Font("맑은 고딕", 6f);
+            }
+            if (row["addr_m"].ToString().Length > 0x37)
+            {
+                this.d_address.Text = row["addr_m"].ToString().Substring(0, 0x37);
+            }
+            else
+            {
+                this.d_address.Text = row["addr_m"].ToString();
+            }
+            this.d_hpno.Text = row["hpno"].ToString();
+            this.d_telno.Text = row["telno"].ToString();
+            this.d_email.Text = row["email"].ToString();
+            this.rh_invoiceno_moto.Text = ": " + row["invoiceno_moto"].ToString();
+            // An empty date leaves the label as it was; otherwise the text is parsed with the
+            // current culture.
+            if (row["orddate"].ToString() != "")
+            {
+                this.rh_Orddate.Text = ": " + Convert.ToDateTime(row["orddate"].ToString()).ToString("yyyy-MM-dd");
+            }
+            if (row["deliverydate"].ToString() != "")
+            {
+                this.rh_Deliverydate.Text = ": " + Convert.ToDateTime(row["deliverydate"].ToString()).ToString("yyyy-MM-dd");
+            }
+            this.rh_O_comp_name.Text = ": " + row["o_comp_name"].ToString();
+            this.rh_Memo.Text = row["remarks"].ToString();
+            // Each terms block shrinks to 6pt above 250 characters and is cut to 350.
+            if (row["packaging_allalor"].ToString().Length > 250)
+            {
+                this.rh_packaging_allalor.Font = new Font("맑은 고딕", 6f);
+            }
+            else
+            {
+                this.rh_packaging_allalor.Font = new Font("맑은 고딕", 7f);
+            }
+            if (row["packaging_allalor"].ToString().Length > 350)
+            {
+                this.rh_packaging_allalor.Text = row["packaging_allalor"].ToString().Substring(0, 350);
+            }
+            else
+            {
+                this.rh_packaging_allalor.Text = row["packaging_allalor"].ToString();
+            }
+            if (row["period_allalor"].ToString().Length > 250)
+            {
+                this.rh_period_allalor.Font = new Font("맑은 고딕", 6f);
+            }
+            else
+            {
+                this.rh_period_allalor.Font = new Font("맑은 고딕", 7f);
+            }
+            if (row["period_allalor"].ToString().Length > 350)
+            {
+                this.rh_period_allalor.Text = row["period_allalor"].ToString().Substring(0, 350);
+            }
+            else
+            {
+                this.rh_period_allalor.Text = row["period_allalor"].ToString();
+            }
+            if (row["volume_allalor"].ToString().Length > 250)
+            {
+                this.rh_volume_allalor.Font = new Font("맑은 고딕", 6f);
+            }
+            else
+            {
+                this.rh_volume_allalor.Font = new Font("맑은 고딕", 7f);
+            }
+            if (row["volume_allalor"].ToString().Length > 350)
+            {
+                this.rh_volume_allalor.Text = row["volume_allalor"].ToString().Substring(0, 350);
+            }
+            else
+            {
+                this.rh_volume_allalor.Text = row["volume_allalor"].ToString();
+            }
+            if (row["quality_allalor"].ToString().Length > 250)
+            {
+                this.rh_quality_allalor.Font = new Font("맑은 고딕", 6f);
+            }
+            else
+            {
+                this.rh_quality_allalor.Font = new Font("맑은 고딕", 7f);
+            }
+            if (row["quality_allalor"].ToString().Length > 350)
+            {
+                this.rh_quality_allalor.Text = row["quality_allalor"].ToString().Substring(0, 350);
+            }
+            else
+            {
+                this.rh_quality_allalor.Text = row["quality_allalor"].ToString();
+            }
+            if (row["faulty_allalor"].ToString().Length > 250)
+            {
+                this.rh_faulty_allalor.Font = new Font("맑은 고딕", 6f);
+            }
+            else
+            {
+                this.rh_faulty_allalor.Font = new Font("맑은 고딕", 7f);
+            }
+            if (row["faulty_allalor"].ToString().Length > 350)
+            {
+                this.rh_faulty_allalor.Text = row["faulty_allalor"].ToString().Substring(0, 350);
+            }
+            else
+            {
+                this.rh_faulty_allalor.Text = row["faulty_allalor"].ToString();
+            }
+        }
+
+        private void SetDetail()
+        {
+            this.SetSize();
+            // The data source is set before the bindings below, which read it back through
+            // base.DataSource.
+            base.DataSource = this.m_dtTable_qty;
+            this.d_style_no.DataBindings.Add("Tag", base.DataSource, "mergepoint1");
+            this.d_pname.DataBindings.Add("Tag", base.DataSource, "mergepoint1");
+            this.d_color.DataBindings.Add("Tag", base.DataSource, "mergepoint2");
+            this.d_style_no.DataBindings.Add("Text", base.DataSource, "style_no");
+            this.d_pname.DataBindings.Add("Text", base.DataSource, "pname");
+            this.d_color.DataBindings.Add("Text", base.DataSource, "color_name");
+            this.d_pgroup.DataBindings.Add("Text", base.DataSource, "pgroup");
+            // With # in every integer place, zero formats as an empty string, so zero quantities
+            // and padding rows print blank; 1234.5 prints as 1,234.5.
+            this.d_free.DataBindings.Add("Text", base.DataSource, "free", "{0:#,###.####}");
+            this.d_100.DataBindings.Add("Text", base.DataSource, "d100", "{0:#,###.####}");
+            this.d_110.DataBindings.Add("Text", base.DataSource, "d110", "{0:#,###.####}");
+            this.d_120.DataBindings.Add("Text", base.DataSource, "d120", "{0:#,###.####}");
+            this.d_130.DataBindings.Add("Text", base.DataSource, "d130", "{0:#,###.####}");
+            this.d_140.DataBindings.Add("Text", base.DataSource, "d140", "{0:#,###.####}");
+            this.d_150.DataBindings.Add("Text", base.DataSource, "d150", "{0:#,###.####}");
+            this.d_160.DataBindings.Add("Text", base.DataSource, "d160", "{0:#,###.####}");
+            this.d_170.DataBindings.Add("Text", base.DataSource, "d170", "{0:#,###.####}");
+            this.d_180.DataBindings.Add("Text", base.DataSource, "d180", "{0:#,###.####}");
+            this.d_190.DataBindings.Add("Text", base.DataSource, "d190", "{0:#,###.####}");
+            this.d_200.DataBindings.Add("Text", base.DataSource, "d200", "{0:#,###.####}");
+            this.d_210.DataBindings.Add("Text", base.DataSource, "d210", "{0:#,###.####}");
+            this.d_220.DataBindings.Add("Text", base.DataSource, "d220", "{0:#,###.####}");
+            this.d_230.DataBindings.Add("Text", base.DataSource, "d230", "{0:#,###.####}");
+            this.d_240.DataBindings.Add("Text", base.DataSource, "d240", "{0:#,###.####}");
+            this.d_250.DataBindings.Add("Text", base.DataSource, "d250", "{0:#,###.####}");
+            this.d_260.DataBindings.Add("Text", base.DataSource, "d260", "{0:#,###.####}");
+            this.d_sum_qty.DataBindings.Add("Text", base.DataSource, "dSum", "{0:#,###.####}");
+            // The space inside the format is a literal, so these values print with a trailing
+            // space.
+            this.d_buyprice.DataBindings.Add("Text", base.DataSource, "price", "{0:#,###.#### }");
+            this.d_sup_amt.DataBindings.Add("Text", base.DataSource, "supamt", "{0:#,###.#### } ");
+        }
+
+        private void SetPageFooter()
+        {
+            // The 0 in #,##0 makes a zero total print as 0, unlike the blank cells of the detail
+            // rows.
+            this.d_free_total.Text = string.Format("{0:#,##0.####}", this.m_d_free_Total);
+            this.d_100_total.Text = string.Format("{0:#,##0.####}", this.m_d_100_Total);
+            this.d_110_total.Text = string.Format("{0:#,##0.####}", this.m_d_110_Total);
+            this.d_120_total.Text = string.Format("{0:#,##0.####}", this.m_d_120_Total);
+            this.d_130_total.Text = string.Format("{0:#,##0.####}", this.m_d_130_Total);
+            this.d_140_total.Text = string.Format("{0:#,##0.####}", this.m_d_140_Total);
+            this.d_150_total.Text = string.Format("{0:#,##0.####}", this.m_d_150_Total);
+            this.d_160_total.Text = string.Format("{0:#,##0.####}", this.m_d_160_Total);
+            this.d_170_total.Text = string.Format("{0:#,##0.####}", this.m_d_170_Total);
+            this.d_180_total.Text = string.Format("{0:#,##0.####}", this.m_d_180_Total);
+            this.d_190_total.Text = string.Format("{0:#,##0.####}", this.m_d_190_Total);
+            this.d_200_total.Text = string.Format("{0:#,##0.####}", this.m_d_200_Total);
+            this.d_210_total.Text = string.Format("{0:#,##0.####}", this.m_d_210_Total);
+            this.d_220_total.Text = string.Format("{0:#,##0.####}", this.m_d_220_Total);
+            this.d_230_total.Text = string.Format("{0:#,##0.####}", this.m_d_230_Total);
+            this.d_240_total.Text = string.Format("{0:#,##0.####}", this.m_d_240_Total);
+            this.d_250_total.Text = string.Format("{0:#,##0.####}", this.m_d_250_Total);
+            this.d_260_total.Text = string.Format("{0:#,##0.####}", this.m_d_260_Total);
+            // Adds only the five per-line sums, so rows after the fifth do not count toward this
+            // total.
+            this.d_qty_total.Text = string.Format("{0:#,##0.####}", (((this.m_d1_Qty_Sum + this.m_d2_Qty_Sum) + this.m_d3_Qty_Sum) + this.m_d4_Qty_Sum) + this.m_d5_Qty_Sum);
+            this.d_sup_amt_total.Text = string.Format("{0:#,##0.#### } ", (((this.m_d1Sup_Amt_Sum + this.m_d2Sup_Amt_Sum) + this.m_d3Sup_Amt_Sum) + this.m_d4Sup_Amt_Sum) + this.m_d5Sup_Amt_Sum);
+            // VAT is 10% of the supply total parsed back from the label text, which is already
+            // rounded to four decimals. double.Parse's default styles accept the group separators
+            // and trailing spaces, so "75,000 " reads back as 75000 and gives VAT 7,500.
+            this.d_vat_total.Text = string.Format("{0:#,##0.#### } ", double.Parse(this.d_sup_amt_total.Text) * 0.1);
+            // Math.Round rounds halves to the even number: supply 12,345 plus VAT 1,234.5 is
+            // 13,579.5, printed as 13,580.
+            this.d_price_total.Text = string.Format("{0:#,##0.#### } ", Math.Round(double.Parse(this.d_sup_amt_total.Text) + double.Parse(this.d_vat_total.Text)));
+        }
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.LayoutControl;
+using J3Main.DbObject;
+using J3Main.Expand;
+using J3Main.Forms.Base.Security;
+using J3Main.Forms.Dummy;
+using J3Main.Forms.Help;
+using J3Main.Forms.Management.Acnt.Bs;
+using J3Main.Forms.Management.Make.ProdResult;
+using J3Main.Forms.Management.PracticeDashBoard;
+using J3Main.Forms.Management.System;
+using J3Main.Forms.Mobile.Pos;
+using J3Main.Forms.SO;
+using J3Main.Forms.Stock;
+using J3Main.Forms.Tax;
+using J3Main.Forms.ThirdParty;
+using J3Main.Forms.Web.Cafe24;
+using J3Main.Forms.Web.ePeople;
+using J3Main.Forms.Web.Godo5.Order;
+using J3Main.Forms.Web.Godo5.Product;
+using J3Main.Forms.Web.Hmhweb;
+using J3Main.Forms.Web.Brinelix;
+using J3Main.Forms.Web.Brameza;
+using J3Main.Forms.Web.Allalor;
+using J3Main.Forms.Web.PlayAuto;
+using J3Main.Forms.Web.PlayAuto20;
+using J3Main.Forms.Web.ShopLinker.Linkage;
+using J3Main.Forms.Web.ShopLinker.Order;
+using J3Main.Forms.Web.ShopLinker.Product;
+using J3Main.Forms.Weblink;
+using J3Main.Models;
+using J3Main.Modules;
+using AxLGUBASEOPENAPILib;
+using LGUBASEOPENAPILib;
+using MjLib;
+using MjWpfForms;
+using MjWpfForms.ZipCode;
+using MjWpfControls;
+using Newtonsoft.Json;
+using System.Net.Http;
+using System.Windows.Interactivity;
+using FluentFTP;
+using Newtonsoft.Json.Linq;
+using DevExpress.Xpf.Grid.Native;
+using DeliveryTracker;
+using DevExpress.Xpf.Grid.LookUp;
+using System.Runtime.Caching;
+using MjLib.DB;
+using MjLib.Email;
+using MjWpfForms.Base;
+using System.Windows.Threading;
+using DevExpress.Xpf.Printing;
+using J3Main.Modules.Notification;
+using J3Main.Modules.License;
+using J3Main.Modules.Auth;
+using J3Main.Modules.Updater;
+using J3Main.Forms.Tax.ETaxV3;
+using SystemLib;
+using DevExpress.Xpf.Core;
+using System.Net.NetworkInformation;
+
+namespace J3Main
+{    
+    public partial class MainWindow : System.Windows.Window
+    {
+        #region private var's.
+
+        private System.Windows.Forms.Integration.WindowsFormsHost m_host = null;
+
+        //전화수신자동화 서버
+        private AxLGUBaseOpenApi axLGUBaseOpenApi1;
+        /// <summary>
+        /// Starts true, so no ring is treated as pending until a caller-ID event clears it; static,
+        /// so every MainWindow instance shares the same flag.
+        /// </summary>
+        private static bool m_bRingCancel = true;
+        /// <summary>
+        /// Fixed UDP port for caller-ID traffic; sender and receiver must agree on it, and only one
+        /// process per machine can bind it for receiving.
+        /// </summary>
+        private const int PORT_NUM = 16590;
+        private UdpClient m_UDP_SENDER = null;               //발신용 UDP Client
+        private UdpClient m_UDP_RECEIVER = null;             //수신용 UDP Client
+        /// <summary>
+        /// Holds the pending BeginReceive result on m_UDP_RECEIVER; null means no receive is in
+        /// flight.
+        /// </summary>
+        private IAsyncResult ar_ = null;
+
+        private DevExpress.Mvvm.UI.NotificationService service;
+
+        BitmapImage bitmapImage;
+
+        // 예약알림 스레드
+        Thread alert_order = null;
+
+        private J3Main.DbObject.Options m_configDB;
+
+        /// <summary>
+        /// Static order-reminder text settings, readable without a MainWindow reference; the ID,
+        /// password and sender number only matter while g_bOrder_Alert_SMSYn is true.
+        /// </summary>
+        public static bool g_bOrder_Alert_SMSYn;
+        public static string g_bOrder_Alert_SMSID;
+        public static string g_bOrder_Alert_SMSPW;
+        public static string g_bOrder_Alert_SMSFROMHP;
+        #endregion
+
+        #region public var's.
+        public bool isOpenMainOpen;
+
+        private DispatcherTimer m_gcTimer = null;
+        private System.Windows.Media.ImageSource mainImageSource;
+        private IConfigManager m_cfgForm;
+        public J3Main.Modules.SettingsBackupManager mainSettingsBackupManager;
+
+        /// <summary>
+        /// When set, closing skips the normal exit handling and the window shuts down
+        /// unconditionally.
+        /// </summary>
+        public bool m_isForceExit;
+        /// <summary>
+        /// Guards work that must run only once the Loaded handler has completed.
+        /// </summary>
+        private bool m_isFinishLoadedEvent;
+
+        /// <summary>
+        /// 자동백업 타이머
+        /// </summary>
+        private DispatcherTimer m_tmr;
+
+        private bool isMaximized = false;       // 최대화 여부
+        private bool isStarted = false;
+        /// <summary>
+        /// Set while an MDI child is waiting to be shown, so it is shown only once, after startup.
+        /// </summary>
+        private bool _mdiShowPending = false;       // MDI 표시 대기 플래그
+        private bool isCheckingLicenseUserCount;
+        #endregion
+    }
+}

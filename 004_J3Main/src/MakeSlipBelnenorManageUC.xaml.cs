@@ -1,0 +1,3758 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+using DevExpress.Utils;
+using DevExpress.Xpf.Docking.Base;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Editors.Settings;
+using DevExpress.Xpf.Grid;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.Properties;
+using MjLib;
+using MjWpfControls;
+using MjWpfForms;
+
+namespace J3Main
+{
+	[DesignTimeVisible(false)]
+	public partial class MakeSlipBelnenorManageUC : MdiChildCommon
+	{
+		public int NeedRefreshState { get; set; }
+
+		private string m_bigo = string.Empty;
+
+		public MakeSlipBelnenorManageUC()
+		{
+			this.InitializeComponent();
+			this.m_dbMst = new MakeListMstTable(GVar.Db, BomMode.JEONG);
+			this.m_dbDet = new MakeListDetTable(GVar.Db, BomMode.JEONG);
+			this.m_cfgForm = GMod.GetUserConfig(base.GetType().Name, 1);
+			this.m_cfgGrid1 = GMod.GetUserGridConfig(this.m_cfgForm.GetID() + "_Mst");
+			this.m_cfgGrid2 = GMod.GetUserGridConfig(this.m_cfgForm.GetID() + "_Det");
+			this.NeedRefreshState = 0;
+			this.m_isFirstActivate = true;
+			ProductTypeTable productTypeTable = new ProductTypeTable(GVar.Db);
+			productTypeTable.DbPatch();
+		}
+
+		/// <summary>
+		/// The first activation comes right after the screen opens and is skipped. Later
+		/// activations reload only when another screen set NeedRefreshState above 0.
+		/// </summary>
+		private void MdiChildCommon_MdiTabActivated(object sender, DockItemActivatedEventArgs e)
+		{
+			if (this.m_isFirstActivate)
+			{
+				this.m_isFirstActivate = false;
+				return;
+			}
+			if (this.NeedRefreshState > 0)
+			{
+				this.DoRefreshSheet(this.NeedRefreshState == 1, -1);
+				this.NeedRefreshState = 0;
+			}
+			base.BugFixGridFocus(this.dataGrid1, this.cmbOffice);
+		}
+
+		/// <summary>
+		/// Product finder choice by PC config: the DALVAZO window takes priority, then the full
+		/// window unless the short form is set.
+		/// </summary>
+		private void MdiChildCommon_Loaded(object sender, RoutedEventArgs e)
+		{
+			if (!this.InitControls())
+			{
+				base.Close();
+			}
+			bool flag = bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False"));
+			if (flag)
+			{
+				ProductDalvazoFindWindow.Params parms = new ProductDalvazoFindWindow.Params("");
+				parms.IsShowBoxData = false;
+				parms.IsShowSetData = false;
+				this.fbProduct.Parms = parms;
+				return;
+			}
+			bool flag2 = bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"));
+			if (!flag2)
+			{
+				ProductFindWindow.Params parms2 = new ProductFindWindow.Params("");
+				parms2.IsShowBoxData = false;
+				parms2.IsShowSetData = false;
+				this.fbProduct.Parms = parms2;
+				return;
+			}
+			ProductInformalFindWindow.Params parms3 = new ProductInformalFindWindow.Params("");
+			parms3.IsShowBoxData = false;
+			parms3.IsShowSetData = false;
+			this.fbProduct.Parms = parms3;
+		}
+
+		/// <summary>
+		/// Without view rights the screen closes. Without input rights the editable master columns
+		/// are locked.
+		/// </summary>
+		private void MdiChildCommon_ContentRendered(object sender, EventArgs e)
+		{
+			bool flag = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.VIEW_OR_USE, false, true, true);
+			if (flag)
+			{
+				base.Close();
+				return;
+			}
+			bool flag2 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, false);
+			if (flag2)
+			{
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["dealdate"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["oname"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["sname"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pname"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pnorm"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["price"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pcucost"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pccost"]).AllowEditing = DefaultBoolean.False;
+				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["remarks"]).AllowEditing = DefaultBoolean.False;
+			}
+			this.RefreshSheet(false);
+		}
+
+		private void MdiChildCommon_Closing(object sender, ItemCancelEventArgs e)
+		{
+			base.ClosingCommon(this.m_cfgForm);
+			this.dataGrid1.MjSaveLayout();
+			this.dataGrid2.MjSaveLayout();
+		}
+
+		private void MdiChildCommon_PreviewKeyDown(object sender, KeyEventArgs e)
+		{
+			Key key = e.Key;
+			if (key == Key.F4)
+			{
+				bool flag = e.KeyboardDevice.Modifiers == ModifierKeys.None;
+				if (flag)
+				{
+					ControlsUtil.PerformClick(this.btnDel);
+				}
+			}
+			else if (key == Key.F5)
+			{
+				bool flag2 = e.KeyboardDevice.Modifiers == ModifierKeys.None;
+				if (flag2)
+				{
+					ControlsUtil.PerformClick(this.btnQuery);
+				}
+			}
+			else if (key == Key.F7)
+			{
+				bool flag3 = e.KeyboardDevice.Modifiers == ModifierKeys.None;
+				if (flag3)
+				{
+					ControlsUtil.PerformClick(this.btnPrint);
+				}
+			}
+			else if (key == Key.F8)
+			{
+				bool flag4 = e.KeyboardDevice.Modifiers == ModifierKeys.None;
+				if (flag4)
+				{
+					ControlsUtil.PerformClick(this.btnExcel);
+				}
+			}
+		}
+
+		private void btnPrint_Click(object sender, RoutedEventArgs e)
+		{
+			// The blank entry row is removed before printing so it does not appear on paper, then
+			// added back. When only the blank row exists (Count == 1), it is left in place.
+			bool flag = false;
+			bool flag2 = this.m_dtTableMst.Rows.Count > 1;
+			if (flag2)
+			{
+				flag = true;
+				this.m_dtTableMst.Rows.RemoveAt(this.m_dtTableMst.Rows.Count - 1);
+			}
+			MjDataGridPrintContent mjDataGridPrintContent = new MjDataGridPrintContent();
+			mjDataGridPrintContent.Header.Title = base.Title;
+			mjDataGridPrintContent.Header.LeftText = GVar.LoginUser.OfficeName;
+			mjDataGridPrintContent.Header.CenterText = Resources.Str04545 + " " + this.dtpDate.SelectedDate1.ToShortDateString() + " ~ " + this.dtpDate.SelectedDate2.ToShortDateString() + ")";
+			mjDataGridPrintContent.IsLandscape = true;
+			this.dataGrid1.PrintDialog(mjDataGridPrintContent, false, null, true, false, false, false, false, false, false, false, "", "");
+			bool flag3 = flag;
+			if (flag3)
+			{
+				this.AddEmptyRow();
+			}
+		}
+
+		private void btnExcel_Click(object sender, RoutedEventArgs e)
+		{
+			GMod.ExportToExcel(this.dataGrid1, false, "", false, false, false, true, false, false, "", "", false, null, false);
+		}
+
+		private void btnQuery_Click(object sender, RoutedEventArgs e)
+		{
+			this.RefreshSheet(false);
+		}
+
+		private void btnClose_Click(object sender, RoutedEventArgs e)
+		{
+			base.Close();
+		}
+
+		private void searchManageBox_Query(object sender, EventArgs e)
+		{
+			ControlsUtil.PerformClick(this.btnQuery);
+		}
+
+		/// <summary>
+		/// Fills the filters and grids. Tab stops always start with oname;sname. Stored old field
+		/// names (box_qty, bowl_qty, pce_qty) are renamed to this grid's names and written back
+		/// once.
+		/// </summary>
+		private bool InitControls()
+		{
+			bool flag = !base.LoadedCommon(this.m_cfgForm);
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				FillComboBoxUtil.Fill(this.cmbProductCategory, ProductCategoryTable.GetFillComboBoxData(true, -1), FillComboBoxUtil.TopItemType.ALL, null);
+				FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+				FillComboBoxUtil.Fill(this.cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode, ""), FillComboBoxUtil.TopItemType.ALL, null);
+				FillComboBoxUtil.Fill(this.cmbLine, MakeLineTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, this.m_cfgForm.GetValue("cmbLine", "-1"));
+				this.InitSpread();
+				this.chkSetBuyPrice.IsChecked = new bool?(bool.Parse(this.m_cfgForm.GetValue("원가계산시 매입가적용", true.ToString())));
+				string text = "oname;sname;" + this.m_cfgForm.GetValue("StockMove_MainGrid_TabStop", "pname;qty");
+				bool flag2 = text.Length > 0;
+				if (flag2)
+				{
+					bool flag3 = text.Contains("box_qty;") || text.Contains("bowl_qty;") || text.Contains("pce_qty;");
+					if (flag3)
+					{
+						text = text.Replace("box_qty;", "qty_box;").Replace("bowl_qty;", "qty_bowl;").Replace("pce_qty;", "qty_ea;");
+						this.m_cfgForm.SetValue("StockMove_MainGrid_TabStop", text);
+					}
+				}
+				this.m_gridTabStops = text.Split(new char[]
+				{
+					';'
+				});
+				result = true;
+			}
+			return result;
+		}
+
+		private void InitSpread()
+		{
+			this.InitSpread_Mst();
+			this.InitSpread_Det();
+		}
+
+		private void InitSpread_Mst()
+		{
+			this.dataGrid1.SetMjStyle(this.m_cfgGrid1, this, (MjDataGrid.MjDataGridStyle)4, (MjDataGrid.CustomSummaryType)0, true, null, false, true);
+			((LookUpEditSettingsBase)this.cmbColMakeType).ItemsSource = GMod.GetCodeDictionary(29);
+			((LookUpEditSettingsBase)this.cmbColBomType).ItemsSource = GMod.GetCodeDictionary(28);
+			((LookUpEditSettingsBase)this.cmbColBomType_seq).ItemsSource = BomListSeqTable.GetGridComboBoxItems(GVar.Db, BomMode.JEONG);
+			this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("badqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("recyleqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("realmqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("realsqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("price_tot", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("pcucost", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("pccost", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("totprodamt", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
+			this.dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+			this.dataGrid1.AddTotalSummary("badqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+			this.dataGrid1.AddTotalSummary("recyleqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+			this.dataGrid1.AddTotalSummary("realmqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+			this.dataGrid1.AddTotalSummary("realsqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+			this.dataGrid1.SetColumnTypeNumber("totprodamt", 0, false, false, true, false);
+			this.dataGrid1.AddTotalSummary("totprodamt", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).Visible = GVar.IsBoxUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).AllowPrinting = GVar.IsBoxUse;
+			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).ShowInColumnChooser = GVar.IsBoxUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"]).Visible = GVar.IsBoxUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"]).AllowPrinting = GVar.IsBoxUse;
+			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"]).ShowInColumnChooser = GVar.IsBoxUse;
+			this.dataGrid1.SetColumnTypeNumber("qty_box", 0, false, false, true, false);
+			this.dataGrid1.SetColumnTypeNumber("qty_ea", 0, false, false, true, false);
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"]).Visible = GVar.IsBowlUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"]).AllowPrinting = GVar.IsBowlUse;
+			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"]).ShowInColumnChooser = GVar.IsBowlUse;
+			this.dataGrid1.SetColumnTypeNumber("qty_bowl", 0, false, false, true, false);
+			((LookUpEditSettingsBase)this.cmbColDataCreator).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+			((LookUpEditSettingsBase)this.cmbColDataUpdater).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+		}
+
+		private void InitSpread_Det()
+		{
+			this.dataGrid2.SetMjStyle(this.m_cfgGrid2, this, (MjDataGrid.MjDataGridStyle)2, (MjDataGrid.CustomSummaryType)0, true, null, false, true);
+			this.dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
+			this.dataGrid2.SetColumnTypeNumber("badqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
+			this.dataGrid2.SetColumnTypeNumber("recyleqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
+			this.dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
+			this.dataGrid2.SetColumnTypeNumber("total", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"]).Visible = GVar.IsBoxUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"]).AllowPrinting = GVar.IsBoxUse;
+			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"]).ShowInColumnChooser = GVar.IsBoxUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"]).Visible = GVar.IsBowlUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"]).AllowPrinting = GVar.IsBowlUse;
+			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"]).ShowInColumnChooser = GVar.IsBowlUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"]).Visible = GVar.IsBoxUse;
+			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"]).AllowPrinting = GVar.IsBoxUse;
+			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"]).ShowInColumnChooser = GVar.IsBoxUse;
+			this.dataGrid2.SetColumnTypeNumber("box_qty", 0, false, false, true, false);
+			this.dataGrid2.SetColumnTypeNumber("bowl_qty", 0, false, false, true, false);
+			this.dataGrid2.SetColumnTypeNumber("pce_qty", 0, false, false, true, false);
+			((LookUpEditSettingsBase)this.cmbColDataCreator2).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+			((LookUpEditSettingsBase)this.cmbColDataUpdater2).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+		}
+
+		private void DoRefreshSheet(bool _isForceSum, int _midx = -1)
+		{
+			if (this.m_dtTableMst != null)
+			{
+				this.m_dtTableMst.Clear();
+			}
+			this.Cursor = Cursors.Wait;
+			this.RefreshSheet(false);
+			this.Cursor = Cursors.Arrow;
+		}
+
+		/// <summary>
+		/// Caches default BOM lines (type 0, revision 0) with the login office's buyprice, for
+		/// component cost lookups during detail creation.
+		/// </summary>
+		private void RefreshBomList()
+		{
+			string text = string.Empty;
+			text = "SELECT a.bomtype, a.pcode, a.pscode, a.qty, a.seq, d.buyprice ";
+			text += " FROM bomlist AS a ";
+			text += " INNER JOIN product_m AS m ON a.pcode = m.code";
+			text = text + " INNER JOIN product_d AS d on m.code=d.pcode and d.ocode=" + GVar.LoginUser.OfficeCode.ToString();
+			text += " WHERE a.bomtype = 0 AND a.seq = 0";
+			text += " AND m.hidden = 0";
+			this.m_dtTableBom = GVar.Db.GetDataTable(text, true, false);
+		}
+
+		/// <summary>
+		/// Reloads normal production rows (makemode 0) for the filters and appends the blank entry
+		/// row. A product code filter, when given, replaces the name and category filters. A
+		/// category matches by code2 prefix. A query error is reported and returns early, leaving
+		/// the wait cursor set.
+		/// </summary>
+		private void RefreshSheet(bool isSkipMsgBox = false)
+		{
+			this.dataGrid1.ItemsSource = null;
+			this.Cursor = Cursors.Wait;
+			string text = string.Empty;
+			text = "SELECT";
+			text += " m.dealdate, m.pcode, p.code1 AS pcode1, p.code2 AS pcode2, p.pce_bcode1, p.name AS pname, p.norm AS pnorm,";
+			text += " m.scode, s.name AS sname, m.ocode, o.comp_name AS oname,";
+			text += " m.qty_box, m.qty_bowl, m.qty_ea, m.qty, m.remarks, m.price, m.badqty, m.recyleqty, m.pcucost, m.pccost,";
+			text += " p.packqty, p.bowlpackqty, m.data_created, m.data_creator, m.data_updated, m.data_updater, m.midx, m.ocode, m.scode, m.ccode, m.ord_ccode,";
+			text += " m.maketype, m.makeno, m.makeord_midx, m.makeord_seq, m.makemode,";
+			text += " case when m.maketype = 0 then '일반' ELSE '외주' END AS maketypenm, m.buy_midx, m.buy_seq,";
+			text += " case when m.buy_midx = 0 then '미처리' ELSE '처리' END AS buyyn,";
+			text += " m.bomtype, m.bomtype_seq,";
+			text += " l.code as line_code, l.name as line_name, ";
+			text += " IFNULL(c.code1,'') AS ord_ccode1, IFNULL(c.comp_name,'') AS ord_cname";
+			bool addonBelnenor = GVar.ConfigDB.AddonBelnenor;
+			if (addonBelnenor)
+			{
+				text += ", m.makeord_midx, m.makeord_seq, m.belnenor_type";
+			}
+			text += " FROM (((((makelist_m AS m";
+			text += " INNER JOIN product_m AS p ON m.pcode = p.code)";
+			text += " INNER JOIN storehouses AS s ON m.scode = s.code)";
+			text += " INNER JOIN offices AS o ON m.ocode = o.code)";
+			text += " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code)";
+			text += " LEFT JOIN customers AS c ON m.ord_ccode = c.code)";
+			text += " INNER JOIN makeline_m AS l ON m.line_code=l.code";
+			text += " WHERE";
+			text += " m.makemode = 0";
+			text += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", this.dtpDate.Text1, this.dtpDate.Text2);
+			bool flag = this.cmbOffice.SelectedIndex > 0;
+			if (flag)
+			{
+				text = text + " AND m.ocode = " + this.cmbOffice.SelectedValue?.ToString();
+			}
+			bool flag2 = this.cmbStoreHouses.SelectedIndex > 0;
+			if (flag2)
+			{
+				text = text + " AND m.scode = " + this.cmbStoreHouses.SelectedValue?.ToString();
+			}
+			bool flag3 = this.fbProduct.Code != string.Empty && int.Parse(this.fbProduct.Code) > 0;
+			if (flag3)
+			{
+				text = text + " AND m.pcode = " + this.fbProduct.Code;
+			}
+			else
+			{
+				bool flag4 = this.fbProduct.Text != string.Empty;
+				if (flag4)
+				{
+					// Backslashes and single quotes are doubled so the name is read as a literal
+					// string.
+					text = text + " AND p.name LIKE '" + this.fbProduct.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";
+				}
+				bool flag5 = this.cmbProductCategory.SelectedIndex > 0;
+				if (flag5)
+				{
+					text = text + " AND pc.code2 LIKE '" + this.cmbProductCategory.SelectedValue?.ToString() + "%'";
+				}
+			}
+			bool flag6 = this.cmbLine.SelectedIndex > 0;
+			if (flag6)
+			{
+				text += string.Format(" AND m.line_code = {0}", this.cmbLine.SelectedValue);
+			}
+			text += " ORDER BY m.dealdate, m.scode, p.name, p.norm, m.pcode, m.midx";
+			try
+			{
+				this.m_dtTableMst = GVar.Db.GetDataTable(text, true, false);
+			}
+			catch (Exception ex)
+			{
+				GMod.ExceptionCommon(ex, true, "");
+				return;
+			}
+			bool flag7 = this.m_dtTableMst.Rows.Count == 0;
+			if (flag7)
+			{
+				FloatMsg.Show(Resources.MSG_ROWS_ZERO, false, 1000);
+			}
+			GVar.Db.CreateTablePrimaryKey(this.m_dtTableMst, new string[]
+			{
+				"midx"
+			});
+			this.AddEmptyRow();
+			bool flag8 = this.m_dtTableMst.Rows.Count > 1;
+			if (flag8)
+			{
+				this.dataGrid1.View.FocusedRowHandle = this.m_dtTableMst.Rows.Count - 1;
+				this.dataGrid1.CurrentColumn = ((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pname"];
+				this.dataGrid1.View.Focus();
+				// The editor is opened 100 ms later so focus changes have settled first. The timer
+				// stops itself on its first tick.
+				DispatcherTimer timer = new DispatcherTimer
+				{
+					Interval = TimeSpan.FromMilliseconds(100.0)
+				};
+				timer.Start();
+				timer.Tick += delegate(object sender2, EventArgs args)
+				{
+					timer.Stop();
+					bool flag9 = this.dataview.ActiveEditor == null;
+					if (flag9)
+					{
+						this.dataview.ShowEditor();
+					}
+				};
+			}
+			this.Cursor = Cursors.Arrow;
+		}
+
+		/// <summary>
+		/// Keeps the rule that the last row of m_dtTableMst is always a blank entry row.
+		/// Validators, sort, print, delete and save all rely on this by treating index Count-1 as
+		/// "not yet saved". The new row copies office, warehouse, line, date and type from the row
+		/// above it (index Count-2). With no saved rows, it uses the login office, line code 1 and
+		/// today's date.
+		/// </summary>
+		private void AddEmptyRow()
+		{
+			this.dataGrid1.BeginDataUpdate();
+			bool flag = this.dataGrid1.ItemsSource != null;
+			if (flag)
+			{
+				this.dataGrid1.ItemsSource = null;
+			}
+			DataRow newRow_Each = this.m_dbMst.GetNewRow_Each(this.m_dtTableMst);
+			bool flag2 = this.m_dtTableMst.Rows.Count > 1;
+			if (flag2)
+			{
+				newRow_Each["sname"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["sname"];
+				newRow_Each["scode"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["scode"];
+				newRow_Each["oname"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["oname"];
+				newRow_Each["ocode"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["ocode"];
+				newRow_Each["line_name"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["line_name"];
+				newRow_Each["line_code"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["line_code"];
+				newRow_Each["dealdate"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["dealdate"];
+				newRow_Each["maketype"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["maketype"];
+			}
+			else
+			{
+				newRow_Each["ocode"] = GVar.LoginUser.OfficeCodeStr;
+				newRow_Each["oname"] = GVar.LoginUser.OfficeName;
+				newRow_Each["line_name"] = "(미지정)";
+				newRow_Each["line_code"] = 1;
+				newRow_Each["dealdate"] = DateTime.Now.ToString("yyyy-MM-dd");
+				newRow_Each["maketype"] = 0;
+			}
+			newRow_Each["data_creator"] = GVar.LoginUser.UserCode;
+			newRow_Each["data_updater"] = GVar.LoginUser.UserCode;
+			newRow_Each["pcode"] = DBNull.Value;
+			newRow_Each["ccode"] = DBNull.Value;
+			newRow_Each["ord_ccode"] = DBNull.Value;
+			newRow_Each["qty"] = 0;
+			newRow_Each["price"] = 0;
+			newRow_Each["makemode"] = 0;
+			newRow_Each["belnenor_type"] = 0;
+			newRow_Each["makeord_midx"] = DBNull.Value;
+			newRow_Each["makeord_seq"] = DBNull.Value;
+			this.dataGrid1.ItemsSource = this.m_dtTableMst;
+			bool flag3 = this.m_dtTableMst.Rows.Count > 1;
+			if (flag3)
+			{
+				this.dataGrid1.View.FocusedRowHandle = this.m_dtTableMst.Rows.Count - 2;
+			}
+			else
+			{
+				this.dataGrid1.View.FocusedRowHandle = this.m_dtTableMst.Rows.Count - 1;
+				this.dataGrid1.CurrentColumn = ((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["sname"];
+				this.dataGrid1.View.Focus();
+			}
+			this.dataGrid1.EndDataUpdate();
+		}
+
+		private void btnProduct_Click(object sender, RoutedEventArgs e)
+		{
+			ProductCategoryPopUpWindow productCategoryPopUpWindow = new ProductCategoryPopUpWindow(ProductCategoryPopUpWindow.ProductType.SEARCH);
+			productCategoryPopUpWindow.Owner = base.Owner;
+			bool? flag = productCategoryPopUpWindow.ShowDialog();
+			bool flag2 = flag == true;
+			if (flag2)
+			{
+				this.cmbProductCategory.SelectedValue = productCategoryPopUpWindow.Code2_Sub_Result;
+				this.dataGrid1.ItemsSource = null;
+			}
+		}
+
+		/// <summary>
+		/// Enter on an empty lookup cell sets the editor value to 1 and then back to empty. This
+		/// registers the value as changed, so the column's validation, which opens the find window,
+		/// runs.
+		/// </summary>
+		private void dataview_PreviewKeyDown(object sender, KeyEventArgs e)
+		{
+			bool flag = e.Key != Key.Return;
+			if (!flag)
+			{
+				string[] source = new string[]
+				{
+					"pname",
+					"oname",
+					"sname",
+					"ord_cname"
+				};
+				bool flag2 = !source.Contains(this.dataGrid1.CurrentColumn.FieldName);
+				if (!flag2)
+				{
+					string text = string.Empty;
+					string text2 = string.Empty;
+					bool flag3 = this.dataGrid1.GetFocusedValue() != null;
+					if (flag3)
+					{
+						text = this.dataGrid1.GetFocusedValue().ToString();
+					}
+					bool flag4 = this.dataGrid1.View.ActiveEditor != null && this.dataGrid1.View.ActiveEditor.EditValue != null;
+					if (flag4)
+					{
+						text2 = this.dataGrid1.View.ActiveEditor.EditValue.ToString();
+					}
+					bool flag5 = text == string.Empty && text2 == string.Empty && this.dataGrid1.View.ActiveEditor != null;
+					if (flag5)
+					{
+						this.dataGrid1.View.ActiveEditor.EditValue = 1;
+						this.dataGrid1.View.ActiveEditor.EditValue = string.Empty;
+					}
+				}
+			}
+		}
+
+		private void fbProduct_AfterFind(object sender, bool succ)
+		{
+			this.dataGrid1.ItemsSource = null;
+		}
+
+		/// <summary>
+		/// Swaps between the full and short product finder when the config changed while the screen
+		/// was open. The current kind is identified by its type name.
+		/// </summary>
+		private void fbProduct_GotFocus(object sender, RoutedEventArgs e)
+		{
+			bool flag = !bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"));
+			if (flag)
+			{
+				string fullName = this.fbProduct.Parms.ToString();
+				bool flag2 = fullName == "J3Main.ProductInformalFindWindow+Params";
+				if (flag2)
+				{
+					ProductFindWindow.Params parms = new ProductFindWindow.Params("");
+					parms.IsShowBoxData = false;
+					parms.IsShowSetData = false;
+					this.fbProduct.Parms = parms;
+				}
+			}
+			else
+			{
+				bool flag3 = this.fbProduct.Parms.ToString() == "J3Main.ProductFindWindow+Params";
+				if (flag3)
+				{
+					ProductInformalFindWindow.Params parms2 = new ProductInformalFindWindow.Params("");
+					parms2.IsShowBoxData = false;
+					parms2.IsShowSetData = false;
+					this.fbProduct.Parms = parms2;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The initial fill has no removed items and is skipped. Later office changes reload the
+		/// warehouse list for that office.
+		/// </summary>
+		private void cmbOffice_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			bool flag = e.RemovedItems.Count == 0;
+			if (!flag)
+			{
+				FillComboBoxUtil.Fill(this.cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(int.Parse(this.cmbOffice.SelectedValue.ToString()), ""), FillComboBoxUtil.TopItemType.ALL, null);
+			}
+		}
+
+		private void cmbStoreHouses_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			int count = e.RemovedItems.Count;
+		}
+
+		private void cmbProductCategory_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			int count = e.RemovedItems.Count;
+		}
+
+		/// <summary>
+		/// Deletes the selected master rows after confirmation. Rows dated on or before the last
+		/// closing date stop the run. Rows processed before that row have already been deleted. The
+		/// grid reloads only if at least one delete succeeded.
+		/// </summary>
+		private void btnDel_Click(object sender, RoutedEventArgs e)
+		{
+			int num = 0;
+			bool flag = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.DEL, false, true, true);
+			if (!flag)
+			{
+				bool flag2 = this.dataGrid1.SelectedItems.Count == 0;
+				if (flag2)
+				{
+					MessageBox.Show(Resources.MSG_DEL_SELECT, GMod.GetApplicationProductName());
+				}
+				else
+				{
+					bool no = MsgBox.ShowYesNo(Resources.Str04967, Resources.Str04968, false) == MessageBoxResult.No;
+					if (no)
+					{
+						this.dataGrid1.Focus();
+					}
+					else
+					{
+						ProgressDialog progressDialog = null;
+						bool flag3 = this.dataGrid1.SelectedItems.Count > 1;
+						if (flag3)
+						{
+							progressDialog = new ProgressDialog();
+							progressDialog.Show(base.Owner, Resources.Str04026, (double)this.dataGrid1.SelectedItems.Count);
+						}
+						foreach (object obj in this.dataGrid1.SelectedItems)
+						{
+							DataRowView dataRowView = (DataRowView)obj;
+							bool flag4 = DateTime.Compare((DateTime)dataRowView["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0;
+							if (flag4)
+							{
+								MessageBox.Show(Resources.Str06698 + "\n" + Resources.Str06699, GMod.GetApplicationProductName());
+								bool flag5 = progressDialog != null;
+								if (flag5)
+								{
+									progressDialog.Close();
+								}
+								return;
+							}
+							bool flag6 = this.RecDelete(dataRowView);
+							if (flag6)
+							{
+								num++;
+							}
+							bool flag7 = progressDialog != null;
+							if (flag7)
+							{
+								progressDialog.Increase();
+							}
+						}
+						bool flag8 = progressDialog != null;
+						if (flag8)
+						{
+							progressDialog.Close();
+						}
+						bool flag9 = num > 0;
+						if (flag9)
+						{
+							FloatMsg.Show("총 " + this.dataGrid1.SelectedItems.Count + "건 중 " + num + "건 삭제성공", false, 1000);
+							this.RefreshSheet(true);
+						}
+						else
+						{
+							FloatMsg.Show(Resources.Str08336, false, 1000);
+						}
+						this.dataGrid1.Focus();
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Inserts or updates one master row. Returns false without saving when the product or
+		/// warehouse is not set. It returns true otherwise, even if the database call itself fails.
+		/// Whether to insert or update depends on a database lookup of midx, not on the row state.
+		/// An empty midx is looked up as 0.
+		/// </summary>
+		private bool RecSave(DataRow _CurrentRow, string _sField, bool _bSerialUpdateYn = false, int _iReturnType = 0, string _sDelKeys = "", double dPlusReturnQty = 0.0)
+		{
+			DateTime dateTime = (DateTime)_CurrentRow["dealdate"];
+			bool flag = !this.IsDate(dateTime.ToString("yyyy-MM-dd"));
+			bool result;
+			if (flag)
+			{
+				MessageBox.Show(Resources.Str04719, GMod.GetApplicationProductName());
+				result = false;
+			}
+			else
+			{
+				bool flag2 = _CurrentRow["pcode"].ToString() == string.Empty;
+				if (flag2)
+				{
+					result = false;
+				}
+				else
+				{
+					bool flag3 = int.Parse(_CurrentRow["scode"].ToString()) == 0;
+					if (flag3)
+					{
+						result = false;
+					}
+					else
+					{
+						string text = (_CurrentRow["midx"] == null || !(_CurrentRow["midx"].ToString() != string.Empty)) ? "0" : _CurrentRow["midx"].ToString();
+						string filterExpression = string.Format("midx = {0}", text);
+						bool flag4 = GVar.Db.GetRowCount("makelist_m", filterExpression, false) > 0;
+						if (flag4)
+						{
+							_CurrentRow["data_updater"] = GVar.LoginUser.UserCode;
+							bool flag5 = this.m_dbMst.UpdateRow(_CurrentRow, false);
+							if (flag5)
+							{
+								// Quantity edits rescale every saved detail line, because material
+								// use is proportional to output.
+								bool flag6 = _sField == "qty_box" || _sField == "qty_ea" || _sField == "qty" || _sField == "qty_bowl" || _sField == "badqty" || _sField == "recyleqty";
+								if (flag6)
+								{
+									this.ChangeRawQty((double)_CurrentRow["qty"], (double)_CurrentRow["badqty"], (double)_CurrentRow["recyleqty"]);
+								}
+								else
+								{
+									// A product change invalidates the bill of materials. The old
+									// detail rows are deleted, the new product's BOM is inserted,
+									// and the detail grid is reloaded.
+									bool flag7 = _sField == "pname";
+									if (flag7)
+									{
+										bool flag8 = this.m_dtTableDet != null;
+										if (flag8)
+										{
+											this.m_dtTableDet.Clear();
+										}
+										this.m_dbMst.DeleteDetail(_CurrentRow);
+										this.m_dtRowMst = _CurrentRow;
+										this.InsertMakeDetail(true);
+										this.RefreshSheet_Det(false);
+									}
+								}
+								bool addonSerialManager = GVar.ConfigDB.AddonSerialManager;
+								if (addonSerialManager)
+								{
+									// Serial records are updated only when the serial dialog
+									// returned a positive return type for this edit.
+									bool flag9 = _bSerialUpdateYn && _iReturnType > 0;
+									if (flag9)
+									{
+										BaseClasses.ModSerial.UpdateSerial(SerialType.MAKEIN, _iReturnType, _sDelKeys, dPlusReturnQty, int.Parse(text), 0);
+									}
+								}
+							}
+						}
+						else
+						{
+							// A new row gets its material lines from the BOM right after insert.
+							// It then becomes a saved row, and a fresh blank row is appended,
+							// whether or not the insert succeeded.
+							bool flag10 = this.m_dbMst.InsertRow(_CurrentRow, false);
+							if (flag10)
+							{
+								this.m_dtRowMst = _CurrentRow;
+								this.InsertMakeDetail(true);
+							}
+							this.AddEmptyRow();
+						}
+						result = true;
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// A row counts as not deleted when it has no midx, when midx is 0 (the blank row), or when
+		/// its serials fail the delete check.
+		/// </summary>
+		private bool RecDelete(DataRowView _rowView)
+		{
+			bool flag = _rowView["midx"] == null || !(_rowView["midx"].ToString() != string.Empty);
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				DataRow row = _rowView.Row;
+				int num = (int)row["midx"];
+				bool flag2 = num == 0;
+				if (flag2)
+				{
+					this.dataGrid1.Focus();
+					result = false;
+				}
+				else
+				{
+					bool flag3 = GVar.ConfigDB.AddonSerialManager && !BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, num, 0);
+					if (flag3)
+					{
+						this.dataGrid1.Focus();
+						result = false;
+					}
+					else
+					{
+						bool flag4 = this.m_dbMst.DeleteRow_New(row, false);
+						result = flag4;
+					}
+				}
+			}
+			return result;
+		}
+
+		private bool IsDate(string date)
+		{
+			return DateTime.TryParse(date, out var _);
+		}
+
+		/// <summary>
+		/// Central save path for the master grid. It first checks quantity rules and reverts the
+		/// cell if they fail. It then computes dependent fields: processing cost, box/bowl/piece
+		/// split and warehouse after an office change. Next it runs serial checks for rows already
+		/// saved. Finally it either inserts (new row, only on a pname change) or updates the row in
+		/// the database. Office and warehouse name edits are skipped here, because their validators
+		/// already wrote the codes.
+		/// </summary>
+		private void dataview_CellValueChanged(object sender, CellValueChangedEventArgs e)
+		{
+			object value = e.Value;
+			if (value == e.OldValue)
+			{
+				return;
+			}
+			bool flag = e.Column.FieldName == "oname" || e.Column.FieldName == "sname";
+			if (!flag)
+			{
+				bool flag2 = false;
+				int num = 0;
+				string text = string.Empty;
+				string fieldName = "scode";
+				string fieldName2 = "sname";
+				double num2 = 0.0;
+				double num3 = 0.0;
+				double num4 = 0.0;
+				double num5 = 0.0;
+				int num6 = 0;
+				int num7 = 0;
+				int num8 = 0;
+				string text2 = string.Empty;
+				double num9 = 0.0;
+				double num10 = 0.0;
+				double num11 = 0.0;
+				double num12 = 0.0;
+				double num13 = 0.0;
+				DataRowView dataRowView = (DataRowView)this.dataGrid1.GetRow(e.RowHandle);
+				DataRow row = ((DataRowView)e.Row).Row;
+				int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
+				bool flag3 = e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty" || e.Column.FieldName == "pcucost" || e.Column.FieldName == "pccost";
+				if (flag3)
+				{
+					bool flag4 = value.ToString() != string.Empty;
+					if (flag4)
+					{
+						// For an unsaved row, quantities may only be typed after office, warehouse
+						// and product are set, in that order. Each missing field reverts the edit
+						// and sends focus to the first tab-stop column.
+						bool flag5 = dataRowView.Row["midx"] == null || dataRowView.Row["midx"].ToString() == "0" || dataRowView.Row["midx"].ToString() == "";
+						if (flag5)
+						{
+							bool flag6 = dataRowView.Row["oname"] == null || dataRowView.Row["oname"].ToString() == "";
+							if (flag6)
+							{
+								MessageBox.Show(Resources.Str08337, Resources.Str01055);
+								dataRowView.Row[e.Column.FieldName] = e.OldValue;
+								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+								return;
+							}
+							bool flag7 = dataRowView.Row["sname"] == null || dataRowView.Row["sname"].ToString() == "";
+							if (flag7)
+							{
+								MessageBox.Show(Resources.Str08338, Resources.Str01055);
+								dataRowView.Row[e.Column.FieldName] = e.OldValue;
+								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+								return;
+							}
+							bool flag8 = dataRowView.Row["pname"] == null || dataRowView.Row["pname"].ToString() == "";
+							if (flag8)
+							{
+								MessageBox.Show(Resources.Str08339, Resources.Str01055);
+								dataRowView.Row[e.Column.FieldName] = e.OldValue;
+								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+								return;
+							}
+						}
+						else if (e.Column.FieldName == "badqty")
+						{
+							// Rules for saved rows: badqty must not exceed qty, and recyleqty must
+							// not exceed badqty. Example: qty 100 allows badqty up to 100; with
+							// badqty 5, recyleqty can be at most 5.
+							bool flag9 = (double)dataRowView.Row["qty"] < double.Parse(value.ToString());
+							if (flag9)
+							{
+								MessageBox.Show(Resources.Str08340, Resources.Str01055);
+								dataRowView.Row[e.Column.FieldName] = e.OldValue;
+								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+								return;
+							}
+							bool flag10 = double.Parse(value.ToString()) < (double)dataRowView.Row["recyleqty"];
+							if (flag10)
+							{
+								MessageBox.Show(Resources.Str08304, Resources.Str01055);
+								dataRowView.Row[e.Column.FieldName] = e.OldValue;
+								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+								return;
+							}
+						}
+						else
+						{
+							bool flag11 = e.Column.FieldName == "recyleqty";
+							if (flag11)
+							{
+								bool flag12 = (double)dataRowView.Row["badqty"] < double.Parse(value.ToString());
+								if (flag12)
+								{
+									MessageBox.Show(Resources.Str08304, Resources.Str01055);
+									dataRowView.Row[e.Column.FieldName] = e.OldValue;
+									this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+									this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+									return;
+								}
+							}
+						}
+					}
+				}
+				// Processing cost = qty * unit processing cost, for example 100 * 3 = 300. It is
+				// recomputed whenever either factor changes.
+				bool flag13 = e.Column.FieldName == "qty" || e.Column.FieldName == "pcucost";
+				if (flag13)
+				{
+					double num14 = GMod.ConvertToDouble(dataRowView.Row["qty"]);
+					double num15 = GMod.ConvertToDouble(dataRowView.Row["pcucost"]);
+					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["pccost"] = num14 * num15;
+				}
+				bool flag14 = e.Column.FieldName == "ocode";
+				if (flag14)
+				{
+					num = StoreHousesTable.GetFirstData(GVar.Db, int.Parse(this.dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out text, false);
+				}
+				bool flag15 = e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl";
+				if (flag15)
+				{
+					bool flag16 = value.ToString() != string.Empty;
+					if (flag16)
+					{
+						bool flag17 = this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString() != string.Empty;
+						if (flag17)
+						{
+							double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
+						}
+						num6 = GMod.ConvertToInt(this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["packqty"].ToString());
+						num7 = GMod.ConvertToInt(this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["bowlpackqty"].ToString());
+						// A box, bowl or piece edit recomputes total qty from the three parts.
+						// When the product has no pack sizes (packqty and bowlpackqty both <= 0),
+						// the piece count alone is the qty. Empty parts count as 0.
+						bool flag18 = e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty_bowl";
+						if (flag18)
+						{
+							bool flag19 = value.ToString() != string.Empty;
+							if (flag19)
+							{
+								bool isBowlUse = GVar.IsBowlUse;
+								if (isBowlUse)
+								{
+									bool flag20 = num6 <= 0 && num7 <= 0;
+									if (flag20)
+									{
+										num2 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
+									}
+									else
+									{
+										string text3 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
+										string text4 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
+										string text5 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString();
+										num3 = ((text3 == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()));
+										num4 = ((text4 == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()));
+										num5 = ((text5 == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString()));
+										GMod.CalculateBoxToQty(num6, num7, num3, num5, num4, out num2);
+									}
+								}
+								else
+								{
+									bool flag21 = num6 <= 0;
+									if (flag21)
+									{
+										num2 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
+									}
+									else
+									{
+										string text6 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
+										string text7 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
+										num3 = ((text6 == string.Empty) ? 0.0 : GMod.ConvertToDouble(this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()));
+										num4 = ((text7 == string.Empty) ? 0.0 : GMod.ConvertToDouble(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()));
+										GMod.CalculateBoxToQty(num6, num3, num4, out num2);
+									}
+								}
+							}
+						}
+						else
+						{
+							// A direct qty edit goes the other way and splits the qty into box,
+							// bowl and piece parts using the product's pack sizes.
+							num2 = double.Parse(value.ToString());
+							bool isBowlUse2 = GVar.IsBowlUse;
+							if (isBowlUse2)
+							{
+								GMod.CalculateQtyToBox(num2, num6, num7, out num3, out num5, out num4);
+							}
+							else
+							{
+								GMod.CalculateQtyToBox(num2, num6, out num3, out num4);
+							}
+						}
+						// The badqty rule applies to the computed qty as well, so shrinking boxes
+						// cannot push qty below the reject count.
+						bool flag22 = num2 < (double)dataRowView.Row["badqty"];
+						if (flag22)
+						{
+							MessageBox.Show(Resources.Str08340, Resources.Str01055);
+							dataRowView.Row[e.Column.FieldName] = e.OldValue;
+							this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+							this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+							return;
+						}
+					}
+				}
+				// Serial checks apply only to rows already saved (midx not 0 or empty) and only
+				// when the serial add-on is enabled.
+				bool flag23 = row["midx"] != null && row["midx"].ToString() != "0" && row["midx"].ToString() != "";
+				if (flag23)
+				{
+					bool flag24 = e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname" || e.Column.FieldName == "box_qty" || e.Column.FieldName == "bowl_qty" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty";
+					if (flag24)
+					{
+						bool flag25 = value.ToString() != string.Empty;
+						if (flag25)
+						{
+							bool flag26 = GVar.ConfigDB.AddonSerialManager && BaseClasses.ModSerial.IsSerialYn(SerialType.MAKEIN, int.Parse(row["midx"].ToString()), 0);
+							if (flag26)
+							{
+								bool flag27 = e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname";
+								if (flag27)
+								{
+									// Office, warehouse or product may change only while none of
+									// this production's serials has been shipped. When one has,
+									// the edit is reverted and the serial report is shown.
+									// Otherwise num8 carries a change code (3 office, 4 warehouse,
+									// 5 product) into RecSave.
+									bool flag29 = BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, int.Parse(row["midx"].ToString()), 0);
+									if (!flag29)
+									{
+										MessageBox.Show("이미 출고된 시리얼번호가 있어서 수정이 불가합니다.", Resources.Str01055);
+										dataRowView.Row[e.Column.FieldName] = e.OldValue;
+										this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+										this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+										this.ShowSerialReport(SerialType.MAKEIN, out num8, out text2, out num9, int.Parse(row["midx"].ToString()), 0, 0, 0.0);
+										return;
+									}
+									flag2 = true;
+									bool flag30 = e.Column.FieldName == "ocode";
+									if (flag30)
+									{
+										num8 = 3;
+									}
+									else
+									{
+										bool flag31 = e.Column.FieldName == "scode";
+										if (flag31)
+										{
+											num8 = 4;
+										}
+										else if (e.Column.FieldName == "pname")
+										{
+											num8 = 5;
+										}
+									}
+								}
+								else
+								{
+									bool flag33 = e.Column.FieldName == "badqty";
+									if (flag33)
+									{
+										num11 = double.Parse(value.ToString());
+										num12 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "recyleqty").ToString());
+										num13 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
+									}
+									else
+									{
+										bool flag34 = e.Column.FieldName == "recyleqty";
+										if (flag34)
+										{
+											num11 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "badqty").ToString());
+											num12 = double.Parse(value.ToString());
+											num13 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
+										}
+										else
+										{
+											num11 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "badqty").ToString());
+											num12 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "recyleqty").ToString());
+											num13 = num2;
+										}
+									}
+									// Quantity the serial dialog must match: qty - badqty +
+									// recyleqty, rounded half away from zero. Example: 100 - 5 + 2
+									// = 97. Cancelling the dialog reverts the edit.
+									num10 = Math.Round(num13 - num11 + num12, MidpointRounding.AwayFromZero);
+									bool flag35 = !this.ShowSerialReport(SerialType.MAKEIN, out num8, out text2, out num9, int.Parse(row["midx"].ToString()), 0, 1, num10);
+									if (flag35)
+									{
+										dataRowView.Row[e.Column.FieldName] = e.OldValue;
+										this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+										this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+										return;
+									}
+									flag2 = true;
+								}
+							}
+						}
+					}
+				}
+				bool flag36 = e.Column.FieldName == "ocode";
+				if (flag36)
+				{
+					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][fieldName] = num;
+					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][fieldName2] = text;
+				}
+				bool flag37 = e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl";
+				if (flag37)
+				{
+					bool flag38 = value.ToString() != string.Empty;
+					if (flag38)
+					{
+						// The split parts are written while the grid is paused. qty is written
+						// only after EndDataUpdate.
+						this.dataGrid1.BeginDataUpdate();
+						bool isBowlUse3 = GVar.IsBowlUse;
+						if (isBowlUse3)
+						{
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = num3;
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_bowl"] = num5;
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = num4;
+						}
+						else
+						{
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = num3;
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = num4;
+						}
+						this.dataGrid1.EndDataUpdate();
+						this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"] = num2;
+					}
+				}
+				// Unsaved row. Without input rights the edit is rolled back. Only a product
+				// (pname) choice saves; edits to other columns wait until a product is picked.
+				bool flag40 = row["midx"] == null || row["midx"].ToString() == "0" || row["midx"].ToString() == "";
+				if (flag40)
+				{
+					bool flag41 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, true);
+					if (flag41)
+					{
+						row.RejectChanges();
+						this.AddNewRow_Det(-1, null);
+						return;
+					}
+					bool flag42 = e.Column.FieldName != "pname";
+					if (flag42)
+					{
+						return;
+					}
+					int num16 = 0;
+					ProgressDialog progressDialog = null;
+					bool flag43 = this.m_prodFindedTable.Rows.Count > 1;
+					if (flag43)
+					{
+						progressDialog = new ProgressDialog();
+						progressDialog.Show(base.Owner, Resources.Str08341, (double)this.m_prodFindedTable.Rows.Count);
+					}
+					// One save per product picked in the multi-select finder. RecSave inserts the
+					// current last row and appends a new blank row. The next product is then
+					// filled into that blank row. The loop ends after m_prodFindedTable.Rows.Count
+					// saves.
+					for (;;)
+					{
+						this.RecSave(this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 1], e.Column.FieldName, false, 0, "", 0.0);
+						num16++;
+						bool flag44 = num16 >= this.m_prodFindedTable.Rows.Count;
+						if (flag44)
+						{
+							break;
+						}
+						listIndexByRowHandle = this.m_dtTableMst.Rows.Count - 1;
+						int rowHandleByListIndex = this.dataGrid1.GetRowHandleByListIndex(listIndexByRowHandle);
+						this.InputProduct(rowHandleByListIndex, this.m_prodFindedTable.Rows[num16], false);
+						bool flag45 = progressDialog != null;
+						if (flag45)
+						{
+							progressDialog.Increase();
+						}
+					}
+					bool flag46 = progressDialog != null;
+					if (flag46)
+					{
+						progressDialog.Close();
+					}
+					FloatMsg.Show(Resources.MSG_SAVE_SUCC, false, 1000);
+				}
+				else
+				{
+					// A pending proposed value is committed first, so UpdateRow sees the new value
+					// rather than the original one.
+					bool flag47 = row.RowState == DataRowState.Unchanged && row.HasVersion(DataRowVersion.Proposed);
+					if (flag47)
+					{
+						row.EndEdit();
+					}
+					bool flag48 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.EDIT, false, true, true);
+					if (flag48)
+					{
+						row.RejectChanges();
+						return;
+					}
+					bool flag49 = this.RecSave(row, e.Column.FieldName, flag2, num8, text2, num9);
+					if (flag49)
+					{
+						FloatMsg.Show(Resources.MSG_SAVE_SUCC, false, 1000);
+					}
+					else
+					{
+						FloatMsg.Show(Resources.MSG_SAVE_FAIL, false, 1000);
+					}
+				}
+				// Marks everything in the grid table as saved, so later RejectChanges calls cannot
+				// undo values already written to the database.
+				this.m_dtTableMst.AcceptChanges();
+			}
+		}
+
+		/// <summary>
+		/// Product selection on a master row needs a warehouse and the row's office must be the
+		/// login office. Existing rows that came from a work order (makeord_midx != 0) cannot
+		/// change product. Only the blank entry row allows picking several products at once. The
+		/// BOM cost cache is reloaded before the finder opens.
+		/// </summary>
+		private void GridColumnPname_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			bool flag = this.dataGrid1.GetFocusedRowCellValue("sname").ToString() == string.Empty;
+			if (flag)
+			{
+				MessageBox.Show(Resources.Str04986, GMod.GetApplicationProductName());
+				this.dataGrid1.View.HideEditor();
+				bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
+				if (isEnterKeyPressed)
+				{
+					this.dataGrid1.StayCurrentCell(e);
+				}
+				return;
+			}
+			bool flag2 = this.dataGrid1.GetFocusedRowCellValue("ocode").ToString() != GVar.LoginUser.OfficeCodeStr;
+			if (flag2)
+			{
+				MessageBox.Show(Resources.Str04985, GMod.GetApplicationProductName());
+				this.dataGrid1.View.HideEditor();
+				bool isEnterKeyPressed2 = this.dataGrid1.IsEnterKeyPressed;
+				if (isEnterKeyPressed2)
+				{
+					this.dataGrid1.StayCurrentCell(e);
+				}
+				return;
+			}
+			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
+			bool flag3 = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
+			bool flag4 = flag3 && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
+			if (flag4)
+			{
+				MessageBox.Show(Resources.Str08342, Resources.Str01055);
+				this.dataGrid1.View.HideEditor();
+				return;
+			}
+			this.RefreshBomList();
+			bool flag5 = bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False"));
+			if (flag5)
+			{
+				ProductDalvazoFindWindow.Params parms = new ProductDalvazoFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+				parms.IsShowBoxData = false;
+				parms.IsGetByBarCode = true;
+				parms.Ocode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["ocode"]);
+				parms.Scode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["scode"]);
+				bool addonProductSet = GVar.ConfigDB.AddonProductSet;
+				if (addonProductSet)
+				{
+					// With product sets at type 0, an existing row may not take a set product.
+					parms.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
+					parms.IsProdSetMulti = true;
+				}
+				parms.IsAllowMultiSelect = !flag3;
+				IFindBox find = new ProductTable.DataFind();
+				this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find, parms, Window.GetWindow(this));
+			}
+			else
+			{
+				bool flag6 = !bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"));
+				if (flag6)
+				{
+					ProductFindWindow.Params parms2 = new ProductFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+					parms2.IsShowBoxData = false;
+					parms2.IsGetByBarCode = true;
+					parms2.Ocode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["ocode"]);
+					parms2.Scode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["scode"]);
+					bool addonProductSet2 = GVar.ConfigDB.AddonProductSet;
+					if (addonProductSet2)
+					{
+						parms2.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
+						parms2.IsProdSetMulti = true;
+					}
+					parms2.IsAllowMultiSelect = !flag3;
+					IFindBox find2 = new ProductTable.DataFind();
+					this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find2, parms2, Window.GetWindow(this));
+				}
+				else
+				{
+					ProductInformalFindWindow.Params parms3 = new ProductInformalFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+					parms3.IsShowBoxData = false;
+					parms3.IsGetByBarCode = true;
+					parms3.Ocode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["ocode"]);
+					parms3.Scode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["scode"]);
+					bool addonProductSet3 = GVar.ConfigDB.AddonProductSet;
+					if (addonProductSet3)
+					{
+						parms3.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
+						parms3.IsProdSetMulti = true;
+					}
+					parms3.IsAllowMultiSelect = !flag3;
+					IFindBox find3 = new ProductTable.DataFind();
+					this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find3, parms3, Window.GetWindow(this));
+				}
+			}
+			bool isFound = this.m_prodFindedTable != null && this.m_prodFindedTable.Rows.Count > 0;
+			if (isFound)
+			{
+				listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
+				this.InputProduct(listIndexByRowHandle, this.m_prodFindedTable.Rows[0], true);
+				return;
+			}
+			this.dataGrid1.View.HideEditor();
+			bool isEnterKeyPressed5 = this.dataGrid1.IsEnterKeyPressed;
+			if (isEnterKeyPressed5)
+			{
+				this.dataGrid1.StayCurrentCell(e);
+			}
+		}
+
+		/// <summary>
+		/// Fills product fields into a master row. An existing row keeps its qty. The blank row
+		/// keeps a typed qty when it is non-zero, and otherwise takes the finder's qty. Box, bowl
+		/// and piece are split from that qty. The outsourcing fields are then set according to the
+		/// row's make type.
+		/// </summary>
+		private bool InputProduct(int _listindex, DataRow _prodFindedRow, bool _isActiveEditor)
+		{
+			DataRow dataRow = this.m_dtTableMst.Rows[_listindex];
+			bool flag = _listindex != this.m_dtTableMst.Rows.Count - 1;
+			this.dataGrid1.BeginDataUpdate();
+			dataRow["pcode"] = _prodFindedRow["code"];
+			dataRow["pcode1"] = _prodFindedRow["code1"];
+			dataRow["pnorm"] = _prodFindedRow["norm"];
+			dataRow["pcode2"] = _prodFindedRow["code2"];
+			dataRow["pce_bcode1"] = _prodFindedRow["pce_bcode1"];
+			double num = 1.0;
+			bool flag2 = flag;
+			if (flag2)
+			{
+				num = (double)dataRow["qty"];
+			}
+			else
+			{
+				bool flag3 = dataRow["qty"] != DBNull.Value && GMod.ConvertDbToDouble(dataRow["qty"]) != 0.0;
+				if (flag3)
+				{
+					num = (double)dataRow["qty"];
+				}
+				else
+				{
+					num = Convert.ToDouble(_prodFindedRow["qty"]);
+				}
+			}
+			int num2 = (int)_prodFindedRow["packqty"];
+			int iBowlPackQty = (int)_prodFindedRow["bowlpackqty"];
+			double num3;
+			double num4;
+			double num5;
+			GMod.CalculateQtyToBox(num, num2, iBowlPackQty, out num3, out num4, out num5);
+			dataRow["qty_box"] = num3;
+			dataRow["qty_bowl"] = num4;
+			dataRow["qty_ea"] = num5;
+			dataRow["qty"] = num;
+			bool isActiveEditor = _isActiveEditor;
+			// While the editor is open, the name goes through the editor so the cell commit writes
+			// it. Otherwise it is written to the row directly.
+			if (isActiveEditor)
+			{
+				this.dataGrid1.View.ActiveEditor.EditValue = _prodFindedRow["name"];
+			}
+			else
+			{
+				dataRow["pname"] = _prodFindedRow["name"];
+			}
+			dataRow["packqty"] = _prodFindedRow["packqty"];
+			dataRow["bowlpackqty"] = _prodFindedRow["bowlpackqty"];
+			this.GetMakePriceOrdCCode(_listindex, dataRow["maketype"].ToString());
+			this.dataGrid1.EndDataUpdate();
+			return true;
+		}
+
+		/// <summary>
+		/// Returns the unit cost used for a product made here. When the purchase-price checkbox is
+		/// on, the cost is the office's buyprice from product_d. Otherwise it is a
+		/// first-in-first-out average over stock lots in the given warehouse, and buyprice covers
+		/// any shortfall. The formula is written into m_bigo as text.
+		/// </summary>
+		public double GetBuyPrice(string _pcode, string _scode_o, DateTime _dealdate, double _qnt = 0.0, int _nidx = 0)
+		{
+			double num = 0.0;
+			string text = string.Empty;
+			this.m_bigo = string.Empty;
+			text = " SELECT buyprice FROM product_d WHERE pcode = " + _pcode + " AND ocode = " + GVar.LoginUser.OfficeCode.ToString();
+			DataRow dataRow = GVar.Db.GetDataRow(text);
+			bool flag = dataRow != null;
+			if (flag)
+			{
+				bool flag2 = this.chkSetBuyPrice.IsChecked == true;
+				if (flag2)
+				{
+					num = (double)dataRow[0];
+				}
+				else
+				{
+					// Lots come from ModProdCalc. The date passed is one day after the deal date.
+					// Only lots in warehouse _scode_o with a positive qty are used, taken in midx,
+					// seq order.
+					DataTable prodCalc_FiFo = BaseClasses.ModProdCalc.GetProdCalc_FiFo(_dealdate.AddDays(1.0), GVar.LoginUser.OfficeCode, _pcode, _nidx, false);
+					bool flag3 = prodCalc_FiFo.Rows.Count > 0;
+					if (flag3)
+					{
+						DataRow[] array = prodCalc_FiFo.Select(" scode = " + _scode_o + " AND qty > 0 ", " midx, seq ");
+						// When the first lot alone holds the whole quantity, its price is returned
+						// as it is, with no averaging or rounding. For example, 10 needed from a
+						// lot of 12 at 100 gives 100, and m_bigo reads " (10 * 100)".
+						bool flag4 = array.Length != 0 && double.Parse(array[0]["qty"].ToString()) >= _qnt;
+						if (flag4)
+						{
+							num = double.Parse(array[0]["price"].ToString());
+							this.m_bigo = string.Concat(new string[]
+							{
+								this.m_bigo,
+								" (",
+								_qnt.ToString(),
+								" * ",
+								array[0]["price"].ToString(),
+								")"
+							});
+							return num;
+						}
+						// num2 is the quantity still to cover. Each lot adds a (quantity taken,
+						// price) pair. A lot is taken whole while it fits; the lot that crosses
+						// the remaining amount adds only the remainder. Example for 10 needed:
+						// lots 4@100 and 5@120 are taken whole, then 1 is taken from a 3@130 lot.
+						// Later lots add pairs with quantity 0, which add nothing to the total.
+						double num2 = _qnt;
+						List<double[]> list = new List<double[]>();
+						foreach (DataRow dataRow2 in array)
+						{
+							double num3 = double.Parse(dataRow2["qty"].ToString());
+							bool flag5 = num2 < num3;
+							if (flag5)
+							{
+								bool flag6 = num2 - num3 >= 0.0;
+								if (flag6)
+								{
+									num2 -= num3;
+									double[] item = new double[]
+									{
+										num3,
+										double.Parse(dataRow2["price"].ToString())
+									};
+									list.Add(item);
+								}
+								else
+								{
+									double[] item2 = new double[]
+									{
+										num2,
+										double.Parse(dataRow2["price"].ToString())
+									};
+									list.Add(item2);
+									num2 = 0.0;
+								}
+							}
+							else
+							{
+								bool flag7 = num2 - num3 >= 0.0;
+								if (flag7)
+								{
+									num2 -= num3;
+									double[] item3 = new double[]
+									{
+										num3,
+										double.Parse(dataRow2["price"].ToString())
+									};
+									list.Add(item3);
+								}
+							}
+						}
+						// Stock in the lots ran out before the quantity was covered. The rest is
+						// priced at the product_d buyprice.
+						bool flag8 = num2 > 0.0;
+						if (flag8)
+						{
+							double[] item4 = new double[]
+							{
+								num2,
+								(double)dataRow[0]
+							};
+							list.Add(item4);
+						}
+						double num4 = 0.0;
+						foreach (double[] array3 in list)
+						{
+							double num5 = double.Parse(array3[0].ToString());
+							double num6 = double.Parse(array3[1].ToString());
+							this.m_bigo = string.Concat(new string[]
+							{
+								this.m_bigo,
+								" (",
+								num5.ToString(),
+								" * ",
+								num6.ToString(),
+								") + "
+							});
+							// Weighted total. In the example above it is 4*100 + 5*120 + 1*130 =
+							// 1130.
+							num4 += num5 * num6;
+						}
+						bool flag9 = this.m_bigo.Length > 0;
+						if (flag9)
+						{
+							// Removes the trailing " + " (3 characters) left by the last pair.
+							this.m_bigo = this.m_bigo.Substring(0, this.m_bigo.Length - 3);
+						}
+						bool flag10 = num4 > 0.0;
+						if (flag10)
+						{
+							// Average unit cost, rounded to the price decimal setting. In the
+							// example, 1130 / 10 = 113. If _qnt is 0 the first-lot branch has
+							// already returned, because any positive lot qty is >= 0.
+							num = Math.Round(num4 / _qnt, GVar.ConfigDB.OptPriceDecNum);
+						}
+					}
+					// No usable lot price was found, or the total was 0. Fall back to buyprice so
+					// the cost is never left at 0 while a product_d row exists.
+					bool flag11 = num == 0.0;
+					if (flag11)
+					{
+						num = (double)dataRow[0];
+					}
+				}
+			}
+			return num;
+		}
+
+		/// <summary>
+		/// Rows from a work order keep their warehouse. The finder is limited to the row's office.
+		/// </summary>
+		private void GridColumnSname_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
+			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
+			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
+			if (flag2)
+			{
+				MessageBox.Show("작업지시에서 넘어온 자료는 창고를 수정할 수 없습니다.", Resources.Str01055);
+				this.dataGrid1.View.HideEditor();
+			}
+			else
+			{
+				StoreHousesFindWindow.Params parms = new StoreHousesFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+				parms.Ocode = (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["ocode"];
+				DataRow dataRow = TableBase.ShowFindWindow(new StoreHousesTable.DataFind(), parms, Window.GetWindow(this));
+				bool flag3 = dataRow != null;
+				if (flag3)
+				{
+					this.dataGrid1.View.ActiveEditor.EditValue = dataRow["name"];
+					this.dataGrid1.SetFocusedRowCellValue("scode", dataRow["code"]);
+				}
+				else
+				{
+					this.dataGrid1.View.HideEditor();
+					bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
+					if (isEnterKeyPressed)
+					{
+						this.dataGrid1.StayCurrentCell(e);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Rows from a work order keep their office. The chosen office's code is written to ocode,
+		/// which triggers the warehouse reset in CellValueChanged.
+		/// </summary>
+		private void GridColumnOname_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
+			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
+			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
+			if (flag2)
+			{
+				MessageBox.Show("작업지시에서 넘어온 자료는 사업장을 수정할 수 없습니다.", Resources.Str01055);
+				this.dataGrid1.View.HideEditor();
+			}
+			else
+			{
+				OfficesFindWindow.Params parms = new OfficesFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+				DataRow dataRow = TableBase.ShowFindWindow(new OfficesTable.DataFind(), parms, Window.GetWindow(this));
+				bool flag3 = dataRow != null;
+				if (flag3)
+				{
+					this.dataGrid1.View.ActiveEditor.EditValue = dataRow["comp_name"];
+					this.dataGrid1.SetFocusedRowCellValue("ocode", dataRow["code"]);
+				}
+				else
+				{
+					this.dataGrid1.View.HideEditor();
+					bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
+					if (isEnterKeyPressed)
+					{
+						this.dataGrid1.StayCurrentCell(e);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Pins the blank entry row (list index Count-1) to the bottom in both sort directions. The
+		/// result is flipped per direction so it stays last whether ascending or descending. All
+		/// other pairs fall back to the grid's default comparison.
+		/// </summary>
+		private void dataGrid1_CustomColumnSort(object sender, CustomColumnSortEventArgs e)
+		{
+			int num = this.m_dtTableMst.Rows.Count - 1;
+			e.Handled = true;
+			bool flag = e.ListSourceRowIndex1 == num;
+			if (flag)
+			{
+				e.Result = ((e.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending) ? 1 : (-1));
+			}
+			else
+			{
+				bool flag2 = e.ListSourceRowIndex2 == num;
+				if (flag2)
+				{
+					e.Result = ((e.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending) ? (-1) : 1);
+				}
+				else
+				{
+					e.Handled = false;
+				}
+			}
+		}
+
+		/// <summary>
+		/// An empty date is replaced with today, and the cell is marked as handled.
+		/// </summary>
+		private void col_dealdate_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			bool flag = e.Value == null || e.Value.ToString() == string.Empty;
+			if (flag)
+			{
+				MessageBox.Show(Resources.Str04973, GMod.GetApplicationProductName());
+				this.dataGrid1.View.ActiveEditor.EditValue = DateTime.Today;
+				e.Handled = true;
+			}
+		}
+
+		/// <summary>
+		/// Enter-key navigation. Columns that are not tab stops are skipped. Leaving the last tab
+		/// stop moves to the next row's product column. Focus goes to fbProduct and back to the
+		/// grid, and after 100 ms the editor opens if the grid has not opened one.
+		/// </summary>
+		private void dataGrid1_CurrentColumnChanged(object sender, CurrentColumnChangedEventArgs e)
+		{
+			bool isInitialized = base.IsInitialized;
+			if (isInitialized)
+			{
+				bool flag = e.NewColumn == null || e.OldColumn == null;
+				if (!flag)
+				{
+					bool flag2 = !Keyboard.IsKeyDown(Key.Return) && !this.dataGrid1.IsEnterKeyPressed;
+					if (!flag2)
+					{
+						bool flag3 = !this.IsTabStopColumn(e.NewColumn.FieldName);
+						if (flag3)
+						{
+							bool flag4 = e.OldColumn.FieldName == this.m_gridTabStops[this.m_gridTabStops.Length - 1];
+							if (flag4)
+							{
+								this.dataGrid1.View.FocusedRowHandle += 1;
+								this.dataGrid1.CurrentColumn = ((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pname"];
+								this.fbProduct.Focus();
+								this.dataGrid1.View.Focus();
+								DispatcherTimer timer = new DispatcherTimer
+								{
+									Interval = TimeSpan.FromMilliseconds(100.0)
+								};
+								timer.Start();
+								timer.Tick += delegate(object sender2, EventArgs args)
+								{
+									timer.Stop();
+									bool flag5 = this.dataview.ActiveEditor == null;
+									if (flag5)
+									{
+										this.dataview.ShowEditor();
+									}
+								};
+							}
+							else
+							{
+								this.dataview.MoveNextCell();
+								this.dataview.ShowEditor();
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Events with no RoutedEvent are ignored. A new focused master row loads its detail lines
+		/// without creating BOM lines.
+		/// </summary>
+		private void dataGrid1_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
+		{
+			bool flag = e.RoutedEvent == null;
+			if (!flag)
+			{
+				DataRowView dataRowView = e.NewItem as DataRowView;
+				bool flag2 = dataRowView == null;
+				if (flag2)
+				{
+					this.m_dtRowMst = null;
+				}
+				else
+				{
+					this.m_dtRowMst = dataRowView.Row;
+					this.RefreshSheet_Det(false);
+				}
+			}
+		}
+
+		private void ButtonEditSettings_DefaultButtonClick(object sender, RoutedEventArgs e)
+		{
+			base.Dispatcher.BeginInvoke(new Action(this.CellButtonClick), new object[0]);
+		}
+
+		/// <summary>
+		/// The cell button uses the same change trick as Enter. The editor is then closed and
+		/// reopened so the validation runs. It is queued on the dispatcher so it runs after the
+		/// click finishes.
+		/// </summary>
+		private void CellButtonClick()
+		{
+			bool flag = this.dataGrid1.View.ActiveEditor == null;
+			if (!flag)
+			{
+				bool flag2 = this.dataGrid1.View.ActiveEditor.EditValue == null || this.dataGrid1.View.ActiveEditor.EditValue.ToString() == string.Empty;
+				if (flag2)
+				{
+					this.dataGrid1.View.ActiveEditor.EditValue = 1;
+				}
+				this.dataGrid1.View.ActiveEditor.EditValue = string.Empty;
+				this.dataGrid1.View.CloseEditor();
+				this.dataGrid1.View.ShowEditor();
+			}
+		}
+
+		private void chkSetBuyPrice_Click(object sender, RoutedEventArgs e)
+		{
+			this.m_cfgForm.SetValue("원가계산시 매입가적용", this.chkSetBuyPrice.IsChecked.ToString());
+		}
+
+		/// <summary>
+		/// Opening the editor on focus lets the user type right away. The flag keeps ShowingEditor
+		/// from showing its notice for this automatic attempt.
+		/// </summary>
+		private void dataview_GotFocus(object sender, RoutedEventArgs e)
+		{
+			bool flag = this.m_dtTableMst != null && this.m_dtTableMst.Rows.Count >= 1 && this.dataview.ActiveEditor == null;
+			if (flag)
+			{
+				this.m_bShowEditorNo = true;
+				this.dataview.ShowEditor();
+				this.m_bShowEditorNo = false;
+			}
+		}
+
+		private void dataview_ShownEditor(object sender, EditorEventArgs e)
+		{
+			DataRowView rowView = (DataRowView)e.Row;
+			base.Dispatcher.BeginInvoke(new Action(delegate()
+			{
+				e.Editor.SelectAll();
+			}), new object[0]);
+		}
+
+		/// <summary>
+		/// Box and bowl cells cannot be edited for products without those pack sizes. BOM type and
+		/// BOM revision can be edited only on the blank row (midx 0), because they decide which
+		/// material lines were created. m_bShowEditorNo hides the notice when the editor opens
+		/// automatically on focus.
+		/// </summary>
+		private void dataview_ShowingEditor(object sender, ShowingEditorEventArgs e)
+		{
+			DataRowView dataRowView = (DataRowView)e.Row;
+			bool flag = e.Column == this.col_box_qty;
+			if (flag)
+			{
+				bool flag2 = dataRowView["packqty"] == DBNull.Value || (int)dataRowView["packqty"] == 0;
+				if (flag2)
+				{
+					e.Cancel = true;
+				}
+			}
+			else
+			{
+				bool flag3 = e.Column == this.col_bowl_qty;
+				if (flag3)
+				{
+					bool flag4 = dataRowView["bowlpackqty"] == DBNull.Value || (int)dataRowView["bowlpackqty"] == 0;
+					if (flag4)
+					{
+						e.Cancel = true;
+					}
+				}
+				else
+				{
+					bool flag5 = e.Column == this.col_bomtype;
+					if (flag5)
+					{
+						bool flag6 = dataRowView["midx"] == DBNull.Value || (int)dataRowView["midx"] != 0;
+						if (flag6)
+						{
+							e.Cancel = true;
+							bool flag7 = !this.m_bShowEditorNo;
+							if (flag7)
+							{
+								FloatMsg.Show(Resources.Str08245, false, 1000);
+							}
+						}
+					}
+					else
+					{
+						bool flag8 = e.Column == this.col_bomtype_seq;
+						if (flag8)
+						{
+							bool flag9 = dataRowView["midx"] == DBNull.Value || (int)dataRowView["midx"] != 0;
+							if (flag9)
+							{
+								e.Cancel = true;
+								bool flag10 = !this.m_bShowEditorNo;
+								if (flag10)
+								{
+									FloatMsg.Show(Resources.Str08245, false, 1000);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// A null tab-stop list makes every column a tab stop. The box and bowl columns also drop
+		/// out for products without those pack sizes, so Enter skips cells that cannot be edited.
+		/// </summary>
+		private bool IsTabStopColumn(string _fieldName)
+		{
+			bool result;
+			bool flag = this.m_gridTabStops == null;
+			if (flag)
+			{
+				result = true;
+			}
+			else
+			{
+				bool flag2 = this.m_gridTabStops.Contains(_fieldName);
+				if (flag2)
+				{
+					bool flag3 = _fieldName == "qty_box";
+					if (flag3)
+					{
+						DataRowView dataRowView = (DataRowView)this.dataGrid1.GetFocusedRow();
+						bool flag4 = dataRowView["packqty"] == DBNull.Value || (int)dataRowView["packqty"] == 0;
+						if (flag4)
+						{
+							flag2 = false;
+						}
+					}
+					else
+					{
+						bool flag5 = _fieldName == "qty_bowl";
+						if (flag5)
+						{
+							DataRowView dataRowView2 = (DataRowView)this.dataGrid1.GetFocusedRow();
+							bool flag6 = dataRowView2["bowlpackqty"] == DBNull.Value || (int)dataRowView2["bowlpackqty"] == 0;
+							if (flag6)
+							{
+								flag2 = false;
+							}
+						}
+					}
+				}
+				result = flag2;
+			}
+			return result;
+		}
+
+		public void SetResult()
+		{
+			this.RefreshSheet(false);
+		}
+
+		/// <summary>
+		/// Display-only columns. Real production = qty - badqty + recyleqty (100 - 5 + 2 = 97).
+		/// Amount = (qty - badqty) * price ((100 - 5) * 10 = 950). Total production amount = (qty -
+		/// badqty) * (price + pcucost) ((100 - 5) * (10 + 3) = 1235). Rows with key &lt;= 0,
+		/// including the blank row, get no values.
+		/// </summary>
+		private void dataGrid1_CustomUnboundColumnData(object sender, GridColumnDataEventArgs e)
+		{
+			bool isSetData = e.IsSetData;
+			if (!isSetData)
+			{
+				bool flag = e.Column == this.col_belnenor_type_name;
+				if (flag)
+				{
+					string text = string.Empty;
+					bool flag2 = e.GetListSourceFieldValue("belnenor_type") != DBNull.Value;
+					if (flag2)
+					{
+						int num = Convert.ToInt32(e.GetListSourceFieldValue("belnenor_type"));
+						int num2 = num;
+						if (num2 != 0)
+						{
+							if (num2 != 1)
+							{
+								if (num2 == 2)
+								{
+									text = "문틀";
+								}
+								else
+								{
+									text = "";
+								}
+							}
+							else
+							{
+								text = "문짝";
+							}
+						}
+						else
+						{
+							text = "일반";
+						}
+					}
+					e.Value = text;
+				}
+				else
+				{
+					bool flag3 = (int)e.GetListSourceFieldValue(this.m_dbMst.KeyField) <= 0;
+					if (!flag3)
+					{
+						bool flag4 = e.Column == this.col_realmqty;
+						if (flag4)
+						{
+							double num3 = 0.0;
+							double num4 = 0.0;
+							double num5 = 0.0;
+							num3 = (double)e.GetListSourceFieldValue("qty");
+							num4 = (double)e.GetListSourceFieldValue("badqty");
+							num5 = (double)e.GetListSourceFieldValue("recyleqty");
+							e.Value = num3 - num4 + num5;
+						}
+						bool flag5 = e.Column == this.col_price_tot;
+						if (flag5)
+						{
+							double num6 = 0.0;
+							double num7 = 0.0;
+							double num8 = 0.0;
+							num6 = (double)e.GetListSourceFieldValue("qty");
+							num7 = (double)e.GetListSourceFieldValue("badqty");
+							num8 = (double)e.GetListSourceFieldValue("price");
+							e.Value = (num6 - num7) * num8;
+						}
+						bool flag6 = e.Column == this.col_totprodamt;
+						if (flag6)
+						{
+							double num9 = 0.0;
+							double num10 = 0.0;
+							double num11 = 0.0;
+							double num12 = 0.0;
+							num9 = (double)e.GetListSourceFieldValue("qty");
+							num10 = (double)e.GetListSourceFieldValue("badqty");
+							num11 = (double)e.GetListSourceFieldValue("price");
+							num12 = (double)e.GetListSourceFieldValue("pcucost");
+							e.Value = (num9 - num10) * (num11 + num12);
+						}
+					}
+				}
+			}
+		}
+
+		private void dataGrid2_CustomUnboundColumnData(object sender, GridColumnDataEventArgs e)
+		{
+			bool isSetData = e.IsSetData;
+			if (!isSetData)
+			{
+				// Rows with key <= 0 show no process name.
+				bool flag = (int)e.GetListSourceFieldValue(this.m_dbDet.KeyField2) <= 0;
+				if (!flag)
+				{
+					bool flag2 = e.Column == this.col2_make_type_name;
+					if (flag2)
+					{
+						string text = string.Empty;
+						bool flag3 = e.GetListSourceFieldValue("make_type") != DBNull.Value;
+						if (flag3)
+						{
+							int num = Convert.ToInt32(e.GetListSourceFieldValue("make_type"));
+							int num2 = num;
+							if (num2 != 0)
+							{
+								if (num2 != 1)
+								{
+									if (num2 != 2)
+									{
+										if (num2 == 3)
+										{
+											text = "열처리";
+										}
+										else
+										{
+											text = "";
+										}
+									}
+									else
+									{
+										text = "조립";
+									}
+								}
+								else
+								{
+									text = "절곡";
+								}
+							}
+							else
+							{
+								text = "절단";
+							}
+						}
+						e.Value = text;
+					}
+				}
+			}
+		}
+
+		private void dataGrid2_CurrentColumnChanged(object sender, CurrentColumnChangedEventArgs e)
+		{
+			bool isInitialized = base.IsInitialized;
+			if (isInitialized)
+			{
+				bool flag = !Keyboard.IsKeyDown(Key.Return) && !this.dataGrid2.IsEnterKeyPressed;
+				if (!flag)
+				{
+					bool flag2 = !this.IsTabStopColumn(e.NewColumn.FieldName);
+					if (flag2)
+					{
+						this.tableView2.MoveNextCell();
+					}
+				}
+			}
+		}
+
+		private void GridColumn2_Oname_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			OfficesFindWindow.Params parms = new OfficesFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+			DataRow dataRow = TableBase.ShowFindWindow(new OfficesTable.DataFind(), parms, Window.GetWindow(this));
+			bool flag = dataRow != null;
+			if (flag)
+			{
+				int listIndexByRowHandle = this.dataGrid2.GetListIndexByRowHandle(e.RowHandle);
+				this.m_dtTableDet.Rows[listIndexByRowHandle]["ocode"] = dataRow["code"];
+				this.dataGrid2.View.ActiveEditor.EditValue = dataRow["comp_name"];
+			}
+			else
+			{
+				this.dataGrid2.View.HideEditor();
+				bool isEnterKeyPressed = this.dataGrid2.IsEnterKeyPressed;
+				if (isEnterKeyPressed)
+				{
+					this.dataGrid2.StayCurrentCell(e);
+				}
+			}
+		}
+
+		private void ButtonEditSettings2_DefaultButtonClick(object sender, RoutedEventArgs e)
+		{
+			base.Dispatcher.BeginInvoke(new Action(this.CellButtonClick2), new object[0]);
+		}
+
+		private void CellButtonClick2()
+		{
+			bool flag = this.dataGrid2.View.ActiveEditor == null;
+			if (!flag)
+			{
+				bool flag2 = this.dataGrid2.View.ActiveEditor.EditValue == null || this.dataGrid2.View.ActiveEditor.EditValue.ToString() == string.Empty;
+				if (flag2)
+				{
+					this.dataGrid2.View.ActiveEditor.EditValue = 1;
+				}
+				this.dataGrid2.View.ActiveEditor.EditValue = string.Empty;
+				this.dataGrid2.View.CloseEditor();
+				this.dataGrid2.View.ShowEditor();
+			}
+		}
+
+		/// <summary>
+		/// A detail product may not be the master's own product, and may not already appear in this
+		/// production's stored detail lines.
+		/// </summary>
+		private void GridColumn2_Pname_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			DataRowView dataRowView = (DataRowView)e.Row;
+			int listIndexByRowHandle = this.dataGrid2.GetListIndexByRowHandle(e.RowHandle);
+			int count = this.m_dtTableDet.Rows.Count;
+			bool flag = bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False"));
+			if (flag)
+			{
+				ProductDalvazoFindWindow.Params parms = new ProductDalvazoFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+				parms.IsAllowProdAddNew = false;
+				parms.BizMode = BizMode.SALE;
+				parms.Ocode = (int)this.m_dtRowMst["ocode"];
+				parms.Scode = GVar.LoginUser.StoreHouseCode;
+				IFindBox find = new ProductTable.DataFind();
+				this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find, parms, Window.GetWindow(this));
+			}
+			else
+			{
+				bool flag2 = !bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"));
+				if (flag2)
+				{
+					ProductFindWindow.Params parms2 = new ProductFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+					parms2.IsAllowProdAddNew = false;
+					parms2.BizMode = BizMode.SALE;
+					parms2.Ocode = (int)this.m_dtRowMst["ocode"];
+					parms2.Scode = GVar.LoginUser.StoreHouseCode;
+					IFindBox find2 = new ProductTable.DataFind();
+					this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find2, parms2, Window.GetWindow(this));
+				}
+				else
+				{
+					ProductInformalFindWindow.Params parms3 = new ProductInformalFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+					parms3.IsAllowProdAddNew = false;
+					parms3.BizMode = BizMode.SALE;
+					parms3.Ocode = (int)this.m_dtRowMst["ocode"];
+					parms3.Scode = GVar.LoginUser.StoreHouseCode;
+					IFindBox find3 = new ProductTable.DataFind();
+					this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find3, parms3, Window.GetWindow(this));
+				}
+			}
+			bool flag3 = this.m_prodFindedTable != null && this.m_prodFindedTable.Rows.Count > 0;
+			if (flag3)
+			{
+				bool flag4 = this.m_prodFindedTable.Rows[0]["code"].ToString() == this.m_dtRowMst["pcode"].ToString();
+				if (flag4)
+				{
+					MessageBox.Show(Resources.Str08234, Resources.Str01055);
+					this.dataGrid2.View.HideEditor();
+					bool isEnterKeyPressed = this.dataGrid2.IsEnterKeyPressed;
+					if (isEnterKeyPressed)
+					{
+						this.dataGrid2.StayCurrentCell(e);
+					}
+				}
+				else
+				{
+					bool flag5 = GVar.Db.GetRowCount("makelist_d", "midx = " + this.m_dtRowMst["midx"].ToString() + " AND pcode = " + this.m_prodFindedTable.Rows[0]["code"].ToString(), true) > 0;
+					if (flag5)
+					{
+						MessageBox.Show(Resources.Str08343, Resources.Str01055);
+						this.dataGrid2.View.HideEditor();
+						bool isEnterKeyPressed2 = this.dataGrid2.IsEnterKeyPressed;
+						if (isEnterKeyPressed2)
+						{
+							this.dataGrid2.StayCurrentCell(e);
+						}
+					}
+					else
+					{
+						this.InputProduct_Det(listIndexByRowHandle, this.m_prodFindedTable.Rows[0], true);
+					}
+				}
+			}
+			else
+			{
+				this.dataGrid2.View.HideEditor();
+				bool isEnterKeyPressed3 = this.dataGrid2.IsEnterKeyPressed;
+				if (isEnterKeyPressed3)
+				{
+					this.dataGrid2.StayCurrentCell(e);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Fills product fields into a detail line. The price is the BOM cost of the product, or
+		/// its buyprice when that cost is 0. A saved line keeps its qty; a new line takes the
+		/// finder's qty.
+		/// </summary>
+		private bool InputProduct_Det(int _listindex, DataRow _prodFindedRow, bool _isActiveEditor)
+		{
+			double num = 0.0;
+			DataRow dataRow = this.m_dtTableDet.Rows[_listindex];
+			double num2 = (double)dataRow["qty"];
+			bool flag = (int)dataRow[this.m_dbDet.KeyField2] > 0;
+			int num3 = (int)this.m_dtRowMst["ocode"];
+			int num4 = (int)_prodFindedRow["code"];
+			double num5;
+			if (flag)
+			{
+				num5 = (double)dataRow["qty"];
+			}
+			else
+			{
+				num5 = Convert.ToDouble(_prodFindedRow["qty"]);
+			}
+			bool isActiveEditor = _isActiveEditor;
+			if (isActiveEditor)
+			{
+				this.dataGrid2.View.ActiveEditor.EditValue = _prodFindedRow["name"];
+			}
+			else
+			{
+				dataRow["pname"] = _prodFindedRow["name"];
+			}
+			num = BomListTable.GetCost(_prodFindedRow["code"].ToString(), int.Parse(_prodFindedRow["ptype"].ToString()), 1, 0);
+			bool flag2 = num == 0.0;
+			if (flag2)
+			{
+				num = (double)_prodFindedRow["buyprice"];
+			}
+			dataRow["price"] = num;
+			dataRow["pnorm"] = _prodFindedRow["norm"];
+			dataRow["unit"] = _prodFindedRow["unit"];
+			dataRow["pcode"] = _prodFindedRow["code"];
+			bool flag3 = !flag;
+			if (flag3)
+			{
+				dataRow["qty"] = num5;
+			}
+			return true;
+		}
+
+		private void GridColumn2_Sname_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			StoreHousesFindWindow.Params parms = new StoreHousesFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+			DataRow dataRow = TableBase.ShowFindWindow(new StoreHousesTable.DataFind(), parms, Window.GetWindow(this));
+			bool flag = dataRow != null;
+			if (flag)
+			{
+				int listIndexByRowHandle = this.dataGrid2.GetListIndexByRowHandle(e.RowHandle);
+				this.m_dtTableDet.Rows[listIndexByRowHandle]["scode"] = dataRow["code"];
+				this.dataGrid2.View.ActiveEditor.EditValue = dataRow["name"];
+				this.dataGrid2.SetFocusedRowCellValue("scode", dataRow["code"]);
+			}
+			else
+			{
+				this.dataGrid2.View.HideEditor();
+				bool isEnterKeyPressed = this.dataGrid2.IsEnterKeyPressed;
+				if (isEnterKeyPressed)
+				{
+					this.dataGrid2.StayCurrentCell(e);
+				}
+			}
+		}
+
+		private void tableView2_PreviewKeyDown(object sender, KeyEventArgs e)
+		{
+			bool flag = e.Key != Key.Return;
+			if (!flag)
+			{
+				bool flag2 = this.dataGrid2.View.ActiveEditor == null;
+				if (!flag2)
+				{
+					string[] source = new string[]
+					{
+						"pname",
+						"oname",
+						"sname"
+					};
+					bool flag3 = !source.Contains(this.dataGrid2.CurrentColumn.FieldName);
+					if (!flag3)
+					{
+						string text = string.Empty;
+						string text2 = string.Empty;
+						bool flag4 = this.dataGrid2.GetFocusedValue() != null;
+						if (flag4)
+						{
+							text = this.dataGrid2.GetFocusedValue().ToString();
+						}
+						bool flag5 = this.dataGrid2.View.ActiveEditor != null && this.dataGrid2.View.ActiveEditor.EditValue != null;
+						if (flag5)
+						{
+							text2 = this.dataGrid2.View.ActiveEditor.EditValue.ToString();
+						}
+						bool flag6 = text == string.Empty && text2 == string.Empty;
+						if (flag6)
+						{
+							this.dataGrid2.View.ActiveEditor.EditValue = 1;
+							this.dataGrid2.View.ActiveEditor.EditValue = string.Empty;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Detail grid save path. It enforces badqty &lt;= qty and recyleqty &lt;= badqty and
+		/// recomputes total = qty * price (for example 4 * 250 = 1000). New lines are inserted only
+		/// on a product pick; for each product picked it inserts a line and adds a blank line.
+		/// Existing lines are updated immediately.
+		/// </summary>
+		private void tableView2_CellValueChanged(object sender, CellValueChangedEventArgs e)
+		{
+			object value = e.Value;
+			if (value == e.OldValue)
+			{
+				return;
+			}
+			DataRowView dataRowView = (DataRowView)this.dataGrid2.GetRow(e.RowHandle);
+			int listIndexByRowHandle = this.dataGrid2.GetListIndexByRowHandle(e.RowHandle);
+			DataRow dataRow = this.m_dtTableDet.Rows[listIndexByRowHandle];
+			bool flag = e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty" || e.Column.FieldName == "price";
+			if (flag)
+			{
+				bool flag2 = value.ToString() != string.Empty;
+				if (flag2)
+				{
+					bool flag3 = e.Column.FieldName == "badqty";
+					if (flag3)
+					{
+						bool flag4 = (double)dataRowView.Row["qty"] < double.Parse(value.ToString());
+						if (flag4)
+						{
+							MessageBox.Show(Resources.Str08344, Resources.Str01055);
+							dataRowView.Row[e.Column.FieldName] = e.OldValue;
+							this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+							this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+							return;
+						}
+						bool flag5 = double.Parse(value.ToString()) < (double)dataRowView.Row["recyleqty"];
+						if (flag5)
+						{
+							MessageBox.Show(Resources.Str08345, Resources.Str01055);
+							dataRowView.Row[e.Column.FieldName] = e.OldValue;
+							this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+							this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+							return;
+						}
+					}
+					else
+					{
+						bool flag6 = e.Column.FieldName == "recyleqty";
+						if (flag6)
+						{
+							bool flag7 = (double)dataRowView.Row["badqty"] < double.Parse(value.ToString());
+							if (flag7)
+							{
+								MessageBox.Show(Resources.Str08345, Resources.Str01055);
+								dataRowView.Row[e.Column.FieldName] = e.OldValue;
+								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+								return;
+							}
+						}
+						else
+						{
+							bool flag8 = e.Column.FieldName == "qty";
+							if (flag8)
+							{
+								bool flag9 = double.Parse(value.ToString()) < (double)dataRowView.Row["badqty"];
+								if (flag9)
+								{
+									MessageBox.Show(Resources.Str08344, Resources.Str01055);
+									dataRowView.Row[e.Column.FieldName] = e.OldValue;
+									this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+									this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
+									return;
+								}
+								dataRow["total"] = GMod.ConvertToDouble(dataRow["qty"]) * GMod.ConvertToDouble(dataRow["price"]);
+							}
+							else
+							{
+								bool flag10 = e.Column.FieldName == "price";
+								if (flag10)
+								{
+									dataRow["total"] = GMod.ConvertToDouble(dataRow["qty"]) * GMod.ConvertToDouble(dataRow["price"]);
+								}
+							}
+						}
+					}
+				}
+			}
+			bool flag11 = dataRow.RowState == DataRowState.Added;
+			if (flag11)
+			{
+				bool flag12 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, true);
+				if (flag12)
+				{
+					dataRow.RejectChanges();
+					this.AddNewRow_Det(-1, null);
+				}
+				else
+				{
+					// On a new detail line, any column other than the product is put back to its
+					// old value. The line must get a product first.
+					bool flag13 = e.Column.FieldName != "pname";
+					if (flag13)
+					{
+						dataRow[e.Column.FieldName] = e.OldValue;
+					}
+					else
+					{
+						int num = 0;
+						int num2 = 0;
+						DataRow nRow = dataRow;
+						// Inserts one line per picked product. A blank line is appended at the
+						// end, or inserted below when the edit was mid-list, so the next product
+						// has a row to go into.
+						while (this.m_dbDet.InsertRow(nRow, this.m_dtRowMst, true, false))
+						{
+							this.MstPriceRenew();
+							num++;
+							bool flag14 = listIndexByRowHandle == this.m_dtTableDet.Rows.Count - 1;
+							if (flag14)
+							{
+								this.AddNewRow_Det(-1, null);
+							}
+							else
+							{
+								bool flag15 = num2 < this.m_prodFindedTable.Rows.Count - 1;
+								if (flag15)
+								{
+									this.AddNewRow_Det(listIndexByRowHandle + 1, null);
+								}
+							}
+							num2++;
+							bool flag16 = num2 >= this.m_prodFindedTable.Rows.Count;
+							if (flag16)
+							{
+								break;
+							}
+							listIndexByRowHandle = this.m_dtTableDet.Rows.Count - 1;
+							nRow = this.m_dtTableDet.Rows[listIndexByRowHandle];
+							int rowHandleByListIndex = this.dataGrid2.GetRowHandleByListIndex(listIndexByRowHandle);
+							this.InputProduct_Det(rowHandleByListIndex, this.m_prodFindedTable.Rows[num2], false);
+						}
+					}
+				}
+			}
+			else
+			{
+				bool flag18 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.EDIT, false, true, true);
+				if (flag18)
+				{
+					dataRow.RejectChanges();
+				}
+				else
+				{
+					bool flag19 = e.Column.FieldName == "oname";
+					if (flag19)
+					{
+						int num3 = 0;
+						string text = string.Empty;
+						string fieldName = "sname";
+						string fieldName2 = "scode";
+						num3 = StoreHousesTable.GetFirstData(GVar.Db, int.Parse(this.dataGrid2.GetCellValue(e.RowHandle, "ocode").ToString()), out text, false);
+						this.m_dtTableDet.Rows[this.dataGrid2.GetListIndexByRowHandle(e.RowHandle)][fieldName2] = num3;
+						this.m_dtTableDet.Rows[this.dataGrid2.GetListIndexByRowHandle(e.RowHandle)][fieldName] = text;
+					}
+					// m_dOldQty_2 holds the quantity before this edit. It is the old cell value
+					// for qty edits and the current qty otherwise.
+					this.m_dOldQty_2 = 0.0;
+					bool flag20 = e.Column.Name == "qty";
+					if (flag20)
+					{
+						this.m_dOldQty_2 = double.Parse(e.OldValue.ToString());
+					}
+					else
+					{
+						this.m_dOldQty_2 = (double)dataRow["qty"];
+					}
+					bool flag21 = dataRow.RowState == DataRowState.Unchanged && dataRow.HasVersion(DataRowVersion.Proposed);
+					if (flag21)
+					{
+						dataRow.EndEdit();
+					}
+					bool flag22 = !this.UpdateDetail_Det(dataRow, e.Column.FieldName, listIndexByRowHandle);
+					if (flag22)
+					{
+						dataRow.RejectChanges();
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Saves one detail line and then reloads the master price from the database. Lines created
+		/// from a work order (makeord_wseq &gt; 0 with the belnenor add-on) are saved with
+		/// m_bStockChange off, so the stock is not moved again.
+		/// </summary>
+		private bool UpdateDetail_Det(DataRow _dtRow, string _fieldName, int _listindex)
+		{
+			_dtRow["data_updater"] = GVar.LoginUser.UserCode;
+			bool flag = GVar.ConfigDB.AddonBelnenor && GMod.ConvertToInt(_dtRow["makeord_wseq"]) > 0;
+			if (flag)
+			{
+				this.m_dbDet.m_bStockChange = false;
+			}
+			bool flag2 = !this.m_dbDet.UpdateRow(_dtRow, this.m_dtRowMst, false, DataInputPath.NONE);
+			bool result;
+			if (flag2)
+			{
+				result = false;
+			}
+			else
+			{
+				this.MstPriceRenew();
+				result = true;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Reloads the detail lines of m_dtRowMst. Nothing is loaded for no master row or an
+		/// unsaved one (midx 0). Lines are ordered by process type, then product. With
+		/// _bAddBomDataYn set and no lines stored, the BOM lines are created first. A blank entry
+		/// row is always appended and focused on the product column.
+		/// </summary>
+		private bool RefreshSheet_Det(bool _bAddBomDataYn = true)
+		{
+			bool flag = this.m_dtTableDet != null;
+			if (flag)
+			{
+				this.m_dtTableDet.Clear();
+			}
+			bool flag2 = this.m_dtRowMst == null;
+			bool result;
+			if (flag2)
+			{
+				result = false;
+			}
+			else
+			{
+				bool flag3 = GMod.ConvertToInt(this.m_dtRowMst["midx"].ToString()) == 0;
+				if (flag3)
+				{
+					result = false;
+				}
+				else
+				{
+					StringBuilder stringBuilder = new StringBuilder();
+					stringBuilder.Clear();
+					stringBuilder.Append("SELECT a.*");
+					stringBuilder.Append(" , p.code1 AS pcode1, p.code2 AS pcode2, p.pce_bcode1, p.box_bcode1, p.packqty, p.bowlpackqty");
+					stringBuilder.Append(" , p.unit, s.name AS sname, p.name as pname, p.norm as pnorm, o.comp_name AS oname");
+					stringBuilder.Append(" , a.qty * a.price AS total");
+					stringBuilder.Append(" , w.make_type");
+					stringBuilder.Append(" FROM makelist_d AS a");
+					stringBuilder.Append(" INNER JOIN product_m AS p ON a.pcode = p.code");
+					stringBuilder.Append(" INNER JOIN storehouses AS s ON a.scode = s.code");
+					stringBuilder.Append(" INNER JOIN offices AS o ON a.ocode = o.code");
+					stringBuilder.Append(" INNER JOIN makelist_m AS m ON a.midx=m.midx");
+					// The process type comes from the work-order line that matches this master's
+					// work order and this detail's seq. Lines without such a match get no process
+					// name.
+					stringBuilder.Append(" LEFT JOIN makeord_belnenor_w AS w ON m.makeord_midx=w.midx AND m.makeord_seq=w.seq AND a.seq=w.wseq");
+					stringBuilder.AppendFormat(" WHERE a.midx = {0}", GMod.ConvertToInt(this.m_dtRowMst["midx"].ToString()));
+					stringBuilder.Append(" ORDER BY w.make_type, a.pcode");
+					string commandText = stringBuilder.ToString();
+					bool flag4 = this.m_dtTableDet != null;
+					if (flag4)
+					{
+						this.m_dtTableDet.Dispose();
+					}
+					this.m_dtTableDet = GVar.Db.GetDataTable(commandText, true, false);
+					bool flag5 = this.m_dtTableDet == null;
+					if (flag5)
+					{
+						result = false;
+					}
+					else
+					{
+						GVar.Db.CreateTablePrimaryKey(this.m_dtTableDet, new string[]
+						{
+							"seq"
+						});
+						this.dataGrid2.ItemsSource = this.m_dtTableDet;
+						bool flag6 = this.m_dtTableDet.Rows.Count == 0;
+						if (flag6)
+						{
+							bool flag7 = _bAddBomDataYn;
+							if (flag7)
+							{
+								this.InsertMakeDetail(true);
+							}
+						}
+						bool flag8 = this.m_dtRowMst["midx"].ToString() != "0";
+						if (flag8)
+						{
+							this.AddNewRow_Det(-1, null);
+							this.tableView2.MoveLastRow();
+							this.dataGrid2.CurrentColumn = ((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pname"];
+							this.dataGrid2.SelectItem(this.dataGrid2.View.FocusedRowHandle);
+						}
+						result = true;
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Adds a blank detail line under the focused master row, or under _nRow when given. The
+		/// line takes its office and warehouse from that master row and uses unitqty 1. Returns
+		/// null when no master row is focused.
+		/// </summary>
+		private DataRow AddNewRow_Det(int _insertPos = -1, DataRow _nRow = null)
+		{
+			DataRow dataRow = null;
+			bool flag = _nRow == null;
+			if (flag)
+			{
+				int focusedRowHandle = this.dataGrid1.View.FocusedRowHandle;
+				bool flag2 = focusedRowHandle < 0;
+				if (flag2)
+				{
+					return null;
+				}
+				dataRow = (this.dataGrid1.GetRow(focusedRowHandle) as DataRowView).Row;
+			}
+			else
+			{
+				dataRow = _nRow;
+			}
+			int num = GMod.ConvertToInt(dataRow["ocode"].ToString());
+			string officeName = this.GetOfficeName(num);
+			DataRow newRow = this.m_dbDet.GetNewRow(this.m_dtTableDet, _insertPos);
+			newRow["midx"] = GMod.ConvertToInt(dataRow["midx"].ToString());
+			newRow["unit"] = DBNull.Value;
+			newRow["packqty"] = DBNull.Value;
+			newRow["bowlpackqty"] = DBNull.Value;
+			newRow["qty"] = 0;
+			newRow["unitqty"] = 1;
+			newRow["ocode"] = num;
+			newRow["oname"] = officeName;
+			newRow["scode"] = dataRow["scode"];
+			newRow["sname"] = dataRow["sname"];
+			newRow["data_creator"] = GVar.LoginUser.UserCode;
+			newRow["data_updater"] = GVar.LoginUser.UserCode;
+			bool flag3 = this.m_dtTableDet.Rows.Count <= 1;
+			if (flag3)
+			{
+				newRow["ocode"] = num;
+				newRow["oname"] = officeName;
+				newRow["scode"] = dataRow["scode"];
+				newRow["sname"] = dataRow["sname"];
+			}
+			return newRow;
+		}
+
+		/// <summary>
+		/// Returns the company name of an office code. It is used to label new detail lines.
+		/// </summary>
+		private string GetOfficeName(int _iOcode)
+		{
+			string text = string.Empty;
+			text = "SELECT a.comp_name FROM offices AS a WHERE a.code = " + _iOcode.ToString();
+			return GVar.Db.ExecuteScalar(text, false);
+		}
+
+		private void btnRowInserdt_Det_Click(object sender, RoutedEventArgs e)
+		{
+			bool flag = this.m_dtTableDet == null;
+			if (!flag)
+			{
+				bool flag2 = this.m_dtTableDet.Rows.Count == 0;
+				if (!flag2)
+				{
+					int listIndexValidInsertRow = this.m_dbDet.GetListIndexValidInsertRow(this.m_dtTableDet, this.dataGrid2, this.tableView2.FocusedRowHandle);
+					bool flag3 = listIndexValidInsertRow >= 0;
+					if (flag3)
+					{
+						this.AddNewRow_Det(listIndexValidInsertRow, null);
+						this.tableView2.FocusedRowHandle = this.dataGrid2.GetRowHandleByListIndex(listIndexValidInsertRow);
+						bool flag4 = this.tableView2.ActiveEditor == null;
+						if (flag4)
+						{
+							this.tableView2.ShowEditor();
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// After deleting lines, the master price is refreshed, because it follows the detail
+		/// lines.
+		/// </summary>
+		private void btnDel_Det_Click(object sender, RoutedEventArgs e)
+		{
+			bool flag = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.DEL, false, true, true);
+			if (!flag)
+			{
+				bool flag2 = this.m_dtTableDet == null;
+				if (!flag2)
+				{
+					bool flag3 = this.m_dtTableDet.Rows.Count == 0;
+					if (!flag3)
+					{
+						bool flag4 = this.DeleteDetail_Det(false) > 0;
+						if (flag4)
+						{
+							this.MstPriceRenew();
+							FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false, 1000);
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Deletes the selected detail lines. Returns how many were deleted from the database. The
+		/// last row is the blank entry row and is never deleted. A single selected unsaved line
+		/// (negative key) is removed from the table only. Deletion stops at the first failed
+		/// database delete, and the lines deleted before it stay deleted.
+		/// </summary>
+		private int DeleteDetail_Det(bool _isAllDelete)
+		{
+			bool flag = this.m_dtTableDet.Rows.Count <= 1;
+			int result;
+			if (flag)
+			{
+				result = 0;
+			}
+			else
+			{
+				bool flag2 = false;
+				bool flag3 = !_isAllDelete;
+				if (flag3)
+				{
+					bool flag4 = this.dataGrid2.SelectedItems.Count == 0;
+					if (flag4)
+					{
+						this.dataGrid2.SelectItem(this.tableView2.FocusedRowHandle);
+						flag2 = true;
+					}
+				}
+				else
+				{
+					this.dataGrid2.SelectAll();
+					flag2 = true;
+				}
+				int rowHandleByListIndex = this.dataGrid2.GetRowHandleByListIndex(this.m_dtTableDet.Rows.Count - 1);
+				bool flag5 = this.dataGrid2.SelectedItems.Count == 1;
+				if (flag5)
+				{
+					bool flag6 = this.dataGrid2.GetSelectedRowHandles()[0] == rowHandleByListIndex;
+					if (flag6)
+					{
+						MsgBox.ShowInformation(Resources.MSG_DEL_LAST_ROW, "");
+						bool flag7 = flag2;
+						if (flag7)
+						{
+							this.dataGrid2.UnselectAll();
+						}
+						result = 0;
+						return result;
+					}
+					int num = (int)((DataRowView)this.dataGrid2.SelectedItems[0])[this.m_dbDet.KeyField2];
+					bool flag8 = num < 0;
+					if (flag8)
+					{
+						GVar.Db.DataRowDelete(this.m_dtTableDet, num);
+						result = 0;
+						return result;
+					}
+				}
+				this.dataGrid2.UnselectItem(rowHandleByListIndex);
+				string caption;
+				string text;
+				bool flag9 = !_isAllDelete;
+				if (flag9)
+				{
+					caption = Resources.Str02600;
+					text = string.Format(Resources.Str04025, Resources.MSG_DEL_YN, this.dataGrid2.SelectedItems.Count);
+				}
+				else
+				{
+					caption = Resources.Str00003;
+					text = string.Format("{0}", Resources.MSG_DEL_ALL_YN);
+				}
+				bool flag10 = MsgBox.ShowYesNo(text, caption, false) == MessageBoxResult.No;
+				if (flag10)
+				{
+					bool flag11 = flag2;
+					if (flag11)
+					{
+						this.dataGrid2.UnselectAll();
+					}
+					result = 0;
+				}
+				else
+				{
+					string[] array = new string[this.dataGrid2.SelectedItems.Count];
+					string[] array2 = new string[this.dataGrid2.SelectedItems.Count];
+					int[] array3 = new int[this.dataGrid2.SelectedItems.Count];
+					int num2 = 0;
+					foreach (object obj in this.dataGrid2.SelectedItems)
+					{
+						DataRowView dataRowView = (DataRowView)obj;
+						array[num2] = dataRowView[this.m_dbDet.KeyField].ToString();
+						array2[num2] = dataRowView[this.m_dbDet.KeyField2].ToString();
+						array3[num2] = GMod.ConvertToInt(dataRowView["makeord_wseq"]);
+						num2++;
+					}
+					int num3 = 0;
+					for (int i = 0; i < array.Length; i++)
+					{
+						// Stock is not returned for lines created from a work order (makeord_wseq
+						// > 0). For all other lines it is.
+						bool flag12 = array3[i] > 0;
+						if (flag12)
+						{
+							this.m_dbDet.m_bStockChange = false;
+						}
+						else
+						{
+							this.m_dbDet.m_bStockChange = true;
+						}
+						bool flag13 = !this.m_dbDet.DeleteRow(array[i], array2[i], false);
+						if (flag13)
+						{
+							result = num3;
+							return result;
+						}
+						num3++;
+						GVar.Db.DataRowDelete(this.m_dtTableDet, array2[i]);
+					}
+					result = num3;
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Creates the detail lines of m_dtRowMst from its bill of materials (bomtype and
+		/// bomtype_seq). It does this with one multi-row INSERT into makelist_d, one CASE UPDATE of
+		/// existing stock_current rows, and one INSERT for missing stock rows. The master price is
+		/// then refreshed, and each material gets a RepairListTable entry on the deal date. Does
+		/// nothing when there is no master row or the BOM has no visible components.
+		/// </summary>
+		private void InsertMakeDetail(bool bWaitView = true)
+		{
+			string text = string.Empty;
+			string text2 = string.Empty;
+			int num = 0;
+			int num2 = 0;
+			double num3 = 0.0;
+			int midx = -1;
+			WaitDialog waitDialog = null;
+			bool flag = this.m_dtRowMst != null;
+			if (flag)
+			{
+				text2 = this.m_dtRowMst["pcode"].ToString();
+				num3 = double.Parse(this.m_dtRowMst["qty"].ToString());
+				midx = int.Parse(this.m_dtRowMst["midx"].ToString());
+				num = int.Parse(this.m_dtRowMst["bomtype"].ToString());
+				num2 = int.Parse(this.m_dtRowMst["bomtype_seq"].ToString());
+			}
+			else
+			{
+				return;
+			}
+			text = "SELECT";
+			text += " a.pscode AS pcode, a.qty,";
+			text += " p.code1 AS pcode1,";
+			text += " p.code2 AS pcode2, p.pce_bcode1, p.box_bcode1, p.packqty, p.bowlpackqty,";
+			text += " p.unit, p.name AS pname, p.norm AS pnorm, '' as remarks, p.ptype";
+			text += " , p.set_yn ";
+			// With shared stock, one component may match several stock rows, so the query groups
+			// and keeps a single stock_pcode per component. A stock_pcode of 0 means no stock row
+			// exists yet in this office and warehouse.
+			bool optUseStockShare = GVar.ConfigDB.OptUseStockShare;
+			if (optUseStockShare)
+			{
+				text += " , ifnull(max(s.pcode), 0) AS stock_pcode ";
+			}
+			else
+			{
+				text += " , ifnull(s.pcode, 0) AS stock_pcode ";
+			}
+			// Components whose product type is a half-product are costed by the sum of their own
+			// BOM (buyprice * qty of their sub-components). Other components use their own
+			// buyprice.
+			text += " , case when ifnull(t.halfprod_yn, 0) = 1 then ifnull(z.buyprice, 0) else ifnull(d.buyprice, 0) end as buyprice";
+			text += " FROM bomlist AS a";
+			text += " INNER JOIN product_m AS p ON a.pscode = p.code";
+			text = text + " INNER JOIN product_d AS d ON p.code = d.pcode AND d.ocode = " + int.Parse(this.m_dtRowMst["ocode"].ToString()).ToString();
+			text += string.Format(" LEFT JOIN stock_current AS s ON a.pscode = s.pcode AND s.ocode = {0} AND s.scode = {1} ", this.m_dtRowMst["ocode"], this.m_dtRowMst["scode"]);
+			text += " LEFT JOIN(SELECT b.pcode, sum(d.buyprice * b.qty) AS buyprice";
+			text += " FROM bomlist AS a";
+			text += " INNER JOIN bomlist AS b ON a.pscode = b.pcode";
+			text += " INNER JOIN product_m AS m ON b.pscode = m.code";
+			text += " INNER JOIN product_d AS d ON b.pscode = d.pcode";
+			text = text + " WHERE a.pcode =" + text2;
+			text = text + " AND d.ocode =" + int.Parse(this.m_dtRowMst["ocode"].ToString()).ToString();
+			text += " GROUP BY a.pcode";
+			text += " ) AS z ON a.pscode = z.pcode";
+			text += " INNER JOIN product_type AS t ON p.prod_type = t.code ";
+			text += " WHERE";
+			text = text + " a.bomtype = " + num.ToString();
+			text = text + " AND a.seq = " + num2.ToString();
+			text = text + " AND a.pcode = " + text2;
+			text += " AND p.hidden = 0";
+			bool optUseStockShare2 = GVar.ConfigDB.OptUseStockShare;
+			if (optUseStockShare2)
+			{
+				text += " GROUP BY a.pscode, a.qty, p.code1, p.code2, p.pce_bcode1, p.box_bcode1, p.packqty, p.bowlpackqty, p.unit, p.name, p.norm, d.buyprice, p.ptype , p.set_yn ";
+			}
+			text += " ORDER BY a.pscode ASC";
+			DataTable dataTable = GVar.Db.GetDataTable(text, true, false);
+			bool flag3 = dataTable == null;
+			if (!flag3)
+			{
+				bool flag4 = dataTable.Rows.Count == 0;
+				if (!flag4)
+				{
+					bool flag5 = bWaitView;
+					if (flag5)
+					{
+						waitDialog = new WaitDialog(base.Owner, Resources.Str08346);
+					}
+					string text3 = string.Empty;
+					string[] array = new string[]
+					{
+						"",
+						"",
+						""
+					};
+					string[] array2 = new string[]
+					{
+						"",
+						"",
+						""
+					};
+					// Each component returns three SQL fragments: a VALUES tuple, a CASE branch
+					// for an existing stock row, and a VALUES tuple for a new stock row. They are
+					// joined per kind. text3 collects the component codes for the WHERE clause and
+					// for the history entries.
+					for (int i = 0; i < dataTable.Rows.Count; i++)
+					{
+						DataRow dataRow = dataTable.Rows[i];
+						array = this.InsertMakeDetail_Det(midx, num3, dataRow, i);
+						array2[0] += array[0];
+						array2[1] += array[1];
+						array2[2] += array[2];
+						text3 = text3 + dataRow["pcode"].ToString() + ",";
+					}
+					StringBuilder stringBuilder = new StringBuilder();
+					stringBuilder.Append("INSERT INTO ").Append("makelist_d").Append("(midx, seq, pcode, ocode, scode, unitqty, qty, badqty, recyleqty, price, data_created, data_creator, data_updater) VALUES ");
+					stringBuilder.Append(array2[0]);
+					// Removes the trailing comma left by the last VALUES tuple.
+					stringBuilder.Length -= 1;
+					GVar.Db.ExecuteNonQuerySilent(stringBuilder.ToString());
+					bool flag6 = array2[1].Length > 0;
+					if (flag6)
+					{
+						StringBuilder stringBuilder2 = new StringBuilder();
+						stringBuilder2.Append(string.Format("UPDATE {0} SET qty = CASE", "stock_current"));
+						stringBuilder2.Append(array2[1]);
+						stringBuilder2.Append(" ELSE qty END");
+						stringBuilder2.Append(" WHERE pcode IN (" + text3.TrimEnd(new char[]
+						{
+							','
+						}) + ")");
+						GVar.Db.ExecuteNonQuerySilent(stringBuilder2.ToString());
+					}
+					bool flag7 = array2[2].Length > 0;
+					if (flag7)
+					{
+						StringBuilder stringBuilder3 = new StringBuilder();
+						stringBuilder3.Append("INSERT INTO ").Append("stock_current").Append("(pcode, ocode, scode, qty) VALUES ");
+						stringBuilder3.Append(array2[2]);
+						stringBuilder3.Length -= 1;
+						GVar.Db.ExecuteNonQuerySilent(stringBuilder3.ToString());
+					}
+					this.MstPriceRenew();
+					bool flag8 = text3 != string.Empty;
+					if (flag8)
+					{
+						string[] array3 = text3.Split(new char[]
+						{
+							','
+						});
+						for (int j = 0; j < array3.Length; j++)
+						{
+							// text3 ends with a comma, so the split leaves an empty last entry.
+							// The > 0 check skips it.
+							bool flag9 = GMod.ConvertToInt(array3[j]) > 0;
+							if (flag9)
+							{
+								RepairListTable.InsertList(GVar.Db, 4, GMod.ConvertToInt(array3[j]), ((DateTime)this.m_dtRowMst["dealdate"]).ToString("yyyy-MM-dd"), false);
+							}
+						}
+					}
+					bool flag10 = waitDialog != null;
+					if (flag10)
+					{
+						waitDialog.Close();
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Builds the SQL fragments for one BOM component. Material qty = production qty * BOM qty
+		/// per unit; for example, 50 produced with 2.5 per unit gives 125. Price is the BOM cost of
+		/// the component, or its buyprice when that cost is 0. An input that fails validation
+		/// returns three empty strings and adds nothing.
+		/// </summary>
+		private string[] InsertMakeDetail_Det(int _iMidx, double _qty, DataRow _nRow, int _i)
+		{
+			string[] array = new string[]
+			{
+				"",
+				"",
+				""
+			};
+			double num = _qty * double.Parse(_nRow["qty"].ToString());
+			double num2 = BomListTable.GetCost_NEW(this.m_dtTableBom, _nRow["pcode"].ToString(), int.Parse(_nRow["ptype"].ToString()), 1, 0);
+			bool flag = num2 == 0.0;
+			if (flag)
+			{
+				num2 = (double)_nRow["buyprice"];
+			}
+			MakeListDetTable makeListDetTable = new MakeListDetTable(GVar.Db, BomMode.JEONG);
+			DataTable emptyDataTable = makeListDetTable.GetEmptyDataTable();
+			DataRow newRow = makeListDetTable.GetNewRow(emptyDataTable);
+			newRow["midx"] = _iMidx;
+			newRow["pcode"] = _nRow["pcode"];
+			newRow["ocode"] = this.m_dtRowMst["ocode"];
+			newRow["scode"] = this.m_dtRowMst["scode"];
+			newRow["unitqty"] = _nRow["qty"];
+			newRow["qty"] = num;
+			newRow["price"] = num2;
+			newRow["data_creator"] = GVar.LoginUser.UserCode;
+			newRow["data_updater"] = GVar.LoginUser.UserCode;
+			bool flag2 = !makeListDetTable.IsValidInput(SaveMode.ADDNEW, newRow);
+			string[] result;
+			if (flag2)
+			{
+				result = array;
+			}
+			else
+			{
+				bool isMidInsertedRow = makeListDetTable._IsMidInsertedRow(newRow);
+				// Detail sequence numbers start at 1 in BOM order (pscode ascending).
+				int num3 = 1 + _i;
+				bool flag3 = num3 <= 0;
+				if (flag3)
+				{
+					result = array;
+				}
+				else
+				{
+					bool flag4 = isMidInsertedRow;
+					if (flag4)
+					{
+						makeListDetTable._InsertMidRow(num3, newRow);
+					}
+					StringBuilder stringBuilder = new StringBuilder();
+					stringBuilder.Append("(").Append(newRow["midx"]).Append(", ").Append(num3).Append(", ").Append(newRow["pcode"]).Append(", ").Append(newRow["ocode"]).Append(", ").Append(newRow["scode"]).Append(", ").Append(newRow["unitqty"]).Append(", ").Append(newRow["qty"]).Append(", ").Append(newRow["badqty"]).Append(", ").Append(newRow["recyleqty"]).Append(", ").Append(newRow["price"]).Append(", ").Append("NOW(), ").Append(newRow["data_creator"]).Append(", ").Append(newRow["data_updater"]).Append("),");
+					array[0] = stringBuilder.ToString();
+					bool flag5 = GMod.ConvertToInt(_nRow["stock_pcode"]) > 0;
+					if (flag5)
+					{
+						array[1] = makeListDetTable._Stock_Update(newRow, true, GMod.ConvertToInt(_nRow["set_yn"]) == 1, "price", true);
+					}
+					else
+					{
+						array[2] = makeListDetTable._Stock_Update(newRow, false, GMod.ConvertToInt(_nRow["set_yn"]) == 1, "price", true);
+					}
+					result = array;
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Rescales saved detail lines to a new master quantity. Each line's qty, badqty and
+		/// recyleqty equal the master value times unitqty. Example: master qty 40 with unitqty 3
+		/// gives 120. Unsaved (Added) lines are skipped. The loop stops at the first failed update,
+		/// so lines after it keep their old amounts.
+		/// </summary>
+		private void ChangeRawQty(double _dQty, double _dBadqty, double _dRecyleqty)
+		{
+			bool flag = this.m_dtTableDet == null;
+			if (!flag)
+			{
+				bool flag2 = this.m_dtTableDet.Rows.Count == 0;
+				if (!flag2)
+				{
+					WaitDialog waitDialog = new WaitDialog(base.Owner, Resources.Str08347);
+					for (int i = 0; i < this.m_dtTableDet.Rows.Count; i++)
+					{
+						DataRow dataRow = this.m_dtTableDet.Rows[i];
+						bool flag3 = dataRow.RowState == DataRowState.Added;
+						if (!flag3)
+						{
+							dataRow["qty"] = _dQty * (double)dataRow["unitqty"];
+							dataRow["badqty"] = _dBadqty * (double)dataRow["unitqty"];
+							dataRow["recyleqty"] = _dRecyleqty * (double)dataRow["unitqty"];
+							bool flag4 = !this.UpdateDetail_Det(dataRow, "qty", i);
+							if (flag4)
+							{
+								MessageBox.Show(Resources.Str08242, Resources.Str01055);
+								break;
+							}
+						}
+					}
+					waitDialog.Close();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Creates a purchase slip for an outsourced production row's processing cost. The slip has
+		/// one master record and one line with seq 1. The row is then linked to the slip and marked
+		/// as processed. Returns false when the row has no outsourcer customer row (inner join) or
+		/// when any insert fails.
+		/// </summary>
+		private bool MakeBill_Mast(DataRow _nRow)
+		{
+			string text = string.Empty;
+			DataTable dataTable = null;
+			text = "SELECT";
+			text += " a.dealdate, a.ocode, a.scode,";
+			text += " a.ord_ccode, a.pcode, a.qty_box, a.qty_bowl, a.qty_ea, a.qty,";
+			text += " a.price, a.pcucost, a.pccost,";
+			text += " m.name AS pname, m.norm AS pnorm, m.tax_yn, c.vattype, c.buy_price_no AS price_no";
+			text += " FROM makelist_m AS a";
+			text += " INNER JOIN product_m AS m ON a.pcode = m.code";
+			text += " INNER JOIN customers AS c ON a.ord_ccode = c.code";
+			text += " WHERE";
+			text = text + " a.midx = " + _nRow["midx"].ToString();
+			dataTable = GVar.Db.GetDataTable(text, true, false);
+			bool flag = dataTable == null;
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				bool flag2 = dataTable.Rows.Count == 0;
+				if (flag2)
+				{
+					result = false;
+				}
+				else
+				{
+					int num = -1;
+					SaleMstTable saleMstTable = new SaleMstTable(GVar.Db, BizMode.BUY);
+					SaleDetTable saleDetTable = new SaleDetTable(GVar.Db, BizMode.BUY);
+					DataTable emptyDataTable = GVar.Db.GetEmptyDataTable(saleMstTable.TableName);
+					DataRow nRow = saleMstTable.GetNewRow(emptyDataTable);
+					num = this.MakeBill_Det_Mst(saleMstTable, nRow, dataTable.Rows[0]);
+					bool flag3 = num == -1;
+					if (flag3)
+					{
+						result = false;
+					}
+					else
+					{
+						int num2 = 1;
+						bool flag4 = !this.MakeBill_Det_Dst(num2, num, nRow, saleDetTable, dataTable.Rows[0]);
+						if (flag4)
+						{
+							result = false;
+						}
+						else
+						{
+							this.UpdateMakeBuyKey(_nRow, num, num2);
+							_nRow["buyyn"] = "처리";
+							_nRow.AcceptChanges();
+							result = true;
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		private int MakeBill_Det_Mst(SaleMstTable _dbMst, DataRow _ToRow, DataRow _FromRow)
+		{
+			_ToRow["dealdate"] = _FromRow["dealdate"];
+			_ToRow["ccode"] = _FromRow["ord_ccode"];
+			_ToRow["ocode"] = _FromRow["ocode"];
+			_ToRow["input_type"] = DataInputPath.BASIC_COPY;
+			_ToRow["remarks"] = "외주가공비";
+			_ToRow["data_creator"] = GVar.LoginUser.UserCode;
+			_ToRow["data_updater"] = GVar.LoginUser.UserCode;
+			_ToRow.AcceptChanges();
+			bool flag = !_dbMst.IsValidInput(SaveMode.ADDNEW, _ToRow);
+			int result;
+			if (flag)
+			{
+				bool flag2 = _dbMst.LastInvalidErrMessage != string.Empty;
+				if (flag2)
+				{
+					MessageBox.Show(_dbMst.LastInvalidErrMessage);
+				}
+				else
+				{
+					MessageBox.Show(Resources.Str03985);
+				}
+				result = -1;
+			}
+			else
+			{
+				bool flag3 = !_dbMst.InsertRow(_ToRow, true);
+				if (flag3)
+				{
+					result = -1;
+				}
+				else
+				{
+					result = (int)_ToRow["midx"];
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The slip line amount is qty * unit processing cost, for example 100 * 3 = 300. FnPrice
+		/// splits that total into unit price, supply amount and VAT. The output overwrites num5
+		/// with the unit price.
+		/// </summary>
+		private bool MakeBill_Det_Dst(int _saleSeq, int _mastIndex, DataRow _dtRowMst, SaleDetTable _dbDet, DataRow _FromRow)
+		{
+			DataTable emptyDataTable = GVar.Db.GetEmptyDataTable(_dbDet.TableName);
+			DataRow newRow = _dbDet.GetNewRow(emptyDataTable);
+			double num = (double)_FromRow["qty"];
+			double num2 = (double)_FromRow["qty_box"];
+			double num3 = (double)_FromRow["qty_bowl"];
+			double num4 = (double)_FromRow["qty_ea"];
+			double num5 = (double)_FromRow["pcucost"];
+			double num6 = num * num5;
+			TaxCalculateType taxCalculateType = (TaxCalculateType)Convert.ToInt32(_FromRow["vattype"]);
+			// The tax type comes from the customer's VAT setting. Added and included VAT give
+			// normal tax, and zero-rated gives zero tax. Non-taxed and any other value give
+			// tax-free.
+			TaxType taxType = TaxType.FREE_TAX;
+			bool flag = taxCalculateType == TaxCalculateType.ADD_TAX;
+			if (flag)
+			{
+				taxType = TaxType.NORMAL_TAX;
+			}
+			else
+			{
+				bool flag2 = taxCalculateType == TaxCalculateType.INCLUDE;
+				if (flag2)
+				{
+					taxType = TaxType.NORMAL_TAX;
+				}
+				else
+				{
+					bool flag3 = taxCalculateType == TaxCalculateType.NON_TAX;
+					if (flag3)
+					{
+						taxType = TaxType.FREE_TAX;
+					}
+					else
+					{
+						bool flag4 = taxCalculateType == TaxCalculateType.ZERO_TAX;
+						if (flag4)
+						{
+							taxType = TaxType.ZERO_TAX;
+						}
+					}
+				}
+			}
+			double num8;
+			double num9;
+			FnPrice.GetPriceAmtVatByTotal(num6, num, taxType, taxCalculateType, out num5, out num8, out num9);
+			newRow["midx"] = _dtRowMst["midx"];
+			newRow["seq"] = _saleSeq;
+			newRow["pcode"] = 1;
+			newRow["pname"] = "가공비";
+			newRow["pnorm"] = "";
+			newRow["qty"] = num;
+			newRow["price"] = num5;
+			newRow["sup_amt"] = num8;
+			newRow["vat"] = num9;
+			newRow["dc"] = 0;
+			newRow["tot_amt"] = num6;
+			newRow["tax_type"] = (int)taxType;
+			newRow["box_qty"] = 0;
+			newRow["bowl_qty"] = 0;
+			newRow["pce_qty"] = num;
+			newRow["remarks"] = "외주가공비";
+			newRow["scode"] = _FromRow["scode"];
+			newRow["input_type"] = DataInputPath.ORDER_EXPORT;
+			newRow["data_creator"] = GVar.LoginUser.UserCode;
+			newRow["data_updater"] = GVar.LoginUser.UserCode;
+			newRow.AcceptChanges();
+			bool flag5 = !_dbDet.IsValidInput(SaveMode.ADDNEW, newRow);
+			bool result;
+			if (flag5)
+			{
+				result = false;
+			}
+			else
+			{
+				bool flag6 = !_dbDet.InsertRow(newRow, _dtRowMst, true, false);
+				if (flag6)
+				{
+					result = false;
+				}
+				else
+				{
+					result = true;
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// At least one selected row must be outsourced (maketype 1) and not yet billed (buy_midx
+		/// and buy_seq both 0).
+		/// </summary>
+		private bool MakeBillIsValid()
+		{
+			int num = 0;
+			bool flag = this.m_dtTableMst == null;
+			bool result;
+			if (flag)
+			{
+				MessageBox.Show(Resources.Str08350, Resources.Str01055);
+				result = false;
+			}
+			else
+			{
+				bool flag2 = this.m_dtTableMst.Rows.Count == 0;
+				if (flag2)
+				{
+					MessageBox.Show(Resources.Str08350, Resources.Str01055);
+					result = false;
+				}
+				else
+				{
+					bool flag3 = this.dataGrid1.SelectedItems.Count == 0;
+					if (flag3)
+					{
+						MessageBox.Show(Resources.Str08351, Resources.Str01055);
+						result = false;
+					}
+					else
+					{
+						foreach (object obj in this.dataGrid1.SelectedItems)
+						{
+							DataRowView dataRowView = (DataRowView)obj;
+							bool flag4 = int.Parse(dataRowView.Row["maketype"].ToString()) == 1 && int.Parse(dataRowView.Row["buy_midx"].ToString()) == 0 && int.Parse(dataRowView.Row["buy_seq"].ToString()) == 0;
+							if (flag4)
+							{
+								num++;
+							}
+						}
+						bool flag5 = num == 0;
+						if (flag5)
+						{
+							MessageBox.Show(Resources.Str08352, Resources.Str01055);
+							result = false;
+						}
+						else
+						{
+							result = true;
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The local row is updated only after the database update reports a changed row, so the
+		/// grid never shows a link that was not stored.
+		/// </summary>
+		private void UpdateMakeBuyKey(DataRow _nRow, int _ibuy_midx, int _ibuy_seq)
+		{
+			string text = string.Empty;
+			text = "UPDATE makelist_m SET";
+			text = text + " buy_midx = " + _ibuy_midx.ToString();
+			text = text + " ,buy_seq = " + _ibuy_seq.ToString();
+			text += " WHERE";
+			text = text + " midx = " + _nRow["midx"].ToString();
+			bool flag = GVar.Db.ExecuteNonQuerySilent(text) > 0;
+			if (flag)
+			{
+				_nRow["buy_midx"] = _ibuy_midx;
+				_nRow["buy_seq"] = _ibuy_seq;
+				_nRow.AcceptChanges();
+			}
+		}
+
+		/// <summary>
+		/// Opens the serial dialog. Its return type, delete keys and extra return qty are passed
+		/// out only when the user confirms; otherwise all are reset and false is returned.
+		/// </summary>
+		private bool ShowSerialReport(SerialType serialType, out int _iReturnType, out string _sDelKeys, out double _dPlusReturnQty, int _iSlipMidx = 0, int _ISlipSeq = 0, int _iVewType = 0, double _dQnt = 0.0)
+		{
+			_iReturnType = 0;
+			_sDelKeys = string.Empty;
+			_dPlusReturnQty = 0.0;
+			bool result = false;
+			SerialConfirmDialog serialConfirmDialog = new SerialConfirmDialog(serialType, _iSlipMidx, _ISlipSeq, _iVewType, _dQnt);
+			serialConfirmDialog.Owner = base.Owner;
+			bool? flag = serialConfirmDialog.ShowDialog();
+			bool flag2 = flag == true;
+			if (!flag2)
+			{
+				result = false;
+				return result;
+			}
+			_iReturnType = serialConfirmDialog.m_iReturnType;
+			_sDelKeys = serialConfirmDialog.m_sDelKeys;
+			_dPlusReturnQty = serialConfirmDialog.m_dPlusReturnQty;
+			result = true;
+			return result;
+		}
+
+		private void ViewSerialClick(object sender, RoutedEventArgs e)
+		{
+			bool addonSerialManager = GVar.ConfigDB.AddonSerialManager;
+			if (addonSerialManager)
+			{
+				base.Dispatcher.BeginInvoke(new Action(this.ViewButtonClick), new object[0]);
+			}
+			else
+			{
+				MessageBox.Show("시리얼 옵션을 등록하셔야 합니다.", Resources.Str01055);
+			}
+		}
+
+		private void ViewButtonClick()
+		{
+			string text = string.Empty;
+			bool flag = this.dataGrid1.View.FocusedRowHandle < 0;
+			if (!flag)
+			{
+				text = (this.dataGrid1.GetRow(this.dataGrid1.View.FocusedRowHandle) as DataRowView).Row["midx"].ToString();
+				bool flag2 = !(text == "") && !(text == "0");
+				if (flag2)
+				{
+					SerialConfirmDialog serialConfirmDialog = new SerialConfirmDialog(SerialType.MAKEIN, int.Parse(text), 0, 0, 0.0);
+					serialConfirmDialog.Owner = base.Owner;
+					serialConfirmDialog.ShowDialog();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Clearing the outsourcer requires confirmation and removes code, code1 and name.
+		/// Otherwise the customer finder is limited to the row's office and to customers marked for
+		/// outsourcing.
+		/// </summary>
+		private void GridColumn1_Ord_Cname_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			bool flag = e.Value == null && e.CellValue != null && MsgBox.ShowYesNo(Resources.Str06853, "", false) == MessageBoxResult.Yes;
+			if (flag)
+			{
+				DataRow dataRow = ((DataRowView)e.Row).Row;
+				dataRow["ord_ccode"] = DBNull.Value;
+				dataRow["ord_ccode1"] = string.Empty;
+				dataRow["ord_cname"] = string.Empty;
+				this.dataGrid1.View.ActiveEditor.EditValue = null;
+			}
+			else
+			{
+				CustomersFindWindow.Params parms = new CustomersFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+				parms.Ocode = (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["ocode"];
+				parms.BizMode = BizMode.BUY;
+				parms.IsMakeTypeOnlyYn = true;
+				DataRow dataRow2 = TableBase.ShowFindWindow(new CustomersTable.DataFind(), parms, Window.GetWindow(this));
+				bool flag2 = dataRow2 != null;
+				if (flag2)
+				{
+					DataRow dataRow3 = ((DataRowView)e.Row).Row;
+					dataRow3["ord_ccode"] = dataRow2["code"];
+					dataRow3["ord_ccode1"] = dataRow2["code1"];
+					this.dataGrid1.View.ActiveEditor.EditValue = dataRow2["comp_name"];
+				}
+				else
+				{
+					this.dataGrid1.View.HideEditor();
+					bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
+					if (isEnterKeyPressed)
+					{
+						this.dataGrid1.StayCurrentCell(e);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The master price is kept in the database from the detail lines, so it is read back after
+		/// each detail change. An empty result leaves the row unchanged.
+		/// </summary>
+		private void MstPriceRenew()
+		{
+			string text = string.Empty;
+			string text2 = string.Empty;
+			bool flag = this.m_dtRowMst != null && this.m_dtRowMst["midx"].ToString() != "0";
+			if (flag)
+			{
+				text = "SELECT a.price FROM makelist_m AS a WHERE a.midx = " + this.m_dtRowMst["midx"].ToString();
+				text2 = GVar.Db.ExecuteScalar(text, true);
+				bool flag2 = text2 != "";
+				if (flag2)
+				{
+					this.m_dtRowMst["price"] = double.Parse(text2);
+					this.m_dtRowMst.AcceptChanges();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Outsourced rows (make type "1") take the processing unit cost and outsourcer from the
+		/// product's BOM link. Other types clear them. AcceptChanges keeps these changes from being
+		/// rolled back later as unsaved edits.
+		/// </summary>
+		private void GetMakePriceOrdCCode(int iRow, string _maketype)
+		{
+			DataRow dataRow = this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(iRow)];
+			bool flag = dataRow["pcode"].ToString() == "";
+			if (!flag)
+			{
+				string text = "";
+				text += " SELECT d.makeprice, b.ord_ccode, c.code1 as ord_ccode1, c.comp_name";
+				text += " FROM product_m AS p";
+				text += " INNER JOIN product_d AS d ON p.code=d.pcode";
+				text += " LEFT JOIN bomlist_link AS b ON p.code=b.pcode";
+				text += " LEFT JOIN customers AS c ON b.ord_ccode=c.code";
+				text = text + " WHERE p.code=" + dataRow["pcode"].ToString();
+				text = text + " AND d.ocode=" + GVar.LoginUser.OfficeCode.ToString();
+				DataRow dataRow2 = GVar.Db.GetDataRow(text);
+				bool flag2 = _maketype == "1";
+				if (flag2)
+				{
+					bool flag3 = dataRow2 != null;
+					if (flag3)
+					{
+						dataRow["pcucost"] = dataRow2["makeprice"].ToString();
+						dataRow["ord_ccode"] = dataRow2["ord_ccode"].ToString();
+						dataRow["ord_ccode1"] = dataRow2["ord_ccode1"].ToString();
+						dataRow["ord_cname"] = dataRow2["comp_name"].ToString();
+						dataRow.AcceptChanges();
+					}
+				}
+				else
+				{
+					dataRow["pcucost"] = 0;
+					dataRow["ord_ccode"] = DBNull.Value;
+					dataRow["ord_ccode1"] = "";
+					dataRow["ord_cname"] = "";
+					dataRow.AcceptChanges();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Rows from a work order keep their production line.
+		/// </summary>
+		private void GridColumnline_name_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
+			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
+			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
+			if (flag2)
+			{
+				MessageBox.Show("작업지시에서 넘어온 자료는 생산라인을 수정할 수 없습니다.", Resources.Str01055);
+				this.dataGrid1.View.HideEditor();
+			}
+			else
+			{
+				MakeLineInfoFindWindow.Params parms = new MakeLineInfoFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
+				DataRow dataRow = TableBase.ShowFindWindow(new MakeLineTable.DataFind(), parms, Window.GetWindow(this));
+				bool flag3 = dataRow != null;
+				if (flag3)
+				{
+					this.dataGrid1.View.ActiveEditor.EditValue = dataRow["name"];
+					this.dataGrid1.SetFocusedRowCellValue("line_code", dataRow["code"]);
+				}
+				else
+				{
+					this.dataGrid1.View.HideEditor();
+					bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
+					if (isEnterKeyPressed)
+					{
+						this.dataGrid1.StayCurrentCell(e);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The first selection (no removed items) and an empty list are ignored. A new choice is
+		/// saved in the form config and the list is reloaded.
+		/// </summary>
+		private void cmbLine_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			bool flag = e.RemovedItems.Count == 0 || this.cmbLine.Items.Count == 0;
+			if (!flag)
+			{
+				bool flag2 = this.cmbLine.SelectedValue != null;
+				if (flag2)
+				{
+					this.m_cfgForm.SetValue("cmbLine", this.cmbLine.SelectedValue.ToString());
+				}
+				else
+				{
+					this.m_cfgForm.SetValue("cmbLine", this.m_cfgForm.GetValue("cmbLine", "-1"));
+				}
+				this.RefreshSheet(false);
+			}
+		}
+
+		private void col_maketype_Validate(object sender, GridCellValidationEventArgs e)
+		{
+			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
+			this.GetMakePriceOrdCCode(listIndexByRowHandle, e.Value.ToString());
+		}
+
+		private MakeListMstTable m_dbMst;
+
+		private MakeListDetTable m_dbDet;
+
+		private DataTable m_dtTableMst;
+
+		private DataTable m_dtTableDet;
+
+		private DataRow m_dtRowMst;
+
+		private DataTable m_dtTableBom;
+
+		private IConfigManager m_cfgForm;
+
+		private IConfigManager m_cfgGrid1;
+
+		private IConfigManager m_cfgGrid2;
+
+		private DataTable m_prodFindedTable;
+
+		private string[] m_gridTabStops;
+
+		private bool m_isFirstActivate;
+
+		private double m_dOldQty_2;
+
+		private bool m_bShowEditorNo;
+	}
+}

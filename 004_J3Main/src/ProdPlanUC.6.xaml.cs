@@ -1,0 +1,63 @@
+using DevExpress.Utils.Commands;
+using DevExpress.Xpf.Printing;
+using DevExpress.Xpf.Scheduler.Reporting;
+using J3_View.Output_Data;
+using Microsoft.Win32;
+using MjLib;
+using MjLib.DB;
+using MjLib.Email;
+using MjLib.Json;
+using MjLib.ZipCode;
+using MjWpfControls;
+using MjWpfForms;
+using MjWpfForms.ZipCode;
+using Newtonsoft.Json;
+using System.ComponentModel;
+using System.Net.Mail;
+using System.Runtime.Caching;
+using System.Runtime.Remoting.Messaging;
+using System.Web.UI.WebControls;
+using System.Windows;
+using System.Windows.Controls;
+using System.Xml.Serialization;
+
+namespace J3Main
+{
+    [DesignTimeVisible(false)]
+    public partial class ProdPlanUC : MdiChildCommon
+    {
+        /// <summary>
+        /// The numbered machines come first, then the copper-pipe and deck lines. The array is
+        /// readonly, but its elements can still be reassigned.
+        /// </summary>
+        static readonly string[] BOARD_EQUIP_NAMES = new[] {
+            "3-1호기",
+            "3-2호기",
+            "3-3호기",
+            "3-4호기",
+            "3-5호기",
+            "3-6호기",
+            "3-7호기",
+            "3-8호기",
+            "3-9호기",
+            "5-1호기",
+            "5-2호기",
+            "5-3호기",
+            "5-4호기",
+            "동관라인",
+            "데크라인",
+        };
+
+        /// <summary>
+        /// Members take the implicit values 0, 1 and 2 in declaration order, so reordering them or
+        /// inserting one above another changes the number of every state after it.
+        /// </summary>
+        enum order_state
+        {
+            준비,
+            작업시작,
+            작업종료,
+            
+        }
+    }
+}

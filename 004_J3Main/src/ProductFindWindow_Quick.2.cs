@@ -1,0 +1,640 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Grid;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using MjLib;
+using MjWpfControls;
+using MjWpfForms;
+
+namespace J3Main
+{
+    public partial class ProductFindWindow_Quick : Window, IFindWindow
+    {
+        private bool MutilCompare()
+        {
+            bool flag = true;
+            if (this.m_dtMutilPrice != null && this.m_dtMutilPrice_Back != null)
+            {
+                if (this.m_dtMutilPrice.Rows.Count != this.m_dtMutilPrice_Back.Rows.Count)
+                    return flag;
+                IEnumerable<DataRow> second1 = this.m_dtMutilPrice_Back.AsEnumerable().Except<DataRow>((IEnumerable<DataRow>)this.m_dtMutilPrice.AsEnumerable(), (IEqualityComparer<DataRow>)DataRowComparer.Default);
+                IEnumerable<DataRow> second2 = this.m_dtMutilPrice.AsEnumerable().Except<DataRow>((IEnumerable<DataRow>)this.m_dtMutilPrice_Back.AsEnumerable(), (IEqualityComparer<DataRow>)DataRowComparer.Default);
+                int num = second2.Count<DataRow>() + second1.Count<DataRow>();
+            }
+            else if (this.m_dtMutilPrice == null && this.m_dtMutilPrice_Back == null)
+                flag = true;
+            return flag;
+        }
+
+        private void btnMultyQtyChane_Click(object sender, RoutedEventArgs e)
+        {
+            if (dataGrid1.SelectedItems.Count < 1)
+            {
+                MessageBox.Show(Properties.Resources.Str09210);
+                return;
+            }
+            double? inputValue = MjWpfForms.InputBox.ShowNumeric((Window)this, "수량을 입력하세요", 1d, "수량입력", 0, true);
+            // The numeric input is truncated toward zero, so 2.7 becomes 2. A cancelled input
+            // returns null and changes nothing.
+            int? nullable1 = inputValue.HasValue ? (int?)(int)inputValue.GetValueOrDefault() : null;
+            if (!nullable1.HasValue)
+                return;
+            DataRowView[] array = (DataRowView[])null;
+            if (this.dataGrid1.SelectedItems != null)
+                array = System.Linq.Enumerable.ToArray<DataRowView>(
+                    Enumerable.Cast<DataRowView>((IEnumerable)this.dataGrid1.SelectedItems));
+            if (array == null)
+                return;
+            // The same quantity is written to every selected row at once.
+            foreach (DataRowView dataRowView in array)
+                dataRowView.Row["qty"] = (object)nullable1;
+        }
+        
+        private void btnAddSet_Click(object sender, RoutedEventArgs e)
+        {
+            if (!GVar.ConfigDB.AddonBramezaYn)
+                return;
+            this.DataAddSet();
+        }
+        
+        private bool DataAddSet()
+        {
+            string empty = string.Empty;
+            string code;
+            ProductSetSaveWindow productSetSaveWindow1 = new ProductSetSaveWindow(SaveMode.ADDNEW, 1, "");
+            productSetSaveWindow1.Owner = (Window)this;
+            // Index 0 is taken as the top "all" entry, so a category is preset only when a real
+            // one is chosen. The quoting escapes backslashes and single quotes before the value
+            // goes into the SQL text.
+            if (this.cmbProduct.SelectedIndex > 0)
+            {
+                string sql = "SELECT a.code FROM product_category AS a";
+                string code2 = ((ComboBox)this.cmbProduct).SelectedValue?.ToString() ?? "";
+                string str = sql + " WHERE a.code2 = '" + code2.Replace("\\", "\\\\").Replace("'", "''") + "'";
+                string sql2 = str + " AND a.lv = 2";
+                string cmd = GVar.Db.ExecuteScalar(sql2, false);
+                // An empty result means no level-2 category matched, and the new set keeps its
+                // default category.
+                if (cmd != "")
+                    productSetSaveWindow1.Cate_code = int.Parse(cmd);
+            }
+            bool? nullable1 = productSetSaveWindow1.ShowDialog();
+            if (nullable1 != true)
+                return false;
+            code = productSetSaveWindow1.Code;
+            // Only a confirmed dialog refreshes the grid with the newly saved set code.
+            this.RefreshSheetRow(code, SaveMode.ADDNEW);
+            return true;
+        }
+
+        private void chkViewBL_Click(object sender, RoutedEventArgs e)
+        {
+            // The checkbox state is saved before the query is raised so that the query reads the
+            // new setting.
+            this.m_cfgForm.SetValue("BL숨김", this.chkViewBL.IsChecked.ToString());
+            this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+        }
+        
+        private void RefreshSheetBLStock_Jalvinix()
+        {
+            if (this.m_helper.m_dtTable == null)
+                return;
+            if (this.m_helper.m_dtTable.Rows.Count == 0)
+                return;
+            // With shared stock the office code is 0. Otherwise it is taken from the first row's
+            // ocode, so every row is assumed to belong to that office, and an empty table returns
+            // early above.
+            int num = !GVar.ConfigDB.OptUseStockShare ? (int)this.m_helper.m_dtTable.Rows[0]["ocode"] : 0;
+            foreach (DataRow row in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
+                row["blqty"] = (object)StockCurrentTable.GetCp2201BLQty((int)row["pcode"], num);
+            // AcceptChanges keeps the BL quantities from marking the rows as modified.
+            this.m_helper.m_dtTable.AcceptChanges();
+        }
+        
+        /// <summary>
+        /// An empty _code refreshes stock for every product; a product code limits the query to
+        /// that single product.
+        /// </summary>
+        private void RefreshSheetStock(string _code = "")
+        {
+            if (this.m_helper.m_dtTable == null)
+                return;
+            string str1 = string.Empty;
+
+            // The storehouse and office filter follows the configuration. With shared stock,
+            // quantities are summed across offices, either for one storehouse or, when all
+            // storehouses are in use, per product only. With WMS, they are summed for one
+            // storehouse within the current office. Otherwise, rows for one storehouse and office
+            // are taken as stored, or, when all storehouses are in use, summed across storehouses
+            // for the office.
+            if (GVar.ConfigDB.OptUseStockShare)
+            {
+                if (!this.m_bAllScodeUse)
+                {
+                    str1 = "SELECT a.pcode, a.scode, SUM(qty) AS qty";
+                    string str2 = str1 + " FROM stock_current AS a";
+                    str1 = str2 + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
+                    if (_code != "")
+                        str1 = str1 + " AND a.pcode = " + _code;
+                    str1 += " GROUP BY a.pcode, a.scode";
+                }
+                else
+                {
+                    str1 = "SELECT a.pcode, SUM(qty) AS qty";
+                    string str2 = str1 + " FROM stock_current AS a";
+                    if (_code != "")
+                        str2 = str2 + " WHERE a.pcode = " + _code;
+                    str1 = str2 + " GROUP BY a.pcode ";
+                }
+            }
+            else if (GVar.ConfigDB.AddonWms)
+            {
+                str1 = "SELECT a.pcode, a.ocode, a.scode, SUM(a.qty) AS qty FROM stock_current AS a";
+                string str2 = str1 + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
+                str1 = str2 + " AND a.ocode = " + this.m_iOcode.ToString();
+                if (_code != "")
+                    str1 = str1 + " AND a.pcode = " + _code;
+                str1 += " GROUP BY a.pcode, a.ocode, a.scode";
+            }
+            else if (!this.m_bAllScodeUse)
+            {
+                str1 = "SELECT a.pcode, a.ocode, a.scode, a.qty";
+                string str2 = str1 + " FROM stock_current AS a";
+                str1 = str2 + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
+                str1 = str1 + " AND a.ocode = " + this.m_iOcode.ToString();
+                if (_code != "")
+                    str1 = str1 + " AND a.pcode = " + _code;
+            }
+            else
+            {
+                str1 = "SELECT a.pcode, SUM(qty) AS qty";
+                string str2 = str1 + " FROM stock_current AS a";
+                str1 = str2 + " WHERE" + " a.ocode = " + this.m_iOcode.ToString();
+                if (_code != "")
+                    str1 = str1 + " AND a.pcode = " + _code;
+                str1 += " GROUP BY a.pcode ";
+            }
+            if (GVar.ConfigDB.AddonTorrovik)
+            {
+                // When the Torrovik addon is on, the stock query built above is wrapped as
+                // subquery z and joined to open sale requests, so every branch above must keep
+                // returning pcode and qty; branches without ocode or scode columns will not match
+                // the join on z.ocode and z.scode.
+                str1 = 
+                    " SELECT z.*"
+                + ", CASE"
+                + " WHEN z.scode = 1 THEN IFNULL(z.qty, 0) - (IFNULL(sr.request_qty, 0) + IFNULL(sr.confirm_qty, 0) + IFNULL(sr.packstart_qty, 0) + IFNULL(sr.packdone_qty, 0))"
+                + " ELSE IFNULL(z.qty, 0)"
+                + " END AS keepqty"
+                + " FROM (" 
+                + str1
+                + ") AS z"
+                + " LEFT JOIN ("
+                + " SELECT pcode, 1 AS ocode, 1 AS scode"
+                + " , SUM(request_qty) AS request_qty, SUM(confirm_qty) AS confirm_qty"
+                + " , SUM(packstart_qty) AS packstart_qty, SUM(packdone_qty) AS packdone_qty"
+                + " , SUM(non_qty_s) AS non_qty_s"
+                + " FROM ("
+                + " SELECT a.pcode"
+                + " , SUM(CASE WHEN a.status = 0  THEN a.qty ELSE 0 END) AS request_qty"
+                + " , SUM(CASE WHEN a.status = 1  THEN a.qty ELSE 0 END) AS confirm_qty"
+                + " , SUM(CASE WHEN a.status = 2 THEN a.qty ELSE 0 END) AS packstart_qty"
+                + " , SUM(CASE WHEN a.status = 3 THEN a.qty ELSE 0 END) AS packdone_qty"
+                + " , 0 AS non_qty_s"
+                + " FROM sale_request AS a"
+                + " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=0)"
+                + " WHERE a.dealdate >= CURDATE() - INTERVAL " + GMod.GetKeepQtyBaseDays().ToString() + " DAY"
+                + " GROUP BY a.pcode"
+                + " UNION ALL"
+                + " SELECT ps.child_pcode AS pcode"
+                + " , SUM(CASE WHEN a.status = 0  THEN a.qty * ps.child_qty ELSE 0 END) AS request_qty"
+                + " , SUM(CASE WHEN a.status = 1  THEN a.qty * ps.child_qty ELSE 0 END) AS confirm_qty"
+                + " , SUM(CASE WHEN a.status = 2 THEN a.qty * ps.child_qty ELSE 0 END) AS packstart_qty"
+                + " , SUM(CASE WHEN a.status = 3 THEN a.qty * ps.child_qty ELSE 0 END) AS packdone_qty"
+                + " , 0 AS non_qty_s"
+                + " FROM sale_request AS a"
+                + " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=1)"
+                + " INNER JOIN product_set AS ps ON a.pcode=ps.parent_pcode"
+                + " WHERE a.dealdate >= CURDATE() - INTERVAL " + GMod.GetKeepQtyBaseDays().ToString() + " DAY"
+                + " GROUP BY ps.child_pcode)"
+                + " AS z"
+                + " GROUP BY pcode"
+                + " ) AS sr ON z.pcode=sr.pcode AND z.ocode=sr.ocode AND z.scode=sr.scode";
+            }
+
+            DataTable dataTable = GVar.Db.GetDataTable(str1, true, false);
+            if (dataTable == null)
+                return;
+            try
+            {
+                // The primary key on pcode lets Rows.Find match each grid row by its code. If the
+                // query returns the same pcode twice, as the per-storehouse branch without SUM
+                // can, creating the key throws, and the catch leaves the grid stock unchanged.
+                GVar.Db.CreateTablePrimaryKey(dataTable, new string[1] { "pcode" });
+                foreach (DataRow row1 in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
+                {
+                    // Only stock-managed products receive jqty and keepqty; the other rows keep
+                    // whatever values they were loaded with.
+                    if ((bool)row1["stock_mng_yn"])
+                    {
+                        DataRow row2 = dataTable.Rows.Find(row1["code"]);
+                        if (row2 != null)
+                        {
+                            row1["jqty"] = row2["qty"];
+                            if (GVar.ConfigDB.AddonTorrovik)
+                                row1["keepqty"] = row2["keepqty"];
+                            // AcceptChanges keeps these refreshed stock values from counting as
+                            // user edits in the row state.
+                            row1.AcceptChanges();
+                        }
+                    }
+                }
+                dataTable.Dispose();
+            }
+            catch
+            {
+                dataTable.Dispose();
+            }
+        }
+        
+        private void cmbMaker_pos_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (!this.m_SearchMakerYn)
+                return;
+            // A selection with no removed item happens on the first fill, so it is ignored and
+            // does not trigger a query.
+            if (e.RemovedItems.Count == 0 || this.cmbMaker_pos.Items.Count == 0)
+                return;
+            if (GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+                return;
+            if (this.cmbMaker_pos.SelectedValue != null)
+                this.m_cfgForm.SetValue("cmbMaker_pos", ((Selector)this.cmbMaker_pos).SelectedValue.ToString());
+            else
+                this.m_cfgForm.SetValue("cmbMaker_pos", this.m_cfgForm.GetValue("cmbMaker_pos", "-1"));
+            // m_bProductSYn suppresses exactly one automatic query and is then cleared.
+            if (!this.m_bProductSYn)
+            {
+                this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+            }
+            else
+            {
+                this.m_bProductSYn = false;
+            }
+        }
+        
+        private void btnMaker_S_pos_Click(object sender, RoutedEventArgs e)
+        {
+            ProductMakerManageWindow makerWindow = new ProductMakerManageWindow(ProductMakerOrUnit.MAKER_MANGE, true)
+            {
+                Owner = Owner
+            };
+            bool? nullable1 = makerWindow.ShowDialog();
+            // A null dialog result is treated the same as false.
+            switch (nullable1.HasValue ? (nullable1.GetValueOrDefault() ? 1 : 0) : 0)
+            {
+                case 0:
+                    break;
+                case 1:
+                    // Turning maker search off stops the refill and reselection from raising a
+                    // query through the SelectionChanged handler; RefreshSheet runs once instead,
+                    // and the flag is restored afterwards.
+                    this.m_SearchMakerYn = false;
+                    Modules.FillComboBoxUtil.Fill(this.cmbMaker_pos, ProductMakerTable.GetFillComboBoxData(), Modules.FillComboBoxUtil.TopItemType.ALL, ((Selector)this.cmbMaker_pos).SelectedValue);
+                    ((Selector)this.cmbMaker_pos).SelectedValue = (object)makerWindow.Code_Result;
+                    this.m_cfgForm.SetValue("cmbMaker_pos", makerWindow.Code_Result.ToString());
+                    this.RefreshSheet(false);
+                    this.m_SearchMakerYn = true;
+                    break;
+            }
+        }
+        
+        private void RefreshProduct_Shop_DtTable()
+        {
+            this.InitProduct_Shop();
+            if (this.m_dtProduct_Shop == null)
+                return;
+            // Adding these columns a second time to the same table would throw a duplicate column
+            // error, so this runs once per freshly loaded table.
+            DataColumn column1 = new DataColumn("p_use", typeof(int));
+            column1.DefaultValue = (object)0;
+            this.m_helper.m_dtTable.Columns.Add(column1);
+            DataColumn column2 = new DataColumn("opt_yn", typeof(bool));
+            column2.DefaultValue = (object)0;
+            this.m_helper.m_dtTable.Columns.Add(column2);
+            DataColumn column3 = new DataColumn("rep_yn", typeof(bool));
+            column3.DefaultValue = (object)false;
+            this.m_helper.m_dtTable.Columns.Add(column3);
+            try
+            {
+                GVar.Db.CreateTablePrimaryKey(this.m_dtProduct_Shop, new string[1] { "pcode" });
+                foreach (DataRow row1 in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
+                {
+                    // Shop values are copied only for rows not hidden from the shop. Other rows
+                    // keep the defaults: p_use 0, opt_yn false and rep_yn false.
+                    if (!(bool)row1["shop_hidden"])
+                    {
+                        DataRow row2 = this.m_dtProduct_Shop.Rows.Find(row1["pcode"]);
+                        if (row2 != null)
+                        {
+                            row1["p_use"] = row2["p_use"];
+                            row1["opt_yn"] = row2["opt_yn"];
+                            row1["rep_yn"] = row2["rep_yn"];
+                            row1.AcceptChanges();
+                        }
+                    }
+                }
+                this.m_dtProduct_Shop.Dispose();
+                // When representative products are excluded, rows flagged both as representative
+                // and as having options are dropped, and the rest are re-sorted to match the
+                // chosen order.
+                if (bool.Parse(this.m_cfgForm.GetValue("대표상품제외", false.ToString())))
+                {
+                    string sort = string.Empty;
+                    if (((Selector)this.cmbOrderBy).SelectedIndex == 0)
+                        sort = " code1, name, norm ";
+                    else if (((Selector)this.cmbOrderBy).SelectedIndex == 1)
+                        sort = " name, norm, code1 ";
+                    else if (((Selector)this.cmbOrderBy).SelectedIndex == 2)
+                        sort = " code2, name, norm ";
+                    else if (((Selector)this.cmbOrderBy).SelectedIndex == 3)
+                        sort = " data_updated DESC, code1, name, norm ";
+                    else if (((Selector)this.cmbOrderBy).SelectedIndex == 4)
+                        sort = " norm, code, name ";
+                    DataRow[] dataRowArray = this.m_helper.m_dtTable.Select("rep_yn = False OR opt_yn = False", sort);
+                    // If every row would be filtered out, the unfiltered table is kept, because
+                    // CopyToDataTable throws on an empty sequence.
+                    if (dataRowArray.Length != 0)
+                    {
+                        // Replacing the table loses its primary key, so the key is rebuilt before
+                        // the grid is rebound to it.
+                        DataTable table = dataRowArray.CopyToDataTable<DataRow>();
+                        this.m_helper.m_dtTable = table;
+                        GVar.Db.CreateTablePrimaryKey(this.m_helper.m_dtTable, new string[1] { this.m_dbObject.KeyField });
+                        ((DataControlBase)this.dataGrid1).ItemsSource = (object)this.m_helper.m_dtTable;
+                    }
+                }
+            }
+            catch
+            {
+                this.m_dtProduct_Shop.Dispose();
+            }
+        }
+
+        private void InitProduct_Shop()
+        {
+            string str = string.Empty;
+            str = "";
+            str = str + " SELECT ps.pcode, ps.p_use, ps.opt_yn, ps.rep_yn FROM product_s AS ps ";
+            str += " ORDER BY ps.pcode ";
+            this.m_dtProduct_Shop = GVar.Db.GetDataTable(str, true, false);
+        }
+        
+        private void CalculateStockQtyStSum(string _code = "")
+        {
+            // The store-total stock refresh runs only with the Evbeto addon and only when the
+            // grid table has a jqty_total column.
+            if (!GVar.ConfigDB.AddonZalletra563Yn || this.m_helper.m_dtTable == null || !this.m_helper.m_dtTable.Columns.Contains("jqty_total"))
+                return;
+            this.RefreshSheetStockStSum(_code);
+        }
+
+        private void RefreshSheetStockStSum(string _code = "")
+        {
+            if (this.m_helper.m_dtTable == null)
+                return;
+            string str1 = string.Empty;
+            str1 = "SELECT a.pcode, SUM(a.qty) AS qty";
+            string str2 = str1 + " FROM stock_current AS a";
+            // WHERE 1 = 1 lets each following condition be appended with AND.
+            str1 = str2 + " WHERE 1 = 1";
+            str1 = str1 + " AND a.ocode = " + this.m_iOcode.ToString();
+            if (_code != "")
+                str1 = str1 + " AND a.pcode = " + _code;
+            str1 += " GROUP BY a.pcode";
+            DataTable dataTable = GVar.Db.GetDataTable(str1, true, false);
+            if (dataTable == null)
+                return;
+            try
+            {
+                GVar.Db.CreateTablePrimaryKey(dataTable, new string[1] { "pcode" });
+                foreach (DataRow row1 in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
+                {
+                    // As with the stock refresh, only stock-managed products receive jqty_total. A
+                    // duplicate pcode is not possible here because results are grouped by pcode.
+                    if ((bool)row1["stock_mng_yn"])
+                    {
+                        DataRow row2 = dataTable.Rows.Find(row1["code"]);
+                        if (row2 != null)
+                        {
+                            row1["jqty_total"] = row2["qty"];
+                            row1.AcceptChanges();
+                        }
+                    }
+                }
+                dataTable.Dispose();
+            }
+            catch
+            {
+                dataTable.Dispose();
+            }
+        }
+        
+        private void cmbProdType_PopupClosed(object sender, ClosePopupEventArgs e)
+        {
+            // Cancelling the popup keeps the saved filter and skips the query.
+            if (e.CloseMode == PopupCloseMode.Cancel)
+                return;
+            
+            // Only the first column of each selected row is stored, as a comma-separated list;
+            // empty values are skipped. A null selection stores an empty string.
+            string a = string.Join(",", this.cmbProdType.SelectedItems?
+                .OfType<System.Data.DataRowView>()
+                .Select(drv => drv.Row[0]?.ToString())
+                .Where(s => !string.IsNullOrEmpty(s))
+            ?? Enumerable.Empty<string>());
+            this.m_cfgForm.SetValue("제조관리_상품구분", a);
+            this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+        }
+        
+        private void dataGrid1_MouseRightButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            TableViewHitInfo tableViewHitInfo = this.dataview.CalcHitInfo(e.GetPosition((IInputElement)this.dataview));
+            // The context menu opens only on data rows whose set_yn is 1. A negative row handle
+            // means the click landed outside any data row.
+            if (tableViewHitInfo != null && tableViewHitInfo.RowHandle >= 0 && (this.dataGrid1.GetRow(tableViewHitInfo.RowHandle) as DataRowView).Row["set_yn"].ToString() == "1" && this.FindResource((object)"gridContextMenu") is ContextMenu resource)
+            {
+                resource.PlacementTarget = (UIElement)this.dataGrid1;
+                resource.IsOpen = true;
+            }
+        }
+        
+        private void MenuProductSetStockShow_Click(object sender, RoutedEventArgs e)
+        {
+            if (!(this.dataGrid1.GetFocusedRow() is DataRowView dataRow1) || new ProductSetStockViewDialog(GMod.ConvertToInt(dataRow1.Row["code"]), -1, -1)
+            {
+                Owner = (Window)this
+            }.ShowDialog() != true)
+                return;
+        }
+        
+        private void GetStorehousesType()
+        {
+            this.m_bAllScodeUse = false;
+            // The default-storehouse setting decides where the storehouse comes from: 0 takes the
+            // lowest storehouse linked to the login office, 1 takes the employee's own storehouse,
+            // and 2 keeps the passed storehouse or falls back to the login user's storehouse.
+            int num1 = int.Parse(GMod.GetUserConfig("ProductManageUC", 1).GetValue("기본창고기준", "0"));
+            string sql = string.Empty;
+            switch (num1)
+            {
+                case 0:
+                    sql = "select ifnull(min(scode),'') as scode from office_x_storehouse where ocode = " + GVar.LoginUser.OfficeCode.ToString();
+                    break;
+                case 1:
+                    sql = "select scode from employees where code = " + GVar.LoginUser.UserCode.ToString();
+                    break;
+                case 2:
+                    // An explicit storehouse is kept as it is; with shared stock, all storehouses
+                    // are also used.
+                    if (this.m_parms.Scode > 0)
+                    {
+                        if (GVar.ConfigDB.OptUseStockShare)
+                            this.m_bAllScodeUse = true;
+                        return;
+                    }
+                    if (this.m_parms.Scode == 0)
+                    {
+                        this.m_parms.Scode = GVar.LoginUser.StoreHouseCode;
+                        this.m_bAllScodeUse = true;
+                        break;
+                    }
+                    break;
+            }
+            // The lookup runs only for settings 0 and 1, and only when no storehouse was passed
+            // in. An empty scalar result converts through ConvertToInt.
+            if (num1 >= 2 || this.m_parms.Scode != 0)
+                return;
+            this.m_parms.Scode = GMod.ConvertToInt(GVar.Db.ExecuteScalar(sql, false));
+        }
+        
+        private void btnTurn_Click(object sender, RoutedEventArgs e)
+        {
+            int[] selectedRowHandles = this.dataGrid1.GetSelectedRowHandles();
+            // The selection is inverted by selecting every row and then unselecting the handles
+            // that were selected before.
+            this.dataGrid1.SelectAll();
+            for (int index = 0; index < selectedRowHandles.Length; ++index)
+                this.dataGrid1.UnselectItem(selectedRowHandles[index]);
+        }
+        
+        private void btnDeSelectAll_Click(object sender, RoutedEventArgs e)
+        {
+            this.dataGrid1.UnselectAll();
+        }
+        
+        private void cmbProdCateGroup1_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.RemovedItems.Count == 0 || this.cmbProdCateGroup1.Items.Count == 0 || this.m_NoSelTreeYn || GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+                return;
+            // m_NoSelComboYn is held while the query and refocus run so that other handlers can
+            // tell the change came from this combo.
+            this.m_NoSelComboYn = true;
+            if (this.cmbProdCateGroup1.SelectedValue != null)
+                this.m_cfgForm.SetValue("cmbProdCateGroup1", ((Selector)this.cmbProdCateGroup1).SelectedValue.ToString());
+            else
+                this.m_cfgForm.SetValue("cmbProdCateGroup1", this.m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
+            this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+            // The saved value is read back, so a null selection refocuses the previously stored
+            // category, or -1.
+            this.FindFocus_M(this.m_cfgForm.GetValue("cmbProdCateGroup1", "-1").ToString());
+            this.dataGrid1.View.Focus();
+            this.m_NoSelComboYn = false;
+        }
+        
+        private void cmbProdCateGroup2_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.RemovedItems.Count == 0 || this.cmbProdCateGroup2.Items.Count == 0 || this.m_NoSelTreeYn || GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+                return;
+            this.m_NoSelComboYn = true;
+            if (this.cmbProdCateGroup2.SelectedValue != null)
+                this.m_cfgForm.SetValue("cmbProdCateGroup2", ((Selector)this.cmbProdCateGroup2).SelectedValue.ToString());
+            else
+                this.m_cfgForm.SetValue("cmbProdCateGroup2", this.m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
+            this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+            this.FindFocus_M(this.m_cfgForm.GetValue("cmbProdCateGroup2", "-1").ToString());
+            this.dataGrid1.View.Focus();
+            this.m_NoSelComboYn = false;
+        }
+        
+        private void MainWindow_SourceInitialized(object sender, EventArgs e)
+        {
+            if (PresentationSource.FromVisual((System.Windows.Media.Visual)this) is System.Windows.Interop.HwndSource hwndSource)
+                hwndSource.AddHook(new System.Windows.Interop.HwndSourceHook(this.WndProc));
+        }
+
+        private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            // The close command from the title bar or Alt+F4 is handled here and routed through
+            // the Close button, so the same closing logic runs as for a button click.
+            if (msg == WM_SYSCOMMAND && wParam.ToInt32() == SC_CLOSE)
+            {
+                handled = true;
+                ControlsUtil.PerformClick((Button)this.btnClose);
+            }
+            return IntPtr.Zero;
+        }
+        
+        private void Window_Activated(object sender, EventArgs e)
+        {
+            // ContextIdle defers focusing until the window has finished its layout and input work;
+            // focusing at once can be overridden during activation.
+            this.Dispatcher.BeginInvoke((Delegate)new Action(() =>
+            {
+                if (!(this.dataGrid1.View is TableView tableView))
+                    return;
+                tableView.ShowEditor();
+                System.Windows.Input.Keyboard.Focus((IInputElement)tableView);
+                // The secondary search setting moves focus from the grid to the chosen search
+                // field.
+                if (!bool.Parse(this.m_cfgForm.GetValue("2차검색여부", false.ToString())))
+                    return;
+                switch (GMod.ConvertToInt(this.m_cfgForm.GetValue("2차검색종류", "0")))
+                {
+                    case 0:
+                        this.txtPname.Focus();
+                        break;
+                    case 1:
+                        this.txtPnorm.Focus();
+                        break;
+                    case 2:
+                        this.txtRemarks.Focus();
+                        break;
+                    case 3:
+                        this.txtLoadplace.Focus();
+                        break;
+                    case 4:
+                        // The quantity column gets focus only when the multi-quantity view is
+                        // shown and there are rows to edit.
+                        if (!this.m_parms.IsMultiQtyView || this.m_helper.m_dtTable == null || this.m_helper.m_dtTable.Rows.Count <= 0)
+                            break;
+                        this.dataGrid1.View.Focus();
+                        this.dataGrid1.CurrentColumn = ((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty"];
+                        this.dataGrid1.View.Focusable = true;
+                        break;
+                    case 5:
+                        this.txtNameSearch.Focus();
+                        break;
+                }
+            }), System.Windows.Threading.DispatcherPriority.ContextIdle, new object[0]);
+        }
+    }
+}

@@ -1,0 +1,517 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Windows;
+using System.Windows.Controls;
+using MjLib;
+using MjWpfForms;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.Properties;
+using System.Windows.Markup;
+using System.CodeDom.Compiler;
+
+namespace J3Main
+{
+	public partial class ProductSetSaveWindow : Window, IComponentConnector, IStyleConnector
+	{
+		/// <summary>
+		/// Runs on every close attempt. If the dialog was not closed by a successful save
+		/// (DialogResult true), up to three separate unsaved-change prompts can appear. Answering
+		/// No to any of them cancels the close. The change-log step at the end runs only if none of
+		/// them cancelled.
+		/// </summary>
+		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			bool? dialogResult = base.DialogResult;
+			bool flag = true;
+			// Lifted-nullable comparison: this holds for both null and false, so closing with the
+			// window's close box is treated the same as an explicit cancel.
+			if (!(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue))
+			{
+				// The main-table check runs only when AssignData returns true. If it returns
+				// false, this prompt is skipped and the close continues to the shop and
+				// open-market checks.
+				bool flag2 = this.AssignData();
+				if (flag2)
+				{
+					// Row 0 is assumed to exist, so LoadDataTable must have filled at least one
+					// row. The touch flags cover edits that do not mark the DataRow itself as
+					// Modified.
+					bool flag3 = this.m_dtTable.Rows[0].RowState == DataRowState.Modified || this.m_bTouch || this.m_bLoadTouch || this.m_bBuyTouch || this.m_bExcept;
+					if (flag3 && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
+					{
+						e.Cancel = true;
+						return;
+					}
+				}
+			}
+			// DialogResult is read again before each block. The previous block only returns when
+			// it cancels, so the value here still reflects how the window is being closed.
+			dialogResult = base.DialogResult;
+			flag = true;
+			bool flag4 = !(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue);
+			if (flag4)
+			{
+				bool addonShopManage = GVar.ConfigDB.AddonShopManage;
+				if (addonShopManage)
+				{
+					// Unlike the open-market check below, this indexes Rows[0] with no null or
+					// count guard. It requires the shop table to hold a row whenever
+					// AddonShopManage is on.
+					bool flag5 = this.m_dtTable_Product_Shop.Rows[0].RowState == DataRowState.Modified || this.m_bOpTouch || this.m_bAddTouch || this.m_bShopProdRelTouch;
+					if (flag5 && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
+					{
+						e.Cancel = true;
+						return;
+					}
+				}
+			}
+			dialogResult = base.DialogResult;
+			flag = true;
+			bool flag6 = !(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue);
+			if (flag6)
+			{
+				// The open-market prompt applies only while its tab is visible. A hidden tab is
+				// never checked, even if its data changed.
+				bool flag7 = GVar.ConfigDB.AddonMjOpenMarket && this.tbOpenMarket.Visibility == Visibility.Visible;
+				if (flag7)
+				{
+					// Because && binds tighter than ||, m_bOmTouch alone triggers the prompt, even
+					// when the table is null or empty.
+					bool flag8 = this.m_dtTable_Product_Om != null && this.m_dtTable_Product_Om.Rows.Count > 0 && this.m_dtTable_Product_Om.Rows[0].RowState == DataRowState.Modified || this.m_bOmTouch;
+					if (flag8 && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
+					{
+						e.Cancel = true;
+						return;
+					}
+				}
+			}
+			// Config changes are logged only in edit mode. This happens on every close that was
+			// not cancelled, including a close without saving. The product code is parsed from row
+			// 0, so a non-numeric code would throw here.
+			bool flag9 = this.m_saveMode == SaveMode.EDIT;
+			if (flag9)
+			{
+				this.dtConfigAfter = this.GetConfigValueResult();
+				// The compare result decides whether anything is written. A null or empty table
+				// means no differences and no log entry.
+				DataTable dataTable = ProductTable.CompareBeforeAfter(this.dtConfigBefore, this.dtConfigAfter, int.Parse(this.m_dtTable.Rows[0]["code"].ToString()), GVar.LoginUser.OfficeCode, true, "", 0);
+				bool flag10 = dataTable != null && dataTable.Rows.Count > 0;
+				if (flag10)
+				{
+					ProductTable.WriteUpdatedConfigLog(dataTable, int.Parse(this.m_dtTable.Rows[0]["code"].ToString()));
+				}
+			}
+		}
+
+		/// <summary>
+		/// F2, F4 and F8 press Save, Delete and Excel only when no modifier is held, so
+		/// Ctrl/Shift/Alt combinations fall through to the controls. Ctrl+H toggles the hide
+		/// checkbox.
+		/// </summary>
+		private void Window_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+		{
+			System.Windows.Input.Key key = e.Key;
+			if (key != System.Windows.Input.Key.F2)
+			{
+				if (key != System.Windows.Input.Key.F4)
+				{
+					if (key != System.Windows.Input.Key.F8)
+					{
+						if (key == System.Windows.Input.Key.H)
+						{
+							bool isKeyDown = System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftCtrl);
+							if (isKeyDown)
+							{
+								// A null (indeterminate) state stays null. Only true and false are
+								// flipped.
+								this.chkHideData.IsChecked = (this.chkHideData.IsChecked == null) ? default(bool?) : new bool?(!this.chkHideData.IsChecked.Value);
+								e.Handled = true;
+							}
+						}
+						else if (key == System.Windows.Input.Key.LeftCtrl)
+						{
+							// While Left Ctrl is held, "(H)" is appended as a shortcut hint. The
+							// Contains check stops auto-repeat key-down events from appending it
+							// more than once.
+							bool flag = !this.chkHideData.Content.ToString().Contains("(H)");
+							if (flag)
+							{
+								this.chkHideData.Content += "(H)";
+							}
+						}
+					}
+					else
+					{
+						bool isExtendedKeyPoint = e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None;
+						if (isExtendedKeyPoint)
+						{
+							ControlsUtil.PerformClick(this.btnExcel);
+							e.Handled = true;
+						}
+					}
+				}
+				else
+				{
+					bool isExtendedKeyPoint2 = e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None;
+					if (isExtendedKeyPoint2)
+					{
+						ControlsUtil.PerformClick(this.btnDel);
+						e.Handled = true;
+					}
+				}
+			}
+			else
+			{
+				bool isExtendedKeyPoint3 = e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None;
+				if (isExtendedKeyPoint3)
+				{
+					ControlsUtil.PerformClick(this.btnSave);
+					e.Handled = true;
+				}
+			}
+		}
+
+		private void Window_PreviewKeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+		{
+			// Releasing Left Ctrl restores the resource caption rather than stripping the suffix,
+			// so any other change to the caption is lost too.
+			bool flag = e.Key == System.Windows.Input.Key.LeftCtrl && this.chkHideData.Content.ToString().Contains("(H)");
+			if (flag)
+			{
+				this.chkHideData.Content = J3Main.Properties.Resources.Str00395;
+			}
+		}
+
+		/// <summary>
+		/// Permission checks run after the window is first rendered. On failure the window closes,
+		/// which goes through Window_Closing.
+		/// </summary>
+		private void Window_ContentRendered(object sender, EventArgs e)
+		{
+			bool flag = this.m_saveMode == SaveMode.EDIT;
+			if (flag)
+			{
+				// Edit mode requires EDIT rights on ProductManageUC, and new entry requires INPUT
+				// rights.
+				bool flag2 = !GVar.Auth.CheckAuth("ProductManageUC", AuthorityType.EDIT, false, true, true);
+				if (flag2)
+				{
+					base.Close();
+					return;
+				}
+			}
+			else
+			{
+				bool flag3 = !GVar.Auth.CheckAuth("ProductManageUC", AuthorityType.INPUT, false, true, true);
+				if (flag3)
+				{
+					base.Close();
+					return;
+				}
+			}
+			// With this add-on, only office code 1 may register or edit products. Every other
+			// office sees the message and the window closes.
+			bool flag4 = GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1;
+			if (flag4)
+			{
+				MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.", "확인");
+				base.Close();
+				return;
+			}
+			this.SetShowBuyPrice();
+			bool addonShopLinker = GVar.ConfigDB.AddonShopLinker;
+			if (addonShopLinker)
+			{
+				// Shop link certification is checked once per open. The wait cursor covers the
+				// call that runs when the check reports false.
+				bool flag5 = !ModShopLinker.GetShopLinkerCertYn();
+				if (flag5)
+				{
+					this.Cursor = System.Windows.Input.Cursors.Wait;
+					ModShopLinker.ShopLinkerCertYn(GVar.ConfigDB.GetValue("샵링커연동코드", ""), false);
+					this.Cursor = System.Windows.Input.Cursors.Arrow;
+				}
+			}
+			// The wait window is closed last, so it stays up through the permission and
+			// certification steps.
+			bool flag6 = this.m_Wait != null;
+			if (flag6)
+			{
+				this.m_Wait.Close();
+				this.m_Wait = null;
+			}
+		}
+
+		private void btnClose_Click(object sender, RoutedEventArgs e)
+		{
+		}
+
+		/// <summary>
+		/// Loads the single product row for the current office into m_dtTable. It returns false
+		/// only when the query gives null; an empty result still returns true. The column list
+		/// grows with each enabled add-on, so later code must check that an add-on's flag is on
+		/// before reading its columns.
+		/// </summary>
+		private bool LoadDataTable(string _code)
+		{
+			int num;
+            checked
+            {
+                num = 0;
+                string text = "select";
+                text += " a.code, a.code1, a.code2, a.prod_cate_code, a.prod_cate_code2,";
+                text += " a.prod_cate_code3, a.name, a.norm, a.pce_bcode1, a.pce_bcode2,";
+                text += " a.pce_bcode3, a.box_bcode1, a.box_bcode2, a.box_bcode3, a.tax_yn,";
+                text += " a.packqty, a.unit, a.stock_mng_yn, a.set_yn, a.hidden, a.remarks,";
+                text += " a.cust_buy_code, a.pic1, a.pic2, a.pic3, a.pic4, a.pic5, a.pic6,";
+                text += " a.pic1_add, a.pic2_add, a.pic3_add, a.pic4_add, a.pic5_add, a.pic6_add,";
+                // The *_back columns duplicate the originals so later code can compare old and new
+                // values. The *_change columns start at 0 for each picture slot.
+                text += " a.pic1 as pic1_back, a.pic2 as pic2_back, a.pic3 as  pic3_back, a.pic4 as pic4_back, a.pic5 as pic5_back, a.pic6 as pic6_back,";
+                text += " 0 as pic1_change, 0 as pic2_change, 0 as pic3_change, 0 as pic4_change, 0 as pic5_change, 0 as pic6_change,";
+                text += " a.color_code, a.color_name, a.maker_code, a.maker_name, a.prod_wt,";
+                text += " a.eord_hidden, a.eord_stop_yn, a.eord_stop_reason, a.user_define1,";
+                text += " a.user_define2, a.user_define3, a.user_define4, a.user_define5, a.user_define6, a.user_define7,";
+                text += " a.user_define8, a.user_define9, a.user_define10, a.boru_code, a.boru_qty, a.box_code, a.box_qty, a.boru_x_box_yn, a.pos_main_yn,";
+                text += " b.pcode, b.ocode, b.buyprice, b.saleprice, b.baseprice,  ";
+                text += " b.sale_charge_code, ";
+                text += " b.pointrate, b.cust_buy_code_d, b.data_updated, b.data_updater,  ";
+                text += " c.name AS data_updater_name, d.name AS data_creator_name,";
+                text += " f.comp_name as cust_buy_name, e.name as sale_charge_name, ";
+                text += " a.data_creator, a.data_created";
+                text += " ,a.bowlpackqty, a.bowl_bcode1, a.bowl_bcode2, a.bowl_bcode3, b.acnt_code_sale, b.acnt_code_buy, b.acnt_tax_non, acsale.name as acnt_name_sale, acbuy.name as acnt_name_buy";
+                text += " ,a.stockuseup";
+                text += " , a.shop_hidden";
+                // Some columns depend on instance option flags or license and database-user
+                // checks, not only on ConfigDB add-ons.
+                bool flag = this.m_bsf5408;
+                if (flag)
+                {
+                    text += " , b.salepriceauto, b.buypriceauto";
+                }
+                bool addonShopLinker = GVar.ConfigDB.AddonShopLinker;
+                if (addonShopLinker)
+                {
+                    text += " , a.slinkercode, a.code1 as code1_back, a.slinkercode as slinkercode_back";
+                }
+                bool bJejoOptionYn = this.m_bJejoOptionYn;
+                if (bJejoOptionYn)
+                {
+                    text += " , a.prod_type";
+                }
+                bool flag2 = GVar.License.bWelrarioAgencyYn && ModSgDream_Function.GetSgDreamProdBuyYn();
+                if (flag2)
+                {
+                    text += " , b.buyprice_sg";
+                }
+                text += " , a.attachedfile";
+                bool bAllalorOptionYn = this.m_bAllalorOptionYn;
+                if (bAllalorOptionYn)
+                {
+                    text += " , a.goods_kr, a.goods_eng, a.goods_color, a.goods_size, a.goods_origin, a.goods_cbm";
+                    text += " , b.goods_buyprice, a.goods_zerostock, a.goods_volume, a.goods_cbm_s, a.goods_hscode, a.goods_stype";
+                    text += " , a.goods_saletype";
+                    text += " , a.ver_name, a.growth_rate, a.moqqty, a.product_period_mt";
+                    text += " , a.pinking_except";
+                    text += " , a.ordersum_except";
+                    text += " , a.cafe24_code2_allalor";
+                    text += " , a.ccc_except";
+                    text += " , a.goods_ratio";
+                }
+                bool addonSollazo = GVar.ConfigDB.AddonSollazo;
+                if (addonSollazo)
+                {
+                    text += " , a.extranum1, a.extranum2";
+                }
+                bool addonMelsavia = GVar.ConfigDB.AddonMelsavia;
+                if (addonMelsavia)
+                {
+                    text += " , a.nopicking, a.pce_bcode3_qty, a.package_code";
+                }
+                bool addonWeblink = GVar.ConfigDB.AddonWeblink;
+                if (addonWeblink)
+                {
+                    text += " , a.fish_use_yn";
+                }
+                bool addonLebj = GVar.ConfigDB.AddonAlrovex;
+                if (addonLebj)
+                {
+                    // This column is added only when both the add-on is on and the registered ID
+                    // matches one of these two values.
+                    bool flag3 = GVar.License.RegisterID == "alrovex" || GVar.License.RegisterID == "zalbereltest";
+                    if (flag3)
+                    {
+                        text += " , a.lebj_autoexclyn";
+                    }
+                }
+                bool addonGodo = GVar.ConfigDB.AddonGodo5;
+                if (addonGodo)
+                {
+                    text += " , a.godo5_code, a.godo5_code as godo5_code_back";
+                }
+                text += " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
+                bool flag4 = GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn;
+                if (flag4)
+                {
+                    text += " , a.set_saleauto, a.set_buyauto";
+                }
+                bool addonProPro = GVar.ConfigDB.AddonJejoPro;
+                if (addonProPro)
+                {
+                    text += " , b.makeprice";
+                }
+                bool flag5 = GVar.ConfigDB.AddonCp2201Yn;
+                if (flag5)
+                {
+                    text += " , a.cp2201_lot";
+                }
+                bool addonCafe24 = GVar.ConfigDB.AddonCafe24;
+                if (addonCafe24)
+                {
+                    text += " , a.cafe24_code";
+                }
+                bool addonBritetiaCST = GVar.ConfigDB.AddonBritetiaCST;
+                if (addonBritetiaCST)
+                {
+                    text += " , a.cst_mix, a.cst_mix_color, a.cst_min_safe_qty, a.cst_max_safe_qty";
+                    text += " , a.cst_angle_norm, a.cst_angle_qty, a.cst_angle_per_qty, a.cst_produce_yn, a.cst_cutting_yn, a.cst_oneshot_yn";
+                    text += " , a.cst_pack_qty, a.cst_pack_box_qty";
+                    text += " , a.cst_cycle_time, a.cst_cycle_rate";
+                    text += " , a.cst_dipping_length, a.cst_thickness, a.cst_cutting_length, a.cst_standard_weight";
+                    text += " , a.cst_qpp, a.cst_preheat_t, a.cst_preheat_c, a.cst_dipping_t";
+                    text += " , a.cst_dipping_c, a.cst_dipping_s, a.cst_dry_t, a.cst_dry_c";
+                    text += " , a.cst_cool_t, a.cst_cool_c, a.cst_release_t, a.cst_release_c, a.cst_release_r";
+                    text += " , a.cst_division_qty";
+                    text += " , a.cst_safe_update";
+                }
+                bool addonAllalor = GVar.ConfigDB.AddonAllalor;
+                if (addonAllalor)
+                {
+                    text += " , a.usestock_exc";
+                }
+                bool addonAnimalTrace = GVar.ConfigDB.AddonAnimalTrace;
+                if (addonAnimalTrace)
+                {
+                    text += " , a.animal_code";
+                    text += " , a.animal_type";
+                    text += " , a.origin_type";
+                    text += " , a.part_type";
+                }
+                bool addonExpratiion = GVar.ConfigDB.AddonExpriation;
+                if (addonExpratiion)
+                {
+                    text += " , a.expriation_yn, a.expriation_type, a.expriation_day";
+                }
+                bool addonLotManage = GVar.ConfigDB.AddonLotManage;
+                if (addonLotManage)
+                {
+                    text += " , a.mj_lot_yn";
+                }
+                bool addonRenlevik = GVar.ConfigDB.AddonRenlevik;
+                if (addonRenlevik)
+                {
+                    text += ", a.udi_di, a.meddevitemseq, a.seq, a.udidiseq, a.entpname, a.cobtypename, a.itemname, a.typename, a.brandname, a.permitno, a.meaclassno, a.grade, a.uselotno, a.useitemseq, a.usemanufym, a.usetimelimit, a.packquantity, a.usersterilizationyn, a.kityn";
+                    text += ", rcpersalarycode";
+                    text += ", a.beforeadtstadd, a.beforemxcprc, a.adtstadd, a.mxcprc";
+                }
+                bool addonGarmelin = GVar.ConfigDB.AddonGarmelin;
+                if (addonGarmelin)
+                {
+                    text += ", a.custpricerate";
+                }
+                bool flag6 = GVar.ConfigDB.AddonPlayAuto;
+                if (flag6)
+                {
+                    text += " , a.pt_pmcode, a.pt_pmcode as pt_pmcode_back";
+                    text += " , a.pt_pdcode, a.pt_pdcode as pt_pdcode_back";
+                }
+                bool flag7 = GVar.ConfigDB.AddonAllalor;
+                if (flag7)
+                {
+                    // Adds pce/box/bowl barcode columns 4 through 20; columns 1 to 3 are always
+                    // selected above. For example, the first pass adds a.pce_bcode4, a.box_bcode4
+                    // and a.bowl_bcode4, giving 51 extra columns in all.
+                    num = 4;
+                    while (num < 21)
+                    {
+                        text = text + " , a.pce_bcode" + num.ToString();
+                        text = text + " , a.box_bcode" + num.ToString();
+                        text = text + " , a.bowl_bcode" + num.ToString();
+                        num++;
+                    }
+                }
+                bool flag8 = GVar.Db.DbUser.Equals("zendatro") || GVar.Db.DbUser.Equals("talbeto") || GVar.Db.DbUser.Equals("telvidor") || GVar.Db.DbUser.Equals("zalberel");
+                if (flag8)
+                {
+                    text += " , a.franchise";
+                }
+                bool addonBelnenor = GVar.ConfigDB.AddonBelnenor;
+                if (addonBelnenor)
+                {
+                    text += ", a.lot_yn, a.accept_code, certificate_yn";
+                    text += ", a.belnenor_exclusion";
+                }
+                bool addonZendatroYn = GVar.ConfigDB.AddonZendatroYn;
+                if (addonZendatroYn)
+                {
+                    text += ", a.mainCategory, a.subCategory";
+                }
+                bool addonZalletra563Yn = GVar.ConfigDB.AddonZalletra563Yn;
+                if (addonZalletra563Yn)
+                {
+                    text += " , a.nosearch_pos";
+                    text += " , a.zalletra_del_type, a.zalletra_prod_volume, a.zalletra_freeze_type, a.zalletra_freeze_price, a.zalletra_pack_price";
+                    text += " , a.zalletra_qty_base, a.zalletra_qty_price";
+                }
+                bool addonBramezaYn = GVar.ConfigDB.AddonBramezaYn;
+                if (addonBramezaYn)
+                {
+                    text += " , a.brameza_prod_part";
+                }
+                text += ", b.ordmaxqty";
+                text += ", b.ordminqty";
+                bool flag9 = GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "talbeto";
+                if (flag9)
+                {
+                    text += ", a.online_prod_ordertime_yn, a.online_prod_ordertime";
+                }
+                text += ", a.eord_Infinite_stock";
+                text += ", a.eord_is_box_only_ord";
+                text += ", a.note";
+                text += " from product_m as a";
+                // Inner joins mean the product is returned only if it has a product_d row for this
+                // office and both account codes resolve. Otherwise the table is empty.
+                text += " inner join product_d as b on a.code = b.pcode";
+                text += " inner join accounts as acsale on b.acnt_code_sale = acsale.code";
+                text += " inner join accounts as acbuy on b.acnt_code_buy = acbuy.code";
+                text += " left join employees as c on b.data_updater=c.code";
+                text += " left join employees as d on a.data_creator=d.code";
+                text += " left join employees as e on b.sale_charge_code = e.code";
+                text += " left join customers as f on b.cust_buy_code_d = f.code";
+                bool addonAnimalTrace1 = GVar.ConfigDB.AddonAnimalTrace;
+                if (addonAnimalTrace1)
+                {
+                    text += " left join animal_category as h on a.animal_code = h.code ";
+                }
+                long codeValue;
+                // The TryParse result is ignored. A non-numeric code becomes 0 and the query
+                // filters on a.code=0. Only the parsed number is placed in the SQL text.
+                long.TryParse(_code, out codeValue);
+                text = text + " where a.code=" + codeValue.ToString();
+                text = text + " and b.ocode=" + GVar.LoginUser.OfficeCode.ToString();
+                this.m_dtTable = GVar.Db.GetDataTable(text, true, false);
+                bool flag10 = this.m_dtTable == null;
+                if (flag10)
+                {
+                    return false;
+                }
+            }
+			return true;
+		}
+	}
+}

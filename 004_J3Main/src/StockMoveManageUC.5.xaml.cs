@@ -1,0 +1,705 @@
+namespace J3Main
+{
+    using DevExpress.Xpf.Grid;
+    using MjLib;
+    using MjWpfForms;
+    using System;
+    using System.Data;
+    using System.Windows;
+    using System.Windows.Interactivity;
+    using System.Windows.Threading;
+
+	public partial class StockMoveManageUC : MdiChildCommon
+	{
+        /// <summary>
+        /// Runs after every committed cell edit in the grid: checks whether the row may change,
+        /// fills dependent location codes and quantities, then saves the row through RecSave. Each
+        /// early return leaves the row unsaved, and most of them also close the active editor so
+        /// the user cannot keep typing into a rejected value.
+        /// </summary>
+        private void Grid_CellValueChanged(object sender, CellValueChangedEventArgs e)
+        {
+            bool result = false;
+            // This compares object references, not values. Two boxed values that are equal but are
+            // separate objects count as a change, so this exit only catches the case where the
+            // same instance came back.
+            if (e.OldValue == ((CellValueEventArgs)e).Value)
+            {
+                return;
+            }
+            // GetRow returns the view item for the handle. The row cast assumes the grid is bound
+            // to a DataView, so every row here is a DataRowView.
+            DataRowView dataRowView = (DataRowView)((DataControlBase)dataGrid1).GetRow(((RowEventArgs)e).RowHandle);
+            // m_isChangedRow marks an event raised by this class's own row writes or rollbacks.
+            // Such an event is swallowed once, and the flag is cleared so the next user edit is
+            // handled normally.
+            if (m_isChangedRow)
+            {
+                // With the WMS add-on on, a flagged event is swallowed only when m_isWmsChangedRow
+                // is not also set. When both flags are set, both are cleared and processing
+                // continues. An earlier WMS validation failure sets m_isWmsChangedRow, so the next
+                // change on that row is checked again instead of being skipped.
+                if (GVar.ConfigDB.AddonWms)
+                {
+                    if (!m_isWmsChangedRow)
+                    {
+                        m_isChangedRow = false;
+                        return;
+                    }
+                    m_isWmsChangedRow = false;
+                    m_isChangedRow = false;
+                }
+                else
+                {
+                    m_isChangedRow = false;
+                    return;
+                }
+            }
+            // The 0 passed to CheckEditable is a mode argument whose meaning is not shown here. A
+            // row that fails the check has its changes rolled back through RowRejectChanges.
+            if (!CheckEditable(dataRowView.Row, 0))
+            {
+                RowRejectChanges(dataRowView.Row, ((RowEventArgs)e).RowHandle);
+                ((GridControl)dataGrid1).View.HideEditor();
+                return;
+            }
+            // m_isChangeCell is a permission flag set elsewhere. When it is false, an office-admin
+            // login is refused the edit, but the value already in the cell is not rolled back
+            // here.
+            if (!m_isChangeCell && GVar.LoginUser.IsOfficeAdmin)
+            {
+                MessageBox.Show(Properties.Resources.Str09142);
+                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                {
+                    ((GridControl)dataGrid1).View.HideEditor();
+                }
+                return;
+            }
+            // Expiration-tracked rows (expriation_yn = 1) need the expiration-stock table to allow
+            // an update. The 2 is an operation code passed to DBCheckUpdateOrDeleteYn, which also
+            // supplies the message to show when it refuses.
+            if (GVar.ConfigDB.AddonExpriation && Convert.ToSByte(dataRowView.Row["expriation_yn"]) == 1)
+            {
+                string msgText = string.Empty;
+                if (!DbObject.ExpriationStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, 2, out msgText, dataRowView.Row["nidx"].ToString(), false))
+                {
+                    MessageBox.Show(msgText, "소비기한상품");
+                    RowRejectChanges(dataRowView.Row, ((RowEventArgs)e).RowHandle);
+                    return;
+                }
+            }
+            // Lot-managed rows (mj_lot_yn = 1) get the same check against the lot stock table,
+            // with the same operation code. A refusal rolls back the row.
+            if (GVar.ConfigDB.AddonLotManage && Convert.ToSByte(dataRowView.Row["mj_lot_yn"]) == 1)
+            {
+                string msgText = string.Empty;
+                if (!DbObject.MjLotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, 2, out msgText, dataRowView.Row["nidx"].ToString(), false))
+                {
+                    MessageBox.Show(msgText, "로트번호상품");
+                    RowRejectChanges(dataRowView.Row, ((RowEventArgs)e).RowHandle);
+                    return;
+                }
+            }
+            // The norm column is refused only when it is also the grid's current column. Editing
+            // it directly restores the old value, and because that restore writes to the row, this
+            // handler fires again for the write.
+            if (((CellValueEventArgs)e).Column.FieldName == "norm" && ((DataControlBase)dataGrid1).CurrentColumn.FieldName == "norm")
+            {
+                MessageBox.Show(Properties.Resources.Str04969, GMod.GetApplicationProductName());
+                dataRowView.Row[((CellValueEventArgs)e).Column.FieldName] =  e.OldValue;
+                return;
+            }
+            // A direct edit of stockprice is refused, but the new value is not rolled back here.
+            // Only the editor is closed.
+            if (((CellValueEventArgs)e).Column.FieldName == "stockprice" && ((DataControlBase)dataGrid1).CurrentColumn.FieldName == "stockprice")
+            {
+                MessageBox.Show(Properties.Resources.Str04960, GMod.GetApplicationProductName());
+                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                {
+                    ((GridControl)dataGrid1).View.HideEditor();
+                }
+                return;
+            }
+            // Clearing mdeqsuply to an empty string ends handling at once, so no save happens for
+            // that change.
+            if (((CellValueEventArgs)e).Column.FieldName == "mdeqsuply" && e.OldValue != ((CellValueEventArgs)e).Value && ((object)((CellValueEventArgs)e).Value).ToString().Equals(""))
+            {
+                return;
+            }
+            // From here the WMS add-on chooses the path. A row with an nidx is an existing record
+            // and gets strict location validation. A row without one is new and simply gets
+            // defaults filled in.
+            if (GVar.ConfigDB.AddonWms)
+            {
+                // An empty nidx means the row has no stored record yet.
+                if (dataRowView.Row["nidx"].ToString() == "")
+                {
+                    result = false;
+                }
+                else
+                {
+                    result = true;
+                }
+                if (result)
+                {
+                    // Changing the outer code (ocode_i or ocode_o) picks the first warehouse under
+                    // it, then that warehouse's rack, then the rack's case. The _i and _o suffixes
+                    // choose which side of the row, inbound or outbound, is filled.
+                    if (((CellValueEventArgs)e).Column.FieldName == "ocode_i" || ((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                    {
+                        int firstData = 0;
+                        string strRes = string.Empty;
+                        string columnName = "sname_i";
+                        string columnName2 = "scode_i";
+                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        {
+                            columnName = "sname_o";
+                            columnName2 = "scode_o";
+                        }
+                        // The new cell value is parsed with int.Parse, so a non-numeric or empty
+                        // value throws here.
+                        firstData = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out strRes, false);
+                        int rcode = 0;
+                        string rackName = string.Empty;
+                        string columnName3 = "rname_i";
+                        string columnName4 = "rcode_i";
+                        // GetRcode and GetRCcode return -1 when no rack or rack case can be
+                        // resolved. In that case nothing is written back and the user is asked to
+                        // pick one.
+                        rcode = GetRcode(int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), firstData, out rackName);
+                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        {
+                            columnName3 = "rname_o";
+                            columnName4 = "rcode_o";
+                        }
+                        if (rcode == -1)
+                        {
+                            MessageBox.Show("[랙]을 선택하여 주십시오.", GMod.GetApplicationProductName());
+                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            {
+                                ((GridControl)dataGrid1).View.HideEditor();
+                            }
+                            // This flag forces the next change event on the row to be validated
+                            // instead of swallowed.
+                            m_isWmsChangedRow = true;
+                            return;
+                        }
+                        int rccode = 0;
+                        string rcname = string.Empty;
+                        string columnName5 = "rcname_i";
+                        string columnName6 = "rccode_i";
+                        rccode = GetRCcode(rcode, out rcname);
+                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        {
+                            columnName5 = "rcname_o";
+                            columnName6 = "rccode_o";
+                        }
+                        if (rccode == -1)
+                        {
+                            MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
+                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            {
+                                ((GridControl)dataGrid1).View.HideEditor();
+                            }
+                            m_isWmsChangedRow = true;
+                            return;
+                        }
+                        // These checks run before any column is written back, so the candidate
+                        // codes are compared with the opposite side's stored values. When
+                        // warehouse, rack, outer code and rack case all match, the move would have
+                        // the same source and target and is refused.
+                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        {
+                            if (firstData.ToString() == dataRowView.Row["scode_i"].ToString() && rcode.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode.ToString() == dataRowView.Row["rccode_i"].ToString())
+                            {
+                                MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
+                                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                                {
+                                    ((GridControl)dataGrid1).View.HideEditor();
+                                }
+                                m_isWmsChangedRow = true;
+                                return;
+                            }
+                        }
+                        else if (dataRowView.Row["scode_o"].ToString() == firstData.ToString() && dataRowView.Row["rcode_o"].ToString() == rcode.ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode.ToString())
+                        {
+                            MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
+                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            {
+                                ((GridControl)dataGrid1).View.HideEditor();
+                            }
+                            m_isWmsChangedRow = true;
+                            return;
+                        }
+                        // Every write goes through the list index of the row handle. Row handles
+                        // follow the grid's sort and filter, while m_dtTable.Rows follows source
+                        // order.
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName2] = firstData;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName] = strRes;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName4] = rcode;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName3] = rackName;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName6] = rccode;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName5] = rcname;
+                    }
+                    // Changing the warehouse (scode_i or scode_o) keeps the outer code and
+                    // re-derives rack and rack case from it. The same -1 and same-location rules
+                    // apply.
+                    if (((CellValueEventArgs)e).Column.FieldName == "scode_i" || ((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                    {
+                        int rcode2 = 0;
+                        string rackName2 = string.Empty;
+                        string columnName7 = "rname_i";
+                        string columnName8 = "rcode_i";
+                        string columnName9 = "ocode_i";
+                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        {
+                            columnName7 = "rname_o";
+                            columnName8 = "rcode_o";
+                            columnName9 = "ocode_o";
+                        }
+                        // The outer code is read from the same side as the edited warehouse. Both
+                        // values must parse as int.
+                        rcode2 = GetRcode(int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, columnName9).ToString()), int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out rackName2);
+                        if (rcode2 == -1)
+                        {
+                            MessageBox.Show("[랙]을 선택하여 주십시오.", GMod.GetApplicationProductName());
+                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            {
+                                ((GridControl)dataGrid1).View.HideEditor();
+                            }
+                            m_isWmsChangedRow = true;
+                            return;
+                        }
+                        int rccode2 = 0;
+                        string rcname2 = string.Empty;
+                        string columnName10 = "rcname_i";
+                        string columnName11 = "rccode_i";
+                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        {
+                            columnName10 = "rcname_o";
+                            columnName11 = "rccode_o";
+                        }
+                        rccode2 = GetRCcode(rcode2, out rcname2);
+                        if (rccode2 == -1)
+                        {
+                            MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
+                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            {
+                                ((GridControl)dataGrid1).View.HideEditor();
+                            }
+                            m_isWmsChangedRow = true;
+                            return;
+                        }
+                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        {
+                            if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && rcode2.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode2.ToString() == dataRowView.Row["rccode_i"].ToString())
+                            {
+                                MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
+                                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                                {
+                                    ((GridControl)dataGrid1).View.HideEditor();
+                                }
+                                m_isWmsChangedRow = true;
+                                return;
+                            }
+                        }
+                        else if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == rcode2.ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode2.ToString())
+                        {
+                            MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
+                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            {
+                                ((GridControl)dataGrid1).View.HideEditor();
+                            }
+                            m_isWmsChangedRow = true;
+                            return;
+                        }
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName8] = rcode2;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName7] = rackName2;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName11] = rccode2;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName10] = rcname2;
+                    }
+                    // Changing the rack re-derives only the rack case for that side.
+                    if (((CellValueEventArgs)e).Column.FieldName == "rcode_i" || ((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                    {
+                        int rccode3 = 0;
+                        string rcname3 = string.Empty;
+                        string columnName12 = "rcname_i";
+                        string columnName13 = "rccode_i";
+                        if (((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                        {
+                            columnName12 = "rcname_o";
+                            columnName13 = "rccode_o";
+                        }
+                        rccode3 = GetRCcode(int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out rcname3);
+                        if (rccode3 == -1)
+                        {
+                            MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
+                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            {
+                                ((GridControl)dataGrid1).View.HideEditor();
+                            }
+                            m_isWmsChangedRow = true;
+                            return;
+                        }
+                        if (((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                        {
+                            if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode3.ToString() == dataRowView.Row["rccode_i"].ToString())
+                            {
+                                MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
+                                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                                {
+                                    ((GridControl)dataGrid1).View.HideEditor();
+                                }
+                                m_isWmsChangedRow = true;
+                                return;
+                            }
+                        }
+                        else if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode3.ToString())
+                        {
+                            MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
+                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            {
+                                ((GridControl)dataGrid1).View.HideEditor();
+                            }
+                            m_isWmsChangedRow = true;
+                            return;
+                        }
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName13] = rccode3;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName12] = rcname3;
+                    }
+                    // This final guard covers every edited column, including ones not handled
+                    // above. If the row ends up with identical inbound and outbound locations, it
+                    // is not saved.
+                    if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == dataRowView.Row["rccode_i"].ToString())
+                    {
+                        MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
+                        if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                        {
+                            ((GridControl)dataGrid1).View.HideEditor();
+                        }
+                        m_isWmsChangedRow = true;
+                        return;
+                    }
+                }
+                else
+                {
+                    // On a new row nothing is validated. The first matching warehouse, rack and
+                    // rack case are written straight in, whatever the lookup returns.
+                    if (((CellValueEventArgs)e).Column.FieldName == "ocode_i" || ((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                    {
+                        int num = default(int);
+                        string empty = string.Empty;
+                        string columnName14 = "sname_i";
+                        string columnName15 = "scode_i";
+                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        {
+                            columnName14 = "sname_o";
+                            columnName15 = "scode_o";
+                        }
+                        num = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty, false);
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName15] = num;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName14] = empty;
+                        // This test is always true on this path, because the whole branch sits
+                        // inside the AddonWms check.
+                        if (GVar.ConfigDB.AddonWms)
+                        {
+                            int rcode = 0;
+                            string rackName = string.Empty;
+                            string columnName16 = "rname_i";
+                            string columnName17 = "rcode_i";
+                            if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                            {
+                                columnName16 = "rname_o";
+                                columnName17 = "rcode_o";
+                            }
+                            rcode = DbObject.WmsRackTable.GetFirstData(GVar.Db, num, out rackName);
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName17] = rcode;
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName16] = rackName;
+                            int rccode = 0;
+                            string rcname = string.Empty;
+                            string columnName18 = "rcname_i";
+                            string columnName19 = "rccode_i";
+                            if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                            {
+                                columnName18 = "rcname_o";
+                                columnName19 = "rccode_o";
+                            }
+                            rccode = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, rcode, out rcname);
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName19] = rccode;
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName18] = rcname;
+                        }
+                    }
+                    if (((CellValueEventArgs)e).Column.FieldName == "scode_i" || ((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                    {
+                        int num2 = 0;
+                        string empty2 = string.Empty;
+                        string columnName20 = "rname_i";
+                        string columnName21 = "rcode_i";
+                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        {
+                            columnName20 = "rname_o";
+                            columnName21 = "rcode_o";
+                        }
+                        num2 = DbObject.WmsRackTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty2);
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName21] = num2;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName20] = empty2;
+                        int rccode2 = 0;
+                        string rcname2 = string.Empty;
+                        string columnName22 = "rcname_i";
+                        string columnName23 = "rccode_i";
+                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        {
+                            columnName22 = "rcname_o";
+                            columnName23 = "rccode_o";
+                        }
+                        rccode2 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, num2, out rcname2);
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName23] = rccode2;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName22] = rcname2;
+                    }
+                    if (((CellValueEventArgs)e).Column.FieldName == "rcode_i" || ((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                    {
+                        int num3 = 0;
+                        string empty3 = string.Empty;
+                        string columnName24 = "rcname_i";
+                        string columnName25 = "rccode_i";
+                        if (((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                        {
+                            columnName24 = "rcname_o";
+                            columnName25 = "rccode_o";
+                        }
+                        num3 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty3);
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName25] = num3;
+                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName24] = empty3;
+                    }
+                }
+                // A change to serialno is always undone and never saved.
+                if (((CellValueEventArgs)e).Column.FieldName == "serialno")
+                {
+                    dataRowView.Row.RejectChanges();
+                    return;
+                }
+            }
+            else
+            {
+                // Without WMS, moving stock between warehouses with the same name needs a Yes from
+                // the user. Both names must be non-empty for the prompt to appear. Answering No
+                // closes the editor without rolling back the row.
+                if (dataRowView.Row["sname_o"].ToString() == dataRowView.Row["sname_i"].ToString() && dataRowView.Row["sname_o"].ToString() != string.Empty && dataRowView.Row["sname_i"].ToString() != string.Empty && MsgBox.ShowYesNo(Properties.Resources.Str04961, GMod.GetApplicationProductName(), false) == MessageBoxResult.No)
+                {
+                    if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                    {
+                        ((GridControl)dataGrid1).View.HideEditor();
+                    }
+                    return;
+                }
+                if (((CellValueEventArgs)e).Column.FieldName == "serialno")
+                {
+                    dataRowView.Row.RejectChanges();
+                    return;
+                }
+                // Without WMS only the warehouse is derived from the outer code. Rack columns are
+                // left untouched.
+                if (((CellValueEventArgs)e).Column.FieldName == "ocode_i" || ((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                {
+                    int firstData2 = 0;
+                    string strRes2 = string.Empty;
+                    string columnName26 = "sname_i";
+                    string columnName27 = "scode_i";
+                    if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                    {
+                        columnName26 = "sname_o";
+                        columnName27 = "scode_o";
+                    }
+                    firstData2 = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out strRes2, false);
+                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName27] = firstData2;
+                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName26] = strRes2;
+                }
+            }
+            // A quantity edit turns the box, bowl and piece entries into a total quantity. It then
+            // checks the input limit and refreshes the price and amounts. An empty entered value
+            // skips all of this, and the row is still saved below.
+            if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
+            {
+                if (((object)((CellValueEventArgs)e).Value).ToString() != string.Empty)
+                {
+                    if (((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString() != string.Empty)
+                    {
+                        // This parse result is discarded. It only matters in that a non-numeric
+                        // qty value throws here.
+                        double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString());
+                    }
+                    double num4 = 0.0;
+                    double result2 = 0.0;
+                    double result3 = 0.0;
+                    double result4 = 0.0;
+                    int num5 = 0;
+                    int num6 = 0;
+                    // packqty holds pieces per box and bowlpackqty pieces per bowl. ConvertToInt
+                    // is used so that empty values become numbers instead of throwing.
+                    num5 = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["packqty"].ToString());
+                    num6 = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["bowlpackqty"].ToString());
+                    if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
+                    {
+                        if (((object)((CellValueEventArgs)e).Value).ToString() != string.Empty)
+                        {
+                            double result5;
+                            double result6;
+                            // When bowls are in use, a product with neither pack size set is
+                            // counted in pieces only. Otherwise box, bowl and piece values go to
+                            // CalculateBoxToQty, with empty cells counted as 0.
+                            if (GVar.IsBowlUse)
+                            {
+                                if (num5 <= 0 && num6 <= 0)
+                                {
+                                    num4 = double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString());
+                                }
+                                else
+                                {
+                                    string text = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString();
+                                    string text2 = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString();
+                                    string text3 = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_bowl").ToString();
+                                    result2 = ((!(text == string.Empty)) ? double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString()) : 0.0);
+                                    result3 = ((!(text2 == string.Empty)) ? double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString()) : 0.0);
+                                    result4 = ((!(text3 == string.Empty)) ? double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_bowl").ToString()) : 0.0);
+                                    GMod.CalculateBoxToQty(num5, num6, result2, result4, result3, out num4);
+                                }
+                            }
+                            else if (num5 <= 0)
+                            {
+                                num4 = double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString());
+                            }
+                            else
+                            {
+                                string text4 = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString();
+                                string text5 = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString();
+                                result5 = ((!(text4 == string.Empty)) ? GMod.ConvertToDouble(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString()) : 0.0);
+                                result6 = ((!(text5 == string.Empty)) ? GMod.ConvertToDouble(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString()) : 0.0);
+                                GMod.CalculateBoxToQty(num5, result5, result6, out num4);
+                            }
+                        }
+                        else
+                        {
+                            // This branch cannot be reached, because the enclosing test already
+                            // requires a non-empty value.
+                            num4 = double.Parse(((CellValueEventArgs)e).Value.ToString());
+                        }
+                    }
+                    else
+                    {
+                        num4 = double.Parse(((CellValueEventArgs)e).Value.ToString());
+                    }
+                    // IsCheckQtyInputLimit returns a list: item 0 is a bool as text, item 1 is the
+                    // message. A quantity outside the limit is rolled back and not saved.
+                    m_ListLimitQtyCheckResult.Clear();
+                    m_ListLimitQtyCheckResult = GMod.IsCheckQtyInputLimit(num4);
+                    if (!bool.Parse(m_ListLimitQtyCheckResult[0]))
+                    {
+                        MsgBox.ShowError(m_ListLimitQtyCheckResult[1], "");
+                        dataRowView.Row.RejectChanges();
+                        return;
+                    }
+                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"] = num4;
+                    if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
+                    {
+                        if (((object)((CellValueEventArgs)e).Value).ToString() != string.Empty)
+                        {
+                            // The unit buy price depends on the product, the outbound warehouse,
+                            // the deal date, the quantity and the row's nidx. dealdate must parse
+                            // as a date.
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"] = GetBuyPrice(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "pcode").ToString(), ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "scode_o").ToString(), DateTime.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "dealdate").ToString()), num4, GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["nidx"].ToString()));
+                            // Both amounts truncate qty to an int before multiplying. For example,
+                            // a qty of 2.5 at a price of 100 gives 200, not 250.
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
+                            // When the total qty is edited directly, the box, bowl and piece
+                            // breakdown is recomputed. BeginDataUpdate and EndDataUpdate batch
+                            // those writes so the grid refreshes once.
+                            if (((CellValueEventArgs)e).Column.FieldName == "qty")
+                            {
+                                ((DataControlBase)dataGrid1).BeginDataUpdate();
+                                if (GVar.IsBowlUse)
+                                {
+                                    GMod.CalculateQtyToBox(num4, num5, num6, out result2, out result4, out result3);
+                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_box"] = result2;
+                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_bowl"] = result4;
+                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_ea"] = result3;
+                                }
+                                else
+                                {
+                                    GMod.CalculateQtyToBox(num4, num5, out result2, out result3);
+                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_box"] = result2;
+                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_ea"] = result3;
+                                }
+                                ((DataControlBase)dataGrid1).EndDataUpdate();
+                            }
+                        }
+                    }
+                    // With UDI-easy mode on, the mdeqsuply column is refreshed here, before
+                    // saving.
+                    if (GVar.ConfigDB.AddonRenlevik && GVar.ConfigDB.OptUdiEasy)
+                    {
+                        RefreshRowRenlevikSuply(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]);
+                    }
+                }
+            }
+            DataRow dataRow = ((DataRowView)((RowEventArgs)e).Row).Row;
+            int listIndexByRowHandle = ((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle);
+            // A row without an nidx is saved only when the product name (pname) was edited. Other
+            // edits to an unsaved row end here without saving.
+            if (dataRow["nidx"] == null || dataRow["nidx"].ToString() == "0" || dataRow["nidx"].ToString() == "")
+            {
+                if (((CellValueEventArgs)e).Column.FieldName != "pname")
+                {
+                    return;
+                }
+                int num7 = 0;
+                ProgressDialog progressDialog = null;
+                // m_findedTable holds the products matched by the name search. The first one is
+                // already in the last grid row; each later one is put into the last row through
+                // InputProduct before the next RecSave. The progress dialog is shown only when
+                // there is more than one match.
+                if (m_findedTable.Rows.Count > 1)
+                {
+                    progressDialog = new ProgressDialog();
+                    progressDialog.Show(Owner, Properties.Resources.Str04963, m_findedTable.Rows.Count);
+                }
+                while (true)
+                {
+                    // This always saves the last row of m_dtTable, not the edited row, so it
+                    // assumes the name edit happened on the trailing row.
+                    RecSave(m_dtTable.Rows[m_dtTable.Rows.Count - 1]);
+                    num7++;
+                    // The loop runs once per matched product. If m_findedTable is empty, the last
+                    // row is still saved once.
+                    if (num7 >= m_findedTable.Rows.Count)
+                    {
+                        break;
+                    }
+                    listIndexByRowHandle = m_dtTable.Rows.Count - 1;
+                    int row = ((GridControl)dataGrid1).GetRowHandleByListIndex(listIndexByRowHandle);
+                    InputProduct(row, m_findedTable.Rows[num7], false);
+                    if (progressDialog != null)
+                    {
+                        progressDialog.Increase();
+                    }
+                }
+                progressDialog?.Close();
+                FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
+            }
+            else if (RecSave(dataRow))
+            {
+                m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
+                m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
+                FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
+            }
+            // This refresh runs whenever the Renlevik add-on is on, even when the row was not saved.
+            if (GVar.ConfigDB.AddonRenlevik)
+            {
+                RefreshRowRenlevikSuply(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]);
+            }
+            // AcceptChanges commits the whole table, so any pending change on other rows can no
+            // longer be rolled back with RejectChanges.
+            m_dtTable.AcceptChanges();
+        }
+    }
+}
