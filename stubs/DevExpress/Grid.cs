@@ -1,0 +1,374 @@
+// Stand-in for DevExpress.Xpf.Grid (GridControl, TreeListControl and their rows): keeps items, columns, focus and selection; draws only plain WPF.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using DevExpress.Data;
+
+namespace DevExpress.Xpf.Grid
+{
+	public enum MultiSelectMode { None, Row, Cell, MultipleRow }
+	public enum AutoGenerateColumnsMode { None, AddNew, KeepOld, RemoveOld }
+
+	public abstract class DataControlBase : Control
+	{
+		public const int InvalidRowHandle = int.MinValue;
+		public const int NewItemRowHandle = -2147483647;
+		public const int AutoFilterRowHandle = -2147483646;
+
+		static DependencyProperty Reg<T>(string name, T def, PropertyChangedCallback cb = null, bool twoWay = false) =>
+			DependencyProperty.Register(name, typeof(T), typeof(DataControlBase), new FrameworkPropertyMetadata(def, twoWay ? FrameworkPropertyMetadataOptions.BindsTwoWayByDefault : 0, cb));
+
+		public static readonly DependencyProperty ItemsSourceProperty = Reg<object>("ItemsSource", null, (d, e) => ((DataControlBase)d).ResetRows());
+		public static readonly DependencyProperty CurrentItemProperty = Reg<object>("CurrentItem", null, (d, e) => ((DataControlBase)d).OnCurrentItemChanged(e.OldValue, e.NewValue), true);
+		public static readonly DependencyProperty SelectedItemProperty = Reg<object>("SelectedItem", null, (d, e) => ((DataControlBase)d).OnSelectedItemChanged(e.OldValue, e.NewValue), true);
+		public static readonly DependencyProperty SelectedItemsProperty = Reg<IList>("SelectedItems", null);
+		public static readonly DependencyProperty SelectionModeProperty = Reg("SelectionMode", MultiSelectMode.None);
+		public static readonly DependencyProperty CurrentColumnProperty = Reg<ColumnBase>("CurrentColumn", null, (d, e) => ((DataControlBase)d).CurrentColumnChanged?.Invoke(d, new CurrentColumnChangedEventArgs(d, (ColumnBase)e.OldValue, (ColumnBase)e.NewValue)), true);
+		public static readonly DependencyProperty ViewProperty = Reg<DataViewBase>("View", null, (d, e) => ((DataControlBase)d).OnViewChanged((DataViewBase)e.OldValue, (DataViewBase)e.NewValue));
+		public static readonly DependencyProperty FilterStringProperty = Reg("FilterString", "");
+		public static readonly DependencyProperty ShowLoadingPanelProperty = Reg("ShowLoadingPanel", false);
+		public static readonly DependencyProperty ShowBorderProperty = Reg("ShowBorder", true);
+
+		protected DataControlBase()
+		{
+			SelectedItems = new ObservableCollection<object>();
+			View = CreateDefaultView();
+		}
+		protected abstract DataViewBase CreateDefaultView();
+
+		public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+		public object CurrentItem { get => GetValue(CurrentItemProperty); set => SetValue(CurrentItemProperty, value); }
+		public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
+		public IList SelectedItems { get => (IList)GetValue(SelectedItemsProperty); set => SetValue(SelectedItemsProperty, value); }
+		public MultiSelectMode SelectionMode { get => (MultiSelectMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
+		public ColumnBase CurrentColumn { get => (ColumnBase)GetValue(CurrentColumnProperty); set => SetValue(CurrentColumnProperty, value); }
+		public DataViewBase View { get => (DataViewBase)GetValue(ViewProperty); set => SetValue(ViewProperty, value); }
+		public string FilterString { get => (string)GetValue(FilterStringProperty); set => SetValue(FilterStringProperty, value); }
+		public bool ShowLoadingPanel { get => (bool)GetValue(ShowLoadingPanelProperty); set => SetValue(ShowLoadingPanelProperty, value); }
+		public bool ShowBorder { get => (bool)GetValue(ShowBorderProperty); set => SetValue(ShowBorderProperty, value); }
+		public AutoGenerateColumnsMode AutoGenerateColumns { get; set; }
+		public bool EnableSmartColumnsGeneration { get; set; }
+
+		public event CurrentItemChangedEventHandler CurrentItemChanged;
+		public event SelectedItemChangedEventHandler SelectedItemChanged;
+		public event GridSelectionChangedEventHandler SelectionChanged;
+		public event CurrentColumnChangedEventHandler CurrentColumnChanged;
+
+		// Rows come from ItemsSource: a DataView (DataTable/DataSet through IListSource) or any list.
+		IList rows = new object[0];
+		protected IList Rows => rows;
+		int selectionLock, dataLock;
+		bool selectionDirty;
+
+		void ResetRows()
+		{
+			if (rows is IBindingList bl) bl.ListChanged -= OnListChanged;
+			if (rows is INotifyCollectionChanged nc) nc.CollectionChanged -= OnCollectionChanged;
+			object s = ItemsSource;
+			if (s is DataTable t) s = t.DefaultView;
+			else if (s is IListSource ls && !(s is IList)) s = ls.GetList();
+			rows = s as IList ?? (s is IEnumerable en ? en.Cast<object>().ToList() : (IList)new object[0]);
+			if (rows is IBindingList nbl) nbl.ListChanged += OnListChanged;
+			else if (rows is INotifyCollectionChanged nnc) nnc.CollectionChanged += OnCollectionChanged;
+			OnRowsReset();
+			SelectedItems?.Clear();
+			View.FocusedRowHandle = rows.Count > 0 ? 0 : InvalidRowHandle;
+			SyncFocus();
+		}
+		protected virtual void OnRowsReset() { }
+		void OnListChanged(object sender, ListChangedEventArgs e) => OnRowsChanged();
+		void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnRowsChanged();
+		void OnRowsChanged()
+		{
+			if (dataLock > 0) return;
+			int h = View.FocusedRowHandle;
+			if (rows.Count == 0) View.FocusedRowHandle = InvalidRowHandle;
+			else if (h == InvalidRowHandle) View.FocusedRowHandle = 0;
+			else if (h >= rows.Count) View.FocusedRowHandle = rows.Count - 1;
+			SyncFocus();
+		}
+		public void BeginDataUpdate() => dataLock++;
+		public void EndDataUpdate() { if (--dataLock <= 0) { dataLock = 0; OnRowsChanged(); } }
+		public void RefreshData() => OnRowsChanged();
+
+		// Row handles are list indices: the stand-in neither sorts nor groups its rows.
+		public int VisibleRowCount => rows.Count;
+		public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count;
+		public bool IsGroupRowHandle(int rowHandle) => false;
+		public object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? rows[rowHandle] : null;
+		public object GetRowByListIndex(int listIndex) => GetRow(listIndex);
+		public int GetRowHandleByListIndex(int listIndex) => IsValidRowHandle(listIndex) ? listIndex : InvalidRowHandle;
+		public int GetListIndexByRowHandle(int rowHandle) => IsValidRowHandle(rowHandle) ? rowHandle : -1;
+		public int GetRowHandleByVisibleIndex(int visibleIndex) => GetRowHandleByListIndex(visibleIndex);
+		public int GetRowVisibleIndexByHandle(int rowHandle) => GetListIndexByRowHandle(rowHandle);
+		public int GetSelectedRowHandle() => View.FocusedRowHandle;
+		public int FindRow(object row) => row == null ? InvalidRowHandle : GetRowHandleByListIndex(rows.IndexOf(row));
+
+		public object GetFocusedRow() => GetRow(View.FocusedRowHandle);
+
+		internal void SyncFocus()
+		{
+			object row = GetRow(View.FocusedRowHandle);
+			if (!Equals(CurrentItem, row)) CurrentItem = row;
+		}
+		void OnCurrentItemChanged(object oldItem, object newItem)
+		{
+			int h = FindRow(newItem);
+			if (h != View.FocusedRowHandle && (newItem != null || View.FocusedRowHandle != InvalidRowHandle)) View.FocusedRowHandle = h;
+			if (selectionLock == 0 && SelectionMode != MultiSelectMode.Cell) SetSelection(newItem == null ? new object[0] : new[] { newItem });
+			CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem));
+		}
+		void OnSelectedItemChanged(object oldItem, object newItem) =>
+			SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(this, oldItem, newItem));
+		void OnViewChanged(DataViewBase oldView, DataViewBase newView)
+		{
+			int h = oldView?.FocusedRowHandle ?? InvalidRowHandle;
+			if (oldView != null) oldView.DataControl = null;
+			if (newView == null) return;
+			newView.DataControl = this;
+			if (newView is TableView tv && tv.multiSelectMode.HasValue) SelectionMode = tv.multiSelectMode.Value;
+			newView.FocusedRowHandle = h;
+		}
+
+		void SetSelection(IEnumerable<object> items)
+		{
+			var list = items.ToList();
+			if (SelectedItems.Count == list.Count && list.All(SelectedItems.Contains)) return;
+			SelectedItems.Clear();
+			foreach (var o in list) SelectedItems.Add(o);
+			SelectionTouched();
+		}
+		void SelectionTouched()
+		{
+			SelectedItem = SelectedItems.Count > 0 ? SelectedItems[0] : null;
+			if (selectionLock > 0) { selectionDirty = true; return; }
+			SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(View, CollectionChangeAction.Refresh, InvalidRowHandle));
+		}
+		public void BeginSelection() => selectionLock++;
+		public void EndSelection()
+		{
+			if (--selectionLock > 0) return;
+			selectionLock = 0;
+			if (selectionDirty) { selectionDirty = false; SelectionTouched(); }
+		}
+		public void SelectItem(int rowHandle)
+		{
+			object row = GetRow(rowHandle);
+			if (row == null || SelectedItems.Contains(row)) return;
+			SelectedItems.Add(row);
+			SelectionTouched();
+		}
+		public void UnselectItem(int rowHandle)
+		{
+			object row = GetRow(rowHandle);
+			if (row == null || !SelectedItems.Contains(row)) return;
+			SelectedItems.Remove(row);
+			SelectionTouched();
+		}
+		public void SelectRange(int startRowHandle, int endRowHandle)
+		{
+			BeginSelection();
+			for (int h = Math.Min(startRowHandle, endRowHandle); h <= Math.Max(startRowHandle, endRowHandle); h++) SelectItem(h);
+			EndSelection();
+		}
+		public void SelectAll() => SetSelection(rows.Cast<object>());
+		public void UnselectAll() => SetSelection(new object[0]);
+		public int[] GetSelectedRowHandles()
+		{
+			if (SelectionMode == MultiSelectMode.None) return IsValidRowHandle(View.FocusedRowHandle) ? new[] { View.FocusedRowHandle } : new int[0];
+			return SelectedItems.Cast<object>().Select(FindRow).Where(IsValidRowHandle).OrderBy(h => h).ToArray();
+		}
+		public IList SortedSelectedItems => GetSelectedRowHandles().Select(GetRow).ToList();
+	}
+
+	[ContentProperty("Columns")]
+	public class GridControl : DataControlBase
+	{
+		public GridControl()
+		{
+			Columns = new GridColumnCollection(this);
+			Bands = new ObservableCollection<GridControlBand>();
+			TotalSummary = new GridSummaryItemCollection();
+			GroupSummary = new GridSummaryItemCollection();
+			SortInfo = new GridSortInfoCollection();
+		}
+		protected override DataViewBase CreateDefaultView() => new TableView();
+
+		public new GridColumn CurrentColumn { get => base.CurrentColumn as GridColumn; set => base.CurrentColumn = value; }
+		public GridColumnCollection Columns { get; }
+		public ObservableCollection<GridControlBand> Bands { get; }
+		public GridSummaryItemCollection TotalSummary { get; }
+		public GridSummaryItemCollection GroupSummary { get; }
+		public GridSortInfoCollection SortInfo { get; }
+		public int GroupCount { get; set; }
+		public bool AutoExpandAllGroups { get; set; }
+		public bool AutoExpandGroups { get; set; }
+
+		public event GridColumnDataEventHandler CustomUnboundColumnData;
+		public event CustomColumnSortEventHandler CustomColumnSort;
+		public event RowFilterEventHandler CustomRowFilter;
+		public event RoutedEventHandler EndSorting;
+		public event CustomSummaryEventHandler CustomSummary;
+		public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
+
+		protected override void OnRowsReset()
+		{
+			if (AutoGenerateColumns == AutoGenerateColumnsMode.None) return;
+			if (AutoGenerateColumns == AutoGenerateColumnsMode.RemoveOld) Columns.Clear();
+			foreach (PropertyDescriptor p in ItemProperties())
+				if (Columns.GetColumnByFieldName(p.Name) == null) Columns.Add(new GridColumn { FieldName = p.Name, Header = p.Name });
+		}
+		PropertyDescriptorCollection ItemProperties()
+		{
+			if (Rows is ITypedList tl) return tl.GetItemProperties(null);
+			return Rows.Count > 0 ? TypeDescriptor.GetProperties(Rows[0]) : PropertyDescriptorCollection.Empty;
+		}
+
+		public object GetCellValue(int rowHandle, string fieldName) => GetCellValue(rowHandle, Columns.GetColumnByFieldName(fieldName), fieldName);
+		public object GetCellValue(int rowHandle, GridColumn column) => GetCellValue(rowHandle, column, column?.FieldName);
+		object GetCellValue(int rowHandle, GridColumn column, string fieldName)
+		{
+			object row = GetRow(rowHandle);
+			if (row == null || string.IsNullOrEmpty(fieldName)) return null;
+			if (column != null && column.UnboundType != UnboundColumnType.Bound)
+			{
+				var e = new GridColumnDataEventArgs(column, rowHandle, row, null, true);
+				CustomUnboundColumnData?.Invoke(this, e);
+				return e.Value;
+			}
+			return RowValue(row, fieldName);
+		}
+		internal static object RowValue(object row, string fieldName)
+		{
+			if (row is DataRowView rv) return rv.Row.Table.Columns.Contains(fieldName) ? rv[fieldName] : null;
+			return row == null ? null : TypeDescriptor.GetProperties(row).Find(fieldName, true)?.GetValue(row);
+		}
+		public object GetCellValueByListIndex(int listIndex, string fieldName) => GetCellValue(GetRowHandleByListIndex(listIndex), fieldName);
+		public object GetCellValueByListIndex(int listIndex, GridColumn column) => GetCellValue(GetRowHandleByListIndex(listIndex), column);
+		public object GetFocusedRowCellValue(string fieldName) => GetCellValue(View.FocusedRowHandle, fieldName);
+		public object GetFocusedRowCellValue(GridColumn column) => GetCellValue(View.FocusedRowHandle, column);
+		public string GetCellDisplayText(int rowHandle, string fieldName) => Convert.ToString(GetCellValue(rowHandle, fieldName));
+		public string GetCellDisplayText(int rowHandle, GridColumn column) => Convert.ToString(GetCellValue(rowHandle, column));
+
+		public void SetCellValue(int rowHandle, string fieldName, object value) => SetCellValue(rowHandle, Columns.GetColumnByFieldName(fieldName), fieldName, value);
+		public void SetCellValue(int rowHandle, GridColumn column, object value) => SetCellValue(rowHandle, column, column?.FieldName, value);
+		void SetCellValue(int rowHandle, GridColumn column, string fieldName, object value)
+		{
+			object row = GetRow(rowHandle);
+			if (row == null || string.IsNullOrEmpty(fieldName)) return;
+			if (column != null && column.UnboundType != UnboundColumnType.Bound)
+				CustomUnboundColumnData?.Invoke(this, new GridColumnDataEventArgs(column, rowHandle, row, value, false));
+			else if (row is DataRowView rv) rv[fieldName] = value ?? DBNull.Value;
+			else TypeDescriptor.GetProperties(row).Find(fieldName, true)?.SetValue(row, value);
+		}
+		public void SetFocusedRowCellValue(string fieldName, object value) => SetCellValue(View.FocusedRowHandle, fieldName, value);
+		public void SetFocusedRowCellValue(GridColumn column, object value) => SetCellValue(View.FocusedRowHandle, column, value);
+		public void RefreshRow(int rowHandle) { }
+
+		// No groups: every row handle is a data row at the top level.
+		public int GetChildRowCount(int rowHandle) => 0;
+		public int GetChildRowHandle(int rowHandle, int childIndex) => InvalidRowHandle;
+		public int GetParentRowHandle(int rowHandle) => InvalidRowHandle;
+		public int GetDataRowHandleByGroupRowHandle(int groupRowHandle) => IsValidRowHandle(groupRowHandle) ? groupRowHandle : InvalidRowHandle;
+		public void ExpandAllGroups() { }
+		public void CollapseAllGroups() { }
+		public void GroupBy(string fieldName) { GroupCount++; }
+		public void GroupBy(GridColumn column) { GroupCount++; }
+		public void ClearGrouping() { GroupCount = 0; }
+		public void SortBy(GridColumn column) => SortBy(column, ColumnSortOrder.Ascending);
+		public void SortBy(GridColumn column, ColumnSortOrder order)
+		{
+			SortInfo.Add(new GridSortInfo(column.FieldName, order == ColumnSortOrder.Descending ? ListSortDirection.Descending : ListSortDirection.Ascending));
+			EndSorting?.Invoke(this, new RoutedEventArgs());
+		}
+		public void ClearSorting() { SortInfo.Clear(); EndSorting?.Invoke(this, new RoutedEventArgs()); }
+
+		// Summaries computed over the rows (Sum, Count, Min, Max, Average; Custom asks CustomSummary).
+		public object GetTotalSummaryValue(GridSummaryItem item)
+		{
+			var vals = Enumerable.Range(0, VisibleRowCount).Select(h => GetCellValue(h, item.FieldName)).Where(v => v != null && v != DBNull.Value).ToList();
+			switch (item.SummaryType)
+			{
+				case SummaryItemType.Count: return VisibleRowCount;
+				case SummaryItemType.Sum: return vals.Sum(v => Convert.ToDecimal(v));
+				case SummaryItemType.Average: return vals.Count == 0 ? (object)null : vals.Average(v => Convert.ToDecimal(v));
+				case SummaryItemType.Min: return vals.Count == 0 ? null : vals.Min();
+				case SummaryItemType.Max: return vals.Count == 0 ? null : vals.Max();
+				case SummaryItemType.Custom:
+					var e = new CustomSummaryEventArgs(item, CustomSummaryProcess.Start, null, InvalidRowHandle);
+					CustomSummary?.Invoke(this, e);
+					for (int h = 0; h < VisibleRowCount; h++)
+					{
+						e.SummaryProcess = CustomSummaryProcess.Calculate; e.RowHandle = h; e.FieldValue = GetCellValue(h, item.FieldName);
+						CustomSummary?.Invoke(this, e);
+					}
+					e.SummaryProcess = CustomSummaryProcess.Finalize;
+					CustomSummary?.Invoke(this, e);
+					return e.TotalValue;
+			}
+			return null;
+		}
+		public void UpdateTotalSummary() { }
+		public void UpdateGroupSummary() { }
+
+		// Layout: the visible columns' order, width and visibility, one line each.
+		public void SaveLayoutToStream(Stream stream)
+		{
+			var w = new StreamWriter(stream);
+			foreach (var c in Columns) w.WriteLine(string.Join("\t", c.FieldName, c.VisibleIndex, c.Width, c.Visible));
+			w.Flush();
+		}
+		public void RestoreLayoutFromStream(Stream stream)
+		{
+			var r = new StreamReader(stream);
+			for (string line; (line = r.ReadLine()) != null;)
+			{
+				var f = line.Split('\t');
+				var c = f.Length == 4 ? Columns.GetColumnByFieldName(f[0]) : null;
+				if (c == null) continue;
+				c.VisibleIndex = int.Parse(f[1]); c.Width = double.Parse(f[2]); c.Visible = bool.Parse(f[3]);
+			}
+		}
+		public void SaveLayoutToXml(string path) { using (var s = File.Create(path)) SaveLayoutToStream(s); }
+		public void RestoreLayoutFromXml(string path) { if (File.Exists(path)) using (var s = File.OpenRead(path)) RestoreLayoutFromStream(s); }
+	}
+
+	public class GridColumnCollection : ObservableCollection<GridColumn>
+	{
+		readonly GridControl owner;
+		public GridColumnCollection(GridControl owner) { this.owner = owner; }
+		public GridColumn GetColumnByFieldName(string fieldName) => this.FirstOrDefault(c => c.FieldName == fieldName);
+		public GridColumn GetColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
+		public GridColumn this[string fieldName] => GetColumnByFieldName(fieldName);
+		public void BeginUpdate() { }
+		public void EndUpdate() { }
+		protected override void InsertItem(int index, GridColumn item)
+		{
+			item.OwnerControl = owner;
+			if (item.VisibleIndex < 0) item.VisibleIndex = Count;
+			base.InsertItem(index, item);
+		}
+	}
+
+	public class GridSortInfo
+	{
+		public GridSortInfo() { }
+		public GridSortInfo(string fieldName, ListSortDirection sortOrder) { FieldName = fieldName; SortOrder = sortOrder; }
+		public string FieldName { get; set; }
+		public ListSortDirection SortOrder { get; set; }
+	}
+	public class GridSortInfoCollection : ObservableCollection<GridSortInfo>
+	{
+		public void ClearSorting() => Clear();
+		public void ClearAndAddRange(params GridSortInfo[] items) { Clear(); foreach (var i in items) Add(i); }
+	}
+}

@@ -1,0 +1,139 @@
+// Stand-in for DevExpress.Xpf.Grid columns, bands and summaries: keep what is set; draw nothing.
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Markup;
+using System.Windows.Media;
+using DevExpress.Data;
+using DevExpress.Utils;
+using DevExpress.Xpf.Editors.Settings;
+using DevExpress.XtraGrid;
+
+namespace DevExpress.Xpf.Grid
+{
+	public enum FixedStyle { None, Left, Right }
+	public enum ColumnFilterMode { Value, DisplayText }
+	public enum FilterPopupMode { Default, List, CheckedList, Custom, Excel }
+	public enum AutoFilterCondition { Default, Like, Equals, Contains }
+
+	public abstract class ColumnBase : FrameworkContentElement
+	{
+		protected static DependencyProperty Reg<T>(string name, T def) =>
+			DependencyProperty.Register(name, typeof(T), typeof(ColumnBase), new FrameworkPropertyMetadata(def));
+
+		public static readonly DependencyProperty FieldNameProperty = Reg("FieldName", "");
+		public static readonly DependencyProperty HeaderProperty = Reg<object>("Header", null);
+		public static readonly DependencyProperty VisibleProperty = Reg("Visible", true);
+		public static readonly DependencyProperty VisibleIndexProperty = Reg("VisibleIndex", -1);
+		public static readonly DependencyProperty WidthProperty = Reg("Width", double.NaN);
+		public static readonly DependencyProperty AllowEditingProperty = Reg("AllowEditing", DefaultBoolean.Default);
+		public static readonly DependencyProperty ReadOnlyProperty = Reg("ReadOnly", false);
+		public static readonly DependencyProperty EditSettingsProperty = Reg<BaseEditSettings>("EditSettings", null);
+		public static readonly DependencyProperty CellTemplateProperty = Reg<DataTemplate>("CellTemplate", null);
+		public static readonly DependencyProperty HeaderTemplateProperty = Reg<DataTemplate>("HeaderTemplate", null);
+		public static readonly DependencyProperty FixedProperty = Reg("Fixed", FixedStyle.None);
+		public static readonly DependencyProperty ShowInColumnChooserProperty = Reg("ShowInColumnChooser", true);
+
+		public string FieldName { get => (string)GetValue(FieldNameProperty); set => SetValue(FieldNameProperty, value); }
+		public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
+		public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
+		public int VisibleIndex { get => (int)GetValue(VisibleIndexProperty); set => SetValue(VisibleIndexProperty, value); }
+		public double Width { get => (double)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
+		public DefaultBoolean AllowEditing { get => (DefaultBoolean)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
+		public bool ReadOnly { get => (bool)GetValue(ReadOnlyProperty); set => SetValue(ReadOnlyProperty, value); }
+		public BaseEditSettings EditSettings { get => (BaseEditSettings)GetValue(EditSettingsProperty); set => SetValue(EditSettingsProperty, value); }
+		public DataTemplate CellTemplate { get => (DataTemplate)GetValue(CellTemplateProperty); set => SetValue(CellTemplateProperty, value); }
+		public DataTemplate HeaderTemplate { get => (DataTemplate)GetValue(HeaderTemplateProperty); set => SetValue(HeaderTemplateProperty, value); }
+		public FixedStyle Fixed { get => (FixedStyle)GetValue(FixedProperty); set => SetValue(FixedProperty, value); }
+		public bool ShowInColumnChooser { get => (bool)GetValue(ShowInColumnChooserProperty); set => SetValue(ShowInColumnChooserProperty, value); }
+		public BindingBase Binding { get; set; }
+		public UnboundColumnType UnboundType { get; set; }
+		public string UnboundExpression { get; set; }
+		public ColumnSortMode SortMode { get; set; }
+		public bool FixedWidth { get; set; }
+		public double MinWidth { get; set; }
+		public double ActualWidth => double.IsNaN(Width) ? 0 : Width;
+		public bool AllowSorting { get; set; } = true;
+		public bool AllowColumnMRUFilterList { get; set; }
+		public bool AllowReadOnlyEditor { get; set; }
+		public bool AllowDefaultButton { get; set; }
+		public bool IsSmart { get; set; }
+		public ColumnFilterMode ColumnFilterMode { get; set; }
+		public FilterPopupMode FilterPopupMode { get; set; }
+		public AutoFilterCondition AutoFilterCondition { get; set; }
+		public HorizontalAlignment HorizontalHeaderContentAlignment { get; set; }
+		public HorizontalAlignment HeaderHorzAlignment { get; set; }
+		public VerticalAlignment VerticalAlignment { get; set; }
+		public Brush Foreground { get; set; }
+		public BindingGroup BindingGroup { get; set; }
+		public bool ShowValidationAttributeErrors { get; set; }
+		public DataControlBase OwnerControl { get; internal set; }
+		public DataViewBase View => OwnerControl?.View;
+		public string HeaderCaption => Header?.ToString();
+
+		public event GridCellValidationEventHandler Validate;
+		internal void RaiseValidate(GridCellValidationEventArgs e) => Validate?.Invoke(this, e);
+	}
+
+	public class GridColumnBase : ColumnBase { }
+	public class GridColumn : GridColumnBase
+	{
+		public GridControlBand ParentBand { get; internal set; }
+	}
+
+	[ContentProperty("Columns")]
+	public class GridControlBand : FrameworkContentElement
+	{
+		public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(GridControlBand));
+		public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(GridControlBand), new PropertyMetadata(true));
+		public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
+		public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
+		public FixedStyle Fixed { get; set; }
+		public HorizontalAlignment HorizontalHeaderContentAlignment { get; set; }
+		public int VisibleIndex { get; set; }
+		public double Width { get; set; }
+		public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
+		public ObservableCollection<GridControlBand> Bands { get; } = new ObservableCollection<GridControlBand>();
+	}
+
+	public class SummaryItemBase : FrameworkContentElement
+	{
+		public string FieldName { get; set; }
+		public SummaryItemType SummaryType { get; set; }
+		public string DisplayFormat { get; set; }
+		public string ShowInColumn { get; set; }
+		public bool Visible { get; set; } = true;
+	}
+	public class GridSummaryItem : SummaryItemBase { }
+	public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem> { }
+}
+
+namespace DevExpress.Xpf.Grid
+{
+	using DevExpress.Xpf.Core.ConditionalFormatting;
+	public enum ConditionRule { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
+	public class FormatConditionBase : FrameworkContentElement
+	{
+		public string FieldName { get; set; }
+		public string Expression { get; set; }
+		public string PredefinedFormatName { get; set; }
+		public bool ApplyToRow { get; set; }
+		public Format Format { get; set; }
+	}
+	public class FormatCondition : FormatConditionBase
+	{
+		public object Value1 { get; set; }
+		public object Value2 { get; set; }
+		public ConditionRule ValueRule { get; set; }
+	}
+}
+
+namespace DevExpress.Xpf.Core.ConditionalFormatting
+{
+	public class Format : FrameworkContentElement
+	{
+		public System.Windows.Media.Brush Background { get; set; }
+		public System.Windows.Media.Brush Foreground { get; set; }
+		public FontWeight? FontWeight { get; set; }
+	}
+}

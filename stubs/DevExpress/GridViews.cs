@@ -1,0 +1,218 @@
+// Stand-in for DevExpress.Xpf.Grid views (TableView, TreeListView, CardView): keep the focused row and column of their grid; draw only plain WPF.
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using DevExpress.Xpf.Editors;
+
+namespace DevExpress.Xpf.Grid
+{
+	public enum GridViewNavigationStyle { Row, Cell, None }
+	public enum EditorShowMode { Default, MouseDown, MouseDownFocused, MouseUp, MouseUpFocused }
+	public enum NewItemRowPosition { None, Top, Bottom }
+
+	public abstract class DataViewBase : Control
+	{
+		protected static DependencyProperty Reg<T>(Type owner, string name, T def, PropertyChangedCallback cb = null) =>
+			DependencyProperty.Register(name, typeof(T), owner, new FrameworkPropertyMetadata(def, cb));
+
+		public static readonly DependencyProperty FocusedRowHandleProperty = Reg(typeof(DataViewBase), "FocusedRowHandle", DataControlBase.InvalidRowHandle, (d, e) => ((DataViewBase)d).OnFocusedRowHandleChanged((int)e.OldValue, (int)e.NewValue));
+		public static readonly DependencyProperty AllowEditingProperty = Reg(typeof(DataViewBase), "AllowEditing", true);
+		public static readonly DependencyProperty NavigationStyleProperty = Reg(typeof(DataViewBase), "NavigationStyle", GridViewNavigationStyle.Cell);
+		public static readonly DependencyProperty ShowTotalSummaryProperty = Reg(typeof(DataViewBase), "ShowTotalSummary", false);
+		public static readonly DependencyProperty ShowFixedTotalSummaryProperty = Reg(typeof(DataViewBase), "ShowFixedTotalSummary", false);
+		public static readonly DependencyProperty ShowColumnHeadersProperty = Reg(typeof(DataViewBase), "ShowColumnHeaders", true);
+		public static readonly DependencyProperty AllowSortingProperty = Reg(typeof(DataViewBase), "AllowSorting", true);
+		public static readonly DependencyProperty AllowColumnFilteringProperty = Reg(typeof(DataViewBase), "AllowColumnFiltering", true);
+
+		public DataControlBase DataControl { get; internal set; }
+		public int FocusedRowHandle { get => (int)GetValue(FocusedRowHandleProperty); set => SetValue(FocusedRowHandleProperty, value); }
+		public bool AllowEditing { get => (bool)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
+		public GridViewNavigationStyle NavigationStyle { get => (GridViewNavigationStyle)GetValue(NavigationStyleProperty); set => SetValue(NavigationStyleProperty, value); }
+		public bool ShowTotalSummary { get => (bool)GetValue(ShowTotalSummaryProperty); set => SetValue(ShowTotalSummaryProperty, value); }
+		public bool ShowFixedTotalSummary { get => (bool)GetValue(ShowFixedTotalSummaryProperty); set => SetValue(ShowFixedTotalSummaryProperty, value); }
+		public bool ShowColumnHeaders { get => (bool)GetValue(ShowColumnHeadersProperty); set => SetValue(ShowColumnHeadersProperty, value); }
+		public bool AllowSorting { get => (bool)GetValue(AllowSortingProperty); set => SetValue(AllowSortingProperty, value); }
+		public bool AllowColumnFiltering { get => (bool)GetValue(AllowColumnFilteringProperty); set => SetValue(AllowColumnFilteringProperty, value); }
+		public object FocusedRow => DataControl?.GetRow(FocusedRowHandle);
+		public ColumnBase FocusedColumn { get => DataControl?.CurrentColumn; set { if (DataControl != null) DataControl.CurrentColumn = value; } }
+		public EditorShowMode EditorShowMode { get; set; }
+		public bool ShowFocusedRectangle { get; set; }
+		public bool ShowSearchPanelMRUButton { get; set; }
+		public bool AllowScrollAnimation { get; set; }
+		public bool FadeSelectionOnLostFocus { get; set; }
+		public bool EnableImmediatePosting { get; set; }
+		public bool AllowColumnMoving { get; set; }
+		public bool AllowFilterEditor { get; set; }
+		public bool ShowValidationAttributeErrors { get; set; }
+		public bool AllowCascadeUpdate { get; set; }
+		public bool AllowPerPixelScrolling { get; set; }
+		public bool UseLightweightTemplates { get; set; }
+		public ObservableCollection<ColumnBase> ColumnChooserColumns { get; } = new ObservableCollection<ColumnBase>();
+
+		// No cell editor is ever shown by the stand-in: ActiveEditor stays null and editing commits at once.
+		public BaseEdit ActiveEditor => null;
+		public bool IsEditing => false;
+		public void ShowEditor() { }
+		public void ShowEditor(bool selectAll) { }
+		public void HideEditor() { }
+		public void CloseEditor() { }
+		public void PostEditor() { }
+		public bool CommitEditing() => true;
+		public bool CommitEditing(bool forceCommit) => true;
+		public void CancelRowEdit() { }
+
+		public event CellValueChangedEventHandler CellValueChanged;
+		public event CellValueChangedEventHandler CellValueChanging;
+		public event ShowingEditorEventHandler ShowingEditor;
+		public event EditorEventHandler ShownEditor;
+		public event EditorEventHandler HiddenEditor;
+		public event RowDoubleClickEventHandler RowDoubleClick;
+		public event FocusedRowChangedEventHandler FocusedRowChanged;
+		public event FocusedRowHandleChangedEventHandler FocusedRowHandleChanged;
+		public event FocusedColumnChangedEventHandler FocusedColumnChanged;
+		public event GridSelectionChangedEventHandler SelectionChanged;
+		public event ColumnHeaderClickEventHandler ColumnHeaderClick;
+		public event GridRowValidationEventHandler ValidateRow;
+		public event InvalidRowExceptionEventHandler InvalidRowException;
+		public event CopyingToClipboardEventHandler CopyingToClipboard;
+		public event PastingFromClipboardEventHandler PastingFromClipboard;
+		public event HiddenColumnChooserEventHandler HiddenColumnChooser;
+
+		void OnFocusedRowHandleChanged(int oldHandle, int newHandle)
+		{
+			var grid = DataControl;
+			object oldRow = grid?.CurrentItem;
+			grid?.SyncFocus();
+			FocusedRowHandleChanged?.Invoke(this, new FocusedRowHandleChangedEventArgs(new RowData { RowHandle = new RowHandle(newHandle), Row = grid?.GetRow(newHandle) }));
+			FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(this, oldRow, grid?.GetRow(newHandle)));
+		}
+
+		public void MoveNextRow() { if (DataControl != null && FocusedRowHandle < DataControl.VisibleRowCount - 1) FocusedRowHandle++; }
+		public void MovePrevRow() { if (FocusedRowHandle > 0) FocusedRowHandle--; }
+		public void MoveFirstRow() { if (DataControl?.VisibleRowCount > 0) FocusedRowHandle = 0; }
+		public void MoveLastRow() { if (DataControl?.VisibleRowCount > 0) FocusedRowHandle = DataControl.VisibleRowCount - 1; }
+		public void MoveFocusedRow(int visibleIndex) { if (DataControl != null && DataControl.IsValidRowHandle(visibleIndex)) FocusedRowHandle = visibleIndex; }
+		public bool IsRowSelected(int rowHandle) => DataControl != null && DataControl.GetSelectedRowHandles().Contains(rowHandle);
+		public void SelectRow(int rowHandle) => DataControl?.SelectItem(rowHandle);
+		public void UnselectRow(int rowHandle) => DataControl?.UnselectItem(rowHandle);
+		public void ScrollIntoView(int rowHandle) { }
+		public void ScrollIntoView(object row) { }
+		public bool IsFocusedView => IsKeyboardFocusWithin;
+	}
+
+	public abstract class GridDataViewBase : DataViewBase
+	{
+		public static readonly DependencyProperty ShowGroupPanelProperty = Reg(typeof(GridDataViewBase), "ShowGroupPanel", true);
+		public bool ShowGroupPanel { get => (bool)GetValue(ShowGroupPanelProperty); set => SetValue(ShowGroupPanelProperty, value); }
+		public GridControl Grid => DataControl as GridControl;
+		public bool AllowGrouping { get; set; }
+		public bool ShowGroupedColumns { get; set; }
+		public bool ShowGroupFooters { get; set; }
+		public bool AllowFixedGroups { get; set; }
+
+		// Cell moves follow the visible column order of the grid.
+		ColumnBase[] VisibleColumns() => Grid == null ? new ColumnBase[0] : Grid.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToArray<ColumnBase>();
+		public void MoveNextCell()
+		{
+			var cols = VisibleColumns();
+			int i = Array.IndexOf(cols, FocusedColumn);
+			if (i >= 0 && i < cols.Length - 1) FocusedColumn = cols[i + 1];
+			else if (cols.Length > 0 && Grid.VisibleRowCount > FocusedRowHandle + 1) { FocusedRowHandle++; FocusedColumn = cols[0]; }
+		}
+		public void MovePrevCell()
+		{
+			var cols = VisibleColumns();
+			int i = Array.IndexOf(cols, FocusedColumn);
+			if (i > 0) FocusedColumn = cols[i - 1];
+			else if (cols.Length > 0 && FocusedRowHandle > 0) { FocusedRowHandle--; FocusedColumn = cols[cols.Length - 1]; }
+		}
+		public void BestFitColumns() { }
+		public void ExpandAllGroups() => Grid?.ExpandAllGroups();
+		public void CollapseAllGroups() => Grid?.CollapseAllGroups();
+		public void ClearSorting() => Grid?.ClearSorting();
+		public void ClearGrouping() => Grid?.ClearGrouping();
+	}
+
+	public class GridViewBase : GridDataViewBase { }
+
+	public class TableView : GridViewBase
+	{
+		public static readonly DependencyProperty AutoWidthProperty = Reg(typeof(TableView), "AutoWidth", false);
+		public static readonly DependencyProperty ShowIndicatorProperty = Reg(typeof(TableView), "ShowIndicator", true);
+		public static readonly DependencyProperty ShowHorizontalLinesProperty = Reg(typeof(TableView), "ShowHorizontalLines", true);
+		public static readonly DependencyProperty ShowVerticalLinesProperty = Reg(typeof(TableView), "ShowVerticalLines", true);
+		public static readonly DependencyProperty AllowCellMergeProperty = Reg(typeof(TableView), "AllowCellMerge", false);
+		public static readonly DependencyProperty ShowCheckBoxSelectorColumnProperty = Reg(typeof(TableView), "ShowCheckBoxSelectorColumn", false);
+		public static readonly DependencyProperty RowStyleProperty = Reg<Style>(typeof(TableView), "RowStyle", null);
+		public static readonly DependencyProperty CellStyleProperty = Reg<Style>(typeof(TableView), "CellStyle", null);
+		public static readonly DependencyProperty ShowAutoFilterRowProperty = Reg(typeof(TableView), "ShowAutoFilterRow", false);
+		public static readonly DependencyProperty ShowColumnFootersProperty = Reg(typeof(TableView), "ShowColumnFooters", false);
+		public bool AutoWidth { get => (bool)GetValue(AutoWidthProperty); set => SetValue(AutoWidthProperty, value); }
+		public bool ShowIndicator { get => (bool)GetValue(ShowIndicatorProperty); set => SetValue(ShowIndicatorProperty, value); }
+		public bool ShowHorizontalLines { get => (bool)GetValue(ShowHorizontalLinesProperty); set => SetValue(ShowHorizontalLinesProperty, value); }
+		public bool ShowVerticalLines { get => (bool)GetValue(ShowVerticalLinesProperty); set => SetValue(ShowVerticalLinesProperty, value); }
+		public bool AllowCellMerge { get => (bool)GetValue(AllowCellMergeProperty); set => SetValue(AllowCellMergeProperty, value); }
+		public bool ShowCheckBoxSelectorColumn { get => (bool)GetValue(ShowCheckBoxSelectorColumnProperty); set => SetValue(ShowCheckBoxSelectorColumnProperty, value); }
+		public Style RowStyle { get => (Style)GetValue(RowStyleProperty); set => SetValue(RowStyleProperty, value); }
+		public Style CellStyle { get => (Style)GetValue(CellStyleProperty); set => SetValue(CellStyleProperty, value); }
+		public bool ShowAutoFilterRow { get => (bool)GetValue(ShowAutoFilterRowProperty); set => SetValue(ShowAutoFilterRowProperty, value); }
+		public bool ShowColumnFooters { get => (bool)GetValue(ShowColumnFootersProperty); set => SetValue(ShowColumnFootersProperty, value); }
+		public ObservableCollection<FormatConditionBase> FormatConditions { get; } = new ObservableCollection<FormatConditionBase>();
+		internal MultiSelectMode? multiSelectMode;
+		public MultiSelectMode MultiSelectMode { get => DataControl?.SelectionMode ?? multiSelectMode ?? MultiSelectMode.None; set { multiSelectMode = value; if (DataControl != null) DataControl.SelectionMode = value; } }
+		public NewItemRowPosition NewItemRowPosition { get; set; }
+		public bool ShowBandsPanel { get; set; }
+		public bool AllowBandMoving { get; set; }
+		public bool AllowBandResizing { get; set; }
+		public bool AllowBandMultiRowMove { get; set; }
+		public bool AllowChangeColumnParent { get; set; }
+		public bool AllowBestFit { get; set; }
+		public bool AllowResizing { get; set; }
+		public bool AllowColumnMenu { get; set; }
+		public bool AllowMoveColumnToDropArea { get; set; }
+		public bool AllowHorizontalScrollingVirtualization { get; set; }
+		public bool ShowUpdateRowButtons { get; set; }
+		public bool ShowGridMenu { get; set; }
+		public bool PrintAutoWidth { get; set; }
+		public bool HiddenColumnChooser { get; set; }
+		public double IndicatorWidth { get; set; }
+		public double MinRowHeight { get; set; }
+		public double FixedLineWidth { get; set; }
+		public double ColumnsHeaderHeight { get; set; }
+		public double TotalSummaryHeight { get; set; }
+		public event CellMergeEventHandler CellMerge;
+		public TableViewHitInfo CalcHitInfo(DependencyObject d) => new TableViewHitInfo(FocusedRowHandle, FocusedColumn);
+		public TableViewHitInfo CalcHitInfo(Point p) => new TableViewHitInfo(DataControlBase.InvalidRowHandle, null);
+	}
+
+	public class CardView : GridViewBase
+	{
+		public bool FixedSize { get; set; }
+		public object CardHeaderBinding { get; set; }
+		public DataTemplate CardHeaderTemplate { get; set; }
+	}
+
+	public class TableViewHitInfo
+	{
+		public TableViewHitInfo(int rowHandle, ColumnBase column) { RowHandle = rowHandle; Column = column; }
+		public int RowHandle { get; }
+		public ColumnBase Column { get; }
+		public bool InRow => RowHandle != DataControlBase.InvalidRowHandle;
+		public bool InRowCell => InRow && Column != null;
+		public bool InColumnHeader => false;
+	}
+
+	public class RowHandle
+	{
+		public RowHandle(int value) { Value = value; }
+		public int Value { get; }
+	}
+	public class RowData : ContentControl
+	{
+		public RowHandle RowHandle { get; set; }
+		public object Row { get; set; }
+	}
+}
