@@ -1,0 +1,43 @@
+// Stand-in for DevExpress.Xpf.Core (ThemeManager, DXSplashScreen, DXMessageBox, DefaultStyleKeyHelper...): keeps what is set; draws only plain WPF.
+using System;
+using System.Windows;
+
+namespace DevExpress.Xpf.Core
+{
+	public enum TabContentCacheMode { None, CacheAllTabs, CacheTabsOnSelecting }
+
+	public static class ThemeManager
+	{
+		public static readonly DependencyProperty ThemeNameProperty = DependencyProperty.RegisterAttached("ThemeName", typeof(string), typeof(ThemeManager), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+		public static string GetThemeName(DependencyObject d) => (string)d.GetValue(ThemeNameProperty);
+		public static void SetThemeName(DependencyObject d, string value) => d.SetValue(ThemeNameProperty, value);
+		public static string ApplicationThemeName { get; set; }
+	}
+
+	// No splash window is shown by the stand-in: Show records it, Close clears it.
+	public static class DXSplashScreen
+	{
+		public static bool IsActive { get; private set; }
+		public static void Show<T>() { IsActive = true; }
+		public static void Show(Type splashScreenType) { IsActive = true; }
+		public static void Close() { IsActive = false; }
+		public static void SetState(object state) { }
+		public static void Progress(double value) { }
+	}
+
+	public static class DXMessageBox
+	{
+		public static MessageBoxResult Show(string text) => MessageBox.Show(text);
+		public static MessageBoxResult Show(string text, string caption) => MessageBox.Show(text, caption);
+		public static MessageBoxResult Show(string text, string caption, MessageBoxButton button) => MessageBox.Show(text, caption, button);
+		public static MessageBoxResult Show(string text, string caption, MessageBoxButton button, MessageBoxImage icon) => MessageBox.Show(text, caption, button, icon);
+		public static MessageBoxResult Show(Window owner, string text, string caption, MessageBoxButton button, MessageBoxImage icon) => MessageBox.Show(owner, text, caption, button, icon);
+	}
+
+	public static class DefaultStyleKeyHelper
+	{
+		static readonly DependencyProperty Key = (DependencyProperty)typeof(FrameworkElement).GetField("DefaultStyleKeyProperty", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(null);
+		public static void SetDefaultStyleKey(FrameworkElement element, object key) => element.SetValue(Key, key);
+		public static object GetDefaultStyleKey(FrameworkElement element) => element.GetValue(Key);
+	}
+}

@@ -1,0 +1,245 @@
+// Stand-in for DevExpress.Xpf.Docking: a DockLayoutManager keeps its layout tree of groups and panels, activates and closes items and raises their events; it draws only plain WPF.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Docking.Base;
+
+namespace DevExpress.Xpf.Docking
+{
+	public enum ClosePageButtonShowMode { Default, InTabControlHeader, InActiveTabPageHeader, InAllTabPageHeaders, InActiveTabPageAndTabControlHeader, InAllTabPagesAndTabControlHeader, NoWhere }
+	public enum ClosingBehavior { Default, HideToClosedPanelsCollection, ImmediatelyRemove }
+
+	public class BaseLayoutItem : ContentControl
+	{
+		public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(BaseLayoutItem));
+		public object Caption { get => GetValue(CaptionProperty); set => SetValue(CaptionProperty, value); }
+		public new LayoutGroup Parent { get; internal set; }
+		public bool AllowClose { get; set; } = true;
+		public bool AllowHide { get; set; } = true;
+		public bool AllowFloat { get; set; } = true;
+		public bool AllowDock { get; set; } = true;
+		public bool AllowMaximize { get; set; } = true;
+		public bool ShowCaption { get; set; } = true;
+		public bool ShowCloseButton { get; set; } = true;
+		public GridLength ItemHeight { get; set; } = new GridLength(1, GridUnitType.Star);
+		public GridLength ItemWidth { get; set; } = new GridLength(1, GridUnitType.Star);
+		public bool IsActive { get; internal set; }
+		public bool IsClosed { get; internal set; }
+		internal DockLayoutManager manager;
+		public DockLayoutManager GetDockLayoutManager() => manager ?? Parent?.GetDockLayoutManager();
+	}
+	public class ContentItem : BaseLayoutItem { }
+	public class LayoutPanel : ContentItem { }
+	public class DocumentPanel : LayoutPanel
+	{
+		public DateTime LastActivationDateTime { get; internal set; }
+	}
+
+	public class BaseLayoutItemCollection : ObservableCollection<BaseLayoutItem>
+	{
+		readonly LayoutGroup owner;
+		public BaseLayoutItemCollection(LayoutGroup owner) { this.owner = owner; }
+		protected override void InsertItem(int index, BaseLayoutItem item) { item.Parent = owner; item.IsClosed = false; base.InsertItem(index, item); }
+		protected override void RemoveItem(int index) { this[index].Parent = null; base.RemoveItem(index); }
+	}
+
+	[ContentProperty("Items")]
+	public class LayoutGroup : BaseLayoutItem
+	{
+		public LayoutGroup() { Items = new BaseLayoutItemCollection(this); }
+		public BaseLayoutItemCollection Items { get; }
+		public Orientation Orientation { get; set; }
+		public int SelectedTabIndex { get; set; }
+		public BaseLayoutItem SelectedItem => SelectedTabIndex >= 0 && SelectedTabIndex < Items.Count ? Items[SelectedTabIndex] : null;
+		public bool HasVisibleItems => Items.Any(i => !(i is LayoutGroup g) || g.HasVisibleItems);
+		public bool HasItems => Items.Count > 0;
+		public bool DestroyOnClosingChildren { get; set; } = true;
+		public void Add(BaseLayoutItem item) => Items.Add(item);
+		public void Insert(int index, BaseLayoutItem item) => Items.Insert(Math.Max(0, Math.Min(index, Items.Count)), item);
+		public bool Remove(BaseLayoutItem item) => Items.Remove(item);
+		public void AddRange(params BaseLayoutItem[] items) { foreach (var i in items) Items.Add(i); }
+		internal IEnumerable<BaseLayoutItem> Descendants() => Items.SelectMany(i => new[] { i }.Concat(i is LayoutGroup g ? g.Descendants() : Enumerable.Empty<BaseLayoutItem>()));
+	}
+	public class TabbedGroup : LayoutGroup { }
+	public class BaseLayoutElementMenu
+	{
+		public MenuInfoBase ItemMenuInfo { get; } = new MenuInfoBase();
+	}
+	public class ItemContextMenu : BaseLayoutElementMenu { }
+	public class MenuInfoBase
+	{
+		public MenuController MenuController { get; } = new MenuController();
+	}
+	public class MenuController
+	{
+		public PopupMenu Menu { get; } = new PopupMenu();
+	}
+	public class DocumentGroup : TabbedGroup
+	{
+		public TabContentCacheMode TabContentCacheMode { get; set; }
+		public ClosePageButtonShowMode ClosePageButtonShowMode { get; set; }
+		public bool ShowDropDownButton { get; set; }
+		public MDIStyle MDIStyle { get; set; }
+	}
+	public enum MDIStyle { Default, Tabbed, MDI }
+
+	[ContentProperty("LayoutRoot")]
+	public class DockLayoutManager : Control
+	{
+		LayoutGroup layoutRoot;
+		public DockLayoutManager()
+		{
+			DockController = new DockController(this);
+			LayoutRoot = new LayoutGroup();
+		}
+		public LayoutGroup LayoutRoot { get => layoutRoot; set { layoutRoot = value; if (value != null) value.manager = this; } }
+		public DockController DockController { get; }
+		public ObservableCollection<BaseLayoutItem> DecomposedItems { get; } = new ObservableCollection<BaseLayoutItem>();
+		public ObservableCollection<BaseLayoutItem> ClosedPanels { get; } = new ObservableCollection<BaseLayoutItem>();
+		public ObservableCollection<IControllerAction> ContextMenuCustomizations { get; } = new ObservableCollection<IControllerAction>();
+		public ObservableCollection<IControllerAction> ItemSelectorMenuCustomizations { get; } = new ObservableCollection<IControllerAction>();
+		public ClosingBehavior ClosingBehavior { get; set; }
+		public bool FloatingMode { get; set; }
+		public BaseLayoutItem ActiveDockItem => DockController.ActiveItem;
+
+		public event DockItemCancelEventHandler DockItemClosing;
+		public event DockItemClosedEventHandler DockItemClosed;
+		public event DockItemActivatedEventHandler DockItemActivated;
+		public event DockItemCancelEventHandler DockItemActivating;
+		public event DockItemEventHandler DockItemHidden;
+		public event DockItemCancelEventHandler DockItemStartDocking;
+		public event ShowingDockMenuEventHandler ShowingMenu;
+		public event LayoutItemActivatedEventHandler LayoutItemActivated;
+
+		public BaseLayoutItem GetItem(string name) => LayoutRoot?.Descendants().FirstOrDefault(i => i.Name == name);
+		internal IEnumerable<BaseLayoutItem> Items() => LayoutRoot == null ? Enumerable.Empty<BaseLayoutItem>() : new BaseLayoutItem[] { LayoutRoot }.Concat(LayoutRoot.Descendants());
+
+		internal bool RaiseClosing(BaseLayoutItem item)
+		{
+			var e = new ItemCancelEventArgs(item);
+			DockItemClosing?.Invoke(this, e);
+			return !e.Cancel;
+		}
+		internal void RaiseClosed(BaseLayoutItem item) => DockItemClosed?.Invoke(this, new DockItemClosedEventArgs(item, new[] { item }));
+		internal bool RaiseActivating(BaseLayoutItem item)
+		{
+			var e = new ItemCancelEventArgs(item);
+			DockItemActivating?.Invoke(this, e);
+			return !e.Cancel;
+		}
+		internal void RaiseActivated(BaseLayoutItem item, BaseLayoutItem oldItem) => DockItemActivated?.Invoke(this, new DockItemActivatedEventArgs(item, oldItem));
+		internal void RaiseHidden(BaseLayoutItem item) => DockItemHidden?.Invoke(this, new ItemEventArgs(item));
+	}
+
+	public interface IDockController
+	{
+		BaseLayoutItem ActiveItem { get; set; }
+		bool Activate(BaseLayoutItem item);
+		bool Close(BaseLayoutItem item);
+	}
+	public class DockController : IDockController
+	{
+		readonly DockLayoutManager manager;
+		BaseLayoutItem active;
+		public DockController(DockLayoutManager manager) { this.manager = manager; }
+		public BaseLayoutItem ActiveItem { get => active; set => Activate(value); }
+
+		public bool Activate(BaseLayoutItem item) => Activate(item, true);
+		public bool Activate(BaseLayoutItem item, bool focus)
+		{
+			if (item == active) return true;
+			if (item != null && !manager.RaiseActivating(item)) return false;
+			var old = active;
+			if (old != null) old.IsActive = false;
+			active = item;
+			if (item != null)
+			{
+				item.IsActive = true;
+				if (item is DocumentPanel dp) dp.LastActivationDateTime = DateTime.Now;
+				if (item.Parent != null) item.Parent.SelectedTabIndex = item.Parent.Items.IndexOf(item);
+			}
+			manager.RaiseActivated(item, old);
+			return true;
+		}
+		public bool Close(BaseLayoutItem item)
+		{
+			if (item == null || !item.AllowClose || !manager.RaiseClosing(item)) return false;
+			var parent = item.Parent;
+			int index = parent?.Items.IndexOf(item) ?? -1;
+			parent?.Remove(item);
+			item.IsClosed = true;
+			if (item is LayoutPanel && !(item is DocumentPanel)) manager.ClosedPanels.Add(item);
+			if (item == active)
+			{
+				active = null;
+				item.IsActive = false;
+				var next = parent != null && parent.Items.Count > 0 ? parent.Items[Math.Min(index, parent.Items.Count - 1)] : null;
+				if (next != null) Activate(next); else manager.RaiseActivated(null, item);
+			}
+			manager.RaiseClosed(item);
+			return true;
+		}
+		public bool Hide(BaseLayoutItem item) { manager.RaiseHidden(item); return true; }
+		public bool Restore(BaseLayoutItem item) { manager.ClosedPanels.Remove(item); manager.LayoutRoot.Add(item); return true; }
+		public bool Dock(BaseLayoutItem item) => true;
+		public bool Float(BaseLayoutItem item) => true;
+		public void CloseAllButThis(BaseLayoutItem item) { foreach (var i in item.Parent?.Items.Where(x => x != item).ToList() ?? new List<BaseLayoutItem>()) Close(i); }
+	}
+
+	public static class DockLayoutManagerExtension
+	{
+		public static BaseLayoutItem[] GetItems(DockLayoutManager manager) => manager.Items().ToArray();
+	}
+}
+
+namespace DevExpress.Xpf.Docking.Base
+{
+	using DevExpress.Xpf.Docking;
+
+	public enum DockingStringId { }
+
+	public class ItemEventArgs : RoutedEventArgs
+	{
+		public ItemEventArgs(BaseLayoutItem item) { Item = item; }
+		public BaseLayoutItem Item { get; }
+	}
+	public class ItemCancelEventArgs : ItemEventArgs
+	{
+		public ItemCancelEventArgs(BaseLayoutItem item) : base(item) { }
+		public bool Cancel { get; set; }
+	}
+	public class DockItemActivatedEventArgs : ItemEventArgs
+	{
+		public DockItemActivatedEventArgs(BaseLayoutItem item, BaseLayoutItem oldItem) : base(item) { OldItem = oldItem; }
+		public BaseLayoutItem OldItem { get; }
+	}
+	public class DockItemClosedEventArgs : ItemEventArgs
+	{
+		public DockItemClosedEventArgs(BaseLayoutItem item, BaseLayoutItem[] affectedItems) : base(item) { AffectedItems = affectedItems; }
+		public BaseLayoutItem[] AffectedItems { get; }
+	}
+	public class LayoutItemActivatedEventArgs : RoutedEventArgs
+	{
+		public object Item { get; set; }
+		public object OldItem { get; set; }
+	}
+	public class ShowingMenuEventArgs : RoutedEventArgs
+	{
+		public ShowingMenuEventArgs(BaseLayoutElementMenu menu) { Menu = menu; }
+		public BaseLayoutElementMenu Menu { get; }
+		public ObservableCollection<IControllerAction> ActionList { get; } = new ObservableCollection<IControllerAction>();
+		public bool Cancel { get; set; }
+	}
+	public delegate void DockItemCancelEventHandler(object sender, ItemCancelEventArgs e);
+	public delegate void DockItemEventHandler(object sender, ItemEventArgs e);
+	public delegate void DockItemActivatedEventHandler(object sender, DockItemActivatedEventArgs e);
+	public delegate void DockItemClosedEventHandler(object sender, DockItemClosedEventArgs e);
+	public delegate void LayoutItemActivatedEventHandler(object sender, LayoutItemActivatedEventArgs e);
+	public delegate void ShowingDockMenuEventHandler(object sender, ShowingMenuEventArgs e);
+}
