@@ -44,7 +44,10 @@ namespace DevExpress.Xpf.Bars
 	{
 		public ObservableCollection<BarItemLinkBase> ItemLinks { get; } = new ObservableCollection<BarItemLinkBase>();
 	}
-	public class BarItemLinkBase : FrameworkContentElement, IControllerAction { }
+	public class BarItemLinkBase : FrameworkContentElement, IControllerAction
+	{
+		public bool IsVisible { get; set; } = true;
+	}
 	public class BarItemLink : BarItemLinkBase
 	{
 		public BarItem Item { get; set; }

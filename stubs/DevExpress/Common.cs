@@ -20,3 +20,32 @@ namespace DevExpress.XtraEditors.DXErrorProvider
 {
 	public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
 }
+
+namespace DevExpress.Export
+{
+	public enum ExportType { Default, DataAware, WYSIWYG }
+	public delegate void CustomizeCellEventHandler(CustomizeCellEventArgs e);
+	public class CustomizeCellEventArgs
+	{
+		public string ColumnFieldName { get; set; }
+		public object Value { get; set; }
+		public bool Handled { get; set; }
+		public int RowHandle { get; set; }
+		public int DataSourceRowIndex { get; set; }
+		public int DocumentRow { get; set; }
+		public XlFormattingObject Formatting { get; set; } = new XlFormattingObject();
+	}
+	public class XlFormattingObject
+	{
+		public System.Drawing.Color BackColor { get; set; }
+		public XlCellFont Font { get; set; } = new XlCellFont();
+		public string NumberFormat { get; set; }
+	}
+	public class XlCellFont
+	{
+		public System.Drawing.Color Color { get; set; }
+		public bool Bold { get; set; }
+		public string Name { get; set; }
+		public double Size { get; set; }
+	}
+}

@@ -5,6 +5,12 @@ using System.Windows;
 namespace DevExpress.Xpf.Core
 {
 	public enum TabContentCacheMode { None, CacheAllTabs, CacheTabsOnSelecting }
+	public class ValueChangedEventArgs<T> : EventArgs
+	{
+		public ValueChangedEventArgs(T oldValue, T newValue) { OldValue = oldValue; NewValue = newValue; }
+		public T OldValue { get; }
+		public T NewValue { get; }
+	}
 
 	public static class ThemeManager
 	{

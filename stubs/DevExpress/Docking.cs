@@ -30,12 +30,19 @@ namespace DevExpress.Xpf.Docking
 		public GridLength ItemHeight { get; set; } = new GridLength(1, GridUnitType.Star);
 		public GridLength ItemWidth { get; set; } = new GridLength(1, GridUnitType.Star);
 		public bool IsActive { get; internal set; }
+		public bool IsHidden { get; set; }
 		public bool IsClosed { get; internal set; }
 		internal DockLayoutManager manager;
 		public DockLayoutManager GetDockLayoutManager() => manager ?? Parent?.GetDockLayoutManager();
 	}
-	public class ContentItem : BaseLayoutItem { }
-	public class LayoutPanel : ContentItem { }
+	public class ContentItem : BaseLayoutItem
+	{
+		public UIElement Control { get => Content as UIElement; set => Content = value; }
+	}
+	public class LayoutPanel : ContentItem
+	{
+		public bool AutoHidden { get; set; }
+	}
 	public class DocumentPanel : LayoutPanel
 	{
 		public DateTime LastActivationDateTime { get; internal set; }
@@ -117,6 +124,7 @@ namespace DevExpress.Xpf.Docking
 		public event ShowingDockMenuEventHandler ShowingMenu;
 		public event LayoutItemActivatedEventHandler LayoutItemActivated;
 
+		public BaseLayoutItem[] GetItems() => Items().ToArray();
 		public BaseLayoutItem GetItem(string name) => LayoutRoot?.Descendants().FirstOrDefault(i => i.Name == name);
 		internal IEnumerable<BaseLayoutItem> Items() => LayoutRoot == null ? Enumerable.Empty<BaseLayoutItem>() : new BaseLayoutItem[] { LayoutRoot }.Concat(LayoutRoot.Descendants());
 
@@ -195,6 +203,7 @@ namespace DevExpress.Xpf.Docking
 	public static class DockLayoutManagerExtension
 	{
 		public static BaseLayoutItem[] GetItems(DockLayoutManager manager) => manager.Items().ToArray();
+		public static BaseLayoutItem GetItem(DockLayoutManager manager, string name) => manager.GetItem(name);
 	}
 }
 

@@ -218,6 +218,9 @@ namespace DevExpress.Xpf.Editors
 	}
 	public class ComboBoxEdit : LookUpEditBase
 	{
+		public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
+		public void SelectAllItems() { SelectedItems.Clear(); foreach (var i in ItemsList) SelectedItems.Add(i); }
+		public void UnselectAllItems() => SelectedItems.Clear();
 		public bool ApplyItemTemplateToSelectedItem { get; set; }
 	}
 	public class ListBoxEdit : LookUpEditBase
@@ -327,6 +330,7 @@ namespace DevExpress.Xpf.Editors
 		public CultureInfo Culture { get; }
 		public bool IsValid { get; set; } = true;
 		public object ErrorContent { get; set; }
+		public DevExpress.XtraEditors.DXErrorProvider.ErrorType ErrorType { get; set; }
 		public void SetError(object errorContent) { IsValid = false; ErrorContent = errorContent; }
 	}
 }
@@ -340,6 +344,8 @@ namespace DevExpress.Xpf.Editors.Settings
 		public string DisplayFormat { get; set; }
 		public bool AllowEditing { get; set; }
 		public bool ShowEditorButtons { get; set; }
+		public bool ValidateOnTextInput { get; set; }
+		public bool AllowNullInput { get; set; }
 	}
 	public class TextEditSettings : BaseEditSettings
 	{

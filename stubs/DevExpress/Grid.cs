@@ -15,7 +15,7 @@ using DevExpress.Data;
 
 namespace DevExpress.Xpf.Grid
 {
-	public enum MultiSelectMode { None, Row, Cell, MultipleRow }
+	public enum MultiSelectMode { None, Row, Cell, MultipleRow, MultipleCell }
 	public enum AutoGenerateColumnsMode { None, AddNew, KeepOld, RemoveOld }
 
 	public abstract class DataControlBase : Control
@@ -114,6 +114,44 @@ namespace DevExpress.Xpf.Grid
 		public int FindRow(object row) => row == null ? InvalidRowHandle : GetRowHandleByListIndex(rows.IndexOf(row));
 
 		public object GetFocusedRow() => GetRow(View.FocusedRowHandle);
+		protected abstract ColumnBase FindColumn(string fieldName);
+		protected virtual object UnboundData(ColumnBase column, int rowHandle, object row, object value, bool get) => null;
+		public object GetCellValue(int rowHandle, string fieldName) => GetCellValue(rowHandle, FindColumn(fieldName), fieldName);
+		public object GetCellValue(int rowHandle, ColumnBase column) => GetCellValue(rowHandle, column, column?.FieldName);
+		object GetCellValue(int rowHandle, ColumnBase column, string fieldName)
+		{
+			object row = GetRow(rowHandle);
+			if (row == null || string.IsNullOrEmpty(fieldName)) return null;
+			if (column != null && column.UnboundType != UnboundColumnType.Bound) return UnboundData(column, rowHandle, row, null, true);
+			return RowValue(row, fieldName);
+		}
+		internal static object RowValue(object row, string fieldName)
+		{
+			if (row is DataRowView rv) return rv.Row.Table.Columns.Contains(fieldName) ? rv[fieldName] : null;
+			return row == null ? null : TypeDescriptor.GetProperties(row).Find(fieldName, true)?.GetValue(row);
+		}
+		public object GetCellValueByListIndex(int listIndex, string fieldName) => GetCellValue(GetRowHandleByListIndex(listIndex), fieldName);
+		public object GetCellValueByListIndex(int listIndex, ColumnBase column) => GetCellValue(GetRowHandleByListIndex(listIndex), column);
+		public object GetFocusedRowCellValue(string fieldName) => GetCellValue(View.FocusedRowHandle, fieldName);
+		public object GetFocusedRowCellValue(ColumnBase column) => GetCellValue(View.FocusedRowHandle, column);
+		public string GetCellDisplayText(int rowHandle, string fieldName) => Convert.ToString(GetCellValue(rowHandle, fieldName));
+		public string GetCellDisplayText(int rowHandle, ColumnBase column) => Convert.ToString(GetCellValue(rowHandle, column));
+
+		public void SetCellValue(int rowHandle, string fieldName, object value) => SetCellValue(rowHandle, FindColumn(fieldName), fieldName, value);
+		public void SetCellValue(int rowHandle, ColumnBase column, object value) => SetCellValue(rowHandle, column, column?.FieldName, value);
+		void SetCellValue(int rowHandle, ColumnBase column, string fieldName, object value)
+		{
+			object row = GetRow(rowHandle);
+			if (row == null || string.IsNullOrEmpty(fieldName)) return;
+			if (column != null && column.UnboundType != UnboundColumnType.Bound) UnboundData(column, rowHandle, row, value, false);
+			else if (row is DataRowView rv) rv[fieldName] = value ?? DBNull.Value;
+			else TypeDescriptor.GetProperties(row).Find(fieldName, true)?.SetValue(row, value);
+		}
+		public void SetFocusedRowCellValue(string fieldName, object value) => SetCellValue(View.FocusedRowHandle, fieldName, value);
+		public void SetFocusedRowCellValue(ColumnBase column, object value) => SetCellValue(View.FocusedRowHandle, column, value);
+		public string GetCellDisplayTextByListIndex(int listIndex, string fieldName) => GetCellDisplayText(GetRowHandleByListIndex(listIndex), fieldName);
+		public object GetFocusedValue() => View.FocusedColumn == null ? null : GetCellValue(View.FocusedRowHandle, View.FocusedColumn);
+		public object CurrentCellValue { get => GetFocusedValue(); set { if (View.FocusedColumn != null) SetCellValue(View.FocusedRowHandle, View.FocusedColumn, value); } }
 
 		internal void SyncFocus()
 		{
@@ -182,6 +220,7 @@ namespace DevExpress.Xpf.Grid
 		}
 		public void SelectAll() => SetSelection(rows.Cast<object>());
 		public void UnselectAll() => SetSelection(new object[0]);
+		public System.Data.DataRow GetDataRow(int rowHandle) => (GetRow(rowHandle) as DataRowView)?.Row;
 		public int[] GetSelectedRowHandles()
 		{
 			if (SelectionMode == MultiSelectMode.None) return IsValidRowHandle(View.FocusedRowHandle) ? new[] { View.FocusedRowHandle } : new int[0];
@@ -202,6 +241,13 @@ namespace DevExpress.Xpf.Grid
 			SortInfo = new GridSortInfoCollection();
 		}
 		protected override DataViewBase CreateDefaultView() => new TableView();
+		protected override ColumnBase FindColumn(string fieldName) => Columns.GetColumnByFieldName(fieldName);
+		protected override object UnboundData(ColumnBase column, int rowHandle, object row, object value, bool get)
+		{
+			var e = new GridColumnDataEventArgs((GridColumn)column, rowHandle, row, value, get);
+			CustomUnboundColumnData?.Invoke(this, e);
+			return e.Value;
+		}
 
 		public new GridColumn CurrentColumn { get => base.CurrentColumn as GridColumn; set => base.CurrentColumn = value; }
 		public GridColumnCollection Columns { get; }
@@ -233,45 +279,6 @@ namespace DevExpress.Xpf.Grid
 			return Rows.Count > 0 ? TypeDescriptor.GetProperties(Rows[0]) : PropertyDescriptorCollection.Empty;
 		}
 
-		public object GetCellValue(int rowHandle, string fieldName) => GetCellValue(rowHandle, Columns.GetColumnByFieldName(fieldName), fieldName);
-		public object GetCellValue(int rowHandle, GridColumn column) => GetCellValue(rowHandle, column, column?.FieldName);
-		object GetCellValue(int rowHandle, GridColumn column, string fieldName)
-		{
-			object row = GetRow(rowHandle);
-			if (row == null || string.IsNullOrEmpty(fieldName)) return null;
-			if (column != null && column.UnboundType != UnboundColumnType.Bound)
-			{
-				var e = new GridColumnDataEventArgs(column, rowHandle, row, null, true);
-				CustomUnboundColumnData?.Invoke(this, e);
-				return e.Value;
-			}
-			return RowValue(row, fieldName);
-		}
-		internal static object RowValue(object row, string fieldName)
-		{
-			if (row is DataRowView rv) return rv.Row.Table.Columns.Contains(fieldName) ? rv[fieldName] : null;
-			return row == null ? null : TypeDescriptor.GetProperties(row).Find(fieldName, true)?.GetValue(row);
-		}
-		public object GetCellValueByListIndex(int listIndex, string fieldName) => GetCellValue(GetRowHandleByListIndex(listIndex), fieldName);
-		public object GetCellValueByListIndex(int listIndex, GridColumn column) => GetCellValue(GetRowHandleByListIndex(listIndex), column);
-		public object GetFocusedRowCellValue(string fieldName) => GetCellValue(View.FocusedRowHandle, fieldName);
-		public object GetFocusedRowCellValue(GridColumn column) => GetCellValue(View.FocusedRowHandle, column);
-		public string GetCellDisplayText(int rowHandle, string fieldName) => Convert.ToString(GetCellValue(rowHandle, fieldName));
-		public string GetCellDisplayText(int rowHandle, GridColumn column) => Convert.ToString(GetCellValue(rowHandle, column));
-
-		public void SetCellValue(int rowHandle, string fieldName, object value) => SetCellValue(rowHandle, Columns.GetColumnByFieldName(fieldName), fieldName, value);
-		public void SetCellValue(int rowHandle, GridColumn column, object value) => SetCellValue(rowHandle, column, column?.FieldName, value);
-		void SetCellValue(int rowHandle, GridColumn column, string fieldName, object value)
-		{
-			object row = GetRow(rowHandle);
-			if (row == null || string.IsNullOrEmpty(fieldName)) return;
-			if (column != null && column.UnboundType != UnboundColumnType.Bound)
-				CustomUnboundColumnData?.Invoke(this, new GridColumnDataEventArgs(column, rowHandle, row, value, false));
-			else if (row is DataRowView rv) rv[fieldName] = value ?? DBNull.Value;
-			else TypeDescriptor.GetProperties(row).Find(fieldName, true)?.SetValue(row, value);
-		}
-		public void SetFocusedRowCellValue(string fieldName, object value) => SetCellValue(View.FocusedRowHandle, fieldName, value);
-		public void SetFocusedRowCellValue(GridColumn column, object value) => SetCellValue(View.FocusedRowHandle, column, value);
 		public void RefreshRow(int rowHandle) { }
 
 		// No groups: every row handle is a data row at the top level.
@@ -308,7 +315,7 @@ namespace DevExpress.Xpf.Grid
 					CustomSummary?.Invoke(this, e);
 					for (int h = 0; h < VisibleRowCount; h++)
 					{
-						e.SummaryProcess = CustomSummaryProcess.Calculate; e.RowHandle = h; e.FieldValue = GetCellValue(h, item.FieldName);
+						e.SummaryProcess = CustomSummaryProcess.Calculate; e.RowHandle = h; e.Row = GetRow(h); e.FieldValue = GetCellValue(h, item.FieldName);
 						CustomSummary?.Invoke(this, e);
 					}
 					e.SummaryProcess = CustomSummaryProcess.Finalize;
@@ -342,21 +349,26 @@ namespace DevExpress.Xpf.Grid
 		public void RestoreLayoutFromXml(string path) { if (File.Exists(path)) using (var s = File.OpenRead(path)) RestoreLayoutFromStream(s); }
 	}
 
-	public class GridColumnCollection : ObservableCollection<GridColumn>
+	public class ColumnCollectionBase<T> : ObservableCollection<T> where T : ColumnBase
 	{
-		readonly GridControl owner;
-		public GridColumnCollection(GridControl owner) { this.owner = owner; }
-		public GridColumn GetColumnByFieldName(string fieldName) => this.FirstOrDefault(c => c.FieldName == fieldName);
-		public GridColumn GetColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
-		public GridColumn this[string fieldName] => GetColumnByFieldName(fieldName);
+		readonly DataControlBase owner;
+		public ColumnCollectionBase(DataControlBase owner) { this.owner = owner; }
+		public T GetColumnByFieldName(string fieldName) => this.FirstOrDefault(c => c.FieldName == fieldName);
+		public T GetColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
+		public T this[string fieldName] => GetColumnByFieldName(fieldName) ?? GetColumnByName(fieldName);
 		public void BeginUpdate() { }
 		public void EndUpdate() { }
-		protected override void InsertItem(int index, GridColumn item)
+		public void AddRange(params T[] columns) { foreach (var c in columns) Add(c); }
+		protected override void InsertItem(int index, T item)
 		{
 			item.OwnerControl = owner;
 			if (item.VisibleIndex < 0) item.VisibleIndex = Count;
 			base.InsertItem(index, item);
 		}
+	}
+	public class GridColumnCollection : ColumnCollectionBase<GridColumn>
+	{
+		public GridColumnCollection(GridControl owner) : base(owner) { }
 	}
 
 	public class GridSortInfo

@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Xpf.Grid columns, bands and summaries: keep what is set; draw nothing.
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
@@ -16,44 +17,51 @@ namespace DevExpress.Xpf.Grid
 	public enum FilterPopupMode { Default, List, CheckedList, Custom, Excel }
 	public enum AutoFilterCondition { Default, Like, Equals, Contains }
 
-	public abstract class ColumnBase : FrameworkContentElement
+	public abstract class BaseColumn : FrameworkContentElement
 	{
 		protected static DependencyProperty Reg<T>(string name, T def) =>
-			DependencyProperty.Register(name, typeof(T), typeof(ColumnBase), new FrameworkPropertyMetadata(def));
-
-		public static readonly DependencyProperty FieldNameProperty = Reg("FieldName", "");
+			DependencyProperty.Register(name, typeof(T), typeof(BaseColumn), new FrameworkPropertyMetadata(def));
 		public static readonly DependencyProperty HeaderProperty = Reg<object>("Header", null);
 		public static readonly DependencyProperty VisibleProperty = Reg("Visible", true);
 		public static readonly DependencyProperty VisibleIndexProperty = Reg("VisibleIndex", -1);
 		public static readonly DependencyProperty WidthProperty = Reg("Width", double.NaN);
+		public static readonly DependencyProperty FixedProperty = Reg("Fixed", FixedStyle.None);
+		public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
+		public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
+		public int VisibleIndex { get => (int)GetValue(VisibleIndexProperty); set => SetValue(VisibleIndexProperty, value); }
+		public double Width { get => (double)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
+		public FixedStyle Fixed { get => (FixedStyle)GetValue(FixedProperty); set => SetValue(FixedProperty, value); }
+		public HorizontalAlignment HorizontalHeaderContentAlignment { get; set; }
+		public double MinWidth { get; set; }
+		public double ActualWidth => double.IsNaN(Width) ? 0 : Width;
+		public bool AllowResizing { get; set; } = true;
+		public bool AllowPrinting { get; set; } = true;
+		public bool AllowMoving { get; set; } = true;
+	}
+
+	public abstract class ColumnBase : BaseColumn
+	{
+		public static readonly DependencyProperty FieldNameProperty = Reg("FieldName", "");
 		public static readonly DependencyProperty AllowEditingProperty = Reg("AllowEditing", DefaultBoolean.Default);
 		public static readonly DependencyProperty ReadOnlyProperty = Reg("ReadOnly", false);
 		public static readonly DependencyProperty EditSettingsProperty = Reg<BaseEditSettings>("EditSettings", null);
 		public static readonly DependencyProperty CellTemplateProperty = Reg<DataTemplate>("CellTemplate", null);
 		public static readonly DependencyProperty HeaderTemplateProperty = Reg<DataTemplate>("HeaderTemplate", null);
-		public static readonly DependencyProperty FixedProperty = Reg("Fixed", FixedStyle.None);
 		public static readonly DependencyProperty ShowInColumnChooserProperty = Reg("ShowInColumnChooser", true);
 
 		public string FieldName { get => (string)GetValue(FieldNameProperty); set => SetValue(FieldNameProperty, value); }
-		public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
-		public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
-		public int VisibleIndex { get => (int)GetValue(VisibleIndexProperty); set => SetValue(VisibleIndexProperty, value); }
-		public double Width { get => (double)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
 		public DefaultBoolean AllowEditing { get => (DefaultBoolean)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
 		public bool ReadOnly { get => (bool)GetValue(ReadOnlyProperty); set => SetValue(ReadOnlyProperty, value); }
 		public BaseEditSettings EditSettings { get => (BaseEditSettings)GetValue(EditSettingsProperty); set => SetValue(EditSettingsProperty, value); }
 		public DataTemplate CellTemplate { get => (DataTemplate)GetValue(CellTemplateProperty); set => SetValue(CellTemplateProperty, value); }
 		public DataTemplate HeaderTemplate { get => (DataTemplate)GetValue(HeaderTemplateProperty); set => SetValue(HeaderTemplateProperty, value); }
-		public FixedStyle Fixed { get => (FixedStyle)GetValue(FixedProperty); set => SetValue(FixedProperty, value); }
 		public bool ShowInColumnChooser { get => (bool)GetValue(ShowInColumnChooserProperty); set => SetValue(ShowInColumnChooserProperty, value); }
 		public BindingBase Binding { get; set; }
 		public UnboundColumnType UnboundType { get; set; }
 		public string UnboundExpression { get; set; }
 		public ColumnSortMode SortMode { get; set; }
 		public bool FixedWidth { get; set; }
-		public double MinWidth { get; set; }
-		public double ActualWidth => double.IsNaN(Width) ? 0 : Width;
-		public bool AllowSorting { get; set; } = true;
+		public DefaultBoolean AllowSorting { get; set; }
 		public bool AllowColumnMRUFilterList { get; set; }
 		public bool AllowReadOnlyEditor { get; set; }
 		public bool AllowDefaultButton { get; set; }
@@ -61,13 +69,21 @@ namespace DevExpress.Xpf.Grid
 		public ColumnFilterMode ColumnFilterMode { get; set; }
 		public FilterPopupMode FilterPopupMode { get; set; }
 		public AutoFilterCondition AutoFilterCondition { get; set; }
-		public HorizontalAlignment HorizontalHeaderContentAlignment { get; set; }
 		public HorizontalAlignment HeaderHorzAlignment { get; set; }
 		public VerticalAlignment VerticalAlignment { get; set; }
 		public Brush Foreground { get; set; }
 		public BindingGroup BindingGroup { get; set; }
 		public bool ShowValidationAttributeErrors { get; set; }
 		public DataControlBase OwnerControl { get; internal set; }
+		public Style CellStyle { get; set; }
+		public Style ColumnHeaderContentStyle { get; set; }
+		public bool? AllowCellMerge { get; set; }
+		public int GroupIndex { get; set; } = -1;
+		public int SortIndex { get; set; } = -1;
+		public DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
+		public BaseEditSettings ActualEditSettings => EditSettings;
+		public System.Collections.Generic.IList<GridSummaryItem> TotalSummaries => (OwnerControl as GridControl)?.TotalSummary.Where(s => s.FieldName == FieldName).ToList() ?? new System.Collections.Generic.List<GridSummaryItem>();
+		public bool HasTotalSummaries => TotalSummaries.Count > 0;
 		public DataViewBase View => OwnerControl?.View;
 		public string HeaderCaption => Header?.ToString();
 
@@ -78,22 +94,24 @@ namespace DevExpress.Xpf.Grid
 	public class GridColumnBase : ColumnBase { }
 	public class GridColumn : GridColumnBase
 	{
+		public System.Collections.Generic.IList<GridSummaryItem> GroupSummary => (OwnerControl as GridControl)?.GroupSummary.Where(s => s.FieldName == FieldName).ToList() ?? new System.Collections.Generic.List<GridSummaryItem>();
 		public GridControlBand ParentBand { get; internal set; }
 	}
 
+	public class BandBase : BaseColumn { }
 	[ContentProperty("Columns")]
-	public class GridControlBand : FrameworkContentElement
+	public class GridControlBand : BandBase
 	{
-		public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(GridControlBand));
-		public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(GridControlBand), new PropertyMetadata(true));
-		public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
-		public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
-		public FixedStyle Fixed { get; set; }
-		public HorizontalAlignment HorizontalHeaderContentAlignment { get; set; }
-		public int VisibleIndex { get; set; }
-		public double Width { get; set; }
-		public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
+		public GridControlBand() { Columns = new BandColumnCollection(this); }
+		public BandColumnCollection Columns { get; }
 		public ObservableCollection<GridControlBand> Bands { get; } = new ObservableCollection<GridControlBand>();
+	}
+
+	public class BandColumnCollection : ObservableCollection<GridColumn>
+	{
+		readonly GridControlBand owner;
+		public BandColumnCollection(GridControlBand owner) { this.owner = owner; }
+		protected override void InsertItem(int index, GridColumn item) { item.ParentBand = owner; base.InsertItem(index, item); }
 	}
 
 	public class SummaryItemBase : FrameworkContentElement
@@ -103,7 +121,9 @@ namespace DevExpress.Xpf.Grid
 		public string DisplayFormat { get; set; }
 		public string ShowInColumn { get; set; }
 		public bool Visible { get; set; } = true;
+		public GridSummaryItemAlignment Alignment { get; set; }
 	}
+	public enum GridSummaryItemAlignment { Default, Left, Right }
 	public class GridSummaryItem : SummaryItemBase { }
 	public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem> { }
 }

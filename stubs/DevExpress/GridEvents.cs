@@ -102,10 +102,12 @@ namespace DevExpress.Xpf.Grid
 		public bool TotalValueReady { get; set; }
 		public int RowHandle { get; set; }
 		public bool IsTotalSummary => true;
+		public object Row { get; set; }
 		public bool IsGroupSummary => false;
 	}
 	public class CustomColumnDisplayTextEventArgs : EventArgs
 	{
+		public object Row { get; set; }
 		public GridColumn Column { get; set; }
 		public object Value { get; set; }
 		public string DisplayText { get; set; }
@@ -114,15 +116,20 @@ namespace DevExpress.Xpf.Grid
 		public bool ShowAsNullText { get; set; }
 	}
 
-	public class CellValueEventArgs : RoutedEventArgs
+	public class RowEventArgs : RoutedEventArgs
 	{
-		public CellValueEventArgs(DataViewBase view, int rowHandle, ColumnBase column, object value) : base(null, view)
-		{ RowHandle = rowHandle; Column = column; Value = value; Row = view?.DataControl?.GetRow(rowHandle); }
+		public RowEventArgs(DataViewBase view, int rowHandle) : base(null, view) { RowHandle = rowHandle; Row = view?.DataControl?.GetRow(rowHandle); }
 		public int RowHandle { get; }
-		public ColumnBase Column { get; }
-		public object Value { get; set; }
 		public object Row { get; }
 		public DataViewBase View => (DataViewBase)Source;
+	}
+	public class CellValueEventArgs : RowEventArgs
+	{
+		public CellValueEventArgs(DataViewBase view, int rowHandle, ColumnBase column, object value) : base(view, rowHandle) { Column = column as GridColumn; Value = value; }
+		public GridColumn Column { get; }
+		public object Value { get; set; }
+		public object CellValue => Value;
+		public GridCell Cell => new GridCell(RowHandle, Column);
 	}
 	public class CellValueChangedEventArgs : CellValueEventArgs
 	{
@@ -139,22 +146,20 @@ namespace DevExpress.Xpf.Grid
 		public EditorEventArgs(DataViewBase view, int rowHandle, ColumnBase column, object value, BaseEdit editor) : base(view, rowHandle, column, value) { Editor = editor; }
 		public BaseEdit Editor { get; }
 	}
-	public class GridCellValidationEventArgs : CellValueEventArgs
+	public class GridRowValidationEventArgs : ValidationEventArgs
 	{
-		public GridCellValidationEventArgs(DataViewBase view, int rowHandle, ColumnBase column, object value) : base(view, rowHandle, column, value) { }
-		public bool IsValid { get; set; } = true;
-		public object ErrorContent { get; set; }
-		public ErrorType ErrorType { get; set; }
-		public bool Handled { get; set; }
-		public void SetError(object errorContent) { IsValid = false; ErrorContent = errorContent; }
-	}
-	public class GridRowValidationEventArgs : RoutedEventArgs
-	{
-		public GridRowValidationEventArgs(DataViewBase view, int rowHandle, object row) : base(null, view) { RowHandle = rowHandle; Row = row; }
+		public GridRowValidationEventArgs(DataViewBase view, int rowHandle, object value) : base(value, System.Globalization.CultureInfo.CurrentCulture)
+		{ Source = view; RowHandle = rowHandle; Row = view?.DataControl?.GetRow(rowHandle); }
 		public int RowHandle { get; }
 		public object Row { get; }
-		public bool IsValid { get; set; } = true;
-		public object ErrorContent { get; set; }
+		public DataViewBase View => (DataViewBase)Source;
+	}
+	public class GridCellValidationEventArgs : GridRowValidationEventArgs
+	{
+		public GridCellValidationEventArgs(DataViewBase view, int rowHandle, ColumnBase column, object value) : base(view, rowHandle, value) { Column = column as GridColumn; }
+		public GridColumn Column { get; }
+		public object CellValue => Value;
+		public GridCell Cell => new GridCell(RowHandle, Column);
 	}
 	public enum ExceptionMode { DisplayError, ThrowException, NoAction, Ignore }
 	public class InvalidRowExceptionEventArgs : RoutedEventArgs

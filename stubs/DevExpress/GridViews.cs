@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using DevExpress.Xpf.Editors;
 
 namespace DevExpress.Xpf.Grid
@@ -12,6 +13,10 @@ namespace DevExpress.Xpf.Grid
 	public enum GridViewNavigationStyle { Row, Cell, None }
 	public enum EditorShowMode { Default, MouseDown, MouseDownFocused, MouseUp, MouseUpFocused }
 	public enum NewItemRowPosition { None, Top, Bottom }
+	public enum AutoWidthAlgorithm { Default, Fill, ProportionalResize }
+	public enum ColumnFilterPopupMode { Default, List, Excel, ExcelSmart }
+	public enum BorderStyle { None, Flat, Bevel }
+	public enum TouchScrollType { Default, Kinetic, None }
 
 	public abstract class DataViewBase : Control
 	{
@@ -99,6 +104,35 @@ namespace DevExpress.Xpf.Grid
 		public void SelectRow(int rowHandle) => DataControl?.SelectItem(rowHandle);
 		public void UnselectRow(int rowHandle) => DataControl?.UnselectItem(rowHandle);
 		public void ScrollIntoView(int rowHandle) { }
+		public void BestFitColumns() { }
+		public void ExpandAllGroups() => (DataControl as GridControl)?.ExpandAllGroups();
+		public void CollapseAllGroups() => (DataControl as GridControl)?.CollapseAllGroups();
+		public void ClearSorting() => (DataControl as GridControl)?.ClearSorting();
+		public void ClearGrouping() => (DataControl as GridControl)?.ClearGrouping();
+		public void SortGroupBy(string fieldName) => (DataControl as GridControl)?.GroupBy(fieldName);
+		public void SortGroupBy(GridColumn column) => (DataControl as GridControl)?.GroupBy(column);
+		public bool ShowColumnFooters { get; set; }
+		public bool IsColumnMenuEnabled { get; set; } = true;
+		public ObservableCollection<FormatConditionBase> FormatConditions { get; } = new ObservableCollection<FormatConditionBase>();
+		public ObservableCollection<Bars.IControllerAction> RowCellMenuCustomizations { get; } = new ObservableCollection<Bars.IControllerAction>();
+		public RowData FocusedRowData => new RowData { RowHandle = new RowHandle(FocusedRowHandle), Row = FocusedRow };
+		public FrameworkElement GetCellElementByRowHandleAndColumn(int rowHandle, ColumnBase column) => null;
+		public System.Collections.Generic.IList<ColumnBase> VisibleColumns => (DataControl as GridControl)?.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList<ColumnBase>() ?? new System.Collections.Generic.List<ColumnBase>();
+		// Cell moves follow the visible column order of the grid.
+		public void MoveNextCell()
+		{
+			var cols = VisibleColumns;
+			int i = cols.IndexOf(FocusedColumn);
+			if (i >= 0 && i < cols.Count - 1) FocusedColumn = cols[i + 1];
+			else if (cols.Count > 0 && DataControl.VisibleRowCount > FocusedRowHandle + 1) { FocusedRowHandle++; FocusedColumn = cols[0]; }
+		}
+		public void MovePrevCell()
+		{
+			var cols = VisibleColumns;
+			int i = cols.IndexOf(FocusedColumn);
+			if (i > 0) FocusedColumn = cols[i - 1];
+			else if (cols.Count > 0 && FocusedRowHandle > 0) { FocusedRowHandle--; FocusedColumn = cols[cols.Count - 1]; }
+		}
 		public void ScrollIntoView(object row) { }
 		public bool IsFocusedView => IsKeyboardFocusWithin;
 	}
@@ -113,27 +147,6 @@ namespace DevExpress.Xpf.Grid
 		public bool ShowGroupFooters { get; set; }
 		public bool AllowFixedGroups { get; set; }
 
-		// Cell moves follow the visible column order of the grid.
-		ColumnBase[] VisibleColumns() => Grid == null ? new ColumnBase[0] : Grid.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToArray<ColumnBase>();
-		public void MoveNextCell()
-		{
-			var cols = VisibleColumns();
-			int i = Array.IndexOf(cols, FocusedColumn);
-			if (i >= 0 && i < cols.Length - 1) FocusedColumn = cols[i + 1];
-			else if (cols.Length > 0 && Grid.VisibleRowCount > FocusedRowHandle + 1) { FocusedRowHandle++; FocusedColumn = cols[0]; }
-		}
-		public void MovePrevCell()
-		{
-			var cols = VisibleColumns();
-			int i = Array.IndexOf(cols, FocusedColumn);
-			if (i > 0) FocusedColumn = cols[i - 1];
-			else if (cols.Length > 0 && FocusedRowHandle > 0) { FocusedRowHandle--; FocusedColumn = cols[cols.Length - 1]; }
-		}
-		public void BestFitColumns() { }
-		public void ExpandAllGroups() => Grid?.ExpandAllGroups();
-		public void CollapseAllGroups() => Grid?.CollapseAllGroups();
-		public void ClearSorting() => Grid?.ClearSorting();
-		public void ClearGrouping() => Grid?.ClearGrouping();
 	}
 
 	public class GridViewBase : GridDataViewBase { }
@@ -149,7 +162,6 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty RowStyleProperty = Reg<Style>(typeof(TableView), "RowStyle", null);
 		public static readonly DependencyProperty CellStyleProperty = Reg<Style>(typeof(TableView), "CellStyle", null);
 		public static readonly DependencyProperty ShowAutoFilterRowProperty = Reg(typeof(TableView), "ShowAutoFilterRow", false);
-		public static readonly DependencyProperty ShowColumnFootersProperty = Reg(typeof(TableView), "ShowColumnFooters", false);
 		public bool AutoWidth { get => (bool)GetValue(AutoWidthProperty); set => SetValue(AutoWidthProperty, value); }
 		public bool ShowIndicator { get => (bool)GetValue(ShowIndicatorProperty); set => SetValue(ShowIndicatorProperty, value); }
 		public bool ShowHorizontalLines { get => (bool)GetValue(ShowHorizontalLinesProperty); set => SetValue(ShowHorizontalLinesProperty, value); }
@@ -159,8 +171,6 @@ namespace DevExpress.Xpf.Grid
 		public Style RowStyle { get => (Style)GetValue(RowStyleProperty); set => SetValue(RowStyleProperty, value); }
 		public Style CellStyle { get => (Style)GetValue(CellStyleProperty); set => SetValue(CellStyleProperty, value); }
 		public bool ShowAutoFilterRow { get => (bool)GetValue(ShowAutoFilterRowProperty); set => SetValue(ShowAutoFilterRowProperty, value); }
-		public bool ShowColumnFooters { get => (bool)GetValue(ShowColumnFootersProperty); set => SetValue(ShowColumnFootersProperty, value); }
-		public ObservableCollection<FormatConditionBase> FormatConditions { get; } = new ObservableCollection<FormatConditionBase>();
 		internal MultiSelectMode? multiSelectMode;
 		public MultiSelectMode MultiSelectMode { get => DataControl?.SelectionMode ?? multiSelectMode ?? MultiSelectMode.None; set { multiSelectMode = value; if (DataControl != null) DataControl.SelectionMode = value; } }
 		public NewItemRowPosition NewItemRowPosition { get; set; }
@@ -183,6 +193,32 @@ namespace DevExpress.Xpf.Grid
 		public double FixedLineWidth { get; set; }
 		public double ColumnsHeaderHeight { get; set; }
 		public double TotalSummaryHeight { get; set; }
+		public NewItemRowPosition AddNewRowPosition { get; set; }
+		public VerticalAlignment AddNewRowAlignment { get; set; }
+		public AutoWidthAlgorithm AutoWidthAlgorithm { get; set; }
+		public ColumnFilterPopupMode ColumnFilterPopupMode { get; set; }
+		public bool FocusCellOnTab { get; set; }
+		public bool FocusedRowNavigation { get; set; }
+		public System.Windows.Media.Brush OverlayRowForeground { get; set; }
+		public double RowAnimationDuration { get; set; }
+		public bool ShowBorder { get; set; } = true;
+		public bool ShowCheckboxSelectorColumn { get => ShowCheckBoxSelectorColumn; set => ShowCheckBoxSelectorColumn = value; }
+		public bool TotalSummaryHorizontalLinesVisible { get; set; }
+		public BorderStyle TotalSummaryPanelBorderStyle { get; set; }
+		public VerticalAlignment TotalSummaryVerticalContentAlignment { get; set; }
+		public TouchScrollType TouchScrollType { get; set; }
+		public Brush AlternateRowBackground { get; set; }
+		public double CheckBoxSelectorColumnWidth { get; set; }
+		public bool RetainSelectionOnClickOutsideCheckBoxSelector { get; set; }
+		public bool ShowCheckBoxSelectorInGroupRow { get; set; }
+		public bool ShowSelectionRectangle { get; set; }
+		public System.Collections.Generic.IList<GridCell> GetSelectedCells() => DataControl == null ? new System.Collections.Generic.List<GridCell>() : DataControl.GetSelectedRowHandles().Select(h => new GridCell(h, FocusedColumn)).ToList();
+		public void ExportToXlsx(string path) { }
+		public void ExportToXlsx(string path, DevExpress.XtraPrinting.XlsxExportOptions options) { }
+		public void ExportToXls(string path) { }
+		public void ExportToXls(string path, DevExpress.XtraPrinting.XlsExportOptions options) { }
+		public void ExportToPdf(string path) { }
+		public void ExportToCsv(string path) { }
 		public event CellMergeEventHandler CellMerge;
 		public TableViewHitInfo CalcHitInfo(DependencyObject d) => new TableViewHitInfo(FocusedRowHandle, FocusedColumn);
 		public TableViewHitInfo CalcHitInfo(Point p) => new TableViewHitInfo(DataControlBase.InvalidRowHandle, null);
@@ -191,8 +227,12 @@ namespace DevExpress.Xpf.Grid
 	public class CardView : GridViewBase
 	{
 		public bool FixedSize { get; set; }
-		public object CardHeaderBinding { get; set; }
+		public System.Windows.Data.BindingBase CardHeaderBinding { get; set; }
 		public DataTemplate CardHeaderTemplate { get; set; }
+		readonly System.Collections.Generic.HashSet<int> collapsed = new System.Collections.Generic.HashSet<int>();
+		public void CollapseCard(int rowHandle) => collapsed.Add(rowHandle);
+		public void ExpandCard(int rowHandle) => collapsed.Remove(rowHandle);
+		public bool IsCardExpanded(int rowHandle) => !collapsed.Contains(rowHandle);
 	}
 
 	public class TableViewHitInfo
@@ -205,6 +245,14 @@ namespace DevExpress.Xpf.Grid
 		public bool InColumnHeader => false;
 	}
 
+	public class GridCell
+	{
+		public GridCell(int rowHandle, ColumnBase column) { RowHandle = rowHandle; Column = column; }
+		public int RowHandle { get; }
+		public ColumnBase Column { get; }
+		public string Property => Column?.FieldName;
+		public object Value => (Column?.OwnerControl)?.GetCellValue(RowHandle, Column);
+	}
 	public class RowHandle
 	{
 		public RowHandle(int value) { Value = value; }

@@ -28,6 +28,22 @@ namespace DevExpress.XtraReports.UI
 	public enum BandKind { TopMargin, ReportHeader, PageHeader, GroupHeader, Detail, DetailReport, GroupFooter, ReportFooter, PageFooter, BottomMargin, SubBand }
 	public enum LineDirection { Horizontal, Vertical, Slant, BackSlant }
 	public enum VerticalAnchorStyles { None, Top, Bottom, Both }
+	public enum HorizontalAnchorStyles { None, Left, Right, Both }
+	public class FormattingRule : Component
+	{
+		public string Name { get; set; }
+		public string Condition { get; set; }
+		public object DataSource { get; set; }
+		public string DataMember { get; set; }
+		public XRFormattingRuleFormatting Formatting { get; } = new XRFormattingRuleFormatting();
+	}
+	public class XRFormattingRuleFormatting
+	{
+		public Color ForeColor { get; set; }
+		public Color BackColor { get; set; }
+		public Font Font { get; set; }
+		public DevExpress.Utils.DefaultBoolean Visible { get; set; }
+	}
 
 	public class XRBinding
 	{
@@ -79,6 +95,13 @@ namespace DevExpress.XtraReports.UI
 		public string Name { get; set; }
 		public virtual string Text { get; set; }
 		public float Dpi { get; set; } = 100f;
+		public int RowSpan { get; set; } = 1;
+		public PaddingInfo SnapLinePadding { get; set; }
+		public PaddingInfo SnapLineMargin { get; set; }
+		public ValueSuppressType ProcessNullValues { get; set; }
+		public HorizontalAnchorStyles AnchorHorizontal { get; set; }
+		public StringTrimming TextTrimming { get; set; }
+		public List<FormattingRule> FormattingRules { get; } = new List<FormattingRule>();
 		public Font Font { get; set; }
 		public Color ForeColor { get; set; }
 		public Color BackColor { get; set; }
@@ -115,6 +138,7 @@ namespace DevExpress.XtraReports.UI
 		public List<ExpressionBinding> ExpressionBindings { get; } = new List<ExpressionBinding>();
 		public XRControlCollection Controls { get; }
 		public XRControl Parent { get; internal set; }
+		public XRTableCell ToCell() => this as XRTableCell;
 		public Band Band => this as Band ?? Parent?.Band;
 		public XtraReport RootReport => this as XtraReport ?? Parent?.RootReport;
 		public XtraReportBase Report => this as XtraReportBase ?? Parent?.Report;
@@ -147,12 +171,11 @@ namespace DevExpress.XtraReports.UI
 		public float Angle { get; set; }
 		public ValueSuppressType ProcessDuplicates { get; set; }
 		public ValueSuppressType ProcessDuplicatesMode { get; set; }
-		public ValueSuppressType ProcessNullValues { get; set; }
 		public string NullValueText { get; set; }
-		public event EventHandler<TextFormatEventArgs> SummaryCalculated;
+		public event TextFormatEventHandler SummaryCalculated;
 		public event EventHandler SummaryReset;
 		public event EventHandler SummaryRowChanged;
-		public event EventHandler<CustomSummaryEventArgs> SummaryGetResult;
+		public event SummaryGetResultHandler SummaryGetResult;
 	}
 	public class XRSummary
 	{
@@ -169,7 +192,9 @@ namespace DevExpress.XtraReports.UI
 		public string Text { get; set; }
 		public string Format { get; set; }
 	}
-	public class CustomSummaryEventArgs : EventArgs
+	public delegate void TextFormatEventHandler(object sender, TextFormatEventArgs e);
+	public delegate void SummaryGetResultHandler(object sender, SummaryGetResultEventArgs e);
+	public class SummaryGetResultEventArgs : EventArgs
 	{
 		public object Result { get; set; }
 		public bool Handled { get; set; }
@@ -178,8 +203,9 @@ namespace DevExpress.XtraReports.UI
 	public class XRTableCell : XRLabel
 	{
 		public double Weight { get; set; } = 1d;
-		public int RowSpan { get; set; } = 1;
 		public XRTableRow Row => Parent as XRTableRow;
+		public XRTableCell NextCell { get { var r = Row; int i = r?.Cells.IndexOf(this) ?? -1; return i >= 0 && i + 1 < r.Cells.Count ? r.Cells[i + 1] : null; } }
+		public XRTableCell PreviousCell { get { var r = Row; int i = r?.Cells.IndexOf(this) ?? -1; return i > 0 ? r.Cells[i - 1] : null; } }
 	}
 	public class XRTableCellCollection : Collection<XRTableCell>
 	{
@@ -217,6 +243,7 @@ namespace DevExpress.XtraReports.UI
 		public void ResumeLayout() { }
 		public void PerformLayout() { }
 		public void InsertColumnToRight(XRTableCell baseCell) { foreach (var r in Rows) r.Cells.Insert(r.Cells.IndexOf(baseCell) + 1, new XRTableCell()); }
+		public void DeleteRow(XRTableRow row) => Rows.Remove(row);
 		public void DeleteColumn(XRTableCell cell) { foreach (var r in Rows) if (r.Cells.Contains(cell)) r.Cells.Remove(cell); }
 	}
 
@@ -368,6 +395,7 @@ namespace DevExpress.XtraReports.UI
 	{
 		public XtraReportBase() { Bands = new BandCollection(this); }
 		public BandCollection Bands { get; }
+		public new XtraReport Report => RootReport;
 		public object DataSource { get; set; }
 		public string DataMember { get; set; }
 		public string FilterString { get; set; }
@@ -399,7 +427,7 @@ namespace DevExpress.XtraReports.UI
 		public override BandKind BandKind => BandKind.DetailReport;
 	}
 
-	public class XtraReport : XtraReportBase
+	public partial class XtraReport : XtraReportBase
 	{
 		public PrintingSystemBase PrintingSystem { get; } = new PrintingSystem();
 		public Margins Margins { get; set; } = new Margins(100, 100, 100, 100);
@@ -421,6 +449,7 @@ namespace DevExpress.XtraReports.UI
 		public PaddingInfo SnapLinePadding { get; set; }
 		public string ScriptLanguage { get; set; }
 		public XRControlStyleSheet StyleSheet { get; } = new XRControlStyleSheet();
+		public List<FormattingRule> FormattingRuleSheet { get; } = new List<FormattingRule>();
 		public ParameterCollection Parameters { get; } = new ParameterCollection();
 		public XRWatermark Watermark { get; } = new XRWatermark();
 		public ExportOptions ExportOptions => PrintingSystem.ExportOptions;
