@@ -211,7 +211,7 @@ namespace DevExpress.Xpf.Docking.Base
 {
 	using DevExpress.Xpf.Docking;
 
-	public enum DockingStringId { }
+	public enum DockingStringId { MenuItemClose, MenuItemHide, MenuItemFloating, MenuItemDockable, MenuItemAutoHide }
 
 	public class ItemEventArgs : RoutedEventArgs
 	{

@@ -17,7 +17,7 @@ namespace DevExpress.Utils.Localization
 
 namespace DevExpress.Xpf.Grid
 {
-	public enum GridControlStringId { }
+	public enum GridControlStringId { GridGroupPanelText, ColumnChooserCaption, MenuColumnSortAscending, MenuColumnSortDescending, MenuColumnClearSorting, MenuColumnShowColumnChooser, MenuColumnBestFit }
 	public class GridControlLocalizer : DevExpress.Utils.Localization.DXLocalizer<GridControlStringId> { }
 }
 namespace DevExpress.Xpf.Docking.Base
@@ -26,6 +26,6 @@ namespace DevExpress.Xpf.Docking.Base
 }
 namespace DevExpress.Xpf.Printing
 {
-	public enum PrintingStringId { }
+	public enum PrintingStringId { Print, PrintDirect, PageSetup, Zoom, ExportFile }
 	public class PrintingLocalizer : DevExpress.Utils.Localization.DXLocalizer<PrintingStringId> { }
 }
