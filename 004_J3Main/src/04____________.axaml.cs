@@ -13,9 +13,7 @@ using MjLib;
 
 using J3Main.Modules;
 using J3Main.BaseClasses;
-using J3Main.ViewModels;
 
-using J3Main.Modules.Util;
 using J3Main.Properties;
 
 

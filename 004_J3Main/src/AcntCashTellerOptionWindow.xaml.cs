@@ -8,7 +8,6 @@ using MjWpfForms;
 using MjWpfControls;
 
 using J3Main.BaseClasses;
-using DevexpressCustomFunction;
 using J3Main.Modules;
 using J3Main.Properties;
 

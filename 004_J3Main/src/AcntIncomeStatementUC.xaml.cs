@@ -12,7 +12,6 @@ using J3Main.Modules;
 using J3Main.Properties;
 using System.Data;
 using MjLib.DB;
-using J3Main.BaseForm;
 using System.Windows.Xps;
 using System.Windows.Xps.Packaging;
 using System.Windows.Markup;

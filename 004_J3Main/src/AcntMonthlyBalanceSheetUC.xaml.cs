@@ -11,8 +11,6 @@ using J3Main.Modules;
 using J3Main.DbObject;
 using MjWpfControls;
 using J3Main.Properties;
-using J3Main.DataClass;
-using J3Main.DbUpdateProc;
 using MjLib.DB;
 
 namespace J3Main {

@@ -13,7 +13,6 @@ using LGUBASEOPENAPILib;
 using System.Threading;
 using System.Net.Http;
 using System.Web;
-using J3Main.MjDouzoneTransapi;
 using System.Xaml;
 using System.Runtime.Caching;
 using System.Windows.Controls;

@@ -17,9 +17,6 @@ using DevExpress.XtraPrinting;
 using MjLib;
 using J3Main.Modules;
 using J3Main.DbObject;
-using J3Main.DbObject.Logic;
-using J3Main.Data;
-using J3Main.Auth;
 
 
 namespace J3Main

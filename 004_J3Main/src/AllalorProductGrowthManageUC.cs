@@ -11,12 +11,8 @@ using System.ComponentModel;
 using DevExpress.Xpf.Core;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Windows;
-using J3Main.Global;
 using DevExpress.Xpf.Docking.Base;
-using J3Main.Models;
 using System.Collections.Concurrent;
-using J3Main.Filters;
 
 namespace J3Main
 {

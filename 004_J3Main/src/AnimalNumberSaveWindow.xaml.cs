@@ -10,9 +10,6 @@ using MjLib;
 using J3Main.Modules;
 using MjWpfForms;
 using MjWpfControls;
-using J3Main.Objects;
-using ZipCode;
-using J3Main_Hu;
 using J3Main.DbObject;
 
 namespace J3Main

@@ -14,7 +14,6 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
-using J3Main.Forms;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;

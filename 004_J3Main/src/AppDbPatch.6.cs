@@ -1,7 +1,6 @@
 using System;
 using MjLib.DB;
 using J3Main.DbObject;
-using J3Main.DbUpgrade;
 
 namespace J3Main
 {

@@ -5,8 +5,6 @@ using MjWpfControls;
 using MjLib.DB;
 using System.Data;
 using J3Main.Modules;
-using J3Main.Common;
-using J3Main.Common.Modules;
 
 namespace J3Main {
     /// <summary>

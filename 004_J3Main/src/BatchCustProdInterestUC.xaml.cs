@@ -9,7 +9,6 @@ using MjLib.DB;
 using MjWpfForms;
 using MjWpfControls;
 using J3Main;
-using J3Main.Aspects;
 using J3Main.DbObject;
 using J3Main.Properties;
 using J3Main.UserControls;

@@ -9,24 +9,17 @@ using System;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using J3Main.RevenueBill;
 using FluentFTP;
 using J3Main.DbObject;
 using J3Main.Modules;
 using System.Data.OleDb;
-using J3Main.UserCodeManage;
-using J3Main.EDI;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
 using J3Main.UserControls;
-using J3Main.Idf;
 using static J3Main.Modules.DateTimeUtil;
 using System.Security.Cryptography;
-using J3Main.GlobalSales;
 using System.Windows.Forms;
-using J3Main.PopupDialog;
-using J3Main.ProductRegister;
 
 namespace J3Main
 {

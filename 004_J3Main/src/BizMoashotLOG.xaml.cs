@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Windows.Threading;
 
-using P10_MJCLASS;
 
 using MjLib;
 using MjWpfForms;
@@ -16,7 +15,6 @@ using MjWpfForms.PhpBridge;
 using MjWpfControls;
 
 using J3Main.BaseClasses;
-using DevexpressCustomFunction;
 using J3Main.Modules;
 using J3Main.Properties;
 

@@ -11,11 +11,8 @@ using MjWpfForms;
 using DevExpress.Xpf.Bars;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.ClosedXMLCustom;
-using J3Main.UserControlStock;
 using System.Collections.ObjectModel;
 using J3Main.BaseClasses;
-using J3Main.UserControlBom;
 using System.Windows.Media.Animation;
 
 namespace J3Main

@@ -1,10 +1,5 @@
 using ICSharpCode.SharpZipLib.Zip;
-using J3Main.Classes;
-using J3Main.ClassesExcel;
-using J3Main.Dialog;
-using J3Main.LookUp;
 using J3Main.UserControls;
-using J3Main.Windows;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.Common;
@@ -24,7 +19,6 @@ using System.Windows.Shell;
 using System.ComponentModel;
 using System.Windows.Forms;
 using DragEventArgs = System.Windows.DragEventArgs;
-using J3Main.Interface;
 
 
 namespace J3Main

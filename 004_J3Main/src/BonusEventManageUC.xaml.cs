@@ -1,4 +1,3 @@
-using GenDocument2;
 using System;
 using System.ComponentModel;
 using System.Data;

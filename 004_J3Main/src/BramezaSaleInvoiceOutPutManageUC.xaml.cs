@@ -8,7 +8,6 @@ namespace J3Main
     using System.Windows.Controls;
     using J3Main.DbObject;
     using J3Main.BaseClasses;
-    using J3Main.BaseClasses.ReceiptPrint;
     using MjLib;
 
 	/// <summary>

@@ -11,7 +11,6 @@ using MjLib.DB.Common;
 using MjWpfForms;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
-using J3Main.OrderLib;
 
 #endregion
 

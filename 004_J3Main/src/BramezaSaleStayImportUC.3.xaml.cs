@@ -2,10 +2,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
-using LibDB;
-using LibMenu;
-using LibBrabeto;
-using MdiForms.Print;
 using Microsoft.Win32;
 
 namespace J3Main

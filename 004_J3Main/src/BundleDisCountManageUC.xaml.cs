@@ -14,7 +14,6 @@ using J3Main.DbObject;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
-using J3Main.DbData;
 
 namespace J3Main
 {

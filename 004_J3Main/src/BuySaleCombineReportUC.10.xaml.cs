@@ -9,13 +9,8 @@ using System.Windows.Data;
 using DevExpress.Xpf.Grid;
 using DevExpress.Data;
 
-using J3Main.Util;
-using J3Main.CommException;
-using J3Main.Model;
-using J3Main.Util.Handler;
 using J3Main.UserControls;
 using J3Main.Modules;
-using J3Main.PrintClasses;
 using MjLib.DB;
 using WindowsFormsIntegration = System.Windows.Forms.Integration;
 using Microsoft.Win32;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
-using J3Main.SvrObject;
 using J3Main.UserControls;
 using MjLib;
 using MjWpfControls;

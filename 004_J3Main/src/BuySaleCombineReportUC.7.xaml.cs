@@ -5,10 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using J3Main.DbInfo;
 using J3Main.DbObject;
-using J3Main.Forms;
-using J3Main.Forms.Employees;
 using J3Main.Properties;
 using MjLib;
 using MjLib.DB;
@@ -16,7 +13,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Scheduler;
 using MjWpfForms;
 using MjWpfControls;
-using J3Main.Classes;
 
 namespace J3Main
 {

@@ -10,11 +10,8 @@ using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 using Path = System.IO.Path;
-using J3Main.Printer;
 using MjLib.Email;
 using DevExpress.Xpf.Grid;
-using J3Main.Sale_Print;
-using J3Main.Windows.sale;
 using DevExpress.Xpf.Printing;
 
 namespace J3Main

@@ -24,7 +24,6 @@ using DevExpress.Utils;
 using MjWpfForms.ZipCode;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.UserControls.SearchManageBox;
 using System.Data;
 using J3Main.BaseClasses;
 using Newtonsoft.Json;

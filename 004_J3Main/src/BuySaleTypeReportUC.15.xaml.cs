@@ -10,8 +10,6 @@ using MjLib;
 using MjWpfForms;
 using MjWpfControls;
 
-using JJCom;
-using JJBiz;
 
 namespace J3Main
 {

@@ -6,7 +6,6 @@ namespace J3Main
     using FluentFTP;
     using J3Main.Modules;
     using J3Main.Properties;
-    using J3Main.uc;
     using MjLib;
     using System;
     using System.ComponentModel;

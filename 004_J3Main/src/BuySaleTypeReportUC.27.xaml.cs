@@ -11,8 +11,6 @@ using MjLib.Win;
 using MjLib.Wpf;
 
 using J3Main.Modules;
-using J3Main.SearchViews;
-using J3Main.Windows;
 
 namespace J3Main
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Printing;
-using J3Main.UIControls;
 using MjLib;
 using MjWpfForms;
 

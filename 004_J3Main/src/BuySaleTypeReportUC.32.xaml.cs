@@ -25,7 +25,6 @@ using System.Web;
 using DevExpress.Xpf.Layout;
 using MjLib.DB;
 using DevExpress.Xpf.Grid.LookUp;
-using J3Main.Comp;
 using Newtonsoft.Json.Linq;
 using static J3Main.WebLinkConstants;
 

@@ -6,7 +6,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using Soldevan_WPF.Form;
 using System.Data.OleDb;
 using System.ComponentModel;
 using DevExpress.Xpf.Windows.Internal;

@@ -2,7 +2,6 @@ namespace J3Main
 {
     using DevExpress.Xpf.Editors;
     using J3Main;
-    using J3Main.Forms;
     using J3Main.Modules;
     using MjLib;
     using MjWpfControls;

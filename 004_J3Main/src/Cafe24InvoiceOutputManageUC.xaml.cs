@@ -12,7 +12,6 @@ using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
 using MjWpfForms.Modules;
-using J3Main.Modules.SpreadUtil;
 
 namespace J3Main
 {

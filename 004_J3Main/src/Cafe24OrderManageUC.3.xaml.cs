@@ -5,7 +5,6 @@ using MjLib;
 using DevExpress.Xpf.Grid;
 using System.Windows;
 using System.Windows.Controls;
-using JGlobal.B2BPartnerAPI;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 

@@ -11,7 +11,6 @@ namespace J3Main {
 	using System.Windows.Media.Effects;
 	using MjLib;
 	using MjWpfForms;
-	using J3Main.ViewModel;
 	using J3Main.DbObject;
 	using System.Data.SqlClient;
 	using J3Main.BaseClasses;

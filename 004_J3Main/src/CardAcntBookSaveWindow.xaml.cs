@@ -9,10 +9,7 @@ using MjWpfForms;
 using System.ComponentModel;
 using J3Main.UserControls;
 using J3Main.DbObject;
-using J3Main.RemoteObject;
-using J3Main.RemoteObjectEx;
 using System.Windows.Media.Animation;
-using J3Main.Dialog;
 using J3Main.Properties;
 
 

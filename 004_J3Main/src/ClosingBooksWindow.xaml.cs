@@ -17,14 +17,8 @@ namespace J3Main
     using System.Data.Common;
 
     using J3Main.Modules;
-    using J3Main.Services;
-    using J3Main.UC.Product;
-    using J3Main.X;
-    using J3Main.Reports;
-    using J3Main.Reports.Preview;
     using static J3Main.Modules.GVar;
     using System.Reflection;
-    using J3Main.Model;
 
     public partial class ClosingBooksWindow : Window, System.Windows.Markup.IComponentConnector
     {

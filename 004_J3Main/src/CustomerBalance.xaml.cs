@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using MjLib;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.ReportForms;
 using MjWpfControls;
 using MjWpfForms;
 using MjWpfForms.Docs;

@@ -1,10 +1,7 @@
 using MjWpfForms;
 using MjWpfForms.Forms;
 using MjWpfForms.ZipCode;
-using J3Main.DataForms;
 using J3Main.DbObject;
-using J3Main.Enums;
-using J3Main.Helpers;
 using J3Main.Modules;
 using J3Main.Properties;
 using DevExpress.Xpf.Grid;

@@ -25,7 +25,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraReports.UI;
 
 
-using J3Main.Dialogs;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
 using J3Main.BaseClasses.Report;

@@ -12,7 +12,6 @@ using DevExpress.Xpf.Docking;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using J3Main.UserWindows;
 
 using J3Main.Modules;
 using J3Main.DbObject;
@@ -21,7 +20,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting.Drawing;
 using System.Windows.Xps;
 using ICSharpCode.SharpZipLib.Zip;
-using J3Main.Commons;
 using System.Security.Cryptography;
 using DevExpress.Xpf.Editors;
 using System.IO.Compression;

@@ -2,15 +2,12 @@ using MjLib;
 using J3Main.Modules;
 using J3Main.DbObject;
 using System.Windows;
-using J3Main.Enum;
 using J3Main.Properties;
 using MjWpfControls;
 using DevExpress.Data;
 using DevExpress.Xpf.Grid;
-using J3Main.MainWindow.MjMiniForm;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Grid.Printing;
-using Bill24Classes;
 using System.Windows.Controls;
 
 namespace J3Main

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using MjLib;
-using J3Main.PopupForms;
 using J3Main.UserControls;
 using DevExpress.Xpf.DocumentViewer;
 

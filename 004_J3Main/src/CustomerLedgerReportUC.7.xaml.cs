@@ -15,8 +15,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Modules.Reports;
-using J3Main.Reports;
 using J3Main.UserControls;
 using MjLib;
 

@@ -15,7 +15,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using J3Main.UserControls;
-using Modules;
 using MjLib;
 using MjWpfControls;
 using Newtonsoft.Json.Linq;

@@ -18,7 +18,6 @@ using DevExpress.XtraPrintingLinks;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Printing;
 using J3Main.DbObject;
-using J3Main.Classes;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

@@ -7,7 +7,6 @@ using MjWpfForms;
 using J3Main.UserControls;
 using J3Main.Modules;
 using J3Main.Properties;
-using J3Main.Dialog;
 using MjWpfControls;
 using System.Windows.Input;
 using DevExpress.Xpf.Printing;

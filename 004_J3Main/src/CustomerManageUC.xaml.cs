@@ -3,18 +3,7 @@ namespace J3Main
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.LayoutControl;
     using FluentFTP;
-    using J3BasicData;
-    using J3Common;
-    using J3Common.OfficeXException;
-    using J3Common.PublicEnum;
-    using J3EDI.Common;
     using J3Main.UserControls;
-    using J3Main.Util;
-    using J3Main.ViewModels.Common;
-    using J3Main.ViewModels.Customers;
-    using J3Main.Views.Customers;
-    using J3Main.Views.UserControls;
-    using MjFTP;
     using MjLib;
     using MjLib.Interface;
     using MjWpfControls;

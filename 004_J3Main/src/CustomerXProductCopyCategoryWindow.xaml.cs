@@ -15,10 +15,8 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors.Validation;
 
 using J3Main.DbObject;
-using J3Main.mjcontrols;
 using System.Linq;
 using J3Main.Modules;
-using J3Main.reports;
 using Microsoft.Win32;
 using MjLib.CommClasses;
 

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using J3Main.DbObject;
 using J3Main.UserControls;
 using J3Main.Modules;
-using J3Main.Styles;
 using J3Main.Properties;
 using MjLib;
 using MjWpfControls;

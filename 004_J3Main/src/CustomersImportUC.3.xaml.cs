@@ -11,7 +11,6 @@ using System.Windows.Documents;
 using Microsoft.Win32;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Popups;
 using MjWpfControls;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Core;

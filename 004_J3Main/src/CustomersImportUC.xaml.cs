@@ -12,7 +12,6 @@ using DevExpress.Xpf.Core;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Popup;
 using J3Main.Properties;
 using MjLib;
 using MjLib.SqlMapper;

@@ -6,12 +6,8 @@ using System.Windows.Documents;
 using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
-using J3Main.BusinessClasses;
 using J3Main.DbObject;
 using J3Main.Properties;
-using J3Main.Report;
-using J3Main.View;
-using J3Main.View.Code;
 
 namespace J3Main
 {

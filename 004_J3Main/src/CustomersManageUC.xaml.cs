@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Printing;
-using J3Main.Sms.SmsSender;
 using MjLib;
 using MjWpfControls;
 using J3Main.Modules;

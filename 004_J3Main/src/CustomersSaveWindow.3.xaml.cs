@@ -12,7 +12,6 @@ using System.Windows.Input;
 using FluentFTP;
 using LGUBASEOPENAPILib;
 using J3Main.BaseClasses;
-using J3Main.Data;
 using J3Main.DbObject;
 using J3Main.Modules;
 using Microsoft.Win32;

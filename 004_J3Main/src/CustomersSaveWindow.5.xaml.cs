@@ -12,13 +12,8 @@ using ICSharpCode.SharpZipLib.Zip;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
 using Microsoft.Win32;
-using J3Main.POSClient.UC;
 
 using NAudio.Wave;
-using J3Main.Forms.QuickOrder.SalesEmployee;
-using J3Main.Forms.QuickOrder.CustomerVisitHistory;
-using J3Main.POSClient;
-using J3Main.Forms.Shop;
 
 
 namespace J3Main

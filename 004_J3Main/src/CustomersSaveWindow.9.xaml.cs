@@ -1,7 +1,5 @@
 using DevExpress.XtraReports.UI;
 using J3Main.BaseClasses;
-using J3Main.Main;
-using J3Main.QueryReports;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

@@ -6,22 +6,14 @@ using MjLib;
 using J3Main.DbObject;
 using MjWpfForms;
 using MjWpfControls;
-using J3Main.Utils;
 using J3Main;
-using J3Main.UserControls.FindControl;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.Office;
 using DevExpress.Xpf.Grid;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using WpfAnimatedGif;
 using System.Security.Cryptography;
-using J3Main.Brd;
 using Newtonsoft.Json;
-using J3Main.BaseClasses.HoldPrice;
-using J3Main.BaseClasses.Brd23;
-using J3Main.Xml.DataSet;
-using J3Main.BarcodeTest;
 
 namespace J3Main
 {

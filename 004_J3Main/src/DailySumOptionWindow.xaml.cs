@@ -14,7 +14,6 @@ using DevExpress.Xpf.Editors;
 using MjWpfForms;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.Modules.Enumerations;
 using MjLib;
 using MjLib.DB;
 

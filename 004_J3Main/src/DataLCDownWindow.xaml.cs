@@ -17,7 +17,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using System.IO.Compression;
 using System.Diagnostics;
-using j3_MesModule;
 
 namespace J3Main
 {

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.ComponentModel;
 using MjLib;
-using MjLibBase;
 using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Modules;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using MjLib;
-using MjLibBase;
 using MjWpfControls;
 using MjWpfForms;
 using J3Main.DbObject;

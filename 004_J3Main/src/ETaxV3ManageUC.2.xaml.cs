@@ -12,7 +12,6 @@ using System.Windows.Media;
 using DevExpress.Xpf.Printing;
 using MjWpfControls;
 using MjLib.DB;
-using J3Main.Windows.Manage_Tax.EtaxSend;
 
 namespace J3Main
 {

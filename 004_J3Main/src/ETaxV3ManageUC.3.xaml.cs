@@ -9,7 +9,6 @@ using System.Windows.Input;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.UserControls;
-using J3Main.VBFunctions;
 using MjLib;
 using MjWpfForms;
 using DevExpress.Xpf.Grid;

@@ -10,7 +10,6 @@ using J3Main.DbObject;
 using MjLib;
 using MjLib.DB;
 using MjWpfForms.ETax;
-using popup;
 
 namespace J3Main
 {

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using MjWpfControls;
 using MjWpfForms;
 using MjLib;
-using J3Main.Common;
 using J3Main.DbObject;
 using J3Main.Modules;
 using System.Threading;

@@ -15,9 +15,6 @@ using MjWpfControls;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
 using J3Main.BaseClasses.Report;
-using J3Main.LGBarcode;
-using J3Main.DevEx;
-using J3Main.LG;
 
 using DevExpress.XtraReports;
 using DevExpress.XtraReports.UI;

@@ -10,8 +10,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 
 using J3Main.DbObject;
-using J3Main.Forms;
-using J3Main.Forms.Common;
 using J3Main.Modules;
 using J3Main.Properties;
 
@@ -19,7 +17,6 @@ using MjLib;
 using MjWpfControls;
 using System.Speech.Synthesis;
 using DevExpress.Xpf.Printing;
-using J3Main.Forms.Accounting;
 using System.Windows.Interop;
 using System.Net.Mail;
 

@@ -2,8 +2,6 @@ using DevExpress.Mvvm.POCO;
 using DevExpress.Printing.ExportHelpers;
 using J3Main.DbObject;
 using J3Main.UserControls;
-using J3Main.ViewModels.SaleOrder;
-using J3Main.ViewModels.Stock;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

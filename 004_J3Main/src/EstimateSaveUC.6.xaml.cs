@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using J3Main.BillPrint;
 using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfForms;

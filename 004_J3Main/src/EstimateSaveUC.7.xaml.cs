@@ -18,7 +18,6 @@ using DevExpress.Xpf.Grid.DragDrop;
 using DevExpress.Xpf.Printing;
 using System.Runtime.CompilerServices;
 using System.Web.UI.WebControls;
-using J3Basic;
 using System.IO.Compression;
 using System.Runtime.Serialization.Formatters.Binary;
 using ICSharpCode.SharpZipLib.Zip;
@@ -49,8 +48,6 @@ using MessageBox = System.Windows.MessageBox;
 using Size = System.Windows.Size;
 using Window = System.Windows.Window;
 using J3Main.BaseClasses;
-using J3Main.Base.SMSClasses;
-using J3Main.Models;
 
 namespace J3Main
 {

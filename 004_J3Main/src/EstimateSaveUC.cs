@@ -5,7 +5,6 @@ using System.Windows;
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.Dto;
 using J3Main.Properties;
 using J3Main.UserControls;
 using MjLib;

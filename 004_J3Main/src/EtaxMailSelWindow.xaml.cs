@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using MjLib;
-using JCommon.Models;
-using JDbModel.models;
 using J3Main.DbObject;
 using MjWpfForms;
 using J3Main.Modules;

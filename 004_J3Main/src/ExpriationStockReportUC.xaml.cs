@@ -20,7 +20,6 @@ namespace J3Main
     using J3Main.Modules;
     using J3Main.UserControls;
     using J3Main.Properties;
-    using J3Main.Dialogs;
 
     /// <summary>
     /// ExpriationStockReportUC.xaml에 대한 상호 작용 논리

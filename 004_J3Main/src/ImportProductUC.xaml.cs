@@ -1,7 +1,5 @@
 using FluentFTP;
 using J3Main.DbObject;
-using J3Main.ExClass;
-using J3Main.ExForm;
 using J3Main.Modules;
 using MjLib;
 using MjWpfControls;

@@ -10,7 +10,6 @@ using MjLib;
 using MjLib.Excel;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.Messages;
 
 namespace J3Main {
     /// <summary>

@@ -30,7 +30,6 @@ using DataTable = System.Data.DataTable;
 using MjWpfForms.ZipCode;
 using J3Main;
 using Point = System.Windows.Point;
-using NotificationEntity;
 
 namespace J3Main
 {

@@ -22,27 +22,19 @@ using MjLib.DB;
 using MjLib;
 using MjLib.Common;
 using MjLib.Email;
-using MjWpfMsg;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.ModJm_Print;
-using J3Main.Controls;
 using ExcelWriter = J3Main.BaseClasses.ExcelWriter;
-using J3Main.Dac;
 using J3Main.DbObject;
 using J3Main.Modules;
 using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Editors;
 using DevExpress.XtraPrinting.Native.ExportSession;
-using J3Main.Reports;
-using J3Main.Converters;
 using DBMethod = MjLib.DbMethod;
 using System.Threading;
 using MjWpfForms;
-using J3Main.StockHelper;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System.ComponentModel;
-using J3Main.Printer;
 
 namespace J3Main
 {

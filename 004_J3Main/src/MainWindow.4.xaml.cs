@@ -10,15 +10,9 @@ using MjLib;
 using MjLib.DB;
 using MjWpfForms;
 using MjWpfControls;
-using J3Main.Forms;
-using J3Main.Forms.Books;
-using J3Main.Forms.Accept;
-using J3Main.Forms.Make;
-using J3Main.Forms.Sensor;
 
 using J3Main.Properties;
 using System.Speech.Synthesis;
-using J3Main.Windows.Books;
 using System.Diagnostics.CodeAnalysis;
 
 using DevExpress.Xpf.Grid;

@@ -4,7 +4,6 @@ using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using FluentFTP;
-using J3Main.Helpers;
 using J3Main.Modules;
 using MjLib;
 using MjLib.DB;

@@ -15,7 +15,6 @@ using J3Main.DbObject;
 using MjWpfForms;
 using J3Main.Modules;
 using MjLib.DB;
-using J3Main.Views;
 
 namespace J3Main
 {

@@ -17,7 +17,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using J3Main.UserControls;
-using J3Main.WPF;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

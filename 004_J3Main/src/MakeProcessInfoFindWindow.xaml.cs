@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using J3Main.BaseClasses;
-using J3Main.Dialogs;
 using J3Main.Modules;
 using MjLib;
 using MjWpfForms;

@@ -22,7 +22,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports;
 using DevExpress.XtraPrinting.Preview;
-using J3Main.Modules.MAIL;
 
 namespace J3Main
 {

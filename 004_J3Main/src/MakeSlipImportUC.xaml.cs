@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
-using J3Main.Forms;
 using J3Main.Modules;
 using MjLib;
 using MjWpfControls;

@@ -1,9 +1,6 @@
 #pragma warning disable CS1591
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.DbObject.MasterTable;
-using J3Main.DbObject.Transacttion;
-using J3Main.DbObject.ViewTable;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

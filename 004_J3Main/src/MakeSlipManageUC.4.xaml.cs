@@ -16,7 +16,6 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.UserControls;
 
-using J3Main.Printing.Xtra.MakeSlip;
 
 namespace J3Main
 {

@@ -9,14 +9,11 @@ using MjWpfControls;
 using MjWpfControls.Model;
 using MjWpfControls.Models;
 using MjWpfControls.PopupWindow;
-using J3Main.Print;
-using J3Main.Agent;
 using J3Main.UserControls;
 using MjWpfForms;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Docking;
 using MjLib.Email;
-using J3Main.Data;
 using System.Windows.Interop;
 
 namespace J3Main

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Modules.UIPanels;
 using J3Main.UserControls;
 using MjLib;
 using MjWpfControls;

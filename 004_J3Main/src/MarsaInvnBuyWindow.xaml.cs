@@ -10,7 +10,6 @@ namespace J3Main
     using MjLib;
     using J3Main.DbObject;
     using DevExpress.Xpf.Grid;
-    using J3Main.DbObject.Fn;
     using J3Main.Modules;
 
     /// <summary>

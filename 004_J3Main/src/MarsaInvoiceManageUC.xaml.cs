@@ -3,7 +3,6 @@ namespace J3Main
     using J3Main.DbObject;
     using J3Main.Modules;
     using J3Main.Properties;
-    using J3Pos;
     using MjLib;
     using MjLib.DB;
     using MjLib.DB.DbObjectHelpers;

@@ -12,7 +12,6 @@ using DevExpress.Xpf.Editors;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Asis;
 using J3Main.Properties;
 
 namespace J3Main

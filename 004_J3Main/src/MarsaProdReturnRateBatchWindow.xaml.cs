@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using J3Main.Modules;
 using J3Main.DbObject;
-using J3Main.Forms;
 using J3Main.Properties;
 
 namespace J3Main

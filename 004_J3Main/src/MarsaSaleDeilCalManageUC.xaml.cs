@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Docking.Base;
 using J3Main.DbObject;
-using J3Main.Dialog;
 using J3Main.Modules;
 using J3Main.BaseClasses;
 using J3Main.UserControls;

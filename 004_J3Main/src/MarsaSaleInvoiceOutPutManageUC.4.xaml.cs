@@ -11,8 +11,6 @@ using MjWpfForms ;
 using MjLib ;
 using MjWpfControls ;
 using DevExpress.Xpf.Grid ;
-using J3Main.PlayAuto.S01;
-using J3Main.MarsaInvoice;
 using System.Windows.Markup;
 using J3Main.DbObject;
 using DevExpress.Xpf.Printing;

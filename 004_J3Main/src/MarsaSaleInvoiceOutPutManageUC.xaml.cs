@@ -12,26 +12,18 @@ using DevExpress.Xpf.Grid;
 using System.Security.Cryptography;
 
 using MjLib;
-using J3Main.CODEUTIL.MODEL.MSG;
 using J3Main.Modules;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.WebAPI.Playauto;
-using J3Main.Plugins.ShopLinker;
-using J3Main.CODEUTIL.MODEL;
 using J3Main.DbObject;
-using J3Main.DialogWindow;
 using System.Windows.Controls.Primitives;
 using System.ComponentModel;
-using Hellang.Dto.Invoicing.V2;
 using System.Web;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using J3Main.Properties;
-using J3Main.BaseClasses.API.Marsa.V2;
 using MjLib.Framework;
-using J3Main.Modules.MarsaV2.V2.MarsaSaleInvoiceOutpupt;
 using MjWpfControls;
 using static J3Main.UserControls.MarsaSaleInvoiceStatusPagin;
 

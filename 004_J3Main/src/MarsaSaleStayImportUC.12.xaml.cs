@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Windows.Markup;
-using J3Main.Sales;
 using ICSharpCode.SharpZipLib.Zip;
 using MjLib.Document;
 using System.Speech.Synthesis;

@@ -1,8 +1,5 @@
 using J3Main.DbObject;
-using J3Main.Print.ReportWork;
 using J3Main.Properties;
-using J3Main.Utility;
-using J3Main.Utility.HTS;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

@@ -17,7 +17,6 @@ using MjWpfControls;
 using MjWpfControls.Print;
 using OpenNETCF.Net.FTP;
 using J3Main.DbObject;
-using J3Main.Enum;
 
 namespace J3Main
 {

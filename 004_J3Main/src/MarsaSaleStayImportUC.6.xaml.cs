@@ -16,8 +16,6 @@ using MjWpfForms;
 using MjWpfControls;
 
 using J3Main.DbObject;
-using J3Main.Common;
-using WebAppService;
 
 using System.Web;
 using System.Net.Http;

@@ -6,7 +6,6 @@ using DevExpress.XtraPrinting;
 using DevExpress.XtraPrintingLinks;
 using DevExpress.XtraReports.UI;
 using J3Main.DbObject;
-using J3Main.UTIL;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

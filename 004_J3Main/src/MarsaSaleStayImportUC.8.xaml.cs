@@ -1,9 +1,6 @@
 using DevExpress.Xpf.Scheduler.UI;
 using J3Main.DbObject;
-using J3Main.HttpRequest;
-using J3Main.PostfixSearch;
 using J3Main.Properties;
-using J3Main.Stock;
 using MjLib;
 using MjLib.DB;
 using MjLib.SmartSVN2.Wrapper;

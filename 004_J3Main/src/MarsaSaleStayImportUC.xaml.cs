@@ -3,13 +3,6 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
-using J3.View;
-using J3Main.J3M025;
-using J3Main.J3M026;
-using J3Main.J3M027;
-using J3Main.J3M028;
-using J3Main.J3M053;
-using J3Main.J3M055;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.Kis;
@@ -61,8 +54,6 @@ using ToolBar = System.Windows.Controls.ToolBar;
 using UserControl = System.Windows.Controls.UserControl;
 using Window = System.Windows.Window;
 using WindowHelper = J3Common.WindowHelper;
-using WindowsApplication1;
-using J3.Services;
 
 namespace J3Main
 {

@@ -22,8 +22,6 @@ using System.Printing;
 using MjWpfForms.ZipCode;
 using J3Main.BaseClasses;
 using Newtonsoft.Json;
-using J3Main.Models;
-using J3Main.Api;
 using System.Linq;
 using DevExpress.Data.Utils;
 

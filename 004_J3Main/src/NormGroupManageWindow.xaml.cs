@@ -7,7 +7,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using J3Main.DbObject;
-using J3Main.DbObject.Grid;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;

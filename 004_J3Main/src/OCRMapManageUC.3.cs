@@ -16,7 +16,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Grid;
 using MjWpfControls;
-using J3Main.Database;
 using MjWpfForms;
 
 

@@ -5,23 +5,19 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using J3Main.DbObject;
-using J3Main.DialogWindow;
 using J3Main.Properties;
 using MjLib;
 using MjWpfForms;
 using DevExpress.Xpf.Grid;
 using MjWpfControls;
 using MjWpfForms.ZipCode;
-using J3Main.ReportForms;
 using MjWpfForms.ImageViewer;
 using MjLib.Email;
 using System.Text.RegularExpressions;
 using System.Windows.Interop;
 using WpfAnimatedGif;
 using System.Windows.Automation.Provider;
-using J3Main.J3Slip;
 using System.Runtime.Remoting.Proxies;
-using J3Main.Model.Vat.E_slip;
 using System.Security.AccessControl;
 
 namespace J3Main

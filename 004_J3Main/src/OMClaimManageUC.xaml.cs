@@ -8,7 +8,6 @@ using System.Data;
 using MjWpfControls;
 using MjWpfForms;
 
-using J3Main.Common;
 using J3Main.Properties;
 using J3Main.Modules;
 using J3Main.DbObject;

@@ -11,7 +11,6 @@ using MjWpfForms;
 using MjWpfControls;
 using J3Main.Modules;
 using J3Main.BaseClasses;
-using J3Main.BaseForms;
 
 namespace J3Main
 {

@@ -2,7 +2,6 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using J3Main.Modules;
-using J3Main.Modules.DeliveryApi;
 using MjLib;
 using MjWpfForms;
 using MjWpfForms.Shipping;

@@ -10,9 +10,7 @@ using MjLib;
 using MjWpfForms;
 using MjWpfControls;
 using J3Main.DbObject;
-using J3Main.YplusApi;
 using J3Main.BaseClasses;
-using J3Main.DbObject.BillPublish;
 
 namespace J3Main
 {

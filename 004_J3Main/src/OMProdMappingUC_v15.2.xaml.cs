@@ -10,7 +10,6 @@ using System.Windows.Input;
 using J3Main.DbObject;
 using J3Main.UserControls;
 using J3Main.Modules;
-using J3Main.Dialog;
 using J3Main.Properties;
 using J3Main.BaseClasses;
 using System.Linq;

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
-using J3Main.User.User;
 using Microsoft.Win32;
 using MjLib;
 using MjWpfControls;

@@ -1,9 +1,7 @@
 using DevExpress.XtraReports.UI;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Reports;
 using J3Main.UserControls;
-using J3Main.Windows;
 using MjLib;
 using MjWpfControls;
 using MjWpfControls.MjWindow;

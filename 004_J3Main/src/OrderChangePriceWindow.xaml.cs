@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;
-using DbMgrBase;
 using MjLib;
 using MjWpfForms;
 using J3Main.Modules;

@@ -13,8 +13,6 @@ using MjWpfForms;
 
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Reports;
-using J3Main.Windows;
 using J3Main.UserControls;
 using J3Main.Properties;
 
@@ -22,9 +20,7 @@ using System.Windows.Media;
 using System.Windows.Markup;
 
 using DevExpress.XtraPrinting;
-using J3Main.CustomClass;
 using System.Diagnostics.CodeAnalysis;
-using J3Main.Addon;
 using Newtonsoft.Json;
 
 namespace J3Main

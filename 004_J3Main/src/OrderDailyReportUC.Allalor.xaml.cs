@@ -1,4 +1,3 @@
-using J3Main.DbObject.ReportDataSetTableAdapters;
 using J3Main.Modules;
 using DevExpress.XtraPrinting;
 using MjLib;

@@ -15,11 +15,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using AxKISPOSAGENTLIB;
 using J3Main;
-using J3Main.Dialog;
 using J3Main.Modules;
 using DevExpress.Data;
 using DevExpress.Xpf.Ribbon;
-using J3Main.Control;
 using MjWpfControls.MjDataGrid;
 using J3Main.DbObject;
 

@@ -11,7 +11,6 @@ using System.ComponentModel;
 using DevExpress.Xpf.Grid;
 using DevExpress.Data;
 using J3Main.Modules;
-using J3Main.Forms;
 using J3Main.DbObject;
 using MjWpfForms;
 

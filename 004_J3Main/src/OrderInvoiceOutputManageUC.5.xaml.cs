@@ -24,8 +24,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using J3Main.UserControls;
-using J3Main.DialogForms;
-using J3Main.BaseClasses.DevGrid;
 
 using MjLib;
 using MjLib.DB;

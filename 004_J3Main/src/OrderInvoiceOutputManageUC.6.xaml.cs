@@ -15,8 +15,6 @@ using System.Data;
 using System.Windows.Threading;
 
 using J3Main.BaseClasses;
-using J3Main.Classes;
-using J3Main.ShareControl;
 
 using Properties = J3Main.Properties;
 

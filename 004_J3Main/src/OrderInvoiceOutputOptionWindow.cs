@@ -5,7 +5,6 @@ using MjLib;
 using MjWpfForms;
 using MjWpfControls;
 using J3Main.Modules;
-using J3Main.Report;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
 

@@ -10,14 +10,11 @@ using MjLib;
 using J3Main.Modules;
 using MjLib.Util;
 using DevExpress.Xpf.Grid;
-using J3Main.Base;
-using J3Main.Classes;
 using MjWpfForms;
 using System.Data.SqlClient;
 using System.Speech.Recognition;
 using System.Speech.Synthesis;
 using J3Main.BaseClasses;
-using J3Main.CustomClasses;
 using DevExpress.Xpf.Ribbon;
 
 namespace J3Main {

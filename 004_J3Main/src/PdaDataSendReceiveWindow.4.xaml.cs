@@ -16,7 +16,6 @@ using J3Main;
 using System.Windows.Input;
 using J3Main.DbObject;
 using System.Windows.Threading;
-using J3Main.Common.Imp;
 
 namespace J3Main
 {

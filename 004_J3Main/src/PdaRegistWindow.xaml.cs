@@ -1,8 +1,6 @@
 using System.Windows;
 
 using MjLib;
-using MjSch;
-using MjMod;
 using MjWpfForms;
 using MjWpfControls;
 using MjLib.DB;

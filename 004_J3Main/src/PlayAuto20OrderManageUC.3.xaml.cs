@@ -6,7 +6,6 @@ using DevExpress.Xpf.Grid;
 using Microsoft.Win32;
 using MjLib;
 using MjWpfControls;
-using J3Main.AutoTransfer;
 using System.Windows.Controls;
 using J3Main.BaseClasses;
 using DevExpress.XtraReports.UI;

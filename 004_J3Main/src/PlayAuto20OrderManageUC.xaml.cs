@@ -12,20 +12,16 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
 using MjWpfControls;
-using MysqlPlus;
 using System.Diagnostics;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using System.Data.SqlTypes;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.Caching;
-using J3Main.DbObject.J3DB;
-using J3Main.PlayAuto20;
 using System.ComponentModel;
 using System.Windows.Threading;
 using System.Runtime.Remoting.Messaging;
 using ZXing;
-using J3Main.Shopping;
 
 namespace J3Main
 {

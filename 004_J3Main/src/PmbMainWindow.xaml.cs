@@ -21,7 +21,6 @@ using MjWpfForms;
 using MjWpfControls.Data;
 using System.Speech.Synthesis;
 using System.Speech.AudioFormat;
-using J3Main.Modules.Composite;
 using MjWpfForms.PosForms;
 using System.Xml.Linq;
 

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Core;
 using J3Main.BaseClasses;
-using J3Main.ZALRORIA.TaxRefund;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;

@@ -14,7 +14,6 @@ using System.Speech;
 using System.Speech.Synthesis;
 using NAudio.Wave;
 using System.IO.Ports;
-using J3Main.PosCashPayWindow_Function;
 using DevExpress.Pdf.Native;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.DocumentViewer;

@@ -23,8 +23,6 @@ using System.Windows.Media;
 using System.Threading;
 using System.Speech.Synthesis;
 using System.Drawing.Printing;
-using ReceiptPrint;
-using J3Main.Pay;
 using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
 using NAudio.CoreAudioApi;

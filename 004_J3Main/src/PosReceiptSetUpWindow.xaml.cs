@@ -12,7 +12,6 @@ using MjWpfForms.ZipCode;
 using MjWpfControls;
 
 using J3Main;
-using J3Main.SQL;
 using J3Main.Modules;
 using J3Main.Properties;
 using J3Main.BaseClasses;

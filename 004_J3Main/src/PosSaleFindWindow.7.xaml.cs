@@ -28,7 +28,6 @@ using Point = System.Windows.Point;
 using ReportPrintTool = DevExpress.XtraPrinting.ReportPrintTool;
 using PageSizeChangedEventArgs = DevExpress.Xpf.Printing.PageSizeChangedEventArgs;
 using Exception = System.Exception;
-using J3Main.ZALRORIA.TaxRefund;
 
 namespace J3Main
 {

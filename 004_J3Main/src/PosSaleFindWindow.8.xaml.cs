@@ -14,8 +14,6 @@ using Speech = MjLib.SpeechHelper;
 
 using CommonProcessWin = MjLib.ScreenMsgWin;
 using J3Main.Properties;
-using J3Main.Model;
-using J3Main.Sales;
 using MjLib.RS232;
 using MjLib.Printers;
 
@@ -40,7 +38,6 @@ using DevExpress.XtraPrinting;
 
 using System.Windows.Threading;
 using System.Windows.Interop;
-using J3Main.Utils;
 using MjWpfControls;
 
 

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using J3Main.BaseClasses;
-using J3Main.Events.MyControlEvents;
 using J3Main.Modules;
 using J3Main.DbObject;
 

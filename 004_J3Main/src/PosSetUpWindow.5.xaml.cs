@@ -1,7 +1,5 @@
 using J3Main.DbObject;
-using J3Main.DbObject.BestPayParam;
 using J3Main.UserControls;
-using J3Main.Utils;
 using MjLib;
 using Newtonsoft.Json;
 using System;

@@ -1,20 +1,16 @@
 using AxLGUBASEOPENAPILib;
-using FTPLib;
-using J3ApiNetwork;
 using J3Main.Properties;
 using J3Main.UserControls;
 using MjWpfControls;
 using MjWpfForms;
 using Newtonsoft.Json;
 using Oracle.ManagedDataAccess.Client;
-using POSLib;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Forms.Integration;
 using UcPos = J3Main.UserControls;
 using FormApp = System.Windows.Forms.Application;
-using J3Main.Reports;
 using System.Printing;
 
 namespace J3Main {

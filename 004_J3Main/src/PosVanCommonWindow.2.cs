@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using J3Main.BaseClasses;
 using BCrypt.Net;
 using MjLib.DB;
-using J3Main.DEV_LGUBASE;
 using MjLib;
 using J3Main.UserControls;
 using System.Net.Sockets;

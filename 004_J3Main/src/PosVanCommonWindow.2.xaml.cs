@@ -12,7 +12,6 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Xaml;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.KIS;
 using J3Main.BaseClasses.KIS.KISDevice;
 using J3Main.DbObject;
 using MjLib;

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Scheduler;
 using DevExpress.Xpf.Grid.LookUp;
 using DevELabs = DevExpress.Xpf.Editors;
-using J3.HttpsClient;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 

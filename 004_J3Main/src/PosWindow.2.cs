@@ -18,14 +18,12 @@ using DevExpress.Xpf.Grid.LookUp;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Printing.PreviewControl;
 using DevExpress.Xpf.Editors;
-using ProcessingWindow;
 using BCrypt.Net;
 using System.Text;
 using System.Speech.Recognition;
 using DevExpress.Xpf.DocumentViewer;
 using System.Net.Http;
 using System.Windows.Media.Imaging;
-using TaxInterface;
 
 namespace J3Main
 {

@@ -11,8 +11,6 @@ using DevExpress.Xpf.Grid.LookUp;
 
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.Reports.Report_Sale;
-using J3Main.MstOption;
 
 namespace J3Main
 {

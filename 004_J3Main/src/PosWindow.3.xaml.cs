@@ -9,13 +9,10 @@ using System.Windows.Media;
 using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfControls;
-using J3Main.DbCache;
 using J3Main.DbObject;
-using J3Main.Extension;
 using MjLib.DB;
 using J3Main.Modules;
 using System.Windows.Threading;
-using J3Main.DevGridColumn;
 using DevExpress.Xpf.Editors;
 
 namespace J3Main

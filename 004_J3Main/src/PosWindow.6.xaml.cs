@@ -8,7 +8,6 @@ using MjWpfForms;
 using MjWpfControls;
 using MjLib;
 using DevExpress.Xpf.Grid;
-using J3Main.ModuleCommon;
 using J3Main.Modules;
 
 namespace J3Main

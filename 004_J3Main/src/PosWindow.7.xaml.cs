@@ -17,7 +17,6 @@ using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.DataExportToExcel;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
 using System.Runtime.CompilerServices;

@@ -13,7 +13,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 
 using J3Main;
-using J3Main.Printer;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.UserControls;

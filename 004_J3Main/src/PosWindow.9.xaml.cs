@@ -21,7 +21,6 @@ using MjWpfControls;
 using MjWpfForms;
 using MjLib.FileTransfer;
 using MjLib;
-using J3Main.Modules.PosViewAddOn;
 using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib.Model.Products;

@@ -11,18 +11,14 @@ using System.Net.Sockets;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms.ZipCode;                    //우편번호 검색
-using J3Main.Modules.Security;
 using DevExpress.Xpf.Core;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Reports;
-using J3Main.BaseForms;
 using J3Main.UserControls;
 using DevExpress.Xpf.Grid;
 using OpenNETCF.Desktop.Communication;
 using MjWpfForms;
-using J3Main.BaseClasses.CalculateCashReceipts;
 using MjLib.Email;
 using System.Security.Cryptography;
 using Newtonsoft.Json;

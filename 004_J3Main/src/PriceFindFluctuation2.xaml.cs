@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using J3Main.UserControls;
-using J3Main.Utils;
 using MjLib;
 using MjWpfControls;
 using Newtonsoft.Json.Linq;

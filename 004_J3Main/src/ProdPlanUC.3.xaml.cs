@@ -24,7 +24,6 @@ using MjWpfForms;
 
 using Microsoft.Win32;
 using J3Main.Properties;
-using J3Main.Yumte;
 using J3Main.BaseClasses.Report;
 using System.Printing;
 using System.Xaml;

@@ -1,7 +1,6 @@
 using DevExpress.Utils.Commands;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Scheduler.Reporting;
-using J3_View.Output_Data;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.DB;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using J3Main.DbObject;
 using MjLib;
 using MjWpfForms;
-using MjWpfUtils;
 
 
 namespace J3Main

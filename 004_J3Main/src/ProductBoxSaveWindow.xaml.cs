@@ -3,7 +3,6 @@ using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
 using J3Main.DbObject;
-using J3Main.Model;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;

@@ -11,7 +11,6 @@ using MjWpfControls;
 using MjWpfForms;
 using J3Main.Modules;
 using J3Main.DbObject;
-using J3Main.Modules.Controls;
 
 namespace J3Main
 {

@@ -9,8 +9,6 @@ using System.Windows.Interop;
 using DevExpress.Xpf.Grid;
 using J3Main;
 using J3Main.BaseClasses;
-using J3Main.Data;
-using STN;
 
 namespace J3Main
 {

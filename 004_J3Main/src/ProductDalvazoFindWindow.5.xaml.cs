@@ -14,7 +14,6 @@ using J3Main.Modules;
 using J3Main.BaseClasses;
 
 using DevExpress.Xpf.Grid;
-using J3Main.SearchWindows;
 
 namespace J3Main
 {

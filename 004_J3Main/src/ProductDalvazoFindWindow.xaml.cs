@@ -15,10 +15,8 @@ using DevExpress.Data;
 using MjWpfForms;
 using System.Diagnostics;
 using DevExpress.Xpf.Bars;
-using J3Main.Interfaces;
 using System.Data.SqlClient;
 using System.Collections.ObjectModel;
-using J3Main.Windows;
 
 namespace J3Main
 {

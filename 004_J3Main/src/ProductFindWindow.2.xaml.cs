@@ -28,7 +28,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
 using System.Windows.Controls.Primitives;
-using J3Main.Models;
 
 namespace J3Main
 {

@@ -1,6 +1,5 @@
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.SolveraService;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;

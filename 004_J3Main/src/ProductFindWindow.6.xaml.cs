@@ -22,7 +22,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Grid.Native;
 using J3Main.BaseClasses;
-using SubManagers;
 
 namespace J3Main
 {

@@ -23,16 +23,6 @@ using MjLib.Office.Excel;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using MjLib.DB;
-using J3Main.Reports;
-using J3Main.Reports.KisOrderPurchaseSheet;
-using J3Main.Reports.KisProductSellOut;
-using J3Main.Reports.KisStockOfReceive;
-using J3Main.Reports.ProductInfo;
-using J3Main.Reports.Product_stock;
-using J3Main.Reports.Goods_sendList;
-using J3Main.Reports.Goods_orderpurchaseList;
-using J3Main.Reports.Goods_speedSearch;
-using J3Main.Reports.Goods_warehousesstock;
 
 using DevExpress.Xpf.Grid;
 

@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using J3Main.Modules;
 using J3Main.DbObject;
-using J3Main.Caches;
 using DevExpress.Xpf.Grid.TreeList;
 
 #endregion

@@ -1,10 +1,7 @@
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.LayoutControl;
 using J3Main.BaseClasses;
-using J3Main.Classes;
-using J3Main.Classes.BizDB;
 using J3Main.UserControls;
-using K3DbLib;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

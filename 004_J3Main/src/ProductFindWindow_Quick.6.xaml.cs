@@ -3,13 +3,10 @@ namespace J3Main
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.Grid.Printing;
     using J3Main.BaseClasses;
-    using J3Main.Cursors;
     using J3Main.DbObject;
     using J3Main.Modules;
     using J3Main.Properties;
-    using J3Main.Reports;
     using J3Main.UserControls;
-    using J3Main.UserControls.Product;
     using MjLib;
     using MjLib.Extensions;
     using MjWpfControls;

@@ -23,8 +23,6 @@ using System.Speech.Synthesis;
 using System.Speech.AudioFormat;
 using System.Windows.Threading;
 
-using MjDbProvider;
-using J3Main.Modules.Other;
 using System.Windows.Forms;
 using System.Windows.Markup;
 using System.Drawing.Printing;
@@ -38,7 +36,6 @@ using System.Net.Http.Headers;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using J3Main.Modules.RelationsView;
 #endregion
 
 

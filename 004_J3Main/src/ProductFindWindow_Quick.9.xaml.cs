@@ -4,7 +4,6 @@ using System.Windows;
 using DevExpress.Xpf.Grid;
 using MjWpfControls;
 using System.Windows.Threading;
-using J3Main.Process.BizAlimControl;
 
 namespace J3Main
 {

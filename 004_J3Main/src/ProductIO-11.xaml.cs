@@ -10,7 +10,6 @@ using MjWpfControls;
 using System.Collections.Generic;
 using DevExpress.Xpf.Core;
 using System;
-using J3Main.Journal;
 using DevExpress.XtraReports.UI;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;

@@ -3,8 +3,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using ICSharpCode.SharpZipLib.Zip;
-using J3Main.Forms.Parents;
-using J3Main.FunCommon;
 using J3Main.UserControls;
 using MjLib;
 using MjLib.DB;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using MjLib;
-using J3Data;
 
 using CM = MjLib.CommonFunction;
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using MjEmail;
 using MjLib;
 using MjWpfControls;
 using MjWpfControls.DbControl;

@@ -1,7 +1,5 @@
 using DevExpress.Xpf.Grid;
 using J3Main.Modules;
-using J3Main.Resource.Images;
-using J3Main.Services.LargeProductImport;
 using MjLib;
 using MjWpfControls;
 using System;

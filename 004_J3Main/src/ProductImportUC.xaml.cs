@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.Data;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Modules.MdiMgmt;
 using MjLib;
 using MjLib.Views;
 using MjWpfForms;

@@ -11,10 +11,7 @@ using MjLib;
 using MjLib.BaseClasses;
 using MjLib.DBClasses;
 using MjWpfForms;
-using J3Main.BaseClasses.DashboardLib.ZalletraWindows;
-using J3Main.BaseClasses.BrokenNotchAdapterConnectLib;
 using System.Windows.Controls;
-using J3Main.BaseClasses.DashboardLib.DashReportWindows;
 
 namespace J3Main
 {

@@ -8,7 +8,6 @@ using DevExpress.Xpf.Editors.Settings;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.User.EldeNix;
 using MjLib;
 using MjWpfForms;
 

@@ -23,9 +23,7 @@ using MjWpfForms.ZipCode;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Modules.OracleAPI.LGU_PaymentV2;
 using J3Main.UserControls;
-using J3Main.Forms.ThisCompany;
 
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;

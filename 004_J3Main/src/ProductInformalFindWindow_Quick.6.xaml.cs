@@ -19,17 +19,14 @@ using MjLib.DB;
 using FluentFTP;
 
 using DevExpress.XtraReports.UI;
-using J3Main.CustomClasses;
 using DevExpress.Xpf.Printing;
 using System.Security.Cryptography;
-using J3Main.Printing;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.Printing;
-using J3Main.Form_ZF1.Commentary;
 using System.Collections.Concurrent;
 using System.Web.Management;
 

@@ -7,7 +7,6 @@ using System.Data;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
-using DBUtil;
 using NAudio.Wave;
 using Newtonsoft.Json;
 using J3Main.UserControls;

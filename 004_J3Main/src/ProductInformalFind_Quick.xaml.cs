@@ -10,9 +10,7 @@ using MjWpfForms;
 using DevExpress.Xpf.Grid;
 using System.Data;
 using J3Main.BaseClasses;
-using J3Main.Enums;
 using DevExpress.Xpf.Editors;
-using J3Main.AgentLib;
 
 
 namespace J3Main

@@ -1,8 +1,6 @@
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.GlobalDialog;
-using J3Main.GlobalUC;
 using MjLib.DB;
 using MjWpfForms;
 using System;

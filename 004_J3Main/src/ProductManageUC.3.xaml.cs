@@ -13,31 +13,22 @@ using DevExpress.Xpf.Editors.Popups;
 using DevExpress.Xpf.Editors.DateNavigator;
 using DevExpress.Xpf.Editors;
 using System.Windows.Media.Imaging;
-using MyUC;
 using MjLib;
-using DbAccess;
 using MjWpfForms;
 using MjWpfControls;
 using MjWpfControls.MjDataGrid;
 using J3Main;
 using System.Speech.Synthesis;
 using Newtonsoft.Json;
-using DbAccess.MsSql;
 
 using J3Main.DbObject;
-using J3Main.GridEx;
 using System.Xml.Serialization;
-using MjCafe24;
 using NAudio.Wave;
 using System.Printing;
-using J3Main.DataExport;
 using DevExpress.Xpf.Core;
 using DevExpress.Data.Filtering;
-using J3Main.DataExport.ProductListForm;
-using Excel_OpenXML;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using System.Web.UI;
-using Kiosk;
 
 namespace J3Main
 {

@@ -10,7 +10,6 @@ using MjLib.Member;
 using MjLib.Network;
 using MjWpfControls;
 using MjWpfForms;
-using J3Main.Forms;
 
 namespace J3Main
 {

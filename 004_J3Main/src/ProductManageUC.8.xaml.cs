@@ -7,7 +7,6 @@ namespace J3Main
     using DevExpress.Xpf.Printing;
     using DevExpress.XtraPrinting;
     using J3Main.BaseClasses;
-    using J3Main.BaseClasses.Controls;
     using J3Main.DbObject;
     using J3Main.Properties;
     using Microsoft.CSharp.RuntimeBinder;

@@ -15,7 +15,6 @@ using MjWpfForms;
 using MjForm = MjWpfForms;
 
 using J3Main.Modules;
-using J3Main.Printing;
 using J3Code = J3Main.CodeEnum;
 using ThreadPool = System.Threading.ThreadPool;
 
@@ -23,10 +22,8 @@ using DevExpress.Data;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 
-using J3Main.Common;
 using Newtonsoft.Json.Linq;
 
-using J3Main.Modules.Report;
 using static J3Main.Modules.ControlHandles;
 using J3Main.DbObject;
 using static J3Main.GMod;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using MjLib;
 using MjWpfControls;
 
-using J3Main.Plugins;
 using J3Main.DbObject;
 
 namespace J3Main

@@ -1,5 +1,3 @@
-using JCommonLib;
-using JCommonLib.Model;
 using System;
 using System.Data;
 using System.Windows;
@@ -11,11 +9,7 @@ using System.Net.Sockets;
 using System.Web;
 using DevExpress.Xpf.Editors;
 using System.Windows.Controls.Primitives;
-using J3Main.WebService;
 using System.Windows.Interop;
-using J3Main.PosCtrl;
-using MjEmail;
-using J3Main.Util;
 using J3Main.Modules;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraGrid;

@@ -11,7 +11,6 @@ using DevExpress.XtraEditors;
 using System.Windows.Media.Animation;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using J3Main.Settings;
 using System.Windows.Input;
 using MjLib.DB;
 using MjLib.Enums;

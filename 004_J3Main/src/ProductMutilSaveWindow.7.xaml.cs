@@ -1,10 +1,5 @@
-using J3Main.Controls;
-using J3Main.DataSet;
 using J3Main.DbObject;
-using J3Main.Db.ADO;
-using J3Main.Ext;
 using J3Main.Modules;
-using J3Main.Codes;
 using MjLib;
 using MjWpfControls;
 using System;

@@ -1,10 +1,8 @@
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Scheduler.Drawing;
 using J3Main.DbObject;
-using J3Main.DBUpdate;
 using J3Main.Modules;
 using J3Main.Properties;
-using J3Main.Win;
 using MjLib;
 using MjLib.Win;
 using MjWpfControls.Controls;

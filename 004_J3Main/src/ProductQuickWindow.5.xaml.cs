@@ -1,9 +1,4 @@
-using J3Main.Base;
 using J3Main.BaseClasses;
-using J3Main.Code;
-using J3Main.Common;
-using J3Main.Common.Manager;
-using J3Main.Configs;
 using J3Main.UserControls;
 using MjLib;
 using MjLib.DB;

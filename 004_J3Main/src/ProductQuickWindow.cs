@@ -19,8 +19,6 @@ using DevExpress.XtraPrinting;
 using J3Main.BaseClasses; 
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Reports.Forms;
-using J3Main.Windows;
 using MjLib.Email;
 
 namespace J3Main

@@ -12,10 +12,7 @@ using Microsoft.Win32;
 using MjLib;
 using J3Main.Properties;
 using J3Main.DbObject;
-using J3Main.WelrarioObject;
 using J3Main.Modules;
-using J3Main.TouchCustom;
-using J3Main.AnimalTraceObject;
 
 namespace J3Main
 {

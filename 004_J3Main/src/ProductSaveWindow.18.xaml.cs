@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Data;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.MHelpers;
 using J3Main.Properties;
 using MjLib;
 using DevExpress.Xpf.Grid;

@@ -17,7 +17,6 @@ using System.Windows.Data;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.UI.Sale.Estimate;
 using Newtonsoft.Json;
 using Amazon;
 using J3Main.Properties;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Media;
 using J3Main.BaseClasses;
-using J3Main.BaseControls;
 using MjLib;
 using MjLib.DB;
 using MjWpfForms;

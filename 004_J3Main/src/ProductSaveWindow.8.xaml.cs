@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Modules.JosaUtil;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

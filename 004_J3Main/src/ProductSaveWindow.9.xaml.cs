@@ -1,18 +1,9 @@
 using DevExpress.Xpf.Grid;
 using FluentFTP;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.Models;
-using J3Main.Controls;
 using J3Main.DbObject;
-using J3Main.Dto;
-using J3Main.ExcelModule;
 using J3Main.Modules;
-using J3Main.AllaLor;
-using J3Main.AllaLor.Controllers;
-using J3Main.AllaLor.Dto;
-using J3Main.AllaLor.Models;
 using J3Main.Properties;
-using J3Main.Center.Services;
 using MjLib;
 using MjLib.Poscord;
 using MjLib.Security;
@@ -35,10 +26,7 @@ using System.Windows.Interop;
 using D = J3Main.AllaLor.Dto;
 using KisPosAgentLib;
 using System.Security.Cryptography.X509Certificates;
-using J3Main.Services.MelApi.Models;
-using J3Main.Center;
 using System.Dynamic;
-using J3Main.Layout.Windows.Windows.Product.Windows;
 
 namespace J3Main
 {

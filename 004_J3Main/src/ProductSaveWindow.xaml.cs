@@ -7,7 +7,6 @@ using DevExpress.Xpf.Editors.Settings;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.UserControls;
-using J3Main.common;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

@@ -1,11 +1,5 @@
 using DevExpress.Xpf.Core;
 using J3Main.UserControls;
-using M.Lib.MjLib;
-using M.Lib.MjLib.DB;
-using M.Lib.Msg;
-using M.Lib.MSystem;
-using M.Lib.MTable;
-using M.Lib.MWPF;
 using J3Main;
 using System;
 using System.Data;

@@ -2,7 +2,6 @@ using MjLib;
 using BCrypt.Net;
 using MjWpfForms;
 using MjWpfControls;
-using J3Main.Win.CommonPopup;
 
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
@@ -21,8 +20,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using J3Main.Addon.Naver;
-using J3Main.Bapi;
 using System.Security.Cryptography.X509Certificates;
 using AxLGUBASEOPENAPILib;
 using AxKisPosAgentLib;

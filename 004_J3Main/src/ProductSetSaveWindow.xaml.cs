@@ -11,7 +11,6 @@ using DevExpress.Xpf.Grid;
 using J3Main.Modules;
 using FluentFTP;
 using J3Main.UserControls;
-using J3Main.Volleyball;
 using J3Main.DbObject;
 using System.Windows.Controls.Primitives;
 using DevExpress.Xpf.Editors;

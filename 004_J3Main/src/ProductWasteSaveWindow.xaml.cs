@@ -16,8 +16,6 @@ using System.Data.SqlClient;
 using System.Data.Odbc;
 using J3Main.UserControls;
 using J3Main.DbObject;
-using J3Main.Classes;
-using J3Main.BizObject;
 using System.ComponentModel;
 using Newtonsoft.Json;
 using J3Main.Properties;

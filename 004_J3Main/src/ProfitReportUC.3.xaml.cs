@@ -12,7 +12,6 @@ namespace J3Main
 
     using J3Main.Modules;
     using J3Main.UserControls;
-    using J3Main.Classes;
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.Printing;
 

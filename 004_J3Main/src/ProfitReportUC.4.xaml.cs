@@ -13,7 +13,6 @@ using System.Windows.Markup;
 using System.Windows;
 using System.Data;
 using DevExpress.Xpf.Grid.Printing;
-using J3Main.Windows;
 
 
 namespace J3Main

@@ -8,7 +8,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using MjWpfForms;
 using DevExpress.Xpf.Charts;
-using J3Main.XtraReportFiles;
 using static J3Main.ProductMngWindow;
 using J3Main.DbObject;
 using J3Main.UserControls;

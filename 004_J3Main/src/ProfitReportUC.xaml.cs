@@ -16,7 +16,6 @@ using System.Windows.Controls.Primitives;
 using System.Speech.Synthesis;
 using Newtonsoft.Json;
 using J3Main.DbObject;
-using J3Main.FrameTools;
 
 namespace J3Main
 {

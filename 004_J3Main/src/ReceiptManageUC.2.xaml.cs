@@ -18,7 +18,6 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
-using J3Main.Reports;
 using J3Main.UserControls;
 using MjLib;
 using MjWpfControls;

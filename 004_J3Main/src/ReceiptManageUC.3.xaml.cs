@@ -3,7 +3,6 @@ using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.UserControls;
-using J3Main.Wins;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
@@ -12,13 +11,9 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using MjWpfForms.Book;
-using J3Main.Reports;
 using DevExpress.Xpf.Bars.Native;
-using J3Main.Reports.RealEstate;
 using MjLib.Log;
-using J3Main.Reports.BarcodeIndicationExport;
 using MjWpfForms.ZipCode;
-using J3Main.Reports.spec;
 using DevExpress.Xpf.DocumentViewer.Native;
 
 namespace J3Main

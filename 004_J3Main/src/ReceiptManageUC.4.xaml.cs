@@ -11,7 +11,6 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using J3Main.CommonForms;
 using J3Main.DbObject;
 using J3Main.Modules;
 using Oracle.ManagedDataAccess.Client;

@@ -10,7 +10,6 @@ namespace J3Main
 	using System.Windows.Controls;
 	using DevExpress.Xpf.Printing;
 	using DevExpress.XtraReports.UI;
-	using J3Main.BaseClasses.Receipt;
 	using J3Main.BaseClasses.Report;
 	using J3Main.Properties;
 	using MjLib;

@@ -14,10 +14,6 @@ using MjWpfForms;
 using MjWpfControls;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.DocExport;
-using J3Main.Dto;
-using J3Main.Reports.SaleRpts;
-using J3Main.BaseClasses.ReceiptPrint;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraReports.UI;
 namespace J3Main

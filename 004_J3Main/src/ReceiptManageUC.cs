@@ -1,12 +1,9 @@
 namespace J3Main
 {
-    using Common;
     using DevExpress.XtraEditors;
     using J3Main.BaseClasses;
     using J3Main.DbObject;
     using J3Main.Properties;
-    using J3Main.Types;
-    using J3Main.WebApi;
     using System;
     using System.Collections.Generic;
     using System.Data;

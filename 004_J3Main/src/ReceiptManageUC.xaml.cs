@@ -25,15 +25,11 @@ using System.Net.NetworkInformation;
 using System.Net.Mime;
 using mosaValue = System.Collections.Generic.KeyValuePair<int, string>;
 using MjLib.Email;
-using J3Main.Modules.Email;
-using J3Main.Modules.Fax;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using static J3Main.DbObject.DefType;
 using J3Main.DbObject;
-using J3Main.Modules.Print;
 using MjWpfForms.Approval_PopUp;
-using J3Main.BaseClasses.custom.ConfigThera;
 
 namespace J3Main
 {

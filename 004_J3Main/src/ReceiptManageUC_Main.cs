@@ -6,7 +6,6 @@ namespace J3Main
 	using MjLib;
 	using System.Windows.Controls.Primitives;
 	using J3Main.Modules;
-	using J3Main.ObjectModels;
 	using J3Main.DbObject;
 	using System.Windows.Resources;
 	using System.Windows.Threading;
@@ -21,7 +20,6 @@ namespace J3Main
 	using MjWpfControls;
 	using System.Web;
 
-	using J3Main.Modules.Fax;
 	using System.Web.Security;
 	using System.Security.Cryptography;
 	using DevExpress.Xpf.Bars;

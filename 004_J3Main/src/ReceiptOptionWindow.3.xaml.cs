@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using J3Main.DbObject;
 using MjLib;
-using J3Main.Bill;
 using MjWpfForms;
 using MjWpfControls;
 using Microsoft.Win32;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using J3Main.const_define;
 using J3Main.Properties;
 using MjLib;
 using MjLib.int_define;

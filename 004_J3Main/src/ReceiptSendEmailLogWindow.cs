@@ -17,13 +17,10 @@ using MjWpfControls;
 using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
-using J3Main.Reports;
 using J3Main.Properties;
 using J3Main.Modules;
 using Microsoft.Win32;
 using OpenNETCF.Desktop.Communication;
-using J3Main.Dlg;
-using J3Main.Dev_TALNOVO;
 
 
 namespace J3Main

@@ -10,8 +10,6 @@ using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 
 using MjLib;
-using MjDatabase;
-using MjApp;
 using MjWpfControls;
 
 using J3Main.DbObject;

@@ -13,9 +13,7 @@ using MjWpfForms;
 using J3Main.Modules;
 using J3Main.UserControls;
 using J3Main.DbObject;
-using J3Main.Forms;
 using J3Main.BaseClasses;
-using J3Main.Lib;
 using DevExpress.Data;
 using DevExpress.Xpf.Grid;
 

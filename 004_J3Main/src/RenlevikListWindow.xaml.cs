@@ -1,5 +1,4 @@
 using J3Main.BaseClasses;
-using J3Main.Commons;
 using MjLib;
 using System;
 using System.Collections.Generic;

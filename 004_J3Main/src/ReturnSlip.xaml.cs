@@ -8,7 +8,6 @@ using DevExpress.Xpf.Core;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using J3Main.Codes;
 using J3Main.DbObject;
 
 namespace J3Main

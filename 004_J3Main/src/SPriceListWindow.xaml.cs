@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows;
 
-using J3Main.Forms;
 using J3Main.Properties;
 
 using MjLib;

@@ -11,7 +11,6 @@ using MjWpfForms;
 using MjWpfForms.Logic;
 
 using MjWpfForms.Excel;
-using J3Main.Logics;
 
 namespace J3Main
 {

@@ -9,12 +9,7 @@ using MjLib;
 using DevExpress.Xpf.Printing;
 using J3Main.DbObject;
 using MjWpfControls;
-using MjWpfReport.Sale;
-using J3Main.Popup;
 using System.Net.Mail;
-using Vincular.WCF.API.Base;
-using Vincular.WCF.API.Helper;
-using Vincular.WCF.API.Utility;
 using static Vincular.WCF.API.Base.ApiResult;
 using NAudio.Wave;
 
@@ -30,7 +25,6 @@ using System.Net.Http;
 using DevExpress.Utils.DocumentView;
 using Excel = Microsoft.Office.Interop.Excel;
 using DevExpress.Pdf.Native;
-using Toast;
 using MjLib.Email;
 
 namespace J3Main

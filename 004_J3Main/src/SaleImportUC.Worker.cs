@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 
-using MjControls;
 using MjLib;
 using MjLib.ExcelUtils;
 using opennetcf = OpenNETCF.Desktop.Communication;

@@ -15,18 +15,12 @@ using MjWpfControls;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.Native;
 using DevExpress.Xpf.Docking.Base;
-using J3Main.Models;
 using J3Main.Modules;
 using J3Main.UserControls;
 
 using J3Main.DbObject;
-using J3Main.DbObject.ConfigTables;
-using J3Main.DbObject.OrgTables;
 
-using J3Main.Windows;
 
-using J3Main.DbObject.ViewTables;
-using J3Main.DbObject.SalesTables;
 
 namespace J3Main
 {

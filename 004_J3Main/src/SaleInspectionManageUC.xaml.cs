@@ -14,7 +14,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.Dialogs;
 using J3Main.Modules;
 using MjLib;
 using MjLib.DB;

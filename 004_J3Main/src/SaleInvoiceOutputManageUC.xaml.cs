@@ -14,7 +14,6 @@ using MjWpfForms;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.PopupWindows;
 using J3Main.Properties;
 using J3Main.UserControls;
 #endregion

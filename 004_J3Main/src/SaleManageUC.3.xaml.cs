@@ -15,8 +15,6 @@ using Newtonsoft.Json;
 namespace J3Main
 {
     using FluentFTP;
-    using J3Main.UserControls.AdminPopups;
-    using J3Main.UserControls.SalePopups;
     using Newtonsoft.Json.Linq;
     using ExtensionMethods = MjLib.ExtensionMethods;
 

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Data;
 using DevExpress.Xpf.Grid;
 using MjWpfForms;
-using RestextCore;
 using J3Main.DbObject;
 using J3Main.Modules;
 

@@ -10,7 +10,6 @@ using J3Main.DbObject;
 using J3Main.UserControls;
 using J3Main.Modules;
 using System.Windows.Controls.Primitives;
-using J3Main.EcommerceOrder;
 
 namespace J3Main
 {

@@ -7,8 +7,6 @@ using System.Diagnostics;
 using MjLib;
 using System.Data;
 using DevExpress.Xpf.Grid;
-using J3Main.escpos;
-using J3Main.escpos.command;
 using System.Drawing.Imaging;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -10,11 +10,8 @@ using MjWpfControls;
 using MjWpfForms;
 using J3Main.Modules;
 using J3Main.DbObject;
-using J3Main.Queries;
-using J3Main.WorkUtil;
 using J3Main.BaseClasses;
 using J3Main.Properties;
-using J3_WMS.CommonClientClasses;
 using DevExpress.Xpf.Grid;
 
 namespace J3Main

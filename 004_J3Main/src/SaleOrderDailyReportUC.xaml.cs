@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using J3Main.DbObject;
-using J3Main.Reports;
-using J3Main.Reports.Templates;
 using J3Main.Modules;
 using MjLib;
 using MjWpfForms;

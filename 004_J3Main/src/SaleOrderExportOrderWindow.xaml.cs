@@ -14,10 +14,8 @@ using MjWpfControls;
 
 using J3Main.Properties;
 using J3Main.DbObject;
-using J3Main.viewModel;
 using J3Main.Modules;
 using J3Main.BaseClasses;
-using J3Main.WinUtil;
 
 namespace J3Main
 {

@@ -14,7 +14,6 @@ namespace J3Main
     using MjLib;
     using MjWpfControls;
 
-    using J3Main.Model;
     using J3Main;
 
     using MjWpfForms;

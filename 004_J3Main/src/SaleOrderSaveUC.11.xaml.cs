@@ -14,7 +14,6 @@ using MjWpfForms;
 using MjWpfControls;
 using MjWpfControls.Win;
 using DevExpress.Xpf.Grid;
-using J3Main.Controller;
 using J3Main.DbObject;
 using System.ComponentModel.Design;
 using System.Windows.Forms;

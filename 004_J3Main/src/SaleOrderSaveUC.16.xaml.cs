@@ -18,12 +18,6 @@ using DevExpress.Xpf.Printing;
 using J3Main.UserControls;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.BaseForms.EstimateSave;
-using J3Main.SuperMall_BizTalk;
-using J3Main.BaseForms.SaleSave;
-using J3Main.BaseForms.SubPopupUC;
-using J3Main.BaseClasses.BizTalk4_2;
-using J3Main.BaseClasses.PurchaseModule.ShoppingPurchase;
 
 
 namespace J3Main

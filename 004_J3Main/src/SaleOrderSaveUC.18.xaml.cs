@@ -18,7 +18,6 @@ using J3Main;
 using J3Main.BaseClasses;
 using J3Main.BaseClasses.Report;
 using J3Main.DbObject;
-using J3Main.DialogForms;
 using J3Main.UserControls;
 using MjLib;
 using MjWpfControls;

@@ -8,7 +8,6 @@ using J3Main.BaseClasses.Report;
 using MjWpfForms;
 using MjWpfForms.PhpBridge;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.IbkPrint;
 using J3Main.UserControls;
 using DevExpress.XtraScheduler;
 using System.Windows.Controls;

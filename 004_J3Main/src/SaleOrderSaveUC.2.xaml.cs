@@ -11,8 +11,6 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting;
 using ICSharpCode.SharpZipLib.Zip;
-using J3Main.ADO;
-using J3Main.AWBBM_J3WEB_NewOrder;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;

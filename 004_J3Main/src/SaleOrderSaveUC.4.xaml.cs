@@ -36,8 +36,6 @@ using BCrypt.Net;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Grid.LookUp;
 using DevExpress.Xpf.Core.DataSources;
-using J3Main.Sites;
-using MjWpfApp;
 using DevExpress.XtraPrinting.Native;
 using DevExpress.Xpf.Core;
 using Microsoft.CSharp.RuntimeBinder;

@@ -1,6 +1,5 @@
 using DevExpress.XtraPrinting;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.Form;
 using J3Main.Properties;
 using MjLib;
 using MjLib.DB;

@@ -11,16 +11,11 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using J3Main.BalChuJuModule;
 using J3Main.DbObject;
-using J3Main.DbObject.SaleModule;
 using J3Main.Modules;
-using J3Main.Reports;
-using J3Main.Report;
 using MjLib;
 using MjWpfForms;
 using MjWpfControls;
-using J3Main.Forms;
 using DevExpress.Utils;
 
 namespace J3Main

@@ -10,8 +10,6 @@ namespace J3Main
 	using DevExpress.Xpf.Editors;
 
 	using J3Main.DbObject;
-	using J3Main.DevExpressX;
-	using J3Main.Extensions;
 	using J3Main.Modules;
 	using MjLib;
 	

@@ -13,7 +13,6 @@ using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 using J3Main.Properties;
-using J3Main.Dialogs;
 using ICSharpCode.SharpZipLib.Zip;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraReports.UI;

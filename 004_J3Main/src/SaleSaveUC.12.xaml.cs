@@ -13,7 +13,6 @@ using DevExpress.Xpf.Grid;
 
 using MjLib.DB;
 using J3Main.DbObject;
-using J3Main.DialogForm;
 using J3Main.UserControls;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

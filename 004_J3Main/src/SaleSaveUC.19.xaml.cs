@@ -5,15 +5,7 @@ namespace J3Main
     using DevExpress.Xpf.Editors;
     using DevExpress.Xpf.Editors.Settings;
     using DevExpress.Xpf.Grid;
-    using J3Main.Classes.DataTransfers.DataHub;
-    using J3Main.Model;
-    using J3Main.Model.TaxBillIssue;
     using J3Main.Modules;
-    using J3Main.Reports;
-    using J3Main.Reports.Preview;
-    using J3Main.Services;
-    using J3Main.UI.DataHub;
-    using J3Main.UserControls.Sale;
     using MjLib.Utils;
     using MjWpfControls;
     using MjWpfForms;

@@ -22,7 +22,6 @@ using System.Net.Http.Headers;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using J3Main.OfferJson;
 
 namespace J3Main
 {

@@ -11,7 +11,6 @@ namespace J3Main
     using MjLib;
     using MjWpfControls;
     using MjWpfForms;
-    using J3Main.SaleSave;
     using J3Main.Modules;
     using J3Main.DbObject;
     using System.Windows.Media.Animation;

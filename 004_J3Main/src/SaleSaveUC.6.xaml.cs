@@ -12,7 +12,6 @@ using MjLib;
 using J3Main.Modules;
 using J3Main.DbObject;
 using Application = System.Windows.Application;
-using J3Main.Extensions.DbStoredProcedures;
 using MjWpfForms;
 
 namespace J3Main

@@ -21,7 +21,6 @@ using System.Windows.Threading;
 
 namespace J3Main
 {
-    using MjFormTemplate;
     #region class SaleSaveUC => MdiChildCommon
 
     /// <summary>

@@ -5,13 +5,7 @@ using MjWpfControls;
 using MjWpfForms;
 using Newtonsoft.Json;
 using J3Main.DbObject;
-using J3Main.etc;
-using J3Main.libac;
-using J3Main.ModGps;
 using J3Main.UserControls;
-using J3Main.DbObject.FilterValue;
-using J3Main.ModSerialOrBarcode;
-using J3Main.WindowList;
 using System;
 using System.Data;
 using System.Collections.Generic;
@@ -22,17 +16,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using DevExpress.Printing.Core;
-using J3Main.CommModule.MaiSSo;
-using J3Main.DbObject.OnlineMall;
 using J3Main.SerialAndDate;
-using J3Main.ModPoorNaraHTS.GPKI;
-using J3Main.CommModule.KisPosAgentLib;
-using J3Main.ModPoorNaraHTS;
-using J3Main.TaxModule;
-using J3Main.WindowList.EtcWindow;
-using J3Main.ModRelayServer.TaxInvoice;
-using J3Main.WindowList.StartWindow;
-using J3Main.HomeTax_Simple;
 
 ///<summary>
 ///매출/매입전표 입력 사용자 컨트롤

@@ -4,8 +4,6 @@ using DevExpress.Xpf.Printing;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.UserControls;
-using J3Main.ViewModels;
-using J3Main.Views;
 using MjLib;
 using MjLib.DB;
 using Newtonsoft.Json;

@@ -22,7 +22,6 @@ using ZXing;
 using ZXing.Common;
 using System.Drawing.Printing;
 using NAudio.Wave;
-using J3Main.Forms.MdiTab;
 using System.Windows.Interop;
 
 namespace J3Main

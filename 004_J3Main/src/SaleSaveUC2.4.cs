@@ -18,7 +18,6 @@ namespace J3Main {
     using DevExpress.XtraPrinting;
     using System.Data;
     using MjLib.DB;
-    using Animation;
     using System.Linq;
     using MjWpfForms.ZipCode;
     using J3Main.UserControls;

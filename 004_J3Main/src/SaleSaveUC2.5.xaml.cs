@@ -1,5 +1,4 @@
 using J3Main.DbObject;
-using J3Main.Forms;
 using J3Main.Modules;
 using J3Main.Properties;
 using J3Main.UserControls;

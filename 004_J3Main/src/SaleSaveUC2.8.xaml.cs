@@ -29,7 +29,6 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.HitInfo;
 using DevExpress.Xpf.Docking.Base;
 using System.Windows.Threading;
-using J3Main.Common;
 using System.Printing;
 using System.Security.Policy;
 using System.Windows.Media.Effects;

@@ -10,8 +10,6 @@ using MjLib;
 using J3Main.DbObject;
 using MjWpfForms;
 using MjWpfControls;
-using J3Main.StaticMemberOrGlobal;
-using J3Main.DbObject.SqlParamCommand;
 
 using DevExpress.Xpf.Scheduler;
 using DevExpress.Mvvm.Native;
@@ -27,8 +25,6 @@ using System.Reflection.Emit;
 using J3Main.UserControls;
 using AxLGUBASEOPENAPILib;
 using System.Web;
-using Common;
-using J3Main.OtherForm;
 using System.Text;
 using J3Main.Modules;
 using Newtonsoft.Json;
@@ -43,10 +39,7 @@ using static J3Main.SaleSaveUC2;
 using DevExpress.Xpf.Grid.Printing;
 using static J3Main.StorageLabelPrint;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using J3Main.Delphix.DLPAPI;
-using J3Main.Delphix.DLPAPI.Models;
 using MjLib.Util;
-using J3Main.Classes.Values.Mep;
 
 namespace J3Main
 {

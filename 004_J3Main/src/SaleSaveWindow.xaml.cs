@@ -11,7 +11,6 @@ using J3Main.Modules;
 using Newtonsoft.Json.Linq;
 using System.Windows.Documents;
 using J3Main.DbObject;
-using J3Main.HttpRequest;
 using System.Net.Http;
 using System.ComponentModel;
 using System.Speech.Synthesis;

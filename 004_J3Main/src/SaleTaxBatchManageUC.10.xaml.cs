@@ -10,12 +10,8 @@ using System.Printing;
 using MjLib;
 using MjWpfForms;
 using MjLib.Neo;
-using J3Main.Framework;
 using J3Main.DbObject;
-using J3Main.BillForm;
 using J3Main.Modules;
-using J3Main.ETaxClients;
-using I3Apprication;
 
 
 namespace J3Main

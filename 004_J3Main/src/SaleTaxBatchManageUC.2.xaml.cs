@@ -20,9 +20,7 @@ using DevExpress.Xpf.Printing;
 using FluentFTP;
 
 using J3Main.Modules;
-using J3Main.Interface;
 using J3Main.DbObject;
-using J3Main.Controls;
 
 using PdfSharp;
 using PdfSharp.Drawing;

@@ -1,8 +1,6 @@
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
-using J3Main.Classes;
 using J3Main.DbObject;
-using J3Main.Reports;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using J3Main.Reports;
 using MjWpfControls;
 using MouseButton = System.Windows.Input.MouseButton;
 using MjLib;

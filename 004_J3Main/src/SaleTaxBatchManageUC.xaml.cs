@@ -14,7 +14,6 @@ using MjLib;
 using System.Security.Cryptography;
 using OpenNETCF.Desktop.Communication;
 using ICSharpCode.SharpZipLib.Zip;
-using J3Main.Modals;
 using DevExpress.Xpf.Editors.Settings;
 using J3Main.DbObject;
 using System.Speech.Synthesis;
@@ -23,8 +22,6 @@ using System.Net.Mail;
 using WpfAnimatedGif;
 using System.Web;
 using J3Main.BaseClasses;
-using J3Main.Config;
-using J3Main.Net;
 using Label = System.Windows.Controls.Label;
 using MjLib.Net;
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using J3Main.Classes;
 using J3Main.Modules;
 using MjLib;
 using MjWpfControls;

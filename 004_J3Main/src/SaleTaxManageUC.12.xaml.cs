@@ -15,9 +15,6 @@ using MjWpfForms;
 using MjLib.Threading;
 
 using J3Main.DbObject;
-using J3Main.FuncLib;
-using J3Main.BizObject;
-using J3Main.BasicUC;
 
 using DevExpress.Xpf.Grid;
 using DevExpress.Utils;

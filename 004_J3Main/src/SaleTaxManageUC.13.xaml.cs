@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Printing;
-using J3Main.ClassFunc;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using MjLib;
 using MjWpfForms;
 using System.ComponentModel;
-using J3Main.Win;
 using J3Main.DbObject;
 using System.Data;
 using DevExpress.Xpf.Grid;

@@ -4,11 +4,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using MjControls;
 using MjLib;
 using MjWpfForms;
-using MjControls.Report;
-using J3Main.Forms;
 using J3Main.DbObject;
 
 using DevExpress.Xpf.Grid;

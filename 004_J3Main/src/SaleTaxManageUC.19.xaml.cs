@@ -6,18 +6,13 @@ using System.Speech.Synthesis;
 using NAudio.Wave;
 using DevExpress.Xpf.Grid;
 using System.Diagnostics;
-using J3Main.Classes;
 using System.Security.Principal;
-using J3Main.Forms.Etax;
 using System.Reflection.Emit;
-using J3Main.Forms.Account;
 
-using J3Main.Forms.Product;
 using MjWpfForms;
 using MjWpfControls;
 
 using System.Security.Cryptography;
-using J3Main.Forms;
 using System.Net.Http;
 
 namespace J3Main {

@@ -15,15 +15,12 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using J3Main.Database.Kistax;
 using J3Main.DbObject;
-using J3Main.DbObject.DataSetTableAdapters;
 using J3Main.Modules;
 using J3Main.UserControls;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms.Email;
-using Processes;
 
 namespace J3Main
 {

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
-using J3Main.Controls;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;

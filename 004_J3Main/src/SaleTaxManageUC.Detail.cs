@@ -10,13 +10,7 @@ using DevExpress.XtraPrinting;
 using DevExpress.XtraPrinting.Preview;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
-using J3Main.Report.MediSaleTaxBill;
-using J3Main.Report.Delivery;
 using System.Windows.Interop;
-using J3Main.Report.MediSaleTaxBillNew;
-using J3Main.Popup;
-using J3Main.PopUp;
-using J3Main.common;
 using MjWpfControls.WpfSoundPlayer;
 
 namespace J3Main

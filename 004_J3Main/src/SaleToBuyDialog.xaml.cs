@@ -13,7 +13,6 @@ using System.Windows.Documents;
 using J3Main;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.PopupDialog;
 
 
 namespace J3Main

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using J3Main.UserControls;
-using KS.Kiosk;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.DB;

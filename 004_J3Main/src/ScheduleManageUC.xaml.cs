@@ -17,7 +17,6 @@ using J3Main.BaseClasses.Report;
 using J3Main.Properties;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.Printing;
 using DevExpress.Xpf.Scheduler.Internal;
 using DevExpress.XtraScheduler.Reporting;
 using DevExpress.Xpf.Scheduler.Reporting;

@@ -14,7 +14,6 @@ using MjWpfForms;  //nWpfMessageBox, nWpfFileDialog
 using J3Main.Modules;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
-using J3Main.Classes;
 
 namespace J3Main
 {

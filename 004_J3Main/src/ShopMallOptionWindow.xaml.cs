@@ -15,7 +15,6 @@ using DevExpress.Xpf.Editors;
 
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Windows;
 
 
 namespace J3Main

@@ -5,10 +5,7 @@ using System.Windows.Controls;
 
 using MjLib;
 using J3Main.Modules;
-using DB;
-using J3Main.MjCommon;
 using DevExpress.Xpf.Editors.Settings;
-using J3Main.MesBiz;
 
 namespace J3Main
 {

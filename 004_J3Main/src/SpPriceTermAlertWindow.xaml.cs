@@ -12,7 +12,6 @@ using MjLib;
 using MjWpfControls;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.Dialogs;
 using Microsoft.Win32;
 using MjWpfForms;
 using J3Main.DbObject;

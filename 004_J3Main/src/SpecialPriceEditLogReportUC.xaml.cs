@@ -8,7 +8,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using MjWpfControls;
 using J3Main.UserControls;
-using J3Main.UserControls.Product;
 using MjLib;
 using MjWpfForms;
 using J3Main.BaseClasses;

@@ -26,7 +26,6 @@ using J3Main;
 using J3Main.DbObject;
 using J3Main.Properties;
 using J3Main.UserControls;
-using J3Main.Modules.ExternalReservByJobCls;
 #endregion
 
 namespace J3Main

@@ -20,8 +20,6 @@ using MjWpfControls;
 using J3Main.Modules;
 using J3Main.DbObject;
 using J3Main.UserControls;
-using J3Main.Base;
-using J3Main.Devs_lanvarex;
 
 using J3Main.Properties;
 using DevExpress.Xpf.Grid;

@@ -9,7 +9,6 @@ using MjLib;
 using DevExpress.Xpf.Grid;
 
 using System.ComponentModel;
-using J3Main.DbAccess;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.UserControls;

@@ -12,13 +12,11 @@ using J3Main.Modules;
 using DevExpress.Data.Filtering;
 using System.Windows;
 using System.Data.Common;
-using J3Main.StockEdit;
 using MjWpfControls;
 using MjWpfForms;
 using System.Drawing;
 using DevExpress.Xpf.Grid;
 using MjLib.DB;
-using J3Main.Interface;
 using System.Linq;
 
 namespace J3Main

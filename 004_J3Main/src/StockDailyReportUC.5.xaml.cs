@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using J3Main.Interfaces.YeoSung;
 using System.Windows.Media;
 using DevExpress.Data;
 using DevExpress.Data.Filtering;
@@ -13,22 +12,13 @@ using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.NavBar.Helpers;
-using J3Main.Datas;
-using J3Main.Datas.Classes;
-using J3Main.Models;
 using J3Main.Modules;
 using MessageBox = System.Windows.MessageBox;
 using TextBox = System.Windows.Controls.TextBox;
 using System.Windows.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Diagnostics.Eventing.Reader;
-using J3Main.Datas.Simple;
-using J3Main.Modules.DataGridUtil;
 using Environment = System.Environment;
-using J3Main.Datas.Plu;
-using J3Main.ViewModels.Models;
-using J3Main.Views.SmallForms;
-using J3Main.Views.Orders;
 
 namespace J3Main
 {

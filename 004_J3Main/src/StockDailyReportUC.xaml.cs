@@ -4,8 +4,6 @@ using System.Printing;
 using System.Windows;
 using System.Windows.Controls;
 
-using NetDB;
-using NetLib;
 using J3Main.Modules;
 using MjWpfControls;
 using J3Main.UserControls;

@@ -12,13 +12,11 @@ using System.Windows.Controls.Primitives;
 using MjLib;
 using MjLib.DB;
 using MjWpfForms.Images;
-using J3Main.OceanDate;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Media.Animation;
 using DevExpress.Xpf.Grid.TableViewExporter;
-using J3Main.Reports;
 using DevExpress.Mvvm.POCO;
 using MjWpfForms.ZipCode;
 

@@ -10,7 +10,6 @@ using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.Login.Classes;
 using MjLib;
 using J3Main.SerialAndDate;
 using J3Main.Stockrasing;

@@ -14,14 +14,11 @@ using DevExpress.XtraPrinting;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Printing;
 using MjLib;
 using J3Main.Properties;
 using DevExpress.Xpf.Docking.VisualElements;
 using DevExpress.XtraPrinting.Native.LayoutAdjuster;
 using DevExpress.XtraPrinting.Export;
-using J3Main.USales;
-using J3Main.Controls;
 
 namespace J3Main
 {

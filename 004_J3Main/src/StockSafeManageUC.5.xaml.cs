@@ -17,7 +17,6 @@ using J3Main.DbObject;
 using DevExpress.Xpf.Core;
 using MjWpfForms;
 using J3Main.Modules;
-using J3Main.Classes;
 
 #endregion
 

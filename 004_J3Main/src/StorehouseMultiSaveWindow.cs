@@ -1,8 +1,6 @@
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
-using J3Main.BaseClasses.Base;
 using J3Main.DbObject;
-using J3Main.Managers;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;

@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting.Drawing;
 using J3Main;
-using J3Main.Report;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.DB;

@@ -8,7 +8,6 @@ using MjWpfControls;
 using Res = J3Main.Properties.Resources;
 using J3Main.Modules;
 using J3Main.DbObject;
-using J3Main.Dialogs;
 using MjWpfForms;
 
 

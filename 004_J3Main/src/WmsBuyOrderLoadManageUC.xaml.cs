@@ -11,7 +11,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Grid;
 
 using J3Main.Modules;
-using J3Main.Modules.Config;
 using J3Main.UserControls;
 using J3Main.DbObject;
 

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
-using J3BT;
 using J3Main.Modules;
 using System;
 using System.Collections.Generic;

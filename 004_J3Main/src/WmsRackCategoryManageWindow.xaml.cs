@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
 using J3Main.Modules;
-using MjDataBase;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

@@ -11,7 +11,6 @@ using DevExpress.XtraReports.UI;
 using ICSharpCode.SharpZipLib.Zip;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.Forms.Dialogs;
 using J3Main.Modules;
 using J3Main.Properties;
 using J3Main.UserControls;

@@ -19,10 +19,8 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using J3Main.Util;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Win;
 using J3Main.BaseClasses.Report;
 using J3Main.Properties;
 

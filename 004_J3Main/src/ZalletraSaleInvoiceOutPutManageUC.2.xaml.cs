@@ -7,8 +7,6 @@ using System.Windows.Input;
 using MjWpfForms;
 using MjWpfControls;
 using MjLib;
-using MjDB;
-using J3Main.Classes;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using System.Data.Odbc;

@@ -1,8 +1,5 @@
 using DevExpress.Xpf.Printing;
-using J3Main.CommonUidlg;
 using J3Main.DbObject;
-using J3Main.Helper;
-using J3Main.Printer;
 using J3Main.Properties;
 using MjLib;
 using MjLib.DB;

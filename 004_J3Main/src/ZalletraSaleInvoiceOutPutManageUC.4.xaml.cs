@@ -9,8 +9,6 @@ using System.Windows.Documents;
 
 using J3Main.Modules;
 using J3Main.BaseClasses;
-using J3Main.BaseControl;
-using J3Main.Common;
 using J3Main.DbObject;
 
 
@@ -18,7 +16,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 
 using System.Reflection.Emit;
-using Ralrarex.KisPos;
 
 using MjLib;
 using MjWpfForms;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Data;
 
 using J3Main.BaseClasses;
-using J3Main.Behaviors;
 using J3Main.Modules;
 
 

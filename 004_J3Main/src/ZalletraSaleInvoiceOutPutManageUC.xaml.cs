@@ -8,7 +8,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Printing;
 using System.Windows.Controls;
 
-using MjMsSqlDB;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms.ZipCode;

@@ -1,6 +1,5 @@
 using MjLib.Converter;
 using MjWpfControls;
-using J3Main.UserControl;
 using System;
 using System.Collections.Generic;
 using System.Data;

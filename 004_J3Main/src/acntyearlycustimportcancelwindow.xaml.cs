@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using MjLib;
 using MjWpfForms;
-using J3Main.Actions;
 using J3Main.Modules;
 using J3Main.DbObject;
 using DevExpress.Xpf.Editors;

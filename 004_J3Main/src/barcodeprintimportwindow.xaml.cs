@@ -9,8 +9,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using J3Main.Eldenix;
-using J3Main.Function._Modules.Common;
 using MjLib;
 using MjLib.DB;
 using MjWpfForms;

@@ -13,7 +13,6 @@ using System.Threading;
 using System.Diagnostics;
 using MjLib;
 using MjWpfForms;
-using J3Main.DbModules;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
 using MjWpfControls;

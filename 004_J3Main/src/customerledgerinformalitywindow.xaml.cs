@@ -12,7 +12,6 @@ using MjWpfForms;
 using System.Linq;
 using System.Text;
 using System.IO;
-using J3Main.Modules.CIDManager;
 using J3Main.DbObject;
 
 namespace J3Main

@@ -21,7 +21,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using System.Data.SqlClient;
 
-using J3Main.ChartForms;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;

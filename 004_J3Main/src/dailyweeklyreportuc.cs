@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DcsObject;
 using J3Main.DbObject;
 using MjWpfControls;
 using System.Data;

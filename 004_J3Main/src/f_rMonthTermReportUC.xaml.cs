@@ -18,8 +18,6 @@ using MjWpfControls;
 
 using J3Main.UserControls;
 using J3Main.Modules;
-using J3Main.Windows;
-using J3Main.Forms;
 using J3Main.DbObject;
 
 namespace J3Main

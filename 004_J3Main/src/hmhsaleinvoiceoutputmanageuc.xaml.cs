@@ -18,7 +18,6 @@ using System.Drawing.Printing;
 using System.Data.OleDb;
 using OpenNETCF.Desktop.Communication;
 using System.Net.NetworkInformation;
-using J3Main.BaseClasses.Interface002;
 using System.Windows.Resources;
 
 namespace J3Main

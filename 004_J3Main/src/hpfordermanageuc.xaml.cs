@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using J3Main.Dialogs;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;

@@ -10,7 +10,6 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
-using J3Main.DbUserObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;

@@ -13,7 +13,6 @@ using J3Main;
 using System.Diagnostics;
 using System.Windows.Input;
 using J3Main.Modules;
-using J3Main.ViewModels;
 
 namespace J3Main
 {

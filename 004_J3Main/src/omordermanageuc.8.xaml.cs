@@ -16,11 +16,8 @@ using MjWpfForms;
 using MjWpfForms.Popup;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
-using J3Main.BaseObject;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.DbObject.Tax;
-using J3Main.ModuleFunc;
 
 namespace J3Main {
 	public partial class OMOrderManageUC : J3Main.MdiChildCommon {

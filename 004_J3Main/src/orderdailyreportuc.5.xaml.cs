@@ -5,16 +5,13 @@ using System.Linq;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using System.Windows.Input;
-using J3Main.UserControls.UCForm;
 using J3Main.DbObject;
 using J3Main.UserControls;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using J3Main.Modules;
-using J3Main.Forms;
 using DevExpress.Xpf.Printing;
 using MjWpfControls;
 using MjLib;
-using J3Main.Log;
 
 namespace J3Main
 {

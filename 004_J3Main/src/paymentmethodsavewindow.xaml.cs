@@ -23,14 +23,10 @@ using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Scheduler;
 using DevExpress.Xpf.Grid.HitInfo;
 using MjWpfForms;
-using Sevit.Calendar;
 using Newtonsoft.Json.Linq;
 using J3Main;
-using J3Main.Models;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Libraries;
-using J3Main.Models.Repositories;
 
 
 

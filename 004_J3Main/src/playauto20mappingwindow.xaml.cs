@@ -6,7 +6,6 @@ using System.Data;
 using MjLib;
 using MjWpfControls;
 using J3Main.BaseClasses;
-using J3Main.DbObject.ProductTable;
 using System.Linq;
 using J3Main.DbObject;
 using DevExpress.Xpf.Grid;

@@ -18,13 +18,8 @@ using MjLib.DB;
 
 using MjWpfControls;
 using J3Main.DbObject;
-using J3Main.DbObject.serial;
 
-using nsGaonAPI_Class;
 using MjWpfForms;
-using J3Main.Custom;
-using J3Main.Dialog;
-using J3Main.nsPlayAuto2;
 namespace J3Main
 {
     /// <summary>

@@ -18,7 +18,6 @@ using System.Windows.Controls.Primitives;
 using MjWpfForms;
 using System.ComponentModel;
 using System.Windows.Interop;
-using J3Main.Forms;
 using J3Main.BaseClasses;
 
 namespace J3Main {

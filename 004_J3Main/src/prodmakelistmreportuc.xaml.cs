@@ -19,7 +19,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.DocumentViewer;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.ShareWindow;
 
 namespace J3Main {
   /// <summary>

@@ -19,8 +19,6 @@ using MjWpfForms;
 
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Dialog;
-using J3Main.Report.Dalvazo;
 
 using DevExpress.Data;
 using DevExpress.Xpf.Grid;

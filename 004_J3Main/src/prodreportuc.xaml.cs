@@ -4,7 +4,6 @@ using J3Main.BaseClasses.Report;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.UserControls;
-using J3Main.Utils;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

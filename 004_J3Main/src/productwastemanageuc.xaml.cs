@@ -10,9 +10,7 @@ using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 
-using J3Main.Annotations;
 using J3Main.DbObject;
-using J3Main.Empty;
 using J3Main.Modules;
 using J3Main.UserControls;
 

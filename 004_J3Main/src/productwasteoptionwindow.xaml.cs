@@ -18,16 +18,11 @@ using System.Reflection.Emit;
 using System.Windows.Media.Animation;
 using MjWpfControls;
 using J3Main.Properties;
-using J3Main.Dialogs;
 using J3Main.BaseClasses;
 using J3Main.Modules;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Services;
-using J3Main.Models;
 using J3Main.DbObject;
-using J3Main.Models.DataModel;
-using J3Main.Libraries;
-using J3Main.Models.Repositories;
 using System.ComponentModel.Design.Serialization;
 using System.Collections.Generic;
 

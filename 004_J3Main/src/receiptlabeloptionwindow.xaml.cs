@@ -20,11 +20,7 @@ using MjWpfControls;
 using J3Main.Properties;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.Models;
 using J3Main.DbObject;
-using J3Main.Models.DataModel;
-using J3Main.Libraries;
-using J3Main.Models.Repositories;
 using System.Collections.Generic;
 
 

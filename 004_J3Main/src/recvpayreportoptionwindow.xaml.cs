@@ -5,8 +5,6 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfForms;
 using J3Main.Modules;
-using J3Main.Modules.PlaySound;
-using J3Main.Modules.NoneUI;
 using J3Main.BaseClasses;
 
 namespace J3Main

@@ -13,7 +13,6 @@ using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
 using J3Main.Modules;
-using J3Main.Modules.UIPopUp;
 using J3Main.Properties;
 using J3Main.UserControls;
 using MjLib;

@@ -10,7 +10,6 @@ using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 
-using J3Main.ApiClasses;
 
 using DevExpress;
 using DevExpress.Xpf.Charts;

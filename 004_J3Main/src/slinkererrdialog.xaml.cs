@@ -7,7 +7,6 @@ using DevExpress.Xpf.Core;
 using MjLib;
 using MjWpfControls;
 using J3Main.Modules;
-using J3Main.Modules.PlaySound;
 
 namespace J3Main
 {

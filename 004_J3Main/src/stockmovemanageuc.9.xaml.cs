@@ -21,7 +21,6 @@ using J3Main.DbObject;
 using J3Main.Properties;
 using MjWpfControls;
 using MjWpfForms;
-using J3Main.Reports.Common;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using System.Windows.Controls.Primitives;

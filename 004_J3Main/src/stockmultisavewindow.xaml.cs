@@ -11,17 +11,8 @@ using static J3Main.PublicVar;
 using PV = J3Main.PublicVar.Order;
 
 using J3Main.DbObject;
-using J3Main.DbObject.Common;
-using J3Main.DbObject.SrisUpload;
-using J3Main.DbObject.Util;
 
-using J3Main.Models.MaterialMaster;
-using J3Main.Models.StockInOut;
-using J3Main.Models.Order;
-using J3Main.Models.Product;
 using J3Main.Modules;
-using J3Main.Modules.Settings;
-using J3Main.Modules.OrderUtil;
 
 using GMod = J3Main.Modules.GeneralModule;
 using L1Mod = J3Main.Modules.Log1Module;

@@ -9,9 +9,6 @@ using MjWpfControls;
 using MjWpfControls.MjDataGrid;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.Manager.DataExport;
-using J3Main.Manager.DataImport;
-using J3Main.Manager.Terminal;
 using J3Main.Properties;
 using DevExpress.Xpf.LayoutControl;
 

@@ -37,7 +37,6 @@ using J3Main.Modules;
 
 using J3Main.UserControls;
 
-using J3Main.Windows;
 
 using MjLib;
 

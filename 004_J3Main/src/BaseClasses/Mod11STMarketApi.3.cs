@@ -17,7 +17,6 @@ using System.Web.Script.Serialization;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
-using J3Poss.BaseClasses;
 
 namespace J3Main.BaseClasses
 {

@@ -1,4 +1,3 @@
-using J3Main.BaseClasses.Brinelix.Formatter;
 using System;
 using System.Linq;
 using System.Text;
@@ -15,7 +14,6 @@ using MjLib;
 using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Properties;
-using J3Main.BaseClasses.Brinelix;
 
 namespace J3Main.BaseClasses
 {

@@ -22,12 +22,9 @@ using System.Windows.Markup;
 using static System.Net.Mime.MediaTypeNames;
 using System.Resources;
 using System.Web;
-using J3Main.Windows;
 using J3Main.BaseClasses.Report;
 using Application = MjLib.GVar;
-using J3Main.UserMessage;
 using System.Windows.Shapes;
-using J3Main.Services;
 
 namespace J3Main.BaseClasses {
     /// <summary>

@@ -11,7 +11,6 @@ using System.Threading;
 
 using MjLib;
 using MjLib.DB;
-using WPFLib.WP;
 using MjWpfForms.PhpBridge;
 using J3Main.Forms.P3.생산란1;
 using J3Main.Modules;
@@ -20,7 +19,6 @@ using MjWpfForms.ZipCode;
 using System.Xml;
 using DevExpress.XtraEditors;
 using DevExpress.Xpf.Grid;
-using J3Main.Forms.BaseInfoMenu;
 
 namespace J3Main.BaseClasses
 {

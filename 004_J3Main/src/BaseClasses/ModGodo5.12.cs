@@ -2,7 +2,6 @@ using DevExpress.Xpf.Printing.Native;
 
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses.Report;
-using J3Main.BaseClasses.Widgets;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
@@ -19,7 +18,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Web.Hosting;
 using System.Windows.Controls;
-using J3Main.BaseClasses.Dialog;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 using System.Text.RegularExpressions;

@@ -1,6 +1,5 @@
 using FluentFTP;
 using J3Main;
-using J3Main.Models;
 using MjLib;
 using OpenNETCF.Net.Ftp;
 using System;

@@ -5,7 +5,6 @@ using MjLib;
 using Newtonsoft.Json;
 using System.Windows.Documents;
 using System.Net.Http;
-using J3Main.MemberFind;
 using System.Windows;
 
 namespace J3Main.BaseClasses

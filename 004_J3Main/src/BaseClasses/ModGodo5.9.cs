@@ -6,7 +6,6 @@ using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using J3Main.BaseClasses.Report.Sale;
 using J3Main.BaseClasses.Report;
 using J3Main.Properties;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Controls;
 using System.Threading;
 using MjLib.DB;
-using J3Main.DataSetJ3JegoTableAdapters;
 
 namespace J3Main.BaseClasses
 {

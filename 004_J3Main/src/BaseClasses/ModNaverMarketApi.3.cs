@@ -1,30 +1,4 @@
 using FluentFTP;
-using J3Main.BaseClasses.AWS_API;
-using J3Main.BaseClasses.Bootpay;
-using J3Main.Screens;
-using J3Main.Screens._replace;
-using J3Main.Screens.Estimate;
-using J3Main.Screens.Estimate.Item;
-using J3Main.Screens.NetworkOrder;
-using J3Main.Screens.NetworkOrder.EPos.Estimate;
-using J3Main.Screens.NetworkOrder.EPos.FoodShop;
-using J3Main.Screens.NetworkOrder.EPos.OnLineOrder;
-using J3Main.Screens.NetworkOrder.EPos.VanOrder;
-using J3Main.Screens.NetworkOrder.EPos.VanOrder.Database;
-using J3Main.Screens.NetworkOrder.EPos.VanOrder.Model;
-using J3Main.Screens.NetworkOrder.EPos.VanOrder.Model.LgHelloUnpyeon_CarReq;
-using J3Main.Screens.NetworkOrder.ItemView;
-using J3Main.Screens.Public;
-using J3Main.Screens.Public.Item;
-using J3Main.Screens.Public.Item.ItemView.Payment;
-using J3Main.Screens.Public.Popup;
-using J3Main.Screens.Public.Windows;
-using J3Main.Screens.Sell;
-using J3Main.Screens.Sell.Item;
-using J3Main.Screens.Stocks;
-using J3Main.Screens.User;
-using J3Main.Screens._replace.ItemView;
-using J3Main.Screens._replace.PrintItem.ItemPopup;
 using MjWpfControls;
 using MjWpfForms;
 using Newtonsoft.Json;
@@ -39,15 +13,8 @@ using System.Web.UI;
 using System.Windows;
 using System.Windows.Controls;
 using System.Diagnostics.Eventing.Reader;
-using J3Main.Screens.Public.Windows.PopUp_posNetwork;
 using System.Runtime;
-using J3Main.BaseClasses.Bootpay.Objects;
-using J3Main.Screens.Public.PopUp.Event_PopUp;
-using J3Main.Screens.Sell.Item.ItemView;
-using J3Main.Screens.Public.PopUp;
-using J3Main.Screens.Public.PopUp.Nabaer;
 using J3Main.Properties;
-using J3Main.Screens.Public.PopUp.ServiceKeyPopup;
 
 namespace J3Main.BaseClasses
 {

@@ -15,7 +15,6 @@ using MjWpfForms;
 using System.Windows.Resources;
 using MjLib.DB;
 using System.Net.Http.Headers;
-using J3Main.Forms;
 using DevExpress.Xpf.Printing;
 
 namespace J3Main.BaseClasses

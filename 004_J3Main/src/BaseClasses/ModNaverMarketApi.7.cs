@@ -9,13 +9,11 @@ using System.Windows;
 
 using MjLib;
 using MjLib.DB;
-using J3Main.Commons;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using DevExpress.Xpf.Grid;
 using System.Data;
-using J3Main.Popups;
 
 namespace J3Main.BaseClasses
 {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows;
-using J3Main.Forms;
 using MjLib;
 using MjLib.DB;
 using Newtonsoft.Json;

@@ -18,7 +18,6 @@ using System.Windows.Media.Animation;
 using System.Text.RegularExpressions;
 using J3Main.Properties;
 using System.Windows.Threading;
-using J3Main.Database;
 using System.Security.Cryptography.X509Certificates;
 using MjWpfControls;
 

@@ -10,7 +10,6 @@ using System.Windows.Xps.Packaging;
 using DevExpress.Xpf.Printing;
 using MjLib.DB;
 using System.Windows.Documents;
-using J3Main.Windows;
 
 namespace J3Main.BaseClasses
 {

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Text;
-using J3Main.Printer;
 using J3Main.Properties;
 using System.Security.Cryptography;
 using Oracle.ManagedDataAccess.Client;

@@ -11,9 +11,7 @@ using MjWpfForms;
 using MjWpfControls;
 using Oracle.ManagedDataAccess.Client;
 using MjLib.J3Class;
-using J3Main.J3.Sale;
 using J3Main.DbObject;
-using J3Main.PosHardware.Common;
 
 namespace J3Main.BaseClasses
 {

@@ -11,7 +11,6 @@ using DevExpress.Xpf.DocumentViewer;
 using DevExpress.Xpf.Core;
 using Microsoft.Win32;
 using System.Windows.Controls.Primitives;
-using J3Main.ViewModels;
 using Newtonsoft.Json;
 using PdfSharp.Pdf;
 using PdfSharp.Drawing;

@@ -10,10 +10,6 @@ using System.Windows.Xps;
 using System.Windows.Xps.Packaging;        
 using MjLib;
 using J3Main.Properties;
-using J3Main.BaseClasses.Win;
-using J3Main.MainBiz_Sub.Window;
-using J3Main.Domain;
-using J3Main.BaseClasses.BaseWindow;
 using MjLib.WPF;
 using System.Net.Sockets;
 

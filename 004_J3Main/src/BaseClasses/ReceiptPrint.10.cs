@@ -7,10 +7,7 @@ using System.Windows.Controls;
 using MjLib;
 using System.IO.Compression;
 using System.IO.Ports;
-using J3Main.WindowUnits;
 using System.Windows.Threading;
-using J3Main.NestModules;
-using J3Main.Custom.Mjc.SMS;
 using System.Windows.Xps.Packaging;
 
 namespace J3Main.BaseClasses

@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using System.Text;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.Printing;
-using J3Main.ByUcForms;
 
 namespace J3Main.BaseClasses
 {

@@ -5,9 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using MjLib;
 using MjLib.DB;
-using J3Main.Reports;
 using System.Data.SqlClient;
-using J3BarcodeAPI;
 using System.Drawing.Printing;
 using System.Drawing;
 using System.Printing;
@@ -21,7 +19,6 @@ using DevExpress.XtraPrinting;
 using MjWpfForms;
 using MjWpfControls;
 using MjWpfForms.ZipCode;
-using J3Main.KakaoAlimTalkAPI;
 
 namespace J3Main.BaseClasses
 {

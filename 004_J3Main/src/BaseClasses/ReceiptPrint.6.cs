@@ -7,7 +7,6 @@ using MjLib.Etc;
 using MjLib.File;
 using MjWpfForms.Etc;
 using MjWpfForms.Utils;
-using J3Main.PrintDesign;
 using MjWpfForms.Forms;
 using Binding = System.Windows.Data.Binding;
 using System.Linq;

@@ -8,8 +8,6 @@ namespace J3Main.BaseClasses
     using MjWpfForms;
     using MjWpfForms.select_serial_window;
     using Microsoft.Win32;
-    using Dorrorel.CsTraffic;
-    using Dorrorel.CsTraffic.LinkPriceApi;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

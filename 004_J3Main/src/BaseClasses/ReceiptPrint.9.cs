@@ -1,9 +1,4 @@
-using J3Main.BusinessLogic;
 using J3Main.DbObject;
-using J3Main.Dlg;
-using J3Main.Docking;
-using J3Main.EERP;
-using J3Main.Util;
 using MjWpfForms;
 using System;
 using System.Data;

@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Drawing.Imaging;
 using System.Data.SqlClient;
-using J3Main.CsCodes;
 using System.Security.Policy;
 using ZXing;
 

@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using System.Windows.Media;
 using DevExpress.XtraPrinting;
-using MjPos_Pylon.View_PosAgent;
 
 namespace J3Main.BaseClasses
 {

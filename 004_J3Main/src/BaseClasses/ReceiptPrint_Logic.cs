@@ -1,7 +1,3 @@
-using J3Main.BaseClasses.SmsSupport;
-using J3Main.Models;
-using J3Main.Views.Main_InOut.Inout.Dialog;
-using MagicLibrary.Forms;
 using MjLib;
 using MjLib.BaseEntities;
 using MjLib.UIProcess;

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using System.Windows;
 using MjLib.Util;
 using MjWpfControls;
-using J3Main.Commons;
-using J3Main.Controls.CommonControl;
 using MjLib;
 
 namespace J3Main.BaseClasses

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Docking.Base;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using MjLib;
-using J3Main.EventHandling;
 
 namespace J3Main.BaseClasses
 {

@@ -19,7 +19,6 @@ using MjLib;
 
 using FluentFTP;
 
-using J3Main.Forms;
 using System.IO;
 using MjLib.Email;
 using MjWpfForms;

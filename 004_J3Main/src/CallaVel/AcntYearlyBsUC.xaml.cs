@@ -9,7 +9,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
-using CallaVel.Modules;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

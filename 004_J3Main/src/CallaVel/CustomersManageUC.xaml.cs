@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using DevExpress.Xpf.Grid;
-using CallaVel.AppService;
 using CallaVel.DbObject;
-using CallaVel.Dialogs;
-using CallaVel.Modules;
-using CallaVel.UserControls;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

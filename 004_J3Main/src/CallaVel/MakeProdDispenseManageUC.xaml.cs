@@ -12,7 +12,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using CallaVel.BaseClasses;
 using CallaVel.DbObject;
-using CallaVel.Modules;
 
 namespace CallaVel
 {

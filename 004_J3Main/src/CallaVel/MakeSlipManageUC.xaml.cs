@@ -10,7 +10,6 @@ namespace CallaVel
   using DevExpress.XtraPrinting;
   using DevExpress.XtraReports.UI;
   using CallaVel.DbObject;
-  using CallaVel.Reports;
   using MjLib;
   using MjWpfControls;
   using MjWpfForms;

@@ -13,7 +13,6 @@ using System.Windows.Input;
 using MjWpfControls;
 using CallaVel.DbObject;
 using CallaVel.BaseClasses;
-using CallaVel.Modules;
 
 namespace CallaVel
 {

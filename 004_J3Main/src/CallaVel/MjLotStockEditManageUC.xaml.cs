@@ -11,11 +11,7 @@ using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
 using CallaVel.DbObject;
-using CallaVel.Modules;
-using CallaVel.UserControls;
-using CallaVel.FileReaderWriter;
 using System.Windows.Controls.Primitives;
-using CallaVel.Contents;
 
 namespace CallaVel
 {

@@ -3,7 +3,6 @@ namespace CallaVel {
     using System.Runtime.CompilerServices;
     using System;
     using System.Windows.Controls;
-    using MjClass;
     using System.Windows.Forms;
     using System.Windows;
     using System.Windows.Threading;

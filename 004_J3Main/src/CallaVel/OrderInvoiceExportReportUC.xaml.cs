@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CallaVel.DbObject;
-using CallaVel.Modules;
 using MjLib.DB;
 using Newtonsoft.Json;
 using CallaVel.Properties;

@@ -10,9 +10,7 @@ using MjWpfForms;
 using MjWpfControls;
 
 using CallaVel.BaseClasses;
-using CallaVel.Modules;
 using CallaVel.Properties;
-using CallaVel.UserControls;
 
 namespace CallaVel
 {

@@ -7,7 +7,6 @@ using MjWpfControls;
 using MjLib;
 using MjWpfForms;
 using CallaVel.DbObject;
-using CallaVel.Modules;
 using CallaVel.Properties;
 
 namespace CallaVel

@@ -1,8 +1,6 @@
 using DevExpress.Xpf.Grid;
-using CallaVel.BaseClasses.DBModels;
 using CallaVel.DbObject;
 using CallaVel.Properties;
-using CallaVel.UserControls;
 using MjLib;
 using MjLib.DB;
 using System;

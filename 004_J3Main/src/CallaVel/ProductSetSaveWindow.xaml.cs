@@ -5,11 +5,8 @@ using System.Windows.Threading;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using NX.Taxbill;
 using Oracle.ManagedDataAccess.Client;
 using static ICSharpCode.SharpZipLib.Zip.ExtendedUnixData;
-using CallaVel.SalesListetc.basic;
-using CallaVel.SalesListetc.popup;
 
 namespace CallaVel
 {

@@ -3,9 +3,7 @@ namespace CallaVel
     using DevExpress.Xpf.Grid;
     using CallaVel.BaseClasses;
     using CallaVel.DbObject;
-    using CallaVel.Modules;
     using CallaVel.Properties;
-    using CallaVel.UserControls;
     using MjLib;
     using MjWpfControls;
     using MjWpfForms;

@@ -14,8 +14,6 @@ using MjWpfForms;
 
 using IDbConnection = MjLib.DB.IDbConnection;
 using CallaVel.DbObject;
-using CallaVel.Modules;
-using CallaVel.UserControls;
 using CallaVel.Properties;
 using CallaVel.BaseClasses;
 

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using CallaVel.BaseClasses;
 using CallaVel.DbObject;
-using CallaVel.Modules;
 
 namespace CallaVel
 {

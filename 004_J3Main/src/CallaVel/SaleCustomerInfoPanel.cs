@@ -11,9 +11,6 @@ using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 using CallaVel.DbObject;
-using CallaVel.Dialogs;
-using CallaVel.Modules;
-using CallaVel.UserControls;
 
 namespace CallaVel
 {

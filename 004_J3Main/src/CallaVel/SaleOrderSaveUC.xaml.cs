@@ -3,7 +3,6 @@ using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using CallaVel.DbObject;
 using CallaVel.Properties;
-using CallaVel.UserControls;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

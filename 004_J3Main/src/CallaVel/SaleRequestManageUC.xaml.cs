@@ -22,7 +22,6 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using CallaVel.Modules;
 using CallaVel.DbObject;
 using CallaVel.BaseClasses;
 

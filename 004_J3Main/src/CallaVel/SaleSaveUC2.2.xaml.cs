@@ -3,8 +3,6 @@ namespace CallaVel
     using DevExpress.Xpf.Grid;
     using CallaVel.DbObject;
     using CallaVel.Properties;
-    using CallaVel.SerialAndDate;
-    using CallaVel.Stockrasing;
     using MjWpfForms;
     using System;
     using System.Collections.Generic;

@@ -7,10 +7,8 @@ using System.ComponentModel;
 using System.Windows.Threading;
 
 using MjLib;
-using CallaVel.Modules;
 using CallaVel.DbObject;
 using MjWpfForms;
-using CallaVel.UserControls;
 
 namespace CallaVel
 {

@@ -8,7 +8,6 @@ using System.Windows.Markup;
 using MjLib;
 using MjWpfForms;
 using CallaVel.DbObject;
-using CallaVel.Framework;
 using CallaVel.Properties;
 using DevExpress.Xpf.Grid;
 

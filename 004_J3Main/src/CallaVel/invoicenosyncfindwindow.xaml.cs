@@ -6,7 +6,6 @@ using MjLib;
 using MjWpfControls;
 using CallaVel.DbObject;
 using System.Windows.Input;
-using CallaVel.Modules;
 namespace CallaVel
 {
     public partial class InvoicenoSyncFindWindow : Window

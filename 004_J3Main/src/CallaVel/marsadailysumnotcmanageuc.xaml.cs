@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CallaVel.DbObject;
-using CallaVel.Modules;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

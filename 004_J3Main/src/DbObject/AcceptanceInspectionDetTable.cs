@@ -38,7 +38,7 @@ namespace J3Main.DbObject
         public override bool InsertRow(System.Data.DataRow _dtRow, bool _isCheckedValidity = false)
         {
             // 입력값 체크
-            if (false == _isCheckedValidity && false == IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow))
+            if (false == _isCheckedValidity && false == IsValidInput(SaveMode.ADDNEW, _dtRow))
             {
                 return false;
             }
@@ -150,7 +150,7 @@ namespace J3Main.DbObject
         public override bool UpdateRow(System.Data.DataRow _dtRow, bool _isCheckedValidity = false)
         {
             // 입력값 체크
-            if (false == _isCheckedValidity && false == IsValidInput(TableBase.SaveMode.EDIT, _dtRow))
+            if (false == _isCheckedValidity && false == IsValidInput(SaveMode.EDIT, _dtRow))
             {
                 return false;
             }
@@ -262,7 +262,7 @@ namespace J3Main.DbObject
         /// <summary>
         /// 입력 상태의 유효성을 체크한다.
         /// </summary>
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, System.Data.DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, System.Data.DataRow _dtRow)
         {
             // No field rules apply beyond the base checks; the measured values are saved as
             // entered.

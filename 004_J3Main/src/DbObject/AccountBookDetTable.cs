@@ -4,7 +4,6 @@ using System.Data;
 
 using MjLib;
 using MjLib.DB;
-using J3Main.Forms;
 using System.Windows;
 
 /**

@@ -25,7 +25,7 @@ namespace J3Main.DbObject
         {
             if (_isCheckedValidity == false)
             {
-                if (this.IsValidInput(DbObject.TableBase.SaveMode.ADDNEW, _dtRow) == false)
+                if (this.IsValidInput(DbObject.SaveMode.ADDNEW, _dtRow) == false)
                     return false;
             }
 
@@ -63,7 +63,7 @@ namespace J3Main.DbObject
         {
             if (_isCheckedValidity == false)
             {
-                if (this.IsValidInput(TableBase.SaveMode.EDIT, _dtRow) == false)
+                if (this.IsValidInput(SaveMode.EDIT, _dtRow) == false)
                     return false;
             }
             
@@ -103,7 +103,7 @@ namespace J3Main.DbObject
             return true;
         }
 
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
             //디폴트값 체크
             if (base.IsValidInput(_saveMode, _dtRow) == false)

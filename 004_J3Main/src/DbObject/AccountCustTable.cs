@@ -3,7 +3,6 @@ using System.Data;
 using MjLib;
 using MjLib.DB;
 using J3Main.BaseClasses;
-using J3Main.Find;
 
 namespace J3Main.DbObject
 {

@@ -3,10 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using J3Main.BaseClasses.Enums;
-using J3Main.Common;
 using J3Main.DbObject;
-using J3Main.Windows;
 
 namespace J3Main.DbObject
 {
@@ -24,7 +21,7 @@ namespace J3Main.DbObject
 
 		public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
 		{
-			if (!_isCheckedValidity && !IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow))
+			if (!_isCheckedValidity && !IsValidInput(SaveMode.ADDNEW, _dtRow))
 			{
 				return false;
 			}
@@ -61,7 +58,7 @@ namespace J3Main.DbObject
 		}
 		public override bool UpdateRow(DataRow _dtRow, bool _isCheckedValidity = false)
 		{
-			if (!_isCheckedValidity && !IsValidInput(TableBase.SaveMode.EDIT, _dtRow))
+			if (!_isCheckedValidity && !IsValidInput(SaveMode.EDIT, _dtRow))
 			{
 				return false;
 			}
@@ -130,7 +127,7 @@ namespace J3Main.DbObject
 			return m_db.ExecuteNonQuery("DELETE FROM {0} WHERE yyyy={1} AND ocode={2}", TableName, _year, _ocode);
 		}
 
-		public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+		public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
 		{
 			if (!base.IsValidInput(_saveMode, _dtRow))
 			{
@@ -152,11 +149,11 @@ namespace J3Main.DbObject
 				return false;
 			}
 
-			if (_saveMode == TableBase.SaveMode.ADDNEW)
+			if (_saveMode == SaveMode.ADDNEW)
 			{
 				// nothing
 			}
-			else if (_saveMode == TableBase.SaveMode.EDIT)
+			else if (_saveMode == SaveMode.EDIT)
 			{
 			}
 

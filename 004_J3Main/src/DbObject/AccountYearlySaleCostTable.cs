@@ -6,7 +6,6 @@ using MjLib.DB;
 using MjLib.ERP.ComCode;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.Find;
 
 namespace J3Main.DbObject
 {

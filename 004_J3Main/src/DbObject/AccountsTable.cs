@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.Enums;
-using J3Main.Common;
 using J3Main.Modules;
 using J3Main.DbObject;
 
@@ -23,7 +21,7 @@ namespace J3Main.DbObject
 
 		public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
 		{
-			if (!_isCheckedValidity && !IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow))
+			if (!_isCheckedValidity && !IsValidInput(SaveMode.ADDNEW, _dtRow))
 			{
 				return false;
 			}
@@ -118,7 +116,7 @@ namespace J3Main.DbObject
 
 		public override bool UpdateRow(DataRow _dtRow, bool _isCheckedValidity = false)
 		{
-			if (!_isCheckedValidity && !IsValidInput(TableBase.SaveMode.EDIT, _dtRow))
+			if (!_isCheckedValidity && !IsValidInput(SaveMode.EDIT, _dtRow))
 			{
 				return false;
 			}
@@ -174,7 +172,7 @@ namespace J3Main.DbObject
 			return true;
 		}
 
-		public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+		public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
 		{
 			if (!base.IsValidInput(_saveMode, _dtRow))
 			{
@@ -196,11 +194,11 @@ namespace J3Main.DbObject
 			{
 				return false;
 			}
-			if (_saveMode == TableBase.SaveMode.ADDNEW)
+			if (_saveMode == SaveMode.ADDNEW)
 			{
 				// nothing
 			}
-			else if (_saveMode == TableBase.SaveMode.EDIT)
+			else if (_saveMode == SaveMode.EDIT)
 			{
 				// Only user-added (is_extra) accounts may be edited; system accounts are rejected
 				// with SYSTEM_DATA.

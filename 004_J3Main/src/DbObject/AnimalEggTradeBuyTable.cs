@@ -1,9 +1,7 @@
 using MjLib.DB;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.Forms;
 using J3Main.Properties;
-using J3Main.ReportForms;
 using System;
 using System.Collections.Generic;
 using System.Data;

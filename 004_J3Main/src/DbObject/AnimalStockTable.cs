@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Grid;
-using J3Main.Common;
 using J3Main.Modules;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using MjLib;
 using MjLib.DB;
 using System;

@@ -9,10 +9,9 @@ using System.Runtime.Caching;
 using System.Runtime.Remoting.Messaging;
 using System.Text;
 using System.Windows;
-using JH_SalesWin;
 using TextBox = MjWpfControls.TextBox;
 using J3Main.BaseClasses;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject
 {

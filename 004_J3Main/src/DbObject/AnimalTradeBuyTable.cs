@@ -1,11 +1,7 @@
 #nullable disable
 using DevExpress.Xpf.Bars;
 using J3Main.BaseClasses;
-using J3Main.Modules.FillComboBoxUtil;
-using J3Main.Reports;
-using J3Main.Services;
-using J3Main.Windows;
-using J3Main.XamlUserControls;
+using static J3Main.Modules.FillComboBoxUtil;
 using MjLib;
 using MjLib.DB;
 using MjLib.ExtensionMethods;

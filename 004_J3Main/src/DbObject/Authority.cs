@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MjLib;
-using J3Main.UITools;
 using J3Main.Modules;
 using MjLib.DB;
 

@@ -4,7 +4,6 @@ using System.Text;
 using MjLib;
 using MjLib.DB;
 using J3Main.DbObject;
-using J3Main.Modules.DataColumnUtil;
 using J3Main.Modules;
 
 namespace J3Main.DbObject

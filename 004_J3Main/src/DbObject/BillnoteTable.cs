@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using System.Text;
 using System.Windows;
-using J3Main.Form;
 using J3Main.Modules;
 
 namespace J3Main.DbObject

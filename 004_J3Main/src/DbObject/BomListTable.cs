@@ -5,8 +5,7 @@ using MjLib.DB;
 using System.Data;
 using J3Main.Modules;
 using System.Windows;
-using J3Main.Object;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject
 {

@@ -4,10 +4,6 @@ using System.Text;
 using System.Windows;
 using MjLib.DB;
 using J3Main.BaseClasses;
-using J3Main.CommClasses;
-using J3Main.BaseForms;
-using J3Main.ViewModel;
-using J3Main.Windows;
 using J3Main.Properties;
 
 namespace J3Main.DbObject
@@ -16,7 +12,7 @@ namespace J3Main.DbObject
     /// Notices for daily sales summaries, one row per office. A notice sent to several offices is
     /// grouped by noticegroup, which holds the nidx of the first row.
     /// </summary>
-    class BramezaDailySumTable: J3Main.BaseClasses.TableBase
+    class BramezaDailySumTable: TableBase
     {
         private const string TABLE_NAME = "brameza_dailysum_notice";
         private const string CODE_FIELD = "nidx";

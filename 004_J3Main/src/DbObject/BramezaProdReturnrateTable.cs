@@ -5,7 +5,6 @@ using MjLib.DB;
 using System.Data;
 using J3Main.Modules;
 using System.Windows;
-using J3Main.Object;
 
 namespace J3Main.DbObject
 {

@@ -1,4 +1,4 @@
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using MjLib;
 using MjLib.DB;
 using System;

@@ -5,16 +5,12 @@ using MjLib;
 using MjLib.DB;
 using System.Windows;
 using System.Data;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using J3Main.Modules;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Windows.Threading;
 using DevExpress.Xpf.Grid;
-using J3Main.Modules.Dialogs.Address;
-using J3Main.Modules.Dialogs.CarCustomer;
-using J3Main.Modules.Dialogs;
-using J3Main.Modules.MSG;
 
 namespace J3Main.DbObject
 {

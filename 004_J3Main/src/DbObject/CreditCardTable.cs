@@ -2,7 +2,6 @@ using MjLib.DB;
 using System.Data;
 using System.Text;
 using System.Windows;
-using J3Main.Form;
 using J3Main.Modules;
 
 namespace J3Main.DbObject

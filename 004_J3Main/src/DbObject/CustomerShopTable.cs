@@ -5,7 +5,7 @@ using System.Windows;
 using MjLib;
 using MjLib.DB;
 using J3Main.BaseClasses;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 using MjWpfForms.ZipCode;
 

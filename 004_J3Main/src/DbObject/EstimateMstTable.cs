@@ -10,10 +10,6 @@ using MjLib;
 using MjLib.wpfControl;
 using MjWpfControls;
 
-using J3Main.wpfWindow;
-using J3Main.wpfWindow.SearchWindow;
-using J3Main.wpfControl;
-using J3Main.wpfControl.SearchWindow;
 
 
 namespace J3Main.DbObject

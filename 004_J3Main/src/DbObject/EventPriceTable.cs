@@ -6,7 +6,7 @@ using MjLib.DB;
 using J3Main.BaseClasses;
 
 using J3Main.Modules;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using System.Windows;
 
 namespace J3Main.DbObject

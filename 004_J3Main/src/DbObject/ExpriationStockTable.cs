@@ -26,8 +26,6 @@ using MjLib.DB;
 using MjLib.Security;
 using MjWpfForms;
 
-using J3Main.Biz;
-using J3Main.Forms.PopUp;
 using J3Main.Modules;
 
 namespace J3Main.DbObject

@@ -57,7 +57,7 @@ namespace J3Main.DbObject
         {
             // Callers that have already run IsValidInput pass true to skip a second validation
             // pass.
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow) == false)
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.ADDNEW, _dtRow) == false)
             {
                 return false;
             }
@@ -106,7 +106,7 @@ namespace J3Main.DbObject
         /// <returns></returns>
         public override bool UpdateRow(System.Data.DataRow _dtRow, bool _isCheckedValidity = false)
         {
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.EDIT, _dtRow) == false)
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.EDIT, _dtRow) == false)
             {
                 return false;
             }
@@ -174,7 +174,7 @@ namespace J3Main.DbObject
         /// <param name="_saveMode"></param>
         /// <param name="_dtRow"></param>
         /// <returns>[성공] true, [실패] false</returns>
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, System.Data.DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, System.Data.DataRow _dtRow)
         {
             if (base.IsValidInput(_saveMode, _dtRow) == false)
             {

@@ -31,7 +31,7 @@ namespace J3Main.DbObject
 
         public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow) == false) return false;
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.ADDNEW, _dtRow) == false) return false;
 
             if (this.InsertEventDC(_dtRow) == false) return false;
 
@@ -80,7 +80,7 @@ namespace J3Main.DbObject
 
         public override bool UpdateRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.EDIT, _dtRow) == false) return false;
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.EDIT, _dtRow) == false) return false;
 
 
 
@@ -141,7 +141,7 @@ namespace J3Main.DbObject
 
         #region Validity Check Functions
 
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
             if (base.IsValidInput(_saveMode, _dtRow) == false)
             {

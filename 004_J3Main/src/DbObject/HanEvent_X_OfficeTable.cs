@@ -28,7 +28,7 @@ namespace J3Main.DbObject
         {
             StringBuilder strParams = new StringBuilder();
 
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow) == false)
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.ADDNEW, _dtRow) == false)
             {
                 return false;
             }
@@ -97,7 +97,7 @@ namespace J3Main.DbObject
 
         #region Validity Check Functions
 
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
             if (base.IsValidInput(_saveMode, _dtRow) == false)
             {

@@ -30,7 +30,7 @@ namespace J3Main.DbObject
 
             // Unlike the store assignment table, there is no duplicate-pair check here, so a
             // repeated pair relies on the database key to fail.
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow) == false)
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.ADDNEW, _dtRow) == false)
             {
                 return false;
             }
@@ -81,7 +81,7 @@ namespace J3Main.DbObject
         /// </summary>
         public bool UpdateRow_New(DataRow _dtRow, int _iPcode, bool _isCheckedValidity = false)
         {
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.EDIT, _dtRow) == false)
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.EDIT, _dtRow) == false)
             {
                 return false;
             }
@@ -138,7 +138,7 @@ namespace J3Main.DbObject
 
         #region Validity Check Functions
 
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
             if (base.IsValidInput(_saveMode, _dtRow) == false)
             {

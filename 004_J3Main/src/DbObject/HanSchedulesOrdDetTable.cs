@@ -34,7 +34,7 @@ namespace J3Main.DbObject
             // just the required pcode.
             StringBuilder strParams = new StringBuilder();
 
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow) == false)
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.ADDNEW, _dtRow) == false)
             {
                 return false;
             }
@@ -85,7 +85,7 @@ namespace J3Main.DbObject
         /// </summary>
         public bool UpdateRow_New(DataRow _dtRow, int _iPcode, bool _isCheckedValidity = false)
         {
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.EDIT, _dtRow) == false)
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.EDIT, _dtRow) == false)
             {
                 return false;
             }
@@ -141,7 +141,7 @@ namespace J3Main.DbObject
 
         #region Validity Check Functions
 
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
             if (base.IsValidInput(_saveMode, _dtRow) == false)
             {

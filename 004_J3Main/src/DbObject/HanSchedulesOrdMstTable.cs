@@ -30,7 +30,7 @@ namespace J3Main.DbObject
         public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
             // The validity check is skipped when the caller has already validated the row.
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow) == false) return false;
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.ADDNEW, _dtRow) == false) return false;
 
             if (this.InsertSchedulesOrd(_dtRow) == false) return false;
 
@@ -82,7 +82,7 @@ namespace J3Main.DbObject
 
         public override bool UpdateRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
-            if (_isCheckedValidity == false && IsValidInput(TableBase.SaveMode.EDIT, _dtRow) == false) return false;
+            if (_isCheckedValidity == false && IsValidInput(SaveMode.EDIT, _dtRow) == false) return false;
 
 
             string strSql = "UPDATE han_schedules_ord_m SET ";
@@ -139,7 +139,7 @@ namespace J3Main.DbObject
         }
 
 
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, System.Data.DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, System.Data.DataRow _dtRow)
         {
             if (base.IsValidInput(_saveMode, _dtRow) == false)
             {

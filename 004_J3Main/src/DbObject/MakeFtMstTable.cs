@@ -8,7 +8,7 @@ using System.Windows;
 
 using J3Main.Modules;
 using MjLib.DB;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject
 {

@@ -8,7 +8,7 @@ using MjLib.DB;
 using MjLib.Enums;
 using MjLib.UI;
 using J3Main.BaseClasses;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject
 {

@@ -4,8 +4,6 @@ using System.Text;
 using MjLib.DB;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
-using J3Main.BaseDialog;
-using J3Main.DbSerial;
 using J3Main.Properties;
 using System.Windows;
 

@@ -1,6 +1,6 @@
 using DevExpress.Xpf.Printing;
 using J3Main.Modules;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using MjLib.DB;
 using System;
 using System.Data;

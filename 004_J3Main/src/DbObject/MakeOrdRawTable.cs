@@ -1,7 +1,6 @@
 using DevExpress.Data.Utils;
 using DevExpress.Xpf.Printing;
 using J3Main.Modules;
-using J3Main.Util;
 using MjLib.DB;
 using System;
 using System.Data;

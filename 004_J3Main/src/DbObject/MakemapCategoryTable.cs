@@ -1,5 +1,5 @@
 using DevExpress.Data.Filtering;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using MjLib.DB;
 using System.Data;
 using System.Text;

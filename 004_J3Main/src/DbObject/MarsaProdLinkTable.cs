@@ -3,9 +3,6 @@ using System.Text;
 using MjLib;
 using MjLib.DB;
 using MjLib.Train.Win.Controls;
-using J3Main.Forms.Dialogs;
-using J3Main.Forms.Grid;
-using J3Main.Forms.Schedule;
 
 namespace J3Main.DbObject {
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Text;
 using MjLib;
 using MjLib.DB;
 using MjLib.Train.Win.Controls;
-using J3Main.Forms.Dialogs;
 
 namespace J3Main.DbObject {
     /// <summary>

@@ -5,7 +5,7 @@ using System.Data;
 using System.Windows.Controls;
 
 using MjLib.DB;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject
 {

@@ -4,10 +4,7 @@ using System.Text;
 using MjLib;
 using MjLib.DB;
 using MjLib.Train.Win.Controls;
-using J3Main.Forms.Dialogs;
-using J3Main.Forms.Grid;
-using J3Main.Forms.Schedule;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject {
 	/// <summary>

@@ -3,7 +3,7 @@ using System.Windows;
 
 using MjLib.DB;
 
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject
 {

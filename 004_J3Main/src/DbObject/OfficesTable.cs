@@ -10,7 +10,7 @@ using System.Text;
 using System.Windows;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using J3Main.Properties;
 using MjLib;
 using MjLib.DB;

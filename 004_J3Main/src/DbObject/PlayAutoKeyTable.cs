@@ -8,7 +8,6 @@ using J3Main.Modules;
 using J3Main.BaseClasses;
 using MjWpfControls.Modules;
 using MjLib;
-using J3Main.Extends;
 using System.Windows;
 
 namespace J3Main.DbObject

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Runtime.Caching;
 
 using MjLib.DB;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 using J3Main.Properties;
 using J3Main.BaseClasses;
 using J3Main.DbObject;

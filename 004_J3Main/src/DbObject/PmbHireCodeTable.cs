@@ -5,7 +5,7 @@ using System.Windows;
 using MjLib.DB;
 using MjLib.UI;
 using J3Main.BaseClasses;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject
 {

@@ -150,7 +150,7 @@ namespace J3Main.DbObject
         /// <param name="_saveMode">저장 모드</param>
         /// <param name="_dtRow">입력받은 값이 들어있는 테이블 행</param>
         /// <returns>성공여부</returns>
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
             //필수 입력값이 모두 입력되었는지 확인합니다.
             if (base.IsValidInput(_saveMode, _dtRow) == false)
@@ -165,7 +165,7 @@ namespace J3Main.DbObject
 
             // A code typed by the user must lie in 1..9999 and be unused; an empty code is left to
             // GetNewCode at insert time.
-            if (_saveMode == TableBase.SaveMode.ADDNEW)
+            if (_saveMode == SaveMode.ADDNEW)
             {
                 if (_dtRow[KeyField] != DBNull.Value)
                 {

@@ -170,7 +170,7 @@ namespace J3Main.DbObject
         /// <param name="_saveMode">저장 모드</param>
         /// <param name="_dtRow">입력받은 값이 들어있는 테이블 행</param>
         /// <returns>성공여부</returns>
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
             //필수 입력값이 모두 입력되었는지 확인합니다.
             if (base.IsValidInput(_saveMode, _dtRow) == false)

@@ -3,7 +3,6 @@ using System.Data;
 using System.Globalization;
 using System.Windows;
 using MjLib;
-using MjLibWpf;
 
 namespace J3Main.DbObject
 {

@@ -9,20 +9,8 @@ using MjWpfControls.Datepicker;
 using System.Windows.Controls;
 using J3Main.Modules;
 using MjWpfForms;
-using J3Main.Forms.Product;
-using J3Main.Forms.Package;
 using System.Windows;
 using DevExpress.Xpf.Docking;
-using J3Main.Forms.Package.Marsa;
-using J3Main.Modules.Package;
-using J3Main.Modules.Functions;
-using J3Main.Forms.Package.Sale;
-using J3Main.Forms.Package.SaleOrder;
-using J3Main.Forms.Package.SaleReturn;
-using J3Main.Forms.Package.Buy;
-using J3Main.Forms.Package.BuyOrder;
-using J3Main.Forms.Package.BuyReturn;
-using J3Main.Forms.Package.CF;
 
 namespace J3Main.DbObject
 {

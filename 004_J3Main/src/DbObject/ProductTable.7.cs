@@ -7,26 +7,16 @@ using System.Text;
 using MjLib.DB;
 using MjLib.Helper;
 using MjWpfForms;
-using J3Main.Forms;
 using System.Windows.Media;
-using J3Main.Views.Allalor_Addon;
-using J3Main.Models.Admins;
-using J3Main.Models.Products;
 using System.Windows;
 using DevExpress.XtraReports.UI;
 using DevExpress.Xpf.Docking;
 using OpenNETCF.Desktop.Communication;
 using MjLib;
-using J3Main.Forms.Products;
 using static J3Main.Forms.SetPriceForm;
 using System.Windows.Controls;
 using Newtonsoft.Json.Linq;
-using J3Main.Models.Orders;
-using J3Main.Models.Products.Mobile;
-using J3Main.Models.PartTimeJob;
-using J3Main.Models;
 using DevExpress.Xpf.Printing;
-using J3Main.Models.Products.ZenteTra;
 
 namespace J3Main.DbObject {
     partial class ProductTable : TableBase {

@@ -1,6 +1,5 @@
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.J3MessageBox;
 using MjLib.DB;
 using MjLib.SpreadSheet;
 using MjWpfControls.FlowDocument;
@@ -9,8 +8,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Text;
-using J3Main.Mainwindow;
-using J3Main.Managers.Logger;
 
 namespace J3Main.DbObject
 {

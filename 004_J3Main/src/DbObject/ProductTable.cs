@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using System.Windows.Media.Animation;
 
 using MjLib;
-using MjUtils.Log;
 
 using MjWpfForms;
 using J3Main.BaseClasses;
@@ -21,9 +20,6 @@ using System.Windows;
 
 using MjLib.DB;
 using MjWpfControls;
-using MjUtils;
-using MjEmailUtils;
-using J3Main.Forms.Product.Template;
 using System.Windows.Automation.Provider;
 using System.Runtime.Remoting.Channels;
 using DevExpress.XtraEditors;

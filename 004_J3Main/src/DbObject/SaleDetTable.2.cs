@@ -9,7 +9,6 @@ using MjLib.DB;
 using MjLib.XAML;
 using MjLib.Control.Unit;
 using MjWpfControls;
-using J0Share.MjLib.Xaml;
 
 namespace J3Main.DbObject
 {

@@ -5,7 +5,6 @@ using MjLib;
 using J3Main.BaseClasses;
 using MjWpfForms.ZipCode;
 using MjWpfForms.TestTemper;
-using J3Main.BANHAK;
 using FluentFTP;
 using MjWpfForms.SaleSheet;
 using System.Text;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Windows;
-using J3Main.Misc;
 using MjLib.DB;
 
 namespace J3Main.DbObject

@@ -9,7 +9,6 @@ using System.Data.SqlClient;
 using MjLib.Email;
 using System.Data.Common;
 using J3Main.Forms.접수;
-using J3Main.InteropAgents;
 using System.Data.OleDb;
 using J3Main.Forms.재고;
 

@@ -6,7 +6,6 @@ using System.Windows;
 using MjLib.DB;
 
 using J3Main.Properties;
-using J3Main.BaseClasses.OrderedSupport;
 
 namespace J3Main.DbObject {
 	/// <summary>

@@ -7,7 +7,6 @@ using MjLib.DB;
 using J3Main.Properties;
 
 using J3Main.BaseClasses;
-using J3Main.BaseClasses.Transfer;
 
 namespace J3Main.DbObject {
 	/// <summary>

@@ -117,7 +117,7 @@ namespace J3Main.DbObject
         /// <param name="_saveMode">저장 모드</param>
         /// <param name="_dtRow">입력받은 값이 들어있는 테이블 행</param>
         /// <returns>성공여부</returns>
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
             //필수 입력값이 모두 입력되었는지 확인합니다.
             if (base.IsValidInput(_saveMode, _dtRow) == false)
@@ -127,7 +127,7 @@ namespace J3Main.DbObject
 			//최대길이 확인
 			if (IsValidFieldMaxLength(_dtRow) == false) return false;
 
-            if (_saveMode == TableBase.SaveMode.ADDNEW)
+            if (_saveMode == SaveMode.ADDNEW)
             {
                 // A supplied invoice_seq must not already exist; an empty one skips the uniqueness
                 // check.

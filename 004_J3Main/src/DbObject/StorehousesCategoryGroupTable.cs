@@ -46,7 +46,7 @@ namespace J3Main.DbObject
         public override bool InsertRow(System.Data.DataRow _dtRow, bool _isCheckedValidity = false)
         {
             // 입력값 체크
-            if (false == _isCheckedValidity && false == IsValidInput(TableBase.SaveMode.ADDNEW, _dtRow))
+            if (false == _isCheckedValidity && false == IsValidInput(SaveMode.ADDNEW, _dtRow))
             {
                 return false;
             }
@@ -94,7 +94,7 @@ namespace J3Main.DbObject
         public override bool UpdateRow(System.Data.DataRow _dtRow, bool _isCheckedValidity = false)
         {
             // 입력값 체크
-            if (false == _isCheckedValidity && false == IsValidInput(TableBase.SaveMode.EDIT, _dtRow))
+            if (false == _isCheckedValidity && false == IsValidInput(SaveMode.EDIT, _dtRow))
             {
                 return false;
             }
@@ -162,7 +162,7 @@ namespace J3Main.DbObject
         /// <summary>
         /// 입력 상태의 유효성을 체크한다.
         /// </summary>
-        public override bool IsValidInput(TableBase.SaveMode _saveMode, System.Data.DataRow _dtRow)
+        public override bool IsValidInput(SaveMode _saveMode, System.Data.DataRow _dtRow)
         {
             if (false == base.IsValidInput(_saveMode, _dtRow))
             {
@@ -193,7 +193,7 @@ namespace J3Main.DbObject
 
             // On insert, a code is checked only when the user typed one; DBNull means the code is
             // issued automatically.
-            if (_saveMode == TableBase.SaveMode.ADDNEW)
+            if (_saveMode == SaveMode.ADDNEW)
             {
                 if (_dtRow[this.KeyField] != System.DBNull.Value)
                 {
@@ -208,7 +208,7 @@ namespace J3Main.DbObject
                     }
                 }
             }
-            else if (_saveMode == TableBase.SaveMode.EDIT)
+            else if (_saveMode == SaveMode.EDIT)
             {
                 // Code "0" is the system default category. It cannot be edited here and cannot be
                 // deleted in IsValidDelete. The check compares against the string "0", so it only

@@ -7,9 +7,8 @@ using MjWpfForms;
 using MjLib.DB;
 using MjWpfForms.Report;
 using MjLib.Util;
-using JLib.enums;
 using J3Main.Modules;
-using J3Main.Modules.FillComboBoxUtil;
+using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject
 {

@@ -1,4 +1,3 @@
-using MjForms;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -12,7 +12,6 @@ using System.Windows.Media;
 using J3Main.DbObject;
 using MjLib;
 using J3Main.Properties;
-using J3Main.Spread;
 using J3Main.BaseClasses;
 using MjWpfControls;
 using MjWpfForms;

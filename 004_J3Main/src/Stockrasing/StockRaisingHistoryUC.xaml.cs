@@ -9,7 +9,6 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using J3Main.FinOfficeSelector;
 using J3Main.Modules;
 using MjLib.DB;
 using J3Main.DbObject;

@@ -1,26 +1,5 @@
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.DbObject.AccountCustTable;
-using J3Main.DbObject.AccountsTable;
-using J3Main.DbObject.BankbookTable;
-using J3Main.DbObject.BillnoteTable;
-using J3Main.DbObject.CashBookAccountsTable;
-using J3Main.DbObject.CashBookSubCodeTable;
-using J3Main.DbObject.CreditCardTable;
-using J3Main.DbObject.CustomerContactTable;
-using J3Main.DbObject.CustomersTable;
-using J3Main.DbObject.DepartTable;
-using J3Main.DbObject.EmployeesTable;
-using J3Main.DbObject.EventPriceTable;
-using J3Main.DbObject.MakeFtMstTable;
-using J3Main.DbObject.OfficesTable;
-using J3Main.DbObject.ProductCategoryTable;
-using J3Main.DbObject.ProductTable;
-using J3Main.DbObject.ProjectTable;
-using J3Main.DbObject.RecvPayTable;
-using J3Main.DbObject.StoreHousesTable;
-using J3Main.DbObject.TaxClassificationTable;
-using J3Main.DbObject.VehicleTable;
 using J3Main.Modules;
 
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using System.Data; // 한 줄
 
-using WPF.MDI; //추가
 using MessageBox = System.Windows.MessageBox; //형식 변경 방식 중 택 1
 using Button = System.Windows.Controls.Button;
 using ComboBox = System.Windows.Controls.ComboBox; //Button==Button으로 재정의 (같은 이름을 사용시 변경되는 것을 막기 위함)
@@ -24,7 +23,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting.BarCode;
 using DevExpress.Xpf.Docking;
 using DevExpress.Data.Export;
-using TalroRex;
 
 namespace J3Main.ZALRORIA
 {

@@ -8,8 +8,6 @@ using MjLib;
 using MjLib.DB;
 using MjWpfForms;
 using J3Main.Modules;
-using J3Main.Models;
-using J3Main.Forms;
 using J3Main.UserControls;
 
 namespace J3Main.ZALRORIA

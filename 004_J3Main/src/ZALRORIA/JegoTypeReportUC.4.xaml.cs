@@ -7,7 +7,6 @@ using Microsoft.Win32;
 using System.Windows;
 using System.Windows.Controls;
 using J3Main.Modules;
-using J3Main.ClientData;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 

@@ -8,24 +8,14 @@ using System.Windows.Documents;
 using MjLib;
 using MjLib.Zip;
 
-using J3Main.BaseForms;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.UserControls;
 using J3Main.Modules;
-using J3Main.Modules.Printout;
-using J3Main.Report;
-using J3Main.Modules.Printout;
-using J3Main.Report.Overseas;
 
 using DevExpress.Xpf.Grid;
 using J3Main.Properties;
 using MjWpfControls;
-using J3Main.Common.Config;
-using J3Main.DEV_NEW_BRAMEVIA.SearchControl;
-using J3Main.Modules.Autonumbering;
-using J3Main.Modules.Communication;
-using J3Main.Modules.DCRMTest;
 
 namespace J3Main.ZALRORIA
 {

@@ -7,7 +7,6 @@ namespace J3Main.ZALRORIA
     using System.Data;
     using System.Windows;
     using System.Windows.Controls;
-    using DbCommon;
     using DbObject;
     using DevExpress.Printing.Preview;
     using DevExpress.Printing.Utils;

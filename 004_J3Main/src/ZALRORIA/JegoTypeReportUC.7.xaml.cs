@@ -15,8 +15,6 @@ using MjLib.DB;
 using DevExpress.Xpf.Grid;
 using System.Windows.Media.Animation;
 using DevExpress.Xpf.Grid.Hierarchy;
-using J3Main.ZALRORIA.Model;
-using J3Main.ZALRORIA.Class;
 
 namespace J3Main.ZALRORIA
 {

@@ -4,10 +4,7 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Mj.Core;
-using J3Main.Libs;
 using J3Main.Modules;
-using J3Main.Services.Sales;
 
 namespace J3Main.ZALRORIA
 {

@@ -8,8 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Grid;
-using J3Main.Dialogs;
-using J3Main.Extension;
 using J3Main.Modules;
 using Microsoft.Win32;
 using MjLib;
@@ -21,11 +19,7 @@ using MjLib.IO;
 using DevExpress.Data.Utils;
 using DevExpress.Xpf.Editors.Settings.Extension;
 using System.Windows.Media;
-using J3Main.Dialogs.ReceiptSupport;
 using J3Main.DbObject;
-using J3Main.DbModels.ResponseModels.j2server;
-using J3Main.DbModels.ResponseModels;
-using J3Main.DbModels.RequestModels.j2server;
 using DevExpress.Xpf.Printing;
 using MjLib.DB.Base.MjDbCmdProcRs;
 using System.Data.SqlTypes;
@@ -34,7 +28,6 @@ using DevExpress.Xpf.Grid.HitInfo;
 using DevExpress.XtraPrinting.Native;
 using static DevExpress.XtraPrinting.Export.Pdf.PdfDocumentExportOptions;
 using DevExpress.Mvvm.Native;
-using J3Main.DbModels.RequestModels;
 
 namespace J3Main.ZALRORIA
 {

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Data;
 using J3Main.Modules;
 using J3Main.DbObject;
-using J3Main.Dialogs;
 using MjLib;
 using MjWpfForms;
 

@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using MjLib;
 using J3Main.DbObject;
-using J3Main.LibData;
 using DevExpress.XtraPrinting;
 
 

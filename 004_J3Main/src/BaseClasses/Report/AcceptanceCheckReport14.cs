@@ -1,9 +1,6 @@
-using DataSetExRef;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using J3Main.Controls;
 using J3Main.DbObject;
-using MjUtil;
 using MjWpfForms;
 using System;
 using System.ComponentModel;

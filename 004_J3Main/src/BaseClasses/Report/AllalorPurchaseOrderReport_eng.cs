@@ -6,7 +6,6 @@ using DevExpress.XtraPrinting;
 
 using MjLib;
 using DevExpress.XtraReports.UI;
-using J3Main.DataWork;
 
 namespace J3Main.BaseClasses.Report
 {    

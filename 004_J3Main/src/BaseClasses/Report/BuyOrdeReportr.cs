@@ -14,7 +14,6 @@ using MjLib.DB.Sql;
 using DevExpress.XtraPrinting;
 using System.Collections.Generic;
 using System.ComponentModel;
-using J3Main.BaseClasses.Global.Reserved;
 using System.IO;
 using MjLib.DB;
 using MjLib.DB.Model;

@@ -11,7 +11,6 @@ using DevExpress.XtraReports.Parameters;
 using DevExpress.Printing;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using J3Main.Package;
 using MjWpfForms;
 
 namespace J3Main.BaseClasses.Report

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using MjLib;
-using J3Main.Reports.Estimate;
 using DevExpress.XtraReports.UI;
 using System.Drawing;
-using J3Main.BaseClasses.DB;
 using DevExpress.XtraReports.Parameters;
-using J3Main.Reports.Print;
 using System.Drawing.Printing;
 
 namespace J3Main.BaseClasses.Report

@@ -1,7 +1,6 @@
 using DevExpress.XtraReports.UI;
 using System;
 using System.Globalization;
-using J3Main.MyFrms;
 using System.Data;
 using DevExpress.Skins;
 using DevExpress.LookAndFeel;

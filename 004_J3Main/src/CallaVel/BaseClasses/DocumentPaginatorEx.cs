@@ -1,4 +1,3 @@
-using CallaVel.BaseClasses.MjPrint;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,4 +1,3 @@
-using CallaVel.BaseClasses.KIS.KISReader;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Threading;
-using CallaVel.Modules;
 
 namespace CallaVel.BaseClasses
 {

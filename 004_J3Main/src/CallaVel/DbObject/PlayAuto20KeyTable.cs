@@ -6,7 +6,6 @@ using System.Data;
 using System.Text;
 using System.Windows;
 using CallaVel.Properties;
-using CallaVel.Modules;
 using System.Runtime.Caching;
 
 namespace CallaVel.DbObject

@@ -1,5 +1,4 @@
 using CallaVel.BaseClasses;
-using CallaVel.GuideWindows;
 using CallaVel.Properties;
 using MjLib;
 using MjLib.DB;

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using J3Main.BaseClasses;
 using J3Main.Modules;
 using J3Main.DbObject;
-using J3Main.DbSer;
-using J3Main.ViewModels;
 using MjLib;
 
 // 프리퍼런스 할인관련 입니다..

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.UserControls.Common;
 
 namespace J3Main.UserControls.Preferences
 {

@@ -6,10 +6,8 @@ using System.Windows.Markup;
 using MjLib;
 using MjLib.DB;
 using MjWpfForms;
-using J3Main.Globals;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using J3Main.Dialogs;
 using J3Main.DbObject;
 using Microsoft.Win32;
 

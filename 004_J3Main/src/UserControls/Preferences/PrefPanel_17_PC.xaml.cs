@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using J3Main.BaseClasses;
-using J3Main.Extensions;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;

@@ -1,8 +1,6 @@
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
-using J3Main.UserControls.Product4;
-using J3Main.UserControls.Site;
 using MjLib;
 using MjWpfForms;
 using MjWpfForms.ZipCode;

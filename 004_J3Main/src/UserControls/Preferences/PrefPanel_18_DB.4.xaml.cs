@@ -14,7 +14,6 @@ using ICSharpCode.SharpZipLib.Zip;
 
 using J3Main.DbObject;
 using J3Main.BaseClasses;
-using J3Main.CommStuff;
 
 namespace J3Main.UserControls.Preferences
 {

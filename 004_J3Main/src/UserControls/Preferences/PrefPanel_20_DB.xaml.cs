@@ -8,7 +8,6 @@ using MjWpfForms;
 
 using J3Main.DbObject;
 using J3Main.BaseClasses;
-using J3Main.Windows;
 using J3Main.Properties;
 
 namespace J3Main.UserControls.Preferences
