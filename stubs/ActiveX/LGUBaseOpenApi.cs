@@ -39,5 +39,6 @@ namespace AxLGUBASEOPENAPILib
 		public int IsConnected() => 0;
 		public int LoginServer(string loginId, string password, string serverIp) => -1;
 		public int DisconnectServer() => 0;
+		public int Click2Call(string telNo, string option1, string option2) => -1;
 	}
 }

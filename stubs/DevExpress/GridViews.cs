@@ -117,19 +117,19 @@ namespace DevExpress.Xpf.Grid
 		public ObservableCollection<Bars.IControllerAction> RowCellMenuCustomizations { get; } = new ObservableCollection<Bars.IControllerAction>();
 		public RowData FocusedRowData => new RowData { RowHandle = new RowHandle(FocusedRowHandle), Row = FocusedRow };
 		public FrameworkElement GetCellElementByRowHandleAndColumn(int rowHandle, ColumnBase column) => null;
-		public System.Collections.Generic.IList<ColumnBase> VisibleColumns => (DataControl as GridControl)?.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList<ColumnBase>() ?? new System.Collections.Generic.List<ColumnBase>();
+		public System.Collections.Generic.IList<GridColumn> VisibleColumns => (DataControl as GridControl)?.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList() ?? new System.Collections.Generic.List<GridColumn>();
 		// Cell moves follow the visible column order of the grid.
 		public void MoveNextCell()
 		{
 			var cols = VisibleColumns;
-			int i = cols.IndexOf(FocusedColumn);
+			int i = cols.IndexOf(FocusedColumn as GridColumn);
 			if (i >= 0 && i < cols.Count - 1) FocusedColumn = cols[i + 1];
 			else if (cols.Count > 0 && DataControl.VisibleRowCount > FocusedRowHandle + 1) { FocusedRowHandle++; FocusedColumn = cols[0]; }
 		}
 		public void MovePrevCell()
 		{
 			var cols = VisibleColumns;
-			int i = cols.IndexOf(FocusedColumn);
+			int i = cols.IndexOf(FocusedColumn as GridColumn);
 			if (i > 0) FocusedColumn = cols[i - 1];
 			else if (cols.Count > 0 && FocusedRowHandle > 0) { FocusedRowHandle--; FocusedColumn = cols[cols.Count - 1]; }
 		}

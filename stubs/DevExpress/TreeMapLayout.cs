@@ -13,7 +13,7 @@ namespace DevExpress.Xpf.TreeMap
 	}
 	public class TreeMapSelectionChangedEventArgs : RoutedEventArgs
 	{
-		public System.Collections.IList SelectedItems { get; set; }
+		public System.Collections.IList Selection { get; set; } = new System.Collections.ArrayList();
 	}
 	public class TreeMapControl : Control
 	{

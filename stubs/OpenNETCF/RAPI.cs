@@ -24,6 +24,8 @@ namespace OpenNETCF.Desktop.Communication
 		public void CopyFileToDevice(string localFileName, string remoteFileName, bool overwrite) => throw NoDevice();
 		public void CopyFileFromDevice(string localFileName, string remoteFileName) => throw NoDevice();
 		public void CopyFileFromDevice(string localFileName, string remoteFileName, bool overwrite) => throw NoDevice();
+		public void CreateProcess(string applicationName) => throw NoDevice();
+		public void CreateProcess(string applicationName, string commandLine) => throw NoDevice();
 		public void Dispose() { }
 	}
 }
