@@ -123,6 +123,7 @@ namespace DevExpress.Xpf.Editors
 	{
 		public string Password { get => Text; set => Text = value; }
 	}
+	[System.Windows.Markup.ContentProperty("Buttons")]
 	public class ButtonEdit : TextEdit
 	{
 		public bool AllowDefaultButton { get; set; } = true;
@@ -357,6 +358,7 @@ namespace DevExpress.Xpf.Editors.Settings
 		public int MaxLength { get; set; }
 		public bool AllowDefaultButton { get; set; }
 	}
+	[System.Windows.Markup.ContentProperty("Buttons")]
 	public class ButtonEditSettings : TextEditSettings
 	{
 		public bool IsTextEditable { get; set; } = true;
