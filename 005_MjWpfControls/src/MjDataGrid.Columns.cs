@@ -1,0 +1,97 @@
+// MjDataGrid: column kinds (number, percent, hidden) and the total/group summaries, looked up by
+// field name.
+using System;
+using System.Linq;
+using System.Windows;
+using DevExpress.Data;
+using DevExpress.Utils;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Editors.Settings;
+using DevExpress.Xpf.Grid;
+
+namespace MjWpfControls
+{
+    public partial class MjDataGrid
+    {
+        GridColumn ColumnOf(string fieldName)
+        {
+            var column = Columns.GetColumnByFieldName(fieldName);
+            if (column == null)
+                throw new ArgumentException("MjDataGrid " + GridName + ": no column with field '" + fieldName + "'", "fieldName");
+            return column;
+        }
+
+        /// <summary>Number pattern with decimals places, thousands separators when asked.</summary>
+        static string NumberPattern(int decimals, bool thousandSeparator)
+        {
+            return (thousandSeparator ? "#,0" : "0") + (decimals > 0 ? "." + new string('0', decimals) : string.Empty);
+        }
+
+        /// <summary>Makes a right-aligned number column with decimalCount places; hideZero leaves zero cells blank; addTotalSummary also sums it in the total row.</summary>
+        public void SetColumnTypeNumber(string fieldName, int decimalCount = 0, bool allowEditing = false, bool hideZero = false, bool thousandSeparator = true, bool addTotalSummary = false)
+        {
+            var column = ColumnOf(fieldName);
+            string pattern = NumberPattern(decimalCount, thousandSeparator);
+            column.EditSettings = new TextEditSettings
+            {
+                MaskType = MaskType.Numeric,
+                Mask = pattern,
+                DisplayFormat = hideZero ? pattern + ";-" + pattern + ";''" : pattern,
+                HorizontalContentAlignment = HorizontalAlignment.Right,
+            };
+            column.AllowEditing = allowEditing ? DefaultBoolean.True : DefaultBoolean.False;
+            if (addTotalSummary)
+                AddTotalSummary(fieldName, decimalCount);
+        }
+
+        /// <summary>Makes a right-aligned percent column: the value followed by '%', with decimalCount places.</summary>
+        public void SetColumnTypePercent(string fieldName, int decimalCount = 2, bool allowEditing = false)
+        {
+            var column = ColumnOf(fieldName);
+            string pattern = NumberPattern(decimalCount, true);
+            column.EditSettings = new TextEditSettings
+            {
+                MaskType = MaskType.Numeric,
+                Mask = pattern,
+                DisplayFormat = pattern + "'%'",
+                HorizontalContentAlignment = HorizontalAlignment.Right,
+            };
+            column.AllowEditing = allowEditing ? DefaultBoolean.True : DefaultBoolean.False;
+        }
+
+        /// <summary>Hides (or shows again) a column; a hidden column is also kept out of the column chooser.</summary>
+        public void SetColumnHidden(string fieldName, bool hidden = true)
+        {
+            var column = ColumnOf(fieldName);
+            column.Visible = !hidden;
+            column.ShowInColumnChooser = !hidden;
+        }
+
+        /// <summary>Adds a total-row summary of the field (once per field and kind) and shows the total row.</summary>
+        public void AddTotalSummary(string fieldName, int decimalCount = 0, SummaryItemType summaryType = SummaryItemType.Sum)
+        {
+            if (!TotalSummary.Any(s => s.FieldName == fieldName && s.SummaryType == summaryType))
+                TotalSummary.Add(new GridSummaryItem { FieldName = fieldName, SummaryType = summaryType, DisplayFormat = SummaryFormat(summaryType, decimalCount) });
+            View.ShowTotalSummary = true;
+        }
+
+        /// <summary>Adds a group summary of the field, in the group row or, with inGroupFooter, under its column in the group footer.</summary>
+        public void AddGroupSummary(string fieldName, int decimalCount = 0, bool inGroupFooter = false, SummaryItemType summaryType = SummaryItemType.Sum)
+        {
+            if (GroupSummary.Any(s => s.FieldName == fieldName && s.SummaryType == summaryType))
+                return;
+            GroupSummary.Add(new GridSummaryItem
+            {
+                FieldName = fieldName,
+                SummaryType = summaryType,
+                DisplayFormat = SummaryFormat(summaryType, decimalCount),
+                ShowInColumn = inGroupFooter ? fieldName : null,
+            });
+        }
+
+        static string SummaryFormat(SummaryItemType summaryType, int decimalCount)
+        {
+            return "{0:" + (summaryType == SummaryItemType.Count ? "#,0" : NumberPattern(decimalCount, true)) + "}";
+        }
+    }
+}

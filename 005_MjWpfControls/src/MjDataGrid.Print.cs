@@ -1,0 +1,184 @@
+// MjDataGrid: printing. PrintDialog lays the visible columns, rows and total row out under the
+// content's header, previews it at the print scale stored for this grid, prints through the WPF
+// print dialog and stores the scale again (SetScaleFactor).
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+using DevExpress.Xpf.Grid;
+using DevExpress.XtraReports.UI;
+
+namespace MjWpfControls
+{
+    public partial class MjDataGrid
+    {
+        const double PageShortSide = 793.7, PageLongSide = 1122.5, BaseFontSize = 11;
+
+        /// <summary>True when the last PrintDialog sent the grid to a printer.</summary>
+        public bool PrintYN { get; private set; }
+
+        public void PrintDialog(MjDataGridPrintContent content, bool fitToPageWidth = false, Window owner = null, bool showPreview = true)
+        {
+            PrintYN = false;
+            var report = new XtraReport { DataSource = ItemsSource };
+            float scale;
+            string stored = m_cfgGrid == null ? null : m_cfgGrid.GetValue(GridName + "_ScaleFactor", "1");
+            report.PrintingSystem.Document.ScaleFactor = float.TryParse(stored, NumberStyles.Float, CultureInfo.CurrentCulture, out scale) && scale > 0 ? scale : 1f;
+
+            owner = owner ?? (m_owner as Window) ?? (m_owner != null ? Window.GetWindow(m_owner) : null) ?? Window.GetWindow(this);
+            if (showPreview)
+                ShowPreview(content, fitToPageWidth, owner, report);
+            else
+                Print(content, fitToPageWidth, report);
+
+            if (PrintYN && m_cfgGrid != null)
+                SetScaleFactor(report, m_cfgGrid);
+        }
+
+        void ShowPreview(MjDataGridPrintContent content, bool fitToPageWidth, Window owner, XtraReport report)
+        {
+            var reader = new FlowDocumentReader { ViewingMode = FlowDocumentReaderViewingMode.Page };
+            var scales = new ComboBox { Width = 80, ItemsSource = new[] { 50, 60, 70, 80, 90, 100, 110, 120, 130, 150 } };
+            scales.SelectedItem = (int)Math.Round(report.PrintingSystem.Document.ScaleFactor * 100);
+            if (scales.SelectedItem == null)
+                scales.SelectedItem = 100;
+            var print = new Button { Content = Properties.Resources.Print, Width = 80, Margin = new Thickness(8, 0, 0, 0) };
+            var bar = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(6) };
+            bar.Children.Add(new TextBlock { Text = Properties.Resources.PrintScale, VerticalAlignment = VerticalAlignment.Center });
+            bar.Children.Add(scales);
+            bar.Children.Add(print);
+            var dock = new DockPanel();
+            DockPanel.SetDock(bar, Dock.Top);
+            dock.Children.Add(bar);
+            dock.Children.Add(reader);
+
+            var win = new Window { Title = content.Header.Title ?? GridName, Width = 900, Height = 700, Content = dock };
+            if (owner != null && owner.IsVisible)
+            {
+                win.Owner = owner;
+                win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            }
+            Action build = () =>
+            {
+                report.PrintingSystem.Document.ScaleFactor = (int)scales.SelectedItem / 100f;
+                reader.Document = BuildDocument(content, fitToPageWidth, report.PrintingSystem.Document.ScaleFactor, PageSize(content, null));
+            };
+            scales.SelectionChanged += delegate { build(); };
+            print.Click += delegate
+            {
+                if (Print(content, fitToPageWidth, report))
+                    win.Close();
+            };
+            build();
+            win.ShowDialog();
+        }
+
+        bool Print(MjDataGridPrintContent content, bool fitToPageWidth, XtraReport report)
+        {
+            var dlg = new System.Windows.Controls.PrintDialog();
+            if (content.IsLandscape)
+                dlg.PrintTicket.PageOrientation = System.Printing.PageOrientation.Landscape;
+            if (dlg.ShowDialog() != true)
+                return false;
+            var doc = BuildDocument(content, fitToPageWidth, report.PrintingSystem.Document.ScaleFactor, PageSize(content, dlg));
+            dlg.PrintDocument(((IDocumentPaginatorSource)doc).DocumentPaginator, content.Header.Title ?? GridName);
+            PrintYN = true;
+            return true;
+        }
+
+        static Size PageSize(MjDataGridPrintContent content, System.Windows.Controls.PrintDialog dlg)
+        {
+            if (dlg != null)
+                return new Size(dlg.PrintableAreaWidth, dlg.PrintableAreaHeight);
+            return content.IsLandscape ? new Size(PageLongSide, PageShortSide) : new Size(PageShortSide, PageLongSide);
+        }
+
+        FlowDocument BuildDocument(MjDataGridPrintContent content, bool fitToPageWidth, double scale, Size page)
+        {
+            var doc = new FlowDocument
+            {
+                PageWidth = page.Width,
+                PageHeight = page.Height,
+                ColumnWidth = page.Width,
+                PagePadding = new Thickness(36),
+                FontSize = BaseFontSize * scale,
+                FontFamily = FontFamily,
+            };
+            if (content.IsUseHeaderTop())
+                doc.Blocks.Add(HeaderLine(content.Header_Top));
+            if (!string.IsNullOrEmpty(content.Header.Title))
+                doc.Blocks.Add(new Paragraph(new Run(content.Header.Title)) { TextAlignment = TextAlignment.Center, FontSize = BaseFontSize * scale * 1.6, FontWeight = FontWeights.Bold });
+            doc.Blocks.Add(HeaderLine(content.Header));
+
+            var columns = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
+            var table = new Table { CellSpacing = 0, BorderBrush = Brushes.Gray, BorderThickness = new Thickness(0.5) };
+            foreach (var c in columns)
+            {
+                double width = double.IsNaN(c.Width) || c.Width <= 0 ? 100 : c.Width;
+                table.Columns.Add(new TableColumn { Width = fitToPageWidth ? new GridLength(width, GridUnitType.Star) : new GridLength(width * scale) });
+            }
+            var group = new TableRowGroup();
+            table.RowGroups.Add(group);
+            group.Rows.Add(TableLine(columns.Select(c => Convert.ToString(c.Header ?? c.FieldName)), columns, true));
+            for (int h = 0; h < VisibleRowCount; h++)
+            {
+                int rowHandle = GetRowHandleByVisibleIndex(h);
+                group.Rows.Add(TableLine(columns.Select(c => CellText(c, GetCellValue(rowHandle, c))), columns, false));
+            }
+            if (TotalSummary.Count > 0)
+                group.Rows.Add(TableLine(columns.Select(c => TotalText(c)), columns, true));
+            doc.Blocks.Add(table);
+            return doc;
+        }
+
+        static Block HeaderLine(MjPrintHeader header)
+        {
+            var table = new Table();
+            for (int i = 0; i < 3; i++)
+                table.Columns.Add(new TableColumn { Width = new GridLength(1, GridUnitType.Star) });
+            var row = new TableRow();
+            row.Cells.Add(new TableCell(new Paragraph(new Run(header.LeftText ?? string.Empty))) { TextAlignment = TextAlignment.Left });
+            row.Cells.Add(new TableCell(new Paragraph(new Run(header.CenterText ?? string.Empty))) { TextAlignment = TextAlignment.Center });
+            row.Cells.Add(new TableCell(new Paragraph(new Run(header.RightText ?? string.Empty))) { TextAlignment = TextAlignment.Right });
+            var group = new TableRowGroup();
+            group.Rows.Add(row);
+            table.RowGroups.Add(group);
+            return table;
+        }
+
+        static TableRow TableLine(System.Collections.Generic.IEnumerable<string> texts, System.Collections.Generic.IList<GridColumn> columns, bool bold)
+        {
+            var row = new TableRow();
+            int i = 0;
+            foreach (var text in texts)
+            {
+                var settings = columns[i++].EditSettings;
+                row.Cells.Add(new TableCell(new Paragraph(new Run(text)) { Margin = new Thickness(2, 1, 2, 1) })
+                {
+                    BorderBrush = Brushes.Gray,
+                    BorderThickness = new Thickness(0.5),
+                    FontWeight = bold ? FontWeights.Bold : FontWeights.Normal,
+                    TextAlignment = settings != null && settings.HorizontalContentAlignment == HorizontalAlignment.Right ? TextAlignment.Right : TextAlignment.Left,
+                });
+            }
+            return row;
+        }
+
+        static string CellText(GridColumn column, object value)
+        {
+            if (value == null || value == DBNull.Value)
+                return string.Empty;
+            string format = column.EditSettings == null ? null : column.EditSettings.DisplayFormat;
+            return string.IsNullOrEmpty(format) || !(value is IFormattable) ? Convert.ToString(value) : ((IFormattable)value).ToString(format, CultureInfo.CurrentCulture);
+        }
+
+        string TotalText(GridColumn column)
+        {
+            return string.Join(" ", TotalSummary.Where(s => s.FieldName == column.FieldName && s.Visible)
+                .Select(s => string.Format(CultureInfo.CurrentCulture, string.IsNullOrEmpty(s.DisplayFormat) ? "{0}" : s.DisplayFormat, GetTotalSummaryValue(s))));
+        }
+    }
+}

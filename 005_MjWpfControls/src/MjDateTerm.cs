@@ -1,0 +1,79 @@
+// MjWpfControls.MjDateTerm: a from ~ to period of two dates. SelectedDate1/2 hold the range,
+// Text1/2 give it as yyyy-MM-dd for queries; ToDay, ThisMonth, ThisMonthToday and ThisYear set it.
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace MjWpfControls
+{
+    public class MjDateTerm : UserControl
+    {
+        const string DateFormat = "yyyy-MM-dd";
+        readonly DatePicker m_from = new DatePicker { MinWidth = 105 };
+        readonly DatePicker m_to = new DatePicker { MinWidth = 105 };
+
+        public MjDateTerm()
+        {
+            var panel = new StackPanel { Orientation = Orientation.Horizontal };
+            panel.Children.Add(m_from);
+            panel.Children.Add(new TextBlock { Text = " ~ ", VerticalAlignment = VerticalAlignment.Center });
+            panel.Children.Add(m_to);
+            Content = panel;
+            Focusable = true;
+            ToDay();
+        }
+
+        public DateTime SelectedDate1
+        {
+            get { return m_from.SelectedDate ?? DateTime.Today; }
+            set { m_from.SelectedDate = value; }
+        }
+
+        public DateTime SelectedDate2
+        {
+            get { return m_to.SelectedDate ?? DateTime.Today; }
+            set { m_to.SelectedDate = value; }
+        }
+
+        /// <summary>Start date as yyyy-MM-dd; a text that is no date leaves the start unchanged.</summary>
+        public string Text1
+        {
+            get { return SelectedDate1.ToString(DateFormat, CultureInfo.InvariantCulture); }
+            set { DateTime d; if (DateTime.TryParse(value, out d)) SelectedDate1 = d; }
+        }
+
+        /// <summary>End date as yyyy-MM-dd; a text that is no date leaves the end unchanged.</summary>
+        public string Text2
+        {
+            get { return SelectedDate2.ToString(DateFormat, CultureInfo.InvariantCulture); }
+            set { DateTime d; if (DateTime.TryParse(value, out d)) SelectedDate2 = d; }
+        }
+
+        public void ToDay() { DateTime f, t; DateTerm.Today(DateTime.Now, out f, out t); SetRange(f, t); }
+        public void ThisMonth() { DateTime f, t; DateTerm.ThisMonth(DateTime.Now, out f, out t); SetRange(f, t); }
+        public void ThisMonthToday() { DateTime f, t; DateTerm.ThisMonthToday(DateTime.Now, out f, out t); SetRange(f, t); }
+        public void ThisYear() { DateTime f, t; DateTerm.ThisYear(DateTime.Now, out f, out t); SetRange(f, t); }
+
+        /// <summary>Whether the period is longer than one year (queries refuse such periods).</summary>
+        public bool IsMoreThenOneYear()
+        {
+            return DateTerm.IsMoreThanOneYear(SelectedDate1, SelectedDate2);
+        }
+
+        void SetRange(DateTime from, DateTime to)
+        {
+            SelectedDate1 = from;
+            SelectedDate2 = to;
+        }
+
+        protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e)
+        {
+            base.OnGotKeyboardFocus(e);
+            // Focus() on the term goes on to its start date.
+            if (e.NewFocus == this)
+                m_from.Focus();
+        }
+    }
+}

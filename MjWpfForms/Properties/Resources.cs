@@ -1,0 +1,74 @@
+// MjWpfForms.Properties.Resources: the texts the dialogs show and the culture they are looked up in.
+namespace MjWpfForms.Properties {
+    using System.Globalization;
+    using System.Resources;
+
+    public class Resources {
+        private static ResourceManager resourceMan;
+        private static CultureInfo resourceCulture;
+
+        internal Resources() {
+        }
+
+        public static ResourceManager ResourceManager {
+            get {
+                if (resourceMan == null) {
+                    resourceMan = new ResourceManager("MjWpfForms.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        /// <summary>Culture the texts are looked up in (the program sets it from its language setting).</summary>
+        public static CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+
+        public static string Ok {
+            get {
+                return ResourceManager.GetString("Ok", resourceCulture);
+            }
+        }
+
+        public static string Cancel {
+            get {
+                return ResourceManager.GetString("Cancel", resourceCulture);
+            }
+        }
+
+        public static string FindSetupTitle {
+            get {
+                return ResourceManager.GetString("FindSetupTitle", resourceCulture);
+            }
+        }
+
+        public static string ZipCodeTitle {
+            get {
+                return ResourceManager.GetString("ZipCodeTitle", resourceCulture);
+            }
+        }
+
+        public static string ZipCode {
+            get {
+                return ResourceManager.GetString("ZipCode", resourceCulture);
+            }
+        }
+
+        public static string Address {
+            get {
+                return ResourceManager.GetString("Address", resourceCulture);
+            }
+        }
+
+        public static string AddressDetail {
+            get {
+                return ResourceManager.GetString("AddressDetail", resourceCulture);
+            }
+        }
+    }
+}
