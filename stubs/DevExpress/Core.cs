@@ -40,6 +40,11 @@ namespace DevExpress.Xpf.Core
 		public static MessageBoxResult Show(Window owner, string text, string caption, MessageBoxButton button, MessageBoxImage icon) => MessageBox.Show(owner, text, caption, button, icon);
 	}
 
+	public class ColumnChooserControl : System.Windows.Controls.Control
+	{
+		public object Owner { get; set; }
+	}
+
 	public static class DefaultStyleKeyHelper
 	{
 		static readonly DependencyProperty Key = (DependencyProperty)typeof(FrameworkElement).GetField("DefaultStyleKeyProperty", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(null);
