@@ -13,6 +13,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using MjLib.DB.Properties;
 
 namespace MjLib.DB
 {
@@ -140,7 +141,7 @@ namespace MjLib.DB
 				m_conn = null;
 				WriteSqlLog("OPEN " + _host + "/" + _dbName, null, TimeSpan.Zero, ex, false);
 				if (_isShowErrMsg)
-					MsgBox.ShowError(ex.Message, "DB Open");
+					MsgBox.ShowError(ex.Message, Resources.MSG_DB_OPEN_FAIL);
 				return false;
 			}
 		}
@@ -158,7 +159,7 @@ namespace MjLib.DB
 		void EnsureOpen()
 		{
 			if (m_conn == null)
-				throw new InvalidOperationException("DB is not opened.");
+				throw new InvalidOperationException(Resources.MSG_DB_NOT_OPENED);
 			if (m_conn.State == ConnectionState.Open)
 				return;
 			m_trans = null;
@@ -325,7 +326,7 @@ namespace MjLib.DB
 			if (error == null)
 				return result;
 			if (_isShowErrMsg)
-				MsgBox.ShowError(error.Message, "DB Error");
+				MsgBox.ShowError(error.Message, Resources.MSG_DB_ERROR);
 			return _onError;
 		}
 
