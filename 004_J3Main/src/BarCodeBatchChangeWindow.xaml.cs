@@ -13,8 +13,6 @@ using MjLib.DB.Common;
 using System.Data;
 using MjLib.DB;
 using MjWpfForms.ZipCode;
-using Oracle.ManagedDataAccess.Client;
-using Oracle.ManagedDataAccess.Types;
 
 
 

@@ -15,8 +15,6 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjWpfControls;
 using MjWpfForms;
-using Oracle.ManagedDataAccess.Client;
-using Oracle.ManagedDataAccess.Types;
 
 namespace J3Main
 {

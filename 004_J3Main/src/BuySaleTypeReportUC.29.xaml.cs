@@ -1,5 +1,4 @@
 using MjLib;
-using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Data;
 using System.Linq;

@@ -6,7 +6,6 @@ namespace J3Main
     using MjLib;
     using MjWpfControls;
     using MjWpfForms;
-    using Oracle.ManagedDataAccess.Client;
     using System;
     using System.Data;
     using System.Resources;

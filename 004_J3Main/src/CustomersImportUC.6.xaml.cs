@@ -5,7 +5,6 @@ using MjLib.DB.OleDB;
 using MjLib.Excel;
 using MjWpfControls;
 using Newtonsoft.Json;
-using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Net.Http;
 using System.Runtime.CompilerServices;

@@ -4,7 +4,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
 using MjWpfControls;
-using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Data;
 using System.Windows;

@@ -10,7 +10,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 
 using FluentFTP;
-using LGUBASEOPENAPILib;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;

@@ -12,7 +12,6 @@ using DevExpress.Xpf.LayoutControl;
 using J3Main.DbObject;
 using J3Main.Modules;
 using AxLGUBASEOPENAPILib;
-using LGUBASEOPENAPILib;
 using MjLib;
 using MjWpfForms;
 using MjWpfForms.ZipCode;

@@ -15,7 +15,6 @@ using System.Net.Http.Headers;
 
 using System.Data;
 using MjLib;
-using Oracle.ManagedDataAccess.Client;
 using MjWpfControls;
 using MjWpfForms;
 using J3Main.Modules;
@@ -27,7 +26,6 @@ using DevExpress.Xpf.Core.Serialization;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Docking.Base;
-using Oracle.ManagedDataAccess.Types;
 using System.Speech.Synthesis;
 using grid = DevExpress.Xpf.Grid;
 

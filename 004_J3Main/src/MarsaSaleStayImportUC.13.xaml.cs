@@ -6,7 +6,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfForms;
-using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

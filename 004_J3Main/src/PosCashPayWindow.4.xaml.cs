@@ -22,7 +22,6 @@ using MjLib.CodeHelp;
 using MjLib.CodeHelp.ExFind;
 using MjWpfControls.ExFind;
 using AxKisPosAgentLib;
-using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

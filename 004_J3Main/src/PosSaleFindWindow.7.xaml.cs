@@ -14,7 +14,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Speech.Synthesis;
 using DevExpress.Xpf.Grid;
-using Xceed.Wpf.Toolkit;
 using MjWpfForms.Controls;
 using DevExpress.CodeParser;
 using DevExpress.Xpf.Scheduler;

@@ -12,7 +12,6 @@ using System.Speech.Synthesis;
 using System.Speech.Recognition;
 using System.Data.SqlClient;
 
-using KisPosAgentLib;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
 using MjLib.Controls;

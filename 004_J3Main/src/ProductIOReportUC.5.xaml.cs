@@ -9,7 +9,6 @@ using CM = MjLib.CommonFunction;
 
 using DevExpress.Xpf.Printing;
 
-using Xceed.Wpf.Toolkit;
 using NAudio.Wave;
 using Newtonsoft.Json;
 using System.Windows.Controls.Primitives;

@@ -20,7 +20,6 @@ using System.Globalization;
 using DevExpress.Xpf.LayoutControl;
 using System.Data.Common;
 using DevExpress.XtraPrinting;
-using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

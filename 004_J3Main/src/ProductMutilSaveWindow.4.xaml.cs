@@ -21,7 +21,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Layout.ViewInfo;
-using Xceed.Wpf.Toolkit;
 using DevExpress.Data.Filtering;
 using J3Main.DbObject;
 using MjLib;

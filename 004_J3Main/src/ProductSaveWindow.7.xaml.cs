@@ -30,7 +30,6 @@ using zxing.Common;
 using zxing;
 using zxing.Datamatrix;
 using Amazon.CloudFront.Model;
-using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

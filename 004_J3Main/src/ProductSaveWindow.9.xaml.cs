@@ -24,7 +24,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using D = J3Main.AllaLor.Dto;
-using KisPosAgentLib;
 using System.Security.Cryptography.X509Certificates;
 using System.Dynamic;
 

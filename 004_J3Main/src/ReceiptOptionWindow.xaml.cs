@@ -11,7 +11,6 @@ using J3Main.BaseClasses;
 using MjLib.DB;
 using System.Windows.Forms;
 using MjLib.BaseClasses;
-using KisPosAgentLib;
 
 namespace J3Main
 {

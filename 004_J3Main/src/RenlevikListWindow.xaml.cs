@@ -10,7 +10,6 @@ using System.Windows.Input;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
-using Oracle.ManagedDataAccess.Client;
 using static J3Main.GMod;
 using static J3Main.Modules.SearchDatas;
 using MjWpfForms;

@@ -5,7 +5,6 @@ using MjLib.DB;
 using DevExpress.Xpf.Grid;
 using DevExpress.Mvvm.UI;
 using System.ComponentModel;
-using WPFToolkit.Extended.Browser;
 using System.Speech.Synthesis;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Scheduler;

@@ -23,7 +23,6 @@ using System.Net.NetworkInformation;
 using Microsoft.Win32;
 using MjWpfForms;
 using MjWpfForms.Print.Report;
-using LGUBASEOPENAPILib;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Scheduler;
 using System.Web.Script.Serialization;

@@ -23,7 +23,6 @@ using MjLib.DbMjLotStock;
 using MjLib.DbMjLotStock.DbObject;
 using J3Main.UserControls;
 using DevExpress.Xpf.Grid;
-using Oracle.ManagedDataAccess.Client;
 using OpenNETCF.Desktop.Communication;
 using AxKisPosAgentLib;
 using WpfAnimatedGif;

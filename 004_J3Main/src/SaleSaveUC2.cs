@@ -21,7 +21,6 @@ using MjWpfControls;
 using MjWpfForms;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using LGUBASEOPENAPILib;
 using Options = J3Main.DbObject.Options;
 using Settings = global::J3Main.Properties.Settings;
 using J3Main.Properties;

@@ -23,8 +23,6 @@ using DevExpress.Xpf.Scheduler.Drawing;
 using OpenNETCF.Desktop.Communication;
 using DevExpress.XtraScheduler.Drawing;
 using System.Net.Mail;
-using Oracle.ManagedDataAccess.Client;
-using Oracle.ManagedDataAccess.Types;
 
 #pragma warning disable 1591
 

@@ -24,7 +24,6 @@ using J3Main.BaseClasses;
 using J3Main.Modules;
 using J3Main.DbObject;
 
-using Oracle.ManagedDataAccess.Client;
 
 using System.Data;
 using ICSharpCode.SharpZipLib;

@@ -9,7 +9,6 @@ using MjLib.DBHelper;
 using J3Main;
 using MjWpfForms;
 using MjWpfControls;
-using Oracle.ManagedDataAccess.Client;
 using MjLib.J3Class;
 using J3Main.DbObject;
 

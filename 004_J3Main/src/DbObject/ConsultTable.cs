@@ -8,7 +8,6 @@ using System;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using WPFToolkit.Extended.Command;
 using WpfAnimatedGif;
 namespace J3Main.DbObject
 {

@@ -5,6 +5,7 @@ using MjLib;
 using MjLib.DB;
 using System.Windows;
 using System.Data;
+using J3Main.Modules;
 using static J3Main.Modules.FillComboBoxUtil;
 
 namespace J3Main.DbObject

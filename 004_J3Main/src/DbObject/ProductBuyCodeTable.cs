@@ -4,7 +4,6 @@ using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms.Dialogs;
 using System.Windows;
-using WPFToolkit.Extended.Command;
 using MjWpfForms.CommonBoxes;
 using J3Main.BaseClasses;
 using System.Windows.Controls;

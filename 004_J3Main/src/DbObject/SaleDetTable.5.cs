@@ -827,7 +827,7 @@ namespace J3Main.DbObject
         /// <param name="_detCode"></param>
         /// <param name="updateMode">0:추가, 1:수정, 2:삭제</param>
         /// <returns></returns>
-        public override bool IsValidDelete(string _mastCode, string _detCode, int updateMode = 0)
+        public bool IsValidDelete(string _mastCode, string _detCode, int updateMode = 0)
         {
             if (base.IsValidDelete(_mastCode) == false)
             {

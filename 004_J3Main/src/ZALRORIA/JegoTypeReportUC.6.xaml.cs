@@ -16,7 +16,6 @@ namespace J3Main.ZALRORIA
     using Modules;
     using MjWpfControls.MjDataGrid;
     using MjWpfForms;
-    using Oracle.ManagedDataAccess.Client;
     using Properties;
 
     /// <summary>

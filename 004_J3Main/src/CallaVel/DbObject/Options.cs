@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.Text;
 using CallaVel;
+using J3Main;
 using MjLib;
 using MjLib.DB;
 using MjWpfForms.Cust;

@@ -1,0 +1,523 @@
+// TableBase: the base of the DbObject table classes (one class a table), written from its callers.
+// It holds the database, the table name and its key fields (with whether each is numbered by the
+// database), the last validation error, the default row operations the table classes build on,
+// the validation helpers they call and the find-window helpers the screens call.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Text;
+using System.Windows;
+using J3Main.BaseClasses;
+using MjLib;
+using MjLib.DB;
+
+namespace J3Main.DbObject
+{
+	public delegate bool IsValidHandler(string _value);
+
+	public class TableBase
+	{
+		public enum InvalidErrorType
+		{
+			NONE,
+			SYSTEM_DATA,
+			BUSINESS_RULE_ERR,
+			NOT_MODIFIED,
+			FORMAT_ERROR,
+			OVER_RANGE,
+			REQUIRED,
+			MAX_LENGTH,
+			DUPLICATED,
+			FOREIGN_KEY,
+		}
+
+		public enum MoveRowDirection
+		{
+			UP,
+			DOWN,
+			DIRECT,
+		}
+
+		protected Database m_db;
+
+		public string TableName { get; protected set; }
+		public string KeyField { get; protected set; }
+		public string KeyField2 { get; protected set; }
+		public string KeyField3 { get; protected set; }
+
+		protected bool m_isKeyAutoInc;
+		protected bool m_isKey2AutoInc;
+		protected bool m_isKey3AutoInc;
+
+		public InvalidErrorType LastInvalidErrCode { get; set; }
+		public string LastInvalidErrMessage { get; set; }
+		public string LastInvalidErrField { get; set; }
+
+		public TableBase()
+		{
+			TableName = KeyField = KeyField2 = KeyField3 = string.Empty;
+			ClearInvalid();
+		}
+
+		public TableBase(Database _db) : this()
+		{
+			m_db = _db;
+		}
+
+		public TableBase(Database _db, string _tableName, string _code1Field, bool pKeyAutoInc = false,
+			string _code2Field = "", bool bCode2AutoInc = false, string _code3Field = "", bool bCode3AutoInc = false) : this(_db)
+		{
+			TableName = _tableName;
+			KeyField = _code1Field;
+			KeyField2 = _code2Field;
+			KeyField3 = _code3Field;
+			m_isKeyAutoInc = pKeyAutoInc;
+			m_isKey2AutoInc = bCode2AutoInc;
+			m_isKey3AutoInc = bCode3AutoInc;
+		}
+
+		#region 행 만들기
+		/// <summary>
+		/// 새 Row를 만들어 테이블 끝에 추가한다.
+		/// </summary>
+		public virtual DataRow GetNewRow(DataTable _dtTable)
+		{
+			return GetNewRow(_dtTable, -1);
+		}
+
+		/// <summary>
+		/// 새 Row를 만들어 _insertPos 위치(범위 밖이면 끝)에 추가한다.
+		/// </summary>
+		public virtual DataRow GetNewRow(DataTable _dtTable, int _insertPos)
+		{
+			DataRow dtRow = _dtTable.NewRow();
+			if (_insertPos < 0 || _insertPos >= _dtTable.Rows.Count)
+				_dtTable.Rows.Add(dtRow);
+			else
+				_dtTable.Rows.InsertAt(dtRow, _insertPos);
+			return dtRow;
+		}
+		#endregion
+
+		#region 저장 / 삭제 (테이블 클래스가 재정의)
+		/// <summary>
+		/// Row의 값 중 테이블에 있는 컬럼을 INSERT 한다. DB가 번호를 매기는 키는 넣은 뒤 Row에 돌려준다.
+		/// </summary>
+		public virtual bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
+		{
+			if (!_isCheckedValidity && !IsValidInput(SaveMode.ADDNEW, _dtRow)) return false;
+
+			List<string> fields = new List<string>();
+			List<DbParameter> parms = new List<DbParameter>();
+			foreach (DataColumn col in TableColumns(_dtRow))
+			{
+				if (_dtRow[col.ColumnName] == DBNull.Value && IsAutoIncField(col.ColumnName)) continue;
+				fields.Add("`" + col.ColumnName + "`");
+				parms.Add(m_db.CreateDbParameter("@p" + parms.Count, _dtRow[col.ColumnName]));
+			}
+
+			string[] names = new string[parms.Count];
+			for (int i = 0; i < names.Length; i++) names[i] = parms[i].ParameterName;
+			string sql = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", TableName, string.Join(", ", fields), string.Join(", ", names));
+			if (m_db.ExecuteNonQuery(sql, parms.ToArray()) <= 0) return false;
+
+			foreach (string field in new string[] { KeyField, KeyField2, KeyField3 })
+			{
+				if (IsAutoIncField(field) && _dtRow.Table.Columns.Contains(field) && _dtRow[field] == DBNull.Value)
+					_dtRow[field] = m_db.GetLastInsertID();
+			}
+			return true;
+		}
+
+		public virtual bool InsertRow(DataRow _dtRow, object _parm, bool _isCheckedValidity = false, bool _isCreatedTime = false)
+		{
+			return InsertRow(_dtRow, _isCheckedValidity);
+		}
+
+		public virtual bool InsertTable(DataTable _dtTable, object _parm, bool _isCheckedValidity = false)
+		{
+			foreach (DataRow dtRow in _dtTable.Rows)
+			{
+				if (dtRow.RowState == DataRowState.Deleted) continue;
+				if (!InsertRow(dtRow, _parm, _isCheckedValidity)) return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Row의 값 중 테이블에 있는 키 외 컬럼을 키 조건으로 UPDATE 한다.
+		/// </summary>
+		public virtual bool UpdateRow(DataRow _dtRow, bool _isCheckedValidity = false)
+		{
+			if (!_isCheckedValidity && !IsValidInput(SaveMode.EDIT, _dtRow)) return false;
+
+			List<string> sets = new List<string>();
+			List<DbParameter> parms = new List<DbParameter>();
+			List<string> keys = new List<string>();
+			foreach (DataColumn col in TableColumns(_dtRow))
+			{
+				if (IsKeyField(col.ColumnName)) continue;
+				sets.Add(string.Format("`{0}` = @p{1}", col.ColumnName, parms.Count));
+				parms.Add(m_db.CreateDbParameter("@p" + parms.Count, _dtRow[col.ColumnName]));
+			}
+			foreach (string field in new string[] { KeyField, KeyField2, KeyField3 })
+			{
+				if (string.IsNullOrEmpty(field)) continue;
+				keys.Add(string.Format("`{0}` = @p{1}", field, parms.Count));
+				parms.Add(m_db.CreateDbParameter("@p" + parms.Count, _dtRow[field]));
+			}
+			if (sets.Count == 0 || keys.Count == 0) return false;
+
+			string sql = string.Format("UPDATE {0} SET {1} WHERE {2}", TableName, string.Join(", ", sets), string.Join(" AND ", keys));
+			return m_db.ExecuteNonQuery(sql, parms.ToArray()) > 0;
+		}
+
+		public virtual bool UpdateRow(DataRow _dtRow, object _parm, bool _isCheckedValidity = false, DataInputPath _dataInputPath = DataInputPath.NONE)
+		{
+			return UpdateRow(_dtRow, _isCheckedValidity);
+		}
+
+		public virtual bool DeleteRow(string _code, bool _isCheckedValidity = false)
+		{
+			if (!_isCheckedValidity && !IsValidDelete(_code)) return false;
+			return m_db.ExecuteDeleteN(TableName, KeyField, _code) > 0;
+		}
+
+		public virtual bool DeleteRow(string _code1, string _code2, bool _isCheckedValidity = false)
+		{
+			if (!_isCheckedValidity && !IsValidDelete(_code1, _code2)) return false;
+			return m_db.ExecuteDeleteN(TableName, KeyField, _code1, KeyField2, _code2) > 0;
+		}
+
+		public virtual bool DeleteRow(string _code1, string _code2, string _code3, bool _isCheckedValidity = false)
+		{
+			if (!_isCheckedValidity && !IsValidDelete(_code1, _code2, _code3)) return false;
+			return m_db.ExecuteDeleteN(TableName, KeyField, _code1, KeyField2, _code2, KeyField3, _code3) > 0;
+		}
+		#endregion
+
+		#region 유효성 검사
+		/// <summary>
+		/// 공통 검사: 수정할 Row에는 키 값이 있어야 한다. 테이블 클래스는 이 위에 자기 규칙을 더한다.
+		/// </summary>
+		public virtual bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
+		{
+			ClearInvalid();
+			if (_saveMode != SaveMode.EDIT) return true;
+
+			foreach (string field in new string[] { KeyField, KeyField2, KeyField3 })
+			{
+				if (string.IsNullOrEmpty(field) || !_dtRow.Table.Columns.Contains(field)) continue;
+				if (IsEmptyValue(_dtRow[field]))
+					return SetInvalid(InvalidErrorType.SYSTEM_DATA, field, field);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// 공통 검사: 삭제할 키 값이 있어야 한다.
+		/// </summary>
+		public virtual bool IsValidDelete(string _code)
+		{
+			ClearInvalid();
+			if (string.IsNullOrEmpty(_code))
+				return SetInvalid(InvalidErrorType.SYSTEM_DATA, KeyField, KeyField);
+			return true;
+		}
+
+		public virtual bool IsValidDelete(string _code1, string _code2)
+		{
+			if (!IsValidDelete(_code1)) return false;
+			if (string.IsNullOrEmpty(_code2))
+				return SetInvalid(InvalidErrorType.SYSTEM_DATA, KeyField2, KeyField2);
+			return true;
+		}
+
+		public virtual bool IsValidDelete(string _code1, string _code2, string _code3)
+		{
+			if (!IsValidDelete(_code1, _code2)) return false;
+			if (string.IsNullOrEmpty(_code3))
+				return SetInvalid(InvalidErrorType.SYSTEM_DATA, KeyField3, KeyField3);
+			return true;
+		}
+
+		/// <summary>
+		/// 필수 입력: 값이 없으면 실패 (메시지는 항목명)
+		/// </summary>
+		protected bool IsValidCaseRequired(string _caption, string _field, DataRow _dtRow)
+		{
+			if (IsEmptyValue(_dtRow[_field]))
+				return SetInvalid(InvalidErrorType.REQUIRED, _field, _caption);
+			return true;
+		}
+
+		/// <summary>
+		/// 최대 길이(글자 수) 검사
+		/// </summary>
+		public bool IsValidCaseMaxLength(string _caption, string _field, DataRow _dtRow, int _maxLength)
+		{
+			if (Convert.ToString(_dtRow[_field]).Length > _maxLength)
+				return SetInvalid(InvalidErrorType.MAX_LENGTH, _field, _caption + " (" + _maxLength + ")");
+			return true;
+		}
+
+		/// <summary>
+		/// 값의 범위 검사 (값이 없으면 통과)
+		/// </summary>
+		protected bool IsValidCaseRange(string _caption, string _field, DataRow _dtRow, long _min, long _max)
+		{
+			if (IsEmptyValue(_dtRow[_field])) return true;
+
+			decimal value;
+			if (!decimal.TryParse(Convert.ToString(_dtRow[_field]), out value) || value < _min || value > _max)
+				return SetInvalid(InvalidErrorType.OVER_RANGE, _field, string.Format("{0} ({1} ~ {2})", _caption, _min, _max));
+			return true;
+		}
+
+		/// <summary>
+		/// 형식 검사 (_isAllowEmpty: 값이 없으면 통과)
+		/// </summary>
+		protected bool IsValidFormat(IsValidHandler _validator, string _caption, string _field, DataRow _dtRow, bool _isAllowEmpty = false)
+		{
+			string value = Convert.ToString(_dtRow[_field]);
+			if (_isAllowEmpty && value.Trim() == string.Empty) return true;
+			if (!_validator(value))
+				return SetInvalid(InvalidErrorType.FORMAT_ERROR, _field, _caption);
+			return true;
+		}
+
+		/// <summary>
+		/// 중복 검사.
+		/// _isAskContinue: 중복이면 계속할지 묻고 예이면 통과, _isSkipEmpty: 값이 없으면 검사하지 않음,
+		/// _saveMode EDIT: 자기 Row(키)는 제외, _sqlWhere: 추가 조건, _isNumeric: 값을 숫자로 비교,
+		/// _isExcludeHidden: 숨김(hidden) 자료는 제외.
+		/// </summary>
+		protected bool IsValidCaseUniq(string _caption, string _field, DataRow _dtRow, bool _isAskContinue = false, bool _isSkipEmpty = false,
+			SaveMode _saveMode = SaveMode.ADDNEW, string _sqlWhere = "", bool _isNumeric = false, bool _isExcludeHidden = false)
+		{
+			object value = _dtRow[_field];
+			if (IsEmptyValue(value))
+			{
+				if (_isSkipEmpty) return true;
+			}
+
+			StringBuilder where = new StringBuilder();
+			if (_isNumeric)
+				where.AppendFormat("`{0}` = {1}", _field, GMod.ConvertToDecimal(Convert.ToString(value)));
+			else
+				where.AppendFormat("`{0}` = '{1}'", _field, m_db.AddSlashes(Convert.ToString(value)));
+			if (_saveMode == SaveMode.EDIT)
+			{
+				foreach (string key in new string[] { KeyField, KeyField2, KeyField3 })
+				{
+					if (string.IsNullOrEmpty(key) || key == _field) continue;
+					where.AppendFormat(" AND NOT (`{0}` <=> '{1}')", key, m_db.AddSlashes(Convert.ToString(_dtRow[key])));
+				}
+			}
+			if (!string.IsNullOrEmpty(_sqlWhere)) where.Append(" AND " + _sqlWhere);
+			if (_isExcludeHidden) where.Append(" AND hidden = 0");
+
+			if (!m_db.IsExistRow(TableName, where.ToString())) return true;
+
+			SetInvalid(InvalidErrorType.DUPLICATED, _field, _caption + " : " + Convert.ToString(value));
+			if (_isAskContinue && MsgBox.ShowYesNo(LastInvalidErrMessage, _caption, false) == MessageBoxResult.Yes)
+			{
+				ClearInvalid();
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// 삭제 전 참조 검사. _childTables: { 테이블, 필드, 항목 문구 }.
+		/// 참조가 있으면 _isBlock이면 거부하고, 아니면 계속할지 묻는다.
+		/// </summary>
+		protected bool IsOkForeignKeyChecks(string _code, string[,] _childTables, bool _isBlock = false)
+		{
+			for (int i = 0; i < _childTables.GetLength(0); i++)
+			{
+				string where = string.Format("`{0}` = '{1}'", _childTables[i, 1], m_db.AddSlashes(_code));
+				if (!ForeignKeyOk(_childTables[i, 0], where, _childTables[i, 2], _isBlock)) return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// 구분값이 있는 참조 검사. _childTables: { 테이블, 구분 필드, 코드 필드, 항목 문구 }.
+		/// </summary>
+		protected bool IsOkForeignKeyChecks(string _type, string _code, string[,] _childTables, bool _isBlock = false)
+		{
+			for (int i = 0; i < _childTables.GetLength(0); i++)
+			{
+				string where = string.Format("`{0}` = '{1}' AND `{2}` = '{3}'", _childTables[i, 1], m_db.AddSlashes(_type), _childTables[i, 2], m_db.AddSlashes(_code));
+				if (!ForeignKeyOk(_childTables[i, 0], where, _childTables[i, 3], _isBlock)) return false;
+			}
+			return true;
+		}
+
+		private bool ForeignKeyOk(string _table, string _where, string _caption, bool _isBlock)
+		{
+			if (!m_db.IsExistRow(_table, _where)) return true;
+
+			SetInvalid(InvalidErrorType.FOREIGN_KEY, _table, _caption);
+			if (_isBlock)
+			{
+				MsgBox.ShowInformation(_caption, TableName);
+				return false;
+			}
+			if (MsgBox.ShowYesNo(_caption, TableName, false) == MessageBoxResult.Yes)
+			{
+				ClearInvalid();
+				return true;
+			}
+			return false;
+		}
+		#endregion
+
+		#region 번호 매기기
+		/// <summary>
+		/// 새 코드: Row에 코드가 있으면 그 값, 없으면 (최대값+1). _maxCode를 넘으면 0. Row에 기록한다.
+		/// </summary>
+		protected int GetNewCode(DataRow _dtRow, long _maxCode, string _sqlWhere = "")
+		{
+			int code;
+			if (IsEmptyValue(_dtRow[KeyField]))
+				code = m_db.GetNextSeq(TableName, KeyField, _sqlWhere);
+			else
+				code = GMod.ConvertToInt(_dtRow[KeyField]);
+
+			if (code <= 0 || code > _maxCode)
+			{
+				SetInvalid(InvalidErrorType.OVER_RANGE, KeyField, KeyField + " (" + _maxCode + ")");
+				return 0;
+			}
+			_dtRow[KeyField] = code;
+			return code;
+		}
+
+		/// <summary>
+		/// 상세 일련번호: 같은 마스터(KeyField) 안의 KeyField2 최대값+1 (_seqField, _sqlWhere로 바꿀 수 있음)
+		/// </summary>
+		protected int GetNewDtlSeq(DataRow _dtRow, string _seqField = "", string _sqlWhere = "")
+		{
+			string seqField = string.IsNullOrEmpty(_seqField) ? KeyField2 : _seqField;
+			string where = string.Format("`{0}` = '{1}'", KeyField, m_db.AddSlashes(Convert.ToString(_dtRow[KeyField])));
+			if (!string.IsNullOrEmpty(_sqlWhere)) where += " AND " + _sqlWhere;
+			return m_db.GetNextSeq(TableName, seqField, where);
+		}
+
+		/// <summary>
+		/// 하위 상세 일련번호: 같은 KeyField, KeyField2 안의 KeyField3 최대값+1
+		/// </summary>
+		protected int GetNewSubDtlSeq(DataRow _dtRow)
+		{
+			string where = string.Format("`{0}` = '{1}' AND `{2}` = '{3}'", KeyField, m_db.AddSlashes(Convert.ToString(_dtRow[KeyField])),
+				KeyField2, m_db.AddSlashes(Convert.ToString(_dtRow[KeyField2])));
+			return m_db.GetNextSeq(TableName, KeyField3, where);
+		}
+
+		/// <summary>
+		/// 그리드 중간에 끼워 넣은 Row인지 (뒤에 다른 Row가 있음)
+		/// </summary>
+		protected bool IsMidInsertedRow(DataRow _dtRow)
+		{
+			DataTable table = _dtRow.Table;
+			int index = table.Rows.IndexOf(_dtRow);
+			for (int i = index + 1; i < table.Rows.Count; i++)
+			{
+				if (table.Rows[i].RowState != DataRowState.Added && table.Rows[i].RowState != DataRowState.Deleted)
+					return true;
+			}
+			return false;
+		}
+		#endregion
+
+		#region 공용 (static)
+		/// <summary>
+		/// 값이 다를 때만 넣는다 (같으면 RowState를 바꾸지 않음).
+		/// </summary>
+		/// <returns>값을 바꿨는지</returns>
+		public static bool ChangedAssign(DataRow _dtRow, string _field, object _value)
+		{
+			object value = _value ?? DBNull.Value;
+			if (_dtRow[_field].Equals(value)) return false;
+			_dtRow[_field] = value;
+			return true;
+		}
+
+		/// <summary>
+		/// 찾기창을 띄워 고른 Row를 돌려준다 (취소면 null).
+		/// </summary>
+		internal static DataRow ShowFindWindow(IFindBox _findBox, FindWindowParamsBase _params, Window _owner)
+		{
+			Window wnd = _findBox.GetFindWindow(_params);
+			wnd.Owner = _owner;
+			if (wnd.ShowDialog() != true) return null;
+			return ((IFindWindow)wnd).GetResultRow();
+		}
+
+		/// <summary>
+		/// 여러 건 선택 찾기창: 고른 Row들을 돌려준다 (취소면 null).
+		/// </summary>
+		internal static DataTable ShowMuitiFindWindow(IFindBox _findBox, FindWindowParamsBase _params, Window _owner)
+		{
+			_params.IsAllowMultiSelect = true;
+			Window wnd = _findBox.GetFindWindow(_params);
+			wnd.Owner = _owner;
+			if (wnd.ShowDialog() != true) return null;
+			return ((IFindWindow)wnd).GetResultTable();
+		}
+
+		protected static string SqlText(string _value)
+		{
+			return (_value ?? string.Empty).Replace("\\", "\\\\").Replace("'", "''");
+		}
+		#endregion
+
+		#region 내부
+		protected void ClearInvalid()
+		{
+			LastInvalidErrCode = InvalidErrorType.NONE;
+			LastInvalidErrMessage = string.Empty;
+			LastInvalidErrField = string.Empty;
+		}
+
+		private bool SetInvalid(InvalidErrorType _code, string _field, string _message)
+		{
+			LastInvalidErrCode = _code;
+			LastInvalidErrField = _field;
+			LastInvalidErrMessage = _message;
+			return false;
+		}
+
+		private static bool IsEmptyValue(object _value)
+		{
+			return _value == null || _value == DBNull.Value || Convert.ToString(_value).Trim() == string.Empty;
+		}
+
+		private bool IsKeyField(string _field)
+		{
+			return _field == KeyField || _field == KeyField2 || _field == KeyField3;
+		}
+
+		private bool IsAutoIncField(string _field)
+		{
+			return (_field == KeyField && m_isKeyAutoInc) || (_field == KeyField2 && m_isKey2AutoInc) || (_field == KeyField3 && m_isKey3AutoInc);
+		}
+
+		/// <summary>
+		/// Row의 컬럼 중 DB 테이블에 있는 것
+		/// </summary>
+		private IEnumerable<DataColumn> TableColumns(DataRow _dtRow)
+		{
+			DataTable schema = m_db.GetEmptyDataTable(TableName);
+			foreach (DataColumn col in _dtRow.Table.Columns)
+			{
+				if (schema != null && schema.Columns.Contains(col.ColumnName))
+					yield return col;
+			}
+		}
+		#endregion
+	}
+}

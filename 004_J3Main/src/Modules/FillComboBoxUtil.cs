@@ -1,0 +1,86 @@
+// FillComboBoxUtil: fills a combo box from a table (FillComboBoxData, given by each table class's
+// GetFillComboBoxData), with an optional top item of value -1; written from its callers.
+using System;
+using System.Data;
+using System.Text;
+using System.Windows.Controls;
+
+namespace J3Main.Modules
+{
+	public static class FillComboBoxUtil
+	{
+		/// <summary>
+		/// 맨 위 항목: NONE 없음, ALL (전체), UNKNOWN 미지정, MANUAL 호출자가 준 문구
+		/// </summary>
+		public enum TopItemType
+		{
+			NONE,
+			ALL,
+			UNKNOWN,
+			MANUAL,
+		}
+
+		/// <summary>
+		/// 맨 위 항목의 값
+		/// </summary>
+		public const int TOP_ITEM_VALUE = -1;
+
+		public class FillComboBoxData
+		{
+			public string TableName { get; set; } = string.Empty;
+			public string ValueField { get; set; } = string.Empty;
+			public string DisplayField { get; set; } = string.Empty;
+			/// <summary>표시 컬럼 대신 쓸 SELECT 식 (예: CONCAT(...) AS name)</summary>
+			public string SqlSelect { get; set; } = string.Empty;
+			public string SqlWhere { get; set; } = string.Empty;
+			public string SqlOrderBy { get; set; } = string.Empty;
+			/// <summary>있으면 이 SQL을 그대로 쓴다</summary>
+			public string FullSql { get; set; } = string.Empty;
+
+			public string GetSql()
+			{
+				if (!string.IsNullOrEmpty(FullSql)) return FullSql;
+
+				StringBuilder sb = new StringBuilder();
+				sb.AppendFormat("SELECT {0}, {1} FROM {2}", ValueField, string.IsNullOrEmpty(SqlSelect) ? DisplayField : SqlSelect, TableName);
+				if (!string.IsNullOrEmpty(SqlWhere)) sb.Append(" WHERE " + SqlWhere);
+				if (!string.IsNullOrEmpty(SqlOrderBy)) sb.Append(" ORDER BY " + SqlOrderBy);
+				return sb.ToString();
+			}
+		}
+
+		public static void Fill(this ComboBox _combo, FillComboBoxData _data, TopItemType _topItemType = TopItemType.NONE, object _selectedValue = null)
+		{
+			string topText = null;
+			if (_topItemType == TopItemType.ALL) topText = Properties.Resources.Str00428;
+			else if (_topItemType == TopItemType.UNKNOWN) topText = Properties.Resources.Str08124;
+			Fill(_combo, _data, topText, _selectedValue);
+		}
+
+		/// <summary>
+		/// _topText가 있으면 그 문구로 맨 위 항목(값 -1)을 넣는다.
+		/// </summary>
+		public static void Fill(this ComboBox _combo, FillComboBoxData _data, string _topText, object _selectedValue = null)
+		{
+			DataTable table = GVar.Db.GetDataTable(_data.GetSql(), true);
+			if (table == null) return;
+
+			if (_topText != null)
+			{
+				DataRow top = table.NewRow();
+				top[_data.ValueField] = Convert.ChangeType(TOP_ITEM_VALUE, table.Columns[_data.ValueField].DataType);
+				top[_data.DisplayField] = _topText;
+				table.Rows.InsertAt(top, 0);
+			}
+
+			_combo.DisplayMemberPath = _data.DisplayField;
+			_combo.SelectedValuePath = _data.ValueField;
+			_combo.ItemsSource = table.DefaultView;
+
+			if (_selectedValue != null)
+				_combo.SelectedValue = Convert.ChangeType(_selectedValue, table.Columns[_data.ValueField].DataType);
+			if (_combo.SelectedIndex < 0 && table.Rows.Count > 0)
+				_combo.SelectedIndex = 0;
+		}
+	}
+}
