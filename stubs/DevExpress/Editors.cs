@@ -338,7 +338,7 @@ namespace DevExpress.Xpf.Editors
 
 namespace DevExpress.Xpf.Editors.Settings
 {
-	public enum ProgressBarDisplayMode { Default, Content, TaskbarValueOnly }
+	public enum ProgressBarDisplayMode { Default, Content, Value, TaskbarValueOnly }
 	public class BaseEditSettings : FrameworkContentElement
 	{
 		public HorizontalAlignment HorizontalContentAlignment { get; set; }

@@ -17,6 +17,13 @@ namespace DevExpress.Xpf.Grid
 	public enum FilterPopupMode { Default, List, CheckedList, Custom, Excel }
 	public enum AutoFilterCondition { Default, Like, Equals, Contains }
 
+	// A star width ("*", "3*") leaves the column without a fixed width (NaN).
+	public class ColumnWidthConverter : System.ComponentModel.DoubleConverter
+	{
+		public override object ConvertFrom(System.ComponentModel.ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value) =>
+			value is string s && s.Trim().EndsWith("*") ? double.NaN : base.ConvertFrom(context, culture, value);
+	}
+
 	public abstract class BaseColumn : FrameworkContentElement
 	{
 		protected static DependencyProperty Reg<T>(string name, T def) =>
@@ -29,6 +36,7 @@ namespace DevExpress.Xpf.Grid
 		public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
 		public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
 		public int VisibleIndex { get => (int)GetValue(VisibleIndexProperty); set => SetValue(VisibleIndexProperty, value); }
+		[System.ComponentModel.TypeConverter(typeof(ColumnWidthConverter))]
 		public double Width { get => (double)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
 		public FixedStyle Fixed { get => (FixedStyle)GetValue(FixedProperty); set => SetValue(FixedProperty, value); }
 		public HorizontalAlignment HorizontalHeaderContentAlignment { get; set; }

@@ -13,6 +13,8 @@ namespace DevExpress.Xpf.Grid
 	public enum GridViewNavigationStyle { Row, Cell, None }
 	public enum EditorShowMode { Default, MouseDown, MouseDownFocused, MouseUp, MouseUpFocused }
 	public enum NewItemRowPosition { None, Top, Bottom }
+	[Flags] public enum UseLightweightTemplates { None = 0, Row = 1, GroupRow = 2, TotalSummary = 4, All = 7 }
+	public enum ShowUpdateRowButtons { None, OnCellEditorOpen, OnCellValueChange, OnCursor }
 	public enum AutoWidthAlgorithm { Default, Fill, ProportionalResize }
 	public enum ColumnFilterPopupMode { Default, List, Excel, ExcelSmart }
 	public enum BorderStyle { None, Flat, Bevel }
@@ -54,7 +56,7 @@ namespace DevExpress.Xpf.Grid
 		public bool ShowValidationAttributeErrors { get; set; }
 		public bool AllowCascadeUpdate { get; set; }
 		public bool AllowPerPixelScrolling { get; set; }
-		public bool UseLightweightTemplates { get; set; }
+		public UseLightweightTemplates UseLightweightTemplates { get; set; }
 		public ObservableCollection<ColumnBase> ColumnChooserColumns { get; } = new ObservableCollection<ColumnBase>();
 
 		// No cell editor is ever shown by the stand-in: ActiveEditor stays null and editing commits at once.
@@ -184,7 +186,7 @@ namespace DevExpress.Xpf.Grid
 		public bool AllowColumnMenu { get; set; }
 		public bool AllowMoveColumnToDropArea { get; set; }
 		public bool AllowHorizontalScrollingVirtualization { get; set; }
-		public bool ShowUpdateRowButtons { get; set; }
+		public ShowUpdateRowButtons ShowUpdateRowButtons { get; set; }
 		public bool ShowGridMenu { get; set; }
 		public bool PrintAutoWidth { get; set; }
 		public bool HiddenColumnChooser { get; set; }
@@ -226,7 +228,7 @@ namespace DevExpress.Xpf.Grid
 
 	public class CardView : GridViewBase
 	{
-		public bool FixedSize { get; set; }
+		public double FixedSize { get; set; }
 		public System.Windows.Data.BindingBase CardHeaderBinding { get; set; }
 		public DataTemplate CardHeaderTemplate { get; set; }
 		readonly System.Collections.Generic.HashSet<int> collapsed = new System.Collections.Generic.HashSet<int>();
