@@ -66,6 +66,10 @@ namespace Tests.MjLib
 			Assert.Equal("", db.ExecuteScalar("SELECT name FROM " + t + " WHERE code = 99"));
 			Assert.Equal("", db.ExecuteScalar("SELECT memo FROM " + t + " WHERE code = 1"));
 			Assert.Null(db.ExecuteScalarObject("SELECT name FROM " + t + " WHERE code = 99"));
+			Assert.True(db.ExecuteReader("SELECT code, name FROM " + t + " ORDER BY code", out DbDataReader reader));
+			Assert.True(reader.Read() && reader.Read());
+			Assert.Equal("바뀜", reader["name"]);
+			reader.Close();
 			Assert.Equal(2, db.GetRowCount(t));
 			Assert.True(db.IsExistRow(t, "code1 = '000002'"));
 			Assert.False(db.IsUniq(t, "name", "바뀜", "", false));
