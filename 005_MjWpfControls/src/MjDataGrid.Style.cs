@@ -3,12 +3,10 @@
 // stored in the grid's IConfigManager under GridName.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using DevExpress.Utils;
 using DevExpress.Xpf.Grid;
 using MjLib;
 
