@@ -7,7 +7,7 @@ namespace MjLib
 		/// <summary>The store's identity (e.g. the form or database it belongs to).</summary>
 		string GetID();
 
-		string GetValue(string _key, string _defaultValue);
+		string GetValue(string _key, string _defaultValue = "");
 
 		bool SetValue(string _key, string _value);
 
