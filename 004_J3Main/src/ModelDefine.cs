@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows;
 using MjLib;
 using System.Windows.Controls;
-using MjLib.Hash;
 using DevExpress.Xpf.Grid;
 
 namespace J3Main
