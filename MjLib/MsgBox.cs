@@ -1,6 +1,7 @@
 // MjLib.MsgBox: the message boxes of the maker's programs (WPF MessageBox with the program's name
-// as caption when none is given). The methods that return nothing name no WPF type, so code that
-// only reports a message can run where WPF is missing (Mono); there the text goes to stderr.
+// as caption when none is given; the owner is the window of the control given). The methods that
+// return nothing name no WPF type, so code that only reports a message can run where WPF is
+// missing (Mono); there the text goes to stderr.
 using System;
 using System.IO;
 using System.Windows;
@@ -12,15 +13,15 @@ namespace MjLib
 		public static void Show(string _msg) { Notify(null, _msg, string.Empty, 0); }
 
 		public static void ShowInformation(string _msg, string _caption = "") { Notify(null, _msg, _caption, 64); }
-		public static void ShowInformation(Window _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 64); }
+		public static void ShowInformation(DependencyObject _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 64); }
 
 		public static void ShowExclamation(string _msg, string _caption = "") { Notify(null, _msg, _caption, 48); }
-		public static void ShowExclamation(Window _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 48); }
+		public static void ShowExclamation(DependencyObject _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 48); }
 
 		public static void ShowWarning(string _msg, string _caption = "") { Notify(null, _msg, _caption, 48); }
 
 		public static void ShowError(string _msg, string _caption = "") { Notify(null, _msg, _caption, 16); }
-		public static void ShowError(Window _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 16); }
+		public static void ShowError(DependencyObject _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 16); }
 
 		/// <param name="_isDefaultYes">false: [아니오]가 기본 버튼</param>
 		public static MessageBoxResult ShowYesNo(string _msg, string _caption = "", bool _isDefaultYes = true)
@@ -28,7 +29,7 @@ namespace MjLib
 			return Ask(null, _msg, _caption, MessageBoxButton.YesNo, _isDefaultYes ? MessageBoxResult.Yes : MessageBoxResult.No);
 		}
 
-		public static MessageBoxResult ShowYesNo(Window _owner, string _msg, string _caption = "", bool _isDefaultYes = true)
+		public static MessageBoxResult ShowYesNo(DependencyObject _owner, string _msg, string _caption = "", bool _isDefaultYes = true)
 		{
 			return Ask(_owner, _msg, _caption, MessageBoxButton.YesNo, _isDefaultYes ? MessageBoxResult.Yes : MessageBoxResult.No);
 		}
@@ -45,10 +46,11 @@ namespace MjLib
 			return string.IsNullOrEmpty(_caption) ? ApplicationDetails.ProductName : _caption;
 		}
 
-		static MessageBoxResult Ask(Window _owner, string _msg, string _caption, MessageBoxButton _buttons, MessageBoxResult _default)
+		static MessageBoxResult Ask(DependencyObject _owner, string _msg, string _caption, MessageBoxButton _buttons, MessageBoxResult _default)
 		{
-			return _owner != null
-				? MessageBox.Show(_owner, _msg, Caption(_caption), _buttons, MessageBoxImage.Question, _default)
+			Window owner = _owner == null ? null : Window.GetWindow(_owner);
+			return owner != null
+				? MessageBox.Show(owner, _msg, Caption(_caption), _buttons, MessageBoxImage.Question, _default)
 				: MessageBox.Show(_msg, Caption(_caption), _buttons, MessageBoxImage.Question, _default);
 		}
 
@@ -68,7 +70,7 @@ namespace MjLib
 
 		static void NotifyBox(object _owner, string _msg, string _caption, int _icon)
 		{
-			Window owner = _owner as Window;
+			Window owner = _owner is DependencyObject ? Window.GetWindow((DependencyObject)_owner) : null;
 			if (owner != null)
 				MessageBox.Show(owner, _msg, _caption, MessageBoxButton.OK, (MessageBoxImage)_icon);
 			else
