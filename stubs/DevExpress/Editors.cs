@@ -112,9 +112,10 @@ namespace DevExpress.Xpf.Editors
 			syncing = true; EditValue = TextToEditValue(text); syncing = false;
 		}
 		protected virtual object TextToEditValue(string text) => text;
+		protected virtual string EditValueToText(object value) => Convert.ToString(value);
 		protected override void OnEditValueChanged(object oldValue, object newValue)
 		{
-			if (!syncing) { syncing = true; Text = Convert.ToString(newValue); syncing = false; }
+			if (!syncing) { syncing = true; Text = EditValueToText(newValue); syncing = false; }
 			base.OnEditValueChanged(oldValue, newValue);
 		}
 	}
@@ -216,6 +217,12 @@ namespace DevExpress.Xpf.Editors
 			base.OnEditValueChanged(oldValue, newValue);
 		}
 		protected override string FormatDisplay(object value) => Convert.ToString(Member(FindItem(value), DisplayMember) ?? value);
+		protected override string EditValueToText(object value) => FormatDisplay(value);
+		protected override object TextToEditValue(string text)
+		{
+			foreach (var it in ItemsList) if (Convert.ToString(Member(it, DisplayMember)) == text) return Member(it, ValueMember);
+			return text;
+		}
 	}
 	public class ComboBoxEdit : LookUpEditBase
 	{

@@ -85,6 +85,8 @@ namespace DevExpress.Xpf.Grid
 			SyncFocus();
 		}
 		protected virtual void OnRowsReset() { }
+		internal void AddColumnChild(object column) => AddLogicalChild(column);
+		internal void RemoveColumnChild(object column) => RemoveLogicalChild(column);
 		void OnListChanged(object sender, ListChangedEventArgs e) => OnRowsChanged();
 		void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnRowsChanged();
 		void OnRowsChanged()
@@ -110,7 +112,6 @@ namespace DevExpress.Xpf.Grid
 		public int GetListIndexByRowHandle(int rowHandle) => IsValidRowHandle(rowHandle) ? rowHandle : -1;
 		public int GetRowHandleByVisibleIndex(int visibleIndex) => GetRowHandleByListIndex(visibleIndex);
 		public int GetRowVisibleIndexByHandle(int rowHandle) => GetListIndexByRowHandle(rowHandle);
-		public int GetSelectedRowHandle() => View.FocusedRowHandle;
 		public int FindRow(object row) => row == null ? InvalidRowHandle : GetRowHandleByListIndex(rows.IndexOf(row));
 
 		public object GetFocusedRow() => GetRow(View.FocusedRowHandle);
@@ -160,8 +161,8 @@ namespace DevExpress.Xpf.Grid
 		}
 		void OnCurrentItemChanged(object oldItem, object newItem)
 		{
-			int h = FindRow(newItem);
-			if (h != View.FocusedRowHandle && (newItem != null || View.FocusedRowHandle != InvalidRowHandle)) View.FocusedRowHandle = h;
+			int h = FindRow(newItem), f = View.FocusedRowHandle;
+			if (newItem != null ? h != f : IsValidRowHandle(f)) View.FocusedRowHandle = h;
 			if (selectionLock == 0 && SelectionMode != MultiSelectMode.Cell) SetSelection(newItem == null ? new object[0] : new[] { newItem });
 			CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem));
 		}
@@ -235,7 +236,7 @@ namespace DevExpress.Xpf.Grid
 		public GridControl()
 		{
 			Columns = new GridColumnCollection(this);
-			Bands = new ObservableCollection<GridControlBand>();
+			Bands = new GridBandCollection(this);
 			TotalSummary = new GridSummaryItemCollection();
 			GroupSummary = new GridSummaryItemCollection();
 			SortInfo = new GridSortInfoCollection();
@@ -251,7 +252,8 @@ namespace DevExpress.Xpf.Grid
 
 		public new GridColumn CurrentColumn { get => base.CurrentColumn as GridColumn; set => base.CurrentColumn = value; }
 		public GridColumnCollection Columns { get; }
-		public ObservableCollection<GridControlBand> Bands { get; }
+		internal void AdoptColumn(GridColumn column) { if (!Columns.Contains(column)) Columns.Add(column); }
+		public GridBandCollection Bands { get; }
 		public GridSummaryItemCollection TotalSummary { get; }
 		public GridSummaryItemCollection GroupSummary { get; }
 		public GridSortInfoCollection SortInfo { get; }
@@ -364,6 +366,17 @@ namespace DevExpress.Xpf.Grid
 			item.OwnerControl = owner;
 			if (item.VisibleIndex < 0) item.VisibleIndex = Count;
 			base.InsertItem(index, item);
+			owner.AddColumnChild(item);
+		}
+		protected override void RemoveItem(int index)
+		{
+			owner.RemoveColumnChild(this[index]);
+			base.RemoveItem(index);
+		}
+		protected override void ClearItems()
+		{
+			foreach (var c in this) owner.RemoveColumnChild(c);
+			base.ClearItems();
 		}
 	}
 	public class GridColumnCollection : ColumnCollectionBase<GridColumn>

@@ -110,16 +110,49 @@ namespace DevExpress.Xpf.Grid
 	[ContentProperty("Columns")]
 	public class GridControlBand : BandBase
 	{
-		public GridControlBand() { Columns = new BandColumnCollection(this); }
+		public GridControlBand() { Columns = new BandColumnCollection(this); Bands = new ObservableCollection<GridControlBand>(); Bands.CollectionChanged += (s, e) => { if (Grid != null) Attach(Grid); }; }
 		public BandColumnCollection Columns { get; }
-		public ObservableCollection<GridControlBand> Bands { get; } = new ObservableCollection<GridControlBand>();
+		public ObservableCollection<GridControlBand> Bands { get; }
+		internal GridControl Grid { get; private set; }
+		internal void Attach(GridControl grid)
+		{
+			Grid = grid;
+			foreach (var c in Columns) grid.AdoptColumn(c);
+			foreach (var b in Bands) b.Attach(grid);
+		}
 	}
 
+	// Band columns are columns of the grid as well, as in GridControl.Columns.
 	public class BandColumnCollection : ObservableCollection<GridColumn>
 	{
 		readonly GridControlBand owner;
 		public BandColumnCollection(GridControlBand owner) { this.owner = owner; }
-		protected override void InsertItem(int index, GridColumn item) { item.ParentBand = owner; base.InsertItem(index, item); }
+		protected override void InsertItem(int index, GridColumn item)
+		{
+			item.ParentBand = owner;
+			base.InsertItem(index, item);
+			owner.Grid?.AdoptColumn(item);
+		}
+	}
+	public class GridBandCollection : ObservableCollection<GridControlBand>
+	{
+		readonly GridControl grid;
+		public GridBandCollection(GridControl grid) { this.grid = grid; }
+		protected override void InsertItem(int index, GridControlBand item)
+		{
+			base.InsertItem(index, item);
+			item.Attach(grid);
+		}
+		protected override void RemoveItem(int index)
+		{
+			foreach (var c in this[index].Columns) grid.Columns.Remove(c);
+			base.RemoveItem(index);
+		}
+		protected override void ClearItems()
+		{
+			foreach (var b in this) foreach (var c in b.Columns) grid.Columns.Remove(c);
+			base.ClearItems();
+		}
 	}
 
 	public class SummaryItemBase : FrameworkContentElement
