@@ -156,12 +156,26 @@ namespace Tests.MjLib
 		[Fact]
 		public void CountsAndEndsSleepingConnectionsOfThisDatabase()
 		{
-			DbMySQL other = Open();
-			Assert.True(db.GetConnectUsersCount(0, false) >= 2);
-			System.Threading.Thread.Sleep(1100);
-			Assert.True(db.KillSleepProcess(1, 10, false) >= 1);
-			Assert.False(db.GetDataTable("SELECT ID FROM information_schema.PROCESSLIST WHERE ID = " + other.GetConnectionID()) == null);
-			other.CloseDB(true);
+			// A database of its own, so that only these two connections are in it.
+			string name = TestDb.Name + "_conn";
+			TestDb.Exec("CREATE DATABASE " + name);
+			try
+			{
+				DbMySQL first = new DbMySQL(), second = new DbMySQL();
+				Assert.True(first.OpenDB(TestDb.Host, name, TestDb.User, TestDb.Password, ";CharSet=utf8;"));
+				Assert.True(second.OpenDB(TestDb.Host, name, TestDb.User, TestDb.Password, ";CharSet=utf8;"));
+				Assert.Equal(2, first.GetConnectUsersCount(0, false));
+				System.Threading.Thread.Sleep(1100);
+				Assert.Equal(1, first.GetConnectUsersCount(1, false));
+				Assert.Equal(1, first.KillSleepProcess(1, 10, false));
+				Assert.Equal(1, first.GetConnectUsersCount(0, false));
+				first.CloseDB(true);
+				second.CloseDB(true);
+			}
+			finally
+			{
+				TestDb.Exec("DROP DATABASE " + name);
+			}
 		}
 
 		[Fact]
