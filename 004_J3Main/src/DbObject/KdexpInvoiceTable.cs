@@ -6,8 +6,6 @@ using DevExpress.XtraReports.UI;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.Controls;
-using MjWpfForms.Dialogs;
 using System;
 using System.Data;
 using System.Windows;

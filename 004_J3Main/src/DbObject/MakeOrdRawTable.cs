@@ -1,4 +1,3 @@
-using DevExpress.Data.Utils;
 using DevExpress.Xpf.Printing;
 using J3Main.Modules;
 using MjLib.DB;

@@ -2,7 +2,6 @@ using System.Data;
 using System.Text;
 using MjLib;
 using MjLib.DB;
-using MjLib.Train.Win.Controls;
 
 namespace J3Main.DbObject {
 	/// <summary>

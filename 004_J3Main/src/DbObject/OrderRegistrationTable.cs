@@ -33,7 +33,7 @@ namespace J3Main.DbObject
         {
             string sql = string.Format(
                 "SELECT * FROM {0} WHERE session_midx={1} AND status={2} LIMIT 1",
-                TABLE_NAME, sessionMidx, (int)RegistrationStatus.Success);
+                TABLE_NAME, sessionMidx, (int)ChatRegistrationStatus.Success);
             return m_db.GetDataRow(sql);
         }
 
@@ -68,7 +68,7 @@ namespace J3Main.DbObject
                 m_db.InsertAppendD(body, _dtRow["delivery_date"]);
             // Status from the row is ignored; every new registration starts as Pending and moves
             // on only through UpdateSuccess or UpdateFailed.
-            m_db.InsertAppendN(body, (int)RegistrationStatus.Pending);
+            m_db.InsertAppendN(body, (int)ChatRegistrationStatus.Pending);
             m_db.InsertAppendN(body, _dtRow["register_type"]);
             body.Append(",NOW()");
             body.Append(")");
@@ -79,7 +79,7 @@ namespace J3Main.DbObject
         {
             string sql = string.Format(
                 "UPDATE {0} SET status={1}, sale_ord_m_key={2}, registered_by={3}, registered_at=NOW() WHERE midx={4}",
-                TABLE_NAME, (int)RegistrationStatus.Success, saleOrdMKey, registeredBy, midx);
+                TABLE_NAME, (int)ChatRegistrationStatus.Success, saleOrdMKey, registeredBy, midx);
             return m_db.ExecuteNonQuery(sql) > 0;
         }
 
@@ -94,7 +94,7 @@ namespace J3Main.DbObject
         {
             string sql = string.Format(
                 "UPDATE {0} SET status={1}, error_message='{2}' WHERE midx={3}",
-                TABLE_NAME, (int)RegistrationStatus.Failed, m_db.AddSlashes(errorMessage ?? ""), midx);
+                TABLE_NAME, (int)ChatRegistrationStatus.Failed, m_db.AddSlashes(errorMessage ?? ""), midx);
             return m_db.ExecuteNonQuery(sql) > 0;
         }
     }

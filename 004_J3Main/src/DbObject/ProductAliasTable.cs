@@ -111,7 +111,7 @@ namespace J3Main.DbObject
             m_db.InsertAppendA(body, aliasNorm);
             m_db.InsertAppendA(body, aliasText);
             m_db.InsertAppendN(body, productCode);
-            m_db.InsertAppendN(body, (int)AliasSource.Learned);
+            m_db.InsertAppendN(body, (int)ChatAliasSource.Learned);
             m_db.InsertAppendN(body, 1);
             m_db.InsertAppendN(body, createdBy);
             body.Append(",NOW()");

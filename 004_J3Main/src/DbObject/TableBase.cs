@@ -265,12 +265,12 @@ namespace J3Main.DbObject
 		/// <summary>
 		/// 값의 범위 검사 (값이 없으면 통과)
 		/// </summary>
-		protected bool IsValidCaseRange(string _caption, string _field, DataRow _dtRow, long _min, long _max)
+		protected bool IsValidCaseRange(string _caption, string _field, DataRow _dtRow, double _min, double _max)
 		{
 			if (IsEmptyValue(_dtRow[_field])) return true;
 
-			decimal value;
-			if (!decimal.TryParse(Convert.ToString(_dtRow[_field]), out value) || value < _min || value > _max)
+			double value;
+			if (!double.TryParse(Convert.ToString(_dtRow[_field]), out value) || value < _min || value > _max)
 				return SetInvalid(InvalidErrorType.OVER_RANGE, _field, string.Format("{0} ({1} ~ {2})", _caption, _min, _max));
 			return true;
 		}
@@ -304,7 +304,11 @@ namespace J3Main.DbObject
 
 			StringBuilder where = new StringBuilder();
 			if (_isNumeric)
-				where.AppendFormat("`{0}` = {1}", _field, GMod.ConvertToDecimal(Convert.ToString(value)));
+			{
+				decimal number;
+				decimal.TryParse(Convert.ToString(value), out number);
+				where.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "`{0}` = {1}", _field, number);
+			}
 			else
 				where.AppendFormat("`{0}` = '{1}'", _field, m_db.AddSlashes(Convert.ToString(value)));
 			if (_saveMode == SaveMode.EDIT)
@@ -321,7 +325,7 @@ namespace J3Main.DbObject
 			if (!m_db.IsExistRow(TableName, where.ToString())) return true;
 
 			SetInvalid(InvalidErrorType.DUPLICATED, _field, _caption + " : " + Convert.ToString(value));
-			if (_isAskContinue && MsgBox.ShowYesNo(LastInvalidErrMessage, _caption, false) == MessageBoxResult.Yes)
+			if (_isAskContinue && AskContinue(LastInvalidErrMessage, _caption))
 			{
 				ClearInvalid();
 				return true;
@@ -356,6 +360,20 @@ namespace J3Main.DbObject
 			return true;
 		}
 
+		/// <summary>
+		/// 세 키 참조 검사. _childTables: { 테이블, 필드1, 필드2, 필드3, 항목 문구 }.
+		/// </summary>
+		protected bool IsOkForeignKeyChecks(string _key1, string _key2, string _key3, string[,] _childTables, bool _isBlock = false)
+		{
+			for (int i = 0; i < _childTables.GetLength(0); i++)
+			{
+				string where = string.Format("`{0}` = '{1}' AND `{2}` = '{3}' AND `{4}` = '{5}'", _childTables[i, 1], m_db.AddSlashes(_key1),
+					_childTables[i, 2], m_db.AddSlashes(_key2), _childTables[i, 3], m_db.AddSlashes(_key3));
+				if (!ForeignKeyOk(_childTables[i, 0], where, _childTables[i, 4], _isBlock)) return false;
+			}
+			return true;
+		}
+
 		private bool ForeignKeyOk(string _table, string _where, string _caption, bool _isBlock)
 		{
 			if (!m_db.IsExistRow(_table, _where)) return true;
@@ -366,12 +384,20 @@ namespace J3Main.DbObject
 				MsgBox.ShowInformation(_caption, TableName);
 				return false;
 			}
-			if (MsgBox.ShowYesNo(_caption, TableName, false) == MessageBoxResult.Yes)
+			if (AskContinue(_caption, TableName))
 			{
 				ClearInvalid();
 				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// 계속할지 묻는다 (예: true)
+		/// </summary>
+		private static bool AskContinue(string _message, string _caption)
+		{
+			return MsgBox.ShowYesNo(_message, _caption, false) == MessageBoxResult.Yes;
 		}
 		#endregion
 
@@ -385,7 +411,7 @@ namespace J3Main.DbObject
 			if (IsEmptyValue(_dtRow[KeyField]))
 				code = m_db.GetNextSeq(TableName, KeyField, _sqlWhere);
 			else
-				code = GMod.ConvertToInt(_dtRow[KeyField]);
+				int.TryParse(Convert.ToString(_dtRow[KeyField]), out code);
 
 			if (code <= 0 || code > _maxCode)
 			{
@@ -397,39 +423,93 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
-		/// 상세 일련번호: 같은 마스터(KeyField) 안의 KeyField2 최대값+1 (_seqField, _sqlWhere로 바꿀 수 있음)
+		/// 상세 일련번호: Row에 자리(KeyField2)가 정해져 있으면(중간 삽입) 그 값, 아니면 같은 마스터(KeyField) 안의
+		/// 최대값+1 (_seqField, _sqlWhere로 바꿀 수 있음)
 		/// </summary>
 		protected int GetNewDtlSeq(DataRow _dtRow, string _seqField = "", string _sqlWhere = "")
 		{
 			string seqField = string.IsNullOrEmpty(_seqField) ? KeyField2 : _seqField;
-			string where = string.Format("`{0}` = '{1}'", KeyField, m_db.AddSlashes(Convert.ToString(_dtRow[KeyField])));
+			if (IsMidInsertedRow(_dtRow)) return ToInt(_dtRow[seqField]);
+
+			string where = KeyWhere(_dtRow, KeyField);
 			if (!string.IsNullOrEmpty(_sqlWhere)) where += " AND " + _sqlWhere;
 			return m_db.GetNextSeq(TableName, seqField, where);
 		}
 
 		/// <summary>
-		/// 하위 상세 일련번호: 같은 KeyField, KeyField2 안의 KeyField3 최대값+1
+		/// 하위 상세 일련번호(KeyField3): 같은 KeyField, KeyField2 안에서 GetNewDtlSeq와 같이
 		/// </summary>
+		protected int GetNewDtlSeq_Key3(DataRow _dtRow, string _seqField = "", string _sqlWhere = "", string _sqlWhere2 = "")
+		{
+			string seqField = string.IsNullOrEmpty(_seqField) ? KeyField3 : _seqField;
+			if (IsMidInsertedRow_Key3(_dtRow)) return ToInt(_dtRow[seqField]);
+
+			string where = KeyWhere(_dtRow, KeyField, KeyField2);
+			if (!string.IsNullOrEmpty(_sqlWhere)) where += " AND " + _sqlWhere;
+			if (!string.IsNullOrEmpty(_sqlWhere2)) where += " AND " + _sqlWhere2;
+			return m_db.GetNextSeq(TableName, seqField, where);
+		}
+
 		protected int GetNewSubDtlSeq(DataRow _dtRow)
 		{
-			string where = string.Format("`{0}` = '{1}' AND `{2}` = '{3}'", KeyField, m_db.AddSlashes(Convert.ToString(_dtRow[KeyField])),
-				KeyField2, m_db.AddSlashes(Convert.ToString(_dtRow[KeyField2])));
-			return m_db.GetNextSeq(TableName, KeyField3, where);
+			return GetNewDtlSeq_Key3(_dtRow);
 		}
 
 		/// <summary>
-		/// 그리드 중간에 끼워 넣은 Row인지 (뒤에 다른 Row가 있음)
+		/// 그리드 중간에 끼워 넣어 자리(KeyField2)가 이미 정해진 새 Row인지
 		/// </summary>
 		protected bool IsMidInsertedRow(DataRow _dtRow)
 		{
-			DataTable table = _dtRow.Table;
-			int index = table.Rows.IndexOf(_dtRow);
-			for (int i = index + 1; i < table.Rows.Count; i++)
+			return !IsEmptyValue(_dtRow[KeyField2]);
+		}
+
+		protected bool IsMidInsertedRow_Key3(DataRow _dtRow)
+		{
+			return !IsEmptyValue(_dtRow[KeyField3]);
+		}
+
+		/// <summary>
+		/// 중간 삽입: 같은 마스터 안에서 _newSeq 이후의 KeyField2를 _step만큼 밀어 자리를 만든다.
+		/// </summary>
+		protected bool InsertMidRow(int _newSeq, DataRow _dtRow, int _step)
+		{
+			string sql = string.Format("UPDATE {0} SET `{1}` = `{1}` + {2} WHERE {3} AND `{1}` >= {4} ORDER BY `{1}` DESC",
+				TableName, KeyField2, _step, KeyWhere(_dtRow, KeyField), _newSeq);
+			return m_db.ExecuteNonQuery(sql) >= 0;
+		}
+
+		protected bool InsertMidRow_Key3(int _newSeq, DataRow _dtRow, int _step)
+		{
+			string sql = string.Format("UPDATE {0} SET `{1}` = `{1}` + {2} WHERE {3} AND `{1}` >= {4} ORDER BY `{1}` DESC",
+				TableName, KeyField3, _step, KeyWhere(_dtRow, KeyField, KeyField2), _newSeq);
+			return m_db.ExecuteNonQuery(sql) >= 0;
+		}
+		#endregion
+
+		#region 조회
+		/// <summary>
+		/// 이 테이블의 빈 DataTable (컬럼만)
+		/// </summary>
+		public DataTable GetEmptyDataTable()
+		{
+			return m_db.GetEmptyDataTable(TableName);
+		}
+
+		/// <summary>
+		/// 키로 이 테이블의 Row들을 읽는다.
+		/// </summary>
+		public DataTable GetDataTable(string _key1, string _key2 = null, string _key3 = null)
+		{
+			StringBuilder where = new StringBuilder();
+			string[] fields = { KeyField, KeyField2, KeyField3 };
+			string[] values = { _key1, _key2, _key3 };
+			for (int i = 0; i < fields.Length; i++)
 			{
-				if (table.Rows[i].RowState != DataRowState.Added && table.Rows[i].RowState != DataRowState.Deleted)
-					return true;
+				if (values[i] == null || string.IsNullOrEmpty(fields[i])) continue;
+				if (where.Length > 0) where.Append(" AND ");
+				where.AppendFormat("`{0}` = '{1}'", fields[i], m_db.AddSlashes(values[i]));
 			}
-			return false;
+			return m_db.GetDataTable(string.Format("SELECT * FROM {0} WHERE {1}", TableName, where), true);
 		}
 		#endregion
 
@@ -489,6 +569,24 @@ namespace J3Main.DbObject
 			LastInvalidErrField = _field;
 			LastInvalidErrMessage = _message;
 			return false;
+		}
+
+		private string KeyWhere(DataRow _dtRow, params string[] _fields)
+		{
+			StringBuilder where = new StringBuilder();
+			foreach (string field in _fields)
+			{
+				if (where.Length > 0) where.Append(" AND ");
+				where.AppendFormat("`{0}` = '{1}'", field, m_db.AddSlashes(Convert.ToString(_dtRow[field])));
+			}
+			return where.ToString();
+		}
+
+		private static int ToInt(object _value)
+		{
+			int value;
+			int.TryParse(Convert.ToString(_value), out value);
+			return value;
 		}
 
 		private static bool IsEmptyValue(object _value)

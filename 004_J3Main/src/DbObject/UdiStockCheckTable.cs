@@ -2,7 +2,6 @@ using System.Linq;
 using System.Text;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfForms.Dialogs;
 using System.Windows;
 
 namespace J3Main.DbObject

@@ -4,7 +4,6 @@ using System.Text;
 using MjLib.DB;
 using System.Data;
 using MjLib;
-using MjLib.CommonData;
 using System.Windows.Controls;
 using System.Windows;
 
