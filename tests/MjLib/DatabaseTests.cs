@@ -7,7 +7,7 @@ using System.Text;
 using MjLib.DB;
 using Xunit;
 
-namespace Tests.MjLib
+namespace Tests.MjLibTests
 {
 	public class DatabaseTests : IDisposable
 	{

@@ -2,7 +2,7 @@
 using global::MjLib;
 using Xunit;
 
-namespace Tests.MjLib
+namespace Tests.MjLibTests
 {
 	public class UtilTests
 	{

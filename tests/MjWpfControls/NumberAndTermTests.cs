@@ -5,7 +5,7 @@ using System.Threading;
 using MjWpfControls;
 using Xunit;
 
-namespace Tests.MjWpfControls
+namespace Tests.MjWpfControlsTests
 {
     public class NumberAndTermTests
     {
