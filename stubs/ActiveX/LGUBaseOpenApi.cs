@@ -36,7 +36,7 @@ namespace AxLGUBASEOPENAPILib
 		public event _DLGUBaseOpenApiEvents_SendChannelListEventEventHandler SendChannelListEvent;
 		public event _DLGUBaseOpenApiEvents_SendChannelOutEventEventHandler SendChannelOutEvent;
 
-		public int IsConnected() => 0;
+		public bool IsConnected() => false;
 		public int LoginServer(string loginId, string password, string serverIp) => -1;
 		public int DisconnectServer() => 0;
 		public int Click2Call(string telNo, string option1, string option2) => -1;

@@ -4,6 +4,23 @@ namespace DevExpress.Data
 	public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
 	public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
 	public enum ColumnSortOrder { None, Ascending, Descending }
+	public delegate void CustomSummaryEventHandler(object sender, CustomSummaryEventArgs e);
+	public enum CustomSummaryProcess { Start, Calculate, Finalize }
+	public class CustomSummaryEventArgs : System.EventArgs
+	{
+		public CustomSummaryEventArgs(object item, CustomSummaryProcess process, object fieldValue, int rowHandle)
+		{ Item = item; SummaryProcess = process; FieldValue = fieldValue; RowHandle = rowHandle; }
+		public object Item { get; }
+		public CustomSummaryProcess SummaryProcess { get; set; }
+		public object FieldValue { get; set; }
+		public object TotalValue { get; set; }
+		public bool TotalValueReady { get; set; }
+		public int RowHandle { get; set; }
+		public bool IsTotalSummary => true;
+		public object Row { get; set; }
+		public bool IsGroupSummary => false;
+	}
+
 }
 
 namespace DevExpress.Utils

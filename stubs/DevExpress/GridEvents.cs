@@ -16,7 +16,6 @@ namespace DevExpress.Xpf.Grid
 	public delegate void GridColumnDataEventHandler(object sender, GridColumnDataEventArgs e);
 	public delegate void CustomColumnSortEventHandler(object sender, CustomColumnSortEventArgs e);
 	public delegate void RowFilterEventHandler(object sender, RowFilterEventArgs e);
-	public delegate void CustomSummaryEventHandler(object sender, CustomSummaryEventArgs e);
 	public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
 	public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 	public delegate void ShowingEditorEventHandler(object sender, ShowingEditorEventArgs e);
@@ -89,21 +88,6 @@ namespace DevExpress.Xpf.Grid
 		public int ListSourceRowIndex { get; set; }
 		public bool Visible { get; set; } = true;
 		public bool Handled { get; set; }
-	}
-	public enum CustomSummaryProcess { Start, Calculate, Finalize }
-	public class CustomSummaryEventArgs : EventArgs
-	{
-		public CustomSummaryEventArgs(GridSummaryItem item, CustomSummaryProcess process, object fieldValue, int rowHandle)
-		{ Item = item; SummaryProcess = process; FieldValue = fieldValue; RowHandle = rowHandle; }
-		public GridSummaryItem Item { get; }
-		public CustomSummaryProcess SummaryProcess { get; set; }
-		public object FieldValue { get; set; }
-		public object TotalValue { get; set; }
-		public bool TotalValueReady { get; set; }
-		public int RowHandle { get; set; }
-		public bool IsTotalSummary => true;
-		public object Row { get; set; }
-		public bool IsGroupSummary => false;
 	}
 	public class CustomColumnDisplayTextEventArgs : EventArgs
 	{

@@ -189,7 +189,6 @@ namespace DevExpress.Xpf.Grid
 		public ShowUpdateRowButtons ShowUpdateRowButtons { get; set; }
 		public bool ShowGridMenu { get; set; }
 		public bool PrintAutoWidth { get; set; }
-		public bool HiddenColumnChooser { get; set; }
 		public double IndicatorWidth { get; set; }
 		public double MinRowHeight { get; set; }
 		public double FixedLineWidth { get; set; }
