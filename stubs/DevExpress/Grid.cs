@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpf.Grid (GridControl, TreeListControl and their rows): keeps items, columns, focus and selection; draws only plain WPF.
+// Stand-in for DevExpress.Xpf.Grid (GridControl and its rows): keeps items, columns, focus and selection; draws only plain WPF.
 using System;
 using System.Collections;
 using System.Collections.Generic;

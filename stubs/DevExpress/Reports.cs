@@ -161,7 +161,6 @@ namespace DevExpress.XtraReports.UI
 		}
 		public void BeginInit() { }
 		public void EndInit() { }
-		public object Report_GetCurrentColumnValue(string fieldName) => Report?.GetCurrentColumnValue(fieldName);
 	}
 
 	public class XRLabel : XRControl
@@ -454,7 +453,6 @@ namespace DevExpress.XtraReports.UI
 		public XRWatermark Watermark { get; } = new XRWatermark();
 		public ExportOptions ExportOptions => PrintingSystem.ExportOptions;
 		public PageList Pages => PrintingSystem.Document.Pages;
-		public IContainer Container2 => Container;
 
 		// The stand-in lays out no pages: the document stays empty, and printing and exporting do nothing.
 		public void CreateDocument() { }
