@@ -1,0 +1,81 @@
+// Tests of the DbObject table classes on MariaDB: a table class's insert, update and delete, and the
+// TableBase rules its input check runs (required key on edit, length, uniqueness).
+using System;
+using System.Data;
+using J3Main;
+using J3Main.DbObject;
+using MjLib.DB;
+using Xunit;
+
+namespace Tests.J3Main
+{
+	public class TableTests : IDisposable
+	{
+		readonly DbMySQL db = new DbMySQL();
+
+		public TableTests()
+		{
+			TestDb.Exec("CREATE TABLE IF NOT EXISTS customer_x_product_bigo (nidx INT AUTO_INCREMENT PRIMARY KEY, pcode INT NOT NULL, ccode INT NOT NULL, remarks VARCHAR(500) NOT NULL DEFAULT '', data_created DATETIME NULL, data_creator INT NULL, data_updater INT NULL)");
+			TestDb.Exec("CREATE TABLE IF NOT EXISTS shop_invoice_setup (invoice_type INT, invoice_code INT, invoice_seq INT, invoice_col VARCHAR(30), invoice_colname VARCHAR(30), invoice_addtype INT)");
+			Assert.True(db.OpenDB(TestDb.Host, TestDb.Name, TestDb.User, TestDb.Password, ";allow user variables=true;CharSet=utf8;default command timeout=0;"));
+		}
+
+		public void Dispose() { db.CloseDB(true); }
+
+		[Fact]
+		public void WritesUpdatesAndDeletesARow()
+		{
+			CustomerXProductBigoTable table = new CustomerXProductBigoTable(db);
+			DataTable dt = db.GetEmptyDataTable("customer_x_product_bigo");
+			DataRow row = table.GetNewRow(dt);
+			row["pcode"] = 7; row["ccode"] = 3; row["remarks"] = "첫 비고 'x'"; row["data_creator"] = 1; row["data_updater"] = 1;
+
+			Assert.True(table.InsertRow(row));
+			long nidx = Convert.ToInt64(row["nidx"]);
+			Assert.Equal("첫 비고 'x'", TestDb.Scalar("SELECT remarks FROM customer_x_product_bigo WHERE nidx = " + nidx));
+
+			row["remarks"] = "고친 비고";
+			Assert.True(table.UpdateRow(row));
+			Assert.Equal("고친 비고", TestDb.Scalar("SELECT remarks FROM customer_x_product_bigo WHERE nidx = " + nidx));
+
+			Assert.True(table.DeleteRow(nidx.ToString()));
+			Assert.False(table.DeleteRow("x"));
+			Assert.Equal(0L, Convert.ToInt64(TestDb.Scalar("SELECT COUNT(*) FROM customer_x_product_bigo WHERE nidx = " + nidx)));
+		}
+
+		[Fact]
+		public void InputCheckRefusesAMissingKeyOnEditAndTooLongText()
+		{
+			CustomerXProductBigoTable table = new CustomerXProductBigoTable(db);
+			DataRow row = table.GetNewRow(db.GetEmptyDataTable("customer_x_product_bigo"));
+
+			Assert.False(table.IsValidInput(SaveMode.EDIT, row));
+			Assert.Equal(TableBase.InvalidErrorType.SYSTEM_DATA, table.LastInvalidErrCode);
+
+			row["nidx"] = 1;
+			row["remarks"] = new string('가', 501);
+			Assert.False(table.IsValidInput(SaveMode.EDIT, row));
+			Assert.Equal("remarks", table.LastInvalidErrField);
+
+			row["remarks"] = new string('가', 500);
+			Assert.True(table.IsValidInput(SaveMode.EDIT, row));
+		}
+
+		[Fact]
+		public void ASecondRowWithTheSameKeyIsRefused()
+		{
+			ShopInvoiceSetupTable table = new ShopInvoiceSetupTable(db);
+			DataTable dt = db.GetEmptyDataTable("shop_invoice_setup");
+			dt.Columns.Add("name", typeof(string));
+			int seq = new Random().Next(1000, 900000);
+			foreach (bool expected in new[] { true, false })
+			{
+				DataRow row = table.GetNewRow(dt);
+				row["invoice_type"] = 1; row["invoice_code"] = 1; row["invoice_seq"] = seq; row["invoice_col"] = "pname"; row["invoice_colname"] = "품명"; row["invoice_addtype"] = 0; row["name"] = "";
+				Assert.Equal(expected, table.InsertRow_Mast(row));
+			}
+			Assert.Equal(TableBase.InvalidErrorType.DUPLICATED, table.LastInvalidErrCode);
+			Assert.Equal(1L, Convert.ToInt64(TestDb.Scalar("SELECT COUNT(*) FROM shop_invoice_setup WHERE invoice_seq = " + seq)));
+		}
+	}
+}
