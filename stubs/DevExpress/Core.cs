@@ -20,13 +20,19 @@ namespace DevExpress.Xpf.Core
 		public static string ApplicationThemeName { get; set; }
 	}
 
-	// No splash window is shown by the stand-in: Show records it, Close clears it.
+	// Shows the splash window on the calling thread (a plain WPF Window) until Close.
 	public static class DXSplashScreen
 	{
+		static Window splash;
 		public static bool IsActive { get; private set; }
-		public static void Show<T>() { IsActive = true; }
-		public static void Show(Type splashScreenType) { IsActive = true; }
-		public static void Close() { IsActive = false; }
+		public static void Show<T>() => Show(typeof(T));
+		public static void Show(Type splashScreenType)
+		{
+			IsActive = true;
+			splash = typeof(Window).IsAssignableFrom(splashScreenType) ? (Window)Activator.CreateInstance(splashScreenType) : null;
+			splash?.Show();
+		}
+		public static void Close() { IsActive = false; splash?.Close(); splash = null; }
 		public static void SetState(object state) { }
 		public static void Progress(double value) { }
 	}
