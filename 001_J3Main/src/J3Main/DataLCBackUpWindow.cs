@@ -28,9 +28,7 @@ namespace J3Main
         private string utf8Folder = "UTF8";
         private string ftpGetFileName = string.Empty;      // FTP에서 다운받을 파일명
 
-        private bool bConnection;
         private FtpUtils ftp;
-        public bool backupSuccess;
         public DataProcessType processType;
         private BackgroundWorker worker;
 
@@ -50,7 +48,6 @@ namespace J3Main
 
         public void StartFtp(string loginID)
         {
-            this.backupSuccess = false;
             ftp = new FtpUtils(ftpServerIP, ftpUserID, ftpPassword, ftpPort);
 
             ftpPath = "BK/" + loginID;
@@ -65,10 +62,8 @@ namespace J3Main
                 ftp.MakeDir(ftpFULLPath);
             }
 
-            this.bConnection = ftp.GetRequest(ftpPath, ref outMsg);
-
             //서버 접속여부 확인
-            if (!bConnection)
+            if (!ftp.GetRequest(ftpPath, ref outMsg))
             {
                 if (outMsg == "service")
                 {
@@ -89,18 +84,15 @@ namespace J3Main
                 return;
             }
 
-            this.ftpGetFileName = string.Empty;
+            this.ftpGetFileName = FTPGetFileList();
 
-            if (FTPGetFileList(ref ftpGetFileName))
-            {
-                ftp.ftpDNTotalSizeEvt += ftp_ftpDNTotalSizeEvt;
-                ftp.ftpDNRcvSizeEvt += ftp_ftpDNRcvSizeEvt;
-                ftp.ftpDNFinishEvt += ftp_ftpDNFinishEvt;
+            ftp.ftpDNTotalSizeEvt += ftp_ftpDNTotalSizeEvt;
+            ftp.ftpDNRcvSizeEvt += ftp_ftpDNRcvSizeEvt;
+            ftp.ftpDNFinishEvt += ftp_ftpDNFinishEvt;
 
-                worker = new BackgroundWorker();
-                worker.DoWork += worker_DoWork;
-                worker.RunWorkerAsync();
-            }
+            worker = new BackgroundWorker();
+            worker.DoWork += worker_DoWork;
+            worker.RunWorkerAsync();
         }
 
         //FTP 다운로드 이벤트 설정
@@ -115,10 +107,8 @@ namespace J3Main
 
         void ftp_ftpDNFinishEvt(bool bSuccess)
         {
-            this.backupSuccess = bSuccess;
-
             if (this.ftpDNFinishEvt != null)
-                this.ftpDNFinishEvt(this.backupSuccess);
+                this.ftpDNFinishEvt(bSuccess);
         }
 
         void worker_DoWork(object sender, DoWorkEventArgs e)
@@ -142,16 +132,11 @@ namespace J3Main
 
         /// <summary>
         /// Picks the zip to download: the only one there, or the user's choice in DataListWindow
-        /// (whose columns are "파일명", "크기" and "fullpath"). A missing folder or no zip still
-        /// returns true with an empty name, and that download then fails.
+        /// (whose columns are "파일명", "크기" and "fullpath"). A missing folder, no zip or no choice
+        /// gives an empty name, and that download then fails.
         /// </summary>
-        private bool FTPGetFileList(ref string ftpGetFileName)
+        private string FTPGetFileList()
         {
-            if (!bConnection)
-            {
-                return false;
-            }
-
             // 폴더에 파일리스트 가져오기
             bool DirExists = false;
             DataTable dt = new DataTable();
@@ -163,7 +148,7 @@ namespace J3Main
 
             if (ftpFileList == null || !DirExists)
             {
-                return true;
+                return string.Empty;
             }
 
             foreach (string iFileList in ftpFileList)
@@ -182,20 +167,17 @@ namespace J3Main
             if (dt.Rows.Count == 0)
             {
                 MsgBox.ShowInformation(this, "서버에 보관된 파일이 없습니다.", ApplicationDetails.ProductName);
+                return string.Empty;
             }
-            else if (dt.Rows.Count == 1)
+            if (dt.Rows.Count == 1)
             {
-                ftpGetFileName = dt.Rows[0]["fullpath"].ToString();
-            }
-            else
-            {
-                DataListWindow dlg = new DataListWindow();
-                dlg.m_dtTable = dt;
-                dlg.ShowDialog();
-                ftpGetFileName = dlg.selectedfileName;
+                return dt.Rows[0]["fullpath"].ToString();
             }
 
-            return true;
+            DataListWindow dlg = new DataListWindow();
+            dlg.m_dtTable = dt;
+            dlg.ShowDialog();
+            return dlg.selectedfileName;
         }
 
         //사용기한체크

@@ -13,7 +13,7 @@ namespace J3Main
         /// <summary>
         /// Network time server asked by GetNetworkTimeSafe (Windows' own).
         /// </summary>
-        public static string NtpServer = "time.windows.com";
+        private const string NtpServer = "time.windows.com";
 
         /// <summary>
         /// The network time in local time; the PC clock when the time server can't be reached.
