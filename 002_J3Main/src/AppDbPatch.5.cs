@@ -2,7 +2,6 @@ using System;
 
 using MjLib;
 using MjLib.DB;
-using MjLib.DB.Plugin;
 
 namespace J3Main
 {

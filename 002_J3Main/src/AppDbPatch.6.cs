@@ -1,6 +1,3 @@
-using MjLib.Botany;
-using MjLib.Services;
-using MjLib.UI.WPF.Services;
 
 using MjLib.DB;
 

@@ -81,7 +81,7 @@ namespace J3Main
             return result;
         }
 
-        public static string ConvertToDateTimeString(string _value)
+        public static string ConvertToDateTimeString(this string _value)
         {
             DateTime dttm;
 
