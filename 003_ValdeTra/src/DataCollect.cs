@@ -425,7 +425,7 @@ namespace ValdeTra
             //real_make_qty 해당 lot의 생산량을 double로 가져옴
 			num3 = GMod.ConvertToDouble(_nRow["real_make_qty"].ToString());
             //생산량을 박스/볼/낱개 수량으로 환산
-			GMod.CalculateQtyToBox(num3, num, num2, out num4, out num6, out num5);
+			GMod.CalculateQtyToBox(num3, num, num2, out num4, out num5, out num6);
 			ProductTable.GetMakePrice(GVar.Db, (int)_nRow["pcode"], m_iOcode);
 			MakeListMstTable makeListMstTable = new MakeListMstTable(GVar.Db, BomMode.JEONG);
 			DataTable emptyDataTable = makeListMstTable.GetEmptyDataTable();

@@ -7,7 +7,7 @@ using System.Data;
 using MjLib;
 
 using MjLib.DB;
-using MjLib.Entity;
+using BizMode = ValdeTra.TableBase.BizMode;
 
 namespace ValdeTra
 {
@@ -1320,6 +1320,9 @@ namespace ValdeTra
         #region __ 테이블 __
 
         private static string TABLE_NAME = "mj_lot_stock";
+
+        //in_type : 5 = 제조(완제품 입고)
+        public enum EN_IN_TYPE { CUS_MakeProdExp = 5 }
 
         #endregion
     }
