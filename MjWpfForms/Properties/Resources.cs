@@ -70,5 +70,35 @@ namespace MjWpfForms.Properties {
                 return ResourceManager.GetString("AddressDetail", resourceCulture);
             }
         }
+
+        public static string Start {
+            get {
+                return ResourceManager.GetString("Start", resourceCulture);
+            }
+        }
+
+        public static string UpdateTitle {
+            get {
+                return ResourceManager.GetString("UpdateTitle", resourceCulture);
+            }
+        }
+
+        public static string UpdateReady {
+            get {
+                return ResourceManager.GetString("UpdateReady", resourceCulture);
+            }
+        }
+
+        public static string UpdateDownloading {
+            get {
+                return ResourceManager.GetString("UpdateDownloading", resourceCulture);
+            }
+        }
+
+        public static string UpdateFailed {
+            get {
+                return ResourceManager.GetString("UpdateFailed", resourceCulture);
+            }
+        }
     }
 }
