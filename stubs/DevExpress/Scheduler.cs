@@ -138,3 +138,37 @@ namespace DevExpress.Xpf.Scheduler
 		public Window Form { get; set; }
 	}
 }
+
+namespace DevExpress.XtraScheduler.Reporting
+{
+	public class XtraSchedulerReport : DevExpress.XtraReports.UI.XtraReport
+	{
+		public object SchedulerAdapter { get; set; }
+	}
+}
+
+namespace DevExpress.Xpf.Scheduler.Reporting
+{
+	using DevExpress.XtraScheduler.Reporting;
+	public class DXSchedulerPrintAdapter : FrameworkElement
+	{
+		public TimeInterval TimeInterval { get; set; }
+	}
+	public class DXSchedulerControlPrintAdapter : DXSchedulerPrintAdapter
+	{
+		public SchedulerControl SchedulerControl { get; set; }
+	}
+	public class SchedulerPrintingSettings
+	{
+		public XtraSchedulerReport ReportInstance { get; set; }
+		public DXSchedulerPrintAdapter SchedulerPrintAdapter { get; set; }
+	}
+	// No options dialog: the settings' adapter is handed to the report as it is.
+	public class SchedulerReportConfigurator
+	{
+		public void Configure(SchedulerPrintingSettings settings)
+		{
+			if (settings.ReportInstance != null) settings.ReportInstance.SchedulerAdapter = settings.SchedulerPrintAdapter;
+		}
+	}
+}
