@@ -6,6 +6,9 @@ namespace MjWpfControls
 {
     public class MjComboBox : ComboBox
     {
+        /// <summary>The data column this box edits, as the screen names it ("NONE": none).</summary>
+        public string DataMember { get; set; }
+
         /// <summary>Selects the first item shown as text; returns its index, or -1 (selection unchanged) when none.</summary>
         public int SetIndexOfString(string text)
         {

@@ -9,6 +9,9 @@ namespace MjWpfControls
 {
     public class MjDateEdit : DateEdit
     {
+        /// <summary>The data column this box edits, as the screen names it ("NONE": none).</summary>
+        public string DataMember { get; set; }
+
         public DateTime? SelectedDate
         {
             get { return EditValue is DateTime ? (DateTime?)(DateTime)EditValue : null; }

@@ -8,6 +8,9 @@ using System.Windows.Input;
 
 namespace MjWpfControls
 {
+    /// <summary>The period a MjDateTerm starts with: today, this month or this year.</summary>
+    public enum MjDateTermType { Day, Month, Year }
+
     public class MjDateTerm : UserControl
     {
         const string DateFormat = "yyyy-MM-dd";
@@ -23,6 +26,20 @@ namespace MjWpfControls
             Content = panel;
             Focusable = true;
             ToDay();
+        }
+
+        MjDateTermType m_dateType;
+        /// <summary>Sets the period to today, this month or this year (XAML: DateType="Day").</summary>
+        public MjDateTermType DateType
+        {
+            get { return m_dateType; }
+            set
+            {
+                m_dateType = value;
+                if (value == MjDateTermType.Month) ThisMonth();
+                else if (value == MjDateTermType.Year) ThisYear();
+                else ToDay();
+            }
         }
 
         public DateTime SelectedDate1
