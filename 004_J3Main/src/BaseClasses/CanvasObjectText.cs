@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using DevExpress.Xpf.LayoutControl;
 
 using MjLib;
-using MjLib.Sys;
 using System.Windows.Media;
 using J3Main.UserControls;
 using System.Globalization;

@@ -4,16 +4,11 @@ using System.Xml;
 
 using System.Data;
 using MjLib.DB;
-using MjLib.String;
-using MjWpfForms.Popups;
 
 using System.Windows.Controls.Primitives;
 
 using System.Security.Cryptography.X509Certificates;
 
-using MjLib.Bin;
-using MjLib.File;
-using System.Web.Script.Serialization;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 

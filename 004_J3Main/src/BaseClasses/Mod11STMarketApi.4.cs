@@ -10,7 +10,6 @@ using System.Xml;
 using System.Net.Http;
 using J3Main.Modules;
 using MjLib;
-using MjLib.Log;
 using MjLib.DB;
 using System.Text.RegularExpressions;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using MjLib.DB;
-using MjLib.DB.Bean;
 using MjWpfControls;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using System.Linq;
 using MjLib;
 using System.Data.SqlClient;
-using MjLib.Network.HttpConection;
 
 using System.Windows.Interop;
 

@@ -11,7 +11,6 @@ using System.Threading;
 
 using MjLib;
 using MjLib.DB;
-using MjWpfForms.PhpBridge;
 using J3Main.Forms.P3.생산란1;
 using J3Main.Modules;
 using DevExpress.Xpf.Printing;

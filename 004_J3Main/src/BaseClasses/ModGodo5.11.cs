@@ -1,9 +1,7 @@
 using System;
 using System.Data;
 using System.Windows;
-using OpenNETCF.ComponentModel;
 
-using DevExpress.Printing.Preview;
 using DevExpress.Xpf.Printing;
 
 namespace J3Main.BaseClasses

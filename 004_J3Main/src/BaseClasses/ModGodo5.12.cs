@@ -1,11 +1,9 @@
-using DevExpress.Xpf.Printing.Native;
 
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses.Report;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.Widgets;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data;

@@ -1,4 +1,3 @@
-using DevExpress.Data.Filtering;
 using MjLib;
 using Newtonsoft.Json.Linq;
 using System;

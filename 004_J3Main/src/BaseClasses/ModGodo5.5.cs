@@ -1,7 +1,5 @@
-using FluentFTP;
 using J3Main;
 using MjLib;
-using OpenNETCF.Net.Ftp;
 using System;
 using System.Data;
 using System.IO;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using FluentFTP;
 using System.IO;
 using System.Xml;
 using J3Main.Properties;

@@ -14,7 +14,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Input;
 using static J3Main.MainWindow;
-using static MjLib.Lib.LibFunc;
 
 namespace J3Main.BaseClasses
 {

@@ -1,9 +1,7 @@
-using FluentFTP;
 using MjWpfControls;
 using MjWpfForms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using OpenNETCF.IO.Serial;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows;
-using static J3Main.BaseClasses.ProductFindWindow;
 
 namespace J3Main.BaseClasses
 {

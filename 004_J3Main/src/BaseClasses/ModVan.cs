@@ -10,14 +10,12 @@ using System.Net.Sockets;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using System.Windows;
-using MjLib.Controls;
 using J3Main.Properties;
 using System.Globalization;
 using Newtonsoft.Json.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using J3Main.BaseClasses.BestPos;
-using MjLib.Util;
 
 namespace J3Main.BaseClasses
 {

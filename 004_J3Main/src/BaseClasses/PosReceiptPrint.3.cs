@@ -4,8 +4,6 @@ using J3Main.Properties;
 using System.Drawing.Printing;
 using System.Speech.Synthesis;
 using MjLib;
-using DevExpress.Printing.Core.Native.PreviewsExporting;
-using DevExpress.Data.Filtering;
 
 namespace J3Main.BaseClasses
 {

@@ -5,11 +5,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using MjLib;
-using MjLib.DBHelper;
 using J3Main;
 using MjWpfForms;
 using MjWpfControls;
-using MjLib.J3Class;
 using J3Main.DbObject;
 
 namespace J3Main.BaseClasses

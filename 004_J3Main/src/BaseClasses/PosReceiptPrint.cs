@@ -10,7 +10,6 @@ using System.Windows.Xps;
 using System.Windows.Xps.Packaging;        
 using MjLib;
 using J3Main.Properties;
-using MjLib.WPF;
 using System.Net.Sockets;
 
 namespace J3Main.BaseClasses {

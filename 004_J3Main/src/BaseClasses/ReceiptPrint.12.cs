@@ -7,7 +7,6 @@ using MjLib.DB;
 using System.Security.Cryptography;
 using System.Text;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
 
 namespace J3Main.BaseClasses
 {

@@ -1,6 +1,4 @@
-using DevExpress.XtraPrinting.Native;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 using J3Main.BaseClasses.Report;
@@ -10,7 +8,6 @@ using MjLib;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using Newtonsoft.Json;
-using FluentFTP;
 using OpenNETCF.Desktop.Communication;
 using System;
 using System.Collections.Concurrent;

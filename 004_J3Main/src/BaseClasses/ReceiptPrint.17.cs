@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.XtraPrinting;
-using MjWpfControls.ListControl;
 using MjWpfForms;
 using Newtonsoft.Json;
 

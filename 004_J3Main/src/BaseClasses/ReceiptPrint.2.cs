@@ -10,7 +10,6 @@ using System.Drawing.Printing;
 using System.Drawing;
 using System.Printing;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraReports.Printing;
 using System.Windows.Documents.Serialization;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps.Serialization;

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
-using MjLib.MjNetwork;
 using MjWpfForms;
 using System;
 using System.Data;

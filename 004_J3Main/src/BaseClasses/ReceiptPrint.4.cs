@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.Parameters;
-using DevExpress.XtraReports.Design;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;

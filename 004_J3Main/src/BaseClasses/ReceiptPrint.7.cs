@@ -2,11 +2,8 @@ namespace J3Main.BaseClasses
 {
     using MjLib;
     using MjLib.Email;
-    using MjLib.PlusOne.Commands.SMSBak;
     using MjWpfControls;
-    using MjWpfControls.ViewModelCommand;
     using MjWpfForms;
-    using MjWpfForms.select_serial_window;
     using Microsoft.Win32;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

@@ -8,7 +8,6 @@ using J3Main.BaseClasses.Report;
 
 using MjLib;
 using MjLib.DB;
-using MjLib.DbServices;
 
 
 namespace J3Main.BaseClasses

@@ -13,7 +13,6 @@ using MjLib;
 using MjLib.DB;
 using DevExpress.Xpf.Printing;
 using System.Globalization;
-using DevExpress.Xpf.Core.Native;
 using System.Data.SqlClient;
 using NAudio.MediaFoundation;
 

@@ -1,11 +1,5 @@
 using MjLib;
-using MjLib.BaseEntities;
-using MjLib.UIProcess;
-using MjLib.Util;
 using MjWpfForms;
-using MjWpfForms.BaseClasses.BarcodePatterns;
-using MjWpfForms.BaseClasses.Setting;
-using MjWpfForms.TextMessageSupport;
 using System.Printing;
 using System.Speech.Synthesis;
 using System.Windows;

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Resources;
 using System.Windows.Controls;
 using System.Windows;
-using MjLib.Util;
 using MjWpfControls;
 using MjLib;
 

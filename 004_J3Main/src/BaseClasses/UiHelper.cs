@@ -4,7 +4,6 @@ using System.Windows;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
 using System.Windows.Interop;
-using DevExpress.Xpf.Printing.Native;
 using DevExpress.Xpf.Docking.Base;
 using System.Windows.Controls;
 using System.Windows.Threading;

@@ -17,7 +17,6 @@ using DevExpress.Xpf.Printing;
 using MjLib.DB;
 using MjLib;
 
-using FluentFTP;
 
 using System.IO;
 using MjLib.Email;

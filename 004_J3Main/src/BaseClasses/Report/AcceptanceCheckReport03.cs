@@ -1,7 +1,6 @@
 using DevExpress.XtraReports.UI;
 using J3Main.DbObject;
 using MjLib;
-using MjLib.Database;
 using System;
 using System.ComponentModel;
 using System.Data;

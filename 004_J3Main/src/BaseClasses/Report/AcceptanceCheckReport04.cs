@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using J3Main.DbObject;
-using MjLib.WinForm;
 
 namespace J3Main.BaseClasses.Report
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
-using MjLib.BaseClasses;
 using MjLib.DB;
 using System.Collections.Generic;
 

@@ -3,7 +3,6 @@ using System.Data;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Drawing;
 using DevExpress.Utils;
 using DevExpress.Xpf.Core;
 using DevExpress.XtraReports.UI;

@@ -3,7 +3,6 @@ namespace J3Main.BaseClasses.Report {
     using System.Drawing;
     using System.Drawing.Printing;
     using System.Windows.Forms;
-    using DevExpress.XtraPrinting.Drawing;
     using DevExpress.XtraReports.UI;
     using DevExpress.XtraPrinting;
     using System.Collections.Generic;

@@ -7,7 +7,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraReports.Parameters;
 
 using MjLib;
-using MjLib.LogicBase;
 
 namespace J3Main.BaseClasses.Report
 {

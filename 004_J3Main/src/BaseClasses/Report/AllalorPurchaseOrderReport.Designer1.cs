@@ -9,7 +9,6 @@ namespace J3Main.BaseClasses.Report
         using System.Linq; 
         using System.Windows; 
         using DevExpress.Xpf.Core;     
-    using MjLib.DB.MsSql;
     using DevExpress.XtraReports.UI;
 
     public partial class AllalorPurchaseOrderReport : DevExpress.XtraReports.UI.XtraReport

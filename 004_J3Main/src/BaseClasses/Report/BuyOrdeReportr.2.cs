@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Text;
 
-using DevExpress.XtraPrintingLinks;
 using DevExpress.XtraReports.UI;
 using System.Data;
 using DevExpress.XtraPrinting;

@@ -10,13 +10,11 @@ using DevExpress.XtraReports.UI;
 using System.Drawing;
 using MjLib;
 using J3Main.Properties;
-using MjLib.DB.Sql;
 using DevExpress.XtraPrinting;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using MjLib.DB;
-using MjLib.DB.Model;
 
 namespace J3Main.BaseClasses.Report
 {

@@ -8,9 +8,7 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraReports.Parameters;
-using DevExpress.Printing;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 using MjWpfForms;
 
 namespace J3Main.BaseClasses.Report

@@ -5,7 +5,6 @@ using System.IO;
 using DevExpress.XtraReports.UI;
 using J3Main.Properties;
 using MjLib;
-using MjLib.Model;
 
 namespace J3Main.BaseClasses.Report
 {

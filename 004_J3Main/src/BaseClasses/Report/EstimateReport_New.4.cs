@@ -4,8 +4,6 @@ using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.UI;
 using MjLib;
-using MjLib._Alert;
-using MjWpfForms.Reports;
 
 namespace J3Main.BaseClasses.Report {
 public partial class EstimateReport_New : XtraReport {

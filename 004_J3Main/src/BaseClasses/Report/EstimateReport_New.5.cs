@@ -1,12 +1,8 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using DevExpress.XtraReports.UserDesigner;
 using DevExpress.XtraScheduler.Reporting;
 using J3Main.BaseClasses.Report;
-using MjLib.Db;
-using MjLib.Debug;
-using MjLib.Util;
 using MjWpfForms;
 using System;
 using System.Drawing;

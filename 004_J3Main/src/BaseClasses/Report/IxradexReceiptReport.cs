@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraReports.UI;
-using MjLib.DB.MySql;
 using J3Main.DbObject;
 using MjLib;
 using DevExpress.XtraPrinting;

@@ -2,9 +2,6 @@ using DevExpress.XtraReports.UI;
 using System;
 using System.Globalization;
 using System.Data;
-using DevExpress.Skins;
-using DevExpress.LookAndFeel;
-using DevExpress.UserSkins;
 
 namespace J3Main.BaseClasses.Report
 {

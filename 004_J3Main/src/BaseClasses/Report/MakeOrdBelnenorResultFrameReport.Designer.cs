@@ -7,6 +7,74 @@ namespace J3Main.BaseClasses.Report {
     
     public partial class MakeOrdBelnenorResultFrameReport : DevExpress.XtraReports.UI.XtraReport {
 
+        // 이 클래스의 본 파일(생성자, 필드, 화면)이 없어 MakeOrdBelnenorResultDoorReport를 따라 작성.
+        public System.Data.DataRow m_drMst;
+        public System.Data.DataRow m_drDet;
+        private System.ComponentModel.IContainer components = null;
+        private DetailBand Detail;
+        private TopMarginBand TopMargin;
+        private BottomMarginBand BottomMargin;
+        private PageHeaderBand PageHeader;
+        private XRTable xrTable1;
+        private XRTable xrTable2;
+        private XRTableCell cInDate, cCname, cPname, cModel, cNorm, cQty, cOrdDate;
+
+        public MakeOrdBelnenorResultFrameReport(System.Data.DataRow _drMst, System.Data.DataRow _drDet)
+        {
+            InitializeComponent();
+            m_drMst = _drMst;
+            m_drDet = _drDet;
+            RefreshReport();
+        }
+
+        /// <summary>
+        /// 보고서 화면 구성: 머리글 셀과 RefreshReport가 이름으로 찾는 셀(체크 항목은 이름+Y/N)을 만듦.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.Detail = new DetailBand() { Name = "Detail" };
+            this.TopMargin = new TopMarginBand() { Name = "TopMargin" };
+            this.BottomMargin = new BottomMarginBand() { Name = "BottomMargin" };
+            this.PageHeader = new PageHeaderBand() { Name = "PageHeader" };
+            this.xrTable1 = new XRTable() { Name = "xrTable1" };
+            this.xrTable2 = new XRTable() { Name = "xrTable2" };
+            this.cInDate = new XRTableCell() { Name = "cInDate" };
+            this.cCname = new XRTableCell() { Name = "cCname" };
+            this.cPname = new XRTableCell() { Name = "cPname" };
+            this.cModel = new XRTableCell() { Name = "cModel" };
+            this.cNorm = new XRTableCell() { Name = "cNorm" };
+            this.cQty = new XRTableCell() { Name = "cQty" };
+            this.cOrdDate = new XRTableCell() { Name = "cOrdDate" };
+            XRTableRow headRow = new XRTableRow() { Name = "xrTableRow1" };
+            headRow.Cells.AddRange(new XRTableCell[] { this.cInDate, this.cCname, this.cPname, this.cModel, this.cNorm, this.cQty, this.cOrdDate });
+            this.xrTable1.Rows.Add(headRow);
+
+            string[] checkNames = { "cCut_Look_h", "cCut_Look_m", "cCut_Look_b", "cCut_Look_j", "cCut_Size1_Breadth_j", "cCut_Size2_Breadth_j", "cCut_Mold_Change",
+                "cBend_Way_h", "cBend_Way_m", "cBend_Way_b", "cBend_Way_j", "cBend_Look_h", "cBend_Look_m", "cBend_Look_b", "cBend_Look_j",
+                "cBend_Size1_Breadth_j", "cBend_Size1_Length_j", "cBend_Size2_Breadth_j", "cBend_Size2_Length_j",
+                "cAssem_Welding", "cAssem_Welding_j", "cAssem_Mineral", "cAssem_Mineral_j", "cAssem_Firepin", "cAssem_Firepin_j", "cAssem_Size_j", "cAssem_Line_j" };
+            string[] textNames = { "cCut_Size1_Breadth_h", "cCut_Size1_Breadth_m", "cCut_Size1_Breadth_b", "cCut_Size1_Length_h", "cCut_Size1_Length_m", "cCut_Size1_Length_b",
+                "cCut_Size2_Breadth_h", "cCut_Size2_Breadth_m", "cCut_Size2_Breadth_b", "cCut_Size2_Length_h", "cCut_Size2_Length_m", "cCut_Size2_Length_b",
+                "cBend_Size1_Breadth_h", "cBend_Size1_Breadth_m", "cBend_Size1_Breadth_b", "cBend_Size1_Length_h", "cBend_Size1_Length_m", "cBend_Size1_Length_b",
+                "cBend_Size2_Breadth_h", "cBend_Size2_Breadth_m", "cBend_Size2_Breadth_b", "cBend_Size2_Length_h", "cBend_Size2_Length_m", "cBend_Size2_Length_b",
+                "cAssem_Size_w", "cAssem_Size_a", "cAssem_Size_l", "cAssem_Line" };
+            foreach (string name in checkNames)
+            {
+                XRTableRow row = new XRTableRow();
+                row.Cells.AddRange(new XRTableCell[] { new XRTableCell() { Name = name + "Y" }, new XRTableCell() { Name = name + "N" } });
+                this.xrTable2.Rows.Add(row);
+            }
+            foreach (string name in textNames)
+            {
+                XRTableRow row = new XRTableRow();
+                row.Cells.Add(new XRTableCell() { Name = name });
+                this.xrTable2.Rows.Add(row);
+            }
+            this.PageHeader.Controls.Add(this.xrTable1);
+            this.Detail.Controls.Add(this.xrTable2);
+            this.Bands.AddRange(new Band[] { this.TopMargin, this.PageHeader, this.Detail, this.BottomMargin });
+        }
+
         //=========================================================================================================
         private void RefreshReport()
         //=========================================================================================================
