@@ -475,7 +475,7 @@ namespace J3Main
             CalcBalance(dataTable, _balanceSide);
 
             // 월계 / 누계 추가
-            AccountBookMstTable.AddMonthlyAccount(dataTable, "dealdate", new string[] { "dr_amt", "cr_amt" }, "brief_cont", Resources.Str06801, Resources.Str06802);
+            AccountBookMstTable.AddMonthlyAccount(dataTable, "dealdate", new string[] { "dr_amt", "cr_amt" }, "brief_cont", Properties.Resources.Str06801, Properties.Resources.Str06802);
 
             // 커밋
             dataTable.AcceptChanges();           
@@ -513,7 +513,7 @@ namespace J3Main
             DataRow dr = _dtTable.NewRow();
             // Its dr_amt and cr_amt come from the beginning-balance lookup. The per-customer
             // lookup is used only when a customer is chosen.
-            dr["brief_cont"] = Resources.Str05055;
+            dr["brief_cont"] = Properties.Resources.Str05055;
             dr["rowtype"] = (sbyte)0;
             dr["dr_amt"] = balanceDrAmt;
             dr["cr_amt"] = balanceCrAmt;
@@ -571,7 +571,7 @@ namespace J3Main
         {
             if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false)
             {
-                MsgBox.ShowInformation(Resources.Str11068, "");
+                MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
             }
 
@@ -592,7 +592,7 @@ namespace J3Main
             // Takes the office name after "]" and the character that follows it. The combo text is
             // expected to contain "]".
             dcont.Header.LeftText = cmbOffice.Text.Substring(cmbOffice.Text.IndexOf("]") + 2);
-            dcont.Header.CenterText = string.Format(Resources.Str06803, termDate.Text1, termDate.Text2, code, name);
+            dcont.Header.CenterText = string.Format(Properties.Resources.Str06803, termDate.Text1, termDate.Text2, code, name);
             dataGrid.PrintDialog(dcont);
         }
 

@@ -282,14 +282,14 @@ namespace J3Main
 			// reached.
 			if (fbAccount.Code == string.Empty)
 			{
-				MsgBox.ShowInformation(Resources.Str06864, string.Empty);
+				MsgBox.ShowInformation(Properties.Resources.Str06864, string.Empty);
 				fbAccount.Focus();
 				return;
 			}
 
 			if (termDate.IsMoreThenOneYear())
 			{
-				MsgBox.ShowInformation(Resources.MSG_VIEW_OVER_YEAR, string.Empty);
+				MsgBox.ShowInformation(Properties.Resources.MSG_VIEW_OVER_YEAR, string.Empty);
 				return;
 			}
 
@@ -330,7 +330,7 @@ namespace J3Main
 
 			if (dtTable.Rows.Count == 0)
 			{
-				MjWpfForms.FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+				MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 			}
 
 			this.Cursor = Cursors.Arrow;
@@ -643,14 +643,14 @@ namespace J3Main
 			// Sheet 2 requires a partner code or text. A blank entry is rejected.
 			if (fbCustomer.Code == string.Empty && fbCustomer.Text == string.Empty)
 			{
-				MsgBox.ShowInformation(Resources.Str06870, string.Empty);
+				MsgBox.ShowInformation(Properties.Resources.Str06870, string.Empty);
 				fbCustomer.Focus();
 				return;
 			}
 
 			if (termDate.IsMoreThenOneYear())
 			{
-				MsgBox.ShowInformation(Resources.MSG_VIEW_OVER_YEAR, string.Empty);
+				MsgBox.ShowInformation(Properties.Resources.MSG_VIEW_OVER_YEAR, string.Empty);
 				return;
 			}
 
@@ -740,7 +740,7 @@ namespace J3Main
 
 			// Monthly subtotal rows are added after the balances are computed, so they are not
 			// part of the running sum.
-			AccountBookMstTable.AddMonthlyAccount(dtTable, "dealdate", new string[] { "dr_amt", "cr_amt" }, "brief_cont", Resources.Str06801, Resources.Str06802);
+			AccountBookMstTable.AddMonthlyAccount(dtTable, "dealdate", new string[] { "dr_amt", "cr_amt" }, "brief_cont", Properties.Resources.Str06801, Properties.Resources.Str06802);
 
 			// 테이블의 모든행을 '변경되지 않음' 으로 설정하여, 조회직후 그리드쪽에서 셀 갱신으로 변경되는 것을 방지함
 			dtTable.AcceptChanges();
@@ -748,7 +748,7 @@ namespace J3Main
 
 			if (dtTable.Rows.Count == 0)
 			{
-				FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 			}
 
 			this.Cursor = Cursors.Arrow;
@@ -771,7 +771,7 @@ namespace J3Main
 
 			DataRow newRow = _dtTable.NewRow();
 
-			newRow["brief_cont"] = Resources.Str05055; // "이월금액"
+			newRow["brief_cont"] = Properties.Resources.Str05055; // "이월금액"
 			// A non-null rowtype marks the row as synthetic. ShowAcntBook ignores rows like this
 			// on double-click.
 			newRow["rowtype"] = 0;
@@ -824,7 +824,7 @@ namespace J3Main
 		{
 			if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false)
 			{
-				MsgBox.ShowInformation(Resources.Str11068, string.Empty);
+				MsgBox.ShowInformation(Properties.Resources.Str11068, string.Empty);
 				return;
 			}
 
@@ -864,16 +864,16 @@ namespace J3Main
 			// without a "]", so the substring starts at 1.
 			contents.Header.LeftText = this.cmbOffice.Text.Substring(this.cmbOffice.Text.IndexOf("]") + 2);
 
-			string sText = string.Format(Resources.Str06871, termDate.Text1, termDate.Text2);
+			string sText = string.Format(Properties.Resources.Str06871, termDate.Text1, termDate.Text2);
 
 			if (sCustomerCode != string.Empty)
 			{
-				sText += string.Format(Resources.Str06872, sCustomerCode, sCustomerName);
+				sText += string.Format(Properties.Resources.Str06872, sCustomerCode, sCustomerName);
 			}
 
 			if (sAccountCode != string.Empty)
 			{
-				sText += string.Format(Resources.Str06873, sAccountCode, sAccountName);
+				sText += string.Format(Properties.Resources.Str06873, sAccountCode, sAccountName);
 			}
 
 			sText += ")";
@@ -1098,7 +1098,7 @@ namespace J3Main
 		{
 			if (_ccode == 0)
 			{
-				MsgBox.ShowInformation(Resources.Str04056, string.Empty);		// 원장마스터코드가 등록되지 않았습니다.
+				MsgBox.ShowInformation(Properties.Resources.Str04056, string.Empty);		// 원장마스터코드가 등록되지 않았습니다.
 				return;
 			}
 

@@ -199,7 +199,7 @@ namespace J3Main
             if (GVar.Auth.GetValue("(GV)PrintYn",
                     AuthorityType.VIEW_OR_USE, checkAdmin:false, showMessage:true) == false)
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -276,8 +276,8 @@ namespace J3Main
             int _difyear = dtpDate.DateTime.Year - _openDate.Year + 1;
             if (_difyear < 0) _difyear = 0;
 
-            bandCurrTerm1.Header = string.Format(Resources.Str06804 + " [{1}-01-01 ~ {2}]", _difyear, dtpDate.DateTime.Year, dtpDate.DateText);
-            bandPrevTerm1.Header = string.Format(Resources.Str06805 + " [{1}-01-01 ~ {1}-12-31]", _difyear - 1, dtpDate.DateTime.Year - 1);
+            bandCurrTerm1.Header = string.Format(Properties.Resources.Str06804 + " [{1}-01-01 ~ {2}]", _difyear, dtpDate.DateTime.Year, dtpDate.DateText);
+            bandPrevTerm1.Header = string.Format(Properties.Resources.Str06805 + " [{1}-01-01 ~ {1}-12-31]", _difyear - 1, dtpDate.DateTime.Year - 1);
 
             bandCurrTerm1_1.Visible = false;
             bandCurrTerm1_2.Visible = false;
@@ -301,73 +301,73 @@ namespace J3Main
                 if (cmbMonth.SelectedIndex == 0)
                 {
                     bandCurrTerm1_1.Visible = true;
-                    bandCurrTerm1_1.Header = String.Format(Resources.Str06804 + " [{1}-01-01 ~ {1}-01-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 1));
+                    bandCurrTerm1_1.Header = String.Format(Properties.Resources.Str06804 + " [{1}-01-01 ~ {1}-01-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 1));
                 }
 
                 if (cmbMonth.SelectedIndex == 1)
                 {
                     bandCurrTerm1_2.Visible = true;
-                    bandCurrTerm1_2.Header = String.Format(Resources.Str06804 + " [{1}-02-01 ~ {1}-02-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 2));
+                    bandCurrTerm1_2.Header = String.Format(Properties.Resources.Str06804 + " [{1}-02-01 ~ {1}-02-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 2));
                 }
 
                 if (cmbMonth.SelectedIndex == 2)
                 {
                     bandCurrTerm1_3.Visible = true;
-                    bandCurrTerm1_3.Header = String.Format(Resources.Str06804 + " [{1}-03-01 ~ {1}-03-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 3));
+                    bandCurrTerm1_3.Header = String.Format(Properties.Resources.Str06804 + " [{1}-03-01 ~ {1}-03-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 3));
                 }
 
                 if (cmbMonth.SelectedIndex == 3)
                 {
                     bandCurrTerm1_4.Visible = true;
-                    bandCurrTerm1_4.Header = String.Format(Resources.Str06804 + " [{1}-04-01 ~ {1}-04-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 4));
+                    bandCurrTerm1_4.Header = String.Format(Properties.Resources.Str06804 + " [{1}-04-01 ~ {1}-04-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 4));
                 }
 
                 if (cmbMonth.SelectedIndex == 4)
                 {
                     bandCurrTerm1_5.Visible = true;
-                    bandCurrTerm1_5.Header = String.Format(Resources.Str06804 + " [{1}-05-01 ~ {1}-05-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 5));
+                    bandCurrTerm1_5.Header = String.Format(Properties.Resources.Str06804 + " [{1}-05-01 ~ {1}-05-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 5));
                 }
 
                 if (cmbMonth.SelectedIndex == 5)
                 {
                     bandCurrTerm1_6.Visible = true;
-                    bandCurrTerm1_6.Header = String.Format(Resources.Str06804 + " [{1}-06-01 ~ {1}-06-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 6));
+                    bandCurrTerm1_6.Header = String.Format(Properties.Resources.Str06804 + " [{1}-06-01 ~ {1}-06-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 6));
                 }
 
                 if (cmbMonth.SelectedIndex == 6)
                 {
                     bandCurrTerm1_7.Visible = true;
-                    bandCurrTerm1_7.Header = String.Format(Resources.Str06804 + " [{1}-07-01 ~ {1}-07-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 7));
+                    bandCurrTerm1_7.Header = String.Format(Properties.Resources.Str06804 + " [{1}-07-01 ~ {1}-07-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 7));
                 }
 
                 if (cmbMonth.SelectedIndex == 7)
                 {
                     bandCurrTerm1_8.Visible = true;
-                    bandCurrTerm1_8.Header = String.Format(Resources.Str06804 + " [{1}-08-01 ~ {1}-08-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 8));
+                    bandCurrTerm1_8.Header = String.Format(Properties.Resources.Str06804 + " [{1}-08-01 ~ {1}-08-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 8));
                 }
 
                 if (cmbMonth.SelectedIndex == 8)
                 {
                     bandCurrTerm1_9.Visible = true;
-                    bandCurrTerm1_9.Header = String.Format(Resources.Str06804 + " [{1}-09-01 ~ {1}-09-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 9));
+                    bandCurrTerm1_9.Header = String.Format(Properties.Resources.Str06804 + " [{1}-09-01 ~ {1}-09-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 9));
                 }
 
                 if (cmbMonth.SelectedIndex == 9)
                 {
                     bandCurrTerm1_10.Visible = true;
-                    bandCurrTerm1_10.Header = String.Format(Resources.Str06804 + " [{1}-10-01 ~ {1}-10-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 10));
+                    bandCurrTerm1_10.Header = String.Format(Properties.Resources.Str06804 + " [{1}-10-01 ~ {1}-10-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 10));
                 }
 
                 if (cmbMonth.SelectedIndex == 10)
                 {
                     bandCurrTerm1_11.Visible = true;
-                    bandCurrTerm1_11.Header = String.Format(Resources.Str06804 + " [{1}-11-01 ~ {1}-11-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 11));
+                    bandCurrTerm1_11.Header = String.Format(Properties.Resources.Str06804 + " [{1}-11-01 ~ {1}-11-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 11));
                 }
 
                 if (cmbMonth.SelectedIndex == 11)
                 {
                     bandCurrTerm1_12.Visible = true;
-                    bandCurrTerm1_12.Header = String.Format(Resources.Str06804 + " [{1}-12-01 ~ {1}-12-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 12));
+                    bandCurrTerm1_12.Header = String.Format(Properties.Resources.Str06804 + " [{1}-12-01 ~ {1}-12-{2}]", _difyear, dtpDate.DateTime.Year, DateTime.DaysInMonth(dtpDate.DateTime.Year, 12));
                 }
       
                 bandPrevTerm1.VisibleIndex = 2;
@@ -383,7 +383,7 @@ namespace J3Main
             this.Cursor = Cursors.Arrow;
             if (_sheet1_table.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
             }
             if (_sheet1_table.Rows.Count > 0) dataGrid1.View.Focus();
         }
@@ -400,8 +400,8 @@ namespace J3Main
             GVar.Db.CreateTablePrimaryKey(_dtTable, new string[] { "account_code" });
 
             // 매출원가 & 판매비와관리비 항목 추가
-            AddSaleCostRows(_dtTable, "45100", Resources.Str01433); // 제조업
-            AddSaleCostRows(_dtTable, "45500", Resources.Str06879); // 건설업
+            AddSaleCostRows(_dtTable, "45100", Properties.Resources.Str01433); // 제조업
+            AddSaleCostRows(_dtTable, "45500", Properties.Resources.Str06879); // 건설업
 
             // 분류합계 추가
             AddCategorySum(_dtTable);
@@ -617,7 +617,7 @@ namespace J3Main
                 // subtotal rows.
                 if (_catRow == null)
                 {
-                    MessageBox.Show(Resources.Str06806);
+                    MessageBox.Show(Properties.Resources.Str06806);
                     return;
                 }
 
@@ -644,7 +644,7 @@ namespace J3Main
                     DataRow _catRow = _dtCate.Rows.Find(_key);
                     if (_catRow == null)
                     {
-                        MessageBox.Show(Resources.Str06807);
+                        MessageBox.Show(Properties.Resources.Str06807);
                         return;
                     }
 
@@ -687,7 +687,7 @@ namespace J3Main
             // Subtotal rows use the key "00000" + category code, the same form as category rows,
             // so later PlusDataRows calls can Find them. They must be built in this order because
             // each one reads the one before it.
-            _row = CreateNewRow(_dtTable, "429", "00000429", Resources.Str06880, 1);
+            _row = CreateNewRow(_dtTable, "429", "00000429", Properties.Resources.Str06880, 1);
 
             string[] _cate = new string[] { "410", "420" };
             char[] _op = new char[] { '-' };
@@ -695,14 +695,14 @@ namespace J3Main
             #endregion
 
             #region 영업이익 = 매출총이익 - 판매비와관리비
-            _row = CreateNewRow(_dtTable, "439", "00000439", Resources.Str06881, 1);
+            _row = CreateNewRow(_dtTable, "439", "00000439", Properties.Resources.Str06881, 1);
 
             _cate = new string[] { "429", "430" };
             PlusDataRows(_dtTable, _cate, _op, _row, _sumFields);
             #endregion
 
             #region 세전순이익 = 영업이익 + 영업외수익 - 영업외비용
-            _row = CreateNewRow(_dtTable, "459", "00000459", Resources.Str06882, 1);
+            _row = CreateNewRow(_dtTable, "459", "00000459", Properties.Resources.Str06882, 1);
 
             _cate = new string[] { "439", "440", "450" };
             _op = new char[] { '+', '-' };
@@ -710,7 +710,7 @@ namespace J3Main
             #endregion
 
             #region 당기순이익 = 세전순이익 - 법인세비용
-            _row = CreateNewRow(_dtTable, "469", "00000469", Resources.Str06891, 1);
+            _row = CreateNewRow(_dtTable, "469", "00000469", Properties.Resources.Str06891, 1);
 
             _cate = new string[] { "459", "460" };
             _op = new char[] { '-' };
@@ -855,19 +855,19 @@ namespace J3Main
 
             string _invTitle;
             if (_accountCode == "45100")
-                _invTitle = Resources.Str01105 + _title + Resources.Str06883;
+                _invTitle = Properties.Resources.Str01105 + _title + Properties.Resources.Str06883;
             else
-                _invTitle = Resources.Str01105 + _title + Resources.Str06884;
+                _invTitle = Properties.Resources.Str01105 + _title + Properties.Resources.Str06884;
 
             // 매출원가/판매비와관리비 Row를 생성한다.
-            DataRow _saleCostRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z0", Resources.Str06878 + _title + Resources.Str06885, 10);
+            DataRow _saleCostRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z0", Properties.Resources.Str06878 + _title + Properties.Resources.Str06885, 10);
             DataRow _beginRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z1", _invTitle, 10);
             // These rows are created without being added. Each is added later only when its
             // current or prior amount is nonzero, and the closing-stock row is always added last.
-            DataRow _buyRetRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z2", Resources.Str06886, 10, false);
-            DataRow _DcRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z3", Resources.Str06887, 10, false);
-            DataRow _retRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z6", Resources.Str06888, 10, false);
-            DataRow _endRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z9", Resources.Str06889 + _title + Resources.Str06885, 10, false);
+            DataRow _buyRetRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z2", Properties.Resources.Str06886, 10, false);
+            DataRow _DcRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z3", Properties.Resources.Str06887, 10, false);
+            DataRow _retRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z6", Properties.Resources.Str06888, 10, false);
+            DataRow _endRow = CreateNewRow(_dtTable, "420", _accountCode.Substring(0, 3) + "Z9", Properties.Resources.Str06889 + _title + Properties.Resources.Str06885, 10, false);
 
             StringBuilder sb = new StringBuilder();
             sb.Append("SELECT begin_invn, buy_in, buy_ret, dc, trans_in, trans_out, tariff_ret, losses, losses_ret, end_invn, salecost");
@@ -928,7 +928,7 @@ namespace J3Main
             // = 65.
             if (chkAutoEndStock.IsChecked == true)
             {
-                var _waitDialog = new WaitDialog(Owner, Resources.Str06890);
+                var _waitDialog = new WaitDialog(Owner, Properties.Resources.Str06890);
                 _stockamount = StockCurrentTable.GetStockAmount(GVar.Db, dtpDate.DateText, (int)cmbOffice.SelectedValue);
                 _waitDialog.Close();
 

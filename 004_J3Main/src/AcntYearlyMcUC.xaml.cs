@@ -196,7 +196,7 @@ namespace J3Main
         {
             if (this.DeleteDetail() > 0)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false, 1000);
             }
         }
 
@@ -207,14 +207,14 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
             MjDataGridPrintContent cPrContent = new MjDataGridPrintContent();
             cPrContent.Header.Title = this.Title;
             cPrContent.Header.LeftText = GVar.LoginUser.OfficeName;
-            cPrContent.Header.CenterText = string.Format(Resources.Str06898, this.m_year);
+            cPrContent.Header.CenterText = string.Format(Properties.Resources.Str06898, this.m_year);
 
             this.dataGrid1.PrintDialog(cPrContent, false);
         }
@@ -453,8 +453,8 @@ namespace J3Main
 
             // "삭제하시겠습니까? 총 {0}건"
             if (MsgBox.ShowYesNo(
-                string.Format(Resources.Str04025, Resources.MSG_DEL_YN, this.dataGrid1.SelectedItems.Count),
-                Resources.Str00321) == MessageBoxResult.No)
+                string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, this.dataGrid1.SelectedItems.Count),
+                Properties.Resources.Str00321) == MessageBoxResult.No)
             {
                 if (isSelectByUser)
                 {
@@ -477,7 +477,7 @@ namespace J3Main
             if (entryNos.Length > 1)
             {
                 progressDlg = new ProgressDialog();
-                progressDlg.Show(this.Owner, Resources.Str04026, entryNos.Length);
+                progressDlg.Show(this.Owner, Properties.Resources.Str04026, entryNos.Length);
             }
 
             int delCnt = 0;
@@ -493,7 +493,7 @@ namespace J3Main
                     }
                     else
                     {
-                        MessageBox.Show(Resources.Str03985);
+                        MessageBox.Show(Properties.Resources.Str03985);
                     }
                     return delCnt;
                 }
@@ -596,7 +596,7 @@ namespace J3Main
                 if (m_dtTable.Rows.Find(dr["code"]) != null)
                 {
                     e.IsValid = false;
-                    e.ErrorContent = Resources.Str06899;
+                    e.ErrorContent = Properties.Resources.Str06899;
 
                     MsgBox.ShowInformation(e.ErrorContent.ToString());
                     return;
@@ -641,7 +641,7 @@ namespace J3Main
                 if (this.m_isReadOnlyAuth)
                 {
                     // "입력 권한이 없습니다."
-                    MsgBox.ShowInformation(Resources.Str04008);
+                    MsgBox.ShowInformation(Properties.Resources.Str04008);
                     this.RowRejectChanges(dtRow, e.RowHandle);
                     return;
                 }
@@ -665,7 +665,7 @@ namespace J3Main
                         }
                         else
                         {
-                            MessageBox.Show(Resources.Str03985);
+                            MessageBox.Show(Properties.Resources.Str03985);
                         }
                         _dr[e.Column.FieldName] = e.OldValue;
                         return;
@@ -723,7 +723,7 @@ namespace J3Main
             if (this.m_isReadOnlyAuth)
             {
                 // "입력 권한이 없습니다."
-                MsgBox.ShowInformation(Resources.Str04008);
+                MsgBox.ShowInformation(Properties.Resources.Str04008);
                 return false;
             }
 
@@ -736,7 +736,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -830,7 +830,7 @@ namespace J3Main
                 if (this.m_isReadOnlyAuth)
                 {
                     // "입력 권한이 없습니다."
-                    MsgBox.ShowInformation(Resources.Str04008);
+                    MsgBox.ShowInformation(Properties.Resources.Str04008);
                 }
                 else
                 {

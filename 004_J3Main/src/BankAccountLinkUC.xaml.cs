@@ -208,7 +208,7 @@ namespace J3Main
                 return;
             }
 
-            WaitDialog dlgWait = new WaitDialog(this.Owner, Resources.Str04995);
+            WaitDialog dlgWait = new WaitDialog(this.Owner, Properties.Resources.Str04995);
             
             ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.FileName = sPath;
@@ -222,12 +222,12 @@ namespace J3Main
                 process = Process.Start(startInfo);
                 process.WaitForExit();
 
-                FloatMsg.Show(Resources.Str04997, this);
+                FloatMsg.Show(Properties.Resources.Str04997, this);
                 dlgWait.Close();
             }
             catch (Exception)
             {
-                MsgBox.ShowInformation(Resources.Str05016, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05016, "");
                 dlgWait.Close();
 
                 if (process != null)
@@ -281,7 +281,7 @@ namespace J3Main
             // 2021.07.16. Effective-Elevated CSA.zip 경로 수정
             sPath = AppDomain.CurrentDomain.BaseDirectory + @"\CSA";
 
-            WaitDialog dlgWait = new WaitDialog(this.Owner, Resources.Str04995);
+            WaitDialog dlgWait = new WaitDialog(this.Owner, Properties.Resources.Str04995);
 
             try
             {
@@ -298,13 +298,13 @@ namespace J3Main
 
                 m_sModulVer = m_sServerModulVer;
 
-                FloatMsg.Show(Resources.Str04997, this);
+                FloatMsg.Show(Properties.Resources.Str04997, this);
                 dlgWait.Close();
 
             }
             catch (Exception e)
             {
-                MsgBox.ShowInformation(Resources.Str05016, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05016, "");
                 dlgWait.Close();
                 Console.WriteLine(e.Message);
             }
@@ -407,7 +407,7 @@ namespace J3Main
             // 권한확인
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068, "");
+                MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
             }
 
@@ -436,7 +436,7 @@ namespace J3Main
 
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
 
@@ -546,7 +546,7 @@ namespace J3Main
             m_bChangeBankCode = false;
             if (dtCMS == null || dtCMS.Rows.Count == 0)
             {
-                MsgBox.ShowInformation(Resources.Str05019, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05019, "");
                 return;
             }
 
@@ -606,7 +606,7 @@ namespace J3Main
 
             if (!bIsExist)
             {
-                MsgBox.ShowInformation(Resources.Str05018, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05018, "");
                 return;
             }
 
@@ -634,7 +634,7 @@ namespace J3Main
 
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
             else if (m_bBankLinkUse) // 일괄처리 기능이용
@@ -702,7 +702,7 @@ namespace J3Main
             m_bChangeBankCode = false;
             if (sCodes == "")
 			{
-				MsgBox.ShowInformation(Resources.Str05017, "");
+				MsgBox.ShowInformation(Properties.Resources.Str05017, "");
 				return;
 			}
 
@@ -746,7 +746,7 @@ namespace J3Main
 
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
             else if (m_bBankLinkUse) // 일괄처리 기능이용
@@ -814,7 +814,7 @@ namespace J3Main
             m_bChangeBankCode = false;
             if (sCodes == "")
 			{
-				MsgBox.ShowInformation(Resources.Str05017, "");
+				MsgBox.ShowInformation(Properties.Resources.Str05017, "");
 				return;
 			}
 
@@ -858,7 +858,7 @@ namespace J3Main
 
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
 
@@ -883,7 +883,7 @@ namespace J3Main
 			}
 			else
 			{
-				MsgBox.ShowInformation(Resources.Str05017, "");
+				MsgBox.ShowInformation(Properties.Resources.Str05017, "");
 				return;
 			}
 
@@ -935,7 +935,7 @@ namespace J3Main
 
         private void btnModulUpdate_Click(object sender, RoutedEventArgs e)
         {
-            if (MsgBox.ShowYesNo("정말 최신 은행모듈로 업데이트 하시겠습니까?\r\n\r\n컴퓨터환경에 따라 수분의 시간이 소요될 수 있으며,\r\n업데이트 도중 다른 작업은 할 수 없습니다.\r\n\r\n(정상적인 조회를 위해선 최신모듈 필요)", Resources.Str01499, false) == MessageBoxResult.No)
+            if (MsgBox.ShowYesNo("정말 최신 은행모듈로 업데이트 하시겠습니까?\r\n\r\n컴퓨터환경에 따라 수분의 시간이 소요될 수 있으며,\r\n업데이트 도중 다른 작업은 할 수 없습니다.\r\n\r\n(정상적인 조회를 위해선 최신모듈 필요)", Properties.Resources.Str01499, false) == MessageBoxResult.No)
             {
                 return;
             }
@@ -1000,13 +1000,13 @@ namespace J3Main
             if (!GVar.Auth.GetValue("BankAccountLinkUC_deposit", AuthorityType.VIEW_OR_USE, false, true)
                     && !GVar.Auth.GetValue("BankAccountLinkUC_withdraw", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(string.Format(Resources.Str03673, Resources.Str01477, Resources.Str00877), "");
+                MsgBox.ShowInformation(string.Format(Properties.Resources.Str03673, Properties.Resources.Str01477, Properties.Resources.Str00877), "");
                 return;
             }
 
             if (dataGridBank.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str05013, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05013, "");
                 return;
             }
 
@@ -1233,7 +1233,7 @@ namespace J3Main
             // 계좌설정이 없으면 처리불가
             if (dataGridBank.SelectedItems.Count <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str05009, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05009, "");
                 return;
             }
 
@@ -1298,7 +1298,7 @@ namespace J3Main
                 TimeSpan tSpanDate2 = (dtpDate.SelectedDate2 - dtpDate.SelectedDate1.AddMonths(1));
                 if (tSpanDate.TotalDays > 0)
                 {
-                    MsgBox.ShowInformation(Resources.Str05008, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05008, "");
                     return;
                 }
                 // 조회기간 공지 추가
@@ -1323,7 +1323,7 @@ namespace J3Main
 
                     if (File.Exists(sPath_send_xml))
                     {
-                        MsgBox.ShowInformation(Resources.Str05020, "");
+                        MsgBox.ShowInformation(Properties.Resources.Str05020, "");
                         return;
                     }
                 }
@@ -1339,14 +1339,14 @@ namespace J3Main
 
                     if (File.Exists(sPath_csa))
                     {
-                        MsgBox.ShowInformation(Resources.Str05021, "");
+                        MsgBox.ShowInformation(Properties.Resources.Str05021, "");
                         return;
                     }
                 }
 
                 if (!File.Exists(sPath_send_xml))
                 {
-                    MsgBox.ShowInformation(Resources.Str05011, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05011, "");
                     return;
                 }
 
@@ -1354,11 +1354,11 @@ namespace J3Main
 
                 if (!File.Exists(sPath_exe))
                 {
-                    MsgBox.ShowInformation(Resources.Str05022, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05022, "");
                     return;
                 }
 
-                WaitDialog dlgWait = new WaitDialog(this.Owner, Resources.Str05012);
+                WaitDialog dlgWait = new WaitDialog(this.Owner, Properties.Resources.Str05012);
 
                 // csa.exe 실행(csa.exe에서 입력경로의 쿼리 파일을 읽어 쿼리 실행한 후 출력경로에 조회 결과 출력함)
                 ProcessStartInfo startInfo = new ProcessStartInfo();
@@ -1386,7 +1386,7 @@ namespace J3Main
                 // 출력경로(result.txt) 확인
                 if (!File.Exists(sPath_csa))
                 {
-                    MsgBox.ShowInformation(Resources.Str05010, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05010, "");
                     return;
                 }
 
@@ -1451,7 +1451,7 @@ namespace J3Main
                     MsgBox.ShowInformation("계좌 조회결과가 형식에 맞지 않습니다.(result.txt)\r\n\r\n" +
                                                 "다음과 같은 경우 이 오류가 발생할 수 있습니다.\r\n\r\n" +
                                                 " 1. 은행 사이트가 업데이트 된 경우: 이 컴퓨터에서 해당 은행 사이트에 로그인/로그아웃 후 재시도바랍니다.\r\n" +
-                                                Resources.Str05023, "");
+                                                Properties.Resources.Str05023, "");
                     return;
                 }
 
@@ -1728,7 +1728,7 @@ namespace J3Main
 
             if (m_dtBankLog.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
                 return;
             }
 
@@ -1740,7 +1740,7 @@ namespace J3Main
                     if (dr["linktype"].ToString().Equals("0")
                         || dr["linktype"].ToString().Equals("5"))
                     {
-                        dr["chk"] = Resources.Str05000
+                        dr["chk"] = Properties.Resources.Str05000
                                                  + dr["linkcode"]?.ToString() + ")";
                         // 출금 전표연결 거래처, 날짜 표시
                         {
@@ -1754,14 +1754,14 @@ namespace J3Main
                                                      + String.Format(" - {0}({1}) - {2}{3}",
                                                   dtInfo.Rows[0]["comp_name"],
                                                   dtInfo.Rows[0]["code1"].ToString(),
-                                                                     Resources.Str00049,
+                                                                     Properties.Resources.Str00049,
                                                   DateTime.Parse(dtInfo.Rows[0]["dealdate"].ToString()).ToString("yyyy-MM-dd"));
                         }
                     }
                     else if (dr["linktype"].ToString().Equals("1")
                         || dr["linktype"].ToString().Equals("6"))
                     {
-                        dr["chk"] = Resources.Str05003
+                        dr["chk"] = Properties.Resources.Str05003
                                                     + dr["linkcode"]?.ToString() + ")";
 
                         // 입금 전표연결 거래처, 날짜 표시
@@ -1776,13 +1776,13 @@ namespace J3Main
                                                      + String.Format(" - {0}({1}) - {2}{3}",
                                                   dtInfo.Rows[0]["comp_name"],
                                                   dtInfo.Rows[0]["code1"].ToString(),
-                                                                     Resources.Str00049,
+                                                                     Properties.Resources.Str00049,
                                                   DateTime.Parse(dtInfo.Rows[0]["dealdate"].ToString()).ToString("yyyy-MM-dd"));
                         }
                     }
                     else if (dr["linktype"].ToString().Equals("2"))
                     {
-                        dr["chk"] = Resources.Str05001
+                        dr["chk"] = Properties.Resources.Str05001
                                                  + dr["linkcode"]?.ToString() + ")";
 
                         // 현금출납 연결 날짜 표시
@@ -1794,7 +1794,7 @@ namespace J3Main
                             // dr["chk"] 값이 null 에러 방지
                             dr["chk"] = dr["chk"]?.ToString()
                                                      + String.Format(" - {0}{1}",
-                                                                     Resources.Str00677,
+                                                                     Properties.Resources.Str00677,
                                                   DateTime.Parse(sDate).ToString("yyyy-MM-dd"));
                         }
                     }
@@ -1820,7 +1820,7 @@ namespace J3Main
                         if (dtAccntbookD.Rows.Count > 0)
                         {
                             // 결의전표시 계정과목 및 적요 표시 
-                            dr["chk"] = Resources.Str05002
+                            dr["chk"] = Properties.Resources.Str05002
                                                         + dtAccntbookD.Rows[0]["account_name"]?.ToString() + ", "
                                                         + dr["linkcode"]?.ToString() + ")";
 
@@ -1829,7 +1829,7 @@ namespace J3Main
                         }
                         else
                         {
-                            dr["chk"] = Resources.Str05002
+                            dr["chk"] = Properties.Resources.Str05002
                                                         + dr["linkcode"]?.ToString() + ")";
                         }
                     }
@@ -1859,11 +1859,11 @@ namespace J3Main
                     }
                     else  if (dr["linktype"].ToString().Equals("9"))
                     {
-                        dr["chk"] = Resources.Str01498;
+                        dr["chk"] = Properties.Resources.Str01498;
                     }
                     else if (dr["linktype"].ToString().Equals("10"))
                     {
-                        dr["chk"] = Resources.Str05000;
+                        dr["chk"] = Properties.Resources.Str05000;
 
                         // 출금 전표연결 거래처, 날짜 표시
                         {
@@ -1892,7 +1892,7 @@ namespace J3Main
                                                          + String.Format(" - {0}({1}) - {2}{3}",
                                                   dtInfo.Rows[0]["comp_name"],
                                                   dtInfo.Rows[0]["code1"].ToString(),
-                                                                         Resources.Str00049,
+                                                                         Properties.Resources.Str00049,
                                                   DateTime.Parse(dtInfo.Rows[0]["dealdate"].ToString()).ToString("yyyy-MM-dd"));
 
                                 if (dtInfo.Rows.Count - 1 > 0)
@@ -1904,7 +1904,7 @@ namespace J3Main
                     }
                     else if (dr["linktype"].ToString().Equals("11"))
                     {
-                        dr["chk"] = Resources.Str05003;
+                        dr["chk"] = Properties.Resources.Str05003;
 
                         // 입금 전표연결 거래처, 날짜 표시
                         {
@@ -1933,7 +1933,7 @@ namespace J3Main
                                                          + String.Format(" - {0}({1}) - {2}{3}",
                                                   dtInfo.Rows[0]["comp_name"],
                                                   dtInfo.Rows[0]["code1"].ToString(),
-                                                                         Resources.Str00049,
+                                                                         Properties.Resources.Str00049,
                                                   DateTime.Parse(dtInfo.Rows[0]["dealdate"].ToString()).ToString("yyyy-MM-dd"));
 
                                 if (dtInfo.Rows.Count - 1 > 0)
@@ -2317,7 +2317,7 @@ namespace J3Main
 		{
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
 
@@ -2329,7 +2329,7 @@ namespace J3Main
 
             if (dataGridBankLog.SelectedItems.Count > 1)
             {
-                MsgBox.ShowInformation(Resources.Str05004, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05004, "");
                 return;
             }
 
@@ -2342,12 +2342,12 @@ namespace J3Main
 
 			if (dr == null)
             {
-                MsgBox.ShowInformation(Resources.Str05005, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05005, "");
                 return;
             }
 			else if (dr["linkcode"].ToString() != "0")
 			{
-				MsgBox.ShowInformation(Resources.Str05006, "");
+				MsgBox.ShowInformation(Properties.Resources.Str05006, "");
 				return;
 			}
 
@@ -2399,7 +2399,7 @@ namespace J3Main
 		{
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
 
@@ -2459,12 +2459,12 @@ namespace J3Main
 
                 if (dr == null)
                 {
-                    MsgBox.ShowInformation(Resources.Str05005, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05005, "");
                     return;
                 }
                 else if (dr["linkcode"].ToString() != "0")
                 {
-                    MsgBox.ShowInformation(Resources.Str05006, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05006, "");
                     return;
                 }
             }
@@ -2499,7 +2499,7 @@ namespace J3Main
         {
             if (m_dtBankLog == null || m_dtBankLog.Rows.Count == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
 
@@ -2667,7 +2667,7 @@ namespace J3Main
 
         private void btnUse_Click(object sender, RoutedEventArgs e)
         {
-            string sShowMsg = Resources.Str05028;
+            string sShowMsg = Properties.Resources.Str05028;
 
             // 입력/수정/삭제 권한 처리
             if (!GVar.Auth.CheckAuth(GetType().Name, AuthorityType.INPUT))
@@ -2681,13 +2681,13 @@ namespace J3Main
             //체크상자 선택 확인
             if (UseValidCommonTran() == false)
             {
-                MsgBox.ShowInformation("선택한 자료 중 [처리제외]를 할 자료가\n선택되지 않았습니다.", Resources.Str01055);
+                MsgBox.ShowInformation("선택한 자료 중 [처리제외]를 할 자료가\n선택되지 않았습니다.", Properties.Resources.Str01055);
                 return;
             }
                 
 
             //항목저장 확인
-            if (MsgBox.ShowYesNo(sShowMsg, Resources.Str01498, false) == MessageBoxResult.No)
+            if (MsgBox.ShowYesNo(sShowMsg, Properties.Resources.Str01498, false) == MessageBoxResult.No)
                 return;
 
             // 프로그래스바
@@ -2751,7 +2751,7 @@ namespace J3Main
 
         private void btnUseCancel_Click(object sender, RoutedEventArgs e)
         {
-            string sShowMsg = Resources.Str05029;
+            string sShowMsg = Properties.Resources.Str05029;
 
             // 입력/수정/삭제 권한 처리
             if (!GVar.Auth.CheckAuth(GetType().Name, AuthorityType.INPUT))
@@ -2765,7 +2765,7 @@ namespace J3Main
             //체크상자 선택 확인
             if (UseValidCommonCancel() == false)
             {
-                MsgBox.ShowInformation("선택한 자료 중 [처리제외취소]를 할 자료가\n선택되지 않았습니다.", Resources.Str01055);
+                MsgBox.ShowInformation("선택한 자료 중 [처리제외취소]를 할 자료가\n선택되지 않았습니다.", Properties.Resources.Str01055);
                 return;
             }
 
@@ -2833,12 +2833,12 @@ namespace J3Main
         {
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, Resources.Str01055);
+                MsgBox.ShowInformation(Properties.Resources.Str04998, Properties.Resources.Str01055);
                 return false;
             }
             else if (dataGridBankLog.SelectedItems.Count == 0)
             {
-                MsgBox.ShowInformation("처리할 자료를 선택하여 주십시오.", Resources.Str01055);
+                MsgBox.ShowInformation("처리할 자료를 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -2864,7 +2864,7 @@ namespace J3Main
                 {
                     _nRow["linktype"] = 9;
                     _nRow["linkcode"] = -1;
-                    _nRow["chk"] = Resources.Str01498;
+                    _nRow["chk"] = Properties.Resources.Str01498;
                 }
                 else
                 {
@@ -2910,8 +2910,8 @@ namespace J3Main
             }
             else
             {
-                txtReceiveProcess.Text = Resources.Str01493 + "(F2)";
-                txtPayProcess.Text = Resources.Str01495 + "(F3)";
+                txtReceiveProcess.Text = Properties.Resources.Str01493 + "(F2)";
+                txtPayProcess.Text = Properties.Resources.Str01495 + "(F3)";
 
                 btnNameCustMatch.Visibility = Visibility.Collapsed;
                 col_comp_name.Visible = false;
@@ -2940,7 +2940,7 @@ namespace J3Main
 
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
             else if (m_bBankLinkUse) // 일괄처리 기능이용
@@ -2999,7 +2999,7 @@ namespace J3Main
 
             if (sCodes == "")
             {
-                MsgBox.ShowInformation(Resources.Str05017, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05017, "");
                 return;
             }
 
@@ -3042,7 +3042,7 @@ namespace J3Main
 
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
 
@@ -3120,7 +3120,7 @@ namespace J3Main
 
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
             else if (m_bBankLinkUse) // 일괄처리 기능이용
@@ -3179,7 +3179,7 @@ namespace J3Main
 
             if (sCodes == "")
             {
-                MsgBox.ShowInformation(Resources.Str05017, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05017, "");
                 return;
             }
 
@@ -3374,7 +3374,7 @@ namespace J3Main
             // 체크상자 선택 확인
             if (Cafe24ValidCommonProc() == false)
             {
-                MsgBox.ShowInformation("선택한 자료 중 [카페24 입금]을 처리할 자료가\n선택되지 않았습니다.", Resources.Str01055);
+                MsgBox.ShowInformation("선택한 자료 중 [카페24 입금]을 처리할 자료가\n선택되지 않았습니다.", Properties.Resources.Str01055);
                 return;
             }
 
@@ -3437,7 +3437,7 @@ namespace J3Main
             // 체크상자 선택 확인
             if (Cafe24ValidCommonCancel() == false)
             {
-                MsgBox.ShowInformation("선택한 자료 중 [카페24 입금취소]를 할 자료가\n선택되지 않았습니다.", Resources.Str01055);
+                MsgBox.ShowInformation("선택한 자료 중 [카페24 입금취소]를 할 자료가\n선택되지 않았습니다.", Properties.Resources.Str01055);
                 return;
             }
 
@@ -3549,12 +3549,12 @@ namespace J3Main
         {
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, Resources.Str01055);
+                MsgBox.ShowInformation(Properties.Resources.Str04998, Properties.Resources.Str01055);
                 return false;
             }
             else if (dataGridBankLog.SelectedItems.Count == 0)
             {
-                MsgBox.ShowInformation("처리할 자료를 선택하여 주십시오.", Resources.Str01055);
+                MsgBox.ShowInformation("처리할 자료를 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -3887,7 +3887,7 @@ namespace J3Main
 
             if (dataGridBankLog.VisibleRowCount <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str04998, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04998, "");
                 return;
             }
             else if (m_bBankLinkUse) // 일괄처리 기능이용
@@ -3904,13 +3904,13 @@ namespace J3Main
             {
                 if (button.Name == "btnMultiReceiveProcess")
                 {
-                    sTranType = Resources.Str00803;
+                    sTranType = Properties.Resources.Str00803;
                     iLinkType = 11;
                     sRecvPayType = "save";
                 }
                 else
                 {
-                    sTranType = Resources.Str00804;
+                    sTranType = Properties.Resources.Str00804;
                     iLinkType = 10;
                     sRecvPayType = "pay";
                 }
@@ -3960,7 +3960,7 @@ namespace J3Main
             m_bChangeBankCode = false;
             if (sCodes == "")
             {
-                MsgBox.ShowInformation(Resources.Str05017, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05017, "");
                 return;
             }
 
@@ -3977,11 +3977,11 @@ namespace J3Main
             {
                 if (button.Name == "btnMultiReceiveProcess")
                 {
-                    sTranType = Resources.Str00803;
+                    sTranType = Properties.Resources.Str00803;
                 }
                 else
                 {
-                    sTranType = Resources.Str00804;
+                    sTranType = Properties.Resources.Str00804;
                 }
             }
 

@@ -53,7 +53,7 @@ namespace J3Main
             // Answering No keeps the window open; Yes discards edits and continues closing.
             if (DialogResult != true && IsChanged())
             {
-                if (MsgBox.ShowYesNo(this, Resources.MSG_NOT_SAVED_CLOSE) == MessageBoxResult.No)
+                if (MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE) == MessageBoxResult.No)
                 {
                     e.Cancel = true;
                     return;
@@ -80,7 +80,7 @@ namespace J3Main
             // Saving with nothing changed shows a notice and leaves the dialog open.
             if (!IsChanged())
             {
-                MsgBox.ShowInformation(Resources.Str00813);
+                MsgBox.ShowInformation(Properties.Resources.Str00813);
                 return;
             }
 
@@ -89,7 +89,7 @@ namespace J3Main
                 return;
             }
 
-            FloatMsg.Show(Resources.MSG_SAVE_SUCC, Owner, false);
+            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, Owner, false);
 
             DialogResult = true;
         }

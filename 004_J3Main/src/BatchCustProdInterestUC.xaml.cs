@@ -58,8 +58,8 @@ namespace J3Main
 
             // 정렬
             List<KeyValuePair<int, string>> combo_list = new List<KeyValuePair<int, string>>();
-            combo_list.Add(new KeyValuePair<int, string>(0, Resources.Str05094));
-            combo_list.Add(new KeyValuePair<int, string>(1, Resources.Str00908));
+            combo_list.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05094));
+            combo_list.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00908));
             combo_list.Add(new KeyValuePair<int, string>(2, "집계수량"));
             combo_list.Add(new KeyValuePair<int, string>(3, "최근매출일자"));
             cmbOrderBy.ItemsSource = combo_list;
@@ -188,7 +188,7 @@ namespace J3Main
             {
                 if (m_dtProd != null) m_dtProd.Clear();
                 if (m_dtSale != null) m_dtSale.Clear();
-                MessageBox.Show(Resources.Str05373, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05373, Properties.Resources.Str01055);
                 fbCustomers.Focus();
                 return;
             }
@@ -267,7 +267,7 @@ namespace J3Main
 
             if (m_dtSale.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
                 return;
             }
 
@@ -316,7 +316,7 @@ namespace J3Main
                 return;
             }
 
-            if (MessageBox.Show("선택한 상품들을 정말 일괄등록하시겠습니까?", Resources.Str01055
+            if (MessageBox.Show("선택한 상품들을 정말 일괄등록하시겠습니까?", Properties.Resources.Str01055
                 , MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
             {
                 return;
@@ -459,7 +459,7 @@ namespace J3Main
                 return;
             }
 
-            if (MessageBox.Show("선택한 상품들을 관심상품에서 삭제하시겠습니까?", Resources.Str01055
+            if (MessageBox.Show("선택한 상품들을 관심상품에서 삭제하시겠습니까?", Properties.Resources.Str01055
                 , MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
             {
                 return;
@@ -503,7 +503,7 @@ namespace J3Main
             {
                 if (dataGridSale.VisibleRowCount == 0)
                 {
-                    MessageBox.Show(Resources.Str06702 + "\n" + Resources.Str06703, Resources.Str04134);
+                    MessageBox.Show(Properties.Resources.Str06702 + "\n" + Properties.Resources.Str06703, Properties.Resources.Str04134);
                 }
 
                 string[] sSheetName = { "기간 내 매출내역", "검색 거래처 관심상품" };

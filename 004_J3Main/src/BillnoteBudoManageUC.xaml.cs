@@ -102,8 +102,8 @@ namespace J3Main
 
 
             // Text search covers the note code and amount only.
-            m_FindSetupWindow.AddA("a.code", Resources.Str02387, FindSetupWindow.OperatorType.LIKE);   
-            m_FindSetupWindow.AddN("a.amount", Resources.Str02386, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, FindSetupWindow.OperatorType.LIKE);   
+            m_FindSetupWindow.AddN("a.amount", Properties.Resources.Str02386, FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
 
@@ -214,14 +214,14 @@ namespace J3Main
             // Printing needs its own permission, separate from viewing the screen.
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
             MjWpfControls.MjDataGridPrintContent contents = new MjWpfControls.MjDataGridPrintContent();
             contents.Header.Title = Title;
             contents.Header.LeftText = GVar.LoginUser.OfficeName;
-            contents.Header.CenterText = Resources.Str05608 + " " + dtpDate.Text1 + " ~ " + dtpDate.Text2 + Resources.Str05599;
+            contents.Header.CenterText = Properties.Resources.Str05608 + " " + dtpDate.Text1 + " ~ " + dtpDate.Text2 + Properties.Resources.Str05599;
             
             contents.IsLandscape = true;
 
@@ -369,7 +369,7 @@ namespace J3Main
             // The empty-result message appears only for a text search, so a plain period with no
             // notes stays silent.
             if (m_dtTable.Rows.Count == 0 && txtFind.Text != string.Empty)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 
             if (m_dtTable.Rows.Count > 0) dataGrid1.View.Focus();
         }
@@ -387,26 +387,26 @@ namespace J3Main
             // m_dtTable stays null until the first query has run.
             if (m_dtTable == null)
             {
-                MessageBox.Show(Resources.Str05615, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05615, Properties.Resources.Str01055);
                 return;
             }
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05612, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05612, Properties.Resources.Str01055);
                 return;
             }
 
-            if (MessageBox.Show(Resources.Str05610, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
+            if (MessageBox.Show(Properties.Resources.Str05610, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 return;
 
             Cursor = Cursors.Wait;
 
             if (!ProcessBudo())
-                FloatMsg.Show(Resources.Str05609, this);
+                FloatMsg.Show(Properties.Resources.Str05609, this);
             else
             {
-                FloatMsg.Show(Resources.Str05614, this);
+                FloatMsg.Show(Properties.Resources.Str05614, this);
 
                 // Processed notes no longer match the current state filter, so they are removed
                 // from the local table instead of running the query again.
@@ -423,26 +423,26 @@ namespace J3Main
 
             if (m_dtTable == null)
             {
-                MessageBox.Show(Resources.Str05613, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05613, Properties.Resources.Str01055);
                 return;
             }
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05616, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05616, Properties.Resources.Str01055);
                 return;
             }
 
-            if (MessageBox.Show(Resources.Str05617, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
+            if (MessageBox.Show(Properties.Resources.Str05617, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 return;
 
             Cursor = Cursors.Wait;
 
             if (!ProcessBudo_Cancel())
-                FloatMsg.Show(Resources.Str05611, this);
+                FloatMsg.Show(Properties.Resources.Str05611, this);
             else
             {
-                FloatMsg.Show(Resources.Str05618, this);
+                FloatMsg.Show(Properties.Resources.Str05618, this);
 
                 Delete_Selected();
             }

@@ -64,13 +64,13 @@ namespace J3Main
                 FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false,0), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             }
             FillComboBoxUtil.Fill(cmbBilltype, BillnoteTable.GetFillComboBoxData13(), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbBilltype", "-1"));
-            FillComboBoxUtil.Fill(cmbAcnt, CashBookAccountsTable.GetFillComboBoxDataWithParam(BizMode.BUY), Resources.Str05313, FillComboBoxUtil.TopItemType.MANUAL);
+            FillComboBoxUtil.Fill(cmbAcnt, CashBookAccountsTable.GetFillComboBoxDataWithParam(BizMode.BUY), Properties.Resources.Str05313, FillComboBoxUtil.TopItemType.MANUAL);
             FillComboBoxUtil.Fill(cmbSubcode, BankbookTable.GetFillComboBoxData_Detail(true), FillComboBoxUtil.TopItemType.NONE, m_cfgForm.GetValue("cmbSubcode", "0"));
             dtpDcdate.DateTime = DateTime.Today;
             List<KeyValuePair<int, string>> dataItems = new List<KeyValuePair<int, string>>();
-            dataItems.Add(new KeyValuePair<int, string>(0, Resources.Str05596));
-            dataItems.Add(new KeyValuePair<int, string>(1, Resources.Str05597));
-            dataItems.Add(new KeyValuePair<int, string>(2, Resources.Str05598));
+            dataItems.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05596));
+            dataItems.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05597));
+            dataItems.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05598));
             cmbWonUp.ItemsSource = dataItems;
             cmbWonUp.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbWonUp", "0").ToString());
             if (m_cfgForm.GetValue("rdoTake", false.ToString()) == true.ToString())
@@ -86,8 +86,8 @@ namespace J3Main
             txtDcBank.Text = m_cfgForm.GetValue("txtDcBank","");
             txtDcRate.Text = m_cfgForm.GetValue("txtDcRate","0");
             Set_Form();
-            m_FindSetupWindow.AddA("a.code", Resources.Str02387, FindSetupWindow.OperatorType.LIKE, true);
-            m_FindSetupWindow.AddN("a.amount", Resources.Str02386, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddN("a.amount", Properties.Resources.Str02386, FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
 
@@ -189,13 +189,13 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
             var content = new MjDataGridPrintContent();
             content.Header.Title = this.Title;
             content.Header.LeftText = GVar.LoginUser.OfficeName;
-            content.Header.CenterText = "( " + labdate.Content?.ToString() + dtpDate.Text1 + " ~ " + dtpDate.Text2 + Resources.Str05599;
+            content.Header.CenterText = "( " + labdate.Content?.ToString() + dtpDate.Text1 + " ~ " + dtpDate.Text2 + Properties.Resources.Str05599;
             content.IsLandscape = true;
             this.dataGrid1.PrintDialog(content, false);
         }
@@ -296,7 +296,7 @@ namespace J3Main
 
             if (m_dtTable.Rows.Count == 0 && txtFind.Text != string.Empty)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
 
             // 레코드가 있으면 포커스를 시트에 이동
@@ -315,31 +315,31 @@ namespace J3Main
             }
             if (m_dtTable == null)
             {
-                MessageBox.Show(Resources.Str05619, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05619, Properties.Resources.Str01055);
                 return;
             }
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05622, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05622, Properties.Resources.Str01055);
                 return;
             }
             if (chkKyungBi.IsChecked == true)
             {
                 if (cmbAcnt.SelectedValue.ToString() == "-1" || cmbSubcode.SelectedValue.ToString() == "-1")
                 {
-                    MessageBox.Show(Resources.Str05620, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05620, Properties.Resources.Str01055);
                     return;
                 }
             }
             if (txtDcBank.Text == "")
             {
-                MessageBox.Show(Resources.Str05621, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05621, Properties.Resources.Str01055);
                 return;
             }
             if (txtDcRate.Text == "0")
             {
-                MessageBox.Show(Resources.Str05623, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05623, Properties.Resources.Str01055);
                 return;
             }
             foreach (DataRowView row in dataGrid1.SelectedItems)
@@ -348,20 +348,20 @@ namespace J3Main
                 DateTime? outdate = GMod.ConvertToDateTime(dtpDcdate.DateTime);
                 if (expiredate <= outdate)
                 {
-                    MessageBox.Show(Resources.Str05624, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05624, Properties.Resources.Str01055);
                     return;
                 }
             }
-            if (MessageBox.Show(Resources.Str05625, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
+            if (MessageBox.Show(Properties.Resources.Str05625, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 return;
 
             this.Cursor = Cursors.Wait;
 
             if (!ProcessDc())
-                FloatMsg.Show(Resources.Str05629, this);
+                FloatMsg.Show(Properties.Resources.Str05629, this);
             else
             {
-                FloatMsg.Show(Resources.Str05632, this);
+                FloatMsg.Show(Properties.Resources.Str05632, this);
                 Delete_Selected();
             }
             this.Cursor = Cursors.Arrow;
@@ -374,25 +374,25 @@ namespace J3Main
             }
             if (m_dtTable == null)
             {
-                MessageBox.Show(Resources.Str05626, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05626, Properties.Resources.Str01055);
                 return;
             }
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05653, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05653, Properties.Resources.Str01055);
                 return;
             }
 
-            if (MessageBox.Show(Resources.Str05627, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
+            if (MessageBox.Show(Properties.Resources.Str05627, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 return;
 
             this.Cursor = Cursors.Wait;
 
             if (!ProcessDc_Cancel())
-                FloatMsg.Show(Resources.Str05630, this);
+                FloatMsg.Show(Properties.Resources.Str05630, this);
             else
             {
-                FloatMsg.Show(Resources.Str05628, this);
+                FloatMsg.Show(Properties.Resources.Str05628, this);
                 Delete_Selected();
             }
 
@@ -476,7 +476,7 @@ namespace J3Main
                 }
                 dDCRest = dAmount - dRest;
 
-                strOutAmount = Resources.Str03186+" " + SetComma(dRest.ToString())  + string.Format(Resources.Str05631, dDcRate.ToString(), iIn.ToString(), txtDcBank.Text);
+                strOutAmount = Properties.Resources.Str03186+" " + SetComma(dRest.ToString())  + string.Format(Properties.Resources.Str05631, dDcRate.ToString(), iIn.ToString(), txtDcBank.Text);
                 Str_SQL = string.Empty;
                 Str_SQL = " update billnote set ";
                 Str_SQL += " billstat = 3  ";
@@ -782,7 +782,7 @@ namespace J3Main
                 this.btnSave.IsEnabled = false;
                 this.btnDel.IsEnabled = true;
                 wrp1.Visibility = Visibility.Collapsed;
-                labdate.Content = Resources.Str02404;
+                labdate.Content = Properties.Resources.Str02404;
                 col.AllowEditing = DevExpress.Utils.DefaultBoolean.False;
                 col.CellStyle = s;
             }
@@ -792,7 +792,7 @@ namespace J3Main
                 this.btnSave.IsEnabled = true;
                 this.btnDel.IsEnabled = false;
                 wrp1.Visibility = Visibility.Visible;
-                labdate.Content = Resources.Str02377;
+                labdate.Content = Properties.Resources.Str02377;
                 col.AllowEditing = DevExpress.Utils.DefaultBoolean.False;
                 col.CellStyle = s;
             }

@@ -85,7 +85,7 @@ namespace J3Main
 
             // 찾기 팝업창
             m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
-            m_helper = new FindWindowHelper(Application.Current.MainWindow, dataGrid1, Resources.Str00247,
+            m_helper = new FindWindowHelper(Application.Current.MainWindow, dataGrid1, Properties.Resources.Str00247,
                 m_dbObject, m_FindSetupWindow, m_cfgForm);
 
             m_parms = new Params();
@@ -96,14 +96,14 @@ namespace J3Main
             {
                 case BizMode.BUY:
                     ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.BUY, true);
-                    Title = Resources.Str05642;
+                    Title = Properties.Resources.Str05642;
                     Name = BizMode.BUY.ToString();
                     m_Title_Name = this.GetType().Name + "_BUY";
                     tlb1.Visibility = Visibility.Collapsed;
                     break;
                 case BizMode.SALE:
                     ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.SALE, true);
-                    Title = Resources.Str05643;
+                    Title = Properties.Resources.Str05643;
                     Name = BizMode.SALE.ToString();
                     m_Title_Name = this.GetType().Name + "_SALE";
                     tlb1.Visibility = Visibility.Visible;
@@ -200,7 +200,7 @@ namespace J3Main
             // Printing requires the print permission, separate from viewing the screen.
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str11068);
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -208,9 +208,9 @@ namespace J3Main
             prtContent.Header.Title = Title;
             // BOTH prints no center text.
             if (m_bizMode == BizMode.BUY)
-                prtContent.Header.CenterText = Resources.Str05638;
+                prtContent.Header.CenterText = Properties.Resources.Str05638;
             else if (m_bizMode == BizMode.SALE)
-                prtContent.Header.CenterText = Resources.Str05641;
+                prtContent.Header.CenterText = Properties.Resources.Str05641;
             prtContent.Header.LeftText = GVar.LoginUser.OfficeName;
            
             prtContent.IsLandscape = true;
@@ -333,7 +333,7 @@ namespace J3Main
             // The "no rows" message appears only for an empty result from a text search, not from
             // filters alone.
             if (m_dtTable.Rows.Count == 0 && txtFind.Text != string.Empty)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 
             if (m_dtTable.Rows.Count > 0)
                 dataGrid1.View.Focus();
@@ -437,11 +437,11 @@ namespace J3Main
             FillComboBoxUtil.Fill(cmbBillstat, BillnoteTable.GetFillComboBoxData14(), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbBillstat", "-1"));
 
             List<KeyValuePair<int, string>> lstitem_Datetype = new List<KeyValuePair<int, string>>();
-            lstitem_Datetype.Add(new KeyValuePair<int, string>(0, Resources.Str05536));
-            lstitem_Datetype.Add(new KeyValuePair<int, string>(1, Resources.Str02382));
-            lstitem_Datetype.Add(new KeyValuePair<int, string>(2, Resources.Str00422));
-            lstitem_Datetype.Add(new KeyValuePair<int, string>(3, Resources.Str02383));
-            lstitem_Datetype.Add(new KeyValuePair<int, string>(4, Resources.Str01017));
+            lstitem_Datetype.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05536));
+            lstitem_Datetype.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str02382));
+            lstitem_Datetype.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str00422));
+            lstitem_Datetype.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str02383));
+            lstitem_Datetype.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str01017));
             cmbDatetype.ItemsSource = lstitem_Datetype;
             // The stored value must be a number; otherwise int.Parse throws.
             cmbDatetype.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbDatetype", "0").ToString());
@@ -451,18 +451,18 @@ namespace J3Main
                 dtpDate.Visibility = Visibility.Visible;
 
             List<KeyValuePair<int, string>> lstitem_OrderBy = new List<KeyValuePair<int, string>>();
-            lstitem_OrderBy.Add(new KeyValuePair<int, string>(0, Resources.Str02387));
-            lstitem_OrderBy.Add(new KeyValuePair<int, string>(1, Resources.Str02382));
-            lstitem_OrderBy.Add(new KeyValuePair<int, string>(2, Resources.Str00422));
-            lstitem_OrderBy.Add(new KeyValuePair<int, string>(3, Resources.Str02383));
-            lstitem_OrderBy.Add(new KeyValuePair<int, string>(4, Resources.Str01017));
+            lstitem_OrderBy.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str02387));
+            lstitem_OrderBy.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str02382));
+            lstitem_OrderBy.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str00422));
+            lstitem_OrderBy.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str02383));
+            lstitem_OrderBy.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str01017));
             cmbOrderBy.ItemsSource = lstitem_OrderBy;
             cmbOrderBy.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbOrderBy", "0"));
        
             // 찾기 팝업창
 
-            m_FindSetupWindow.AddA("a.code", Resources.Str02387, FindSetupWindow.OperatorType.EQ_NEQ_LIKE_NLIKE);
-            m_FindSetupWindow.AddN("a.amount", Resources.Str02386, FindSetupWindow.OperatorType.EQ_NEQ_LIKE_NLIKE);
+            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, FindSetupWindow.OperatorType.EQ_NEQ_LIKE_NLIKE);
+            m_FindSetupWindow.AddN("a.amount", Properties.Resources.Str02386, FindSetupWindow.OperatorType.EQ_NEQ_LIKE_NLIKE);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
 		
@@ -648,7 +648,7 @@ namespace J3Main
             // A null code means no data row is focused.
             if (code == null)
             {
-                MessageBox.Show(Resources.MSG_EDIT_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
                 return false;
             }
 

@@ -527,7 +527,7 @@ namespace J3Main
 
                     if (dr != null && GMod.ConvertToInt(dr["ptype"].ToString()) == 1)
                     {
-                        MsgBox.ShowInformation(Resources.Str05102, GMod.GetApplicationProductName());
+                        MsgBox.ShowInformation(Properties.Resources.Str05102, GMod.GetApplicationProductName());
                         this.Cursor = Cursors.Arrow;
                         return;
                     }
@@ -654,7 +654,7 @@ namespace J3Main
                     RemoveNode(selItemBom, _dataList_Bom, false);
                 }
 
-                FloatMsg.Show(Resources.Str05776, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.Str05776, this, false, 1000);
 
                 // Focus returns to the deleted node's parent, or to parent code 0 for a root.
                 FindFocus_M(selItemBom.parent_code, trvBom);
@@ -740,7 +740,7 @@ namespace J3Main
                     RemoveNode(selItemBom, _dataList_Set, false);
                 }
 
-                FloatMsg.Show(Resources.Str05776, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.Str05776, this, false, 1000);
 
                 FindFocus_M(selItemBom.parent_code, trvSet);
             }
@@ -824,7 +824,7 @@ namespace J3Main
                     RemoveNode(selItemBom, _dataList_Box, false);
                 }
 
-                FloatMsg.Show(Resources.Str05776, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.Str05776, this, false, 1000);
 
                 FindFocus_M(selItemBom.parent_code, trvBox);
             }

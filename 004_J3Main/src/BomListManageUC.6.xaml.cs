@@ -475,7 +475,7 @@ namespace J3Main
                     {
                         if (GMod.ConvertToInt(f_dr["ptype"].ToString()) == 1)
                         {
-                            MsgBox.ShowInformation(Resources.Str05102, GMod.GetApplicationProductName());
+                            MsgBox.ShowInformation(Properties.Resources.Str05102, GMod.GetApplicationProductName());
                             Cursor = Cursors.Arrow;
                             return;
                         }
@@ -516,7 +516,7 @@ namespace J3Main
                     {
                         if (GMod.ConvertToInt(f_dr["ptype"].ToString()) == 1)
                         {
-                            MsgBox.ShowInformation(Resources.Str05102, GMod.GetApplicationProductName());
+                            MsgBox.ShowInformation(Properties.Resources.Str05102, GMod.GetApplicationProductName());
                             Cursor = Cursors.Arrow;
                             return;
                         }

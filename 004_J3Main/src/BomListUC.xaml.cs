@@ -109,7 +109,7 @@ namespace J3Main
                     ControlsUtil.SetDocumentPanelBackground(this.wrp_Prod, BizMode.BUY, true);
                     ControlsUtil.SetDocumentPanelBackground(this.tlb_Prod, BizMode.BUY, true);
 
-                    this.Title = Resources.Str08099;
+                    this.Title = Properties.Resources.Str08099;
                     this.Name = BomMode.YEO.ToString();
 
                     m_Title_Name = this.GetType().Name + "_YEO";
@@ -135,8 +135,8 @@ namespace J3Main
 
             FillComboBoxUtil.Fill(this.cmbProductCategory, ProductCategoryTable.GetFillComboBoxData(true, -1), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProductCategory", "-1"));
 
-            FillComboBoxUtil.Fill(this.cmbProdCateGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Resources.Str02258, m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
-            FillComboBoxUtil.Fill(this.cmbProdCateGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Resources.Str02259, m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
+            FillComboBoxUtil.Fill(this.cmbProdCateGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Properties.Resources.Str02258, m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
+            FillComboBoxUtil.Fill(this.cmbProdCateGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Properties.Resources.Str02259, m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
 
             FillComboBoxUtil.Fill(this.cmbBomListSeq, BomListSeqTable.GetFillComboBoxData(m_BomMode), FillComboBoxUtil.TopItemType.NONE, null);
 
@@ -154,10 +154,10 @@ namespace J3Main
             this.cmbHideData.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbHideData", "1"));
             this.searchLimitBox.Setting(m_cfgForm);
 
-            m_FindSetupWindow.AddA("a.code1", Resources.Str00081, FindSetupWindow.OperatorType.PNO, true);
-            m_FindSetupWindow.AddA("a.code2", Resources.Str00085, FindSetupWindow.OperatorType.PNO, true);
-            m_FindSetupWindow.AddA("a.name", Resources.Str00086, FindSetupWindow.OperatorType.ELEM, true);
-            m_FindSetupWindow.AddA("a.norm", Resources.Str00083, FindSetupWindow.OperatorType.ELEM, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.PNO, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.PNO, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.ELEM, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.ELEM, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
 
@@ -1473,7 +1473,7 @@ namespace J3Main
                 this.RemoveNode(trvSelectedItem, _dataList_Bom, false);
             }
 
-            FloatMsg.Show(Resources.Str05776, this, false);
+            FloatMsg.Show(Properties.Resources.Str05776, this, false);
             // Focus moves to the parent. For a top-level node this is 0, which selects the root.
             FindFocus_M(trvSelectedItem.parent_code, this.trvBom);
         }
@@ -1528,7 +1528,7 @@ namespace J3Main
                 this.RemoveNode(trvSelectedItem, _dataList_Set, false);
             }
 
-            FloatMsg.Show(Resources.Str05776, this, false);
+            FloatMsg.Show(Properties.Resources.Str05776, this, false);
             FindFocus_M(trvSelectedItem.parent_code, this.trvSet);
         }
 
@@ -1582,7 +1582,7 @@ namespace J3Main
                 this.RemoveNode(trvSelectedItem, _dataList_Box, false);
             }
 
-            FloatMsg.Show(Resources.Str05776, this, false);
+            FloatMsg.Show(Properties.Resources.Str05776, this, false);
             FindFocus_M(trvSelectedItem.parent_code, this.trvBox);
         }
 
@@ -1876,7 +1876,7 @@ namespace J3Main
                     sMg = dr[i + 1]["name"].ToString();
 
                     if (MessageBox.Show("현재 검색된 상품명은 [" + sName + "] 입니다\n\n상품[" + sMg + "]도 검색하시겠습니까?\n\n[아니오]을 선택하시면 검색을 종료합니다!"
-                        , Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) != MessageBoxResult.Yes)
+                        , Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) != MessageBoxResult.Yes)
                     {
                         break;
                     }
@@ -1971,7 +1971,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str05874, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05874, Properties.Resources.Str01055);
                     return;
                 }
             }
@@ -1987,7 +1987,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str05923, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05923, Properties.Resources.Str01055);
                     return;
                 }
             }
@@ -2362,7 +2362,7 @@ namespace J3Main
                         }
                         else
                         {
-                            MessageBox.Show(Resources.Str08107, Resources.Str01055);
+                            MessageBox.Show(Properties.Resources.Str08107, Properties.Resources.Str01055);
                             return;
                         }
                     }
@@ -2392,7 +2392,7 @@ namespace J3Main
 
                         if (!this.SaveProd(iSourceCode, iTargetCode, dAddCnt))
                         {
-                            MessageBox.Show(Resources.Str08107, Resources.Str01055);
+                            MessageBox.Show(Properties.Resources.Str08107, Properties.Resources.Str01055);
                             return;
                         }
 
@@ -2818,7 +2818,7 @@ namespace J3Main
 
                 if (GMod.ConvertToInt(GVar.Db.ExecuteScalar(sSql, false)) > 0)
                 {
-                    MessageBox.Show(Resources.Str08116, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str08116, Properties.Resources.Str01055);
                     return false;
                 }
             }
@@ -2828,7 +2828,7 @@ namespace J3Main
             {
                 if (BomListTable.NodeRepeatCheck(_iTargetCode, _iSourceCode, this.m_sMainTable, this.m_BomType, (int)this.cmbBomListSeq.SelectedValue))
                 {
-                    MessageBox.Show(Resources.Str08108, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str08108, Properties.Resources.Str01055);
                     return false;
                 }
             }
@@ -2884,7 +2884,7 @@ namespace J3Main
 
             if (m_SaveTable == null)
             {
-                MessageBox.Show(Resources.Str08107, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str08107, Properties.Resources.Str01055);
                 return false;
             }
 

@@ -343,7 +343,7 @@ namespace J3Main
             DataRow selectMasterRow = m_dtTable_M.Rows[dataGrid1.GetListIndexByRowHandle(dataGrid1.View.FocusedRowHandle)];
             if (selectMasterRow != null && string.IsNullOrEmpty(selectMasterRow["name"].ToString()))
             {
-                MessageBox.Show("마스터 비어있음", Resources.Str01055);
+                MessageBox.Show("마스터 비어있음", Properties.Resources.Str01055);
                 dataGrid2.View.HideEditor();
                 return;
             }
@@ -369,7 +369,7 @@ namespace J3Main
             {
                 if (!Check_ProductCode(productRow["code"].ToString()))
                 {
-                    MessageBox.Show(Resources.Str05374, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05374, Properties.Resources.Str01055);
                     dataGrid2.View.HideEditor();
                     return;
                 }

@@ -231,8 +231,8 @@ namespace J3Main
                 return;
             }
 
-            string confirmMessage = string.Format(Resources.Str04379, m_fromIndex, m_toIndex, (m_toIndex - m_fromIndex + 1));
-            confirmMessage = Resources.Str04380 + "\n\n" + Resources.Str04381 + "\n\n" + Resources.Str04382 + "\n\n" + Resources.Str04383 + "\n\n" + Resources.Str04384 + "\n\n" + confirmMessage;
+            string confirmMessage = string.Format(Properties.Resources.Str04379, m_fromIndex, m_toIndex, (m_toIndex - m_fromIndex + 1));
+            confirmMessage = Properties.Resources.Str04380 + "\n\n" + Properties.Resources.Str04381 + "\n\n" + Properties.Resources.Str04382 + "\n\n" + Properties.Resources.Str04383 + "\n\n" + Properties.Resources.Str04384 + "\n\n" + confirmMessage;
             if (MsgBox.ShowYesNo(confirmMessage) != MessageBoxResult.Yes)
             {
                 this.Cursor = Cursors.Arrow;
@@ -240,32 +240,32 @@ namespace J3Main
             }
             else
             {
-                AddLog(Resources.Str04390);
+                AddLog(Properties.Resources.Str04390);
             }
 
             if (!IsValidExcelData())
             {
                 this.Cursor = Cursors.Arrow;
-                AddLog(Resources.Str04388);
-                MsgBox.ShowInformation(Resources.Str04385, GMod.GetApplicationProductName());
+                AddLog(Properties.Resources.Str04388);
+                MsgBox.ShowInformation(Properties.Resources.Str04385, GMod.GetApplicationProductName());
                 return;
             }
             else
             {
-                AddLog(Resources.Str04388);
+                AddLog(Properties.Resources.Str04388);
             }
 
             LogFileEdit();
 
-            AddLog(Resources.Str04395);
+            AddLog(Properties.Resources.Str04395);
             if(chkInvoiceGroup.IsChecked == true)
             {
                 if (!DataImport_Invoice())
                 {
                     this.Cursor = Cursors.Arrow;
 
-                    AddLog(Resources.Str04386);
-                    MsgBox.ShowInformation(Resources.Str04394, GMod.GetApplicationProductName());
+                    AddLog(Properties.Resources.Str04386);
+                    MsgBox.ShowInformation(Properties.Resources.Str04394, GMod.GetApplicationProductName());
                 }
             }
             else
@@ -274,14 +274,14 @@ namespace J3Main
                 {
                     this.Cursor = Cursors.Arrow;
 
-                    AddLog(Resources.Str04386);
-                    MsgBox.ShowInformation(Resources.Str04394, GMod.GetApplicationProductName());
+                    AddLog(Properties.Resources.Str04386);
+                    MsgBox.ShowInformation(Properties.Resources.Str04394, GMod.GetApplicationProductName());
                 }
             }            
 
             this.Cursor = Cursors.Arrow;
 
-            AddLog(Resources.Str04389);
+            AddLog(Properties.Resources.Str04389);
         }
         private bool IsValidDataType_Invoice()
         {
@@ -308,10 +308,10 @@ namespace J3Main
             ProgressDialog wait = new ProgressDialog();
             String sWating = string.Empty;
             if (m_bizMode == BizMode.BUY)
-                sWating = Resources.Str01035;
+                sWating = Properties.Resources.Str01035;
             else
-                sWating = Resources.Str01036;
-            wait.Show(Owner, sWating + Resources.Str04407, maximum);            
+                sWating = Properties.Resources.Str01036;
+            wait.Show(Owner, sWating + Properties.Resources.Str04407, maximum);            
 
             // Row indices here are zero-based grid rows; m_fromIndex and m_toIndex are one-based
             // and inclusive. For example, rows 3 to 5 give i = 2, 3 and 4.
@@ -689,7 +689,7 @@ namespace J3Main
 
                         if (nScode == -1 || nScode == 0)
                         {
-                            AddLog((i + 1).ToString() + Resources.Str04730);
+                            AddLog((i + 1).ToString() + Properties.Resources.Str04730);
                             wait.Close();
                             return false;
                         }
@@ -1205,7 +1205,7 @@ namespace J3Main
 
                 if (!File.Exists(fileDialog.FileName))
                 {
-                    MjLib.MsgBox.ShowInformation(Resources.Str04393);
+                    MjLib.MsgBox.ShowInformation(Properties.Resources.Str04393);
                     return false;
                 }
 
@@ -1249,7 +1249,7 @@ namespace J3Main
 
             RefreshDataCount();
 
-            this.AddLog(Resources.Str04387);
+            this.AddLog(Properties.Resources.Str04387);
         }
 
         private bool InitExcelSheet()
@@ -1262,7 +1262,7 @@ namespace J3Main
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
                 {
-                    MjLib.MsgBox.ShowInformation(Resources.Str04392 + " " + txtPath.Text);
+                    MjLib.MsgBox.ShowInformation(Properties.Resources.Str04392 + " " + txtPath.Text);
                     return false;
                 }
 
@@ -1279,7 +1279,7 @@ namespace J3Main
                 if (dt == null)
                 {
                     con.Close();
-                    MjLib.MsgBox.ShowInformation(Resources.Str04391);
+                    MjLib.MsgBox.ShowInformation(Properties.Resources.Str04391);
                     return false;
                 }
 
@@ -1351,7 +1351,7 @@ namespace J3Main
 
                 FillComboBoxItems();
 
-                string sLog = string.Format(Resources.Str04399, ((KeyValuePair<string, string>)cmbSheet.SelectedItem).Value.ToString());
+                string sLog = string.Format(Properties.Resources.Str04399, ((KeyValuePair<string, string>)cmbSheet.SelectedItem).Value.ToString());
 
                 this.AddLog(sLog);
             }
@@ -1458,25 +1458,25 @@ namespace J3Main
                 switch (_type)
                 {
                     case ImportErrorType.DUPLICATION:
-                        sMessage = string.Format(Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
+                        sMessage = string.Format(Properties.Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.DATA:
-                        sMessage = string.Format(Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
+                        sMessage = string.Format(Properties.Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.TYPE_CASTING:
-                        sMessage = string.Format(Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
+                        sMessage = string.Format(Properties.Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.DB_UPDATE:
-                        sMessage = Resources.Str04427;
+                        sMessage = Properties.Resources.Str04427;
                         break;
                     case ImportErrorType.DB_INSERT:
-                        sMessage = Resources.Str04397;
+                        sMessage = Properties.Resources.Str04397;
                         break;
                     case ImportErrorType.CLOSING_DATA:
-                        sMessage = string.Format(Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label);
+                        sMessage = string.Format(Properties.Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.HIDDEN:
-                        sMessage = Resources.Str09002;
+                        sMessage = Properties.Resources.Str09002;
                         break;
                 }
 
@@ -1541,7 +1541,7 @@ namespace J3Main
 
                 Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
                 dlg.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                dlg.Title = Resources.Str04402;
+                dlg.Title = Properties.Resources.Str04402;
                 dlg.DefaultExt = ".txt";
                 dlg.Filter = "Text (*.txt)|*.txt;";
 
@@ -1585,7 +1585,7 @@ namespace J3Main
                     return;
                 }
 
-                if (MsgBox.ShowYesNo(_isSelectAll ? Resources.Str04404 : Resources.Str04405) != MessageBoxResult.Yes)
+                if (MsgBox.ShowYesNo(_isSelectAll ? Properties.Resources.Str04404 : Properties.Resources.Str04405) != MessageBoxResult.Yes)
                 {
                     return;
                 }
@@ -1670,13 +1670,13 @@ namespace J3Main
         {
             if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str04392);
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str04392);
                 return false;
             }
 
             if (cmbSheet == null || cmbSheet.SelectedItem == null)
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str04403);
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str04403);
                 return false;
             }
 
@@ -1699,19 +1699,19 @@ namespace J3Main
 
             if (m_fromIndex < 1 || m_fromIndex > dataGridExcel.VisibleRowCount)
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str04406);
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str04406);
                 return false;
             }
 
             if (m_toIndex < 1 || m_toIndex > dataGridExcel.VisibleRowCount)
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str04409);
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str04409);
                 return false;
             }
 
             if (m_fromIndex > m_toIndex)
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str04410);
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str04410);
                 return false;
             }
 
@@ -1894,10 +1894,10 @@ namespace J3Main
             ProgressDialog wait = new ProgressDialog();
             String sWating = string.Empty;
             if (m_bizMode == BizMode.BUY)
-                sWating = Resources.Str01035;
+                sWating = Properties.Resources.Str01035;
             else
-                sWating = Resources.Str01036;
-            wait.Show(Owner, sWating + Resources.Str04407, maximum);            
+                sWating = Properties.Resources.Str01036;
+            wait.Show(Owner, sWating + Properties.Resources.Str04407, maximum);            
 
             for (int i = m_fromIndex - 1; i < m_toIndex; ++i)
             {
@@ -2253,7 +2253,7 @@ namespace J3Main
 
                         if (nScode == -1 || nScode == 0)
                         {
-                            AddLog((i + 1).ToString() + Resources.Str04730);
+                            AddLog((i + 1).ToString() + Properties.Resources.Str04730);
                             wait.Close();
                             return false;
                         }
@@ -2606,10 +2606,10 @@ namespace J3Main
             ProgressDialog wait = new ProgressDialog();
             String sWating = string.Empty;
             if (m_bizMode == BizMode.BUY)
-                sWating = Resources.Str01035;
+                sWating = Properties.Resources.Str01035;
             else
-                sWating = Resources.Str01036;
-            wait.Show(Owner, sWating + Resources.Str04414, maximum);
+                sWating = Properties.Resources.Str01036;
+            wait.Show(Owner, sWating + Properties.Resources.Str04414, maximum);
 
             int nTempMidx = 0;
 
@@ -2627,7 +2627,7 @@ namespace J3Main
                         }
                         else
                         {
-                            System.Windows.MessageBox.Show(Resources.Str03985);
+                            System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                         }
                         wait.Close();
                         return false;
@@ -2656,7 +2656,7 @@ namespace J3Main
                             }
                             else
                             {
-                                System.Windows.MessageBox.Show(Resources.Str03985);
+                                System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                             }
                             wait.Close();
                             return false;
@@ -2684,7 +2684,7 @@ namespace J3Main
                                     }
                                     else
                                     {
-                                        System.Windows.MessageBox.Show(Resources.Str03985);
+                                        System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                                     }
                                     wait.Close();
                                     return false;
@@ -2752,7 +2752,7 @@ namespace J3Main
 
 
             wait.Close();
-            AddLog(nCount.ToString() + Resources.Str04422);
+            AddLog(nCount.ToString() + Properties.Resources.Str04422);
             return true;
         }
 
@@ -2772,10 +2772,10 @@ namespace J3Main
             ProgressDialog wait = new ProgressDialog();
             String sWating = string.Empty;
             if (m_bizMode == BizMode.BUY)
-                sWating = Resources.Str01035;
+                sWating = Properties.Resources.Str01035;
             else
-                sWating = Resources.Str01036;
-            wait.Show(Owner, sWating + Resources.Str04414, maximum);
+                sWating = Properties.Resources.Str01036;
+            wait.Show(Owner, sWating + Properties.Resources.Str04414, maximum);
 
             int nTempMidx = 0;
 
@@ -2793,7 +2793,7 @@ namespace J3Main
                         }
                         else
                         {
-                            System.Windows.MessageBox.Show(Resources.Str03985);
+                            System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                         }
                         wait.Close();
                         return false;
@@ -2821,7 +2821,7 @@ namespace J3Main
                             }
                             else
                             {
-                                System.Windows.MessageBox.Show(Resources.Str03985);
+                                System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                             }
                             wait.Close();
                             return false;
@@ -2998,7 +2998,7 @@ namespace J3Main
 
 
             wait.Close();
-            AddLog(nCount.ToString() + Resources.Str04422);
+            AddLog(nCount.ToString() + Properties.Resources.Str04422);
             return true;
         }
 
@@ -3006,14 +3006,14 @@ namespace J3Main
         {
             if (m_isReadOnlyAuth)
             {
-                MsgBox.ShowInformation(Resources.Str04008);  // 해당 거래처에 대한 저장 권한이 없습니다.
+                MsgBox.ShowInformation(Properties.Resources.Str04008);  // 해당 거래처에 대한 저장 권한이 없습니다.
                 return false;
             }
 
             //유효성 체크
             if (m_isClosedData)
             {
-                MsgBox.ShowInformation(Resources.MSG_DATA_CLOSED);
+                MsgBox.ShowInformation(Properties.Resources.MSG_DATA_CLOSED);
                 return false;
             }
 
@@ -3031,7 +3031,7 @@ namespace J3Main
                 }
                 else
                 {
-                    System.Windows.MessageBox.Show(Resources.Str03985);
+                    System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -3113,7 +3113,7 @@ namespace J3Main
 
                 if (!File.Exists(fileDialog.FileName))
                 {
-                    MjLib.MsgBox.ShowInformation(Resources.Str04393);
+                    MjLib.MsgBox.ShowInformation(Properties.Resources.Str04393);
                     return;
                 }
 
@@ -3137,9 +3137,9 @@ namespace J3Main
                 ProgressDialog wait = new ProgressDialog();
                 String sWating = string.Empty;
                 if (m_bizMode == BizMode.BUY)
-                    sWating = Resources.Str01035;
+                    sWating = Properties.Resources.Str01035;
                 else
-                    sWating = Resources.Str01036;
+                    sWating = Properties.Resources.Str01036;
 
                 foreach (string line in lines)
                 {
@@ -3168,7 +3168,7 @@ namespace J3Main
                     }
                     else
                     {
-                        System.Windows.MessageBox.Show(Resources.Str04616);
+                        System.Windows.MessageBox.Show(Properties.Resources.Str04616);
                     }
                 }
 
@@ -3205,7 +3205,7 @@ namespace J3Main
                         // no longer exists in sale_d.
                         if (!(GVar.Db.GetDataTable(sJoin + sWheres).Rows.Count > 0))
                         {
-                            System.Windows.MessageBox.Show(Resources.Str04617);
+                            System.Windows.MessageBox.Show(Properties.Resources.Str04617);
                             return;
                         }
                         m_dtRowDet = m_dbMst.GetNewRow(m_dtTableDet);
@@ -3216,11 +3216,11 @@ namespace J3Main
                     //2.메시지 창으로 확인 후 예 -> 삭제
                     if (m_dtTableMst.Rows.Count > 0)
                     {
-                        if (MsgBox.ShowYesNo(Resources.Str04405) != MessageBoxResult.Yes)
+                        if (MsgBox.ShowYesNo(Properties.Resources.Str04405) != MessageBoxResult.Yes)
                         {
                             return;
                         }
-                        wait.Show(Owner, sWating + Resources.Str04610, m_dtTableMst.Rows.Count);
+                        wait.Show(Owner, sWating + Properties.Resources.Str04610, m_dtTableMst.Rows.Count);
 
                         foreach (DataRow row in m_dtTableMst.Rows)
                         {
@@ -3258,7 +3258,7 @@ namespace J3Main
 
                     int datacount = m_dtTableMst.Rows.Count;
 
-                    MjLib.MsgBox.ShowInformation(datacount.ToString() + Resources.Str04732, GMod.GetApplicationProductName());
+                    MjLib.MsgBox.ShowInformation(datacount.ToString() + Properties.Resources.Str04732, GMod.GetApplicationProductName());
                 }
             }
         }

@@ -313,7 +313,7 @@ namespace J3Main
 					drNew["ceo_name"] = _table.Rows[i]["ceo_name"];
 					// An opening balance comes from m_dtTable2_2. A customer not found there, or
 					// an empty lookup table, starts at 0.
-					drNew["type"] = Resources.Str04009;
+					drNew["type"] = Properties.Resources.Str04009;
 					if (m_dtTable2_2 != null && m_dtTable2_2.Rows.Count > 0)
 					{
 						DataRow[] drFind = null;
@@ -523,7 +523,7 @@ namespace J3Main
 			// shown.
 			if (m_dtTable3_1 == null || m_dtTable3_2 == null || m_dtTable3_1.Rows.Count == 0 || m_dtTable3_2.Rows.Count == 0)
 			{
-				FloatMsg.Show(Resources.MSG_ROWS_ZERO);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO);
 				return;
 			}
 
@@ -532,7 +532,7 @@ namespace J3Main
 			if (m_dtTable3_1.Rows.Count > 0)
 			{
 				AddPreBalanceRow3(m_dtTable3_1);
-				FloatMsg.Show(Resources.MSG_VIEW_SUCC);
+				FloatMsg.Show(Properties.Resources.MSG_VIEW_SUCC);
 			}
 		}
 		/// <summary>

@@ -99,7 +99,7 @@ namespace J3Main
 
             // The mode name is appended to every tab header, so a second call would append it
             // again.
-            string bizName = " " + (m_bizMode == BizMode.SALE ? Resources.Str01035 : Resources.Str01036);
+            string bizName = " " + (m_bizMode == BizMode.SALE ? Properties.Resources.Str01035 : Properties.Resources.Str01036);
             foreach (TabItem item in myTabCtrl.Items)
                 item.Header += bizName;
 
@@ -162,14 +162,14 @@ namespace J3Main
             }
             // 콤보 박스 담당자
             List<KeyValuePair<int, string>> comboList = new List<KeyValuePair<int, string>>();
-            comboList.Add(new KeyValuePair<int, string>(0, Resources.Str02132));
-            comboList.Add(new KeyValuePair<int, string>(1, Resources.Str04983));
-            comboList.Add(new KeyValuePair<int, string>(2, Resources.Str04982));
-            comboList.Add(new KeyValuePair<int, string>(3, Resources.Str09132 + ":"));
-            comboList.Add(new KeyValuePair<int, string>(4, Resources.Str05646));
+            comboList.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str02132));
+            comboList.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str04983));
+            comboList.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str04982));
+            comboList.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str09132 + ":"));
+            comboList.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str05646));
             if (GVar.ConfigDB.AddonShopOrderManageYn)
             {
-                comboList.Add(new KeyValuePair<int, string>(5, Resources.Str00480));
+                comboList.Add(new KeyValuePair<int, string>(5, Properties.Resources.Str00480));
                 CmbUserType.Width = 90;
             }
             else if (GVar.ConfigDB.AddonCp2201Yn)
@@ -209,38 +209,38 @@ namespace J3Main
             // whatever header it already had.
             if (CmbUserType.SelectedIndex == 0)
             {
-                dataGrid1.Columns["charge_name"].Header = Resources.Str01665;
-                dataGrid4.Columns["charge_name"].Header = Resources.Str01665;
+                dataGrid1.Columns["charge_name"].Header = Properties.Resources.Str01665;
+                dataGrid4.Columns["charge_name"].Header = Properties.Resources.Str01665;
             }
             else
             {
-                dataGrid4.Columns["charge_name"].Header = Resources.Str02257.Replace(":", "");
+                dataGrid4.Columns["charge_name"].Header = Properties.Resources.Str02257.Replace(":", "");
             }
             // 적재 위치
             InitLoadPlace(cmbOffice.SelectedValue, cmbStoreHouses.SelectedValue);
 
             // 상품 검색바
             ArrayList list = new ArrayList();
-            list.Add(new SearchManageBox.SearchItem("c.addr_m", Resources.Str05083));
-            list.Add(new SearchManageBox.SearchItem("c.addr_d", Resources.Str05084));
-            list.Add(new SearchManageBox.SearchItem("sd.pname", Resources.Str00086));
-            list.Add(new SearchManageBox.SearchItem("sd.pnorm", Resources.Str00083));
+            list.Add(new SearchManageBox.SearchItem("c.addr_m", Properties.Resources.Str05083));
+            list.Add(new SearchManageBox.SearchItem("c.addr_d", Properties.Resources.Str05084));
+            list.Add(new SearchManageBox.SearchItem("sd.pname", Properties.Resources.Str00086));
+            list.Add(new SearchManageBox.SearchItem("sd.pnorm", Properties.Resources.Str00083));
             if (m_bizMode == BizMode.SALE)
             {
-                list.Add(new SearchManageBox.SearchItem("sd.remarks", Resources.Str01956));  // 비고
+                list.Add(new SearchManageBox.SearchItem("sd.remarks", Properties.Resources.Str01956));  // 비고
             }
             else
             {
-                list.Add(new SearchManageBox.SearchItem("sd.remarks", Resources.Str05085));  // 물품비고
+                list.Add(new SearchManageBox.SearchItem("sd.remarks", Properties.Resources.Str05085));  // 물품비고
             }
-            list.Add(new SearchManageBox.SearchItem("p.remarks", Resources.Str00106));   // 제품비고
-            list.Add(new SearchManageBox.SearchItem("p.code2", Resources.Str00085));
+            list.Add(new SearchManageBox.SearchItem("p.remarks", Properties.Resources.Str00106));   // 제품비고
+            list.Add(new SearchManageBox.SearchItem("p.code2", Properties.Resources.Str00085));
             searchManageBox.Setting(list, 2, m_cfgForm);
 
             List<KeyValuePair<int, string>> comboReturn = new List<KeyValuePair<int, string>>();
-            comboReturn.Add(new KeyValuePair<int, string>(0, Resources.Str05460));
-            comboReturn.Add(new KeyValuePair<int, string>(1, Resources.Str05468));
-            comboReturn.Add(new KeyValuePair<int, string>(2, Resources.Str05461));
+            comboReturn.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05460));
+            comboReturn.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05468));
+            comboReturn.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05461));
 
             cmbReturn.ItemsSource = comboReturn;
             cmbReturn.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_반품구분", "0"));
@@ -248,27 +248,27 @@ namespace J3Main
             if (cmbRecvPrn1.Visibility == Visibility.Visible)
             {
                 List<KeyValuePair<int, string>> comboRecvPrn1 = new List<KeyValuePair<int, string>>();
-                comboRecvPrn1.Add(new KeyValuePair<int, string>(0, Resources.Str05474));
-                comboRecvPrn1.Add(new KeyValuePair<int, string>(1, Resources.Str05464));
-                comboRecvPrn1.Add(new KeyValuePair<int, string>(2, Resources.Str05469));
+                comboRecvPrn1.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05474));
+                comboRecvPrn1.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05464));
+                comboRecvPrn1.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05469));
 
                 cmbRecvPrn1.ItemsSource = comboRecvPrn1;
                 cmbRecvPrn1.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_명세표발행구분", "0"));
             }
 
             List<KeyValuePair<int, string>> comboRecvPrn2 = new List<KeyValuePair<int, string>>();
-            comboRecvPrn2.Add(new KeyValuePair<int, string>(0, Resources.Str05473));
-            comboRecvPrn2.Add(new KeyValuePair<int, string>(1, Resources.Str05464));
-            comboRecvPrn2.Add(new KeyValuePair<int, string>(2, Resources.Str05469));
+            comboRecvPrn2.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05473));
+            comboRecvPrn2.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05464));
+            comboRecvPrn2.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05469));
 
             cmbRecvPrn2.ItemsSource = comboRecvPrn2;
             cmbRecvPrn2.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_계산서발행구분", "0"));
 
             List<KeyValuePair<int, string>> comboVatl = new List<KeyValuePair<int, string>>();
-            comboVatl.Add(new KeyValuePair<int, string>(0, Resources.Str05470));
-            comboVatl.Add(new KeyValuePair<int, string>(1, Resources.Str05472));
-            comboVatl.Add(new KeyValuePair<int, string>(2, Resources.Str05462));
-            comboVatl.Add(new KeyValuePair<int, string>(3, Resources.Str05463));
+            comboVatl.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05470));
+            comboVatl.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05472));
+            comboVatl.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05462));
+            comboVatl.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str05463));
             cmbProdVat.ItemsSource = comboVatl;
             cmbProdVat.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_과면세구분", "0"));
 
@@ -276,17 +276,17 @@ namespace J3Main
 
             // 금액구분
             List<KeyValuePair<int, string>> comboAmount = new List<KeyValuePair<int, string>>();
-            comboAmount.Add(new KeyValuePair<int, string>(0, Resources.Str05086));
-            comboAmount.Add(new KeyValuePair<int, string>(1, Resources.Str05087));
-            comboAmount.Add(new KeyValuePair<int, string>(2, Resources.Str05093));
-            comboAmount.Add(new KeyValuePair<int, string>(3, Resources.Str01044));
+            comboAmount.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05086));
+            comboAmount.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05087));
+            comboAmount.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05093));
+            comboAmount.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str01044));
             cmbAmount.ItemsSource = comboAmount;
             cmbAmount.SelectedIndex = 0;
 
             List<KeyValuePair<int, string>> comboVat = new List<KeyValuePair<int, string>>();
-            comboVat.Add(new KeyValuePair<int, string>(0, Resources.Str05471));
-            comboVat.Add(new KeyValuePair<int, string>(1, Resources.Str05465));
-            comboVat.Add(new KeyValuePair<int, string>(2, Resources.Str05466));
+            comboVat.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05471));
+            comboVat.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05465));
+            comboVat.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05466));
             cmbVatYN.ItemsSource = comboVat;
             cmbVatYN.SelectedIndex = 0;
 
@@ -299,7 +299,7 @@ namespace J3Main
             DataTable dt = GMod.GetCodeDictionary((int)CodeType.sale_type).Copy();
             DataRow nDr = dt.NewRow();
             nDr["code"] = -1;
-            nDr["name"] = Resources.Str05467;
+            nDr["name"] = Properties.Resources.Str05467;
             dt.Rows.InsertAt(nDr, 0);
             cmbSlipType.ItemsSource = dt.DefaultView;
             cmbSlipType.SelectedIndex = 0;
@@ -544,7 +544,7 @@ namespace J3Main
                     DpShopInputType.Visibility = Visibility.Visible;
 
                     var shopSaveTypeList = new List<KeyValuePair<int, string>>();
-                    shopSaveTypeList.Add(new KeyValuePair<int, string>(0, Resources.Str00428));
+                    shopSaveTypeList.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00428));
                     shopSaveTypeList.Add(new KeyValuePair<int, string>(1, "쇼핑몰 주문건 제외"));
                     shopSaveTypeList.Add(new KeyValuePair<int, string>(2, "쇼핑몰 주문건"));
 

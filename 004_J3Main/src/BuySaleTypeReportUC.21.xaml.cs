@@ -293,7 +293,7 @@ namespace J3Main
             switch (num)
             {
                 case 0:
-                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str00074;
+                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str00074;
                     break;
 
                 case 1:
@@ -302,32 +302,32 @@ namespace J3Main
                     // Str02257 text has its ":" removed so it reads as a heading.
                     if (this.CmbUserType.SelectedIndex == 0)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str01665;
+                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str01665;
                     }
                     else if (this.CmbUserType.SelectedIndex == 1)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str02257.Replace(":", "");
+                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str02257.Replace(":", "");
                     }
                     else if (this.CmbUserType.SelectedIndex == 2)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str10014;
+                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str10014;
                     }
                     else if (this.CmbUserType.SelectedIndex == 3)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str09132;
+                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str09132;
                     }
                     else if (this.CmbUserType.SelectedIndex == 4)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str01666;
+                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str01666;
                     }
                     else
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str10014;
+                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str10014;
                     }
                     break;
 
                 case 2:
-                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str01617;
+                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str01617;
                     this.comp_name.ShowInColumnChooser = true;
                     this.col_ccode2_5.ShowInColumnChooser = true;
                     // The grouping-2 layout is restored only when the previous grouping was not
@@ -357,7 +357,7 @@ namespace J3Main
                     break;
 
                 case 3:
-                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Resources.Str00086;
+                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str00086;
                     break;
             }
             // The remain-amount option is shown only for grouping 2 and is updated even on the

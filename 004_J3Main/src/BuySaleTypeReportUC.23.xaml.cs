@@ -69,7 +69,7 @@ namespace J3Main
 
             
 
-            WaitDialog waitdlg = new WaitDialog(this.Owner, Resources.Str04546);
+            WaitDialog waitdlg = new WaitDialog(this.Owner, Properties.Resources.Str04546);
 
             // sub
             sQuery_From = " FROM " + sBracket + "(((((((((" + m_TableName_M + " AS s";
@@ -321,7 +321,7 @@ namespace J3Main
             if (m_dtTable.Rows.Count == 0)
             {
                 waitdlg.Close();
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO);
             }
 
             dataGrid9.ItemsSource = m_dtTable;
@@ -329,13 +329,13 @@ namespace J3Main
             if (m_dtTable.Rows.Count > 0)
             {
                 string sGroupName = "prod_cate_code";
-                string sStaticsName = Resources.Str04549;
+                string sStaticsName = Properties.Resources.Str04549;
                 string sDescName = "prod_cate_name";
 
                 if (cmbSumType8.SelectedIndex == 4)
                 {
                     sGroupName = "code";
-                    sStaticsName = Resources.Str04941;
+                    sStaticsName = Properties.Resources.Str04941;
                     sDescName = "comp_name";
                 }
                 string[] mFieldNames;
@@ -354,7 +354,7 @@ namespace J3Main
                     dataGrid9.AddSubTotalRowSingleIndicate(m_dtTable, sGroupName, mFieldNames, sStaticsName, sDescName);
                 }
                 waitdlg.Close();
-                FloatMsg.Show(Resources.MSG_VIEW_SUCC);
+                FloatMsg.Show(Properties.Resources.MSG_VIEW_SUCC);
             }
         }
     }

@@ -73,7 +73,7 @@ namespace J3Main
 					// and stops before any database write.
 					if (m_cfgForm.GetValue("유형별매출현황_전표수정시묻지않음", "False") == "False")
 					{
-						if (MjLib.MsgBox.ShowYesNo(String.Format(Resources.Str04370, e.OldValue.GetType() == typeof(DateTime) ? J3Main.Modules.DateTimeUtil.GetDate(e.OldValue) : e.OldValue), "", true) == System.Windows.MessageBoxResult.No)
+						if (MjLib.MsgBox.ShowYesNo(String.Format(Properties.Resources.Str04370, e.OldValue.GetType() == typeof(DateTime) ? J3Main.Modules.DateTimeUtil.GetDate(e.OldValue) : e.OldValue), "", true) == System.Windows.MessageBoxResult.No)
 						{
 							dr[fieldName] = e.OldValue;
 							return;
@@ -226,7 +226,7 @@ namespace J3Main
 									dataGrid1.SetColumnTypeNumber("prod_wt", 2);
 								}
 
-								dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, strSubSummaryList, strSummaryList, Resources.Str04549, "dealdate", "", "", false);
+								dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, strSubSummaryList, strSummaryList, Properties.Resources.Str04549, "dealdate", "", "", false);
 							}
 
 							//이익금, 이윤세율 계산

@@ -117,9 +117,9 @@ namespace J3Main
             }
 
 
-            FillComboBoxUtil.Fill(this.cmbGroup1, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Resources.Str01661, m_cfgForm.GetValue("cmbGroup1", "-1"));
-            FillComboBoxUtil.Fill(this.cmbGroup2, CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Resources.Str01663, m_cfgForm.GetValue("cmbGroup2", "-1"));
-            FillComboBoxUtil.Fill(this.cmbGroup3, CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Resources.Str01664, m_cfgForm.GetValue("cmbGroup3", "-1"));
+            FillComboBoxUtil.Fill(this.cmbGroup1, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661, m_cfgForm.GetValue("cmbGroup1", "-1"));
+            FillComboBoxUtil.Fill(this.cmbGroup2, CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Properties.Resources.Str01663, m_cfgForm.GetValue("cmbGroup2", "-1"));
+            FillComboBoxUtil.Fill(this.cmbGroup3, CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Properties.Resources.Str01664, m_cfgForm.GetValue("cmbGroup3", "-1"));
 
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
@@ -131,8 +131,8 @@ namespace J3Main
             }
 
             List<KeyValuePair<int, string>> list2 = new List<KeyValuePair<int, string>>();
-            list2.Add(new KeyValuePair<int, string>(0, Resources.Str05645));
-            list2.Add(new KeyValuePair<int, string>(1, Resources.Str05646));
+            list2.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05645));
+            list2.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05646));
             this.CmbUserType.ItemsSource = list2;
             this.CmbUserType.SelectedIndex = int.Parse(this.m_cfgForm.GetValue("CmbUserType", "0").ToString());
 
@@ -201,12 +201,12 @@ namespace J3Main
 
 
             List<KeyValuePair<int, string>> items = new List<KeyValuePair<int, string>>();
-            items.Add(new KeyValuePair<int, string>(-1, Resources.Str00428));
-            items.Add(new KeyValuePair<int, string>(0, Resources.Str00396));
-            items.Add(new KeyValuePair<int, string>(1, Resources.Str02435));
-            items.Add(new KeyValuePair<int, string>(2, Resources.Str08041));
-            items.Add(new KeyValuePair<int, string>(3, Resources.Str08042));
-            items.Add(new KeyValuePair<int, string>(5, Resources.Str14089));
+            items.Add(new KeyValuePair<int, string>(-1, Properties.Resources.Str00428));
+            items.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00396));
+            items.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str02435));
+            items.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str08041));
+            items.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str08042));
+            items.Add(new KeyValuePair<int, string>(5, Properties.Resources.Str14089));
             cmbTaxptype_Take.ItemsSource = items;
             this.cmbTaxptype_Take.DisplayMemberPath = "Value";
             this.cmbTaxptype_Take.SelectedValuePath = "Key";
@@ -367,13 +367,13 @@ namespace J3Main
         {
             if (m_dtTable_Select == null)
             {
-                MessageBox.Show(Resources.Str05649, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05649, Properties.Resources.Str01055);
                 return;
             }
 
             if (this.dataGrid1_Select.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05652, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05652, Properties.Resources.Str01055);
                 return;
             }
 
@@ -462,7 +462,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -471,7 +471,7 @@ namespace J3Main
                 MjDataGridPrintContent printContent = new MjDataGridPrintContent();
                 printContent.Header.Title = this.Title;
                 printContent.Header.LeftText = GVar.LoginUser.OfficeName;
-                printContent.Header.RightText = Resources.Str01932;     //조회기간: 
+                printContent.Header.RightText = Properties.Resources.Str01932;     //조회기간: 
                 printContent.IsLandscape = true;
                 this.dataGrid1.PrintDialog(printContent, false, null, true); //매출,매입내역 출력
             }
@@ -480,7 +480,7 @@ namespace J3Main
                 MjDataGridPrintContent printContent = new MjDataGridPrintContent();
                 printContent.Header.Title = this.Title;
                 printContent.Header.LeftText = GVar.LoginUser.OfficeName;
-                printContent.Header.RightText = Resources.Str01930;     //출력일시: 
+                printContent.Header.RightText = Properties.Resources.Str01930;     //출력일시: 
                 printContent.IsLandscape = true;
                 this.dataGrid1_Select.PrintDialog(printContent, false, null, true); //매출,매입전송대기내역 출력
             }
@@ -517,14 +517,14 @@ namespace J3Main
             if (!this.PrnTaxNO())
             {
                 succ = false;
-                FloatMsg.Show(Resources.Str05663, this);
+                FloatMsg.Show(Properties.Resources.Str05663, this);
             }
             else
             {
                 succ = true;
                 Delete_Selected();
                 this.BuyDataRefresh();
-                FloatMsg.Show(Resources.Str05650, this);
+                FloatMsg.Show(Properties.Resources.Str05650, this);
             }
 
             this.Cursor = Cursors.Arrow;
@@ -538,7 +538,7 @@ namespace J3Main
             {
                 if (_dr.Row["tax_yn"].ToString() == "1" && double.Parse(_dr.Row["vat"].ToString()) == 0 && double.Parse(_dr.Row["tot_amt"].ToString()) != 0)
                 {
-                    MessageBox.Show(Resources.Str05664, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05664, Properties.Resources.Str01055);
                     return false;
                 }
             }
@@ -1041,7 +1041,7 @@ namespace J3Main
 
             if (GVar.Db.ExecuteNonQuery(sQuery) <= 0)
             {
-                MessageBox.Show(Resources.Str05637, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05637, Properties.Resources.Str01055);
                 return;
             }
             m_uuid = string.Empty;
@@ -1061,7 +1061,7 @@ namespace J3Main
 
             if (this.dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05667);
+                MessageBox.Show(Properties.Resources.Str05667);
                 return;
             }
 
@@ -1086,7 +1086,7 @@ namespace J3Main
                 return;
             }
 
-            if (MessageBox.Show(Resources.Str05665, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
+            if (MessageBox.Show(Properties.Resources.Str05665, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
             {
                 return;
             }
@@ -1153,11 +1153,11 @@ namespace J3Main
             if (succ)
             {
                 BuyDataRefresh();
-                FloatMsg.Show(Resources.Str05666, this);
+                FloatMsg.Show(Properties.Resources.Str05666, this);
             }
             else
             {
-                FloatMsg.Show(Resources.Str05668, this);
+                FloatMsg.Show(Properties.Resources.Str05668, this);
             }
 
             this.Cursor = Cursors.Arrow;
@@ -1256,7 +1256,7 @@ namespace J3Main
                 bool sdel = DeleteAccountbook(int.Parse(iCode));
                 if (sdel == false)
                 {
-                    MessageBox.Show(Resources.Str05659);
+                    MessageBox.Show(Properties.Resources.Str05659);
                 }
 
                 UpdateAcntStat_BaseNoTax(odtList);
@@ -1599,7 +1599,7 @@ namespace J3Main
             }
             #endregion
 
-            if (m_dtTable.Rows.Count == 0) { FloatMsg.Show(Resources.MSG_ROWS_ZERO, this); return; }
+            if (m_dtTable.Rows.Count == 0) { FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this); return; }
         }
 
         /// <summary>
@@ -1639,7 +1639,7 @@ namespace J3Main
             }
             #endregion
 
-            if (m_dtTable_Select.Rows.Count == 0) { FloatMsg.Show(Resources.MSG_ROWS_ZERO, this); }
+            if (m_dtTable_Select.Rows.Count == 0) { FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this); }
 
             //금액계산
             this.SelectSumView();
@@ -1981,7 +1981,7 @@ namespace J3Main
             }
             #endregion
 
-            if (m_dtTable_Select.Rows.Count == 0) { FloatMsg.Show(Resources.MSG_ROWS_ZERO, this); }
+            if (m_dtTable_Select.Rows.Count == 0) { FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this); }
 
             //금액계산
             this.SelectSumView();

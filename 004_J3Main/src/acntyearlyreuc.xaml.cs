@@ -197,7 +197,7 @@ namespace J3Main
         {
             if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false)
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
             MjDataGridPrintContent content = new MjDataGridPrintContent();
@@ -207,7 +207,7 @@ namespace J3Main
             content.Header.LeftText = cmbOffice.Text.Substring(cmbOffice.Text.IndexOf("]") + 2);
             // The center header shows the year of the last query, not the year currently shown in
             // the combo box.
-            content.Header.CenterText = string.Format(Resources.Str06898, m_year);
+            content.Header.CenterText = string.Format(Properties.Resources.Str06898, m_year);
             dataGrid1.PrintDialog(content, false);
         }
 
@@ -271,7 +271,7 @@ namespace J3Main
             {
                 // An empty table only shows a floating notice. Focus moves to the grid only when
                 // there are rows.
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false);
             }
             if (dtTable.Rows.Count > 0)
             {
@@ -495,7 +495,7 @@ namespace J3Main
             //3.읽기만 가능
             if (m_isReadOnlyAuth)
             {
-                MsgBox.ShowInformation(Resources.Str04008);
+                MsgBox.ShowInformation(Properties.Resources.Str04008);
                 // RejectChanges returns the row to its last accepted value. That works because the
                 // table is accepted before binding and after each delete.
                 currentRow.RejectChanges();
@@ -541,7 +541,7 @@ namespace J3Main
         {
             if (m_isReadOnlyAuth)
             {
-                MsgBox.ShowInformation(Resources.Str04008);
+                MsgBox.ShowInformation(Properties.Resources.Str04008);
                 return false;
             }
 
@@ -563,7 +563,7 @@ namespace J3Main
         {
             if (m_isReadOnlyAuth)
             {
-                MsgBox.ShowInformation(Resources.Str04008);
+                MsgBox.ShowInformation(Properties.Resources.Str04008);
                 return false;
             }
 
