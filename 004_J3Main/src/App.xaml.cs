@@ -18,15 +18,12 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
 using MjLib.DB;
-using MjLib.Email.Forms;
 using MjWpfControls;
 using MjLib.Properties;
 using MjWpfForms;
-using DevExpress.Mvvm.POCO;
 using System.Web.UI.WebControls;
 using System.Diagnostics;
 using System.Linq;
-using static MjLib.FileConvert;
 
 namespace J3Main
 {
@@ -110,6 +107,7 @@ namespace J3Main
 
 			// 단순히 서버 URL을 재설정합니다.(서버정보 소스 수정)
 			GVar.UpdateServerURL();
+			DbMySQL.RalnetiaHosts = new string[] { GVar.DAEGU_OFFICE, GVar.SEOUL_OFFICE };
 
 			// 언어 설정값이 있는지 최초 확인
 			if (Settings.Default.Language == string.Empty)

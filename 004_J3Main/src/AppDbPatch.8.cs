@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using MjLib.DB.AuxUtil;
 using System.Windows;
 
 

@@ -1389,14 +1389,14 @@ namespace J3Main
         {
             switch (_saleType)
             {
-                case SaleType.N_NORMAL:
+                case SaleType.Normal:
                     return SaleTypesCategory.NormalCategory;
-                case SaleType.N_RETURN:
-                case SaleType.RETURN:
+                case SaleType.Return:
+                case SaleType.Discard:
                     return SaleTypesCategory.ReturnCategory;
-                case SaleType.FREE_SALE:
-                case SaleType.N_FREE_SALE:
-                case SaleType.N_FREE_RETURN:
+                case SaleType.FreeAddition:
+                case SaleType.Gift:
+                case SaleType.Sample:
                     return SaleTypesCategory.FreeCategory;
             }
             return SaleTypesCategory.NormalCategory;

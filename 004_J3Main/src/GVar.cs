@@ -55,6 +55,9 @@ namespace J3Main
 		public static LicenseInfo License { get; set; }
 		public static ConnectManager ConnectMng { get; set; }
 
+		/// <summary>메인 창(Application.Current.MainWindow)</summary>
+		public static MainWindow MainWindow { get { return (MainWindow)System.Windows.Application.Current.MainWindow; } }
+
 		public static string DbVer { get; set; }
 		public static string DbCurVer { get; set; }
 		#endregion

@@ -1,7 +1,6 @@
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
-using MjLib.Forms;
 using MjWpfForms;
 using System.Windows;
 using System.Windows.Input;

@@ -2,13 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using MjWpfForms;
-using MjWpfForms.Dialogs;
 using System.Data;
 using System.Data.Odbc;
 using System.Data.SqlClient;
 using System.IO.Ports;
 using MjLib;
-using MjLib.Message;
 using MjLib.DB;
 using NAudio.Wave;
 using NAudio.Mixer;
@@ -18,7 +16,6 @@ using DevExpress.Xpf.Docking;
 using DevExpress.XtraReports.UI;
 using System.Drawing;
 using System.Windows.Threading;
-using OpenNETCF.Net;
 using DevExpress.Xpf.Grid;
 using System.Net.Http;
 using Newtonsoft.Json;
@@ -43,6 +40,11 @@ namespace J3Main
         /// created and assigned.
         /// </summary>
         public static MjWpfForms.WaitDialog LoadingDialog = null;
+
+        /// <summary>
+        /// The running main window (Application.Current.MainWindow).
+        /// </summary>
+        public static MainWindow theMainWindow { get { return (MainWindow)Application.Current.MainWindow; } }
 
         #region CTI 관련
         /// <summary>

@@ -12,7 +12,6 @@ using System.Net.Sockets;
 using AxLGUBASEOPENAPILib;
 using MjLib;
 using System.Windows.Forms.Integration;
-using DevExpress.Mvvm.UI.Native;
 using DevExpress.Mvvm.UI;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.DocumentViewer;

@@ -1,4 +1,3 @@
-using DevExpress.Printing;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;

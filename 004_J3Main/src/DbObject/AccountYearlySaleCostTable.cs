@@ -3,7 +3,6 @@ using System.Windows;
 using System.Data;
 using MjLib;
 using MjLib.DB;
-using MjLib.ERP.ComCode;
 using J3Main.BaseClasses;
 using J3Main.Modules;
 

@@ -5,7 +5,6 @@ using System.Windows;
 
 using MjWpfForms;
 using MjLib.DB;
-using MjWpfForms.Report;
 
 namespace J3Main.DbObject
 {

@@ -4,8 +4,6 @@ using J3Main.BaseClasses;
 using static J3Main.Modules.FillComboBoxUtil;
 using MjLib;
 using MjLib.DB;
-using MjLib.ExtensionMethods;
-using MjWpfControls.GridControlExtension;
 using MjWpfForms;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using MjLib;
 using J3Main.Properties;
-using DevExpress.XtraPrinting.Native;
 
 namespace J3Main.DbObject
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using MjLib;
 using J3Main.Properties;
-using DevExpress.XtraPrinting.Native;
 
 namespace J3Main.DbObject
 {

@@ -2,8 +2,6 @@ using DevExpress.XtraEditors;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.Controls;
-using MjWpfForms.Dialogs;
 using System;
 using System.Data;
 using System.Windows;

@@ -2,11 +2,9 @@ using System;
 using System.Data;
 using System.Windows;
 using MjLib.DB;
-using MjLib.User;
 using MjLib;
 using System.Text;
 using J3Main.Modules;
-using MjWpfForms.Mjwpf.MjTextBox;
 
 namespace J3Main.DbObject
 {

@@ -5,7 +5,6 @@ using System.Runtime.Caching;
 using System.Collections.Generic;
 using System.Windows;
 using MjLib.DB;
-using MjLib.UI;
 using J3Main.BaseClasses;
 
 namespace J3Main.DbObject

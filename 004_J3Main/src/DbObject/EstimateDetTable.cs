@@ -7,7 +7,6 @@ using System.Windows.Controls;
 
 using MjLib.DB;
 using MjLib;
-using MjLib.wpfControl;
 using MjWpfControls;
 
 

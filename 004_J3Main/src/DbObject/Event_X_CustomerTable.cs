@@ -6,8 +6,6 @@ using System.Windows;
 
 using MjWpfForms;
 using MjLib.DB;
-using MjWpfForms.Report;
-using MjLib.Util;
 using J3Main.Modules;
 using static J3Main.Modules.FillComboBoxUtil;
 

@@ -23,7 +23,6 @@ using System.Data;
 using System.Windows;
 
 using MjLib.DB;
-using MjLib.Security;
 using MjWpfForms;
 
 using J3Main.Modules;

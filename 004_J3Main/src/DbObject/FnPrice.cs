@@ -1,9 +1,7 @@
-using DevExpress.Xpf.Core.ServerMode;
 using J3Main.Modules;
 using MjLib;
 using MjLib.DB;
 using MjWpfForms;
-using MjWpfForms.Search;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data;

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.Caching;
 using System.Windows;
 using MjLib.DB;
-using MjLib.Enums;
-using MjLib.UI;
 using J3Main.BaseClasses;
 using static J3Main.Modules.FillComboBoxUtil;
 

@@ -6,9 +6,7 @@ using System.Windows;
 using System.Data.SqlClient;
 
 using MjLib.DB;
-using MjWpfForms.Mjwpf.MjTextBox;
 using MjLib;
-using MjLib.User;
 
 using J3Main.Modules;
 

@@ -1,4 +1,3 @@
-using DevExpress.Data.Filtering;
 using static J3Main.Modules.FillComboBoxUtil;
 using MjLib.DB;
 using System.Data;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Text;
 using MjLib;
 using MjLib.DB;
-using MjLib.Train.Win.Controls;
 
 namespace J3Main.DbObject {
     /// <summary>

@@ -6,7 +6,6 @@ using MjLib.DB;
 using System.Data;
 using J3Main.Modules;
 using J3Main.BaseClasses;
-using MjWpfControls.Modules;
 using MjLib;
 using System.Windows;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Text;
 using System.Windows;
 using MjLib.DB;
-using MjLib.UI;
 using J3Main.BaseClasses;
 using static J3Main.Modules.FillComboBoxUtil;
 

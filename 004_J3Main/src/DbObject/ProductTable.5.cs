@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Threading;
-using MjLib.Network;
 using J3Main.BaseClasses;
 
 namespace J3Main.DbObject

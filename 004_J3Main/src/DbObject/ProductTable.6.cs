@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.Datepicker;
 using System.Windows.Controls;
 using J3Main.Modules;
 using MjWpfForms;

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using MjLib.DB;
-using MjLib.Helper;
 using MjWpfForms;
 using System.Windows.Media;
 using System.Windows;

@@ -1,8 +1,6 @@
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using MjLib.DB;
-using MjLib.SpreadSheet;
-using MjWpfControls.FlowDocument;
 using Newtonsoft.Json;
 using System;
 using System.Data;

@@ -1,4 +1,3 @@
-using DevExpress.Data.Filtering;
 using J3Main.Modules;
 using static J3Main.Modules.FillComboBoxUtil;
 using MjLib.DB;

@@ -6,8 +6,6 @@ using System.Resources;
 using System.Windows.Controls;
 using MjLib;
 using MjLib.DB;
-using MjLib.XAML;
-using MjLib.Control.Unit;
 using MjWpfControls;
 
 namespace J3Main.DbObject

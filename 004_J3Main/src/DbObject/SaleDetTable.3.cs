@@ -4,9 +4,7 @@ using System.Data;
 using MjLib;
 using J3Main.BaseClasses;
 using MjWpfForms.ZipCode;
-using MjWpfForms.TestTemper;
 using FluentFTP;
-using MjWpfForms.SaleSheet;
 using System.Text;
 using MjWpfForms;
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Text;
 using System.Threading;
 using System.Windows;
-using MjLib.DB.Base;
 
 namespace J3Main.DbObject
 {

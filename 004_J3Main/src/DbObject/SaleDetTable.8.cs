@@ -8,9 +8,7 @@ using MjLib.DB;
 using System.Data.SqlClient;
 using MjLib.Email;
 using System.Data.Common;
-using J3Main.Forms.접수;
 using System.Data.OleDb;
-using J3Main.Forms.재고;
 
 namespace J3Main.DbObject
 {

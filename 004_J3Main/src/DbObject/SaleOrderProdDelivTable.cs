@@ -5,7 +5,6 @@ using MjLib;
 using System.Data;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfForms.Dialogs;
 using System.Windows;
 
 namespace J3Main.DbObject

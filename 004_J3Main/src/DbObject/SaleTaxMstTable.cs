@@ -1,4 +1,3 @@
-using MjLib.Extensions;
 using System;
 using System.Linq;
 using System.Text;

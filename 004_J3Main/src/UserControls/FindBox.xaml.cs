@@ -4,11 +4,6 @@ using J3Main.Modules;
 
 
 using MjLib.DB;
-using MjLib.DB.Report;
-using MjLib.ExceptionExt;
-using MjLib.Misc;
-using MjLib.Resource;
-using MjLib.Types;
 using System;
 using System.ComponentModel;
 using System.Data;

@@ -1,7 +1,6 @@
 using J3Main.BaseClasses;
 using J3Main.Modules;
 using MjLib.DB;
-using MjLib.Helpers;
 using MjWpfForms;
 using System.Windows;
 using System.Windows.Controls;

@@ -9,14 +9,11 @@ using System.Windows.Markup;
 using MjLib;
 using MjWpfForms;
 using MjWpfControls;
-using MjWpfForms.Cells;
 using DevExpress.Data;
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
-using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Printing;
@@ -24,8 +21,6 @@ using DevExpress.XtraPrinting;
 using J3Main.BaseClasses;
 using DevExpress.XtraReports;
 using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrintingLinks;
-using DevExpress.XtraPrinting.Preview;
 using MjWpfForms.ZipCode;
 
 namespace J3Main.UserControls.Preferences

@@ -13,7 +13,6 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
 using MjWpfForms;
-using MjWpfControls.MjDataGrid;
 using DevExpress.Xpf.Grid;
 
 namespace J3Main.UserControls.Preferences

@@ -2,7 +2,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using MjLib;
-using MjLib.Forms;
 using MjLib.DB;
 
 using J3Main;
@@ -10,7 +9,6 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using System.Data.SqlClient;
 using System.Data.Common;
-using MjLib.Json;
 
 namespace J3Main.UserControls.Preferences
 {

@@ -30,13 +30,10 @@ using System.Dynamic;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Net.Http;
-using DevExpress.Printing;
 using System.Runtime.Remoting.Messaging;
 using MjWpfForms.ZipCode;
 using MjLib.DB;
-using MjLib.ETC;
 using System.IO.Ports;
-using DevExpress.XtraPrinting.Native.LayoutAdjustment;
 
 namespace J3Main.UserControls.Preferences
 {
