@@ -1,6 +1,13 @@
 // MjWpfControls.MjComboBox: the maker's combo box; a ComboBox that can also pick an item by its text.
+// MjTitle shows a caption MjTitleWidth wide before the box; UseWaitCursor shows the wait cursor while
+// the screen handles a new selection.
 using System.ComponentModel;
+using System.Globalization;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
 
 namespace MjWpfControls
 {
@@ -8,6 +15,78 @@ namespace MjWpfControls
     {
         /// <summary>The data column this box edits, as the screen names it ("NONE": none).</summary>
         public string DataMember { get; set; }
+
+        /// <summary>Text of the item that stands for "all", as the screen names it.</summary>
+        public string AllItemString { get; set; }
+
+        public bool UseWaitCursor { get; set; }
+
+        public static readonly DependencyProperty MjTitleProperty = DependencyProperty.Register("MjTitle", typeof(string), typeof(MjComboBox),
+            new PropertyMetadata(null, (d, e) => ((MjComboBox)d).ShowTitle()));
+        public static readonly DependencyProperty MjTitleWidthProperty = DependencyProperty.Register("MjTitleWidth", typeof(double), typeof(MjComboBox),
+            new PropertyMetadata(60.0, (d, e) => ((MjComboBox)d).ShowTitle()));
+
+        public string MjTitle { get { return (string)GetValue(MjTitleProperty); } set { SetValue(MjTitleProperty, value); } }
+        public double MjTitleWidth { get { return (double)GetValue(MjTitleWidthProperty); } set { SetValue(MjTitleWidthProperty, value); } }
+
+        TitleAdorner m_title;
+        double m_titleRoom;
+
+        public MjComboBox()
+        {
+            Loaded += (s, e) => ShowTitle();
+        }
+
+        /// <summary>The margin makes room on the left and an adorner draws the caption there.</summary>
+        void ShowTitle()
+        {
+            if (!IsLoaded)
+                return;
+            double room = string.IsNullOrEmpty(MjTitle) ? 0 : MjTitleWidth;
+            if (room != m_titleRoom)
+            {
+                Thickness m = Margin;
+                Margin = new Thickness(m.Left - m_titleRoom + room, m.Top, m.Right, m.Bottom);
+                m_titleRoom = room;
+            }
+            AdornerLayer layer = AdornerLayer.GetAdornerLayer(this);
+            if (m_title == null && room > 0 && layer != null)
+                layer.Add(m_title = new TitleAdorner(this));
+            if (m_title != null)
+                m_title.InvalidateVisual();
+        }
+
+        sealed class TitleAdorner : Adorner
+        {
+            public TitleAdorner(MjComboBox box) : base(box) { IsHitTestVisible = false; }
+
+            protected override void OnRender(DrawingContext dc)
+            {
+                var box = (MjComboBox)AdornedElement;
+                if (string.IsNullOrEmpty(box.MjTitle))
+                    return;
+                var text = new FormattedText(box.MjTitle, CultureInfo.CurrentUICulture, FlowDirection.LeftToRight,
+                    new Typeface(box.FontFamily, box.FontStyle, box.FontWeight, box.FontStretch), box.FontSize, box.Foreground,
+                    VisualTreeHelper.GetDpi(box).PixelsPerDip);
+                text.MaxTextWidth = System.Math.Max(1, box.m_titleRoom - 4);
+                text.MaxLineCount = 1;
+                text.Trimming = TextTrimming.CharacterEllipsis;
+                dc.DrawText(text, new Point(-box.m_titleRoom, (box.ActualHeight - text.Height) / 2));
+            }
+        }
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            if (!UseWaitCursor)
+            {
+                base.OnSelectionChanged(e);
+                return;
+            }
+            Cursor old = Mouse.OverrideCursor;
+            Mouse.OverrideCursor = Cursors.Wait;
+            try { base.OnSelectionChanged(e); }
+            finally { Mouse.OverrideCursor = old; }
+        }
 
         /// <summary>Selects the first item shown as text; returns its index, or -1 (selection unchanged) when none.</summary>
         public int SetIndexOfString(string text)
@@ -35,5 +114,11 @@ namespace MjWpfControls
             }
             return item == null ? null : item.ToString();
         }
+    }
+
+    /// <summary>An item of a MjComboBox with the key it stands for.</summary>
+    public class MjComboBoxItem : ComboBoxItem
+    {
+        public string DataKey { get; set; }
     }
 }

@@ -1,49 +1,83 @@
-// MjDataGrid: grid-level settings that screens write in XAML. ShowTotalSummary and
-// ShowFixedTotalSummary pass on to the view (also to a view set after them); the items of
-// FixedTotalSummary join TotalSummary aligned right, which is how the view's fixed summary panel
-// shows them. The rest are held for the screen: its help key, the code of its user-defined data,
-// and whether the user may fix columns or import rows.
+// MjDataGrid: grid-level settings that screens write in XAML. The view settings (ShowTotalSummary,
+// ShowFixedTotalSummary, MjShowGroupPanel, MjAllowSort) pass on to the view, also to a view set
+// after them; the items of FixedTotalSummary join TotalSummary aligned right, which is how the view's
+// fixed summary panel shows them; AutoPopulateColumns is AutoGenerateColumns as a flag; UseWaitCursor
+// shows the wait cursor while new rows load. The rest are held for the screen: its help key, the code
+// of its user-defined data, and whether the user may fix columns, import rows, expand or detail
+// groups and use the calculator.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Threading;
 using DevExpress.Xpf.Grid;
 
 namespace MjWpfControls
 {
     public partial class MjDataGrid
     {
-        bool? m_showTotalSummary, m_showFixedTotalSummary;
-
-        public bool ShowTotalSummary
+        static MjDataGrid()
         {
-            get { return View.ShowTotalSummary; }
-            set { m_showTotalSummary = value; ApplyViewOptions(); }
+            ItemsSourceProperty.OverrideMetadata(typeof(MjDataGrid), new FrameworkPropertyMetadata((d, e) => ((MjDataGrid)d).OnItemsSourceSet()));
         }
 
-        public bool ShowFixedTotalSummary
+        readonly Dictionary<DependencyProperty, object> m_viewSettings = new Dictionary<DependencyProperty, object>();
+
+        bool ViewSetting(DependencyProperty dp) { return View != null && (bool)View.GetValue(dp); }
+        void SetViewSetting(DependencyProperty dp, object value)
         {
-            get { return View.ShowFixedTotalSummary; }
-            set { m_showFixedTotalSummary = value; ApplyViewOptions(); }
+            m_viewSettings[dp] = value;
+            ApplyViewSettings();
         }
+
+        void ApplyViewSettings()
+        {
+            if (View == null)
+                return;
+            foreach (var setting in m_viewSettings)
+                if (setting.Key.OwnerType.IsInstanceOfType(View))
+                    View.SetValue(setting.Key, setting.Value);
+        }
+
+        public bool ShowTotalSummary { get { return ViewSetting(DataViewBase.ShowTotalSummaryProperty); } set { SetViewSetting(DataViewBase.ShowTotalSummaryProperty, value); } }
+        public bool ShowFixedTotalSummary { get { return ViewSetting(DataViewBase.ShowFixedTotalSummaryProperty); } set { SetViewSetting(DataViewBase.ShowFixedTotalSummaryProperty, value); } }
+        public bool MjAllowSort { get { return ViewSetting(DataViewBase.AllowSortingProperty); } set { SetViewSetting(DataViewBase.AllowSortingProperty, value); } }
+        public bool MjShowGroupPanel { get { return View is GridDataViewBase && ViewSetting(GridDataViewBase.ShowGroupPanelProperty); } set { SetViewSetting(GridDataViewBase.ShowGroupPanelProperty, value); } }
 
         public GridSummaryItemCollection FixedTotalSummary { get; } = new GridSummaryItemCollection();
+
+        public bool AutoPopulateColumns
+        {
+            get { return AutoGenerateColumns != AutoGenerateColumnsMode.None; }
+            set { AutoGenerateColumns = value ? AutoGenerateColumnsMode.AddNew : AutoGenerateColumnsMode.None; }
+        }
+
+        /// <summary>Shows the wait cursor from a new ItemsSource until the grid has drawn its rows.</summary>
+        public bool UseWaitCursor { get; set; }
+        public bool MjUseWaitCursor { get { return UseWaitCursor; } set { UseWaitCursor = value; } }
 
         public string MjHelpKey { get; set; }
         public string MjUDCDataCode { get; set; }
         public bool CanUserFreezeColumns { get; set; } = true;
         public bool AllowImport { get; set; } = true;
         public bool ShowTotalSummaryPanel { get; set; } = true;
+        public bool MjAllowExpanding { get; set; } = true;
+        public bool MjShowGroupDetail { get; set; } = true;
+        public bool MjShowGroupPanelRow1 { get; set; } = true;
+        public bool ShowCustomCalculator { get; set; } = true;
 
-        void ApplyViewOptions()
+        void OnItemsSourceSet()
         {
-            if (View == null)
+            ResetShowOnlySubTotal();
+            if (!UseWaitCursor || Mouse.OverrideCursor == Cursors.Wait)
                 return;
-            if (m_showTotalSummary.HasValue)
-                View.ShowTotalSummary = m_showTotalSummary.Value;
-            if (m_showFixedTotalSummary.HasValue)
-                View.ShowFixedTotalSummary = m_showFixedTotalSummary.Value;
+            Mouse.OverrideCursor = Cursors.Wait;
+            Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(() => Mouse.OverrideCursor = null));
         }
 
-        protected override void OnInitialized(System.EventArgs e)
+        protected override void OnInitialized(EventArgs e)
         {
-            ApplyViewOptions();
+            ApplyViewSettings();
             foreach (GridSummaryItem item in FixedTotalSummary)
             {
                 if (item.Alignment == GridSummaryItemAlignment.Default)
@@ -51,6 +85,7 @@ namespace MjWpfControls
                 if (!TotalSummary.Contains(item))
                     TotalSummary.Add(item);
             }
+            AddSubTotalMenu();
             base.OnInitialized(e);
         }
     }

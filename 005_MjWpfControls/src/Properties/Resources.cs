@@ -136,5 +136,11 @@ namespace MjWpfControls.Properties {
                 return ResourceManager.GetString("ExportFile", resourceCulture);
             }
         }
+
+        public static string ShowOnlySubTotal {
+            get {
+                return ResourceManager.GetString("ShowOnlySubTotal", resourceCulture);
+            }
+        }
     }
 }
