@@ -9,7 +9,6 @@ using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
-using MjLib.DbJProperty;
 using MjWpfControls;
 using MjWpfForms;
 namespace J3Main

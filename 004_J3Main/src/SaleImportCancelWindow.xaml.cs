@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Speech.Synthesis;
-using DevExpress.Printing.Core.Native;
 using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;

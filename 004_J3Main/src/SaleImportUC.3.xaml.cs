@@ -8,9 +8,7 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.Logic;
 
-using MjWpfForms.Excel;
 
 namespace J3Main
 {

@@ -10,21 +10,16 @@ using DevExpress.Xpf.Printing;
 using J3Main.DbObject;
 using MjWpfControls;
 using System.Net.Mail;
-using static Vincular.WCF.API.Base.ApiResult;
 using NAudio.Wave;
 
 using System.ComponentModel;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
 using System.Runtime.CompilerServices;
-using DevExpress.CodeParser;
 using DevExpress.Xpf.Core;
 using System.Security.AccessControl;
 using DevExpress.Xpf.DocumentViewer;
 using System.Net.Http;
-using DevExpress.Utils.DocumentView;
-using Excel = Microsoft.Office.Interop.Excel;
-using DevExpress.Pdf.Native;
 using MjLib.Email;
 
 namespace J3Main

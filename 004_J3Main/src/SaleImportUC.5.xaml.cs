@@ -12,7 +12,6 @@ using J3Main.DbObject;
 using J3Main.Properties;
 using Microsoft.Win32;
 using MjLib;
-using MjLib.AccessObj;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using DevExpress.Printing;
 using DevExpress.Utils;
 using System.Windows.Controls;
 using System.Windows.Threading;

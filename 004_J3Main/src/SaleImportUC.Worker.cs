@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using MjLib;
-using MjLib.ExcelUtils;
-using opennetcf = OpenNETCF.Desktop.Communication;
 
 using J3Main.DbObject;
 using DevExpress.Xpf.Grid;

@@ -13,7 +13,6 @@ using System.IO.Compression;
 using MjLib;
 using MjWpfControls;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Native;
 using DevExpress.Xpf.Docking.Base;
 using J3Main.Modules;
 using J3Main.UserControls;

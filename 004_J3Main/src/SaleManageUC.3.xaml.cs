@@ -16,7 +16,6 @@ namespace J3Main
 {
     using FluentFTP;
     using Newtonsoft.Json.Linq;
-    using ExtensionMethods = MjLib.ExtensionMethods;
 
     public partial class SaleManageUC : MjWpfForms.MdiChildCommon
     {

@@ -11,7 +11,6 @@ using System.Drawing.Imaging;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using J3Main.DbObject;
-using static GMHelper;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;

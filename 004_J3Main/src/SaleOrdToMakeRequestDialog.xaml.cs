@@ -2,7 +2,7 @@ using DevExpress.Xpf.Grid;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
-using MjLib.Db;
+using MjLib.DB;
 using MjWpfControls;
 using System;
 using System.Data;

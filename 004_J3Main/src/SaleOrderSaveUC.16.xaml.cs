@@ -11,7 +11,6 @@ using System.Windows.Input;
 using MjLib;
 using MjWpfForms;
 using MjWpfControls;
-using MjWpfForms.Zipcode;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;

@@ -16,13 +16,10 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
 using MjLib.DB;
-using MjLib.File;
-using MjLib.Printer;
 using MjWpfControls;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using Newtonsoft.Json;
-using AWBM = J3Main.AWBBM_J3WEB.AWBM;
 using File = System.IO.File;
 
 namespace J3Main

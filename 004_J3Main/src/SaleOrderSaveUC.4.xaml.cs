@@ -34,12 +34,8 @@ using forms = System.Drawing;
 using BCrypt.Net;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Grid.LookUp;
-using DevExpress.Xpf.Core.DataSources;
-using DevExpress.XtraPrinting.Native;
 using DevExpress.Xpf.Core;
 using Microsoft.CSharp.RuntimeBinder;
-using DevExpress.Xpf.Printing.Native;
-using DevExpress.Xpf.Data;
 
 namespace J3Main
 {

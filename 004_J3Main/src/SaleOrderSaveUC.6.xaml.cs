@@ -3,7 +3,6 @@ using J3Main.BaseClasses;
 using J3Main.Properties;
 using MjLib;
 using MjLib.DB;
-using MjLib.Tool;
 using MjWpfControls;
 using MjWpfForms;
 using System;

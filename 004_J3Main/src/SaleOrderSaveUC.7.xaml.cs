@@ -1,9 +1,4 @@
 using DevExpress.Data;
-using DevExpress.Data.Filtering;
-using DevExpress.Data.Filtering.Exceptions;
-using DevExpress.Data.Helpers;
-using DevExpress.Data.Selection;
-using DevExpress.Xpf.Data;
 using DevExpress.Xpf.Editors;
 using J3Main.BaseClasses;
 using J3Main.DbObject;

@@ -12,7 +12,6 @@ using J3Main.Properties;
 using MjLib;
 using MjWpfControls;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Editors.Validation;
 using MjWpfForms;
 using System.Windows.Input;
 

@@ -13,9 +13,6 @@ namespace J3Main
 	using J3Main.Modules;
 	using MjLib;
 	
-	using OrderMaster = J3Main.DbObject.OrderMaster;
-	using SaleMaster = J3Main.DbObject.SaleMaster;
-	using BuyMaster = J3Main.DbObject.BuyMaster;
 
 	/// <summary>
 	/// OrderSaveUC.xaml에 대한 상호 작용 논리

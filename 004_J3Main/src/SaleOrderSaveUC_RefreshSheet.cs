@@ -9,11 +9,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Core;
 
 using MjLib;
-using MjLib.Form;
 using MjLib.DB;
-using MjLib.Search;
-using MjLib.Print;
-using MjLib.DevExp;
 using MjWpfControls;
 using MjWpfForms;
 

@@ -3,7 +3,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using DevExpress.Printing;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;

@@ -8,7 +8,6 @@ using MjLib;
 using MjWpfControls;
 using ComboBoxEdit = DevExpress.Xpf.Editors.ComboBoxEdit;
 using DevExpress.Xpf.Docking;
-using LayoutControlItem = DevExpress.Xpf.LayoutControl.LayoutControlItem;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Data;

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using MjLib;
-using MjLib.Db;
+using MjLib.DB;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 

@@ -1,12 +1,10 @@
 namespace J3Main
 {
-    using DevExpress.Data.Filtering;
     using DevExpress.Xpf.Docking;
     using DevExpress.Xpf.Editors;
     using DevExpress.Xpf.Editors.Settings;
     using DevExpress.Xpf.Grid;
     using J3Main.Modules;
-    using MjLib.Utils;
     using MjWpfControls;
     using MjWpfForms;
     using Newtonsoft.Json;
@@ -15,7 +13,6 @@ namespace J3Main
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Threading;
-    using static J3Main.Modules.GVar;
 
     public partial class SaleSaveUC : MdiChildCommon
     {

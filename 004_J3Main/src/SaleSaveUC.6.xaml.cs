@@ -7,7 +7,6 @@ using System.Linq;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
-using MjLib.UI;
 using MjLib;
 using J3Main.Modules;
 using J3Main.DbObject;

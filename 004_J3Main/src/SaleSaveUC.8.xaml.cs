@@ -15,7 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using DevExpress.Printing.Core;
 using J3Main.SerialAndDate;
 
 ///<summary>

@@ -16,7 +16,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using ZXing;
-using static MjLib.DB.DbHelper;
 
 namespace J3Main
 {

@@ -7,7 +7,6 @@ using J3Main.DbObject;
 using J3Main.SerialAndDate;
 using J3Main.Stockrasing;
 using MjLib;
-using MjLib.Com.Sms;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using NAudio.MediaFoundation;

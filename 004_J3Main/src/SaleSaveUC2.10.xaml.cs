@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Popups;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;

@@ -10,7 +10,6 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using static J3Main.DbObject.STechRecallTable;
 using System.Drawing.Imaging;
 using System.Printing;
 using System.Web;
@@ -25,14 +24,9 @@ using DevExpress.Xpf.Bars;
 using System.Windows.Media.Animation;
 using DevExpress.XtraReports.UI;
 using System.Security.Cryptography;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
 using System.Xml.Serialization;
-using OpenNETCF.Net;
-using DevExpress.Xpf.Core.Native;
-using static J3Main.UC.Unpackaging;
-using static J3Main.DbObject.SaleTable;
 
 namespace J3Main
 {

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using J3Main.DbObject;
 using MjLib;
-using MjLib.SqlDataMaker;
 using MjWpfControls;
 using J3Main.Properties;
 using System.Windows.Input;

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using DevExpress.Export;
-using DevExpress.Xpf.Grid.ConditionalFormattingAssistant;
 using DevExpress.Xpf.Printing;
 using MjLib;
 using MjWpfControls;
@@ -19,8 +18,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using J3Main.DbObject;
 using J3Main.Properties;
 using J3Main.SerialAndDate;
-using MjLib.DbMjLotStock;
-using MjLib.DbMjLotStock.DbObject;
 using J3Main.UserControls;
 using DevExpress.Xpf.Grid;
 using OpenNETCF.Desktop.Communication;
@@ -30,14 +27,10 @@ using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using System.Net.Sockets;
 using System.Net.Mail;
-using Orders = J3Main.DbObject.OrdersTable;
 using System.Speech.Synthesis;
-using DevExpress.XtraScheduler.Drawing;
 using System.Windows.Interop;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using System.Windows.Input;
-using REG = J3Main.Registry;
-using UTIL = J3Main.Utill;
 namespace J3Main
 {
 public partial class SaleSaveUC2 : MdiChildCommon  // UserControl

@@ -10,10 +10,8 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using MjLib.Cj;
 using MjWpfForms.ZipCode;
 using Newtonsoft.Json;
-using OpenNETCF.Web;
 using System;
 using System.Data;
 using System.Linq;
@@ -23,8 +21,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Net.Http.Headers;
-using MjWpfForms.Godo5;
-using MjWpfForms.LogiSol;
 using System.Net.Mail;
 
 namespace J3Main

@@ -7,7 +7,6 @@ using System.Data;
 
 using MjLib;
 using MjWpfForms;
-using GMod = MjLib.GV;
 using DevExpress.Data;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Native;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;

@@ -13,10 +13,7 @@ using J3Main.DbObject;
 using J3Main.UserControls;
 using Microsoft.Win32;
 using MjLib;
-using MjLib.BM;
-using MjLib.ComMod;
 using MjLib.DB;
-using MjLib.Drawing;
 using MjWpfControls;
 using MjWpfForms;
 using Binding = System.Windows.Data.Binding;
@@ -28,7 +25,6 @@ using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using KeyEventHandler = System.Windows.Input.KeyEventHandler;
 using MenuItem = System.Windows.Controls.MenuItem;
 using MessageBox = System.Windows.MessageBox;
-using Screen = J3Main.Screen;
 
 namespace J3Main
 {

@@ -6,7 +6,6 @@ using J3Main.DbObject;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.PrinterSet;
 using System;
 using System.Data;
 using System.Linq;

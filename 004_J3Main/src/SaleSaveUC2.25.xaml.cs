@@ -1,6 +1,4 @@
-using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.PropertyGrid;
 using J3Main.DbObject;
 using J3Main.UserControls;
 using MjLib;

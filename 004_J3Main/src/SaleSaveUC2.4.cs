@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 
 namespace J3Main {
-    using DevExpress.Printing;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.DocumentViewer;
@@ -23,10 +22,8 @@ namespace J3Main {
     using J3Main.UserControls;
     using J3Main.DbObject;
     using WpfAnimatedGif;
-    using MjWpfForms.Report;
     using System.Windows.Threading;
     using DevExpress.XtraReports.Parameters;
-    using MjLib.Flow;
     using AxKisPosAgentLib;
     using System.Data.Odbc;
 

@@ -14,7 +14,6 @@ using DevExpress.Xpf.Grid;
 using System.Windows.Controls.Primitives;
 using J3Main.Properties;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Validation;
 
 using System.Linq;
 

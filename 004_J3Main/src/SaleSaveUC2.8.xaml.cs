@@ -26,7 +26,6 @@ using J3Main.DbObject;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.HitInfo;
 using DevExpress.Xpf.Docking.Base;
 using System.Windows.Threading;
 using System.Printing;

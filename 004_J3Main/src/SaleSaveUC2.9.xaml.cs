@@ -12,15 +12,12 @@ using MjWpfForms;
 using MjWpfControls;
 
 using DevExpress.Xpf.Scheduler;
-using DevExpress.Mvvm.Native;
 using NAudio.Gui;
 using OpenNETCF.Desktop.Communication;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 using DevExpress.Xpf.Editors;
 using System.Windows.Threading;
 using DevExpress.Xpf.Grid;
-using static J3Main.Modules.AnimalModule;
 using System.Reflection.Emit;
 using J3Main.UserControls;
 using AxLGUBASEOPENAPILib;
@@ -36,10 +33,7 @@ using System.Security.Policy;
 using DevExpress.XtraScheduler;
 using System.Web.Configuration;
 using static J3Main.SaleSaveUC2;
-using DevExpress.Xpf.Grid.Printing;
-using static J3Main.StorageLabelPrint;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using MjLib.Util;
 
 namespace J3Main
 {

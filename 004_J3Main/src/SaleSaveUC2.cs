@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
@@ -21,7 +20,6 @@ using MjWpfControls;
 using MjWpfForms;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
-using Options = J3Main.DbObject.Options;
 using Settings = global::J3Main.Properties.Settings;
 using J3Main.Properties;
 

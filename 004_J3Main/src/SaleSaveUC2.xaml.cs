@@ -10,7 +10,6 @@ using MjWpfForms;
 using NAudio.Wave;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using OpenNETCF.WindowsCE.Communication.RAS;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Printing;
 using MjLib;
 using MjWpfForms;
-using MjLib.Neo;
 using J3Main.DbObject;
 using J3Main.Modules;
 

@@ -13,7 +13,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Utils;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrinting.Preview;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.LayoutControl;
 

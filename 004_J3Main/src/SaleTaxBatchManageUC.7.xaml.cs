@@ -9,7 +9,6 @@ using System.Windows.Xps.Packaging;
 using System.Windows.Media.Animation;
 
 using DevExpress.Xpf.Printing;
-using DevExpress.Printing;
 using DevExpress.Xpf.Grid;
 
 using MjLib;

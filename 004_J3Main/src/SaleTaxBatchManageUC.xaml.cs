@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
 using J3Main.Modules;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -23,7 +22,6 @@ using WpfAnimatedGif;
 using System.Web;
 using J3Main.BaseClasses;
 using Label = System.Windows.Controls.Label;
-using MjLib.Net;
 
 namespace J3Main
 {

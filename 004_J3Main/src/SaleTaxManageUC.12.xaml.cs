@@ -12,7 +12,6 @@ using System.Printing;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using MjLib.Threading;
 
 using J3Main.DbObject;
 

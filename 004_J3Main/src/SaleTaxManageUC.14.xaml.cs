@@ -10,7 +10,6 @@ using System.Data;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Editors.Settings;
-using DevExpress.Xpf.Editors.Settings.Extension;
 using DevExpress.Xpf.Editors;
 using System.Windows.Threading;
 

@@ -9,7 +9,6 @@ using MjWpfForms;
 using J3Main.DbObject;
 
 using DevExpress.Xpf.Grid;
-using DevExpress.LookUp;
 using DevExpress.XtraEditors;
 using System.Web;
 using DevExpress.Xpf.Printing;

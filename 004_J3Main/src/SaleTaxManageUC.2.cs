@@ -6,22 +6,16 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 using MjLib;
-using MjLib.Ext;
 using MjLib.DB;
 using MjWpfForms;
 using MjWpfControls;
 using DevExpress.Xpf.Bars;
-using AxKisAgent;
 using System.Data;
 using DevExpress.Xpf.Docking;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using DevExpress.XtraScheduler.Printing;
-using DevExpress.Xpf.Scheduler.Printing;
 using DevExpress.XtraScheduler;
-using DevExpress.Xpf.Scheduler.Drawing;
 using OpenNETCF.Desktop.Communication;
-using DevExpress.XtraScheduler.Drawing;
 using System.Net.Mail;
 
 #pragma warning disable 1591

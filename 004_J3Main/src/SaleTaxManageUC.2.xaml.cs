@@ -10,7 +10,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Docking.VisualElements;
 using MjWpfForms;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Bars;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using MjWpfForms;
 using System.ComponentModel;
 using DevExpress.Xpf.Grid;
-using DevExpress.Printing;
 using System.Windows.Markup;
 
 

@@ -14,7 +14,6 @@ using DevExpress.XtraPrinting.BarCode;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.DocumentViewer;
-using DevExpress.XtraEditors.Controls;
 
 using ZXing;
 using ZXing.QrCode;

@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 using System.Net.Http;
 using System.Printing;
 using System.Drawing.Printing;

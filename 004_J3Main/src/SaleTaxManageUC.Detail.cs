@@ -1,4 +1,3 @@
-using MjLib.Wpf;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -7,11 +6,9 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using System.Data;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.Preview;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 using System.Windows.Interop;
-using MjWpfControls.WpfSoundPlayer;
 
 namespace J3Main
 {

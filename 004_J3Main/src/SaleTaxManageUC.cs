@@ -16,7 +16,6 @@ using DevExpress.Xpf.Charts;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Web;
-using DevExpress.Printing;
 using System.Windows.Markup;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;

@@ -10,7 +10,6 @@ using System.Web;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using static MjLib.CommonFunction;
 
 namespace J3Main
 {

@@ -19,7 +19,6 @@ using MjWpfForms;
 
 using DevExpress.Xpf.Editors;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 using DevExpress.Xpf.Printing;
 using System.Data;
 

@@ -9,7 +9,6 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.SubForms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using MjLib;
-using MjLib.Db;
+using MjLib.DB;
 using J3Main.Modules;
 using MjWpfControls;
 using DevExpress.Xpf.Grid;

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Layout.Core;
 using J3Main.SerialAndDate;
 using MjLib;
 using MjWpfControls;

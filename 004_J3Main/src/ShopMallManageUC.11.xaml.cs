@@ -1,7 +1,6 @@
 namespace J3Main
 {
     using DevExpress.Xpf.Printing;
-    using DevExpress.Xpf.Printing.PreviewControl;
     using DevExpress.XtraReports.UI;
     using FluentFTP;
     using J3Main.eldenix;
@@ -10,7 +9,6 @@ namespace J3Main
     using MjWpfControls;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using OpenNETCF.Desktop;
     using System;
     using System.Collections.Generic;
     using System.Data.OleDb;

@@ -10,7 +10,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.XtraReports.UI;
 using J3Main.Modules;
 using J3Main.DbObject;
-using MjLib.DBUtil.OracleConfExt;
 
 namespace J3Main
 {

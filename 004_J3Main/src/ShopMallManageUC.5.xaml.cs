@@ -1,7 +1,6 @@
 #region
 
 using DevExpress.Data;
-using DevExpress.Xpf.Core.Serialization;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.LookUp;
@@ -29,7 +28,6 @@ using System.Windows.Resources;
 using System.Windows.Threading;
 using MessageBox = System.Windows.MessageBox;
 using ListSortDirection = System.ComponentModel.ListSortDirection;
-using DevExpress.Xpf.Grid.Printing;
 using System.IO.Ports;
 using MjLib.DB;
 using MjLib.Email;

@@ -14,13 +14,10 @@ using System.Windows.Interop;
 
 
 using J3Main.Modules;
-using MjLib.App;
-using MjLib.Bridge;
 using MjLib;
 using MjWpfForms;
 using MjWpfControls;
 using MjLib.DB;
-using MjLib.Utility;
 
 using J3Main;
 using J3Main.DbObject;

@@ -1,5 +1,4 @@
 using System;
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
@@ -7,7 +6,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using DxErrorType = DevExpress.Xpf.Editors.Validation.ErrorType;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;

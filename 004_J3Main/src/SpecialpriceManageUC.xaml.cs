@@ -13,7 +13,6 @@ using DevExpress.Xpf.Grid;
 
 using MjLib;
 using MjLib.DB;
-using MjLib.Drivers.Printers;
 using MjWpfForms;
 using MjWpfControls;
 

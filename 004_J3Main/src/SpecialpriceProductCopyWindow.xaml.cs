@@ -4,7 +4,6 @@ using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
-using J3Main.Reports.기타;
 using System;
 using System.Data;
 using System.Linq;

@@ -1,9 +1,6 @@
 using MjLib;
-using MjLib.Config;
-using MjLib.Data;
-using MjLib.Db;
+using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.J3;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -12,17 +9,13 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjWpfForms;
 using DevExpress.Xpf.Docking;
-using MjLib.SerialPort;
-using MjWpfForms.NetPrn;
 using System.Diagnostics.Eventing.Reader;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraPrinting.BarCode;
 using System.Speech.Recognition;
 using NAudio.Wave;
-using DevExpress.Mvvm.Native;
 using System.ComponentModel;
 using System.Windows.Threading;
-using MjLib.Db.Module;
 
 namespace J3Main
 {

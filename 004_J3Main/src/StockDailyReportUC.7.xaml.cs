@@ -3,7 +3,6 @@ using J3Main.DbObject;
 using J3Main.UserControls;
 using MjLib;
 using MjWpfForms;
-using MjWpfForms.UserControls;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -6,7 +6,6 @@ using MjLib;
 using MjWpfControls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Printing.Native;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Scheduler;

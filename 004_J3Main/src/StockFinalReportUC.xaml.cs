@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.ConditionalAppearance;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;

@@ -11,13 +11,10 @@ using DevExpress.Xpf.Editors.Settings;
 using System.Windows.Controls.Primitives;
 using MjLib;
 using MjLib.DB;
-using MjWpfForms.Images;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Media.Animation;
-using DevExpress.Xpf.Grid.TableViewExporter;
-using DevExpress.Mvvm.POCO;
 using MjWpfForms.ZipCode;
 
 namespace J3Main

@@ -6,7 +6,6 @@ namespace J3Main
     using System;
     using System.Data;
     using System.Windows;
-    using System.Windows.Interactivity;
     using System.Windows.Threading;
 
 	public partial class StockMoveManageUC : MdiChildCommon

@@ -10,8 +10,6 @@ using System.Windows.Threading;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Helpers;
-using DevExpress.Xpf.Editors.Validation;
 using System.Runtime.InteropServices;
 using DevExpress.Xpf.Bars;
 using J3Main.DbObject;

@@ -16,9 +16,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
 using J3Main.Properties;
-using DevExpress.Xpf.Docking.VisualElements;
-using DevExpress.XtraPrinting.Native.LayoutAdjuster;
-using DevExpress.XtraPrinting.Export;
 
 namespace J3Main
 {

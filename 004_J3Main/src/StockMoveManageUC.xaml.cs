@@ -1,10 +1,7 @@
 using DevExpress.Xpf.Grid;
 using Microsoft.Win32;
 using MjLib;
-using MjLib.DB.Firebird3;
 using MjWpfForms;
-using MjWpfForms.BarCode;
-using MjWpfForms.ProductFind;
 using MjWpfForms.ZipCode;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

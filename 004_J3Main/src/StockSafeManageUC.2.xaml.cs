@@ -5,7 +5,6 @@ using DevExpress.Utils;
 using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfControls;
-using MjWpfControls.RowFunctions;
 using System.ComponentModel;
 using System.Data;
 using System.Windows;

@@ -17,7 +17,6 @@ using System.ComponentModel.Design.Serialization;
 using J3Main.DbObject;
 using MjWpfControls;
 using Newtonsoft.Json.Linq;
-using OpenNETCF.Threading;
 
 using System.Speech.Synthesis;
 using System.Resources;

@@ -12,7 +12,6 @@ using DevExpress.Xpf.Printing;
 using J3Main.DbObject;
 using J3Main.Modules;
 using MjWpfControls;
-using MjWpfForms.EasyPrinter;
 using DevExpress.Xpf.Grid;
 
 using System.Windows.Input;

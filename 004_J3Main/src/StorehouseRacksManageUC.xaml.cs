@@ -13,7 +13,6 @@ using MjWpfControls;
 using J3Main.UserControls;
 using MjWpfForms;
 using DevExpress.Xpf.Editors.Settings;
-using DevExpress.Xpf.Core.Serialization;
 using J3Main.Properties;
 using DevExpress.Xpf.Printing;
 

@@ -12,7 +12,6 @@ using DevExpress.XtraPrinting;
 using MjLib;
 using MjWpfControls;
 using MjLib.DB;
-using MjLib.Store;
 using J3Main.BaseClasses;
 using J3Main.BaseClasses.Report;
 using J3Main.DbObject;
@@ -20,14 +19,10 @@ using J3Main.Properties;
 using System.Data.SqlClient;
 using MjLib.Email;
 using DevExpress.Xpf.Grid;
-using MjWpfForms.FindUser;
 using FluentFTP;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using MjWpfForms.Prod;
 using System.Windows.Controls.Primitives;
-using MjWpfForms.Cust;
-using MjWpfForms.Misc;
 
 
 namespace J3Main

@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Annotations;
 using System.Windows.Controls;
-using System.Windows.Interactivity;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Animation;

@@ -7,16 +7,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using MjLib;
 using MjWpfForms;
-using static J3Main.PublicVar;
-using PV = J3Main.PublicVar.Order;
 
 using J3Main.DbObject;
 
 using J3Main.Modules;
 
-using GMod = J3Main.Modules.GeneralModule;
-using L1Mod = J3Main.Modules.Log1Module;
-using G2Mod = J3Main.Modules.Log2Module;
 using System.Windows.Threading;
 
 namespace J3Main
