@@ -257,6 +257,34 @@ namespace J3Main
 
 		#region 화면 구성
 
+		// 화면 구성 요소 (InitializeComponent에서 생성)
+		internal DockPanel backPanel, dp_Storehouse, dp_Product, dp_ProductCategory, dp_ProductGroup, pnlFbProject;
+		internal Button btnQuery, btnClose, btnOption, btnPrint, btnExcel, btnNewPage, btnProduct;
+		internal MjWpfControls.MjDateTerm dtpDate;
+		internal MjWpfControls.MjComboBox cmbOrderBY, cmbStoreHouses, cmbProductCategory, cmbProductGroup1, cmbProductGroup2,
+			cmbCustomerCategory, cmbCustomerCategory2, cmbCustomerCategory3, CmbUserType, cmbDealType, cmbGroupBy;
+		internal FindBox fbProduct, fbCustomersBuy, fbProject, fbEmployees;
+		internal CheckBox checkbox1, checkbox1_1, checkbox1_2, checkbox1_3, chkReceiveOnly, chkVatInclude0, chkByDealNum, chkVatInclude1,
+			checkbox3_1, chkVatInclude2, checkbox3_2, chkVatInclude3, checkbox5_1, chkVatInclude4, chkVatInclude5;
+		internal TabControl myTabCtrl;
+		internal TextBlock txtCompName1, txtTelFax1, txtCeoName1, txtAddress1, txtCompName2, txtTelFax2, txtCeoName2, txtAddress2, txtCompName3,
+			txtTelFax3, txtCeoName3, txtAddress3;
+		internal MjWpfControls.MjDataGrid dataGrid1, dataGrid2, dataGrid3, dataGrid4, dataGridTab5, dataGridTab6;
+		internal GridColumn col_code1, col_code2, col_comp_name, col_comp_alias, col_comp_const_name, col_dealdate, col_dealdate_recv, col_type,
+			col_pname, col_pnorm, col_box_qty, col_bowl_qty, col_pce_qty, col_qty, col_price, col_box_price, col_buy_sup_amt, col_buy_vat,
+			col_sale_sup_amt, col_sale_vat, col_dc, col_buy_tot, col_sale_tot, col_receive, col_payment, col_remainAmount, col_remarks,
+			col_ceo_name, col_telno, col_address, col_code, col_result, col_comp_sn, col_dealnum, col_code1_2, col_code2_2, col_comp_name2,
+			col_comp_alias2, col_dealdate2, col_type2, col_buy_price, col_pay_price, col_buy_balance, col_sale_price, col_recv_price,
+			col_sale_balance, col_setoff_balance, col_ceo_name2, col_telno2, col_address2, col_ccode2, col_comp_sn2, col_code3, col_code2_3,
+			col_comp_name3, col_comp_alias3, col_buy_pre_balance, col_buy_price3, col_pay_price3, col_buy_balance3, col_sale_pre_balance,
+			col_sale_price3, col_recv_price3, col_sale_balance3, col_setoff_balance3, col_ceo_name3, col_telno3, col_address3, col_recv_cash,
+			col_recv_card, col_ccode3, col_comp_sn3, col_code4, col_prod_name, col_norm, col_buy_qty4, col_buy_price4, col_sale_qty4,
+			col_sale_price4, col_diff_price, col_sname, col_pce_bcode1, col_pce_bcode2, col_pce_bcode3, col_box_bcode1, col_box_bcode2,
+			col_box_bcode3, col_ccode4, col_dealdate5, col_buy_price5, col_sale_price5, col_diff_price5, col_code5, col_dealdate6, col_buy_price6,
+			col_sale_price6, col_diff_price6, col_code6;
+		internal TableView dataview1, dataview2, dataview3, dataview4, dataviewTab5, dataviewTab6;
+		internal TabItem TI_Sheet3, TI_Sheet4;
+
 		public void InitializeComponent()
 		{
 			backPanel = new DockPanel();
