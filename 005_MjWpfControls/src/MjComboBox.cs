@@ -1,7 +1,10 @@
 // MjWpfControls.MjComboBox: the maker's combo box; a ComboBox that can also pick an item by its text.
 // MjTitle shows a caption MjTitleWidth wide before the box; UseWaitCursor shows the wait cursor while
-// the screen handles a new selection.
+// the screen handles a new selection; EnumType gives the items as text. fieldname_Null and IsNewMode are
+// held for the screen.
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
@@ -20,6 +23,28 @@ namespace MjWpfControls
         public string AllItemString { get; set; }
 
         public bool UseWaitCursor { get; set; }
+        public bool fieldname_Null { get; set; }
+        public bool IsNewMode { get; set; }
+
+        string m_enumType;
+        /// <summary>
+        /// The items as text, "key:value,key:value" or "value,value" (the index is then the key): each
+        /// becomes a KeyValuePair, shown with DisplayMemberPath="Value" SelectedValuePath="Key".
+        /// </summary>
+        public string EnumType
+        {
+            get { return m_enumType; }
+            set
+            {
+                m_enumType = value;
+                ItemsSource = string.IsNullOrEmpty(value) ? null : value.Split(',').Select((text, i) =>
+                {
+                    int colon = text.IndexOf(':');
+                    return colon < 0 ? new KeyValuePair<string, string>(i.ToString(), text)
+                        : new KeyValuePair<string, string>(text.Substring(0, colon), text.Substring(colon + 1));
+                }).ToList();
+            }
+        }
 
         public static readonly DependencyProperty MjTitleProperty = DependencyProperty.Register("MjTitle", typeof(string), typeof(MjComboBox),
             new PropertyMetadata(null, (d, e) => ((MjComboBox)d).ShowTitle()));

@@ -1,14 +1,16 @@
 // MjDataGrid: grid-level settings that screens write in XAML. The view settings (ShowTotalSummary,
 // ShowFixedTotalSummary, MjShowGroupPanel, MjAllowSort) pass on to the view, also to a view set
 // after them; the items of FixedTotalSummary join TotalSummary aligned right, which is how the view's
-// fixed summary panel shows them; AutoPopulateColumns is AutoGenerateColumns as a flag; UseWaitCursor
-// shows the wait cursor while new rows load. The rest are held for the screen: its help key, the code
-// of its user-defined data, and whether the user may fix columns, import rows, expand or detail
-// groups and use the calculator.
+// fixed summary panel shows them; AutoPopulateColumns / AutoCreateColumns are AutoGenerateColumns as a
+// flag; UseWaitCursor shows the wait cursor while new rows load. The rest are held for the screen and
+// its styles: its help key, the code of its user-defined data, its master table, edit and shell
+// button modes, focused row colours, and whether the user may fix columns, import rows, expand or
+// detail groups, use the calculator or the column chooser, and whether lines are drawn.
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Threading;
 using DevExpress.Xpf.Grid;
 
@@ -56,6 +58,40 @@ namespace MjWpfControls
         public bool UseWaitCursor { get; set; }
         public bool MjUseWaitCursor { get { return UseWaitCursor; } set { UseWaitCursor = value; } }
 
+        public bool AutoCreateColumns { get { return AutoPopulateColumns; } set { AutoPopulateColumns = value; } }
+
+        static DependencyProperty Dp<T>(string name, T defaultValue)
+        {
+            return DependencyProperty.Register(name, typeof(T), typeof(MjDataGrid), new PropertyMetadata(defaultValue));
+        }
+
+        public static readonly DependencyProperty FocusedRowBorderBrushProperty = Dp<Brush>("FocusedRowBorderBrush", null);
+        public static readonly DependencyProperty FocusedRowBackgroundProperty = Dp<Brush>("FocusedRowBackground", null);
+        public static readonly DependencyProperty FocusedRowForegroundProperty = Dp<Brush>("FocusedRowForeground", null);
+        public static readonly DependencyProperty HighlightContentProperty = Dp("HighlightContent", true);
+        public static readonly DependencyProperty GradientProperty = Dp("Gradient", true);
+        public static readonly DependencyProperty IsGotoLastRowAfterSearchProperty = Dp("IsGotoLastRowAfterSearch", false);
+        public static readonly DependencyProperty IsRemoveButtonModeProperty = Dp("IsRemoveButtonMode", false);
+        public static readonly DependencyProperty ShellNewButtonModeProperty = Dp("ShellNewButtonMode", "Auto");
+        public static readonly DependencyProperty ShellSaveButtonModeProperty = Dp("ShellSaveButtonMode", "Auto");
+        public static readonly DependencyProperty ShellSearchButtonModeProperty = Dp("ShellSearchButtonMode", "Auto");
+
+        public Brush FocusedRowBorderBrush { get { return (Brush)GetValue(FocusedRowBorderBrushProperty); } set { SetValue(FocusedRowBorderBrushProperty, value); } }
+        public Brush FocusedRowBackground { get { return (Brush)GetValue(FocusedRowBackgroundProperty); } set { SetValue(FocusedRowBackgroundProperty, value); } }
+        public Brush FocusedRowForeground { get { return (Brush)GetValue(FocusedRowForegroundProperty); } set { SetValue(FocusedRowForegroundProperty, value); } }
+        public bool HighlightContent { get { return (bool)GetValue(HighlightContentProperty); } set { SetValue(HighlightContentProperty, value); } }
+        public bool Gradient { get { return (bool)GetValue(GradientProperty); } set { SetValue(GradientProperty, value); } }
+        public bool IsGotoLastRowAfterSearch { get { return (bool)GetValue(IsGotoLastRowAfterSearchProperty); } set { SetValue(IsGotoLastRowAfterSearchProperty, value); } }
+        public bool IsRemoveButtonMode { get { return (bool)GetValue(IsRemoveButtonModeProperty); } set { SetValue(IsRemoveButtonModeProperty, value); } }
+        public string ShellNewButtonMode { get { return (string)GetValue(ShellNewButtonModeProperty); } set { SetValue(ShellNewButtonModeProperty, value); } }
+        public string ShellSaveButtonMode { get { return (string)GetValue(ShellSaveButtonModeProperty); } set { SetValue(ShellSaveButtonModeProperty, value); } }
+        public string ShellSearchButtonMode { get { return (string)GetValue(ShellSearchButtonModeProperty); } set { SetValue(ShellSearchButtonModeProperty, value); } }
+
+        public string EditMode { get; set; }
+        public string MasterTableName { get; set; }
+        public bool ShowHorizontalLines { get; set; } = true;
+        public bool ShowVerticalLines { get; set; } = true;
+        public bool ShowColumnChooserCommand { get; set; }
         public string MjHelpKey { get; set; }
         public string MjUDCDataCode { get; set; }
         public bool CanUserFreezeColumns { get; set; } = true;

@@ -11,6 +11,8 @@ namespace MjWpfControls
     {
         /// <summary>The data column this box edits, as the screen names it ("NONE": none).</summary>
         public string DataMember { get; set; }
+        /// <summary>The field may be empty (held for the screen).</summary>
+        public bool fieldname_Null { get; set; }
 
         public DateTime? SelectedDate
         {

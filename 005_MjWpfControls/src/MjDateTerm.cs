@@ -25,8 +25,15 @@ namespace MjWpfControls
             panel.Children.Add(m_to);
             Content = panel;
             Focusable = true;
+            m_from.SelectedDateChanged += OnDatePicked;
+            m_to.SelectedDateChanged += OnDatePicked;
             ToDay();
         }
+
+        /// <summary>Held for the screen as its XAML names them.</summary>
+        public string DisableDateID { get; set; }
+        public string Footer { get; set; }
+        public string GroupEnd { get; set; }
 
         MjDateTermType m_dateType;
         /// <summary>Sets the period to today, this month or this year (XAML: DateType="Day").</summary>
@@ -68,10 +75,24 @@ namespace MjWpfControls
             set { DateTime d; if (DateTime.TryParse(value, out d)) SelectedDate2 = d; }
         }
 
-        public void ToDay() { DateTime f, t; DateTerm.Today(DateTime.Now, out f, out t); SetRange(f, t); }
-        public void ThisMonth() { DateTime f, t; DateTerm.ThisMonth(DateTime.Now, out f, out t); SetRange(f, t); }
-        public void ThisMonthToday() { DateTime f, t; DateTerm.ThisMonthToday(DateTime.Now, out f, out t); SetRange(f, t); }
-        public void ThisYear() { DateTime f, t; DateTerm.ThisYear(DateTime.Now, out f, out t); SetRange(f, t); }
+        public void ToDay() { DateTime f, t; DateTerm.Today(DateTime.Now, out f, out t); SetRange(f, t, "ToDay"); }
+        public void ThisMonth() { DateTime f, t; DateTerm.ThisMonth(DateTime.Now, out f, out t); SetRange(f, t, "ThisMonth"); }
+        public void ThisMonthToday() { DateTime f, t; DateTerm.ThisMonthToday(DateTime.Now, out f, out t); SetRange(f, t, "ThisMonthToday"); }
+        public void ThisYear() { DateTime f, t; DateTerm.ThisYear(DateTime.Now, out f, out t); SetRange(f, t, "ThisYear"); }
+
+        string m_rangeTag;
+        /// <summary>The kind of period last set (ToDay, ThisMonth, ThisMonthToday, ThisYear); setting it sets that period.</summary>
+        public string RangeTag
+        {
+            get { return m_rangeTag; }
+            set
+            {
+                if (value == "ThisMonth") ThisMonth();
+                else if (value == "ThisMonthToday") ThisMonthToday();
+                else if (value == "ThisYear") ThisYear();
+                else ToDay();
+            }
+        }
 
         /// <summary>Whether the period is longer than one year (queries refuse such periods).</summary>
         public bool IsMoreThenOneYear()
@@ -79,10 +100,21 @@ namespace MjWpfControls
             return DateTerm.IsMoreThanOneYear(SelectedDate1, SelectedDate2);
         }
 
-        void SetRange(DateTime from, DateTime to)
+        bool m_settingRange;
+        void SetRange(DateTime from, DateTime to, string rangeTag)
         {
+            m_settingRange = true;
             SelectedDate1 = from;
             SelectedDate2 = to;
+            m_settingRange = false;
+            m_rangeTag = rangeTag;
+        }
+
+        /// <summary>A date the user picks is no longer one of the set periods.</summary>
+        void OnDatePicked(object sender, SelectionChangedEventArgs e)
+        {
+            if (!m_settingRange)
+                m_rangeTag = null;
         }
 
         protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e)

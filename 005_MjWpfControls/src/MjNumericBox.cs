@@ -40,6 +40,9 @@ namespace MjWpfControls
         public string NumericFormatString { get { return (string)GetValue(NumericFormatStringProperty); } set { SetValue(NumericFormatStringProperty, value); } }
         public AutoSelectBehavior AutoSelectBehavior { get { return (AutoSelectBehavior)GetValue(AutoSelectBehaviorProperty); } set { SetValue(AutoSelectBehaviorProperty, value); } }
 
+        /// <summary>The field may be empty (held for the screen).</summary>
+        public bool fieldname_Null { get; set; }
+
         /// <summary>True once the user has changed the text; callers reset it after saving.</summary>
         public bool IsModified { get; set; }
 

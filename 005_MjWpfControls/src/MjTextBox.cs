@@ -1,7 +1,10 @@
 // MjWpfControls.MjTextBox: the maker's text box; it remembers whether the user changed its text
-// (IsModified), so screens save or look up only what was edited.
+// (IsModified), so screens save or look up only what was edited. FocusBorderBrush is its border while
+// it has the focus. fieldname_Null (the field may be empty), IsNewMode, checkDataRowFlag and
+// ApplyPreviewKeyDown are held for the screen.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace MjWpfControls
 {
@@ -22,6 +25,30 @@ namespace MjWpfControls
                 else
                     ClearValue(BorderThicknessProperty);
             }
+        }
+
+        public bool fieldname_Null { get; set; }
+        public bool IsNewMode { get; set; }
+        public bool checkDataRowFlag { get; set; } = true;
+        public bool ApplyPreviewKeyDown { get; set; } = true;
+
+        public Brush FocusBorderBrush { get; set; }
+        object m_blurBorderBrush;
+
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if (FocusBorderBrush == null)
+                return;
+            if ((bool)e.NewValue)
+            {
+                m_blurBorderBrush = ReadLocalValue(BorderBrushProperty);
+                BorderBrush = FocusBorderBrush;
+            }
+            else if (m_blurBorderBrush == DependencyProperty.UnsetValue)
+                ClearValue(BorderBrushProperty);
+            else
+                SetValue(BorderBrushProperty, m_blurBorderBrush);
         }
 
         /// <summary>True once the user has changed the text; callers reset it after saving.</summary>
