@@ -100,5 +100,11 @@ namespace MjWpfForms.Properties {
                 return ResourceManager.GetString("UpdateFailed", resourceCulture);
             }
         }
+
+        public static string PhpBridgeUnavailable {
+            get {
+                return ResourceManager.GetString("PhpBridgeUnavailable", resourceCulture);
+            }
+        }
     }
 }
