@@ -26,8 +26,6 @@ namespace J3Main
     /// </summary>
     public partial class PosVanCommonWindow : Window
     {
-        public enum VanRequestType { CARD_APP = 0, CARD_CANCEL, CASH_APP, CASH_CANCEL, BARCODE, SIMPLEPAY, SIMPLEPAY_CANCEL }
-
         /// <summary>
         /// Serial-port KIS flow. SetVanDB inserts the request row before anything is sent. On
         /// success the reply row is inserted and the request row is updated. On failure the request

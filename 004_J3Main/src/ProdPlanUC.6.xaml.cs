@@ -26,28 +26,6 @@ namespace J3Main
     public partial class ProdPlanUC : MdiChildCommon
     {
         /// <summary>
-        /// The numbered machines come first, then the copper-pipe and deck lines. The array is
-        /// readonly, but its elements can still be reassigned.
-        /// </summary>
-        static readonly string[] BOARD_EQUIP_NAMES = new[] {
-            "3-1호기",
-            "3-2호기",
-            "3-3호기",
-            "3-4호기",
-            "3-5호기",
-            "3-6호기",
-            "3-7호기",
-            "3-8호기",
-            "3-9호기",
-            "5-1호기",
-            "5-2호기",
-            "5-3호기",
-            "5-4호기",
-            "동관라인",
-            "데크라인",
-        };
-
-        /// <summary>
         /// Members take the implicit values 0, 1 and 2 in declaration order, so reordering them or
         /// inserting one above another changes the number of every state after it.
         /// </summary>

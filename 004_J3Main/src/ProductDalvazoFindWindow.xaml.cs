@@ -76,9 +76,6 @@ namespace J3Main
 
         private System.Data.DataTable m_AllDataTable = null;
 
-        private bool bShowEditorFirst;
-        private bool bGotFocusFirst;
-
         private bool m_bFilterCCode;
 
         private double m_dMaxHeight;

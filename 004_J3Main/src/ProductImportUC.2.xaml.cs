@@ -20,17 +20,6 @@ namespace J3Main
     [System.ComponentModel.DesignTimeVisible(false)]
     public partial class ProductImportUC : MdiChildCommon
     {
-        #region 변수 선언
-
-        private MjLib.IConfigManager m_cfgForm; // 폼 정보
-        private MjLib.IConfigManager m_cfgGrid; // 그리드 정보
-        private int m_fromIndex, m_toIndex;
-        private MjWpfControls.MjComboBox[] mjCombosArray;
-        private bool m_bAllalorOptionYn = false;
-
-
-        #endregion
-
         #region 사용자 정의 함수
         private void btnImport_Click(object sender, RoutedEventArgs e)
         {

@@ -18,13 +18,6 @@ namespace J3Main
     /// </summary>
     public partial class ProductManageUC : MdiChildCommon, System.Windows.Markup.IComponentConnector
     {
-        ProductTable m_dbObject = null;
-        DataTable m_dtTable = null;
-        MjLib.IConfigManager m_cfgForm = null;
-        PriceFluctuation ucPriceFluctuation = null;
-        ReturnSlip ucReturnSlip = null;
-        public static ModRenlevik m_modmdeq = null;
-
         #region Methods
         private void DeleteMutilPrice()
         {

@@ -23,27 +23,11 @@ namespace J3Main
     {
         #region [1.1] variable
 
-        private SaveMode m_saveMode = SaveMode.NEW;
-
-        private DataTable m_dtTable_Boru;
-        private DataTable m_dtTable_Box;
-        private DataTable m_dtTable_Boru_LoadPlace;
-        private DataTable m_dtTable_Box_LoadPlace;
-        private DataTable m_dtTable_Product_Loadplace;
-
         private DbObject.MarsaProdLinkTable m_dbObject_ProdLink;
-        private DataTable m_dtTable_ProdLink;
-        private bool m_IsProdLinkChanged = false;
-
-        public DataTable dtBeforeBoru;
-        public DataTable dtBeforeBox;
 
         #endregion
 
         #region [1.2] property
-
-        public string Code { get; set; }
-        public string CopyCode { get; set; }
 
         #endregion
 
@@ -198,70 +182,12 @@ namespace J3Main
             }
         }
 
-        private string m_sPce_bcode4;
-        private string m_sPce_bcode5;
-        private string m_sPce_bcode6;
-        private string m_sPce_bcode7;
-        private string m_sPce_bcode8;
-        private string m_sPce_bcode9;
-        private string m_sPce_bcode10;
-        private string m_sPce_bcode11;
-        private string m_sPce_bcode12;
-        private string m_sPce_bcode13;
-        private string m_sPce_bcode14;
-        private string m_sPce_bcode15;
-        private string m_sPce_bcode16;
-        private string m_sPce_bcode17;
-        private string m_sPce_bcode18;
-        private string m_sPce_bcode19;
-        private string m_sPce_bcode20;
-
-        private string m_sBox_bcode4;
-        private string m_sBox_bcode5;
-        private string m_sBox_bcode6;
-        private string m_sBox_bcode7;
-        private string m_sBox_bcode8;
-        private string m_sBox_bcode9;
-        private string m_sBox_bcode10;
-        private string m_sBox_bcode11;
-        private string m_sBox_bcode12;
-        private string m_sBox_bcode13;
-        private string m_sBox_bcode14;
-        private string m_sBox_bcode15;
-        private string m_sBox_bcode16;
-        private string m_sBox_bcode17;
-        private string m_sBox_bcode18;
-        private string m_sBox_bcode19;
-        private string m_sBox_bcode20;
-
-        private string m_sBowl_bcode4;
-        private string m_sBowl_bcode5;
-        private string m_sBowl_bcode6;
-        private string m_sBowl_bcode7;
-        private string m_sBowl_bcode8;
-        private string m_sBowl_bcode9;
-        private string m_sBowl_bcode10;
-        private string m_sBowl_bcode11;
-        private string m_sBowl_bcode12;
-        private string m_sBowl_bcode13;
-        private string m_sBowl_bcode14;
-        private string m_sBowl_bcode15;
-        private string m_sBowl_bcode16;
-        private string m_sBowl_bcode17;
-        private string m_sBowl_bcode18;
-        private string m_sBowl_bcode19;
-        private string m_sBowl_bcode20;
-
         #endregion
 
         private void btnMultiKeyword_Click(object sender, RoutedEventArgs e)
         {
             MsgBox.ShowInformation("다중키워드를 통한 검색란입니다. 콤마(,)로 구분해주세요. ex) 참돔,가자미,붕어", GMod.GetApplicationProductName());
         }
-
-
-        private string[] m_DownFileBrinelixName;
-        private static string m_sLocalFilePathBrinelix;
 
         private void cmbBrinelixMiscMast_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

@@ -57,12 +57,6 @@ namespace J3Main
 
         #region 창고 사용 시 창고별 정보 관련
 
-        class StoreItem
-        {
-            public int store_code { get; set; }
-            public string store_name { get; set; }
-        }
-        
         /// <summary>
         /// Holds a list of stores for each integer key, used when storehouses are in use.
         /// </summary>

@@ -166,7 +166,6 @@ namespace J3Main
         /// </summary>
         private DataTable[] OpenDtArray;
 
-        private BramezaProdLinkTable m_dbObject_ProdLink;
         private DataTable m_dtTable_ProdLink;
 
         /// <summary>

@@ -177,7 +177,7 @@ namespace J3Main
         /// </summary>
         public ProductSetSaveWindow(SaveMode _saveMode, int _iMode = 1, string _sSetProd_Add = "")
         {
-            InitializeComponent();
+            BuildLayout();
 
             m_saveMode = _saveMode;
             m_iMode = _iMode;

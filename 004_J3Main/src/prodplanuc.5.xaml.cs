@@ -18,8 +18,6 @@ namespace J3Main
 	[DesignTimeVisible(false)]
 	public partial class ProdPlanUC : MdiChildCommon
 	{
-		private static readonly string[] BOARD_EQUIP_NAMES;
-
 		private void GridColumn_Board_Validate(object sender,GridCellValidationEventArgs e)
 		{
 			GridColumn gc;
