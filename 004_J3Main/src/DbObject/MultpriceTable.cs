@@ -30,6 +30,11 @@ namespace J3Main.DbObject
         const string DET_TABLE_PK = "pcode";
         const string CAT_TABLE_NAME = "multi_price";
         const string CAT_TABLE_PK = "nidx";
+
+        /// <summary>
+        /// multi_price.price_type (0: 단가, 1: 마진, 2: 마진율)
+        /// </summary>
+        public enum AmountType { Price = 0, DifferentialAmount = 1, RatePrice = 2 }
         #endregion
         #region 멤버변수
         /// <summary>
