@@ -460,9 +460,9 @@ namespace J3Main
         }
         private void InitDataGrid()
         { 
-            this.dataGridExcel.SetMjStyle(m_cfgGrid_Main, this, MjDataGrid.MjDataGridStyle.READONLY_CELLSELECT);
-            dataGridOrd.SetMjStyle(m_cfgGrid_Ord, this, MjDataGrid.MjDataGridStyle.READONLY_CELLSELECT);
-            dataGridDelivery.SetMjStyle(m_cfgGrid_Delivery, this, MjDataGrid.MjDataGridStyle.READONLY_CELLSELECT);   
+            this.dataGridExcel.SetMjStyle(m_cfgGrid_Main, this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGridOrd.SetMjStyle(m_cfgGrid_Ord, this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGridDelivery.SetMjStyle(m_cfgGrid_Delivery, this, MjDataGrid.MjDataGridStyle.VIEW);   
         }
 
         private bool InitComboBox()

@@ -113,7 +113,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_COUNT_SHOW_COLUMNS, MjDataGrid.CustomSummaryType.NotMinType, true, null, false, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None, true, null, false, true);
             this.dataGrid1.SetColumnTypeNumber("quantity", GVar.ConfigDB.OptQtyDecNum);
         }
 

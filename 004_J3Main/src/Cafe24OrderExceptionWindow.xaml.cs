@@ -49,7 +49,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READONLY_WITH_SUMMARY);
+            dataGrid.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void Window_Closing(object sender, CancelEventArgs e)

@@ -197,7 +197,7 @@ namespace J3Main
             // one here.
             if (!m_modCafe24.CheckApiYn(GVar.Db))
             {
-                MessageBox.Show("카페24 사이트가 등록되지 않았습니다.\n\n환경설정 [일반>1-9.기타>카페24관련설정]에 사이트를 등록하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("카페24 사이트가 등록되지 않았습니다.\n\n환경설정 [일반>1-9.기타>카페24관련설정]에 사이트를 등록하여 주십시오.", Properties.Resources.Str01055);
                 Close();
                 return;
             }
@@ -356,13 +356,13 @@ namespace J3Main
             int ile = 0;
             if (m_dtTable == null)
             {
-                MessageBox.Show("검색된 주문자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("검색된 주문자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show("[매출/주문 넘김] 처리할 주문자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("[매출/주문 넘김] 처리할 주문자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -381,7 +381,7 @@ namespace J3Main
                     // return -1.
                     if (row["ccode"].ToString() == string.Empty && GetCafe24_Cust_Valid(row) == -1)
                     {
-                        MessageBox.Show("주문자명: [" + row["ordername"] + "]에 대한 거래처를 설정하지 않았습니다.", Resources.Str01055);
+                        MessageBox.Show("주문자명: [" + row["ordername"] + "]에 대한 거래처를 설정하지 않았습니다.", Properties.Resources.Str01055);
                         return false;
                     }
 
@@ -392,7 +392,7 @@ namespace J3Main
             // When every selected row was already transferred, the transfer is refused.
             if (ile == 0)
             {
-                MessageBox.Show("매출/주문으로 처리할 자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("매출/주문으로 처리할 자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 

@@ -76,7 +76,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Display);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             // Quantity uses the configured quantity decimal places; every price and discount
             // column below uses the amount decimal places.
             dataGrid1.SetColumnTypeNumber("quantity", GVar.ConfigDB.OptQtyDecNum, false);

@@ -368,7 +368,7 @@ namespace J3Main
             m_FindSetupWindow_P.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL, true);	                                             // ERPCODE
             m_FindSetupWindow_P.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);                                                    // 상품명
             m_FindSetupWindow_P.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);				                             // 규격
-            m_FindSetupWindow_P.AddA("a.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.STARTWITH, true);	                                // 바코드           
+            m_FindSetupWindow_P.AddA("a.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.StartsWith, true);	                                // 바코드           
             m_FindSetupWindow_P.AddA("a.cafe24_code", "카페24자체코드", FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_P.AddA("g.product_no", "카페24상품코드", FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_P.AddA("g.option_code", "카페24옵션코드", FindSetupWindow.OperatorType.LIKE, true);
@@ -472,7 +472,7 @@ namespace J3Main
         private void InitSpread_SProd()
         {
             // 초기화 
-            dataGrid_SProd.SetMjStyle(m_cfgGrids[0], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL_CALC, MjWpfControls.MjDataGrid.CustomSummaryType.SUM_CURRENT_PAGE);
+            dataGrid_SProd.SetMjStyle(m_cfgGrids[0], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             //숫자타입의 칼럼 설정
             dataGrid_SProd.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptAmtDecNum, false, false, true, false); //단가           
@@ -491,7 +491,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_MProd()
         {
-            dataGrid_MainProd.SetMjStyle(m_cfgGrids[1], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL_CALC, MjWpfControls.MjDataGrid.CustomSummaryType.SUM_CURRENT_PAGE);
+            dataGrid_MainProd.SetMjStyle(m_cfgGrids[1], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             // 금액 타입 특성 필드 세팅
             dataGrid_MainProd.SetColumnTypeNumber("price_excluding_tax", GVar.ConfigDB.OptAmtDecNum, false, false, true, false); // 세금제외가
@@ -509,7 +509,7 @@ namespace J3Main
         private void InitSpread_Mutil()
         {
             // 초기화 
-            dataGrid_MutilSync.SetMjStyle(m_cfgGrids[2], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL_COPYnPASTE_WITH_DATEINPUT_CHECKFILL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM_CURRENT_PAGE);
+            dataGrid_MutilSync.SetMjStyle(m_cfgGrids[2], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             //숫자타입의 칼럼 설정
             dataGrid_MutilSync.SetColumnTypeNumber("retail_price", GVar.ConfigDB.OptAmtDecNum, false, false, true, false); //공급가격           
@@ -2197,7 +2197,7 @@ namespace J3Main
         private void InitSpread_SellState()
         {
             // 초기화 
-            dataGrid_SellState.SetMjStyle(m_cfgGrids[3], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL_COPYnPASTE_WITH_DATEINPUT_CHECKFILL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM_CURRENT_PAGE);
+            dataGrid_SellState.SetMjStyle(m_cfgGrids[3], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             // 수량 타입 특성 필드 세팅
             dataGrid_SellState.SetColumnTypeNumber("cur_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false); 

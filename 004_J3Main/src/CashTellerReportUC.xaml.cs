@@ -91,9 +91,9 @@ namespace J3Main
             }
 
             List<KeyValuePair<int, string>> list = new List<KeyValuePair<int, string>>();
-            list.Add(new KeyValuePair<int, string>(0, Resources.Str00428));
-            list.Add(new KeyValuePair<int, string>(1, Resources.Str04542));
-            list.Add(new KeyValuePair<int, string>(2, Resources.Str04543));
+            list.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00428));
+            list.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str04542));
+            list.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str04543));
             this.cmbAcnt.ItemsSource = list;
             this.cmbAcnt.SelectedIndex = 0;
 
@@ -109,7 +109,7 @@ namespace J3Main
 
         private void InitSpread()
      {
-			this.dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GENERAL);
+			this.dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
 			this.dataGrid.SetColumnTypeNumber("inmoney", GVar.ConfigDB.OptAmtDecNum, false);
 			this.dataGrid.SetColumnTypeNumber("outmoney", GVar.ConfigDB.OptAmtDecNum, false);
@@ -172,7 +172,7 @@ namespace J3Main
 			// Ranges longer than a year are refused before any query runs.
 			if (this.termDate.IsMoreThenOneYear() == true)
 			{
-				MsgBox.ShowInformation(Resources.MSG_VIEW_OVER_YEAR, "");
+				MsgBox.ShowInformation(Properties.Resources.MSG_VIEW_OVER_YEAR, "");
 				return;
 			}
 
@@ -186,7 +186,7 @@ namespace J3Main
             {                
                 // The label is padded to 50 characters so the UNION column is wide enough for the
                 // longer cash-book account names in the later branch.
-                query.Append("SELECT s.dealdate, '" + Resources.Str04542.PadRight(50) + "' AS acntname");
+                query.Append("SELECT s.dealdate, '" + Properties.Resources.Str04542.PadRight(50) + "' AS acntname");
                 query.Append(", c.comp_alias AS detail, 0 AS inmoney, s.amount AS outmoney");
                 query.Append(" FROM payment AS s INNER JOIN customers AS c ON s.ccode = c.code");
                 if (GVar.ConfigDB.AddonOfficesDirector == true)
@@ -202,7 +202,7 @@ namespace J3Main
                 // Only deal type 0 is counted for payments and receipts.
                 query.Append(" AND s.dealtype = 0");
                 query.Append(" UNION ALL ");
-                query.Append("SELECT s.dealdate, '" + Resources.Str04542.PadRight(50) + "' AS acntname");
+                query.Append("SELECT s.dealdate, '" + Properties.Resources.Str04542.PadRight(50) + "' AS acntname");
                 query.Append(", c.comp_alias AS detail, s.amount AS inmoney, 0 AS outmoney");
                 query.Append(" FROM receive AS s INNER JOIN customers AS c ON s.ccode = c.code");
                 if (GVar.ConfigDB.AddonOfficesDirector == true)
@@ -270,7 +270,7 @@ namespace J3Main
             // The opening row is always added, so this count is never zero here.
             if (table.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
 
             if (table.Rows.Count > 0)
@@ -311,8 +311,8 @@ namespace J3Main
 					}
 				}
 
-				this.dataGrid.AddSubTotalRowSingleIndicate(table, groupField, summaryColumns, Resources.Str04549, "acntname");
-                this.dataGrid.AddGrandTotalSummaryRow(table, groupField, summaryColumns, Resources.Str04450, "acntname");
+				this.dataGrid.AddSubTotalRowSingleIndicate(table, groupField, summaryColumns, Properties.Resources.Str04549, "acntname");
+                this.dataGrid.AddGrandTotalSummaryRow(table, groupField, summaryColumns, Properties.Resources.Str04450, "acntname");
                 
                 // Subtotal and grand-total rows carry only sums, so each takes the balance of the
                 // row just before it, which is the closing balance of that day or of the range.
@@ -321,11 +321,11 @@ namespace J3Main
                 {
                     // Total rows are recognised by their label text, so a real account named with
                     // the same text would also be overwritten.
-                    if (row["acntname"].ToString() == Resources.Str04450)
+                    if (row["acntname"].ToString() == Properties.Resources.Str04450)
                     {
                         row["balance"] = prevBalance;
                     }
-                    else if (row["acntname"].ToString() == Resources.Str04549)
+                    else if (row["acntname"].ToString() == Properties.Resources.Str04549)
                     {
                         row["balance"] = prevBalance;
                     }                    
@@ -335,7 +335,7 @@ namespace J3Main
 
 				table.AcceptChanges();
 				this.dataGrid.ItemsSource = table;
-				FloatMsg.Show(Resources.MSG_VIEW_SUCC, false);
+				FloatMsg.Show(Properties.Resources.MSG_VIEW_SUCC, false);
 			}
 
 			this.Cursor = Cursors.Arrow;
@@ -352,7 +352,7 @@ namespace J3Main
             }
             double beginningBalanceAmt = CashBookTable.GetBeginningBalance(GVar.Db, dateDealDate, 0, 0, this.fbCashbookAcnt.GetCodeToInt(0), ocode, true);
             DataRow row = _dtTable.NewRow();
-            row["acntname"] = Resources.Str05055;
+            row["acntname"] = Properties.Resources.Str05055;
             row["rowtype"] = (sbyte)0;
             row["balance"] = beginningBalanceAmt;
             _dtTable.Rows.InsertAt(row, 0);            
@@ -385,14 +385,14 @@ namespace J3Main
 		{
 			if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false)
 			{
-				MsgBox.ShowInformation(Resources.Str11068, "");
+				MsgBox.ShowInformation(Properties.Resources.Str11068, "");
 				return;
 			}
 
 			MjDataGridPrintContent pc = new MjDataGridPrintContent();
 			pc.Header.Title = this.Title;
 			pc.Header.LeftText = GVar.LoginUser.OfficeName;
-			pc.Header.CenterText = string.Format(Resources.Str04019, this.termDate.Text1, this.termDate.Text2);
+			pc.Header.CenterText = string.Format(Properties.Resources.Str04019, this.termDate.Text1, this.termDate.Text2);
 
 			this.dataGrid.PrintDialog(pc);
 		}

@@ -79,18 +79,18 @@ namespace J3Main
       }
 
       //공통_F2.고객.검색창
-      m_FindSetupWindow_Cust.AddA("b.code1", "거래처코드", FindSetupWindow.OperatorType.Equal, true);
-      m_FindSetupWindow_Cust.AddA("b.comp_name", "거래처명", FindSetupWindow.OperatorType.Like, true);
-      m_FindSetupWindow_Cust.AddA("a.person_id", "고객ID", FindSetupWindow.OperatorType.Like, false);
-      m_FindSetupWindow_Cust.AddA("a.person_name_cache", "고객명", FindSetupWindow.OperatorType.Like, false);
+      m_FindSetupWindow_Cust.AddA("b.code1", "거래처코드", FindSetupWindow.OperatorType.EQUAL, true);
+      m_FindSetupWindow_Cust.AddA("b.comp_name", "거래처명", FindSetupWindow.OperatorType.LIKE, true);
+      m_FindSetupWindow_Cust.AddA("a.person_id", "고객ID", FindSetupWindow.OperatorType.LIKE, false);
+      m_FindSetupWindow_Cust.AddA("a.person_name_cache", "고객명", FindSetupWindow.OperatorType.LIKE, false);
       m_FindSetupWindow_Cust.LoadRecentSetting();
       m_FindSetupWindow_Cust.Owner = this.Owner;
 
       //공통_F2.상품.검색창
-      m_FindSetupWindow_Prod.AddA("b.code1", "상품코드", FindSetupWindow.OperatorType.Equal, true);
-      m_FindSetupWindow_Prod.AddA("b.name", "상품명", FindSetupWindow.OperatorType.Like, true);
-      m_FindSetupWindow_Prod.AddA("b.norm", "규격", FindSetupWindow.OperatorType.Like, false);
-      m_FindSetupWindow_Prod.AddA("a.alias_text", "별칭 표현", FindSetupWindow.OperatorType.Like, false);
+      m_FindSetupWindow_Prod.AddA("b.code1", "상품코드", FindSetupWindow.OperatorType.EQUAL, true);
+      m_FindSetupWindow_Prod.AddA("b.name", "상품명", FindSetupWindow.OperatorType.LIKE, true);
+      m_FindSetupWindow_Prod.AddA("b.norm", "규격", FindSetupWindow.OperatorType.LIKE, false);
+      m_FindSetupWindow_Prod.AddA("a.alias_text", "별칭 표현", FindSetupWindow.OperatorType.LIKE, false);
       m_FindSetupWindow_Prod.LoadRecentSetting();
       m_FindSetupWindow_Prod.Owner = this.Owner;
 

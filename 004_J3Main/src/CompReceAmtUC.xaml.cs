@@ -296,7 +296,7 @@ namespace J3Main
 
             // 조회된 데이터가 없습니다.
             if (dtData.Rows.Count == 0)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 
             // 조회된 행이 있을 때만 포커스 이동
             if (dtData.Rows.Count > 0) this.dataGrid1.View.Focus();

@@ -112,7 +112,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.BASE_LINKACE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void Window_PreviewKeyDown(object sender, KeyEventArgs e)

@@ -104,7 +104,7 @@ namespace J3Main {
 
         private void InitSpread()
         {
-            this.dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.TableView);
+            this.dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true);
             dataGrid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);

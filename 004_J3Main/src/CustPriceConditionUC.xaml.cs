@@ -112,13 +112,13 @@ namespace J3Main
 
         private void InitSpread_Category_Dc()
         {
-            dataGrid_CD.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.Click_To_Select_Text, true);
+            dataGrid_CD.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
             dataGrid_CD.SetColumnTypePercent("dc", 2, true);
         }
 
         private void InitSpread_Special_P()
         {
-            dataGrid_SP.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.Click_To_Select_Text, true);
+            dataGrid_SP.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
             dataGrid_SP.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, true);
             dataGrid_SP.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, true);
             dataGrid_SP.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true);
@@ -126,7 +126,7 @@ namespace J3Main
 
         private void InitSpread_Special_D()
         {
-            dataGrid_SD.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.Click_To_Select_Text, true);
+            dataGrid_SD.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
             dataGrid_SD.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, true);
             dataGrid_SD.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, true);
             dataGrid_SD.SetColumnTypeNumber("dc", 2, true);
@@ -134,7 +134,7 @@ namespace J3Main
 
         private void InitSpread_Mutil_P()
         {
-            dataGrid_MP.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.Click_To_Select_Text, true);
+            dataGrid_MP.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
             dataGrid_MP.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, true);
             dataGrid_MP.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, true);
 

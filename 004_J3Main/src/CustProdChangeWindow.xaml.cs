@@ -73,10 +73,10 @@ namespace J3Main
         {
             // These are the columns the search text can be matched against. The "c." prefix is the
             // customers alias used in RefreshSheet's SQL.
-            m_FindSetupWindow.AddA("c.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE_ALL, true);
-            m_FindSetupWindow.AddA("c.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE_ALL, true);
-            m_FindSetupWindow.AddA("c.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.LIKE_LEFT, true);
-            m_FindSetupWindow.AddA("c.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.LIKE_LEFT, true);
+            m_FindSetupWindow.AddA("c.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("c.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("c.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("c.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.StartsWith, true);
 
             return true;
         }

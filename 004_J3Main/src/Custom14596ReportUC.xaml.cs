@@ -55,7 +55,7 @@ namespace J3Main
 
 		private void InitSpread1()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+			dataGrid1.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
 			dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("sumsup", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -65,7 +65,7 @@ namespace J3Main
 
 		private void InitSpread2()
 		{
-			dataGrid2.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+			dataGrid2.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
 			dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 			dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			dataGrid2.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);

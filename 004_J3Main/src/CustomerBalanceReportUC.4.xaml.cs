@@ -39,7 +39,7 @@ namespace J3Main
             string sSQL = string.Empty;
             string sDivide = string.Empty, sDividePreTable = string.Empty;
 
-            WaitDialog xWait = new WaitDialog(this.Owner, Resources.Str04546);
+            WaitDialog xWait = new WaitDialog(this.Owner, Properties.Resources.Str04546);
 
             #region 기본 필드
             sField = " SELECT a.*";
@@ -1744,7 +1744,7 @@ namespace J3Main
                 this.Cursor = Cursors.Arrow;
 
                 xWait.Close();
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, false);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false);
                 return;
             }
             // 분할 구간 그룹선 

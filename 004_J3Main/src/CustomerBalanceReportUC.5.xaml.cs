@@ -357,11 +357,11 @@ namespace J3Main
                 {
                     if (isOption[0] != 2)
                     {
-                        dataGrid1.Columns["pre_bal_" + (i + 1).ToString()].Header = Convert.ToDateTime(m_sPrevFromDate).AddMonths(i).Month.ToString() + Resources.Str05515 + ((int)m_BizMode == 0 ? Resources.Str04942 : Resources.Str01957);
+                        dataGrid1.Columns["pre_bal_" + (i + 1).ToString()].Header = Convert.ToDateTime(m_sPrevFromDate).AddMonths(i).Month.ToString() + Properties.Resources.Str05515 + ((int)m_BizMode == 0 ? Properties.Resources.Str04942 : Properties.Resources.Str01957);
                     }
                     else
                     {
-                        dataGrid1.Columns["pre_bal_" + (i + 1).ToString()].Header = Convert.ToDateTime(m_sPrevFromDate).AddMonths(i).Month.ToString() + Resources.Str05515 + Resources.Str01099;
+                        dataGrid1.Columns["pre_bal_" + (i + 1).ToString()].Header = Convert.ToDateTime(m_sPrevFromDate).AddMonths(i).Month.ToString() + Properties.Resources.Str05515 + Properties.Resources.Str01099;
                     }
                 }
             }
@@ -648,7 +648,7 @@ namespace J3Main
         {
             if (_ccode == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04056);
+                MsgBox.ShowInformation(Properties.Resources.Str04056);
                 return;
             }
 

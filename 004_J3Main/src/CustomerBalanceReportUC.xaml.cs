@@ -181,7 +181,7 @@ namespace J3Main
             MjWpfControls.MjDataGridPrintContent content = new MjWpfControls.MjDataGridPrintContent();
             content.Header.Title = this.Title;
             content.Header.LeftText = GVar.LoginUser.OfficeName;
-            content.Header.CenterText = Resources.Str04545 + " " + this.dtpDate.SelectedDate1.ToShortDateString()
+            content.Header.CenterText = Properties.Resources.Str04545 + " " + this.dtpDate.SelectedDate1.ToShortDateString()
                                        + " ~ " + this.dtpDate.SelectedDate2.ToShortDateString() + ")";
             content.IsLandscape = true;
 

@@ -271,7 +271,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 뷰 초기화
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SINGLESELECT_FIND);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             // 스마트고객은 무조건 Admin
             if (GVar.ConfigDB.AddonToolSmart && GVar.LoginUser.IsAdmin == false)

@@ -42,16 +42,16 @@ namespace J3Main
             {
                 case BizMode.BUY:
                     ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.BUY, true);
-                    this.Title = Resources.Str08051; //"최종 미불금 조회";
+                    this.Title = Properties.Resources.Str08051; //"최종 미불금 조회";
                     this.Name = BizMode.BUY.ToString();
-                    lblPay.Content = Resources.Str08049; // 일괄출금
+                    lblPay.Content = Properties.Resources.Str08049; // 일괄출금
                     m_AuthTitle = "CustomerFinalBalanceReportUC";
                     break;
 
                 default:
                     ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.SALE, true);
-                    this.Title = Resources.Str08050; //"최종 미수금 조회";
-                    lblPay.Content = Resources.Str08048; // 일괄입금
+                    this.Title = Properties.Resources.Str08050; //"최종 미수금 조회";
+                    lblPay.Content = Properties.Resources.Str08048; // 일괄입금
                     this.Name = BizMode.SALE.ToString();
                     m_AuthTitle = "CustomerFinalBalanceReportUC";
                     break;
@@ -148,8 +148,8 @@ namespace J3Main
 
             InitSpread();
             List<KeyValuePair<int, string>> liSource5 = new List<KeyValuePair<int, string>>();
-            liSource5.Add(new KeyValuePair<int, string>(0, Resources.Str00909));
-            liSource5.Add(new KeyValuePair<int, string>(1, Resources.Str03448));
+            liSource5.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00909));
+            liSource5.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str03448));
             cmbOrderBY.ItemsSource = liSource5;
             cmbOrderBY.SelectedIndex = int.Parse(m_cfgForm.GetValue("정렬구분", "0"));
 
@@ -162,8 +162,8 @@ namespace J3Main
             fbCustomersBuy.Parms = m_parm;
 
             List<KeyValuePair<int, string>> liSource4 = new List<KeyValuePair<int, string>>();
-            liSource4.Add(new KeyValuePair<int, string>(0, Resources.Str00239));
-            liSource4.Add(new KeyValuePair<int, string>(1, Resources.Str01666));
+            liSource4.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00239));
+            liSource4.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str01666));
             cmbCharge.ItemsSource = liSource4;
             cmbCharge.SelectedIndex = 0;
 
@@ -180,13 +180,13 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Update);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid1.SetColumnTypeNumber("remain", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.AddTotalSummary("remain", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Sum);
 
             if(m_BizMode == BizMode.BUY)
             {
-                dataGrid1.Columns["remain"].Header = Resources.Str08053;
+                dataGrid1.Columns["remain"].Header = Properties.Resources.Str08053;
             }
            
             ControlsUtil.SetDocumentPanelBackground(backPanel, m_BizMode, true);
@@ -197,7 +197,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068); //인쇄에 대한 권한이 없습니다.\n관리자에게 문의 하십시요.
+                MsgBox.ShowInformation(Properties.Resources.Str11068); //인쇄에 대한 권한이 없습니다.\n관리자에게 문의 하십시요.
                 return;
             }
 
@@ -370,7 +370,7 @@ namespace J3Main
             GVar.Db.CreateTablePrimaryKey(m_dtTable, new string[] { "code" });
             dataGrid1.ItemsSource = m_dtTable;
             if (m_dtTable.Rows.Count == 0)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 
             dataGrid1.View.Focus();
         }
@@ -462,12 +462,12 @@ namespace J3Main
 
             if (m_dtTable == null)
             {
-                MessageBox.Show("거래처 자료를 먼저 조회하여 주십시요", Resources.Str01055);
+                MessageBox.Show("거래처 자료를 먼저 조회하여 주십시요", Properties.Resources.Str01055);
                 return false;
             }
             else if (m_dtTable.Rows.Count == 0)
             {
-                MessageBox.Show("거래처 자료를 먼저 조회하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("거래처 자료를 먼저 조회하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -481,7 +481,7 @@ namespace J3Main
 
             if (bCheck == false)
             {
-                MessageBox.Show("일괄처리할 자료를 선택하여 주십시오." + "\n\n" + "[" + strMsg + "]이 0인 자료는 처리되지 않습니다.", Resources.Str01055);
+                MessageBox.Show("일괄처리할 자료를 선택하여 주십시오." + "\n\n" + "[" + strMsg + "]이 0인 자료는 처리되지 않습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -489,7 +489,7 @@ namespace J3Main
             // the per-office balance and not the customer's balance.
             if ((GVar.ConfigDB.AddonOfficeCustomerBalanceManage) && chkOfficeCustomerBalanceShow.IsChecked == true)
             {
-                MessageBox.Show(Resources.Str14169);
+                MessageBox.Show(Properties.Resources.Str14169);
                 return false;
             }
 

@@ -79,10 +79,10 @@ namespace J3Main
             AddRowList[1]["dealdate"] = " ";
             AddRowList[2]["dealdate"] = " ";
             AddRowList[3]["dealdate"] = " ";
-            AddRowList[0]["pname"] = string.Format("[{0}]", Resources.Str09097);
-            AddRowList[1]["pname"] = string.Format("[{0}]", Resources.Str09096);
-            AddRowList[2]["pname"] = string.Format("[{0}]", Resources.Str09263);
-            AddRowList[3]["pname"] = Resources.Str05453;
+            AddRowList[0]["pname"] = string.Format("[{0}]", Properties.Resources.Str09097);
+            AddRowList[1]["pname"] = string.Format("[{0}]", Properties.Resources.Str09096);
+            AddRowList[2]["pname"] = string.Format("[{0}]", Properties.Resources.Str09263);
+            AddRowList[3]["pname"] = Properties.Resources.Str05453;
 
             foreach (DataRow tablerow in m_dtTable.Rows)
             {
@@ -154,10 +154,10 @@ namespace J3Main
 
                     // Rows whose pname is one of these four resource labels are left out of the
                     // grand total; only ordinary rows add into row 3.
-                    if (!tablerow["pname"].ToString().Equals(Resources.Str05455) &&
-                        !tablerow["pname"].ToString().Equals(Resources.Str05540) &&
-                        !tablerow["pname"].ToString().Equals(Resources.Str05456) &&
-                        !tablerow["pname"].ToString().Equals(Resources.Str05539))
+                    if (!tablerow["pname"].ToString().Equals(Properties.Resources.Str05455) &&
+                        !tablerow["pname"].ToString().Equals(Properties.Resources.Str05540) &&
+                        !tablerow["pname"].ToString().Equals(Properties.Resources.Str05456) &&
+                        !tablerow["pname"].ToString().Equals(Properties.Resources.Str05539))
                         AddRowList[3][TotalColumns[i]] = Convert.ToDouble(AddRowList[3][TotalColumns[i]]) + Convert.ToDouble(tablerow[TotalColumns[i]]);
                 }
 
@@ -291,7 +291,7 @@ namespace J3Main
                             if (chkShowProject.IsChecked == true)
                                 _table.Rows[i]["address_project"] = _table.Rows[i - 1]["address_project"];
                         }
-                        if (_table.Rows[i]["pname"].ToString() == Resources.Str05456)
+                        if (_table.Rows[i]["pname"].ToString() == Properties.Resources.Str05456)
                         {
                             preRemainAmount += firstRemainAmount;
                         }
@@ -337,7 +337,7 @@ namespace J3Main
                             // The opening-balance text is set only when no trans rows are shown
                             // and the total-balance view is off.
                             if (!bExceptZeroLine && !m_bTotalBalanceView)
-                                _table.Rows[i]["pnorm"] = Resources.Str05457 + " " + m_TotalSummaryValue[0].ToString("#,##0") + "]";
+                                _table.Rows[i]["pnorm"] = Properties.Resources.Str05457 + " " + m_TotalSummaryValue[0].ToString("#,##0") + "]";
 
                             // Index 9 holds the grand running balance built in AddPreBalanceRow.
                             _table.Rows[i]["remainAmount"] = m_TotalSummaryValue[9];
@@ -483,7 +483,7 @@ namespace J3Main
                             dataRow["address_project"] = _table.Rows[nIndex]["address_project"];
                     }
                     dataRow["ceo_name"] = _table.Rows[nIndex]["ceo_name"];
-                    dataRow["pname"] = Resources.Str04009;
+                    dataRow["pname"] = Properties.Resources.Str04009;
                     dataRow["dealdate"] = _table.Rows[nIndex]["dealdate"];
                     if (cmbGroupBy.SelectedIndex == (int)CustomerLedgerReportUC.GroupBy.PAYMENTDATE)
                     {

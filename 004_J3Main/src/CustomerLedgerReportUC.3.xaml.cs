@@ -75,8 +75,8 @@ namespace J3Main
 			// Only sales mode renames these headers. Purchase mode keeps the defaults.
 			if ( m_BizMode == BizMode.SALES ) // 매출이라면 수금,외상으로 보여준다
 			{
-				_grid.Columns["amount"].Header = Resources.Str01501;
-				_grid.Columns["sumval"].Header = Resources.Str02153;
+				_grid.Columns["amount"].Header = Properties.Resources.Str01501;
+				_grid.Columns["sumval"].Header = Properties.Resources.Str02153;
 			}
 
 			// Box, bowl and piece counts always use zero decimals. They are formatted even when

@@ -14,12 +14,6 @@ namespace J3Main
     /// </summary>
     public partial class CustomerLedgerReportUC : MdiChildCommon
 	{
-        private static string EscapeSqlText(string text)
-        {
-            if (string.IsNullOrEmpty(text))
-                return text;
-            return text.Replace("\\", "\\\\").Replace("'", "''");
-        }
 
         private void Refresh_Sheet_3_RsSale(string _sWHERE)
         {

@@ -281,11 +281,11 @@ namespace J3Main
 
                     if (_table.Rows[i]["transnum"].ToString() == "9999999")
                     {
-                        row["pname"] = Resources.Str04009;
+                        row["pname"] = Properties.Resources.Str04009;
                     }
                     else
                     {
-                        row["pname"] = Resources.Str05566;
+                        row["pname"] = Properties.Resources.Str05566;
                     }
 
                     row["dealdate"] = _table.Rows[i]["dealdate"];
@@ -399,11 +399,11 @@ namespace J3Main
 
                     if (_table.Rows[i]["transnum"].ToString() == "9999999")
                     {
-                        row["pname"] = Resources.Str04009;
+                        row["pname"] = Properties.Resources.Str04009;
                     }
                     else
                     {
-                        row["pname"] = Resources.Str05566;
+                        row["pname"] = Properties.Resources.Str05566;
                     }
 
                     row["dealdate"] = _table.Rows[i]["dealdate"];
@@ -717,7 +717,7 @@ namespace J3Main
                     double dVal = 0;
                     if (double.TryParse(e.Value.ToString(), out dVal))
                     {
-                        e.DisplayText = string.Format("{0} {1}", Resources.Str14030, Math.Round(dVal, 0));
+                        e.DisplayText = string.Format("{0} {1}", Properties.Resources.Str14030, Math.Round(dVal, 0));
                     }
                 }
             }
@@ -762,17 +762,17 @@ namespace J3Main
             {
                 if (m_sBankBookText != "")
                 {
-                    sResult = Resources.Str05504 + " " + m_sBankBookText;
+                    sResult = Properties.Resources.Str05504 + " " + m_sBankBookText;
                     if (m_sPrintTelNum != "")
                     {
-                        sResult = sResult + " " + Resources.Str05505 + " " + m_sPrintTelNum;
+                        sResult = sResult + " " + Properties.Resources.Str05505 + " " + m_sPrintTelNum;
                     }
                 }
                 else
                 {
                     if (m_sPrintTelNum != "")
                     {
-                        sResult = Resources.Str05506 + " " + m_sPrintTelNum;
+                        sResult = Properties.Resources.Str05506 + " " + m_sPrintTelNum;
                     }
                 }
             }
@@ -780,17 +780,17 @@ namespace J3Main
             {
                 if (firstRow["bankbook_name"].ToString() != "" || firstRow["acntnumber"].ToString() != "")
                 {
-                    sResult = Resources.Str05504 + " " + firstRow["bankbook_name"].ToString() + " " + firstRow["acntnumber"].ToString();
+                    sResult = Properties.Resources.Str05504 + " " + firstRow["bankbook_name"].ToString() + " " + firstRow["acntnumber"].ToString();
                     if (m_sPrintTelNum != "")
                     {
-                        sResult = sResult + " " + Resources.Str05505 + " " + m_sPrintTelNum;
+                        sResult = sResult + " " + Properties.Resources.Str05505 + " " + m_sPrintTelNum;
                     }
                 }
                 else
                 {
                     if (m_sPrintTelNum != "")
                     {
-                        sResult = Resources.Str05506 + " " + m_sPrintTelNum;
+                        sResult = Properties.Resources.Str05506 + " " + m_sPrintTelNum;
                     }
                 }
             }
@@ -798,17 +798,17 @@ namespace J3Main
             {
                 if (firstRow["cms_acntnumber"].ToString() != "")
                 {
-                    sResult = Resources.Str05504 + " " + firstRow["bankalias"].ToString() + " " + firstRow["cms_acntnumber"].ToString();
+                    sResult = Properties.Resources.Str05504 + " " + firstRow["bankalias"].ToString() + " " + firstRow["cms_acntnumber"].ToString();
                     if (m_sPrintTelNum != "")
                     {
-                        sResult = sResult + " " + Resources.Str05505 + " " + m_sPrintTelNum;
+                        sResult = sResult + " " + Properties.Resources.Str05505 + " " + m_sPrintTelNum;
                     }
                 }
                 else
                 {
                     if (m_sPrintTelNum != "")
                     {
-                        sResult = Resources.Str05506 + " " + m_sPrintTelNum + ")";
+                        sResult = Properties.Resources.Str05506 + " " + m_sPrintTelNum + ")";
                     }
                 }
             }
@@ -841,7 +841,7 @@ namespace J3Main
 
             if (code == 0)
             {
-                MsgBox.ShowInformation(Resources.Str05104);
+                MsgBox.ShowInformation(Properties.Resources.Str05104);
                 return;
             }
 

@@ -127,7 +127,7 @@ namespace J3Main
                 m_TableName_D_Trans = "buy_d_trans";
                 m_TableName2_Trans = "payment_trans";
 
-                Title = Resources.Str04320;
+                Title = Properties.Resources.Str04320;
             }
             else
             {
@@ -140,7 +140,7 @@ namespace J3Main
                 m_TableName2_Trans = "receive_trans";
 
                 m_sFieldName = "begin_recvbl";
-                Title = Resources.Str00009;
+                Title = Properties.Resources.Str00009;
             }
             if (GVar.ConfigDB.AddonZalrenex)
             {

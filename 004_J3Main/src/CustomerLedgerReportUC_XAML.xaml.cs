@@ -49,7 +49,7 @@ namespace J3Main
                 #region MultiEmail
                 if (m_dtTable == null || m_dtTable.Rows.Count == 0)
                 {
-                    MsgBox.ShowExclamation(Resources.Str04998, "");
+                    MsgBox.ShowExclamation(Properties.Resources.Str04998, "");
                     return;
                 }
 
@@ -148,7 +148,7 @@ namespace J3Main
                         }
 
                         ct.Header.LeftText = GVar.LoginUser.OfficeName;
-                        ct.Header.CenterText = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
+                        ct.Header.CenterText = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
                         ct.Header.RightText = getCustomerAcnt(strArrTemp_code[i]);
                         ct.IsLandscape = true;
                         string expCustLedgerPath = AppDomain.CurrentDomain.BaseDirectory + "ExpCustLedger";
@@ -195,7 +195,7 @@ namespace J3Main
                 }
                 else
                 {
-                    string reportTitle = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
+                    string reportTitle = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
 
                     CustomerLedgerReportUC customerLedgerReportUC = new CustomerLedgerReportUC(m_BizMode, m_iOcode);   //mdichild화면
                     MjDataGrid dgTemp = new MjDataGrid();
@@ -337,7 +337,7 @@ namespace J3Main
                 #region 거래처 원장
                 if (m_dtTable == null || m_dtTable.Rows.Count == 0)
                 {
-                    MsgBox.ShowExclamation(Resources.Str04998, "");
+                    MsgBox.ShowExclamation(Properties.Resources.Str04998, "");
                     return;
                 }
 
@@ -345,13 +345,13 @@ namespace J3Main
                 // refused with the same message as no selection.
                 if ((fbCustomersBuy.ResultMutiCode != "") && (fbCustomersBuy.ResultMutiCode != null))
                 {
-                    MsgBox.ShowExclamation(Resources.Str05591, "");
+                    MsgBox.ShowExclamation(Properties.Resources.Str05591, "");
                     return;
                 }
 
                 if (fbCustomersBuy.Code == null || fbCustomersBuy.Code.Equals(""))
                 {
-                    MsgBox.ShowExclamation(Resources.Str05591, "");
+                    MsgBox.ShowExclamation(Properties.Resources.Str05591, "");
                     return;
                 }
 
@@ -360,13 +360,13 @@ namespace J3Main
                 DataRow comInfo = GVar.Db.GetDataRow("SELECT * FROM customers WHERE code = " + GMod.ConvertToInt(fbCustomersBuy.Code));
                 if (comInfo == null)
                 {
-                    MsgBox.ShowError(Resources.Str05575, "");
+                    MsgBox.ShowError(Properties.Resources.Str05575, "");
                     return;
                 }
 
                 if (comInfo["email"].ToString() == string.Empty)
                 {
-                    MsgBox.ShowExclamation(Resources.Str05593, "");
+                    MsgBox.ShowExclamation(Properties.Resources.Str05593, "");
                     return;
                 }
 
@@ -374,7 +374,7 @@ namespace J3Main
                 // never costs a login step.
                 if (MjLib.DataVerify.IsValidEmail(comInfo["email"].ToString()) == false)
                 {
-                    MsgBox.ShowError(Resources.Str05592, "");
+                    MsgBox.ShowError(Properties.Resources.Str05592, "");
                     return;
                 }
 
@@ -416,7 +416,7 @@ namespace J3Main
 
 
                     ct.Header.LeftText = GVar.LoginUser.OfficeName;
-                    ct.Header.CenterText = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
+                    ct.Header.CenterText = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
                     ct.Header.RightText = getCustomerAcnt(fbCustomersBuy.Code);
                     ct.IsLandscape = true;
                     string expCustLedgerPath = AppDomain.CurrentDomain.BaseDirectory + "ExpCustLedger";
@@ -449,7 +449,7 @@ namespace J3Main
                 }
                 else
                 {
-                    string reportTitle = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
+                    string reportTitle = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
 
                     DataTable temp = new DataTable();
                     temp = m_dtTable.Copy();

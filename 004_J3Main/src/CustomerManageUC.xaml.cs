@@ -35,14 +35,6 @@ namespace J3Main
             CODE2 = 2,
         }
 
-        /// <summary>
-        /// All fields below stay null until InitializeComponent has run, so no member may be
-        /// touched before this call.
-        /// </summary>
-        public CustomersManageUC()
-        {
-            InitializeComponent();
-        }
 
         #endregion : Declaration and Constructor :
 

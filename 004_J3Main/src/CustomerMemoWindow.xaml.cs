@@ -65,7 +65,7 @@ namespace J3Main
                 }
 
                 m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
-                dataGrid_consult.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ReadOnly);
+                dataGrid_consult.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             }
             else
             {

@@ -80,7 +80,7 @@ namespace J3Main
         private void InitSpread()
         {
             this.dataGrid1.SetMjStyle(this.m_cfgGrid, this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.MAIN_DB);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -109,10 +109,10 @@ namespace J3Main
 		private void InitSpread()
 		{
 			// 상품 Grid
-			dataGridProduct.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ROW_ADD_DEL);
+			dataGridProduct.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL);
 
 			// 거래처 Grid
-			dataGridSpecial.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ROW_ADD_DEL);
+			dataGridSpecial.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL);
 		}
 
 

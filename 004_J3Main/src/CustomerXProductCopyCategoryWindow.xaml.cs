@@ -140,7 +140,7 @@ namespace J3Main
         {
             m_sCCodeList = new List<string>();
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DataView);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -137,7 +137,7 @@ namespace J3Main
         private void InitSpread()
         {
             Modules.FillComboBoxUtil.Fill(cmbProdCate, DbObject.ProductCategoryTable.GetFillComboBoxData(true, -1), Modules.FillComboBoxUtil.TopItemType.ALL);
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DEFAULT, MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
         }
 
 

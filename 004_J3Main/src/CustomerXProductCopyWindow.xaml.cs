@@ -93,8 +93,8 @@ namespace J3Main
 
             InitSpread();
 
-            m_FindSetupWindow.AddA("a.comp_name", J3Main.Properties.Resources.Str00516, FindSetupWindow.OperatorType.AND, true);
-            m_FindSetupWindow.AddA("a.comp_alias", J3Main.Properties.Resources.Str00170, FindSetupWindow.OperatorType.AND, false);
+            m_FindSetupWindow.AddA("a.comp_name", J3Main.Properties.Resources.Str00516, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.comp_alias", J3Main.Properties.Resources.Str00170, FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
             
@@ -162,7 +162,7 @@ namespace J3Main
         {
             m_sCCodeList = new List<string>();
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ShowNumberColumn, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

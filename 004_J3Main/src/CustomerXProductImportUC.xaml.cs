@@ -296,7 +296,7 @@ namespace J3Main
 
     private void InitDataGrid()
     {
-      dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.SUMMARY, 0, true);
+      dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, 0, true);
     }
 
     private bool InitComboBox()

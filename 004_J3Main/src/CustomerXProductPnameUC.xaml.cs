@@ -125,13 +125,13 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
             if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
-                MsgBox.ShowExclamation(Resources.Str05210);
+                MsgBox.ShowExclamation(Properties.Resources.Str05210);
                 return;
             }
 
@@ -139,8 +139,8 @@ namespace J3Main
             MjDataGridPrintContent prtContent = new MjDataGridPrintContent();
             
             prtContent.Header.Title = Title;
-            prtContent.Header.LeftText = Resources.Str00404 + " " + cmbOffice.Text;
-            prtContent.Header.CenterText = Resources.Str00032 + " " + fbCustomers.Text;
+            prtContent.Header.LeftText = Properties.Resources.Str00404 + " " + cmbOffice.Text;
+            prtContent.Header.CenterText = Properties.Resources.Str00032 + " " + fbCustomers.Text;
             prtContent.IsLandscape = true;
 
             dataGrid1.PrintDialog(prtContent, false);
@@ -155,7 +155,7 @@ namespace J3Main
         {
             if (fbCustomers.Code == string.Empty)
             {
-                MsgBox.ShowInformation(Resources.Str05214);
+                MsgBox.ShowInformation(Properties.Resources.Str05214);
                 fbCustomers.Focus();
                 return;
             }
@@ -315,7 +315,7 @@ namespace J3Main
             // If the user answers No, the cell is put back to its old value, so the grid matches
             // what is stored.
             if (chkAskWhenEdit.IsChecked == true &&
-                System.Windows.MessageBox.Show(Resources.Str05258, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                System.Windows.MessageBox.Show(Properties.Resources.Str05258, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
             {
                 row[e.Column.FieldName] = e.OldValue;
                 return;
@@ -444,13 +444,13 @@ namespace J3Main
             m_dbObject = new CustomerXProductPnameTable(GVar.Db);
 
             m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
-            m_FindSetupWindow.AddA("a.code1", Resources.Str00270, FindSetupWindow.OperatorType.LIKE_START, false);
-            m_FindSetupWindow.AddA("a.code2", Resources.Str00085, FindSetupWindow.OperatorType.LIKE_START, false);
-            m_FindSetupWindow.AddA("a.pce_bcode1", Resources.Str00082);
-            m_FindSetupWindow.AddA("a.name", Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
-            m_FindSetupWindow.AddA("a.norm", Resources.Str00083);
-            m_FindSetupWindow.AddA("a.remarks", Resources.Str00106);
-            m_FindSetupWindow.AddA("a.unit", Resources.Str00070);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartsWith, false);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.StartsWith, false);
+            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str00082);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00106);
+            m_FindSetupWindow.AddA("a.unit", Properties.Resources.Str00070);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
             
@@ -474,8 +474,8 @@ namespace J3Main
             //상품카테고리
             FillComboBoxUtil.Fill(cmbProdCate, ProductCategoryTable.GetFillComboBoxData(true, -1), FillComboBoxUtil.TopItemType.ALL, null);
 
-            FillComboBoxUtil.Fill(cmbProdCate2, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Resources.Str02258, null);
-            FillComboBoxUtil.Fill(cmbProdCate3, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Resources.Str02259, null);
+            FillComboBoxUtil.Fill(cmbProdCate2, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Properties.Resources.Str02258, null);
+            FillComboBoxUtil.Fill(cmbProdCate3, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Properties.Resources.Str02259, null);
 
             //거래 검색창
             m_parm.IsAllowMultiSelect = false;
@@ -536,7 +536,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_STYLE_1);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             //매입가 설정
             if (GVar.Auth.IsShowBuyPrice)
@@ -641,11 +641,11 @@ namespace J3Main
             // With no rows, the grid is left unfocused and only a message is shown.
             if (m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
                 return;
             }
 
-            FloatMsg.Show(Resources.MSG_VIEW_SUCC, this);
+            FloatMsg.Show(Properties.Resources.MSG_VIEW_SUCC, this);
             dataGridView.Focus();
         }
 
@@ -684,7 +684,7 @@ namespace J3Main
 
             if (!m_dbObject.SaveRow(row))
             {
-                MsgBox.ShowInformation(Resources.Str04448);
+                MsgBox.ShowInformation(Properties.Resources.Str04448);
                 return false;
             }
             return true;

@@ -457,10 +457,10 @@ namespace J3Main
 
             // 찾기 설정창 생성
             m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
-            m_FindSetupWindow.AddA("a.code1", J3Main.Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.COMPLETE_2);
-            m_FindSetupWindow.AddA("a.code2", J3Main.Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.COMPLETE_2);
+            m_FindSetupWindow.AddA("a.code1", J3Main.Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow.AddA("a.code2", J3Main.Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
             m_FindSetupWindow.AddA("a.pce_bcode1", J3Main.Properties.Resources.Str00082);
-            m_FindSetupWindow.AddA("a.name", J3Main.Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.COMPLETE, true);
+            m_FindSetupWindow.AddA("a.name", J3Main.Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
             m_FindSetupWindow.AddA("a.norm", J3Main.Properties.Resources.Str00083);
             m_FindSetupWindow.AddA("a.remarks", J3Main.Properties.Resources.Str00106);
             m_FindSetupWindow.AddA("a.unit", J3Main.Properties.Resources.Str00070);
@@ -497,8 +497,8 @@ namespace J3Main
             // 찾기 설정창 생성
             m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
 
-            m_FindSetupWindow.AddA("a.code1", J3Main.Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.COMPLETE_2);
-            m_FindSetupWindow.AddA("a.comp_name", J3Main.Properties.Resources.Str00288, MjWpfForms.FindSetupWindow.OperatorType.COMPLETE, true);
+            m_FindSetupWindow.AddA("a.code1", J3Main.Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow.AddA("a.comp_name", J3Main.Properties.Resources.Str00288, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
             m_FindSetupWindow.AddA("a.comp_alias", J3Main.Properties.Resources.Str01636);
             m_FindSetupWindow.AddA("a.remarks", J3Main.Properties.Resources.Str00126);
             // 보여주던 항목 불러오기
@@ -687,7 +687,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.GRID_TOTAL_CELL);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CELL);
             if (GVar.Auth.IsShowBuyPrice)
             {
                 dataGrid1.SetColumnHidden("buyprice", false);

@@ -53,18 +53,18 @@ namespace J3Main
             searchLimitBox.Setting(m_cfgForm);
 
             InitSpread();
-            m_FindSetupWindow.AddA("a.code1", J3Main.Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.SA_EQUAL, true);
-            m_FindSetupWindow.AddA("a.code2", J3Main.Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.SA_EQUAL, true);
-            m_FindSetupWindow.AddA("a.comp_name", J3Main.Properties.Resources.Str03200, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, true);
-            m_FindSetupWindow.AddA("a.comp_alias", J3Main.Properties.Resources.Str01636, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, true);
-            m_FindSetupWindow.AddA("a.ceo_name", J3Main.Properties.Resources.Str01156, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, false);
-            m_FindSetupWindow.AddA("a.telno", J3Main.Properties.Resources.Str00185, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, false);
-            m_FindSetupWindow.AddA("a.hpno", J3Main.Properties.Resources.Str00294, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, false);
-            m_FindSetupWindow.AddA("a.comp_sn", J3Main.Properties.Resources.Str00295, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, false);
-            m_FindSetupWindow.AddA("a.addr_m", J3Main.Properties.Resources.Str00770, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, false);
-            m_FindSetupWindow.AddA("a.addr_d", J3Main.Properties.Resources.Str00762, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, false);
-            m_FindSetupWindow.AddA("a.remarks", J3Main.Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, false);
-            m_FindSetupWindow.AddA("a.memo", J3Main.Properties.Resources.Str00034, MjWpfForms.FindSetupWindow.OperatorType.SA_LIKE, false);
+            m_FindSetupWindow.AddA("a.code1", J3Main.Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.code2", J3Main.Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.comp_name", J3Main.Properties.Resources.Str03200, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.comp_alias", J3Main.Properties.Resources.Str01636, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.ceo_name", J3Main.Properties.Resources.Str01156, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.telno", J3Main.Properties.Resources.Str00185, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.hpno", J3Main.Properties.Resources.Str00294, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.comp_sn", J3Main.Properties.Resources.Str00295, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.addr_m", J3Main.Properties.Resources.Str00770, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.addr_d", J3Main.Properties.Resources.Str00762, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.remarks", J3Main.Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.memo", J3Main.Properties.Resources.Str00034, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.LoadRecentSetting();
 
             m_FindSetupWindow.Owner = this.Owner;
@@ -78,7 +78,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Edit, MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
             dataGrid1.SetColumnTypeNumber("begin_pt", GVar.ConfigDB.OptQtyDecNum, readOnly: true);
             dataGrid1.SetColumnTypeNumber("cur_pt", GVar.ConfigDB.OptQtyDecNum, readOnly: true);
         }

@@ -174,30 +174,30 @@ namespace J3Main
                 switch (_type)
                 {
                     case ImportErrorType.DUPLICATION:
-                        log = string.Format(Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
+                        log = string.Format(Properties.Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.DATA:
                         // DATA is the only type that can be logged without a combo box, and it
                         // then uses the generic message.
                         if (_cmb != null)
                         {
-                            log = string.Format(Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
+                            log = string.Format(Properties.Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
                         }
                         else
                         {
-                            log = string.Format(Resources.Str05160);
+                            log = string.Format(Properties.Resources.Str05160);
                         }
                         if (errMessage != null)
                             log += string.Format("\n{0}", errMessage);
                         break;
                     case ImportErrorType.TYPE_CASTING:
-                        log = string.Format(Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
+                        log = string.Format(Properties.Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.DB_UPDATE:
-                        log = Resources.Str04427; // DB Update (Update) 오류
+                        log = Properties.Resources.Str04427; // DB Update (Update) 오류
                         break;
                     case ImportErrorType.DB_INSERT:
-                        log = Resources.Str04397; // DB Update (Insert) 오류
+                        log = Properties.Resources.Str04397; // DB Update (Insert) 오류
                         break;
                 }
                 ListViewLog logEntry = new ListViewLog();
@@ -267,7 +267,7 @@ namespace J3Main
                 }
                 SaveFileDialog sfd = new SaveFileDialog();
                 sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                sfd.Title = Resources.Str04402; // '{0}'에 대한 로그 저장
+                sfd.Title = Properties.Resources.Str04402; // '{0}'에 대한 로그 저장
                 sfd.DefaultExt = ".txt";
                 sfd.Filter = "Text (*.txt)|*.txt;";
                 if (sfd.ShowDialog() != true)
@@ -314,7 +314,7 @@ namespace J3Main
                 }
                 // A confirmation is needed before anything is removed, and the prompt differs for
                 // clearing all and clearing the selection.
-                if (MsgBox.ShowYesNo(_isSelectAll == true ? Resources.Str04404 : Resources.Str04405) != MessageBoxResult.Yes) // 로그 내용을 모두 지우시겠습니까?
+                if (MsgBox.ShowYesNo(_isSelectAll == true ? Properties.Resources.Str04404 : Properties.Resources.Str04405) != MessageBoxResult.Yes) // 로그 내용을 모두 지우시겠습니까?
                 {
                     return; // 로그 내용을 선택하여 지우시겠습니까?
                 }
@@ -402,12 +402,12 @@ namespace J3Main
         {
             if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
             {
-                MsgBox.ShowInformation(Resources.Str04392); // 파일 경로가 유효하지 않습니다.
+                MsgBox.ShowInformation(Properties.Resources.Str04392); // 파일 경로가 유효하지 않습니다.
                 return false;
             }
             if (cmbSheet == null || cmbSheet.SelectedItem == null)
             {
-                MsgBox.ShowInformation(Resources.Str04403); // 시트를 선택하세요.
+                MsgBox.ShowInformation(Properties.Resources.Str04403); // 시트를 선택하세요.
                 return false;
             }
             return true;
@@ -435,17 +435,17 @@ namespace J3Main
                 // end. An equal start and end imports a single row.
                 if (m_fromIndex < 1 || m_fromIndex > dataGridExcel.VisibleRowCount)
                 {
-                    MsgBox.ShowInformation(Resources.Str04406); // 불러오기 실패했습니다.\n 시작 행의 인덱스를 데이터 갯수 이내의 인덱스 값으로 지정해 주시기 바랍니다.
+                    MsgBox.ShowInformation(Properties.Resources.Str04406); // 불러오기 실패했습니다.\n 시작 행의 인덱스를 데이터 갯수 이내의 인덱스 값으로 지정해 주시기 바랍니다.
                     return false;
                 }
                 if (m_toIndex < 1 || m_toIndex > dataGridExcel.VisibleRowCount)
                 {
-                    MsgBox.ShowInformation(Resources.Str04409); // 불러오기 실패했습니다.\n 종료 행의 인덱스를 데이터 갯수 이내의 인덱스 값으로 지정해 주시기 바랍니다.
+                    MsgBox.ShowInformation(Properties.Resources.Str04409); // 불러오기 실패했습니다.\n 종료 행의 인덱스를 데이터 갯수 이내의 인덱스 값으로 지정해 주시기 바랍니다.
                     return false;
                 }
                 if (m_fromIndex > m_toIndex)
                 {
-                    MsgBox.ShowInformation(Resources.Str04410); // 불러오기 실패했습니다.\n 종료 행의 인덱스에서 시작 행의 인덱스를 뺀 값이 양수가 되도록 지정해 주시기 바랍니다.
+                    MsgBox.ShowInformation(Properties.Resources.Str04410); // 불러오기 실패했습니다.\n 종료 행의 인덱스에서 시작 행의 인덱스를 뺀 값이 양수가 되도록 지정해 주시기 바랍니다.
                     return false;
                 }
             }
@@ -464,21 +464,21 @@ namespace J3Main
                 case (int)CompareComboBoxItemIndex.COMPANY:
                     if (cmbCompName.SelectedIndex == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str05161);
+                        MsgBox.ShowInformation(Properties.Resources.Str05161);
                         return false;
                     }
                     break;
                 case (int)CompareComboBoxItemIndex.ALIAS:
                     if (cmbCompAlias.SelectedIndex == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str05162);
+                        MsgBox.ShowInformation(Properties.Resources.Str05162);
                         return false;
                     }
                     break;
                 case (int)CompareComboBoxItemIndex.NUMBER:
                     if (cmbCompSn.SelectedIndex == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str05163);
+                        MsgBox.ShowInformation(Properties.Resources.Str05163);
                         return false;
                     }
                     break;
@@ -486,7 +486,7 @@ namespace J3Main
             // Once a code column is mapped, the code must be the compare key.
             if (cmbCode1.SelectedIndex > 0 && cmbCompare.SelectedIndex != (int)CompareComboBoxItemIndex.CODE_1)
             {
-                MsgBox.ShowInformation(Resources.Str04520 + "\n" + Resources.Str04518); // 고객코드가 선택된 경우는 해당 행에 고객코드가 입력되어 있어야 합니다.
+                MsgBox.ShowInformation(Properties.Resources.Str04520 + "\n" + Properties.Resources.Str04518); // 고객코드가 선택된 경우는 해당 행에 고객코드가 입력되어 있어야 합니다.
                 return false;
             }
             return true;
@@ -501,7 +501,7 @@ namespace J3Main
             // A customer name column is always required.
             if (cmbCompName.SelectedIndex == 0)
             {
-                MsgBox.ShowInformation(Resources.Str05164);
+                MsgBox.ShowInformation(Properties.Resources.Str05164);
                 return false;
             }
             return true;
@@ -601,8 +601,8 @@ namespace J3Main
                     // looking at later rows.
                     if (cmbReference == cmbCompName && !compare.TrimEnd().Equals(string.Empty))
                     {
-                        if (System.Windows.MessageBoxResult.No == System.Windows.MessageBox.Show(Resources.Str05165 + "\n\n" + Resources.Str05166,
-                                                                                                    Resources.Str05167,
+                        if (System.Windows.MessageBoxResult.No == System.Windows.MessageBox.Show(Properties.Resources.Str05165 + "\n\n" + Properties.Resources.Str05166,
+                                                                                                    Properties.Resources.Str05167,
                                                                                                     System.Windows.MessageBoxButton.YesNo,
                                                                                                     System.Windows.MessageBoxImage.Question,
                                                                                                     System.Windows.MessageBoxResult.Yes))
@@ -618,8 +618,8 @@ namespace J3Main
                     }
                     if (cmbReference == cmbCompAlias && !compare.TrimEnd().Equals(string.Empty))
                     {
-                        if (System.Windows.MessageBoxResult.No == System.Windows.MessageBox.Show(Resources.Str05168 + "\n\n" + Resources.Str05166,
-                                                                                                    Resources.Str05167,
+                        if (System.Windows.MessageBoxResult.No == System.Windows.MessageBox.Show(Properties.Resources.Str05168 + "\n\n" + Properties.Resources.Str05166,
+                                                                                                    Properties.Resources.Str05167,
                                                                                                     System.Windows.MessageBoxButton.YesNo,
                                                                                                     System.Windows.MessageBoxImage.Question,
                                                                                                     System.Windows.MessageBoxResult.Yes))
@@ -858,15 +858,15 @@ namespace J3Main
                     if (intValue < 0 || intValue > 2)
                         valid = false;
                 }
-                else if (strValue.Equals(Resources.Str00624))
+                else if (strValue.Equals(Properties.Resources.Str00624))
                 {
                     intValue = 0;
                 }
-                else if (strValue.Equals(Resources.Str00635))
+                else if (strValue.Equals(Properties.Resources.Str00635))
                 {
                     intValue = 1;
                 }
-                else if (strValue.Equals(Resources.Str01765))
+                else if (strValue.Equals(Properties.Resources.Str01765))
                 {
                     intValue = 2;
                 }
@@ -912,15 +912,15 @@ namespace J3Main
                     if (intValue < 0 || intValue > 2)
                         valid = false;
                 }
-                else if (strValue.Equals(Resources.Str00240))
+                else if (strValue.Equals(Properties.Resources.Str00240))
                 {
                     intValue = 0;
                 }
-                else if (strValue.Equals(Resources.Str04055))
+                else if (strValue.Equals(Properties.Resources.Str04055))
                 {
                     intValue = 1;
                 }
-                else if (strValue.Equals(Resources.Str04052))
+                else if (strValue.Equals(Properties.Resources.Str04052))
                 {
                     intValue = 2;
                 }
@@ -963,11 +963,11 @@ namespace J3Main
                     if (intValue < 0 || intValue > 1)
                         valid = false;
                 }
-                else if (strValue.Equals(Resources.Str03024))
+                else if (strValue.Equals(Properties.Resources.Str03024))
                 {
                     intValue = 0;
                 }
-                else if (strValue.Equals(Resources.Str01959))
+                else if (strValue.Equals(Properties.Resources.Str01959))
                 {
                     intValue = 1;
                 }
@@ -1007,15 +1007,15 @@ namespace J3Main
                     if (intValue < 0 || intValue > 2)
                         valid = false;
                 }
-                else if (strValue.Equals(Resources.Str00133))
+                else if (strValue.Equals(Properties.Resources.Str00133))
                 {
                     intValue = 0;
                 }
-                else if (strValue.Equals(Resources.Str01749))
+                else if (strValue.Equals(Properties.Resources.Str01749))
                 {
                     intValue = 1;
                 }
-                else if (strValue.Equals(Resources.Str01747))
+                else if (strValue.Equals(Properties.Resources.Str01747))
                 {
                     intValue = 2;
                 }
@@ -1055,11 +1055,11 @@ namespace J3Main
                     if (intValue < 0 || intValue > 1)
                         valid = false;
                 }
-                else if (strValue.Equals(Resources.Str05169))
+                else if (strValue.Equals(Properties.Resources.Str05169))
                 {
                     intValue = 0;
                 }
-                else if (strValue.Equals(Resources.Str03053))
+                else if (strValue.Equals(Properties.Resources.Str03053))
                 {
                     intValue = 1;
                 }

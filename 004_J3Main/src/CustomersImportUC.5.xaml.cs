@@ -71,19 +71,19 @@ namespace J3Main
                     // ones exist; declining logs and returns true, so the caller sees no failure.
                     if (GVar.Db.GetRowCount("customers", "ocode = " + GVar.LoginUser.OfficeCode + " OR custshare = True") > 0)
                     {
-                        if (MsgBox.ShowYesNo(Resources.Str05171 + "\n\n" + Resources.Str05172) != MessageBoxResult.Yes)
+                        if (MsgBox.ShowYesNo(Properties.Resources.Str05171 + "\n\n" + Properties.Resources.Str05172) != MessageBoxResult.Yes)
                         {
                             Cursor = Cursors.Arrow;
-                            AddLog(Resources.Str04386);
+                            AddLog(Properties.Resources.Str04386);
                             return true;
                         }
                     }
 
-                    oProgressDialog.Show(Owner, Resources.Str05170, iTotalCount);
+                    oProgressDialog.Show(Owner, Properties.Resources.Str05170, iTotalCount);
                 }
                 else
                 {
-                    oProgressDialog.Show(Owner, Resources.Str05173, iTotalCount);
+                    oProgressDialog.Show(Owner, Properties.Resources.Str05173, iTotalCount);
                 }
 
                 foreach (DataRow row in m_dtImport.Rows)
@@ -216,7 +216,7 @@ namespace J3Main
                                     // the whole check pass, and Yes keeps going with code "0".
                                     if (dateCode2 == string.Empty)
                                     {
-                                        if (MsgBox.ShowYesNo(Resources.Str02242 + ": " + chargeName2 + "\n" + Resources.Str06694 + "\n\n" + Resources.Str05175, Resources.Str05174) == MessageBoxResult.No)
+                                        if (MsgBox.ShowYesNo(Properties.Resources.Str02242 + ": " + chargeName2 + "\n" + Properties.Resources.Str06694 + "\n\n" + Properties.Resources.Str05175, Properties.Resources.Str05174) == MessageBoxResult.No)
                                         {
                                             oProgressDialog.Close();
                                             return false;
@@ -493,7 +493,7 @@ namespace J3Main
 
                 oProgressDialog.Close();
                 if (!bCheckOnly)
-                    MsgBox.ShowInformation(string.Format(Resources.Str04524, iSuccessCount), GMod.GetApplicationProductName());
+                    MsgBox.ShowInformation(string.Format(Properties.Resources.Str04524, iSuccessCount), GMod.GetApplicationProductName());
 
                 // In write mode isSuccess is never cleared, so reaching this line returns true.
                 return isSuccess;
@@ -574,7 +574,7 @@ namespace J3Main
 
                 if (szCompSn.Length > 0 && !GMod.IsValidateNumber(szCompSn))
                 {
-                    AddLog(ImportErrorType.DATA, _logIndex, null, string.Format("[{0}] ", _row["comp_sn"]) + Resources.Str14043);
+                    AddLog(ImportErrorType.DATA, _logIndex, null, string.Format("[{0}] ", _row["comp_sn"]) + Properties.Resources.Str14043);
                     TableBase.ChangedAssign(_row, "comp_sn", "");
                     _isSuccess = false;
                 }
@@ -924,12 +924,12 @@ namespace J3Main
         }
 
         private void btnSms_Click(object sender, RoutedEventArgs e) {
-            MsgBox.ShowInformation(Resources.Str14109 + "\n\n" + Resources.Str05146 + "\n" + Resources.Str05156 + "\n\n" + Resources.Str14110, GMod.GetApplicationProductName());
+            MsgBox.ShowInformation(Properties.Resources.Str14109 + "\n\n" + Properties.Resources.Str05146 + "\n" + Properties.Resources.Str05156 + "\n\n" + Properties.Resources.Str14110, GMod.GetApplicationProductName());
         }
 
         private void btnPtIndex_Click(object sender, RoutedEventArgs e) {
-            MsgBox.ShowInformation(Resources.Str10273 + "\n\n" + Resources.Str10274 + "\n" + Resources.Str10275 + "\n" +
-                                   Resources.Str10276 + "\n\n" + Resources.Str10277, GMod.GetApplicationProductName());
+            MsgBox.ShowInformation(Properties.Resources.Str10273 + "\n\n" + Properties.Resources.Str10274 + "\n" + Properties.Resources.Str10275 + "\n" +
+                                   Properties.Resources.Str10276 + "\n\n" + Properties.Resources.Str10277, GMod.GetApplicationProductName());
         }
         private void btnLebj_autopricedc_Click(object sender, RoutedEventArgs e) {
             MsgBox.ShowInformation("자동할인여부 입력방법\n\n[ 0 ] 적용안함\n[ 1 ] 적용함\n\n괄호안의 숫자에 해당하는 코드 또는 한글로 자동할인여부를 정확하게 입력해주십시오.", GMod.GetApplicationProductName());

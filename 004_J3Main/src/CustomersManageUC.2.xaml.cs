@@ -20,16 +20,16 @@ namespace J3Main
 		{
 			// Grid style must be applied before the column formats below, which act on the styled
 			// grid's columns.
-			dataGrid1.SetMjStyle(m_cfgGrids[1], this, MjWpfControls.MjDataGrid.MjDataGridStyle.RowEdit);
+			dataGrid1.SetMjStyle(m_cfgGrids[1], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 			cmb_sale_price_no.ItemsSource = MultpriceTable.GetComboBoxMultiPriceList(BizMode.SALE);
 			cmb_buy_price_no.ItemsSource = MultpriceTable.GetComboBoxMultiPriceList(BizMode.BUY);
 
 			// The sbyte keys 0..2 are the stored business type codes, so the list order must match
 			// the values saved per customer.
 			List<KeyValuePair<sbyte, string>> bizList = new List<KeyValuePair<sbyte, string>>();
-			bizList.Add(new KeyValuePair<sbyte, string>(0, Resources.Str00624));
-			bizList.Add(new KeyValuePair<sbyte, string>(1, Resources.Str00635));
-			bizList.Add(new KeyValuePair<sbyte, string>(2, Resources.Str01765));
+			bizList.Add(new KeyValuePair<sbyte, string>(0, Properties.Resources.Str00624));
+			bizList.Add(new KeyValuePair<sbyte, string>(1, Properties.Resources.Str00635));
+			bizList.Add(new KeyValuePair<sbyte, string>(2, Properties.Resources.Str01765));
 			cmb_biztype.ItemsSource = bizList;
 
 			// All amount columns share the configured decimal count so balances and limits line up
@@ -43,9 +43,9 @@ namespace J3Main
 
 			// 정렬구분
 			var source = new List<KeyValuePair<int, string>>();
-			source.Add(new KeyValuePair<int, string>(0, Resources.Str00909));
-			source.Add(new KeyValuePair<int, string>(1, Resources.Str03448));
-			source.Add(new KeyValuePair<int, string>(2, Resources.Str00901));
+			source.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00909));
+			source.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str03448));
+			source.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str00901));
 			cmbOrderBY.ItemsSource = source;
 			// The saved value is parsed with int.Parse, so a stored value that is not a whole
 			// number throws here; a missing value falls back to 1, selecting the second entry. An
@@ -61,7 +61,7 @@ namespace J3Main
 				if (header != string.Empty)
 					((GridColumn)dataGrid1.Columns["user_define" + i]).Header = header;
 				else
-					((GridColumn)dataGrid1.Columns["user_define" + i]).Header = i + Resources.Str05177;
+					((GridColumn)dataGrid1.Columns["user_define" + i]).Header = i + Properties.Resources.Str05177;
 			}
 
 			// 스마트 서버 추가 기능일때는 보이지 않도록
@@ -130,9 +130,9 @@ namespace J3Main
 			var print_recvbl_source = new List<KeyValuePair<sbyte, string>>();
 			// Keys 0..2 are the stored codes for how credit receivables are printed; their order
 			// must stay in step with the stored values.
-			print_recvbl_source.Add(new KeyValuePair<sbyte, string>(0, Resources.Str00133));
-			print_recvbl_source.Add(new KeyValuePair<sbyte, string>(1, Resources.Str01749));
-			print_recvbl_source.Add(new KeyValuePair<sbyte, string>(2, Resources.Str01747));
+			print_recvbl_source.Add(new KeyValuePair<sbyte, string>(0, Properties.Resources.Str00133));
+			print_recvbl_source.Add(new KeyValuePair<sbyte, string>(1, Properties.Resources.Str01749));
+			print_recvbl_source.Add(new KeyValuePair<sbyte, string>(2, Properties.Resources.Str01747));
 			cmbPrint_recvbl.ItemsSource = print_recvbl_source;
 
 			// #18460 추가항목
@@ -228,7 +228,7 @@ namespace J3Main
 				for (int i = 9; i <= 16; ++i)
 				{
 					string header = GVar.ConfigDB.GetValue("거래처추가항목명칭_" + i, "");
-					((GridColumn)dataGrid1.Columns["user_define" + i]).Header = (header != string.Empty) ? header : i + Resources.Str05177;
+					((GridColumn)dataGrid1.Columns["user_define" + i]).Header = (header != string.Empty) ? header : i + Properties.Resources.Str05177;
 				}
 				for (int i = 1; i <= 8; ++i)
 				{

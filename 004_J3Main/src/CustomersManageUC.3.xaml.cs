@@ -37,7 +37,7 @@ namespace J3Main
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MsgBox.ShowInformation(Resources.MSG_COPY_SELECT, GMod.GetApplicationProductName());
+                MsgBox.ShowInformation(Properties.Resources.MSG_COPY_SELECT, GMod.GetApplicationProductName());
                 return;
             }
            
@@ -47,7 +47,7 @@ namespace J3Main
             cpy.Owner = this.Owner;
             if (cpy.ShowDialog() == true)
             {
-                if (MsgBox.ShowYesNo(Resources.MSG_COPY_YN, Resources.Str00014) == MessageBoxResult.No) return;
+                if (MsgBox.ShowYesNo(Properties.Resources.MSG_COPY_YN, Properties.Resources.Str00014) == MessageBoxResult.No) return;
                 iOCode = cpy.m_iOcode;
                 iSCode = cpy.m_iScode;
               
@@ -153,7 +153,7 @@ namespace J3Main
                 
                     if (DataImport(true) == false)
                     {
-                        if (MsgBox.ShowYesNo(Resources.Str05112) != MessageBoxResult.Yes)
+                        if (MsgBox.ShowYesNo(Properties.Resources.Str05112) != MessageBoxResult.Yes)
                         {
                             this.Cursor = Cursors.Arrow;
                             return;
@@ -454,12 +454,12 @@ namespace J3Main
                 
             if (m_dtTable == null)
             {
-                MessageBox.Show("검색된 거래처자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("검색된 거래처자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show("선택된 거래처자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("선택된 거래처자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
             iCnt = 0;
@@ -474,7 +474,7 @@ namespace J3Main
             }
             if (iCnt == 0)
             {
-                MessageBox.Show("선택한 거래처 중 동기화 가능 거래처가 없습니다.", Resources.Str01055);
+                MessageBox.Show("선택한 거래처 중 동기화 가능 거래처가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
             return true;
@@ -813,7 +813,7 @@ namespace J3Main
             m_dtTable_Err = GetErrEmptyTable();
 
             ProgressDialog pd = new ProgressDialog();
-            pd.Show(Owner, Resources.Str03710, dataGrid1.SelectedItems.Count);
+            pd.Show(Owner, Properties.Resources.Str03710, dataGrid1.SelectedItems.Count);
 
             // The connection is tested after the progress dialog is shown and the columns are
             // added. If the FTP check fails, the method returns with the dialog still open and the

@@ -192,7 +192,7 @@ namespace J3Main
                 // such row in the selection cancels the whole edit.
                 if (GVar.Db.DbUser == "mj" && (int) rowview.Row["code"] <= 74)
                 {
-                    MsgBox.ShowInformation(Resources.Str04534,GMod.GetApplicationProductName());
+                    MsgBox.ShowInformation(Properties.Resources.Str04534,GMod.GetApplicationProductName());
                     return;
                 }
                 Edit_Count += 1;
@@ -234,7 +234,7 @@ namespace J3Main
             // one Increase per row.
             double d = Double.Parse(dataGrid1.SelectedItems.Count.ToString());
 
-            dlgProgress.Show(Owner, Resources.Str05155, d);
+            dlgProgress.Show(Owner, Properties.Resources.Str05155, d);
 
             foreach (DataRowView rowview in dataGrid1.SelectedItems)
             {
@@ -269,7 +269,7 @@ namespace J3Main
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05176);
+                MessageBox.Show(Properties.Resources.Str05176);
                 return;
             }
 
@@ -295,7 +295,7 @@ namespace J3Main
             // everyone else.
             if (GVar.Db.DbUser == "mj")
             {
-                MsgBox.ShowInformation(Resources.Str05182, GMod.GetApplicationProductName());
+                MsgBox.ShowInformation(Properties.Resources.Str05182, GMod.GetApplicationProductName());
 
             }
             else

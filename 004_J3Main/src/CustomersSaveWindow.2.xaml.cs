@@ -17,24 +17,11 @@ namespace J3Main
     /// </summary>
     public partial class CustomersSaveWindow : Window
     {
-        DbObject.CustomersTable m_dbObject = null;
-        DataTable m_dtTable = null;              // CustomersTable의 스키마 정보와 값들이 들어가 있음
-        DbObject.CustomerContactTable m_dbObject2 = null;
-        DataTable m_dtTable2 = null;
-        DbObject.CustomerShopTable m_dbObject_Shop = null;
-        DataTable m_dtTable_Shop = null;
 
-        MjLib.IConfigManager m_cfgForm = null;       // 창 위치 저장, 입력 데이터 기억
-        MjLib.IConfigManager m_cfgGrid = null;       // 그리드 셋팅 저장
-        MjLib.IConfigManager m_cfgForm2 = null;      // 설정창에서 관리
 
-        SaveMode m_saveMode;
 
-        public bool m_isCalledFindWindow;
 
         #region 인터넷 입금 처리 시스템
-        DbObject.CustomerLinkTable m_dbObject_WebLink = null;
-        bool m_bWebLink = false;
         #endregion
 
         #region 지정저장소 관련 필드
@@ -42,50 +29,34 @@ namespace J3Main
         #endregion
 
         #region 인터넷 반품 수량 처리 시스템
-        DbObject.CustomerLimitTable m_dbObject_WebLimit = null;
         #endregion
 
-        bool isSuccess = false;                 // 정상 처리(올린 파일을 삭제하는 경우를 파악하기 위해)
-        bool m_isEditContact = false;           // 연락처 수정창으로 띄워져있는지 여부 체크
 
-        public AddTelNo addTelNo;
 
         string[] m_DownFileName = new string[3];
 
         #region 재조이용 LGU API Object
-        bool m_bImageFtp = false;       // MMS Image Ftp전송
-        bool m_bJejoOptionYn = false;   //재조 옵션일 경우
         #endregion
 
-        bool isCreated = false;                 // 창이 처음 생성되었는지? (미리 셋팅하지 않으면 셋팅할 수 없는 컨트롤 있을 때 사용)
 
         #region 의료기기 -- Renlevik
-        J3Main.BaseClasses.ModRenlevik m_modmdeq;
         #endregion
 
         #region - 상점관리 연동
         /// <summary>
         /// 상점 코드 저장
         /// </summary>
-        public string Code { get; set; }
         #endregion
 
         #region 매출거래처 생성창에서 대리점 정보 설정
-        public int Ocode { get; set; }
-        public AddEmail1 addEmail1;
-        public AddEmail2 addEmail2;
         #endregion
 
         private int mGetOcode = 1;
-        public BizMode BizType { get; set; }
 
         #region 행사가격설정
 
-        J3Main.DbObject.EventPriceTable m_dbObject_Event = null;
 
-        DataTable m_dtTable_EventCust = null;                //tblEvent의 스키마 정보와 값들이 들어가 있음
 
-        J3Main.DbObject.Event_X_CustomerTable m_dbObject_Event_Cust = null;
 
         #endregion
 
@@ -96,12 +67,10 @@ namespace J3Main
         /// <summary>
         /// 재조 도면 개별화를 위한 문서관리코드 필요한 경우 재조(LGU) -> 재조(온오프라인 동시제공)으로 이동해서 등록해야 합니다.
         /// </summary>
-        bool m_bDocIdReYn = false;
 
         /// <summary>
         /// RIGHT_STORE_HOUSE_NAME이 아니라, LEFT_STORE_HOUSE_NAME을 출력해야 하는 거래처
         /// </summary>
-        private bool m_bUseStoreHousePlace = false;
 
         #region 화면
 

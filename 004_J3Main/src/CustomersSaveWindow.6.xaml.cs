@@ -92,7 +92,7 @@ namespace J3Main
 
 		private bool IsValid()
 		{
-            if (m_saveMode == SaveMode.ADDNEW && !txtCode1.IsReadOnly && ControlsUtil.IsEmptyControl(txtCode1, Resources.Str00270, true))
+            if (m_saveMode == SaveMode.ADDNEW && !txtCode1.IsReadOnly && ControlsUtil.IsEmptyControl(txtCode1, Properties.Resources.Str00270, true))
                 return false;
             if (!IsValidCharge()) return false;
 			if (!IsValidPasswd()) return false;
@@ -102,7 +102,7 @@ namespace J3Main
             // of an existing partner may no longer be changed from this window.
             if (m_saveMode == SaveMode.EDIT && DbObject.Options.LastBeginMonth != "000000") {
                 if (m_fOldBaln_buy != GMod.ConvertToDouble(txtBeginArrear.Text) || m_fOldBaln_sale != GMod.ConvertToDouble(txtBeginRecvbl.Text) || m_fOldBaln_pt != GMod.ConvertToDouble(txtBeginPt.Text)) {
-                    MessageBox.Show(Resources.Str06724 + "\n\n" + Resources.Str05227);
+                    MessageBox.Show(Properties.Resources.Str06724 + "\n\n" + Properties.Resources.Str05227);
                     return false;
                 }
             }
@@ -182,7 +182,7 @@ namespace J3Main
                 {
                     if(m_dtTable.Rows[0]["login_id"].ToString() == "")
                     {
-                        MessageBox.Show(Resources.Str05224, Resources.Str01055);
+                        MessageBox.Show(Properties.Resources.Str05224, Properties.Resources.Str01055);
                         return false;
                     }
                     return true;
@@ -209,13 +209,13 @@ namespace J3Main
                 // first empty one.
                 if (this.fbBuyAcntCode.Code.Equals(string.Empty))
                 {
-                    MessageBox.Show(Resources.Str05228);
+                    MessageBox.Show(Properties.Resources.Str05228);
                     this.fbBuyAcntCode.Focus();
                     return false;
                 }
                 if (this.fbSaleAcntCode.Code.Equals(string.Empty))
                 {
-                    MessageBox.Show(Resources.Str05222);
+                    MessageBox.Show(Properties.Resources.Str05222);
                     this.fbSaleAcntCode.Focus();
                     return false;
                 }
@@ -281,7 +281,7 @@ namespace J3Main
 			// none.
 			if (fbCharge.Code.Equals("0") && !fbCharge2.Code.Equals("0"))
 			{
-				MsgBox.ShowInformation(Resources.Str05219, GMod.GetApplicationProductName());
+				MsgBox.ShowInformation(Properties.Resources.Str05219, GMod.GetApplicationProductName());
 				return false;
 			}
 			return true;
@@ -300,19 +300,19 @@ namespace J3Main
 			
 			if (string.IsNullOrEmpty(txtLoginPasswd.Password))
 			{
-				MessageBox.Show(Resources.Str05223);
+				MessageBox.Show(Properties.Resources.Str05223);
 				txtLoginPasswd.Focus();
 				return false;
 			}
 			if (string.IsNullOrEmpty(txtLoginPasswdConfirm.Password))
 			{
-				MessageBox.Show(Resources.Str05226);
+				MessageBox.Show(Properties.Resources.Str05226);
 				txtLoginPasswdConfirm.Focus();
 				return false;
 			}
 			if (!txtLoginPasswd.Password.Equals(txtLoginPasswdConfirm.Password))
 			{
-				MessageBox.Show(Resources.Str05229);
+				MessageBox.Show(Properties.Resources.Str05229);
 				txtLoginPasswdConfirm.Focus();
 				return false;
 			}
@@ -338,19 +338,19 @@ namespace J3Main
 
             if (string.IsNullOrEmpty(txtQuickOrderLoginPasswd.Password))
             {
-                MessageBox.Show("발주퀵 " + Resources.Str05223);
+                MessageBox.Show("발주퀵 " + Properties.Resources.Str05223);
                 txtQuickOrderLoginPasswd.Focus();
                 return false;
             }
             if (string.IsNullOrEmpty(txtQuickOrderLoginPasswdConfirm.Password))
             {
-                MessageBox.Show("발주퀵 " + Resources.Str05226);
+                MessageBox.Show("발주퀵 " + Properties.Resources.Str05226);
                 txtQuickOrderLoginPasswdConfirm.Focus();
                 return false;
             }
             if (!txtQuickOrderLoginPasswd.Password.Equals(txtQuickOrderLoginPasswdConfirm.Password))
             {
-                MessageBox.Show("발주퀵 " + Resources.Str05229);
+                MessageBox.Show("발주퀵 " + Properties.Resources.Str05229);
                 txtQuickOrderLoginPasswdConfirm.Focus();
                 return false;
             }
@@ -424,7 +424,7 @@ namespace J3Main
 			string seq = GetRowKey(dataGrid1.View.FocusedRowHandle);
 			if (seq == null)
 			{
-				MessageBox.Show(Resources.MSG_EDIT_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
 				return;
 			}
 
@@ -455,12 +455,12 @@ namespace J3Main
 			string seq = GetRowKey(dataGrid1.View.FocusedRowHandle);
 			if (seq == null)
 			{
-				MessageBox.Show(Resources.MSG_DEL_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
 				return;
 			}
 
 
-			if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str05225, false) == MessageBoxResult.No)
+			if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str05225, false) == MessageBoxResult.No)
 				return;
 
             // For an unsaved partner there is no database row yet, so only the local row is
@@ -468,7 +468,7 @@ namespace J3Main
             if (Code != "-1" && !m_dbObject2.DeleteRow(Code, seq, true))
 				return;
 
-			FloatMsg.Show(Resources.MSG_DEL_SUCC, this.Owner, false, 1000);
+			FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this.Owner, false, 1000);
 
 			GVar.Db.DataRowDelete(m_dtTable2, seq);
 
@@ -580,15 +580,15 @@ namespace J3Main
 			// 새로운 ROW 가져오기
 			m_dbObject.GetNewRow(m_dtTable);
 			m_dtTable.Rows[0]["biztype"] = (int)this.BizType;
-			m_dtTable.Rows[0]["charge_name"] = Resources.Str03961;
-			m_dtTable.Rows[0]["charge_name2"] = Resources.Str03961;
+			m_dtTable.Rows[0]["charge_name"] = Properties.Resources.Str03961;
+			m_dtTable.Rows[0]["charge_name2"] = Properties.Resources.Str03961;
 			m_dtTable.Rows[0]["ocode"] = tOcode;
             // The default account codes must match accounts that exist, because IsValid rejects
             // empty codes when accounting is licensed.
             m_dtTable.Rows[0]["acnt_code_buy"] = "25100";
-            m_dtTable.Rows[0]["account_name_buy"] = Resources.Str05220;
+            m_dtTable.Rows[0]["account_name_buy"] = Properties.Resources.Str05220;
             m_dtTable.Rows[0]["acnt_code_sale"] = "10800";
-            m_dtTable.Rows[0]["account_name_sale"] = Resources.Str05221;
+            m_dtTable.Rows[0]["account_name_sale"] = Properties.Resources.Str05221;
 
             m_dtTable.Rows[0]["acnt_code_dc_buy"] = "14700";
             m_dtTable.Rows[0]["account_name_dc_buy"] = "매입환출및에누리";
@@ -707,7 +707,7 @@ namespace J3Main
                 int lAddCount = GVar.License.SmartOrderLicenseNum > 0 ? 0 : 1;
                 if (GVar.License.SmartOrderLicenseNum + lAddCount <= lFoundRows)
                 {
-					MsgBox.ShowExclamation((Window)this, Resources.Str05230, "");
+					MsgBox.ShowExclamation((Window)this, Properties.Resources.Str05230, "");
                     chkUseSmartPhone.IsChecked = false;
                     return;
                 }

@@ -119,10 +119,10 @@ namespace J3Main
                 mjGridMenuStyle = MjWpfControls.MjDataGrid.MjGridMenuStyle.OfficeStyle2
             };
 
-            gridPrint.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Active, styleBuilder, true);
-            gridPrint2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Active, styleBuilder, true);
-            gridPrint3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Active, styleBuilder, true);
-            gridPrint4.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Active, styleBuilder, true);
+            gridPrint.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder, true);
+            gridPrint2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder, true);
+            gridPrint3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder, true);
+            gridPrint4.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder, true);
 
             for (int idx = 0; idx < gridPrint.Columns.Count; idx++)
             {

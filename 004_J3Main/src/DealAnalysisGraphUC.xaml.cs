@@ -296,8 +296,8 @@ namespace J3Main
             ControlsUtil.SetDocumentPanelBackground(backPanel, m_bizMode);
             dataGrid_Chart.SetMjStyle(m_cfgGrid,
                         this,
-                        MjDataGrid.MjDataGridStyle.BASIC,
-                        MjDataGrid.CustomSummaryType.NONE,
+                        MjDataGrid.MjDataGridStyle.VIEW,
+                        MjDataGrid.CustomSummaryType.None,
                         true);
 
             return true;

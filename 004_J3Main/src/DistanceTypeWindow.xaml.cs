@@ -196,9 +196,9 @@ namespace J3Main
 
             
             #region 조회설정
-            this.m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUALINTEGER, true);
-            this.m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00681, FindSetupWindow.OperatorType.CONTAINS, true);
-            this.m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.CONTAINS, false);
+            this.m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00681, FindSetupWindow.OperatorType.LIKE, true);
+            this.m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
             this.m_FindSetupWindow.LoadRecentSetting();
             #endregion
 

@@ -856,7 +856,7 @@ namespace J3Main
             dataGrid1.SetColumnHidden("bowl_qty", !(GVar.IsBowlUse));
             dataGrid1.SetColumnHidden("pce_qty", !(GVar.IsBoxUse));
 			
-			dataGrid1.SetMjStyle(m_cfgGrid ,this, MjDataGrid.MjDataGridStyle.Merge | MjDataGrid.MjDataGridStyle.Tree, MjDataGrid.CustomSummaryType.ALL, true, null, false, true);
+			dataGrid1.SetMjStyle(m_cfgGrid ,this, MjDataGrid.MjDataGridStyle.VIEW | MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
 
             dataGrid1.SetColumnHidden("const_name", !GVar.ConfigDB.AddonProjectManage | m_bizMode == BizMode.BUY);
 

@@ -68,7 +68,7 @@ namespace J3Main {
         // 스프레드 초기화 설정
         private void InitSpread() {
             // Grid 스타일 설정
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.HEADER_ADDROW_CHANGE_GRID_COLOR | MjDataGrid.MjDataGridStyle.SUMMARY);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW | MjDataGrid.MjDataGridStyle.VIEW);
 
 
             // Multi-select is off by default, so the grid switches to one-row selection unless the
@@ -224,7 +224,7 @@ namespace J3Main {
             }
 
             // 찾기 설정창 설정
-            this.m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL_STR, true);
+            this.m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
             this.m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00753, FindSetupWindow.OperatorType.LIKE, true);
             this.m_FindSetupWindow.AddA("a.empl_no", Properties.Resources.Str00757, FindSetupWindow.OperatorType.LIKE, false);
             this.m_FindSetupWindow.AddA("a.telno", Properties.Resources.Str00185, FindSetupWindow.OperatorType.LIKE, true);

@@ -346,7 +346,7 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DISABLED_TOTAL);
+            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private bool InitComboBox()

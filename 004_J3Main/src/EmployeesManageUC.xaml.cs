@@ -209,7 +209,7 @@ namespace J3Main
 			string key = GetRowKey(this.dataGrid1.View.FocusedRowHandle);
 			if (key == null)
 			{
-				MessageBox.Show(Resources.MSG_EDIT_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
 				return;
 			}
 
@@ -255,13 +255,13 @@ namespace J3Main
 			// Printing needs a non-zero "(GV)PrintYn" value.
 			if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, showNoAuthMsg: false, notZero: true))
 			{
-				MsgBox.ShowInformation(Resources.Str11068);
+				MsgBox.ShowInformation(Properties.Resources.Str11068);
 				return;
 			}
 
 			MjDataGridPrintContent dgpContent = new MjDataGridPrintContent();
 			dgpContent.Header.Title = this.Title;
-			dgpContent.Header.LeftText = Resources.Str00404 + " " + GVar.LoginUser.OfficeName;
+			dgpContent.Header.LeftText = Properties.Resources.Str00404 + " " + GVar.LoginUser.OfficeName;
 			dgpContent.IsLandscape = true;
 
 			this.dataGrid1.PrintDialog(dgpContent, false, null, true, false, false, false, false);
@@ -419,7 +419,7 @@ namespace J3Main
 		private void btnSettingCopy_Click(object sender, RoutedEventArgs e)
 		{			
 			//모든 창닫기 처리를 할 것인지 확인
-			if (MsgBox.ShowYesNo("사용자 설정 복사 처리 전에 현재 열려진 모든 창을 닫아야 합니다.\n\n" + Resources.Str06547) == MessageBoxResult.No)
+			if (MsgBox.ShowYesNo("사용자 설정 복사 처리 전에 현재 열려진 모든 창을 닫아야 합니다.\n\n" + Properties.Resources.Str06547) == MessageBoxResult.No)
 			{				
 				return;
 			}
@@ -455,14 +455,14 @@ namespace J3Main
 			}
 
 			//검색설정 초기화
-			m_FindSetupWindow.AddN("a.code", Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true); // 코드
-			m_FindSetupWindow.AddA("a.name", Resources.Str00753, FindSetupWindow.OperatorType.LIKE, true); // 이름
-			m_FindSetupWindow.AddA("a.empl_no", Resources.Str00757, FindSetupWindow.OperatorType.LIKE); // 사원번호
-			m_FindSetupWindow.AddA("a.telno", Resources.Str00185, FindSetupWindow.OperatorType.LIKE, true); // 전화번호
-			m_FindSetupWindow.AddA("a.hpno", Resources.Str00294, FindSetupWindow.OperatorType.LIKE, true); // 핸드폰번호
-			m_FindSetupWindow.AddA("a.addr_m", Resources.Str00770, FindSetupWindow.OperatorType.LIKE); // 주소1
-			m_FindSetupWindow.AddA("a.addr_d", Resources.Str00762, FindSetupWindow.OperatorType.LIKE); // 상세주소
-			m_FindSetupWindow.AddA("a.remarks", Resources.Str00126, FindSetupWindow.OperatorType.LIKE); // 비고
+			m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true); // 코드
+			m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00753, FindSetupWindow.OperatorType.LIKE, true); // 이름
+			m_FindSetupWindow.AddA("a.empl_no", Properties.Resources.Str00757, FindSetupWindow.OperatorType.LIKE); // 사원번호
+			m_FindSetupWindow.AddA("a.telno", Properties.Resources.Str00185, FindSetupWindow.OperatorType.LIKE, true); // 전화번호
+			m_FindSetupWindow.AddA("a.hpno", Properties.Resources.Str00294, FindSetupWindow.OperatorType.LIKE, true); // 핸드폰번호
+			m_FindSetupWindow.AddA("a.addr_m", Properties.Resources.Str00770, FindSetupWindow.OperatorType.LIKE); // 주소1
+			m_FindSetupWindow.AddA("a.addr_d", Properties.Resources.Str00762, FindSetupWindow.OperatorType.LIKE); // 상세주소
+			m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE); // 비고
 
 			m_FindSetupWindow.LoadRecentSetting();
 			m_FindSetupWindow.Owner = this.Owner;
@@ -591,7 +591,7 @@ namespace J3Main
 			//자료 없음 표시
 			if (m_dtTable.Rows.Count == 0 && txtFind.Text != string.Empty)
 			{
-				FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 			}
 
 			//첫 자료 선택			
@@ -688,7 +688,7 @@ namespace J3Main
 			string key = GetRowKey(_rowHandle);
 			if (key == null)
 			{
-				MessageBox.Show(Resources.MSG_DEL_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
 				return false;
 			}
 
@@ -701,33 +701,33 @@ namespace J3Main
 			//해당 계정의 삭제를 방지함
 			if (GVar.LoginUser.UserCode.ToString().Equals(key) == true)
 			{
-				MessageBox.Show(Resources.Str04527, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04527, GMod.GetApplicationProductName());
 				return false;
 			}
 
 			//슈퍼유저 계정 삭제 방지함
 			if (key.Equals("1"))
 			{
-				MessageBox.Show(Resources.Str04526, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04526, GMod.GetApplicationProductName());
 				return false;
 			}
 
 			//최고관리자만 최고관리자 계정 삭제 가능
 			if (GVar.LoginUser.UserCode != 1 && GVar.LoginUser.IsAdmin == true && auth_group.Equals("1"))
 			{
-				MessageBox.Show(Resources.Str04499, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04499, GMod.GetApplicationProductName());
 				return false;
 			}
 
 			//관리자는 관리자 계정 삭제 불가함
 			if (GVar.LoginUser.UserCode != 1 && GVar.LoginUser.IsOfficeAdmin == true && auth_group.Equals("2"))
 			{
-				MessageBox.Show(Resources.Str04533, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04533, GMod.GetApplicationProductName());
 				return false;
 			}
 
 			//삭제 처리할 것인지 확인
-			if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str04497) == MessageBoxResult.No)
+			if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str04497) == MessageBoxResult.No)
 			{
 				//삭제를 선택 안함
 				return false;
@@ -736,7 +736,7 @@ namespace J3Main
 			double selCount = Double.Parse(this.dataGrid1.SelectedItems.Count.ToString());
 
 			ProgressDialog prgDlg = new ProgressDialog();
-			prgDlg.Show(this.Owner, Resources.Str04500, dataGrid1.SelectedItems.Count);
+			prgDlg.Show(this.Owner, Properties.Resources.Str04500, dataGrid1.SelectedItems.Count);
 
 			//삭제 처리
 			if (m_dbObject.DeleteRow(key) == false)
@@ -750,7 +750,7 @@ namespace J3Main
 			System.Threading.Thread.Sleep(1000);
 			prgDlg.Close();
 
-			FloatMsg.Show(Resources.MSG_DEL_SUCC, this.Owner);
+			FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this.Owner);
 
 			//자료테이블에서 자료 삭제
 			GVar.Db.DataRowDelete(m_dtTable, key);

@@ -301,11 +301,11 @@ namespace J3Main
             m_FindSetupWindow.AddN("a.equip_code2", "설비코드", FindSetupWindow.OperatorType.Equals);
             m_FindSetupWindow.AddA("a.equip_name", "설비명");
             m_FindSetupWindow.AddA("a.equip_cate_code", "설비분류");
-            m_FindSetupWindow.AddA("a.rout_name", "공정명", FindSetupWindow.OperatorType.Contains, false);
+            m_FindSetupWindow.AddA("a.rout_name", "공정명", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.AddA("a.equip_gbn", "설비구분");
             m_FindSetupWindow.AddA("a.equip_type", "설비타입");
-            m_FindSetupWindow.AddA("a.equip_no", "제조번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("a.equip_man", "설비관리자", FindSetupWindow.OperatorType.Contains, false);
+            m_FindSetupWindow.AddA("a.equip_no", "제조번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.equip_man", "설비관리자", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
 

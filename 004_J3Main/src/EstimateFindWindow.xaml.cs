@@ -432,7 +432,7 @@ namespace J3Main
         //견적서 마스터 그리드 설정
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.WITHOUT_FILTER);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -452,7 +452,7 @@ namespace J3Main
         //견적서 디테일 그리드 설정
         private void InitSpread2()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.WITHOUT_FILTER);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             if (!GVar.ConfigDB.AddonBoxPrice)
             {
@@ -497,7 +497,7 @@ namespace J3Main
         #region InitSpread2회용
         private void InitSpread3()
         {
-            dataGrid_Excel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.WITHOUT_FILTER);
+            dataGrid_Excel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
 
             cmbColDataCreator_Excel.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -37,12 +37,12 @@ namespace J3Main
             int nSetYn = DbObject.ProductTable.GetSetYn(rowhandle, GVar.Db);
             if (nSetYn == 1)
             {
-                MessageBox.Show(Resources.Str07036, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str07036, Properties.Resources.Str01055);
                 return;
             }
             else if (nSetYn == 2)
             {
-                MessageBox.Show(Resources.Str07037, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str07037, Properties.Resources.Str01055);
                 return;
             }
 
@@ -172,13 +172,13 @@ namespace J3Main
 
             if (m_isReadOnlyAuth == true)
             {
-                MsgBox.ShowInformation(Resources.Str04063, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04063, "");
                 return false;
             }
 
             if (this.m_isClosedData)
             {
-                MsgBox.ShowInformation(Resources.MSG_DATA_CLOSED, "");
+                MsgBox.ShowInformation(Properties.Resources.MSG_DATA_CLOSED, "");
                 return false;
             }
 
@@ -191,14 +191,14 @@ namespace J3Main
             // message but is still returned, so callers must check for values of 0 or below.
             if (m_dtTableDet.Rows.Count <= 1 || _rowhandle < 0)
             {
-                MsgBox.ShowInformation(Resources.Str04327, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04327, "");
                 return -1;
             }
 
             int nPCode = (int)(this.dataGrid1.GetRow(_rowhandle) as DataRowView).Row["pcode"];
             if (nPCode == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04327, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04327, "");
             }
 
             return nPCode;
@@ -286,7 +286,7 @@ namespace J3Main
                 // shows the index and loading stops.
                 if (this.m_dtTableMst.Rows.Count == 0)
                 {
-                    MessageBox.Show(string.Format(Resources.Str04066, MasterIndex));
+                    MessageBox.Show(string.Format(Properties.Resources.Str04066, MasterIndex));
                     return false;
                 }
 
@@ -490,10 +490,10 @@ namespace J3Main
                     txtCeoName.Text = m_dtRowCust["ceo_name"].ToString();
 
                     txtBusinessNo.Visibility = Visibility.Visible;
-                    txtBusinessNo.Content = string.Format(Resources.Str09282, m_dtRowCust["comp_sn"].ToString());
+                    txtBusinessNo.Content = string.Format(Properties.Resources.Str09282, m_dtRowCust["comp_sn"].ToString());
 
                     txtCustAddr.Visibility = Visibility.Visible;
-                    txtCustAddr.Content = string.Format(Resources.Str10186, m_dtRowCust["addr_m"].ToString() + " " + m_dtRowCust["addr_d"].ToString());
+                    txtCustAddr.Content = string.Format(Properties.Resources.Str10186, m_dtRowCust["addr_m"].ToString() + " " + m_dtRowCust["addr_d"].ToString());
                 }
 
                 if (MasterIndex > 0) fbProject.SetTextCode(m_dtRowMst["gcode"], m_dtRowMst["const_name"]);
@@ -567,7 +567,7 @@ namespace J3Main
 
 
                 if (m_dtRowMst["deal_state_name"] != System.DBNull.Value && m_dtRowMst["deal_state_name"].ToString().Length > 0)
-                    lblDealStateName.Content = string.Format("{0} {1}", Resources.Str00545, m_dtRowMst["deal_state_name"]);
+                    lblDealStateName.Content = string.Format("{0} {1}", Properties.Resources.Str00545, m_dtRowMst["deal_state_name"]);
                 else
                     lblDealStateName.Content = string.Empty;
 

@@ -61,7 +61,7 @@ namespace J3Main
 			//고객이메일 불러오기 추가하기
 			if (fbCustomer.Text == string.Empty)
 			{
-				MsgBox.ShowExclamation(Resources.Str04110);
+				MsgBox.ShowExclamation(Properties.Resources.Str04110);
 				return;
 			}
 
@@ -245,13 +245,13 @@ namespace J3Main
 					this.m_isPrintDeliverydate = bool.Parse(m_cfgForm.GetValue("견적서인쇄_납품예정일인쇄", true.ToString()));
 					if (m_cfgForm.GetValue("견적서인쇄_제목설정", "견적서")== "견적서")
 					{
-						m_PrintTitle = Resources.Str04051;
+						m_PrintTitle = Properties.Resources.Str04051;
 					}
 					else
 					{
 						m_PrintTitle = m_cfgForm.GetValue("견적서인쇄_제목텍스트", string.Empty);
 					}
-					m_sEstimateMungu = m_cfgForm.GetValue("견적서인쇄_견적문구", Resources.Str04053);
+					m_sEstimateMungu = m_cfgForm.GetValue("견적서인쇄_견적문구", Properties.Resources.Str04053);
 				}
 				report.CreateDocument();
 				sc.CommandBarStyle = CommandBarStyle.Toolbar;
@@ -260,7 +260,7 @@ namespace J3Main
 				{
 					Content = sc,
 					WindowState = WindowState.Maximized,
-					Title = Resources.Str00248
+					Title = Properties.Resources.Str00248
 				};
 				// The preview is modal, so the PDF is exported only after the preview window is
 				// closed. Closing the preview does not cancel the export or the mail.
@@ -339,13 +339,13 @@ namespace J3Main
 					this.m_isPrintDeliverydate = bool.Parse(m_cfgForm.GetValue("견적서인쇄_납품예정일인쇄", true.ToString()));
 					if (m_cfgForm.GetValue("견적서인쇄_제목설정", "견적서") == "견적서")
 					{
-						m_PrintTitle = Resources.Str04051;
+						m_PrintTitle = Properties.Resources.Str04051;
 					}
 					else
 					{
 						m_PrintTitle = m_cfgForm.GetValue("견적서인쇄_제목텍스트", string.Empty);
 					}
-					m_sEstimateMungu = m_cfgForm.GetValue("견적서인쇄_견적문구", Resources.Str04053);
+					m_sEstimateMungu = m_cfgForm.GetValue("견적서인쇄_견적문구", Properties.Resources.Str04053);
 				}
 				report.CreateDocument();
 				sc.CommandBarStyle = CommandBarStyle.Toolbar;
@@ -354,7 +354,7 @@ namespace J3Main
 				{
 					Content = sc,
 					WindowState = WindowState.Maximized,
-					Title = Resources.Str00248
+					Title = Properties.Resources.Str00248
 				};
 				show_win.ShowDialog();
 
@@ -446,7 +446,7 @@ namespace J3Main
 			}
 			if (m_dtRowOffice == null)
 			{
-				MsgBox.ShowError(Resources.Str04092);
+				MsgBox.ShowError(Properties.Resources.Str04092);
 				return false;
 			}
 

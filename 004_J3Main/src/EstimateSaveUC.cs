@@ -381,7 +381,7 @@ namespace J3Main
 
                             if (GVar.ConfigDB.OptUseSpecialPrice && ccode > 0)
                             {
-                                message = Resources.Str04072;
+                                message = Properties.Resources.Str04072;
                                 // Setting a special price is open to everyone when the restriction
                                 // setting is "0"; otherwise only the admin login may do it. The
                                 // user id is compared in lower case, so its letter case does not
@@ -400,7 +400,7 @@ namespace J3Main
                                         // always resets the price type to 0.
                                         if (price != 0)
                                         {
-                                            if (MsgBox.ShowYesNo(message, Resources.Str02113, true) == MessageBoxResult.Yes)
+                                            if (MsgBox.ShowYesNo(message, Properties.Resources.Str02113, true) == MessageBoxResult.Yes)
                                             {
                                                 SpecialpriceTable.SaveSpecialPrice(this.GVar.Db, price, dtRow_pcode, ccode, BizMode.SALE, estidate);
 
@@ -429,7 +429,7 @@ namespace J3Main
                                     }
                                     else
                                     {
-                                        if (MsgBox.ShowYesNo(message, Resources.Str02113, true) == MessageBoxResult.Yes)
+                                        if (MsgBox.ShowYesNo(message, Properties.Resources.Str02113, true) == MessageBoxResult.Yes)
                                         {
                                             SpecialpriceTable.SaveSpecialPrice(this.GVar.Db, price, dtRow_pcode, ccode, BizMode.SALE, estidate);
 

@@ -105,7 +105,7 @@ namespace J3Main
             // free text, which may be empty.
             if (m_cfgForm.GetValue("견적서인쇄_제목설정", "견적서") == "견적서")
             {
-                m_PrintTitle = Resources.Str04051; // 견적서
+                m_PrintTitle = Properties.Resources.Str04051; // 견적서
             }
             else
             {
@@ -208,7 +208,7 @@ namespace J3Main
             m_PrintSealKInd = int.Parse(m_cfgForm.GetValue("견적서인쇄_도장종류", "0"));
             m_PrintSealSize = double.Parse(m_cfgForm.GetValue("견적서인쇄_도장사이즈", "1.8"));
 
-            m_sEstimateMungu = m_cfgForm.GetValue("견적서인쇄_견적문구", Resources.Str04053); // 아래와 같이 견적서를 제출하오니 검토 바랍니다.
+            m_sEstimateMungu = m_cfgForm.GetValue("견적서인쇄_견적문구", Properties.Resources.Str04053); // 아래와 같이 견적서를 제출하오니 검토 바랍니다.
             m_isPrintPageSumView = bool.Parse(m_cfgForm.GetValue("견적서인쇄_페이지마다합계인쇄", false.ToString()));
 
             m_IsPrintBankbook = bool.Parse(m_cfgForm.GetValue("견적서인쇄_계좌번호인쇄", false.ToString()));
@@ -479,7 +479,7 @@ namespace J3Main
             {
                 if (m_dtTableDet.Rows.Count <= 1)
                 {
-                    FloatMsg.Show(Resources.MSG_DEL_SUCC, this, msec: 1000);
+                    FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, msec: 1000);
                     DoNewSlip();
                 }
             }
@@ -491,7 +491,7 @@ namespace J3Main
 
             if (DeleteDetail(deleteAll: false) > 0)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this, msec: 1000);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, msec: 1000);
 
                 // A saved master is marked updated after a line is removed; a new, unsaved master
                 // has nothing to update.
@@ -544,7 +544,7 @@ namespace J3Main
                         {
                             if ((double)row["tot_amt"] == 0)
                             {
-                                MsgBox.ShowInformation(string.Format(Resources.Str05320, "내역"));
+                                MsgBox.ShowInformation(string.Format(Properties.Resources.Str05320, "내역"));
                                 return;
                             }
                         }
@@ -565,7 +565,7 @@ namespace J3Main
                     {
                         if ((double)row["qty"] == 0)
                         {
-                            MsgBox.ShowInformation(string.Format(Resources.Str13038, "내역"));
+                            MsgBox.ShowInformation(string.Format(Properties.Resources.Str13038, "내역"));
                             return;
                         }
                     }
@@ -602,7 +602,7 @@ namespace J3Main
             // Stops before building the report when the print server lists no print queues.
             if (printServer.GetPrintQueues().Count() == 0)
             {
-                MessageBox.Show(Resources.Str04062, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str04062, Properties.Resources.Str01055);
                 return;
             }
 
@@ -610,14 +610,14 @@ namespace J3Main
 
             if (fbCustomer.Text == string.Empty)
             {
-                MsgBox.ShowExclamation(Resources.Str04056);
+                MsgBox.ShowExclamation(Properties.Resources.Str04056);
                 return;
             }
 
             // An empty detail table means there is nothing to print.
             if (m_dtTableDet.Rows.Count < 1)
             {
-                MsgBox.ShowError(Resources.Str04054);
+                MsgBox.ShowError(Properties.Resources.Str04054);
                 return;
             }
 
@@ -672,7 +672,7 @@ namespace J3Main
             // between and may have changed it.
             if (m_cfgForm.GetValue("견적서인쇄_제목설정", "견적서") == "견적서")
             {
-                m_PrintTitle = Resources.Str04051; // 견적서
+                m_PrintTitle = Properties.Resources.Str04051; // 견적서
             }
 
             XtraReport report = null;

@@ -79,7 +79,7 @@ namespace J3Main {
                 SetPriceNoCombo();
                 btnEventPriceImport.Visibility = System.Windows.Visibility.Visible;
                 dck_CustCate.Visibility = System.Windows.Visibility.Visible;
-                FillComboBoxUtil.Fill(cmbCustCateCode, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Resources.Str01661, m_cfgForm.GetValue("거래처관리_분류변경", "-1"));
+                FillComboBoxUtil.Fill(cmbCustCateCode, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661, m_cfgForm.GetValue("거래처관리_분류변경", "-1"));
             }
 
             if (GVar.ConfigDB.AddonBramezaYn) {
@@ -104,14 +104,14 @@ namespace J3Main {
                 this.cmbOfficeCategory.IsEnabled = true;
             }
 
-            m_FindSetupWindow_Event.AddA("a.name", Resources.Str01849, FindSetupWindow.OperatorType.allowAll, true);
+            m_FindSetupWindow_Event.AddA("a.name", Properties.Resources.Str01849, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_Event.LoadRecentSetting();
             m_FindSetupWindow_Event.Owner = this.Owner;
             cmbState.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbState", "0"));
 
-            m_FindSetupWindow_Cust.AddA("a.code1", Resources.Str00634, FindSetupWindow.OperatorType.integer, true);
-            m_FindSetupWindow_Cust.AddA("a.comp_name", Resources.Str00516, FindSetupWindow.OperatorType.allowAll, true);
-            m_FindSetupWindow_Cust.AddA("a.comp_alias", Resources.Str00170, FindSetupWindow.OperatorType.allowAll, true);
+            m_FindSetupWindow_Cust.AddA("a.code1", Properties.Resources.Str00634, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow_Cust.AddA("a.comp_name", Properties.Resources.Str00516, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Cust.AddA("a.comp_alias", Properties.Resources.Str00170, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_Cust.LoadRecentSetting();
             m_FindSetupWindow_Cust.Owner = this.Owner;
 
@@ -131,30 +131,30 @@ namespace J3Main {
                 m_cfgForm.GetValue("cmbProduct", ProductCategoryTable.GetCateGoryMinValue()));
 
             List<KeyValuePair<int, string>> Source = new List<KeyValuePair<int, string>>();
-            Source.Add(new KeyValuePair<int, string>(0, Resources.Str00909));   // 품번순
-            Source.Add(new KeyValuePair<int, string>(1, Resources.Str00908));   // 품명순
-            Source.Add(new KeyValuePair<int, string>(2, Resources.Str00901));   // 상품코드순
+            Source.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00909));   // 품번순
+            Source.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00908));   // 품명순
+            Source.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str00901));   // 상품코드순
             // Keys 2 are shared by the last three entries; sorting uses SelectedIndex, so the key
             // values have no effect.
-            Source.Add(new KeyValuePair<int, string>(2, Resources.Str09131));   // 자주 기입한 순
-            Source.Add(new KeyValuePair<int, string>(2, Resources.Str13039));   // 규격순
+            Source.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str09131));   // 자주 기입한 순
+            Source.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str13039));   // 규격순
             cmbOrderBy_Prod.ItemsSource = Source;
             cmbOrderBy_Prod.SelectedIndex = int.Parse(m_cfgForm.GetValue("정렬기준_상품", "0"));
 
-            m_FindSetupWindow_Prod.AddA("p.code1", Resources.Str00270, FindSetupWindow.OperatorType.integer, true);        // 코드번호
-            m_FindSetupWindow_Prod.AddA("p.code2", Resources.Str00085, FindSetupWindow.OperatorType.allowAll, true);       // 상품번호
-            m_FindSetupWindow_Prod.AddA("p.name", Resources.Str00086, FindSetupWindow.OperatorType.allowAll, true);        // 품명
-            m_FindSetupWindow_Prod.AddA("p.norm", Resources.Str00083, FindSetupWindow.OperatorType.allowAll, true);        // 규격
-            m_FindSetupWindow_Prod.AddA("p.remarks", Resources.Str00126, FindSetupWindow.OperatorType.allowAll, true);     // 비고
-            m_FindSetupWindow_Prod.AddA("p.unit", Resources.Str00070, FindSetupWindow.OperatorType.allowAll, true);        // 단위
-            m_FindSetupWindow_Prod.AddA("p.pce_bcode1", Resources.Str00082, FindSetupWindow.OperatorType.allowAll, true);   // 상품바코드
+            m_FindSetupWindow_Prod.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);        // 코드번호
+            m_FindSetupWindow_Prod.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);       // 상품번호
+            m_FindSetupWindow_Prod.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);        // 품명
+            m_FindSetupWindow_Prod.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);        // 규격
+            m_FindSetupWindow_Prod.AddA("p.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);     // 비고
+            m_FindSetupWindow_Prod.AddA("p.unit", Properties.Resources.Str00070, FindSetupWindow.OperatorType.LIKE, true);        // 단위
+            m_FindSetupWindow_Prod.AddA("p.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.LIKE, true);   // 상품바코드
             m_FindSetupWindow_Prod.LoadRecentSetting();
             m_FindSetupWindow_Prod.Owner = this.Owner;
 
             //거래처
-            FillComboBoxUtil.Fill(this.cmbGroup1, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Resources.Str01661, m_cfgForm.GetValue("cmbGroup1", "-1"));
-            FillComboBoxUtil.Fill(this.cmbGroup2, CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Resources.Str01663, m_cfgForm.GetValue("cmbGroup2", "-1"));
-            FillComboBoxUtil.Fill(this.cmbGroup3, CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Resources.Str01664, m_cfgForm.GetValue("cmbGroup3", "-1"));
+            FillComboBoxUtil.Fill(this.cmbGroup1, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661, m_cfgForm.GetValue("cmbGroup1", "-1"));
+            FillComboBoxUtil.Fill(this.cmbGroup2, CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Properties.Resources.Str01663, m_cfgForm.GetValue("cmbGroup2", "-1"));
+            FillComboBoxUtil.Fill(this.cmbGroup3, CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Properties.Resources.Str01664, m_cfgForm.GetValue("cmbGroup3", "-1"));
 
             cmbCustHideData.SelectedIndex = int.Parse(m_cfgForm.GetValue("거래처_숨김자료조건변경", "0"));
         }
@@ -191,7 +191,7 @@ namespace J3Main {
         //**********************************************************************
 
         private void InitSpread_Event() {
-            dataGrid_event.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CheckAuto);
+            dataGrid_event.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CHECKLIST);
 
             cmbColDataCreator_event.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater_event.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -210,7 +210,7 @@ namespace J3Main {
         //**********************************************************************
 
         private void InitSpread_Cust() {
-            dataGrid_cust.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CheckAuto);
+            dataGrid_cust.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CHECKLIST);
         }
 
         //**********************************************************************
@@ -220,7 +220,7 @@ namespace J3Main {
         private void InitSpread_Prod() {
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
-            dataGrid_prod.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Normal);
+            dataGrid_prod.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid_prod.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
             dataGrid_prod.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptAmtDecNum);
@@ -236,7 +236,7 @@ namespace J3Main {
                 if (fieldName != string.Empty) {
                     dataGrid_prod.Columns["user_define" + i.ToString()].Header = fieldName;
                 } else {
-                    dataGrid_prod.Columns["user_define" + i.ToString()].Header = Resources.Str01794 + i.ToString();
+                    dataGrid_prod.Columns["user_define" + i.ToString()].Header = Properties.Resources.Str01794 + i.ToString();
                 }
             }
 
@@ -361,7 +361,7 @@ namespace J3Main {
             this.dataGrid_event.ItemsSource = m_dtTable_Event;
 
             if (m_dtTable_Event.Rows.Count == 0) {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
         }
 
@@ -624,7 +624,7 @@ namespace J3Main {
         private void btnEdit_Click(object sender, RoutedEventArgs e) {
             string id = GetRowKey(dataGrid_event.View.FocusedRowHandle);
             if (id == null) {
-                MessageBox.Show(Resources.MSG_EDIT_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
                 return;
             }
 
@@ -676,11 +676,11 @@ namespace J3Main {
 
             string id = GetRowKey(_rowHandle);
             if (id == null) {
-                MessageBox.Show(Resources.MSG_DEL_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
                 return false;
             }
 
-            if (MjLib.MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str03865, false) == MessageBoxResult.No) {
+            if (MjLib.MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str03865, false) == MessageBoxResult.No) {
                 return false;
             }
 
@@ -694,7 +694,7 @@ namespace J3Main {
                 return false;
             }
 
-            FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+            FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
 
             GVar.Db.DataRowDelete(m_dtTable_Event, id);
             dataGrid_event.View.Focus();
@@ -830,9 +830,9 @@ namespace J3Main {
         private void DataRegistAll(bool _isAdd) {
             string strMessage = string.Empty;
             if (_isAdd == true) {
-                strMessage = Resources.Str05207;    //등록 처리중 입니다. 잠시만 기다려 주십시요.
+                strMessage = Properties.Resources.Str05207;    //등록 처리중 입니다. 잠시만 기다려 주십시요.
             } else {
-                strMessage = Resources.Str05206;   //등록 취소 처리중 입니다. 잠시만 기다려 주십시요.
+                strMessage = Properties.Resources.Str05206;   //등록 취소 처리중 입니다. 잠시만 기다려 주십시요.
             }
 
             //초기상태
@@ -867,7 +867,7 @@ namespace J3Main {
                             GVar.LoginUser.UserCode.ToString() + " )";
 
             if (GVar.Db.ExecuteNonQuery(strSql) <= 0) {
-                MsgBox.ShowInformation(Resources.Str05824, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05824, "");
                 return false;
             }
 
@@ -891,7 +891,7 @@ namespace J3Main {
                             GVar.LoginUser.UserCode.ToString() + " )";
 
             if (GVar.Db.ExecuteNonQuery(strSql) <= 0) {
-                MsgBox.ShowInformation(Resources.Str05824, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05824, "");
                 return false;
             }
 
@@ -911,7 +911,7 @@ namespace J3Main {
 
         private bool DataDelete_Row_Cust(DataRow _nRow) {
             if (GVar.Db.ExecuteDeleteN("event_x_customer", "ccode", _nRow["code"].ToString(), "nidx", m_iNidx) <= 0) {
-                MsgBox.ShowInformation(Resources.Str05825, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05825, "");
                 return false;
             }
 
@@ -929,7 +929,7 @@ namespace J3Main {
             }
 
             if (GVar.Db.ExecuteDeleteN("event_x_customer", "ccode", strSql, "nidx", m_iNidx) <= 0) {
-                MsgBox.ShowInformation(Resources.Str05825, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05825, "");
                 return false;
             }
 
@@ -953,13 +953,13 @@ namespace J3Main {
 
             if (isAdd == true) {
                 if (dt.Rows.Count >= 1) {
-                    MsgBox.ShowInformation(Resources.Str05826, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05826, "");
                     return null;
                 }
                 return "";
             } else {
                 if (dt.Rows.Count <= 0) {
-                    MsgBox.ShowInformation(Resources.Str05827, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05827, "");
                     return null;
                 }
                 return dt.Rows[0]["ccode"].ToString();
@@ -1024,7 +1024,7 @@ namespace J3Main {
             }
 
             ProgressDialog progressDialog = new ProgressDialog();
-            progressDialog.Show(Owner, Resources.Str05232, this.dataGrid_cust.SelectedItems.Count);
+            progressDialog.Show(Owner, Properties.Resources.Str05232, this.dataGrid_cust.SelectedItems.Count);
 
             foreach (DataRowView nRowView in this.dataGrid_cust.SelectedItems) {
                 progressDialog.Increase();
@@ -1054,7 +1054,7 @@ namespace J3Main {
             }
 
             if (GVar.Db.ExecuteDeleteN("event_x_customer", "ccode", strSql, "nidx", m_iNidx) <= 0) {
-                MsgBox.ShowInformation(Resources.Str05312, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05312, "");
                 return false;
             }
 
@@ -1080,7 +1080,7 @@ namespace J3Main {
                             GVar.LoginUser.UserCode.ToString() + " )";
 
             if (GVar.Db.ExecuteNonQuery(strSql) <= 0) {
-                MsgBox.ShowInformation(Resources.Str05824, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05824, "");
                 return false;
             }
 
@@ -1101,13 +1101,13 @@ namespace J3Main {
 
             if (isAdd == true) {
                 if (dt.Rows.Count >= 1) {
-                    MsgBox.ShowInformation(Resources.Str05826, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05826, "");
                     return null;
                 }
                 return "";
             } else {
                 if (dt.Rows.Count <= 0) {
-                    MsgBox.ShowInformation(Resources.Str05827, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05827, "");
                     return null;
                 }
                 return dt.Rows[0]["ccode"].ToString();
@@ -1408,7 +1408,7 @@ namespace J3Main {
                 ProgressDialog progressDialog = null;
                 if (m_prodFindedTable != null && m_prodFindedTable.Rows.Count > 1) {
                     progressDialog = new ProgressDialog();
-                    progressDialog.Show(this.Owner, Resources.Str04074, m_prodFindedTable.Rows.Count);
+                    progressDialog.Show(this.Owner, Properties.Resources.Str04074, m_prodFindedTable.Rows.Count);
                 }
 
                 int findedIndex = 0;
@@ -1421,7 +1421,7 @@ namespace J3Main {
                         if (m_dbObject_Prod.LastInvalidErrMessage != string.Empty) {
                             MessageBox.Show(m_dbObject_Prod.LastInvalidErrMessage);
                         } else {
-                            MessageBox.Show(Resources.Str03985);
+                            MessageBox.Show(Properties.Resources.Str03985);
                         }
                         newFormRow[e.Column.FieldName] = e.OldValue;
                         break;
@@ -1495,7 +1495,7 @@ namespace J3Main {
                 if (m_dbObject_Prod.LastInvalidErrMessage != string.Empty) {
                     MessageBox.Show(m_dbObject_Prod.LastInvalidErrMessage);
                 } else {
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -1553,7 +1553,7 @@ namespace J3Main {
         private void btnDel_Prod_Click(object sender, RoutedEventArgs e) {
             this.Cursor = System.Windows.Input.Cursors.Wait;
             if (DeleteDetail(false) > 0) {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
             }
 
             dataGrid_prod.View.Focus();
@@ -1584,7 +1584,7 @@ namespace J3Main {
             //마지막 줄은 삭제 할 수 없게
             int lastItemext = dataGrid_prod.GetRowHandleByListIndex(m_dtTable_Prod.Rows.Count - 1);
             if (dataGrid_prod.SelectedItems.Count == 1 && dataGrid_prod.GetSelectedRowHandles()[0] == lastItemext) {
-                MsgBox.ShowInformation(Resources.MSG_DEL_LAST_ROW, "");
+                MsgBox.ShowInformation(Properties.Resources.MSG_DEL_LAST_ROW, "");
                 if (isSelectedItems) {
                     dataGrid_prod.UnselectAll();
                 }
@@ -1595,11 +1595,11 @@ namespace J3Main {
             string title, message;
 
             if (!_isAllDelete) {
-                title = Resources.Str02600;    //행삭제
-                message = string.Format(Resources.Str04025, Resources.MSG_DEL_YN, dataGrid_prod.SelectedItems.Count);  // "선택한 {0}개의 상품를 삭제하시겠습니까?";
+                title = Properties.Resources.Str02600;    //행삭제
+                message = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, dataGrid_prod.SelectedItems.Count);  // "선택한 {0}개의 상품를 삭제하시겠습니까?";
             } else {
-                title = Resources.Str00003;    //전체삭제
-                message = string.Format("{0}", Resources.MSG_DEL_ALL_YN);  //모든 상품를 삭제하시겠습니까?
+                title = Properties.Resources.Str00003;    //전체삭제
+                message = string.Format("{0}", Properties.Resources.MSG_DEL_ALL_YN);  //모든 상품를 삭제하시겠습니까?
             }
 
             if (MsgBox.ShowYesNo(message, title, false) == MessageBoxResult.No) {
@@ -1622,7 +1622,7 @@ namespace J3Main {
 
             if (detailKeys.Length > 1) {
                 progressDialog = new ProgressDialog();
-                progressDialog.Show(Owner, Resources.Str04026, detailKeys.Length);   // 선택한 상품를 삭제 처리중...
+                progressDialog.Show(Owner, Properties.Resources.Str04026, detailKeys.Length);   // 선택한 상품를 삭제 처리중...
             }
 
             int removedRows = 0;
@@ -1634,7 +1634,7 @@ namespace J3Main {
                     if (m_dbObject_Prod.LastInvalidErrMessage != string.Empty) {
                         MessageBox.Show(m_dbObject_Prod.LastInvalidErrMessage);
                     } else {
-                        MessageBox.Show(Resources.Str03985);
+                        MessageBox.Show(Properties.Resources.Str03985);
                     }
                     return removedRows;
                 }
@@ -1678,18 +1678,18 @@ namespace J3Main {
             // Recalculates only the selected rows after asking for confirmation. Editing a
             // promotion calls this with bItemAll, which recalculates every row without asking.
             if (!bItemAll) {
-                string title = Resources.Str05811;      //단가일괄수정
+                string title = Properties.Resources.Str05811;      //단가일괄수정
                 if (IsValidSelectedEdit(title) == false) {
                     return false;
                 }
 
-                if (MsgBox.ShowYesNo(string.Format(Resources.Str05812, title, this.dataGrid_prod.SelectedItems.Count), title, false) == MessageBoxResult.No) {
+                if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str05812, title, this.dataGrid_prod.SelectedItems.Count), title, false) == MessageBoxResult.No) {
                     return false;
                 }
 
                 ProgressDialog progressDialog = null;
                 progressDialog = new ProgressDialog();
-                progressDialog.Show(this.Owner, Resources.Str05810, this.dataGrid_prod.SelectedItems.Count);        //수정 처리중 입니다. 잠시만 기다려 주십시요.
+                progressDialog.Show(this.Owner, Properties.Resources.Str05810, this.dataGrid_prod.SelectedItems.Count);        //수정 처리중 입니다. 잠시만 기다려 주십시요.
 
                 foreach (DataRowView nRowView in this.dataGrid_prod.SelectedItems) {
                     DataRow editingRow = nRowView.Row;
@@ -1723,19 +1723,19 @@ namespace J3Main {
 
         private bool IsValidSelectedEdit(string _title) {
             if (this.m_dtTable_Prod.Rows.Count <= 1) {
-                MsgBox.ShowInformation(_title + Resources.Str04349, "");    //선택한 상품이 없습니다.
+                MsgBox.ShowInformation(_title + Properties.Resources.Str04349, "");    //선택한 상품이 없습니다.
                 return false;
             }
 
             int lastItemext = dataGrid_prod.GetRowHandleByListIndex(m_dtTable_Prod.Rows.Count - 1);
             if (this.dataGrid_prod.SelectedItems.Count == 0) {
-                MsgBox.ShowInformation(_title + Resources.Str04349, "");    //선택한 상품이 없습니다.
+                MsgBox.ShowInformation(_title + Properties.Resources.Str04349, "");    //선택한 상품이 없습니다.
                 return false;
             }
 
             if (this.dataGrid_prod.SelectedItems.Count == 1 &&
                  this.dataGrid_prod.GetSelectedRowHandles()[0] == lastItemext) {
-                MsgBox.ShowInformation(_title + Resources.Str04349, "");    //선택한 상품이 없습니다.
+                MsgBox.ShowInformation(_title + Properties.Resources.Str04349, "");    //선택한 상품이 없습니다.
                 return false;
             }
 
@@ -1811,42 +1811,42 @@ namespace J3Main {
 
         private void chkSelectAll_Click(object sender, RoutedEventArgs e) {
             if (m_dtTable_Cust == null) {
-                MsgBox.ShowInformation(Resources.Str05211, "");    //거래처가 존재하지 않습니다.
+                MsgBox.ShowInformation(Properties.Resources.Str05211, "");    //거래처가 존재하지 않습니다.
                 return;
             }
 
             if (this.m_dtTable_Cust.Rows.Count <= 0) {
-                MsgBox.ShowInformation(Resources.Str05211, "");    //거래처가 존재하지 않습니다.
+                MsgBox.ShowInformation(Properties.Resources.Str05211, "");    //거래처가 존재하지 않습니다.
                 return;
             }
 
             this.Cursor = System.Windows.Input.Cursors.Wait;
 
             if (chkSelectAll.IsChecked == true) {
-                if (MsgBox.ShowYesNo(Resources.Str05216 +
+                if (MsgBox.ShowYesNo(Properties.Resources.Str05216 +
                                       "\n\n" +
-                                       Resources.Str05213, Resources.Str00468) == MessageBoxResult.No) {
+                                       Properties.Resources.Str05213, Properties.Resources.Str00468) == MessageBoxResult.No) {
                     chkSelectAll.IsChecked = false;
                     this.Cursor = System.Windows.Input.Cursors.Arrow;
                     return;
                 }
 
                 //여기까지 왔음 모두선택한거니까 체크박스 Text 변경
-                chkSelectAll.Content = Resources.Str05215;    //모두해제
+                chkSelectAll.Content = Properties.Resources.Str05215;    //모두해제
 
                 //모두 등록처리
                 DataRegistAll(true);
             } else {
-                if (MsgBox.ShowYesNo(Resources.Str05217 +
+                if (MsgBox.ShowYesNo(Properties.Resources.Str05217 +
                                       "\n\n" +
-                                      Resources.Str05213, Resources.Str05215) == MessageBoxResult.No) {
+                                      Properties.Resources.Str05213, Properties.Resources.Str05215) == MessageBoxResult.No) {
                     chkSelectAll.IsChecked = true;
                     this.Cursor = System.Windows.Input.Cursors.Arrow;
                     return;
                 }
 
                 //여기까지 왔음 모두선택한헤제 할거니까 체크박스 Text 변경
-                chkSelectAll.Content = Resources.Str00468;    //모두선택
+                chkSelectAll.Content = Properties.Resources.Str00468;    //모두선택
 
                 //모두 취소처리
                 DataRegistAll(false);
@@ -1884,7 +1884,7 @@ namespace J3Main {
 
             //인쇄 권한 확인
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true)) {
-                MsgBox.ShowInformation(Resources.Str11068, "");
+                MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
             }
 
@@ -1943,36 +1943,36 @@ namespace J3Main {
             pcontent.Header.Title = Title;
 
             if (comp_name != "") {
-                pcontent.Header.LeftText += Resources.Str01363 + ":" + comp_name + "\n";
+                pcontent.Header.LeftText += Properties.Resources.Str01363 + ":" + comp_name + "\n";
             }
 
             if (eventName != "") {
-                pcontent.Header.LeftText += Resources.Str01849 + ":" + eventName + "\n";
+                pcontent.Header.LeftText += Properties.Resources.Str01849 + ":" + eventName + "\n";
             }
             if (strStartDate != "" && strEndDate != "") {
                 // The dates are cut to their first 10 characters, the yyyy-MM-dd part, and assume
                 // at least that many characters.
                 strStartDate = strStartDate.Substring(0, 10);
                 strEndDate = strEndDate.Substring(0, 10);
-                pcontent.Header.LeftText += Resources.Str00374 + strStartDate + " ~ " + strEndDate + "\n";
+                pcontent.Header.LeftText += Properties.Resources.Str00374 + strStartDate + " ~ " + strEndDate + "\n";
             } else if (strStartDate != "" && strEndDate == "") {
                 strStartDate = strStartDate.Substring(0, 10);
-                pcontent.Header.LeftText += Resources.Str00374 + strStartDate + " ~ " + "\n";
+                pcontent.Header.LeftText += Properties.Resources.Str00374 + strStartDate + " ~ " + "\n";
             } else if (strStartDate == "" && strEndDate != "") {
                 strEndDate = strEndDate.Substring(0, 10);
-                pcontent.Header.LeftText += Resources.Str00374 + " ~ " + strEndDate + "\n";
+                pcontent.Header.LeftText += Properties.Resources.Str00374 + " ~ " + strEndDate + "\n";
             }
 
             if (strBasePrice != "") {
-                pcontent.Header.LeftText += Resources.Str02594 + ":" + strBasePrice + "\n";
+                pcontent.Header.LeftText += Properties.Resources.Str02594 + ":" + strBasePrice + "\n";
             }
 
             if (strEType != "") {
-                pcontent.Header.LeftText += Resources.Str02595 + ":" + strEType + "\n";
+                pcontent.Header.LeftText += Properties.Resources.Str02595 + ":" + strEType + "\n";
             }
 
             if (strEPrice != "") {
-                pcontent.Header.LeftText += Resources.Str02512 + ":" + strEPrice + "\n";
+                pcontent.Header.LeftText += Properties.Resources.Str02512 + ":" + strEPrice + "\n";
             }
 
             pcontent.IsLandscape = false;
@@ -2028,11 +2028,11 @@ namespace J3Main {
             string id = GetRowKey(dataGrid_event.View.FocusedRowHandle);
             if (id == null)
             {
-                MessageBox.Show(Resources.Str09291);
+                MessageBox.Show(Properties.Resources.Str09291);
                 return;
             }
 
-            if (MsgBox.ShowYesNo(Resources.Str09292, Resources.Str03865, false) == MessageBoxResult.No)
+            if (MsgBox.ShowYesNo(Properties.Resources.Str09292, Properties.Resources.Str03865, false) == MessageBoxResult.No)
             {
                 return;
             }

@@ -151,7 +151,7 @@ namespace J3Main
 			dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
 			dataGrid1.SetColumnHidden("piece_qty", !GVar.IsBoxUse);
 
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CELL_AND_RIGHT_RIGHT_ALIGN, MjWpfControls.MjDataGrid.CustomSummaryType.ON);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CELL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
 			dataGrid1.SetColumnTypeNumber("cur_qty", GVar.ConfigDB.OptQtyDecNum);
 			dataGrid1.SetColumnTypeNumber("exp_qty", GVar.ConfigDB.OptQtyDecNum);
@@ -174,7 +174,7 @@ namespace J3Main
 		// 오른쪽 스프레드 셋팅
 		private void InitSpread_Sub()
 		{
-			dataGrid_Exp.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DEFAULT, MjWpfControls.MjDataGrid.CustomSummaryType.OFF);
+			dataGrid_Exp.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
 			dataGrid_Exp.SetColumnTypeNumber("f_qty", GVar.ConfigDB.OptQtyDecNum);
 			dataGrid_Exp.SetColumnTypeNumber("c_qty", GVar.ConfigDB.OptQtyDecNum);

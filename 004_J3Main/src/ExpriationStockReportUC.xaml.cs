@@ -49,7 +49,7 @@ namespace J3Main
             {
                 if (bool.Parse(GVar.ConfigPC.GetValue("재고조회 권한설명", true.ToString())))
                 {
-                    if (MsgBox.ShowYesNo(string.Format(Resources.Str04904, GVar.LoginUser.UserName), Resources.Str04901, false) == MessageBoxResult.Yes)
+                    if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04904, GVar.LoginUser.UserName), Properties.Resources.Str04901, false) == MessageBoxResult.Yes)
                     {
                         GVar.ConfigPC.SetValue("재고조회 권한설명", false.ToString());
                     }
@@ -238,7 +238,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn"))
             {
-                MsgBox.ShowInformation(Resources.Str11068, ""); return; //[접속] 인쇄권한이 없습니다.
+                MsgBox.ShowInformation(Properties.Resources.Str11068, ""); return; //[접속] 인쇄권한이 없습니다.
             }
 
             var option = new MjDataGridPrintContent();

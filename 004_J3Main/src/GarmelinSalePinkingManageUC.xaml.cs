@@ -103,11 +103,11 @@ namespace J3Main
 
             //-- 거래처분류
             J3Main.Modules.FillComboBoxUtil.Fill(this.cmbCustomerCategory,
-                    DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category"), Resources.Str01661);
+                    DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661);
             J3Main.Modules.FillComboBoxUtil.Fill(this.cmbCustomerCategory2,
-                    DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Resources.Str01663);
+                    DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Properties.Resources.Str01663);
             J3Main.Modules.FillComboBoxUtil.Fill(this.cmbCustomerCategory3,
-                    DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Resources.Str01664);
+                    DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Properties.Resources.Str01664);
 
             //-- 업체 주소록
             this.m_parm = new CustomersFindWindow.Params("");
@@ -172,7 +172,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Emp()
         {
-            this.dataGrid_Emp.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MASTER_UPDATE_SUMROW_TOOLBAR,
+            this.dataGrid_Emp.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW,
                 MjDataGrid.CustomSummaryType.SUM);
 
             this.dataGrid_Emp.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -184,7 +184,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Prod()
         {
-            this.dataGrid_Prod.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MASTER_UPDATE_SUMROW_TOOLBAR,
+            this.dataGrid_Prod.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW,
                 MjDataGrid.CustomSummaryType.SUM);
 
             this.dataGrid_Prod.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -196,7 +196,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Charge()
         {
-            this.dataGrid_Charge.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MASTER_UPDATE_SUMROW_TOOLBAR,
+            this.dataGrid_Charge.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW,
                 MjDataGrid.CustomSummaryType.SUM);
         }
 
@@ -281,7 +281,7 @@ namespace J3Main
             if (!GVar.Auth.GetValue("(GV)PrintYn",
                                     DbObject.AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -622,7 +622,7 @@ namespace J3Main
             // Printing is refused when no print queue is visible to the local print server.
             if (printers.GetPrintQueues().Count() == 0)
             {
-                MessageBox.Show(Resources.Str04062, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str04062, Properties.Resources.Str01055);
                 return false;
             }
 
@@ -640,7 +640,7 @@ namespace J3Main
             // A loaded table alone is not enough; at least one row must be selected to print.
             if (this.dataGrid_Emp.SelectedItems.Count == 0)
             {
-                MessageBox.Show("출력할 피킹리스트를 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("출력할 피킹리스트를 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -822,7 +822,7 @@ namespace J3Main
             var printers = new System.Printing.PrintServer();
             if (printers.GetPrintQueues().Count() == 0)
             {
-                MessageBox.Show(Resources.Str04062, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str04062, Properties.Resources.Str01055);
                 return false;
             }
 
@@ -839,7 +839,7 @@ namespace J3Main
             }
             if (this.dataGrid_Prod.SelectedItems.Count == 0)
             {
-                MessageBox.Show("출력할 피킹리스트를 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("출력할 피킹리스트를 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 

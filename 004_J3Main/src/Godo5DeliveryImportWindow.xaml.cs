@@ -425,11 +425,11 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid_Main, this, MjWpfControls.MjDataGrid.MjDataGridStyle.A, MjWpfControls.MjDataGrid.CustomSummaryType.SelectedCount);
+            dataGridExcel.SetMjStyle(m_cfgGrid_Main, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT);
 
-            dataGridOrd.SetMjStyle(m_cfgGrid_Ord, this, MjWpfControls.MjDataGrid.MjDataGridStyle.A, MjWpfControls.MjDataGrid.CustomSummaryType.SelectedCount);
+            dataGridOrd.SetMjStyle(m_cfgGrid_Ord, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT);
 
-            dataGridDelivery.SetMjStyle(m_cfgGrid_Delivery, this, MjWpfControls.MjDataGrid.MjDataGridStyle.A, MjWpfControls.MjDataGrid.CustomSummaryType.SelectedCount);
+            dataGridDelivery.SetMjStyle(m_cfgGrid_Delivery, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT);
         }
 
         private bool InitComboBox()

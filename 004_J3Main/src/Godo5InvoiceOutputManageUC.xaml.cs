@@ -134,8 +134,8 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.READ_COMMON,
-                MjWpfControls.MjDataGrid.CustomSummaryType.ALWAYS,
+                MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW,
+                MjWpfControls.MjDataGrid.CustomSummaryType.SUM,
                 true, null/*TopPanel*/, false, true);
 
             dataGrid1.SetColumnTypeNumber("detail_goodsCnt", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);

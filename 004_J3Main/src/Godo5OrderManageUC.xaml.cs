@@ -114,7 +114,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SINGLE_ROW_SELECT, MjDataGrid.CustomSummaryType.SUM_COUNT);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
             this.dataGrid1.SetColumnTypeNumber("orderGoodsCnt", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("settlePrice", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);

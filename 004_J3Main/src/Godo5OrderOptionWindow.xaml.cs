@@ -74,11 +74,11 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EditWithEnterWithNoF2, MjDataGrid.CustomSummaryType.None);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
 
             if (GVar.Db.DbUser == "tenant_one" || GVar.Db.DbUser == "tenant_two" || GVar.Db.DbUser == "tenant_three")
             {
-                dataGrid_MemberGroup.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EditWithEnterWithNoF2, MjDataGrid.CustomSummaryType.None);
+                dataGrid_MemberGroup.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
                 
             }
         }

@@ -118,7 +118,7 @@ namespace J3Main
 		}
 		private void InitSpread1()
 		{
-			this.dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.SHOP_LINKER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+			this.dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
 
 			this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 			this.cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -137,7 +137,7 @@ namespace J3Main
 		}
 		private void InitSpread2()
 		{
-			this.dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.SHOP_LINKER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+			this.dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
 
 			if (GVar.ConfigDB.AddonBoxPrice == false)
 			{
@@ -170,7 +170,7 @@ namespace J3Main
 		}
 		private void InitSpread3()
 		{
-			this.dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.SHOP_LINKER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+			this.dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
 			this.dataGrid3.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
 			this.dataGrid3.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum);
 		}
@@ -406,12 +406,12 @@ namespace J3Main
 			this.dataGrid1.ItemsSource = m_dtTable;
 			if (m_dtTable == null)
 			{
-				FloatMsg.Show(Resources.MSG_FIND_FAIL, false, 1000);
+				FloatMsg.Show(Properties.Resources.MSG_FIND_FAIL, false, 1000);
 				return;
 			}
 			if (m_dtTable.Rows.Count == 0)
 			{
-				FloatMsg.Show(Resources.MSG_FIND_FAIL, false, 1000);
+				FloatMsg.Show(Properties.Resources.MSG_FIND_FAIL, false, 1000);
 				return;
 			}
 			this.dataGrid1.View.Focus();
@@ -664,12 +664,12 @@ namespace J3Main
 			int iSelCnt = 0;
 			if (m_dtTable == null)
 			{
-				MessageBox.Show("검색된 매출자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("검색된 매출자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			if (this.dataGrid1.SelectedItems.Count == 0)
 			{
-				MessageBox.Show("[대기송장생성] 처리할 매출자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("[대기송장생성] 처리할 매출자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			iSelCnt = 0;
@@ -685,7 +685,7 @@ namespace J3Main
 			}
 			if (iSelCnt == 0)
 			{
-				MessageBox.Show("[대기송장생성] 처리할 자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("[대기송장생성] 처리할 자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			return true;
@@ -874,12 +874,12 @@ namespace J3Main
 			int iSelCnt = 0;
 			if (m_dtTable == null)
 			{
-				MessageBox.Show("검색된 매출자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("검색된 매출자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			if (this.dataGrid1.SelectedItems.Count == 0)
 			{
-				MessageBox.Show("[대기송장삭제] 처리할 매출자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("[대기송장삭제] 처리할 매출자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			iSelCnt = 0;
@@ -895,7 +895,7 @@ namespace J3Main
 			}
 			if (iSelCnt == 0)
 			{
-				MessageBox.Show("[대기송장삭제] 처리할 자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("[대기송장삭제] 처리할 자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			return true;
@@ -1078,7 +1078,7 @@ namespace J3Main
 					SetErrDataTable(_nRow, _oSaleMstTable.LastInvalidErrMessage);
 					return false;
 				}
-				SetErrDataTable(_nRow, Resources.Str03985);
+				SetErrDataTable(_nRow, Properties.Resources.Str03985);
 				return false;
 			}
 			// DB 저장
@@ -1099,12 +1099,12 @@ namespace J3Main
 			int iSelCnt = 0;
 			if (m_dtTable == null)
 			{
-				MessageBox.Show("검색된 매출자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("검색된 매출자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			if (this.dataGrid1.SelectedItems.Count == 0)
 			{
-				MessageBox.Show("[배송구분 일괄변경] 처리할 매출자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("[배송구분 일괄변경] 처리할 매출자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			iSelCnt = 0;
@@ -1120,7 +1120,7 @@ namespace J3Main
 			}
 			if (iSelCnt == 0)
 			{
-				MessageBox.Show("[배송구분 일괄변경] 처리할 자료가 없습니다.", Resources.Str01055);
+				MessageBox.Show("[배송구분 일괄변경] 처리할 자료가 없습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 			return true;

@@ -150,7 +150,7 @@ namespace J3Main
 		{
 			if (!GVar.Auth.GetValue("(GV)PrintYn"))
 			{
-				MjLib.MsgBox.ShowInformation(Resources.Str11068);
+				MjLib.MsgBox.ShowInformation(Properties.Resources.Str11068);
 				return;
 			}
 
@@ -201,9 +201,9 @@ namespace J3Main
 						// 설명 띄워주기 여부 체크
 						if ((bool.Parse(GVar.ConfigPC.GetValue("재고조회 권한설명", true.ToString())) == true))
 						{
-							string msgWriteAuthority = string.Format(Resources.Str04904, GVar.LoginUser.UserName);
+							string msgWriteAuthority = string.Format(Properties.Resources.Str04904, GVar.LoginUser.UserName);
 
-							if (MjLib.MsgBox.ShowYesNo(msgWriteAuthority, Resources.Str04901) == MessageBoxResult.Yes)
+							if (MjLib.MsgBox.ShowYesNo(msgWriteAuthority, Properties.Resources.Str04901) == MessageBoxResult.Yes)
 							{
 								GVar.ConfigPC.SetValue("재고조회 권한설명", false.ToString()); // 설명을 보지 않음으로 설정 변경
 							}
@@ -276,7 +276,7 @@ namespace J3Main
 			dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
 			dataGrid1.SetColumnHidden("cur_bowl_qty", !GVar.IsBowlUse);
 
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAILED_MONTH);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 			dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, false, false);
 			dataGrid1.SetColumnTypeNumber("act_qty", GVar.ConfigDB.OptQtyDecNum, true, false);
 			dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
@@ -634,7 +634,7 @@ namespace J3Main
 			// it twice.
 			if (m_dtTable.Rows.Count == 0)
 			{
-				MjWpfForms.FloatMsg.Show(Resources.MSG_ROWS_ZERO, false, 1000);
+				MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false, 1000);
 			}
 
 			// nidx becomes the primary key of the loaded table.
@@ -644,11 +644,11 @@ namespace J3Main
 
 			if (m_dtTable.Rows.Count == 0)
 			{
-				MjWpfForms.FloatMsg.Show(Resources.MSG_ROWS_ZERO, false, 1000);
+				MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false, 1000);
 			}
 			else
 			{
-				MjWpfForms.FloatMsg.Show(Resources.Str04926, false, 1000);
+				MjWpfForms.FloatMsg.Show(Properties.Resources.Str04926, false, 1000);
 			}
 
 			// 재고실사조회 후 데이터 최초행 선택
@@ -916,7 +916,7 @@ namespace J3Main
 
 		private void btnPriceTypeHelp_Click(object sender, RoutedEventArgs e)
 		{
-			MjLib.MsgBox.ShowInformation(Resources.Str14184); // 판매구매금액 계산방식에 따라 금액이 보일 수 있습니다.\n환경설정 하단에 있는 금액계산방식 설정에 따라 표시됩니다.
+			MjLib.MsgBox.ShowInformation(Properties.Resources.Str14184); // 판매구매금액 계산방식에 따라 금액이 보일 수 있습니다.\n환경설정 하단에 있는 금액계산방식 설정에 따라 표시됩니다.
 		}
 
 		private void btnTrans_Click(object sender, RoutedEventArgs e)

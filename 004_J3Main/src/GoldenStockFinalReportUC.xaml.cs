@@ -517,7 +517,7 @@ namespace J3Main
 
 
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                                 MjDataGrid.MjDataGridStyle.SHOW_MJ_HEADER);
+                                 MjDataGrid.MjDataGridStyle.VIEW);
 
             if (!GVar.ConfigDB.AddonAllalor)
             {

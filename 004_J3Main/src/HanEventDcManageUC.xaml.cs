@@ -87,14 +87,14 @@ namespace J3Main {
 			this.InitSpread();
 
 			//행사정보 상세검색
-			m_FindSetupWindow_Event.AddA ( "a.name", Properties.Resources.Str01849 , FindSetupWindow.OperatorType.INCLUDE);			//행사명
+			m_FindSetupWindow_Event.AddA ( "a.name", Properties.Resources.Str01849 , FindSetupWindow.OperatorType.LIKE);			//행사명
 			m_FindSetupWindow_Event.LoadRecentSetting();
 			m_FindSetupWindow_Event.Owner = this.Owner;
 			this.cmbState.SelectedIndex	= int.Parse( this.m_cfgForm.GetValue("cmbState",(0).ToString() ));		//포함셋팅
 
 			//가맹점 상세검색
-			m_FindSetupWindow_Office.AddA("a.code" , "가맹점코드", FindSetupWindow.OperatorType.START_WITH );
-			m_FindSetupWindow_Office.AddA("a.comp_name" ,"가맹점명", FindSetupWindow.OperatorType.INCLUDE);
+			m_FindSetupWindow_Office.AddA("a.code" , "가맹점코드", FindSetupWindow.OperatorType.StartsWith );
+			m_FindSetupWindow_Office.AddA("a.comp_name" ,"가맹점명", FindSetupWindow.OperatorType.LIKE);
 			m_FindSetupWindow_Office.LoadRecentSetting();
 			m_FindSetupWindow_Office.Owner = this.Owner;
 
@@ -115,13 +115,13 @@ namespace J3Main {
 									, FillComboBoxUtil.TopItemType.ALL, this.m_cfgForm.GetValue( "cmbProduct", ProductCategoryTable.GetCateGoryMinValue() ) );
 
 			//상품내역 상세검색
-			m_FindSetupWindow_Prod.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.START_WITH);
-			m_FindSetupWindow_Prod.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.INCLUDE);
-			m_FindSetupWindow_Prod.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.INCLUDE);
-			m_FindSetupWindow_Prod.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.INCLUDE);
-			m_FindSetupWindow_Prod.AddA("p.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.INCLUDE);
-			m_FindSetupWindow_Prod.AddA("p.unit", Properties.Resources.Str00070, FindSetupWindow.OperatorType.INCLUDE);
-			m_FindSetupWindow_Prod.AddA("p.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.INCLUDE);
+			m_FindSetupWindow_Prod.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartsWith);
+			m_FindSetupWindow_Prod.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE);
+			m_FindSetupWindow_Prod.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE);
+			m_FindSetupWindow_Prod.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE);
+			m_FindSetupWindow_Prod.AddA("p.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE);
+			m_FindSetupWindow_Prod.AddA("p.unit", Properties.Resources.Str00070, FindSetupWindow.OperatorType.LIKE);
+			m_FindSetupWindow_Prod.AddA("p.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.LIKE);
 			m_FindSetupWindow_Prod.LoadRecentSetting();
 			m_FindSetupWindow_Prod.Owner = this.Owner;
 		}
@@ -153,7 +153,7 @@ namespace J3Main {
 
 		private void InitSpread_Event()
 		{
-			this.dataGrid_event.SetMjStyle( m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.READ_ONLY, MjDataGrid.CustomSummaryType.Sum, true ); 
+			this.dataGrid_event.SetMjStyle( m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true ); 
 			//컬럼셋 수정할 때는 아래 [MjDataGrid.MjDataGridStyle.READ_ONLY / MjDataGrid.MjDataGridStyle.READ_ONLY_WITH_TOTAL] 둘중 하나를 선택하고 디버깅할 때 컬럼정보를 확인하여야 설정한 그리드 컬럼이 리사이징 된다.
 
 			this.cmbColDataCreator_event.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems( GVar.Db ); //등록자 콤보
@@ -164,12 +164,12 @@ namespace J3Main {
 
 		private void InitSpread_Office()
 		{
-			this.dataGrid_office.SetMjStyle( m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.READ_ONLY, MjDataGrid.CustomSummaryType.Sum, true );
+			this.dataGrid_office.SetMjStyle( m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true );
 		}
 
 		private void InitSpread_Prod()
 		{
-			this.dataGrid_prod.SetMjStyle( m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.INPUT_WITH_DELETE ); //각 카테고리 콤보셋팅되어 있는 스타일 사용 = 스타일셋은 수정일자,자료수정자,자료등록일자,자료등록자 read_only적용됨
+			this.dataGrid_prod.SetMjStyle( m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.DETAIL ); //각 카테고리 콤보셋팅되어 있는 스타일 사용 = 스타일셋은 수정일자,자료수정자,자료등록일자,자료등록자 read_only적용됨
 			this.cmbColDataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems( GVar.Db ); //등록자 콤보
 
 			this.cmbColDataUpdater.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems( GVar.Db ); //수정자 콤보

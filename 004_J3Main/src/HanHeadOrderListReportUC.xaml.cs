@@ -98,7 +98,7 @@ namespace J3Main
 		#region InitSpread1() - 
 		private void InitSpread1()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDIT_FOR_ADD_DEL);
+			dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL);
 
 			dataGrid1.SetColumnTypeNumber("cnt", 0, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -113,7 +113,7 @@ namespace J3Main
 		#region InitSpread2() - 데이터그리드 초기화
 		void InitSpread2()
 		{
-			dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDIT_FOR_READ_ONLY);
+			dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
 			dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 			dataGrid2.SetColumnTypeNumber("approval_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);

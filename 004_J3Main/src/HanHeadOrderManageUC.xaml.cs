@@ -141,7 +141,7 @@ namespace J3Main
             // leaves the shared schema untouched.
             m_dtTable_Err = ModShopLinker.GetSLErrEmptyTable().Copy();
 
-            m_FindSetupWindow_Main.AddA("a.name", "발주함명", FindSetupWindow.OperatorType.CONTAINS, true);
+            m_FindSetupWindow_Main.AddA("a.name", "발주함명", FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_Main.LoadRecentSetting();
             m_FindSetupWindow_Main.Owner = Owner;
 
@@ -149,13 +149,13 @@ namespace J3Main
             Modules.FillComboBoxUtil.Fill(cmbProduct, DbObject.ProductCategoryTable.GetFillComboBoxData(true, -1),
                 FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct", DbObject.ProductCategoryTable.GetCateGoryMinValue()));
 
-            m_FindSetupWindow_Prod.AddA("p.code1", Resources.Str00270, FindSetupWindow.OperatorType.STARTS_WITH, true);
-            m_FindSetupWindow_Prod.AddA("p.code2", Resources.Str00085, FindSetupWindow.OperatorType.CONTAINS, true);
-            m_FindSetupWindow_Prod.AddA("p.name", Resources.Str00086, FindSetupWindow.OperatorType.CONTAINS, true);
-            m_FindSetupWindow_Prod.AddA("p.norm", Resources.Str00083, FindSetupWindow.OperatorType.CONTAINS, true);
-            m_FindSetupWindow_Prod.AddA("p.remarks", Resources.Str00126, FindSetupWindow.OperatorType.CONTAINS, true);
-            m_FindSetupWindow_Prod.AddA("p.unit", Resources.Str00070, FindSetupWindow.OperatorType.CONTAINS, true);
-            m_FindSetupWindow_Prod.AddA("p.pce_bcode1", Resources.Str00082, FindSetupWindow.OperatorType.CONTAINS, true);
+            m_FindSetupWindow_Prod.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow_Prod.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Prod.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Prod.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Prod.AddA("p.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Prod.AddA("p.unit", Properties.Resources.Str00070, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Prod.AddA("p.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_Prod.LoadRecentSetting();
             m_FindSetupWindow_Prod.Owner = Owner;
         }
@@ -197,7 +197,7 @@ namespace J3Main
 
         private void InitSpread_Main()
         {
-            dataGrid_main.SetMjStyle(m_cfgGrids[0], this, MjWpfControls.MjDataGrid.MjDataGridStyle.MAIN_ABSOLUTELY);
+            dataGrid_main.SetMjStyle(m_cfgGrids[0], this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
             //작성자 정보...
             cmbColDataCreator_main.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -207,7 +207,7 @@ namespace J3Main
 
         private void InitSpread_Prod()
         {
-            dataGrid_prod.SetMjStyle(m_cfgGrids[1], this, MjWpfControls.MjDataGrid.MjDataGridStyle.POPUP_ABSOLUTELY);
+            dataGrid_prod.SetMjStyle(m_cfgGrids[1], this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid_prod.SetColumnTypeNumber(col2_ord_price.FieldName, GVar.ConfigDB.OptPriceDecNum);
             dataGrid_prod.SetColumnTypeNumber(col2_ord_qty.FieldName, GVar.ConfigDB.OptQtyDecNum);
@@ -266,7 +266,7 @@ namespace J3Main
 
         private void InitSpread_Shop()
         {
-            dataGrid_shop.SetMjStyle(m_cfgGrids[2], this, MjWpfControls.MjDataGrid.MjDataGridStyle.POPUP_ABSOLUTELY);
+            dataGrid_shop.SetMjStyle(m_cfgGrids[2], this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid_shop.SetColumnTypeNumber(col3_qty.FieldName, GVar.ConfigDB.OptQtyDecNum);
         }
 
@@ -571,7 +571,7 @@ namespace J3Main
 
             if (m_dtTable_Main.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
         }
 
@@ -990,7 +990,7 @@ namespace J3Main
             {
                 dRow.RejectChanges();
 
-                MsgBox.ShowInformation(Resources.Str03985, "");// 자료 갱신 불가 관리자 문의
+                MsgBox.ShowInformation(Properties.Resources.Str03985, "");// 자료 갱신 불가 관리자 문의
             }
         }
 
@@ -1272,17 +1272,17 @@ namespace J3Main
 
             if (m_dtTable_Prod == null)
             {
-                MessageBox.Show("장바구니에 담을 상품을 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("장바구니에 담을 상품을 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
             if (m_dtTable_Prod.Rows.Count == 0)
             {
-                MessageBox.Show("장바구니에 담을 상품을 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("장바구니에 담을 상품을 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
             if (dataGrid_prod.SelectedItems.Count == 0)
             {
-                MessageBox.Show("장바구니에 담을 상품을 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("장바구니에 담을 상품을 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -1299,7 +1299,7 @@ namespace J3Main
 
             if (!_bChk)
             {
-                MessageBox.Show("선택한 상품 중 장바구니에 담을 상품이 없습니다.\n최소발주 수량에 맞게\n확인후 다시 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("선택한 상품 중 장바구니에 담을 상품이 없습니다.\n최소발주 수량에 맞게\n확인후 다시 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -1884,7 +1884,7 @@ namespace J3Main
             //장바구니에서 아이템 삭제.
             if (DeleteCartDetail() > 0)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
                 SetAddValueMain();
             }
         }
@@ -1913,7 +1913,7 @@ namespace J3Main
             if (arrSel.Length > 1)
             {
                 dlg = new ProgressDialog();
-                dlg.Show(Owner, Resources.Str04026, arrSel.Length);
+                dlg.Show(Owner, Properties.Resources.Str04026, arrSel.Length);
             }
 
             for (int i = 0; i < arrSel.Length; ++i)
@@ -1927,7 +1927,7 @@ namespace J3Main
                     string sMsg = m_dbDet_Shop.LastInvalidErrMessage;
 
                     if (sMsg != string.Empty) MessageBox.Show(m_dbDet_Shop.LastInvalidErrMessage);
-                    else MessageBox.Show(Resources.Str03985);
+                    else MessageBox.Show(Properties.Resources.Str03985);
 
                     bErr = true;
                     break;

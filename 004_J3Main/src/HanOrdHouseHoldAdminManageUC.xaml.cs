@@ -471,7 +471,7 @@ namespace J3Main
         private void InitSpread1()
         {
             // All seven grids use the same style and summary type, so each one shows a total row.
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.StyleU, MjDataGrid.CustomSummaryType.Custom_2, true);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             dataGrid1.SetColumnTypeNumber("out_tot_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 출고수량
 
@@ -485,7 +485,7 @@ namespace J3Main
 
         private void InitSpread2()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.StyleU, MjDataGrid.CustomSummaryType.Custom_2, true);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 수량
             dataGrid2.SetColumnTypeNumber("out_tot_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 출고수량
@@ -498,7 +498,7 @@ namespace J3Main
 
         private void InitSpread3()
         {
-            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.StyleU, MjDataGrid.CustomSummaryType.Custom_2, true);
+            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             dataGrid3.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 수량
             dataGrid3.SetColumnTypeNumber("out_tot_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 출고수량
@@ -506,21 +506,21 @@ namespace J3Main
 
         private void InitSpread4()
         {
-            dataGrid4.SetMjStyle(m_cfgGrid4, this, MjDataGrid.MjDataGridStyle.StyleU, MjDataGrid.CustomSummaryType.Custom_2, true);
+            dataGrid4.SetMjStyle(m_cfgGrid4, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             dataGrid4.SetColumnTypeNumber("out_tot_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 출고수량
         }
 
         private void InitSpread5()
         {
-            dataGrid5.SetMjStyle(m_cfgGrid5, this, MjDataGrid.MjDataGridStyle.StyleU, MjDataGrid.CustomSummaryType.Custom_2, true);
+            dataGrid5.SetMjStyle(m_cfgGrid5, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             dataGrid5.SetColumnTypeNumber("out_tot_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 출고수량
         }
 
         private void InitSpread6()
         {
-            dataGrid6.SetMjStyle(m_cfgGrid6, this, MjDataGrid.MjDataGridStyle.StyleU, MjDataGrid.CustomSummaryType.Custom_2, true);
+            dataGrid6.SetMjStyle(m_cfgGrid6, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             dataGrid6.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 수량
             dataGrid6.SetColumnTypeNumber("out_tot_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 출고수량
@@ -533,7 +533,7 @@ namespace J3Main
 
         private void InitSpread7()
         {
-            dataGrid7.SetMjStyle(m_cfgGrid7, this, MjDataGrid.MjDataGridStyle.StyleU, MjDataGrid.CustomSummaryType.Custom_2, true);
+            dataGrid7.SetMjStyle(m_cfgGrid7, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             dataGrid7.SetColumnTypeNumber("out_tot_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true); // 출고수량
 

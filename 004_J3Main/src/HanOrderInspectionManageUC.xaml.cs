@@ -90,7 +90,7 @@ namespace J3Main
         // dataGrid1 매입 테이블
         private void InitSpread1()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CONF);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid1.SetColumnTypeNumber("cnt", 0);
             dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum);

@@ -330,7 +330,7 @@ namespace J3Main
 
         private void InitSpread1()
         {
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.OnlyRowInsert);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.DETAIL);
 
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);

@@ -83,27 +83,27 @@ namespace J3Main
                 FillComboBoxUtil.Fill(cmbProduct, ProductCategoryTable.GetFillComboBoxData(true), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct", ProductCategoryTable.GetCateGoryMinValue()));
                 // The stored hide-filter index defaults to 1, which shows visible schedules only.
                 cmbHideData.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbHideData", "1"));
-                m_FindSetupWindow_Event.AddA("a.name", "발주함명", FindSetupWindow.OperatorType.LIKE_STRING, true);
+                m_FindSetupWindow_Event.AddA("a.name", "발주함명", FindSetupWindow.OperatorType.LIKE, true);
                 m_FindSetupWindow_Event.LoadRecentSetting();
                 m_FindSetupWindow_Event.Owner = this.Owner;
 
                 
-                m_FindSetupWindow_Prod.AddA("p.code1", Resources.Str00270, FindSetupWindow.OperatorType.EQ_STRING_TRIM, true);
-                m_FindSetupWindow_Prod.AddA("p.code2", Resources.Str00085, FindSetupWindow.OperatorType.LIKE_STRING, true);
-                m_FindSetupWindow_Prod.AddA("p.name", Resources.Str00086, FindSetupWindow.OperatorType.LIKE_STRING, true);
-                m_FindSetupWindow_Prod.AddA("p.norm", Resources.Str00083, FindSetupWindow.OperatorType.LIKE_STRING, true);
-                m_FindSetupWindow_Prod.AddA("p.remarks", Resources.Str00126, FindSetupWindow.OperatorType.LIKE_STRING, true);
-                m_FindSetupWindow_Prod.AddA("p.unit", Resources.Str00070, FindSetupWindow.OperatorType.LIKE_STRING, true);
-                m_FindSetupWindow_Prod.AddA("p.pce_bcode1", Resources.Str00082, FindSetupWindow.OperatorType.LIKE_STRING, true);
+                m_FindSetupWindow_Prod.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow_Prod.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow_Prod.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow_Prod.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow_Prod.AddA("p.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow_Prod.AddA("p.unit", Properties.Resources.Str00070, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow_Prod.AddA("p.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.LIKE, true);
                 m_FindSetupWindow_Prod.LoadRecentSetting();
                 m_FindSetupWindow_Prod.Owner = this.Owner;
 
                 FillComboBoxUtil.Fill(cmbProduct_Mid, ProductCategoryTable.GetFillComboBoxData(true), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct_Mid", ProductCategoryTable.GetCateGoryMinValue()));
-                m_FindSetupWindow_Mid.AddA("p.code1", Resources.Str00270, FindSetupWindow.OperatorType.EQ_STRING_TRIM, true);
-                m_FindSetupWindow_Mid.AddA("p.code2", Resources.Str00085, FindSetupWindow.OperatorType.LIKE_STRING, true);
-                m_FindSetupWindow_Mid.AddA("p.name", Resources.Str00086, FindSetupWindow.OperatorType.LIKE_STRING, true);
-                m_FindSetupWindow_Mid.AddA("p.norm", Resources.Str00083, FindSetupWindow.OperatorType.LIKE_STRING, true);
-                m_FindSetupWindow_Mid.AddA("p.pce_bcode1", Resources.Str00082, FindSetupWindow.OperatorType.LIKE_STRING, true);
+                m_FindSetupWindow_Mid.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow_Mid.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow_Mid.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow_Mid.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow_Mid.AddA("p.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.LIKE, true);
                 m_FindSetupWindow_Mid.LoadRecentSetting();
                 m_FindSetupWindow_Mid.Owner = this.Owner;
 
@@ -152,7 +152,7 @@ namespace J3Main
 
             private void InitSpread_Event()
             {
-                dataGrid_event.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.READONLY, MjDataGrid.CustomSummaryType.NONE, true);
+                dataGrid_event.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
                 dataGrid_event.SetColumnTypeNumber("prod_count", 0);
 
                 cmbColDataCreator_event.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -165,12 +165,12 @@ namespace J3Main
 
             private void InitSpread_Mid()
             {
-                dataGrid_mid.SetMjStyle(m_cfgGrid_Mid, this, MjDataGrid.MjDataGridStyle.OPTIONAL_N2, MjDataGrid.CustomSummaryType.NONE, true);
+                dataGrid_mid.SetMjStyle(m_cfgGrid_Mid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
             }
 
             private void InitSpread_Prod()
             {
-                dataGrid_prod.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.OPTIONAL_2, MjDataGrid.CustomSummaryType.NONE, true);
+                dataGrid_prod.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
 
                 cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
                 cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -303,7 +303,7 @@ namespace J3Main
 
                 if (m_dtTable_Event.Rows.Count == 0)
                 {
-                    FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false);
+                    FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false);
                 }
             }
 
@@ -375,7 +375,7 @@ namespace J3Main
 
                 if (m_dtTable_Mid == null || m_dtTable_Mid.Rows.Count == 0)
                 {
-                    FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false);
+                    FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false);
                 }
             }
 
@@ -516,7 +516,7 @@ namespace J3Main
                 string nidx = GetRowKey(dataGrid_event.View.FocusedRowHandle);
                 if (nidx == null)
                 {
-                    MessageBox.Show(Resources.MSG_EDIT_SELECT);
+                    MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
                     return;
                 }
 
@@ -541,11 +541,11 @@ namespace J3Main
                 string _nidx = GetRowKey(_rowHandle);
                 if (_nidx == null)
                 {
-                    MessageBox.Show(Resources.MSG_DEL_SELECT);
+                    MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
                     return false;
                 }
 
-                if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str03865) == MessageBoxResult.No)
+                if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str03865) == MessageBoxResult.No)
                 {
                     return false;
                 }
@@ -566,7 +566,7 @@ namespace J3Main
                     return false;
                 }
 
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false);
                 RefreshData_Event();
 
                 dataGrid_event.View.Focus();
@@ -761,7 +761,7 @@ namespace J3Main
                 if (dataGrid_mid.SelectedItems.Count > 1)
                 {
                     dialog = new ProgressDialog();
-                    dialog.Show(this.Owner, Resources.Str04074, dataGrid_mid.SelectedItems.Count);
+                    dialog.Show(this.Owner, Properties.Resources.Str04074, dataGrid_mid.SelectedItems.Count);
                 }
 
                 foreach (DataRowView drv in dataGrid_mid.SelectedItems)
@@ -896,7 +896,7 @@ namespace J3Main
                         // is already listed in this schedule.
                         if ((Check_ProductCode(m_prodFindedTable)) == false)
                         {
-                            MessageBox.Show("이미 입력된 상품이 있습니다.\n확인 후 다시 선택하여 주십시오.", Resources.Str01055);
+                            MessageBox.Show("이미 입력된 상품이 있습니다.\n확인 후 다시 선택하여 주십시오.", Properties.Resources.Str01055);
                             dataGrid_prod.View.HideEditor();
 
                             // After Enter, StayCurrentCell keeps focus on the current cell so the
@@ -1084,7 +1084,7 @@ namespace J3Main
                     if (m_prodFindedTable != null && m_prodFindedTable.Rows.Count > 1)
                     {
                         dialog = new ProgressDialog();
-                        dialog.Show(this.Owner, Resources.Str04074, m_prodFindedTable.Rows.Count);
+                        dialog.Show(this.Owner, Properties.Resources.Str04074, m_prodFindedTable.Rows.Count);
                     }
                     int cnt = 0;
                     int multiCnt = 0;
@@ -1106,7 +1106,7 @@ namespace J3Main
                             }
                             else
                             {
-                                MessageBox.Show(Resources.Str03985);
+                                MessageBox.Show(Properties.Resources.Str03985);
                             }
                             // If validation fails, the old value is put back, and products already
                             // inserted earlier in this loop stay inserted.
@@ -1215,7 +1215,7 @@ namespace J3Main
                     }
                     else
                     {
-                        MessageBox.Show(Resources.Str03985);
+                        MessageBox.Show(Properties.Resources.Str03985);
                     }
                     return false;
                 }
@@ -1301,7 +1301,7 @@ namespace J3Main
                 // 선택된 디테일 행이 있을 경우는 선택된 행만, 없을 경우 포커스 위치의 행을 삭제 한다.
                 if (DeleteDetail(false) > 0)
                 {
-                    FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false);
+                    FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false);
                 }
 
                 dataGrid_prod.View.Focus();
@@ -1352,7 +1352,7 @@ namespace J3Main
                 int lastRowHandle = dataGrid_prod.GetRowHandleByListIndex(m_dtTable_Prod.Rows.Count - 1);
                 if (dataGrid_prod.SelectedItems.Count == 1 && dataGrid_prod.GetSelectedRowHandles()[0] == lastRowHandle)
                 {
-                    MsgBox.ShowInformation(Resources.MSG_DEL_LAST_ROW);
+                    MsgBox.ShowInformation(Properties.Resources.MSG_DEL_LAST_ROW);
                     if (bIsFocusedDelete == true) // 강제로 선택을 만들었다면 선택을 지운다.
                     {
                         dataGrid_prod.UnselectAll();
@@ -1368,13 +1368,13 @@ namespace J3Main
                 string msg;
                 if (!_isAllDelete)
                 {
-                    title = Resources.Str02600;
-                    msg = string.Format(Resources.Str04025, Resources.MSG_DEL_YN, dataGrid_prod.SelectedItems.Count);
+                    title = Properties.Resources.Str02600;
+                    msg = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, dataGrid_prod.SelectedItems.Count);
                 }
                 else
                 {
-                    title = Resources.Str00003;
-                    msg = string.Format("{0}", Resources.MSG_DEL_ALL_YN);
+                    title = Properties.Resources.Str00003;
+                    msg = string.Format("{0}", Properties.Resources.MSG_DEL_ALL_YN);
                 }
 
                 if (MsgBox.ShowYesNo(msg, title) == MessageBoxResult.No)
@@ -1405,7 +1405,7 @@ namespace J3Main
                 if (pcodes.Length > 1)
                 {
                     dialog = new ProgressDialog();
-                    dialog.Show(this.Owner, Resources.Str04026, pcodes.Length);
+                    dialog.Show(this.Owner, Properties.Resources.Str04026, pcodes.Length);
                 }
                 int delcount = 0;
                 for (int ix = 0; ix < pcodes.Length; ix++)
@@ -1419,7 +1419,7 @@ namespace J3Main
                         }
                         else
                         {
-                            MessageBox.Show(Resources.Str03985);
+                            MessageBox.Show(Properties.Resources.Str03985);
                         }
                         // The loop stops at the first failure. Rows already deleted stay deleted,
                         // and the returned count says how many. In this case prod_count and the
@@ -1478,15 +1478,15 @@ namespace J3Main
             {
                 if (!bItemAll)
                 {
-                    string title = Resources.Str05811;
+                    string title = Properties.Resources.Str05811;
                     if (!IsValidSelectedEdit(title)) return false;
 
-                    if (MsgBox.ShowYesNo(string.Format(Resources.Str05812, title, dataGrid_prod.SelectedItems.Count), title) == MessageBoxResult.No)
+                    if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str05812, title, dataGrid_prod.SelectedItems.Count), title) == MessageBoxResult.No)
                         return false;
 
                     ProgressDialog dialog = null;
                     dialog = new ProgressDialog();
-                    dialog.Show(this.Owner, Resources.Str05810, dataGrid_prod.SelectedItems.Count);
+                    dialog.Show(this.Owner, Properties.Resources.Str05810, dataGrid_prod.SelectedItems.Count);
 
                     foreach (DataRowView drv in dataGrid_prod.SelectedItems)
                     {
@@ -1530,7 +1530,7 @@ namespace J3Main
             {
                 if (m_dtTable_Prod.Rows.Count <= 1)
                 {
-                    MsgBox.ShowInformation(_title + Resources.Str04349);
+                    MsgBox.ShowInformation(_title + Properties.Resources.Str04349);
                     return false;
                 }
 
@@ -1539,12 +1539,12 @@ namespace J3Main
                 int lastRowHandle = dataGrid_prod.GetRowHandleByListIndex(m_dtTable_Prod.Rows.Count - 1);
                 if (dataGrid_prod.SelectedItems.Count == 0)
                 {
-                    MsgBox.ShowInformation(_title + Resources.Str04349);
+                    MsgBox.ShowInformation(_title + Properties.Resources.Str04349);
                     return false;
                 }
                 else if (dataGrid_prod.SelectedItems.Count == 1 && dataGrid_prod.GetSelectedRowHandles()[0] == lastRowHandle)
                 {
-                    MsgBox.ShowInformation(_title + Resources.Str04349);
+                    MsgBox.ShowInformation(_title + Properties.Resources.Str04349);
                     return false;
                 }
                 else
@@ -1747,7 +1747,7 @@ namespace J3Main
 
                 if (nidx == null)
                 {
-                    MessageBox.Show(Resources.Str09291);
+                    MessageBox.Show(Properties.Resources.Str09291);
                     return;
                 }
 

@@ -187,7 +187,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread2()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDITABLE);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("approval_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("jegoqty", GVar.ConfigDB.OptQtyDecNum);

@@ -157,7 +157,7 @@ namespace J3Main
             #region Set Style
 
             // 스프레드에 마우스 우측버튼 메뉴 구성
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.SIMPLE);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             #endregion
 
@@ -182,7 +182,7 @@ namespace J3Main
             #region Set Style
 
             // 스프레드에 마우스 우측버튼 메뉴 구성
-            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.RED_YELLOW);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             #endregion
 
@@ -202,7 +202,7 @@ namespace J3Main
             #region Set Style
 
             // 스프레드에 마우스 우측버튼 메뉴 구성
-            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.SIMPLE);
+            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             #endregion
 
@@ -221,7 +221,7 @@ namespace J3Main
             #region Set Style
 
             // 스프레드에 마우스 우측버튼 메뉴 구성
-            dataGrid4.SetMjStyle(m_cfgGrid4, this, MjDataGrid.MjDataGridStyle.SIMPLE);
+            dataGrid4.SetMjStyle(m_cfgGrid4, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             #endregion
 
@@ -454,7 +454,7 @@ namespace J3Main
             {
                 if (m_dtMast1.Rows.Count == 0)
                 {
-                    FloatMsg.Show(Resources.MSG_FIND_FAIL, false);
+                    FloatMsg.Show(Properties.Resources.MSG_FIND_FAIL, false);
                 }
                 else
                 {
@@ -571,7 +571,7 @@ namespace J3Main
             {
                 if (m_dtMast2.Rows.Count == 0)
                 {
-                    FloatMsg.Show(Resources.MSG_FIND_FAIL, false);
+                    FloatMsg.Show(Properties.Resources.MSG_FIND_FAIL, false);
                 }
                 else
                 {
@@ -1225,7 +1225,7 @@ namespace J3Main
             {
                 if (m_dtMast1 == null)
                 {
-                    MessageBox.Show("검색된 발주자료가 없습니다.", Resources.Str01055);
+                    MessageBox.Show("검색된 발주자료가 없습니다.", Properties.Resources.Str01055);
                     return false;
                 }
                 
@@ -1233,11 +1233,11 @@ namespace J3Main
                 {
                     if (_iType == 0)
                     {                        
-                        MessageBox.Show("[일괄배분처리]를 실행 할 발주자료를 선택하여 주십시오.", Resources.Str01055);
+                        MessageBox.Show("[일괄배분처리]를 실행 할 발주자료를 선택하여 주십시오.", Properties.Resources.Str01055);
                     }
                     else
                     {
-                        MessageBox.Show("[일괄배분취소]를 실행 할 발주자료를 선택하여 주십시오.", Resources.Str01055);
+                        MessageBox.Show("[일괄배분취소]를 실행 할 발주자료를 선택하여 주십시오.", Properties.Resources.Str01055);
                     }
 
                     return false;
@@ -1247,7 +1247,7 @@ namespace J3Main
             {
                 if (m_dtMast2 == null)
                 {
-                    MessageBox.Show("검색된 발주자료가 없습니다.", Resources.Str01055);
+                    MessageBox.Show("검색된 발주자료가 없습니다.", Properties.Resources.Str01055);
                     return false;
                 }
 
@@ -1255,11 +1255,11 @@ namespace J3Main
                 {
                     if (_iType == 0)
                     {
-                        MessageBox.Show("[일괄배분처리]를 실행 할 발주자료를 선택하여 주십시오.", Resources.Str01055);
+                        MessageBox.Show("[일괄배분처리]를 실행 할 발주자료를 선택하여 주십시오.", Properties.Resources.Str01055);
                     }
                     else
                     {
-                        MessageBox.Show("[일괄배분취소]를 실행 할 발주자료를 선택하여 주십시오.", Resources.Str01055);
+                        MessageBox.Show("[일괄배분취소]를 실행 할 발주자료를 선택하여 주십시오.", Properties.Resources.Str01055);
                     }
 
                     return false;

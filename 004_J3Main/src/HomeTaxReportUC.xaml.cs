@@ -174,14 +174,14 @@ namespace J3Main
             cmbRecvedType.SelectedIndex = int.Parse(m_cfgForm.GetValue("청구/영수", "0"));
 
             //찾아보기 항목 설정
-            m_FindSetupWindow.AddA("a.h_appv_no", "승인번호", FindSetupWindow.OperatorType.BOTH, true);
-            m_FindSetupWindow.AddA("a.h_comp_name", "상호명", FindSetupWindow.OperatorType.ONLY_RIGHT, true);
-            m_FindSetupWindow.AddA("a.h_ceo_name", "대표자명", FindSetupWindow.OperatorType.ONLY_RIGHT, false);
-            m_FindSetupWindow.AddA("a.h_comp_sn", "사업자등록번호", FindSetupWindow.OperatorType.ONLY_RIGHT, false);
-            m_FindSetupWindow.AddA("a.h_addr", "주소", FindSetupWindow.OperatorType.ONLY_RIGHT, false);
-            m_FindSetupWindow.AddA("a.h_email", "이메일", FindSetupWindow.OperatorType.ONLY_RIGHT, false);
-            m_FindSetupWindow.AddA("a.h_pname", "대표상품", FindSetupWindow.OperatorType.ONLY_RIGHT, false);
-            m_FindSetupWindow.AddA("a.h_remarks", "비고", FindSetupWindow.OperatorType.ONLY_RIGHT, false);
+            m_FindSetupWindow.AddA("a.h_appv_no", "승인번호", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.h_comp_name", "상호명", FindSetupWindow.OperatorType.ENDWITH, true);
+            m_FindSetupWindow.AddA("a.h_ceo_name", "대표자명", FindSetupWindow.OperatorType.ENDWITH, false);
+            m_FindSetupWindow.AddA("a.h_comp_sn", "사업자등록번호", FindSetupWindow.OperatorType.ENDWITH, false);
+            m_FindSetupWindow.AddA("a.h_addr", "주소", FindSetupWindow.OperatorType.ENDWITH, false);
+            m_FindSetupWindow.AddA("a.h_email", "이메일", FindSetupWindow.OperatorType.ENDWITH, false);
+            m_FindSetupWindow.AddA("a.h_pname", "대표상품", FindSetupWindow.OperatorType.ENDWITH, false);
+            m_FindSetupWindow.AddA("a.h_remarks", "비고", FindSetupWindow.OperatorType.ENDWITH, false);
             m_FindSetupWindow.AddN("a.h_sup_amt", "공급가액", FindSetupWindow.OperatorType.EQUAL, false);
             m_FindSetupWindow.AddN("a.h_vat", "세액", FindSetupWindow.OperatorType.EQUAL, false);
             m_FindSetupWindow.AddN("a.h_tot_amt", "합계", FindSetupWindow.OperatorType.EQUAL, false);

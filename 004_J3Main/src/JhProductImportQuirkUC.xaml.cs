@@ -501,7 +501,7 @@ namespace J3Main
         /// </summary>
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MAIN);
+            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         /// <summary>

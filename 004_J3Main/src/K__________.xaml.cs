@@ -92,8 +92,8 @@ namespace J3Main {
             DevExpress.Xpf.Core.ThemeManager.SetThemeName(fbCustomer, "Default");
 
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.NO_EDIT_ITEM_SAVE_SORT_FILTER,
-                MjDataGrid.CustomSummaryType.Normal);
+                MjDataGrid.MjDataGridStyle.VIEW,
+                MjDataGrid.CustomSummaryType.None);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false);
             dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, true, false);
             dataGrid1.AddGroupSummary("qty", GVar.ConfigDB.OptQtyDecNum, false, SummaryItemType.Sum);

@@ -66,9 +66,9 @@ namespace J3Main {
             }
 
             InitSpread();
-            m_FindSetupWindow.AddA("pm.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.IncludesInclude, true);
-            m_FindSetupWindow.AddA("pm.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.IncludesInclude, true);
-            m_FindSetupWindow.AddA("us.udi ", "Udi", MjWpfForms.FindSetupWindow.OperatorType.EqualValueExclude, true);
+            m_FindSetupWindow.AddA("pm.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("us.udi ", "Udi", MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this;
 
@@ -90,7 +90,7 @@ namespace J3Main {
         }
 
         private void InitSpread() {
-            dataGrid_Renlevik.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.MultiSelect);
+            dataGrid_Renlevik.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.MULTI_SELECT);
         }
 
         private void btnQuery_Click(object sender, RoutedEventArgs e) {
@@ -499,7 +499,7 @@ namespace J3Main {
             MjWpfControls.MjDataGridStyleBuilder sb = new MjWpfControls.MjDataGridStyleBuilder();
             // A 50-pixel row height leaves room for long error messages.
             sb.DefaultRowHeight = 50;
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NoCheckBoxReadOnly, sb);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, sb);
         }
 
         private void Window_Closing(object sender, CancelEventArgs e) {

@@ -178,7 +178,7 @@ namespace J3Main
             string _sTemp = string.Empty;
 
             // 그리드 설정(집계)
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.QUERY);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("bf_jego_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("jego_qty", GVar.ConfigDB.OptQtyDecNum);
@@ -193,7 +193,7 @@ namespace J3Main
             cmbColProdCateName3.ItemsSource = ProductCategoryGroupTable.GetGridComboBoxItemsName(GVar.Db, 1);
 
             // 그리드 설정(순위)
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.QUERY);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("move_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("bf_jego_qty", GVar.ConfigDB.OptQtyDecNum);
@@ -210,7 +210,7 @@ namespace J3Main
             cmbCol2ProdCateName3.ItemsSource = ProductCategoryGroupTable.GetGridComboBoxItemsName(GVar.Db, 1);
 
             // 그리드 설정(발주서)
-            dataGrid3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.QUERY);
+            dataGrid3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid3.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid3.SetColumnTypeNumber("move_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid3.SetColumnTypeNumber("bf_jego_qty", GVar.ConfigDB.OptQtyDecNum);

@@ -85,10 +85,10 @@ namespace J3Main
 
 		private void InitSpread()
 		{
-			dataGrid_Base.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Standard);
+			dataGrid_Base.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 			dataGrid_Base.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 
-			dataGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Animation);
+			dataGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 			dataGrid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 		}
 

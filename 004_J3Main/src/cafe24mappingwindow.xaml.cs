@@ -287,8 +287,8 @@ namespace J3Main
         {
             dataGrid1.SetMjStyle(m_cfgGrid
                         , this
-                        , MjDataGrid.MjDataGridStyle.TreeListLayout
-                        , MjDataGrid.CustomSummaryType.NotUsed
+                        , MjDataGrid.MjDataGridStyle.VIEW
+                        , MjDataGrid.CustomSummaryType.None
                         , true
                         , null
                         , false

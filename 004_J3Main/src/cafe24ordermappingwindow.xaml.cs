@@ -97,9 +97,9 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NONEINSERT_READONLY
+            this.dataGrid.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW
                             , MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
-            this.dataGrid_Prod.SetMjStyle(this.m_cfgGrid_Prod, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NONEINSERT_READONLY
+            this.dataGrid_Prod.SetMjStyle(this.m_cfgGrid_Prod, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW
                             , MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
         }
 

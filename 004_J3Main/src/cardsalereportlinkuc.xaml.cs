@@ -172,8 +172,8 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGridLog.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EntireDate, MjDataGrid.CustomSummaryType.RowCount);
-            dataGridCardLog.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EntireDate, MjDataGrid.CustomSummaryType.RowCount);
+            dataGridLog.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.COUNT);
+            dataGridCardLog.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.COUNT);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

@@ -97,9 +97,9 @@ namespace J3Main
 
             // 수금/지급
 			var itemList = new List<KeyValuePair<sbyte, string>>();
-            itemList.Add(new KeyValuePair<sbyte, string>(0, Resources.Str00245)); // "일반입출"));
-            itemList.Add(new KeyValuePair<sbyte, string>(1, Resources.Str00894)); // "수금"));
-            itemList.Add(new KeyValuePair<sbyte, string>(2, Resources.Str01223)); // "지급"));
+            itemList.Add(new KeyValuePair<sbyte, string>(0, Properties.Resources.Str00245)); // "일반입출"));
+            itemList.Add(new KeyValuePair<sbyte, string>(1, Properties.Resources.Str00894)); // "수금"));
+            itemList.Add(new KeyValuePair<sbyte, string>(2, Properties.Resources.Str01223)); // "지급"));
             cmbColPayType.ItemsSource = itemList;
 
             // 금액
@@ -187,14 +187,14 @@ namespace J3Main
         {
             if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true) == false)
             {
-                MsgBox.ShowInformation(Resources.Str11068, "");
+                MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
             }
 
             MjDataGridPrintContent pc = new MjDataGridPrintContent();
             pc.Header.Title = this.Title;
             pc.Header.LeftText = GVar.LoginUser.OfficeName;
-            pc.Header.CenterText = string.Format(Resources.Str04019, // "{0} ~ {1}",
+            pc.Header.CenterText = string.Format(Properties.Resources.Str04019, // "{0} ~ {1}",
                 termDate1.Text1, termDate1.Text2);
             pc.IsLandscape = false;
 
@@ -304,7 +304,7 @@ namespace J3Main
 
 			if (dt.Rows.Count == 0)
 			{
-				FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
 			}
 			else
 			{
@@ -316,7 +316,7 @@ namespace J3Main
 				// 계정별 일계
 				if (m_cfgForm.GetValue("계정별입출현황_일계생략", true.ToString()) == false.ToString())
 				{
-					dataGrid1.AddSubTotalRowMutliIndicate(dt, grpCols, sumCols, Resources.Str05455,
+					dataGrid1.AddSubTotalRowMutliIndicate(dt, grpCols, sumCols, Properties.Resources.Str05455,
 						"subname", "", "",
 						false, "", null, "", null, false, foldCols);
 				}
@@ -328,16 +328,16 @@ namespace J3Main
 					// each account gets one total per month.
 					grpCols = new string[] { "acntname", "sdate_month" };
 
-					dataGrid1.AddSubTotalRowMutliIndicate(dt, grpCols, sumCols, Resources.Str05540,
+					dataGrid1.AddSubTotalRowMutliIndicate(dt, grpCols, sumCols, Properties.Resources.Str05540,
 						"subname", "", "",
 						false, "", null, "", null, false, foldCols);
 				}
 
 				// 계정별 합계
-				dataGrid1.AddSubTotalRowSingleIndicate(dt, "acntname", sumCols, Resources.Str04549);
+				dataGrid1.AddSubTotalRowSingleIndicate(dt, "acntname", sumCols, Properties.Resources.Str04549);
 
 				// 전체 합계
-				dataGrid1.AddGrandTotalSummaryRow(dt, "acntname", sumCols, Resources.Str04450);
+				dataGrid1.AddGrandTotalSummaryRow(dt, "acntname", sumCols, Properties.Resources.Str04450);
 			}
 
 			// Balances are worked out only after all subtotal rows are inserted, so those rows get
@@ -385,7 +385,7 @@ namespace J3Main
 			string ret;
 			if (typeCode == 0)
 			{
-				ret = Resources.Str00245;
+				ret = Properties.Resources.Str00245;
 			}
 			else
 			{
@@ -455,7 +455,7 @@ namespace J3Main
 			var items = new List<KeyValuePair<int, string>>();
 			// The first entry has key 0 and means no sub-code filter; the query only filters when
 			// the index is above 0.
-			items.Add(new KeyValuePair<int, string>(0, Resources.Str00428));
+			items.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00428));
 
 			foreach (DataRow dr in rows)
 			{
@@ -516,7 +516,7 @@ namespace J3Main
 			// 첫행 삽입
             DataRow dr = m_dtTable.NewRow();
             dr["code"] = 0;
-            dr["acntname"] = Resources.Str04009; // "<<이월><<잔액>>";
+            dr["acntname"] = Properties.Resources.Str04009; // "<<이월><<잔액>>";
 			dr["balance"] = include이월;
 			// It is inserted before the subtotal rows are added and before RefreshBalance runs,
 			// and that method reads index 0 as its seed.

@@ -166,7 +166,7 @@ namespace J3Main {
 
         private void InitSpread() {
             //Tab1 - 날짜별 AI 요약
-            this.gridSummary.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ViewSummaryTotal);
+            this.gridSummary.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             this.gridSummary.SetColumnTypeNumber("total_cnt", 0);
             this.gridSummary.SetColumnTypeNumber("registered_cnt", 0);
             this.gridSummary.SetColumnTypeNumber("auto_cnt", 0);
@@ -187,7 +187,7 @@ namespace J3Main {
             this.gridSummary.AddTotalSummary("failed_cnt", 0);
 
             //Tab2 - 거래처별 분석
-            this.gridByCustomer.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ViewSummaryTotal);
+            this.gridByCustomer.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             this.gridByCustomer.SetColumnTypeNumber("session_cnt", 0);
             this.gridByCustomer.SetColumnTypeNumber("registered_cnt", 0);
             this.gridByCustomer.SetColumnTypeNumber("auto_cnt", 0);
@@ -202,7 +202,7 @@ namespace J3Main {
             this.gridByCustomer.AddTotalSummary("total_amt", GVar.ConfigDB.OptPriceDecNum);
 
             //Tab3 - 등록 주문서
-            this.gridRegistered.SetMjStyle(m_cfgGrid3, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ViewSummaryTotal);
+            this.gridRegistered.SetMjStyle(m_cfgGrid3, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             this.gridRegistered.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             this.gridRegistered.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
             this.gridRegistered.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptPriceDecNum);
@@ -214,12 +214,12 @@ namespace J3Main {
             this.gridRegistered.AddTotalSummary("tot_amt", GVar.ConfigDB.OptPriceDecNum);
 
             //Tab4 - 검토 목록 (세션)
-            this.gridSession4.SetMjStyle(m_cfgGrid4, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ViewSummaryTotal);
+            this.gridSession4.SetMjStyle(m_cfgGrid4, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             // Confidence is shown with one decimal place.
             this.gridSession4.SetColumnTypeNumber("confidence_pct", 1, false);
 
             //Tab4 - 처리내역 (상세)
-            this.gridReviewLog.SetMjStyle(m_cfgGrid5, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ViewSummaryTotal);
+            this.gridReviewLog.SetMjStyle(m_cfgGrid5, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         #endregion ******************** 화면 초기화처리 ***********************

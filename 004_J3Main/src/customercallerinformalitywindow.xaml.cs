@@ -92,9 +92,9 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid_call.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MultiSelectCheck);
-            this.dataGrid_sale.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MultiSelectCheck);
-            this.dataGrid_consult.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MultiSelectCheck);
+            this.dataGrid_call.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST);
+            this.dataGrid_sale.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST);
+            this.dataGrid_consult.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST);
 
 
             // The total amount is shown with the number of decimal places set in the database

@@ -113,16 +113,16 @@ namespace J3Main
             this.InitSpread();
 
             // 검색설정창.
-            m_FindSetupWindow.AddA( "a.dept_nm", Properties.Resources.Str00681, FindSetupWindow.OperatorType.CONTAINS );
-            m_FindSetupWindow.AddA( "a.name", Properties.Resources.Str00753, FindSetupWindow.OperatorType.CONTAINS );
-            m_FindSetupWindow.AddA( "a.title", Properties.Resources.Str01778, FindSetupWindow.OperatorType.CONTAINS );
-            m_FindSetupWindow.AddA( "a.duty", Properties.Resources.Str01783, FindSetupWindow.OperatorType.CONTAINS );
-            m_FindSetupWindow.AddA( "a.telno", "Tel", FindSetupWindow.OperatorType.CONTAINS );
-            m_FindSetupWindow.AddA( "a.hpno", "Hp", FindSetupWindow.OperatorType.CONTAINS );
-            m_FindSetupWindow.AddA( "a.faxno", Properties.Resources.Str00189, FindSetupWindow.OperatorType.CONTAINS );
-            m_FindSetupWindow.AddA( "a.email", Properties.Resources.Str00191, FindSetupWindow.OperatorType.CONTAINS );
-            m_FindSetupWindow.AddA("a.tax_hpno", Properties.Resources.Str05661, FindSetupWindow.OperatorType.CONTAINS);
-            m_FindSetupWindow.AddA( "a.tax_email", Properties.Resources.Str02499, FindSetupWindow.OperatorType.CONTAINS );
+            m_FindSetupWindow.AddA( "a.dept_nm", Properties.Resources.Str00681, FindSetupWindow.OperatorType.LIKE );
+            m_FindSetupWindow.AddA( "a.name", Properties.Resources.Str00753, FindSetupWindow.OperatorType.LIKE );
+            m_FindSetupWindow.AddA( "a.title", Properties.Resources.Str01778, FindSetupWindow.OperatorType.LIKE );
+            m_FindSetupWindow.AddA( "a.duty", Properties.Resources.Str01783, FindSetupWindow.OperatorType.LIKE );
+            m_FindSetupWindow.AddA( "a.telno", "Tel", FindSetupWindow.OperatorType.LIKE );
+            m_FindSetupWindow.AddA( "a.hpno", "Hp", FindSetupWindow.OperatorType.LIKE );
+            m_FindSetupWindow.AddA( "a.faxno", Properties.Resources.Str00189, FindSetupWindow.OperatorType.LIKE );
+            m_FindSetupWindow.AddA( "a.email", Properties.Resources.Str00191, FindSetupWindow.OperatorType.LIKE );
+            m_FindSetupWindow.AddA("a.tax_hpno", Properties.Resources.Str05661, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA( "a.tax_email", Properties.Resources.Str02499, FindSetupWindow.OperatorType.LIKE );
             
             // Saved search settings are loaded only after every field is added, so each saved
             // entry can match a registered field.

@@ -138,7 +138,7 @@ namespace J3Main
             dataGrid1.AddTotalSummary("total", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.AddTotalSummary("prft", GVar.ConfigDB.OptAmtDecNum);
 
-            dataGrid1_return.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Master, MjWpfControls.MjDataGrid.CustomSummaryType.total);
+            dataGrid1_return.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
             dataGrid1_return.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptPriceDecNum);
             dataGrid1_return.SetColumnTypeNumber("vat", GVar.ConfigDB.OptPriceDecNum);
             dataGrid1_return.SetColumnTypeNumber("dc", GVar.ConfigDB.OptPriceDecNum);
@@ -197,7 +197,7 @@ namespace J3Main
                 this.dataGrid1_return.SetColumnHidden("profit_rate", true);
             }
 
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Master, MjWpfControls.MjDataGrid.CustomSummaryType.total);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
             dataGrid2.SetColumnTypeNumber("cnt", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("totalQty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("total", GVar.ConfigDB.OptAmtDecNum);
@@ -210,7 +210,7 @@ namespace J3Main
             dataGrid2.AddTotalSummary("totalRevPay", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.AddTotalSummary("totalRevDC", GVar.ConfigDB.OptAmtDecNum);
 
-            dataGrid3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Master, MjWpfControls.MjDataGrid.CustomSummaryType.total);
+            dataGrid3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
             dataGrid3.SetColumnTypeNumber("card", GVar.ConfigDB.OptAmtDecNum);
             dataGrid3.SetColumnTypeNumber("cash", GVar.ConfigDB.OptAmtDecNum);
             dataGrid3.SetColumnTypeNumber("etc", GVar.ConfigDB.OptAmtDecNum);

@@ -85,7 +85,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.QUERY, MjDataGrid.CustomSummaryType.SUM_COUNT, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true);
 
             // In single selection mode the helper configures the grid so that only one row can be
             // chosen.
@@ -254,15 +254,15 @@ namespace J3Main
             
             // The fourth argument marks whether the condition is applied by default; the first
             // text is the column used in the WHERE clause.
-            m_FindSetupWindow.AddA("a.equip_code2", "설비코드", FindSetupWindow.OperatorType.TA_CONTAINS, true);
-            m_FindSetupWindow.AddA("a.equip_name", "설비명", FindSetupWindow.OperatorType.TA_CONTAINS, true);
-            m_FindSetupWindow.AddA("ec.equip_cate_name", "설비그룹", FindSetupWindow.OperatorType.TA_CONTAINS, false);
-            m_FindSetupWindow.AddA("a.equip_type", "설비타입", FindSetupWindow.OperatorType.TA_CONTAINS, true);
-            m_FindSetupWindow.AddA("a.buy_dt", "구입일자", FindSetupWindow.OperatorType.TA_CONTAINS, false);
-            m_FindSetupWindow.AddA("a.disuse_dt", "폐기일자", FindSetupWindow.OperatorType.TA_CONTAINS, false);
-            m_FindSetupWindow.AddA("a.equip_no", "제조번호", FindSetupWindow.OperatorType.TA_CONTAINS, false);
-            m_FindSetupWindow.AddA("a.equip_man_name", "설비관리자", FindSetupWindow.OperatorType.TA_CONTAINS, false);
-            m_FindSetupWindow.AddA("a.remarks", "비고", FindSetupWindow.OperatorType.TA_CONTAINS, false);
+            m_FindSetupWindow.AddA("a.equip_code2", "설비코드", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.equip_name", "설비명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("ec.equip_cate_name", "설비그룹", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.equip_type", "설비타입", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.buy_dt", "구입일자", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.disuse_dt", "폐기일자", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.equip_no", "제조번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.equip_man_name", "설비관리자", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.remarks", "비고", FindSetupWindow.OperatorType.LIKE, false);
 
             // Saved conditions are loaded only after every column is registered, so they can be
             // matched to them.

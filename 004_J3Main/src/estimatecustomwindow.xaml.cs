@@ -145,7 +145,7 @@ namespace J3Main
 
             // 컬럼 스타일 적용
             dataGrid_print.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.MENU,
+                MjDataGrid.MjDataGridStyle.VIEW,
                 mjStyle,
                 true, null, false, true
                 );

@@ -99,7 +99,7 @@ namespace J3Main {
         //스프레드 시트 초기화
         private void InitSpread1() {
             //스프레드 표준화 프로시저
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Normal);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             //숫자컬럼은 vbRightGb, 점을자동 표시하는 넘타입으로 일괄 설정
             dataGrid1.SetColumnTypeNumber("f_qty", GVar.ConfigDB.OptQtyDecNum);
@@ -110,7 +110,7 @@ namespace J3Main {
 
         private void InitSpread2() {
             //스프레드 표준화 프로시저
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Normal);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             // The issue grid totals the qty column, while the receipt grid totals f_qty. The issue
             // query names its quantity qty, and the receipt query keeps f_qty even for the manual

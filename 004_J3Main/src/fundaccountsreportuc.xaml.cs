@@ -84,7 +84,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", DbObject.AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -92,7 +92,7 @@ namespace J3Main
             MjDataGridPrintContent printUI = new MjDataGridPrintContent();
             printUI.Header.Title = this.Title;
             printUI.Header.LeftText = GVar.LoginUser.OfficeName;
-            printUI.Header.CenterText = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + " )";
+            printUI.Header.CenterText = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + " )";
             printUI.IsLandscape = true;
             dataGrid1.PrintDialog(printUI);
         }
@@ -145,9 +145,9 @@ namespace J3Main
             BankBookDataTable(-2);
 
             cmbAcnt.ItemsSource = new[] {
-                                    new KeyValuePair<int,string>(0,Resources.Str00428),
-                                    new KeyValuePair<int,string>(1,Resources.Str04542),
-                                    new KeyValuePair<int,string>(2,Resources.Str04543)
+                                    new KeyValuePair<int,string>(0,Properties.Resources.Str00428),
+                                    new KeyValuePair<int,string>(1,Properties.Resources.Str04542),
+                                    new KeyValuePair<int,string>(2,Properties.Resources.Str04543)
                                     };
             cmbAcnt.SelectedIndex = 0;
 
@@ -157,7 +157,7 @@ namespace J3Main
             InitSpread();
 
             // 기간에 상관없는 전체의 금액을 의미	 
-            dataGrid1.ToolTip = Resources.Str04544;
+            dataGrid1.ToolTip = Properties.Resources.Str04544;
             // Set last so that checkbox and combo handlers fired while the defaults are applied do
             // not start a query.
             bFirst = true;
@@ -246,14 +246,14 @@ namespace J3Main
                 String sTitle = string.Empty;
                 if (ctype == PaymentType.BANK_BOOK)
                 {
-                    sTitle = Resources.Str01223;
+                    sTitle = Properties.Resources.Str01223;
                 }
                 else if (ctype == PaymentType.CREDIT_CARD)
                 {
-                    sTitle = Resources.Str00894;
+                    sTitle = Properties.Resources.Str00894;
                 }
 
-                sTitle += Resources.Str04547;
+                sTitle += Properties.Resources.Str04547;
                 BankStatementReportUC pform = new BankStatementReportUC(sTitle);
                 if (pform != null)
                 {
@@ -340,7 +340,7 @@ namespace J3Main
             double dPrevBaln2 = 0;
 
             Cursor = System.Windows.Input.Cursors.Wait;
-            WaitDialog WndDialog = new WaitDialog(Owner, Resources.Str04546);
+            WaitDialog WndDialog = new WaitDialog(Owner, Properties.Resources.Str04546);
 
             m_dtTable = new DataTable();
             // The table is created fresh just above, so this block always runs; every refresh
@@ -388,7 +388,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sQuery = sQuery + ", '" + Resources.Str04542.PadRight(50, ' ') + "' AS acntname";
+                            sQuery = sQuery + ", '" + Properties.Resources.Str04542.PadRight(50, ' ') + "' AS acntname";
                         }
 
                         if (chkIncludeFees.IsChecked == true)
@@ -447,7 +447,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sQuery = sQuery + ", '" + Resources.Str04542.PadRight(50, ' ') + "' AS acntname";
+                            sQuery = sQuery + ", '" + Properties.Resources.Str04542.PadRight(50, ' ') + "' AS acntname";
                         }
 
                         if (chkIncludeFees.IsChecked == true)
@@ -685,7 +685,7 @@ namespace J3Main
 
             if (dsTemp == null || dsTemp.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO);
                 dataGrid1.ItemsSource = null;
                 Cursor = System.Windows.Input.Cursors.Arrow;
                 WndDialog.Close();
@@ -915,16 +915,16 @@ namespace J3Main
                 // total row is always added.
                 if (m_dtTable.Rows.Count > 1)
                 {
-                    dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, "typename", strSumCol, Resources.Str04549, "subname");
-                    dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, "typename", strSumCol, Resources.Str04549, "typename");
+                    dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, "typename", strSumCol, Properties.Resources.Str04549, "subname");
+                    dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, "typename", strSumCol, Properties.Resources.Str04549, "typename");
                 }
-                dataGrid1.AddGrandTotalSummaryRow(m_dtTable, "typename", strSumCol, Resources.Str04450, "typename");
+                dataGrid1.AddGrandTotalSummaryRow(m_dtTable, "typename", strSumCol, Properties.Resources.Str04450, "typename");
             }
 
             Cursor = System.Windows.Input.Cursors.Arrow;
             WndDialog.Close();
 
-            FloatMsg.Show(Resources.MSG_VIEW_SUCC);
+            FloatMsg.Show(Properties.Resources.MSG_VIEW_SUCC);
 
         }
 

@@ -67,22 +67,22 @@ namespace J3Main
             }
 
             //검색 가능한, 컬럼별 검색 컨트롤 리스트 만들기
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.GENERAL, true);
-            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.GENERAL, true);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.GENERAL, true);
-            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-            m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-            m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-            m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-            m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-            m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.EQUAL, true);
             if (GVar.IsBowlUse == true)
             {
-                m_FindSetupWindow.AddA("a.bowl_bcode1", Properties.Resources.Str02957, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-                m_FindSetupWindow.AddA("a.bowl_bcode2", Properties.Resources.Str02958, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
-                m_FindSetupWindow.AddA("a.bowl_bcode3", Properties.Resources.Str02960, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode1", Properties.Resources.Str02957, FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode2", Properties.Resources.Str02958, FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode3", Properties.Resources.Str02960, FindSetupWindow.OperatorType.EQUAL, true);
             }
             // Ten user-defined product fields are always offered; a field with no configured name
             // gets a numbered default label, such as the base label followed by 3 for the third.
@@ -91,14 +91,14 @@ namespace J3Main
                 string strName = GVar.ConfigDB.GetValue("상품추가항목명칭_" + i.ToString(), "");
                 if (strName != string.Empty)
                 {
-                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), strName, FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
+                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), strName, FindSetupWindow.OperatorType.EQUAL, true);
                 }
                 else
                 {
-                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.NUMERIC_ONLY, true);
+                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.EQUAL, true);
                 }
             }
-            m_FindSetupWindow.AddA("a.note", Properties.Resources.Str14203, FindSetupWindow.OperatorType.GENERAL, true);
+            m_FindSetupWindow.AddA("a.note", Properties.Resources.Str14203, FindSetupWindow.OperatorType.LIKE, true);
 
             // Recent column choices are loaded only after every column has been added, so saved
             // choices can match them.
@@ -111,7 +111,7 @@ namespace J3Main
 
         void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FULLEDIT, MjDataGrid.CustomSummaryType.NONE, true, null, false, true);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

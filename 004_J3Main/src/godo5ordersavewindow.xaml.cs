@@ -71,7 +71,7 @@ namespace J3Main {
 
         #region InitSpread (스프레드 초기화)
         private void InitSpread() {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READ);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid1.SetColumnTypeNumber("detail_goodsCnt", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("detail_goodsPrice", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("detail_optionPrice", GVar.ConfigDB.OptAmtDecNum);

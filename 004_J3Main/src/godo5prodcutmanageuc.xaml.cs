@@ -491,16 +491,16 @@ namespace J3Main
             fbProduct_P.Parms = Parms;
 
             // 상품검색 찾기설정
-            m_FindSetupWindow_P.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.LIKE_BOTH);
-            m_FindSetupWindow_P.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.LIKE_BOTH);
-            m_FindSetupWindow_P.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_P.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_P.AddA("a.pce_bcode1", Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.LIKE_LAST);
-            m_FindSetupWindow_P.AddA("a.godo5_code", "고도몰5자체코드", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_P.AddA("g.g5_pmcode", "고도몰5상품코드", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_P.AddA("g.g5_pdcode", "고도몰5옵션코드", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_P.AddA("g.g5_pname", "고도몰5상품명", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_P.AddA("g.g5_opname", "고도몰5옵션명", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
+            m_FindSetupWindow_P.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("a.pce_bcode1", Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.ENDWITH);
+            m_FindSetupWindow_P.AddA("a.godo5_code", "고도몰5자체코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("g.g5_pmcode", "고도몰5상품코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("g.g5_pdcode", "고도몰5옵션코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("g.g5_pname", "고도몰5상품명", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("g.g5_opname", "고도몰5옵션명", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
             // Recent settings are loaded after all fields are added, so saved selections can match
             // the registered columns.
             m_FindSetupWindow_P.LoadRecentSetting();
@@ -562,16 +562,16 @@ namespace J3Main
             fbProduct_C.Parms = Parms;
 
             // 상품검색 찾기설정
-            m_FindSetupWindow_C.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.LIKE_BOTH);
-            m_FindSetupWindow_C.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.LIKE_BOTH);
-            m_FindSetupWindow_C.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_C.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_C.AddA("a.pce_bcode1", Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.LIKE_LAST);
-            m_FindSetupWindow_C.AddA("a.godo5_code", "고도몰5자체코드", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_C.AddA("g.g5_pmcode", "고도몰5상품코드", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_C.AddA("g.g5_pdcode", "고도몰5옵션코드", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_C.AddA("g.g5_pname", "고도몰5상품명", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
-            m_FindSetupWindow_C.AddA("g.g5_opname", "고도몰5옵션명", MjWpfForms.FindSetupWindow.OperatorType.DEFAULT);
+            m_FindSetupWindow_C.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_C.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_C.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_C.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_C.AddA("a.pce_bcode1", Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.ENDWITH);
+            m_FindSetupWindow_C.AddA("a.godo5_code", "고도몰5자체코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_C.AddA("g.g5_pmcode", "고도몰5상품코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_C.AddA("g.g5_pdcode", "고도몰5옵션코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_C.AddA("g.g5_pname", "고도몰5상품명", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_C.AddA("g.g5_opname", "고도몰5옵션명", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow_C.LoadRecentSetting();
             m_FindSetupWindow_C.Owner = this.Owner;
         }
@@ -626,7 +626,7 @@ namespace J3Main
         {
             // This is the only grid in EDIT style. Editing is then limited per column by
             // AllowEditing and by ShowingEditor.
-            dataGrid_MutilSync.SetMjStyle(m_cfgGrids[2], this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDIT);
+            dataGrid_MutilSync.SetMjStyle(m_cfgGrids[2], this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid_MutilSync.SetColumnTypeNumber("goodsPrice", GVar.ConfigDB.OptAmtDecNum);   // 판매가
             dataGrid_MutilSync.SetColumnTypeNumber("fixedPrice", GVar.ConfigDB.OptAmtDecNum);   // 정가
             dataGrid_MutilSync.SetColumnTypeNumber("costPrice", GVar.ConfigDB.OptAmtDecNum);   // 매입가

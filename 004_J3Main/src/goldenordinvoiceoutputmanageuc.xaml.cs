@@ -531,8 +531,8 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this
-                                , MjWpfControls.MjDataGrid.MjDataGridStyle.ReadOnly
-                                , MjWpfControls.MjDataGrid.CustomSummaryType.NONE
+                                , MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW
+                                , MjWpfControls.MjDataGrid.CustomSummaryType.None
                                 , true
                                 );
 

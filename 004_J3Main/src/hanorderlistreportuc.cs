@@ -102,7 +102,7 @@ namespace J3Main
 
         private void InitSpread1()
         {
-            dataGrid1.SetMjStyle(this.m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.READ, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid1.SetMjStyle(this.m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
 
             dataGrid1.SetColumnTypeNumber("cnt", (byte)0, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("sum_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -115,7 +115,7 @@ namespace J3Main
 
         private void InitSpread2()
         {
-            dataGrid2.SetMjStyle(this.m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.READ_SUMMARY, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid2.SetMjStyle(this.m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid2.SetColumnTypeNumber("approval_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid2.SetColumnTypeNumber("distribution_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);

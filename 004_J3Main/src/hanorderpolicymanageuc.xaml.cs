@@ -162,7 +162,7 @@ namespace J3Main
             {
                 if (m_dtTable_C == null || m_dtTable_C.Rows.Count == 0)
                 {
-                    MsgBox.ShowExclamation(Resources.Str05210);
+                    MsgBox.ShowExclamation(Properties.Resources.Str05210);
                     return;
                 }
 
@@ -175,7 +175,7 @@ namespace J3Main
             {
                 if (m_dtTable_P == null || m_dtTable_P.Rows.Count == 0)
                 {
-                    MsgBox.ShowExclamation(Resources.Str05210);
+                    MsgBox.ShowExclamation(Properties.Resources.Str05210);
                     return;
                 }
 
@@ -381,7 +381,7 @@ namespace J3Main
         #region InitControls_C()
         private void InitControls_C()
         {
-            FillComboBoxUtil.Fill(cmbAffCcode, OfficesTable.GetFillComboBoxData_ValriNor(), Resources.Str05313, FillComboBoxUtil.TopItemType.MANUAL);
+            FillComboBoxUtil.Fill(cmbAffCcode, OfficesTable.GetFillComboBoxData_ValriNor(), Properties.Resources.Str05313, FillComboBoxUtil.TopItemType.MANUAL);
 
             FillComboBoxUtil.Fill(cmbProdCate, ProductCategoryTable.GetFillComboBoxData(true, -1), FillComboBoxUtil.TopItemType.ALL);
             FillComboBoxUtil.Fill(cmbProductGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"));
@@ -440,12 +440,12 @@ namespace J3Main
             // The bulk quantity box uses the same number of decimals as the ord_qty grid columns.
             txtBulkOrdQty.DecimalPlaces = GVar.ConfigDB.OptQtyDecNum;
 
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.EXTENDED_MULTIROW);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT);
             dataGrid1.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum);
             dataGrid1.SetColumnTypeNumber("ord_price", GVar.ConfigDB.OptPriceDecNum);
             dataGrid1.SetColumnTypeNumber("ord_qty", GVar.ConfigDB.OptQtyDecNum);
 
-            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.EXTENDED_MULTIROW);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT);
             dataGrid2.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum);
             dataGrid2.SetColumnTypeNumber("ord_price", GVar.ConfigDB.OptPriceDecNum);
             dataGrid2.SetColumnTypeNumber("ord_qty", GVar.ConfigDB.OptQtyDecNum);
@@ -1420,7 +1420,7 @@ namespace J3Main
 
             // WaitDialog 표시
             int nUpdated = 0;
-            MjWpfForms.WaitDialog dlg = new MjWpfForms.WaitDialog(this.Owner, Resources.Str05403);
+            MjWpfForms.WaitDialog dlg = new MjWpfForms.WaitDialog(this.Owner, Properties.Resources.Str05403);
 
             foreach (var item in targetGrid.SelectedItems)
             {
@@ -1507,7 +1507,7 @@ namespace J3Main
 
             // ⑤ 복사 데이터 구성 (WaitDialog 표시)
             dtTemp = m_dtTable_C.Clone();
-            MjWpfForms.WaitDialog dlg = new MjWpfForms.WaitDialog(this.Owner, Resources.Str05403);
+            MjWpfForms.WaitDialog dlg = new MjWpfForms.WaitDialog(this.Owner, Properties.Resources.Str05403);
 
             foreach (DataRowView drView in dataGrid1.SelectedItems)
             {

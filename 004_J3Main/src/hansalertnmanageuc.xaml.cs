@@ -150,13 +150,13 @@ namespace J3Main {
 		#region private method : InitSpread1, InitSpread2, RefreshData, RefreshDetail, RefreshCurrentDetail
 
 		private void InitSpread1() {
-			dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.READONLY, MjDataGrid.CustomSummaryType.NONE);
+			dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 			dataGrid1.SetColumnTypeNumber("req_qty", GVar.ConfigDB.OptQtyDecNum);
 			dataGrid1.SetColumnTypeNumber("req_amt", GVar.ConfigDB.OptAmtDecNum);
 		}
 
 		private void InitSpread2() {
-			dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.INPUT, MjDataGrid.CustomSummaryType.NONE);
+			dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
 			dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 			dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 			dataGrid2.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum);

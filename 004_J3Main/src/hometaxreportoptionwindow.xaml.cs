@@ -52,7 +52,7 @@ namespace J3Main {
         }
 
         private void InitSpread() {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NONROW);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {

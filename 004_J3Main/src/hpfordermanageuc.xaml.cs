@@ -149,7 +149,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -291,7 +291,7 @@ namespace J3Main
             // would fail at this line.
             if (m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
 
             //스프레드에 포커스주기
@@ -522,13 +522,13 @@ namespace J3Main
             //없음
             if (m_dtTable == null)
             {
-                MessageBox.Show("검색된 주문자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("검색된 주문자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show("[매출/주문 넘김] 처리할 주문자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("[매출/주문 넘김] 처리할 주문자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -548,7 +548,7 @@ namespace J3Main
                         // posted, not just that row.
                         if (GetCust_Valid(nRow) == -1)
                         {
-                            MessageBox.Show("주문자명: " + nRow["shop_cname"] + " 에 대한 거래처를 설정하지 않았습니다.", Resources.Str01055);
+                            MessageBox.Show("주문자명: " + nRow["shop_cname"] + " 에 대한 거래처를 설정하지 않았습니다.", Properties.Resources.Str01055);
                             return false;
                         }
 
@@ -559,7 +559,7 @@ namespace J3Main
 
             if (iCnt == 0)
             {
-                MessageBox.Show("매출/주문으로 처리할 자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("매출/주문으로 처리할 자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -588,7 +588,7 @@ namespace J3Main
 
             if (nRow_Prod == null)
             {
-                SetErrDataTable(_nRow, Resources.Str00509 + " " + _nRow["shop_pname"].ToString() + "에 대한 상품정보를 가져오지 못했습니다.[숨김여부 또는 매핑여부 확인]");
+                SetErrDataTable(_nRow, Properties.Resources.Str00509 + " " + _nRow["shop_pname"].ToString() + "에 대한 상품정보를 가져오지 못했습니다.[숨김여부 또는 매핑여부 확인]");
                 return false;
             }
 
@@ -1356,13 +1356,13 @@ namespace J3Main
             //없음
             if (m_dtTable == null)
             {
-                MessageBox.Show("검색된 주문자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("검색된 주문자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show("삭제할 주문자료를 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("삭제할 주문자료를 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -1385,7 +1385,7 @@ namespace J3Main
 
             if (iCnt == 0)
             {
-                MessageBox.Show("[매출/주문]을 삭제처리할 자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("[매출/주문]을 삭제처리할 자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 

@@ -401,7 +401,7 @@ namespace J3Main
         /// </summary>
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY);
+            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         /// <summary>

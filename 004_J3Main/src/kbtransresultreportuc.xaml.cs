@@ -67,7 +67,7 @@ namespace J3Main
         {
             // The grid style is applied before the amount column type is set, so the number format
             // is not overridden.
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECK_ROW_STYLE, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST, MjDataGrid.CustomSummaryType.None);
             dataGrid.SetColumnTypeNumber("trsacc_rqst_amt", GVar.ConfigDB.OptAmtDecNum);
         }
 
