@@ -65,4 +65,43 @@ namespace J3Main
         public const int MDICHILD_RESULT_OK = 1;
         public const int MDICHILD_RESULT_CANCEL = 0;
     }
+
+    /// <summary>
+    /// 주문서(sale_ord_m/d)·거래처 컬럼 이름
+    /// </summary>
+    public static class ConstantField
+    {
+        public const string C_CCODE = "ccode";
+        public const string C_CODE = "code";
+        public const string C_CONSIGNEE_ADDR_D = "consignee_addr_d";
+        public const string C_CONSIGNEE_ADDR_M = "consignee_addr_m";
+        public const string C_CONSIGNEE_HPNO = "consignee_hpno";
+        public const string C_CONSIGNEE_NAME = "consignee_name";
+        public const string C_CONSIGNEE_TELNO = "consignee_telno";
+        public const string C_CONSIGNEE_ZIPCODE = "consignee_zipcode";
+        public const string C_DATA_CREATOR = "data_creator";
+        public const string C_DATA_UPDATED = "data_updated";
+        public const string C_DATA_UPDATER = "data_updater";
+        public const string C_DC = "dc";
+        public const string C_DELIVERYDATE = "deliverydate";
+        public const string C_ETC_PRICE = "etc_price";
+        public const string C_FREIGHT_TERM = "freight_term";
+        public const string C_INPUT_TYPE = "input_type";
+        public const string C_NAME = "name";
+        public const string C_OCODE = "ocode";
+        public const string C_ORDDATE = "orddate";
+        public const string C_ORDSTATE = "ordstate";
+        public const string C_OUT_TOT_QTY = "out_tot_qty";
+        public const string C_PURCHASETYPE_ALLALOR = "purchasetype_allalor";
+        public const string C_QTY = "qty";
+        public const string C_REMARKS = "remarks";
+        public const string C_RETURNCODE_ALLALOR = "returncode_allalor";
+        public const string C_RETURNYN_ALLALOR = "returnyn_allalor";
+        public const string C_ROUTE = "route";
+        public const string C_SUP_AMT = "sup_amt";
+        public const string C_TRACKING_NUMBER = "tracking_number";
+        public const string C_TRADESTOP_YN = "tradestop_yn";
+        public const string C_TRANSPORT_MSG = "transport_msg";
+        public const string C_VAT = "vat";
+    }
 }
