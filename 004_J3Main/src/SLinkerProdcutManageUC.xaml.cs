@@ -316,12 +316,12 @@ namespace J3Main {
 
             this.m_FindSetupWindow_P.AddA("a.code1", J3Main.Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
             this.m_FindSetupWindow_P.AddA("a.code2", J3Main.Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
-            this.m_FindSetupWindow_P.AddA("a.name", J3Main.Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.CTN, true);
-            this.m_FindSetupWindow_P.AddA("a.norm", J3Main.Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.CTN, true);
-            this.m_FindSetupWindow_P.AddA("a.pce_bcode1", J3Main.Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.NT, true);
-            this.m_FindSetupWindow_P.AddA("s.product_id", "샵링커상품코드", MjWpfForms.FindSetupWindow.OperatorType.CTN, true);
-            this.m_FindSetupWindow_P.AddA("s.product_name", "샵링커상품명", MjWpfForms.FindSetupWindow.OperatorType.CTN, true);
-            this.m_FindSetupWindow_P.AddA("s.keyword", "샵링커상품약어", MjWpfForms.FindSetupWindow.OperatorType.CTN, true);
+            this.m_FindSetupWindow_P.AddA("a.name", J3Main.Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            this.m_FindSetupWindow_P.AddA("a.norm", J3Main.Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            this.m_FindSetupWindow_P.AddA("a.pce_bcode1", J3Main.Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow_P.AddA("s.product_id", "샵링커상품코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            this.m_FindSetupWindow_P.AddA("s.product_name", "샵링커상품명", MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            this.m_FindSetupWindow_P.AddA("s.keyword", "샵링커상품약어", MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
 
             this.m_FindSetupWindow_P.LoadRecentSetting();
             this.m_FindSetupWindow_P.Owner = this.Owner;

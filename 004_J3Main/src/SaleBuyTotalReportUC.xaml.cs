@@ -63,10 +63,10 @@ namespace J3Main
 
             // 영업담당,입력담당구분   0=영업담당,1=품목영업담당,2=입력자,3=출고담당
             List<KeyValuePair<int, string>> kvpItems1 = new List<KeyValuePair<int, string>>();
-            kvpItems1.Add(new KeyValuePair<int, string>(0, Resources.Str02132)); //영업담당
-            kvpItems1.Add(new KeyValuePair<int, string>(1, Resources.Str04983)); //품목영업담당
-            kvpItems1.Add(new KeyValuePair<int, string>(2, Resources.Str04982)); //입력자
-            kvpItems1.Add(new KeyValuePair<int, string>(3, Resources.Str09132 + ":")); //출고담당
+            kvpItems1.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str02132)); //영업담당
+            kvpItems1.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str04983)); //품목영업담당
+            kvpItems1.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str04982)); //입력자
+            kvpItems1.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str09132 + ":")); //출고담당
             this.cmbUserType.ItemsSource = kvpItems1;
 
             if (!GVar.LoginUser.IsAdmin)
@@ -93,10 +93,10 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this);
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.B);
-            dataGrid3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.B);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+            dataGrid3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
-            dataGrid2.Columns["recv_pay_yn"].Header = Resources.Str09193;
+            dataGrid2.Columns["recv_pay_yn"].Header = Properties.Resources.Str09193;
 
             //09. 숫자항목 소수점 세팅
             dataGrid2.SetColumnTypeNumber("sup_amt2", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -209,10 +209,10 @@ namespace J3Main
 
             if(chkSubTotal.IsChecked == true && cmbSearchType.SelectedIndex == 1 && mstDatatable.Rows.Count > 0 && mstDatatable.Rows.Count > 1)
             {
-                DataRowView rowSub = dataGrid2.AddSubTotalRowSingleIndicate(mstDatatable, "dealdate2", arrColSum, Resources.Str04549, "pname2");
+                DataRowView rowSub = dataGrid2.AddSubTotalRowSingleIndicate(mstDatatable, "dealdate2", arrColSum, Properties.Resources.Str04549, "pname2");
             }
 
-            DataRowView rowGrandTotal = dataGrid2.AddGrandTotalSummaryRow(mstDatatable, "dealdate2", arrColSum, Resources.Str04450, "pname2");
+            DataRowView rowGrandTotal = dataGrid2.AddGrandTotalSummaryRow(mstDatatable, "dealdate2", arrColSum, Properties.Resources.Str04450, "pname2");
 
             DataRowView rowview = dataGrid2.GetRow(dataGrid2.View.FocusedRowHandle) as DataRowView;
             if(rowview != null && rowview["midx2"].ToString() != "")
@@ -234,7 +234,7 @@ namespace J3Main
         {
             if(!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -243,7 +243,7 @@ namespace J3Main
             printContent.Header.LeftText = GVar.LoginUser.OfficeName;
             string txt = string.Empty;
 
-            txt = Resources.Str00374 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString();
+            txt = Properties.Resources.Str00374 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString();
 
             printContent.Header.CenterText = txt;
             printContent.IsLandscape = true;
@@ -274,7 +274,7 @@ namespace J3Main
             //01. 검색결과 레코드인 경우만
             if (dataGrid1.VisibleRowCount > 0 || dataGrid2.VisibleRowCount > 0 || dataGrid3.VisibleRowCount > 0)
             {
-                MessageBoxResult result = MessageBox.Show(Resources.Str04138, Resources.Str04134, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes);
+                MessageBoxResult result = MessageBox.Show(Properties.Resources.Str04138, Properties.Resources.Str04134, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes);
                 if (result == MessageBoxResult.No) return;
 
                 //02. 그리드 엑셀 변환
@@ -283,7 +283,7 @@ namespace J3Main
             }
             else
             {
-                MessageBox.Show(Resources.Str06702 + "\n" + Resources.Str06703, Resources.Str04134);
+                MessageBox.Show(Properties.Resources.Str06702 + "\n" + Properties.Resources.Str06703, Properties.Resources.Str04134);
             }
         }
 
@@ -326,14 +326,14 @@ namespace J3Main
 
             if( rowview["biztype"].ToString() == "매출")
             {
-                dataGrid2.Columns["recv_pay_yn"].Header = Resources.Str09191;
+                dataGrid2.Columns["recv_pay_yn"].Header = Properties.Resources.Str09191;
             }
             else if(rowview["biztype"].ToString() == "매입")
             {
-                dataGrid2.Columns["recv_pay_yn"].Header = Resources.Str09192;
+                dataGrid2.Columns["recv_pay_yn"].Header = Properties.Resources.Str09192;
             }else
             {
-                dataGrid2.Columns["recv_pay_yn"].Header = Resources.Str09193;
+                dataGrid2.Columns["recv_pay_yn"].Header = Properties.Resources.Str09193;
             }
             
             mstDatatable = GVar.Db.GetDataTable(dataGrid2_RefreshSheet(ccode).ToString());
@@ -355,15 +355,15 @@ namespace J3Main
 
             if (rowview["biztype"].ToString() == "매출")
             {
-                dataGrid2.Columns["recv_pay_yn"].Header = Resources.Str09191;
+                dataGrid2.Columns["recv_pay_yn"].Header = Properties.Resources.Str09191;
             }
             else if (rowview["biztype"].ToString() == "매입")
             {
-                dataGrid2.Columns["recv_pay_yn"].Header = Resources.Str09192;
+                dataGrid2.Columns["recv_pay_yn"].Header = Properties.Resources.Str09192;
             }
             else
             {
-                dataGrid2.Columns["recv_pay_yn"].Header = Resources.Str09193;
+                dataGrid2.Columns["recv_pay_yn"].Header = Properties.Resources.Str09193;
             }
 
             // 한 고객사만 조회한다.

@@ -217,8 +217,8 @@ namespace J3Main
                 FillComboBoxUtil.TopItemType.ALL,
                 null);
             #region [입력항목 설정]설정
-            m_FindSetupWindow.AddA("d.pname", Properties.Resources.Str00086, FindSetupWindow.OperatorType.OP_ST, true);
-            m_FindSetupWindow.AddA("d.pnorm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.OP_ST, true);
+            m_FindSetupWindow.AddA("d.pname", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("d.pnorm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
 
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
@@ -229,8 +229,8 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKABLE_CHECKBOX,
-                MjDataGrid.CustomSummaryType.FIRST_ROW);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST,
+                MjDataGrid.CustomSummaryType.COUNT);
 
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false);
             this.dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false);

@@ -230,7 +230,7 @@ namespace J3Main
         void InitSpread1()
         {
             this.dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.DefaultNoRemoves);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             this.cmbColDataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
             this.cmbColDataUpdater.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);

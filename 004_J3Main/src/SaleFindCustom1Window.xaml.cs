@@ -405,7 +405,7 @@ namespace J3Main
         private void InitSpread1()
         {
             //DataGrid의 스타일적용
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.BASIC);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             //수량관련 소숫점.
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);

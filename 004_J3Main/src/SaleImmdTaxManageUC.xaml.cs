@@ -249,8 +249,8 @@ namespace J3Main
             this.dataGrid1.SetMjStyle(
                 m_cfgGrid
                 , this
-                , MjDataGrid.MjDataGridStyle.STANDARD
-                , MjDataGrid.CustomSummaryType.NONE
+                , MjDataGrid.MjDataGridStyle.NORMAL
+                , MjDataGrid.CustomSummaryType.None
                 , true
             );
             this.cmbColDataCreator.ItemsSource

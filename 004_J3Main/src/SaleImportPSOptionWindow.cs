@@ -79,7 +79,7 @@ namespace J3Main
 		//스프레드 초기화
 		private void InitSpread()
 		{
-            dataGrid_Prod.SetMjStyle(m_cfgGrid_Prod, this, MjWpfControls.MjDataGrid.MjDataGridStyle.OutLook_NoFilter);
+            dataGrid_Prod.SetMjStyle(m_cfgGrid_Prod, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		}
 
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

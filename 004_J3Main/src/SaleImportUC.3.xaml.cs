@@ -145,7 +145,7 @@ namespace J3Main
             // prices on, either a box price or a unit price column is enough.
             if ((bool)this.chkAutoPrice.IsChecked == false)
             {
-                if (m_bizMode == BizMode.Purchase)
+                if (m_bizMode == BizMode.BUY)
                 {
                     if (GVar.ConfigDB.AddonBoxPrice == true)
                     {
@@ -225,7 +225,7 @@ namespace J3Main
 
             // Expiry dates are checked only for purchases, only when the expiry add-on is on, and
             // only when a column is mapped to them. Index 0 means no column.
-            if (GVar.ConfigDB.AddonExpriation == true && m_bizMode == BizMode.Purchase && this.cmb_expriation_date.SelectedIndex > 0 && !IsValidExpriationDate())
+            if (GVar.ConfigDB.AddonExpriation == true && m_bizMode == BizMode.BUY && this.cmb_expriation_date.SelectedIndex > 0 && !IsValidExpriationDate())
             {
                 return false;
             }

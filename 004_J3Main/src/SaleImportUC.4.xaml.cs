@@ -51,7 +51,7 @@ namespace J3Main
 
             MjWpfForms.ProgressDialog dlg = new MjWpfForms.ProgressDialog();
             string message = string.Empty;
-            if ((int)m_bizMode == (int)BizMode.PURCHASE)
+            if ((int)m_bizMode == (int)BizMode.BUY)
             {
                 message = Properties.Resources.Str01035;
             }
@@ -231,7 +231,7 @@ namespace J3Main
                 sqlCustomer.Append("select c.code, c.comp_alias, c.charge_code, c.charge_code2, c.ceo_name, c.comp_sn, c.telno, c.hpno, c.faxno, c.tradestop_yn, c.vattype, c.limit_amt, limit_amt_off_yn");
                 // price_no, dcrate and cur_baln are aliased to the buy-side or sale-side columns,
                 // so the code below reads the same names in both modes.
-                if (m_bizMode == BizMode.PURCHASE)
+                if (m_bizMode == BizMode.BUY)
                 {
                     sqlCustomer.Append(", c.buy_price_no AS price_no, c.buy_dcrate AS dcrate, c.cur_arrear AS cur_baln");
                 }
@@ -735,7 +735,7 @@ namespace J3Main
                 int ps_count = GVar.Db.GetRowCount("product_set", string.Format("parent_pcode = {0}", pcode));
                 string query1 = string.Empty;
                 // Set products are refused entirely in purchase mode.
-                if (ps_count > 0 && m_bizMode == BizMode.PURCHASE)
+                if (ps_count > 0 && m_bizMode == BizMode.BUY)
                 {
                     AddLog((i + 1) + string.Format(Properties.Resources.Str03669));
                     dlg.Close();
@@ -2022,7 +2022,7 @@ namespace J3Main
                     if (GVar.ConfigDB.AddonExpriation == true && cmb_expriation_date.SelectedIndex > 0)
                     {
                         //매입
-                        if (m_bizMode == BizMode.PURCHASE)
+                        if (m_bizMode == BizMode.BUY)
                         {
                             DateTime todate = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmb_expriation_date.SelectedIndex]).ToString());
                             

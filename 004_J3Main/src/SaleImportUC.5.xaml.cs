@@ -62,7 +62,7 @@ namespace J3Main
                     MessageBox.Show(_dbSaleMst.LastInvalidErrMessage);
                 else
                 {
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -189,7 +189,7 @@ namespace J3Main
                     MessageBox.Show(_dbSaleDet.LastInvalidErrMessage);
                 else
                 {
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -286,7 +286,7 @@ namespace J3Main
 
                 if (System.IO.File.Exists(ofd.FileName) == false)
                 {
-                    MsgBox.ShowInformation(Resources.Str04393, ""); // 파일이 존재하지 않습니다.
+                    MsgBox.ShowInformation(Properties.Resources.Str04393, ""); // 파일이 존재하지 않습니다.
                     return;
                 }
                 adr = ofd.FileName;
@@ -313,11 +313,11 @@ namespace J3Main
                 string title = string.Empty;
                 if (m_bizMode == BizMode.SALE)
                 {
-                    title = Resources.Str01035;// 매출전표 
+                    title = Properties.Resources.Str01035;// 매출전표 
                 }
                 else
                 {
-                    title = Resources.Str01036;//매입전표
+                    title = Properties.Resources.Str01036;//매입전표
                 }
 
                 foreach (var line in lines)
@@ -351,7 +351,7 @@ namespace J3Main
                     }
                     else
                     {
-                        MessageBox.Show(Resources.Str04616);
+                        MessageBox.Show(Properties.Resources.Str04616);
                     }
                 }
 
@@ -386,7 +386,7 @@ namespace J3Main
                         // whole run before anything is deleted.
                         if (GVar.Db.GetDataTable(query + condition, true, false).Rows.Count == 0)
                         {
-                            MessageBox.Show(Resources.Str04617);
+                            MessageBox.Show(Properties.Resources.Str04617);
                             return;
                         }
 
@@ -401,9 +401,9 @@ namespace J3Main
                     if (m_dtTableMst.Rows.Count > 0)
                     {
 
-                        if (MsgBox.ShowYesNo(Resources.Str04405, "", false) != MessageBoxResult.Yes)
+                        if (MsgBox.ShowYesNo(Properties.Resources.Str04405, "", false) != MessageBoxResult.Yes)
                             return;
-                        f.Show(this.Owner, title + Resources.Str04610, m_dtTableMst.Rows.Count);
+                        f.Show(this.Owner, title + Properties.Resources.Str04610, m_dtTableMst.Rows.Count);
 
                         foreach (DataRow nRowMst in m_dtTableMst.Rows)
                         {
@@ -445,7 +445,7 @@ namespace J3Main
                     int cnt = m_dtTableMst.Rows.Count;
                     
                     MsgBox.ShowInformation(cnt.ToString() +
-                                           Resources.Str04732, GMod.GetApplicationProductName()); // 건의 전표가 삭제 되었습니다.
+                                           Properties.Resources.Str04732, GMod.GetApplicationProductName()); // 건의 전표가 삭제 되었습니다.
                 }
             }
         }
@@ -484,7 +484,7 @@ namespace J3Main
 
         private void btnApplyDC_Click(object sender, RoutedEventArgs e)
         {
-            MsgBox.ShowInformation(Resources.Str04733, GMod.GetApplicationProductName());
+            MsgBox.ShowInformation(Properties.Resources.Str04733, GMod.GetApplicationProductName());
         }
 
         private void WelrarioModeChange()
@@ -610,14 +610,14 @@ namespace J3Main
                 {
                     if (GVar.IsBoxUse == true && GVar.IsBowlUse == false)
                     {
-                        chkBoxOrQty.Content = Resources.Str02052;
+                        chkBoxOrQty.Content = Properties.Resources.Str02052;
                         dpBoxQty.Visibility = Visibility.Visible;
                         dpBowlQty.Visibility = Visibility.Collapsed;
                         dpPceQty.Visibility = Visibility.Visible;
                     }
                     else
                     {
-                        chkBoxOrQty.Content = Resources.Str06922;
+                        chkBoxOrQty.Content = Properties.Resources.Str06922;
                         dpBoxQty.Visibility = Visibility.Visible;
                         dpBowlQty.Visibility = Visibility.Visible;
                         dpPceQty.Visibility = Visibility.Visible;

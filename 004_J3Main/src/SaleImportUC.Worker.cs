@@ -224,7 +224,7 @@ namespace J3Main
             this.m_dtTableDet = GVar.Db.GetDataTable(sqlQuery, true, false);
             if (GVar.ConfigDB.AddonExpriation)
             {
-                if (m_bizMode == BizMode.PURCHASE)
+                if (m_bizMode == BizMode.BUY)
                 {
                     DataColumn c1 = new DataColumn("dealdate", typeof(DateTime));
                     m_dtTableDet.Columns.Add(c1);
@@ -242,7 +242,7 @@ namespace J3Main
 
             // This guards against adding the same column twice, because the block above may
             // already have added these columns for the same case.
-            if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.PURCHASE)
+            if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.BUY)
             {
                 if (!m_dtTableDet.Columns.Contains("dealdate"))
                 {
@@ -272,7 +272,7 @@ namespace J3Main
             double maxBar = m_dtTableDet.Rows.Count;
             MjWpfForms.ProgressDialog progress = new MjWpfForms.ProgressDialog();
             string titleMsg = string.Empty;
-            if (m_bizMode == BizMode.PURCHASE)
+            if (m_bizMode == BizMode.BUY)
                 titleMsg = Properties.Resources.Str01035;
             else
                 titleMsg = Properties.Resources.Str01036;
@@ -331,7 +331,7 @@ namespace J3Main
                         // cost_amt is set to -1 on every detail before it is inserted.
                         drDet["cost_amt"] = -1;
 
-                        if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.PURCHASE)
+                        if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.BUY)
                         {
                             // The expiry and lot add-ons take dealdate and ocode from the master.
                             // LoadDetail adds these columns only for purchases.
@@ -339,7 +339,7 @@ namespace J3Main
                             drDet["ocode"] = drMst["ocode"];
                         }
 
-                        if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.PURCHASE)
+                        if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.BUY)
                         {
                             drDet["dealdate"] = drMst["dealdate"];
                             drDet["ocode"] = drMst["ocode"];

@@ -292,7 +292,7 @@ namespace J3Main
 			dataGrid1.SetMjStyle(
 				m_cfgGrid,
 				this,
-				MjDataGrid.MjDataGridStyle.MASTER,
+				MjDataGrid.MjDataGridStyle.VIEW,
 				MjDataGrid.CustomSummaryType.SUM,
 				true
 			);
@@ -1214,7 +1214,7 @@ namespace J3Main
 			dataGridSum.SetMjStyle(
 				m_cfgGrid,
 				this,
-				MjDataGrid.MjDataGridStyle.MASTER,
+				MjDataGrid.MjDataGridStyle.VIEW,
 				MjDataGrid.CustomSummaryType.SUM,
 				true
 			);

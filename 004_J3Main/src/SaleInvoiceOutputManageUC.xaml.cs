@@ -105,7 +105,7 @@ namespace J3Main
             // sale tables and title.
             switch (this.m_BizMode = _bizmode)
             {
-                case BizMode.Buy: //매입전표송장출력
+                case BizMode.BUY: //매입전표송장출력
                     this.m_TableName_M = "buy_m";
                     this.m_TableName_D = "buy_d";
                     this.Title = "매입전표 송장출력";

@@ -130,7 +130,7 @@ namespace J3Main
 
             sb.Append(", d.origin_slip_type ");
 
-            if (m_bizMode == BizMode.PURCHASE)
+            if (m_bizMode == BizMode.BUY)
             {
                 sb.Append(", c2.buy_price_no AS price_no");
             }
@@ -146,7 +146,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonRenlevik)
             {
                 //의료기기(매입)
-                if (m_bizMode == BizMode.PURCHASE)
+                if (m_bizMode == BizMode.BUY)
                 {
                     // Purchase mode fills these columns with constants so the grid gets the same
                     // column set in both modes.
@@ -198,7 +198,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonExpriation)
             {
                 sb.Append(", d.expriation_date, p.expriation_yn, p.expriation_type, p.expriation_day");
-                if (m_bizMode == BizMode.PURCHASE)
+                if (m_bizMode == BizMode.BUY)
                 {
                     sb.Append(", d.expriation_midx");
                 }
@@ -208,7 +208,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonLotManage)
             {
                 sb.Append(", d.lot_code, p.mj_lot_yn");
-                if (m_bizMode == BizMode.PURCHASE)
+                if (m_bizMode == BizMode.BUY)
                 {
                     sb.Append(", d.mj_lot_midx");
                 }
@@ -255,7 +255,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonRenlevik)
             {
                 // 매입
-                if (m_bizMode == BizMode.PURCHASE)
+                if (m_bizMode == BizMode.BUY)
                 {
                     sb.Append(" LEFT JOIN udi_stock us ON us.link_key_mast = d.midx AND us.link_key_det = d.seq");
                 }
@@ -313,7 +313,7 @@ namespace J3Main
                 // non-aggregated selected columns of the same mode.
                 sb.Append(" GROUP BY d.midx, d.seq");
                 //의료기기(매입)
-                if (m_bizMode == BizMode.PURCHASE)
+                if (m_bizMode == BizMode.BUY)
                 {
                     sb.Append(", us.udi, p.meddevItemSeq, p.seq, p.udiDiSeq");
                     sb.Append(", us.lotno, us.itemseq, us.manufym, us.timelimit, p.udi_di");
@@ -569,7 +569,7 @@ namespace J3Main
 
             StringBuilder sb = new StringBuilder();
             sb.Append("select c.code, c.comp_alias, c.charge_code, c.charge_code2, c.ceo_name, c.comp_sn, c.telno, c.hpno, c.faxno, c.tradestop_yn, c.vattype, c.limit_amt, limit_amt_off_yn, LEFT(c.memo, 1) AS `memo`");
-            if (m_bizMode == BizMode.PURCHASE)
+            if (m_bizMode == BizMode.BUY)
             {
                 sb.Append(", c.buy_price_no AS price_no, c.buy_dcrate AS dcrate, c.cur_arrear AS cur_baln");
             }
@@ -704,7 +704,7 @@ namespace J3Main
 
             StringBuilder sb = new StringBuilder();
             sb.Append(@"SELECT");
-            if (m_bizMode == BizMode.PURCHASE)
+            if (m_bizMode == BizMode.BUY)
             {
                 sb.Append(" c.cur_arrear AS cur_baln");
             }

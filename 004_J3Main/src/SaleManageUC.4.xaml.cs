@@ -22,7 +22,7 @@ namespace J3Main
 
         private void InitSpread2()
         {
-            dataGridSum.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.버튼표시헤더안보임);
+            dataGridSum.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             if (m_bizMode == BizMode.REQ)
             { 
                 dataGridSum.Columns["sum_recv"].Header = Properties.Resources.Str01501;

@@ -131,9 +131,9 @@ namespace J3Main
             this.cmbMonth.SelectedIndex = DateTime.Today.Month - 1;
 
             List<KeyValuePair<int, string>> lst = new List<KeyValuePair<int, string>>();
-            lst.Add(new KeyValuePair<int, string>(0, Resources.Str00239));
-            lst.Add(new KeyValuePair<int, string>(1, Resources.Str01728));
-            lst.Add(new KeyValuePair<int, string>(2, Resources.Str02257));
+            lst.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00239));
+            lst.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str01728));
+            lst.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str02257));
             this.cmbUserType.ItemsSource = lst;
             // The saved value is the index of the user-type choice, and "0" is used when none is
             // stored.
@@ -146,8 +146,8 @@ namespace J3Main
         {
             this.dataGrid1.SetMjStyle(this.m_cfgGrid,
                                         this,
-                                        MjWpfControls.MjDataGrid.MjDataGridStyle.BIZ_PLUSWON,
-                                        MjWpfControls.MjDataGrid.CustomSummaryType.NONE,
+                                        MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL,
+                                        MjWpfControls.MjDataGrid.CustomSummaryType.None,
                                         true,
                                         null,
                                         false,
@@ -166,7 +166,7 @@ namespace J3Main
             // Printing requires the print permission. Without it the user only sees a message.
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
             MjDataGridPrintContent pc = new MjDataGridPrintContent();
@@ -240,7 +240,7 @@ namespace J3Main
             // chosen first.
             if(sale_charge && fbEmployees.Code.Equals(""))
             {
-                System.Windows.MessageBox.Show(Resources.Str13007);
+                System.Windows.MessageBox.Show(Properties.Resources.Str13007);
                 return;
             }
 
@@ -430,7 +430,7 @@ namespace J3Main
 
             // Only a double-click on the code or name column opens the ledger. Clicks on day cells
             // do nothing.
-            if (((BaseColumn)this.dataGrid1.CurrentColumn).Header.ToString() == Resources.Str00516 || ((BaseColumn)this.dataGrid1.CurrentColumn).Header.ToString() == Resources.Str00170)
+            if (((BaseColumn)this.dataGrid1.CurrentColumn).Header.ToString() == Properties.Resources.Str00516 || ((BaseColumn)this.dataGrid1.CurrentColumn).Header.ToString() == Properties.Resources.Str00170)
             {
                 MdiChildCommon child = null;
                 MainWindow parent = Application.Current.MainWindow as MainWindow;

@@ -450,7 +450,7 @@ namespace J3Main
 			strSql.AppendFormat(" WHERE f.ocode_from = {0}", _fromOCode);
 			strSql.AppendFormat(" AND f.ccode = {0}", _fromCCode);
 			// A customer with COMMON biztype matches in either mode.
-			strSql.AppendFormat(" AND (c.biztype = {0} OR c.biztype = {1})", (int)BizMode.COMMON, (int)_bizModeFrom);
+			strSql.AppendFormat(" AND (c.biztype = {0} OR c.biztype = {1})", (int)BizMode.BOTH, (int)_bizModeFrom);
 
 			object objTarget = _db.ExecuteScalarObject(strSql.ToString());
 			// If no link exists for this office and customer, the method returns false without a
@@ -471,7 +471,7 @@ namespace J3Main
 			strSql.Append(" INNER JOIN customers AS c ON k.ccode = c.code");
 			strSql.AppendFormat(" WHERE ocode_from = {0}", _toOCode);
 			strSql.AppendFormat(" AND ocode_to = {0}", _fromOCode);
-			strSql.AppendFormat(" AND (c.biztype = {0} OR c.biztype = {1})", (int)BizMode.COMMON, (int)okCustBiztype);
+			strSql.AppendFormat(" AND (c.biztype = {0} OR c.biztype = {1})", (int)BizMode.BOTH, (int)okCustBiztype);
 
 			DataRow drTarget = _db.GetDataRow(strSql.ToString());
 			if (drTarget == null)

@@ -121,10 +121,10 @@ namespace J3Main
             InitSpread();
 
             // 빠른검색 설정
-            m_FindSetupWindow.AddA("m.consignee_name", "수화인", FindSetupWindow.OperatorType.OrEqualLIKE);
-            m_FindSetupWindow.AddA("m.consignee_zipcode", "배송지 우편번호", FindSetupWindow.OperatorType.OrEqualLIKE);
-            m_FindSetupWindow.AddA("m.consignee_addr_m", "배송지 기본주소", FindSetupWindow.OperatorType.OrEqualLIKE);
-            m_FindSetupWindow.AddA("m.consignee_addr_d", "배송지 상세주소", FindSetupWindow.OperatorType.OrEqualLIKE);
+            m_FindSetupWindow.AddA("m.consignee_name", "수화인", FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("m.consignee_zipcode", "배송지 우편번호", FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("m.consignee_addr_m", "배송지 기본주소", FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("m.consignee_addr_d", "배송지 상세주소", FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow.LoadRecentSetting();
 
             m_FindSetupWindow.Owner = this.Owner;

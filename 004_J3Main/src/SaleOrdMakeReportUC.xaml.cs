@@ -106,7 +106,7 @@ namespace J3Main
         {
             dataGrid1.SetMjStyle(m_cfgGrid, 
                 this, 
-                MjWpfControls.MjDataGrid.MjDataGridStyle.ROW_BAND);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid1.SetColumnTypeNumber("jego", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("remainder_qty", GVar.ConfigDB.OptQtyDecNum);

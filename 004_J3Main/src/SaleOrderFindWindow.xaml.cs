@@ -761,7 +761,7 @@ namespace J3Main
             #endregion
 
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SearchWindow, MjDataGrid.CustomSummaryType.NoSummary, true/*그리드설정버튼*/);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true/*그리드설정버튼*/);
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
@@ -835,7 +835,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread2()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SearchWindow, MjDataGrid.CustomSummaryType.NoSummary, true/*그리드설정버튼*/);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true/*그리드설정버튼*/);
 
             #region 박스단가 용기단가 미사용시 하이딩
             if (GVar.ConfigDB.AddonBoxPrice == false)

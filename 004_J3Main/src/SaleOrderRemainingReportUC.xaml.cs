@@ -154,7 +154,7 @@ namespace J3Main {
 
 		private void InitSpread() {
 
-			this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.PURE_STYLE);
+			this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
 			// display format 설정
 			this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);

@@ -80,7 +80,7 @@ namespace J3Main
 
 		private void InitSpread(MjWpfControls.MjDataGrid _grid)
 		{
-			_grid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDIT_INPUT_SPECIAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
+			_grid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 			_grid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			_grid.SetColumnTypeNumber("remainder_qty", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			_grid.SetColumnTypeNumber("out_qty", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);

@@ -772,7 +772,7 @@ namespace J3Main
             // The grid style is applied before the widths below, so the stored widths override
             // whatever the style sets.
             dataGrid_print.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.All_View_CustomSize, arStyleBuilder, true, null, false, true);
+                MjDataGrid.MjDataGridStyle.VIEW, arStyleBuilder, true, null, false, true);
 
             //발주서 인쇄 - 컬럼 폭
             for (int arI = 0; arI < dataGrid_print.Columns.Count; arI++)

@@ -118,7 +118,7 @@ namespace J3Main
                     //▼=== #003_2 세트 편집시 리스트에는 수정만 가능하도록 만들어 달라는 요청에 의해 수정함.
                     param.IsProdSetNoSelect = isModi && GVar.ConfigDB.ProductSetType == 0;
                     //▲=== #003_2
-                    param.IsProdSetMulti = m_bizMode == BizMode.PURCHASE || GVar.ConfigDB.ProductSetType == 0 ? true : false;
+                    param.IsProdSetMulti = m_bizMode == BizMode.BUY || GVar.ConfigDB.ProductSetType == 0 ? true : false;
                 }
                 //▼===== #002 자동배송에서 사용하는 옵션이 항상 설정되도록 먼저 처리함.
                 if (GVar.ConfigDB.OptLoadplaceByStore)
@@ -180,7 +180,7 @@ namespace J3Main
                         //▼=== #003_2 세트 편집시 리스트에는 수정만 가능하도록 만들어 달라는 요청에 의해 수정함.
                         param.IsProdSetNoSelect = isModi && GVar.ConfigDB.ProductSetType == 0;
                         //▲=== #003_2
-                        param.IsProdSetMulti = m_bizMode == BizMode.PURCHASE || GVar.ConfigDB.ProductSetType == 0 ? true : false;
+                        param.IsProdSetMulti = m_bizMode == BizMode.BUY || GVar.ConfigDB.ProductSetType == 0 ? true : false;
                     }
                     //▼===== #002 자동배송에서 사용하는 옵션이 항상 설정되도록 먼저 처리함.
                     if (GVar.ConfigDB.OptLoadplaceByStore)
@@ -285,7 +285,7 @@ namespace J3Main
                         //▼=== #003_2 세트 편집시 리스트에는 수정만 가능하도록 만들어 달라는 요청에 의해 수정함.
                         param.IsProdSetNoSelect = isModi && GVar.ConfigDB.ProductSetType == 0;
                         //▲=== #003_2
-                        param.IsProdSetMulti = m_bizMode == BizMode.PURCHASE || GVar.ConfigDB.ProductSetType == 0 ? true : false;
+                        param.IsProdSetMulti = m_bizMode == BizMode.BUY || GVar.ConfigDB.ProductSetType == 0 ? true : false;
                     }
                     //▼===== #002 자동배송에서 사용하는 옵션이 항상 설정되도록 먼저 처리함.
                     if (GVar.ConfigDB.OptLoadplaceByStore)
@@ -361,7 +361,7 @@ namespace J3Main
                         //▼=== #003_2 세트 편집시 리스트에는 수정만 가능하도록 만들어 달라는 요청에 의해 수정함.
                         param.IsProdSetNoSelect = isModi && GVar.ConfigDB.ProductSetType == 0;
                         //▲=== #003_2
-                        param.IsProdSetMulti = m_bizMode == BizMode.PURCHASE || GVar.ConfigDB.ProductSetType == 0 ? true : false;
+                        param.IsProdSetMulti = m_bizMode == BizMode.BUY || GVar.ConfigDB.ProductSetType == 0 ? true : false;
                     }
                     //▼===== #002 자동배송에서 사용하는 옵션이 항상 설정되도록 먼저 처리함.
                     if (GVar.ConfigDB.OptLoadplaceByStore)
@@ -463,7 +463,7 @@ namespace J3Main
                         //▼=== #003_2 세트 편집시 리스트에는 수정만 가능하도록 만들어 달라는 요청에 의해 수정함.
                         param.IsProdSetNoSelect = isModi && GVar.ConfigDB.ProductSetType == 0;
                         //▲=== #003_2
-                        param.IsProdSetMulti = m_bizMode == BizMode.PURCHASE || GVar.ConfigDB.ProductSetType == 0 ? true : false;
+                        param.IsProdSetMulti = m_bizMode == BizMode.BUY || GVar.ConfigDB.ProductSetType == 0 ? true : false;
                     }
                     //▼===== #002 자동배송에서 사용하는 옵션이 항상 설정되도록 먼저 처리함.
                     if (GVar.ConfigDB.OptLoadplaceByStore)

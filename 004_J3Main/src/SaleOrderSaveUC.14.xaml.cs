@@ -37,7 +37,7 @@ namespace J3Main
             // 오류 Check
             if (MasterIndex == -1 || m_dtTableDet.Rows.Count <= 1)
             {
-                MsgBox.ShowInformation(Resources.Str04090);
+                MsgBox.ShowInformation(Properties.Resources.Str04090);
                 return false;
             }
 
@@ -65,8 +65,8 @@ namespace J3Main
             // 확인창
             if (
                 MsgBox.ShowYesNo(
-                    string.Format(Resources.Str04089, dataGrid1.SelectedItems.Count),
-                    Resources.Str00301
+                    string.Format(Properties.Resources.Str04089, dataGrid1.SelectedItems.Count),
+                    Properties.Resources.Str00301
                 ) == MessageBoxResult.No
             )
             {
@@ -123,7 +123,7 @@ namespace J3Main
 
             // The count reported here is the current grid selection, not a count returned by the
             // dialog.
-            MsgBox.ShowInformation(string.Format(Resources.Str04091, dataGrid1.SelectedItems.Count));
+            MsgBox.ShowInformation(string.Format(Properties.Resources.Str04091, dataGrid1.SelectedItems.Count));
 
             return true;
         }
@@ -149,7 +149,7 @@ namespace J3Main
 
             if (m_dtRowOffice == null)
             {
-                MsgBox.ShowError(Resources.Str04092); // 오류
+                MsgBox.ShowError(Properties.Resources.Str04092); // 오류
                 return false;
             }
 
@@ -312,7 +312,7 @@ namespace J3Main
             // 오류 Check
             if (MasterIndex == -1 || m_dtTableDet.Rows.Count <= 1)
             {
-                MsgBox.ShowInformation(_title + Resources.Str04349);
+                MsgBox.ShowInformation(_title + Properties.Resources.Str04349);
                 return false;
             }
 
@@ -323,12 +323,12 @@ namespace J3Main
             int footerHandle = dataGrid1.GetRowHandleByListIndex(m_dtTableDet.Rows.Count - 1); // DataGrid FooterRowHandle값
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MsgBox.ShowInformation(_title + Resources.Str04349);
+                MsgBox.ShowInformation(_title + Properties.Resources.Str04349);
                 return false;
             }
             else if (dataGrid1.SelectedItems.Count == 1 && dataGrid1.GetSelectedRowHandles()[0] == footerHandle)
             {
-                MsgBox.ShowInformation(_title + Resources.Str04349);
+                MsgBox.ShowInformation(_title + Properties.Resources.Str04349);
                 return false;
             }
             dataGrid1.UnselectItem(footerHandle);
@@ -342,7 +342,7 @@ namespace J3Main
         /// </summary>
         private bool DetailsDlivDateChange()
         {
-            string title = Resources.Str00497;
+            string title = Properties.Resources.Str00497;
             #region 오류처리부
             // 공통오류처리 함수 사용으로 통합함.
             if (!IsValidSelectedEdit(title)) return false;
@@ -350,7 +350,7 @@ namespace J3Main
             // Moving every line is refused; at least one line must stay on this order.
             if (dataGrid1.SelectedItems.Count == m_dtTableDet.Rows.Count - 1)
             {
-                MsgBox.ShowInformation(Resources.Str04360, title);
+                MsgBox.ShowInformation(Properties.Resources.Str04360, title);
                 return false;
             }
 
@@ -365,7 +365,7 @@ namespace J3Main
                 if (qty != remainder_qty)
                 {
                     int index = dataGrid1.GetRowVisibleIndexByHandle(rowHandle) + 1;
-                    MsgBox.ShowInformation(string.Format(Resources.Str04361, index), title);
+                    MsgBox.ShowInformation(string.Format(Properties.Resources.Str04361, index), title);
                     return false;
                 }
             }
@@ -378,7 +378,7 @@ namespace J3Main
             if (!m_dbDet.IsValidDeleteSelectedRows(dataGrid1, MasterIndex))
                 return false;
 
-            if (MsgBox.ShowYesNo(string.Format(Resources.Str04311, title, dataGrid1.SelectedItems.Count), title) == MessageBoxResult.No)
+            if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04311, title, dataGrid1.SelectedItems.Count), title) == MessageBoxResult.No)
                 return false;
             #endregion
 
@@ -407,7 +407,7 @@ namespace J3Main
 
             // Moving to the target order is optional. Without it, this screen stays on the current
             // order.
-            if (MsgBox.ShowYesNo(Resources.Str04362, Resources.Str04350, true) == MessageBoxResult.Yes)
+            if (MsgBox.ShowYesNo(Properties.Resources.Str04362, Properties.Resources.Str04350, true) == MessageBoxResult.Yes)
             {
                 RefreshDataTable(newMasterIndex, false);
             }
@@ -638,7 +638,7 @@ namespace J3Main
             if (txtMidx.Text == "")
             {                
                 // 조회될 정보 없습니다.
-                MessageBox.Show(Resources.Str06665);
+                MessageBox.Show(Properties.Resources.Str06665);
                 return;
             }
 
@@ -691,7 +691,7 @@ namespace J3Main
             if (_ProductInfo.Count <= 0)
             {
                 //조회될 정보 없습니다.
-                MessageBox.Show(Resources.Str06665);
+                MessageBox.Show(Properties.Resources.Str06665);
                 return;
             }
             #endregion
@@ -758,15 +758,15 @@ namespace J3Main
             {
                 case 0:
                     //FAX
-                    _FromInfo.PrintTel = string.Format(Resources.Str05354, _FromInfo.Telno, _FromInfo.Faxno);
+                    _FromInfo.PrintTel = string.Format(Properties.Resources.Str05354, _FromInfo.Telno, _FromInfo.Faxno);
                     break;
                 case 1:
                     //HP
-                    _FromInfo.PrintTel = string.Format(Resources.Str05357, _FromInfo.Telno, _FromInfo.Hpno);
+                    _FromInfo.PrintTel = string.Format(Properties.Resources.Str05357, _FromInfo.Telno, _FromInfo.Hpno);
                     break;
                 case 2:
                     //TEL
-                    _FromInfo.PrintTel = string.Format(Resources.Str05355, _FromInfo.Hpno, _FromInfo.Faxno);
+                    _FromInfo.PrintTel = string.Format(Properties.Resources.Str05355, _FromInfo.Hpno, _FromInfo.Faxno);
                     break;
             }
 
@@ -827,15 +827,15 @@ namespace J3Main
                 // customer's numbers.
                 if (GMod.GetUserConfig("ReceiptManageUC", 1).GetValue("거래명세표_프로젝트별조회", "False") == "True" || GVar.Db.DbUser == "demo_user_a" || GVar.Db.DbUser == "demo_user_b" || GVar.Db.DbUser == "demo_user_c")
                 {
-                    _Toinfo.PrintTel = string.Format(Resources.Str05346, _Toinfo.ConstHpNo, _Toinfo.ConstFaxNo);
+                    _Toinfo.PrintTel = string.Format(Properties.Resources.Str05346, _Toinfo.ConstHpNo, _Toinfo.ConstFaxNo);
                 }
                 else
                 {
                     switch (receiptoption.PrintToTel)
                     {
-                        case 0: _Toinfo.PrintTel = string.Format(Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno); break;
-                        case 1: _Toinfo.PrintTel = string.Format(Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno); break;
-                        case 2: _Toinfo.PrintTel = string.Format(Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno); break;
+                        case 0: _Toinfo.PrintTel = string.Format(Properties.Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno); break;
+                        case 1: _Toinfo.PrintTel = string.Format(Properties.Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno); break;
+                        case 2: _Toinfo.PrintTel = string.Format(Properties.Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno); break;
                     }
                 }
             }
@@ -843,9 +843,9 @@ namespace J3Main
             {
                 switch (receiptoption.PrintToTel)
                 {
-                    case 0: _Toinfo.PrintTel = string.Format(Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno); break;
-                    case 1: _Toinfo.PrintTel = string.Format(Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno); break;
-                    case 2: _Toinfo.PrintTel = string.Format(Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno); break;
+                    case 0: _Toinfo.PrintTel = string.Format(Properties.Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno); break;
+                    case 1: _Toinfo.PrintTel = string.Format(Properties.Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno); break;
+                    case 2: _Toinfo.PrintTel = string.Format(Properties.Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno); break;
                 }
             }
             return _Toinfo;

@@ -1068,7 +1068,7 @@ namespace J3Main
             if (_pcode > 1 && _price > 0)
             {
                 //기준단가수정 선택시
-                if ((m_bizMode == BizMode.SALE && GVar.ConfigDB.OptCngBasicUnit_Sale) || (m_bizMode == BizMode.PURCHASE && GVar.ConfigDB.OptCngBasicUnit_Buy))
+                if ((m_bizMode == BizMode.SALE && GVar.ConfigDB.OptCngBasicUnit_Sale) || (m_bizMode == BizMode.BUY && GVar.ConfigDB.OptCngBasicUnit_Buy))
                 {
                     ProductTable.SaveBasePrice(GVar.Db, _price, _pcode, m_bizMode);
                 }

@@ -30,11 +30,11 @@ namespace J3Main
             {
                 MjDataGridStyleBuilder mjDataGridStyleBuilder = new MjDataGridStyleBuilder();
                 mjDataGridStyleBuilder.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.Menu_Custom;
-                _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.LeftTotal_Last, mjDataGridStyleBuilder, true, null, false, true);
+                _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL, mjDataGridStyleBuilder, true, null, false, true);
             }
             else
             {
-                _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.LeftTotal_Last, MjDataGrid.CustomSummaryType.CSayTotalAmount, true, null, false, true);
+                _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
             }
             ((LookUpEditSettingsBase)cmbColDataCreator).ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
             ((LookUpEditSettingsBase)cmbColDataUpdater).ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -130,7 +130,7 @@ namespace J3Main
             // chooser, so users cannot bring it back. prod_wt keeps a plain weight header.
             if (!GVar.ConfigDB.AddonAllalor)
             {
-                _grid.Columns.GetColumnByFieldName("prod_wt").Header = Resources.Str00111;
+                _grid.Columns.GetColumnByFieldName("prod_wt").Header = Properties.Resources.Str00111;
                 _grid.Columns.GetColumnByFieldName("goods_cbm").Visible = false;
                 _grid.Columns.GetColumnByFieldName("goods_cbm").ShowInColumnChooser = false;
                 _grid.Columns.GetColumnByFieldName("delay_remarks_New").Visible = false;

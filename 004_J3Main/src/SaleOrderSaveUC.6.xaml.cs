@@ -29,7 +29,7 @@ namespace J3Main
             DataRow _MstRow;
             if (GVar.Auth.GetValue("(GV)PrintYn", DbObject.AuthorityType.VIEW_OR_USE) == false)
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str11068);
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
 
             }
@@ -41,19 +41,19 @@ namespace J3Main
                 int printInstalledCount = ps.GetPrintQueues().Count();
                 if (printInstalledCount == 0)
                 {
-                    MessageBox.Show(Resources.Str04062, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str04062, Properties.Resources.Str01055);
                     return;
                 }
 
                 if (fbCustomer.Text == string.Empty)
                 {
-                    MjLib.MsgBox.ShowExclamation(Resources.Str04056);
+                    MjLib.MsgBox.ShowExclamation(Properties.Resources.Str04056);
                     return;
                 }
 
                 if (m_dtTableDet.Rows.Count < 1 || ((TextBox)txtMidx).Text.Trim().Equals(string.Empty))
                 {
-                    MjLib.MsgBox.ShowError(Resources.Str04054);
+                    MjLib.MsgBox.ShowError(Properties.Resources.Str04054);
                     return;
                 }
 
@@ -384,7 +384,7 @@ namespace J3Main
                     var report = new MjWpfControls.MjDataGridPrintContent();
                     if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonWeblink == true)
                     {
-                        report.Header.Title = Resources.Str04275;
+                        report.Header.Title = Properties.Resources.Str04275;
                         report.Header.LeftHTML = true;
                         report.AutoFitToPagesWidth = 0;
                         report.LeftHeaderOnly = true;
@@ -400,38 +400,38 @@ namespace J3Main
                         if (fbCustomer2.Text == string.Empty && ((TextBox)txtConsigneeAddrM).Text == string.Empty && ((TextBox)txtConsigneeAddrD).Text == string.Empty)
                         {
 
-                            report.Header_Top.LeftText += "\n" + Resources.Str04274 + fbCustomer.Text;
-                            report.Header.LeftText += "\n" + Resources.Str04272 + string.Format("{0:yyyy-MM-dd HH:mm}", m_dtRowMst["data_created"]) + "\n";
-                            report.Header.LeftText += Resources.Str04273 + ((TextBox)txtTelNo1).Text + "\n";
-                            report.Header.LeftText += Resources.Str04277 + ((TextBox)txtHpNo).Text + "\n";
-                            report.Header.LeftText += Resources.Str04278 + m_sAddrD + "\n";
+                            report.Header_Top.LeftText += "\n" + Properties.Resources.Str04274 + fbCustomer.Text;
+                            report.Header.LeftText += "\n" + Properties.Resources.Str04272 + string.Format("{0:yyyy-MM-dd HH:mm}", m_dtRowMst["data_created"]) + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04273 + ((TextBox)txtTelNo1).Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04277 + ((TextBox)txtHpNo).Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04278 + m_sAddrD + "\n";
                             if (!GVar.ConfigDB.AddonAllalor)
                             {
                                 if (((TextBox)txtRemarks).Text.ToString().Trim().Equals(string.Empty))
                                 {
-                                    report.Header.LeftText += Resources.Str04276 + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04276 + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += Resources.Str04276 + "\n " + ((TextBox)txtRemarks).Text + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04276 + "\n " + ((TextBox)txtRemarks).Text + "\n";
                                 }
                             }
                             if (((TextBox)txtTransportMsg).Text.ToString().Trim().Equals(string.Empty))
                             {
-                                report.Header.LeftText += Resources.Str04279 + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04279 + "\n";
                             }
                             else
                             {
-                                report.Header.LeftText += Resources.Str04279 + "\n " + ((TextBox)txtTransportMsg).Text;
+                                report.Header.LeftText += Properties.Resources.Str04279 + "\n " + ((TextBox)txtTransportMsg).Text;
                             }
                         }
                         else
                         {
-                            report.Header_Top.LeftText += "\n" + Resources.Str04274 + fbCustomer.Text;
-                            report.Header.LeftText += "\n" + Resources.Str04272 + string.Format("{0:yyyy-MM-dd HH:mm}", m_dtRowMst["data_created"]) + "\n";
-                            report.Header.LeftText += Resources.Str04273 + ((TextBox)txtConsigneeTelno).Text + "\n";
-                            report.Header.LeftText += Resources.Str04277 + ((TextBox)txtConsigneeHpno).Text + "\n";
-                            report.Header.LeftText += Resources.Str04278 + ((TextBox)txtConsigneeAddrM).Text + " " + ((TextBox)txtConsigneeAddrD).Text + "\n";
+                            report.Header_Top.LeftText += "\n" + Properties.Resources.Str04274 + fbCustomer.Text;
+                            report.Header.LeftText += "\n" + Properties.Resources.Str04272 + string.Format("{0:yyyy-MM-dd HH:mm}", m_dtRowMst["data_created"]) + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04273 + ((TextBox)txtConsigneeTelno).Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04277 + ((TextBox)txtConsigneeHpno).Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04278 + ((TextBox)txtConsigneeAddrM).Text + " " + ((TextBox)txtConsigneeAddrD).Text + "\n";
                             if (!GVar.ConfigDB.AddonAllalor)
                             {
                                 if (GVar.ConfigDB.AddonWeblink == true)
@@ -440,11 +440,11 @@ namespace J3Main
                                 }
                                 if (((TextBox)txtRemarks).Text.ToString().Trim().Equals(string.Empty))
                                 {
-                                    report.Header.LeftText += Resources.Str04276 + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04276 + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += Resources.Str04276 + "\n " + ((TextBox)txtRemarks).Text + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04276 + "\n " + ((TextBox)txtRemarks).Text + "\n";
                                 }
                             }
                             if (GVar.ConfigDB.AddonWeblink == true)
@@ -453,11 +453,11 @@ namespace J3Main
                             }
                             if (((TextBox)txtTransportMsg).Text.ToString().Trim().Equals(string.Empty))
                             {
-                                report.Header.LeftText += Resources.Str04279 + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04279 + "\n";
                             }
                             else
                             {
-                                report.Header.LeftText += Resources.Str04279 + "\n " + ((TextBox)txtTransportMsg).Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04279 + "\n " + ((TextBox)txtTransportMsg).Text + "\n";
                             }
                         }
                         if (GVar.ConfigDB.AddonWeblink == true && m_bizMode == BizMode.SALE)
@@ -465,7 +465,7 @@ namespace J3Main
                             report.Header.LeftText += "---------------------------------------" + "\n";
                             if (string.IsNullOrEmpty(((TextBox)ucSaleCustomerInfoPanel.txtMemo).Text))
                             {
-                                report.Header.LeftText += (Resources.Str10061 + "\n");
+                                report.Header.LeftText += (Properties.Resources.Str10061 + "\n");
                             }
                             else
                             {
@@ -482,7 +482,7 @@ namespace J3Main
                                         _txt += item + Environment.NewLine;
                                     _index++;
                                 }
-                                report.Header.LeftText += Resources.Str10061 + "\n " + _txt;
+                                report.Header.LeftText += Properties.Resources.Str10061 + "\n " + _txt;
                             }
                         }
 
@@ -496,7 +496,7 @@ namespace J3Main
                     }
                     else
                     {
-                        report.Header.Title = Resources.Str04275 + " - " + GVar.LoginUser.OfficeName; // 사업장명 표시(수주발주서)
+                        report.Header.Title = Properties.Resources.Str04275 + " - " + GVar.LoginUser.OfficeName; // 사업장명 표시(수주발주서)
                         report.Header.CenterTextAlignment = DevExpress.XtraPrinting.TextAlignment.TopLeft;
                         report.LeftHeaderOnly = true;
                         // The config value must parse as a bool, or bool.Parse throws. Its default
@@ -508,43 +508,43 @@ namespace J3Main
                             {
                                 if (GVar.ConfigDB.AddonLanvotec)
                                 {
-                                    report.Header.LeftText += "[" + Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
-                                    report.Header.LeftText += Resources.Str04274 + fbCustomer.Text + " / [" + Resources.Str00085 + "] " + m_sCust_Code2 + "\n";
+                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + " / [" + Properties.Resources.Str00085 + "] " + m_sCust_Code2 + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += "[" + Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + "\n";
+                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + "\n";
 
-                                    report.Header.LeftText += Resources.Str04274 + fbCustomer.Text + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + "\n";
                                 }
                                 // Any value other than "True" adds the total amount after padding,
                                 // so hiding the total is the default.
                                 if (GVar.ConfigDB.GetValue("합계금액숨김", "True") == "True")
                                 {
-                                    report.Header.LeftText += Resources.Str04281 + fbCustomer2.Text + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04281 + fbCustomer2.Text + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += Resources.Str04281 + fbCustomer2.Text + " ".PadLeft(40, ' ') + "\t[" + Resources.Str00120 + "]" + txtTotAmt.Content + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04281 + fbCustomer2.Text + " ".PadLeft(40, ' ') + "\t[" + Properties.Resources.Str00120 + "]" + txtTotAmt.Content + "\n";
                                 }
-                                report.Header.LeftText += Resources.Str04282 + dtpOrdDate.Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04282 + dtpOrdDate.Text + "\n";
 
-                                report.Header.LeftText += Resources.Str04283 + dtpDlivDate.Text + "\n";
-                                report.Header.LeftText += Resources.Str04284 + ((TextBox)txtTelNo1).Text + " " + ((TextBox)txtFaxNo).Text + "\n";
-                                report.Header.LeftText += Resources.Str04278 + m_sAddrD + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04283 + dtpDlivDate.Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04284 + ((TextBox)txtTelNo1).Text + " " + ((TextBox)txtFaxNo).Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04278 + m_sAddrD + "\n";
                                 if (!GVar.ConfigDB.AddonAllalor)
                                 {
                                     if (_bPrint)
                                     {
-                                        report.Header.LeftText += Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
+                                        report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
                                         if (!string.IsNullOrEmpty(((TextBox)txtTransportMsg).Text))
                                         {
-                                            report.Header.LeftText += Resources.Str04279 + " " + ((TextBox)txtTransportMsg).Text + "\n";
+                                            report.Header.LeftText += Properties.Resources.Str04279 + " " + ((TextBox)txtTransportMsg).Text + "\n";
                                         }
                                     }
                                     else
                                     {
-                                        report.Header.LeftText += Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
+                                        report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
                                     }
                                 }
                                 if (GVar.ConfigDB.AddonLanvotec)
@@ -556,36 +556,36 @@ namespace J3Main
                             {
                                 if (GVar.ConfigDB.AddonLanvotec)
                                 {
-                                    report.Header.LeftText += "[" + Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
-                                    report.Header.LeftText += Resources.Str04274 + fbCustomer.Text + " / [" + Resources.Str00085 + "] " + m_sCust_Code2 + "\n";
+                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + " / [" + Properties.Resources.Str00085 + "] " + m_sCust_Code2 + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += "[" + Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + "\n";
+                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + "\n";
 
-                                    report.Header.LeftText += Resources.Str04274 + fbCustomer.Text + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + "\n";
                                 }
                                 if (GVar.ConfigDB.GetValue("합계금액숨김", "True") == "True")
                                 {
-                                    report.Header.LeftText += Resources.Str04281 + fbCustomer2.Text + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04281 + fbCustomer2.Text + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += Resources.Str04281 + fbCustomer2.Text + " ".PadLeft(40, ' ') + "\t[" + Resources.Str00120 + "]" + txtTotAmt.Content + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04281 + fbCustomer2.Text + " ".PadLeft(40, ' ') + "\t[" + Properties.Resources.Str00120 + "]" + txtTotAmt.Content + "\n";
                                 }
-                                report.Header.LeftText += Resources.Str04282 + dtpOrdDate.Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04282 + dtpOrdDate.Text + "\n";
 
-                                report.Header.LeftText += Resources.Str04283 + dtpDlivDate.Text + "\n";
-                                report.Header.LeftText += Resources.Str04284 + ((TextBox)txtConsigneeTelno).Text + " " + ((TextBox)txtConsigneeHpno).Text + "\n";
-                                report.Header.LeftText += Resources.Str04278 + ((TextBox)txtConsigneeAddrM).Text + " " + ((TextBox)txtConsigneeAddrD).Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04283 + dtpDlivDate.Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04284 + ((TextBox)txtConsigneeTelno).Text + " " + ((TextBox)txtConsigneeHpno).Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04278 + ((TextBox)txtConsigneeAddrM).Text + " " + ((TextBox)txtConsigneeAddrD).Text + "\n";
                                 if (!GVar.ConfigDB.AddonAllalor)
                                 {
                                     if (_bPrint)
                                     {
-                                        report.Header.LeftText += Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
+                                        report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
                                         if (!string.IsNullOrEmpty(((TextBox)txtTransportMsg).Text))
                                         {
-                                            report.Header.LeftText += Resources.Str04279 + " " + ((TextBox)txtTransportMsg).Text + "\n";
+                                            report.Header.LeftText += Properties.Resources.Str04279 + " " + ((TextBox)txtTransportMsg).Text + "\n";
                                         }
                                     }
                                     else
@@ -593,7 +593,7 @@ namespace J3Main
                                         // When both are not printed, the consignee branch prints
                                         // the transport message under the remarks label, while the
                                         // other branch prints the remarks.
-                                        report.Header.LeftText += Resources.Str04285 + ((TextBox)txtTransportMsg).Text + "\n";
+                                        report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtTransportMsg).Text + "\n";
                                     }
                                 }
                                 if (GVar.ConfigDB.AddonLanvotec)
@@ -607,7 +607,7 @@ namespace J3Main
                             if (m_bizMode == BizMode.SALE)
                             {
                                 report.Header.LeftText += "---------------------------------------" + "\n";
-                                report.Header.LeftText += Resources.Str10061 + "\n";
+                                report.Header.LeftText += Properties.Resources.Str10061 + "\n";
                                 string memo = "";
                                 string sqlQuery = "";
                                 long custCode;
@@ -732,10 +732,10 @@ namespace J3Main
                 sQurText = "UPDATE " + MST_TABLE_NAME + " SET print_yn = True WHERE midx = " + MasterIndex;
                 if (GVar.Db.ExecuteNonQuery(sQurText) <= 0)
                 {
-                    MjLib.MsgBox.ShowError(Resources.Str04280);
+                    MjLib.MsgBox.ShowError(Properties.Resources.Str04280);
                     return;
                 }
-                lblPrintYn.Content = Resources.Str04188;
+                lblPrintYn.Content = Properties.Resources.Str04188;
                 lblPrintYn.Foreground = Brushes.Blue;
             }
         }

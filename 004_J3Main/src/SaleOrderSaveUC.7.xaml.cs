@@ -115,31 +115,31 @@ namespace J3Main {
 							// row, the address line below fails.
 							DataRow row = GVar.Db.GetDataRow ( sql );
 
-							sb.Append ( "[" + Resources.Str14083 + "] " + fbCustomer.Text.PadRight ( 50 ) );
-							sb.AppendLine ( "[" + Resources.Str00120 + "] " + txtTotAmt.Content.ToString ( ) );
+							sb.Append ( "[" + Properties.Resources.Str14083 + "] " + fbCustomer.Text.PadRight ( 50 ) );
+							sb.AppendLine ( "[" + Properties.Resources.Str00120 + "] " + txtTotAmt.Content.ToString ( ) );
 
-							sb.Append ( "[" + Resources.Str00481 + "] " + this.dtpOrdDate.DateTime.ToShortDateString ( ).PadRight ( 15 ) );
-							sb.AppendLine ( "[" + Resources.Str00503 + "] " + dtpDlivDate.DateTime.ToShortDateString ( ) );
+							sb.Append ( "[" + Properties.Resources.Str00481 + "] " + this.dtpOrdDate.DateTime.ToShortDateString ( ).PadRight ( 15 ) );
+							sb.AppendLine ( "[" + Properties.Resources.Str00503 + "] " + dtpDlivDate.DateTime.ToShortDateString ( ) );
 
-							sb.Append ( "[" + Resources.Str00238 + "] " + txtTelNo1.Text.PadRight ( 15 ) );
-							sb.AppendLine ( "[" + Resources.Str00189 + "] " + txtFaxNo.Text );
+							sb.Append ( "[" + Properties.Resources.Str00238 + "] " + txtTelNo1.Text.PadRight ( 15 ) );
+							sb.AppendLine ( "[" + Properties.Resources.Str00189 + "] " + txtFaxNo.Text );
 
-							sb.AppendLine ( "[" + Resources.Str00770 + "] " + row [ "zipcode" ].ToString ( ) + " " + row [ "addr_m" ].ToString ( ) + " " + row [ "addr_d" ].ToString ( ) );
-							sb.Append ( "[" + Resources.Str08331 + "] " + txtRemarks.Text );
+							sb.AppendLine ( "[" + Properties.Resources.Str00770 + "] " + row [ "zipcode" ].ToString ( ) + " " + row [ "addr_m" ].ToString ( ) + " " + row [ "addr_d" ].ToString ( ) );
+							sb.Append ( "[" + Properties.Resources.Str08331 + "] " + txtRemarks.Text );
 						}
 					}
 					else
 					{
-						sb.Append ( "[" + Resources.Str14083 + "] " + fbCustomer2.Text.PadRight ( 50 ) );
-						sb.AppendLine ( "[" + Resources.Str00120 + "] " + txtTotAmt.Content.ToString ( ) );
+						sb.Append ( "[" + Properties.Resources.Str14083 + "] " + fbCustomer2.Text.PadRight ( 50 ) );
+						sb.AppendLine ( "[" + Properties.Resources.Str00120 + "] " + txtTotAmt.Content.ToString ( ) );
 
-						sb.Append ( "[" + Resources.Str00481 + "] " + this.dtpOrdDate.DateTime.ToShortDateString ( ).PadRight ( 15 ) );
-						sb.AppendLine ( "[" + Resources.Str00503 + "] " + dtpDlivDate.DateTime.ToShortDateString ( ) );
+						sb.Append ( "[" + Properties.Resources.Str00481 + "] " + this.dtpOrdDate.DateTime.ToShortDateString ( ).PadRight ( 15 ) );
+						sb.AppendLine ( "[" + Properties.Resources.Str00503 + "] " + dtpDlivDate.DateTime.ToShortDateString ( ) );
 
-						sb.AppendLine ( "[" + Resources.Str00238 + "] " + txtConsigneeTelno.Text.PadRight ( 15 ) );
+						sb.AppendLine ( "[" + Properties.Resources.Str00238 + "] " + txtConsigneeTelno.Text.PadRight ( 15 ) );
 
-						sb.AppendLine ( "[" + Resources.Str00770 + "] " + txtConsigneeZipcode.Text + " " + txtConsigneeAddrM.Text + " " + txtConsigneeAddrD.Text );
-						sb.Append ( "[" + Resources.Str08331 + "] " + txtTransportMsg.Text );
+						sb.AppendLine ( "[" + Properties.Resources.Str00770 + "] " + txtConsigneeZipcode.Text + " " + txtConsigneeAddrM.Text + " " + txtConsigneeAddrD.Text );
+						sb.Append ( "[" + Properties.Resources.Str08331 + "] " + txtTransportMsg.Text );
 					}
 
 					dataGrid1.SetExcelLastMergeRowDatas ( new string[] { sb.ToString ( ) } );
@@ -275,7 +275,7 @@ namespace J3Main {
 			// the user has to click again.
 			if ( this.cmbSort.SelectedIndex != 0 )
 			{
-				string caption = Resources.Str01052;
+				string caption = Properties.Resources.Str01052;
 				if ( MsgBox.ShowYesNo ( "정렬순서가 '순번'일 경우에만 행삽입이 가능합니다. 정렬순서를 '순번'으로 변경하시겠습니까?", caption ) == MessageBoxResult.No )
 				{
 					return;
@@ -308,12 +308,12 @@ namespace J3Main {
 
 			if ( setChk == 1 )
 			{
-				MessageBox.Show ( Resources.Str07036, Resources.Str01055 );
+				MessageBox.Show ( Properties.Resources.Str07036, Properties.Resources.Str01055 );
 				return;
 			}
 			else if ( setChk == 2 )
 			{
-				MessageBox.Show ( Resources.Str07037, Resources.Str01055 );
+				MessageBox.Show ( Properties.Resources.Str07037, Properties.Resources.Str01055 );
 				return;
 			}
 			else if ( setChk == 0 )
@@ -457,11 +457,11 @@ namespace J3Main {
 		{
 			if (this.m_dtTableDet == null || this.m_dtTableDet.Rows.Count <= 1)
 			{
-				MsgBox.ShowInformation(Resources.Str04326);
+				MsgBox.ShowInformation(Properties.Resources.Str04326);
 				return;
 			}
 
-			string filterValue = InputBox.Show(this.Owner, Resources.Str04221, m_cfgForm.GetValue("상품필터_TEXT", string.Empty), Resources.Str00058);
+			string filterValue = InputBox.Show(this.Owner, Properties.Resources.Str04221, m_cfgForm.GetValue("상품필터_TEXT", string.Empty), Properties.Resources.Str00058);
 			if (!string.IsNullOrWhiteSpace(filterValue))
 			{
 				m_cfgForm.SetValue("상품필터_TEXT", filterValue);
@@ -472,7 +472,7 @@ namespace J3Main {
 				// the grid is never left empty.
 				if (this.dataGrid1.VisibleRowCount == 0)
 				{
-					MsgBox.ShowInformation(Resources.Str04220 + " " + filterValue);
+					MsgBox.ShowInformation(Properties.Resources.Str04220 + " " + filterValue);
 					this.dataGrid1.FilterString = string.Empty;
 				}
 			}
@@ -513,13 +513,13 @@ namespace J3Main {
 
 			if ( m_isReadOnlyAuth )
 			{
-				MsgBox.ShowInformation ( Resources.Str04063 );
+				MsgBox.ShowInformation ( Properties.Resources.Str04063 );
 				return false;
 			}
 
 			if ( m_isClosedData )
 			{
-				MsgBox.ShowInformation ( Resources.MSG_DATA_CLOSED );
+				MsgBox.ShowInformation ( Properties.Resources.MSG_DATA_CLOSED );
 				return false;
 			}
 			
@@ -577,14 +577,14 @@ namespace J3Main {
 			// the message.
 			if (this.m_dtTableDet.Rows.Count <= 1 || _rowhandle < 0)
 			{
-				MsgBox.ShowInformation ( Resources.Str04327 );
+				MsgBox.ShowInformation ( Properties.Resources.Str04327 );
 				return -1;
 			}
 
 			int productCode = ( int ) ( ( dataGrid1.GetRow ( _rowhandle ) as DataRowView ) [ "pcode" ] );
 
 			if ( productCode == 0 )
-				MsgBox.ShowInformation ( Resources.Str04327 );
+				MsgBox.ShowInformation ( Properties.Resources.Str04327 );
 
 			return productCode;
 		}
@@ -799,7 +799,7 @@ namespace J3Main {
 
 				if ( this.m_dtTableMst.Rows.Count == 0 )
 				{
-					MessageBox.Show ( string.Format ( Resources.Str04066, MasterIndex ) );
+					MessageBox.Show ( string.Format ( Properties.Resources.Str04066, MasterIndex ) );
 					return false;
 				}
 

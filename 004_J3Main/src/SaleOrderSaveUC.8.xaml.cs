@@ -466,11 +466,11 @@ namespace J3Main {
             // Permission and closed-period checks run before anything is written to the master
             // row.
             if (this.m_isReadOnlyAuth) {
-                MsgBox.ShowInformation(Resources.Str04008);
+                MsgBox.ShowInformation(Properties.Resources.Str04008);
                 return false;
             }
             if (this.m_isClosedData) {
-                MsgBox.ShowInformation(Resources.MSG_DATA_CLOSED);
+                MsgBox.ShowInformation(Properties.Resources.MSG_DATA_CLOSED);
                 return false;
             }
 
@@ -481,7 +481,7 @@ namespace J3Main {
                 if (this.m_dbMst.LastInvalidErrMessage != string.Empty)
                     MessageBox.Show(this.m_dbMst.LastInvalidErrMessage);
                 else
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
                 return false;
             }
             if (!this.m_dbMst.InsertRow(this.m_dtRowMst, true))

@@ -644,7 +644,7 @@ namespace J3Main
 			// least one row. The last row is the blank entry row that InputProduct fills in.
 			if (fbCustomer.Code == string.Empty || m_dtTableDet.Rows.Count == 0)
 			{
-				MsgBox.ShowInformation(string.Format(Properties.Resources.Str04303, Resources.Str00069));
+				MsgBox.ShowInformation(string.Format(Properties.Resources.Str04303, Properties.Resources.Str00069));
 				return;
 			}
 

@@ -81,7 +81,7 @@ namespace J3Main
                 _str_num = string.Empty;
                 _set_yn = 0;
 
-                if (m_bizMode == BizMode.PO)
+                if (m_bizMode == BizMode.BUY)
                 {
                     foreach (int _row_handle in dataGrid1.GetSelectedRowHandles())
                     {
@@ -192,7 +192,7 @@ namespace J3Main
                 _expriationMidxList = string.Empty;
                 _str_num = string.Empty;
                 int _set_yn2 = 0;
-                if (m_bizMode == BizMode.PO)
+                if (m_bizMode == BizMode.BUY)
                 {
                     foreach (int _row_handle in dataGrid1.GetSelectedRowHandles())
                     {
@@ -285,7 +285,7 @@ namespace J3Main
                 _str_num = string.Empty;
                 _set_yn = 0;
               
-                if (m_bizMode == BizMode.PO)
+                if (m_bizMode == BizMode.BUY)
                 {
                     foreach (int _row_handle in dataGrid1.GetSelectedRowHandles())
                     {
@@ -484,7 +484,7 @@ namespace J3Main
                             // A purchase line created its serial masters, so they are removed. A
                             // sale line only consumed serials, so just the link row is removed and
                             // the serial is marked as not shipped again.
-                            if (m_bizMode == BizMode.PO)    // 입고처리에서 처리하는 방식
+                            if (m_bizMode == BizMode.BUY)    // 입고처리에서 처리하는 방식
                             {
                                 sqlCmd = string.Format("DELETE FROM serial_m WHERE midx = {0}", _serialList.Rows[_i]["midx"].ToString());
                                 GVar.Db.ExecuteNonQuery(sqlCmd);
@@ -757,7 +757,7 @@ namespace J3Main
             //allalor order_qty 초기화
             if (GVar.ConfigDB.AddonAllalor)
             {
-                if(m_bizMode == BizMode.PO)
+                if(m_bizMode == BizMode.BUY)
                 drNew["allalor_order_qty"] = 0;
             }
 
@@ -804,7 +804,7 @@ namespace J3Main
             //belnenor 주문시 초기값 지정
             if (GVar.ConfigDB.AddonBelnenor)
             {
-                if (m_bizMode == BizMode.PO)
+                if (m_bizMode == BizMode.BUY)
                 {
                     drNew["lot_seq"] = 0;
                     drNew["lot_num"] = string.Empty;

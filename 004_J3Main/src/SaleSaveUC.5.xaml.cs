@@ -34,10 +34,10 @@ namespace J3Main
         {
             // Base style must be applied to both grids before any column is hidden or formatted,
             // so the per-column settings below are not overwritten by the style call.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Css, MjDataGrid.CustomSummaryType.None, true);
-            dataGrid_Order.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Css, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid_Order.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
 
-            if (m_bizMode == BizMode.PURCHASE)
+            if (m_bizMode == BizMode.BUY)
             {
                 // Only these two purchase databases get the alternate control template; every
                 // other database keeps the template set by the style call above.
@@ -75,7 +75,7 @@ namespace J3Main
 
             // Purchase slips never show cost, profit rate or manual cost; cost_self is hidden here
             // regardless of the manual cost setting checked further down.
-            if (m_bizMode == BizMode.PURCHASE)
+            if (m_bizMode == BizMode.BUY)
             {
                 //원가는 안보임
                 dataGrid1.SetColumnHidden("cost_amt", true);
@@ -399,7 +399,7 @@ namespace J3Main
             }
             else
             {
-                if (m_bizMode == BizMode.PURCHASE)
+                if (m_bizMode == BizMode.BUY)
                 {
                     dataGrid1.SetColumnTypeNumber("allalor_order_qty", GVar.ConfigDB.OptQtyDecNum);
                     dataGrid1.SetColumnTypeNumber("allalor_difference_qty", GVar.ConfigDB.OptQtyDecNum);
@@ -428,7 +428,7 @@ namespace J3Main
             }
             else
             {
-                if (m_bizMode != BizMode.PURCHASE)
+                if (m_bizMode != BizMode.BUY)
                 {
                     dataGrid1.Columns.GetColumnByFieldName("expriation_date").Visible = false;
                     dataGrid1.Columns.GetColumnByFieldName("expriation_date").ShowInColumnChooser = false;
@@ -450,7 +450,7 @@ namespace J3Main
             }
             else
             {
-                if (m_bizMode != BizMode.PURCHASE)
+                if (m_bizMode != BizMode.BUY)
                 {
                     dataGrid1.Columns.GetColumnByFieldName("lot_code").Visible = false;
                     dataGrid1.Columns.GetColumnByFieldName("lot_code").ShowInColumnChooser = false;
@@ -494,7 +494,7 @@ namespace J3Main
             }
             else
             {
-                if (m_bizMode != BizMode.PURCHASE)
+                if (m_bizMode != BizMode.BUY)
                 {
                     dataGrid1.Columns.GetColumnByFieldName("lot_num").Visible = false;
                     dataGrid1.Columns.GetColumnByFieldName("lot_num").ShowInColumnChooser = false;
@@ -579,8 +579,8 @@ namespace J3Main
             // purchase slips. dvyfgPlaceBcncCode is hidden only in the off branch.
             if (GVar.ConfigDB.AddonRenlevik)
             {
-                bool isRenlevikVisible = m_bizMode != BizMode.PURCHASE ? true : false;
-                bool isRenlevikVisible2 = m_bizMode == BizMode.PURCHASE ? true : false;
+                bool isRenlevikVisible = m_bizMode != BizMode.BUY ? true : false;
+                bool isRenlevikVisible2 = m_bizMode == BizMode.BUY ? true : false;
 
                 dataGrid1.Columns["mdeqsuply"].Visible = isRenlevikVisible;
                 col_mdeqsuply.ShowInColumnChooser = isRenlevikVisible;

@@ -93,7 +93,7 @@ namespace J3Main
 				_dtRowDet["ocode"],
 				orgMidx
 			});
-			if (this.m_bizMode != J3Main.BizMode.PURCHASE)
+			if (this.m_bizMode != J3Main.BizMode.BUY)
 			{
 				filterExpression = filterExpression + string.Format(" AND gcode = {0}", _dtRowDet["gcode"]);
 			}
@@ -449,7 +449,7 @@ namespace J3Main
 						return false;
 					}
 				}
-				else if (m_bizMode == J3Main.BizMode.PURCHASE)
+				else if (m_bizMode == J3Main.BizMode.BUY)
 				{
 					if (GMod.ConvertToInt(_dtRowMst["s_nidx"]) > 0)
 					{
@@ -553,7 +553,7 @@ namespace J3Main
 				}
 			}
 			// For purchases this receipt reset only applies to the listed database users.
-			if (_dtRowMst != null && (bool)_dtRowMst["receipt_yn"] && m_bizMode == J3Main.BizMode.PURCHASE && ((GVar.Db.DbUser.Contains("norsario") || GVar.Db.DbUser.Contains("obvevan") || GVar.Db.DbUser.Equals("rennorex")) && _changeReceiptState && bool.Parse(GVar.ConfigDB.GetValue("발행건수정시미발행", "True"))))
+			if (_dtRowMst != null && (bool)_dtRowMst["receipt_yn"] && m_bizMode == J3Main.BizMode.BUY && ((GVar.Db.DbUser.Contains("norsario") || GVar.Db.DbUser.Contains("obvevan") || GVar.Db.DbUser.Equals("rennorex")) && _changeReceiptState && bool.Parse(GVar.ConfigDB.GetValue("발행건수정시미발행", "True"))))
 			{
 				if (MjLib.MsgBox.ShowYesNo(Properties.Resources.Str04365, Properties.Resources.Str04346, true) == System.Windows.MessageBoxResult.No)
 				{
@@ -666,7 +666,7 @@ namespace J3Main
 				// every line before it as well as its own.
 				foreach (System.Data.DataRowView item in selectedItems)
 				{
-					if (m_bizMode == J3Main.BizMode.PURCHASE)
+					if (m_bizMode == J3Main.BizMode.BUY)
 					{
 						if (System.Convert.ToInt32(item["slip_type"]) == 0)
 						{
@@ -705,7 +705,7 @@ namespace J3Main
 			if (GVar.ConfigDB.AddonStockraising)
 			{
 				int parentType = 0;
-				if (m_bizMode == J3Main.BizMode.PURCHASE)
+				if (m_bizMode == J3Main.BizMode.BUY)
 				{
 					parentType = 2;
 				}

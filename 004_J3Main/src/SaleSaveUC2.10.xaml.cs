@@ -23,7 +23,7 @@ namespace J3Main
     {
         private void InitSpread2()
         {
-            dataGridSum.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ROW_COLOR);
+            dataGridSum.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             
             if (m_bizMode == BizMode.SALE)
             {

@@ -698,7 +698,7 @@ namespace J3Main {
 						date =(DateTime)m_dtTableDet.Rows[_iIndex]["dealdate"];
 						int stocktype =0;
 
-						if (m_bizMode == BizMode.Sale)
+						if (m_bizMode == BizMode.SALE)
 						{
 							stocktype = 1;
 							// Only for sales whose line is not yet used: an existing buy stock

@@ -183,7 +183,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
                         0,
                         0) == false)
                     {
-                        MsgBox.ShowInformation(prodTable.Rows[i]["name"].ToString() + "\n" + Resources.Str10122, "");
+                        MsgBox.ShowInformation(prodTable.Rows[i]["name"].ToString() + "\n" + Properties.Resources.Str10122, "");
                         RowRejectChanges(n_dtRow, this.dataGrid1.View.FocusedRowHandle);
                         return;
                     }
@@ -197,7 +197,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
                     0,
                     0) == false)
                 {
-                    MsgBox.ShowInformation(Resources.Str10122, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str10122, "");
                     RowRejectChanges(n_dtRow, this.dataGrid1.View.FocusedRowHandle);
                     return;
                 }
@@ -244,7 +244,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
         if (m_prodFindedTable != null && m_prodFindedTable.Rows.Count > 1)
         {
             pdlg = new MjWpfForms.ProgressDialog();
-            pdlg.Show(this.Owner, Resources.Str04074, m_prodFindedTable.Rows.Count);
+            pdlg.Show(this.Owner, Properties.Resources.Str04074, m_prodFindedTable.Rows.Count);
 
         }// m_prodFindedTable.Rows.Count : 다중등록 건수
 
@@ -269,7 +269,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
                 if ((string)m_dbDet.LastInvalidErrMessage != string.Empty)
                     MessageBox.Show((string)m_dbDet.LastInvalidErrMessage);
                 else
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
 
                 tmpRow.CancelEdit();
                 break;
@@ -473,7 +473,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
 
             if (iSeq < m_InsertedSeq1 || iSeq > m_InsertedSeq2)
             {
-                if (MjLib.MsgBox.ShowYesNo(Resources.Str08078, "", true) == MessageBoxResult.No)
+                if (MjLib.MsgBox.ShowYesNo(Properties.Resources.Str08078, "", true) == MessageBoxResult.No)
                 {
                     RowRejectChanges(n_dtRow, _iIndex);
                     return;
@@ -593,7 +593,7 @@ public void ReceiptPublish(int _midx = -1)  // 거래명세표(상세) 인쇄물
 
         if (GVar.Db.ExecuteNonQuery(n_sQuery) <= 0)
         {
-            MsgBox.ShowError(Resources.Str05338, "");
+            MsgBox.ShowError(Properties.Resources.Str05338, "");
             this.Cursor = System.Windows.Input.Cursors.Arrow;
             return;
         }
@@ -718,7 +718,7 @@ private void btnSave_Cp2201_Click(object sender, RoutedEventArgs e)
     // A customer must be chosen before the memo can be saved.
     if (fbCustomer.GetCodeToInt(0) <= 0)
     {
-        MjLib.MsgBox.ShowExclamation(Resources.Str05104, GMod.GetApplicationProductName());
+        MjLib.MsgBox.ShowExclamation(Properties.Resources.Str05104, GMod.GetApplicationProductName());
         return;
     }
 
@@ -733,13 +733,13 @@ private void btnSave_Cp2201_Click(object sender, RoutedEventArgs e)
 
     if (GVar.Db.ExecuteNonQuery(query) > 0)
     {
-        FloatMsg.Show(Resources.MSG_SAVE_SUCC, this, false);
+        FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this, false);
 
         J3Main.DbObject.CustomersTable.WriteUpdatedLogRow("메모", tmpMemo, txtMemo_Cp2201.Text.Trim(), fbCustomer.Code, "전표등록_샘플주문개발_메모");
 
     }
     else
-        FloatMsg.Show(Resources.MSG_SAVE_FAIL, this, false);
+        FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this, false);
 }
 
 private void GridColumn_ChargeNameCp_Validate(object sender, GridCellValidationEventArgs e)

@@ -189,11 +189,11 @@ namespace J3Main
 
 			if (isDiff == true)
 			{
-				destDealNum = string.Format(Resources.Str08360 + "\n\n" + Resources.Str08357 + regNum, winTitle, dataGrid1.SelectedItems.Count);
+				destDealNum = string.Format(Properties.Resources.Str08360 + "\n\n" + Properties.Resources.Str08357 + regNum, winTitle, dataGrid1.SelectedItems.Count);
 			}
 			else
 			{
-				destDealNum = string.Format(Resources.Str04311 + "\n\n" + Resources.Str08357 + regNum, winTitle, dataGrid1.SelectedItems.Count);
+				destDealNum = string.Format(Properties.Resources.Str04311 + "\n\n" + Properties.Resources.Str08357 + regNum, winTitle, dataGrid1.SelectedItems.Count);
 			}
 
 			if (MsgBox.ShowYesNo(destDealNum, winTitle) == MessageBoxResult.No)
@@ -536,7 +536,7 @@ namespace J3Main
 			pdlg.Close();
 
 
-			MjWpfForms.FloatMsg.Show(Resources.Str04060, this);
+			MjWpfForms.FloatMsg.Show(Properties.Resources.Str04060, this);
 			return true;
 		}
 		#endregion

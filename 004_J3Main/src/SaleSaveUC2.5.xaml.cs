@@ -91,7 +91,7 @@ namespace J3Main {
                     m_bCostSelfYn = Convert.ToBoolean(GVar.ConfigDB.GetValue("수동원가변경", GVar.IsDefaultCostSelfValue.ToString()));
                }
 
-               if (m_bizMode == BizMode.PURCHASE) {
+               if (m_bizMode == BizMode.BUY) {
                     // On a purchase slip, saleprice is made visible and editable only with both
                     // the setting and edit rights. Otherwise it is made read-only but keeps its
                     // current visibility.
@@ -173,7 +173,7 @@ namespace J3Main {
                          sp_Product.Visibility = Visibility.Collapsed;
                          sp_Product_find.Visibility = Visibility.Collapsed;
                          sp_Animalno.Visibility = Visibility.Visible;
-                         if (m_bizMode == BizMode.PURCHASE) {
+                         if (m_bizMode == BizMode.BUY) {
                               lbProductType.Content = "이력번호 등록";
                          } else if (m_bizMode == BizMode.SALE) {
                               lbProductType.Content = "이력번호 가져오기";

@@ -294,13 +294,13 @@ namespace J3Main
             // entry row. The notice is shown both here and when the product code is 0.
             if (((this.m_dtTableDet == null) || (this.m_dtTableDet.Rows.Count <= 1)) || (_rowhandle < 0))
             {
-                MsgBox.ShowInformation(Resources.Str04327, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04327, "");
                 return -1;
             }
             int num = (int) ((DataRowView) this.dataGrid1.GetRow(_rowhandle)).Row["pcode"];
             if (num == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04327, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04327, "");
             }
             return num;
         }
@@ -499,7 +499,7 @@ namespace J3Main
             // range is still a success.
             if (_midx > 0 && this.m_dtTableMst.Rows.Count == 0)
             {
-                MessageBox.Show(string.Format(Resources.Str04066, _midx));
+                MessageBox.Show(string.Format(Properties.Resources.Str04066, _midx));
                 return false;
             }
             return true;

@@ -78,9 +78,9 @@ namespace J3Main {
             cmbMultiPrice.SelectedIndex = (int)m_dtRowCust["price_no"];
             txtDcRate.Text = m_dtRowCust["dcrate"].ToString();
             txtBusinessNo.Visibility = Visibility.Visible;
-            txtBusinessNo.Content = string.Format(Resources.Str09282, m_dtRowCust["comp_sn"].ToString());
+            txtBusinessNo.Content = string.Format(Properties.Resources.Str09282, m_dtRowCust["comp_sn"].ToString());
             txtCustAddr.Visibility = Visibility.Visible;
-            txtCustAddr.Content = string.Format(Resources.Str10186, m_dtRowCust["addr_m"].ToString() + " " + m_dtRowCust["addr_d"].ToString());
+            txtCustAddr.Content = string.Format(Properties.Resources.Str10186, m_dtRowCust["addr_m"].ToString() + " " + m_dtRowCust["addr_d"].ToString());
 
             if (m_bNongga2020)
             {
@@ -295,7 +295,7 @@ namespace J3Main {
             if (e.RemovedItems.Count == 0 || e.AddedItems.Count == 0) return;
             if (fbCustomer.Code == string.Empty) return;
 
-            if (MsgBox.ShowYesNo(string.Format(Resources.Str04337, ((KeyValuePair<int, string>)e.AddedItems[0]).Value), Resources.Str04334, false) == MessageBoxResult.No) {
+            if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04337, ((KeyValuePair<int, string>)e.AddedItems[0]).Value), Properties.Resources.Str04334, false) == MessageBoxResult.No) {
                 // The handler is detached while reverting, so that putting back the old item does
                 // not raise the prompt again.
                 cmbMultiPrice.SelectionChanged -= cmbMultiPrice_SelectionChanged;
@@ -320,7 +320,7 @@ namespace J3Main {
             if (e.RemovedItems.Count == 0 || e.AddedItems.Count == 0) return;
             if (fbCustomer.Code == string.Empty) return;
 
-            if (MsgBox.ShowYesNo(string.Format(Resources.Str04332, ((ComboBoxItem)e.AddedItems[0]).Content.ToString()), Resources.Str04067, false) == MessageBoxResult.No) {
+            if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04332, ((ComboBoxItem)e.AddedItems[0]).Content.ToString()), Properties.Resources.Str04067, false) == MessageBoxResult.No) {
                 cmbVattype.SelectionChanged -= cmbVattype_SelectionChanged;
                 cmbVattype.SelectedItem = e.RemovedItems[0];
                 cmbVattype.SelectionChanged += cmbVattype_SelectionChanged;
@@ -356,7 +356,7 @@ namespace J3Main {
 
             if (dataGrid1.SelectedItems.Count == 0) return;
 
-            if (_isAsk && MsgBox.ShowYesNo(string.Format(Resources.Str04335, ((ComboBoxItem)cmbVattype.SelectedItem).Content.ToString()), Resources.Str04333, false) == MessageBoxResult.No) return;
+            if (_isAsk && MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04335, ((ComboBoxItem)cmbVattype.SelectedItem).Content.ToString()), Properties.Resources.Str04333, false) == MessageBoxResult.No) return;
 
             if (!CheckEditableSelectedRows()) return;
 
@@ -373,13 +373,13 @@ namespace J3Main {
             UpdateMasterSelectedRows("data_updated", null);
             dataGrid1.UnselectAll();
             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
-            System.Windows.MessageBox.Show(Resources.Str04069);
+            System.Windows.MessageBox.Show(Properties.Resources.Str04069);
             dataGrid1.View.Focus();
         }
 
         private void fbEmployee_AfterFind(object sender, bool succ) {
             if (!succ || fbCustomer.Code == string.Empty) return;
-            if (MsgBox.ShowYesNo(string.Format(Resources.Str04336, fbCustomer.Text, fbEmployee.Text), Resources.Str02552, true) == MessageBoxResult.No) return;
+            if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04336, fbCustomer.Text, fbEmployee.Text), Properties.Resources.Str02552, true) == MessageBoxResult.No) return;
 
             // The previous name is read before the update so the log can show the old value.
             string prevEmployeeName = GVar.Db.ExecuteScalar("SELECT e.name FROM customers AS c INNER JOIN employees AS e ON c.charge_code = e.code WHERE c.code = " + fbCustomer.GetCodeToInt(0));
@@ -390,7 +390,7 @@ namespace J3Main {
             DataRow dr = m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1];
             dr["charge_code"] = fbEmployee.GetCodeToInt();
             dr["charge_name"] = fbEmployee.Text;
-            FloatMsg.Show(Resources.Str04338, false, 1000);
+            FloatMsg.Show(Properties.Resources.Str04338, false, 1000);
         }
 
         /// <summary>

@@ -411,7 +411,7 @@ namespace J3Main
         {
             // The main grid gets the View_Count_Edit style and the selection grid gets Count, both
             // from the same m_cfgGrid layout store.
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.View_Count_Edit, MjDataGrid.CustomSummaryType.None, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
             
             // These database users get the second multi-row style. It also turns off
             // RetainSelectionOnClickOutsideCheckBoxSelector on the main view, so clicking outside
@@ -460,7 +460,7 @@ namespace J3Main
             dataGrid1_Select.AddTotalSummary("vat", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1_Select.AddTotalSummary("tot_amt", GVar.ConfigDB.OptAmtDecNum);
             
-            dataGrid1_Select.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Count, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid1_Select.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
             dataGrid1_Select.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true, true);
             dataGrid1_Select.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true, true);
             dataGrid1_Select.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum, true, false, true, true);

@@ -132,18 +132,18 @@ namespace J3Main
             {
                 if (m_dtTable == null)
                 {
-                    MessageBox.Show(Resources.Str05344, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05344, Properties.Resources.Str01055);
                     return;
                 }
                 else if (dataGrid1.SelectedItems.Count == 0)
                 {
-                    MessageBox.Show(Resources.Str05999, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05999, Properties.Resources.Str01055);
                     return;
                 }
 
                 if (ChkTaxYn())
                 {
-                    MessageBox.Show(Resources.Str06001 + "\n\n" + Resources.Str06000, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str06001 + "\n\n" + Properties.Resources.Str06000, Properties.Resources.Str01055);
                     bTaxFixYn = false;
                 }
 
@@ -182,7 +182,7 @@ namespace J3Main
 
                 if (m_dtTable_From.Rows.Count == 0)
                 {
-                    MessageBox.Show(Resources.Str05998, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05998, Properties.Resources.Str01055);
                     return;
                 }
 
@@ -244,12 +244,12 @@ namespace J3Main
             {
                 if (m_dtTable_Select == null)
                 {
-                    MessageBox.Show(Resources.Str06005, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str06005, Properties.Resources.Str01055);
                     return;
                 }
                 else if (dataGrid1_Select.SelectedItems.Count == 0)
                 {
-                    MessageBox.Show(Resources.Str06007, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str06007, Properties.Resources.Str01055);
                     return;
                 }
 
@@ -307,7 +307,7 @@ namespace J3Main
 
                     if (m_dtTable_From.Rows.Count == 0)
                     {
-                        MessageBox.Show(Resources.Str05998, Resources.Str01055);
+                        MessageBox.Show(Properties.Resources.Str05998, Properties.Resources.Str01055);
                         return;
                     }
 
@@ -339,7 +339,7 @@ namespace J3Main
                         {
                             if (MessageBox.Show(string.Format(
                                     "현재 선택한 {0}건에 대하여 내부발행 진행하시겠습니까? " + "\r\n\r\n" + "발행자 : [{1}]{2}" + "\r\n" + "발행시작 시간 : {3}" + "\r\n\r\n" + "발행건에 대한 로그 데이터가 남습니다.",
-                                    dataGrid1_Select.SelectedItems.Count, GVar.LoginUser.UserCode, GVar.LoginUser.UserName, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")), Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                                    dataGrid1_Select.SelectedItems.Count, GVar.LoginUser.UserCode, GVar.LoginUser.UserName, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")), Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                                 return;
                         }
 
@@ -367,7 +367,7 @@ namespace J3Main
                     }
                     else if (frm.M_iResult == 3) //전자세금계산서
                     {
-                        MessageBox.Show("전자세금계산서 발행 후 반드시 전자계산서 관리번호 생성여부를 확인하세요.(미생성시 비정상발행임)", Resources.Str01055);
+                        MessageBox.Show("전자세금계산서 발행 후 반드시 전자계산서 관리번호 생성여부를 확인하세요.(미생성시 비정상발행임)", Properties.Resources.Str01055);
 
                         // Validation runs here directly because this path calls PrnTaxNO without
                         // going through InnerPrn.
@@ -526,7 +526,7 @@ namespace J3Main
             if (PrnTaxNO(true) == false)
             {
                 bResult = false;
-                MjWpfForms.FloatMsg.Show(Resources.Str06002, this, false, 1000);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.Str06002, this, false, 1000);
             }
             else
             {
@@ -540,7 +540,7 @@ namespace J3Main
                     Delete_Selected();
                     //SaleSave 새로고침
                     SaleDataRefresh();
-                    MjWpfForms.FloatMsg.Show(Resources.Str06006, this, false, 1000);
+                    MjWpfForms.FloatMsg.Show(Properties.Resources.Str06006, this, false, 1000);
                 }
             }
             this.Cursor = Cursors.Arrow;
@@ -562,7 +562,7 @@ namespace J3Main
                     // throws on empty or non-numeric cell text.
                     if (double.Parse(row.Row["vat"].ToString()) == 0 && double.Parse(row.Row["tot_amt"].ToString()) != 0)
                     {
-                        MessageBox.Show(Resources.Str06266, Resources.Str01055);
+                        MessageBox.Show(Properties.Resources.Str06266, Properties.Resources.Str01055);
                         return false;
                     }
                 }
@@ -573,7 +573,7 @@ namespace J3Main
                 {
                     if (ValidateIssueTargets(row.Row) == false)
                     {
-                        MessageBox.Show("발행 대상 매출이 변경되었습니다.\n조회를 다시 해주세요.", Resources.Str01055);
+                        MessageBox.Show("발행 대상 매출이 변경되었습니다.\n조회를 다시 해주세요.", Properties.Resources.Str01055);
                         return false;
                     }
                 }
@@ -590,7 +590,7 @@ namespace J3Main
                     else if (rdoGrid_DealnumSum.IsChecked == true) { m_sMidx = row.Row["midx_list"].ToString(); }
                     if (m_saleMstDbObject.IsValidChanged_SignupIng(m_sMidx) == false)
                     {
-                        MessageBox.Show("매출처리가 진행중이여서 발행할 수 없습니다.\n조회를 다시 해주세요.", Resources.Str01055);
+                        MessageBox.Show("매출처리가 진행중이여서 발행할 수 없습니다.\n조회를 다시 해주세요.", Properties.Resources.Str01055);
                         //포커스이동
                         int index = dataGrid1_Select.SelectedItems.IndexOf(row);
                         int rowHandle = dataGrid1_Select.View.DataControl.GetSelectedRowHandles()[index];
@@ -762,7 +762,7 @@ namespace J3Main
                         Delete_Selected();
                         //SaleSave 새로고침
                         SaleDataRefresh();
-                        MjWpfForms.FloatMsg.Show(Resources.Str06006, this, false, 1000);
+                        MjWpfForms.FloatMsg.Show(Properties.Resources.Str06006, this, false, 1000);
                     }
                     else
                     {

@@ -168,8 +168,8 @@ namespace J3Main
 
             if (dr["comp_sn"].ToString() == "")
             {
-                MessageBox.Show(Resources.Str06062 +
-                    "\n\n" + Resources.Str06059, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str06062 +
+                    "\n\n" + Properties.Resources.Str06059, Properties.Resources.Str01055);
 
                 return false;
             }
@@ -178,8 +178,8 @@ namespace J3Main
             // may also use 13-digit numbers.
             if (DataVerify.IsValidSaUpNumb(dr["comp_sn"].ToString(), false) == false)
             {
-                MessageBox.Show(string.Format(Resources.Str06064, dr["comp_sn"].ToString()) +
-                    "\n\n" + Resources.Str06059, Resources.Str01055);
+                MessageBox.Show(string.Format(Properties.Resources.Str06064, dr["comp_sn"].ToString()) +
+                    "\n\n" + Properties.Resources.Str06059, Properties.Resources.Str01055);
 
                 return false;
             }
@@ -218,7 +218,7 @@ namespace J3Main
                         else
                         {
                             strResult = "공급자(" + dr["comp_sn"].ToString() + ") 사업장상태: " + strResult;
-                            MessageBox.Show(strResult, Resources.Str08000);
+                            MessageBox.Show(strResult, Properties.Resources.Str08000);
                             return false;
                         }
                     }
@@ -229,7 +229,7 @@ namespace J3Main
 
             if (dr["tax_charge_email"].ToString() == "")
             {
-                MessageBox.Show(Resources.Str06058, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str06058, Properties.Resources.Str01055);
                 return false;
             }
 
@@ -242,7 +242,7 @@ namespace J3Main
             {
                 if (m_dWritedate > DateTime.Today)
                 {
-                    MessageBox.Show(Resources.Str06056, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str06056, Properties.Resources.Str01055);
                     return false;
                 }
             }
@@ -251,7 +251,7 @@ namespace J3Main
             {
                 if (m_dDealdate > DateTime.Today)
                 {
-                    MessageBox.Show(Resources.Str06061, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str06061, Properties.Resources.Str01055);
                     return false;
                 }
             }
@@ -430,13 +430,13 @@ namespace J3Main
             }
             else
             {
-                MessageBox.Show(Resources.Str06052, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str06052, Properties.Resources.Str01055);
                 return false;
             }
 
             if (_sComp_sn == "")
             {
-                MessageBox.Show(string.Format(Resources.Str06051, _sComp_name), Resources.Str01055);
+                MessageBox.Show(string.Format(Properties.Resources.Str06051, _sComp_name), Properties.Resources.Str01055);
                 return false;
             }
 
@@ -469,8 +469,8 @@ namespace J3Main
                 // Only this branch shows a message. Invalid 10- or 13-digit numbers return false
                 // silently.
                 default:
-                    MessageBox.Show(string.Format(Resources.Str06067, _sComp_sn) +
-                    "\n\n" + Resources.Str02146 + " " + _sComp_name, Resources.Str01055);
+                    MessageBox.Show(string.Format(Properties.Resources.Str06067, _sComp_sn) +
+                    "\n\n" + Properties.Resources.Str02146 + " " + _sComp_name, Properties.Resources.Str01055);
                     bCheckNumb = false;
                     break;
             }
@@ -492,10 +492,10 @@ namespace J3Main
                 {
                     if (m_bSmsQuesion == true)
                     {
-                        if (MessageBoxResult.No == MessageBox.Show(Resources.Str06070 +
-                                "\n\n" + Resources.Str02146 + " " + _sComp_name +
-                                "\n\n" + Resources.Str06071 +
-                                "\n\n" + Resources.Str06072, Resources.Str06073,
+                        if (MessageBoxResult.No == MessageBox.Show(Properties.Resources.Str06070 +
+                                "\n\n" + Properties.Resources.Str02146 + " " + _sComp_name +
+                                "\n\n" + Properties.Resources.Str06071 +
+                                "\n\n" + Properties.Resources.Str06072, Properties.Resources.Str06073,
                                 MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes))
                         {
                             return false;
@@ -583,11 +583,11 @@ namespace J3Main
                     }
                     else
                     {
-                        if (MessageBoxResult.No == MessageBox.Show(Resources.Str06074 +
-                                "\n\n" + Resources.Str02146 + " " + _sComp_name +
-                                "\n\n" + Resources.Str06071 +
-                                "\n\n" + Resources.Str06072 +
-                                "\n\n" + Resources.Str08084, Resources.Str06076,
+                        if (MessageBoxResult.No == MessageBox.Show(Properties.Resources.Str06074 +
+                                "\n\n" + Properties.Resources.Str02146 + " " + _sComp_name +
+                                "\n\n" + Properties.Resources.Str06071 +
+                                "\n\n" + Properties.Resources.Str06072 +
+                                "\n\n" + Properties.Resources.Str08084, Properties.Resources.Str06076,
                                 MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes))
                         {
                             return false;
@@ -610,10 +610,10 @@ namespace J3Main
             {
                 if (m_bEmailQuesion == true)
                 {
-                    if (MessageBoxResult.No == MessageBox.Show(Resources.Str06075 +
-                            "\n\n" + Resources.Str02146 + " " + _sComp_name +
-                            "\n\n" + Resources.Str06071 +
-                            "\n\n" + Resources.Str06072, Resources.Str06083,
+                    if (MessageBoxResult.No == MessageBox.Show(Properties.Resources.Str06075 +
+                            "\n\n" + Properties.Resources.Str02146 + " " + _sComp_name +
+                            "\n\n" + Properties.Resources.Str06071 +
+                            "\n\n" + Properties.Resources.Str06072, Properties.Resources.Str06083,
                             MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes))
                     {
                         return false;

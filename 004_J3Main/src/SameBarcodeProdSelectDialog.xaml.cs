@@ -120,7 +120,7 @@ namespace J3Main
 
         private bool InitSpread()
         {
-            this.dataGrid.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Normal, MjDataGrid.CustomSummaryType.None);
+            this.dataGrid.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             this.dataGrid.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
             
             return true;

@@ -159,9 +159,9 @@ namespace J3Main
 
             var gridStyleBuilder = new MjDataGridStyleBuilder();
             gridStyleBuilder.mjGridMenuStyle = MjWpfControls.MjDataGrid.MjGridMenuStyle.VIEW_SETTING_EXPORT;
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDITABLE, gridStyleBuilder, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, gridStyleBuilder, true);
 
-            dataGridPrint.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDITABLE, MjWpfControls.MjDataGrid.CustomSummaryType.RECORD_COUNT);
+            dataGridPrint.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT);
             return true;
         }
 

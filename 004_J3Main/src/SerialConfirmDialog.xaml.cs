@@ -201,8 +201,8 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ImaginaryReadOnly);
-            dataGrid_Det.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ImaginaryReadOnly);
+            dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid_Det.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             // These are the slip_type codes shown in the history grid. Codes 0–5 are inbound,
             // 12–16 outbound, and 20/21 are transfer and A/S.

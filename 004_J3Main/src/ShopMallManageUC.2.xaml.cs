@@ -34,7 +34,7 @@ namespace J3Main
             // m_cfgGrids must already be filled before this runs. Each grid reads its own index
             // from it.
             dataGrid_Cust.SetMjStyle(m_cfgGrids[0], this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.DataBase_Not_Scroll, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             cmbColC_DataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColC_DataUpdater.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -49,7 +49,7 @@ namespace J3Main
         private void InitSpread_Prod()
         {
             dataGrid_Prod.SetMjStyle(m_cfgGrids[1], this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.DataBase_Not_Scroll, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             cmbColP_DataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColP_DataUpdater.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -80,7 +80,7 @@ namespace J3Main
         private void InitSpread_Ord()
         {
             dataGrid_Ord.SetMjStyle(m_cfgGrids[2], this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.DataBase_Not_Scroll, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             #region 콤보박스
 
@@ -169,7 +169,7 @@ namespace J3Main
             // This grid reuses the third grid config, the same one the order grid uses, so layout
             // settings are shared between them.
             dataGrid_OrdPrint.SetMjStyle(m_cfgGrids[2], this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.DataBase_Not_Scroll, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             //숫자
             dataGrid_OrdPrint.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false);
@@ -179,7 +179,7 @@ namespace J3Main
         {
             // This grid also uses the third grid config.
             dataGrid_ProdOrdPrint.SetMjStyle(m_cfgGrids[2], this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.DataBase_Not_Scroll, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             //숫자
             dataGrid_ProdOrdPrint.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false);
@@ -200,7 +200,7 @@ namespace J3Main
             // The invoice grid is the only one that uses the fourth config entry, so m_cfgGrids
             // must hold at least four entries.
             dataGrid_Invoice1.SetMjStyle(m_cfgGrids[3], this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.DataBase_Not_Scroll, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             //숫자
             dataGrid_Invoice1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false);

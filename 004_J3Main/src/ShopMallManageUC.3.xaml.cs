@@ -298,19 +298,19 @@ namespace J3Main
             // 결제타입
             if (cmbPayType.SelectedIndex == 1)    // 카드
             {
-                sWhere += string.Format(" AND s.pay_type = '{0}'", Resources.Str03282, Resources.Str03282);
+                sWhere += string.Format(" AND s.pay_type = '{0}'", Properties.Resources.Str03282, Properties.Resources.Str03282);
             }
             else if (cmbPayType.SelectedIndex == 2)    // 현금
             {
-                sWhere += string.Format(" AND s.pay_type = '{0}'", Resources.Str00894, Resources.Str00894);
+                sWhere += string.Format(" AND s.pay_type = '{0}'", Properties.Resources.Str00894, Properties.Resources.Str00894);
             }
             else if (cmbPayType.SelectedIndex == 3)    // 계좌이체
             {
-                sWhere += string.Format(" AND s.pay_type = '{0}'", Resources.Str03283, Resources.Str03283);
+                sWhere += string.Format(" AND s.pay_type = '{0}'", Properties.Resources.Str03283, Properties.Resources.Str03283);
             }
             else if (cmbPayType.SelectedIndex == 4)    // 폰
             {
-                sWhere += string.Format(" AND s.pay_type = '{0}'", Resources.Str03284, Resources.Str03284);
+                sWhere += string.Format(" AND s.pay_type = '{0}'", Properties.Resources.Str03284, Properties.Resources.Str03284);
             }
 
             // 회원등급

@@ -33,10 +33,10 @@ namespace J3Main
                 switch (_type)
                 {
                     case ImportErrorType.DUPLICATION:
-                        _message = string.Format(Resources.Str04401, _CmbName);
+                        _message = string.Format(Properties.Resources.Str04401, _CmbName);
                         break;
                     case ImportErrorType.DATA:
-                        _message = string.Format(Resources.Str04396, _CmbName);
+                        _message = string.Format(Properties.Resources.Str04396, _CmbName);
                         break;
                     case ImportErrorType.DELV:
                         _message = string.Format("[자료검사 오류] {0} 택배사 코드를 찾을수 없습니다.", _CmbName);
@@ -79,7 +79,7 @@ namespace J3Main
                 //엑셀 파일 유효성 체크
                 if (this.txtPath.Text == null || this.txtPath.Text == string.Empty || !File.Exists(this.txtPath.Text))
                 {
-                    MsgBox.ShowInformation(Resources.Str04392);
+                    MsgBox.ShowInformation(Properties.Resources.Str04392);
                     return false;
                 }
 
@@ -94,7 +94,7 @@ namespace J3Main
                 if (dtSheets == null)
                 {
                     oConn.Close();
-                    MsgBox.ShowInformation(Resources.Str04391);
+                    MsgBox.ShowInformation(Properties.Resources.Str04391);
                     return false;
                 }
 
@@ -176,7 +176,7 @@ namespace J3Main
 
                 FillComboBoxItems();
 
-                string _message = string.Format(Resources.Str04399, (((KeyValuePair<string, string>)this.cmbSheet.SelectedItem).Value.ToString()));
+                string _message = string.Format(Properties.Resources.Str04399, (((KeyValuePair<string, string>)this.cmbSheet.SelectedItem).Value.ToString()));
 
                 // 로그 메시지 추가 : 선택된 엑셀 시트의 정보를 로그 메시지로 추가합니다.
                 AddLog(_message);
@@ -477,7 +477,7 @@ namespace J3Main
 
                 Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
                 saveDialog.InitialDirectory             = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                saveDialog.Title                        = Resources.Str04402;
+                saveDialog.Title                        = Properties.Resources.Str04402;
                 saveDialog.DefaultExt                   = ".txt";
                 saveDialog.Filter                       = "Text (*.txt)|*.txt;";
                 if (saveDialog.ShowDialog() != true)
@@ -521,7 +521,7 @@ namespace J3Main
                     return;
 
                 // 로그 삭제전 예 / 아니오 메시지 보여주기
-                if (MsgBox.ShowYesNo(_isSelectAll ? Resources.Str04404 : Resources.Str04405) != MessageBoxResult.Yes)
+                if (MsgBox.ShowYesNo(_isSelectAll ? Properties.Resources.Str04404 : Properties.Resources.Str04405) != MessageBoxResult.Yes)
                     return;
 
                 if (_isSelectAll)       //로그 정보 리스트에 추가된 항목 모두 삭제
@@ -616,30 +616,30 @@ namespace J3Main
             }
 
             // 로그 메시지 추가 : 하나씩 출력
-            AddLog(Resources.Str04390);
+            AddLog(Properties.Resources.Str04390);
 
             //단계 1 : 엑셀 하나씩 자료검사
             if (!IsValidExcelData())
             {
                 this.Cursor = Cursors.Arrow;
-                AddLog(Resources.Str04388);
-                MsgBox.ShowInformation(Resources.Str04385, GMod.GetApplicationProductName());
+                AddLog(Properties.Resources.Str04388);
+                MsgBox.ShowInformation(Properties.Resources.Str04385, GMod.GetApplicationProductName());
                 return;
             }
-            AddLog(Resources.Str04388);
+            AddLog(Properties.Resources.Str04388);
 
-            AddLog(Resources.Str04395);
+            AddLog(Properties.Resources.Str04395);
 
             //단계 2 : 엑셀 한줄씩 송장등록
             if (!DataImport())
             {
                 this.Cursor = Cursors.Arrow;
-                AddLog(Resources.Str04386);
-                MsgBox.ShowInformation(Resources.Str04394, GMod.GetApplicationProductName());
+                AddLog(Properties.Resources.Str04386);
+                MsgBox.ShowInformation(Properties.Resources.Str04394, GMod.GetApplicationProductName());
             }
 
             this.Cursor = Cursors.Arrow;
-            AddLog(Resources.Str04389);
+            AddLog(Properties.Resources.Str04389);
         }
         #endregion
 
@@ -675,14 +675,14 @@ namespace J3Main
             //엑셀 파일명 미선택
             if (this.txtPath.Text == null || this.txtPath.Text == string.Empty || !File.Exists(this.txtPath.Text)) 
             {
-                MsgBox.ShowInformation(Resources.Str04392);
+                MsgBox.ShowInformation(Properties.Resources.Str04392);
                 return false;
             }
 
             //엑셀 시트 미선택
             if(this.cmbSheet == null || this.cmbSheet.SelectedItem == null)
             {
-                MsgBox.ShowInformation(Resources.Str04403);
+                MsgBox.ShowInformation(Properties.Resources.Str04403);
                 return false;
             }
 
@@ -707,21 +707,21 @@ namespace J3Main
             //데이터 참조 범위 체크
             if (m_fromIndex < 1 || m_fromIndex > this.dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04406);
+                MsgBox.ShowInformation(Properties.Resources.Str04406);
                 return false;
             }
 
             //데이터 참조 범위 체크
             if (m_toIndex < 1 || m_toIndex > this.dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04409);
+                MsgBox.ShowInformation(Properties.Resources.Str04409);
                 return false;
             }
 
             //데이터 참조 범위 체크
             if (m_fromIndex > m_toIndex)
             {
-                MsgBox.ShowInformation(Resources.Str04410);
+                MsgBox.ShowInformation(Properties.Resources.Str04410);
                 return false;
             }
 

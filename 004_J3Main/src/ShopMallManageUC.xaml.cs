@@ -267,20 +267,20 @@ namespace J3Main
                                                         , m_cfgForm.GetValue("거래처관리_분류3변경", "-1"));
 
             //-- [검색 설정 창 거래처 초기화]
-            m_FindSetupWindow_Cust.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.NUMO);
-            m_FindSetupWindow_Cust.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.NUMO);
-            m_FindSetupWindow_Cust.AddA("a.comp_name", Properties.Resources.Str03200, MjWpfForms.FindSetupWindow.OperatorType.WORD);
-            m_FindSetupWindow_Cust.AddA("a.comp_alias", Properties.Resources.Str01636, MjWpfForms.FindSetupWindow.OperatorType.WORD);
-            m_FindSetupWindow_Cust.AddA("a.ceo_name", Properties.Resources.Str01156, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("e.name", Properties.Resources.Str01665, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("f.name", Properties.Resources.Str01666, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("a.telno", Properties.Resources.Str00185, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("a.hpno", Properties.Resources.Str00294, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("a.comp_sn", Properties.Resources.Str00295, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("a.addr_m", Properties.Resources.Str00770, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("a.addr_d", Properties.Resources.Str00762, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
-            m_FindSetupWindow_Cust.AddA("a.memo", Properties.Resources.Str00034, MjWpfForms.FindSetupWindow.OperatorType.WORD, false);
+            m_FindSetupWindow_Cust.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow_Cust.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow_Cust.AddA("a.comp_name", Properties.Resources.Str03200, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_Cust.AddA("a.comp_alias", Properties.Resources.Str01636, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_Cust.AddA("a.ceo_name", Properties.Resources.Str01156, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("e.name", Properties.Resources.Str01665, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("f.name", Properties.Resources.Str01666, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("a.telno", Properties.Resources.Str00185, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("a.hpno", Properties.Resources.Str00294, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("a.comp_sn", Properties.Resources.Str00295, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("a.addr_m", Properties.Resources.Str00770, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("a.addr_d", Properties.Resources.Str00762, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Cust.AddA("a.memo", Properties.Resources.Str00034, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow_Cust.LoadRecentSetting();
             m_FindSetupWindow_Cust.Owner = Owner;
 
@@ -295,10 +295,10 @@ namespace J3Main
                                             Modules.FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct", DbObject.ProductCategoryTable.GetCateGoryMinValue()));
 
             //-- [검색 설정 창 제품 초기화]
-            m_FindSetupWindow_Prod.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.NUMO);
-            m_FindSetupWindow_Prod.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.NUMO);
-            m_FindSetupWindow_Prod.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.NUMO);
-            m_FindSetupWindow_Prod.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.WORD);
+            m_FindSetupWindow_Prod.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow_Prod.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow_Prod.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow_Prod.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow_Prod.AddA("a.unit", Properties.Resources.Str00070, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
             m_FindSetupWindow_Prod.AddA("a.pce_bcode1", Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
             m_FindSetupWindow_Prod.LoadRecentSetting();
@@ -357,12 +357,12 @@ namespace J3Main
             dtpOrdDate.SelectedDate2 = dtpOrdDate.SelectedDate2.AddMonths(1).AddDays(-dtpOrdDate.SelectedDate2.AddMonths(1).Day);
 
             //-- [검색 설정 창 주문 초기화]
-            m_FindSetupWindow_Ord.AddA("s.s_name", Properties.Resources.Str03294, MjWpfForms.FindSetupWindow.OperatorType.WORD);
-            m_FindSetupWindow_Ord.AddA("s.od_id", Properties.Resources.Str00486, MjWpfForms.FindSetupWindow.OperatorType.WORD);
-            m_FindSetupWindow_Ord.AddA("c.login_id", Properties.Resources.Str03293, MjWpfForms.FindSetupWindow.OperatorType.WORD);
-            m_FindSetupWindow_Ord.AddA("s.s_hpno", "주문자휴대전화", MjWpfForms.FindSetupWindow.OperatorType.WORD);
-            m_FindSetupWindow_Ord.AddA("s.income_name", Properties.Resources.Str09262, MjWpfForms.FindSetupWindow.OperatorType.WORD);
-            m_FindSetupWindow_Ord.AddA("m.consignee_name", "배송자명", MjWpfForms.FindSetupWindow.OperatorType.WORD);
+            m_FindSetupWindow_Ord.AddA("s.s_name", Properties.Resources.Str03294, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_Ord.AddA("s.od_id", Properties.Resources.Str00486, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_Ord.AddA("c.login_id", Properties.Resources.Str03293, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_Ord.AddA("s.s_hpno", "주문자휴대전화", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_Ord.AddA("s.income_name", Properties.Resources.Str09262, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_Ord.AddA("m.consignee_name", "배송자명", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow_Ord.LoadRecentSetting();
             m_FindSetupWindow_Ord.Owner = Owner;
 

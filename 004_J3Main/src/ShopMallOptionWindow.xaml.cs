@@ -65,7 +65,7 @@ namespace J3Main
         //---------------------------------------------------------------------
         private void InitSpread()
         {
-            dataGrid_sync.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EditGrid);
+            dataGrid_sync.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             m_gridTabStops = new string[] { "scomp_name", "bcomp_name" };
         }

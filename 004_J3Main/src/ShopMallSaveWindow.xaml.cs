@@ -207,7 +207,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.STYLE_3, MjWpfControls.MjDataGrid.CustomSummaryType.NONE, true, null, false);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None, true, null, false);
             dataGrid.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, use_sum: true, use_filter: false, readonly_with_color: true);
             dataGrid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptQtyDecNum);
@@ -215,7 +215,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonZalletra563Yn == true)
             {
                 //주문내역에서 출하제한 정보
-                this.dataGrid_Deli.SetMjStyle(m_cfgGrid_Deli, this, MjWpfControls.MjDataGrid.MjDataGridStyle.STYLE_3, MjWpfControls.MjDataGrid.CustomSummaryType.NONE, true, null, false);
+                this.dataGrid_Deli.SetMjStyle(m_cfgGrid_Deli, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None, true, null, false);
                 dataGrid_Deli.SetColumnTypeNumber("sum_weight_box", GVar.ConfigDB.OptWgtDecNum, use_sum: true);
                 dataGrid_Deli.SetColumnTypeNumber("sum_volume", GVar.ConfigDB.OptWgtDecNum, use_sum: true);
                 dataGrid_Deli.SetColumnTypeNumber("deli_price", GVar.ConfigDB.OptAmtDecNum, use_sum: true);

@@ -96,7 +96,7 @@ namespace J3Main
             if (!GMod.WindowLoadedCommon(this, m_cfgForm))
                 return false;
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ChekBox_None);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             // Grouping by supplier is what lets btnSMS_Click treat adjacent selected rows as one
             // supplier.

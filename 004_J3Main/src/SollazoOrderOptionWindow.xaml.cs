@@ -89,21 +89,21 @@ namespace J3Main
 			CreditCardFindWindow.Params pCard = new CreditCardFindWindow.Params("") { Ocode = int.Parse(cmbOffice.SelectedValue.ToString()), BizMode = BizMode.SALE };
 			fbCard.Parms = pCard;
 
-			m_FindSetupWindow_Cust.AddA("b.code1", "거래처코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE_R, true);
-			m_FindSetupWindow_Cust.AddA("b.comp_name", "거래처명", MjWpfForms.FindSetupWindow.OperatorType.LIKE_LR, true);
-			m_FindSetupWindow_Cust.AddA("a.mb_id", "회원ID", MjWpfForms.FindSetupWindow.OperatorType.LIKE_LR, false);
-			m_FindSetupWindow_Cust.AddA("a.od_name", "회원명", MjWpfForms.FindSetupWindow.OperatorType.LIKE_LR, false);
+			m_FindSetupWindow_Cust.AddA("b.code1", "거래처코드", MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+			m_FindSetupWindow_Cust.AddA("b.comp_name", "거래처명", MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+			m_FindSetupWindow_Cust.AddA("a.mb_id", "회원ID", MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+			m_FindSetupWindow_Cust.AddA("a.od_name", "회원명", MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
 			m_FindSetupWindow_Cust.LoadRecentSetting();
 			// Both search-setup windows belong to this window's owner, not to this window. They
 			// are closed explicitly in Window_Closing.
 			m_FindSetupWindow_Cust.Owner = this.Owner;
 
-			m_FindSetupWindow_Prod.AddA("b.code1", "상품코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE_R, true);
-			m_FindSetupWindow_Prod.AddA("b.name", "상품명", MjWpfForms.FindSetupWindow.OperatorType.LIKE_LR, true);
-			m_FindSetupWindow_Prod.AddA("b.norm", "규격", MjWpfForms.FindSetupWindow.OperatorType.LIKE_LR, false);
-			m_FindSetupWindow_Prod.AddA("a.it_id", "쇼핑몰상품코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE_LR, false);
-			m_FindSetupWindow_Prod.AddA("a.it_name", "쇼핑몰상품명", MjWpfForms.FindSetupWindow.OperatorType.LIKE_LR, false);
-			m_FindSetupWindow_Prod.AddA("a.io_id", "쇼핑몰옵션명", MjWpfForms.FindSetupWindow.OperatorType.LIKE_LR, false);
+			m_FindSetupWindow_Prod.AddA("b.code1", "상품코드", MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+			m_FindSetupWindow_Prod.AddA("b.name", "상품명", MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+			m_FindSetupWindow_Prod.AddA("b.norm", "규격", MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+			m_FindSetupWindow_Prod.AddA("a.it_id", "쇼핑몰상품코드", MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+			m_FindSetupWindow_Prod.AddA("a.it_name", "쇼핑몰상품명", MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
+			m_FindSetupWindow_Prod.AddA("a.io_id", "쇼핑몰옵션명", MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
 			m_FindSetupWindow_Prod.LoadRecentSetting();
 			m_FindSetupWindow_Prod.Owner = this.Owner;
 
@@ -113,8 +113,8 @@ namespace J3Main
 
 		private void InitSpread()
 		{
-			dataGrid_Cust.SetMjStyle(m_cfgGrid_Cust, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DEFAULT);
-			dataGrid_Prod.SetMjStyle(m_cfgGrid_Prod, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DEFAULT);
+			dataGrid_Cust.SetMjStyle(m_cfgGrid_Cust, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+			dataGrid_Prod.SetMjStyle(m_cfgGrid_Prod, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 		}
 
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -46,14 +46,14 @@ namespace J3Main
             {
                 case BizMode.BUY:
                     ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.BUY, true);
-                    this.Title = Resources.Str05396; // "특별 구매단가";
+                    this.Title = Properties.Resources.Str05396; // "특별 구매단가";
                     this.Name = BizMode.BUY.ToString();
                     m_Title_Name = GetType().Name + "_BUY";
                     break;
 
                 case BizMode.SALE:
                     ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.SALE, true);
-                    this.Title = Resources.Str05395; // "특별 판매단가";
+                    this.Title = Properties.Resources.Str05395; // "특별 판매단가";
                     this.Name = BizMode.SALE.ToString();
                     m_Title_Name = GetType().Name + "_SALE";
                     break;
@@ -94,11 +94,11 @@ namespace J3Main
             InitSpread();
 
             // 검색설정
-            m_FindSetupWindow.AddA("a.name", Resources.Str00086, FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow.AddA("a.norm", Resources.Str00083, FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow.AddN("c.buyprice", Resources.Str00108, FindSetupWindow.OperatorType.EQUAL, false);
-            m_FindSetupWindow.AddN("c.saleprice", Resources.Str00830, FindSetupWindow.OperatorType.EQUAL, false);
-            m_FindSetupWindow.AddN("b.dc", Resources.Str05372, FindSetupWindow.OperatorType.EQUAL, false);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddN("c.buyprice", Properties.Resources.Str00108, FindSetupWindow.OperatorType.EQUAL, false);
+            m_FindSetupWindow.AddN("c.saleprice", Properties.Resources.Str00830, FindSetupWindow.OperatorType.EQUAL, false);
+            m_FindSetupWindow.AddN("b.dc", Properties.Resources.Str05372, FindSetupWindow.OperatorType.EQUAL, false);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
 
@@ -130,7 +130,7 @@ namespace J3Main
 
         void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ALL_EXCEPT_FILTERING_SORTING, MjDataGrid.CustomSummaryType.NONE, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
 
             dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, true);
             dataGrid1.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, true);
@@ -248,7 +248,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;	//출력권한없음
             }
 
@@ -288,7 +288,7 @@ namespace J3Main
             if (fbCustomers.Code == null || fbCustomers.Code == "")
             {
                 if (m_dtTable != null) { m_dtTable.Clear(); }
-                System.Windows.MessageBox.Show(Resources.Str05373, Resources.Str01055);
+                System.Windows.MessageBox.Show(Properties.Resources.Str05373, Properties.Resources.Str01055);
                 return;
             }
             String SqlCmd = GetSqlSelect();
@@ -349,7 +349,7 @@ namespace J3Main
             if (m_dtTable.Rows.Count == 0 && txtFind.Text != string.Empty)
             {
                 AddEmptyRow();
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
             else if (m_dtTable.Rows.Count > 0)
             {
@@ -459,7 +459,7 @@ namespace J3Main
             {
                 if(Check_ProductCode(keyRow["code"].ToString()) == false)
                 {
-                    System.Windows.MessageBox.Show(Resources.Str05374, Resources.Str01055);
+                    System.Windows.MessageBox.Show(Properties.Resources.Str05374, Properties.Resources.Str01055);
                     dataGrid1.View.HideEditor();
                     if (dataGrid1.IsEnterKeyPressed)
                     {
@@ -491,7 +491,7 @@ namespace J3Main
                     if (AssignData(dtRow) == false) return;
                     if (m_dbObject.UpdateRow(dtRow) == false)
                     {
-                        FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                        FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                         dataGrid1.Focus();
                     }
                     else
@@ -559,8 +559,8 @@ namespace J3Main
 
             if (chkLock.IsChecked == true)
             {
-                if (MessageBox.Show(Resources.Str05258 + "\n" +
-                                    Resources.Str05259 + e.OldValue.ToString(), Resources.Str01055,
+                if (MessageBox.Show(Properties.Resources.Str05258 + "\n" +
+                                    Properties.Resources.Str05259 + e.OldValue.ToString(), Properties.Resources.Str01055,
                                     MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                 {
                     row.Row[e.Column.Name] = e.OldValue;
@@ -576,7 +576,7 @@ namespace J3Main
                     if (AssignData(dtRow) == false) return;
                     if (m_dbObject.UpdateRow_Product(dtRow) == false)
                     {
-                        FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                        FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                         row.Row[e.Column.Name] = e.OldValue;
                         return;
                     }
@@ -597,7 +597,7 @@ namespace J3Main
                 {
                     if (dtRow["code"].ToString() == "" || dtRow["code"].ToString() == string.Empty)
                     {
-                        System.Windows.MessageBox.Show(Resources.Str05397, Resources.Str01055);
+                        System.Windows.MessageBox.Show(Properties.Resources.Str05397, Properties.Resources.Str01055);
                         dtRow["dc"] = 0;
                         dtRow["start_date"] = System.DBNull.Value;
                         dtRow["end_date"] = System.DBNull.Value;
@@ -606,7 +606,7 @@ namespace J3Main
                     if (AssignData(dtRow) == false) return;
                     if (m_dbObject.InsertRow(dtRow) == false)
                     {
-                        FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                        FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                         return;
                     }
                     else
@@ -618,14 +618,14 @@ namespace J3Main
                 {
                     if (dtRow["code"].ToString() == "" || dtRow["code"].ToString() == string.Empty)
                     {
-                        System.Windows.MessageBox.Show(Resources.Str05397, Resources.Str01055);
+                        System.Windows.MessageBox.Show(Properties.Resources.Str05397, Properties.Resources.Str01055);
                         dtRow["dc"] = 0;
                         return;
                     }
                     if (AssignData(dtRow) == false) return;
                     if (m_dbObject.UpdateRow(dtRow) == false)
                     {
-                        FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                        FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                         row.Row[e.Column.Name] = e.OldValue;
                         return;
                     }
@@ -689,7 +689,7 @@ namespace J3Main
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                System.Windows.MessageBox.Show(Resources.Str05398, Resources.Str01055);
+                System.Windows.MessageBox.Show(Properties.Resources.Str05398, Properties.Resources.Str01055);
                 return;
             }
 
@@ -720,13 +720,13 @@ namespace J3Main
 
             if (bExist == false)
             {
-                FloatMsg.Show(Resources.Str05400, this);
+                FloatMsg.Show(Properties.Resources.Str05400, this);
                 return;
             }
-            if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str05401) == MessageBoxResult.No) return;
+            if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str05401) == MessageBoxResult.No) return;
 
             ProgressDialog progressbar = new ProgressDialog();
-            progressbar.Show(Owner, Resources.Str05399, pCnt);
+            progressbar.Show(Owner, Properties.Resources.Str05399, pCnt);
 
             foreach (DataRowView row in dataGrid1.SelectedItems)
             {
@@ -758,11 +758,11 @@ namespace J3Main
 
             if (retCode == true)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
             }
             else
             {
-                System.Windows.MessageBox.Show(Resources.Str05420, Resources.Str01055);
+                System.Windows.MessageBox.Show(Properties.Resources.Str05420, Properties.Resources.Str01055);
             }
         }
 
@@ -815,7 +815,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) { System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인"); Close(); return; }
             if (fbCustomers.Code == null || fbCustomers.Code == "")
             {
-                MsgBox.ShowInformation(Resources.Str05419);
+                MsgBox.ShowInformation(Properties.Resources.Str05419);
                 return;
             }
 
@@ -832,7 +832,7 @@ namespace J3Main
 
             if (bSavedPrice == false)
             {
-                MsgBox.ShowInformation(Resources.Str05402);
+                MsgBox.ShowInformation(Properties.Resources.Str05402);
                 return;
             }
 
@@ -842,7 +842,7 @@ namespace J3Main
 
             if (dataGrid1.SelectedItems.Count != 0 && dataGrid1.SelectedItems.Count != m_dtTable.Rows.Count)
             {
-                WaitDialog waitDlg = new WaitDialog(Owner, Resources.Str05403);
+                WaitDialog waitDlg = new WaitDialog(Owner, Properties.Resources.Str05403);
                 copyTable.Clear();
 
                 foreach (DataRowView row in dataGrid1.SelectedItems)
@@ -867,7 +867,7 @@ namespace J3Main
 
                 if (copyTable.Rows.Count == 0)
                 {
-                    System.Windows.MessageBox.Show(Resources.Str05418, Resources.Str01055);
+                    System.Windows.MessageBox.Show(Properties.Resources.Str05418, Properties.Resources.Str01055);
                     return;
                 }
 

@@ -94,16 +94,16 @@ namespace J3Main {
             InitSpread();
 
             ArrayList searchItems = new ArrayList();
-            searchItems.Add(new SearchManageBox.SearchItem("a.code", Resources.Str00270, true));
-            searchItems.Add(new SearchManageBox.SearchItem("a.name", Resources.Str00086));
-            searchItems.Add(new SearchManageBox.SearchItem("a.norm", Resources.Str00083));
+            searchItems.Add(new SearchManageBox.SearchItem("a.code", Properties.Resources.Str00270, true));
+            searchItems.Add(new SearchManageBox.SearchItem("a.name", Properties.Resources.Str00086));
+            searchItems.Add(new SearchManageBox.SearchItem("a.norm", Properties.Resources.Str00083));
             this.searchManageBox.Setting(searchItems, 1, m_cfgForm);
 
             ArrayList searchItems1 = new ArrayList();
-            searchItems1.Add(new SearchManageBox.SearchItem("code", Resources.Str00270, true));
-            searchItems1.Add(new SearchManageBox.SearchItem("code2", Resources.Str00085));
-            searchItems1.Add(new SearchManageBox.SearchItem("comp_name", Resources.Str00516));
-            searchItems1.Add(new SearchManageBox.SearchItem("comp_alias", Resources.Str01636));
+            searchItems1.Add(new SearchManageBox.SearchItem("code", Properties.Resources.Str00270, true));
+            searchItems1.Add(new SearchManageBox.SearchItem("code2", Properties.Resources.Str00085));
+            searchItems1.Add(new SearchManageBox.SearchItem("comp_name", Properties.Resources.Str00516));
+            searchItems1.Add(new SearchManageBox.SearchItem("comp_alias", Properties.Resources.Str01636));
             this.searchManageBox_Customers.Setting(searchItems1, 1, m_cfgForm);
 
             // The checkbox states are saved as bool strings under per-mode keys. Any stored value
@@ -267,7 +267,7 @@ namespace J3Main {
         #region  btnPrint_Click() : 인쇄 버튼 클릭 시
         private void btnPrint_Click(object sender, RoutedEventArgs e) {
             if(GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false) {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -377,7 +377,7 @@ namespace J3Main {
             this.dataGridProduct.ItemsSource = m_dtTable_Product;
 
             if(m_dtTable_Product.Rows.Count == 0 && this.searchManageBox.IsEmpty() == false) {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
 
             if(m_dtTable_Product.Rows.Count > 0) {
@@ -519,9 +519,9 @@ namespace J3Main {
 
             // The labels above the special grid are refreshed from the focused product each time a
             // blank row is added, so they always follow the current product.
-            lab_pcode.Content = Resources.Str02105 + " " + dtLinkInfo["pcode1"].ToString();
-            lab_pname.Content = Resources.Str00509 + " " + dtLinkInfo["name"].ToString();
-            lab_norm.Content = Resources.Str02106 + " " + dtLinkInfo["norm"].ToString();
+            lab_pcode.Content = Properties.Resources.Str02105 + " " + dtLinkInfo["pcode1"].ToString();
+            lab_pname.Content = Properties.Resources.Str00509 + " " + dtLinkInfo["name"].ToString();
+            lab_norm.Content = Properties.Resources.Str02106 + " " + dtLinkInfo["norm"].ToString();
         }
 
         #region GridView_PreviewKeyDown()
@@ -585,7 +585,7 @@ namespace J3Main {
             if(sRow != null) {
                 //중복거래처 체크
                 if(this.Check_CustomersCode(sRow["code"].ToString()) == false) {
-                    MessageBox.Show(Resources.Str05411, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05411, Properties.Resources.Str01055);
                     dataGridSpecial.View.HideEditor();
                     return;
                 }
@@ -611,7 +611,7 @@ namespace J3Main {
                         return;
                     }
                     if(!this.m_dbObject.UpdateRow(dtRow)) {
-                        FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                        FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                         dataGridSpecial.Focus();
                         return;
                     }
@@ -687,8 +687,8 @@ namespace J3Main {
 
             //수정시에만 체크
             if(chkLock.IsChecked == true) {
-                if(MessageBox.Show(Resources.Str05258 + "\n" + Resources.Str05259 + e.OldValue.ToString()
-                    , Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No) {
+                if(MessageBox.Show(Properties.Resources.Str05258 + "\n" + Properties.Resources.Str05259 + e.OldValue.ToString()
+                    , Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No) {
                     changedRow.Row[e.Column.Name] = e.OldValue;
                     return;
                 }
@@ -707,7 +707,7 @@ namespace J3Main {
             // entry is cleared back to dc 0 with no dates.
             if(!bInsert) {
                 if(dtRow["ccode"].ToString() == "" || dtRow["ccode"].ToString() == string.Empty) {
-                    MessageBox.Show(Resources.Str05421, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05421, Properties.Resources.Str01055);
                     dtRow["dc"] = 0;
                     dtRow["start_date"] = DBNull.Value;
                     dtRow["end_date"] = DBNull.Value;
@@ -719,12 +719,12 @@ namespace J3Main {
                 }
 
                 if(!this.m_dbObject.InsertRow(dtRow)) {
-                    FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                    FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                     return;
                 }
             } else {
                 if(dtRow["ccode"].ToString() == "" || dtRow["ccode"].ToString() == string.Empty) {
-                    MessageBox.Show(Resources.Str05421, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05421, Properties.Resources.Str01055);
                     dtRow["dc"] = 0;
                     dtRow["start_date"] = DBNull.Value;
                     dtRow["end_date"] = DBNull.Value;
@@ -736,7 +736,7 @@ namespace J3Main {
                 }
 
                 if(!this.m_dbObject.UpdateRow(dtRow)) {
-                    FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                    FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                     changedRow.Row[e.Column.Name] = e.OldValue;
                     return;
                 }
@@ -808,8 +808,8 @@ namespace J3Main {
             #endregion
             #region 수정시에만 체크
             if(chkLock.IsChecked == true) {
-                if(MessageBox.Show(Resources.Str05258 + "\n" + Resources.Str05259 + e.OldValue.ToString()
-                    , Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No) {
+                if(MessageBox.Show(Properties.Resources.Str05258 + "\n" + Properties.Resources.Str05259 + e.OldValue.ToString()
+                    , Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No) {
                     changedRow.Row[e.Column.Name] = e.OldValue;
                     return;
                 }
@@ -823,7 +823,7 @@ namespace J3Main {
                     return;
                 }
                 if(!this.m_dbObject.UpdateRow_Product(dtRow, false)) {
-                    FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                    FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                     changedRow.Row[e.Column.Name] = e.OldValue;
                     return;
                 }
@@ -906,7 +906,7 @@ namespace J3Main {
             if(sRow != null) {
                 //중복상품 체크
                 if(this.Check_ProductCode(sRow["code"].ToString()) == false) {
-                    MessageBox.Show(Resources.Str05374, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05374, Properties.Resources.Str01055);
                     dataGridProduct.View.HideEditor();
                     return;
                 }
@@ -1000,7 +1000,7 @@ namespace J3Main {
             // A negative handle means no data row is focused, for example a group row or no row at
             // all.
             if(this.dataGridSpecial.View.FocusedRowHandle < 0) {
-                MsgBox.ShowInformation(Resources.Str05422);
+                MsgBox.ShowInformation(Properties.Resources.Str05422);
                 return;
             }
             DataDelete(this.dataGridSpecial.View.FocusedRowHandle);
@@ -1019,7 +1019,7 @@ namespace J3Main {
             // DeleteRow with an empty nidx.
             if(dtRow["nidx"].ToString() != String.Empty || dtRow["nidx"].ToString() != "") {
                 //Yes/No여부를 먼저 물어본다.
-                if(MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str05401) == MessageBoxResult.No) {
+                if(MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str05401) == MessageBoxResult.No) {
                     return false;
                 }
 
@@ -1039,10 +1039,10 @@ namespace J3Main {
 
                 DispRealPercentage(_rowHandle);
 
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
                 dataGridSpecial.View.Focus();
             } else {
-                MsgBox.ShowInformation(Resources.Str05423);
+                MsgBox.ShowInformation(Properties.Resources.Str05423);
                 dataGridSpecial.View.Focus();
 
             }
@@ -1242,7 +1242,7 @@ namespace J3Main {
             // Rows.Count is never negative, so this message never shows. The emptiness check that
             // matters is the saved-row scan below.
             if(m_dtTable.Rows.Count < 0) {
-                MsgBox.ShowInformation(Resources.Str05419);
+                MsgBox.ShowInformation(Properties.Resources.Str05419);
                 return;
             }
 
@@ -1258,7 +1258,7 @@ namespace J3Main {
             }
 
             if(isSave == false) {
-                MsgBox.ShowInformation(Resources.Str05402);
+                MsgBox.ShowInformation(Properties.Resources.Str05402);
                 return;
             }
             #endregion

@@ -145,7 +145,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.QUERY_EDIT_MULTI_SELECT_SUMMARY);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT);
 
             dataGrid1.SetColumnTypeNumber("dc", GVar.ConfigDB.OptPriceDecNum, true, false, true);
         }

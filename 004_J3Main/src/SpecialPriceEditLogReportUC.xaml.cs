@@ -84,7 +84,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FOR_REPORT, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
             this.dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptQtyDecNum);
 
             this.cmbColapp_code.ItemsSource = GMod.GetCodeDictionary(25); // 등록프로그램 리스트

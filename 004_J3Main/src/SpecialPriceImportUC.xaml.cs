@@ -436,7 +436,7 @@ namespace J3Main
         /// </summary>
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NormalQuick);
+            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
         }
         /// <summary>
         /// 콤보박스 컨트롤 초기화

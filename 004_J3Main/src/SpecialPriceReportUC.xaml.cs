@@ -147,7 +147,7 @@ namespace J3Main
 
 		void InitSpread()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SEARCH);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
 			dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 

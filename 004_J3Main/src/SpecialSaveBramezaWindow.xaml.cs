@@ -121,7 +121,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 스프레드 컬럼 표시 설정
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ANALYSIS_FILTER);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             // Pack-size columns are hidden when the matching unit is not in use, but only if they
             // are currently visible, so the user's saved layout is otherwise respected.

@@ -202,7 +202,7 @@ namespace J3Main
             String _strSQL_cust = " SELECT code ";
             _strSQL_cust += " FROM customers ";
             _strSQL_cust += " WHERE  ";
-            _strSQL_cust += " (biztype = " + BizMode.UNKNOWN.ToString("D") + " OR biztype = " + m_BizType.ToString("D") + ") ";
+            _strSQL_cust += " (biztype = " + BizMode.BOTH.ToString("D") + " OR biztype = " + m_BizType.ToString("D") + ") ";
             if(fbCustomers.Code != "")
             _strSQL_cust += " and code = " + nCustCode.ToString();
             _strSQL_cust += " and ocode = " + m_OfficeCode.ToString();

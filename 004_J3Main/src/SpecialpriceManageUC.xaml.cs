@@ -63,13 +63,13 @@ namespace J3Main
             {
                 case BizMode.BUY:
                     ControlsUtil.SetDocumentPanelBackground(this.backPanel, BizMode.BUY, true);
-                    Title = Resources.Str05416;
+                    Title = Properties.Resources.Str05416;
                     Name = BizMode.BUY.ToString();
                     m_Title_Name = GetType().Name + "_BUY";
                     break;
                 case BizMode.SALE:
                     ControlsUtil.SetDocumentPanelBackground(this.backPanel, BizMode.SALE, true);
-                    Title = Resources.Str05417;
+                    Title = Properties.Resources.Str05417;
                     Name = BizMode.SALE.ToString();
                     m_Title_Name = GetType().Name + "_SALE";
                     break;
@@ -118,14 +118,14 @@ namespace J3Main
             InitSpread();
 
 			// 찾기 설정
-			m_FindSetupWindow.AddA("a.name", Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
-            m_FindSetupWindow.AddA("a.norm", Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow.AddN("c.buyprice", Resources.Str00108, MjWpfForms.FindSetupWindow.OperatorType.BETWEEN);
-            m_FindSetupWindow.AddN("c.saleprice", Resources.Str00830, MjWpfForms.FindSetupWindow.OperatorType.BETWEEN);            
-            m_FindSetupWindow.AddN("b.price", Resources.Str02113, MjWpfForms.FindSetupWindow.OperatorType.BETWEEN);
-			m_FindSetupWindow.AddA("a.code1", Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.LIKE_AFTER);
-			m_FindSetupWindow.AddA("a.code2", Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.LIKE_AFTER);
-			m_FindSetupWindow.AddA("a.pce_bcode1", Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.LIKE_AFTER);
+			m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddN("c.buyprice", Properties.Resources.Str00108, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow.AddN("c.saleprice", Properties.Resources.Str00830, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);            
+            m_FindSetupWindow.AddN("b.price", Properties.Resources.Str02113, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+			m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.StartsWith);
+			m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.StartsWith);
+			m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.StartsWith);
 			m_FindSetupWindow.LoadRecentSetting();
 			m_FindSetupWindow.Owner = this.Owner;
 
@@ -188,17 +188,17 @@ namespace J3Main
 
 			// 품목정렬
 			List<KeyValuePair<int, string>> list = new List<KeyValuePair<int, string>>();
-            list.Add(new KeyValuePair<int, string>(0, Resources.Str00081));
-            list.Add(new KeyValuePair<int, string>(1, Resources.Str00085));
-            list.Add(new KeyValuePair<int, string>(2, Resources.Str00086));
-            list.Add(new KeyValuePair<int, string>(3, Resources.Str00083));
-            list.Add(new KeyValuePair<int, string>(4, Resources.Str00082));
+            list.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00081));
+            list.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00085));
+            list.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str00086));
+            list.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str00083));
+            list.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str00082));
 			cmbOrderItems.ItemsSource = list;
             cmbOrderItems.SelectedIndex = int.Parse(m_cfgForm.GetValue("특별단가관리_정렬List", "0"));
 
 			List<KeyValuePair<int, string>> list2 = new List<KeyValuePair<int, string>>();
-            list2.Add(new KeyValuePair<int, string>(0, Resources.Str02433));
-            list2.Add(new KeyValuePair<int, string>(1, Resources.Str02442));
+            list2.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str02433));
+            list2.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str02442));
 			cmbOrderBy.ItemsSource = list2;
             cmbOrderBy.SelectedIndex = int.Parse(m_cfgForm.GetValue("특별단가관리_정렬순", "0"));
 
@@ -213,7 +213,7 @@ namespace J3Main
 
 		private void InitSpread()
 		{
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NON_IDENTITY);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             this.dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum);
             this.dataGrid1.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum);
 			this.dataGrid1.SetColumnTypePercent("pPercentage");
@@ -364,7 +364,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -471,7 +471,7 @@ namespace J3Main
                 {
                     m_dtTable.Clear();
                 }
-                MessageBox.Show(Resources.Str05373, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05373, Properties.Resources.Str01055);
                 return;
             }
 
@@ -594,7 +594,7 @@ namespace J3Main
 			if (m_dtTable.Rows.Count == 0 && this.txtFind.Text != string.Empty)
 			{
 				AddEmptyRow();
-				FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 			}
 			else
 			{
@@ -795,7 +795,7 @@ namespace J3Main
 			{
 				if (!Check_ProductCode(dtFindRow["code"].ToString()))
 				{
-                    MessageBox.Show(Resources.Str05374, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05374, Properties.Resources.Str01055);
 					this.dataGrid1.View.HideEditor();
                     if(dataGrid1.IsEnterKeyPressed)
                         dataGrid1.StayCurrentCell(e);
@@ -824,7 +824,7 @@ namespace J3Main
 
                         if (!m_dbObject.UpdateRow(dtRow))
                         {
-                            FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                            FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                             this.dataGrid1.Focus();
                             return;
                         }
@@ -906,9 +906,9 @@ namespace J3Main
 
 				if (
 				MessageBox.Show(
-					Resources.Str05258 + "\n" +
-					Resources.Str05259 + e.OldValue.ToString()
-					, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question)
+					Properties.Resources.Str05258 + "\n" +
+					Properties.Resources.Str05259 + e.OldValue.ToString()
+					, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question)
 				== MessageBoxResult.No)
 				{
 					dtRow.Row[e.Column.Name] = e.OldValue;
@@ -927,7 +927,7 @@ namespace J3Main
 
                     if (!m_dbObject.UpdateRow_Product(dtViewRow, false))
                     {
-                        FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                        FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                         dtRow.Row[e.Column.Name] = e.OldValue;
                         return;
                     }
@@ -944,7 +944,7 @@ namespace J3Main
                 {
                     if (dtViewRow["code"].ToString() == "" || dtViewRow["code"].ToString() == string.Empty)
                     {
-                        MessageBox.Show(Resources.Str05397, Resources.Str01055);
+                        MessageBox.Show(Properties.Resources.Str05397, Properties.Resources.Str01055);
                         dtViewRow["price"] = System.DBNull.Value;
                         dtViewRow["start_date"] = System.DBNull.Value;
                         dtViewRow["end_date"] = System.DBNull.Value;
@@ -964,7 +964,7 @@ namespace J3Main
 
                     if (!m_dbObject.InsertRow(dtViewRow))
                     {
-                        FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                        FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                         return;
                     }
                     else
@@ -976,7 +976,7 @@ namespace J3Main
                 {
                     if (dtViewRow["code"].ToString() == "" || dtViewRow["code"].ToString() == string.Empty)
                     {
-                        MessageBox.Show(Resources.Str05397, Resources.Str01055);
+                        MessageBox.Show(Properties.Resources.Str05397, Properties.Resources.Str01055);
                         dtViewRow["price"] = System.DBNull.Value;
                         return;
                     }
@@ -993,7 +993,7 @@ namespace J3Main
                         string NIdx = dtViewRow["nidx"].ToString();
                         if (!m_dbObject.DeleteRow(NIdx))
                         {
-                            FloatMsg.Show(Resources.MSG_DEL_FAIL, this);
+                            FloatMsg.Show(Properties.Resources.MSG_DEL_FAIL, this);
                             dtRow.Row[e.Column.Name] = e.OldValue;
                             return;
                         }
@@ -1012,7 +1012,7 @@ namespace J3Main
                     {
                         if (!m_dbObject.UpdateRow(dtViewRow))
                         {
-                            FloatMsg.Show(Resources.MSG_SAVE_FAIL, this);
+                            FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
                             dtRow.Row[e.Column.Name] = e.OldValue;
                             return;
                         }
@@ -1070,7 +1070,7 @@ namespace J3Main
             }
 			if (this.dataGrid1.SelectedItems.Count == 0)
 			{
-                MessageBox.Show(Resources.Str05398, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05398, Properties.Resources.Str01055);
 				return;
 			}
 			this.Cursor = Cursors.Wait;
@@ -1100,15 +1100,15 @@ namespace J3Main
 
             if (check == false)
             {
-                FloatMsg.Show(Resources.Str05400, this);
+                FloatMsg.Show(Properties.Resources.Str05400, this);
                 return;
             }
 
-            if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str05425) == MessageBoxResult.No)
+            if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str05425) == MessageBoxResult.No)
                 return;
 
             ProgressView = new MjWpfForms.ProgressDialog();
-            ProgressView.Show(Owner, Resources.Str05424, itemCount);
+            ProgressView.Show(Owner, Properties.Resources.Str05424, itemCount);
 
 			foreach (DataRowView drow in this.dataGrid1.SelectedItems)
 			{
@@ -1138,11 +1138,11 @@ namespace J3Main
             ProgressView.Close();
             if (succ)
 			{
-				FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+				FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
 			}
 			else
 			{
-				MessageBox.Show(Resources.Str05428, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str05428, Properties.Resources.Str01055);
 			}
 		}
 
@@ -1212,7 +1212,7 @@ namespace J3Main
             }
             if (this.fbCustomers.Code == null || this.fbCustomers.Code == "")
             {
-				MsgBox.ShowInformation(Resources.Str05427);
+				MsgBox.ShowInformation(Properties.Resources.Str05427);
                 return;
             }
             bool flag = false;
@@ -1226,7 +1226,7 @@ namespace J3Main
 		    }
             if (!flag)
             {
-                MsgBox.ShowInformation(Resources.Str05426);
+                MsgBox.ShowInformation(Properties.Resources.Str05426);
                 return;
             }
             this.dataGrid1.View.CommitEditing();
@@ -1234,7 +1234,7 @@ namespace J3Main
             copyDataTable = m_dtTable.Copy();
 			if (dataGrid1.SelectedItems.Count != 0 && dataGrid1.SelectedItems.Count != m_dtTable.Rows.Count)
 			{
-                WaitDialog waitDialog = new MjWpfForms.WaitDialog(this.Owner, Resources.Str05403);
+                WaitDialog waitDialog = new MjWpfForms.WaitDialog(this.Owner, Properties.Resources.Str05403);
                 copyDataTable.Clear();
 				foreach (DataRowView drv in dataGrid1.SelectedItems)
 				{
@@ -1257,7 +1257,7 @@ namespace J3Main
                 }
                 if (copyDataTable.Rows.Count == 0)
                 {
-                    MessageBox.Show(Resources.Str05429, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05429, Properties.Resources.Str01055);
                     return;
                 }  
                 DataRow FirstRow = copyDataTable.NewRow();
@@ -1380,7 +1380,7 @@ namespace J3Main
             }
             else
             {
-                this.Band_9.Header = Resources.Str00944;
+                this.Band_9.Header = Properties.Resources.Str00944;
             }
         }
 

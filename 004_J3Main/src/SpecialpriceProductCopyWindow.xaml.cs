@@ -124,7 +124,7 @@ namespace J3Main
         private void InitSpread()
         {
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READONLY, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT_ONLY, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT, true);
 
             // Both price columns allow negative values and use the configured number of price
             // decimals.

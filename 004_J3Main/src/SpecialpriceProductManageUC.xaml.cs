@@ -123,11 +123,11 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGridProduct.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SORTONLY);
+            dataGridProduct.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGridProduct.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum);
             dataGridProduct.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum);
             dataGridProduct.SetColumnTypePercent("pPercentage", 2);
-            dataGridSpecial.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SORTONLY);
+            dataGridSpecial.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGridSpecial.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
             dataGridSpecial.SetColumnTypePercent("spPercentage", 2);
             dataGridSpecial.SetColumnTypeNumber("mpPrice", GVar.ConfigDB.OptPriceDecNum);

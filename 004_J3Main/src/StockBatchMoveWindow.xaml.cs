@@ -76,25 +76,25 @@ namespace J3Main
             dataGrid_Offce_o.SetMjStyle(
                 m_cfgGrid,
                 this,
-                MjDataGrid.MjDataGridStyle.GRID
+                MjDataGrid.MjDataGridStyle.NORMAL
             );
 
             dataGrid_Offce_i.SetMjStyle(
                 m_cfgGrid,
                 this,
-                MjDataGrid.MjDataGridStyle.GRID
+                MjDataGrid.MjDataGridStyle.NORMAL
             );
 
             dataGrid_storehouses_i.SetMjStyle(
                 m_cfgGrid,
                 this,
-                MjDataGrid.MjDataGridStyle.GRID
+                MjDataGrid.MjDataGridStyle.NORMAL
             );
 
             dataGrid_storehouses_o.SetMjStyle(
                 m_cfgGrid,
                 this,
-                MjDataGrid.MjDataGridStyle.GRID
+                MjDataGrid.MjDataGridStyle.NORMAL
             );
         }
         //윈도 랜더

@@ -242,7 +242,7 @@ namespace J3Main
             dataGrid1.Columns["bowl_qty"].ShowInColumnChooser = GVar.IsBowlUse;
 
             // The grid style is applied before the number formats set below.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DELFLAG_VIEW);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 

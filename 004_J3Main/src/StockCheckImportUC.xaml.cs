@@ -170,29 +170,29 @@ namespace J3Main
 
             if (!IsValidControls()) { Cursor = Cursors.Arrow; return; }
 
-            string confirmMsg = string.Format(Resources.Str04379, m_fromIndex, m_toIndex, m_toIndex - m_fromIndex + 1);
-            confirmMsg = Resources.Str04380 + "\n\n" + Resources.Str04381 + "\n\n" + Resources.Str04382 + "\n\n" + Resources.Str04383 + "\n\n" + Resources.Str04384 + "\n\n" + confirmMsg;
+            string confirmMsg = string.Format(Properties.Resources.Str04379, m_fromIndex, m_toIndex, m_toIndex - m_fromIndex + 1);
+            confirmMsg = Properties.Resources.Str04380 + "\n\n" + Properties.Resources.Str04381 + "\n\n" + Properties.Resources.Str04382 + "\n\n" + Properties.Resources.Str04383 + "\n\n" + Properties.Resources.Str04384 + "\n\n" + confirmMsg;
 
             if (MsgBox.ShowYesNo(confirmMsg) != MessageBoxResult.Yes) { Cursor = Cursors.Arrow; return; }
 
-            AddLog(Resources.Str04390);
-            if (!IsValidExcelData()) { Cursor = Cursors.Arrow; AddLog(Resources.Str04388); MsgBox.ShowInformation(Resources.Str04385, GMod.GetApplicationProductName()); return; }
+            AddLog(Properties.Resources.Str04390);
+            if (!IsValidExcelData()) { Cursor = Cursors.Arrow; AddLog(Properties.Resources.Str04388); MsgBox.ShowInformation(Properties.Resources.Str04385, GMod.GetApplicationProductName()); return; }
 
-            AddLog(Resources.Str04388);
+            AddLog(Properties.Resources.Str04388);
 
             LogFileEdit();
 
-            AddLog(Resources.Str04395);
+            AddLog(Properties.Resources.Str04395);
             if (!DataImport())
             {
                 Cursor = Cursors.Arrow;
-                AddLog(Resources.Str04386);
-                MsgBox.ShowInformation(Resources.Str04394, GMod.GetApplicationProductName());
+                AddLog(Properties.Resources.Str04386);
+                MsgBox.ShowInformation(Properties.Resources.Str04394, GMod.GetApplicationProductName());
             }
 
             Cursor = Cursors.Arrow;
 
-            AddLog(Resources.Str04389);
+            AddLog(Properties.Resources.Str04389);
 
         }
 
@@ -343,7 +343,7 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
         }
 
         private bool InitComboBox()
@@ -395,7 +395,7 @@ namespace J3Main
 
                 if (!File.Exists(dialog.FileName))
                 {
-                    MsgBox.ShowInformation(Resources.Str04393, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str04393, "");
                     return false;
                 }
 
@@ -428,7 +428,7 @@ namespace J3Main
             }
             RefreshDataCount();
 
-            AddLog(Resources.Str04387);
+            AddLog(Properties.Resources.Str04387);
         }
 
         private bool InitExcelSheet()
@@ -437,7 +437,7 @@ namespace J3Main
             {
                 if (this.txtPath.Text == null || this.txtPath.Text == string.Empty || File.Exists(this.txtPath.Text) == false)
                 {
-                    MsgBox.ShowInformation(Resources.Str04392 + " " + this.txtPath.Text, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str04392 + " " + this.txtPath.Text, "");
                     return false;
                 }
 
@@ -452,7 +452,7 @@ namespace J3Main
                 if (dt == null)
                 {
                     con.Close();
-                    MsgBox.ShowInformation(Resources.Str04391, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str04391, "");
                     return false;
                 }
 
@@ -524,7 +524,7 @@ namespace J3Main
 
                 this.FillComboBoxItems();
 
-                string message = string.Format(Resources.Str04399, ((KeyValuePair<string, string>)this.cmbSheet.SelectedItem).Value.ToString());
+                string message = string.Format(Properties.Resources.Str04399, ((KeyValuePair<string, string>)this.cmbSheet.SelectedItem).Value.ToString());
                 AddLog(message);
             }
             catch (Exception ex)
@@ -610,27 +610,27 @@ namespace J3Main
                 switch (_type)
                 {
                     case ImportErrorType.DUPLICATION:
-                        error = string.Format(Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
+                        error = string.Format(Properties.Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
                         break;
 
                     case ImportErrorType.DATA:
-                        error = string.Format(Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
+                        error = string.Format(Properties.Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
                         break;
 
                     case ImportErrorType.TYPE_CASTING:
-                        error = string.Format(Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
+                        error = string.Format(Properties.Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
                         break;
 
                     case ImportErrorType.DB_UPDATE:
-                        error = Resources.Str04427;
+                        error = Properties.Resources.Str04427;
                         break;
 
                     case ImportErrorType.DB_INSERT:
-                        error = Resources.Str04397;
+                        error = Properties.Resources.Str04397;
                         break;
 
                     case ImportErrorType.CLOSING_DATA:
-                        error = string.Format(Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label);
+                        error = string.Format(Properties.Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                 }
 
@@ -690,7 +690,7 @@ namespace J3Main
 
                 Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
                 dlg.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                dlg.Title = Resources.Str04402;
+                dlg.Title = Properties.Resources.Str04402;
                 dlg.DefaultExt = ".txt";
                 dlg.Filter = "Text (*.txt)|*.txt;";
 
@@ -727,7 +727,7 @@ namespace J3Main
             try
             {
                 if (listViewLog.Items.Count < 1) return;
-                if (MsgBox.ShowYesNo(_isSelectAll ? Resources.Str04404 : Resources.Str04405) != MessageBoxResult.Yes) return;
+                if (MsgBox.ShowYesNo(_isSelectAll ? Properties.Resources.Str04404 : Properties.Resources.Str04405) != MessageBoxResult.Yes) return;
 
                 if (_isSelectAll)
                 {
@@ -785,7 +785,7 @@ namespace J3Main
         {
             if (fbOffices.Text == "" || fbStoreHouses.Text == "")
             {
-                MsgBox.ShowInformation(Resources.Str09144, "");
+                MsgBox.ShowInformation(Properties.Resources.Str09144, "");
                 return false;
             }
             return true;
@@ -795,13 +795,13 @@ namespace J3Main
         {
             if (this.txtPath.Text == null || this.txtPath.Text == string.Empty || File.Exists(this.txtPath.Text) == false)
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str04392, "");
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str04392, "");
                 return false;
             }
 
             if (cmbSheet == null || cmbSheet.SelectedItem == null)
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str04403, "");
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str04403, "");
                 return false;
             }
 
@@ -822,19 +822,19 @@ namespace J3Main
 
             if (m_fromIndex < 1 || m_fromIndex > this.dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04406, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04406, "");
                 return false;
             }
 
             if (m_toIndex < 1 || m_toIndex > this.dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04409, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04409, "");
                 return false;
             }
 
             if (m_fromIndex > m_toIndex)
             {
-                MsgBox.ShowInformation(Resources.Str04410, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04410, "");
                 return false;
             }
             return true;
@@ -844,7 +844,7 @@ namespace J3Main
         {
             if (cmbQnt.SelectedIndex == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04618, GMod.GetApplicationProductName());
+                MsgBox.ShowInformation(Properties.Resources.Str04618, GMod.GetApplicationProductName());
                 return false;
             }
 
@@ -853,7 +853,7 @@ namespace J3Main
                 case 0:
                     if (cmbPcode.SelectedIndex == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str04621, "");
+                        MsgBox.ShowInformation(Properties.Resources.Str04621, "");
                         this.cmbPcode.Focus();
                         return false;
                     }
@@ -861,7 +861,7 @@ namespace J3Main
                 case 1:
                     if (cmbPce_bcode1.SelectedIndex == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str04620, "");
+                        MsgBox.ShowInformation(Properties.Resources.Str04620, "");
                         this.cmbPce_bcode1.Focus();
                         return false;
                     }
@@ -869,7 +869,7 @@ namespace J3Main
                 case 2:
                     if (cmbCode2.SelectedIndex == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str04622, "");
+                        MsgBox.ShowInformation(Properties.Resources.Str04622, "");
                         this.cmbCode2.Focus();
                         return false;
                     }
@@ -908,7 +908,7 @@ namespace J3Main
             if (System.DateTime.Compare(this.dtpDate.DateTime, GVar.ConfigDB.LastClosingDate) <= 0)
             {
                 returnValue = false;
-                AddLog(Resources.Str04398, -1);
+                AddLog(Properties.Resources.Str04398, -1);
                 return returnValue;
             }
 
@@ -919,7 +919,7 @@ namespace J3Main
 
             if (GVar.Db.GetRowCount("stock_check"
                 , where, false) > 0
-                && MsgBox.ShowYesNo(Resources.Str09004) == MessageBoxResult.No
+                && MsgBox.ShowYesNo(Properties.Resources.Str09004) == MessageBoxResult.No
                 ) return false;
 
             return returnValue;
@@ -931,13 +931,13 @@ namespace J3Main
 
             if (this.fbOffices.Code == string.Empty)
             {
-                MsgBox.ShowInformation(Resources.Str04433, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04433, "");
                 this.fbOffices.Focus();
                 return false;
             }
             if (this.fbStoreHouses.Code == string.Empty)
             {
-                MsgBox.ShowInformation(Resources.Str04429, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04429, "");
                 this.fbStoreHouses.Focus();
                 return false;
             }
@@ -1085,7 +1085,7 @@ namespace J3Main
                                 if (pidx == -1 || pidx == 0)
                                 {
                                     returnValue = false;
-                                    AddLog(Resources.Str04743, i, cmb);
+                                    AddLog(Properties.Resources.Str04743, i, cmb);
                                     continue;
                                 }
                                 else if (!TableBase.IsValidDataType(dc, value))
@@ -1146,8 +1146,8 @@ namespace J3Main
 
             var pd = new ProgressDialog();
             string str = string.Empty;
-            str = Resources.Str01352;
-            pd.Show(this.Owner, str + Resources.Str04414, fullCount);
+            str = Properties.Resources.Str01352;
+            pd.Show(this.Owner, str + Properties.Resources.Str04414, fullCount);
 
             foreach (DataRow dr in m_dtTable.Rows)
             {
@@ -1185,7 +1185,7 @@ namespace J3Main
             }
             pd.Close();
 
-            AddLog(succ + Resources.Str04422, -1);
+            AddLog(succ + Properties.Resources.Str04422, -1);
             return true;
         }
 

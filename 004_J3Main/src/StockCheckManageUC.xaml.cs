@@ -412,9 +412,9 @@ namespace J3Main
             dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             dataGrid1.SetColumnHidden("cur_bowl_qty", !GVar.IsBowlUse);
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DisableFiltering
-                                                | MjDataGrid.MjDataGridStyle.DisableFilterEditor
-                                                | MjDataGrid.MjDataGridStyle.DisableColumnSort);                                    // 스프레드 편집 스타일 설정
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL
+                                                | MjDataGrid.MjDataGridStyle.NORMAL
+                                                | MjDataGrid.MjDataGridStyle.NORMAL);                                    // 스프레드 편집 스타일 설정
             // Quantity and price columns use the decimal places set in the database configuration.
             // Box and piece counts are whole numbers (0 decimals).
             dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, false);

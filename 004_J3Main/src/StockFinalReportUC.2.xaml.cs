@@ -60,7 +60,7 @@ namespace J3Main
 
             // Styling is applied after the visibility defaults and before the number formats and
             // summaries that follow.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, AllowDelete: false, customSummaryEnum: MjDataGrid.CustomSummaryType.SumAll);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, AllowDelete: false, customSummaryEnum: MjDataGrid.CustomSummaryType.SUM);
 
             // Without AddonAllalor, the ordered, picking and order quantities are hidden. Keep
             // quantity is shown only when the shop add-on is on.

@@ -46,13 +46,13 @@ namespace J3Main
 			{
 				if ((fbOffices.Code == null) || fbOffices.Code == "")
 				{
-					MsgBox.ShowInformation(Resources.Str13012, "");
+					MsgBox.ShowInformation(Properties.Resources.Str13012, "");
 					return;
 				}
 			}
 
 			this.Cursor = System.Windows.Input.Cursors.Wait;
-			MjWpfForms.WaitDialog wait = new MjWpfForms.WaitDialog(this.Owner, Resources.Str04546);
+			MjWpfForms.WaitDialog wait = new MjWpfForms.WaitDialog(this.Owner, Properties.Resources.Str04546);
 
 			// In read-only mode the wait dialog and cursor are restored at once, since this path
 			// never reaches the grid update at the end.
@@ -890,7 +890,7 @@ namespace J3Main
 
 			if (m_dtTable.Rows.Count == 0)
 			{
-				MjWpfForms.FloatMsg.Show(Resources.MSG_ROWS_ZERO, false, 1000);
+				MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false, 1000);
 			}
 
 			if (!m_bMultyPriceView && fbOffices.ResultMutiCode == "")
@@ -1138,11 +1138,11 @@ namespace J3Main
 					// from the summed cur_qty and the pack sizes, instead of summing each column.
 					if (bool.Parse(m_cfgForm.GetValue("최종재고현황_박스수량재계산", "False")))
 					{
-						dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles, "", null, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+						dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles, "", null, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
 					}
 					else
 					{
-						dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles: toTitles);
+						dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles: toTitles);
 					}
 				}
 			}
@@ -1176,11 +1176,11 @@ namespace J3Main
 						string[] sumTitles = new string[5] { "cur_qty", "box_qty", "piece_qty", "buy_stockprice", "sale_stockprice" };
 						if (bool.Parse(m_cfgForm.GetValue("최종재고현황_박스수량재계산", "False")))
 						{
-							dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles, "", null, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+							dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles, "", null, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
 						}
 						else
 						{
-							dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles: toTitles);
+							dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles: toTitles);
 						}
 					}
 				}

@@ -364,7 +364,7 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            this.dataGridExcel.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.R01IUD_Use_NCB);
+            this.dataGridExcel.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private bool InitComboBox()

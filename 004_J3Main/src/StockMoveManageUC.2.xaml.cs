@@ -127,7 +127,7 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.ColumnChoosers);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
             dataGrid1.SetColumnTypeNumber("stockprice", GVar.ConfigDB.OptPriceDecNum);

@@ -295,7 +295,7 @@ namespace J3Main
 
             if (m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, false);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false);
             }
 
             // The primary key on nidx is needed for row lookups. AllowDBNull is then re-enabled so
@@ -502,7 +502,7 @@ namespace J3Main
 
                 if (m_dtTable.Rows.Count > 0)
                 {
-                    dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, arrStrGroup, arrStrSum, Resources.Str04549, "sname_o");
+                    dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, arrStrGroup, arrStrSum, Properties.Resources.Str04549, "sname_o");
                 }
 
                 // Subtotal rows get unique negative nidx values (-1, -2, …) so the key can be

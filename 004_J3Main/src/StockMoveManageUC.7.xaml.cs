@@ -245,7 +245,7 @@ namespace J3Main
 		private bool MutilEdit()
 		{
 			// 선택 행 선검
-			string strTitle = Resources.Str00055;
+			string strTitle = Properties.Resources.Str00055;
 
 			// Checks come before the confirmation prompt so that nothing is asked about a
 			// selection that cannot be edited.
@@ -270,7 +270,7 @@ namespace J3Main
 				}
 			}
 
-			if (MsgBox.ShowYesNo(string.Format(Resources.Str04311, strTitle, dataGrid1.SelectedItems.Count), strTitle) == MessageBoxResult.No)
+			if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04311, strTitle, dataGrid1.SelectedItems.Count), strTitle) == MessageBoxResult.No)
 			{
 				return false;
 			}
@@ -309,7 +309,7 @@ namespace J3Main
 			// The table always ends with a totals row, so one row or fewer means no real data.
 			if (m_dtTable.Rows.Count <= 1)
 			{
-				MsgBox.ShowInformation(Resources.Str04308, _title);
+				MsgBox.ShowInformation(Properties.Resources.Str04308, _title);
 				return false;
 			}
 
@@ -320,10 +320,10 @@ namespace J3Main
 			int rowHandle = dataGrid1.GetRowHandleByListIndex(m_dtTable.Rows.Count - 1);
 			if (dataGrid1.SelectedItems.Count == 0)
 			{
-				MsgBox.ShowInformation(Resources.Str04308, _title);
+				MsgBox.ShowInformation(Properties.Resources.Str04308, _title);
 				return false;
 			}
-			else if (dataGrid1.SelectedItems.Count == 1 && dataGrid1.GetSelectedRowHandles()[0] == rowHandle) { MsgBox.ShowInformation(Resources.Str04308, _title); return false; }
+			else if (dataGrid1.SelectedItems.Count == 1 && dataGrid1.GetSelectedRowHandles()[0] == rowHandle) { MsgBox.ShowInformation(Properties.Resources.Str04308, _title); return false; }
 			else
             {
                 dataGrid1.UnselectItem(rowHandle);
@@ -334,7 +334,7 @@ namespace J3Main
 
 		private bool CheckEditableSelectedRow(int _actionType, bool _changeReceiptState, bool _dbUpdateReceiptState)
 		{
-			string sMessage = Resources.Str01779;
+			string sMessage = Properties.Resources.Str01779;
 
 			if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.EDIT, false, true, true)) return false;
 
@@ -386,7 +386,7 @@ namespace J3Main
 		{
 			if (e.Value == null || e.Value.ToString() == string.Empty)
 			{
-				MessageBox.Show(Resources.Str04973, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04973, GMod.GetApplicationProductName());
 
 				// An empty date is not allowed; the cell is reset to today.
 				dataGrid1.View.ActiveEditor.EditValue = DateTime.Today;

@@ -206,7 +206,7 @@ namespace J3Main
         {
             if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false)
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
 
                 return;
             }
@@ -232,7 +232,7 @@ namespace J3Main
                 SelectPrint();
                 _pct.Header.Title = this.Title;
                 _pct.Header.LeftText = GVar.LoginUser.OfficeName;
-                _pct.Header.CenterText = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
+                _pct.Header.CenterText = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
                 _pct.IsLandscape = true;
                 this.dataGrid1.PrintDialog(_pct);
                 RefreshSheet();
@@ -241,7 +241,7 @@ namespace J3Main
 
             _pct.Header.Title = this.Title;
             _pct.Header.LeftText = GVar.LoginUser.OfficeName;
-            _pct.Header.CenterText = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
+            _pct.Header.CenterText = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
             _pct.IsLandscape = true;
             this.dataGrid1.PrintDialog(_pct);
 
@@ -326,7 +326,7 @@ namespace J3Main
         // 그리드 세팅
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.AddRow_And_ExportExcel);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false);
             dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false);
             dataGrid1.SetColumnTypeNumber("stockprice", GVar.ConfigDB.OptPriceDecNum, true, false);
@@ -563,7 +563,7 @@ namespace J3Main
                 arraySum = arraySum.ToList().ToArray();
                 if (m_dtTable.Rows.Count > 0)
                 {
-                    dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, arrayCategory, arraySum, Resources.Str04549, "sname_o");
+                    dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, arrayCategory, arraySum, Properties.Resources.Str04549, "sname_o");
                 }
 
             }
@@ -709,7 +709,7 @@ namespace J3Main
             // check lets InputProduct fill norm from code without being reverted.
             if (e.Column.FieldName == "norm" && dataGrid1.CurrentColumn.FieldName == "norm")
             {
-                MessageBox.Show(Resources.Str04969, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.Str04969, GMod.GetApplicationProductName());
                 rowView.Row[e.Column.FieldName] = e.OldValue;
                 return;
             }
@@ -719,7 +719,7 @@ namespace J3Main
             // those writes through.
             if (e.Column.FieldName == "stockprice" && dataGrid1.CurrentColumn.FieldName == "stockprice")
             {
-                MessageBox.Show(Resources.Str04960, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.Str04960, GMod.GetApplicationProductName());
                 if (this.dataGrid1.View.ActiveEditor != null) { this.dataGrid1.View.HideEditor(); }
                 return;
             }
@@ -746,7 +746,7 @@ namespace J3Main
                 }
                 else
                 {
-                    if (MsgBox.ShowYesNo(Resources.Str04961, GMod.GetApplicationProductName(), false) == MessageBoxResult.No)
+                    if (MsgBox.ShowYesNo(Properties.Resources.Str04961, GMod.GetApplicationProductName(), false) == MessageBoxResult.No)
                     {
                         if (this.dataGrid1.View.ActiveEditor != null) { this.dataGrid1.View.HideEditor(); }
                         return;
@@ -991,7 +991,7 @@ namespace J3Main
                 if (m_findedTable.Rows.Count > 1)
                 {
                     pb = new ProgressDialog();
-                    pb.Show(Owner, Resources.Str04963, m_findedTable.Rows.Count);
+                    pb.Show(Owner, Properties.Resources.Str04963, m_findedTable.Rows.Count);
                 }
                 // RecSave on a new row inserts it and then calls AddEmptyRow, so Rows[Count - 1]
                 // is a fresh blank row on every pass. The loop runs once for each picked product.
@@ -1237,11 +1237,11 @@ namespace J3Main
             // 선택된 횟수가 0일 경우
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.MSG_DEL_SELECT, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.MSG_DEL_SELECT, GMod.GetApplicationProductName());
                 return;
             }
 
-            if (MsgBox.ShowYesNo(Resources.Str04967 + "\n\n" + Resources.Str13005, Resources.Str04968) == MessageBoxResult.No)
+            if (MsgBox.ShowYesNo(Properties.Resources.Str04967 + "\n\n" + Properties.Resources.Str13005, Properties.Resources.Str04968) == MessageBoxResult.No)
             {
                 dataGrid1.Focus();
                 dataGrid1.SelectedItems.Clear();
@@ -1252,7 +1252,7 @@ namespace J3Main
             if (dataGrid1.SelectedItems.Count > 1)
             {
                 pb = new ProgressDialog();
-                pb.Show(Owner, Resources.Str04026, dataGrid1.SelectedItems.Count);
+                pb.Show(Owner, Properties.Resources.Str04026, dataGrid1.SelectedItems.Count);
             }
             // Deletion stops at the first row in a closed period; rows already deleted stay
             // deleted. Rows with an empty date, such as the blank entry row, are skipped.
@@ -1262,7 +1262,7 @@ namespace J3Main
                 {
                     if (DateTime.Compare((DateTime)rowView["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0)
                     {
-                        MessageBox.Show(Resources.Str06698 + "\n" + Resources.Str06699, GMod.GetApplicationProductName());
+                        MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
                         pb?.Close();
                         return;
                     }
@@ -1302,7 +1302,7 @@ namespace J3Main
 
             if (DateTime.Compare(dealdate, GVar.ConfigDB.LastClosingDate) <= 0)
             {
-                MessageBox.Show(Resources.Str06698 + "\n" + Resources.Str06699, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
                 return false;
             }
 
@@ -1669,7 +1669,7 @@ namespace J3Main
             if (dataGrid1.GetFocusedRowCellValue("sname_o").ToString() == string.Empty
                     || dataGrid1.GetFocusedRowCellValue("sname_i").ToString() == string.Empty)
             {
-                MessageBox.Show(Resources.Str04986, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.Str04986, GMod.GetApplicationProductName());
                 dataGrid1.View.HideEditor();
                 return;
             }
@@ -1715,7 +1715,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str04984, GMod.GetApplicationProductName());
+                    MessageBox.Show(Properties.Resources.Str04984, GMod.GetApplicationProductName());
                     dataGrid1.View.HideEditor();
                     return;
                 }
@@ -1723,7 +1723,7 @@ namespace J3Main
 
             if (dataGrid1.GetFocusedRowCellValue("ocode_o").ToString() != GVar.LoginUser.OfficeCodeStr)
             {
-                MessageBox.Show(Resources.Str04985, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.Str04985, GMod.GetApplicationProductName());
                 dataGrid1.View.HideEditor();
                 return;
             }
@@ -1928,11 +1928,11 @@ namespace J3Main
             // 선택된 횟수가 0일 경우
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.MSG_NOT_SELECT, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.MSG_NOT_SELECT, GMod.GetApplicationProductName());
                 return;
             }
 
-            if (MsgBox.ShowYesNo(Resources.Str04987, Resources.Str04988) == MessageBoxResult.No)
+            if (MsgBox.ShowYesNo(Properties.Resources.Str04987, Properties.Resources.Str04988) == MessageBoxResult.No)
             {
                 dataGrid1.Focus();
                 dataGrid1.SelectedItems.Clear();
@@ -1947,14 +1947,14 @@ namespace J3Main
                 {
                     if (DateTime.Compare((DateTime)rowView["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0)
                     {
-                        MessageBox.Show(Resources.Str06698 + "\n" + Resources.Str06699, GMod.GetApplicationProductName());
+                        MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
                         return;
                     }
                     if (rowView.Row["pcode"].ToString() != string.Empty)
                     {
                         if (IsMovedCheck((int)rowView.Row["nidx"]) == false)
                         {
-                            MsgBox.ShowExclamation(Resources.Str11008);
+                            MsgBox.ShowExclamation(Properties.Resources.Str11008);
                             return;
                         }
 
@@ -1987,7 +1987,7 @@ namespace J3Main
 
             if (GVar.ConfigDB.OptStockCurrentOutDontMove && _notMovedCount > 0)
             {
-                MjLib.MsgBox.ShowInformation(Resources.Str14115);
+                MjLib.MsgBox.ShowInformation(Properties.Resources.Str14115);
             }
         }
         #endregion
@@ -2006,11 +2006,11 @@ namespace J3Main
             if (_radioButtonTemp != null)
             {
                 //이동 전, 이동 후 순서로 int값 부여
-                if (_radioButtonTemp.Content.ToString() == Resources.Str01390)
+                if (_radioButtonTemp.Content.ToString() == Properties.Resources.Str01390)
                 {
                     m_checkedRadioIndex = 0;
                 }
-                else if (_radioButtonTemp.Content.ToString() == Resources.Str01391)
+                else if (_radioButtonTemp.Content.ToString() == Properties.Resources.Str01391)
                 {
                     m_checkedRadioIndex = 1;
                 }
@@ -2379,7 +2379,7 @@ namespace J3Main
                     // 마감일 확인
                     if (DateTime.Compare((DateTime)targetRow["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0)
                     {
-                        MessageBox.Show(Resources.Str06698 + "\n" + Resources.Str06699, GMod.GetApplicationProductName());
+                        MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
                         return;
                     }
 

@@ -46,7 +46,7 @@ namespace J3Main
         public StockMoveReceiptUC(string _tradeDate = "", string _iOCODE_o = "", string _iOCODE_i = "", string _iSCODE_o = "", string _iSCODE_i = "", string _dealnum = "", bool _isPrint = false, bool _isCreated = true)
         {
             this.InitializeComponent();
-            base.Title = Resources.Str05432;
+            base.Title = Properties.Resources.Str05432;
             this.m_cfgForm = GMod.GetUserConfig(base.GetType().Name, 1);
             this.m_cfgGrid = GMod.GetUserGridConfig(this.m_cfgForm.GetID());
             this.m_table1M = "stock_move";
@@ -165,18 +165,18 @@ namespace J3Main
 
         private void Publish()
         {
-            string receiptName = (this.rdoPrnStand.IsChecked == true) ? Resources.Str01930 : Resources.Str01932;
+            string receiptName = (this.rdoPrnStand.IsChecked == true) ? Properties.Resources.Str01930 : Properties.Resources.Str01932;
             if (this.m_dtTable == null)
             {
-                MsgBox.ShowInformation(string.Format(Resources.Str05322, receiptName), "");
+                MsgBox.ShowInformation(string.Format(Properties.Resources.Str05322, receiptName), "");
             }
             else if (this.dataGrid1.SelectedItems.Count == 0)
             {
-                MsgBox.ShowInformation(string.Format(Resources.Str05326, receiptName), "");
+                MsgBox.ShowInformation(string.Format(Properties.Resources.Str05326, receiptName), "");
             }
             else if (new PrintServer().GetPrintQueues().Count<PrintQueue>() == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04062, "");
+                MsgBox.ShowInformation(Properties.Resources.Str04062, "");
             }
             else
             {
@@ -201,11 +201,11 @@ namespace J3Main
             {
                 if (this.m_dtTable == null)
                 {
-                    MsgBox.ShowInformation(Resources.Str05323, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05323, "");
                 }
                 else if (this.dataGrid1.SelectedItems.Count == 0)
                 {
-                    MsgBox.ShowInformation(Resources.Str05325, "");
+                    MsgBox.ShowInformation(Properties.Resources.Str05325, "");
                 }
                 else
                 {
@@ -376,7 +376,7 @@ namespace J3Main
             this.dataGrid1.ClearGrouping();
             if (this.m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 0x3e8);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 0x3e8);
             }
             else
             {
@@ -606,7 +606,7 @@ namespace J3Main
                         if (GVar.Db.ExecuteNonQuery(updateSql) <= 0)
                         {
                             this.Cursor = Cursors.Arrow;
-                            MsgBox.ShowError(Resources.Str05338, "");
+                            MsgBox.ShowError(Properties.Resources.Str05338, "");
                             return;
                         }
                     }
@@ -654,7 +654,7 @@ namespace J3Main
         /// </summary>
         private void ReceiptPublishCancel()
         {
-            if (MessageBox.Show(Resources.Str05348, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+            if (MessageBox.Show(Properties.Resources.Str05348, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
                 this.Cursor = Cursors.Wait;
                 List<string> list = new List<string>();
@@ -674,7 +674,7 @@ namespace J3Main
                     if (GVar.Db.ExecuteNonQuery(sql) <= 0)
                     {
                         this.Cursor = Cursors.Arrow;
-                        MsgBox.ShowError(Resources.Str05342, "");
+                        MsgBox.ShowError(Properties.Resources.Str05342, "");
                         return;
                     }
                 }
@@ -705,12 +705,12 @@ namespace J3Main
         {
             if (this.m_dtTable == null)
             {
-                MsgBox.ShowInformation(Resources.Str05344, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05344, "");
                 return false;
             }
             if (this.dataGrid1.SelectedItems.Count == 0)
             {
-                MsgBox.ShowInformation(Resources.Str05349, "");
+                MsgBox.ShowInformation(Properties.Resources.Str05349, "");
                 return false;
             }
             return true;
@@ -782,7 +782,7 @@ namespace J3Main
                     }
                     else
                     {
-                        MsgBox.ShowError(Resources.Str05351, "");
+                        MsgBox.ShowError(Properties.Resources.Str05351, "");
                     }
                 }
             }

@@ -30,7 +30,7 @@ namespace J3Main
         {
             // The base style is applied first so the formats, summaries and visibility set below
             // are not replaced by the style's defaults.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.MasterEdit);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid1.SetColumnTypeNumber("buy_term", GVar.ConfigDB.OptQtyDecNum);		//기장매입(수량)
             dataGrid1.SetColumnTypeNumber("sale_term", GVar.ConfigDB.OptQtyDecNum); 	//기간매출(수량)

@@ -424,7 +424,7 @@ namespace J3Main
             }
             if (((DataControlBase)dataGrid1).SelectedItems.Count == 0)
             {
-                MessageBox.Show("목표성장율을 변경할 데이터를 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("목표성장율을 변경할 데이터를 선택하여 주십시오.", Properties.Resources.Str01055);
                 return;
             }
 

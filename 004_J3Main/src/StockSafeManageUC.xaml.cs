@@ -334,8 +334,8 @@ namespace J3Main
             expander1.IsExpanded = (m_cfgForm.GetValue("expander1.IsExpanded", "False") == "True");
 
             FillComboBoxUtil.Fill(cmbMaker, DbObject.ProductMakerTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, null);
-            m_FindSetupWindow.AddA("p.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.BEGIN_WITH);
-            m_FindSetupWindow.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.BEGIN_WITH);
+            m_FindSetupWindow.AddA("p.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.StartsWith);
+            m_FindSetupWindow.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.StartsWith);
             m_FindSetupWindow.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow.LoadRecentSetting();

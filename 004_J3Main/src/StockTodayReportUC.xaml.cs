@@ -303,7 +303,7 @@ namespace J3Main
 
 
             // Grid style is applied before the per-column number formats and summaries below.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.RW_GRID);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             // Editing is allowed on the grid but ShowingEditor cancels every column except name,
             // which is read-only, so the editor only lets the user select and copy text.
             dataview.AllowEditing = true;

@@ -98,19 +98,19 @@ namespace J3Main
             this.InitSpread();
 
             //조회설정창 항목 추가
-            m_FindSetupWindow.AddN("a.code", Resources.Str00270);
-            m_FindSetupWindow.AddA("a.name", Resources.Str00078, FindSetupWindow.OperatorType.Like, true);
+            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00078, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.telno", "Tel");
             m_FindSetupWindow.AddA("a.hpno", "HP");
-            m_FindSetupWindow.AddA("a.addr_m", Resources.Str05083); // 주소
-            m_FindSetupWindow.AddA("a.addr_d", Resources.Str00296); // 주소2
-            m_FindSetupWindow.AddA("a.remarks", Resources.Str00126);// 비고
+            m_FindSetupWindow.AddA("a.addr_m", Properties.Resources.Str05083); // 주소
+            m_FindSetupWindow.AddA("a.addr_d", Properties.Resources.Str00296); // 주소2
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126);// 비고
 
             // 창고그룹
             if (GVar.ConfigDB.AddonStoreGroup)
             {
                 // sc.name only exists when the category join is part of the query.
-                m_FindSetupWindow.AddA("sc.name", "창고 그룹명", FindSetupWindow.OperatorType.Like, false);
+                m_FindSetupWindow.AddA("sc.name", "창고 그룹명", FindSetupWindow.OperatorType.LIKE, false);
             }
 
             //조회설정값 불러오기
@@ -254,7 +254,7 @@ namespace J3Main
             //권한확인
             if (!GVar.Auth.GetValue("(GV)PrintYn"))
             {
-                MsgBox.ShowInformation(Resources.Str11068); // "출력 권한이 없습니다."
+                MsgBox.ShowInformation(Properties.Resources.Str11068); // "출력 권한이 없습니다."
                 return;
             }
 
@@ -338,7 +338,7 @@ namespace J3Main
             // The empty-result message appears only for a text search, not for a plain listing.
             if (m_dtTable.Rows.Count == 0 && this.txtFind.Text != string.Empty)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
         }
 
@@ -461,7 +461,7 @@ namespace J3Main
             string code = GetRowKey(this.dataGrid1.View.FocusedRowHandle);
             if (code == null)
             {
-                MessageBox.Show(Resources.MSG_EDIT_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
                 return;
             }
 
@@ -549,18 +549,18 @@ namespace J3Main
             string code = GetRowKey(_rowHandle);
             if (code == null)
             {
-                MessageBox.Show(Resources.MSG_DEL_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
                 return false;
             }
 
-            var yn = MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str01310); // 삭제 의사 확인, "[창고]"
+            var yn = MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str01310); // 삭제 의사 확인, "[창고]"
             if (yn == MessageBoxResult.No) return false;
 
             // When the database delete fails, the grid and the counts are left as they are.
             if (!this.m_dbObject.DeleteRow(code, false))
                 return false;
 
-            FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+            FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
 
             //그리드에 반영
             GVar.Db.DataRowDelete(m_dtTable, code);

@@ -81,7 +81,7 @@ namespace J3Main
 
             // The search-setup field uses the "a." prefix so it matches the storehouse_racks alias
             // in the select.
-            m_FindSetupWindow.AddA("a.rack_code", "렉코드", FindSetupWindow.OperatorType.OP_STRING);
+            m_FindSetupWindow.AddA("a.rack_code", "렉코드", FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this;
             this.txtFind.Text = m_parms.FindText;
@@ -89,7 +89,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BASIC);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

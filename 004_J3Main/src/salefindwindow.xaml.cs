@@ -588,7 +588,7 @@ namespace J3Main
         // 목록 화면 초기화
         void InitSpread1()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.View);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
@@ -690,7 +690,7 @@ namespace J3Main
         // 목록 화면 초기화
         void InitSpread2()
         {
-            this.dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.View);
+            this.dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             if (GVar.ConfigDB.AddonBoxPrice)
             {
@@ -746,7 +746,7 @@ namespace J3Main
 
         void InitSpread3()
         {
-            this.dataGrid3.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.View);
+            this.dataGrid3.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             this.dataGrid3.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
         }

@@ -372,7 +372,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ZERO_COLOR);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             //콤보박스 항목 채우기
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db); //담당자
@@ -388,7 +388,7 @@ namespace J3Main
             dataGrid2.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             dataGrid2.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ZERO_COLOR);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid2.SetColumnTypeNumber("box_qty", 0);
             dataGrid2.SetColumnTypeNumber("bowl_qty", 0);

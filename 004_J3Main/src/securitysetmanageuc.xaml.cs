@@ -139,7 +139,7 @@ namespace J3Main
                 case 0:
                     if (dataGridIPSet.SelectedItems.Count == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str04767, GMod.GetApplicationProductName());
+                        MsgBox.ShowInformation(Properties.Resources.Str04767, GMod.GetApplicationProductName());
                         return;
                     }
 
@@ -161,9 +161,9 @@ namespace J3Main
                         }
                     }
 
-                    string sMsg = Resources.Str04760;
+                    string sMsg = Properties.Resources.Str04760;
 
-                    if (MsgBox.ShowYesNo(String.Format(Resources.Str04025, Resources.Str04765, dataGridIPSet.SelectedItems.Count), sMsg, true) == MessageBoxResult.No)
+                    if (MsgBox.ShowYesNo(String.Format(Properties.Resources.Str04025, Properties.Resources.Str04765, dataGridIPSet.SelectedItems.Count), sMsg, true) == MessageBoxResult.No)
                         return;
 
                     // Each selected row is saved on its own, with no transaction; a failure
@@ -185,12 +185,12 @@ namespace J3Main
 
                         if (GVar.Db.GetDataTable(sSql).Rows.Count > 0)
                         {
-                            MsgBox.ShowInformation(string.Format(Resources.Str04761, arg_IP), GMod.GetApplicationProductName());
+                            MsgBox.ShowInformation(string.Format(Properties.Resources.Str04761, arg_IP), GMod.GetApplicationProductName());
                             return;
                         }
 
                         if (!SaveIP(arg_nidx, arg_IP, arg_Memo, arg_use))
-                            MsgBox.ShowInformation(string.Format(Resources.Str04763, arg_IP), GMod.GetApplicationProductName());
+                            MsgBox.ShowInformation(string.Format(Properties.Resources.Str04763, arg_IP), GMod.GetApplicationProductName());
                     }
 
                     RefreshSheet_IP();
@@ -202,7 +202,7 @@ namespace J3Main
                     // below then ends the save.
                     if (dataGridMac.SelectedItems.Count == 0 && dataGridmacxemp.SelectedItems.Count == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str04770, GMod.GetApplicationProductName());
+                        MsgBox.ShowInformation(Properties.Resources.Str04770, GMod.GetApplicationProductName());
                     }
 
                     if (dataGridMac.SelectedItems.Count + dataGridmacxemp.SelectedItems.Count <= 0)
@@ -212,9 +212,9 @@ namespace J3Main
                     int iApproval = 0;
                     int mac_iApproval = 0;
 
-                    string sMsg1 = Resources.Str04760;
+                    string sMsg1 = Properties.Resources.Str04760;
 
-                    if (MsgBox.ShowYesNo(String.Format(Resources.Str04025, Resources.Str04765, dataGridMac.SelectedItems.Count + dataGridmacxemp.SelectedItems.Count), sMsg1, true) == MessageBoxResult.No) return;
+                    if (MsgBox.ShowYesNo(String.Format(Properties.Resources.Str04025, Properties.Resources.Str04765, dataGridMac.SelectedItems.Count + dataGridmacxemp.SelectedItems.Count), sMsg1, true) == MessageBoxResult.No) return;
 
                     foreach (DataRowView dr in dataGridMac.SelectedItems)
                     {
@@ -222,7 +222,7 @@ namespace J3Main
                         mac_iApproval = GMod.ConvertToInt(dr["isapproval"].ToString());
 
                         if (!SaveMAC(sMac, mac_iApproval))
-                            MsgBox.ShowInformation(string.Format(Resources.Str04764, sMac), GMod.GetApplicationProductName());
+                            MsgBox.ShowInformation(string.Format(Properties.Resources.Str04764, sMac), GMod.GetApplicationProductName());
                     }
 
                     foreach (DataRowView maxxemp in dataGridmacxemp.SelectedItems)
@@ -233,7 +233,7 @@ namespace J3Main
 
                         // A failure here is reported with the selected MAC, since all employee
                         // rows belong to it.
-                        if (!SaveMacXemp(iUserCode, iApproval, memo)) MsgBox.ShowInformation(string.Format(Resources.Str04764, m_sMac), GMod.GetApplicationProductName());
+                        if (!SaveMacXemp(iUserCode, iApproval, memo)) MsgBox.ShowInformation(string.Format(Properties.Resources.Str04764, m_sMac), GMod.GetApplicationProductName());
                     }
 
                     RefreshSheet_MAC();
@@ -242,13 +242,13 @@ namespace J3Main
                 case 2:
                     if (dataGridTime.SelectedItems.Count == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str04762, GMod.GetApplicationProductName());
+                        MsgBox.ShowInformation(Properties.Resources.Str04762, GMod.GetApplicationProductName());
                         return;
                     }
 
-                    string sMsg2 = Resources.Str04760;
+                    string sMsg2 = Properties.Resources.Str04760;
 
-                    if (MsgBox.ShowYesNo(String.Format(Resources.Str04025, Resources.Str04765, dataGridTime.SelectedItems.Count), sMsg2, true) == MessageBoxResult.No) return;
+                    if (MsgBox.ShowYesNo(String.Format(Properties.Resources.Str04025, Properties.Resources.Str04765, dataGridTime.SelectedItems.Count), sMsg2, true) == MessageBoxResult.No) return;
 
                     foreach (DataRowView dr in dataGridTime.SelectedItems)
                     {
@@ -261,7 +261,7 @@ namespace J3Main
                         int iUse = GMod.ConvertToInt(dr["isUse"].ToString());
 
                         if (!SaveUserTime(iUcode, sSTime1, sETime1, sSTime2, sETime2, iUse))
-                            MsgBox.ShowInformation(string.Format(Resources.Str04766, sName, iUcode),
+                            MsgBox.ShowInformation(string.Format(Properties.Resources.Str04766, sName, iUcode),
                                 GMod.GetApplicationProductName());
                     }
 
@@ -281,7 +281,7 @@ namespace J3Main
                 case 0:
                     if (dataGridIPSet.SelectedItems.Count == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str04767, GMod.GetApplicationProductName());
+                        MsgBox.ShowInformation(Properties.Resources.Str04767, GMod.GetApplicationProductName());
                         return;
                     }
 
@@ -298,16 +298,16 @@ namespace J3Main
                         }
                     }
 
-                    string sMsg = Resources.Str02600;
+                    string sMsg = Properties.Resources.Str02600;
 
-                    if (MsgBox.ShowYesNo(String.Format(Resources.Str04025, Resources.MSG_DEL_YN, dataGridIPSet.SelectedItems.Count), sMsg, false) == MessageBoxResult.No) return;
+                    if (MsgBox.ShowYesNo(String.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, dataGridIPSet.SelectedItems.Count), sMsg, false) == MessageBoxResult.No) return;
 
                     foreach (DataRowView dr in dataGridIPSet.SelectedItems)
                     {
                         string sIP = dr["ip"].ToString();
                         string sNidx = dr["nidx"].ToString();
                         if (!DelIP(sNidx))
-                            MsgBox.ShowInformation(string.Format(Resources.Str04768, sIP), GMod.GetApplicationProductName());
+                            MsgBox.ShowInformation(string.Format(Properties.Resources.Str04768, sIP), GMod.GetApplicationProductName());
                     }
 
                     RefreshSheet_IP();
@@ -318,13 +318,13 @@ namespace J3Main
                     // removed here.
                     if (dataGridMac.SelectedItems.Count == 0)
                     {
-                        MsgBox.ShowInformation(Resources.Str04770, GMod.GetApplicationProductName());
+                        MsgBox.ShowInformation(Properties.Resources.Str04770, GMod.GetApplicationProductName());
                         return;
                     }
 
-                    string sMsg1 = Resources.Str02600;
+                    string sMsg1 = Properties.Resources.Str02600;
 
-                    if (MsgBox.ShowYesNo(String.Format(Resources.Str04025, Resources.MSG_DEL_YN, dataGridMac.SelectedItems.Count), sMsg1, false) == MessageBoxResult.No) return;
+                    if (MsgBox.ShowYesNo(String.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, dataGridMac.SelectedItems.Count), sMsg1, false) == MessageBoxResult.No) return;
 
                     foreach (DataRowView dr in dataGridMac.SelectedItems)
                     {
@@ -506,24 +506,24 @@ namespace J3Main
         private void btnIPHelp_Click(object sender, RoutedEventArgs e)
         {
             MjLib.MsgBox.ShowExclamation(
-                Resources.Str04769 + "\n\n" +
-                Resources.Str04794,
+                Properties.Resources.Str04769 + "\n\n" +
+                Properties.Resources.Str04794,
                 GMod.GetApplicationProductName());
         }
 
         private void btnMACHelp_Click(object sender, RoutedEventArgs e)
         {
-            MjLib.MsgBox.ShowExclamation(Resources.Str04789, GMod.GetApplicationProductName());
+            MjLib.MsgBox.ShowExclamation(Properties.Resources.Str04789, GMod.GetApplicationProductName());
         }
 
         private void btnTimeHelp_Click(object sender, RoutedEventArgs e)
         {
             MjLib.MsgBox.ShowExclamation(
-                Resources.Str04792 + "\n" +
-                Resources.Str04788 + "\n" +
-                Resources.Str04795 + "\n\n" +
-                Resources.Str04791 + "\n\n" +
-                Resources.Str04793,
+                Properties.Resources.Str04792 + "\n" +
+                Properties.Resources.Str04788 + "\n" +
+                Properties.Resources.Str04795 + "\n\n" +
+                Properties.Resources.Str04791 + "\n\n" +
+                Properties.Resources.Str04793,
                 GMod.GetApplicationProductName());
         }
 
@@ -551,14 +551,14 @@ namespace J3Main
                     DateTime tmp = new DateTime();
                     if (!DateTime.TryParse(sTime, out tmp))
                     {
-                        MsgBox.ShowExclamation(Resources.Str04790, GMod.GetApplicationProductName());
+                        MsgBox.ShowExclamation(Properties.Resources.Str04790, GMod.GetApplicationProductName());
                         dataGridTime.CurrentColumn = dataGridTime.Columns[sCol];
                         return;
                     }
                 }
                 catch
                 {
-                    MsgBox.ShowExclamation(Resources.Str04790, GMod.GetApplicationProductName());
+                    MsgBox.ShowExclamation(Properties.Resources.Str04790, GMod.GetApplicationProductName());
                     dataGridTime.CurrentColumn = dataGridTime.Columns[sCol];
                     return;
                 }
@@ -606,7 +606,7 @@ namespace J3Main
             }
 
             if (m_dtTable_IP.Rows.Count == 0)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
 
             dataGridIPSet.ItemsSource = m_dtTable_IP;
             AddEmptyRow();
@@ -721,7 +721,7 @@ namespace J3Main
 
             if (!IPCheck(sIP))
             {
-                MsgBox.ShowInformation(Resources.Str04772, GMod.GetApplicationProductName());
+                MsgBox.ShowInformation(Properties.Resources.Str04772, GMod.GetApplicationProductName());
                 // On a bad address the cell keeps focus so the user must correct it, but
                 // AddEmptyRow still runs.
                 dataGridIPSet.StayCurrentCell(e);
@@ -869,7 +869,7 @@ namespace J3Main
             // change of the MAC grid.
             if (m_dtTable_MAC.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
                 RefreshSheet_MAC_X_Employees();
             }
 
@@ -933,7 +933,7 @@ namespace J3Main
             }
 
             if (m_dtTable_MAC_EMP.Rows.Count == 0)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
 
             // The mac column is null for employees with no approval row, so it is overwritten with
             // the selected MAC to make every row show the PC it belongs to.
@@ -1130,7 +1130,7 @@ namespace J3Main
                 return;
             }
 
-            if (m_dtTable_Time.Rows.Count == 0) FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+            if (m_dtTable_Time.Rows.Count == 0) FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
 
             dataGridTime.ItemsSource = m_dtTable_Time;
             dataGridTime.Focus();

@@ -133,19 +133,19 @@ namespace J3Main
             InitSpread();
 
             //< 찾기 설정창 초기화
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE_AFTER, true);
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE_AFTER, true);
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE_BOTH, true);
-            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE_BOTH, true);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE_BOTH, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
 
-            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.LIKE_AFTER, true);
-            m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.LIKE_AFTER, true);
-            m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.LIKE_AFTER, true);
+            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.StartsWith, true);
 
-            m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.LIKE_AFTER, true);
-            m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.LIKE_AFTER, true);
-            m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.LIKE_AFTER, true);
+            m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.StartsWith, true);
 
             // The recent setting is loaded after all fields are added, so the saved choices can be
             // applied to them.
@@ -154,10 +154,10 @@ namespace J3Main
             m_FindSetupWindow.Owner = Owner;
 
             //< 찾기 설정창 초기화
-            m_FindSetupWindow_Cust.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE_AFTER, true);
-            m_FindSetupWindow_Cust.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE_AFTER, true);
-            m_FindSetupWindow_Cust.AddA("a.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.LIKE_BOTH, true);
-            m_FindSetupWindow_Cust.AddA("a.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.LIKE_BOTH, true);
+            m_FindSetupWindow_Cust.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow_Cust.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow_Cust.AddA("a.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Cust.AddA("a.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.LIKE, true);
 
             m_FindSetupWindow_Cust.LoadRecentSetting();
             m_FindSetupWindow_Cust.Owner = Owner;
@@ -172,13 +172,13 @@ namespace J3Main
         private void InitSpread()
         {
             //< 조회용 그리드 스타일 지정
-            dataGrid_Pclass.SetMjStyle(m_cfgGrid_Pclass, this, MjDataGrid.MjDataGridStyle.RowNumberLocator, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid_Pclass.SetMjStyle(m_cfgGrid_Pclass, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
             dataGrid_Pclass.SetColumnTypeNumber("factoryorder", 0, true, false, true, false);
 
-            dataGrid_Prod.SetMjStyle(m_cfgGrid_Prod, this, MjDataGrid.MjDataGridStyle.RowNumberLocator, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid_Prod.SetMjStyle(m_cfgGrid_Prod, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
             dataGrid_Prod.SetColumnTypeNumber("factoryorder", 0, true, false, true, false);
 
-            dataGrid_Cust.SetMjStyle(m_cfgGrid_Cust, this, MjDataGrid.MjDataGridStyle.RowNumberLocator, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid_Cust.SetMjStyle(m_cfgGrid_Cust, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
             dataGrid_Cust.SetColumnTypeNumber("factoryorder", 0, true, false, true, false);
         }
 
@@ -265,14 +265,14 @@ namespace J3Main
             chkAutoFactory.Tag = chkAutoFactory.IsChecked;
 
             // 출력 Tab
-            dataGrid_OrdPrint.SetMjStyle(m_cfgForm, this, MjDataGrid.MjDataGridStyle.RowNumberLocator,
+            dataGrid_OrdPrint.SetMjStyle(m_cfgForm, this, MjDataGrid.MjDataGridStyle.NORMAL,
                                                                               MjDataGrid.CustomSummaryType.None, true);
             // The quantity decimals follow the shared database option, the same as in other
             // screens.
             dataGrid_OrdPrint.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 
             //< 상품출력 Tab
-            dataGrid_ProdOrdPrint.SetMjStyle(m_cfgForm, this, MjDataGrid.MjDataGridStyle.RowNumberLocator,
+            dataGrid_ProdOrdPrint.SetMjStyle(m_cfgForm, this, MjDataGrid.MjDataGridStyle.NORMAL,
                                                                               MjDataGrid.CustomSummaryType.None, true);
             dataGrid_ProdOrdPrint.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             // Price and amount use the amount decimal option, not the quantity one.

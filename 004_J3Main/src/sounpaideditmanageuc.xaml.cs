@@ -107,13 +107,13 @@ namespace J3Main
 
 				private void InitSpread_Main()
 				{
-						this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.LIST_SUMMARY, MjWpfControls.MjDataGrid.CustomSummaryType.COMMA_AND_SUM);
+						this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 						this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 
 				}
 				private void InitSpread_Sub()
 				{
-						this.dataGrid_Exp.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.LINE_EDIT_SUMMARY, MjWpfControls.MjDataGrid.CustomSummaryType.COMMA);
+						this.dataGrid_Exp.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 						this.dataGrid_Exp.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 
 				}

@@ -103,7 +103,7 @@ namespace J3Main
 
             printContent.Header.Title = Title;
             printContent.Header.LeftText = GVar.LoginUser.OfficeName;
-            printContent.Header.CenterText = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
+            printContent.Header.CenterText = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
 
             printContent.IsLandscape = true;
             dataGrid1.PrintDialog(printContent, false);
@@ -153,7 +153,7 @@ namespace J3Main
                 // the user answers Yes.
                 if(bool.Parse(GVar.ConfigPC.GetValue("재고조회 권한설명", true.ToString())))
                 {
-                    var result = MsgBox.ShowYesNo(string.Format(Resources.Str04904, GVar.LoginUser.UserName, Resources.Str04901));
+                    var result = MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04904, GVar.LoginUser.UserName, Properties.Resources.Str04901));
                     if(result == MessageBoxResult.Yes)
                     {
                         // 메세지 나타나지 않게
@@ -179,9 +179,9 @@ namespace J3Main
 
             var items = new List<KeyValuePair<int, string>>();
 
-            items.Add(new KeyValuePair<int, string>(0, Resources.Str00428));           // 수량 전체
-            items.Add(new KeyValuePair<int, string>(1, Resources.Str01296));            // 입고만
-            items.Add(new KeyValuePair<int, string>(2, Resources.Str01295));           // 출고만
+            items.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00428));           // 수량 전체
+            items.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str01296));            // 입고만
+            items.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str01295));           // 출고만
 
             cmbSelectInOut.ItemsSource = items;
             cmbSelectInOut.SelectedIndex = 0;
@@ -238,7 +238,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, false);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false);
@@ -283,7 +283,7 @@ namespace J3Main
                 }
                 else
                 {
-                    dataGrid1.Columns["user_define" + i].Header = Resources.Str01794 + i;
+                    dataGrid1.Columns["user_define" + i].Header = Properties.Resources.Str01794 + i;
                 }
             }
         }
@@ -437,7 +437,7 @@ namespace J3Main
 
             if(m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false, 1000);
             }
 
             // The primary key on nidx lets rows be found by adjustment number. It requires each
@@ -754,14 +754,14 @@ namespace J3Main
             if(m_dtTable == null || dataGrid1.ItemsSource == null || dataGrid1.SelectedItems.Count == 0)
             {
                 // 선택이 안 돼있습니다. 확인해주세요
-                System.Windows.MessageBox.Show(Resources.MSG_DEL_SELECT, GMod.GetApplicationProductName());
+                System.Windows.MessageBox.Show(Properties.Resources.MSG_DEL_SELECT, GMod.GetApplicationProductName());
                 dataGrid1.Focus();
                 return;
             }
             // 선택한 물품의 거래날짜 <= 마감일자 체크
             if(DateTime.Compare((DateTime.Parse(dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "dealdate").ToString())), GVar.ConfigDB.LastClosingDate) <= 0)
             {
-                System.Windows.MessageBox.Show(Resources.Str06698 + "\n" + Resources.Str06699, GMod.GetApplicationProductName());
+                System.Windows.MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
                 dataGrid1.Focus();
                 return;
             }
@@ -805,7 +805,7 @@ namespace J3Main
                 }
             }
             #endregion
-            if(MsgBox.ShowYesNo(Resources.MSG_DEL_YN, GMod.GetApplicationProductName()) == MessageBoxResult.No)
+            if(MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, GMod.GetApplicationProductName()) == MessageBoxResult.No)
             {
                 dataGrid1.Focus();
                 return;
@@ -822,7 +822,7 @@ namespace J3Main
             // RecDelete calls succeeded.
             if(dataGrid1.SelectedItems.Count > 0)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, false, 1000);
             }
 
             // A full requery replaces m_dtTable and the serial table so the grid matches the
@@ -840,7 +840,7 @@ namespace J3Main
             // 데이터 Delete
             if(GVar.Db.ExecuteDeleteN("stock_edit", "nidx", nidx) == 0)
             {
-                System.Windows.MessageBox.Show(Resources.MSG_DEL_FAIL, GMod.GetApplicationProductName());
+                System.Windows.MessageBox.Show(Properties.Resources.MSG_DEL_FAIL, GMod.GetApplicationProductName());
 
                 return false;
             }
@@ -1026,13 +1026,13 @@ namespace J3Main
             // 선택한 물건 없으면?
             if(m_dtTable == null || dataGrid1.ItemsSource == null)
             {
-                System.Windows.MessageBox.Show(Resources.Str04957, GMod.GetApplicationProductName(), MessageBoxButton.OK, MessageBoxImage.Warning);
+                System.Windows.MessageBox.Show(Properties.Resources.Str04957, GMod.GetApplicationProductName(), MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
             if(m_dtTable.Rows.Count == 0)
             {
-                System.Windows.MessageBox.Show(Resources.Str04957, GMod.GetApplicationProductName(), MessageBoxButton.OK, MessageBoxImage.Warning);
+                System.Windows.MessageBox.Show(Properties.Resources.Str04957, GMod.GetApplicationProductName(), MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
@@ -1040,7 +1040,7 @@ namespace J3Main
             if(cmbOffice.SelectedIndex == 0)
             {
                 // 지점을 선택 후에 수정해주십시오.
-                System.Windows.MessageBox.Show(Resources.Str04959, GMod.GetApplicationProductName());
+                System.Windows.MessageBox.Show(Properties.Resources.Str04959, GMod.GetApplicationProductName());
                 return;
             }
 
@@ -1048,7 +1048,7 @@ namespace J3Main
             if(cmbStoreHouses.SelectedIndex == 0)
             {
                 // 창고를 선택 후에 수정해주십시오.
-                System.Windows.MessageBox.Show(Resources.Str04958, GMod.GetApplicationProductName());
+                System.Windows.MessageBox.Show(Properties.Resources.Str04958, GMod.GetApplicationProductName());
                 return;
             }
 
@@ -1077,7 +1077,7 @@ namespace J3Main
             DataRowView _rowView = dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView;
             if(_rowView == null)
             {
-                System.Windows.MessageBox.Show(Resources.Str04957, GMod.GetApplicationProductName(), MessageBoxButton.OK, MessageBoxImage.Warning);
+                System.Windows.MessageBox.Show(Properties.Resources.Str04957, GMod.GetApplicationProductName(), MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
             #region stockRaising
@@ -1227,11 +1227,11 @@ namespace J3Main
 
             if(row > 1)
             {
-                txtEdit.Text = Resources.Str05928;
+                txtEdit.Text = Properties.Resources.Str05928;
             }
             else
             {
-                txtEdit.Text = Resources.Str00266;
+                txtEdit.Text = Properties.Resources.Str00266;
             }
         }
 

@@ -186,7 +186,7 @@ namespace J3Main
             // entered. On Enter, focus stays on the cell.
             if (dataGrid1.GetFocusedRowCellValue("sname_o").ToString() == string.Empty || dataGrid1.GetFocusedRowCellValue("sname_i").ToString() == string.Empty)
             {
-                MessageBox.Show(Resources.Str04986, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.Str04986, GMod.GetApplicationProductName());
                 dataGrid1.View.HideEditor();
                 if (dataGrid1.IsEnterKeyPressed)
                 {
@@ -195,7 +195,7 @@ namespace J3Main
             }
             else if (dataGrid1.GetFocusedRowCellValue("pname").ToString() == string.Empty)
             {
-                MessageBox.Show(Resources.Str04718, GMod.GetApplicationProductName());
+                MessageBox.Show(Properties.Resources.Str04718, GMod.GetApplicationProductName());
                 dataGrid1.View.HideEditor();
                 if (dataGrid1.IsEnterKeyPressed)
                 {
@@ -523,7 +523,7 @@ namespace J3Main
                     // or the receiver.
                     if (int.Parse(cmbOffice_out.SelectedValue.ToString()) != GVar.LoginUser.OfficeCode && int.Parse(cmbOffice_in.SelectedValue.ToString()) != GVar.LoginUser.OfficeCode)
                     {
-                        MessageBox.Show(Resources.Str09141);
+                        MessageBox.Show(Properties.Resources.Str09141);
                         return;
                     }
                     // When the admin's office is only the receiver, cell editing is turned off.
