@@ -56,7 +56,8 @@ namespace DevExpress.XtraScheduler
 
 namespace DevExpress.Xpf.Scheduler
 {
-	public class MappingBase : FrameworkContentElement { }
+	// A mapping's Name names a mapped field, not the element: mappings are plain dependency objects.
+	public class MappingBase : DependencyObject { }
 	public class AppointmentMapping : MappingBase
 	{
 		public string Start { get; set; }
@@ -72,7 +73,7 @@ namespace DevExpress.Xpf.Scheduler
 	}
 	public class SchedulerCustomFieldMapping : MappingBase
 	{
-		public new string Name { get; set; }
+		public string Name { get; set; }
 		public string Member { get; set; }
 	}
 	public class AppointmentStorage : FrameworkContentElement
