@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using MjLib;
-using MjLib.db;
 
 using J3Main.DbObject;
 

@@ -1,6 +1,5 @@
 using System;
 using Res = J3Main.Properties.Resources;
-using F = MjLib.Functions;
 using String = MjLib.StringUtil;
 using Convert = System.Convert;
 using J3Main.Modules;

@@ -9,11 +9,9 @@ using System.ComponentModel;
 
 using MjLib;
 using MjLib.DB;
-using MjLib.DB.Pack;
 
 using MjWpfForms;
 using MjWpfControls;
-using MjWpfControls.Editors;
 using J3Main.UserControls;
 using J3Main.DbObject;
 using J3Main.Modules;

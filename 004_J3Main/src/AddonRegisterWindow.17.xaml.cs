@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using MjWpfForms;
-using Core = MjLib.DB.DB;
-using MjLib.DB.Utils;
 
 namespace J3Main
 {

@@ -1,13 +1,8 @@
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrintingLinks;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.DB;
-using MjLib.Net;
-using MjLib.Util;
-using MjWpfControls.CustomControl;
-using MjWpfControls.CustomControl.Toolbars;
 using MjWpfForms;
 using System.Data;
 using System.Security.Policy;

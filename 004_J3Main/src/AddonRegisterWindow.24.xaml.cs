@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Printing.PreviewControl;
 using MjLib;
 using MjWpfForms;
 using System.Data.Common;

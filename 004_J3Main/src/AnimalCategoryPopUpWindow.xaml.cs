@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using MjLib;
-using MjLib.Data;
 using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Properties;

@@ -10,7 +10,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Core;
 using MjLib.DB;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Data;
 using J3Main.DbObject;
 using J3Main.Modules;
 

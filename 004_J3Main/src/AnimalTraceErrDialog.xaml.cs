@@ -1,7 +1,6 @@
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using MjLib.Config;
 using MjWpfControls;
 using MjLib;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using MjLib;
 using MjLib.DB;
-using MjLib.Log;
 
 namespace J3Main
 {

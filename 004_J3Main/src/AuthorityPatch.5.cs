@@ -1,5 +1,4 @@
 using MjLib.DB;
-using MjLib.Util;
 
 namespace J3Main {
 	partial class AuthorityPatch {

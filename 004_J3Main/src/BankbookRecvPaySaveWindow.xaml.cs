@@ -15,7 +15,6 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
-using ConvertUtil = J3Main.BaseClasses.ConvertUtil;
 
 
 namespace J3Main

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using DevExpress.Xpf.Charts;
 using J3Main.BaseClasses;
-using MjLib.DB.Common;
 using System.Data;
 using MjLib.DB;
 using MjWpfForms.ZipCode;

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.DataSelector;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using System;

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using J3Main.BaseClasses;
 using System.Data.SqlClient;
 using MjLib;
-using MjLib.Net;
 using J3Main.DbObject;
 using System.Text;
 using MjWpfForms;

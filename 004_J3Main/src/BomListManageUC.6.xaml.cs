@@ -14,7 +14,6 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
 using MjWpfControls;
-using MjWpfForms.MDIForm;
 
 namespace J3Main
 {

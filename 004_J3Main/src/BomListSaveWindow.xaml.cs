@@ -12,7 +12,6 @@ using MjWpfForms;
 using System.Collections.Generic;
 using DevExpress.Data;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Editors.Validation;
 using J3Main.Modules;
 
 namespace J3Main

@@ -27,10 +27,8 @@ using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Grid;
 using MjWpfForms;
 
-using DevExpress.XtraExport;
 using System.Data.Common;
 using System.Windows.Threading;
-using DevExpress.XtraEditors.Repository;
 using DevExpress.Xpf.LayoutControl;
 
 namespace J3Main

@@ -1,7 +1,5 @@
 using DevExpress.Xpf.Grid;
 using MjLib;
-using MjLib.DBTableMap;
-using MjLib.Models;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using MjLib;
 using MjLib.DB;
-using MjLib.DB.Common;
 using MjWpfForms;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;

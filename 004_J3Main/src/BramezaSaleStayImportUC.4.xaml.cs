@@ -7,7 +7,6 @@ using MjWpfControls;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Editors;
-using Excel = Microsoft.Office.Interop.Excel;
 using DevExpress.XtraReports.UI;
 using J3Main.BaseClasses;
 using DevExpress.Xpf.Docking.Base;

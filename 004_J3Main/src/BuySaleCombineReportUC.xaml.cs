@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Resources;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Native;
 using DevExpress.Xpf.Docking;
 using DevExpress.Data;
 using DevExpress.Xpf.LayoutControl;

@@ -11,8 +11,6 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfControls;
 
-using LastLoginUser = J3Main.DbObject.LastLoginUser;
-using MjWPF = MjLib.MjWPF;
 using MjDataGridStyle = MjWpfControls.MjDataGrid.MjDataGridStyle;
 using CustomSummaryType = MjWpfControls.MjDataGrid.CustomSummaryType;
 using System.Windows.Interop;

@@ -7,7 +7,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Utils;
-using DevExpress.Utils.Menu;
 using MjLib;
 using System.Windows.Media.TextFormatting;
 using System.Data;

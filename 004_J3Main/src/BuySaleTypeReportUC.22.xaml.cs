@@ -27,19 +27,6 @@ namespace J3Main
     [DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon
     {
-        #region 멤버
-
-        private DataTable m_dtTable;
-        private IConfigManager m_cfgForm;
-        
-        private BizMode m_bizMode;
-        private string m_ocode;
-        private bool m_bRefresh;
-        private bool m_bCustHidden;
-        private string m_scode;
-
-        #endregion
-
         #region Instances
 
         private void cmbOrderBy5_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -168,7 +155,6 @@ namespace J3Main
             ControlsUtil.PerformClick(btnQuery);
         }
                 
-        private string m_sFieldName;
         /// <summary>
         /// 거래처 분류와 품목아 분류별 매출 탭의 리포트를 조회한다
         /// </summary>

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 using MjLib;
-using MjLib.Win;
-using MjLib.Wpf;
 
 using J3Main.Modules;
 

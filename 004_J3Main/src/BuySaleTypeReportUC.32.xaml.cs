@@ -1,5 +1,4 @@
 using MjLib;
-using MjLib.UC;
 using MjWpfControls;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
@@ -17,16 +16,13 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using DevExpress.Xpf.Editors;
 using J3Main.Modules;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraScheduler;
 using System.Web;
-using DevExpress.Xpf.Layout;
 using MjLib.DB;
 using DevExpress.Xpf.Grid.LookUp;
 using Newtonsoft.Json.Linq;
-using static J3Main.WebLinkConstants;
 
 namespace J3Main
 {

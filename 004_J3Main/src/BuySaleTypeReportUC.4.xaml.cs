@@ -5,13 +5,11 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using DevExpress.Xpf.Editors.Popups;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using MjLib;
 using MjLib.DB;
-using MjLib.Util;
 using MjWpfControls;
 using MjWpfForms;
 using System.Web.UI;
@@ -117,7 +115,7 @@ namespace J3Main {
             // only when this join is present.
             if (GVar.License.IsAcntDbLicensed)
             {
-                if (m_bizMode == EBizMode.Buy)
+                if (m_bizMode == BizMode.BUY)
                 {
                     gridFrom += " INNER JOIN accounts AS ac on pd.acnt_code_buy = ac.code";
                 }

@@ -8,14 +8,11 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Data.OleDb;
 using System.ComponentModel;
-using DevExpress.Xpf.Windows.Internal;
 using DevExpress.Utils;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraReports.UI;
-using DevExpress.XtraEditors.Filtering;
 using System.Data.SqlClient;
-using MjLib.Sql;
 
 namespace J3Main
 {
@@ -26,8 +23,6 @@ namespace J3Main
 
     public partial class BuySaleTypeReportUC : MdiChildCommon
     {
-        private DataTable m_dtTable;
-
         
         // 전표번호 count
         public void count_Row(string Column)

@@ -13,9 +13,6 @@ using DevExpress.XtraPrinting.BarCode;
 using System.Windows.Controls;
 using DevExpress.Data;
 using DevExpress.Xpf.Grid;
-using DevExpress.Printing.Core;
-using DevExpress.Pdf.Native;
-using DevExpress.Printing;
 
 namespace J3Main
 {

@@ -6,13 +6,11 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
 using DevExpress.Xpf;
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Grid;
 
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.DevEx;
 
 namespace J3Main
 {

@@ -42,6 +42,16 @@ namespace J3Main
         // 2023.09.16 : 거래처코드 또는 명 엔터처리
         private bool mIsSearchMainBuyer = true;
 
+        // 콤보 값의 이름 (첫 커밋에 정의 없음, 쓰는 곳에서 정함)
+        // 집계구분(cmbSumType1) Key: 0 기본형, 5 현장별은 조회 코드의 주석대로, 나머지는 Refresh_Sheet1의 case 순서대로.
+        private enum BuySaleTypeSummaryMode { BASIC = 0, CUSTOMERWISE = 1, CATEGORYDAYWISE = 2, CUSTOMERAMOUNT = 3, DEPARTAMOUNT = 4, PROJECTWISE = 5, EMPLOYEEWISE = 6, UNITY = 7, CUSTOMERDAYWISE = 8 }
+        // 반품구분(cmbReturn) 2: 반품만 (qty < 0)
+        private enum BuyingSalesReportReturnType { Return = 2 }
+        // 전표구분(cmbSlipType) 값 11: 매출
+        private enum E_SaleType { SALE = 11 }
+        // 담당자구분(CmbUserType) 5: 매장주문 사용 시 추가되는 항목
+        private enum AccountType { EXTERNAL_USER = 5 }
+
         #region Init & Loaded
         public BuySaleTypeReportUC(BizMode _bizmode)
         {

@@ -32,8 +32,6 @@ using DevExpress.Xpf.TreeMap;
 using DevExpress.Xpf.Core;
 using DevExpress.XtraEditors;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.Drawing;
-using DevExpress.XtraPrinting.Preview;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraScheduler.Reporting;
 

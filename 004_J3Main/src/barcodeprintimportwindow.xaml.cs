@@ -17,9 +17,6 @@ using MjWpfControls;
 using J3Main.Modules;
 using J3Main.Properties;
 using Microsoft.Win32;
-using MjLib.ERP2012;
-using MjLib.Server;
-using MjWpfForms.KIS;
 
 namespace J3Main
 {
