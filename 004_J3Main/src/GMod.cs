@@ -578,6 +578,14 @@ namespace J3Main
         }
 
         /// <summary>
+        /// bool형식으로 변환 ("True"/1 등은 true, 그 외 false).
+        /// </summary>
+        public static bool ConvertToBool(object _value)
+        {
+            return ConvertToInt(_value) != 0;
+        }
+
+        /// <summary>
         /// 커넥터 - 가용재고계산기준일 (POS는 8일) 가져오기
         /// </summary>
         public static int GetKeepQtyBaseDays()

@@ -38,6 +38,11 @@ namespace J3Main.DbObject
         public const string BUY_OUT_TABLE = "buy_d_expriation";
         public const string SALE_OUT_TABLE = "sale_d_expriation";
 
+        /// <summary>
+        /// in_type of the rows a slip line (SaleDetTable: buy_d) enters (1 : 구매입고)
+        /// </summary>
+        public enum Expriation_Idx { SALE = 1 }
+
         #region Main Process
 
         public static System.Data.DataRow GetNewRow_Each(System.Data.DataTable _dtTable)
