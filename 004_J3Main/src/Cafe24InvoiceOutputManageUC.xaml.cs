@@ -11,7 +11,6 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.Modules;
 
 namespace J3Main
 {

@@ -3,16 +3,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Data;
-using BizMode = MjLib.BizMode;
-using GVar = MjLib.GVar;
-using GMod = MjLib.GMod;
-using UIMod = MjWpfForms.UIMod;
 using MsgBox = DevExpress.Xpf.Core.DXMessageBox;
 using TableBase = J3Main.DbObject.TableBase;
 using ProductTable = J3Main.DbObject.ProductTable;
 using SaleMstTable = J3Main.DbObject.SaleMstTable;
 using SaleDetTable = J3Main.DbObject.SaleDetTable;
-using CustomerTable = J3Main.DbObject.CustomerTable;
 using J3Main.DbObject;
 using Newtonsoft.Json;
 using DevExpress.Xpf.Grid;
@@ -23,7 +18,6 @@ using System.Web;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using MjLib.DB;
-using DevExpress.XtraSplashScreen;
 using DevExpress.XtraEditors;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.DocumentViewer;
@@ -31,8 +25,6 @@ using System.Speech.Synthesis;
 using System.Xml.Serialization;
 using MjLib.Email;
 using DevExpress.Xpf.Grid.TreeList;
-using DevExpress.Xpf.Grid.Hierarchy;
-using DevExpress.Xpf.Printing.Native;
 
 namespace J3Main
 {

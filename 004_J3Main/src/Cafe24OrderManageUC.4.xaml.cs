@@ -672,7 +672,7 @@ namespace J3Main
                     {
                         string sQuery = string.Empty;
                         sQuery = " UPDATE sale_request";
-                        sQuery += " SET status=" + ((int)SaleRequestStatus.NONE).ToString();
+                        sQuery += " SET status=" + ((int)SaleRequestType.REQUEST).ToString();
                         // Single quotes in the order id are doubled, so the text literal stays
                         // intact.
                         sQuery += string.Format(" WHERE group_no ='{0}'", dRow["order_id"].ToString().Replace("'", "''"));

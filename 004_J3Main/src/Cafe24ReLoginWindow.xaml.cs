@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using MjLib;
 
-using Utils = MjLib.SimpleUtils;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using Newtonsoft.Json;

@@ -341,11 +341,11 @@ namespace J3Main
         {
             DataRow dr = m_dtTable.Rows[0];
 
-            dr.ChangedAssign("section", cmbSection.SelectedIndex);
-            dr.ChangedAssign("name", txtName.Text);
-            dr.ChangedAssign("remarks", txtRemarks.Text);
-            dr.ChangedAssign("profits_yn", chkProfitsYN.IsChecked);
-            dr.ChangedAssign("hidden", chkHideData.IsChecked);
+            TableBase.ChangedAssign(dr, "section", cmbSection.SelectedIndex);
+            TableBase.ChangedAssign(dr, "name", txtName.Text);
+            TableBase.ChangedAssign(dr, "remarks", txtRemarks.Text);
+            TableBase.ChangedAssign(dr, "profits_yn", chkProfitsYN.IsChecked);
+            TableBase.ChangedAssign(dr, "hidden", chkHideData.IsChecked);
 
             return true;
         }

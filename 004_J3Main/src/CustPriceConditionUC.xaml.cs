@@ -394,8 +394,8 @@ namespace J3Main
                 m_iMutilSeq_Buy = int.Parse(m_dtTable_Cust.Rows[0]["buy_price_no"].ToString());
                 m_iMutilSeq_Sale = int.Parse(m_dtTable_Cust.Rows[0]["sale_price_no"].ToString());
 
-                txtBuyMutilSeq.Text = MultpriceTable.GetMultiPriceName(MjLib.BizMode.BUY, m_iMutilSeq_Buy);
-                txtSaleMutilSeq.Text = MultpriceTable.GetMultiPriceName(MjLib.BizMode.SALE, m_iMutilSeq_Sale);
+                txtBuyMutilSeq.Text = MultpriceTable.GetMultiPriceName(BizMode.BUY, m_iMutilSeq_Buy);
+                txtSaleMutilSeq.Text = MultpriceTable.GetMultiPriceName(BizMode.SALE, m_iMutilSeq_Sale);
             }
         }
 
@@ -578,24 +578,24 @@ namespace J3Main
             switch (_iType)
             {
                 case 0:                    
-                    ControlsUtil.SetDocumentPanelBackground(basePnl, MjLib.BizMode.BUY);
-                    ControlsUtil.SetDocumentPanelBackground(GrpMain, MjLib.BizMode.BUY);
-                    ControlsUtil.SetDocumentPanelBackground(GrpBuy, MjLib.BizMode.BUY);
-                    ControlsUtil.SetDocumentPanelBackground(GrpSale, MjLib.BizMode.BUY);
+                    ControlsUtil.SetDocumentPanelBackground(basePnl, BizMode.BUY);
+                    ControlsUtil.SetDocumentPanelBackground(GrpMain, BizMode.BUY);
+                    ControlsUtil.SetDocumentPanelBackground(GrpBuy, BizMode.BUY);
+                    ControlsUtil.SetDocumentPanelBackground(GrpSale, BizMode.BUY);
                     break;
 
                 case 1:                    
-                    ControlsUtil.SetDocumentPanelBackground(basePnl, MjLib.BizMode.SALE);
-                    ControlsUtil.SetDocumentPanelBackground(GrpMain, MjLib.BizMode.SALE);
-                    ControlsUtil.SetDocumentPanelBackground(GrpBuy, MjLib.BizMode.SALE);
-                    ControlsUtil.SetDocumentPanelBackground(GrpSale, MjLib.BizMode.SALE);
+                    ControlsUtil.SetDocumentPanelBackground(basePnl, BizMode.SALE);
+                    ControlsUtil.SetDocumentPanelBackground(GrpMain, BizMode.SALE);
+                    ControlsUtil.SetDocumentPanelBackground(GrpBuy, BizMode.SALE);
+                    ControlsUtil.SetDocumentPanelBackground(GrpSale, BizMode.SALE);
                     break;
 
                 case 2:                    
-                    ControlsUtil.SetDocumentPanelBackground(basePnl, MjLib.BizMode.BOTH);
-                    ControlsUtil.SetDocumentPanelBackground(GrpMain, MjLib.BizMode.BOTH);
-                    ControlsUtil.SetDocumentPanelBackground(GrpBuy, MjLib.BizMode.BOTH);
-                    ControlsUtil.SetDocumentPanelBackground(GrpSale, MjLib.BizMode.BOTH);
+                    ControlsUtil.SetDocumentPanelBackground(basePnl, BizMode.BOTH);
+                    ControlsUtil.SetDocumentPanelBackground(GrpMain, BizMode.BOTH);
+                    ControlsUtil.SetDocumentPanelBackground(GrpBuy, BizMode.BOTH);
+                    ControlsUtil.SetDocumentPanelBackground(GrpSale, BizMode.BOTH);
                     break;
             }
         }
@@ -638,7 +638,7 @@ namespace J3Main
             m_dtTable_Mutil_P.AcceptChanges();
         }
 
-        private void CalcPrice(MjLib.BizMode _bizMode, DataRow _nRow)
+        private void CalcPrice(BizMode _bizMode, DataRow _nRow)
         {
             int iType = 0;
             double dPrice = 0;
@@ -648,7 +648,7 @@ namespace J3Main
             dCalcPrice = 0;
             double dRetPercent = 0;
 
-            if (_bizMode == MjLib.BizMode.BUY)
+            if (_bizMode == BizMode.BUY)
             {
                 iType = int.Parse(_nRow["price_type_buy"].ToString());
                 dPrice = double.Parse(_nRow["price_buy"].ToString());
@@ -666,7 +666,7 @@ namespace J3Main
                         break;
                 }
             }
-            else if (_bizMode == MjLib.BizMode.SALE)
+            else if (_bizMode == BizMode.SALE)
             {
                 iType = int.Parse(_nRow["price_type_Sale"].ToString());
                 dPrice = double.Parse(_nRow["price_Sale"].ToString());
@@ -737,12 +737,12 @@ namespace J3Main
                     dRetPercent = (dCalcPrice / dPricebase) * 100;
             }
 
-            if (_bizMode == MjLib.BizMode.BUY)
+            if (_bizMode == BizMode.BUY)
             {
                 _nRow["price_cal_buy"] = dCalcPrice;
                 _nRow["percent_buy"] = dRetPercent;
             }
-            else if (_bizMode == MjLib.BizMode.SALE)
+            else if (_bizMode == BizMode.SALE)
             {
                 _nRow["price_cal_Sale"] = dCalcPrice;
                 _nRow["percent_sale"] = dRetPercent;

@@ -9,11 +9,9 @@ using DevExpress;
 using DevExpress.Xpf;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Core.HandleDecorator;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.DataPager;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 

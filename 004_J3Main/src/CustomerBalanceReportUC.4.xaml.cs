@@ -1,5 +1,4 @@
 using MjWpfForms;
-using MjWpfForms.Forms;
 using MjWpfForms.ZipCode;
 using J3Main.DbObject;
 using J3Main.Modules;
@@ -19,7 +18,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Input;
-using DevExpress.Printing.Core.PdfExport.Metafile;
 using System.Drawing.Imaging;
 using System.Drawing;
 using MjLib;

@@ -20,7 +20,6 @@ using DevExpress.Xpf.TreeMap;
 using DevExpress.Xpf.Charts;
 
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
 
 using DevExpress.XtraReports.UI;
 

@@ -17,7 +17,6 @@ using J3Main.Modules;
 using J3Main.DbObject;
 using MjLib;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrinting.Drawing;
 using System.Windows.Xps;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;

@@ -7,7 +7,6 @@ using MjWpfControls;
 using DevExpress.Data;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Core.ConditionalFormatting;
-using DevExpress.Xpf.Grid.Printing;
 using System.Windows.Controls;
 
 namespace J3Main

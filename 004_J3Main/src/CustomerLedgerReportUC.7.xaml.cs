@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.HitInfo;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 using J3Main.DbObject;

@@ -14,7 +14,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Printing;
 using J3Main.DbObject;

@@ -18,8 +18,6 @@ using DevExpress.Data;
 using MjLib.DB;
 using System.Net.Mail;
 using MjWpfForms.ZipCode;
-using DevExpress.Xpf.Grid.Printing;
-using DevExpress.XtraPrintingLinks;
 using Microsoft.Win32;
 using DevExpress.Xpf.Charts;
 using System.Runtime.Caching;

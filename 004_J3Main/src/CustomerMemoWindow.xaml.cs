@@ -15,7 +15,6 @@ using System.Windows.Controls.Primitives;
 using MjWpfControls;
 using DevExpress.Xpf.Grid;
 using DevExpress.Mvvm;
-using static J3Main.DbObject.SalesTable;
 using DevExpress.Xpf.Editors;
 
 namespace J3Main

@@ -12,13 +12,11 @@ using MjWpfControls;
 
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Editors.Validation;
 
 using J3Main.DbObject;
 using System.Linq;
 using J3Main.Modules;
 using Microsoft.Win32;
-using MjLib.CommClasses;
 
 namespace J3Main
 {

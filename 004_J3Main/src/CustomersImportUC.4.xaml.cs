@@ -1,8 +1,6 @@
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Printing.Native;
 using MjLib;
 using MjWpfControls;
-using MjWpfControls.MjPrintPreview;
 using J3Main.DbObject;
 using J3Main.Modules;
 using System;

@@ -1,8 +1,6 @@
 using BCrypt.Net;
 using DevExpress.Xpf.Printing;
 using MjLib;
-using MjLib.DB.OleDB;
-using MjLib.Excel;
 using MjWpfControls;
 using Newtonsoft.Json;
 using System;

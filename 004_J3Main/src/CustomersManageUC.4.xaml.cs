@@ -11,10 +11,7 @@ using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Printing;
 using MjLib;
-using MjLib.Etc;
 using MjLib.DB;
-using MjLib.Excel;
-using DevExpress.XtraScheduler.Printing;
 
 using J3Main.DbObject;
 

@@ -9,9 +9,7 @@ using J3Main.Modules;
 using System.Windows.Threading;
 using System.Speech.Synthesis;
 using DevExpress.Xpf.Grid.LookUp;
-using static J3Main.Modules.Globals;
 using MjLib.DB;
-using static J3Main.Sms.SmsSender.SmsSenderWindow;
 
 namespace J3Main
 {

@@ -17,10 +17,8 @@ using Microsoft.Win32;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.MjDataGrid;
 using MjWpfForms;
 using Newtonsoft.Json;
-using static J3Main.BaseClasses.ModValsaLin_Struct;
 
 namespace J3Main
 {

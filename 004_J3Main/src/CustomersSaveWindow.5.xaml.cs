@@ -379,7 +379,7 @@ namespace J3Main
 						{
 							// Contacts get the customer code only after DbInsert succeeds, since
 							// Code is known only once the customer row exists.
-							nRow.ChangedAssign("ccode", this.Code);
+							TableBase.ChangedAssign(nRow, "ccode", this.Code);
 
 							m_dbObject2.InsertRow(nRow);
 						}
@@ -389,7 +389,7 @@ namespace J3Main
 					// add-on is on and the window is not in SALES mode.
 					if (GVar.ConfigDB.AddonShopManage && BizType != BizMode.SALES && isSuccess && txtLoginId.Text.ToString() != "")
 					{
-						m_dtTable_Shop.Rows[0].ChangedAssign("ccode", this.Code);
+						TableBase.ChangedAssign(m_dtTable_Shop.Rows[0], "ccode", this.Code);
 						m_dbObject_Shop.InsertRow(m_dtTable_Shop.Rows[0]);
 					}
 
@@ -402,8 +402,8 @@ namespace J3Main
 
 						foreach (DataRow nRow in m_dtTable_EventCust.Rows)
 						{
-							nRow.ChangedAssign("ccode", this.Code);
-							nRow.ChangedAssign("data_creator", GVar.LoginUser.UserCode);
+							TableBase.ChangedAssign(nRow, "ccode", this.Code);
+							TableBase.ChangedAssign(nRow, "data_creator", GVar.LoginUser.UserCode);
 							m_dbObject_Event_Cust.InsertRow(nRow);
 						}
 					}
@@ -415,8 +415,8 @@ namespace J3Main
 					{
 						foreach (DataRow nRow in table.Rows)
 						{
-							nRow.ChangedAssign("ccode", this.Code);
-							nRow.ChangedAssign("data_creator", GVar.LoginUser.UserCode);
+							TableBase.ChangedAssign(nRow, "ccode", this.Code);
+							TableBase.ChangedAssign(nRow, "data_creator", GVar.LoginUser.UserCode);
 							m_dbObject_Event_Cust.InsertRow(nRow);
 						}
 					}
@@ -455,7 +455,7 @@ namespace J3Main
 						// already had a row gets it updated.
 						if (m_ShopSaveMode == SaveMode.ADDNEW)
 						{
-							m_dtTable_Shop.Rows[0].ChangedAssign("ccode", this.Code);
+							TableBase.ChangedAssign(m_dtTable_Shop.Rows[0], "ccode", this.Code);
 							m_dbObject_Shop.InsertRow(m_dtTable_Shop.Rows[0]);
 						}
 						else

@@ -3,7 +3,6 @@ using J3Main.BaseClasses;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfForms.Popup;
 using Newtonsoft.Json;
 using System;
 using System.Data;

@@ -1,7 +1,5 @@
 using MjLib;
 using MjWpfForms;
-using MjWpfForms.MailPop;
-using MjWpfForms.Printing;
 using J3Main.DbObject;
 using System;
 using System.Data;

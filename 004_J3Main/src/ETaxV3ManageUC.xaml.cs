@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using DevExpress.Xpf.Grid;
 using MjLib;
-using MjLib.DB.Util;
 using MjWpfForms;
 using Newtonsoft.Json;
 using System.Windows.Markup;

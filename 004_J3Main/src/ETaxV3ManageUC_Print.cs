@@ -9,7 +9,6 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using MjLib;
 using MjLib.DB;
-using MjWpfForms.ETax;
 
 namespace J3Main
 {

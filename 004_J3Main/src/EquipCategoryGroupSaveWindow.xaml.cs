@@ -6,10 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Printing.Native;
 
 
 using MjLib;

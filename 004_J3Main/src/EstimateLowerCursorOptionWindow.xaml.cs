@@ -6,13 +6,10 @@ using System.Windows.Input;
 using System.Windows.Controls;
 //
 using MjLib;
-using MjLib.db;
-using MjLib.reps;
-using MjLib.util;
+using MjLib.DB;
 using MjWpfControls;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using DevExpress.Printing;
 using MjWpfForms;
 using J3Main.BaseClasses;
 using J3Main.Modules;

@@ -8,7 +8,6 @@ using System.Drawing.Printing;
 using System.Printing;
 
 using MjLib;
-using MjLib.DB.Data;
 using MjLib.DB;
 using MjWpfControls;
 
@@ -23,7 +22,6 @@ using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Layout;
 using System.IO;
 
 namespace J3Main

@@ -1,5 +1,3 @@
-using DevExpress.Mvvm.POCO;
-using DevExpress.Printing.ExportHelpers;
 using J3Main.DbObject;
 using J3Main.UserControls;
 using MjLib;

@@ -5,8 +5,7 @@ using System.Windows.Input;
 using System.Windows.Controls;
 //
 using MjLib;
-using MjLib.db;
-using MjLib.extensions;
+using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
 using J3Main.BaseClasses;

@@ -14,7 +14,6 @@ using MjWpfControls;
 using J3Main.DbObject;
 using J3Main.Modules;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Grid.FixedTotalSummary;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraReports.UI;
 using J3Main.BaseClasses.Report;

@@ -9,7 +9,6 @@ using System.Windows.Input;
 
 using MjLib;
 using MjWpfControls;
-using MjWpfControls.Converters;
 using MjWpfForms;
 
 using J3Main.DbObject;

@@ -20,7 +20,6 @@ using MjWpfControls;
 using MjWpfForms;
 using MjLib.DB;
 using DevExpress.Xpf.Grid;
-using DevExpress.Printing;
 using DevExpress.Xpf.Printing;
 using J3Main.BaseClasses;
 using J3Main.Properties;

@@ -7,7 +7,6 @@ using DevExpress.Xpf.Grid;
 using System.ComponentModel;
 
 using MjLib;
-using MjLib.Excel;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 

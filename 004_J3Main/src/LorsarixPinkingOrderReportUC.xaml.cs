@@ -1782,11 +1782,11 @@ namespace J3Main
             sSQL += @" LEFT JOIN (";
             // 1. sale_request 자체의 상품 합계
             sSQL += @"  SELECT pcode";
-            sSQL += string.Format(@" , SUM(CASE WHEN status = {0}  THEN qty ELSE 0 END) AS req_qty", (int)MjLib.SaleRequestStatusType.Checking);
-            sSQL += string.Format(@" , SUM(CASE WHEN status = {0}  THEN qty ELSE 0 END) AS cof_qty", (int)MjLib.SaleRequestStatusType.OkChecked);
-            sSQL += string.Format(@" , SUM(CASE WHEN status = {0} THEN qty ELSE 0 END) AS pas_qty", (int)MjLib.SaleRequestStatusType.PackStart);
-            sSQL += string.Format(@" , SUM(CASE WHEN status = {0} THEN qty ELSE 0 END) AS pad_qty", (int)MjLib.SaleRequestStatusType.PackDone);
-            sSQL += string.Format(@" , SUM(CASE WHEN status = {0}     THEN qty ELSE 0 END) AS fin_qty", (int)MjLib.SaleRequestStatusType.Ok);                     
+            sSQL += string.Format(@" , SUM(CASE WHEN status = {0}  THEN qty ELSE 0 END) AS req_qty", (int)SaleRequestType.REQUEST);
+            sSQL += string.Format(@" , SUM(CASE WHEN status = {0}  THEN qty ELSE 0 END) AS cof_qty", (int)SaleRequestType.CONFIRM);
+            sSQL += string.Format(@" , SUM(CASE WHEN status = {0} THEN qty ELSE 0 END) AS pas_qty", (int)SaleRequestType.PACKSTART);
+            sSQL += string.Format(@" , SUM(CASE WHEN status = {0} THEN qty ELSE 0 END) AS pad_qty", (int)SaleRequestType.PACKDONE);
+            sSQL += string.Format(@" , SUM(CASE WHEN status = {0}     THEN qty ELSE 0 END) AS fin_qty", (int)SaleRequestType.DONE);                     
             sSQL += @"  FROM (";
             sSQL += @"   SELECT a.pcode, a.status, a.qty";
             sSQL += @"   FROM sale_request AS a";

@@ -5,9 +5,7 @@ using System.Data;
 using MjLib;
 using J3Main.BaseClasses;
 using J3Main.Modules;
-using DevExpress.Data.Filtering;
 using System.Net.Mail;
-using MjWpfForms.Schedule;
 
 namespace J3Main
 {

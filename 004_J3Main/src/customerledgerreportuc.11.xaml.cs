@@ -9,7 +9,6 @@ using DevExpress.Xpf.Docking;
 using MjLib;
 using System.Dynamic;
 using DevExpress.Xpf.Bars;
-using MjLib.SlipForms;
 using DevExpress.Xpf.Printing;
 using Newtonsoft.Json;
 using System.Net.Http;

@@ -5,7 +5,6 @@ using System.Windows;
 
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Grid.Native;
 using MjLib;
 using MjWpfControls;
 using J3Main.BaseClasses;

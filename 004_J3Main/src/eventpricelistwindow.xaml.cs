@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
 
 using MjLib;
 using MjWpfControls;

@@ -11,7 +11,6 @@ using MjWpfForms;
 using M = J3Main.Properties.Resources;
 using MM = J3Main.Modules;
 using J = J3Main.DbObject;
-using DevExpress.Mvvm.Native;
 using MjWpfControls;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
