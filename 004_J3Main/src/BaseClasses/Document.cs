@@ -68,4 +68,59 @@ namespace J3Main.BaseClasses
             return pageList[index];
         }
     }
+
+    /// <summary>
+    /// 문서의 한 페이지: 캔버스에 그릴 선, 글, 테두리, 그림 (Written from its users: Document, ReceiptFormOptionWindow.DrawPage,
+    /// DocumentPaginatorEx; the first commit has no file of it).
+    /// </summary>
+    public class Page
+    {
+        public List<CanvasObjectLine> _CanvasLineList = new List<CanvasObjectLine>();
+        public List<CanvasObjectText> _CanvasTextList = new List<CanvasObjectText>();
+        public List<CanvasObjectBorder> _CanvasBorderList = new List<CanvasObjectBorder>();
+        public List<CanvasObjectImage> _CanvasImageList = new List<CanvasObjectImage>();
+
+        public void AddLine(System.Windows.Shapes.Line _Line)
+        {
+            _CanvasLineList.Add(new CanvasObjectLine(_Line));
+        }
+
+        public void AddText(System.Windows.Controls.TextBlock _Text)
+        {
+            _CanvasTextList.Add(new CanvasObjectText(_Text));
+        }
+
+        public void AddBorder(System.Windows.Controls.Border _Border)
+        {
+            _CanvasBorderList.Add(new CanvasObjectBorder(_Border));
+        }
+
+        public void AddImage(System.Windows.Controls.Image _Image)
+        {
+            _CanvasImageList.Add(new CanvasObjectImage(_Image));
+        }
+
+        public void ClearAllObjects()
+        {
+            _CanvasLineList.Clear();
+            _CanvasTextList.Clear();
+            _CanvasBorderList.Clear();
+            _CanvasImageList.Clear();
+        }
+    }
+
+    /// <summary>
+    /// 캔버스의 그림 하나 (CanvasObjectBorder.InnerImage, Page._CanvasImageList; the first commit has no file of it).
+    /// </summary>
+    public class CanvasObjectImage
+    {
+        private System.Windows.Controls.Image _imageObj;
+
+        public CanvasObjectImage(System.Windows.Controls.Image imageObj)
+        {
+            _imageObj = imageObj;
+        }
+        public System.Windows.Controls.Image ImageObj => _imageObj;
+        public System.Windows.Media.ImageSource ImageSource => _imageObj.Source;
+    }
 }

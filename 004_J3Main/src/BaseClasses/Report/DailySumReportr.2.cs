@@ -18,27 +18,6 @@ namespace J3Main.BaseClasses.Report
     /// </summary>
     public partial class DailySumReportr : DevExpress.XtraReports.UI.XtraReport
     {
-        /// <summary>
-        /// Each entry is the m_Items print flag for one buy column, in xRTableCellKey_H/_D order.
-        /// SetDetail2 reads index i of sItemsKey and sItemsKey2 for i 0 to 8, so both arrays must
-        /// keep exactly nine entries in matching column order.
-        /// </summary>
-        readonly static string[] sItemsKey = new [] { "일계표(일반)_매입처인쇄", "일계표(일반)_매입금액인쇄", "일계표(일반)_D/C금액인쇄", "일계표(일반)_현금지불인쇄", "일계표(일반)_통장지불인쇄", "일계표(일반)_카드지불인쇄", "일계표(일반)_기타지불인쇄", "일계표(일반)_지불합계인쇄", "일계표(일반)_상계금액인쇄" };
-        /// <summary>
-        /// These are the sale-side flags, checked at the same index as sItemsKey. Several keys are
-        /// shared with the buy array, so one setting can hide a column in both tables.
-        /// </summary>
-        readonly static string[] sItemsKey2 = new[] { "일계표(일반)_매입처인쇄", "일계표(일반)_매출금액인쇄", "일계표(일반)_D/C금액인쇄", "일계표(일반)_현금입금인쇄", "일계표(일반)_통장입금인쇄", "일계표(일반)_카드결제인쇄", "일계표(일반)_기타입금인쇄", "일계표(일반)_입금합계인쇄", "일계표(일반)_상계금액인쇄" };
-        /// <summary>
-        /// These are the income-table flags, in xRTableCellKey_H3/_D3 order. SetDetail2 reads only
-        /// indices 0 to 5, so this array and sItemsKey4 need at least six entries.
-        /// </summary>
-        readonly static string[] sItemsKey3 = new[] { "일계표(일반)_입금계정인쇄", "일계표(일반)_매출금액인쇄", "일계표(일반)_현금입금인쇄", "일계표(일반)_통장입금인쇄", "일계표(일반)_카드결제인쇄", "일계표(일반)_상계금액인쇄" };
-        /// <summary>
-        /// These are the outlay-table flags, in xRTableCellKey_H4/_D4 order, read at the same
-        /// indices 0 to 5 as sItemsKey3.
-        /// </summary>
-        readonly static string[] sItemsKey4 = new[] { "일계표(일반)_출금계정인쇄", "일계표(일반)_매입금액인쇄", "일계표(일반)_현금지불인쇄", "일계표(일반)_통장지불인쇄", "일계표(일반)_카드지불인쇄", "일계표(일반)_상계금액인쇄" };
 
         /// <summary>
         /// This handler attaches one red-when-negative rule per numeric cell just before printing,

@@ -4,10 +4,6 @@ namespace J3Main.BaseClasses.Report
 {
     partial class EstimateReport
     {
-        /// <summary>
-        /// 필수 디자이너 변수입니다.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
 
         // 셀의 인쇄영역 너비에 따른 설정
         private void SetCellSize()
