@@ -465,7 +465,7 @@ namespace J3Main
                 // is reached even if those statements failed, because their results are not
                 // checked. The key "SaleInvoiceOutputManageUC_SALE" has to match the name the
                 // screen uses when it checks authority.
-                this.UpdateAuthorityItem("SaleInvoiceOutputManageUC_SALE", "매출전표 송장출력", 90, true, false, false, false, false, string.Empty, "");
+                UpdateAuthorityItem("SaleInvoiceOutputManageUC_SALE", "매출전표 송장출력", 90, true, false, false, false, false, string.Empty, "");
             }
             else
             {

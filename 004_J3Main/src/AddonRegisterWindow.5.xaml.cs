@@ -288,7 +288,7 @@ namespace J3Main
             sql += " ENGINE = InnoDB";
             GVar.Db.ExecuteNonQuerySilent(sql);
 
-            this.UpdateAuthorityItem("(GV)SLIP_SALE_BUY_OFFICE", "타사업장 매입/매출처리", 90);
+            UpdateAuthorityItem("(GV)SLIP_SALE_BUY_OFFICE", "타사업장 매입/매출처리", 90);
 
             sql = "ALTER TABLE `sale_ord_d`";
             sql += " ADD COLUMN `mk_site` VARCHAR(50) NOT NULL DEFAULT '' COMMENT '향천주문개발(오픈마켓 - 판매사이트명)',";
@@ -326,14 +326,14 @@ namespace J3Main
             sql += " ADD COLUMN `mk_amount` DOUBLE NOT NULL DEFAULT '0' COMMENT '향천주문개발(오픈마켓 - 공급가액)'"; 
             GVar.Db.ExecuteNonQuerySilent(sql);
 
-            this.UpdateAuthorityItem("(GV)TOTAL_CUSTOMER_BRAMEZA", "모든 거래처 조회기능", 90, false, false, false, false, false, string.Empty, "ALL_USERS");
+            UpdateAuthorityItem("(GV)TOTAL_CUSTOMER_BRAMEZA", "모든 거래처 조회기능", 90, false, false, false, false, false, string.Empty, "ALL_USERS");
 
             sql = "ALTER TABLE `employees`";
             // Existing employees receive 0 when this column is added.
             sql += " ADD COLUMN `limitday` INT(11) NOT NULL DEFAULT '0' COMMENT '향천주문개발건[기간설정과거일자전표제한일수]'";
             GVar.Db.ExecuteNonQuerySilent(sql);
 
-            this.UpdateAuthorityItem("(GV)FRMSLIP_BRAMEZA_TERM_EDIT", "기간설정 과거일자 전표제한", 90);
+            UpdateAuthorityItem("(GV)FRMSLIP_BRAMEZA_TERM_EDIT", "기간설정 과거일자 전표제한", 90);
 
             sql = "CREATE TABLE `brameza_prod_similar` (";
             sql += " `pcode_a` INT(11) NOT NULL COMMENT '상품코드A',";
@@ -347,15 +347,15 @@ namespace J3Main
             sql += " ENGINE = InnoDB";
             GVar.Db.ExecuteNonQuerySilent(sql);
 
-            this.UpdateAuthorityItem("BramezaInvoiceManageUC", "송장등록관리", 90);
-            this.UpdateAuthorityItem("BramezaPackQtyChangeManageUC", "내품수량 일괄변경", 90, true);
-            this.UpdateAuthorityItem("PalletCodeManageUC", "파렛트 코드관리", 90, true, true, true, true, false);
-            this.UpdateAuthorityItem("PalletReportUC", "파렛트 입출현황", 90, false, false, false, false, false);
-            this.UpdateAuthorityItem("BramezaSaleOrdImportUC", "온라인 주문엑셀 가져오기", 90);
-            this.UpdateAuthorityItem("BramezaSaleImportUC", "온라인 매출엑셀 가져오기", 90);
-            this.UpdateAuthorityItem("BramezaOpenMarketReportUC", "온라인 보고서", 90);
-            this.UpdateAuthorityItem("BramezaProdReturnRateUC", "거래처별 상품반품 비율관리", 90, true, true, true, true, false);
-            this.UpdateAuthorityItem("BramezaLinkageCustSyncUC", "사업장간 거래처 매핑관리", 90, true, true, true, true, false);
+            UpdateAuthorityItem("BramezaInvoiceManageUC", "송장등록관리", 90);
+            UpdateAuthorityItem("BramezaPackQtyChangeManageUC", "내품수량 일괄변경", 90, true);
+            UpdateAuthorityItem("PalletCodeManageUC", "파렛트 코드관리", 90, true, true, true, true, false);
+            UpdateAuthorityItem("PalletReportUC", "파렛트 입출현황", 90, false, false, false, false, false);
+            UpdateAuthorityItem("BramezaSaleOrdImportUC", "온라인 주문엑셀 가져오기", 90);
+            UpdateAuthorityItem("BramezaSaleImportUC", "온라인 매출엑셀 가져오기", 90);
+            UpdateAuthorityItem("BramezaOpenMarketReportUC", "온라인 보고서", 90);
+            UpdateAuthorityItem("BramezaProdReturnRateUC", "거래처별 상품반품 비율관리", 90, true, true, true, true, false);
+            UpdateAuthorityItem("BramezaLinkageCustSyncUC", "사업장간 거래처 매핑관리", 90, true, true, true, true, false);
 
             return true;
         }

@@ -234,7 +234,7 @@ namespace J3Main
                     break;
                 case "addon_향천주문개발":
                     {
-                        if (DbUpdate_Marsa() == false)
+                        if (DbUpdate_Brameza() == false)
                             return;
                     }
                     break;
@@ -664,9 +664,9 @@ namespace J3Main
             return true;
         }
 
-        private int UpdateAuthorityItem(string _authItemCode, string _authName, int _category,
-            bool _inputEnabled, bool _editEnabled, bool _deleteEnabled, bool _usePda, bool _useAndroid,
-            string _remarks, string _expressionExistUsers = "")
+        internal static int UpdateAuthorityItem(string _authItemCode, string _authName, int _category,
+            bool _inputEnabled = false, bool _editEnabled = false, bool _deleteEnabled = false, bool _usePda = false, bool _useAndroid = false,
+            string _remarks = "", string _expressionExistUsers = "")
         {
             if (GVar.Db.IsExistRow("authority_item", string.Format("code='{0}'", _authItemCode)))
             {

@@ -5,6 +5,150 @@ namespace J3Main
 {
     partial class AuthorityPatch
     {
+        // 권한 패치의 틀 (첫 커밋에 없음): BankAccountLinkPatch와 같은 방식으로 db_version의 'auth' 버전을 올리고,
+        // 애드온별 패치(*_Main)는 각자 저장한 버전을 보고 스스로 판단한다.
+        private const int LAST_AUTH_VER_NO = 93;
+        private const string LAST_AUTH_VER_NAME = "v93";
+        private Database m_db;
+
+        public AuthorityPatch(Database _db)
+        {
+            m_db = _db;
+        }
+
+        public bool CheckPatch()
+        {
+            int authCurVer = 0;
+            System.Data.DataRow row = m_db.GetDataRow("SELECT ver FROM db_version WHERE code='auth'");
+            if (row == null)
+            {
+                if (m_db.ExecuteNonQuery("INSERT INTO db_version (code, ver) VALUES ('auth', 0)") <= 0)
+                    return false;
+            }
+            else
+            {
+                authCurVer = (int)row["ver"];
+            }
+
+            if (authCurVer < LAST_AUTH_VER_NO)
+            {
+                string strPcName = m_db.ExecuteScalar("SELECT worker_pc_name FROM db_version_history WHERE code='auth_'");
+                if (strPcName != string.Empty)
+                {
+                    System.Windows.MessageBox.Show(string.Format(J3Main.Properties.Resources.Str06681, strPcName));
+                    return false;
+                }
+
+                strPcName = MyPC.GetMyComputerName();
+                if (strPcName.Length > 50)
+                    strPcName = strPcName.Substring(0, 50);
+                string strQuery = string.Format("INSERT INTO db_version_history (code, ver, ver_name, worker_pc_name, data_created) VALUES ('{0}', {1}, '{2}', '{3}', {4})", "auth_", LAST_AUTH_VER_NO, LAST_AUTH_VER_NAME, m_db.AddSlashes(strPcName), "NOW()");
+                if (m_db.ExecuteNonQuery(strQuery) <= 0)
+                {
+                    System.Windows.MessageBox.Show(J3Main.Properties.Resources.Str06672);
+                    return false;
+                }
+
+                if (PatchStart(authCurVer) == false)
+                    return false;
+
+                m_db.ExecuteNonQuery("UPDATE db_version SET ver = " + LAST_AUTH_VER_NO + " WHERE code = 'auth'");
+                m_db.ExecuteNonQuery("UPDATE db_version_history SET code = 'auth' WHERE code = 'auth_'");
+            }
+
+            Cafe24Authority_Main();
+            RenlevikAuthority_Main();
+            HillsAuthority_Main();
+            Delivery_Main();
+            IlogenFrt_Main();
+            ExpriationAuthority_Main();
+            ZalletraAuthority_Main();
+            BrinelixAuthority_Main();
+            MjOpenMarketAuthority_Main();
+            BrarevioAuthority_Main();
+            TorrovikAuthority_Main();
+            BrimenoAuthority_Main();
+            MjOpenMarketDB_Main();
+            AutoBuyOrder_Main();
+            CardBuyReport_Main();
+            BritetiaCSTAuthority_Main();
+            LotManageAuthority_Main();
+            ZalrenexAuthority_Main();
+            JejoProAuthority_Main();
+            PlayautoAuthority_Main();
+            TornebexDB_Main();
+            JhServiceAuthority_Main();
+            MelsaviaAuthority_Main();
+            Talderio815Authority_Main();
+            AlrovexAuthority_Main();
+            WeblinkDB_Main();
+            BankAccountLinkDB_Main();
+            EvtaVikDB_Main();
+            FendedexDB_Main();
+            WelvebexDB_Main();
+            GarvobexDB_Main();
+            SELLEZOAuth_Main();
+            return true;
+        }
+
+        /// <summary>
+        /// 버전별로 패치 함수를 불러들임
+        /// </summary>
+        private bool PatchStart(int _curVer)
+        {
+            if (_curVer < 60 && Patch_v60() == false) return false;
+            if (_curVer < 61 && Patch_v61() == false) return false;
+            if (_curVer < 62 && Patch_v62() == false) return false;
+            if (_curVer < 63 && Patch_v63() == false) return false;
+            if (_curVer < 64 && Patch_v64() == false) return false;
+            if (_curVer < 65 && Patch_v65() == false) return false;
+            if (_curVer < 66 && Patch_v66() == false) return false;
+            if (_curVer < 67 && Patch_v67() == false) return false;
+            if (_curVer < 68 && Patch_v68() == false) return false;
+            if (_curVer < 69 && Patch_v69() == false) return false;
+            if (_curVer < 70 && Patch_v70() == false) return false;
+            if (_curVer < 71 && Patch_v71() == false) return false;
+            if (_curVer < 72 && Patch_v72() == false) return false;
+            if (_curVer < 73 && Patch_v73() == false) return false;
+            if (_curVer < 74 && Patch_v74() == false) return false;
+            if (_curVer < 75 && Patch_v75() == false) return false;
+            if (_curVer < 76 && Patch_v76() == false) return false;
+            if (_curVer < 77 && Patch_v77() == false) return false;
+            if (_curVer < 78 && Patch_v78() == false) return false;
+            if (_curVer < 79 && Patch_v79() == false) return false;
+            if (_curVer < 80 && Patch_v80() == false) return false;
+            if (_curVer < 81 && Patch_v81() == false) return false;
+            if (_curVer < 82 && Patch_v82() == false) return false;
+            if (_curVer < 83 && Patch_v83() == false) return false;
+            if (_curVer < 84 && Patch_v84() == false) return false;
+            if (_curVer < 85 && Patch_v85() == false) return false;
+            if (_curVer < 86 && Patch_v86() == false) return false;
+            if (_curVer < 87 && Patch_v87() == false) return false;
+            if (_curVer < 88 && Patch_v88() == false) return false;
+            if (_curVer < 89 && Patch_v89() == false) return false;
+            if (_curVer < 90 && Patch_v90() == false) return false;
+            if (_curVer < 91 && Patch_v91() == false) return false;
+            if (_curVer < 92 && Patch_v92() == false) return false;
+            if (_curVer < 93 && Patch_v93() == false) return false;
+            return true;
+        }
+
+        private int UpdateAuthorityItem(string _authItemCode, string _authName, int _category,
+            bool _inputEnabled = false, bool _editEnabled = false, bool _deleteEnabled = false, bool _usePda = false, bool _useAndroid = false,
+            string _remarks = "", string _expressionExistUsers = "")
+        {
+            return AddonRegisterWindow.UpdateAuthorityItem(_authItemCode, _authName, _category, _inputEnabled, _editEnabled, _deleteEnabled, _usePda, _useAndroid, _remarks, _expressionExistUsers);
+        }
+
+        /// <summary>
+        /// 권한 항목과 그 그룹별 설정을 지운다.
+        /// </summary>
+        private void DeleteAuthorityItem(string _authItemCode)
+        {
+            m_db.ExecuteNonQuery("DELETE FROM authority_set WHERE auth_item_code = @code", new[] { m_db.CreateDbParameter("@code", _authItemCode) });
+            m_db.ExecuteNonQuery("DELETE FROM authority_item WHERE code = @code", new[] { m_db.CreateDbParameter("@code", _authItemCode) });
+        }
+
         #region [(임시)마르샤전용-권한 보충] =========================
         /// <summary>
         /// Applies the schema steps for this module in ascending order, one block per step number.

@@ -9,6 +9,13 @@ namespace J3Main
 {
     public partial class AddonRegisterWindow : Window, System.Windows.Markup.IComponentConnector
     {
+        // 화면 구성 요소: InitializeComponent가 만들고 Connect가 연결한다 (첫 커밋에 선언과 xaml이 없음)
+        internal Button btnFindNew, btnSave, btnRemove;
+        internal TextBox txtFindNew, txtPcNum;
+        internal PasswordBox txtSecurityNum, txtRegisterNum, txtRemoveNum;
+        internal ListBox lstAddonNew, lstAddonOld;
+        private bool _contentLoaded;
+
         // 톡채팅주문 AI 관련 테이블 생성
         private bool DbUpdate_Chat()
         {
@@ -294,13 +301,73 @@ namespace J3Main
                 return;
             }
             _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/J3Main;component/dev_csh/addonregisterwindow.xaml", System.UriKind.Relative);
 
-#line 1 "..\..\..\dev_csh\addonregisterwindow.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
+            // 화면을 코드로 구성한다 (addonregisterwindow.xaml 없음): 왼쪽은 등록할 기능, 오른쪽은 등록된 기능
+            System.Windows.Markup.IComponentConnector connector = this;
+            Title = "추가기능 등록";
+            Width = 760;
+            Height = 560;
+            connector.Connect(1, this);
 
-#line default
-#line hidden
+            Style itemStyle = new Style(typeof(ListBoxItem));
+            DataTrigger hidden = new DataTrigger { Binding = new System.Windows.Data.Binding("IsHidden"), Value = true };
+            hidden.Setters.Add(new Setter(UIElement.VisibilityProperty, Visibility.Collapsed));
+            itemStyle.Triggers.Add(hidden);
+
+            DockPanel left = new DockPanel { Margin = new Thickness(4) };
+            DockPanel find = new DockPanel();
+            DockPanel.SetDock(find, Dock.Top);
+            Button findButton = new Button { Content = "검색", Margin = new Thickness(2) };
+            DockPanel.SetDock(findButton, Dock.Right);
+            TextBox findText = new TextBox { Margin = new Thickness(2) };
+            find.Children.Add(findButton);
+            find.Children.Add(findText);
+            connector.Connect(2, findButton);
+            connector.Connect(3, findText);
+
+            StackPanel register = new StackPanel();
+            DockPanel.SetDock(register, Dock.Bottom);
+            TextBox pcNum = new TextBox { IsReadOnly = true, Margin = new Thickness(2) };
+            PasswordBox securityNum = new PasswordBox { Margin = new Thickness(2) };
+            PasswordBox registerNum = new PasswordBox { Margin = new Thickness(2) };
+            Button save = new Button { Content = "등록", Margin = new Thickness(2) };
+            register.Children.Add(new Label { Content = "장치번호" });
+            register.Children.Add(pcNum);
+            register.Children.Add(new Label { Content = "장치인증번호" });
+            register.Children.Add(securityNum);
+            register.Children.Add(new Label { Content = "등록번호" });
+            register.Children.Add(registerNum);
+            register.Children.Add(save);
+            connector.Connect(4, pcNum);
+            connector.Connect(5, securityNum);
+            connector.Connect(6, registerNum);
+            connector.Connect(7, save);
+
+            ListBox addonNew = new ListBox { DisplayMemberPath = "Text", ItemContainerStyle = itemStyle, Margin = new Thickness(2) };
+            left.Children.Add(find);
+            left.Children.Add(register);
+            left.Children.Add(addonNew);
+            connector.Connect(8, addonNew);
+
+            DockPanel right = new DockPanel { Margin = new Thickness(4) };
+            StackPanel remove = new StackPanel();
+            DockPanel.SetDock(remove, Dock.Bottom);
+            PasswordBox removeNum = new PasswordBox { Margin = new Thickness(2) };
+            Button removeButton = new Button { Content = "등록해제", Margin = new Thickness(2) };
+            remove.Children.Add(new Label { Content = "등록번호" });
+            remove.Children.Add(removeNum);
+            remove.Children.Add(removeButton);
+            connector.Connect(9, removeNum);
+            connector.Connect(10, removeButton);
+            ListBox addonOld = new ListBox { DisplayMemberPath = "Text", Margin = new Thickness(2) };
+            right.Children.Add(remove);
+            right.Children.Add(addonOld);
+            connector.Connect(11, addonOld);
+
+            var body = new System.Windows.Controls.Primitives.UniformGrid { Columns = 2 };
+            body.Children.Add(left);
+            body.Children.Add(right);
+            Content = body;
         }
 
         [System.Diagnostics.DebuggerNonUserCode()]
