@@ -29,7 +29,7 @@ namespace J3Main
         public SLinkerOrderSaveWindow()
         {
             InitializeComponent();
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)GEnum.ProgramType.일반회원용);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             // m_dtTable must be set by the caller between construction and showing, or
             // Window_Loaded closes the window.
             m_dtTable = null;

@@ -424,13 +424,13 @@ namespace J3Main
             switch (cmbTaxType.SelectedIndex)
             {
                 case 1: // 세금
-                    sWhere += string.Format(" and a.tax_type = {0}", (int)TaxType.TAX);
+                    sWhere += string.Format(" and a.tax_type = {0}", (int)TaxTypeEnum.SALE);
                     break;
                 case 2: // 비과세
-                    sWhere += string.Format(" and a.tax_type = {0}", (int)TaxType.TAXFREE);
+                    sWhere += string.Format(" and a.tax_type = {0}", (int)TaxTypeEnum.NOTAX);
                     break;
                 case 3: // 의료비
-                    sWhere += string.Format(" and a.tax_type = {0}", (int)TaxType.MEDICINE);
+                    sWhere += string.Format(" and a.tax_type = {0}", (int)TaxTypeEnum.ZERO);
                     break;
             }
 

@@ -134,7 +134,7 @@ namespace J3Main
         #region Init Form
         private bool InitControls()
         {
-            if (m_bizMode == BizMode.STOCK_DOWN) this.Title = Properties.Resources.Str04179; // 발주이관
+            if (m_bizMode == BizMode.BUY) this.Title = Properties.Resources.Str04179; // 발주이관
 
             #region 콤보박스 초기화
             CustomersFindWindow.Params p = new CustomersFindWindow.Params("");
@@ -246,7 +246,7 @@ namespace J3Main
             // 가격을 조회하기 위해서는 필요한 정보를 쿼리해야 함.
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select c.code, c.charge_code, c.vattype");
-            if (m_bizMode == BizMode.STOCK_DOWN)
+            if (m_bizMode == BizMode.BUY)
             {
                 // Purchase orders price from the customer's buy columns and sales from the sale
                 // columns; both are aliased to price_no and dcrate so the price routine reads one

@@ -34,12 +34,12 @@ namespace J3Main
         {
             this.InitializeComponent();
             m_BizMode = BizMode.SALE;
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)IConfigManager.SaveType.DB_INDIVIDUAL_PC);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
             m_dbMst = new J3Main.DbObject.SaleMstTable(GVar.Db, m_BizMode);
             m_dbDet = new J3Main.DbObject.SaleDetTable(GVar.Db, m_BizMode);
             m_dtTable_Err = null;
-            m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", (int)IConfigManager.SaveType.DB_INDIVIDUAL_PC));
+            m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
         }
 
         FindSetupWindow m_FindSetupWindow;

@@ -94,7 +94,7 @@ namespace J3Main
             m_parmCustCode = _customerCode;
 
             //화면 및 그리드 설정파일 설정함.-----
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name + "_" + m_bizMode.ToString(), UctlCmnType.WINDOW);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name + "_" + m_bizMode.ToString(), 1);
             // The grid configuration is keyed by the form configuration's ID, so m_cfgForm must be
             // created first.
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());

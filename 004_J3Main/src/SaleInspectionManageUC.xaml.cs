@@ -2768,7 +2768,7 @@ namespace J3Main
 
 		private void ShowErrDataTable(string _sMsg)
 		{
-			SLinkerErrDialog win = new SLinkerErrDialog(SLinkerErrDialog.LogType.InspLog);
+			SLinkerErrDialog win = new SLinkerErrDialog(17);
 			win.m_dtTable = m_dtTable_Err;
 			win.m_TotalMsg = _sMsg;
 			win.Owner = this.Owner;

@@ -66,10 +66,10 @@ namespace J3Main
 
             // The form settings are stored under the class name; grid layouts and the quick-search
             // setup are keyed from that id.
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, DbConfigType.폼설정);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
-            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", DbConfigType.폼설정));
+            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
         }
 
         // ==========================================================================
@@ -531,7 +531,7 @@ namespace J3Main
         /// <param name="_sMsg"></param>
         private void ShowErrDataTable(string _sMsg)
         {
-            SLinkerErrDialog frmc = new SLinkerErrDialog(J3Main.Modules.Defines.SLinkMode.SaleOut);
+            SLinkerErrDialog frmc = new SLinkerErrDialog(3);
             frmc.m_dtTable = m_dtTable_Err;
             frmc.m_TotalMsg = _sMsg;
             frmc.Owner = this.Owner;

@@ -25,7 +25,7 @@ namespace J3Main
     public partial class SaleOrderSaveDeliveryDialog : Window
     {
         IConfigManager m_cfgForm = null;
-        BizMode m_bizMode = BizMode.NONE;
+        BizMode m_bizMode;
         int m_midx = -1;
         int m_seq = -1;
         RadioButton[] m_rdoOutTypes = null;
@@ -58,7 +58,7 @@ namespace J3Main
 
             // Settings are stored per dialog type and business mode, so sales and purchase keep
             // their own saved options, such as the date option and auto-voucher flag.
-            m_cfgForm = GMod.GetUserConfig(GetType().Name + "_" + _bizMode.ToString(), GTool.ConfigTarget.APP_FILE);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name + "_" + _bizMode.ToString(), 0);
 
             m_rdoOutTypes = new RadioButton[] { rdoOutType1, rdoOutType2 };
 
@@ -483,7 +483,7 @@ namespace J3Main
                 dtRowMst["input_type"] = DataInputPath.ORDER_DETAIL_TO_SALE;
 
                 //매출전표비고처리 - 매출비고받음
-                int vSaleRemakrs = GMod.ConvertToInt(GMod.GetUserConfig("SaleOrderSaveUC_SALE", GTool.ConfigTarget.APP_FILE).GetValue("완납시전표비고처리", "0"));
+                int vSaleRemakrs = GMod.ConvertToInt(GMod.GetUserConfig("SaleOrderSaveUC_SALE", 0).GetValue("완납시전표비고처리", "0"));
 
                 // Remark option 0 copies the order remarks. Other values add a route label for
                 // orders with route 1, and option 2 also appends the order remarks after it.

@@ -50,7 +50,7 @@ namespace J3Main
                 {
                     if (!CustomersTable.CheckModuSignDoc(m_dtRowCust))
                     {
-                        return MDICHILD_RESULT_CANCEL;
+                        return ConfigValue.MDICHILD_RESULT_CANCEL;
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace J3Main
             dlg.Owner = this.Owner;
             dlg.m_bUseCustScode = bAreaScodeusing;
             // Closing the dialog without confirming ends the step with nothing written.
-            if (dlg.ShowDialog() != true) return MDICHILD_RESULT_CANCEL;
+            if (dlg.ShowDialog() != true) return ConfigValue.MDICHILD_RESULT_CANCEL;
 
             DateTime exportDate = dlg.ResultDate;
             bool exportToSale = dlg.ResultIsExportSale;
@@ -252,7 +252,7 @@ namespace J3Main
                     newSaleMastIndex = ExportToSaleMaster(dbSaleMst, sdrSaleMst, exportDate);
                     // If the master insert fails, the step stops before any detail or delivery row
                     // is written.
-                    if (newSaleMastIndex == ConfigValue.DB_DEFAULT_ID) return MDICHILD_RESULT_CANCEL;
+                    if (newSaleMastIndex == ConfigValue.DB_DEFAULT_ID) return ConfigValue.MDICHILD_RESULT_CANCEL;
                 }
             }
 
@@ -321,7 +321,7 @@ namespace J3Main
                     // third row skipped, the slip gets seqs 1, 2 and 4.
                     newSaleDetSeq = i + firstSaleDetSeq;
                     DataRow drSaleDet = dbSaleDet.GetNewRow(dtSaleDet);
-                    if (!ExportToSaleDetail(newSaleDetSeq, drExportAll[i], drSaleDet, sdrSaleMst, dbSaleDet, dExprotQty, scode, charge_empAll, charge_empAll_Cp, iRcode, iRCcode, hpfprinttype)) return MDICHILD_RESULT_CANCEL;
+                    if (!ExportToSaleDetail(newSaleDetSeq, drExportAll[i], drSaleDet, sdrSaleMst, dbSaleDet, dExprotQty, scode, charge_empAll, charge_empAll_Cp, iRcode, iRCcode, hpfprinttype)) return ConfigValue.MDICHILD_RESULT_CANCEL;
 
                     if (GVar.ConfigDB.AddonSerialManager)
                     {
@@ -333,7 +333,7 @@ namespace J3Main
                 if (m_dbDet.OrderDelivery(drExportAll[i],
                     dExprotQty, OrderProceedType.Delivery, exportDate
                     , string.Empty
-                    , newSaleMastIndex, newSaleDetSeq) <= 0) return MDICHILD_RESULT_CANCEL;
+                    , newSaleMastIndex, newSaleDetSeq) <= 0) return ConfigValue.MDICHILD_RESULT_CANCEL;
 
                 AddDeliveryInfoColumnsDetail(drExportAll[i].Table);
 
@@ -447,7 +447,7 @@ namespace J3Main
 
             //------------------------------------------------------------------------
             SaleOrderSaveDeliveryDialog2 dlg = new SaleOrderSaveDeliveryDialog2(m_bizMode, m_dtRowMst) { Owner = this.Owner };
-            if (dlg.ShowDialog() != true) return MDICHILD_RESULT_CANCEL;
+            if (dlg.ShowDialog() != true) return ConfigValue.MDICHILD_RESULT_CANCEL;
 
             RefreshDataTable(MasterIndex, false);
             return ConfigValue.MDICHILD_RESULT_OK;

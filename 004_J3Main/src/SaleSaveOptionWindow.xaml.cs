@@ -88,7 +88,7 @@ namespace J3Main
 			// If the shared load step fails the window closes before any control is initialised;
 			// Window_Closing then still runs, so IsChanged must not be reached with unset Tags in
 			// that path.
-			if (!this.WindowLoadedCommon(m_cfgForm))
+			if (!GMod.WindowLoadedCommon(this, m_cfgForm))
 			{
 				Close();
 				return;
@@ -121,7 +121,7 @@ namespace J3Main
 				}
 			}
 
-			this.WindowClosingCommon(m_cfgForm);
+			GMod.WindowClosingCommon(this, m_cfgForm);
 		}
 
 		private void Window_PreviewKeyDown(object sender, KeyEventArgs e)

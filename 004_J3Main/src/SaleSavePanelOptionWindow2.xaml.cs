@@ -32,7 +32,7 @@ namespace J3Main
         OptionWindowHelper m_helper = null;
         private IConfigManager m_cfgForm = null;       // 윈도우 설정
 
-        private BizMode m_bizMode = BizMode.NONE;      // 매입, 매출
+        private BizMode m_bizMode;     // 매입, 매출
 
 
         #endregion

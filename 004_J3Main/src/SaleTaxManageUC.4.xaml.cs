@@ -201,7 +201,7 @@ namespace J3Main
                         return;
                     }
 
-                    m_dbObject.WriteInnerPrnLog(PrintFormType.TAX, lastmidx, lastmidx, sIssueTime);
+                    m_dbObject.WriteInnerPrnLog(1, lastmidx, lastmidx, sIssueTime);
                 }
 
                 // 거래원장에 기록한다....
@@ -345,7 +345,7 @@ namespace J3Main
 
                         // A print log entry is written for each sale row, always under the minus
                         // invoice id.
-                        m_dbObject.WriteInnerPrnLog(PrintFormType.TAX, lastmidx, lastmidx, sIssueTime);
+                        m_dbObject.WriteInnerPrnLog(1, lastmidx, lastmidx, sIssueTime);
 
                         _sQry = "";
                         // midx and seq now hold the new sale row's values, so this links the newly

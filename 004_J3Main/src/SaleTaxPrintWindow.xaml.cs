@@ -901,7 +901,7 @@ namespace J3Main
         {
             // The seal image path is kept per PC; on delete the image is cleared but the stored
             // path is left as is.
-            SealSavePopUpWindow popup = new SealSavePopUpWindow(SealSavePopUpWindow.SealReference.ST);
+            SealSavePopUpWindow popup = new SealSavePopUpWindow(1);
             popup.Owner = this;
             popup.ShowDialog();
 

@@ -343,7 +343,7 @@ namespace J3Main
 
             this.m_buyMast = _Master;
             this.m_buyItems = _Items;
-            this.m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)UserConfigLoc.Local);
+            this.m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 0);
             this.m_bBuyFirstDate = bBuyFirstDate;
         }
 

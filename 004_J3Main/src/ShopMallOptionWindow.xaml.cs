@@ -39,7 +39,7 @@ namespace J3Main
             InitializeComponent();
             m_dbObject = new ShopCustSyncTable(GVar.Db);
             //콘피그매니저
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, ClientModule.EMethodCode.LOGINUSER);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
         }
 

@@ -127,7 +127,7 @@ namespace J3Main
             this.dtpDate.SelectedDate1 = this.dtpDate.SelectedDate1.AddDays(1 - this.dtpDate.SelectedDate1.Day);
             this.dtpDate.SelectedDate2 = this.dtpDate.SelectedDate2.AddMonths(1).AddDays(-this.dtpDate.SelectedDate2.AddMonths(1).Day);
 
-            string sSql = DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category");
+            var sSql = DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category");
             FillComboBoxUtil.Fill(this.cmbGroup1, sSql, Properties.Resources.Str01661, m_cfgForm.GetValue("cmbGroup1_"+m_BizMode.ToString(), "-1"));
 
             sSql = DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category2");

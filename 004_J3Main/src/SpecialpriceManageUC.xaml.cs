@@ -1345,13 +1345,13 @@ namespace J3Main
                 }
                 switch (mp_price_type)
                 {
-                    case (int)MultiPriceTable.AmountType.Price:
+                    case (int)MultpriceTable.AmountType.Price:
                         mpPrice = mp_price;
                         break;
-                    case (int)MultiPriceTable.AmountType.DifferentialAmount:
+                    case (int)MultpriceTable.AmountType.DifferentialAmount:
                         mpPrice = base_price + mp_price;
                         break;
-                    case (int)MultiPriceTable.AmountType.RatePrice:
+                    case (int)MultpriceTable.AmountType.RatePrice:
                         mpPrice = Math.Round(base_price * (mp_price / 100), GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero);
                         break;
                 }

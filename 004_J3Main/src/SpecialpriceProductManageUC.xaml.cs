@@ -1216,13 +1216,13 @@ namespace J3Main
                 }
                 switch (nMultiPriceType)
                 {
-                    case (int)MultiPriceType.Fix:
+                    case (int)MultpriceTable.AmountType.Price:
                         nMpPrice = nMultiPrice;
                         break;
-                    case (int)MultiPriceType.Plus:
+                    case (int)MultpriceTable.AmountType.DifferentialAmount:
                         nMpPrice = nBasePrice + nMultiPrice;
                         break;
-                    case (int)MultiPriceType.Multi:
+                    case (int)MultpriceTable.AmountType.RatePrice:
                         nMpPrice = Math.Round(nBasePrice * (nMultiPrice / 100), GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero);
                         break;
                 }

@@ -52,7 +52,7 @@ namespace J3Main
             m_dbObject = new StockBeginTable(GVar.Db);
 
             // 폼별 사용자설정
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, (int)GlobalMemberFunction.ConfigDivType.FORM);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
         }
 

@@ -334,8 +334,8 @@ namespace J3Main
         {
             if (!string.IsNullOrEmpty(this.m_tradeDate))
             {
-                this.dtpDate.SelectedDate1 = new DateTime?(DateTime.Parse(this.m_tradeDate));
-                this.dtpDate.SelectedDate2 = new DateTime?(DateTime.Parse(this.m_tradeDate));
+                this.dtpDate.SelectedDate1 = DateTime.Parse(this.m_tradeDate);
+                this.dtpDate.SelectedDate2 = DateTime.Parse(this.m_tradeDate);
             }
             if (this.m_isPrint)
             {

@@ -445,7 +445,7 @@ namespace J3Main
 
             if (m_parmCustCode > 0)
             {
-                fbCustomer.FindNameByCode(m_parmCustCode.ToString());
+                fbCustomer.FindNameByCode(m_parmCustCode.ToString(), GVar.Db);
             }
 
             if (!GVar.ConfigDB.AddonProjectManage)

@@ -5,6 +5,7 @@ using System.Data;
 using System.Windows.Input;
 using MjLib;
 using MjWpfForms;
+using MjWpfControls;
 using J3Main.DbObject;
 using DevExpress.Xpf.Grid;
 using J3Main.Properties;
@@ -1045,12 +1046,12 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGridIPSet.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ALL, MjDataGrid.CustomSummaryType.NONE, true);
-            dataGridMac.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ALL, MjDataGrid.CustomSummaryType.NONE, true);
-            dataGridmacxemp.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ALL, MjDataGrid.CustomSummaryType.NONE, true);
+            dataGridIPSet.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
+            dataGridMac.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
+            dataGridmacxemp.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
 
-            dataGridTime.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ALL, MjDataGrid.CustomSummaryType.NONE, true);
-            datagridConnectCOM.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ALL, MjDataGrid.CustomSummaryType.NONE, true);
+            dataGridTime.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
+            datagridConnectCOM.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
         }
 
         private bool SaveUserTime(int ucode, string sTime1, string eTime1, string sTime2, string eTime2, int isUse)
