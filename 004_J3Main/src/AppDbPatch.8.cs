@@ -486,7 +486,7 @@ namespace J3Main
             }
 
             // 상품유형 순서 정렬(제주프로에서만 사용)
-            if (GVar.ConfigDB.AddonJalsaRel)
+            if (GVar.ConfigDB.AddonJejoPro)
             {
                 sql = " ALTER TABLE `product_type` ADD COLUMN `sort` smallint NOT NULL DEFAULT '0' COMMENT '정렬순서'";
                 m_db.ExecuteNonQuerySilent(sql);
@@ -519,7 +519,7 @@ namespace J3Main
         {
             // The add-on flag is checked on every call, so enabling it later causes its steps to
             // run on the next upgrade pass.
-            if (GVar.ConfigDB.AddonBrimeno)
+            if (GVar.ConfigDB.AddonSionsa8904)
             {
                 BrimenoDB_Main();
             }

@@ -67,7 +67,7 @@ namespace J3Main
                 builder.Append(", g.authority_limit_yn"); //웹링크 권한상 sms,quick 메뉴 제한
             if (GVar.ConfigDB.AddonWeblink)
                 builder.Append(", e.weblinknotiyn"); //웹링크 권한상 sms,quick 메뉴 제한
-            if (GVar.ConfigDB.AddonTormero8904)
+            if (GVar.ConfigDB.AddonSionsa8904)
                 builder.Append(", e.price_info_limit");
             builder.Append(" FROM employees e");
             builder.Append(" INNER JOIN offices o ON e.ocode = o.code");
@@ -123,7 +123,7 @@ namespace J3Main
             GVar.LoginUser.WeblinkNotiYn = false;
             if (GVar.ConfigDB.AddonWeblink)
                 GVar.LoginUser.WeblinkNotiYn = (bool)dataTable.Rows[0]["weblinknotiyn"]; //웹링크 사용자 채팅상담 알림유무, 이메일알림 여부 체크박스에 대한 초기 value 값.
-            if (GVar.ConfigDB.AddonTormero8904)
+            if (GVar.ConfigDB.AddonSionsa8904)
                 GVar.LoginUser.IsPriceInfoLimit = (bool)dataTable.Rows[0]["price_info_limit"];
             else
                 GVar.LoginUser.IsPriceInfoLimit = false;

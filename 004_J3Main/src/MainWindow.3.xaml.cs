@@ -785,7 +785,7 @@ namespace J3Main
             {
                 this.mnuWMSRootNew.Visibility = Visibility.Visible;
 
-                if(GVar.ConfigDB.AddonBramezaYn)
+                if(GVar.ConfigDB.AddonMarsaYn)
                     mnuWmsAutoOrdListReport.Visibility = Visibility.Visible;
             }
             #endregion

@@ -929,7 +929,7 @@ namespace J3Main.DbObject
             double dReturnableQty = 0;
             bool bRet = true;
 
-            if (GVar.ConfigDB.AddonBramezaYn == false)
+            if (GVar.ConfigDB.AddonMarsaYn == false)
                 return bRet;
 
             if (_sPcode == "1")

@@ -59,10 +59,10 @@ namespace J3Main.DbObject
             strQuery = "INSERT INTO employees (code, name, empl_no, ocode, scode, deptcode, ssn, joindate, rejoindate, leavedate, ";
             strQuery += " zipcode, addr_m, addr_d, telno, hpno, hidden, remarks, email, login_id, login_passwd, auth_group_code, ";
             strQuery += " data_created, data_creator, data_updater";
-            if (GVar.ConfigDB.AddonBramezaYn) strQuery += " , limitday";
+            if (GVar.ConfigDB.AddonMarsaYn) strQuery += " , limitday";
             if (GVar.Db.DbUser == "tenant01" || GVar.Db.DbUser == "tenant02" || GVar.Db.DbUser == "tenant03")
                 if (GVar.LoginUser.IsAdmin) { strQuery += ", cust_category2 "; }
-            if (GVar.ConfigDB.AddonTormero8904) strQuery += ", price_info_limit";
+            if (GVar.ConfigDB.AddonSionsa8904) strQuery += ", price_info_limit";
             if (GVar.ConfigDB.AddonWeblink) strQuery += ", weblinknotiyn";
             strQuery += " ) VALUES (";
             m_db.InsertAppendN(sbValues, iNewCode);
@@ -92,10 +92,10 @@ namespace J3Main.DbObject
             m_db.InsertAppendN(sbValues, "NOW()");
             m_db.InsertAppendN(sbValues, _dtRow["data_creator"]);
             m_db.InsertAppendN(sbValues, _dtRow["data_updater"]);
-            if (GVar.ConfigDB.AddonBramezaYn) m_db.InsertAppendN(sbValues, _dtRow["limitday"]);
+            if (GVar.ConfigDB.AddonMarsaYn) m_db.InsertAppendN(sbValues, _dtRow["limitday"]);
             if (GVar.Db.DbUser == "tenant01" || GVar.Db.DbUser == "tenant02" || GVar.Db.DbUser == "tenant03")
                 if (GVar.LoginUser.IsAdmin) { m_db.InsertAppendN(sbValues, _dtRow["cust_category2"]); }
-            if (GVar.ConfigDB.AddonTormero8904) m_db.InsertAppendN(sbValues, _dtRow["price_info_limit"]);
+            if (GVar.ConfigDB.AddonSionsa8904) m_db.InsertAppendN(sbValues, _dtRow["price_info_limit"]);
             if (GVar.ConfigDB.AddonWeblink) m_db.InsertAppendN(sbValues, _dtRow["weblinknotiyn"]);
             sbValues.Append(")");
             strQuery += sbValues.ToString();
@@ -145,10 +145,10 @@ namespace J3Main.DbObject
             else if (!string.IsNullOrEmpty(_dtRow["login_id"].ToString()) && !string.IsNullOrEmpty(_dtRow["login_passwd"].ToString()))
                 sbUpdate.AppendFormat(", login_passwd = '{0}'", MjLib.Crypto.GetSHA256Hash(_dtRow["login_passwd"].ToString()));
 
-            if (GVar.ConfigDB.AddonBramezaYn) m_db.UpdateAppendN(sbUpdate, _dtRow, "limitday");
+            if (GVar.ConfigDB.AddonMarsaYn) m_db.UpdateAppendN(sbUpdate, _dtRow, "limitday");
             if (GVar.Db.DbUser == "tenant01" || GVar.Db.DbUser == "tenant02" || GVar.Db.DbUser == "tenant03")
                 if (GVar.LoginUser.IsAdmin) { m_db.UpdateAppendN(sbUpdate, _dtRow, "cust_category2"); }
-            if (GVar.ConfigDB.AddonTormero8904) m_db.UpdateAppendN(sbUpdate, _dtRow, "price_info_limit");
+            if (GVar.ConfigDB.AddonSionsa8904) m_db.UpdateAppendN(sbUpdate, _dtRow, "price_info_limit");
             if (GVar.ConfigDB.AddonWeblink) m_db.UpdateAppendN(sbUpdate, _dtRow, "weblinknotiyn");
 
             m_db.UpdateAppendN(sbUpdate, _dtRow, "newordsmsalert");
@@ -445,10 +445,10 @@ namespace J3Main.DbObject
             strQuery += ", a.login_passwd AS chkpasswd";
             strQuery += ", b.name AS data_creator_name ";
             strQuery += ", c.name AS data_updater_name ";
-            if (GVar.ConfigDB.AddonBramezaYn) strQuery += ", a.limitday ";
+            if (GVar.ConfigDB.AddonMarsaYn) strQuery += ", a.limitday ";
             if (GVar.Db.DbUser == "tenant01" || GVar.Db.DbUser == "tenant02" || GVar.Db.DbUser == "tenant03")
                 if (GVar.LoginUser.IsAdmin) { strQuery += ", a.cust_category2 "; }
-            if (GVar.ConfigDB.AddonTormero8904) strQuery += ", a.price_info_limit ";
+            if (GVar.ConfigDB.AddonSionsa8904) strQuery += ", a.price_info_limit ";
             if (GVar.ConfigDB.AddonWeblink) strQuery += ", a.weblinknotiyn ";
             strQuery += ", a.newordsmsalert";
             strQuery += " FROM employees AS a ";

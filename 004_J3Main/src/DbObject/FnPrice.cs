@@ -2267,7 +2267,7 @@ namespace J3Main.DbObject
 
                 // This addon saves the recalculated price as a special price for the customer,
                 // once per row.
-                if (GVar.ConfigDB.AddonBramezaYn) // 매출가격 복사 시 특별단가로 등록 기능
+                if (GVar.ConfigDB.AddonMarsaYn) // 매출가격 복사 시 특별단가로 등록 기능
                 {
                     BramezaSpecialPrice(rowD, _rowCust, _bizMode, dtDealDate, dPrice, _bSpecialMsgSkipYn);
                 }

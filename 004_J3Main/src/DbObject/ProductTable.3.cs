@@ -268,7 +268,7 @@ namespace J3Main.DbObject
 			m_db.UpdateAppendN(sql, _dtRow, "box_saleauto");
 			m_db.UpdateAppendN(sql, _dtRow, "box_buyauto");
 
-			if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn) {
+			if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn) {
 
 				m_db.UpdateAppendN(sql, _dtRow, "set_saleauto");				//세트 상품 출하자동처리
 				m_db.UpdateAppendN(sql, _dtRow, "set_buyauto");					//세트 상품 입고자동처리
@@ -459,7 +459,7 @@ namespace J3Main.DbObject
 				m_db.UpdateAppendA(sql, _dtRow, "subCategory");
 			}
 
-			if (GVar.ConfigDB.AddonBramezaYn)            //DMS 어드온 구조
+			if (GVar.ConfigDB.AddonMarsaYn)            //DMS 어드온 구조
 			{
 				m_db.UpdateAppendN(sql, _dtRow, "brameza_prod_part");
 			}
@@ -536,7 +536,7 @@ namespace J3Main.DbObject
 			#endregion
 
 			// 동기화 체크
-			if (GVar.ConfigDB.AddonBramezaYn == true)
+			if (GVar.ConfigDB.AddonMarsaYn == true)
 			{
 				if (_dtRow["hidden"].ToString() == "True" && m_db.GetRowCount("brameza_prod_sync", "pcode = " + _dtRow["code"].ToString()) > 0)
 				{

@@ -45,7 +45,7 @@ namespace J3Main.DbObject
 
             if ((GVar.ConfigDB.AddonBoxManage2) 
                 || (GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) 
-                || (GVar.ConfigDB.AddonBramezaYn) || (GVar.ConfigDB.AddonValriNor))             // 신박스권역용
+                || (GVar.ConfigDB.AddonMarsaYn) || (GVar.ConfigDB.AddonValriNor))             // 신박스권역용
             {
                 // Each office is updated one by one, because the auto-calculation steps need each
                 // office's own ocode. Without any of these add-ons, a single UPDATE covers every
@@ -106,7 +106,7 @@ namespace J3Main.DbObject
                         AutoUpdateProductPrice_Boru_Box(_dtRow["code"].ToString(), dr["code"].ToString());
                     }
 
-                    if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonBramezaYn)
+                    if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonMarsaYn)
                     {
                         SetAutoCal(m_db, int.Parse(_dtRow["code"].ToString()), int.Parse(dr["code"].ToString().ToString()));
                     }

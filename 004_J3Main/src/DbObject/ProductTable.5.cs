@@ -698,7 +698,7 @@ namespace J3Main.DbObject
                 // depend on the unit prices just saved.
                 BoxAutoCal(m_db, int.Parse(_dtRow[updateColumn].ToString()), int.Parse(dr_office["code"].ToString()));
 
-                if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonBramezaYn)
+                if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonMarsaYn)
                 {
                     SetAutoCal(m_db, int.Parse(_dtRow[updateColumn].ToString()), int.Parse(dr_office["code"].ToString()));
                 }
@@ -862,7 +862,7 @@ namespace J3Main.DbObject
             BoxAutoCal(m_db, int.Parse(_dtRow["code"].ToString()), int.Parse(_dtRow["ocode"].ToString()));
              
             // 세트 단가 재계산
-            if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonBramezaYn)
+            if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonMarsaYn)
             {
                 SetAutoCal(m_db, int.Parse(_dtRow["code"].ToString()), int.Parse(_dtRow["ocode"].ToString()));
             }
@@ -1033,7 +1033,7 @@ namespace J3Main.DbObject
                         // 박스 단가 재계산
                         BoxAutoCal(_db, _Pcode, int.Parse(dtOffices.Rows[i]["code"].ToString()));
                         
-                        if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonBramezaYn)
+                        if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonMarsaYn)
                         {
                             SetAutoCal(_db, _Pcode, int.Parse(dtOffices.Rows[i]["code"].ToString()));
                         }
@@ -1043,7 +1043,7 @@ namespace J3Main.DbObject
             else
             {
                 BoxAutoCal(_db, _Pcode, GVar.LoginUser.OfficeCode);
-                if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonBramezaYn)
+                if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonMarsaYn)
                 {
                     SetAutoCal(_db, _Pcode, GVar.LoginUser.OfficeCode);
                 }

@@ -343,7 +343,7 @@ namespace J3Main.DbObject
                 AutoUpdateProductPrice_Boru_Box(_dtRow["code"].ToString(), _dtRow["ocode"].ToString());
             }
 
-            if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
             {
                 if (bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False")))
                 {

@@ -567,7 +567,7 @@ namespace J3Main.DbObject
                     strSql = string.Format("select ccode from {0} where {1} = '{2}'", RECEIVE_TABLE_NAME, RECEIVE_TABLE_PK, SqlText(_code));
                     ccode = this.m_db.ExecuteScalar(strSql, false);
                 }
-                if (GVar.ConfigDB.AddonShopManage && GVar.ConfigDB.AddonTormero8904)
+                if (GVar.ConfigDB.AddonShopManage && GVar.ConfigDB.AddonSionsa8904)
                 {
                     this.PlusPointRecomDelete(int.Parse(_code));
                 }
@@ -1021,7 +1021,7 @@ namespace J3Main.DbObject
             }
             int num = this.m_db.GetLastInsertID();
             _dtRow["nidx"] = num;
-            if ((GVar.ConfigDB.AddonShopManage && GVar.ConfigDB.AddonTormero8904) && (_bizMode == BizMode.SALE))
+            if ((GVar.ConfigDB.AddonShopManage && GVar.ConfigDB.AddonSionsa8904) && (_bizMode == BizMode.SALE))
             {
                 int pointedit_key = -1;
                 pointedit_key = this.PlusPointRecomInsert(_dtRow);
@@ -2111,7 +2111,7 @@ namespace J3Main.DbObject
             {
                 return false;
             }
-            if ((GVar.ConfigDB.AddonShopManage && GVar.ConfigDB.AddonTormero8904) && (_bizMode == BizMode.SALE))
+            if ((GVar.ConfigDB.AddonShopManage && GVar.ConfigDB.AddonSionsa8904) && (_bizMode == BizMode.SALE))
             {
                 this.PlusPointRecomUpdate(_dtRow);
             }

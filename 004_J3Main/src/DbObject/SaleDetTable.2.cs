@@ -694,7 +694,7 @@ namespace J3Main.DbObject
 
             string query = string.Empty;
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (GVar.ConfigDB.AddonExpriation)
                 {
@@ -758,7 +758,7 @@ namespace J3Main.DbObject
                     query = string.Format("INSERT INTO {0} (midx, seq, pcode, qty, unitqty, cost_amt, data_created) VALUES (",
                     PSET_TABLE_NAME);
                 }
-                else if (GVar.ConfigDB.AddonBramezaYn)
+                else if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     query = string.Format("INSERT INTO {0} (midx, seq, pcode, qty, unitqty, buyprice, data_created) VALUES (",
                     PSET_TABLE_NAME);
@@ -781,7 +781,7 @@ namespace J3Main.DbObject
                 if (m_bizMode == BizMode.BUY)
                 {
                     _db.InsertAppendN(sbQuery, _totAmount);
-                }else if (GVar.ConfigDB.AddonBramezaYn && m_bizMode == BizMode.SALE)
+                }else if (GVar.ConfigDB.AddonMarsaYn && m_bizMode == BizMode.SALE)
                 {
                     _db.InsertAppendN(sbQuery, dr["buyprice"]);
                 }
