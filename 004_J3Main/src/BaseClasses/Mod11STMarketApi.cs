@@ -91,10 +91,10 @@ namespace J3Main.BaseClasses
 
 
                                 if (_jt["ordQty"] != null)
-                                    dr["ordQty"] = MjLib.GMod.ConvertToDouble(_jt["ordQty"].ToString());
+                                    dr["ordQty"] = GMod.ConvertToDouble(_jt["ordQty"].ToString());
 
                                 if (_jt["ordAmt"] != null)
-                                    dr["ordAmt"] = MjLib.GMod.ConvertToDouble(_jt["ordAmt"].ToString());
+                                    dr["ordAmt"] = GMod.ConvertToDouble(_jt["ordAmt"].ToString());
 
                                 if (_jt["memID"] != null)
                                     dr["memID"] = _jt["memID"].ToString();
@@ -120,12 +120,12 @@ namespace J3Main.BaseClasses
                                 // set ordQty. If it did not, the cell is DBNull, the cast throws,
                                 // and the whole search returns null.
                                 if (_jt["ordQty"]  != null)
-                                    dtReturn.Rows[dtReturn.Rows.Count - 1]["ordQty"] = (double)dtReturn.Rows[dtReturn.Rows.Count - 1]["ordQty"] + MjLib.GMod.ConvertToDouble(_jt["ordQty"].ToString());
+                                    dtReturn.Rows[dtReturn.Rows.Count - 1]["ordQty"] = (double)dtReturn.Rows[dtReturn.Rows.Count - 1]["ordQty"] + GMod.ConvertToDouble(_jt["ordQty"].ToString());
 
                                 // The same rule applies to ordAmt: the first line of the order
                                 // must have set it.
                                 if (_jt["ordAmt"] != null)
-                                    dtReturn.Rows[dtReturn.Rows.Count - 1]["ordAmt"] = (double)dtReturn.Rows[dtReturn.Rows.Count - 1]["ordAmt"] + MjLib.GMod.ConvertToDouble(_jt["ordAmt"].ToString());
+                                    dtReturn.Rows[dtReturn.Rows.Count - 1]["ordAmt"] = (double)dtReturn.Rows[dtReturn.Rows.Count - 1]["ordAmt"] + GMod.ConvertToDouble(_jt["ordAmt"].ToString());
                             }
                         }
                     }

@@ -22,7 +22,6 @@ using static System.Net.Mime.MediaTypeNames;
 using System.Resources;
 using System.Web;
 using J3Main.BaseClasses.Report;
-using Application = MjLib.GVar;
 using System.Windows.Shapes;
 
 namespace J3Main.BaseClasses {

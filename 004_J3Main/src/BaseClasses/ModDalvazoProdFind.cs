@@ -240,7 +240,7 @@ namespace J3Main.BaseClasses
             }
 
             // Find Setup
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.NorBase, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
         }
 
         /// <summary>

@@ -315,28 +315,28 @@ namespace J3Main.BaseClasses
                 m_iOcode = GVar.LoginUser.OfficeCode;
             }
 
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
 
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.STRING, true);
-            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.STRING, true);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.STRING, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
                        
-            m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
+            m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
 
-            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
-            m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
-            m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
+            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
 
-            m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
-            m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
-            m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
+            m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
 
             if (GVar.IsBowlUse == true)
             {
-                m_FindSetupWindow.AddA("a.bowl_bcode1", Properties.Resources.Str02957, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
-                m_FindSetupWindow.AddA("a.bowl_bcode2", Properties.Resources.Str02958, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
-                m_FindSetupWindow.AddA("a.bowl_bcode3", Properties.Resources.Str02960, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode1", Properties.Resources.Str02957, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode2", Properties.Resources.Str02958, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode3", Properties.Resources.Str02960, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
             }
 
             // Ten custom fields are always registered. A field with no configured name gets a
@@ -347,11 +347,11 @@ namespace J3Main.BaseClasses
 
                 if (sTemp != string.Empty)
                 {
-                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), sTemp, MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
+                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), sTemp, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
                 }
                 else
                 {
-                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), MjWpfForms.FindSetupWindow.OperatorType.NUMBER, true);
+                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
                 }
             }
 

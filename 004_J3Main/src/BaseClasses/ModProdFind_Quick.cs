@@ -303,24 +303,24 @@ namespace J3Main.BaseClasses
                 m_iOcode = GVar.LoginUser.OfficeCode;
             }
 
-            m_FindSetupWindow.AddA("a.code1", Resources.Str00081, FindSetupWindow.OperatorType.PARTIAL, true);
-            m_FindSetupWindow.AddA("a.code2", Resources.Str00085, FindSetupWindow.OperatorType.PARTIAL, true);
-            m_FindSetupWindow.AddA("a.name", Resources.Str00086, FindSetupWindow.OperatorType.TEXT, true);
-            m_FindSetupWindow.AddA("a.norm", Resources.Str00083, FindSetupWindow.OperatorType.TEXT, true);
-            m_FindSetupWindow.AddA("a.remarks", Resources.Str00126, FindSetupWindow.OperatorType.TEXT, true);
-            m_FindSetupWindow.AddA("d.comp_name", Resources.Str02915, FindSetupWindow.OperatorType.PARTIAL, true);
-            m_FindSetupWindow.AddA("a.pce_bcode1", Resources.Str02921, FindSetupWindow.OperatorType.PARTIAL, true);
-            m_FindSetupWindow.AddA("a.pce_bcode2", Resources.Str01344, FindSetupWindow.OperatorType.PARTIAL, true);
-            m_FindSetupWindow.AddA("a.pce_bcode3", Resources.Str01345, FindSetupWindow.OperatorType.PARTIAL, true);
-            m_FindSetupWindow.AddA("a.box_bcode1", Resources.Str01346, FindSetupWindow.OperatorType.PARTIAL, true);
-            m_FindSetupWindow.AddA("a.box_bcode2", Resources.Str01347, FindSetupWindow.OperatorType.PARTIAL, true);
-            m_FindSetupWindow.AddA("a.box_bcode3", Resources.Str01348, FindSetupWindow.OperatorType.PARTIAL, true);
+            m_FindSetupWindow.AddA("a.code1", Resources.Str00081, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.code2", Resources.Str00085, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.name", Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("d.comp_name", Resources.Str02915, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.pce_bcode1", Resources.Str02921, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.pce_bcode2", Resources.Str01344, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.pce_bcode3", Resources.Str01345, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.box_bcode1", Resources.Str01346, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.box_bcode2", Resources.Str01347, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.box_bcode3", Resources.Str01348, FindSetupWindow.OperatorType.EQUAL, true);
 
             if (GVar.IsBowlUse)
             {
-                m_FindSetupWindow.AddA("a.bowl_bcode1", Resources.Str02957, FindSetupWindow.OperatorType.PARTIAL, true);
-                m_FindSetupWindow.AddA("a.bowl_bcode2", Resources.Str02958, FindSetupWindow.OperatorType.PARTIAL, true);
-                m_FindSetupWindow.AddA("a.bowl_bcode3", Resources.Str02960, FindSetupWindow.OperatorType.PARTIAL, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode1", Resources.Str02957, FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode2", Resources.Str02958, FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.bowl_bcode3", Resources.Str02960, FindSetupWindow.OperatorType.EQUAL, true);
             }
 
             // The ten user-defined columns always register as search fields. The label comes from
@@ -329,9 +329,9 @@ namespace J3Main.BaseClasses
             {
                 string _sUserDefineNm = GVar.ConfigDB.GetValue("상품추가항목명칭_" + i.ToString(), "");
                 if (_sUserDefineNm != string.Empty)
-                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), _sUserDefineNm, FindSetupWindow.OperatorType.PARTIAL, true);    //상품추가
+                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), _sUserDefineNm, FindSetupWindow.OperatorType.EQUAL, true);    //상품추가
                 else
-                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.PARTIAL, true);
+                    m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.EQUAL, true);
             }
 
             // Saved selections are loaded after all fields are added, so they can apply to each

@@ -35,7 +35,7 @@ namespace J3Main.BaseClasses.Report
         private void SetTextBox(string sTextBox, string sValue)
         {
             DevExpress.XtraReports.UI.XRTableCell cellText = (DevExpress.XtraReports.UI.XRTableCell)this.FindControl(sTextBox, true);
-            cellText.Text = string.Format("{0:#,###.#}", MjLib.ExeClass.GMod.ConvertToDouble(sValue));
+            cellText.Text = string.Format("{0:#,###.#}", GMod.ConvertToDouble(sValue));
         }
 
         /// <summary> 
