@@ -24,9 +24,10 @@ namespace MjLib
 		public static void ShowError(DependencyObject _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 16); }
 
 		/// <param name="_isDefaultYes">false: [아니오]가 기본 버튼</param>
-		public static MessageBoxResult ShowYesNo(string _msg, string _caption = "", bool _isDefaultYes = true)
+		/// <param name="useWarning">true: 경고 아이콘</param>
+		public static MessageBoxResult ShowYesNo(string _msg, string _caption = "", bool _isDefaultYes = true, bool useWarning = false)
 		{
-			return Ask(null, _msg, _caption, MessageBoxButton.YesNo, _isDefaultYes ? MessageBoxResult.Yes : MessageBoxResult.No);
+			return Ask(null, _msg, _caption, MessageBoxButton.YesNo, _isDefaultYes ? MessageBoxResult.Yes : MessageBoxResult.No, useWarning ? MessageBoxImage.Warning : MessageBoxImage.Question);
 		}
 
 		public static MessageBoxResult ShowYesNo(DependencyObject _owner, string _msg, string _caption = "", bool _isDefaultYes = true)
@@ -46,12 +47,12 @@ namespace MjLib
 			return string.IsNullOrEmpty(_caption) ? ApplicationDetails.ProductName : _caption;
 		}
 
-		static MessageBoxResult Ask(DependencyObject _owner, string _msg, string _caption, MessageBoxButton _buttons, MessageBoxResult _default)
+		static MessageBoxResult Ask(DependencyObject _owner, string _msg, string _caption, MessageBoxButton _buttons, MessageBoxResult _default, MessageBoxImage _icon = MessageBoxImage.Question)
 		{
 			Window owner = _owner == null ? null : Window.GetWindow(_owner);
 			return owner != null
-				? MessageBox.Show(owner, _msg, Caption(_caption), _buttons, MessageBoxImage.Question, _default)
-				: MessageBox.Show(_msg, Caption(_caption), _buttons, MessageBoxImage.Question, _default);
+				? MessageBox.Show(owner, _msg, Caption(_caption), _buttons, _icon, _default)
+				: MessageBox.Show(_msg, Caption(_caption), _buttons, _icon, _default);
 		}
 
 		/// <param name="_icon">MessageBoxImage as a number (0 none, 16 error, 48 exclamation, 64 information)</param>

@@ -5,12 +5,9 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Media;
 
 namespace MjWpfControls
 {
@@ -54,51 +51,15 @@ namespace MjWpfControls
         public string MjTitle { get { return (string)GetValue(MjTitleProperty); } set { SetValue(MjTitleProperty, value); } }
         public double MjTitleWidth { get { return (double)GetValue(MjTitleWidthProperty); } set { SetValue(MjTitleWidthProperty, value); } }
 
-        TitleAdorner m_title;
-        double m_titleRoom;
-
-        public MjComboBox()
-        {
-            Loaded += (s, e) => ShowTitle();
-        }
-
-        /// <summary>The margin makes room on the left and an adorner draws the caption there.</summary>
         void ShowTitle()
         {
-            if (!IsLoaded)
-                return;
-            double room = string.IsNullOrEmpty(MjTitle) ? 0 : MjTitleWidth;
-            if (room != m_titleRoom)
-            {
-                Thickness m = Margin;
-                Margin = new Thickness(m.Left - m_titleRoom + room, m.Top, m.Right, m.Bottom);
-                m_titleRoom = room;
-            }
-            AdornerLayer layer = AdornerLayer.GetAdornerLayer(this);
-            if (m_title == null && room > 0 && layer != null)
-                layer.Add(m_title = new TitleAdorner(this));
-            if (m_title != null)
-                m_title.InvalidateVisual();
+            CaptionAdorner.Show(this, MjTitle, MjTitleWidth);
         }
 
-        sealed class TitleAdorner : Adorner
-        {
-            public TitleAdorner(MjComboBox box) : base(box) { IsHitTestVisible = false; }
-
-            protected override void OnRender(DrawingContext dc)
-            {
-                var box = (MjComboBox)AdornedElement;
-                if (string.IsNullOrEmpty(box.MjTitle))
-                    return;
-                var text = new FormattedText(box.MjTitle, CultureInfo.CurrentUICulture, FlowDirection.LeftToRight,
-                    new Typeface(box.FontFamily, box.FontStyle, box.FontWeight, box.FontStretch), box.FontSize, box.Foreground,
-                    VisualTreeHelper.GetDpi(box).PixelsPerDip);
-                text.MaxTextWidth = System.Math.Max(1, box.m_titleRoom - 4);
-                text.MaxLineCount = 1;
-                text.Trimming = TextTrimming.CharacterEllipsis;
-                dc.DrawText(text, new Point(-box.m_titleRoom, (box.ActualHeight - text.Height) / 2));
-            }
-        }
+        /// <summary>READONLY: the selection cannot be changed; WRITABLE: it can.</summary>
+        public MjState MjState { get { return IsEnabled ? MjState.WRITABLE : MjState.READONLY; } set { IsEnabled = value != MjState.READONLY; } }
+        /// <summary>Held for the screen (the field's kind of background, e.g. REQURIED).</summary>
+        public string BackgroundType { get; set; }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {

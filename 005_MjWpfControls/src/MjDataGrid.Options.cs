@@ -1,6 +1,6 @@
 // MjDataGrid: grid-level settings that screens write in XAML. The view settings (ShowTotalSummary,
-// ShowFixedTotalSummary, MjShowGroupPanel, MjAllowSort) pass on to the view, also to a view set
-// after them; the items of FixedTotalSummary join TotalSummary aligned right, which is how the view's
+// ShowFixedTotalSummary, AllowEditing, AutoWidth, MjShowGroupPanel, MjAllowSort) pass on to the
+// view, also to a view set after them; ImeMode="Disabled" turns the input method off; the items of FixedTotalSummary join TotalSummary aligned right, which is how the view's
 // fixed summary panel shows them; AutoPopulateColumns / AutoCreateColumns are AutoGenerateColumns as a
 // flag; UseWaitCursor shows the wait cursor while new rows load. The rest are held for the screen and
 // its styles: its help key, the code of its user-defined data, its master table, edit and shell
@@ -44,6 +44,10 @@ namespace MjWpfControls
         public bool ShowTotalSummary { get { return ViewSetting(DataViewBase.ShowTotalSummaryProperty); } set { SetViewSetting(DataViewBase.ShowTotalSummaryProperty, value); } }
         public bool ShowFixedTotalSummary { get { return ViewSetting(DataViewBase.ShowFixedTotalSummaryProperty); } set { SetViewSetting(DataViewBase.ShowFixedTotalSummaryProperty, value); } }
         public bool MjAllowSort { get { return ViewSetting(DataViewBase.AllowSortingProperty); } set { SetViewSetting(DataViewBase.AllowSortingProperty, value); } }
+        public bool AllowEditing { get { return ViewSetting(DataViewBase.AllowEditingProperty); } set { SetViewSetting(DataViewBase.AllowEditingProperty, value); } }
+        public bool AutoWidth { get { return View is TableView && ViewSetting(TableView.AutoWidthProperty); } set { SetViewSetting(TableView.AutoWidthProperty, value); } }
+        /// <summary>"Disabled" turns the input method (Korean typing) off in the grid.</summary>
+        public string ImeMode { get { return InputMethod.GetIsInputMethodEnabled(this) ? "On" : "Disabled"; } set { InputMethod.SetIsInputMethodEnabled(this, value != "Disabled"); } }
         public bool MjShowGroupPanel { get { return View is GridDataViewBase && ViewSetting(GridDataViewBase.ShowGroupPanelProperty); } set { SetViewSetting(GridDataViewBase.ShowGroupPanelProperty, value); } }
 
         public GridSummaryItemCollection FixedTotalSummary { get; } = new GridSummaryItemCollection();
@@ -88,6 +92,7 @@ namespace MjWpfControls
         public string ShellSearchButtonMode { get { return (string)GetValue(ShellSearchButtonModeProperty); } set { SetValue(ShellSearchButtonModeProperty, value); } }
 
         public string EditMode { get; set; }
+        public bool AutoWriteColumns { get; set; }
         public string MasterTableName { get; set; }
         public bool ShowHorizontalLines { get; set; } = true;
         public bool ShowVerticalLines { get; set; } = true;

@@ -1,9 +1,11 @@
 // MjDataGrid: printing. PrintDialog lays the visible columns, rows and total row out under the
 // content's header, previews it at the print scale stored for this grid, prints through the WPF
-// print dialog and stores the scale again (SetScaleFactor).
+// print dialog (or straight to the content's printer) and stores the scale again (SetScaleFactor).
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -20,9 +22,14 @@ namespace MjWpfControls
         /// <summary>True when the last PrintDialog sent the grid to a printer.</summary>
         public bool PrintYN { get; private set; }
 
+        public MjDataGridPrintOption mjdatagridprintoption { get; } = new MjDataGridPrintOption();
+        /// <summary>Set by screens that add a row-number column to what they print.</summary>
+        public bool IsPrintNoColumn { get; set; }
+
         public void PrintDialog(MjDataGridPrintContent content, bool fitToPageWidth = false, Window owner = null, bool showPreview = true)
         {
             PrintYN = false;
+            fitToPageWidth |= content.AutoFitToPagesWidth > 0;
             var report = new XtraReport { DataSource = ItemsSource };
             float scale;
             string stored = m_cfgGrid == null ? null : m_cfgGrid.GetValue(GridName + "_ScaleFactor", "1");
@@ -79,9 +86,15 @@ namespace MjWpfControls
         bool Print(MjDataGridPrintContent content, bool fitToPageWidth, XtraReport report)
         {
             var dlg = new System.Windows.Controls.PrintDialog();
+            System.Printing.PrintQueue queue = string.IsNullOrEmpty(content.sPrinterName) ? null : new System.Printing.LocalPrintServer()
+                .GetPrintQueues(new[] { System.Printing.EnumeratedPrintQueueTypes.Local, System.Printing.EnumeratedPrintQueueTypes.Connections })
+                .FirstOrDefault(q => q.FullName == content.sPrinterName || q.Name == content.sPrinterName);
+            if (queue != null)
+                dlg.PrintQueue = queue;
             if (content.IsLandscape)
                 dlg.PrintTicket.PageOrientation = System.Printing.PageOrientation.Landscape;
-            if (dlg.ShowDialog() != true)
+            dlg.PrintTicket.CopyCount = Math.Max(1, content.iPrintNum);
+            if (queue == null && dlg.ShowDialog() != true)
                 return false;
             var doc = BuildDocument(content, fitToPageWidth, report.PrintingSystem.Document.ScaleFactor, PageSize(content, dlg));
             dlg.PrintDocument(((IDocumentPaginatorSource)doc).DocumentPaginator, content.Header.Title ?? GridName);
@@ -91,6 +104,8 @@ namespace MjWpfControls
 
         static Size PageSize(MjDataGridPrintContent content, System.Windows.Controls.PrintDialog dlg)
         {
+            if (content.PageX > 0 && content.PageY > 0)
+                return new Size(content.PageX, content.PageY);
             if (dlg != null)
                 return new Size(dlg.PrintableAreaWidth, dlg.PrintableAreaHeight);
             return content.IsLandscape ? new Size(PageLongSide, PageShortSide) : new Size(PageShortSide, PageLongSide);
@@ -103,15 +118,15 @@ namespace MjWpfControls
                 PageWidth = page.Width,
                 PageHeight = page.Height,
                 ColumnWidth = page.Width,
-                PagePadding = new Thickness(36),
-                FontSize = BaseFontSize * scale,
+                PagePadding = new Thickness(content.Margin.Left * 0.96, content.Margin.Top * 0.96, content.Margin.Right * 0.96, content.Margin.Bottom * 0.96),
+                FontSize = (mjdatagridprintoption.PrintTextFont > 0 ? mjdatagridprintoption.PrintTextFont * 96 / 72 : BaseFontSize) * scale,
                 FontFamily = FontFamily,
             };
             if (content.IsUseHeaderTop())
-                doc.Blocks.Add(HeaderLine(content.Header_Top));
+                doc.Blocks.Add(HeaderLine(content.Header_Top, content.LeftHeaderOnly, content.HeaderTopHeight * 96 / 72));
             if (!string.IsNullOrEmpty(content.Header.Title))
                 doc.Blocks.Add(new Paragraph(new Run(content.Header.Title)) { TextAlignment = TextAlignment.Center, FontSize = BaseFontSize * scale * 1.6, FontWeight = FontWeights.Bold });
-            doc.Blocks.Add(HeaderLine(content.Header));
+            doc.Blocks.Add(HeaderLine(content.Header, content.LeftHeaderOnly, 0));
 
             var columns = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
             var table = new Table { CellSpacing = 0, BorderBrush = Brushes.Gray, BorderThickness = new Thickness(0.5) };
@@ -134,19 +149,37 @@ namespace MjWpfControls
             return doc;
         }
 
-        static Block HeaderLine(MjPrintHeader header)
+        /// <summary>The header's three texts side by side, or all on the left when leftOnly; minHeight in 1/96 inch.</summary>
+        static Block HeaderLine(MjPrintHeader header, bool leftOnly, double minHeight)
         {
+            string left = header.LeftText ?? string.Empty;
+            if (header.LeftHTML)
+                left = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(left, @"<br\s*/?>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", string.Empty));
+            string[] texts = leftOnly ? new[] { string.Join("\n", new[] { left, header.CenterText, header.RightText }.Where(t => !string.IsNullOrEmpty(t))) }
+                : new[] { left, header.CenterText ?? string.Empty, header.RightText ?? string.Empty };
+            var aligns = new[] { header.LeftTextAlignment, header.CenterTextAlignment, header.RightTextAlignment };
             var table = new Table();
-            for (int i = 0; i < 3; i++)
-                table.Columns.Add(new TableColumn { Width = new GridLength(1, GridUnitType.Star) });
             var row = new TableRow();
-            row.Cells.Add(new TableCell(new Paragraph(new Run(header.LeftText ?? string.Empty))) { TextAlignment = TextAlignment.Left });
-            row.Cells.Add(new TableCell(new Paragraph(new Run(header.CenterText ?? string.Empty))) { TextAlignment = TextAlignment.Center });
-            row.Cells.Add(new TableCell(new Paragraph(new Run(header.RightText ?? string.Empty))) { TextAlignment = TextAlignment.Right });
+            for (int i = 0; i < texts.Length; i++)
+            {
+                table.Columns.Add(new TableColumn { Width = new GridLength(1, GridUnitType.Star) });
+                var paragraph = new Paragraph(new Run(texts[i]));
+                if (header.FontSize > 0)
+                    paragraph.FontSize = header.FontSize * 96 / 72;
+                if (minHeight > 0)
+                    paragraph.LineHeight = minHeight;
+                row.Cells.Add(new TableCell(paragraph) { TextAlignment = Horizontal(aligns[i]) });
+            }
             var group = new TableRowGroup();
             group.Rows.Add(row);
             table.RowGroups.Add(group);
             return table;
+        }
+
+        static TextAlignment Horizontal(DevExpress.XtraPrinting.TextAlignment align)
+        {
+            string name = align.ToString();
+            return name.EndsWith("Right") ? TextAlignment.Right : name.EndsWith("Center") ? TextAlignment.Center : name.EndsWith("Justify") ? TextAlignment.Justify : TextAlignment.Left;
         }
 
         static TableRow TableLine(System.Collections.Generic.IEnumerable<string> texts, System.Collections.Generic.IList<GridColumn> columns, bool bold)

@@ -13,6 +13,8 @@ namespace MjWpfControls
         public string DataMember { get; set; }
         /// <summary>The field may be empty (held for the screen).</summary>
         public bool fieldname_Null { get; set; }
+        /// <summary>Held for the screen: the kind of value edited ("Date").</summary>
+        public string EditValueType { get; set; }
 
         public DateTime? SelectedDate
         {

@@ -34,6 +34,9 @@ namespace MjWpfControls
         public string DisableDateID { get; set; }
         public string Footer { get; set; }
         public string GroupEnd { get; set; }
+        public string WidthOption { get; set; }
+        public string DateOption { get; set; }
+        public string xView { get; set; }
 
         MjDateTermType m_dateType;
         /// <summary>Sets the period to today, this month or this year (XAML: DateType="Day").</summary>

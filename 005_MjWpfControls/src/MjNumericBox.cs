@@ -42,6 +42,19 @@ namespace MjWpfControls
 
         /// <summary>The field may be empty (held for the screen).</summary>
         public bool fieldname_Null { get; set; }
+        /// <summary>Held for the screen as its XAML names them (the box is numeric in any case).</summary>
+        public string Mask { get; set; }
+        public DevExpress.Xpf.Editors.MaskType MaskType { get; set; }
+        public bool IsNumeric { get; set; } = true;
+        public bool IsPercision { get; set; }
+        public bool IsDollar { get; set; }
+        public bool IsMoney { get; set; }
+
+        public MjState MjState { get { return IsReadOnly ? MjState.READONLY : MjState.WRITABLE; } set { IsReadOnly = value == MjState.READONLY; } }
+
+        string m_labelText;
+        /// <summary>A caption shown before the box.</summary>
+        public string LabelText { get { return m_labelText; } set { m_labelText = value; CaptionAdorner.Show(this, value, double.NaN); } }
 
         /// <summary>True once the user has changed the text; callers reset it after saving.</summary>
         public bool IsModified { get; set; }

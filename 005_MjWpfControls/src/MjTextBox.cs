@@ -1,6 +1,6 @@
 // MjWpfControls.MjTextBox: the maker's text box; it remembers whether the user changed its text
 // (IsModified), so screens save or look up only what was edited. FocusBorderBrush is its border while
-// it has the focus. fieldname_Null (the field may be empty), IsNewMode, checkDataRowFlag and
+// it has the focus, LabelText a caption before it, MjState READONLY makes it read only. fieldname_Null (the field may be empty), IsNewMode, checkDataRowFlag and
 // ApplyPreviewKeyDown are held for the screen.
 using System.Windows;
 using System.Windows.Controls;
@@ -11,8 +11,19 @@ namespace MjWpfControls
     /// <summary>Look of a MjTextBox: Normal (a box) or TextBar (only a line under the text).</summary>
     public enum MjTextBoxMode { Normal, TextBar }
 
+    /// <summary>Whether a Mj box can be edited.</summary>
+    public enum MjState { WRITABLE, READONLY }
+
     public class MjTextBox : TextBox
     {
+        public MjState MjState { get { return IsReadOnly ? MjState.READONLY : MjState.WRITABLE; } set { IsReadOnly = value == MjState.READONLY; } }
+        /// <summary>Held for the screen (the field's kind of background, e.g. REQURIED).</summary>
+        public string BackgroundType { get; set; }
+
+        string m_labelText;
+        /// <summary>A caption shown before the box.</summary>
+        public string LabelText { get { return m_labelText; } set { m_labelText = value; CaptionAdorner.Show(this, value, double.NaN); } }
+
         MjTextBoxMode m_mode;
         public MjTextBoxMode TextBoxMode
         {
