@@ -157,7 +157,7 @@ namespace J3Main
             this.dataGrid.SetColumnTypeNumber("cost", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
 
             // 총계 설정
-            this.dataGrid.AddTotalSummary("cost", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Sum, false);
+            this.dataGrid.AddTotalSummary("cost", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Sum);
 
         }
 

@@ -61,7 +61,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.LZ, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true);
             // The site columns are hidden when project management is off, because GetSqlSelect
             // does not select gcode or const_name in that case.
             if (!GVar.ConfigDB.AddonProjectManage)

@@ -160,7 +160,7 @@ namespace J3Main
 
         void InitSpreadRight(MjDataGrid _grid)
         {
-            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.BANDED);
+            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             _grid.SetColumnTypeNumber("dr_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true);
             _grid.SetColumnTypeNumber("cr_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true);
             _grid.SetColumnTypeNumber("balance", GVar.ConfigDB.OptAmtDecNum, false, false, true);
@@ -170,7 +170,7 @@ namespace J3Main
 
         void InitSpreadLeft(MjDataGrid _grid)
         {
-            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.BANDED);
+            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         //--------------------------------------------------------------------------

@@ -71,7 +71,7 @@ namespace J3Main
         /// <param name="_grid"></param>
         private void InitSpread(MjWpfControls.MjDataGrid _grid)
         {
-            _grid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.SumSpread, MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
+            _grid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
 
             _grid.SetColumnTypeNumber("cur_amt1", GVar.ConfigDB.OptAmtDecNum);
             _grid.SetColumnTypeNumber("cur_amt2", GVar.ConfigDB.OptAmtDecNum);
@@ -719,11 +719,11 @@ namespace J3Main
             // the second and sixth flags.
             if (chkBeforePrint.IsChecked == false)
             {
-                dataGrid.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                dataGrid.PrintDialog(content, false, null, true);
             }
             else
             {
-                dataGrid.PrintDialog(content, true, null, true, false, true, false, false, false, false, false, "", "");
+                dataGrid.PrintDialog(content, true, null, true);
             }
         }
 

@@ -239,10 +239,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            MjDataGridStyleBuilder styleb = new MjDataGridStyleBuilder();
-            styleb.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.export;
-
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MultiSelect, styleb);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT);
 
             cmbColDataCreator.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -176,7 +176,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FullRecord);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             //콤보박스 셋팅
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -187,9 +187,9 @@ namespace J3Main
             dataGrid1.SetColumnTypeNumber("cr_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
             //Total Summary(읽기 쓰레드에서 이미 해 둔 부분이라 재활용해도 될 듯 싶지만,,)
             dataGrid1.AddTotalSummary("dr_amt", GVar.ConfigDB.OptAmtDecNum,
-                DevExpress.Data.SummaryItemType.Custom, false, null, false);
+                DevExpress.Data.SummaryItemType.Custom);
             dataGrid1.AddTotalSummary("cr_amt", GVar.ConfigDB.OptAmtDecNum,
-                DevExpress.Data.SummaryItemType.Custom, false, null, false);
+                DevExpress.Data.SummaryItemType.Custom);
         }
 
         private void InitFormConfig()

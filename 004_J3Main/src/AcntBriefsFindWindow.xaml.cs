@@ -234,8 +234,8 @@ namespace J3Main
 
 			// Registered after InitSpread and before LoadRecentSetting so saved settings can apply
 			// to these columns.
-			m_FindSetupWindow.AddN("a.seq",	Properties.Resources.Str01149, FindSetupWindow.OperatorType.AND, true);
-			m_FindSetupWindow.AddA("a.brief", Properties.Resources.Str00713, FindSetupWindow.OperatorType.NONE, true);
+			m_FindSetupWindow.AddN("a.seq",	Properties.Resources.Str01149, FindSetupWindow.OperatorType.EQUAL, true);
+			m_FindSetupWindow.AddA("a.brief", Properties.Resources.Str00713, FindSetupWindow.OperatorType.LIKE, true);
 
 			m_FindSetupWindow.LoadRecentSetting();
 			m_FindSetupWindow.Owner	= this;

@@ -91,8 +91,8 @@ namespace J3Main
         private void InitSpread(MjDataGrid _grid)
         {
             _grid.SetMjStyle(m_cfgGrid, this, 
-                MjDataGrid.MjDataGridStyle.BORDER_LATTICE	// 보더: 격자
-                , MjDataGrid.CustomSummaryType.NONE			// 총계 종류
+                MjDataGrid.MjDataGridStyle.NORMAL	// 보더: 격자
+                , MjDataGrid.CustomSummaryType.None			// 총계 종류
                 );
 
             // 자료형
@@ -308,7 +308,7 @@ namespace J3Main
             // this order.
             sbQry.Append(" ORDER BY 1, 2");
 
-            var dt = GVar.Db.GetDataTable(sbQry.ToString(), noCopy: true);
+            var dt = GVar.Db.GetDataTable(sbQry.ToString());
             // Without this primary key, Rows.Find fails. Every later lookup by account_code relies
             // on it, so account codes must be unique across all the UNION branches.
             GVar.Db.CreateTablePrimaryKey(dt, "account_code");
@@ -389,7 +389,7 @@ namespace J3Main
             sbQry.Append(" AND a.cate_code IN ('111','122','123')");
             sbQry.Append(" AND d.slip_type < 5");
             sbQry.Append(" AND d.dr_amt IS NOT NULL");
-            var dt2 = GVar.Db.GetDataTable(sbQry.ToString(), noCopy: true);
+            var dt2 = GVar.Db.GetDataTable(sbQry.ToString());
             GVar.Db.CreateTablePrimaryKey(dt2, "account_code");
             // 잔액/거래가 없는 행 삭제함
             foreach(var chgRow in dt.Select("cate_code IN ('434','435','436') AND lv = 9"))
@@ -554,7 +554,7 @@ namespace J3Main
                     sbQry.AppendFormat(" AND m.input_type <> {0}", (int)DataInputPath.ACNT_AUTO_CLOSING);
                 }
                 sbQry.Append(" GROUP BY d.account_code");
-                var dt = GVar.Db.GetDataTable(sbQry.ToString(), noCopy: true);
+                var dt = GVar.Db.GetDataTable(sbQry.ToString());
                 if (dt == null) return false;
 
                 foreach (DataRow row in dt.Rows)
@@ -675,7 +675,7 @@ namespace J3Main
             sbQry.Clear();
             sbQry.Append("SELECT d.account_code, d.amt FROM account_closing_d d");
             sbQry.AppendFormat(" WHERE d.midx = {0}", m_midx);
-            var dt = GVar.Db.GetDataTable(sbQry.ToString(), noCopy: true);
+            var dt = GVar.Db.GetDataTable(sbQry.ToString());
             if (dt == null) return false;
             foreach (DataRow row in dt.Rows)
             {
@@ -1188,7 +1188,7 @@ namespace J3Main
             sbQry.Append("SELECT rel_code, code FROM accounts a");
             sbQry.Append(" WHERE a.rel_code IS NOT NULL");
             sbQry.Append(" AND a.name IN ('감가상각누계액','대손충당금')");
-            dtAcnt = GVar.Db.GetDataTable(sbQry.ToString(), noCopy: true);
+            dtAcnt = GVar.Db.GetDataTable(sbQry.ToString());
             GVar.Db.CreateTablePrimaryKey(dtAcnt, "rel_code");
 
             // 분게장 생성

@@ -163,7 +163,7 @@ namespace J3Main
 
 		private void InitSpread(MjDataGrid _grid)
 		{
-			_grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY, MjDataGrid.CustomSummaryType.EXCLUDE_DETAIL);
+			_grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
 			_grid.SetColumnTypeNumber("dr_amt", GVar.ConfigDB.OptAmtDecNum, false);
 			_grid.SetColumnTypeNumber("cr_amt", GVar.ConfigDB.OptAmtDecNum, false);

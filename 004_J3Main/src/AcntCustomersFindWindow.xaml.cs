@@ -98,9 +98,8 @@ namespace J3Main
         {
             dataGrid1.SetMjStyle(m_cfgGrid,
                         this,
-                        MjDataGrid.MjDataGridStyle.ReadOnly_Style1,
-                        MjDataGrid.CustomSummaryType.Sum,
-                        AllowSorting: true);
+                        MjDataGrid.MjDataGridStyle.VIEW,
+                        MjDataGrid.CustomSummaryType.SUM);
 
             // The account-holder column can only be offered in the column chooser when the weblink
             // add-on is on. Otherwise the query in GetSqlSelect does not return that column.
@@ -279,14 +278,14 @@ namespace J3Main
             // Search fields in the order they are offered. "a.code" is matched as an exact integer
             // and the others by prefix. The account-holder field exists only when the weblink
             // add-on is on.
-            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.Equal_INT);
-            m_FindSetupWindow.AddA("a.co_name", Properties.Resources.Str00516, FindSetupWindow.OperatorType.Start, true);
-            m_FindSetupWindow.AddA("a.comp_sn", Properties.Resources.Str06874, FindSetupWindow.OperatorType.Start);
-            m_FindSetupWindow.AddA("a.ps_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.Start);
-            m_FindSetupWindow.AddA("c1.comp_name", Properties.Resources.Str00288, FindSetupWindow.OperatorType.Start);
+            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow.AddA("a.co_name", Properties.Resources.Str00516, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.comp_sn", Properties.Resources.Str06874, FindSetupWindow.OperatorType.StartsWith);
+            m_FindSetupWindow.AddA("a.ps_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.StartsWith);
+            m_FindSetupWindow.AddA("c1.comp_name", Properties.Resources.Str00288, FindSetupWindow.OperatorType.StartsWith);
             if (GVar.ConfigDB.AddonWeblink)
             {
-                m_FindSetupWindow.AddA("c.cust_accountholder", Properties.Resources.Str02349, FindSetupWindow.OperatorType.Start, true);
+                m_FindSetupWindow.AddA("c.cust_accountholder", Properties.Resources.Str02349, FindSetupWindow.OperatorType.StartsWith, true);
             }
 
             m_FindSetupWindow.LoadRecentSetting();

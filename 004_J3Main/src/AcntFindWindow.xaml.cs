@@ -75,7 +75,7 @@ namespace J3Main {
 			searchLimitBox.Setting(m_cfgForm);
 			InitSpread();
 			// 찾기 조건 설정화면 생성 및 기본 찾기 조건 추가
-			m_FindSetupWindow.AddA("a.code", Properties.Resources.Str00742, FindSetupWindow.OperatorType.Equal, true);
+			m_FindSetupWindow.AddA("a.code", Properties.Resources.Str00742, FindSetupWindow.OperatorType.EQUAL, true);
 			m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00712);
 			m_FindSetupWindow.LoadRecentSetting();
 			m_FindSetupWindow.Owner = this;

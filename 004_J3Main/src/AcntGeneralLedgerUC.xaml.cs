@@ -105,7 +105,7 @@ namespace J3Main
         /// </summary>
         private void InitSpreadRight(MjDataGrid _grid)
         {
-            _grid.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FIX_EDIT_EDIT_SELECT);
+            _grid.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             _grid.SetColumnTypeNumber("debit", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
             _grid.SetColumnTypeNumber("credit", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -126,7 +126,7 @@ namespace J3Main
         /// </summary>
         private void InitSpreadLeft(MjDataGrid _grid)
         {
-            _grid.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FIX_EDIT_EDIT_SELECT);
+            _grid.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
 
@@ -616,7 +616,7 @@ namespace J3Main
                 curDg = dataGrid2;
             }
 
-            GMod.ExportToExcel(curDg, false, header: "", excelExport: true);
+            GMod.ExportToExcel(curDg, false);
         }
 
 

@@ -94,7 +94,7 @@ namespace J3Main
         //------------------------------------------------------------------------
         void InitSpread(MjDataGrid _grid)
         {
-            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.QUERY);
+            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             _grid.SetColumnTypeNumber("cur_amt1", GVar.ConfigDB.OptAmtDecNum);
             _grid.SetColumnTypeNumber("cur_amt2", GVar.ConfigDB.OptAmtDecNum);
             _grid.SetColumnTypeNumber("pre_amt1", GVar.ConfigDB.OptAmtDecNum);
@@ -133,7 +133,7 @@ namespace J3Main
             //--------------------------------------------------------------------
             //* 폼 Shown 후 기능권한과 사용자권한 체크
 
-            if (GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, checkAdmin:false, showMessage:true) == false)
+            if (GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, _isShowMsg: true) == false)
             {
                 Close();
                 return;
@@ -197,7 +197,7 @@ namespace J3Main
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
             if (GVar.Auth.GetValue("(GV)PrintYn",
-                    AuthorityType.VIEW_OR_USE, checkAdmin:false, showMessage:true) == false)
+                    AuthorityType.VIEW_OR_USE) == false)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
@@ -211,7 +211,7 @@ namespace J3Main
             
             if (chkBeforePrint.IsChecked == false)
             {
-                dataGrid1.PrintDialog(_content, false, null, true, false, false, false);
+                dataGrid1.PrintDialog(_content, false, null, true);
             }
             else
             {

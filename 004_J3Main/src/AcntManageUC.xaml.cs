@@ -76,21 +76,21 @@ namespace J3Main {
 
       // Column names carry the "a." alias because GetSQL output is inserted into the query from
       // GetSqlSelect, where accounts is aliased "a".
-      m_FindSetupWindow.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.BOTH, true);
-      m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00712, FindSetupWindow.OperatorType.FORWARD, true);
-      m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str01166, FindSetupWindow.OperatorType.FORWARD, false);
+      m_FindSetupWindow.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
+      m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00712, FindSetupWindow.OperatorType.StartsWith, true);
+      m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str01166, FindSetupWindow.OperatorType.StartsWith, false);
       m_FindSetupWindow.LoadRecentSetting();
       m_FindSetupWindow.Owner = this.Owner;
     }
 
     private void InitSpread() {
-      this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.HasMenuRowCountFind, MjDataGrid.CustomSummaryType.NONE, true, null, false, true);
+      this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
 
       this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
       this.cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
-      this.dataGridBt1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DelOnly, MjDataGrid.CustomSummaryType.NONE, true, null, false, true);
-      this.dataGridBt2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DelOnly, MjDataGrid.CustomSummaryType.NONE, true, null, false, true);
+      this.dataGridBt1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
+      this.dataGridBt2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 
       if (Properties.Settings.Default.Language != "ko-KR") {
         this.dataGrid1.SetColumnHidden("remarks", true);

@@ -62,7 +62,7 @@ namespace J3Main {
         // 스프레드 초기화
         private void InitSpread() {
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BASE, MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             dataGrid1.SetColumnTypeNumber("debit_balance", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("debit", GVar.ConfigDB.OptAmtDecNum);

@@ -88,7 +88,7 @@ namespace J3Main
 		{
 			// 그리드 초기화
 			dataGrid1.SetMjStyle(this.m_cfgGrid, this,
-				MjDataGrid.MjDataGridStyle.NoneUser,
+				MjDataGrid.MjDataGridStyle.VIEW,
 				MjDataGrid.CustomSummaryType.None);
 
 			// 숫자 타입 설정

@@ -139,8 +139,8 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW_NONE
-                                                , MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW
+                                                , MjWpfControls.MjDataGrid.CustomSummaryType.None);
         }
 
         private bool InitComboBox()

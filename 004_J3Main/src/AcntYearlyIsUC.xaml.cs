@@ -62,7 +62,7 @@ namespace J3Main
 		{
 			//그리드 스타일(격자무늬, 파란색 제목줄) 설정
 			dataGrid1.SetMjStyle(m_cfgGrid, this,
-				MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+				MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 			
 			//자료생성자, 자료수정자, 자료생성일, 자료수정일 컬럼 UserName 콤보박스 설정
 			cmbColDataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -95,7 +95,7 @@ namespace J3Main
         {
             this.dataGrid1.SetMjStyle(
                 this.m_cfgGrid, this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.Default);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             this.cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -80,7 +80,7 @@ namespace J3Main
         {
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY, default(MjDataGrid.CustomSummaryType), true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, default(MjDataGrid.CustomSummaryType));
             dataGrid1.SetColumnTypeNumber("price1", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("price2", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
             // The third price is always shown with two decimals, unlike the first two, which
@@ -150,7 +150,7 @@ namespace J3Main
             printContent.Header.LeftText = GVar.LoginUser.OfficeName;
             printContent.IsLandscape = true;
 
-            dataGrid1.PrintDialog(printContent, false, null, true, false, false, false, false, false, false, false, "", "");
+            dataGrid1.PrintDialog(printContent, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)

@@ -109,10 +109,10 @@ namespace J3Main
                 | MjDataGrid.MjDataGridStyle.NoAutoFilterRow, MjDataGrid.CustomSummaryType.None
                 , isMonitering: true);
 
-            this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, isUse0: false, isMinus: false);
-            this.dataGrid1.SetColumnTypeNumber("qtycheck", GVar.ConfigDB.OptQtyDecNum, isUse0: false, isMinus: false);
-            this.dataGrid1.SetColumnTypeNumber("packing_num", 0, isUse0: false, isMinus: false);
-            this.dataGrid1.SetColumnTypeNumber("packing_num_end", 0, isUse0: false, isMinus: false);
+            this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
+            this.dataGrid1.SetColumnTypeNumber("qtycheck", GVar.ConfigDB.OptQtyDecNum);
+            this.dataGrid1.SetColumnTypeNumber("packing_num", 0);
+            this.dataGrid1.SetColumnTypeNumber("packing_num_end", 0);
 
             #endregion
         }
@@ -315,7 +315,7 @@ namespace J3Main
                 }
                 // The result replaces m_dtTable. The earlier null assignment means the Dispose
                 // above never runs for the previous table.
-                this.m_dtTable = GVar.Db.GetDataTable(sql, bXlockOption: true, bSetAnsi_Nulls: false);
+                this.m_dtTable = GVar.Db.GetDataTable(sql);
 
                 if (this.m_dtTable == null)
                 {
@@ -521,7 +521,7 @@ namespace J3Main
                 {
                     this.m_dtTable_Tree.Dispose();
                 }
-                this.m_dtTable_Tree = GVar.Db.GetDataTable(sql, bXlockOption: true, bSetAnsi_Nulls: false);
+                this.m_dtTable_Tree = GVar.Db.GetDataTable(sql);
 
                 //스캔그리드에 바인딩
                 if (this.m_bForeignYn)
@@ -779,7 +779,7 @@ namespace J3Main
                     strSql_Where += ")";
                 }
                 sql = sql + strSql_Where;
-                dtProdCode = GVar.Db.GetDataTable(sql, bXlockOption: true, bSetAnsi_Nulls: false);
+                dtProdCode = GVar.Db.GetDataTable(sql);
                 if (dtProdCode == null)
                 {
                     this.txtSearchProd.Text = "";
@@ -1466,7 +1466,7 @@ namespace J3Main
                 sb.Append(" order by a.seq");
                 string sql = sb.ToString();
 
-                DataTable nRows = GVar.Db.GetDataTable(sql, bXlockOption: true, bSetAnsi_Nulls: false);
+                DataTable nRows = GVar.Db.GetDataTable(sql);
                 if (nRows != null && nRows.Rows.Count == 1)
                 {
                     DataRow nRow = nRows.Rows[0];

@@ -230,7 +230,7 @@ namespace J3Main
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
-            dataGrid1_Bf.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY_WITH_SUMROW_COLOR_OPTIONAL);
+            dataGrid1_Bf.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             //수량
             dataGrid1_Bf.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
@@ -248,7 +248,7 @@ namespace J3Main
             dataGrid1_Af.SetColumnHidden("box_qty", !GVar.IsBoxUse);
             dataGrid1_Af.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
-            dataGrid1_Af.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY_WITH_SUMROW_COLOR_OPTIONAL);
+            dataGrid1_Af.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             //수량
             dataGrid1_Af.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
@@ -266,7 +266,7 @@ namespace J3Main
             dataGrid2_Bf.SetColumnHidden("box_qty", !GVar.IsBoxUse);
             dataGrid2_Bf.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
-            dataGrid2_Bf.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY_WITH_SUMROW_COLOR_OPTIONAL);
+            dataGrid2_Bf.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             //수량
             dataGrid2_Bf.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
@@ -284,7 +284,7 @@ namespace J3Main
             dataGrid2_Af.SetColumnHidden("box_qty", !GVar.IsBoxUse);
             dataGrid2_Af.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
-            dataGrid2_Af.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY_WITH_SUMROW_COLOR_OPTIONAL);
+            dataGrid2_Af.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             //수량
             dataGrid2_Af.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);

@@ -136,12 +136,12 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Standard_ADTGrid, MjDataGrid.CustomSummaryType.SUM_COUNT_BY_GRID, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.COUNT);
             // Ship charges are shown with zero decimal places, while quantities follow the
             // configured decimal count.
             dataGrid1.SetColumnTypeNumber("shipcharge", 0);
 
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Standard_ADTGrid, MjDataGrid.CustomSummaryType.SUM_COUNT_BY_GRID, true, null, false, true);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.COUNT);
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum); // 수량
 
             DevExpress.Xpf.Core.ThemeManager.SetThemeName(dataGrid1, "VS2010");

@@ -82,7 +82,7 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.CRUD_MultiRowSelect);
+                MjDataGrid.MjDataGridStyle.MULTI_SELECT);
 
             dataGrid1.SetColumnTypeNumber("shipcharge", 0);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);

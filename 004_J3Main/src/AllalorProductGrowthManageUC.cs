@@ -84,7 +84,7 @@ namespace J3Main
         private void InitSpread(MjDataGrid _grid)
         {
             //그리드 설정
-            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Sheet);
+            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             // Each month column shows two decimal places.
             _grid.SetColumnTypeNumber("month_1", 2, false, false, true);

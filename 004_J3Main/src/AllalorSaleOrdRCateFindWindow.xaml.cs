@@ -80,7 +80,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY, default(MjDataGrid.CustomSummaryType), true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, default(MjDataGrid.CustomSummaryType));
         }
 
         private void Window_PreviewKeyDown(object sender, KeyEventArgs e)

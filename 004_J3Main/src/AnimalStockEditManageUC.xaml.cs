@@ -153,7 +153,7 @@ namespace J3Main
             dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             dataGrid1.SetColumnHidden("piece_qty", !GVar.IsBoxUse);
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DATA | MjDataGrid.MjDataGridStyle.SCROLL | MjDataGrid.MjDataGridStyle.SUMMARY, MjDataGrid.CustomSummaryType.DEFAULT);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL | MjDataGrid.MjDataGridStyle.NORMAL | MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
 
             dataGrid1.SetColumnTypeNumber("cur_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("packqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -168,7 +168,7 @@ namespace J3Main
 
         private void InitSpread_Sub()
         {
-            dataGrid_Ani.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DATA | MjDataGrid.MjDataGridStyle.SCROLL);
+            dataGrid_Ani.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL | MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid_Ani.SetColumnTypeNumber("f_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid_Ani.SetColumnTypeNumber("c_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);

@@ -108,7 +108,7 @@ namespace J3Main
             dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             dataGrid1.SetColumnHidden("piece_qty", !GVar.IsBoxUse);
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SELECTION|MjDataGrid.MjDataGridStyle.COPY|MjDataGrid.MjDataGridStyle.GRID);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW|MjDataGrid.MjDataGridStyle.VIEW|MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid1.SetColumnTypeNumber("f_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
             dataGrid1.SetColumnTypeNumber("cur_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
             dataGrid1.SetColumnTypeNumber("packqty", GVar.ConfigDB.OptQtyDecNum, false, false, true);

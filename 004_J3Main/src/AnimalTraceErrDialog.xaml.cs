@@ -39,10 +39,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            MjDataGridStyleBuilder builder = new MjDataGridStyleBuilder();
-            builder.DefaultRowHeight = 50;
-
-            dataGrid1.SetMjStyle( m_cfgGrid, this, MjDataGrid.MjDataGridStyle.JustRead, builder );
+            dataGrid1.SetMjStyle( m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW );
 		}
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

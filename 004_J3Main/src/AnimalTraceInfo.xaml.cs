@@ -82,7 +82,7 @@ public partial class AnimalTraceInfo : UserControl {
 	/// formats; the columns of dataGrid2 and dataGrid3 are not set up here.
 	/// </summary>
 	void InitSpread() {
-		dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.None);
+		dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
 		#region # 콤보박스 셋팅 
 		cmbColDataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -90,13 +90,13 @@ public partial class AnimalTraceInfo : UserControl {
 		cmbColDataSender.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
 		// 소숫점처리
-		dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, isTotal: false);
-		dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, isTotal: false);
-		dataGrid1.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum, isTotal: false);
-		dataGrid1.SetColumnTypeNumber("vat", GVar.ConfigDB.OptAmtDecNum, isTotal: false);
-		dataGrid1.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum, isTotal: false);
-		dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, isTotal: false);
-		dataGrid1.SetColumnTypeNumber("weight", GVar.ConfigDB.OptQtyDecNum, isTotal: false);
+		dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
+		dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
+		dataGrid1.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum);
+		dataGrid1.SetColumnTypeNumber("vat", GVar.ConfigDB.OptAmtDecNum);
+		dataGrid1.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum);
+		dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum);
+		dataGrid1.SetColumnTypeNumber("weight", GVar.ConfigDB.OptQtyDecNum);
 		
 		cmbColTaxType.ItemsSource = GMod.GetCodeDictionary(4);	// 과세구분 리턴
 		#endregion
@@ -470,7 +470,7 @@ public partial class AnimalTraceInfo : UserControl {
 		// The wait cursor is reset to the arrow on both the empty-result path and the success
 		// path.
 		this.Cursor = Cursors.Wait;
-		m_dtTable = GVar.Db.GetDataTable(str, isInfoMessage: true, isShowProgress: false);
+		m_dtTable = GVar.Db.GetDataTable(str);
 		// A null table or zero rows leaves the grids as they are after the clearing above.
 		if (m_dtTable == null || m_dtTable.Rows.Count == 0) {
 			this.Cursor = Cursors.Arrow;

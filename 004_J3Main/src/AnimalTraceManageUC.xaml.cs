@@ -127,7 +127,7 @@ namespace J3Main
         private void InitSpread(MjDataGrid _grid)
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.NO_DELETE);
+                MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid1.SetColumnTypeNumber("weight", GVar.ConfigDB.OptQtyDecNum, true);
             dataGrid1.SetColumnTypeNumber("king_egg", 0, false);

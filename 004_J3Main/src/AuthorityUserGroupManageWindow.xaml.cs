@@ -211,7 +211,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.RECORD_BROWSE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             if (GVar.ConfigDB.AddonToolSmart && !GVar.LoginUser.IsAdmin)
             {
                 dataGrid1.SetColumnHidden("data_created", true);

@@ -110,10 +110,10 @@ namespace J3Main
             this.dtpOrdDate.SelectedDate2 = this.dtpOrdDate.SelectedDate2.AddMonths(1).AddDays(-this.dtpOrdDate.SelectedDate2.AddMonths(1).Day);
 
             // 찾기
-            m_FindSetupWindow_Ord.AddA("s.s_name", Properties.Resources.Str03294, MjWpfForms.FindSetupWindow.OperatorType.Start, true);
-            m_FindSetupWindow_Ord.AddA("s.od_id", Properties.Resources.Str00486, MjWpfForms.FindSetupWindow.OperatorType.Start, true);
-            m_FindSetupWindow_Ord.AddA("c.login_id", Properties.Resources.Str03293, MjWpfForms.FindSetupWindow.OperatorType.Start, true);
-            m_FindSetupWindow_Ord.AddA("s.s_hpno", "주문자휴대전화", MjWpfForms.FindSetupWindow.OperatorType.Start, true);
+            m_FindSetupWindow_Ord.AddA("s.s_name", Properties.Resources.Str03294, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow_Ord.AddA("s.od_id", Properties.Resources.Str00486, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow_Ord.AddA("c.login_id", Properties.Resources.Str03293, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow_Ord.AddA("s.s_hpno", "주문자휴대전화", MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
 
             // Saved search settings are loaded after the fields are added, so they can refer to
             // those fields.

@@ -89,10 +89,10 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid_bankbook.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.AllowFinalSummaries);
+                MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid_emp.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.AllowFinalSummaries);
+                MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)
@@ -666,17 +666,17 @@ namespace J3Main
         /// <returns>성공: true, 실패: false</returns>
         private bool InitControls()
         {
-            m_FindSetupWindow_Emp.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.String, true);
-            m_FindSetupWindow_Emp.AddA("a.name", Properties.Resources.Str00753, FindSetupWindow.OperatorType.String, true);
-            m_FindSetupWindow_Emp.AddA("o.comp_name", Properties.Resources.Str00774, FindSetupWindow.OperatorType.String, true);
-            m_FindSetupWindow_Emp.AddA("d.name", Properties.Resources.Str00773, FindSetupWindow.OperatorType.String, true);
+            m_FindSetupWindow_Emp.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Emp.AddA("a.name", Properties.Resources.Str00753, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Emp.AddA("o.comp_name", Properties.Resources.Str00774, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Emp.AddA("d.name", Properties.Resources.Str00773, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_Emp.LoadRecentSetting();
             m_FindSetupWindow_Emp.Owner = this.Owner;
 
-            m_FindSetupWindow_Bankbook.AddA("a.nidx", Properties.Resources.Str00270, FindSetupWindow.OperatorType.String, true);
-            m_FindSetupWindow_Bankbook.AddA("a.name", Properties.Resources.Str02348, FindSetupWindow.OperatorType.String, true);
-            m_FindSetupWindow_Bankbook.AddA("a.acntnumber", Properties.Resources.Str01492, FindSetupWindow.OperatorType.String, true);
-            m_FindSetupWindow_Bankbook.AddA("b.name", Properties.Resources.Str01490, FindSetupWindow.OperatorType.String, true);
+            m_FindSetupWindow_Bankbook.AddA("a.nidx", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Bankbook.AddA("a.name", Properties.Resources.Str02348, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Bankbook.AddA("a.acntnumber", Properties.Resources.Str01492, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Bankbook.AddA("b.name", Properties.Resources.Str01490, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_Bankbook.LoadRecentSetting();
             m_FindSetupWindow_Bankbook.Owner = this.Owner;
 

@@ -115,7 +115,7 @@ namespace J3Main
 		#region SpreadSheet
 		private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Default);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -123,8 +123,8 @@ namespace J3Main
             dataGrid1.SetColumnTypeNumber("begin_amount", 0, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("remain", 0, false, false, true, false);
 
-            dataGrid1.AddTotalSummary("begin_amount", 0, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
-            dataGrid1.AddTotalSummary("remain", 0, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+            dataGrid1.AddTotalSummary("begin_amount", 0, DevExpress.Data.SummaryItemType.Sum);
+            dataGrid1.AddTotalSummary("remain", 0, DevExpress.Data.SummaryItemType.Sum);
 
             if (GVar.License.IsCmsAutoYn == false)
             {

@@ -251,7 +251,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.IS_COMPLEX | MjDataGrid.MjDataGridStyle.READ_ONLY);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL | MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid1.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum);

@@ -66,8 +66,8 @@ namespace J3Main
 		private void InitSpread()
 		{
 			this.dataGrid1.SetMjStyle(m_cfgGrid, this,
-				MjDataGrid.MjDataGridStyle.TOTAL_VIEW,
-				MjDataGrid.CustomSummaryType.CUSTOM_GRID, true);
+				MjDataGrid.MjDataGridStyle.VIEW,
+				MjDataGrid.CustomSummaryType.SUM, true);
 
 			cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 			cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -77,7 +77,7 @@ namespace J3Main
 			dataGrid1.SetColumnTypeNumber("arrear_account_baln", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("approval_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
 			dataGrid1.AddTotalSummary("approval_amt", GVar.ConfigDB.OptAmtDecNum,
-				DevExpress.Data.SummaryItemType.Sum, false, null, false);
+				DevExpress.Data.SummaryItemType.Sum);
 		}
 
 		private void Window_ContentRendered(object sender, EventArgs e)

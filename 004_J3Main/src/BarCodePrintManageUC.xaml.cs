@@ -107,11 +107,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            MjDataGridStyleBuilder mjGridStyle = new MjDataGridStyleBuilder();
-            mjGridStyle.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.COLUMN_AND_FILTER_AND_GROUP;
-
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.TYPE4,
-                mjGridStyle, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("cnt", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);

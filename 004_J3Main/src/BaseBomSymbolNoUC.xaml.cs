@@ -52,11 +52,11 @@ namespace J3Main {
             InitSpread();
 
             m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
-            m_FindSetupWindow.AddA("code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.CHARACTER);
-            m_FindSetupWindow.AddA("name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.CHARACTER);
-            m_FindSetupWindow.AddA("norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.CHARACTER);
-            m_FindSetupWindow.AddA("symbol_no_before", "(전)Symbol No.", FindSetupWindow.OperatorType.CHARACTER);
-            m_FindSetupWindow.AddA("symbol_no_after", "(현)Symbol No.", FindSetupWindow.OperatorType.CHARACTER);
+            m_FindSetupWindow.AddA("code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("symbol_no_before", "(전)Symbol No.", FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("symbol_no_after", "(현)Symbol No.", FindSetupWindow.OperatorType.LIKE);
 
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
@@ -71,12 +71,12 @@ namespace J3Main {
         }
 
         private void Window_ContentRendered(object sender, EventArgs e) {
-            if (GVar.Auth.CheckAuth(GetType().Name, AuthorityType.VIEW_OR_USE, useMsg: false, DEFAULT: true, usage: true) == false) {
+            if (GVar.Auth.CheckAuth(GetType().Name, AuthorityType.VIEW_OR_USE, _defaultValue: true, _isShowMsg: false) == false) {
                 Close();
                 return;
             }
 
-            if (GVar.Auth.GetValue(GetType().Name, AuthorityType.INPUT, useMsg: false, DEFAULT: true) == false) {
+            if (GVar.Auth.GetValue(GetType().Name, AuthorityType.INPUT, _defaultValue: true) == false) {
                 treeView.AllowEditing = false;
             }
         }

@@ -99,27 +99,19 @@ namespace J3Main
         {
             // 매출내역 그리드
             dataGridSale.SetMjStyle(
-                m_cfgGrid: m_cfgGrid,
-                dp: this,
-                dataGrid_Style: MjDataGrid.MjDataGridStyle.조회_전표조회,
-                custType: MjDataGrid.CustomSummaryType.없음,
-                useTooltip: true,
-                readOnlyNoTag: null,
-                isSettingDataGrid_UnLoad: false,
-                isContentMenu: true
+                m_cfgGrid,
+                this,
+                MjDataGrid.MjDataGridStyle.VIEW,
+                MjDataGrid.CustomSummaryType.None
                 );
 
 
             // 관심상품 그리드
             dataGridProd.SetMjStyle(
-                m_cfgGrid: m_cfgGrid,
-                dp: this,
-                dataGrid_Style: MjDataGrid.MjDataGridStyle.조회_전표조회,
-                custType: MjDataGrid.CustomSummaryType.없음,
-                useTooltip: true,
-                readOnlyNoTag: null,
-                isSettingDataGrid_UnLoad: false,
-                isContentMenu: true
+                m_cfgGrid,
+                this,
+                MjDataGrid.MjDataGridStyle.VIEW,
+                MjDataGrid.CustomSummaryType.None
                 );
         }
 

@@ -231,9 +231,7 @@ namespace J3Main
             m_help.LoadSettingComboBox(cmbBankbookFontSize, "청구서_계좌폰트크기", str_BankbookFontSize);
 
 
-            MjDataGridStyleBuilder gsb = new MjDataGridStyleBuilder();
-            gsb.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.XtraReport;
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.pdfView, gsb, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             // 그리드 칼럼 인덱스와 넓이 설정
             columnWidth[0] = double.Parse(m_cfgForm.GetValue("청구서_칼럼길이1", "75")); // 0

@@ -108,7 +108,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.displayonlyDragItemShow, default(MjDataGrid.CustomSummaryType), true, null, false, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, default(MjDataGrid.CustomSummaryType));
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -461,8 +461,8 @@ namespace J3Main
        
             // 찾기 팝업창
 
-            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, FindSetupWindow.OperatorType.EQ_NEQ_LIKE_NLIKE);
-            m_FindSetupWindow.AddN("a.amount", Properties.Resources.Str02386, FindSetupWindow.OperatorType.EQ_NEQ_LIKE_NLIKE);
+            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddN("a.amount", Properties.Resources.Str02386, FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
 		

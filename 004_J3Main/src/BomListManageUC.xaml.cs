@@ -236,10 +236,10 @@ namespace J3Main
             }
             cmbHideData.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbHideData", "1"));
             searchLimitBox.Setting(m_cfgForm);
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.INCLUDE, true);
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.INCLUDE, true);
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.STARTS, true);
-            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.STARTS, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.StartsWith, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
        
@@ -260,8 +260,8 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid_Prod_Left.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ALL);
-            dataGrid_Prod_Right.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ALL);
+            dataGrid_Prod_Left.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
+            dataGrid_Prod_Right.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

@@ -154,10 +154,10 @@ namespace J3Main
             this.cmbHideData.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbHideData", "1"));
             this.searchLimitBox.Setting(m_cfgForm);
 
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.PNO, true);
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.PNO, true);
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.ELEM, true);
-            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.ELEM, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
 
@@ -173,7 +173,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            this.dataGrid_Prod.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.일반T, MjDataGrid.CustomSummaryType.일반Sum, true);
+            this.dataGrid_Prod.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             GridLengthConverter glc = new GridLengthConverter();
             // "-1" marks a width that was never saved. Otherwise the stored string comes from

@@ -71,12 +71,12 @@ namespace J3Main
 
 		private void InitSpread_Main()
 		{
-			dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NoInputStyle);
+			dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 		}
 
 		private void InitSpread_Buy()
 		{
-			dataGrid_Buy.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NoInputStyle);
+			dataGrid_Buy.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 			// The pack quantity is shown as a whole number. The other numeric columns follow the
 			// decimal places set in the configuration.
 			dataGrid_Buy.SetColumnTypeNumber("packqty", 0, false);
@@ -90,7 +90,7 @@ namespace J3Main
 
 		private void InitSpread_Sale()
 		{
-			dataGrid_Sale.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NoInputStyle);
+			dataGrid_Sale.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 			dataGrid_Sale.SetColumnTypeNumber("packqty", 0, false);
 			dataGrid_Sale.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 			dataGrid_Sale.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);

@@ -172,13 +172,13 @@ namespace J3Main
 
         private void InitSpread_Bro()
         {
-            dataGrid_Bro.SetMjStyle(m_cfgGrid_Bro, this, MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid_Bro.SetMjStyle(m_cfgGrid_Bro, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 
         }
 
         private void InitSpread_Main()
         {
-            dataGrid_Main.SetMjStyle(m_cfgGrid_Main, this, MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid_Main.SetMjStyle(m_cfgGrid_Main, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 
             dataGrid_Main.SetColumnTypeNumber("mk_qnt", GVar.ConfigDB.OptQtyDecNum);
             dataGrid_Main.SetColumnTypeNumber("mk_price", GVar.ConfigDB.OptPriceDecNum);
@@ -188,12 +188,12 @@ namespace J3Main
 
         private void InitSpread_Mst()
         {
-            dataGrid_In_Mst.SetMjStyle(m_cfgGrid_Mst, this, MjDataGrid.MjDataGridStyle.Edit, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid_In_Mst.SetMjStyle(m_cfgGrid_Mst, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
         }
 
         private void InitSpread_Det()
         {
-            dataGrid_In_Det.SetMjStyle(m_cfgGrid_Det, this, MjDataGrid.MjDataGridStyle.Edit, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid_In_Det.SetMjStyle(m_cfgGrid_Det, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
 
             if (!GVar.ConfigDB.AddonWms)
             {

@@ -100,11 +100,11 @@ namespace J3Main {
             searchLimitBox.Setting(m_cfgForm);
             
             InitSpread();
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.REGEX, true);
-            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.REGEX, false);
-            m_FindSetupWindow.AddN("c.buyprice", Properties.Resources.Str00108, FindSetupWindow.OperatorType.INCLUDE_ZERO, false);
-            m_FindSetupWindow.AddN("c.saleprice", Properties.Resources.Str00830, FindSetupWindow.OperatorType.INCLUDE_ZERO, false);
-            m_FindSetupWindow.AddN("b.returnrate", "반품비율", FindSetupWindow.OperatorType.INCLUDE_ZERO, false);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddN("c.buyprice", Properties.Resources.Str00108, FindSetupWindow.OperatorType.EQUAL, false);
+            m_FindSetupWindow.AddN("c.saleprice", Properties.Resources.Str00830, FindSetupWindow.OperatorType.EQUAL, false);
+            m_FindSetupWindow.AddN("b.returnrate", "반품비율", FindSetupWindow.OperatorType.EQUAL, false);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
 

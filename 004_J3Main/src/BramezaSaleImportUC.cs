@@ -1105,7 +1105,7 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY_WITH_ROW_NUMBER);
+            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private bool InitComboBox()

@@ -80,12 +80,12 @@ public partial class BramezaSaleInvoiceProdWtAddProdManageUC : MdiChildCommon
 
     private void InitSpread()
     {
-        dataGrid_mst.SetMjStyle(m_cfgGrid_Mst, this, MjDataGrid.MjDataGridStyle.BadakRefDetUpBase_DevEx, MjDataGrid.CustomSummaryType.None);
+        dataGrid_mst.SetMjStyle(m_cfgGrid_Mst, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
 
         dataGrid_mst.SetColumnTypeNumber("min_wt", GVar.ConfigDB.OptWgtDecNum, false, false, true);
         dataGrid_mst.SetColumnTypeNumber("max_wt", GVar.ConfigDB.OptWgtDecNum, false, false, true);
 
-        dataGrid_det.SetMjStyle(m_cfgGrid_Det, this, MjDataGrid.MjDataGridStyle.BadakRefDetUpBase_DevEx, MjDataGrid.CustomSummaryType.None);
+        dataGrid_det.SetMjStyle(m_cfgGrid_Det, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
         
         dataGrid_det.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
     }

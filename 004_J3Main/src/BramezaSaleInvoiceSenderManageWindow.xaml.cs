@@ -48,7 +48,7 @@ namespace J3Main
         /// </summary>
         void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Three);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

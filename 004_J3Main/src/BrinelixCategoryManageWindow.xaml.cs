@@ -71,8 +71,8 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid_M.SetMjStyle(m_cfgGrid_M, this, MjDataGrid.MjDataGridStyle.Small);  // 그리드 스타일
-            dataGrid_D.SetMjStyle(m_cfgGrid_D, this, MjDataGrid.MjDataGridStyle.Small);  // 그리드 스타일
+            dataGrid_M.SetMjStyle(m_cfgGrid_M, this, MjDataGrid.MjDataGridStyle.NORMAL);  // 그리드 스타일
+            dataGrid_D.SetMjStyle(m_cfgGrid_D, this, MjDataGrid.MjDataGridStyle.NORMAL);  // 그리드 스타일
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -80,7 +80,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.A04_STYLE, MjDataGrid.CustomSummaryType.SUM);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
 
             // Both price columns use the same list, so the stored numbers display as the same
             // group names.
@@ -96,7 +96,7 @@ namespace J3Main
         {
             // The permission check runs after rendering, and the window closes when the user lacks
             // view or use rights.
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, Suspend: false))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE))
             {
                 this.Close();
                 return;

@@ -80,7 +80,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Readonly, MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
 
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false);
             dataGrid1.SetColumnTypeNumber("exam_qty", GVar.ConfigDB.OptQtyDecNum, false, false);

@@ -101,7 +101,7 @@ namespace J3Main
                 if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     q += string.Format(" AND c.charge_code = {0}", GVar.LoginUser.UserCode);
             }
-            else if (!GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", DbObject.AuthorityType.VIEW_OR_USE, false, isAlertMsg : true))
+            else if (!GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", DbObject.AuthorityType.VIEW_OR_USE, false))
             {
                 // The parentheses keep the OR inside this one condition, so the rest of the AND
                 // chain still applies to both charge columns.
@@ -383,7 +383,7 @@ namespace J3Main
             try
             {
                 // On failure the error is reported and m_dtTable1_2 keeps its previous contents.
-                m_dtTable1_2 = GVar.Db.GetDataTable(q, true, forLogging: false);
+                m_dtTable1_2 = GVar.Db.GetDataTable(q, true);
             }
             catch (Exception ex)
             {

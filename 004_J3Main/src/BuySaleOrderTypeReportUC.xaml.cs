@@ -175,10 +175,10 @@ namespace J3Main
 			switch (myTabCtrl.SelectedIndex)
 			{
 				case 0:
-                    dataGrid1.PrintDialog(c, false, null, true, false, false, false, false, false, false, false, "", "");
+                    dataGrid1.PrintDialog(c, false, null, true);
 					break;
 				case 1:
-                    dataGrid2.PrintDialog(c, false, null, true, false, false, false, false, false, false, false, "", "");
+                    dataGrid2.PrintDialog(c, false, null, true);
 					break;
 			}
 		}
@@ -874,7 +874,7 @@ namespace J3Main
             //-------------
             // DataGrid 공통 Various Config 설정
             //-------------
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Report, MjDataGrid.CustomSummaryType.SumAll, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
@@ -893,7 +893,7 @@ namespace J3Main
             //-------------
             // DataGrid 공통 Various Config 설정
             //-------------
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Report, MjDataGrid.CustomSummaryType.SumAll, true, null, false, true);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid2.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);

@@ -511,7 +511,7 @@ namespace J3Main
                 {
                     if (dt.Columns[iCol].ColumnName.Contains("Date_") == true)
                     {
-                        this.dataGrid12.AddTotalSummary(dt.Columns[iCol].ColumnName, GVar.ConfigDB.OptAmtDecNum, SummaryItemType.Sum, false);
+                        this.dataGrid12.AddTotalSummary(dt.Columns[iCol].ColumnName, GVar.ConfigDB.OptAmtDecNum, SummaryItemType.Sum);
                     }
                 }
 

@@ -95,19 +95,19 @@ namespace J3Main
       // calls below.
       dataGrid1.UpdateSubNameAndLayoutFilePath(cmbSumType1.SelectedValue.ToString(), this);
 
-      dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid3.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid4.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid5.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid6.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid7.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid8.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid9.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid10.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid11.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid12.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
-      dataGrid_copy.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.검색가능, CustomSummaryType.GridTotalRow, true);
+      dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid3.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid4.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid5.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid6.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid7.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid8.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid9.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid10.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid11.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid12.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
+      dataGrid_copy.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.GRID_LAYOUT_CHANGER, CustomSummaryType.SUM, true);
 
       if (GVar.ConfigDB.AddonProjectManage == false)
       {

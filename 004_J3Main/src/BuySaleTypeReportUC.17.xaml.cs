@@ -30,7 +30,7 @@ namespace J3Main
         {
             bool ret = true;
 
-            if (!GVar.Auth.CheckAuth("SaleSaveUC", m_bizMode.ToString(), DbObject.AuthorityType.EDIT, isNeedMSg: false, isShowMsg: true))
+            if (!GVar.Auth.CheckAuth("SaleSaveUC", m_bizMode.ToString(), DbObject.AuthorityType.EDIT, _isShowMsg: true))
             {
                 return false;
             }

@@ -475,33 +475,33 @@ namespace J3Main
                         isprofit = false;
                     }                    
                     // Subtotal export follows the screen setting for every tab.
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
                 case 1:
                     Copy_excel(dataGrid2);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
                 case 2:
                     Copy_excel(dataGrid3);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
                 case 3:
                     Copy_excel(dataGrid4);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
                 case 4:
                     Copy_excel(dataGrid5);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
 
                 case 5:
                     Copy_excel(dataGrid12);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
 
                 case 6:
                     Copy_excel(dataGrid6);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
 
                 case 7:
@@ -509,26 +509,26 @@ namespace J3Main
                     // detail selection, matching what print uses.
                     if (cmbGroupDetail.SelectedIndex == 0) {
                         Copy_excel(dataGrid7);
-                        GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                        GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     } else {
                         Copy_excel(dataGrid8);
-                        GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                        GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     }
                     break;
 
                 case 8:
                     Copy_excel(dataGrid9);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
 
                 case 9:
                     Copy_excel(dataGrid10);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
 
                 case 10:
                     Copy_excel(dataGrid11);
-                    GMod.ExportToExcel(dataGrid_copy, false, SubTotalExportToXlsx: m_bSubTotalExportToXlsx);
+                    GMod.ExportToExcel(dataGrid_copy, false, _isAllowSubTotalColor: m_bSubTotalExportToXlsx);
                     break;
 
             }

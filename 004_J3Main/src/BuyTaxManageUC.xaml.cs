@@ -231,7 +231,7 @@ namespace J3Main
         private void InitSpread()
         {
             #region dataGrid
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MultiSelect, MjDataGrid.CustomSummaryType.None);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None);
 
             this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             this.cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -265,7 +265,7 @@ namespace J3Main
             this.dataGrid1_Select.AddTotalSummary("vat", GVar.ConfigDB.OptPriceDecNum);
             this.dataGrid1_Select.AddTotalSummary("tot_amt", GVar.ConfigDB.OptPriceDecNum);
 
-            this.dataGrid1_Select.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Multiple_Rows, MjDataGrid.CustomSummaryType.None);
+            this.dataGrid1_Select.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None);
             this.dataGrid1_Select.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true);
             this.dataGrid1_Select.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true);
             this.dataGrid1_Select.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptPriceDecNum, true, false, true);

@@ -119,11 +119,9 @@ namespace J3Main
 			this.txtApproval3.Text = array_approval_name[2];
 			this.txtApproval4.Text = array_approval_name[3];
 			this.m_helper.LoadSettingCheckBox(this.chkDataCreatedView, "회계전표_등록일시표시", false, null);
-			MjDataGridStyleBuilder gridExOption = new MjDataGridStyleBuilder();
-			gridExOption.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.MiniSupport;
 			// Column widths are set only after SetMjStyle, so these stored values win over the
 			// style's layout. A stored value that is not a number makes double.Parse throw.
-			this.dataGrid_print.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ViewRefreshButton, gridExOption, true, null, false, true);
+			this.dataGrid_print.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 			((BaseColumn)((GridControl)this.dataGrid_print).Columns[0]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이1", "140"));
 			((BaseColumn)((GridControl)this.dataGrid_print).Columns[1]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이2", "155"));
 			((BaseColumn)((GridControl)this.dataGrid_print).Columns[2]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이3", "182"));

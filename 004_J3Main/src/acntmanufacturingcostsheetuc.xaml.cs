@@ -65,7 +65,7 @@ namespace J3Main
 
         private void InitSpread(MjDataGrid _grid)
         {
-            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY, MjDataGrid.CustomSummaryType.NONE);
+            _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
             _grid.SetColumnTypeNumber("cur_amt1", GVar.ConfigDB.OptAmtDecNum);
             _grid.SetColumnTypeNumber("cur_amt2", GVar.ConfigDB.OptAmtDecNum);
             _grid.SetColumnTypeNumber("pre_amt1", GVar.ConfigDB.OptAmtDecNum);
@@ -127,7 +127,7 @@ namespace J3Main
             }
             else
             {
-                dataGrid1.PrintDialog(content, true, null, true, allowPreview: true);
+                dataGrid1.PrintDialog(content, true, null, true);
             }
         }
 

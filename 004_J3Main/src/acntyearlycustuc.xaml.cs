@@ -100,7 +100,7 @@ namespace J3Main
 
         private void Window_ContentRendered(object sender, System.EventArgs e)
         {
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, finishClose: true, writeLog: true))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE))
             {
                 this.Close();
                 return;
@@ -108,7 +108,7 @@ namespace J3Main
 
             // Without INPUT authority the detail grid is read-only and delete is disabled.
             // m_isReadOnlyAuth also blocks saving in the change handlers.
-            if (!GVar.Auth.GetValue(this.GetType().Name, DbObject.AuthorityType.INPUT, not_exist_return: true))
+            if (!GVar.Auth.GetValue(this.GetType().Name, DbObject.AuthorityType.INPUT, _defaultValue: true))
             {
                 m_isReadOnlyAuth = true;
                 tableView1.AllowEditing = false;
@@ -276,17 +276,17 @@ namespace J3Main
         #region Spread 초기화
         private void InitSpreadLeft()
         {
-            dataGridLeft1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Original_DataGrid);
-            dataGridLeft1.SetColumnTypeNumber("bs_amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
-            dataGridLeft1.SetColumnTypeNumber("diff_amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
-            dataGridLeft1.SetColumnTypeNumber("input_amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
+            dataGridLeft1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+            dataGridLeft1.SetColumnTypeNumber("bs_amt", GVar.ConfigDB.OptAmtDecNum);
+            dataGridLeft1.SetColumnTypeNumber("diff_amt", GVar.ConfigDB.OptAmtDecNum);
+            dataGridLeft1.SetColumnTypeNumber("input_amt", GVar.ConfigDB.OptAmtDecNum);
 
         }
 
         private void InitSpreadRight()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Input_DataGrid);
-            dataGrid1.SetColumnTypeNumber("amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+            dataGrid1.SetColumnTypeNumber("amt", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.AddTotalSummary("amt", GVar.ConfigDB.OptAmtDecNum);
         }
         #endregion
@@ -397,7 +397,7 @@ namespace J3Main
 
         private int DeleteDetail()
         {
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.DEL, writeLog: true))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.DEL))
             {
                 return 0;
             }

@@ -178,14 +178,8 @@ namespace J3Main
 
         private void InitSpread()
         {
-            MjDataGridStyleBuilder sb = new MjDataGridStyleBuilder() 
-            {
-                mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.Normal
-            };
             dataGrid1.SetMjStyle(m_cfgGrid, this
-                               , MjDataGrid.MjDataGridStyle.AllColumnEdit | MjDataGrid.MjDataGridStyle.FocusOnLoaded
-                               , sb
-                               , true, null, false);
+                               , MjDataGrid.MjDataGridStyle.NORMAL | MjDataGrid.MjDataGridStyle.NORMAL);
             cmbColDataCreator.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
@@ -206,9 +200,8 @@ namespace J3Main
         private void InitSpread2()
         {
             dataGrid2.SetMjStyle(m_cfgGrid, this
-                               , MjDataGrid.MjDataGridStyle.AllColumnEdit | MjDataGrid.MjDataGridStyle.FocusOnLoaded
-                               , MjDataGrid.CustomSummaryType.NONE
-                               , true, null, false);
+                               , MjDataGrid.MjDataGridStyle.NORMAL | MjDataGrid.MjDataGridStyle.NORMAL
+                               , MjDataGrid.CustomSummaryType.None);
 
             // 금액 컬럼들
             dataGrid2.SetColumnTypeNumber("cost", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);

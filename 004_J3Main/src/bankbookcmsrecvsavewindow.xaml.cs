@@ -96,7 +96,7 @@ namespace J3Main
         #region InitSpread
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.AddStatus);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid1.SetColumnTypeNumber("before_bal", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum);

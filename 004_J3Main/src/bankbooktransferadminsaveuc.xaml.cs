@@ -83,7 +83,7 @@ namespace J3Main {
         }
 
         private void InitSpread() {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY_DGV, MjDataGrid.CustomSummaryType.ALL, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true);
 
             // 일반적인 숫자 표시
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -524,7 +524,7 @@ namespace J3Main
         /// </summary>
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid_Main, this, MjDataGrid.MjDataGridStyle.READ);
+            dataGridExcel.SetMjStyle(m_cfgGrid_Main, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         /// <summary>

@@ -104,7 +104,7 @@ namespace J3Main
             //그리드
             InitSpread();
 
-            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, FindSetupWindow.OperatorType.FIXED_STR);
+            m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, FindSetupWindow.OperatorType.EQUAL);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this;
 
@@ -146,7 +146,7 @@ namespace J3Main
                 case FindWindowHelper.FindResult.SHOW_ADDNEW:
                     // The add-new path needs INPUT authority on BillnoteManageUC. Without it the
                     // window closes with nothing selected.
-                    if (GVar.Auth.CheckAuth("BillnoteManageUC", AuthorityType.INPUT, showErrMessage: true) == false)
+                    if (GVar.Auth.CheckAuth("BillnoteManageUC", AuthorityType.INPUT, _isShowMsg: true) == false)
                     {
                         this.Close();
                         return;

@@ -581,10 +581,10 @@ namespace J3Main
             FillComboBoxUtil.Fill(this.cmbBillstat, J3Main.DbObject.BillnoteTable.GetFillComboBoxData14(), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbBillstat", "-1"));
 
 			// 찾기설정			
-			this.m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, MjWpfForms.FindSetupWindow.OperatorType.CONTAIN, true);
+			this.m_FindSetupWindow.AddA("a.code", Properties.Resources.Str02387, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
 			// The amount search is numeric while the code search is text. Both use a contains
 			// match.
-			this.m_FindSetupWindow.AddN("a.amount", Properties.Resources.Str02386, MjWpfForms.FindSetupWindow.OperatorType.CONTAIN);
+			this.m_FindSetupWindow.AddN("a.amount", Properties.Resources.Str02386, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
 			this.m_FindSetupWindow.LoadRecentSetting();
 			this.m_FindSetupWindow.Owner = this.Owner;
 
@@ -599,7 +599,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GENERAL_NOTOTAL);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 			cmbColDataCreator.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
 			cmbColDataUpdater.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
 

@@ -223,7 +223,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 그리드 설정
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.InsertDelete,
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL,
                 MjDataGrid.CustomSummaryType.None);
             this.dataGrid1.SetColumnTypeNumber("ordqty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.SetColumnTypeNumber("jqty", GVar.ConfigDB.OptQtyDecNum);

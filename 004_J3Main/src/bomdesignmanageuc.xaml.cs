@@ -78,7 +78,7 @@ namespace J3Main
 
             // Only the first two search columns are selected by default; LoadRecentSetting can
             // replace these choices with the last saved ones.
-            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL_LIKE, true);
+            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00078, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.telno", "Tel", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.AddA("a.hpno", "HP", FindSetupWindow.OperatorType.LIKE, false);
@@ -92,7 +92,7 @@ namespace J3Main
         #region InitSpread
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.LoadAndSave, MjDataGrid.CustomSummaryType.CountAndCountEnabled);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.COUNT);
             cmbColDataCreator.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
         }
