@@ -36,7 +36,7 @@ namespace J3Main
             Config(_cfg).SetValue(_key, (_chk.IsChecked == true).ToString());
         }
 
-        public void LoadSettingComboBoxIndex(ComboBox _cmb, string _key, string _default, IConfigManager _cfg = null)
+        public void LoadSettingComboBoxIndex(ComboBox _cmb, string _key, string _default = "", IConfigManager _cfg = null)
         {
             int index;
             if (int.TryParse(Config(_cfg).GetValue(_key, _default), out index) && index < _cmb.Items.Count)
@@ -52,7 +52,7 @@ namespace J3Main
         /// <summary>
         /// 저장된 값(SelectedValue)의 항목을 선택한다.
         /// </summary>
-        public void LoadSettingComboBox(ComboBox _cmb, string _key, string _default, IConfigManager _cfg = null)
+        public void LoadSettingComboBox(ComboBox _cmb, string _key, string _default = "", IConfigManager _cfg = null)
         {
             string value = Config(_cfg).GetValue(_key, _default);
             for (int i = 0; i < _cmb.Items.Count; i++)

@@ -389,7 +389,7 @@ namespace J3Main.DbObject
             return 1040;
         }
 
-        public static bool IsOverCreditLimit(MjLib.DB.Database _db, int _ccode, double _addAmount, bool _useWaitingOrder)
+        public static bool IsOverCreditLimit(MjLib.DB.Database _db, int _ccode, double _addAmount, bool _useWaitingOrder = false)
         {
             string sSql = string.Empty;
             sSql = "SELECT code, limit_amt, cur_recvbl, comp_alias, limit_amt_off_yn, limit_amt";
@@ -410,7 +410,7 @@ namespace J3Main.DbObject
             return IsOverCreditLimit(dtRowCust, curBalance, _addAmount, _useWaitingOrder);
         }
 
-        public static bool IsOverCreditLimit(DataRow _dtRowCust, double _curBalance, double _addAmount, bool _useWaitingOrder)
+        public static bool IsOverCreditLimit(DataRow _dtRowCust, double _curBalance, double _addAmount, bool _useWaitingOrder = false)
         {
             if (_addAmount <= 0)
                 return false;

@@ -511,6 +511,15 @@ namespace J3Main.DbObject
 			}
 			return m_db.GetDataTable(string.Format("SELECT * FROM {0} WHERE {1}", TableName, where), true);
 		}
+
+		/// <summary>
+		/// 키로 이 테이블의 Row 하나를 읽는다 (없으면 null).
+		/// </summary>
+		public DataRow GetDataRow(string _key1, string _key2 = null, string _key3 = null)
+		{
+			DataTable table = GetDataTable(_key1, _key2, _key3);
+			return (table == null || table.Rows.Count == 0) ? null : table.Rows[0];
+		}
 		#endregion
 
 		#region 공용 (static)
@@ -547,6 +556,111 @@ namespace J3Main.DbObject
 			wnd.Owner = _owner;
 			if (wnd.ShowDialog() != true) return null;
 			return ((IFindWindow)wnd).GetResultTable();
+		}
+
+		/// <summary>
+		/// 약식 찾기창(여러 건): _isModeless면 창을 띄워 두고 바로 돌아온다 (고른 Row들은 창이 화면에 넘긴다).
+		/// </summary>
+		internal static DataTable ShowMuitiFindWindow_Quick(IFindBox _findBox, FindWindowParamsBase _params, Window _owner, out bool _isCancel, bool _isModeless)
+		{
+			_params.IsAllowMultiSelect = true;
+			Window wnd = _findBox.GetFindWindow(_params);
+			wnd.Owner = _owner;
+			_isCancel = false;
+			if (_isModeless)
+			{
+				wnd.Show();
+				return null;
+			}
+			_isCancel = wnd.ShowDialog() != true;
+			return _isCancel ? null : ((IFindWindow)wnd).GetResultTable();
+		}
+
+		/// <summary>
+		/// 지울 행: 선택한 행들, 없으면 현재 행을 선택한다 (_isSelected: 여기서 선택했는지).
+		/// _isKeyCheck면 _keyField가 빈(저장 전) 행은 빼낸다. 지울 행이 없으면 false.
+		/// </summary>
+		public static bool SelectRowsToDelete(MjWpfControls.MjDataGrid _grid, DataTable _dtTable, out bool _isSelected, bool _isKeyCheck = false, string _keyField = "")
+		{
+			_isSelected = false;
+			if (_grid.SelectedItems == null || _grid.SelectedItems.Count == 0)
+			{
+				int handle = _grid.View.FocusedRowHandle;
+				if (!_grid.IsValidRowHandle(handle)) return false;
+				_grid.SelectItem(handle);
+				_isSelected = true;
+			}
+
+			if (_isKeyCheck)
+			{
+				foreach (int handle in _grid.GetSelectedRowHandles())
+				{
+					DataRow row = _grid.GetDataRow(handle);
+					if (row != null && (row.IsNull(_keyField) || row[_keyField].ToString() == string.Empty))
+						_grid.UnselectItem(handle);
+				}
+			}
+			return _grid.SelectedItems.Count > 0;
+		}
+
+		/// <summary>
+		/// 값을 컬럼 형식으로 바꿀 수 있는지 (빈 값은 됨)
+		/// </summary>
+		public static bool IsValidDataType(DataColumn _column, object _value)
+		{
+			if (_value == null || _value == DBNull.Value || _value.ToString() == string.Empty) return true;
+			try
+			{
+				Convert.ChangeType(_value, _column.DataType);
+				return true;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// 이미지 데이터(없으면 지움)를 Image에 보인다.
+		/// </summary>
+		public static void BlobToImage(byte[] _data, System.Windows.Controls.Image _image)
+		{
+			_image.Source = BlobToBitmap(_data);
+		}
+
+		public static void BlobToImageBrush(byte[] _data, System.Windows.Media.ImageBrush _brush)
+		{
+			_brush.ImageSource = BlobToBitmap(_data);
+		}
+
+		private static System.Windows.Media.Imaging.BitmapImage BlobToBitmap(byte[] _data)
+		{
+			if (_data == null || _data.Length == 0) return null;
+			var bitmap = new System.Windows.Media.Imaging.BitmapImage();
+			bitmap.BeginInit();
+			bitmap.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+			bitmap.StreamSource = new System.IO.MemoryStream(_data);
+			bitmap.EndInit();
+			return bitmap;
+		}
+
+		/// <summary>
+		/// 이미지 파일을 골라 그 내용을 돌려준다 (_fileType: 확장자, 예 png). 취소 또는 _maxBytes를 넘으면 null.
+		/// </summary>
+		public static byte[] OpenImageFileDialog(out string _fileType, string _title, string _filter, int _maxBytes)
+		{
+			_fileType = string.Empty;
+			var dlg = new Microsoft.Win32.OpenFileDialog { Title = _title, Filter = _filter };
+			if (dlg.ShowDialog() != true) return null;
+
+			byte[] data = System.IO.File.ReadAllBytes(dlg.FileName);
+			if (data.Length > _maxBytes)
+			{
+				MsgBox.ShowExclamation(string.Format("{0:#,0} byte > {1:#,0} byte", data.Length, _maxBytes), _title);
+				return null;
+			}
+			_fileType = System.IO.Path.GetExtension(dlg.FileName).TrimStart('.').ToLower();
+			return data;
 		}
 
 		protected static string SqlText(string _value)
