@@ -6,6 +6,7 @@ using System.Windows.Controls;
 namespace DevExpress.Xpf.Bars
 {
 	public interface IControllerAction { }
+	public class BarManagerActionCollection : ObservableCollection<IControllerAction> { }
 	public class RemoveBarItemAndLinkAction : FrameworkContentElement, IControllerAction
 	{
 		public string ItemName { get; set; }

@@ -46,6 +46,8 @@ namespace DevExpress.Xpf.Core
 		public static MessageBoxResult Show(Window owner, string text, string caption, MessageBoxButton button, MessageBoxImage icon) => MessageBox.Show(owner, text, caption, button, icon);
 	}
 
+	public class ContentControlBase : System.Windows.Controls.ContentControl { }
+
 	public class ColumnChooserControl : System.Windows.Controls.Control
 	{
 		public object Owner { get; set; }

@@ -109,7 +109,7 @@ namespace DevExpress.Xpf.Docking
 		public DockController DockController { get; }
 		public ObservableCollection<BaseLayoutItem> DecomposedItems { get; } = new ObservableCollection<BaseLayoutItem>();
 		public ObservableCollection<BaseLayoutItem> ClosedPanels { get; } = new ObservableCollection<BaseLayoutItem>();
-		public ObservableCollection<IControllerAction> ContextMenuCustomizations { get; } = new ObservableCollection<IControllerAction>();
+		public BarManagerActionCollection ContextMenuCustomizations { get; } = new BarManagerActionCollection();
 		public ObservableCollection<IControllerAction> ItemSelectorMenuCustomizations { get; } = new ObservableCollection<IControllerAction>();
 		public ClosingBehavior ClosingBehavior { get; set; }
 		public bool FloatingMode { get; set; }
@@ -238,10 +238,14 @@ namespace DevExpress.Xpf.Docking.Base
 		public object Item { get; set; }
 		public object OldItem { get; set; }
 	}
-	public class ShowingMenuEventArgs : RoutedEventArgs
+	public class ShowMenuEventArgs<T> : RoutedEventArgs
 	{
-		public ShowingMenuEventArgs(BaseLayoutElementMenu menu) { Menu = menu; }
-		public BaseLayoutElementMenu Menu { get; }
+		public ShowMenuEventArgs(T menu) { Menu = menu; }
+		public T Menu { get; }
+	}
+	public class ShowingMenuEventArgs : ShowMenuEventArgs<BaseLayoutElementMenu>
+	{
+		public ShowingMenuEventArgs(BaseLayoutElementMenu menu) : base(menu) { }
 		public ObservableCollection<IControllerAction> ActionList { get; } = new ObservableCollection<IControllerAction>();
 		public bool Cancel { get; set; }
 	}

@@ -346,6 +346,7 @@ namespace DevExpress.Xpf.Editors
 namespace DevExpress.Xpf.Editors.Settings
 {
 	public enum ProgressBarDisplayMode { Default, Content, Value, TaskbarValueOnly }
+	public enum EditSettingsHorizontalAlignment { Default, Left, Right, Center, Stretch }
 	public class BaseEditSettings : FrameworkContentElement
 	{
 		public HorizontalAlignment HorizontalContentAlignment { get; set; }

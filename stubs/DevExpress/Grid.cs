@@ -292,6 +292,7 @@ namespace DevExpress.Xpf.Grid
 		public void CollapseAllGroups() { }
 		public void GroupBy(string fieldName) { GroupCount++; }
 		public void GroupBy(GridColumn column) { GroupCount++; }
+		public void GroupBy(GridColumn column, ColumnSortOrder sortOrder) { column.GroupIndex = GroupCount++; column.SortOrder = sortOrder; }
 		public void ClearGrouping() { GroupCount = 0; }
 		public void SortBy(GridColumn column) => SortBy(column, ColumnSortOrder.Ascending);
 		public void SortBy(GridColumn column, ColumnSortOrder order)

@@ -166,13 +166,20 @@ namespace DevExpress.Xpf.Grid
 	}
 	public enum GridSummaryItemAlignment { Default, Left, Right }
 	public class GridSummaryItem : SummaryItemBase { }
-	public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem> { }
+	public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem>
+	{
+		public GridSummaryItem Add(SummaryItemType summaryType, string fieldName)
+		{
+			var item = new GridSummaryItem { SummaryType = summaryType, FieldName = fieldName };
+			Add(item);
+			return item;
+		}
+	}
 }
 
 namespace DevExpress.Xpf.Grid
 {
 	using DevExpress.Xpf.Core.ConditionalFormatting;
-	public enum ConditionRule { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
 	public class FormatConditionBase : FrameworkContentElement
 	{
 		public string FieldName { get; set; }
@@ -191,6 +198,7 @@ namespace DevExpress.Xpf.Grid
 
 namespace DevExpress.Xpf.Core.ConditionalFormatting
 {
+	public enum ConditionRule { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
 	public class Format : FrameworkContentElement
 	{
 		public System.Windows.Media.Brush Background { get; set; }

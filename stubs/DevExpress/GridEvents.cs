@@ -205,4 +205,5 @@ namespace DevExpress.Xpf.Grid
 	{
 		public bool Handled { get; set; }
 	}
+	public class GridMenuEventArgs : RoutedEventArgs { }
 }

@@ -137,6 +137,7 @@ namespace DevExpress.Xpf.Grid
 		}
 		public void ScrollIntoView(object row) { }
 		public bool IsFocusedView => IsKeyboardFocusWithin;
+		public bool ActualShowSearchPanel { get; internal set; }
 	}
 
 	public abstract class GridDataViewBase : DataViewBase
@@ -263,5 +264,20 @@ namespace DevExpress.Xpf.Grid
 	{
 		public RowHandle RowHandle { get; set; }
 		public object Row { get; set; }
+	}
+
+	// The view's commands; the stand-in draws no search panel, it only records that it was asked for.
+	public class TableViewCommands
+	{
+		public TableViewCommands(TableView view) { ShowSearchPanel = new Command(() => view.ActualShowSearchPanel = true); }
+		public ICommand ShowSearchPanel { get; }
+		class Command : ICommand
+		{
+			readonly Action run;
+			public Command(Action run) { this.run = run; }
+			public event EventHandler CanExecuteChanged { add { } remove { } }
+			public bool CanExecute(object parameter) => true;
+			public void Execute(object parameter) => run();
+		}
 	}
 }

@@ -57,6 +57,13 @@ namespace DevExpress.XtraReports.UI
 	public class XRBindingCollection : Collection<XRBinding>
 	{
 		public void AddRange(XRBinding[] items) { foreach (var i in items) Add(i); }
+		public XRBinding Add(string propertyName, object dataSource, string dataMember) => Add(propertyName, dataSource, dataMember, null);
+		public XRBinding Add(string propertyName, object dataSource, string dataMember, string formatString)
+		{
+			var b = new XRBinding(propertyName, dataSource, dataMember, formatString);
+			Add(b);
+			return b;
+		}
 		public XRBinding this[string propertyName] => this.FirstOrDefault(b => b.PropertyName == propertyName);
 	}
 	public class ExpressionBinding
