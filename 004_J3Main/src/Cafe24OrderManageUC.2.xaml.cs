@@ -356,51 +356,51 @@ namespace J3Main
                     // bool.Parse throws if that setting holds anything other than True or False.
                     if (_nRow["payment_method_name"].ToString().Contains("계좌이체"))
                     {
-                        SaveRecv(_returnSaleMIdx: returnSaleMIdx
-                                        , _dbRow: _nRow
-                                        , _wDate: wDate
-                                        , _nRow_Cust: _nRow_Cust
-                                        , _userCode: GVar.LoginUser.UserCode);
+                        SaveRecv(returnSaleMIdx
+                                        , _nRow
+                                        , wDate
+                                        , _nRow_Cust
+                                        , GVar.LoginUser.UserCode);
                         // Naver points are recorded as a separate receipt, and only when they are
                         // positive.
                         if (GMod.ConvertToDouble(_nRow["naver_point"]) > 0)
                         {
-                            SaveRecvNaverPoint(_returnSaleMIdx: returnSaleMIdx
-                                    , _dbRow: _nRow
-                                    , _wDate: wDate
-                                    , _nRow_Cust: _nRow_Cust
-                                    , _userCode: GVar.LoginUser.UserCode);
+                            SaveRecvNaverPoint(returnSaleMIdx
+                                    , _nRow
+                                    , wDate
+                                    , _nRow_Cust
+                                    , GVar.LoginUser.UserCode);
                         }
                     } else if (bool.Parse(m_cfgForm.GetValue("카페24_입금처리생략_" + _nRow["cafe24_key"]?.ToString(), "False")) == false)
                     {
-                        SaveRecv(_returnSaleMIdx: returnSaleMIdx
-                                        , _dbRow: _nRow
-                                        , _wDate: wDate
-                                        , _nRow_Cust: _nRow_Cust
-                                        , _userCode: GVar.LoginUser.UserCode);
+                        SaveRecv(returnSaleMIdx
+                                        , _nRow
+                                        , wDate
+                                        , _nRow_Cust
+                                        , GVar.LoginUser.UserCode);
                         if (GMod.ConvertToDouble(_nRow["naver_point"]) > 0)
                         {
-                            SaveRecvNaverPoint(_returnSaleMIdx: returnSaleMIdx
-                                    , _dbRow: _nRow
-                                    , _wDate: wDate
-                                    , _nRow_Cust: _nRow_Cust
-                                    , _userCode: GVar.LoginUser.UserCode);
+                            SaveRecvNaverPoint(returnSaleMIdx
+                                    , _nRow
+                                    , wDate
+                                    , _nRow_Cust
+                                    , GVar.LoginUser.UserCode);
                         }
                     }
                 } else if (bool.Parse(m_cfgForm.GetValue("카페24_입금처리생략_" + _nRow["cafe24_key"]?.ToString(), "False")) == false)
                 {
-                    SaveRecv(_returnSaleMIdx: returnSaleMIdx
-                                , _dbRow: _nRow
-                                , _wDate: wDate
-                                , _nRow_Cust: _nRow_Cust
-                                , _userCode: GVar.LoginUser.UserCode);
+                    SaveRecv(returnSaleMIdx
+                                , _nRow
+                                , wDate
+                                , _nRow_Cust
+                                , GVar.LoginUser.UserCode);
                     if (GMod.ConvertToDouble(_nRow["naver_point"]) > 0)
                     {
-                        SaveRecvNaverPoint(_returnSaleMIdx: returnSaleMIdx
-                                , _dbRow: _nRow
-                                , _wDate: wDate
-                                , _nRow_Cust: _nRow_Cust
-                                , _userCode: GVar.LoginUser.UserCode);
+                        SaveRecvNaverPoint(returnSaleMIdx
+                                , _nRow
+                                , wDate
+                                , _nRow_Cust
+                                , GVar.LoginUser.UserCode);
                     }
                 }
 
@@ -621,51 +621,51 @@ namespace J3Main
                 {
                     if (_nRow["payment_method_name"].ToString().Contains("계좌이체"))
                     {
-                        SaveRecv(_returnSaleMIdx: returnSaleMIdx
-                                        , _dbRow: _nRow
-                                        , _wDate: wDate
-                                        , _nRow_Cust: _nRow_Cust
-                                        , _userCode: GVar.LoginUser.UserCode);
+                        SaveRecv(returnSaleMIdx
+                                        , _nRow
+                                        , wDate
+                                        , _nRow_Cust
+                                        , GVar.LoginUser.UserCode);
                         if (GMod.ConvertToDouble(_nRow["naver_point"]) > 0)
                         {
-                            SaveRecvNaverPoint(_returnSaleMIdx: returnSaleMIdx
-                                    , _dbRow: _nRow
-                                    , _wDate: wDate
-                                    , _nRow_Cust: _nRow_Cust
-                                    , _userCode: GVar.LoginUser.UserCode);
+                            SaveRecvNaverPoint(returnSaleMIdx
+                                    , _nRow
+                                    , wDate
+                                    , _nRow_Cust
+                                    , GVar.LoginUser.UserCode);
                         }
                     }
                     else if (bool.Parse(m_cfgForm.GetValue("카페24_입금처리생략_" + _nRow["cafe24_key"]?.ToString(), "False")) == false)
                     {
-                        SaveRecv(_returnSaleMIdx: returnSaleMIdx
-                                        , _dbRow: _nRow
-                                        , _wDate: wDate
-                                        , _nRow_Cust: _nRow_Cust
-                                        , _userCode: GVar.LoginUser.UserCode);
+                        SaveRecv(returnSaleMIdx
+                                        , _nRow
+                                        , wDate
+                                        , _nRow_Cust
+                                        , GVar.LoginUser.UserCode);
                         if (GMod.ConvertToDouble(_nRow["naver_point"]) > 0)
                         {
-                            SaveRecvNaverPoint(_returnSaleMIdx: returnSaleMIdx
-                                    , _dbRow: _nRow
-                                    , _wDate: wDate
-                                    , _nRow_Cust: _nRow_Cust
-                                    , _userCode: GVar.LoginUser.UserCode);
+                            SaveRecvNaverPoint(returnSaleMIdx
+                                    , _nRow
+                                    , wDate
+                                    , _nRow_Cust
+                                    , GVar.LoginUser.UserCode);
                         }
                     }
                 }
                 else if (bool.Parse(m_cfgForm.GetValue("카페24_입금처리생략_" + _nRow["cafe24_key"]?.ToString(), "False")) == false)
                 {
-                    SaveRecv(_returnSaleMIdx: returnSaleMIdx
-                                    , _dbRow: _nRow
-                                    , _wDate: wDate
-                                    , _nRow_Cust: _nRow_Cust
-                                    , _userCode: GVar.LoginUser.UserCode);
+                    SaveRecv(returnSaleMIdx
+                                    , _nRow
+                                    , wDate
+                                    , _nRow_Cust
+                                    , GVar.LoginUser.UserCode);
                     if (GMod.ConvertToDouble(_nRow["naver_point"]) > 0)
                     {
-                        SaveRecvNaverPoint(_returnSaleMIdx: returnSaleMIdx
-                                , _dbRow: _nRow
-                                , _wDate: wDate
-                                , _nRow_Cust: _nRow_Cust
-                                , _userCode: GVar.LoginUser.UserCode);
+                        SaveRecvNaverPoint(returnSaleMIdx
+                                , _nRow
+                                , wDate
+                                , _nRow_Cust
+                                , GVar.LoginUser.UserCode);
                     }
                 }
 

@@ -65,7 +65,7 @@ namespace J3Main
         /// <summary>
         /// Config
         /// </summary>
-        DbObject.Options m_configDB;
+        CallaVel.DbObject.Options m_configDB;
 
         /// <summary>
         /// 생성자

@@ -22,7 +22,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, UserConfigPart.ALL);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
 
             m_ModCafe24 = ModCafe24.Instance;
         }

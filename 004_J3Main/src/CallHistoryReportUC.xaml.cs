@@ -321,7 +321,7 @@ namespace J3Main
 
             // Every value other than 매입처 becomes SALE, including 매출처, 매입매출 and rows with no
             // matching customer.
-            BizMode bizMode = (rdr.Row["biztype"].ToString() == "매입처" ? BizMode.PURCHASE : BizMode.SALE);
+            BizMode bizMode = (rdr.Row["biztype"].ToString() == "매입처" ? BizMode.BUY : BizMode.SALE);
             // ccode is NULL for calls from unknown numbers. Any code of zero or below is treated
             // as an unregistered customer.
             int iCode = GMod.ConvertToInt(rdr.Row["ccode"]);

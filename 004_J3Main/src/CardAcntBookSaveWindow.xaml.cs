@@ -84,7 +84,7 @@ namespace J3Main
             m_dbMst = new AccountBookMstTable(GVar.Db);
             m_dbDet = new AccountBookDetTable(GVar.Db);
 
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, UserConfigPart.ALL);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
         }
 
@@ -436,7 +436,7 @@ namespace J3Main
             // accountbook
 
             // 차변
-            if (_balanceSide == AccountDrCrType.DEBIT)
+            if (_balanceSide == AccountDrCrType.Debit)
                 sSql += " SELECT (IFNULL(SUM(d.dr_amt), 0) - IFNULL(SUM(d.cr_amt), 0)) AS baln";
             // 대변
             else

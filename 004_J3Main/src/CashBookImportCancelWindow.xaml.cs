@@ -33,7 +33,7 @@ namespace J3Main
 			InitializeComponent();
 
 			//로딩
-			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, GMod.eConfigType.Form);
+			m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
 			m_cfgGrid = GMod.GetUserGridConfig(this.GetType().Name);
 
 			//db object 생성

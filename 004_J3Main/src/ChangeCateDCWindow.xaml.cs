@@ -133,8 +133,8 @@ namespace J3Main
             catFindWinParams.IsAllowMultiSelect = true;
             fbCategory.Parms = catFindWinParams;
 
-            FillComboBoxUtil.Fill(cmbProdCate1, ProductCategoryTable.GetFillComboBoxData(ProductCategoryTable.LV.CATEGORY_LV_1), FillComboBoxUtil.TopItemType.ALL);
-            FillComboBoxUtil.Fill(cmbProdCate2, ProductCategoryTable.GetFillComboBoxData(ProductCategoryTable.LV.CATEGORY_LV_2), FillComboBoxUtil.TopItemType.ALL);
+            FillComboBoxUtil.Fill(cmbProdCate1, ProductCategoryTable.GetFillComboBoxData(0), FillComboBoxUtil.TopItemType.ALL);
+            FillComboBoxUtil.Fill(cmbProdCate2, ProductCategoryTable.GetFillComboBoxData(1), FillComboBoxUtil.TopItemType.ALL);
 
             m_rdoCateTypes = new RadioButton[] { rdoCateType1, rdoCateType2, rdoCateType3 };
 

@@ -1088,10 +1088,10 @@ namespace J3Main
                 // is then written to every session of this chatter in this channel.
                 if (m_currentSessionMidx > 0)
                     upd = string.Format("UPDATE chat_sessions SET customer_link_code={0}, customer_map_status={1} WHERE midx={2}",
-                        customerCode, (int)CustomerMappingTable.MapStatus.MANUAL, m_currentSessionMidx);
+                        customerCode, (int)CustomerMapStatus.MANUAL, m_currentSessionMidx);
                 else
                     upd = string.Format("UPDATE chat_sessions SET customer_link_code={0}, customer_map_status={1} WHERE channel_id='{2}' AND chat_id='{3}'",
-                        customerCode, (int)CustomerMappingTable.MapStatus.MANUAL,
+                        customerCode, (int)CustomerMapStatus.MANUAL,
                         GVar.Db.AddSlashes(m_currentChannelId), GVar.Db.AddSlashes(m_currentChatId));
                 GVar.Db.ExecuteNonQuery(upd);
 

@@ -1,13 +1,11 @@
 namespace J3Main
 {
-    using DevExpress.Data.Selection;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.Docking;
     using DevExpress.Xpf.Editors;
     using DevExpress.Xpf.Editors.Settings;
     using DevExpress.Xpf.Grid;
     using MjLib;
-    using MjLib.Utils;
     using MjWpfControls;
     using System;
     using System.Data;
@@ -17,7 +15,6 @@ namespace J3Main
     using System.Data.Common;
 
     using J3Main.Modules;
-    using static J3Main.Modules.GVar;
     using System.Reflection;
 
     public partial class ClosingBooksWindow : Window, System.Windows.Markup.IComponentConnector

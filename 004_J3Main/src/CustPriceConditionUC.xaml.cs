@@ -310,10 +310,10 @@ namespace J3Main
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            GMod.ExportToExcel(dataGrid_CD, perSheetDlg:false, title:this.fbCustomers.Text + " [소분류별 할인]");
-            GMod.ExportToExcel(dataGrid_MP, perSheetDlg: false, title: this.fbCustomers.Text + " [다중단가]");
-            GMod.ExportToExcel(dataGrid_SP, perSheetDlg: false, title: this.fbCustomers.Text + " [특별단가]");
-            GMod.ExportToExcel(dataGrid_SD, perSheetDlg: false, title: this.fbCustomers.Text + " [특별할인]");
+            GMod.ExportToExcel(dataGrid_CD, _bTitleYn: true, _sTitleMsg: this.fbCustomers.Text + " [소분류별 할인]");
+            GMod.ExportToExcel(dataGrid_MP, _bTitleYn: true, _sTitleMsg: this.fbCustomers.Text + " [다중단가]");
+            GMod.ExportToExcel(dataGrid_SP, _bTitleYn: true, _sTitleMsg: this.fbCustomers.Text + " [특별단가]");
+            GMod.ExportToExcel(dataGrid_SD, _bTitleYn: true, _sTitleMsg: this.fbCustomers.Text + " [특별할인]");
         }
 
         private void RefreshData()

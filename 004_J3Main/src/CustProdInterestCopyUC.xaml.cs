@@ -21,7 +21,7 @@ namespace J3Main
 	/// CustProdInterestCopyUC.xaml에 대한 상호 작용 논리
 	/// </summary>
 	[DesignTimeVisible(false)]
-    public partial class CustProdInterestCopyUC : MjWpfForms.MdiChildCommon
+    public partial class CustProdInterestCopyUC : MdiChildCommon
     {
         /// <summary>
         /// Project용 ProjectTable 클래스 타입의  변수

@@ -64,7 +64,7 @@ namespace J3Main
             dataGrid1.AddTotalSummary("limit_amt", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.AddTotalSummary("recv_dc", GVar.ConfigDB.OptAmtDecNum);
             
-            if (m_BizMode == BizMode.PURCHASE)
+            if (m_BizMode == BizMode.BUY)
             {
                 dataGrid1.Columns["recv"].Header = Properties.Resources.Str01501; //매입
             }
@@ -174,7 +174,7 @@ namespace J3Main
                 }
                 else
                 {
-                    if (m_BizMode == BizMode.PURCHASE)
+                    if (m_BizMode == BizMode.BUY)
                     {
                         dataGrid1.Columns["lebj_autopricedc_name"].Visible = false;
                         dataGrid1.Columns["lebj_autopricedc_name"].ShowInColumnChooser = false;
@@ -279,7 +279,7 @@ namespace J3Main
             }
             else// 매출/매입 : 일반 || (매출/매입)
             {
-                strWhere += " AND (c.biztype = " + ((Int32)BizMode.NORMAL).ToString() + " OR c.biztype = " + ((Int32)m_BizMode).ToString() + ")";
+                strWhere += " AND (c.biztype = " + ((Int32)BizMode.BOTH).ToString() + " OR c.biztype = " + ((Int32)m_BizMode).ToString() + ")";
             }
             #endregion
 

@@ -88,7 +88,7 @@ namespace J3Main
             // The purchase mode reads payables from the buy and payment tables, with begin_arrear
             // as the opening balance. Every other mode reads receivables from the sale and receive
             // tables, with begin_recvbl.
-            if (m_BizMode == BizMode.매입)
+            if (m_BizMode == BizMode.BUY)
             {
                 m_TableName_M = "buy_m";
                 m_TableName_D = "buy_d";
@@ -407,7 +407,7 @@ namespace J3Main
 
             // The bank transfer button only shows in purchase (payables) mode, and only when that
             // add-on is on. Otherwise it keeps its visibility from the XAML.
-            if (m_BizMode == BizMode.매입 && GVar.ConfigDB.AddonKookminBaroErp)
+            if (m_BizMode == BizMode.BUY && GVar.ConfigDB.AddonKookminBaroErp)
             {
                 btnKbIp.Visibility = System.Windows.Visibility.Visible;
             }

@@ -285,9 +285,9 @@ namespace J3Main
 
             if (chkBuySaleCustExc.IsChecked == false)
             {
-                // When the checkbox is clear, customers whose biztype is BizMode.SETTING are
+                // When the checkbox is clear, customers whose biztype is BizMode.BOTH are
                 // included along with customers of the current mode.
-                strFilter += string.Format(" AND a.biztype in ({0},{1})", ((int)m_BizMode), (int)BizMode.SETTING);
+                strFilter += string.Format(" AND a.biztype in ({0},{1})", ((int)m_BizMode), (int)BizMode.BOTH);
             }
             else
             {

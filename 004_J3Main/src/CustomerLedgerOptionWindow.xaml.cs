@@ -27,7 +27,7 @@ namespace J3Main
         private bool isModified = false;
         BizMode m_BizMode;
         int m_CCode;
-        J3Main.BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
 
         /// <summary>
         /// Constructor

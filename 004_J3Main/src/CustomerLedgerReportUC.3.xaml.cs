@@ -72,7 +72,7 @@ namespace J3Main
 			}
 
 			// Only sales mode renames these headers. Purchase mode keeps the defaults.
-			if ( m_BizMode == BizMode.SALES ) // 매출이라면 수금,외상으로 보여준다
+			if ( m_BizMode == BizMode.SALE ) // 매출이라면 수금,외상으로 보여준다
 			{
 				_grid.Columns["amount"].Header = Properties.Resources.Str01501;
 				_grid.Columns["sumval"].Header = Properties.Resources.Str02153;
@@ -157,7 +157,7 @@ namespace J3Main
 			{
 				// Without buy-price permission, sales mode hides every price and amount column.
 				// buyprice is hidden in both sales and purchase modes.
-				if ( m_BizMode == BizMode.SALES )
+				if ( m_BizMode == BizMode.SALE )
 				{
 					// When the box-price add-on is off, box_price was already hidden above, so it
 					// only needs hiding here when the add-on is on.

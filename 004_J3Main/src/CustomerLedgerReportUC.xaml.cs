@@ -114,7 +114,7 @@ namespace J3Main
 
             // Only Buy selects the purchase and payment tables. Every other mode falls through to
             // the sale and receive tables.
-            if (m_BizMode == BizMode.Buy)
+            if (m_BizMode == BizMode.BUY)
             {
                 m_TableName_M = "buy_m";
                 m_TableName_D = "buy_d";

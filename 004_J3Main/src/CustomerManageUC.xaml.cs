@@ -5,10 +5,7 @@ namespace J3Main
     using FluentFTP;
     using J3Main.UserControls;
     using MjLib;
-    using MjLib.Interface;
     using MjWpfControls;
-    using MjWpfControls.MjControls;
-    using MjWpfControls.Triadhan;
     using MjWpfForms;
     using MjWpfForms.ZipCode;
     using Newtonsoft.Json;

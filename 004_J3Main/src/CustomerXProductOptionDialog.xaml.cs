@@ -17,13 +17,13 @@ namespace J3Main
         /// Reads and writes each checkbox under a named key. The same key string must be used in
         /// LoadSettings and SaveSettings.
         /// </summary>
-        BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
         IConfigManager m_cfgForm;
 
         public CustomerXProductOptionDialog(IConfigManager _cfgForm)
         {
             InitializeComponent();
-            m_helper = new BaseClasses.OptionWindowHelper(_cfgForm);
+            m_helper = new OptionWindowHelper(_cfgForm);
             m_cfgForm = _cfgForm;
         }
 

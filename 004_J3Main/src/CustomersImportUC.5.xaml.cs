@@ -636,7 +636,7 @@ namespace J3Main
                 return ret;
             }
 
-            if (decimal.Parse(_row["begin_arrear"].ToString()) == 0 && _bizMode == BizMode.PURCHASE) {
+            if (decimal.Parse(_row["begin_arrear"].ToString()) == 0 && _bizMode == BizMode.BUY) {
                 return ret;
             }
 
@@ -650,7 +650,7 @@ namespace J3Main
                     beforeRecvbl = decimal.Parse(_dt.Rows[0]["cur_recvbl"].ToString());
                     beginRecvbl = decimal.Parse(_dt.Rows[0]["begin_recvbl"].ToString());
                     return ret = (beforeRecvbl - beginRecvbl) + decimal.Parse(_row["begin_recvbl"].ToString());
-                } else if(_bizMode == BizMode.PURCHASE) {
+                } else if(_bizMode == BizMode.BUY) {
                     beforeArrear = decimal.Parse(_dt.Rows[0]["cur_arrear"].ToString());
                     beginArrear = decimal.Parse(_dt.Rows[0]["begin_arrear"].ToString());
                     return ret = ( beforeArrear - beginArrear) + decimal.Parse(_row["begin_arrear"].ToString());

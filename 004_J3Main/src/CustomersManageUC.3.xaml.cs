@@ -446,7 +446,7 @@ namespace J3Main
         private bool BrinelixCustSyncValid()
         {
             int iCnt = 0;
-            if (m_bizMode == BizMode.BIZ_PURCH)
+            if (m_bizMode == BizMode.BUY)
             {
                 MessageBox.Show("매입처는 동기화를 할수 없습니다.", "확인");
                 return false;

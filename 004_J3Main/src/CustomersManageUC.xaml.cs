@@ -32,7 +32,7 @@ namespace J3Main
 			// The visibility rules below run after the layout is restored, because a restored
 			// layout can carry its own column visibility. Hiding here overrides whatever the
 			// layout showed.
-			if (_bizMode_New == BizMode.CUSTOMERS)
+			if (_bizMode_New == BizMode.BOTH)
 			{
 				// Each hidden column also gets ShowInColumnChooser = false, so the user cannot
 				// bring it back from the column chooser. Columns hidden this way stay hidden
@@ -75,7 +75,7 @@ namespace J3Main
             else if(GVar.License.RegisterID != "tenant_d0001") {
 				dataGrid1.Columns["valvoza_autopricedc_name"].Visible = false; dataGrid1.Columns["valvoza_autopricedc_name"].ShowInColumnChooser = false;
 			}
-			else if (_bizMode_New != BizMode.CUSTOMERS) {
+			else if (_bizMode_New != BizMode.BOTH) {
 				// In that one offered case, visibility stays as the restored layout left it. Only
 				// the chooser entry is enabled, so the user decides whether to show the column.
 				if (dataGrid1.Columns.GetColumnByFieldName("valvoza_autopricedc_name").Visible) dataGrid1.Columns["valvoza_autopricedc_name"].Visible = true;
@@ -90,7 +90,7 @@ namespace J3Main
 				// CUSTOMERS they keep their layout visibility and appear in the chooser; in
 				// CUSTOMERS they are hidden and removed from the chooser. With the add-on off,
 				// this block leaves them untouched.
-				if (_bizMode_New != BizMode.CUSTOMERS) {
+				if (_bizMode_New != BizMode.BOTH) {
 					if (dataGrid1.Columns.GetColumnByFieldName("sms_ok").Visible) dataGrid1.Columns["sms_ok"].Visible = true;
 					dataGrid1.Columns["sms_ok"].ShowInColumnChooser = true;
 

@@ -387,7 +387,7 @@ namespace J3Main
 
 					// The shop login row is saved only when a login id was entered, the shop
 					// add-on is on and the window is not in SALES mode.
-					if (GVar.ConfigDB.AddonShopManage && BizType != BizMode.SALES && isSuccess && txtLoginId.Text.ToString() != "")
+					if (GVar.ConfigDB.AddonShopManage && BizType != BizMode.SALE && isSuccess && txtLoginId.Text.ToString() != "")
 					{
 						TableBase.ChangedAssign(m_dtTable_Shop.Rows[0], "ccode", this.Code);
 						m_dbObject_Shop.InsertRow(m_dtTable_Shop.Rows[0]);
@@ -449,7 +449,7 @@ namespace J3Main
 				case SaveMode.EDIT:
 					isSuccess = DbUpdate();
 
-					if (GVar.ConfigDB.AddonShopManage && BizType != BizMode.SALES && isSuccess && txtLoginId.Text.ToString() != "")
+					if (GVar.ConfigDB.AddonShopManage && BizType != BizMode.SALE && isSuccess && txtLoginId.Text.ToString() != "")
 					{
 						// An edited customer that had no shop row yet gets one inserted; one that
 						// already had a row gets it updated.

@@ -47,7 +47,7 @@ namespace J3Main
 		/// Shop rows track their own save mode, separate from m_saveMode, so they can be inserted
 		/// while the customer itself is being edited, or the reverse.
 		/// </summary>
-		private SaveMode m_ShopSaveMode = SaveMode.Insert;
+		private SaveMode m_ShopSaveMode = SaveMode.ADDNEW;
 		private System.Data.DataTable m_dtCmb = null;
 		private System.Data.DataTable m_dtFb = null;
 		private MjLib.IConfigManager m_cfgForm;
@@ -58,7 +58,7 @@ namespace J3Main
 		/// <summary>
 		/// Starts as Insert, so a window opened without further setup treats the record as new.
 		/// </summary>
-		protected SaveMode m_saveMode = SaveMode.Insert;
+		protected SaveMode m_saveMode = SaveMode.ADDNEW;
 
 		//2016-07-24 찾아주기 버튼을 눌렀을 경우 menu_yn 값을 'y'로 
 		public bool m_isCalledFindWindow = false;

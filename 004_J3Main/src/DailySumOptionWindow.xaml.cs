@@ -80,7 +80,7 @@ namespace J3Main
 
         bool ischkonlysum;
         bool ischkLandscape;
-        private J3Main.BaseClasses.OptionWindowHelper m_helper;
+        private OptionWindowHelper m_helper;
 
 
         DataTable m_dtTableTabStop;
@@ -102,7 +102,7 @@ namespace J3Main
 
             m_cfgForm = cfgForm;
             m_cfgGrid = cfgGrid;
-            m_helper = new J3Main.BaseClasses.OptionWindowHelper(m_cfgForm);
+            m_helper = new OptionWindowHelper(m_cfgForm);
 
             this.Title += "(" + J3Main.Properties.Resources.Str12002 + ")";
         }
@@ -1046,7 +1046,7 @@ namespace J3Main
 
             // "0000-00" means no opening month was found, so the range starts at the earliest
             // possible date. Otherwise, for example, "2023-04" becomes "2023-04-01".
-            sBeginMonth = J3Main.DbObject.Options.GetLastBeginMonth(_db, _date);
+            sBeginMonth = CallaVel.DbObject.Options.GetLastBeginMonth(_db, _date);
             if (sBeginMonth != "0000-00")
                 sBeginDate = sBeginMonth + "-01";
             else

@@ -1456,7 +1456,7 @@ namespace J3Main
                 _tbName3 = "receive";
             }
 
-            _beginMonth = Options.GetLastBeginMonth(_db, _date);
+            _beginMonth = CallaVel.DbObject.Options.GetLastBeginMonth(_db, _date);
             // Without carry-forward, the sum starts at the first day of the last opening month, or
             // at 0000-01-01 when there is no such month. With carry-forward it starts the day
             // after sPrevDate, which has to be exact yyyy-MM-dd.

@@ -15,7 +15,6 @@ using System.IO;
 using System.Windows.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
-using System.IO.Compression;
 using System.Diagnostics;
 
 namespace J3Main
@@ -314,7 +313,7 @@ namespace J3Main
         {
             this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate
             {
-                J3Main.Modules.UpdateProgressUtil.SetMaximum(m_totalProgressBar, GMod.ConvertToInt(totalSize.ToString()));
+                UpdateProgressUtil.SetMaximum(m_totalProgressBar, GMod.ConvertToInt(totalSize.ToString()));
             }));
         }
 
@@ -325,7 +324,7 @@ namespace J3Main
         {
             this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate
             {
-                J3Main.Modules.UpdateProgressUtil.SetValue(m_totalProgressBar, (int)m_totalProgressBar.Value + RcvSize);
+                UpdateProgressUtil.SetValue(m_totalProgressBar, (int)m_totalProgressBar.Value + RcvSize);
             }));
         }
 

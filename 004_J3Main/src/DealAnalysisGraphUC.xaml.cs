@@ -37,7 +37,7 @@ namespace J3Main
         DataTable m_dtTable2;
         IConfigManager m_cfgForm, m_cfgGrid;
         CustomersFindWindow.Params m_CustParams = new CustomersFindWindow.Params("");
-        BizMode m_bizMode = BizMode.NONE;
+        BizMode m_bizMode = BizMode.BOTH;
         private bool m_Loading = true;
         #endregion
 
@@ -188,7 +188,7 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
-                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, FillComboBoxUtil.CurrentItemType.OfficesReDirector), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 1), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             }
             else
             {

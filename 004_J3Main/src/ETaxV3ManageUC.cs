@@ -12,8 +12,6 @@ namespace J3Main {
     using System.Diagnostics;
 
     using MjLib;
-    using MjLib.UI.Win;
-    using MjLib.Manager;
     using MjWpfForms;
 
     using J3Main.BaseClasses;

@@ -43,11 +43,11 @@ namespace J3Main {
             this.m_dbObject = new J3Main.DbObject.EmployeesTable(GVar.Db);
 
             // 유저 설정파일 초기설정
-            m_cfgForm = GMod.GetUserConfig(windowName, GMod.eCalledBy.FIND_WINDOW);                     // form 에 해당되는 config manager
+            m_cfgForm = GMod.GetUserConfig(windowName);                     // form 에 해당되는 config manager
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());                                      // grid 에 해당되는 config manager
 
             //공용 찾기작업도우미 윈도우
-            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", GMod.eCalledBy.FIND_WINDOW));
+            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
 
             //공용 찾기윈도우 도우미
             m_helper = new FindWindowHelper(this, this.dataGrid1, Properties.Resources.Str00792, m_dbObject, m_FindSetupWindow, m_cfgForm);

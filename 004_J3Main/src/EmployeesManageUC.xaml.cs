@@ -236,7 +236,7 @@ namespace J3Main
 		private void btnDel_Click(object sender, RoutedEventArgs e)
 		{
 			// checkOnly tests the delete right and shows a message when it is missing.
-			if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.DEL, quiet: false,	useMessage: true, checkOnly: true))
+			if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.DEL, false, true, true))
 			{
 				return;
 			}
@@ -253,7 +253,7 @@ namespace J3Main
 		private void btnPrint_Click(object sender, RoutedEventArgs e)
 		{
 			// Printing needs a non-zero "(GV)PrintYn" value.
-			if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, showNoAuthMsg: false, notZero: true))
+			if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
 			{
 				MsgBox.ShowInformation(Properties.Resources.Str11068);
 				return;

@@ -90,12 +90,12 @@ namespace J3Main
             this.dtpDate.ToDay();
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
-                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, BizMode.DIRECTOR, ""),
+                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""),
                       FillComboBoxUtil.TopItemType.NONE, (int)m_mastRow["ocode"]);
             }
             else
             {
-                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, BizMode.OFFICE, ""),
+                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""),
                        FillComboBoxUtil.TopItemType.NONE, (int)m_mastRow["ocode"]);
             }
             // Administrators keep the default enabled state. Other users need the office-selection

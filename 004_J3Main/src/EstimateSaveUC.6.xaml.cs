@@ -241,13 +241,13 @@ namespace J3Main
             if (_exportDest == ExportDests.Sale)
             {
                 bool isHaveAuth = GVar.Auth.CheckAuth(typeof(SaleSaveUC).Name, BizMode.SALE.ToString(),
-                        AuthorityType.INPUT, isNewCreate: false, isCheckAnyway: true, isShowMessage: true);
+                        AuthorityType.INPUT, false, true, true);
                 if (!(isHaveAuth)) return C3Const.NONE_SEL_MASTER_INDEX;
             }
             else if (_exportDest == ExportDests.Order)
             {
                 bool isHaveAuth = GVar.Auth.CheckAuth(typeof(SaleOrderSaveUC).Name, BizMode.SALE.ToString(),
-                        AuthorityType.INPUT, isNewCreate: false, isCheckAnyway: true, isShowMessage: true);
+                        AuthorityType.INPUT, false, true, true);
                 if (!(isHaveAuth)) return C3Const.NONE_SEL_MASTER_INDEX;
             }
 

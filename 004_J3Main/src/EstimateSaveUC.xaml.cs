@@ -475,7 +475,7 @@ namespace J3Main
         {
             // Only when deletion leaves at most the entry line does the screen show the message
             // and start a new slip.
-            if (DeleteDetail(deleteAll: true) > 0)
+            if (DeleteDetail(true) > 0)
             {
                 if (m_dtTableDet.Rows.Count <= 1)
                 {
@@ -489,7 +489,7 @@ namespace J3Main
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
 
-            if (DeleteDetail(deleteAll: false) > 0)
+            if (DeleteDetail(false) > 0)
             {
                 FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, msec: 1000);
 

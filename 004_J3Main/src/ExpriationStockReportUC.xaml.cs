@@ -11,7 +11,7 @@ namespace J3Main
 
     using MjWpfForms;
     using MjWpfControls;
-    using MjWpfControls.MjDataGrid;
+    using static MjWpfControls.MjDataGrid;
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.Docking.Base;
     using MjLib;

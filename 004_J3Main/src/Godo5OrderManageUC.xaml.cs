@@ -21,7 +21,7 @@ namespace J3Main
     public partial class Godo5OrderManageUC : MdiChildCommon
     {
         private System.Data.DataTable m_dtTable = null;
-        private Options m_configDB = null;
+        private CallaVel.DbObject.Options m_configDB = null;
         private IConfigManager m_cfgForm = null;
         private IConfigManager m_cfgGrid = null;
 

@@ -16,7 +16,7 @@ namespace J3Main
     {
         #region 변수목록
 
-        BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
         IConfigManager m_cfgForm;
         IConfigManager m_cfgGrid;
         DataTable m_dtTable;
@@ -26,7 +26,7 @@ namespace J3Main
         public string m_sApi_key = string.Empty;
         public int m_iGodo5_Key;
         private string m_sList = string.Empty;
-        DbObject.Options m_configDB = null;
+        CallaVel.DbObject.Options m_configDB = null;
         private bool m_bMemberGroupChange;
         #endregion
 
@@ -34,7 +34,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_helper = new BaseClasses.OptionWindowHelper(_cfgForm);
+            m_helper = new OptionWindowHelper(_cfgForm);
             m_cfgForm = _cfgForm;
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Option");
             m_ChangeYn = false;

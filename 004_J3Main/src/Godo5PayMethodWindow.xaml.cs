@@ -37,7 +37,7 @@ namespace J3Main
     };
 
     private IConfigManager m_cfgForm = null;
-    private Options m_configDB = null;
+    private CallaVel.DbObject.Options m_configDB = null;
 
     /// <summary>
     /// Set by the caller before the window loads; LoadSettings reads it in Window_Loaded, and every

@@ -1718,7 +1718,7 @@ namespace J3Main
             };
 
             mainWindow.MdiChildClose(wnd);
-            mainWindow.MdiChildShow(wnd, isDuplicate: true);
+            mainWindow.MdiChildShow(wnd, true);
         }
 
         private void btnStockMove_Click(object sender, RoutedEventArgs e)

@@ -66,7 +66,7 @@ namespace J3Main
         {
             // The auth check and the head-office block (OfficeCode 1) run after rendering so Close
             // works. The grid is set up only once they pass.
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, showError: false, doLog: true))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, false, true, false))
             {
                 this.Close();
                 return;
@@ -705,7 +705,7 @@ namespace J3Main
             // 신규 입력시
             if (GMod.ConvertToInt(dtRow["midx"]) <= 0)
             {
-                if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT, showError: false, doLog: true))
+                if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT, false, true, false))
                 {
                     return;
                 }
@@ -740,7 +740,7 @@ namespace J3Main
                     return;
                 }
 
-                if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.EDIT, showError: false, doLog: true))
+                if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.EDIT, false, true, false))
                 {
                     return;
                 }
@@ -896,7 +896,7 @@ namespace J3Main
 
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.DEL, showError: false, doLog: true))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.DEL, false, true, false))
             {
                 return;
             }

@@ -91,8 +91,8 @@ namespace J3Main
             InitializeComponent();
 
             // DbObject
-            m_dbObject = new J3Main.DbObject.SaleOrderMstTable(GVar.Db, J3Main.DbObject.BizMode.SALE);
-            m_dbObject_Det = new J3Main.DbObject.SaleOrderDetTable(GVar.Db, J3Main.DbObject.BizMode.SALE, J3Main.DbObject.BelnenorMakeType.BASIC);
+            m_dbObject = new J3Main.DbObject.SaleOrderMstTable(GVar.Db, BizMode.SALE);
+            m_dbObject_Det = new J3Main.DbObject.SaleOrderDetTable(GVar.Db, BizMode.SALE, J3Main.BaseClasses.BelnenorMakeType.BASIC);
 
             // Config
             m_cfgForm = GMod.GetUserConfig(GetType().Name, 1);

@@ -15,7 +15,7 @@ namespace J3Main
     using J3Main.BaseClasses;
     using J3Main.DbObject;
     using J3Main.Modules;
-    using MjWpfControls.MjDataGrid;
+    using static MjWpfControls.MjDataGrid;
 
     /// <summary>
     /// LoadAnimalNumberWindow.xaml에 대한 상호 작용 논리

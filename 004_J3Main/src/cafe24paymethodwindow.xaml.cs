@@ -60,7 +60,7 @@ namespace J3Main {
 		int m_iCardCode5 = -1;
 		string m_sBillCode5 = string.Empty;
 		#endregion
-		Options m_configDB;
+		CallaVel.DbObject.Options m_configDB;
 
 		public Cafe24PayMethodWindow( IConfigManager _cfgForm ) {
 			InitializeComponent();

@@ -319,7 +319,7 @@ namespace J3Main
 
 
             // 이전 개시월 취득
-            string _sDateBeginMonth = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
+            string _sDateBeginMonth = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
             if (_sDateBeginMonth == "0000-00-01")
             {
                 _sDateBeginMonth = "0000-01-01";
@@ -404,7 +404,7 @@ namespace J3Main
             string _sql_2 = string.Empty;
             string _date_month = string.Empty;
 
-            _date_month = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1);
+            _date_month = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1);
         
             _sql = " SELECT c.code, c." + m_sFieldName1 + " AS cur_balance, b." + m_sFieldName2 + " AS base_balance, c.remarks AS cust_remarks, j1.dealdate";
             _sql += ", j1.pname, j1.qty, j1.price, j1.tot_amt, j1.remarks, 0.0 AS remainAmount ";

@@ -14,7 +14,7 @@ namespace J3Main
     /// </summary>
     public partial class CustomersCopyWindow : Window
     {
-        private BaseClasses.OptionWindowHelper m_helper;
+        private OptionWindowHelper m_helper;
         private IConfigManager m_cfgForm;
 
         // 부모 폼에서 매개변수를 가져가기 위한 변수
@@ -24,7 +24,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_helper = new J3Main.BaseClasses.OptionWindowHelper(_cfgForm);
+            m_helper = new OptionWindowHelper(_cfgForm);
             m_cfgForm = _cfgForm;
         }
         //----------------------------------------------------------------------

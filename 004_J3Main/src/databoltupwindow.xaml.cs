@@ -52,7 +52,7 @@ namespace J3Main
             // The authority check runs after the first render. Without the right, the window
             // closes.
             if (false == GVar.Auth.CheckAuth(this.GetType().Name, DbObject.AuthorityType.VIEW_OR_USE, false
-                , blogPageView: true, blogPageViewHelp: true))
+                , true, true))
             {
                 Close(); return;
             }
@@ -411,8 +411,8 @@ namespace J3Main
             // and stock.
             NotNoramlDel();
 
-            Modules.UpdateProgressUtil.SetMaximum(m_TotalProgressBar, 2);
-            Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
+            UpdateProgressUtil.SetMaximum(m_TotalProgressBar, 2);
+            UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
 
             lab_name.Content = J3Main.Properties.Resources.Str05691;
             showMessage(J3Main.Properties.Resources.Str05695, 1);
@@ -429,7 +429,7 @@ namespace J3Main
                 showMessage(J3Main.Properties.Resources.Str05694, 1);
 
                 // totalprogress 증가
-                Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
+                UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
 
                 showMessage(J3Main.Properties.Resources.Str05696, 1);
 
@@ -455,8 +455,8 @@ namespace J3Main
 
             m_bCalcNow = false;
 
-            Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
-            Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
+            UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
+            UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
 
             // The lock is released whether or not both transfers succeeded. If releasing fails,
             // the method returns before the carry-forward month and dates are saved.
@@ -477,7 +477,7 @@ namespace J3Main
                 sTargetMonth = System.DateTime.Parse(btnDate.Content.ToString() + "-01").AddMonths(1).ToString("yyyyMM");
                 sCarryoverDate = Modules.DateTimeUtil.LastDayOfMonthToString(System.DateTime.Parse(btnDate.Content.ToString() + "-01"));
 
-                DbObject.Options.LastBeginMonth = sTargetMonth;
+                CallaVel.DbObject.Options.LastBeginMonth = sTargetMonth;
                 GVar.ConfigDB.SetValue("최종기초년월", sTargetMonth);
                 GVar.ConfigDB.SetValue("최종이월일자", System.DateTime.Parse(sCarryoverDate).ToString("yyyy-MM-dd"));
 
@@ -612,7 +612,7 @@ namespace J3Main
                 sTargetTYpe = System.DateTime.Parse(sTargetTYpe).AddMonths(1).ToString("yyyyMM");
             }
 
-            DbObject.Options.LastBeginMonth = sTargetTYpe;
+            CallaVel.DbObject.Options.LastBeginMonth = sTargetTYpe;
             GVar.ConfigDB.SetValue("최종기초년월", sTargetTYpe);
 
             showMessage("-------------------------------", 1);
@@ -725,7 +725,7 @@ namespace J3Main
             }
 
             // Resets the total bar, so the step added afterwards in StartForWard counts from 0.
-            Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
+            UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
 
             return bResult;
         }
@@ -753,8 +753,8 @@ namespace J3Main
             }
 
             // The maximum includes office rows, so the bar ends full once both loops finish.
-            Modules.UpdateProgressUtil.SetMaximum(m_PresentProgressBar, iTemp);
-            Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
+            UpdateProgressUtil.SetMaximum(m_PresentProgressBar, iTemp);
+            UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
 
             for (int i = 0; i <= dt_tem.Rows.Count - 1; i++)
             {   
@@ -768,7 +768,7 @@ namespace J3Main
                         m_sNextMonth);
 
 
-                Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);                
+                UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);                
             }
 
             if(GVar.ConfigDB.AddonOfficeCustomerBalanceManage && dt_office != null)
@@ -785,7 +785,7 @@ namespace J3Main
                     , GMod.ConvertToDouble(dr_tem["pt"])
                     , m_sNextMonth);
 
-                    Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
+                    UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
                 }
             }
 
@@ -832,8 +832,8 @@ namespace J3Main
 
             string[] arrCcode = new string[iLoop];   
             
-            Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
-            Modules.UpdateProgressUtil.SetMaximum(m_PresentProgressBar, iLoop);
+            UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
+            UpdateProgressUtil.SetMaximum(m_PresentProgressBar, iLoop);
 
             lab_name.Content = J3Main.Properties.Resources.Str05708;
 
@@ -869,7 +869,7 @@ namespace J3Main
                     }
                 }
 
-                 Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
+                 UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
             }
 
             int iQutient2;
@@ -886,8 +886,8 @@ namespace J3Main
 
             if (iRemainder2 > 0) iTotal2 = iTotal2 + 1;
 
-            Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
-            Modules.UpdateProgressUtil.SetMaximum(m_TotalProgressBar, iTotal2);
+            UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
+            UpdateProgressUtil.SetMaximum(m_TotalProgressBar, iTotal2);
             lab_name.Content = J3Main.Properties.Resources.Str05709;
 
             if (iQutient2 > 0)
@@ -899,14 +899,14 @@ namespace J3Main
                     // begins right after the last full one.
                     iStart = (i + 1) * 5;
 
-                    Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
+                    UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
                 }
             }
 
             if (iRemainder2 > 0)
             {
                 Transfer_Misu_Mutil_Det(iStart, iRemainder2, arrCcode);
-                Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
+                UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
             }
 
             lab_name.Content = J3Main.Properties.Resources.Str05712;
@@ -926,8 +926,8 @@ namespace J3Main
 
             BaseClasses.ModProdCalcMutilThread[] mpcn = new BaseClasses.ModProdCalcMutilThread[_iCap];
 
-            Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
-            Modules.UpdateProgressUtil.SetMaximum(m_PresentProgressBar, _iCap);
+            UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
+            UpdateProgressUtil.SetMaximum(m_PresentProgressBar, _iCap);
 
             for (int i = 0; i <= _iCap - 1; i++)
             {
@@ -957,7 +957,7 @@ namespace J3Main
                 {
                     // Progress is advanced before the wait, so the bar runs one step ahead of the
                     // work actually completed.
-                    Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
+                    UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
 
                     // Each finished group is counted as 10 codes, capped at the total, because the
                     // last group may hold fewer. This count is shown only in the elapsed-time
@@ -1012,8 +1012,8 @@ namespace J3Main
 
             if (dt != null)
             {
-                Modules.UpdateProgressUtil.SetMaximum(m_PresentProgressBar, dt.Rows.Count);
-                Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
+                UpdateProgressUtil.SetMaximum(m_PresentProgressBar, dt.Rows.Count);
+                UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
 
                 for (int i = 0; i <= dt.Rows.Count -1; i++)
                 {
@@ -1051,7 +1051,7 @@ namespace J3Main
                         }      
                     }
 
-                    Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
+                    UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
                 }
             }
 
@@ -1098,8 +1098,8 @@ namespace J3Main
 
             string[] arrPcode = new string[iLoop];
 
-            Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
-            Modules.UpdateProgressUtil.SetMaximum(m_PresentProgressBar, iLoop);
+            UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
+            UpdateProgressUtil.SetMaximum(m_PresentProgressBar, iLoop);
 
             lab_name.Content = J3Main.Properties.Resources.Str05713;
 
@@ -1130,7 +1130,7 @@ namespace J3Main
                     }
                 }
 
-                Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
+                UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
             }
 
             int iQutient2;
@@ -1145,8 +1145,8 @@ namespace J3Main
 
             if (iRemainder2 > 0) iTotal2 = iTotal2 + 1;
 
-            Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
-            Modules.UpdateProgressUtil.SetMaximum(m_TotalProgressBar, iTotal2);
+            UpdateProgressUtil.SetValue(m_TotalProgressBar, 0);
+            UpdateProgressUtil.SetMaximum(m_TotalProgressBar, iTotal2);
             lab_name.Content = J3Main.Properties.Resources.Str05717;
 
             if (iQutient2 > 0)
@@ -1156,14 +1156,14 @@ namespace J3Main
                     Transfer_Stock_Mutil_Det(iStart, 5, arrPcode);
                     iStart = (i + 1) * 5;
 
-                    Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
+                    UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
                 }
             }
 
             if (iRemainder2 > 0)
             {
                 Transfer_Stock_Mutil_Det(iStart, iRemainder2, arrPcode);
-                Modules.UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
+                UpdateProgressUtil.SetValue(m_TotalProgressBar, (int)m_TotalProgressBar.Value + 1);
             }
 
             lab_name.Content = J3Main.Properties.Resources.Str05714;
@@ -1185,8 +1185,8 @@ namespace J3Main
 
             BaseClasses.ModProdCalcMutilThread[] mpcn = new BaseClasses.ModProdCalcMutilThread[_iCap];
 
-            Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
-            Modules.UpdateProgressUtil.SetMaximum(m_PresentProgressBar, _iCap);
+            UpdateProgressUtil.SetValue(m_PresentProgressBar, 0);
+            UpdateProgressUtil.SetMaximum(m_PresentProgressBar, _iCap);
 
             for (int i = 0; i <= _iCap - 1; i++)
             {
@@ -1214,7 +1214,7 @@ namespace J3Main
             {
                 foreach (System.Threading.WaitHandle eventEntry in doneEvents)
                 {
-                    Modules.UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
+                    UpdateProgressUtil.SetValue(m_PresentProgressBar, (int)m_PresentProgressBar.Value + 1);
 
                     // Counted in steps of 10 codes per group and capped at the total, as in the
                     // customer path.

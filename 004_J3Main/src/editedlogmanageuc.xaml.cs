@@ -607,12 +607,12 @@ namespace J3Main {
       if (LoadedCommon(m_cfgForm) == false)
         return false;
       if (GVar.ConfigDB.AddonOfficesDirector)
-        FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, OfficesTable.DirectorType.DIRECTOR, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+        FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
       else
-        FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, OfficesTable.DirectorType.SELF), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+        FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 0), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
 
-      FillComboBoxUtil.Fill(cmbOffice_in, OfficesTable.GetFillComboBoxData(false, OfficesTable.DirectorType.SELF), FillComboBoxUtil.TopItemType.ALL, null);
-      FillComboBoxUtil.Fill(cmbOffice_out, OfficesTable.GetFillComboBoxData(false, OfficesTable.DirectorType.SELF), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+      FillComboBoxUtil.Fill(cmbOffice_in, OfficesTable.GetFillComboBoxData(false, 0), FillComboBoxUtil.TopItemType.ALL, null);
+      FillComboBoxUtil.Fill(cmbOffice_out, OfficesTable.GetFillComboBoxData(false, 0), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
       // cmbOffice_in starts with no preset (null), so the storehouse list uses the value of its
       // top item.
       FillComboBoxUtil.Fill(cmbStoreHouses_in, StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice_in.SelectedValue.ToString()), ""), FillComboBoxUtil.TopItemType.ALL, null);

@@ -337,11 +337,10 @@ namespace J3Main
             // On the first query the helper is told so, letting it treat the initial load
             // differently from a user query.
             m_helper.RefreshSheetCommon(
-                sql: GetSqlSelect(),
-                expandWhere: expandWhere,
-                advanceParam: txtFind.Text, searchLimitBox: searchLimitBox,
-                isFirstQuery: _isFirstQuery,
-                primaryColumn: "a.equip_code"
+                GetSqlSelect(),
+                expandWhere,
+                txtFind.Text, searchLimitBox,
+                _isFirstQuery
             );
         }
         /// <summary>
@@ -354,10 +353,10 @@ namespace J3Main
         private void RefreshSheetRow(String _code, SaveMode _savemode)
         {
             m_helper.RefreshSheetRowCommon(
-                sql: GetSqlSelect(),
-                primaryValue: _code,
-                savemode: _savemode,
-                primaryColumn: "a.equip_code"
+                GetSqlSelect(),
+                _code,
+                _savemode,
+                "a.equip_code"
             );
         }
 

@@ -19,7 +19,7 @@ namespace J3Main
         /// <summary>
         /// WPF의 공통 기능을 제공하기 위한 클래스입니다.
         /// </summary>
-        private BaseClasses.OptionWindowHelper m_helper;
+        private OptionWindowHelper m_helper;
 
         /// <summary>
         /// One slot per option, indexed by position; GetCheckValue hands this same array to
@@ -39,7 +39,7 @@ namespace J3Main
             m_cfgForm = cfgForm;
 
             //WPF의 공통 기능을 제공하기 위한 객체입니다.
-            m_helper = new BaseClasses.OptionWindowHelper(m_cfgForm);
+            m_helper = new OptionWindowHelper(m_cfgForm);
 
             this.Title = this.Title + "(" + Properties.Resources.Str12002 + ")";
         }

@@ -78,7 +78,7 @@ namespace J3Main
 
             {
             FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(
-                isFirstEmpty: false, ocode: 0, addNameHead: ""), FillComboBoxUtil.TopItemType.NONE, m_Ocode);
+                false, 0, ""), FillComboBoxUtil.TopItemType.NONE, m_Ocode);
 
                 // This assumes the office combo has a selected value after filling. int.Parse
                 // throws otherwise.
