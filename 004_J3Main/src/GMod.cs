@@ -492,7 +492,7 @@ namespace J3Main
         /// </summary>
         /// <param name="_value"></param>
         /// <returns></returns>
-        public static double ConvertToDouble(string _value)
+        public static double ConvertToDouble(this string _value)
         {
             double dblVal = 0;
             if (_value == null || _value == string.Empty)
@@ -539,7 +539,7 @@ namespace J3Main
         /// </summary>
         /// <param name="_value"></param>
         /// <returns></returns>
-        public static int ConvertToInt(string _value)
+        public static int ConvertToInt(this string _value)
         {
             int iVal = 0;
             if (_value == null || _value == string.Empty)

@@ -41,7 +41,7 @@ namespace J3Main.DbObject
 
 		protected Database m_db;
 
-		public string TableName { get; protected set; }
+		public string TableName { get; set; }
 		public string KeyField { get; protected set; }
 		public string KeyField2 { get; protected set; }
 		public string KeyField3 { get; protected set; }

@@ -3293,6 +3293,7 @@ namespace J3Main.Properties {
         public static string Str07044 => ResourceManager.GetString("Str07044", resourceCulture);
         public static string Str07046 => ResourceManager.GetString("Str07046", resourceCulture);
         public static string Str07047 => ResourceManager.GetString("Str07047", resourceCulture);
+        public static string Str07048 => ResourceManager.GetString("Str07048", resourceCulture);
         public static string Str07049 => ResourceManager.GetString("Str07049", resourceCulture);
         public static string Str07052 => ResourceManager.GetString("Str07052", resourceCulture);
         public static string Str07055 => ResourceManager.GetString("Str07055", resourceCulture);

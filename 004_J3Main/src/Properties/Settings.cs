@@ -95,6 +95,8 @@ namespace J3Main.Properties {
         [UserScopedSetting, DefaultSettingValue("")]
         public string ImportExcelPath_AccountYearlyBs { get { return (string)this["ImportExcelPath_AccountYearlyBs"]; } set { this["ImportExcelPath_AccountYearlyBs"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
+        public string ImportExcelPath_CashBook { get { return (string)this["ImportExcelPath_CashBook"]; } set { this["ImportExcelPath_CashBook"] = value; } }
+        [UserScopedSetting, DefaultSettingValue("")]
         public string ImportExcelPath_Buy { get { return (string)this["ImportExcelPath_Buy"]; } set { this["ImportExcelPath_Buy"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string ImportExcelPath_BuyOrd { get { return (string)this["ImportExcelPath_BuyOrd"]; } set { this["ImportExcelPath_BuyOrd"] = value; } }
