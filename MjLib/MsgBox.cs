@@ -16,7 +16,7 @@ namespace MjLib
 		public static void ShowInformation(DependencyObject _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 64); }
 
 		public static void ShowExclamation(string _msg, string _caption = "") { Notify(null, _msg, _caption, 48); }
-		public static void ShowExclamation(DependencyObject _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 48); }
+		public static void ShowExclamation(DependencyObject _owner, string _msg, string _caption = "") { Notify(_owner, _msg, _caption, 48); }
 
 		public static void ShowWarning(string _msg, string _caption = "") { Notify(null, _msg, _caption, 48); }
 

@@ -1,5 +1,5 @@
 // MjWpfForms.WaitDialog: the "please wait" box. It shows itself over its owner as soon as it is made
-// and stays until the caller closes it.
+// and stays until the caller closes (or disposes) it.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -8,7 +8,7 @@ using System.Windows.Threading;
 
 namespace MjWpfForms
 {
-    public class WaitDialog : Window
+    public class WaitDialog : Window, IDisposable
     {
         public WaitDialog(Window owner, string message)
         {
@@ -19,6 +19,11 @@ namespace MjWpfForms
             Content = new Border { BorderBrush = Brushes.Gray, BorderThickness = new Thickness(1), Background = SystemColors.WindowBrush, Child = panel };
             Show();
             DialogLook.Render(this);
+        }
+
+        public void Dispose()
+        {
+            Close();
         }
     }
 

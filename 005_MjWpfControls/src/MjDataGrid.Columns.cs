@@ -1,6 +1,7 @@
 // MjDataGrid: column kinds (number, percent, hidden) and the total/group summaries, looked up by
 // field name.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using DevExpress.Data;
@@ -73,6 +74,42 @@ namespace MjWpfControls
             if (!TotalSummary.Any(s => s.FieldName == fieldName && s.SummaryType == summaryType))
                 TotalSummary.Add(new GridSummaryItem { FieldName = fieldName, SummaryType = summaryType, DisplayFormat = SummaryFormat(summaryType, decimalCount) });
             View.ShowTotalSummary = true;
+        }
+
+        readonly Dictionary<string, Tuple<string, string, bool>> m_ratioSummaries = new Dictionary<string, Tuple<string, string, bool>>();
+
+        /// <summary>
+        /// As AddTotalSummary; bRemoveExistsSummary first drops the field's other total summaries. A
+        /// Custom summary given param { numerator, denominator, ... } shows sum(numerator) /
+        /// sum(denominator) over the rows, times 100 when percent (0 when the denominator sums to 0).
+        /// </summary>
+        public void AddTotalSummary(string fieldName, int decimalCount, SummaryItemType summaryType, bool bRemoveExistsSummary, string[] param = null, bool percent = false)
+        {
+            if (bRemoveExistsSummary)
+                foreach (var item in TotalSummary.Where(s => s.FieldName == fieldName).ToList())
+                    TotalSummary.Remove(item);
+            if (summaryType == SummaryItemType.Custom && param != null && param.Length >= 2)
+            {
+                if (m_ratioSummaries.Count == 0)
+                    CustomSummary += RatioSummary;
+                m_ratioSummaries[fieldName] = Tuple.Create(param[0], param[1], percent);
+            }
+            AddTotalSummary(fieldName, decimalCount, summaryType);
+        }
+
+        void RatioSummary(object sender, CustomSummaryEventArgs e)
+        {
+            var item = e.Item as GridSummaryItem;
+            Tuple<string, string, bool> ratio;
+            if (item == null || e.SummaryProcess != CustomSummaryProcess.Finalize || !m_ratioSummaries.TryGetValue(item.FieldName, out ratio))
+                return;
+            decimal numerator = 0, denominator = 0;
+            for (int h = 0; h < VisibleRowCount; h++)
+            {
+                numerator += SubTotalRows.Number(GetCellValue(h, ratio.Item1));
+                denominator += SubTotalRows.Number(GetCellValue(h, ratio.Item2));
+            }
+            e.TotalValue = denominator == 0 ? 0m : numerator / denominator * (ratio.Item3 ? 100 : 1);
         }
 
         /// <summary>Adds a group summary of the field, in the group row or, with inGroupFooter, under its column in the group footer.</summary>

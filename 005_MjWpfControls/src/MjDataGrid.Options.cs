@@ -5,7 +5,8 @@
 // flag; UseWaitCursor shows the wait cursor while new rows load. The rest are held for the screen and
 // its styles: its help key, the code of its user-defined data, its master table, edit and shell
 // button modes, focused row colours, and whether the user may fix columns, import rows, expand or
-// detail groups, use the calculator or the column chooser, and whether lines are drawn.
+// detail groups, use the calculator or the column chooser, whether lines are drawn and whether
+// summaries follow the selected rows.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -97,6 +98,7 @@ namespace MjWpfControls
         public bool ShowHorizontalLines { get; set; } = true;
         public bool ShowVerticalLines { get; set; } = true;
         public bool ShowColumnChooserCommand { get; set; }
+        public bool isRowSelectedSummary { get; set; }
         public string MjHelpKey { get; set; }
         public string MjUDCDataCode { get; set; }
         public bool CanUserFreezeColumns { get; set; } = true;
@@ -110,6 +112,7 @@ namespace MjWpfControls
         void OnItemsSourceSet()
         {
             ResetShowOnlySubTotal();
+            m_cellColors.Clear();
             if (!UseWaitCursor || Mouse.OverrideCursor == Cursors.Wait)
                 return;
             Mouse.OverrideCursor = Cursors.Wait;

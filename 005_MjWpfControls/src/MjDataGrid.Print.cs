@@ -1,8 +1,12 @@
 // MjDataGrid: printing. PrintDialog lays the visible columns, rows and total row out under the
 // content's header, previews it at the print scale stored for this grid, prints through the WPF
 // print dialog (or straight to the content's printer) and stores the scale again (SetScaleFactor).
+// SetCellColor colours single cells on paper; SendEmail writes the same page as HTML for e-mail.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Text;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -23,6 +27,42 @@ namespace MjWpfControls
         public bool PrintYN { get; private set; }
 
         public MjDataGridPrintOption mjdatagridprintoption { get; } = new MjDataGridPrintOption();
+
+        readonly Dictionary<Tuple<int, string>, Brush[]> m_cellColors = new Dictionary<Tuple<int, string>, Brush[]>();
+
+        /// <summary>Colours one cell (row handle, field) on paper; new rows clear the colours.</summary>
+        public void SetCellColor(int rowHandle, string fieldName, Brush background, Brush foreground)
+        {
+            m_cellColors[Tuple.Create(rowHandle, fieldName)] = new[] { background, foreground };
+        }
+
+        /// <summary>
+        /// Writes what PrintDialog would print (header, visible columns, rows and totals) as an HTML
+        /// page to fileName, for sending by e-mail.
+        /// </summary>
+        public void SendEmail(MjDataGridPrintContent content, string fileName)
+        {
+            var columns = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
+            var html = new StringBuilder("<html><head><meta charset=\"utf-8\"></head><body>");
+            if (!string.IsNullOrEmpty(content.Header.Title))
+                html.Append("<h2 style=\"text-align:center\">").Append(WebUtility.HtmlEncode(content.Header.Title)).Append("</h2>");
+            html.Append("<table width=\"100%\"><tr><td>").Append(WebUtility.HtmlEncode(content.Header.LeftText ?? string.Empty))
+                .Append("</td><td style=\"text-align:center\">").Append(WebUtility.HtmlEncode(content.Header.CenterText ?? string.Empty))
+                .Append("</td><td style=\"text-align:right\">").Append(WebUtility.HtmlEncode(content.Header.RightText ?? string.Empty)).Append("</td></tr></table>");
+            html.Append("<table border=\"1\" cellspacing=\"0\" cellpadding=\"2\">");
+            Action<IEnumerable<string>, string> line = (texts, tag) => html.Append("<tr>")
+                .Append(string.Concat(texts.Select(t => "<" + tag + ">" + WebUtility.HtmlEncode(t) + "</" + tag + ">"))).Append("</tr>");
+            line(columns.Select(c => Convert.ToString(c.Header ?? c.FieldName)), "th");
+            for (int h = 0; h < VisibleRowCount; h++)
+            {
+                int rowHandle = GetRowHandleByVisibleIndex(h);
+                line(columns.Select(c => CellText(c, GetCellValue(rowHandle, c))), "td");
+            }
+            if (TotalSummary.Count > 0)
+                line(columns.Select(c => TotalText(c)), "th");
+            html.Append("</table></body></html>");
+            File.WriteAllText(fileName, html.ToString(), Encoding.UTF8);
+        }
         /// <summary>Set by screens that add a row-number column to what they print.</summary>
         public bool IsPrintNoColumn { get; set; }
 
@@ -141,7 +181,17 @@ namespace MjWpfControls
             for (int h = 0; h < VisibleRowCount; h++)
             {
                 int rowHandle = GetRowHandleByVisibleIndex(h);
-                group.Rows.Add(TableLine(columns.Select(c => CellText(c, GetCellValue(rowHandle, c))), columns, false));
+                TableRow line = TableLine(columns.Select(c => CellText(c, GetCellValue(rowHandle, c))), columns, false);
+                for (int i = 0; i < columns.Count; i++)
+                {
+                    Brush[] colors;
+                    if (m_cellColors.TryGetValue(Tuple.Create(rowHandle, columns[i].FieldName), out colors))
+                    {
+                        line.Cells[i].Background = colors[0];
+                        line.Cells[i].Foreground = colors[1];
+                    }
+                }
+                group.Rows.Add(line);
             }
             if (TotalSummary.Count > 0)
                 group.Rows.Add(TableLine(columns.Select(c => TotalText(c)), columns, true));

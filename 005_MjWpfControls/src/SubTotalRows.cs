@@ -99,7 +99,7 @@ namespace MjWpfControls
             }
         }
 
-        static decimal Number(object value)
+        internal static decimal Number(object value)
         {
             if (value == null || value == DBNull.Value)
                 return 0;

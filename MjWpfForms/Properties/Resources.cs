@@ -106,5 +106,71 @@ namespace MjWpfForms.Properties {
                 return ResourceManager.GetString("PhpBridgeUnavailable", resourceCulture);
             }
         }
+
+        public static string EmailTitle {
+            get {
+                return ResourceManager.GetString("EmailTitle", resourceCulture);
+            }
+        }
+
+        public static string EmailTo {
+            get {
+                return ResourceManager.GetString("EmailTo", resourceCulture);
+            }
+        }
+
+        public static string EmailCc {
+            get {
+                return ResourceManager.GetString("EmailCc", resourceCulture);
+            }
+        }
+
+        public static string EmailSubject {
+            get {
+                return ResourceManager.GetString("EmailSubject", resourceCulture);
+            }
+        }
+
+        public static string EmailBody {
+            get {
+                return ResourceManager.GetString("EmailBody", resourceCulture);
+            }
+        }
+
+        public static string EmailAttach {
+            get {
+                return ResourceManager.GetString("EmailAttach", resourceCulture);
+            }
+        }
+
+        public static string EmailSend {
+            get {
+                return ResourceManager.GetString("EmailSend", resourceCulture);
+            }
+        }
+
+        public static string EmailNotSetUp {
+            get {
+                return ResourceManager.GetString("EmailNotSetUp", resourceCulture);
+            }
+        }
+
+        public static string EmailTooLarge {
+            get {
+                return ResourceManager.GetString("EmailTooLarge", resourceCulture);
+            }
+        }
+
+        public static string EmailSent {
+            get {
+                return ResourceManager.GetString("EmailSent", resourceCulture);
+            }
+        }
+
+        public static string EmailFailed {
+            get {
+                return ResourceManager.GetString("EmailFailed", resourceCulture);
+            }
+        }
     }
 }
