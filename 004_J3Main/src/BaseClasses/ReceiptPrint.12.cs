@@ -101,7 +101,7 @@ namespace J3Main.BaseClasses
                         colorBorder, 13, TextAlignment.Center, m_receiptOptions.IsPrintRcptBold, false, false, true, true));
                 }
 
-                ReceiptPrint.FromInfo fi = _data.From;
+                FromInfo fi = _data.From;
                 // Font sizes in the options are stored as offsets from 10. An option value of 2
                 // prints at size 12.
                 double fromSize = m_receiptOptions.FromFontSize + 10;

@@ -16,7 +16,7 @@ namespace J3Main.BaseClasses {
 		/// _productLineNumber is the number of rows in the product area: 7 means double-height
 		/// rows, any other value uses single-height rows.
 		/// </summary>
-		private int ReceiptPrintA4HalfProduct(PrintPreviewWindow _win, ReceiptPrint.PrintData _data, int _pageIndex, int _startIndex, int _lastIndex, int _productLineNumber = 15) {
+		private int ReceiptPrintA4HalfProduct(PrintPreviewWindow _win, PrintData _data, int _pageIndex, int _startIndex, int _lastIndex, int _productLineNumber = 15) {
 			Color black = Colors.Black;
 			// num and num2 are the page origin in document units, shifted by the user's margins.
 			// Every cell below is placed relative to these two values.
@@ -82,7 +82,7 @@ namespace J3Main.BaseClasses {
 					int num8 = 0;
 					int num9;
 					for (int j = _startIndex; j < _data.ProductList.Count; j++) {
-						ReceiptPrint.ProductInfo productInfo = _data.ProductList[j];
+						ProductInfo productInfo = _data.ProductList[j];
 						// color is the colour for the quantity and amount of this row. black is
 						// the colour for the rest of the row; despite its name, it can be red for
 						// one row and is reset to black after the row is drawn.
@@ -602,7 +602,7 @@ namespace J3Main.BaseClasses {
 								}
 							}
 							else if (this.m_receiptOptions.PrintVatRemarksType == 4) {
-								ReceiptPrint.ToInfo to = _data.To;
+								ToInfo to = _data.To;
 								_win.Document.AddBorder(_win.Border(num + 160.0, num7, 23.5, num6, this.GetPrevSalePrice(to, productInfo, true), black, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, flag, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 							}
 							else if (this.m_receiptOptions.PrintVatRemarksType == 5) {
@@ -612,7 +612,7 @@ namespace J3Main.BaseClasses {
 								_win.Document.AddBorder(_win.Border(num + 160.0, num7, 23.5, num6, productInfo.VatBarcode, black, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, flag, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 							}
 							else if (this.m_receiptOptions.PrintVatRemarksType == 7) {
-								ReceiptPrint.ToInfo to4 = _data.To;
+								ToInfo to4 = _data.To;
 								_win.Document.AddBorder(_win.Border(num + 160.0, num7, 23.5, num6, this.GetPrevSalePrice(to4, productInfo, false), black, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, flag, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 							}
 							else if (this.m_receiptOptions.PrintVatRemarksType == 8) {

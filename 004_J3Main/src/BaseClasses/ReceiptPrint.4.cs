@@ -520,7 +520,7 @@ namespace J3Main.BaseClasses
                         }
                     }
 
-                    ReceiptPrint.ToInfo to = _data.To;
+                    ToInfo to = _data.To;
                     string constName = string.Empty;
                     if (GVar.ConfigDB.AddonProjectManage == true)
                     {

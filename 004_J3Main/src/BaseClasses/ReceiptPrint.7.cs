@@ -24,7 +24,7 @@ namespace J3Main.BaseClasses
         /// repeats the supplier, customer and notes. top_type only matters when the AddonMelsavia
         /// add-on is on: a value of 1 then suppresses the phone-number lines.
         /// </summary>
-        private void ReceiptPrintA4AllHeader(J3Main.BaseClasses.PrintPreviewWindow _win, ReceiptPrint.PrintData _data, int pageIndex, int top_type = 0)
+        private void ReceiptPrintA4AllHeader(PrintPreviewWindow _win, PrintData _data, int pageIndex, int top_type = 0)
         {
             Color black = Colors.Black;
             double marginX = 13 + this.m_receiptOptions.marginX;
@@ -122,7 +122,7 @@ namespace J3Main.BaseClasses
                 }
                 _win.Document.AddBorder(_win.Border(marginX + 12, marginY, 50.0, 8.0, str3 + "  " + text4, black, 13.0, TextAlignment.Center, this.m_receiptOptions.IsPrintRcptBold, false, false, true, true, "", VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
             }
-            ReceiptPrint.FromInfo from = _data.From;
+            FromInfo from = _data.From;
             // Font sizes are stored as offsets from 10. An option value of 2 prints at size 12.
             double num3 = this.m_receiptOptions.FromFontSize + 10;
             double num4 = this.m_receiptOptions.CompSnFontSize + 10;
@@ -150,7 +150,7 @@ namespace J3Main.BaseClasses
                 // means checking it against the supplier name boxes at the same height.
                 _win.Document.AddBorder(_win.Border(marginX + 76, marginY + 14.75, this.m_receiptOptions.SealSize * 10.0, this.m_receiptOptions.SealSize * 10.0, this.m_SealPath, black, 14.0, TextAlignment.Left, false, true, false, true, true, "", VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
             }
-            ReceiptPrint.ToInfo to = _data.To;
+            ToInfo to = _data.To;
             string sText = string.Empty;
             // The project name is used only when the project add-on and the view option are both
             // on. It also needs either the per-user "lookup by project" setting or one of the
@@ -325,7 +325,7 @@ namespace J3Main.BaseClasses
                 // that product. The str11 == "" check is always true at this point.
                 for (int j = 0; j < _data.ProductList.Count; j++)
                 {
-                    ReceiptPrint.ProductInfo info2 = _data.ProductList[j];
+                    ProductInfo info2 = _data.ProductList[j];
                     if ((info2.DetRemarks != "") && (str11 == ""))
                     {
                         str11 = info2.DetRemarks;

@@ -25,7 +25,7 @@ namespace J3Main.BaseClasses
 		/// page counter, barcode and print count; top_type 1 omits those and trims slip remarks
 		/// more tightly. Any other value draws nothing.
 		/// </summary>
-		private void ReceiptPrintA4HalfHeader(PrintPreviewWindow _win, ReceiptPrint.PrintData _data, int pageIndex, int top_type)
+		private void ReceiptPrintA4HalfHeader(PrintPreviewWindow _win, PrintData _data, int pageIndex, int top_type)
 		{
 			if (top_type == 0)
 			{

@@ -85,7 +85,7 @@ namespace J3Main.BaseClasses
                 int j = 0;
                 for (int n = _startIndex; n < _data.ProductList.Count; n++)
                 {
-                    ReceiptPrint.ProductInfo _d = _data.ProductList[n];
+                    ProductInfo _d = _data.ProductList[n];
 
                     // Color is declared outside the product loop, so a red colour set for one row
                     // carries over until it is reset. With ReturnColorType 0 the whole row is red,

@@ -21,7 +21,7 @@ namespace J3Main.BaseClasses.Report
 
         DataRow m_officeRow = null;
 
-        private ReceiptPrint.TotalInfo m_totalInfo;
+        private TotalInfo m_totalInfo;
 
         string m_sBankAccount = null;
 
@@ -31,7 +31,7 @@ namespace J3Main.BaseClasses.Report
 
         #endregion
 
-        public ReceiptReport_soltelio(DataRow officeRow, DataTable dtTableDet, ReceiptPrint.TotalInfo totalInfo, ReceiptOptionWindow _option, string sBankAccount )
+        public ReceiptReport_soltelio(DataRow officeRow, DataTable dtTableDet, TotalInfo totalInfo, ReceiptOptionWindow _option, string sBankAccount )
         {
             InitializeComponent();
             m_officeRow = officeRow;
