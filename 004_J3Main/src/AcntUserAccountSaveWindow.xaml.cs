@@ -127,10 +127,10 @@ namespace J3Main {
 
 			// A new row starts with an empty code, the chosen category as cate_code, and the
 			// category's balance side; is_extra = 1 marks it as user-added.
-			newRow.ChangedAssign("code",									string.Empty);
-			newRow.ChangedAssign("cate_code",							m_rowParent["code"]);
-			newRow.ChangedAssign("balance_side",									m_rowParent["balance_side"]);
-			newRow.ChangedAssign("is_extra", 1);
+			TableBase.ChangedAssign(newRow, "code",									string.Empty);
+			TableBase.ChangedAssign(newRow, "cate_code",							m_rowParent["code"]);
+			TableBase.ChangedAssign(newRow, "balance_side",									m_rowParent["balance_side"]);
+			TableBase.ChangedAssign(newRow, "is_extra", 1);
 
 			// Accepting changes makes these defaults the baseline, so Window_Closing sees RowState
 			// Modified only after the user changes something.
@@ -233,20 +233,20 @@ namespace J3Main {
 
 			if (m_saveMode == SaveMode.ADDNEW) {
 				if (this.txtCode.Text == string.Empty) {
-					dr.ChangedAssign("code",					System.DBNull.Value		);
+					TableBase.ChangedAssign(dr, "code",					System.DBNull.Value		);
 				} else {
 					// int.Parse throws on non-digit text; IsValid runs only after this assignment,
 					// so non-numeric input does not reach the format checks.
-					dr.ChangedAssign("code",					int.Parse(this.txtCode.Text));
+					TableBase.ChangedAssign(dr, "code",					int.Parse(this.txtCode.Text));
 				}
 			}
-			dr.ChangedAssign("name",				this.txtAcntName.Text);
-			dr.ChangedAssign("balance_side",		this.cmbSideKindName.SelectedIndex);
+			TableBase.ChangedAssign(dr, "name",				this.txtAcntName.Text);
+			TableBase.ChangedAssign(dr, "balance_side",		this.cmbSideKindName.SelectedIndex);
 			// sum_code takes the code text as entered, so in edit mode it is overwritten with the
 			// unchanged code.
-			dr.ChangedAssign("sum_code",			this.txtCode.Text);
-			dr.ChangedAssign("remarks",				this.txtRemarks.Text);
-			dr.ChangedAssign("hidden",				this.chkHidden.IsChecked);
+			TableBase.ChangedAssign(dr, "sum_code",			this.txtCode.Text);
+			TableBase.ChangedAssign(dr, "remarks",				this.txtRemarks.Text);
+			TableBase.ChangedAssign(dr, "hidden",				this.chkHidden.IsChecked);
 			return true;
 		}
 

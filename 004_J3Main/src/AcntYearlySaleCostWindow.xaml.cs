@@ -342,17 +342,17 @@ namespace J3Main
         {
             DataRow dr = m_dtTable.Rows[0];
 
-            dr.ChangedAssign("begin_invn", txt1.Text);
-            dr.ChangedAssign("buy_in", txt2.Text);
-            dr.ChangedAssign("buy_ret", txt3.Text);
-            dr.ChangedAssign("dc", txt4.Text);
-            dr.ChangedAssign("trans_in", txt5.Text);
-            dr.ChangedAssign("trans_out", txt6.Text);
-            dr.ChangedAssign("tariff_ret", txt7.Text);
-            dr.ChangedAssign("losses", txt8.Text);
-            dr.ChangedAssign("losses_ret", txt9.Text);
-            dr.ChangedAssign("end_invn", txt10.Text);
-            dr.ChangedAssign("salecost", txt11.Text);
+            TableBase.ChangedAssign(dr, "begin_invn", txt1.Text);
+            TableBase.ChangedAssign(dr, "buy_in", txt2.Text);
+            TableBase.ChangedAssign(dr, "buy_ret", txt3.Text);
+            TableBase.ChangedAssign(dr, "dc", txt4.Text);
+            TableBase.ChangedAssign(dr, "trans_in", txt5.Text);
+            TableBase.ChangedAssign(dr, "trans_out", txt6.Text);
+            TableBase.ChangedAssign(dr, "tariff_ret", txt7.Text);
+            TableBase.ChangedAssign(dr, "losses", txt8.Text);
+            TableBase.ChangedAssign(dr, "losses_ret", txt9.Text);
+            TableBase.ChangedAssign(dr, "end_invn", txt10.Text);
+            TableBase.ChangedAssign(dr, "salecost", txt11.Text);
 
             return true;
         }

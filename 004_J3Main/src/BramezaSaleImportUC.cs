@@ -2694,7 +2694,7 @@ namespace J3Main
                             {
                                 if (GVar.ConfigDB.OptUseSpecialPrice && int.Parse(row2["special_price_yn"].ToString()) == 1)
                                 {
-                                    if (GVar.ConfigDB.AddonBramezaYn)
+                                    if (GVar.ConfigDB.AddonMarsaYn)
                                     {
                                         if (double.Parse(row2["price"].ToString()) != 0)
                                         {//마스는 단가가 0원인건 들어옴
@@ -2835,7 +2835,7 @@ namespace J3Main
                             {
                                 if (GVar.ConfigDB.OptUseSpecialPrice && int.Parse(row2["special_price_yn"].ToString()) == 1)
                                 {
-                                    if (GVar.ConfigDB.AddonBramezaYn)
+                                    if (GVar.ConfigDB.AddonMarsaYn)
                                     {
                                         if (double.Parse(row2["price"].ToString()) != 0)
                                         {//마스는 단가가 0원인건 들어옴

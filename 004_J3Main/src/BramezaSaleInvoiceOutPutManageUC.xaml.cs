@@ -465,7 +465,7 @@ namespace J3Main
 			}
 
 
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				//비고 기준(비고가 Empty 체크)을 우선한 후 적요 기준(적요가 Empty 체크)으로 한다.
 				//비고에 대한 Yn 비고 값부여 안됨. 폼출력시 체크.

@@ -80,7 +80,7 @@ namespace J3Main
                 }
             }
             //'2018/12/24 총괄과관련하여 추가된거래처사원코드와 group_code 체크유무 확인여부 진행  나머지는 사원코드 group_code체크 유무 확인하여진행
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {
@@ -172,7 +172,7 @@ namespace J3Main
             }
 
             //'2018/12/24 총괄과관련하여 추가된거래처사원코드와 group_code 체크유무 확인여부 진행  나머지는 사원코드 group_code체크 유무 확인하여진행
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {
@@ -304,7 +304,7 @@ namespace J3Main
             }
 
             //'2018/12/24 총괄과관련하여 추가된거래처사원코드와 group_code 체크유무 확인여부 진행  나머지는 사원코드 group_code체크 유무 확인하여진행
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {
@@ -411,7 +411,7 @@ namespace J3Main
                 }
             }
             //'2018/12/24 총괄과관련하여 추가된거래처사원코드와 group_code 체크유무 확인여부 진행  나머지는 사원코드 group_code체크 유무 확인하여진행
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {
@@ -486,7 +486,7 @@ namespace J3Main
                 }
             }
             //'2018/12/24 총괄과관련하여 추가된거래처사원코드와 group_code 체크유무 확인여부 진행  나머지는 사원코드 group_code체크 유무 확인하여진행
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {

@@ -468,7 +468,7 @@ namespace J3Main
 				}
 			}
 			//담당자에 의한 거래처 액세스 권한
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				if (!GVar.Auth.IsEnabledTotalCustomerYn)
 				{
@@ -677,7 +677,7 @@ namespace J3Main
 				}
 			}
 			//담당자에 의한 거래처 액세스 권한
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				if (!GVar.Auth.IsEnabledTotalCustomerYn)
 				{

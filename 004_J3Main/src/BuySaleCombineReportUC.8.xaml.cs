@@ -89,7 +89,7 @@ namespace J3Main
             }
 
             #region SetSearchWhereTotalCustomer
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {
@@ -568,7 +568,7 @@ namespace J3Main
                     }
                 }
             }
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {

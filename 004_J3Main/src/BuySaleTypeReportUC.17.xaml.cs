@@ -167,7 +167,7 @@ namespace J3Main
 
             // Under this add-on the office comes from the office combo; otherwise it is the login
             // user's office.
-            if (GVar.ConfigDB.AddonBramezaYn) { ocode = (int)cmbOffice.SelectedValue; }
+            if (GVar.ConfigDB.AddonMarsaYn) { ocode = (int)cmbOffice.SelectedValue; }
             else { ocode = GVar.LoginUser.OfficeCode; }
 
             bool bSpecialHidden = false;
@@ -183,7 +183,7 @@ namespace J3Main
             if (bSpecialHidden == false) 
             { 
 
-                if (GVar.ConfigDB.AddonBramezaYn) 
+                if (GVar.ConfigDB.AddonMarsaYn) 
                 {
                     // Under this add-on a zero price skips the prompt and leaves the price type as
                     // it was. This branch reads the product from "pcode".
@@ -283,7 +283,7 @@ namespace J3Main
             int ocode = GVar.LoginUser.OfficeCode;
             bool chkGetPrice = false;
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (_columnName == "qty")
                 {
@@ -627,7 +627,7 @@ namespace J3Main
             this.m_parm_cust.Ocode = int.Parse(this.cmbOffice.SelectedValue.ToString());
             this.fbCustomers.Parms = this.m_parm_cust;
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 this.m_parm_emp = new EmployeesFindWindow.Params("");
                 // Ocode -1 lets the employee search span all offices.

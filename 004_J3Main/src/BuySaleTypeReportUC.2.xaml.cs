@@ -77,7 +77,7 @@ namespace J3Main
                 w += string.Format(" WHERE sd.data_created BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd HH:mm:ss}'", dtpDate.Text1, Convert.ToDateTime(dtpDate.Text2).AddDays(1).AddSeconds(-1));
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && GVar.Auth.IsEnabledTotalCustomerYn == false) {
+            if (GVar.ConfigDB.AddonMarsaYn && GVar.Auth.IsEnabledTotalCustomerYn == false) {
                 w += string.Format(" AND c.charge_code = {0}", GVar.LoginUser.UserCode);
             }
             if (!string.IsNullOrEmpty(fbEmployees.ResultMutiCode) || !string.IsNullOrEmpty(fbEmployees.Code)) {
@@ -147,7 +147,7 @@ namespace J3Main
                 w += " AND sd.tax_type = " + (cmbProdVat.SelectedIndex - 1);
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 if (chkOfficeMutil.IsChecked == false) {
                     if (cmbOffice.SelectedIndex > 0) {
                         if (m_bShareView) {
@@ -288,7 +288,7 @@ namespace J3Main
                 }
             }
 
-            if (!GVar.ConfigDB.AddonBramezaYn && !GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", DbObject.AuthorityType.VIEW_OR_USE, false, true)) {
+            if (!GVar.ConfigDB.AddonMarsaYn && !GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", DbObject.AuthorityType.VIEW_OR_USE, false, true)) {
                 w += string.Format(" AND (c.charge_code = {0}", GVar.LoginUser.UserCode); // '담당자'
                 w += string.Format(" OR c.charge_code2 = {0})", GVar.LoginUser.UserCode); // '담당자2'
             }

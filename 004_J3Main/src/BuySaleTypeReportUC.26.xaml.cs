@@ -273,7 +273,7 @@ namespace J3Main
 			if (_row == null || _row["midx"].ToString() == "") return;
 
 			bool bCompany = false;
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				if (GMod.ConvertToInt(cmbSumType1.SelectedValue) == 0 && dataGrid1.CurrentColumn.FieldName == "prod_name")
 				{
@@ -462,7 +462,7 @@ namespace J3Main
 				col_m_address2_10.ShowInColumnChooser = false;
 				col_m_address2_10.Visible = false;
 			}
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				m_bSpecialUpdate = bool.Parse(m_cfgForm.GetValue("유형별매출현황_수정특수기능사용", false.ToString()));
 			}

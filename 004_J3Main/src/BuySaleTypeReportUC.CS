@@ -414,7 +414,7 @@ namespace J3Main
                     }
                     str = str + ") AS a";
                     str = str + " LEFT JOIN stock_current AS sc ON (a.code = sc.pcode";
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                     {
                         if (this.chkOfficeMutil.IsChecked.HasValue && !this.chkOfficeMutil.IsChecked.Value)
                         {

@@ -34,9 +34,9 @@ namespace J3Main
             InitializeComponent();
 
             // The office defaults to the login user's. The constructor argument is honoured only
-            // when AddonBramezaYn is on, and -1 means no override.
+            // when AddonMarsaYn is on, and -1 means no override.
             m_iOcode = GVar.LoginUser.OfficeCode;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (_iOcode == -1)
                 {
@@ -353,7 +353,7 @@ namespace J3Main
 
             // This uses the same office rule as the constructor, so without the addon a record is
             // always stored under the login user's office.
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 TableBase.ChangedAssign(row, "ocode", m_iOcode);
             }

@@ -32,7 +32,7 @@ namespace J3Main
         {
             // The add-on row is 0 high in XAML, so it stays hidden unless the add-on is on.
             // Setting it to 1* gives it the same share as the other rows.
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 chkSpecialUpdate.Visibility = Visibility.Visible;
                 GridLengthConverter gridLengthConverter = new GridLengthConverter();
@@ -73,7 +73,7 @@ namespace J3Main
             m_helper.LoadSettingCheckBox(chkAddrView, "유형별매출현황_주소나누기", false);
             // The add-on condition must match in LoadSettings, SaveSettings and IsChanged, so a
             // hidden box is never saved or compared.
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 m_helper.LoadSettingCheckBox(chkSpecialUpdate, "유형별매출현황_수정특수기능사용", false);
             }
@@ -131,7 +131,7 @@ namespace J3Main
             m_helper.SaveSettingCheckBox(chkSubTotalExportToXlsx, "유형별매출현황_엑셀전환시소계색상적용");
             m_helper.SaveSettingCheckBox(chkSelectAllofStore, "유형별매출현황_전체창고로추가");
             m_helper.SaveSettingCheckBox(chkAddrView, "유형별매출현황_주소나누기");
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 m_helper.SaveSettingCheckBox(chkSpecialUpdate, "유형별매출현황_수정특수기능사용");
             }
@@ -173,7 +173,7 @@ namespace J3Main
 
             if ((bool)chkAddrView.Tag != chkAddrView.IsChecked) return true;
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if ((bool)chkSpecialUpdate.Tag != chkSpecialUpdate.IsChecked) return true;
             }
