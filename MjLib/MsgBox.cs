@@ -13,7 +13,7 @@ namespace MjLib
 		public static void Show(string _msg) { Notify(null, _msg, string.Empty, 0); }
 
 		public static void ShowInformation(string _msg, string _caption = "") { Notify(null, _msg, _caption, 64); }
-		public static void ShowInformation(DependencyObject _owner, string _msg, string _caption) { Notify(_owner, _msg, _caption, 64); }
+		public static void ShowInformation(DependencyObject _owner, string _msg, string _caption = "") { Notify(_owner, _msg, _caption, 64); }
 
 		public static void ShowExclamation(string _msg, string _caption = "") { Notify(null, _msg, _caption, 48); }
 		public static void ShowExclamation(DependencyObject _owner, string _msg, string _caption = "") { Notify(_owner, _msg, _caption, 48); }
