@@ -920,6 +920,11 @@ namespace J3Main.DbObject
         #region ======== Support Function Of FillComboBoxUtil ========
 
         /// <summary>
+        /// GetFillComboBoxData의 _iType (0: 모든 사업장, 1: 주사업장 내사업장만)
+        /// </summary>
+        public enum OfficeKindType { Offices = 0, OfficesDirector = 1 }
+
+        /// <summary>
         /// Builds the dropdown source. Type 0 lists every office, type 1 lists offices linked to
         /// the logged-in user's office in office_x_office, and type 2 lists offices whose
         /// officestype is 1. Hidden offices are left out unless _isFillHiddenData is true. Each

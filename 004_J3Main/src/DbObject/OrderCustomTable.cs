@@ -287,6 +287,10 @@ namespace J3Main.DbObject
     #endregion
     class RepairListTable
     {
+        /// <summary>
+        /// repairlist.repair_type: 4 = 상품별 일자 재계산 (상품코드와 일자)
+        /// </summary>
+        public enum RepairListType { GoodsCard = 4 }
 
         #region 결산 수정 목록 DB 입력
         /// <summary>

@@ -21,6 +21,11 @@ namespace J3Main.DbObject
         // KEY
         private const string CODE_FIELD = "code";
 
+        /// <summary>
+        /// sale_request.status (진행상태)
+        /// </summary>
+        public enum SlipStatus { SALE_REQUEST = 0, SALE_CONFIRM = 1, PACK_START = 2, PACK_DONE = 3, SALE_FINISH = 4 }
+
         // 생성자 (TableName, KeyFieldName, IsIdentityKey)
         public SaleRequestTable(Database _db)
             : base(_db, TABLE_NAME, CODE_FIELD, true)

@@ -54,6 +54,11 @@ namespace J3Main.DbObject
 		public string LastInvalidErrMessage { get; set; }
 		public string LastInvalidErrField { get; set; }
 
+		/// <summary>
+		/// IsValidInput이 검사하지 않을 필드들 (화면이 정한다)
+		/// </summary>
+		public string[] SkipValidations { get; set; }
+
 		public TableBase()
 		{
 			TableName = KeyField = KeyField2 = KeyField3 = string.Empty;
@@ -604,6 +609,42 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
+		/// 저장되지 않은(추가만 된) 빈 행들을 지운다.
+		/// </summary>
+		public void DeleteAllEmptyRows(DataTable _dtTable)
+		{
+			for (int i = _dtTable.Rows.Count - 1; i >= 0; i--)
+			{
+				if (_dtTable.Rows[i].RowState == DataRowState.Added)
+					_dtTable.Rows.RemoveAt(i);
+			}
+		}
+
+		/// <summary>
+		/// 포커스가 있는 행이 저장되지 않은 빈 행이면 지운다.
+		/// </summary>
+		public void DeleteSelectedEmptyRows(DataTable _dtTable, MjWpfControls.MjDataGrid _grid)
+		{
+			DataRow row = _grid.GetDataRow(_grid.View.FocusedRowHandle);
+			if (row != null && row.RowState == DataRowState.Added)
+				_dtTable.Rows.Remove(row);
+		}
+
+		/// <summary>
+		/// 포커스가 있는 행 앞에 빈 행을 넣고(_addNewRow(위치)) 그 행의 첫 탭 컬럼으로 간다.
+		/// </summary>
+		public bool InsertEmptyRow(DataTable _dtTable, MjWpfControls.MjDataGrid _grid, Func<int, DataRow> _addNewRow, MjWpfControls.MjDataGrid.IsTabStopColumnDelegate _isTabStop)
+		{
+			int handle = _grid.View.FocusedRowHandle;
+			DataRow row = _addNewRow(_grid.IsValidRowHandle(handle) ? handle : -1);
+			if (row == null) return false;
+
+			_grid.View.FocusedRowHandle = _dtTable.Rows.IndexOf(row);
+			_grid.CurrentColumn = _grid.GetFirstTabColumn(_isTabStop);
+			return true;
+		}
+
+		/// <summary>
 		/// 값을 컬럼 형식으로 바꿀 수 있는지 (빈 값은 됨)
 		/// </summary>
 		public static bool IsValidDataType(DataColumn _column, object _value)
@@ -670,6 +711,11 @@ namespace J3Main.DbObject
 		#endregion
 
 		#region 내부
+		protected bool IsSkipValidation(string _field)
+		{
+			return SkipValidations != null && Array.IndexOf(SkipValidations, _field) >= 0;
+		}
+
 		protected void ClearInvalid()
 		{
 			LastInvalidErrCode = InvalidErrorType.NONE;
