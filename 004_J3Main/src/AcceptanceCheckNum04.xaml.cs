@@ -281,7 +281,7 @@ namespace J3Main
 					case SaveMode.EDIT:
 						bReturn = DbUpdate();
 						break;
-					case SaveMode.DELETE:
+					case SaveMode.NONE:
 						break;
 					default:
 						break;

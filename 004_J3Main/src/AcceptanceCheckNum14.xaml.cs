@@ -29,7 +29,7 @@ namespace J3Main
 		private int m_iBuy_Seq = 0;			// 매입 Det의 Seq
 
 		private bool bMstSave = false;
-		private SaveMode m_saveMode = SaveMode.NOSAVE;
+		private SaveMode m_saveMode = SaveMode.NONE;
 
 		private const int m_Cnt = 1;	// 로트번호 수만큼 설정 필요
 

@@ -1498,13 +1498,13 @@ namespace J3Main
             {
                 foreach (DataRowView sel in dataGrid1.SelectedItems)
                 {
-                    if (GMod.ConvertToInt(sel.Row["input_type"]) == (int)DataInputPath.BANK_LOG) //회계전표연동테이블_통장입출금
+                    if (GMod.ConvertToInt(sel.Row["input_type"]) == (int)DataInputPath.BANKBOOKLOG) //회계전표연동테이블_통장입출금
                     {
                         MessageBox.Show(Properties.Resources.Str06861);
                         return 0;
                     }
 
-                    if (GMod.ConvertToInt(sel.Row["input_type"]) == (int)DataInputPath.CARD_LOG)
+                    if (GMod.ConvertToInt(sel.Row["input_type"]) == (int)DataInputPath.CARDLOG)
                     {
                         MessageBox.Show("카드연계관리에서 넘어온 내역은 부분삭제로 삭제할 수 없습니다.");
                         return 0;
@@ -1515,13 +1515,13 @@ namespace J3Main
             {
                 foreach (DataRowView sel in dataGrid1.SelectedItems)
                 {
-                    if (GMod.ConvertToInt(sel.Row["input_type"]) == (int)DataInputPath.BANK_LOG) //회계전표연동테이블_통장입출금
+                    if (GMod.ConvertToInt(sel.Row["input_type"]) == (int)DataInputPath.BANKBOOKLOG) //회계전표연동테이블_통장입출금
                     {
                         bBankLog = true;
                         break;
                     }
 
-                    if (GMod.ConvertToInt(sel.Row["input_type"]) == (int)DataInputPath.CARD_LOG)
+                    if (GMod.ConvertToInt(sel.Row["input_type"]) == (int)DataInputPath.CARDLOG)
                     {
                         bCardLog = true;
                         break;

@@ -333,10 +333,10 @@ namespace J3Main
                 _appendWhere += " AND a.hidden = 0";
             // Purchase search excludes sale-only accounts and sale search excludes purchase-only
             // ones. Rows of any other biztype stay in both.
-            if (m_parms.BizMode == BizMode.PURCHASE)
+            if (m_parms.BizMode == BizMode.BUY)
                 _appendWhere += string.Format(" AND a.biztype <> {0}", (int)BizMode.SALE); // 매출 거래처 제외
             else if (m_parms.BizMode == BizMode.SALE)
-                _appendWhere += string.Format(" AND a.biztype <> {0}", (int)BizMode.PURCHASE); // 매입 거래처 제외
+                _appendWhere += string.Format(" AND a.biztype <> {0}", (int)BizMode.BUY); // 매입 거래처 제외
 
             m_helper.RefreshSheetCommon(this.GetSqlSelect(), _appendWhere, txtFind.Text, searchLimitBox, _isFirstQuery);
         }

@@ -527,7 +527,7 @@ namespace J3Main
 
             // A debit-side account's balance grows with debit minus credit. A credit-side
             // account's balance grows with credit minus debit.
-            if (_balanceSide == AccountDrCrType.DEBIT)
+            if (_balanceSide == AccountDrCrType.Debit)
             {
                 foreach (DataRow dr in _dtTable.Rows)
                 {

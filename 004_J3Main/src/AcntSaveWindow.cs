@@ -129,7 +129,7 @@ namespace J3Main
             bool isFocused = false;
             if (string.IsNullOrWhiteSpace(FirstFocusFieldName) == false)
             {
-                Control original = FirstFocusFieldName.GetControlByFieldName(this);
+                Control original = ControlsUtil.GetControlByFieldName(FirstFocusFieldName, this);
                 if (original is null == false && original.Focusable)
                 {
                     original.Focus();

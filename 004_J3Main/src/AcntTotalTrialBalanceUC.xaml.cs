@@ -27,7 +27,7 @@ namespace J3Main
 
 			this.m_cfgForm = GMod.GetUserConfig(
 				this.GetType().Name,
-				GMod.UserConfigType.FORM
+				1
 			);
 
 			// The grid settings are keyed by the form config's ID, so the form config must be

@@ -39,7 +39,7 @@ namespace J3Main
             InitializeComponent();
 
             // 설정 관리자를 인터페이스에 연관시킨다.
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)GMod.MdiCfgFormType.MDI_POPUP);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             m_sMsg = _sMsg;

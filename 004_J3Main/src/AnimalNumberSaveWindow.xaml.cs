@@ -53,7 +53,7 @@ namespace J3Main
         public string LastInvalidErrField { get; protected set; }
         public SaveWindowDelegate CallerHandler { private get; set; }
 
-        private SaveMode m_saveMode = SaveMode.UNKNOWN;
+        private SaveMode m_saveMode = SaveMode.NONE;
         public bool IsRetuynUpdate = false;
         public bool IsChangeQty = false;
 

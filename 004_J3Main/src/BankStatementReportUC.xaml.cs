@@ -965,7 +965,7 @@ namespace J3Main
 			}
 
 			RecvPaySaveWindow SaveWindow;
-			if (Convert.ToSByte(sRow["dealtype"]) == (sbyte)PaymentType.BILL)
+			if (Convert.ToSByte(sRow["dealtype"]) == (sbyte)PaymentType.BILL_NOTE)
 			{
 				RecvPaySlipSaveWindow SlipWindow = new RecvPaySlipSaveWindow(SaveMode.EDIT);
 				SlipWindow.Owner = this.Owner;

@@ -64,7 +64,7 @@ namespace J3Main
                 
                 this.spVehicle.Visibility = System.Windows.Visibility.Visible;
             }
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)UserConfigLoc.Local);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 0);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

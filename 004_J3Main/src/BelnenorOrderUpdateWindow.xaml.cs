@@ -258,7 +258,7 @@ namespace J3Main
                 {
                     MessageBox.Show(m_dbObject.LastInvalidErrMessage);
                 }
-                Control cont = m_dbObject.LastInvalidErrField.GetControlByFieldName(this);
+                Control cont = ControlsUtil.GetControlByFieldName(m_dbObject.LastInvalidErrField, this);
                 if (cont != null && cont.Focusable) { cont.Focus(); }
                 return false;
             }

@@ -31,7 +31,7 @@ namespace J3Main
 
             // m_BomMode selects which link table is read. The bomtype, pcode and seq filters are
             // the same for both.
-            if (m_BomMode == BomMode.BOM)
+            if (m_BomMode == BomMode.JEONG)
                 QSQL += " FROM bomlist_link AS a";
             else
                 QSQL += " FROM bomlist_yeo_link AS a";

@@ -21,7 +21,6 @@ using DragEventArgs = System.Windows.DragEventArgs;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class BomListManageUC : MdiChildCommon
     {
         #region Layout events

@@ -42,7 +42,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            this.m_cfgForm = GMod.GetUserConfig(this.GetType().Name, GMod.UserConfigTarget.ThisPcAll);
+            this.m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 0);
             this.m_bChangeYn = false;
         }
 

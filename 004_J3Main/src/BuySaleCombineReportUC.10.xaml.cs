@@ -20,7 +20,6 @@ namespace J3Main
 	/// <summary>
 	/// 매입매출합산보고서
 	/// </summary>
-	[System.ComponentModel.DesignTimeVisible(false)]
 	public partial class BuySaleCombineReportUC : MdiChildCommon
 	{
 		private void btnOption_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -303,7 +303,7 @@ namespace J3Main
 
             // The day before the first selected date, so activity before the range can be rolled
             // into the carried-over balance.
-            string sDateFrom = GMod.AddDay(this.dtpDate.SelectedDate1, -1);
+            string sDateFrom = GMod.AddDay(this.dtpDate.SelectedDate1, -1, "yyyy-MM-dd");
 
             // A multi-select result holds its own comparison operator and list, so it is appended
             // directly after "c.code". A single code is parsed as an int, which throws if the code

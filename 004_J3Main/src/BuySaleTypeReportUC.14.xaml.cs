@@ -33,7 +33,6 @@ namespace J3Main
     /// <summary>
     /// BuySaleTypeReportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon
     {
         #region <<<  Init,Fini >>>

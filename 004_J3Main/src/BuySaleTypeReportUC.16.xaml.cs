@@ -19,7 +19,6 @@ using System.Windows.Interop;
 
 namespace J3Main
 {
-  [DesignTimeVisible(false)]
   public partial class BuySaleTypeReportUC : MdiChildCommon
   {
     #region - 화면 초기화 -

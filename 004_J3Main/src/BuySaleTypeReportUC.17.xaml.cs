@@ -17,7 +17,6 @@ namespace J3Main
     /// <summary>
     /// BuySaleTypeReportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon
     {
         #region  SaveTypeDetail 상세저장
@@ -106,7 +105,7 @@ namespace J3Main
                     TaxType ndtax = (TaxType)Convert.ToSByte(_dtRow["tax_type"]);
                     TaxType nddtax = (TaxType)Convert.ToSByte(_dtRow["tax_yn"]);
 
-                    if (Convert.ToSByte(_dtRow["vattype"]) == (int)TaxCalculateType.NONE_TAX)
+                    if (Convert.ToSByte(_dtRow["vattype"]) == (int)TaxCalculateType.NO_TAX)
                     {
                         if (ndtax == TaxType.NORMAL_TAX)
                         {

@@ -14,7 +14,6 @@ namespace J3Main
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
 
-    [DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon
     {
         private void cmbSumType5_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -25,13 +24,13 @@ namespace J3Main
             // column's Visible flag is stored under its Name and its VisibleIndex under Name +
             // "_idx". This must run before the hides below, or the snapshot would record the
             // columns already hidden.
-            if (int.Parse(base.m_cfgForm.GetValue("유형별매출현황_월별집계구분", "0")) == 2)
+            if (int.Parse(m_cfgForm.GetValue("유형별매출현황_월별집계구분", "0")) == 2)
             {
                 num = 0;
                 while (num < ((GridControl)this.dataGrid5).Columns.Count)
                 {
-                    base.m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Name, ((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Visible.ToString());
-                    base.m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Name + "_idx", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).VisibleIndex.ToString());
+                    m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Name, ((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Visible.ToString());
+                    m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Name + "_idx", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).VisibleIndex.ToString());
                     num++;
                 }
             }
@@ -51,8 +50,8 @@ namespace J3Main
                 int num2;
                 for (num2 = 0; num2 < ((GridControl)this.dataGrid5).Columns.Count; num2++)
                 {
-                    base.m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name + "_prodvis", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible.ToString());
-                    base.m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name + "_prodidx", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible ? ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).VisibleIndex.ToString() : "-1");
+                    m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name + "_prodvis", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible.ToString());
+                    m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name + "_prodidx", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible ? ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).VisibleIndex.ToString() : "-1");
                 }
                 this.col_prod_remarks_5.ShowInColumnChooser = false;
                 this.col_prod_remarks_5.Visible = false;
@@ -90,13 +89,13 @@ namespace J3Main
                     // visibility it has now.
                     if ((((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name.ToString().IndexOf("_product5") > 0) || ((((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name.ToString().IndexOf("prod_remarks") > 0) || (((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name.ToString().IndexOf("_cust_buy_name5") > 0)))
                     {
-                        ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Visible = bool.Parse(base.m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_prodvis", false.ToString()));
+                        ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Visible = bool.Parse(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_prodvis", false.ToString()));
                     }
                     // The saved index is applied to every column that is visible at this point,
                     // including ones whose visibility was not restored above.
                     if (((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Visible)
                     {
-                        ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).VisibleIndex = Convert.ToInt32(base.m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_prodidx", "-1"));
+                        ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_prodidx", "-1"));
                     }
                 }
                 this.col_prod_remarks_5.ShowInColumnChooser = true;
@@ -340,16 +339,16 @@ namespace J3Main
                     {
                         for (int num2 = 0; num2 < ((GridControl)this.dataGrid5).Columns.Count; num2++)
                         {
-                            ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible = bool.Parse(base.m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name, false.ToString()));
+                            ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible = bool.Parse(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name, false.ToString()));
                         }
                         int num3 = 0;
                         while (num3 < ((GridControl)this.dataGrid5).Columns.Count)
                         {
                             // This re-reads the stored flag instead of the Visible property, so a
                             // column with no saved value (false) does not get an index.
-                            if (bool.Parse(base.m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name, false.ToString())))
+                            if (bool.Parse(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name, false.ToString())))
                             {
-                                ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).VisibleIndex = Convert.ToInt32(base.m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_idx", "-1"));
+                                ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_idx", "-1"));
                             }
                             num3++;
                         }
@@ -379,7 +378,7 @@ namespace J3Main
                 // The new index is saved only here, after the snapshot at the top has used the old
                 // value. Moving this earlier would make the grouping-2 snapshot follow the new
                 // grouping instead.
-                base.m_cfgForm.SetValue("유형별매출현황_월별집계구분", this.cmbSumType5.SelectedIndex.ToString());
+                m_cfgForm.SetValue("유형별매출현황_월별집계구분", this.cmbSumType5.SelectedIndex.ToString());
                 // The all-products option is shown only for grouping 3. It is updated only on a
                 // real change, so on the first selection it keeps whatever visibility it already
                 // had.

@@ -24,7 +24,6 @@ namespace J3Main
     /// <summary>
     ///     매출현황(매출유형별)
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon
     {
         #region Instances

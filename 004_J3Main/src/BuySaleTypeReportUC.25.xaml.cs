@@ -8,7 +8,6 @@ using System.Windows.Controls;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon
     {
         private string GetSQL1(string sBaseField, string sCharge, string sLastMonth,

@@ -15,7 +15,6 @@ namespace J3Main
 	/// <summary> 
 	/// 상품/매입/매출 구분 보고서
 	/// </summary>
-	[DesignTimeVisible(false)]
 	public partial class BuySaleTypeReportUC : MdiChildCommon
 	{
 		#region 2) 조회 데이터 Helper 함수

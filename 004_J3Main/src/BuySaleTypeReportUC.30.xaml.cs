@@ -2,7 +2,6 @@ using J3Main.Modules;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon, System.Windows.Markup.IComponentConnector
     {
         private void DeleteYearColumn()

@@ -19,7 +19,6 @@ namespace J3Main {
     /// <summary>
     /// Interaction logic for BuySaleTypeReportUC.xaml
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon {
 
         /// <summary>

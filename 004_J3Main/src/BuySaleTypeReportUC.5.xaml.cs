@@ -20,7 +20,6 @@ namespace J3Main
 	/// <summary>
 	/// BuySaleTypeReportUC.xaml에 대한 상호작용 논리
 	/// </summary>
-	[System.ComponentModel.DesignTimeVisible(false)]
 	public partial class BuySaleTypeReportUC : MdiChildCommon
 	{
         #region 거래명세표

@@ -19,7 +19,6 @@ namespace J3Main
     /// <summary>
     /// BuySaleTypeReportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class BuySaleTypeReportUC : MdiChildCommon
     {
         

@@ -790,7 +790,7 @@ namespace J3Main
             sQuery += string.Format(" AND b.account_code = '{0}'", EscapeSqlText(_acnt_code));
             sQuery += " UNION ALL";
 
-            if (_balanceSide == AccountDrCrType.DRBALN)
+            if (_balanceSide == AccountDrCrType.Debit)
             {
                 sQuery += " SELECT (IFNULL(SUM(d.dr_amt), 0) - IFNULL(SUM(d.cr_amt), 0)) AS baln";
             }

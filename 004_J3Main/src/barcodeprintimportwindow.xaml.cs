@@ -134,7 +134,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)FormConfigTypes.SettingFormForSave);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid_Main = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Main");
             m_dtExcel = null;
         }

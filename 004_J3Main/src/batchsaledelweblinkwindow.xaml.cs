@@ -64,7 +64,7 @@ namespace J3Main
             string todayAppPath = AppDomain.CurrentDomain.BaseDirectory + "Log";
             FileDir.CreateDirectoryIfNotExist(todayAppPath);
             m_sLogFilePath = todayAppPath + "\\" +
-                    (m_bizMode == BizMode.Sell ? Properties.Resources.Str01035 : Properties.Resources.Str01036) +
+                    (m_bizMode == BizMode.SALE ? Properties.Resources.Str01035 : Properties.Resources.Str01036) +
                     "전표일괄삭제_Log_" + DateTime.Now.ToString("yyyy-MM-dd") + ".dat";
 
             var arg1 = new CustomersFindWindow.Params("");
