@@ -290,7 +290,8 @@ namespace J3Main
     public enum BomMode
     {
         JEONG = 0,
-        YEO = 1
+        YEO = 1,
+        CoopSale = 2    // SaleOrdToMakeOrdDialog: 생산구분·생산처 입력을 보이는 모드
     }
 
     public enum BomType
