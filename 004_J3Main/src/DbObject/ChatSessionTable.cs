@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
+using J3Main.BaseClasses;
 using MjLib.DB;
 
 namespace J3Main.DbObject
@@ -166,7 +167,7 @@ namespace J3Main.DbObject
         {
             string sql = @"UPDATE chat_sessions";
             sql += @" SET customer_link_code = " + customerLinkCode.ToString();
-            sql += @"   , customer_map_status = " + ((int)CustomerMapStatus.MANUAL).ToString();
+            sql += @"   , customer_map_status = " + ((int)ChatMapStatus.ManualMapped).ToString();
             sql += @" WHERE channel_id = '" + m_db.AddSlashes(channelId) + @"'";
             sql += @"   AND customer_person_id = '" + m_db.AddSlashes(personId) + @"'";
             sql += string.Format("   AND status IN ({0},{1})", (int)ChatSessionStatus.ORDER_DETECTED, (int)ChatSessionStatus.REVIEW_REQUIRED);
@@ -185,7 +186,7 @@ namespace J3Main.DbObject
                 "UPDATE {0} SET customer_link_code={1}, customer_map_status={2} WHERE midx={3} AND status IN ({4},{5})",
                 TABLE_NAME,
                 customerLinkCode,
-                (int)CustomerMapStatus.MANUAL,
+                (int)ChatMapStatus.ManualMapped,
                 midx,
                 (int)ChatSessionStatus.ORDER_DETECTED,
                 (int)ChatSessionStatus.REVIEW_REQUIRED);

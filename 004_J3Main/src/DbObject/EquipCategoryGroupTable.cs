@@ -36,6 +36,16 @@ namespace J3Main.DbObject
         const int CODE_MAX = 9999; //최대 코드
 
         /// <summary>
+        /// 화면이 Row에 쓰는 컬럼 이름
+        /// </summary>
+        public static class eColumns
+        {
+            public const string code = "code";
+            public const string data_creator = "data_creator";
+            public const string data_updater = "data_updater";
+        }
+
+        /// <summary>
         /// 생성자입니다.
         /// </summary>
         /// <param name="_db"></param>
