@@ -623,7 +623,7 @@ namespace J3Main
             string strWhere = string.Empty;
             string strSQL2_2 = string.Empty;
 
-            string date1 = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1);
+            string date1 = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1);
             string strLastPeriodDate;
             // "0000-00" means no earlier period start exists, so the carry-forward window starts
             // from the earliest possible date.

@@ -362,7 +362,7 @@ namespace J3Main
                         break;
 
                     case 5:
-                        _Reports[_Cnt] = new AcceptanceCheckReport05(_Row);
+                        _Reports[_Cnt] = new CallaVel.BaseClasses.Report.AcceptanceCheckReport05(_Row);
                         break;
 
                     case 6:

@@ -483,12 +483,12 @@ namespace J3Main
 
             if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
-                Window wnd = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                Window wnd = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
 
                 if (wnd != null)
                 {
                     wnd.Close();
-                    wnd = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    wnd = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
 
                 if (wnd != null)
@@ -496,8 +496,8 @@ namespace J3Main
                     return;
                 }
 
-                RecvPaySaveWindow_modeless recvPayWindow
-                = new RecvPaySaveWindow_modeless(SaveMode.ADDNEW, bizMode, -1);
+                CallaVel.RecvPaySaveWindow_modeless recvPayWindow
+                = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.ADDNEW, bizMode, -1);
                 recvPayWindow.Owner = Owner;
                 recvPayWindow.IsShowContinue = false;
                 recvPayWindow.m_bSaleYn = false;
@@ -2624,12 +2624,12 @@ namespace J3Main
             {
                 if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
                 {
-                    Window wnd = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    Window wnd = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
 
                     if (wnd != null)
                     {
                         wnd.Close();
-                        wnd = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                        wnd = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                     }
 
                     if (wnd != null)
@@ -2637,8 +2637,8 @@ namespace J3Main
                         return false;
                     }
 
-                    RecvPaySaveWindow_modeless window
-                        = new RecvPaySaveWindow_modeless(SaveMode.EDIT, bizMode, -1);
+                    CallaVel.RecvPaySaveWindow_modeless window
+                        = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.EDIT, bizMode, -1);
                     window.Owner = Owner;
                     window.Nidx = drRecvPay["nidx"].ToString();
                     window.Show();

@@ -580,7 +580,7 @@ namespace J3Main
 				sql += " UNION ALL";
 				sql += " SELECT SUM(a.begin_amount) as totamt";
 				sql += " FROM bankbook_begin as a";
-				sql += " WHERE yyyymm = " + J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, termDate.SelectedDate1.Date).Replace("-", "");
+				sql += " WHERE yyyymm = " + CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, termDate.SelectedDate1.Date).Replace("-", "");
                 if (this.cmbSubcode.SelectedIndex > 0)
 				{
                     if (m_PaymentType == PaymentType.BANK_BOOK && this.cmbOffice.SelectedIndex == 0 && where1 != "")

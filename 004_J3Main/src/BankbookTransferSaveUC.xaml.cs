@@ -599,7 +599,7 @@ namespace J3Main
 			string yearMonth = string.Empty;
 			string qry = string.Empty;
 
-			yearMonth = Options.GetLastBeginMonth(GVar.Db, _date).Replace("-", "").Substring(0, 6);
+			yearMonth = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, _date).Replace("-", "").Substring(0, 6);
 
 			qry = "";
 			qry += "SELECT IFNULL(SUM(a.sumtot), 0) AS arrear_baln";

@@ -265,14 +265,14 @@ namespace J3Main
             // 메시지 조회
             if (GVar.is64Bit)
             {
-                ret = BizMoashot.GetResult_64("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY)
+                ret = CallaVel.BaseClasses.BizMoashot.GetResult_64("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY)
                                                 , 1
                                                 , dtpDate.SelectedDate1.ToString("yyyyMMddHHmmss")
                                                 , dtpDate.SelectedDate2.ToString("yyyyMMddHHmmss"));
             }
             else
             {
-                ret = BizMoashot.GetResult("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY)
+                ret = CallaVel.BaseClasses.BizMoashot.GetResult("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY)
                                                 , 1
                                                 , dtpDate.SelectedDate1.ToString("yyyyMMddHHmmss")
                                                 , dtpDate.SelectedDate2.ToString("yyyyMMddHHmmss"));

@@ -104,11 +104,11 @@ namespace J3Main
 					// the double-click does nothing.
 					if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
 					{
-						Window ewin = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+						Window ewin = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
 						if (ewin != null)
 						{
 							ewin.Close();
-							ewin = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+							ewin = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
 						}
 
 						if (ewin != null)
@@ -117,7 +117,7 @@ namespace J3Main
 						}
 
 
-						var window1 = new RecvPaySaveWindow_modeless(SaveMode.EDIT, m_bizMode, -1);
+						var window1 = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.EDIT, m_bizMode, -1);
 						window1.Owner = this.Owner;
 						window1.Nidx = row["nidx"].ToString();
 						window1.Show();

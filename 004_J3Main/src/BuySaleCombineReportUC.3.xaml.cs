@@ -292,7 +292,7 @@ namespace J3Main
 
             string sWHERE = string.Empty;
             string sWHERE2 = string.Empty;
-            string dtpFr = DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1);
+            string dtpFr = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1);
             string LastMonth = string.Empty;
 
             // "0000-00" marks that no opening month was found, so the balance month falls back to

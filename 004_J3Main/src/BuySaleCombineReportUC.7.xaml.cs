@@ -423,7 +423,7 @@ namespace J3Main
 			// "0000-00" means no month-opening record exists, so the opening range starts from the
 			// earliest possible date. dateTo is the day before the selected start date, so the
 			// opening balance covers everything before the period.
-			string preDate = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, this.dtpDate.SelectedDate1);
+			string preDate = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, this.dtpDate.SelectedDate1);
 			if (preDate != "0000-00")
 			{
 				dateFrom = preDate + "-01";

@@ -201,7 +201,7 @@ namespace J3Main
             }
 
             sEndDate = GMod.AddDay(dtpDate.SelectedDate1, -1, "yyyy-MM-dd");
-            sBeginMonth = Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1);
+            sBeginMonth = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1);
             sBeginDate = sBeginMonth + "-01";
 
             if (sBeginDate == "0000-00-01") sBeginDate = "0000-01-01";

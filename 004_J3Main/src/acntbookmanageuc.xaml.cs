@@ -274,18 +274,18 @@ namespace J3Main
             else
                 mode = BizMode.BUY;
 
-            Window win = GVar.ConfigPC.GetValue("입금모달리스", "False") == "True" ? Modules.ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless)) : null;
+            Window win = GVar.ConfigPC.GetValue("입금모달리스", "False") == "True" ? Modules.ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless)) : null;
             if (win != null)
             {
                 win.Close();
-                win = (Window)Modules.ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                win = (Window)Modules.ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
             }
             if (win != null)
                 return;
 
             if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
-                var paySaveWindow = new RecvPaySaveWindow_modeless(SaveMode.ADDNEW, mode, -1) {                
+                var paySaveWindow = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.ADDNEW, mode, -1) {                
                     Owner = this.Owner,
                     IsShowContinue = false,
                     m_bSaleYn = false,
