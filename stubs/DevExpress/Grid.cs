@@ -230,11 +230,27 @@ namespace DevExpress.Xpf.Grid
 		public IList SortedSelectedItems => GetSelectedRowHandles().Select(GetRow).ToList();
 	}
 
-	[ContentProperty("Columns")]
+	[ContentProperty("Children")]
 	public class GridControl : DataControlBase
 	{
+		// The grid's XAML children: columns, bands and a view go where DevExpress's grid puts them.
+		public IList Children { get; }
+		class ChildRouter : Collection<object>
+		{
+			readonly GridControl grid;
+			public ChildRouter(GridControl grid) { this.grid = grid; }
+			protected override void InsertItem(int index, object item)
+			{
+				if (item is GridColumn c) grid.Columns.Add(c);
+				else if (item is GridControlBand b) grid.Bands.Add(b);
+				else if (item is DataViewBase v) grid.View = v;
+				else throw new ArgumentException("A grid takes columns, bands or a view.");
+				base.InsertItem(index, item);
+			}
+		}
 		public GridControl()
 		{
+			Children = new ChildRouter(this);
 			Columns = new GridColumnCollection(this);
 			Bands = new GridBandCollection(this);
 			TotalSummary = new GridSummaryItemCollection();
