@@ -71,7 +71,7 @@ namespace J3Main
         {
             if (LoadedCommon(this.m_cfgForm) == false) { return false; }
 
-            FillComboBoxUtil.Fill(cmbOffice, DbObject.OfficesTable.GetFillComboBoxData(false), FillComboBoxUtil.TopItemType.NONE, selectedValue: GVar.LoginUser.OfficeCode);
+            FillComboBoxUtil.Fill(cmbOffice, DbObject.OfficesTable.GetFillComboBoxData(false), FillComboBoxUtil.TopItemType.NONE, _selectedValue: GVar.LoginUser.OfficeCode);
             // A user who is not an admin stays on their own branch, because the selector is
             // disabled.
             if (!GVar.LoginUser.IsAdmin) { cmbOffice.IsEnabled = false; }
@@ -151,7 +151,7 @@ namespace J3Main
         /// <summary>
         /// 윈도우가 닫힐 때
         /// </summary>
-        private void Window_Closing(object sender, ItemCancelEventArgs e)
+        private void Window_Closing(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
         {
             ClosingCommon(this.m_cfgForm);
 
@@ -341,7 +341,7 @@ namespace J3Main
             this.Cursor = Cursors.Arrow;
 
             //데이터가 없으면 알림 메시지를 출력한다
-            if (dtTable.Rows.Count == 0) { FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this); }
+            if (dtTable.Rows.Count == 0) { MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this); }
         }
 
 

@@ -534,7 +534,7 @@ namespace J3Main
             this.cmbSheet.Items.Clear();
             this.dataGridExcel.ItemsSource = null;
 
-            foreach (MjWpfControls.MjComboBox cmb in fieldComboBoxes.FindVisualChildren<MjWpfControls.MjComboBox>())
+            foreach (MjWpfControls.MjComboBox cmb in ControlsUtil.FindVisualChildren<MjWpfControls.MjComboBox>(fieldComboBoxes))
             {
                 cmb.ItemsSource = null;
             }
@@ -725,7 +725,7 @@ namespace J3Main
                 fieldItems.Add(new KeyValuePair<int, string>(i, this.dataGridExcel.Columns[i].HeaderCaption.ToString()));
             }
 
-            foreach (MjWpfControls.MjComboBox cmb in fieldComboBoxes.FindVisualChildren<MjWpfControls.MjComboBox>())
+            foreach (MjWpfControls.MjComboBox cmb in ControlsUtil.FindVisualChildren<MjWpfControls.MjComboBox>(fieldComboBoxes))
             {
                 cmb.ItemsSource = fieldItems;
                 cmb.SelectedValuePath = "Key";
@@ -1294,7 +1294,7 @@ namespace J3Main
         {
             bool isValid = true;
 
-            foreach (MjWpfControls.MjComboBox cmb in fieldComboBoxes.FindVisualChildren<MjWpfControls.MjComboBox>())
+            foreach (MjWpfControls.MjComboBox cmb in ControlsUtil.FindVisualChildren<MjWpfControls.MjComboBox>(fieldComboBoxes))
             {
                 if (cmb.SelectedIndex == 0)
                 {
@@ -1407,7 +1407,7 @@ namespace J3Main
                 DbObject.TableBase.ChangedAssign(drImport, "yyyy", nYear);
                 DbObject.TableBase.ChangedAssign(drImport, "ocode", nOCode);
 
-                foreach (MjWpfControls.MjComboBox cmb in fieldComboBoxes.FindVisualChildren<MjWpfControls.MjComboBox>())
+                foreach (MjWpfControls.MjComboBox cmb in ControlsUtil.FindVisualChildren<MjWpfControls.MjComboBox>(fieldComboBoxes))
                 {
                     if (cmb.SelectedIndex != 0 && (ComboBoxTag)cmb.Tag != null)
                     {

@@ -105,8 +105,8 @@ namespace J3Main
         {
             #region 전표그리드
             this.dataGrid1.SetMjStyle(m_cfgGrid, this
-                , MjDataGrid.MjDataGridStyle.RowNoUse
-                | MjDataGrid.MjDataGridStyle.NoAutoFilterRow, MjDataGrid.CustomSummaryType.None
+                , MjWpfControls.MjDataGrid.MjDataGridStyle.RowNoUse
+                | MjWpfControls.MjDataGrid.MjDataGridStyle.NoAutoFilterRow, MjWpfControls.MjDataGrid.CustomSummaryType.None
                 , isMonitering: true);
 
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
@@ -1499,7 +1499,7 @@ namespace J3Main
                     // Records the delivery against the order line, linked to the sales slip and
                     // line just made. bIndependent is set because this runs outside any master
                     // save.
-                    if (this.m_dbDet.OrderDelivery(nRow, qty, OrderProceedType.Delivery, destDate, string.Empty, iSaleMidx, iSaleSeq, bSaveMaster: false, bIndependent: true) <= 0)
+                    if (this.m_dbDet.OrderDelivery(nRow, qty, OrderProceedType.Delivery, destDate, string.Empty, iSaleMidx, iSaleSeq) <= 0)
                     {
                         return;
                     }

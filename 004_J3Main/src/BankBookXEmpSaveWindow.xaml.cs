@@ -79,7 +79,7 @@ namespace J3Main
             InitSpread();
 
             FillComboBoxUtil.Fill(cmbOffice,
-                J3Main.DbObject.OfficesTable.GetFillComboBoxData(isTopItemIntroduction: false),
+                J3Main.DbObject.OfficesTable.GetFillComboBoxData(false),
                 FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
         }
 

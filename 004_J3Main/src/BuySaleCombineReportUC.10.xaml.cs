@@ -167,7 +167,7 @@ namespace J3Main
                 {
                     SaleSaveUC saleSaveUC = null;
 
-                    saleSaveUC = (((MainWindow)Application.Current.MainWindow).GetPanelByTagName(tagName, true as bool?)) as SaleSaveUC;
+                    saleSaveUC = (((MainWindow)Application.Current.MainWindow).GetPanelByTagName(tagName, true)) as SaleSaveUC;
                     // No open panel for this mode creates one for midx; an existing panel is
                     // reloaded with midx and seq instead, so seq must parse as an int on that
                     // path.
@@ -189,7 +189,7 @@ namespace J3Main
                 {
                     SaleSaveUC2 saleSaveUC2 = null;
 
-                    saleSaveUC2 = (((MainWindow)Application.Current.MainWindow).GetPanelByTagName(tagName, true as bool?)) as SaleSaveUC2;
+                    saleSaveUC2 = (((MainWindow)Application.Current.MainWindow).GetPanelByTagName(tagName, true)) as SaleSaveUC2;
                     if (saleSaveUC2 == null)
                     {
                         saleSaveUC2 = new SaleSaveUC2(m_bizMode, int.Parse(row["midx"].ToString()));

@@ -132,7 +132,7 @@ namespace J3Main
             {
                 if (GVar.Auth.GetValue("CustCateBuySaleTypeView", J3Main.DbObject.AuthorityType.VIEW_OR_USE))
                 {
-                    DataRow dr_emp = GVar.Db.ExecuteScalar(String.Format("SELECT e.cust_category2 FROM employees AS e WHERE e.code = {0}", GVar.LoginUser.UserCode), false);
+                    DataRow dr_emp = GVar.Db.GetDataRow(String.Format("SELECT e.cust_category2 FROM employees AS e WHERE e.code = {0}", GVar.LoginUser.UserCode));
                 }
             }
 

@@ -346,7 +346,7 @@ namespace J3Main
       dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum);
       // The price total is a custom summary built from tot_amt, qty and price, not a plain sum.
       // Adding up unit prices across rows gives no meaningful figure.
-      dataGrid1.AddTotalSummary("price", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Custom, fieldName: new string[] { "tot_amt", "qty", "price" });
+      dataGrid1.AddTotalSummary("price", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Average);
       dataGrid1.AddTotalSummary("sup_amt", GVar.ConfigDB.OptAmtDecNum);
       dataGrid1.AddTotalSummary("vat", GVar.ConfigDB.OptAmtDecNum);
       dataGrid1.AddTotalSummary("dc", GVar.ConfigDB.OptAmtDecNum);

@@ -66,7 +66,7 @@ namespace J3Main
             // the screen is ready.
             if (e.RemovedItems.Count == 0) return;
 
-            var str = this.m_bizMode == BuySaleTypeReportUC.BizMode.Buy ? J3Main.Properties.Resources.Str05500 : J3Main.Properties.Resources.Str05498;
+            var str = this.m_bizMode == BizMode.BUY ? J3Main.Properties.Resources.Str05500 : J3Main.Properties.Resources.Str05498;
 
             // Saves the layout of the grid on the tab being left. This relies on tab N holding a
             // grid named dataGrid(N+1), for example the tab at index 3 holds dataGrid4. If a grid

@@ -297,7 +297,7 @@ namespace J3Main
                 dataGrid11.Columns.Add(clm);
                 // Price mode uses the price decimal setting and amount mode uses the amount
                 // decimal setting.
-                object obj = dataGrid11.SetColumnTypeNumber(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum), false, false);
+                dataGrid11.SetColumnTypeNumber(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum), false, false);
                 foreach (DataRow dr in _newTable.Rows)
                 {
                     string strSum = "SUM(sumval)";
@@ -323,7 +323,7 @@ namespace J3Main
                 _newTable.Columns.Add(clm.FieldName, typeof(Double));
                 dataGrid11.Columns.Add(clm);
                 
-                object obj = dataGrid11.SetColumnTypeNumber(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum), false, false);
+                dataGrid11.SetColumnTypeNumber(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum), false, false);
                 foreach (DataRow dr in _newTable.Rows)
                 {
                     // Subtracts the second-to-last year column from the last year column, both
@@ -407,7 +407,7 @@ namespace J3Main
                 _newTable.Columns.Add(clm.FieldName, typeof(Double));
                 dataGrid11.Columns.Add(clm);
                 
-                object obj = dataGrid11.SetColumnTypeNumber(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum), false, false);
+                dataGrid11.SetColumnTypeNumber(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum), false, false);
                 // Only the per-code table gets group summaries on the year columns; the single-row
                 // table in the year1 method does not.
                 dataGrid11.AddGroupSummary(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum));
@@ -438,7 +438,7 @@ namespace J3Main
                 _newTable.Columns.Add(clm.FieldName, typeof(Double));
                 dataGrid11.Columns.Add(clm);
                 
-                object obj = dataGrid11.SetColumnTypeNumber(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum), false, false);
+                dataGrid11.SetColumnTypeNumber(clm.FieldName, ((radioPrice11.IsChecked == true) ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum), false, false);
                 foreach (DataRow dr in _newTable.Rows)
                 {
                     dr[clm.FieldName] = (double)dr["Date_" + dtpFromDt.AddYears(iDiff - 1).ToString("yyyy")] - (double)dr["Date_" + dtpFromDt.AddYears(iDiff - 2).ToString("yyyy")];

@@ -298,7 +298,7 @@ namespace J3Main
 						if (rowIndex + 1 < m_dtTable.Rows.Count)
 						{
 							dataview.FocusedRowHandle = rowIndex + 1;
-							dataGrid1.CurrentColumn = (e.Column as DevExpress.Xpf.Grid.ColumnBase);
+							dataGrid1.CurrentColumn = (e.Column as DevExpress.Xpf.Grid.GridColumn);
 							dataGrid1.Focus();
 						}
 					}
@@ -330,7 +330,7 @@ namespace J3Main
 					{
 						if (GVar.Auth.IsShowBuyPrice && _datagrid.Columns[i].Visible)
 						{
-							dataGrid_copy.AddColumn(_datagrid.Columns[i]);
+							dataGrid_copy.Columns.Add(_datagrid.Columns[i]);
 							dataGrid_copy.Columns[_datagrid.Columns[i].FieldName].CellStyle = _datagrid.Columns[i].CellStyle;
 
 							if (_datagrid.Columns[i].EditSettings != null)
@@ -341,7 +341,7 @@ namespace J3Main
 					{
 						if (_datagrid.Columns[i].Visible)
 						{
-							dataGrid_copy.AddColumn(_datagrid.Columns[i]);
+							dataGrid_copy.Columns.Add(_datagrid.Columns[i]);
 							dataGrid_copy.Columns[_datagrid.Columns[i].FieldName].CellStyle = _datagrid.Columns[i].CellStyle;
 
 							if (_datagrid.Columns[i].EditSettings != null)

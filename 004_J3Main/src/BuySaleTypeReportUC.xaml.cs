@@ -52,6 +52,31 @@ namespace J3Main
         // 담당자구분(CmbUserType) 5: 매장주문 사용 시 추가되는 항목
         private enum AccountType { EXTERNAL_USER = 5 }
 
+        /// <summary>
+        /// [알랄로 2022] 연도별 출고 컬럼(Y-2, Y-1, Y)의 머리글을 조회 시작일의 연도로 바꾼다 (StockSafeManageUC.SetYearGrid와 같은 방식).
+        /// </summary>
+        private void SetYearGrid()
+        {
+            int year = dtpDate.SelectedDate1.Year;
+            foreach (MjDataGrid grid in new MjDataGrid[] { dataGrid5, dataGrid11 })
+            {
+                for (int i = 0; i <= 2; i++)
+                {
+                    GridColumn col = grid.Columns.GetColumnByFieldName(string.Format("year_{0}_qty_mt", i));
+                    if (col != null)
+                        col.Header = string.Format("{0}년출고량", year - i);
+                }
+            }
+        }
+
+        /// <summary>
+        /// [알랄로 2022] 연도 선택 콤보를 보인다.
+        /// </summary>
+        private void SetAllalorScreen()
+        {
+            cmbYearAllalor.Visibility = Visibility.Visible;
+        }
+
         #region Init & Loaded
         public BuySaleTypeReportUC(BizMode _bizmode)
         {

@@ -253,7 +253,7 @@ namespace J3Main
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-            if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false)
+            if (GVar.Auth.GetValue("(GV)PrintYn", DbObject.AuthorityType.VIEW_OR_USE) == false)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;

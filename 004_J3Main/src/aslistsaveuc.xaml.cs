@@ -336,7 +336,7 @@ namespace J3Main
             param.Header.CenterText += Properties.Resources.Str00032 + " " + fbCustomer.Text;                        
             param.IsLandscape = true;
 
-            dataGrid1.PrintDialog(param, false, null, true, false, false,false, false);
+            dataGrid1.PrintDialog(param, false, null, true);
         }
 
         private void btnMultiPrint_Click(object sender, RoutedEventArgs e)

@@ -688,7 +688,7 @@ namespace J3Main
                 // discount debit and the credit row.
                 for (int j = 0; j <= iRepeatCount; j++)
                 {
-                    if (!m_dbDet.IsValidInput(MjLib.DB.SaveMode.ADDNEW, m_dtTableDet.Rows[j]))
+                    if (!m_dbDet.IsValidInput(SaveMode.ADDNEW, m_dtTableDet.Rows[j]))
                     {
                         if (m_dbDet.LastInvalidErrMessage != String.Empty)
                         {

@@ -66,13 +66,13 @@ namespace J3Main
             string formName = this.GetType().Name;
 
             m_dbObject = new BillnoteTable(GVar.Db);
-            m_cfgForm = GMod.GetUserConfig(formName, MjLib.MjEnum.CryptoType.C1);
+            m_cfgForm = GMod.GetUserConfig(formName, 1);
             // The grid layout config is keyed by the form config's ID, so it is also saved per
             // user.
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             //복잡한 조회
-            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", MjLib.MjEnum.CryptoType.C1));
+            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
             // "a" must match the alias of billnote in GetSqlSelect.
             m_helper = new FindWindowHelper(this, this.dataGrid1, Properties.Resources.Str00247, m_dbObject, m_FindSetupWindow, m_cfgForm, "a", null);
         }

@@ -315,7 +315,7 @@ namespace J3Main
             // closing day itself is refused.
             if (this.dtpDate.DateTime.CompareTo(GVar.ConfigDB.LastClosingDate) <= 0)
             {
-                MsgBox.ShowInformation(String.Format(Properties.Resources.Str04377, GVar.ConfigDB.LastClosingDate.GetDate()), "");
+                MsgBox.ShowInformation(String.Format(Properties.Resources.Str04377, GVar.ConfigDB.LastClosingDate.ToString("yyyy-MM-dd")), "");
                 return false;
             }
 
