@@ -75,13 +75,13 @@ namespace J3Main
                             // The purchase layout m_cfgGrid_Buy is chosen only when multi-price
                             // columns are on and the mode is Purchase. Every other case shares
                             // m_cfgGrid, so the two saved layouts stay separate.
-                            this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                            this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                         }
                         else
-                            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                     }
                     else
-                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                 }
                 else
                 {
@@ -89,13 +89,13 @@ namespace J3Main
                     {
                         if (this.m_parms.BizMode == EBaseForm.MjBizMode.Purchase)
                         {
-                            this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                            this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                         }
                         else
-                            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                     }
                     else
-                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                     // These hides come after SetMjStyle, so a saved layout that had the quantity
                     // columns visible cannot bring them back in multi-select mode without quantity
                     // entry.
@@ -121,13 +121,13 @@ namespace J3Main
                 {
                     if (this.m_parms.BizMode == EBaseForm.MjBizMode.Purchase)
                     {
-                        this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                        this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                     }
                     else
-                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                 }
                 else
-                    this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MenuButton, MjDataGrid.CustomSummaryType.TopBottom, true, null, false, true);
+                    this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                 // Single selection also goes through the helper's one-select setup. Row selection
                 // mode is then set last so it is not replaced by the helper or the style call.
                 this.m_helper.InitOneSelectGrid();

@@ -1,8 +1,6 @@
 using DevExpress.XtraEditors;
 using J3Main.Modules;
 using MjLib;
-using MjLib.MessageBox;
-using MjLib.Sys;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -8,14 +8,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using MjLib;
 using J3Main.Modules;
-using MjLib.Util;
 using DevExpress.Xpf.Grid;
 using MjWpfForms;
 using System.Data.SqlClient;
 using System.Speech.Recognition;
 using System.Speech.Synthesis;
 using J3Main.BaseClasses;
-using DevExpress.Xpf.Ribbon;
 
 namespace J3Main {
     /// <summary>

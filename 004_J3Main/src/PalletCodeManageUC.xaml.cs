@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 
 using DevExpress.Data;
-using DevExpress.Printing.Preview;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
@@ -328,7 +327,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Row);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         // 조회버튼을 눌렀을 경우 수행되는 부분

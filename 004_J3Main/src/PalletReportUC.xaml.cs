@@ -183,13 +183,13 @@ namespace J3Main
 
         private void InitSpread_Buy()
         {
-            dataGrid_Buy.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY);
+            dataGrid_Buy.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid_Buy.SetColumnTypeNumber("pallet_qty", GVar.ConfigDB.OptQtyDecNum);
         }
 
         private void InitSpread_Sum()
         {
-            dataGrid_Sum.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY);
+            dataGrid_Sum.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid_Sum.SetColumnTypeNumber("buy_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid_Sum.SetColumnTypeNumber("sale_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid_Sum.SetColumnTypeNumber("sum_qty", GVar.ConfigDB.OptQtyDecNum);

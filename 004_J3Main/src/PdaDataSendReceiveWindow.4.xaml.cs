@@ -1,9 +1,7 @@
 using MjLib;
 using MjLib.DB;
-using MjLib.DB.Tool;
 using MjWpfForms;
 using OpenNETCF.Desktop.Communication;
-using OpenNETCF.Desktop.Communication.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -12,21 +12,14 @@ using System.Net.Http;
 using System.Security.Cryptography;
 
 using MjLib;
-using MjLib.BusinessLogic;
 
 using MjLib.DB;
-using MjLib.Controls;
-using MjLib.Controls.Grid.XamDataGrid.Converters;
 
-using MjLib.Extensions.String;
 
 using MjWpfForms;
-using MjWpfForms.Controls;
 
 using MjWpfForms.ZipCode;
 
-using MjLib.Util.DateUtil;
-using MjLib.IPB.MessageBox.Swear;
 using System.Speech;
 using System.Speech.Synthesis;
 

@@ -181,7 +181,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid_Before.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.RowSelectMultiFixedRow);
+            dataGrid_Before.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT);
         }
 
         private void LoadSettings()

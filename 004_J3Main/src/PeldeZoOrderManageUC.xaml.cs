@@ -98,7 +98,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FOR_READ_ONLY | MjDataGrid.MjDataGridStyle.FOR_REPORT);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW | MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid1.SetColumnTypeNumber("ORD_QTY", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("APPLY_QTY", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("jqty", GVar.ConfigDB.OptQtyDecNum);

@@ -64,7 +64,7 @@ namespace J3Main
         }
 
         private void InitSpread() {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ReadOnly);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {

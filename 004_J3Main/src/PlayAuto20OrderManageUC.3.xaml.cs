@@ -16,7 +16,7 @@ namespace J3Main
     /// <summary>
     /// [플레이오토] -> [주문수집] 화면 (UserControl)
     /// </summary>
-    public partial class PlayAuto20OrderManageUC : MjWpfForms.MdiChildCommon
+    public partial class PlayAuto20OrderManageUC : MdiChildCommon
     {
         /// <summary>
         /// 매출로 이관

@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using DevExpress.Xpf.Grid.Printing;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Xpf.Editors.Helpers;
 using System.Threading;
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;

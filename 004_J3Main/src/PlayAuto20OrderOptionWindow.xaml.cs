@@ -10,8 +10,6 @@ using MjLib;
 using MjWpfForms;
 using J3Main.Modules;
 
-using GMod = J3Main.Modules.GlobalMod;
-using GVar = J3Main.Properties.GlobalVariable;
 using J3Main.BaseClasses;
 
 namespace J3Main

@@ -192,10 +192,10 @@ namespace J3Main
             prms.IsMultiQtyView = false;
             fbProduct_P.Parms = prms;
 
-            m_FindSetupWindow_P.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE_RIGHT);
-            m_FindSetupWindow_P.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE_RIGHT);
-            m_FindSetupWindow_P.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE_ALL);
-            m_FindSetupWindow_P.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE_ALL);
+            m_FindSetupWindow_P.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.StartsWith);
+            m_FindSetupWindow_P.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.StartsWith);
+            m_FindSetupWindow_P.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_P.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow_P.LoadRecentSetting();
             m_FindSetupWindow_P.Owner = this.Owner;
         }
@@ -219,7 +219,7 @@ namespace J3Main
         // 해당품목 스프레드 초기화
         private void InitSpread_SProd()
         {
-            dataGrid_SProd.SetMjStyle(m_cfgGrids[0], this, MjDataGrid.MjDataGridStyle.NoBlank); 
+            dataGrid_SProd.SetMjStyle(m_cfgGrids[0], this, MjDataGrid.MjDataGridStyle.VIEW); 
             dataGrid_SProd.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptAmtDecNum);
             dataGrid_SProd.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptAmtDecNum);
 

@@ -229,7 +229,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DELIVERY_NOMAL);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         /// <summary>

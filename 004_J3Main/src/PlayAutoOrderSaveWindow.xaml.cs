@@ -75,7 +75,7 @@ namespace J3Main
 		private void InitSpread()
 		{
 			//style initialize			
-			this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Simple2);
+			this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		}
 
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -684,14 +684,14 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid_Opt.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READ_ONLY, MjDataGrid.CustomSummaryType.AVG_SUM, true);
+            dataGrid_Opt.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true);
             // Number formatting uses the configured option decimal count for price, stock and
             // weight.
             dataGrid_Opt.SetColumnTypeNumber("optprice", GVar.ConfigDB.OptAmtDecNum, false, false,true,false);
             dataGrid_Opt.SetColumnTypeNumber("optstock", GVar.ConfigDB.OptAmtDecNum, false, false, true,false);
             dataGrid_Opt.SetColumnTypeNumber("optweight", GVar.ConfigDB.OptAmtDecNum, false, false, true,false);
 
-            dataGrid_Slave.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READ_ONLY, MjDataGrid.CustomSummaryType.AVG_SUM, true);
+            dataGrid_Slave.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true);
 
         }
 

@@ -223,14 +223,14 @@ namespace J3Main {
                 this.btnDel.Visibility = System.Windows.Visibility.Collapsed;
             }
             // The field names carry the alias "a" so they match the query built in GetSelectSql.
-            this.m_FindSetupWindow.AddN("a.code", J3Main.Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.Equal, true);
-            this.m_FindSetupWindow.AddA("a.name", J3Main.Properties.Resources.Str00753, MjWpfForms.FindSetupWindow.OperatorType.StartWith, true);
-            this.m_FindSetupWindow.AddA("a.empl_no", J3Main.Properties.Resources.Str00757, MjWpfForms.FindSetupWindow.OperatorType.StartWith, false);
-            this.m_FindSetupWindow.AddA("a.telno", J3Main.Properties.Resources.Str00185, MjWpfForms.FindSetupWindow.OperatorType.StartWith, true);
-            this.m_FindSetupWindow.AddA("a.hpno", J3Main.Properties.Resources.Str00294, MjWpfForms.FindSetupWindow.OperatorType.StartWith, true);
-            this.m_FindSetupWindow.AddA("a.addr_m", J3Main.Properties.Resources.Str00770, MjWpfForms.FindSetupWindow.OperatorType.StartWith, false);
-            this.m_FindSetupWindow.AddA("a.addr_d", J3Main.Properties.Resources.Str00762, MjWpfForms.FindSetupWindow.OperatorType.StartWith, false);
-            this.m_FindSetupWindow.AddA("a.remarks", J3Main.Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.StartWith, false);
+            this.m_FindSetupWindow.AddN("a.code", J3Main.Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.name", J3Main.Properties.Resources.Str00753, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+            this.m_FindSetupWindow.AddA("a.empl_no", J3Main.Properties.Resources.Str00757, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, false);
+            this.m_FindSetupWindow.AddA("a.telno", J3Main.Properties.Resources.Str00185, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+            this.m_FindSetupWindow.AddA("a.hpno", J3Main.Properties.Resources.Str00294, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+            this.m_FindSetupWindow.AddA("a.addr_m", J3Main.Properties.Resources.Str00770, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, false);
+            this.m_FindSetupWindow.AddA("a.addr_d", J3Main.Properties.Resources.Str00762, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, false);
+            this.m_FindSetupWindow.AddA("a.remarks", J3Main.Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, false);
             this.m_FindSetupWindow.LoadRecentSetting();
             this.m_FindSetupWindow.Owner = this.Owner;
             this.searchLimitBox.Setting(this.m_cfgForm);

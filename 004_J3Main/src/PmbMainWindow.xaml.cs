@@ -18,10 +18,8 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfControls.Data;
 using System.Speech.Synthesis;
 using System.Speech.AudioFormat;
-using MjWpfForms.PosForms;
 using System.Xml.Linq;
 
 namespace J3Main

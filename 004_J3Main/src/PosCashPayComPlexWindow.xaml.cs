@@ -1,7 +1,6 @@
 #region USING
 
 using MjLib;
-using MjLib.Controls.ListView;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -164,7 +163,7 @@ namespace J3Main
             MjDataGridStyleBuilder builder = new MjDataGridStyleBuilder();
             builder.DefaultRowHeight = 30.0;
             builder.DefaultFontSzie = 18.0;
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.OrdinaryMediumTop, builder);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.VIEW, builder);
 
             dataGrid1.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum, true, false, true);
             // 금액설정

@@ -6,7 +6,6 @@ using J3Main.Properties;
 using J3Main.UserControls;
 using MjLib;
 using MjWpfForms;
-using MjWpfForms.AddOns;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

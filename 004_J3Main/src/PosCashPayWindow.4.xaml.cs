@@ -4,23 +4,16 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
-using DevExpress.XtraPrinting.Native.Lines;
 using DevExpress.Xpf.Grid;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors;
 using MjLib.Email;
 using ICSharpCode.SharpZipLib.Zip;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using MjLib;
-using MjLib.Server;
 using MjWpfForms;
 using MjWpfControls;
 using System.Data.SqlClient;
-using MjLib.CodeHelp;
-using MjLib.CodeHelp.ExFind;
-using MjWpfControls.ExFind;
 using AxKisPosAgentLib;
 
 namespace J3Main

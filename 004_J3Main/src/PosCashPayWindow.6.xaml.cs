@@ -14,13 +14,9 @@ using System.Speech;
 using System.Speech.Synthesis;
 using NAudio.Wave;
 using System.IO.Ports;
-using DevExpress.Pdf.Native;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.DocumentViewer;
-using MjLib.MjGloVan;
-using MjLib.MjACT;
 using System.Net.Http;
-using MjLib.MjGloVan_res;
 
 namespace J3Main
 {

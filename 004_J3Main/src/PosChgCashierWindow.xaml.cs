@@ -61,7 +61,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ReadOnly, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
             this.dataGrid1.SetColumnTypeNumber("cnt1", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("amount1", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("cnt2", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);

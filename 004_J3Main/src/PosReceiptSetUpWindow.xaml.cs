@@ -143,8 +143,8 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CHECK, MjWpfControls.MjDataGrid.CustomSummaryType.SUM, true);
-            dataGrid_Base.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CHECK, MjWpfControls.MjDataGrid.CustomSummaryType.SUM, true);
+            dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CHECKLIST, MjWpfControls.MjDataGrid.CustomSummaryType.SUM, true);
+            dataGrid_Base.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CHECKLIST, MjWpfControls.MjDataGrid.CustomSummaryType.SUM, true);
         }
 
         /// <summary>

@@ -191,9 +191,9 @@ namespace J3Main
         private void InitSpread()
         {
             // 그리드에 arrConfig 참고하여 Column별 환경 적용
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.BROWSE);
-            this.dataGrid_P.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.BROWSE);
-            this.dataGrid_R.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.BROWSE);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
+            this.dataGrid_P.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
+            this.dataGrid_R.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.SetColumnTypeNumber("cnt", GVar.ConfigDB.OptQtyDecNum);

@@ -22,9 +22,9 @@ namespace J3Main
             DevExpress.Xpf.Core.ThemeManager.SetThemeName(fbCustomer, "Default");
             DevExpress.Xpf.Core.ThemeManager.SetThemeName(termDate, "Default");
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.All, MjDataGrid.CustomSummaryType.Sum, true, null, false, true);
-            dataGrid_P.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.All, MjDataGrid.CustomSummaryType.Sum, true, null, false, true);
-            dataGrid_R.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.All, MjDataGrid.CustomSummaryType.Sum, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+            dataGrid_P.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+            dataGrid_R.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
 
             dataGrid1.SetColumnTypeNumber("cnt", GVar.ConfigDB.OptQtyDecNum, true, false);
             dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, true, false);

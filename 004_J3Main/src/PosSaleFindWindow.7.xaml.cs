@@ -8,14 +8,11 @@ using System.Windows.Input;
 using System.Windows.Media;
 using MjLib.DB;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrintingLinks;
 using System.Text.RegularExpressions;
 using System.Data;
 using System.Data.SqlClient;
 using System.Speech.Synthesis;
 using DevExpress.Xpf.Grid;
-using MjWpfForms.Controls;
-using DevExpress.CodeParser;
 using DevExpress.Xpf.Scheduler;
 using DevExpress.Utils;
 using Binding = System.Windows.Data.Binding;
@@ -24,8 +21,6 @@ using Color = System.Windows.Media.Color;
 using Image = System.Windows.Controls.Image;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using Point = System.Windows.Point;
-using ReportPrintTool = DevExpress.XtraPrinting.ReportPrintTool;
-using PageSizeChangedEventArgs = DevExpress.Xpf.Printing.PageSizeChangedEventArgs;
 using Exception = System.Exception;
 
 namespace J3Main

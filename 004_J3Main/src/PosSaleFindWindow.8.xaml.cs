@@ -3,19 +3,9 @@ using System.Windows.Controls;
 using System.Data.OleDb;
 using OpenNETCF.Desktop.Communication;
 
-using KeyboardEvent = MjLib.KeyboardEvent;
-using J3Util = MjLib.J3Util;
-using ssUtil2Client = MjLib.ssUtil2Client;
-using Common = MjLib.ssUtil2Client; // 한번 쓰지 맙시다
-using Sql = MjLib.MSSQL;
-using Basic = MjLib.Basic;
-using Speech = MjLib.SpeechHelper;
 
 
-using CommonProcessWin = MjLib.ScreenMsgWin;
 using J3Main.Properties;
-using MjLib.RS232;
-using MjLib.Printers;
 
 
 using Microsoft.CSharp.RuntimeBinder;
@@ -33,7 +23,6 @@ using Newtonsoft.Json.Linq;
 using System.IO.Ports;
 using Newtonsoft.Json.Serialization;
 using DevExpress.XtraReports.UI;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.XtraPrinting;
 
 using System.Windows.Threading;

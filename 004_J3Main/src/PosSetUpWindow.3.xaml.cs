@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using MjLib;
-using MjLib.Logging;
 
 namespace J3Main
 {

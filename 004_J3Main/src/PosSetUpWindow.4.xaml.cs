@@ -12,7 +12,6 @@ using MjLib;
 using MjWpfForms;
 using MjWpfControls;
 
-using AxAGENTLib;    //KisPosAgentLib
 
 namespace J3Main
 {

@@ -12,7 +12,6 @@ using System.Windows.Threading;
 
 using Newtonsoft.Json.Linq;
 
-using AxKISPOSAGENTLib;
 
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;

@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows;
 
 using MjLib.DB;
-using MjLib.BaseClass.Function;
 using System.Threading;
 using System.Globalization;
 using J3Main.BaseClasses;

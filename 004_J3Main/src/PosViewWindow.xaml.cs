@@ -136,7 +136,7 @@ namespace J3Main
             gridStyle.DefaultRowHeight = 30;
             gridStyle.DefaultFontSzie  = 18;
 
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY_OPTION1, gridStyle);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, gridStyle);
 
             this.dataGrid.SetColumnTypeNumber("qty",      GVar.ConfigDB.OptQtyDecNum,   true, false, true, false);
             this.dataGrid.SetColumnTypeNumber("price",    GVar.ConfigDB.OptPriceDecNum, true, false, true, false);

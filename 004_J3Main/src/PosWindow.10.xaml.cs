@@ -14,17 +14,11 @@ using J3Main.UserControls;
 using J3Main.DbObject;
 using J3Main.Properties;
 using MjWpfControls;
-using MjWpfControls.Modules;
 using System.Speech.Synthesis;
 
 using MjLib;
-using MjLib.DbExpress;
-using DevExpress.Xpf.Grid.Native;
 using System.Windows.Threading;
 using DevExpress.XtraReports.UI;
-using MjLib.Printer;
-using MjWpfControls.Datas.VAN;
-using MjLib.Modules;
 
 namespace J3Main
 {

@@ -22,7 +22,6 @@ using System.Windows.Threading;
 using MjWpfControls;
 using MjWpfForms;
 using Newtonsoft.Json.Linq;
-using MjWpfForms.Zip;
 using System.Windows.Forms.Integration;
 
 namespace J3Main

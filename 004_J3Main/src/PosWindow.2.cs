@@ -16,7 +16,6 @@ using J3Main.Properties;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.LookUp;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Printing.PreviewControl;
 using DevExpress.Xpf.Editors;
 using BCrypt.Net;
 using System.Text;

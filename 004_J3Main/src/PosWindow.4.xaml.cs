@@ -1,15 +1,11 @@
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
-using DevExpress.Xpf.Layout.Core;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using J3Main.DbObject;
 using J3Main.Properties;
 using MjLib;
-using MjLib.DB.MjDB;
-using MjLib.Resource;
 using MjWpfControls;
 using MjWpfForms;
 using Newtonsoft.Json;

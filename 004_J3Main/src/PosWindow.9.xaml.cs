@@ -14,17 +14,12 @@ using System.Data.SqlClient;
 
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
-using MjLib.Controls;
-using MjLib.Parameters;
 using MjWpfControls;
 using MjWpfForms;
-using MjLib.FileTransfer;
 using MjLib;
 using J3Main.DbObject;
 using J3Main.Modules;
-using MjLib.Model.Products;
 using System.Web;
-using MjLib.Devices;
 
 namespace J3Main
 {

@@ -18,9 +18,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using AxKISPOSAGENTLib;
 using DevExpress.Data;
-using DevExpress.Mvvm.Internal;
 using DevExpress.Utils;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
@@ -543,7 +541,7 @@ namespace J3Main
 
             // The grid style is applied before the column formats and summaries, so that these
             // later settings are not replaced by the style defaults.
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.UserAll, builder, true); // 그리드 스타일 초기화
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, builder, true); // 그리드 스타일 초기화
 
             dataGrid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true);
             dataGrid.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true);

@@ -86,13 +86,13 @@ namespace J3Main
         }
 
         private void InitSpread() {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FindWindow, MjDataGrid.CustomSummaryType.None);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
 			dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true);
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FindWindow, MjDataGrid.CustomSummaryType.None);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 			dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
 			dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true);
-            dataGrid4.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FindWindow, MjDataGrid.CustomSummaryType.None);
+            dataGrid4.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 			dataGrid4.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
 			dataGrid4.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true);
 

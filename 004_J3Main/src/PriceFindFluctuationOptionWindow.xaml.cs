@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using J3Main.BaseClasses;
 using MjLib;
-using MjLib.WPF;
 using MjWpfForms;
 using J3Main.Modules;
 using J3Main.Properties;

@@ -158,7 +158,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	private void InitSpread()
 	{
 		// Each grid's layout is stored under the shared grid config chosen in the constructor.
-		dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+		dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 		dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid1.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptPriceDecNum);
@@ -167,21 +167,21 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		dataGrid2.SetColumnHidden("code2", !bPNameRef);
 		dataGrid2.SetColumnHidden("norm", !bPNameRef);
 		dataGrid2.SetColumnHidden("name", !bPNameRef);
-		dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+		dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 		dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid2.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid2.SetColumnTypeNumber("vat", GVar.ConfigDB.OptPriceDecNum);
-		dataGrid3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+		dataGrid3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid3.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 		dataGrid3.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid3.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid3.SetColumnTypeNumber("vat", GVar.ConfigDB.OptPriceDecNum);
-		dataGrid4.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+		dataGrid4.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid4.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid4.SetColumnTypeNumber("price_cal", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid4.SetColumnTypePercent("percent", 2, readonlyColumn: true);
-		dataGrid5.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+		dataGrid5.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid5.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 		dataGrid5.SetColumnTypeNumber("box_qty", GVar.ConfigDB.OptQtyDecNum);
 		dataGrid5.SetColumnTypeNumber("pce_qty", GVar.ConfigDB.OptQtyDecNum);
@@ -238,7 +238,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			dataGrid9.SetColumnTypeNumber("pce_qty", GVar.ConfigDB.OptPriceDecNum);
 			dataGrid9.Columns.GetColumnByFieldName("pce_qty").ShowInColumnChooser = true;
 		}
-		dataGrid6.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+		dataGrid6.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid6.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 		dataGrid6.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid6.SetColumnTypeNumber("percent", 2);
@@ -269,7 +269,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		{
 			dataGrid1.SetColumnHidden("lot_code", hidden: true);
 		}
-		dataGrid7.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+		dataGrid7.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid7.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
 		dataGrid7.AddTotalSummary("badqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
 		dataGrid7.AddTotalSummary("recyleqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
@@ -279,10 +279,10 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		dataGrid3.Columns["details"].ShowInColumnChooser = GVar.ConfigDB.AddonProductSet;
 		if (GVar.ConfigDB.AddonTorrovik)
 		{
-			dataGrid8.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+			dataGrid8.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 			dataGrid8.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
 		}
-		dataGrid9.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.allview);
+		dataGrid9.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid9.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 		dataGrid9.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid9.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptPriceDecNum);

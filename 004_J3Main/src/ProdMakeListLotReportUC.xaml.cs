@@ -90,8 +90,8 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DEFAULT
-                , MjDataGrid.CustomSummaryType.NONE, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL
+                , MjDataGrid.CustomSummaryType.None, true);
 
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
             dataGrid1.SetColumnTypeNumber("qty_o_3", GVar.ConfigDB.OptQtyDecNum, false, false, true);

@@ -77,8 +77,8 @@ namespace J3Main
             InitSpread();
 			// Search fields are registered before LoadRecentSetting so the saved search setup has
 			// fields to apply to.
-			m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EqualAnd, true);
-            m_FindSetupWindow.AddA("a.name", "코드명", FindSetupWindow.OperatorType.LikeAnd, true);
+			m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.name", "코드명", FindSetupWindow.OperatorType.LIKE, true);
 
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this;
@@ -92,7 +92,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHKCOL_CNT_SUM, MjDataGrid.CustomSummaryType.SumAndGroup);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST, MjDataGrid.CustomSummaryType.SUM);
 
             // 그리드 콤보박스(공용) - 등록자, 수정자
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -80,7 +80,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CheckMulti, MjDataGrid.CustomSummaryType.Not, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST, MjDataGrid.CustomSummaryType.None, true, null, false, true);
 
             dataGrid1.SetColumnTypeNumber("day_qty", 0);
             dataGrid1.AddTotalSummary("day_qty", 0, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");

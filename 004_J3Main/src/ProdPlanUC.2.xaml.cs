@@ -220,9 +220,9 @@ namespace J3Main
             spreadEvents.mjGridMenuStyle = MjWpfControls.MjDataGrid.MjGridMenuStyle.CONTEXT_MENU;
             // dataGrid1 and dataGrid3 use the EDIT style, while dataGrid2 and dataGrid4 use VIEW.
             // All four share the same per-user grid config.
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDIT, spreadEvents, true, null, false, true);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, spreadEvents, true, null, false, true);
             this.dataGrid2.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, spreadEvents, true, null, false, true);
-            this.dataGrid3.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.EDIT, MjDataGrid.CustomSummaryType.NONE);
+            this.dataGrid3.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             this.dataGrid4.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, spreadEvents, true, null, false, true);
 
             this.dataGrid1.SetColumnTypeNumber("jego", GVar.ConfigDB.OptQtyDecNum, false, false, true);

@@ -11,7 +11,6 @@ using System.Data;
 using DevExpress.Xpf.Grid;
 using DevExpress.Utils;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Utils;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Editors;

@@ -1,12 +1,9 @@
-using DevExpress.Utils.Commands;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Scheduler.Reporting;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.DB;
 using MjLib.Email;
-using MjLib.Json;
-using MjLib.ZipCode;
 using MjWpfControls;
 using MjWpfForms;
 using MjWpfForms.ZipCode;

@@ -73,7 +73,7 @@ namespace J3Main
             // Search fields are registered before LoadRecentSetting so the saved choices can map
             // onto them; the "a." prefixes match the alias in GetSqlSelect.
             m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
-            m_FindSetupWindow.AddA("a.name", "불량명", FindSetupWindow.OperatorType.INCLUDE, true);
+            m_FindSetupWindow.AddA("a.name", "불량명", FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this;
 
@@ -82,7 +82,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.QUERY1);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             // Both user columns show employee names through separate item lists filled from the
             // same lookup.

@@ -101,7 +101,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 그리드셋팅
-            this.dataGrid_Poor.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.PROGRAM_MANAGE_GRID);
+            this.dataGrid_Poor.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             this.dataGrid_Poor.SetColumnTypeNumber(DbDefine.ProdResultPoorTable.qty, 0, false, false, true, false);
         } // func - InitSpread

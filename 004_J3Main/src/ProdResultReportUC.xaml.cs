@@ -89,8 +89,8 @@ namespace J3Main
             dataGrid1.SetMjStyle(
                 m_cfgGrid            //rowsELeMentConfig
                 , this               //wnd
-                , MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL_TABLEVIEW             //eStyle
-                , MjWpfControls.MjDataGrid.CustomSummaryType.NONE                    //eCustomSummaryType
+                , MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL             //eStyle
+                , MjWpfControls.MjDataGrid.CustomSummaryType.None                    //eCustomSummaryType
                 , true               //blUseTableView
                 , null               //sTableViewStyle
                 , false              //blUseDataRowNavigationByKeyboard

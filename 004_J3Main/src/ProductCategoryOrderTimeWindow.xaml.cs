@@ -48,7 +48,7 @@ namespace J3Main {
         // 스프레드 초기화 설정
         private void InitSpread() {
             // Grid 스타일 설정
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.HEADER_ADDROW_CHANGE_GRID_COLOR | MjDataGrid.MjDataGridStyle.SUMMARY);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL | MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         // 컨텐츠 랜더링 끝나 이벤트

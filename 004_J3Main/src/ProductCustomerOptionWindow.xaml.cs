@@ -1,10 +1,8 @@
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Docking.VisualElements;
 using DevExpress.Xpf.Editors;
 using J3Main.Modules;
 using MjLib;
 using MjLib.DB;
-using MjLib.Logging;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using System;

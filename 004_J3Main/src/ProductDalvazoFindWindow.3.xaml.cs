@@ -24,7 +24,6 @@ using System.Windows.Threading;
 using DevExpress.Xpf.Docking;
 using System.Windows.Resources;
 using System.Windows.Markup;
-using MjLib.Apply;
 using DevExpress.Xpf.Core;
 using System.Data.Common;
 using System.Collections.ObjectModel;

@@ -517,7 +517,7 @@ namespace J3Main
         private void InitSpread_Main()
         {
 
-            dataGrid_Main.SetMjStyle(m_cfgGrid, this,  MjDataGrid.MjDataGridStyle.WB);
+            dataGrid_Main.SetMjStyle(m_cfgGrid, this,  MjDataGrid.MjDataGridStyle.VIEW);
         }
     }
 }

@@ -5,7 +5,6 @@ namespace J3Main {
     using System.Windows;
     using System.Windows.Controls;
     using MjLib;
-    using MjLib.Log;
     using MjWpfControls;
     using MjWpfForms;
     using J3Main.DbObject;

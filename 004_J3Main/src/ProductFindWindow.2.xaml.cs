@@ -15,7 +15,6 @@ using J3Main.Properties;
 using J3Main.UserControls;
 using MjLib;
 using MjLib.DB;
-using MjLib.Modules;
 using Newtonsoft.Json.Linq;
 using Timer = System.Timers.Timer;
 using MessageBox = System.Windows.MessageBox;
@@ -23,9 +22,7 @@ using Binding = System.Windows.Data.Binding;
 using MjWpfForms.ZipCode;
 using System.Text;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.Xpf.Editors;
-using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
 using System.Windows.Controls.Primitives;
 
@@ -151,29 +148,29 @@ namespace J3Main
 
             InitSpread();
 
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.Normal, true);
-            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.Normal, true);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.Normal, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
 
             // The customer purchase name is searchable only by users who may see customer purchase
             // info, which matches the column hiding below.
             if (GVar.Auth.IsVisibleCustBuyInfo)
             {
-                m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
+                m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
             }
 
             {
-                m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
-                m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
-                m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
+                m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
             }
 
             {
-                m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
-                m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
-                m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
+                m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
             }
 
             // All ten user-defined fields are always registered. A field with a blank configured
@@ -184,15 +181,15 @@ namespace J3Main
                 string temp = GVar.ConfigDB.GetValue("상품추가항목명칭_" + i, "");
                 if (temp != string.Empty)
                 {
-                    m_FindSetupWindow.AddA("a.user_define" + i, temp, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
+                    m_FindSetupWindow.AddA("a.user_define" + i, temp, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
                 }
                 else
                 {
-                    m_FindSetupWindow.AddA("a.user_define" + i, Properties.Resources.Str01794 + i, MjWpfForms.FindSetupWindow.OperatorType.Lesser_ORLarger, true);
+                    m_FindSetupWindow.AddA("a.user_define" + i, Properties.Resources.Str01794 + i, MjWpfForms.FindSetupWindow.OperatorType.EQUAL, true);
                 }
             }
             
-            m_FindSetupWindow.AddA("a.note", Properties.Resources.Str14203, MjWpfForms.FindSetupWindow.OperatorType.Normal, true); // 비고
+            m_FindSetupWindow.AddA("a.note", Properties.Resources.Str14203, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true); // 비고
 
             // Every search field is registered above before the recent settings are loaded.
             m_FindSetupWindow.LoadRecentSetting();

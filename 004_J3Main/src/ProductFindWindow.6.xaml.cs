@@ -20,7 +20,6 @@ using System.ComponentModel;
 
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
-using DevExpress.Xpf.Grid.Native;
 using J3Main.BaseClasses;
 
 namespace J3Main

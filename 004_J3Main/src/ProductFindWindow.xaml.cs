@@ -18,8 +18,6 @@ using System.Runtime.Caching;
 
 using MjLib;
 using MjLib.Email;
-using MjLib.Office.Access;
-using MjLib.Office.Excel;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using MjLib.DB;

@@ -8,7 +8,6 @@ using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
 
 using MjLib;
-using MjLib.Database;
 using MjWpfControls;
 using MjWpfForms;
 

@@ -1,18 +1,14 @@
 namespace J3Main
 {
     using DevExpress.Xpf.Grid;
-    using DevExpress.Xpf.Grid.Printing;
     using J3Main.BaseClasses;
     using J3Main.DbObject;
     using J3Main.Modules;
     using J3Main.Properties;
     using J3Main.UserControls;
     using MjLib;
-    using MjLib.Extensions;
     using MjWpfControls;
-    using MjWpfControls.Extensions;
     using MjWpfForms;
-    using MjWpfForms.RecentList;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

@@ -11,7 +11,6 @@ using J3Main.Modules;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using DevExpress.Xpf.Editors.ColorSchemes;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using System.ComponentModel;
@@ -28,8 +27,6 @@ using System.Windows.Markup;
 using System.Drawing.Printing;
 using MjLib.DB;
 
-using DevExpress.Xpf.TreeListLayout;
-using DevExpress.Xpf.Core.DragDrop;
 
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -244,24 +241,24 @@ namespace J3Main
                         if(m_bMutilPrice)
                         {
                             if (m_parms.BizMode == SaleBaseGlobal.BizMode.BUY)
-                                dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                                dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                             else
-                                dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                                dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                         }
                         else
-                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                     }
                     else
                     {
                         if (m_bMutilPrice)
                         {
                             if (m_parms.BizMode == SaleBaseGlobal.BizMode.BUY)
-                                dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                                dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                             else
-                                dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                                dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                         }
                         else
-                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
 
                         col_qty.Visible = false;
                         ((ColumnBase)col_qty).ShowInColumnChooser = false;
@@ -284,12 +281,12 @@ namespace J3Main
                     if (m_bMutilPrice)
                     {
                         if (m_parms.BizMode == SaleBaseGlobal.BizMode.BUY)
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                         else
-                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                     }
                     else
-                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.Default, CustomSummaryType.Max, true);
+                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
 
                     m_helper.InitOneSelectGrid();
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Data;
 
-using MjLib.Logs;
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
 

@@ -1,11 +1,9 @@
-using DevExpress.Printing.Preview;
 using DevExpress.Xpf.Scheduler;
 using DevExpress.XtraPrinting;
 using J3Main.BaseClasses;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
-using MjLib.DBUtil;
 using MjWpfForms.FindSetupWindow;
 using System;
 using System.Collections.Generic;
@@ -16,12 +14,9 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media;
-using DevExpress.Printing;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Native;
 using DevExpress.XtraReports.UI;
-using MjLib.Helpers;
 using J3Main.DbObject;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraEditors;
@@ -30,7 +25,6 @@ using Newtonsoft.Json.Linq;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Configuration.Internal;
-using DevExpress.Data.Builders;
 using MjWpfForms;
 using ZXing;
 
@@ -197,11 +191,11 @@ namespace J3Main
             m_FindSetupWindow.AddA($"a.{"code1"}", Resources.Str00081, OperatorType.EQUAL, true);
             m_FindSetupWindow.AddA($"a.{"code2"}", Resources.Str00085, OperatorType.EQUAL, true);
 
-            m_FindSetupWindow.AddA($"a.{"name"}", Resources.Str00086, OperatorType.CONTAIN);
+            m_FindSetupWindow.AddA($"a.{"name"}", Resources.Str00086, OperatorType.LIKE);
 
-            m_FindSetupWindow.AddA($"a.{"norm"}", Resources.Str00083, OperatorType.CONTAIN);
+            m_FindSetupWindow.AddA($"a.{"norm"}", Resources.Str00083, OperatorType.LIKE);
 
-            m_FindSetupWindow.AddA($"a.{"remarks"}", Resources.Str00126, OperatorType.CONTAIN);
+            m_FindSetupWindow.AddA($"a.{"remarks"}", Resources.Str00126, OperatorType.LIKE);
 
             // The customer-buy-name field is offered only to users who may see customer buy info,
             // which matches the columns hidden for them below.
@@ -233,7 +227,7 @@ namespace J3Main
                 }
             }
 
-            m_FindSetupWindow.AddA(key: "a.note", value: Resources.Str14203, type: OperatorType.CONTAIN);
+            m_FindSetupWindow.AddA(key: "a.note", value: Resources.Str14203, type: OperatorType.LIKE);
 
             // Loads the recent setting only after every field has been added, so all ten
             // user-defined fields exist when it runs.

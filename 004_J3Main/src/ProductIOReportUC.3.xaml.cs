@@ -10,7 +10,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using System.Data.SqlClient;
-using MjLib.DB.Mssql;
 using MjLib.DB;
 using MjLib;
 using DevExpress.Xpf.LayoutControl;

@@ -9,8 +9,6 @@ using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 
-using GMod = J3Main.GlobalModule;
-using GVar = J3Main.GlobalVar;
 
 namespace J3Main
 {

@@ -5,16 +5,13 @@ using System.Windows.Controls;
 
 using MjLib;
 
-using CM = MjLib.CommonFunction;
 
 using DevExpress.Xpf.Printing;
 
 using NAudio.Wave;
 using Newtonsoft.Json;
 using System.Windows.Controls.Primitives;
-using MjLib.ConfigFile;
 using DevExpress.XtraPrinting;
-using XF = MjLib.XmlFunction;
 using System.Windows.Threading;
 
 namespace J3Main

@@ -6,7 +6,6 @@ using Microsoft.Win32;
 using MjWpfForms;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 using DevExpress.Xpf.Printing;
 using MjLib.DB;
 using System.Windows.Forms;

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using MjLib;
 using MjWpfControls;
-using MjWpfControls.DbControl;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using J3Main.DbObject;

@@ -4,7 +4,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
-using MjLib.Data;
 using MjWpfControls;
 using System;
 using System.Collections.Generic;

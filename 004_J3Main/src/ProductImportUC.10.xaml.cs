@@ -7,17 +7,11 @@ using System.Windows.Input;
 
 using MjLib;
 using MjLib.DB;
-using MjLib.DB.Engine;
-using MjLib.DB.Query;
-using MjLib.Bit;
-using MjWpfControls.HMC;
 using J3Main.BaseClasses;
 using OpenNETCF.Desktop.Communication;
 using System.Web.UI.WebControls;
 using ICSharpCode.SharpZipLib.Zip;
-using MjLib.DB.Columns;
 using MjWpfForms;
-using MjLib.Xls;
 
 namespace J3Main
 {

@@ -13,7 +13,6 @@ using MjLib;
 using MjWpfForms;
 using MjWpfControls;
 using System.Security.Cryptography;
-using DevExpress.Xpf.Core.Native;
 using System.Runtime.Remoting.Messaging;
 using System.ComponentModel;
 using System.Globalization;
@@ -391,8 +390,8 @@ namespace J3Main
             if( m_manageMode == ProductMakerOrUnit.MAKER_MANGE)
             {
                 m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
-                m_FindSetupWindow.AddA("a.name", Properties.Resources.Str02994, FindSetupWindow.OperatorType.LEFT_LIKE, true);
-                m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LEFT_LIKE, false);
+                m_FindSetupWindow.AddA("a.name", Properties.Resources.Str02994, FindSetupWindow.OperatorType.StartsWith, true);
+                m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.StartsWith, false);
                 m_FindSetupWindow.LoadRecentSetting();
                 m_FindSetupWindow.Owner = Owner;
 
@@ -401,8 +400,8 @@ namespace J3Main
             else
             {
                 m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
-                m_FindSetupWindow.AddA("a.name", Properties.Resources.Str03923, FindSetupWindow.OperatorType.LEFT_LIKE, true);
-                m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LEFT_LIKE, false);
+                m_FindSetupWindow.AddA("a.name", Properties.Resources.Str03923, FindSetupWindow.OperatorType.StartsWith, true);
+                m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.StartsWith, false);
                 m_FindSetupWindow.LoadRecentSetting();
                 m_FindSetupWindow.Owner = Owner;
 
@@ -423,7 +422,7 @@ namespace J3Main
             dataGrid1.SetMjStyle(
                _cfg: m_cfgGrid,
                _container: this,
-               _style: MjDataGrid.MjDataGridStyle.DEFAULT_DEL
+               _style: MjDataGrid.MjDataGridStyle.NORMAL
               );
         }
 

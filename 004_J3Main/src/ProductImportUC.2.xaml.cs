@@ -732,7 +732,7 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Form1);
+            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         #endregion

@@ -5,7 +5,6 @@ using J3Main.Properties;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfForms.GoodsForward;
 using System;
 using System.Collections.Generic;
 using System.Data;

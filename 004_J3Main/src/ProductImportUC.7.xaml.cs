@@ -5,14 +5,11 @@ using System.Linq;
 using J3Main.Modules;
 using MjLib;
 using MjWpfForms;
-using DevExpress.Data.Filtering;
 using J3Main.DbObject;
 using System.Windows;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using static J3Main.GVar;
-using static J3Main.Modules.J3TaxIO.TaxIntegrationModule;
-using static J3Main.J3_Common.TaxInvoice_Kind;
 using DevExpress.Xpf.Grid;
 
 namespace J3Main

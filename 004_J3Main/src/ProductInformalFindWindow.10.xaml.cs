@@ -12,7 +12,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.XtraEditors;
 using DevExpress.Xpf.Printing;
 
-using DevExpress.Data.Export;
 using DevExpress.Xpf.DocumentViewer;
 using NAudio.Wave;
 using System.ComponentModel.Design;

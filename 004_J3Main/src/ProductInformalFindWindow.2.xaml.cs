@@ -10,10 +10,8 @@ using MjLib;
 using MjLib.DB;
 using MjWpfForms;
 using System.Media;
-using MjLib.WIN32;
 using System.Windows.Threading;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
 using System.Configuration;
 using System.Windows.Interop;
@@ -122,21 +120,21 @@ namespace J3Main
 
             InitSpread();
 
-            this.m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.Equal, true);
-            this.m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.Equal, true);
-            this.m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.Like, true);
-            this.m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.Like, true);
-            this.m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.Like, true);
+            this.m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            this.m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+            this.m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
             if (GVar.Auth.IsVisibleCustBuyInfo)
             {
-                this.m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, FindSetupWindow.OperatorType.Equal, true);
+                this.m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, FindSetupWindow.OperatorType.EQUAL, true);
             }
-            this.m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.Equal, true);
-            this.m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.Equal, true);
-            this.m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.Equal, true);
-            this.m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.Equal, true);
-            this.m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.Equal, true);
-            this.m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.Equal, true);
+            this.m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.EQUAL, true);
+            this.m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.EQUAL, true);
 
             // All ten user-defined fields are always registered. Unnamed ones get the generic
             // label with their number appended, so the field list stays the same for every
@@ -146,16 +144,16 @@ namespace J3Main
                 string strTemp = GVar.ConfigDB.GetValue("상품추가항목명칭_" + i.ToString(), "");
                 if (strTemp != string.Empty)
                 {
-                    this.m_FindSetupWindow.AddA("a.user_define" + i.ToString(), strTemp, FindSetupWindow.OperatorType.Equal, true);
+                    this.m_FindSetupWindow.AddA("a.user_define" + i.ToString(), strTemp, FindSetupWindow.OperatorType.EQUAL, true);
                 }
                 else
                 {
-                    this.m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.Equal, true);
+                    this.m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.EQUAL, true);
                 }
             }
 
             // 비고
-            this.m_FindSetupWindow.AddA("a.note", Properties.Resources.Str14203, FindSetupWindow.OperatorType.Like, true);
+            this.m_FindSetupWindow.AddA("a.note", Properties.Resources.Str14203, FindSetupWindow.OperatorType.LIKE, true);
 
             // This must come after every AddA so that the recent settings can refer to all the
             // fields registered above.

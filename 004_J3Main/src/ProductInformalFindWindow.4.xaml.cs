@@ -8,8 +8,6 @@ using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
 using J3Main.Properties;
 using MjLib;
-using MjLib.BaseClasses;
-using MjLib.DBClasses;
 using MjWpfForms;
 using System.Windows.Controls;
 

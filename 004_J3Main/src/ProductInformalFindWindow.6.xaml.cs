@@ -1,11 +1,8 @@
-using DevExpress.Data.Linq.Helpers;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Printing.CommandLine;
 using J3Main.BaseClasses;
 using J3Main.Modules;
 using J3Main.UserControls;
 using MjLib;
-using MjLib.Db;
 using MjWpfControls;
 using System;
 using System.Collections.Generic;

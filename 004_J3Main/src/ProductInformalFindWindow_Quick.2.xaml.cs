@@ -7,14 +7,10 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Documents;
-using System.Windows.Interactivity;
 using System.Speech.Synthesis;
 
 using MjLib;
 using MjLib.DB;
-using MjLib.DB.ChkYn;
-using MjLib.Forms;
-using MjLib.Util.Ex;
 
 using MjWpfControls;
 using MjWpfForms;
@@ -142,8 +138,8 @@ namespace J3Main
             // Registers the searchable fields for the find setup window, as SQL column, caption,
             // operator and a final flag. LoadRecentSetting further down restores saved choices
             // against this list, so the fields must all be added first.
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.STR, true);
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.STR, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
@@ -152,14 +148,14 @@ namespace J3Main
                 // The customer name field is offered only to users allowed to see customer
                 // purchase info. The matching grid columns are hidden for everyone else further
                 // down.
-                m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, FindSetupWindow.OperatorType.STR, true);
+                m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, FindSetupWindow.OperatorType.LIKE, true);
             }
-            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.STR, true);
-            m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.STR, true);
-            m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.STR, true);
-            m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.STR, true);
-            m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.STR, true);
-            m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.STR, true);
+            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.LIKE, true);
 
             // Always adds all ten user-defined fields, user_define1 to user_define10. If a field
             // has no configured caption, it gets a numbered default, e.g. Str01794 + "3" for field
@@ -170,11 +166,11 @@ namespace J3Main
 
                 if (value != string.Empty)
                 {
-                    this.m_FindSetupWindow.AddA("a.user_define" + i, value, FindSetupWindow.OperatorType.STR, true);
+                    this.m_FindSetupWindow.AddA("a.user_define" + i, value, FindSetupWindow.OperatorType.LIKE, true);
                 }
                 else
                 {
-                    this.m_FindSetupWindow.AddA("a.user_define" + i, Properties.Resources.Str01794 + i, FindSetupWindow.OperatorType.STR, true);
+                    this.m_FindSetupWindow.AddA("a.user_define" + i, Properties.Resources.Str01794 + i, FindSetupWindow.OperatorType.LIKE, true);
                 }
             }
 

@@ -50,12 +50,12 @@ namespace J3Main {
 						// With multiple prices, purchase mode uses its own layout; every other
 						// mode shares m_cfgGrid.
 						if(m_parms.BizMode == J3Main.BaseClasses.BizMode.Buy)
-							dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+							dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 						else
-							dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+							dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 					}
 					else {
-						dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+						dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 					}
 				}
 				//멀티모드이고 다중수량입력이 불가능한 경우.............
@@ -64,12 +64,12 @@ namespace J3Main {
 					// multi-select and single-select alike.
 					if(m_bMutilPrice) {
 						if(m_parms.BizMode == J3Main.BaseClasses.BizMode.Buy)
-							dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+							dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 						else
-							dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+							dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 					}
 					else {
-						dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+						dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 					}
 					// Quantity, bowl, box and piece entry columns are hidden after the style is
 					// set because this mode selects rows without entering amounts.
@@ -92,12 +92,12 @@ namespace J3Main {
 			else {
 				if(m_bMutilPrice) {
 					if(m_parms.BizMode == J3Main.BaseClasses.BizMode.Buy)
-						dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+						dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 					else
-						dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+						dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 				}
 				else {
-					dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FindSelectVew);
+					dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 				}
 				// Single-selection setup runs after the layout is applied, then row selection mode
 				// is forced.

@@ -12,7 +12,6 @@ using System.Windows.Interop;
 
 using MjLib;
 using MjWpfForms;
-using M = MjLib.TextUtility;
 
 using System.Deployment.Internal;
 using MjLib.DB;
@@ -26,7 +25,6 @@ using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
 using System.Collections.Concurrent;
 using System.Web.Management;
 

@@ -216,16 +216,16 @@ namespace J3Main
                         {
                             if (m_parms.BizMode == DbObject.BizModeType.BUY)
                             {
-                                dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                                dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                             }
                             else
                             {
-                                dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                                dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                             }
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                         }
                     }
                     else
@@ -234,16 +234,16 @@ namespace J3Main
                         {
                             if (m_parms.BizMode == DbObject.BizModeType.BUY)
                             {
-                                dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                                dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                             }
                             else
                             {
-                                dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                                dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                             }
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                         }
                         dataGrid1.Columns["qty"].Visible = false;
                         dataGrid1.Columns.GetColumnByFieldName("qty").ShowInColumnChooser = false;
@@ -268,16 +268,16 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == DbObject.BizModeType.BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Row_AutoWidth);
+                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                     }
                     m_helper.InitOneSelectGrid();
                     dataGrid1.Columns["qty"].Visible = false;

@@ -82,7 +82,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CanCustomizeFormat | MjWpfControls.MjDataGrid.MjDataGridStyle.CanFind);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL | MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
             this.cmbColDataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
         }

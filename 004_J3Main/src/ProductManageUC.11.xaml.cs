@@ -19,7 +19,6 @@ using MjWpfForms;
 using MjWpfControls;
 
 using MjLib.DB;
-using MjLib.Converter;
 
 using J3Main.BaseClasses;
 using J3Main.DbObject;
@@ -36,7 +35,7 @@ namespace J3Main
     /// <summary>
     /// ProductManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class ProductManageUC : MjWpfForms.MdiChildCommon
+    public partial class ProductManageUC : MdiChildCommon
     {
         #region >> FTP 이미지 일괄 갱신 0
         void btnFtpImgUpload_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -6,11 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Editors.Popups;
-using DevExpress.Xpf.Editors.DateNavigator;
 using DevExpress.Xpf.Editors;
 using System.Windows.Media.Imaging;
 using MjLib;
@@ -26,7 +23,6 @@ using System.Xml.Serialization;
 using NAudio.Wave;
 using System.Printing;
 using DevExpress.Xpf.Core;
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using System.Web.UI;
 
@@ -60,7 +56,7 @@ namespace J3Main
             // SetMjStyle runs before the per-column settings below. The settings that follow
             // therefore override whatever the saved grid configuration restored, and moving this
             // call lower would undo them.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Product);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.VIEW);
 
             if (m_iSelectMultiPriceCount > 0)
                 Select_Multi_Find("",null,false);

@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using MjLib;
 using MjLib.DB;
-using MjLib.Member;
-using MjLib.Network;
 using MjWpfControls;
 using MjWpfForms;
 

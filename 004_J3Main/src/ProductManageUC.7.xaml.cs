@@ -8,7 +8,6 @@ using Microsoft.Win32;
 using DevExpress.Xpf.Grid;
 using MjLib;
 using MjLib.DB;
-using DevExpress.Xpf.Grid.Automation;
 using Newtonsoft.Json.Linq;
 using DevExpress.Xpf.Core;
 

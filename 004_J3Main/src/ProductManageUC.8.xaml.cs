@@ -1,9 +1,7 @@
 namespace J3Main
 {
     using DevExpress.Utils;
-    using DevExpress.Utils.Extensions;
     using DevExpress.Xpf.Grid;
-    using DevExpress.Xpf.Grid.ConditionalFormatting;
     using DevExpress.Xpf.Printing;
     using DevExpress.XtraPrinting;
     using J3Main.BaseClasses;

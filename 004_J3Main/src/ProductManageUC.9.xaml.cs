@@ -7,15 +7,12 @@ using System.Threading;
 using Microsoft.Win32;
 
 using MjLib;
-using MjLib.DX;
-using MjLib.BaseClasses;
 
 using MjWpfControls;
 using MjWpfForms;
 using MjForm = MjWpfForms;
 
 using J3Main.Modules;
-using J3Code = J3Main.CodeEnum;
 using ThreadPool = System.Threading.ThreadPool;
 
 using DevExpress.Data;
@@ -24,7 +21,6 @@ using DevExpress.Xpf.Grid;
 
 using Newtonsoft.Json.Linq;
 
-using static J3Main.Modules.ControlHandles;
 using J3Main.DbObject;
 using static J3Main.GMod;
 using DevExpress.Xpf.Editors;

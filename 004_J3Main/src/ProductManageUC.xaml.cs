@@ -7,8 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.XtraEditors;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Helpers;
-using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
 using J3Main.DbObject;

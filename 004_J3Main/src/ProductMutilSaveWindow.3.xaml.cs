@@ -16,7 +16,6 @@ using System.Windows.Threading;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Editors;
 using MjWpfForms.ZipCode;
 using System.Data.OleDb;

@@ -17,17 +17,9 @@ using DevExpress.Xpf.Grid;
 using DevExpress.XtraEditors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Layout.ViewInfo;
-using DevExpress.Data.Filtering;
 using J3Main.DbObject;
 using MjLib;
-using DevExpress.XtraPivotGridData.Olap;
 using DevExpress.Xpf.LayoutControl;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraGrid.Views.Layout;
 using System.Windows.Forms;
 using MjLib.DB;
 

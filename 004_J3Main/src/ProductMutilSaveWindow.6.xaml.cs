@@ -13,8 +13,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using System.Windows.Input;
 using MjLib.DB;
-using MjLib.Enums;
-using MjLib.Util;
 using System.Data.Odbc;
 
 namespace J3Main

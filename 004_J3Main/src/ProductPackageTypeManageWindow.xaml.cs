@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using MjLib;
-using MjLib.CustomCtrl;
 using MjWpfForms;
 using MjWpfControls;
 using J3Main.Modules;
@@ -14,7 +13,6 @@ using J3Main.DbObject;
 using J3Main.Properties;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrinting.Drawing;
 using System.Drawing.Printing;
 using DevExpress.XtraPrinting;
 using Microsoft.Win32;
@@ -279,8 +277,8 @@ namespace J3Main
 
             // The find fields are registered before LoadRecentSetting so the saved selection can
             // be applied to them.
-            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.Equal, true);
-            m_FindSetupWindow.AddA("a.name", "상품타입명", FindSetupWindow.OperatorType.Like, true);
+            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.name", "상품타입명", FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126);
             m_FindSetupWindow.LoadRecentSetting();         // 최근 설정값 로딩
             // The find window is owned by this window's owner, not by this window. It is closed
@@ -300,7 +298,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 스프레드 초기화
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SINGLECHECKED);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST);
         }
         #endregion ㄴ 스프레드 초기화 InitSpread()
 

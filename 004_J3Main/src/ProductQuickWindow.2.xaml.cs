@@ -44,7 +44,7 @@ namespace J3Main
             }
 
             dataGrid1.SetMjStyle(m_cfgGrid_Back, this,
-                MjDataGrid.MjDataGridStyle.CustomDecAdjust);
+                MjDataGrid.MjDataGridStyle.NORMAL);
 			
             // Only the selection mode is forced to Row below, after this call.
             m_helper.InitOneSelectGrid();

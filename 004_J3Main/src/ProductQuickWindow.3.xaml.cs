@@ -1,11 +1,8 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Scheduler.Drawing;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
-using MjLib.Win;
-using MjWpfControls.Controls;
 using System;
 using System.Collections.Generic;
 using System.Data;

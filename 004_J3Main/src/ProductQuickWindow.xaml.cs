@@ -327,9 +327,9 @@ namespace J3Main
             // 퀵서치 항목 추가
             m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
             m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.Contains, true);
-            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.Contains, true);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.Contains, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("d.comp_name", Properties.Resources.Str02915, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
             m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
             m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
@@ -348,7 +348,7 @@ namespace J3Main
                     m_FindSetupWindow.AddA("a.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
             }
 
-            m_FindSetupWindow.AddA("a.note", Properties.Resources.Str14203, MjWpfForms.FindSetupWindow.OperatorType.Contains, true);
+            m_FindSetupWindow.AddA("a.note", Properties.Resources.Str14203, MjWpfForms.FindSetupWindow.OperatorType.LIKE, true);
             // Recent settings are loaded only after every entry has been added, so that saved
             // choices can apply to all columns including the custom ones.
             m_FindSetupWindow.LoadRecentSetting();

@@ -13,7 +13,6 @@ using System.Data.Common;
 using System.Windows.Interop;
 using System.Windows.Controls;
 using System.Drawing.Imaging;
-using AWSSDK = J3Main.AWSSDKQS;
 using System.Xml.Linq;
 using DevExpress.Xpf.Grid;
 using PdfSharp;

@@ -11,7 +11,6 @@ using ZXing;
 using System.Drawing;
 
 using MjWpfControls;
-using EditMode = MjLib.MjConsts.J3.EditMode;
 using J3Main.BaseClasses;
 
 namespace J3Main

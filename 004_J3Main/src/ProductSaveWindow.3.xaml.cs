@@ -20,7 +20,6 @@ using J3Main.Modules;
 using Newtonsoft.Json;
 using Amazon;
 using J3Main.Properties;
-using System.Windows.Interactivity;
 
 namespace J3Main
 {

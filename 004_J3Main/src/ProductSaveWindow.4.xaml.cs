@@ -26,28 +26,28 @@ namespace J3Main
         //----------------------------------------------------------------------------------------------------
         private void InitSpread()
         {
-            dataGrid_Cust.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FORM);
-            dataGrid_Load.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FORM);
+            dataGrid_Cust.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
+            dataGrid_Load.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid_Load.SetColumnTypeNumber("min_optimum_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
             dataGrid_Load.SetColumnTypeNumber("max_optimum_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
 
-            dataGrid_Op.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FORM);
+            dataGrid_Op.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid_Op.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptAmtDecNum, false, false, true);
             // The sequence column is a whole number with 0 decimals, while prices use the amount
             // decimal setting.
             dataGrid_Op.SetColumnTypeNumber("seq", 0, false, false, true);
 
-            dataGrid_Add.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FORM);
+            dataGrid_Add.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid_Add.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptAmtDecNum, false, false, true);
             dataGrid_Add.SetColumnTypeNumber("seq", 0, false, false, true);
 
-            dataGrid_Equip.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FORM);
+            dataGrid_Equip.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             // The price compare grid is styled only under this flag, matching the closing check
             // that reads its table.
             if (this.m_bNongga2020 == true)
             {
-                dataGrid_pc.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FORM);
+                dataGrid_pc.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
                 dataGrid_pc.SetColumnTypeNumber("price", GVar.ConfigDB.OptAmtDecNum, false, false, true);
             }
         } // end_method

@@ -6,7 +6,6 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
 using Newtonsoft.Json;
-using MessageBox = J3Main.Helpers.MessageBox;
 using Window = System.Windows.Window;
 
 namespace J3Main

@@ -6,7 +6,6 @@ using J3Main.Modules;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.DataControl;
 using MjWpfForms;
 using System;
 using System.Data;

@@ -15,7 +15,6 @@ namespace J3Main
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraPrinting.BarCode;
-using DevExpress.XtraPrintingLinks;
     using System.Printing;
     using System.Windows.Xps;
 
@@ -23,7 +22,7 @@ using DevExpress.XtraPrintingLinks;
     /// ProductSetReportUC.xaml에 대한 상호 작용 논리
     /// </summary>
     [DesignTimeVisible(false)]
-    public partial class ProductSetReportUC : MjWpfForms.MdiChildCommon
+    public partial class ProductSetReportUC : MdiChildCommon
     {
         private DataTable m_dtTable;
         private DataTable m_dtTable_stand;
@@ -367,7 +366,7 @@ using DevExpress.XtraPrintingLinks;
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.TOTALROW_VISIBLE, MjWpfControls.MjDataGrid.CustomSummaryType.NONE, true, null, false, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None, true, null, false, true);
             this.dataGrid1.SetColumnTypeNumber("unitqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("sale_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("avg_price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
@@ -375,7 +374,7 @@ using DevExpress.XtraPrintingLinks;
 
             this.isChecked[0] = bool.Parse(m_cfgForm.GetValue("세트별매출현황_단품제외", "False"));
 
-            this.dataGrid_Set.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.TOTALROW_VISIBLE, MjWpfControls.MjDataGrid.CustomSummaryType.FOR_COMMON, true, null, false, true);
+            this.dataGrid_Set.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
             this.dataGrid_Set.SetColumnHidden("const_name", !GVar.ConfigDB.AddonProjectManage);
             this.dataGrid_Set.SetColumnTypeNumber("qty_s", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid_Set.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);

@@ -8,7 +8,6 @@ using J3Main.Properties;
 using J3Main.DbObject;
 using MjWpfForms;
 using MjLib;
-using MjLib.ColorPicker;
 
 #if !ADDON_MJ_BARCODE
 using ZXing;

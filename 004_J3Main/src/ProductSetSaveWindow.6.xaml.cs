@@ -1,13 +1,10 @@
 using DevExpress.Data;
-using DevExpress.Data.Summary;
 using DevExpress.Xpf.Grid;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
-using MjLib.Extns;
 using MjWpfControls;
-using MjWpfControls.Styles;
 using MjWpfForms.ZipCode;
 using System;
 using System.Data;

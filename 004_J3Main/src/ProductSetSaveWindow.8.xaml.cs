@@ -7,13 +7,9 @@ using System.Linq;
 using DevExpress.Xpf.Grid;
 using J3Main.DbObject;
 using MjLib;
-using MjLib.CBConverter;
-using MjLib.Converter;
 using MjLib.DB;
-using MjLib.CommandBindings;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.KernelService;
 using J3Main.Properties;
 
 namespace J3Main

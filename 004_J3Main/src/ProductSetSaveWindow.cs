@@ -18,7 +18,6 @@ using DevExpress.Xpf.Grid;
 using System.ComponentModel;
 using System.Windows.Interop;
 using MjLib.DB;
-using MjWpfControls.MessageWin;
 namespace J3Main
 {
     /// <summary>
@@ -673,7 +672,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EDIT_SUMMARY);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid.SetColumnTypeNumber("child_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, true);
             dataGrid.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, true);
@@ -683,16 +682,16 @@ namespace J3Main
             // Tab moves only between the name and child quantity cells of the parts grid.
             m_gridTabStops = "name;child_qty".Split(';');
 
-            dataGrid_Op.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EDIT);
+            dataGrid_Op.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid_Op.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptAmtDecNum);
             // Sequence columns are whole numbers.
             dataGrid_Op.SetColumnTypeNumber("seq", 0);
 
-            dataGrid_Add.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EDIT);
+            dataGrid_Add.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid_Add.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptAmtDecNum);
             dataGrid_Add.SetColumnTypeNumber("seq", 0);
 
-            dataGrid_Cust.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EDIT);
+            dataGrid_Cust.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         #endregion        

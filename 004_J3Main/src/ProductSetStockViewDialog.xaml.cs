@@ -79,7 +79,7 @@ namespace J3Main
 
         private void InitControls()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Normal, MjDataGrid.CustomSummaryType.None);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             this.dataGrid1.SetColumnTypeNumber("child_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("cur_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 

@@ -228,7 +228,7 @@ namespace J3Main
 
             m_FindSetupWindow.AddN("a.code",    Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
             m_FindSetupWindow.AddA("a.name",    Properties.Resources.Str08095);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.NONE, false);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.LoadRecentSetting();
             // The setup window gets this window's owner, not this window.
             m_FindSetupWindow.Owner = Owner;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Data;
 
-using MjWpfControls.Utils;
 using System.Windows.Threading;
 using MjLib;
 using J3Main.DbObject;

@@ -24,8 +24,8 @@ namespace J3Main
             dataGrid1.SetColumnHidden("sumbowlqnt", !GVar.IsBowlUse);
             dataGrid1.SetColumnHidden("sumpceqnt", !GVar.IsBoxUse);
             //그리드 Style Setup
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Default, MjWpfControls.MjDataGrid.CustomSummaryType.Count);
-            dataGrid_Sum.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Default, MjWpfControls.MjDataGrid.CustomSummaryType.Count);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT);
+            dataGrid_Sum.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT);
 
             #region Column Set Setting.
             //숫자 컬럼 Set Column Data (grid, Column, 타입 : 자릿수, colmerge 여부, 콤보 여부 , 합산여부 , sortting여부)

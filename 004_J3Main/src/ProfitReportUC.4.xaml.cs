@@ -12,7 +12,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Windows;
 using System.Data;
-using DevExpress.Xpf.Grid.Printing;
 
 
 namespace J3Main

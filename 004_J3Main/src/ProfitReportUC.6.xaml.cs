@@ -6,7 +6,6 @@ using System.Windows.Input;
 using MjLib;
 using J3Main.DbObject;
 using MjWpfForms;
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Grid;
 
 namespace J3Main

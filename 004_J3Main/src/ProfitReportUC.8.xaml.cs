@@ -8,10 +8,8 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using MjWpfForms;
 using DevExpress.Xpf.Charts;
-using static J3Main.ProductMngWindow;
 using J3Main.DbObject;
 using J3Main.UserControls;
-using MjLib.Controls;
 
 
 namespace J3Main

@@ -83,8 +83,8 @@ namespace J3Main {
             this.InitSpread();
             // Search columns are registered before LoadRecentSetting so the saved settings can be
             // applied to them.
-            this.m_FindSetupWindow.AddA("a.const_name", Properties.Resources.Str05561, FindSetupWindow.OperatorType.INCLUDE, true);
-            this.m_FindSetupWindow.AddA("a.remarks"   , Properties.Resources.Str00034, FindSetupWindow.OperatorType.INCLUDE, false);
+            this.m_FindSetupWindow.AddA("a.const_name", Properties.Resources.Str05561, FindSetupWindow.OperatorType.LIKE, true);
+            this.m_FindSetupWindow.AddA("a.remarks"   , Properties.Resources.Str00034, FindSetupWindow.OperatorType.LIKE, false);
             this.m_FindSetupWindow.LoadRecentSetting();
             this.m_FindSetupWindow.Owner = this;
 
@@ -102,7 +102,7 @@ namespace J3Main {
 
         private void InitSpread() {
             // 그리드 스타일 설정
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EnableSort);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             // Single selection mode is set only when multi-select is off; the grid otherwise keeps
             // the style from SetMjStyle.
             if (this.m_parms.IsAllowMultiSelect == false) {

@@ -130,9 +130,9 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGridCustomer.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY_FONT); 
+            dataGridCustomer.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW); 
 
-            dataGridProject.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READONLY_FONT);
+            dataGridProject.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGridProject.SetColumnTypeNumber("begin_recvbl", GVar.ConfigDB.OptAmtDecNum, false, false, thousandCommas: true);
             dataGridProject.SetColumnTypeNumber("begin_arrear", GVar.ConfigDB.OptAmtDecNum, false, false, thousandCommas: true);

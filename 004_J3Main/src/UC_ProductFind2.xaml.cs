@@ -13,13 +13,11 @@ using System.Security.Cryptography;
 using System.Windows.Ink;
 
 using DevExpress.Data;
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 
 using MjWpfForms;
 using MjLib;
-using MjWpfForms.Dialogs;
 using System.Security.Policy;
 
 namespace J3Main

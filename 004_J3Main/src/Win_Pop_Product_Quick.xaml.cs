@@ -10,15 +10,9 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Properties;
 using MjLib.DB;
-using MjLib.Helper;
-using MjLib.Security;
 using MjWpfControls;
 using MjWpfControls.MjDataGrid;
 using MjWpfForms;
-using MjWpfForms.Events;
-using MjWpfForms.Msg;
-using MjWpfForms.Util;
-using MjWpfForms.ViewModel;
 using ZXing.OneD;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -86,18 +80,18 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == MJ_BIZ_MODE_BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.Base, CustomSummaryType.None, true,
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
                                                  null, false);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Base, CustomSummaryType.None, true,
+                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
                                                  null, false);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Base, CustomSummaryType.None, true,
+                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
                                                  null, false);
                     }
                 }
@@ -107,18 +101,18 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == MJ_BIZ_MODE_BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.Base, CustomSummaryType.None,
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None,
                                                  true, null, false);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.Base, CustomSummaryType.None,
+                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None,
                                                  true, null, false);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.Base, CustomSummaryType.None, true,
+                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
                                             null, false);
                     }
                     // Quantity and unit columns are hidden after the style is applied, because
@@ -143,16 +137,16 @@ namespace J3Main
                 {
                     if (m_parms.BizMode == MJ_BIZ_MODE_BUY)
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.Base, CustomSummaryType.None, true, null, false);
+                        dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true, null, false);
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.Base, CustomSummaryType.None, true, null, false);
+                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true, null, false);
                     }
                 }
                 else
                 {
-                    dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.Base, CustomSummaryType.None, true, null, false);                    
+                    dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true, null, false);                    
                 }
                 // Single-select mode sets up one-row picking before columns are hidden, and then
                 // limits selection to whole rows.
@@ -198,7 +192,7 @@ namespace J3Main
                 
                 styleBuilder.mjGridMenuStyle = MjGridMenuStyle.AllExceptDeleteThemePreset;
                 dataGridSum.SetMjStyle(
-                    m_cfgGrid, this, MjDataGridStyle.Base, styleBuilder, true);
+                    m_cfgGrid, this, MjDataGridStyle.NORMAL, styleBuilder, true);
             }
             #endregion
 

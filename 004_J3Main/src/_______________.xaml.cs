@@ -1,4 +1,3 @@
-using MjLib.Converter;
 using MjWpfControls;
 using System;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using DevExpress.Xpf.Editors.Validation;
 using J3Main.Modules;
 using System.Windows.Interop;
 using DevExpress.Xpf.Grid;

@@ -91,9 +91,9 @@ namespace J3Main {
       // 찾기조건 설정
       //--------------------------------
       InitSpread();
-      m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.OP_IN, false);
-      m_FindSetupWindow.AddA("a.name", Properties.Resources.Str08389, FindSetupWindow.OperatorType.OP_FULL_TEXT, true);
-      m_FindSetupWindow.AddA("a.remarks", "비고", FindSetupWindow.OperatorType.OP_FULL_TEXT, true);
+      m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, false);
+      m_FindSetupWindow.AddA("a.name", Properties.Resources.Str08389, FindSetupWindow.OperatorType.LIKE, true);
+      m_FindSetupWindow.AddA("a.remarks", "비고", FindSetupWindow.OperatorType.LIKE, true);
       // Recent settings are loaded only after all three conditions have been added.
       m_FindSetupWindow.LoadRecentSetting();
       m_FindSetupWindow.Owner = this;

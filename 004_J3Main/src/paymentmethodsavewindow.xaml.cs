@@ -10,7 +10,6 @@ using MjLib;
 using MjLib.DB;
 using Microsoft.Win32;
 using System.Net.Mail;
-using DevExpress.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports;
 using J3Main.Properties;
@@ -21,7 +20,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Scheduler;
-using DevExpress.Xpf.Grid.HitInfo;
 using MjWpfForms;
 using Newtonsoft.Json.Linq;
 using J3Main;
@@ -87,7 +85,7 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this, 
-                MjDataGrid.MjDataGridStyle.FreeRow, MjDataGrid.CustomSummaryType.Custom);
+                MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

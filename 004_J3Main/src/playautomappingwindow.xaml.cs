@@ -80,7 +80,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid_Prod.SetMjStyle(m_cfgGrid_Prod, this, MjWpfControls.MjDataGrid.MjDataGridStyle.SelectCellMultiNoInsert, MjWpfControls.MjDataGrid.CustomSummaryType.None);
+            dataGrid_Prod.SetMjStyle(m_cfgGrid_Prod, this, MjWpfControls.MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjWpfControls.MjDataGrid.CustomSummaryType.None);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -201,7 +201,7 @@ namespace J3Main {
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ViewLayout, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
             dataGrid1.SetColumnTypeNumber("Count", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("OptionPrice", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("PlusOptionPrice", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);

@@ -209,10 +209,10 @@ namespace J3Main
 
             // Search fields are added to the shared find-setup window. Both single-product tabs
             // use this same window.
-            this.m_FindSetupWindow_P.AddA( "a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.NUMBER );
-            this.m_FindSetupWindow_P.AddA( "a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.NUMBER);
-            this.m_FindSetupWindow_P.AddA( "a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.TEXT );
-            this.m_FindSetupWindow_P.AddA( "a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.TEXT );
+            this.m_FindSetupWindow_P.AddA( "a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.EQUAL );
+            this.m_FindSetupWindow_P.AddA( "a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL);
+            this.m_FindSetupWindow_P.AddA( "a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE );
+            this.m_FindSetupWindow_P.AddA( "a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE );
             this.m_FindSetupWindow_P.LoadRecentSetting();
             this.m_FindSetupWindow_P.Owner = this.Owner;
         }
@@ -243,10 +243,10 @@ namespace J3Main
 
             // These fields are added a second time to the same shared window that
             // InitControls_SProd already filled.
-            this.m_FindSetupWindow_P.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.NUMBER);
-            this.m_FindSetupWindow_P.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.NUMBER);
-            this.m_FindSetupWindow_P.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.TEXT);
-            this.m_FindSetupWindow_P.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.TEXT);
+            this.m_FindSetupWindow_P.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.EQUAL);
+            this.m_FindSetupWindow_P.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL);
+            this.m_FindSetupWindow_P.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow_P.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE);
             this.m_FindSetupWindow_P.LoadRecentSetting();
             this.m_FindSetupWindow_P.Owner = this.Owner;
         }
@@ -281,7 +281,7 @@ namespace J3Main
         //단일 상품 등록
         private void InitSpread_SProd()
         {
-            this.dataGrid_SProd.SetMjStyle(this.m_cfgGrids[0], this, MjDataGrid.MjDataGridStyle.VIEW_LEFT, MjDataGrid.CustomSummaryType.None);
+            this.dataGrid_SProd.SetMjStyle(this.m_cfgGrids[0], this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
             this.dataGrid_SProd.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptAmtDecNum, false);
             this.dataGrid_SProd.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptAmtDecNum, false);
             this.dataview_SProd.AllowCellMerge = true;
@@ -291,7 +291,7 @@ namespace J3Main
         private void InitSpread_SProd2()
         {
             // This grid shares layout config slot 0 with the first single-product grid.
-            this.dataGrid_SProd2.SetMjStyle( this.m_cfgGrids[0], this, MjDataGrid.MjDataGridStyle.VIEW_LEFT, MjDataGrid.CustomSummaryType.None );
+            this.dataGrid_SProd2.SetMjStyle( this.m_cfgGrids[0], this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None );
             this.dataGrid_SProd2.SetColumnTypeNumber( "buyprice", GVar.ConfigDB.OptAmtDecNum, false );
             this.dataGrid_SProd2.SetColumnTypeNumber( "saleprice", GVar.ConfigDB.OptAmtDecNum, false );
             this.dataGrid_SProd2.SetColumnTypeNumber("pt_price", GVar.ConfigDB.OptAmtDecNum, false);
@@ -301,7 +301,7 @@ namespace J3Main
         //판매몰 상품 조회
         private void InitSpread_MProd()
         {
-            this.dataGrid_MainProd.SetMjStyle(this.m_cfgGrids[1], this, MjDataGrid.MjDataGridStyle.VIEW_LEFT, MjDataGrid.CustomSummaryType.None);
+            this.dataGrid_MainProd.SetMjStyle(this.m_cfgGrids[1], this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
         }
 
 

@@ -10,8 +10,6 @@ using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Printing;
 
 using MjLib;
-using MjLib.WpfLib;
-using MjLib.MatLib;
 using DevExpress.Xpf.Grid;
 
 namespace J3Main
@@ -110,7 +108,7 @@ namespace J3Main
         //스프레드 초기화
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.SaleBook, MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
 
             dataGrid1.SetColumnTypeNumber("boxqty", GVar.ConfigDB.OptQtyDecNum, true);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);

@@ -16,7 +16,6 @@ using MjWpfForms.ZipCode;
 using System.Collections.Generic;
 using System.Text;
 
-using DevExpress.Xpf.DataPager;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.LayoutControl;
@@ -135,9 +134,9 @@ namespace J3Main
         {
             ////////////////////////////////////////////////////////////
             // 기본설정
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.STD, ColTotalType: MjDataGrid.CustomSummaryType.TOTAL);
-            dataGrid_P.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.STD, ColTotalType: MjDataGrid.CustomSummaryType.TOTAL);
-            dataGrid_R.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.STD, ColTotalType: MjDataGrid.CustomSummaryType.TOTAL);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, ColTotalType: MjDataGrid.CustomSummaryType.SUM);
+            dataGrid_P.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, ColTotalType: MjDataGrid.CustomSummaryType.SUM);
+            dataGrid_R.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, ColTotalType: MjDataGrid.CustomSummaryType.SUM);
 
             dataGrid1.SetColumnTypeNumber("cnt", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum);

@@ -65,7 +65,7 @@ namespace J3Main
 
         private bool InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Search, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
 
             if (GVar.ConfigDB.AddonOfficesDirector)
             {

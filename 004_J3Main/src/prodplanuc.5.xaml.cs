@@ -10,7 +10,6 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.QrPdaReg;
 using J3Main.DbObject;
 
 namespace J3Main

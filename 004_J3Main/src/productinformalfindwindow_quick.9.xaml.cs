@@ -1,4 +1,3 @@
-using DevExpress.CodeParser;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -263,7 +263,7 @@ namespace J3Main
             this.dataGrid1.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
 
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EDITABLE_GRID);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             this.dataGrid1.SetColumnTypeNumber("out_qty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.AddTotalSummary("out_qty", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
 

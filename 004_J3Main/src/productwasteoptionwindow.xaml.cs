@@ -21,7 +21,6 @@ using J3Main.Properties;
 using J3Main.BaseClasses;
 using J3Main.Modules;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraScheduler.Services;
 using J3Main.DbObject;
 using System.ComponentModel.Design.Serialization;
 using System.Collections.Generic;

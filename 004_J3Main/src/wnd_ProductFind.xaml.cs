@@ -72,18 +72,18 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == EBizMode.BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.Column
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false,true);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Column
+                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false,true);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Column
+                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false, true);
                     }
                 }
@@ -93,18 +93,18 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == EBizMode.BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.Column
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false, true);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Column
+                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false, true);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Column
+                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false, true);
                     }
 
@@ -139,18 +139,18 @@ namespace J3Main
                 {
                     if (m_parms.BizMode == EBizMode.BUY)
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.Column
+                        dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
                             , CustomSummaryType.None, true, null, false,true);
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Column
+                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
                             , CustomSummaryType.None, true, null, false,true);
                     }
                 }
                 else
                 {
-                    dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Column
+                    dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false, true);
                 }
 
@@ -211,7 +211,7 @@ namespace J3Main
                 MjDataGridStyleBuilder style = new MjDataGridStyleBuilder();
                 style.mjGridMenuStyle = MjGridMenuStyle.MenuSmart_NoRow;
 
-                dataGridSum.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Column
+                dataGridSum.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
                     , style, true, null, false, true);
             }
 
