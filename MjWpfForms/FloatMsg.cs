@@ -54,10 +54,10 @@ namespace MjWpfForms
             Show(message, null, wait, showTime);
         }
 
-        /// <summary>Shows the message only for a moment.</summary>
-        public static void ShowMoment(string message)
+        /// <summary>Shows the message (by default "one moment, please") only for a moment.</summary>
+        public static void ShowMoment(string message = null)
         {
-            Show(message, null, false, 600);
+            Show(message ?? Properties.Resources.Moment, null, false, 600);
         }
     }
 }

@@ -68,9 +68,11 @@ namespace MjWpfControls
             column.ShowInColumnChooser = !hidden;
         }
 
-        /// <summary>Adds a total-row summary of the field (once per field and kind) and shows the total row.</summary>
+        /// <summary>Adds a total-row summary of the field (once per field and kind; none for a SetNoneCalcFieldName field) and shows the total row.</summary>
         public void AddTotalSummary(string fieldName, int decimalCount = 0, SummaryItemType summaryType = SummaryItemType.Sum)
         {
+            if (m_noneCalcFields.Contains(fieldName))
+                return;
             if (!TotalSummary.Any(s => s.FieldName == fieldName && s.SummaryType == summaryType))
                 TotalSummary.Add(new GridSummaryItem { FieldName = fieldName, SummaryType = summaryType, DisplayFormat = SummaryFormat(summaryType, decimalCount) });
             View.ShowTotalSummary = true;

@@ -62,12 +62,47 @@ namespace MjWpfControls
         public bool m_bGridInited;
         /// <summary>Set by callers while they change cells from code, so their CellValueChanged handlers skip.</summary>
         public bool isCellValueChangedNotEvent;
-        /// <summary>Whether the last key pressed in the grid was Enter (cell validation uses it to keep the cell).</summary>
-        public bool IsEnterKeyPressed { get; private set; }
+        /// <summary>Whether the last key pressed in the grid was Enter (cell validation uses it to keep the cell); screens that move on by code set it.</summary>
+        public bool IsEnterKeyPressed { get; set; }
 
         IConfigManager m_cfgGrid;
         FrameworkElement m_owner;
         string m_defaultLayout;
+        string m_subName;
+        readonly HashSet<string> m_noneCalcFields = new HashSet<string>();
+
+        /// <summary>The key of the saved layout: per GridName and, when set, per sub name.</summary>
+        string LayoutKey { get { return GridName + (string.IsNullOrEmpty(m_subName) ? string.Empty : "_" + m_subName) + "_Layout"; } }
+
+        /// <summary>
+        /// From now on the layout is saved and restored under subName (one layout per grouping a
+        /// screen shows in the grid); layoutConfig, when an IConfigManager, becomes the grid's config.
+        /// </summary>
+        public void UpdateSubNameAndLayoutFilePath(string subName, FrameworkElement owner, object layoutConfig = null)
+        {
+            m_subName = subName;
+            m_owner = owner;
+            if (layoutConfig is IConfigManager)
+                m_cfgGrid = (IConfigManager)layoutConfig;
+        }
+
+        /// <summary>Shows the layout saved under the current key (the default layout first).</summary>
+        public void RestoreLayout()
+        {
+            if (m_cfgGrid != null)
+                ChangeLayout(m_cfgGrid);
+        }
+
+        /// <summary>Fields with text, not numbers: the grid adds no totals for them and drops those it has.</summary>
+        public void SetNoneCalcFieldName(string[] fieldNames)
+        {
+            foreach (string field in fieldNames)
+            {
+                m_noneCalcFields.Add(field);
+                foreach (var item in TotalSummary.Where(s => s.FieldName == field).ToList())
+                    TotalSummary.Remove(item);
+            }
+        }
 
         public void SetMjStyle(IConfigManager cfgGrid, FrameworkElement owner, MjDataGridStyle? style = null, CustomSummaryType summaryType = CustomSummaryType.None, bool restoreLayout = true)
         {
@@ -79,7 +114,7 @@ namespace MjWpfControls
                 View.ShowTotalSummary = true;
             if (summaryType == CustomSummaryType.COUNT)
             {
-                var first = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).FirstOrDefault();
+                var first = Columns.Where(c => c.Visible && !m_noneCalcFields.Contains(c.FieldName)).OrderBy(c => c.VisibleIndex).FirstOrDefault();
                 if (first != null && !TotalSummary.Any(s => s.FieldName == first.FieldName && s.SummaryType == DevExpress.Data.SummaryItemType.Count))
                     TotalSummary.Add(new GridSummaryItem { FieldName = first.FieldName, SummaryType = DevExpress.Data.SummaryItemType.Count, DisplayFormat = "{0:#,0}" });
             }
@@ -87,7 +122,7 @@ namespace MjWpfControls
             if (m_defaultLayout == null)
                 m_defaultLayout = GridLayout.Write(LayoutColumns());
             if (restoreLayout && cfgGrid != null)
-                GridLayout.Apply(cfgGrid.GetValue(GridName + "_Layout", string.Empty), LayoutColumns());
+                GridLayout.Apply(cfgGrid.GetValue(LayoutKey, string.Empty), LayoutColumns());
             m_bGridInited = true;
         }
 
@@ -127,7 +162,7 @@ namespace MjWpfControls
         {
             var cfg = cfgGrid ?? m_cfgGrid;
             if (cfg != null)
-                cfg.SetValue(GridName + "_Layout", GridLayout.Write(LayoutColumns()));
+                cfg.SetValue(LayoutKey, GridLayout.Write(LayoutColumns()));
         }
 
         /// <summary>Switches the grid to another config and shows the layout stored there.</summary>
@@ -135,7 +170,7 @@ namespace MjWpfControls
         {
             m_cfgGrid = cfgGrid;
             GridLayout.Apply(m_defaultLayout ?? string.Empty, LayoutColumns());
-            GridLayout.Apply(cfgGrid.GetValue(GridName + "_Layout", string.Empty), LayoutColumns());
+            GridLayout.Apply(cfgGrid.GetValue(LayoutKey, string.Empty), LayoutColumns());
         }
 
         /// <summary>Puts the columns back as they were before any saved layout was applied.</summary>

@@ -7,7 +7,7 @@ namespace MjWpfControls
 {
     public class MjXtraReportPreviewModel : XtraReportPreviewModel
     {
-        public MjXtraReportPreviewModel(XtraReport report, object previewControl) : base(report)
+        public MjXtraReportPreviewModel(XtraReport report, object previewControl = null) : base(report)
         {
             PreviewControl = previewControl;
         }

@@ -172,5 +172,11 @@ namespace MjWpfForms.Properties {
                 return ResourceManager.GetString("EmailFailed", resourceCulture);
             }
         }
+
+        public static string Moment {
+            get {
+                return ResourceManager.GetString("Moment", resourceCulture);
+            }
+        }
     }
 }
