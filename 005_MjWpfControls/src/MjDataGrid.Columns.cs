@@ -38,7 +38,7 @@ namespace MjWpfControls
                 MaskType = MaskType.Numeric,
                 Mask = pattern,
                 DisplayFormat = hideZero ? pattern + ";-" + pattern + ";''" : pattern,
-                HorizontalContentAlignment = HorizontalAlignment.Right,
+                HorizontalContentAlignment = EditSettingsHorizontalAlignment.Right,
             };
             column.AllowEditing = allowEditing ? DefaultBoolean.True : DefaultBoolean.False;
             if (addTotalSummary)
@@ -55,7 +55,7 @@ namespace MjWpfControls
                 MaskType = MaskType.Numeric,
                 Mask = pattern,
                 DisplayFormat = pattern + "'%'",
-                HorizontalContentAlignment = HorizontalAlignment.Right,
+                HorizontalContentAlignment = EditSettingsHorizontalAlignment.Right,
             };
             column.AllowEditing = allowEditing ? DefaultBoolean.True : DefaultBoolean.False;
         }

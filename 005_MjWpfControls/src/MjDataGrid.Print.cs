@@ -14,6 +14,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
+using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraReports.UI;
 
@@ -244,7 +245,7 @@ namespace MjWpfControls
                     BorderBrush = Brushes.Gray,
                     BorderThickness = new Thickness(0.5),
                     FontWeight = bold ? FontWeights.Bold : FontWeights.Normal,
-                    TextAlignment = settings != null && settings.HorizontalContentAlignment == HorizontalAlignment.Right ? TextAlignment.Right : TextAlignment.Left,
+                    TextAlignment = settings != null && settings.HorizontalContentAlignment == EditSettingsHorizontalAlignment.Right ? TextAlignment.Right : TextAlignment.Left,
                 });
             }
             return row;
