@@ -349,7 +349,7 @@ namespace DevExpress.Xpf.Editors.Settings
 	public enum EditSettingsHorizontalAlignment { Default, Left, Right, Center, Stretch }
 	public class BaseEditSettings : FrameworkContentElement
 	{
-		public HorizontalAlignment HorizontalContentAlignment { get; set; }
+		public EditSettingsHorizontalAlignment HorizontalContentAlignment { get; set; }
 		public string DisplayFormat { get; set; }
 		public bool AllowEditing { get; set; }
 		public bool ShowEditorButtons { get; set; }
