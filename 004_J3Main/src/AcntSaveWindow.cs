@@ -353,7 +353,7 @@ namespace J3Main
                 return;
             }
 
-            FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC, Owner, isFastMode: false, durationMs: 1000);
+            FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC, Owner, false, 1000);
 
             // CallerForm에게 Add/Edit 내용을 알려준다.
             if (this.CallerHandler != null)

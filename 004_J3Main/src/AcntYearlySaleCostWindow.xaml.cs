@@ -428,7 +428,7 @@ namespace J3Main
             // Cost of goods sold is beginning stock, plus purchases, transfers in and losses,
             // minus returns, discounts, transfers out, tariff refunds, loss recoveries and ending
             // stock. For example, 100 + 50 - 5 - 3 + 10 - 2 - 1 + 4 - 1 - 80 = 72.
-            decimal saleCost = txt1.Value + txt2.Value - txt3.Value - txt4.Value + txt5.Value - txt6.Value - txt7.Value + txt8.Value - txt9.Value - txt10.Value;
+            decimal saleCost = (decimal)(txt1.Value + txt2.Value - txt3.Value - txt4.Value + txt5.Value - txt6.Value - txt7.Value + txt8.Value - txt9.Value - txt10.Value);
             txt11.Text = saleCost.ToString();
         }
 

@@ -830,7 +830,7 @@ namespace J3Main
                 }
             }
 
-            MjWpfForms.FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC, this.Owner, closeTime: 1000);
+            MjWpfForms.FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC, this.Owner, false, 1000);
 
             DialogResult = true;
 

@@ -124,7 +124,7 @@ namespace J3Main
                 this.Close();
                 return;
             }
-            btnQuery.RaiseEvent(new RoutedEventArgs(MjWpfControls.MjWpfButton.ClickEvent));
+            btnQuery.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
 
         private void Window_Closing(object sender, ItemCancelEventArgs e)
@@ -646,7 +646,7 @@ namespace J3Main
         }
         private void searchManageBox_Query(object sender, EventArgs e)
         {
-            btnQuery.RaiseEvent(new RoutedEventArgs(MjWpfControls.MjWpfButton.ClickEvent));
+            btnQuery.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
         private string GetRowKey(int _rowHandle)
         {
@@ -663,7 +663,7 @@ namespace J3Main
             if (cmbOffice.Items.Count == 0)
                 return;
 
-            btnQuery.RaiseEvent(new RoutedEventArgs(MjWpfControls.MjWpfButton.ClickEvent));
+            btnQuery.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
 
         private void txtFind_KeyDown(object sender, KeyEventArgs e)
@@ -754,7 +754,7 @@ namespace J3Main
                 m_cfgForm.SetValue("rdoStand", true.ToString());
             }
             Set_Form();
-            btnQuery.RaiseEvent(new RoutedEventArgs(MjWpfControls.MjWpfButton.ClickEvent));
+            btnQuery.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
 
         private void rdoStand_Click(object sender, RoutedEventArgs e)
@@ -769,7 +769,7 @@ namespace J3Main
                 m_cfgForm.SetValue("rdoTake", true.ToString());
             }
             Set_Form();
-            btnQuery.RaiseEvent(new RoutedEventArgs(MjWpfControls.MjWpfButton.ClickEvent));
+            btnQuery.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
         private void Set_Form()
         {

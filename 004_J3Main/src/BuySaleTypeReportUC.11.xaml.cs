@@ -339,7 +339,7 @@ namespace J3Main
                     else if (cmbSumType6.SelectedIndex == 4)
                     {
                         string[] append = new string[] { "prod_cate_code", "prod_cate_name", "name", "norm" };
-                        dataGrid6.AddSubTotalRowSingleIndicate(m_dtTable, strGroupField, sumColumns, strSubTotalCaption, strTotalFieldName, false, append);
+                        dataGrid6.AddSubTotalRowSingleIndicate(m_dtTable, strGroupField, sumColumns, strSubTotalCaption, strTotalFieldName, false);
                     }
                 }
 

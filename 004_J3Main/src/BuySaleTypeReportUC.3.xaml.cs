@@ -2015,7 +2015,7 @@ namespace J3Main
                         dataGrid1.SetColumnTypeNumber("prod_wt", 2);
                     }
 
-                    dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, listColumns, listSum, Properties.Resources.Str04549, "dealdate", "", "", false, "", null, "", null, false);
+                    dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, listColumns, listSum, Properties.Resources.Str04549, "dealdate");
 
 
                 }

@@ -226,7 +226,7 @@ namespace J3Main
 									dataGrid1.SetColumnTypeNumber("prod_wt", 2);
 								}
 
-								dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, strSubSummaryList, strSummaryList, Properties.Resources.Str04549, "dealdate", "", "", false);
+								dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, strSubSummaryList, strSummaryList, Properties.Resources.Str04549, "dealdate");
 							}
 
 							//이익금, 이윤세율 계산

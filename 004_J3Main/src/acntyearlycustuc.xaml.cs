@@ -200,7 +200,7 @@ namespace J3Main
             // dtRow, rowHandle 이 돌아감. 선택되기 전에 데이터 처리 조심할것.
             if (DeleteDetail() > 0)
             {
-                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, IsFixed: false, Interval: 1000);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false, 1000);
                 RefreshCustSum(); 
             }
         }
