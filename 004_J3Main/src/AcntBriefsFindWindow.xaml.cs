@@ -268,8 +268,9 @@ namespace J3Main
 				GetSqlSelect(),
 				sqlWhere.ToString(),
 				txtFind.Text,
-				_isFirstQuery: _isFirstQuery,
-				_defSortCol :"a.seq");
+				null,
+				isFirstQuery: _isFirstQuery,
+				_orderBy :"a.seq");
 		}
 
 		/// <summary> 既存データを変更せず、対象行だけデータを再検索して更新 </summary>

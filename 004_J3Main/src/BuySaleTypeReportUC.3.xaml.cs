@@ -282,8 +282,8 @@ namespace J3Main
 
                     if (m_bizMode == BizMode.SALE)
                     {
-                        sFROM += " LEFT JOIN multi_price_name AS mpn ON(mpn.seq = c.sale_price_no AND mpn.biztype = " + BizMode.SALE.ToInt() + ")";
-                        sFROM += " LEFT JOIN multi_price AS mp ON (mp.seq = c.sale_price_no AND mp.ocode = s.ocode AND mp.pcode = sd.pcode AND mp.biztype = " + BizMode.SALE.ToInt() + ")";
+                        sFROM += " LEFT JOIN multi_price_name AS mpn ON(mpn.seq = c.sale_price_no AND mpn.biztype = " + (int)BizMode.SALE + ")";
+                        sFROM += " LEFT JOIN multi_price AS mp ON (mp.seq = c.sale_price_no AND mp.ocode = s.ocode AND mp.pcode = sd.pcode AND mp.biztype = " + (int)BizMode.SALE + ")";
                     }
                 }
             }
