@@ -1,5 +1,6 @@
 // MjWpfControls.MjXtraReportPreviewModel: the preview model the maker's report windows show: a
 // report and the preview window or control that shows it (the buttons' visibility is the model's).
+// bPrintResult turns true once the report's document has gone to a printer.
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 
@@ -10,8 +11,11 @@ namespace MjWpfControls
         public MjXtraReportPreviewModel(XtraReport report, object previewControl = null) : base(report)
         {
             PreviewControl = previewControl;
+            if (PrintingSystem != null)
+                PrintingSystem.EndPrint += (s, e) => bPrintResult = true;
         }
 
         public object PreviewControl { get; }
+        public bool bPrintResult { get; private set; }
     }
 }
