@@ -895,6 +895,208 @@ namespace J3Main
             }
             return true;
         }
+        /// <summary>
+        /// Adds a non-product line (discounts, deposit, points, coupons, shipping) to the sales slip,
+        /// with quantity 1 and no box or bowl split, as ExportToOrdDetail_Etc does for orders.
+        /// </summary>
+        private bool ExportToSaleDetail_Etc(int _saleSeq, DataRow _nRow, DataRow _dtRowSaleDet, DataRow _dtRowSaleMst, TableBase _dbSaleDet,
+                    int _scode, string _psName, double _psPrice, DataRow _nRow_Cust, string _cafe24_key)
+        {
+            int pCode = 1;  //배송비 상품 코드
+            string pName = _psName;
+            int taxYn = 1;
+            double qty = 1, price = _psPrice, sup, vat, total, calcPrice;
+
+            // For this one database user the shipping fee is booked on a product read from
+            // product_m instead of product code 1, as the order side does.
+            if (_psName == "배송비" && GVar.Db.DbUser == "sampleuser02")
+            {
+                DataTable dt = GVar.Db.GetDataTable("SELECT a.code, a.name, a.tax_yn FROM product_m AS a WHERE a.code = 10082");
+                if (dt != null && dt.Rows.Count == 1)
+                {
+                    pCode = int.Parse(dt.Rows[0]["code"].ToString());
+                    pName = dt.Rows[0]["name"].ToString();
+                    taxYn = int.Parse(dt.Rows[0]["tax_yn"].ToString());
+                }
+            }
+
+            total = qty * price;
+            FnPrice.GetPriceAmtVatByTotal(total, qty, (TaxType)taxYn, (TaxCalculateType)Convert.ToInt32(_nRow_Cust["vattype"]), out calcPrice, out sup, out vat);
+
+            _dtRowSaleDet["midx"] = _dtRowSaleMst["midx"];
+            _dtRowSaleDet["seq"] = _saleSeq;
+            _dtRowSaleDet["pcode"] = pCode;
+            _dtRowSaleDet["pname"] = pName;
+            _dtRowSaleDet["pnorm"] = string.Empty;
+            _dtRowSaleDet["qty"] = qty;
+            _dtRowSaleDet["price"] = price;
+            _dtRowSaleDet["sup_amt"] = sup;
+            _dtRowSaleDet["vat"] = vat;
+            _dtRowSaleDet["dc"] = 0;
+            _dtRowSaleDet["tot_amt"] = total;
+            _dtRowSaleDet["tax_type"] = taxYn;
+            _dtRowSaleDet["box_qty"] = 0;
+            _dtRowSaleDet["bowl_qty"] = 0;
+            _dtRowSaleDet["pce_qty"] = qty;
+            if (bool.Parse(m_cfgForm.GetValue("카페24_주문매출처리시비고입력_" + _cafe24_key, "True")))
+            {
+                _dtRowSaleDet["remarks"] = "카페24에서 넘어온 자료 [" + _nRow["order_id"].ToString() + "]";
+            }
+            _dtRowSaleDet["scode"] = _scode;
+            _dtRowSaleDet["input_type"] = DataInputPath.ORDER_EXPORT;
+            _dtRowSaleDet["shop_type"] = ShopType.CAFE24;
+            if (GVar.ConfigDB.AddonAllalor)
+            {
+                _dtRowSaleDet["cafe24_orderno_mast"] = _nRow["order_id"].ToString();
+            }
+            _dtRowSaleDet["data_creator"] = GVar.LoginUser.UserCode;
+            _dtRowSaleDet["data_updater"] = GVar.LoginUser.UserCode;
+
+            return InsertSaleDetail(_nRow, _dtRowSaleDet, _dtRowSaleMst, _dbSaleDet);
+        }
+
+        /// <summary>
+        /// The Allalor form of ExportToSaleDetail_Etc: the shipping fee is booked on the product set
+        /// in "무토배송비코드" (889 by default), tax free when that product is missing.
+        /// </summary>
+        private bool ExportToSaleDetail_Etc_Allalor(int _saleSeq, DataRow _nRow, DataRow _dtRowSaleDet, DataRow _dtRowSaleMst, TableBase _dbSaleDet,
+                    int _scode, string _psName, double _psPrice, DataRow _nRow_Cust, DateTime _destDate, string _cafe24_key)
+        {
+            int pCode = 1;
+            string pName = _psName;
+            int taxYn = 1;
+            double qty = 1, price = _psPrice, sup, vat, total = qty * _psPrice, calcPrice;
+
+            if (_psName == "배송비")
+            {
+                DataTable dt = GVar.Db.GetDataTable("SELECT a.code, a.name, a.tax_yn FROM product_m AS a WHERE a.code = " + GMod.ConvertToInt(GVar.ConfigDB.GetValue("무토배송비코드", "889")).ToString());
+                if (dt != null && dt.Rows.Count == 1)
+                {
+                    pCode = int.Parse(dt.Rows[0]["code"].ToString());
+                    pName = dt.Rows[0]["name"].ToString();
+                    taxYn = int.Parse(dt.Rows[0]["tax_yn"].ToString());
+                }
+            }
+
+            if (pCode == 1 && _psName == "배송비")
+            {
+                //배송비상품 등록에 실패한 경우 기존 배송비(1번 상품), 부가세 없음
+                taxYn = 0;
+                sup = total;
+                vat = 0;
+            }
+            else
+            {
+                FnPrice.GetPriceAmtVatByTotal(total, qty, (TaxType)taxYn, (TaxCalculateType)Convert.ToInt32(_nRow_Cust["vattype"]), out calcPrice, out sup, out vat);
+            }
+
+            _dtRowSaleDet["midx"] = _dtRowSaleMst["midx"];
+            _dtRowSaleDet["seq"] = _saleSeq;
+            _dtRowSaleDet["pcode"] = pCode;
+            _dtRowSaleDet["pname"] = pName;
+            _dtRowSaleDet["pnorm"] = string.Empty;
+            _dtRowSaleDet["qty"] = qty;
+            _dtRowSaleDet["price"] = price;
+            _dtRowSaleDet["sup_amt"] = sup;
+            _dtRowSaleDet["vat"] = vat;
+            _dtRowSaleDet["dc"] = 0;
+            _dtRowSaleDet["tot_amt"] = total;
+            _dtRowSaleDet["tax_type"] = taxYn;
+            _dtRowSaleDet["box_qty"] = 0;
+            _dtRowSaleDet["bowl_qty"] = 0;
+            _dtRowSaleDet["pce_qty"] = qty;
+            if (bool.Parse(m_cfgForm.GetValue("카페24_주문매출처리시비고입력_" + _cafe24_key, "True")))
+            {
+                _dtRowSaleDet["remarks"] = "카페24에서 넘어온 자료 [" + _nRow["order_id"].ToString() + "]";
+            }
+            _dtRowSaleDet["scode"] = _scode;
+            _dtRowSaleDet["input_type"] = DataInputPath.ORDER_EXPORT;
+            _dtRowSaleDet["shop_type"] = ShopType.CAFE24;
+            _dtRowSaleDet["cafe24_orderno_mast"] = _nRow["order_id"].ToString();
+            _dtRowSaleDet["data_creator"] = GVar.LoginUser.UserCode;
+            _dtRowSaleDet["data_updater"] = GVar.LoginUser.UserCode;
+
+            return InsertSaleDetail(_nRow, _dtRowSaleDet, _dtRowSaleMst, _dbSaleDet);
+        }
+
+        /// <summary>Validates and inserts one slip line; a validation failure is recorded on the order row.</summary>
+        private bool InsertSaleDetail(DataRow _nRow, DataRow _dtRowSaleDet, DataRow _dtRowSaleMst, TableBase _dbSaleDet)
+        {
+            if (!_dbSaleDet.IsValidInput(SaveMode.ADDNEW, _dtRowSaleDet))
+            {
+                if (_dbSaleDet.LastInvalidErrMessage != string.Empty)
+                    SetErrDataTable(_nRow, "주문자 : [" + _nRow["orderName"].ToString() + "] " + "매출등록시 유효성점검실패[" + _dbSaleDet.LastInvalidErrMessage + "]");
+                else
+                    SetErrDataTable(_nRow, "주문자 : [" + _nRow["orderName"].ToString() + "] " + "매출등록시 유효성점검실패");
+                return false;
+            }
+            return _dbSaleDet.InsertRow(_dtRowSaleDet, _dtRowSaleMst);
+        }
+
+        /// <summary>
+        /// 카페24 주문번호를 매출마스터와 연결하여 저장 (cafe24_sale_m), and marks the grid row as processed.
+        /// </summary>
+        private bool InsertGodoSale(DataRow _SaleRow, DataRow _GodoRow)
+        {
+            string sql = "INSERT INTO `cafe24_sale_m` (`c24_kcode`, `midx`, `order_id`) VALUES (@kcode, @midx, @order_id)";
+            if (GVar.Db.ExecuteNonQuery(sql, new System.Data.Common.DbParameter[] {
+                GVar.Db.CreateDbParameter("@kcode", GMod.ConvertToInt(_GodoRow["cafe24_key"])),
+                GVar.Db.CreateDbParameter("@midx", _SaleRow["midx"]),
+                GVar.Db.CreateDbParameter("@order_id", _GodoRow["order_id"].ToString()) }) < 0)
+            {
+                return false;
+            }
+
+            _GodoRow["sale_midx"] = _SaleRow["midx"];
+            _GodoRow["sale_trans"] = "처리";
+            _GodoRow.AcceptChanges();
+            return true;
+        }
+
+        /// <summary>
+        /// Claims the order id in _sTableName (cafe24_sale_m) before the slip is made: false when the
+        /// order is already there or the insert fails. The claim has no midx until UpdateCafe24Sync_Midx.
+        /// </summary>
+        private bool InsertCafe24Sync_OrderId(DataRow _nRow, string _sTableName)
+        {
+            var prms = new System.Data.Common.DbParameter[] {
+                GVar.Db.CreateDbParameter("@kcode", GMod.ConvertToInt(_nRow["cafe24_key"])),
+                GVar.Db.CreateDbParameter("@order_id", _nRow["order_id"].ToString()) };
+            if (GMod.ConvertToInt(GVar.Db.ExecuteScalarObject("SELECT COUNT(*) FROM " + _sTableName + " WHERE c24_kcode = @kcode AND order_id = @order_id", prms)) > 0)
+            {
+                return false;
+            }
+            return GVar.Db.ExecuteNonQuery("INSERT INTO " + _sTableName + " (c24_kcode, order_id) VALUES (@kcode, @order_id)", new System.Data.Common.DbParameter[] {
+                GVar.Db.CreateDbParameter("@kcode", GMod.ConvertToInt(_nRow["cafe24_key"])),
+                GVar.Db.CreateDbParameter("@order_id", _nRow["order_id"].ToString()) }) > 0;
+        }
+
+        /// <summary>
+        /// Links the claimed order id to the finished slip (midx), and marks the grid row as processed.
+        /// </summary>
+        private bool UpdateCafe24Sync_Midx(DataRow _SaleRow, DataRow _nRow, string _sTableName)
+        {
+            if (GVar.Db.ExecuteNonQuery("UPDATE " + _sTableName + " SET midx = @midx WHERE c24_kcode = @kcode AND order_id = @order_id", new System.Data.Common.DbParameter[] {
+                GVar.Db.CreateDbParameter("@midx", _SaleRow["midx"]),
+                GVar.Db.CreateDbParameter("@kcode", GMod.ConvertToInt(_nRow["cafe24_key"])),
+                GVar.Db.CreateDbParameter("@order_id", _nRow["order_id"].ToString()) }) <= 0)
+            {
+                return false;
+            }
+
+            _nRow["sale_midx"] = _SaleRow["midx"];
+            _nRow["sale_trans"] = "처리";
+            _nRow.AcceptChanges();
+            return true;
+        }
+
+        /// <summary>Removes the claim of the order id from _sTableName, so the order can be processed again.</summary>
+        private void DeleteCafe24Sync_OrderId(DataRow _nRow, string _sTableName)
+        {
+            GVar.Db.ExecuteNonQuery("DELETE FROM " + _sTableName + " WHERE c24_kcode = @kcode AND order_id = @order_id", new System.Data.Common.DbParameter[] {
+                GVar.Db.CreateDbParameter("@kcode", GMod.ConvertToInt(_nRow["cafe24_key"])),
+                GVar.Db.CreateDbParameter("@order_id", _nRow["order_id"].ToString()) });
+        }
         #endregion
     }
 }

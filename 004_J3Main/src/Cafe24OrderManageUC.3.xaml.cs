@@ -508,6 +508,103 @@ namespace J3Main
         }
 
         /// <summary>
+        /// Turns one shop order into a sales order: a header, one line per product, then extra lines
+        /// for discounts, deposit, points, coupons and shipping, then the link in cafe24_ord_m. It
+        /// returns false after recording an error on _nRow and deleting the order again.
+        /// </summary>
+        private bool TransOrdMain(DataRow _nRow, DateTime _destDate, int _IDateType, DataRow _nRow_Cust)
+        {
+            int countT = 0;
+            int returnOrdMIdx;
+            DataTable nTableCafe24Det;
+            DateTime wDate;
+            // The order date follows the same choice as the sales slip: the screen date, the order
+            // date, or the wished delivery date.
+            if (_IDateType == 0)
+                wDate = _destDate;
+            else if (_IDateType == 2 && DateTime.TryParse(_nRow["wished_delivery_date"].ToString(), out DateTime _dt))
+                wDate = _dt;
+            else
+                wDate = DateTime.Parse(_nRow["order_date"].ToString());
+
+            if (!GetCafe24TableValid(_nRow, out nTableCafe24Det)) { return false; }
+
+            // An order already linked in cafe24_ord_m is not made again.
+            object oldMidx = GVar.Db.ExecuteScalarObject("SELECT IFNULL(MAX(midx), 0) FROM cafe24_ord_m WHERE c24_kcode = @kcode AND order_id = @order_id", new System.Data.Common.DbParameter[] {
+                GVar.Db.CreateDbParameter("@kcode", GMod.ConvertToInt(_nRow["cafe24_key"])),
+                GVar.Db.CreateDbParameter("@order_id", _nRow["order_id"].ToString()) });
+            if (GMod.ConvertToInt(oldMidx) > 0)
+            {
+                SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "] 이미 주문처리된 자료입니다.");
+                _nRow["ord_midx"] = GMod.ConvertToInt(oldMidx);
+                _nRow["order_trans"] = "처리";
+                return false;
+            }
+
+            DbObject.TableBase dbOrdMst = new DbObject.SaleOrderMstTable(GVar.Db, BizMode.SALE);
+            DataTable nTableOrdMst = GVar.Db.GetEmptyDataTable(dbOrdMst.TableName);
+            DataRow nOrdMst = dbOrdMst.GetNewRow(nTableOrdMst);
+            returnOrdMIdx = ExportToOrdMaster(dbOrdMst, nOrdMst, nTableCafe24Det.Rows[0], wDate, _nRow_Cust["code"].ToString(), _nRow);
+            if (returnOrdMIdx == -1)
+            {
+                SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 주문처리시 오류발생!");
+                return false;
+            }
+
+            DbObject.TableBase dbOrdDet = new DbObject.SaleOrderDetTable(GVar.Db, BizMode.SALE, BelnenorMakeType.BASIC);
+            DataTable nTableOrdDet = GVar.Db.GetEmptyDataTable(dbOrdDet.TableName);
+            string sCafe24Key = _nRow["cafe24_key"].ToString();
+
+            for (int i = 0; i < nTableCafe24Det.Rows.Count; i++)
+            {
+                DataRow nRow_det = nTableCafe24Det.Rows[i];
+                if (nRow_det["detail_pcode"].ToString() == "") continue;
+                countT++;
+                if (!ExportToOrdDetail(countT, nRow_det, dbOrdDet.GetNewRow(nTableOrdDet), nOrdMst, dbOrdDet, _nRow_Cust, wDate, sCafe24Key, GMod.ConvertToInt(_nRow["sync_type"])))
+                {
+                    SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 주문처리시 오류발생!");
+                    OrdDelRollBack(_nRow, returnOrdMIdx);
+                    return false;
+                }
+            }
+
+            DataRow firstDet = nTableCafe24Det.Rows[0];
+            // The same extra lines as the sales slip, each a negative line except shipping.
+            var etcLines = new System.Collections.Generic.List<Tuple<string, double>>
+            {
+                Tuple.Create("할인모음", (GMod.ConvertToDouble(_nRow["coupon_shipping_fee_amount"].ToString()) + GMod.ConvertToDouble(_nRow["shipping_fee_discount_amount"].ToString())) * -1),
+                Tuple.Create("예치금", GMod.ConvertToDouble(_nRow["credits_spent_amount"].ToString()) * -1),
+                Tuple.Create("적립금", GMod.ConvertToDouble(_nRow["points_spent_amount"].ToString()) * -1),
+                Tuple.Create("쿠폰할인", GMod.ConvertToDouble(firstDet["coupon_discount_total"].ToString()) * -1),
+                Tuple.Create("배송비", GMod.ConvertToDouble(firstDet["shipping_fee"].ToString())),
+            };
+            foreach (var etc in etcLines)
+            {
+                if (etc.Item2 == 0d) continue;
+                countT++;
+                DataRow nOrdDet = dbOrdDet.GetNewRow(nTableOrdDet);
+                bool bOk = (etc.Item1 == "배송비" && GVar.ConfigDB.AddonAllalor)
+                    ? ExportToOrdDetail_Etc_Allalor(countT, firstDet, nOrdDet, nOrdMst, dbOrdDet, etc.Item1, etc.Item2, _nRow_Cust, wDate)
+                    : ExportToOrdDetail_Etc(countT, firstDet, nOrdDet, nOrdMst, dbOrdDet, etc.Item1, etc.Item2, _nRow_Cust, sCafe24Key);
+                if (!bOk)
+                {
+                    SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 주문처리시 오류발생!");
+                    OrdDelRollBack(_nRow, returnOrdMIdx);
+                    return false;
+                }
+            }
+
+            // Links the order to the finished sales order; without the link the order is deleted.
+            if (!InsertGodoOrd(nOrdMst, _nRow))
+            {
+                SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 주문번호 연결실패!");
+                OrdDelRollBack(_nRow, returnOrdMIdx);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
         /// 카페24 주문번호를 주문마스터와 연결하여 저장
         /// </summary>
         /// <param name="_OrdRow">주문마스터 행</param>

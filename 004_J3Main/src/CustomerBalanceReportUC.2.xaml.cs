@@ -27,7 +27,6 @@ namespace J3Main
     /// <summary>
     /// 거래처 잔액 현황 [MdiChildCommon 에서 상속]
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class CustomerBalanceReportUC : MdiChildCommon
     {
         #region 개발자 함수
@@ -395,7 +394,7 @@ namespace J3Main
             this.Cursor = Cursors.Wait;
 
             // The begin month comes back as year-month and is made the first day of that month.
-            string lastYearMonth = DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
+            string lastYearMonth = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
 
             // An empty begin month comes back as "0000-00", which has no valid month, so it is
             // replaced by the first day of month 01.

@@ -201,7 +201,7 @@ namespace J3Main {
                         sTableName += " ) AS cl ON (c.code = cl.ccode))";
                     }
                     sTableName += " LEFT JOIN bank AS ba ON (ba.code = c.cust_bankcode))";
-                    sTableName = sTableName + " WHERE b.yyyymm = " + J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty);
+                    sTableName = sTableName + " WHERE b.yyyymm = " + CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty);
                     sTableName += CreateWhere(false, "");
                     sTableName += " UNION ALL";
                 }
@@ -271,7 +271,7 @@ namespace J3Main {
                     sTableName += " ) AS cl ON (c.code = cl.ccode))";
                 }
                 sTableName += " LEFT JOIN bank AS ba ON (ba.code = c.cust_bankcode))";
-                sTableName = sTableName + " WHERE f.yyyymm = " + J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty);
+                sTableName = sTableName + " WHERE f.yyyymm = " + CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty);
                 sTableName += CreateWhere(false, "d");
 
                 try {
@@ -366,7 +366,7 @@ namespace J3Main {
                     sTableName += " ) AS cl ON (c.code = cl.ccode))";
                 }
                 sTableName += " LEFT JOIN bank AS ba ON (ba.code = c.cust_bankcode))";
-                sTableName = sTableName + " WHERE b.yyyymm = " + J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty);
+                sTableName = sTableName + " WHERE b.yyyymm = " + CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty);
                 sTableName += CreateWhere(false, "");
 
                 try {

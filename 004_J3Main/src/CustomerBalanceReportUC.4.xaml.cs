@@ -42,8 +42,8 @@ namespace J3Main
             #region 기본 필드
             sField = " SELECT a.*";
 
-            if (m_BizMode == Enums.emBizMode.Sales)
-                sField += ", if(a.biztype = " + ((int)Enums.emBizMode.Iip).ToString() + ",(a.remainamount_sale - a.remainamount), 0) AS cur_bal";
+            if (m_BizMode == BizMode.SALE)
+                sField += ", if(a.biztype = " + ((int)BizMode.BOTH).ToString() + ",(a.remainamount_sale - a.remainamount), 0) AS cur_bal";
 
             sField += " FROM (";
             sField += " SELECT a.code, a.code1, a.comp_name, a.comp_alias, a.telno, a.hpno, a.faxno, 0 AS delay_day, a.ceo_name, a.comp_sn, a.address, a.remarks, a.name as charge_name";
@@ -137,7 +137,7 @@ namespace J3Main
                 }
             }
 
-            if (m_BizMode == emBizMode.Sales)
+            if (m_BizMode == BizMode.SALE)
             {
                 //매출
                 sField += ", ROUND(a.begin_recvbl + IFNULL(b_s.tot_amt, 0)";
@@ -230,7 +230,7 @@ namespace J3Main
             sField += " , a.biz_status, a.biz_item, a.email";
             sField += ", a.cust_bankname, a.cust_accountholder, a.cust_bank_remarks, a.cust_bankbook";
 
-            if (m_BizMode == Enums.emBizMode.Sales)
+            if (m_BizMode == BizMode.SALE)
                 sField += ", a.biztype";
 
             sField += ", smsnonuse_yn";
@@ -244,7 +244,7 @@ namespace J3Main
                     sDividePreTable += "(";
             }
 
-            if (m_BizMode == Enums.emBizMode.Sales)
+            if (m_BizMode == BizMode.SALE)
             {
                 sDividePreTable += "((((";
                 if (cmbDivide.SelectedIndex > 0)
@@ -355,7 +355,7 @@ namespace J3Main
                     }
                     sField += " LEFT JOIN bank AS ba ON (ba.code = c.cust_bankcode))";
                     #endregion
-                    sField += " WHERE b.yyyymm = " + DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty);
+                    sField += " WHERE b.yyyymm = " + CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty);
                     sField += CreateWhere(false, "");
                     sField += " UNION ALL";
                     #endregion
@@ -428,7 +428,7 @@ namespace J3Main
                 }
                 sField += " LEFT JOIN bank AS ba ON (ba.code = c.cust_bankcode))";
                 #endregion
-                sField += " WHERE f.yyyymm = " + DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty); //시작시점 : 월단위
+                sField += " WHERE f.yyyymm = " + CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty); //시작시점 : 월단위
                 sField += CreateWhere(false, "d");
                 
                 sField += ") AS temp) AS a";
@@ -475,7 +475,7 @@ namespace J3Main
                 sField += ", ee.name AS charge2";
                 sField += ", c.biz_status, c.biz_item, c.email";
                 sField += ", ba.name AS cust_bankname, c.cust_accountholder, c.cust_bank_remarks, c.cust_bankbook";
-                if (m_BizMode == Enums.emBizMode.Sales)
+                if (m_BizMode == BizMode.SALE)
                 {
                     sField += ", b.begin_recvbl, c.biztype";
                 }
@@ -532,7 +532,7 @@ namespace J3Main
                 }
                 sField += " LEFT JOIN bank AS ba ON (ba.code = c.cust_bankcode))";
                 #endregion
-                sField += " WHERE b.yyyymm = " + DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty); //시작시점 : 월단위
+                sField += " WHERE b.yyyymm = " + CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1).Replace("-", string.Empty); //시작시점 : 월단위
                 sField += CreateWhere(false, "");
                 sField += ") AS a";
                 #endregion
@@ -1116,7 +1116,7 @@ namespace J3Main
             }
 
             //판매현황이 '매출(주거래)'인 경우
-            if (m_BizMode == Enums.emBizMode.Sales)
+            if (m_BizMode == BizMode.SALE)
             {
                 // 이월미수금현황 : 매출
                 #region 조인(a.code = b_s.ccode)
@@ -1804,7 +1804,7 @@ namespace J3Main
                 if (isChecked[2])
                     sSQL += " AND c.biztype = " + ((int)m_BizMode);
                 else
-                    sSQL += " AND (c.biztype = " + (int)Enums.emBizMode.Iip + " OR c.biztype = " + (int)m_BizMode + ")";
+                    sSQL += " AND (c.biztype = " + (int)BizMode.BOTH + " OR c.biztype = " + (int)m_BizMode + ")";
 
                 if (isChecked[3])
                     sSQL += " AND c.hidden = 0";
@@ -1843,7 +1843,7 @@ namespace J3Main
                 }
                 else
                 {
-                    if (GVar.Auth.GetValue(MenuAuth.OtherCustCharge_3CS) == false)
+                    if (GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE) == false)
                     {
                         sSQL += string.Format(" AND (c.charge_code = {0}", GVar.LoginUser.UserCode);
                         sSQL += string.Format(" OR c.charge_code2 = {0})", GVar.LoginUser.UserCode);
@@ -1946,7 +1946,7 @@ namespace J3Main
                         if (isChecked[2])
                             sSQL += " AND c.biztype = " + ((int)m_BizMode);
                         else
-                            sSQL += " AND (c.biztype = " + (int)Enums.emBizMode.Iip + " OR c.biztype = " + (int)m_BizMode + ")";
+                            sSQL += " AND (c.biztype = " + (int)BizMode.BOTH + " OR c.biztype = " + (int)m_BizMode + ")";
 
                         if (isChecked[3])
                             sSQL += " AND c.hidden = 0";
@@ -1964,7 +1964,7 @@ namespace J3Main
                         }
                         else
                         {
-                            if (GVar.Auth.GetValue(MenuAuth.OtherCustCharge_3CS) == false)
+                            if (GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE) == false)
                             {
                                 sSQL += string.Format(" AND (c.charge_code = {0}", GVar.LoginUser.UserCode);
                                 sSQL += string.Format(" OR c.charge_code2 = {0})", GVar.LoginUser.UserCode);

@@ -60,7 +60,7 @@ namespace J3Main
             }
 
             string sPanelName = string.Empty;
-            string sBizMode = m_BizMode == EBizMode.BUY ? "_BUY" : "_SALE";
+            string sBizMode = m_BizMode == BizMode.BUY ? "_BUY" : "_SALE";
             var drv = dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView;
             bool bBalanceReport = false;
             MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;

@@ -425,7 +425,7 @@ namespace J3Main
 
             if (cmbType.SelectedIndex > 0)
             {
-                _sYyyyyMM = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, this.dtpDate.SelectedDate1).Replace("-", "").Substring(0, 6);
+                _sYyyyyMM = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, this.dtpDate.SelectedDate1).Replace("-", "").Substring(0, 6);
             }
             else
             {

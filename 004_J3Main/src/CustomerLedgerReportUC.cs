@@ -124,7 +124,7 @@ namespace J3Main
             // The opening balance runs from the first day of the month returned by
             // GetLastBeginMonth. EndDate is the day before the selected start, so opening balances
             // stop just short of the report range.
-            string BeginDate = DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
+            string BeginDate = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
             string EndDate = GMod.AddDay(dtpDate.SelectedDate1, -1, "yyyy-MM-dd");
 
             // The earliest possible start makes the opening balance include all history when

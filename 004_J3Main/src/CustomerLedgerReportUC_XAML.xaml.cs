@@ -559,7 +559,7 @@ namespace J3Main
             // The opening-balance range starts at the month GetLastBeginMonth returns and runs to
             // the day before the start date, e.g. a start of 2024-03-10 gives an end of
             // 2024-03-09.
-            string sDateFrom = DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
+            string sDateFrom = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
             string sDateTo = GMod.AddDay(dtpDate.SelectedDate1, -1, "yyyy-MM-dd");
             if (GVar.ConfigDB.AddonProjectManage)
             {

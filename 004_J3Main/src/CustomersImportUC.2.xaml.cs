@@ -261,7 +261,7 @@ namespace J3Main
          this.dataGridExcel.ItemsSource = null;
 
          //reset combobox col
-         foreach (var combo in fieldComboBoxes.FindVisualChildren<MjComboBox>())
+         foreach (var combo in ControlsUtil.FindVisualChildren<MjComboBox>(fieldComboBoxes))
          {
             combo.ItemsSource = null;
          }
@@ -425,7 +425,7 @@ namespace J3Main
             itemsCol_num.Add(new KeyValuePair<int, string>(i, this.dataGridExcel.Columns[i].HeaderCaption.ToString()));
          }
 
-         foreach (var combo in fieldComboBoxes.FindVisualChildren<MjComboBox>())
+         foreach (var combo in ControlsUtil.FindVisualChildren<MjComboBox>(fieldComboBoxes))
          {
             combo.ItemsSource = itemsCol_num;
             combo.SelectedValuePath = "Key";

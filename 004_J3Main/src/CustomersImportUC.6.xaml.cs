@@ -58,5 +58,14 @@ namespace J3Main
             DB_UPDATE,
             DB_INSERT
         }
+
+        /// <summary>Items of cmbCompare: the field that finds an existing customer.</summary>
+        private enum CompareComboBoxItemIndex
+        {
+            COMPANY,
+            CODE_1,
+            ALIAS,
+            NUMBER
+        }
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using J3Main.DbObject;
 
 namespace J3Main
 {
@@ -96,9 +97,9 @@ namespace J3Main
 
                 TableBase.ChangedAssign(dr, "cust_bankbook", txtCustBankBook.Text);
 
-                dBeginRecvbl = txtBeginRecvbl.Value;
+                dBeginRecvbl = (decimal)txtBeginRecvbl.Value;
                 TableBase.ChangedAssign(dr, "begin_recvbl", dBeginRecvbl);
-                TableBase.ChangedAssign(dr, "cur_recvbl", txtCurRecvbl.Value + dBeginRecvbl - dbegin_recvbl_old);
+                TableBase.ChangedAssign(dr, "cur_recvbl", (decimal)txtCurRecvbl.Value + dBeginRecvbl - dbegin_recvbl_old);
                 iSalePriceNo = cmbSalePriceNo.SelectedIndex;
                 // 특정 사용자만 적용
                 optionSaleIndex = GVar.ConfigDB.AddonZalletra563Yn || GVar.Db.DbUser == "tenant01" || GVar.Db.DbUser == "tenant02" || GVar.Db.DbUser == "tenant03";
@@ -135,16 +136,16 @@ namespace J3Main
                 TableBase.ChangedAssign(dr, "limit_amt_off_yn", chkLimitAmtOffYn.IsChecked);
                 TableBase.ChangedAssign(dr, "bankbook_code_sale", fbBankbook.Code);
 
-                dBeginArrear = txtBeginArrear.Value;
+                dBeginArrear = (decimal)txtBeginArrear.Value;
                 TableBase.ChangedAssign(dr, "begin_arrear", dBeginArrear);
-                TableBase.ChangedAssign(dr, "cur_arrear", txtCurArrear.Value + dBeginArrear - dbegin_arrear_old);
+                TableBase.ChangedAssign(dr, "cur_arrear", (decimal)txtCurArrear.Value + dBeginArrear - dbegin_arrear_old);
 
                 TableBase.ChangedAssign(dr, "buy_price_no", cmbBuyPriceNo.SelectedIndex);
                 TableBase.ChangedAssign(dr, "buy_dcrate", txtBuyDcrate.Value);
                 TableBase.ChangedAssign(dr, "bankbook_code_buy", fbBankbook2.Code);
 
                 TableBase.ChangedAssign(dr, "begin_pt", txtBeginPt.Value);
-                TableBase.ChangedAssign(dr, "cur_pt", txtCurPt.Value + txtBeginPt.Value - decimal.Parse(dr["begin_pt_old"].ToString()));
+                TableBase.ChangedAssign(dr, "cur_pt", (decimal)txtCurPt.Value + (decimal)txtBeginPt.Value - decimal.Parse(dr["begin_pt_old"].ToString()));
                 if (cmbPtIndex.SelectedIndex == -1)
                 {
                     TableBase.ChangedAssign(dr, "pt_index", 0);

@@ -212,7 +212,7 @@ namespace J3Main
 
 			switch (this.m_saveMode)
 			{
-				case CustomersSaveWindow.SaveMode.ADDNEW:
+				case SaveMode.ADDNEW:
 					this.Title = this.Title + J3Main.Properties.Resources.Str04012;//" [신규]"
 					// GetNewRow is expected to leave exactly one row in m_dtTable; every default
 					// below is written to Rows[0].
@@ -301,7 +301,7 @@ namespace J3Main
 					this.m_dtTable.Rows[0].AcceptChanges();
 
 					break;
-				case CustomersSaveWindow.SaveMode.EDIT:
+				case SaveMode.EDIT:
 					this.Title = this.Title + J3Main.Properties.Resources.Str04013;
 					this.lblLoginPasswd.Content = J3Main.Properties.Resources.Str00811;
 					this.chkCode1Auto.Visibility = Visibility.Hidden;
@@ -391,7 +391,7 @@ namespace J3Main
 				this.dck_MutilOffice.Visibility = Visibility.Visible;
 				// The office list is selected to the logged-in user's office. It is shown only
 				// when adding a new partner.
-				J3Main.Modules.FillComboBoxUtil.Fill(this.cmbOfficeMutil, J3Main.DbObject.OfficesTable.GetFillComboBoxData(false, 0), GVar.LoginUser.OfficeCode);
+				J3Main.Modules.FillComboBoxUtil.Fill(this.cmbOfficeMutil, J3Main.DbObject.OfficesTable.GetFillComboBoxData(false, 0), J3Main.Modules.FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
 			}
 
 			// RefreshData runs after all lists are filled and defaults applied, so the bound
@@ -598,7 +598,7 @@ namespace J3Main
 			{
 				this.chkHeadOfferYn.Visibility = Visibility.Visible;
 				this.dck_Hills.Visibility = Visibility.Visible;
-				J3Main.Modules.FillComboBoxUtil.Fill(this.cmbHillsChannel, J3Main.BaseClasses.GMod.GetCodeDictionary_Dt(100), J3Main.Modules.FillComboBoxUtil.TopItemType.NONE);
+				J3Main.Modules.FillComboBoxUtil.Fill(this.cmbHillsChannel, GMod.GetCodeDictionary_Dt(100), J3Main.Modules.FillComboBoxUtil.TopItemType.NONE);
 			}
 
 
@@ -711,18 +711,18 @@ namespace J3Main
 		/// </summary>
 		private void InitSpread()
 		{
-			this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGridStyle.ReadOnly, CustomSummaryType.Numeric);
-			this.dataGrid_Web.SetMjStyle(this.m_cfgGrid, this, MjDataGridStyle.SaveModify, CustomSummaryType.Numeric);
+			this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
+			this.dataGrid_Web.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
 			if (this.m_saveMode == SaveMode.ADDNEW)
 			{
-				this.dataGrid_Event.SetMjStyle(this.m_cfgGrid, this, MjDataGridStyle.SaveModify, CustomSummaryType.Numeric);
+				this.dataGrid_Event.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
 				// 행사가격 자릿수
 				this.dataGrid_Event.SetColumnTypeNumber("e_price", J3Main.GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			}
 
 			if (GVar.ConfigDB.AddonModuSign)
 			{
-				this.dataGrid_ModuSign.SetMjStyle(this.m_cfgGrid, this, MjDataGridStyle.Normal, CustomSummaryType.Numeric);
+				this.dataGrid_ModuSign.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
 			}
 		}
 	}

@@ -100,7 +100,7 @@ namespace J3Main
 
             // After a month has been closed (LastBeginMonth is not "000000"), the opening balances
             // of an existing partner may no longer be changed from this window.
-            if (m_saveMode == SaveMode.EDIT && DbObject.Options.LastBeginMonth != "000000") {
+            if (m_saveMode == SaveMode.EDIT && CallaVel.DbObject.Options.LastBeginMonth != "000000") {
                 if (m_fOldBaln_buy != GMod.ConvertToDouble(txtBeginArrear.Text) || m_fOldBaln_sale != GMod.ConvertToDouble(txtBeginRecvbl.Text) || m_fOldBaln_pt != GMod.ConvertToDouble(txtBeginPt.Text)) {
                     MessageBox.Show(Properties.Resources.Str06724 + "\n\n" + Properties.Resources.Str05227);
                     return false;

@@ -76,7 +76,7 @@ namespace J3Main
 
         private void btnCompSnMsg_Click(object sender, RoutedEventArgs e)
         {
-            int num = (int)MsgBox.ShowInformation("해당 기능은 입력한 사업자번호를\n\n국세청홈텍스에 직접 조회하여\n\n폐업 및 사업자등록여부를 확인하는 기능입니다.", GMod.GetApplicationProductName());
+            MsgBox.ShowInformation("해당 기능은 입력한 사업자번호를\n\n국세청홈텍스에 직접 조회하여\n\n폐업 및 사업자등록여부를 확인하는 기능입니다.", GMod.GetApplicationProductName());
         }
 
         /// <summary>
@@ -289,7 +289,7 @@ namespace J3Main
                 }
                 else
                 {
-                    int num2 = (int)MsgBox.ShowInformation((Window)this, "통합정보시스템의 데이터베이스에 입력된 거래처와 사업자등록번호로 등록된 거래처를 찾지 못했습니다. \r\n통합정보시스템에서 거래처코드를 찾아서 직접입력해주세요.", "");
+                    MsgBox.ShowInformation((Window)this, "통합정보시스템의 데이터베이스에 입력된 거래처와 사업자등록번호로 등록된 거래처를 찾지 못했습니다. \r\n통합정보시스템에서 거래처코드를 찾아서 직접입력해주세요.", "");
                 }
             }
             else if (this.m_modmdeq.Obtainbcnc(this.txtbcncCode.Text, 1))

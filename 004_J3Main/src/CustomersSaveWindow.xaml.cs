@@ -150,6 +150,24 @@ namespace J3Main
 
 
 		#endregion
+		#region 추가 전화번호 / 세금계산서 추가 이메일
+		/// <summary>The extra phone numbers (telno2..4) kept beside the main one; CustomersTelAddSaveWindow edits them.</summary>
+		public class AddTelNo
+		{
+			public string telNo2 = string.Empty, telNo3 = string.Empty, telNo4 = string.Empty;
+		}
+
+		/// <summary>The extra tax-invoice e-mails (1..4 with a note each) of the main charge person, and which one is the base (0: the main address).</summary>
+		public class AddEmail1
+		{
+			public string email1 = string.Empty, email2 = string.Empty, email3 = string.Empty, email4 = string.Empty;
+			public string bigo1 = string.Empty, bigo2 = string.Empty, bigo3 = string.Empty, bigo4 = string.Empty;
+			public int emailBase;
+		}
+
+		/// <summary>The same for the second charge person.</summary>
+		public class AddEmail2 : AddEmail1 { }
+		#endregion
 		#region 찾아주기 2차
 		bool m_bUseStoreHousePlace = false;		//당일입고, 전일일입고 분리여부
 		#endregion

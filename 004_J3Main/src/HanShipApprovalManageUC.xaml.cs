@@ -92,7 +92,7 @@ namespace J3Main
 
             // DbObject
             m_dbObject = new J3Main.DbObject.SaleOrderMstTable(GVar.Db, BizMode.SALE);
-            m_dbObject_Det = new J3Main.DbObject.SaleOrderDetTable(GVar.Db, BizMode.SALE, J3Main.BaseClasses.BelnenorMakeType.BASIC);
+            m_dbObject_Det = new J3Main.DbObject.SaleOrderDetTable(GVar.Db, BizMode.SALE, BelnenorMakeType.BASIC);
 
             // Config
             m_cfgForm = GMod.GetUserConfig(GetType().Name, 1);
