@@ -1285,15 +1285,6 @@ namespace J3Main.DbObject
         }
 
         /// <summary>
-        /// 상세가 하나도 없는 마스터(전표)를 지운다.
-        /// </summary>
-        public void DeleteEmptyMaster(int _midx)
-        {
-            m_db.ExecuteNonQuery(string.Format("DELETE a FROM {0} AS a WHERE a.midx = @midx AND NOT EXISTS (SELECT 1 FROM {1} AS b WHERE b.midx = a.midx)", TABLE_NAME, TABLE_DET_NAME),
-                new System.Data.Common.DbParameter[] { m_db.CreateDbParameter("@midx", _midx) });
-        }
-
-        /// <summary>
         /// 회계처리 연동삭제
         /// </summary>
         /// <param name="_saleMidx"></param>
