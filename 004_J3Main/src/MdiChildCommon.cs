@@ -30,6 +30,10 @@ namespace J3Main
         /// </summary>
         public string Title { get; set; }
         /// <summary>
+        /// XAML에서 주는 타이틀 (Title과 같다)
+        /// </summary>
+        public string Caption { get { return Title; } set { Title = value; } }
+        /// <summary>
         /// 현재 컨트롤의 Owner(Parent) 윈도우입니다..
         /// </summary>
         public Window Owner { get; set; }

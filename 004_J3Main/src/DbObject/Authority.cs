@@ -173,7 +173,7 @@ namespace J3Main.DbObject
         /// <param name="_defaultValue">기본 리턴값</param>
         /// <param name="_adminValue">관리자 리턴값</param>
         /// <returns>관리자 이면 true</returns>
-        public bool GetValue(string _authItemCode, AuthorityType _authType, bool _defaultValue = false, bool _adminValue = true)
+        public bool GetValue(string _authItemCode, AuthorityType _authType = AuthorityType.VIEW_OR_USE, bool _defaultValue = false, bool _adminValue = true)
         {
             // Admin is answered before any lookup, even if nothing was loaded. Callers pass
             // _adminValue = false for items where "true" means a restriction.
@@ -251,7 +251,7 @@ namespace J3Main.DbObject
         /// <param name="_adminValue">관리자 권한일시 반환 값입니다.</param>
         /// <param name="_isShowMsg">메시지 창을 보여줄지 여부 입니다.</param>
         /// <returns>사용여부입니다.</returns>
-        public bool CheckAuth(string _authItemCode, AuthorityType _authType, bool _defaultValue = false, bool _adminValue = true, bool _isShowMsg = true)
+        public bool CheckAuth(string _authItemCode, AuthorityType _authType = AuthorityType.VIEW_OR_USE, bool _defaultValue = false, bool _adminValue = true, bool _isShowMsg = true)
         {
             // The message is built only when access is denied.
             if (GetValue(_authItemCode, _authType, _defaultValue, _adminValue)) return true;

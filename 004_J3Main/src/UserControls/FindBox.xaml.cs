@@ -197,6 +197,24 @@ namespace J3Main.UserControls
         /// </summary>
         [Description("필수 입력인지 여부. 즉 필수일 경우 빈값을 허용안함. 이 값을 true로 설정 후 공란 입력시 이전값으로 되돌아 갑니다."), Category("Mj"), DefaultValue(false)]
         public bool IsRequired { get; set; }
+
+        /// <summary>
+        /// 이름 칸의 안내 문구 (도움말로 보인다)
+        /// </summary>
+        public string DefaultMsg
+        {
+            get { return txtName.ToolTip as string; }
+            set { txtName.ToolTip = value; }
+        }
+
+        /// <summary>
+        /// 코드 칸의 너비
+        /// </summary>
+        public double CodeWidth
+        {
+            get { return txtCode.Width; }
+            set { txtCode.Width = value; }
+        }
         void UserControl_LostFocus(object sender, System.Windows.RoutedEventArgs e)
         {
             if (m_isFinding)

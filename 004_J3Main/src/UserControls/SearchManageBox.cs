@@ -56,6 +56,11 @@ namespace J3Main.UserControls
 		/// </summary>
 		public event EventHandler Query;
 
+		/// <summary>
+		/// true: 검색어를 다 지우면 바로 Query (조건 없이 다시 조회)
+		/// </summary>
+		public bool PresenceRemoveQueryMode { get; set; }
+
 		public SearchManageBox()
 		{
 			DockPanel panel = new DockPanel();
@@ -70,6 +75,11 @@ namespace J3Main.UserControls
 			{
 				if (m_cfgForm != null && cmbItem.SelectedIndex >= 0)
 					m_cfgForm.SetValue(CFG_INDEX + "_" + Name, cmbItem.SelectedIndex.ToString());
+			};
+			txtValue.TextChanged += (s, e) =>
+			{
+				if (PresenceRemoveQueryMode && txtValue.Text == string.Empty && Query != null)
+					Query(this, EventArgs.Empty);
 			};
 			txtValue.KeyDown += (s, e) =>
 			{
