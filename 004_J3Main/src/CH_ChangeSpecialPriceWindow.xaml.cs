@@ -583,7 +583,7 @@ namespace J3Main
 				sbSqlSalesPrice.Clear();
 
 				sbSqlSalesPrice.Append("SELECT COUNT(*) AS count_sp FROM (");
-				sbSqlSalesPrice.Append(GVar.Db.ConvertSqlSyntax(sbSql.ToString()));
+				sbSqlSalesPrice.Append(sbSql.ToString());
 				sbSqlSalesPrice.Append(" ) AS a");
 
 				DataRow dr = GVar.Db.GetDataRow(sbSqlSalesPrice.ToString());

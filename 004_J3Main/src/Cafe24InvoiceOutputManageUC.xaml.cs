@@ -112,7 +112,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None);
             this.dataGrid1.SetColumnTypeNumber("quantity", GVar.ConfigDB.OptQtyDecNum);
         }
 
@@ -228,7 +228,7 @@ namespace J3Main
 
             printContent.IsLandscape = true;
 
-            this.dataGrid1.PrintDialog(printContent, false, null, true, false, false, false, false, false, false, false, "", "");
+            this.dataGrid1.PrintDialog(printContent, false, null, true);
         }
 
         /// <summary>

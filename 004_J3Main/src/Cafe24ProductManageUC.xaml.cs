@@ -2947,7 +2947,7 @@ namespace J3Main
             p.Header.Title = "카페24 상품 매핑정보";
             p.IsLandscape = true;
 
-            dataGrid_SProd.PrintDialog(p, false, null, true, false, false, false, false, false, false, false);
+            dataGrid_SProd.PrintDialog(p, false, null, true);
         }
         #endregion
 
@@ -2968,7 +2968,7 @@ namespace J3Main
             p.Header.Title = "카페24 상품정보";
             p.IsLandscape = true;
 
-            dataGrid_MainProd.PrintDialog(p, false, null, true, false, false, false, false, false, false, false);
+            dataGrid_MainProd.PrintDialog(p, false, null, true);
         }
         #endregion
         #endregion

@@ -579,7 +579,7 @@ namespace J3Main
                 sbCntSql.Append("SELECT COUNT(*) AS count_sp FROM (");
                 // The row query is wrapped as a subquery so the count matches exactly what
                 // ChangeDiscount will iterate.
-                sbCntSql.Append(GVar.Db.ConvertSqlSyntax(sbSql.ToString()));
+                sbCntSql.Append(sbSql.ToString());
                 sbCntSql.Append(" ) AS a");
 
                 DataRow drCnt;

@@ -76,10 +76,10 @@ namespace J3Main
             this.dataGrid1.SetMjStyle(this.m_cfgGrid, this);
 
             // 숫자
-            this.dataGrid1.SetColumnTypeNumber("bhtm_tot_amt", optAmtDecNum: GVar.ConfigDB.OptAmtDecNum);
-            this.dataGrid1.SetColumnTypeNumber("btd_tot_amt", optAmtDecNum: GVar.ConfigDB.OptAmtDecNum);
-            this.dataGrid1.SetColumnTypeNumber("sn_tot_amt", optAmtDecNum: GVar.ConfigDB.OptAmtDecNum);
-            this.dataGrid1.SetColumnTypeNumber("ad_amt", optAmtDecNum: GVar.ConfigDB.OptAmtDecNum);
+            this.dataGrid1.SetColumnTypeNumber("bhtm_tot_amt", GVar.ConfigDB.OptAmtDecNum);
+            this.dataGrid1.SetColumnTypeNumber("btd_tot_amt", GVar.ConfigDB.OptAmtDecNum);
+            this.dataGrid1.SetColumnTypeNumber("sn_tot_amt", GVar.ConfigDB.OptAmtDecNum);
+            this.dataGrid1.SetColumnTypeNumber("ad_amt", GVar.ConfigDB.OptAmtDecNum);
 
             // 총계계산
             this.dataGrid1.AddTotalSummary("bhtm_tot_amt", GVar.ConfigDB.OptAmtDecNum);

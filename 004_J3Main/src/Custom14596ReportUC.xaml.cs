@@ -55,7 +55,7 @@ namespace J3Main
 
 		private void InitSpread1()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+			dataGrid1.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 			dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("sumsup", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -65,7 +65,7 @@ namespace J3Main
 
 		private void InitSpread2()
 		{
-			dataGrid2.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+			dataGrid2.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 			dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 			dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			dataGrid2.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -226,7 +226,7 @@ namespace J3Main
 			string[] totalColumns = new string[4] { "sumqty", "sumsup", "sumvat", "sumtot" };
 			// Subtotal rows are grouped on comp_name. The ORDER BY sorts by comp_name first so
 			// that each customer's rows are next to each other before subtotals are added.
-			dataGrid1.AddSubTotalRowSingleIndicate(dataTable, "comp_name", totalColumns, Properties.Resources.Str04549, "", false, null, null, null, "", null, null, null, "", "");
+			dataGrid1.AddSubTotalRowSingleIndicate(dataTable, "comp_name", totalColumns, Properties.Resources.Str04549, "", false);
 			((UIElement)((GridControl)dataGrid1).View).Focus();
 		}
 
@@ -267,7 +267,7 @@ namespace J3Main
 			string[] totalColumns = new string[4] { "qty", "sup_amt", "vat", "tot_amt" };
 			// Detail rows get a subtotal per sale (midx) and show comp_name as the label. This
 			// relies on the ORDER BY keeping each midx's lines together.
-			dataGrid2.AddSubTotalRowSingleIndicate(dataTable, "midx", totalColumns, Properties.Resources.Str04549, "comp_name", false, null, null, null, "", null, null, null, "", "");
+			dataGrid2.AddSubTotalRowSingleIndicate(dataTable, "midx", totalColumns, Properties.Resources.Str04549, "comp_name", false);
 			((UIElement)((GridControl)dataGrid2).View).Focus();
 		}
 
@@ -288,7 +288,7 @@ namespace J3Main
 			val2.Header.Title = $"{Title}({tabItem.Header.ToString()})";
 			val2.Header.LeftText = GVar.LoginUser.OfficeName;
 			val2.Header.CenterText = string.Format(Properties.Resources.Str04019, termDate.Text1, termDate.Text2);
-			val.PrintDialog(val2, false, (Window)null, true, false, false, false, false, false, false, false, "", "");
+			val.PrintDialog(val2, false, (Window)null, true);
 		}
 
 		private void btnExcel_Click(object sender, RoutedEventArgs e)

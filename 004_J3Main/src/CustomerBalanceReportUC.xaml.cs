@@ -185,7 +185,7 @@ namespace J3Main
                                        + " ~ " + this.dtpDate.SelectedDate2.ToShortDateString() + ")";
             content.IsLandscape = true;
 
-            this.dataGrid1.PrintDialog(content, false, null, true, true, false);
+            this.dataGrid1.PrintDialog(content, false, null, true);
         }
 
         private void btnPay_Click(object sender, RoutedEventArgs e)

@@ -178,7 +178,7 @@ namespace J3Main
             _prnContent.Header.Title = this.Title + (cmbCate.SelectedIndex + 1).ToString();
             _prnContent.Header.LeftText = Properties.Resources.Str00404 + " " + GVar.LoginUser.OfficeName;
             _prnContent.IsLandscape = true;
-            dataGrid1.PrintDialog(_prnContent, false, null, true, false, false, false, false, false, false, false, "", "");
+            dataGrid1.PrintDialog(_prnContent, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)

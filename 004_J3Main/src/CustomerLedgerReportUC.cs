@@ -1030,7 +1030,7 @@ namespace J3Main
                             new[] { "transnum", "code", "const_name", "dealnum" } :
                             new[] { "transnum", "code", "dealnum" },
                             _ColumnArray,
-                            Properties.Resources.Str05539, "pname", "remarks", "ledgerreportuc;dealnum;remarks_m", false, "", avg_ColumnArray, checkYn, isSubtotalYn);
+                            Properties.Resources.Str05539, "pname");
                     }
 
                     // Daily subtotals are skipped in grouping mode 3.
@@ -1041,7 +1041,7 @@ namespace J3Main
                             new[] { "transnum", "code", "const_name", "dealdate" } :
                             new[] { "transnum", "code", "dealdate" },
                             _ColumnArray,
-                            Properties.Resources.Str05455, "pname", "", "", false, "", avg_ColumnArray, checkYn, isSubtotalYn);
+                            Properties.Resources.Str05455, "pname");
                     }
 
                     if (isChecked[1] == false)
@@ -1051,13 +1051,13 @@ namespace J3Main
                             new[] { "transnum", "code", "const_name", "dealdate_month" } :
                             new[] { "transnum", "code", "dealdate_month" },
                             _ColumnArray,
-                            Properties.Resources.Str05540, "pname", "", "", false, "", avg_ColumnArray, checkYn, isSubtotalYn);
+                            Properties.Resources.Str05540, "pname");
                     }
 
                     if (isChecked[2] == false)
                     {
                         string GroupByFieldName = "code";
-                        _datagrid.AddSubTotalRowSingleIndicate(m_dtTable, GroupByFieldName, _ColumnArray, Properties.Resources.Str05456, "pname", false, null, null, avg_ColumnArray);
+                        _datagrid.AddSubTotalRowSingleIndicate(m_dtTable, GroupByFieldName, _ColumnArray, Properties.Resources.Str05456, "pname", false);
                     }
                 }
 
@@ -1083,7 +1083,7 @@ namespace J3Main
                     }
                     else
                     {
-                        _datagrid.AddGrandTotalSummaryRow(m_dtTable, "", _ColumnArray, Properties.Resources.Str05453, "pname", avg_ColumnArray);
+                        _datagrid.AddGrandTotalSummaryRow(m_dtTable, "", _ColumnArray, Properties.Resources.Str05453, "pname");
                     }
                 }
 

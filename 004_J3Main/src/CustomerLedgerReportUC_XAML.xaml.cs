@@ -10,6 +10,7 @@ using System.Windows.Media;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
+using MjWpfForms.Email;
 using J3Main.DbObject;
 using J3Main.Properties;
 using J3Main.BaseClasses.Report;

@@ -162,7 +162,7 @@ namespace J3Main
         {
             m_sCCodeList = new List<string>();
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

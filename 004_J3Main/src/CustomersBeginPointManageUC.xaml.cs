@@ -79,8 +79,8 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
-            dataGrid1.SetColumnTypeNumber("begin_pt", GVar.ConfigDB.OptQtyDecNum, readOnly: true);
-            dataGrid1.SetColumnTypeNumber("cur_pt", GVar.ConfigDB.OptQtyDecNum, readOnly: true);
+            dataGrid1.SetColumnTypeNumber("begin_pt", GVar.ConfigDB.OptQtyDecNum);
+            dataGrid1.SetColumnTypeNumber("cur_pt", GVar.ConfigDB.OptQtyDecNum);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)
@@ -133,7 +133,7 @@ namespace J3Main
             content.Header.LeftText = GVar.LoginUser.OfficeName;
             content.IsLandscape = true;
 
-            dataGrid1.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+            dataGrid1.PrintDialog(content, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)

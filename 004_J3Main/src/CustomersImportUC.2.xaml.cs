@@ -85,7 +85,7 @@ namespace J3Main
 
       private void InitDataGrid()
       {
-         this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None, true, null, false, true);
+         this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
       }
 
       private bool InitComboBox()

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using MjLib;
+using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Properties;
 using J3Main.BaseClasses;

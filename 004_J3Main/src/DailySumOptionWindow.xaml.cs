@@ -114,15 +114,10 @@ namespace J3Main
             m_helper.LoadSettingCheckBox(chkShareView2, "일계표(일반)_공유거래처타사업장내역보기", false);
             m_helper.LoadSettingCheckBox(chkBizMode, "일계표(일반)_거래처구분적용", false);
 
-            MjWpfControls.MjDataGridStyleBuilder styleBuilder = new MjWpfControls.MjDataGridStyleBuilder
-            {
-                mjGridMenuStyle = MjWpfControls.MjDataGrid.MjGridMenuStyle.OfficeStyle2
-            };
-
-            gridPrint.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder, true);
-            gridPrint2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder, true);
-            gridPrint3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder, true);
-            gridPrint4.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder, true);
+            gridPrint.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+            gridPrint2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+            gridPrint3.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+            gridPrint4.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             for (int idx = 0; idx < gridPrint.Columns.Count; idx++)
             {

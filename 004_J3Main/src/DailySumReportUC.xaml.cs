@@ -196,9 +196,7 @@ namespace J3Main
             this.dataGrid_Buy.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             this.dataGrid_Buy.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
-            var builder = new MjDataGridStyleBuilder();
-            builder.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.HideRowCOM;
-            this.dataGrid_Buy.SetMjStyle(m_cfgGrid, this, builder: builder);
+            this.dataGrid_Buy.SetMjStyle(m_cfgGrid, this);
 
             this.dataGrid_Buy.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid_Buy.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
@@ -232,9 +230,7 @@ namespace J3Main
             this.dataGrid_Sale.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             this.dataGrid_Sale.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
-            var builder = new MjDataGridStyleBuilder();
-            builder.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.HideRowCOM;
-            this.dataGrid_Sale.SetMjStyle(m_cfgGrid, this, builder: builder);
+            this.dataGrid_Sale.SetMjStyle(m_cfgGrid, this);
 
             this.dataGrid_Sale.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid_Sale.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
@@ -263,13 +259,11 @@ namespace J3Main
         //스프레드 셋팅
         private void InitSpread()
         {
-            var builder = new MjDataGridStyleBuilder();
-            builder.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.HideRowCOM;
 
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, builder: builder);
-            this.dataGrid2.SetMjStyle(m_cfgGrid, this, builder: builder);
-            this.dataGrid3.SetMjStyle(m_cfgGrid, this, builder: builder);
-            this.dataGrid4.SetMjStyle(m_cfgGrid, this, builder: builder);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this);
+            this.dataGrid2.SetMjStyle(m_cfgGrid, this);
+            this.dataGrid3.SetMjStyle(m_cfgGrid, this);
+            this.dataGrid4.SetMjStyle(m_cfgGrid, this);
 
             this.dataGrid1.SetColumnTypeNumber("sumtot", GVar.ConfigDB.OptAmtDecNum);
             this.dataGrid1.SetColumnTypeNumber("sumdc", GVar.ConfigDB.OptAmtDecNum);

@@ -105,7 +105,7 @@ namespace J3Main
                 printDesign.Header.CenterText = Properties.Resources.Str04545 + @" " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + @" )";
                 printDesign.IsLandscape = true;
 
-                dataGrid_Chart.PrintDialog(printDesign, false, null, true, false);
+                dataGrid_Chart.PrintDialog(printDesign, false, null, true);
             }
             else
             {

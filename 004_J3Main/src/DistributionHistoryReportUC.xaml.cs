@@ -575,19 +575,19 @@ namespace J3Main
                         string[] arrSumColName = new string[] { "dealdate", "comp_name" };
                         dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, arrSumColName
                             , new string[] { "box_qty", "bowl_qty", "pce_qty", "qty", "sup_amt", "vat", "dc", "tot_amt" }
-                        , Properties.Resources.Str04549, arrSumColName[0], "", "", false, "",null, "", null, false);
+                        , Properties.Resources.Str04549, arrSumColName[0]);
                     }
                     else if (GVar.IsBoxUse == true && GVar.IsBowlUse == false)
                     {
                         string[] arrSumColName = new string[] { "dealdate", "comp_name" };
                         dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, arrSumColName
-                            , new string[] { "box_qty", "pce_qty", "qty", "sup_amt", "vat", "dc", "tot_amt" }, Properties.Resources.Str04549, arrSumColName[0], "", "", false, "",null, "", null, false);
+                            , new string[] { "box_qty", "pce_qty", "qty", "sup_amt", "vat", "dc", "tot_amt" }, Properties.Resources.Str04549, arrSumColName[0]);
                     }
                     else
                     {
                         string[] arrSumColName = new string[] { "dealdate", "comp_name" };
                         dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, arrSumColName
-                            , new string[] { "qty", "sup_amt", "vat", "dc", "tot_amt" }, Properties.Resources.Str04549, arrSumColName[0], "", "", false, "",null, "", null, false);
+                            , new string[] { "qty", "sup_amt", "vat", "dc", "tot_amt" }, Properties.Resources.Str04549, arrSumColName[0]);
                     }
                 }
                 dlg.Close();
@@ -856,7 +856,7 @@ namespace J3Main
             dataGrid1.SetColumnHidden("bowl_qty", !(GVar.IsBowlUse));
             dataGrid1.SetColumnHidden("pce_qty", !(GVar.IsBoxUse));
 			
-			dataGrid1.SetMjStyle(m_cfgGrid ,this, MjDataGrid.MjDataGridStyle.VIEW | MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+			dataGrid1.SetMjStyle(m_cfgGrid ,this, MjDataGrid.MjDataGridStyle.VIEW | MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
             dataGrid1.SetColumnHidden("const_name", !GVar.ConfigDB.AddonProjectManage | m_bizMode == BizMode.BUY);
 

@@ -264,7 +264,7 @@ namespace J3Main
 			dgpContent.Header.LeftText = Properties.Resources.Str00404 + " " + GVar.LoginUser.OfficeName;
 			dgpContent.IsLandscape = true;
 
-			this.dataGrid1.PrintDialog(dgpContent, false, null, true, false, false, false, false);
+			this.dataGrid1.PrintDialog(dgpContent, false, null, true);
 		}
 
 

@@ -441,11 +441,9 @@ namespace J3Main
             this.cmbProdLine.ItemsSource = list4;
             this.m_helper.LoadSettingComboBox(cmbProdLine, "견적서인쇄_상품라인수", "20");
 
-            var styleBuilder = new MjWpfControls.MjDataGridStyleBuilder();
-            styleBuilder.mjGridMenuStyle = MjWpfControls.MjDataGrid.MjGridMenuStyle.SAVEANDFORMAT;
             // The grid style and saved layout must be applied before the widths below, or the
             // layout could override them.
-            dataGrid_print.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, styleBuilder);
+            dataGrid_print.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             // Width keys are numbered from 1, for example column index 0 uses "견적서_칼럼길이1". A
             // missing key gives a width of 100.
             for (int nIdx = 0; nIdx < dataGrid_print.Columns.Count; nIdx++)

@@ -531,7 +531,7 @@ namespace J3Main
 
                 sql += String.Format(" WHERE a.code = {0}", pCode);
 
-                this.m_prodFindedTable = GVar.Db.GetDataTable(sql, isShowProgress: true, isConstraint: false);
+                this.m_prodFindedTable = GVar.Db.GetDataTable(sql);
             }
             else if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", bool.FalseString)))
             {
@@ -552,7 +552,7 @@ namespace J3Main
 
                 sql += String.Format(" WHERE a.code = {0}", pCode);
 
-                this.m_prodFindedTable = GVar.Db.GetDataTable(sql, isShowProgress: true, isConstraint: false);
+                this.m_prodFindedTable = GVar.Db.GetDataTable(sql);
             }
             else
             {
@@ -573,7 +573,7 @@ namespace J3Main
 
                 sql += String.Format(" WHERE a.code = {0}", pCode);
 
-                this.m_prodFindedTable = GVar.Db.GetDataTable(sql, isShowProgress: true, isConstraint: false);
+                this.m_prodFindedTable = GVar.Db.GetDataTable(sql);
             }
 
             // When no row is found, the line keeps what was typed.

@@ -24,6 +24,7 @@ using System.Web.UI;
 using MjLib;
 using DevExpress.Xpf.DocumentViewer;
 using MjWpfForms;
+using MjWpfForms.Email;
 using DevExpress.Xpf.Charts;
 using J3Main.BaseClasses.Report;
 using J3Main.UserControls;

@@ -479,7 +479,7 @@ namespace J3Main
             {
                 if (m_dtTableDet.Rows.Count <= 1)
                 {
-                    FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, msec: 1000);
+                    FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false, 1000);
                     DoNewSlip();
                 }
             }
@@ -491,7 +491,7 @@ namespace J3Main
 
             if (DeleteDetail(false) > 0)
             {
-                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, msec: 1000);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false, 1000);
 
                 // A saved master is marked updated after a line is removed; a new, unsaved master
                 // has nothing to update.

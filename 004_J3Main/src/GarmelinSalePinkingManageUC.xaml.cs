@@ -291,11 +291,11 @@ namespace J3Main
             if (rdoEmp.IsChecked == true)
             {
                 // Prints whichever sale grid the current mode shows.
-                this.dataGrid_Emp.PrintDialog(param, false, null, true, false, false, false, false, false, false);
+                this.dataGrid_Emp.PrintDialog(param, false, null, true);
             }
             else
             {
-                this.dataGrid_Prod.PrintDialog(param, false, null, true, false, false, false, false, false, false);
+                this.dataGrid_Prod.PrintDialog(param, false, null, true);
             }
         }
 

@@ -135,8 +135,7 @@ namespace J3Main
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this,
                 MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW,
-                MjWpfControls.MjDataGrid.CustomSummaryType.SUM,
-                true, null/*TopPanel*/, false, true);
+                MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             dataGrid1.SetColumnTypeNumber("detail_goodsCnt", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 

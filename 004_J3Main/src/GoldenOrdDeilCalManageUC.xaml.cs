@@ -118,7 +118,7 @@ namespace J3Main
 		}
 		private void InitSpread1()
 		{
-			this.dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+			this.dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
 			this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 			this.cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -137,7 +137,7 @@ namespace J3Main
 		}
 		private void InitSpread2()
 		{
-			this.dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+			this.dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
 			if (GVar.ConfigDB.AddonBoxPrice == false)
 			{
@@ -170,7 +170,7 @@ namespace J3Main
 		}
 		private void InitSpread3()
 		{
-			this.dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+			this.dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 			this.dataGrid3.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
 			this.dataGrid3.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum);
 		}

@@ -258,7 +258,7 @@ namespace J3Main
             pintContent.Header.LeftText = GVar.LoginUser.OfficeName;
             pintContent.IsLandscape = true;
 
-            dataGrid1.PrintDialog(pintContent, false, null, true, addRowIndex: false);
+            dataGrid1.PrintDialog(pintContent, false, null, true);
         }
 
         /// <summary>
@@ -558,10 +558,10 @@ namespace J3Main
             dataGrid1.SetColumnTypeNumber("sale_stockprice", GVar.ConfigDB.OptPriceDecNum, false, false, true);
 
 
-            dataGrid1.AddTotalSummary("cur_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+            dataGrid1.AddTotalSummary("cur_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
 
-            dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
-            dataGrid1.AddTotalSummary("piece_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+            dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
+            dataGrid1.AddTotalSummary("piece_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
 
             dataGrid1.AddTotalSummary("buy_stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
             dataGrid1.AddTotalSummary("sale_stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
@@ -575,7 +575,7 @@ namespace J3Main
                 dataGrid1.SetColumnHidden("buy_stockprice", true);
                 FloatMsg.Show(Properties.Resources.Str04213, this);
             }
-            dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+            dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
             dataGrid1.SetColumnTypeNumber("bowl_qty", 0, false, false, true);
             dataGrid1.SetColumnTypeNumber("bowlpackqty", 0, false, false, true);
             dataGrid1.SetColumnTypeNumber("packqty", 0, false, false, true);
@@ -1831,17 +1831,13 @@ namespace J3Main
 
                 if (bool.Parse(m_cfgForm.GetValue("최종재고현황_박스수량재계산", "False")))
                 {
-                    dataGrid1.AddTotalSummary("cur_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false,
-                        new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
-                    dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false,
-                        new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
-                    dataGrid1.AddTotalSummary("piece_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false,
-                        new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+                    dataGrid1.AddTotalSummary("cur_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
+                    dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
+                    dataGrid1.AddTotalSummary("piece_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
 
                     dataGrid1.AddTotalSummary("buy_stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
                     dataGrid1.AddTotalSummary("sale_stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
-                    dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false,
-                       new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+                    dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
                 }
 
                 else

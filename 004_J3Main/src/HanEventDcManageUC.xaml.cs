@@ -2233,7 +2233,7 @@ namespace J3Main {
 
 			pc.IsLandscape = false;
 
-			this.dataGrid_prod.PrintDialog( pc, false, null, true, false, false, false, false, false, false, false );
+			this.dataGrid_prod.PrintDialog( pc, false, null, true);
 		}
 		#endregion
 

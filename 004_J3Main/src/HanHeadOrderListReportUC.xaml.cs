@@ -270,8 +270,7 @@ namespace J3Main
 			content.IsLandscape = false;
 			dataGrid1.PrintDialog
 			( 
-				content, false, null, true, false, false, false, false, false, false, false, "", ""
-			);
+				content, false, null, true);
 		}
 		#endregion
 

@@ -128,7 +128,7 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL,
-                                           MjDataGrid.CustomSummaryType.None, true, null, false, true);
+                                           MjDataGrid.CustomSummaryType.None);
 
             // Quantity uses the quantity decimal setting. Price and amounts use the price decimal
             // setting.

@@ -495,10 +495,7 @@ namespace J3Main {
         }
 
         private void InitSpread() {
-            MjWpfControls.MjDataGridStyleBuilder sb = new MjWpfControls.MjDataGridStyleBuilder();
-            // A 50-pixel row height leaves room for long error messages.
-            sb.DefaultRowHeight = 50;
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, sb);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void Window_Closing(object sender, CancelEventArgs e) {

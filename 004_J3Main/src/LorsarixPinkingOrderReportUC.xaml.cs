@@ -739,8 +739,7 @@ namespace J3Main
                                                 "bf_jego_qty","jego_qty"
                                            };
                 dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable_D, _arrStr_values_null, _arrStr_sum, J3Main.Properties.Resources.Str04549,
-                                                        "loadplace", "", "", false, "",
-                                                        _arrStr_avg, "");
+                                                        "loadplace");
 
                 // 알림창
                 FloatMsg.Show(J3Main.Properties.Resources.MSG_VIEW_SUCC);

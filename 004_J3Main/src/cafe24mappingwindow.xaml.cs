@@ -288,12 +288,7 @@ namespace J3Main
             dataGrid1.SetMjStyle(m_cfgGrid
                         , this
                         , MjDataGrid.MjDataGridStyle.VIEW
-                        , MjDataGrid.CustomSummaryType.None
-                        , true
-                        , null
-                        , false
-                        , true
-                        );
+                        , MjDataGrid.CustomSummaryType.None);
         }
 
         private void dataview_PreviewKeyDown(object sender, KeyEventArgs e)

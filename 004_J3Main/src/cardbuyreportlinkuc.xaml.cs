@@ -220,8 +220,8 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGridCard.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, IsChecked: false);
-            dataGridCardLog.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, IsChecked: false);
+            dataGridCard.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
+            dataGridCardLog.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
 
             dataGridCardLog.SetColumnTypeNumber("useamt", GVar.ConfigDB.OptAmtDecNum);
         }

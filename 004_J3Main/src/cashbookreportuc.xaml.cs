@@ -317,8 +317,7 @@ namespace J3Main
 				if (m_cfgForm.GetValue("계정별입출현황_일계생략", true.ToString()) == false.ToString())
 				{
 					dataGrid1.AddSubTotalRowMutliIndicate(dt, grpCols, sumCols, Properties.Resources.Str05455,
-						"subname", "", "",
-						false, "", null, "", null, false, foldCols);
+						"subname");
 				}
 
 				// 계정별 월계
@@ -329,8 +328,7 @@ namespace J3Main
 					grpCols = new string[] { "acntname", "sdate_month" };
 
 					dataGrid1.AddSubTotalRowMutliIndicate(dt, grpCols, sumCols, Properties.Resources.Str05540,
-						"subname", "", "",
-						false, "", null, "", null, false, foldCols);
+						"subname");
 				}
 
 				// 계정별 합계

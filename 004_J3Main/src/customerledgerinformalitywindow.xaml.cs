@@ -95,7 +95,7 @@ namespace J3Main
         private void InitSpread()
         {
             //set column types
-            dataGrid1.SetMjStyle(m_cfgGrid, (System.Windows.Controls.Control) this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, (System.Windows.Controls.Control) this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -128,7 +128,7 @@ namespace J3Main
                 dataGrid1.Columns.GetColumnByFieldName("box_price").ShowInColumnChooser = true;
             }
 
-            dataGrid2.SetMjStyle(m_cfgGrid,this,MjDataGrid.MjDataGridStyle.VIEW,MjDataGrid.CustomSummaryType.None,true,null,false,true);
+            dataGrid2.SetMjStyle(m_cfgGrid,this,MjDataGrid.MjDataGridStyle.VIEW,MjDataGrid.CustomSummaryType.None);
 
 
         }

@@ -74,7 +74,7 @@ namespace J3Main
 
             MjLib.DB.Database db = new MjLib.DB.DbMySQL();
 
-            if (db.CheckOpenDB(GVar.License.RegisterDbIp, GVar.License.RegisterDbName, GVar.License.RegisterID + "_cal", pwd) == true)
+            if (db.OpenDB(GVar.License.RegisterDbIp, GVar.License.RegisterDbName, GVar.License.RegisterID + "_cal", pwd, false) == true)
             {
                  m_iCalcType = 1;
                 db.CloseDB(true);

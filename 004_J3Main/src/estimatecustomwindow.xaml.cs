@@ -140,15 +140,9 @@ namespace J3Main
 
             dataGrid_print.RefreshData();
 
-            MjDataGridStyleBuilder mjStyle = new MjDataGridStyleBuilder();
-            mjStyle.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.TEXTBUTTON;
-
             // 컬럼 스타일 적용
             dataGrid_print.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.VIEW,
-                mjStyle,
-                true, null, false, true
-                );
+                MjDataGrid.MjDataGridStyle.VIEW);
             if (dataGrid_print.m_bGridInited)
             {
                 UpdateLayout(m_sDefaultLayout);

@@ -111,7 +111,7 @@ namespace J3Main
 
         void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -1168,7 +1168,7 @@ namespace J3Main
             content.Header.Title = "고도몰5 상품 매핑정보";
             content.IsLandscape = true;
 
-            dataGrid_SProd.PrintDialog(content, false, null, true, false, false, false, false, false, false, false);
+            dataGrid_SProd.PrintDialog(content, false, null, true);
         }
 
         /// <summary>
@@ -1181,7 +1181,7 @@ namespace J3Main
             content.Header.Title = "고도몰5 상품정보";
             content.IsLandscape = true;
 
-            dataGrid_MainProd.PrintDialog(content, false, null, true, false, false, false, false, false, false, false);
+            dataGrid_MainProd.PrintDialog(content, false, null, true);
         }
         #endregion
 

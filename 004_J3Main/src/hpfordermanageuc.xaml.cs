@@ -163,7 +163,7 @@ namespace J3Main
             prnContent.IsLandscape = true;
 
             //데이타그리드 인쇄 (그리드 인스턴스, 고객정보출력여부, 미리보기 윈도우, 점보출력여부, 검색관리 itemssource 사용여부, 미리보기 자동등록)
-            dataGrid1.PrintDialog(prnContent, isUseClientInfoHeader: false, previewWindow: null, usingInfoUse: true, isSearchPanelUsing: false);
+            dataGrid1.PrintDialog(prnContent);
         }
 
         //엑셀출력
