@@ -70,7 +70,7 @@ namespace J3Main
                     this.m_parms.IsRememberProd = true;
                     if (this.m_bMutilPrice)
                     {
-                        if (this.m_parms.BizMode == EBaseForm.MjBizMode.Purchase)
+                        if (this.m_parms.BizMode == BizMode.BUY)
                         {
                             // The purchase layout m_cfgGrid_Buy is chosen only when multi-price
                             // columns are on and the mode is Purchase. Every other case shares
@@ -87,7 +87,7 @@ namespace J3Main
                 {
                     if (this.m_bMutilPrice)
                     {
-                        if (this.m_parms.BizMode == EBaseForm.MjBizMode.Purchase)
+                        if (this.m_parms.BizMode == BizMode.BUY)
                         {
                             this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                         }
@@ -119,7 +119,7 @@ namespace J3Main
             {
                 if (this.m_bMutilPrice)
                 {
-                    if (this.m_parms.BizMode == EBaseForm.MjBizMode.Purchase)
+                    if (this.m_parms.BizMode == BizMode.BUY)
                     {
                         this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
                     }

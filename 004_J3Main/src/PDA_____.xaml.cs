@@ -158,7 +158,7 @@ namespace J3Main
                                         {
                                             if (chkProcessSpecial.IsChecked == true && !dr["slip_type"].ToString().Equals("20")) // 원가반품인 경우에는 특별단가에 넣지 않도록
                                             {
-                                                if (GVar.ConfigDB.AddonBramezaYn)
+                                                if (GVar.ConfigDB.AddonMarsaYn)
                                                 {
                                                     if (price != 0)
                                                     {

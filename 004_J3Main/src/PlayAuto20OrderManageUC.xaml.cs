@@ -91,7 +91,7 @@ namespace J3Main
             {
                 return false;
             }
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 btnSaleStay.Visibility = Visibility.Visible;
             }
@@ -155,7 +155,7 @@ namespace J3Main
 
             // The column stays out of the column chooser when the add-on is off, so users cannot
             // reveal it by hand.
-            if (GVar.ConfigDB.AddonBramezaYn == false)
+            if (GVar.ConfigDB.AddonMarsaYn == false)
             {
                 dataGrid1.Columns.GetColumnByFieldName("sale_ss_trans").Visible = false;
                 dataGrid1.Columns.GetColumnByFieldName("sale_ss_trans").ShowInColumnChooser = false;

@@ -1237,7 +1237,7 @@ namespace J3Main
             strSQL += ", c.hpno AS creator_hp_no";
 
             // 담당자비고, 거래명세표 담당자 연락처 출력
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 strSQL += ", d.memo2";
             }

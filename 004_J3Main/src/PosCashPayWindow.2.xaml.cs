@@ -372,7 +372,7 @@ namespace J3Main
 			// 책임자 연락처 추가
 			sSQL += ", c.hpno AS creator_hp_no";
 
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				sSQL += ", d.memo2";
 			}

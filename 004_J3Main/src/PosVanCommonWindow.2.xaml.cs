@@ -586,7 +586,7 @@ namespace J3Main
             }
         }
 
-        private void showMessage(string msg, int newline)
+        private void showMessage(string msg, int newline = 1)
         {
             this.txtReceipt.Text += msg;
             if (newline == 1) this.txtReceipt.Text += "\r\n";

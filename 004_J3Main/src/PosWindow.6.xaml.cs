@@ -702,7 +702,7 @@ namespace J3Main
             if (_txtBox.IsModified == true && m_isRefreshMaster == false)
             {
                 //변동사항 확인
-                if (!m_dtRowMst.ChangedAssign(_field, _txtBox.Text))
+                if (!DbObject.TableBase.ChangedAssign(m_dtRowMst, _field, _txtBox.Text))
                 {
                     return true;
                 }
@@ -746,7 +746,7 @@ namespace J3Main
             if (_txtBox.IsModified == true)
             {
 
-                if (!dtRow.ChangedAssign(_field, _txtBox.Text))
+                if (!DbObject.TableBase.ChangedAssign(dtRow, _field, _txtBox.Text))
                 {
                     return true;
                 }

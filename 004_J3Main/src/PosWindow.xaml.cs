@@ -31,7 +31,7 @@ using J3Main.Modules;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.MjDataGrid;
+using static MjWpfControls.MjDataGrid;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

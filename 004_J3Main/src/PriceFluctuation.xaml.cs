@@ -133,7 +133,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			}
 			cmbOffice.IsEnabled = false;
 		}
-		if (GVar.ConfigDB.AddonBramezaYn)
+		if (GVar.ConfigDB.AddonMarsaYn)
 		{
 			dock_lastprice.Visibility = Visibility.Visible;
 		}
@@ -524,9 +524,9 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			// lower-case "false" defaults are simply off.
 			bool visible = m_cfgForm.GetValue(def.ConfigKey + m_BizType, def.Default) == "True";
 			// A panel flagged CheckPriceLimit (purchase history, multi price) is forced hidden for
-			// a user with the price-info limit, but only when the AddonTormero8904 option is on;
+			// a user with the price-info limit, but only when the AddonSionsa8904 option is on;
 			// the saved setting itself is not changed.
-			if (visible && def.CheckPriceLimit && GVar.ConfigDB.AddonTormero8904 && GVar.LoginUser.IsPriceInfoLimit)
+			if (visible && def.CheckPriceLimit && GVar.ConfigDB.AddonSionsa8904 && GVar.LoginUser.IsPriceInfoLimit)
 			{
 				visible = false;
 			}
@@ -634,7 +634,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			{
 				Refresh_StoreHouse();
 			}
-			if (lbl6.Visibility == Visibility.Visible && GVar.ConfigDB.AddonBramezaYn)
+			if (lbl6.Visibility == Visibility.Visible && GVar.ConfigDB.AddonMarsaYn)
 			{
 				Refresh_Brameza();
 			}
@@ -720,7 +720,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		{
 			txtSpecialPrice.Content = string.Empty;
 		}
-		if (GVar.ConfigDB.AddonBramezaYn)
+		if (GVar.ConfigDB.AddonMarsaYn)
 		{
 			InitDisPlay_Brameza_FinalPrice(pcode, ccode, m_BizMode);
 		}

@@ -141,12 +141,12 @@ namespace J3Main {
             // Add-on grids count only while their add-on is on. These conditions match the ones
             // that make each grid visible in LoadSettings, so a hidden, stale check never counts
             // toward the limit.
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 if (chkGrid6.IsChecked == true)
                     activatedGridCnt++;
             }
 
-            if (GVar.ConfigDB.AddonJalsaRel) {
+            if (GVar.ConfigDB.AddonJejoPro) {
                 if (chkGrid7.IsChecked == true)
                     activatedGridCnt++;
             }
@@ -203,7 +203,7 @@ namespace J3Main {
 
             // For limited users under this add-on, grids 1 and 4 are hidden. Their columns and
             // gaps are set to zero so the remaining grids take up the space.
-            if (GVar.ConfigDB.AddonTormero8904 && GVar.LoginUser.IsPriceInfoLimit) {
+            if (GVar.ConfigDB.AddonSionsa8904 && GVar.LoginUser.IsPriceInfoLimit) {
                 chkGrid1.Visibility = Visibility.Collapsed;
                 dataGrid1.Visibility = Visibility.Collapsed;
                 grid_col_1.Width = new GridLength(0);
@@ -259,7 +259,7 @@ namespace J3Main {
             m_helper.LoadSettingComboBoxIndex(cmbinnertradesort, "동일내거래정렬순서" + postfix, "0", null);
 
             //최대최소단가
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 // The add-on columns are zero width in the XAML. Here they are widened to a 0.4*
                 // share plus a 10-pixel gap so the grid and its check box become visible.
                 GridLengthConverter gridLengthConverter = new GridLengthConverter();
@@ -276,7 +276,7 @@ namespace J3Main {
             //단가정보하단탭감추기
             m_helper.LoadSettingCheckBox(chkSetHiddenUnderInfo, "단가정보하단탭감추기" + postfix, false);
 
-            if (GVar.ConfigDB.AddonJalsaRel) {
+            if (GVar.ConfigDB.AddonJejoPro) {
                 GridLengthConverter gridLengthConverter = new GridLengthConverter();
                 this.cdf_make1.Width = (GridLength)gridLengthConverter.ConvertFromString("0.4*");
                 this.cdf_make2.Width = (GridLength)gridLengthConverter.ConvertFromString("10");
@@ -347,7 +347,7 @@ namespace J3Main {
             if ((int)cmbinnertradesort.Tag != cmbinnertradesort.SelectedIndex)
                 return true;
 
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 if ((bool)chkGrid6.Tag != chkGrid6.IsChecked)
                     return true;
             }
@@ -357,7 +357,7 @@ namespace J3Main {
             if ((bool)chkSetHiddenUnderInfo.Tag != chkSetHiddenUnderInfo.IsChecked)
                 return true;
 
-            if (GVar.ConfigDB.AddonJalsaRel) {
+            if (GVar.ConfigDB.AddonJejoPro) {
                 if ((bool)chkGrid7.Tag != chkGrid7.IsChecked)
                     return true;
             }
@@ -417,7 +417,7 @@ namespace J3Main {
             m_helper.SaveSettingComboBoxIndex(cmbinnertradesort, "동일내거래정렬순서" + postfix);
 
             //최대최소단가
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 m_helper.SaveSettingCheckBox(chkGrid6, "그리드_단가[최대/최소]" + postfix);
             }
 
@@ -427,7 +427,7 @@ namespace J3Main {
             //단가정보하단탭감추기
             m_helper.SaveSettingCheckBox(chkSetHiddenUnderInfo, "단가정보하단탭감추기" + postfix);
 
-            if (GVar.ConfigDB.AddonJalsaRel) {
+            if (GVar.ConfigDB.AddonJejoPro) {
                 m_helper.SaveSettingCheckBox(chkGrid7, "그리드_최근생산이력" + postfix);
             }
 

@@ -97,7 +97,7 @@ namespace J3Main
 			m_iOcode = GVar.LoginUser.OfficeCode;
 			// With the add-on, the office comes from the partner's own customer record when one is
 			// found. Otherwise it stays as the login office.
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				string sql = string.Empty;
 				string company_ocode = string.Empty;
@@ -294,7 +294,7 @@ namespace J3Main
                 dataGrid1.SetColumnHidden("price", true);
             }
 
-			if (GVar.ConfigDB.AddonBramezaYn == true)
+			if (GVar.ConfigDB.AddonMarsaYn == true)
 			{
 				CustomersFindWindow.Params p = new CustomersFindWindow.Params("");
 				p.Ocode = m_iOcode;
@@ -323,7 +323,7 @@ namespace J3Main
 			dataGrid4.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 			dataGrid4.SetColumnTypeNumber("price_cal", GVar.ConfigDB.OptPriceDecNum);
 
-			if (GVar.ConfigDB.AddonBramezaYn == true && GVar.ConfigDB.AddonExpriation == true)
+			if (GVar.ConfigDB.AddonMarsaYn == true && GVar.ConfigDB.AddonExpriation == true)
 			{
 				// The expiration column is shown only in purchase mode, and only when both add-ons
 				// are on.
@@ -573,7 +573,7 @@ namespace J3Main
                 " INNER JOIN product_d AS d ON m.code = d.pcode";
             sql +=
 				" WHERE m.code = " + pcode.ToString();
-			if (GVar.ConfigDB.AddonBramezaYn == true)
+			if (GVar.ConfigDB.AddonMarsaYn == true)
 			{
                 sql += " AND d.ocode = " + m_iOcode.ToString();
 			}
@@ -608,7 +608,7 @@ namespace J3Main
 		private void SetStockQnt(Int32 _iPcode, Int32 _iScode)
 		{
 			double dStockQnt = 0;
-			if (GVar.ConfigDB.AddonBramezaYn == true)
+			if (GVar.ConfigDB.AddonMarsaYn == true)
 			{
 				dStockQnt = DbObject.StockCurrentTable.GetQty(GVar.Db, _iPcode, m_iOcode, _iScode);
 			}
@@ -656,7 +656,7 @@ namespace J3Main
 			dataGrid1.ItemsSource = null;
 
 			string sql = string.Empty;
-			if (GVar.ConfigDB.AddonBramezaYn == true && GVar.ConfigDB.AddonExpriation == true && m_BizMode == BizMode.BUY)
+			if (GVar.ConfigDB.AddonMarsaYn == true && GVar.ConfigDB.AddonExpriation == true && m_BizMode == BizMode.BUY)
 			{
 				sql = select_SQL("buy_m", "buy_d", ", d.expriation_date");
 			}
@@ -772,7 +772,7 @@ namespace J3Main
                 " WHERE d.pcode = " + pcode.ToString();
 			// The office filter is skipped when all partners are shown. Otherwise the add-on
 			// filters by the partner's office and plain mode filters by the login office.
-			if (GVar.ConfigDB.AddonBramezaYn == true)
+			if (GVar.ConfigDB.AddonMarsaYn == true)
 			{
 				if (chkAllOffice.IsChecked == false)
 				{

@@ -219,7 +219,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068, "");
+                MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
             }
 
@@ -399,7 +399,7 @@ namespace J3Main
 
                 if (m_dtTable.Rows.Count == 0)
                 {
-                    FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+                    FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
                 }
 
                 if (m_dtTable.Rows.Count > 0)
@@ -410,7 +410,7 @@ namespace J3Main
             }
             else
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
             }
 
             #endregion
@@ -644,7 +644,7 @@ namespace J3Main
 
             if (pServer.GetPrintQueues().Count() == 0)
             {
-                MessageBox.Show(Resources.Str04062, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str04062, Properties.Resources.Str01055);
                 return;
             }
 

@@ -677,7 +677,7 @@ namespace J3Main
                 strQuery += " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
 
                 // 세트단가 사용
-                if(GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn)
+                if(GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
                 {
                     strQuery += " , a.set_saleauto, a.set_buyauto";
                 }
@@ -756,7 +756,7 @@ namespace J3Main
 
                 strQuery += ", a.eord_is_box_only_ord";
 
-                if (GVar.ConfigDB.AddonValvoza6307)
+                if (GVar.ConfigDB.AddonLebj6307)
                 {
                     if (GVar.License.RegisterID == "valvoza6307" || GVar.License.RegisterID == "zalbereltest")
                     {
@@ -873,7 +873,7 @@ namespace J3Main
                 strQuery += " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
 
                 // 세트단가 사용
-                if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
                 {
                     strQuery += " , a.set_saleauto, a.set_buyauto";
                 }
@@ -948,7 +948,7 @@ namespace J3Main
                     strQuery += " , a.fish_use_yn";
                 }
                 
-                if (GVar.ConfigDB.AddonValvoza6307)
+                if (GVar.ConfigDB.AddonLebj6307)
                 {
                     if (GVar.License.RegisterID == "valvoza6307" || GVar.License.RegisterID == "zalbereltest")
                     {

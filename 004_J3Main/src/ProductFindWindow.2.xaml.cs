@@ -266,7 +266,7 @@ namespace J3Main
 
                 // Both branches show chkSetExcept and restore its state. Only this addon also
                 // shows btnAddSet.
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     btnAddSet.Visibility = Visibility.Visible;
                     chkSetExcept.Visibility = Visibility.Visible;

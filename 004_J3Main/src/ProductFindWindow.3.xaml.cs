@@ -34,7 +34,7 @@ namespace J3Main
       // here.
       if (chkViewZero.IsChecked == true)
       {
-        if (GVar.ConfigDB.AddonBramezaYn)
+        if (GVar.ConfigDB.AddonMarsaYn)
         {
           if (chkSetOnly.IsChecked == true)
             sFilter = "set_yn = 1 AND jqty <> 0";
@@ -42,7 +42,7 @@ namespace J3Main
             sFilter = "set_yn <> 1 AND jqty <> 0";
         }
       }
-      else if (GVar.ConfigDB.AddonBramezaYn)
+      else if (GVar.ConfigDB.AddonMarsaYn)
       {
         if (chkSetOnly.IsChecked == true)
           sFilter = "set_yn = 1";
@@ -222,7 +222,7 @@ namespace J3Main
         }
       }
 
-      if (GVar.ConfigDB.AddonBramezaYn && m_parms.BramezaProdTitle != "")
+      if (GVar.ConfigDB.AddonMarsaYn && m_parms.BramezaProdTitle != "")
       {
         this.Title += " | " + m_parms.BramezaProdTitle;
       }

@@ -152,7 +152,7 @@ namespace J3Main
                 strSql += " AND a.hidden = 0) ";
             }
             // 유사품은 제외
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)
             {
                 strSql += " AND a.code not in (";
                 strSql += " SELECT a.pcode FROM(";

@@ -154,7 +154,7 @@ namespace J3Main
 
             m_bFilterCCode = false;
 
-            if (m_parms.BizMode == BaseClasses.DegreeBizMode.Sales)
+            if (m_parms.BizMode == BizMode.SALE)
             {
                 // Sales lookups are limited to the selected supplier's products only when the PC
                 // setting "주매입처상품만검색" is true, a supplier code is given and the user may see

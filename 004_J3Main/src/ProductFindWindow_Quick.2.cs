@@ -61,7 +61,7 @@ namespace J3Main
         
         private void btnAddSet_Click(object sender, RoutedEventArgs e)
         {
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
                 return;
             this.DataAddSet();
         }

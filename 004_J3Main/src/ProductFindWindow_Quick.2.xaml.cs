@@ -521,7 +521,7 @@ namespace J3Main
                 strSql += " , a.extranum1, a.extranum2";
             }
             // 제조단가 출력
-            if (GVar.ConfigDB.AddonJalsaRel)
+            if (GVar.ConfigDB.AddonJejoPro)
             {
                 strSql += " , b.makeprice";
             }

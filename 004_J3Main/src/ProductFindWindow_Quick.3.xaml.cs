@@ -140,7 +140,7 @@ namespace J3Main
                 Condition += " AND a.hidden = 0) ";
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)
             {
                 Condition += " AND a.code not in (";
                 Condition += " SELECT a.pcode FROM(";

@@ -25,7 +25,7 @@ namespace J3Main
                 return false;
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (dataGrid1.GetCellValue(_rowHandle, "set_yn").ToString() == "1")
                 {

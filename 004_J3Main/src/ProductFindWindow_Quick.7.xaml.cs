@@ -546,7 +546,7 @@ namespace J3Main
             // Only purchase mode with a trade partner set, permission to see buy data and the PC
             // option switched on can restrict the list to that partner's products, and only if
             // product_buy has rows for it.
-            if (m_parms.BizMode == EBizMode.PURCH && bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False"))
+            if (m_parms.BizMode == BizMode.BUY && bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False"))
                  && m_parms.Ccode != 0 && GVar.Auth.IsVisibleCustBuyInfo)
             {
                 if (GVar.Db.GetRowCount("product_buy", "ocode = " + GVar.LoginUser.OfficeCode.ToString() + " AND ccode = " + m_parms.Ccode.ToString()) > 0)

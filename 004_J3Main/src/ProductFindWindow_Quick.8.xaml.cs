@@ -10,6 +10,7 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
 using MjWpfControls;
+using static MjWpfControls.MjDataGrid;
 using MjWpfForms;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
@@ -240,7 +241,7 @@ namespace J3Main
                         // BUY mode shares the sales layout.
                         if(m_bMutilPrice)
                         {
-                            if (m_parms.BizMode == SaleBaseGlobal.BizMode.BUY)
+                            if (m_parms.BizMode == BizMode.BUY)
                                 dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                             else
                                 dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
@@ -252,7 +253,7 @@ namespace J3Main
                     {
                         if (m_bMutilPrice)
                         {
-                            if (m_parms.BizMode == SaleBaseGlobal.BizMode.BUY)
+                            if (m_parms.BizMode == BizMode.BUY)
                                 dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                             else
                                 dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
@@ -280,7 +281,7 @@ namespace J3Main
                 {
                     if (m_bMutilPrice)
                     {
-                        if (m_parms.BizMode == SaleBaseGlobal.BizMode.BUY)
+                        if (m_parms.BizMode == BizMode.BUY)
                             dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
                         else
                             dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
@@ -359,7 +360,7 @@ namespace J3Main
                     chkSetOnly.IsChecked = true;
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     btnAddSet.Visibility = Visibility.Visible;
                 }

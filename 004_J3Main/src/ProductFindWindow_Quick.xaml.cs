@@ -208,7 +208,7 @@ namespace J3Main
 
             m_bFilterCCode = false;
             //매입모드이고 해당상품마스타의 매입처상품만검색이 On이면 사용...
-            if  (m_parms.BizMode == MjBizMode.BUY && bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False")) && m_parms.Ccode != 0 
+            if  (m_parms.BizMode == BizMode.BUY && bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False")) && m_parms.Ccode != 0 
                 && GVar.Auth.IsVisibleCustBuyInfo)
             {
                 if(GVar.Db.GetRowCount("product_buy", "ocode = " + GVar.LoginUser.OfficeCode.ToString() + " AND ccode = " + m_parms.Ccode.ToString()) > 0)

@@ -512,7 +512,7 @@ namespace J3Main
 			{
 				_iCopyFrom = int.Parse(GVar.ConfigDB.GetValue("다중단가계산기준Sale", "0"));
 			}
-			else if (m_parms.BizMode == BizMode.PURCHASE)
+			else if (m_parms.BizMode == BizMode.BUY)
 			{
 				_iCopyFrom = int.Parse(GVar.ConfigDB.GetValue("다중단가계산기준Buy", "0"));
 			}

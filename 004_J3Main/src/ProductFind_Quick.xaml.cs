@@ -4,7 +4,7 @@ using J3Main.BaseClasses;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
-using MjWpfForms.FindSetupWindow;
+using static MjWpfForms.FindSetupWindow;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -112,8 +112,8 @@ namespace J3Main
 
             // These two lists take a resource string as their top item instead of the ALL entry
             // used by the category and maker lists above.
-            FillComboBoxUtil.Fill(this.cmbProdCateGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Resources.Str02258, m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
-            FillComboBoxUtil.Fill(this.cmbProdCateGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Resources.Str02259, m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
+            FillComboBoxUtil.Fill(this.cmbProdCateGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Properties.Resources.Str02258, m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
+            FillComboBoxUtil.Fill(this.cmbProdCateGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Properties.Resources.Str02259, m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
 
             Search_type = false;
 
@@ -188,27 +188,27 @@ namespace J3Main
 
             // Each AddA call registers one field for the detail search. The prefix "a." or "d."
             // names the table alias the search condition is built against.
-            m_FindSetupWindow.AddA($"a.{"code1"}", Resources.Str00081, OperatorType.EQUAL, true);
-            m_FindSetupWindow.AddA($"a.{"code2"}", Resources.Str00085, OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA($"a.{"code1"}", Properties.Resources.Str00081, OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA($"a.{"code2"}", Properties.Resources.Str00085, OperatorType.EQUAL, true);
 
-            m_FindSetupWindow.AddA($"a.{"name"}", Resources.Str00086, OperatorType.LIKE);
+            m_FindSetupWindow.AddA($"a.{"name"}", Properties.Resources.Str00086, OperatorType.LIKE);
 
-            m_FindSetupWindow.AddA($"a.{"norm"}", Resources.Str00083, OperatorType.LIKE);
+            m_FindSetupWindow.AddA($"a.{"norm"}", Properties.Resources.Str00083, OperatorType.LIKE);
 
-            m_FindSetupWindow.AddA($"a.{"remarks"}", Resources.Str00126, OperatorType.LIKE);
+            m_FindSetupWindow.AddA($"a.{"remarks"}", Properties.Resources.Str00126, OperatorType.LIKE);
 
             // The customer-buy-name field is offered only to users who may see customer buy info,
             // which matches the columns hidden for them below.
             if (GVar.Auth.IsVisibleCustBuyInfo)
-                m_FindSetupWindow.AddA($"d.{"comp_name"}", Resources.Str02915, OperatorType.EQUAL, true);
+                m_FindSetupWindow.AddA($"d.{"comp_name"}", Properties.Resources.Str02915, OperatorType.EQUAL, true);
 
-            m_FindSetupWindow.AddA($"a.{"pce_bcode1"}", Resources.Str02921, OperatorType.EQUAL, true);
-            m_FindSetupWindow.AddA($"a.{"pce_bcode2"}", Resources.Str01344, OperatorType.EQUAL, true);
-            m_FindSetupWindow.AddA($"a.{"pce_bcode3"}", Resources.Str01345, OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA($"a.{"pce_bcode1"}", Properties.Resources.Str02921, OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA($"a.{"pce_bcode2"}", Properties.Resources.Str01344, OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA($"a.{"pce_bcode3"}", Properties.Resources.Str01345, OperatorType.EQUAL, true);
 
-            m_FindSetupWindow.AddA($"a.{"box_bcode1"}", Resources.Str01346, OperatorType.EQUAL, true);
-            m_FindSetupWindow.AddA($"a.{"box_bcode2"}", Resources.Str01347, OperatorType.EQUAL, true);
-            m_FindSetupWindow.AddA($"a.{"box_bcode3"}", Resources.Str01348, OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA($"a.{"box_bcode1"}", Properties.Resources.Str01346, OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA($"a.{"box_bcode2"}", Properties.Resources.Str01347, OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA($"a.{"box_bcode3"}", Properties.Resources.Str01348, OperatorType.EQUAL, true);
 
             // Ten user-defined fields are always registered. A field with no configured name falls
             // back to a resource label plus its number, for example the label followed by "3" for
@@ -223,11 +223,11 @@ namespace J3Main
                 }
                 else
                 {
-                    m_FindSetupWindow.AddA($"a.user_define{i}", Resources.Str01794 + i, OperatorType.EQUAL, true);
+                    m_FindSetupWindow.AddA($"a.user_define{i}", Properties.Resources.Str01794 + i, OperatorType.EQUAL, true);
                 }
             }
 
-            m_FindSetupWindow.AddA(key: "a.note", value: Resources.Str14203, type: OperatorType.LIKE);
+            m_FindSetupWindow.AddA(key: "a.note", value: Properties.Resources.Str14203, type: OperatorType.LIKE);
 
             // Loads the recent setting only after every field has been added, so all ten
             // user-defined fields exist when it runs.
@@ -310,7 +310,7 @@ namespace J3Main
                 {
                     chkSetOnly.IsChecked = true;
                 }
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     btnAddSet.Visibility = Visibility.Visible;
                     chkSetExcept.Visibility = Visibility.Visible;
@@ -469,11 +469,11 @@ namespace J3Main
             txtFind.Text = m_parms.FindText;
 
             List<KeyValuePair<int, string>> items = new List<KeyValuePair<int, string>>();
-            items.Add(new KeyValuePair<int, string>(0, Resources.Str00909));
-            items.Add(new KeyValuePair<int, string>(1, Resources.Str00908));
-            items.Add(new KeyValuePair<int, string>(2, Resources.Str00901));
-            items.Add(new KeyValuePair<int, string>(3, Resources.Str09131));
-            items.Add(new KeyValuePair<int, string>(4, Resources.Str13039));
+            items.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00909));
+            items.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00908));
+            items.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str00901));
+            items.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str09131));
+            items.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str13039));
 
             if (GVar.ConfigDB.AddonJejoPro == true)
             {

@@ -151,7 +151,7 @@ namespace J3Main
                 "name");
 
                 // 합계 재고합 행 수정
-                m_dtTable.Rows[m_dtTable.Rows.Count - 1]["norm"] = Properties.Resources.Str04913 + " " + Math.Round(total_norm, GlobalVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString();
+                m_dtTable.Rows[m_dtTable.Rows.Count - 1]["norm"] = Properties.Resources.Str04913 + " " + Math.Round(total_norm, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString();
 
                 // 잔량계산하기
                 CalcCurQty(m_dtTable);
@@ -234,7 +234,7 @@ namespace J3Main
                             {
                                 if (_table.Rows[i - 1]["pcode"].ToString() == string.Empty)
                                 {
-                                    _table.Rows[i]["cur_qty"] = grandTotalCurQty + GlobalModule.ConvertToDouble(_table.Rows[i - 1]["cur_qty"]);
+                                    _table.Rows[i]["cur_qty"] = grandTotalCurQty + GMod.ConvertToDouble(_table.Rows[i - 1]["cur_qty"]);
                                 }
                                 else
                                 {
@@ -271,12 +271,12 @@ namespace J3Main
                         // opening 10, receive 5, issue 3 gives cur_qty 15 then 12.
                         if (_table.Rows[i]["in_qty"].ToString() != string.Empty && _table.Rows[i]["in_qty"].ToString() != "0")
                         {
-                            subTotalCurQty += GlobalModule.ConvertToDouble(_table.Rows[i]["in_qty"].ToString()); // 잔량값 구하기
+                            subTotalCurQty += GMod.ConvertToDouble(_table.Rows[i]["in_qty"].ToString()); // 잔량값 구하기
                             _table.Rows[i]["cur_qty"] = subTotalCurQty; // 잔량 출력
                         }
                         else if (_table.Rows[i]["out_qty"].ToString() != string.Empty && _table.Rows[i]["out_qty"].ToString() != "0")
                         {
-                            subTotalCurQty -= GlobalModule.ConvertToDouble(_table.Rows[i]["out_qty"].ToString()); // 잔량값 구하기
+                            subTotalCurQty -= GMod.ConvertToDouble(_table.Rows[i]["out_qty"].ToString()); // 잔량값 구하기
                             _table.Rows[i]["cur_qty"] = subTotalCurQty; // 잔량 출력
                         }
 
@@ -290,16 +290,16 @@ namespace J3Main
                             double bowl = 0;
                             // The bowl split uses bowlpackqty as well as packqty and writes
                             // bowl_qty; without bowl use only boxes and pieces are written.
-                            if (GlobalVar.IsBowlUse)
+                            if (GVar.IsBowlUse)
                             {
-                                GlobalModule.CalculateQtyToBox(subTotalCurQty, GlobalModule.ConvertToInt(_table.Rows[i]["packqty"].ToString()), GlobalModule.ConvertToInt(_table.Rows[i]["bowlpackqty"].ToString()), out box, out bowl, out piece);
+                                GMod.CalculateQtyToBox(subTotalCurQty, GMod.ConvertToInt(_table.Rows[i]["packqty"].ToString()), GMod.ConvertToInt(_table.Rows[i]["bowlpackqty"].ToString()), out box, out bowl, out piece);
                                 _table.Rows[i]["box_qty"] = box;
                                 _table.Rows[i]["bowl_qty"] = bowl;
                                 _table.Rows[i]["piece_qty"] = piece;
                             }
                             else
                             {
-                                GlobalModule.CalculateQtyToBox(subTotalCurQty, GlobalModule.ConvertToInt(_table.Rows[i]["packqty"].ToString()), out box, out piece);
+                                GMod.CalculateQtyToBox(subTotalCurQty, GMod.ConvertToInt(_table.Rows[i]["packqty"].ToString()), out box, out piece);
                                 _table.Rows[i]["box_qty"] = box;
                                 _table.Rows[i]["piece_qty"] = piece;
                             }
@@ -320,7 +320,7 @@ namespace J3Main
                         {
                             grandTotalPieceQty += double.Parse(_table.Rows[i]["piece_qty"].ToString());
                         }
-                        if (GlobalVar.IsBowlUse)
+                        if (GVar.IsBowlUse)
                         {
                             if (_table.Rows[i]["bowl_qty"].ToString() != string.Empty)
                             {
@@ -411,12 +411,12 @@ namespace J3Main
                     {
                         if (_table.Rows[i]["in_qty"].ToString() != string.Empty && _table.Rows[i]["in_qty"].ToString() != "0")
                         {
-                            subTotalCurQty += GlobalModule.ConvertToDouble(_table.Rows[i]["in_qty"].ToString()); // 잔량값 구하기
+                            subTotalCurQty += GMod.ConvertToDouble(_table.Rows[i]["in_qty"].ToString()); // 잔량값 구하기
                             _table.Rows[i]["cur_qty"] = subTotalCurQty; // 잔량 출력
                         }
                         else if (_table.Rows[i]["out_qty"].ToString() != string.Empty && _table.Rows[i]["out_qty"].ToString() != "0")
                         {
-                            subTotalCurQty -= GlobalModule.ConvertToDouble(_table.Rows[i]["out_qty"].ToString()); // 잔량값 구하기
+                            subTotalCurQty -= GMod.ConvertToDouble(_table.Rows[i]["out_qty"].ToString()); // 잔량값 구하기
                             _table.Rows[i]["cur_qty"] = subTotalCurQty; // 잔량 출력
                         }
 

@@ -98,7 +98,7 @@ namespace J3Main
             // Printing requires the print authority; export to Excel is not checked here.
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -107,7 +107,7 @@ namespace J3Main
             printInfo.Header.LeftText = GVar.LoginUser.OfficeName;
             // The header reads the period and the current office and warehouse texts at print
             // time, so it reflects the combo selections even if no query was rerun.
-            printInfo.Header.CenterText = Resources.Str04903 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ", " + cmbOffice.Text + ", " + cmbStoreHouses.Text + ")";
+            printInfo.Header.CenterText = Properties.Resources.Str04903 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ", " + cmbOffice.Text + ", " + cmbStoreHouses.Text + ")";
             printInfo.IsLandscape = true;
             dataGrid1.PrintDialog(printInfo);
         }
@@ -196,7 +196,7 @@ namespace J3Main
                 }
             }
             List<KeyValuePair<int, string>> inOutItems = new List<KeyValuePair<int, string>>();
-            inOutItems.Add(new KeyValuePair<int, string>(0, Resources.Str00428));
+            inOutItems.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00428));
             inOutItems.Add(new KeyValuePair<int, string>(1, "입고만 보기"));
             inOutItems.Add(new KeyValuePair<int, string>(2, "출고만 보기"));
             cmbInOutView.ItemsSource = inOutItems;
@@ -212,7 +212,7 @@ namespace J3Main
             {
                 if (Boolean.Parse(GVar.ConfigPC.GetValue("재고조회 권한설명", true.ToString())))
                 {
-                    if (MsgBox.ShowYesNo(string.Format(Resources.Str04904, GVar.LoginUser.UserName), Resources.Str04901) == MessageBoxResult.Yes)
+                    if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04904, GVar.LoginUser.UserName), Properties.Resources.Str04901) == MessageBoxResult.Yes)
                         GVar.ConfigPC.SetValue("재고조회 권한설명", false.ToString());
                 }
 
@@ -330,8 +330,8 @@ namespace J3Main
 
             //택배/가상 표시
             var minOutInView = new List<KeyValuePair<int, string>>();
-            minOutInView.Add(new KeyValuePair<int, string>(0, Resources.Str05645));
-            minOutInView.Add(new KeyValuePair<int, string>(1, Resources.Str05646));
+            minOutInView.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05645));
+            minOutInView.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05646));
             CmbUserType.ItemsSource = minOutInView;
 
             // Like the in/out choice, the stored index must be 0 or 1 to match the two items added

@@ -182,11 +182,11 @@ namespace J3Main
             }
 
             // 비어있지 않은 열에 대한 항목 콤보박스만 처리한다.
-            foreach (MjComboBox cmb in this.fieldComboBoxes.FindVisualChildren_Ver2<MjComboBox>())
+            foreach (MjComboBox cmb in ControlsUtil.FindVisualChildren_Ver2<MjComboBox>(this.fieldComboBoxes))
             {
                 // Combo boxes without a Tag, or whose label matches either of these two resources,
                 // keep their own item list and are not remapped to sheet columns.
-                if (cmb.Tag == null || (cmb.Tag as ComboBoxTag).label.ToString() == Resources.Str02965 || (cmb.Tag as ComboBoxTag).label.ToString() == Resources.Str02950)
+                if (cmb.Tag == null || (cmb.Tag as ComboBoxTag).label.ToString() == Properties.Resources.Str02965 || (cmb.Tag as ComboBoxTag).label.ToString() == Properties.Resources.Str02950)
                 {
                     continue;
                 }
@@ -221,15 +221,15 @@ namespace J3Main
                 // For the three labels checked below, a header containing the Str05878 marker
                 // still matches once the marker and all spaces are removed, so a header with the
                 // marker in front of the field name maps to that field.
-                if (srcValue.Contains(Resources.Str05878))
+                if (srcValue.Contains(Properties.Resources.Str05878))
                 {
-                    if (((ComboBoxTag)_cmb.Tag).label.Contains(Resources.Str02392)
-                        || ((ComboBoxTag)_cmb.Tag).label.Contains(Resources.Str02962)
-                        || ((ComboBoxTag)_cmb.Tag).label.Contains(Resources.Str02963)
+                    if (((ComboBoxTag)_cmb.Tag).label.Contains(Properties.Resources.Str02392)
+                        || ((ComboBoxTag)_cmb.Tag).label.Contains(Properties.Resources.Str02962)
+                        || ((ComboBoxTag)_cmb.Tag).label.Contains(Properties.Resources.Str02963)
                         )
                     {
                         flag = true;
-                        dstValue = srcValue.Replace(Resources.Str05878, "").Replace(" ", "");
+                        dstValue = srcValue.Replace(Properties.Resources.Str05878, "").Replace(" ", "");
                     }
                 }
 
@@ -276,27 +276,27 @@ namespace J3Main
                 {
                     case ImportErrorType.DUPLICATION:
                         {
-                            sMsg = string.Format(Resources.Str04401, (_cmb.Tag as ComboBoxTag).label);
+                            sMsg = string.Format(Properties.Resources.Str04401, (_cmb.Tag as ComboBoxTag).label);
                             break;
                         }
                     case ImportErrorType.DATA:
                         {
-                            sMsg = string.Format(Resources.Str04396, (_cmb.Tag as ComboBoxTag).label);
+                            sMsg = string.Format(Properties.Resources.Str04396, (_cmb.Tag as ComboBoxTag).label);
                             break;
                         }
                     case ImportErrorType.TYPE_CASTING:
                         {
-                            sMsg = string.Format(Resources.Str04400, (_cmb.Tag as ComboBoxTag).label);
+                            sMsg = string.Format(Properties.Resources.Str04400, (_cmb.Tag as ComboBoxTag).label);
                             break;
                         }
                     case ImportErrorType.DB_UPDATE:
                         {
-                            sMsg = Resources.Str04427;
+                            sMsg = Properties.Resources.Str04427;
                             break;
                         }
                     case ImportErrorType.DB_INSERT:
                         {
-                            sMsg = Resources.Str04397;
+                            sMsg = Properties.Resources.Str04397;
                             break;
                         }
                     case ImportErrorType.DB_EXCEPTION:
@@ -306,7 +306,7 @@ namespace J3Main
                         }
                     case ImportErrorType.DECIMAL_PLACE:
                         {
-                            sMsg = string.Format(Resources.Str09001, (_cmb.Tag as ComboBoxTag).label);
+                            sMsg = string.Format(Properties.Resources.Str09001, (_cmb.Tag as ComboBoxTag).label);
                             break;
                         }
                     case ImportErrorType.DUPLICATION_SL_LINE:
@@ -584,12 +584,12 @@ namespace J3Main
             }
             else if (m_toIndex < 1 || m_toIndex > this.dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04409);
+                MsgBox.ShowInformation(Properties.Resources.Str04409);
                 return false;
             }
             else if (m_fromIndex > m_toIndex)
             {
-                MsgBox.ShowInformation(Resources.Str04410);
+                MsgBox.ShowInformation(Properties.Resources.Str04410);
                 return false;
             }
 

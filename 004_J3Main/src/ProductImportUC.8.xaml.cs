@@ -276,7 +276,7 @@ namespace J3Main
             {
                 _newRow["biztype"] = _bizmode == BizMode.SALE ? 1 : 0;
                 _newRow["seq"] = iSeq;
-                _newRow["pricename"] = Resources.Str00944 + iSeq.ToString();
+                _newRow["pricename"] = Properties.Resources.Str00944 + iSeq.ToString();
             }
             else
             {
@@ -593,13 +593,13 @@ namespace J3Main
                                     }
                                     // 기존 연동 정보 덮어쓰기
                                     string _oldPcode = _hRow["pcode"].ToString();
-                                    _hRow.ChangedAssign("om_key", omKey.ToString());
-                                    _hRow.ChangedAssign("key_code", keyCode.ToString());
-                                    _hRow.ChangedAssign("pcode", _nRow["code"].ToString());
-                                    _hRow.ChangedAssign("data_creator", GVar.LoginUser.UserCode);
-                                    _hRow.ChangedAssign("data_updater", GVar.LoginUser.UserCode);
-                                    _hRow.ChangedAssign("om_pcode", _nRow[_omPcode].ToString());
-                                    _hRow.ChangedAssign("om_opcode", _nRow[_omOpcode].ToString());
+                                    TableBase.ChangedAssign(_hRow, "om_key", omKey.ToString());
+                                    TableBase.ChangedAssign(_hRow, "key_code", keyCode.ToString());
+                                    TableBase.ChangedAssign(_hRow, "pcode", _nRow["code"].ToString());
+                                    TableBase.ChangedAssign(_hRow, "data_creator", GVar.LoginUser.UserCode);
+                                    TableBase.ChangedAssign(_hRow, "data_updater", GVar.LoginUser.UserCode);
+                                    TableBase.ChangedAssign(_hRow, "om_pcode", _nRow[_omPcode].ToString());
+                                    TableBase.ChangedAssign(_hRow, "om_opcode", _nRow[_omOpcode].ToString());
 
                                     if (!m_dbObject_OmProd.ProdLinkcDel(GVar.Db, keyCode, _oldPcode, _hRow["om_pcode"].ToString(), _hRow["om_opcode"].ToString()))
                                     {
@@ -627,14 +627,14 @@ namespace J3Main
                                 {
                                     continue;
                                 }
-                                _hRow.ChangedAssign("om_key", omKey.ToString());
-                                _hRow.ChangedAssign("key_code", keyCode.ToString());
-                                _hRow.ChangedAssign("pcode", _nRow["code"].ToString());
-                                _hRow.ChangedAssign("data_creator", GVar.LoginUser.UserCode);
-                                _hRow.ChangedAssign("data_updater", GVar.LoginUser.UserCode);
+                                TableBase.ChangedAssign(_hRow, "om_key", omKey.ToString());
+                                TableBase.ChangedAssign(_hRow, "key_code", keyCode.ToString());
+                                TableBase.ChangedAssign(_hRow, "pcode", _nRow["code"].ToString());
+                                TableBase.ChangedAssign(_hRow, "data_creator", GVar.LoginUser.UserCode);
+                                TableBase.ChangedAssign(_hRow, "data_updater", GVar.LoginUser.UserCode);
 
-                                _hRow.ChangedAssign("om_pcode", _nRow[_omPcode].ToString());
-                                _hRow.ChangedAssign("om_opcode", _nRow[_omOpcode].ToString());
+                                TableBase.ChangedAssign(_hRow, "om_pcode", _nRow[_omPcode].ToString());
+                                TableBase.ChangedAssign(_hRow, "om_opcode", _nRow[_omOpcode].ToString());
 
                                 if (!m_dbObject_OmProd.InsertRow(_hRow))
                                 {
@@ -681,15 +681,15 @@ namespace J3Main
                             break;
                     }
 
-                    _hRow.ChangedAssign("om_key", _omKeyCodePairs[i].Key.ToString());       // omKey
-                    _hRow.ChangedAssign("key_code", _omKeyCodePairs[i].Value.ToString());    // keyCode
+                    TableBase.ChangedAssign(_hRow, "om_key", _omKeyCodePairs[i].Key.ToString());       // omKey
+                    TableBase.ChangedAssign(_hRow, "key_code", _omKeyCodePairs[i].Value.ToString());    // keyCode
 
-                    _hRow.ChangedAssign("pcode", _nRow["code"].ToString());
-                    _hRow.ChangedAssign("data_creator", GVar.LoginUser.UserCode);
-                    _hRow.ChangedAssign("data_updater", GVar.LoginUser.UserCode);
+                    TableBase.ChangedAssign(_hRow, "pcode", _nRow["code"].ToString());
+                    TableBase.ChangedAssign(_hRow, "data_creator", GVar.LoginUser.UserCode);
+                    TableBase.ChangedAssign(_hRow, "data_updater", GVar.LoginUser.UserCode);
 
-                    _hRow.ChangedAssign("om_pcode", _nRow[_omPcode].ToString());
-                    _hRow.ChangedAssign("om_opcode", _nRow[_omOpcode].ToString());
+                    TableBase.ChangedAssign(_hRow, "om_pcode", _nRow[_omPcode].ToString());
+                    TableBase.ChangedAssign(_hRow, "om_opcode", _nRow[_omOpcode].ToString());
 
                     if (!m_dbObject_OmProd.InsertRow(_hRow))
                     {

@@ -340,7 +340,7 @@ namespace J3Main
             if (!_bIsFirstYn)
             {
                 // ON/OFF(항목명칭표기) 형태로 변경 시 이전에 설정된 콤보박스 요소 제거.
-                foreach (MjComboBox cmb in fieldComboBoxes.FindVisualChildren_Ver2<MjComboBox>())
+                foreach (MjComboBox cmb in ControlsUtil.FindVisualChildren_Ver2<MjComboBox>(fieldComboBoxes))
                 {
                     if (cmb.Name != null && cmb.Name.StartsWith("cmbUserDefine"))
                     {
@@ -418,7 +418,7 @@ namespace J3Main
                 }
 
                 // ON/OFF(항목명칭표기) 형태로 변경 시 변경된 콤보박스 요소 추가 및 이전에 설정된 값에 따라 콤보박스값 재설정.
-                foreach (MjComboBox cmb in fieldComboBoxes.FindVisualChildren_Ver2<MjComboBox>())
+                foreach (MjComboBox cmb in ControlsUtil.FindVisualChildren_Ver2<MjComboBox>(fieldComboBoxes))
                 {
                     if (cmb.Name != null && cmb.Name.StartsWith("cmbUserDefine"))
                     {
@@ -537,7 +537,7 @@ namespace J3Main
 
             List<int> listTakenColumns = new List<int>();
             List<J3Main.BaseClasses.ColumnMappingTarget> targets = new List<J3Main.BaseClasses.ColumnMappingTarget>();
-            foreach (MjComboBox cmb in fieldComboBoxes.FindVisualChildren_Ver2<MjComboBox>())
+            foreach (MjComboBox cmb in ControlsUtil.FindVisualChildren_Ver2<MjComboBox>(fieldComboBoxes))
             {
                 ComboBoxTag tag = cmb.Tag as ComboBoxTag;
                 if (tag == null) continue;
@@ -663,7 +663,7 @@ namespace J3Main
             // 상점/외부몰 옵션처럼 숨김 상태인 콤보박스는 자동매핑 대상에서 제외한다.
             List<MjComboBox> eligibleComboBoxes = new List<MjComboBox>();
             List<int> listTakenColumns = new List<int>();
-            foreach (MjComboBox cmb in fieldComboBoxes.FindVisualChildren_Ver2<MjComboBox>())
+            foreach (MjComboBox cmb in ControlsUtil.FindVisualChildren_Ver2<MjComboBox>(fieldComboBoxes))
             {
                 ComboBoxTag tag = cmb.Tag as ComboBoxTag;
                 if (tag == null) continue;
@@ -777,7 +777,7 @@ namespace J3Main
             {
                 List<string> lstHeader = GetExcelHeaders();
                 List<int> listMappedColumns = new List<int>();
-                foreach (MjComboBox cmb in fieldComboBoxes.FindVisualChildren_Ver2<MjComboBox>())
+                foreach (MjComboBox cmb in ControlsUtil.FindVisualChildren_Ver2<MjComboBox>(fieldComboBoxes))
                 {
                     if (cmb.SelectedIndex <= 0) continue;
 

@@ -200,7 +200,7 @@ namespace J3Main
                     chkSetOnly.IsChecked = true;
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     btnAddSet.Visibility = System.Windows.Visibility.Visible;
                     chkSetExcept.Visibility = System.Windows.Visibility.Visible;

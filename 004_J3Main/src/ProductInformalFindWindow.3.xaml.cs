@@ -256,7 +256,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.BramezaProdTitle != "")
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.BramezaProdTitle != "")
             {
                 this.Title += " | " + m_parms.BramezaProdTitle;
             }

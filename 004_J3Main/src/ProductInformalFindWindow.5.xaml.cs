@@ -475,7 +475,7 @@ namespace J3Main
 
         /// <summary>
         /// Opens the edit window that fits the row's set_yn: 1 is a set, 2 is a package, anything
-        /// else is a plain product. Without AddonBramezaYn a set opens only for viewing and a
+        /// else is a plain product. Without AddonMarsaYn a set opens only for viewing and a
         /// package cannot be edited.
         /// </summary>
         private bool DataEdit(int _rowHandle)
@@ -487,7 +487,7 @@ namespace J3Main
                 return false;
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
 
                 if (((GridControl)dataGrid1).GetCellValue(_rowHandle, "set_yn").ToString() == "1")

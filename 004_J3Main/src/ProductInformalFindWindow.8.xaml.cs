@@ -597,7 +597,7 @@ namespace J3Main
         private void btnAddSet_Click(object sender, RoutedEventArgs e)
         {
             // Quick set registration runs only when the add-on is enabled.
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
                 return;
 
             DataAddSet();

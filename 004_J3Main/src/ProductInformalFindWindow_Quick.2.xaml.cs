@@ -214,7 +214,7 @@ namespace J3Main
                     chkSetOnly.IsChecked = true;
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn == true)
+                if (GVar.ConfigDB.AddonMarsaYn == true)
                 {
                     btnAddSet.Visibility = Visibility.Visible;
 

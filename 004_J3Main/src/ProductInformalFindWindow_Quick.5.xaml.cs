@@ -262,7 +262,7 @@ namespace J3Main
                     break;
                 case "11":       //처분요청
                     {
-                        if (GVar.ConfigDB.AddonBramezaYn)
+                        if (GVar.ConfigDB.AddonMarsaYn)
                         {
                             // This is the only target that uses the callback from the parameters
                             // instead of a panel. It always passes 0 and false, and it passes the
@@ -675,7 +675,7 @@ namespace J3Main
 
             // With the Brameza add-on, sets and boxes open the set editor in edit mode. Without
             // it, sets open view-only and boxes cannot be edited here.
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 if (dataGrid1.GetCellValue(_rowHandle, "set_yn").ToString() == "1")     //세트상품
                 {

@@ -29,7 +29,7 @@ namespace J3Main
 			// [20230527] 상품명 병합 체크해제 후 정렬하여 보자
 			if ((m_cfgForm.GetValue("상품명병합", bool.FalseString) == bool.TrueString) && (cmbOrderBy.SelectedIndex != 1))
 			{
-				MsgBox.ShowInformation(this, Resources.Str05872, GMod.GetApplicationProductName());
+				MsgBox.ShowInformation(this, Properties.Resources.Str05872, GMod.GetApplicationProductName());
 				// The handler is detached while the index is restored so the restore does not
 				// raise this event again and show the message a second time.
 				cmbOrderBy.SelectionChanged -= cmbOrderBy_SelectionChanged;
@@ -171,7 +171,7 @@ namespace J3Main
 
             if (_code == null)
             {
-                MessageBox.Show(Resources.MSG_COPY_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_COPY_SELECT);
                 return;
             }
 
@@ -210,13 +210,13 @@ namespace J3Main
                 }
                 else
                 {
-					MessageBox.Show(Resources.Str05874, Resources.Str01055);
+					MessageBox.Show(Properties.Resources.Str05874, Properties.Resources.Str01055);
                     return;
                 }
             }
             else if (_row["set_yn"].ToString() == "2")
             {
-				MessageBox.Show(Resources.Str05873, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str05873, Properties.Resources.Str01055);
                 return;
             }
             else
@@ -771,7 +771,7 @@ namespace J3Main
 			m_bAllSelected_Real = false;
 			m_bFilterCCode = false;
 
-			if (m_parms.BizMode == GlobalVariable.BizMode.BUY
+			if (m_parms.BizMode == BizMode.BUY
 				&& bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", bool.FalseString)) == true
 				&& m_parms.Ccode != 0
 				&& GVar.Auth.IsVisibleCustBuyInfo)

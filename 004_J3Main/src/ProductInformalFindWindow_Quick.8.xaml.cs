@@ -214,7 +214,7 @@ namespace J3Main
                         dataGrid1.SetColumnHidden("bowlpackqty", GVar.IsBowlUse == false);
                         if (m_bMutilPrice)
                         {
-                            if (m_parms.BizMode == DbObject.BizModeType.BUY)
+                            if (m_parms.BizMode == BizMode.BUY)
                             {
                                 dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                             }
@@ -232,7 +232,7 @@ namespace J3Main
                     {
                         if (m_bMutilPrice)
                         {
-                            if (m_parms.BizMode == DbObject.BizModeType.BUY)
+                            if (m_parms.BizMode == BizMode.BUY)
                             {
                                 dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                             }
@@ -266,7 +266,7 @@ namespace J3Main
                 {
                     if (m_bMutilPrice)
                     {
-                        if (m_parms.BizMode == DbObject.BizModeType.BUY)
+                        if (m_parms.BizMode == BizMode.BUY)
                         {
                             dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH);
                         }
@@ -347,7 +347,7 @@ namespace J3Main
                 {
                     chkSetOnly.IsChecked = true;
                 }
-                if (GVar.ConfigDB.AddonBramezaYn == true)
+                if (GVar.ConfigDB.AddonMarsaYn == true)
                 {
                     btnAddSet.Visibility = Visibility.Visible;
                 }

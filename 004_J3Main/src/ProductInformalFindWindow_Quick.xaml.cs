@@ -223,7 +223,7 @@ namespace J3Main
             // Limiting results to the main supplier's products needs all four conditions: buying
             // mode, the PC-level option switched on, a nonzero supplier code, and permission to
             // see customer buying info. If any one fails, the flag stays false.
-            if (m_parms.BizMode == BizMode.Buy && bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False")) && m_parms.Ccode != 0 && GVar.Auth.IsVisibleCustBuyInfo)
+            if (m_parms.BizMode == BizMode.BUY && bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False")) && m_parms.Ccode != 0 && GVar.Auth.IsVisibleCustBuyInfo)
             {
                 // The filter is switched on only if the supplier has at least one product_buy row
                 // in the login office. Otherwise the filtered search would always come back empty.

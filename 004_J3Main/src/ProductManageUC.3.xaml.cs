@@ -13,7 +13,7 @@ using System.Windows.Media.Imaging;
 using MjLib;
 using MjWpfForms;
 using MjWpfControls;
-using MjWpfControls.MjDataGrid;
+using static MjWpfControls.MjDataGrid;
 using J3Main;
 using System.Speech.Synthesis;
 using Newtonsoft.Json;

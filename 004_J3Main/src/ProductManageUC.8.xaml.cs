@@ -397,7 +397,7 @@ namespace J3Main
 
             if (_code == null)
             {
-                MessageBox.Show(Resources.MSG_EDIT_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
                 return;
             }
 
@@ -407,7 +407,7 @@ namespace J3Main
             {
                 if (m_bSetUseYn == false)
                 {
-                    MessageBox.Show(Resources.Str05874, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05874, Properties.Resources.Str01055);
                     return;
                 }
 
@@ -429,7 +429,7 @@ namespace J3Main
             {
                 if (m_bBoxUseYn == false)
                 {
-                    MessageBox.Show(Resources.Str05923, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05923, Properties.Resources.Str01055);
                     return;
                 }
 
@@ -614,7 +614,7 @@ namespace J3Main
             string[] sltCode = new string[int.Parse(procCount.ToString())];
 
             ProgressDialog window = new ProgressDialog();
-            window.Show(this.Owner, Resources.Str05911, procCount);
+            window.Show(this.Owner, Properties.Resources.Str05911, procCount);
 
             foreach (DataRowView dr in dataGrid1.SelectedItems)
             {
@@ -742,7 +742,7 @@ namespace J3Main
 
             if (_code == null)
             {
-                MessageBox.Show(Resources.MSG_COPY_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_COPY_SELECT);
                 return;
             }
 
@@ -760,7 +760,7 @@ namespace J3Main
             {
                 if (m_bSetUseYn == false)
                 {
-                    MessageBox.Show(Resources.Str05874, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05874, Properties.Resources.Str01055);
                     return;
                 }
 
@@ -781,7 +781,7 @@ namespace J3Main
             }
             else if (row["set_yn"].ToString() == "2")
             {
-                MessageBox.Show(Resources.Str05873, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05873, Properties.Resources.Str01055);
                 return;
             }
             else
@@ -853,7 +853,7 @@ namespace J3Main
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05398);
+                MessageBox.Show(Properties.Resources.Str05398);
                 return;
             }
 

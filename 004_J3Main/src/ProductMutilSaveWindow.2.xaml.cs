@@ -269,7 +269,7 @@ namespace J3Main
             // 주문가능 시간
 
             // 상품부위
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 dpBramezaProdPart.Visibility = Visibility.Visible;
                 FillComboBoxUtil.Fill(cmbBramezaProdPart, BramezaProdPartMTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE);
@@ -331,7 +331,7 @@ namespace J3Main
 
             }
             //묶음금액더하기
-            if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
             {
                 // The auto price sum fields show only when the window is opened for set products,
                 // and IsOnlySet must be assigned before the window loads for this to apply.

@@ -146,7 +146,7 @@ namespace J3Main
             sSql += " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
 
             // 세트 자동관리
-            if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
                 sSql += " , a.set_saleauto, a.set_buyauto";
 
             // 제주PRO : 제조원가(2016-05-26 : 26096 ~ )
@@ -266,7 +266,7 @@ namespace J3Main
                 sSql += " , a.zalletra_qty_base, a.zalletra_qty_price"; // 용량 기준(2020-10-14)
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 sSql += " , a.brameza_prod_part"; // 생산 파트
             }
@@ -342,7 +342,7 @@ namespace J3Main
 
                 // Component items are loaded only for set products, and only when a set add-on is
                 // enabled and the screen edits sets only.
-                if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (IsOnlySet)
                     {

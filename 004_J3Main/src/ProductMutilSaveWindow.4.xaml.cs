@@ -227,7 +227,7 @@ namespace J3Main
             // whenever it applies.
             if (GoodsType == 1)
             {
-                if (GVar.ConfigDB.AddonProductSet == true || GVar.ConfigDB.AddonBramezaYn == true)
+                if (GVar.ConfigDB.AddonProductSet == true || GVar.ConfigDB.AddonMarsaYn == true)
                 {
                     if (IsOnlySet)
                     {
@@ -285,7 +285,7 @@ namespace J3Main
 
             if (GoodsType == 1)
             {
-                if (GVar.ConfigDB.AddonProductSet == true || GVar.ConfigDB.AddonBramezaYn == true)
+                if (GVar.ConfigDB.AddonProductSet == true || GVar.ConfigDB.AddonMarsaYn == true)
                 {
                     if (IsOnlySet)
                     {
@@ -749,7 +749,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 if (chk_BramezaProdPart.IsChecked == true)
                 {

@@ -300,7 +300,7 @@ namespace J3Main
                         sqlStr = "SELECT m.pcode, m.price, m.price_type";
                         sqlStr += " FROM multi_price AS m";
                         sqlStr += string.Format(" WHERE m.seq = {0}", cmbMultyPrice.SelectedIndex);
-                        sqlStr += string.Format(" AND m.biztype = {0}", (int)BizMode.PURCHASE);
+                        sqlStr += string.Format(" AND m.biztype = {0}", (int)BizMode.BUY);
                         sqlStr += string.Format(" AND m.ocode = {0}", 1);
                         dt1 = GVar.Db.GetDataTable(sqlStr);
                     }

@@ -92,7 +92,7 @@ namespace J3Main
 			{
 				if (dataGrid1.SelectedItems.Count != 1)
 				{
-					MessageBox.Show(Resources.MSG_COPY_SELECT);
+					MessageBox.Show(Properties.Resources.MSG_COPY_SELECT);
 					return;
 				}
 				bRelBool = false;
@@ -104,7 +104,7 @@ namespace J3Main
 
 			if (strDefaultCode == null)
 			{
-				MessageBox.Show(Resources.MSG_COPY_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_COPY_SELECT);
 				return;
 			}
 
@@ -126,7 +126,7 @@ namespace J3Main
 			{
 				if (m_bSetUseYn == false)
 				{
-					MessageBox.Show(Resources.Str05874, Resources.Str01055);
+					MessageBox.Show(Properties.Resources.Str05874, Properties.Resources.Str01055);
 					return;
 				}
 				var _window = new ProductSetSaveWindow(SaveMode.COPY, 1);
@@ -140,7 +140,7 @@ namespace J3Main
 			}//세트인경우
 			else if (r["set_yn"].ToString() == "2") //세트 하위
 			{
-				MessageBox.Show(Resources.Str05873, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str05873, Properties.Resources.Str01055);
 				return;
 			}//set하위인경우
 

@@ -489,7 +489,7 @@ namespace J3Main
             query = query + " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
 
             //#셋트부모 자동계산 여부
-            if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
                 query = query + " , a.set_saleauto, a.set_buyauto";
 
             //## 제조원가
@@ -596,7 +596,7 @@ namespace J3Main
                 query = query + ", a.mainCategory, a.subCategory";
             #endregion
             #region [ 상품 파트 ]
-            if(GVar.ConfigDB.AddonBramezaYn == true)
+            if(GVar.ConfigDB.AddonMarsaYn == true)
                 query = query + ", a.brameza_prod_part";
             #endregion
             query = query + ", b.ordmaxqty";

@@ -648,7 +648,7 @@ namespace J3Main
                 cmbBrinelixMiscDet.Text = dr["subCategory"].ToString();
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 cmbBramezaProdPart.SelectedValue = int.Parse(dr["brameza_prod_part"].ToString());
 
@@ -663,7 +663,7 @@ namespace J3Main
                 chkFish_use_yn.IsChecked = (bool)dr["fish_use_yn"];
             }
 
-            if (GVar.ConfigDB.AddonValvoza6307)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 // Even with the add-on on, the box is filled only for these two register IDs.
                 if (GVar.License.RegisterID == "valvoza6307" || GVar.License.RegisterID == "zalbereltest")

@@ -705,7 +705,7 @@ namespace J3Main
                 TableBase.ChangedAssign(row, "subCategory", this.cmbBrinelixMiscDet.Text);
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 TableBase.ChangedAssign(row, "brameza_prod_part", this.cmbBramezaProdPart.SelectedValue);
             }
@@ -715,7 +715,7 @@ namespace J3Main
                 TableBase.ChangedAssign(row, "fish_use_yn", this.chkFish_use_yn.IsChecked);
             }
 
-            if (GVar.ConfigDB.AddonValvoza6307)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 // This flag is saved only for these two register IDs, even when the add-on is on.
                 if (GVar.License.RegisterID == "valvoza6307" || GVar.License.RegisterID=="zalbereltest")

@@ -233,7 +233,7 @@ namespace J3Main
             // The link row is written once after the loop, so in a norm-group batch it is saved
             // only for the last product. AssignData_LinkPcode must run first so the row holds the
             // current link code.
-            if (GVar.ConfigDB.AddonBramezaYn && m_IsProdLinkChanged)
+            if (GVar.ConfigDB.AddonMarsaYn && m_IsProdLinkChanged)
             {
                 AssignData_LinkPcode();
 
@@ -370,7 +370,7 @@ namespace J3Main
                 m_dtTable_Product_Om = null;
                 LoadOmProductTable();
             }
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // LoadProdLink runs with Code already "-1", so no existing link is loaded. The
                 // changed flag is cleared so an unchanged form does not write a link.
@@ -536,7 +536,7 @@ namespace J3Main
                 {
                     m_dtTable.Rows[0]["accept_code"] = cmbAccept_code.SelectedValue;
                 }
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     m_dtTable.Rows[0]["brameza_prod_part"] = cmbBramezaProdPart.SelectedValue;
                 }
@@ -754,7 +754,7 @@ namespace J3Main
                             return true;
                     }
 
-                    if(GVar.ConfigDB.AddonBramezaYn)
+                    if(GVar.ConfigDB.AddonMarsaYn)
                     {
                         if (m_IsProdLinkChanged)
                         {
@@ -831,7 +831,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonMjOpenMarket && !OmIsValid())
                 return false;
 
-            if(GVar.ConfigDB.AddonBramezaYn)
+            if(GVar.ConfigDB.AddonMarsaYn)
             {
                 if (m_IsProdLinkChanged)
                 {

@@ -911,7 +911,7 @@ namespace J3Main
                         return;
                     }
 
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                     {
                         if (m_IsProdLinkChanged)
                         {

@@ -46,7 +46,7 @@ using DevExpress.XtraPrinting.BarCode;
 
             switch (m_bizMode)
             {
-                case BizMode.BIZ_BUY:		// 매입
+                case BizMode.BUY:		// 매입
                     m_TableName_M = "buy_m";
                     m_TableName_D = "buy_d";
                     m_TableName_Set = "buy_d_set";
@@ -191,7 +191,7 @@ using DevExpress.XtraPrinting.BarCode;
             }
             else
             {
-                if (GVar.ConfigDB.AddonBramezaYn == true) //부가항목 관련 계산식 재반영
+                if (GVar.ConfigDB.AddonMarsaYn == true) //부가항목 관련 계산식 재반영
                 {
                     bool isChanged_dv = false;
 
@@ -384,7 +384,7 @@ using DevExpress.XtraPrinting.BarCode;
             this.dataGrid_Set.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
             this.dataGrid_Set.SetColumnTypeNumber("qty_c", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 
-            if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
             {
                 this.dataGrid_Set.SetColumnTypeNumber("buyprice_c", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
                 this.dataGrid_Set.SetColumnTypeNumber("mk_delprice", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -499,7 +499,7 @@ using DevExpress.XtraPrinting.BarCode;
                 }
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
             {
                 if(GVar.Auth.IsEnabledTotalCustomerYn == false)
                 {
@@ -898,7 +898,7 @@ using DevExpress.XtraPrinting.BarCode;
                 this.dckOrderBy.Visibility = Visibility.Visible;
                 this.checkShowCurQty.Visibility = Visibility.Visible;
 
-                if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+                if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
                 {
                     dck_Fixdate.Visibility = Visibility.Collapsed;
                 }
@@ -910,7 +910,7 @@ using DevExpress.XtraPrinting.BarCode;
                 this.dckOrderBy.Visibility = Visibility.Collapsed;
                 this.checkShowCurQty.Visibility = Visibility.Collapsed;
 
-                if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+                if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
                 {
                     dck_Fixdate.Visibility = Visibility.Visible;
                 }
@@ -927,7 +927,7 @@ using DevExpress.XtraPrinting.BarCode;
 
             strSQL = "";
 
-            if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
             {
                 strSQL += "SELECT a.*";
                 strSQL += " , CASE WHEN a.rownum = 1 THEN a.buyprice_c_sum ELSE 0 END AS buyprice_c_sum_excel";
@@ -962,7 +962,7 @@ using DevExpress.XtraPrinting.BarCode;
             strSQL += " ds.unitqty,";
             strSQL += " p.set_yn";
 
-            if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
             {
                 strSQL += " , case when ps.prod_cate_code2 = 7 then ds.buyprice ELSE NULL END as buyprice_c";
                 strSQL += " , mk.mk_ordno, mk.mk_siteordno, mk.mk_invoice, mk.mk_delprice, mk.mk_fixdate, mk.mk_realprodnm";
@@ -975,7 +975,7 @@ using DevExpress.XtraPrinting.BarCode;
             strSQL += " INNER JOIN product_m AS p ON d.pcode = p.code";
             strSQL += " INNER JOIN product_m AS ps ON ds.pcode = ps.code";
 
-            if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
             {
                 strSQL += " left JOIN sale_mk AS mk ON d.midx = mk.midx and d.seq = mk.seq";
             }
@@ -985,7 +985,7 @@ using DevExpress.XtraPrinting.BarCode;
             strSQL += " INNER JOIN constrt AS proj ON d.gcode = proj.code";
 
             //검색조건
-            if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
             {
                 strSQL += " INNER JOIN (SELECT a.midx, a.seq, a.pcode_s, SUM(a.buyprice_c * a.qty) AS buyprice_c_sum";
                 strSQL += " FROM";
@@ -1000,7 +1000,7 @@ using DevExpress.XtraPrinting.BarCode;
                 strSQL += " INNER JOIN product_m AS p ON d.pcode = p.code";
                 strSQL += " INNER JOIN product_m AS ps ON ds.pcode = ps.code";
 
-                if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+                if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
                 {
                     strSQL += " left JOIN sale_mk AS mk ON d.midx = mk.midx and d.seq = mk.seq";
                 }
@@ -1073,7 +1073,7 @@ using DevExpress.XtraPrinting.BarCode;
                     strSQL_add = strSQL_add + string.Format(" AND d.pcode {0}", fbProduct.ResultMutiCode);
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+                if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
                 {
                     //전체방식
                     if (rdoStand.IsChecked == true)
@@ -1183,7 +1183,7 @@ using DevExpress.XtraPrinting.BarCode;
                 strSQL_add = strSQL_add + string.Format(" AND d.pcode {0}", fbProduct.ResultMutiCode);
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
             {
                 //전체방식
                 if (rdoStand.IsChecked == true)
@@ -1223,7 +1223,7 @@ using DevExpress.XtraPrinting.BarCode;
                 strSQL_add = strSQL_add + " AND (c.addr_m LIKE '%" + EscapeSql(this.txtCustAddr.Text) + "%' OR c.addr_d LIKE '%" + EscapeSql(this.txtCustAddr.Text) + "%')";
             }
                
-            if (GVar.ConfigDB.AddonBramezaYn) //부가항목 관련
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
             {
                 strSQL_add += " ) AS a, (SELECT @RNUM:= 0) AS rownum ) AS a";
                 strSQL_add += " ORDER BY a.dealdate, a.midx, a.seq, a.pcode_c";

@@ -355,7 +355,7 @@ namespace J3Main
                     text += " , a.godo5_code, a.godo5_code as godo5_code_back";
                 }
                 text += " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
-                bool flag4 = GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonBramezaYn;
+                bool flag4 = GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn;
                 if (flag4)
                 {
                     text += " , a.set_saleauto, a.set_buyauto";
@@ -468,7 +468,7 @@ namespace J3Main
                     text += " , a.zalletra_del_type, a.zalletra_prod_volume, a.zalletra_freeze_type, a.zalletra_freeze_price, a.zalletra_pack_price";
                     text += " , a.zalletra_qty_base, a.zalletra_qty_price";
                 }
-                bool addonBramezaYn = GVar.ConfigDB.AddonBramezaYn;
+                bool addonBramezaYn = GVar.ConfigDB.AddonMarsaYn;
                 if (addonBramezaYn)
                 {
                     text += " , a.brameza_prod_part";

@@ -76,7 +76,7 @@ namespace J3Main
                 {
                     if (!m_dbObject_Product_Buy.Mutil_Insert(dtCopy))
                     {
-                        MessageBox.Show(Resources.Str05965, Resources.Str01055);
+                        MessageBox.Show(Properties.Resources.Str05965, Properties.Resources.Str01055);
                         return;
                     }
                 }
@@ -84,7 +84,7 @@ namespace J3Main
                 {
                     if (!m_dbObject_Product_Buy.Mutil_Update(dtCopy))
                     {
-                        MessageBox.Show(Resources.Str05965, Resources.Str01055);
+                        MessageBox.Show(Properties.Resources.Str05965, Properties.Resources.Str01055);
                         return;
                     }
                 }
@@ -285,7 +285,7 @@ namespace J3Main
                 if (this.m_dtTable_Product_Buy.Rows.Find(dr["code"]) != null)
                 {
                     e.IsValid = false;
-                    e.ErrorContent = Resources.Str05959;
+                    e.ErrorContent = Properties.Resources.Str05959;
                     MsgBox.ShowInformation(e.ErrorContent.ToString(), "");
                     return;
                 }
@@ -375,7 +375,7 @@ namespace J3Main
             }
             else
             {
-                MessageBox.Show(Resources.Str05961, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05961, Properties.Resources.Str01055);
                 drChanging[e.Column.FieldName] = e.OldValue;
                 this.dataGrid_Cust.View.HideEditor();
             }
@@ -405,7 +405,7 @@ namespace J3Main
             if (dr["ccode"].ToString() == "-1")
                 return;
 
-            if (MessageBox.Show(Resources.Str05946, Resources.Str05960, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+            if (MessageBox.Show(Properties.Resources.Str05946, Properties.Resources.Str05960, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                 return;
 
             if ((bool)dr["main_yn"])
@@ -509,14 +509,14 @@ namespace J3Main
                 SST_NAME = new DataColumn("content", typeof(string));
                 returnTable.Columns.Add(SST_NAME);
 
-                returnTable.Rows.Add(new object[] { Resources.Str00286, m_cfgForm.GetValue("chkCode1Auto", true.ToString()) });
-                returnTable.Rows.Add(new object[] { Resources.Str00082 + Resources.Str02871, m_cfgForm.GetValue("chkBCodeSkip_" + m_iMode.ToString(), false.ToString()) });
-                returnTable.Rows.Add(new object[] { Resources.Str02869, m_cfgForm.GetValue("chkBcodeAuto", false.ToString()) });
-                returnTable.Rows.Add(new object[] { Resources.Str02872, m_cfgForm.GetValue("chkBCodeChkDGT", false.ToString()) });
-                returnTable.Rows.Add(new object[] { Resources.Str03054, GVar.ConfigDB.GetValue("상품모든사업장적용(세트)_" + m_iMode.ToString(), false.ToString() )});
-                returnTable.Rows.Add(new object[] { Resources.Str02909, m_cfgForm.GetValue("chkHidePrice", false.ToString()) });
-                returnTable.Rows.Add(new object[] { Resources.Str01368 + Resources.Str02874, m_cfgForm.SetValue("chkSaleAuto_" + m_iMode.ToString(), true.ToString()) });
-                returnTable.Rows.Add(new object[] { Resources.Str01365 + Resources.Str02874, m_cfgForm.SetValue("chkBuyAuto_" + m_iMode.ToString(), true.ToString()) });
+                returnTable.Rows.Add(new object[] { Properties.Resources.Str00286, m_cfgForm.GetValue("chkCode1Auto", true.ToString()) });
+                returnTable.Rows.Add(new object[] { Properties.Resources.Str00082 + Properties.Resources.Str02871, m_cfgForm.GetValue("chkBCodeSkip_" + m_iMode.ToString(), false.ToString()) });
+                returnTable.Rows.Add(new object[] { Properties.Resources.Str02869, m_cfgForm.GetValue("chkBcodeAuto", false.ToString()) });
+                returnTable.Rows.Add(new object[] { Properties.Resources.Str02872, m_cfgForm.GetValue("chkBCodeChkDGT", false.ToString()) });
+                returnTable.Rows.Add(new object[] { Properties.Resources.Str03054, GVar.ConfigDB.GetValue("상품모든사업장적용(세트)_" + m_iMode.ToString(), false.ToString() )});
+                returnTable.Rows.Add(new object[] { Properties.Resources.Str02909, m_cfgForm.GetValue("chkHidePrice", false.ToString()) });
+                returnTable.Rows.Add(new object[] { Properties.Resources.Str01368 + Properties.Resources.Str02874, m_cfgForm.SetValue("chkSaleAuto_" + m_iMode.ToString(), true.ToString()) });
+                returnTable.Rows.Add(new object[] { Properties.Resources.Str01365 + Properties.Resources.Str02874, m_cfgForm.SetValue("chkBuyAuto_" + m_iMode.ToString(), true.ToString()) });
 
                 return returnTable;
             }
@@ -711,7 +711,7 @@ namespace J3Main
             }
             else
             {
-                MessageBox.Show(Resources.Str05961, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str05961, Properties.Resources.Str01055);
                 drChanging[e.Column.FieldName] = e.OldValue;
                 this.dataGrid_Cust_Except.View.HideEditor();
             }
@@ -810,7 +810,7 @@ namespace J3Main
                 if (this.m_dtTable_Product_Except.Rows.Find(dr["code"]) != null)
                 {
                     e.IsValid = false;
-                    e.ErrorContent = Resources.Str05959;
+                    e.ErrorContent = Properties.Resources.Str05959;
                     MsgBox.ShowInformation(e.ErrorContent.ToString(), "");
                     return;
                 }

@@ -283,7 +283,7 @@ namespace J3Main
                 FillComboBoxUtil.Fill(cmbPackageType, ProductPackageTypeTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, null);
 
             // 사실적으로는 널 체크를 해야하나 특정업체 요구(바꾸고싶으면 콘픽가 체크하기.
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 dpBramezaProdPart.Visibility = Visibility.Visible;
                 FillComboBoxUtil.Fill(cmbBramezaProdPart, BramezaProdPartMTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, null);
@@ -417,7 +417,7 @@ namespace J3Main
 
             // The parts grid must be styled before Search_ProductSet fills it.
             InitSpread();
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // With this add-on, a new set that was given prefilled parts builds its parts
                 // automatically. Every other case loads the parts of Code.
@@ -472,7 +472,7 @@ namespace J3Main
                     m_dtTable.Rows[0]["acnt_tax_non"] = 0;
                     if (m_bJejoOptionYn)
                         m_dtTable.Rows[0]["prod_type"] = cmbProdType.SelectedValue;
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                         m_dtTable.Rows[0]["brameza_prod_part"] = cmbBramezaProdPart.SelectedValue;
                     m_dtTable.Rows[0]["unit"] = "세트";
                     // AcceptChanges marks the row Unchanged, so the defaults set here do not count

@@ -182,9 +182,9 @@ namespace J3Main
             m_saveMode = _saveMode;
             m_iMode = _iMode;
 
-            // The extra set-product value is kept only when the AddonBramezaYn option is on;
+            // The extra set-product value is kept only when the AddonMarsaYn option is on;
             // otherwise m_sSetProd_Add stays empty whatever the caller passed.
-            if(GVar.ConfigDB.AddonBramezaYn)
+            if(GVar.ConfigDB.AddonMarsaYn)
             {
             	m_sSetProd_Add = _sSetProd_Add;
             }

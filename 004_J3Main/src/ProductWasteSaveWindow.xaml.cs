@@ -86,7 +86,7 @@ namespace J3Main
 
             m_bizMode = _bizMode;
 
-            if (m_bizMode == BizMode.PURCHASE)
+            if (m_bizMode == BizMode.BUY)
             {
                 m_cfgForm = GMod.GetUserConfig(GetType().Name + "_" + m_bizMode.ToString());
                 m_detTable = "buy_d";

@@ -209,7 +209,7 @@ namespace J3Main
 
             // Selection mode is set after the column visibility for the current grouping is
             // settled.
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
                 SetSelectionMode();
             
             List<KeyValuePair<int, string>> items_cbChType = new List<KeyValuePair<int, string>>();

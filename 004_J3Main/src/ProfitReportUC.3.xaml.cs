@@ -130,7 +130,7 @@ namespace J3Main
                 dataGrid1.Columns.GetColumnByFieldName("box_price").ShowInColumnChooser = true;
             }
 
-            if(!GVar.ConfigDB.AddonBramezaYn)
+            if(!GVar.ConfigDB.AddonMarsaYn)
             {
                 //기본매입가
                 dataGrid1.Columns.GetColumnByFieldName("buyprice").Visible = false;
@@ -544,7 +544,7 @@ namespace J3Main
             strSQL += " ,s.dealdate, c.code as ccode ";
             strSQL += " , m.name as makername";
             strSQL += " , d.baseprice";
-            if(GVar.ConfigDB.AddonBramezaYn)
+            if(GVar.ConfigDB.AddonMarsaYn)
             {
                 strSQL += " , d.buyprice, (d.buyprice * p.packqty) as boxbuyprice";
             }

@@ -98,7 +98,7 @@ namespace J3Main
 
             // The checkbox selector and batch button depend on the grouping, so they are reset on
             // every grouping change.
-            if (GVar.ConfigDB.AddonBramezaYn) SetSelectionMode();
+            if (GVar.ConfigDB.AddonMarsaYn) SetSelectionMode();
 
             // Must be updated after the save above, which checks the previous grouping rather than
             // the new one.
@@ -614,7 +614,7 @@ namespace J3Main
             bool isCanUpdatePrice = false;
 
             //마사-일반은 조건없이 바로 호출
-            if (GVar.ConfigDB.AddonBramezaYn && cmbType.SelectedIndex == (int)ComboboxGroupByIndex.CUSTOMER_DETAIL)
+            if (GVar.ConfigDB.AddonMarsaYn && cmbType.SelectedIndex == (int)ComboboxGroupByIndex.CUSTOMER_DETAIL)
             {
                 // In the add-on mode, double-clicking the ucost cell edits the cost instead of
                 // navigating.
@@ -900,7 +900,7 @@ namespace J3Main
 
         private void UpdatePrice(DataRow _nRow, string _sColName)
         {
-            if (!GVar.ConfigDB.AddonBramezaYn) return;
+            if (!GVar.ConfigDB.AddonMarsaYn) return;
 
             double dPrice = 0;
             string sQuery = string.Empty;
@@ -986,7 +986,7 @@ namespace J3Main
         /// </summary>
         private void SetSelectionMode()
         {
-            if (!GVar.ConfigDB.AddonBramezaYn) return;
+            if (!GVar.ConfigDB.AddonMarsaYn) return;
 
             if (cmbType.SelectedIndex == (int)ComboboxGroupByIndex.CUSTOMER_DETAIL)
             {

@@ -317,7 +317,7 @@ namespace J3Main
 
             DataTable dt = null;
 
-            if (this.m_parms.BizMode == BizMode.PURCHASE)
+            if (this.m_parms.BizMode == BizMode.BUY)
             {
                 table_m = "buy_m";
                 table_d = "buy_d";

@@ -11,7 +11,7 @@ using J3Main.DbObject;
 using J3Main.Properties;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.MjDataGrid;
+using static MjWpfControls.MjDataGrid;
 using MjWpfForms;
 using ZXing.OneD;
 using Newtonsoft.Json;

@@ -63,7 +63,7 @@ namespace J3Main
                 FillComboBoxUtil.Fill(cmbOfficeCategory, OfficesTable.GetFillComboBoxData(false, 0));
             }
 
-            FillComboBoxUtil.Fill(cmbProd_cate_code, ProductTable.GetFillComboBoxData(), Resources.Str05313, -1);
+            FillComboBoxUtil.Fill(cmbProd_cate_code, ProductTable.GetFillComboBoxData(), Properties.Resources.Str05313, -1);
             // Defaults to the user's own office. Only admins can change it, because the combo
             // starts disabled in the XAML.
             cmbOfficeCategory.SelectedValue = GVar.LoginUser.OfficeCode;
@@ -88,9 +88,9 @@ namespace J3Main
             // Key -1 means no hidden filter, 0 means visible customers only and 1 means hidden
             // customers. GetSqlSelect_Customer treats any nonzero key as hidden.
             List<KeyValuePair<int, string>> items = new List<KeyValuePair<int, string>>();
-            items.Add(new KeyValuePair<int, string>(-1, Resources.Str00428));
-            items.Add(new KeyValuePair<int, string>(0, Resources.Str14144));
-            items.Add(new KeyValuePair<int, string>(1, Resources.Str14145));
+            items.Add(new KeyValuePair<int, string>(-1, Properties.Resources.Str00428));
+            items.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str14144));
+            items.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str14145));
 
             cmbCustHiddenCase.ItemsSource = items;
             cmbCustHiddenCase.SelectedIndex = 0;
@@ -217,9 +217,9 @@ namespace J3Main
             dataGrid1.ItemsSource = m_dtTable;
 
             if (m_dtTable.Rows.Count == 0)
-                MjWpfForms.FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             else
-                MjWpfForms.FloatMsg.Show(Resources.MSG_VIEW_SUCC, this);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_VIEW_SUCC, this);
 
             if (m_dtTable.Rows.Count > 0)
             {
@@ -272,9 +272,9 @@ namespace J3Main
             dataGrid1.ItemsSource = m_dtTable;
 
             if (m_dtTable.Rows.Count == 0)
-                MjWpfForms.FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             else
-                MjWpfForms.FloatMsg.Show(Resources.MSG_VIEW_SUCC, this);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_VIEW_SUCC, this);
 
             if (m_dtTable.Rows.Count > 0)
             {
@@ -362,7 +362,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -370,9 +370,9 @@ namespace J3Main
             MjDataGridPrintContent content = new MjDataGridPrintContent();
 
             if (m_type == ProductCategoryDCType.ProdCate)
-                content.Header.Title = this.Title + Resources.Str05315;
+                content.Header.Title = this.Title + Properties.Resources.Str05315;
             else
-                content.Header.Title = this.Title + Resources.Str05316;
+                content.Header.Title = this.Title + Properties.Resources.Str05316;
 
             content.Header.LeftText = GVar.LoginUser.OfficeName;
             content.IsLandscape = true;
@@ -417,7 +417,7 @@ namespace J3Main
             if (chkSaveAuto.IsChecked == true)
             {
                 string str = e.OldValue.ToString();
-                if (MessageBox.Show(Resources.Str05258 + "\n" + Resources.Str05259 + str, "", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                if (MessageBox.Show(Properties.Resources.Str05258 + "\n" + Properties.Resources.Str05259 + str, "", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                 {
                     dr.Row[e.Column.Name] = e.OldValue;
                     return;
@@ -446,7 +446,7 @@ namespace J3Main
             
             if (result == false)
             {
-                MessageBox.Show(Resources.MSG_SAVE_FAIL);
+                MessageBox.Show(Properties.Resources.MSG_SAVE_FAIL);
                 return;
             }
         }
@@ -581,7 +581,7 @@ namespace J3Main
             dck_customer.Visibility = Visibility.Collapsed;
             dck_prod.Visibility = Visibility.Visible;
             dp_cust_hidden.Visibility = Visibility.Visible;
-            name.Header = Resources.Str00516;
+            name.Header = Properties.Resources.Str00516;
             dpCustomerCategory.Visibility = Visibility.Visible;
 
             ControlsUtil.PerformClick(btnQuery);
@@ -593,7 +593,7 @@ namespace J3Main
             dck_customer.Visibility = Visibility.Visible;
             dck_prod.Visibility = Visibility.Collapsed;
             dp_cust_hidden.Visibility = Visibility.Collapsed;
-            name.Header = Resources.Str00829;
+            name.Header = Properties.Resources.Str00829;
             dpCustomerCategory.Visibility = Visibility.Collapsed;
 
             ControlsUtil.PerformClick(btnQuery);

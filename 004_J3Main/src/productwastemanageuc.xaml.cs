@@ -406,7 +406,7 @@ namespace J3Main
             CmbUserType.SelectedIndex = 0;
 
             //실거래처 용도 추가 2017-09-13
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 dcp_Cust_Brameza.Visibility = Visibility.Visible;
                 var param = new CustomersFindWindow.Params("");
@@ -587,7 +587,7 @@ namespace J3Main
             strWhereCommon += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
 
             //실거래처
-            if (GVar.ConfigDB.AddonBramezaYn && fbCustomers_Cust.Code != "" && fbCustomers_Cust.Code != null)
+            if (GVar.ConfigDB.AddonMarsaYn && fbCustomers_Cust.Code != "" && fbCustomers_Cust.Code != null)
             {
                 strWhereCommon = strWhereCommon + " AND p.cust_buy_code = " + fbCustomers_Cust.Code;
             }
@@ -803,7 +803,7 @@ namespace J3Main
             sql += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
 
             //실거래처 where조건절 추가 2017-09-13
-            if (GVar.ConfigDB.AddonBramezaYn && fbCustomers_Cust.Code != "" && fbCustomers_Cust.Code != null)
+            if (GVar.ConfigDB.AddonMarsaYn && fbCustomers_Cust.Code != "" && fbCustomers_Cust.Code != null)
             {
                 sql = sql + " AND p.cust_buy_code = " + fbCustomers_Cust.Code;
             }
@@ -1234,7 +1234,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 DataRowView dv = dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView;
                 if (int.Parse(dv["ind"].ToString()) != 2)

@@ -6,7 +6,7 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.MjDataGrid;
+using static MjWpfControls.MjDataGrid;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Properties;
@@ -70,7 +70,7 @@ namespace J3Main
                     // price sets the general configuration is always used.
                     if (m_bMutilPrice)
                     {
-                        if (m_parms.BizMode == EBizMode.BUY)
+                        if (m_parms.BizMode == BizMode.BUY)
                         {
                             dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false,true);
@@ -91,7 +91,7 @@ namespace J3Main
                 {
                     if (m_bMutilPrice)
                     {
-                        if (m_parms.BizMode == EBizMode.BUY)
+                        if (m_parms.BizMode == BizMode.BUY)
                         {
                             dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
                                 , CustomSummaryType.None, true, null, false, true);
@@ -137,7 +137,7 @@ namespace J3Main
 
                 if (m_bMutilPrice)
                 {
-                    if (m_parms.BizMode == EBizMode.BUY)
+                    if (m_parms.BizMode == BizMode.BUY)
                     {
                         dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
                             , CustomSummaryType.None, true, null, false,true);
