@@ -41,6 +41,8 @@ namespace MjWpfControls
         public bool fieldname_Null { get; set; }
         public bool IsNewMode { get; set; }
         public bool checkDataRowFlag { get; set; } = true;
+        /// <summary>Held for the screen: the box takes a business number in its longer form (the screen sets MaxLength).</summary>
+        public bool IsOverCompSn { get; set; }
         public bool ApplyPreviewKeyDown { get; set; } = true;
 
         public Brush FocusBorderBrush { get; set; }
