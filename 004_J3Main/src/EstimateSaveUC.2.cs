@@ -18,7 +18,6 @@ namespace J3Main
    /// <summary>
    /// EstimateSaveUC.xaml에 대한 상호 작용 논리
    /// </summary>
-   [System.ComponentModel.DesignTimeVisible(false)]
    public partial class EstimateSaveUC : MdiChildCommon
    {
       public void ReturnProdDataTable(DataTable _dtTable, int _iIndex, bool _isUpdateMode, string sUuid)
@@ -260,7 +259,7 @@ namespace J3Main
                   // InputProduct.
                   _nNewRow = m_dtTableDet.Rows[_listIdx];
                   int _rowHandle = dataGrid1.GetRowHandleByListIndex(_listIdx);
-                  if (!InputProduct(_rowHandle, m_prodFindedTable.Rows[jcnt]))
+                  if (!InputProduct(_rowHandle, m_prodFindedTable.Rows[jcnt], false))
                      break;
 
                   if (pgrsDlg != null)
@@ -352,7 +351,7 @@ namespace J3Main
             && GVar.ConfigDB.GetValue("박스상품재고_구성품재고_표시", false.ToString()) == true.ToString())
          {
             if ((bool)_dtRowView["stock_mng_yn"] == true
-               || GMod.ConvertToInt(_dtRowView.Row["set_yn"]) == (int)PackagingType.BOXBUNDLE)
+               || GMod.ConvertToInt(_dtRowView.Row["set_yn"]) == 2)
             { }
             else
             {
@@ -381,7 +380,7 @@ namespace J3Main
             {
                // A non-stock box bundle shows stock worked out from its component, e.g. 25 pieces
                // with inner pack 12 give box 2 and piece 1, shown as "2/1".
-               if ((bool)_dtRowView["stock_mng_yn"] == false && GMod.ConvertToInt(_dtRowView.Row["set_yn"]) == (int)PackagingType.BOXBUNDLE)
+               if ((bool)_dtRowView["stock_mng_yn"] == false && GMod.ConvertToInt(_dtRowView.Row["set_yn"]) == 2)
                {
                   int _innerPackqty;
 

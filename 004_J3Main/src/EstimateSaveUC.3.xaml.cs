@@ -478,7 +478,7 @@ namespace J3Main
                     int nCCode = (int)m_dtRowMst["ccode"];
                     if (LoadCustomer(nCCode) == false) return false;
 
-                    EmployeeUserConfig cfgUIEmplFind = GMod.GetUserConfig("CustomersFindWindow", 1);
+                    IConfigManager cfgUIEmplFind = GMod.GetUserConfig("CustomersFindWindow", 1);
                     bool isShowComAlias = Boolean.Parse(cfgUIEmplFind.GetValue("거래처검색_상호명보기", false.ToString()));
                     if (isShowComAlias)
                         fbCustomer.SetTextCode(m_dtRowCust["code"], m_dtRowCust["comp_name"]);

@@ -1,5 +1,6 @@
 using J3Main.DbObject;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows;
@@ -27,6 +28,76 @@ namespace J3Main
 
         private string[] m_gridTabStops = null;
         private bool m_bTabCheck = false;
+        // The members below are the ones the screen's methods read and write; the first commit
+        // lost their declarations (types as the methods use them).
+        private const string MST_TABLE_NAME = "estimate_m";
+        private const string DET_TABLE_NAME = "estimate_d";
+
+        public int MasterIndex = -1;                         // 견적서 번호 (-1: 새 견적서)
+        private EstimateMstTable m_dbMst;                    // 전표마스터 테이블
+        private DataTable m_dtTableMst;
+        private DataRow m_dtRowCust;                         // 거래처 자료
+        private DataRow m_dtRowOffice;                       // 사업장 자료 (인쇄)
+        private DataTable m_prodFindedTable;                 // 상품검색 결과
+        private IConfigManager m_cfgGrid;
+        private IConfigManager m_cfgGridMail;
+
+        private bool m_isNewMaster;
+        private bool m_isClosedData;
+        private bool m_isReadOnlyAuth;
+        private bool m_isRefreshMaster;
+        private bool m_isRefreshCustomer;
+        private bool m_isRefreshEmptyChecker;
+        private bool m_bFirstGridFocus;
+        private bool m_bForceCellValueChanged;
+        private bool m_bMoveLastRow;
+        private bool m_bQuickProdYn;
+        private int m_iFocusProd = -1;
+        private string m_sProdUuid = string.Empty;
+        private int m_firstStoreHouseCode = -1;
+        private string m_firstStoreHouseName = string.Empty;
+        private List<string> m_ListLimitQtyCheckResult = new List<string>();
+        private double[] m_total = new double[5];            // 합계 (DisplayTotal: 0 공급가, 1 세액, 2 합계금액, 3 수량, 4 중량)
+
+        // 품목 상세 패널
+        private int m_detailPanelTabIndex = -1;
+        private PriceFluctuation ucPriceFluctuation;
+        private GridLength m_oldGridLen = new GridLength(1, GridUnitType.Star);
+
+        // 인쇄 설정 (InitFormConfig / PrintSetting)
+        private Dictionary<string, object> m_Items = new Dictionary<string, object>();
+        private double[] columnWidth = new double[12];
+        private double[] columnWidth_Custom = new double[25];
+        private double m_DataGridPrintWith;
+        private double m_DataGridPrintWith_Custom;
+        private string m_PrintTitle = string.Empty;
+        private string m_sEstimateMungu = string.Empty;
+        private string m_sBankbook = string.Empty;
+        private string m_PrintDateFormat = "yyyy-MM-dd";
+        private string m_PrintOfficeCode = string.Empty;
+        private string m_PrintOfficeName = string.Empty;
+        private string m_PrintSealPath = string.Empty;
+        private double m_PrintSealSize;
+        private int m_PrintSealKInd;
+        private int m_PrintFontSize;
+        private int m_PrintNoType;
+        private int m_PrintBarcodeType;
+        private int m_PrintConvertBox;
+        private int m_isPrintSetVat;
+        private bool m_isPrintVat;
+        private bool m_isPrintTotal, m_isDelPrintTotal, m_isPrintNorm, m_isPrintSeal, m_isPrintProvider, m_isPrintEstiNum, m_isPrintDeliverydate;
+        private bool m_isPrintfbEmployee, m_isPrintCustNameBold, m_isPrintBarcode, m_isPrintConvertBox, m_isPrintPageSumView;
+        private bool m_isProjectInfoView, m_isProjectAddrView, m_bLongRemarkAutoHeight, m_UseBlank;
+        private bool m_IsPrintComplias, m_IsPrintRemarks, m_IsPrintBankbook, m_IsPrintPriceAmount, m_IsPrintZeroAmount, m_IsShowZeroAmount, m_IsPrintZeroQty, m_IsLastPageReportFooter;
+
+        // 팩스/메일 발송 (EmailLoginWindow / BizMoashotWindow)
+        private long m_nCurPoint;
+        private bool m_bFixedPoint;
+        private string m_sExprieDate = string.Empty;
+        private string m_sPtUserID = string.Empty;
+        private string m_sPtUserName = string.Empty;
+        private string m_bBizMoashotFromTel = string.Empty;
+        private string m_bBizMoashotToTel = string.Empty;
 
         // 그리드뷰가 에디트모드일때  tab키 중지 처리  
         bool IsTabStopColumn(string _fieldName)
@@ -50,7 +121,7 @@ namespace J3Main
                     {
                         // VAT can't be tabbed into under zero-rate or no-tax calculation. It also
                         // can't be tabbed into when the focused line is not a normally taxed item.
-                        if (cmbVattype.SelectedIndex == (int)TaxCalculateType.ZERO_TAX || cmbVattype.SelectedIndex == (int)TaxCalculateType.NONE)
+                        if (cmbVattype.SelectedIndex == (int)TaxCalculateType.ZERO_TAX || cmbVattype.SelectedIndex == (int)TaxCalculateType.NO_TAX)
                             bResult = false;
                         else
                         {
@@ -87,7 +158,7 @@ namespace J3Main
 
             // Editing a line on a brand new quote is refused until a customer has been entered,
             // and focus is sent to the customer box.
-            if (MasterIndex == C3Const.NONE_SEL_MASTER_INDEX && fbCustomer.Text == string.Empty)
+            if (MasterIndex == -1 && fbCustomer.Text == string.Empty)
             {
                 FloatMsg.Show(Properties.Resources.Str04086, false, 1000);
                 e.Cancel = true;
@@ -143,7 +214,7 @@ namespace J3Main
             m_dbDet.DeleteAllEmptyRows(m_dtTableDet);
             // The grid always keeps one trailing blank entry row at the end of the table. A count
             // of one or less therefore means there are no real quote lines to copy.
-            if (MasterIndex == C3Const.NONE_SEL_MASTER_INDEX || m_dtTableDet.Rows.Count <= 1)
+            if (MasterIndex == -1 || m_dtTableDet.Rows.Count <= 1)
             {
                 MsgBox.ShowInformation(Properties.Resources.MSG_COPY_SELECT, "");
                 return false;
@@ -242,13 +313,13 @@ namespace J3Main
             {
                 bool isHaveAuth = GVar.Auth.CheckAuth(typeof(SaleSaveUC).Name, BizMode.SALE.ToString(),
                         AuthorityType.INPUT, false, true, true);
-                if (!(isHaveAuth)) return C3Const.NONE_SEL_MASTER_INDEX;
+                if (!(isHaveAuth)) return -1;
             }
             else if (_exportDest == ExportDests.Order)
             {
                 bool isHaveAuth = GVar.Auth.CheckAuth(typeof(SaleOrderSaveUC).Name, BizMode.SALE.ToString(),
                         AuthorityType.INPUT, false, true, true);
-                if (!(isHaveAuth)) return C3Const.NONE_SEL_MASTER_INDEX;
+                if (!(isHaveAuth)) return -1;
             }
 
             #endregion
@@ -261,17 +332,17 @@ namespace J3Main
             // and 1 in the order of this array.
             string title = copyTargetTableTitle[(int)_exportDest];
 
-            if (MasterIndex == C3Const.NONE_SEL_MASTER_INDEX || m_dtTableDet.Rows.Count <= 1)
+            if (MasterIndex == -1 || m_dtTableDet.Rows.Count <= 1)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str04077);
-                return C3Const.NONE_SEL_MASTER_INDEX;
+                return -1;
             }
 
             // A customer code of 0 means no customer is chosen, and an export needs one.
             if (fbCustomer.GetCodeToInt(0) == 0)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str04080);
-                return C3Const.NONE_SEL_MASTER_INDEX;
+                return -1;
             }
 
             // #1937. 고객에 대한 모두싸인 발송 확인
@@ -280,7 +351,7 @@ namespace J3Main
                 // When both add-ons are on, the customer's document sign-off check can stop the
                 // export.
                 if (false == CustomersTable.CheckModuSignDoc_ExportTo(fbCustomer.GetCodeToInt(0), false))
-                    return C3Const.NONE_SEL_MASTER_INDEX;
+                    return -1;
             }
 
             string msgcbox = string.Format(Properties.Resources.Str04082, title);            
@@ -293,7 +364,7 @@ namespace J3Main
 
             if (MsgBox.ShowYesNo(msgcbox, Properties.Resources.Str04083 + title) == MessageBoxResult.No)
             {
-                return C3Const.NONE_SEL_MASTER_INDEX;
+                return -1;
             }
 
             Window dialog;
@@ -304,7 +375,7 @@ namespace J3Main
             // Closing or cancelling the dialog stops the export before any row is written.
             if (dialog.ShowDialog() != true)
             {
-                return C3Const.NONE_SEL_MASTER_INDEX;
+                return -1;
             }
 
             bool jumpToGo = false;
@@ -325,7 +396,7 @@ namespace J3Main
             // The master row is inserted first, because its new midx becomes the key of every
             // detail row.
             int newMastIndex = DataExportMasterCommon(_exportDest, dbMst, dtRowMst, title, dialog);
-            if (newMastIndex == C3Const.NONE_SEL_MASTER_INDEX) return newMastIndex;
+            if (newMastIndex == -1) return newMastIndex;
 
             TableBase dbDet;
             if (_exportDest == ExportDests.Sale)
@@ -336,7 +407,7 @@ namespace J3Main
             // is not rolled back here.
             if (!DataExportDetailCommon(_exportDest, title, newMastIndex, dtRowMst, dbDet, dialog))
             {
-                return C3Const.NONE_SEL_MASTER_INDEX;
+                return -1;
             }
 
             if (jumpToGo)
@@ -354,7 +425,7 @@ namespace J3Main
                         MdiChildCommon preExistMDIChild = ((MainWindow)Application.Current.MainWindow).MdiChildShow(newMDIChild);
                         if ((preExistMDIChild != null) && (preExistMDIChild != newMDIChild))
                         {
-                            ((SaleSaveUC)preExistMDIChild).RefreshDataTable(newMastIndex, C3Const.NONE_SEL_MASTER_INDEX); // 기존창의 자료갱신만 적용함
+                            ((SaleSaveUC)preExistMDIChild).RefreshDataTable(newMastIndex, -1); // 기존창의 자료갱신만 적용함
                         }
                     }
                     else
@@ -364,7 +435,7 @@ namespace J3Main
                         MdiChildCommon preExistMDIChild = ((MainWindow)Application.Current.MainWindow).MdiChildShow(newMDIChild);
                         if ((preExistMDIChild != null) && (preExistMDIChild != newMDIChild))
                         {
-                            ((SaleSaveUC2)preExistMDIChild).RefreshDataTable(newMastIndex, C3Const.NONE_SEL_MASTER_INDEX, C3Const.NONE_SEL_MASTER_INDEX); // 기존창의 자료갱신만 적용함
+                            ((SaleSaveUC2)preExistMDIChild).RefreshDataTable(newMastIndex, -1, -1); // 기존창의 자료갱신만 적용함
                         }
                     }
                 }
@@ -402,12 +473,12 @@ namespace J3Main
             if (__exportDest == ExportDests.Sale)
             {
                 if (!DataExportMasterAssignSale(_dtRowMst, _title, _dialog))
-                    return C3Const.NONE_SEL_MASTER_INDEX;
+                    return -1;
             }
             else
             {
                 if (!DataExportMasterAssignOrder(_dtRowMst, _title, _dialog))
-                    return C3Const.NONE_SEL_MASTER_INDEX;
+                    return -1;
             }
 
             // Validation runs before the insert. If the table gives no message of its own, a
@@ -418,11 +489,11 @@ namespace J3Main
                     MessageBox.Show(_dbMst.LastInvalidErrMessage);
                 else
                     MessageBox.Show(Properties.Resources.Str03985);
-                return C3Const.NONE_SEL_MASTER_INDEX;
+                return -1;
             }
             if (!_dbMst.InsertRow(_dtRowMst, true))
             {
-                return C3Const.NONE_SEL_MASTER_INDEX;
+                return -1;
             }
             // midx is read back after InsertRow, which is expected to fill in the new key.
             return (int)_dtRowMst["midx"];
@@ -618,7 +689,7 @@ namespace J3Main
             }
 
             m_dbDet.DeleteAllEmptyRows(m_dtTableDet);
-            if (MasterIndex == C3Const.NONE_SEL_MASTER_INDEX || m_dtTableDet.Rows.Count <= 1)
+            if (MasterIndex == -1 || m_dtTableDet.Rows.Count <= 1)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str04090);
                 return false;

@@ -214,7 +214,7 @@ namespace J3Main
 			if (bool.Parse(m_cfgForm.GetValue("견적서인쇄_커스텀양식사용", false.ToString())) == true)
 			{
 
-				EstimateReport_New report = new EstimateReport_New(m_dtRowMst, m_dtTableDet, null, m_dtRowOffice, total1, columnWidth, m_DataGridPrintWith_Custom, m_Items);
+				EstimateReport_New report = new EstimateReport_New(m_dtRowMst, m_dtTableDet, null, m_dtRowOffice, total1, columnWidth, m_DataGridPrintWith_Custom, m_Items, "");
 				report.CreateDocument();
 				dpc.CommandBarStyle = CommandBarStyle.None;
 				dpc.DocumentSource = report;
@@ -342,11 +342,11 @@ namespace J3Main
 
 							if (GVar.is64Bit == true)
 							{
-								iRes = BizMoashot.MoashotSendFAX_64("BIZMOA_USER_ID", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, strFileList[i], GVar.Db.DbUser + "__" + nBizMoashotCode, m_sPtUserID, "");
+								iRes = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX_64("BIZMOA_USER_ID", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, strFileList[i], GVar.Db.DbUser + "__" + nBizMoashotCode, m_sPtUserID, "");
 							}
 							else
 							{
-								iRes = BizMoashot.MoashotSendFAX("BIZMOA_USER_ID", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, strFileList[i], GVar.Db.DbUser + "__" + nBizMoashotCode, m_sPtUserID, "");
+								iRes = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX("BIZMOA_USER_ID", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, strFileList[i], GVar.Db.DbUser + "__" + nBizMoashotCode, m_sPtUserID, "");
 							}
 
 							if (iRes == 0)
@@ -391,7 +391,7 @@ namespace J3Main
 			}
 			else
 			{
-				EstimateReport report = new EstimateReport(m_dtRowMst, m_dtTableDet, null, m_dtRowOffice, total1, columnWidth, m_DataGridPrintWith, m_Items);
+				EstimateReport report = new EstimateReport(m_dtRowMst, m_dtTableDet, null, m_dtRowOffice, total1, columnWidth, m_DataGridPrintWith, m_Items, "");
 				report.CreateDocument();
 				dpc.CommandBarStyle = CommandBarStyle.None;
 				dpc.DocumentSource = report;
@@ -508,11 +508,11 @@ namespace J3Main
 
 						if (GVar.is64Bit == true)
 						{
-							iRes = BizMoashot.MoashotSendFAX_64("BIZMOA_USER_ID", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, strFileList[i], GVar.Db.DbUser + "__" + nBizMoashotCode, m_sPtUserID, "");
+							iRes = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX_64("BIZMOA_USER_ID", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, strFileList[i], GVar.Db.DbUser + "__" + nBizMoashotCode, m_sPtUserID, "");
 						}
 						else
 						{
-							iRes = BizMoashot.MoashotSendFAX("BIZMOA_USER_ID", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, strFileList[i], GVar.Db.DbUser + "__" + nBizMoashotCode, m_sPtUserID, "");
+							iRes = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX("BIZMOA_USER_ID", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, strFileList[i], GVar.Db.DbUser + "__" + nBizMoashotCode, m_sPtUserID, "");
 						}
 
 						if (iRes == 0)

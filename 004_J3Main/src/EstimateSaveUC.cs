@@ -326,7 +326,7 @@ namespace J3Main
                     _listindex++;
                     editingRow = m_dtTableDet.Rows[_listindex];
                     var nextRow = dataGrid1.GetRowHandleByListIndex(_listindex);
-                    InputProduct(nextRow, m_prodFindedTable.Rows[multiCount]);
+                    InputProduct(nextRow, m_prodFindedTable.Rows[multiCount], false);
 
                     if (pgDialog != null)
                         pgDialog.Increase();
@@ -376,7 +376,7 @@ namespace J3Main
                                 // the sale base-unit option is on and the estimate-specific one is
                                 // off.
                                 if (GVar.ConfigDB.OptCngBasicUnit_Sale && !GVar.ConfigDB.OptCngBasicUnit_Estimate_Ext)
-                                    ProductTable.SaveBasePrice(this.GVar.Db, price, dtRow_pcode, BizMode.SALE);
+                                    ProductTable.SaveBasePrice(GVar.Db, price, dtRow_pcode, BizMode.SALE);
                             }
 
                             if (GVar.ConfigDB.OptUseSpecialPrice && ccode > 0)
@@ -402,7 +402,7 @@ namespace J3Main
                                         {
                                             if (MsgBox.ShowYesNo(message, Properties.Resources.Str02113, true) == MessageBoxResult.Yes)
                                             {
-                                                SpecialpriceTable.SaveSpecialPrice(this.GVar.Db, price, dtRow_pcode, ccode, BizMode.SALE, estidate);
+                                                SpecialpriceTable.SaveSpecialPrice(GVar.Db, price, dtRow_pcode, ccode, BizMode.SALE, estidate);
 
                                                 // After a special price is saved, the price type is
                                                 // 2 when this setting is "True" (the default) and 0
@@ -431,7 +431,7 @@ namespace J3Main
                                     {
                                         if (MsgBox.ShowYesNo(message, Properties.Resources.Str02113, true) == MessageBoxResult.Yes)
                                         {
-                                            SpecialpriceTable.SaveSpecialPrice(this.GVar.Db, price, dtRow_pcode, ccode, BizMode.SALE, estidate);
+                                            SpecialpriceTable.SaveSpecialPrice(GVar.Db, price, dtRow_pcode, ccode, BizMode.SALE, estidate);
 
                                             if (GVar.ConfigDB.GetValue("전표단가수정시단가타입특별단가로지정", "True") == "True")
                                             {

@@ -30,6 +30,52 @@ namespace J3Main
     public partial class EstimateSaveUC : MdiChildCommon
     {
         #region 생성자, 소멸자, 화면 초기화
+        /// <summary>A new quotation (메뉴: 거래 견적서).</summary>
+        public EstimateSaveUC() : this(-1)
+        {
+        }
+
+        /// <summary>Opens the quotation _masterIndex (-1: a new one).</summary>
+        public EstimateSaveUC(int _masterIndex)
+        {
+            InitializeComponent();
+
+            MasterIndex = _masterIndex;
+            m_dbMst = new EstimateMstTable(GVar.Db);
+            m_dbDet = new EstimateDetTable(GVar.Db);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
+            m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
+            m_cfgGridMail = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Mail");
+        }
+
+        private void MdiChildCommon_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (!LoadedCommon(m_cfgForm))
+            {
+                Close();
+                return;
+            }
+
+            MultpriceTable.GetFillComboBoxMultiPrice(cmbMultiPrice, BizMode.SALE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL);
+            InitFormConfig();
+
+            // 품목 상세 패널: Window_Closing 이 저장한 탭과 높이를 되살린다 (-1: 닫혀 있었음).
+            int tabIndex = int.Parse(m_cfgForm.GetValue("detailPanelTabIndex", "-1"));
+            double row0 = double.Parse(m_cfgForm.GetValue("grid1.Row[0].Height", "-1"));
+            double row2 = double.Parse(m_cfgForm.GetValue("grid1.Row[2].Height", "-1"));
+            if (row0 > 0 && row2 > 0)
+            {
+                grid1.RowDefinitions[0].Height = new GridLength(row0, GridUnitType.Star);
+                m_oldGridLen = new GridLength(row2, GridUnitType.Star);
+            }
+            ShowDetailPanel(tabIndex < 0 ? 0 : tabIndex, tabIndex >= 0);
+
+            if (MasterIndex == -1)
+                DoNewSlip();
+            else
+                RefreshDataTable(MasterIndex);
+        }
 
         private void InitFormConfig()
         {

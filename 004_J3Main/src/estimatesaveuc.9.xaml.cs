@@ -20,7 +20,6 @@ namespace J3Main
 	/// <summary>
 	/// 견적서입력 화면에 대한 상호 작용 논리
 	/// </summary>
-	[DesignTimeVisible(false)]
 	public partial class EstimateSaveUC : MdiChildCommon
 	{
 		private enum ExportDests
