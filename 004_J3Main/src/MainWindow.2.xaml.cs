@@ -18,7 +18,6 @@ using MjWpfForms.ZipCode;
 using MjWpfControls;
 using Newtonsoft.Json;
 using System.Net.Http;
-using System.Windows.Interactivity;
 using FluentFTP;
 using Newtonsoft.Json.Linq;
 using DevExpress.Xpf.Grid.LookUp;
@@ -65,7 +64,7 @@ namespace J3Main
         // 예약알림 스레드
         Thread alert_order = null;
 
-        private J3Main.DbObject.Options m_configDB;
+        private CallaVel.DbObject.Options m_configDB;
 
         /// <summary>
         /// Static order-reminder text settings, readable without a MainWindow reference; the ID,

@@ -33,10 +33,6 @@ using System.Windows.Forms.Integration;
 using AxLGUBASEOPENAPILib;
 using AxKisPosAgentLib;
 using DevExpress.Xpf.Grid;
-using System.Web.Http;
-using System.Web.Cors;
-using System.Web.Http.Cors;
-using System.Net.Http.Formatting;
 using System.Windows.Ink;
 using MjWpfForms.ZipCode;
 using System.ComponentModel;
@@ -54,7 +50,6 @@ using MjLib.Email;
 using WpfAnimatedGif;
 using ICSharpCode.SharpZipLib.Core;
 using PdfSharp.Pdf.IO;
-using static J3Main.BaseClasses.EDICLineItem;
 using static DevExpress.Xpf.Docking.VSTree.DockingManager;
 using System.Windows.Interop;
 

@@ -26,9 +26,6 @@ namespace J3Main
     /// </summary>
     public partial class MainWindow : Window
     {
-        static string m_sMyTelNum;
-        static string m_sCallerID;
-
         private void axLGUBaseOpenApi1_SendChannelOutEvent(object sender, AxLGUBASEOPENAPILib._DLGUBaseOpenApiEvents_SendChannelOutEventEvent e)
         {
             WriteLog_Centrex(e.bstrChannelOut.ToString());

@@ -9,7 +9,6 @@ using System.Runtime.Caching;
 using System.Runtime.Remoting.Messaging;
 using System.Text;
 using System.Windows;
-using TextBox = MjWpfControls.TextBox;
 using J3Main.BaseClasses;
 using static J3Main.Modules.FillComboBoxUtil;
 

@@ -12,7 +12,6 @@ using DevExpress.XtraReports.UI;
 using DevExpress.Xpf.Docking;
 using OpenNETCF.Desktop.Communication;
 using MjLib;
-using static J3Main.Forms.SetPriceForm;
 using System.Windows.Controls;
 using Newtonsoft.Json.Linq;
 using DevExpress.Xpf.Printing;

@@ -5,8 +5,6 @@ using System.Data;
 using System.Windows;
 using MjLib.DB;
 
-using GMod = J3Main.BaseClasses.ModGadget;
-using DBExt = J3Main.BaseClasses.DBExtention;
 
 using J3Main.BaseClasses;
 namespace J3Main.DbObject

@@ -4,6 +4,7 @@ using J3Main.BaseClasses;
 using J3Main.Modules;
 using J3Main.DbObject;
 using MjLib;
+using Options = CallaVel.DbObject.Options;
 
 // 프리퍼런스 할인관련 입니다..
 

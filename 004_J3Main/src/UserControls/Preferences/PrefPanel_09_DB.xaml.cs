@@ -8,6 +8,7 @@ using J3Main.Properties;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
+using Options = CallaVel.DbObject.Options;
 
 namespace J3Main.UserControls.Preferences
 {

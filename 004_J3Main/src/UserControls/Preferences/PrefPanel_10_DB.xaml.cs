@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
+using Options = CallaVel.DbObject.Options;
 
 namespace J3Main.UserControls.Preferences
 {

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Diagnostics;
 using System.ComponentModel;
+using Options = CallaVel.DbObject.Options;
 
 namespace J3Main.UserControls.Preferences
 {

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
+using Options = CallaVel.DbObject.Options;
 
 namespace J3Main.UserControls.Preferences
 {

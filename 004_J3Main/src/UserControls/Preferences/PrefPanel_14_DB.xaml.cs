@@ -19,9 +19,9 @@ namespace J3Main.UserControls.Preferences
     [DesignTimeVisible(false)]
     public partial class PrefPanel_14_DB : UserControl, IPreferences
     {
-        private J3Main.DbObject.Options m_configDB;
+        private CallaVel.DbObject.Options m_configDB;
 
-        public PrefPanel_14_DB(J3Main.DbObject.Options _configDB)
+        public PrefPanel_14_DB(CallaVel.DbObject.Options _configDB)
         {
             InitializeComponent();
             m_configDB = _configDB;

@@ -11,6 +11,7 @@ using MjWpfControls;
 
 using J3Main.DbObject;
 using J3Main.BaseClasses;    /////// IPrferences
+using Options = CallaVel.DbObject.Options;
 
 
 namespace J3Main.UserControls.Preferences

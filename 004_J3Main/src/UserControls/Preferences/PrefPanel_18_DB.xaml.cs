@@ -9,6 +9,7 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using System.Data.SqlClient;
 using System.Data.Common;
+using Options = CallaVel.DbObject.Options;
 
 namespace J3Main.UserControls.Preferences
 {

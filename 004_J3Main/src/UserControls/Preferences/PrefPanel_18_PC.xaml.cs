@@ -10,6 +10,7 @@ using System.Data;
 using MjLib;
 using MjWpfForms;
 using MjWpfControls;
+using J3Main.BaseClasses;
 using J3Main.DbObject;
 using System.Windows.Threading;
 using DevExpress.Xpf.Editors;

@@ -25,14 +25,14 @@ namespace J3Main.UserControls.Preferences
     public partial class PrefPanel_19_DB : UserControl, J3Main.BaseClasses.IPreferences
     {
         #region 변수 선언
-        private J3Main.DbObject.Options m_configDB;
+        private CallaVel.DbObject.Options m_configDB;
         #endregion 변수 선언
 
         /// <summary>
         /// The panel is given its Options store, but LoadSettings reads the four auto-create flags
         /// from GVar.ConfigDB while Save writes them through this instance.
         /// </summary>
-        public PrefPanel_19_DB(J3Main.DbObject.Options _configDB)
+        public PrefPanel_19_DB(CallaVel.DbObject.Options _configDB)
         {
             InitializeComponent();
             m_configDB = _configDB;

@@ -9,6 +9,7 @@ using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
 using J3Main.Properties;
+using Options = CallaVel.DbObject.Options;
 
 namespace J3Main.UserControls.Preferences
 {

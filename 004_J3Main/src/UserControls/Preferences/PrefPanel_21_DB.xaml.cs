@@ -13,9 +13,9 @@ namespace J3Main.UserControls.Preferences
         /// Shared options object; Save writes each flag to the database and mirrors it here only
         /// when that write succeeds.
         /// </summary>
-        J3Main.DbObject.Options m_configDB;
+        CallaVel.DbObject.Options m_configDB;
 
-        public PrefPanel_21_DB(J3Main.DbObject.Options _configDB)
+        public PrefPanel_21_DB(CallaVel.DbObject.Options _configDB)
         {
             InitializeComponent();
 

@@ -21,7 +21,7 @@ namespace J3Main.UserControls.Preferences
     {
         #region =====멤버변수=====
 
-        private J3Main.DbObject.Options m_configDB;
+        private CallaVel.DbObject.Options m_configDB;
         public static PrefPanel_22_DB OptionControl;
 
         //그리드 내에서 TabStop으로 지정할 필드
@@ -45,7 +45,7 @@ namespace J3Main.UserControls.Preferences
 
         private int m_APIKey_Code = -1; // 선택된 APIKey의 Code
         #endregion
-        public PrefPanel_22_DB(J3Main.DbObject.Options _configDB)
+        public PrefPanel_22_DB(CallaVel.DbObject.Options _configDB)
         {
             InitializeComponent();
             m_configDB = _configDB;

@@ -11,11 +11,6 @@ using J3Main.UserControls.Preferences;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using loy						  = J3Main.Codes.Constants.Loyalty;
-using payType				 = J3Main.Codes.Constants.PayType;
-using propsColor			  = J3Main.Codes.Constants.PropsColor;
-using propsSex			= J3Main.Codes.Constants.PropsSex;
-using packetType = MjLib.Constants.PacketType;
 using db = MjLib.DB;
 using OpenNETCF.Desktop.Communication;
 using System.Data.SqlTypes;
@@ -43,7 +38,7 @@ namespace J3Main.UserControls.Preferences
 		/// Writes go to this options object. The values are read back from GVar.ConfigDB in
 		/// LoadSettings.
 		/// </summary>
-		J3Main.DbObject.Options m_configDB;
+		CallaVel.DbObject.Options m_configDB;
 
 		public static PrefPanel_23_DB OptionControl;
 		private MjLib.IConfigManager m_cfgGrid;
@@ -53,12 +48,12 @@ namespace J3Main.UserControls.Preferences
 		/// Registers this instance in the static OptionControl, so the most recently built panel is
 		/// the one reachable from there.
 		/// </summary>
-		public PrefPanel_23_DB(J3Main.DbObject.Options _configDB)
+		public PrefPanel_23_DB(CallaVel.DbObject.Options _configDB)
         {
             InitializeComponent();
 			m_configDB = _configDB;
 			OptionControl = this;
-			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)Constants.ConfigId.p);
+			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 		}
 

@@ -20,7 +20,7 @@ namespace J3Main.UserControls.Preferences
         /// Shared environment options handed in by the preferences host; kept for the panel's
         /// lifetime but not read by the code shown here.
         /// </summary>
-        private J3Main.DbObject.Options m_configDB;                            //각종 환경셋팅
+        private CallaVel.DbObject.Options m_configDB;                            //각종 환경셋팅
 
         /// <summary>
         /// The last constructed panel is published statically so other code can reach it; each new
@@ -40,7 +40,7 @@ namespace J3Main.UserControls.Preferences
 
         private modAmaranth10 m_ModAmaranth10 = null;
 
-        public PrefPanel_24_DB(J3Main.DbObject.Options _configDB)
+        public PrefPanel_24_DB(CallaVel.DbObject.Options _configDB)
         {
             InitializeComponent();
             OptionControl = this;

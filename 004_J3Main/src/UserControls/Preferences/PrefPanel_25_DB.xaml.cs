@@ -9,11 +9,6 @@ using J3Main.UserControls.Preferences;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using loy						  = J3Main.Codes.Constants.Loyalty;
-using payType				 = J3Main.Codes.Constants.PayType;
-using propsColor			  = J3Main.Codes.Constants.PropsColor;
-using propsSex			= J3Main.Codes.Constants.PropsSex;
-using packetType = MjLib.Constants.PacketType;
 using db = MjLib.DB;
 using OpenNETCF.Desktop.Communication;
 using System.Data.SqlTypes;
@@ -37,7 +32,7 @@ namespace J3Main.UserControls.Preferences
 	[System.ComponentModel.DesignTimeVisible (false)]
 	public partial class PrefPanel_25_DB : UserControl, IPreferences
     {
-		J3Main.DbObject.Options m_configDB;
+		CallaVel.DbObject.Options m_configDB;
 
 		public static PrefPanel_25_DB OptionControl;
 		private MjLib.IConfigManager m_cfgGrid;
@@ -46,12 +41,12 @@ namespace J3Main.UserControls.Preferences
 		/// <summary>
 		/// Only admins can open payment-method setup. For everyone else the button stays disabled.
 		/// </summary>
-		public PrefPanel_25_DB(J3Main.DbObject.Options _configDB)
+		public PrefPanel_25_DB(CallaVel.DbObject.Options _configDB)
         {
             InitializeComponent();
 			m_configDB = _configDB;
 			OptionControl = this;
-			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)Constants.ConfigId.p);
+			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
 			if(!GVar.LoginUser.IsAdmin)

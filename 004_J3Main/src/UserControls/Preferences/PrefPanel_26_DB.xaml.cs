@@ -14,11 +14,6 @@ using J3Main.UserControls.Preferences;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using loyLty						  = J3Main.Codes.Constants.Loyalty;
-using payType				 = J3Main.Codes.Constants.PayType;
-using propsColor			  = J3Main.Codes.Constants.PropsColor;
-using propsSex			= J3Main.Codes.Constants.PropsSex;
-using packetType = MjLib.Constants.PacketType;
 using db = MjLib.DB;
 using OpenNETCF.Desktop.Communication;
 using System.Data.SqlTypes;
@@ -50,7 +45,7 @@ namespace J3Main.UserControls.Preferences
 		private string m_lastID = "";
 		private string m_lastPwd = "";
 
-		J3Main.DbObject.Options m_configDB;
+		CallaVel.DbObject.Options m_configDB;
 		J3Main.DbObject.EmployeesTable m_dbObject;
 		System.Data.DataTable m_dtTable;
 
@@ -59,14 +54,14 @@ namespace J3Main.UserControls.Preferences
 		private MjLib.IConfigManager m_cfgForm;
 		private bool m_isAccountCheck;
 
-		public PrefPanel_26_DB(J3Main.DbObject.Options _configDB)
+		public PrefPanel_26_DB(CallaVel.DbObject.Options _configDB)
         {
 			InitializeComponent();
 
 			m_dbObject = new EmployeesTable(GVar.Db);
 			m_configDB = _configDB;
 			OptionControl = this;
-			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)Constants.ConfigId.p);
+			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             #region Grid
