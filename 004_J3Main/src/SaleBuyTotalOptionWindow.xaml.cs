@@ -41,8 +41,6 @@ namespace J3Main
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            MjWpfControls.MjDataGridStyleBuilder styleBuilder = new MjWpfControls.MjDataGridStyleBuilder();
-            styleBuilder.mjGridMenuStyle = MjWpfControls.MjDataGrid.MjGridMenuStyle.BASIC;
 
             // The XAML content is a format template. "{}" escapes the braces, and {0} is the grid
             // position and {1} is the action. Each template is formatted once here, so running it

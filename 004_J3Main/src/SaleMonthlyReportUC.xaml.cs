@@ -144,20 +144,13 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid,
-                                        this,
-                                        MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL,
-                                        MjWpfControls.MjDataGrid.CustomSummaryType.None,
-                                        true,
-                                        null,
-                                        false,
-                                        true);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid,                                         this,                                         MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL,                                         MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             ControlsUtil.SetDocumentPanelBackground(this.backPanel, m_BizMode, true);
 
             // The footer sums the total column, giving the count of sale days over all listed
             // customers.
-            this.dataGrid1.AddTotalSummary("total", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+            this.dataGrid1.AddTotalSummary("total", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
         }
 
 
@@ -173,7 +166,7 @@ namespace J3Main
             pc.Header.Title = this.Title;
             // Landscape leaves room for the 31 day columns.
             pc.IsLandscape = true;
-            dataGrid1.PrintDialog(pc, false, null, true, false, false, false, false, false, false, false, "", "");
+            dataGrid1.PrintDialog(pc, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)

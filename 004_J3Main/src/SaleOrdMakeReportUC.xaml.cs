@@ -172,7 +172,8 @@ namespace J3Main
             dataGrid1.AddTotalSummary("retention_goods", 2, DevExpress.Data.SummaryItemType.Custom);
             // The two retention totals use a custom average instead of a sum, because adding
             // percentages across products has no meaning.
-            dataGrid1.SetTotalSummaryCustomTypeCalcAvgColumns(new[] { "retention", "retention_goods" }, new[] { 2, 2 }, false, J3Main.Properties.Resources.Str14030);
+            dataGrid1.AddTotalSummary("retention", 2, DevExpress.Data.SummaryItemType.Average);
+            dataGrid1.AddTotalSummary("retention_goods", 2, DevExpress.Data.SummaryItemType.Average);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

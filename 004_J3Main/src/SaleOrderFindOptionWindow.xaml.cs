@@ -97,7 +97,7 @@ namespace J3Main
 
             if (!this.SaveSettings()) return;
 
-            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this.Owner, false, msgShowTime: 1000);
+            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this.Owner, false, 1000);
             this.DialogResult = true;
         }
         #endregion

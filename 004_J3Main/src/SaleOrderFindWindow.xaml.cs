@@ -2994,7 +2994,7 @@ namespace J3Main
                         dataGrid[DGcount].Columns.Remove(l_GridClounmn);
                     }
 
-                    dataGrid[DGcount].AddColumn("No", "No");
+                    dataGrid[DGcount].Columns.Add("No", "No");
                     dataGrid[DGcount].Columns["No"].Visible = true;
                     dataGrid[DGcount].Columns["No"].VisibleIndex = 0;
                     dataGrid[DGcount].Columns["No"].Width = 60;
@@ -3010,15 +3010,7 @@ namespace J3Main
             }
 
             dataGrid1.PrintDialog(
-                prtContent,
-                dataGrid,
-                dataGrid1.SelectedItems.Count,
-                true,
-                false,
-                false,
-                "",
-                ""
-                );
+                prtContent,                 dataGrid,                 dataGrid1.SelectedItems.Count,                 true                );
             if (dataGrid1.PrintYN == true)
             {
                 string sql = string.Empty;

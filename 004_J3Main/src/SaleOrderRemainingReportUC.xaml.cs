@@ -82,7 +82,7 @@ namespace J3Main {
 
 			pc.Header.CenterText = strTmp;
 			pc.IsLandscape = true;
-			dataGrid1.PrintDialog(pc, false, null, true, false, false, false, false, false, false, false, "", "");
+			dataGrid1.PrintDialog(pc, false, null, true);
 		}
 
 		private void btnExcel_Click(object sender, RoutedEventArgs e) {

@@ -766,13 +766,11 @@ namespace J3Main
             m_helper.LoadSettingComboBox(cmbFontSize, "발주서인쇄_폰트크기", "8");
 
             //발주서 인쇄 그리드
-            MjDataGridStyleBuilder arStyleBuilder = new MjDataGridStyleBuilder();
-            arStyleBuilder.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.Visible_Line;
 
             // The grid style is applied before the widths below, so the stored widths override
             // whatever the style sets.
             dataGrid_print.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.VIEW, arStyleBuilder, true, null, false, true);
+                MjDataGrid.MjDataGridStyle.VIEW);
 
             //발주서 인쇄 - 컬럼 폭
             for (int arI = 0; arI < dataGrid_print.Columns.Count; arI++)

@@ -168,7 +168,7 @@ namespace J3Main
             {
                 // 프린터 설정
                 SetDefaultPrinter(item);
-                dataGrid1.PrintDialog(content, false, null, true, false, false, false, _bRigthPrintYn, GVar.ConfigDB.AddonWeblink, false, false, "", "");
+                dataGrid1.PrintDialog(content, false, null, true);
             }
             // Restores the default printer that was active before the loop. This happens even when
             // the user's default was changed for the prints.

@@ -28,13 +28,11 @@ namespace J3Main
             // layout.
             if (m_bizMode == BizMode.BUY)
             {
-                MjDataGridStyleBuilder mjDataGridStyleBuilder = new MjDataGridStyleBuilder();
-                mjDataGridStyleBuilder.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.Menu_Custom;
-                _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL, mjDataGridStyleBuilder, true, null, false, true);
+                _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL);
             }
             else
             {
-                _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.SUM);
             }
             ((LookUpEditSettingsBase)cmbColDataCreator).ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
             ((LookUpEditSettingsBase)cmbColDataUpdater).ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -157,9 +155,9 @@ namespace J3Main
                 // Weight is shown with 3 decimals and CBM with 5, and their summaries use the same
                 // precision. For example, CBM values 0.12345 and 0.2 add up to 0.32345.
                 _grid.SetColumnTypeNumber("prod_wt", 3);
-                _grid.AddTotalSummary("prod_wt", 3, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, string.Empty, string.Empty);
+                _grid.AddTotalSummary("prod_wt", 3, DevExpress.Data.SummaryItemType.Sum);
                 _grid.SetColumnTypeNumber("goods_cbm", 5);
-                _grid.AddTotalSummary("goods_cbm", 5, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, string.Empty, string.Empty);
+                _grid.AddTotalSummary("goods_cbm", 5, DevExpress.Data.SummaryItemType.Sum);
                 _grid.SetColumnTypeNumber("delay_remarks_New", 0);
                 // Allalor buy mode hides the sale-side and marketplace order columns, including the
                 // dc discount.

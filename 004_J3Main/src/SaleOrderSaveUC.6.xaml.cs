@@ -492,7 +492,7 @@ namespace J3Main
                         var settings = new LocalPrintServer().DefaultPrintQueue.DefaultPrintTicket; ///기본 용지설정
                         report.PageX = (int)settings.PageMediaSize.Width; ///너비
                         report.PageY = (int)settings.PageMediaSize.Height; ///높이
-                        dataGrid1.PrintDialog(report, false, null, true, false, false, false, false, GVar.ConfigDB.AddonWeblink, false, false, "", ""); ///간단인쇄
+                        dataGrid1.PrintDialog(report, false, null, true); ///간단인쇄
                     }
                     else
                     {
@@ -659,7 +659,7 @@ namespace J3Main
                                 CreateBrcodeAllalor(out brCode);
                                 if (brCode != "") { report.Header.RightText = brCode; report.Header.RightTextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight; }
                             }
-                            dataGrid1.PrintDialog(report, false, null, true, true, false, false, false, GVar.ConfigDB.AddonWeblink, true, m_bIsReportHeader, _sOrdernum, _sBuynum);
+                            dataGrid1.PrintDialog(report, false, null, true);
                         }
                         else
                         {
@@ -701,11 +701,11 @@ namespace J3Main
                                     CreateBrcodeAllalor(out brCode);
                                     if (brCode != "") { report.Header.RightText = brCode; report.Header.RightTextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight; }
                                 }
-                                dataGrid1.PrintDialog(report, false, null, true, true, false, false, false, GVar.ConfigDB.AddonWeblink, true, m_bIsReportHeader, "", "");
+                                dataGrid1.PrintDialog(report, false, null, true);
                             }
                             else
                             {
-                                dataGrid1.PrintDialog(report, false, null, true, true, false, false, false, GVar.ConfigDB.AddonWeblink, false, m_bIsReportHeader, "", "");
+                                dataGrid1.PrintDialog(report, false, null, true);
                             }
                             // Sorting is cleared after printing so the on-screen order returns
                             // before the entry row is re-added.

@@ -126,7 +126,7 @@ namespace J3Main
         {
             // Must run before RefreshSheet in Window_ContentRendered assigns ItemsSource, so the
             // grid style and column setup are already in place when rows arrive.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
 
             //--------------------------------------------------------
             // 그리드 초기화

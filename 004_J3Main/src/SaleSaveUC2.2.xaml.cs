@@ -8,6 +8,7 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using J3Main.BaseClasses;
 using J3Main.DbObject;
+using DevExpress.Xpf.Core;
 
 #endregion
 

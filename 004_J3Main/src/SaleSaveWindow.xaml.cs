@@ -345,8 +345,7 @@ namespace J3Main
                         break;
                     case SaleCopyDialog.CopyTypes.ESTIMATE:
                         {
-                            if (MsgBox.ShowYesNo(Properties.Resources.Str04078,
-                                 Properties.Resources.Str04085, autoClosed: true) == MessageBoxResult.Yes)
+                            if (MsgBox.ShowYesNo(Properties.Resources.Str04078,                                  Properties.Resources.Str04085) == MessageBoxResult.Yes)
                             {
                                 MdiChildCommon ucChild = new EstimateSaveUC(newMasterIdx);
                                 MdiChildCommon estimateUC = ((MainWindow)System.Windows.Application.Current.MainWindow).MdiChildShow(ucChild);
@@ -373,8 +372,7 @@ namespace J3Main
             // Jumping to the new slip is offered only for a real master index (> 0) and when the
             // dialog allows it. A target in another office cannot be shown here, so only a notice
             // is given.
-            if (newMasterIdx > 0 && copyDiag.IsNotJump == false && MsgBox.ShowYesNo(Properties.Resources.Str04078,
-                 Properties.Resources.Str04085, autoClosed: true) == MessageBoxResult.Yes)
+            if (newMasterIdx > 0 && copyDiag.IsNotJump == false && MsgBox.ShowYesNo(Properties.Resources.Str04078,                  Properties.Resources.Str04085) == MessageBoxResult.Yes)
             {
                 if (copyDiag.ToOfficeCode != ocode)
                 {

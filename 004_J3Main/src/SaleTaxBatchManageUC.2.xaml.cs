@@ -42,7 +42,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.COUNT, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.COUNT);
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -62,7 +62,7 @@ namespace J3Main
             dataGrid1.AddTotalSummary("vat", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.AddTotalSummary("tot_amt", GVar.ConfigDB.OptAmtDecNum);
 
-            dataGrid1_Select.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.COUNT, true, null, false, true);
+            dataGrid1_Select.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.COUNT);
             dataGrid1_Select.SetColumnTypeNumber("n_sup_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
             dataGrid1_Select.SetColumnTypeNumber("n_vat", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
             dataGrid1_Select.SetColumnTypeNumber("n_tot_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);

@@ -17,6 +17,7 @@ using J3Main.Properties;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
+using MjWpfForms.Email;
 
 namespace J3Main
 {

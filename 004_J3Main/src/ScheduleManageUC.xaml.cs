@@ -157,9 +157,7 @@ namespace J3Main
 
             InitFormConfig();
 
-            var gridStyleBuilder = new MjDataGridStyleBuilder();
-            gridStyleBuilder.mjGridMenuStyle = MjWpfControls.MjDataGrid.MjGridMenuStyle.VIEW_SETTING_EXPORT;
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, gridStyleBuilder, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             dataGridPrint.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT);
             return true;

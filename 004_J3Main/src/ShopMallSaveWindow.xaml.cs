@@ -207,20 +207,20 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None, true, null, false);
-            dataGrid.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, use_sum: true, use_filter: false, readonly_with_color: true);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None, false);
+            dataGrid.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, addTotalSummary: true);
             dataGrid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptQtyDecNum);
 
             if (GVar.ConfigDB.AddonZalletra563Yn == true)
             {
                 //주문내역에서 출하제한 정보
-                this.dataGrid_Deli.SetMjStyle(m_cfgGrid_Deli, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None, true, null, false);
-                dataGrid_Deli.SetColumnTypeNumber("sum_weight_box", GVar.ConfigDB.OptWgtDecNum, use_sum: true);
-                dataGrid_Deli.SetColumnTypeNumber("sum_volume", GVar.ConfigDB.OptWgtDecNum, use_sum: true);
-                dataGrid_Deli.SetColumnTypeNumber("deli_price", GVar.ConfigDB.OptAmtDecNum, use_sum: true);
-                dataGrid_Deli.SetColumnTypeNumber("add_price", GVar.ConfigDB.OptAmtDecNum, use_sum: true);
-                dataGrid_Deli.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, use_sum: true);
+                this.dataGrid_Deli.SetMjStyle(m_cfgGrid_Deli, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None, false);
+                dataGrid_Deli.SetColumnTypeNumber("sum_weight_box", GVar.ConfigDB.OptWgtDecNum, addTotalSummary: true);
+                dataGrid_Deli.SetColumnTypeNumber("sum_volume", GVar.ConfigDB.OptWgtDecNum, addTotalSummary: true);
+                dataGrid_Deli.SetColumnTypeNumber("deli_price", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: true);
+                dataGrid_Deli.SetColumnTypeNumber("add_price", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: true);
+                dataGrid_Deli.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, addTotalSummary: true);
             }
         }
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -128,8 +128,8 @@ namespace J3Main
 
             // Both price columns allow negative values and use the configured number of price
             // decimals.
-            dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, allowEditing: true, allowdColumnSmall: false, allowNagative: true);
-            dataGrid1.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, allowEditing: true, allowdColumnSmall: false, allowNagative: true);
+            dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, allowEditing: true);
+            dataGrid1.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, allowEditing: true);
 
             //매입단가 권한 체크
             if (!GVar.Auth.IsShowBuyPrice)

@@ -343,7 +343,7 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
         }
 
         private bool InitComboBox()

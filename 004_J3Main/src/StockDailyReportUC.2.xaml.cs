@@ -750,16 +750,13 @@ namespace J3Main
             {
                 // With price sums hidden, the price and base buy price footers show an average
                 // under this label.
-                this.dataGrid1.SetTotalSummaryCustomTypeCalcAvgColumns(new string[] { "price", "buyprice" }, new int[] { GVar.ConfigDB.OptPriceDecNum, GVar.ConfigDB.OptPriceDecNum },
-                    false, Properties.Resources.Str14030);
+                this.dataGrid1.AddTotalSummary("price", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Average);
+                this.dataGrid1.AddTotalSummary("buyprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Average);
             }
             else
             {
-                this.dataGrid1.SetTotalSummaryCustomTypeCalcAvgColumns(new string[] { "price", "buyprice" }, new int[] { GVar.ConfigDB.OptPriceDecNum, GVar.ConfigDB.OptPriceDecNum },
-                    false, string.Empty);
-
-                this.dataGrid1.SetTotalSummaryCustomTypeCalcAvgColumns(new string[] { }, new int[] { GVar.ConfigDB.OptPriceDecNum, GVar.ConfigDB.OptPriceDecNum },
-                    false, string.Empty);
+                this.dataGrid1.AddTotalSummary("price", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Average);
+                this.dataGrid1.AddTotalSummary("buyprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Average);
             }
 
             bool is_loadplace_column_show = bool.Parse(m_cfgForm.GetValue("일별재고현황_적재위치칼럼표시", false.ToString()));

@@ -31,7 +31,7 @@ namespace J3Main {
 			sql += string.Format(" WHERE os.ocode = {0} AND o.hidden = 0 AND s.hidden = 0", GVar.LoginUser.OfficeCode);
 			sql += " AND s.code IN (" + _storehouses + ")";
 
-			return GVar.Db.GetDataTable(sql, isCloseConnection: true, isEmptyResultColumnAdd: false);
+			return GVar.Db.GetDataTable(sql);
 		}
 
 		private DataTable LoadProductLoadplace(DataTable _storehouses, DataTable _products) {
@@ -49,7 +49,7 @@ namespace J3Main {
 			sql += string.Format(" WHERE pl.ocode = {0} AND pl.scode IN ({1})", GVar.LoginUser.OfficeCode, string.Join(",", storehouseList));
 			sql += " AND pl.pcode IN (" + string.Join(",", pcodeList) + ")";
 
-			return GVar.Db.GetDataTable(sql, isCloseConnection: true, isEmptyResultColumnAdd: false);
+			return GVar.Db.GetDataTable(sql);
 		}
 
 		private void AddLoadplaceGridColumns(DataTable _storehouses) {
@@ -223,7 +223,7 @@ namespace J3Main {
 			sql += whereText;
 			sql += " GROUP BY a.ocode, b.pcode";
 
-			DataTable dtTable = GVar.Db.GetDataTable(sql, isCloseConnection: true, isEmptyResultColumnAdd: false);
+			DataTable dtTable = GVar.Db.GetDataTable(sql);
 			if (dtTable == null) {
 				return;
 			}

@@ -60,7 +60,7 @@ namespace J3Main
 
             // Styling is applied after the visibility defaults and before the number formats and
             // summaries that follow.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, AllowDelete: false, customSummaryEnum: MjDataGrid.CustomSummaryType.SUM);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, summaryType: MjDataGrid.CustomSummaryType.SUM);
 
             // Without AddonAllalor, the ordered, picking and order quantities are hidden. Keep
             // quantity is shown only when the shop add-on is on.
@@ -104,9 +104,9 @@ namespace J3Main
 			// with packqty and bowl_qty with bowlpackqty, with piece_qty and cur_qty as the piece
 			// and total fields. All four summaries must be given the same arrays in the same
 			// order.
-			dataGrid1.AddTotalSummary("cur_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
-			dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
-			dataGrid1.AddTotalSummary("piece_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+			dataGrid1.AddTotalSummary("cur_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
+			dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
+			dataGrid1.AddTotalSummary("piece_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
 			// Stock value totals use the default custom summary, with no box or piece breakdown.
 			dataGrid1.AddTotalSummary("buy_stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
 			dataGrid1.AddTotalSummary("sale_stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
@@ -126,7 +126,7 @@ namespace J3Main
 			}
 
             // 보관박스, 보관봉투 수량 표시하기
-			dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+			dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
 			dataGrid1.SetColumnTypeNumber("bowl_qty", 0, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("bowlpackqty", 0, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("packqty", 0, false, false, true, false);

@@ -1138,11 +1138,11 @@ namespace J3Main
 					// from the summed cur_qty and the pack sizes, instead of summing each column.
 					if (bool.Parse(m_cfgForm.GetValue("최종재고현황_박스수량재계산", "False")))
 					{
-						dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles, "", null, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+						dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd);
 					}
 					else
 					{
-						dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles: toTitles);
+						dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd);
 					}
 				}
 			}
@@ -1155,7 +1155,7 @@ namespace J3Main
 						{
 							string[] fromTitles = null;
 							fromTitles = new string[9] { "cur_qty", "box_qty", "piece_qty", "buy_stockprice", "sale_stockprice", "availqty1", "availqty2", "non_qty_s", "non_qty_b" };
-							dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, new string[] { "category_name", "pcode1", "pcode2", "pcode", "pname", "norm", "unit", "packqty" }, fromTitles, "", "storehouse", "", "", false, fromTitles: new string[] { "category_name", "pcode1", "pcode2", "pcode", "pname", "norm", "unit", "packqty" });
+							dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, new string[] { "category_name", "pcode1", "pcode2", "pcode", "pname", "norm", "unit", "packqty" }, fromTitles, "", "storehouse");
 						}
 
 						// After multi subtotals are added, only the subtotal rows stay visible.
@@ -1176,11 +1176,11 @@ namespace J3Main
 						string[] sumTitles = new string[5] { "cur_qty", "box_qty", "piece_qty", "buy_stockprice", "sale_stockprice" };
 						if (bool.Parse(m_cfgForm.GetValue("최종재고현황_박스수량재계산", "False")))
 						{
-							dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles, "", null, new string[] { "box_qty", "bowl_qty" }, new string[] { "packqty", "bowlpackqty" }, "piece_qty", "cur_qty");
+							dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd);
 						}
 						else
 						{
-							dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd, fromTitles, null, toTitles: toTitles);
+							dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, f, sumTitles, Properties.Resources.Str04549, "pname", m_bIsSubTotalTextAdd);
 						}
 					}
 				}

@@ -643,36 +643,20 @@ namespace J3Main
                 if (bool.Parse(m_cfgForm.GetValue("최종재고현황_박스수량재계산", "False")))
                 {
                     dataGrid1.AddTotalSummary("cur_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum
-                        , bRemoveExistsSummary: false
-                        , param:new string[] { "box_qty", "bowl_qty" }
-                        , rel: new string[] { "packqty", "bowlpackqty" }
-                        , main: "piece_qty", calcType: "cur_qty");
+);
 
                     dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum
-                        , bRemoveExistsSummary: false
-                        , param: new string[] { "box_qty", "bowl_qty" }
-                        , rel: new string[] { "packqty", "bowlpackqty" }
-                        , main: "piece_qty", calcType: "cur_qty");
+);
                     dataGrid1.AddTotalSummary("piece_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum
-                        , bRemoveExistsSummary: false
-                        , param: new string[] { "box_qty", "bowl_qty" }
-                        , rel: new string[] { "packqty", "bowlpackqty" }
-                        , main: "piece_qty", calcType: "cur_qty");
+);
 
                     dataGrid1.AddTotalSummary("buy_stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum
-                        , bRemoveExistsSummary: false
-                        , param: null, rel: null
-                        , main: "", calcType: "");
+);
                     dataGrid1.AddTotalSummary("sale_stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum
-                        , bRemoveExistsSummary: false
-                        , param: null, rel: null
-                        , main: "", calcType: "");
+);
 
                     dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum
-                        , bRemoveExistsSummary: false
-                        , param: new string[] { "box_qty", "bowl_qty" }
-                        , rel: new string[] { "packqty", "bowlpackqty" }
-                        , main: "piece_qty", calcType: "cur_qty");
+);
                 }
                 else
                 {

@@ -137,20 +137,20 @@ namespace J3Main
             // 박스, 권, 낱개에 대한 합계 적용
             if (GVar.IsBoxUse)
             {
-                dataGrid1.AddTotalSummary("qty_box", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false);
-                dataGrid1.AddTotalSummary("qty_ea", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false);
+                dataGrid1.AddTotalSummary("qty_box", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
+                dataGrid1.AddTotalSummary("qty_ea", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
             }
             if (GVar.IsBowlUse)
             {
-                dataGrid1.AddTotalSummary("qty_bowl", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false);
+                dataGrid1.AddTotalSummary("qty_bowl", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
             }
             // The qty, stockprice and saleamount totals are added only when warehouse-code sorting
             // is off. Turning the option on later does not remove totals that were already added.
             if (this.chkScodeSort.IsChecked == false)
             {
-                dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false);
-                dataGrid1.AddTotalSummary("stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum, false);
-                dataGrid1.AddTotalSummary("saleamount", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum, false);
+                dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
+                dataGrid1.AddTotalSummary("stockprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
+                dataGrid1.AddTotalSummary("saleamount", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Sum);
             }
 
             //box, bowl, ea; 설정

@@ -389,7 +389,7 @@ namespace J3Main
 				pc.Header.LeftText = GVar.LoginUser.OfficeName;
 				pc.Header.CenterText = J3Main.Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
 				pc.IsLandscape = true;
-				dataGrid1.PrintDialog(pc, false, null, true, false, false, false, false, false, false, false, "", "");
+				dataGrid1.PrintDialog(pc, false, null, true);
 
 				RefreshSheet(false, -1);
 				return;
@@ -399,7 +399,7 @@ namespace J3Main
 			pc.Header.LeftText = GVar.LoginUser.OfficeName;
 			pc.Header.CenterText = J3Main.Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
 			pc.IsLandscape = true;
-			dataGrid1.PrintDialog(pc, false, null, true, false, false, false, false, false, false, false, "", "");
+			dataGrid1.PrintDialog(pc, false, null, true);
 
             if (isBlankCheck)
                 AddEmptyRow();

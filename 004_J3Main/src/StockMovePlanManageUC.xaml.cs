@@ -334,16 +334,16 @@ namespace J3Main
             dataGrid1.SetColumnTypeNumber("saleamount", GVar.ConfigDB.OptPriceDecNum, true, false);
             if (GVar.IsBoxUse)
             {
-                dataGrid1.AddTotalSummary("qty_box", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false);
-                dataGrid1.AddTotalSummary("qty_ea", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false);
+                dataGrid1.AddTotalSummary("qty_box", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
+                dataGrid1.AddTotalSummary("qty_ea", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
             }
             if (GVar.IsBowlUse)
             {
-                dataGrid1.AddTotalSummary("qty_bowl", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false);
+                dataGrid1.AddTotalSummary("qty_bowl", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
             }
-            dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false);
-            dataGrid1.AddTotalSummary("stockprice", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum, false);
-            dataGrid1.AddTotalSummary("saleamount", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum, false);
+            dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
+            dataGrid1.AddTotalSummary("stockprice", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum);
+            dataGrid1.AddTotalSummary("saleamount", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum);
 
             dataGrid1.Columns["qty_box"].Visible = GVar.IsBoxUse;
             dataGrid1.Columns["qty_box"].AllowPrinting = GVar.IsBoxUse;

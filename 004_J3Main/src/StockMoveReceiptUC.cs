@@ -320,13 +320,13 @@ namespace J3Main
             this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, (MjDataGrid.MjDataGridStyle) 4);
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid1.AddGroupSummary("qty", GVar.ConfigDB.OptQtyDecNum, false, SummaryItemType.Sum);
-            this.dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
+            this.dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
             if (GVar.IsBoxUse)
             {
                 this.dataGrid1.AddGroupSummary("qty_box", GVar.ConfigDB.OptQtyDecNum, false, SummaryItemType.Sum);
                 this.dataGrid1.AddGroupSummary("qty_ea", GVar.ConfigDB.OptQtyDecNum, false, SummaryItemType.Sum);
-                this.dataGrid1.AddTotalSummary("qty_box", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
-                this.dataGrid1.AddTotalSummary("qty_ea", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
+                this.dataGrid1.AddTotalSummary("qty_box", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
+                this.dataGrid1.AddTotalSummary("qty_ea", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
             }
         }
 

@@ -183,6 +183,7 @@ namespace J3Main
             dataview.RowDoubleClick += dataview_RowDoubleClick;
             dataview.ShownEditor += dataview_ShownEditor;
             dataGrid1.View = dataview;
+            LayoutComponent();
         }
 
         private static Button NewButton()

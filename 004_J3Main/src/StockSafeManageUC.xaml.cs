@@ -154,7 +154,7 @@ namespace J3Main
             printContent.Header.CenterText = Properties.Resources.Str04974 + " " + dtpDuDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDuDate.SelectedDate2.ToShortDateString() + ")";
             printContent.IsLandscape = true;
 
-            this.dataGrid1.PrintDialog(printContent, false, null, true, false, false, false, false, false, false, false, "", "");
+            this.dataGrid1.PrintDialog(printContent, false, null, true);
         }
 
         /// <summary>

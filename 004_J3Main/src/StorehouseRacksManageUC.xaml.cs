@@ -367,7 +367,7 @@ namespace J3Main
             mjContext.IsLandscape = true;
 
             // The print is blocked above for users without the (GV)PrintYn authority.
-            dataGrid1.PrintDialog(mjContext, false, null, true, false, false, false, false, false, false, false);
+            dataGrid1.PrintDialog(mjContext, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)

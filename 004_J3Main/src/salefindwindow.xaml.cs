@@ -645,12 +645,12 @@ namespace J3Main
                 this.dataGrid1.SetColumnHidden("const_name", true);
             }
 
-            dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, limiterEnabled: false, totalEnabled: false);
-            dataGrid1.SetColumnTypeNumber("sumsup", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
-            dataGrid1.SetColumnTypeNumber("sumvat", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
-            dataGrid1.SetColumnTypeNumber("sumtot", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
-            dataGrid1.SetColumnTypeNumber("sumrecv", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false);
-            dataGrid1.SetColumnTypeNumber("balance", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
+            dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, addTotalSummary: false);
+            dataGrid1.SetColumnTypeNumber("sumsup", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
+            dataGrid1.SetColumnTypeNumber("sumvat", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
+            dataGrid1.SetColumnTypeNumber("sumtot", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
+            dataGrid1.SetColumnTypeNumber("sumrecv", GVar.ConfigDB.OptAmtDecNum);
+            dataGrid1.SetColumnTypeNumber("balance", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
 
             if(GVar.Auth.GetValue("SaleSaveUC_ShowSum", m_bizMode.ToString(), AuthorityType.VIEW_OR_USE, false, true))
             {
@@ -694,7 +694,7 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonBoxPrice)
             {
-                this.dataGrid2.SetColumnTypeNumber("box_price", GVar.ConfigDB.OptPriceDecNum, limiterEnabled: false, totalEnabled: false);
+                this.dataGrid2.SetColumnTypeNumber("box_price", GVar.ConfigDB.OptPriceDecNum, addTotalSummary: false);
 
                 this.dataGrid2.Columns.GetColumnByFieldName("box_price").ShowInColumnChooser = true;
             }
@@ -717,15 +717,15 @@ namespace J3Main
             this.dataGrid2.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             this.dataGrid2.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
-            this.dataGrid2.SetColumnTypeNumber("box_qty", 0, limiterEnabled: false, totalEnabled: false);
-            this.dataGrid2.SetColumnTypeNumber("bowl_qty", 0, limiterEnabled: false, totalEnabled: false);
-            this.dataGrid2.SetColumnTypeNumber("pce_qty", 0, limiterEnabled: false, totalEnabled: false);
-            this.dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, limiterEnabled: false, totalEnabled: false);
-            this.dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, limiterEnabled: false, totalEnabled: false);
-            this.dataGrid2.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
-            this.dataGrid2.SetColumnTypeNumber("vat", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
-            this.dataGrid2.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
-            this.dataGrid2.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
+            this.dataGrid2.SetColumnTypeNumber("box_qty", 0, addTotalSummary: false);
+            this.dataGrid2.SetColumnTypeNumber("bowl_qty", 0, addTotalSummary: false);
+            this.dataGrid2.SetColumnTypeNumber("pce_qty", 0, addTotalSummary: false);
+            this.dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, addTotalSummary: false);
+            this.dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, addTotalSummary: false);
+            this.dataGrid2.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
+            this.dataGrid2.SetColumnTypeNumber("vat", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
+            this.dataGrid2.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
+            this.dataGrid2.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
 
             if (!GVar.ConfigDB.AddonWeblink)
             {
@@ -734,7 +734,7 @@ namespace J3Main
             }
             else
             {
-                this.dataGrid2.SetColumnTypeNumber("fish_qty", GVar.ConfigDB.OptQtyDecNum, limiterEnabled: false, totalEnabled: false);
+                this.dataGrid2.SetColumnTypeNumber("fish_qty", GVar.ConfigDB.OptQtyDecNum, addTotalSummary: false);
             }
 
             if (!GVar.ConfigDB.AddonAllalor)
@@ -748,7 +748,7 @@ namespace J3Main
         {
             this.dataGrid3.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
-            this.dataGrid3.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum, limiterEnabled: false, totalEnabled: false);
+            this.dataGrid3.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum, addTotalSummary: false);
         }
 
         // dataGrid1 화면 갱신

@@ -1357,15 +1357,7 @@ namespace J3Main
 
 
             dataGrid1.PrintDialog(
-                dgpc,
-                prt_sheets,
-                dataGrid1.SelectedItems.Count,
-                true, //바로출력
-                 GVar.ConfigDB.AddonWeblink,
-                false, //발행
-                "",
-                ""
-                );
+                dgpc,                 prt_sheets,                 dataGrid1.SelectedItems.Count,                 true                );
             // PrintYN is set by PrintDialog. Orders are marked as published only when printing
             // went ahead.
             if (dataGrid1.PrintYN)

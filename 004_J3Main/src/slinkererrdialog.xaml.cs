@@ -63,12 +63,10 @@ namespace J3Main
         /// <summary>자식 UserControl 초기화</summary>
         private void InitSpread()
         {
-            MjDataGridStyleBuilder sb = new MjDataGridStyleBuilder();
-            sb.DefaultRowHeight = 50;
 
             // The shared style and saved layout are applied before the headers are renamed, so the
             // type-specific headers below take effect last.
-            dataGrid1.SetMjStyle(m_cfgGrid, this, chkAutoColumnWidth: true, builder: sb);
+            dataGrid1.SetMjStyle(m_cfgGrid, this);
 
             // Types 3 and 10 both show the same header. Any type outside 0 to 18 keeps the XAML
             // default header of col_midx.

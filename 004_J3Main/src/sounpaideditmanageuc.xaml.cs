@@ -206,7 +206,7 @@ namespace J3Main
 						MjWpfControls.MjDataGridPrintContent print = new MjWpfControls.MjDataGridPrintContent();
 						print.Header.Title = this.Title;
 						print.IsLandscape = true;
-						this.dataGrid1.PrintDialog(print, false, null, true, false, false, false, false, false, false, false, "", "");
+						this.dataGrid1.PrintDialog(print, false, null, true);
 				}
 
 
