@@ -138,6 +138,7 @@ namespace DevExpress.Xpf.Grid
 		public void ScrollIntoView(object row) { }
 		public bool IsFocusedView => IsKeyboardFocusWithin;
 		public bool ActualShowSearchPanel { get; internal set; }
+		public DataTemplate ColumnHeaderTemplate { get; set; }
 	}
 
 	public abstract class GridDataViewBase : DataViewBase

@@ -303,6 +303,10 @@ namespace DevExpress.XtraReports.UI
 		public PointFloat EndPointFloat { get; set; }
 	}
 	public class XRCrossBandBox : XRCrossBandControl { }
+	public class XRCrossBandControlCollection : Collection<XRCrossBandControl>
+	{
+		public void AddRange(XRCrossBandControl[] items) { foreach (var i in items) Add(i); }
+	}
 	public class XRCrossBandLine : XRCrossBandControl { }
 	public class XRPageBreak : XRControl { }
 	public class XRChart : XRControl { }
@@ -457,6 +461,7 @@ namespace DevExpress.XtraReports.UI
 		public XRControlStyleSheet StyleSheet { get; } = new XRControlStyleSheet();
 		public List<FormattingRule> FormattingRuleSheet { get; } = new List<FormattingRule>();
 		public ParameterCollection Parameters { get; } = new ParameterCollection();
+		public XRCrossBandControlCollection CrossBandControls { get; } = new XRCrossBandControlCollection();
 		public XRWatermark Watermark { get; } = new XRWatermark();
 		public ExportOptions ExportOptions => PrintingSystem.ExportOptions;
 		public PageList Pages => PrintingSystem.Document.Pages;
