@@ -17,7 +17,6 @@ namespace J3Main
     /// <summary>
     /// 상품정보 엑셀 가져오기
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class ProductImportUC : MdiChildCommon
     {
         /// <summary>

@@ -13,7 +13,6 @@ using J3Main.DbObject;
 namespace J3Main
 {
     /// <summary> 플레이오토 - (20.11.06) DataSync 개선버전 (들여쓰기, 변수명정리)  </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class PlayAuto20OrderManageUC : MdiChildCommon
     {
         // ============================================================================

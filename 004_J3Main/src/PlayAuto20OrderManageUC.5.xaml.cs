@@ -306,7 +306,7 @@ namespace J3Main {
 
         #region 정의한 함수들
         //문자열 처리 함수, text=원 문자열, length=바꿀 길이, isLeftPad=true(left), false(right)
-        private string KorPad(string text, int length, bool isLeftPad) {
+        private string KorPad(string text, int length, bool isLeftPad = false) {
             // KorPad pads or cuts text to a fixed byte width in the system default encoding, where
             // Korean characters take two bytes. For example, "가a" padded right to 4 bytes becomes
             // "가a ".

@@ -145,8 +145,7 @@ namespace J3Main
                 // e.g. 2024-03-10..2024-03-20 becomes 2024-03-03..2024-03-27, so exclusions dated
                 // near the edges still apply.
                 DataTable dtExceptionPlayAuto = GVar.Db.GetDataTable(
-                    sQuery
-                    .F(
+                    string.Format(sQuery,
                         Convert.ToDateTime(dtpDate.Text1).AddDays(-7).ToString("yyyy-MM-dd"),
                         Convert.ToDateTime(dtpDate.Text2).AddDays(7).ToString("yyyy-MM-dd")
                        )
@@ -601,7 +600,7 @@ namespace J3Main
             // The same 7-day widening as the synchronous path, applied to the options range, which
             // may already be widened.
             DataTable dtEx = GVar.Db.GetDataTable(
-                sQuery.F(
+                string.Format(sQuery,
                     Convert.ToDateTime(_o.Sdate).AddDays(-7).ToString("yyyy-MM-dd"),
                     Convert.ToDateTime(_o.Edate).AddDays(7).ToString("yyyy-MM-dd")),
                 true, false);

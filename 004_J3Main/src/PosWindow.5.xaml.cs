@@ -384,7 +384,7 @@ namespace J3Main
 			}
 		}
         
-		private bool UpdateDetail(DataRow _dtRow, string _fieldName)
+		private bool UpdateDetail(DataRow _dtRow, string _fieldName = "")
 		{
 			if (m_isClosedData) {
 				MsgBox.ShowInformation(this, Properties.Resources.MSG_DATA_CLOSED, GMod.GetApplicationProductName());

@@ -19,7 +19,6 @@ using System.Xml.Serialization;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
     public partial class ProdPlanUC : MdiChildCommon
     {
         /// <summary>

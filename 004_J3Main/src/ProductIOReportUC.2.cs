@@ -19,7 +19,6 @@ namespace J3Main;
 /// <summary>
 ///     ProductIOReportUC.xaml에 대한 상호 작용 논리
 /// </summary>
-[DesignTimeVisible(false)]
 public partial class ProductIOReportUC : MdiChildCommon
 {
 	#region 메서드

@@ -16,7 +16,6 @@ using System.Windows.Threading;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisibleAttribute(false)]
     public partial class ProductIOReportUC : MdiChildCommon
     {
         #region -> 기간입출내역 GetPreQtySQL_Datatable

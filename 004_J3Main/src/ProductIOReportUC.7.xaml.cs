@@ -12,7 +12,6 @@ using System.Windows.Forms;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class ProductIOReportUC : MdiChildCommon
     {
         private string GetInOutQtySQL()

@@ -6,7 +6,6 @@ namespace J3Main {
     /// <summary>
     /// 품목별입출고현황 컨트롤
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class ProductIOReportUC : MdiChildCommon {
         #region 검색조건, 컨트롤 정보 가져오기
         private DataTable Union(DataTable First, DataTable Second) {

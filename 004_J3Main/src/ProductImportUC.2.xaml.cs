@@ -17,7 +17,6 @@ namespace J3Main
     /// <summary>
     /// ProductImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class ProductImportUC : MdiChildCommon
     {
         #region 사용자 정의 함수

@@ -19,7 +19,6 @@ namespace J3Main
     /// <summary>
     /// 상품 등록하기
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class ProductImportUC : MdiChildCommon
     {
         #region 사용자 정의 함수

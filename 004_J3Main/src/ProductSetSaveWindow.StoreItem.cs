@@ -1,16 +1,13 @@
-// ProductSetSaveWindow's store entry, which its open-market grids read (written from its callers):
-// one store of a marketplace (key_code, store_name) and the marketplace numbers of i_Site.
+// ProductSetSaveWindow.StoreItem's marketplace numbers, which the open-market grids read (written
+// from its callers); the store entry itself (key_code, store_name) is in CallaVel/ProductSetSaveWindow.xaml.cs.
 namespace J3Main
 {
     public partial class ProductSetSaveWindow
     {
-        public class StoreItem
+        public partial class StoreItem
         {
-            /// <summary>Marketplace numbers (omcode), the keys of storeListMap.</summary>
+            /// <summary>Marketplace numbers (omcode), the keys of storeListMap (i_Site).</summary>
             public enum StoreIndex { Naver = 1, Eleven = 3, Coupang = 6 }
-
-            public int key_code { get; set; }
-            public string store_name { get; set; }
         }
     }
 }

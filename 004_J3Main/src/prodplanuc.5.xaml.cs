@@ -14,7 +14,6 @@ using J3Main.DbObject;
 
 namespace J3Main
 {
-	[DesignTimeVisible(false)]
 	public partial class ProdPlanUC : MdiChildCommon
 	{
 		private void GridColumn_Board_Validate(object sender,GridCellValidationEventArgs e)

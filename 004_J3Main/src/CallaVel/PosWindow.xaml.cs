@@ -1,12 +1,12 @@
 using DevExpress.Xpf.Grid;
-using CallaVel.DbObject;
+using J3Main.DbObject;
 using MjLib;
 using MjWpfForms;
 using System;
 using System.Data;
 using System.Windows;
 
-namespace CallaVel
+namespace J3Main
 {
     public partial class PosWindow
     {
@@ -258,7 +258,7 @@ namespace CallaVel
 
             if (sValue == "")
             {
-                MessageBox.Show(Properties.Resources.Str06966, Properties.Resources.Str01055);
+                MessageBox.Show(CallaVel.Properties.Resources.Str06966, Properties.Resources.Str01055);
                 txtInput.Focus();
                 return;
             }
@@ -273,7 +273,7 @@ namespace CallaVel
             //행이 없으면 리턴
             if (this.m_dtTableDet == null || this.m_dtTableDet.Rows.Count == 0)
             {
-                MessageBox.Show(Properties.Resources.Str06967);
+                MessageBox.Show(CallaVel.Properties.Resources.Str06967);
                 txtInput.Text = "";
                 txtInput.Focus();
                 return;
@@ -346,7 +346,7 @@ namespace CallaVel
 
             CngDC(dr, dblVal);
 
-            FloatMsg.Show(Properties.Resources.Str06968, this, false, 1000);
+            FloatMsg.Show(CallaVel.Properties.Resources.Str06968, this, false, 1000);
             txtInput.Text = "";
         }
 
@@ -429,7 +429,7 @@ namespace CallaVel
 
             if (sValue == "")
             {
-                MessageBox.Show(Properties.Resources.Str06969, Properties.Resources.Str01055);
+                MessageBox.Show(CallaVel.Properties.Resources.Str06969, Properties.Resources.Str01055);
                 txtInput.Focus();
                 return;
             }
@@ -452,7 +452,7 @@ namespace CallaVel
             //행이 없으면 리턴
             if (this.m_dtTableDet == null || this.m_dtTableDet.Rows.Count == 0)
             {
-                MessageBox.Show(Properties.Resources.Str06970);
+                MessageBox.Show(CallaVel.Properties.Resources.Str06970);
                 txtInput.Text = "";
                 txtInput.Focus();
                 return;
@@ -480,7 +480,7 @@ namespace CallaVel
                 dblVal = double.Parse(sValue);
                 if (dblVal == 0)
                 {
-                    MessageBox.Show(Properties.Resources.Str06971);
+                    MessageBox.Show(CallaVel.Properties.Resources.Str06971);
                     txtInput.Focus();
                     return;
                 }
@@ -497,7 +497,7 @@ namespace CallaVel
                 dblVal = double.Parse(sValue);
                 if (dblVal == 0)
                 {
-                    MessageBox.Show(Properties.Resources.Str06972);
+                    MessageBox.Show(CallaVel.Properties.Resources.Str06972);
                     txtInput.Focus();
                     return;
                 }
@@ -536,7 +536,7 @@ namespace CallaVel
                 case 0:
                     if (sValue != Math.Ceiling(double.Parse(sValue)).ToString())
                     {
-                        MessageBox.Show(Properties.Resources.Str06347, Properties.Resources.Str01055);
+                        MessageBox.Show(CallaVel.Properties.Resources.Str06347, Properties.Resources.Str01055);
                         txtInput.Focus();
                         return;
                     }
@@ -544,7 +544,7 @@ namespace CallaVel
                 case 1:
                     if (sValue != (Math.Ceiling(double.Parse(sValue) * 10) / 10).ToString())
                     {
-                        MessageBox.Show(Properties.Resources.Str06347, Properties.Resources.Str01055);
+                        MessageBox.Show(CallaVel.Properties.Resources.Str06347, Properties.Resources.Str01055);
                         txtInput.Focus();
                         return;
                     }
@@ -552,7 +552,7 @@ namespace CallaVel
                 case 2:
                     if (sValue != (Math.Ceiling(double.Parse(sValue) * 100) / 100).ToString())
                     {
-                        MessageBox.Show(Properties.Resources.Str06347, Properties.Resources.Str01055);
+                        MessageBox.Show(CallaVel.Properties.Resources.Str06347, Properties.Resources.Str01055);
                         txtInput.Focus();
                         return;
                     }
@@ -560,7 +560,7 @@ namespace CallaVel
                 case 3:
                     if (sValue != (Math.Ceiling(double.Parse(sValue) * 1000) / 1000).ToString())
                     {
-                        MessageBox.Show(Properties.Resources.Str06347, Properties.Resources.Str01055);
+                        MessageBox.Show(CallaVel.Properties.Resources.Str06347, Properties.Resources.Str01055);
                         txtInput.Focus();
                         return;
                     }
@@ -568,7 +568,7 @@ namespace CallaVel
                 case 4:
                     if (sValue != (Math.Ceiling(double.Parse(sValue) * 10000) / 10000).ToString())
                     {
-                        MessageBox.Show(Properties.Resources.Str06347, Properties.Resources.Str01055);
+                        MessageBox.Show(CallaVel.Properties.Resources.Str06347, Properties.Resources.Str01055);
                         txtInput.Focus();
                         return;
                     }
@@ -588,7 +588,7 @@ namespace CallaVel
             }
 
             CngPrice(dr, dblValue - dblOldValue, _bSkipAutoDC, _bNoDCYn);
-            FloatMsg.Show(Properties.Resources.Str06973, this, false, 1000);
+            FloatMsg.Show(CallaVel.Properties.Resources.Str06973, this, false, 1000);
             txtInput.Text = "";
 
             // Offering to save a customer special price happens only after the price is changed.
@@ -788,7 +788,7 @@ namespace CallaVel
 
             if (sValue == "")
             {
-                MessageBox.Show(Properties.Resources.Str06969, Properties.Resources.Str01055);
+                MessageBox.Show(CallaVel.Properties.Resources.Str06969, Properties.Resources.Str01055);
                 txtInput.Focus();
                 return;
             }
@@ -819,7 +819,7 @@ namespace CallaVel
             // rounding to 5 decimals absorbs floating error before the final rounding.
             if (sEdit == "/1.1")
             {
-                if (MsgBox.ShowYesNo(this, Properties.Resources.Str06974, Properties.Resources.Str06975, false) == MessageBoxResult.No)
+                if (MsgBox.ShowYesNo(this, CallaVel.Properties.Resources.Str06974, CallaVel.Properties.Resources.Str06975, false) == MessageBoxResult.No)
                 {
                     return;
                 }
@@ -882,7 +882,7 @@ namespace CallaVel
                     }
                 }
 
-                FloatMsg.Show(Properties.Resources.Str06976, this, false, 1000);
+                FloatMsg.Show(CallaVel.Properties.Resources.Str06976, this, false, 1000);
             }
             else
             {
@@ -893,7 +893,7 @@ namespace CallaVel
                     return;
                 }
 
-                if (MsgBox.ShowYesNo(this, String.Format(Properties.Resources.Str06977, sValue), Properties.Resources.Str06975, false) == MessageBoxResult.No)
+                if (MsgBox.ShowYesNo(this, String.Format(CallaVel.Properties.Resources.Str06977, sValue), CallaVel.Properties.Resources.Str06975, false) == MessageBoxResult.No)
                 {
                     return;
                 }
@@ -970,7 +970,7 @@ namespace CallaVel
                     }
                 }
 
-                FloatMsg.Show(Properties.Resources.Str06979, this, false, 1000);
+                FloatMsg.Show(CallaVel.Properties.Resources.Str06979, this, false, 1000);
             }
             txtInput.Text = "";
             txtInput.Focus();

@@ -1,5 +1,5 @@
 using DevExpress.Xpf.Grid;
-using CallaVel.DbObject;
+using J3Main.DbObject;
 using CallaVel.Properties;
 using MjLib;
 using MjLib.DB;
@@ -11,7 +11,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace CallaVel
+namespace J3Main
 {
     public partial class ProductFindWindow_Quick : Window, BaseClasses.IFindWindow
     {
@@ -602,7 +602,7 @@ namespace CallaVel
 
                     break;
                 case "11":
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                     {
                         // Type 11 returns through the caller's callback and not to a panel, with
                         // column 0 and closeNew false.

@@ -7,7 +7,7 @@ using MjLib;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Printing;
 
-namespace CallaVel {
+namespace J3Main {
     /// <summary>
     /// ProductIOReportUC.xaml에 대한 상호 작용 논리
     /// </summary>

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Net.NetworkInformation;
 using MjLib;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     /// ProductImportUC.xaml에 대한 상호 작용 논리
@@ -125,7 +125,7 @@ namespace CallaVel
             {
                 // Without a default category chain the rows cannot be mapped, so the user is told
                 // and nothing is written.
-                MsgBox.ShowInformation(Properties.Resources.Str05890, Properties.Resources.Str01055);
+                MsgBox.ShowInformation(CallaVel.Properties.Resources.Str05890, Properties.Resources.Str01055);
                 return false;
             }
 
@@ -139,7 +139,7 @@ namespace CallaVel
                     if (dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name1.SelectedIndex]).ToString() == "")
                     {
                         result = false;
-                        AddLog(ImportErrorType.DB_EXCEPTION, RowIndex, null, Properties.Resources.Str05889);
+                        AddLog(ImportErrorType.DB_EXCEPTION, RowIndex, null, CallaVel.Properties.Resources.Str05889);
                     }
                 }
 
@@ -148,7 +148,7 @@ namespace CallaVel
                     if (dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name2.SelectedIndex]).ToString() == "")
                     {
                         result = false;
-                        AddLog(ImportErrorType.DB_EXCEPTION, RowIndex, null, Properties.Resources.Str05887);
+                        AddLog(ImportErrorType.DB_EXCEPTION, RowIndex, null, CallaVel.Properties.Resources.Str05887);
                     }
                 }
 
@@ -157,7 +157,7 @@ namespace CallaVel
                     if (dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name3.SelectedIndex]).ToString() == "")
                     {
                         result = false;
-                        AddLog(ImportErrorType.DB_EXCEPTION, RowIndex, null, Properties.Resources.Str05888);
+                        AddLog(ImportErrorType.DB_EXCEPTION, RowIndex, null, CallaVel.Properties.Resources.Str05888);
                     }
                 }               
             }
@@ -403,7 +403,7 @@ namespace CallaVel
                                         if (!Insert_text("2", drCategory2_Search["code"].ToString()))
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05893);
+                                            AddLog(CallaVel.Properties.Resources.Str05893);
                                             // A break ends the whole row loop, so later rows keep
                                             // code "0". Categories inserted for earlier rows stay
                                             // in the database.
@@ -414,14 +414,14 @@ namespace CallaVel
                                         if (!AssignData(m_ProdCate_FullPath, drCategory2_Search["code"].ToString(), m_ProdCate1_Name, m_ProdCate2_Name, "2", dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name3.SelectedIndex]).ToString()))
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05893);
+                                            AddLog(CallaVel.Properties.Resources.Str05893);
                                             break;
                                         }
 
                                         if (!DbInsert_P())
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05893);
+                                            AddLog(CallaVel.Properties.Resources.Str05893);
                                             break;
                                         }
 
@@ -438,7 +438,7 @@ namespace CallaVel
                                         // cannot be told apart, so this is logged and processing
                                         // stops.
                                         result = false;
-                                        AddLog(string.Format(Properties.Resources.Str05891, drCategory2_Search["name"].ToString(), dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name3.SelectedIndex]).ToString()));
+                                        AddLog(string.Format(CallaVel.Properties.Resources.Str05891, drCategory2_Search["name"].ToString(), dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name3.SelectedIndex]).ToString()));
                                         break;
                                     }
                                 }
@@ -457,7 +457,7 @@ namespace CallaVel
                                     {
                                         // The new level-1 category, if one is needed, gets this
                                         // fixed name from the resources.
-                                        sCategory = Properties.Resources.Str05892;
+                                        sCategory = CallaVel.Properties.Resources.Str05892;
                                         query = string.Empty;
                                         query = "select code, name, code2, substr(code2,1,6) as subcode2 from product_category ";
                                         query += " where";
@@ -512,7 +512,7 @@ namespace CallaVel
                                             if (!Insert_text("1", drCategory1_Search["code"].ToString()))
                                             {
                                                 result = false;
-                                                AddLog(Properties.Resources.Str05896);
+                                                AddLog(CallaVel.Properties.Resources.Str05896);
                                                 break;
                                             }
                                             GetNewTable();
@@ -520,14 +520,14 @@ namespace CallaVel
                                             if (!AssignData(m_ProdCate_FullPath, drCategory1_Search["code"].ToString(), m_ProdCate1_Name, m_ProdCate2_Name, "1",sCategory))              
                                             {
                                                 result = false;
-                                                AddLog(Properties.Resources.Str05896);
+                                                AddLog(CallaVel.Properties.Resources.Str05896);
                                                 break;
                                             }
 
                                             if (!DbInsert_P())
                                             {
                                                 result = false;
-                                                AddLog(Properties.Resources.Str05896);
+                                                AddLog(CallaVel.Properties.Resources.Str05896);
                                                 break;
                                             }
 
@@ -548,7 +548,7 @@ namespace CallaVel
                                         if (!Insert_text("2", drCategory2_Search["code"].ToString()))
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05893);
+                                            AddLog(CallaVel.Properties.Resources.Str05893);
                                             break;
                                         }
                                         GetNewTable();
@@ -556,14 +556,14 @@ namespace CallaVel
                                         if (!AssignData(m_ProdCate_FullPath, drCategory2_Search["code"].ToString(), m_ProdCate1_Name, m_ProdCate2_Name, "2", dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name3.SelectedIndex]).ToString()))
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05893);
+                                            AddLog(CallaVel.Properties.Resources.Str05893);
                                             break;
                                         }
 
                                         if (!DbInsert_P())
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05893);
+                                            AddLog(CallaVel.Properties.Resources.Str05893);
                                             break;
                                         }
                                         m_dtImport.Rows[rowIndex_3]["prod_cate_code"] = iCode_P;                                    
@@ -589,7 +589,7 @@ namespace CallaVel
                                     // More than one level-1 match under the same level-0 node is
                                     // treated as ambiguous.
                                     result = false;
-                                    AddLog(string.Format(Properties.Resources.Str05898, drCategory1_Search["name"].ToString(), dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name2.SelectedIndex]).ToString()));
+                                    AddLog(string.Format(CallaVel.Properties.Resources.Str05898, drCategory1_Search["name"].ToString(), dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name2.SelectedIndex]).ToString()));
                                     break;
                                 }
                             }
@@ -604,7 +604,7 @@ namespace CallaVel
                                 if (!Insert_text("0", string.Empty))
                                 {
                                     result = false;
-                                    AddLog(Properties.Resources.Str05897);
+                                    AddLog(CallaVel.Properties.Resources.Str05897);
                                     break;
                                 }
                                 GetNewTable();
@@ -612,14 +612,14 @@ namespace CallaVel
                                 if (!AssignData(m_ProdCate_FullPath, string.Empty, m_ProdCate1_Name, m_ProdCate2_Name, "0",dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name1.SelectedIndex]).ToString()))
                                 {
                                     result = false;
-                                    AddLog(Properties.Resources.Str05897);
+                                    AddLog(CallaVel.Properties.Resources.Str05897);
                                     break;
                                 }
 
                                 if (!DbInsert_P())
                                 {
                                     result = false;
-                                    AddLog(Properties.Resources.Str05897);
+                                    AddLog(CallaVel.Properties.Resources.Str05897);
                                     break;
                                 }
 
@@ -643,7 +643,7 @@ namespace CallaVel
 
                                 if (cmbProd_cate_name2.SelectedIndex == 0)
                                 {
-                                    sCategory = Properties.Resources.Str05892;
+                                    sCategory = CallaVel.Properties.Resources.Str05892;
                                     query = string.Empty;
                                     query = "select code, name, code2, substr(code2,1,6) as subcode2 from product_category ";
                                     query += " where";
@@ -692,7 +692,7 @@ namespace CallaVel
                                         if (!Insert_text("1", drCategory1_Search["code"].ToString()))
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05896);
+                                            AddLog(CallaVel.Properties.Resources.Str05896);
                                             break;
                                         }
                                         GetNewTable();
@@ -700,14 +700,14 @@ namespace CallaVel
                                         if (!AssignData(m_ProdCate_FullPath, drCategory1_Search["code"].ToString(), m_ProdCate1_Name, m_ProdCate2_Name, "1", sCategory))
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05896);
+                                            AddLog(CallaVel.Properties.Resources.Str05896);
                                             break;
                                         }
 
                                         if (!DbInsert_P())
                                         {
                                             result = false;
-                                            AddLog(Properties.Resources.Str05896);
+                                            AddLog(CallaVel.Properties.Resources.Str05896);
                                             break;
                                         }
 
@@ -724,7 +724,7 @@ namespace CallaVel
                                     if (!Insert_text("2", drCategory2_Search["code"].ToString()))
                                     {
                                         result = false;
-                                        AddLog(Properties.Resources.Str05893);
+                                        AddLog(CallaVel.Properties.Resources.Str05893);
                                         break;
                                     }
                                     GetNewTable();
@@ -732,14 +732,14 @@ namespace CallaVel
                                     if (!AssignData(m_ProdCate_FullPath, drCategory2_Search["code"].ToString(), m_ProdCate1_Name, m_ProdCate2_Name, "2", dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name3.SelectedIndex]).ToString()))
                                     {
                                         result = false;
-                                        AddLog(Properties.Resources.Str05893);
+                                        AddLog(CallaVel.Properties.Resources.Str05893);
                                         break;
                                     }
 
                                     if (!DbInsert_P())
                                     {
                                         result = false;
-                                        AddLog(Properties.Resources.Str05893);
+                                        AddLog(CallaVel.Properties.Resources.Str05893);
                                         break;
                                     }
 
@@ -764,7 +764,7 @@ namespace CallaVel
                                 // More than one level-0 category with this name is treated as
                                 // ambiguous, and the loop stops.
                                 result = false;
-                                AddLog(string.Format(Properties.Resources.Str05898, drCategory1_Search["name"].ToString(), dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name1.SelectedIndex]).ToString()));
+                                AddLog(string.Format(CallaVel.Properties.Resources.Str05898, drCategory1_Search["name"].ToString(), dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name1.SelectedIndex]).ToString()));
                                 break;
                             }
                         }

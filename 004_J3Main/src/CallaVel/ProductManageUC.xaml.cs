@@ -10,10 +10,10 @@ using System.Windows.Media;
 using MjLib;
 using MjWpfForms;
 using DevExpress.Xpf.Grid;
-using CallaVel.DbObject;
+using J3Main.DbObject;
 using MjWpfControls;
 
-namespace CallaVel
+namespace J3Main
 {
     public partial class ProductManageUC : MdiChildCommon
     {
@@ -121,7 +121,7 @@ namespace CallaVel
             // 트리에서 포커스.
             // 포커스 품목코드
 
-            CallaVel.BaseClasses.TreeDataObject _dataitem = trvProt.SelectedItem as CallaVel.BaseClasses.TreeDataObject;
+            BaseClasses.TreeDataObject _dataitem = trvProt.SelectedItem as BaseClasses.TreeDataObject;
             if (_dataitem != null)
             {
                 _self_code = _dataitem.Id;
@@ -245,7 +245,7 @@ namespace CallaVel
             if (e.ChangedButton != MouseButton.Left)
                 return;
             bool _price = false;
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 // With the Brameza add-on on, a double-click on a price column edits that price in
                 // place instead of opening the edit form.
@@ -294,7 +294,7 @@ namespace CallaVel
             m_isRefreshing = true;
             try
             {
-                CallaVel.BaseClasses.TreeDataObject _dataitem = trvProt.SelectedItem as CallaVel.BaseClasses.TreeDataObject;
+                BaseClasses.TreeDataObject _dataitem = trvProt.SelectedItem as BaseClasses.TreeDataObject;
 
                 if (_dataitem == null)
                     return;
@@ -349,7 +349,7 @@ namespace CallaVel
                 TreeViewItem _treeItem = childControl as TreeViewItem;
                 if (_treeItem != null)
                 {
-                    CallaVel.BaseClasses.TreeDataObject _dataitem = _treeItem.Header as CallaVel.BaseClasses.TreeDataObject;
+                    BaseClasses.TreeDataObject _dataitem = _treeItem.Header as BaseClasses.TreeDataObject;
                     // Every matching node is expanded, selected and focused, so with duplicate ids
                     // the last match visited wins.
                     if (_dataitem.Id == CodeToFind)
@@ -366,7 +366,7 @@ namespace CallaVel
         private void btnCategory_Click(object sender, RoutedEventArgs e)
         {
             // 포커스 품목코드
-            CallaVel.BaseClasses.TreeDataObject _dataitem = trvProt.SelectedItem as CallaVel.BaseClasses.TreeDataObject;
+            BaseClasses.TreeDataObject _dataitem = trvProt.SelectedItem as BaseClasses.TreeDataObject;
             if (_dataitem != null)
             {
                 _self_code = _dataitem.Id;

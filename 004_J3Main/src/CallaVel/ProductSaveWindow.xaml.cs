@@ -9,37 +9,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-namespace CallaVel
+namespace J3Main
 {
     public partial class ProductSaveWindow : Window
     {
-        string m_Code;
-        DataTable m_dtTable;
-        SaveMode m_saveMode;
-
-        DataTable m_dtTable_Boru_LoadPlace;
-        DataTable m_dtTable_Box_LoadPlace;
-        public string Code_Boru;
-        public string Code_Box;
-        public string Code
-        {
-            get { return m_Code; }
-            set { m_Code = value; }
-        }
-
-        DataTable m_dtTable_Product_Buy;
-        bool m_bBuyTouch;
-
-        CallaVel.DbObject.ProductLoadTable m_dbObject_Product_Load;
-        DataTable m_dtTable_Product_Loadplace;
-        bool m_bLoadTouch;
-
-        CallaVel.DbObject.ProductEquipTable m_dbObject_Product_Equip;
-        DataTable m_dtTable_Product_Equip;
-        bool m_bEquipTouch;
-
-        CallaVel.BaseClasses.ModRenlevik m_modmdeq;
-
         /// <summary>
         /// Turns free text into a numeric SQL literal so that it can be concatenated into a query;
         /// anything that is not a long becomes -1, which matches no real product, e.g. "12a" gives
@@ -65,7 +38,7 @@ namespace CallaVel
 
             param.IsAllowAddNew = true;
 
-            DataRow find = CallaVel.DbObject.TableBase.ShowFindWindow(new CallaVel.DbObject.CustomersTable.DataFind(), param, Window.GetWindow(this));
+            DataRow find = DbObject.TableBase.ShowFindWindow(new DbObject.CustomersTable.DataFind(), param, Window.GetWindow(this));
 
             if (find != null)
             {
@@ -416,7 +389,6 @@ namespace CallaVel
             }
         }
 
-        bool m_bStoreHouseChange;
 
         /// <summary>
         /// Lists every visible storehouse of the current office, left-joined to this product's
@@ -814,7 +786,7 @@ namespace CallaVel
             EquipFindWindow.Params param = new EquipFindWindow.Params(e.Value == null ? String.Empty : e.Value.ToString());
             param.IsAllowAddNew = true;
 
-            DataRow find = CallaVel.DbObject.TableBase.ShowFindWindow(new CallaVel.DbObject.EquipTable.DataFind(), param, Window.GetWindow(this));
+            DataRow find = DbObject.TableBase.ShowFindWindow(new DbObject.EquipTable.DataFind(), param, Window.GetWindow(this));
 
             if (find != null)
             {

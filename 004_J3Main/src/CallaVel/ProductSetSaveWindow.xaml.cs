@@ -7,7 +7,7 @@ using MjLib.DB;
 using MjWpfControls;
 using static ICSharpCode.SharpZipLib.Zip.ExtendedUnixData;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     /// ProductSetSaveWindow.xaml에 대한 상호작용 논리
@@ -24,7 +24,7 @@ namespace CallaVel
         /// <summary>
         /// One store entry; key_code holds the store code used to save product set rows per store.
         /// </summary>
-        public class StoreItem
+        public partial class StoreItem
         {
             public int key_code { get; set; }
             public string store_name { get; set; }
