@@ -5,6 +5,7 @@ using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
+using CallaVel.BaseClasses;
 
 namespace J3Main.BaseClasses {
     /// <summary>

@@ -4,6 +4,7 @@ using System.Security.Cryptography;
 using System.Text;
 using MjLib;
 using Newtonsoft.Json;
+using CallaVel.BaseClasses;
 
 namespace J3Main.BaseClasses {
     /// <summary>

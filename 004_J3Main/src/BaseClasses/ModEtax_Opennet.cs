@@ -11,7 +11,6 @@ using System.Threading;
 
 using MjLib;
 using MjLib.DB;
-using J3Main.Forms.P3.생산란1;
 using J3Main.Modules;
 using DevExpress.Xpf.Printing;
 using MjWpfForms.ZipCode;

@@ -8,7 +8,6 @@ using MjLib;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using Newtonsoft.Json;
-using OpenNETCF.Desktop.Communication;
 using System;
 using System.Collections.Concurrent;
 using System.Printing;
