@@ -128,7 +128,7 @@ namespace J3Main.BaseClasses.BestPos
         /// Unlike the two calls above, this one uses the default request timeouts and does not
         /// check that the response looks like JSON before parsing.
         /// </summary>
-        public static Api_Response Send_RestApi(Api_Request Api_Request, string temp)
+        public static Api_Response Send_RestApi(Api_Request Api_Request, string temp = "")
         {
             HttpWebRequest request = WebRequest.Create(string.Format("https://localhost:8085/{0}", Api_Request.Url)) as HttpWebRequest;
             request.Method = "POST";
