@@ -636,7 +636,7 @@ namespace J3Main
 
         private void btnOption_Click(object sender, RoutedEventArgs e)
         {
-            SLinkerOrderOptionWindow dialog = new SLinkerOrderOptionWindow(m_cfgForm);
+            CallaVel.SLinkerOrderOptionWindow dialog = new CallaVel.SLinkerOrderOptionWindow(m_cfgForm);
             dialog.Owner = this.Owner;
             bool? bResult = dialog.ShowDialog();
             if (bResult == true)

@@ -758,7 +758,7 @@ namespace J3Main {
         /// 상품(단품) 추가
         /// </summary>
         private void SingleProdDataAdd () {
-            SLinkerProdcutSaveWindow Dlg = new SLinkerProdcutSaveWindow(SaveMode.ADDNEW, 0);
+            CallaVel.SLinkerProdcutSaveWindow Dlg = new CallaVel.SLinkerProdcutSaveWindow(SaveMode.ADDNEW, 0);
             Dlg.Owner = this.Owner;
             Dlg.IsShowContinue = true;
             Dlg.CallerHandler = SaveWindowHandler;
@@ -796,7 +796,7 @@ namespace J3Main {
             GetRowKey_SingleProd(this.dataGrid_SProd.View.FocusedRowHandle, out sPcode, out sPcode1);
             if (string.IsNullOrEmpty(sPcode)) { MessageBox.Show(J3Main.Properties.Resources.MSG_EDIT_SELECT); return; }
 
-            SLinkerProdcutSaveWindow Dlg = new SLinkerProdcutSaveWindow(SaveMode.EDIT, 0);
+            CallaVel.SLinkerProdcutSaveWindow Dlg = new CallaVel.SLinkerProdcutSaveWindow(SaveMode.EDIT, 0);
             Dlg.m_sPCode = sPcode;
             Dlg.m_sPCode1 = sPcode1;
             Dlg.Owner = this.Owner;
@@ -1457,7 +1457,7 @@ namespace J3Main {
         #region < 2단계 샵 상품 등록(신규) 클릭 >
 
         private void btnInsertMainProd_Click (object sender, RoutedEventArgs e) {
-            SLinkerProdcutSaveWindow Dlg = new SLinkerProdcutSaveWindow(SaveMode.ADDNEW, 1);
+            CallaVel.SLinkerProdcutSaveWindow Dlg = new CallaVel.SLinkerProdcutSaveWindow(SaveMode.ADDNEW, 1);
             Dlg.Owner = this.Owner;
             Dlg.IsShowContinue = true;
             Dlg.CallerHandler = SaveWindowHandler;

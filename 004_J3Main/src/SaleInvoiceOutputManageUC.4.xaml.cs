@@ -1,6 +1,6 @@
 namespace J3Main
 {
-	public partial class SaleInvoiceOutputManageUC : MdiChildCommon, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+	public partial class SaleInvoiceOutputManageUC : MdiChildCommon, System.Windows.Markup.IComponentConnector
 	{
 		private void Edi_Hanjin_Print (System.Data.DataTable _dtTable, System.Data.DataTable _dtOrderTable)
 		{

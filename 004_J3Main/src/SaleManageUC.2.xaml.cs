@@ -38,13 +38,13 @@ namespace J3Main
             if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
                 // 동시에 입금창을 두개이상 열 수 없도록 한다.
-                var winExists = J3Main.Modules.ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                var winExists = J3Main.Modules.ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 if (winExists != null)
                 {
                     // Closing can be refused by the window itself, so the lookup is repeated and
                     // the click is dropped if a window is still open.
                     winExists.Close();
-                    winExists = J3Main.Modules.ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    winExists = J3Main.Modules.ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
 
                 if (winExists != null)
@@ -52,7 +52,7 @@ namespace J3Main
                     return;
                 }
 
-                var win = new RecvPaySaveWindow_modeless(SaveMode.ADDNEW, m_bizMode, officeCode);
+                var win = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.ADDNEW, m_bizMode, officeCode);
 
                 win.Owner = this.Owner;
 

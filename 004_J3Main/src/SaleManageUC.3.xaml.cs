@@ -17,7 +17,7 @@ namespace J3Main
     using FluentFTP;
     using Newtonsoft.Json.Linq;
 
-    public partial class SaleManageUC : MjWpfForms.MdiChildCommon
+    public partial class SaleManageUC : MdiChildCommon
     {
         private void RefreshSheet(int _midx = -1)
         {

@@ -15,7 +15,6 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
 using MjWpfControls;
-using MjWpfControls.MjDataGrid;
 using MjWpfForms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1209,7 +1209,7 @@ namespace J3Main
             }
 
             // 기발주처리번호 찾기 팝업창 불러오기
-            var ordfrm = new InvoicenoSyncFindWindow(dataRowView.Row, m_dtTable);
+            var ordfrm = new CallaVel.InvoicenoSyncFindWindow(dataRowView.Row, m_dtTable);
             ordfrm.Owner = this.Owner;
             // If the lookup dialog is cancelled, the editor is closed and the caret stays on the
             // cell instead of moving on.

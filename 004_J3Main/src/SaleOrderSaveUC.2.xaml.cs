@@ -25,7 +25,7 @@ using File = System.IO.File;
 namespace J3Main
 {
     [System.ComponentModel.DesignTimeVisible( false )]
-    public partial class SaleOrderSaveUC : J3Main.BaseClasses.MdiChildCommon
+    public partial class SaleOrderSaveUC : MdiChildCommon
     {
         private double[] m_total = new double[ 6 ];
         private double[] m_boxqty = new double[ 3 ];
@@ -314,7 +314,7 @@ namespace J3Main
             //DEV-2417 웹발주 적용
             if( GVar.ConfigDB.AddonWeblink && this.m_bizMode == BizMode.SALE )
             {
-                this.ucSaleCustomerInfoPanel = new SaleCustomerInfoPanel( this.m_bizMode );
+                this.ucSaleCustomerInfoPanel = new CallaVel.SaleCustomerInfoPanel( this.m_bizMode );
                 this.rightPanel.Children.Add( this.ucSaleCustomerInfoPanel );
                 this.rightPanel.Visibility = System.Windows.Visibility.Visible;
             }

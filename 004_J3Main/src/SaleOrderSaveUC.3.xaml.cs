@@ -12,7 +12,7 @@ using System.Windows.Media;
 
 namespace J3Main
 {
-    public partial class SaleOrderSaveUC : MdiChildCommon, IComponentConnector
+    public partial class SaleOrderSaveUC : MdiChildCommon
     {
         /// <summary>
         /// Configures the line-item grid for the current buy or sell mode, the enabled add-ons, the

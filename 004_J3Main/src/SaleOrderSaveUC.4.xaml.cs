@@ -723,18 +723,18 @@ namespace J3Main
         {
             if (GVar.ConfigPC.GetValue("입금모달리스", bool.FalseString) == bool.TrueString)
             {
-                Window existWindow = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                Window existWindow = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 // Any open modeless payment window is closed first; if it is still there
                 // afterwards (for example the close was cancelled) no second window is opened.
                 if (existWindow != null)
                 {
                     existWindow.Close();
-                    existWindow = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    existWindow = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
 
                 if (existWindow != null) return;
                 
-                RecvPaySaveWindow_modeless recvPaySaveWindow = new RecvPaySaveWindow_modeless(SaveMode.ADDNEW, m_bizMode);
+                CallaVel.RecvPaySaveWindow_modeless recvPaySaveWindow = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.ADDNEW, m_bizMode);
                 recvPaySaveWindow.Owner = this.Owner;
                 recvPaySaveWindow.IsShowContinue = false;
                 recvPaySaveWindow.m_bSaleYn = false;

@@ -89,7 +89,7 @@ namespace J3Main
         private System.Windows.Controls.RadioButton[] m_rdoOrdStates;
 
         private PriceFluctuation ucPriceFluctuation;
-        private SaleCustomerInfoPanel ucSaleCustomerInfoPanel;
+        private CallaVel.SaleCustomerInfoPanel ucSaleCustomerInfoPanel;
 
         private DataTable m_dtTable_BomAutoOrder;
         /// <summary>

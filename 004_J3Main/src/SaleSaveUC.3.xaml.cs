@@ -23,8 +23,6 @@ using Microsoft.Win32;
 using MjWpfForms;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Scheduler;
-using System.Web.Script.Serialization;
-using MjWpfForms.ProgressDialog;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid.TreeList;
 using System.Speech.Synthesis;
@@ -135,7 +133,7 @@ namespace J3Main
         public BaseClasses.ModRenlevik m_modmdeq = new BaseClasses.ModRenlevik();  // 의료기기 거래명세서 모듈
 
 
-        private SaleCustomerInfoPanel ucSaleCustomerInfoPanel;      // 거래처정보
+        private CallaVel.SaleCustomerInfoPanel ucSaleCustomerInfoPanel;      // 거래처정보
 
         /// <summary>
         /// 메시지 전송 파라메타로 넘어온 선택한 row 가져오기

@@ -110,7 +110,7 @@ namespace J3Main
             // inspection buttons appear only in SALE mode.
             if (GVar.ConfigDB.AddonWeblink)
             {
-                ucSaleCustomerInfoPanel = new SaleCustomerInfoPanel(this.m_bizMode);
+                ucSaleCustomerInfoPanel = new CallaVel.SaleCustomerInfoPanel(this.m_bizMode);
                 this.rightPanel.Children.Add(ucSaleCustomerInfoPanel);
                 this.rightPanel.Visibility = Visibility.Visible;
                 this.btnFindCustom1.Visibility = Visibility.Visible;//웹거래처검색버튼

@@ -225,7 +225,7 @@ namespace J3Main
                 if (exist != null)
                     return;
 
-                var winPay = new RecvPaySaveWindow_modeless(SaveMode.ADDNEW, m_bizMode, office);
+                var winPay = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.ADDNEW, m_bizMode, office);
                 winPay.Owner = this.Owner;
                 winPay.IsShowContinue = false;
                 winPay.m_bDealdateParam = dtpTradeDate.DateTime;

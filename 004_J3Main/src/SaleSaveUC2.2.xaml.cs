@@ -129,7 +129,7 @@ namespace J3Main
             // 웹링크연동해서 거래이력 및 직전거래정산서 보기 기능 추가
             if (GVar.ConfigDB.AddonWeblink)
             {
-                ucSaleCustomerInfoPanel = new SaleCustomerInfoPanel(m_bizMode);
+                ucSaleCustomerInfoPanel = new CallaVel.SaleCustomerInfoPanel(m_bizMode);
                 rightPanel.Children.Add(ucSaleCustomerInfoPanel);
                 rightPanel.Visibility = Visibility.Visible;
             }

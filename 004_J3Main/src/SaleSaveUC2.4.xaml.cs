@@ -9,7 +9,7 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using Microsoft.Win32;
 using MjLib.DB;
-using MjWpfControls.MjDataGrid;
+using static MjWpfControls.MjDataGrid;
 using MjWpfForms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -48,7 +48,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 그리드 스타일 설정
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Sale);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.DETAIL);
 
             // Purchase mode for two tenant accounts swaps both the item grid and the sum grid to
             // the same POS control template, so the two grids keep a matching look; any other mode

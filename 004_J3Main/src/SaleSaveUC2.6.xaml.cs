@@ -381,20 +381,20 @@ namespace J3Main
 
             if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
-                Window w = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                Window w = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 // An open modeless payment window is closed and searched for again; if it is still
                 // there (the close was cancelled) no second window is opened.
                 if (w != null)
                 {
                     w.Close();
-                    w = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    w = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
                 if (w != null)
                 {
                     return;
                 }
 
-                RecvPaySaveWindow_modeless paySaveWin = new RecvPaySaveWindow_modeless( //비지니스로직과 연결하는 부분
+                CallaVel.RecvPaySaveWindow_modeless paySaveWin = new CallaVel.RecvPaySaveWindow_modeless( //비지니스로직과 연결하는 부분
                     SaveMode.ADDNEW, m_bizMode, ocode);
                 paySaveWin.Owner = this.Owner;
                 paySaveWin.IsShowContinue = false;

@@ -33,7 +33,7 @@ namespace J3Main
     /// 
 
     [DesignTimeVisible(false)]
-    public partial class SaleSaveUC2 : J3.BaseClasses.MdiChildCommon
+    public partial class SaleSaveUC2 : MdiChildCommon
     {
         private const string GRID1_GRIDSPLITTER_VERSION = "1";
         private readonly string MST_TABLE_NAME;
@@ -149,7 +149,7 @@ namespace J3Main
         ReturnSlip ucReturnSlip = null;
         AnimalTraceInfo ucAnimalTraceInfo = null;
         RenlevikListInfo ucRenlevikListInfo = null;
-        SaleCustomerInfoPanel ucSaleCustomerInfoPanel = null;
+        CallaVel.SaleCustomerInfoPanel ucSaleCustomerInfoPanel = null;
         SerialInfo ucSerialInfo = null;
 
         #endregion

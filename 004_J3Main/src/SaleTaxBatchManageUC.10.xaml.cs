@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.ComponentModel;
 using System.Printing;
 using MjLib;
+using MjWpfControls;
 using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Modules;

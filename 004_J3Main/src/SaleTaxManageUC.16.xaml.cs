@@ -607,7 +607,7 @@ namespace J3Main
             i = _iStart;
 
             ManualResetEvent[] doneEvents = new ManualResetEvent[_iCap];
-            ModTaxMutilThread[] taxTth = new ModTaxMutilThread[_iCap];
+            CallaVel.BaseClasses.ModTaxMutilThread[] taxTth = new CallaVel.BaseClasses.ModTaxMutilThread[_iCap];
 
             // 발행일때 첫 청크에서 발행 로그용 midx 수집을 초기화한다.
             if (_iType == 0)
@@ -630,7 +630,7 @@ namespace J3Main
 
                 if (_iType == 0) // 발행일때 옵션값 파라미터로보냄
                 {
-                    ModTaxMutilThread taxMutilThread = new ModTaxMutilThread(_iType, _sDdkey_array_real[i], doneEvents[j], m_dtTable_Select_Mutil, m_sOcode, m_bWritedate_yn, m_dWritedate
+                    CallaVel.BaseClasses.ModTaxMutilThread taxMutilThread = new CallaVel.BaseClasses.ModTaxMutilThread(_iType, _sDdkey_array_real[i], doneEvents[j], m_dtTable_Select_Mutil, m_sOcode, m_bWritedate_yn, m_dWritedate
                         , m_iRecveid_yn, m_iCard_yn, m_bDealdate_yn, m_dDealdate, m_bPrnSum, m_bProjectView, m_SaleMastUpdateNo
                         , dtpDate.Text1, dtpDate.Text2, cmbAcntType_Stand.SelectedIndex, cmb0Skip.SelectedIndex
                         , rdoGrid_Sum.IsChecked.Value, rdoGrid_Detail.IsChecked.Value, rdoGrid_Product.IsChecked.Value, rdoGrid_Dealnum.IsChecked.Value, rdoGrid_DealnumSum.IsChecked.Value, dtpDate.SelectedDate2.Year.ToString(), cmbOffice.SelectedValue.ToString()
@@ -640,7 +640,7 @@ namespace J3Main
                 }
                 else // 발행취소일때
                 {
-                    ModTaxMutilThread taxMutilThread = new ModTaxMutilThread(_iType, _sDdkey_array_real[i], doneEvents[j], null, "", false, default(DateTime)
+                    CallaVel.BaseClasses.ModTaxMutilThread taxMutilThread = new CallaVel.BaseClasses.ModTaxMutilThread(_iType, _sDdkey_array_real[i], doneEvents[j], null, "", false, default(DateTime)
                         , 0, 0, false, default(DateTime), false, false, -1
                         , "", "", 0, 0
                         , false, false, false, false, false, "", ""

@@ -1017,7 +1017,7 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) { System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인"); Close(); return; }
 
-            new SpecialDcBatchWindow() { Owner = Owner, m_BizType = m_BizMode, m_OfficeCode = int.Parse(cmbOfficeCategory.SelectedValue.ToString()) }.ShowDialog();
+            new CallaVel.SpecialDcBatchWindow() { Owner = Owner, m_BizType = m_BizMode, m_OfficeCode = int.Parse(cmbOfficeCategory.SelectedValue.ToString()) }.ShowDialog();
         }
 
         private void expander1_Collapsed(object sender, RoutedEventArgs e)

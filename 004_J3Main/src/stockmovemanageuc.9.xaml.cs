@@ -30,7 +30,7 @@ namespace J3Main
     /// <summary>
     /// StockMoveManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class StockMoveManageUC : MdiChildCommon, IComponentConnector, IStyleConnector
+    public partial class StockMoveManageUC : MdiChildCommon, IComponentConnector
     {
         private void GridColumn_mdeqsuply_Validate(object sender, GridCellValidationEventArgs e)
         {
