@@ -209,10 +209,10 @@ namespace J3Main
 
             if(chkSubTotal.IsChecked == true && cmbSearchType.SelectedIndex == 1 && mstDatatable.Rows.Count > 0 && mstDatatable.Rows.Count > 1)
             {
-                DataRowView rowSub = dataGrid2.AddSubTotalRowSingleIndicate(mstDatatable, "dealdate2", arrColSum, Properties.Resources.Str04549, "pname2");
+                dataGrid2.AddSubTotalRowSingleIndicate(mstDatatable, "dealdate2", arrColSum, Properties.Resources.Str04549, "pname2");
             }
 
-            DataRowView rowGrandTotal = dataGrid2.AddGrandTotalSummaryRow(mstDatatable, "dealdate2", arrColSum, Properties.Resources.Str04450, "pname2");
+            dataGrid2.AddGrandTotalSummaryRow(mstDatatable, "dealdate2", arrColSum, Properties.Resources.Str04450, "pname2");
 
             DataRowView rowview = dataGrid2.GetRow(dataGrid2.View.FocusedRowHandle) as DataRowView;
             if(rowview != null && rowview["midx2"].ToString() != "")

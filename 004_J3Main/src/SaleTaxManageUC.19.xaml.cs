@@ -22,6 +22,9 @@ namespace J3Main {
     public partial class SaleTaxManageUC : MdiChildCommon, System.Windows.Markup.IComponentConnector {
         public enum PublishMode { PUBLISH, CANCEL, SETUP, SEND_EMAIL }
 
+        /// <summary>SaleTaxPrintWindow.M_iResult: 1 국세청발행, 2 양식인쇄, 3 전자세금계산서, 5 발행번호 해제 (as SaleTaxManageUC reads them).</summary>
+        public enum PrintingMode { NONE = 0, ONLY_TRANSMIT = 1, PAPER_PRINT = 2, EMAIL_TRANSMIT = 3, DELETE_DB = 5 }
+
         private class RowKey {
             public object Mkey { get; set; }
         }

@@ -26,7 +26,7 @@ namespace J3Main
         /// Options object from the caller; updated in memory only after the stored value has been
         /// written successfully.
         /// </summary>
-        private Options m_configDB = null;                     // 설정
+        private CallaVel.DbObject.Options m_configDB = null;                     // 설정
 
         private IConfigManager m_cfgForm = null;               // 창구분   
 
@@ -51,7 +51,7 @@ namespace J3Main
 
         #region Constructors
 
-        public SpPriceTermAlertWindow(Options _configDB)
+        public SpPriceTermAlertWindow(CallaVel.DbObject.Options _configDB)
         {
             InitializeComponent();
 

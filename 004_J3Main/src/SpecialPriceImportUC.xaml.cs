@@ -1665,7 +1665,7 @@ namespace J3Main
                 {
                     string strTitle = J3Main.Properties.Resources.Str01259;
                     string strMessage = string.Format("[{0}] {1}\n\n[{2}]\n{3}\n{4}\n{5}", pname, J3Main.Properties.Resources.Str10059, J3Main.Properties.Resources.Str02256, J3Main.Properties.Resources.Str10062, J3Main.Properties.Resources.Str10063, J3Main.Properties.Resources.Str10064);
-                    var _result = MsgBox.ShowYesNoCancel(strMessage, strTitle, MessageBoxButton.YesNoCancel);
+                    var _result = MsgBox.ShowYesNoCancel(strMessage, strTitle);
                     if (_result == MessageBoxResult.Cancel)
                     {
                         this.AddLog((i + 1).ToString() + J3Main.Properties.Resources.Str04743 + pname);

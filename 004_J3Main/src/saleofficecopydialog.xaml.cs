@@ -102,11 +102,11 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
-                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, BizMode.SALE), FillComboBoxUtil.TopItemType.NONE, this.m_officeCodeTo);
+                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)BizMode.SALE), FillComboBoxUtil.TopItemType.NONE, this.m_officeCodeTo);
             }
             else
             {
-                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, BizMode.BUY), FillComboBoxUtil.TopItemType.NONE, this.m_officeCodeTo);
+                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)BizMode.BUY), FillComboBoxUtil.TopItemType.NONE, this.m_officeCodeTo);
             }
 
             // The casts assume each combo has a selected item after filling. An empty office,
