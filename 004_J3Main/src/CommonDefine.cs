@@ -104,4 +104,20 @@ namespace J3Main
         public const string C_TRANSPORT_MSG = "transport_msg";
         public const string C_VAT = "vat";
     }
+
+    /// <summary>
+    /// Categories of code_dictionary (cate_code) as GMod.GetCodeDictionary / GetCodeDictionaryBizMode /
+    /// GetCodeDictionary_Dt take them; the numbers are the ones the other screens pass for the same
+    /// combo (e.g. cmbColTaxType 4, cmbColInputType 7, cmbColSlipType 23 "매출구분", 28 BOM구분,
+    /// 29 생산유형, cmbChangeBrinelixPrintType 240101).
+    /// </summary>
+    public enum CodeType
+    {
+        TaxType = 4,
+        InputType = 7,
+        SlipType = 23,
+        BomType = 28,
+        MakeType = 29,
+        BrinelixPrintGubun = 240101
+    }
 }

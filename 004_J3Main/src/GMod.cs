@@ -2104,6 +2104,22 @@ namespace J3Main
             return _data;
         }
 
+        /// <summary>GetCodeDictionary_Dt / GetCodeDictionary / GetCodeDictionaryBizMode by code category name.</summary>
+        public static FillComboBoxUtil.FillComboBoxData GetCodeDictionary_Dt(CodeType _category)
+        {
+            return GetCodeDictionary_Dt((int)_category);
+        }
+
+        public static DataTable GetCodeDictionary(CodeType _category)
+        {
+            return GetCodeDictionary((int)_category);
+        }
+
+        public static DataTable GetCodeDictionaryBizMode(CodeType _category, BizMode _bizMode)
+        {
+            return GetCodeDictionaryBizMode((int)_category, _bizMode);
+        }
+
         /// <summary>
         /// 지정 날로부터 n일뒤.
         /// </summary>

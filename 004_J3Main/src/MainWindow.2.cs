@@ -8,8 +8,6 @@ using System.Data.SqlClient;
 using System.IO.Ports;
 using MjLib;
 using MjLib.DB;
-using NAudio.Wave;
-using NAudio.Mixer;
 using DevExpress.XtraEditors;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;

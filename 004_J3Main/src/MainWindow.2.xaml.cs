@@ -18,7 +18,6 @@ using MjWpfForms.ZipCode;
 using MjWpfControls;
 using Newtonsoft.Json;
 using System.Net.Http;
-using FluentFTP;
 using Newtonsoft.Json.Linq;
 using DevExpress.Xpf.Grid.LookUp;
 using System.Runtime.Caching;

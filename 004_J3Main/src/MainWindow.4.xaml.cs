@@ -12,7 +12,6 @@ using MjWpfForms;
 using MjWpfControls;
 
 using J3Main.Properties;
-using System.Speech.Synthesis;
 using System.Diagnostics.CodeAnalysis;
 
 using DevExpress.Xpf.Grid;

@@ -2,7 +2,6 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using FluentFTP;
 using J3Main.Modules;
 using MjLib;
 using MjLib.DB;

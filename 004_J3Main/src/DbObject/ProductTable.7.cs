@@ -10,7 +10,6 @@ using System.Windows.Media;
 using System.Windows;
 using DevExpress.XtraReports.UI;
 using DevExpress.Xpf.Docking;
-using OpenNETCF.Desktop.Communication;
 using MjLib;
 using System.Windows.Controls;
 using Newtonsoft.Json.Linq;

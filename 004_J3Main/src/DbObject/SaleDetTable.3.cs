@@ -4,7 +4,6 @@ using System.Data;
 using MjLib;
 using J3Main.BaseClasses;
 using MjWpfForms.ZipCode;
-using FluentFTP;
 using System.Text;
 using MjWpfForms;
 

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using J3Main.DbObject;
 using J3Main.BaseClasses;
-using System.Speech.Synthesis;
 
 namespace J3Main.UserControls.Preferences
 {
