@@ -69,8 +69,34 @@ namespace MjWpfControls
 
         public void PrintDialog(MjDataGridPrintContent content, bool fitToPageWidth = false, Window owner = null, bool showPreview = true)
         {
-            PrintYN = false;
             fitToPageWidth |= content.AutoFitToPagesWidth > 0;
+            PrintJob(content, owner, showPreview, (scale, page) => BuildDocument(content, fitToPageWidth, scale, page));
+        }
+
+        /// <summary>Prints the first count grids, each under its own content and from a new page, in one job (page settings from the first content).</summary>
+        public void PrintDialog(MjDataGridPrintContent[] contents, MjDataGrid[] grids, int count, bool showPreview = true)
+        {
+            count = Math.Min(count, Math.Min(contents.Length, grids.Length));
+            if (count <= 0)
+                return;
+            PrintJob(contents[0], null, showPreview, (scale, page) =>
+            {
+                FlowDocument doc = grids[0].BuildDocument(contents[0], contents[0].AutoFitToPagesWidth > 0, scale, page);
+                for (int i = 1; i < count; i++)
+                {
+                    FlowDocument part = grids[i].BuildDocument(contents[i], contents[i].AutoFitToPagesWidth > 0, scale, page);
+                    var blocks = part.Blocks.ToList();
+                    part.Blocks.Clear();
+                    blocks[0].BreakPageBefore = true;
+                    doc.Blocks.AddRange(blocks);
+                }
+                return doc;
+            });
+        }
+
+        void PrintJob(MjDataGridPrintContent content, Window owner, bool showPreview, Func<double, Size, FlowDocument> build)
+        {
+            PrintYN = false;
             var report = new XtraReport { DataSource = ItemsSource };
             float scale;
             string stored = m_cfgGrid == null ? null : m_cfgGrid.GetValue(GridName + "_ScaleFactor", "1");
@@ -78,15 +104,15 @@ namespace MjWpfControls
 
             owner = owner ?? (m_owner as Window) ?? (m_owner != null ? Window.GetWindow(m_owner) : null) ?? Window.GetWindow(this);
             if (showPreview)
-                ShowPreview(content, fitToPageWidth, owner, report);
+                ShowPreview(content, owner, report, build);
             else
-                Print(content, fitToPageWidth, report);
+                Print(content, report, build);
 
             if (PrintYN && m_cfgGrid != null)
                 SetScaleFactor(report, m_cfgGrid);
         }
 
-        void ShowPreview(MjDataGridPrintContent content, bool fitToPageWidth, Window owner, XtraReport report)
+        void ShowPreview(MjDataGridPrintContent content, Window owner, XtraReport report, Func<double, Size, FlowDocument> build)
         {
             var reader = new FlowDocumentReader { ViewingMode = FlowDocumentReaderViewingMode.Page };
             var scales = new ComboBox { Width = 80, ItemsSource = new[] { 50, 60, 70, 80, 90, 100, 110, 120, 130, 150 } };
@@ -109,22 +135,22 @@ namespace MjWpfControls
                 win.Owner = owner;
                 win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             }
-            Action build = () =>
+            Action show = () =>
             {
                 report.PrintingSystem.Document.ScaleFactor = (int)scales.SelectedItem / 100f;
-                reader.Document = BuildDocument(content, fitToPageWidth, report.PrintingSystem.Document.ScaleFactor, PageSize(content, null));
+                reader.Document = build(report.PrintingSystem.Document.ScaleFactor, PageSize(content, null));
             };
-            scales.SelectionChanged += delegate { build(); };
+            scales.SelectionChanged += delegate { show(); };
             print.Click += delegate
             {
-                if (Print(content, fitToPageWidth, report))
+                if (Print(content, report, build))
                     win.Close();
             };
-            build();
+            show();
             win.ShowDialog();
         }
 
-        bool Print(MjDataGridPrintContent content, bool fitToPageWidth, XtraReport report)
+        bool Print(MjDataGridPrintContent content, XtraReport report, Func<double, Size, FlowDocument> build)
         {
             var dlg = new System.Windows.Controls.PrintDialog();
             System.Printing.PrintQueue queue = string.IsNullOrEmpty(content.sPrinterName) ? null : new System.Printing.LocalPrintServer()
@@ -137,7 +163,7 @@ namespace MjWpfControls
             dlg.PrintTicket.CopyCount = Math.Max(1, content.iPrintNum);
             if (queue == null && dlg.ShowDialog() != true)
                 return false;
-            var doc = BuildDocument(content, fitToPageWidth, report.PrintingSystem.Document.ScaleFactor, PageSize(content, dlg));
+            var doc = build(report.PrintingSystem.Document.ScaleFactor, PageSize(content, dlg));
             dlg.PrintDocument(((IDocumentPaginatorSource)doc).DocumentPaginator, content.Header.Title ?? GridName);
             PrintYN = true;
             return true;
