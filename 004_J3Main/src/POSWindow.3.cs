@@ -2,7 +2,7 @@ using System.Data;
 using System.Linq;
 
 namespace J3Main {
-	public partial class PosWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
+	public partial class PosWindow : System.Windows.Window {
 
 		#region DC EVENT
 		private void DcEvent_Bundle(int pcode) {

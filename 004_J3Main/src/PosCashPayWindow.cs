@@ -23,7 +23,6 @@ using NAudio.Wave;
 using ZXing.QrCode.Internal;
 using System.Drawing.Imaging;
 using static J3Main.DbObject.CustomersTable;
-using Interop.KisPosAgentLib;
 
 namespace J3Main
 {

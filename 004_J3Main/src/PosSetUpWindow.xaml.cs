@@ -20,7 +20,7 @@ using System.Windows.Controls;
 
 namespace J3Main
 {
-    public partial class PosSetUpWindow : Window, IComponentConnector
+    public partial class PosSetUpWindow : Window
     {
         private string sTerminalNo  = string.Empty;
         private String sLicenseeNumber = "";

@@ -16,7 +16,7 @@ using J3Main.BaseClasses.BestPos;
 
 namespace J3Main
 {
-    public partial class PosVanCommonWindow : Window, System.Windows.Markup.IComponentConnector
+    public partial class PosVanCommonWindow : Window
     {
 
         /// <summary>

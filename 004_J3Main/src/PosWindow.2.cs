@@ -26,7 +26,7 @@ using System.Windows.Media.Imaging;
 
 namespace J3Main
 {
-    public partial class PosWindow : Window, IComponentConnector
+    public partial class PosWindow : Window
     {
         #region   ====================================== 데이터 조회 ======================================
         /// <summary>

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using J3Main.DbObject;
 using MjWpfControls;
 using MjWpfForms;
-using PrintDataType = MjWpfControls.MjDataGridPrintContent.PrintDataType;
 using J3Main;
 
 namespace J3Main

@@ -78,7 +78,7 @@ namespace J3Main
                     // otherwise the default grid configuration is used whatever the business mode.
                     if (m_bMutilPrice)
                     {
-                        if (m_parms.BizMode == MJ_BIZ_MODE_BUY)
+                        if (m_parms.BizMode == BizMode.BUY)
                         {
                             dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
                                                  null, false);
@@ -99,7 +99,7 @@ namespace J3Main
                 {
                     if (m_bMutilPrice)
                     {
-                        if (m_parms.BizMode == MJ_BIZ_MODE_BUY)
+                        if (m_parms.BizMode == BizMode.BUY)
                         {
                             dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None,
                                                  true, null, false);
@@ -135,7 +135,7 @@ namespace J3Main
             {
                 if (m_bMutilPrice)
                 {
-                    if (m_parms.BizMode == MJ_BIZ_MODE_BUY)
+                    if (m_parms.BizMode == BizMode.BUY)
                     {
                         dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true, null, false);
                     }
