@@ -195,7 +195,7 @@ namespace J3Main {
                 if (bool.Parse(GVar.ConfigPC.GetValue("(구)상품검색창사용", false.ToString())) || m_bTabCheck) //(구)상품검색창사용에 체크가 된 경우 상품검색창에서 처리하고 나온 이후 이동처리함
                 {
                     if (_fieldName == "vat") {
-                        if (cmbVattype.SelectedIndex == (int) Vat.INCLUDED || cmbVattype.SelectedIndex == (int) Vat.DUTYFREE) {
+                        if (cmbVattype.SelectedIndex == (int) TaxCalculateType.INCLUDE || cmbVattype.SelectedIndex == (int) TaxCalculateType.NO_TAX) {
                             result = false;
                         } else {
                             var focusRow = (System.Data.DataRowView) dataGrid1.GetFocusedRow();
@@ -260,7 +260,7 @@ namespace J3Main {
             var row = (System.Data.DataRowView) e.Row;
             if (e.Column == col_vat) {
                 bool isNoVatType = false;
-                if (cmbVattype.SelectedIndex == (int) Vat.INCLUDED || cmbVattype.SelectedIndex == (int) Vat.DUTYFREE) {
+                if (cmbVattype.SelectedIndex == (int) TaxCalculateType.INCLUDE || cmbVattype.SelectedIndex == (int) TaxCalculateType.NO_TAX) {
                     isNoVatType = true;
                 } else if (row["tax_type"] == System.DBNull.Value || System.Convert.ToSByte(row["tax_type"]) != System.Convert.ToSByte(TaxType.NORMAL_TAX)) // 부가세구분이 일반과세가 아니면 부가세 필드 수정불가
                   {

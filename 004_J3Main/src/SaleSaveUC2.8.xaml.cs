@@ -951,8 +951,8 @@ namespace J3Main
 				_strSql += " INNER JOIN stock_raising_d as sd on s.midx = sd.midx";
 				_strSql += " WHERE";
 				_strSql += string.Format(" sd.slip_midx in {0}", _strMdix);
-				if (m_bizMode == BizMode.BUY) _strSql += string.Format(" AND sd.slip_type = {0}", (int)SLIP_TYPE.BUY);
-				else _strSql += string.Format(" AND sd.slip_type = {0}", (int)SLIP_TYPE.SALE);
+				if (m_bizMode == BizMode.BUY) _strSql += string.Format(" AND sd.slip_type = {0}", (int)BizMode.BUY);
+				else _strSql += string.Format(" AND sd.slip_type = {0}", (int)BizMode.SALE);
 
 				DataTable dtStockRasing = GVar.Db.GetDataTable(_strSql);
 				if (dtStockRasing != null)

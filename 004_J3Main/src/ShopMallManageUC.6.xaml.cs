@@ -844,7 +844,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonZalletra563Yn)
             {
                 // 세금계산서 자동발행 기능추가
-                if (_sSaleNO != "" && int.Parse(_nRow["saletaxtype"].ToString()) == (int)SALETAXTYPE.PAPERKIND &&
+                if (_sSaleNO != "" && int.Parse(_nRow["saletaxtype"].ToString()) == 1 &&
                     GVar.ConfigDB.GetValue("쇼핑몰_완납시 세금계산서 자동발행", "0") == "1")
                 {
                     string sResult = string.Empty;
@@ -958,7 +958,7 @@ namespace J3Main
                         iOcode = MjLib.GMod.ConvertToInt(mRow["ocode"]);
                     }
 
-                    mCharge.WriteLog(null, BizMode.SALE, LogType.DELETEDATA, int.Parse(mRow["nidx"].ToString()), 0, DataInputPath.ORDERSHOP);
+                    mCharge.WriteLog(null, BizMode.SALE, 2, int.Parse(mRow["nidx"].ToString()), 0, DataInputPath.ORDERSHOP);
 
                     // The order is fixed: restore the balance, then points, then delete the
                     // receipt. The first failure stops the loop.

@@ -368,7 +368,7 @@ namespace J3Main
                                     if (ShopOrderBatch_Det(_destDate, _iDateType
                                                             , GVar.LoginUser.OfficeCode
                                                             , _iHeadCCode, _iStorehouse_Code, _sBatchMsg
-                                                            , Convert.ToInt32(dataRowView["charge_code"].ToString()), (int)OfficeType.BUY, BizMode.SALE, out _iHeadBuyKey))
+                                                            , Convert.ToInt32(dataRowView["charge_code"].ToString()), (int)BizMode.BUY, BizMode.SALE, out _iHeadBuyKey))
                                     {
                                         _bHeadSale_Yn = true;
                                     }
@@ -391,7 +391,7 @@ namespace J3Main
                                         if (ShopOrderBatch_Det(_destDate, _iDateType
                                                                 , Convert.ToInt32(dataRowView["ocode"].ToString())
                                                                 , _iBranchCCode, Convert.ToInt32(dataRowView["scode"].ToString()), _sBatchMsg
-                                                                , Convert.ToInt32(dataRowView["charge_code"].ToString()), (int)OfficeType.SALE, BizMode.BUY, out _iBranchSaleKey))
+                                                                , Convert.ToInt32(dataRowView["charge_code"].ToString()), (int)BizMode.SALE, BizMode.BUY, out _iBranchSaleKey))
                                         {
                                             _bBranchBuy_Yn = true;
                                         }
@@ -562,7 +562,7 @@ namespace J3Main
                 // For the branch-side posting, the order master's charge code is overwritten with
                 // the order's charge code and accepted locally, so later detail rows read that
                 // value.
-                if (_iOfficeType == (int)OfficeType.SALE)
+                if (_iOfficeType == (int)BizMode.SALE)
                 {
                     m_dtRowOrdMst["charge_code"] = _iCharge_Code;
                     m_dtRowOrdMst.AcceptChanges();

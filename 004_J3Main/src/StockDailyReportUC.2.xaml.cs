@@ -288,7 +288,7 @@ namespace J3Main
                 }
             }
             // Sale lines of slip type TWO are left out of the deduction.
-            sSql += " AND s.slip_type <> " + ((int)SLIP_TYPE.TWO).ToString();
+            sSql += " AND s.slip_type <> " + ((int)BizMode.BOTH).ToString();
             sSql += sWHERE;
 
             // The same transfer counts again as outgoing stock at the sending warehouse. The
