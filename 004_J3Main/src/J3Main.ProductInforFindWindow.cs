@@ -165,9 +165,9 @@ namespace J3Main
             // Quantity columns use the configured quantity decimals and price columns the
             // configured price decimals. The buy rate always shows two decimals as a percentage.
             this.dataGrid1.SetColumnTypeNumber("packqty", GVar.ConfigDB.OptQtyDecNum);
-            this.dataGrid1.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, canSummary: true);
-            this.dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, canSummary: true);
-            this.dataGrid1.SetColumnTypeNumber("baseprice", GVar.ConfigDB.OptPriceDecNum, canSummary: true);
+            this.dataGrid1.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, addTotalSummary: true);
+            this.dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, addTotalSummary: true);
+            this.dataGrid1.SetColumnTypeNumber("baseprice", GVar.ConfigDB.OptPriceDecNum, addTotalSummary: true);
             this.dataGrid1.SetColumnTypePercent("buyrate", 2);
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);
             this.dataGrid1.SetColumnTypeNumber("jqty", GVar.ConfigDB.OptQtyDecNum);

@@ -64,9 +64,9 @@ namespace J3Main
         bool lblSqlCEInstall = false;
         WaitDialog waitWin = null;
         readonly DbSqlCe dbCE = new DbSqlCe();
-        private DbObject.CustomersTable m_CustomersDt = new DbObject.CustomersTable();
+        private DbObject.CustomersTable m_CustomersDt = new DbObject.CustomersTable(GVar.Db);
         private DataTable m_CustomersTable;
-        private DbObject.ProductTable m_ProductDt = new DbObject.ProductTable();
+        private DbObject.ProductTable m_ProductDt = new DbObject.ProductTable(GVar.Db);
         private DataTable m_ProductTable;
         private readonly String MST_TABLE_NAME_SaleOrder = "SaleOrderMst";
         private readonly String DET_TABLE_NAME_SaleOrder = "SaleOrderDet";
@@ -82,7 +82,7 @@ namespace J3Main
         private DataTable m_SaleMstTable;
         private DataTable m_SaleDetTable;
         private DataRow m_SaleMstRow;
-        private DbObject.RecvPayTable m_RecvPayDt = new DbObject.RecvPayTable();
+        private DbObject.RecvPayTable m_RecvPayDt = new DbObject.RecvPayTable(GVar.Db);
         private DataTable m_RecvPayTable;
         private string pda_workPath = Application.StartupPath + "\\PDA_WORK";
         private string pda_LogsPath = Application.StartupPath + "\\PDA_WORK\\Logs";
@@ -91,9 +91,9 @@ namespace J3Main
         private string pdaSdfFile = "\\Program Files\\MJPDAL3\\DBS\\dbMain.sdf";
         private string pdaSdfDirectory = "\\Program Files\\MJPDAL3\\DBS";
 
-        private DbObject.StockMoveTable m_StockMoveDt = new DbObject.StockMoveTable();
+        private DbObject.StockMoveTable m_StockMoveDt = new DbObject.StockMoveTable(GVar.Db);
         private DataTable m_StockMoveTable;
-        private DbObject.StockCheckTable m_StockCheckDt = new DbObject.StockCheckTable();
+        private DbObject.StockCheckTable m_StockCheckDt = new DbObject.StockCheckTable(GVar.Db);
         private DataTable m_StockCheckTable;
 
         string m_sPDA_Ver = string.Empty;

@@ -336,7 +336,7 @@ namespace J3Main
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
             // Auth.1.1. 권한 로드
-            if (GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT, devCheckAuth: true, devShowMsg: true) == false) { return; }
+            if (GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT, _isShowMsg: true) == false) { return; }
 
             TransDel();
         }

@@ -136,7 +136,7 @@ namespace J3Main
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             int iMIdx = -1;
-            if (GMod.WindowLoadedCommon(this, m_cfgForm, null) == false)
+            if (GMod.WindowLoadedCommon(this, m_cfgForm) == false)
             {
                 this.Close(); return;
             }
@@ -640,7 +640,7 @@ namespace J3Main
 
             // Event handlers are detached after the common closing routine runs, so any value
             // changes made while closing do not re-enter the van radio or cash-receipt handlers.
-            GMod.WindowClosingCommon(this, m_cfgForm, null);
+            GMod.WindowClosingCommon(this, m_cfgForm);
             rdoVan1.Checked -= rdoVan1_Checked;
             rdoVan2.Checked -= rdoVan2_Checked;
             txtCashReceipt.TextChanged -= txtCashReceipt_TextChanged;

@@ -748,7 +748,7 @@ namespace J3Main
                 if (dc != 0)
                 {
                     // 이벤트 할인금액 추가
-                    FnPrice.GetAmtVatTot(Math.Round((qty * price), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero), tax_yn, calcType, out supplyAmt, out vatAmt, out totalAmt, dc: dc);
+                    FnPrice.GetAmtVatTot(Math.Round((qty * price), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero), tax_yn, calcType, out supplyAmt, out vatAmt, out totalAmt, _dc: dc);
                 }
             }
             else
@@ -774,7 +774,7 @@ namespace J3Main
                     if (dc != 0)
                     {
                         // 이벤트 할인금액 추가
-                        FnPrice.GetAmtVatTot(Math.Round((qty * price), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero), tax_yn, calcType, out supplyAmt, out vatAmt, out totalAmt, dc: dc);
+                        FnPrice.GetAmtVatTot(Math.Round((qty * price), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero), tax_yn, calcType, out supplyAmt, out vatAmt, out totalAmt, _dc: dc);
                     }
                 }
             }

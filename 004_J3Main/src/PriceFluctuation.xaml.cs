@@ -180,7 +180,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		dataGrid4.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid4.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
 		dataGrid4.SetColumnTypeNumber("price_cal", GVar.ConfigDB.OptPriceDecNum);
-		dataGrid4.SetColumnTypePercent("percent", 2, readonlyColumn: true);
+		dataGrid4.SetColumnTypePercent("percent", 2);
 		dataGrid5.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		dataGrid5.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 		dataGrid5.SetColumnTypeNumber("box_qty", GVar.ConfigDB.OptQtyDecNum);

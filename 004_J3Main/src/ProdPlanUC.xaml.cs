@@ -46,7 +46,7 @@ namespace J3Main
         /// </summary>
         DataRow m_SelRow = null;
 
-        private DbObject.ProdPlanBoardTable m_dbProdPlanBoard = new DbObject.ProdPlanBoardTable();
+        private DbObject.ProdPlanBoardTable m_dbProdPlanBoard = new DbObject.ProdPlanBoardTable(GVar.Db);
         private DataTable m_dtProdPlanBoard = null;
 
         #endregion

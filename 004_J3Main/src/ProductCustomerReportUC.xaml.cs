@@ -164,17 +164,17 @@ namespace J3Main
             // Each SQL query then also joins office_x_office to limit sales to offices under the
             // login office.
             if(GVar.ConfigDB.AddonOfficesDirector)
-                Modules.FillComboBoxUtil.Fill(cmbOffice , DbObject.OfficesTable.GetFillComboBoxData(false, isUseComp: 1), topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, selectedValue: GVar.LoginUser.OfficeCode);
+                Modules.FillComboBoxUtil.Fill(cmbOffice , DbObject.OfficesTable.GetFillComboBoxData(false, isUseComp: 1), _topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, _selectedValue: GVar.LoginUser.OfficeCode);
             else
-                Modules.FillComboBoxUtil.Fill(cmbOffice , DbObject.OfficesTable.GetFillComboBoxData(false, isUseComp: 0), topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, selectedValue: GVar.LoginUser.OfficeCode);
+                Modules.FillComboBoxUtil.Fill(cmbOffice , DbObject.OfficesTable.GetFillComboBoxData(false, isUseComp: 0), _topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, _selectedValue: GVar.LoginUser.OfficeCode);
             // Only admins can change the office. Everyone else is held to their own office, which
             // is preselected.
             if (!GVar.LoginUser.IsAdmin)
                 cmbOffice.IsEnabled = false;
             // The previously chosen product groups are restored from the form config, with "-1" as
             // the default when none is saved.
-            Modules.FillComboBoxUtil.Fill(cmbProductCategory2, DbObject.ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, selectedValue: m_cfgForm.GetValue("상품/거래처별_상품그룹1", "-1"));
-            Modules.FillComboBoxUtil.Fill(cmbProductCategory3, DbObject.ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, selectedValue: m_cfgForm.GetValue("상품/거래처별_상품그룹2", "-1"));
+            Modules.FillComboBoxUtil.Fill(cmbProductCategory2, DbObject.ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), _topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, _selectedValue: m_cfgForm.GetValue("상품/거래처별_상품그룹1", "-1"));
+            Modules.FillComboBoxUtil.Fill(cmbProductCategory3, DbObject.ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), _topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, _selectedValue: m_cfgForm.GetValue("상품/거래처별_상품그룹2", "-1"));
 
 
             InitSpread();
@@ -276,7 +276,7 @@ namespace J3Main
             // above in place. Only the cursor is reset.
             if (m_dtTable.Rows.Count == 0)
             {
-                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, isClosedFormNoHiding: false, showTime: 1000);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, showTime: 1000);
                 this.Cursor = Cursors.Arrow;
                 return;
             }
@@ -310,7 +310,7 @@ namespace J3Main
             }
             if (dtCompany.Rows.Count == 0)
             {
-                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, isClosedFormNoHiding: false, showTime: 1000);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, showTime: 1000);
                 this.Cursor = Cursors.Arrow;
                 return;
             }

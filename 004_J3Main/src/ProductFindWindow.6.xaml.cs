@@ -673,7 +673,7 @@ namespace J3Main
                                         // With bowls in use, only the box column is refreshed from
                                         // qty and packqty. Bowl and piece keep their earlier
                                         // values.
-                                        double dbBox = GMod.DivisionOrMod(newQty, intTotPack);
+                                        double dbBox = GMod.DivisionOrMod(newQty, intTotPack, 0);
                                         gridItem.Row["box"] = dbBox;
                                     }
                                 }

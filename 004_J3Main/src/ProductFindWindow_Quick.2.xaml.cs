@@ -130,7 +130,7 @@ namespace J3Main
                     case J3Main.BaseClasses.FindWindowHelper.FindResult.SHOW_ADDNEW:
                         // Without input authority the window closes silently, because authShow is
                         // false.
-                        if(!GVar.Auth.CheckAuth("ProductManageUC", DbObject.AuthorityType.INPUT, authShow:false))
+                        if(!GVar.Auth.CheckAuth("ProductManageUC", DbObject.AuthorityType.INPUT, _isShowMsg: false))
                         {
                             this.Close();
                         } else

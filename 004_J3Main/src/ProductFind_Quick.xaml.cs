@@ -227,7 +227,7 @@ namespace J3Main
                 }
             }
 
-            m_FindSetupWindow.AddA(key: "a.note", value: Properties.Resources.Str14203, type: OperatorType.LIKE);
+            m_FindSetupWindow.AddA(field: "a.note", caption: Properties.Resources.Str14203, op: OperatorType.LIKE);
 
             // Loads the recent setting only after every field has been added, so all ten
             // user-defined fields exist when it runs.
@@ -517,7 +517,7 @@ namespace J3Main
 
                 // The same table is used both to restore the product-type selection and to build
                 // the cell colour triggers below.
-                DataTable dataTable = GVar.Db.GetDataTable(sql, convert: true);
+                DataTable dataTable = GVar.Db.GetDataTable(sql);
                 if (dataTable.Rows.Count > 0)
                 {
                     // The saved value is a comma-separated list of codes, for example "2,5". Only

@@ -191,17 +191,17 @@ namespace J3Main
 
         private void btnCopy_Click(object sender, RoutedEventArgs e)
         {
-            CopyLog();
+            CopyLog(true);
         }
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            SaveLog();
+            SaveLog(true);
         }
 
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
-            DeleteLog();
+            DeleteLog(true);
         }
 
         private void listViewLog_KeyDown(object sender, KeyEventArgs e)

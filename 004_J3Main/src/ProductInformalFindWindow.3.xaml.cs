@@ -163,7 +163,7 @@ namespace J3Main
                 case FindWindowHelper.FindResult.SHOW_ADDNEW:
                     // bErrorClose is passed, yet Close is still called here when the check fails,
                     // so the window ends either way.
-                    if (!GVar.Auth.CheckAuth("ProductManageUC", AuthorityType.INPUT, bQueryErrMsg: false, bAuthErrMsg: true, bErrorClose: true))
+                    if (!GVar.Auth.CheckAuth("ProductManageUC", AuthorityType.INPUT, _isShowMsg: true))
                     {
                         Close();
                     }

@@ -325,7 +325,7 @@ namespace J3Main {
             {
                 m_dtTable_Product_Shop.Dispose();
             }
-            m_dtTable_Product_Shop = GVar.Db.GetDataTable(sql, true, IsConnectionClose: false);
+            m_dtTable_Product_Shop = GVar.Db.GetDataTable(sql, true);
             // A null table means the query failed. In that case the screen is not refreshed, and
             // m_dtTable_Product_Shop stays null.
             if (m_dtTable_Product_Shop == null)
@@ -560,7 +560,7 @@ namespace J3Main {
 
             // This query only supplies the product_so column layout for the rows built below.
             sql = "select * from product_so where parent_pcode = -1";
-            dtTableSave = GVar.Db.GetDataTable(sql, true, IsConnectionClose: false);
+            dtTableSave = GVar.Db.GetDataTable(sql, true);
             if (dtTableSave == null)
             {
                 return;
@@ -655,7 +655,7 @@ namespace J3Main {
             {
                 m_dtTable_Product_Op.Dispose();
             }
-            m_dtTable_Product_Op = GVar.Db.GetDataTable(sql, true, IsConnectionClose: false);
+            m_dtTable_Product_Op = GVar.Db.GetDataTable(sql, true);
             // pcode is the primary key. Rows.Find depends on it for the duplicate check, and only
             // one -1 placeholder can exist at a time.
             GVar.Db.CreateTablePrimaryKey(m_dtTable_Product_Op, new string[] { "pcode" });

@@ -101,7 +101,7 @@ namespace J3Main
             m_bCafe24Touch = false;
             // The user grid config is looked up by the form config's ID, so this line must run
             // before the next one.
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, _preset: 1);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
             // Codes start as "-1" and category codes as -1, meaning no product, sub product or
             // category is selected yet.
@@ -167,7 +167,7 @@ namespace J3Main
             m_dbObject_Product_Equip = new DbObject.ProductEquipTable(GVar.Db);
             m_saveMode = _saveMode;
             m_dbObject = new DbObject.ProductTable(GVar.Db);
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, _preset: 1);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
             Code = "-1";
             Cate_code = -1;

@@ -134,9 +134,9 @@ namespace J3Main
         {
             ////////////////////////////////////////////////////////////
             // 기본설정
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, ColTotalType: MjDataGrid.CustomSummaryType.SUM);
-            dataGrid_P.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, ColTotalType: MjDataGrid.CustomSummaryType.SUM);
-            dataGrid_R.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, ColTotalType: MjDataGrid.CustomSummaryType.SUM);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, summaryType: MjDataGrid.CustomSummaryType.SUM);
+            dataGrid_P.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, summaryType: MjDataGrid.CustomSummaryType.SUM);
+            dataGrid_R.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, summaryType: MjDataGrid.CustomSummaryType.SUM);
 
             dataGrid1.SetColumnTypeNumber("cnt", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum);
