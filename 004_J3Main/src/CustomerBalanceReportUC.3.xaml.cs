@@ -99,7 +99,7 @@ namespace J3Main {
             sTableName += ", 0 AS limit_amt";
             if (GVar.ConfigDB.AddonWeblink) sTableName += ", 0 AS limit_amt_off_yn";
             if (GVar.ConfigDB.AddonValriNor) sTableName += ", 0 AS han_deposit_amt"; // AddonOption.0-11
-            if (GVar.ConfigDB.AddonValvoza6307 && GVar.License.RegisterID == "valvoza6307")sTableName += ", 0 AS valvoza_autopricedc";
+            if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "valvoza6307")sTableName += ", 0 AS valvoza_autopricedc";
             sTableName += ", 0 AS sale_count";
             sTableName += " , '' AS biz_status, '' AS biz_item, '' AS email";
 
@@ -142,7 +142,7 @@ namespace J3Main {
                     if (GVar.ConfigDB.AddonWeblink) sTableName += ", c.user_define9, c.user_define10, c.user_define11, c.user_define12, c.user_define13, c.user_define14, c.user_define15, c.user_define16";
                     sTableName += ", c.limit_amt";
                     if (GVar.ConfigDB.AddonValriNor) sTableName += ", c.han_deposit_amt"; // AddonOption.0-11
-                    if (GVar.ConfigDB.AddonValvoza6307 && GVar.License.RegisterID == "valvoza6307") sTableName += ", c.valvoza_autopricedc";
+                    if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "valvoza6307") sTableName += ", c.valvoza_autopricedc";
                     if (GVar.ConfigDB.AddonWeblink) sTableName += ", c.limit_amt_off_yn";
                     sTableName += ", ee.name AS charge2";
                     sTableName += ", c.biz_status, c.biz_item, c.email";
@@ -222,7 +222,7 @@ namespace J3Main {
                 if (GVar.ConfigDB.AddonWeblink) sTableName += ", c.user_define9, c.user_define10, c.user_define11, c.user_define12, c.user_define13, c.user_define14, c.user_define15, c.user_define16";
                 sTableName += ", c.limit_amt";
                 if (GVar.ConfigDB.AddonValriNor) sTableName += ", c.han_deposit_amt"; // AddonOption.0-11
-                if (GVar.ConfigDB.AddonValvoza6307 && GVar.License.RegisterID == "valvoza6307") sTableName += ", c.valvoza_autopricedc";
+                if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "valvoza6307") sTableName += ", c.valvoza_autopricedc";
                 if (GVar.ConfigDB.AddonWeblink) sTableName += ", c.limit_amt_off_yn";
                 sTableName += ", g2.name AS charge2";
                 sTableName += ", c.biz_status, c.biz_item, c.email";
@@ -305,7 +305,7 @@ namespace J3Main {
                 if (GVar.ConfigDB.AddonWeblink) sTableName += ", c.user_define9, c.user_define10, c.user_define11, c.user_define12, c.user_define13, c.user_define14, c.user_define15, c.user_define16";
                 sTableName += ", c.limit_amt";
                 if (GVar.ConfigDB.AddonValriNor) sTableName += ", c.han_deposit_amt"; // AddonOption.0-11
-                if (GVar.ConfigDB.AddonValvoza6307 && GVar.License.RegisterID == "valvoza6307") sTableName += ", c.valvoza_autopricedc";
+                if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "valvoza6307") sTableName += ", c.valvoza_autopricedc";
                 if (GVar.ConfigDB.AddonWeblink) sTableName += ", c.limit_amt_off_yn";
                 sTableName += ", ee.name AS charge2";
                 sTableName += ", c.biz_status, c.biz_item, c.email";
@@ -1706,7 +1706,7 @@ namespace J3Main {
                 CopyValue(dr1, dr2, "limit_amt", "limit_amt");
                 CopyValue(dr1, dr2, "limit_amt_off_yn", "limit_amt_off_yn");
                 CopyValue(dr1, dr2, "han_deposit_amt", "han_deposit_amt");
-                if (GVar.ConfigDB.AddonValvoza6307 && GVar.License.RegisterID == "valvoza6307") CopyValue(dr1, dr2, "valvoza_autopricedc", "valvoza_autopricedc");
+                if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "valvoza6307") CopyValue(dr1, dr2, "valvoza_autopricedc", "valvoza_autopricedc");
                 CopyValue(dr1, dr2, "biz_status", "biz_status");
                 CopyValue(dr1, dr2, "biz_item", "biz_item");
                 CopyValue(dr1, dr2, "email", "email");
@@ -2084,7 +2084,7 @@ namespace J3Main {
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn) {
+                if (GVar.ConfigDB.AddonMarsaYn) {
                     // AddonOption.3-3-4
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                         sTableName += string.Format(" AND c.charge_code = {0}", GVar.LoginUser.UserCode);
@@ -2194,7 +2194,7 @@ namespace J3Main {
                         if (fbEmployees.Code != string.Empty) {
                             sTableName = sTableName + " AND c.charge_code = " + fbEmployees.Code;
                         }
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             // AddonOption.3-3-4
                             if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                                 sTableName += string.Format(" AND c.charge_code = {0}", GVar.LoginUser.UserCode);

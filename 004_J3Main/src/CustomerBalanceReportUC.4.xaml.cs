@@ -1833,7 +1833,7 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {
@@ -1954,7 +1954,7 @@ namespace J3Main
                         if (fbEmployees.Code != string.Empty)
                             sSQL += " AND c.charge_code = " + fbEmployees.Code;
 
-                        if (GVar.ConfigDB.AddonBramezaYn)
+                        if (GVar.ConfigDB.AddonMarsaYn)
                         {
                             if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                             {

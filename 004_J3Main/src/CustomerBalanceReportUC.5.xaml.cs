@@ -89,7 +89,7 @@ namespace J3Main
                     ucCustomerLedgerReport = mainWindow.GetPanelByTagName(sPanelName, true) as CustomerLedgerReportUC;
                     if (ucCustomerLedgerReport == null)
                     {
-                        if(GVar.ConfigDB.AddonBramezaYn)
+                        if(GVar.ConfigDB.AddonMarsaYn)
                         {
                             string sOcodeSql = string.Empty;
                             string sOCode = string.Empty;
@@ -583,7 +583,7 @@ namespace J3Main
             }
 
             /// 권한체크 - 담당거래처만 보기... Hide 여부 체크
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {

@@ -840,7 +840,7 @@ namespace J3Main
             //사업장에 해당되는 전표들만
             if (!m_bShaerView)
             {
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     sSQL += string.Format(" AND a.ocode = {0}", m_iOcode);
                     sSQL_WHERE_prewhere += string.Format(" AND a.ocode = {0}", m_iOcode);

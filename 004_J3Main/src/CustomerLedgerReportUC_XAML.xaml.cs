@@ -234,9 +234,9 @@ namespace J3Main
                                 XtraReport xtraReport = new XtraReport();
                                 XtraReport[] reports = new XtraReport[1];
 
-                                // With the AddonBramezaYn option the office code comes from this
+                                // With the AddonMarsaYn option the office code comes from this
                                 // screen's m_iOcode; otherwise it is the logged-in user's office.
-                                if (GVar.ConfigDB.AddonBramezaYn)
+                                if (GVar.ConfigDB.AddonMarsaYn)
                                     reports[0] = new CustomerLedgerListReport(temp, m_BizMode, m_iOcode, reportTitle, false);
                                 else
                                     reports[0] = new CustomerLedgerListReport(temp, m_BizMode, GVar.LoginUser.OfficeCode, reportTitle, false);
@@ -468,7 +468,7 @@ namespace J3Main
                         XtraReport xtraReport = new XtraReport();
                         XtraReport[] reports = new XtraReport[1];
                         
-                        if (GVar.ConfigDB.AddonBramezaYn)
+                        if (GVar.ConfigDB.AddonMarsaYn)
                             reports[0] = new CustomerLedgerListReport(temp, m_BizMode, m_iOcode, reportTitle, false);
                         else
                             reports[0] = new CustomerLedgerListReport(temp, m_BizMode, GVar.LoginUser.OfficeCode, reportTitle, false);
@@ -582,7 +582,7 @@ namespace J3Main
                 }
                 else
                 {
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                         strWHERE += string.Format(" AND (c.ocode = {0} OR c.custshare = true)", m_iOcode);
                     else
                         strWHERE += string.Format(" AND (c.ocode = {0} OR c.custshare = true)", GVar.LoginUser.OfficeCode);
@@ -618,7 +618,7 @@ namespace J3Main
             }
 
             // 원장 담당자표시 추가
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                     strWHERE += string.Format(" AND c.charge_code = {0}", GVar.LoginUser.UserCode);

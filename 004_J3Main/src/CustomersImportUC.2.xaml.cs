@@ -50,7 +50,7 @@ namespace J3Main
             return false;
          if (GVar.ConfigDB.AddonCMSLink)
             this.gbCMSInfo.Visibility = Visibility.Visible;
-         if (GVar.ConfigDB.AddonValvoza6307 && GVar.License.RegisterID == "valvoza6307")
+         if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "valvoza6307")
             this.dcp_Valvoza0.Visibility = Visibility.Visible;
 
          InitDataGrid();
@@ -192,7 +192,7 @@ namespace J3Main
             this.cmbPtCard.Tag = new ComboBoxTag(lblPtCard.Content.ToString(), "pt_card");
             this.cmbPtIndex.Tag = new ComboBoxTag(lblPtIndex.Content.ToString(), "pt_index");
 
-            if (GVar.ConfigDB.AddonValvoza6307) {
+            if (GVar.ConfigDB.AddonLebj6307) {
                this.cmbValvoza_autopricedc.Tag = new ComboBoxTag(lblValvoza_autopricedc.Content.ToString(), "valvoza_autopricedc");
             }
 

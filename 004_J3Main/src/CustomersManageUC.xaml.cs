@@ -61,7 +61,7 @@ namespace J3Main
 				dataGrid1.Columns["ms_doc_status_name"].Visible = false; dataGrid1.Columns["ms_doc_status_name"].ShowInColumnChooser = false;
 			}
 			// 무게판매여부
-			if (GVar.ConfigDB.AddonValvoza6307 == false) {
+			if (GVar.ConfigDB.AddonLebj6307 == false) {
 				dataGrid1.Columns["stockgroupname"].Visible = false; dataGrid1.Columns["stockgroupname"].ShowInColumnChooser = false;
 			}
 			// 첫거래일자
@@ -69,7 +69,7 @@ namespace J3Main
 
 			// The column is offered only when the add-on is on, the licence RegisterID matches,
 			// and the mode is not CUSTOMERS. Every other combination hides it.
-			if (GVar.ConfigDB.AddonValvoza6307 == false) {
+			if (GVar.ConfigDB.AddonLebj6307 == false) {
 				dataGrid1.Columns["valvoza_autopricedc_name"].Visible = false; dataGrid1.Columns["valvoza_autopricedc_name"].ShowInColumnChooser = false;
             }
             else if(GVar.License.RegisterID != "tenant_d0001") {

@@ -386,7 +386,7 @@ namespace J3Main
 			this.gbQuickOrder.Visibility = Visibility.Visible;
 
 			// 다중사업장 1:1 설정
-			if (GVar.ConfigDB.AddonBramezaYn && m_saveMode == SaveMode.ADDNEW)
+			if (GVar.ConfigDB.AddonMarsaYn && m_saveMode == SaveMode.ADDNEW)
 			{
 				this.dck_MutilOffice.Visibility = Visibility.Visible;
 				// The office list is selected to the logged-in user's office. It is shown only
@@ -410,7 +410,7 @@ namespace J3Main
 			// With Brameza the employee finders are not restricted by office (Ocode -1). Otherwise
 			// they are filtered by the selected office, and Ocode is left at the Params default
 			// when no office is selected.
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				EmployeesFindWindow.Params params2 = new EmployeesFindWindow.Params("");
 				params2.Ocode = -1;
@@ -585,7 +585,7 @@ namespace J3Main
 				J3Main.Modules.FillComboBoxUtil.Fill(this.cmbCustCateCodeValsaLin, J3Main.DbObject.CustomerCategoryTable.GetFillComboBoxData_ValsaLin(), J3Main.Modules.FillComboBoxUtil.TopItemType.NONE);
 			}
 
-			if (GVar.ConfigDB.AddonValvoza6307)
+			if (GVar.ConfigDB.AddonLebj6307)
 			{
 				this.dck_Valvoza6307.Visibility = Visibility.Visible;
 				if (GVar.License.RegisterID == "valvoza6307" && this.BizType != BizMode.BUY)

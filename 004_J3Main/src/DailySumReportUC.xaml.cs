@@ -98,7 +98,7 @@ namespace J3Main
             if (GVar.LoginUser.IsAdmin == false) {
                 this.cmbOffice.IsEnabled = false;
             }
-            if (GVar.ConfigDB.AddonBramezaYn && GVar.Auth.IsEnabledOfficeComboBox) {
+            if (GVar.ConfigDB.AddonMarsaYn && GVar.Auth.IsEnabledOfficeComboBox) {
                 this.cmbOffice.IsEnabled = true;
             }
             if (GVar.Auth.IsEnabledOfficeComboBox == true) {
@@ -116,7 +116,7 @@ namespace J3Main
 
             //컬럼 폭 중에 매입처 매출처 폭이 유동적으로 가는게 특징.
             GridLengthConverter cvt = new GridLengthConverter();
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
 
                 this.coldef_sub1_1.Width = (GridLength)cvt.ConvertFromString("10");
                 // -1 means no saved width, so the detail column sizes to its content. Any other
@@ -181,7 +181,7 @@ namespace J3Main
 
         private void InitSpread_Brameza()
         {
-            if (!GVar.ConfigDB.AddonBramezaYn) {
+            if (!GVar.ConfigDB.AddonMarsaYn) {
                 return;
             }
             this.InitSpread_Brameza_Buy();
@@ -378,7 +378,7 @@ namespace J3Main
             this.dataGrid3.MjSaveLayout();
             this.dataGrid4.MjSaveLayout();
 
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 this.dataGrid_Buy.MjSaveLayout();
                 this.m_cfgForm.SetValue("coldef_sub1_2", this.coldef_sub1_2.Width.ToString());
 
@@ -432,7 +432,7 @@ namespace J3Main
             this.dataGrid2.ItemsSource = null;
             this.dataGrid3.ItemsSource = null;
             this.dataGrid4.ItemsSource = null;
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 this.m_dtTable_Buy = null;
                 this.dataGrid_Buy.ItemsSource = null;
 
@@ -2176,7 +2176,7 @@ namespace J3Main
             // SaleSaveUC2. LinkSlip and the detail double-clicks use the same key.
             if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0") {
                 SaleManageUC.Params _prm = new SaleManageUC.Params();
-                if (GVar.ConfigDB.AddonBramezaYn) {
+                if (GVar.ConfigDB.AddonMarsaYn) {
                     // When the detail grid is loaded, the date and office come from its last row,
                     // which is the latest slip in dealdate order.
                     if (this.m_dtTable_Buy != null && this.m_dtTable_Buy.Rows.Count > 0) {
@@ -2219,7 +2219,7 @@ namespace J3Main
             }
             else {
                 SaleSaveUC2.Params _prm = new SaleSaveUC2.Params();
-                if (GVar.ConfigDB.AddonBramezaYn) {
+                if (GVar.ConfigDB.AddonMarsaYn) {
                     if (this.m_dtTable_Buy != null && this.m_dtTable_Buy.Rows.Count > 0) {
                         DataRow r = this.m_dtTable_Buy.Rows[this.m_dtTable_Buy.Rows.Count - 1];
                         if (this.dtpDate.Text1 == this.dtpDate.Text2) {
@@ -2256,7 +2256,7 @@ namespace J3Main
                 }
 
                 uc = (MdiChildCommon)new SaleSaveUC2(BizMode.BUY, _prm);
-                if (GVar.ConfigDB.AddonBramezaYn) {
+                if (GVar.ConfigDB.AddonMarsaYn) {
                     ((SaleSaveUC2)uc).IsSelectedOcodeToMstOcodeChanged = true;
                     if (this.m_dtTable_Buy != null && this.m_dtTable_Buy.Rows.Count > 0) {
                         DataRow r = this.m_dtTable_Buy.Rows[this.m_dtTable_Buy.Rows.Count - 1];
@@ -2318,7 +2318,7 @@ namespace J3Main
             MdiChildCommon uc;
             if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0") {
                 SaleManageUC.Params _prm = new SaleManageUC.Params();
-                if (GVar.ConfigDB.AddonBramezaYn) {
+                if (GVar.ConfigDB.AddonMarsaYn) {
                     if (this.m_dtTable_Sale != null && this.m_dtTable_Sale.Rows.Count > 0) {
                         DataRow r = this.m_dtTable_Sale.Rows[this.m_dtTable_Sale.Rows.Count - 1];
                         if (this.dtpDate.Text1 == this.dtpDate.Text2) {
@@ -2359,7 +2359,7 @@ namespace J3Main
             }
             else {
                 SaleSaveUC2.Params _prm = new SaleSaveUC2.Params();
-                if (GVar.ConfigDB.AddonBramezaYn) {
+                if (GVar.ConfigDB.AddonMarsaYn) {
                     if (this.m_dtTable_Sale != null && this.m_dtTable_Sale.Rows.Count > 0) {
                         DataRow r = this.m_dtTable_Sale.Rows[this.m_dtTable_Sale.Rows.Count - 1];
                         if (this.dtpDate.Text1 == this.dtpDate.Text2) {
@@ -2396,7 +2396,7 @@ namespace J3Main
                 }
 
                 uc = (MdiChildCommon)new SaleSaveUC2(BizMode.SALE, _prm);
-                if (GVar.ConfigDB.AddonBramezaYn) {
+                if (GVar.ConfigDB.AddonMarsaYn) {
                     ((SaleSaveUC2)uc).IsSelectedOcodeToMstOcodeChanged = true;
                     if (this.m_dtTable_Sale != null && this.m_dtTable_Sale.Rows.Count > 0) {
                         DataRow r = this.m_dtTable_Sale.Rows[this.m_dtTable_Sale.Rows.Count - 1];
@@ -2430,13 +2430,13 @@ namespace J3Main
 
                     if (mdiChild == null) {
                         mdiChild = new SaleSaveUC(_bizMode, int.Parse(rowview["midx"].ToString()));
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         ((MainWindow)Application.Current.MainWindow).MdiChildShow(mdiChild, false, true);
                     }
                     else {
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         mdiChild.RefreshDataTable(int.Parse(rowview["midx"].ToString()), -1);
@@ -2455,13 +2455,13 @@ namespace J3Main
 
                     if (mdiChild == null) {
                         mdiChild = new SaleSaveUC2(_bizMode, int.Parse(rowview["midx"].ToString()));
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         ((MainWindow)Application.Current.MainWindow).MdiChildShow(mdiChild, false, true);
                     }
                     else {
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         mdiChild.RefreshDataTable(int.Parse(rowview["midx"].ToString()), -1, -1);
@@ -2473,7 +2473,7 @@ namespace J3Main
         private void dataGrid1_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
         {
             //매입처 
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
                 return;
 
             // Only user-driven changes with a routed event reload the detail. Programmatic
@@ -2574,13 +2574,13 @@ namespace J3Main
 
                     if (mdiChild == null) {
                         mdiChild = new SaleSaveUC(BizMode.BUY, int.Parse(view["midx"].ToString()));
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         ((MainWindow)Application.Current.MainWindow).MdiChildShow(mdiChild, false, true);
                     }
                     else {
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         mdiChild.RefreshDataTable(int.Parse(view["midx"].ToString()), -1);
@@ -2596,13 +2596,13 @@ namespace J3Main
 
                     if (mdiChild == null) {
                         mdiChild = new SaleSaveUC2(BizMode.BUY, int.Parse(view["midx"].ToString()));
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         ((MainWindow)Application.Current.MainWindow).MdiChildShow(mdiChild, false, true);
                     }
                     else {
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         mdiChild.RefreshDataTable(int.Parse(view["midx"].ToString()), -1, -1);
@@ -2614,7 +2614,7 @@ namespace J3Main
         private void dataGrid2_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
         {
             //매출처 
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
                 return;
 
             if (e.RoutedEvent == null)
@@ -2708,13 +2708,13 @@ namespace J3Main
 
                     if (mdiChild == null) {
                         mdiChild = new SaleSaveUC(BizMode.SALE, int.Parse(view["midx"].ToString()));
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         ((MainWindow)Application.Current.MainWindow).MdiChildShow(mdiChild, false, true);
                     }
                     else {
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         mdiChild.RefreshDataTable(int.Parse(view["midx"].ToString()), -1);
@@ -2730,13 +2730,13 @@ namespace J3Main
 
                     if (mdiChild == null) {
                         mdiChild = new SaleSaveUC2(BizMode.SALE, int.Parse(view["midx"].ToString()));
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         ((MainWindow)Application.Current.MainWindow).MdiChildShow(mdiChild, false, true);
                     }
                     else {
-                        if (GVar.ConfigDB.AddonBramezaYn) {
+                        if (GVar.ConfigDB.AddonMarsaYn) {
                             mdiChild.IsSelectedOcodeToMstOcodeChanged = true;
                         }
                         mdiChild.RefreshDataTable(int.Parse(view["midx"].ToString()), -1, -1);
@@ -2950,7 +2950,7 @@ namespace J3Main
 
         private void btnNotice_Click(object sender, RoutedEventArgs e)
         {
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 MdiChildCommon mw = new BramezaDailySumNotcManageUC();
                 ((MainWindow)Application.Current.MainWindow).MdiChildShow(mw);
             }

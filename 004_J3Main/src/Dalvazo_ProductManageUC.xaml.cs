@@ -1620,7 +1620,7 @@ namespace J3Main
                 strSql += " , a.fish_use_yn";
             }
             //옵션 사용여부
-            if (GVar.ConfigDB.AddonValvoza6307)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 // This column is selected only for the two listed registration IDs, on top of the
                 // add-on flag.
@@ -2099,7 +2099,7 @@ namespace J3Main
             // sale, buy or base price columns.
             bool doEdit = false;
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (dataGrid1.CurrentColumn.FieldName == "saleprice" || dataGrid1.CurrentColumn.FieldName == "buyprice" || dataGrid1.CurrentColumn.FieldName == "baseprice")
                 {
@@ -2780,7 +2780,7 @@ namespace J3Main
         /// </summary>
         private void UpdatePrice(DataRow _nRow, string _sColName)
         {
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
             {
                 return;
             }

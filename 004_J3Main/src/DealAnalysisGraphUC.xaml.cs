@@ -446,7 +446,7 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {
@@ -1665,7 +1665,7 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {

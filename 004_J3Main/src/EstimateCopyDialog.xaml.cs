@@ -480,7 +480,7 @@ namespace J3Main
 
                             // When this add-on flag is on, zero prices are skipped. When it is
                             // off, every collected price is saved, zero included.
-                            if (GVar.ConfigDB.AddonBramezaYn)
+                            if (GVar.ConfigDB.AddonMarsaYn)
                             {
                                 if (saveprice != 0)
                                 {

@@ -82,7 +82,7 @@ namespace J3Main {
                 FillComboBoxUtil.Fill(cmbCustCateCode, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661, m_cfgForm.GetValue("거래처관리_분류변경", "-1"));
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 btnEventPriceImport.Visibility = System.Windows.Visibility.Visible;
             }
 

@@ -451,7 +451,7 @@ namespace J3Main
             }
 
             strWhere += " )";
-            if (GVar.ConfigDB.AddonBramezaYn == false)
+            if (GVar.ConfigDB.AddonMarsaYn == false)
             {
                 if (GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
                 {
@@ -654,7 +654,7 @@ namespace J3Main
             strSQL += ")";
             // Only the sales query is restricted to the user's own customers. The receipts query
             // below gets no charge_code filter.
-            if (GVar.ConfigDB.AddonBramezaYn == false)
+            if (GVar.ConfigDB.AddonMarsaYn == false)
             {
                 if (GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
                 {
@@ -806,7 +806,7 @@ namespace J3Main
             }
 
             strSQL += ")";
-            if (GVar.ConfigDB.AddonBramezaYn == false && GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
+            if (GVar.ConfigDB.AddonMarsaYn == false && GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
             {
                 strSQL += " AND c.charge_code = " + GVar.LoginUser.UserCode.ToString();
             }
@@ -885,7 +885,7 @@ namespace J3Main
             // Negative quantity lines are what count as sale returns here.
             strWhere += " AND sd.qty < 0";
 
-            if (GVar.ConfigDB.AddonBramezaYn == false && GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
+            if (GVar.ConfigDB.AddonMarsaYn == false && GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
             {
                 strWhere += " AND c.charge_code = " + GVar.LoginUser.UserCode.ToString();
             }
@@ -1244,7 +1244,7 @@ namespace J3Main
                 else if (fbCustomerSale.Code != string.Empty)
                     strWhere += string.Format(" AND a.ccode = {0}", fbCustomerSale.Code);
             }
-            if (GVar.ConfigDB.AddonBramezaYn == false && GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
+            if (GVar.ConfigDB.AddonMarsaYn == false && GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
             {
                 strWhere += " AND c.charge_code = " + GVar.LoginUser.UserCode.ToString();
             }
