@@ -155,7 +155,7 @@ namespace J3Main
  
             // Tax types come from code group 4; each row's "code" must convert to int or the
             // conversion throws and the window fails to load.
-            List<ai<int, string>> code = GMod.GetCodeDictionary(4).AsEnumerable().Select(r => new ai<int, string>(Convert.ToInt32(r["code"]), r["name"].ToString())).ToList();
+            var code = GMod.GetCodeDictionary(4).AsEnumerable().Select(r => new { code = Convert.ToInt32(r["code"]), name = r["name"].ToString() }).ToList();
             cmbTaxType.SelectedValuePath = "code";
             cmbTaxType.DisplayMemberPath = "name";
 

@@ -53,7 +53,7 @@ namespace J3Main
             // customer. Choosing Yes rewrites the hold row in the database before it is loaded.
             // AcceptChanges runs only if UpdateRow succeeded, so a failed update leaves the row
             // marked as modified.
-            if (GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_계산보류건거래처비교", false.ToString()).ToBool() == true)    //보류건 거래처 가져가기
+            if (GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_계산보류건거래처비교", false.ToString()) == true.ToString())    //보류건 거래처 가져가기
             {
                 string basedCustomerCode = CustomersTable.GetPosBaseCCode();
                 if (GMod.ConvertToInt(dttable.Rows[0]["ccode"]) != GMod.ConvertToInt(basedCustomerCode))
@@ -94,10 +94,10 @@ namespace J3Main
             // rack, event discount name, price type) is read into locals before this call.
             NewSale();
 
-            if (GMod.GetUserConfig("CustomersFindWindow", 1).GetValue("거래처검색_상호명보기", false.ToString()).ToBool() == true)
+            if (GMod.GetUserConfig("CustomersFindWindow", 1).GetValue("거래처검색_상호명보기", false.ToString()) == true.ToString())
             {
                 fbCustomer.SetTextCode(
-                                        dttable.Rows[0]["ccode"].ToInt()
+                                        GMod.ConvertToInt(dttable.Rows[0]["ccode"])
                                         , GVar.Db.ExecuteScalar("SELECT comp_name FROM customers WHERE code = " + dttable.Rows[0]["ccode"])
                                         );
 
@@ -105,7 +105,7 @@ namespace J3Main
             else
             {
                 fbCustomer.SetTextCode(
-                                        dttable.Rows[0]["ccode"].ToInt()
+                                        GMod.ConvertToInt(dttable.Rows[0]["ccode"])
                                         , GVar.Db.ExecuteScalar("SELECT comp_alias FROM customers WHERE code = " + dttable.Rows[0]["ccode"])
                                         );
 
@@ -629,7 +629,7 @@ namespace J3Main
         private void LoadHotKey()
         {
             
-            bHotKeyUseYn = GMod.GetUserConfig("PosHotKeyWindow", 1).GetValue("POS_단축키사용여부", false.ToString()).ToBool();
+            bHotKeyUseYn = GMod.GetUserConfig("PosHotKeyWindow", 1).GetValue("POS_단축키사용여부", false.ToString()) == true.ToString();
             if (bHotKeyUseYn == false)
                 return;
 

@@ -99,7 +99,7 @@ namespace J3Main {
 
         // 스프레드 초기화
         private void InitSpread() {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.추가금액不用, MjDataGrid.CustomSummaryType.거래, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
             cmbColapp_code.ItemsSource = GMod.GetCodeDictionary(25);
             
         }

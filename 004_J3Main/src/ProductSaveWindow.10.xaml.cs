@@ -80,7 +80,7 @@ namespace J3Main
             newRow["box_bcode2"] = oldRow["box_bcode2"];
             newRow["box_bcode3"] = oldRow["box_bcode3"];
 
-            if (m_BoxMode == BoxMode.Boru)
+            if (m_BoxMode == BoxMode.BORU)
             {
                 newRow["box_qty"] = 0;
                 // The link code columns are cleared on the new product; they are filled in on the
@@ -404,7 +404,7 @@ namespace J3Main
 
             string new_code = m_dtTable_SaveBox.Rows[0]["code"].ToString();
 
-            if (m_BoxMode == BoxMode.Boru)
+            if (m_BoxMode == BoxMode.BORU)
             {
                 Code_Boru = new_code;    // 신규저장한 코드
             }
@@ -449,7 +449,7 @@ namespace J3Main
 
             string new_code = m_dtTable_SaveBox.Rows[0]["code"].ToString();
 
-            if (m_BoxMode == BoxMode.Boru)
+            if (m_BoxMode == BoxMode.BORU)
             {
                 Code_Boru = new_code;    // 신규저장한 코드
             }
@@ -510,7 +510,7 @@ namespace J3Main
                 newRow2["child_pcode"] = Code;
                 newRow2["child_seq"] = 1;
 
-                if (m_BoxMode == BoxMode.Boru)
+                if (m_BoxMode == BoxMode.BORU)
                 {
                     newRow2["child_qty"] = newRow["boru_qty"];
                 }
@@ -583,7 +583,7 @@ namespace J3Main
             // 변경전 
             ProductTable.columnList.Clear();
 
-            if (m_BoxMode == BoxMode.Boru)
+            if (m_BoxMode == BoxMode.BORU)
             {
                 ProductTable.columnList.Add("boru_code");
                 ProductTable.columnList.Add("boru_qty");
@@ -599,7 +599,7 @@ namespace J3Main
                 m_dbObject.GetBeforeTable = ProductTable.GetUpdateQueryResult("product_m", ProductTable.columnList, int.Parse(Code), int.Parse(newRow["ocode"].ToString()), 0);
             }
 
-            if (m_BoxMode == BoxMode.Boru)
+            if (m_BoxMode == BoxMode.BORU)
             {
                 boxqty = double.Parse(newRow["boru_qty"].ToString());
                 query = "update product_m set";

@@ -182,7 +182,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false))
             {
-                J3Main.Properties.Resources.Str11068.ShowInformation("");
+                MsgBox.ShowInformation(J3Main.Properties.Resources.Str11068, "");
                 return;
             }
             MjDataGridPrintContent info = new MjDataGridPrintContent();
