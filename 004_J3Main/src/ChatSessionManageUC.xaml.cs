@@ -1088,10 +1088,10 @@ namespace J3Main
                 // is then written to every session of this chatter in this channel.
                 if (m_currentSessionMidx > 0)
                     upd = string.Format("UPDATE chat_sessions SET customer_link_code={0}, customer_map_status={1} WHERE midx={2}",
-                        customerCode, (int)CustomerMapStatus.MANUAL, m_currentSessionMidx);
+                        customerCode, (int)ChatMapStatus.ManualMapped, m_currentSessionMidx);
                 else
                     upd = string.Format("UPDATE chat_sessions SET customer_link_code={0}, customer_map_status={1} WHERE channel_id='{2}' AND chat_id='{3}'",
-                        customerCode, (int)CustomerMapStatus.MANUAL,
+                        customerCode, (int)ChatMapStatus.ManualMapped,
                         GVar.Db.AddSlashes(m_currentChannelId), GVar.Db.AddSlashes(m_currentChatId));
                 GVar.Db.ExecuteNonQuery(upd);
 
@@ -1314,5 +1314,75 @@ namespace J3Main
                 return null;
             return db;
         }
+
+        #region 목록 / 대화 항목 (the ListBox and the message ItemsControl bind to these)
+        /// <summary>selection / expansion flags the templates' DataTriggers follow</summary>
+        public abstract class SelectableItem : System.ComponentModel.INotifyPropertyChanged
+        {
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+            bool m_isSelected;
+            public bool IsSelected
+            {
+                get { return m_isSelected; }
+                set { if (m_isSelected != value) { m_isSelected = value; OnPropertyChanged(nameof(IsSelected)); } }
+            }
+            protected void OnPropertyChanged(string _name)
+            {
+                PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(_name));
+            }
+        }
+
+        /// <summary>
+        /// 고객(chat_id) 단위 묶음: its sessions (latest first), the collecting session if any
+        /// (ActiveSessionMidx -1 = none), and whether the chat is mapped to a customer
+        /// </summary>
+        public class CustomerGroup : SelectableItem
+        {
+            public string ChatId { get; set; }
+            public string ChannelId { get; set; }
+            public string DisplayName { get; set; }
+            public ObservableCollection<SessionItem> Sessions { get; set; }
+            public int SessionCount { get; set; }
+            public int ActiveSessionMidx { get; set; }
+            public string ActiveChannelId { get; set; }
+            public string LatestStatusName { get; set; }
+            public bool IsMapped { get; set; }
+            bool m_isExpanded;
+            /// <summary>아코디언: the sessions are shown under the customer</summary>
+            public bool IsExpanded
+            {
+                get { return m_isExpanded; }
+                set { if (m_isExpanded != value) { m_isExpanded = value; OnPropertyChanged(nameof(IsExpanded)); } }
+            }
+        }
+
+        /// <summary>상담 세션 (chat_sessions row)</summary>
+        public class SessionItem : SelectableItem
+        {
+            public int Midx { get; set; }
+            public string ChannelId { get; set; }
+            public string ChatId { get; set; }
+            public int Status { get; set; }
+            public string StatusName { get; set; }
+            public DateTime FirstMessageAt { get; set; }
+            public DateTime LastMessageAt { get; set; }
+            public int MessageCount { get; set; }
+            public string LastMessageText { get; set; }
+        }
+
+        /// <summary>
+        /// 대화창 한 줄 (MessageItemTemplate): Col_Vh "1" = session header line, Col_Vs = person_type
+        /// (alignment), Col_00 = sender / header text, Col_01 = text or file, Col_02 = has_file_yn, Col_Vd = time
+        /// </summary>
+        public class cv<TVh, TVs, T00, T01, T02, TVd>
+        {
+            public TVh Col_Vh { get; set; }
+            public TVs Col_Vs { get; set; }
+            public T00 Col_00 { get; set; }
+            public T01 Col_01 { get; set; }
+            public T02 Col_02 { get; set; }
+            public TVd Col_Vd { get; set; }
+        }
+        #endregion
     }
 }

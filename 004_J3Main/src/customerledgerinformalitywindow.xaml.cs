@@ -677,7 +677,7 @@ namespace J3Main
             switch (e.Key)
             {
                 case Key.Return:
-                    ListViewLog _log = (e.OriginalSource as FrameworkElement).DataContext as ListViewLog;
+                    CIDManager.ListViewLog _log = (e.OriginalSource as FrameworkElement).DataContext as CIDManager.ListViewLog;
                     if (_log == null)
                         break;
                     fbCustomersBuy.SetTextCode(_log.logCCode, _log.logCName);
@@ -704,7 +704,7 @@ namespace J3Main
         private void listViewLog_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             
-            ListViewLog _log = (e.OriginalSource as FrameworkElement).DataContext as ListViewLog;
+            CIDManager.ListViewLog _log = (e.OriginalSource as FrameworkElement).DataContext as CIDManager.ListViewLog;
             if (_log != null)
             {
                 fbCustomersBuy.SetTextCode(_log.logCCode, _log.logCName);
@@ -724,13 +724,13 @@ namespace J3Main
                 StringBuilder sb = new StringBuilder();
                 if (_isSelectAll)
                 {
-                    foreach (ListViewLog item in listViewLog.Items)
+                    foreach (CIDManager.ListViewLog item in listViewLog.Items)
                         sb.AppendLine(item.ToString());
                 }
                 // 선택한 수신이력만 클립보드에 복사
                 else
                 {
-                    foreach (ListViewLog item in listViewLog.SelectedItems)
+                    foreach (CIDManager.ListViewLog item in listViewLog.SelectedItems)
                         sb.AppendLine(item.ToString());
                 }
                 Clipboard.SetText(sb.ToString());
@@ -764,13 +764,13 @@ namespace J3Main
                 // 수신이력 전체 텍스트 파일로 저장
                 if (_isSelectAll)
                 {
-                    foreach (ListViewLog item in listViewLog.Items)
+                    foreach (CIDManager.ListViewLog item in listViewLog.Items)
                         sw.WriteLine(item.ToString());
                 }
                 // 선택한 수신이력만 텍스트 파일로 저장
                 else
                 {
-                    foreach (ListViewLog item in listViewLog.SelectedItems)
+                    foreach (CIDManager.ListViewLog item in listViewLog.SelectedItems)
                         sw.WriteLine(item.ToString());
                 }
                 sw.Close();
@@ -832,7 +832,7 @@ namespace J3Main
             Properties.Settings.Default.Save();
         }
         
-        public void InputSeeID(ListViewLog _log)
+        public void InputSeeID(CIDManager.ListViewLog _log)
         {
             try
             {

@@ -33,6 +33,9 @@ namespace J3Main
 {
     public partial class CustomerXProductCategoryUC : MdiChildCommon
     {
+        /// <summary>cmbState 등록상태의 항목: 전체, 등록(FIRST: 연결된 분류만), 미등록(SECOND: 연결 없는 분류만)</summary>
+        private enum DoubleComboType { ALL = 0, FIRST = 1, SECOND = 2 }
+
         private DataTable m_dtTable;
         private DataTable m_dtTable_C;
         private const string TABLE_NAME = "product_category";
@@ -511,7 +514,7 @@ namespace J3Main
             return string.Concat( "SELECT  a.code, a.name, a.cate1_name, a.cate2_name,  IF(ISNULL(b.nidx), 0, 1) AS regist FROM product_category AS a",
                                 (cmbState.SelectedIndex == (int)DoubleComboType.FIRST ? " INNER" : " LEFT")
                                 , " JOIN " + X_TABLE_NAME
-                                , " AS b ON (b.prod_cate_code = a.code " + " AND b.ccode = " + nCCode + " AND b.biztype = " + (rdoBuy.IsChecked == true ? (int)BizType.BUY : (int)BizType.SALE) + ")"
+                                , " AS b ON (b.prod_cate_code = a.code " + " AND b.ccode = " + nCCode + " AND b.biztype = " + (rdoBuy.IsChecked == true ? (int)BizMode.BUY : (int)BizMode.SALE) + ")"
                                 );
         }
 
@@ -542,9 +545,9 @@ namespace J3Main
             
             //매출매입구분
             if (rdoBuy.IsChecked == true)
-                query += " AND (c.biztype = " + (int)BizType.BUY + " OR c.biztype = " + (int)BizType.BOTH + ")";
+                query += " AND (c.biztype = " + (int)BizMode.BUY + " OR c.biztype = " + (int)BizMode.BOTH + ")";
             else
-                query += " AND (c.biztype = " + (int)BizType.SALE + " OR c.biztype = " + (int)BizType.BOTH + ")";
+                query += " AND (c.biztype = " + (int)BizMode.SALE + " OR c.biztype = " + (int)BizMode.BOTH + ")";
 
             query += " ORDER BY c.comp_name ";
           
@@ -570,7 +573,7 @@ namespace J3Main
                                 , " FROM customers AS c"                            
                                 , (cmbState.SelectedIndex == (int)DoubleComboType.FIRST ? " INNER" : " LEFT")
                                 , " JOIN customer_x_product_category AS b ON (b.ccode = c.code "
-                                , " AND b.prod_cate_code = " + cmbProd_cate_code.SelectedValue?.ToString() + " AND b.biztype = " + (rdoBuy.IsChecked == true ? (int)BizType.BUY : (int)BizType.SALE) + ")");
+                                , " AND b.prod_cate_code = " + cmbProd_cate_code.SelectedValue?.ToString() + " AND b.biztype = " + (rdoBuy.IsChecked == true ? (int)BizMode.BUY : (int)BizMode.SALE) + ")");
         }
 
         private void DataRegist(int _rowIndex)
@@ -860,12 +863,12 @@ namespace J3Main
             if (myTabCtrl.SelectedIndex == 0)
             {
                 query = " SELECT nidx FROM customer_x_product_category WHERE ccode = " + fbCustomers.Code +
-                " AND prod_cate_code = " + GetRowKeySetTable(_rowIndex) + " AND bizType = " + (rdoBuy.IsChecked == true ? (int)BizType.BUY : (int)BizType.SALE);
+                " AND prod_cate_code = " + GetRowKeySetTable(_rowIndex) + " AND bizType = " + (rdoBuy.IsChecked == true ? (int)BizMode.BUY : (int)BizMode.SALE);
             }
             else
             {
                 query = " SELECT nidx FROM customer_x_product_category WHERE ccode = " + GetRowKeySetTable(_rowIndex) +
-                " AND prod_cate_code = " + cmbProd_cate_code.SelectedValue?.ToString() + " AND bizType = " + (rdoBuy.IsChecked == true ? (int)BizType.BUY : (int)BizType.SALE);
+                " AND prod_cate_code = " + cmbProd_cate_code.SelectedValue?.ToString() + " AND bizType = " + (rdoBuy.IsChecked == true ? (int)BizMode.BUY : (int)BizMode.SALE);
             }
             DataTable nTable = GVar.Db.GetDataTable(query);
 
@@ -1076,7 +1079,7 @@ namespace J3Main
             if (myTabCtrl.SelectedIndex == 0)
             {
                 query = " SELECT nidx FROM customer_x_product_category WHERE ccode = " + fbCustomers.Code +
-                " AND prod_cate_code = " + _ExistRow[CODE_NAME] + " AND bizType = " + (rdoBuy.IsChecked == true ? (int)BizType.BUY : (int)BizType.SALE);
+                " AND prod_cate_code = " + _ExistRow[CODE_NAME] + " AND bizType = " + (rdoBuy.IsChecked == true ? (int)BizMode.BUY : (int)BizMode.SALE);
                    
                 DataTable nTable = GVar.Db.GetDataTable(query);
 
@@ -1102,7 +1105,7 @@ namespace J3Main
             else
             {
                 query = " SELECT nidx FROM customer_x_product_category WHERE ccode = " + _ExistRow[CODE_NAME] +
-                " AND prod_cate_code = " + cmbProd_cate_code.SelectedValue?.ToString() + " AND bizType = " + (rdoBuy.IsChecked == true ? (int)BizType.BUY : (int)BizType.SALE);
+                " AND prod_cate_code = " + cmbProd_cate_code.SelectedValue?.ToString() + " AND bizType = " + (rdoBuy.IsChecked == true ? (int)BizMode.BUY : (int)BizMode.SALE);
 
                 DataTable nTable = GVar.Db.GetDataTable(query);
 
