@@ -119,7 +119,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonZendatroYn)
             {
                 dckChangeBrinelixPrintType.Visibility = Visibility.Visible;
-                FillComboBoxUtil.Fill(cmbChangeBrinelixPrintType, GMod.GetCodeDictionary_Dt((int)CodeType.printer_gubun), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("유형별매출현황_출력차수", "-1"));
+                FillComboBoxUtil.Fill(cmbChangeBrinelixPrintType, GMod.GetCodeDictionary_Dt((int)CodeType.BrinelixPrintGubun), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("유형별매출현황_출력차수", "-1"));
             }
             // Index 0 is the ALL item added by TopItemType.ALL, so this saved option overrides the
             // login user's storehouse chosen by the fill above.
@@ -293,7 +293,7 @@ namespace J3Main
             }
 
             // 매출구분
-            DataTable dt = GMod.GetCodeDictionary((int)CodeType.sale_type).Copy();
+            DataTable dt = GMod.GetCodeDictionary((int)CodeType.SlipType).Copy();
             DataRow nDr = dt.NewRow();
             nDr["code"] = -1;
             nDr["name"] = Properties.Resources.Str05467;
