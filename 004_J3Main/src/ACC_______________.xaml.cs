@@ -671,7 +671,7 @@ namespace J3Main
 
                     if (checkbox1.IsChecked == true)
                     {
-                        strWhere = strWhere + " AND c.biztype = " + (int)GMod.BizTypeFilter.SALE;
+                        strWhere = strWhere + " AND c.biztype = " + (int)BizMode.SALE;
                     }
 
                     if (cmbCustomerCategory.SelectedIndex > 0)

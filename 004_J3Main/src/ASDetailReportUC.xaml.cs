@@ -151,7 +151,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 스타일            
-            this.dataGrid.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BASE);
+            this.dataGrid.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
             // 숫자
             this.dataGrid.SetColumnTypeNumber("cost", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);

@@ -135,7 +135,7 @@ namespace J3Main
         {
             // bJustCustomerAdd adds the customer from this window; the account row is looked up
             // through ccode afterwards.
-            CustomersSaveWindow _window = new CustomersSaveWindow(SaveMode.ADDNEW, bJustCustomerAdd: true);
+            CustomersSaveWindow _window = new CustomersSaveWindow(SaveMode.ADDNEW, true);
 
             //자식창이 먼저 닫히도록 하기위한 설정
             _window.Owner = this;

@@ -105,9 +105,8 @@ namespace J3Main
         {
             #region 전표그리드
             this.dataGrid1.SetMjStyle(m_cfgGrid, this
-                , MjWpfControls.MjDataGrid.MjDataGridStyle.RowNoUse
-                | MjWpfControls.MjDataGrid.MjDataGridStyle.NoAutoFilterRow, MjWpfControls.MjDataGrid.CustomSummaryType.None
-                , isMonitering: true);
+                , MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL
+                | MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.SetColumnTypeNumber("qtycheck", GVar.ConfigDB.OptQtyDecNum);

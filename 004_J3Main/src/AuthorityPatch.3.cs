@@ -1,6 +1,5 @@
 using MjLib;
 using MjLib.DB;
-using OpenNETCF.Win32;
 using System;
 using System.Data;
 using System.Windows;

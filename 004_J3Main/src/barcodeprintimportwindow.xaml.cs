@@ -1825,7 +1825,7 @@ namespace J3Main
                 sql += " end as price ";
                 sql += " from multi_price a  ";
                 sql += " inner join product_d b on a.pcode = b.pcode ";
-                where += string.Format(" a.biztype = {0}", (int)BizType.Sale);
+                where += string.Format(" a.biztype = {0}", (int)BizMode.SALE);
                 where += string.Format(" and a.pcode = {0}", _Code);
                 where += string.Format(" and b.ocode = {0}", GVar.LoginUser.OfficeCode);
                 where += string.Format(" and a.seq = {0}", i_PriceType - 1);
