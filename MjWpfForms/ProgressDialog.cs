@@ -1,5 +1,6 @@
 // MjWpfForms.ProgressDialog: a modeless progress box. Show(owner, message, maximum) opens it, each
-// Increase() moves it one step (and lets it paint while the caller's loop runs), Close() ends it.
+// Increase() moves it one step (and lets it paint while the caller's loop runs), Close() ends it;
+// Show(owner, message) shows a running bar instead.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -28,6 +29,17 @@ namespace MjWpfForms
             m_bar.Maximum = maximum;
             m_bar.Value = 0;
             ShowCount();
+            Show();
+            DialogLook.Render(this);
+        }
+
+        /// <summary>Shows the box with a running bar, for work of unknown length.</summary>
+        public void Show(Window owner, string message)
+        {
+            m_bar.IsIndeterminate = true;
+            m_count.Visibility = Visibility.Collapsed;
+            DialogLook.Apply(this, owner);
+            m_msg.Text = message;
             Show();
             DialogLook.Render(this);
         }

@@ -1,9 +1,12 @@
 // MjWpfControls.MjTextBox: the maker's text box; it remembers whether the user changed its text
 // (IsModified), so screens save or look up only what was edited. FocusBorderBrush is its border while
-// it has the focus, LabelText a caption before it, MjState READONLY makes it read only. fieldname_Null (the field may be empty), IsNewMode, checkDataRowFlag and
-// ApplyPreviewKeyDown are held for the screen.
+// it has the focus, LabelText a caption before it, MjState READONLY makes it read only,
+// AcceptInputType limits what can be typed or pasted. fieldname_Null (the field may be empty),
+// IsNewMode, checkDataRowFlag and ApplyPreviewKeyDown are held for the screen.
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace MjWpfControls
@@ -17,6 +20,42 @@ namespace MjWpfControls
     public class MjTextBox : TextBox
     {
         public MjState MjState { get { return IsReadOnly ? MjState.READONLY : MjState.WRITABLE; } set { IsReadOnly = value == MjState.READONLY; } }
+
+        MjTextBoxInputType m_acceptInputType;
+        /// <summary>The characters the box takes; anything but All also turns the input method (Korean typing) off.</summary>
+        public MjTextBoxInputType AcceptInputType
+        {
+            get { return m_acceptInputType; }
+            set
+            {
+                m_acceptInputType = value;
+                InputMethod.SetIsInputMethodEnabled(this, value == MjTextBoxInputType.All);
+            }
+        }
+
+        public MjTextBox()
+        {
+            DataObject.AddPastingHandler(this, (s, e) =>
+            {
+                var text = e.SourceDataObject.GetData(DataFormats.UnicodeText) as string;
+                if (text != null && !Accepts(text))
+                    e.CancelCommand();
+            });
+        }
+
+        bool Accepts(string text)
+        {
+            int start = SelectionStart;
+            return text.Select((ch, i) => TextInputRule.IsAllowed(ch, m_acceptInputType, start + i == 0)).All(ok => ok);
+        }
+
+        protected override void OnPreviewTextInput(TextCompositionEventArgs e)
+        {
+            if (!Accepts(e.Text))
+                e.Handled = true;
+            base.OnPreviewTextInput(e);
+        }
+
         /// <summary>Held for the screen (the field's kind of background, e.g. REQURIED).</summary>
         public string BackgroundType { get; set; }
 

@@ -1,4 +1,4 @@
-// The number rule of MjNumericBox and the period rule of MjDateTerm (both free of WPF types).
+// The number rule of MjNumericBox, the typing rule of MjTextBox and the period rule of MjDateTerm (free of WPF types).
 using System;
 using System.Globalization;
 using System.Threading;
@@ -29,6 +29,18 @@ namespace Tests.MjWpfControlsTests
             {
                 Thread.CurrentThread.CurrentCulture = saved;
             }
+        }
+
+        [Theory]
+        [InlineData('-', MjTextBoxInputType.Integer, true, true)]       // a sign only at the start
+        [InlineData('-', MjTextBoxInputType.Integer, false, false)]
+        [InlineData('-', MjTextBoxInputType.IntOnly, true, false)]
+        [InlineData('７', MjTextBoxInputType.Integer, false, false)]     // full-width digit
+        [InlineData('가', MjTextBoxInputType.AlphaNumericSign, false, false)]
+        [InlineData('#', MjTextBoxInputType.AlphaNumericSign, false, true)]
+        public void BoxTakesOnlyItsKindOfCharacters(char ch, MjTextBoxInputType type, bool atStart, bool allowed)
+        {
+            Assert.Equal(allowed, TextInputRule.IsAllowed(ch, type, atStart));
         }
 
         [Theory]
