@@ -25,6 +25,10 @@ using ZXing.Rendering;
 
 using MjWpfForms;
 using MjWpfControls;
+using ColumnMappingRequest = CallaVel.BaseClasses.ColumnMappingRequest;
+using ColumnMappingTarget = CallaVel.BaseClasses.ColumnMappingTarget;
+using ColumnMappingItem = CallaVel.BaseClasses.ColumnMappingItem;
+using ColumnMappingApiResult = CallaVel.BaseClasses.ColumnMappingApiResult;
 
 namespace J3Main
 {

@@ -32,7 +32,6 @@ namespace J3Main
 	/// <summary>
 	/// 고객원장조회
 	/// </summary>
-    [DesignTimeVisible(false)]
     public partial class CustomerLedgerReportUC : MdiChildCommon
 	{
         #region ### RefreshSheet ( ) 데이터 로드 ###
@@ -159,7 +158,7 @@ namespace J3Main
                     }
 
                     // 거래처 또는 매출처를 보여준다
-                    Wstr += " AND (c.biztype = " + (int)CustomerBizType.BUY_TYPE_CUSTOMER +
+                    Wstr += " AND (c.biztype = " + (int)BizMode.BOTH +
                             " OR c.biztype = " + ((int)m_BizMode) + ")";
 
                     // 숨김처리 여부 표시

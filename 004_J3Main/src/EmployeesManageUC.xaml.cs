@@ -786,7 +786,7 @@ namespace J3Main
 		/// </summary>
 		/// <param name="_code"></param>
 		/// <param name="_saveMode"></param>
-		private void SaveWindowHandler(string _code, MjWpfForms.SaveMode _saveMode)
+		private void SaveWindowHandler(string _code, SaveMode _saveMode)
 		{
 			// This always adds a new row, since only the add window is given this handler. It
 			// fires for each record saved while that window stays open.

@@ -15,7 +15,6 @@ namespace J3Main
 	/// <summary>
 	/// EstimateSaveUC.xaml에 대한 상호 작용 논리
 	/// </summary>
-	[System.ComponentModel.DesignTimeVisible(false)]
 	public partial class EstimateSaveUC : MdiChildCommon
 	{
 		#region Constructors

@@ -18,7 +18,7 @@ namespace J3Main
 	[DesignTimeVisible(false)]
 	public partial class HanOrderPolicyCopyWindow : Window
 	{
-		private HanCustomerXProductTable m_dbObject;
+		private ObtedorCustomerXProductTable m_dbObject;
 		private DataTable m_dtTable;
 		private DataTable m_dtTable_Save;
 		private IConfigManager m_cfgForm;
@@ -35,7 +35,7 @@ namespace J3Main
 			m_dtSP = _dtTable;
 			m_strPreName = _preName;
 			m_strPreCode = _PreCode;
-			m_dbObject = new HanCustomerXProductTable(GVar.Db);
+			m_dbObject = new ObtedorCustomerXProductTable(GVar.Db);
 			m_cfgForm = GMod.GetUserConfig(GetType().Name);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 			// This key is used for the authority check, which ties the window to the permissions

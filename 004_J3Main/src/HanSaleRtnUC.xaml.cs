@@ -23,7 +23,7 @@ namespace J3Main
         private DataRow m_dtRowCust;
 
         private DataTable m_dtTable;
-        private DbObject.HanSaleRtnTable m_dbRtn;
+        private DbObject.ObtedorSaleRtnTable m_dbRtn;
 
         private IConfigManager m_cfgForm;
         private IConfigManager m_cfgGrid1;
@@ -33,7 +33,7 @@ namespace J3Main
         {
             this.InitializeComponent();
 
-            this.m_dbRtn = new DbObject.HanSaleRtnTable(GVar.Db);
+            this.m_dbRtn = new DbObject.ObtedorSaleRtnTable(GVar.Db);
 
             this.m_cfgForm = GMod.GetUserConfig("HanSaleRtnUC", 1);
             this.m_cfgGrid1 = GMod.GetUserGridConfig(this.m_cfgForm.GetID() + "_1");
@@ -642,7 +642,7 @@ namespace J3Main
                 dtRowNew["data_creator"] = GVar.LoginUser.UserCode;
                 dtRowNew["data_updater"] = GVar.LoginUser.UserCode;
 
-                this.m_dbRtn.InsertRow(dtRowNew, showException: false);
+                this.m_dbRtn.InsertRow(dtRowNew);
             }
         }
 
@@ -716,7 +716,7 @@ namespace J3Main
                 dtRow["data_creator"] = GVar.LoginUser.UserCode;
                 dtRow["data_updater"] = GVar.LoginUser.UserCode;
 
-                if (this.m_dbRtn.InsertRow(dtRow, showException: false))
+                if (this.m_dbRtn.InsertRow(dtRow))
                 {
                     // After a successful insert a fresh blank row is added. Focus moves to
                     // quantity after the current edit has finished, which is why the dispatcher is
@@ -746,7 +746,7 @@ namespace J3Main
                 }
 
                 dtRow["data_updater"] = GVar.LoginUser.UserCode;
-                this.m_dbRtn.UpdateRow(dtRow, showException: false);
+                this.m_dbRtn.UpdateRow(dtRow);
             }
         }
 

@@ -20,7 +20,6 @@ namespace J3Main
     /// <summary>
     /// 거래처원장 화면.
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class CustomerLedgerReportUC : MdiChildCommon
     {
         #region Layout
