@@ -63,8 +63,8 @@ namespace J3Main
                 // that total.
                 iTotAmt = (iSaleCnt * iPrice) - iDiscAmt;
 
-                J3Main.DbObject.TaxType taxType = (J3Main.DbObject.TaxType)Convert.ToSByte(_nRow["detail_tax_type"]);
-                J3Main.DbObject.TaxCalculateType taxCalcType = (J3Main.DbObject.TaxCalculateType)System.Convert.ToInt32(_nRow_Cust["vattype"]);
+                TaxType taxType = (TaxType)Convert.ToSByte(_nRow["detail_tax_type"]);
+                TaxCalculateType taxCalcType = (TaxCalculateType)System.Convert.ToInt32(_nRow_Cust["vattype"]);
 
                 FnPrice.GetPriceAmtVatByTotal(iTotAmt, iSaleCnt, taxType, taxCalcType, out vat_org,
                     out sup_amt, out vat);

@@ -1661,7 +1661,7 @@ namespace J3Main
             EventManager.RegisterClassHandler(typeof(UIElement), AccessKeyManager.AccessKeyPressedEvent, new AccessKeyPressedEventHandler(OnAccessKeyPressed));
             // The config object must exist before Loaded, because DoWindowLoaded and the tree code
             // read it right away.
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, GMS.CONFIG.EForm.CONFIG_SAF);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
         }
 
         private static void OnAccessKeyPressed(object sender, AccessKeyPressedEventArgs e)

@@ -90,7 +90,7 @@ namespace J3Main
                     J3Main.BaseClasses.PosReceiptPrint.PrintRcpt(ResultMasterIdx, 0, this.Owner, _itype, false, prntpapsize, iCopyPage, false, iPort);	//releaseprint
                     if (GVar.ConfigDB.AddonZalletra563Yn)
                     {
-                        J3Main.BaseClasses.ModZalletra563Api.Instance.SendAddOrder(GVar.Db, ResultMasterIdx);
+                        CallaVel.BaseClasses.ModZalletra563Api.Instance.SendAddOrder(GVar.Db, ResultMasterIdx);
                     }
                 }
             }

@@ -541,7 +541,7 @@ namespace J3Main
 
                     // Only sales (receivetype 0) are sent as orders; standalone receipts are not.
                     if (GMod.ConvertToInt(rowView_.Row["receivetype"].ToString()) == 0)
-                        ModZalletra563Api.Instance.SendAddOrder(GVar.Db, GMod.ConvertToInt(rowView_["midx"].ToString()));
+                        CallaVel.BaseClasses.ModZalletra563Api.Instance.SendAddOrder(GVar.Db, GMod.ConvertToInt(rowView_["midx"].ToString()));
                 }
 
                 if (GVar.ConfigDB.AddonTaxRefund)

@@ -141,12 +141,12 @@ namespace J3Main
             // to txtReceipt.
             TaskScheduler uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
 
-            var task = KISMain.kisRunner.SendIcApprovalAsync(ax =>
+            var task = CallaVel.BaseClasses.KISMain.kisRunner.SendIcApprovalAsync(ax =>
             {
                 ax.Init();
 
-                ax.inAgentIP = KISMain.KISAgentIP;
-                ax.inAgentPort = KISMain.KISAgentPort;
+                ax.inAgentIP = CallaVel.BaseClasses.KISMain.KISAgentIP;
+                ax.inAgentPort = CallaVel.BaseClasses.KISMain.KISAgentPort;
                 if ((int)m_VanType == (int)VanRequestType.CARD_APP || m_VanType == VanRequestType.CARD_CANCEL)
                 {
                     ax.inTranCode = listResult[0];

@@ -779,7 +779,7 @@ namespace J3Main
 
                             if (m_iReceiveType == 0 && m_bRecved == true && m_iRecvState == 1)
                             {
-                                ModZalletra563Api.Instance.SendAddOrder(GVar.Db, mIBeforeMast);
+                                CallaVel.BaseClasses.ModZalletra563Api.Instance.SendAddOrder(GVar.Db, mIBeforeMast);
                             }
                         }
 
@@ -843,7 +843,7 @@ namespace J3Main
 
                         if (m_iReceiveType == 0 && m_bRecved == true && m_iRecvState == 1)
                         {
-                            ModZalletra563Api.Instance.SendAddOrder(GVar.Db, MasterIndex);
+                            CallaVel.BaseClasses.ModZalletra563Api.Instance.SendAddOrder(GVar.Db, MasterIndex);
                         }
                     }
                 }

@@ -381,21 +381,21 @@ namespace J3Main
                 this.kisHost.Child = SmallPanel;
 
                 // KisAgent 인스턴스를 생성한다
-                KISMain.Init(SmallPanel);
+                CallaVel.BaseClasses.KISMain.Init(SmallPanel);
 
                 try
                 {
                     // KisAgent 사용
                     // Init 후 inAgentIP, inAgentPort 세팅 할것
-                    KISMain.kisAgent.Init();
+                    CallaVel.BaseClasses.KISMain.kisAgent.Init();
 
-                    KISMain.kisAgent.inAgentIP = "127.0.0.1"; // 고정
-                    KISMain.kisAgent.inAgentPort = 1515;      // 고정
-                    KISMain.kisAgent.inUnitUIMode = "1";      // 고정
+                    CallaVel.BaseClasses.KISMain.kisAgent.inAgentIP = "127.0.0.1"; // 고정
+                    CallaVel.BaseClasses.KISMain.kisAgent.inAgentPort = 1515;      // 고정
+                    CallaVel.BaseClasses.KISMain.kisAgent.inUnitUIMode = "1";      // 고정
 
-                    KISMain.kisAgent.inTranCode = "RI"; // 단말기 초기화
+                    CallaVel.BaseClasses.KISMain.kisAgent.inTranCode = "RI"; // 단말기 초기화
 
-                    KISMain.kisAgent.KIS_Approval_Unit();
+                    CallaVel.BaseClasses.KISMain.kisAgent.KIS_Approval_Unit();
                 }
                 catch (Exception ex)
                 {

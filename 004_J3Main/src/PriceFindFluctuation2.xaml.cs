@@ -45,8 +45,8 @@ namespace J3Main
 
             InitializeComponent();
 
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, ConfigPropScope.User);
-			m_cfgForm2 = GMod.GetUserConfig("ProductQuickWindow", ConfigPropScope.User);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
+			m_cfgForm2 = GMod.GetUserConfig("ProductQuickWindow");
 			// The grid settings are keyed by the form settings ID, so m_cfgForm must be created
 			// before this line.
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());

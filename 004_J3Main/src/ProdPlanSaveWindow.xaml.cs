@@ -1050,7 +1050,7 @@ namespace J3Main
 
         private void UpdateProdResultSave(DataRow _nRow)
         {
-            ProdOrderTable dbObject = new ProdOrderTable(GVar.Db);
+            CallaVel.DbObject.ProdOrderTable dbObject = new CallaVel.DbObject.ProdOrderTable(GVar.Db);
 
             _nRow["order_state"] = 1;       //작업지시 상태 1로 변경
             _nRow["confirm_yn"] = "Y";      //작업지시 Y 변경
@@ -1111,7 +1111,7 @@ namespace J3Main
                 // An order is confirmed only when its result row was inserted.
                 if (FirstProdResultSave(_nRow))
                 {
-                    ProdOrderTable dbObject = new ProdOrderTable(GVar.Db);
+                    CallaVel.DbObject.ProdOrderTable dbObject = new CallaVel.DbObject.ProdOrderTable(GVar.Db);
 
                     _nRow["order_state"] = 1;       //작업지시 상태 1로 변경
                     _nRow["confirm_yn"] = "Y";      //작업지시 Y 변경
@@ -1371,7 +1371,7 @@ namespace J3Main
         private bool FirstProdResultSave(DataRow _nRow)
         {
                 DataRow nRow = null;
-                ProdResultTable m_dbObject = new ProdResultTable(GVar.Db);
+                CallaVel.DbObject.ProdResultTable m_dbObject = new CallaVel.DbObject.ProdResultTable(GVar.Db);
 
                 DataTable dtTemp = GVar.Db.GetEmptyDataTable(m_dbObject.TableName);
                 nRow = m_dbObject.GetNewRow(dtTemp);

@@ -107,8 +107,8 @@ namespace J3Main
         if (FirstProdResultSave(nRowSel))
         {
           #region 생산 일보의 생성에 따른 작업지시서의 카운트 변경
-          DbObject.ProdOrderTable
-            _dbTable = new DbObject.ProdOrderTable(GVar.Db);
+          CallaVel.DbObject.ProdOrderTable
+            _dbTable = new CallaVel.DbObject.ProdOrderTable(GVar.Db);
 
           nRowSel["order_state"] = 1;				    // 1. 생산일보기준
           nRowSel["confirm_yn"] = "Y";              // 작업지시확정
@@ -139,8 +139,8 @@ namespace J3Main
       if (FirstProdResultSave(_nRow))
       {
         #region 생산 일보의 생성에 따른 작업지시서의 카운트 변경
-        DbObject.ProdOrderTable
-          _dbTable = new DbObject.ProdOrderTable(GVar.Db);
+        CallaVel.DbObject.ProdOrderTable
+          _dbTable = new CallaVel.DbObject.ProdOrderTable(GVar.Db);
 
         _nRow["order_state"] = 1;				    // 1. 생산일보기준
         _nRow["confirm_yn"] = "Y";              // 작업지시확정
@@ -169,8 +169,8 @@ namespace J3Main
         _nDestRow = null;
 
       #region 생산일보 신규 등록
-      DbObject.ProdResultTable
-        _dbTable = new DbObject.ProdResultTable(GVar.Db);
+      CallaVel.DbObject.ProdResultTable
+        _dbTable = new CallaVel.DbObject.ProdResultTable(GVar.Db);
 
 
       DataTable

@@ -49,9 +49,9 @@ namespace J3Main
             m_dbObject = new ProdPoorCategoryGroupTable(GVar.Db);
             // The form config is disposed manually; the grid and search-setup configs derive their
             // keys from its ID, so they follow the window class name.
-            m_cfgForm = GMod.GetUserConfig(sWindowCaption, ConfigManagerDisposeType.MANUAL);
+            m_cfgForm = GMod.GetUserConfig(sWindowCaption);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
-            m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", ConfigManagerDisposeType.MANUAL));
+            m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
 
             m_helper = new FindWindowHelper(this, dataGrid1, Properties.Resources.Str01333, m_dbObject, m_FindSetupWindow, m_cfgForm, "a");
         }

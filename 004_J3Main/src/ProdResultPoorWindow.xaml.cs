@@ -18,7 +18,7 @@ namespace J3Main
     public partial class ProdResultPoorWindow : Window
     {
         private DbObject.ProdResultPoorTable m_dbObject = null;
-        private DbObject.ProdResultTable m_dbObject_Result = null;
+        private CallaVel.DbObject.ProdResultTable m_dbObject_Result = null;
         private IConfigManager m_cfgForm = null;                // 화면설정정보
         private IConfigManager m_cfgGrid = null;                // 화면설정정보
 
@@ -36,7 +36,7 @@ namespace J3Main
             InitializeComponent();
 
             this.m_dbObject = new DbObject.ProdResultPoorTable(GVar.Db);
-            this.m_dbObject_Result = new DbObject.ProdResultTable(GVar.Db);
+            this.m_dbObject_Result = new CallaVel.DbObject.ProdResultTable(GVar.Db);
 
             this.m_cfgForm = GMod.GetUserConfig(this.GetType().Name);    // 화면설정정보 불러오기
             this.m_cfgGrid = GMod.GetUserGridConfig(this.m_cfgForm.GetID());  // 화면설정정보 불러오기

@@ -41,13 +41,13 @@ namespace J3Main
                         var result = MsgBox.ShowYesNoCancel(Properties.Resources.Str14330, Properties.Resources.Str14314, 1);
                         if (result == MessageBoxResult.Yes)
                         {
-                            var mappingItems = new List<BaseClasses.ColumnMappingItem>();
+                            var mappingItems = new List<CallaVel.BaseClasses.ColumnMappingItem>();
                             foreach (var kvp in cachedMappings)
                             {
                                 // Saved mappings are applied with confidence 1.0, and the second
                                 // argument to ApplyColumnMappings marks them as coming from the
                                 // cache rather than the service.
-                                mappingItems.Add(new BaseClasses.ColumnMappingItem { field = kvp.Key, column = kvp.Value, confidence = 1.0 });
+                                mappingItems.Add(new CallaVel.BaseClasses.ColumnMappingItem { field = kvp.Key, column = kvp.Value, confidence = 1.0 });
                             }
                             ApplyColumnMappings(mappingItems, true);
                             return;

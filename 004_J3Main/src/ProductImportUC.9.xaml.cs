@@ -519,7 +519,7 @@ namespace J3Main
         /// 자동 매핑 요청 DTO를 생성한다.
         /// </summary>
         /// <returns></returns>
-        private J3Main.BaseClasses.ColumnMappingRequest BuildAutoMappingRequest()
+        private CallaVel.BaseClasses.ColumnMappingRequest BuildAutoMappingRequest()
         {
             if (dataGridExcel.ItemsSource == null || dataGridExcel.VisibleRowCount < 1)
             {
@@ -535,7 +535,7 @@ namespace J3Main
             }
 
             List<int> listTakenColumns = new List<int>();
-            List<J3Main.BaseClasses.ColumnMappingTarget> targets = new List<J3Main.BaseClasses.ColumnMappingTarget>();
+            List<CallaVel.BaseClasses.ColumnMappingTarget> targets = new List<CallaVel.BaseClasses.ColumnMappingTarget>();
             foreach (MjComboBox cmb in ControlsUtil.FindVisualChildren_Ver2<MjComboBox>(fieldComboBoxes))
             {
                 ComboBoxTag tag = cmb.Tag as ComboBoxTag;
@@ -560,7 +560,7 @@ namespace J3Main
                 if (tag.field == "temp") continue;
                 if (!IsComboBoxShownByVisibility(cmb)) continue;
 
-                targets.Add(new J3Main.BaseClasses.ColumnMappingTarget()
+                targets.Add(new CallaVel.BaseClasses.ColumnMappingTarget()
                 {
                     field = tag.field,
                     label = tag.label
@@ -602,7 +602,7 @@ namespace J3Main
                 rows.Add(row);
             }
 
-            return new J3Main.BaseClasses.ColumnMappingRequest()
+            return new CallaVel.BaseClasses.ColumnMappingRequest()
             {
                 headers = lstHeader,
                 rows = rows,
@@ -650,7 +650,7 @@ namespace J3Main
         /// </summary>
         /// <param name="_mappings"></param>
         /// <param name="_isRestore"></param>
-        private void ApplyColumnMappings(List<J3Main.BaseClasses.ColumnMappingItem> _mappings, bool _isRestore = false)
+        private void ApplyColumnMappings(List<CallaVel.BaseClasses.ColumnMappingItem> _mappings, bool _isRestore = false)
         {
             if (_mappings == null || _mappings.Count < 1)
             {
@@ -689,7 +689,7 @@ namespace J3Main
 
             int nApplied = 0;
             int nSkipped = 0;
-            foreach (J3Main.BaseClasses.ColumnMappingItem item in _mappings)
+            foreach (CallaVel.BaseClasses.ColumnMappingItem item in _mappings)
             {
                 if (item == null || string.IsNullOrEmpty(item.field)) continue;
 

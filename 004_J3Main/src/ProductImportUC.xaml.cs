@@ -48,7 +48,7 @@ namespace J3Main
         DataTable m_dtTable_ProductSet = null;
 
         OmProductTable m_dbObject_OmProd = null;
-        PlayAuto20ProductLinkTable m_dbObject_PlayAuto20 = null;
+        CallaVel.DbObject.PlayAuto20ProductLinkTable m_dbObject_PlayAuto20 = null;
 
         int m_fromIndex = 0;
         int m_toIndex = 0;
@@ -78,7 +78,7 @@ namespace J3Main
 
         ProductShopTable m_dbObject_Product_Shop = null;
 
-        Cafe24ProductLinkTable m_dbObject_Product_Cafe24 = null;
+        CallaVel.DbObject.Cafe24ProductLinkTable m_dbObject_Product_Cafe24 = null;
 
         ModRenlevik m_modmdeq = null;
 
@@ -120,7 +120,7 @@ namespace J3Main
 
             m_dbObject_Product_Shop = new ProductShopTable(GVar.Db);
 
-            m_dbObject_Product_Cafe24 = new Cafe24ProductLinkTable(GVar.Db);
+            m_dbObject_Product_Cafe24 = new CallaVel.DbObject.Cafe24ProductLinkTable(GVar.Db);
 
             m_dbObject_ProductSet = new ProductSetTable(GVar.Db);
 
@@ -140,7 +140,7 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonPlayAuto)
             {
-                m_dbObject_PlayAuto20 = new PlayAuto20ProductLinkTable(GVar.Db);
+                m_dbObject_PlayAuto20 = new CallaVel.DbObject.PlayAuto20ProductLinkTable(GVar.Db);
             }
         }
 

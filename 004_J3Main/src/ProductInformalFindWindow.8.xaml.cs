@@ -765,10 +765,10 @@ namespace J3Main
                     " , SUM(non_qty_s) AS non_qty_s" +
                     " FROM (" +
                     " SELECT a.pcode" +
-                    string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty ELSE 0 END) AS request_qty", (int)SRStatus.REQUEST) +
-                    string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty ELSE 0 END) AS confirm_qty", (int)SRStatus.CONFIRM) +
-                    string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packstart_qty", (int)SRStatus.PACKSTART) +
-                    string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packdone_qty", (int)SRStatus.PACKDONE) +
+                    string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty ELSE 0 END) AS request_qty", (int)DbObject.SaleRequestTable.SlipStatus.SALE_REQUEST) +
+                    string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty ELSE 0 END) AS confirm_qty", (int)DbObject.SaleRequestTable.SlipStatus.SALE_CONFIRM) +
+                    string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packstart_qty", (int)DbObject.SaleRequestTable.SlipStatus.PACK_START) +
+                    string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packdone_qty", (int)DbObject.SaleRequestTable.SlipStatus.PACK_DONE) +
                     " , 0 AS non_qty_s" +
                     " FROM sale_request AS a" +
                     " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=0)" +
@@ -776,10 +776,10 @@ namespace J3Main
                     " GROUP BY a.pcode" +
                     " UNION ALL" +
                     " SELECT ps.child_pcode AS pcode" +
-                    string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty * ps.child_qty ELSE 0 END) AS request_qty", (int)SRStatus.REQUEST) +
-                    string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty * ps.child_qty ELSE 0 END) AS confirm_qty", (int)SRStatus.CONFIRM) +
-                    string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty * ps.child_qty ELSE 0 END) AS packstart_qty", (int)SRStatus.PACKSTART) +
-                    string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty * ps.child_qty ELSE 0 END) AS packdone_qty", (int)SRStatus.PACKDONE) +
+                    string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty * ps.child_qty ELSE 0 END) AS request_qty", (int)DbObject.SaleRequestTable.SlipStatus.SALE_REQUEST) +
+                    string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty * ps.child_qty ELSE 0 END) AS confirm_qty", (int)DbObject.SaleRequestTable.SlipStatus.SALE_CONFIRM) +
+                    string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty * ps.child_qty ELSE 0 END) AS packstart_qty", (int)DbObject.SaleRequestTable.SlipStatus.PACK_START) +
+                    string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty * ps.child_qty ELSE 0 END) AS packdone_qty", (int)DbObject.SaleRequestTable.SlipStatus.PACK_DONE) +
                     " , 0 AS non_qty_s" +
                     " FROM sale_request AS a" +
                     " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=1)" +

@@ -176,7 +176,7 @@ namespace J3Main
 
             }
 
-            if (GVar.License.bWelrarioAgencyYn == true && ModSgDream_Function.GetSgDreamProdBuyYn() == true)
+            if (GVar.License.bWelrarioAgencyYn == true && ModValsaLin_Function.GetValsaLinProdBuyYn() == true)
             {
                 newRow["buyprice_sg"] = oldRow["buyprice_sg"];
             }

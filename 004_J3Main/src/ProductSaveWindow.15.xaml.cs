@@ -154,10 +154,10 @@ namespace J3Main
          // Code.
          string sql = " SELECT a.pt_kcode, a.pcode, a.sale_cd, a.sku_cd";
          sql += " FROM " + TableName.PlayAuto + " AS a";
-         sql += " INNER JOIN " + PlayAuto20KeyTable.Name + " AS b ON a.pt_kcode = b.code";
-         sql += " WHERE b." + PlayAuto20KeyTable.ocode + " = " + GVar.LoginUser.OfficeCode.ToString();
-         sql += " AND a." + PlayAuto20ProductLinkTable.pcode + " = " + Code;
-         sql += " ORDER BY a." + PlayAuto20ProductLinkTable.saleCode + ", a." + PlayAuto20ProductLinkTable.skuCode;
+         sql += " INNER JOIN " + CallaVel.DbObject.PlayAuto20KeyTable.Name + " AS b ON a.pt_kcode = b.code";
+         sql += " WHERE b." + CallaVel.DbObject.PlayAuto20KeyTable.ocode + " = " + GVar.LoginUser.OfficeCode.ToString();
+         sql += " AND a." + CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode + " = " + Code;
+         sql += " ORDER BY a." + CallaVel.DbObject.PlayAuto20ProductLinkTable.saleCode + ", a." + CallaVel.DbObject.PlayAuto20ProductLinkTable.skuCode;
 
 
          if (m_dtTable_PlayAuto != null)
@@ -282,10 +282,10 @@ namespace J3Main
             foreach (var key in copyPlayKeys.Except(playKeys).ToList())
             {
                DataRow row = m_dtTable_Product_Pt.NewRow();
-               row[PlayAuto20ProductLinkTable.pt_kcode] = key.PtKcode;
-               row[PlayAuto20ProductLinkTable.pcode] = key.Pcode;
-               row[PlayAuto20ProductLinkTable.skuCode] = key.SkuCd;
-               row[PlayAuto20ProductLinkTable.saleCode] = key.SaleCd;
+               row[CallaVel.DbObject.PlayAuto20ProductLinkTable.pt_kcode] = key.PtKcode;
+               row[CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode] = key.Pcode;
+               row[CallaVel.DbObject.PlayAuto20ProductLinkTable.skuCode] = key.SkuCd;
+               row[CallaVel.DbObject.PlayAuto20ProductLinkTable.saleCode] = key.SaleCd;
                m_dtTable_Product_Pt.Rows.Add(row);
                bValidation = true;
             }
@@ -320,21 +320,21 @@ namespace J3Main
       {
          DataRow emptyRow = (DataRow)_dataTable.NewRow();
 
-         emptyRow[PlayAuto20ProductLinkTable.pt_kcode] = _pt_kcode;
+         emptyRow[CallaVel.DbObject.PlayAuto20ProductLinkTable.pt_kcode] = _pt_kcode;
          // A new product has no Code yet, so -1 stands in for pcode. Other modes use the current
          // Code.
          if (m_saveMode == SaveMode.ADDNEW)
          {
-            emptyRow[PlayAuto20ProductLinkTable.pcode] = -1;
+            emptyRow[CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode] = -1;
          }
          else
          {
-            emptyRow[PlayAuto20ProductLinkTable.pcode] = GMod.ConvertToInt(Code);
+            emptyRow[CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode] = GMod.ConvertToInt(Code);
          }
          // Empty strings rather than DBNull. AssignData_PlayAuto filters with "= ''" and
          // CellValueChanged treats an empty sku_cd as an untouched blank row.
-         emptyRow[PlayAuto20ProductLinkTable.skuCode] = "";
-         emptyRow[PlayAuto20ProductLinkTable.saleCode] = "";
+         emptyRow[CallaVel.DbObject.PlayAuto20ProductLinkTable.skuCode] = "";
+         emptyRow[CallaVel.DbObject.PlayAuto20ProductLinkTable.saleCode] = "";
 
          _dataTable.Rows.Add(emptyRow);
       }
@@ -371,9 +371,9 @@ namespace J3Main
 
             #region DataGrid Null
             // Only the pcode, SKU and sale-code columns are handled.
-            if (!(new string[] { PlayAuto20ProductLinkTable.pcode
-                        , PlayAuto20ProductLinkTable.skuCode
-                        , PlayAuto20ProductLinkTable.saleCode }).Contains(dg.CurrentColumn.FieldName))
+            if (!(new string[] { CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode
+                        , CallaVel.DbObject.PlayAuto20ProductLinkTable.skuCode
+                        , CallaVel.DbObject.PlayAuto20ProductLinkTable.saleCode }).Contains(dg.CurrentColumn.FieldName))
                return;
             #endregion ----------
 
@@ -411,15 +411,15 @@ namespace J3Main
       {
          DataRowView dr = (DataRowView)e.Row;
 
-         if (dr[PlayAuto20ProductLinkTable.pcode].ToString() == "" && dr[PlayAuto20ProductLinkTable.pcode].ToString() != "" &&
-             e.Column.FieldName == PlayAuto20ProductLinkTable.pcode)
+         if (dr[CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode].ToString() == "" && dr[CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode].ToString() != "" &&
+             e.Column.FieldName == CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode)
          {
             e.Handled = true;
          }
 
          // A row with no pcode can only edit its pcode column; every other column's editor is
          // cancelled.
-         if (dr[PlayAuto20ProductLinkTable.pcode].ToString() == "" && e.Column.FieldName != PlayAuto20ProductLinkTable.pcode)
+         if (dr[CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode].ToString() == "" && e.Column.FieldName != CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode)
          {
             e.Cancel = true;
          }
@@ -483,10 +483,10 @@ namespace J3Main
             // triggers the append at most once.
             if (dr.RowState == DataRowState.Added)
             {
-               if (e.Column.FieldName != PlayAuto20ProductLinkTable.skuCode)
+               if (e.Column.FieldName != CallaVel.DbObject.PlayAuto20ProductLinkTable.skuCode)
                   return;
 
-               AddEmptyPlayAutoRow(m_dtTable_PlayAuto, GMod.ConvertToInt(dr[PlayAuto20ProductLinkTable.pt_kcode]));
+               AddEmptyPlayAutoRow(m_dtTable_PlayAuto, GMod.ConvertToInt(dr[CallaVel.DbObject.PlayAuto20ProductLinkTable.pt_kcode]));
             }
 
             #endregion -------
@@ -570,7 +570,7 @@ namespace J3Main
             return false;
 
          //삭제 컬럼 제외
-         if (_fieldName == PlayAuto20ProductLinkTable.pt_codeDel)
+         if (_fieldName == CallaVel.DbObject.PlayAuto20ProductLinkTable.pt_codeDel)
          {
             isTabStopColumn = false;
          }
@@ -640,10 +640,10 @@ namespace J3Main
          dt = m_dtTable_PlayAuto;
 
          DataRow row = dt.Rows[gridIndex];
-         pt_kcode = GMod.ConvertToInt(row[PlayAuto20ProductLinkTable.pt_kcode]);
+         pt_kcode = GMod.ConvertToInt(row[CallaVel.DbObject.PlayAuto20ProductLinkTable.pt_kcode]);
 
          // The blank entry row, with an empty SKU, cannot be deleted.
-         if (row[PlayAuto20ProductLinkTable.skuCode].ToString() == "")
+         if (row[CallaVel.DbObject.PlayAuto20ProductLinkTable.skuCode].ToString() == "")
             return;
 
          // Delete followed by AcceptChanges removes the row outright. Deleted links are reconciled
@@ -705,10 +705,10 @@ namespace J3Main
          {
             DataRow dr = m_dtTable_PlayAuto.Rows[i];
             DataRow new_row = m_dbObject_Product_Pt.GetNewRow(dt_new);
-            new_row[PlayAuto20ProductLinkTable.pt_kcode] = dr[PlayAuto20ProductLinkTable.pt_kcode].ToString();
-            new_row[PlayAuto20ProductLinkTable.pcode] = Code;
-            new_row[PlayAuto20ProductLinkTable.skuCode] = dr[PlayAuto20ProductLinkTable.skuCode].ToString();
-            new_row[PlayAuto20ProductLinkTable.saleCode] = dr[PlayAuto20ProductLinkTable.saleCode].ToString();
+            new_row[CallaVel.DbObject.PlayAuto20ProductLinkTable.pt_kcode] = dr[CallaVel.DbObject.PlayAuto20ProductLinkTable.pt_kcode].ToString();
+            new_row[CallaVel.DbObject.PlayAuto20ProductLinkTable.pcode] = Code;
+            new_row[CallaVel.DbObject.PlayAuto20ProductLinkTable.skuCode] = dr[CallaVel.DbObject.PlayAuto20ProductLinkTable.skuCode].ToString();
+            new_row[CallaVel.DbObject.PlayAuto20ProductLinkTable.saleCode] = dr[CallaVel.DbObject.PlayAuto20ProductLinkTable.saleCode].ToString();
             new_row["data_creator"] = GVar.LoginUser.UserCode;
             new_row["data_updater"] = GVar.LoginUser.UserCode;
             new_row.AcceptChanges();
@@ -851,8 +851,8 @@ namespace J3Main
          sql += " FROM cafe24_prod_link AS a";
          sql += " INNER JOIN cafe24_key AS b ON a.c24_kcode = b.code";
          sql += " WHERE b." + Cafe24KeyTable.ocode + " = " + GVar.LoginUser.OfficeCode.ToString();
-         sql += " AND a." + Cafe24ProductLinkTable.pcode + " = " + Code;
-         sql += " ORDER BY a." + Cafe24ProductLinkTable.cafe24Code + ", a." + Cafe24ProductLinkTable.code2;
+         sql += " AND a." + CallaVel.DbObject.Cafe24ProductLinkTable.pcode + " = " + Code;
+         sql += " ORDER BY a." + CallaVel.DbObject.Cafe24ProductLinkTable.cafe24Code + ", a." + CallaVel.DbObject.Cafe24ProductLinkTable.code2;
 
 
          if (m_dtTable_Cafe24 != null)

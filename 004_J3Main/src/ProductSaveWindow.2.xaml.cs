@@ -95,9 +95,9 @@ namespace J3Main
             m_bOmTouch = false;
             m_dbObject_ProdLink = new DbObject.MarsaProdLinkTable(GVar.Db);
             m_IsProdLinkChanged = false;
-            m_dbObject_Product_Pt = new DbObject.PlayAuto20ProductLinkTable(GVar.Db);
+            m_dbObject_Product_Pt = new CallaVel.DbObject.PlayAuto20ProductLinkTable(GVar.Db);
             m_bPtTouch = false;
-            m_dbObject_Product_Cafe24 = new DbObject.Cafe24ProductLinkTable(GVar.Db);
+            m_dbObject_Product_Cafe24 = new CallaVel.DbObject.Cafe24ProductLinkTable(GVar.Db);
             m_bCafe24Touch = false;
             // The user grid config is looked up by the form config's ID, so this line must run
             // before the next one.

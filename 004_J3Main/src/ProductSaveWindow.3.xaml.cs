@@ -171,7 +171,7 @@ namespace J3Main
                 tbJejo.Visibility = Visibility.Collapsed;
             }
 
-            if (GVar.License.bWelrarioAgencyYn && BaseClasses.ModSgDream_Function.GetSgDreamProdBuyYn())
+            if (GVar.License.bWelrarioAgencyYn && ModValsaLin_Function.GetValsaLinProdBuyYn())
             {
                 dock_buy_sg.Visibility = Visibility.Visible;
             }

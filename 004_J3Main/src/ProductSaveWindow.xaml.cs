@@ -174,7 +174,7 @@ namespace J3Main
         /// </summary>
         private bool m_IsProdLinkChanged = false;
 
-        private PlayAuto20ProductLinkTable m_dbObject_Product_Pt;
+        private CallaVel.DbObject.PlayAuto20ProductLinkTable m_dbObject_Product_Pt;
         private DataTable m_dtTable_Product_Pt;
         /// <summary>
         /// Besides the product link rows, the full key list and the shop list are loaded into
@@ -192,7 +192,7 @@ namespace J3Main
         /// </summary>
         private bool m_bExistsPlayAutoKey;
 
-        private Cafe24ProductLinkTable m_dbObject_Product_Cafe24;
+        private CallaVel.DbObject.Cafe24ProductLinkTable m_dbObject_Product_Cafe24;
         private DataTable m_dtTable_Product_Cafe24;
         /// <summary>
         /// Same layout as the PlayAuto group: link rows, key list, shop list, text-box array and

@@ -304,7 +304,7 @@ namespace J3Main
                 {
                     text += " , a.prod_type";
                 }
-                bool flag2 = GVar.License.bWelrarioAgencyYn && ModSgDream_Function.GetSgDreamProdBuyYn();
+                bool flag2 = GVar.License.bWelrarioAgencyYn && ModValsaLin_Function.GetValsaLinProdBuyYn();
                 if (flag2)
                 {
                     text += " , b.buyprice_sg";

@@ -82,9 +82,9 @@ namespace J3Main
 			m_dbObject = new J3Main.DbObject.ProductTable(GVar.Db);
 
 			// init design
-			m_cfgForm = GMod.GetUserConfig(strPath, UConfigType.Window);
+			m_cfgForm = GMod.GetUserConfig(strPath);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
-			m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", UConfigType.Window));
+			m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
 			m_helper = new J3Main.BaseClasses.FindWindowHelper(this, dataGrid1, J3Main.Properties.Resources.Str01433, m_dbObject, m_FindSetupWindow, m_cfgForm, "a");
 
 			if (m_parms.Ocode > 0)

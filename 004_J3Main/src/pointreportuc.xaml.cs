@@ -28,7 +28,7 @@ namespace J3Main
         public PointReportUC()
         {
             InitializeComponent();
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, ConfigMode.FORM);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
         }
 

@@ -502,7 +502,7 @@ namespace J3Main
                 //지시생성시 공정진행현황테이블에 생성
                 if (FirstProdResultSave(dt.Rows[0]))
                 {
-                    ProdOrderTable toData = new ProdOrderTable(GVar.Db);
+                    CallaVel.DbObject.ProdOrderTable toData = new CallaVel.DbObject.ProdOrderTable(GVar.Db);
                     //작업지시서 상태를 시작으로 변경
                     dt.Rows[0]["order_state"] = 1;
                     dt.Rows[0]["confirm_yn"] = "Y";
@@ -521,7 +521,7 @@ namespace J3Main
         {
             DataRow nRow = null;
 
-            ProdResultTable toData = new ProdResultTable(GVar.Db);
+            CallaVel.DbObject.ProdResultTable toData = new CallaVel.DbObject.ProdResultTable(GVar.Db);
             System.Data.DataTable dt = GVar.Db.GetEmptyDataTable(toData.TableName);
 
             nRow = toData.GetNewRow(dt);

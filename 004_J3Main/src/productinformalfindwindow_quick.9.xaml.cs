@@ -243,10 +243,10 @@ namespace J3Main
                 // inside sets.
                 sQuery += " FROM (";
                 sQuery += " SELECT a.pcode";
-                sQuery += $" , SUM(CASE WHEN a.status = {MjPartSale.NSalerequest_status.신규REQUEST}  THEN a.qty ELSE 0 END) AS request_qty";
-                sQuery += $" , SUM(CASE WHEN a.status = {MjPartSale.NSalerequest_status.상담완료}  THEN a.qty ELSE 0 END) AS confirm_qty";
-                sQuery += $" , SUM(CASE WHEN a.status = {MjPartSale.NSalerequest_status.포장시작} THEN a.qty ELSE 0 END) AS packstart_qty";
-                sQuery += $" , SUM(CASE WHEN a.status = {MjPartSale.NSalerequest_status.포장완료} THEN a.qty ELSE 0 END) AS packdone_qty";
+                sQuery += $" , SUM(CASE WHEN a.status = {(int)DbObject.SaleRequestTable.SlipStatus.SALE_REQUEST}  THEN a.qty ELSE 0 END) AS request_qty";
+                sQuery += $" , SUM(CASE WHEN a.status = {(int)DbObject.SaleRequestTable.SlipStatus.SALE_CONFIRM}  THEN a.qty ELSE 0 END) AS confirm_qty";
+                sQuery += $" , SUM(CASE WHEN a.status = {(int)DbObject.SaleRequestTable.SlipStatus.PACK_START} THEN a.qty ELSE 0 END) AS packstart_qty";
+                sQuery += $" , SUM(CASE WHEN a.status = {(int)DbObject.SaleRequestTable.SlipStatus.PACK_DONE} THEN a.qty ELSE 0 END) AS packdone_qty";
                 sQuery += " , 0 AS non_qty_s";
 
                 sQuery += " FROM sale_request AS a";
@@ -257,10 +257,10 @@ namespace J3Main
                 sQuery += " GROUP BY a.pcode";
                 sQuery += " UNION ALL";
                 sQuery += " SELECT ps.child_pcode AS pcode";
-                sQuery += $" , SUM(CASE WHEN a.status = {MjPartSale.NSalerequest_status.신규REQUEST}  THEN a.qty * ps.child_qty ELSE 0 END) AS request_qty";
-                sQuery += $" , SUM(CASE WHEN a.status = {MjPartSale.NSalerequest_status.상담완료}  THEN a.qty * ps.child_qty ELSE 0 END) AS confirm_qty";
-                sQuery += $" , SUM(CASE WHEN a.status = {MjPartSale.NSalerequest_status.포장시작} THEN a.qty * ps.child_qty ELSE 0 END) AS packstart_qty";
-                sQuery += $" , SUM(CASE WHEN a.status = {MjPartSale.NSalerequest_status.포장완료} THEN a.qty * ps.child_qty ELSE 0 END) AS packdone_qty";
+                sQuery += $" , SUM(CASE WHEN a.status = {(int)DbObject.SaleRequestTable.SlipStatus.SALE_REQUEST}  THEN a.qty * ps.child_qty ELSE 0 END) AS request_qty";
+                sQuery += $" , SUM(CASE WHEN a.status = {(int)DbObject.SaleRequestTable.SlipStatus.SALE_CONFIRM}  THEN a.qty * ps.child_qty ELSE 0 END) AS confirm_qty";
+                sQuery += $" , SUM(CASE WHEN a.status = {(int)DbObject.SaleRequestTable.SlipStatus.PACK_START} THEN a.qty * ps.child_qty ELSE 0 END) AS packstart_qty";
+                sQuery += $" , SUM(CASE WHEN a.status = {(int)DbObject.SaleRequestTable.SlipStatus.PACK_DONE} THEN a.qty * ps.child_qty ELSE 0 END) AS packdone_qty";
                 sQuery += " , 0 AS non_qty_s";
                 sQuery += " FROM sale_request AS a";
                 sQuery += " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=1)";
