@@ -498,7 +498,7 @@ namespace J3Main
 				GVar.Db.InitLogWriter(eSQLLogWriteType, nDbTimeout, bVisibleMsg);
 			}
 
-			GVar.ConfigDB = new Options(GVar.Db);
+			GVar.ConfigDB = new CallaVel.DbObject.Options(GVar.Db);
 			// AppBlockYn reads ConfigDB, so options must load first. Schema patches run only after
 			// the block check passes.
 			if (GVar.ConfigDB.LoadAllOptions() == false)

@@ -120,4 +120,30 @@ namespace J3Main
         MakeType = 29,
         BrinelixPrintGubun = 240101
     }
+
+    /// <summary>
+    /// Program codes (app_code of the log tables; code_dictionary cate_code 25 "등록프로그램", as the
+    /// patches insert them). This program writes MAIN_CS (53) in its logs.
+    /// </summary>
+    public enum ProgramCode
+    {
+        POS = 47,
+        ACCOUNTBOOK = 48,
+        MAIN = 52,
+        MAIN_CS = 53,
+        PDA_REALTIME = 83,
+        PDA_LOCAL = 84,
+        MAIN_S = 90
+    }
+
+    /// <summary>
+    /// Open-market codes (om_sitekey.omcode) as text, for the stock push's switch: 1 스마트스토어 (Naver),
+    /// 3 11번가, 6 쿠팡 (the values OMInvoiceManageUC_New writes with those site names).
+    /// </summary>
+    public static class MCode_OpenMarket
+    {
+        public const string StoreCode = "1";
+        public const string ElevenCode = "3";
+        public const string CoupangWINGCode = "6";
+    }
 }

@@ -170,7 +170,7 @@ namespace J3Main.DbObject
             
             // Only one side is filled. Slip types that GMod maps to PaymentVoucher go to dr_amt,
             // and every other type goes to cr_amt.
-            if (GMod.GetAcntDrCr(_acntSlipType) == AccountBookType.PaymentVoucher)
+            if (GMod.GetAcntDrCr(_acntSlipType) == AccountDrCrType.Debit)
                 dtRowDet["dr_amt"] = _amount;
             else
                 dtRowDet["cr_amt"] = _amount;
@@ -417,7 +417,7 @@ namespace J3Main.DbObject
 
             // The opposite amount is cleared, so a change of slip type never leaves both debit and
             // credit filled.
-            if (GMod.GetAcntDrCr(_acntSlipType) == AccountBookType.PaymentVoucher)
+            if (GMod.GetAcntDrCr(_acntSlipType) == AccountDrCrType.Debit)
             {
                 TableBase.ChangedAssign(dtRowDet, "dr_amt", _amount);
                 TableBase.ChangedAssign(dtRowDet, "cr_amt", DBNull.Value);

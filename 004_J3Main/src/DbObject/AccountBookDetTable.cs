@@ -755,7 +755,7 @@ namespace J3Main.DbObject
 
             query = string.Format ("INSERT INTO {0} (part, midx, seq, dealdate, ocode, account_code, ac_ccode, brief_no, brief_cont, dr_amt, cr_amt, charge_code, dept_code, pc_mac, pc_ip, pc_name, app_ver, app_code, data_created, data_creator, slip_data_created, slip_data_creator, remarks, input_type) VALUES (", LOG_TABLE_NAME);
 
-            m_db.InsertAppendN (sb, (int)Common.ModeType.DELETE);
+            m_db.InsertAppendN (sb, 2); // part: 0 before, 1 after an edit (WriteUpdatedLog), 2 deleted
             m_db.InsertAppendN (sb, _dtRowMst[MAST_CODE]);
             m_db.InsertAppendN (sb, _dtRowDet [DET_SEQ]);
             m_db.InsertAppendD(sb, _dtRowMst["dealdate"]);
@@ -774,7 +774,7 @@ namespace J3Main.DbObject
             m_db.InsertAppendA(sb, GVar.MyPC.ExternalIPAddress);
             m_db.InsertAppendA(sb, GVar.MyPC.MyComputerName);
             m_db.InsertAppendA(sb, GVar.AppVer);
-            m_db.InsertAppendN(sb, (int)Common.ProgramCode.ACCOUNTBOOK);
+            m_db.InsertAppendN(sb, (int)ProgramCode.ACCOUNTBOOK);
 
             m_db.InsertAppendN(sb, "NOW()");
             m_db.InsertAppendN (sb, GVar.LoginUser.UserCode);
@@ -906,7 +906,7 @@ namespace J3Main.DbObject
                     m_db.InsertAppendA(sb, GVar.MyPC.MyComputerName);
                     m_db.InsertAppendA(sb, GVar.AppVer);
                     }
-                m_db.InsertAppendN(sb, (int)Common.ProgramCode.ACCOUNTBOOK);
+                m_db.InsertAppendN(sb, (int)ProgramCode.ACCOUNTBOOK);
 
                 m_db.InsertAppendN(sb, "NOW()");
                 m_db.InsertAppendN(sb, GVar.LoginUser.UserCode);

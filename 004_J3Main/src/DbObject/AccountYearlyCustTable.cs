@@ -25,7 +25,7 @@ namespace J3Main.DbObject
         {
             if (_isCheckedValidity == false)
             {
-                if (this.IsValidInput(DbObject.SaveMode.ADDNEW, _dtRow) == false)
+                if (this.IsValidInput(SaveMode.ADDNEW, _dtRow) == false)
                     return false;
             }
 

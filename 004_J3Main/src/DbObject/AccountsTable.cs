@@ -429,11 +429,11 @@ namespace J3Main.DbObject
 		{
 			public Window GetFindWindow(object _parms)
 			{
-				return new Windows.AcntFindWindow(_parms);
+				return new AcntFindWindow(_parms);
 			}
 			public FindWindowParamsBase GetFindParams()
 			{
-				return new Windows.AcntFindWindow.Params("");
+				return new AcntFindWindow.Params("");
 			}
 			public void SetFindedData(out string _code, out string _name, DataRow _dtRow)
 			{

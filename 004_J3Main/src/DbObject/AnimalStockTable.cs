@@ -12,6 +12,9 @@ namespace J3Main.DbObject
 {
     class AnimalStockTable
     {
+        /// <summary>in_type of the rows a slip line enters (SaleDetTable: DBInsertMain(db, 1, row)).</summary>
+        public enum Animal_Idx { SALE = 1 }
+
         #region 변수선언
         private static string TABLE_NAME = "animal_stock";
         private const string CODE_FIELD = "midx";

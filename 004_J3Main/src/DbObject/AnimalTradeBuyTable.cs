@@ -58,7 +58,7 @@ namespace J3Main.DbObject
         {
             string Type = "M";
             string Column = "qty";
-            BizMode bizMode = BizMode.NONE;
+            BizMode bizMode;
             double val = 0;
 
 
@@ -197,7 +197,7 @@ namespace J3Main.DbObject
 
         public override bool UpdateRow(DataRow _dtRow, object _parm, bool _isCheckedValidity = false, DataInputPath _dataInputPath = DataInputPath.NONE)
         {
-            BizMode bizMode = BizMode.NONE;
+            BizMode bizMode;
             if ("BUY" == _parm.ToString())
             {
                 bizMode = BizMode.BUY;

@@ -523,8 +523,8 @@ namespace J3Main.DbObject
 
             string[,] sCheckList = 
 			{
-                { PaymentTable.BASE_TABLE, PaymentTable.BASE_TABLE_COLUMN.BILLNOTE_CODE, Properties.Resources.Str03761},//{ "payment", "billnote_code", "지급" },
-                { ReceiveTable.BASE_TABLE, ReceiveTable.BASE_TABLE_COLUMN.BILLNOTE_CODE, Properties.Resources.Str03762},//{ "receive", "billnote_code", "수금" }
+                { "payment", "billnote_code", Properties.Resources.Str03761},//{ "payment", "billnote_code", "지급" },
+                { "receive", "billnote_code", Properties.Resources.Str03762},//{ "receive", "billnote_code", "수금" }
 			};
             if (IsOkForeignKeyChecks(_code, sCheckList, true) == false)
             {
@@ -554,11 +554,11 @@ namespace J3Main.DbObject
         {
             FillComboBoxUtil.FillComboBoxData _data = new FillComboBoxUtil.FillComboBoxData();
 
-            _data.TableName = GMod.GetTransTable(CodeDictionayTable.BASE_TABLE);//"code_dictionary";
-            _data.ValueField = CodeDictionayTable.BASE_TABLE_COLUMN.CODE;//"code";
-            _data.DisplayField = CodeDictionayTable.BASE_TABLE_COLUMN.NAME;//"name";
-            _data.SqlWhere = CodeDictionayTable.BASE_TABLE_COLUMN.CATE_CODE + " = 12" + GMod.GetTransWhr();//"cate_code = 12";
-            _data.SqlOrderBy = CodeDictionayTable.BASE_TABLE_COLUMN.CODE;//"code";
+            _data.TableName = GMod.GetTransTable("code_dictionary");//"code_dictionary";
+            _data.ValueField = "code";//"code";
+            _data.DisplayField = "name";//"name";
+            _data.SqlWhere = "cate_code = 12" + GMod.GetTransWhr(string.Empty);//"cate_code = 12";
+            _data.SqlOrderBy = "code";//"code";
 
             return _data;
         }
@@ -567,11 +567,11 @@ namespace J3Main.DbObject
         {
             FillComboBoxUtil.FillComboBoxData _data = new FillComboBoxUtil.FillComboBoxData();
 
-            _data.TableName = GMod.GetTransTable(CodeDictionayTable.BASE_TABLE);//"code_dictionary";
-            _data.ValueField = CodeDictionayTable.BASE_TABLE_COLUMN.CODE;//"code";
-            _data.DisplayField = CodeDictionayTable.BASE_TABLE_COLUMN.NAME;//"name";
-            _data.SqlWhere = CodeDictionayTable.BASE_TABLE_COLUMN.CATE_CODE + " = 13" + GMod.GetTransWhr();//"cate_code = 13";
-            _data.SqlOrderBy = CodeDictionayTable.BASE_TABLE_COLUMN.CODE;//"code";
+            _data.TableName = GMod.GetTransTable("code_dictionary");//"code_dictionary";
+            _data.ValueField = "code";//"code";
+            _data.DisplayField = "name";//"name";
+            _data.SqlWhere = "cate_code = 13" + GMod.GetTransWhr(string.Empty);//"cate_code = 13";
+            _data.SqlOrderBy = "code";//"code";
 
             return _data;
         }
@@ -580,11 +580,11 @@ namespace J3Main.DbObject
         {
             FillComboBoxUtil.FillComboBoxData _data = new FillComboBoxUtil.FillComboBoxData();
 
-            _data.TableName = GMod.GetTransTable(CodeDictionayTable.BASE_TABLE); //"code_dictionary";
-            _data.ValueField = CodeDictionayTable.BASE_TABLE_COLUMN.CODE; //"code";
-            _data.DisplayField = CodeDictionayTable.BASE_TABLE_COLUMN.NAME; //"name";
-            _data.SqlWhere = CodeDictionayTable.BASE_TABLE_COLUMN.CATE_CODE + " = 14" + GMod.GetTransWhr();//"cate_code = 14";
-            _data.SqlOrderBy = CodeDictionayTable.BASE_TABLE_COLUMN.CODE; //"code";
+            _data.TableName = GMod.GetTransTable("code_dictionary"); //"code_dictionary";
+            _data.ValueField = "code"; //"code";
+            _data.DisplayField = "name"; //"name";
+            _data.SqlWhere = "cate_code = 14" + GMod.GetTransWhr(string.Empty);//"cate_code = 14";
+            _data.SqlOrderBy = "code"; //"code";
 
             return _data;
         }
@@ -626,12 +626,12 @@ namespace J3Main.DbObject
 
             public Window GetFindWindow(object _parms)
             {
-                return new J3Main.Form.BillnoteFindWindow(_parms);
+                return new BillnoteFindWindow(_parms);
             }
 
             public J3Main.BaseClasses.FindWindowParamsBase GetFindParams()
             {
-                return new J3Main.Form.BillnoteFindWindow.Params(string.Empty);
+                return new BillnoteFindWindow.Params(string.Empty);
             }
 
             public void SetFindedData(out string _code, out string _name, DataRow _dtRow)

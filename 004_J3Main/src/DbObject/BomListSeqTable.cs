@@ -81,7 +81,7 @@ namespace J3Main.DbObject
         {
             if (!_isCheckedValidity && !IsValidDelete(_code)) return false;
 
-            if(m_BomMode == BomMode.DEFAULT)
+            if(m_BomMode == BomMode.JEONG)
                 m_db.ExecuteDeleteN("bomlist", "seq", _code);    
             else
                 m_db.ExecuteDeleteN("bomlist_yeo", "seq", _code);
@@ -138,7 +138,7 @@ namespace J3Main.DbObject
                 return false;
             }
 
-            if (m_BomMode == BomMode.DEFAULT)
+            if (m_BomMode == BomMode.JEONG)
             {
                 m_db.ExecuteDeleteN("bomlist", "seq", _code);
 
@@ -174,8 +174,8 @@ namespace J3Main.DbObject
         {
             Modules.FillComboBoxUtil.FillComboBoxData fillData = new Modules.FillComboBoxUtil.FillComboBoxData();
             
-            if(_bomMode == BomMode.DEFAULT)
-                fillData.TableName = TABLE_NAMES[(int)BomMode.DEFAULT];
+            if(_bomMode == BomMode.JEONG)
+                fillData.TableName = TABLE_NAMES[(int)BomMode.JEONG];
             else
                 fillData.TableName = TABLE_NAMES[(int)BomMode.YEO];
             
@@ -201,8 +201,8 @@ namespace J3Main.DbObject
 
                 StringBuilder sbQuery = new StringBuilder();
                 string tableName;
-                if (_bomMode == BomMode.DEFAULT)
-                    tableName = TABLE_NAMES[(int)BomMode.DEFAULT];
+                if (_bomMode == BomMode.JEONG)
+                    tableName = TABLE_NAMES[(int)BomMode.JEONG];
                 else
                     tableName = TABLE_NAMES[(int)BomMode.YEO];
 

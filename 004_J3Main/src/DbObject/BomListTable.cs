@@ -346,7 +346,7 @@ namespace J3Main.DbObject
                 return returnValue;
 
             if (vTable.Rows.Count == 0)
-                returnValue = ProductTable.GetPrice(GVar.Db, int.Parse(_sPcode), GVar.LoginUser.OfficeCode);
+                returnValue = ProductTable.GetPrice(GVar.Db, int.Parse(_sPcode), GVar.LoginUser.OfficeCode, 0); // 0: buyprice (a BOM leaf costs its purchase price)
             else
             {
                 double dQty = 0;
@@ -385,7 +385,7 @@ namespace J3Main.DbObject
             DataRow[] vRowArr = _dtBom.Select(" bomtype = " + _iType.ToString() + " AND pcode = " + _sPcode + " AND seq = " + _iSeq.ToString(), "bomtype, pcode, seq ");
             
             if (vRowArr.Length == 0)
-                returnValue = ProductTable.GetPrice(GVar.Db, int.Parse(_sPcode), GVar.LoginUser.OfficeCode);
+                returnValue = ProductTable.GetPrice(GVar.Db, int.Parse(_sPcode), GVar.LoginUser.OfficeCode, 0); // 0: buyprice (a BOM leaf costs its purchase price)
             else
             {
                 double dQty = 0;

@@ -170,7 +170,7 @@ namespace J3Main.DbObject
             sql += @"   , customer_map_status = " + ((int)ChatMapStatus.ManualMapped).ToString();
             sql += @" WHERE channel_id = '" + m_db.AddSlashes(channelId) + @"'";
             sql += @"   AND customer_person_id = '" + m_db.AddSlashes(personId) + @"'";
-            sql += string.Format("   AND status IN ({0},{1})", (int)ChatSessionStatus.ORDER_DETECTED, (int)ChatSessionStatus.REVIEW_REQUIRED);
+            sql += string.Format("   AND status IN ({0},{1})", (int)ChatSessionStatus.OrderDetected, (int)ChatSessionStatus.ReviewRequired);
             return m_db.ExecuteNonQuery(sql);
         }
 
@@ -188,8 +188,8 @@ namespace J3Main.DbObject
                 customerLinkCode,
                 (int)ChatMapStatus.ManualMapped,
                 midx,
-                (int)ChatSessionStatus.ORDER_DETECTED,
-                (int)ChatSessionStatus.REVIEW_REQUIRED);
+                (int)ChatSessionStatus.OrderDetected,
+                (int)ChatSessionStatus.ReviewRequired);
 
             return m_db.ExecuteNonQuery(sql);
         }
@@ -200,11 +200,11 @@ namespace J3Main.DbObject
             string sql = string.Format(
                 "UPDATE {0} SET status={1} WHERE midx={2} AND status IN ({3},{4},{5})",
                 TABLE_NAME,
-                (int)ChatSessionStatus.EXCLUDED,
+                (int)ChatSessionStatus.Excluded,
                 midx,
-                (int)ChatSessionStatus.NOT_ORDER,
-                (int)ChatSessionStatus.ORDER_DETECTED,
-                (int)ChatSessionStatus.REVIEW_REQUIRED);
+                (int)ChatSessionStatus.NotOrder,
+                (int)ChatSessionStatus.OrderDetected,
+                (int)ChatSessionStatus.ReviewRequired);
 
             return m_db.ExecuteNonQuery(sql);
         }
@@ -218,10 +218,10 @@ namespace J3Main.DbObject
             string sql = string.Format(
                 "UPDATE {0} SET status={1} WHERE midx={2} AND status IN ({3},{4})",
                 TABLE_NAME,
-                (int)ChatSessionStatus.REVIEW_REQUIRED,
+                (int)ChatSessionStatus.ReviewRequired,
                 midx,
-                (int)ChatSessionStatus.NOT_ORDER,
-                (int)ChatSessionStatus.EXCLUDED);
+                (int)ChatSessionStatus.NotOrder,
+                (int)ChatSessionStatus.Excluded);
 
             return m_db.ExecuteNonQuery(sql);
         }
@@ -235,7 +235,7 @@ namespace J3Main.DbObject
         {
             string selectSql = string.Format(
                 "SELECT status FROM {0} WHERE midx={1} AND status IN ({2},{3})",
-                TABLE_NAME, midx, (int)ChatSessionStatus.ORDER_DETECTED, (int)ChatSessionStatus.REVIEW_REQUIRED);
+                TABLE_NAME, midx, (int)ChatSessionStatus.OrderDetected, (int)ChatSessionStatus.ReviewRequired);
 
             DataRow dr = m_db.GetDataRow(selectSql);
             if (dr == null) return -1;
@@ -244,8 +244,8 @@ namespace J3Main.DbObject
 
             string updateSql = string.Format(
                 "UPDATE {0} SET status={1} WHERE midx={2} AND status IN ({3},{4})",
-                TABLE_NAME, (int)ChatSessionStatus.REG_IN_PROGRESS, midx,
-                (int)ChatSessionStatus.ORDER_DETECTED, (int)ChatSessionStatus.REVIEW_REQUIRED);
+                TABLE_NAME, (int)ChatSessionStatus.Registering, midx,
+                (int)ChatSessionStatus.OrderDetected, (int)ChatSessionStatus.ReviewRequired);
 
             int affected = m_db.ExecuteNonQuery(updateSql);
             if (affected <= 0) return -1;
@@ -259,7 +259,7 @@ namespace J3Main.DbObject
             string sql = string.Format(
                 "UPDATE {0} SET status={1} WHERE midx={2}",
                 TABLE_NAME,
-                (int)ChatSessionStatus.REGISTERED,
+                (int)ChatSessionStatus.Registered,
                 midx);
 
             return m_db.ExecuteNonQuery(sql) > 0;
@@ -289,7 +289,7 @@ namespace J3Main.DbObject
                 TABLE_NAME,
                 targetStatus,
                 midx,
-                (int)ChatSessionStatus.REGISTERED);
+                (int)ChatSessionStatus.Registered);
 
             return m_db.ExecuteNonQuery(sql);
         }

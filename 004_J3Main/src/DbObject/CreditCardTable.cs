@@ -275,8 +275,8 @@ namespace J3Main.DbObject
 
             string[,] sCheckList = 
 			{
-                { PaymentTable.BASE_TABLE, PaymentTable.BASE_TABLE_COLUMN.CARD_CODE, Properties.Resources.Str03761}, //{ "payment", "card_code", "지급" },
-                { ReceiveTable.BASE_TABLE, ReceiveTable.BASE_TABLE_COLUMN.CARD_CODE, Properties.Resources.Str03762}, //{ "receive", "card_code", "수금" },
+                { "payment", "card_code", Properties.Resources.Str03761}, //{ "payment", "card_code", "지급" },
+                { "receive", "card_code", Properties.Resources.Str03762}, //{ "receive", "card_code", "수금" },
 			};
             if (IsOkForeignKeyChecks(_code, sCheckList,true) == false)
             {
@@ -332,7 +332,7 @@ namespace J3Main.DbObject
 
             public J3Main.BaseClasses.FindWindowParamsBase GetFindParams()
             {
-                return new J3Main.Form.CreditCardFindWindow.Params(string.Empty);
+                return new CreditCardFindWindow.Params(string.Empty);
             }
 
             public void SetFindedData(out string _code, out string _name, System.Data.DataRow _dtRow)

@@ -11,6 +11,7 @@ using J3Main.Properties;
 using System.Diagnostics;
 using System.ComponentModel;
 using J3Main.Modules;
+using Options = CallaVel.DbObject.Options;
 
 namespace J3Main.DbObject
 {
@@ -111,7 +112,7 @@ namespace J3Main.DbObject
 
             StringBuilder sbSql = new StringBuilder();
             DataRow dtRow = null;
-            string datePrev = GMod.AddDay(_date, -1);
+            string datePrev = GMod.AddDay(_date, -1, "yyyy-MM-dd");
 
             if (_bizMode.Equals(BizMode.BOTH)) return 0;
             if (_bizMode.Equals(BizMode.BUY))
@@ -528,7 +529,7 @@ namespace J3Main.DbObject
 
             if (_bBothOnly)
             {
-                sCustWhereSql += " and c.biztype = " + ((int)BizDealType.BOTH).ToString();
+                sCustWhereSql += " and c.biztype = " + ((int)BizMode.BOTH).ToString();
             }
 
             if (_iCharge != -1)
@@ -1308,7 +1309,7 @@ namespace J3Main.DbObject
 
             if (_bBothOnly)
             {
-                sCustWhereSql += " and c.biztype = " + ((int)BizDealType.BOTH).ToString();
+                sCustWhereSql += " and c.biztype = " + ((int)BizMode.BOTH).ToString();
             }
 
             if (_iCharge != -1)
@@ -1732,7 +1733,7 @@ namespace J3Main.DbObject
                 sSql += ", cms_bank_remarks";
             }
             sSql += ", cust_bankcode, cust_accountholder, cust_bank_remarks";
-            if (GVar.License.bWelrarioAgencyYn && BaseClasses.ModSgDream_Function.GetSgDreamCustCategoryYn())
+            if (GVar.License.bWelrarioAgencyYn && BaseClasses.ModValsaLin_Function.GetValsaLinCustCategoryYn())
             {
                 sSql += ", cust_cate_code_sgdream";
             }
@@ -1936,7 +1937,7 @@ namespace J3Main.DbObject
             m_db.InsertAppendA(sbSql, _dtRow["cust_bankcode"]);
             m_db.InsertAppendA(sbSql, _dtRow["cust_accountholder"]);
             m_db.InsertAppendA(sbSql, _dtRow["cust_bank_remarks"]);
-            if (GVar.License.bWelrarioAgencyYn && BaseClasses.ModSgDream_Function.GetSgDreamCustCategoryYn())
+            if (GVar.License.bWelrarioAgencyYn && BaseClasses.ModValsaLin_Function.GetValsaLinCustCategoryYn())
             {
                 m_db.InsertAppendN(sbSql, _dtRow["cust_cate_code_sgdream"]);
             }
@@ -2373,7 +2374,7 @@ namespace J3Main.DbObject
             m_db.UpdateAppendA(sbSql, _dtRow, "cust_bankcode");
             m_db.UpdateAppendA(sbSql, _dtRow, "cust_accountholder");
             m_db.UpdateAppendA(sbSql, _dtRow, "cust_bank_remarks");
-            if (GVar.License.bWelrarioAgencyYn && BaseClasses.ModSgDream_Function.GetSgDreamCustCategoryYn())
+            if (GVar.License.bWelrarioAgencyYn && BaseClasses.ModValsaLin_Function.GetValsaLinCustCategoryYn())
             {
                 m_db.UpdateAppendN(sbSql, _dtRow, "cust_cate_code_sgdream");
             }
@@ -2658,7 +2659,7 @@ namespace J3Main.DbObject
         private void DeleteXProduct(DataRow _dtRow)
         {
             string sql = string.Empty;
-            if (int.Parse(_dtRow["biztype"].ToString()) != (int)BizDealType.BOTH)
+            if (int.Parse(_dtRow["biztype"].ToString()) != (int)BizMode.BOTH)
             {
                 sql = "DELETE";
                 sql += " FROM customer_x_product";
@@ -2835,7 +2836,7 @@ namespace J3Main.DbObject
                 if (!base.IsValidFormat(new IsValidHandler(DataVerify.IsValidEmail), Resources.Str03800, "tax_charge_email2", _dtRow, true)) return false;
 
             // 필드 zero 또는 양수 체크
-            if (!base.IsValidCaseRange(Resources.Str01037, "biztype", _dtRow, (int)BizDealType.PURCHASE, (int)BizDealType.BOTH)) return false; // 거래구분
+            if (!base.IsValidCaseRange(Resources.Str01037, "biztype", _dtRow, (int)BizMode.BUY, (int)BizMode.BOTH)) return false; // 거래구분
             if (!IsValidCaseRange(Resources.Str03796, "tradestop_yn", _dtRow, 0, 1)) return false; // 거래중지
             if (!IsValidCaseRange(Resources.Str03799, "custshare", _dtRow, 0, 1)) return false; // 거래처통합(사업장간공유)
             if (!IsValidCaseRange(Resources.Str01678, "vattype", _dtRow, 0, 3)) return false; // 부가세율
@@ -3027,7 +3028,7 @@ namespace J3Main.DbObject
 
             sSql += ", a.cust_bankcode, a.cust_accountholder, a.cust_bank_remarks";
             sSql += ", '' AS cust_bankname";
-            if (GVar.License.bWelrarioAgencyYn && (BaseClasses.ModSgDream_Function.GetSgDreamCustCategoryYn()))
+            if (GVar.License.bWelrarioAgencyYn && (BaseClasses.ModValsaLin_Function.GetValsaLinCustCategoryYn()))
             {
                 sSql += ", a.cust_cate_code_sgdream";
             }
@@ -3230,7 +3231,7 @@ namespace J3Main.DbObject
             DataRow dr = base.GetNewRow(_dtTable);
             dr["vattype"] = 1;
             dr["ocode"] = GVar.LoginUser.OfficeCode;
-            dr["biztype"] =(int)BizDealType.SALE;
+            dr["biztype"] =(int)BizMode.SALE;
             dr["acnt_etax_buy"] = "14600";
             dr["taxptype"] = 0;
 

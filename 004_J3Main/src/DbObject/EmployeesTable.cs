@@ -215,9 +215,9 @@ namespace J3Main.DbObject
             if (!IsValidCaseRequired(J3Main.Properties.Resources.Str01781, "deptcode", _dtRow)) return false; // 부서
 
             if(!IsSkipValidation("ssn"))
-                if (!IsValidFormat(MjLib.DataVerify.IsValidJuMinNumb, J3Main.Properties.Resources.Str00769, "ssn", _dtRow, validOnEmpty: true)) return false; // 주민번호
-            if (!IsValidFormat(MjLib.DataVerify.IsValidEmail, J3Main.Properties.Resources.Str00191, "email", _dtRow, validOnEmpty: true)) return false; // 전자메일
-            if (!IsValidFormat(MjLib.DataVerify.IsValidZipCode, J3Main.Properties.Resources.Str00292, "zipcode", _dtRow, validOnEmpty: true)) return false; // 우편번호
+                if (!IsValidFormat(MjLib.DataVerify.IsValidJuMinNumb, J3Main.Properties.Resources.Str00769, "ssn", _dtRow, true)) return false; // 주민번호
+            if (!IsValidFormat(MjLib.DataVerify.IsValidEmail, J3Main.Properties.Resources.Str00191, "email", _dtRow, true)) return false; // 전자메일
+            if (!IsValidFormat(MjLib.DataVerify.IsValidZipCode, J3Main.Properties.Resources.Str00292, "zipcode", _dtRow, true)) return false; // 우편번호
 
             if (!IsValidCaseRange(J3Main.Properties.Resources.Str00766, "hidden", _dtRow, 0, 1)) return false; // 숨김처리
 

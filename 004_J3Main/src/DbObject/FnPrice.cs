@@ -1577,7 +1577,7 @@ namespace J3Main.DbObject
 			else result = Math.Round(result * _qty, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
 
 			//금액할인(특별할인) + (특별할인으로 받는 금액을 10원단위로 절사/반올림/올림)
-			if(_bizMode == DbObject.BizMode.SALE)
+			if(_bizMode == BizMode.SALE)
 			{
 				if (GVar.ConfigDB.OptDecStandard == 0) // 할인절사
 				{
@@ -1760,7 +1760,7 @@ namespace J3Main.DbObject
 
 						dBias = DcRoundUpDown(_tot * (result1 / 100), GVar.ConfigDB.OptAmtDecNum);
 
-						if (_bizMode == DbObject.BizMode.SALE)
+						if (_bizMode == BizMode.SALE)
 						{
 							dBias = DiscountRoundUpDown(dBias);
 						}
@@ -1812,7 +1812,7 @@ namespace J3Main.DbObject
 					{
 						double dBias = Math.Round(((_price * (result1 / 100))), GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero);
 
-						if (_bizMode == DbObject.BizMode.SALE)
+						if (_bizMode == BizMode.SALE)
 						{
 							if (GVar.ConfigDB.OptDecStandard == 0) // 할인절사
 							{

@@ -12,6 +12,9 @@ namespace J3Main.DbObject
 {
     class LotStockTable
     {
+        /// <summary>in_type of the rows a slip line enters (SaleDetTable: DBInsertMain(db, 1, row)).</summary>
+        public enum Lot_Idx { SALE = 1 }
+
         private const string CODE_FIELD = "midx";
         private static string TABLE_NAME = "lot_stock";
 

@@ -64,7 +64,7 @@ namespace J3Main.DbObject
 
             // In ReqBomProduct mode the line consumes stock, so the sign is flipped; every other
             // mode adds the produced quantity.
-            if (m_BomMode == BomMode.ReqBomProduct)
+            if (m_BomMode == BomMode.JEONG)
             {
                 sqlres = UpdateQty(m_db, pCode, totalQty * -1, sCode, oCode, _isUpdate);          //제품 수량업데이트
             }
@@ -194,7 +194,7 @@ namespace J3Main.DbObject
             }
 
             if (null != dateRow)
-                RepairListTable.InsertList(m_db, RepairObject.Production, (int)_dtRow["pcode"], ((DateTime)(dateRow["dealdate"])).ToString("yyyy-MM-dd"));
+                RepairListTable.InsertList(m_db, (int)RepairListTable.RepairListType.GoodsCard, (int)_dtRow["pcode"], ((DateTime)(dateRow["dealdate"])).ToString("yyyy-MM-dd"));
 
             if (GVar.ConfigDB.AddonLotManage)
             {
@@ -233,13 +233,13 @@ namespace J3Main.DbObject
             {
                 _ = ProductTable.GetSetYn(pCode);
 
-                if (m_BomMode == BomMode.ReqBomProduct)
+                if (m_BomMode == BomMode.JEONG)
                 {
-                    _ = StockCurrentTable.UpdateQty(m_db, pCode, totalQty * -1, sCode, oCode);    //제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, pCode, totalQty * -1, sCode, oCode);    //제품 수량업데이트
                 }
                 else
                 {
-                    _ = StockCurrentTable.UpdateQty(m_db, pCode, totalQty, sCode, oCode);    //제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, pCode, totalQty, sCode, oCode);    //제품 수량업데이트
 
                     if (GVar.ConfigDB.AddonSerialManager)
                     {
@@ -318,20 +318,20 @@ namespace J3Main.DbObject
                 // quantity posted on the new key; these use raw qty, not qty minus recyleqty.
                 if (pCode == oldPCode && sCode == oldSCode && oCode == oldOCode)
                 {
-                    if (m_BomMode == BomMode.ReqBomProduct)
-                        _ = StockCurrentTable.UpdateQty(m_db, pCode, totalQty * -1, sCode, oCode);    //제품 수량업데이트
+                    if (m_BomMode == BomMode.JEONG)
+                        StockCurrentTable.UpdateQty(m_db, pCode, totalQty * -1, sCode, oCode);    //제품 수량업데이트
                     else
-                        _ = StockCurrentTable.UpdateQty(m_db, pCode, totalQty, sCode, oCode);    //제품 수량업데이트
+                        StockCurrentTable.UpdateQty(m_db, pCode, totalQty, sCode, oCode);    //제품 수량업데이트
                 }
-                else if (m_BomMode == BomMode.ReqBomProduct)
+                else if (m_BomMode == BomMode.JEONG)
                 {
-                    _ = StockCurrentTable.UpdateQty(m_db, oldPCode, oldQty, oldSCode, oldOCode);    //이전제품 수량업데이트
-                    _ = StockCurrentTable.UpdateQty(m_db, pCode, qty * -1, sCode, oCode);    //변경된 제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, oldPCode, oldQty, oldSCode, oldOCode);    //이전제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, pCode, qty * -1, sCode, oCode);    //변경된 제품 수량업데이트
                 }
                 else
                 {
-                    _ = StockCurrentTable.UpdateQty(m_db, oldPCode, oldQty * -1, oldSCode, oldOCode);    //이전제품 수량업데이트
-                    _ = StockCurrentTable.UpdateQty(m_db, pCode, qty, sCode, oCode);    //변경된 제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, oldPCode, oldQty * -1, oldSCode, oldOCode);    //이전제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, pCode, qty, sCode, oCode);    //변경된 제품 수량업데이트
                 }
             }
             else  //정비료 진행하면서 수량 변경해줘야할 제품이라면
@@ -375,7 +375,7 @@ namespace J3Main.DbObject
             }
 
             if (null != dateRow)
-                RepairListTable.InsertList(m_db, RepairObject.Production, pCode, ((DateTime)(dateRow["dealdate"])).ToString("yyyy-MM-dd"));
+                RepairListTable.InsertList(m_db, (int)RepairListTable.RepairListType.GoodsCard, pCode, ((DateTime)(dateRow["dealdate"])).ToString("yyyy-MM-dd"));
 
             if (GVar.ConfigDB.AddonLotManage)
             {
@@ -473,13 +473,13 @@ namespace J3Main.DbObject
             {
                 if (totalQty != 0)
                 {
-                    if (m_BomMode == BomMode.ReqBomProduct)
+                    if (m_BomMode == BomMode.JEONG)
                     {
-                        _ = StockCurrentTable.UpdateQty(m_db, pCode, totalQty, sCode, oCode);    //제품 수량업데이트
+                        StockCurrentTable.UpdateQty(m_db, pCode, totalQty, sCode, oCode);    //제품 수량업데이트
                     }
                     else
                     {
-                        _ = StockCurrentTable.UpdateQty(m_db, pCode, totalQty * -1, sCode, oCode);    //제품 수량업데이트
+                        StockCurrentTable.UpdateQty(m_db, pCode, totalQty * -1, sCode, oCode);    //제품 수량업데이트
 
                         if (GVar.ConfigDB.AddonSerialManager)
                             ModSerial.SerialAllDel_Mast(SerialType.MAKEIN, int.Parse(_mastCode), int.Parse(_detSeq));
@@ -490,7 +490,7 @@ namespace J3Main.DbObject
             UpdateMastPrice(int.Parse(_mastCode), "price");
             // This reads the first row of the lookup result, so the line must have existed when it
             // was read.
-            RepairListTable.InsertList(m_db, RepairObject.Production, pCode, ((DateTime)(_dataTable.Rows[0]["dealdate"])).ToString("yyyy-MM-dd"));
+            RepairListTable.InsertList(m_db, (int)RepairListTable.RepairListType.GoodsCard, pCode, ((DateTime)(_dataTable.Rows[0]["dealdate"])).ToString("yyyy-MM-dd"));
 
             return true;
         }
@@ -505,7 +505,7 @@ namespace J3Main.DbObject
         {
             string strSql = string.Empty;
             string strTemp = string.Empty;
-            if (m_BomMode == BomMode.ReqBomProduct)
+            if (m_BomMode == BomMode.JEONG)
             {
                 strSql = "UPDATE makelist_m AS a";
                 strSql += string.Format(" SET a.price = ((SELECT SUM((b.qty - b.recyleqty) * b.price) FROM makelist_d AS b WHERE b.midx = {0}) / (a.qty - a.badqty))", _iMidx);
@@ -555,7 +555,7 @@ namespace J3Main.DbObject
             if (m_bAutoExpriation == false)
                 return true;
 
-            if (m_BomMode != BomMode.ReqBomProduct || m_bStockChange == false)
+            if (m_BomMode != BomMode.JEONG || m_bStockChange == false)
                 return true;
 
             if (GVar.ConfigDB.GetValue("소비기한_자동출고", "0").ToString() == "0")

@@ -13,7 +13,7 @@ namespace J3Main.DbObject
     /// <summary>
     /// Master table for production runs. Each save, edit or delete also moves stock, the
     /// production-order made quantity and, when enabled, serial, expiry and lot records. Nearly all
-    /// of that follow-up runs only in BomMode.ALL.
+    /// of that follow-up runs only in BomMode.JEONG.
     /// </summary>
     internal class MakeListMstTable : TableBase
     {
@@ -42,7 +42,7 @@ namespace J3Main.DbObject
 
             szSql += "dealdate, ocode, scode, ccode, pcode";
             if (!GVar.ConfigDB.AddonBritetiaCST) szSql += ", line_code";
-            if (GVar.ConfigDB.AddonBelnenor && m_BomMode == BomMode.ALL)
+            if (GVar.ConfigDB.AddonBelnenor && m_BomMode == BomMode.JEONG)
                 szSql += ", belnenor_type";
             szSql += ", qty_box, qty_bowl";
             szSql += ", qty_ea, qty, pcucost, pccost, badqty, recyleqty, price, remarks, maketype, makeord_midx, makeord_seq, makemode, ord_ccode, bomtype, bomtype_seq";
@@ -50,9 +50,9 @@ namespace J3Main.DbObject
             // The column list and the value list below are built separately. Every optional column
             // here must use exactly the same condition as its value further down, or the column
             // and value counts will differ.
-            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL) && _dtRow["expriation_date"] != DBNull.Value)
+            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG) && _dtRow["expriation_date"] != DBNull.Value)
                 szSql += ", expriation_date";
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL) && _dtRow["lot_code"] != DBNull.Value)
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG) && _dtRow["lot_code"] != DBNull.Value)
                 szSql += ", lot_code";
             //more mes
             if (GVar.ConfigDB.AddonMesLink)
@@ -70,7 +70,7 @@ namespace J3Main.DbObject
 
             if (!GVar.ConfigDB.AddonBritetiaCST) m_db.InsertAppendN(szSqlFieldName, _dtRow["line_code"]);
 
-            if (GVar.ConfigDB.AddonBelnenor && m_BomMode == BomMode.ALL)
+            if (GVar.ConfigDB.AddonBelnenor && m_BomMode == BomMode.JEONG)
                 m_db.InsertAppendN(szSqlFieldName, _dtRow["belnenor_type"]);
 
             m_db.InsertAppendN(szSqlFieldName, _dtRow["qty_box"]);
@@ -97,10 +97,10 @@ namespace J3Main.DbObject
 
             // The condition must match the one on the expriation_date column above, character for
             // character.
-            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL) && _dtRow["expriation_date"] != DBNull.Value)
+            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG) && _dtRow["expriation_date"] != DBNull.Value)
                 m_db.InsertAppendA(szSqlFieldName, Convert.ToDateTime(_dtRow["expriation_date"]).ToString("yyyy-MM-dd HH:mm:ss"));
 
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL) && _dtRow["lot_code"] != DBNull.Value)
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG) && _dtRow["lot_code"] != DBNull.Value)
                 m_db.InsertAppendA(szSqlFieldName, _dtRow["lot_code"]);
 
             //more mes
@@ -153,7 +153,7 @@ namespace J3Main.DbObject
             ProductTable.GetSetYn(iPCode, null);
 
             //재고관리쪽 출고 차감
-            if (m_BomMode == BomMode.ALL)
+            if (m_BomMode == BomMode.JEONG)
             {
                 // In ALL mode stock moves by the good quantity only. In other modes (line 151) it
                 // moves by the full qty with its sign reversed.
@@ -171,11 +171,11 @@ namespace J3Main.DbObject
             // Runs after the stock changes, for the deal date only (time dropped).
             RepairListTable.InsertList(m_db, 4, iPCode, ((DateTime)dtrow["dealdate"]).ToString("yyyy-MM-dd"));
             //소비기한 재고 관리
-            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL) && dtrow["expriation_date"].ToString() != string.Empty)
+            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG) && dtrow["expriation_date"].ToString() != string.Empty)
                 ExpriationStockTable.DBInsertMain(m_db, 5, dtrow);
 
             //LOT 재고 관리
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL) && dtrow["lot_code"].ToString() != string.Empty)
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG) && dtrow["lot_code"].ToString() != string.Empty)
                 MjLotStockTable.DBInsertMain(m_db, 5, dtrow);
         }
 
@@ -237,12 +237,12 @@ namespace J3Main.DbObject
             m_db.UpdateAppendN(szSqlFieldName, _dtRow, "bomtype");
             m_db.UpdateAppendN(szSqlFieldName, _dtRow, "bomtype_seq");
             m_db.UpdateAppendN(szSqlFieldName, _dtRow, "data_updater");
-            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL) && _dtRow["expriation_date"] != DBNull.Value)
+            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG) && _dtRow["expriation_date"] != DBNull.Value)
             {
                 string szExprDate = Convert.ToDateTime(_dtRow["expriation_date"]).ToString("yyyy-MM-dd");
                 m_db.UpdateAppendA(szSqlFieldName, "expriation_date", szExprDate);
             }
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL) && _dtRow["lot_code"] != DBNull.Value)
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG) && _dtRow["lot_code"] != DBNull.Value)
                 m_db.UpdateAppendA(szSqlFieldName, _dtRow, "lot_code");
 
             // The WHERE uses the current key value, so the key itself must not have been edited.
@@ -277,7 +277,7 @@ namespace J3Main.DbObject
             if (pcode == iPcode && scode == iScode && ocode == iOcode)
             {
                 //재고관리상에서 차감된 수량만큼만 더해줌.
-                if (m_BomMode == BomMode.ALL)
+                if (m_BomMode == BomMode.JEONG)
                 {
                     StockCurrentTable.UpdateQty(m_db, pcode, dQtyRepairPersent, scode, ocode, false, false, -1, -1, -1); //(출고수량 - 불량수량) - (출고수량-불량수량)
                     // The negated delta is passed because UpdateMakeOrdMqty subtracts its
@@ -293,7 +293,7 @@ namespace J3Main.DbObject
             else
             {
                 //재고관리상에서 고유번호가 변했다면 기존 재고에서 출고된 수량만큼 차감하고 새로운 고유번호의 재고를 출고된 수량만큼 더해줌.
-                if (m_BomMode == BomMode.ALL)
+                if (m_BomMode == BomMode.JEONG)
                 {
                     // When product, storage or owner code changed, the whole original quantity is
                     // reversed on the old key and the whole new quantity is applied to the new
@@ -311,7 +311,7 @@ namespace J3Main.DbObject
             RepairListTable.InsertList(m_db, 4, pcode, ((DateTime)_dtRow["dealdate"]).ToString("yyyy-MM-dd"));
 
             //소비기한 재고관리
-            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL))
+            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG))
             {
                 DataRow row = null;
                 if (ExpriationStockTable.GetExpStockRow(m_db, 5, _dtRow, out row))
@@ -334,7 +334,7 @@ namespace J3Main.DbObject
             }
 
             //LOT 재고관리
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL))
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG))
             {
                 DataRow lotRow = null;
                 if (MjLotStockTable.GetExpStockRow(m_db, 5, _dtRow, out lotRow))
@@ -376,11 +376,11 @@ namespace J3Main.DbObject
             }
 
             //소비기한 관리
-            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL))
+            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG))
                 ExpriationStockTable.DBDeleteMain(m_db, GMod.ConvertToInt(_code));
 
             //LOT번호가 있는경우
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL))
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG))
                 MjLotStockTable.DBDeleteMain(m_db, GMod.ConvertToInt(_code));
 
             return true;
@@ -427,7 +427,7 @@ namespace J3Main.DbObject
             }
 
             //재고처리 (수정전)
-            if (m_BomMode == BomMode.ALL)
+            if (m_BomMode == BomMode.JEONG)
             {
                 // Reverses the insert: the good quantity in ALL mode, the full qty otherwise.
                 StockCurrentTable.UpdateQty(m_db, pcode, dLastQty * -1, scode, ocode, false, false, -1, -1, -1);
@@ -445,18 +445,18 @@ namespace J3Main.DbObject
             UpdateMakeOrdMqty(iMakeOrdMidx, iMakeOrdSeq, dQty);
 
             //주문자료 반영
-            if (GVar.ConfigDB.AddonBelnenor && m_BomMode == BomMode.ALL)
+            if (GVar.ConfigDB.AddonBelnenor && m_BomMode == BomMode.JEONG)
                 UpdateSaleOrdMake(iMakeOrdMidx, iMakeOrdSeq);
 
             //재고처리 (수정히)
             RepairListTable.InsertList(m_db, 4, pcode, ((DateTime)_nRow["dealdate"]).ToString("yyyy-MM-dd"));
 
             //소비기한 관리
-            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL))
+            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG))
                 ExpriationStockTable.DBDeleteMain(m_db, GMod.ConvertToInt(_nRow["expriation_midx"].ToString()));
 
             //LOT번호가 있는경우
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL))
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG))
                 MjLotStockTable.DBDeleteMain(m_db, GMod.ConvertToInt(_nRow["mj_lot_midx"].ToString()));
 
             return true;
@@ -495,7 +495,7 @@ namespace J3Main.DbObject
             }
 
             //재고처리 (수정전)
-            if (m_BomMode == BomMode.ALL)
+            if (m_BomMode == BomMode.JEONG)
             {
                 StockCurrentTable.UpdateQty(m_db, pcode, dLastQty * -1, scode, ocode, false, false, -1, -1, -1);
 
@@ -673,7 +673,7 @@ namespace J3Main.DbObject
                 #region 수정시
 
                 //소비기한관리
-                if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL) && GetExpriation_OutQty(GMod.ConvertToInt(_dtRow[CODE_FIELD])) > 0)
+                if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG) && GetExpriation_OutQty(GMod.ConvertToInt(_dtRow[CODE_FIELD])) > 0)
                 {
                     MessageBox.Show("해당 소비기한 관리 생산제품으로 출고된 내역이 존재합니다.", "[소비기한 관리] 생산정보 수정");
                     // RejectChanges rolls the caller's row back to its last accepted values,
@@ -683,7 +683,7 @@ namespace J3Main.DbObject
                 }
 
                 //LOT 번호가 있는경우
-                if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL) && GetLotcode_OutQty(GMod.ConvertToInt(_dtRow[CODE_FIELD])) > 0)
+                if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG) && GetLotcode_OutQty(GMod.ConvertToInt(_dtRow[CODE_FIELD])) > 0)
                 {
                     MessageBox.Show("해당 로트번호로 출고된 내역이 존재합니다.", "[로트번호 관리] 생산정보 수정");
                     _dtRow.RejectChanges();
@@ -704,14 +704,14 @@ namespace J3Main.DbObject
             #region 상황에 따른 체크
 
             //소비기한관리
-            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.ALL) && GetExpriation_OutQty(GMod.ConvertToInt(_code)) > 0)
+            if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG) && GetExpriation_OutQty(GMod.ConvertToInt(_code)) > 0)
             {
                 MessageBox.Show("해당 소비기한 관리 생산제품으로 출고된 내역이 존재합니다.", "[소비기한 관리] 생산정보 수정");
                 return false;
             }
 
             //LOT 번호가 있는경우
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL) && GetLotcode_OutQty(GMod.ConvertToInt(_code)) > 0)
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG) && GetLotcode_OutQty(GMod.ConvertToInt(_code)) > 0)
             {
                 MessageBox.Show("해당 로트번호로 출고된 내역이 존재합니다.", "[로트번호 관리] 생산정보 수정");
                 return false;
@@ -725,7 +725,7 @@ namespace J3Main.DbObject
         public bool IsValidDelete_LotManage(string _code)
         {
             //LOT 번호가 있는경우
-            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.ALL) && GetLotcode_OutQty(GMod.ConvertToInt(_code)) > 0)
+            if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG) && GetLotcode_OutQty(GMod.ConvertToInt(_code)) > 0)
                 return false;
             else
                 return true;

@@ -409,7 +409,7 @@ namespace J3Main.DbObject
             MakeOrdDetIndex = (int)rowMakeOrdDet[DET_SEQ];
 
             //BOM 모드는 자동분해 경로로 처리
-            if (_bomMode == BomMode.BOM)
+            if (_bomMode == BomMode.JEONG)
             {
                 AddAutoSubMake(_bomMode, _dtOrdDate, _RowMst, _RowDet, _sCode, MakeOrdMstIndex, MakeOrdDetIndex, _iBomType, _iBomType_Seq);
             }
@@ -519,7 +519,7 @@ namespace J3Main.DbObject
 
             switch (_bomMode)
             {
-                case BomMode.BOM:
+                case BomMode.JEONG:
                     strSql = "bomlist";
                     break;
                 case BomMode.YEO:

@@ -159,7 +159,7 @@ namespace J3Main.DbObject
             }
 
             sQuery = "INSERT INTO " + MjLotStockTable.TABLE_NAME + " (dealdate, ocode, pcode, scode";
-            if (Program.G_AddonWms)
+            if (GVar.ConfigDB.AddonWms)
             {
                 sQuery += ", rcode, rccode";
             }
@@ -189,7 +189,7 @@ namespace J3Main.DbObject
             
             _db.InsertAppendN(addStr, _nRow["pcode"]);
             _db.InsertAppendN(addStr, _nRow["scode"]);            
-            if (Program.G_AddonWms)
+            if (GVar.ConfigDB.AddonWms)
             {
                 _db.InsertAppendN(addStr, _nRow["rcode"]);
                 _db.InsertAppendN(addStr, _nRow["rccode"]);
@@ -271,7 +271,7 @@ namespace J3Main.DbObject
 
             sQuery = "INSERT INTO " + MjLotStockTable.TABLE_NAME + " (dealdate, pcode, ocode, scode";
 
-            if (Program.G_AddonWms)
+            if (GVar.ConfigDB.AddonWms)
             {
                 sQuery += ", rcode, rccode";
             }
@@ -286,7 +286,7 @@ namespace J3Main.DbObject
             _db.InsertAppendN(addStr, _nRowR["pcode"]);            
             _db.InsertAppendN(addStr, _nRow["ocode"]);
             _db.InsertAppendN(addStr, _nRow["scode"]);
-            if (Program.G_AddonWms)
+            if (GVar.ConfigDB.AddonWms)
             {
                 _db.InsertAppendN(addStr, _nRow["rcode"]);
                 _db.InsertAppendN(addStr, _nRow["rccode"]);
@@ -439,7 +439,7 @@ namespace J3Main.DbObject
             _db.UpdateAppendN(addStr, "ocode", _nRowNew["ocode"]);            
             _db.UpdateAppendN(addStr, "scode", _nRowNew["scode"]);            
             
-            if (Program.G_AddonWms)
+            if (GVar.ConfigDB.AddonWms)
             {
                 _db.UpdateAppendN(addStr, "rcode", _nRowNew["rcode"]);
                 _db.UpdateAppendN(addStr, "rccode", _nRowNew["rccode"]);                
@@ -1168,7 +1168,7 @@ namespace J3Main.DbObject
 
             sQuery = "INSERT INTO " + MjLotStockTable.TABLE_NAME + " (dealdate, pcode, ocode, scode";
 
-            if (Program.G_AddonWms)
+            if (GVar.ConfigDB.AddonWms)
             {
                 sQuery += ", rcode, rccode";
             }
@@ -1182,7 +1182,7 @@ namespace J3Main.DbObject
             _db.InsertAppendN(addStr, _nRow["pcode"]);
             _db.InsertAppendN(addStr, _nRow["ocode_i"]);
             _db.InsertAppendN(addStr, _nRow["scode_i"]);
-            if (Program.G_AddonWms)
+            if (GVar.ConfigDB.AddonWms)
             {
                 _db.InsertAppendN(addStr, _nRow["rcode_i"]);
                 _db.InsertAppendN(addStr, _nRow["rccode_i"]);

@@ -339,7 +339,7 @@ namespace J3Main.DbObject
 
             // After a successful update, the customer is recorded in the repair list as a customer
             // balance change.
-            RepairListTable.InsertList(_db, RepairListTable.TableType.CusBalance, GMod.ConvertToInt(_row["ccode"]), "", false);
+            RepairListTable.InsertList(_db, (int)RepairListTable.RepairListType.CustBalance, GMod.ConvertToInt(_row["ccode"]), "", false);
 
             return true;
         }
@@ -371,7 +371,7 @@ namespace J3Main.DbObject
                 return false;
             }
 
-            RepairListTable.InsertList(_db, RepairListTable.TableType.CusBalance, _ccode, "", false);
+            RepairListTable.InsertList(_db, (int)RepairListTable.RepairListType.CustBalance, _ccode, "", false);
 
             return true;
         }

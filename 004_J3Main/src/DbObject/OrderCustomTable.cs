@@ -8,6 +8,7 @@ using System.Text;
 using J3Main.Modules;
 using System.Windows.Controls;
 using System.Printing;
+using Options = CallaVel.DbObject.Options;
 
 
 namespace J3Main.DbObject
@@ -288,9 +289,10 @@ namespace J3Main.DbObject
     class RepairListTable
     {
         /// <summary>
-        /// repairlist.repair_type: 4 = 상품별 일자 재계산 (상품코드와 일자)
+        /// repairlist.repair_type (InsertList's _iType, as its comment lists them): 1 재고, 2 매출·매입·수치·입금·출금,
+        /// 3 거래처잔액, 4 일일정산 = 상품별 일자 재계산 (상품코드와 일자), 5 마감, 6 판매상품, 7 담당자, 8 판매상품품목
         /// </summary>
-        public enum RepairListType { GoodsCard = 4 }
+        public enum RepairListType { Stock = 1, Slip = 2, CustBalance = 3, GoodsCard = 4, Closing = 5, SaleProduct = 6, Charge = 7, SaleProductItem = 8 }
 
         #region 결산 수정 목록 DB 입력
         /// <summary>
@@ -438,7 +440,7 @@ namespace J3Main.DbObject
             DataTable dtBaln;
             sSql = "";
             sSql += "SELECT a.bef_date ";
-            if (_biz_mode == BizMode.Buy)
+            if (_biz_mode == BizMode.BUY)
                 sSql += " ,a.cur_arrear as cur_baln, a.bef_arrear as  bef_baln";
             else
                 sSql += " ,a.cur_recvbl as cur_baln, a.bef_recvbl as  bef_baln";
@@ -509,7 +511,7 @@ namespace J3Main.DbObject
                 sBaseDate = sMonth + "-01";
             else
                 sBaseDate = "0000-00-00";
-            if(_biz_mode == BizMode.Buy)
+            if(_biz_mode == BizMode.BUY)
             {
                 sMTable = "buy_m";
                 sDTable = "buy_d";
@@ -535,7 +537,7 @@ namespace J3Main.DbObject
             {
                 sSql = sSql + " INNER JOIN customer_begin_balance AS b ON (c.code = b.ccode AND b.yyyymm = " + sMonth.Replace("-", "") + ")";
             }
-            sSql = sSql + " WHERE (c.biztype = " + ((int)BizType.Center).ToString() + " OR c.biztype = " + ((int)_biz_mode).ToString() + ")";
+            sSql = sSql + " WHERE (c.biztype = " + ((int)BizMode.BOTH).ToString() + " OR c.biztype = " + ((int)_biz_mode).ToString() + ")";
             sSql = sSql + " AND c.code = " + _iCust.ToString();
             sSql += " ORDER BY c.code";
 
@@ -571,7 +573,7 @@ namespace J3Main.DbObject
 
             if(GVar.ConfigDB.AddonTaxRefund)
             {
-                if(_biz_mode == BizMode.Buy)
+                if(_biz_mode == BizMode.BUY)
                     sSql = sSql + " SELECT ccode, SUM(amount + dc + usepoint) * -1 AS sumval FROM " + sIOTable;
                 else
                     sSql = sSql + " SELECT ccode, SUM(amount + dc + usepoint + taxRefund) * -1 AS sumval FROM " + sIOTable;
@@ -640,7 +642,7 @@ namespace J3Main.DbObject
                 sBaseDate = sMonth + "-01";
             else
                 sBaseDate = "0000-00-00";
-            if (_biz_mode == BizMode.Buy)
+            if (_biz_mode == BizMode.BUY)
             {
                 sMTable = "buy_m";
                 sDTable = "buy_d";
@@ -659,7 +661,7 @@ namespace J3Main.DbObject
             sSql = "SELECT  c.code, c.code1, c.comp_name, b." + sBeginA + ", c." + sCurA;
             sSql += " FROM customers AS c";
             sSql = sSql + " INNER JOIN customer_begin_balance AS b ON (c.code = b.ccode AND b.yyyymm = " + sMonth.Replace("-", "") + ")";
-            sSql = sSql + " WHERE (c.biztype = " + ((int)BizType.Center).ToString() + " OR c.biztype = " + ((int)_biz_mode).ToString() + ")";
+            sSql = sSql + " WHERE (c.biztype = " + ((int)BizMode.BOTH).ToString() + " OR c.biztype = " + ((int)_biz_mode).ToString() + ")";
             sSql = sSql + " AND c.ocode = " + _iOffice.ToString();
             sSql += " ORDER BY c.code";
 
@@ -758,7 +760,7 @@ namespace J3Main.DbObject
                 sBaseDate = sMonth + "-01";
             else
                 sBaseDate = "0000-00-00";
-            if (_biz_mode == BizMode.Buy)
+            if (_biz_mode == BizMode.BUY)
             {
                 sMTable = "buy_m";
                 sDTable = "buy_d";
@@ -784,7 +786,7 @@ namespace J3Main.DbObject
             {
                 sSql = sSql + " INNER JOIN customer_begin_balance AS b ON (c.code = b.ccode AND b.yyyymm = " + sMonth.Replace("-", "") + ")";
             }
-            sSql = sSql + " WHERE (c.biztype = " + ((int)BizType.Center).ToString() + " OR c.biztype = " + ((int)_biz_mode).ToString() + ")";
+            sSql = sSql + " WHERE (c.biztype = " + ((int)BizMode.BOTH).ToString() + " OR c.biztype = " + ((int)_biz_mode).ToString() + ")";
             sSql = sSql + " AND c.code = " + _iCust.ToString();
             sSql += " ORDER BY c.code";
 
@@ -810,7 +812,7 @@ namespace J3Main.DbObject
 
             if (GVar.ConfigDB.AddonTaxRefund)
             {
-                if (_biz_mode == BizMode.Buy)
+                if (_biz_mode == BizMode.BUY)
                     sSql = sSql + " SELECT ccode, SUM(amount + dc + usepoint) * -1 AS sumval FROM " + sIOTable;
                 else
                     sSql = sSql + " SELECT ccode, SUM(amount + dc + usepoint + taxRefund) * -1 AS sumval FROM " + sIOTable;

@@ -297,7 +297,6 @@ namespace J3Main.DbObject
             /// <returns></returns>
             public void SetFindedData(out string _code, out string _name, DataRow _dtRow)
             {
-                DataRow dtRow = GMod.GetUserConfig(typeof(ProdPoorCategoryFindWindow).Name, 1);
 
                 // Code and name are taken from the row passed in by the find window.
                 _name = _dtRow["name"].ToString();

@@ -616,7 +616,7 @@ namespace J3Main.DbObject
 				}
 			}
 
-			if (GVar.License.bWelrarioAgencyYn && ModSgDream_Function.GetSgDreamProdBuyYn() )
+			if (GVar.License.bWelrarioAgencyYn && ModValsaLin_Function.GetValsaLinProdBuyYn() )
 			{
 				//sg대리점이고 사이트설정에 상품 매입 수정 허용일때만
                 m_db.UpdateAppendN(strbd, _dtRow, "buyprice_sg");

@@ -691,7 +691,7 @@ namespace J3Main.DbObject
                 // in any casing.
                 if (GVar.ConfigDB.AddonBoxManage2 && bool.Parse(GVar.ConfigDB.GetValue("신박스단가자동계산여부", "False")))
                 {
-                    AutoUpdateProductPrice_Ixretec_Box(_dtRow[updateColumn].ToString(), dr_office["code"].ToString());
+                    AutoUpdateProductPrice_Boru_Box(_dtRow[updateColumn].ToString(), dr_office["code"].ToString());
                 }
 
                 // Box prices are recalculated after every office's price write, because they
@@ -908,7 +908,7 @@ namespace J3Main.DbObject
             
             // Users without buy-price edit rights skip the buy-price update silently; sale-price
             // updates go ahead.
-            if (GVar.Auth.IsEditBuyPrice == false && _BizMode == BizMode.Buy)
+            if (GVar.Auth.IsEditBuyPrice == false && _BizMode == BizMode.BUY)
             {
                 return true;
             }
@@ -935,7 +935,7 @@ namespace J3Main.DbObject
 
             columnList.Clear();
 
-            if (_BizMode == BizMode.Buy)
+            if (_BizMode == BizMode.BUY)
             {
                 columnList.Add("buyprice");
             }
@@ -959,7 +959,7 @@ namespace J3Main.DbObject
 
             q = "UPDATE product_d SET ";
 
-            if (_BizMode == BizMode.Buy)
+            if (_BizMode == BizMode.BUY)
             {
                 // The amount is formatted with the current culture; a culture that uses a decimal
                 // comma would produce invalid SQL.

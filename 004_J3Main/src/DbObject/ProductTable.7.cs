@@ -255,7 +255,7 @@ namespace J3Main.DbObject {
                                                 m_dbLocal.InsertAppendA(qry, GVar.MyPC.ExternalIPAddress);
                                                 m_dbLocal.InsertAppendA(qry, GVar.MyPC.MyComputerName);
                                                 m_dbLocal.InsertAppendA(qry, GVar.AppVer);
-                                                m_dbLocal.InsertAppendN(qry, (int)UPT.log04);
+                                                m_dbLocal.InsertAppendN(qry, (int)ProgramCode.MAIN_CS);
                                                 m_dbLocal.InsertAppendN(qry, "NOW()");
                                                 m_dbLocal.InsertAppendN(qry, GVar.LoginUser.UserCode);
                                                 qry.Append("),");
@@ -323,7 +323,7 @@ namespace J3Main.DbObject {
                         m_dbLocal.InsertAppendA(qry, GVar.MyPC.ExternalIPAddress);
                         m_dbLocal.InsertAppendA(qry, GVar.MyPC.MyComputerName);
                         m_dbLocal.InsertAppendA(qry, GVar.AppVer);
-                        m_dbLocal.InsertAppendN(qry, (int)UPT.log04);
+                        m_dbLocal.InsertAppendN(qry, (int)ProgramCode.MAIN_CS);
                         m_dbLocal.InsertAppendN(qry, "NOW()");
                         m_dbLocal.InsertAppendN(qry, GVar.LoginUser.UserCode);
                         qry.Append("),");
@@ -495,7 +495,7 @@ namespace J3Main.DbObject {
                         m_db.InsertAppendA(qry, GVar.MyPC.ExternalIPAddress);
                         m_db.InsertAppendA(qry, GVar.MyPC.MyComputerName);
                         m_db.InsertAppendA(qry, GVar.AppVer);
-                        m_db.InsertAppendN(qry, (int)UPT.log04);
+                        m_db.InsertAppendN(qry, (int)ProgramCode.MAIN_CS);
                         m_db.InsertAppendN(qry, "NOW()");
                         m_db.InsertAppendN(qry, GVar.LoginUser.UserCode);
                         qry.Append("),");

@@ -52,7 +52,7 @@ namespace J3Main.DbObject
                 {
                     strFieldData += ", salepriceauto, buypriceauto";
                 }
-                if (GVar.License.bWelrarioAgencyYn && ModSgDream_Function.GetSgDreamProdBuyYn())
+                if (GVar.License.bWelrarioAgencyYn && ModValsaLin_Function.GetValsaLinProdBuyYn())
                 {
                     strFieldData += ", buyprice_sg";
                 }
@@ -158,7 +158,7 @@ namespace J3Main.DbObject
                     }
                 }
 
-                if (GVar.License.bWelrarioAgencyYn && ModSgDream_Function.GetSgDreamProdBuyYn())
+                if (GVar.License.bWelrarioAgencyYn && ModValsaLin_Function.GetValsaLinProdBuyYn())
                 {
                     m_db.InsertAppendN(strFieldInsert, _dtRow["buyprice_sg"]);
                 }

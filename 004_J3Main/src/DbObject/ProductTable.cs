@@ -73,7 +73,7 @@ namespace J3Main.DbObject {
 		/// </summary>
 		public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false) {
 			if (!_isCheckedValidity) {
-				if (!this.IsValidInput(DbAgent.SaveMode.ADDNEW, _dtRow))
+				if (!this.IsValidInput(SaveMode.ADDNEW, _dtRow))
 					return false;
 			}
 

@@ -1446,7 +1446,7 @@ namespace J3Main.DbObject
             string acntField = (_bizMode == BizMode.BUY) ? "acnt_code_buy" : "acnt_code_sale";
             strSql = string.Format("SELECT c.{0} AS acnt_code FROM customers as c WHERE c.code = {1}", acntField, ccode);
             string dealAcntCode = _db.ExecuteScalar(strSql, false);
-            DataInputPath inputPath = (_bizMode == BizMode.BUY) ? DataInputPath.PAYMENT : DataInputPath.RECEIVE;
+            DataInputPath inputPath = (_bizMode == BizMode.BUY) ? DataInputPath.ACNT_AUTO_PAY : DataInputPath.ACNT_AUTO_RECV;
             if ((_SaveMode == SaveMode.ADDNEW) || _bDealTypeChangeYn)
             {
                 switch (dealType)

@@ -58,7 +58,7 @@ namespace J3Main.DbObject
                 nPointType = PointEditTable.GetPointType(GVar.Db, (int)dtParent["ccode"]);
             }
 
-            if (nPointType == (int)PointType.ALWAYS && m_bizMode == BizMode.SALE)
+            if (nPointType == 2 && m_bizMode == BizMode.SALE) // customers.pt_index 2 = 상품별: the line earns its product's point rate (0 적용안함, 1 거래처별)
             {
                 bPointAdd = true;
             }
@@ -613,7 +613,7 @@ namespace J3Main.DbObject
                                 Convert.ToInt32(drSerial["seq"]) + 1,
                                 dtParent["ocode"],
                                 _dtRow["scode"],
-                                (int)SerialType.RETURN,
+                                (int)SerialType.SALERETURN,
                                 _dtRow["midx"],
                                 nNewSeq,
                                 "NOW()",
@@ -646,7 +646,7 @@ namespace J3Main.DbObject
                                 Convert.ToInt32(drSerial["seq"]) + 1,
                                 dtParent["ocode"],
                                 _dtRow["scode"],
-                                (int)SerialType.DISCARD,
+                                (int)SerialType.DISPOSAL,
                                 _dtRow["midx"],
                                 nNewSeq,
                                 "NOW()",
@@ -828,7 +828,7 @@ namespace J3Main.DbObject
                     // Returns are handled once after the loop, and discards are skipped.
                     if (m_bizMode == BizMode.SALE && _slipType != SaleType.Return && _slipType != SaleType.Discard)
                     {
-                        if (Convert.ToSByte(dr["expriation_yn"]) == (int)ExprationYN.YES)
+                        if (Convert.ToSByte(dr["expriation_yn"]) == 1) // expriation_yn 1: the product is expiry-managed
                         {
                             InsertProduct_Expriation_SetProd(m_db, _midx, _seq, nChildPcode, nQty, _scode, _ocode, _rcode, _rccode);
                         }

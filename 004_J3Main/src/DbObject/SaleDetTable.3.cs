@@ -161,7 +161,7 @@ namespace J3Main.DbObject
             {
                 string strDate = string.Empty;
                 // 입고구분이 '일반매입'이고 수량이 음수면 유통기한을 비움.
-                if (m_bizMode == BizMode.PUR
+                if (m_bizMode == BizMode.BUY
                     && GMod.ConvertToDouble(_dtRow["qty"]) < 0)
                 {
                     _dtRow["expriation_date"] = DBNull.Value;
@@ -186,7 +186,7 @@ namespace J3Main.DbObject
                     // An empty expiry date writes NULL, and for purchases the link to the expiry
                     // record is cleared as well.
                     m_db.UpdateAppendA(sb, "expriation_date", null);
-                    if (m_bizMode == BizMode.PUR)
+                    if (m_bizMode == BizMode.BUY)
                     {
                         m_db.UpdateAppendN(sb, "expriation_midx", null);
                     }
@@ -205,7 +205,7 @@ namespace J3Main.DbObject
                     // An empty LOT code writes NULL, and for purchases the LOT record link is
                     // cleared as well.
                     m_db.UpdateAppendA(sb, "lot_code", null);
-                    if (m_bizMode == BizMode.PUR)
+                    if (m_bizMode == BizMode.BUY)
                     {
                         m_db.UpdateAppendN(sb, "mj_lot_midx", null);
                     }
@@ -226,7 +226,7 @@ namespace J3Main.DbObject
                 {
                     // An empty trace number is written as an empty string rather than NULL.
                     m_db.UpdateAppendA(sb, "animal_no", "");
-                    if (m_bizMode == BizMode.PUR
+                    if (m_bizMode == BizMode.BUY
                         && _dtRow.Table.Columns.Contains("animal_midx"))
                     {
                         m_db.UpdateAppendN(sb, "animal_midx", null);
@@ -299,7 +299,7 @@ namespace J3Main.DbObject
                         var nOcode = GMod.ConvertToInt(dtMast["ocode"]);
                         var nSaleprice = 0.0;
                         var costVal = m_db.ExecuteScalar(string.Format("SELECT saleprice FROM product_d WHERE pcode={0} AND ocode={1}", nPcode, nOcode), false);
-                        if (costVal != null && costVal != DBNull.Value)
+                        if (!string.IsNullOrEmpty(costVal))
                         {
                             nSaleprice = GMod.ConvertToDouble(costVal.ToString());
                         }
@@ -329,7 +329,7 @@ namespace J3Main.DbObject
             if (GVar.ConfigDB.AddonRenlevik
                 && _dtRow.Table.Columns.Contains("udi"))
             {
-                if (m_bizMode == BizMode.PUR)
+                if (m_bizMode == BizMode.BUY)
                 {
                     var dealdate = ((DateTime)dtMast["dealdate"]).ToString("yyyy-MM-dd");
                     int inout = 1;
@@ -470,7 +470,7 @@ namespace J3Main.DbObject
                                 // 폐기창고가 같은 경우
                                 if (backupRccode == rccode)
                                 {
-                                    if ((int)m_bizMode == (int)BizMode.PUR)
+                                    if ((int)m_bizMode == (int)BizMode.BUY)
                                     {
                                         StockCurrentTable.UpdateQty(m_db, Pcode, diffQty, scode, ocode, false, false, rcode, rccode);
                                     }
@@ -482,7 +482,7 @@ namespace J3Main.DbObject
                                 else // 폐기창고가 다른 경우
                                 {
                                     // 매입인 경우
-                                    if ((int)m_bizMode == (int)BizMode.PUR)
+                                    if ((int)m_bizMode == (int)BizMode.BUY)
                                     {
                                         // a - c                                     
                                         StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode, false, false, backupRcode, backupRccode);
@@ -501,7 +501,7 @@ namespace J3Main.DbObject
                             }
                             else // 창고가 다른 경우
                             {
-                                if ((int)m_bizMode == (int)BizMode.PUR)
+                                if ((int)m_bizMode == (int)BizMode.BUY)
                                 {
                                     // a - c                                     
                                     StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode, false, false, backupRcode, backupRccode);
@@ -519,7 +519,7 @@ namespace J3Main.DbObject
                         }
                         else
                         {
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, Pcode, diffQty, scode, ocode);
                             }
@@ -538,7 +538,7 @@ namespace J3Main.DbObject
                             // 폐기 -> 정상인 경우                            
                             // => 현재 창고, 현재 폐기창고                            
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {                               
                                 // c                               
                                 StockCurrentTable.UpdateQty(m_db, Pcode, diffQty, scode, ocode, false, false, rcode, rccode);
@@ -551,7 +551,7 @@ namespace J3Main.DbObject
                         }
                         else
                         {
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, Pcode, diffQty, scode, ocode);
                             }
@@ -570,7 +570,7 @@ namespace J3Main.DbObject
                             // 정상 -> 폐기인 경우                            
                             // => 백업 창고, 백업 폐기창고                            
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {   
                                 // c 
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, diffQty * -1, backupScode, ocode, false, false, backupRcode, backupRccode);
@@ -583,7 +583,7 @@ namespace J3Main.DbObject
                         }
                         else
                         {
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, diffQty * -1, backupScode, ocode);
                             }
@@ -602,14 +602,14 @@ namespace J3Main.DbObject
                             // 폐기 -> 폐기인 경우                            
                             // => 백업 창고, 백업 폐기창고                            
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, diffQty, backupScode, ocode, false, false, backupRcode, backupRccode);
                             }
                         }
                         else
                         {
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, diffQty, backupScode, ocode);
                             }
@@ -638,7 +638,7 @@ namespace J3Main.DbObject
                         if (GVar.ConfigDB.AddonWms)
                         {
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 // 백업 상품의 수량 복원
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty*-1, backupScode, ocode, false, false, backupRcode, backupRccode);
@@ -662,7 +662,7 @@ namespace J3Main.DbObject
                         else
                         {
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 // 백업 상품
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode);
@@ -689,7 +689,7 @@ namespace J3Main.DbObject
                         if (GVar.ConfigDB.AddonWms)
                         {
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 // 백업 창고, 백업 폐기 창고
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode, false, false, backupRcode, backupRccode);
@@ -708,7 +708,7 @@ namespace J3Main.DbObject
                         else
                         {
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode);
 
@@ -730,7 +730,7 @@ namespace J3Main.DbObject
                         if (GVar.ConfigDB.AddonWms)
                         {
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 // 백업 상품
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode, false, false, backupRcode, backupRccode);
@@ -748,7 +748,7 @@ namespace J3Main.DbObject
                         else
                         {
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode);
 
@@ -771,7 +771,7 @@ namespace J3Main.DbObject
                         if (GVar.ConfigDB.AddonWms)
                         {
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 // 백업 창고, 백업 폐기창고
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode, false, false, backupRcode, backupRccode);
@@ -782,7 +782,7 @@ namespace J3Main.DbObject
                         else
                         {
                             // 매입인 경우
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode);
                                 // b
@@ -819,7 +819,7 @@ namespace J3Main.DbObject
                     else
                     {
                         // 기존 세트가 아닌 상품 - 판매량 복원
-                        if ((int)m_bizMode == (int)BizMode.PUR)
+                        if ((int)m_bizMode == (int)BizMode.BUY)
                         {
                             StockCurrentTable.UpdateQty(m_db, backupPcode, backupQty * -1, backupScode, ocode, false, false, backupRcode, backupRccode);
                         }
@@ -842,7 +842,7 @@ namespace J3Main.DbObject
                         // 일반 상품이면 창고에 기록
                         if (GVar.ConfigDB.AddonWms)
                         {
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, Pcode, currQty, scode, ocode, false, false, rcode, rccode);
                             }
@@ -853,7 +853,7 @@ namespace J3Main.DbObject
                         }
                         else
                         {
-                            if ((int)m_bizMode == (int)BizMode.PUR)
+                            if ((int)m_bizMode == (int)BizMode.BUY)
                             {
                                 StockCurrentTable.UpdateQty(m_db, Pcode, currQty, scode, ocode);
                             }
@@ -892,7 +892,7 @@ namespace J3Main.DbObject
             // 유통기한 관리시 stock_mst인경우
             if (GVar.ConfigDB.AddonExpriation)
             {
-                if (m_bizMode == BizMode.PUR)
+                if (m_bizMode == BizMode.BUY)
                 {
                     // Only the sign of the new quantity matters here. A negative purchase quantity
                     // means no expiry record is kept for it, matching the cleared expiriation_date
@@ -950,7 +950,7 @@ namespace J3Main.DbObject
             // LOT 관리 조건구분: 매입은 LOTSTOCK과 현판매 LOTSTOCK관리구분         
             if (GVar.ConfigDB.AddonLotManage)
             {                
-                if (m_bizMode == BizMode.PUR)
+                if (m_bizMode == BizMode.BUY)
                 {
                     // 기존 데이터 있는지 구매인경우 determinDate을 연도비교하여 기존행 검출                
                     DataRow dtRecord = null;
@@ -988,7 +988,7 @@ namespace J3Main.DbObject
             // 가축 이력 관리
             if (GVar.ConfigDB.AddonAnimalTrace)
             {
-                if (m_bizMode == BizMode.PUR)
+                if (m_bizMode == BizMode.BUY)
                 {
                     // 기존 데이터 있는지 구매인경우 determinDate을 연도비교하여 기존행 검출
                     DataRow dtRecord = null;
@@ -1021,7 +1021,7 @@ namespace J3Main.DbObject
                 }
             }
 
-            if (GVar.ConfigDB.AddonBelnenor && m_bizMode == BizMode.PUR)
+            if (GVar.ConfigDB.AddonBelnenor && m_bizMode == BizMode.BUY)
             {
                 DataRow dtRecord = null;
                 if (LotStockTable.GetExpStockRow(m_db, 1, _dtRow, out dtRecord))
@@ -1074,7 +1074,7 @@ namespace J3Main.DbObject
             // the new key together with the new deal date. The result of this update is not
             // checked.
             if (GVar.ConfigDB.AddonRenlevik
-                && m_bizMode == BizMode.PUR)
+                && m_bizMode == BizMode.BUY)
             {
                 strSql = string.Empty;
                 sb.Clear();
@@ -1093,7 +1093,7 @@ namespace J3Main.DbObject
             // MEMO : 유통기한이 체크되어 있으면 원본 데이타의 유무를 판단해서 유통기한관리의 mast, det업데이트 
             // 유통기한
             if (GVar.ConfigDB.AddonExpriation
-                && m_bizMode == BizMode.PUR
+                && m_bizMode == BizMode.BUY
                 && GVar.Db.GetRowCount("expriation_stock", string.Format("in_type = 1 AND link_key_mast={0} AND link_key_det={1}", fromMast, fromSeq)) > 0)
             {
                 sb.Clear();

@@ -444,7 +444,7 @@ namespace J3Main.DbObject
                             }
                         }
                     }
-                    else if (slipCategory == SaleTypesCategory.SaleCategory && oldQty >= 0) // 판매
+                    else if (slipCategory == SaleTypesCategory.NormalCategory && oldQty >= 0) // 판매
                     {
                         if (oldQty > qty) // 판매 수량 감소시 반품수량 확인
                         {
@@ -493,7 +493,7 @@ namespace J3Main.DbObject
                         }
                         else
                         {
-                            if (m_bizMode == BizMode.SALE && slipCategory == SaleTypesCategory.SaleCategory)
+                            if (m_bizMode == BizMode.SALE && slipCategory == SaleTypesCategory.NormalCategory)
                             {
                                 // 판매자료 수정시 반품건 유무 확인
                                 StringBuilder sb = new StringBuilder();

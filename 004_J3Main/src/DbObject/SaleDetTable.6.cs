@@ -319,7 +319,7 @@ namespace J3Main.DbObject
 			tPosCall[0] = pcp;
 			// The name cache is filled before queuing, so the worker does not build it
 			// concurrently.
-			StoreHousesTable.WarmupNameCache(J3Main.UserControls.GVar.Db);
+			StoreHousesTable.WarmupNameCache(GVar.Db);
 			System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(pcp.ThreadPoolCallback), 0);
 		}
 
@@ -902,7 +902,7 @@ namespace J3Main.DbObject
 
 				if (dblRemQty > 0)
 				{
-					answer = MjLib.MsgBox.ShowYesNoCancel(dblRemQty.ToString() + " 건이 매입자료와 연결되지 않았습니다. 등록하시겠습니까?", "", System.Windows.Forms.MessageBoxButtons.YesNoCancel);
+					answer = MjLib.MsgBox.ShowYesNoCancel(dblRemQty.ToString() + " 건이 매입자료와 연결되지 않았습니다. 등록하시겠습니까?", "");
 				}
 
 				if (answer == MessageBoxResult.Cancel)

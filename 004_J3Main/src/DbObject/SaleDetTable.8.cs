@@ -245,12 +245,12 @@ namespace J3Main.DbObject
         public bool UpdateRowInspQty(DataRow _dtRow, double _inspQty)
         {
             string sql = "UPDATE sale_d";
-            sql += " SET inspqty = " + _inspQty.ConvertToDouble().ToString();
+            sql += " SET inspqty = " + _inspQty.ToString();
 
             // inspdt is stamped only when the whole quantity has been inspected, and cleared when
             // the inspected quantity is 0. A partial amount leaves it as it was. For example, with
             // qty 10: inspecting 10 stamps it, 0 clears it, and 4 leaves it unchanged.
-            if (_dtRow["qty"].ConvertToDouble() == _inspQty)
+            if (GMod.ConvertToDouble(_dtRow["qty"]) == _inspQty)
             {
                 sql += " , inspdt = NOW()";
             }

@@ -149,8 +149,8 @@ namespace J3Main.DbObject
                 return false;
             if (!IsValidCaseMaxLength(Properties.Resources.Str03674, "tracking_number", _dtRow, 50))
                 return false;
-            // freight_term must lie from NONE to COLLECT inclusive.
-            if (!IsValidCaseRange(Properties.Resources.Str00092, "freight_term", _dtRow, (int)FreightTerms.NONE, (int)FreightTerms.COLLECT))
+            // freight_term must lie from 0 (미정) to 2 (착불): 운임조건[CAT:16] {0:미정, 1:선불, 2:착불}.
+            if (!IsValidCaseRange(Properties.Resources.Str00092, "freight_term", _dtRow, 0, 2))
                 return false;
 
             if (_saveMode == SaveMode.ADDNEW)

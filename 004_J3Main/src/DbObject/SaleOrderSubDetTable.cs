@@ -220,7 +220,7 @@ namespace J3Main.DbObject {
 			uSql.AppendFormat("out_tot_qty = out_tot_qty - {0}", qty);
 			uSql.AppendFormat(", {0} = {0} - {1}", arrColName[dealtype], qty);
 
-			UserConfig userConfig = GMod.GetUserConfig("SaleOrderSaveUC_" + m_bizMode.ToString(), 1);
+			MjLib.IConfigManager userConfig = GMod.GetUserConfig("SaleOrderSaveUC_" + m_bizMode.ToString(), 1);
 			// With this option a zero-quantity line counts once in out_zero_qty, so deleting it
 			// lowers the count by 1 rather than by its zero quantity.
 			if (userConfig.GetValue("수량0개완납처리", "FALSE").ToUpper() == "TRUE") {

@@ -384,7 +384,7 @@ namespace J3Main.DbObject {
 			// 입출금장 자료 생성
 			if (sAccountModify == string.Empty || sAccountModify == "") {
 				dtDate = (DateTime)dt.Rows[0]["writedate"];
-				iAcntMidx = cAcnt.CreateMaster(dtDate, GVar.LoginUser.OfficeCode, (m_bizMode == BizMode.BUY) ? DataInputPath.BUY_TAX : DataInputPath.SALE_TAX, -1, dt.Rows[0]["remarks"].ToString());
+				iAcntMidx = cAcnt.CreateMaster(dtDate, GVar.LoginUser.OfficeCode, (m_bizMode == BizMode.BUY) ? DataInputPath.ACNT_AUTO_TAX_BUY : DataInputPath.ACNT_AUTO_TAX_SALE, -1, dt.Rows[0]["remarks"].ToString());
 				for (int i = 0; i < dt.Rows.Count; i++) {
 					DataRow dr = dt.Rows[i];
 
@@ -524,7 +524,7 @@ namespace J3Main.DbObject {
 			dtDate = (DateTime)dt.Rows[0]["writedate"];
 			if (sAccountModify == string.Empty || sAccountModify == "") {
 				// 기존내역 없으면 입출금장 계약 신규생성
-				iAcntMidx = cAcnt.CreateMaster(dtDate, GVar.LoginUser.OfficeCode, (this.m_bizMode == BizMode.BUY) ? DataInputPath.BUY_TAX : DataInputPath.SALE_TAX, -1, dt.Rows[0]["remarks"].ToString());
+				iAcntMidx = cAcnt.CreateMaster(dtDate, GVar.LoginUser.OfficeCode, (this.m_bizMode == BizMode.BUY) ? DataInputPath.ACNT_AUTO_TAX_BUY : DataInputPath.ACNT_AUTO_TAX_SALE, -1, dt.Rows[0]["remarks"].ToString());
 			} else {
 				// 기존내역 있으면 입출금장 계약 변경
 				if (cAcnt.LoadAccountBook(int.Parse(sAccountModify)) <= 0) {

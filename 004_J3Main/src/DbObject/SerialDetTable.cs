@@ -28,7 +28,7 @@ namespace J3Main.DbObject
             sqlQuery += " WHERE";
             sqlQuery += " a.midx = " + _dtRow[CODE_FIELD1].ToString();
 
-            return MjLib.GMod.ConvertToInt(GVar.Db.ExecuteScalar(sqlQuery, false));
+            return GMod.ConvertToInt(GVar.Db.ExecuteScalar(sqlQuery, false));
         }
 
         public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)

@@ -9,6 +9,7 @@ using System.Runtime.Caching;
 using MjLib;
 using MjLib.DB;
 using J3Main.BaseClasses;
+using Options = CallaVel.DbObject.Options;
 
 namespace J3Main.DbObject
 {
@@ -373,10 +374,10 @@ namespace J3Main.DbObject
 
             sSQL = "SELECT";
             sSQL += " IFNULL(";
-            sSQL += string.Format(" SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END)", (Int32)OPCode_Request.RequestInit);
-            sSQL += string.Format(" + SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END)", (Int32)OPCode_Request.RequestConfirm);
-            sSQL += string.Format(" + SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END)", (Int32)OPCode_Request.RequestPackStart);
-            sSQL += string.Format(" + SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END)", (Int32)OPCode_Request.RequestPackDone);
+            sSQL += string.Format(" SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END)", (Int32)SaleRequestTable.SlipStatus.SALE_REQUEST);
+            sSQL += string.Format(" + SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END)", (Int32)SaleRequestTable.SlipStatus.SALE_CONFIRM);
+            sSQL += string.Format(" + SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END)", (Int32)SaleRequestTable.SlipStatus.PACK_START);
+            sSQL += string.Format(" + SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END)", (Int32)SaleRequestTable.SlipStatus.PACK_DONE);
             sSQL += ", 0) AS reqqty";
             sSQL += " FROM sale_request AS a";
             sSQL = sSQL + " WHERE a.pcode = " + _iPcode.ToString();
@@ -1013,7 +1014,7 @@ namespace J3Main.DbObject
             // the unfiltered clause.
             string stockWhereSQLwithOutSale = string.Empty;
             stockWhereSQLwithOutSale = stockWhereSQL;
-            stockWhereSQLwithOutSale = stockWhereSQLwithOutSale + " AND d.slip_type <> " + ((Int32)OPCode_SaleType.Service).ToString();
+            stockWhereSQLwithOutSale = stockWhereSQLwithOutSale + " AND d.slip_type <> " + ((Int32)SaleType.Discard).ToString();
 
             stockWhereSQL += " GROUP BY d.pcode";
             stockWhereSQLwithOutSale += " GROUP BY d.pcode";
@@ -1619,7 +1620,7 @@ namespace J3Main.DbObject
                     stockCurrentSQL = stockCurrentSQL + " AND d.rccode = " + _RCCode.ToString();
                 }
             }
-            stockCurrentSQL = stockCurrentSQL + " AND d.slip_type <> " + ((Int32)OPCode_SaleType.Service).ToString();
+            stockCurrentSQL = stockCurrentSQL + " AND d.slip_type <> " + ((Int32)SaleType.Discard).ToString();
             if (_PCode <= 0)
             {
                 if (_multiPCode != string.Empty)
@@ -2777,7 +2778,7 @@ namespace J3Main.DbObject
             fQty = r != null && r.Length > 0 ? Double.Parse(r) : 0;
 
             // 2. 주문/추가 건수 ( 진행 후 정상일때만 건수 포함 // 세트원재료인 경우 세트 기준 수량으로 환산
-            string _sState = string.Format("{0}, {1}, {2}, {3}", (Int32)OPCode_Request.RequestInit, (Int32)OPCode_Request.RequestConfirm, (Int32)OPCode_Request.RequestPackStart, (Int32)OPCode_Request.RequestPackDone);
+            string _sState = string.Format("{0}, {1}, {2}, {3}", (Int32)SaleRequestTable.SlipStatus.SALE_REQUEST, (Int32)SaleRequestTable.SlipStatus.SALE_CONFIRM, (Int32)SaleRequestTable.SlipStatus.PACK_START, (Int32)SaleRequestTable.SlipStatus.PACK_DONE);
             
             sSQLCommand = "SELECT SUM(qty) FROM (";
             sSQLCommand += " SELECT a.qty FROM sale_request AS a";
@@ -3189,7 +3190,7 @@ namespace J3Main.DbObject
                     bool chkSetReal = false;
                     if (GVar.ConfigDB.AddonBoxManage2)
                     {
-                        chkSetReal = ProductTable.GetSetYn(_parentPcode, _db) == (int)MOpcode_Product.Set_Real;
+                        chkSetReal = ProductTable.GetSetYn(_parentPcode, _db) == 2; // set_yn 2: the box product, stocked as a set of its own (box management)
                     }
 
                     // _iPcode로 set 아래 품번들의 가능 수량 중 가장 작은 품번을 확인하여 "구성수량 대비 가능수량"으로 계산.
@@ -3220,10 +3221,10 @@ namespace J3Main.DbObject
                             sSQLCommand += " FROM stock_current AS a";
                             sSQLCommand += " LEFT JOIN (";
                             sSQLCommand += " SELECT a.pcode";
-                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS request_qty", (Int32)OPCode_Request.RequestInit);
-                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS confirm_qty", (Int32)OPCode_Request.RequestConfirm);
-                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packstart_qty", (Int32)OPCode_Request.RequestPackStart);
-                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packdone_qty", (Int32)OPCode_Request.RequestPackDone);
+                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS request_qty", (Int32)SaleRequestTable.SlipStatus.SALE_REQUEST);
+                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS confirm_qty", (Int32)SaleRequestTable.SlipStatus.SALE_CONFIRM);
+                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packstart_qty", (Int32)SaleRequestTable.SlipStatus.PACK_START);
+                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packdone_qty", (Int32)SaleRequestTable.SlipStatus.PACK_DONE);
                             sSQLCommand += " FROM sale_request AS a";
                             sSQLCommand += " INNER JOIN product_m AS p ON a.pcode=p.code";
                             sSQLCommand = sSQLCommand + " WHERE a.pcode = " + GMod.ConvertToInt(tblProdStructure2.Rows[0]["child_pcode"]).ToString();
@@ -3264,10 +3265,10 @@ namespace J3Main.DbObject
                             sSQLCommand += " FROM stock_current AS a";
                             sSQLCommand += " LEFT JOIN (";
                             sSQLCommand += " SELECT a.pcode";
-                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS request_qty", (Int32)OPCode_Request.RequestInit);
-                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS confirm_qty", (Int32)OPCode_Request.RequestConfirm);
-                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packstart_qty", (Int32)OPCode_Request.RequestPackStart);
-                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packdone_qty", (Int32)OPCode_Request.RequestPackDone);
+                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS request_qty", (Int32)SaleRequestTable.SlipStatus.SALE_REQUEST);
+                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS confirm_qty", (Int32)SaleRequestTable.SlipStatus.SALE_CONFIRM);
+                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packstart_qty", (Int32)SaleRequestTable.SlipStatus.PACK_START);
+                            sSQLCommand += string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packdone_qty", (Int32)SaleRequestTable.SlipStatus.PACK_DONE);
                             sSQLCommand += " FROM sale_request AS a";
                             sSQLCommand += " INNER JOIN product_m AS p ON a.pcode=p.code";
                             sSQLCommand = sSQLCommand + " WHERE a.pcode = " + _iPcode.ToString();
@@ -3529,7 +3530,7 @@ namespace J3Main.DbObject
                 sSQLCommand =
                      sSQLCommand + " AND p.code =" + sPcode;
             }
-            sSQLCommand = sSQLCommand + " AND s.slip_type <> " + ((Int32)OPCode_SaleType.Service).ToString();
+            sSQLCommand = sSQLCommand + " AND s.slip_type <> " + ((Int32)SaleType.Discard).ToString();
             sSQLCommand += " AND p.stock_mng_yn = TRUE";
             sSQLCommand += " GROUP BY s.pcode , s.scode ";
 
@@ -3555,7 +3556,7 @@ namespace J3Main.DbObject
             sSQLCommand += " INNER JOIN sale_d_set AS dset ON (s.midx = dset.midx AND s.seq = dset.seq))";
             sSQLCommand += " INNER JOIN product_m AS p ON (p.code = dset.pcode)";
 
-            sSQLCommand = sSQLCommand + " WHERE m.dealdate  < '" + sDate + "' AND s.slip_type <> " + ((Int32)OPCode_SaleType.Service).ToString();
+            sSQLCommand = sSQLCommand + " WHERE m.dealdate  < '" + sDate + "' AND s.slip_type <> " + ((Int32)SaleType.Discard).ToString();
             sSQLCommand = sSQLCommand + " AND m.ocode = " + _OCode.ToString();
             if (sPcode != string.Empty)
             {
@@ -3648,7 +3649,7 @@ namespace J3Main.DbObject
                 sSQLCommand =
                      sSQLCommand + " AND p.code =" + sPcode;
             }
-            sSQLCommand = sSQLCommand + " AND s.slip_type <> " + ((Int32)OPCode_SaleType.Service).ToString();
+            sSQLCommand = sSQLCommand + " AND s.slip_type <> " + ((Int32)SaleType.Discard).ToString();
             sSQLCommand += " AND p.stock_mng_yn = TRUE";
             sSQLCommand += sWHERE;
 
@@ -3689,7 +3690,7 @@ namespace J3Main.DbObject
             sSQLCommand += " INNER JOIN sale_d AS d ON (m.midx = d.midx))";
             sSQLCommand += " INNER JOIN sale_d_set AS t ON ( d.midx = t.midx AND d.seq = t.seq))";
             sSQLCommand += " INNER JOIN product_m AS p ON ( t.pcode = p.code) ";
-            sSQLCommand = sSQLCommand + " WHERE m.dealdate = '" + sDate + "' AND d.slip_type <> " + ((Int32)OPCode_SaleType.Service).ToString();
+            sSQLCommand = sSQLCommand + " WHERE m.dealdate = '" + sDate + "' AND d.slip_type <> " + ((Int32)SaleType.Discard).ToString();
             sSQLCommand = sSQLCommand + " AND m.ocode = " + _OCode.ToString();
             if (sPcode != string.Empty)
             {
@@ -4322,7 +4323,7 @@ namespace J3Main.DbObject
 
                 if (GVar.ConfigDB.AddonBoxManage2)
                 {
-                    chkSetReal = ProductTable.GetSetYn(_parentPcode, _db) == (int)MOpcode_Product.Set_Real;
+                    chkSetReal = ProductTable.GetSetYn(_parentPcode, _db) == 2; // set_yn 2: the box product, stocked as a set of its own (box management)
                 }
 
                 if (chkSetReal)
@@ -4483,7 +4484,7 @@ namespace J3Main.DbObject
                 return false;
             }
             
-            return ModBoxPack.UpdateShopJego(dtResult.Rows[0]["code1"].ToString(), double.Parse(dtResult.Rows[0]["qty"].ToString()));
+            return CallaVel.BaseClasses.ModBoxPack.UpdateShopJego(dtResult.Rows[0]["code1"].ToString(), double.Parse(dtResult.Rows[0]["qty"].ToString()));
         }
 
         private static string sCostAmtColumnName = string.Empty;

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using J3Main.BaseClasses;
@@ -476,14 +477,14 @@ namespace J3Main.DbObject
 		/// <summary>
 		/// 중간 삽입: 같은 마스터 안에서 _newSeq 이후의 KeyField2를 _step만큼 밀어 자리를 만든다.
 		/// </summary>
-		protected bool InsertMidRow(int _newSeq, DataRow _dtRow, int _step)
+		protected bool InsertMidRow(int _newSeq, DataRow _dtRow, int _step = 1)
 		{
 			string sql = string.Format("UPDATE {0} SET `{1}` = `{1}` + {2} WHERE {3} AND `{1}` >= {4} ORDER BY `{1}` DESC",
 				TableName, KeyField2, _step, KeyWhere(_dtRow, KeyField), _newSeq);
 			return m_db.ExecuteNonQuery(sql) >= 0;
 		}
 
-		protected bool InsertMidRow_Key3(int _newSeq, DataRow _dtRow, int _step)
+		protected bool InsertMidRow_Key3(int _newSeq, DataRow _dtRow, int _step = 1)
 		{
 			string sql = string.Format("UPDATE {0} SET `{1}` = `{1}` + {2} WHERE {3} AND `{1}` >= {4} ORDER BY `{1}` DESC",
 				TableName, KeyField3, _step, KeyWhere(_dtRow, KeyField, KeyField2), _newSeq);
@@ -707,6 +708,225 @@ namespace J3Main.DbObject
 		protected static string SqlText(string _value)
 		{
 			return (_value ?? string.Empty).Replace("\\", "\\\\").Replace("'", "''");
+		}
+		#endregion
+
+		#region 행 이동 (상세 시트의 위/아래/지정 위치 이동)
+		/// <summary>
+		/// 선택된 행(없으면 포커스 행)을 _dir로 옮길 수 있는지 보고, 옮긴 뒤 첫 선택 행이 설 목록 위치를
+		/// _destRowIndex로 돌려준다. 저장된 행(키가 있고 바뀐 것이 없는 행)만 옮긴다.
+		/// DIRECT는 옮길 행 번호를 묻는다.
+		/// </summary>
+		public bool IsValidMoveRows(DataTable _dtTable, MjWpfControls.MjDataGrid _grid, MoveRowDirection _moveDir, out int _destRowIndex)
+		{
+			_destRowIndex = -1;
+			List<DataRow> saved = MovableRows(_dtTable);
+			if (saved.Count < _dtTable.Rows.Count && _dtTable.Rows.Cast<DataRow>().Any(r => r.RowState == DataRowState.Modified || r.RowState == DataRowState.Deleted))
+			{
+				MsgBox.ShowInformation("저장하지 않은 행이 있습니다. 저장한 뒤 옮기세요.");
+				return false;
+			}
+			List<int> sel = SelectedMovableIndexes(saved, _grid);
+			if (sel.Count == 0)
+			{
+				MsgBox.ShowInformation("옮길 행을 선택하세요.");
+				return false;
+			}
+			int first = sel[0], last = sel[sel.Count - 1];
+			switch (_moveDir)
+			{
+				case MoveRowDirection.UP:
+					if (first == 0) return false;
+					_destRowIndex = first - 1;
+					break;
+				case MoveRowDirection.DOWN:
+					if (last >= saved.Count - 1) return false;
+					_destRowIndex = first + 1;
+					break;
+				default:
+					double? pos = MjWpfForms.InputBox.ShowNumeric(Window.GetWindow(_grid), string.Format("옮길 위치 (1 ~ {0})", saved.Count - sel.Count + 1), first + 1, "행 이동");
+					if (pos == null) return false;
+					_destRowIndex = Math.Max(0, Math.Min((int)pos.Value - 1, saved.Count - sel.Count));
+					if (_destRowIndex == first) return false;
+					break;
+			}
+			return true;
+		}
+
+		/// <summary>IsValidMoveRows (the other screens' spelling).</summary>
+		public bool IsValidMoveRows2(DataTable _dtTable, MjWpfControls.MjDataGrid _grid, MoveRowDirection _moveDir, out int _destRowIndex)
+		{
+			return IsValidMoveRows(_dtTable, _grid, _moveDir, out _destRowIndex);
+		}
+
+		/// <summary>
+		/// 선택된 행들을 한 묶음으로 _destRowIndex 위치에 옮긴다: 저장된 행들의 순번(KeyField2) 값들을 새 순서대로
+		/// 다시 매겨 DB에 쓰고(한 트랜잭션; 겹치지 않게 음수로 거쳐 간다), DataTable의 행 내용도 그 순서로 바꾼 뒤
+		/// 옮긴 행들을 다시 선택한다.
+		/// </summary>
+		protected bool MoveRowsBase(DataTable _dtTable, MjWpfControls.MjDataGrid _grid, MoveRowDirection _moveDir, int _destRowIndex)
+		{
+			if (string.IsNullOrEmpty(KeyField2)) return false;
+			List<DataRow> saved = MovableRows(_dtTable);
+			List<int> sel = SelectedMovableIndexes(saved, _grid);
+			if (sel.Count == 0) return false;
+
+			List<DataRow> moving = sel.Select(i => saved[i]).ToList();
+			List<DataRow> order = saved.Where(r => !moving.Contains(r)).ToList();
+			int dest = Math.Max(0, Math.Min(_destRowIndex, order.Count));
+			order.InsertRange(dest, moving);
+
+			List<int> seqs = saved.Select(r => Convert.ToInt32(r[KeyField2])).OrderBy(v => v).ToList();
+			DbTransaction trans = m_db.BeginTransaction();
+			if (trans == null) return false;
+			try
+			{
+				for (int i = 0; i < order.Count; i++)
+				{
+					int oldSeq = Convert.ToInt32(order[i][KeyField2]);
+					if (oldSeq == seqs[i]) continue;
+					string sql = string.Format("UPDATE {0} SET `{1}` = {2} WHERE {3} AND `{1}` = {4}", TableName, KeyField2, -seqs[i], KeyWhere(order[i], KeyField), oldSeq);
+					if (m_db.ExecuteNonQuery(sql, trans) < 0) { trans.Rollback(); return false; }
+				}
+				string flip = string.Format("UPDATE {0} SET `{1}` = -`{1}` WHERE {2} AND `{1}` < 0", TableName, KeyField2, KeyWhere(saved[0], KeyField));
+				if (m_db.ExecuteNonQuery(flip, trans) < 0) { trans.Rollback(); return false; }
+				trans.Commit();
+			}
+			catch
+			{
+				trans.Rollback();
+				throw;
+			}
+
+			List<object[]> values = order.Select(r => r.ItemArray).ToList();
+			int seqOrdinal = _dtTable.Columns[KeyField2].Ordinal;
+			for (int i = 0; i < saved.Count; i++)
+			{
+				values[i][seqOrdinal] = seqs[i];
+				foreach (DataColumn col in _dtTable.Columns)
+				{
+					if (col.ReadOnly || !string.IsNullOrEmpty(col.Expression)) continue;
+					saved[i][col] = values[i][col.Ordinal];
+				}
+				saved[i].AcceptChanges();
+			}
+
+			_grid.RefreshData();
+			_grid.BeginSelection();
+			_grid.UnselectAll();
+			for (int i = dest; i < dest + moving.Count; i++)
+				_grid.SelectItem(_grid.GetRowHandleByListIndex(_dtTable.Rows.IndexOf(saved[i])));
+			_grid.EndSelection();
+			_grid.View.FocusedRowHandle = _grid.GetRowHandleByListIndex(_dtTable.Rows.IndexOf(saved[dest]));
+			return true;
+		}
+
+		/// <summary>저장된 행: 키(KeyField2)가 있고 바뀐 것이 없는 행, 표의 순서대로.</summary>
+		private List<DataRow> MovableRows(DataTable _dtTable)
+		{
+			return _dtTable.Rows.Cast<DataRow>()
+				.Where(r => r.RowState == DataRowState.Unchanged && !string.IsNullOrEmpty(KeyField2) && _dtTable.Columns.Contains(KeyField2) && r[KeyField2] != DBNull.Value)
+				.ToList();
+		}
+
+		/// <summary>선택된 행(없으면 포커스 행) 중 저장된 행의 위치(saved 안), 오름차순.</summary>
+		private static List<int> SelectedMovableIndexes(List<DataRow> _saved, MjWpfControls.MjDataGrid _grid)
+		{
+			int[] handles = _grid.GetSelectedRowHandles();
+			if (handles == null || handles.Length == 0) handles = new[] { _grid.View.FocusedRowHandle };
+			return handles.Select(h => _grid.GetDataRow(h)).Where(r => r != null).Select(r => _saved.IndexOf(r)).Where(i => i >= 0).Distinct().OrderBy(i => i).ToList();
+		}
+		#endregion
+
+		#region 검사·파일 도우미 (테이블 클래스가 부른다)
+		/// <summary>
+		/// 필드가 바뀌었는가: 새 Row(Added/Detached)는 늘 참, 수정 Row는 원래 값과 다를 때 참.
+		/// 중복 검사처럼 바뀐 값만 다시 볼 때 쓴다.
+		/// </summary>
+		protected static bool IsModifiedRowItem(DataRow _dtRow, string _field)
+		{
+			switch (_dtRow.RowState)
+			{
+				case DataRowState.Added:
+				case DataRowState.Detached:
+					return true;
+				case DataRowState.Modified:
+					return !Equals(_dtRow[_field, DataRowVersion.Original], _dtRow[_field, DataRowVersion.Current]);
+				default:
+					return false;
+			}
+		}
+
+		/// <summary>
+		/// 숨김 전 참조 검사: _checkList { 테이블, 필드, 항목 문구 } 중 이 코드를 쓰는 자료가 있으면
+		/// 숨길 수 없다고 알리고 false (삭제 전 검사의 막는 형태와 같다).
+		/// </summary>
+		protected bool IsOkHiddenChecks(string _code, string[,] _checkList)
+		{
+			return IsOkForeignKeyChecks(_code, _checkList, true);
+		}
+
+		/// <summary>
+		/// 종사업장번호: 비어 있거나 숫자 4자리.
+		/// </summary>
+		protected bool IsValidFormatSubCompSn(string _caption, string _field, DataRow _dtRow)
+		{
+			string value = Convert.ToString(_dtRow[_field]).Trim();
+			if (value == string.Empty) return true;
+			if (value.Length != 4 || !value.All(char.IsDigit))
+				return SetInvalid(InvalidErrorType.FORMAT_ERROR, _field, _caption);
+			return true;
+		}
+
+		/// <summary>
+		/// 행사·예약 일자: 값이 있어야 하고 날짜로 읽혀야 한다.
+		/// </summary>
+		protected bool IsValidCaseEventPriceDate(string _caption, string _field, string _value)
+		{
+			DateTime date;
+			if (string.IsNullOrWhiteSpace(_value))
+				return SetInvalid(InvalidErrorType.REQUIRED, _field, _caption);
+			if (!DateTime.TryParse(_value, out date))
+				return SetInvalid(InvalidErrorType.FORMAT_ERROR, _field, _caption);
+			return true;
+		}
+
+		/// <summary>
+		/// DB에 blob으로 둔 파일(도장·워터마크 이미지 등)을 받아 둘 이 PC의 경로:
+		/// %LocalAppData%\J3Main\Download\{DB}\{테이블}_{필드}_{키}.{형식}
+		/// </summary>
+		protected static string GetDownloadFileFullPath(string _fileType, string _dbName, string _table, string _field, string _key)
+		{
+			string dir = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "J3Main", "Download", _dbName ?? string.Empty);
+			string ext = string.IsNullOrEmpty(_fileType) ? string.Empty : "." + _fileType.TrimStart('.');
+			return System.IO.Path.Combine(dir, string.Format("{0}_{1}_{2}{3}", _table, _field, _key, ext));
+		}
+
+		/// <summary>
+		/// 받아 둔 파일이 _updated 시각의 것인가 (파일이 있고 수정 시각이 같다).
+		/// </summary>
+		protected static bool IsLastUpdatedFile(string _filePath, DateTime _updated)
+		{
+			return System.IO.File.Exists(_filePath) && System.IO.File.GetLastWriteTime(_filePath) == _updated;
+		}
+
+		/// <summary>
+		/// blob을 파일로 쓴다 (이미 _updated 시각의 파일이면 그대로 둔다). 파일 수정 시각을 _updated로 맞춰
+		/// 다음에 IsLastUpdatedFile로 다시 받지 않게 한다. 쓰지 못하면 false.
+		/// </summary>
+		protected static bool GetFileFromBlob(byte[] _data, string _filePath, DateTime _updated)
+		{
+			if (_data == null) return false;
+			try
+			{
+				if (IsLastUpdatedFile(_filePath, _updated)) return true;
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(_filePath));
+				System.IO.File.WriteAllBytes(_filePath, _data);
+				System.IO.File.SetLastWriteTime(_filePath, _updated);
+				return true;
+			}
+			catch (System.IO.IOException) { return false; }
+			catch (UnauthorizedAccessException) { return false; }
 		}
 		#endregion
 

@@ -11,6 +11,19 @@ namespace J3Main.DbObject
 {
     class UdiStockTable
     {
+        /// <summary>
+        /// in_type of udi_stock, as DBInsertOrUpdate's comment numbers them ("0 - 입출고, 1 - 제작, 2 - 판매"):
+        /// IN_OUT 0 (one row per product/office/store/UDI), PRODUCTION 1 (rows of a slip line, keyed by
+        /// midx and seq; purchases insert with 1), AGGREGATESHIP 2 (moved by DBMoveUpdate; stock moves insert with 2).
+        /// </summary>
+        public static class SP0022Register
+        {
+            public enum InOut { IN_OUT = 0, PRODUCTION = 1, AGGREGATESHIP = 2 }
+        }
+
+        /// <summary>in_type of the rows a slip line enters (SaleDetTable inserts purchases with 1).</summary>
+        public enum Udi_Idx { SALE = 1 }
+
         private static string TABLE_NAME = "udi_stock";
 
         // 따옴표로 감싸는 SQL 문자열 값 이스케이프
@@ -100,7 +113,7 @@ namespace J3Main.DbObject
                 }
                 else
                 {
-                    if (_iType == (int)SP0020.InOut.IN_OUT)
+                    if (_iType == (int)SP0022Register.InOut.IN_OUT)
                     {
                         ret = DBDelete(_db, _midx, _stockYn);
                     }

@@ -42,7 +42,7 @@ namespace J3Main.UserControls.Preferences
 			// its ID.
 			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
-			dataGrid_DCS.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Default, MjDataGrid.CustomSummaryType.Each, true, null, false, true);
+			dataGrid_DCS.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             
             // The address list is read once here. After that, grid edits change only this field
             // until Save.
