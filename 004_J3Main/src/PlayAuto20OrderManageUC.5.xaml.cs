@@ -16,7 +16,7 @@ namespace J3Main {
             if (!GVar.Auth.CheckAuth(GetType().Name, DbObject.AuthorityType.INPUT)) return;
 
             //매핑창 실행
-            PlayAuto20MappingWindow mappingWindow = new PlayAuto20MappingWindow(m_cfgForm);
+            CallaVel.PlayAuto20MappingWindow mappingWindow = new CallaVel.PlayAuto20MappingWindow(m_cfgForm);
             mappingWindow.Owner = Owner;
             mappingWindow.m_iPt_Kcode = m_PlayAutoKey;
 

@@ -817,7 +817,7 @@ namespace J3Main {
                 dtResult = OrderCustMapingCheck().DefaultView.ToTable(true);
                 if (dtResult != null) {
                     if (dtResult.Rows.Count > 0) {
-                        var _PlayAutoCustMappingWindow = new PlayAutoCustMappingWindow {
+                        var _PlayAutoCustMappingWindow = new CallaVel.PlayAutoCustMappingWindow {
                             Owner = this.Owner,
                             m_dtTable = dtResult,
                             m_PlayAutoKey = m_PlayAutoKey,
