@@ -37,6 +37,9 @@ namespace J3Main
 {
     public partial class CustomerLedgerReportUC : MdiChildCommon
     {
+        /// <summary>the point-price kinds of the sending service (PhpBridgeDialog.GetPrice / UseTotalPointSave): 6 팩스, as EstimateSaveUC passes it</summary>
+        private enum CashInfomationSymbol { Fax = 6 }
+
         private void bbtnAddSale_ItemClick(object sender, ItemClickEventArgs e)
         {
             // The focused row, not the selection, decides which customer the new slip is for.
@@ -427,11 +430,11 @@ namespace J3Main
                             int iLastID = GVar.Db.GetLastInsertID();
                             if (GVar.is64Bit == true)
                             {
-                                ret = BizMoashot.MoashotSendFAX_64("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
+                                ret = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX_64("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
                             }
                             else
                             {
-                                ret = BizMoashot.MoashotSendFAX("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
+                                ret = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
                             }
 
                             // A return of 0 means the fax was accepted. Points are spent only
@@ -531,11 +534,11 @@ namespace J3Main
 
                             if (GVar.is64Bit == true)
                             {
-                                ret = BizMoashot.MoashotSendFAX_64("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
+                                ret = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX_64("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
                             }
                             else
                             {
-                                ret = BizMoashot.MoashotSendFAX("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
+                                ret = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
                             }
 
                             if (ret == 0)
@@ -738,11 +741,11 @@ namespace J3Main
 
                             if (GVar.is64Bit == true)
                             {
-                                ret = BizMoashot.MoashotSendFAX_64("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
+                                ret = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX_64("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
                             }
                             else
                             {
-                                ret = BizMoashot.MoashotSendFAX("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
+                                ret = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX("ralnetia", Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY), m_bBizMoashotFromTel, m_bBizMoashotToTel, toPathArr[j], GVar.Db.DbUser + "__" + iLastID.ToString(), m_sPtUserID, "");
                             }
 
                             if (ret == 0)

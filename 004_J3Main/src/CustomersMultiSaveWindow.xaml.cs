@@ -16,6 +16,9 @@ namespace J3Main
 {
     public partial class CustomersMultiSaveWindow : Window
     {
+        /// <summary>회원 등급 combo keys: level - 1 (mb_lv is saved as SelectedIndex + 1; the extra levels 6-10 are keys 5-9)</summary>
+        private enum ShopMbLvType { MB_LV1 = 0, MB_LV2 = 1, MB_LV3 = 2, MB_LV4 = 3, MB_LV5 = 4 }
+
         private const int CODE_MAX_LENGTH = 6;
         public string Code { get; set; }
         public string AddNewDefaultText { private get; set; }

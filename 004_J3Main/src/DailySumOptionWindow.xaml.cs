@@ -25,6 +25,12 @@ namespace J3Main
     [DesignTimeVisible(false)]
     public partial class DailySumOptionWindow : Window
     {
+        /// <summary>
+        /// daily_prev_sum.type, as DailySumReportUC reads it: the balance kinds are the biz mode (0 매입, 1 매출),
+        /// the other kinds the biz mode followed by "2" (02 매입, 12 매출), and 4 the cash/bank rows (dealtype 1 출금, 2 입금)
+        /// </summary>
+        private enum PrevSumType { BS_BUY = 0, BS_SALE = 1, PR_BUY = 2, PR_SALE = 12, PAYOUT = 4 }
+
         IConfigManager m_cfgForm;
         public IConfigManager m_cfgGrid;
 

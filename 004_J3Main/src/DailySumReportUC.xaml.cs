@@ -975,7 +975,7 @@ namespace J3Main
                         sb.AppendLine(", 0.0 AS income_tot, 0.0 AS outlay_tot");
 
                         sb.Append(" FROM cashbook a");
-                        sb.AppendFormat(" INNER JOIN {0} b ON a.acntcode = b.code", CashbookAcntTable.TableName);
+                        sb.AppendFormat(" INNER JOIN {0} b ON a.acntcode = b.code", "cashbook_accounts");
                         if (GVar.ConfigDB.AddonOfficesDirector) {
                             sb.AppendFormat(" INNER JOIN office_x_office ox ON (a.ocode = ox.sub_ocode AND ox.ocode = {0})", GVar.LoginUser.OfficeCode);
                         }
@@ -1038,7 +1038,7 @@ namespace J3Main
 
                         sb.AppendLine(", 0.0 AS income_tot, 0.0 AS outlay_tot");
                         sb.Append(" FROM cashbook a");
-                        sb.AppendFormat(" INNER JOIN {0} b ON a.acntcode = b.code", CashbookAcntTable.TableName);
+                        sb.AppendFormat(" INNER JOIN {0} b ON a.acntcode = b.code", "cashbook_accounts");
                         if (GVar.ConfigDB.AddonOfficesDirector) {
                             sb.AppendFormat(" INNER JOIN office_x_office ox ON (a.ocode = ox.sub_ocode AND ox.ocode = {0})", GVar.LoginUser.OfficeCode);
                         }

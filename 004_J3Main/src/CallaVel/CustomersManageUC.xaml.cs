@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using System.Data;
 using DevExpress.Xpf.Grid;
-using CallaVel.DbObject;
+using J3Main.DbObject;
+using J3Main.Modules;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 using DevExpress.Xpf.Editors;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     /// CustomersManageUC.xaml에 대한 상호 작용 논리
@@ -245,36 +246,36 @@ namespace CallaVel
 
 
             // 검색 조건 설정
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.CODE, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
             // Each search field is an SQL column with a table alias, a label, a match type and a
             // final flag. Code fields use CODE matching, and all other fields match text ignoring
             // case.
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.CODE, true);
-            m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.IGNORE_CASE, true);
-            m_FindSetupWindow.AddA("a.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.IGNORE_CASE, true);
-            m_FindSetupWindow.AddA("a.ceo_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.IGNORE_CASE, false);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.ceo_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.LIKE, false);
             // 업태
-            m_FindSetupWindow.AddA("e.name", Properties.Resources.Str01665, FindSetupWindow.OperatorType.IGNORE_CASE, false);
+            m_FindSetupWindow.AddA("e.name", Properties.Resources.Str01665, FindSetupWindow.OperatorType.LIKE, false);
             // 종목
-            m_FindSetupWindow.AddA("f.name", Properties.Resources.Str01666, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.telno", Properties.Resources.Str00185, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.hpno", Properties.Resources.Str00294, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.faxno", Properties.Resources.Str00189, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.comp_sn", Properties.Resources.Str00295, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.addr_m", Properties.Resources.Str00770, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.addr_d", Properties.Resources.Str00762, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.memo", Properties.Resources.Str00034, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.cust_accountholder", Properties.Resources.Str01520, FindSetupWindow.OperatorType.IGNORE_CASE, false);
+            m_FindSetupWindow.AddA("f.name", Properties.Resources.Str01666, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.telno", Properties.Resources.Str00185, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.hpno", Properties.Resources.Str00294, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.faxno", Properties.Resources.Str00189, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.comp_sn", Properties.Resources.Str00295, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.addr_m", Properties.Resources.Str00770, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.addr_d", Properties.Resources.Str00762, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.memo", Properties.Resources.Str00034, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.cust_accountholder", Properties.Resources.Str01520, FindSetupWindow.OperatorType.LIKE, false);
             if (GVar.ConfigDB.AddonCMSLink)
             {
                 // CMS계좌번호
-                m_FindSetupWindow.AddA("a.cms_acntnumber", Properties.Resources.Str01502, FindSetupWindow.OperatorType.IGNORE_CASE, false);
+                m_FindSetupWindow.AddA("a.cms_acntnumber", CallaVel.Properties.Resources.Str01502, FindSetupWindow.OperatorType.LIKE, false);
             }
-            m_FindSetupWindow.AddA("cc.telno", Properties.Resources.Str10065, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("cc.hpno", Properties.Resources.Str10066, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.login_id", Properties.Resources.Str01658, FindSetupWindow.OperatorType.IGNORE_CASE, false);
-            m_FindSetupWindow.AddA("a.quickorder_id", Properties.Resources.Str10226, FindSetupWindow.OperatorType.IGNORE_CASE, false);
+            m_FindSetupWindow.AddA("cc.telno", CallaVel.Properties.Resources.Str10065, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("cc.hpno", CallaVel.Properties.Resources.Str10066, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.login_id", CallaVel.Properties.Resources.Str01658, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.quickorder_id", CallaVel.Properties.Resources.Str10226, FindSetupWindow.OperatorType.LIKE, false);
             // Eight user-defined fields are always registered. Each takes its configured name when
             // one is set, else a generic label with its number appended, e.g. field 3 gets
             // Str01794 followed by "3".
@@ -282,9 +283,9 @@ namespace CallaVel
             {
                 string userDefine1 = GVar.ConfigDB.GetValue("거래처추가항목명칭_" + i.ToString(), "");
                 if (userDefine1 != string.Empty)
-                    m_FindSetupWindow.AddA("user_define" + i.ToString(), userDefine1, FindSetupWindow.OperatorType.IGNORE_CASE, false);
+                    m_FindSetupWindow.AddA("user_define" + i.ToString(), userDefine1, FindSetupWindow.OperatorType.LIKE, false);
                 else
-                    m_FindSetupWindow.AddA("user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.IGNORE_CASE, false);
+                    m_FindSetupWindow.AddA("user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.LIKE, false);
             }
             // Recent search settings are loaded only after every field is added, including the
             // optional CMS and user-defined fields.
@@ -435,7 +436,7 @@ namespace CallaVel
             //관리자 거래처매출금 일괄이동
             if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage == true && GVar.LoginUser.IsAdmin == true)
             {
-                btnOfficeXCustomerMoveBalanceManage.Visibility = Visibility.Visible;
+                btnOfficeXCustomerMoveBalanceManage.Visibility = System.Windows.Visibility.Visible;
             }
 
             return true;
