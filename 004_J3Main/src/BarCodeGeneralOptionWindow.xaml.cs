@@ -11,7 +11,7 @@ namespace J3Main {
     /// BarCodeGeneralOptionWindow.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class BarCodeGeneralOptionWindow : Window {
-        J3Main.BaseClasses.OptionWindowHelper m_helper;
+        J3Main.OptionWindowHelper m_helper;
 
         IConfigManager m_cfgForm;
         DataTable m_dtTableTabStop;
@@ -19,7 +19,7 @@ namespace J3Main {
         public BarCodeGeneralOptionWindow(IConfigManager _cfgForm) {
             InitializeComponent();
 
-            m_helper = new J3Main.BaseClasses.OptionWindowHelper((_cfgForm));
+            m_helper = new J3Main.OptionWindowHelper((_cfgForm));
 
             m_cfgForm = _cfgForm;
 

@@ -14,7 +14,7 @@ namespace J3Main {
 	/// BrinelixOrderOptionWindow.xaml에 대한 상호 작용 논리
 	/// </summary>
 	public partial class BrinelixOrderOptionWindow : Window {
-		BaseClasses.OptionWindowHelper m_helper;
+		OptionWindowHelper m_helper;
 
 		IConfigManager m_cfgForm;
 		IConfigManager m_cfgGrid;
@@ -23,7 +23,7 @@ namespace J3Main {
 		public BrinelixOrderOptionWindow(IConfigManager _cfgForm) {
 
 			InitializeComponent();
-			m_helper = new BaseClasses.OptionWindowHelper(_cfgForm);
+			m_helper = new OptionWindowHelper(_cfgForm);
 
 			m_cfgForm = _cfgForm;
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Option");

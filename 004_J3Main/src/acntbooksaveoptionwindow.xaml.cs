@@ -19,7 +19,7 @@ namespace J3Main
 	/// </summary>
 	public partial class AcntBookSaveOptionWindow : Window
 	{
-		private J3Main.BaseClasses.OptionWindowHelper m_helper;
+		private J3Main.OptionWindowHelper m_helper;
 		private IConfigManager m_cfgForm;
 		private IConfigManager m_cfgGrid;
 		private System.Data.DataTable m_dtTableTabStop;
@@ -27,7 +27,7 @@ namespace J3Main
 		public AcntBookSaveOptionWindow(IConfigManager _cfgForm)
 		{
             this.InitializeComponent();
-            this.m_helper = new J3Main.BaseClasses.OptionWindowHelper(_cfgForm);
+            this.m_helper = new J3Main.OptionWindowHelper(_cfgForm);
             this.m_cfgForm = _cfgForm;
 			// Grid layout config is keyed by this window's type name.
 			this.m_cfgGrid = GMod.GetUserGridConfig(this.GetType().Name);
