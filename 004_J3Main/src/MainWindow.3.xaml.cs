@@ -80,11 +80,11 @@ namespace J3Main
                 bitmapImage = new BitmapImage(iconUri);
 
                 g_bOrder_Alert_SMSYn = m_configDB.GetValue("ON주문시SMS알림", "0") == "1";
-                g_bOrder_Alert_SMSID = m_configDB.GetValue("ONSMSID");
+                g_bOrder_Alert_SMSID = m_configDB.GetValue("ONSMSID", "");
                 // The SMS password is stored encrypted in the config DB and decrypted with the
                 // shared application key before use.
-                g_bOrder_Alert_SMSPW = Crypto.DecryptAES128(m_configDB.GetValue("ONSMSPWD"), GVar.CRYPT_KEY);
-                g_bOrder_Alert_SMSFROMHP = m_configDB.GetValue("ONSMS보내는휴대폰");
+                g_bOrder_Alert_SMSPW = Crypto.DecryptAES128(m_configDB.GetValue("ONSMSPWD", ""), GVar.CRYPT_KEY);
+                g_bOrder_Alert_SMSFROMHP = m_configDB.GetValue("ONSMS보내는휴대폰", "");
 
                 //쓰레드로 시작
                 Alert_Order_DoThread();

@@ -223,7 +223,7 @@ namespace J3Main
 		}
 		private void mnuAcntYearlyBs_Click(object sender, RoutedEventArgs e)
 		{
-			MdiChildCommon win = new AcntYearlyBsUC();
+			MdiChildCommon win = new CallaVel.AcntYearlyBsUC();
 			MdiChildShow(win);
 		}
 		private void mnuAcntBalanceSheet_Click(object sender, RoutedEventArgs e)
@@ -393,7 +393,7 @@ namespace J3Main
 
 		private void mnuMakeProdDispense_Click(object sender, RoutedEventArgs e)
 		{
-			var win = new MakeProdDispenseManageUC();
+			var win = new CallaVel.MakeProdDispenseManageUC();
 			MdiChildShow(win);
 		}
 
@@ -569,7 +569,7 @@ namespace J3Main
 			if (existWindow == null)
 			{
 				(Application.Current.MainWindow as MainWindow).WindowState = WindowState.Minimized;
-				var win = new PosWindow();
+				var win = new PosWindow(-1); // -1: a new slip
 				// The POS window takes this window's own owner rather than this window, so
 				// minimizing the main window just above does not minimize the POS window along
 				// with it.
@@ -916,7 +916,7 @@ namespace J3Main
 
 		private void mnuAmaranth10_Click(object sender, RoutedEventArgs e)
 		{
-			var win = new Amaranth10ManageUC();
+			var win = new CallaVel.Amaranth10ManageUC();
 			MdiChildShow(win);
 		}
 

@@ -799,7 +799,7 @@ namespace J3Main
 
         private void mnuRenlevikStockManageUC_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new RenlevikStockManageUC();
+            MdiChildCommon win = new CallaVel.RenlevikStockManageUC();
             MdiChildShow(win);
         }
 

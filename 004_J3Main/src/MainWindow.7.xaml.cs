@@ -651,7 +651,7 @@ namespace J3Main
 
 		private void mnuMjLotStockEditManageUC_Click(object sender, RoutedEventArgs e)
 		{
-			MdiChildCommon _mdiChild = new MjLotStockEditManageUC();
+			MdiChildCommon _mdiChild = new CallaVel.MjLotStockEditManageUC();
 			MdiChildShow(_mdiChild);
 		}
 
@@ -892,7 +892,7 @@ namespace J3Main
 		#region JH 리뉴얼: 발주화면(재고관리 중 발주 표시 대체하여 구현)
 		private void mnuSaleRequestUC_Click(object sender, RoutedEventArgs e)
 		{
-			MdiChildCommon _mdiChild = new SaleRequestManageUC();
+			MdiChildCommon _mdiChild = new CallaVel.SaleRequestManageUC();
 			MdiChildShow(_mdiChild);
 		}
 		#endregion

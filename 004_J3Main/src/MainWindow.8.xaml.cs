@@ -707,7 +707,7 @@ namespace J3Main
 					// VIEW_OR_USE right for that Tag, unless the user is an admin. Admins skip
 					// this check but still go through the list check below. A button with no Tag
 					// skips the rights check entirely.
-					if (btn.Tag != null && !this.GVar.Auth.CheckAuth(btn.Tag.ToString(), AuthorityType.VIEW_OR_USE, false, true, false) && !this.GVar.Auth.IsAdmin)
+					if (btn.Tag != null && !GVar.Auth.CheckAuth(btn.Tag.ToString(), AuthorityType.VIEW_OR_USE, false, true, false) && !GVar.Auth.IsAdmin)
 					{
 						btn.Visibility = Visibility.Collapsed;
 					}

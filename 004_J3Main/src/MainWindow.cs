@@ -236,7 +236,7 @@ namespace J3Main
     /// </summary>
     private void mnuProdQuick_Click(object sender, RoutedEventArgs e)
     {
-      ProductQuickWindow win = new ProductQuickWindow();
+      ProductQuickWindow win = new ProductQuickWindow(null);
       MdiChildShow(win);
     }
     #endregion mnuProdQuick_Click : 품목 관리(퀵)

@@ -458,13 +458,13 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonMarsaYn == true)
             {
-                this.mnuMarsaRoot.Visibility = Visibility.Visible;
-                this.mnuMarsaOptimizeManage.Visibility = Visibility.Visible;
+                this.mnuBramezaRoot.Visibility = Visibility.Visible;
+                this.mnuBramezaOptimizeManage.Visibility = Visibility.Visible;
                 this.sep_stay.Visibility = Visibility.Visible;
-                this.mnuMarsaSaleStayImportUC.Visibility = Visibility.Visible;
-                this.mnuMarsaSaleDeilCalManageUC.Visibility = Visibility.Visible;
-                this.mnuMarsaSaleDeliveryListManageUC.Visibility = Visibility.Visible;
-                this.mnuMarsaSaleInvoiceOutPutManageUC.Visibility = Visibility.Visible;
+                this.mnuBramezaSaleStayImportUC.Visibility = Visibility.Visible;
+                this.mnuBramezaSaleDeilCalManageUC.Visibility = Visibility.Visible;
+                this.mnuBramezaSaleDeliveryListManageUC.Visibility = Visibility.Visible;
+                this.mnuBramezaSaleInvoiceOutPutManageUC.Visibility = Visibility.Visible;
             }
 
             bool isCardReportTotalUse = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using System.Windows;
 
 using J3Main.Modules;
@@ -108,7 +109,7 @@ namespace J3Main
 
             this.Cursor = System.Windows.Input.Cursors.Wait;
             WaitDialog wait = new WaitDialog(this, "회원 사용자 여부를 확인중입니다. 잠시만 기다려주세요...");
-            result = NetUtil.GetWebPostResult(url, postParam);
+            result = NetUtil.GetWebPostResult(url, postParam, Encoding.UTF8, Encoding.UTF8);
             wait.Close();
             this.Cursor = System.Windows.Input.Cursors.Arrow;
 

@@ -848,7 +848,7 @@ namespace J3Main.DbObject
             {
                 foreach (DataRow row in dt.Rows)
                 {
-                    ExpriationStockTable.DBInsert(m_db, (int)ProductDisc.CLOSING, _nRow, row);
+                    ExpriationStockTable.DBInsert(m_db, 4, _nRow, row); // in_type 4: 반품입고 (the return overload of DBInsert)
                 }
             }
         }

@@ -164,7 +164,7 @@ namespace J3Main.DbObject
                     _dtRow["consignee_hpno"].ToString() == string.Empty &&
                     _dtRow["transport_msg"].ToString() == string.Empty &&
                     _dtRow["tracking_number"].ToString() == string.Empty &&
-                    _dtRow["freight_term"].ToString() == ((int)FreightTerms.NONE).ToString()
+                    _dtRow["freight_term"].ToString() == "0" /* freight_term 0: 미정 */
                     )
                     return false;
             }

@@ -3942,7 +3942,7 @@ namespace J3Main.DbObject
 
                 if (GVar.ConfigDB.AddonBoxManage2)
                 {
-                    chkSetReal = ProductTable.GetSetYn(iPcode, _db) == (int)MOpcode_Product.Set_Real;
+                    chkSetReal = ProductTable.GetSetYn(iPcode, _db) == 2; // set_yn 2: the box product, stocked as a set of its own (box management)
                 }
 
                 if (chkSetReal)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using MjLib;
 using BrumiOcxA;
+using J3Main.DbObject;
 
 namespace J3Main.Modules {
   /// <summary>
@@ -98,6 +99,19 @@ namespace J3Main.Modules {
     }
 
     #region ### 모듈 생성 및 시작!! ###
+    /// <summary>
+    /// Starts caller-ID handling (MainWindow calls it when caller-ID use is on or a port is set): the
+    /// call lists that AddCIDList fills are created, so numbers from the network (CIDServer/CIDClient)
+    /// and the Centrex/DCS exchange are listed. The Brumi line device (BrumiOcxA ActiveX, m_Brumi, with
+    /// Brumi_OnDataArrival and Brumi1/2_ConnectionOK as its events) is an outside device: this build has
+    /// no control to open it with, so no COM port is opened and bSeeIDOpened stays false.
+    /// </summary>
+    public static void Open() {
+      if (CIDList == null) CIDList = new List<ListViewLog>();
+      if (CIDList_Standby == null) CIDList_Standby = new List<ListViewLog>();
+      bSeeIDOpened = false;
+    }
+
     public static void Close() {
       if (CID_Server != null)
         {

@@ -29,6 +29,19 @@ namespace J3Main.Modules
         }
 
         /// <summary>
+        /// 메뉴 클릭을 코드에서 발생시킨다. (사용 불가 메뉴는 무시)
+        /// </summary>
+        public static void PerformClick(this System.Windows.Controls.MenuItem _menu)
+        {
+            if (_menu.IsEnabled == false)
+                return;
+
+            _menu.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.MenuItem.ClickEvent, _menu));
+            if (_menu.Command != null && _menu.Command.CanExecute(_menu.CommandParameter))
+                _menu.Command.Execute(_menu.CommandParameter);
+        }
+
+        /// <summary>
         /// 매입/매출 화면 구분용 배경색.
         /// </summary>
         public static void SetDocumentPanelBackground(this FrameworkElement _panel, BizMode _bizMode, bool _isGradient = false)

@@ -479,7 +479,7 @@ namespace J3Main.UserControls.Preferences
             chkMinusStorehouse.Tag = this.chkMinusStorehouse.IsChecked;
             PrefPanelHelper.DisplayDefaultIndicator(this.chkMinusStorehouse, false);
 
-            MjLib.Dao.DataSourceFillItem[] defItems = StoreHousesTable.GetFillComboBoxData(0, "");
+            J3Main.Modules.FillComboBoxUtil.FillComboBoxData defItems = StoreHousesTable.GetFillComboBoxData(0, "");
             J3Main.Modules.FillComboBoxUtil.Fill(this.cmbStoreHouses, defItems, J3Main.Modules.FillComboBoxUtil.TopItemType.NONE, this.m_configDB.OptReturnStoreHouseCode );
             // The loaded selection is kept in Tag for IsChanged to compare against.
             this.cmbStoreHouses.Tag = this.cmbStoreHouses.SelectedValue;

@@ -243,9 +243,9 @@ namespace J3Main.UserControls.Preferences
             m_configDB.SetValue("ON기본수량설정지정값", txtUseBasicQty.Text);
 
             // The ordering-app decimal places may not exceed the program-wide decimal places held
-            // in PrefPanel_02_DB.m_iQtyPoint. When they would, the selection is reset from the
+            // in m_configDB.OptQtyDecNum. When they would, the selection is reset from the
             // stored "수량소수점수" value before being written.
-            if (cmbPointQty.SelectedIndex > PrefPanel_02_DB.m_iQtyPoint)
+            if (cmbPointQty.SelectedIndex > m_configDB.OptQtyDecNum)
             {
                 MsgBox.ShowInformation("온라인수발주의 수량 소수점 자리수는 프로그램 상의 수량 소수점 자리수보다 길게 설정될 수 없습니다.\n프로그램 상의 수량 소수점 자리수로 저장됩니다.");
 
@@ -627,11 +627,11 @@ namespace J3Main.UserControls.Preferences
 
             // The choice is clamped to the program-wide decimal places. For example, a selection
             // of 3 becomes 2 when m_iQtyPoint is 2.
-            if (cmbPointQty.SelectedIndex > PrefPanel_02_DB.m_iQtyPoint)
+            if (cmbPointQty.SelectedIndex > m_configDB.OptQtyDecNum)
             {
                 MsgBox.ShowInformation("온라인수발주의 수량 소수점 자리수는 프로그램 상의 수량 소수점 자리수보다 길게 설정될 수 없습니다.");
 
-                cmbPointQty.SelectedIndex = PrefPanel_02_DB.m_iQtyPoint;
+                cmbPointQty.SelectedIndex = m_configDB.OptQtyDecNum;
             }
         }
 
@@ -660,7 +660,7 @@ namespace J3Main.UserControls.Preferences
             {
                 // Yes replaces the existing logo, No only deletes it, and Cancel falls through and
                 // leaves everything unchanged.
-                MessageBoxResult dr = MsgBox.ShowYesNoCancel("이미 등록된 로고가 존재합니다.\n\n기존 로고를 삭제하고 새로운 로고를 등록하려면 [예]\n기존 로고를 삭제하기만 원하신다면 [아니오]\n이전으로 돌아가려면 [취소] 를 눌러주시기 바랍니다.", "", MessageBoxButton.YesNoCancel);
+                MessageBoxResult dr = MsgBox.ShowYesNoCancel("이미 등록된 로고가 존재합니다.\n\n기존 로고를 삭제하고 새로운 로고를 등록하려면 [예]\n기존 로고를 삭제하기만 원하신다면 [아니오]\n이전으로 돌아가려면 [취소] 를 눌러주시기 바랍니다.", "");
 
                 if (dr == MessageBoxResult.No)
                 {
@@ -787,7 +787,7 @@ namespace J3Main.UserControls.Preferences
             {
                 // Yes, No and Cancel behave here as they do for the logo: replace, delete only, or
                 // leave unchanged.
-                MessageBoxResult dr = MsgBox.ShowYesNoCancel("이미 등록된 공지사항이 존재합니다.\n\n기존 공지사항을 삭제하고 새로운 공지사항을 등록하려면 [예]\n기존 공지사항을 삭제하기만 원하신다면 [아니오]\n이전으로 돌아가려면 [취소] 를 눌러주시기 바랍니다.", "", MessageBoxButton.YesNoCancel);
+                MessageBoxResult dr = MsgBox.ShowYesNoCancel("이미 등록된 공지사항이 존재합니다.\n\n기존 공지사항을 삭제하고 새로운 공지사항을 등록하려면 [예]\n기존 공지사항을 삭제하기만 원하신다면 [아니오]\n이전으로 돌아가려면 [취소] 를 눌러주시기 바랍니다.", "");
 
                 if (dr == MessageBoxResult.No)
                 {
@@ -940,7 +940,7 @@ namespace J3Main.UserControls.Preferences
         {
             // The payment-option window receives this panel's m_configDB, so it works with the
             // same settings store.
-            var dlg = new OrdersNicepayOptionWinodw(m_configDB)
+            var dlg = new CallaVel.OrdersNicepayOptionWinodw(m_configDB)
             {
                 Owner = Window.GetWindow(this)
             };

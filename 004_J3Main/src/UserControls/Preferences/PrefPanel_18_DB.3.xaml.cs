@@ -314,35 +314,35 @@ namespace J3Main.UserControls.Preferences
             // one per line. For example, 40 sale lines spread over 3 products give 3 UPDATE
             // statements, and each one rewrites every line of its product.
             sQuery += " GROUP BY p.code";
-            System.Data.DataTable _dtSaleD = GVar.Db.GetDataTable(sQuery, didReturnBuffer: true, isAddInitRow: false);
+            System.Data.DataTable _dtSaleD = GVar.Db.GetDataTable(sQuery);
 
             sQuery = "SELECT p.code, p.norm FROM buy_d AS s";
             sQuery += " INNER JOIN product_m AS p ON s.pcode = p.code";
             sQuery += " WHERE";
             sQuery += " s.pnorm <> p.norm AND s.pcode <> 1";
             sQuery += " GROUP BY p.code";
-            System.Data.DataTable _dtBuyD = GVar.Db.GetDataTable(sQuery, didReturnBuffer: true, isAddInitRow: false);
+            System.Data.DataTable _dtBuyD = GVar.Db.GetDataTable(sQuery);
 
             sQuery = "SELECT p.code, p.norm FROM estimate_d AS s";
             sQuery += " INNER JOIN product_m AS p ON s.pcode = p.code";
             sQuery += " WHERE";
             sQuery += " s.pnorm <> p.norm AND s.pcode <> 1";
             sQuery += " GROUP BY p.code";
-            System.Data.DataTable _dtEstimate_D = GVar.Db.GetDataTable(sQuery, didReturnBuffer: true, isAddInitRow: false);
+            System.Data.DataTable _dtEstimate_D = GVar.Db.GetDataTable(sQuery);
 
             sQuery = "SELECT p.code, p.norm FROM sale_ord_d AS s";
             sQuery += " INNER JOIN product_m AS p ON s.pcode = p.code";
             sQuery += " WHERE";
             sQuery += " s.pnorm <> p.norm AND s.pcode <> 1";
             sQuery += " GROUP BY p.code";
-            System.Data.DataTable _dtSaleOrdD = GVar.Db.GetDataTable(sQuery, didReturnBuffer: true, isAddInitRow: false);
+            System.Data.DataTable _dtSaleOrdD = GVar.Db.GetDataTable(sQuery);
 
             sQuery = "SELECT p.code, p.norm FROM buy_ord_d AS s";
             sQuery += " INNER JOIN product_m AS p ON s.pcode = p.code";
             sQuery += " WHERE";
             sQuery += " s.pnorm <> p.norm AND s.pcode <> 1";
             sQuery += " GROUP BY p.code";
-            System.Data.DataTable _dtBuyOrdD = GVar.Db.GetDataTable(sQuery, didReturnBuffer: true, isAddInitRow: false);
+            System.Data.DataTable _dtBuyOrdD = GVar.Db.GetDataTable(sQuery);
 
             int _cnt = 0;
             if (_dtSaleD != null)
@@ -462,7 +462,7 @@ namespace J3Main.UserControls.Preferences
         }
         void InitSpread_Cafe24()
         {
-            dataGrid_Cafe24.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.LineMoveCurrentCell);
+            dataGrid_Cafe24.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             string sQuery = string.Empty;
             DataTable dtData = null;

@@ -225,7 +225,7 @@ namespace J3Main.UserControls.Preferences
         #region *** InitSpread_Cj : 그리드 초기화 ***
         private void InitSpread_Cj()
         {
-            this.dataGrid_CjDelivery.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SELECT_ROW, MjDataGrid.CustomSummaryType.SUM, true);
+            this.dataGrid_CjDelivery.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
 
             // The invoice range start and end are shown as whole numbers with no decimals.
             this.dataGrid_CjDelivery.SetColumnTypeNumber("invoicest", 0, false, false, true);
@@ -749,7 +749,7 @@ namespace J3Main.UserControls.Preferences
         #region *** InitSpread_Kdexp : 그리드 초기화 ***
         private void InitSpread_Kdexp()
         {
-            this.dataGrid_KdexpDelivery.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SELECT_ROW, MjDataGrid.CustomSummaryType.SUM, true);
+            this.dataGrid_KdexpDelivery.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
 
             // custkey is the only column that takes part in Tab navigation.
             this.m_gridTabStopsKdexp = "custkey".Split(new char[] { ';' });

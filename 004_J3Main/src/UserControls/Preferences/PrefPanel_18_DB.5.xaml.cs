@@ -327,7 +327,7 @@ namespace J3Main.UserControls.Preferences
         /// </summary>
         private void InitSpread_Obrora()
         {
-            dataGrid_ObroraDelivery.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.AllowMenuFilter, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid_ObroraDelivery.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             // Only these columns take Tab stops. The office column is set through the find window
             // instead.
             m_gridTabStopsObrora = "jobcustcd;api_key;strinvoice;endinvoice".Split(new char[] { ';' });
@@ -811,7 +811,7 @@ namespace J3Main.UserControls.Preferences
         /// </summary>
         private void InitSpread_Hanjin()
         {
-            dataGrid_HanjinDelivery.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.AllowMenuFilter, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid_HanjinDelivery.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             // secret_key and current_no are left out of the Tab order, though they are selected
             // and reset on the blank row.
             m_gridTabStopsHanjin = "client_id;api_key;contract_no;start_no;end_no".Split(new char[] { ';' });

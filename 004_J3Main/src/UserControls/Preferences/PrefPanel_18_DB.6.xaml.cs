@@ -371,7 +371,7 @@ namespace J3Main.UserControls.Preferences
 
         private void InitSpread_ModuSign()
         {
-            dataGrid_ModuSign.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.HeaderEditUsingAddNewRow);   // 메우 데이터그리드 기본 스타일
+            dataGrid_ModuSign.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL);   // 메우 데이터그리드 기본 스타일
             // Only login_email and api_key are tab stops. The first of them in grid order becomes
             // the starting column after a refresh.
             m_gridTabStopsModuSign = "login_email;api_key".Split(';');
@@ -860,7 +860,7 @@ namespace J3Main.UserControls.Preferences
 
         private void InitSpread_ChatAccount()
         {
-            dataGrid_ChatAccount.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.HeaderEditUsingAddNewRow);
+            dataGrid_ChatAccount.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL);
             // These are the columns that Tab moves through. auto_min_confidence is loaded but is
             // not in this list.
             m_gridTabStopsChatAccount = "platform;channel_name;hook_key;channel_id;access_key_enc;access_secret_enc;jwt_token;channel_secret;session_idle_min;session_max_min;auto_register_yn;use_yn".Split(';');

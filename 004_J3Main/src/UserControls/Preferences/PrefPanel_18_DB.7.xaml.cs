@@ -336,8 +336,7 @@ namespace J3Main.UserControls.Preferences {
 		private void InitSpread_KbBaroErp() {
 
 			this.dataGrid_KbBaroErp.SetMjStyle(
-				this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.InputDataForm, MjWpfControls.MjDataGrid.CustomSummaryType.None, isUseDtGridStyle: true
-				, isUseProgressState: false, setBestFitMinWidth: true
+				this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None
 			);
 
 			this.m_gridTabStopsKbBaroErp = "bank_login_id;bank_login_pwd".Split(';');

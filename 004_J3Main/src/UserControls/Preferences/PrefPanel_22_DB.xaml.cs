@@ -112,7 +112,7 @@ namespace J3Main.UserControls.Preferences
             // older tables.
             if (cmbSolution.SelectedIndex == 0)
             {
-                m_dbObjectAPIKey = new PlayAuto20KeyTable(GVar.Db);
+                m_dbObjectAPIKey = new CallaVel.DbObject.PlayAuto20KeyTable(GVar.Db);
                 m_dbObjectSiteInfo = new PlayAuto20SiteTable(GVar.Db);
             }
             else
@@ -131,8 +131,8 @@ namespace J3Main.UserControls.Preferences
 
         private void InitSpread()
         {
-            this.dataGrid_PlayAuto.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NonFixed);
-            this.dataGrid_SiteInfo.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NonFixed);
+            this.dataGrid_PlayAuto.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+            this.dataGrid_SiteInfo.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 
             string vstrSql = string.Empty;
             System.Data.DataTable vTable = null;
@@ -886,7 +886,7 @@ namespace J3Main.UserControls.Preferences
             IFindBox pDbObject;
             if (this.cmbSolution.SelectedIndex == 0)
             {
-                pDbObject = new PlayAuto20KeyTable.DataFind();
+                pDbObject = new CallaVel.DbObject.PlayAuto20KeyTable.DataFind();
             }
             else
             {
@@ -1228,7 +1228,7 @@ namespace J3Main.UserControls.Preferences
                 dataGrid_PlayAuto.SetColumnHidden("sync_type", false);
                 // Only the key table object is switched here. The mapping table object stays as
                 // LoadSettings created it.
-                m_dbObjectAPIKey = new PlayAuto20KeyTable(GVar.Db);
+                m_dbObjectAPIKey = new CallaVel.DbObject.PlayAuto20KeyTable(GVar.Db);
                 this.spAuthType.Visibility = Visibility.Visible;
             }
             else

@@ -45,7 +45,7 @@ namespace J3Main.UserControls.Preferences
             OptionControl = this;
 
             m_configDB = _configDB;
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, (int)GEnum.UserConfigScope.Options);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             m_dbObject = new Amaranth10KeyTable(GVar.Db);
