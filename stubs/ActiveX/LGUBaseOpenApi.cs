@@ -37,7 +37,7 @@ namespace AxLGUBASEOPENAPILib
 		public event _DLGUBaseOpenApiEvents_SendChannelOutEventEventHandler SendChannelOutEvent;
 
 		public bool IsConnected() => false;
-		public int LoginServer(string loginId, string password, string serverIp) => -1;
+		public bool LoginServer(string loginId, string password, string serverIp) => false;
 		public int DisconnectServer() => 0;
 		public int Click2Call(string telNo, string option1, string option2) => -1;
 	}
