@@ -475,13 +475,13 @@ namespace J3Main
 
         private void mnuBramezaInvoiceManageUC_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaInvoiceManageUC();
+            MdiChildCommon win = new MarsaInvoiceManageUC();
             MdiChildShow(win);
         }
 
         private void mnuBramezaPackQtyChangeManageUC_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaPackQtyChangeManageUC();
+            MdiChildCommon win = new MarsaPackQtyChangeManageUC();
             MdiChildShow(win);
         }
 
@@ -505,19 +505,19 @@ namespace J3Main
 
         private void mnuBramezaSaleUpdateImport_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaSaleUpdateImportUC();
+            MdiChildCommon win = new MarsaSaleUpdateImportUC();
             MdiChildShow(win);
         }
 
         private void mnuBramezaSaleOrdImport_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaSaleOrdImportUC();
+            MdiChildCommon win = new MarsaSaleOrdImportUC();
             MdiChildShow(win);
         }
         
         private void mnuBramezaOpenMarketReportUC_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaOpenMarketReportUC();
+            MdiChildCommon win = new MarsaOpenMarketReportUC();
             MdiChildShow(win);
         }
 
@@ -529,13 +529,13 @@ namespace J3Main
 
         private void mnuBramezaLinkageCustSyncUC_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaLinkageCustSyncUC();
+            MdiChildCommon win = new MarsaLinkageCustSyncUC();
             MdiChildShow(win);
         }
 
         private void mnuBramezaProdSimilarUC_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaProdSimilarUC();
+            MdiChildCommon win = new MarsaProdSimilarUC();
             MdiChildShow(win);
         }
 
@@ -547,7 +547,7 @@ namespace J3Main
         
         private void mnuBramezaSaleDeilCalManageUC_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaSaleDeilCalManageUC();
+            MdiChildCommon win = new MarsaSaleDeilCalManageUC();
             MdiChildShow(win);
         }
 
@@ -559,7 +559,7 @@ namespace J3Main
 
         private void mnuBramezaSaleDeliveryListManageUC_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon win = new BramezaSaleDeliveryListManageUC();
+            MdiChildCommon win = new MarsaSaleDeliveryListManageUC();
             MdiChildShow(win);
         }
 

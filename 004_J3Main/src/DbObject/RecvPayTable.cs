@@ -730,7 +730,7 @@ namespace J3Main.DbObject
             this.m_dOldPoint_Save = double.Parse(oldPoint);
         }
 
-        public static double GetPosBfRecvbl(int _Key, bool _bMisuYn)
+        public static double GetPosBfRecvbl(int _Key, bool _bMisuYn = false)
         {
             double num = -1.0;
             string strSql = string.Empty;
@@ -748,7 +748,7 @@ namespace J3Main.DbObject
             return num;
         }
 
-        public static double GetPosBfRecvbl_Office(int _Key, bool _bMisuYn)
+        public static double GetPosBfRecvbl_Office(int _Key, bool _bMisuYn = false)
         {
             if (!GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
             {

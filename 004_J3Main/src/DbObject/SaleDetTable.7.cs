@@ -919,7 +919,7 @@ namespace J3Main.DbObject
             {
                 foreach (DataRow row in dt2.Rows)
                 {
-                    ExpriationStockTable.DBInsert(m_db, (int)ProductDisc.CLOSING, dt.Rows[0], row);
+                    ExpriationStockTable.DBInsert(m_db, 4, dt.Rows[0], row); // in_type 4: 반품입고 (the return overload of DBInsert)
                 }
             }
         }

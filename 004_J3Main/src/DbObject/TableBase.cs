@@ -567,7 +567,7 @@ namespace J3Main.DbObject
 		/// <summary>
 		/// 약식 찾기창(여러 건): _isModeless면 창을 띄워 두고 바로 돌아온다 (고른 Row들은 창이 화면에 넘긴다).
 		/// </summary>
-		internal static DataTable ShowMuitiFindWindow_Quick(IFindBox _findBox, FindWindowParamsBase _params, Window _owner, out bool _isCancel, bool _isModeless)
+		internal static DataTable ShowMuitiFindWindow_Quick(IFindBox _findBox, FindWindowParamsBase _params, Window _owner, out bool _isCancel, bool _isModeless = false)
 		{
 			_params.IsAllowMultiSelect = true;
 			Window wnd = _findBox.GetFindWindow(_params);
