@@ -44,7 +44,7 @@ namespace J3Main
                 return "";
             }
 
-            string msgType = this.BestPay_TossField(
+            string msgType = BestPay_TossField(
                 Newtonsoft.Json.Linq.JObject.Parse(barcodeResponse.Data), "msg_type");
 
             if (string.IsNullOrWhiteSpace(msgType))

@@ -354,7 +354,7 @@ namespace J3Main
             }
 
             bool isCancel = m_VanType == VanRequestType.CARD_CANCEL || m_VanType == VanRequestType.SIMPLEPAY_CANCEL;
-            if (m_VanType != VanRequestType.CARD &&
+            if (m_VanType != VanRequestType.CARD_APP &&
                 m_VanType != VanRequestType.CARD_CANCEL &&
                 m_VanType != VanRequestType.SIMPLEPAY &&
                 m_VanType != VanRequestType.SIMPLEPAY_CANCEL)
@@ -378,12 +378,12 @@ namespace J3Main
                 // The VAN kind is forced after SetVanSetup so that message building uses the Toss
                 // layout. Message data is cleared before SetVanDB records the new request.
                 ModVan.m_VanKind = ModVan.VanKind.VK_THE_BEST_PAY_TOSS;
-                BestPos.VtrMsg.ClearData();
+                BaseClasses.BestPos.VtrMsg.ClearData();
                 SetVanDB();
 
                 double total = Convert.ToDouble(ModVan.m_dbRowVanIn["price"]);
 
-                if (m_VanType == VanRequestType.CARD)
+                if (m_VanType == VanRequestType.CARD_APP)
                 {
                     bool db;
                     // TryParse lets a missing or malformed setting default to not using cash IC,
@@ -411,11 +411,11 @@ namespace J3Main
         private void BestPay_TossFrontCardCheckPayment(double total)
         {
             showMessage("토스프론트 카드조회(GetCardCheck) 진행 중");
-            BestPos.Api_Response RtnVal;
+            BaseClasses.BestPos.Api_Response RtnVal;
             try
             {
-                Newtonsoft.Json.Linq.JObject body = ModVan.CheckCardType_BESTPAY();
-                RtnVal = BestPos.VtrRestApi.Send_RestApi(new BestPos.Api_Request("VTR_APP_GetCardCheck", body), "");
+                string body = ModVan.CheckCardType_BESTPAY();
+                RtnVal = BaseClasses.BestPos.VtrRestApi.Send_RestApi(new BaseClasses.BestPos.Api_Request("VTR_APP_GetCardCheck", body), "");
             }
             catch (Exception)
             {
@@ -542,7 +542,7 @@ namespace J3Main
             {
                 // The amount threshold sets Simple_trade_div: "00" above 50000, otherwise "01".
                 // For example, 50000 gives "01" and 50001 gives "00".
-                BestPos.VtrMsg.Simple_trade_div = total > 50000 ? "00" : "01";
+                BaseClasses.BestPos.VtrMsg.Simple_trade_div = total > 50000 ? "00" : "01";
                 m_sBestPaySelectTitle = BestPay_TossField(response, "title");
                 m_sBestPaySelectBtn1 = BestPay_TossField(response, "btn1");
                 m_sBestPaySelectBtn2 = BestPay_TossField(response, "btn2");
@@ -589,7 +589,7 @@ namespace J3Main
                 ["Pin"] = ""
             };
         }
-        private static BestPos.Api_Response BestPay_TossFrontGetTotalTokenFromApi(double total, bool isCancel)
+        private static BaseClasses.BestPos.Api_Response BestPay_TossFrontGetTotalTokenFromApi(double total, bool isCancel)
         {
             var obj = new Newtonsoft.Json.Linq.JObject()
             {
@@ -597,14 +597,14 @@ namespace J3Main
                 { "Term_div", "P" },
                 { "Term_id", "" },
                 { "Trade_serial_no", "" },
-                { "m_Certify_no", BestPos.VtrMsg.m_Certify_no ?? "" },
+                { "m_Certify_no", BaseClasses.BestPos.VtrMsg.m_Certify_no ?? "" },
                 { "Van_index", "0" },
                 { "Amount", Math.Abs(total).ToString("0", System.Globalization.CultureInfo.InvariantCulture) },
                 { "Trade_type", isCancel ? "2" : "1" }
             };
             // The amount is sent as a whole number with its sign dropped, so -15000.4 becomes
             // "15000". Cancel is shown by Trade_type "2".
-            return BestPos.VtrRestApi.Send_TossFrontTotalToken(obj.ToString(Newtonsoft.Json.Formatting.None));
+            return BaseClasses.BestPos.VtrRestApi.Send_TossFrontTotalToken(obj.ToString(Newtonsoft.Json.Formatting.None));
         }
         private void BestPay_TossFrontTotalPayment(double total, bool isCancel, Newtonsoft.Json.Linq.JObject cardCheckToken = null, string originalMsgType = "")
         {
@@ -615,11 +615,11 @@ namespace J3Main
                 if (response == null)
                 {
                     showMessage(isCancel ? "토스프론트 통합결제 취소 토큰 요청(API)" : "토스프론트 통합결제 승인 토큰 요청(API)");
-                    BestPos.Api_Response RtnVal = BestPay_TossFrontGetTotalTokenFromApi(total, isCancel);
+                    BaseClasses.BestPos.Api_Response RtnVal = BestPay_TossFrontGetTotalTokenFromApi(total, isCancel);
                     int nRes;
                     if (!int.TryParse(RtnVal.Result, out nRes) || nRes != 0)
                     {
-                        string err = int.TryParse(RtnVal.Result, out nRes) ? BestPos.BestPayErrorCode.GetReturnMessage(nRes) : RtnVal.Message;
+                        string err = int.TryParse(RtnVal.Result, out nRes) ? BaseClasses.BestPos.BestPayErrorCode.GetReturnMessage(nRes) : RtnVal.Message;
                         BestPay_TossFrontFail("통합결제 토큰 획득 실패" + (string.IsNullOrWhiteSpace(err) ? "" : "\n" + err), true);
                         return;
                     }
@@ -673,14 +673,14 @@ namespace J3Main
                     return;
                 }
 
-                BestPos.VtrMsg.m_sICType = 2;
-                BestPos.VtrMsg.S_keyin = BestPay_TossField(response, "Keyin");
-                BestPos.VtrMsg.S_Token = Vt_data;
-                BestPos.VtrMsg.TossFrontCardType = card_type;
-                BestPos.VtrMsg.TossFrontPinIndex = BestPay_TossField(response, "PinIndex");
-                BestPos.VtrMsg.TossFrontPin = BestPay_TossField(response, "Pin");
+                BaseClasses.BestPos.VtrMsg.m_sICType = 2;
+                BaseClasses.BestPos.VtrMsg.S_keyin = BestPay_TossField(response, "Keyin");
+                BaseClasses.BestPos.VtrMsg.S_Token = Vt_data;
+                BaseClasses.BestPos.VtrMsg.TossFrontCardType = card_type;
+                BaseClasses.BestPos.VtrMsg.TossFrontPinIndex = BestPay_TossField(response, "PinIndex");
+                BaseClasses.BestPos.VtrMsg.TossFrontPin = BestPay_TossField(response, "Pin");
                 // Card type "2" (UnionPay, per the message) must carry both a PIN index and a PIN.
-                if (card_type == "2" && (string.IsNullOrEmpty(BestPos.VtrMsg.TossFrontPinIndex) || string.IsNullOrEmpty(BestPos.VtrMsg.TossFrontPin)))
+                if (card_type == "2" && (string.IsNullOrEmpty(BaseClasses.BestPos.VtrMsg.TossFrontPinIndex) || string.IsNullOrEmpty(BaseClasses.BestPos.VtrMsg.TossFrontPin)))
                 {
                     BestPay_TossFrontFail("은련결제 PIN 응답이 없습니다.", true);
                     return;
@@ -725,7 +725,7 @@ namespace J3Main
                             BestPay_TossFrontFail("카카오페이 조회 전문 생성에 실패했습니다.", true);
                             return;
                         }
-                        BestPos.Api_Response kakaoCheck = BestPos.VtrRestApi.Send_RestApi(new BestPos.Api_Request("ApprovalServerSec", kakaoCheckMsg), "");
+                        BaseClasses.BestPos.Api_Response kakaoCheck = BaseClasses.BestPos.VtrRestApi.Send_RestApi(new BaseClasses.BestPos.Api_Request("ApprovalServerSec", kakaoCheckMsg), "");
                         int kakaoCommResult;
                         if (!int.TryParse(kakaoCheck.Result, out kakaoCommResult) || kakaoCommResult != 0 || string.IsNullOrWhiteSpace(kakaoCheck.Data))
                         {
@@ -759,23 +759,23 @@ namespace J3Main
                             BestPay_TossFrontFail("카카오페이 카드형 조회 응답에 승인용 바코드가 없습니다.", true);
                             return;
                         }
-                        BestPos.VtrMsg.res_Notice1 = notice1;
-                        BestPos.VtrMsg.res_Approval_no = approvalNo;
-                        BestPos.VtrMsg.res_Barcode_no = barcodeNo;
-                        BestPos.VtrMsg.res_Dc_Amount = BestPay_TossField(kakaoResult, "Dc_Amount");
-                        BestPos.VtrMsg.res_Sub_simple_data1 = BestPay_TossField(kakaoResult, "Sub_simple_data1");
+                        BaseClasses.BestPos.VtrMsg.res_Notice1 = notice1;
+                        BaseClasses.BestPos.VtrMsg.res_Approval_no = approvalNo;
+                        BaseClasses.BestPos.VtrMsg.res_Barcode_no = barcodeNo;
+                        BaseClasses.BestPos.VtrMsg.res_Dc_Amount = BestPay_TossField(kakaoResult, "Dc_Amount");
+                        BaseClasses.BestPos.VtrMsg.res_Sub_simple_data1 = BestPay_TossField(kakaoResult, "Sub_simple_data1");
                         if (notice1 != "M")
-                            BestPos.VtrMsg.S_Token = barcodeNo;
+                            BaseClasses.BestPos.VtrMsg.S_Token = barcodeNo;
                         showMessage("카카오페이 조회 성공(803A), 승인 전문 전송 준비(801R)");
                     }
                     // A cancel uses the approval code plus one, with "R" appended. For example,
                     // 801 gives "802R" for a cancel and "801R" for an approval.
-                    BestPos.VtrMsg.res_Msg_type = ((isCancel ? msgType + 1 : msgType).ToString()) + "R";
+                    BaseClasses.BestPos.VtrMsg.res_Msg_type = ((isCancel ? msgType + 1 : msgType).ToString()) + "R";
                     ModVan.m_VanRequestType = isCancel ? VanRequestType.SIMPLEPAY_CANCEL : VanRequestType.SIMPLEPAY;
                 }
                 else
                 {
-                    ModVan.m_VanRequestType = isCancel ? VanRequestType.CARD_CANCEL : VanRequestType.CARD;
+                    ModVan.m_VanRequestType = isCancel ? VanRequestType.CARD_CANCEL : VanRequestType.CARD_APP;
                 }
 
                 string s_SendMessage = ModVan.MakeTextLayOut();
@@ -790,7 +790,7 @@ namespace J3Main
                 // transaction on the VAN side, so the catch below keeps the pending VAN-in row and
                 // tells the cashier to check the terminal history before paying again.
                 transactionRequestMayHaveReachedVan = true;
-                BestPos.Api_Response RtnVal2 = BestPos.VtrRestApi.Send_RestApi(new BestPos.Api_Request("ApprovalServerSec", s_SendMessage), "");
+                BaseClasses.BestPos.Api_Response RtnVal2 = BaseClasses.BestPos.VtrRestApi.Send_RestApi(new BaseClasses.BestPos.Api_Request("ApprovalServerSec", s_SendMessage), "");
                 int result;
                 if (!int.TryParse(RtnVal2.Result, out result) || result != 0 || string.IsNullOrWhiteSpace(RtnVal2.Data))
                 {
