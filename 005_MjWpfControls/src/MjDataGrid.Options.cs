@@ -99,6 +99,8 @@ namespace MjWpfControls
         public bool ShowVerticalLines { get; set; } = true;
         public bool ShowColumnChooserCommand { get; set; }
         public bool isRowSelectedSummary { get; set; }
+        /// <summary>The PC preference "grid rows on one line" (on by default), for every grid; report screens read it too.</summary>
+        public static bool oneline = true;
         public string MjHelpKey { get; set; }
         public string MjUDCDataCode { get; set; }
         public bool CanUserFreezeColumns { get; set; } = true;

@@ -178,5 +178,35 @@ namespace MjWpfForms.Properties {
                 return ResourceManager.GetString("Moment", resourceCulture);
             }
         }
+
+        public static string EmailAddress {
+            get {
+                return ResourceManager.GetString("EmailAddress", resourceCulture);
+            }
+        }
+
+        public static string EmailResult {
+            get {
+                return ResourceManager.GetString("EmailResult", resourceCulture);
+            }
+        }
+
+        public static string FaxTitle {
+            get {
+                return ResourceManager.GetString("FaxTitle", resourceCulture);
+            }
+        }
+
+        public static string FaxNo {
+            get {
+                return ResourceManager.GetString("FaxNo", resourceCulture);
+            }
+        }
+
+        public static string FaxNone {
+            get {
+                return ResourceManager.GetString("FaxNone", resourceCulture);
+            }
+        }
     }
 }
