@@ -41,13 +41,16 @@ namespace J3Main
 {
     public partial class PdaDataSendReceiveWindow
     {
+        /// <summary>uCmd of CeGetWindow (the Win32 GetWindow relations).</summary>
+        internal enum GetWindow_Cmd : uint { GW_HWNDFIRST = 0, GW_HWNDLAST = 1, GW_HWNDNEXT = 2, GW_HWNDPREV = 3, GW_OWNER = 4, GW_CHILD = 5 }
+
         [DllImport("rapi.dll", EntryPoint = "CeGetWindow", SetLastError = true)]
         internal static extern IntPtr CeGetWindow(IntPtr hWnd, GetWindow_Cmd uCmd);
 
         [DllImport("rapi.dll", EntryPoint = "CeGetWindowText", SetLastError = true, CharSet = CharSet.Unicode)]
         internal static extern int CeGetWindowText(IntPtr hWnd, StringBuilder name, int nMaxCount);
 
-        BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
         private MjLib.IConfigManager m_cfgForm;
         private IConfigManager m_cfgGrid;
         DataTable m_dtTable;
@@ -163,7 +166,7 @@ namespace J3Main
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
-            m_helper = new BaseClasses.OptionWindowHelper(m_cfgForm);
+            m_helper = new OptionWindowHelper(m_cfgForm);
 
             // The runtime check runs before the tabs are shown so a missing runtime opens the
             // runtime tab, index 3, straight away.

@@ -27,7 +27,7 @@ namespace J3Main
     public partial class PlayAuto20OrderManageUC : MdiChildCommon
     {
         DataTable m_dtTable;
-        private readonly Options m_configDB;
+        private readonly CallaVel.DbObject.Options m_configDB;
         private readonly IConfigManager m_cfgForm;
         private readonly IConfigManager m_cfgGrid;
         DataTable m_dtTable_Err;

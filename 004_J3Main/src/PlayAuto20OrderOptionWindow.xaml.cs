@@ -26,7 +26,7 @@ namespace J3Main
         DataTable m_dt;
         public int sRetPcode = -1;
         public string sRetPname = string.Empty;
-        J3Main.DbObject.Options m_configDB;
+        CallaVel.DbObject.Options m_configDB;
         String m_sList = String.Empty;
         DataTable m_dtTable;
         bool m_bStoreChange;

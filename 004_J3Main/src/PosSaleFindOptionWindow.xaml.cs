@@ -19,13 +19,13 @@ namespace J3Main
     public partial class PosSaleFindOptionWindow : Window
     {
         IConfigManager m_cfgForm;
-        J3Main.BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
 
         public PosSaleFindOptionWindow(IConfigManager cfgForm)
         {
             InitializeComponent();
             m_cfgForm = cfgForm;
-            m_helper = new J3Main.BaseClasses.OptionWindowHelper(cfgForm);
+            m_helper = new OptionWindowHelper(cfgForm);
         }
 
         #region Window Common Function : Loaded,Closing,KeyDown

@@ -13,10 +13,10 @@ namespace J3Main
     /// </summary>
     public partial class ProductFindOptionWindow : Window
     {
-        private BaseClasses.OptionWindowHelper m_helper;
+        private OptionWindowHelper m_helper;
         private IConfigManager m_cfgForm;
 
-        private BaseClasses.OptionWindowHelper m_helper_Parent;
+        private OptionWindowHelper m_helper_Parent;
         private IConfigManager m_cfgForm_Parent;
 
         /// <summary>
@@ -27,14 +27,14 @@ namespace J3Main
         public ProductFindOptionWindow(IConfigManager _cfgForm, IConfigManager _cfgForm_Parent = null)
         {
             InitializeComponent();
-            m_helper = new BaseClasses.OptionWindowHelper(_cfgForm);
+            m_helper = new OptionWindowHelper(_cfgForm);
             m_cfgForm = _cfgForm;
 
             // 기본 권한설정(_cfgForm_Parent)이 없는 옵션은 _cfgForm_Parent = null
             m_cfgForm_Parent = _cfgForm_Parent;
             if (m_cfgForm_Parent != null)
             {
-                m_helper_Parent = new BaseClasses.OptionWindowHelper(m_cfgForm_Parent);
+                m_helper_Parent = new OptionWindowHelper(m_cfgForm_Parent);
             }
         }
 

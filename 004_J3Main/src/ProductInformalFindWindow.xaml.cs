@@ -16,7 +16,6 @@ namespace J3Main
     using MjWpfControls;
     using MjWpfForms;
     using BCrypt.Net;
-    using global::DevExpress.XtraEditors.Popups;
 
     public partial class ProductInformalFindWindow : System.Windows.Window, J3Main.BaseClasses.IFindWindow
     {

@@ -11,14 +11,14 @@ using J3Main.Modules;
 
 namespace J3Main {
 	public partial class ProductReleasePrintOptionWindow : System.Windows.Window {
-		private J3Main.BaseClasses.OptionWindowHelper m_helper = null;
+		private OptionWindowHelper m_helper = null;
 		private IConfigManager m_cfgForm = null;
 
 
 		public ProductReleasePrintOptionWindow(IConfigManager _cfgForm) {
 			InitializeComponent();
 
-			m_helper = new J3Main.BaseClasses.OptionWindowHelper( _cfgForm );
+			m_helper = new OptionWindowHelper( _cfgForm );
 			m_cfgForm = _cfgForm;
 			
 			this.Title = this.Title + "(" + Properties.Resources.Str12002 + ")";

@@ -16,7 +16,7 @@ using System.Windows.Threading;
 
 namespace J3Main
 {
-    public partial class ProductSaveWindow : Window, IComponentConnector, IStyleConnector
+    public partial class ProductSaveWindow : Window, IComponentConnector
     {
         #region [Spread Init]
         //----------------------------------------------------------------------------------------------------

@@ -25,10 +25,6 @@ using DevExpress.Xpf.Grid;
 using MjLib.Email;
 using System.Net.Http;
 using WpfAnimatedGif;
-using zxing.Common;
-using zxing;
-using zxing.Datamatrix;
-using Amazon.CloudFront.Model;
 
 namespace J3Main
 {

@@ -16,7 +16,7 @@ using System.CodeDom.Compiler;
 
 namespace J3Main
 {
-	public partial class ProductSetSaveWindow : Window, IComponentConnector, IStyleConnector
+	public partial class ProductSetSaveWindow : Window
 	{
 		/// <summary>
 		/// Runs on every close attempt. If the dialog was not closed by a successful save

@@ -23,7 +23,7 @@ namespace J3Main
     /// ProductSetSaveWindow.xaml에 대한 상호 작용 논리
     /// 품목 세트 등록
     /// </summary>
-    public partial class ProductSetSaveWindow : Window, System.Windows.Markup.IComponentConnector
+    public partial class ProductSetSaveWindow : Window
     {
         /// <summary>
         /// Maximum input length of the product code.

@@ -10,7 +10,7 @@ namespace J3Main
     /// </summary>
     public partial class ProfitReportOptionWindow : Window
     {
-        J3Main.BaseClasses.OptionWindowHelper m_helper = null;
+        OptionWindowHelper m_helper = null;
         private string m_helpAddr_NoVat = @"http://guide.example/manage/guide_view.php?code=73";
 
         IConfigManager m_cfgForm;
@@ -19,7 +19,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_helper = new J3Main.BaseClasses.OptionWindowHelper(_cfgForm);
+            m_helper = new OptionWindowHelper(_cfgForm);
             m_cfgForm = _cfgForm;
 
             // Appends a resource string in parentheses to the XAML title, so the window shows both

@@ -12,7 +12,7 @@ namespace J3Main
     /// </summary>
     public partial class PlayAutoMappingWindow : Window
     {
-        J3Main.BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
 
         MjLib.IConfigManager m_cfgForm;         // 환경설정정보
         MjLib.IConfigManager m_cfgGrid;         // 그리드설정정보
@@ -31,7 +31,7 @@ namespace J3Main
         public PlayAutoMappingWindow(MjLib.IConfigManager _cfgForm)
         {
             InitializeComponent();
-            m_helper = new BaseClasses.OptionWindowHelper(_cfgForm);
+            m_helper = new OptionWindowHelper(_cfgForm);
             m_cfgForm = GMod.GetUserConfig(_cfgForm.GetID() + "_Mapping", 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Option");
 

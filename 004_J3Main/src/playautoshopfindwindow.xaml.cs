@@ -223,7 +223,7 @@ namespace J3Main
             m_helper.RefreshSheetCommon(GetSqlSelect(), appendWhere, txtFind.Text, null, _isFirstQuery);
         }
 
-        void RefreshSheetRow(string _code, MjLib.SaveMode _savemode)
+        void RefreshSheetRow(string _code, SaveMode _savemode)
         {
             m_helper.RefreshSheetRowCommon(GetSqlSelect(), _code, _savemode);
         }
@@ -251,10 +251,10 @@ namespace J3Main
         #endregion 인터페이스 메서드 구현
 
 
-        private void SaveWindowHandler(String _code, MjLib.SaveMode _saveMode)
+        private void SaveWindowHandler(String _code, SaveMode _saveMode)
         {
             // Always refreshes as ADDNEW, whatever save mode was passed in.
-            RefreshSheetRow(_code, MjLib.SaveMode.ADDNEW);
+            RefreshSheetRow(_code, SaveMode.ADDNEW);
         }
 
         private void btnUpdateShopList_Click(object sender, RoutedEventArgs e)

@@ -15,7 +15,7 @@ namespace J3Main
     /// </summary>
     public partial class ProjectFindOptionWindow : Window
     {
-        private J3Main.BaseClasses.OptionWindowHelper m_helper;
+        private OptionWindowHelper m_helper;
 
         /// <summary>
         /// Shared by the search-limit box, the load and close routines, and the helper.
@@ -30,7 +30,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            this.m_helper = new J3Main.BaseClasses.OptionWindowHelper(_cfgForm);
+            this.m_helper = new OptionWindowHelper(_cfgForm);
 
             m_cfgForm = _cfgForm;
 
