@@ -694,7 +694,7 @@ namespace J3Main
         /// 박스/낱개 수량 계산.
         /// 2009. 3. 13 박스가 0 일 경우 낱개수량 계산 오류.
         /// </summary>
-        public static double DivisionOrMod(double qty, int packqty, int returnType, int bowlpackqty = 0)
+        public static double DivisionOrMod(double qty, int packqty, int returnType = 0, int bowlpackqty = 0)
         {
             //박스.
             if (returnType == 0)

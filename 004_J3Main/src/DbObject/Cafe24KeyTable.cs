@@ -13,6 +13,9 @@ namespace J3Main.DbObject
     /// </summary>
     class Cafe24KeyTable : TableBase
     {
+        /// <summary>Column of the office the key belongs to (cafe24_key.ocode), as the product save window joins on it.</summary>
+        public const string ocode = "ocode";
+
         private const string TABLE_NAME = "cafe24_key";
         private const string CODE_FIELD = "code";
 

@@ -43,6 +43,9 @@ namespace J3Main.DbObject
         /// </summary>
         public enum Expriation_Idx { SALE = 1 }
 
+        /// <summary>in_type of the expiry stock rows, as DBDeleteMidxKey lists them: 1 구매입고, 2 매출출고, 3 재고이동, 4 반품입고, 5 생산입고.</summary>
+        public enum InType { BUY = 1, SALE = 2, MOVE = 3, RETURN = 4, MAKE = 5 }
+
         #region Main Process
 
         public static System.Data.DataRow GetNewRow_Each(System.Data.DataTable _dtTable)

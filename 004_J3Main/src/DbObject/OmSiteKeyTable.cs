@@ -13,6 +13,9 @@ namespace J3Main.DbObject
     /// </summary>
     class OmSiteKeyTable : TableBase
     {
+        /// <summary>GetSiteInfo's _iType: 1 ccode, 2 omcode (the open-market site code), 3 store_name.</summary>
+        public enum SiteKeyIndex { Ccode = 1, SiteCode = 2, StoreName = 3 }
+
         private const string TABLE_NAME = "om_sitekey";
         private const string CODE_FIELD = "code";
 

@@ -14,6 +14,23 @@ namespace J3Main.DbObject
     /// </summary>
     class SaleOrderDetTable : TableBase
     {
+        /// <summary>Column names of the order lines as the order screens index their rows (row[SaleOrderDetTable.FN.pcode]).</summary>
+        public static class FN
+        {
+            public const string midx = "midx";
+            public const string seq = "seq";
+            public const string pcode = "pcode";
+            public const string pname = "pname";
+            public const string pnorm = "pnorm";
+            public const string qty = "qty";
+            public const string price = "price";
+            public const string scode = "scode";
+            public const string ccode = "ccode";
+            public const string blqty = "blqty";
+            public const string serialno = "serialno";
+            public const string expiration_date = "expiration_date";
+        }
+
         static readonly string[] TABLE_NAMES = new string[] { "buy_ord_d", "sale_ord_d" };
         readonly string TABLE_NAME;
         readonly string MST_TABLE_NAME;

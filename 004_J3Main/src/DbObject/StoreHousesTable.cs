@@ -411,7 +411,7 @@ namespace J3Main.DbObject
         /// A code that is not in the cache is then read alone and added. _code must parse as an
         /// int, or int.Parse throws.
         /// </summary>
-        public static string GetName(string _code, Database _db)
+        public static string GetName(string _code, Database _db = null)
         {
             string sSql;
             string name = string.Empty;
@@ -452,7 +452,7 @@ namespace J3Main.DbObject
 
                 //캐시에 없으면 DB에서 조회
                 sSql = string.Format("select name from {0} where code = {1}", TABLE_NAME, _code);
-                object obj = _db.ExecuteScalarObject(sSql);
+                object obj = (_db ?? GVar.Db).ExecuteScalarObject(sSql);
 
                 // A code that does not exist leaves name empty and does not add it to the cache.
                 if (obj != null)

@@ -632,6 +632,73 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
+		/// 선택에서 저장되지 않은 빈 행(Added)을 뺀다.
+		/// </summary>
+		public void UnSelectEmptyRows(DataTable _dtTable, MjWpfControls.MjDataGrid _grid)
+		{
+			foreach (int handle in _grid.GetSelectedRowHandles())
+			{
+				DataRow row = _grid.GetDataRow(handle);
+				if (row != null && row.RowState == DataRowState.Added)
+					_grid.UnselectItem(handle);
+			}
+		}
+
+		/// <summary>
+		/// 맨 끝(입력용 빈 행)을 뺀 행 중 저장되지 않은 빈 행(Added)이 있는가.
+		/// </summary>
+		public bool IsExistEmptyRow(DataTable _dtTable)
+		{
+			for (int i = 0; i < _dtTable.Rows.Count - 1; i++)
+			{
+				if (_dtTable.Rows[i].RowState == DataRowState.Added) return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// 포커스 행 앞에 새 행을 넣을 목록 위치: 포커스 행이 자료 행이면 그 목록 위치, 아니면 -1.
+		/// </summary>
+		public int GetListIndexValidInsertRow(DataTable _dtTable, MjWpfControls.MjDataGrid _grid, int _focusedRowHandle)
+		{
+			if (!_grid.IsValidRowHandle(_focusedRowHandle)) return -1;
+			int index = _grid.GetListIndexByRowHandle(_focusedRowHandle);
+			return (index >= 0 && index < _dtTable.Rows.Count) ? index : -1;
+		}
+
+		/// <summary>
+		/// 세 키 테이블(부속 상세)의 새 행: GetNewRow(표, 위치)와 같다.
+		/// </summary>
+		public virtual DataRow GetNewRow_Key3(DataTable _dtTable, int _insertPos)
+		{
+			return GetNewRow(_dtTable, _insertPos);
+		}
+
+		/// <summary>
+		/// 선택 행을 지워도 되는가: 선택된 저장 행이 있어야 하고, 전표(_masterIndex)가 저장되어 있어야 하며,
+		/// 선택된 저장 행이 모두 그 전표(KeyField)의 행이어야 한다. _scope 1은 여러 전표가 한 표에 있는
+		/// 화면(SaleSaveUC2): 선택 중 그 전표의 행만 본다.
+		/// </summary>
+		public bool IsValidDeleteSelectedRows(MjWpfControls.MjDataGrid _grid, int _masterIndex, short _scope = 0)
+		{
+			if (_masterIndex <= 0) return false;
+			List<DataRow> rows = _grid.GetSelectedRowHandles().Select(h => _grid.GetDataRow(h))
+				.Where(r => r != null && r.RowState != DataRowState.Added && r.RowState != DataRowState.Deleted).ToList();
+			if (rows.Count == 0)
+			{
+				MsgBox.ShowInformation(Properties.Resources.MSG_DEL_SELECT);
+				return false;
+			}
+			foreach (DataRow row in rows)
+			{
+				if (!row.Table.Columns.Contains(KeyField)) continue;
+				bool same = Convert.ToString(row[KeyField]) == _masterIndex.ToString();
+				if (!same && _scope == 0) return false;
+			}
+			return true;
+		}
+
+		/// <summary>
 		/// 포커스가 있는 행 앞에 빈 행을 넣고(_addNewRow(위치)) 그 행의 첫 탭 컬럼으로 간다.
 		/// </summary>
 		public bool InsertEmptyRow(DataTable _dtTable, MjWpfControls.MjDataGrid _grid, Func<int, DataRow> _addNewRow, MjWpfControls.MjDataGrid.IsTabStopColumnDelegate _isTabStop)
@@ -818,6 +885,24 @@ namespace J3Main.DbObject
 				_grid.SelectItem(_grid.GetRowHandleByListIndex(_dtTable.Rows.IndexOf(saved[i])));
 			_grid.EndSelection();
 			_grid.View.FocusedRowHandle = _grid.GetRowHandleByListIndex(_dtTable.Rows.IndexOf(saved[dest]));
+			return true;
+		}
+
+		/// <summary>
+		/// 이동 전 공통 검사 (방향 없이): 선택된 저장 행이 있고, 저장하지 않은 변경이 없어야 한다.
+		/// </summary>
+		public bool IsValidMoveRows1(DataTable _dtTable, MjWpfControls.MjDataGrid _grid)
+		{
+			if (_dtTable.Rows.Cast<DataRow>().Any(r => r.RowState == DataRowState.Modified || r.RowState == DataRowState.Deleted))
+			{
+				MsgBox.ShowInformation("저장하지 않은 행이 있습니다. 저장한 뒤 옮기세요.");
+				return false;
+			}
+			if (SelectedMovableIndexes(MovableRows(_dtTable), _grid).Count == 0)
+			{
+				MsgBox.ShowInformation("옮길 행을 선택하세요.");
+				return false;
+			}
 			return true;
 		}
 

@@ -8,6 +8,12 @@ namespace J3Main.Modules
 {
     class NetUtil
     {
+        /// <summary>GetWebPostResult with UTF-8 both ways (the callers that name no encoding).</summary>
+        public static string GetWebPostResult(string _url, string _postdata = "")
+        {
+            return GetWebPostResult(_url, _postdata, Encoding.UTF8, Encoding.UTF8);
+        }
+
         public static string GetWebPostResult(string _url, string _postdata, Encoding _writeEncode, Encoding _readEncode, bool _isShowMessageBox = true, string _sLogid = "")
         {
             int retryCnt = 1;

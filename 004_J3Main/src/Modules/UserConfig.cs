@@ -83,6 +83,12 @@ namespace J3Main.Modules
             m_db.ExecuteNonQuery(sb.ToString());
         }
 
+        /// <summary>GetValue with "" as the default.</summary>
+        public string GetValue(string _configKey)
+        {
+            return GetValue(_configKey, string.Empty);
+        }
+
         public string GetValue(string _configKey, string _defaultValue)
         {
             m_IsLastValueDefault = true; //-- 일단 디폴트값이 유지(초기화)되어 있다고 가정;

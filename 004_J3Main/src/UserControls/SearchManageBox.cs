@@ -112,6 +112,19 @@ namespace J3Main.UserControls
 			return txtValue.Text.Trim() == string.Empty;
 		}
 
+		/// <summary>검색어를 비운다.</summary>
+		public void SetEmpty()
+		{
+			txtValue.Text = string.Empty;
+		}
+
+		/// <summary>검색어 입력칸으로 간다 (입력된 글은 모두 선택).</summary>
+		public void SetFocusTxt()
+		{
+			txtValue.Focus();
+			txtValue.SelectAll();
+		}
+
 		/// <summary>
 		/// 선택한 항목의 조건식 (예: (m.name LIKE '%abc%'))
 		/// </summary>
