@@ -593,7 +593,7 @@ namespace J3Main
 			{
 				DbObject.TableBase.ChangedAssign(drReceipt, "dealidx", drSaleM["midx"]);
 			}
-			DbObject.TableBase.ChangedAssign(drReceipt, "input_type", J3Main.DbObject.DataInputPath.POS);
+			DbObject.TableBase.ChangedAssign(drReceipt, "input_type", BaseClasses.DataInputPath.POS);
 
 			return true;
 		}

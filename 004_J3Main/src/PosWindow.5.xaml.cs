@@ -203,7 +203,7 @@ namespace J3Main
 			}
 			if (!AssignMasterData()) return false;
 
-			if (!m_dbMst.IsValidInput(DbObject.SaveMode.ADDNEW, m_dtRowMst)) {
+			if (!m_dbMst.IsValidInput(SaveMode.ADDNEW, m_dtRowMst)) {
 				if (m_dbMst.LastInvalidErrMessage != string.Empty) {
 					MessageBox.Show(m_dbMst.LastInvalidErrMessage);
 					return false;
@@ -263,7 +263,7 @@ namespace J3Main
                     return true;
                 }
             }
-            if (!m_dbMst.IsValidInput(DbObject.SaveMode.EDIT, m_dtRowMst))
+            if (!m_dbMst.IsValidInput(SaveMode.EDIT, m_dtRowMst))
             {
                 if (m_dbMst.LastInvalidErrMessage != string.Empty)
                 {
@@ -287,7 +287,7 @@ namespace J3Main
         /// </summary>
         private bool InsertDetail(DataRow _dRow)
         {
-            if (!m_dbDet.IsValidInput(DbObject.SaveMode.ADDNEW, _dRow))
+            if (!m_dbDet.IsValidInput(SaveMode.ADDNEW, _dRow))
             {
                 if (m_dbDet.LastInvalidErrMessage != string.Empty)
                 {
@@ -317,7 +317,7 @@ namespace J3Main
 			}
 
 			foreach (DataRow dataRow in _dt.Rows) {
-				if (!m_dbDet.IsValidInput(DbObject.SaveMode.ADDNEW, dataRow)) {
+				if (!m_dbDet.IsValidInput(SaveMode.ADDNEW, dataRow)) {
 					if (m_dbDet.LastInvalidErrMessage != string.Empty) {
 						MessageBox.Show(m_dbDet.LastInvalidErrMessage);
 						return false;
@@ -454,7 +454,7 @@ namespace J3Main
 					CellValueChanged_Remarks(_dtRow);
 					break;
 			}
-			if (!m_dbDet.IsValidInput(DbObject.SaveMode.EDIT, _dtRow)) {
+			if (!m_dbDet.IsValidInput(SaveMode.EDIT, _dtRow)) {
 				if (m_dbDet.LastInvalidErrMessage != string.Empty) {
 					MessageBox.Show(m_dbDet.LastInvalidErrMessage);
 				} else {

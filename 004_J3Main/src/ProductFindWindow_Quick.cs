@@ -454,15 +454,15 @@ namespace J3Main
                 // The BOTH mode reads the Sale setting, so it computes the same as SALE mode. The
                 // setting chooses the base column: 0 buyprice, 1 saleprice, 2 baseprice. Any other
                 // code leaves the base at 0.
-                buy_sale_bu_base = int.Parse(MjLib.GVar.ConfigDB.GetValue("다중단가계산기준Sale", "0")); //가산/할증일때 기준 Code (0:매입단가, 1:매출단가, 2:기준단가)
+                buy_sale_bu_base = int.Parse(GVar.ConfigDB.GetValue("다중단가계산기준Sale", "0")); //가산/할증일때 기준 Code (0:매입단가, 1:매출단가, 2:기준단가)
             }
             else if (this.m_parms.BizMode == BizMode.SALE)
             {
-                buy_sale_bu_base = int.Parse(MjLib.GVar.ConfigDB.GetValue("다중단가계산기준Sale", "0")); //가산/할증일때 기준 Code (0:매입단가, 1:매출단가, 2:기준단가)
+                buy_sale_bu_base = int.Parse(GVar.ConfigDB.GetValue("다중단가계산기준Sale", "0")); //가산/할증일때 기준 Code (0:매입단가, 1:매출단가, 2:기준단가)
             }
             else if (this.m_parms.BizMode == BizMode.BUY)
             {
-                buy_sale_bu_base = int.Parse(MjLib.GVar.ConfigDB.GetValue("다중단가계산기준Buy", "0")); //가산/할증일때 기준 Code (0:매입단가, 1:매출단가, 2:기준단가)
+                buy_sale_bu_base = int.Parse(GVar.ConfigDB.GetValue("다중단가계산기준Buy", "0")); //가산/할증일때 기준 Code (0:매입단가, 1:매출단가, 2:기준단가)
             }
             switch (buy_sale_bu_base)
             {
@@ -495,8 +495,8 @@ namespace J3Main
             int nTemp = 0;
             int unitPriceWon = 0;
             int unitPriceWon_Value = 0;
-            if (int.TryParse( MjLib.GVar.ConfigDB.GetValue("원단위처리", "0"), out nTemp)) unitPriceWon = nTemp;
-            if (int.TryParse(MjLib.GVar.ConfigDB.GetValue("원단위자리수", "0"), out nTemp)) unitPriceWon_Value = nTemp;
+            if (int.TryParse( GVar.ConfigDB.GetValue("원단위처리", "0"), out nTemp)) unitPriceWon = nTemp;
+            if (int.TryParse(GVar.ConfigDB.GetValue("원단위자리수", "0"), out nTemp)) unitPriceWon_Value = nTemp;
 
           
 

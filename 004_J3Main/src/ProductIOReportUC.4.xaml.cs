@@ -43,7 +43,7 @@ namespace J3Main
             string sql_where = string.Empty;
             // The carry-forward window runs from the first day of the month that GetLastBeginMonth
             // returns up to the day before the report's start date.
-            string sql_last_begin = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, this.dtpDate.SelectedDate1) + "-01";
+            string sql_last_begin = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, this.dtpDate.SelectedDate1) + "-01";
             string sql_last_end = GMod.AddDay(this.dtpDate.SelectedDate1, -1, "yyyy-MM-dd");
 
             // WHERE 절 생성

@@ -29,7 +29,7 @@ namespace J3Main
             var sqlReal = string.Empty;                   //실수불
             var sqlGrid = string.Empty;
 
-            string sPreDate = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
+            string sPreDate = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1) + "-01";
 
             if (m_bRealProdCalYn)
             {

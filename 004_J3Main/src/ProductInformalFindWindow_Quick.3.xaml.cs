@@ -49,7 +49,7 @@ namespace J3Main {
 					if(m_bMutilPrice) {
 						// With multiple prices, purchase mode uses its own layout; every other
 						// mode shares m_cfgGrid.
-						if(m_parms.BizMode == J3Main.BaseClasses.BizMode.BUY)
+						if(m_parms.BizMode == BizMode.BUY)
 							dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 						else
 							dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
@@ -63,7 +63,7 @@ namespace J3Main {
 					// The _Back layouts are used when per-row quantity entry is off, in
 					// multi-select and single-select alike.
 					if(m_bMutilPrice) {
-						if(m_parms.BizMode == J3Main.BaseClasses.BizMode.BUY)
+						if(m_parms.BizMode == BizMode.BUY)
 							dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 						else
 							dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
@@ -91,7 +91,7 @@ namespace J3Main {
 			//주문선택기능을 사용하지 않는 경우 선택컬럼을 숨김처리한다.
 			else {
 				if(m_bMutilPrice) {
-					if(m_parms.BizMode == J3Main.BaseClasses.BizMode.BUY)
+					if(m_parms.BizMode == BizMode.BUY)
 						dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 					else
 						dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);

@@ -272,7 +272,7 @@ namespace J3Main {
             // Same refresh rule as the product-type editor: reload only when the dialog returns
             // true, passing the current selection.
             if ((result.HasValue == true) && (result == true)) {
-                cmbMarsaProdPart.Fill(MarsaProdPartMTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbMarsaProdPart.SelectedValue);
+                cmbMarsaProdPart.Fill(BramezaProdPartMTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbMarsaProdPart.SelectedValue);
             }
         }
         #endregion

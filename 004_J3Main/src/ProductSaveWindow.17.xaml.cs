@@ -555,7 +555,7 @@ namespace J3Main
             bool? result = dlg.ShowDialog();
             if (result == true)
             {
-                J3Main.Modules.FillComboBoxUtil.Fill(cmbMarsaProdPart, J3Main.DbObject.MarsaProdPartMTable.GetFillComboBoxData(),
+                J3Main.Modules.FillComboBoxUtil.Fill(cmbMarsaProdPart, J3Main.DbObject.BramezaProdPartMTable.GetFillComboBoxData(),
                     J3Main.Modules.FillComboBoxUtil.TopItemType.NONE, cmbMarsaProdPart.SelectedValue);
             }
         }

@@ -538,7 +538,7 @@ namespace J3Main
             {
                 dpMarsaProdPart.Visibility = Visibility.Visible;
                 FillComboBoxUtil.Fill(cmbMarsaProdPart
-                                     , MarsaProdPartMTable.GetFillComboBoxData()
+                                     , BramezaProdPartMTable.GetFillComboBoxData()
                                      , FillComboBoxUtil.TopItemType.NONE, null);
 
                 dpLinkPcode.Visibility = Visibility.Visible;

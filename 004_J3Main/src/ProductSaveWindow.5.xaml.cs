@@ -42,7 +42,7 @@ namespace J3Main
             txtCode2.Text = dr["code2"].ToString();
             // In ADDNEW mode the stored name is not copied. When AddonSoltelio is on, the name
             // comes from Soltelio_Pname instead.
-            if (m_saveMode != BaseControls.SaveMode.ADDNEW)
+            if (m_saveMode != SaveMode.ADDNEW)
             {
 
                 txtName.Text = dr["name"].ToString();
@@ -51,7 +51,7 @@ namespace J3Main
             
             if (GVar.ConfigDB.AddonSoltelio)
             {
-                if (m_saveMode == BaseControls.SaveMode.ADDNEW)
+                if (m_saveMode == SaveMode.ADDNEW)
                 {
                     txtName.Text = Soltelio_Pname;
                     txtNorm.Text = Soltelio_Pnorm;
@@ -263,7 +263,7 @@ namespace J3Main
 
             // Audit fields are only filled when editing. A new record has no real creator or
             // update data to show.
-            if (this.m_saveMode != BaseControls.SaveMode.ADDNEW)
+            if (this.m_saveMode != SaveMode.ADDNEW)
             {
                 // If the column is DBNull, the date format gives an empty string, for example for
                 // a record that was never updated.

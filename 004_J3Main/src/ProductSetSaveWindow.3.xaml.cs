@@ -261,7 +261,7 @@ namespace J3Main
                 // the add-on leave the checkbox unchanged.
                 if ( GVar.License.RegisterID == "shop-a001" || GVar.License.RegisterID == "test-b001" )
                 {
-                    chkLebj_autoexclyn.IsChecked = (bool)dr["lebj_autoexclyn"];
+                    chkValvoza_autoexclyn.IsChecked = (bool)dr["lebj_autoexclyn"];
                 }
             }
 
@@ -349,7 +349,7 @@ namespace J3Main
             if ( GVar.ConfigDB.AddonMarsaYn )
             {
                 // marsa_prod_part must be an integer, or int.Parse throws.
-                cmbMarsaProdPart.SelectedValue = int.Parse( dr["marsa_prod_part"].ToString() );
+                cmbBramezaProdPart.SelectedValue = int.Parse( dr["marsa_prod_part"].ToString() );
             }
 
             if ( GVar.ConfigDB.AddonSollazo )

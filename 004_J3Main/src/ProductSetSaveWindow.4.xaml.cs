@@ -330,7 +330,7 @@ namespace J3Main
             {
                 if (GVar.License.RegisterID == "sample_user" || GVar.License.RegisterID == "sample_test")
                 {
-                    TableBase.ChangedAssign(dr, ProductTable.Lebj_autoexclyn, chkLebj_autoexclyn.IsChecked);
+                    TableBase.ChangedAssign(dr, ProductTable.Lebj_autoexclyn, chkValvoza_autoexclyn.IsChecked);
                 }
             }
             #endregion
@@ -385,7 +385,7 @@ namespace J3Main
             #region 제품 구분
             if (GVar.ConfigDB.AddonMarsaYn)
             {
-                TableBase.ChangedAssign(dr, ProductTable.marsa_prod_part, cmbMarsaProdPart.SelectedValue);
+                TableBase.ChangedAssign(dr, ProductTable.marsa_prod_part, cmbBramezaProdPart.SelectedValue);
             }
             #endregion
 
@@ -648,7 +648,7 @@ namespace J3Main
 
                 if (GVar.ConfigDB.AddonMarsaYn)
                 {
-                    m_dtTable.Rows[0][ProductTable.marsa_prod_part] = cmbMarsaProdPart.SelectedValue;
+                    m_dtTable.Rows[0][ProductTable.marsa_prod_part] = cmbBramezaProdPart.SelectedValue;
                 }
 
                 m_dtTable.Rows[0].AcceptChanges();

@@ -478,8 +478,8 @@ namespace J3Main
             {
                 // After the part list has been edited, the combo box is refilled and the previous
                 // selection is passed back in.
-                Modules.FillComboBoxUtil.Fill(this.cmbMarsaProdPart, DbObject.MarsaProdPartMTable.GetFillComboBoxData(), Modules.FillComboBoxUtil.TopItemType.NONE
-                    , cmbMarsaProdPart.SelectedValue);
+                Modules.FillComboBoxUtil.Fill(this.cmbBramezaProdPart, DbObject.BramezaProdPartMTable.GetFillComboBoxData(), Modules.FillComboBoxUtil.TopItemType.NONE
+                    , cmbBramezaProdPart.SelectedValue);
             }
 
         }

@@ -1069,7 +1069,7 @@ namespace J3Main
 
             foreach (DataRow rowDet in dtSelected.Rows)
             {
-                var rowMst = GVar.Db.GetDataRow(m_mstTable, "midx", rowDet["midx"].ToString());
+                var rowMst = GVar.Db.GetDataRow(m_mstTable, "midx", rowDet["midx"].ToString(), true);
                 // 수정내용 저장
                 rowMst["data_updater"] = GVar.LoginUser.UserCode;
                 
@@ -1371,7 +1371,7 @@ namespace J3Main
 
             foreach (DataRow rowDet in dtDetCancelClone.Rows)
             {
-                var rowMst = GVar.Db.GetDataRow(m_mstTable, "midx", rowDet["midx"].ToString());
+                var rowMst = GVar.Db.GetDataRow(m_mstTable, "midx", rowDet["midx"].ToString(), true);
 
                 switch (int.Parse(rowDet["ind"].ToString()))
                 {
@@ -1614,7 +1614,7 @@ namespace J3Main
             foreach (var drv in dataGrid1.SelectedItems)
             {
                 DataRow Sheet_row = (drv as DataRowView).Row;
-                var rowMst = GVar.Db.GetDataRow(m_mstTable, "midx", Sheet_row["midx"].ToString());
+                var rowMst = GVar.Db.GetDataRow(m_mstTable, "midx", Sheet_row["midx"].ToString(), true);
                 rowMst["data_updater"] = GVar.LoginUser.UserCode;
                 Sheet_row["data_updater"] = GVar.LoginUser.UserCode;
                 Sheet_row["viewreturnslip"] = GMod.ConvertToInt(!Convert.ToBoolean(Sheet_row["viewreturnslip"])); // true,false는 int로 처리 못하기때문에 int로 컨버팅
@@ -1672,7 +1672,7 @@ namespace J3Main
         /// <param name="_row"></param>
         private void ChkViewreturnslip(DataRow _row)
         {
-            var rowMst = GVar.Db.GetDataRow(m_mstTable, "midx", _row["midx"].ToString());
+            var rowMst = GVar.Db.GetDataRow(m_mstTable, "midx", _row["midx"].ToString(), true);
             rowMst["data_updater"] = GVar.LoginUser.UserCode;
             _row["data_updater"] = GVar.LoginUser.UserCode;
             _row["viewreturnslip"] = GMod.ConvertToInt(!Convert.ToBoolean(_row["viewreturnslip"])); // true,false는 int로 처리 못하기때문에 int로 컨버팅
