@@ -47,10 +47,11 @@ namespace DevExpress.Xpf.Grid
 	}
 	public class GridSelectionChangedEventArgs : RoutedEventArgs
 	{
-		public GridSelectionChangedEventArgs(DataViewBase source, CollectionChangeAction action, int controllerRow) : base(null, source) { Action = action; ControllerRow = controllerRow; }
+		public GridSelectionChangedEventArgs(DataControlBase source, CollectionChangeAction action, int controllerRow) : base(null, source) { Action = action; ControllerRow = controllerRow; }
 		public CollectionChangeAction Action { get; }
 		public int ControllerRow { get; }
-		public new DataViewBase Source => (DataViewBase)base.Source;
+		// The grid whose selection changed (callers count its SelectedItems).
+		public new DataControlBase Source => (DataControlBase)base.Source;
 	}
 	public class CurrentColumnChangedEventArgs : RoutedEventArgs
 	{
