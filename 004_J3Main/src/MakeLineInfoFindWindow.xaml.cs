@@ -92,7 +92,7 @@ namespace J3Main
             InitSpread();
 
             //検索枠設定初期化
-            this.m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.AND);
+            this.m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL);
             this.m_FindSetupWindow.AddA("a.name", Properties.Resources.Str08122);
             // Recent settings are loaded only after both fields are registered, so the saved
             // choices can apply to them.

@@ -9,7 +9,6 @@ using System.Data;
 using System.ComponentModel;
 
 using MjLib;
-using MjLib.Utils;
 using J3Main.DbObject;
 using J3Main.Modules;
 

@@ -243,9 +243,9 @@ namespace J3Main
             }
 
             // 검색옵션
-            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.Unuse, true);
-            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str02889, FindSetupWindow.OperatorType.Withing, true);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.Withing);
+            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str02889, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow.LoadRecentSetting();
 
             // The owner is this window's owner, not this window. That is why Window_Closing closes
@@ -259,7 +259,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Table2);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         /// <summary>

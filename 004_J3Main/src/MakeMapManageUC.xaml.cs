@@ -85,9 +85,9 @@ namespace J3Main
             // Search fields for the find setup window. They must be added before LoadRecentSetting
             // so the saved selection can match them.
             m_FindSetupWindow.AddA("a.name", "도면명",
-                        FindSetupWindow.OperatorType.BOTH, true);
-            m_FindSetupWindow.AddA("a.remarks", Resources.Str00126,
-                        FindSetupWindow.OperatorType.BOTH, false);
+                        FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126,
+                        FindSetupWindow.OperatorType.LIKE, false);
 
             m_FindSetupWindow.LoadRecentSetting();
 
@@ -96,7 +96,7 @@ namespace J3Main
         private void InitSpread()
         {
             //MjDataGrid(dataGrid) 초기화
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EditHighlighting);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             this.cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -194,7 +194,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -266,7 +266,7 @@ namespace J3Main
             // category filter alone shows nothing.
             if (m_dtTable.Rows.Count == 0 && this.txtFind.Text != string.Empty)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
             }
         }
 
@@ -296,7 +296,7 @@ namespace J3Main
 
             if (editKey == null)
             {
-                MessageBox.Show(Resources.MSG_EDIT_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
                 return;
             }
 
@@ -389,17 +389,17 @@ namespace J3Main
 
             if (klink == null)
             {
-                MessageBox.Show(Resources.MSG_DEL_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
                 return false;
             }
 
-            if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, caption: Resources.Str01310) == MessageBoxResult.No) return false;
+            if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, caption: Properties.Resources.Str01310) == MessageBoxResult.No) return false;
 
             // The grid row is removed only after the database delete succeeds. A failure leaves
             // the grid and the counts unchanged.
             if (!m_dbObject.DeleteRow(klink)) return false;
 
-            FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false, 1000);
+            FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false, 1000);
 
             GVar.Db.DataRowDelete(m_dtTable, klink);
 

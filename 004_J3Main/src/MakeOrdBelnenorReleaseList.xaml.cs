@@ -120,7 +120,7 @@ namespace J3Main
             InitSpread_MakeOrdDet();
             InitSpread_MakeOrdRaw();
             //excel
-            dataGrid_Excel.SetMjStyle(m_cfgGrid_Excel, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.OSIZE);
+            dataGrid_Excel.SetMjStyle(m_cfgGrid_Excel, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
 
             GridLengthConverter gridLengthConverter = new GridLengthConverter();
             //타이틀 메인 리스트
@@ -191,7 +191,7 @@ namespace J3Main
         private void InitSpread_MakeOrdMain()
         {
             // 스프레드 초기화
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
         }
 
         private void InitSpread_MakeOrdDet()
@@ -204,7 +204,7 @@ namespace J3Main
         private void InitSpread_MakeOrdDet_D()
         {
             // 스프레드 초기화
-            dataGrid2_D.SetMjStyle(m_cfgGrid2_D, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid2_D.SetMjStyle(m_cfgGrid2_D, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
             dataGrid2_D.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2_D.SetColumnTypeNumber("belnenor_width");
             dataGrid2_D.SetColumnTypeNumber("belnenor_height");
@@ -215,7 +215,7 @@ namespace J3Main
         private void InitSpread_MakeOrdDet_F()
         {
             // 스프레드 초기화
-            dataGrid2_F.SetMjStyle(m_cfgGrid2_F, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid2_F.SetMjStyle(m_cfgGrid2_F, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
             dataGrid2_F.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2_F.SetColumnTypeNumber("belnenor_width");
             dataGrid2_F.SetColumnTypeNumber("belnenor_height");
@@ -226,7 +226,7 @@ namespace J3Main
         private void InitSpread_MakeOrdDet_B()
         {
             // 스프레드 초기화
-            dataGrid2_B.SetMjStyle(m_cfgGrid2_B, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid2_B.SetMjStyle(m_cfgGrid2_B, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
             dataGrid2_B.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
         }
         private void InitSpread_MakeOrdRaw()
@@ -238,7 +238,7 @@ namespace J3Main
         private void InitSpread_MakeOrdRaw_D()
         {
             // 스프레드 초기화
-            dataGrid3_D.SetMjStyle(m_cfgGrid3_D, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAILSmallRow, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid3_D.SetMjStyle(m_cfgGrid3_D, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
             // Combobox Grid
             cmbColMaketype_D.ItemsSource = GMod.GetCodeDictionary(CodeType.MakeType);
             dataGrid3_D.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
@@ -248,7 +248,7 @@ namespace J3Main
         private void InitSpread_MakeOrdRaw_F()
         {
             // 스프레드 초기화
-            dataGrid3_F.SetMjStyle(m_cfgGrid3_F, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAILSmallRow, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid3_F.SetMjStyle(m_cfgGrid3_F, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
             // Combobox Grid
             cmbColMaketype_F.ItemsSource = GMod.GetCodeDictionary(CodeType.MakeType);
             dataGrid3_F.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);

@@ -6,14 +6,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DevExpress.Data.Mask;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 using System.Drawing.Printing;
 using System.Collections.Generic;
-using DevExpress.XtraPrintingLinks;
-using DevExpress.Data.Filtering;
 using System.Data.SqlClient;
 using J3Main.DbObject;
 using J3Main.Modules;
@@ -168,7 +165,7 @@ namespace J3Main
         }
         private void InitSpread_MakeOrdRaw()
         {
-            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.ADDORDELETE);
+            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.DETAIL);
 
             //제조구분
             cmbColMaketype.ItemsSource = GMod.GetCodeDictionary((int)CodeTypes.CODE108);

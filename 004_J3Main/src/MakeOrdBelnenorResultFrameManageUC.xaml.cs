@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using DevExpress.Data.Filtering;
 using DevExpress.Utils;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
@@ -145,12 +144,12 @@ namespace J3Main
 
         private void InitSpread_MakeOrdMain()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid1, (Control)this, MjDataGrid.MjDataGridStyle.G4_1_READ_DEL_1);
+            dataGrid1.SetMjStyle(m_cfgGrid1, (Control)this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void InitSpread_MakeOrdDet()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid2, (Control)this, MjDataGrid.MjDataGridStyle.G4_1_READ_DEL_1);
+            dataGrid2.SetMjStyle(m_cfgGrid2, (Control)this, MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("belnenor_width", 0);
@@ -163,7 +162,7 @@ namespace J3Main
 
         private void InitSpread_MakeOrdRaw()
         {
-            dataGrid3.SetMjStyle(m_cfgGrid3, (Control)this, MjDataGrid.MjDataGridStyle.G3_NO_READ_DEL);
+            dataGrid3.SetMjStyle(m_cfgGrid3, (Control)this, MjDataGrid.MjDataGridStyle.VIEW);
 
             cmbColMaketype.ItemsSource = GMod.GetCodeDictionary(30);
             dataGrid3.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
@@ -253,7 +252,7 @@ namespace J3Main
             // Stops early when the machine has no printers, before any report is built.
             if (prtServer.GetPrintQueues().Count() == 0)
             {
-                MessageBox.Show(Resources.Str04062, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str04062, Properties.Resources.Str01055);
                 return;
             }
             if (m_dtTable_Det == null)
@@ -342,7 +341,7 @@ namespace J3Main
             // An empty result shows a notice. The grid stays bound to the empty table.
             if (m_dtTable.Rows.Count == 0) 
             {
-                FloatMsg.Show(Resources.MSG_FIND_FAIL, false);
+                FloatMsg.Show(Properties.Resources.MSG_FIND_FAIL, false);
                 return;
             }
             else
@@ -2180,7 +2179,7 @@ namespace J3Main
             if(e.OldValue == e.Value) return;
             if (m_isReadOnlyAuth == true)
             {
-                MsgBox.ShowInformation(Resources.Str04008);
+                MsgBox.ShowInformation(Properties.Resources.Str04008);
                 return;
             }
 
@@ -2340,7 +2339,7 @@ namespace J3Main
         {
             if (m_isReadOnlyAuth == true)
             {
-                MsgBox.ShowInformation(Resources.Str04008);
+                MsgBox.ShowInformation(Properties.Resources.Str04008);
                 return false;
             }
 
@@ -2361,11 +2360,11 @@ namespace J3Main
             {
                 MessageBox.Show(
                     $"이미 생산처리된 내역입니다. [생산관리]화면에서 생산내역을\n삭제 후 다시 시도하세요.\n\n일련번호: {m_dtRowDet["midx"]}\n지시순번: {m_dtRowDet["seq"]}"
-                    , Resources.Str01055);
+                    , Properties.Resources.Str01055);
                 return;
             }
             if (DeleteDetail_Raw(false) > 0)
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false);
         }
 
         private int DeleteDetail_Raw(bool _isAllDelete)
@@ -2405,7 +2404,7 @@ namespace J3Main
             {
                 if (dataGrid3.GetSelectedRowHandles()[0] == nLastRowHandle)
                 {
-                    MsgBox.ShowInformation(Resources.MSG_DEL_LAST_ROW);
+                    MsgBox.ShowInformation(Properties.Resources.MSG_DEL_LAST_ROW);
                     if (bAllKey == true) dataGrid3.UnselectAll();
                     return 0;
                 }
@@ -2429,13 +2428,13 @@ namespace J3Main
 
             if (_isAllDelete == false)
             {
-                scCaption = Resources.Str02600;
-                msg = string.Format(Resources.Str04025, Resources.MSG_DEL_YN, dataGrid3.SelectedItems.Count);
+                scCaption = Properties.Resources.Str02600;
+                msg = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, dataGrid3.SelectedItems.Count);
             }
             else
             {
-                scCaption = Resources.Str00003;
-                msg = string.Format("{0}", Resources.MSG_DEL_ALL_YN);
+                scCaption = Properties.Resources.Str00003;
+                msg = string.Format("{0}", Properties.Resources.MSG_DEL_ALL_YN);
             }
 
             if (MsgBox.ShowYesNo(msg, scCaption) == MessageBoxResult.No)
@@ -2515,7 +2514,7 @@ namespace J3Main
                 // editor is closed and the cell stays focused so that the user can choose again.
                 if (m_prodFindedTable.Rows[0]["code"].ToString() == m_dtRowDet["pcode"].ToString())
                 {
-                    MessageBox.Show(Resources.Str08234, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str08234, Properties.Resources.Str01055);
                     dataGrid3.View.HideEditor();
                     if (dataGrid3.IsEnterKeyPressed) dataGrid3.StayCurrentCell(e);
                     return;
@@ -2585,19 +2584,19 @@ namespace J3Main
         {
             if (m_dtTable_Det == null)
             {
-                MessageBox.Show("검색된 지시내역이 없습니다.", Resources.Str01055);
+                MessageBox.Show("검색된 지시내역이 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
             if (m_dtTable_Det.Rows.Count == 0)
             {
-                MessageBox.Show("검색된 지시내역이 없습니다.", Resources.Str01055);
+                MessageBox.Show("검색된 지시내역이 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
 
             if (dataGrid2.SelectedItems.Count == 0)
             {
-                MessageBox.Show("생산처리할 내역을 선택하여 주십시오.", Resources.Str01055);
+                MessageBox.Show("생산처리할 내역을 선택하여 주십시오.", Properties.Resources.Str01055);
                 return false;
             }
 
@@ -2617,7 +2616,7 @@ namespace J3Main
             // A selection made only of already processed lines stops here.
             if (m_MakeListCnt == 0)
             {
-                MessageBox.Show("생산처리할 자료가 없습니다.", Resources.Str01055);
+                MessageBox.Show("생산처리할 자료가 없습니다.", Properties.Resources.Str01055);
                 return false;
             }
             return true;

@@ -295,11 +295,11 @@ namespace J3Main {
 
             // FindSetup창 준비
             m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270,
-                M1.FindSetupWindow.OperatorType.EQ, true);
+                M1.FindSetupWindow.OperatorType.EQUAL, true);
             m_FindSetupWindow.AddA("a.name", "포장장소명",
-                M1.FindSetupWindow.OperatorType.CONTAINS, true);
+                M1.FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126,
-                M1.FindSetupWindow.OperatorType.CONTAINS, false);
+                M1.FindSetupWindow.OperatorType.LIKE, false);
 
             // 검색 이전값 load 시도
             m_FindSetupWindow.LoadRecentSetting();
@@ -321,9 +321,9 @@ namespace J3Main {
             dataGrid1.SetMjStyle(
                 m_cfgGrid,                               // 환경파일
                 this,                          // Owner 윈도우
-                M2.MjDataGrid.MjDataGridStyle.Cell_Select | // Cell선택가능 표시
-                M2.MjDataGrid.MjDataGridStyle.RowAppending, // NewItemRow 표시
-                M2.MjDataGrid.CustomSummaryType.DataCount,    // 하단에 데이터 수량
+                M2.MjDataGrid.MjDataGridStyle.CELL | // Cell선택가능 표시
+                M2.MjDataGrid.MjDataGridStyle.DETAIL, // NewItemRow 표시
+                M2.MjDataGrid.CustomSummaryType.COUNT,    // 하단에 데이터 수량
                 true,
                 null,                                       // 각각의 셀의 MjStyle 설정 method
                 false,                              // 사용자 그룹핑 가능여부(Layout 저장 관련 문제 발생)

@@ -82,7 +82,7 @@ namespace J3Main
             InitSpread();
 
             // 絞り込み条件の初期化
-            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.TXT);
+            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE);
             // The code filter uses text comparison and the name filter uses LIKE; the column names
             // must match the "a" alias in GetSqlSelect.
             m_FindSetupWindow.AddA("a.name", Properties.Resources.Str08122, FindSetupWindow.OperatorType.LIKE);
@@ -99,7 +99,7 @@ namespace J3Main
         // グリッドの設定
         private void InitSpread()
         {
-            dataGrid_mftm.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid_mftm.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             // Both columns show employee names through the same employees list, each with its own
             // fetched copy.
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -16,12 +16,10 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Data;
-using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports;
-using DevExpress.XtraPrinting.Preview;
 
 namespace J3Main
 {
@@ -142,7 +140,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.LIST, MjDataGrid.CustomSummaryType.DEFAULT, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
 
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);
             dataGrid1.SetColumnTypeNumber("mkqty", GVar.ConfigDB.OptQtyDecNum, false, false, true);

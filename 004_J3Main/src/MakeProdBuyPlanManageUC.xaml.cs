@@ -11,7 +11,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Printing;
 
 using MjLib;
-using MjLib.DB.CubridQuery;
 using MjWpfControls;
 using MjWpfForms;
 
@@ -96,7 +95,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.NONE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 
             dataGrid1.SetColumnTypeNumber("jego_qty", GVar.ConfigDB.OptQtyDecNum, true);
             dataGrid1.SetColumnTypeNumber("soyo_qty", GVar.ConfigDB.OptQtyDecNum, true);

@@ -195,7 +195,7 @@ namespace J3Main
         {
             if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false)
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
             // 그리드 출력
@@ -651,12 +651,12 @@ namespace J3Main
         {
             if (this.m_dtTable == null)
             {
-                MessageBox.Show(Resources.Str08311, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str08311, Properties.Resources.Str01055);
                 return false;
             }
             if (this.dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str08312, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str08312, Properties.Resources.Str01055);
                 return false;
             }
 
@@ -675,7 +675,7 @@ namespace J3Main
 
             if (m_MakeOutCnt == 0)
             {
-                MessageBox.Show(Resources.Str08313, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str08313, Properties.Resources.Str01055);
                 return false;
             }
 
@@ -692,7 +692,7 @@ namespace J3Main
             ProgressDialog pd = new ProgressDialog();
             // The progress maximum is the count of non-zero rows, while Increase is called once
             // for every selected row.
-            pd.Show(this.Owner, Resources.Str08314, m_MakeOutCnt);
+            pd.Show(this.Owner, Properties.Resources.Str08314, m_MakeOutCnt);
 
             if (this.dataGrid1.SelectedItems.Count > 0)
             {

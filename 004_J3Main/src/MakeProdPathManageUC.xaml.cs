@@ -91,12 +91,12 @@ namespace J3Main
 
             FillComboBoxUtil.Fill(this.cmbProdCateGroup1,
                                   ProductCategoryGroupTable.GetFillComboBoxData("product_category2"),
-                                  Resources.Str02258,
+                                  Properties.Resources.Str02258,
                                   m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
 
             FillComboBoxUtil.Fill(this.cmbProdCateGroup2,
                                   ProductCategoryGroupTable.GetFillComboBoxData("product_category3"),
-                                  Resources.Str02259,
+                                  Properties.Resources.Str02259,
                                   m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
 
             FillComboBoxUtil.Fill(cmbMftType,
@@ -118,16 +118,16 @@ namespace J3Main
             searchLimitBox.Setting(m_cfgForm);
 
             //검색설정 컨트롤
-            this.m_FindSetupWindow.AddA("a.code1", Resources.Str00081, FindSetupWindow.OperatorType.LIKE);
-            this.m_FindSetupWindow.AddA("a.code2", Resources.Str00085, FindSetupWindow.OperatorType.LIKE);
-            this.m_FindSetupWindow.AddA("a.name", Resources.Str00086, FindSetupWindow.OperatorType.CONTINAINS);
-            this.m_FindSetupWindow.AddA("a.norm", Resources.Str00083, FindSetupWindow.OperatorType.CONTINAINS);
-            this.m_FindSetupWindow.AddA("a.pce_bcode1", Resources.Str02921, FindSetupWindow.OperatorType.LIKE);
-            this.m_FindSetupWindow.AddA("a.pce_bcode2", Resources.Str01344, FindSetupWindow.OperatorType.LIKE);
-            this.m_FindSetupWindow.AddA("a.pce_bcode3", Resources.Str01345, FindSetupWindow.OperatorType.LIKE);
-            this.m_FindSetupWindow.AddA("a.box_bcode1", Resources.Str01346, FindSetupWindow.OperatorType.LIKE);
-            this.m_FindSetupWindow.AddA("a.box_bcode2", Resources.Str01347, FindSetupWindow.OperatorType.LIKE);
-            this.m_FindSetupWindow.AddA("a.box_bcode3", Resources.Str01348, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.LIKE);
+            this.m_FindSetupWindow.AddA("a.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.LIKE);
 
             this.m_FindSetupWindow.LoadRecentSetting();
             this.m_FindSetupWindow.Owner = this.Owner;
@@ -165,19 +165,19 @@ namespace J3Main
 
         private void InitSpread_Prod()
         {
-            this.dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MakeJobPath, MjDataGrid.CustomSummaryType.Disable);
+            this.dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
         }
 
         private void InitSpread_Pm()
         {
-            this.dataGrid_Pm.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MakeJobPathMaster, MjDataGrid.CustomSummaryType.Disable);
+            this.dataGrid_Pm.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
         }
 
         private void InitSpread_Pd()
         {
-            this.dataGrid_Pd.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MakeJobPath, MjDataGrid.CustomSummaryType.Disable);
+            this.dataGrid_Pd.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             this.dataGrid_Pd.SetColumnTypeNumber("qty", _decNum: GVar.ConfigDB.OptQtyDecNum);
         }
 
@@ -783,7 +783,7 @@ namespace J3Main
                         if (foundRow.Length - 1 != i)
                         {
                             sProdNm = foundRow[i + 1]["name"].ToString();
-                            var mbRes = MessageBox.Show("현재 검색된 상품명은 [" + textToFind + "] 입니다\n\n상품[" + sProdNm + "]도 검색하시겠습니까?\n\n[아니오]을 선택하시면 검색을 종료합니다!", Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes);
+                            var mbRes = MessageBox.Show("현재 검색된 상품명은 [" + textToFind + "] 입니다\n\n상품[" + sProdNm + "]도 검색하시겠습니까?\n\n[아니오]을 선택하시면 검색을 종료합니다!", Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes);
                             if (mbRes == MessageBoxResult.No)
                             {
                                 break;
@@ -876,7 +876,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str05874, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05874, Properties.Resources.Str01055);
                     return;
                 }
             }
@@ -893,7 +893,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str05923, Resources.Str01055);
+                    MessageBox.Show(Properties.Resources.Str05923, Properties.Resources.Str01055);
                     return;
                 }
             }
@@ -1240,7 +1240,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -1269,7 +1269,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -1549,7 +1549,7 @@ namespace J3Main
                 if (m_prodFindedTable != null && m_prodFindedTable.Rows.Count > 1)
                 {
                     process = new ProgressDialog();
-                    process.Show(this.Owner, Resources.Str04074, m_prodFindedTable.Rows.Count);
+                    process.Show(this.Owner, Properties.Resources.Str04074, m_prodFindedTable.Rows.Count);
                 }
                 while (true)
                 {
@@ -1562,7 +1562,7 @@ namespace J3Main
                         }
                         else
                         {
-                            MessageBox.Show(Resources.Str03985);
+                            MessageBox.Show(Properties.Resources.Str03985);
                         }
 
                         nCellRow[e.Column.FieldName] = e.OldValue; //화면Edit값 원복
@@ -1635,7 +1635,7 @@ namespace J3Main
                 }
                 else
                 {
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -2088,7 +2088,7 @@ namespace J3Main
             this.Cursor = Cursors.Wait;
             if (this.DeleteDetail_Pd(false) > 0) // 현재행만 삭제
             {
-                MjWpfForms.FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false);
             }
             dataGrid_Pd.View.Focus();
             this.Cursor = Cursors.Arrow;
@@ -2119,7 +2119,7 @@ namespace J3Main
             int rowHandleOfNewItemRow = dataGrid_Pd.GetRowHandleByListIndex(m_MakeJob_D_Table.Rows.Count - 1);
             if (dataGrid_Pd.SelectedItems.Count == 1 && dataGrid_Pd.GetSelectedRowHandles()[0] == rowHandleOfNewItemRow)
             {
-                MsgBox.ShowInformation(Resources.MSG_DEL_LAST_ROW);
+                MsgBox.ShowInformation(Properties.Resources.MSG_DEL_LAST_ROW);
                 if (isTemporarySelected)
                 {
                     dataGrid_Pd.UnselectAll();
@@ -2132,13 +2132,13 @@ namespace J3Main
             string strMsg;
             if (!_isAllDelete)
             {
-                strTitle = Resources.Str02600;  // 일반 삭제
-                strMsg = string.Format(Resources.Str04025, Resources.MSG_DEL_YN, dataGrid_Pd.SelectedItems.Count);
+                strTitle = Properties.Resources.Str02600;  // 일반 삭제
+                strMsg = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, dataGrid_Pd.SelectedItems.Count);
             }
             else
             {
-                strTitle = Resources.Str00003;	// 전체삭제
-                strMsg = string.Format(@"{0}", Resources.MSG_DEL_ALL_YN);
+                strTitle = Properties.Resources.Str00003;	// 전체삭제
+                strMsg = string.Format(@"{0}", Properties.Resources.MSG_DEL_ALL_YN);
             }
 
             if (MsgBox.ShowYesNo(strMsg, strTitle) == MessageBoxResult.No)
@@ -2169,7 +2169,7 @@ namespace J3Main
             if (rtnSeq.Length > 1)
             {
                 process = new ProgressDialog();
-                process.Show(this.Owner, Resources.Str04026, rtnSeq.Length);
+                process.Show(this.Owner, Properties.Resources.Str04026, rtnSeq.Length);
             }
 
             int iProcCnt = 0;
@@ -2183,7 +2183,7 @@ namespace J3Main
                     }
                     else
                     {
-                        MessageBox.Show(Resources.Str03985);
+                        MessageBox.Show(Properties.Resources.Str03985);
                     }
                     return iProcCnt;
                 }
@@ -2256,7 +2256,7 @@ namespace J3Main
             this.Cursor = Cursors.Wait;
             if (this.DeleteDetail_Pm(false) > 0) // 현재행만 삭제
             {
-                MjWpfForms.FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false);
+                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false);
             }
             dataGrid_Main.View.Focus();
             this.Cursor = Cursors.Arrow;
@@ -2283,13 +2283,13 @@ namespace J3Main
             string strMsg;
             if (!_isAllDelete)
             {
-                strTitle = Resources.Str02600;  // 일반 삭제
-                strMsg = string.Format(Resources.Str04025, Resources.MSG_DEL_YN, dataGrid_Main.SelectedItems.Count);
+                strTitle = Properties.Resources.Str02600;  // 일반 삭제
+                strMsg = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, dataGrid_Main.SelectedItems.Count);
             }
             else
             {
-                strTitle = Resources.Str00003;	// 전체삭제
-                strMsg = string.Format(@"{0}", Resources.MSG_DEL_ALL_YN);
+                strTitle = Properties.Resources.Str00003;	// 전체삭제
+                strMsg = string.Format(@"{0}", Properties.Resources.MSG_DEL_ALL_YN);
             }
 
             if (MsgBox.ShowYesNo(strMsg, strTitle) == MessageBoxResult.No)
@@ -2314,7 +2314,7 @@ namespace J3Main
             if (rtnMidx.Length > 1)
             {
                 process = new ProgressDialog();
-                process.Show(this.Owner, Resources.Str04026, rtnMidx.Length);
+                process.Show(this.Owner, Properties.Resources.Str04026, rtnMidx.Length);
             }
 
             int iProcCnt = 0;
@@ -2332,7 +2332,7 @@ namespace J3Main
                         }
                         else
                         {
-                            MessageBox.Show(Resources.Str03985);
+                            MessageBox.Show(Properties.Resources.Str03985);
                         }
                         if (process != null)
                         {

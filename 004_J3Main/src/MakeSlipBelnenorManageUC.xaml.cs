@@ -184,7 +184,7 @@ namespace J3Main
 			MjDataGridPrintContent mjDataGridPrintContent = new MjDataGridPrintContent();
 			mjDataGridPrintContent.Header.Title = base.Title;
 			mjDataGridPrintContent.Header.LeftText = GVar.LoginUser.OfficeName;
-			mjDataGridPrintContent.Header.CenterText = Resources.Str04545 + " " + this.dtpDate.SelectedDate1.ToShortDateString() + " ~ " + this.dtpDate.SelectedDate2.ToShortDateString() + ")";
+			mjDataGridPrintContent.Header.CenterText = Properties.Resources.Str04545 + " " + this.dtpDate.SelectedDate1.ToShortDateString() + " ~ " + this.dtpDate.SelectedDate2.ToShortDateString() + ")";
 			mjDataGridPrintContent.IsLandscape = true;
 			this.dataGrid1.PrintDialog(mjDataGridPrintContent, false, null, true, false, false, false, false, false, false, false, "", "");
 			bool flag3 = flag;
@@ -436,7 +436,7 @@ namespace J3Main
 			bool flag7 = this.m_dtTableMst.Rows.Count == 0;
 			if (flag7)
 			{
-				FloatMsg.Show(Resources.MSG_ROWS_ZERO, false, 1000);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false, 1000);
 			}
 			GVar.Db.CreateTablePrimaryKey(this.m_dtTableMst, new string[]
 			{
@@ -661,11 +661,11 @@ namespace J3Main
 				bool flag2 = this.dataGrid1.SelectedItems.Count == 0;
 				if (flag2)
 				{
-					MessageBox.Show(Resources.MSG_DEL_SELECT, GMod.GetApplicationProductName());
+					MessageBox.Show(Properties.Resources.MSG_DEL_SELECT, GMod.GetApplicationProductName());
 				}
 				else
 				{
-					bool no = MsgBox.ShowYesNo(Resources.Str04967, Resources.Str04968, false) == MessageBoxResult.No;
+					bool no = MsgBox.ShowYesNo(Properties.Resources.Str04967, Properties.Resources.Str04968, false) == MessageBoxResult.No;
 					if (no)
 					{
 						this.dataGrid1.Focus();
@@ -677,7 +677,7 @@ namespace J3Main
 						if (flag3)
 						{
 							progressDialog = new ProgressDialog();
-							progressDialog.Show(base.Owner, Resources.Str04026, (double)this.dataGrid1.SelectedItems.Count);
+							progressDialog.Show(base.Owner, Properties.Resources.Str04026, (double)this.dataGrid1.SelectedItems.Count);
 						}
 						foreach (object obj in this.dataGrid1.SelectedItems)
 						{
@@ -685,7 +685,7 @@ namespace J3Main
 							bool flag4 = DateTime.Compare((DateTime)dataRowView["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0;
 							if (flag4)
 							{
-								MessageBox.Show(Resources.Str06698 + "\n" + Resources.Str06699, GMod.GetApplicationProductName());
+								MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
 								bool flag5 = progressDialog != null;
 								if (flag5)
 								{
@@ -717,7 +717,7 @@ namespace J3Main
 						}
 						else
 						{
-							FloatMsg.Show(Resources.Str08336, false, 1000);
+							FloatMsg.Show(Properties.Resources.Str08336, false, 1000);
 						}
 						this.dataGrid1.Focus();
 					}
@@ -738,7 +738,7 @@ namespace J3Main
 			bool result;
 			if (flag)
 			{
-				MessageBox.Show(Resources.Str04719, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04719, GMod.GetApplicationProductName());
 				result = false;
 			}
 			else
@@ -924,7 +924,7 @@ namespace J3Main
 							bool flag6 = dataRowView.Row["oname"] == null || dataRowView.Row["oname"].ToString() == "";
 							if (flag6)
 							{
-								MessageBox.Show(Resources.Str08337, Resources.Str01055);
+								MessageBox.Show(Properties.Resources.Str08337, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
 								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -933,7 +933,7 @@ namespace J3Main
 							bool flag7 = dataRowView.Row["sname"] == null || dataRowView.Row["sname"].ToString() == "";
 							if (flag7)
 							{
-								MessageBox.Show(Resources.Str08338, Resources.Str01055);
+								MessageBox.Show(Properties.Resources.Str08338, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
 								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -942,7 +942,7 @@ namespace J3Main
 							bool flag8 = dataRowView.Row["pname"] == null || dataRowView.Row["pname"].ToString() == "";
 							if (flag8)
 							{
-								MessageBox.Show(Resources.Str08339, Resources.Str01055);
+								MessageBox.Show(Properties.Resources.Str08339, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
 								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -957,7 +957,7 @@ namespace J3Main
 							bool flag9 = (double)dataRowView.Row["qty"] < double.Parse(value.ToString());
 							if (flag9)
 							{
-								MessageBox.Show(Resources.Str08340, Resources.Str01055);
+								MessageBox.Show(Properties.Resources.Str08340, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
 								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -966,7 +966,7 @@ namespace J3Main
 							bool flag10 = double.Parse(value.ToString()) < (double)dataRowView.Row["recyleqty"];
 							if (flag10)
 							{
-								MessageBox.Show(Resources.Str08304, Resources.Str01055);
+								MessageBox.Show(Properties.Resources.Str08304, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
 								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -981,7 +981,7 @@ namespace J3Main
 								bool flag12 = (double)dataRowView.Row["badqty"] < double.Parse(value.ToString());
 								if (flag12)
 								{
-									MessageBox.Show(Resources.Str08304, Resources.Str01055);
+									MessageBox.Show(Properties.Resources.Str08304, Properties.Resources.Str01055);
 									dataRowView.Row[e.Column.FieldName] = e.OldValue;
 									this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 									this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -1084,7 +1084,7 @@ namespace J3Main
 						bool flag22 = num2 < (double)dataRowView.Row["badqty"];
 						if (flag22)
 						{
-							MessageBox.Show(Resources.Str08340, Resources.Str01055);
+							MessageBox.Show(Properties.Resources.Str08340, Properties.Resources.Str01055);
 							dataRowView.Row[e.Column.FieldName] = e.OldValue;
 							this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 							this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -1117,7 +1117,7 @@ namespace J3Main
 									bool flag29 = BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, int.Parse(row["midx"].ToString()), 0);
 									if (!flag29)
 									{
-										MessageBox.Show("이미 출고된 시리얼번호가 있어서 수정이 불가합니다.", Resources.Str01055);
+										MessageBox.Show("이미 출고된 시리얼번호가 있어서 수정이 불가합니다.", Properties.Resources.Str01055);
 										dataRowView.Row[e.Column.FieldName] = e.OldValue;
 										this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 										this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -1240,7 +1240,7 @@ namespace J3Main
 					if (flag43)
 					{
 						progressDialog = new ProgressDialog();
-						progressDialog.Show(base.Owner, Resources.Str08341, (double)this.m_prodFindedTable.Rows.Count);
+						progressDialog.Show(base.Owner, Properties.Resources.Str08341, (double)this.m_prodFindedTable.Rows.Count);
 					}
 					// One save per product picked in the multi-select finder. RecSave inserts the
 					// current last row and appends a new blank row. The next product is then
@@ -1269,7 +1269,7 @@ namespace J3Main
 					{
 						progressDialog.Close();
 					}
-					FloatMsg.Show(Resources.MSG_SAVE_SUCC, false, 1000);
+					FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
 				}
 				else
 				{
@@ -1289,11 +1289,11 @@ namespace J3Main
 					bool flag49 = this.RecSave(row, e.Column.FieldName, flag2, num8, text2, num9);
 					if (flag49)
 					{
-						FloatMsg.Show(Resources.MSG_SAVE_SUCC, false, 1000);
+						FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
 					}
 					else
 					{
-						FloatMsg.Show(Resources.MSG_SAVE_FAIL, false, 1000);
+						FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, false, 1000);
 					}
 				}
 				// Marks everything in the grid table as saved, so later RejectChanges calls cannot
@@ -1313,7 +1313,7 @@ namespace J3Main
 			bool flag = this.dataGrid1.GetFocusedRowCellValue("sname").ToString() == string.Empty;
 			if (flag)
 			{
-				MessageBox.Show(Resources.Str04986, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04986, GMod.GetApplicationProductName());
 				this.dataGrid1.View.HideEditor();
 				bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
 				if (isEnterKeyPressed)
@@ -1325,7 +1325,7 @@ namespace J3Main
 			bool flag2 = this.dataGrid1.GetFocusedRowCellValue("ocode").ToString() != GVar.LoginUser.OfficeCodeStr;
 			if (flag2)
 			{
-				MessageBox.Show(Resources.Str04985, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04985, GMod.GetApplicationProductName());
 				this.dataGrid1.View.HideEditor();
 				bool isEnterKeyPressed2 = this.dataGrid1.IsEnterKeyPressed;
 				if (isEnterKeyPressed2)
@@ -1339,7 +1339,7 @@ namespace J3Main
 			bool flag4 = flag3 && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
 			if (flag4)
 			{
-				MessageBox.Show(Resources.Str08342, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str08342, Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
 				return;
 			}
@@ -1644,7 +1644,7 @@ namespace J3Main
 			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
 			if (flag2)
 			{
-				MessageBox.Show("작업지시에서 넘어온 자료는 창고를 수정할 수 없습니다.", Resources.Str01055);
+				MessageBox.Show("작업지시에서 넘어온 자료는 창고를 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
 			}
 			else
@@ -1681,7 +1681,7 @@ namespace J3Main
 			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
 			if (flag2)
 			{
-				MessageBox.Show("작업지시에서 넘어온 자료는 사업장을 수정할 수 없습니다.", Resources.Str01055);
+				MessageBox.Show("작업지시에서 넘어온 자료는 사업장을 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
 			}
 			else
@@ -1742,7 +1742,7 @@ namespace J3Main
 			bool flag = e.Value == null || e.Value.ToString() == string.Empty;
 			if (flag)
 			{
-				MessageBox.Show(Resources.Str04973, GMod.GetApplicationProductName());
+				MessageBox.Show(Properties.Resources.Str04973, GMod.GetApplicationProductName());
 				this.dataGrid1.View.ActiveEditor.EditValue = DateTime.Today;
 				e.Handled = true;
 			}
@@ -1919,7 +1919,7 @@ namespace J3Main
 							bool flag7 = !this.m_bShowEditorNo;
 							if (flag7)
 							{
-								FloatMsg.Show(Resources.Str08245, false, 1000);
+								FloatMsg.Show(Properties.Resources.Str08245, false, 1000);
 							}
 						}
 					}
@@ -1935,7 +1935,7 @@ namespace J3Main
 								bool flag10 = !this.m_bShowEditorNo;
 								if (flag10)
 								{
-									FloatMsg.Show(Resources.Str08245, false, 1000);
+									FloatMsg.Show(Properties.Resources.Str08245, false, 1000);
 								}
 							}
 						}
@@ -2249,7 +2249,7 @@ namespace J3Main
 				bool flag4 = this.m_prodFindedTable.Rows[0]["code"].ToString() == this.m_dtRowMst["pcode"].ToString();
 				if (flag4)
 				{
-					MessageBox.Show(Resources.Str08234, Resources.Str01055);
+					MessageBox.Show(Properties.Resources.Str08234, Properties.Resources.Str01055);
 					this.dataGrid2.View.HideEditor();
 					bool isEnterKeyPressed = this.dataGrid2.IsEnterKeyPressed;
 					if (isEnterKeyPressed)
@@ -2262,7 +2262,7 @@ namespace J3Main
 					bool flag5 = GVar.Db.GetRowCount("makelist_d", "midx = " + this.m_dtRowMst["midx"].ToString() + " AND pcode = " + this.m_prodFindedTable.Rows[0]["code"].ToString(), true) > 0;
 					if (flag5)
 					{
-						MessageBox.Show(Resources.Str08343, Resources.Str01055);
+						MessageBox.Show(Properties.Resources.Str08343, Properties.Resources.Str01055);
 						this.dataGrid2.View.HideEditor();
 						bool isEnterKeyPressed2 = this.dataGrid2.IsEnterKeyPressed;
 						if (isEnterKeyPressed2)
@@ -2427,7 +2427,7 @@ namespace J3Main
 						bool flag4 = (double)dataRowView.Row["qty"] < double.Parse(value.ToString());
 						if (flag4)
 						{
-							MessageBox.Show(Resources.Str08344, Resources.Str01055);
+							MessageBox.Show(Properties.Resources.Str08344, Properties.Resources.Str01055);
 							dataRowView.Row[e.Column.FieldName] = e.OldValue;
 							this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 							this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -2436,7 +2436,7 @@ namespace J3Main
 						bool flag5 = double.Parse(value.ToString()) < (double)dataRowView.Row["recyleqty"];
 						if (flag5)
 						{
-							MessageBox.Show(Resources.Str08345, Resources.Str01055);
+							MessageBox.Show(Properties.Resources.Str08345, Properties.Resources.Str01055);
 							dataRowView.Row[e.Column.FieldName] = e.OldValue;
 							this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 							this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -2451,7 +2451,7 @@ namespace J3Main
 							bool flag7 = (double)dataRowView.Row["badqty"] < double.Parse(value.ToString());
 							if (flag7)
 							{
-								MessageBox.Show(Resources.Str08345, Resources.Str01055);
+								MessageBox.Show(Properties.Resources.Str08345, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
 								this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -2466,7 +2466,7 @@ namespace J3Main
 								bool flag9 = double.Parse(value.ToString()) < (double)dataRowView.Row["badqty"];
 								if (flag9)
 								{
-									MessageBox.Show(Resources.Str08344, Resources.Str01055);
+									MessageBox.Show(Properties.Resources.Str08344, Properties.Resources.Str01055);
 									dataRowView.Row[e.Column.FieldName] = e.OldValue;
 									this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 									this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
@@ -2807,7 +2807,7 @@ namespace J3Main
 						if (flag4)
 						{
 							this.MstPriceRenew();
-							FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false, 1000);
+							FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false, 1000);
 						}
 					}
 				}
@@ -2853,7 +2853,7 @@ namespace J3Main
 					bool flag6 = this.dataGrid2.GetSelectedRowHandles()[0] == rowHandleByListIndex;
 					if (flag6)
 					{
-						MsgBox.ShowInformation(Resources.MSG_DEL_LAST_ROW, "");
+						MsgBox.ShowInformation(Properties.Resources.MSG_DEL_LAST_ROW, "");
 						bool flag7 = flag2;
 						if (flag7)
 						{
@@ -2877,13 +2877,13 @@ namespace J3Main
 				bool flag9 = !_isAllDelete;
 				if (flag9)
 				{
-					caption = Resources.Str02600;
-					text = string.Format(Resources.Str04025, Resources.MSG_DEL_YN, this.dataGrid2.SelectedItems.Count);
+					caption = Properties.Resources.Str02600;
+					text = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, this.dataGrid2.SelectedItems.Count);
 				}
 				else
 				{
-					caption = Resources.Str00003;
-					text = string.Format("{0}", Resources.MSG_DEL_ALL_YN);
+					caption = Properties.Resources.Str00003;
+					text = string.Format("{0}", Properties.Resources.MSG_DEL_ALL_YN);
 				}
 				bool flag10 = MsgBox.ShowYesNo(text, caption, false) == MessageBoxResult.No;
 				if (flag10)
@@ -3024,7 +3024,7 @@ namespace J3Main
 					bool flag5 = bWaitView;
 					if (flag5)
 					{
-						waitDialog = new WaitDialog(base.Owner, Resources.Str08346);
+						waitDialog = new WaitDialog(base.Owner, Properties.Resources.Str08346);
 					}
 					string text3 = string.Empty;
 					string[] array = new string[]
@@ -3196,7 +3196,7 @@ namespace J3Main
 				bool flag2 = this.m_dtTableDet.Rows.Count == 0;
 				if (!flag2)
 				{
-					WaitDialog waitDialog = new WaitDialog(base.Owner, Resources.Str08347);
+					WaitDialog waitDialog = new WaitDialog(base.Owner, Properties.Resources.Str08347);
 					for (int i = 0; i < this.m_dtTableDet.Rows.Count; i++)
 					{
 						DataRow dataRow = this.m_dtTableDet.Rows[i];
@@ -3209,7 +3209,7 @@ namespace J3Main
 							bool flag4 = !this.UpdateDetail_Det(dataRow, "qty", i);
 							if (flag4)
 							{
-								MessageBox.Show(Resources.Str08242, Resources.Str01055);
+								MessageBox.Show(Properties.Resources.Str08242, Properties.Resources.Str01055);
 								break;
 							}
 						}
@@ -3308,7 +3308,7 @@ namespace J3Main
 				}
 				else
 				{
-					MessageBox.Show(Resources.Str03985);
+					MessageBox.Show(Properties.Resources.Str03985);
 				}
 				result = -1;
 			}
@@ -3432,7 +3432,7 @@ namespace J3Main
 			bool result;
 			if (flag)
 			{
-				MessageBox.Show(Resources.Str08350, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str08350, Properties.Resources.Str01055);
 				result = false;
 			}
 			else
@@ -3440,7 +3440,7 @@ namespace J3Main
 				bool flag2 = this.m_dtTableMst.Rows.Count == 0;
 				if (flag2)
 				{
-					MessageBox.Show(Resources.Str08350, Resources.Str01055);
+					MessageBox.Show(Properties.Resources.Str08350, Properties.Resources.Str01055);
 					result = false;
 				}
 				else
@@ -3448,7 +3448,7 @@ namespace J3Main
 					bool flag3 = this.dataGrid1.SelectedItems.Count == 0;
 					if (flag3)
 					{
-						MessageBox.Show(Resources.Str08351, Resources.Str01055);
+						MessageBox.Show(Properties.Resources.Str08351, Properties.Resources.Str01055);
 						result = false;
 					}
 					else
@@ -3465,7 +3465,7 @@ namespace J3Main
 						bool flag5 = num == 0;
 						if (flag5)
 						{
-							MessageBox.Show(Resources.Str08352, Resources.Str01055);
+							MessageBox.Show(Properties.Resources.Str08352, Properties.Resources.Str01055);
 							result = false;
 						}
 						else
@@ -3534,7 +3534,7 @@ namespace J3Main
 			}
 			else
 			{
-				MessageBox.Show("시리얼 옵션을 등록하셔야 합니다.", Resources.Str01055);
+				MessageBox.Show("시리얼 옵션을 등록하셔야 합니다.", Properties.Resources.Str01055);
 			}
 		}
 
@@ -3562,7 +3562,7 @@ namespace J3Main
 		/// </summary>
 		private void GridColumn1_Ord_Cname_Validate(object sender, GridCellValidationEventArgs e)
 		{
-			bool flag = e.Value == null && e.CellValue != null && MsgBox.ShowYesNo(Resources.Str06853, "", false) == MessageBoxResult.Yes;
+			bool flag = e.Value == null && e.CellValue != null && MsgBox.ShowYesNo(Properties.Resources.Str06853, "", false) == MessageBoxResult.Yes;
 			if (flag)
 			{
 				DataRow dataRow = ((DataRowView)e.Row).Row;
@@ -3674,7 +3674,7 @@ namespace J3Main
 			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
 			if (flag2)
 			{
-				MessageBox.Show("작업지시에서 넘어온 자료는 생산라인을 수정할 수 없습니다.", Resources.Str01055);
+				MessageBox.Show("작업지시에서 넘어온 자료는 생산라인을 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
 			}
 			else

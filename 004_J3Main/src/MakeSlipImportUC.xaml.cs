@@ -198,7 +198,7 @@ namespace J3Main
             (
                 m_cfgGrid,
                 this,
-                MjDataGrid.MjDataGridStyle.FIXED_WIDTH_VERTICAL
+                MjDataGrid.MjDataGridStyle.VIEW
             );
         }
 

@@ -5,7 +5,6 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.Report;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data;

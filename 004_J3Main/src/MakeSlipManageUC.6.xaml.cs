@@ -12,12 +12,9 @@ using MjWpfForms;
 using System.Linq;
 using System.Text;
 using DevExpress.Xpf.Printing;
-using MjWpfForms.Print;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting.Drawing;
 using DevExpress.XtraPrinting.BarCode;
-using DevExpress.XtraReports.Native;
 
 namespace J3Main
 {

@@ -17,7 +17,7 @@ namespace J3Main
         #region --[Spread 초기화]--------------------------------------------------------
         private void InitSpread_Mst()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FIREWORK_DATAVIEW2, MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             cmbColMakeType.ItemsSource = GMod.GetCodeDictionary((int)EnumData.E_CODE_HELP.MAKELIST_MAKETYPE);
             cmbColBomType.ItemsSource = GMod.GetCodeDictionary((int)EnumData.E_CODE_HELP.MAKELIST_BOMTYPE);
@@ -86,7 +86,7 @@ namespace J3Main
 
         private void InitSpread_Det()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.FIREWORK_CARDVIEW, MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);
             dataGrid2.SetColumnTypeNumber("badqty", GVar.ConfigDB.OptQtyDecNum, true);

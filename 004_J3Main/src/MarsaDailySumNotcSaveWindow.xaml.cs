@@ -25,7 +25,7 @@ namespace J3Main
     {
         #region 객체선언
 
-        private DbObject.MarsaDailySumTable m_dbObject;
+        private DbObject.BramezaDailySumTable m_dbObject;
         private DataTable m_dtTable;
         private IConfigManager m_cfgForm;
         private SaveMode m_saveMode;
@@ -41,7 +41,7 @@ namespace J3Main
             InitializeComponent();
             
             m_saveMode = _saveMode;
-            m_dbObject = new DbObject.MarsaDailySumTable(GVar.Db); 
+            m_dbObject = new DbObject.BramezaDailySumTable(GVar.Db); 
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             Nidx = "-1";
             m_ocode = -1;

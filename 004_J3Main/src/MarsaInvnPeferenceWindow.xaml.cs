@@ -269,7 +269,7 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-          MjDataGrid.MjDataGridStyle.JustRead,
+          MjDataGrid.MjDataGridStyle.VIEW,
           MjDataGrid.CustomSummaryType.None);
 
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
@@ -284,7 +284,7 @@ namespace J3Main
             }
 
             dataGrid_Similar.SetMjStyle(m_cfgGrid, this,
-           MjDataGrid.MjDataGridStyle.JustRead,
+           MjDataGrid.MjDataGridStyle.VIEW,
            MjDataGrid.CustomSummaryType.None);
 
             dataGrid_Similar.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);

@@ -5,7 +5,6 @@ namespace J3Main
     using J3Main.Properties;
     using MjLib;
     using MjLib.DB;
-    using MjLib.DB.DbObjectHelpers;
     using MjWpfControls;
     using MjWpfForms;
     using System;
@@ -22,7 +21,7 @@ namespace J3Main
     [DesignTimeVisible(false)]
     public partial class MarsaInvoiceManageUC : MdiChildCommon
     {
-        MarsaInvoiceTable m_dbObject;
+        BramezaInvoiceTable m_dbObject;
         DataTable m_dtTable;
         IConfigManager m_cfgForm;
         IConfigManager m_cfgGrid;
@@ -35,7 +34,7 @@ namespace J3Main
         public MarsaInvoiceManageUC()
         {
             this.InitializeComponent();
-            m_dbObject = new MarsaInvoiceTable(GVar.Db);
+            m_dbObject = new BramezaInvoiceTable(GVar.Db);
             m_cfgForm = GMod.GetUserConfig(GetType().Name, StoreType.Local);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
         }

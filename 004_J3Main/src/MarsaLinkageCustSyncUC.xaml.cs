@@ -93,17 +93,17 @@ namespace J3Main
 
             InitSpread();
 
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.PERCENT_RIGHT, true);
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.PERCENT_RIGHT, true);
-            m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str00288, MjWpfForms.FindSetupWindow.OperatorType.PERCENT_RIGHT, false);
-            m_FindSetupWindow.AddA("a.comp_alias", Properties.Resources.Str01636, MjWpfForms.FindSetupWindow.OperatorType.PERCENT_RIGHT, false);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str00288, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, false);
+            m_FindSetupWindow.AddA("a.comp_alias", Properties.Resources.Str01636, MjWpfForms.FindSetupWindow.OperatorType.StartsWith, false);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
         }
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NOCOLOR_TEXTONLY, MjDataGrid.CustomSummaryType.NO, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

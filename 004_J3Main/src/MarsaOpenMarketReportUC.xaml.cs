@@ -22,7 +22,6 @@ using J3Main.DbObject;
 using J3Main.UserControls;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Core.Serialization;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Docking.Base;
@@ -179,21 +178,21 @@ namespace J3Main
 
             #region 주문 찾기설정
 
-            m_FindSetupWindow_Ord.AddA("sd.mk_site", "판매사이트명", FindSetupWindow.OperatorType.Contains, true);
-            m_FindSetupWindow_Ord.AddA("sd.mk_pname", "상품명", FindSetupWindow.OperatorType.Contains, true);
-            m_FindSetupWindow_Ord.AddA("sd.mk_opname", "주문선택사항", FindSetupWindow.OperatorType.Contains, true);
-            m_FindSetupWindow_Ord.AddA("sd.mk_buyid", "구매자ID", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_buyname", "구매자명", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_buytelno", "구매자전화번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_buyhpno", "구매자휴대폰번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_receivname", "수령자명", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_receivtelno", "수령자전화번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_receivhpno", "수령자휴대폰번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_deltype", "배송방법", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_deladdr", "배송지주소", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_delname", "배송사명", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_invoice", "송장번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow_Ord.AddA("sd.mk_siteordno", "주문번호", FindSetupWindow.OperatorType.Contains, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_site", "판매사이트명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Ord.AddA("sd.mk_pname", "상품명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Ord.AddA("sd.mk_opname", "주문선택사항", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow_Ord.AddA("sd.mk_buyid", "구매자ID", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_buyname", "구매자명", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_buytelno", "구매자전화번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_buyhpno", "구매자휴대폰번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_receivname", "수령자명", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_receivtelno", "수령자전화번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_receivhpno", "수령자휴대폰번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_deltype", "배송방법", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_deladdr", "배송지주소", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_delname", "배송사명", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_invoice", "송장번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow_Ord.AddA("sd.mk_siteordno", "주문번호", FindSetupWindow.OperatorType.LIKE, false);
 
             m_FindSetupWindow_Ord.LoadRecentSetting();
             m_FindSetupWindow_Ord.Owner = this.Owner;
@@ -202,21 +201,21 @@ namespace J3Main
 
             #region 출고 찾기설정
 
-            m_FindSetupWindow.AddA("mk.mk_site", "판매사이트명", FindSetupWindow.OperatorType.Contains, true);
-            m_FindSetupWindow.AddA("mk.mk_pname", "상품명", FindSetupWindow.OperatorType.Contains, true);
-            m_FindSetupWindow.AddA("mk.mk_opname", "주문선택사항", FindSetupWindow.OperatorType.Contains, true);
-            m_FindSetupWindow.AddA("mk.mk_buyid", "구매자ID", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_buyname", "구매자명", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_buytelno", "구매자전화번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_buyhpno", "구매자휴대폰번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_receivname", "수령자명", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_receivtelno", "수령자전화번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_receivhpno", "수령자휴대폰번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_deltype", "배송방법", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_deladdr", "배송지주소", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_delname", "배송사명", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_invoice", "송장번호", FindSetupWindow.OperatorType.Contains, false);
-            m_FindSetupWindow.AddA("mk.mk_siteordno", "주문번호", FindSetupWindow.OperatorType.Contains, false);
+            m_FindSetupWindow.AddA("mk.mk_site", "판매사이트명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("mk.mk_pname", "상품명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("mk.mk_opname", "주문선택사항", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("mk.mk_buyid", "구매자ID", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_buyname", "구매자명", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_buytelno", "구매자전화번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_buyhpno", "구매자휴대폰번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_receivname", "수령자명", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_receivtelno", "수령자전화번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_receivhpno", "수령자휴대폰번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_deltype", "배송방법", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_deladdr", "배송지주소", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_delname", "배송사명", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_invoice", "송장번호", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("mk.mk_siteordno", "주문번호", FindSetupWindow.OperatorType.LIKE, false);
 
 
             m_FindSetupWindow.LoadRecentSetting();
@@ -241,7 +240,7 @@ namespace J3Main
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NONE, MjDataGrid.CustomSummaryType.SUM, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true);
             dataGrid1.SetColumnHidden("const_name", !GVar.ConfigDB.AddonProjectManage);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);

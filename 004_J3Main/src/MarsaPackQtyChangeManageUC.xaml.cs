@@ -103,7 +103,7 @@ namespace J3Main
         private void InitSpread_Buy()
         {
             //화면의 그리드 style을 mj style로 변경
-            dataGrid_Buy.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.StyleP1, MjDataGrid.CustomSummaryType.UserSummary);
+            dataGrid_Buy.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
             //컬럼 가시성 및 Format 세팅  -------------------------------------
             //내품수량 사용여부 따른 그리드 노출여부 처리
@@ -159,7 +159,7 @@ namespace J3Main
         private void InitSpread_Sale()
         {
             //화면의 그리드 style을 mj style로 변경
-            dataGrid_Sale.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.StyleP1, MjDataGrid.CustomSummaryType.UserSummary);
+            dataGrid_Sale.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
 
             //컬럼 가시성 및 Format 세팅  -------------------------------------
             //내품수량 사용여부 따른 그리드 노출여부 처리

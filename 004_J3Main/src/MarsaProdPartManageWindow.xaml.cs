@@ -17,7 +17,7 @@ namespace J3Main
 	public partial class MarsaProdPartManageWindow : Window
 	{
 		#region 변수 선언
-		MarsaProdPartMTable m_dbObject;
+		BramezaProdPartMTable m_dbObject;
 		DataTable m_dtTable;
 		IConfigManager m_cfgForm, m_cfgGrid;
 		FindSetupWindow m_FindSetupWindow;
@@ -32,7 +32,7 @@ namespace J3Main
 		public MarsaProdPartManageWindow()
 		{
 			this.InitializeComponent();
-			m_dbObject = new MarsaProdPartMTable(GVar.Db);
+			m_dbObject = new BramezaProdPartMTable(GVar.Db);
 			m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 			m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
@@ -171,9 +171,9 @@ namespace J3Main
 				return false;
 			}
 
-			m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.STRING_EQULES, true);
-			m_FindSetupWindow.AddA("a.name", "부자재코드명", FindSetupWindow.OperatorType.STRING_CONTAINS, true);
-			m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.STRING_CONTAINS, false);
+			m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
+			m_FindSetupWindow.AddA("a.name", "부자재코드명", FindSetupWindow.OperatorType.LIKE, true);
+			m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
 
 			m_FindSetupWindow.LoadRecentSetting();
 			// The find setup window shares this window's owner, not this window.
@@ -188,7 +188,7 @@ namespace J3Main
 		/// </summary>
 		private void InitSpread()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW_ONLY);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 		}
 
 		private void DataQuery()

@@ -25,8 +25,8 @@ namespace J3Main
         private const int CODE_MAX_LENGTH = 4;
 
         // db객체
-        private MarsaProdPartMTable m_dbObject;
-        private MarsaProdPartDTable m_dbObject_Set;
+        private BramezaProdPartMTable m_dbObject;
+        private BramezaProdPartDTable m_dbObject_Set;
 
         // data객체
         private DataTable m_dtTable;
@@ -60,8 +60,8 @@ namespace J3Main
             this.m_saveMode = _saveMode;
 
             // info
-            m_dbObject = new MarsaProdPartMTable(GVar.Db);
-            m_dbObject_Set = new MarsaProdPartDTable(GVar.Db);
+            m_dbObject = new BramezaProdPartMTable(GVar.Db);
+            m_dbObject_Set = new BramezaProdPartDTable(GVar.Db);
 
             // 환경설정
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
@@ -231,7 +231,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Multi);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT);
 
             dataGrid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             m_gridTabStops = new string[] { "name", "qty" };

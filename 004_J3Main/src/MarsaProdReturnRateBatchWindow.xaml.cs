@@ -25,7 +25,7 @@ namespace J3Main
         #region Member Variables
 
         // 설정폼 관련
-        private MarsaProdReturnrateTable m_dbObject;
+        private BramezaProdReturnrateTable m_dbObject;
 
         private IConfigManager m_cfgForm;
 
@@ -47,7 +47,7 @@ namespace J3Main
 
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
 
-            m_dbObject = new MarsaProdReturnrateTable(GVar.Db);
+            m_dbObject = new BramezaProdReturnrateTable(GVar.Db);
         }
 
         #endregion Member Variables

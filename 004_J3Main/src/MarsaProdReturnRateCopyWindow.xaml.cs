@@ -24,7 +24,7 @@ namespace J3Main
     public partial class MarsaProdReturnRateCopyWindow : Window
     {
         #region Fields
-        MarsaProdReturnrateTable m_dbObject = null;
+        BramezaProdReturnrateTable m_dbObject = null;
         DataTable m_dtTable = null;
         DataTable m_dtTable_Save = null;
         private IConfigManager m_cfgForm;
@@ -46,7 +46,7 @@ namespace J3Main
             m_strPreCode = _PreCode;
             m_strPreOCode = _PreOcode;
 
-            m_dbObject = new MarsaProdReturnrateTable(GVar.Db);
+            m_dbObject = new BramezaProdReturnrateTable(GVar.Db);
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 

@@ -81,7 +81,7 @@ namespace J3Main
                 fbProduct_H.Parms = findParam_H;
             }
 
-            m_FindSetupWindow_H.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartWith, true);
+            m_FindSetupWindow_H.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartsWith, true);
             m_FindSetupWindow_H.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_H.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_H.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
@@ -90,7 +90,7 @@ namespace J3Main
             m_FindSetupWindow_H.LoadRecentSetting();
             m_FindSetupWindow_H.Owner = this.Owner;
 
-            m_FindSetupWindow_D.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartWith, true);
+            m_FindSetupWindow_D.AddA("p.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartsWith, true);
             m_FindSetupWindow_D.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_D.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow_D.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
@@ -122,7 +122,7 @@ namespace J3Main
         private void InitSpread_Main()
         {
             dataGrid_M.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.Readable,
+                MjDataGrid.MjDataGridStyle.VIEW,
                 MjDataGrid.CustomSummaryType.None, true, null, false, true);
             cmbColDataCreator_m.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater_m.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -132,7 +132,7 @@ namespace J3Main
         {
 
             dataGrid_prod.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.Normal,
+                MjDataGrid.MjDataGridStyle.NORMAL,
                 MjDataGrid.CustomSummaryType.None, true, null, false, true);
         }
 

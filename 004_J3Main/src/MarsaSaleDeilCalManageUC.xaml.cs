@@ -128,7 +128,7 @@ namespace J3Main
 
         private void InitSpread1()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.None, MjWpfControls.MjDataGrid.CustomSummaryType.None);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             dataGrid1.SetColumnTypeNumber("mk_qnt", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("mk_price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
@@ -138,12 +138,12 @@ namespace J3Main
 
         private void InitSpread2()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.None, MjWpfControls.MjDataGrid.CustomSummaryType.None);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None);
         }
 
         private void InitSpread3()
         {
-            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjWpfControls.MjDataGrid.MjDataGridStyle.None, MjWpfControls.MjDataGrid.CustomSummaryType.None);
+            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             if (GVar.ConfigDB.AddonBoxPrice == false)
             {

@@ -19,7 +19,6 @@ using System.Printing;
 using System.Linq;
 using J3Main.BaseClasses.Report;
 using J3Main.UserControls;
-using MjWpfControls.Print;
 using DevExpress.XtraReports.UI;
 using DevExpress.Xpf.Printing;
 
@@ -139,7 +138,7 @@ namespace J3Main
 
         void InitSpread2()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READONLY_DETAIL);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
             // 포장수량
             if (GVar.IsBoxUse == false)

@@ -15,14 +15,11 @@ using System.Windows.Markup;
 using J3Main.DbObject;
 using DevExpress.Xpf.Printing;
 using System.Data.SqlClient;
-using MjLib.Win32;
 using System.Speech.Recognition;
 using MjLib.DB;
 using System.Windows.Controls.Primitives;
-using MjWpfControls.IOControls;
 using System.Windows.Forms;
 using J3Main.Properties;
-using MjWpfControls.IOControls.MjGrid;
 
 namespace J3Main
 {

@@ -224,7 +224,7 @@ namespace J3Main
 
             J3Main.Modules.FillComboBoxUtil.Fill(
                 this.cmbSaleInvoiceSender,
-                J3Main.DbObject.MarsaSaleInvoiceSenderTable.GetFillComboBoxData(),
+                J3Main.DbObject.BramezaSaleInvoiceSenderTable.GetFillComboBoxData(),
                 J3Main.Modules.FillComboBoxUtil.TopItemType.UNKNOWN,
                 selectedValue);
         }

@@ -23,9 +23,7 @@ using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using J3Main.Properties;
-using MjLib.Framework;
 using MjWpfControls;
-using static J3Main.UserControls.MarsaSaleInvoiceStatusPagin;
 
 namespace J3Main
 {
@@ -169,7 +167,7 @@ namespace J3Main
             // is printed.
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -177,12 +175,12 @@ namespace J3Main
             printContent.Header.Title = this.Title;
             printContent.Header.LeftText = GVar.LoginUser.OfficeName;
 
-            printContent.Header.CenterText = Resources.Str04545 + " " +
+            printContent.Header.CenterText = Properties.Resources.Str04545 + " " +
                 dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString();
 
             // The customer is added to the header only when one is picked.
             if (fbCustomersBuy.Code != string.Empty)
-                printContent.Header.CenterText += Resources.Str05450 + " " + fbCustomersBuy.Text;
+                printContent.Header.CenterText += Properties.Resources.Str05450 + " " + fbCustomersBuy.Text;
 
             printContent.Header.CenterText += " )";
 

@@ -166,12 +166,12 @@ namespace J3Main
             }
 
             // The count is inclusive. For example, a range of 5 to 8 reports 4 rows.
-            var str = string.Format(Resources.Str04379, m_fromIndex, m_toIndex, m_toIndex - m_fromIndex + 1);
-            str = Resources.Str04380 + "\n\n" +
-                  Resources.Str04381 + "\n\n" +
-                  Resources.Str04382 + "\n\n" +
-                  Resources.Str04383 + "\n\n" +
-                  Resources.Str04384 + "\n\n" + str;
+            var str = string.Format(Properties.Resources.Str04379, m_fromIndex, m_toIndex, m_toIndex - m_fromIndex + 1);
+            str = Properties.Resources.Str04380 + "\n\n" +
+                  Properties.Resources.Str04381 + "\n\n" +
+                  Properties.Resources.Str04382 + "\n\n" +
+                  Properties.Resources.Str04383 + "\n\n" +
+                  Properties.Resources.Str04384 + "\n\n" + str;
 
             if(MsgBox.ShowYesNo(str) != MessageBoxResult.Yes)
             {
@@ -181,34 +181,34 @@ namespace J3Main
 
             // Validation builds all headers and lines in memory first, and nothing is written
             // until DataImport. A failed check leaves the database untouched.
-            AddLog(Resources.Str04390);
+            AddLog(Properties.Resources.Str04390);
 
             if(!IsValidExcelData())
             {
                 Cursor = Cursors.Arrow;
 
-                AddLog(Resources.Str04388);
-                MsgBox.ShowInformation(Resources.Str04385, GMod.GetApplicationProductName());
+                AddLog(Properties.Resources.Str04388);
+                MsgBox.ShowInformation(Properties.Resources.Str04385, GMod.GetApplicationProductName());
                 return;
             }
 
-            AddLog(Resources.Str04388);
+            AddLog(Properties.Resources.Str04388);
 
             // Logfile 이름을 엑셀 파일 명칭으로 지정
             LogFileEdit();
 
-            AddLog(Resources.Str04395);
+            AddLog(Properties.Resources.Str04395);
 
             if(!DataImport())
             {
                 Cursor = Cursors.Arrow;
 
-                AddLog(Resources.Str04386);
-                MsgBox.ShowInformation(Resources.Str04394, GMod.GetApplicationProductName());
+                AddLog(Properties.Resources.Str04386);
+                MsgBox.ShowInformation(Properties.Resources.Str04394, GMod.GetApplicationProductName());
             }
 
             Cursor = Cursors.Arrow;
-            AddLog(Resources.Str04389);
+            AddLog(Properties.Resources.Str04389);
         }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
@@ -388,7 +388,7 @@ namespace J3Main
 
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid,this,MjDataGrid.MjDataGridStyle.READ_MULTI_SELECTION);
+            dataGridExcel.SetMjStyle(m_cfgGrid,this,MjDataGrid.MjDataGridStyle.MULTI_SELECT);
         }
 
         private bool InitComboBox()
@@ -478,7 +478,7 @@ namespace J3Main
 
                 if (!File.Exists(openFileDlg.FileName))
                 {
-                    MsgBox.ShowInformation(Resources.Str04393);
+                    MsgBox.ShowInformation(Properties.Resources.Str04393);
                     return false;
                 }
 
@@ -519,7 +519,7 @@ namespace J3Main
             // This runs after the grid source is cleared, so the count shows zero.
             RefreshDataCount();
 
-            AddLog(Resources.Str04387);
+            AddLog(Properties.Resources.Str04387);
         }
 
         private bool InitExcelSheet()
@@ -528,7 +528,7 @@ namespace J3Main
             {
                 if(txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
                 {
-                    MsgBox.ShowInformation(Resources.Str04392 + " " + txtPath.Text);
+                    MsgBox.ShowInformation(Properties.Resources.Str04392 + " " + txtPath.Text);
                     return false;
                 }
 
@@ -543,7 +543,7 @@ namespace J3Main
                 if(schemaTable == null)
                 {
                     cn.Close();
-                    MsgBox.ShowInformation(Resources.Str04391);
+                    MsgBox.ShowInformation(Properties.Resources.Str04391);
                     return false;
                 }
 
@@ -624,7 +624,7 @@ namespace J3Main
                 RefreshDataCount();
                 FillComboBoxItems();
 
-                var strLog = string.Format(Resources.Str04399, ((KeyValuePair<string, string>)cmbSheet.SelectedItem).Value);
+                var strLog = string.Format(Properties.Resources.Str04399, ((KeyValuePair<string, string>)cmbSheet.SelectedItem).Value);
                 AddLog(strLog);
             }
             catch(Exception e)
@@ -732,25 +732,25 @@ namespace J3Main
                 switch(_type)
                 {
                     case ImportErrorType.DUPLICATION:
-                        str = string.Format(Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
+                        str = string.Format(Properties.Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.DATA:
-                        str = string.Format(Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
+                        str = string.Format(Properties.Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.TYPE_CASTING:
-                        str = string.Format(Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
+                        str = string.Format(Properties.Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.DB_UPDATE:
-                        str = Resources.Str04427;
+                        str = Properties.Resources.Str04427;
                         break;
                     case ImportErrorType.DB_INSERT:
-                        str = Resources.Str04397;
+                        str = Properties.Resources.Str04397;
                         break;
                     case ImportErrorType.CLOSING_DATA:
-                        str = string.Format(Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label);
+                        str = string.Format(Properties.Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.HIDDEN:
-                        str = Resources.Str09002;
+                        str = Properties.Resources.Str09002;
                         break;
                 }
 
@@ -834,7 +834,7 @@ namespace J3Main
 
                 var saveFileDlg = new Microsoft.Win32.SaveFileDialog();
                 saveFileDlg.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                saveFileDlg.Title = Resources.Str04402;
+                saveFileDlg.Title = Properties.Resources.Str04402;
                 saveFileDlg.DefaultExt = ".txt";
                 saveFileDlg.Filter = "Text (*.txt)|*.txt;";
 
@@ -873,7 +873,7 @@ namespace J3Main
                     return;
                 }
 
-                if (MsgBox.ShowYesNo(_isSelectAll ? Resources.Str04404 : Resources.Str04405) != MessageBoxResult.Yes)
+                if (MsgBox.ShowYesNo(_isSelectAll ? Properties.Resources.Str04404 : Properties.Resources.Str04405) != MessageBoxResult.Yes)
                     return;
 
                 if (_isSelectAll)
@@ -962,13 +962,13 @@ namespace J3Main
         {
             if(txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
             {
-                MsgBox.ShowInformation(Resources.Str04392);
+                MsgBox.ShowInformation(Properties.Resources.Str04392);
                 return false;
             }
 
             if(cmbSheet == null || cmbSheet.SelectedItem == null)
             {
-                MsgBox.ShowInformation(Resources.Str04403);
+                MsgBox.ShowInformation(Properties.Resources.Str04403);
                 return false;
             }
 
@@ -993,20 +993,20 @@ namespace J3Main
 
             if(m_fromIndex < 1 || m_fromIndex > dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04406);
+                MsgBox.ShowInformation(Properties.Resources.Str04406);
                 return false;
             }
 
             if(m_toIndex < 1 || m_toIndex > dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04409);
+                MsgBox.ShowInformation(Properties.Resources.Str04409);
                 return false;
             }
 
             // An equal start and end are allowed and import a single row.
             if(m_fromIndex > m_toIndex)
             {
-                MsgBox.ShowInformation(Resources.Str04410);
+                MsgBox.ShowInformation(Properties.Resources.Str04410);
                 return false;
             }
 
@@ -1195,11 +1195,11 @@ namespace J3Main
             var progress = new ProgressDialog();
             var title = string.Empty;
             if(m_bizMode == BizMode.BUY)
-                title = Resources.Str01035;
+                title = Properties.Resources.Str01035;
             else
-                title = Resources.Str01036;
+                title = Properties.Resources.Str01036;
 
-            progress.Show(Owner, title + Resources.Str04407, cursorLocation);
+            progress.Show(Owner, title + Properties.Resources.Str04407, cursorLocation);
             
             for (var i = m_fromIndex - 1; i < m_toIndex; i++)
             {
@@ -1716,10 +1716,10 @@ namespace J3Main
             var progress = new ProgressDialog();
             var title = string.Empty;
             if(m_bizMode == BizMode.BUY)
-                title = Resources.Str01035;
+                title = Properties.Resources.Str01035;
             else
-                title = Resources.Str01036;
-            progress.Show(Owner, title + Resources.Str04414, cursorLocation);
+                title = Properties.Resources.Str01036;
+            progress.Show(Owner, title + Properties.Resources.Str04414, cursorLocation);
 
             var masterIndex = 0;
             if (m_dtTableMst.Rows.Count > 0)
@@ -1737,7 +1737,7 @@ namespace J3Main
                         if(m_dbMst.LastInvalidErrMessage != string.Empty)
                             MessageBox.Show(m_dbMst.LastInvalidErrMessage);
                         else
-                            MessageBox.Show(Resources.Str03985);
+                            MessageBox.Show(Properties.Resources.Str03985);
 
                         progress.Close();
                         return false;
@@ -1773,7 +1773,7 @@ namespace J3Main
                             if(m_dbDet.LastInvalidErrMessage != string.Empty)
                                 MessageBox.Show(m_dbDet.LastInvalidErrMessage);
                             else
-                                MessageBox.Show(Resources.Str03985);
+                                MessageBox.Show(Properties.Resources.Str03985);
 
                             progress.Close();
                             return false;
@@ -1827,7 +1827,7 @@ namespace J3Main
             }
 
             progress.Close();
-            AddLog(importRows + Resources.Str04422);
+            AddLog(importRows + Properties.Resources.Str04422);
             return true;
         }
 
@@ -1835,13 +1835,13 @@ namespace J3Main
         {
             if(m_isReadOnlyAuth)
             {
-                MsgBox.ShowInformation(Resources.Str04008);
+                MsgBox.ShowInformation(Properties.Resources.Str04008);
                 return false;
             }
             
             if(m_isClosedData)
             {
-                MsgBox.ShowInformation(Resources.MSG_DATA_CLOSED);
+                MsgBox.ShowInformation(Properties.Resources.MSG_DATA_CLOSED);
                 return false;
             }
 
@@ -1856,7 +1856,7 @@ namespace J3Main
                 if(m_dbMst.LastInvalidErrMessage != string.Empty)
                     MessageBox.Show(m_dbMst.LastInvalidErrMessage);
                 else
-                    MessageBox.Show(Resources.Str03985);
+                    MessageBox.Show(Properties.Resources.Str03985);
 
                 return false;
             }
@@ -1941,7 +1941,7 @@ namespace J3Main
 
                 if (!File.Exists(openFileDlg.FileName))
                 {
-                    MsgBox.ShowInformation(Resources.Str04393);
+                    MsgBox.ShowInformation(Properties.Resources.Str04393);
                     return;
                 }
 
@@ -1965,9 +1965,9 @@ namespace J3Main
                 var progress = new ProgressDialog();
                 var title = string.Empty;
                 if (m_bizMode == BizMode.BUY)
-                    title = Resources.Str01035;
+                    title = Properties.Resources.Str01035;
                 else
-                    title = Resources.Str01036;
+                    title = Properties.Resources.Str01036;
 
                 // 읽은 스트링 dictionary에 담기... 
                 foreach (var st in str)
@@ -1999,7 +1999,7 @@ namespace J3Main
                     }
                     else
                     {
-                        MessageBox.Show(Resources.Str04616);
+                        MessageBox.Show(Properties.Resources.Str04616);
                     }
                 }
 
@@ -2036,7 +2036,7 @@ namespace J3Main
                         // removal before anything is deleted.
                         if (liData.Rows.Count == 0)
                         {
-                            MessageBox.Show(Resources.Str04617);
+                            MessageBox.Show(Properties.Resources.Str04617);
                             return;
                         }
                         m_dtRowDet = m_dbMst.GetNewRow(m_dtTableDet);
@@ -2048,10 +2048,10 @@ namespace J3Main
                     if (m_dtTableMst.Rows.Count > 0)
                     {
                         // The user confirms only once, after every logged line has been checked.
-                        if (MsgBox.ShowYesNo(Resources.Str04405) != MessageBoxResult.Yes)
+                        if (MsgBox.ShowYesNo(Properties.Resources.Str04405) != MessageBoxResult.Yes)
                             return;
 
-                        progress.Show(Owner, title + Resources.Str04610, m_dtTableMst.Rows.Count);
+                        progress.Show(Owner, title + Properties.Resources.Str04610, m_dtTableMst.Rows.Count);
 
                         foreach (DataRow row in m_dtTableMst.Rows)
                         {
@@ -2094,7 +2094,7 @@ namespace J3Main
                     // The message reports the number of headers read from the log, not the number
                     // of lines deleted.
                     int intDeleteRows = m_dtTableMst.Rows.Count;
-                    MsgBox.ShowInformation(intDeleteRows + Resources.Str04732, GMod.GetApplicationProductName());
+                    MsgBox.ShowInformation(intDeleteRows + Properties.Resources.Str04732, GMod.GetApplicationProductName());
                 }
 
 

@@ -29,7 +29,7 @@ namespace J3Main
             string strMessage = string.Empty;
 
             strMessage = "대기매출";
-            pd.Show(Owner, strMessage + Resources.Str04407, maximumProgress);
+            pd.Show(Owner, strMessage + Properties.Resources.Str04407, maximumProgress);
 
             // m_fromIndex is 1-based and m_toIndex is an inclusive 1-based end, so with from 3 and
             // to 5 the grid rows 2, 3 and 4 are read; the progress maximum is m_toIndex, not the
@@ -274,7 +274,7 @@ namespace J3Main
             string strMessage = string.Empty;
 
             strMessage = "대기매출";
-            pd.Show(Owner, strMessage + Resources.Str04407, maximumProgress);
+            pd.Show(Owner, strMessage + Properties.Resources.Str04407, maximumProgress);
 
             // Same 1-based, inclusive range as the other formats: rows m_fromIndex-1 through
             // m_toIndex-1 are read.

@@ -13,10 +13,8 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Windows.Markup;
 using ICSharpCode.SharpZipLib.Zip;
-using MjLib.Document;
 using System.Speech.Synthesis;
 using MjLib.Email;
-using MjLib.ZPPrinter;
 using System.Web.UI.WebControls;
 
 namespace J3Main

@@ -105,7 +105,7 @@ namespace J3Main {
 
 			pg.Show(
 				owner: this.Owner, 
-				message: executingToolName + Resources.Str04407, 
+				message: executingToolName + Properties.Resources.Str04407, 
 				maxProgress: totalCount);
 
 			// m_fromIndex is one-based and m_toIndex is used as an exclusive zero-based bound, so
@@ -388,7 +388,7 @@ namespace J3Main {
 
 			pg.Show(
 				owner: this.Owner,
-				message: executingToolName + Resources.Str04407,
+				message: executingToolName + Properties.Resources.Str04407,
 				maxProgress: totalCount);
 
 			for (int rowIndex = m_fromIndex - 1; rowIndex < m_toIndex; rowIndex++)

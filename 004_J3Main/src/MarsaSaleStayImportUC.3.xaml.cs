@@ -5,20 +5,12 @@ using MjWpfForms;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
-using MjLib.Riz.Marsa;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Editors;
 using System.Windows.Forms;
-using DevExpress.Data.Filtering;
-using MjLib.Riz.Office;
 using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Grid.Themes;
-using MjLib.Riz.Web.Open;
-using MjLib.Riz.Gift;
-using MjLib.Riz.Stock;
-using MjLib.Riz.Business;
 
 namespace J3Main
 {

@@ -9,7 +9,6 @@ namespace J3Main {
 	using System.Text;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Controls.DataVisualization.Charting;
 	using System.Windows.Controls.Primitives;
 	using System.Windows.Documents;
 	using System.Windows.Ink;
@@ -22,7 +21,6 @@ namespace J3Main {
 	using MjWpfControls;
 	using Microsoft.CSharp.RuntimeBinder;
 	using Microsoft.Win32;
-	using DevExpress.Xpf.Grid.Import;
 
 	// PROJECT : J3
 	// FILE : MarsaSaleStayImportUC.xaml.cs

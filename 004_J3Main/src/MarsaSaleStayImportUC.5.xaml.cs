@@ -6,16 +6,8 @@ using DevExpress.Xpf.Grid;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using MjLib;
-using MjLib.BizLogic;
-using MjLib.BizLogic.BbsLogic;
-using MjLib.FTP;
-using MjLib.ParkingTicket;
-using MjLib.TreeGeneric;
-using MjLib.WinControl;
 using MjWpfForms;
 using MjWpfControls;
-using MjWpfControls.Print;
-using OpenNETCF.Net.FTP;
 using J3Main.DbObject;
 
 namespace J3Main

@@ -1,9 +1,7 @@
-using DevExpress.Xpf.Scheduler.UI;
 using J3Main.DbObject;
 using J3Main.Properties;
 using MjLib;
 using MjLib.DB;
-using MjLib.SmartSVN2.Wrapper;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using Newtonsoft.Json;
@@ -36,7 +34,7 @@ namespace J3Main
 
             cmp = "대기매출";
 
-            p.Show(Owner, cmp + Resources.Str04407, i);
+            p.Show(Owner, cmp + Properties.Resources.Str04407, i);
 
             // m_fromIndex is 1-based and the grid is 0-based, so a range of 1 to 10 reads grid
             // rows 0 through 9. m_toIndex is exclusive here for that reason.
@@ -394,7 +392,7 @@ namespace J3Main
 
             cmp = "대기매출";
 
-            p.Show(Owner, cmp + Resources.Str04407, i);
+            p.Show(Owner, cmp + Properties.Resources.Str04407, i);
 
             for (int n = m_fromIndex - 1; n < m_toIndex; n++)
             {

@@ -1,9 +1,7 @@
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Scheduler.UI;
 using J3Main.DbObject;
 using MjLib;
 using MjLib.DB;

@@ -5,12 +5,9 @@ using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using Microsoft.Win32;
 using MjLib;
-using MjLib.Kis;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.SMS;
 using MjWpfForms.ZipCode;
-using MjWpfForms.ZipCode2;
 using NAudio.Wave;
 using Newtonsoft.Json;
 using System.ComponentModel;
@@ -42,7 +39,6 @@ using DataGridCell = System.Windows.Controls.DataGridCell;
 using DataGridTemplateColumn = System.Windows.Controls.DataGridTemplateColumn;
 using Graphics = System.Drawing.Graphics;
 using Image = System.Windows.Controls.Image;
-using KeyboardEventArgs = DevExpress.Xpf.Grid.KeyboardEventArgs;
 using MessageBox = System.Windows.MessageBox;
 using MessageBoxResult = System.Windows.MessageBoxResult;
 using Path = System.IO.Path;
@@ -53,7 +49,6 @@ using Timer = System.Timers.Timer;
 using ToolBar = System.Windows.Controls.ToolBar;
 using UserControl = System.Windows.Controls.UserControl;
 using Window = System.Windows.Window;
-using WindowHelper = J3Common.WindowHelper;
 
 namespace J3Main
 {

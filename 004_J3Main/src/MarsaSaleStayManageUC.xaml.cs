@@ -67,7 +67,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 스프레드 초기화 //
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BASIC, MjDataGrid.CustomSummaryType.GROUP_AND_TOTAL, true, null, false);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false);
             // Quantity, price and amount columns use the configured decimal places. Both amount
             // and total share OptAmtDecNum.
             dataGrid1.SetColumnTypeNumber("mk_qnt", GVar.ConfigDB.OptQtyDecNum);

@@ -862,8 +862,8 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid_Excel, this, MjDataGrid.MjDataGridStyle.VIEW_NORMAL);
-            dataGridSaleStay.SetMjStyle(m_cfgGrid_SaleStay, this, MjDataGrid.MjDataGridStyle.VIEW_NORMAL);
+            dataGridExcel.SetMjStyle(m_cfgGrid_Excel, this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGridSaleStay.SetMjStyle(m_cfgGrid_SaleStay, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void InitComboBox()

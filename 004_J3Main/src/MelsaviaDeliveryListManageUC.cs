@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Data;
 using J3Main;
-using DevExpress.Data.Extensions;
 using DevExpress.Xpf.Grid;
 using MjWpfForms;
 using MjWpfControls;
@@ -23,7 +22,6 @@ using MjWpfForms.ZipCode;
 using J3Main.BaseClasses;
 using Newtonsoft.Json;
 using System.Linq;
-using DevExpress.Data.Utils;
 
 namespace J3Main
 {
@@ -137,7 +135,7 @@ namespace J3Main
             this.cmbOrderBy.SelectedIndex = int.Parse(this.m_cfgForm.GetValue("피킹목록정렬", "0").ToString());
             this.expander1.IsExpanded = bool.Parse(m_cfgForm.GetValue("expander1", "False").ToString());
 
-            m_FindSetupWindow.AddA("m.delprint_bundle", "피킹묶음순번", FindSetupWindow.OperatorType.Equal, true);
+            m_FindSetupWindow.AddA("m.delprint_bundle", "피킹묶음순번", FindSetupWindow.OperatorType.EQUAL, true);
             m_FindSetupWindow.LoadRecentSetting();
 
             this.m_FindSetupWindow.Owner = this.Owner;
@@ -161,7 +159,7 @@ namespace J3Main
 
         private void InitSpread1()
         {
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GridView_Detail_Master, MjDataGrid.CustomSummaryType.DoNotCalc_And_RemoveCustomSummary);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
             this.dataGrid1.AddTotalSummary("cnt");
             this.dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, false, false);
             this.dataGrid1.SetColumnTypeNumber("sumsup", GVar.ConfigDB.OptAmtDecNum, false, false);
@@ -173,7 +171,7 @@ namespace J3Main
 
         private void InitSpread2()
         {
-            this.dataGrid2.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GridView_Detail_Detail);
+            this.dataGrid2.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             if (!GVar.IsBoxUse && this.dataGrid2.Columns["packqty"].Visible == true)
                 this.dataGrid2.SetColumnHidden("packqty", true);
@@ -196,7 +194,7 @@ namespace J3Main
 
         private void InitSpread3()
         {
-            this.dataGrid3.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GridView_Detail_Detail);
+            this.dataGrid3.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             
             this.dataGrid3.SetColumnTypeNumber("box_qty");
             this.dataGrid3.SetColumnTypeNumber("pce_qty");
@@ -208,7 +206,7 @@ namespace J3Main
 
         private void InitSpread4()
         {
-            this.dataGrid4.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GridView_Detail_Detail);
+            this.dataGrid4.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             this.dataGrid4.SetColumnTypeNumber("qty_jego", GVar.ConfigDB.OptQtyDecNum, false, false);
         }
         #endregion

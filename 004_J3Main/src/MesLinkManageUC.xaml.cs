@@ -110,13 +110,13 @@ namespace J3Main
 
         private void InitSpread_Mst()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READONLY);
+            this.dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid1.SetColumnTypeNumber("real_make_qty", GVar.ConfigDB.OptQtyDecNum);
         }
 
         private void InitSpread_Det()
         {
-            this.dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READONLY);
+            this.dataGrid2.SetMjStyle(m_cfgGrid2, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid2.SetColumnTypeNumber("bom_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("real_bom_qty", GVar.ConfigDB.OptQtyDecNum);
         }

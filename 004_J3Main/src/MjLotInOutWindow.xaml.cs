@@ -11,7 +11,6 @@ using MjWpfForms.ZipCode;
 
 using MjWpfControls;
 using MjLib.DB;
-using MjLib.DB.MySQL;
 using DevExpress.Xpf.Bars;
 
 

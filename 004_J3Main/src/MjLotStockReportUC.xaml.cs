@@ -43,7 +43,7 @@ namespace J3Main
             {
                 if (bool.Parse(GVar.ConfigPC.GetValue("재고조회 권한설명", true.ToString())) == true)
                 {
-                    if (MsgBox.ShowYesNo(string.Format(Resources.Str04904, GVar.LoginUser.UserName), Resources.Str04901) == MessageBoxResult.Yes)//(본인이 속한 사업장의 재고만 볼 수 있도록 변경되었습니다.)
+                    if (MsgBox.ShowYesNo(string.Format(Properties.Resources.Str04904, GVar.LoginUser.UserName), Properties.Resources.Str04901) == MessageBoxResult.Yes)//(본인이 속한 사업장의 재고만 볼 수 있도록 변경되었습니다.)
                     {
                         GVar.ConfigPC.SetValue("재고조회 권한설명", false.ToString());
                     }
@@ -125,7 +125,7 @@ namespace J3Main
             dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             dataGrid1.SetColumnHidden("piece_qty", !GVar.IsBoxUse);
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ShowLocking_AfterSave24_FilterRowShowPopup, MjDataGrid.CustomSummaryType.Sum, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true);
 
             this.dataGrid1.SetColumnTypeNumber("f_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("cur_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -191,7 +191,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false))
             {
-                MsgBox.ShowInformation(Resources.Str11068); return;
+                MsgBox.ShowInformation(Properties.Resources.Str11068); return;
             }
 
             MjDataGridPrintContent content = new MjDataGridPrintContent();
@@ -477,7 +477,7 @@ namespace J3Main
 
             if (m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO);
             }
 
             dataGrid1.ItemsSource = m_dtTable;

@@ -195,7 +195,6 @@ namespace J3Main
     public delegate void SaveCustomerWindowDelegate(string _code, SaveMode _saveMode, BizMode _bizMode);
     public delegate void SaveNoCodeDelegate(DataRow _contactRow, string _seq);
     public delegate void SaveWindowDelegate(string _code, SaveMode _saveMode);
-    public delegate void SaveWindowDelegate_OM(DataRow _nRow, int _iCallerType);
 }
 
 namespace J3Main

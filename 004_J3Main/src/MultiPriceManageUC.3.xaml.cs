@@ -13,18 +13,14 @@ using DevExpress.Xpf;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting;
 
-using DevExpress.XtraPrinting.Export.Xls;
 using DevExpress.XtraEditors;
 
 
 using System.Data.SqlClient;
 using Microsoft.Win32;
 using MjLib;
-using MjLib.PageClass;
 using MjWpfForms;
 using MjWpfControls;
-using MjWpfControls.Utils;
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors.Settings;
 

@@ -15,7 +15,6 @@ using J3Main.UserControls;
 using System.Windows.Resources;
 using J3Main.Properties;
 using MjLib.Email;
-using DevExpress.Printing.Preview;
 using BCrypt.Net;
 using Microsoft.Win32;
 

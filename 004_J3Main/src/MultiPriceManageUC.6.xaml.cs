@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
 using MjLib;
-using MjLib.DbConnector;
 
 namespace J3Main
 {

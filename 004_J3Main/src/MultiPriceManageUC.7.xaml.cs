@@ -15,18 +15,13 @@ using DevExpress.Utils;
 using DevExpress.Data;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Hierarchy;
 using DevExpress.Xpf.Docking;
 
 
 using FluentFTP;
 using MjLib;
 using MjLib.Email;
-using MjLib.FIle;
 using MjLib.DB;
-using MjLib.STRING;
-using MjLib.PROCESS;
-using MjLib.JSON;
 
 using MjWpfControls;
 using MjWpfForms;

@@ -111,20 +111,20 @@ namespace J3Main
                 cmbBasePrice.IsEnabled = true;
             }
 
-            FillComboBoxUtil.Fill(cmbProdCateGroup1, J3Main.DbObject.ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Resources.Str02258, m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
-            FillComboBoxUtil.Fill(cmbProdCateGroup2, J3Main.DbObject.ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Resources.Str02259, m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
+            FillComboBoxUtil.Fill(cmbProdCateGroup1, J3Main.DbObject.ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Properties.Resources.Str02258, m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
+            FillComboBoxUtil.Fill(cmbProdCateGroup2, J3Main.DbObject.ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Properties.Resources.Str02259, m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
 
             // The search fields are registered before LoadRecentSetting, so the user's last search
             // setup can be applied to them.
-            m_FindSetupWindow.AddA("a.code1", Resources.Str00270, FindSetupWindow.OperatorType.STR_OR, true);
-            m_FindSetupWindow.AddA("a.code2", Resources.Str00085, FindSetupWindow.OperatorType.STR_OR, true);
-            m_FindSetupWindow.AddA("a.name", Resources.Str00086, FindSetupWindow.OperatorType.STR_OR, true);
-            m_FindSetupWindow.AddA("a.norm", Resources.Str00083, FindSetupWindow.OperatorType.NUM_OR, true);
-            m_FindSetupWindow.AddA("a.remarks", Resources.Str00126, FindSetupWindow.OperatorType.STR_LIKE, true);
-            m_FindSetupWindow.AddA("a.unit", Resources.Str00070, FindSetupWindow.OperatorType.STR_LIKE, true);
-            m_FindSetupWindow.AddA("a.pce_bcode1", Resources.Str00082, FindSetupWindow.OperatorType.STR_LIKE, true);
-            m_FindSetupWindow.AddA("g.name", Resources.Str00094, FindSetupWindow.OperatorType.STR_LIKE, true);
-            m_FindSetupWindow.AddA("a.remarks", Resources.Str00106, FindSetupWindow.OperatorType.STR_LIKE, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.unit", Properties.Resources.Str00070, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("g.name", Properties.Resources.Str00094, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00106, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
 
@@ -408,8 +408,8 @@ namespace J3Main
         {
             dataGrid1.SetMjStyle(m_cfgGrid
                 , this
-                , MjDataGrid.MjDataGridStyle.ORIGINAL | MjDataGrid.MjDataGridStyle.FILLING
-                , MjWpfControls.MjDataGrid.CustomSummaryType.DOUBLE_SUM
+                , MjDataGrid.MjDataGridStyle.VIEW | MjDataGrid.MjDataGridStyle.NORMAL
+                , MjWpfControls.MjDataGrid.CustomSummaryType.SUM
                 , true, null, false, true);
 
             // Quantities and prices use their own configured decimal counts.

@@ -1,25 +1,13 @@
-using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
-using DevExpress.XtraScheduler.Xml;
 using J3Main;
 using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
-using MjLib.Crypto;
 using MjLib.DB;
-using MjLib.File;
-using MjLib.Log;
-using MjLib.Util;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.CashBalance;
-using MjWpfForms.Conn;
-using MjWpfForms.DayBalance;
-using MjWpfForms.InOut;
-using MjWpfForms.OldSlip2;
-using MjWpfForms.WebUpdate;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -31,7 +19,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using MjWpfForms.OldSlip2;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 
@@ -164,7 +151,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.CHANGEABLE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         #endregion " ------------- Spread Util ------------- "

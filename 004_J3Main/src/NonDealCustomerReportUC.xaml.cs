@@ -155,7 +155,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ReadOnly_ColumnPro);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
 
             dataGrid1.SetColumnTypeNumber("cur_bal", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
@@ -261,7 +261,7 @@ namespace J3Main
             { sql += " AND c.cust_cate3_code = " + cmbCustomerCategory3.SelectedValue?.ToString(); }
 
             //담당자별 조회 권한
-            if (GVar.ConfigDB.AddonBramezaYn == true) // 애드온 적용 시
+            if (GVar.ConfigDB.AddonMarsaYn == true) // 애드온 적용 시
             {
                 if (GVar.Auth.IsEnabledTotalCustomerYn == false) // 전체고객 조회권한 설정 x 
                 {

@@ -101,7 +101,7 @@ namespace J3Main
 
             mjprint.Header.LeftText = GVar.LoginUser.OfficeName;
             // The date range is printed as in the query, start to end, in short-date format.
-            mjprint.Header.CenterText = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
+            mjprint.Header.CenterText = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString() + ")";
 
             mjprint.IsLandscape = true;
 
@@ -147,11 +147,11 @@ namespace J3Main
             #endregion 제품군콤보박스
 
             #region 제품그룹1콤보박스
-            FillComboBoxUtil.Fill(cmbProductGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Resources.Str02258);
+            FillComboBoxUtil.Fill(cmbProductGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Properties.Resources.Str02258);
             #endregion 제품그룹1콤보박스
 
             #region 제품그룹2콤보박스
-            FillComboBoxUtil.Fill(cmbProductGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Resources.Str02259);
+            FillComboBoxUtil.Fill(cmbProductGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Properties.Resources.Str02259);
             #endregion 제품그룹2콤보박스
 
             //본사/지점콤보박스 
@@ -247,8 +247,8 @@ namespace J3Main
                 (
                     m_cfgGrid,
                     this,
-                    MjDataGrid.MjDataGridStyle.COLUMN_VIEW
-                    | MjDataGrid.MjDataGridStyle.DATA_EDITOR,
+                    MjDataGrid.MjDataGridStyle.VIEW
+                    | MjDataGrid.MjDataGridStyle.NORMAL,
                     MjDataGrid.CustomSummaryType.None,
                     true,
                     null

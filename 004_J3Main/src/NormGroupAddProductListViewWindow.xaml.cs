@@ -63,7 +63,7 @@ namespace J3Main
 
         bool InitSpread()
         {            
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BASIC_CURRENCY4);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             return true;
         }
 

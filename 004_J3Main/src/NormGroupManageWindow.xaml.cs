@@ -55,8 +55,8 @@ namespace J3Main
 
         bool InitSpread()
         {            
-            groupGrid.SetMjStyle(m_cfgGrid_Group, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BASIC);
-            itemGrid.SetMjStyle(m_cfgGrid_Item, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BASIC);
+            groupGrid.SetMjStyle(m_cfgGrid_Group, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
+            itemGrid.SetMjStyle(m_cfgGrid_Item, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             return true;
         }
 

@@ -2,14 +2,10 @@ using DevExpress.Xpf.Printing;
 using J3Main.BaseClasses;
 using J3Main.Modules;
 using MjLib;
-using MjLib.MessageBox;
-using MjLib.Sys;
 using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Plus.Forms;
-using System.Windows.Plus.Library;
 
 namespace J3Main
 {

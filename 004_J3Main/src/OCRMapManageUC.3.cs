@@ -11,7 +11,6 @@ using J3Main.DbObject;
 using J3Main;
 using MjLib;
 using MjLib.DB;
-using MjWpfForms.TreeControl;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Grid;

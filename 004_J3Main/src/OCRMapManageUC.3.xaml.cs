@@ -1,7 +1,6 @@
 using MjLib;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
-using MjWpfForms.FastPopup;
 using DevExpress.Xpf.Grid;
 using System;
 using System.Collections.Generic;

@@ -100,7 +100,7 @@ namespace J3Main
 
             m_rdoDateTypes = new RadioButton[] { this.rdoDateType1, this.rdoDateType2, this.rdoDateType3 };
 
-            if (m_bizMode == BizMode.Purchase)
+            if (m_bizMode == BizMode.BUY)
             {
                 this.Title = "OCR 매입전표 등록 옵션";
                 this.lblDescription.Content = "OCR 리딩자료를 매입전표로 등록할 때 적용할 거래일자와 창고를 선택합니다.";

@@ -11,7 +11,6 @@ using MjWpfForms;
 using DevExpress.Xpf.Grid;
 using MjWpfControls;
 using MjWpfForms.ZipCode;
-using MjWpfForms.ImageViewer;
 using MjLib.Email;
 using System.Text.RegularExpressions;
 using System.Windows.Interop;
@@ -448,7 +447,7 @@ namespace J3Main
 		{
 			if (myTabCtrl.SelectedIndex != 3)
 			{
-				MessageBox.Show("입출금자료 탭에서 사용할 수 있습니다.", Resources.Str01055);
+				MessageBox.Show("입출금자료 탭에서 사용할 수 있습니다.", Properties.Resources.Str01055);
 				return;
 			}
 
@@ -458,7 +457,7 @@ namespace J3Main
 			DataRow row = this.GetFocusedReceiveRow();
 			if (row == null)
 			{
-				MessageBox.Show("전표로 등록할 OCR 입출금자료를 선택하여 주십시오.", Resources.Str01055);
+				MessageBox.Show("전표로 등록할 OCR 입출금자료를 선택하여 주십시오.", Properties.Resources.Str01055);
 				return;
 			}
 
@@ -471,7 +470,7 @@ namespace J3Main
 			if (sourceType != expectedSourceType)
 			{
 				MessageBox.Show("선택한 자료는 " + selectedDataName + "입니다.\n"
-					+ (bizMode == BizMode.SALE ? "입금자료를 선택한 뒤 입금전표등록을 눌러 주세요." : "출금자료를 선택한 뒤 출금전표등록을 눌러 주세요."), Resources.Str01055);
+					+ (bizMode == BizMode.SALE ? "입금자료를 선택한 뒤 입금전표등록을 눌러 주세요." : "출금자료를 선택한 뒤 출금전표등록을 눌러 주세요."), Properties.Resources.Str01055);
 				return;
 			}
 
@@ -480,7 +479,7 @@ namespace J3Main
 			int processStatus = this.ToInt(this.GetRowValue(row, "process_status"), 0);
 			if (ocrMidx <= 0)
 			{
-				MessageBox.Show("OCR 자료 번호를 확인할 수 없습니다.", Resources.Str01055);
+				MessageBox.Show("OCR 자료 번호를 확인할 수 없습니다.", Properties.Resources.Str01055);
 				return;
 			}
 
@@ -488,7 +487,7 @@ namespace J3Main
 			// even if the link is missing.
 			if (linkedNidx > 0 || processStatus == 1)
 			{
-				MessageBox.Show("이미 " + expectedSlipName + "로 등록된 OCR 자료입니다.", Resources.Str01055);
+				MessageBox.Show("이미 " + expectedSlipName + "로 등록된 OCR 자료입니다.", Properties.Resources.Str01055);
 				return;
 			}
 
@@ -545,7 +544,7 @@ namespace J3Main
 			string slipName = bizMode == BizMode.SALE ? "입금전표" : "출금전표";
 			if (nidx <= 0)
 			{
-				MessageBox.Show("아직 생성된 " + slipName + "가 없습니다.", Resources.Str01055);
+				MessageBox.Show("아직 생성된 " + slipName + "가 없습니다.", Properties.Resources.Str01055);
 				return;
 			}
 
@@ -633,14 +632,14 @@ namespace J3Main
 		{
 			if (myTabCtrl.SelectedIndex != 3)
 			{
-				MessageBox.Show("입출금자료 탭에서 사용할 수 있습니다.", Resources.Str01055);
+				MessageBox.Show("입출금자료 탭에서 사용할 수 있습니다.", Properties.Resources.Str01055);
 				return;
 			}
 
 			DataRow row = this.GetFocusedReceiveRow();
 			if (row == null)
 			{
-				MessageBox.Show("삭제할 등록전표가 연결된 OCR 자료를 선택하여 주십시오.", Resources.Str01055);
+				MessageBox.Show("삭제할 등록전표가 연결된 OCR 자료를 선택하여 주십시오.", Properties.Resources.Str01055);
 				return;
 			}
 
@@ -657,14 +656,14 @@ namespace J3Main
 
 			if (ocrMidx <= 0 || nidx <= 0)
 			{
-				MessageBox.Show("연결된 " + slipName + "가 없습니다.", Resources.Str01055);
+				MessageBox.Show("연결된 " + slipName + "가 없습니다.", Properties.Resources.Str01055);
 				return;
 			}
 
 			// PC에서 만든 전표만 이 화면에서 삭제한다.
 			if (processSource != 2)
 			{
-				MessageBox.Show("이 화면에서 PC로 생성한 " + slipName + "만 삭제할 수 있습니다.", Resources.Str01055);
+				MessageBox.Show("이 화면에서 PC로 생성한 " + slipName + "만 삭제할 수 있습니다.", Properties.Resources.Str01055);
 				return;
 			}
 

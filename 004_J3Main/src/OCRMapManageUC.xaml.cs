@@ -196,15 +196,15 @@ namespace J3Main
 
         private void InitSpread_Main()
         {
-            dataGrid_CustMap.SetMjStyle(m_cfgGrids[0], this, MjWpfControls.MjDataGrid.MjDataGridStyle.View);
-            dataGrid_ProdMap.SetMjStyle(m_cfgGrids[1], this, MjWpfControls.MjDataGrid.MjDataGridStyle.View);
-            dataGrid_OcrM.SetMjStyle(m_cfgGrids[2], this, MjWpfControls.MjDataGrid.MjDataGridStyle.ViewRowSelect);
-            dataGrid_OcrD.SetMjStyle(m_cfgGrids[3], this, MjWpfControls.MjDataGrid.MjDataGridStyle.ViewRowSelect);
+            dataGrid_CustMap.SetMjStyle(m_cfgGrids[0], this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid_ProdMap.SetMjStyle(m_cfgGrids[1], this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid_OcrM.SetMjStyle(m_cfgGrids[2], this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid_OcrD.SetMjStyle(m_cfgGrids[3], this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             // The receive grid and its config are checked for null here, unlike the four other
             // grids, and each of its numeric columns is formatted only if it exists.
             if (dataGrid_Receive != null && m_cfgGrids[4] != null)
             {
-                dataGrid_Receive.SetMjStyle(m_cfgGrids[4], this, MjWpfControls.MjDataGrid.MjDataGridStyle.ViewRowSelect);
+                dataGrid_Receive.SetMjStyle(m_cfgGrids[4], this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             }
 
             // Must run before the number formats below, which look up mapped_item_count by field

@@ -89,7 +89,7 @@ namespace J3Main
 
         void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MASTER);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL);
         }
 
@@ -352,11 +352,11 @@ namespace J3Main
 
             if (!bRtnVal)
             {
-                System.Windows.MessageBox.Show(Resources.MSG_SAVE_FAIL);
+                System.Windows.MessageBox.Show(Properties.Resources.MSG_SAVE_FAIL);
                 return;
             }
 
-            FloatMsg.Show(Resources.MSG_SAVE_SUCC, this.Owner);
+            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this.Owner);
 
             // After an insert, the code is read back from the saved row, so InsertRow must fill
             // the new key into m_dtTable_Save.
@@ -462,7 +462,7 @@ namespace J3Main
             // editing is not deleted unless it is also selected.
             if (dataGrid2.SelectedItems.Count == 0)
             {
-                System.Windows.MessageBox.Show("삭제할 내역을 선택하여 주십시오.", Resources.Str01055);
+                System.Windows.MessageBox.Show("삭제할 내역을 선택하여 주십시오.", Properties.Resources.Str01055);
                 return;
             }
 
@@ -486,7 +486,7 @@ namespace J3Main
             // splitting.
             string sDeletedRowKey = string.Empty;       // 지운 로우의 키를 저장함, ,code1,code2 와 같이 만듬.
 
-            if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, "자료삭제") == MessageBoxResult.No) return false;
+            if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, "자료삭제") == MessageBoxResult.No) return false;
 
             // 안내창 오픈
             double dProcCount = double.Parse(dataGrid2.SelectedItems.Count.ToString());
@@ -535,7 +535,7 @@ namespace J3Main
             // 메시지 창
             if (bRtnVal)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this, false);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false);
                 dataGrid2.View.Focus();
             }
             else
@@ -714,7 +714,7 @@ namespace J3Main
             if (e.ChangedButton != MouseButton.Left) return;
 
             string sKey = GetRowKey(dataGrid2.View.FocusedRowHandle);
-            if (sKey == null) { System.Windows.MessageBox.Show(Resources.MSG_EDIT_SELECT); return; }
+            if (sKey == null) { System.Windows.MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT); return; }
 
             SetLoadDataTable(sKey);
         }

@@ -13,7 +13,6 @@ using J3Main.Modules;
 using J3Main.DbObject;
 
 using MjLib;
-using MjWpfControls.Common;
 
 namespace J3Main
 {
@@ -476,7 +475,7 @@ namespace J3Main
 
                 if (m_dtTable_Naver1.Rows.Count == 0)
                 {
-                    FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                    FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
                     dataGrid_Naver1.View.Focus();
                 }
             }
@@ -491,7 +490,7 @@ namespace J3Main
             TimeSpan oSpan = (dtpDate_Naver.SelectedDate2.Date - dtpDate_Naver.SelectedDate1.Date.AddMonths(3));
             if (oSpan.TotalDays > 0)
             {
-                MsgBox.ShowInformation(Resources.Str05008);
+                MsgBox.ShowInformation(Properties.Resources.Str05008);
                 return;
             }
 
@@ -505,7 +504,7 @@ namespace J3Main
 
                 if (m_dtTable_Naver2.Rows.Count == 0)
                 {
-                    FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                    FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
                     dataGrid_Naver2.View.Focus();
                 }
             }
@@ -556,7 +555,7 @@ namespace J3Main
 
                 if (m_dtTable_11st.Rows.Count == 0)
                 {
-                    FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                    FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
                     dataGrid_11st.View.Focus();
                 }
             }
@@ -1467,7 +1466,7 @@ namespace J3Main
                 // message and the finally block still closes the wait dialog.
                 if (m_dtTable_Coupang_Prod == null || m_dtTable_Coupang_Prod.Rows.Count == 0)
                 {
-                    throw new Exception(Resources.MSG_ROWS_ZERO);
+                    throw new Exception(Properties.Resources.MSG_ROWS_ZERO);
                 }
 
                 // The primary key on inquiryId lets a row returned by the answer dialog be matched
@@ -1553,7 +1552,7 @@ namespace J3Main
 
                 if (m_dtTable_Coupang_Call == null || m_dtTable_Coupang_Call.Rows.Count == 0)
                 {
-                    throw new Exception(Resources.MSG_ROWS_ZERO);
+                    throw new Exception(Properties.Resources.MSG_ROWS_ZERO);
                 }
 
                 // The inquiryId key is what lets the answer dialog's returned row replace the

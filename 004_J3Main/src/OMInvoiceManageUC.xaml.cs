@@ -7,7 +7,6 @@ using System.Data;
 
 using DevExpress.Xpf.Grid;
 using MjStyle = MjWpfControls.MjDataGrid.MjDataGridStyle;
-using DevExpress.Data.Filtering;
 
 using J3Main.BaseClasses;
 using J3Main.Modules;
@@ -223,7 +222,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Naver()
         {
-            this.dataGrid_Naver.SetMjStyle(m_cfgGrid, this, MjStyle.PosStock);
+            this.dataGrid_Naver.SetMjStyle(m_cfgGrid, this, MjStyle.VIEW);
 
             this.cmbLastChangedType.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 1, 7);
             this.cmbProductOrderStatus.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 1, 8);
@@ -239,7 +238,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_11st()
         {
-            this.dataGrid_11st.SetMjStyle(m_cfgGrid, this, MjStyle.PosStock);
+            this.dataGrid_11st.SetMjStyle(m_cfgGrid, this, MjStyle.VIEW);
 
             cmbDlvEtprsCd.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 3, 9);
             cmbOrdPrdStat_11st.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 3, 7);
@@ -1227,7 +1226,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Coupang()
         {
-            this.dataGrid_Coupang.SetMjStyle(m_cfgGrid, this, MjStyle.PosStock);
+            this.dataGrid_Coupang.SetMjStyle(m_cfgGrid, this, MjStyle.VIEW);
             this.cmbOrderStatus2_Coupang.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 6, 23);
 
             this.dataGrid_Coupang.SetColumnTypeNumber("shippingPrice", GVar.ConfigDB.OptAmtDecNum);

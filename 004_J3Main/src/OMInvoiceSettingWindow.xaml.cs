@@ -203,8 +203,8 @@ namespace J3Main {
 
 		#region Sheet Functions
 		private void InitSpread() {
-			dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BARCODEVIEW);
-			dataGrid_Base.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.BARCODEVIEW);
+			dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
+			dataGrid_Base.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 		}
 		#endregion
 		#region Control Functions

@@ -4,7 +4,6 @@ using DevExpress.XtraPrinting;
 using J3Main.Modules;
 using MjLib;
 using MjWpfForms;
-using MjWpfForms.Shipping;
 using MjWpfForms.ZipCode;
 using System;
 using System.Collections.Generic;

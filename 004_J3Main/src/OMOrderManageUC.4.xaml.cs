@@ -9,7 +9,6 @@ namespace J3Main
     using MjWpfForms;
     using MjLib;
     using J3Main.Properties;
-    using DevExpress.Printing;
     using DevExpress.XtraReports.UI;
     using DevExpress.Xpf.Printing;
     using System.Net.Mail;
@@ -363,7 +362,7 @@ namespace J3Main
                         if (m_sCcode_NaverLink == "" &&
                             GetSite_Cust_Valid(nRow) == -1)
                         {
-                            MessageBox.Show("주문자명(id): [" + nRow["o_ordererName"]?.ToString() + "(" + nRow["o_ordererId"]?.ToString() + ")]에 대한 거래처를 설정하지 않았습니다.", Resources.Str01055);
+                            MessageBox.Show("주문자명(id): [" + nRow["o_ordererName"]?.ToString() + "(" + nRow["o_ordererId"]?.ToString() + ")]에 대한 거래처를 설정하지 않았습니다.", Properties.Resources.Str01055);
                             return false;
                         }
 

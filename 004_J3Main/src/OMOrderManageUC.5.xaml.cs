@@ -9,7 +9,6 @@ using System.Linq;
 
 using MjWpfControls;
 using MjLib;
-using MjLib.Encryption;
 using MjLib.Email;
 
 using J3Main.DbObject;

@@ -22,7 +22,7 @@ namespace J3Main
     /// </summary>
     public partial class OMOrderOptionWindow : Window
     {
-        BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
 
         IConfigManager m_cfgForm;
         IConfigManager m_cfgGrid;
@@ -39,7 +39,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_helper = new BaseClasses.OptionWindowHelper(_cfgForm);
+            m_helper = new OptionWindowHelper(_cfgForm);
 
             m_cfgForm = _cfgForm;
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Option");
@@ -70,7 +70,7 @@ namespace J3Main
 
         void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Editable);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -675,19 +675,19 @@ namespace J3Main {
         }
 
         private void InitSpread_Naver() {
-            dataGrid_Naver.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.STANDARD);
+            dataGrid_Naver.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid_Naver.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, false, false, true);
             dataGrid_Naver.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, false, false, true);
         }
 
         private void InitSpread_11st() {
-            dataGrid_11st.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.STANDARD);
+            dataGrid_11st.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid_11st.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, false, false, true);
             dataGrid_11st.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, false, false, true);
         }
 
         private void InitSpreadCommon(MjWpfControls.MjDataGrid _dtGrid) {
-            _dtGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.STANDARD);
+            _dtGrid.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             _dtGrid.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum, false, false, true);
             _dtGrid.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum, false, false, true);
         }

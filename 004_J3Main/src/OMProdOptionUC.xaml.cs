@@ -126,7 +126,7 @@ namespace J3Main
             this.dplCoupang.Visibility = System.Windows.Visibility.Hidden;
 
             //네이버
-            this.dataGrid_Naver.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NoPager_RowIndicator_NoEtcButton_UserConfig,
+            this.dataGrid_Naver.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW,
                                       MjDataGrid.CustomSummaryType.None, true);
             this.dataGrid_Naver.SetColumnTypeNumber("o_price", GVar.ConfigDB.OptPriceDecNum, false);
             this.dataGrid_Naver.SetColumnTypeNumber("o_stockQuantity", GVar.ConfigDB.OptQtyDecNum, false);
@@ -149,7 +149,7 @@ namespace J3Main
             this.dplCoupang.Visibility = System.Windows.Visibility.Hidden;
 
             //11번가
-            this.dataGrid_11st.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NoPager_RowIndicator_NoEtcButton_UserConfig,
+            this.dataGrid_11st.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW,
                                       MjDataGrid.CustomSummaryType.None, true);
 
             // The stock-state combo is filled before data is bound, so o_prdStckStatCd codes
@@ -176,7 +176,7 @@ namespace J3Main
             this.dplCoupang.Visibility = System.Windows.Visibility.Visible;
 
             //쿠팡
-            this.dataGrid_Coupang.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NoPager_RowIndicator_NoEtcButton_UserConfig,
+            this.dataGrid_Coupang.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW,
                                       MjDataGrid.CustomSummaryType.None, true);
 
             this.dataGrid_Coupang.SetColumnTypeNumber("salePrice", GVar.ConfigDB.OptPriceDecNum, false);

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using MjLib;
 using MjLib.DB;
-using MjLib.WPF;
 using J3Main.Properties;
 using System.Windows.Controls;
 using System.Printing;

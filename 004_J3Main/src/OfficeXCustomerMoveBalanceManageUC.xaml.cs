@@ -102,11 +102,11 @@ namespace J3Main
         {
             if (dataGrid.SelectedItems.Count == 0)
             {
-                System.Windows.MessageBox.Show(Resources.Str04739);
+                System.Windows.MessageBox.Show(Properties.Resources.Str04739);
                 return;
             }
 
-            MessageBoxResult ret = MsgBox.ShowYesNo(Resources.Str05946, "", false);
+            MessageBoxResult ret = MsgBox.ShowYesNo(Properties.Resources.Str05946, "", false);
             if (ret == MessageBoxResult.No)
                 return;
 
@@ -120,7 +120,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -128,7 +128,7 @@ namespace J3Main
             printInfo.Header.Title = this.Title;
 
             string centerText = string.Empty;
-            centerText = Resources.Str00374 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString();
+            centerText = Properties.Resources.Str00374 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString();
             printInfo.Header.CenterText = centerText;
             printInfo.IsLandscape = true;
 
@@ -188,7 +188,7 @@ namespace J3Main
             if (!IsValidMove(dtRow))
             {
                 RowRejectChanges(dtRow, e.RowHandle);
-                MsgBox.ShowInformation(Resources.Str14170);
+                MsgBox.ShowInformation(Properties.Resources.Str14170);
                 e.Handled = true;
                 return;
             }
@@ -229,7 +229,7 @@ namespace J3Main
         {
             if (e.Value == null || e.Value.ToString() == string.Empty)
             {
-                System.Windows.MessageBox.Show(Resources.Str04973, GMod.GetApplicationProductName());
+                System.Windows.MessageBox.Show(Properties.Resources.Str04973, GMod.GetApplicationProductName());
                 dataGrid.View.ActiveEditor.EditValue = DateTime.Today;
                 e.Handled = true;
             }
@@ -322,12 +322,12 @@ namespace J3Main
 
         private bool InitControls()
         {
-            this.dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Default);
+            this.dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             List<KeyValuePair<string, string>> sourceColValType =
                 new List<KeyValuePair<string, string>>
                 {
-                    new KeyValuePair<string, string>("pt", Resources.Str01755)
+                    new KeyValuePair<string, string>("pt", Properties.Resources.Str01755)
                 };
             this.cmbColValType.ItemsSource = sourceColValType;
 
@@ -380,7 +380,7 @@ namespace J3Main
             }
 
             if (m_dtTable.Rows.Count == 0)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO);            
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO);            
 
             AddEmptyRow();
 
@@ -430,7 +430,7 @@ namespace J3Main
                 if (this.dataGrid.View.ActiveEditor != null)
                     this.dataGrid.View.HideEditor();
                 RowRejectChanges(_dtRow, _rowHandle);
-                MsgBox.ShowInformation(Resources.Str14171);
+                MsgBox.ShowInformation(Properties.Resources.Str14171);
                 return false;
             }
 
@@ -547,14 +547,14 @@ namespace J3Main
             // 올바르지 않은 날짜 형식 체크
             if (!IsDate(dealdate.ToString("yyyy-MM-dd")))
             {
-                System.Windows.MessageBox.Show(Resources.Str04719, GMod.GetApplicationProductName());
+                System.Windows.MessageBox.Show(Properties.Resources.Str04719, GMod.GetApplicationProductName());
                 return false;
             }
 
             // 마감보다 이전 날짜 체크                    
             if (DateTime.Compare(dealdate, GVar.ConfigDB.LastClosingDate) <= 0)
             {
-                System.Windows.MessageBox.Show(Resources.Str06698 + "\n" + Resources.Str06699, GMod.GetApplicationProductName());
+                System.Windows.MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
                 return false;
             }
 

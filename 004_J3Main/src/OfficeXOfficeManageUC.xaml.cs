@@ -47,10 +47,10 @@ namespace J3Main
                 return;
             }
             FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficesType.OFFICE), FillComboBoxUtil.TopItemType.ALL);
-            m_FindSetupWindow.AddN("a.code", "지점코드", FindSetupWindow.OperatorType.EqOnly);
+            m_FindSetupWindow.AddN("a.code", "지점코드", FindSetupWindow.OperatorType.EQUAL);
             m_FindSetupWindow.AddA("a.comp_name", "지점명");
             m_FindSetupWindow.AddA("a.ceo_name", "대표자명");
-            m_FindSetupWindow.AddA("a.comp_sn", "사업자번호", FindSetupWindow.OperatorType.EqOnly, false);
+            m_FindSetupWindow.AddA("a.comp_sn", "사업자번호", FindSetupWindow.OperatorType.EQUAL, false);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
 
@@ -59,7 +59,7 @@ namespace J3Main
 
         void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EditSaveButtomBottomTextInput, MjDataGrid.CustomSummaryType.NotLastColumn, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None, true);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

@@ -137,7 +137,7 @@ namespace J3Main
         {
             if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
-				MsgBox.ShowExclamation(Resources.Str04998);
+				MsgBox.ShowExclamation(Properties.Resources.Str04998);
 				return;
             }
 
@@ -201,7 +201,7 @@ namespace J3Main
         {
             if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
-				MsgBox.ShowExclamation(Resources.Str04998);
+				MsgBox.ShowExclamation(Properties.Resources.Str04998);
 				return;
             }
 
@@ -287,7 +287,7 @@ namespace J3Main
         {
             if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
-				MsgBox.ShowExclamation(Resources.Str04998);
+				MsgBox.ShowExclamation(Properties.Resources.Str04998);
 				return;
             }
 
@@ -355,13 +355,13 @@ namespace J3Main
         {
             if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true) == false)
             {
-				MsgBox.ShowInformation(Resources.Str11068);
+				MsgBox.ShowInformation(Properties.Resources.Str11068);
 				return;
             }
 
             if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
-				MsgBox.ShowExclamation(Resources.Str05210);
+				MsgBox.ShowExclamation(Properties.Resources.Str05210);
 				return;
             }
 
@@ -404,7 +404,7 @@ namespace J3Main
                 case "fee":
                     if (chkAskWhenEdit.IsChecked == true)
                     {
-                        if (MessageBox.Show(Resources.Str05258, Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                        if (MessageBox.Show(Properties.Resources.Str05258, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                         {
                             // The old value is written back and accepted, so the DataRow holds no
                             // pending change that a later Accept or Reject could act on.

@@ -110,19 +110,19 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
             if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
-                MsgBox.ShowExclamation(Resources.Str05210);
+                MsgBox.ShowExclamation(Properties.Resources.Str05210);
                 return;
             }
 
             var print = new MjDataGridPrintContent();
             print.Header.Title = this.Title;
-            print.Header.LeftText = Resources.Str00404 + " " + cmbOffice.Text;
+            print.Header.LeftText = Properties.Resources.Str00404 + " " + cmbOffice.Text;
 
             dataGrid1.PrintDialog(print);
         }
@@ -248,16 +248,16 @@ namespace J3Main
 
             // 상품 분류
             FillComboBoxUtil.Fill(cmbProdCate, ProductCategoryTable.GetFillComboBoxData(true), FillComboBoxUtil.TopItemType.ALL, null);
-            FillComboBoxUtil.Fill(cmbProdCate2, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Resources.Str02258);
-            FillComboBoxUtil.Fill(cmbProdCate3, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Resources.Str02259);
+            FillComboBoxUtil.Fill(cmbProdCate2, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Properties.Resources.Str02258);
+            FillComboBoxUtil.Fill(cmbProdCate3, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Properties.Resources.Str02259);
 
             // 찾기 환경설정창
             m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
-            m_FindSetupWindow.AddA("a.code1", Resources.Str00270, FindSetupWindow.OperatorType.LIKE_STARTWITH, true);
-            m_FindSetupWindow.AddA("a.code2", Resources.Str00085, FindSetupWindow.OperatorType.LIKE_STARTWITH, true);
-            m_FindSetupWindow.AddA("a.pce_bcode1", Resources.Str00082, FindSetupWindow.OperatorType.LIKE_CONTAINS, false);
-            m_FindSetupWindow.AddA("a.name", Resources.Str00086, FindSetupWindow.OperatorType.LIKE_CONTAINS, true);
-            m_FindSetupWindow.AddA("a.norm", Resources.Str00083, FindSetupWindow.OperatorType.LIKE_CONTAINS, true);
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.pce_bcode1", Properties.Resources.Str00082, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
 
@@ -272,7 +272,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.MJ_EDITABLE, MjWpfControls.MjDataGrid.CustomSummaryType.NONE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
         }
@@ -375,7 +375,7 @@ namespace J3Main
 
             if (GVar.Db.ExecuteNonQuery(sql) <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str10281);
+                MsgBox.ShowInformation(Properties.Resources.Str10281);
                 return false;
             }
 
@@ -397,7 +397,7 @@ namespace J3Main
 
             if (GVar.Db.ExecuteNonQuery(sql) <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str10281);
+                MsgBox.ShowInformation(Properties.Resources.Str10281);
                 return false;
             }
 
@@ -414,14 +414,14 @@ namespace J3Main
             }
             if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
-                MessageBox.Show(Resources.Str05271);
+                MessageBox.Show(Properties.Resources.Str05271);
                 return;
             }
 
             DataTable dt = CopySelectedRows();
             if (dt == null || dt.Rows.Count == 0)
             {
-                MessageBox.Show(Resources.MSG_NOT_SELECT);
+                MessageBox.Show(Properties.Resources.MSG_NOT_SELECT);
                 return;
             }
 
@@ -583,7 +583,7 @@ namespace J3Main
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
-                MessageBox.Show(Resources.Str05176);
+                MessageBox.Show(Properties.Resources.Str05176);
                 return;
             }
 
@@ -599,7 +599,7 @@ namespace J3Main
 
         private bool DataDelete()
         {
-            if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, Resources.Str01304, false) == MessageBoxResult.No) return false;
+            if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str01304, false) == MessageBoxResult.No) return false;
 
             bool result = true;
             string    nidx_val          = string.Empty;
@@ -639,7 +639,7 @@ namespace J3Main
 
             if (result)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
                 dataGrid1.View.Focus();
             }
             else

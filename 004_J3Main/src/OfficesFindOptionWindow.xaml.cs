@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 //
 using MjLib;
-using MjLib.db;
-using MjLib.extensions;
 //
 using MjWpfControls;
 using MjWpfForms;

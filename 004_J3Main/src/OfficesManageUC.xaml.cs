@@ -69,13 +69,13 @@ namespace J3Main
 
             // 스프레드SHEET에 없는 필드도 FIND 설정에 영향을 줄 경우 추가한다.
             m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, false);
-            m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str00288, FindSetupWindow.OperatorType.LIKE_RIGHT, true);
+            m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str00288, FindSetupWindow.OperatorType.StartsWith, true);
             m_FindSetupWindow.AddA("a.comp_sn", Properties.Resources.Str00295, FindSetupWindow.OperatorType.EQUAL, false);
-            m_FindSetupWindow.AddA("a.ceo_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.LIKE_RIGHT, true);
-            m_FindSetupWindow.AddA("a.telno1", Properties.Resources.Str03735, FindSetupWindow.OperatorType.LIKE_ALL, false);
-            m_FindSetupWindow.AddA("a.telno2", Properties.Resources.Str01712, FindSetupWindow.OperatorType.LIKE_ALL, false);
-            m_FindSetupWindow.AddA("a.hpno", Properties.Resources.Str00294, FindSetupWindow.OperatorType.LIKE_ALL, false);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE_RIGHT, false);
+            m_FindSetupWindow.AddA("a.ceo_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("a.telno1", Properties.Resources.Str03735, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.telno2", Properties.Resources.Str01712, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.hpno", Properties.Resources.Str00294, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.StartsWith, false);
             // Called after all fields are added, so the saved selection can match them.
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
@@ -97,7 +97,7 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.BASE, MjDataGrid.CustomSummaryType.NONE, true);
+                MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db); // 2015.02.04
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db); // 2015.02.04

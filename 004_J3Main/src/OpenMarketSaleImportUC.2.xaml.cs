@@ -108,7 +108,7 @@ namespace J3Main
 
                 if (!File.Exists(_openFile.FileName))
                 {
-                    MsgBox.ShowInformation(Resources.Str04393);
+                    MsgBox.ShowInformation(Properties.Resources.Str04393);
                     return false;
                 }
 
@@ -156,7 +156,7 @@ namespace J3Main
             }
 
             this.RefreshDataCount();
-            this.AddLog(Resources.Str04387);
+            this.AddLog(Properties.Resources.Str04387);
         }
         /// <summary>
         /// 엑셀 시트 목록을 가져옴
@@ -168,7 +168,7 @@ namespace J3Main
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
                 {
-                    MsgBox.ShowInformation(Resources.Str04392 + " " + txtPath.Text);
+                    MsgBox.ShowInformation(Properties.Resources.Str04392 + " " + txtPath.Text);
                     return false;
                 }
 
@@ -181,7 +181,7 @@ namespace J3Main
                 if (_sheetList == null)
                 {
                     xl_conn.Close();
-                    MsgBox.ShowInformation(Resources.Str04391);
+                    MsgBox.ShowInformation(Properties.Resources.Str04391);
                     return false;
                 }
 
@@ -338,7 +338,7 @@ namespace J3Main
                 // re-chosen by label rather than kept.
                 this.FillComboBoxItems();
 
-                string _log = string.Format(Resources.Str04399, ((KeyValuePair<string, string>)this.cmbSheet.SelectedItem).Value.ToString());
+                string _log = string.Format(Properties.Resources.Str04399, ((KeyValuePair<string, string>)this.cmbSheet.SelectedItem).Value.ToString());
                 this.AddLog(_log);
             }
 
@@ -446,13 +446,13 @@ namespace J3Main
                 {
                     // The label-based messages dereference _cmb. Only DB_UPDATE, DB_INSERT and
                     // HIDDEN work with _cmb left null.
-                    case ImportErrorType.DUPLICATION: _message = string.Format(Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label); break;
-                    case ImportErrorType.DATA: _message = string.Format(Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label); break;
-                    case ImportErrorType.TYPE_CASTING: _message = string.Format(Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label); break;
-                    case ImportErrorType.DB_UPDATE: _message = Resources.Str04427; break;
-                    case ImportErrorType.DB_INSERT: _message = Resources.Str04397; break;
-                    case ImportErrorType.CLOSING_DATA: _message = string.Format(Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label); break;
-                    case ImportErrorType.HIDDEN: _message = Resources.Str09002; break;
+                    case ImportErrorType.DUPLICATION: _message = string.Format(Properties.Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label); break;
+                    case ImportErrorType.DATA: _message = string.Format(Properties.Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label); break;
+                    case ImportErrorType.TYPE_CASTING: _message = string.Format(Properties.Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label); break;
+                    case ImportErrorType.DB_UPDATE: _message = Properties.Resources.Str04427; break;
+                    case ImportErrorType.DB_INSERT: _message = Properties.Resources.Str04397; break;
+                    case ImportErrorType.CLOSING_DATA: _message = string.Format(Properties.Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label); break;
+                    case ImportErrorType.HIDDEN: _message = Properties.Resources.Str09002; break;
                 }
 
                 ListViewLog _log = new ListViewLog();
@@ -530,7 +530,7 @@ namespace J3Main
                 Microsoft.Win32.SaveFileDialog _saveFile = new Microsoft.Win32.SaveFileDialog();
 
                 _saveFile.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                _saveFile.Title = Resources.Str04402;
+                _saveFile.Title = Properties.Resources.Str04402;
                 _saveFile.DefaultExt = ".txt";
                 _saveFile.Filter = "Text (*.txt)|*.txt;";
 
@@ -573,7 +573,7 @@ namespace J3Main
             try
             {
                 if (this.listViewLog.Items.Count < 1) { return; }
-                if (MsgBox.ShowYesNo(_isSelectAll ? Resources.Str04404 : Resources.Str04405) != MessageBoxResult.Yes) { return; }
+                if (MsgBox.ShowYesNo(_isSelectAll ? Properties.Resources.Str04404 : Properties.Resources.Str04405) != MessageBoxResult.Yes) { return; }
 
                 if (_isSelectAll)
                 {
@@ -652,13 +652,13 @@ namespace J3Main
         {
             if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
             {
-                MsgBox.ShowInformation(Resources.Str04392);
+                MsgBox.ShowInformation(Properties.Resources.Str04392);
                 return false;
             }
 
             if (this.cmbSheet == null || this.cmbSheet.SelectedItem == null)
             {
-                MsgBox.ShowInformation(Resources.Str04403);
+                MsgBox.ShowInformation(Properties.Resources.Str04403);
                 return false;
             }
 
@@ -687,19 +687,19 @@ namespace J3Main
 
             if (m_fromIndex < 1 || m_fromIndex > this.dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04406);
+                MsgBox.ShowInformation(Properties.Resources.Str04406);
                 return false;
             }
 
             if (m_toIndex < 1 || m_toIndex > this.dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04409);
+                MsgBox.ShowInformation(Properties.Resources.Str04409);
                 return false;
             }
 
             if (m_fromIndex > m_toIndex)
             {
-                MsgBox.ShowInformation(Resources.Str04410);
+                MsgBox.ShowInformation(Properties.Resources.Str04410);
                 return false;
             }
 
@@ -714,14 +714,14 @@ namespace J3Main
             // '거래처 필드 지정'을 통한 옵션 선택을 제거하였으므로 '사용여부'만으로 체크합니다.
             if (this.chkShowCName.IsChecked == false && this.fbCustomer.Code == string.Empty)
             {
-                MsgBox.ShowInformation(Resources.Str04433);
+                MsgBox.ShowInformation(Properties.Resources.Str04433);
                 this.fbCustomer.Focus();
                 return false;
             }
 
             if (this.chkShowCName.IsChecked == true && this.cmbCcode.SelectedIndex == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04429);
+                MsgBox.ShowInformation(Properties.Resources.Str04429);
                 return false;
             }
 
@@ -737,18 +737,18 @@ namespace J3Main
             // placeholder.
             if (this.cmbDealdate.SelectedIndex == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04435);
+                MsgBox.ShowInformation(Properties.Resources.Str04435);
                 return false;
             }
 
             if (this.cmbQty.SelectedIndex == 0 && this.chkBoxOrQty.IsChecked == false)
             {
-                MsgBox.ShowInformation(Resources.Str04618);
+                MsgBox.ShowInformation(Properties.Resources.Str04618);
                 return false;
             }
             if (this.chkBoxOrQty.IsChecked == true && this.cmbBoxQty.SelectedIndex == 0 && this.cmbPceQty.SelectedIndex == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04618);
+                MsgBox.ShowInformation(Properties.Resources.Str04618);
                 return false;
             }
 
@@ -758,7 +758,7 @@ namespace J3Main
             {
                 if (this.cmbBox_price.SelectedIndex == 0 && this.cmbSalePrice.SelectedIndex == 0)
                 {
-                    MsgBox.ShowInformation(Resources.Str04623);
+                    MsgBox.ShowInformation(Properties.Resources.Str04623);
                     return false;
                 }
             }
@@ -766,7 +766,7 @@ namespace J3Main
             {
                 if (this.cmbSalePrice.SelectedIndex == 0)
                 {
-                    MsgBox.ShowInformation(Resources.Str04623);
+                    MsgBox.ShowInformation(Properties.Resources.Str04623);
                     return false;
                 }
             }
@@ -777,19 +777,19 @@ namespace J3Main
             {
                 if (this.cmbStoreHouses.SelectedIndex == 0)
                 {
-                    MsgBox.ShowInformation(Resources.Str04740);
+                    MsgBox.ShowInformation(Properties.Resources.Str04740);
                     return false;
                 }
                 else
                 {
-                    MsgBox.ShowInformation(Resources.Str04741);
+                    MsgBox.ShowInformation(Properties.Resources.Str04741);
                     return false;
                 }
             }
 
             if (this.chkApplyDC.IsChecked == true && this.cmbDC.SelectedIndex == 0)
             {
-                MsgBox.ShowInformation(Resources.Str04742);
+                MsgBox.ShowInformation(Properties.Resources.Str04742);
                 return false;
             }
 

@@ -192,7 +192,7 @@ namespace J3Main
 			m_dtTableDet = GVar.Db.GetDataTable(cmdText, UseTransaction: true);
 			if (GVar.ConfigDB.AddonExpriation)
 			{
-				if (m_bizMode == BizMode.PURCHASE)
+				if (m_bizMode == BizMode.BUY)
 				{
 					DataColumn column = new DataColumn("dealdate", typeof(DateTime));
 					m_dtTableDet.Columns.Add(column);
@@ -205,7 +205,7 @@ namespace J3Main
 					m_dtTableDet.Columns.Add(column3);
 				}
 			}
-			if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.PURCHASE)
+			if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.BUY)
 			{
 				if (!m_dtTableDet.Columns.Contains("dealdate"))
 				{
@@ -237,8 +237,8 @@ namespace J3Main
 			double maximum = m_dtTableDet.Rows.Count;
 			ProgressDialog progressDialog = new ProgressDialog();
 			string title = string.Empty;
-			title = ((m_bizMode != BizMode.PURCHASE) ? Resources.Str01036 : Resources.Str01035);
-			progressDialog.Show(Owner, title + Resources.Str04414, maximum);
+			title = ((m_bizMode != BizMode.BUY) ? Properties.Resources.Str01036 : Properties.Resources.Str01035);
+			progressDialog.Show(Owner, title + Properties.Resources.Str04414, maximum);
 			int num5 = 0;
 			if (m_dtTableMst.Rows.Count > 0)
 			{
@@ -254,7 +254,7 @@ namespace J3Main
 						}
 						else
 						{
-							MessageBox.Show(Resources.Str03985);
+							MessageBox.Show(Properties.Resources.Str03985);
 						}
 						progressDialog.Close();
 						return false;
@@ -279,7 +279,7 @@ namespace J3Main
 							}
 							else
 							{
-								MessageBox.Show(Resources.Str03985);
+								MessageBox.Show(Properties.Resources.Str03985);
 							}
 							progressDialog.Close();
 							return false;
@@ -287,12 +287,12 @@ namespace J3Main
 						dataRow["midx"] = base.MasterIndex;
 						// -1 appears to mark the cost amount as not yet calculated.
 						dataRow["cost_amt"] = -1;
-						if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.PURCHASE)
+						if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.BUY)
 						{
 							dataRow["dealdate"] = row["dealdate"];
 							dataRow["ocode"] = row["ocode"];
 						}
-						if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.PURCHASE)
+						if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.BUY)
 						{
 							dataRow["dealdate"] = row["dealdate"];
 							dataRow["ocode"] = row["ocode"];
@@ -533,7 +533,7 @@ namespace J3Main
 				}
 			}
 			progressDialog.Close();
-			AddLog(num4 + Resources.Str04422);
+			AddLog(num4 + Properties.Resources.Str04422);
 			return true;
 		}
 
@@ -545,12 +545,12 @@ namespace J3Main
 		{
 			if (m_isReadOnlyAuth)
 			{
-				MsgBox.ShowInformation(Resources.Str04008);
+				MsgBox.ShowInformation(Properties.Resources.Str04008);
 				return false;
 			}
 			if (m_isClosedData)
 			{
-				MsgBox.ShowInformation(Resources.MSG_DATA_CLOSED);
+				MsgBox.ShowInformation(Properties.Resources.MSG_DATA_CLOSED);
 				return false;
 			}
 			if (m_bizMode == BizMode.SALE && CustomersTable.IsOverCreditLimit(m_dtRowCust, (double)m_dtRowCust["cur_baln"], 0.0, isView: false))
@@ -565,7 +565,7 @@ namespace J3Main
 				}
 				else
 				{
-					MessageBox.Show(Resources.Str03985);
+					MessageBox.Show(Properties.Resources.Str03985);
 				}
 				return false;
 			}

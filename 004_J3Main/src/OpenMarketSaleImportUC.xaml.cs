@@ -4,7 +4,6 @@ using J3Main.Modules;
 using J3Main.UserControls;
 using MjLib;
 using MjWpfControls;
-using MjWpfControls.MjWindow;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -464,7 +463,7 @@ namespace J3Main
         private void InitDataGrid()
         {
             dataGridExcel.SetMjStyle(m_cfgGrid, this,
-                MjWpfControls.MjDataGrid.MjDataGridStyle.READ_ONLY);
+                MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private bool InitComboBox()

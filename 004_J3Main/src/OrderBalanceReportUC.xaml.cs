@@ -273,7 +273,7 @@ namespace J3Main {
 		/// 기초그리드 초기화.
 		/// </summary>
 		private void InitSpread() {
-			this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Default);
+			this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
 			this.dataGrid1.SetColumnTypeNumber("buy_ord_qty", GVar.ConfigDB.OptQtyDecNum);
 			this.dataGrid1.SetColumnTypeNumber("sale_ord_qty", GVar.ConfigDB.OptPriceDecNum);
 
@@ -861,7 +861,7 @@ namespace J3Main {
             int ccode = GMod.ConvertToInt(row.Row["ccode"]);
             string comp_alias = row.Row["comp_alias"].ToString();
 
-			BizMode biztype = (fieldName == "buy_ord_qty" ? BizMode.ORD_BUY : BizMode.ORD_SALE);
+			BizMode biztype = (fieldName == "buy_ord_qty" ? BizMode.BUY : BizMode.SALE);
 			SaleOrderSaveUC newChild = new SaleOrderSaveUC(biztype);
 
 			var win = (MainWindow)System.Windows.Application.Current.MainWindow;

@@ -709,7 +709,7 @@ namespace J3Main
 			// 단가 구분 정보 갱신
 			if (chkSaveSpecialPrice.IsChecked == true)
 			{
-				if (GVar.ConfigDB.AddonBramezaYn == true)
+				if (GVar.ConfigDB.AddonMarsaYn == true)
 				{
 					if ((double)_rowSaleD["price"] != 0)
 					{
@@ -738,7 +738,7 @@ namespace J3Main
 			int iCCode = (int)_rowSaleM["ccode"];
 			if (chkSaveSpecialPrice.IsChecked == true)
 			{
-				if (GVar.ConfigDB.AddonBramezaYn == true)
+				if (GVar.ConfigDB.AddonMarsaYn == true)
 				{
 					if (dPrice != 0)
 					{

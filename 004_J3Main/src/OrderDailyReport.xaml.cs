@@ -436,8 +436,8 @@ private
     }
 
     //찾기 설정 폼 초기화
-    m_FindSetupWindow.AddA("d.pname", Properties.Resources.Str00086, FindSetupWindow.OperatorType.TEXT, true);  // 품명
-    m_FindSetupWindow.AddA("d.pnorm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.TEXT, true);  // 모델명
+    m_FindSetupWindow.AddA("d.pname", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);  // 품명
+    m_FindSetupWindow.AddA("d.pnorm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);  // 모델명
     // Both search columns must be added before LoadRecentSetting so the saved setting can apply to
     // them.
     m_FindSetupWindow.LoadRecentSetting();

@@ -8,8 +8,6 @@ using MjWpfControls;
 using MjWpfForms;
 using DevExpress.Xpf.Grid;
 using MjWpfForms.ZipCode;
-using DevExpress.Xpf.Grid.Native;
-using DevExpress.Xpf.Scheduler.Drawing;
 using System.Data.SqlClient;
 
 

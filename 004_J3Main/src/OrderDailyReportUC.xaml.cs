@@ -1,8 +1,6 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrintingLinks;
 using FluentFTP;
 using MjLib;
 using MjLib.DB;
@@ -13,12 +11,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
-using AxKISPOSAGENTLIB;
 using J3Main;
 using J3Main.Modules;
 using DevExpress.Data;
-using DevExpress.Xpf.Ribbon;
-using MjWpfControls.MjDataGrid;
 using J3Main.DbObject;
 
 namespace J3Main

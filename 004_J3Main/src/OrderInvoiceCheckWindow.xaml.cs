@@ -82,7 +82,7 @@ namespace J3Main
 
 		private void InitSpread()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.TOTAL_SUMMERY);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
 			dataGrid1.SetColumnTypeNumber(col_qtycheck.FieldName, GVar.ConfigDB.OptQtyDecNum, false);
 			dataGrid1.SetColumnTypeNumber(col_qty.FieldName, GVar.ConfigDB.OptQtyDecNum, false);

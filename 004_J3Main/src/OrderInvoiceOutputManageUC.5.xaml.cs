@@ -10,13 +10,9 @@ using System.Windows.Controls.Primitives;
 
 using DevExpress.Data;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Printing.Native;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.BarCode.Native;
-using DevExpress.XtraPrinting.Preview;
-using DevExpress.XtraEditors.Repository;
 using DevExpress.Xpf.Editors;
 
 using J3Main.BaseClasses;
@@ -124,7 +120,7 @@ namespace J3Main
                 }
                 else
                 {
-                    SetErrDataTable(_nRow, "주문번호 :  [" + _nRow["midx"].ToString() + "], 주문상세번호 [" + _nRow["midx"].ToString() + "] - " + Resources.Str03985);
+                    SetErrDataTable(_nRow, "주문번호 :  [" + _nRow["midx"].ToString() + "], 주문상세번호 [" + _nRow["midx"].ToString() + "] - " + Properties.Resources.Str03985);
                 }
                 return false;
             }
@@ -607,7 +603,7 @@ namespace J3Main
         private void ExportToSaleAllMain()
         {
             ProgressDialog PDlg = new ProgressDialog();
-            PDlg.Show(this.Owner, Resources.Str04348, m_iChkExp);
+            PDlg.Show(this.Owner, Properties.Resources.Str04348, m_iChkExp);
 
             // Each value of no from 0 through m_iChkExp groups the detail rows of one source
             // order, so every order becomes one sale master with its own details. If m_iChkExp is

@@ -349,7 +349,7 @@ namespace J3Main
 				sSQL += " ci.rcvZipCd, ci.rcvZipSeq, ci.rcvCustAddr1, ci.rcvCustAddr2,";
 				sSQL += " ci.p_clsfaddr, ci.sndCustNm, ci.sndTelNo, ci.sndHandNo,";
 
-				if (GVar.ConfigDB.AddonBramezaYn == true)
+				if (GVar.ConfigDB.AddonMarsaYn == true)
 				{
 					sSQL += " ci.boxqty AS box, ";
 				}
@@ -395,7 +395,7 @@ namespace J3Main
 				sSQL += " a.rcvZipCd, a.rcvZipSeq, a.rcvCustAddr1, a.rcvCustAddr2,";
 				sSQL += " a.p_clsfaddr, a.sndCustNm, a.sndTelNo, a.sndHandNo,";
 
-				if (GVar.ConfigDB.AddonBramezaYn == true)
+				if (GVar.ConfigDB.AddonMarsaYn == true)
 				{
 					sSQL += " a.boxqty AS box, ";
 				}

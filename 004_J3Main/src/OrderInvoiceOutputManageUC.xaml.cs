@@ -249,7 +249,7 @@ namespace J3Main
             // printed.
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068, "");
+                MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
             }
        
@@ -258,11 +258,11 @@ namespace J3Main
             MjWpfControls.MjDataGridPrintContent mpm = new MjWpfControls.MjDataGridPrintContent();
             mpm.Header.Title = this.Title;
             mpm.Header.LeftText = GVar.LoginUser.OfficeName;
-            mpm.Header.CenterText = Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString();
+            mpm.Header.CenterText = Properties.Resources.Str04545 + " " + dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString();
             // The customer name is appended only when a customer code is set. An empty code means
             // all customers.
             if (fbCustomersBuy.Code != string.Empty)
-                mpm.Header.CenterText += Resources.Str05450 + " " + fbCustomersBuy.Text;
+                mpm.Header.CenterText += Properties.Resources.Str05450 + " " + fbCustomersBuy.Text;
             mpm.Header.CenterText += " )";
             // The page is printed in landscape, which fits the wide grid.
             mpm.IsLandscape = true;
@@ -384,8 +384,8 @@ namespace J3Main
             // 상품 카테고리 셋업
             FillComboBoxUtil.Fill(this.cmbProductCategory, ProductCategoryTable.GetFillComboBoxData(true, -1), FillComboBoxUtil.TopItemType.ALL, null);
             // The saved group IDs default to "-1" when there is no stored value.
-            FillComboBoxUtil.Fill(this.cmbProductGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Resources.Str02258, m_cfgForm.GetValue("일자별주문현황_상품그룹1", "-1"));
-            FillComboBoxUtil.Fill(this.cmbProductGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Resources.Str02259, m_cfgForm.GetValue("일자별주문현황_상품그룹2", "-1"));
+            FillComboBoxUtil.Fill(this.cmbProductGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), Properties.Resources.Str02258, m_cfgForm.GetValue("일자별주문현황_상품그룹1", "-1"));
+            FillComboBoxUtil.Fill(this.cmbProductGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), Properties.Resources.Str02259, m_cfgForm.GetValue("일자별주문현황_상품그룹2", "-1"));
 
             // 구분 체크박스 배열
             m_chkOutTypes = new CheckBox[] { chkOutType1, chkOutType2, chkOutType3 };
@@ -412,8 +412,8 @@ namespace J3Main
 
             // 기간구분
             List<KeyValuePair<int, string>> comboPairs = new System.Collections.Generic.List<KeyValuePair<int, string>>();
-            comboPairs.Add(new System.Collections.Generic.KeyValuePair<int, string>(0, Resources.Str00493));
-            comboPairs.Add(new System.Collections.Generic.KeyValuePair<int, string>(1, Resources.Str00494));
+            comboPairs.Add(new System.Collections.Generic.KeyValuePair<int, string>(0, Properties.Resources.Str00493));
+            comboPairs.Add(new System.Collections.Generic.KeyValuePair<int, string>(1, Properties.Resources.Str00494));
             this.cmbType.ItemsSource = comboPairs;
             // The saved period type is an index into comboPairs, so only 0 or 1 is valid here.
             this.cmbType.SelectedIndex = int.Parse(m_cfgForm.GetValue("일자별주문현황_기간구분", "0"));
@@ -497,7 +497,7 @@ namespace J3Main
         private void InitSpread()
         {
             // The grid is styled with the per-user grid configuration loaded in the constructor.
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Normal_Modify_If_Loaded);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
           
 
             // The decimal places for quantity, price and amount come from the database

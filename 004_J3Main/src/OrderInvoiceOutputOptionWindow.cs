@@ -33,7 +33,7 @@ namespace J3Main
             InitializeComponent();
             m_cfgForm = cfgForm;
             m_helper = new OptionWindowHelper(cfgForm);
-            if (m_BizMode == BizMode.Purchase)
+            if (m_BizMode == BizMode.BUY)
                 Title = "발주(매입발주) 조회 설정";
             else
                 Title = "수주(매출주문) 조회 설정";

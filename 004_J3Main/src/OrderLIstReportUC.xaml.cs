@@ -433,7 +433,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NEW_STATE, true, false);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, true, false);
 
             dataGrid1.SetColumnTypeNumber("sumamt", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("sumwamt", GVar.ConfigDB.OptAmtDecNum);
@@ -485,7 +485,7 @@ namespace J3Main
 
             //==================================================================================================================
             // ★ 상세내역 DataGrid 초기화
-            dataGridDetail.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NEW_STATE, true, false);
+            dataGridDetail.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, true, false);
 
             dataGridDetail.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGridDetail.SetColumnTypeNumber("price", GVar.ConfigDB.OptAmtDecNum);
@@ -742,7 +742,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {
@@ -1433,7 +1433,7 @@ namespace J3Main
                                 double _dourStockQt;
                                 _dourStockQt = (double)itemRow["remainder_qty"];
 
-                                if (GVar.ConfigDB.AddonBramezaYn && m_bizMode == BizMode.SALE && (_dourStockQt < 0)
+                                if (GVar.ConfigDB.AddonMarsaYn && m_bizMode == BizMode.SALE && (_dourStockQt < 0)
                                     && CustomersTable.ProdReturnCheck(_dr.Row["ccode"].ToString(), itemRow["pcode"].ToString(), itemRow["pname"].ToString(), _dourStockQt) == false)
                                 {
                                     isReturnItem = true;
@@ -1521,7 +1521,7 @@ namespace J3Main
 
             pDlg.Close();
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_bizMode == BizMode.SALE && (isReturnItem))
+            if (GVar.ConfigDB.AddonMarsaYn && m_bizMode == BizMode.SALE && (isReturnItem))
             {
                 MessageBox.Show("반품불가 상품이 존재합니다." + "\n\n" + "해당상품은 완납이 되지 않습니다." + "\n\n" + "확인 후 해당건은 다시 시도하여 주십시오.", "확인");
             }

@@ -7,18 +7,16 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;
 
 using MjLib;
 using MjWpfControls;
-using MjWpfControls.Ui;
 using MjWpfForms;
 
 using J3Main.DbObject;
 using J3Main.Modules;
 
-using MjLib.Text;
-using MjWpfControls.MjDataGrid;
 
 namespace J3Main
 {

@@ -332,7 +332,7 @@ namespace J3Main
             dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             dataGrid1.SetColumnHidden("pce_qty", !GVar.IsBoxUse);
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SelectionBackGround_MultipleRow, MjDataGrid.CustomSummaryType.CS_NUMONLY, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None, true);
 
             dataGrid1.SetColumnTypeNumber("box_qty", 0);
             dataGrid1.SetColumnTypeNumber("bowl_qty", 0);
@@ -477,7 +477,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                 {

@@ -25,7 +25,7 @@ namespace J3Main
         /// <summary>
         /// Helper bound to the same form config; only created here, the tree dialog never calls it.
         /// </summary>
-        J3Main.BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
         IConfigManager m_cfgForm;
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace J3Main
         public MainTreeViewOptionWindow(IConfigManager _cfgForm, System.Windows.Controls.TreeView _trView)
         {
             this.InitializeComponent();
-            this.m_helper = new J3Main.BaseClasses.OptionWindowHelper(_cfgForm);
+            this.m_helper = new OptionWindowHelper(_cfgForm);
             this.m_cfgForm = _cfgForm;
             this.m_mainTreeView = _trView;
         }

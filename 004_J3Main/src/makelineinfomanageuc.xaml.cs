@@ -362,8 +362,8 @@ namespace J3Main
         private void InitSpread()
         {
             this.dataGrid1.SetMjStyle(this.m_cfgGrid,
-                this, MjDataGrid.MjDataGridStyle.FIXED_USERSETUP_READONLY,
-                MjDataGrid.CustomSummaryType.COUNT_ONLY_RIGHT);
+                this, MjDataGrid.MjDataGridStyle.VIEW,
+                MjDataGrid.CustomSummaryType.COUNT);
         }
     }
 }

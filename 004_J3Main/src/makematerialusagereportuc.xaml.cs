@@ -8,12 +8,8 @@ using System.Windows.Input;
 using DevExpress.Xpf.Printing;
 
 using MjLib;
-using MjLib.File;
-using MjLib.Net;
-using MjLib.Mime;
 using MjLib.DB;
 using MjWpfForms;
-using MjWpfForms.Fax;
 using MjWpfControls;
 using MjLib.Email;
 using System.Data;

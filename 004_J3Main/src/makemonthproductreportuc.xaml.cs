@@ -84,14 +84,14 @@ namespace J3Main
                 this.fbProduct.Parms = param;
             }
 
-            m_FindSetupWindow.AddA("p.code1", "제품코드", FindSetupWindow.OperatorType.Number, true);
-            m_FindSetupWindow.AddA("p.name", "제품명", FindSetupWindow.OperatorType.Text, true);
-            m_FindSetupWindow.AddA("p.norm", "제품규격", FindSetupWindow.OperatorType.Text, true);
-            m_FindSetupWindow.AddA("p.remarks", "제품비고", FindSetupWindow.OperatorType.Text, true);
+            m_FindSetupWindow.AddA("p.code1", "제품코드", FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("p.name", "제품명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("p.norm", "제품규격", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("p.remarks", "제품비고", FindSetupWindow.OperatorType.LIKE, true);
 
-            m_FindSetupWindow.AddA("a.pscode", "원재료코드", FindSetupWindow.OperatorType.Number, true);
-            m_FindSetupWindow.AddA("p2.name", "원재료명", FindSetupWindow.OperatorType.Text, true);
-            m_FindSetupWindow.AddA("p2.norm", "원재료규격", FindSetupWindow.OperatorType.Text, true);
+            m_FindSetupWindow.AddA("a.pscode", "원재료코드", FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("p2.name", "원재료명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("p2.norm", "원재료규격", FindSetupWindow.OperatorType.LIKE, true);
 
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this.Owner;
@@ -101,8 +101,8 @@ namespace J3Main
         private void InitSpread()
         {
             this.dataGrid1.SetMjStyle(this.m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.Grid,
-                MjDataGrid.CustomSummaryType.PriceQtyUnitAmtGR, true);
+                MjDataGrid.MjDataGridStyle.VIEW,
+                MjDataGrid.CustomSummaryType.SUM, true);
             this.dataGrid1.SetColumnTypeNumber("total", GVar.ConfigDB.OptQtyDecNum);
         }
         private void Window_ContentRendered(object sender, EventArgs e)

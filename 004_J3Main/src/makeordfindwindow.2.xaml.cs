@@ -175,7 +175,7 @@ namespace J3Main
              파라미터 7 : 상태창에 데이터 Count 문장을 보여줄지 여부
              파라미터 8 : 상태창에 선택된 Row Count 를 보여줄지 여부
             */
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.View, MjDataGrid.CustomSummaryType.TotalCount);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.COUNT);
         }
         //########################################################################################
         //  1. 스프레드 관련

@@ -139,7 +139,7 @@ namespace J3Main
              파라미터 7 : 상태창에 데이터 Count 문장을 보여줄지 여부
              파라미터 8 : 상태창에 선택된 Row Count 를 보여줄지 여부
             */
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.View, MjDataGrid.CustomSummaryType.TotalCount);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.COUNT);
 
             // 표시형식
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false);

@@ -216,7 +216,7 @@ namespace J3Main
         private void InitSpread_Det()
         {
 
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.InputManage, MjDataGrid.CustomSummaryType.Type_0, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 
             dataGrid1.SetColumnTypeNumber("belnenor_thickness", 0, false, false, true, false);
@@ -275,7 +275,7 @@ namespace J3Main
 
         private void InitSpread_Raw()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.InputManage, MjDataGrid.CustomSummaryType.Type_0, true, null, false, true);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
 
             cmbColMaketype.ItemsSource = GMod.GetCodeDictionary(CodeType.MAKE_TYPE);
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -403,7 +403,7 @@ namespace J3Main
             // is new.
             if (DeleteDetail(false) > 0)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
                 //자료 삭제시 master쪽 data_updater, data_updated가 바껴야 함
                 if (!m_isNewMaster) UpdateMaster("data_updated");
             }
@@ -440,7 +440,7 @@ namespace J3Main
 
             if (DeleteDetail(true) > 0)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
                 // After deleting every line, the screen starts a fresh document.
                 DoNewSlip();
             }
@@ -455,7 +455,7 @@ namespace J3Main
 
             if (DeleteDetail_Raw(false) > 0)
             {
-                FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+                FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
             }
         }
 

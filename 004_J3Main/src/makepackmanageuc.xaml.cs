@@ -409,10 +409,10 @@ namespace J3Main
             #endregion
 
             #region 찾기설정 창 초기화
-            m_FindSetupWindow_Make.AddA("p.code1", J3Main.Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.Integer);
-            m_FindSetupWindow_Make.AddA("p.code2", J3Main.Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.Integer);
-            m_FindSetupWindow_Make.AddA("p.name", J3Main.Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.X);
-            m_FindSetupWindow_Make.AddA("p.norm", J3Main.Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.X);
+            m_FindSetupWindow_Make.AddA("p.code1", J3Main.Properties.Resources.Str00081, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow_Make.AddA("p.code2", J3Main.Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow_Make.AddA("p.name", J3Main.Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow_Make.AddA("p.norm", J3Main.Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
             m_FindSetupWindow_Make.LoadRecentSetting();
             m_FindSetupWindow_Make.Owner = Owner;
             #endregion

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
-using MjWpfControls.DragControl;
 using DevExpress.Xpf.Printing;
 
 using J3Main.Modules;
@@ -177,7 +176,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.TRANSPARENT);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         #endregion

@@ -10,7 +10,6 @@ using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.UserControls;
-using MjLib.Sql;
 using System.Collections.Generic;
 
 namespace J3Main
@@ -73,14 +72,14 @@ namespace J3Main
 
             FillComboBoxUtil.Fill(cmbBomListSeq, BomListSeqTable.GetFillComboBoxData(m_BomMode), FillComboBoxUtil.TopItemType.ALL, null);
 
-            m_FindSetupWindow.AddA("p.code1", "제품코드", FindSetupWindow.OperatorType.EqualValue, true);
-            m_FindSetupWindow.AddA("p.name", "제품명", FindSetupWindow.OperatorType.Like, true);
-            m_FindSetupWindow.AddA("p.norm", "제품규격", FindSetupWindow.OperatorType.Like, true);
-            m_FindSetupWindow.AddA("p.remarks", "제품비고", FindSetupWindow.OperatorType.Like, true);
+            m_FindSetupWindow.AddA("p.code1", "제품코드", FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("p.name", "제품명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("p.norm", "제품규격", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("p.remarks", "제품비고", FindSetupWindow.OperatorType.LIKE, true);
 
-            m_FindSetupWindow.AddA("a.pscode", "원재료코드", FindSetupWindow.OperatorType.EqualValue, true);
-            m_FindSetupWindow.AddA("p2.name", "원재료명", FindSetupWindow.OperatorType.Like, true);
-            m_FindSetupWindow.AddA("p2.norm", "원재료규격", FindSetupWindow.OperatorType.Like, true);
+            m_FindSetupWindow.AddA("a.pscode", "원재료코드", FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("p2.name", "원재료명", FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("p2.norm", "원재료규격", FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
 

@@ -103,7 +103,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NONE);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("realmqty", GVar.ConfigDB.OptQtyDecNum);

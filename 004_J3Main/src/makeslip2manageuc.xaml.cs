@@ -122,7 +122,7 @@ namespace J3Main
         #region ─────────────────────────  InitSpread() : 그리드 초기화  ─────────────────────────
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.SUMMARY);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             this.dataGrid1.SetColumnTypeNumber("qty",       GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("makeqty",   GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("needqty",   GVar.ConfigDB.OptQtyDecNum, true, false, true, false);

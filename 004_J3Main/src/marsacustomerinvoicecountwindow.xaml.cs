@@ -58,7 +58,7 @@ namespace J3Main
 
 		private void InitSpread()
 		{
-			dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ForDisplayWithoutChildRows);
+			dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 			dataGrid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 			dataGrid.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum);
 		}

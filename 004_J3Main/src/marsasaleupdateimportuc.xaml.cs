@@ -222,12 +222,12 @@ namespace J3Main
             }
 
             // 시작
-            string strAsk = string.Format(Resources.Str04379, m_fromIndex, m_toIndex, m_toIndex - m_fromIndex + 1);
-            string strAsk2 = Resources.Str04380 + "\n\n";
-            string strAsk3 = Resources.Str04381 + "\n\n";
-            string strAsk4 = Resources.Str04382 + "\n\n";
-            string strAsk5 = Resources.Str04383 + "\n\n";
-            string strAsk6 = Resources.Str04384 + "\n\n";
+            string strAsk = string.Format(Properties.Resources.Str04379, m_fromIndex, m_toIndex, m_toIndex - m_fromIndex + 1);
+            string strAsk2 = Properties.Resources.Str04380 + "\n\n";
+            string strAsk3 = Properties.Resources.Str04381 + "\n\n";
+            string strAsk4 = Properties.Resources.Str04382 + "\n\n";
+            string strAsk5 = Properties.Resources.Str04383 + "\n\n";
+            string strAsk6 = Properties.Resources.Str04384 + "\n\n";
             strAsk = strAsk2 + strAsk3 + strAsk4 + strAsk5 + strAsk6 + strAsk;
             if (MsgBox.ShowYesNo(strAsk) != MessageBoxResult.Yes)
             {
@@ -236,31 +236,31 @@ namespace J3Main
             }
 
             // 로그에 유효성 검사 시작 기록
-            AddLog(Resources.Str04390);
+            AddLog(Properties.Resources.Str04390);
 
             if (!IsValidExcelData())
             {
                 Cursor = Cursors.Arrow;
-                AddLog(Resources.Str04388);
-                MsgBox.ShowInformation(Resources.Str04385, GMod.GetApplicationProductName());
+                AddLog(Properties.Resources.Str04388);
+                MsgBox.ShowInformation(Properties.Resources.Str04385, GMod.GetApplicationProductName());
                 return;
             }
 
             // 로그에 유효성 검사 종료 기록
-            AddLog(Resources.Str04388);
+            AddLog(Properties.Resources.Str04388);
             LogFileEdit();
             // 로그에 데이터 가져오기 시작 기록
-            AddLog(Resources.Str04395);
+            AddLog(Properties.Resources.Str04395);
 
             if (!DataImport())
             {
                 Cursor = Cursors.Arrow;
-                AddLog(Resources.Str04386);
-                MsgBox.ShowInformation(Resources.Str04394, GMod.GetApplicationProductName());
+                AddLog(Properties.Resources.Str04386);
+                MsgBox.ShowInformation(Properties.Resources.Str04394, GMod.GetApplicationProductName());
             }
 
             Cursor = Cursors.Arrow;
-            AddLog(Resources.Str04389);
+            AddLog(Properties.Resources.Str04389);
         }
 
         /// <summary>
@@ -488,7 +488,7 @@ namespace J3Main
         /// </summary>
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY);
+            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         /// <summary>
@@ -550,7 +550,7 @@ namespace J3Main
 
                 if (!File.Exists(newFileDialog.FileName))
                 {
-                    MsgBox.ShowInformation(Resources.Str04393);
+                    MsgBox.ShowInformation(Properties.Resources.Str04393);
                     return false;
                 }
 
@@ -587,7 +587,7 @@ namespace J3Main
             }
             RefreshDataCount();
 
-            AddLog(Resources.Str04387);
+            AddLog(Properties.Resources.Str04387);
         }
 
         /// <summary>
@@ -597,7 +597,7 @@ namespace J3Main
         {
             if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
             {
-                MsgBox.ShowInformation(Resources.Str04392 + " " + txtPath.Text);
+                MsgBox.ShowInformation(Properties.Resources.Str04392 + " " + txtPath.Text);
                 return false;
             }
             try
@@ -609,7 +609,7 @@ namespace J3Main
                 if (dbSchema == null)
                 {
                     objConn.Close();
-                    MsgBox.ShowInformation(Resources.Str04391);
+                    MsgBox.ShowInformation(Properties.Resources.Str04391);
                     return false;
                 }
 
@@ -682,7 +682,7 @@ namespace J3Main
                 // 콤보박스 아이템 초기화 및 선택
                 FillComboBoxItems();
 
-                string strLog = string.Format(Resources.Str04399, ((KeyValuePair<string, string>)cmbSheet.SelectedItem).Value.ToString());
+                string strLog = string.Format(Properties.Resources.Str04399, ((KeyValuePair<string, string>)cmbSheet.SelectedItem).Value.ToString());
                 AddLog(strLog);
             }
             catch (Exception e)
@@ -789,25 +789,25 @@ namespace J3Main
                 switch (_type)
                 {
                     case ImportErrorType.DUPLICATION:
-                        strMessage = string.Format(Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
+                        strMessage = string.Format(Properties.Resources.Str04401, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.DATA:
-                        strMessage = string.Format(Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
+                        strMessage = string.Format(Properties.Resources.Str04396, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.TYPE_CASTING:
-                        strMessage = string.Format(Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
+                        strMessage = string.Format(Properties.Resources.Str04400, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.DB_UPDATE:
-                        strMessage = Resources.Str04427;
+                        strMessage = Properties.Resources.Str04427;
                         break;
                     case ImportErrorType.DB_INSERT:
-                        strMessage = Resources.Str04397;
+                        strMessage = Properties.Resources.Str04397;
                         break;
                     case ImportErrorType.CLOSING_DATA:
-                        strMessage = string.Format(Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label);
+                        strMessage = string.Format(Properties.Resources.Str04398, ((ComboBoxTag)_cmb.Tag).label);
                         break;
                     case ImportErrorType.HIDDEN:
-                        strMessage = Resources.Str09002;
+                        strMessage = Properties.Resources.Str09002;
                         break;
                 }
 
@@ -871,7 +871,7 @@ namespace J3Main
 
                 SaveFileDialog newFileDialog = new SaveFileDialog();
                 newFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                newFileDialog.Title = Resources.Str04402;
+                newFileDialog.Title = Properties.Resources.Str04402;
                 newFileDialog.DefaultExt = ".txt";
                 newFileDialog.Filter = "Text (*.txt)|*.txt;";
                 var resultDlg = newFileDialog.ShowDialog();
@@ -913,7 +913,7 @@ namespace J3Main
             {
                 if (listViewLog.Items.Count < 1) return;
 
-                if (MsgBox.ShowYesNo(_isSelectAll ? Resources.Str04404 : Resources.Str04405) != MessageBoxResult.Yes) return;
+                if (MsgBox.ShowYesNo(_isSelectAll ? Properties.Resources.Str04404 : Properties.Resources.Str04405) != MessageBoxResult.Yes) return;
 
                 if (_isSelectAll)
                 {
@@ -1006,14 +1006,14 @@ namespace J3Main
             // path가 존재하지 않거나 시트가 없을 경우
             if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
             {
-                MsgBox.ShowInformation(Resources.Str04392);
+                MsgBox.ShowInformation(Properties.Resources.Str04392);
                 return false;
             }
 
             // 시트가 없을 경우
             if (cmbSheet == null || cmbSheet.SelectedItem == null)
             {
-                MsgBox.ShowInformation(Resources.Str04403);
+                MsgBox.ShowInformation(Properties.Resources.Str04403);
                 return false;
             }
             return true;
@@ -1036,19 +1036,19 @@ namespace J3Main
 
             if (m_fromIndex < 1 || m_fromIndex > dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04406);
+                MsgBox.ShowInformation(Properties.Resources.Str04406);
                 return false;
             }
 
             if (m_toIndex < 1 || m_toIndex > dataGridExcel.VisibleRowCount)
             {
-                MsgBox.ShowInformation(Resources.Str04409);
+                MsgBox.ShowInformation(Properties.Resources.Str04409);
                 return false;
             }
 
             if (m_fromIndex > m_toIndex)
             {
-                MsgBox.ShowInformation(Resources.Str04410);
+                MsgBox.ShowInformation(Properties.Resources.Str04410);
                 return false;
             }
 
@@ -1165,13 +1165,13 @@ namespace J3Main
             string strBiz = string.Empty;
             if (m_bizMode == BizMode.BUY)
             {
-                strBiz = Resources.Str01035;
+                strBiz = Properties.Resources.Str01035;
             }
             else
             {
-                strBiz = Resources.Str01036;
+                strBiz = Properties.Resources.Str01036;
             }
-            progressDialog.Show(this.Owner, strBiz + Resources.Str04407, dMax);
+            progressDialog.Show(this.Owner, strBiz + Properties.Resources.Str04407, dMax);
 
             int intFrom = m_fromIndex - 1;
 
@@ -1260,7 +1260,7 @@ namespace J3Main
             ProgressDialog progressDialog = new ProgressDialog();
             string strBiz = string.Empty;
             strBiz = "주문배송 ";
-            progressDialog.Show(this.Owner, strBiz + Resources.Str04414, dMax);
+            progressDialog.Show(this.Owner, strBiz + Properties.Resources.Str04414, dMax);
 
             int intFrom = m_fromIndex - 1;
 
@@ -1379,7 +1379,7 @@ namespace J3Main
             }
 
             progressDialog.Close();
-            AddLog(delcount.ToString() + Resources.Str04422);
+            AddLog(delcount.ToString() + Properties.Resources.Str04422);
             return true;
         }
 

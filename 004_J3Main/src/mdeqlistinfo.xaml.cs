@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Core.DataSources;
 using MjLib;
 using System;
 using System.Data;
@@ -56,7 +55,7 @@ namespace J3Main
         private bool InitControls()
         {
             InitSpread();
-            if (m_bizMode == BizMode.BIZ_BUY)
+            if (m_bizMode == BizMode.BUY)
                 this.labInfo.Content = "의료기기 매입 이력 정보";
             else
                 this.labInfo.Content = "의료기기 매출 이력 정보";
@@ -66,7 +65,7 @@ namespace J3Main
 
         void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ACCTRAN_EXTENDED);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid1.SetColumnTypeNumber("mxcprc", GVar.ConfigDB.OptPriceDecNum,false,false,true,false);
             dataGrid1.SetColumnTypeNumber("beforemxcprc", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);

@@ -37,7 +37,7 @@ namespace J3Main
         string m_sGrade = string.Empty;
 
         public J3Main.BaseClasses.ModRenlevik m_modmdeq;
-        private J3Main.BaseClasses.OptionWindowHelper m_helper;
+        private OptionWindowHelper m_helper;
 
         public RenlevikStdCdInfoServiceUC()
         {
@@ -51,7 +51,7 @@ namespace J3Main
             m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
 
             m_modmdeq = J3Main.BaseClasses.ModRenlevik.Instance;
-            m_helper = new J3Main.BaseClasses.OptionWindowHelper(m_cfgForm);
+            m_helper = new OptionWindowHelper(m_cfgForm);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -150,8 +150,8 @@ namespace J3Main
         private void InitSpread()
         {
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.STYLE2);
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.STYLE2);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid1.SetColumnTypeNumber("suplyqty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("suplyuntpc", GVar.ConfigDB.OptPriceDecNum);
@@ -229,10 +229,10 @@ namespace J3Main
             {
                 if (this.dataGrid2.SelectedItems.Count == 0)
                 {
-                    MessageBox.Show(Resources.MSG_DEL_SELECT);
+                    MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
                     return;
                 }
-                if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, "보고내역 삭제") == MessageBoxResult.No)
+                if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, "보고내역 삭제") == MessageBoxResult.No)
                 {
                     return;
                 }
@@ -252,7 +252,7 @@ namespace J3Main
                                 }
                                 else
                                 {
-                                    MessageBox.Show(Resources.Str03985);
+                                    MessageBox.Show(Properties.Resources.Str03985);
                                     break;
                                 }
                             }
@@ -752,7 +752,7 @@ namespace J3Main
             dataGrid1.ItemsSource = m_dtTable;
 
             if (m_dtTable.Rows.Count == 0 && txtFind.Text != string.Empty)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
         }
 
 
@@ -846,7 +846,7 @@ namespace J3Main
             dataGrid2.ItemsSource = m_dtTable2;
 
             if (m_dtTable2.Rows.Count == 0 && txtFind.Text != string.Empty)
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
         }
 
 

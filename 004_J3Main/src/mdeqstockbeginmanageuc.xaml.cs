@@ -171,7 +171,7 @@ namespace J3Main
         private void InitSpread()
         {
 	        // Spread 1            
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.Type4);   
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.VIEW);   
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -1,8 +1,6 @@
-using DevExpress.Data.Helpers;
 using DevExpress.Xpf.Core;
 using J3Main.Modules;
 using MjLib;
-using MjLib.Models;
 using Newtonsoft.Json;
 using System;
 using System.Data;

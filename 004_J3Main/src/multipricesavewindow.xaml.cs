@@ -124,7 +124,7 @@ namespace J3Main
         {
             //매입 spread
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.SPREAD_INPUT_READ);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true);
             dataGrid1.SetColumnTypeNumber("price_cal", GVar.ConfigDB.OptPriceDecNum, true, false, true);
             txtBaseBuyPirce.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
@@ -132,7 +132,7 @@ namespace J3Main
 
             //매출 spread
 
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.SPREAD_INPUT_WRITE);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true);
             txtBaseSalePirce.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             cmbPriceType2.ItemsSource = GMod.GetCodeDictionary(22);

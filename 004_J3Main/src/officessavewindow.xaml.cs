@@ -14,7 +14,6 @@ using MjWpfControls;
 using J3Main.Properties;
 using J3Main.Modules;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Helpers;
 using MjWpfForms;
 
 namespace J3Main

@@ -332,10 +332,10 @@ namespace J3Main
             cmbState.SelectedIndex = Int32.Parse(m_cfgForm.GetValue("cmbState", "0"));
 
             // Search fields: code uses an equality match, the name fields use a contains match.
-            m_FindSetupWindow.AddN("a.code", Resources.Str01913, FindSetupWindow.OperatorType.EQUAL, true);
-            m_FindSetupWindow.AddA("a.cate1_name", Resources.Str01812, FindSetupWindow.OperatorType.LIKE_INSIDE, true);
-            m_FindSetupWindow.AddA("a.cate2_name", Resources.Str01810, FindSetupWindow.OperatorType.LIKE_INSIDE, true);
-            m_FindSetupWindow.AddA("a.name", Resources.Str00829, FindSetupWindow.OperatorType.LIKE_INSIDE, true);
+            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str01913, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.cate1_name", Properties.Resources.Str01812, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.cate2_name", Properties.Resources.Str01810, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.name", Properties.Resources.Str00829, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.LoadRecentSetting();
 
             m_FindSetupWindow.Owner = this.Owner;
@@ -346,7 +346,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.READ_ONLY);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void DataQuery()
@@ -444,11 +444,11 @@ namespace J3Main
             string strMsg = string.Empty;
             if (_isAdd)
             {
-                strMsg = Resources.Str05207;
+                strMsg = Properties.Resources.Str05207;
             }
             else
             {
-                strMsg = Resources.Str05206;
+                strMsg = Properties.Resources.Str05206;
             }
 
             ProgressDialog progress = new ProgressDialog();
@@ -489,7 +489,7 @@ namespace J3Main
             #region 쿼리실행 및 처리
             if (GVar.Db.ExecuteNonQuery(strQuery) <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str05309);
+                MsgBox.ShowInformation(Properties.Resources.Str05309);
                 return false;
             }
             #endregion
@@ -515,7 +515,7 @@ namespace J3Main
             #region 쿼리실행 및 처리
             if (GVar.Db.ExecuteNonQuery(strQuery) <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str05309);
+                MsgBox.ShowInformation(Properties.Resources.Str05309);
                 return false;
             }
 
@@ -538,7 +538,7 @@ namespace J3Main
             if (GVar.Db.ExecuteDeleteN(X_TABLE_NAME, X_CODE_NAME, _nRow[CODE_NAME].ToString(),
                         X_CODE_NAME2, ocode_real) <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str05312);
+                MsgBox.ShowInformation(Properties.Resources.Str05312);
                 return false;
             }
             #endregion
@@ -559,7 +559,7 @@ namespace J3Main
             if (GVar.Db.ExecuteDeleteN(X_TABLE_NAME, X_CODE_NAME, strCode,
                         X_CODE_NAME2, ocode_real) <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str05312);
+                MsgBox.ShowInformation(Properties.Resources.Str05312);
                 return false;
             }
 
@@ -592,7 +592,7 @@ namespace J3Main
             {
                 if (dt.Rows.Count >= 1)
                 {
-                    MsgBox.ShowInformation(Resources.Str05311);
+                    MsgBox.ShowInformation(Properties.Resources.Str05311);
                     return null;
                 }
                 else
@@ -604,7 +604,7 @@ namespace J3Main
             {
                 if (dt.Rows.Count <= 0)
                 {
-                    MsgBox.ShowInformation(Resources.Str05310);
+                    MsgBox.ShowInformation(Properties.Resources.Str05310);
                     return null;
                 }
                 else
@@ -710,7 +710,7 @@ namespace J3Main
             if (GVar.Db.ExecuteDeleteN(X_TABLE_NAME, X_CODE_NAME, strCode,
                         X_CODE_NAME2, ocode_real) <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str05312);
+                MsgBox.ShowInformation(Properties.Resources.Str05312);
                 return false;
             }
             #endregion
@@ -735,7 +735,7 @@ namespace J3Main
             #region 쿼리실행 및 처리
             if (GVar.Db.ExecuteNonQuery(strQuery) <= 0)
             {
-                MsgBox.ShowInformation(Resources.Str05309);
+                MsgBox.ShowInformation(Properties.Resources.Str05309);
                 return false;
             }
             #endregion
@@ -759,7 +759,7 @@ namespace J3Main
             {
                 if (dt.Rows.Count >= 1)
                 {
-                    MsgBox.ShowInformation(Resources.Str05311);
+                    MsgBox.ShowInformation(Properties.Resources.Str05311);
                     return null;
                 }
                 else
@@ -771,7 +771,7 @@ namespace J3Main
             {
                 if (dt.Rows.Count <= 0)
                 {
-                    MsgBox.ShowInformation(Resources.Str05310);
+                    MsgBox.ShowInformation(Properties.Resources.Str05310);
                     return null;
                 }
                 else

@@ -1,4 +1,3 @@
-using DevExpress.Printing.Core;
 using DevExpress.Xpf.DocumentViewer;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;

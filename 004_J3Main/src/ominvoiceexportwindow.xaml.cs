@@ -108,7 +108,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 조회 스타일
-            dataGrid_Invoice_export.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY_SINGLE_PANEL);
+            dataGrid_Invoice_export.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
         #endregion
 

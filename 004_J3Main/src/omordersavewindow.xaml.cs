@@ -139,7 +139,7 @@ namespace J3Main
         {
             // Decimal places for quantity, price and amount columns come from the global config,
             // so the grid matches how other screens format numbers.
-            dataGrid_Naver.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ReadOnly);
+            dataGrid_Naver.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid_Naver.SetColumnTypeNumber("p_quantity", GVar.ConfigDB.OptQtyDecNum);
             dataGrid_Naver.SetColumnTypeNumber("p_unitPrice", GVar.ConfigDB.OptPriceDecNum);
             dataGrid_Naver.SetColumnTypeNumber("p_totalProductAmount", GVar.ConfigDB.OptAmtDecNum);
@@ -149,7 +149,7 @@ namespace J3Main
         }//endcon
         private void InitSpread_Coupang()
         {
-            dataGrid_Coupang.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ReadOnly);
+            dataGrid_Coupang.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid_Coupang.SetColumnTypeNumber("shippingCount", GVar.ConfigDB.OptQtyDecNum);
             dataGrid_Coupang.SetColumnTypeNumber("cancelCount", GVar.ConfigDB.OptQtyDecNum);
             dataGrid_Coupang.SetColumnTypeNumber("holdCountForCancel", GVar.ConfigDB.OptQtyDecNum);
@@ -159,7 +159,7 @@ namespace J3Main
         }//endcon
         private void InitSpread_11st()
         {
-            dataGrid_11st.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ReadOnly);
+            dataGrid_11st.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid_11st.SetColumnTypeNumber("ordQty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid_11st.SetColumnTypeNumber("selPrc", GVar.ConfigDB.OptPriceDecNum);
             dataGrid_11st.SetColumnTypeNumber("ordOptWonStl", GVar.ConfigDB.OptAmtDecNum);        

@@ -175,19 +175,19 @@ namespace J3Main
         }
         private void InitSpread_Naver()
         {
-            dataGrid_Naver.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Readonly);
+            dataGrid_Naver.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             dataGrid_Naver.SetColumnTypeNumber("salePrice", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
             dataGrid_Naver.SetColumnTypeNumber("discountedPrice", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
             dataGrid_Naver.SetColumnTypeNumber("stockQuantity", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
         }
         private void InitSpread_Esm()
         {
-            dataGrid_Esm.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Readonly);
+            dataGrid_Esm.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void InitSpread_11st()
         {
-            dataGrid_11st.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Readonly);
+            dataGrid_11st.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
             // 콤보박스
             cmbstdPrdYn.ItemsSource = DbObject.OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 3, 1);
             cmbproxyYn.ItemsSource = DbObject.OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 3, 3);
@@ -200,17 +200,17 @@ namespace J3Main
         }
         private void InitSpread_Interpark()
         {
-            dataGrid_Interpark.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Readonly);
+            dataGrid_Interpark.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void InitSpread_Coupang()
         {
-            dataGrid_Coupang.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Readonly);
+            dataGrid_Coupang.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void InitSpread_Obrora()
         {
-            dataGrid_Obrora.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Readonly);
+            dataGrid_Obrora.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
         #endregion
 

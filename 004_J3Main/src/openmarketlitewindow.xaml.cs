@@ -12,7 +12,6 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
-using MjWpfForms.Biz;
 
 namespace J3Main
 {

@@ -19,7 +19,7 @@ namespace J3Main
         /// both work against it.
         /// </summary>
         IConfigManager m_cfgForm;
-        J3Main.BaseClasses.OptionWindowHelper m_helper;
+        OptionWindowHelper m_helper;
         bool m_bShowLastDealdate = true;        // 최종납품일자표기 보이기 여부
 
         // 생성자
@@ -27,7 +27,7 @@ namespace J3Main
         {
             this.InitializeComponent();
             this.m_cfgForm = _cfgForm;
-            this.m_helper = new J3Main.BaseClasses.OptionWindowHelper(_cfgForm);
+            this.m_helper = new OptionWindowHelper(_cfgForm);
             // When false, the last-delivery-date option is hidden and is never loaded or saved.
             this.m_bShowLastDealdate = _bShowLastDealdate;
             this.Title += "(" + J3Main.Properties.Resources.Str12002 + ")";
