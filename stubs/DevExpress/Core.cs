@@ -51,6 +51,7 @@ namespace DevExpress.Xpf.Core
 	public class ColumnChooserControl : System.Windows.Controls.Control
 	{
 		public object Owner { get; set; }
+		public System.Collections.IList Columns { get; set; } = new System.Collections.ObjectModel.ObservableCollection<object>();
 	}
 
 	public static class DefaultStyleKeyHelper

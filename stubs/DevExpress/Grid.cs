@@ -266,7 +266,6 @@ namespace DevExpress.Xpf.Grid
 			return e.Value;
 		}
 
-		public new GridColumn CurrentColumn { get => base.CurrentColumn as GridColumn; set => base.CurrentColumn = value; }
 		public GridColumnCollection Columns { get; }
 		internal void AdoptColumn(GridColumn column) { if (!Columns.Contains(column)) Columns.Add(column); }
 		public GridBandCollection Bands { get; }

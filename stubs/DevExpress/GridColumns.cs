@@ -82,6 +82,7 @@ namespace DevExpress.Xpf.Grid
 		public Brush Foreground { get; set; }
 		public BindingGroup BindingGroup { get; set; }
 		public bool ShowValidationAttributeErrors { get; set; }
+		public bool EditFormVisible { get; set; } = true;
 		public DataControlBase OwnerControl { get; internal set; }
 		public Style CellStyle { get; set; }
 		public Style ColumnHeaderContentStyle { get; set; }
