@@ -19,6 +19,9 @@ namespace J3Main
 {
     public partial class ProductIOReportUC : MdiChildCommon
     {
+        /// <summary>The makemode column: 0 normal production, 1 reverse production (its column comment).</summary>
+        enum MakeMode { Make = 0, Return = 1 }
+
         #region [부분: 쿼리 ==> GetInOutQtySQL_Datatable]
         private DataTable GetInOutQtySQL_Datatable(ref string sReturnSql)
         {
