@@ -895,7 +895,7 @@ namespace J3Main
             double vat = 0;     // 부가세
             double totalAmt = 0;// 금액
             double dc = 0;      // 거래처 할인금액(단가별)
-            double costSelf = ProductTable.GetPrice(GVar.Db, _pcode, _ocode); // 원가
+            double costSelf = ProductTable.GetPrice(GVar.Db, _pcode, _ocode, 0); // 원가
             var taxType = (TaxType)Convert.ToSByte(_prodRow["tax_yn"]);          // 과세
             var taxCalcType = (TaxCalculateType)Convert.ToSByte(_custRow["vattype"]); // 세금계산서 유형
 

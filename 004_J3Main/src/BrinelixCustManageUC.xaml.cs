@@ -84,8 +84,8 @@ namespace J3Main
 
             // Both price columns use the same list, so the stored numbers display as the same
             // group names.
-            cmb_sale_price_no.ItemsSource = MultpriceTable.GetComboBoxMultiPriceList();
-            cmb_multiPriceGroupId.ItemsSource = MultpriceTable.GetComboBoxMultiPriceList();
+            cmb_sale_price_no.ItemsSource = MultpriceTable.GetComboBoxMultiPriceList(BizMode.SALE);
+            cmb_multiPriceGroupId.ItemsSource = MultpriceTable.GetComboBoxMultiPriceList(BizMode.SALE);
 
             // Discount rates are shown as percentages in both bands.
             dataGrid1.SetColumnTypePercent("salesDiscountRate");

@@ -298,7 +298,7 @@ namespace J3Main
 						if (rowIndex + 1 < m_dtTable.Rows.Count)
 						{
 							dataview.FocusedRowHandle = rowIndex + 1;
-							dataGrid1.CurrentColumn = (e.Column as DevExpress.Xpf.Grid.GridColumn);
+							dataGrid1.CurrentColumn = (e.Column as DevExpress.Xpf.Grid.ColumnBase);
 							dataGrid1.Focus();
 						}
 					}
