@@ -131,12 +131,12 @@ namespace J3Main
             m_dbObject = new J3Main.DbObject.ProductTable(GVar.Db);
 
             // Config
-            this.m_cfgForm = GMod.GetUserConfig(sformname, GMod.UserConfigType.OnlyFormName);
+            this.m_cfgForm = GMod.GetUserConfig(sformname);
             // Both grid configs are keyed by the form config ID, with the "_Buy" suffix keeping a
             // separate layout for the buy grid.
             this.m_cfgGrid = GMod.GetUserGridConfig(this.m_cfgForm.GetID());
             this.m_cfgGrid_Buy = GMod.GetUserGridConfig(this.m_cfgForm.GetID() + "_Buy");
-            m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(this.m_cfgForm.GetID() + "_FindSetup", GMod.UserConfigType.OnlyFormName));
+            m_FindSetupWindow = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(this.m_cfgForm.GetID() + "_FindSetup"));
             // The helper is created after the find-setup window because it takes that window as an
             // argument.
             m_helper = new J3Main.BaseClasses.FindWindowHelper(this, dataGrid1, J3Main.Properties.Resources.Str01433, m_dbObject, m_FindSetupWindow, this.m_cfgForm, "a");

@@ -222,9 +222,9 @@ namespace J3Main
         }
       }
 
-      if (GVar.ConfigDB.AddonMarsaYn && m_parms.BramezaProdTitle != "")
+      if (GVar.ConfigDB.AddonMarsaYn && m_parms.MarsaProdTitle != "")
       {
-        this.Title += " | " + m_parms.BramezaProdTitle;
+        this.Title += " | " + m_parms.MarsaProdTitle;
       }
 
     }

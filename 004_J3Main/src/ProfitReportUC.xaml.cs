@@ -59,7 +59,7 @@ namespace J3Main
             InitializeComponent();
             // Form settings are loaded first because the grid settings are keyed by the form
             // config's ID.
-            this.m_cfgForm = GMod.GetUserConfig(this.GetType().Name, cfg_type: 1);
+            this.m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             this.m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
             this.m_bProjectUseYn = false;
             this.m_bRealProdCalYn = false;

@@ -134,15 +134,15 @@ namespace J3Main
 
             dataGridProject.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
-            dataGridProject.SetColumnTypeNumber("begin_recvbl", GVar.ConfigDB.OptAmtDecNum, false, false, thousandCommas: true);
-            dataGridProject.SetColumnTypeNumber("begin_arrear", GVar.ConfigDB.OptAmtDecNum, false, false, thousandCommas: true);
+            dataGridProject.SetColumnTypeNumber("begin_recvbl", GVar.ConfigDB.OptAmtDecNum, false, false, thousandSeparator: true);
+            dataGridProject.SetColumnTypeNumber("begin_arrear", GVar.ConfigDB.OptAmtDecNum, false, false, thousandSeparator: true);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)
         {
             // The view-or-use check runs after rendering. Without that right, the form closes
             // before any data is queried.
-            if (!GVar.Auth.CheckAuth(GetType().Name, AuthorityType.VIEW_OR_USE, hasShowMsgBox: false, hasValidCheckBox: true, hasBubbleHelp: true))
+            if (!GVar.Auth.CheckAuth(GetType().Name, AuthorityType.VIEW_OR_USE, _isShowMsg: false))
             {
                 this.Close();
                 return;
@@ -225,7 +225,7 @@ namespace J3Main
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
             // Printing needs its own right, separate from the form's view right.
-            if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, hasShowMsgBox: false, hasBubbleHelp: true) == false)
+            if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE) == false)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;

@@ -206,7 +206,7 @@ namespace J3Main
             dataGrid1.SetColumnTypeNumber("saleprice", GVar.ConfigDB.OptPriceDecNum);
             dataGrid1.SetColumnTypeNumber("buyprice", GVar.ConfigDB.OptPriceDecNum);
             dataGrid1.SetColumnTypeNumber("baseprice", GVar.ConfigDB.OptPriceDecNum);
-            dataGrid1.SetColumnTypePercent("buyrate", decDec: 2, bRight: true);
+            dataGrid1.SetColumnTypePercent("buyrate", 2);
             dataGrid1.SetColumnTypeNumber("min_optimum_qty", GVar.ConfigDB.OptPriceDecNum, false);
             dataGrid1.SetColumnTypeNumber("max_optimum_qty", GVar.ConfigDB.OptPriceDecNum, false);
 

@@ -143,7 +143,7 @@ namespace J3Main
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-            if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, write_yn: true))
+            if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
                 MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
