@@ -319,7 +319,7 @@ namespace J3Main
 
         private void btnOption_Click(object sender, RoutedEventArgs e)
         {
-            MarsaSaleImportPSOptionWindow win = new MarsaSaleImportPSOptionWindow(m_cfgForm, true, false);
+            BramezaSaleImportPSOptionWindow win = new BramezaSaleImportPSOptionWindow(m_cfgForm, true, false);
             win.Owner = this.Owner;
             win.ShowDialog();
         }

@@ -1732,7 +1732,7 @@ namespace J3Main
                 DataRow dr = m_dbSaleStay.GetNewRow(m_dtSaleStay);
                 dr["midx"] = DBNull.Value;
                 dr["dealdate"] = GMod.ConvertToDateTimeString(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbDealdate_0.SelectedIndex]).ToString(), "yyyy-MM-dd");
-                dr["input_type"] = DataInputPath.MARSA_DIRECT_STAY;
+                dr["input_type"] = DataInputPath.BRAMEZA_DIRECT_STAY;
                 dr["inflow_type"] = 0;
                 dr["mk_site"] = "대기송장(교동)";
                 dr["mk_pname"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPname_0.SelectedIndex]).ToString();
@@ -2691,7 +2691,7 @@ namespace J3Main
                 DataRow dr = m_dbSaleStay.GetNewRow(m_dtSaleStay);
                 dr["midx"] = DBNull.Value;
                 dr["dealdate"] = GMod.ConvertToDateTimeString(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkColtime_1.SelectedIndex]).ToString(), "yyyy-MM-dd");
-                dr["input_type"] = DataInputPath.MARSA_DIRECT_STAY;
+                dr["input_type"] = DataInputPath.BRAMEZA_DIRECT_STAY;
                 dr["inflow_type"] = 1;
                 dr["mk_site"] = "대기송장(스토어팜)";
                 dr["mk_pname"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPname_1.SelectedIndex]).ToString();
@@ -2901,7 +2901,7 @@ namespace J3Main
 
                 dr["midx"] = DBNull.Value;
                 dr["dealdate"] = strDealdate;
-                dr["input_type"] = DataInputPath.MARSA_DIRECT_STAY;
+                dr["input_type"] = DataInputPath.BRAMEZA_DIRECT_STAY;
                 dr["inflow_type"] = 2;
                 dr["mk_site"] = "대기송장(나100샵)";
                 dr["mk_pname"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPname_2.SelectedIndex]).ToString();
@@ -3084,7 +3084,7 @@ namespace J3Main
 
                 dr["midx"] = DBNull.Value;
                 dr["dealdate"] = strDealdate;
-                dr["input_type"] = DataInputPath.MARSA_DIRECT_STAY;
+                dr["input_type"] = DataInputPath.BRAMEZA_DIRECT_STAY;
                 dr["inflow_type"] = 3;
                 dr["mk_site"] = "대기송장(현대이지웰)";
                 dr["mk_pname"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPname_3.SelectedIndex]).ToString();

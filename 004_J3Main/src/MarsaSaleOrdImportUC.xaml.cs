@@ -1646,7 +1646,7 @@ namespace J3Main
 
                 m_dtRowMst["ocode"] = _ocode;
                 m_dtRowMst["ordstate"] = 0;
-                m_dtRowMst["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowMst["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowMst["remarks"] = "향천오픈마켓 주문자료";
                 m_dtRowMst["data_creator"] = GVar.LoginUser.UserCode;
                 m_dtRowMst["data_creator_name"] = GVar.LoginUser.UserName;
@@ -2103,7 +2103,7 @@ namespace J3Main
 
         private void btnOption_Click(object sender, RoutedEventArgs e)
         {
-            var window = new MarsaSaleImportPSOptionWindow(m_cfgForm);
+            var window = new BramezaSaleImportPSOptionWindow(m_cfgForm);
             window.Owner = Owner;
             window.ShowDialog();
         }

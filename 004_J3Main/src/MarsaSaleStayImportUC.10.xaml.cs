@@ -12,7 +12,7 @@ namespace J3Main
     /// <summary>
     /// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         /// <summary>
         /// Builds one staged-sale row per spreadsheet row in the chosen range for format 8. Fields
@@ -112,7 +112,7 @@ namespace J3Main
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = 10;
                 m_dtRowDet["dealdate"] = strDealDate;
                 m_dtRowDet["mk_site"] = strSite;
@@ -388,7 +388,7 @@ namespace J3Main
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = 10;
                 m_dtRowDet["dealdate"] = strDealDate;
                 m_dtRowDet["mk_site"] = strSite;

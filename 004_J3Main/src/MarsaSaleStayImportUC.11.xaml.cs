@@ -14,7 +14,7 @@ namespace J3Main
     /// <summary>
     /// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         #region 파일 양식이 일반적인 양식인 경우
 
@@ -141,7 +141,7 @@ namespace J3Main
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 // 12 marks the general layout. The per-site layout writes nMarsaKey in this column
                 // instead.
                 m_dtRowDet["inflow_type"] = 12;
@@ -409,7 +409,7 @@ namespace J3Main
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = nMarsaKey;
                 m_dtRowDet["dealdate"] = mk_dealdate;
                 m_dtRowDet["mk_site"] = mk_site;
@@ -506,7 +506,7 @@ namespace J3Main
                         else
                         {
                             // 판매처 등록 창
-                            MarsaSaleImportPSOptionWindow Option = new MarsaSaleImportPSOptionWindow(m_cfgForm, false, true);
+                            BramezaSaleImportPSOptionWindow Option = new BramezaSaleImportPSOptionWindow(m_cfgForm, false, true);
                             Option.Owner = this.Owner;
                             if (fbCustomer.Code != string.Empty)
                             {

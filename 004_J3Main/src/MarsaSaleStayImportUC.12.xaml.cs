@@ -22,17 +22,8 @@ namespace J3Main
     /// <summary>
     /// Interaction logic for MarsaSaleStayImportUC.xaml
     /// </summary>
-    [DesignTimeVisible(false)]
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
-        private IConfigManager m_cfgForm;
-        private MarsaSaleStayTable m_dbDet;
-        private DataTable m_dtTableDet;
-        private DataRow m_dtRowDet;
-
-        private int m_fromIndex;
-        private int m_toIndex;
-
         /// <summary>
         /// Validates the order, payment and collection date columns for the type-15 import.
         /// </summary>
@@ -54,8 +45,8 @@ namespace J3Main
                     // e.g. "20240315093000" becomes "2024-03-15 09:30:00". A value already in
                     // another format does not match the pattern and is passed on unchanged.
                     sdate = Regex.Replace(sdate, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6");
-                    DateTime dt;
-                    if (!IsDate(sdate, out dt))
+                    DateTime dt = new DateTime();
+                    if (!IsDate(sdate, ref dt))
                     {
                         bRet = false;
                         AddLog(ImportErrorType.DATA, i, cmbMk_ordtime_15);
@@ -68,8 +59,8 @@ namespace J3Main
                     // 결제일자
                     string sdate = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_paytime_15.SelectedIndex]).ToString();
                     sdate = Regex.Replace(sdate, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6");
-                    DateTime dt;
-                    if (!IsDate(sdate, out dt))
+                    DateTime dt = new DateTime();
+                    if (!IsDate(sdate, ref dt))
                     {
                         bRet = false;
                         AddLog(ImportErrorType.DATA, i, cmbMk_paytime_15);
@@ -82,8 +73,8 @@ namespace J3Main
                     // 수집일자
                     string sdate = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_coltime_15.SelectedIndex]).ToString();
                     sdate = Regex.Replace(sdate, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6");
-                    DateTime dt;
-                    if (!IsDate(sdate, out dt))
+                    DateTime dt = new DateTime();
+                    if (!IsDate(sdate, ref dt))
                     {
                         bRet = false;
                         AddLog(ImportErrorType.DATA, i, cmbMk_coltime_15);
@@ -98,7 +89,6 @@ namespace J3Main
 
 
         // ------------------------------
-        private string s_SiteNm = string.Empty;
 
         /// <summary>
         /// Called after a customer lookup finishes. It resets s_SiteNm first, so a failed or
@@ -115,7 +105,7 @@ namespace J3Main
             // 동기화 테이블 정보 null이면 회원동기화 사업자정보 창 오픈
             if (succ == false || SearchSyncCcode(fbCustomer.Code) == null)
             {
-                MarsaSaleImportPSOptionWindow win = new MarsaSaleImportPSOptionWindow(m_cfgForm, false, true);
+                BramezaSaleImportPSOptionWindow win = new BramezaSaleImportPSOptionWindow(m_cfgForm, false, true);
 
                 win.Owner = Owner;
                 if (fbCustomer.Code != String.Empty)
@@ -301,8 +291,8 @@ namespace J3Main
                     // 수집일자
                     string sdate = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_coltime_16.SelectedIndex]).ToString();
                     sdate = Regex.Replace(sdate, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6");
-                    DateTime dt;
-                    if (!IsDate(sdate, out dt))
+                    DateTime dt = new DateTime();
+                    if (!IsDate(sdate, ref dt))
                     {
                         bRet = false;
                         AddLog(ImportErrorType.DATA, i, cmbMk_coltime_16);
@@ -475,7 +465,7 @@ namespace J3Main
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
                 
                 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = 16;
 
                 // dealdate

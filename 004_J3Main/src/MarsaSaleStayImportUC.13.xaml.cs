@@ -12,7 +12,7 @@ namespace J3Main
     /// <summary>
     /// 마르샤대기매출 가져오기
     /// </summary>
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
 
         #region// 유효성 체크: bool IsValidDataType_17()<마르샤대기가져오기<타향골>
@@ -129,7 +129,7 @@ namespace J3Main
                 // input_type marks rows as coming from the Excel import, while inflow_type records
                 // which mall layout produced them; 17 and 18 match the combo suffixes of each
                 // layout.
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 
                 m_dtRowDet["inflow_type"] = 17; //유입구분
                 m_dtRowDet["dealdate"] = sDealdate; //매출일자 
@@ -362,7 +362,7 @@ namespace J3Main
                     DateTime dMk_ordtime = default(DateTime);
                     // The first bad cell ends the whole check, so only one error per run is
                     // logged, carrying the row index and the combo whose column failed.
-                    if (!base.IsDate(sMk_ordtime, ref dMk_ordtime))
+                    if (!IsDate(sMk_ordtime, ref dMk_ordtime))
                     {
                         result = false;
                         AddLog(ImportErrorType.DATA, i, cmbMk_ordtime_18);
@@ -375,7 +375,7 @@ namespace J3Main
                     string sMk_paytime = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_paytime_18.SelectedIndex]).ToString();
                     sMk_paytime = System.Text.RegularExpressions.Regex.Replace(sMk_paytime, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6");
                     DateTime dMk_paytime = default(DateTime);
-                    if (!base.IsDate(sMk_paytime, ref dMk_paytime))
+                    if (!IsDate(sMk_paytime, ref dMk_paytime))
                     {
                         result = false;
                         AddLog(ImportErrorType.DATA, i, cmbMk_paytime_18);
@@ -388,7 +388,7 @@ namespace J3Main
                     string sMk_coltime = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_coltime_18.SelectedIndex]).ToString();
                     sMk_coltime = System.Text.RegularExpressions.Regex.Replace(sMk_coltime, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6");
                     DateTime dMk_coltime = default(DateTime);
-                    if (!base.IsDate(sMk_coltime, ref dMk_coltime))
+                    if (!IsDate(sMk_coltime, ref dMk_coltime))
                     {
                         result = false;
                         AddLog(ImportErrorType.DATA, i, cmbMk_coltime_18);
@@ -507,7 +507,7 @@ namespace J3Main
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 
                 m_dtRowDet["inflow_type"] = 18; //유입구분
                 m_dtRowDet["dealdate"] = sDealdate; //매출일자 

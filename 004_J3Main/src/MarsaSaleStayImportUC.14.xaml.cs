@@ -11,7 +11,7 @@ using System.Data.OleDb;
 using System.Windows.Documents;
 
 namespace J3Main {
-	public partial class MarsaSaleStayImportUC : MdiChildCommon {
+	public partial class BramezaSaleStayImportUC : MdiChildCommon {
 
 		#region [ 이동몰 - 19. 제주몰 (physicalName) ]
 		private bool IsValidMustComboBox_19() {
@@ -106,7 +106,7 @@ namespace J3Main {
 			pg.Show(
 				owner: this.Owner, 
 				message: executingToolName + Properties.Resources.Str04407, 
-				maxProgress: totalCount);
+				maximum: totalCount);
 
 			// m_fromIndex is one-based and m_toIndex is used as an exclusive zero-based bound, so
 			// a range of 1 to 10 reads grid rows 0 through 9. totalCount is m_toIndex rather than
@@ -242,7 +242,7 @@ namespace J3Main {
 				#endregion
 
 				m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
-				m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+				m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 				// inflow_type matches the import type number in the region title, 19 here.
 				m_dtRowDet["inflow_type"] = 19;
 
@@ -389,7 +389,7 @@ namespace J3Main {
 			pg.Show(
 				owner: this.Owner,
 				message: executingToolName + Properties.Resources.Str04407,
-				maxProgress: totalCount);
+				maximum: totalCount);
 
 			for (int rowIndex = m_fromIndex - 1; rowIndex < m_toIndex; rowIndex++)
 			{
@@ -505,7 +505,7 @@ namespace J3Main {
 				#endregion
 
 				m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
-				m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+				m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 				// inflow_type matches the import type number in the region title, 20 here.
 				m_dtRowDet["inflow_type"] = 20;
 

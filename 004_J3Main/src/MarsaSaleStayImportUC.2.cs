@@ -13,13 +13,13 @@ using System.Windows.Controls;
 
 namespace J3Main
 {
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         private void btnOption_Click(object sender, RoutedEventArgs e)
         {
             // The dialog result is not acted on. Option settings are taken as saved by the window
             // itself, against m_cfgForm.
-            if (new MarsaSaleImportPSOptionWindow(m_cfgForm, true, false) { Owner = this.Owner }.ShowDialog() == true)
+            if (new BramezaSaleImportPSOptionWindow(m_cfgForm, true, false) { Owner = this.Owner }.ShowDialog() == true)
             {
             }
         }
@@ -153,7 +153,7 @@ namespace J3Main
             string sSql = string.Empty;
 
             sSql = "INSERT INTO `marsa_prod_sync` (`pcode`, `prodname`, `data_created`, `data_creator`, `data_updater`) VALUES (";
-            sSql += string.Format("{0}, '{1}', {2}, '{3}', '{4}')", _sPcode, EscapeSqlText(_sMk_pname), "now()", EscapeSqlText(GVar.LoginUser.UserCode), EscapeSqlText(GVar.LoginUser.UserCode));
+            sSql += string.Format("{0}, '{1}', {2}, '{3}', '{4}')", _sPcode, EscapeSqlText(_sMk_pname), "now()", EscapeSqlText(GVar.LoginUser.UserCode.ToString()), EscapeSqlText(GVar.LoginUser.UserCode.ToString()));
 
             GVar.Db.ExecuteNonQuerySilent(sSql);
         }
@@ -601,7 +601,7 @@ namespace J3Main
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;    // 입력경로
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;    // 입력경로
                 // The inflow path value 5 is fixed for this layout.
                 m_dtRowDet["inflow_type"] = 5;    //유입경로 5 벤취, 딜리
 

@@ -6,6 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using DevExpress.Xpf.Grid;
+using MjLib;
+using MjWpfControls;
 
 // 0. 유틸리티 함수 후보(e.g. GMaster.IntToStr()) 는 Modules 폴더에 함수를 만들어서 아래처럼 사용합니다.
 using J3Main.Modules;
@@ -16,8 +18,7 @@ namespace J3Main
     /// <summary>
     /// Commom UserControl Form. (제거하지 마시오)
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
-    public partial class MarsaSaleStayImportUC : MjWpfForms.MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         #region Members section
 
@@ -43,7 +44,7 @@ namespace J3Main
         /// <summary>
         /// Constructor
         /// </summary>
-        public MarsaSaleStayImportUC()
+        public BramezaSaleStayImportUC()
         {
             InitializeComponent();
 
@@ -455,7 +456,7 @@ namespace J3Main
         private void InitDataGrid()
         {
             // DataGridView 1-row header style, mouse wheel event rregistered inside
-            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NoEditing);
+            this.dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ using DevExpress.Xpf.Bars;
 
 namespace J3Main
 {
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
 
         /// <summary>

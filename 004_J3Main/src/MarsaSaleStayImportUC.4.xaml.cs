@@ -27,8 +27,7 @@ namespace J3Main {
 	// PATH : MarsaImportUC
 	// DESC : welravex 판매대장(계약차수) 탭 구현 소스
 
-	[DesignTimeVisible(false)]
-	public partial class MarsaSaleStayImportUC : J3Main.Modules.MdiChildCommon {
+	public partial class BramezaSaleStayImportUC : MdiChildCommon {
 		#region COMBOBOX
 
 		/* 네이버 */

@@ -15,7 +15,7 @@ namespace J3Main
 	/// <summary>
 	/// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
 	/// </summary>
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
 	{
         /// <summary>
         /// The selected channel index picks which layout's validator and row builder run. Several
@@ -385,7 +385,7 @@ namespace J3Main
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = 0;
                 m_dtRowDet["dealdate"] = mk_dealdate;
                 m_dtRowDet["mk_site"] = mk_site;

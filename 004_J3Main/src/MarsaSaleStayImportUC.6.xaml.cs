@@ -27,7 +27,7 @@ namespace J3Main
     /// <summary>
     /// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         /// <summary>
         /// 필요 데이타 유효성 체크
@@ -180,7 +180,7 @@ namespace J3Main
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
                 // input_type tags the record as coming from this spreadsheet import.
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = 1;
                 m_dtRowDet["dealdate"] = mk_dealdate;
                 m_dtRowDet["mk_site"] = mk_site;

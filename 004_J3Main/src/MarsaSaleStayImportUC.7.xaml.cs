@@ -14,7 +14,7 @@ namespace J3Main
     /// <summary>
     /// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         private bool IsValidDataType_2()
         {
@@ -172,7 +172,7 @@ namespace J3Main
                 // A new row is built for every spreadsheet row, and m_dbDet is recreated each
                 // pass; only the last row is left in m_dtRowDet after the loop.
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = 2;
                 m_dtRowDet["dealdate"] = strOrdTime;
                 m_dtRowDet["mk_site"] = strSiteName;

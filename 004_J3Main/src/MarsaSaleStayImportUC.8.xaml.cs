@@ -13,8 +13,7 @@ using System.Windows.Controls;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         /// <summary>
         /// Builds one pending-sales row per grid row in the chosen range for the fixed-site layout.
@@ -154,7 +153,7 @@ namespace J3Main
                 // as the buyer id or the invoice, go in as empty strings or 0.
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 // This layout always writes inflow type 6, while layout _6 writes the selected
                 // index of cmbCompare.
                 m_dtRowDet["inflow_type"] = 6;
@@ -529,7 +528,7 @@ namespace J3Main
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 // inflow_type is the raw selected index of cmbCompare, so reordering that combo
                 // changes the stored values.
                 m_dtRowDet["inflow_type"] = cmbCompare.SelectedIndex;

@@ -20,7 +20,7 @@ namespace J3Main
 	/// <summary>
 	/// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
 	/// </summary>
-	public partial class MarsaSaleStayImportUC : MdiChildCommon
+	public partial class BramezaSaleStayImportUC : MdiChildCommon
 	{
         /// <summary>
         /// Checks that the mapped order-time cell parses as a date on every row in the chosen
@@ -337,7 +337,7 @@ namespace J3Main
 
                 // Every row is tagged as a spreadsheet import with inflow type 9. Code that reads
                 // these rows later can tell their source from this.
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = 9;
                 m_dtRowDet["dealdate"] = dealdate;
                 m_dtRowDet["mk_site"] = mk_site;

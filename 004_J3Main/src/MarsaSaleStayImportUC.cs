@@ -12,7 +12,7 @@ namespace J3Main
     /// <summary>
     /// 마르샤주문_발주서ui, 엑셀변환양식ui
     /// </summary>
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         #region InitComboBox
         /// <summary>

@@ -1766,7 +1766,7 @@ namespace J3Main
 
                     // The delete is logged before the balance is adjusted and before the receive
                     // row is removed.
-                    dbRcvPay.WriteLog(null, BizMode.SALE, DBOWorkType.DELETE, int.Parse(dr["nidx"].ToString()), 0, DataInputPath.MARSA_STAY);
+                    dbRcvPay.WriteLog(null, BizMode.SALE, DBOWorkType.DELETE, int.Parse(dr["nidx"].ToString()), 0, DataInputPath.BRAMEZA_STAY);
 
                     // A receive row's total is added back to the customer's cur_recvbl before the
                     // row is removed. If the update touches no row, the loop stops and later rows

@@ -11,7 +11,7 @@ namespace J3Main
     /// <summary>
     /// UC_MarsaSaleStayUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class MarsaSaleStayImportUC : MdiChildCommon
+    public partial class BramezaSaleStayImportUC : MdiChildCommon
     {
         #region [-----------14. 백년밥상--------------------------------------------------------------------]
 
@@ -167,7 +167,7 @@ namespace J3Main
 
                 #region [-----------m_dtRow--------------------------------------------------------------------]
                 ////*
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 
                 ////* 
                 m_dtRowDet["inflow_type"] = 14;
@@ -541,7 +541,7 @@ namespace J3Main
 
                 #region [-----------m_dtRow--------------------------------------------------------------------]
                 ////*
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 
                 ////* 
                 m_dtRowDet["inflow_type"] = 15;

@@ -10,8 +10,7 @@ namespace J3Main {
     /// <summary>
     /// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
-    public partial class MarsaSaleStayImportUC : MdiChildCommon {
+    public partial class BramezaSaleStayImportUC : MdiChildCommon {
         private bool IsValidDataType_10() {
             bool result = true;
 
@@ -127,7 +126,7 @@ namespace J3Main {
                 m_dtRowDet = m_dbDet.GetNewRow(this.m_dtTableDet);
                 // input_type marks the row as an Excel import, and inflow_type 10 records which
                 // mall layout produced it.
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 m_dtRowDet["inflow_type"] = 10;
                 m_dtRowDet["dealdate"] = mk_ordtime;
                 m_dtRowDet["mk_site"] = mk_site;
@@ -353,7 +352,7 @@ namespace J3Main {
 
                 // 데이터 삽입
                 m_dtRowDet = m_dbDet.GetNewRow(this.m_dtTableDet);
-                m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+                m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
                 // inflow_type 11 records that the row came from this mall layout.
                 m_dtRowDet["inflow_type"] = 11;
                 m_dtRowDet["dealdate"] = mk_ordtime;
