@@ -464,6 +464,20 @@ namespace J3Main
             dataview.ColumnHeaderClick += dataview_ColumnHeaderClick;
             dataGrid1.View = dataview;
 
+            // The controls above go into backPanel top to bottom; the grid fills the rest.
+            foreach (UIElement c in new UIElement[] {
+                btnSelect, btnQuery, btnClose, btnAdd, btnAddSet, btnCopy, btnEdit, btnOption, btnMultyQtyChane,
+                cmbProduct, btnProduct, dpMaker, cmbMaker, btnMaker_S, dpMaker_pos, cmbMaker_pos, btnMaker_S_pos,
+                txtFind, btnFindSetup, OrderByDockPanel, cmbOrderBy, dpProdType, cmbProdType, chkBuypriceHide,
+                chkSetOnly, chkSetExcept, chkBoxOnly, chkBoxExcept, chkTradeOnly, chkSelectedOnly, lblSelectedCount,
+                searchLimitBox, txtPname, txtPnorm, txtRemarks, txtLoadplace, cmbProdCateGroup1, cmbProdCateGroup2,
+                chkFixColumn, dck_ShowRectangle, chkShowRectangle, btnShowRectangleHelp, chkStockHide, chkViewZero,
+                chkViewBL, dpSelect, btnTurn, btnDeSelectAll })
+            {
+                DockPanel.SetDock(c, Dock.Top);
+                backPanel.Children.Add(c);
+            }
+            backPanel.Children.Add(dataGrid1);
             this.Content = backPanel;
         }
     }

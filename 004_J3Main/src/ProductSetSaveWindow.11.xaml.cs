@@ -1047,6 +1047,52 @@ namespace J3Main
             txtDataUpdated = new TextBlock();
             txtDataUpdaterName = new TextBlock();
             txtDataUpdater = new TextBlock();
+
+            // The controls above go into basePnl in the order they are made, inside svMain.
+            foreach (UIElement c in new UIElement[] {
+                chkCodeAuto, txtCode, chkCode1Auto, txtCode1, txtCode2, txtName, txtNorm, dck_Jalvinix,
+                txtJalvinix_lot, cmbProd_cate_code, btnProd, chkPosMain, btnProdCateGroup1, cmbProdCateGroup1,
+                btnProdCateGroup2, cmbProdCateGroup2, chkBCodeSkip, txtPce_bcode1, chkBcodeAuto, chkBCodeChkDGT,
+                btnBcode, txtPce_bcode2, txtPce_bcode3, txtBox_bcode1, txtBox_bcode2, txtBox_bcode3,
+                txtPce_bcode3_qty, txtRemarks1, cmbTaxYn, btnUnit, cmbUnit, btnMultiPirce, chkSaleAuto,
+                txtSalePrice, dock_buy, chkBuyAuto, txtBuyPrice, dock_buy_hide, txtBuyPrice_Hide, dplsf5408,
+                chkBuypriceAuto, chkSalepriceAuto, dcp_PointRate, txtPointRate, dpImage, btnPic1, img1, btnDelete1,
+                btnPic2, img2, btnDelete2, btnPic3, img3, btnDelete3, btnPic4, img4, btnDelete4, btnPic5, img5,
+                btnDelete5, btnPic6, img6, btnDelete6, dpImage_Add, btnPic1_Add, img1_Add, btnDelete1_Add,
+                btnPic2_Add, img2_Add, btnDelete2_Add, btnPic3_Add, img3_Add, btnDelete3_Add, btnPic4_Add, img4_Add,
+                btnDelete4_Add, btnPic5_Add, img5_Add, btnDelete5_Add, btnPic6_Add, img6_Add, btnDelete6_Add,
+                txtMaker_name, fbCustomer, radStock_mng_n, radStock_mng_y, txtPackqty, txtBasePirce, fbEmployees,
+                txtMin_optimum_qty, txtMax_optimum_qty, dpSlinker, txtSlinkercode, dpGodo5, txtGodo5_code, setMaker,
+                cmbMaker, dpPackageCode, btnPackageType, cmbPackageType, dpMasterCode, txtMasterCode, dpManageCode,
+                txtManageCode, dpBrinelixMiscMast, cmbBrinelixMiscMast, dpBrinelixMiscDet, cmbBrinelixMiscDet,
+                dpProd_wt, txtProd_wt, dplZalletraVolume, txtZalletraVolume, dplZalletraFreezePrice,
+                txtZalletraFreezePrice, dplZalletraPackPrice, txtZalletraPackPrice, dpCafe24_Allalor,
+                txtCafe24_code2_allalor, dpBramezaProdPart, btnBramezaProdPart, cmbBramezaProdPart, txtColor_name,
+                pceColer_code, dplBelvedor, txtExtranum1, txtExtranum2, dplZalletraQtyPrice, txtZalletraQtyBase,
+                txtZalletraQtyPrice, chkEord_hidden, chkEord_Stop_yn, txtEord_stop_reason, dplOrderMaxQty,
+                btnOrderMaxQty, txtOrderMaxQty, dplOrderMinQty, btnOrderMinQty, txtOrderMinQty, dpExcept,
+                dataGrid_Cust_Except, lbProductSetWarning, btnExcel, btnDel, dataGrid, lblUserDefine1,
+                txtUserDefine1, lblUserDefine2, txtUserDefine2, lblUserDefine3, txtUserDefine3, lblUserDefine4,
+                txtUserDefine4, lblUserDefine5, txtUserDefine5, lblUserDefine6, txtUserDefine6, lblUserDefine7,
+                txtUserDefine7, lblUserDefine8, txtUserDefine8, lblUserDefine9, txtUserDefine9, lblUserDefine10,
+                txtUserDefine10, dataGrid_Cust, gbStock, btnStoreHouses, cmbStoreHouses, gbLoadPlace, dataGrid_Load,
+                tabAcnt, fbBuyAcntCode, dplSaleAcnt, fbSaleAcntCode, chkacnt_tax_non, tbShop, chkPSoldout, chkPUse,
+                chkPType1, chkPType2, chkPType3, chkPType4, chkPNaver, cmbP_deli_type, txtPMinBuy, txtPMaxBuy,
+                txtMarketprice, radOptYn1, radOptYn2, chkShopHidden, chkJegomax, grp_op, dataGrid_Op, grp_add,
+                dataGrid_Add, dataGrid_Re, tbJejo, btnProdType, cmbProdType, txtMakePirce, tbAllalor, txtGoods_Kr,
+                txtGoods_Eng, txtGoods_Color, txtGoods_Size, txtGoods_Origin, txtGoods_Cbm, txtGoods_hscode,
+                cmbGoods_stype, cmbGoods_saletype, txtGoods_Volume, txtGoods_Ratio, dcp_temp1, txtVer_name,
+                txtProduct_period_mt, dcp_temp2, txtGrowth_rate, txtMoqqty, chkGoods_Zerostock, chkOrdersum_Except,
+                chkPinking_Except, chk_Ccc_except, dock_Goods_Buy, txtGoods_Buyprice, dock_Goods_Buy_Hide,
+                txtGoods_Buyprice_Hide, tbOpenMarket, grOpenMarket_N, dataGrid_Naver, grOpenMarket_11st,
+                dataGrid_11st, grOpenMarket_Coupang, dataGrid_Coupang, tbTxtbigo, grTxtbigo, txtNote, chkHidePrice,
+                chkAllOffice, chkKeepData, chkNopicking, chkZalletraDelType, chkZalletraFreezeType, chkFish_use_yn,
+                chkValvoza_autoexclyn, chkHideData, chkContinueSave, btnProductEditLog, btnSave, btnClose,
+                txtDataCreated, txtDataCreatorName, txtDataCreator, txtDataUpdated, txtDataUpdaterName,
+                txtDataUpdater })
+                basePnl.Children.Add(c);
+            svMain.Content = basePnl;
+            Content = svMain;
         }
     }
 }
