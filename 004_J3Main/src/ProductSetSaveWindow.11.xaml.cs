@@ -554,7 +554,7 @@ namespace J3Main
             txtCafe24_code2_allalor = new MjTextBox();
             dpBramezaProdPart = new DockPanel();
             btnBramezaProdPart = new Button();
-            btnBramezaProdPart.Click += btnBramezaProdPart_Click;
+            btnBramezaProdPart.Click += btnMarsaProdPart_Click;
             cmbBramezaProdPart = new MjComboBox();
             txtColor_name = new MjTextBox();
             pceColer_code = new PopupColorEdit();
