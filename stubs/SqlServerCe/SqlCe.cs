@@ -78,7 +78,7 @@ namespace System.Data.SqlServerCe
 		public override int Add(object value) { items.Add((DbParameter)value); return items.Count - 1; }
 		public override void AddRange(Array values) { foreach (var v in values) Add(v); }
 		public override void Clear() => items.Clear();
-		public override bool Contains(object value) => items.Contains(value);
+		public override bool Contains(object value) => items.Contains(value as DbParameter);
 		public override bool Contains(string value) => IndexOf(value) >= 0;
 		public override void CopyTo(Array array, int index) => ((ICollection)items).CopyTo(array, index);
 		public override IEnumerator GetEnumerator() => items.GetEnumerator();
