@@ -411,18 +411,18 @@ namespace J3Main.BaseClasses
 
             // --- 세션 결과 UPDATE ---
             m_dbSession.UpdateAiResult(
-                sessionMidx:      sessionMidx,
-                nStatus:          nSessionStatus,
-                nOrderResultCode: nOrderResultCode,
-                nAiConfidence:    nAiConf,
-                sAiSummaryMemo:   sAiMemo,
-                sAiResultJson:    responseJson,
-                sAiModelName:     sModelName,
-                nInputTokens:     nInputTokens,
-                nOutputTokens:    nOutputTokens,
-                nCustomerCode:    nCustomerCode,
-                nMappingStatus:   nMappingStatus,
-                sAiErrMessage:    null);
+                midx:             sessionMidx,
+                newStatus:        nSessionStatus,
+                category:         nOrderResultCode,
+                confidence:       nAiConf,
+                summary:          sAiMemo,
+                aiResponse:       responseJson,
+                modelName:        sModelName,
+                inputTokens:      nInputTokens,
+                outputTokens:     nOutputTokens,
+                customerLinkCode: nCustomerCode,
+                customerMapStatus: nMappingStatus,
+                errorMessage:     null);
 
             return null; // success
         }
@@ -434,18 +434,18 @@ namespace J3Main.BaseClasses
                 // Status 90 marks a failed analysis. The raw response is not stored, so a result
                 // that was received but not saved is lost.
                 m_dbSession.UpdateAiResult(
-                    sessionMidx:      sessionMidx,
-                    nStatus:          90,
-                    nOrderResultCode: null,
-                    nAiConfidence:    null,
-                    sAiSummaryMemo:   null,
-                    sAiResultJson:    null,
-                    sAiModelName:     null,
-                    nInputTokens:     0,
-                    nOutputTokens:    0,
-                    nCustomerCode:    null,
-                    nMappingStatus:   0,
-                    sAiErrMessage:    errorMessage);
+                    midx:             sessionMidx,
+                    newStatus:        90,
+                    category:         null,
+                    confidence:       null,
+                    summary:          null,
+                    aiResponse:       null,
+                    modelName:        null,
+                    inputTokens:      0,
+                    outputTokens:     0,
+                    customerLinkCode: null,
+                    customerMapStatus: 0,
+                    errorMessage:     errorMessage);
             }
             catch { /* 실패 저장 자체도 무시 */ }
         }

@@ -414,6 +414,95 @@ namespace J3Main.BaseClasses
         }
         #endregion 문의
 
+        #region 응답 정리 (주문, 문의)
+        /// <summary>
+        /// 주문 목록 응답: 주문번호마다 한 줄 (MarketOrderSearchMainEmptyTable_11st). 같은 주문의 상품줄은 결제금액(ordSumAmt),
+        /// 결제확정금액(ordSumPayAmt), 수량(ordQtySum)을 더하고, 나머지 값은 첫 줄을 따른다.
+        /// </summary>
+        private static DataTable TotalOrderSearch_Passing_11st(string _sXml, bool _bMsgYn)
+        {
+            DataTable dtLines = OrderDetailSearch_Passing_11st(_sXml, _bMsgYn);
+            if (dtLines == null)
+                return null;
+
+            DataTable dtOrders = MarketOrderSearchMainEmptyTable_11st();
+            foreach (var order in dtLines.AsEnumerable().GroupBy(r => r["ordNo"].ToString()))
+            {
+                DataRow dr = dtOrders.NewRow();
+                DataRow first = order.First();
+                foreach (DataColumn col in dtOrders.Columns)
+                    if (dtLines.Columns.Contains(col.ColumnName))
+                        dr[col] = first[col.ColumnName];
+                dr["ordSumAmt"] = order.Sum(r => r["ordAmt"] == DBNull.Value ? 0 : (double)r["ordAmt"]);
+                dr["ordSumPayAmt"] = order.Sum(r => r["ordPayAmt"] == DBNull.Value ? 0 : (double)r["ordPayAmt"]);
+                dr["ordQtySum"] = order.Sum(r => r["ordQty"] == DBNull.Value ? 0 : (int)r["ordQty"]);
+                dr["ordNoKey"] = order.Key;
+                dtOrders.Rows.Add(dr);
+            }
+            return dtOrders;
+        }
+
+        /// <summary>
+        /// 주문 상품줄 응답: 상품줄마다 한 줄 (MarketOrderSearchDtlEmptyTable_11st), ordNoKey = 주문번호 + 주문순서.
+        /// </summary>
+        private static DataTable OrderDetailSearch_Passing_11st(string _sXml, bool _bMsgYn)
+        {
+            DataTable dt = Passing_11st(MarketOrderSearchDtlEmptyTable_11st(), _sXml, "ns2:orders", "ns2:order", _bMsgYn);
+            if (dt != null)
+                foreach (DataRow dr in dt.Rows)
+                    dr["ordNoKey"] = dr["ordNo"].ToString() + dr["ordPrdSeq"].ToString();
+            return dt;
+        }
+
+        /// <summary>
+        /// 상품문의 응답: 문의마다 한 줄 (MarketQnAEmptyTable_11st).
+        /// </summary>
+        private static DataTable ProductQnA_Passing_11st(string _sXml)
+        {
+            return Passing_11st(MarketQnAEmptyTable_11st(), _sXml, "ns2:productQnas", "ns2:productQna", false);
+        }
+
+        /// <summary>
+        /// 응답 XML의 _sRoot/_sItem 항목마다 _dtTable에 한 줄: 열과 같은 이름의 값을 옮긴다 (숫자 열의 빈 값은 0).
+        /// 읽지 못하면 null (_bMsgYn이면 알림).
+        /// </summary>
+        private static DataTable Passing_11st(DataTable _dtTable, string _sXml, string _sRoot, string _sItem, bool _bMsgYn)
+        {
+            try
+            {
+                XmlDocument xd = new XmlDocument();
+                xd.LoadXml(_sXml);
+                JToken items = JObject.Parse(JsonConvert.SerializeXmlNode(xd))[_sRoot]?[_sItem];
+                if (items == null)
+                    return _dtTable;
+
+                foreach (JToken jt in (items is JArray ? items.Children() : new[] { items }))
+                {
+                    DataRow dr = _dtTable.NewRow();
+                    foreach (DataColumn col in _dtTable.Columns)
+                    {
+                        JToken value = jt[col.ColumnName];
+                        if (value == null || value.Type == JTokenType.Object || value.Type == JTokenType.Array)
+                            continue;
+                        string sValue = value.ToString();
+                        if (col.DataType == typeof(string))
+                            dr[col] = sValue;
+                        else
+                            dr[col] = Convert.ChangeType(sValue == string.Empty ? 0 : double.Parse(sValue, System.Globalization.CultureInfo.InvariantCulture), col.DataType);
+                    }
+                    _dtTable.Rows.Add(dr);
+                }
+                return _dtTable;
+            }
+            catch (Exception ex)
+            {
+                if (_bMsgYn)
+                    MessageBox.Show(ex.Message, "확인");
+                return null;
+            }
+        }
+        #endregion
+
         static string SqlNumber(string _sValue)
         {
             // Only plain decimal text (optional minus sign, optional fraction) passes, trimmed: "

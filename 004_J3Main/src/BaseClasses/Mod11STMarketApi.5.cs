@@ -20,7 +20,7 @@ namespace J3Main.BaseClasses
         #region 상품수량변경
         public bool UpdateProdQty(Database _db, int _OmKey, string _sPcode, double _dQnt, bool _bMsgYn = false)
         {
-            Options configDb = GVar.ConfigDB;
+            CallaVel.DbObject.Options configDb = GVar.ConfigDB;
             var sConfig_value = "11번가상품재고연동";
             var sValue = configDb.GetValue(sConfig_value, true.ToString());
             if (sValue == false.ToString()) { return true; }

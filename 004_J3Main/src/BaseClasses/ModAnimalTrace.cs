@@ -124,7 +124,7 @@ namespace J3Main.BaseClasses
         }
 
         /// <summary>
-        /// Only BizMode.Insert produces entries; any other mode returns an empty list.
+        /// Only BizMode.BUY (market-in, the upload this builds) produces entries; any other mode returns an empty list.
         /// </summary>
         private List<Root> GetInputDataTabletoClass(List<DataRow> _dRows, BizMode _bizMode)
         {
@@ -133,7 +133,7 @@ namespace J3Main.BaseClasses
             root.item = new List<object>();
             dynamic carCassAndButchery = null;
 
-            if (_bizMode == BizMode.Insert)
+            if (_bizMode == BizMode.BUY)
                 foreach (var _temp in _dRows)
                 {
                     root.userId = LoginInfo.userId;

@@ -267,7 +267,7 @@ namespace J3Main.BaseClasses
             DataRow nRowCust = m_db.GetDataRow("SELECT vattype, sale_dcrate AS dcrate FROM customers WHERE code = " + _dtRowSourceDet["ccode"].ToString());
             TaxCalculateType CalVatType = (TaxCalculateType)Convert.ToSByte(nRowCust["vattype"]);
             TaxType nTax_type = (TaxType)Convert.ToSByte(_dtRowSourceDet["tax_yn"]);
-            TaxType nTaxChk = TaxType.NONE;
+            TaxType nTaxChk = default(TaxType);
             if (CalVatType == TaxCalculateType.ZERO_TAX && nTax_type == TaxType.NORMAL_TAX)
             {
                 nTaxChk = TaxType.ZERO_TAX;

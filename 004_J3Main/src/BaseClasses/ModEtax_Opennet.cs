@@ -13,6 +13,7 @@ using MjLib;
 using MjLib.DB;
 using J3Main.Modules;
 using DevExpress.Xpf.Printing;
+using MjWpfForms.PhpBridge;
 using MjWpfForms.ZipCode;
 using System.Xml;
 using DevExpress.XtraEditors;
@@ -189,13 +190,13 @@ namespace J3Main.BaseClasses
 
         private static bool priv_ShowLoginForm(Window _win, bool bReLogin = false)
         {
-            ETaxV3LoginWindow fm;
+            ETaxLoginWindow fm;
             bool? bDialogResult;
 
             m_sUserID = "";
             m_sUserPWD = "";
 
-            fm = new ETaxV3LoginWindow();
+            fm = new ETaxLoginWindow();
             fm.Owner = _win;
             bDialogResult = fm.ShowDialog();
 

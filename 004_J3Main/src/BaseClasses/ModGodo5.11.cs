@@ -685,7 +685,7 @@ namespace J3Main.BaseClasses
                 // waybill carries over.
                 _wnd.pageCanvas.Children.Clear();
                 _wnd.Document.CurrentPageIndex = i;
-                IPageData pageData = _wnd.Document.CurrentPage;
+                Page pageData = _wnd.Document.CurrentPage;
                 PrintCjInvoice(_wnd, _dtTable.Rows[i]);
                 _wnd.DrawPage();
             }

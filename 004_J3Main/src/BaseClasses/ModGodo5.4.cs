@@ -146,7 +146,7 @@ namespace J3Main.BaseClasses
         /// <returns></returns>
         public static bool GodoProdUpdate(Database _db, string _sGodoKey, string _sPartner_key, string _sApi_key, string _sPcode, double _dCnt, bool _bMsgYn = false)
         {
-            DbObject.Options opt = GVar.ConfigDB;
+            CallaVel.DbObject.Options opt = GVar.ConfigDB;
             // Stock sync is on by default; only an explicit "False" option turns it off, and in
             // that case the method reports success without doing anything.
             if (opt.GetValue("고도몰상품재고연동", true.ToString()) == false.ToString()) return true;

@@ -163,7 +163,7 @@ namespace J3Main.BaseClasses
                 _wnd.pageCanvas.Children.Clear();
                 _wnd.Document.CurrentPageIndex = i; 
 
-                RepPageInfo pi = _wnd.Document.CurrentPage; 
+                Page pi = _wnd.Document.CurrentPage; 
 
                 // Layout A is used only when the setting is exactly "0". A missing setting
                 // defaults to "1", which selects layout B.

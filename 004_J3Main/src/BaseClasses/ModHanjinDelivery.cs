@@ -1349,7 +1349,7 @@ namespace J3Main.BaseClasses
         DataRow _newRow = _dtTable.Rows[i];
         _wnd.pageCanvas.Children.Clear();
         _wnd.Document.CurrentPageIndex = _iPageCount;
-        DevExpress.XtraPrinting.Page _page = _wnd.Document.CurrentPage;
+        Page _page = _wnd.Document.CurrentPage;
 
         PrintHanjinInvoiceFS(_wnd, _newRow, _dtProdTable, _dtHanjinKeyRow, 1, 1, _bSetYn,
           bitmapBarcode2_Width, bitmapBarcode1_Width);

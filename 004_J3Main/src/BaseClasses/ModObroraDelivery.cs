@@ -1668,7 +1668,7 @@ namespace J3Main.BaseClasses
                     _wnd.pageCanvas.Children.Clear();
                     _wnd.Document.CurrentPageIndex = iPage;
 
-                    Rectangle rec = _wnd.Document.CurrentPage;
+                    Page rec = _wnd.Document.CurrentPage;
 
                     PrintObroraInvoice(_wnd, nRow, _dtProdTable, k + 1, dCount, _bSetYn);
 
@@ -2198,7 +2198,7 @@ namespace J3Main.BaseClasses
 
                         // This add-on prints the item lines at size 14 instead of 12, using the
                         // same row height.
-                        if (GVar.ConfigDB.AddonBramezaYn)
+                        if (GVar.ConfigDB.AddonMarsaYn)
                         {
                             _wnd.Document.AddBorder(_wnd.Border(left_position + 4, up_position + iTemp, 120, 4.1, sData, colorFont, 14,
                             TextAlignment.Left, true, false, false, false, true, sTmpFont, VerticalAlignment.Top));

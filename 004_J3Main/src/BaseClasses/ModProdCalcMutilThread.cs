@@ -231,7 +231,7 @@ namespace J3Main.BaseClasses
                 _sDate = GMod.AddDay(m_dtStartDate, -1, "yyyy-MM-dd");
 
                 //전월재고조회
-                _sDataFrom = J3Main.DbObject.Options.GetLastBeginMonth(m_db, m_dtStartDate);
+                _sDataFrom = CallaVel.DbObject.Options.GetLastBeginMonth(m_db, m_dtStartDate);
                 _sLastMon = string.Empty;
 
                 // "0000-00" means no opening month exists. The opening-stock filter then becomes
@@ -765,7 +765,7 @@ namespace J3Main.BaseClasses
                 _sDateTime = GMod.AddDay(m_dtStartDate, -1, "yyyy-MM-dd");
 
                 //전월재고를 조회합니다.
-                _sDataFrom = J3Main.DbObject.Options.GetLastBeginMonth(m_db, m_dtStartDate);
+                _sDataFrom = CallaVel.DbObject.Options.GetLastBeginMonth(m_db, m_dtStartDate);
                 _sLastMon = string.Empty;
 
                 if (_sDataFrom == "0000-00")
@@ -1068,7 +1068,7 @@ namespace J3Main.BaseClasses
             _sMsg = _sMsg + " AND d.qty <> 0 ";
             _sMsg = _sMsg + " AND s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
             _sMsg = _sMsg + " AND d.pcode in (" + m_sPcode + ")";
-            _sMsg = _sMsg + " AND d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sMsg = _sMsg + " AND d.slip_type <> " + 11.ToString();
             _sMsg = _sMsg + " UNION ALL";
 
             _sMsg = _sMsg + " SELECT 2 AS maintype, s.pcode, s.scode_o as scode, s.qty as qty, s.nidx as midx, s.dealdate, 0 as bprice, 0 as seq, 0 as ccode, s.pcode as setcode, 0 as wseq";
@@ -1180,7 +1180,7 @@ namespace J3Main.BaseClasses
             _sMsg = _sMsg + " s.dealdate between '" + m_dtStartDate.ToString("yyyy-MM-dd") + "' AND '" + m_dtEndDate.ToString("yyyy-MM-dd") + "'";
             _sMsg = _sMsg + " and t.qty <> 0  ";
             _sMsg = _sMsg + " and s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
-            _sMsg = _sMsg + " and d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sMsg = _sMsg + " and d.slip_type <> " + 11.ToString();
             _sMsg = _sMsg + " AND d.pcode in (" + m_sPcode + ")";
             _sMsg = _sMsg + " UNION ALL";
 
@@ -1195,7 +1195,7 @@ namespace J3Main.BaseClasses
             _sMsg = _sMsg + " AND d.qty <> 0 ";
             _sMsg = _sMsg + " AND s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
             _sMsg = _sMsg + " AND d.pcode in (" + _sChildProdID + ")";
-            _sMsg = _sMsg + " AND d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sMsg = _sMsg + " AND d.slip_type <> " + 11.ToString();
             _sMsg = _sMsg + " UNION ALL";
 
             _sMsg = _sMsg + " SELECT 2 AS maintype, s.pcode, s.scode_o as scode, s.qty as qty, s.nidx as midx, s.dealdate, 0 as bprice, 0 as seq, 0 as ccode, s.pcode as setcode, 0 as wseq";
@@ -1575,7 +1575,7 @@ namespace J3Main.BaseClasses
             }
             _sQuery = _sQuery + " AND d.qty < 0 ";
             _sQuery = _sQuery + " AND d.pcode in (" + m_sPcode + ")";
-            _sQuery = _sQuery + " and d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sQuery = _sQuery + " and d.slip_type <> " + 11.ToString();
             _sQuery = _sQuery + " UNION ALL";
 			
             _sQuery = _sQuery + " SELECT ";
@@ -1604,7 +1604,7 @@ namespace J3Main.BaseClasses
             }
             _sQuery = _sQuery + " AND t.qty < 0 ";
             _sQuery = _sQuery + " AND d.pcode in (" + m_sPcode + ")";
-            _sQuery = _sQuery + " AND d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sQuery = _sQuery + " AND d.slip_type <> " + 11.ToString();
             _sQuery += " ) as m";
 
             if (_iOcode == -1)
@@ -1804,7 +1804,7 @@ namespace J3Main.BaseClasses
             }
             _sQuery = _sQuery + " AND d.qty < 0 ";
             _sQuery = _sQuery + " AND d.pcode in (" + _sChildProdID + ")";
-            _sQuery = _sQuery + " and d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sQuery = _sQuery + " and d.slip_type <> " + 11.ToString();
             _sQuery += " ) as m";
 
             if (_iOcode == -1)
@@ -1885,7 +1885,7 @@ namespace J3Main.BaseClasses
             else
                 _sQuery = _sQuery + " and s.ocode = " + _iOcode.ToString();
             _sQuery = _sQuery + " AND d.pcode in (" + m_sPcode + ")";
-            _sQuery = _sQuery + " and d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sQuery = _sQuery + " and d.slip_type <> " + 11.ToString();
             _sQuery = _sQuery + " group by d.pcode, d.scode";
             _sQuery = _sQuery + " UNION ALL";
 
@@ -2028,7 +2028,7 @@ namespace J3Main.BaseClasses
             else
                 _sQuery = _sQuery + " and s.ocode = " + _iOcode.ToString();
             _sQuery = _sQuery + " AND t.pcode in (" + m_sPcode + ")";
-            _sQuery = _sQuery + " AND d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sQuery = _sQuery + " AND d.slip_type <> " + 11.ToString();
             _sQuery = _sQuery + " group by t.pcode, d.scode";
             _sQuery = _sQuery + " UNION ALL";
 
@@ -2061,7 +2061,7 @@ namespace J3Main.BaseClasses
             else
                 _sQuery = _sQuery + " and s.ocode = " + _iOcode.ToString();
             _sQuery = _sQuery + " AND d.pcode in (" + _sChildProdID + ")";
-            _sQuery = _sQuery + " AND d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sQuery = _sQuery + " AND d.slip_type <> " + 11.ToString();
             _sQuery = _sQuery + " group by d.pcode, d.scode";
             _sQuery = _sQuery + " UNION ALL";
 
@@ -2224,7 +2224,7 @@ namespace J3Main.BaseClasses
             _sMsg = _sMsg + " AND d.qty <> 0 ";
             _sMsg = _sMsg + " AND s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
             _sMsg = _sMsg + " AND d.pcode in (" + m_sPcode + ")";
-            _sMsg = _sMsg + " AND d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sMsg = _sMsg + " AND d.slip_type <> " + 11.ToString();
             _sMsg = _sMsg + " UNION ALL";
 
             _sMsg = _sMsg + " SELECT 2 AS maintype, s.pcode, s.scode_o as scode, s.qty as qty, s.nidx as midx, s.dealdate, 0 as bprice, 0 as seq, 0 as ccode, s.pcode as setcode, 0 as wseq";
@@ -2332,7 +2332,7 @@ namespace J3Main.BaseClasses
             _sMsg = _sMsg + " s.dealdate between '" + _sDataFrom + "' AND '" + _sDataTo + "'";
             _sMsg = _sMsg + " and t.qty <> 0  ";
             _sMsg = _sMsg + " and s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
-            _sMsg = _sMsg + " and d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sMsg = _sMsg + " and d.slip_type <> " + 11.ToString();
             _sMsg = _sMsg + " AND d.pcode in (" + m_sPcode + ")";
             _sMsg = _sMsg + " UNION ALL";
 
@@ -2347,7 +2347,7 @@ namespace J3Main.BaseClasses
             _sMsg = _sMsg + " AND d.qty <> 0 ";
             _sMsg = _sMsg + " AND s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
             _sMsg = _sMsg + " AND d.pcode in (" + _sChildProdID + ")";
-            _sMsg = _sMsg + " AND d.slip_type <> " + ((int)ManageEntity.SLIPTYPE_SIMPLESALE).ToString();
+            _sMsg = _sMsg + " AND d.slip_type <> " + 11.ToString();
             _sMsg = _sMsg + " UNION ALL";
 
             _sMsg = _sMsg + " SELECT 2 AS maintype, s.pcode, s.scode_o as scode, s.qty as qty, s.nidx as midx, s.dealdate, 0 as bprice, 0 as seq, 0 as ccode, s.pcode as setcode, 0 as wseq";
@@ -3045,7 +3045,7 @@ namespace J3Main.BaseClasses
             DataTable _dtInTable = null;
             DataTable _dtOutBeforeTable = null;
 
-            string _sLastMon = J3Main.DbObject.Options.GetLastBeginMonth(m_db, m_dtStartDate);
+            string _sLastMon = CallaVel.DbObject.Options.GetLastBeginMonth(m_db, m_dtStartDate);
             _sDataFrom = string.Empty;
 
             if (_sLastMon != "0000-00")

@@ -156,7 +156,7 @@ namespace J3Main.BaseClasses
                     if (m_parms.IsAllowProdAddNew)
                     {
                         MessageBoxResult r = MsgBox.ShowYesNoCancel(string.Format(Properties.Resources.Str03664 + "\n\n" + Properties.Resources.Str03701, m_parms.FindText,
-                            Properties.Resources.Str01433), Properties.Resources.Str03703, YesNoCancelButtons.YesNoCancel);
+                            Properties.Resources.Str01433), Properties.Resources.Str03703);
 
                         if (r == MessageBoxResult.Yes)
                         {
@@ -453,7 +453,7 @@ namespace J3Main.BaseClasses
                 _WhereSql += " AND a.hidden = 0) ";
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)
             {
                 _WhereSql += " AND a.code not in (";
                 _WhereSql += " SELECT a.pcode FROM(";
@@ -1085,7 +1085,7 @@ namespace J3Main.BaseClasses
                 _WhereSql += " AND a.hidden = 0) ";
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)
             {
                 _WhereSql += " AND a.code not in (";
                 _WhereSql += " SELECT a.pcode FROM(";
@@ -1682,7 +1682,7 @@ namespace J3Main.BaseClasses
                 _Sql += " , a.fish_use_yn";
             }
             
-            if (GVar.ConfigDB.AddonValvoza6307)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 if (GVar.License.RegisterID == "valvoza6307" || GVar.License.RegisterID == "zalbereltest")
                 {
@@ -2480,7 +2480,7 @@ namespace J3Main.BaseClasses
                 _WhereSql += " AND a.hidden = 0) ";
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)
             {
                 _WhereSql += " AND a.code not in (";
                 _WhereSql += " SELECT a.pcode FROM(";

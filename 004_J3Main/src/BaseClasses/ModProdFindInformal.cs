@@ -402,7 +402,7 @@ namespace J3Main.BaseClasses
             }
             
             // 매차 대체상품으로 지정된 상품검색에서 제외
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)
             {
                 sWhr += " AND a.code not in (";
                 sWhr += " SELECT a.pcode FROM(";
@@ -1040,7 +1040,7 @@ namespace J3Main.BaseClasses
             }
 
             // 매차 대체상품으로 지정된 상품검색에서 제외
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)
             {
                 sWhr += " AND a.code not in (";
                 sWhr += " SELECT a.pcode FROM(";
@@ -1583,7 +1583,7 @@ namespace J3Main.BaseClasses
                 sSql += " , a.fish_use_yn";
             }
 
-            if (GVar.ConfigDB.AddonValvoza6307 == true)
+            if (GVar.ConfigDB.AddonLebj6307 == true)
             {
                 if (GVar.License.RegisterID == "valvoza6307" || GVar.License.RegisterID == "zalbereltest")
                 {
@@ -2316,7 +2316,7 @@ namespace J3Main.BaseClasses
             }
 
             // 매차 대체상품으로 지정된 상품검색에서 제외
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)
             {
                 sWhr += " AND a.code not in (";
                 sWhr += " SELECT a.pcode FROM(";

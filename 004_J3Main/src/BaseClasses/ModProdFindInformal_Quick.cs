@@ -276,10 +276,10 @@ namespace J3Main.BaseClasses
         /// </summary>
         private static void SetEnvironment(object _parms)
         {
-            m_cfgForm = GMod.GetUserConfig("ProductInformalFindWindow_Quick", (int)FormConfigTypeEnumNetType.SHARE_USER_DIV);
+            m_cfgForm = GMod.GetUserConfig("ProductInformalFindWindow_Quick", 1);
             m_FindSetupWindow = new MjWpfForms.FindSetupWindow(
                 GVar.Db.DataBaseKind,
-                GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", (int)FormConfigTypeEnumNetType.SHARE_USER_DIV));
+                GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
 
             m_bSetUseYn = GVar.ConfigDB.AddonProductSet;
             m_bBoxUseYn = GVar.ConfigDB.AddonBoxManage2;
@@ -438,7 +438,7 @@ namespace J3Main.BaseClasses
 
             // Leaves out the given product and all products listed as similar to it. The DUAL row
             // adds the product itself, and GROUP BY removes duplicates.
-            if (GVar.ConfigDB.AddonBramezaYn == true && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn == true && m_parms.Similar_Pcode != -1)
             {
                 whr += " AND a.code not in (";
                 whr += " SELECT a.pcode FROM(";
@@ -480,7 +480,7 @@ namespace J3Main.BaseClasses
                 {
                     // A barcode field is searched when its saved choice is empty or "True". A
                     // field with no saved choice is searched by default.
-                    string strTemp = GMod.GetUserConfig("ProductInformalFindWindow_Quick_FindSetup", (int)FormConfigTypeEnumNetType.SHARE_USER_DIV).GetValue(selectList[i] + "_findsel", "");
+                    string strTemp = GMod.GetUserConfig("ProductInformalFindWindow_Quick_FindSetup", 1).GetValue(selectList[i] + "_findsel", "");
                     if (string.IsNullOrEmpty(strTemp) == true || strTemp.Equals(true.ToString()))
                     {
                         executeList.Add(selectList[i]);
@@ -502,7 +502,7 @@ namespace J3Main.BaseClasses
                         // The match mode is read from the "ProductFindWindow_FindSetup" config.
                         // FindBarCodeText reads it from
                         // "ProductInformalFindWindow_Quick_FindSetup".
-                        string data = GMod.GetUserConfig("ProductFindWindow_FindSetup", (int)FormConfigTypeEnumNetType.SHARE_USER_DIV).GetValue(executeList[i] + "_findop", "");
+                        string data = GMod.GetUserConfig("ProductFindWindow_FindSetup", 1).GetValue(executeList[i] + "_findop", "");
                         // An empty or unknown mode is treated as an exact match. Example: "*s*"
                         // with text 880 gives LIKE '%880%'.
                         if (string.IsNullOrEmpty(data))
@@ -668,7 +668,7 @@ namespace J3Main.BaseClasses
 
             // Sort types 0 to 3 set the order of the pick list below. Any other value adds no
             // ORDER BY.
-            int iSortType = int.Parse(GMod.GetUserConfig("ProductFindWindow", (int)FormConfigTypeEnumNetType.SHARE_USER_DIV).GetValue("정렬기준", "0"));
+            int iSortType = int.Parse(GMod.GetUserConfig("ProductFindWindow", 1).GetValue("정렬기준", "0"));
             if (iSortType == 0)
             {
                 sql += " ORDER BY a.code1, a.name, a.norm ";
@@ -1023,7 +1023,7 @@ namespace J3Main.BaseClasses
                 whr += " AND a.hidden = 0) ";
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn == true && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn == true && m_parms.Similar_Pcode != -1)
             {
                 whr += " AND a.code not in (";
                 whr += " SELECT a.pcode FROM(";
@@ -1050,7 +1050,7 @@ namespace J3Main.BaseClasses
             // unless the POS setting asks to show them.
             if (m_bPOS_YN == true && GVar.ConfigDB.AddonZalletra563Yn == true)
             {
-                if (GMod.GetUserConfig("PosSetUpWindow", (int)FormConfigTypeEnumNetType.SHARE_USER_DIV).GetValue("POS_포스창비활성화상품표기", false.ToString()) == false.ToString())
+                if (GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_포스창비활성화상품표기", false.ToString()) == false.ToString())
                 {
                     whr += string.Format(" AND a.nosearch_pos = 0");
                 }
@@ -1672,7 +1672,7 @@ namespace J3Main.BaseClasses
                 sql = sql + " WHERE" + whr.Substring(4);
             }
 
-            int iSortType = int.Parse(GMod.GetUserConfig("ProductFindWindow", (int)FormConfigTypeEnumNetType.SHARE_USER_DIV).GetValue("정렬기준", "0"));
+            int iSortType = int.Parse(GMod.GetUserConfig("ProductFindWindow", 1).GetValue("정렬기준", "0"));
             if (iSortType == 0)
             {
                 sql += " ORDER BY a.code1, a.name, a.norm ";
@@ -1877,7 +1877,7 @@ namespace J3Main.BaseClasses
                 whr += " AND a.hidden = 0) ";
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn == true && m_parms.Similar_Pcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn == true && m_parms.Similar_Pcode != -1)
             {
                 whr += " AND a.code not in (";
                 whr += " SELECT a.pcode FROM(";
@@ -2089,7 +2089,7 @@ namespace J3Main.BaseClasses
             {
                 int firstStr = 0;
                 int lastStr = 0;
-                string strTemp = GMod.GetUserConfig("ProductInformalFindWindow_Quick_FindSetup", (int)FormConfigTypeEnumNetType.SHARE_USER_DIV).GetValue("a." + barCodeList[position] + "_findop", "");
+                string strTemp = GMod.GetUserConfig("ProductInformalFindWindow_Quick_FindSetup", 1).GetValue("a." + barCodeList[position] + "_findop", "");
                 if (strTemp.Equals("*s*"))
                 {
                     if (target.Contains(data) == true)

@@ -417,7 +417,7 @@ namespace J3Main.BaseClasses
 
             // This removes the products listed as similar to Similar_Pcode, and Similar_Pcode
             // itself. GROUP BY leaves one row per code.
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)   // 유사품정보에 등록된 상품은 리스트에서 제거 ('21.05.11)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)   // 유사품정보에 등록된 상품은 리스트에서 제거 ('21.05.11)
             {
                 _SQLw += " AND a.code not in (";
                 _SQLw += " SELECT a.pcode FROM(";
@@ -989,7 +989,7 @@ namespace J3Main.BaseClasses
                 _SQLw += " AND a.hidden = 0) ";
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)   // 유사품정보에 등록된 상품은 리스트에서 제거 ('21.05.11)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)   // 유사품정보에 등록된 상품은 리스트에서 제거 ('21.05.11)
             {
                 _SQLw += " AND a.code not in (";
                 _SQLw += " SELECT a.pcode FROM(";
@@ -1361,7 +1361,7 @@ namespace J3Main.BaseClasses
                 _SQL += " , a.fish_use_yn";
             }
 
-            if (GVar.ConfigDB.AddonValvoza6307 == true)  // '20.11.22 자동제외 사용 여부 데이터 추가
+            if (GVar.ConfigDB.AddonLebj6307 == true)  // '20.11.22 자동제외 사용 여부 데이터 추가
             {
                 if (GVar.License.RegisterID == "valvoza6307" || GVar.License.RegisterID == "site_test_id")
                     _SQL += " , a.valvoza_autoexclyn";
@@ -1893,7 +1893,7 @@ namespace J3Main.BaseClasses
                 _SQLw += " AND a.hidden = 0) ";
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_parms.Similar_Pcode != -1)   // 유사품정보에 등록된 상품은 리스트에서 제거 ('21.05.11)
+            if (GVar.ConfigDB.AddonMarsaYn && m_parms.Similar_Pcode != -1)   // 유사품정보에 등록된 상품은 리스트에서 제거 ('21.05.11)
             {
                 _SQLw += " AND a.code not in (";
                 _SQLw += " SELECT a.pcode FROM(";

@@ -132,7 +132,7 @@ namespace J3Main.BaseClasses
             }
             _Query += "  from receive as r ";
             _Query += "  where ";
-            _Query += "  r.input_type in (" + ((int)enmInput_Type.SALE) + "," + ((int)enmInput_Type.SALE2) + ")";
+            _Query += "  r.input_type in (" + ((int)DataInputPath.POS) + "," + ((int)DataInputPath.OFFLINE_POS) + ")";
             _Query += "  and r.cancel_flag = 0 ";
             _Query += "  and r.pos_close_key = " + _iKey.ToString();
             // Rows whose amount, points and discount add up to zero are left out. The NOT EXISTS
@@ -369,7 +369,7 @@ namespace J3Main.BaseClasses
             _Query+="       on a.midx = b.midx ";
             _Query+="    where ";
             _Query+="    a.ocode = " +  GVar.LoginUser.OfficeCode.ToString()+ " ";
-            _Query+="    and  a.input_type in (  "+ ((int)enmInput_Type.SALE)+"," + ((int)enmInput_Type.SALE2) +")";                                  // 판매 
+            _Query+="    and  a.input_type in (  "+ ((int)DataInputPath.POS)+"," + ((int)DataInputPath.OFFLINE_POS) +")";                                  // 판매 
             _Query+="    and  a.pos_close_key = "+  _iKey.ToString()+ " ";
             _Query+="    and NOT EXISTS ( ";
             _Query+="        select ";
@@ -377,7 +377,7 @@ namespace J3Main.BaseClasses
             _Query+="        from receive as r ";
             _Query+="        where ";
             _Query+="        a.midx = r.dealidx ";
-            _Query+="        and r.input_type in (  "+ ((int)enmInput_Type.SALE)+"," + ((int)enmInput_Type.SALE2)+") ";
+            _Query+="        and r.input_type in (  "+ ((int)DataInputPath.POS)+"," + ((int)DataInputPath.OFFLINE_POS)+") ";
             _Query+="        and r.cancel_flag = 0 ";
             _Query+="        and r.pos_close_key =  "+ _iKey.ToString()+" ";
             _Query+="        and (r.amount + r.usepoint + r.dc) <> 0  ";
@@ -604,7 +604,7 @@ namespace J3Main.BaseClasses
 
 
 
-        private static string KorPad(string text, int length, bool isLeftPad, bool isCenterPad = false)
+        private static string KorPad(string text, int length, bool isLeftPad = false, bool isCenterPad = false)
         {
             if (length == 0)
                 return "";

@@ -621,7 +621,7 @@ namespace J3Main.BaseClasses
                                         // This branch sits inside the one-line path, so m_b2LineYn
                                         // is always false here and the recalculation never runs.
                                         int _yntemp = -2;
-                                        if (GMod.GetUserConfig("PosSetUpWindow", (int)EmConfigurationTypes.General).GetValue("POS_2줄인쇄_상품명", false.ToString()) == false.ToString())
+                                        if (GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_2줄인쇄_상품명", false.ToString()) == false.ToString())
                                         {
                                             _yntemp += -2;
                                         }
@@ -646,7 +646,7 @@ namespace J3Main.BaseClasses
                                     buff = "*";
                                 }
 
-                                if (GMod.GetUserConfig("PosSetUpWindow", (int)EmConfigurationTypes.General).GetValue("POS_2줄인쇄_상품명", false.ToString()) == true.ToString())
+                                if (GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_2줄인쇄_상품명", false.ToString()) == true.ToString())
                                 {
                                     buff += list[0];
                                 }
@@ -670,7 +670,7 @@ namespace J3Main.BaseClasses
                             tot_amt = (double)row2["tot_amt"];
 
                             bool isVatInclude = false;
-                            if (m_b2LineYn && GMod.GetUserConfig("PosSetUpWindow", (int)EmConfigurationTypes.General).GetValue("POS_2줄인쇄_상품명", false.ToString()) == true.ToString())
+                            if (m_b2LineYn && GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_2줄인쇄_상품명", false.ToString()) == true.ToString())
                             {
                                 isVatInclude = true;
                             }
@@ -763,7 +763,7 @@ namespace J3Main.BaseClasses
                             // A discount line is printed under an item only when the discount
                             // setting is on and the item's dc is nonzero. The amount sits in the
                             // total column.
-                            if (GMod.GetUserConfig("PosSetUpWindow", (int)EmConfigurationTypes.General).GetValue("POS_할인표시", false.ToString()) == true.ToString() && (double)row2["dc"] != 0.0)
+                            if (GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_할인표시", false.ToString()) == true.ToString() && (double)row2["dc"] != 0.0)
                             {
                                 strBuff1 = "";
                                 strBuff1 = KorPad(Properties.Resources.Str02179, ((int)_row["prod_length"]), false);
@@ -859,7 +859,7 @@ namespace J3Main.BaseClasses
                 {
                     // Serial output feeds 4 blank lines plus the configured bottom margin before
                     // PrintEnd. Preview adds only 2 plus the margin.
-                    for (int k = 0; k < 4 + GMod.ConvertToInt(GMod.GetUserConfig("PosSetUpWindow", (int)EmConfigurationTypes.General).GetValue("POS_하단여백","0")); ++k)
+                    for (int k = 0; k < 4 + GMod.ConvertToInt(GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_하단여백","0")); ++k)
                     {
                         ModSerialPrint.PrintDrawText(" ", false, false, true);
                     }
@@ -869,7 +869,7 @@ namespace J3Main.BaseClasses
                 {
                     var tmpColor = Colors.White;
 
-                    for (int k = 0; k < 2+GMod.ConvertToInt(GMod.GetUserConfig("PosSetUpWindow", (int)EmConfigurationTypes.General).GetValue("POS_하단여백", "0")); ++k)
+                    for (int k = 0; k < 2+GMod.ConvertToInt(GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_하단여백", "0")); ++k)
                     {
                         m_wnd.Document.AddBorder(m_wnd.Border(m_x, (m_y + m_ih_base * m_ih), m_w, m_h, "  ", m_CMainColor, 12, TextAlignment.Left, false, false, false, true, true, "", VerticalAlignment.Center, 0, 0, "0", false, false, false, false, null));
                         ++m_ih;

@@ -426,7 +426,7 @@ namespace J3Main.BaseClasses
 
                     m_wnd.pageCanvas.Children.Clear();
                     m_wnd.Document.CurrentPageIndex = k;
-                    DocumentPage dp = m_wnd.Document.CurrentPage;
+                    Page dp = m_wnd.Document.CurrentPage;
 
                     //공백 한줄
                     m_wnd.Document.AddBorder(

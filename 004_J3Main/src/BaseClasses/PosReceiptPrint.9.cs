@@ -76,7 +76,7 @@ namespace J3Main.BaseClasses
                     m_wnd.pageCanvas.Children.Clear();
                     // Each copy is drawn on its own page, whose index equals the copy number.
                     m_wnd.Document.CurrentPageIndex = j;
-                    PrintingSystemBase ps = m_wnd.Document.CurrentPage;
+                    Page ps = m_wnd.Document.CurrentPage;
 
                     m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, "", m_CMainColor, 11, TextAlignment.Left, false, false, false, true, true, "", VerticalAlignment.Center, 0, 0, "0", false, false));
                     m_ih = m_ih + 1;
@@ -333,7 +333,7 @@ namespace J3Main.BaseClasses
 
                     m_wnd.pageCanvas.Children.Clear();
                     m_wnd.Document.CurrentPageIndex = f;
-                    PrintingSystemBase ps = m_wnd.Document.CurrentPage;
+                    Page ps = m_wnd.Document.CurrentPage;
                 }
                 else
                 {
@@ -618,9 +618,9 @@ namespace J3Main.BaseClasses
                 strSql += " inner join product_category as c3 on c2.parent_code = c3.code ";
                 strSql += " where ";
                 strSql = strSql + " s.pos_close_key = " + _iCode.ToString();
-                // Both sale and sale-return rows are summed, so returns count toward the totals
-                // with whatever sign they are stored with.
-                strSql = strSql + " and s.input_type in ( " + ((int)N.InOutType.Sale_Sale).ToString() + "," + ((int)N.InOutType.Sale_SaleBack).ToString() + ") ";
+                // POS and offline-POS sales (input types 10 and 11) are summed; returns count
+                // toward the totals with whatever sign they are stored with.
+                strSql = strSql + " and s.input_type in ( " + ((int)DataInputPath.POS).ToString() + "," + ((int)DataInputPath.OFFLINE_POS).ToString() + ") ";
                 strSql += " group by c3.code, c3.name ";
                 strSql += " order by c3.code ";
             }
@@ -633,7 +633,7 @@ namespace J3Main.BaseClasses
                 strSql += " inner join product_category as c2 on c.parent_code = c2.code ";
                 strSql += " where ";
                 strSql = strSql + " s.pos_close_key = " + _iCode.ToString();
-                strSql = strSql + " and s.input_type in ( " + ((int)N.InOutType.Sale_Sale).ToString() + "," + ((int)N.InOutType.Sale_SaleBack).ToString() + ") ";
+                strSql = strSql + " and s.input_type in ( " + ((int)DataInputPath.POS).ToString() + "," + ((int)DataInputPath.OFFLINE_POS).ToString() + ") ";
                 strSql += " group by c2.code, c2.name ";
                 strSql += " order by c2.code ";
             }
@@ -645,7 +645,7 @@ namespace J3Main.BaseClasses
                 strSql += " inner join product_category as c on p.prod_cate_code = c.code ";
                 strSql += " where ";
                 strSql = strSql + " s.pos_close_key = " + _iCode.ToString();
-                strSql = strSql + " and s.input_type in ( " + ((int)N.InOutType.Sale_Sale).ToString() + "," + ((int)N.InOutType.Sale_SaleBack).ToString() + ") ";
+                strSql = strSql + " and s.input_type in ( " + ((int)DataInputPath.POS).ToString() + "," + ((int)DataInputPath.OFFLINE_POS).ToString() + ") ";
                 strSql += " group by c.code, c.name ";
                 strSql += " order by c.code ";
             }
@@ -717,7 +717,7 @@ namespace J3Main.BaseClasses
             strSql += " inner join product_category as c on p.prod_cate_code = c.code) ";
             strSql += " where ";
             strSql = strSql + " s.pos_close_key =" + _iCode.ToString();
-            strSql = strSql + " and s.input_type in ( " + ((int)N.InOutType.Sale_Sale).ToString() + "," + ((int)N.InOutType.Sale_SaleBack).ToString() + ") ";
+            strSql = strSql + " and s.input_type in ( " + ((int)DataInputPath.POS).ToString() + "," + ((int)DataInputPath.OFFLINE_POS).ToString() + ") ";
             strSql += " ) as a ";
 
             dtbl = GVar.Db.GetDataTable(strSql, true, false);

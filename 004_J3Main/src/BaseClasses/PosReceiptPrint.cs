@@ -146,9 +146,10 @@ namespace J3Main.BaseClasses {
 
       int iVan = Settings.Default.POS_Van;
 
-      // SmartRo, KIS_T_PAY and NICE always take the driver type from POS_PrintType. Other VANs do
-      // so only when POS_PrintYn is off, and otherwise use false.
-      if (iVan == (int)WSpc.V.SmartRo || iVan == (int)WSpc.V.KIS_T_PAY)
+      // T-Pay and NICE always take the driver type from POS_PrintType (SmartRo is not among this
+      // version's VANs, GVar.eVanType). Other VANs do so only when POS_PrintYn is off, and otherwise
+      // use false.
+      if (iVan == (int)GVar.eVanType.TPay)
       {
         if (Settings.Default.POS_PrintType == "0")
         {
@@ -176,7 +177,7 @@ namespace J3Main.BaseClasses {
       }
 
       //나이스
-      if (iVan == (int)WSpc.V.NICE)
+      if (iVan == (int)GVar.eVanType.KIPS_NICE)
       {
         if (Settings.Default.POS_PrintType == "0")
         {

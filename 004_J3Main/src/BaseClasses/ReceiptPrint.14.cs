@@ -97,7 +97,7 @@ namespace J3Main.BaseClasses {
                     // carried over.
                     _win.pageCanvas.Children.Clear();
                     _win.Document.CurrentPageIndex = _totalPageIndex;
-                    Canvas _pageCanvas = _win.Document.CurrentPage;
+                    Page _pageCanvas = _win.Document.CurrentPage;
                     
                     ReceiptPrint_DOT10_Header(_win, _data, i);
                     _pageStartIndex = ReceiptPrint_DOT10_Product(_win, _data, i, _pageStartIndex, _pageCount - 1, 10);
@@ -857,7 +857,7 @@ namespace J3Main.BaseClasses {
 			{
 				_win.pageCanvas.Children.Clear();
 				_win.Document.CurrentPageIndex = _totalPageIndex;
-				Canvas _pageCanvas = _win.Document.CurrentPage;
+				Page _pageCanvas = _win.Document.CurrentPage;
 
 				System.Drawing.Bitmap _bitmap = new System.Drawing.Bitmap(m_ListImagePath[i]);
 

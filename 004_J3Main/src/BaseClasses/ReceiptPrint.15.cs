@@ -101,7 +101,7 @@ namespace J3Main.BaseClasses
 
         #region 커스텀 인쇄
 
-        private string KorPad(string text, int length, bool isLeftPad)
+        private string KorPad(string text, int length, bool isLeftPad = false)
         {
             int totalpageIndex = 0;
             if (length == 0) return "";

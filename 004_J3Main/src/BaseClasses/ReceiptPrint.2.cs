@@ -244,7 +244,7 @@ namespace J3Main.BaseClasses
 
                 // The same box breakdown caption is also placed under the unit price heading when
                 // the addon flag is on.
-                if (GVar.ConfigDB.AddonBramezaYn && m_receiptOptions.IsBoxQtyView && GVar.IsBoxUse)
+                if (GVar.ConfigDB.AddonMarsaYn && m_receiptOptions.IsBoxQtyView && GVar.IsBoxUse)
                     _win.Document.AddBorder(_win.Border(x + 112, y + 48, 23, 4.25, "(박스/낱개/합계)", color, 9, System.Windows.TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false));
 
                 _win.Document.AddText(_win.Text(x + 139, y + 44, "금    액", color, 14, false, ""));

@@ -53,7 +53,7 @@ namespace J3Main.BaseClasses {
 			}
 			// When the notice and the customer memo are both printed, they take three more rows,
 			// so the product cut-off index moves up by 3.
-			if (GVar.ConfigDB.AddonBramezaYn && this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0 && this.m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length > 0) {
+			if (GVar.ConfigDB.AddonMarsaYn && this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0 && this.m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length > 0) {
 				num5 -= 3;
 			}
 			// i = 0 is the upper half of the A4 sheet and i = 1 is the lower half. The same
@@ -417,7 +417,7 @@ namespace J3Main.BaseClasses {
 						// Price, amount and VAT are shown when IsBizMode is nonzero or the user
 						// may see buy prices.
 						if (this.m_receiptOptions.IsPrintPrice && ((int)IsBizMode != 0 || GVar.Auth.IsShowBuyPrice)) {
-							if (GVar.ConfigDB.AddonBramezaYn) {
+							if (GVar.ConfigDB.AddonMarsaYn) {
 								string str4 = string.Empty;
 								string str5 = string.Empty;
 								// With box view, the price cell shows box price/unit price. For
@@ -644,7 +644,7 @@ namespace J3Main.BaseClasses {
 						if (GVar.ConfigDB.AddonMelsavia) {
 							black = Colors.Black;
 						}
-						if (GVar.ConfigDB.AddonBramezaYn) {
+						if (GVar.ConfigDB.AddonMarsaYn) {
 							// This stop happens only on the notice page, and only when something
 							// will be printed in the reserved rows. On other pages, products fill
 							// every row.
@@ -666,7 +666,7 @@ namespace J3Main.BaseClasses {
 					// starts at the full row count and is reduced by the notice blocks and by the
 					// product rows used.
 					num9 = _productLineNumber;
-					if (GVar.ConfigDB.AddonBramezaYn) {
+					if (GVar.ConfigDB.AddonMarsaYn) {
 						double num31 = 0.0;
 						bool flag2 = false;
 						bool flag3 = false;

@@ -93,9 +93,9 @@ namespace J3Main.BaseClasses {
                     // 1234.5 with 0 decimals becomes 1235 and prints as "1,235". When
                     // IsShowZeroAmount is off, a zero total leaves its box undrawn.
                     if (m_receiptOptions.IsShowZeroAmount || (_data.Total.Amount + _data.Total.Vat) != 0) {
-                        // Amounts appear only in retail mode or when the user may see buy prices.
+                        // Amounts appear only in sale mode or when the user may see buy prices.
                         // Otherwise the total cell stays blank.
-                        if (IsBizMode == BizMode.Retail || GVar.Auth.IsShowBuyPrice) {
+                        if (IsBizMode == BizMode.SALE || GVar.Auth.IsShowBuyPrice) {
                             string strValue = currencyUnit;
                             strValue += _win.SetComma(Math.Round(_data.Total.Amount + _data.Total.Vat, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
                             // For customers flagged NoPrintAmt under this add-on, the box is still
@@ -107,14 +107,14 @@ namespace J3Main.BaseClasses {
                     // Supply amount and VAT are printed only when IsPrintSupplyPriceVat is set.
                     // The grand total above does not depend on it.
                     if (m_receiptOptions.IsPrintSupplyPriceVat) {
-                        if (IsBizMode == BizMode.Retail || GVar.Auth.IsShowBuyPrice) {
+                        if (IsBizMode == BizMode.SALE || GVar.Auth.IsShowBuyPrice) {
                             if (m_receiptOptions.IsShowZeroAmount || _data.Total.Amount != 0) {
                                 string strValue = currencyUnit + _win.SetComma(Math.Round(_data.Total.Amount, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
                                 if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) { strValue = string.Empty; }
                                 _win.Document.AddBorder(_win.Border(x + 12, y + 114.5, 30.5, 8.5, strValue, fontColor, m_receiptOptions.BottomFontSize, TextAlignment.Right, true, false, false, true, true));
                             }
                             if (m_receiptOptions.IsShowZeroAmount || _data.Total.Vat != 0) {
-                                if (IsBizMode == BizMode.Retail || GVar.Auth.IsShowBuyPrice) {
+                                if (IsBizMode == BizMode.SALE || GVar.Auth.IsShowBuyPrice) {
                                     string strValue = currencyUnit + _win.SetComma(Math.Round(_data.Total.Vat, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
                                     if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) { strValue = string.Empty; }
                                     _win.Document.AddBorder(_win.Border(x + 47.5, y + 114.5, 30, 8.5, strValue, fontColor, m_receiptOptions.BottomFontSize, TextAlignment.Right, true, false, false, true, true));

@@ -375,7 +375,7 @@ namespace J3Main.BaseClasses
 				// IsBizMode cast to 0 hides prices unless the user may see buy prices.
 				if (m_receiptOptions.IsPrintPrice && ((int)IsBizMode != 0 || GVar.Auth.IsShowBuyPrice))
 				{
-					if (GVar.ConfigDB.AddonBramezaYn)
+					if (GVar.ConfigDB.AddonMarsaYn)
 					{
 						string priceText = string.Empty;
 						string boxPriceText = string.Empty;
@@ -638,7 +638,7 @@ namespace J3Main.BaseClasses
 				// the page. Examples: 21 - 3 = 18 and 42 - 5 = 37. When a notice and a memo are
 				// both present under this add-on, it is moved up 3 or 5 more rows.
 				breakIndex = ((_productLineNumber == 21) ? (_productLineNumber - 3) : (_productLineNumber - 5));
-				if (GVar.ConfigDB.AddonBramezaYn && m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0 && m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length != 0)
+				if (GVar.ConfigDB.AddonMarsaYn && m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0 && m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length != 0)
 				{
 					if (_productLineNumber == 21)
 					{
@@ -657,7 +657,7 @@ namespace J3Main.BaseClasses
 				{
 					color = Colors.Black;
 				}
-				if (GVar.ConfigDB.AddonBramezaYn)
+				if (GVar.ConfigDB.AddonMarsaYn)
 				{
 					if (_pageIndex == noticePageIndex && i == breakIndex && ((m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0) || (m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length != 0)))
 					{
@@ -680,7 +680,7 @@ namespace J3Main.BaseClasses
 			// the drawn rows are taken from it. The summary lines below are drawn only while it
 			// stays positive.
 			int remainLines = _productLineNumber;
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				double noticeY = 0.0;
 				int useNotice = 0;

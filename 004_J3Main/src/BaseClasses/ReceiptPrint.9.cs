@@ -52,7 +52,7 @@ namespace J3Main.BaseClasses
                 if (GVar.Db.DbUser.Equals("quamevik") || GVar.Db.DbUser.Equals("garvavex"))
 				{
                     // With IsPriceADDVat off, the printed unit price leaves out VAT unless the
-                    // customer's VAT type is YET. For YET the price is shown unchanged. Only dVat
+                    // customer adds VAT on top (ADD_TAX). For ADD_TAX the price is shown unchanged. Only dVat
                     // from GetAmtVatTot is used here; dAmt and dTo are ignored.
                     if (!m_receiptOptions.IsPriceADDVat)
                     {
@@ -61,7 +61,7 @@ namespace J3Main.BaseClasses
                         double dTo;
                         FnPrice.GetAmtVatTot(_product.Price, (TaxType)_product.Tax_type, (TaxCalculateType)_data.To.Cust_VATType,
                             out dAmt, out dVat, out dTo, 0, IsBizMode);
-                        if (_data.To.Cust_VATType == (int)TaxCalculateType.YET)
+                        if (_data.To.Cust_VATType == (int)TaxCalculateType.ADD_TAX)
                         {
                             dPrice = _product.Price;
                         }

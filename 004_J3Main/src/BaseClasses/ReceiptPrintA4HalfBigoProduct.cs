@@ -47,7 +47,7 @@ namespace J3Main.BaseClasses
 
             // Index of the last product row on the notice page, when the notice page is used.
             int itemLastIndex = 11;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0 && this.m_receiptOptions.IsUseNote_Brameza &&
                    _data.To.CustMemo2.Length > 0)
@@ -369,7 +369,7 @@ namespace J3Main.BaseClasses
                         // may see buy prices. Otherwise those cells are not drawn at all.
                         if (IsBizMode != IsBizMode_Yn.IsBizMode_No || GVar.Auth.IsShowBuyPrice == true)
                         {
-                            if (GVar.ConfigDB.AddonBramezaYn == true)
+                            if (GVar.ConfigDB.AddonMarsaYn == true)
                             {
                                 string strPriceVat = string.Empty;
                                 string strPriceBoxVat = string.Empty;
@@ -713,7 +713,7 @@ namespace J3Main.BaseClasses
                         Color = System.Windows.Media.Colors.Black;
                     }
 
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                     {
                         // 주의사항 있는 페이지 11번재(마지막) 라인에서 강제 Out
                         if (_pageIndex == lastDataIndex && n == itemLastIndex
@@ -747,7 +747,7 @@ namespace J3Main.BaseClasses
                 // reduced for notice blocks, totals blocks and product rows before the trailing
                 // lines are added.
                 int lineCnt = 15;
-                if (GVar.ConfigDB.AddonBramezaYn == true)
+                if (GVar.ConfigDB.AddonMarsaYn == true)
                 {
                     double mtTmp = 0;
                     bool bNotice = false;

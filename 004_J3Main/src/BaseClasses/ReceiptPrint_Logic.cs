@@ -249,7 +249,7 @@ namespace J3Main.BaseClasses
         _win.Document.AddText(_win.Text(m_nMarginX + 095.3, m_nMarginY + 044.0, "단   가", clr, 14, false, ""));
 
         //애드온 사용 시 단가란에 박스수량 표시
-        if (GVar.ConfigDB.AddonBramezaYn && m_receiptOptions.IsBoxQtyView && GVar.IsBoxUse)
+        if (GVar.ConfigDB.AddonMarsaYn && m_receiptOptions.IsBoxQtyView && GVar.IsBoxUse)
           _win.Document.AddBorder(_win.Border(m_nMarginX + 90.3, m_nMarginY + 47.5, 23.0, 4.25, "(박스/낱개/합계)", clr, 9, TextAlignment.Left, false, false, false, true, true, ""));
 
         _win.Document.AddText(_win.Text(m_nMarginX + 117.0, m_nMarginY + 044.0, "금    액", clr, 14, false, ""));

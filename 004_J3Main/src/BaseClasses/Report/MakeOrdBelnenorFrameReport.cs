@@ -613,7 +613,6 @@ namespace J3Main.BaseClasses.Report
             this.xrTableCell1 = new DevExpress.XtraReports.UI.XRTableCell() { Name = "xrTableCell1" };
             this.cOrdName = new DevExpress.XtraReports.UI.XRTableCell() { Name = "cOrdName" };
             this.xrTableCell4 = new DevExpress.XtraReports.UI.XRTableCell() { Name = "xrTableCell4" };
-            this.txtBox = new DevExpress.XtraReports.UI.XRTableCell() { Name = "txtBox" };
             this.xrTableRow6.Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] { this.xrTableCell5, this.xrTableCell7, this.xrTableCell9, this.cAddr });
             this.xrTableRow56.Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] { this.xrTableCell148, this.xrTableCell149, this.xrTableCell150, this.xrTableCell152, this.xrTableCell153 });
             this.xrTableRow25.Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] { this.xrTableCell204, this.xrTableCell213, this.xrTableCell214, this.cDealDate });
@@ -635,7 +634,7 @@ namespace J3Main.BaseClasses.Report
             this.xrTableRow16.Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] { this.cGubun6, this.cFrame6, this.cLeft6, this.cRight6, this.cDouble6, this.cRemarks6 });
             this.xrTableRow17.Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] { this.cGubun7, this.cFrame7, this.cLeft7, this.cRight7, this.cDouble7, this.cRemarks7 });
             this.xrTableRow18.Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] { this.cGubun8, this.cFrame8, this.cLeft8, this.cRight8, this.cDouble8, this.cRemarks8 });
-            this.xrTableRow19.Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] { this.cNo8, this.cPname8, this.xrTableCell6, this.cMemo, this.xrTableCell1, this.cOrdName, this.xrTableCell4, this.txtBox });
+            this.xrTableRow19.Cells.AddRange(new DevExpress.XtraReports.UI.XRTableCell[] { this.cNo8, this.cPname8, this.xrTableCell6, this.cMemo, this.xrTableCell1, this.cOrdName, this.xrTableCell4 });
             this.xrTable2.Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] { this.xrTableRow6, this.xrTableRow56, this.xrTableRow25, this.xrTableRow4, this.xrTableRow1 });
             this.xrTable20.Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] { this.xrTableRow51 });
             this.xrTable3.Rows.AddRange(new DevExpress.XtraReports.UI.XRTableRow[] { this.xrTableRow2 });
