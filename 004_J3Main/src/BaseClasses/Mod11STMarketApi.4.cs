@@ -476,7 +476,7 @@ namespace J3Main.BaseClasses
                 if (items == null)
                     return _dtTable;
 
-                foreach (JToken jt in (items is JArray ? items.Children() : new[] { items }))
+                foreach (JToken jt in (items is JArray ? items.Children().ToArray() : new[] { items }))
                 {
                     DataRow dr = _dtTable.NewRow();
                     foreach (DataColumn col in _dtTable.Columns)

@@ -775,7 +775,7 @@ namespace J3Main.BaseClasses
             for (k = 0; k < j; k = k + 2)
             {
                 _sCTemp = _sTemp.Substring(0, k);
-                if (_sCTemp != "" && _sCTemp.GetKoreanLength() >= _iLen)
+                if (_sCTemp != "" && MjLib.StringUtil.GetKoreanLength(_sCTemp) >= _iLen)
                 {
                     i = k - 2;
                     break;

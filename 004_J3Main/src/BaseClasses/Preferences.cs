@@ -304,6 +304,10 @@ namespace J3Main
     /// <summary>
     /// These rely on implicit values from 0; reordering the members changes their numbers.
     /// </summary>
+    /// <summary>
+    /// receipt_d.bigfontyn: POS 영수증 줄의 큰 글씨 (PosReceiptPrint).
+    /// </summary>
+    public enum EmBigFontYn { NO, YES, YES_FONTGROUP1, YES_FONTGROUP2, YES_FONTGROUP3 };
     public enum TaxType { FREE_TAX, NORMAL_TAX, ZERO_TAX };
     public enum TaxCalculateType { NO_TAX, INCLUDE, ADD_TAX, ZERO_TAX };
     public enum RoundUpDownMethod { NONE, ROUND, ROUNDUP, ROUNDDOWN };
