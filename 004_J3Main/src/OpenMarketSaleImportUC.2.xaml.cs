@@ -29,7 +29,6 @@ namespace J3Main
     /// <summary>
     /// OpenMarketSaleImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class OpenMarketSaleImportUC : MdiChildCommon
     {
         /// <summary>

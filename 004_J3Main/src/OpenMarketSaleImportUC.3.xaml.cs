@@ -439,7 +439,7 @@ namespace J3Main
                             strPname, Properties.Resources.Str10059, Properties.Resources.Str02256,
                             Properties.Resources.Str10062, Properties.Resources.Str10063, Properties.Resources.Str10064);
 
-                        var result = MsgBox.ShowYesNoCancel(log, message, MsgBoxIcon.Question);
+                        var result = MsgBox.ShowYesNoCancel(log, message);
                         if (result == System.Windows.MessageBoxResult.Cancel)
                         {
                             AddLog((i + 1).ToString() + Properties.Resources.Str04743 + strPname);
@@ -749,7 +749,7 @@ namespace J3Main
                         UpdateProduct(dtData.Rows[0], nPcode, i, salePrice);
                         // The default price type marks the price as coming from the spreadsheet. A
                         // discount path may replace it below.
-                        pricetype = ProductTable.inputPriceType((int)ProductTable.UserPriceType.PRICE, "엑셀", 0, BizMode.BOTH);
+                        pricetype = ProductTable.inputPriceType((int)ProductTable.PriceType.Manual, "엑셀", 0, BizMode.BOTH);
 
                         // 단가조건
                         // [박스단가]가 선택되었고 매출단가가 없으면 0으로 저장 / 매출단가가 있으면 매출단가 가져오기
@@ -848,7 +848,7 @@ namespace J3Main
                             dcAmt = GMod.ConvertToDouble(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbDC.SelectedIndex]).ToString());
                             FnPrice.GetAmtVatTot(Math.Round(dblmultiqty * price, GVar.ConfigDB.OptAmtDecNum, System.MidpointRounding.AwayFromZero), typeTax, typeTaxCalc, out amtSupply, out amtVat, out totalAmt, dcAmt, m_bizMode);
 
-                            pricetype = ProductTable.inputPriceType((int)ProductTable.UserPriceType.DCUPRICE, "", 0, BizMode.BOTH);
+                            pricetype = ProductTable.inputPriceType((int)ProductTable.PriceType.Discount, "", 0, BizMode.BOTH);
                         }
                         else
                         {
@@ -1374,7 +1374,7 @@ namespace J3Main
 
                         // 제품 정보 최신화
                         UpdateProduct(dtRow, nPcode, i, salePrice);
-                        pricetype = ProductTable.inputPriceType((int)ProductTable.UserPriceType.PRICE, "엑셀", 0, BizMode.BOTH);
+                        pricetype = ProductTable.inputPriceType((int)ProductTable.PriceType.Manual, "엑셀", 0, BizMode.BOTH);
 
                         // 단가조건
                         // [박스단가]가 선택되었고 매출단가가 없으면 0으로 저장 / 매출단가가 있으면 매출단가 가져오기
@@ -1454,7 +1454,7 @@ namespace J3Main
                             {
                                 price = result;
                                 FnPrice.GetAmtVatTot(Math.Round(dblmultiqty * price, GVar.ConfigDB.OptAmtDecNum, System.MidpointRounding.AwayFromZero), typeTax, typeTaxCalc, out amtSupply, out amtVat, out totalAmt, 0, m_bizMode);
-                                pricetype = ProductTable.inputPriceType((int)ProductTable.UserPriceType.DCUPRICE, "", 0, BizMode.BOTH);
+                                pricetype = ProductTable.inputPriceType((int)ProductTable.PriceType.Discount, "", 0, BizMode.BOTH);
                             }
                             else
                             {

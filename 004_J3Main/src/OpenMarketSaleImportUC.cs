@@ -54,12 +54,12 @@ namespace J3Main
 				// AcceptChanges runs before UpdateRow, so UpdateRow must write the row's current
 				// values whatever its row state.
 				dtTable.Rows[0].AcceptChanges();
-				productTable.UpdateRow(dtTable.Rows[0], useTransaction: true);
+				productTable.UpdateRow(dtTable.Rows[0]);
 				// The config value is compared with bool.ToString(), so only the stored text
 				// "True" copies the change to every office.
 				if (GVar.ConfigDB.GetValue("상품모든사업장적용(일반)", flag.ToString()) == true.ToString())
 				{
-					productTable.UpdateProductDetTable_TotalOffice(dtTable.Rows[0], useTransaction: true);
+					productTable.UpdateProductDetTable_TotalOffice(dtTable.Rows[0]);
 				}
 			}
 		}
@@ -71,21 +71,21 @@ namespace J3Main
 		/// </summary>
 		private bool LoadMaster()
 		{
-			base.MasterIndex = 0;
+			this.MasterIndex = 0;
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.Append("select s.*");
 			stringBuilder.Append(", e1.name AS data_updater_name, e2.name AS data_creator_name, 0 AS tempmidx");
 			stringBuilder.AppendFormat(" from {0} AS s", MST_TABLE_NAME);
 			stringBuilder.Append(" inner join employees AS e1 on s.data_updater=e1.code");
 			stringBuilder.Append(" inner join employees AS e2 on s.data_creator=e2.code");
-			stringBuilder.AppendFormat(" where s.midx={0}", base.MasterIndex);
+			stringBuilder.AppendFormat(" where s.midx={0}", this.MasterIndex);
 			string cmdText = stringBuilder.ToString();
 			if (m_dtTableMst != null)
 			{
 				m_dtRowMst = null;
 				m_dtTableMst.Dispose();
 			}
-			m_dtTableMst = GVar.Db.GetDataTable(cmdText, UseTransaction: true);
+			m_dtTableMst = GVar.Db.GetDataTable(cmdText);
 			return true;
 		}
 
@@ -99,9 +99,9 @@ namespace J3Main
 		{
 			// Temporary master indices start at 1. Neither table ever holds a 0 of its own,
 			// because LoadMaster and LoadDetail return no rows.
-			if (base.MasterIndex <= 0)
+			if (this.MasterIndex <= 0)
 			{
-				base.MasterIndex = 1;
+				this.MasterIndex = 1;
 			}
 			DataRow[] source;
 			if (GVar.ConfigDB.AddonZalletra563Yn || GVar.Db.DbUser == "demo0001")
@@ -179,17 +179,17 @@ namespace J3Main
 		/// </summary>
 		private bool LoadDetail()
 		{
-			base.MasterIndex = 0;
+			this.MasterIndex = 0;
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.Append("select s.*, 0 AS special_price_yn, 0 AS tempmidx");
 			stringBuilder.AppendFormat(" from {0} AS s", DET_TABLE_NAME);
-			stringBuilder.AppendFormat(" where s.midx={0}", base.MasterIndex);
+			stringBuilder.AppendFormat(" where s.midx={0}", this.MasterIndex);
 			string cmdText = stringBuilder.ToString();
 			if (m_dtTableDet != null)
 			{
 				m_dtTableDet = null;
 			}
-			m_dtTableDet = GVar.Db.GetDataTable(cmdText, UseTransaction: true);
+			m_dtTableDet = GVar.Db.GetDataTable(cmdText);
 			if (GVar.ConfigDB.AddonExpriation)
 			{
 				if (m_bizMode == BizMode.BUY)
@@ -259,14 +259,14 @@ namespace J3Main
 						progressDialog.Close();
 						return false;
 					}
-					if (!m_dbMst.InsertRow(row, useTransaction: true))
+					if (!m_dbMst.InsertRow(row))
 					{
 						progressDialog.Close();
 						return false;
 					}
 					// Details are bound to the real midx that the insert just assigned, found
 					// through their shared tempmidx.
-					base.MasterIndex = (int)row["midx"];
+					this.MasterIndex = (int)row["midx"];
 					DataRow[] array = m_dtTableDet.Select(" tempmidx = " + num5);
 					foreach (DataRow dataRow in array)
 					{
@@ -284,7 +284,7 @@ namespace J3Main
 							progressDialog.Close();
 							return false;
 						}
-						dataRow["midx"] = base.MasterIndex;
+						dataRow["midx"] = this.MasterIndex;
 						// -1 appears to mark the cost amount as not yet calculated.
 						dataRow["cost_amt"] = -1;
 						if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.BUY)
@@ -493,7 +493,7 @@ namespace J3Main
 								}
 							}
 						}
-						AddTextLog(base.MasterIndex.ToString(), dataRow["seq"].ToString(), dataRow["data_created"].ToString());
+						AddTextLog(this.MasterIndex.ToString(), dataRow["seq"].ToString(), dataRow["data_created"].ToString());
 						num4++;
 					}
 					// The commission is a percentage of the master's saved detail total. For
@@ -513,7 +513,7 @@ namespace J3Main
 						// added.
 						if (dataTable != null && dataTable.Rows.Count == 1)
 						{
-							cmdText = "SELECT IFNULL(SUM(a.tot_amt),0) AS tot_amt FROM sale_d AS a WHERE a.midx = " + base.MasterIndex;
+							cmdText = "SELECT IFNULL(SUM(a.tot_amt),0) AS tot_amt FROM sale_d AS a WHERE a.midx = " + this.MasterIndex;
 							num = double.Parse(GVar.Db.ExecuteScalar(cmdText));
 							if ((double)dataTable.Rows[0]["sl_commission"] != 0.0)
 							{
@@ -526,7 +526,7 @@ namespace J3Main
 								dbDet = new SaleDetTable(GVar.Db, m_bizMode);
 								dataTable6 = GVar.Db.GetEmptyDataTable(dbDet.TableName);
 								DataRow newRow = dbDet.GetNewRow(dataTable6);
-								ExportToSaleDetail_Commission(base.MasterIndex, newRow, row, dbDet, num3, dataTable.Rows[0], num2 * -1.0);
+								ExportToSaleDetail_Commission(this.MasterIndex, newRow, row, dbDet, num3, dataTable.Rows[0], num2 * -1.0);
 							}
 						}
 					}
@@ -553,7 +553,7 @@ namespace J3Main
 				MsgBox.ShowInformation(Properties.Resources.MSG_DATA_CLOSED);
 				return false;
 			}
-			if (m_bizMode == BizMode.SALE && CustomersTable.IsOverCreditLimit(m_dtRowCust, (double)m_dtRowCust["cur_baln"], 0.0, isView: false))
+			if (m_bizMode == BizMode.SALE && CustomersTable.IsOverCreditLimit(m_dtRowCust, (double)m_dtRowCust["cur_baln"], 0.0))
 			{
 				return false;
 			}
@@ -569,12 +569,12 @@ namespace J3Main
 				}
 				return false;
 			}
-			if (!m_dbMst.InsertRow(m_dtRowMst, useTransaction: true))
+			if (!m_dbMst.InsertRow(m_dtRowMst))
 			{
 				return false;
 			}
-			base.MasterIndex = (int)m_dtRowMst["midx"];
-			m_dtTableDet.Rows[0]["midx"] = base.MasterIndex;
+			this.MasterIndex = (int)m_dtRowMst["midx"];
+			m_dtTableDet.Rows[0]["midx"] = this.MasterIndex;
 			return true;
 		}
 

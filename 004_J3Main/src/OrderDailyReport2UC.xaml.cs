@@ -16,7 +16,6 @@ namespace J3Main
     /// <summary>
     /// Interaction logic for OrderDailyReport2UC.xaml
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class OrderDailyReportUC : MdiChildCommon
     {
         #region 初期化 ----------------------------------------------------------

@@ -48,7 +48,6 @@ namespace J3Main
 	/// <summary>
 	/// OrderDailyReportUC.xaml에 대한 상호 작용 논리
 	/// </summary>
-	[DesignTimeVisible(false)]
 	public partial class OrderDailyReportUC : MdiChildCommon
 	{
 		/// <summary>
@@ -1251,7 +1250,7 @@ namespace J3Main
                     string[] saGroupKey = new string[] { "orddate", "deliverydate", "comp_name", "midx" };
 
                     // [계]를 직접 하드코딩하지 않아도 될 수 있도록 수정함
-                    dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, saGroupKey, saSumCol, Properties.Resources.Str04549, "orddate", "");
+                    dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, saGroupKey, saSumCol, Properties.Resources.Str04549, "orddate");
 
                     if (checkbox1.IsChecked == true)
                     {
@@ -1268,7 +1267,7 @@ namespace J3Main
 
             if (bool.Parse(m_cfgForm.GetValue("일자별주문현황_조회시마지막줄이동", false.ToString())))
             {
-                dataGrid1.GridControl.View.MoveLastRow();
+                dataGrid1.View.MoveLastRow();
             }
 
 		}

@@ -32,7 +32,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.OdrStatus, CustomSummaryType.MaxColWidth, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None, true);
 
             // With the Weblink add-on, row multi-selection is enabled. Cell merging is turned off
             // on the order-header columns, and their merge style is replaced with the plain

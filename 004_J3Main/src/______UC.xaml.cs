@@ -47,7 +47,7 @@ namespace J3Main
                 }
                 else
                 {
-                    System.Windows.MessageBox.Show(Resources.Str03985);
+                    System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                 }
 
                 return false;
@@ -179,14 +179,14 @@ namespace J3Main
                 }
                 else
                 {
-                    System.Windows.MessageBox.Show(Resources.Str03985);
+                    System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                 }
                 return false;
             }
 
             // Box-based piece calculation is switched off so the box and piece counts computed
             // above are stored as they are.
-            if (!db2.InsertRow(drDet, drMst, true, bCalculatePCceWithBox: false))
+            if (!db2.InsertRow(drDet, drMst, true))
             {
                 return false;
             }
@@ -257,7 +257,7 @@ namespace J3Main
 
                 if (System.IO.File.Exists(dlg.FileName) == false)
                 {
-                    MjLib.MsgBox.ShowInformation(Resources.Str04393, "");
+                    MjLib.MsgBox.ShowInformation(Properties.Resources.Str04393, "");
                     return;
                 }
                 sPath = dlg.FileName;
@@ -282,11 +282,11 @@ namespace J3Main
                 string keyName = string.Empty;
                 if (m_bizMode == BizMode.SALE)
                 {
-                    keyName = Resources.Str01035;  //매출
+                    keyName = Properties.Resources.Str01035;  //매출
                 }
                 else
                 {
-                    keyName = Resources.Str01036;  //매입
+                    keyName = Properties.Resources.Str01036;  //매입
                 }
 
                 #region 2. 로드된 파일을 Dictionary에 쓰기
@@ -319,7 +319,7 @@ namespace J3Main
                     }
                     else
                     {
-                        MessageBox.Show(Resources.Str04616);
+                        MessageBox.Show(Properties.Resources.Str04616);
                     }
                 }
                 #endregion
@@ -365,13 +365,13 @@ namespace J3Main
 
                         // Every logged detail must still exist in the database. The first missing
                         // one stops the whole delete before anything is removed.
-                        DataTable dt = GVar.Db.GetDataTable(sqlDet + sqlWhere, convertToString: false);
+                        DataTable dt = GVar.Db.GetDataTable(sqlDet + sqlWhere);
                         int iRCnt = dt.Rows.Count;
 
                         //DB에 존재하지 않을 때의 처리
                         if (iRCnt == 0)
                         {
-                            MessageBox.Show(Resources.Str04617);
+                            MessageBox.Show(Properties.Resources.Str04617);
                             return;
                         }
 
@@ -384,9 +384,9 @@ namespace J3Main
                     if (m_dtTableMst.Rows.Count > 0)
                     {
                         // Nothing is deleted unless the user answers Yes.
-                        if (MjLib.MsgBox.ShowYesNo(Resources.Str04405, "", false) != MessageBoxResult.Yes) return;
+                        if (MjLib.MsgBox.ShowYesNo(Properties.Resources.Str04405, "", false) != MessageBoxResult.Yes) return;
 
-                        progressDiaglog.Show(this.Owner, keyName + Resources.Str04610, m_dtTableMst.Rows.Count);
+                        progressDiaglog.Show(this.Owner, keyName + Properties.Resources.Str04610, m_dtTableMst.Rows.Count);
 
                         foreach (System.Data.DataRow item in m_dtTableMst.Rows)
                         {
@@ -431,7 +431,7 @@ namespace J3Main
                     // The reported count is the number of masters, not of detail lines.
                     int iRow = m_dtTableMst.Rows.Count;
 
-                    MjLib.MsgBox.ShowInformation(iRow.ToString() + Resources.Str04732, GMod.GetApplicationProductName());
+                    MjLib.MsgBox.ShowInformation(iRow.ToString() + Properties.Resources.Str04732, GMod.GetApplicationProductName());
                     #endregion
                 }
                 #endregion
@@ -465,14 +465,14 @@ namespace J3Main
                 }
                 else if (GVar.IsBoxUse == true && GVar.IsBowlUse == false)
                 {
-                    this.chkBoxOrQty.Content = Resources.Str02052;
+                    this.chkBoxOrQty.Content = Properties.Resources.Str02052;
                     this.dpBoxQty.Visibility = System.Windows.Visibility.Visible;
                     this.dpBowlQty.Visibility = System.Windows.Visibility.Collapsed;
                     this.dpPceQty.Visibility = System.Windows.Visibility.Visible;
                 }
                 else
                 {
-                    this.chkBoxOrQty.Content = Resources.Str06922;
+                    this.chkBoxOrQty.Content = Properties.Resources.Str06922;
                     this.dpBoxQty.Visibility = System.Windows.Visibility.Visible;
                     this.dpBowlQty.Visibility = System.Windows.Visibility.Visible;
                     this.dpPceQty.Visibility = System.Windows.Visibility.Visible;
@@ -514,7 +514,7 @@ namespace J3Main
 
         private void btnApplyDC_Click(object sender, RoutedEventArgs e)
         {
-            MjLib.MsgBox.ShowInformation(Resources.Str04733, GMod.GetApplicationProductName());
+            MjLib.MsgBox.ShowInformation(Properties.Resources.Str04733, GMod.GetApplicationProductName());
         }
 
         private int SearchSyncProd(string _sPname, string _sPnorm)
