@@ -57,8 +57,9 @@ namespace J3Main
         public bool m_bFixedPoint = false;
         public string m_sExprieDate = string.Empty, m_sPtUserID = string.Empty, m_sPtUserName = string.Empty;
 
-        // Set by the callers for the window's fax share and invoice-reprint handling, which no file of the
-        // first commit holds (BizMoashotWindow is missing); kept as given.
+        // Set by the callers for what the window did beyond preview, print and mail: the fax share (btnShare; its
+        // sending window, BizMoashotWindow, is in no file), the invoice-reprint and e-tax preview modes and a
+        // printer-font switch. No file of the first commit shows that handling, so they are only kept as given.
         public bool m_bAllalorInvoicePrintYn = false, m_bEtaxPreviewYn = false, m_bRcptPrint = false, m_bFaxyn = false, m_bPrintFontChange = false;
         public BizMode m_bizmode;
         public string m_sCustName, m_sFaxno, m_iCcode, m_sTableName, m_sColName;
@@ -255,7 +256,7 @@ namespace J3Main
         {
             TextBlock block = new TextBlock
             {
-                Text = _text,
+                Text = _text ?? string.Empty,
                 Foreground = new SolidColorBrush(_color),
                 FontSize = _fontSize,
                 FontWeight = _bold ? FontWeights.Bold : FontWeights.Normal,
