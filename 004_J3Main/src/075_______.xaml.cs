@@ -85,11 +85,6 @@ namespace J3Main
 			Add_MultiPrice(_code, tmpRow);
 		}
 
-		private static string EscapeSqlText(string value)
-		{
-			return value?.Replace("'", "''");
-		}
-
 		private void Add_MultiPrice(string _code="", DataRow tmpRow = null)
 		{
 			if (m_dtTable == null) return;
@@ -753,7 +748,7 @@ namespace J3Main
 				// With the add-on enabled, the multi-select storehouse combo is filled. The text
 				// it showed before the refill is passed on so that InitLoadPlace can restore the
 				// user's picks.
-				if (GVar.ConfigDB.AddonLanvotec)
+				if (GVar.ConfigDB.AddonGoldentr)
 				{
 					string textValue = "";
 					textValue = FillComboBoxUtil.GetComboBoxEditString(cmbStoreHouses_Multi);

@@ -582,7 +582,7 @@ namespace J3Main {
                 FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode, ""), FillComboBoxUtil.TopItemType.ALL);
             }
 
-            if (GVar.ConfigDB.AddonAlrovex) {
+            if (GVar.ConfigDB.AddonLebj6307) {
                 dcpSearch.Visibility = Visibility.Visible;
                 var list = new ArrayList();
                 list.Add(new SearchManageBox.SearchItem("b.pnorm", Resources.Str00083, false));

@@ -236,7 +236,7 @@ namespace J3Main
 					query = string.Empty;
 				}
 			}
-			if (GVar.ConfigDB.AddonAlrovex && !this.searchManageBox.IsEmpty())
+			if (GVar.ConfigDB.AddonLebj6307 && !this.searchManageBox.IsEmpty())
 			{
 				 sql = sql + " AND (" + this.searchManageBox.GetSQL() + ")";
 			}

@@ -54,7 +54,7 @@ namespace J3Main
 				SQLStatement += ", a.nidx as nidx_recv";
 			}
 
-			if (GVar.ConfigDB.AddonZendatroYn)
+			if (GVar.ConfigDB.AddonBrinelix1937Yn)
 			{
 				SQLStatement += ", b.noprintamt";
 			}
@@ -168,7 +168,7 @@ namespace J3Main
 				SQLStatement += ", b.cms_bankcode, b.cms_acntnumber, b.cms_accountholder";
 			}
 
-			if (GVar.ConfigDB.AddonZendatroYn)
+			if (GVar.ConfigDB.AddonBrinelix1937Yn)
 			{
 				SQLStatement += ", b.noprintamt";
 			}
@@ -341,7 +341,7 @@ namespace J3Main
 						dr3["cms_accountholder"] = dr2["cms_accountholder"];
 					}
 
-					if (GVar.ConfigDB.AddonZendatroYn == true)
+					if (GVar.ConfigDB.AddonBrinelix1937Yn == true)
 					{
 						dr3["noprintamt"] = dr2["noprintamt"];
 					}

@@ -237,7 +237,7 @@ namespace J3Main
 			_Toinfo.CustRemarks = _row["cust_remarks"].ToString();
 
 			_Toinfo.Charge_hp_no = _row["charge_hp_no"].ToString();
-			if (GVar.ConfigDB.AddonZendatroYn)
+			if (GVar.ConfigDB.AddonBrinelix1937Yn)
 			{
 				// Read only with this add-on, so the column is needed in the row only then.
 				_Toinfo.NoPrintAmt = Convert.ToInt32(_row["noprintamt"]);

@@ -638,7 +638,7 @@ namespace J3Main
 				}
 				// Customers flagged NoPrintAmt get every price, total, point and receivable field
 				// zeroed, after all sums are computed, so only quantities print.
-				if (GVar.ConfigDB.AddonZendatroYn && toInfo.NoPrintAmt == 1)
+				if (GVar.ConfigDB.AddonBrinelix1937Yn && toInfo.NoPrintAmt == 1)
 				{
 					foreach (ProductInfo item3 in list6)
 					{
@@ -788,7 +788,7 @@ namespace J3Main
 						{
 							GetReceivableData(totalInfo2, Convert.ToInt32(toInfo2.Code), 0, empty7, empty8, Convert.ToDateTime(row5["data_created"]), empty9, flag, num15, (BizMode)Convert.ToInt32(row5["cust_biztype"]), chkSumCom: true);
 						}
-						if (GVar.ConfigDB.AddonZendatroYn && toInfo2.NoPrintAmt == 1)
+						if (GVar.ConfigDB.AddonBrinelix1937Yn && toInfo2.NoPrintAmt == 1)
 						{
 							foreach (ProductInfo item4 in list8)
 							{

@@ -60,7 +60,7 @@ namespace J3Main
 
                 list.Add(new KeyValuePair<int, string>(11, "『A4 반장 축산물 이력제』백지(양식인쇄)"));
                 list.Add(new KeyValuePair<int, string>(18, "『A4 반장 7라인 축산물 이력제』백지(양식인쇄)"));
-                if (GVar.ConfigDB.AddonTalraVio)
+                if (GVar.ConfigDB.AddonToolSmart)
                     list.Add(new KeyValuePair<int, string>(14, "『 연속용지(DOT) 10라인 』"));
              
                 // Reloads m_dtReceiptType. Each user-defined row is offered under key nidx + 1000.

@@ -97,7 +97,7 @@ namespace J3Main
 				m_ModAmaranth10 = modAmaranth10.Instance;
 			}
 
-            if (GVar.ConfigDB.AddonSymeZa == true)
+            if (GVar.ConfigDB.AddonUniqueSilver == true)
             {
                 m_bUniqueYn = true;
             }
@@ -327,7 +327,7 @@ namespace J3Main
             }
 			
 			// 쇼핑몰 주문번호 컬럼은 옵션 사용시에만 표시한다.
-            if (GVar.ConfigDB.AddonTorrovik == false)
+            if (GVar.ConfigDB.AddonChltmdans == false)
             {
                 ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("cafe24_ordno").Visible = false;
                 ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("cafe24_ordno").ShowInColumnChooser = false;
@@ -732,7 +732,7 @@ namespace J3Main
 			GVar.Db.CreateTablePrimaryKey(this.m_dtTable, new string[] { "nidx" });
 
             // 쇼핑몰 주문번호는 C#코드로 직접 처리한다.
-            if (GVar.ConfigDB.AddonTorrovik && m_dtTable != null)
+            if (GVar.ConfigDB.AddonChltmdans && m_dtTable != null)
             {
                 SetAddColumnCafe24();
                 if (m_BizMode == BizMode.SALE)
@@ -1026,7 +1026,7 @@ namespace J3Main
 					break;
 				case SaveMode.EDIT:
 
-					if (GVar.ConfigDB.AddonTorrovik && m_BizMode == BizMode.SALE)
+					if (GVar.ConfigDB.AddonChltmdans && m_BizMode == BizMode.SALE)
 					{
 						if (!dr.Table.Columns.Contains("cafe24_ordno"))
 						{

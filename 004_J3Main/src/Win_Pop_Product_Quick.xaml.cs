@@ -170,7 +170,7 @@ namespace J3Main
                 dataGrid1.Columns["piece_jqty"].Visible = false;
                 // The keepqty column exists only with this add-on, so it is touched only when the
                 // add-on is on, both here and where its number format is set.
-                if(GVar.ConfigDB.AddonTorrovik)
+                if(GVar.ConfigDB.AddonChltmdans)
                     dataGrid1.Columns["keepqty"].Visible = false;            
             }
             else
@@ -179,14 +179,14 @@ namespace J3Main
                 dataGrid1.Columns["box_jqty"].Visible = GVar.IsBoxUse;
                 dataGrid1.Columns["bowl_jqty"].Visible = GVar.IsBowlUse;
                 dataGrid1.Columns["piece_jqty"].Visible = GVar.IsBoxUse;
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                     dataGrid1.Columns["keepqty"].Visible = true;            
             }
 
             #region skin
             // With this add-on the summary grid gets the same configuration, with a menu that
             // allows everything except deleting theme presets.
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
             {
                 var styleBuilder = new MjDataGridStyleBuilder();
                 
@@ -213,7 +213,7 @@ namespace J3Main
 
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("jqty", GVar.ConfigDB.OptQtyDecNum, false);
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
                 dataGrid1.SetColumnTypeNumber("keepqty", GVar.ConfigDB.OptQtyDecNum, false);            
             dataGrid1.SetColumnTypeNumber("box_jqty", GVar.ConfigDB.OptQtyDecNum, false);
             dataGrid1.SetColumnTypeNumber("bowl_jqty", GVar.ConfigDB.OptQtyDecNum, false);

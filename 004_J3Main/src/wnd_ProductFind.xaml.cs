@@ -184,7 +184,7 @@ namespace J3Main
                 dataGrid1.Columns["piece_jqty"].Visible = false; 
                 // keepqty is touched only when the Torrovik add-on is on, in both branches and in
                 // the formatting below.
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     dataGrid1.Columns["keepqty"].Visible = false;
                 }
@@ -198,7 +198,7 @@ namespace J3Main
                 dataGrid1.Columns["bowl_jqty"].Visible = GVar.IsBowlUse;
                 dataGrid1.Columns["piece_jqty"].Visible = GVar.IsBoxUse;
 
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     dataGrid1.Columns["keepqty"].Visible = true;
                 }
@@ -229,7 +229,7 @@ namespace J3Main
 
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);
             dataGrid1.SetColumnTypeNumber("jqty", GVar.ConfigDB.OptQtyDecNum);
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 dataGrid1.SetColumnTypeNumber("keepqty", GVar.ConfigDB.OptQtyDecNum);
             }

@@ -194,7 +194,7 @@ namespace CallaVel
                 m_ModAmaranth10 = modAmaranth10.Instance;
             }
 
-            if (GVar.ConfigDB.AddonSymeZa)
+            if (GVar.ConfigDB.AddonUniqueSilver)
             {
                 m_bUniqueYn = true;
             }

@@ -355,7 +355,7 @@ namespace CallaVel
 				sql += ", wc5.name AS wlcharge_name5, wc6.name AS wlcharge_name6";
 				sql += ", wc7.name AS wlcharge_name7, wc8.name AS wlcharge_name8";
 			}
-			if (GVar.ConfigDB.AddonValriNor)
+			if (GVar.ConfigDB.AddonHanForYu)
 			{
 				sql += ", c.han_deposit_amt";
 			}

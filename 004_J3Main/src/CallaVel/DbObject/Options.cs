@@ -7,7 +7,6 @@ using CallaVel;
 using J3Main;
 using MjLib;
 using MjLib.DB;
-using MjWpfForms.Cust;
 
 namespace CallaVel.DbObject
 {
@@ -271,6 +270,14 @@ namespace CallaVel.DbObject
         public bool AddonForforeigner;                        // 주문개발
         public bool AddonChatAccount;                         // 톡채널연동
         public bool AddonCustomerProductBigo;                 // 거래처상품별비고
+        // 업체전용: 등록값이 소스에 없는 애드온은 옵션(addon_이름)의 true/false로 켠다.
+        public bool AddonZalrenex;                            // 업체전용(에라토)
+        public bool AddonCyderio;                             // 업체전용
+        public bool AddonDaltelioYn;                          // 업체전용(한별상회 양식)
+        public bool AddonDravelor;                            // 업체전용
+        public bool AddonRenmero;                             // 업체전용
+        public bool AddonSellanex;                            // 업체전용
+        public bool AddonSysaroPro;                           // 업체전용
 
 
 
@@ -1206,6 +1213,15 @@ namespace CallaVel.DbObject
             if (int.TryParse(GetValue("addon_거래처상품별비고", "0"), out iValue))
                 AddonCustomerProductBigo = ((iValue == 261106) ? true : false);
 
+            // 업체전용
+            AddonZalrenex = Convert.ToBoolean(GetValue("addon_Zalrenex", "false"));
+            AddonCyderio = Convert.ToBoolean(GetValue("addon_Cyderio", "false"));
+            AddonDaltelioYn = Convert.ToBoolean(GetValue("addon_DaltelioYn", "false"));
+            AddonDravelor = Convert.ToBoolean(GetValue("addon_Dravelor", "false"));
+            AddonRenmero = Convert.ToBoolean(GetValue("addon_Renmero", "false"));
+            AddonSellanex = Convert.ToBoolean(GetValue("addon_Sellanex", "false"));
+            AddonSysaroPro = Convert.ToBoolean(GetValue("addon_SysaroPro", "false"));
+
             #endregion
 
             // A true result means the table was read. It does not mean every value parsed, because
@@ -1217,6 +1233,11 @@ namespace CallaVel.DbObject
         /// This two-argument overload is chosen over the optional-parameter one for two-argument
         /// calls. It always reads from the cache.
         /// </summary>
+        public string GetValue(string _key)
+        {
+            return GetValue(_key, string.Empty, false);
+        }
+
         public string GetValue(string _key, string _defaultValue)
         {
             return GetValue(_key, _defaultValue, false);
