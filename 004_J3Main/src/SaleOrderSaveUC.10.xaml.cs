@@ -13,7 +13,6 @@ namespace J3Main
     /// <summary>
     /// 주문서 발주/출고
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleOrderSaveUC : MdiChildCommon
     {
 

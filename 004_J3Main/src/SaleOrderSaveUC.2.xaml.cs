@@ -24,7 +24,6 @@ using File = System.IO.File;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible( false )]
     public partial class SaleOrderSaveUC : MdiChildCommon
     {
         private double[] m_total = new double[ 6 ];

@@ -19,7 +19,6 @@ namespace J3Main {
     /// <summary>
     /// SaleOrderSaveUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleOrderSaveUC : MdiChildCommon {
         #region --------------------- CUSTOMER INFO. ---------------------
 

@@ -27,7 +27,6 @@ using System.Net.WebSockets;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleSaveUC : MdiChildCommon
     {
         /// <summary>

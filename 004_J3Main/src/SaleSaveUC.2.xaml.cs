@@ -17,7 +17,6 @@ namespace J3Main
     /// <summary>
     /// SaleSaveUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleManageUC : MdiChildCommon
     {
         #region 변수들...

@@ -33,7 +33,6 @@ namespace J3Main
     /// <summary>
     /// SaleSaveUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleSaveUC : MdiChildCommon
     {
         #region 전역변수/생성자

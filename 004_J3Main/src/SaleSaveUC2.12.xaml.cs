@@ -30,7 +30,6 @@ using System.Xml.Serialization;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleSaveUC2 : MdiChildCommon
     {
         /// <summary>

@@ -14,7 +14,6 @@ namespace J3Main
 	/// <summary>
 	/// SaleSaveUC2.xaml에 대한 상호 작용 논리
 	/// </summary>
-	[DesignTimeVisible(false)]
 	public partial class SaleSaveUC2 : MdiChildCommon, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
 	{
 		/// <summary>

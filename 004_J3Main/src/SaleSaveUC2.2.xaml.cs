@@ -59,16 +59,6 @@ namespace J3Main
 
         #endregion MEMBER VARIABLES
 
-        #region TYPES
-
-        private sealed class Params
-        {
-            public int MasterIdx { get; set; } = -1;
-            public int ActiveDetailSeq { get; set; } = -1;
-        }
-
-        #endregion TYPES
-
         private bool m_bHandleCmbVattype = true;
 
         #region CONSTRUCTORS

@@ -13,7 +13,6 @@ using System.Windows.Input;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleSaveUC2 : MdiChildCommon
     {
         #region UDI Logic

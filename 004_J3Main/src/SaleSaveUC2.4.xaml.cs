@@ -37,7 +37,6 @@ namespace J3Main
     /// SaleSaveUC2.xaml에 대한 상호 작용 논리
     /// 매출저장 화면
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class SaleSaveUC2 : MdiChildCommon
     {
         #region 초기 설정(그리드 등)

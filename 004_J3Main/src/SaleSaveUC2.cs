@@ -27,7 +27,6 @@ using J3Main.Properties;
 /// <summary>
 /// SaleSaveUC2.xaml에 대한 상호 작용 논리
 /// </summary>
-[DesignTimeVisible(false)]
 public partial class SaleSaveUC2 : MdiChildCommon
 {
     /// <summary>

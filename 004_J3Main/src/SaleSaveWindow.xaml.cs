@@ -25,11 +25,8 @@ using DevExpress.XtraPrinting;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
     public partial class SaleSaveUC2 : MdiChildCommon
     {
-        public int m_iOcode { get; set; }
-
         // 상품정보 갱신
         private void fbProduct_AfterFind(object sender, bool succ)
         {

@@ -19,7 +19,6 @@ namespace J3Main
     /// <summary>
     /// 일괄 처리 (세금계산서) 매입매출관리 (출력/이메일)
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class SaleTaxBatchManageUC : MdiChildCommon
     {
         #region MdiChildCommon

@@ -25,7 +25,6 @@ namespace J3Main
     /// <summary>
     /// SaleTaxBatchManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleTaxBatchManageUC : MdiChildCommon
     {
         /// <summary>

@@ -23,7 +23,6 @@ namespace J3Main
 	/// <summary>
 	/// SaleTaxManageUC.xaml에 대한 상호 작용 논리
 	/// </summary>
-	[System.ComponentModel.DesignTimeVisible(false)]
 	public partial class SaleTaxManageUC : MdiChildCommon
 	{
 		#region 세금계산서 발행 함수 - 순차 발행

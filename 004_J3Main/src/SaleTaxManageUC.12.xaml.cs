@@ -22,7 +22,6 @@ using DevExpress.XtraReports.UI;
 using DevExpress.Xpf.DocumentViewer;
 
 namespace J3Main {
-	[System.ComponentModel.DesignTimeVisible(false)]
 	public partial class SaleTaxManageUC : MdiChildCommon {
 		#region 전자세금계산서 발행취소
 		/// <summary>

@@ -15,7 +15,6 @@ using System.Windows.Threading;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
     public partial class SaleTaxManageUC : MdiChildCommon
     {
         /// <summary>

@@ -15,7 +15,6 @@ using J3Main.DbObject;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
     public partial class SaleTaxManageUC : MdiChildCommon
     {
         /// <summary>

@@ -30,7 +30,6 @@ namespace J3Main
     /// <summary>
     /// SaleTaxManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class SaleTaxManageUC : MdiChildCommon
     {
         private string GetSqlSelect_Dealnum_New()

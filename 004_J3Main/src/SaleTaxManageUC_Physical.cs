@@ -16,7 +16,6 @@ namespace J3Main
     partial class SaleTaxManageUC
     {
         #region 조회정보 
-        string m_sSel_Take = "";
         string GetSqlSelect_Take(bool _etaxinner = false)
         {
             

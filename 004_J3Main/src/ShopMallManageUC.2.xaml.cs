@@ -13,18 +13,8 @@ using J3Main.DbObject;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class ShopMallManageUC : MdiChildCommon
     {
-        private DataTable m_dtTable_Ord;
-
-        private MjWpfForms.FindSetupWindow m_FindSetupWindow_Cust = null;
-        private MjWpfForms.FindSetupWindow m_FindSetupWindow_Prod = null;
-        private MjWpfForms.FindSetupWindow m_FindSetupWindow_Ord = null;
-
-        private IConfigManager m_cfgForm = null;
-        private IConfigManager[] m_cfgGrids = null;
-
         #region 화면구성 초기화 ➡ 그리드초기화, 콤보박스초기화, 폼컨트롤 설정⬇
         /// <summary>
         /// 회원관리 구성 초기화

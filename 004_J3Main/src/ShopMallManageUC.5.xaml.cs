@@ -40,7 +40,6 @@ namespace J3Main
 	// <summary>
 	// Interaction logic for ShopMallManageUC.xaml
 	// </summary>
-	[System.ComponentModel.DesignTimeVisible( false )]
 	public partial class ShopMallManageUC : MdiChildCommon
 	{
 		#region 수납확인 매출내보내기

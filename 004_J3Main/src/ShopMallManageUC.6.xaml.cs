@@ -26,7 +26,6 @@ namespace J3Main
     /// <summary>
     /// ShopMallManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class ShopMallManageUC : MdiChildCommon
     {
         #region 쇼핑몰미납처리

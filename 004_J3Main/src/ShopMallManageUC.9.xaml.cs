@@ -323,28 +323,6 @@ namespace J3Main
         }
         #endregion
 
-        #region Method _ AddLog : 로그 추가하기
-        /// <summary>
-        /// 로그를 추가합니다.(로그 정보를 리스트)
-        /// </summary>
-        private void AddLog(string _message)
-        {
-            try
-            {
-                ListViewLog _log        = new ListViewLog();
-                _log.logDateTime        = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                _log.logMessage         = _message;
-
-                this.listViewLog.Items.Add(_log);
-                this.listViewLog.ScrollIntoView(this.listViewLog.Items.GetItemAt(this.listViewLog.Items.Count - 1));
-            }
-            catch (Exception ex)
-            {
-                MsgBox.ShowInformation(ex.Message);
-            }
-        }
-        #endregion
-
         #region Event _ listViewLog_KeyDown, listViewLog_MouseDoubleClick : 로그 위치 이동/복사/저장/삭제 키다운/더블클릭 이벤트
         /// <summary>
         /// 로그 리스트의 키다운 이벤트 입니다.

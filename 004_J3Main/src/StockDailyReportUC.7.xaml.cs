@@ -14,7 +14,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
 namespace J3Main {
-	[DesignTimeVisible(false)]
 	public partial class StockDailyReportUC : MdiChildCommon {
 		private DataTable LoadStorehousesLoadplace(string _storehouses) {
 			if (string.IsNullOrEmpty(_storehouses)) {

@@ -10,7 +10,6 @@ using MjWpfForms;
 
 namespace J3Main
 {
-	[DesignTimeVisible(false)]
 	public partial class StockFinalReportUC : MdiChildCommon
 	{
 		/// <summary>

@@ -13,7 +13,6 @@ using Newtonsoft.Json.Linq;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
     public partial class StockFinalReportUC : MdiChildCommon
     {
         /// <summary>

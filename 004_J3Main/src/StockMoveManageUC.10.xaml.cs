@@ -22,7 +22,6 @@ namespace J3Main
     /// <summary>
     /// StockMoveManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class StockMoveManageUC : MdiChildCommon
     {
         /// <summary>

@@ -17,7 +17,6 @@ namespace J3Main
     /// <summary>
     /// StockSafeManageUC.xaml에 대한 상호 작용 논리 
     /// </summary>
-    [DesignTimeVisible(false)]
     public partial class StockSafeManageUC : MdiChildCommon
     {
         /// <summary>

@@ -25,7 +25,6 @@ using Newtonsoft.Json;
 
 namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class StockSafeManageUC : MdiChildCommon
     {
         #region Method

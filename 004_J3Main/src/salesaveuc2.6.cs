@@ -16,7 +16,7 @@ using System.Windows.Markup;
 
 namespace J3Main
 {
-	public partial class SaleSaveUC2 : MdiChildCommon, IComponentConnector, IStyleConnector
+	public partial class SaleSaveUC2 : MdiChildCommon
 	{
 		private enum TaxIssuedType
 		{
@@ -72,27 +72,6 @@ namespace J3Main
 			"consignee_hpno"
 		};
 
-		[DebuggerNonUserCode()]
-		[GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-		[EditorBrowsableAttribute(EditorBrowsableState.Never)]
-		void System.Windows.Markup.IStyleConnector.Connect(int connectionId, object target)
-		{
-			switch (connectionId)
-			{
-			    case 198:
-			    ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.ButtonEditSettings_ExpriationButtonClick);
-			    break;
-			    case 201:
-			    ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.ButtonEditSettings_LotCodeButtonClick);
-			    break;
-			    case 241:
-			    ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.ButtonEditSettings_PalletButtonClick);
-			    break;
-			    case 300:
-			    ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.Button_Animal_no_Sale_Click);
-			    break;
-			}
-		}
 	}
 
 	[DesignTimeVisible(false)]
