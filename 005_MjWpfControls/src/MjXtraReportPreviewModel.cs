@@ -2,13 +2,13 @@
 // report and the preview window or control that shows it (the buttons' visibility is the model's).
 // bPrintResult turns true once the report's document has gone to a printer.
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraReports.UI;
+using DevExpress.XtraReports;
 
 namespace MjWpfControls
 {
     public class MjXtraReportPreviewModel : XtraReportPreviewModel
     {
-        public MjXtraReportPreviewModel(XtraReport report, object previewControl = null) : base(report)
+        public MjXtraReportPreviewModel(IReport report, object previewControl = null) : base(report)
         {
             PreviewControl = previewControl;
             if (PrintingSystem != null)

@@ -22,6 +22,7 @@ namespace MjLib.DB
 	{
 		MySQL,
 		MDB,
+		SqlCe,
 	}
 
 	/// <summary>SQL 로그 기록 방식 (InitLogWriter). A failed statement is logged in every mode but None.</summary>
