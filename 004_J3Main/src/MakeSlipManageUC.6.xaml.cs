@@ -651,7 +651,7 @@ namespace J3Main
 			{
 				tType = TaxType.NORMAL_TAX;
 			}
-			else if (vatType == TaxCalculateType.EXEMP)
+			else if (vatType == TaxCalculateType.NO_TAX)
 			{
 				tType = TaxType.FREE_TAX;
 			}

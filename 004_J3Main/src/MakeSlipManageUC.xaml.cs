@@ -53,6 +53,7 @@ namespace J3Main
         public MakeSlipManageUC(MakeType _MakeType)
         {    
             InitializeComponent();
+            ConnectEvents();
             m_dbMst = new MakeListMstTable(GVar.Db, BomMode.JEONG);
             m_dbDet = new MakeListDetTable(GVar.Db, BomMode.JEONG);
 
@@ -79,7 +80,7 @@ namespace J3Main
             var pdb = new ProductTypeTable(GVar.Db);
             pdb.DbPatch();
 
-            if (m_MakeType == MakeType.PRODUCTION_ORDER_STATEMENT)
+            if (m_MakeType == MakeType.NORMAL)
             {
                 // When live unit costs are shown, prices are computed rather than typed, so both
                 // price columns are made read-only and the detail table is told to calculate in
@@ -215,9 +216,7 @@ namespace J3Main
             if (GVar.Auth.CheckAuth(
                     m_cfgForm.GetID(),
                     AuthorityType.VIEW_OR_USE,
-                    showMsgIfAuthorityNotEnough: false,
-                    showMsgOnlyErrored: true,
-                    needLightCheck: true)
+                    _isShowMsg: false)
                 == false)
             {
                 this.Close();
@@ -229,9 +228,7 @@ namespace J3Main
             if (GVar.Auth.CheckAuth(
                 m_cfgForm.GetID(),
                 AuthorityType.INPUT,
-                showMsgIfAuthorityNotEnough: false,
-                showMsgOnlyErrored: true,
-                needLightCheck: false) == false)
+                _isShowMsg: false) == false)
             {
                 this.dataGrid1.Columns["dealdate"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
                 this.dataGrid1.Columns["oname"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
@@ -328,9 +325,7 @@ namespace J3Main
             if (GVar.Auth.CheckAuth(
                     "MakeSlipImportUC",
                     AuthorityType.VIEW_OR_USE,
-                    showMsgIfAuthorityNotEnough: false,
-                    showMsgOnlyErrored: true,
-                    needLightCheck: true) == false)
+                    _isShowMsg: false) == false)
                 return;
 
             MdiChildCommon win = new MakeSlipImportUC();

@@ -19,8 +19,8 @@ namespace J3Main
         {
             dataGrid1.SetMjStyle(m_cfgGrid1, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
-            cmbColMakeType.ItemsSource = GMod.GetCodeDictionary((int)EnumData.E_CODE_HELP.MAKELIST_MAKETYPE);
-            cmbColBomType.ItemsSource = GMod.GetCodeDictionary((int)EnumData.E_CODE_HELP.MAKELIST_BOMTYPE);
+            cmbColMakeType.ItemsSource = GMod.GetCodeDictionary(CodeType.MakeType);
+            cmbColBomType.ItemsSource = GMod.GetCodeDictionary(CodeType.BomType);
             cmbColBomType_seq.ItemsSource = J3Main.DbObject.BomListSeqTable.GetGridComboBoxItems(GVar.Db, BomMode.JEONG);
             
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);

@@ -32,7 +32,7 @@ namespace J3Main
       {
         if (!GVar.Auth.IsShowBuyPrice)
         {
-          int num1 = (int) MsgBox.ShowExclamation(Properties.Resources.Str04218, "");
+          MsgBox.ShowExclamation(Properties.Resources.Str04218, "");
           this.Close();
         }
         else
@@ -139,7 +139,7 @@ namespace J3Main
     {
       if (!GVar.Auth.GetValue("(GV)PrintYn", DbObject.AuthorityType.VIEW_OR_USE, false, true))
       {
-        int num = (int) MsgBox.ShowInformation(Properties.Resources.Str11068, "");
+        MsgBox.ShowInformation(Properties.Resources.Str11068, "");
       }
       else
       {
@@ -147,7 +147,7 @@ namespace J3Main
         printContent.Header.Title = this.Title;
         printContent.Header.LeftText = GVar.LoginUser.OfficeName;
         printContent.IsLandscape = true;
-        this.dataGrid1.PrintDialog(printContent, false, (Window) null, true, false, false, false, false, false, false, false, "", "");
+        this.dataGrid1.PrintDialog(printContent, false, (Window) null, true);
       }
     }
 
@@ -265,7 +265,7 @@ namespace J3Main
       {
         if (!(this.fbProduct.Parms.ToString() == "J3Main.ProductInformalFindWindow+Params") && !(this.fbProduct.Parms.ToString() == "J3Main.ProductFindWindow+Params"))
           return;
-        this.fbProduct.Parms = (object) new ProductDalvazoFindWindow.Params("")
+        this.fbProduct.Parms = new ProductDalvazoFindWindow.Params("")
         {
           IsAllowMultiSelect = true,
           IsMultiQtyView = false
@@ -275,7 +275,7 @@ namespace J3Main
       {
         if (!(this.fbProduct.Parms.ToString() == "J3Main.ProductFindWindow+Params") && !(this.fbProduct.Parms.ToString() == "J3Main.ProductDalvazoFindWindow+Params"))
           return;
-        this.fbProduct.Parms = (object) new ProductInformalFindWindow.Params("")
+        this.fbProduct.Parms = new ProductInformalFindWindow.Params("")
         {
           IsAllowMultiSelect = true,
           IsMultiQtyView = false
@@ -285,7 +285,7 @@ namespace J3Main
       {
         if (!(this.fbProduct.Parms.ToString() == "J3Main.ProductInformalFindWindow+Params") && !(this.fbProduct.Parms.ToString() == "J3Main.ProductDalvazoFindWindow+Params"))
           return;
-        this.fbProduct.Parms = (object) new ProductFindWindow.Params("")
+        this.fbProduct.Parms = new ProductFindWindow.Params("")
         {
           IsAllowMultiSelect = true,
           IsMultiQtyView = false

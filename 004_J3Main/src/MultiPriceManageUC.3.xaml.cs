@@ -30,8 +30,7 @@ namespace J3Main
 	/// MultiPriceManageUC.xaml에 대한 상호 작용 논리
 	/// </summary>
 
-    [System.ComponentModel.DesignTimeVisible(false)]
-	public partial class MultiPriceManageUC : MjWpfControls.MyCommon.MdiChildCommon
+	public partial class MultiPriceManageUC : MdiChildCommon
 	{
         #region 조회버튼Click
         private void btnQuery_Click(object sender, RoutedEventArgs e)

@@ -408,9 +408,8 @@ namespace J3Main
         {
             dataGrid1.SetMjStyle(m_cfgGrid
                 , this
-                , MjDataGrid.MjDataGridStyle.VIEW | MjDataGrid.MjDataGridStyle.NORMAL
-                , MjWpfControls.MjDataGrid.CustomSummaryType.SUM
-                , true, null, false, true);
+                , MjDataGrid.MjDataGridStyle.NORMAL
+                , MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
 
             // Quantities and prices use their own configured decimal counts.
             dataGrid1.SetColumnTypeNumber("packqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);

@@ -277,7 +277,7 @@ namespace J3Main
         {
             dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
 
-            cmbColMaketype.ItemsSource = GMod.GetCodeDictionary(CodeType.MAKE_TYPE);
+            cmbColMaketype.ItemsSource = GMod.GetCodeDictionary(CodeType.MakeType);
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 
             cmbColDataCreator2.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

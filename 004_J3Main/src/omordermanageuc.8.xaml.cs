@@ -235,16 +235,6 @@ namespace J3Main {
 			return true;
 		}
 
-		/// <summary>
-		/// 쿼리 문자열 값에 들어갈 특수문자를 이스케이프합니다.
-		/// </summary>
-		private static string EscapeSqlText(string _sValue)
-		{
-			if (string.IsNullOrEmpty(_sValue))
-				return _sValue;
-
-			return _sValue.Replace("\\", "\\\\").Replace("'", "''");
-		}
 		#endregion 상품 가져오기
 
 		#region 매출 매출(주문) 전송

@@ -1,15 +1,16 @@
-namespace CallaVel
+namespace J3Main
 {
   using System;
   using System.Data;
   using System.Windows;
   using System.Windows.Controls;
-  using BaseClasses;
+  using J3Main.BaseClasses;
   using DevExpress.Xpf.Grid;
   using DevExpress.Xpf.Printing;
   using DevExpress.XtraPrinting;
   using DevExpress.XtraReports.UI;
-  using CallaVel.DbObject;
+  using J3Main.DbObject;
+  using J3Main.Modules;
   using MjLib;
   using MjWpfControls;
   using MjWpfForms;
