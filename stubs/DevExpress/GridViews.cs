@@ -223,6 +223,7 @@ namespace DevExpress.Xpf.Grid
 		public void ExportToPdf(string path) { }
 		public void ExportToCsv(string path) { }
 		public event CellMergeEventHandler CellMerge;
+		public void AddFormatCondition(FormatConditionBase condition) => FormatConditions.Add(condition);
 		public TableViewHitInfo CalcHitInfo(DependencyObject d) => new TableViewHitInfo(FocusedRowHandle, FocusedColumn);
 		public TableViewHitInfo CalcHitInfo(Point p) => new TableViewHitInfo(DataControlBase.InvalidRowHandle, null);
 	}
@@ -238,14 +239,18 @@ namespace DevExpress.Xpf.Grid
 		public bool IsCardExpanded(int rowHandle) => !collapsed.Contains(rowHandle);
 	}
 
-	public class TableViewHitInfo
+	public abstract class GridViewHitInfoBase
 	{
-		public TableViewHitInfo(int rowHandle, ColumnBase column) { RowHandle = rowHandle; Column = column; }
+		protected GridViewHitInfoBase(int rowHandle, ColumnBase column) { RowHandle = rowHandle; Column = column; }
 		public int RowHandle { get; }
 		public ColumnBase Column { get; }
 		public bool InRow => RowHandle != DataControlBase.InvalidRowHandle;
 		public bool InRowCell => InRow && Column != null;
 		public bool InColumnHeader => false;
+	}
+	public class TableViewHitInfo : GridViewHitInfoBase
+	{
+		public TableViewHitInfo(int rowHandle, ColumnBase column) : base(rowHandle, column) { }
 	}
 
 	public class GridCell

@@ -19,6 +19,7 @@ namespace DevExpress.XtraReports.UI
 {
 	public enum ReportUnit { HundredthsOfAnInch, TenthsOfAMillimeter, Pixels }
 	public enum ValueSuppressType { Leave, Suppress, SuppressAndShrink, MergeByValue, MergeByTag }
+	public enum ProcessDuplicatesMode { Leave, Merge, Suppress, SuppressAndShrink }
 	public enum SummaryFunc { Sum, Avg, Count, Min, Max, Custom, DCount, RunningSum, Percentage }
 	public enum SummaryRunning { None, Group, Page, Report }
 	public enum MultiColumnMode { None, UseColumnCount, UseColumnWidth }
@@ -176,7 +177,7 @@ namespace DevExpress.XtraReports.UI
 		public bool AutoWidth { get; set; }
 		public float Angle { get; set; }
 		public ValueSuppressType ProcessDuplicates { get; set; }
-		public ValueSuppressType ProcessDuplicatesMode { get; set; }
+		public ProcessDuplicatesMode ProcessDuplicatesMode { get; set; }
 		public string NullValueText { get; set; }
 		public event TextFormatEventHandler SummaryCalculated;
 		public event EventHandler SummaryReset;
