@@ -527,7 +527,7 @@ namespace J3Main
 
                     if (m_dtTable_Exp != null)
                     {
-                        OrderInvoiceExportReportUC form = new OrderInvoiceExportReportUC(m_dtTable_Exp);
+                        CallaVel.OrderInvoiceExportReportUC form = new CallaVel.OrderInvoiceExportReportUC(m_dtTable_Exp);
                         form.ShowDialog();
                     }
                     m_dtTable_Exp = null;

@@ -22,7 +22,7 @@ namespace J3Main
 {
     /// <summary><para> 수주/발주 송장출력 </para></summary>
     [System.ComponentModel.DesignTimeVisible(false)]
-    public partial class OrderInvoiceOutputManageUC : MdiChildCommon, IComponentConnector, IStyleConnector
+    public partial class OrderInvoiceOutputManageUC : MdiChildCommon, IComponentConnector
     {
 
 

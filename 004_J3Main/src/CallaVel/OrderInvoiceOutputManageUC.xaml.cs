@@ -1,10 +1,9 @@
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using CallaVel.BaseClasses;
-using CallaVel.DbObject;
-using CallaVel.Properties;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
 using MjWpfForms;
-using MjWpfForms.K_POS;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -17,13 +16,12 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using MjLib;
-using MjWpfForms.印刷;
 using Newtonsoft.Json;
 using MjWpfForms.ZipCode;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 
-namespace CallaVel {
+namespace J3Main {
 	/// <summary>
 	/// OrderInvoiceOutputManageUC.xaml에 대한 상호 작용 논리
 	/// </summary>
@@ -525,15 +523,15 @@ namespace CallaVel {
 
 			// An empty invoice printer setting falls back to the system default queue. That queue
 			// is only read when DrivePrintYn holds; otherwise the printer name stays empty.
-			if (Settings.Default.Printer_Invoice == "") {
+			if (Properties.Settings.Default.Printer_Invoice == "") {
 				printWindow.m_PrintName = pclip;
 			} else {
-				printWindow.m_PrintName = Settings.Default.Printer_Invoice;
+				printWindow.m_PrintName = Properties.Settings.Default.Printer_Invoice;
 			}
 			printWindow.m_bPreviewSkip = false;
 			printWindow.m_bAllalorInvoicePrintYn = true;
 
-			printWindow.m_PageOrientation = (PageOrientation)Settings.Default.Printer_Invoice_PageOrientation;
+			printWindow.m_PageOrientation = (PageOrientation)Properties.Settings.Default.Printer_Invoice_PageOrientation;
 
 			Cursor = Cursors.Wait;
 
