@@ -19,6 +19,11 @@ using System.Net.Http;
 using DevExpress.Xpf.Editors.Validation;
 using Newtonsoft.Json;
 using CallaVel.Properties;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

@@ -11,6 +11,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows;
 using System.Windows.Input;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

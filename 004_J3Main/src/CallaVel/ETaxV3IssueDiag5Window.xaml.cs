@@ -8,6 +8,11 @@ using MjWpfControls;
 using CallaVel.BaseClasses;
 using CallaVel.DbObject;
 using DevExpress.Xpf.Grid;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

@@ -12,6 +12,11 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using CallaVel.BaseClasses;
 using CallaVel.DbObject;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

@@ -12,6 +12,11 @@ using MjWpfControls;
 using MjWpfForms;
 using CallaVel.DbObject;
 using System.Windows.Controls.Primitives;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

@@ -14,6 +14,11 @@ using CallaVel.DbObject;
 using MjLib.DB;
 using Newtonsoft.Json;
 using CallaVel.Properties;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

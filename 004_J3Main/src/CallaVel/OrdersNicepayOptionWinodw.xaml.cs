@@ -13,6 +13,11 @@ using MjWpfControls;
 using DevExpress.XtraEditors;
 using System.Windows.Markup;
 using MjLib.DB;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

@@ -14,6 +14,11 @@ using CallaVel.BaseClasses;
 using MjLib;
 using MjLib.DB;
 using DevExpress.Xpf.Grid;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

@@ -8,6 +8,11 @@ using MjLib;
 using MjWpfForms;
 using CallaVel.DbObject;
 using CallaVel.Properties;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

@@ -18,6 +18,11 @@ namespace CallaVel
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
+    using J3Main;
+    using J3Main.BaseClasses;
+    using J3Main.DbObject;
+    using J3Main.Modules;
+    using J3Main.UserControls;
 
     public partial class RecvPaySaveWindow_modeless : Window
     {

@@ -16,6 +16,11 @@ using IDbConnection = MjLib.DB.IDbConnection;
 using CallaVel.DbObject;
 using CallaVel.Properties;
 using CallaVel.BaseClasses;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel // Dev_md
 {

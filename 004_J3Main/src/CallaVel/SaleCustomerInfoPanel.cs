@@ -11,6 +11,11 @@ using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 using CallaVel.DbObject;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

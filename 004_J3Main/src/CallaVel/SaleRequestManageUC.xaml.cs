@@ -24,6 +24,11 @@ using MjWpfControls;
 using MjWpfForms;
 using CallaVel.DbObject;
 using CallaVel.BaseClasses;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

@@ -9,6 +9,11 @@ using System.Windows.Threading;
 using MjLib;
 using CallaVel.DbObject;
 using MjWpfForms;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 
 namespace CallaVel
 {

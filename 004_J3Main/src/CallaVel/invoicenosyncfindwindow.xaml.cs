@@ -6,6 +6,11 @@ using MjLib;
 using MjWpfControls;
 using CallaVel.DbObject;
 using System.Windows.Input;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 namespace CallaVel
 {
     public partial class InvoicenoSyncFindWindow : Window

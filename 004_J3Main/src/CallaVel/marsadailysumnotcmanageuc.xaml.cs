@@ -8,6 +8,11 @@ using CallaVel.DbObject;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
+using J3Main;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.UserControls;
 namespace CallaVel
 { 
     public partial class MarsaDailySumNotcManageUC : MdiChildCommon

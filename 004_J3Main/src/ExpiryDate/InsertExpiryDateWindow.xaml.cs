@@ -8,6 +8,19 @@ using System.Windows;
 using System.Windows.Input;
 using MjLib;
 
+namespace J3Main
+{
+    /// <summary>유통기한 자료(expirydate.slip_type)의 구분: 화면들이 InsertExpiryDateWindow.type에 넣는 번호.</summary>
+    public enum ExpiryDateType
+    {
+        기초재고 = 0,
+        구입 = 1,
+        판매 = 2,
+        창고이동 = 3,
+        재고조정 = 4,
+    }
+}
+
 namespace J3Main.ExpiryDate
 {
     public partial class InsertExpiryDateWindow : Window

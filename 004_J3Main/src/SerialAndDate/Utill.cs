@@ -10,6 +10,37 @@ using MjWpfForms;
 
 namespace J3Main.SerialAndDate
 {
+    /// <summary>
+    /// 시리얼 이력의 전표구분 (serial_d.slip_type): Utill.GetSlipTypeIndexList의 번호와 같다.
+    /// 화면마다 부르는 이름이 달라 같은 번호에 여러 이름이 있다. Other/OrderReq는 목록에 없는 구분(전표 없음, 발주).
+    /// </summary>
+    public enum SlipType
+    {
+        Other = -1,             // 전표 없음(시리얼관리 직접입력)
+        OrderReq = -2,          // 발주
+        serial0 = 0,            // 임의생성
+        serial1 = 1,            // 기초재고
+        Buy = 2,                // 매입
+        입고 = 2,
+        AdjustBuy = 3,          // 재고조정입고
+        Stock = 3,
+        재고조정입고 = 3,
+        ReturnSale = 5,         // 매출반품
+        Fast = 5,
+        Move = 6,               // 창고이동입고
+        StockTrust = 7,         // 재고실사입고
+        Sale = 12,              // 매출
+        SellOrder = 12,
+        출고 = 12,
+        AdjustSale = 13,        // 재고조정출고
+        StockAdjust = 13,
+        재고조정출고 = 13,
+        BuyOrder = 15,          // 매입반품
+        StockAdjustCash = 17,   // 재고실사출고
+        StockMoveOut = 20,      // 창고이동출고
+        Moves = 20,
+    }
+
     public class Utill
     {
         public static List<string> GetSlipTypeTitleList()
@@ -69,7 +100,7 @@ namespace J3Main.SerialAndDate
         /// serial) has a history step after its latest matching step, meaning a later document
         /// already used it.
         /// </summary>
-        public static bool CheckIsValid(int slipMidx, int slipSeq, List<int> sliptype, int type, int midx = -1)
+        public static bool CheckIsValid(int slipMidx, int slipSeq, List<int> sliptype, int type = 0, int midx = -1)
         {
             string comm = "";
             string sTP = "";

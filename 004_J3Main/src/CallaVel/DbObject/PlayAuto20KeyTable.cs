@@ -7,6 +7,10 @@ using System.Text;
 using System.Windows;
 using CallaVel.Properties;
 using System.Runtime.Caching;
+using J3Main;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.BaseClasses;
 
 namespace CallaVel.DbObject
 {

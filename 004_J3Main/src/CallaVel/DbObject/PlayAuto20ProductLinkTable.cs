@@ -4,6 +4,10 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Text;
+using J3Main;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.BaseClasses;
 
 namespace CallaVel.DbObject
 {

@@ -6,6 +6,10 @@ using System.Data;
 using System.Runtime.Caching;
 using System.Text;
 using System.Windows;
+using J3Main;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.BaseClasses;
 
 namespace CallaVel.DbObject
 {
