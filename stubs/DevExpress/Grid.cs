@@ -309,10 +309,12 @@ namespace DevExpress.Xpf.Grid
 		public void GroupBy(GridColumn column) { GroupCount++; }
 		public void GroupBy(GridColumn column, ColumnSortOrder sortOrder) { column.GroupIndex = GroupCount++; column.SortOrder = sortOrder; }
 		public void ClearGrouping() { GroupCount = 0; }
-		public void SortBy(GridColumn column) => SortBy(column, ColumnSortOrder.Ascending);
-		public void SortBy(GridColumn column, ColumnSortOrder order)
+		public void SortBy(GridColumn column) => Sort(column.FieldName, ColumnSortOrder.Ascending);
+		public void SortBy(GridColumn column, ColumnSortOrder order) => Sort(column.FieldName, order);
+		public void SortBy(string fieldName) => Sort(fieldName, ColumnSortOrder.Ascending);
+		void Sort(string fieldName, ColumnSortOrder order)
 		{
-			SortInfo.Add(new GridSortInfo(column.FieldName, order == ColumnSortOrder.Descending ? ListSortDirection.Descending : ListSortDirection.Ascending));
+			SortInfo.Add(new GridSortInfo(fieldName, order == ColumnSortOrder.Descending ? ListSortDirection.Descending : ListSortDirection.Ascending));
 			EndSorting?.Invoke(this, new RoutedEventArgs());
 		}
 		public void ClearSorting() { SortInfo.Clear(); EndSorting?.Invoke(this, new RoutedEventArgs()); }
