@@ -1188,7 +1188,7 @@ namespace J3Main.BaseClasses
             }
 
             //로트감성유해표시기능 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 if (GVar.License.RegisterID == "alrovex" || GVar.License.RegisterID == "alsadex")
                 {

@@ -1495,7 +1495,7 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 3, width: 78 + marginPoint, height: 4, text: "발송영업소", foreColor: setFColor, fontSize: 10, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 // The exact format must match the one written into takeDt when a booking succeeds.
@@ -1515,21 +1515,21 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                    (left: dLeftP + 3, up: dUp + 7, width: 78 + marginPoint, height: 5, text: strDate, foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                            bold: true, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                            bold: true, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                         ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 12, width: 78 + marginPoint, height: 5, text: _nRow["br_str_nm"].ToString(), foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: true, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: true, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 17, width: 78 + marginPoint, height: 4, text: _nRow["br_str_tel"].ToString(), foreColor: setFColor, fontSize: 15, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 21, width: 78 + marginPoint, height: 5, text: MaskString(_nRow["sndCustNm"].ToString()), foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                            bold: true, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                            bold: true, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                         ));
 
                 // 송화주 전화번호
@@ -1543,7 +1543,7 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                   (left: dLeftP + 3, up: dUp + 26, width: 78 + marginPoint, height: 4, text: strWrk, foreColor: setFColor, fontSize: 15, textAlignment: System.Windows.TextAlignment.Left,
-                           bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                           bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                        ));
 
                 // 송화주 주소
@@ -1552,7 +1552,7 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 30, width: 78 + marginPoint, height: 4, text: strWrk, foreColor: setFColor, fontSize: 10, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 strWrk = "";
@@ -1560,7 +1560,7 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 34, width: 78 + marginPoint, height: 4, text: strWrk, foreColor: setFColor, fontSize: 10, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
 
@@ -1569,17 +1569,17 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 38, width: 78 + marginPoint, height: 5, text: strWrk, foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 44, width: 78 + marginPoint, height: 0.3, text: "", foreColor: setFColor, fontSize: 14, textAlignment: System.Windows.TextAlignment.Left,
-                            bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily, borderLeft: true, borderRight: true
+                            bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily, borderLeft: true, borderRight: true
                         ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 45, width: 78 + marginPoint, height: 5, text: _nRow["goodsNm"].ToString(), foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 strWrk = string.Empty;
@@ -1592,17 +1592,17 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 50, width: 78 + marginPoint, height: 5, text: strWrk, foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 58, width: 78 + marginPoint, height: 0.3, text: "", foreColor: setFColor, fontSize: 14, textAlignment: System.Windows.TextAlignment.Left,
-                            bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily, borderLeft: true, borderRight: true
+                            bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily, borderLeft: true, borderRight: true
                         ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 3, up: dUp + 55, width: 2 + 76 + marginPoint, height: 18, text: _nRow["pd_dock1"].ToString(), foreColor: setFColor, fontSize: 30, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily, padLeft: 1, padRight: 2
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily, padLeft: 1, padRight: 2
                         ));
 
 
@@ -1632,7 +1632,7 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 10, up: dUp + 87, width: 65 + marginPoint, height: 5, text: strInvNoBarcode, foreColor: setFColor, fontSize: 14, textAlignment: System.Windows.TextAlignment.Center,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
 
@@ -1640,18 +1640,18 @@ namespace J3Main.BaseClasses
                 // 도착영업소
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 3, width: 60 + marginPoint, height: 4, text: "도착영업소", foreColor: setFColor, fontSize: 10, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 7, width: 60 + marginPoint, height: 5, text: _nRow["br_end_nm"].ToString(), foreColor: setFColor, fontSize: 20, textAlignment: System.Windows.TextAlignment.Left,
-                         bold: true, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                         bold: true, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                      ));
 
                 // The temperature text is drawn in the top-right corner, beside the QR code.
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 135 + marginPoint, up: dUp + 3, width: 25 + marginPoint, height: 12, text: _nRow["pd_temp"].ToString(), foreColor: setFColor, fontSize: 25, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: true, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: true, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 _wnd.Document.AddBorder(_wnd.Border
@@ -1661,19 +1661,19 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 12, width: 75 + marginPoint, height: 4, text: _nRow["br_end_tel"].ToString(), foreColor: setFColor, fontSize: 15, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
 
                 // 받는분 정보
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 16, width: 75 + marginPoint, height: 4, text: "받는고객명", foreColor: setFColor, fontSize: 10, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                         ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 20, width: 58 + marginPoint, height: 5, text: MaskString(_nRow["rcvCustNm"].ToString()), foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                            bold: true, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                            bold: true, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                         ));
 
                 strWrk = "";
@@ -1686,7 +1686,7 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 25, width: 75 + marginPoint, height: 4, text: strWrk, foreColor: setFColor, fontSize: 15, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                          ));
 
                 // 받는분 주소
@@ -1709,34 +1709,34 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 48, width: 78 + marginPoint, height: 0.3, text: "", foreColor: setFColor, fontSize: 14, textAlignment: System.Windows.TextAlignment.Left,
-                            bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily, borderLeft: true, borderRight: true
+                            bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily, borderLeft: true, borderRight: true
                         ));
 
                 // 비고
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 49, width: 78 + marginPoint, height: 8, text: _nRow["remarks"].ToString(), foreColor: setFColor, fontSize: 12, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: true, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: true, borderVisible: true, fontFamily: sFontFamily
                         ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 58, width: 78 + marginPoint, height: 0.3, text: "", foreColor: setFColor, fontSize: 14, textAlignment: System.Windows.TextAlignment.Left,
-                            bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily, borderLeft: true, borderRight: true
+                            bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily, borderLeft: true, borderRight: true
                         ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 55, width: 78 + marginPoint, height: 18, text: _nRow["pd_dock2"].ToString(), foreColor: setFColor, fontSize: 30, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily, padLeft: 1, padRight: 2
+                             bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily, padLeft: 1, padRight: 2
                         ));
 
                 // 고객센터 안내
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 77, width: 27 + marginPoint, height: 4, text: "고객센터:1899-5368", foreColor: setFColor, fontSize: 9, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: true, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: true, borderVisible: true, fontFamily: sFontFamily
                         ));
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85 + marginPoint, up: dUp + 81, width: 27 + marginPoint, height: 4, text: "https://kdexp.com/", foreColor: setFColor, fontSize: 9, textAlignment: System.Windows.TextAlignment.Left,
-                             bold: false, italic: false, underline: false, strikeout: true, borderVisible: true, fontFamily: sFontFamily
+                             bold: false, isImage: false, fill: false, wrap: true, borderVisible: true, fontFamily: sFontFamily
                         ));
 
                 // 도크 구분 표시
@@ -1804,7 +1804,7 @@ namespace J3Main.BaseClasses
             //상품내역 출력 (두번째 장부터)
             _wnd.Document.AddBorder(_wnd.Border
            (left: dLeftP + 10, up: dUp + 7, width: 65 + marginPoint, height: 10, text: "※ 상 품 내 역 ※ ", foreColor: setFColor, fontSize: 20, textAlignment: System.Windows.TextAlignment.Center,
-                   bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                   bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                ));
 
             xRpt = null;
@@ -1825,7 +1825,7 @@ namespace J3Main.BaseClasses
 
                 _wnd.Document.AddBorder(_wnd.Border
                     (left: dLeftP + 85, up: dUp + 17, width: 65 + marginPoint, height: 5, text: strInvNoBarcode, foreColor: setFColor, fontSize: 14, textAlignment: System.Windows.TextAlignment.Center,
-                         bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                         bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                     ));
 
                 // The product list starts 5 units below the barcode number. That 5 is added right
@@ -1852,14 +1852,14 @@ namespace J3Main.BaseClasses
                     {
                         _wnd.Document.AddBorder(_wnd.Border
                             (left: dLeftP + 3, up: dLine, width: 170 + marginPoint, height: 5, text: "[" + drArray1[iIndex]["loadplace"].ToString() + "]" + drArray1[iIndex]["pname"].ToString() + " (" + drArray1[iIndex]["pnorm"].ToString() + ") : " + drArray1[iIndex]["qty"].ToString() + "개", foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                                bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                                bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                            ));
                     }
                     else
                     {
                         _wnd.Document.AddBorder(_wnd.Border
                             (left: dLeftP + 3, up: dLine, width: 170 + marginPoint, height: 5, text: "[" + drArray1[iIndex]["pcode2"].ToString() + "]" + drArray1[iIndex]["pname"].ToString() + " (" + drArray1[iIndex]["pnorm"].ToString() + ") : " + drArray1[iIndex]["qty"].ToString() + "개", foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
-                                bold: false, italic: false, underline: false, strikeout: false, borderVisible: true, fontFamily: sFontFamily
+                                bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                            ));
                     }
 

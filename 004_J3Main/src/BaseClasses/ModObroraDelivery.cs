@@ -1737,12 +1737,12 @@ namespace J3Main.BaseClasses
                 //터미널코드, 터미널명(ST-01 광주 북부)
                 sData = _nRow["tml_cd"].ToString() + _nRow["tml_nm"].ToString();
                 _wnd.Document.AddBorder(_wnd.Border(left_position + 4, up_position + 3, 45, 7, sData, colorFont, 22,
-                TextAlignment.Center, true, false, false, false, true, sFontName: sTmpFont));
+                TextAlignment.Center, true, false, false, false, true, fontFamily: sTmpFont));
 
                 //지역명(광주시 북구)
                 sData = _nRow["city_gun_gu"].ToString() + " " + _nRow["dong"].ToString();
                 _wnd.Document.AddBorder(_wnd.Border(left_position + 4, up_position + 11, 45, 6, sData, colorFont, 17,
-                    TextAlignment.Center, true, false, false, false, true, sFontName: sTmpFont));
+                    TextAlignment.Center, true, false, false, false, true, fontFamily: sTmpFont));
 
                 _wnd.Document.AddBorder(_wnd.Border(left_position + 51, up_position + 4, 33.5, 13, barcodePath, colorFont, 30,
                     TextAlignment.Center, true, true, false, true, true, sTmpFont, VerticalAlignment.Top, 1, 1));
@@ -1750,7 +1750,7 @@ namespace J3Main.BaseClasses
                 //주문번호
                 sData = "주문번호 " + _nRow["ordno"].ToString();
                 _wnd.Document.AddBorder(_wnd.Border(left_position + 5, up_position + 20, 70, 5, sData, colorFont, 12,
-                    TextAlignment.Left, true, false, false, false, true, sFontName: sTmpFont));
+                    TextAlignment.Left, true, false, false, false, true, fontFamily: sTmpFont));
 
                 // The waybill number is embedded in the filter without escaping quotes.
                 nRows = _dtProdTable.Select(" invoiceno_det_moto = '" + _nRow["invno"].ToString() + "'", "midx, seq");
@@ -1816,28 +1816,28 @@ namespace J3Main.BaseClasses
                     //운송장번호
                     sData = "운송장번호 :  " + _nRow["invno"].ToString();
                     _wnd.Document.AddBorder(_wnd.Border(left_position + 5, up_position + 64, 70, 5, sData, colorFont, 10.5,
-                        TextAlignment.Left, true, false, false, false, true, sFontName: sTmpFont));
+                        TextAlignment.Left, true, false, false, false, true, fontFamily: sTmpFont));
 
                     //보내는분 일부추가.
                     sData = "보내는분 :  " + _nRow["snperNm"].ToString();
                     _wnd.Document.AddBorder(_wnd.Border(left_position + 5, up_position + 67.5, 70, 5, sData, colorFont, 10.5,
-                        TextAlignment.Left, true, false, false, false, true, sFontName: sTmpFont));
+                        TextAlignment.Left, true, false, false, false, true, fontFamily: sTmpFont));
 
                     //받는분
                     sData = "받는분 :  " + _nRow["acperNm"].ToString();
                     _wnd.Document.AddBorder(_wnd.Border(left_position + 5, up_position + 71, 50, 5, sData, colorFont, 10.5,
-                        TextAlignment.Left, true, false, false, false, true, sFontName: sTmpFont));
+                        TextAlignment.Left, true, false, false, false, true, fontFamily: sTmpFont));
 
                     //전화번호
                     string tel = FormatTelNumber(_nRow["acperTel"].ToString() != string.Empty ? _nRow["acperTel"].ToString().ToString() : _nRow["acperCpno"].ToString());
                     sData = tel != string.Empty ? $"☎ {tel}" : "";
                     _wnd.Document.AddBorder(_wnd.Border(left_position + 51, up_position + 71, 60, 5, sData, colorFont, 10.5,
-                        TextAlignment.Left, true, false, false, false, true, sFontName: sTmpFont));
+                        TextAlignment.Left, true, false, false, false, true, fontFamily: sTmpFont));
 
                     //주소
                     sData = "주 소 : " + _nRow["acperAdr"].ToString();
                     _wnd.Document.AddBorder(_wnd.Border(left_position + 5, up_position + 74.5, 120, 5, sData, colorFont, 10.5,
-                        TextAlignment.Left, true, false, false, false, true, sFontName: sTmpFont));
+                        TextAlignment.Left, true, false, false, false, true, fontFamily: sTmpFont));
 
                     //운임
                     // _nRow["fareSctCd"] 값을 기반으로 분기
@@ -1868,7 +1868,7 @@ namespace J3Main.BaseClasses
                             left_position + 5, up_position + 78, 59, 5,
                             sData, colorFont, 10.5,
                             TextAlignment.Left, true, false, false, false, true,
-                            sFontName: sTmpFont));
+                            fontFamily: sTmpFont));
 
                 }
 
@@ -1885,7 +1885,7 @@ namespace J3Main.BaseClasses
                     _wnd.Border(
                         left_position + 50, up_position + 83, 35, 10, sData, colorFont, 20,
                         TextAlignment.Center, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 //배달 사원명
                 sData = _nRow["emp_nm"].ToString();
@@ -1893,7 +1893,7 @@ namespace J3Main.BaseClasses
                     _wnd.Border(
                         left_position + 50, up_position + 88, 35, 10, sData, colorFont, 15,
                         TextAlignment.Center, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 //운송장번호
                 sData = _nRow["invno"].ToString().Substring(0, 4) + "-" + _nRow["invno"].ToString().Substring(4, 4) + "-" + _nRow["invno"].ToString().Substring(8, 4);
@@ -1901,7 +1901,7 @@ namespace J3Main.BaseClasses
                     _wnd.Border(
                         left_position + 101, up_position + 0.3, 32, 5, sData, colorFont, 13,
                         TextAlignment.Left, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 // _nRow["fareSctCd"] 값을 기반으로 분기
                 sFareSctCd = _nRow["fareSctCd"].ToString();
@@ -1931,7 +1931,7 @@ namespace J3Main.BaseClasses
                         left_position + 135, up_position + 0.3, 20, 5,
                         sData, colorFont, 13,
                         TextAlignment.Center, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 //일자.
                 sData = _nRow["pickReqYmd"].ToString().Substring(0, 4) + "/" + _nRow["pickReqYmd"].ToString().Substring(4, 2) + "/" + _nRow["pickReqYmd"].ToString().Substring(6, 2);
@@ -1939,7 +1939,7 @@ namespace J3Main.BaseClasses
                     _wnd.Border(
                         left_position + 168, up_position + 0.3, 22, 5, sData, colorFont, 13,
                         TextAlignment.Center, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 //받는분
 
@@ -1948,7 +1948,7 @@ namespace J3Main.BaseClasses
                     _wnd.Border(
                         left_position + 95, up_position + 7, 100, 5, sData, colorFont, 15,
                         TextAlignment.Left, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 sData = "";
                 if (_nRow["acperNm"].ToString() != string.Empty)
@@ -1968,7 +1968,7 @@ namespace J3Main.BaseClasses
                     _wnd.Border(
                         left_position + 95.5, up_position + 12, 100, 5, sData, colorFont, 13,
                         TextAlignment.Left, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 sData = _nRow["acperAdr"].ToString();
                 _wnd.Document.AddBorder(
@@ -2026,7 +2026,7 @@ namespace J3Main.BaseClasses
                     _wnd.Border(
                         left_position + 101, up_position + 42.5, 30, 5, sData, colorFont, 12,
                         TextAlignment.Left, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 // _nRow["fareSctCd"] 값을 기반으로 분기
                 sFareSctCd = _nRow["fareSctCd"].ToString();
@@ -2056,7 +2056,7 @@ namespace J3Main.BaseClasses
                         left_position + 95, up_position + 47, 25, 8,
                         sData, colorFont, 15,
                         TextAlignment.Left, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
 
                 // _wnd.Document.AddBorder 메서드에 페이지
@@ -2066,7 +2066,7 @@ namespace J3Main.BaseClasses
                         left_position + 120.5, up_position + 47, 20, 8,
                         sData, colorFont, 15,
                         TextAlignment.Center, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 // _wnd.Document.AddBorder 메서드에 전달
                 sData = _nRow["brnshp_nm"].ToString();
@@ -2075,14 +2075,14 @@ namespace J3Main.BaseClasses
                         left_position + 148, up_position + 48, 20, 8,
                         sData, colorFont, 12,
                         TextAlignment.Center, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 sData = _nRow["acperNm"].ToString();
                 _wnd.Document.AddBorder(
                     _wnd.Border(
                         left_position + 95, up_position + 54.7, 100, 5, sData, colorFont, 13,
                         TextAlignment.Left, true, false, false, false, true,
-                        sFontName: sTmpFont));
+                        fontFamily: sTmpFont));
 
                 sData = _nRow["acperAdr"].ToString();
                 _wnd.Document.AddBorder(
@@ -2176,7 +2176,7 @@ namespace J3Main.BaseClasses
 
                 sData = _iCnt.ToString() + "/" + _dTotalCnt.ToString();
                 _wnd.Document.AddBorder(_wnd.Border(left_position + 110, up_position + 69, 10, 7.5, sData, colorFont, 12,
-                        TextAlignment.Left, true, false, false, true, true, sFontName: sTmpFont));
+                        TextAlignment.Left, true, false, false, true, true, fontFamily: sTmpFont));
 
                 nRows = _dtProdTable.Select(" invoiceno_det_moto = '" + _nRow["invno"].ToString() + "'", "midx, seq");
                 //품목명

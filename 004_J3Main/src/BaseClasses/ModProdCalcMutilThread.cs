@@ -3308,7 +3308,7 @@ namespace J3Main.BaseClasses
                 " pc_mac, pc_ip, pc_name, app_ver, app_code, " +
                 " data_created, data_creator, slip_data_created, slip_data_creator ";
             string _sFields2 = "{0}, nidx, dealdate, dealnum, ocode_o, ocode_i, scode_o, scode_i, pcode, qty_box, qty_ea, qty_bowl, qty, price, remarks," +
-                                string.Format(" '{0}', '{1}', '{2}', '{3}', {4},", _s2, _s1, _s3, GVar.AppVer, (int)StockMoveTable.LogCode.UpdAvgPrice) +
+                                string.Format(" '{0}', '{1}', '{2}', '{3}', {4},", _s2, _s1, _s3, GVar.AppVer, (int)ProgramCode.MAIN_CS) +
                                 string.Format(" now(), {0}, data_created AS slip_data_created, data_creator AS slip_data_creator", GVar.LoginUser.UserCode);
 
             string _sQuery;

@@ -106,7 +106,7 @@ namespace J3Main.BaseClasses
 
             // With the POS limit, a POS entry that no exact lookup resolved stops here with a
             // message, and the general search never runs.
-            if (GVar.ConfigDB.AddonTalraVio && GVar.Auth.PosLimitFuntion &&
+            if (GVar.ConfigDB.AddonToolSmart && GVar.Auth.PosLimitFuntion &&
                 m_parms.IsPosInput && m_ReturnTable == null)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str03672, GMod.GetApplicationProductName());

@@ -131,7 +131,7 @@ namespace J3Main.BaseClasses
 
             // In this mode, when no lookup found a product, the search ends with a notice.
             // RefreshSheet never runs, and null is returned with m_ReturnYn set.
-            if (GVar.ConfigDB.AddonTalraVio == true && GVar.Auth.PosLimitFuntion == true && m_ReturnTable == null)
+            if (GVar.ConfigDB.AddonToolSmart == true && GVar.Auth.PosLimitFuntion == true && m_ReturnTable == null)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str03672, GMod.GetApplicationProductName());
                 m_ReturnYn = true;
@@ -1354,7 +1354,7 @@ namespace J3Main.BaseClasses
             {
                 sql += " , a.fish_use_yn";
             }
-            if (GVar.ConfigDB.AddonAlrovex == true)
+            if (GVar.ConfigDB.AddonLebj6307 == true)
             {
                 if (GVar.License.RegisterID == "register_delta04" || GVar.License.RegisterID == "register_test05")
                 {

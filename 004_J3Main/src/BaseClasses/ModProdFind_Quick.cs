@@ -116,7 +116,7 @@ namespace J3Main.BaseClasses
             // With this add-on and POS limit, POS input must hit by barcode. If it does not, a
             // message is shown and null is returned with m_ReturnYn set, so no text search
             // follows.
-            if (GVar.ConfigDB.AddonTalraVio && GVar.Auth.PosLimitFuntion)
+            if (GVar.ConfigDB.AddonToolSmart && GVar.Auth.PosLimitFuntion)
             {
                 if (m_parms.IsPosInput && m_ReturnTable == null)
                 {

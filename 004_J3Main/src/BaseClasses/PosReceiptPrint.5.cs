@@ -744,7 +744,7 @@ namespace J3Main.BaseClasses
                                     dPrice          = (double)dr2["price"];
                                     dVat            = (double)dr2["vat"];
                                     dTotalAmt       = (double)dr2["tot_amt"];
-                                    if (GVar.ConfigDB.AddonValriNor)
+                                    if (GVar.ConfigDB.AddonHanForYu)
                                     {
                                         //이벤트 할인 표시 설정
                                         double eventDc  = double.Parse(dr2["dc"].ToString());
@@ -829,7 +829,7 @@ namespace J3Main.BaseClasses
                                     }
 
                                     #region 할인표시
-                                    if (GVar.ConfigDB.AddonValriNor)
+                                    if (GVar.ConfigDB.AddonHanForYu)
                                     {
                                         if (GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_할인표시", false.ToString()) == true.ToString())
                                         {
@@ -902,7 +902,7 @@ namespace J3Main.BaseClasses
                                         if ((double)dr2["dc"] != 0)
                                         {
                                             sRcptMsg        = "";
-                                            if (GVar.ConfigDB.AddonValriNor)
+                                            if (GVar.ConfigDB.AddonHanForYu)
                                             {
                                                 if (setDcName != "")
                                                 {

@@ -62,7 +62,7 @@ namespace J3Main.BaseClasses
             if (_RecvCancelYn == true)
             {
                 strQry = "select p.code1, p.code2, p.pce_bcode1, d.pname, d.pnorm, d.qty * -1 as qty, d.price, d.vat, d.dc as dc, d.tot_amt * -1 as tot_amt, (d.tot_amt + d.dc) * -1 as real_amt, d.tax_type, m.remarks";
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     strQry += " ,d.han_eventdc_name, (d.qty * -1) * d.price AS tot_amt_dc";
                 }
@@ -72,7 +72,7 @@ namespace J3Main.BaseClasses
                 // real_amt is the line total plus its stored discount, so with tot_amt 9000 and dc
                 // 1000 it shows 10000.
                 strQry = "select p.code1, p.code2, p.pce_bcode1, d.pname, d.pnorm, d.qty, d.price, d.vat, d.dc * -1 as dc, d.tot_amt, (d.tot_amt + d.dc) as real_amt, d.tax_type, m.remarks";
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     strQry += " ,d.han_eventdc_name, d.qty * d.price AS tot_amt_dc";
                 }

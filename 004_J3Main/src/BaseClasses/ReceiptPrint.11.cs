@@ -208,11 +208,11 @@ namespace J3Main.BaseClasses
                 // stay inside the quantity column (90.5 to 111).
                 if (m_receiptOptions.IsBoxQtyView && GVar.IsBoxUse && !GVar.IsBowlUse)
                 {
-                    _win.Document.AddBorder(_win.Border(marginR_X + 92.5, marginR_Y + 48, 23, 4.25, "(박스/낱개/합계)", line_color, 9));
+                    _win.Document.AddBorder(_win.Border(marginR_X + 92.5, marginR_Y + 48, 23, 4.25, "(박스/낱개/합계)", line_color, 9, TextAlignment.Left));
                 }
                 else if (m_receiptOptions.IsBoxQtyView && GVar.IsBoxUse && GVar.IsBowlUse)
                 {
-                    _win.Document.AddBorder(_win.Border(marginR_X + 90.5, marginR_Y + 48, 23, 4.25, "(박스/볼/낱개/합계)", line_color, 9));
+                    _win.Document.AddBorder(_win.Border(marginR_X + 90.5, marginR_Y + 48, 23, 4.25, "(박스/볼/낱개/합계)", line_color, 9, TextAlignment.Left));
                 }
 
                 _win.Document.AddText(_win.Text(marginR_X + 116, marginR_Y + 44, "단   가", line_color, 14));
@@ -220,7 +220,7 @@ namespace J3Main.BaseClasses
                 // flag is on as well. It is independent of the bowl setting.
                 if (GVar.ConfigDB.AddonMarsaYn && m_receiptOptions.IsBoxQtyView && GVar.IsBoxUse)
                 {
-                    _win.Document.AddBorder(_win.Border(marginR_X + 112, marginR_Y + 48, 23, 4.25, "(박스/낱개/합계)", line_color, 9));
+                    _win.Document.AddBorder(_win.Border(marginR_X + 112, marginR_Y + 48, 23, 4.25, "(박스/낱개/합계)", line_color, 9, TextAlignment.Left));
                 }
                 _win.Document.AddText(_win.Text(marginR_X + 139, marginR_Y + 44, "금    액", line_color, 14));
 

@@ -184,10 +184,10 @@ namespace J3Main.BaseClasses {
 						}
 						// With a split spec or lot column, the name and the spec/lot go into
 						// separate cells. Otherwise the spec is added to the name in brackets.
-						if (this.m_receiptOptions.IsProdSplitNorm || this.m_receiptOptions.IsProdLot_Jalvinix) {
+						if (this.m_receiptOptions.IsProdSplitNorm || this.m_receiptOptions.IsProdLot_Cp2201) {
 							// In the lot variant the spec text is added to the name, and the lot
 							// number takes the spec column.
-							if (this.m_receiptOptions.IsProdLot_Jalvinix && GVar.ConfigDB.AddonCp2201Yn) {
+							if (this.m_receiptOptions.IsProdLot_Cp2201 && GVar.ConfigDB.AddonCp2201Yn) {
 								string text3 = string.Empty;
 								if (i == 0 && this.m_receiptOptions.IsPrintFromNorm && !str2.Equals(string.Empty)) {
 									text3 = str2;
@@ -216,14 +216,14 @@ namespace J3Main.BaseClasses {
 									_win.Document.AddBorder(_win.Border(num + 1.0, num7, num10 - 2.0, num6, str + text3, black, prodNameFontSize, TextAlignment.Left, this.m_receiptOptions.IsPrintRcptBold, false, false, false, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 								}
 								if (_productLineNumber == 7) {
-									_win.Document.AddBorder(_win.Border(num + num10 + 1.0, num7, normLen - 2.0, num6, KorPad(productInfo.Lot_Jalvinix, 17, false), black, prodNameFontSize, TextAlignment.Left, this.m_receiptOptions.IsPrintRcptBold, false, false, true, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
+									_win.Document.AddBorder(_win.Border(num + num10 + 1.0, num7, normLen - 2.0, num6, KorPad(productInfo.Lot_Cp2201, 17, false), black, prodNameFontSize, TextAlignment.Left, this.m_receiptOptions.IsPrintRcptBold, false, false, true, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 								}
 								else if (this.m_receiptOptions.IsAutoFontSize) {
-									double num12 = GMod.AutoFontSize(prodNameFontSize, normLen - 2.0, productInfo.Lot_Jalvinix);
-									_win.Document.AddBorder(_win.Border(num + num10 + 1.0, num7, normLen - 2.0, num6, productInfo.Lot_Jalvinix, black, num12, TextAlignment.Left, this.m_receiptOptions.IsPrintRcptBold, false, false, false, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
+									double num12 = GMod.AutoFontSize(prodNameFontSize, normLen - 2.0, productInfo.Lot_Cp2201);
+									_win.Document.AddBorder(_win.Border(num + num10 + 1.0, num7, normLen - 2.0, num6, productInfo.Lot_Cp2201, black, num12, TextAlignment.Left, this.m_receiptOptions.IsPrintRcptBold, false, false, false, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 								}
 								else {
-									_win.Document.AddBorder(_win.Border(num + num10 + 1.0, num7, normLen - 2.0, num6, productInfo.Lot_Jalvinix, black, prodNameFontSize, TextAlignment.Left, this.m_receiptOptions.IsPrintRcptBold, false, false, false, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
+									_win.Document.AddBorder(_win.Border(num + num10 + 1.0, num7, normLen - 2.0, num6, productInfo.Lot_Cp2201, black, prodNameFontSize, TextAlignment.Left, this.m_receiptOptions.IsPrintRcptBold, false, false, false, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 								}
 							}
 							else {
@@ -533,7 +533,7 @@ namespace J3Main.BaseClasses {
 								// The customer's NoPrintAmt flag hides the price, amount and VAT
 								// cells under this add-on. Empty cells are still drawn so the grid
 								// stays the same.
-								if (GVar.ConfigDB.AddonZendatroYn && _data.To.NoPrintAmt == 1) {
+								if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) {
 									str6 = string.Empty;
 								}
 								_win.Document.AddBorder(_win.Border(num + 112.0, num7, 19.5, num6, str6, black, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, flag, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
@@ -558,7 +558,7 @@ namespace J3Main.BaseClasses {
 							else {
 								str7 = _win.SetComma(Math.Round(num30, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
 							}
-							if (GVar.ConfigDB.AddonZendatroYn && _data.To.NoPrintAmt == 1) {
+							if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) {
 								str7 = string.Empty;
 							}
 							// Only ReturnColorType 2 carries the return colour into the amount and
@@ -590,7 +590,7 @@ namespace J3Main.BaseClasses {
 									else {
 										str8 = _win.SetComma(Math.Round(productInfo.Vat, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
 									}
-									if (GVar.ConfigDB.AddonZendatroYn && _data.To.NoPrintAmt == 1) {
+									if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) {
 										str8 = string.Empty;
 									}
 									if (this.m_receiptOptions.IsReturnColor && this.m_receiptOptions.ReturnColorType == 2) {

@@ -206,7 +206,7 @@ namespace J3Main.BaseClasses {
                                 // Stock-move statements have no bottom totals.
                                 if (!m_stockMove) {
                                     // 아래줄
-                                    ReceiptPrintA4AllBottom(_win, _data, pageIndex);
+                                    ReceiptPrintA4AllBottom(_win, _data, pageIndex, 0);
                                 }
                             }
                             // Only the pages of the first copy are recorded. The email page list
@@ -241,7 +241,7 @@ namespace J3Main.BaseClasses {
 
                             if (!m_stockMove) {
                                 // 아래줄
-                                ReceiptPrintA4AllBottom(_win, _data, pageIndex);
+                                ReceiptPrintA4AllBottom(_win, _data, pageIndex, 0);
                             }
                         }
                         nPageCnt++;

@@ -186,16 +186,16 @@ namespace J3Main.BaseClasses
 				// Split layout: the name and the norm, or the lot, are drawn in two separate
 				// cells. When the split is off, the norm is appended in parentheses to the name
 				// instead.
-				if (m_receiptOptions.IsProdSplitNorm || m_receiptOptions.IsProdLot_Jalvinix)
+				if (m_receiptOptions.IsProdSplitNorm || m_receiptOptions.IsProdLot_Cp2201)
 				{
-					if (m_receiptOptions.IsProdLot_Jalvinix && GVar.ConfigDB.AddonCp2201Yn)
+					if (m_receiptOptions.IsProdLot_Cp2201 && GVar.ConfigDB.AddonCp2201Yn)
 					{
 						if (m_receiptOptions.PrintBarcodeType == 4 && _productLineNumber == 21 && m_receiptOptions.IsPrintBarcode)
 						{
 							// When a barcode image is present, the name text starts 36 units in so
 							// that it sits to the right of the image.
 							_win.Document.AddBorder(_win.Border(x_Pos + 36.0, lineY, nameWidth - 36.0, height, KorPad(str + normText, 24), color, prodFontSize, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
-							_win.Document.AddBorder(_win.Border(x_Pos + nameWidth + 1.0, lineY, normLen - 2.0, height, productInfo.Lot_Jalvinix, color, 11f, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
+							_win.Document.AddBorder(_win.Border(x_Pos + nameWidth + 1.0, lineY, normLen - 2.0, height, productInfo.Lot_Cp2201, color, 11f, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
 						}
 						else if (_productLineNumber != 21 && m_receiptOptions.IsAutoFontSize)
 						{
@@ -204,13 +204,13 @@ namespace J3Main.BaseClasses
 							// different.
 							double fontSize = GMod.AutoFontSize(prodFontSize, nameWidth - 36.0, str + normText);
 							_win.Document.AddBorder(_win.Border(x_Pos + 1.0, lineY, nameWidth - 2.0, height, str + normText, color, fontSize, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
-							fontSize = GMod.AutoFontSize(11.0, normLen - 2.0, productInfo.Lot_Jalvinix);
-							_win.Document.AddBorder(_win.Border(x_Pos + nameWidth + 1.0, lineY, normLen - 2.0, height, productInfo.Lot_Jalvinix, color, fontSize, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
+							fontSize = GMod.AutoFontSize(11.0, normLen - 2.0, productInfo.Lot_Cp2201);
+							_win.Document.AddBorder(_win.Border(x_Pos + nameWidth + 1.0, lineY, normLen - 2.0, height, productInfo.Lot_Cp2201, color, fontSize, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
 						}
 						else
 						{
 							_win.Document.AddBorder(_win.Border(x_Pos + 1.0, lineY, nameWidth - 2.0, height, str + normText, color, prodFontSize, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
-							_win.Document.AddBorder(_win.Border(x_Pos + nameWidth + 1.0, lineY, normLen - 2.0, height, productInfo.Lot_Jalvinix, color, 11f, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
+							_win.Document.AddBorder(_win.Border(x_Pos + nameWidth + 1.0, lineY, normLen - 2.0, height, productInfo.Lot_Cp2201, color, 11f, TextAlignment.Left, m_receiptOptions.IsPrintRcptBold, false, false, isDoubleLine, true));
 						}
 					}
 					else if (m_receiptOptions.PrintBarcodeType == 4 && _productLineNumber == 21 && m_receiptOptions.IsPrintBarcode)
@@ -479,7 +479,7 @@ namespace J3Main.BaseClasses
 						}
 						// Customers flagged NoPrintAmt get a blank price, amount and VAT under
 						// this add-on, but the cells are still drawn.
-						if (GVar.ConfigDB.AddonZendatroYn && _data.To.NoPrintAmt == 1)
+						if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1)
 						{
 							priceText = string.Empty;
 						}
@@ -523,7 +523,7 @@ namespace J3Main.BaseClasses
 						{
 							priceText = _win.SetComma(Math.Round(productInfo.Price, GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero).ToString());
 						}
-						if (GVar.ConfigDB.AddonZendatroYn && _data.To.NoPrintAmt == 1)
+						if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1)
 						{
 							priceText = string.Empty;
 						}
@@ -554,7 +554,7 @@ namespace J3Main.BaseClasses
 					{
 						amountText = _win.SetComma(Math.Round(amount, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
 					}
-					if (GVar.ConfigDB.AddonZendatroYn && _data.To.NoPrintAmt == 1)
+					if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1)
 					{
 						amountText = string.Empty;
 					}
@@ -588,7 +588,7 @@ namespace J3Main.BaseClasses
 							{
 								vatText = _win.SetComma(Math.Round(productInfo.Vat, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
 							}
-							if (GVar.ConfigDB.AddonZendatroYn && _data.To.NoPrintAmt == 1)
+							if (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1)
 							{
 								vatText = string.Empty;
 							}

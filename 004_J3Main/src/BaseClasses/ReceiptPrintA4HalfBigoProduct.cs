@@ -367,7 +367,7 @@ namespace J3Main.BaseClasses
                     {
                         // Prices, amounts and VAT are only shown in business mode or when the user
                         // may see buy prices. Otherwise those cells are not drawn at all.
-                        if (IsBizMode != IsBizMode_Yn.IsBizMode_No || GVar.Auth.IsShowBuyPrice == true)
+                        if (IsBizMode != BizMode.BUY || GVar.Auth.IsShowBuyPrice == true)
                         {
                             if (GVar.ConfigDB.AddonMarsaYn == true)
                             {
@@ -532,7 +532,7 @@ namespace J3Main.BaseClasses
 
                     if (this.m_receiptOptions.IsPrintAmount == true)
                     {
-                        if (IsBizMode != IsBizMode_Yn.IsBizMode_No || GVar.Auth.IsShowBuyPrice == true)
+                        if (IsBizMode != BizMode.BUY || GVar.Auth.IsShowBuyPrice == true)
                         {
                             double dAmount = _d.Amount;
                             // With IsAddVat on, the amount column shows amount plus VAT.
@@ -598,7 +598,7 @@ namespace J3Main.BaseClasses
 
                     if (this.m_receiptOptions.IsPrintVat == true)
                     {
-                        if (IsBizMode != IsBizMode_Yn.IsBizMode_No || GVar.Auth.IsShowBuyPrice == true)
+                        if (IsBizMode != BizMode.BUY || GVar.Auth.IsShowBuyPrice == true)
                         {
                             string Vat = string.Empty;
                             // One column at 131 shows either the VAT (type 0) or one of the remark
@@ -640,7 +640,7 @@ namespace J3Main.BaseClasses
                             // 비고 (공종명)
                             else if (this.m_receiptOptions.PrintVatRemarksType == 5)
                             {
-                                CustomerModel customerModel = _data.To;
+                                ToInfo customerModel = _data.To;
 
                                 Vat = _d.DetConstName;
                             }
