@@ -780,7 +780,7 @@ namespace J3Main
                 }
             }
 
-            MarsaProcInvoiceWindow win = new MarsaProcInvoiceWindow(dtGetSyncProdList, _bSylla, false);
+            BramezaProcInvoiceWindow win = new BramezaProcInvoiceWindow(dtGetSyncProdList, _bSylla, false);
             win.Owner = this.Owner;
             bool? bResult = win.ShowDialog();
 
@@ -827,7 +827,7 @@ namespace J3Main
             if (InvoiceSumCalValid(out dtSumTable) == false)
                 return;
 
-            MarsaProcInvoiceWindow win = new MarsaProcInvoiceWindow(dtSumTable, true, true);
+            BramezaProcInvoiceWindow win = new BramezaProcInvoiceWindow(dtSumTable, true, true);
             win.Owner = this.Owner;
             bool? bResult = win.ShowDialog();
 

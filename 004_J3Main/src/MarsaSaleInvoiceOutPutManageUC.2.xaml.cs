@@ -16,7 +16,7 @@ namespace J3Main
     /// <summary>
     /// MarsaSaleInvoiceOutPutManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class MarsaSaleInvoiceOutPutManageUC : MdiChildCommon
+    public partial class BramezaSaleInvoiceOutPutManageUC : MdiChildCommon
     {
         #region 메소드
 
@@ -706,7 +706,7 @@ namespace J3Main
                 isMulti = true;
             }
 
-            MarsaProcInvoiceWindow frm = new MarsaProcInvoiceWindow(dt, isMulti);
+            BramezaProcInvoiceWindow frm = new BramezaProcInvoiceWindow(dt, isMulti);
             frm.Owner = this.Owner;
 
             if (frm.ShowDialog() == true)

@@ -13,7 +13,7 @@ using DevExpress.Xpf.Grid;
 
 namespace J3Main
 {
-    public partial class MarsaSaleInvoiceOutPutManageUC : MdiChildCommon
+    public partial class BramezaSaleInvoiceOutPutManageUC : MdiChildCommon
     {
         #region [상품사진 및 옵션정보 선택 도움말]
 

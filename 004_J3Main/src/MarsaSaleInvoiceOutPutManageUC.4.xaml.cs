@@ -23,7 +23,7 @@ using J3Main.Properties;
 
 namespace J3Main
 {
-    public partial class MarsaSaleInvoiceOutPutManageUC : MdiChildCommon
+    public partial class BramezaSaleInvoiceOutPutManageUC : MdiChildCommon
     { 
         #region === 이벤트 핸들러들 ===
 

@@ -18,7 +18,7 @@ namespace J3Main
     /// <summary>
     /// MarsaSaleInvoiceOutPutManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class MarsaSaleInvoiceOutPutManageUC : MdiChildCommon
+    public partial class BramezaSaleInvoiceOutPutManageUC : MdiChildCommon
     {
         // 플레이오토로 송장전송
         private void PlayAuto_Trans_Invoice_Multi()
@@ -207,7 +207,7 @@ namespace J3Main
 
         private void btnInvoiceSenderManage_Click(object sender, RoutedEventArgs e)
         {
-            MarsaSaleInvoiceSenderManageWindow invoiceSenderWindow = new MarsaSaleInvoiceSenderManageWindow();
+            BramezaSaleInvoiceSenderManageWindow invoiceSenderWindow = new BramezaSaleInvoiceSenderManageWindow();
             invoiceSenderWindow.ShowDialog();
             InitInvoiceSender();
         }
@@ -769,7 +769,7 @@ namespace J3Main
             m_receiptOptions.IsCustBankBook = false;        // 거래처 계좌 안보이게
             m_receiptOptions.IsPrintBankbook = false;       // 매출처 계좌 안보이게
             m_receiptOptions.IsUseNotice = false;           // 공지사항 안보이게
-            m_receiptOptions.IsUseNote_Marsa = false;       // 추가 문구 안보이게
+            m_receiptOptions.IsUseNote_Brameza = false;       // 추가 문구 안보이게
             m_receiptOptions.IsPrintTotalAmount = true;     // 합계금액
             m_receiptOptions.IsPrintSupplyPriceVat = true;  // 공급가액 + VAT
             m_receiptOptions.IsPrintAmount = true;          // 공급가액
@@ -783,7 +783,7 @@ namespace J3Main
             m_receiptOptions.IsPrintIssueDay = true;        // 발행(요일)일자
             m_receiptOptions.IsFreeIssueDate = false;       // 발행자유일자(yyyy-MM-dd)
 
-            List<BaseClasses.ReceiptPrint.PrintData> pdetailArray = new List<BaseClasses.ReceiptPrint.PrintData>();
+            List<PrintData> pdetailArray = new List<PrintData>();
 
             // Print data is built with 21 as its last argument. A count of 0 cancels printing
             // without any message.

@@ -31,7 +31,7 @@ namespace J3Main
     /// MarsaSaleInvoiceOutPutManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
     [DesignTimeVisible(false)]
-    public partial class MarsaSaleInvoiceOutPutManageUC : MdiChildCommon
+    public partial class BramezaSaleInvoiceOutPutManageUC : MdiChildCommon
     {
         #region 변수 선언...
         private int m_lastCjKeyOcode = -1;
@@ -75,7 +75,7 @@ namespace J3Main
         #endregion
 
         #region 생성자... MarsaSaleInvoiceOutPutManageUC()
-        public MarsaSaleInvoiceOutPutManageUC()
+        public BramezaSaleInvoiceOutPutManageUC()
         {
             InitializeComponent();
             m_dtTable_Err = null;

@@ -705,7 +705,7 @@ namespace J3Main
             // row's own flag is kept, with 1 when it is missing. Auto-mapping saves through
             // UpdateProductMapRowAuto, not through this method.
             int isAutoMapping = IsMappedCode(connectInnerCode) ? 1 : ToInt(GetRowValue(row, "isAutoMapping"), 1);
-            int admin_no = GetLoginUserCode();
+            int admin_no = ToInt(GetLoginUserCode(), 0);
 
             string sql = string.Empty;
 
@@ -775,7 +775,7 @@ namespace J3Main
                 return;
             }
 
-            int admin_no = GetLoginUserCode();
+            int admin_no = ToInt(GetLoginUserCode(), 0);
             int processedCount = 0;
 
             foreach (DataRow row in rows)

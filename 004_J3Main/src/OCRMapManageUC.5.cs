@@ -661,19 +661,19 @@ namespace J3Main
             pc.IsLandscape = true;
             if (myTabCtrl.SelectedIndex == 0)
             {
-                dataGrid_CustMap.PrintDialog(pc, false, null, true, false, false, false, false, false, false, false, "", "");
+                dataGrid_CustMap.PrintDialog(pc, false, null, true);
             }
             else if (myTabCtrl.SelectedIndex == 1)
             {
-                dataGrid_ProdMap.PrintDialog(pc, false, null, true, false, false, false, false, false, false, false, "", "");
+                dataGrid_ProdMap.PrintDialog(pc, false, null, true);
             }
             else if (myTabCtrl.SelectedIndex == 2)
             {
-                dataGrid_OcrM.PrintDialog(pc, false, null, true, false, false, false, false, false, false, false, "", "");
+                dataGrid_OcrM.PrintDialog(pc, false, null, true);
             }
             else
             {
-                dataGrid_Receive.PrintDialog(pc, false, null, true, false, false, false, false, false, false, false, "", "");
+                dataGrid_Receive.PrintDialog(pc, false, null, true);
             }
         }
 
@@ -893,7 +893,7 @@ namespace J3Main
             return row[columnName].ToString();
         }
 
-        private string GetFirstDataRowValue(DataRow row, string[] columnNames)
+        private string GetFirstDataRowValue(DataRow row, params string[] columnNames)
         {
             if (row == null || columnNames == null)
             {

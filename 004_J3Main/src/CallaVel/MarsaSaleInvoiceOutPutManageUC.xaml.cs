@@ -11,15 +11,16 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using MjWpfControls;
-using CallaVel.DbObject;
-using CallaVel.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using J3Main.BaseClasses;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     /// 2019년 마르사 송장출력
     /// </summary>
-    public partial class MarsaSaleInvoiceOutPutManageUC : MdiChildCommon
+    public partial class BramezaSaleInvoiceOutPutManageUC : MdiChildCommon
     {
         #region 기본 재정의 함수
 
