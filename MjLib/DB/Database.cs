@@ -340,7 +340,13 @@ namespace MjLib.DB
 		/// <returns>결과 (오류시 null)</returns>
 		public DataTable GetDataTable(string _sql, bool _isShowErrMsg = true, bool debugMode = false)
 		{
-			return Run(_sql, null, null, _isShowErrMsg, null, cmd =>
+			return GetDataTable(_sql, null, _isShowErrMsg, debugMode);
+		}
+
+		/// <summary>A query with parameters (@name, from CreateDbParameter); null on error.</summary>
+		public DataTable GetDataTable(string _sql, DbParameter[] _params, bool _isShowErrMsg = true, bool debugMode = false)
+		{
+			return Run(_sql, _params, null, _isShowErrMsg, null, cmd =>
 			{
 				DbDataAdapter adapter = Factory.CreateDataAdapter();
 				adapter.SelectCommand = cmd;
