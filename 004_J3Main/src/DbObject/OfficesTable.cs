@@ -924,6 +924,35 @@ namespace J3Main.DbObject
         /// </summary>
         public enum OfficeKindType { Offices = 0, OfficesDirector = 1 }
 
+        /// <summary>offices.officestype (AddonRegisterWindow.2's column comment, officessavewindow's combo order): 0 본사, 1 총판, 2 지점.</summary>
+        public enum OfficesType { HEAD = 0, AGENCY = 1, OFFICE = 2 }
+
+        /// <summary>Column names of offices as the office save window indexes its row (data_creator_name / data_updater_name come from its join).</summary>
+        public const string FLD_ADDR_D = "addr_d";
+        public const string FLD_ADDR_M = "addr_m";
+        public const string FLD_BIZ_ITEM = "biz_item";
+        public const string FLD_BIZ_STATUS = "biz_status";
+        public const string FLD_CEO_NAME = "ceo_name";
+        public const string FLD_CODE = "code";
+        public const string FLD_COLOR_CODE = "color_code";
+        public const string FLD_COMP_NAME = "comp_name";
+        public const string FLD_COMP_SN = "comp_sn";
+        public const string FLD_DATA_CREATED = "data_created";
+        public const string FLD_DATA_CREATOR = "data_creator";
+        public const string FLD_DATA_CREATOR_NAME = "data_creator_name";
+        public const string FLD_DATA_UPDATED = "data_updated";
+        public const string FLD_DATA_UPDATER = "data_updater";
+        public const string FLD_DATA_UPDATER_NAME = "data_updater_name";
+        public const string FLD_EMAIL = "email";
+        public const string FLD_HIDDEN = "hidden";
+        public const string FLD_OPENDATE = "opendate";
+        public const string FLD_REMARKS = "remarks";
+        public const string FLD_SUB_COMP_SN = "sub_comp_sn";
+        public const string FLD_TAX_CHARGE_EMAIL = "tax_charge_email";
+        public const string FLD_TAX_CHARGE_HPNO = "tax_charge_hpno";
+        public const string FLD_TAX_CHARGE_NAME = "tax_charge_name";
+        public const string FLD_ZIPCODE = "zipcode";
+
         /// <summary>
         /// Builds the dropdown source. Type 0 lists every office, type 1 lists offices linked to
         /// the logged-in user's office in office_x_office, and type 2 lists offices whose
