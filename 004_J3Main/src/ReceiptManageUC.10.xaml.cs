@@ -230,7 +230,7 @@ namespace J3Main
             // With the add-on on, the default office is m_iOcode. Otherwise it is the logged-in
             // user's office. In both cases the saved setting only applies when the login-office
             // option is not "True".
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (cfgForm.GetValue("견적서인쇄_로그인사업장", bool.TrueString) == bool.TrueString)
                 {

@@ -497,7 +497,7 @@ namespace J3Main {
                 m_parm = new ProjectFindWindow.Params("");
                 // Multi-office setups scope projects and storehouses to the screen's office code
                 // instead of the logged-in user's office.
-                if (GVar.ConfigDB.AddonBramezaYn || m_bUniqueYn) {                    
+                if (GVar.ConfigDB.AddonMarsaYn || m_bUniqueYn) {                    
                     m_parm.Ocode = m_iOcode;
                 }
                 else {
@@ -576,7 +576,7 @@ namespace J3Main {
             }
 
             //창고이동 넣어달라함. 창고 조회조건 추가
-            if (GVar.ConfigDB.AddonBramezaYn || m_bUniqueYn) {
+            if (GVar.ConfigDB.AddonMarsaYn || m_bUniqueYn) {
                 FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(this.m_iOcode, ""), FillComboBoxUtil.TopItemType.ALL);
             } else {
                 FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode, ""), FillComboBoxUtil.TopItemType.ALL);

@@ -10,11 +10,7 @@ using System;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using MjWpfForms.Book;
-using DevExpress.Xpf.Bars.Native;
-using MjLib.Log;
 using MjWpfForms.ZipCode;
-using DevExpress.Xpf.DocumentViewer.Native;
 
 namespace J3Main
 {
@@ -30,7 +26,7 @@ namespace J3Main
 
 			// The shared style is applied after hiding the unit columns and before number formats
 			// and summaries are set.
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.Default);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
 			dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
 			dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);

@@ -134,7 +134,7 @@ namespace J3Main
 				}
 				if (!GVar.LoginUser.IsAdmin)
 				{
-					if (GVar.ConfigDB.AddonBramezaYn)
+					if (GVar.ConfigDB.AddonMarsaYn)
 					{
 						 sql += string.Format(" AND a.ocode = {0}", this.m_iOcode);
 					}
@@ -154,7 +154,7 @@ namespace J3Main
 				{
 					sql += string.Format(" AND b.gcode  {0}", this.fbProject.ResultMutiCode);
 				}
-				if (GVar.ConfigDB.AddonBramezaYn)
+				if (GVar.ConfigDB.AddonMarsaYn)
 				{
 					sql = sql + " AND a.ocode = " + this.m_iOcode;
 				}
@@ -240,7 +240,7 @@ namespace J3Main
 			{
 				 sql = sql + " AND (" + this.searchManageBox.GetSQL() + ")";
 			}
-			if (!GVar.ConfigDB.AddonBramezaYn && !GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) )
+			if (!GVar.ConfigDB.AddonMarsaYn && !GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) )
 			{
 				sql = sql + " AND d.charge_code = " + GVar.LoginUser.UserCode;
 			}

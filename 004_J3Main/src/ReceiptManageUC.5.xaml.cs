@@ -59,7 +59,7 @@ namespace J3Main
 				SQLStatement += ", b.noprintamt";
 			}
 
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				SQLStatement += ", b.memo2";
 			}
@@ -120,7 +120,7 @@ namespace J3Main
 				}
 			}
 
-			if (GVar.ConfigDB.AddonBramezaYn || m_bUniqueYn)
+			if (GVar.ConfigDB.AddonMarsaYn || m_bUniqueYn)
 			{
 				SQLStatement = SQLStatement + " AND a.ocode = " + m_iOcode.ToString();
 			}
@@ -173,7 +173,7 @@ namespace J3Main
 				SQLStatement += ", b.noprintamt";
 			}
 
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				SQLStatement += ", b.memo2";
 			}
@@ -209,7 +209,7 @@ namespace J3Main
 				SQLStatement += string.Format(" AND a.ccode  {0}", fbCustomers.ResultMutiCode);
 			}
 
-			if (GVar.ConfigDB.AddonBramezaYn || m_bUniqueYn)
+			if (GVar.ConfigDB.AddonMarsaYn || m_bUniqueYn)
 			{
 				SQLStatement = SQLStatement + " AND a.ocode = " + m_iOcode.ToString();
 			}
@@ -346,7 +346,7 @@ namespace J3Main
 						dr3["noprintamt"] = dr2["noprintamt"];
 					}
 
-					if (GVar.ConfigDB.AddonBramezaYn == true)
+					if (GVar.ConfigDB.AddonMarsaYn == true)
 					{
 						dr3["memo2"] = dr2["memo2"];
 					}

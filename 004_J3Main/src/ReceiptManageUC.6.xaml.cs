@@ -247,7 +247,7 @@ namespace J3Main
 			_Toinfo.Charge_name = _row["charge_name"].ToString();
 			_Toinfo.Creator_name = _row["creator_name"].ToString();
 
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				_Toinfo.CustMemo2 = _row["memo2"].ToString();
 			}
@@ -424,7 +424,7 @@ namespace J3Main
 			// Sender office is the login office or the chosen office; the Brameza add-on swaps
 			// login office for m_iOcode, and m_bUniqueYn forces m_iOcode regardless of the option.
 			int iFromCode = m_receiptOptions.IsLoginOffice ? GVar.LoginUser.OfficeCode : m_receiptOptions.Office;
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				iFromCode = m_receiptOptions.IsLoginOffice ? m_iOcode : m_receiptOptions.Office;
 			}
@@ -467,7 +467,7 @@ namespace J3Main
 			// still honors a chosen office.
 			int iFromCode = m_receiptOptions.IsLoginOffice ? GVar.LoginUser.OfficeCode : m_receiptOptions.Office;
 
-			if (GVar.ConfigDB.AddonBramezaYn || m_bUniqueYn)
+			if (GVar.ConfigDB.AddonMarsaYn || m_bUniqueYn)
 			{
 				iFromCode = m_receiptOptions.IsLoginOffice ? m_iOcode : m_receiptOptions.Office;
 			}

@@ -10,7 +10,6 @@ using J3Main.Properties;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.DB;
-using MjLib.Devices;
 using MjLib.Email;
 using MjWpfControls;
 using MjWpfForms;

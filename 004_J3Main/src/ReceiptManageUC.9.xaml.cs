@@ -636,7 +636,7 @@ namespace J3Main
             sb.Append(" inner join product_m p on a.pcode=p.code");
             // Prices come from the office in m_iOcode when either flag is set, otherwise from the
             // login office.
-            if (GVar.ConfigDB.AddonBramezaYn || m_bUniqueYn)   
+            if (GVar.ConfigDB.AddonMarsaYn || m_bUniqueYn)   
             {
                 sb.AppendFormat(" inner join product_d pd on p.code=pd.pcode and pd.ocode = {0}", m_iOcode);
             }
@@ -713,9 +713,9 @@ namespace J3Main
                 _dtRowMst["const_cust_charge_name"] = _row["const_cust_charge_name"];
             }
 
-            // The office is chosen from AddonBramezaYn alone, while LoadDet also checks
+            // The office is chosen from AddonMarsaYn alone, while LoadDet also checks
             // m_bUniqueYn.
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 _dtRowMst["ocode"] = m_iOcode;
             }

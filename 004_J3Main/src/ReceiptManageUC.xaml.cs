@@ -4,13 +4,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Data;
 using MjLib;
-using DevExpress.Xpf.Printing.Native;
 using System.Windows.Input;
 using System.Linq;
 using System.Windows.Interop;
 using J3Main;
 using DevExpress;
-using DevExpress.XtraWaitForm;
 using MjLib.DB;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors.Settings;
@@ -27,9 +25,7 @@ using mosaValue = System.Collections.Generic.KeyValuePair<int, string>;
 using MjLib.Email;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using static J3Main.DbObject.DefType;
 using J3Main.DbObject;
-using MjWpfForms.Approval_PopUp;
 
 namespace J3Main
 {
@@ -176,7 +172,7 @@ namespace J3Main
             m_iOcode = GVar.LoginUser.OfficeCode;
 
 			//<-- 2018.08.20 병원진료시 무조건 수의사 소속 지점으로 검색하기 위한 코드
-			if (GVar.ConfigDB.AddonBramezaYn || m_bUniqueYn)
+			if (GVar.ConfigDB.AddonMarsaYn || m_bUniqueYn)
 			{
 				// Searches are run in the office of the customer, or failing that the office of
 				// the transaction, instead of the login user's office.

@@ -14,7 +14,6 @@ namespace J3Main
 	using System.Windows.Xps.Packaging;
 	using System.Printing;
 	using DevExpress.Xpf.Printing;
-	using DevExpress.CodeParser;
 	using System.Windows.Interop;
 	using DevExpress.Xpf.Core;
 	using MjWpfControls;

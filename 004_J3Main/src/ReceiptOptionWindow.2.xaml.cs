@@ -12,7 +12,6 @@ using MjLib.Crypto;
 using J3Main.DbObject;
 using J3Main.Modules;
 using System.Diagnostics;
-using MjWpfControls.OpenErpUtils;
 using System.Drawing.Printing;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -121,7 +120,7 @@ namespace J3Main
 
             cmbPrinter_lb.Content += Environment.NewLine + "(" + Properties.Resources.Str12003 + ")";
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 chkUseNote.Visibility = Visibility.Visible;
             }

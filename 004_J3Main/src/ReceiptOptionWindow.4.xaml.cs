@@ -135,7 +135,7 @@ namespace J3Main
                 // With this add-on on, the office code held by the window replaces the login
                 // office for the text and colour. The font size below still uses the login
                 // office's key.
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     Notice = GVar.ConfigDB.GetValue("알림판사업장별적용_" + m_iOcode.ToString());
                     noticeColor = GVar.ConfigDB.GetValue("알림판색상사업장별적용_" + m_iOcode.ToString());
@@ -271,7 +271,7 @@ namespace J3Main
             // otherwise from the saved office number.
             var iOcode = IsLoginOffice ? GVar.LoginUser.OfficeCode : Office;
             //멀티공급사업장 사용 시 PC상단에 지정된 사업장코드로 변경한다.
-            if (GVar.ConfigDB.AddonBramezaYn) iOcode = IsLoginOffice ? m_iOcode : Office;
+            if (GVar.ConfigDB.AddonMarsaYn) iOcode = IsLoginOffice ? m_iOcode : Office;
             #region # 사업장 직인파일 경로 가져오기
             // This must run after iOcode is settled, so that the seal path matches the office
             // chosen above.
@@ -334,7 +334,7 @@ namespace J3Main
             //영수증프린터진하게
             IsPrintRcptBold = bool.Parse(m_cfgForm.GetValue("영수증프린터진하게", false.ToString()));
             m_helper.LoadSettingCheckBox(chkRcptBold, "영수증프린터진하게");
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 //특이사항인쇄
                 IsUseNote_Brameza = bool.Parse(m_cfgForm.GetValue("특이사항인쇄", false.ToString()));

@@ -8,8 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using J3Main.Properties;
 using MjLib;
-using MjLib.int_define;
-using MjLib.logic;
 using MjWpfControls;
 using MjWpfForms;
 

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using J3Main.BaseClasses;
 using MjLib.DB;
 using System.Windows.Forms;
-using MjLib.BaseClasses;
 
 namespace J3Main
 {

@@ -14,7 +14,6 @@ using MjWpfControls;
 
 using J3Main.DbObject;
 using J3Main.Modules;
-using MjLib.Extensions;
 
 namespace J3Main
 {
@@ -210,9 +209,9 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DATAGRID_WITH_FILTER, isGroupable: true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, isGroupable: true);
             
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DATAGRID_WITH_FILTER, isGroupable: true);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, isGroupable: true);
 
 
             dataGrid1.SetColumnTypeNumber("pre_bal", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);

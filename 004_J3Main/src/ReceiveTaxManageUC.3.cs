@@ -9,7 +9,6 @@ using System.Data;
 using System.Windows.Media;
 
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrinting;
 using System.Net.Http;
 
 using J3Main.BaseClasses;

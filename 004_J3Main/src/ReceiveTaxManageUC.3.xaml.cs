@@ -10,12 +10,11 @@ namespace J3Main
     using System.Printing;
     using System.Net.Sockets;
     using DevExpress.Xpf.Printing;
-    using DevExpress.Xpf.Printing.Native;
-    using DevExpress.Xpf.Core.Native;
     using DevExpress.XtraPrinting;
     using DevExpress.Xpf.Docking;
     using DevExpress.Xpf.Grid;
     using J3Main.BaseClasses;
+    using J3Main.eldenix;
     
     public partial class ReceiveTaxManageUC : MdiChildCommon
     {

@@ -12,7 +12,6 @@ using J3Main.DbObject;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
     public partial class ReceiveTaxManageUC : MdiChildCommon
     {
         #region 공급받는자 별 계산서 교부내역 조회
@@ -251,7 +250,7 @@ namespace J3Main
 
                 // 담당자별 접근에 따른 권한 체크
                 // 전체 거래처 조회 권한이 없으면 본인 담당 거래처만 조회한다.
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (!GVar.Auth.IsEnabledTotalCustomerYn)
                     {
@@ -533,7 +532,7 @@ namespace J3Main
 
                 // 담당자별 접근에 따른 권한 체크
                 // 전체 거래처 조회 권한이 없으면 본인 담당 거래처만 조회한다.
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (!GVar.Auth.IsEnabledTotalCustomerYn)
                     {
@@ -637,7 +636,7 @@ namespace J3Main
 
                 // 담당자별 접근에 따른 권한 체크
                 // 전체 거래처 조회 권한이 없으면 본인 담당 거래처만 조회한다.
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (!GVar.Auth.IsEnabledTotalCustomerYn)
                     {

@@ -25,7 +25,6 @@ using ZXing;
 
 namespace J3Main
 {
-    [DesignTimeVisible(false)]
     public partial class ReceiveTaxManageUC : MdiChildCommon
     {
         /// <summary>

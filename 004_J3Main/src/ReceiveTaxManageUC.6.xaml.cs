@@ -68,10 +68,6 @@ namespace J3Main
                 m_bSelectSumViewYn = true;
             }
         }
-        private static string ToSqlText(string _value)
-        {
-            return _value.Replace("\\", "\\\\").Replace("'", "''");
-        }
         private bool PrnTaxNO(bool bDelLine = true)
         {
             bool bResult = false;

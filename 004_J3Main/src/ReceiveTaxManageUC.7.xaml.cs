@@ -11,7 +11,6 @@ using J3Main.BaseClasses;
 using DevExpress.Xpf.Grid; 
 using DevExpress.Xpf.LayoutControl;
 using System.Windows.Markup;
-using DevExpress.Xpf.Grid.DragDrop;
 using DevExpress.Xpf.Core; 
 using System.Data.SqlClient;
 using System.Printing;
@@ -193,7 +192,7 @@ namespace J3Main
                 _wnd.pageCanvas.Children.Clear();
 
                 _wnd.Document.CurrentPageIndex = iPageIndex;
-                System.Windows.Documents.DocumentPage docPage = _wnd.Document.CurrentPage;
+                J3Main.BaseClasses.Page docPage = _wnd.Document.CurrentPage;
 
                 // Refills m_dtTable_Print, which the three drawing calls below read, so it must
                 // come first for each page.
@@ -268,7 +267,7 @@ namespace J3Main
                 _wnd.pageCanvas.Children.Clear();
 
                 _wnd.Document.CurrentPageIndex = iPageIndex;
-                System.Windows.Documents.DocumentPage docPage = _wnd.Document.CurrentPage;
+                J3Main.BaseClasses.Page docPage = _wnd.Document.CurrentPage;
 
                 // The seq list limits both the totals subquery and the printed lines to the
                 // selected lines.

@@ -1,21 +1,15 @@
-using ESCPOS;
 using System;
 using System.Windows;
 using System.Linq;
 using System.Windows.Controls;
 using System.Data;
 using DevExpress.Xpf.Printing;
-using ESCPOS.Utils;
 using MjLib;
 using MjWpfForms;
 using MjWpfControls;
 using J3Main.BaseClasses;
 using System.Printing;
 using System.Media;
-using ESCPOS.Emul;
-using ESCPOS.CodeParser;
-using DevExpress.Xpf.Printing.Native.Localization;
-using DevExpress.Xpf.Printing.Localization;
 using System.Windows.Threading;
 using System.Data.SqlClient;
 using ICSharpCode.SharpZipLib.Zip;
@@ -438,15 +432,6 @@ namespace J3Main
 
             SaveAutoMinusTax(_mDtTable);
             return true;
-        }
-
-        /// <summary>
-        /// Doubles single quotes so a value can sit inside a quoted SQL literal. A null value
-        /// becomes an empty string.
-        /// </summary>
-        private static string EscapeSqlLiteral(string _value)
-        {
-            return _value == null ? "" : _value.Replace("'", "''");
         }
 
         /// <summary>

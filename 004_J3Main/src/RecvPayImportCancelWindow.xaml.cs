@@ -8,7 +8,7 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using MjLib;
-using MjLib.Db;
+using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
 using System.Collections.Generic;

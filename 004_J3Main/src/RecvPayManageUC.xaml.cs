@@ -189,14 +189,14 @@ namespace J3Main
 
 
 			//검색 항목 표시
-			this.m_FindSetupWindow.AddA("m.submemo", Resources.Str00747, FindSetupWindow.OperatorType.CONTAIN, true);
-			this.m_FindSetupWindow.AddA("m.remarks", Resources.Str00126, FindSetupWindow.OperatorType.CONTAIN, false);
-			this.m_FindSetupWindow.AddN("m.amount", Resources.Str03151, FindSetupWindow.OperatorType.EQ, false);
-            this.m_FindSetupWindow.AddN("m.dc", Resources.Str00088, FindSetupWindow.OperatorType.EQ, false);
-			this.m_FindSetupWindow.AddN("m.total", Resources.Str00120, FindSetupWindow.OperatorType.EQ, false);
+			this.m_FindSetupWindow.AddA("m.submemo", Resources.Str00747, FindSetupWindow.OperatorType.LIKE, true);
+			this.m_FindSetupWindow.AddA("m.remarks", Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
+			this.m_FindSetupWindow.AddN("m.amount", Resources.Str03151, FindSetupWindow.OperatorType.EQUAL, false);
+            this.m_FindSetupWindow.AddN("m.dc", Resources.Str00088, FindSetupWindow.OperatorType.EQUAL, false);
+			this.m_FindSetupWindow.AddN("m.total", Resources.Str00120, FindSetupWindow.OperatorType.EQUAL, false);
 			if (m_BizMode == BizMode.SALE)
 			{
-				this.m_FindSetupWindow.AddA("m.depositor_name", Resources.Str09262, FindSetupWindow.OperatorType.CONTAIN, false);
+				this.m_FindSetupWindow.AddA("m.depositor_name", Resources.Str09262, FindSetupWindow.OperatorType.LIKE, false);
 			}
 
 			// 이전 검색 설정의 복원
@@ -253,7 +253,7 @@ namespace J3Main
 			}
 
 
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EMPTY_VISIBLE_FORCE);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             // 담당자 그리드 콤보박스 설정
             this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

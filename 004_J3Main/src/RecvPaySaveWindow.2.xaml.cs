@@ -8,27 +8,21 @@ using System.Windows.Media.Animation;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
 using MjLib;
-using MjLib.Db;
-using MjLib.Util;
 using MjWpfControls;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using WpfAnimatedGif;
 using System.Windows.Interop;
-using MjWpfForms.DataGridMgmt;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Editors;
 using System.Windows.Threading;
-using DevExpress.Xpf.Docking.VisualElements;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Drawing.Imaging;
 using DevExpress.Data;
-using DevExpress.CodeParser;
 using DevExpress.Xpf.Grid;
-using DevExpress.XtraEditors.Repository;
 using System.Xml.Linq;
 using System.Web;
 
@@ -635,7 +629,7 @@ namespace J3Main {
 		}
 
 		private void InitSpread() {
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.MultiBottom);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 			dataGrid1.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum);
 			dataGrid1.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum);
 			dataGrid1.SetColumnTypeNumber("total", GVar.ConfigDB.OptAmtDecNum);

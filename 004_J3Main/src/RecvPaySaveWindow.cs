@@ -659,10 +659,10 @@ namespace J3Main
 			bool result = false;
 			switch (m_saveMode)
 			{
-				case RecvPaySaveWindow.SaveMode.ADDNEW:
+				case SaveMode.ADDNEW:
 					result = DbInsert();
 					break;
-				case RecvPaySaveWindow.SaveMode.EDIT:
+				case SaveMode.EDIT:
                     // The same Original-versus-Current test as above picks the path: a changed
                     // deal type inserts a new row, and an unchanged one updates the existing row.
                     if (m_dtTable.Rows[0]["dealtype", DataRowVersion.Original].ToString() != m_dtTable.Rows[0]["dealtype", DataRowVersion.Current].ToString())

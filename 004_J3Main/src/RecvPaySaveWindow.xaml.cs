@@ -11,9 +11,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using Microsoft.Win32;
 using MjLib;
-using MjLib.Cryptography;
-using MjLib.Extensions;
-using MjLib.Ywindows;
 using Newtonsoft.Json;
 
 #endregion
@@ -49,7 +46,7 @@ namespace J3Main
         private DataTable m_dtTable_Complex;
         public int m_SaleBuyCode { get; set; } //매입, 매출 코드.......
         private IConfigManager m_cfgGrid;
-        private SaveMode m_saveMode = SaveMode.NEW;
+        private SaveMode m_saveMode = SaveMode.ADDNEW;
         private ProjectFindWindow.Params m_parm_Project;
         private BillnoteFindWindow.Params m_parm_bill = new BillnoteFindWindow.Params("");
         private BizMode m_BizMode;
@@ -105,6 +102,11 @@ namespace J3Main
         /// <summary>
         /// 부가세 구분
         /// </summary>
+        private enum ReceiveTaxType
+        {
+            NONE = 0,
+            ISSUED = 1
+        }
         private ReceiveTaxType m_ReceiveTaxType;
 
         /// <summary>

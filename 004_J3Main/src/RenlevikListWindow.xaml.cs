@@ -11,7 +11,6 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using static J3Main.GMod;
-using static J3Main.Modules.SearchDatas;
 using MjWpfForms;
 using MjWpfControls;
 using DevExpress.Xpf.Grid;
@@ -114,7 +113,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ReadOnlyCustom_SummaryLeft);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
 
             this.dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, ShowInColumn: false, StringFormat: ""); // 판매수량

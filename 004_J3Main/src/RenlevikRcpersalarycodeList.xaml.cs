@@ -12,7 +12,6 @@ using J3Main.Properties;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.Functions;
 using ArgumentNullException = System.ArgumentNullException;
 using Exception = System.Exception;
 using Task = System.Threading.Tasks.Task;
@@ -101,16 +100,16 @@ namespace J3Main {
             dataGrid1.SetMjStyle(
                 m_cfgGrid          // 설정 정보
                 , this // 부모 폼
-                , MjDataGrid.MjDataGridStyle.OnRowFooter
+                , MjDataGrid.MjDataGridStyle.VIEW
             );
 
 			// 찾기 설정 초기화
 
-			m_FindSetupWindow.AddA("rcpersalarycode", "보험코드", FindSetupWindow.OperatorType.Text, true);
-			m_FindSetupWindow.AddA("udi_di", "고유식별자(UDI-DI)", FindSetupWindow.OperatorType.Text, true);
+			m_FindSetupWindow.AddA("rcpersalarycode", "보험코드", FindSetupWindow.OperatorType.LIKE, true);
+			m_FindSetupWindow.AddA("udi_di", "고유식별자(UDI-DI)", FindSetupWindow.OperatorType.LIKE, true);
 			// Product name is matched with Eq, while code and UDI-DI use Text matching; the brand
 			// passed in therefore has to match a whole value.
-			m_FindSetupWindow.AddA("brandname", "제품명", FindSetupWindow.OperatorType.Eq, true);
+			m_FindSetupWindow.AddA("brandname", "제품명", FindSetupWindow.OperatorType.EQUAL, true);
 
 			m_FindSetupWindow.LoadRecentSetting();
 			// The owner can only be copied here, since Owner is set by the caller after

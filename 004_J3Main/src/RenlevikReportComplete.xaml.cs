@@ -8,7 +8,6 @@ using J3Main.Properties;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
-using MjWpfForms.Functions;
 using Task = System.Threading.Tasks.Task;
 using DevExpress.XtraReports.UI;
 using ArgumentNullException = System.ArgumentNullException;

@@ -1,7 +1,6 @@
 using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
-using MjLib.Extender;
 using MjWpfForms;
 using System;
 using System.Collections.Generic;

@@ -66,8 +66,8 @@ namespace J3Main
 
         bool InitControls()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.Listing,
-                                   MjWpfControls.MjDataGrid.CustomSummaryType.All);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW,
+                                   MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
             return true;
         }
         public ModRenlevik m_modmdeq;

@@ -386,7 +386,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // 전사원 매출 확인을 막아놨습니다.
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)

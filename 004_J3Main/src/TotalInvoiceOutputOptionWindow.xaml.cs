@@ -64,7 +64,7 @@ namespace J3Main {
 
 			txtUpMargin.Focus();
 
-			if (GVar.ConfigDB.AddonBramezaYn) {
+			if (GVar.ConfigDB.AddonMarsaYn) {
 
 				// The panel takes the window's own visibility, so it shows whenever the window is
 				// visible.
@@ -90,7 +90,7 @@ namespace J3Main {
 			}
 
 			// EX송장리스트
-			if (GVar.ConfigDB.AddonBramezaYn) {
+			if (GVar.ConfigDB.AddonMarsaYn) {
 				dpPaginatorEx.Visibility = Visibility.Visible;
 				m_helper.LoadSettingCheckBox(chkPaginatorEx, "송장인쇄_EX방식출력");
 			}
@@ -249,7 +249,7 @@ namespace J3Main {
 
 			Properties.Settings.Default.Printer_Invoice_UpMargin_Priority = txtUpMargin_Priority.Text.ToString();
 			Properties.Settings.Default.Printer_Invoice_LeftMargin_Priority = txtLeftMargin_Priority.Text.ToString();
-			if (GVar.ConfigDB.AddonBramezaYn) {
+			if (GVar.ConfigDB.AddonMarsaYn) {
 
 				// Index -1 means nothing is selected; the stored orientation is then kept.
 				if (cmbPageOrientation.SelectedIndex != -1) {
@@ -275,7 +275,7 @@ namespace J3Main {
 			}
 
 			// EX송장리스트
-			if (GVar.ConfigDB.AddonBramezaYn) {
+			if (GVar.ConfigDB.AddonMarsaYn) {
 				m_helper.SaveSettingCheckBox(chkPaginatorEx, "송장인쇄_EX방식출력");
 			}
 

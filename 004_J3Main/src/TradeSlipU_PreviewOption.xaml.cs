@@ -1,15 +1,11 @@
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrinting.Drawing;
 using J3Main;
 using Microsoft.Win32;
 using MjLib;
 using MjLib.DB;
 using MjLib.Email;
-using MjLib.Zpl;
 using MjWpfControls;
-using MjWpfControls.Util;
 using MjWpfForms;
-using MjWpfForms.UsingLib;
 using Newtonsoft.Json.Linq;
 using System.Drawing;
 using System.Net.Sockets;

@@ -166,8 +166,8 @@ namespace J3Main
             _grid.SetMjStyle(
               m_cfgGrid
             , this
-            , MjWpfControls.MjDataGrid.MjDataGridStyle.READ_ONLY_TOP_FIRST
-            , MjWpfControls.MjDataGrid.CustomSummaryType.NONE
+            , MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW
+            , MjWpfControls.MjDataGrid.CustomSummaryType.None
             , true, null, false, true);
         }
 

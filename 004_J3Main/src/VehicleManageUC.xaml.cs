@@ -67,8 +67,8 @@ namespace J3Main
 		void InitSpread()
 		{
 			dataGrid1.SetMjStyle(
-				m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECK_BUTTON
-				, MjDataGrid.CustomSummaryType.NONE);
+				m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL
+				, MjDataGrid.CustomSummaryType.None);
 		}
 
 		private void Window_ContentRendered(object sender, EventArgs e)

@@ -92,7 +92,7 @@ namespace J3Main
         {
             /// 주문 테이블
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.ROW_SELECT_REVERSE_COLOR);
+                MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid1.SetColumnTypeNumber("qtycheck", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -127,7 +127,7 @@ namespace J3Main
 
             /// 피킹 테이블
             dataGrid1_Check.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.ROW_SELECT_REVERSE_COLOR);
+                MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid1_Check.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1_Check.SetColumnTypeNumber("box_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);

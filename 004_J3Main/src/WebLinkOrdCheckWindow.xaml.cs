@@ -62,7 +62,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.UsrWndDefault_noXR1bar);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             // ordlineup is shown as a whole number with no decimal places.
             this.dataGrid1.SetColumnTypeNumber("ordlineup", 0, true, false, true, false);
         }

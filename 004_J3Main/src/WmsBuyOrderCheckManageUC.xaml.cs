@@ -12,7 +12,6 @@ using MjWpfControls;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.Native;
 using DevExpress.XtraReports.UI;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Docking;
@@ -22,7 +21,6 @@ using DevExpress.Xpf.LayoutControl;
 using J3Main.Modules;
 using J3Main.DbObject;
 using J3Main.UserControls;
-using static J3Main.DbObject.ProductOutputsSelectOptTable;
 using J3Main.Properties;
 
 namespace J3Main

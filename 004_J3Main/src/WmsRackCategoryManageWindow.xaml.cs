@@ -275,11 +275,11 @@ namespace J3Main
 
             // These field names use the "a" alias defined in GetSelectSql.
             m_FindSetupWindow.AddN("a.code", J3Main.Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true);
-            m_FindSetupWindow.AddA("a.name", J3Main.Properties.Resources.Str02889, FindSetupWindow.OperatorType.LIKE_BOTH, true);
-            m_FindSetupWindow.AddA("a.rc_bcode1", J3Main.Properties.Resources.Str08448, FindSetupWindow.OperatorType.LIKE_BOTH, false);
-            m_FindSetupWindow.AddA("a.rc_bcode2", J3Main.Properties.Resources.Str08449, FindSetupWindow.OperatorType.LIKE_BOTH, false);
-            m_FindSetupWindow.AddA("a.rc_bcode3", J3Main.Properties.Resources.Str08450, FindSetupWindow.OperatorType.LIKE_BOTH, false);
-            m_FindSetupWindow.AddA("a.remarks", J3Main.Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE_BOTH, false);
+            m_FindSetupWindow.AddA("a.name", J3Main.Properties.Resources.Str02889, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("a.rc_bcode1", J3Main.Properties.Resources.Str08448, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.rc_bcode2", J3Main.Properties.Resources.Str08449, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.rc_bcode3", J3Main.Properties.Resources.Str08450, FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.remarks", J3Main.Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
 
             #endregion
 
@@ -292,7 +292,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.READ_ONLY, MjDataGrid.CustomSummaryType.NONE, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
         }

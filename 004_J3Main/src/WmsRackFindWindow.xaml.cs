@@ -63,11 +63,11 @@ namespace J3Main
 			// Only the code and name searches are on by default; the three barcode fields can be
 			// enabled in the search setup. Recent settings load after all fields are added so they
 			// can apply to them.
-			m_FindSetupWindow.AddN("a.code", J3Main.Properties.Resources.Str08457, FindSetupWindow.OperatorType.EqualIncludingEdit, true);
-			m_FindSetupWindow.AddA("a.name", J3Main.Properties.Resources.Str08459, FindSetupWindow.OperatorType.StartingLike, true);
-			m_FindSetupWindow.AddA("a.r_bcode1", J3Main.Properties.Resources.Str08448, FindSetupWindow.OperatorType.StartingLike, false);
-			m_FindSetupWindow.AddA("a.r_bcode2", J3Main.Properties.Resources.Str08449, FindSetupWindow.OperatorType.StartingLike, false);
-			m_FindSetupWindow.AddA("a.r_bcode3", J3Main.Properties.Resources.Str08450, FindSetupWindow.OperatorType.StartingLike, false);
+			m_FindSetupWindow.AddN("a.code", J3Main.Properties.Resources.Str08457, FindSetupWindow.OperatorType.EQUAL, true);
+			m_FindSetupWindow.AddA("a.name", J3Main.Properties.Resources.Str08459, FindSetupWindow.OperatorType.StartsWith, true);
+			m_FindSetupWindow.AddA("a.r_bcode1", J3Main.Properties.Resources.Str08448, FindSetupWindow.OperatorType.StartsWith, false);
+			m_FindSetupWindow.AddA("a.r_bcode2", J3Main.Properties.Resources.Str08449, FindSetupWindow.OperatorType.StartsWith, false);
+			m_FindSetupWindow.AddA("a.r_bcode3", J3Main.Properties.Resources.Str08450, FindSetupWindow.OperatorType.StartsWith, false);
 			m_FindSetupWindow.LoadRecentSetting();
 			m_FindSetupWindow.Owner = this;
 			txtFind.Text = m_parms.FindText;
@@ -75,7 +75,7 @@ namespace J3Main
 
 		private void InitSpread()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle._5_FIXED_ROW_LEFT, MjWpfControls.MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
 			cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 			cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 		}

@@ -241,7 +241,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.ONLY_CUSTOM_SUMMARY_NO_AVERAGE_SUMMARY);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.SetColumnTypeNumber("state_qty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.SetColumnTypeNumber("box_qty");

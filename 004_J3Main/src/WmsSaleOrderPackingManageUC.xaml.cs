@@ -11,7 +11,6 @@ using MjLib.DB;
 using MjWpfForms;
 using MjWpfControls;
 
-using DevExpress.Xpf.Data;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Grid;

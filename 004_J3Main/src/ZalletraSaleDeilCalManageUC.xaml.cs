@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Data;
 using System.Windows.Input;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrinting.Native;
 using DevExpress.XtraReports.UI;
 using ICSharpCode.SharpZipLib.Zip;
 using J3Main.BaseClasses;

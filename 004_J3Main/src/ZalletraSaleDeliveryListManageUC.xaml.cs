@@ -111,7 +111,7 @@ namespace J3Main
 		}
 		void InitSpread1()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.TABLEVIEW_DETAIL_NAVIGATION_SELECTION_ROW);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 			
 			dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum);
 			
@@ -128,7 +128,7 @@ namespace J3Main
 		}
 		void InitSpread2()
 		{
-			dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.TABLEVIEW_DETAIL_NAVIGATION_ROW);
+			dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
 			if (GVar.IsBoxUse == false && dataGrid2.Columns["packqty"].Visible == true)
 			{

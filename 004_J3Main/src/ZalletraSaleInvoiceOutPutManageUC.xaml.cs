@@ -14,22 +14,8 @@ using MjWpfForms.ZipCode;
 
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.VSToolWindow.GlyphsTheme;
-using DevExpress.Xpf.Docking.VSToolWindow;
-using DevExpress.Xpf.Docking.VS2010;
-using DevExpress.Xpf.Layout;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Filtering;
-using DevExpress.Xpf.Editors.Helpers;
-using DevExpress.Xpf.Editors.Internal;
-using DevExpress.Xpf.Editors.Validation;
-using DevExpress.Xpf.Editors.Validation.Native;
-using DevExpress.Xpf.Editors.Popups;
-using DevExpress.Xpf.Editors.Popups.Native;
-using DevExpress.Xpf.Editors.Flyout;
-using DevExpress.Xpf.Editors.Flyout.Native;
 using DevExpress.Xpf.Editors.Settings;
-using DevExpress.Xpf.Editors.Settings.Extension;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Scheduler;
 using DevExpress.Xpf.Core;
@@ -74,7 +60,7 @@ namespace J3Main
         private System.Data.DataTable m_dtTable_KdexpKey = null;
         private System.Data.DataTable m_dtTable_Kdexp_Base = null;
 
-        private J3Main.BaseClasses.OptionWindowHelper m_helper;
+        private OptionWindowHelper m_helper;
         #endregion
 
         public ZalletraSaleInvoiceOutPutManageUC(BizMode _bizmode)
@@ -89,7 +75,7 @@ namespace J3Main
 
             this.m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             this.m_cfgGrid = GMod.GetUserGridConfig(this.m_cfgForm.GetID());
-            this.m_helper = new J3Main.BaseClasses.OptionWindowHelper(this.m_cfgForm);
+            this.m_helper = new OptionWindowHelper(this.m_cfgForm);
         }
         #region ================================= Private Events =================================
         private void MdiChildCommon_Loaded(object sender, RoutedEventArgs e)
@@ -468,7 +454,7 @@ namespace J3Main
         private void InitSpread()
         {
             this.dataGrid1.SetMjStyle(m_cfgGrid, this
-                , MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.NONE
+                , MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None
                 , true, null, false, true);
 
             // Quantity uses the configured quantity decimals. Weight and volume share the weight

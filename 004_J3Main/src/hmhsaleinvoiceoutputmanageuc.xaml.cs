@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Printing;
 using Microsoft.Win32;
 using MjLib;
-using MjLib.DB.Linker;
 using MjWpfControls;
 using MjWpfForms;
 using System;

@@ -165,7 +165,7 @@ namespace J3Main
                 dataGrid1.Columns.GetColumnByFieldName("officename").Visible = true;
                 dataGrid1.Columns.GetColumnByFieldName("officename").ShowInColumnChooser = true;
             }
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.RW);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             cmbCol_DataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 

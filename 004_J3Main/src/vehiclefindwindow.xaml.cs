@@ -71,7 +71,7 @@ namespace J3Main
 
         void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.FIND, MjDataGrid.CustomSummaryType.None);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
         }
 
         //윈도우 화면이 열리고 나면
@@ -211,7 +211,7 @@ namespace J3Main
 
             // This registers a.code as a search setup field before the recent settings are loaded,
             // so the loaded settings can apply to it.
-            m_FindSetupWindow.AddN("a.code", J3Main.Properties.Resources.Str00270, FindSetupWindow.OperatorType.SC, true);
+            m_FindSetupWindow.AddN("a.code", J3Main.Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = this;
 

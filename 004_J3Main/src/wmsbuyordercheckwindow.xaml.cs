@@ -107,7 +107,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EditSearch);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             // 숫자타입
             dataGrid1.SetColumnTypeNumber("qtycheck", GVar.ConfigDB.OptQtyDecNum);
@@ -145,7 +145,7 @@ namespace J3Main
                 dataGrid1.SetColumnHidden("pce_qty", true);
             }
 
-            dataGrid1_Check.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EditSearch);
+            dataGrid1_Check.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
         private void Window_Closing(object sender, CancelEventArgs e)
         {

@@ -76,11 +76,11 @@ namespace J3Main
 			m_FindSetupWindow.AddN( "a.code",		 Properties.Resources.Str08457, FindSetupWindow.OperatorType.EQUAL, true );
 			// Only code and name are selected by default; the barcode and remarks fields must be
 			// switched on in the find setup.
-			m_FindSetupWindow.AddA( "a.name",		 Properties.Resources.Str08459, FindSetupWindow.OperatorType.LIKE_BOTH, true );
-			m_FindSetupWindow.AddA( "a.r_bcode1",	 Properties.Resources.Str08448, FindSetupWindow.OperatorType.LIKE_BOTH, false );
-			m_FindSetupWindow.AddA( "a.r_bcode2",	 Properties.Resources.Str08449, FindSetupWindow.OperatorType.LIKE_BOTH, false );
-			m_FindSetupWindow.AddA( "a.r_bcode3",	 Properties.Resources.Str08450, FindSetupWindow.OperatorType.LIKE_BOTH, false );
-			m_FindSetupWindow.AddA( "a.remarks",	 Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE_BOTH, false );
+			m_FindSetupWindow.AddA( "a.name",		 Properties.Resources.Str08459, FindSetupWindow.OperatorType.LIKE, true );
+			m_FindSetupWindow.AddA( "a.r_bcode1",	 Properties.Resources.Str08448, FindSetupWindow.OperatorType.LIKE, false );
+			m_FindSetupWindow.AddA( "a.r_bcode2",	 Properties.Resources.Str08449, FindSetupWindow.OperatorType.LIKE, false );
+			m_FindSetupWindow.AddA( "a.r_bcode3",	 Properties.Resources.Str08450, FindSetupWindow.OperatorType.LIKE, false );
+			m_FindSetupWindow.AddA( "a.remarks",	 Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false );
 			// Loads the user's last chosen fields after all fields are registered, so this must
 			// stay after the Add calls.
 			m_FindSetupWindow.LoadRecentSetting();
@@ -96,7 +96,7 @@ namespace J3Main
 		{
 			// Column layout saved in the grid config is applied here and written back by
 			// MjSaveLayout on closing.
-			dataGrid1.SetMjStyle( m_cfgGrid, (System.Windows.Controls.Control)this, MjWpfControls.MjDataGrid.MjDataGridStyle.EXCEL_EXPORT_HANDLER, MjWpfControls.MjDataGrid.CustomSummaryType.NONE, true, null, false, true );
+			dataGrid1.SetMjStyle( m_cfgGrid, (System.Windows.Controls.Control)this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None, true, null, false, true );
 
 			// 콤보박스 에디터 아이템 소스 설정
 			this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems( GVar.Db );

@@ -16,7 +16,6 @@ using DevExpress.Xpf.Docking.Base;
 using System.Linq;
 using MjLib;
 using System.Net.Http;
-using DevExpress.Xpf.Editors.Validation;
 using Newtonsoft.Json;
 using CallaVel.Properties;
 using J3Main;
@@ -175,7 +174,7 @@ namespace CallaVel
         {
             // The column names and operators become part of the WHERE clause built by GetSQL. They
             // must match the alias "a" in GetSqlSelect_Account.
-            this.m_FindSetupWindow_Account.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.CHAR, true);
+            this.m_FindSetupWindow_Account.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.LIKE, true);
             this.m_FindSetupWindow_Account.AddA("a.name", Properties.Resources.Str00712, FindSetupWindow.OperatorType.LIKE, true);
             this.m_FindSetupWindow_Account.AddA("a.remarks", Properties.Resources.Str01166, FindSetupWindow.OperatorType.LIKE, false);
             this.m_FindSetupWindow_Account.LoadRecentSetting();
@@ -189,7 +188,7 @@ namespace CallaVel
         {
             // This list is the same for customers. START is used for the code instead of the exact
             // CHAR match used for accounts.
-            this.m_FindSetupWindow_Cust.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.START, true);
+            this.m_FindSetupWindow_Cust.AddA("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.StartsWith, true);
             this.m_FindSetupWindow_Cust.AddA("a.co_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.LIKE, true);
             this.m_FindSetupWindow_Cust.AddA("a.ps_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.LIKE, false);
             this.m_FindSetupWindow_Cust.LoadRecentSetting();
@@ -218,19 +217,19 @@ namespace CallaVel
 
         private void InitSpread_Account()
         {
-            this.dataGrid_Account.SetMjStyle(this.m_cfgGrids[0], this, MjDataGridStyle.Default);
+            this.dataGrid_Account.SetMjStyle(this.m_cfgGrids[0], this, MjDataGridStyle.NORMAL);
         }
         private void InitSpread_Cust()
         {
-            this.dataGrid_Cust.SetMjStyle(this.m_cfgGrids[1], this, MjDataGridStyle.Default);
+            this.dataGrid_Cust.SetMjStyle(this.m_cfgGrids[1], this, MjDataGridStyle.NORMAL);
             (this.dataGrid_Cust.View as TableView).AlternateRowBackground = new SolidColorBrush(Colors.White);
             this.dataview_Cust.AllowCellMerge = true;
 
         }
         private void InitSpread_Trans()
         {
-            this.dataGrid_Trans.SetMjStyle(this.m_cfgGrids[2], this, MjDataGridStyle.Default);
-            this.dataGrid_Trans_det.SetMjStyle(this.m_cfgGrids[3], this, MjDataGridStyle.Default);
+            this.dataGrid_Trans.SetMjStyle(this.m_cfgGrids[2], this, MjDataGridStyle.NORMAL);
+            this.dataGrid_Trans_det.SetMjStyle(this.m_cfgGrids[3], this, MjDataGridStyle.NORMAL);
             (this.dataGrid_Trans.View as TableView).AlternateRowBackground = new SolidColorBrush(Colors.White);
 
             // Number 타입 적용

@@ -447,20 +447,20 @@ namespace CallaVel
 
             m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL0, true); //코드1
             m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL0, true); //코드2
-            m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.VARCHAR, true); //상호명
-            m_FindSetupWindow.AddA("a.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.VARCHAR, true); //약칭
-            m_FindSetupWindow.AddA("a.ceo_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.VARCHAR); //대표자명
-            m_FindSetupWindow.AddA("e.name", Properties.Resources.Str01665, FindSetupWindow.OperatorType.VARCHAR); //거래처담당1
-            m_FindSetupWindow.AddA("f.name", Properties.Resources.Str01666, FindSetupWindow.OperatorType.VARCHAR); //거래처담당2
-            m_FindSetupWindow.AddA("a.telno", Properties.Resources.Str00185, FindSetupWindow.OperatorType.VARCHAR); //전화번호
-            m_FindSetupWindow.AddA("a.hpno", Properties.Resources.Str00294, FindSetupWindow.OperatorType.VARCHAR); //핸드폰번호
-            m_FindSetupWindow.AddA("a.faxno", Properties.Resources.Str00189, FindSetupWindow.OperatorType.VARCHAR); //팩스번호
-            m_FindSetupWindow.AddA("a.comp_sn", Properties.Resources.Str00295, FindSetupWindow.OperatorType.VARCHAR); //사업자번호
-            m_FindSetupWindow.AddA("a.addr_m", Properties.Resources.Str00770, FindSetupWindow.OperatorType.VARCHAR); //주소지
-            m_FindSetupWindow.AddA("a.addr_d", Properties.Resources.Str00762, FindSetupWindow.OperatorType.VARCHAR); //나머지주소
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.VARCHAR); //비고
-            m_FindSetupWindow.AddA("a.memo", Properties.Resources.Str00034, FindSetupWindow.OperatorType.VARCHAR); //메모
-            m_FindSetupWindow.AddA("a.cust_accountholder", Properties.Resources.Str01520, FindSetupWindow.OperatorType.VARCHAR); //담당자명
+            m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.LIKE, true); //상호명
+            m_FindSetupWindow.AddA("a.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.LIKE, true); //약칭
+            m_FindSetupWindow.AddA("a.ceo_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.LIKE); //대표자명
+            m_FindSetupWindow.AddA("e.name", Properties.Resources.Str01665, FindSetupWindow.OperatorType.LIKE); //거래처담당1
+            m_FindSetupWindow.AddA("f.name", Properties.Resources.Str01666, FindSetupWindow.OperatorType.LIKE); //거래처담당2
+            m_FindSetupWindow.AddA("a.telno", Properties.Resources.Str00185, FindSetupWindow.OperatorType.LIKE); //전화번호
+            m_FindSetupWindow.AddA("a.hpno", Properties.Resources.Str00294, FindSetupWindow.OperatorType.LIKE); //핸드폰번호
+            m_FindSetupWindow.AddA("a.faxno", Properties.Resources.Str00189, FindSetupWindow.OperatorType.LIKE); //팩스번호
+            m_FindSetupWindow.AddA("a.comp_sn", Properties.Resources.Str00295, FindSetupWindow.OperatorType.LIKE); //사업자번호
+            m_FindSetupWindow.AddA("a.addr_m", Properties.Resources.Str00770, FindSetupWindow.OperatorType.LIKE); //주소지
+            m_FindSetupWindow.AddA("a.addr_d", Properties.Resources.Str00762, FindSetupWindow.OperatorType.LIKE); //나머지주소
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE); //비고
+            m_FindSetupWindow.AddA("a.memo", Properties.Resources.Str00034, FindSetupWindow.OperatorType.LIKE); //메모
+            m_FindSetupWindow.AddA("a.cust_accountholder", Properties.Resources.Str01520, FindSetupWindow.OperatorType.LIKE); //담당자명
 
             // Search fields are registered before LoadRecentSetting, so the saved setting can
             // refer to them.

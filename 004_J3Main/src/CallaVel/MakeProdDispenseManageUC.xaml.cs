@@ -299,7 +299,7 @@ namespace CallaVel
         private void InitSpread()
         {
             // Grid Style
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.COMBO, default(MjDataGrid.CustomSummaryType), true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, default(MjDataGrid.CustomSummaryType), true, null, false, true);
 
             // Grid Columns
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false);

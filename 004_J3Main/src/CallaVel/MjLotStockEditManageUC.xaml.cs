@@ -177,7 +177,7 @@ namespace CallaVel
             dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             dataGrid1.SetColumnHidden("piece_qty", !GVar.IsBoxUse);
 
-            dataGrid1.SetMjStyle(m_cfgGrid,this, MjWpfControls.MjDataGrid.MjDataGridStyle.ReadOnly_RowFooter, MjWpfControls.MjDataGrid.CustomSummaryType.Count);
+            dataGrid1.SetMjStyle(m_cfgGrid,this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.COUNT);
 
             dataGrid1.SetColumnTypeNumber("cur_qty", GVar.ConfigDB.OptQtyDecNum, false,false);
             dataGrid1.SetColumnTypeNumber("exp_qty", GVar.ConfigDB.OptQtyDecNum, false,false);
@@ -199,7 +199,7 @@ namespace CallaVel
 
         private void InitSpread_Sub()
         {
-            dataGrid_Exp.SetMjStyle(m_cfgGrid,this, MjWpfControls.MjDataGrid.MjDataGridStyle.Edit, MjWpfControls.MjDataGrid.CustomSummaryType.None);
+            dataGrid_Exp.SetMjStyle(m_cfgGrid,this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
             dataGrid_Exp.SetColumnTypeNumber("f_qty", GVar.ConfigDB.OptQtyDecNum, false,false);
             dataGrid_Exp.SetColumnTypeNumber("c_qty", GVar.ConfigDB.OptQtyDecNum, false,false);

@@ -361,8 +361,8 @@ namespace CallaVel
 
         private void InitSpread()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.PLAIN);
-            dataGrid_InvoiceMap.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.PLAIN);
+            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
+            dataGrid_InvoiceMap.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
             m_dtSiteKeyDatas = OfficesTable.GetOmSiteKeyDataTable(m_iOcode);
             m_dtNaverDeliveryMethod = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 1, 2);

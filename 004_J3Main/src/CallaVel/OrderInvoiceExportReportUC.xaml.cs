@@ -71,7 +71,7 @@ namespace CallaVel
         /// </summary>
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.None);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

@@ -7,7 +7,6 @@ using DevExpress.Xpf.Core;
 using System.Data;
 using CallaVel.DbObject;
 using MjWpfForms;
-using MjLib.Values;
 using MjLib;
 using MjWpfControls;
 using DevExpress.XtraEditors;
@@ -107,7 +106,7 @@ namespace CallaVel
       dataGrid1.SetMjStyle(
                configManager: m_cfgGrid
               , ownerControl: this
-              , layoutType: MjDataGrid.MjDataGridStyle.Layout_2
+              , layoutType: MjDataGrid.MjDataGridStyle.NORMAL
               , customSummaryType: default(MjDataGrid.CustomSummaryType)
               );
     }

@@ -217,7 +217,7 @@ namespace CallaVel
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GStyle);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
         }
 
         private void dataview_PreviewKeyDown(object sender, KeyEventArgs e)

@@ -276,9 +276,9 @@ namespace CallaVel
             }
 
             // MjFind
-            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.Equal);
-            m_FindSetupWindow.AddA("a.name", tempStr, FindSetupWindow.OperatorType.Like);
-            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.Like, false);
+            m_FindSetupWindow.AddN("a.code", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow.AddA("a.name", tempStr, FindSetupWindow.OperatorType.LIKE);
+            m_FindSetupWindow.AddA("a.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.LoadRecentSetting();
             // The find setup window gets this window's owner, not this window.
             m_FindSetupWindow.Owner = Owner;
@@ -291,7 +291,7 @@ namespace CallaVel
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DetailData);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL);
         }
 
         //

@@ -117,7 +117,7 @@ namespace CallaVel
             this.m_iOcode = GVar.LoginUser.OfficeCode;
             this.m_bNoPromissoryYn = false;
 
-            if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+            if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
             {
                 if (_iOcode == -1)
                 {
@@ -225,7 +225,7 @@ namespace CallaVel
             if (m_bProjectUseYn)
             {
                 m_parm_Project = new ProjectFindWindow.Params("");
-                if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+                if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
                 {
                     m_parm_Project.Ocode = this.m_iOcode;
                 }
@@ -251,7 +251,7 @@ namespace CallaVel
             FillComboBoxUtil.Fill(cmbDealType, RecvPayTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE);
 
             CustomersFindWindow.Params Cparams = new CustomersFindWindow.Params("");
-            if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+            if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
             {
                 Cparams.Ocode = this.m_iOcode;
             }
@@ -263,7 +263,7 @@ namespace CallaVel
             this.fbCustomers.Parms = Cparams;
 
             CreditCardFindWindow.Params Crparams = new CreditCardFindWindow.Params("");
-            if (GVar.ConfigDB.AddonBramezaYn|| GVar.ConfigDB.AddonCustShare)
+            if (GVar.ConfigDB.AddonMarsaYn|| GVar.ConfigDB.AddonCustShare)
             {
                 Crparams.Ocode = this.m_iOcode;
             }
@@ -276,7 +276,7 @@ namespace CallaVel
             Crparams.IsAllowAddNew = true;
             this.fbCRCard.Parms = Crparams;
 
-            if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+            if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
             {
                 m_parm_bill.Ocode = this.m_iOcode;
             }
@@ -296,7 +296,7 @@ namespace CallaVel
 
             BankbookFindWindow.Params Bparams = new BankbookFindWindow.Params("");
 
-            if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+            if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
             {
                 Bparams.Ocode = this.m_iOcode;
             }
@@ -807,8 +807,8 @@ namespace CallaVel
         {
             // 컨트롤 초기화 코드 넣기
             dataGrid1.SetMjStyle(m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.EnableFilter
-                , MjDataGrid.CustomSummaryType.NONE);
+                MjDataGrid.MjDataGridStyle.NORMAL
+                , MjDataGrid.CustomSummaryType.None);
 
             dataGrid1.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum);
@@ -1251,7 +1251,7 @@ namespace CallaVel
                 TableBase.ChangedAssign(dr, "nidx", Nidx);
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+            if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
             {
                 TableBase.ChangedAssign(dr, "ocode", this.m_iOcode);
             }
@@ -2165,7 +2165,7 @@ namespace CallaVel
             this.grbBNote.Header = Properties.Resources.Str03191;
             this.grbBNote.Foreground = Brushes.Black;
 
-            if (GVar.ConfigDB.AddonBramezaYn && int.Parse(this.cmbDealType.SelectedValue.ToString()) == 3)
+            if (GVar.ConfigDB.AddonMarsaYn && int.Parse(this.cmbDealType.SelectedValue.ToString()) == 3)
             {
                 // Bill notes of another office cannot be chosen; the group header turns red to say
                 // so.
@@ -3678,7 +3678,7 @@ namespace CallaVel
             strQry += " complexnum = '' ";
             strQry += " where ";
             strQry = strQry + " complexnum = '" + EscapeSql(m_sComplexNum) + "'";
-            if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+            if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
             {
                 strQry = strQry + " and ocode = " + this.m_iOcode.ToString();
             }
@@ -3769,7 +3769,7 @@ namespace CallaVel
             strQry = strQry + " inner JOIN " + GMod.GetTransTable("code_dictionary") + " b ON (a.dealtype = b.code AND b.cate_code = 6" + GMod.GetTransWhr("b") + ") ";
             strQry = strQry + " where ";
             strQry = strQry + " a.complexnum = '" + EscapeSql(m_sComplexNum) + "'";
-            if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+            if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
             {
                 strQry = strQry + " and a.ocode = " + this.m_iOcode.ToString();
             }
@@ -4420,7 +4420,7 @@ namespace CallaVel
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+                if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
                 {
                     strQry = "SELECT COUNT(*) AS cnt FROM bankbook WHERE ocode = " + this.m_iOcode.ToString();
                 }
@@ -4432,7 +4432,7 @@ namespace CallaVel
                 intCount = GMod.ConvertToInt(GVar.Db.ExecuteScalar(strQry).ToString());
                 if (intCount == 1)
                 {
-                    if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+                    if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
                     {
                         strQry = "SELECT nidx, name FROM bankbook WHERE ocode = " + this.m_iOcode.ToString();
                     }
@@ -4451,7 +4451,7 @@ namespace CallaVel
                 }
                 else if (intCount > 1)
                 {
-                    if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+                    if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
                     {
                         strQry = "SELECT nidx, name FROM bankbook WHERE ocode = " + this.m_iOcode.ToString();
                     }
@@ -4473,7 +4473,7 @@ namespace CallaVel
                         else
                         {
 
-                            if (GVar.ConfigDB.AddonBramezaYn || GVar.ConfigDB.AddonCustShare)
+                            if (GVar.ConfigDB.AddonMarsaYn || GVar.ConfigDB.AddonCustShare)
                             {
                                 strQry = "SELECT nidx, name FROM bankbook WHERE ocode = " + this.m_iOcode.ToString();
                             }

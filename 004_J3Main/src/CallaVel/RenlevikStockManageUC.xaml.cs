@@ -190,7 +190,7 @@ namespace CallaVel // Dev_md
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, style: MjDataGrid.MjDataGridStyle.Editable_ColumnHeaderAutoFilter);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, style: MjDataGrid.MjDataGridStyle.NORMAL);
 
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);

@@ -266,7 +266,7 @@ namespace CallaVel
         private void InitSpread()
         {
 
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL_ALLVIEW_WITH_CLONECOLUMN);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid.SetColumnTypeNumber("supply_price", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
             dataGrid.SetColumnTypeNumber("sale_price", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
 

@@ -11,11 +11,9 @@ using System.Windows.Documents;
 
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
-using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraScheduler;
 
 using MjLib;
@@ -361,8 +359,8 @@ namespace CallaVel
       searchLimitBox.Setting(m_cfgForm);
 
       // 검색설정
-      m_FindSetupWindow.AddA("p.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.STRING, true);
-      m_FindSetupWindow.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.STRING, true);
+      m_FindSetupWindow.AddA("p.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE, true);
+      m_FindSetupWindow.AddA("p.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
       m_FindSetupWindow.AddA("p.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
       m_FindSetupWindow.AddA("p.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
       // These two keys are not real columns. RefreshSheet finds them in the generated SQL and

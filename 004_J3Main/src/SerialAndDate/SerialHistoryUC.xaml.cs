@@ -73,22 +73,22 @@ namespace J3Main.SerialAndDate
             // 창고콤보
             FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(Convert.ToInt32(cmbOffice.SelectedValue)), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.StoreHouseCode);
 
-            m_FindSetupWindow.AddA("pm.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.eString, true);
-            m_FindSetupWindow.AddA("pm.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.eString, true);
-            m_FindSetupWindow.AddA("pm.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.eTextbox, true);
-            m_FindSetupWindow.AddA("pm.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.eTextbox, true);
-            m_FindSetupWindow.AddA("pm.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.eTextbox, true);
-            m_FindSetupWindow.AddA("pm.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.eString, true);
-            m_FindSetupWindow.AddA("pm.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.eString, true);
-            m_FindSetupWindow.AddA("pm.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.eString, true);
-            m_FindSetupWindow.AddA("pm.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.eString, true);
-            m_FindSetupWindow.AddA("pm.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.eString, true);
-            m_FindSetupWindow.AddA("pm.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.eString, true);
+            m_FindSetupWindow.AddA("pm.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.LIKE, true);
             if (GVar.IsBowlUse)
             {
-                m_FindSetupWindow.AddA("pm.bowl_bcode1", Properties.Resources.Str02957, FindSetupWindow.OperatorType.eString, true);
-                m_FindSetupWindow.AddA("pm.bowl_bcode2", Properties.Resources.Str02958, FindSetupWindow.OperatorType.eString, true);
-                m_FindSetupWindow.AddA("pm.bowl_bcode3", Properties.Resources.Str02960, FindSetupWindow.OperatorType.eString, true);
+                m_FindSetupWindow.AddA("pm.bowl_bcode1", Properties.Resources.Str02957, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow.AddA("pm.bowl_bcode2", Properties.Resources.Str02958, FindSetupWindow.OperatorType.LIKE, true);
+                m_FindSetupWindow.AddA("pm.bowl_bcode3", Properties.Resources.Str02960, FindSetupWindow.OperatorType.LIKE, true);
             }
             // Ten user-defined product fields are always offered; a field with no configured name
             // falls back to a numbered default caption.
@@ -98,20 +98,20 @@ namespace J3Main.SerialAndDate
                 string userName = GVar.ConfigDB.GetValue("상품추가항목명칭_" + i.ToString(), "");
                 if (userName != string.Empty)
                 {
-                    m_FindSetupWindow.AddA("pm.user_define" + i.ToString(), userName, FindSetupWindow.OperatorType.eString, true);
+                    m_FindSetupWindow.AddA("pm.user_define" + i.ToString(), userName, FindSetupWindow.OperatorType.LIKE, true);
                 }
                 else
                 {
-                    m_FindSetupWindow.AddA("pm.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.eString, true);
+                    m_FindSetupWindow.AddA("pm.user_define" + i.ToString(), Properties.Resources.Str01794 + i.ToString(), FindSetupWindow.OperatorType.LIKE, true);
                 }
             }
 
             if (GVar.ConfigDB.AddonGodo5)
             {
-                m_FindSetupWindow.AddA("pm.godo5_code", "고도몰5자체코드", FindSetupWindow.OperatorType.eTextbox, true);
+                m_FindSetupWindow.AddA("pm.godo5_code", "고도몰5자체코드", FindSetupWindow.OperatorType.LIKE, true);
             }
 
-            m_FindSetupWindow.AddA("pm.note", Properties.Resources.Str14203, FindSetupWindow.OperatorType.eTextbox, true);
+            m_FindSetupWindow.AddA("pm.note", Properties.Resources.Str14203, FindSetupWindow.OperatorType.LIKE, true);
             // Recent settings are loaded after every field is added, so the saved selection can
             // match the full field list.
             m_FindSetupWindow.LoadRecentSetting();

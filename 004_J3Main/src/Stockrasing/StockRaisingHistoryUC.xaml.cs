@@ -59,23 +59,23 @@ namespace J3Main.Stockrasing
                 FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.StoreHouseCode);
             this.cmbOffice.Fill(OfficesTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
 
-            m_FindSetupWindow.AddA("pm.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.PREFIX_COND, true);
-            m_FindSetupWindow.AddA("pm.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.PREFIX_COND, true);
-            m_FindSetupWindow.AddA("pm.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.INCLUDE_COND, true);
-            m_FindSetupWindow.AddA("pm.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.INCLUDE_COND, true);
-            m_FindSetupWindow.AddA("pm.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.INCLUDE_COND, true);
-            m_FindSetupWindow.AddA("pm.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.PREFIX_COND, true);
-            m_FindSetupWindow.AddA("pm.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.PREFIX_COND, true);
-            m_FindSetupWindow.AddA("pm.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.PREFIX_COND, true);
-            m_FindSetupWindow.AddA("pm.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.PREFIX_COND, true);
-            m_FindSetupWindow.AddA("pm.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.PREFIX_COND, true);
-            m_FindSetupWindow.AddA("pm.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.PREFIX_COND, true);
+            m_FindSetupWindow.AddA("pm.code1", Properties.Resources.Str00081, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("pm.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("pm.name", Properties.Resources.Str00086, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.norm", Properties.Resources.Str00083, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, true);
+            m_FindSetupWindow.AddA("pm.pce_bcode1", Properties.Resources.Str02921, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("pm.pce_bcode2", Properties.Resources.Str01344, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("pm.pce_bcode3", Properties.Resources.Str01345, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("pm.box_bcode1", Properties.Resources.Str01346, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("pm.box_bcode2", Properties.Resources.Str01347, FindSetupWindow.OperatorType.StartsWith, true);
+            m_FindSetupWindow.AddA("pm.box_bcode3", Properties.Resources.Str01348, FindSetupWindow.OperatorType.StartsWith, true);
             // Bowl barcodes are searchable only when that feature is turned on.
             if (GVar.IsBowlUse)
             {
-                m_FindSetupWindow.AddA("pm.bowl_bcode1", Properties.Resources.Str02957, FindSetupWindow.OperatorType.PREFIX_COND, true);
-                m_FindSetupWindow.AddA("pm.bowl_bcode2", Properties.Resources.Str02958, FindSetupWindow.OperatorType.PREFIX_COND, true);
-                m_FindSetupWindow.AddA("pm.bowl_bcode3", Properties.Resources.Str02960, FindSetupWindow.OperatorType.PREFIX_COND, true);
+                m_FindSetupWindow.AddA("pm.bowl_bcode1", Properties.Resources.Str02957, FindSetupWindow.OperatorType.StartsWith, true);
+                m_FindSetupWindow.AddA("pm.bowl_bcode2", Properties.Resources.Str02958, FindSetupWindow.OperatorType.StartsWith, true);
+                m_FindSetupWindow.AddA("pm.bowl_bcode3", Properties.Resources.Str02960, FindSetupWindow.OperatorType.StartsWith, true);
             }
             // Ten user-defined product fields are always offered; a field without a configured
             // name falls back to a resource caption followed by its number.
@@ -84,18 +84,18 @@ namespace J3Main.Stockrasing
                 string strColCaption = GVar.ConfigDB.GetValue("상품추가항목명칭_" + i, "");
                 if (strColCaption != string.Empty)
                 {
-                    m_FindSetupWindow.AddA("pm.user_define" + i, strColCaption, FindSetupWindow.OperatorType.PREFIX_COND, true);
+                    m_FindSetupWindow.AddA("pm.user_define" + i, strColCaption, FindSetupWindow.OperatorType.StartsWith, true);
                 }
                 else
                 {
-                    m_FindSetupWindow.AddA("pm.user_define" + i, Properties.Resources.Str01794 + i, FindSetupWindow.OperatorType.PREFIX_COND, true);
+                    m_FindSetupWindow.AddA("pm.user_define" + i, Properties.Resources.Str01794 + i, FindSetupWindow.OperatorType.StartsWith, true);
                 }
             }
             if (GVar.ConfigDB.AddonGodo5)
             {
-                m_FindSetupWindow.AddA("pm.godo5_code", "고도몰5자체코드", FindSetupWindow.OperatorType.INCLUDE_COND, true);
+                m_FindSetupWindow.AddA("pm.godo5_code", "고도몰5자체코드", FindSetupWindow.OperatorType.LIKE, true);
             }
-            m_FindSetupWindow.AddA("pm.note", Properties.Resources.Str14203, FindSetupWindow.OperatorType.INCLUDE_COND, true);
+            m_FindSetupWindow.AddA("pm.note", Properties.Resources.Str14203, FindSetupWindow.OperatorType.LIKE, true);
 
             // Runs after every field has been added so the saved selection can match the
             // registered fields.

@@ -2,7 +2,6 @@ namespace J3Main.ZALRORIA
 {
     using J3Main.Modules;
     using MjLib.DB;
-    using MjLib.TreeFunctions;
     using MjWpfForms;
     using System;
     using System.Data;

@@ -1,5 +1,4 @@
 using DevExpress.Export;
-using DevExpress.Export.Xl;
 using DevExpress.Xpf.Grid;
 using MjLib;
 using System;

@@ -22,7 +22,6 @@ using DevExpress.XtraPrinting;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting.BarCode;
 using DevExpress.Xpf.Docking;
-using DevExpress.Data.Export;
 
 namespace J3Main.ZALRORIA
 {

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using MjLib;
-using MjLib.Zip;
 
 using J3Main.BaseClasses;
 using J3Main.DbObject;

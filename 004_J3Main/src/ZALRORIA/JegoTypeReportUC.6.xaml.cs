@@ -8,10 +8,7 @@ namespace J3Main.ZALRORIA
     using System.Windows;
     using System.Windows.Controls;
     using DbObject;
-    using DevExpress.Printing.Preview;
-    using DevExpress.Printing.Utils;
     using DevExpress.Xpf.Printing;
-    using DevExpress.Xpf.Printing.Native;
     using Microsoft.Win32;
     using Modules;
     using MjWpfControls.MjDataGrid;

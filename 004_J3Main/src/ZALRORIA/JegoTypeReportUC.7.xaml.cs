@@ -14,7 +14,6 @@ using J3Main.DbObject;
 using MjLib.DB;
 using DevExpress.Xpf.Grid;
 using System.Windows.Media.Animation;
-using DevExpress.Xpf.Grid.Hierarchy;
 
 namespace J3Main.ZALRORIA
 {

@@ -15,19 +15,10 @@ using MjWpfControls;
 using Newtonsoft.Json;
 using MjLib.DB;
 using System.Data.OleDb;
-using MjLib.IO;
-using DevExpress.Data.Utils;
-using DevExpress.Xpf.Editors.Settings.Extension;
 using System.Windows.Media;
 using J3Main.DbObject;
 using DevExpress.Xpf.Printing;
-using MjLib.DB.Base.MjDbCmdProcRs;
 using System.Data.SqlTypes;
-using DevExpress.XtraReports.Native;
-using DevExpress.Xpf.Grid.HitInfo;
-using DevExpress.XtraPrinting.Native;
-using static DevExpress.XtraPrinting.Export.Pdf.PdfDocumentExportOptions;
-using DevExpress.Mvvm.Native;
 
 namespace J3Main.ZALRORIA
 {

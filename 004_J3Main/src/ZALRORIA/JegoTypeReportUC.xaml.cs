@@ -1,6 +1,5 @@
 namespace J3Main.ZALRORIA {
     using DevExpress.Data;
-    using DevExpress.Data.Filtering;
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.Printing;
     using J3Main;

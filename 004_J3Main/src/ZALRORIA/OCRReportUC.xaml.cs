@@ -55,9 +55,9 @@ namespace J3Main.ZALRORIA
         #region IE 표 Setting
         private void InitSpread()
         {
-            dataGrid_m.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ViewOnly);
-            dataGrid_d_read.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ViewOnly);
-            dataGrid_d.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ViewOnly);
+            dataGrid_m.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid_d_read.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid_d.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid_d_read.SetColumnTypeNumber("read_price", GVar.ConfigDB.OptAmtDecNum);
             dataGrid_d_read.SetColumnTypeNumber("read_amount", GVar.ConfigDB.OptAmtDecNum);

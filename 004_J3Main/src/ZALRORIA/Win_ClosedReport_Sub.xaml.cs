@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using System.Diagnostics;
 using System.Reflection;
 
-using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;

@@ -64,7 +64,7 @@ namespace J3Main.eldenix
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.ROW_BAND_0_COLOR_White, new MjDataGridStyleBuilder() { DefaultRowHeight = 80 });
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, new MjDataGridStyleBuilder() { DefaultRowHeight = 80 });
         }
 
         // 이벤트 헨들러들 //////////////////////////////////////////////////////////////////////////
