@@ -11,13 +11,13 @@ using J3Main.Modules;
 namespace J3Main
 {
     public partial class SLinkerProdcutOptionWindow : Window{
-        private J3Main.BaseClasses.OptionWindowHelper m_helper;
+        private J3Main.OptionWindowHelper m_helper;
 
         private IConfigManager m_cfgForm;
 
         public SLinkerProdcutOptionWindow(IConfigManager _cfgForm){
             this.InitializeComponent();
-            this.m_helper = new J3Main.BaseClasses.OptionWindowHelper(_cfgForm);
+            this.m_helper = new J3Main.OptionWindowHelper(_cfgForm);
             this.m_cfgForm = _cfgForm;
         }
 

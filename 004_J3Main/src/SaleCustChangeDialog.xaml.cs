@@ -72,7 +72,7 @@ namespace J3Main
             m_cfgForm.SetValue("PriceTypeIndex", ControlsUtil.GetRadioButtonCheckedIndex(m_rdoPriceTypes).ToString());
             m_cfgForm.SetValue("PricePercent", txtPercent.Value.ToString());
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 m_cfgForm.SetValue("chkMutiPriceCopyYn.IsChecked", chkMutiPriceCopyYn.IsChecked.ToString());
             }
@@ -179,7 +179,7 @@ namespace J3Main
                 txtPercent.Text = percent.ToString();
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 pnlEtc.Visibility = Visibility.Visible;
                 chkMutiPriceCopyYn.IsChecked = m_cfgForm.GetValue("chkMutiPriceCopyYn.IsChecked", "False") == "True";

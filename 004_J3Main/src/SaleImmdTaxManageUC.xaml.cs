@@ -906,7 +906,7 @@ namespace J3Main
             sb.Append(", e1.name AS charge_name");
             sb.Append(", c.addr_m, c.addr_d");
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sb.Append(", c.han_deposit_amt");
             }

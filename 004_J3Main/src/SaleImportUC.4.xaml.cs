@@ -240,7 +240,7 @@ namespace J3Main
                     sqlCustomer.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
                 }
                 sqlCustomer.Append(", e1.name AS charge_name");
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     sqlCustomer.Append(", c.han_deposit_amt");
                 }

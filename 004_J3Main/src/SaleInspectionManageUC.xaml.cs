@@ -1057,13 +1057,13 @@ namespace J3Main
 				s.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
 			}
 
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				s.Append(", c.ocode");
 			}
 
 			s.Append(", e1.name AS charge_name");
-			if (GVar.ConfigDB.AddonValriNor)
+			if (GVar.ConfigDB.AddonHanForYu)
 			{
 				s.Append(", c.han_deposit_amt");
 			}
@@ -2152,7 +2152,7 @@ namespace J3Main
 		{
 			bool bSpecialFormatP = false;
 
-			if (GVar.ConfigDB.AddonBramezaYn && _columnName == "qty")
+			if (GVar.ConfigDB.AddonMarsaYn && _columnName == "qty")
 			{
 				bSpecialFormatP = (m_cfgForm.GetValue("수정특수기능사용", "False") == "True");
 			}

@@ -219,7 +219,7 @@ namespace J3Main
             sb.AppendFormat(" inner join {0} d on m.midx = d.midx", DET_TABLE_NAME);
             sb.Append(" inner JOIN " + GMod.GetTransTable("code_dictionary") + " c23 on (d.slip_type=c23.code and c23.cate_code=23" + GMod.GetTransWhr("c23") + ")");
             sb.Append(" inner join product_m p on d.pcode=p.code");
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // This is an inner join on product_d for one office, so lines whose product has no
                 // product_d row for that office drop out of the result.
@@ -294,7 +294,7 @@ namespace J3Main
 
             //--------------------------------
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
                 sb.AppendFormat(" AND m.ocode = {0}", (int)cmbOffice.SelectedValue);
             else if (!GVar.ConfigDB.OptCustomerOfficeShare && m_dtRowCust != null && !(bool)m_dtRowCust["custshare"])
                 sb.AppendFormat(" AND m.ocode = {0}", GVar.LoginUser.OfficeCode);
@@ -579,12 +579,12 @@ namespace J3Main
             }
             
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 sb.Append(", c.ocode");
             }
             sb.Append(", e1.name AS charge_name");
-            if(GVar.ConfigDB.AddonValriNor)
+            if(GVar.ConfigDB.AddonHanForYu)
             {
                 sb.Append(", c.han_deposit_amt");
             }
@@ -635,7 +635,7 @@ namespace J3Main
             SetIndicateCustMemo(m_dtRowCust["memo"].ToString() != string.Empty);
             RefreshCustomerMemoWindow(false, _customerCode, m_dtRowCust["comp_alias"].ToString());
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // m_DoNewSlipNo is true only while the office is set here, and is reset right
                 // after.
@@ -653,7 +653,7 @@ namespace J3Main
                 int ocode, ccode;
                 string ccodename;
                 int _office2 = GVar.LoginUser.OfficeCode;
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     _office2 = (int)this.cmbOffice.SelectedValue;
                 }
@@ -719,7 +719,7 @@ namespace J3Main
             }
             else
             {
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     sb.AppendFormat(" WHERE c.ocode = {0}", (int)cmbOffice.SelectedValue);
                 }

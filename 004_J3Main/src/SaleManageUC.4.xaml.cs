@@ -23,7 +23,7 @@ namespace J3Main
         private void InitSpread2()
         {
             dataGridSum.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
-            if (m_bizMode == BizMode.REQ)
+            if (m_bizMode == BizMode.BUY)
             { 
                 dataGridSum.Columns["sum_recv"].Header = Properties.Resources.Str01501;
                 dataGridSum.Columns["sum_recvdc"].Header = Properties.Resources.Str04223;
@@ -237,10 +237,10 @@ namespace J3Main
                 sql2.AppendFormat(" FROM {0} AS m", MST_TABLE_NAME);
                 sql2.AppendFormat(" INNER JOIN {0} AS d ON m.midx = d.midx", DET_TABLE_NAME);
                 // With no customer chosen, totals cover a whole office. The office is taken from
-                // cmbOffice when AddonBramezaYn is on, otherwise from the login user.
+                // cmbOffice when AddonMarsaYn is on, otherwise from the login user.
                 if (_customerCode > 0)
                     sql2.AppendFormat(" WHERE m.ccode = {0}", _customerCode);
-                else if(GVar.ConfigDB.AddonBramezaYn)
+                else if(GVar.ConfigDB.AddonMarsaYn)
                     sql2.AppendFormat(" WHERE m.ocode = {0}", (int)cmbOffice.SelectedValue);
                 else
                     sql2.AppendFormat(" WHERE m.ocode = {0}", GVar.LoginUser.OfficeCode);
@@ -311,7 +311,7 @@ namespace J3Main
             sql.AppendFormat(" FROM {0} AS m", PAY_TABLE_NAME);
             if (_customerCode > 0)
                 sql.AppendFormat(" WHERE m.ccode = {0}", _customerCode);
-            else if(GVar.ConfigDB.AddonBramezaYn)
+            else if(GVar.ConfigDB.AddonMarsaYn)
                 sql.AppendFormat(" WHERE m.ocode = {0}", (int)cmbOffice.SelectedValue);
             else
                 sql.AppendFormat(" WHERE m.ocode = {0}", GVar.LoginUser.OfficeCode);
@@ -411,7 +411,7 @@ namespace J3Main
 
             if (e.Column == col_buy_profit_rate)
             {
-                if (m_bizMode == BizMode.REQ)
+                if (m_bizMode == BizMode.BUY)
                     return;
 
                 // A null buyprice leaves the cell empty instead of throwing on the double cast
@@ -551,7 +551,7 @@ namespace J3Main
         {
             // 지사를 위한 추가
             int nOcode = GVar.LoginUser.OfficeCode;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
                 nOcode = (int)cmbOffice.SelectedValue;
 
             if (dataGrid1.SelectedItems.Count == 0)
@@ -590,7 +590,7 @@ namespace J3Main
                     return 0;
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn && GVar.Auth.IsEnabledTermEditYn && IsClosedPastDay_BramezaYn((DateTime)dr["dealdate"]))
+                if (GVar.ConfigDB.AddonMarsaYn && GVar.Auth.IsEnabledTermEditYn && IsClosedPastDay_BramezaYn((DateTime)dr["dealdate"]))
                 {
                     if (m_bizMode == BizMode.SALE)
                         MjLib.MsgBox.ShowInformation(Properties.Resources.Str04341);    // 과거 일자는 판매 건을 수정/삭제할 권한이 없습니다.

@@ -25,7 +25,7 @@ namespace J3Main
         {
             string sql = string.Empty;
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // With the Brameza add-on, the office comes from the combo box. Otherwise the
                 // login user's office is used.
@@ -109,7 +109,7 @@ namespace J3Main
            
             int LoginOfficeCode = GVar.LoginUser.OfficeCode;
             // 매출처리 설정버튼에서 사업장을 선택한 경우.. 콤보박스에서 선택되어진 사업장으로...
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 LoginOfficeCode = (int)cmbOffice.SelectedValue;
             }
@@ -195,7 +195,7 @@ namespace J3Main
                             }
 
                             break;
-                        case SaleCopyDialog.CopyTypes.BRAMEZA: // 발주서
+                        case SaleCopyDialog.CopyTypes.MARSA: // 발주서
 
                             SaleOrderSaveUC uc4 = new SaleOrderSaveUC(m_bizMode, NewMasterIndex, 0, 0);
                             var chkBrameza = ((MainWindow)System.Windows.Application.Current.MainWindow).MdiChildShow(uc4) as SaleOrderSaveUC;
@@ -236,7 +236,7 @@ namespace J3Main
         {
            
             int LoginOfficeCode = GVar.LoginUser.OfficeCode;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 LoginOfficeCode = (int)cmbOffice.SelectedValue;
             }
@@ -350,7 +350,7 @@ namespace J3Main
         private void cmbOffice_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
 
-            if (!GVar.ConfigDB.AddonBramezaYn) return;
+            if (!GVar.ConfigDB.AddonMarsaYn) return;
             // Skip the first selection that happens at load time, which has no removed item.
             if (e.RemovedItems.Count == 0) return;
             if (m_DoNewSlipNo) return; // 기초자료 관리에서 전표번호 체계 변경 후 전표조회를 처음 조회시

@@ -63,7 +63,7 @@ namespace J3Main
                 dataGrid1.SetColumnHidden("cost_self", true);
             }
 
-            if (GVar.ConfigDB.AddonTalraVio && GVar.LoginUser.IsAdmin == false)
+            if (GVar.ConfigDB.AddonToolSmart && GVar.LoginUser.IsAdmin == false)
             {
                 dataGrid1.SetColumnHidden("data_created", true);
                 dataGrid1.SetColumnHidden("data_updated", true);
@@ -172,7 +172,7 @@ namespace J3Main
 
             if (m_bizMode == BizMode.SALE)
             {
-                dataGrid1.SetColumnTypeNumber("saleprice", 0, showInColumnChooser: true);
+                dataGrid1.SetColumnTypeNumber("saleprice", 0);
                 dataGrid1.Columns["saleprice"].ShowInColumnChooser = true;
             }
 
@@ -619,14 +619,14 @@ namespace J3Main
             {
                 // With this option the office comes from the office combo, so it must have a
                 // selected value that parses as an integer or Int32.Parse throws.
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                     form = new SaleFindWindow(this.m_bizMode, Int32.Parse(cmbOffice.SelectedValue.ToString()));
                 else
                     form = new SaleFindWindow(this.m_bizMode, GVar.LoginUser.OfficeCode);
             }
             else
             {
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                     form = new SaleFindWindow(this.m_bizMode, fbCustomer.GetCodeToInt(), Int32.Parse(cmbOffice.SelectedValue.ToString()));
                 else
                     form = new SaleFindWindow(this.m_bizMode, fbCustomer.GetCodeToInt(), GVar.LoginUser.OfficeCode);

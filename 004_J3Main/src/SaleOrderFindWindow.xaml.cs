@@ -784,7 +784,7 @@ namespace J3Main
             dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("sumtot", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
             dataGrid1.SetColumnHidden("charge_name_delivery", !GVar.ConfigDB.AddonWeblink);
-            if (GVar.ConfigDB.AddonTalraVio == true)
+            if (GVar.ConfigDB.AddonToolSmart == true)
             {
                 if (m_bizMode == BizMode.SALE)
                 {
@@ -878,7 +878,7 @@ namespace J3Main
             dataGrid2.SetColumnTypeNumber("delivery_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             dataGrid2.SetColumnTypeNumber("cancel_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 
-            if (GVar.ConfigDB.AddonTalraVio == true)
+            if (GVar.ConfigDB.AddonToolSmart == true)
             {
                 if (m_bizMode == BizMode.SALE)
                 {
@@ -1051,7 +1051,7 @@ namespace J3Main
             {
                 sb.Append(", e.name AS charge_name_delivery");
             }
-            if (GVar.ConfigDB.AddonTalraVio == true && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonToolSmart == true && m_bizMode == BizMode.SALE)
             {
                 sb.Append(", m.tools_returned, m.tools_return_user");
                 sb.Append(", SUM(d.sup_amt) AS sum_sup_amt, SUM(d.vat) AS sumvat");
@@ -1124,7 +1124,7 @@ namespace J3Main
             }
             // Without the shared-office add-on, only this office's orders are listed. With it,
             // other offices' orders are also listed when the customer is shared.
-            if (GVar.ConfigDB.AddonSymeZa == false)
+            if (GVar.ConfigDB.AddonUniqueSilver == false)
             {
                 sWhr += string.Format(" AND m.ocode = {0}", GVar.LoginUser.OfficeCode);
             }
@@ -1251,7 +1251,7 @@ namespace J3Main
             }
 
             // 사원별 거래처 제한 조건
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {
@@ -1613,7 +1613,7 @@ namespace J3Main
             sb.Append("SELECT d.*, d.qty - d.out_tot_qty AS remainder_qty");
             sb.Append(", p.code1 AS pcode1, p.code2 AS pcode2, p.pce_bcode1, p.packqty, p.bowlpackqty");
             
-            if (GVar.ConfigDB.AddonTalraVio == true && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonToolSmart == true && m_bizMode == BizMode.SALE)
             {
                 sb.Append(", sd.max_dealdate as dealdate");
             }
@@ -1652,7 +1652,7 @@ namespace J3Main
 
             sb.AppendFormat(" FROM {0} d", DET_TABLE_NAME);
             sb.Append(" INNER JOIN product_m p ON d.pcode=p.code");
-            if (GVar.ConfigDB.AddonTalraVio == true && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonToolSmart == true && m_bizMode == BizMode.SALE)
             {
                 sb.Append(" LEFT JOIN (SELECT midx, seq, MAX(dealdate) AS max_dealdate FROM sale_ord_sd GROUP BY midx, seq) AS sd ON (sd.midx = d.midx AND sd.seq = d.seq)");
             }

@@ -239,7 +239,7 @@ namespace J3Main {
 			}
 
 			//거래처 담당자(new)
-			if (GVar.ConfigDB.AddonBramezaYn) {    //애드온 사용 시
+			if (GVar.ConfigDB.AddonMarsaYn) {    //애드온 사용 시
 				if (!GVar.Auth.IsEnabledTotalCustomerYn) {
 					strWHERE += " AND c.charge_code = " + GVar.LoginUser.UserCode.ToString();
 				}

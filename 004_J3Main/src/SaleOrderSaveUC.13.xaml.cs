@@ -44,7 +44,7 @@ namespace J3Main
 
             // With both add-ons, a sales customer must pass the document check before anything
             // else runs.
-            if (GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 if (m_bizMode == BizMode.SALE)
                 {
@@ -202,7 +202,7 @@ namespace J3Main
             int newSaleDetSeq = -1;
 
             int hpfprinttype = 0;
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 hpfprinttype = dlg.ResultBrinelixPrintType;
             }
@@ -297,7 +297,7 @@ namespace J3Main
                 // In sales, a return line for a product that fails the return check is skipped. It
                 // is not delivered and not copied to the slip, and a single notice is shown after
                 // the loop.
-                if (GVar.ConfigDB.AddonBramezaYn && m_bizMode == BizMode.SALE && dExprotQty < 0)
+                if (GVar.ConfigDB.AddonMarsaYn && m_bizMode == BizMode.SALE && dExprotQty < 0)
                 {
                     if (!CustomersTable.ProdReturnCheck(m_dtRowCust["code"].ToString(), drExportAll[i]["pcode"].ToString(), drExportAll[i]["pname"].ToString(), dExprotQty))
                     {
@@ -374,7 +374,7 @@ namespace J3Main
                 dtpDlivDate.DateTime = dlg.ResultDate;
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && m_bizMode == BizMode.SALE && doHold == true)
+            if (GVar.ConfigDB.AddonMarsaYn && m_bizMode == BizMode.SALE && doHold == true)
             {
                 MessageBox.Show("반품불가 상품이 존재합니다.\n\n해당상품은 완납이 되지 않습니다.\n\n확인 후 해당건은 다시 시도하여 주십시오.", "확인");
             }
@@ -397,7 +397,7 @@ namespace J3Main
                     //--------------------------------------
                     MdiChildCommon oldForm = ((MainWindow)Application.Current.MainWindow).MdiChildShow(newForm);
 
-                    if (oldForm != null && oldForm != (IMdiChild)newForm)  // 새로 생성되지 않고 활성화 된 페이지가 있으면..
+                    if (oldForm != null && oldForm != newForm)  // 새로 생성되지 않고 활성화 된 페이지가 있으면..
                     {
                         ((SaleSaveUC)oldForm).RefreshDataTable(newSaleMastIndex, ConfigValue.DB_DEFAULT_ID);
                     }
@@ -408,7 +408,7 @@ namespace J3Main
                     //--------------------------------------
                     MdiChildCommon oldForm = ((MainWindow)Application.Current.MainWindow).MdiChildShow(newForm);
 
-                    if (oldForm != null && oldForm != (IMdiChild)newForm)  // 새로 생성되지 않고 활성화 된 페이지가 있으면..
+                    if (oldForm != null && oldForm != newForm)  // 새로 생성되지 않고 활성화 된 페이지가 있으면..
                     {
                         ((SaleSaveUC2)oldForm).RefreshDataTable(newSaleMastIndex, ConfigValue.DB_DEFAULT_ID, ConfigValue.DB_DEFAULT_ID);
                     }
@@ -517,7 +517,7 @@ namespace J3Main
             sbSQL.AppendFormat(" AND m.ccode = {0}", fbCustomer.GetCodeToInt());
             sbSQL.AppendFormat(" AND d.gcode = {0}", fbProject.GetCodeToInt());
             sbSQL.AppendFormat(" AND m.ocode = {0}", m_dtRowMst["ocode"]);
-            sbSQL.AppendFormat(" AND m.input_type IN ({0}, {1})", (int)DataInputPath.SALE, (int)DataInputPath.SALE_EXCEL);
+            sbSQL.AppendFormat(" AND m.input_type IN ({0}, {1})", (int)DataInputPath.BASIC, (int)DataInputPath.EXCEL);
             // Only slips with receipt_yn 0 that were entered as sales or from spreadsheet import
             // can receive appended lines.
             sbSQL.Append(" AND m.receipt_yn = 0");
@@ -901,7 +901,7 @@ namespace J3Main
                 
             }
 
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 _dtRowSaleDet["brinelix_print_type"] = _hpfprinttype;
             }

@@ -650,12 +650,12 @@ namespace J3Main
 
             #endregion
             #region  출력준비부
-            ReceiptPrint.FromInfo _FromInfo = new ReceiptPrint.FromInfo();
-            ReceiptPrint.ToInfo _Toinfo = new ReceiptPrint.ToInfo();
-            List<ReceiptPrint.PrintData> _Print = new List<ReceiptPrint.PrintData>();
+            FromInfo _FromInfo = new FromInfo();
+            ToInfo _Toinfo = new ToInfo();
+            List<PrintData> _Print = new List<PrintData>();
 
-            List<ReceiptPrint.ProductInfo> _ProductInfo = new List<ReceiptPrint.ProductInfo>();            
-            ReceiptPrint.TotalInfo _TotalInfo = new ReceiptPrint.TotalInfo();
+            List<ProductInfo> _ProductInfo = new List<ProductInfo>();            
+            TotalInfo _TotalInfo = new TotalInfo();
 
             _FromInfo = SetFromInfo(_FromInfo, frompdata);
             _Toinfo = SetToInfo(fbCustomer.Code, _Toinfo, frompdata);
@@ -675,7 +675,7 @@ namespace J3Main
                 // judged the same way.
                 if (qty == 0 || Math.Abs(out_tot_qty) < Math.Abs(qty))
                 {
-                    ReceiptPrint.ProductInfo productinfo = GetProductInfo(_row, frompdata);
+                    ProductInfo productinfo = GetProductInfo(_row, frompdata);
                     _TotalInfo.Dc += productinfo.Dc;
                     _TotalInfo.Qty += productinfo.Qty;
                     _TotalInfo.Amount += productinfo.Amount;
@@ -704,7 +704,7 @@ namespace J3Main
             {
                 pagecnt++;
             }
-            ReceiptPrint.PrintData printrcpt = new ReceiptPrint.PrintData(frompdata, "", pagecnt, _FromInfo, _Toinfo, _ProductInfo, _TotalInfo,
+            PrintData printrcpt = new PrintData(frompdata, "", pagecnt, _FromInfo, _Toinfo, _ProductInfo, _TotalInfo,
                 dtpOrdDate.DateText, dtpOrdDate.DateText, "", "ORD-" + txtMidx.Text, "", "", -1);
 
             _Print.Add(printrcpt);
@@ -729,7 +729,7 @@ namespace J3Main
         /// Fills the sender details from the login office or the office chosen in the options. A
         /// missing office row makes dtRow null.
         /// </summary>
-        private ReceiptPrint.FromInfo SetFromInfo(ReceiptPrint.FromInfo _FromInfo, ReceiptOptionWindow receiptoption)
+        private FromInfo SetFromInfo(FromInfo _FromInfo, ReceiptOptionWindow receiptoption)
         {
             string query = "";
             int idx;
@@ -777,7 +777,7 @@ namespace J3Main
         /// Fills the receiver details from the customer row. The code must parse to an existing
         /// customer, or dtRow is null.
         /// </summary>
-        private ReceiptPrint.ToInfo SetToInfo(string _ccode, ReceiptPrint.ToInfo _Toinfo, ReceiptOptionWindow receiptoption)
+        private ToInfo SetToInfo(string _ccode, ToInfo _Toinfo, ReceiptOptionWindow receiptoption)
         {
             string query = "";
             query = "SELECT * FROM customers WHERE code = " + GMod.ConvertToInt(_ccode);

@@ -191,8 +191,8 @@ namespace J3Main
             _dtRowMst["ord_code"] = MasterIndex;     // 주문번호
             _dtRowMst["makedate"] = _makeDate;
             _dtRowMst["charge_code"] = GVar.LoginUser.UserCode;
-            _dtRowMst["input_mode"] = (int)InputMode.NORMAL;
-            _dtRowMst["makemode"] = (int)MakeMode.NORMAL;
+            _dtRowMst["input_mode"] = 1;        // 생산계획 (MakePlanManageUC와 같이)
+            _dtRowMst["makemode"] = (int)BomMode.JEONG;
             _dtRowMst["ccode"] = this.fbCustomer.GetCodeToInt();
             _dtRowMst["ocode"] = this.m_dtRowMst["ocode"];
             _dtRowMst["input_type"] = DataInputPath.ORDER_EXPORT;
@@ -495,7 +495,7 @@ namespace J3Main
             _dtRowMst["ccode"] = this.fbCustomer.GetCodeToInt();
             _dtRowMst["ocode"] = this.m_dtRowMst["ocode"];
             _dtRowMst["remarks"] = "";
-            _dtRowMst["makemode"] = (int)MakeMode.NORMAL;
+            _dtRowMst["makemode"] = (int)BomMode.JEONG;
             // The master is always saved as a normal make type; the chosen make type goes only to
             // the detail lines.
             _dtRowMst["maketype"] = (int)MakeType.NORMAL;

@@ -28,9 +28,9 @@ namespace J3Main
             if (succ == false || this.fbVehicle.Code == string.Empty)
                 return;
 
-            if (this.MasterIndex != -1 && !this.m_isRefreshMaster && TableBase.ChangedAssign(this.m_dtRowMst, SaleTable.FN.vehicle_code, this.fbVehicle.GetCodeToInt(0)) == true)
+            if (this.MasterIndex != -1 && !this.m_isRefreshMaster && TableBase.ChangedAssign(this.m_dtRowMst, "vehicle_code", this.fbVehicle.GetCodeToInt(0)) == true)
             {
-                this.UpdateMaster(SaleTable.FN.vehicle_code);
+                this.UpdateMaster("vehicle_code");
             }
         }
 
@@ -147,13 +147,13 @@ namespace J3Main
             if(GVar.ConfigDB.AddonCp2201Yn && this.MasterIndex != -1 && !m_isRefreshMaster)
             {
                 // Only a changed value is written.
-                if(TableBase.ChangedAssign(m_dtRowMst, SaleTable.FN.dealtime, GetDealTime()) == false) //미체크시
+                if(TableBase.ChangedAssign(m_dtRowMst, "dealtime", GetDealTime()) == false) //미체크시
                     return;
-                if(!UpdateMaster(SaleTable.FN.dealtime)) 
+                if(!UpdateMaster("dealtime")) 
                 {
                     // If the save fails, the box shows the stored original again and the row edit
                     // is discarded, so the screen and the row agree.
-                    this.txtDealtime.Text = this.m_dtRowMst[SaleTable.FN.dealtime, DataRowVersion.Original].ToString();      //저장하지 못하도록 업데이트 마스터 했을때 리턴 벨류 펄스일 때 다시 원래 시간 돌려주기
+                    this.txtDealtime.Text = this.m_dtRowMst["dealtime", DataRowVersion.Original].ToString();      //저장하지 못하도록 업데이트 마스터 했을때 리턴 벨류 펄스일 때 다시 원래 시간 돌려주기
                     m_dtRowMst.RejectChanges();
                     return;
                 }
@@ -275,7 +275,7 @@ namespace J3Main
 
             // With shared stock, office 0 is passed, so stock is read across offices. Otherwise
             // this order's office is used.
-            int OCode = GVar.ConfigDB.OptUseStockShare ? 0 : (int)m_dtRowMst[SaleTable.FN.ocode];
+            int OCode = GVar.ConfigDB.OptUseStockShare ? 0 : (int)m_dtRowMst["ocode"];
 
             foreach (DataRow dTempRow in m_dtTableDet.Rows)
             {
@@ -309,7 +309,7 @@ namespace J3Main
             {
                 // Unlike the full refresh, this always uses the order's office, even when stock is
                 // shared.
-                _dtRow[SaleOrderDetTable.FN.blqty] = StockCurrentTable.GetCp2201BLQty(pcode, (int)m_dtRowMst[SaleTable.FN.ocode]);
+                _dtRow[SaleOrderDetTable.FN.blqty] = StockCurrentTable.GetCp2201BLQty(pcode, (int)m_dtRowMst["ocode"]);
             }
             _dtRow.AcceptChanges();
 
@@ -340,12 +340,12 @@ namespace J3Main
                 {
                     for (int i = 0; i < drs.Length; i++)
                     {
-                        if (_dtRow[SalePurchaseSlipItemTable.FN.blqty] == DBNull.Value)
+                        if (_dtRow[SaleOrderDetTable.FN.blqty] == DBNull.Value)
                         {
-                            drs[i][SalePurchaseSlipItemTable.FN.blqty] = DBNull.Value;
+                            drs[i][SaleOrderDetTable.FN.blqty] = DBNull.Value;
                         }else
                         {
-                            drs[i][SalePurchaseSlipItemTable.FN.blqty] = (double)_dtRow[SalePurchaseSlipItemTable.FN.blqty];
+                            drs[i][SaleOrderDetTable.FN.blqty] = (double)_dtRow[SaleOrderDetTable.FN.blqty];
                         }
                         // Copied values are accepted right away, so they do not mark those rows as
                         // edited.
@@ -702,9 +702,9 @@ namespace J3Main
             if (this.MasterIndex != -1)
             {
                 // The printed flag is written only when it actually changes.
-                if (TableBase.ChangedAssign(m_dtRowMst, SaleTable.FN.print_moto_yn, (int)1) == true)
+                if (TableBase.ChangedAssign(m_dtRowMst, "print_moto_yn", (int)1) == true)
                 {
-                    UpdateMaster(SaleTable.FN.print_moto_yn);
+                    UpdateMaster("print_moto_yn");
                 }
 
                 //피킹
@@ -979,7 +979,7 @@ namespace J3Main
                     break;
                 }
                 DbObject.ProductTable.SaveAllalorFobPrice(GVar.Db, _dblValue, 
-                    (int)item.Row[SaleOrderDetTable.FN.pcode], (int)this.m_dtRowMst[SaleTable.FN.ocode], this.m_iAllalorType);
+                    (int)item.Row[SaleOrderDetTable.FN.pcode], (int)this.m_dtRowMst["ocode"], this.m_iAllalorType);
 
                 dlgProgress.Increase();
             }
@@ -988,7 +988,7 @@ namespace J3Main
             // A master that is not yet saved is not touched. Otherwise its update time is
             // refreshed after the line changes.
             if(!m_isNewMaster)
-                UpdateMaster(SaleTable.FN.data_updated);
+                UpdateMaster("data_updated");
             this.txtChangeBuyPrice.Text = "0";
         }
         #endregion

@@ -106,7 +106,7 @@ namespace J3Main
         private void UpdateMstRowHeight()
         {
             double dHeight = spMst.ActualHeight;
-            if (GVar.ConfigDB.AddonBrarevio == true)
+            if (GVar.ConfigDB.AddonAskjay == true)
             { dHeight += expander1.IsExpanded ? 159 : 23; }
             else
             { dHeight += expander1.IsExpanded ? 107 : 23; }
@@ -540,7 +540,7 @@ namespace J3Main
             m_dMoveTotalCnt = 0;
             double dMoveResultTotalCnt = 0;
 
-            if (GVar.ConfigDB.AddonTorrovik == false)
+            if (GVar.ConfigDB.AddonChltmdans == false)
             {
                 return;
             }

@@ -29,9 +29,9 @@ namespace J3Main
             }
             else
             {
-                // These two checks are independent, not else-if. Either the JAGYUK mode or a work
+                // These two checks are independent, not else-if. Either the purchase mode or a work
                 // type of 0 is enough to hide the columns.
-                if (m_bizMode == BizMode.JAGYUK)
+                if (m_bizMode == BizMode.BUY)
                 {
                     bShowBelnenor = true;
                 }

@@ -216,7 +216,7 @@ namespace J3Main
                     this.rdf_AllalorDcChange.Height = (GridLength)m_glc.ConvertFromString( "1*" );
                 }
 
-                if( GVar.ConfigDB.AddonBrarevio )
+                if( GVar.ConfigDB.AddonAskjay )
                 {
                     var gridLengthConverter = new GridLengthConverter();
 
@@ -233,7 +233,7 @@ namespace J3Main
                     this.txtAsk_etc_charge.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
                 }
 
-                if( GVar.ConfigDB.AddonTorrovik )
+                if( GVar.ConfigDB.AddonChltmdans )
                 {
                     this.btnInvnMoveWork_Ch.Visibility = System.Windows.Visibility.Visible;
                 }
@@ -324,7 +324,7 @@ namespace J3Main
 
             // The helper reads and writes through m_cfgForm. It has to be created after the final
             // config is chosen.
-            this.m_helper = new J3Main.BaseClasses.OptionWindowHelper( this.m_cfgForm );
+            this.m_helper = new J3Main.OptionWindowHelper( this.m_cfgForm );
 
             this.m_dtTable_Err = null;
 
@@ -752,7 +752,7 @@ namespace J3Main
             }
 
 
-            if ( GVar.ConfigDB.AddonBramezaYn )
+            if ( GVar.ConfigDB.AddonMarsaYn )
             {
                 btnCopyData.Visibility = Visibility.Visible;
 
@@ -822,7 +822,7 @@ namespace J3Main
                     break;
             }
 
-            if ( GVar.ConfigDB.AddonLanvotec )
+            if ( GVar.ConfigDB.AddonGoldentr )
             {
                 lblTotWtLabel.Content = "전체무게:";
             }
@@ -835,7 +835,7 @@ namespace J3Main
             }
 
             //DEV-3974
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 btnTransOrder.Visibility = Visibility.Visible;
                 btnSaleReq_Manual.Visibility = Visibility.Visible;

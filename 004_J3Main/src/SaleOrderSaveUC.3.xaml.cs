@@ -46,7 +46,7 @@ namespace J3Main
             }
             // Under TalraVio, dealdate is hidden only in buy mode. The creator and updater stamp
             // columns are hidden from everyone except admins.
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
             {
                 if (m_bizMode == BizMode.BUY)
                 {
@@ -279,7 +279,7 @@ namespace J3Main
                 _grid.Columns.GetColumnByFieldName("dc_bigo").Visible = false;
                 _grid.Columns.GetColumnByFieldName("dc_bigo").ShowInColumnChooser = false;
             }
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 _grid.SetColumnTypeNumber("keepqty_ch", GVar.ConfigDB.OptQtyDecNum);
                 _grid.Columns.GetColumnByFieldName("keepqty_ch").Visible = true;
@@ -413,7 +413,7 @@ namespace J3Main
             // Total weight is shown for the listed accounts or the Lanvotec add-on. The sum
             // panel's sixth row, at index 5, is made to stretch to hold it, so Grid_Sum must have
             // at least six rows.
-            if (GVar.Db.DbUser == "dbuser_b01" || GVar.Db.DbUser == "dbuser_b02" || GVar.Db.DbUser == "dbuser_b03" || GVar.ConfigDB.AddonLanvotec)
+            if (GVar.Db.DbUser == "dbuser_b01" || GVar.Db.DbUser == "dbuser_b02" || GVar.Db.DbUser == "dbuser_b03" || GVar.ConfigDB.AddonGoldentr)
             {
                 _grid.SetColumnTypeNumber("sum_wt", GVar.ConfigDB.OptWgtDecNum);
                 _grid.Columns.GetColumnByFieldName("sum_wt").Visible = true;
@@ -446,7 +446,7 @@ namespace J3Main
             }
             // Under Lanvotec, price type cells reading exactly "행사단가" turn red. The style builds
             // on the shared disabled cell style, so that resource has to exist in the application.
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 Style baseOn = (Style)Application.Current.FindResource("MjDataGrid_DisabledCellStyle");
                 Style style = new Style(typeof(LightweightCellEditor), baseOn);
@@ -514,7 +514,7 @@ namespace J3Main
             GMod.bcodeSetting(_grid, false);
             // Lanvotec shows the outstanding and available quantity columns with quantity
             // decimals.
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 dataGrid1.SetColumnTypeNumber("non_qty_s", GVar.ConfigDB.OptQtyDecNum);
                 dataGrid1.Columns.GetColumnByFieldName("non_qty_s").Visible = true;

@@ -705,7 +705,7 @@ namespace J3Main
                     RefreshSheetStock_Allalor();
                 }
                 
-                if (GVar.ConfigDB.AddonTorrovik && col_keepqty_ch.Visible)
+                if (GVar.ConfigDB.AddonChltmdans && col_keepqty_ch.Visible)
                 {
                     RefreshSheetStock_Ch();
                 }

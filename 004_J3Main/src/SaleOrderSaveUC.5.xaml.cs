@@ -161,7 +161,7 @@ namespace J3Main
                 DataTable cusContactDt = CustomerContactTable.GetDataTableWithCustomerCode(this.fbCustomer.Code);
 
                 // The send date is written only when the email window returns true, the screen is
-                // in Update mode and a master row exists, so unsaved orders are never stamped.
+                // a purchase order (buy_ord_m) and a master row exists, so unsaved orders are never stamped.
                 if ((new SendEmailWindow(GVar.ConfigEmail, GVar.LoginUser.OfficeName, aEmail, m_dtRowCust["email"].ToString(),
                     aFiles[0], GVar.CRYPT_KEY, aOption, String.Format("[{0}]발주서", GVar.LoginUser.OfficeName), aShowProgressBar, m_dtRowCust["email_add"].ToString(), cusContactDt, m_cfgGridMail, GVar.ConfigDB.OptMailCap)
                 {
@@ -172,7 +172,7 @@ namespace J3Main
                     m_sPtUserID = aEmailLoginWindow.m_sPtUserID,
                     m_sPtUserName = aEmailLoginWindow.m_sPtUserName
                 }).ShowDialog() == true
-                && m_bizMode == BizMode.Update
+                && m_bizMode == BizMode.BUY
                 && m_dtRowMst != null) //이메일전송이 성공하였을 경우
                 {
                     //매입발주 이메일전송일자 설정.

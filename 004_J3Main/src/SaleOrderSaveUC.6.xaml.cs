@@ -506,7 +506,7 @@ namespace J3Main
                             bool _bPrint = bool.Parse(m_cfgForm.GetValue("수주서인쇄_주문비고배송메모_모두_인쇄", false.ToString()));
                             if (fbCustomer2.Text == string.Empty && ((TextBox)txtConsigneeAddrM).Text == string.Empty && ((TextBox)txtConsigneeAddrD).Text == string.Empty)
                             {
-                                if (GVar.ConfigDB.AddonLanvotec)
+                                if (GVar.ConfigDB.AddonGoldentr)
                                 {
                                     report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
                                     report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + " / [" + Properties.Resources.Str00085 + "] " + m_sCust_Code2 + "\n";
@@ -547,14 +547,14 @@ namespace J3Main
                                         report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
                                     }
                                 }
-                                if (GVar.ConfigDB.AddonLanvotec)
+                                if (GVar.ConfigDB.AddonGoldentr)
                                 {
                                     report.Header.LeftText += "[거래처비고] " + m_sCust_Remarks + "\n";
                                 }
                             }
                             else
                             {
-                                if (GVar.ConfigDB.AddonLanvotec)
+                                if (GVar.ConfigDB.AddonGoldentr)
                                 {
                                     report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
                                     report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + " / [" + Properties.Resources.Str00085 + "] " + m_sCust_Code2 + "\n";
@@ -596,7 +596,7 @@ namespace J3Main
                                         report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtTransportMsg).Text + "\n";
                                     }
                                 }
-                                if (GVar.ConfigDB.AddonLanvotec)
+                                if (GVar.ConfigDB.AddonGoldentr)
                                 {
                                     report.Header.LeftText += "[거래처비고] " + m_sCust_Remarks + "\n";
                                 }
@@ -692,7 +692,7 @@ namespace J3Main
                             }
 
                             dataGrid1.SortBy(_columnname);
-                            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonLanvotec)
+                            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonGoldentr)
                             {
                                 report.LeftHeaderOnly = false;
                                 if (((TextBox)txtMidx).Text != "")

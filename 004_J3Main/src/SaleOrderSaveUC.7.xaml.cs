@@ -743,14 +743,14 @@ namespace J3Main {
 					sb.Append ( ", s.belnenor_doortype" );
 			}
 
-			if ( GVar.ConfigDB.AddonBrarevio && m_bizMode == BizMode.SALE )
+			if ( GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE )
             {
 				sb.Append ( ", s.ask_delivery_type, s.ask_shipping_type, s.ask_packing, s.ask_memo, s.ask_price, s.ask_ship_charge, s.ask_special_charge, s.ask_etc_charge" ); 
 			}
 
 			sb.Append ( ", c.code2" );
 
-			if ( GVar.ConfigDB.AddonTorrovik && m_bizMode == BizMode.SALE )
+			if ( GVar.ConfigDB.AddonChltmdans && m_bizMode == BizMode.SALE )
 			{
 				sb.Append ( ", c.hpno, c.telno" );
 				sb.Append ( ", s.bundle_no" );
@@ -839,7 +839,7 @@ namespace J3Main {
 
 			// The login user's office is used when there is no customer row, or when the customer
 			// is shared and SymeZa is off. Otherwise the customer's own office is used.
-			if ( m_dtRowCust == null || ( ( bool ) m_dtRowCust [ "custshare" ] == true && GVar.ConfigDB.AddonSymeZa == false ) )
+			if ( m_dtRowCust == null || ( ( bool ) m_dtRowCust [ "custshare" ] == true && GVar.ConfigDB.AddonUniqueSilver == false ) )
 				m_dtRowMst [ "ocode" ] = GVar.LoginUser.OfficeCode;
 			else
 				m_dtRowMst [ "ocode" ] = ( int ) m_dtRowCust [ "ocode" ];

@@ -350,7 +350,7 @@ namespace J3Main
                 {
                     RefreshSheetStock_Allalor();
                 }
-                if (GVar.ConfigDB.AddonTorrovik && col_keepqty_ch.Visible)
+                if (GVar.ConfigDB.AddonChltmdans && col_keepqty_ch.Visible)
                 {
                     RefreshSheetStock_Ch();
                 }
@@ -706,7 +706,7 @@ namespace J3Main
                 dr["keepqty"] = DBNull.Value;
             }
 
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 dr["keepqty_ch"] = DBNull.Value;
             }
@@ -751,7 +751,7 @@ namespace J3Main
             }
 
             // insp_det_yn is cleared only in sale mode with that add-on enabled.
-            if (m_bizMode == BizMode.SALE&&GVar.ConfigDB.AddonLanvotec) dr["insp_det_yn"] = DBNull.Value;
+            if (m_bizMode == BizMode.SALE&&GVar.ConfigDB.AddonGoldentr) dr["insp_det_yn"] = DBNull.Value;
 
             return dr;
         }

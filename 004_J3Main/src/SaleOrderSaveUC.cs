@@ -75,7 +75,7 @@ namespace J3Main
 						fbVehicle.SetTextCode( m_dtRowMst["vehicle_code"], m_dtRowMst["number"] );
 					}
 				}
-				if( GVar.ConfigDB.AddonTalraVio && m_bizMode == BizMode.SALE ) {
+				if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
 					chkReturnd.IsChecked = (bool)m_dtRowMst["tools_returned"];
 					if( (int)m_dtRowMst["tools_return_user"] > 0 ) { 
 						lblReturnUser.Content = string.Format( "[{0}] {1}", m_dtRowMst["tools_return_user"], EmployeesTable.GetName(m_dtRowMst["tools_return_user"].ToString(), GVar.Db) );
@@ -304,7 +304,7 @@ namespace J3Main
 					}
 				}
 
-				if( GVar.ConfigDB.AddonBrarevio && m_bizMode == BizMode.SALE ) {
+				if( GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE ) {
 					cmbAck_del_type.SelectedIndex = Convert.ToInt32( m_dtRowMst["ask_delivery_type"] );
 					cmbAck_ship_type.SelectedIndex = Convert.ToInt32( m_dtRowMst["ask_shipping_type"] );
 					txtAsk_packing.Text = m_dtRowMst["ask_packing"].ToString();
@@ -378,7 +378,7 @@ namespace J3Main
 			lblPrintYn.Content = Properties.Resources.Str00022;
 			lblPrintYn.Foreground = System.Windows.Media.Brushes.Red;
 
-			if( GVar.ConfigDB.AddonTalraVio && m_bizMode == BizMode.SALE ) {
+			if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
 				chkReturnd.IsChecked = false;
 				lblReturnUser.Content = string.Empty;
 				lblReturnUser.Tag = 0;
@@ -482,7 +482,7 @@ namespace J3Main
 				dck_Return.IsEnabled = true;
 			}
 
-			if( GVar.ConfigDB.AddonBrarevio && m_bizMode == BizMode.SALE ) {
+			if( GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE ) {
 				cmbAck_del_type.SelectedIndex = 0;
 				cmbAck_ship_type.SelectedIndex = 0;
 				txtAsk_packing.Text = string.Empty;
@@ -535,13 +535,13 @@ namespace J3Main
 			// A failed project search clears only the consignee fields that a successful search
 			// would fill.
 			if( !succ ) {
-				if( GVar.ConfigDB.AddonTalraVio && m_bizMode == BizMode.SALE ) {
+				if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
 					txtConsigneeTelno.Text = string.Empty;
 					txtConsigneeHpno.Text = string.Empty;
 					txtConsigneeAddrM.Text = string.Empty;
 				}
 			}
-			else if( GVar.ConfigDB.AddonTalraVio && m_bizMode == BizMode.SALE ) {
+			else if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
 				DataRow drSelected = fbProject.ResultDataRow;
 				// The project row's hpno goes to the phone box and faxno to the mobile box. Only
 				// the first line of remarks is used as the address.
@@ -560,7 +560,7 @@ namespace J3Main
 				// sent.
 				if( !m_dtRowMst.ChangedAssign( "gcode", fbProject.GetCodeToInt(0) ) ) return;
 
-				if( GVar.ConfigDB.AddonTalraVio && m_bizMode == BizMode.SALE ) {
+				if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
 					m_dtRowMst.ChangedAssign( "consignee_telno", txtConsigneeTelno.Text );
 					m_dtRowMst.ChangedAssign( "consignee_hpno", txtConsigneeHpno.Text );
 					m_dtRowMst.ChangedAssign( "consignee_addr_m", txtConsigneeAddrM.Text );

@@ -161,7 +161,7 @@ namespace J3Main
         private bool m_isChangeSerial; // 제품을 바꾼 경우 바로 잡기 위한 용도.
         private bool mIsNotUpdateSerial;
         private bool isDlivDate;
-        private J3Main.BaseClasses.OptionWindowHelper m_helper;
+        private J3Main.OptionWindowHelper m_helper;
 
         // 출고형태 확인..
         private bool m_IsPrintComplias;

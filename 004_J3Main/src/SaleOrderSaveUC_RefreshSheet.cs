@@ -80,11 +80,11 @@ namespace J3Main
                 RefreshSheetStock_Allalor();
 
             // 적치 수량 조회
-            if (GVar.ConfigDB.AddonTorrovik && col_keepqty_ch.Visible)
+            if (GVar.ConfigDB.AddonChltmdans && col_keepqty_ch.Visible)
                 RefreshSheetStock_Ch();
 
             if (GVar.ConfigDB.AddonCp2201Yn && col_blqty.Visible)
-                RefreshSheetBLStock_Jalvinix();
+                RefreshSheetBLStock_Cp2201();
 
             // These extra stock columns exist only for these database users; AddLocalColumnsDetail
             // adds them under the same check.
@@ -464,7 +464,7 @@ namespace J3Main
             {
                 sbQr.Append(", CASE WHEN a.bom_order_yn = 1 THEN '발주완료' ELSE '미발주' END AS bom_order_yn");
             }
-            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonLanvotec)
+            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonGoldentr)
             {
                 sbQr.Append(", a.insp_qty, a.insp_det_yn, IFNULL(a.insp_date, '') AS insp_date");
             }
@@ -472,7 +472,7 @@ namespace J3Main
             {
                 sbQr.Append(", '' AS scode, '' AS sname");
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 sbQr.Append(", IFNULL(ord_s.non_qty, 0) AS non_qty_s");
                 sbQr.Append(", IFNULL(ord_b.non_qty, 0) AS non_qty_b");
@@ -522,7 +522,7 @@ namespace J3Main
             {
                 sbQr.Append(" LEFT JOIN customers AS c2 ON (c2.code = a.sale_ord_ccode)");
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 //예약가용수량
                 sbQr.Append(" LEFT JOIN (select pcode, sum(qty) as qty from stock_current where ocode in (1, 2) and scode in (1, 2) group by pcode) AS i ON a.pcode = i.pcode");
@@ -731,7 +731,7 @@ namespace J3Main
             }
 
             // 적치수량
-            if (GVar.ConfigDB.AddonTorrovik && _dtTable.Columns.IndexOf("keepqty_ch") == -1)
+            if (GVar.ConfigDB.AddonChltmdans && _dtTable.Columns.IndexOf("keepqty_ch") == -1)
             {
                 DataColumn colJqty = new DataColumn("keepqty_ch", typeof(double));
                 _dtTable.Columns.Add(colJqty);

@@ -84,7 +84,7 @@ namespace J3Main
 			else
 			{
 				this.InitControls();
-				if (GVar.ConfigDB.AddonValvoza6307 || GVar.Db.DbUser == "demo_user01")
+				if (GVar.ConfigDB.AddonLebj6307 || GVar.Db.DbUser == "demo_user01")
 				{
 					this.chkRefreshLedge.Visibility = Visibility.Visible;
 				}
@@ -92,7 +92,7 @@ namespace J3Main
 				{
 					this.chkRefreshLedge.Visibility = Visibility.Hidden;
 				}
-				if (GVar.ConfigDB.AddonDorsatia2014)
+				if (GVar.ConfigDB.AddonJugaram2014)
 				{
 					this.chkAccoutDayNotify.Visibility = Visibility.Visible;
 				}
@@ -184,7 +184,7 @@ namespace J3Main
             {
                 gpcargoinvoice.Visibility = Visibility.Hidden;
             }
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				this.chkSpecialUpdate.Visibility = Visibility.Visible;
 				this.chkInvnPeference.Visibility = Visibility.Visible;
@@ -295,7 +295,7 @@ namespace J3Main
 			this.m_helper.LoadSettingCheckBox(this.chkKeepFindWin, "검색창유지", false);
 			this.m_helper.LoadSettingCheckBox(this.chkKeepMidx, "명세서발행후전표번호유지", false);
 			this.m_helper.LoadSettingCheckBox(this.chkProfitPrice, "이익률단가기준", false);
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				this.m_helper.LoadSettingCheckBox(this.chkSpecialUpdate, "수정특수기능사용", false);
 				this.m_helper.LoadSettingCheckBox(this.chkInvnPeference, "마이너스재고특수기능", false);
@@ -461,7 +461,7 @@ namespace J3Main
 			{
 				return true;
 			}
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				if ((bool)this.chkSpecialUpdate.Tag != this.chkSpecialUpdate.IsChecked)
 				{
@@ -619,7 +619,7 @@ namespace J3Main
 			this.m_helper.SaveSettingCheckBox(this.chkKeepFindWin, "검색창유지", null);
 			this.m_helper.SaveSettingCheckBox(this.chkKeepMidx, "명세서발행후전표번호유지", null);
 			this.m_helper.SaveSettingCheckBox(this.chkProfitPrice, "이익률단가기준", null);
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				this.m_helper.SaveSettingCheckBox(this.chkSpecialUpdate, "수정특수기능사용", null);
 				this.m_helper.SaveSettingCheckBox(this.chkInvnPeference, "마이너스재고특수기능", null);

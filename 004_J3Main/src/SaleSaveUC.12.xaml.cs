@@ -300,7 +300,7 @@ namespace J3Main
 
                     [ 특수기능 - 말머리를 이용한 재고차감 ]
                    ==========================================================================================*/
-                    if (GVar.ConfigDB.AddonBramezaYn
+                    if (GVar.ConfigDB.AddonMarsaYn
                         && m_bizMode == BizMode.SALE
                         && m_cfgForm.GetValue("마이너스재고특수기능", "False") == "True"
                         && nCountIdx == 1)
@@ -535,7 +535,7 @@ namespace J3Main
                                     || (this.m_bizMode == BizMode.BUY && GVar.ConfigDB.OptCngBasicUnit_Buy && (!GVar.ConfigDB.OptCngBasicUnit_Special_BuyExt || bNewSpecialPriceYN == false))
                                 ))
                             {
-                                if (GVar.ConfigDB.AddonBramezaYn == true)
+                                if (GVar.ConfigDB.AddonMarsaYn == true)
                                 {
                                     if (m_bizMode == BizMode.BUY)
                                     {
@@ -559,7 +559,7 @@ namespace J3Main
                                         pcode, this.m_bizMode);
                                 }
 
-                                if (GVar.ConfigDB.AddonEvtaVik && GVar.LoginUser.OfficeCode == 1 && m_bizMode == BizMode.BUY)
+                                if (GVar.ConfigDB.AddonOneFood && GVar.LoginUser.OfficeCode == 1 && m_bizMode == BizMode.BUY)
                                 {
                                     m_dbFee.UpdateAllOfficeBuypriceByFee(pcode, dPrice);
                                 }
@@ -575,7 +575,7 @@ namespace J3Main
                         if (pcode > 1)
                         {
                             bool bStatus = true;
-                            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) bStatus = false;
+                            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1) bStatus = false;
                             if (bStatus && GVar.ConfigDB.OptUseSpecialDc && MjLib.MsgBox.ShowYesNo(Properties.Resources.Str04372, Properties.Resources.Str04290, false) == System.Windows.MessageBoxResult.Yes)
                             {
                                 // 특별할인액 변경 (거래처 별 할인율)
@@ -650,7 +650,7 @@ namespace J3Main
                             DataTable dtAfter = null;
                             DataTable dtUpdateResult = null;
                             int cmbOCodeSelectedValue = -1;
-                            if (GVar.ConfigDB.AddonBramezaYn == true)
+                            if (GVar.ConfigDB.AddonMarsaYn == true)
                             {
                                 // The sale price is written into product_d for the chosen office.
                                 // The before and after snapshots are compared so that each changed
@@ -695,7 +695,7 @@ namespace J3Main
                                 return;
                             }
                             ProductTable.BoxAutoCal(GVar.Db, int.Parse(row["pcode"].ToString()), cmbOCodeSelectedValue);        // Add 2011.08.09
-                            if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonBramezaYn == true)
+                            if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonMarsaYn == true)
                             { ProductTable.SetAutoCal(GVar.Db, int.Parse(row["pcode"].ToString()), cmbOCodeSelectedValue); }
                             return;
                         }
@@ -733,7 +733,7 @@ namespace J3Main
                         // case then returns, so UpdateDetail never sees this edit.
                         row.AcceptChanges();  //변경된 데이터셋 커밋
 
-                        if (GVar.ConfigDB.AddonEvtaVik && GVar.LoginUser.OfficeCode == 1)
+                        if (GVar.ConfigDB.AddonOneFood && GVar.LoginUser.OfficeCode == 1)
                         {
                             m_dbFee.UpdateAllOfficeBuypriceByFee(GMod.ConvertToInt(row["pcode"]), GMod.ConvertToDouble(gridValue));
                         }
@@ -760,7 +760,7 @@ namespace J3Main
                         }
 
                         ProductTable.BoxAutoCal(GVar.Db, int.Parse(row["pcode"].ToString()), int.Parse(m_dtRowMst["ocode"].ToString()));        // Add 2011.08.09
-                        if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonBramezaYn == true)
+                        if ((GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) || GVar.ConfigDB.AddonMarsaYn == true)
                         { ProductTable.SetAutoCal(GVar.Db, int.Parse(row["pcode"].ToString()), int.Parse(m_dtRowMst["ocode"].ToString())); }
 
                         return;

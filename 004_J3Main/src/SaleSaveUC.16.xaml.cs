@@ -278,7 +278,7 @@ namespace J3Main
                     #endregion
 
                     #region 마이너스재고 특수기능
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                     {
                         if (m_bizMode == BizMode.SALE && m_cfgForm.GetValue("마이너스재고특수기능", "False") == "True")
                         {
@@ -605,7 +605,7 @@ namespace J3Main
                         && (GVar.ConfigDB.OptCngBasicUnit_Special_BuyExt == false
                         || bNewSpecialPriceYN == false)))
                     {
-                        if (GVar.ConfigDB.AddonBramezaYn)
+                        if (GVar.ConfigDB.AddonMarsaYn)
                         {
                             if ((int)m_bizMode == 0)
                             {
@@ -683,7 +683,7 @@ namespace J3Main
             bNewSpecialPriceYN = false;
             int ocode = 1;
             string SpecialPriceHiddenCheckQuery = "";
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 ocode = (int)cmbOffice.SelectedValue;
             }
@@ -700,7 +700,7 @@ namespace J3Main
             }
             if (!hiddenCondition)
             {
-                if (GVar.ConfigDB.AddonBramezaYn) //특별단가관리(2021.04.09)
+                if (GVar.ConfigDB.AddonMarsaYn) //특별단가관리(2021.04.09)
                 {
                     // Under this addon a zero price neither asks nor changes the price type.
                     if (price != 0)
@@ -811,7 +811,7 @@ namespace J3Main
 
         private void ChkCursorP_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 m_cfgForm.SetValue("ChkCursorP", ChkCursorP.IsChecked.ToString());
             }
@@ -861,7 +861,7 @@ namespace J3Main
             // Picks an employee for the cell. When none is chosen, the editor is closed, and after
             // Enter the focus stays on the cell.
             EmployeesFindWindow.Params fParams = new EmployeesFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 fParams.Ocode = (int)cmbOffice.SelectedValue;
             }
@@ -889,7 +889,7 @@ namespace J3Main
 
             // The floor grid is refreshed only with this addon. The cursor shows a wait state
             // around that refresh.
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
                 return;
 
             this.Cursor = System.Windows.Input.Cursors.Wait;

@@ -735,7 +735,7 @@ namespace J3Main
                 }
 
                 //슬립타입이 판매이고
-                if (m_bizMode == BizMode.SALE && slipType == SaleType.Sale)
+                if (m_bizMode == BizMode.SALE && slipType == SaleType.Normal)
                 {
                     //새로 팝업창 호출을 시도할 경우
                     //상품에 대한 반품이 생성되었는지 체크

@@ -185,7 +185,7 @@ namespace J3Main
         private bool InitControls()
         {
             #region 지사인 경우
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 this.dck_SelOffice.Visibility = Visibility.Visible;
                 // The office combo must be filled here, because the customer and project finders
@@ -287,7 +287,7 @@ namespace J3Main
             // has Parms to work with.
             CustomersFindWindow.Params fp = new CustomersFindWindow.Params("");
             fp.BizMode = m_bizMode;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 fp.Ocode = (int)this.cmbOffice.SelectedValue;
             }
@@ -307,7 +307,7 @@ namespace J3Main
             {
                 ProjectFindWindow.Params pp = new ProjectFindWindow.Params("");
                 pp.IsMustCustomerSearch = true;
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     pp.Ocode = (int)this.cmbOffice.SelectedValue;
                 }
@@ -325,7 +325,7 @@ namespace J3Main
                 btnSaleToAcnt.Visibility = Visibility.Collapsed;
             }
 
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
             {
                 btnCopy.Visibility = Visibility.Collapsed;
                 btnProdFilter.Visibility = Visibility.Collapsed;
@@ -391,7 +391,7 @@ namespace J3Main
             // Runs only without the office add-on. A customer owned by another office and not
             // shared disables the pay button for normal users, and for "admin" only on the listed
             // database users.
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
             {
                 if (this.fbCustomer.Code != "")
                 {

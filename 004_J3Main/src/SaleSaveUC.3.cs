@@ -240,8 +240,6 @@ namespace J3Main
                                     isOK = true;
                                 }
                                 break;
-                            case SaleTypesCategory.ElseCategory:
-                                break;
                             case SaleTypesCategory.ReturnCategory:
                                 break;
                             default:
@@ -352,9 +350,9 @@ namespace J3Main
                     TaxType taxTypeOrg1 = (TaxType)(Convert.ToSByte(_dtRow["tax_type", DataRowVersion.Original]));
                     TaxType taxTypeNew = (TaxType)(Convert.ToSByte(_dtRow["tax_type"]));
                     bool update = false;
-                    // A tax type change recalculates amounts only when leaving tax-only or
+                    // A tax type change recalculates amounts only when leaving tax-free or
                     // entering normal tax.
-                    if (taxTypeOrg1 == TaxType.ONLY_TAX)
+                    if (taxTypeOrg1 == TaxType.FREE_TAX)
                     {
                         update = true;
                     }

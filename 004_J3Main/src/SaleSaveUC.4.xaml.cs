@@ -51,7 +51,7 @@ namespace J3Main
 
             m_isClosedData = false;
             m_isClosedPastDay = false;
-            m_isClosedPastDay_BramezaYn = false;
+            m_isClosedPastDay_MarsaYn = false;
             m_isReadOnlyAuth = false;
             m_taxIssuedType = TaxIssuedType.NONE;
 
@@ -234,7 +234,7 @@ namespace J3Main
             }
 
             //지점선택 UI 추가
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 this.dck_SelOffice.Visibility = Visibility.Visible;
                 FillComboBoxUtil.Fill(cmbOffice, J3Main.DbObject.OfficesTable.GetFillComboBoxData(false), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
@@ -307,7 +307,7 @@ namespace J3Main
                 this.pnlAcnt.Visibility = Visibility.Collapsed;
             }
 
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
             {
                 this.btnCopy.Visibility = Visibility.Collapsed;//거래복사
                 this.btnMultiEdit.Visibility = Visibility.Collapsed;//여러건수정
@@ -343,7 +343,7 @@ namespace J3Main
             fbCustomerParms.BizMode = m_bizMode;
 
             //지사별 고객 리스트 필터 원기본설정
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // The office combo box is filled with the login user's office code just above, so
                 // SelectedValue is set when this cast runs. If no item is selected the cast to int
@@ -366,7 +366,7 @@ namespace J3Main
                 {
                     fbParms.IsAllalorProdSerch = true;
                 }
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     fbParms.Ocode = (int)cmbOffice.SelectedValue;
                 }
@@ -383,7 +383,7 @@ namespace J3Main
                 {
                     fbParms.IsAllalorProdSerch = true;
                 }
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     fbParms.Ocode = (int)cmbOffice.SelectedValue;
                 }
@@ -400,7 +400,7 @@ namespace J3Main
                 {
                     fbParms.IsAllalorProdSerch = true;
                 }
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     fbParms.Ocode = (int)cmbOffice.SelectedValue;
                 }
@@ -447,7 +447,7 @@ namespace J3Main
                 {
                     // m_isReadOnlyAuth is set to false in the constructor, and nothing shown here
                     // changes it before this check.
-                    if (GVar.ConfigDB.AddonTalraVio == false || m_isReadOnlyAuth)
+                    if (GVar.ConfigDB.AddonToolSmart == false || m_isReadOnlyAuth)
                     {
                         this.dataGrid1.SetColumnHidden("price", true);
                         this.dataGrid1.SetColumnHidden("sup_amt", true);
@@ -522,7 +522,7 @@ namespace J3Main
             }
 
             //커서포커스처리 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 ChkCursorP.Visibility = Visibility.Visible;
                 // The flag is stored as the text of a bool. Any value other than "False" counts as
@@ -552,7 +552,7 @@ namespace J3Main
                 this.dataGrid1.SetColumnHidden("cust_buy_name", true);
             }
             //현황 상태 IF
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 if (m_bizMode == BizMode.SALE)
                 {
@@ -608,7 +608,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonRennotra)
+            if (GVar.ConfigDB.AddonPpipipe4112)
             {
                 this.txtRemarks.Height = 48;
                 this.txtRemarks.AcceptsReturn = true;

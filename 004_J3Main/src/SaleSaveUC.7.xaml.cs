@@ -441,9 +441,9 @@ namespace J3Main
             string dealdate = dtpTradeDate.DateText;
 
 
-            if (m_bizMode == BizMode.GOODS)
+            if (m_bizMode == BizMode.BUY)
             {
-                // In goods mode, printing is refused if any line with a positive seq has a
+                // In purchase mode, printing is refused if any line with a positive seq has a
                 // quantity of zero or more, so only slips whose lines all have negative quantities
                 // reach the print form.
                 foreach (DataRow dr1 in m_dtTableDet.Rows)
@@ -522,9 +522,9 @@ namespace J3Main
         /// </summary>
         private void btnPrintTax_Click(object sender, RoutedEventArgs e)
         {
-            // In goods mode, printing a tax invoice is refused when the user may not see buy
+            // In purchase mode, printing a tax invoice is refused when the user may not see buy
             // prices.
-            if (m_bizMode == BizMode.GOODS && !GVar.Auth.IsShowBuyPrice)
+            if (m_bizMode == BizMode.BUY && !GVar.Auth.IsShowBuyPrice)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str04218);
                 return;

@@ -61,7 +61,7 @@ namespace J3Main
                 return false;
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && GVar.Auth.IsEnabledTermEditYn && IsClosedPastDay_BramezaYn(dtpTradeDate.DateTime)) // 마감체크
+            if (GVar.ConfigDB.AddonMarsaYn && GVar.Auth.IsEnabledTermEditYn && IsClosedPastDay_MarsaYn(dtpTradeDate.DateTime)) // 마감체크
             {
                 if (m_bizMode == BizMode.SALE) MjLib.MsgBox.ShowInformation(Properties.Resources.Str04342, ""); // "이전월은 추가할 수 없습니다."
                 else MjLib.MsgBox.ShowInformation(Properties.Resources.Str14147, ""); // "이전월은 추가할 수 없습니다."
@@ -210,7 +210,7 @@ namespace J3Main
                 this.btnReceiptTime.ToolTip = null;
                 this.btnReceiptTime.Visibility = Visibility.Collapsed;
 
-                if (GVar.ConfigDB.AddonValriNor && m_bizMode == BizMode.SALE)
+                if (GVar.ConfigDB.AddonHanForYu && m_bizMode == BizMode.SALE)
                 {
                     if (GVar.LoginUser.OfficeCode == 1)
                     {
@@ -380,7 +380,7 @@ namespace J3Main
                 _isClosedDate = true;
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn && GVar.Auth.IsEnabledTermEditYn && IsClosedPastDay_BramezaYn(dtpTradeDate.DateTime))
+            if (GVar.ConfigDB.AddonMarsaYn && GVar.Auth.IsEnabledTermEditYn && IsClosedPastDay_MarsaYn(dtpTradeDate.DateTime))
             {
                 if (m_bizMode == BizMode.SALE) MjLib.MsgBox.ShowInformation(Properties.Resources.Str04340, "");
                 else MjLib.MsgBox.ShowInformation(Properties.Resources.Str14148, "");
@@ -430,7 +430,7 @@ namespace J3Main
         bool CheckEditable(int _actionType, bool _changeReceiptState = true, bool _dbUpdateReceiptState = true) // ref : cdp_o_saleio
         {
             #region 검수 완료시
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 if (m_isNewMaster == false)
                 {
@@ -514,9 +514,9 @@ namespace J3Main
                 return false;
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
-                if (m_isClosedPastDay_BramezaYn) // (이전 월)마감체크
+                if (m_isClosedPastDay_MarsaYn) // (이전 월)마감체크
                 {
                     if (m_bizMode == BizMode.SALE) MjLib.MsgBox.ShowInformation(Properties.Resources.Str04341, ""); // "이전월은 수정할 수 없습니다."
                     else MjLib.MsgBox.ShowInformation(Properties.Resources.Str14146, ""); // "이전월은 수정할 수 없습니다."
@@ -636,7 +636,7 @@ namespace J3Main
                         this.btnReceiptTime.ToolTip = null;
                         this.btnReceiptTime.Visibility = Visibility.Collapsed;
 
-                        if (GVar.ConfigDB.AddonValriNor && m_bizMode == BizMode.SALE)
+                        if (GVar.ConfigDB.AddonHanForYu && m_bizMode == BizMode.SALE)
                         {
                             if (GVar.LoginUser.OfficeCode == 1)
                             {

@@ -169,7 +169,7 @@ namespace J3Main
 					string sqlOrigin = string.Format("UPDATE sale_d SET origin_midx = {0}, origin_seq = {1} WHERE midx = {2} AND seq = {3}", targetMidx, newSeq, m_iReturnMidx, m_iReturnSeq);
 					GVar.Db.ExecuteNonQuery(sqlOrigin);
 				}
-				RefreshMastColumnsInDetRow(_dtRowDet, targetMidx, _dataUpdated: true);
+				RefreshMastColumnsInDetRow(_dtRowDet, targetMidx, true);
 				// AcceptChanges runs after the database update so the grid row is no longer seen
 				// as pending and is not saved a second time.
 				_dtRowDet.AcceptChanges();
@@ -358,7 +358,7 @@ namespace J3Main
 		/// Slip checks run once per run of adjacent selected lines with the same midx, so sorting
 		/// by midx avoids repeated prompts; the medical device check still runs for every line.
 		/// </summary>
-		private bool CheckEditableSelectedRows(int _actionType, bool _changeReceiptState, bool _dbUpdateReceiptState)
+		private bool CheckEditableSelectedRows(int _actionType = 0, bool _changeReceiptState = true, bool _dbUpdateReceiptState = true)
 		{
 			int prevMidx = -1;
 			int[] rowHandles = dataGrid1.GetSelectedRowHandles();
@@ -394,7 +394,7 @@ namespace J3Main
 		/// Prompts answered once are remembered in m_isAsked so they are not asked again for each
 		/// row.
 		/// </summary>
-		private bool CheckEditable(System.Data.DataRow _dtRowMst, int _actionType, bool _changeReceiptState, bool _dbUpdateReceiptState)
+		private bool CheckEditable(System.Data.DataRow _dtRowMst, int _actionType = 0, bool _changeReceiptState = true, bool _dbUpdateReceiptState = true)
 		{
 			int subOfficeCode = GVar.LoginUser.OfficeCode;
 			if (GVar.ConfigDB.AddonMarsaYn)
@@ -465,20 +465,20 @@ namespace J3Main
 			}
 			if (isNewMaster)
 			{
-				if (!GVar.Auth.CheckAuth("SaleSaveUC", m_bizMode.ToString(), J3Main.DbObject.AuthorityType.INPUT, focus: false, msgYn: true, rtnYn: true))
+				if (!GVar.Auth.CheckAuth("SaleSaveUC", m_bizMode.ToString(), J3Main.DbObject.AuthorityType.INPUT))
 				{
 					return false;
 				}
 			}
 			else if (_actionType == 1)
 			{
-				if (!GVar.Auth.CheckAuth("SaleSaveUC", m_bizMode.ToString(), J3Main.DbObject.AuthorityType.DEL, focus: false, msgYn: true, rtnYn: true))
+				if (!GVar.Auth.CheckAuth("SaleSaveUC", m_bizMode.ToString(), J3Main.DbObject.AuthorityType.DEL))
 				{
 					return false;
 				}
 				actionStr = Properties.Resources.Str00321;
 			}
-			else if (!GVar.Auth.CheckAuth("SaleSaveUC", m_bizMode.ToString(), J3Main.DbObject.AuthorityType.EDIT, focus: false, msgYn: true, rtnYn: true))
+			else if (!GVar.Auth.CheckAuth("SaleSaveUC", m_bizMode.ToString(), J3Main.DbObject.AuthorityType.EDIT))
 			{
 				return false;
 			}
@@ -542,7 +542,7 @@ namespace J3Main
 					MjLib.MsgBox.ShowInformation(Properties.Resources.Str04367);
 					return false;
 				}
-				if (!GVar.Auth.GetValue("SaleSaveUC_TAXED_EDIT_SALE", J3Main.DbObject.AuthorityType.VIEW_OR_USE, _msgYn: false, _rtnYn: true))
+				if (!GVar.Auth.GetValue("SaleSaveUC_TAXED_EDIT_SALE", J3Main.DbObject.AuthorityType.VIEW_OR_USE))
 				{
 					MjLib.MsgBox.ShowInformation(Properties.Resources.Str04345);
 					return false;
@@ -570,7 +570,7 @@ namespace J3Main
 			}
 			if (_dtRowMst != null && (bool)_dtRowMst["receipt_yn"] && m_bizMode == J3Main.BizMode.SALE)
 			{
-				if (!GVar.Auth.GetValue("SaleSaveUC_CLOSED_EDIT", J3Main.DbObject.AuthorityType.VIEW_OR_USE, _msgYn: false, _rtnYn: true))
+				if (!GVar.Auth.GetValue("SaleSaveUC_CLOSED_EDIT", J3Main.DbObject.AuthorityType.VIEW_OR_USE))
 				{
 					MjLib.MsgBox.ShowInformation(Properties.Resources.Str04368);
 					return false;
@@ -598,7 +598,7 @@ namespace J3Main
 					RefreshMastColumnInDetRows(midx, "receipt_yn");
 				}
 			}
-			if (_dtRowMst != null && int.Parse(_dtRowMst["acnt_stat"].ToString()) > 0 && m_bizMode == BizMode.SALE && !GVar.Auth.GetValue("SaleSaveUC_ACNT_EDIT_SALE", J3Main.DbObject.AuthorityType.VIEW_OR_USE, _msgYn: false, _rtnYn: true))
+			if (_dtRowMst != null && int.Parse(_dtRowMst["acnt_stat"].ToString()) > 0 && m_bizMode == BizMode.SALE && !GVar.Auth.GetValue("SaleSaveUC_ACNT_EDIT_SALE", J3Main.DbObject.AuthorityType.VIEW_OR_USE))
 			{
 				MjLib.MsgBox.ShowInformation("회계전표 발행 된 자료를 수정/삭제할 권한이 없습니다.");
 				return false;

@@ -32,16 +32,16 @@ namespace J3Main
                 dataGridSum.Columns["sum_recvtot"].Header = Properties.Resources.Str02153;
             }
 
-            dataGridSum.SetColumnTypeNumber("sum_sup", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_vat", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_dc", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_tot", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_tot2", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_tot3", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_qty", GVar.ConfigDB.OptQtyDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_recv", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_recvdc", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
-            dataGridSum.SetColumnTypeNumber("sum_recvtot", GVar.ConfigDB.OptAmtDecNum, readOnly: false);
+            dataGridSum.SetColumnTypeNumber("sum_sup", GVar.ConfigDB.OptAmtDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_vat", GVar.ConfigDB.OptAmtDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_dc", GVar.ConfigDB.OptAmtDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_tot", GVar.ConfigDB.OptAmtDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_tot2", GVar.ConfigDB.OptAmtDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_tot3", GVar.ConfigDB.OptAmtDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_qty", GVar.ConfigDB.OptQtyDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_recv", GVar.ConfigDB.OptAmtDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_recvdc", GVar.ConfigDB.OptAmtDecNum);
+            dataGridSum.SetColumnTypeNumber("sum_recvtot", GVar.ConfigDB.OptAmtDecNum);
 
             dataGridSum.SetColumnTypeNumber("sum_recv_cash", GVar.ConfigDB.OptAmtDecNum);  // 현금 수금액
             dataGridSum.SetColumnTypeNumber("sum_recv_card", GVar.ConfigDB.OptAmtDecNum);  // 카드 수금액
@@ -223,7 +223,7 @@ namespace J3Main
         /// <param name="_isForceSum">강제 계산</param>
         /// <param name="_bSumSale">매출 합계 여부</param>
         /// <param name="_bSumRecv">수금 합계 여부</param>
-        public void RefreshSumGridAll(bool _isForceSum, bool _bSumSale, bool _bSumRecv)
+        public void RefreshSumGridAll(bool _isForceSum = false, bool _bSumSale = true, bool _bSumRecv = true)
         {
             int customerCode = fbCustomer.GetCodeToInt(0);
             int projectCode = 0;    // 전체는 프로젝트 구분을 하지 않음
@@ -430,7 +430,7 @@ namespace J3Main
                 }
                 else
                 {
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                     {
                         builder.AppendFormat(" WHERE m.ocode = {0}", (int)cmbOffice.SelectedValue);
                     }
@@ -520,7 +520,7 @@ namespace J3Main
                 }
                 else
                 {
-                    if (GVar.ConfigDB.AddonBramezaYn)
+                    if (GVar.ConfigDB.AddonMarsaYn)
                     {
                         builder.AppendFormat(" WHERE m.ocode = {0}", (int)cmbOffice.SelectedValue);
                     }
@@ -638,7 +638,7 @@ namespace J3Main
             }
 
             // 마감일자 증빙없이 매출이 발생 하지 못하도록
-            if (GVar.ConfigDB.AddonBramezaYn && GVar.Auth.IsEnabledTermEditYn && IsClosedPastDay_BramezaYn(rowCompare))
+            if (GVar.ConfigDB.AddonMarsaYn && GVar.Auth.IsEnabledTermEditYn && IsClosedPastDay_MarsaYn(rowCompare))
             {
                 if (m_bizMode == BizMode.SALE)
                     MsgBox.ShowInformation(Properties.Resources.Str04342);

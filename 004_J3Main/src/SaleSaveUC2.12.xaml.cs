@@ -955,7 +955,7 @@ namespace J3Main
                             }
 
                             // 일식 사업장 1번에서 매입가가 변경될때 모든거래처 사업장에 반영시킴
-                            if (GVar.ConfigDB.AddonEvtaVik && GVar.LoginUser.OfficeCode == 1 && m_bizMode == BizMode.BUY)
+                            if (GVar.ConfigDB.AddonOneFood && GVar.LoginUser.OfficeCode == 1 && m_bizMode == BizMode.BUY)
                             {
                                 m_dbFee.UpdateAllOfficeBuypriceByFee(pcode, salePrice);
                             }
@@ -967,7 +967,7 @@ namespace J3Main
                     if (pcode > 1)
                     {
                         bool check = true;
-                        if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+                        if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
                         {
                             check = false;
                         }
@@ -1102,7 +1102,7 @@ namespace J3Main
                         // line change; it runs before the office spread and the log.
                         row.AcceptChanges();
                         
-                        if (GVar.ConfigDB.AddonEvtaVik && GVar.LoginUser.OfficeCode == 1)
+                        if (GVar.ConfigDB.AddonOneFood && GVar.LoginUser.OfficeCode == 1)
                         {
                             m_dbFee.UpdateAllOfficeBuypriceByFee(GMod.ConvertToInt(row["pcode"]), GMod.ConvertToDouble(newValue));
                         }

@@ -34,7 +34,7 @@ namespace J3Main
             // is offered and the line is marked as a normal price.
             if (Convert.ToBoolean(GVar.ConfigDB.GetValue("전표단가수정시특별단가적용안함", "False")) == true && Convert.ToBoolean(GVar.ConfigDB.GetValue("전표단가수정시특별단가적용안함_전표", stop.ToString())))
             {
-                DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.Specialprice.Norm, "", 0, BizMode.BOTH);
+                DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.ProductTable.PriceType.Manual, "", 0, BizMode.BOTH);
                 return;
             }
 
@@ -85,16 +85,16 @@ namespace J3Main
                             //단가종류를 특별단가로 수정
                             if (GVar.ConfigDB.GetValue("전표단가수정시단가타입특별단가로지정", "True") == "True")
                             {
-                                DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.Specialprice.Special, "", 0, BizMode.BOTH);
+                                DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.ProductTable.PriceType.Special, "", 0, BizMode.BOTH);
                             }
                             else
                             {
-                                DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.Specialprice.Norm, "", 0, DbObject.BizMode.BOTH);
+                                DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.ProductTable.PriceType.Manual, "", 0, BizMode.BOTH);
                             }
                         }
                         else
                         {
-                            DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.Specialprice.Norm, "", 0, BizMode.BOTH);
+                            DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.ProductTable.PriceType.Manual, "", 0, BizMode.BOTH);
                         }
                     }
                 }
@@ -108,22 +108,22 @@ namespace J3Main
                     //단가종류를 특별단가로 수정
                     if (GVar.ConfigDB.GetValue("전표단가수정시단가타입특별단가로지정", "True") == "True")
                     {
-                        DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.Specialprice.Special, "", 0, BizMode.BOTH);
+                        DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.ProductTable.PriceType.Special, "", 0, BizMode.BOTH);
                     }
                     else
                     {
-                        DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.Specialprice.Norm, "", 0, DbObject.BizMode.BOTH);
+                        DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.ProductTable.PriceType.Manual, "", 0, BizMode.BOTH);
                     }
                 }
                 else
                 {
-                    DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.Specialprice.Norm, "", 0, BizMode.BOTH);
+                    DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.ProductTable.PriceType.Manual, "", 0, BizMode.BOTH);
                 }
             }
 
             else
             {
-                DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.Specialprice.Norm, "", 0, BizMode.BOTH);
+                DbObject.ProductTable.inputPriceType(dtRowDet, (int)DbObject.ProductTable.PriceType.Manual, "", 0, BizMode.BOTH);
             }
 
 
@@ -452,7 +452,7 @@ namespace J3Main
                         Boolean isInValid = false;
                         // A tax type change is recalculated only when the original was non-tax or
                         // the new one is normal tax. Other changes keep the old amounts.
-                        if (oriTaxType == TaxType.NON_TAX)
+                        if (oriTaxType == TaxType.FREE_TAX)
                         {
                             isInValid = true;
                         }

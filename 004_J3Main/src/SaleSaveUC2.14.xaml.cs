@@ -22,7 +22,7 @@ namespace J3Main
 		/// stock check, credit limit or return check fails, so fields written before the failing
 		/// check stay set.
 		/// </summary>
-		private bool InputProduct(int _listindex, DataRow _prodFindedRow, bool _isActiveEditor)
+		private bool InputProduct(int _listindex, DataRow _prodFindedRow, bool _isActiveEditor = false)
 		{
 			if (!this.CustRefreshLock())
 			{

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace J3Main {
     /// <summary>
     /// SaleSaveUC2.xaml에 대한 상호 작용 논리

@@ -504,14 +504,14 @@ namespace J3Main {
 			if (this.cmbDateKind.SelectedIndex == 0) {
 				// Month mode ends on the last day of the shown month, e.g. March gives
 				// "...-03-31".
-				return GetDate1().LastDayOfMonth().ToString("yyyy-MM-dd");
+				return DateTimeUtil.LastDayOfMonth(GetDate1()).ToString("yyyy-MM-dd");
 			}
 			return this.dtpDate.DateText;
 		}
 
 		private DateTime GetDate2() {
 			if (this.cmbDateKind.SelectedIndex == 0) {
-				return GetDate1().LastDayOfMonth();
+				return DateTimeUtil.LastDayOfMonth(GetDate1());
 			}
 			return this.dtpDate.DateTime;
 		}

@@ -91,7 +91,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
 
     // Runs before any change reaches the database; a slip that refuses edits rolls the grid row
     // back, and a row with no midx is checked with a null master.
-    if (!CheckEditable(drMaster, CheckEditableMode.MODIFY))
+    if (!CheckEditable(drMaster, 0))
     {
         RowRejectChanges(n_dtRow, _iIndex);
         return;

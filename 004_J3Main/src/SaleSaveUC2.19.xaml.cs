@@ -642,7 +642,7 @@ namespace J3Main
 			if (qty > 0)
 			{
 				// 재고여부 판단
-				if (StockCurrentTable.GetStockYn_Marsa(pcode, ocode, scode, out qty_Diff, qty) == false)
+				if (StockCurrentTable.GetStockYn_Brameza(pcode, ocode, scode, out qty_Diff, qty) == false)
 				{
 					//여기에 해당 처리부분 돌림.
 					Marsh_StockPeference(_nRow, qty_Diff);
@@ -694,16 +694,16 @@ namespace J3Main
 				}
 
 				var dlg = new MarsaInvnPeferenceWindow(
-					product_info: pCode.ToString(),
-					innerdest: ocode.ToString(),
-					good_store: scode.ToString(),
-					good_rack: rCode.ToString(),
-					la_cell: rcCode.ToString(),
-					customCode: ccode.ToString(),
-					diffValue: _dQty_Diff,
-					curMidx: midx,
-					curSeq: seq,
-					curQty: qty, true)
+					pCode.ToString(),
+					ocode.ToString(),
+					scode.ToString(),
+					rCode.ToString(),
+					rcCode.ToString(),
+					ccode.ToString(),
+					_dQty_Diff,
+					midx,
+					seq,
+					qty, true)
 				{
 					Owner = this.Owner
 				};
@@ -750,11 +750,11 @@ namespace J3Main
 			else
 			{
 				MarsaInvnBuyWindow dlg = new MarsaInvnBuyWindow(
-						product_info: pCode.ToString(),
-						innerdest: ocode.ToString(),
-						good_store: scode.ToString(),
-						customCode: ccode.ToString(),
-						diffValue: _dQty_Diff,
+						pCode.ToString(),
+						ocode.ToString(),
+						scode.ToString(),
+						ccode.ToString(),
+						_dQty_Diff,
 						1
 						)
 				{

@@ -98,9 +98,6 @@ namespace J3Main
                 _bRtnBool = false;
             }
 
-            //재고이동은 수량 체크 안함
-            if (m_bizMode == BizMode.MOVE) _bRtnBool = true;
-
             return _bRtnBool;
         }
 
@@ -432,9 +429,9 @@ namespace J3Main
                         }
                         else if (int.Parse(animal_trace_tb.Rows[0]["parent_code1"].ToString()) >= 333 && int.Parse(animal_trace_tb.Rows[0]["parent_code1"].ToString()) < 358)
                         {
-                            // For non-sale slips, only move slips record the trade as 매매; all
-                            // others as 위탁.
-                            if (m_bizMode == BizMode.MOVE)
+                            // In this branch (non-sale slips) m_bizMode is BUY, so the trade is recorded
+                            // as 매매, as SaleSaveUC2.4.cs does for the same range.
+                            if (m_bizMode == BizMode.BUY)
                             {
                                 animal_trace_tb.Rows[0]["dealtype"] = "261001";  // 매매
                             }

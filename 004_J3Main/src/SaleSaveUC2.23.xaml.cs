@@ -173,7 +173,7 @@ namespace J3Main
 
                 // A sale line cannot be edited once a return row points back to it through
                 // origin_midx and origin_seq; the return has to be deleted first.
-                if (m_bizMode == BizMode.SALE && saleType == SaleType.Sale)
+                if (m_bizMode == BizMode.SALE && saleType == SaleType.Normal)
                 {
                     StringBuilder sl = new StringBuilder();
                     sl.Append("SELECT count(*)");

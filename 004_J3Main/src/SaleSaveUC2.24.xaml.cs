@@ -205,7 +205,7 @@ namespace J3Main
             int iRowQty = Int32.Parse(nRow["qty"].ToString());
             iMidx = Int32.Parse(nRow["midx"].ToString());
 
-            bool? _result = new AnimalOutWindow(iMidx: iMidx, iCnt: iRow_Cnt, isSale: true, isReturn: isReturn) { Owner = this.Owner}.ShowDialog();
+            bool? _result = new AnimalOutWindow(1, iMidx, iRow_Cnt, isReturn) { Owner = this.Owner}.ShowDialog();
             if (_result == true)
             {
                 RefreshSheetAniSaleRow(nRow);
@@ -455,7 +455,7 @@ namespace J3Main
 
             // Without the past-day receipt permission, a selection that starts before today is
             // refused.
-            if (!this.GVar.Auth.GetValue("ReceiptManageUC_PastDay_SALE", AuthorityType.VIEW_OR_USE, false, true))       // 과거 거래일자 영수증 보기 권한, IssueNo 617
+            if (!GVar.Auth.GetValue("ReceiptManageUC_PastDay_SALE", AuthorityType.VIEW_OR_USE, false, true))       // 과거 거래일자 영수증 보기 권한, IssueNo 617
             {
                 if (GMod.GetPastDayYN(sYMD) == true)
                 {
@@ -838,7 +838,7 @@ namespace J3Main
         private bool DoNewSlip(bool _isKeepCustomer)
         {
             // Without input permission the screen opens read-only.
-            SetReadOnlyAuth(!this.GVar.Auth.GetValue("SaleSaveUC", this.m_bizMode.ToString(), AuthorityType.INPUT, false, true));
+            SetReadOnlyAuth(!GVar.Auth.GetValue("SaleSaveUC", this.m_bizMode.ToString(), AuthorityType.INPUT, false, true));
             string sName = string.Empty;
             if (_isKeepCustomer)
             {
@@ -865,7 +865,7 @@ namespace J3Main
         {
             if (_customerCode > 0)
             {
-                SetReadOnlyAuth(!this.GVar.Auth.GetValue("SaleSaveUC", m_bizMode.ToString(), AuthorityType.EDIT, false, true));
+                SetReadOnlyAuth(!GVar.Auth.GetValue("SaleSaveUC", m_bizMode.ToString(), AuthorityType.EDIT, false, true));
                 fbCustomer.SetTextCode(_customerCode, _customerName);
 
                 if (fbCustomer.Text == string.Empty)

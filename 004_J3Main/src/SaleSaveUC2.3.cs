@@ -116,7 +116,7 @@ namespace J3Main
             // customer or the customer is shared.
             if (lastrow == null)
             {
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     newrow["ocode"] = (int)cmbOffice.SelectedValue;
                 }
@@ -141,7 +141,7 @@ namespace J3Main
             {
                 // Later rows: the customer's share flag is not checked here, so the login user's
                 // office is used.
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     newrow["ocode"] = (int)cmbOffice.SelectedValue;
                 }
@@ -423,7 +423,7 @@ namespace J3Main
             #endregion
 
             #region BRAMEZA 요청사항
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 newrow["pallet"] = "등록";
             }
@@ -525,7 +525,7 @@ namespace J3Main
         private int GetDefaultStoreHouse(out string _storehouseName)
         {
             int iOfficeCode = GVar.LoginUser.OfficeCode;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 iOfficeCode = (int)cmbOffice.SelectedValue;
             }
@@ -685,14 +685,14 @@ namespace J3Main
                             GVar.Db.ExecuteNonQuery(stUpdate);
                             if (!UpdateDetail(newrow, "expriation_date", dataGrid1.GetListIndexByRowHandle(e.RowHandle)))
                             {
-                                base.RowRejectChanges(newrow, e.RowHandle);
+                                RowRejectChanges(newrow, e.RowHandle);
                                 return;
                             }
                         }
                         else
                         {
                             //수정 불가능한 메시지 박스가 나옴
-                            base.RowRejectChanges(newrow, e.RowHandle);
+                            RowRejectChanges(newrow, e.RowHandle);
                             return;
                         }
                     }
@@ -739,7 +739,7 @@ namespace J3Main
 
             // A null cell value becomes an empty search text for the lookup.
             StoreHousesFindWindow.Params p = new StoreHousesFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // For Brameza, the lookup is limited to the office chosen in the combo.
                 p.Ocode = (int)cmbOffice.SelectedValue;
@@ -809,7 +809,7 @@ namespace J3Main
         private void GridColumn_ChargeName_Validate(object sender, GridCellValidationEventArgs e)
         {
             EmployeesFindWindow.Params p = new EmployeesFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 p.Ocode = (int)cmbOffice.SelectedValue;
             }

@@ -84,7 +84,7 @@ namespace J3Main
             int nTrashInt_Checker = -1;
             CustomersFindWindow.Params tParam;
 
-            if (GVar.ConfigDB.AddonDorsatia2014 == true)
+            if (GVar.ConfigDB.AddonJugaram2014 == true)
             {
                 String sJug2 = "";
                 String sJug3 = "";
@@ -124,7 +124,7 @@ namespace J3Main
             switch (m_bizMode)
             {
                 case BizMode.BUY:
-                    ControlsUtil.SetDocumentPanelBackground(this.backPanel, J3Main.Modules.BizMode.BUY);
+                    ControlsUtil.SetDocumentPanelBackground(this.backPanel, BizMode.BUY);
                     lblBalanceCaption.Content = Properties.Resources.Str04208;                     //남은 금액 :
                     txtPayCaption.Text = Properties.Resources.Str00804;                            //출금
                     btnCalcProfit.Visibility = Visibility.Collapsed;
@@ -747,7 +747,7 @@ namespace J3Main
                     btnCalcMargin.Visibility = System.Windows.Visibility.Visible;
                 }
             }
-            if (GVar.ConfigDB.AddonPrinerex4112)
+            if (GVar.ConfigDB.AddonPpipipe4112)
             {
                 // Remarks become a 48-pixel multi-line box with scroll bars.
                 txtRemarks.Height = 48;

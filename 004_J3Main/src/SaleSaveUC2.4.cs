@@ -834,7 +834,7 @@ namespace J3Main {
 
         #region Animal_Number_Load        
         // 가축번호 읽기
-        private bool loadAnimalNumberWindow(string animal_no,double qty = 0)
+        private bool loadAnimalNumberWindow(string animal_no = null,double qty = 0)
         {
             var p = new LoadAnimalNumberWindow.Params(animal_no);
             p.Ocode = GVar.LoginUser.OfficeCode;

@@ -72,7 +72,7 @@ namespace J3Main
             cmbColTaxType.ItemsSource = GMod.GetCodeDictionary(CodeType.TaxType);
             cmbColInputType.ItemsSource = GMod.GetCodeDictionary(CodeType.InputType);
 
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 cmbColBrinelixPrintType.ItemsSource = GMod.GetCodeDictionary(CodeType.BrinelixPrintGubun);
                 FillComboBoxUtil.Fill(cmbChangeBrinelixPrintType, GMod.GetCodeDictionary_Dt(CodeType.BrinelixPrintGubun),
@@ -329,7 +329,7 @@ namespace J3Main
                 dataGrid1.SetColumnTypeNumber("blqty", GVar.ConfigDB.OptQtyDecNum);
             }
 
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
                 dataGrid1.SetColumnHidden("pallet", true);
             else
             {
@@ -637,7 +637,7 @@ namespace J3Main
             bool isValriNor = false;
             // ValriNor decision state is shown only in sale mode, for office code 1, with the
             // add-on enabled.
-            if (GVar.ConfigDB.AddonValriNor &&
+            if (GVar.ConfigDB.AddonHanForYu &&
                 m_bizMode == BizMode.SALE &&
                 GVar.LoginUser.OfficeCode == 1) // 매출 화면에서 본사에서만 입력가능
             {
@@ -652,7 +652,7 @@ namespace J3Main
 
             // With Lanvotec, a price type cell reading exactly "행사단가" is drawn in red on top of
             // the disabled cell style.
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 Style style = (Style)Application.Current.FindResource("MjDataGrid_DisabledCellStyle");
 

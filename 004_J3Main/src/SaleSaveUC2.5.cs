@@ -757,7 +757,7 @@ namespace J3Main
             // return lines must not be positive. checkInputUDI runs for every line.
             if (row["udi"].ToString().Equals("") == false)
             {
-                if(slip_type == SaleType.SALE && value < 0)
+                if(slip_type == SaleType.Normal && value < 0)
                 {
                     MessageBox.Show("의료기기 출고항목은 음수를 입력할 수 없습니다.");
                     dataGrid1.View.HideEditor();

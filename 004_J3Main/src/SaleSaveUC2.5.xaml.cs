@@ -19,7 +19,7 @@ namespace J3Main {
           /// <summary>
           /// 화면갱신마다 호출함. 설정을 일시적으로 바꿨을 때, 갱신되어야 반영되는 설정들은 여기에 수록됨.
           /// </summary>
-          private void InitFormConfig(bool _isFirst) {
+          private void InitFormConfig(bool _isFirst = false) {
                cmbVattype.IsTabStop = m_cfgForm.GetValue("TabStop_세액구분", "False") == "True";
 
                // 기본 탭정지 대상

@@ -767,10 +767,10 @@ namespace J3Main
 
 			// 직접 세금계산서 입력한 경우
 			MdiChildCommon existsChild = null;
-			// MASTERTAX is only set when exactly one slip (focused or single selection) was
-			// resolved; a multi-selection keeps NONE and falls to the row-based path below, though
-			// firstDealdate/lastDealdate are filled only for multi-selection.
-			if (taxType == TaxIssuedType.MASTERTAX)
+			// A slip with no tax invoice yet (or a multi-selection, which keeps NONE and passes
+			// firstDealdate/lastDealdate) opens the issue screen; an issued line goes to the
+			// row-based path below.
+			if (taxType == TaxIssuedType.NONE)
 			{
                 if (m_bizMode == BizMode.SALE)
                 {

@@ -46,7 +46,7 @@ namespace J3Main
             return this.IsSameValueSelectedRows(this.m_dbDet.KeyField);
         }
 
-        private bool IsOneMidx(bool _changeLastRowMidx)
+        private bool IsOneMidx(bool _changeLastRowMidx = false)
         {
             if (this.m_dtTableDet == null)
             {
@@ -351,7 +351,7 @@ namespace J3Main
             }
             // The focus call is posted through the dispatcher so it runs after ClearScreen has
             // finished updating the controls.
-            if ((GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonZendatroYn) && ((this.m_bizMode == BizMode.SALE) && !J3Main.DbObject.CustomersTable.CheckModuSignDoc(this.m_dtRowCust, false)))
+            if ((GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonBrinelix1937Yn) && ((this.m_bizMode == BizMode.SALE) && !J3Main.DbObject.CustomersTable.CheckModuSignDoc(this.m_dtRowCust, false)))
             {
                 this.ClearScreen(false);
                 base.Dispatcher.BeginInvoke(new Action(delegate {
@@ -359,11 +359,11 @@ namespace J3Main
                 }), new object[0]);
                 return false;
             }
-            if (GVar.ConfigDB.AddonDorsatia2014)
+            if (GVar.ConfigDB.AddonJugaram2014)
             {
                 this.AccoutDayNotify();
             }
-            if (!GVar.ConfigDB.AddonBramezaYn && (this.m_dtRowCust != null))
+            if (!GVar.ConfigDB.AddonMarsaYn && (this.m_dtRowCust != null))
             {
                 // Users other than admin get read-only access to customers of another office
                 // unless the customer is shared.
@@ -405,7 +405,7 @@ namespace J3Main
         {
             // A pending office change from the caller is applied before the query, so the office
             // filter below uses the slip's own office.
-            if (GVar.ConfigDB.AddonBramezaYn && this.IsSelectedOcodeToMstOcodeChanged)
+            if (GVar.ConfigDB.AddonMarsaYn && this.IsSelectedOcodeToMstOcodeChanged)
             {
                 DataTable table2 = null;
                 if (_midx > 0)
@@ -473,7 +473,7 @@ namespace J3Main
                 }
                 builder.AppendFormat(" AND m.ccode = {0}", this.fbCustomer.GetCodeToInt(0));
             }
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 builder.AppendFormat(" AND m.ocode = {0}", (int) this.cmbOffice.SelectedValue);
             }

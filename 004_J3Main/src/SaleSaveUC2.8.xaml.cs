@@ -172,7 +172,7 @@ namespace J3Main
 				strSql.Append(", p.cp2201_lot");
 				strSql.Append(", e1.name AS charge_name_cp");
 			}
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				strSql.Append(", '등록' AS pallet");
 			}
@@ -349,7 +349,7 @@ namespace J3Main
 				}
 			}
 
-			if (GVar.ConfigDB.AddonValriNor && m_bizMode == BizMode.SALE)
+			if (GVar.ConfigDB.AddonHanForYu && m_bizMode == BizMode.SALE)
 			{
 				strSql.Append(" , d.han_eventdc_name");
 			}
@@ -360,7 +360,7 @@ namespace J3Main
 
 
 			// 입금관리 - 입금확인/입금대기 체크
-			if (GVar.ConfigDB.AddonValriNor && m_bizMode == BizMode.SALE && GVar.LoginUser.OfficeCode == 1)
+			if (GVar.ConfigDB.AddonHanForYu && m_bizMode == BizMode.SALE && GVar.LoginUser.OfficeCode == 1)
 			{
 				strSql.Append(" , m.decide_state");
 			}
@@ -395,7 +395,7 @@ namespace J3Main
 			strSql.AppendFormat(" from {0} m", MST_TABLE_NAME);
 			strSql.AppendFormat(" inner join {0} d on m.midx=d.midx", DET_TABLE_NAME);
 			strSql.Append(" inner join product_m p on d.pcode=p.code");
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				// product_d is filtered to a single office so that each detail row matches at most
 				// one price and loadplace row. The office comes from the office combo, from
@@ -517,7 +517,7 @@ namespace J3Main
 				strSql.AppendFormat(" AND m.ccode = {0}", fbCustomer.GetCodeToInt());
 			}
 			//거래처 추가
-			if (GVar.ConfigDB.AddonBramezaYn)
+			if (GVar.ConfigDB.AddonMarsaYn)
 			{
 				strSql.AppendFormat(" AND m.ocode = {0}", (int)cmbOffice.SelectedValue);
 			}
@@ -666,7 +666,7 @@ namespace J3Main
 
 					querySaleTax += string.Format(" m.midx IN {0}", midxStrSale);
 
-					if (GVar.ConfigDB.AddonBramezaYn)
+					if (GVar.ConfigDB.AddonMarsaYn)
 					{
 						querySaleTax += string.Format(" AND m.ocode = {0}", (int)cmbOffice.SelectedValue);
 					}
@@ -744,7 +744,7 @@ namespace J3Main
 
 				queryProductCust += string.Format(" p.code IN {0}", whereCondition);
 
-				if (GVar.ConfigDB.AddonBramezaYn)
+				if (GVar.ConfigDB.AddonMarsaYn)
 				{
 					queryProductCust += string.Format(" AND pd.ocode = {0}", (int)cmbOffice.SelectedValue);
 				}

@@ -526,11 +526,11 @@ namespace J3Main
             {
                 if (col_blqty.Visible)
                 {
-                    RefreshSheetBLStock_Jalvinix();
+                    RefreshSheetBLStock_Cp2201();
                 }
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 RefreshSheetPallet();
             }
@@ -744,7 +744,7 @@ namespace J3Main
             tableView1.AllowEditing = _isEnabled;
 
             // When the pallet add-on is on, the pay button's state is not tied to input mode.
-            if (!GVar.ConfigDB.AddonBramezaYn)
+            if (!GVar.ConfigDB.AddonMarsaYn)
                 btnPay.IsEnabled = _isEnabled;
         }
 
@@ -786,7 +786,7 @@ namespace J3Main
         /// 거래처 정보 없음을 표시, 입력모드 해제, 상세입력 영역 비우기
         /// </summary>
         /// <param name="_isKeepCustomer">거래처 유지할지</param>
-        void ClearScreen(bool _isKeepCustomer)
+        void ClearScreen(bool _isKeepCustomer = false)
         {
             ClearSheet();
 
@@ -823,7 +823,7 @@ namespace J3Main
 
                 RefreshCustomerInfo(fbCustomer.GetCodeToInt(0), false, isAutoOpenMemoWindow);
                 RefreshSumGridAll(true, true, true);
-                if (GVar.ConfigDB.AddonDorsatia2014)
+                if (GVar.ConfigDB.AddonJugaram2014)
                     AccoutDayNotify();
             }
             else
@@ -834,12 +834,12 @@ namespace J3Main
                 {
 
 
-                    RefreshCustomerMemoWindow(isAutoOpenMemoWindow, MjLib.GMod.ConvertToInt(m_dtRowCust["code"]), m_dtRowCust["comp_alias"].ToString());
+                    RefreshCustomerMemoWindow(isAutoOpenMemoWindow, GMod.ConvertToInt(m_dtRowCust["code"]), m_dtRowCust["comp_alias"].ToString());
                 }
             }
 
             // 2023-09-08 거래처 검색시 매출원장 연동되도록
-            if (GVar.ConfigDB.AddonValvoza6307 || GVar.Db.DbUser == "sample_user")
+            if (GVar.ConfigDB.AddonLebj6307 || GVar.Db.DbUser == "sample_user")
             {
                 if (m_bizMode == BizMode.SALE)
                 {
@@ -904,7 +904,7 @@ namespace J3Main
 
             // If the signing document check fails, the screen and customer are cleared. Focus is
             // posted through the dispatcher, so it lands after the clearing has finished.
-            if (GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonZendatroYn && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonBrinelix1937Yn && m_bizMode == BizMode.SALE)
             {
                 if (false == DbObject.CustomersTable.CheckModuSignDoc(m_dtRowCust, false))
                 {
@@ -928,7 +928,7 @@ namespace J3Main
             bool isAutoOpenMemoWindow;
 
             isAutoOpenMemoWindow = bool.Parse(m_cfgForm.GetValue("거래처메모창자동열기", "False"));
-            RefreshCustomerMemoWindow(isAutoOpenMemoWindow, MjLib.GMod.ConvertToInt(m_dtRowCust["code"]), m_dtRowCust["comp_alias"].ToString());
+            RefreshCustomerMemoWindow(isAutoOpenMemoWindow, GMod.ConvertToInt(m_dtRowCust["code"]), m_dtRowCust["comp_alias"].ToString());
             RefreshBalance();
             RefreshSumGridAll(true, true, true);
             RefreshBalance();

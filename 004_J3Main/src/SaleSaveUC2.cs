@@ -49,7 +49,7 @@ public partial class SaleSaveUC2 : MdiChildCommon
 
     private void btnExcel_Click(object sender, RoutedEventArgs e)
     {
-        base.GMod.ExportToExcel(dataGrid1, false);
+        GMod.ExportToExcel(dataGrid1, false);
     }
 
     private void btnExcelMultySheet_Click(object sender, RoutedEventArgs e)
@@ -57,7 +57,7 @@ public partial class SaleSaveUC2 : MdiChildCommon
         string[] sheetTitles = new string[2] { "전표", "합계" };
         // The two grids become two sheets of one workbook, paired by position with sheetTitles.
         // Both arrays must keep the same length and order.
-        base.GMod.ExportToExcel_Multy(new MjDataGrid[2] { dataGrid1, dataGridSum }, sheetTitles, "", useGridFilter: false);
+        GMod.ExportToExcel_Multy(new MjDataGrid[2] { dataGrid1, dataGridSum }, sheetTitles, "", useGridFilter: false);
     }
 
     private void btnOption_Click(object sender, RoutedEventArgs e)
@@ -856,7 +856,7 @@ public partial class SaleSaveUC2 : MdiChildCommon
             case 1:
                 {
                     SaleType saleTypes = (SaleType)Convert.ToSByte(obj["slip_type"]);
-                    SaleTypesCategory saleTypesCategory = base.GMod.GetSaleTypesCategory(saleTypes);
+                    SaleTypesCategory saleTypesCategory = GMod.GetSaleTypesCategory(saleTypes);
                     int originMidx;
                     int originSeq = 0;
                     int returnMidx = 0;

@@ -255,6 +255,7 @@ namespace J3Main
 
         #region 특정 유통 모드 여부
         private bool m_bAldarixYn = false;
+        private bool m_bLorroza2020 = false;
         #endregion
 
         #region 특정 유통 모드의 마스터

@@ -13,7 +13,7 @@ using J3Main.DbObject;using J3Main.Properties;
 
 namespace J3Main {
     public partial class SaleSaveUC2 : MdiChildCommon {
-        private void RefreshCustomerInfo(int _customerCode, bool _isClearDetail, bool _isShowWin = false) {
+        private void RefreshCustomerInfo(int _customerCode, bool _isClearDetail = false, bool _isShowWin = false) {
             ClearCustomerInfo(_isClearDetail);
             if (_customerCode <= 0) { RefreshBalance(); return; }
             StringBuilder sb = new StringBuilder();
@@ -35,9 +35,9 @@ namespace J3Main {
             sb.Append(", c.ocode, c.custshare");
             if (GVar.ConfigDB.AddonAnimalTrace) sb.Append(", c.animal_type");
             if (m_bNongga2020) sb.Append(", c.user_define1");
-            else if (GVar.ConfigDB.AddonDorsatia2014) sb.Append(", c.settlement_day, c.user_define1, c.user_define2");
-            if (GVar.ConfigDB.AddonValriNor) sb.Append(", c.han_deposit_amt");
-            if (GVar.ConfigDB.AddonTormero8904) sb.Append(", cc1.name AS cust_cate_name");
+            else if (GVar.ConfigDB.AddonJugaram2014) sb.Append(", c.settlement_day, c.user_define1, c.user_define2");
+            if (GVar.ConfigDB.AddonHanForYu) sb.Append(", c.han_deposit_amt");
+            if (GVar.ConfigDB.AddonSionsa8904) sb.Append(", cc1.name AS cust_cate_name");
          if (GVar.ConfigDB.AddonModuSign) {
             sb.Append(", IFNULL(c.ms_doc_id, '') AS ms_doc_id");
             sb.Append(", IFNULL(c.ms_doc_status, '') AS ms_doc_status");
@@ -48,14 +48,14 @@ namespace J3Main {
             // the category addon, no category row) returns nothing. The screen then stays cleared
             // and unlocked.
             sb.Append(" inner join employees e1 on c.charge_code = e1.code");
-            if (GVar.ConfigDB.AddonTormero8904) sb.Append(" inner join customer_category cc1 on c.cust_cate_code = cc1.code");
+            if (GVar.ConfigDB.AddonSionsa8904) sb.Append(" inner join customer_category cc1 on c.cust_cate_code = cc1.code");
             sb.AppendFormat(" where c.code = {0}", _customerCode);
 
             DataTable tableInfo = GVar.Db.GetDataTable(sb.ToString(), true, false);
             // No row returns without calling RefreshBalance or enabling the customer fields.
             if (tableInfo == null || tableInfo.Rows.Count == 0) return;
             m_dtRowCust = tableInfo.Rows[0];
-            if (GVar.ConfigDB.AddonBramezaYn) {
+            if (GVar.ConfigDB.AddonMarsaYn) {
                 // m_DoNewSlipNo is true only while the office combo is set from the customer's
                 // ocode. SetOfficeSel runs after it is lowered again.
                 m_DoNewSlipNo = true;
@@ -86,12 +86,12 @@ namespace J3Main {
             {
                 txtCustUser1.Content = m_dtRowCust["user_define1"].ToString();
             }
-            if (GVar.ConfigDB.AddonTormero8904) {
+            if (GVar.ConfigDB.AddonSionsa8904) {
                 txtCustCategory1.Visibility = Visibility.Visible;
                 txtCustCategory1.Content = string.Format("분류1 : {0}", m_dtRowCust["cust_cate_name"]);
             }
 
-            if (GVar.ConfigDB.AddonDorsatia2014)
+            if (GVar.ConfigDB.AddonJugaram2014)
             {
                 txtSettlementDay.Text = m_dtRowCust["settlement_day"].ToString();
                 txtUserDefine1.Text = m_dtRowCust["user_define1"].ToString();
@@ -150,7 +150,7 @@ namespace J3Main {
             if (OfficesTable.GetCountAll(GVar.Db, false) > 1) {
                 int fromOcode, toOcode;
                 string toOname;
-                if (GVar.ConfigDB.AddonBramezaYn) {
+                if (GVar.ConfigDB.AddonMarsaYn) {
                     if (SaleOfficeCopy2Dialog.GetLinkOCode(GVar.Db, m_bizMode, (int)cmbOffice.SelectedValue, _customerCode, out fromOcode, out toOcode, out toOname)) btnCopyToOffie.IsEnabled = true;
                 } else {
                     if (SaleOfficeCopy2Dialog.GetLinkOCode(GVar.Db, m_bizMode, GVar.LoginUser.OfficeCode, _customerCode, out fromOcode, out toOcode, out toOname)) btnCopyToOffie.IsEnabled = true;
@@ -161,19 +161,19 @@ namespace J3Main {
             if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False"))) {//코파스는 약식으로 인풋값이 다르다.
                 ProductDalvazoFindWindow.Params po = (ProductDalvazoFindWindow.Params) fbProduct.Parms;   //코파스상품창용   
                 po.Ccode = fbCustomer.GetCodeToInt(0);
-                if (GVar.ConfigDB.AddonBramezaYn) po.Ocode = (int)cmbOffice.SelectedValue;
+                if (GVar.ConfigDB.AddonMarsaYn) po.Ocode = (int)cmbOffice.SelectedValue;
                 else if (m_dtRowCust == null) po.Ocode = GVar.LoginUser.OfficeCode;
                 else po.Ocode = (int)m_dtRowCust["ocode"];
             } else if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"))) {
                 ProductFindWindow.Params po = (ProductFindWindow.Params)fbProduct.Parms;
                 po.Ccode = fbCustomer.GetCodeToInt(0);
-                if (GVar.ConfigDB.AddonBramezaYn) po.Ocode = (int)cmbOffice.SelectedValue;
+                if (GVar.ConfigDB.AddonMarsaYn) po.Ocode = (int)cmbOffice.SelectedValue;
                 else if (m_dtRowCust == null) po.Ocode = GVar.LoginUser.OfficeCode;
                 else po.Ocode = (int)m_dtRowCust["ocode"];
             } else {
                 ProductInformalFindWindow.Params po = (ProductInformalFindWindow.Params) fbProduct.Parms;
                 po.Ccode = fbCustomer.GetCodeToInt(0);
-                if (GVar.ConfigDB.AddonBramezaYn) po.Ocode = (int)cmbOffice.SelectedValue;
+                if (GVar.ConfigDB.AddonMarsaYn) po.Ocode = (int)cmbOffice.SelectedValue;
                 else if (m_dtRowCust == null) po.Ocode = GVar.LoginUser.OfficeCode;
                 else po.Ocode = (int)m_dtRowCust["ocode"];
             }
@@ -207,7 +207,7 @@ namespace J3Main {
             sb.Append(" FROM customers c");
             // The filter order is: the chosen customer, then the office combo, then m_iOcode, then
             // the login office.
-            if (fbCustomer.Code != string.Empty) sb.AppendFormat(" WHERE c.code = {0}", fbCustomer.GetCodeToInt()); else if (GVar.ConfigDB.AddonBramezaYn) sb.AppendFormat(" WHERE c.ocode = {0}", (int)cmbOffice.SelectedValue); else if (m_bUniqueYn) sb.AppendFormat(" WHERE c.ocode = {0}", m_iOcode); else sb.AppendFormat(" WHERE c.ocode = {0}", GVar.LoginUser.OfficeCode);
+            if (fbCustomer.Code != string.Empty) sb.AppendFormat(" WHERE c.code = {0}", fbCustomer.GetCodeToInt()); else if (GVar.ConfigDB.AddonMarsaYn) sb.AppendFormat(" WHERE c.ocode = {0}", (int)cmbOffice.SelectedValue); else if (m_bUniqueYn) sb.AppendFormat(" WHERE c.ocode = {0}", m_iOcode); else sb.AppendFormat(" WHERE c.ocode = {0}", GVar.LoginUser.OfficeCode);
 
             object balance = GVar.Db.ExecuteScalarObject(sb.ToString());
             // SUM over no rows yields NULL, and the previous balance text is then left as it was.
@@ -253,7 +253,7 @@ namespace J3Main {
             txtBalance.Content = string.Empty;
             txtPreBala.Content = string.Empty;
             if (GVar.ConfigDB.AddonCp2201Yn) txtMemo_Cp2201.Text = string.Empty;
-            if (GVar.ConfigDB.AddonDorsatia2014) {
+            if (GVar.ConfigDB.AddonJugaram2014) {
                 txtSettlementDay.Text = string.Empty;
                 txtUserDefine1.Text = string.Empty;
                 txtUserDefine2.Text = string.Empty;
@@ -272,7 +272,7 @@ namespace J3Main {
             {
                 txtCustUser1.Content = "";
             }
-            if (GVar.ConfigDB.AddonTormero8904) {
+            if (GVar.ConfigDB.AddonSionsa8904) {
                 txtCustCategory1.Visibility = Visibility.Hidden;
             }
         }

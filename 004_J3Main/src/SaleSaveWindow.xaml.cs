@@ -39,10 +39,10 @@ namespace J3Main
                 return;
             }
 
-            // The cursor-only behaviour applies only under AddonBramezaYn. Otherwise the checkbox
+            // The cursor-only behaviour applies only under AddonMarsaYn. Otherwise the checkbox
             // is ignored.
             bool chkCursorP_yn = false;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (ChkCursorP.IsChecked == true)
                     chkCursorP_yn = true;
@@ -82,7 +82,7 @@ namespace J3Main
             if (m_prodFindedReturnTable != null)
                 m_prodFindedReturnTable.Clear();
 
-            // When the cursor option (AddonBramezaYn with ChkCursorP checked) is on, a repeated
+            // When the cursor option (AddonMarsaYn with ChkCursorP checked) is on, a repeated
             // product only moves focus to its existing row and quantity is not added. A new
             // product under this option is not added here at all.
             if (chkCursorP_yn)
@@ -160,7 +160,7 @@ namespace J3Main
             // 거래처 미선택
             if (fbCustomer.Code == string.Empty || m_dtTableDet.Rows.Count == 0) return;
 
-            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonMarsaYn)
             {
                 // The PC setting picks between the full and the informal product search window.
                 // The Parms object is swapped only when its type does not match the setting, and
@@ -178,7 +178,7 @@ namespace J3Main
                         if (GVar.ConfigDB.AddonAllalor)
                             parms.IsAllalorProdSerch = true;
 
-                        if (GVar.ConfigDB.AddonBramezaYn)
+                        if (GVar.ConfigDB.AddonMarsaYn)
                             parms.Ocode = (int)cmbOffice.SelectedValue;
 
                         parms.BizMode = this.m_bizMode;
@@ -197,7 +197,7 @@ namespace J3Main
                         if (GVar.ConfigDB.AddonAllalor)
                             parms.IsAllalorProdSerch = true;
 
-                        if (GVar.ConfigDB.AddonBramezaYn)
+                        if (GVar.ConfigDB.AddonMarsaYn)
                             parms.Ocode = (int)cmbOffice.SelectedValue;
 
                         parms.BizMode = this.m_bizMode;
@@ -299,12 +299,12 @@ namespace J3Main
         /// <returns></returns>
         private bool DataCopy()
         {
-            // The current office is the login office, overridden by the combo under AddonBramezaYn
+            // The current office is the login office, overridden by the combo under AddonMarsaYn
             // or by m_iOcode when m_bUniqueYn is set. It decides below whether the copied slip can
             // be opened here.
             var ocode = GVar.LoginUser.OfficeCode;
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
                 ocode = (int)cmbOffice.SelectedValue;
             else if (m_bUniqueYn)
                 ocode = m_iOcode;
@@ -431,7 +431,7 @@ namespace J3Main
                                 ((EstimateSaveUC)saleUC).RefreshDataTable(newMasterIdx);
                             break;
 
-                        case SaleCopyDialog.CopyTypes.BRAMEZA:   // 출하지시서 복사
+                        case SaleCopyDialog.CopyTypes.MARSA:   // 출하지시서 복사
                             ucChild = new SaleOrderSaveUC(m_bizMode, newMasterIdx);
                             saleUC = ((MainWindow)Application.Current.MainWindow).MdiChildShow(ucChild);
 
@@ -470,7 +470,7 @@ namespace J3Main
         private bool DataCopyToOffice()
         {
             var ocode = GVar.LoginUser.OfficeCode;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
                 ocode = (int)cmbOffice.SelectedValue;
             else if (m_bUniqueYn)
                 ocode = m_iOcode;
@@ -621,7 +621,7 @@ namespace J3Main
         private void RefreshRowStock(DataRow _dtRow)
         {
             if (GVar.ConfigDB.AddonCp2201Yn)
-                RefreshRowBLStock_Jalvinix(_dtRow);
+                RefreshRowBLStock_Cp2201(_dtRow);
 
             if (GVar.ConfigDB.AddonExpriation)
             {
@@ -1041,7 +1041,7 @@ namespace J3Main
             {
                 // Lines that cannot be edited are deselected with a message, and the call fails if
                 // the check reports failure.
-                if (CheckEditableSelectedRows(0, autoDeSel: true, showMsg: true) == false) return false;
+                if (CheckEditableSelectedRows(0, true, true) == false) return false;
             }
 
             int rowIndex = dataGrid1.GetRowHandleByListIndex(m_dtTableDet.Rows.Count - 1);

@@ -336,7 +336,7 @@ namespace J3Main
                 {
                     // GetCellValue is converted with ToString, so a null cell in n_tot_amt would
                     // throw here.
-                    if (MjLib.GMod.ConvertToDouble(this.dataGrid1_Select.GetCellValue(nRowHandle, "n_tot_amt").ToString()) == 0)
+                    if (GMod.ConvertToDouble(this.dataGrid1_Select.GetCellValue(nRowHandle, "n_tot_amt").ToString()) == 0)
                     {
                         this.dataGrid1_Select.UnselectItem(nRowHandle);
                     }
@@ -501,11 +501,11 @@ namespace J3Main
         {
             if (rdoRePrn_Take.IsChecked == true)
             {
-                MjLib.GMod.ExportToExcel(dataGrid1);
+                GMod.ExportToExcel(dataGrid1);
             }
             else
             {
-                MjLib.GMod.ExportToExcel(dataGrid1_Select);
+                GMod.ExportToExcel(dataGrid1_Select);
             }
         }
 

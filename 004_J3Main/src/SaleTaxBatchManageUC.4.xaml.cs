@@ -726,7 +726,7 @@ namespace J3Main
                 }
                                          
                 // 기타거래처 권한 조회
-                if (GVar.ConfigDB.AddonBramezaYn == true)
+                if (GVar.ConfigDB.AddonMarsaYn == true)
                 {                    
                     // 애드온 사용자정보권한 제어기준
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
@@ -890,7 +890,7 @@ namespace J3Main
             }
                                      
             // 기타거래처 권한 조회
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {                
                 // 애드온 사용자정보권한 제어기준
                 if (GVar.Auth.IsEnabledTotalCustomerYn == false)

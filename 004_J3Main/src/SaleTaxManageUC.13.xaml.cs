@@ -102,7 +102,7 @@ namespace J3Main
                 _wnd.pageCanvas.Children.Clear();
                 _wnd.Document.CurrentPageIndex = p;
 
-                PageData _pagedata = _wnd.Document.CurrentPage;
+                var _pagedata = _wnd.Document.CurrentPage;
 
                 // This must run before the drawing calls because it replaces m_dtTable_Print with
                 // this page's rows.

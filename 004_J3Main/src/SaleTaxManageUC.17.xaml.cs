@@ -336,7 +336,7 @@ namespace J3Main
                 }
 
                 //담당지정거래처권한
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {
@@ -510,7 +510,7 @@ namespace J3Main
                 }
 
                 //담당지정거래처권한
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {

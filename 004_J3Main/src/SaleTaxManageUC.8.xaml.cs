@@ -253,7 +253,7 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {
@@ -416,7 +416,7 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {

@@ -317,7 +317,7 @@ namespace J3Main
                 // A user without permission to see other staff's customers is always limited to
                 // customers where they are charge_code. This applies even if another employee was
                 // picked above.
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (!GVar.Auth.IsEnabledTotalCustomerYn)
                         ret += string.Format(" and c.charge_code = {0}", GVar.LoginUser.UserCode);

@@ -296,7 +296,7 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {
@@ -481,7 +481,7 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                     {

@@ -69,7 +69,7 @@ namespace J3Main
             }
 
 
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (GVar.Auth.IsEnabledTotalCustomerYn == false)
                 {
@@ -360,7 +360,7 @@ namespace J3Main
             }
 
             // 쇼핑몰-타직원데이터검색
-            if (GVar.ConfigDB.AddonTormero8904)
+            if (GVar.ConfigDB.AddonSionsa8904)
             {
                 // 관리자가 아닌경우,
                 // (타직원데이터 검색 기능권) 없는 경우

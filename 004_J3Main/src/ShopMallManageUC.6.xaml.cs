@@ -954,7 +954,7 @@ namespace J3Main
                     // Otherwise -1 skips the office update.
                     if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
                     {
-                        iOcode = MjLib.GMod.ConvertToInt(mRow["ocode"]);
+                        iOcode = GMod.ConvertToInt(mRow["ocode"]);
                     }
 
                     mCharge.WriteLog(null, BizMode.SALE, 2, int.Parse(mRow["nidx"].ToString()), 0, DataInputPath.ORDERSHOP);

@@ -159,7 +159,7 @@ namespace J3Main
             }
 
             if (!GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.INPUT)) { bReadOnly = true; }
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) { bReadOnly = true; }
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1) { bReadOnly = true; }
 
             if (bReadOnly)
             {
@@ -685,7 +685,7 @@ namespace J3Main
         {
             if (!GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.DEL)) return;
 
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) { System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인"); Close(); return; }
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1) { System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인"); Close(); return; }
 
             if (dataGrid1.SelectedItems.Count == 0)
             {
@@ -812,7 +812,7 @@ namespace J3Main
             DataTable copyTable = null;
 
             if (!GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.INPUT)) return;
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) { System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인"); Close(); return; }
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1) { System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인"); Close(); return; }
             if (fbCustomers.Code == null || fbCustomers.Code == "")
             {
                 MsgBox.ShowInformation(Properties.Resources.Str05419);
@@ -1015,7 +1015,7 @@ namespace J3Main
         {
             if (!GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.INPUT)) return;
 
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) { System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인"); Close(); return; }
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1) { System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인"); Close(); return; }
 
             new CallaVel.SpecialDcBatchWindow() { Owner = Owner, m_BizType = m_BizMode, m_OfficeCode = int.Parse(cmbOfficeCategory.SelectedValue.ToString()) }.ShowDialog();
         }

@@ -125,8 +125,8 @@ namespace J3Main
                 return;
             }
             #region 본사에서만 사용 가능
-            // With the AddonValriNor option on, only office code 1 may use this window.
-            if(GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            // With the AddonHanForYu option on, only office code 1 may use this window.
+            if(GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 Close();

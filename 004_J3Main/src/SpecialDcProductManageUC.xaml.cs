@@ -162,7 +162,7 @@ namespace J3Main {
             if(GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.INPUT, false, true, true) == false) {
                 authInput = true;
             }
-            if(GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) {
+            if(GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1) {
                 authInput = true;
             }
 
@@ -992,7 +992,7 @@ namespace J3Main {
             }
             // Under the ValriNor add-on only office 1 may delete. Other offices see the message
             // and the screen closes.
-            if(GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1 ) {
+            if(GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1 ) {
                 MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 Close();
                 return;

@@ -178,7 +178,7 @@ namespace J3Main
             }
 
             //특수 에드온 : 사용 본사에서 가능 하도록 만들어줌.
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 // With this add-on, only logins whose office code is 1 may use the window.
                 if (GVar.LoginUser.OfficeCode != 1)
@@ -237,7 +237,7 @@ namespace J3Main
             }
 
             //특수 에드온 3관점 설정이 되었을경우 자신이 담당한 거래처만 보이도록 필터링 - 에드온으로 데이터베이스 설정 에디터에서만 관리됨.
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 // Under this add-on, users without the total-customer right see only customers
                 // where they are charge_code.

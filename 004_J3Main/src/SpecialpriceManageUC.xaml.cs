@@ -269,7 +269,7 @@ namespace J3Main
             }
 
             // 본사가 아니면 수정되지 않도록 처리
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 bWrite = true;
             }
@@ -1062,7 +1062,7 @@ namespace J3Main
 		{
             if (!GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.DEL, false)) return;
 
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show( "해당기능은 본사에서만 가능합니다.","확인");
                 Close();
@@ -1204,7 +1204,7 @@ namespace J3Main
             DataTable copyDataTable = null;
             if (!GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.INPUT, false)) return;
 
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 Close();
@@ -1544,7 +1544,7 @@ namespace J3Main
         {
             if (!GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.INPUT, false)) return;
 
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 Close();

@@ -155,7 +155,7 @@ namespace J3Main
             }
 
             // With this add-on option turned on, only office code 1 may use the dialog.
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 System.Windows.MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 this.Close();

@@ -156,7 +156,7 @@ namespace J3Main
             {
                 bControl = true;
             }
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
                 bControl = true;
             if (bControl)
             {
@@ -1000,7 +1000,7 @@ namespace J3Main
             if (!GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.DEL))
                 return;
 
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 Close();

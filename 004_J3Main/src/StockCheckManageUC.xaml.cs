@@ -467,7 +467,7 @@ namespace J3Main
 
             // The table must exist before RefreshSheet reads it, so the create script runs here
             // when the add-on is on.
-            if (GVar.ConfigDB.AddonTalraVio == true)
+            if (GVar.ConfigDB.AddonToolSmart == true)
             {
                 talravioScript();
                 dataGrid1.SetColumnHidden("t_dataupdated", false);
@@ -1041,7 +1041,7 @@ namespace J3Main
                 // code.
                 GVar.Db.CreateTablePrimaryKey(m_dtTable, "pcode");
 
-                if (GVar.ConfigDB.AddonTalraVio == true)
+                if (GVar.ConfigDB.AddonToolSmart == true)
                 {
                     string queryText_talravio = string.Empty;
                     queryText_talravio = " SELECT i.pcode, i.data_updated AS t_dataupdated, i.data_updater AS  t_data_updater, e.name AS t_name";
@@ -1173,7 +1173,7 @@ namespace J3Main
                         m_dtTable = m_dtTable.DefaultView.ToTable(true);
                     }
 
-                    if (GVar.ConfigDB.AddonTalraVio == true)
+                    if (GVar.ConfigDB.AddonToolSmart == true)
                     {
                         // History columns are added after the copy, so they do not take part in
                         // the duplicate removal above.
@@ -1943,7 +1943,7 @@ namespace J3Main
                         RepairListTable.InsertList(GVar.Db, (int)RepairListTable.RepairListType.GoodsCard, m_nProdCode, p_Startdate);
 
                         // dorvator 이력 추가
-                        if (GVar.ConfigDB.AddonTalraVio)
+                        if (GVar.ConfigDB.AddonToolSmart)
                         {
                             // The history row records who posted the difference and when, per
                             // product and warehouse.
@@ -2249,7 +2249,7 @@ namespace J3Main
                         RepairListTable.InsertList(GVar.Db, (int)RepairListTable.RepairListType.GoodsCard, m_nProdCode, p_Startdate);
 
                         // dorvator 이력 추가
-                        if (GVar.ConfigDB.AddonTalraVio)
+                        if (GVar.ConfigDB.AddonToolSmart)
                         {
                             m_Insert = "INSERT INTO stock_check_talravio";
                             m_Insert += " (pcode, scode, data_updated, data_updater) VALUES (";
@@ -2901,7 +2901,7 @@ namespace J3Main
             DataRowView rowView = dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView;
 
             // 재고실사 수불 확인
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 string m_query = string.Empty;
                 DataTable dt = null;

@@ -184,7 +184,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
                     sSql += " AND s.scode_i " + FillComboBoxUtil.GetComboBoxEditString(cmbStoreHouses_Multi);
@@ -321,7 +321,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
                     sSql += " AND s.scode_o " + FillComboBoxUtil.GetComboBoxEditString(cmbStoreHouses_Multi);
@@ -576,7 +576,7 @@ namespace J3Main
             if (_ocode != null && _ocode.GetType() == typeof(int))
                 ocode = (int)_ocode;
 
-            if (GVar.ConfigDB.AddonLanvotec == false && _scode != null)
+            if (GVar.ConfigDB.AddonGoldentr == false && _scode != null)
                 scode = (int)_scode;
 
             string sSql = string.Empty;
@@ -591,7 +591,7 @@ namespace J3Main
 
             sSql += " AND loadplace <> '' ";
 
-            if (GVar.ConfigDB.AddonLanvotec == true)
+            if (GVar.ConfigDB.AddonGoldentr == true)
             {
                 if (_scode_multi != "")
                 {

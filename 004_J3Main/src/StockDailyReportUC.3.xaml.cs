@@ -48,7 +48,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonTorrovik && e.Column == col_aft_qty && e.GetListSourceFieldValue("cur_qty") != DBNull.Value && e.GetListSourceFieldValue("ord_qty") != DBNull.Value)
+            if (GVar.ConfigDB.AddonChltmdans && e.Column == col_aft_qty && e.GetListSourceFieldValue("cur_qty") != DBNull.Value && e.GetListSourceFieldValue("ord_qty") != DBNull.Value)
             {
                 double cur_qty = Convert.ToDouble(e.GetListSourceFieldValue("cur_qty"));
                 double ord_qty = Convert.ToDouble(e.GetListSourceFieldValue("ord_qty"));
@@ -104,7 +104,7 @@ namespace J3Main
                 return;
             }
             
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 if (this.cmbStoreHouses_Multi.SelectedItems.Count == 0)
                 {

@@ -224,7 +224,7 @@ namespace J3Main
                         }
                     }
                 }
-                if (GVar.ConfigDB.AddonLanvotec)
+                if (GVar.ConfigDB.AddonGoldentr)
                 {
                     if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                     {
@@ -326,7 +326,7 @@ namespace J3Main
                         }
                     }
                 }
-                if (GVar.ConfigDB.AddonLanvotec)
+                if (GVar.ConfigDB.AddonGoldentr)
                 {
                     if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                     {
@@ -435,7 +435,7 @@ namespace J3Main
                     }
                 }
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                 {
@@ -522,7 +522,7 @@ namespace J3Main
                     }
                 }
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                 {
@@ -665,7 +665,7 @@ namespace J3Main
                     }
                 }
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                 {
@@ -767,7 +767,7 @@ namespace J3Main
                     }
                 }
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                 {
@@ -868,7 +868,7 @@ namespace J3Main
                         }
                     }
                 }
-                if (GVar.ConfigDB.AddonLanvotec)
+                if (GVar.ConfigDB.AddonGoldentr)
                 {
                     if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                     {
@@ -966,7 +966,7 @@ namespace J3Main
                         }
                     }
                 }
-                if (GVar.ConfigDB.AddonLanvotec)
+                if (GVar.ConfigDB.AddonGoldentr)
                 {
                     if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                     {
@@ -1071,7 +1071,7 @@ namespace J3Main
                         }
                     }
                 }
-                if (GVar.ConfigDB.AddonLanvotec)
+                if (GVar.ConfigDB.AddonGoldentr)
                 {
                     if (this.cmbStoreHouses_Multi.SelectedItems.Count > 0)
                     {

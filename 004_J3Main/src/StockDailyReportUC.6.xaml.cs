@@ -116,7 +116,7 @@ namespace J3Main
 			}
 
 			//창고별 타입 하나에서만 다중선택 되도록
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{
@@ -277,7 +277,7 @@ namespace J3Main
 			}
 
 			//창고별 타입 하나에서만 다중선택 되도록
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{
@@ -436,7 +436,7 @@ namespace J3Main
 				}
 			}
 			//창고별 타입 하나에서만 다중선택 되도록
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{
@@ -602,7 +602,7 @@ namespace J3Main
 
 
 			//창고별 타입 하나에서만 다중선택 되도록
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{
@@ -763,7 +763,7 @@ namespace J3Main
 			}
 
 
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{

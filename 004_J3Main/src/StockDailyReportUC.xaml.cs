@@ -81,7 +81,7 @@ namespace J3Main
                 else sWhere += String.Format(" AND s.ocode_i {0}", this.fbOffices.ResultMutiCode);
             }
 
-            if (GVar.ConfigDB.AddonLanvotec) // 창고 다중
+            if (GVar.ConfigDB.AddonGoldentr) // 창고 다중
             {
                 if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
                 {
@@ -242,7 +242,7 @@ namespace J3Main
                 else sWhere += String.Format(" AND s.ocode_o {0}", this.fbOffices.ResultMutiCode);
             }
 
-            if (GVar.ConfigDB.AddonLanvotec) // 창고 다중
+            if (GVar.ConfigDB.AddonGoldentr) // 창고 다중
             {
                 if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
                 {

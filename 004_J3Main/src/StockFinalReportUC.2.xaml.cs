@@ -212,7 +212,7 @@ namespace J3Main
             }
 
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 dataGrid1.SetColumnTypeNumber("non_qty_s", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
                 dataGrid1.Columns.GetColumnByFieldName("non_qty_s").Visible = true;

@@ -101,7 +101,7 @@ namespace J3Main
 			}
 
 			// 창고
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{
@@ -210,7 +210,7 @@ namespace J3Main
 			}
 
 			// 상품매출대기
-			if (GVar.ConfigDB.AddonTorrovik == false)
+			if (GVar.ConfigDB.AddonChltmdans == false)
 			{
 				if (GVar.ConfigDB.AddonShopManage)
 				{
@@ -250,8 +250,8 @@ namespace J3Main
 				sql += ", lt.lastdate ";
 			}
 
-			// AddonLanvotec
-			if (GVar.ConfigDB.AddonLanvotec)
+			// AddonGoldentr
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				sql += ", p.tax_yn";
 				sql += ", IFNULL(ord_s.non_qty, 0) AS non_qty_s";
@@ -329,7 +329,7 @@ namespace J3Main
 					// to the chosen office and storehouses.
 					sql += " CROSS JOIN office_x_storehouse os ON ( d.ocode = os.ocode AND os.ocode = " + fbOffices.Code;
 
-					if (GVar.ConfigDB.AddonLanvotec)
+					if (GVar.ConfigDB.AddonGoldentr)
 					{
 						if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 						{
@@ -347,7 +347,7 @@ namespace J3Main
 				}
 				else
 				{
-					if (GVar.ConfigDB.AddonLanvotec)
+					if (GVar.ConfigDB.AddonGoldentr)
 					{
 						if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 						{
@@ -380,7 +380,7 @@ namespace J3Main
 			// This stays a LEFT JOIN, so products without a stock row still appear with cur_qty 0
 			// unless zero stock is excluded.
 			sql += " LEFT JOIN stock_current AS i ON  ( p.code = i.pcode ";
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{
@@ -395,7 +395,7 @@ namespace J3Main
 				}
 			}
 			sql += " AND i.ocode = o.code";
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{
@@ -454,7 +454,7 @@ namespace J3Main
 				}
 			}
 
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
 				{
@@ -497,7 +497,7 @@ namespace J3Main
 				sql += ") AS a2 ON d.pcode = a2.pcode";
 			}
 
-			if (GVar.ConfigDB.AddonTorrovik == false)
+			if (GVar.ConfigDB.AddonChltmdans == false)
 			{
 				if (GVar.ConfigDB.AddonShopManage)
 				{
@@ -637,7 +637,7 @@ namespace J3Main
 					sql += " sm.ocode " + fbOffices.ResultMutiCode;
 				}
 
-				if (GVar.ConfigDB.AddonLanvotec)
+				if (GVar.ConfigDB.AddonGoldentr)
 				{
 					if (string.IsNullOrEmpty(sGroupByStoreHouses))
 					{
@@ -668,7 +668,7 @@ namespace J3Main
 				}
 			}
 
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				sql += " LEFT JOIN";
 				sql += " (";
@@ -1110,7 +1110,7 @@ namespace J3Main
 				}
 			}
 
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				dataGrid1.FilterString = "";
 			}
@@ -1149,7 +1149,7 @@ namespace J3Main
 			{
 				if (chkSubTotal.IsChecked == true && m_dtTable.Rows.Count > 0)
 				{
-					if (GVar.ConfigDB.AddonLanvotec)
+					if (GVar.ConfigDB.AddonGoldentr)
 					{
 						{
 							string[] fromTitles = null;

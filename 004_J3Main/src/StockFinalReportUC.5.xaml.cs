@@ -108,7 +108,7 @@ namespace J3Main
             dataGrid1.ItemsSource = null;
 
             var merge_shs = "";
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 merge_shs = cmbStoreHouses_Multi.GetComboBoxEditString(false);
             }
@@ -197,7 +197,7 @@ namespace J3Main
 
                 // With the Torrovik addon, the quantity sent and logged is stock net of pending
                 // sale requests. Otherwise it is the raw current stock.
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     non_qty = GMod.ConvertToDouble(dt["non_qty"].ToString());
                 }
@@ -361,7 +361,7 @@ namespace J3Main
             string query = string.Empty;
             query = @" SELECT a.pcode, a.product_no, a.product_code, a.option_code, b.code1 AS pcode1, b.name AS pname, b.user_define9 AS able_qty";
 
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 query += @" , request_qty, confirm_qty, packstart_qty, packdone_qty";
             }
@@ -370,7 +370,7 @@ namespace J3Main
             query += @" INNER JOIN product_m AS b ON a.pcode = b.code ";
             query += @" INNER JOIN cafe24_key AS c ON a.c24_kcode=c.code";
                         
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 query += @" LEFT JOIN (";
                 query += @" SELECT pcode,";
@@ -398,7 +398,7 @@ namespace J3Main
             dtRtn.Columns.Add("cur_qty", typeof(double));
             dtRtn.Columns.Add("able_qty", typeof(double));
             dtRtn.Columns.Add("outstock_yn", typeof(bool));
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 dtRtn.Columns.Add("non_qty", typeof(double));
             }
@@ -461,7 +461,7 @@ namespace J3Main
                     nrow["able_qty"] = able_qty < 0 ? 0 : able_qty;
                     nrow["outstock_yn"] = isOutstock;
 
-                    if (GVar.ConfigDB.AddonTorrovik)
+                    if (GVar.ConfigDB.AddonChltmdans)
                     {
                         // The non-reserved quantity is the stock minus every sale request still in
                         // status 0 to 3 within the keep-qty day window. For example, cur_qty 10

@@ -84,7 +84,7 @@ namespace J3Main
 
             // The external shop sync modules are shared instances, obtained only when that add-on
             // is enabled. Otherwise they stay null.
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 m_ModCafe24 = ModCafe24.Instance;
                 m_ModNaver = ModNaverMarketApi.Instance;
@@ -382,7 +382,7 @@ namespace J3Main
 
             // With this add-on the single warehouse combo is replaced by a multi-select one. The
             // load-place setup further down then reads whichever of the two is in use.
-            if (GVar.ConfigDB.AddonLanvotec == true)
+            if (GVar.ConfigDB.AddonGoldentr == true)
             {
                 // 다중 창고 컨트롤 초기화
                 FillComboBoxUtil.Fill(cmbStoreHouses_Multi,
@@ -532,7 +532,7 @@ namespace J3Main
             
             chkSubTotal.IsChecked = bool.Parse(m_cfgForm.GetValue("소계_보기", false.ToString()));
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 // The office code from the finder is parsed as an int here, so the finder must
                 // already hold the login office code set earlier.
@@ -593,13 +593,13 @@ namespace J3Main
             }
             #endregion
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 btnStockOffset.Visibility = Visibility.Visible;
             }
 
             #region 채널pos
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 spProdOutSync.Visibility = Visibility.Visible;
                 btnProdOutSync.Visibility = Visibility.Visible;

@@ -155,7 +155,7 @@ namespace J3Main
             ClosingCommon(m_cfgForm);
             this.dataGrid1.MjSaveLayout();
 
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 if (m_speechSynth != null)
                 {
@@ -315,7 +315,7 @@ namespace J3Main
                 this.cmbOffice_out.IsEnabled = false;
             }
 
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 this.dpBCodeInsp.Visibility = Visibility.Visible;
             }
@@ -375,7 +375,7 @@ namespace J3Main
                 dataGrid1.Columns.GetColumnByFieldName("rcname_i").ShowInColumnChooser = false;
             }
 
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 this.dataGrid1.Columns["inspect_qty"].Visible = true;
                 this.dataGrid1.Columns["inspect_qty"].ShowInColumnChooser = true;
@@ -536,7 +536,7 @@ namespace J3Main
 
             // The inspection count exists only on screen and starts at zero on every reload, so
             // reloading discards any counting in progress.
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 if (!m_dtTable.Columns.Contains("inspect_qty"))
                 {
@@ -2018,7 +2018,7 @@ namespace J3Main
                 RefreshSheet();
             }
 
-            if (GVar.ConfigDB.AddonTorrovik && m_checkedRadioIndex == 0)
+            if (GVar.ConfigDB.AddonChltmdans && m_checkedRadioIndex == 0)
             {
                 this.dpBCodeInsp.Visibility = Visibility.Visible;
                 this.txtBarcodeInspect.Focus();

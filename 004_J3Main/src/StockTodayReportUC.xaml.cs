@@ -80,7 +80,7 @@ namespace J3Main
         private void MdiChildCommon_Closing(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
         {
             //메시지 도착 요청상태 
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 // The selected request status codes are saved as a comma-joined list; InitControls
                 // splits this list, trims it and drops empty entries when reloading.
@@ -227,7 +227,7 @@ namespace J3Main
             CmbUserType.SelectedIndex = 0;
 
             //메시지 도착 요청 상태 -> 출고쪽 항목
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 dpRequestStatus.Visibility = System.Windows.Visibility.Visible;
                 dpRequestOnly.Visibility = System.Windows.Visibility.Visible;
@@ -355,7 +355,7 @@ namespace J3Main
             dataGrid1.Columns.GetColumnByFieldName("cur_qty").ShowInColumnChooser = true;
             // Without the request add-on all request columns are hidden and removed from the
             // chooser, and the method returns before the later setup.
-            if (!GVar.ConfigDB.AddonTorrovik)
+            if (!GVar.ConfigDB.AddonChltmdans)
             {
                 dataGrid1.Columns.GetColumnByFieldName("request_qty").Visible = false;
                 dataGrid1.Columns.GetColumnByFieldName("request_qty").ShowInColumnChooser = false;
@@ -401,7 +401,7 @@ namespace J3Main
                 query += " SELECT A.prod_cate_code, A.prod_cate_name, A.pcode1, A.pcode, A.pcode2, A.pce_bcode1, A.name, A.norm, A.scode, A.sname, ";
                 query += " A.loadplace, A.unit, A.stock_mng_yn, A.fqty, SUM(A.qty) AS qty, A.packqty, A.bowlpackqty, A.box_qty, A.bowl_qty,";
                 query += " A.piece_qty, A.comp_name, A.user_define1, A.user_define2, A.user_define3, A.user_define4, A.user_define5, A.user_define6, A.user_define7, A.user_define8, A.user_define9, A.user_define10, A.prod_remarks, A.safe_min_qty, A.safe_max_qty";
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     query += ", SUM(IFNULL(A.request_qty, 0)) AS request_qty";
                     query += ", SUM(IFNULL(A.confirm_qty, 0)) AS confirm_qty";
@@ -448,7 +448,7 @@ namespace J3Main
                 query += " ,sd.rcode, IFNULL(wr.name,'') AS rname";
                 query += " ,sd.rccode, IFNULL(wrc.name,'') AS rcname";
             }
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 // The sale branches return zero for every request column so that each UNION ALL
                 // branch has the same columns in the same order as the request branch.
@@ -618,7 +618,7 @@ namespace J3Main
                     query += " ,sd.rcode, IFNULL(wr.name,'') AS rname";
                     query += " ,sd.rccode, IFNULL(wrc.name,'') AS rcname";
                 }
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     query += ", 0 AS request_qty";
                     query += ", 0 AS confirm_qty";
@@ -729,7 +729,7 @@ namespace J3Main
                 // Request rows are added only when the add-on is on and the selected storehouse
                 // value converts to 1 or less. Stock, product detail and load place in this branch
                 // are always read for office 1 and storehouse 1.
-                if (GVar.ConfigDB.AddonTorrovik && GMod.ConvertToInt(cmbStoreHouses.SelectedValue) <= 1)
+                if (GVar.ConfigDB.AddonChltmdans && GMod.ConvertToInt(cmbStoreHouses.SelectedValue) <= 1)
                 {
                     query += " UNION ALL ";
                     query += " SELECT p.prod_cate_code, pc.name as prod_cate_name, p.code1 as pcode1, p.code as pcode, p.code2 as pcode2, p.pce_bcode1, p.name, p.norm, i.scode, sh.name as sname, pl.loadplace, p.unit, ";
@@ -831,7 +831,7 @@ namespace J3Main
                 }
                 query += " ) AS A ";
                 //requestonly
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     if (chkRequestOnly.IsChecked == true)
                     {

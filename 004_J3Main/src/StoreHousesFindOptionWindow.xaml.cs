@@ -17,7 +17,7 @@ namespace J3Main
 	public partial class StoreHousesFindOptionWindow : System.Windows.Window
 	{
 		#region Private 필드...
-		J3Main.BaseClasses.OptionWindowHelper m_helper = null;
+		J3Main.OptionWindowHelper m_helper = null;
 		MjLib.IConfigManager m_cfgForm = null;		
 		#endregion
 
@@ -30,7 +30,7 @@ namespace J3Main
 		{
 			InitializeComponent();
 
-			m_helper = new J3Main.BaseClasses.OptionWindowHelper( _cfgForm );
+			m_helper = new J3Main.OptionWindowHelper( _cfgForm );
 			m_cfgForm = _cfgForm;
 		}
 		#endregion

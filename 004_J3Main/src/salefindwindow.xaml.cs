@@ -84,7 +84,7 @@ namespace J3Main
             InitializeComponent();
 
             m_iOcode = GVar.LoginUser.OfficeCode;
-            if (GVar.ConfigDB.AddonBramezaYn)
+            if (GVar.ConfigDB.AddonMarsaYn)
             {
                 if (_iOcode == -1)
                 {
@@ -125,7 +125,7 @@ namespace J3Main
                 m_bOptLock = GVar.ConfigDB.OptCustLock_Sale;
             }
 
-            if(GVar.ConfigDB.AddonSymeZa)
+            if(GVar.ConfigDB.AddonUniqueSilver)
             {
                 m_bUniqueYn = true;
             }
@@ -437,7 +437,7 @@ namespace J3Main
 
             CustomersFindWindow.Params parms1 = new CustomersFindWindow.Params("");
             parms1.BizMode = m_bizMode;
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 parms1.Ocode = m_iOcode;
             }
@@ -628,7 +628,7 @@ namespace J3Main
                 this.dataGrid1.SetColumnHidden("receipt_yn_text", true);
             }
 
-            if(GVar.ConfigDB.AddonTalraVio && !GVar.LoginUser.IsAdmin)
+            if(GVar.ConfigDB.AddonToolSmart && !GVar.LoginUser.IsAdmin)
             {
                 this.dataGrid1.SetColumnHidden("data_created", true);
                 this.dataGrid1.SetColumnHidden("data_updated", true);
@@ -846,7 +846,7 @@ namespace J3Main
                 {
                     sb.AppendFormat(" AND m2.ccode = {0}", fbCustomer.GetCodeToInt());
                 }
-                if (GVar.ConfigDB.AddonBramezaYn == true)
+                if (GVar.ConfigDB.AddonMarsaYn == true)
                 {
                     sb.AppendFormat(" AND m2.ocode = {0}", m_iOcode);
                 }
@@ -880,7 +880,7 @@ namespace J3Main
             // This office filter is appended after either WHERE branch, so it always follows an
             // existing WHERE and starts with AND. The same holds for the master filter further
             // down.
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 sb.AppendFormat(" AND r1.ocode = {0}", m_iOcode);
             }
@@ -944,7 +944,7 @@ namespace J3Main
                     sb.AppendFormat(" AND e.code = {0}", fbEmployee.GetCodeToInt());
                 }
             }
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 sb.AppendFormat(" AND m.ocode = {0}", m_iOcode);
             }
@@ -964,7 +964,7 @@ namespace J3Main
             }
 
 
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 if (!GVar.Auth.IsEnabledTotalCustomerYn)
                 {
@@ -1152,7 +1152,7 @@ namespace J3Main
                 sb.Append(" INNER JOIN constrt AS g ON d.gcode=g.code");
             }
 
-            if (GVar.ConfigDB.AddonBramezaYn == true)
+            if (GVar.ConfigDB.AddonMarsaYn == true)
             {
                 sb.Append(" INNER JOIN product_d AS pd ON (p.code = pd.pcode AND pd.ocode = " + m_iOcode + ")");
             }
@@ -1570,7 +1570,7 @@ namespace J3Main
         /// </summary>
         public void ChangeCustomer(int _customerCode, string _customerName, int _iOcode = -1)
         {
-            if (GVar.ConfigDB.AddonBramezaYn == true && _iOcode != -1)
+            if (GVar.ConfigDB.AddonMarsaYn == true && _iOcode != -1)
             {
                 m_iOcode = _iOcode;
                 CustomersFindWindow.Params parms1 = new CustomersFindWindow.Params("");

@@ -379,13 +379,13 @@ namespace J3Main {
 	/// 적정보유량미달 목록 화면 옵션
 	/// </summary>
 	public partial class StockSafeManageOptionWindow : Window {
-		BaseClasses.OptionWindowHelper m_helper;
+		OptionWindowHelper m_helper;
 		IConfigManager m_cfgForm = null;
 
 
 		public StockSafeManageOptionWindow(IConfigManager _cfgForm) {
 			InitializeComponent();
-			m_helper = new J3Main.BaseClasses.OptionWindowHelper(_cfgForm);
+			m_helper = new J3Main.OptionWindowHelper(_cfgForm);
 			m_cfgForm = _cfgForm;
 		}
 		void Window_Loaded(object sender, RoutedEventArgs e) {

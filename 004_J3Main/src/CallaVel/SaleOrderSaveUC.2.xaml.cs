@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     /// SaleOrderSaveUC.xaml에 대한 상호 작용 논리

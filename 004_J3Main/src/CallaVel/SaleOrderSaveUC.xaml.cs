@@ -1,7 +1,7 @@
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
-using CallaVel.DbObject;
+using J3Main.DbObject;
 using CallaVel.Properties;
 using MjLib;
 using MjLib.DB;
@@ -20,7 +20,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     /// SaleOrderSaveUC.xaml에 대한 상호 작용 논리
@@ -821,7 +821,7 @@ namespace CallaVel
                                         , false
                                         , true))
             {
-                MsgBox.ShowInformation(Resources.Str11068, "");
+                MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
             }
             #endregion

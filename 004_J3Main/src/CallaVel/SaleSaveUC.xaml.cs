@@ -1,30 +1,7 @@
-namespace CallaVel
+namespace J3Main
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
-    public partial class SaleSaveUC : CallaVel.MdiChildCommon
+    public partial class SaleSaveUC : J3Main.MdiChildCommon
     {
-        internal System.Windows.Controls.Button btnPrintTax;
-
-        internal CallaVel.UserControls.FindBox fbCustomer;
-
-        internal MjWpfControls.MjComboBox cmbVattype;
-
-        internal CallaVel.UserControls.FindBox fbProduct;
-
-        internal System.Windows.Controls.ComboBox cmbOffice;
-
-        internal MjWpfControls.MjDataGrid dataGrid1;
-
-        internal DevExpress.Xpf.Grid.GridColumn col_qty;
-
-        internal DevExpress.Xpf.Grid.GridColumn col_blqty;
-
-        internal DevExpress.Xpf.Grid.TableView tableView1;
-
-        internal MjWpfControls.MjDataGrid dataGrid_Sum;
-
-        internal DevExpress.Xpf.Grid.TableView dataview_Sum;
-
         private void SetFloorGrid()
         {
             int column_add_count = 0;
@@ -126,20 +103,6 @@ namespace CallaVel
             this.dataGrid_Sum.ItemsSource = dt_sum;
         }
 
-        private string m_iPercentPrice;
-
-        private string m_getSerialNo;
-
-        private bool m_bIsAllowProdAddNew;
-
-        private bool m_isChangeSerial = false;
-
-        private bool mIsNotUpdateSerial = false;
-
-        private bool mIsUpdateQty = false;
-
-        private bool mIsNewSerial = false;
-
         private void UpdateSerial(System.Data.DataRow dtRow, string _fieldName = "", int type = 0, double qty_old = 0, double qty_new = 0, bool continu = true, string _inputText = "")
         {
             bool checkQty = false;
@@ -150,12 +113,12 @@ namespace CallaVel
             // stays false, so the whole dialog block is skipped and the row is left as it is.
             if ((type == 0))
             {
-                checkQty = CallaVel.SerialAndDate.Utill.CheckUseSerial(((int)(dtRow["pcode"])));
+                checkQty = J3Main.SerialAndDate.Utill.CheckUseSerial(((int)(dtRow["pcode"])));
             }
             if ((checkQty == true))
             {
                 bool? dialogResult = false;
-                if ((this.m_bizMode == CallaVel.BizMode.BUY))
+                if ((this.m_bizMode == J3Main.BizMode.BUY))
                 {
                     dialogResult = false;
                     System.Collections.Generic.List<string> listGetSerial = new System.Collections.Generic.List<string>();
@@ -165,12 +128,12 @@ namespace CallaVel
                         {
                             this.mIsNewSerial = true;
                         }
-                        CallaVel.SerialAndDate.InputSerialWindow window = new CallaVel.SerialAndDate.InputSerialWindow();
+                        J3Main.SerialAndDate.InputSerialWindow window = new J3Main.SerialAndDate.InputSerialWindow();
                         window.pcode = ((int)(dtRow["pcode"]));
                         window.scode = GMod.ConvertToInt(dtRow["scode"].ToString());
                         window.qty = ((double)(dtRow["qty"]));
                         window.Owner = this.Owner;
-                        window.slip_type = CallaVel.SerialAndDate.SlipType.Buy;
+                        window.slip_type = J3Main.SerialAndDate.SlipType.Buy;
                         window.slipseq = ((int)(dtRow["seq"]));
                         window.slipmidx = ((int)(dtRow["midx"]));
                         window.type = type;
@@ -182,7 +145,7 @@ namespace CallaVel
                         if ((qty_old > qty_new))
                         {
                             window.qty = (qty_old - qty_new);
-                            window.mode = CallaVel.SerialAndDate.InputSerialWindow.WindowMode.Delete;
+                            window.mode = J3Main.SerialAndDate.InputSerialWindow.WindowMode.Delete;
                             window.mSelectCount = qty_new;
                         }
                         dialogResult = window.ShowDialog();
@@ -207,12 +170,12 @@ namespace CallaVel
                     }
                     else
                     {
-                        CallaVel.SerialAndDate.InputExpirationDateWindow window = new CallaVel.SerialAndDate.InputExpirationDateWindow();
+                        J3Main.SerialAndDate.InputExpirationDateWindow window = new J3Main.SerialAndDate.InputExpirationDateWindow();
                         window.pcode = ((int)(dtRow["pcode"]));
                         window.scode = GMod.ConvertToInt(dtRow["scode"].ToString());
                         window.qty = ((double)(dtRow["qty"]));
                         window.Owner = this.Owner;
-                        window.slip_type = CallaVel.SerialAndDate.SlipType.Buy;
+                        window.slip_type = J3Main.SerialAndDate.SlipType.Buy;
                         window.slipseq = ((int)(dtRow["seq"]));
                         window.slipmidx = ((int)(dtRow["midx"]));
                         window.type = type;
@@ -308,7 +271,7 @@ namespace CallaVel
                         {
                             System.Windows.MessageBox.Show("기존보다 수량이 적어졌기 때문에 삭제필요");
                         }
-                        CallaVel.SerialAndDate.OutputSerialWindow window = new CallaVel.SerialAndDate.OutputSerialWindow();
+                        J3Main.SerialAndDate.OutputSerialWindow window = new J3Main.SerialAndDate.OutputSerialWindow();
                         window.Owner = this.Owner;
                         window.pcode = ((int)(dtRow["pcode"]));
                         window.pname = dtRow["pname"].ToString();
@@ -326,7 +289,7 @@ namespace CallaVel
                         }
                         window.slip_midx = ((int)(dtRow["midx"]));
                         window.slip_seq = ((int)(dtRow["seq"]));
-                        window.slip_type = CallaVel.SerialAndDate.SlipType.Sale;
+                        window.slip_type = J3Main.SerialAndDate.SlipType.Sale;
                         window.qnt = ((double)(dtRow["qty"]));
                         window.type = type;
                         window.search_text = _inputText;
@@ -341,7 +304,7 @@ namespace CallaVel
                     {
                         // The sale side uses the same output window for type 0 and for other
                         // types. Only the type value passed to it differs.
-                        CallaVel.SerialAndDate.OutputSerialWindow window = new CallaVel.SerialAndDate.OutputSerialWindow();
+                        J3Main.SerialAndDate.OutputSerialWindow window = new J3Main.SerialAndDate.OutputSerialWindow();
                         window.Owner = this.Owner;
                         window.pcode = ((int)(dtRow["pcode"]));
                         window.pname = dtRow["pname"].ToString();
@@ -356,7 +319,7 @@ namespace CallaVel
                         }
                         window.slip_midx = ((int)(dtRow["midx"]));
                         window.slip_seq = ((int)(dtRow["seq"]));
-                        window.slip_type = CallaVel.SerialAndDate.SlipType.Sale;
+                        window.slip_type = J3Main.SerialAndDate.SlipType.Sale;
                         window.qnt = ((double)(dtRow["qty"]));
                         window.type = type;
                         window.search_text = _inputText;
@@ -452,7 +415,7 @@ namespace CallaVel
             // Sale slips read pallet_out and purchase slips read pallet_in. Each query returns
             // every slip that has pallet rows, and the filtering to this slip happens in memory
             // below.
-            if ((this.m_bizMode == CallaVel.BizMode.SALE))
+            if ((this.m_bizMode == J3Main.BizMode.SALE))
             {
                 query = "SELECT a.midx, a.seq";
                 query += " FROM pallet_out AS a";
@@ -512,7 +475,7 @@ namespace CallaVel
                 {
                     continue;
                 }
-                basic_qty = CallaVel.DbObject.StockCurrentTable.GetCp2201BLQty(int.Parse(row["pcode"].ToString()), ocode);
+                basic_qty = J3Main.DbObject.StockCurrentTable.GetCp2201BLQty(int.Parse(row["pcode"].ToString()), ocode);
                 row["blqty"] = basic_qty;
             }
             this.m_dtTableDet.AcceptChanges();
@@ -535,7 +498,7 @@ namespace CallaVel
             }
             else
             {
-                dBlqty = CallaVel.DbObject.StockCurrentTable.GetCp2201BLQty(nPcode, ((int)(this.m_dtRowMst["ocode"])));
+                dBlqty = J3Main.DbObject.StockCurrentTable.GetCp2201BLQty(nPcode, ((int)(this.m_dtRowMst["ocode"])));
                 _dtRow["blqty"] = dBlqty;
             }
             _dtRow.AcceptChanges();
@@ -587,7 +550,7 @@ namespace CallaVel
             double Qty_Diff = 0;
             // 사업장 재고체크
             if (((Qty > 0) 
-                        && (CallaVel.DbObject.StockCurrentTable.GetStockYn_Marsa(p_Pcode, p_Ocode, p_Scode, out Qty_Diff, Qty) != true)))
+                        && (J3Main.DbObject.StockCurrentTable.GetStockYn_Brameza(p_Pcode, p_Ocode, p_Scode, out Qty_Diff, Qty) != true)))
             {
                 this.Marsh_StockPeference(_nRow, Qty_Diff);
             }
@@ -616,10 +579,10 @@ namespace CallaVel
             bool intactlyYn;
             // If stock of this product exists elsewhere, a transfer dialog opens. Otherwise a
             // purchase dialog opens for the shortfall, and its result is not used.
-            if (CallaVel.DbObject.StockCurrentTable.StockPeferenceYn(p_Pcode, p_Ocode, p_Scode))
+            if (J3Main.DbObject.StockCurrentTable.StockPeferenceYn(p_Pcode, p_Ocode, p_Scode))
             {
                 // The check stops silently when the warehouse does not belong to the office.
-                if (CallaVel.DbObject.StockCurrentTable.Office_x_StorehouseYn(p_Ocode, p_Scode) != true)
+                if (J3Main.DbObject.StockCurrentTable.Office_x_StorehouseYn(p_Ocode, p_Scode) != true)
                 {
                     return;
                 }
@@ -682,7 +645,7 @@ namespace CallaVel
             // A null cell value becomes an empty search text.
             WmsRackFindWindow.Params parm = new WmsRackFindWindow.Params(((e.Value == null) ? string.Empty : e.Value.ToString()));
             parm.Scode = ((int)(this.m_dtTableDet.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["scode"]));
-            System.Data.DataRow edit_row = CallaVel.DbObject.TableBase.ShowFindWindow(new CallaVel.DbObject.WmsRackTable.DataFind(), parm, System.Windows.Window.GetWindow(this));
+            System.Data.DataRow edit_row = J3Main.DbObject.TableBase.ShowFindWindow(new J3Main.DbObject.WmsRackTable.DataFind(), parm, System.Windows.Window.GetWindow(this));
             if ((edit_row != null))
             {
                 System.Data.DataRow row = ((System.Data.DataRowView)(e.Row)).Row;
@@ -713,7 +676,7 @@ namespace CallaVel
             // The case search is narrowed to the rack already stored on the line, so the rack must
             // be chosen first.
             parm.Rcode = ((int)(this.m_dtTableDet.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["rcode"]));
-            System.Data.DataRow edit_row = CallaVel.DbObject.TableBase.ShowFindWindow(new CallaVel.DbObject.WmsRackCaseTable.DataFind(), parm, System.Windows.Window.GetWindow(this));
+            System.Data.DataRow edit_row = J3Main.DbObject.TableBase.ShowFindWindow(new J3Main.DbObject.WmsRackCaseTable.DataFind(), parm, System.Windows.Window.GetWindow(this));
             if ((edit_row != null))
             {
                 System.Data.DataRow row = ((System.Data.DataRowView)(e.Row)).Row;
@@ -738,8 +701,8 @@ namespace CallaVel
                 MjWpfForms.FloatMsg.Show(CallaVel.Properties.Resources.Str04213, this, false, 1000);
                 return false;
             }
-            CallaVel.TaxType tax_type = ((CallaVel.TaxType)(System.Convert.ToSByte(_dtRow["tax_type"])));
-            CallaVel.TaxCalculateType cal_type = ((CallaVel.TaxCalculateType)(this.cmbVattype.SelectedIndex));
+            J3Main.TaxType tax_type = ((J3Main.TaxType)(System.Convert.ToSByte(_dtRow["tax_type"])));
+            J3Main.TaxCalculateType cal_type = ((J3Main.TaxCalculateType)(this.cmbVattype.SelectedIndex));
             double dPrice = ((double)(_dtRow["price"]));
             double dQty = ((double)(_dtRow["qty"]));
             double dSumAmt = 0;
@@ -751,7 +714,7 @@ namespace CallaVel
             // With a quantity of 0, the raised price is kept and the amounts are written as 0.
             if ((dQty != 0))
             {
-                if ((cal_type == CallaVel.TaxCalculateType.ADD_TAX))
+                if ((cal_type == J3Main.TaxCalculateType.ADD_TAX))
                 {
                     // With the tax-added calculation, the total includes a 10% VAT on top. For
                     // example, quantity 2 at a price of 1100 gives 2420. The total is then split
@@ -762,7 +725,7 @@ namespace CallaVel
                 {
                     dTotal = (dQty * dPrice);
                 }
-                CallaVel.DbObject.FnPrice.GetPriceAmtVatByTotal(dTotal, dQty, tax_type, cal_type, out dPrice, out dSumAmt, out dVat);
+                J3Main.DbObject.FnPrice.GetPriceAmtVatByTotal(dTotal, dQty, tax_type, cal_type, out dPrice, out dSumAmt, out dVat);
             }
             _dtRow["price"] = dPrice;
             _dtRow["sup_amt"] = dSumAmt;
@@ -774,7 +737,7 @@ namespace CallaVel
 
         private bool UpdatePercentPrice(System.Data.DataRow _dtRow, System.Data.DataRow _dtRowMstFrom)
         {
-            if (((this.m_bizMode == CallaVel.BizMode.SALE) 
+            if (((this.m_bizMode == J3Main.BizMode.SALE) 
                         && (_dtRow["percentprice"] != null)
                         && (_dtRow["percentprice"] != System.DBNull.Value)))
             {
@@ -812,8 +775,6 @@ namespace CallaVel
             this.DoNewSlip(false);
         }
 
-        private bool m_DoNewSlipNo;
-
         private void SetOfficeSel()
         {
             // Tax printing is allowed only for the login user's own office.
@@ -825,7 +786,7 @@ namespace CallaVel
             {
                 this.btnPrintTax.IsEnabled = true;
             }
-            CallaVel.CustomersFindWindow.Params parm_cust = new CallaVel.CustomersFindWindow.Params("");
+            J3Main.CustomersFindWindow.Params parm_cust = new J3Main.CustomersFindWindow.Params("");
             parm_cust.BizMode = this.m_bizMode;
             parm_cust.Ocode = ((int)(this.cmbOffice.SelectedValue));
             parm_cust.IsAllowAddNew = true;
@@ -834,7 +795,7 @@ namespace CallaVel
             // office, mode and add-new rules.
             if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
             {
-                CallaVel.ProductDalvazoFindWindow.Params parm_prod = new CallaVel.ProductDalvazoFindWindow.Params("");
+                J3Main.ProductDalvazoFindWindow.Params parm_prod = new J3Main.ProductDalvazoFindWindow.Params("");
                 parm_prod.IsAllowProdAddNew = this.m_bIsAllowProdAddNew;
                 if (GVar.ConfigDB.AddonAllalor)
                 {
@@ -846,7 +807,7 @@ namespace CallaVel
             }
             else if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")))
             {
-                CallaVel.ProductFindWindow.Params parm_prod = new CallaVel.ProductFindWindow.Params("");
+                J3Main.ProductFindWindow.Params parm_prod = new J3Main.ProductFindWindow.Params("");
                 parm_prod.IsAllowProdAddNew = this.m_bIsAllowProdAddNew;
                 if (GVar.ConfigDB.AddonAllalor)
                 {
@@ -858,7 +819,7 @@ namespace CallaVel
             }
             else
             {
-                CallaVel.ProductInformalFindWindow.Params parm_prod = new CallaVel.ProductInformalFindWindow.Params("");
+                J3Main.ProductInformalFindWindow.Params parm_prod = new J3Main.ProductInformalFindWindow.Params("");
                 parm_prod.IsAllowProdAddNew = this.m_bIsAllowProdAddNew;
                 if (GVar.ConfigDB.AddonAllalor)
                 {
@@ -870,14 +831,5 @@ namespace CallaVel
             }
         }
 
-        private CallaVel.DbObject.SaleDetTable m_dbDet;
-
-        private System.Data.DataTable m_dtTableDet;
-
-        private System.Data.DataRow m_dtRowMst;
-
-        private MjLib.IConfigManager m_cfgForm;
-
-        private CallaVel.BizMode m_bizMode;
     }
 }

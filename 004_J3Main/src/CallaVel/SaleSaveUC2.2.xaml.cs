@@ -1,7 +1,9 @@
-namespace CallaVel
+namespace J3Main
 {
     using DevExpress.Xpf.Grid;
-    using CallaVel.DbObject;
+    using J3Main.DbObject;
+    using J3Main.SerialAndDate;
+    using J3Main.Stockrasing;
     using CallaVel.Properties;
     using MjWpfForms;
     using System;
@@ -29,7 +31,7 @@ namespace CallaVel
             // isUseSerial stays false and the method ends at the "not used" message.
             if(type == 0)
             { 
-                isUseSerial = CallaVel.SerialAndDate.Utill.CheckUseSerial(GMod.ConvertToInt(dtRow["pcode"]));
+                isUseSerial = J3Main.SerialAndDate.Utill.CheckUseSerial(GMod.ConvertToInt(dtRow["pcode"]));
             }
 
             // Return slips (slip_type 10) and sales lines that a later return already points to
@@ -769,7 +771,7 @@ namespace CallaVel
             // purchase prices.
             if (m_iPercentPrice == "buyprice" && !GVar.Auth.IsShowBuyPrice)
             {
-                FloatMsg.Show(Resources.Str04213, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.Str04213, this, false, 1000);
                 return false;
             }
 

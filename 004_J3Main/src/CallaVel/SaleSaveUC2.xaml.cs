@@ -24,7 +24,7 @@ using System.Net.Sockets;
 using DevExpress.Xpf.Docking.Base;
 using System.Windows.Threading;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     /// SaleSaveUC2.xaml에 대한 상호 작용 논리
