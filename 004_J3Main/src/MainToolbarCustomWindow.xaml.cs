@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using MjLib;
+using J3Main.Modules;
 using MjWpfForms;
 
 namespace J3Main

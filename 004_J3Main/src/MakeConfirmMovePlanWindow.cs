@@ -378,9 +378,9 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid_Stand_Main.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+            this.dataGrid_Stand_Main.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
             this.dataGrid_Stand_Main.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
-            this.dataGrid_ConFirm_Main.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+            this.dataGrid_ConFirm_Main.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM);
             this.dataGrid_ConFirm_Main.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
         }
 

@@ -106,7 +106,7 @@ namespace J3Main
         {
             // The VIEW_OR_USE check runs at render time rather than in the constructor, so a
             // refused user sees the window close.
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, showResult: false, enableLog: true))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, _isShowMsg: false))
             {
                 this.Close();
                 return;
@@ -287,7 +287,7 @@ namespace J3Main
         }
         private void btnEdit_Click(object sender, RoutedEventArgs e)
         {
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.EDIT, showResult: false, enableLog: true))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.EDIT, _isShowMsg: false))
             {
                 return;
             }
@@ -351,7 +351,7 @@ namespace J3Main
         }
         private void btnAdd_Click(object sender, RoutedEventArgs e)
         {
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT, showResult: false, enableLog: true))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT, _isShowMsg: false))
             {
                 return;
             }
@@ -376,7 +376,7 @@ namespace J3Main
 
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.DEL, showResult: false, enableLog: true))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.DEL, _isShowMsg: false))
             {
                 return;
             }
@@ -393,7 +393,7 @@ namespace J3Main
                 return false;
             }
 
-            if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, caption: Properties.Resources.Str01310) == MessageBoxResult.No) return false;
+            if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, _caption: Properties.Resources.Str01310) == MessageBoxResult.No) return false;
 
             // The grid row is removed only after the database delete succeeds. A failure leaves
             // the grid and the counts unchanged.

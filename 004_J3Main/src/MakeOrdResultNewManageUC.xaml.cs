@@ -155,7 +155,7 @@ namespace J3Main {
 
         private void InitSpread_Head() {
             // 상품 그리드 인스턴스 생성
-            dataGrid_Head.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false);
+            dataGrid_Head.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, false);
 
             // 문자열 컬럼 타입 설정
             dataGrid_Head.SetColumnTypeNumber("cnt", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
@@ -163,12 +163,12 @@ namespace J3Main {
 
         private void InitSpread_MakeOrdMain() {
             // 상품 그리드 인스턴스 생성
-            dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false);
+            dataGrid_Main.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, false);
         }
 
         private void InitSpread_MakeOrdSub() {
             // 상품 그리드 인스턴스 생성
-            dataGrid_Sub.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false);
+            dataGrid_Sub.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, false);
 
             // 문자열 컬럼 타입 설정
             dataGrid_Sub.SetColumnTypeNumber("box_qty", 0, false, false, true, false);
@@ -184,7 +184,7 @@ namespace J3Main {
 
         private void InitSpread_Pm() {
             // 상품 그리드 인스턴스 생성
-            dataGrid_Pm.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false);
+            dataGrid_Pm.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, false);
             dataGrid_Pm.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);
             dataGrid_Pm.SetColumnTypeNumber("badqty", GVar.ConfigDB.OptQtyDecNum, true);
             dataGrid_Pm.SetColumnTypeNumber("recyleqty", GVar.ConfigDB.OptQtyDecNum, true);
@@ -192,13 +192,13 @@ namespace J3Main {
 
         private void InitSpread_Pd() {
             // 상품 그리드 인스턴스 생성
-            dataGrid_Pd.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false);
+            dataGrid_Pd.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, false);
             dataGrid_Pd.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);
         }
 
         private void InitSpread_Out() {
             // 상품 그리드 인스턴스 생성
-            dataGrid_Out.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false);
+            dataGrid_Out.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, false);
             dataGrid_Out.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);
         }
 

@@ -194,17 +194,7 @@ namespace J3Main {
             dataGrid1.PrintDialog(print_content,
                 false, // isClosing
                 null, // owner
-                true, // doShowPreviewWithWaiting
-                false, // statusbar
-                false, // header
-                false, // footer
-                false, // printheader
-                false, // printfooter
-                false, // firstpagefooter
-                false, // lastpagefooter
-                string.Empty, // title
-                string.Empty // caption
-                );
+                true);
         }
 
         /// <summary>
@@ -323,12 +313,7 @@ namespace J3Main {
                 this,                          // Owner 윈도우
                 M2.MjDataGrid.MjDataGridStyle.CELL | // Cell선택가능 표시
                 M2.MjDataGrid.MjDataGridStyle.DETAIL, // NewItemRow 표시
-                M2.MjDataGrid.CustomSummaryType.COUNT,    // 하단에 데이터 수량
-                true,
-                null,                                       // 각각의 셀의 MjStyle 설정 method
-                false,                              // 사용자 그룹핑 가능여부(Layout 저장 관련 문제 발생)
-                true                               // Layout 복원
-            );
+                M2.MjDataGrid.CustomSummaryType.COUNT);
         }
 
         /// <summary>

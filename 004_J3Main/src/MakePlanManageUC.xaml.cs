@@ -623,7 +623,7 @@ namespace J3Main
             sb.Append("select c.code, c.comp_alias, c.charge_code, c.charge_code2, c.ceo_name, c.comp_sn, c.telno, c.hpno, c.faxno, c.tradestop_yn, c.vattype, c.limit_amt");
             sb.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
             sb.Append(", e1.name AS charge_name");
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sb.Append(", c.han_deposit_amt");
             }

@@ -53,10 +53,10 @@ namespace J3Main {
             // settings.
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name + "_" + _BomMode.ToString(), 1);
 
-            // Every mode other than TJ hides the make-type and material issue rows, with no
+            // Every mode other than JEONG hides the make-type and material issue rows, with no
             // warning.
             switch(m_BomMode) {
-            case BomMode.TJ:
+            case BomMode.JEONG:
                 stp_MakeType.Visibility = Visibility.Visible;
                 stp_MftType.Visibility = Visibility.Visible;
                 break;

@@ -61,10 +61,10 @@ namespace J3Main {
             m_rdoOutTypes = new RadioButton[] { rdoOutType1, rdoOutType2 };
             m_rdoMakeTypes = new RadioButton[] { rdoMakeType1, rdoMakeType2 };
 
-            // Only TJ shows the make-type and material issue rows; an unhandled mode shows a
+            // Only JEONG shows the make-type and material issue rows; an unhandled mode shows a
             // message but the dialog still opens.
             switch(m_BomMode) {
-            case BomMode.TJ:
+            case BomMode.JEONG:
                 stp_MakeType.Visibility = Visibility.Visible;
                 stp_MftType.Visibility = Visibility.Visible;
                 break;
@@ -271,9 +271,9 @@ namespace J3Main {
             SubDetailSeq = m_dbMakeRequestDet.MakePlanOrder(m_dtRowDet,
                         dtpOrdDate.DateTime,
                         makereq_ftcode,
-                        memo: string.Empty,
-                        midx: makereq_midx,
-                        makereq_seq: makereq_seq);
+                        string.Empty,
+                        makereq_midx,
+                        makereq_seq);
 
             // A non-positive sequence means MakePlanOrder failed; the order just exported is
             // removed, and the dialog stays open.

@@ -104,7 +104,7 @@ namespace J3Main
         }
         private void Window_ContentRendered(object sender, EventArgs e)
         {
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, isExceptionIfNG: false))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE))
             {
                 Close();
                 return;
@@ -271,7 +271,7 @@ namespace J3Main
             m_dtTable = GVar.Db.GetDataTable(query);
             dataGrid1.ItemsSource = m_dtTable;
 
-            if (m_dtTable.Rows.Count == 0) FloatMsg.Show(global::J3Main.Properties.Resources.MSG_ROWS_ZERO, this, isError: false, durationTime: 1000);
+            if (m_dtTable.Rows.Count == 0) FloatMsg.Show(global::J3Main.Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
         }
 
         private void cmbOffice_in_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -373,7 +373,7 @@ namespace J3Main
         }
         private void btnMakeOrd2Out_Click(object sender, RoutedEventArgs e)
         {
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT, isExceptionIfNG: false)) { return; }
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT)) { return; }
 
             m_MakeOutCnt = 0;
 
@@ -453,7 +453,7 @@ namespace J3Main
 
             if (m_MakeOutCnt == dTempOut)
             {
-                MjWpfForms.FloatMsg.Show("※ 처리대상 " + m_MakeOutCnt.ToString() + "건 중 " + dTempOut.ToString() + "건 성공", this, isError: false, durationTime: 1000);
+                MjWpfForms.FloatMsg.Show("※ 처리대상 " + m_MakeOutCnt.ToString() + "건 중 " + dTempOut.ToString() + "건 성공", this, false, 1000);
             }
             else
             {
@@ -569,8 +569,7 @@ namespace J3Main
 
             //신고가 확인----행에서 단가, 거래처
             price = FnPrice.GetCustPrice(GVar.Db, int.Parse(_nRow["pcode"].ToString()), int.Parse(_nRow_Cust["code"].ToString()), BizMode.BUY, int.Parse(_nRow_Cust["ocode"].ToString()), this.dtpOutdate.DateTime, (int)_nRow_Cust["price_no"],
-                                                     arrP[0], arrP[1], arrP[2],
-                                                     isCheckRequisu:true, isMinusUseAllow:false, isOtherSaleYn:false);
+                                                     arrP[0], arrP[1], arrP[2]);
 
             dc = 0;
             totAmt = (double)qty * price - dc;

@@ -178,7 +178,7 @@ namespace J3Main
         private void InitSpread_Pd()
         {
             this.dataGrid_Pd.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
-            this.dataGrid_Pd.SetColumnTypeNumber("qty", _decNum: GVar.ConfigDB.OptQtyDecNum);
+            this.dataGrid_Pd.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
         }
 
         // 창이 활성화 되면...

@@ -665,7 +665,7 @@ namespace J3Main
             strLocalQuery.Append("select c.code, c.comp_alias, c.charge_code, c.charge_code2, c.ceo_name, c.comp_sn, c.telno, c.hpno, c.faxno, c.tradestop_yn, c.vattype, c.limit_amt");
             strLocalQuery.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
             strLocalQuery.Append(", e1.name AS charge_name");
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
                 strLocalQuery.Append(", c.han_deposit_amt");
             strLocalQuery.Append(" from customers c");
             strLocalQuery.Append(" inner join employees e1 on c.charge_code = e1.code");

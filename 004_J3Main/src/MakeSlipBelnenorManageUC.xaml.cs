@@ -186,7 +186,7 @@ namespace J3Main
 			mjDataGridPrintContent.Header.LeftText = GVar.LoginUser.OfficeName;
 			mjDataGridPrintContent.Header.CenterText = Properties.Resources.Str04545 + " " + this.dtpDate.SelectedDate1.ToShortDateString() + " ~ " + this.dtpDate.SelectedDate2.ToShortDateString() + ")";
 			mjDataGridPrintContent.IsLandscape = true;
-			this.dataGrid1.PrintDialog(mjDataGridPrintContent, false, null, true, false, false, false, false, false, false, false, "", "");
+			this.dataGrid1.PrintDialog(mjDataGridPrintContent, false, null, true);
 			bool flag3 = flag;
 			if (flag3)
 			{
@@ -263,7 +263,7 @@ namespace J3Main
 
 		private void InitSpread_Mst()
 		{
-			this.dataGrid1.SetMjStyle(this.m_cfgGrid1, this, (MjDataGrid.MjDataGridStyle)4, (MjDataGrid.CustomSummaryType)0, true, null, false, true);
+			this.dataGrid1.SetMjStyle(this.m_cfgGrid1, this, (MjDataGrid.MjDataGridStyle)4, (MjDataGrid.CustomSummaryType)0);
 			((LookUpEditSettingsBase)this.cmbColMakeType).ItemsSource = GMod.GetCodeDictionary(29);
 			((LookUpEditSettingsBase)this.cmbColBomType).ItemsSource = GMod.GetCodeDictionary(28);
 			((LookUpEditSettingsBase)this.cmbColBomType_seq).ItemsSource = BomListSeqTable.GetGridComboBoxItems(GVar.Db, BomMode.JEONG);
@@ -277,13 +277,13 @@ namespace J3Main
 			this.dataGrid1.SetColumnTypeNumber("pcucost", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
 			this.dataGrid1.SetColumnTypeNumber("pccost", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
 			this.dataGrid1.SetColumnTypeNumber("totprodamt", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
-			this.dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
-			this.dataGrid1.AddTotalSummary("badqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
-			this.dataGrid1.AddTotalSummary("recyleqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
-			this.dataGrid1.AddTotalSummary("realmqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
-			this.dataGrid1.AddTotalSummary("realsqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+			this.dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
+			this.dataGrid1.AddTotalSummary("badqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
+			this.dataGrid1.AddTotalSummary("recyleqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
+			this.dataGrid1.AddTotalSummary("realmqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
+			this.dataGrid1.AddTotalSummary("realsqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
 			this.dataGrid1.SetColumnTypeNumber("totprodamt", 0, false, false, true, false);
-			this.dataGrid1.AddTotalSummary("totprodamt", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+			this.dataGrid1.AddTotalSummary("totprodamt", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
 			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).Visible = GVar.IsBoxUse;
 			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).AllowPrinting = GVar.IsBoxUse;
 			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).ShowInColumnChooser = GVar.IsBoxUse;
@@ -302,7 +302,7 @@ namespace J3Main
 
 		private void InitSpread_Det()
 		{
-			this.dataGrid2.SetMjStyle(this.m_cfgGrid2, this, (MjDataGrid.MjDataGridStyle)2, (MjDataGrid.CustomSummaryType)0, true, null, false, true);
+			this.dataGrid2.SetMjStyle(this.m_cfgGrid2, this, (MjDataGrid.MjDataGridStyle)2, (MjDataGrid.CustomSummaryType)0);
 			this.dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
 			this.dataGrid2.SetColumnTypeNumber("badqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
 			this.dataGrid2.SetColumnTypeNumber("recyleqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);

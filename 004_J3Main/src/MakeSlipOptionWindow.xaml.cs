@@ -125,7 +125,7 @@ namespace J3Main
             if (!SaveSettings())
                 return;
 
-            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this.Owner, showTimeMs: 1000);
+            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this.Owner, showTime: 1000);
             this.DialogResult = true;
         }
 

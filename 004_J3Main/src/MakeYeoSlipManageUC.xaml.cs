@@ -224,7 +224,7 @@ namespace J3Main
             if (!LoadedCommon(m_cfgForm)) return false;
 
             FillComboBoxUtil.Fill(cmbProductCategory, ProductCategoryTable.GetFillComboBoxData(true, -1), FillComboBoxUtil.TopItemType.ALL);
-            FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, OfficesTable.ConsiderState.USED, string.Empty), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+            FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficeKindType.Offices, string.Empty), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode, string.Empty), FillComboBoxUtil.TopItemType.ALL);
             FillComboBoxUtil.Fill(cmbLine, MakeLineTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbLine", "-1"));
 
@@ -345,7 +345,7 @@ namespace J3Main
             sql += " LEFT JOIN customers AS c ON m.ord_ccode = c.code)";
             sql += " INNER JOIN makeline_m AS l ON m.line_code=l.code";
             sql += " WHERE";
-            sql += " m.makemode = " + ((int)MakeMode.YEO).ToString();
+            sql += " m.makemode = " + ((int)BomMode.YEO).ToString();
             sql += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
             if (cmbOffice.SelectedIndex > 0) sql += " AND m.ocode = " + cmbOffice.SelectedValue?.ToString();
             if (cmbStoreHouses.SelectedIndex > 0) sql += " AND m.scode = " + cmbStoreHouses.SelectedValue?.ToString();
@@ -449,7 +449,7 @@ namespace J3Main
             newRow["ord_ccode"] = DBNull.Value;
             newRow["qty"] = 0;                                              //수량
             newRow["price"] = 0;
-            newRow["makemode"] = (int)MakeMode.YEO;
+            newRow["makemode"] = (int)BomMode.YEO;
 
             dataGrid1.ItemsSource = m_dtTableMst;
 
@@ -2370,7 +2370,7 @@ namespace J3Main
             foreach (DataRowView ObjRow in dataGrid1.SelectedItems)
             {
                 //외주생산이면서 매입이 아직 안들어온것만 처리
-                if ((int.Parse(ObjRow.Row["maketype"].ToString()) == (int)MakeType.OUTSIDE)
+                if ((int.Parse(ObjRow.Row["maketype"].ToString()) == (int)MakeType.OUT)
                     && (int.Parse(ObjRow.Row["buy_midx"].ToString()) == 0)
                     && (int.Parse(ObjRow.Row["buy_seq"].ToString()) == 0)
                     && ((double)ObjRow.Row["pccost"] != 0))
@@ -2535,7 +2535,7 @@ namespace J3Main
             {
                 // This only checks that at least one selected row is outsourced and not yet
                 // posted; the cost is checked later for each row.
-                if ((int.Parse(ObjRow.Row["maketype"].ToString()) == (int)MakeType.OUTSIDE)
+                if ((int.Parse(ObjRow.Row["maketype"].ToString()) == (int)MakeType.OUT)
                     && (int.Parse(ObjRow.Row["buy_midx"].ToString()) == 0)
                     && (int.Parse(ObjRow.Row["buy_seq"].ToString()) == 0))
                 {

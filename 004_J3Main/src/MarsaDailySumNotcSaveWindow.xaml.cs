@@ -14,6 +14,7 @@ using System.Windows.Threading;
 
 using MjWpfForms;
 using J3Main.DbObject;
+using J3Main.BaseClasses;
 using MjLib;
 using System.Diagnostics.Eventing.Reader;
 using System.Net.Http;

@@ -103,7 +103,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)
@@ -190,7 +190,7 @@ namespace J3Main
             // The list is printed in landscape because the office columns make it wide.
             content.IsLandscape = true;	// 가로, 세로 인쇄옵션 추가
 
-            dataGrid1.PrintDialog(content, false, null, true, false, false, false, false);
+            dataGrid1.PrintDialog(content, false, null, true);
 
         }
         private void btnExcel_Click(object sender, RoutedEventArgs e)

@@ -280,21 +280,21 @@ namespace J3Main
             dataGrid1.SetColumnTypeNumber("packqty", 0, false, false, true, false);
             dataGrid1.SetColumnTypeNumber("bowlpackqty", 0, false, false, true, false);
 
-            dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
+            dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom);
             dataGrid1.AddTotalSummary("price", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, new string[] { "tot_amt","qty","price" });
                 
-            dataGrid1.AddTotalSummary("sup_amt", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("vat", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("dc", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("tot_amt", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("saleprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
+            dataGrid1.AddTotalSummary("sup_amt", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("vat", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("dc", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("tot_amt", GVar.ConfigDB.OptAmtDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("saleprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
 
-            dataGrid1.AddTotalSummary("mk_qnt", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("mk_total", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("mk_delprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("mk_opprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("mk_addprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
-            dataGrid1.AddTotalSummary("mk_amount", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);
+            dataGrid1.AddTotalSummary("mk_qnt", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("mk_total", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("mk_delprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("mk_opprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("mk_addprice", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
+            dataGrid1.AddTotalSummary("mk_amount", GVar.ConfigDB.OptPriceDecNum, DevExpress.Data.SummaryItemType.Custom);
 
             if (!GVar.License.IsAcntDbLicensed)
             {
@@ -317,13 +317,13 @@ namespace J3Main
 
             if (GVar.IsBoxUse)
             {
-                dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);	//매출, 매입(박스수량)
-                dataGrid1.AddTotalSummary("pce_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);	//매출, 매입(낱개수량)
+                dataGrid1.AddTotalSummary("box_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom);	//매출, 매입(박스수량)
+                dataGrid1.AddTotalSummary("pce_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom);	//매출, 매입(낱개수량)
             }
 
             if (GVar.IsBowlUse)
             {
-                dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom, false, null, false, null, null);	//매출, 매입(BOWL수량)
+                dataGrid1.AddTotalSummary("bowl_qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Custom);	//매출, 매입(BOWL수량)
             }
         }
 

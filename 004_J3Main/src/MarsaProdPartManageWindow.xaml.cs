@@ -112,7 +112,7 @@ namespace J3Main
 			}
 
 			MjDataGridPrintContent content = new MjDataGridPrintContent();
-			dataGrid1.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+			dataGrid1.PrintDialog(content, false, null, true);
 		}
 
 		private void btnExcel_Click(object sender, RoutedEventArgs e)

@@ -123,7 +123,7 @@ namespace J3Main
         {
             dataGrid_M.SetMjStyle(m_cfgGrid, this,
                 MjDataGrid.MjDataGridStyle.VIEW,
-                MjDataGrid.CustomSummaryType.None, true, null, false, true);
+                MjDataGrid.CustomSummaryType.None);
             cmbColDataCreator_m.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater_m.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
         }
@@ -133,7 +133,7 @@ namespace J3Main
 
             dataGrid_prod.SetMjStyle(m_cfgGrid, this,
                 MjDataGrid.MjDataGridStyle.NORMAL,
-                MjDataGrid.CustomSummaryType.None, true, null, false, true);
+                MjDataGrid.CustomSummaryType.None);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

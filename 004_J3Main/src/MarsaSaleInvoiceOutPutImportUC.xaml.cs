@@ -152,9 +152,7 @@ namespace J3Main
         /// </summary>
         private void InitDataGrid()
         {
-            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW
-                , showColumnChooser: true
-                , showIndicator: true);
+            dataGridExcel.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         /// <summary>
@@ -849,7 +847,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection cn = new OleDbConnection(GMod.GetExcelConnectString(path: txtPath.Text));
+                OleDbConnection cn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 cn.Open();
                 DataTable dtSheet = cn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
                 if (dtSheet == null)
@@ -929,7 +927,7 @@ namespace J3Main
                 if (!IsValidExcelFile()) { return false; }
 
                 // 엑셀 파일을 엽니다.
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(path: txtPath.Text));
+                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 conn.Open();
 
                 // 쿼리 실행

@@ -67,7 +67,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 스프레드 초기화 //
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, true, null, false);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.SUM, false);
             // Quantity, price and amount columns use the configured decimal places. Both amount
             // and total share OptAmtDecNum.
             dataGrid1.SetColumnTypeNumber("mk_qnt", GVar.ConfigDB.OptQtyDecNum);
@@ -160,7 +160,7 @@ namespace J3Main
             content.Header.LeftText = GVar.LoginUser.OfficeName;
             content.IsLandscape = true;
 
-            dataGrid1.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+            dataGrid1.PrintDialog(content, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)

@@ -228,7 +228,7 @@ namespace J3Main
 
             content.Header.LeftText = GVar.LoginUser.OfficeName;
             content.IsLandscape = true;
-            this.dataGrid1.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+            this.dataGrid1.PrintDialog(content, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)

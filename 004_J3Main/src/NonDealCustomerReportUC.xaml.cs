@@ -169,7 +169,7 @@ namespace J3Main
             sql += " c.code1, c.comp_name, c.comp_alias, c.ceo_name, c.telno, c.hpno, c.faxno, c.comp_sn, c.cur_recvbl AS cur_bal, c.settlement_day, c.zipcode, ";
             sql += " c.addr_m, c.addr_d, c.biz_status, c.biz_item, c.email, c.login_id, c.remarks, c.memo, c.limit_amt";
             // 보유금액
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sql += ", c.han_deposit_amt";
             }

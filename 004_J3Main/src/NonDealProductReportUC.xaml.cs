@@ -249,10 +249,7 @@ namespace J3Main
                     this,
                     MjDataGrid.MjDataGridStyle.VIEW
                     | MjDataGrid.MjDataGridStyle.NORMAL,
-                    MjDataGrid.CustomSummaryType.None,
-                    true,
-                    null
-                );
+                    MjDataGrid.CustomSummaryType.None);
 
             // 그리드 숫자 타입 설정
             dataGrid1.SetColumnTypeNumber("packqty", GVar.ConfigDB.OptQtyDecNum);

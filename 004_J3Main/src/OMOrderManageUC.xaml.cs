@@ -295,7 +295,7 @@ namespace J3Main
         {
             // Every grid is read-only per cell and shares the same grid config, so each grid's
             // layout is saved under that one configuration.
-            this.dataGrid_Naver.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None, true, null);
+            this.dataGrid_Naver.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None);
             this.cmbLastChangedType.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 1, 7);
             this.cmbProductOrderStatus.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 1, 8);
             this.cmbPlaceOrderStatus.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 1, 14);
@@ -315,7 +315,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Esm()
         {
-            dataGrid_Esm.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None, true, null);
+            dataGrid_Esm.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None);
         }
 
         /// <summary>
@@ -323,7 +323,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_11st()
         {
-            this.dataGrid_11st.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None, true, null);
+            this.dataGrid_11st.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None);
             this.cmbOrdPrdStat.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 3, 7);
             this.cmbDlvCstType.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 3, 8);
             this.dataGrid_11st.SetColumnTypeNumber("ordQtySum", GVar.ConfigDB.OptQtyDecNum);                // 수량
@@ -340,7 +340,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Interpark()
         {
-            dataGrid_Interpark.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None, true, null);
+            dataGrid_Interpark.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None);
         }
 
         /// <summary>
@@ -348,7 +348,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Coupang()
         {
-            this.dataGrid_Coupang.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None, true, null);
+            this.dataGrid_Coupang.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None);
             this.cmbCoupangStatus.ItemsSource = OmSiteKeyTable.GetGridComboBoxItems(GVar.Db, 6, 23);
         }
 
@@ -357,7 +357,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread_Obrora()
         {
-            this.dataGrid_Obrora.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None, true, null);
+            this.dataGrid_Obrora.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CELL, MjDataGrid.CustomSummaryType.None);
         }
         #endregion
         #endregion

@@ -90,7 +90,7 @@ namespace J3Main
         }
         private void MdiChildCommon_ContentRendered(object sender, EventArgs e)
         {
-            if (GVar.Auth.CheckAuth(GetType().Name, AuthorityType.VIEW_OR_USE, firstShow: false, isShowMsgBox: true, isLogWrite: true) == false)
+            if (GVar.Auth.CheckAuth(GetType().Name, AuthorityType.VIEW_OR_USE, _isShowMsg: true) == false)
             {
                 Close();
                 return;

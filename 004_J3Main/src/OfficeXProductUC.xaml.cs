@@ -304,10 +304,10 @@ namespace J3Main {
 
 			// 사업장
 			if (GVar.ConfigDB.AddonOfficesDirector) {
-				FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, OfficesTable.FillType.ADD_DIRECTOR), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
+				FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficeKindType.OfficesDirector), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
 			}
 			else {
-				FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, OfficesTable.FillType.NONE), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
+				FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficeKindType.Offices), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
 			}
 			if (GVar.LoginUser.IsAdmin == false) {
 				cmbOffice.IsEnabled = false;

@@ -226,13 +226,13 @@ namespace J3Main
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
                     FillComboBoxUtil.Fill(cmbOffice
-                        , OfficesTable.GetFillComboBoxData(firstBlank: false, softwareType: 1)
+                        , OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficeKindType.OfficesDirector)
                         , FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
             }
             else
             {
                     FillComboBoxUtil.Fill(cmbOffice
-                        , OfficesTable.GetFillComboBoxData(firstBlank: false)
+                        , OfficesTable.GetFillComboBoxData(false)
                         , FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
             }
 

@@ -173,8 +173,8 @@ namespace J3Main
 
                 // Both queries read every user's rows, not just the logged-in user's, so a restore
                 // rewrites all users' settings.
-                DataTable dtUserConfig = GVar.Db.GetDataTable(" SELECT * FROM user_config", isNullToString: true);
-                DataTable dtGridConfig = GVar.Db.GetDataTable(" SELECT * FROM user_grid_config", isNullToString: true);
+                DataTable dtUserConfig = GVar.Db.GetDataTable(" SELECT * FROM user_config");
+                DataTable dtGridConfig = GVar.Db.GetDataTable(" SELECT * FROM user_grid_config");
 
                 ds.Tables.Add(dtUserConfig);
                 ds.Tables.Add(dtGridConfig);
@@ -192,7 +192,7 @@ namespace J3Main
             }
             catch (Exception ex)
             {
-                GMod.ExceptionCommon(ex, isShowMsg: true);
+                GMod.ExceptionCommon(ex, _isShowMessageBox: true);
                 return string.Empty;
             }
 

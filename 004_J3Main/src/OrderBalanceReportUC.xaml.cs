@@ -163,10 +163,10 @@ namespace J3Main {
 			// 자점 콤보박스
 			{
 				if(GVar.ConfigDB.AddonOfficesDirector == true)
-					FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficesType.NONE_BRANCH, ""),
+					FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficeKindType.Offices, "officestype <> 2"),
 						FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
 				else
-					FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficesType.ALL), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+					FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficeKindType.Offices), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
 				
 				// 일반사원/점주 => 바로 입력가능
 				if( !GVar.LoginUser.IsAdmin ) this.cmbOffice.IsEnabled = false;

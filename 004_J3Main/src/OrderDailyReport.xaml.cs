@@ -536,7 +536,7 @@ private
         spBomOrder.Visibility = Visibility.Collapsed;
     }
     // 쇼핑몰 주문 승인 처리
-    if (GVar.ConfigDB.AddonLanvotec == true && m_BizMode == BizMode.SALE)
+    if (GVar.ConfigDB.AddonGoldentr == true && m_BizMode == BizMode.SALE)
     {
         chkOnlyPlayAuto.Visibility = Visibility.Visible;
     }

@@ -404,7 +404,7 @@ namespace J3Main
             // The inspection columns are forced visible but kept out of the column chooser, so the
             // user cannot pick them there. Nothing hides them when this condition is false, so
             // they stay as the layout defines them.
-            if (GVar.ConfigDB.AddonLanvotec && m_BizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonGoldentr && m_BizMode == BizMode.SALE)
             {
                 dataGrid1.Columns.GetColumnByFieldName("insp_yn").Visible = true;
                 dataGrid1.Columns.GetColumnByFieldName("insp_yn").ShowInColumnChooser = false;

@@ -651,7 +651,7 @@ namespace J3Main
 
             
             // 공동구매사용시 본인거
-            if (GVar.ConfigDB.AddonSymeZa == false)
+            if (GVar.ConfigDB.AddonUniqueSilver == false)
             {
                 strWHERE += " AND a.ocode = " + GVar.LoginUser.OfficeCode;
                 strWHERE += " AND e.ocode = " + GVar.LoginUser.OfficeCode;
@@ -1264,7 +1264,7 @@ namespace J3Main
             int iChargeCode = 0;
 
             int iBrinelixPrintType = 0;
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 iBrinelixPrintType = dlg.ResultBrinelixPrintType;
             }
@@ -1323,7 +1323,7 @@ namespace J3Main
                     {
                         if (_dr.Row["isSubTotal"].ToString().Equals("") || _dr.Row["isSubTotal"].ToString().Equals("0")) //집계행이 아닌행
                         {
-                            if (GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonZendatroYn && m_bizMode == BizMode.SALE && CustomersTable.CheckModuSignDoc_ExportTo(int.Parse(currCcodeStr), true) == false)
+                            if (GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonBrinelix1937Yn && m_bizMode == BizMode.SALE && CustomersTable.CheckModuSignDoc_ExportTo(int.Parse(currCcodeStr), true) == false)
                             {
                                 iModuSignSkipCnt++;
                                 continue;
@@ -1526,7 +1526,7 @@ namespace J3Main
                 MessageBox.Show("반품불가 상품이 존재합니다." + "\n\n" + "해당상품은 완납이 되지 않습니다." + "\n\n" + "확인 후 해당건은 다시 시도하여 주십시오.", "확인");
             }
 
-            if (GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonZendatroYn && m_bizMode == BizMode.SALE && iModuSignSkipCnt > 0)
+            if (GVar.ConfigDB.AddonModuSign && GVar.ConfigDB.AddonBrinelix1937Yn && m_bizMode == BizMode.SALE && iModuSignSkipCnt > 0)
             {
                 MessageBox.Show("계약상태가 [모든서명/열람완료]가 아닌 자료가 있습니다." + "\n\n" + "해당 건은 확인 후 다시 시도하여 주십시오.", "확인");
             }
@@ -1878,7 +1878,7 @@ namespace J3Main
                 _dtRowSaleDet["cafe24_orderno_mast"] = _dtRowSourceDet["cafe24_orderno_mast"];
                 _dtRowSaleDet["cafe24_orderno_det"] = _dtRowSourceDet["cafe24_orderno_det"];
             }
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 _dtRowSaleDet["brinelix_print_type"] = _hpfprinttype;
             }

@@ -61,7 +61,7 @@ namespace J3Main
         private void InitSpread()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this,MjDataGridStyle.WithTotalCountColumn, CustomSummaryType.None,true);
-            if (!GVar.ConfigDB.AddonValriNor)
+            if (!GVar.ConfigDB.AddonHanForYu)
             {
                 //초기값은 보이는걸로인데 한포유가 아닐때는 표현하지 않는다.
                 dataGrid1.Columns.GetColumnByFieldName("startend").Visible = false;
@@ -206,7 +206,7 @@ namespace J3Main
             sql += " , a.data_updater, c.comp_name, LEFT(a.data_updated,10) as update_date, SUBSTRING(a.data_updated, 11, 6) as update_time";
             sql += " , IF(a.ccode is null, '전체', e.name) AS charge_name";
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 //start_date와 end_date를 합쳐서 한컬럼으로 표시
                 sql += " , CONCAT(DATE_FORMAT(a.start_date, '%Y-%m-%d'), ' ~ ',DATE_FORMAT(a.end_date, '%Y-%m-%d')) AS startend";

@@ -122,7 +122,7 @@ namespace J3Main
             m_bAllalorOptionYn = GVar.ConfigDB.AddonAllalor;
             // The period add-on also turns the attachment option on, so its rows always carry the
             // attachment columns.
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 m_bAllalorOptionYn = true;
                 dcp_date.Visibility = Visibility.Visible;
@@ -166,7 +166,7 @@ namespace J3Main
                 case SaveMode.ADDNEW:
                     Title += Properties.Resources.Str04012/*신규 입력*/;
                     m_dbObject.GetNewRow(m_dtTable);
-                    if (GVar.ConfigDB.AddonValriNor)
+                    if (GVar.ConfigDB.AddonHanForYu)
                     {
                         m_dtTable.Rows[0]["start_date"] = DateTime.Today;
                         m_dtTable.Rows[0]["end_date"] = DateTime.Today;
@@ -242,7 +242,7 @@ namespace J3Main
                 }
                 txtAttachment_moto.Text = m_dtTable.Rows[0]["attachment_moto"].ToString();
             }
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 dtpStartDate.EditValue = GMod.ConvertToDateTime(dRow["start_date"]);
                 dtpEndDate.EditValue = GMod.ConvertToDateTime(dRow["end_date"]);
@@ -320,7 +320,7 @@ namespace J3Main
                 sQuery += ", 0 AS attachment_moto_change";
                 
             }
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sQuery += ", a.start_date";
                 sQuery += ", a.end_date";
@@ -477,7 +477,7 @@ namespace J3Main
             m_dtTable.Rows.Clear();
             // The old row is cleared first, so that Rows[0] is always the fresh default row.
             m_dbObject.GetNewRow(m_dtTable);
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 m_dtTable.Rows[0]["start_date"] = DateTime.Today;
                 m_dtTable.Rows[0]["end_date"] = DateTime.Today;
@@ -541,7 +541,7 @@ namespace J3Main
                         {
                             m_dtTable.Rows[0]["attachment_moto"] = txtAttachment_moto.Text;
                         }
-                        if (GVar.ConfigDB.AddonValriNor)
+                        if (GVar.ConfigDB.AddonHanForYu)
                         {
                             m_dtTable.Rows[0]["start_date"] = dtpStartDate.GetSelectedDateDbNull();
                             m_dtTable.Rows[0]["end_date"] = dtpEndDate.GetSelectedDateDbNull();
@@ -585,7 +585,7 @@ namespace J3Main
                     {
                         m_dtTable.Rows[0]["attachment_moto"] = txtAttachment_moto.Text;
                     }
-                    if (GVar.ConfigDB.AddonValriNor)
+                    if (GVar.ConfigDB.AddonHanForYu)
                     {
                         m_dtTable.Rows[0]["start_date"] = dtpStartDate.GetSelectedDateDbNull();
                         m_dtTable.Rows[0]["end_date"] = dtpEndDate.GetSelectedDateDbNull();
@@ -644,7 +644,7 @@ namespace J3Main
                     m_dtTable.Rows[0]["attachment_moto_change"] = 1;
                 }
             }
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 m_dtTable.Rows[0]["start_date"] = dtpStartDate.GetSelectedDateDbNull();
                 m_dtTable.Rows[0]["end_date"] = dtpEndDate.GetSelectedDateDbNull();
@@ -706,7 +706,7 @@ namespace J3Main
                 // Downloaded files are cached under the segment name, then nidx, then "_" and the
                 // file name. For nidx 12 and "a.pdf" this gives the segment name followed by
                 // "12_a.pdf".
-                sFileName = ModFtpFile.GetSegmentName((int)AttachFileSegment.ATTACHFILE, m_bizMode) + m_dtTable.Rows[0]["nidx"].ToString() + "_" + sFileName;
+                sFileName = ModFtpFile.GetSegmentName((int)FtpPositionType.ATTACHFILE, m_bizMode) + m_dtTable.Rows[0]["nidx"].ToString() + "_" + sFileName;
 
                 string sNewPath = m_sLocalFilePath + "\\" + sFileName;
 
@@ -792,7 +792,7 @@ namespace J3Main
 
                     sLocalFileName = _nRow["attachment_moto"].ToString();
                     fileName = sLocalFileName.Substring(sLocalFileName.LastIndexOf("\\") + 1, sLocalFileName.Length - sLocalFileName.LastIndexOf("\\") - 1);
-                    fileName = ModFtpFile.GetSegmentName((int)AttachFileSegment.ATTACHFILE, m_bizMode) + nidx + "_" + fileName;
+                    fileName = ModFtpFile.GetSegmentName((int)FtpPositionType.ATTACHFILE, m_bizMode) + nidx + "_" + fileName;
 
                     // A download is needed only when the cached copy, named as in
                     // btnFileOpen_Click, is missing locally. m_DownFileName[0] then holds the
@@ -856,7 +856,7 @@ namespace J3Main
             // closed right after.
             m_Wait = new WaitDialog(Owner, downloadFileName);
 
-            ModFtpFile.Download(m_DownFileName, nidx, (int)AttachFileSegment.ATTACHFILE, m_bizMode);
+            ModFtpFile.Download(m_DownFileName, nidx, (int)FtpPositionType.ATTACHFILE, m_bizMode);
 
             if (m_Wait != null)
             {

@@ -370,7 +370,7 @@ namespace J3Main
             if (GVar.Db.DbUser == "nortano03030")
                 dataGrid1.SetColumnHidden("deliverydate", false);
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
                 dataGrid1.SetColumnHidden("midx", false);
             
         }
@@ -430,7 +430,7 @@ namespace J3Main
             strSQL += ", p.code2, c2.comp_alias AS cust_buy_name, p.user_define1, p.user_define2, p.user_define3, p.user_define4";
             strSQL += ", p.user_define5, p.user_define6, p.user_define7, p.user_define8, p.user_define9, p.user_define10";
 
-            if (chkProductSum.IsChecked == false && GVar.ConfigDB.AddonLanvotec)
+            if (chkProductSum.IsChecked == false && GVar.ConfigDB.AddonGoldentr)
             {
                 strSQL += ", m.midx";
             }
@@ -446,7 +446,7 @@ namespace J3Main
             strSQL += " INNER JOIN customers as c on (m.ccode = c.code))";   // 거래처
             strSQL += " LEFT JOIN customers AS c2 ON (pd.cust_buy_code_d = c2.code))";
 
-            if (GVar.ConfigDB.AddonSymeZa == false)
+            if (GVar.ConfigDB.AddonUniqueSilver == false)
             {
                 strSQL += " WHERE m.ocode = " + GVar.LoginUser.OfficeCode;
             }
@@ -559,7 +559,7 @@ namespace J3Main
                 if (GVar.Db.DbUser == "nortano03030")
                     strSQL += ", m.deliverydate";
 
-                if (chkProductSum.IsChecked == false && GVar.ConfigDB.AddonLanvotec)
+                if (chkProductSum.IsChecked == false && GVar.ConfigDB.AddonGoldentr)
                 {
                     strSQL += ", m.midx";
                 }

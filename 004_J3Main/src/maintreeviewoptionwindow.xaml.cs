@@ -118,7 +118,7 @@ namespace J3Main
             if (SaveSettings() == false)
                 return;
 
-            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this.Owner, showingTime: 1000);
+            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this.Owner, showTime: 1000);
             DialogResult = true;
         }
         #endregion

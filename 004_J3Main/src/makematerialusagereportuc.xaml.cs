@@ -231,7 +231,7 @@ namespace J3Main
             {
                 var groupFields = new string[] { "pcode_d" };
                 var sumFields = new string[] { "useqty", "realuseqty", "baduseqty", "makeqty" };
-                dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, groupFields, sumFields, J3Main.Properties.Resources.Str04549, "dealdate", "", "");
+                dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, groupFields, sumFields, J3Main.Properties.Resources.Str04549, "dealdate");
                 dataGrid1.View.Focus();
             }
         }

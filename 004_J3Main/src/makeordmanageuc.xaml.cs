@@ -491,7 +491,7 @@ namespace J3Main {
 
             dataGridContent.Header.Title = this.Title;
             dataGridContent.IsLandscape = false;
-            dataGrid1.PrintDialog(dataGridContent, false, null, true, false, false,false,false,false,false,false);
+            dataGrid1.PrintDialog(dataGridContent, false, null, true);
         }
 
         // [FUNC] GetRowKey 현재 row 키

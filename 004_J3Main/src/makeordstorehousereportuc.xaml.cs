@@ -148,7 +148,7 @@ namespace J3Main
             dataGrid1.AddGroupSummary("qty", GVar.ConfigDB.OptQtyDecNum, false, SummaryItemType.Sum);
 
             // 하단요약
-            dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false, null, false, null, null);
+            dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
         }
 
         private void Window_ContentRendered(object sender, System.EventArgs e)

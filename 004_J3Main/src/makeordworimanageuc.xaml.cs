@@ -216,7 +216,7 @@ namespace J3Main
         private void InitSpread_Det()
         {
 
-            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 
             dataGrid1.SetColumnTypeNumber("belnenor_thickness", 0, false, false, true, false);
@@ -275,7 +275,7 @@ namespace J3Main
 
         private void InitSpread_Raw()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.None);
 
             cmbColMaketype.ItemsSource = GMod.GetCodeDictionary(CodeType.MakeType);
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);

@@ -51,7 +51,7 @@ namespace J3Main
             m_BomMode           = _BomMode;
             m_MakeType          = MakeType.NORMAL;
 
-            if (m_BomMode == BomMode.BOM)
+            if (m_BomMode == BomMode.JEONG)
             {
                 if (m_MakeType == MakeType.NORMAL)
                     this.Title  = "지시대 생산처리_[일반]";
@@ -532,7 +532,7 @@ namespace J3Main
             double          makeListSuccCnt = 0;
             string          progressWordng = string.Empty;
 
-            if (m_BomMode == BomMode.BOM)
+            if (m_BomMode == BomMode.JEONG)
             {
                 progressWordng = "생산처리중...";
             }
@@ -797,7 +797,7 @@ namespace J3Main
         {
             //생산입력창 관련 처리
             MdiChildCommon uc = null;
-            if (m_BomMode == BomMode.BOM)
+            if (m_BomMode == BomMode.JEONG)
             {
                 uc = ((MainWindow)System.Windows.Application.Current.MainWindow).GetPanelByTagName("MakeSlipManageUC_" + m_MakeType.ToString());
                 if (uc != null)
