@@ -158,9 +158,11 @@ namespace DevExpress.Xpf.Grid
 
 	public class RowDoubleClickEventArgs : RoutedEventArgs
 	{
-		public RowDoubleClickEventArgs(TableViewHitInfo hitInfo, MouseButton changedButton) { HitInfo = hitInfo; ChangedButton = changedButton; }
+		public RowDoubleClickEventArgs(TableViewHitInfo hitInfo, MouseButton changedButton, DataViewBase source) : base(null, source) { HitInfo = hitInfo; ChangedButton = changedButton; }
 		public TableViewHitInfo HitInfo { get; }
 		public MouseButton ChangedButton { get; }
+		// The view whose row was double-clicked.
+		public new DataViewBase Source => (DataViewBase)base.Source;
 	}
 	public class FocusedRowChangedEventArgs : RoutedEventArgs
 	{
