@@ -94,6 +94,7 @@ namespace Tests.MjLibTests
 			Assert.Equal(1, db.ExecuteNonQuery("INSERT INTO " + t + " VALUES (@id, @pc)", prms));
 			Assert.Equal("PC'1", db.ExecuteScalarObject("SELECT pc_name FROM " + t + " WHERE conn_id = @id",
 				new[] { db.CreateDbParameter("@id", db.GetConnectionID()) }));
+			Assert.Equal("PC'1", db.GetDataTable("SELECT pc_name FROM " + t + " WHERE pc_name = @pc", new[] { db.CreateDbParameter("@pc", "PC'1") }).Rows[0][0]);
 			// "allow user variables" lets the SQL keep its own @ variables.
 			Assert.Equal("3", db.ExecuteScalar("SELECT @n := 1 + 2"));
 			Assert.Equal(1, db.ExecuteNonQuery("DELETE FROM {0} WHERE pc_name = '{1}'", t, db.AddSlashes("PC'1")));
