@@ -19,7 +19,7 @@ namespace J3Main.BaseClasses
     /// opening stock into a new period. The mode comes from m_iCalcType. Each instance opens its
     /// own database connection, so one instance is meant to run per thread-pool work item.
     /// </summary>
-    public class ModProdCalcMutilThread
+    public partial class ModProdCalcMutilThread
     {
         private bool _bSuccYn;
         public bool m_bSuccYn { get { return _bSuccYn; } }
