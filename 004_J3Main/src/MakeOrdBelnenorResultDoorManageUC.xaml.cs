@@ -168,7 +168,7 @@ namespace J3Main
             dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.DETAIL);
 
             //제조구분
-            cmbColMaketype.ItemsSource = GMod.GetCodeDictionary((int)CodeTypes.CODE108);
+            cmbColMaketype.ItemsSource = GMod.GetCodeDictionary(CodeType.MakeType);
 
             //수량
             dataGrid3.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true);           

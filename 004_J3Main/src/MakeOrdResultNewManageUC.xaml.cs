@@ -127,7 +127,7 @@ namespace J3Main {
             // month's day number. With an end of 17 March: 17 April, minus 17 days, gives 31
             // March.
             dtpDate.SelectedDate2 = dtpDate.SelectedDate2.AddMonths(1).AddDays(-dtpDate.SelectedDate2.AddMonths(1).Day);
-            FillComboBoxUtil.Fill(this.cmbProductCategory, ProductCategoryTable.GetFillComboBoxData(true, ZeroType.NoUse), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProductCategory", "-1"));
+            FillComboBoxUtil.Fill(this.cmbProductCategory, ProductCategoryTable.GetFillComboBoxData(true, -1), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProductCategory", "-1"));
             FillComboBoxUtil.Fill(this.cmbMftType, MakeFtMstTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbMftType", "-1"));
             FillComboBoxUtil.Fill(this.cmbLine, MakeLineTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbLine", "-1"));
             InitSpread_Main();
@@ -2271,7 +2271,7 @@ namespace J3Main {
         private void dataview_Pm_PreviewKeyDown(object sender, KeyEventArgs e) {
             if(e.Key != Key.Return) { return; }
 
-            EditorBase eb = ((GridControl)dataGrid_Pm).View.ActiveEditor;
+            DevExpress.Xpf.Editors.BaseEdit eb = ((GridControl)dataGrid_Pm).View.ActiveEditor;
             if(eb == null) { return; }
         }
         /// <summary>

@@ -831,17 +831,17 @@ namespace J3Main
 
             if (mdiNew != null)
             {
-                ((MakeProdDispenseManageUC)mdiNew).SetResult();
+                ((CallaVel.MakeProdDispenseManageUC)mdiNew).SetResult();
                 return;
             }
             else
             {
                 // The screen is created by type name, so renaming MakeProdDispenseManageUC breaks
                 // this at run time, not at build time.
-                mdiNew = Activator.CreateInstance(Type.GetType("J3Main.MakeProdDispenseManageUC")) as MdiChildCommon;
+                mdiNew = Activator.CreateInstance(Type.GetType("CallaVel.MakeProdDispenseManageUC")) as MdiChildCommon;
                 ((MainWindow)Application.Current.MainWindow).MdiChildShow(mdiNew);
 
-                ((MakeProdDispenseManageUC)mdiNew).SetResult();
+                ((CallaVel.MakeProdDispenseManageUC)mdiNew).SetResult();
             }
         }
 

@@ -3361,7 +3361,7 @@ namespace J3Main
 				}
 				else
 				{
-					bool flag3 = taxCalculateType == TaxCalculateType.NON_TAX;
+					bool flag3 = taxCalculateType == TaxCalculateType.NO_TAX;
 					if (flag3)
 					{
 						taxType = TaxType.FREE_TAX;

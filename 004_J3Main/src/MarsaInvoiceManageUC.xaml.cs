@@ -35,7 +35,7 @@ namespace J3Main
         {
             this.InitializeComponent();
             m_dbObject = new BramezaInvoiceTable(GVar.Db);
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, StoreType.Local);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
         }
         private void Window_Loaded(object sender, RoutedEventArgs e)

@@ -635,7 +635,7 @@ namespace J3Main
                 return;
             }
 
-            MarsaPackQtyRestoreWindow pPackRestoreWnd = new MarsaPackQtyRestoreWindow(fbProduct.Code);
+            BramezaPackQtyRestoreWindow pPackRestoreWnd = new BramezaPackQtyRestoreWindow(fbProduct.Code);
             // The dialog is owned by this screen's owner window. The selected history number is
             // read only when the dialog returns true.
             pPackRestoreWnd.Owner = this.Owner;

@@ -991,7 +991,7 @@ namespace J3Main
             DocumentPreviewWindow window = new DocumentPreviewWindow();
             window.Owner = Window.GetWindow(this);
 
-            MjXtraReportPreviewModel model = new MjXtraReportPreviewModel((IReport)allReport, window);
+            MjXtraReportPreviewModel model = new MjXtraReportPreviewModel((DevExpress.XtraReports.IReport)allReport, window);
             model.IsOpenButtonVisible = false; // 문서열기 버튼 
             model.IsSaveButtonVisible = false; // 문서저장 버튼 
             model.IsDocumentMapVisible = false; // 문서맵 보기

@@ -1470,7 +1470,7 @@ namespace J3Main
         }
         private void ShowErrDataTable(string _sMsg)
         {
-            MjWpfForms.CommonDialog win = new SLinkerErrDialog(0);
+            System.Windows.Window win = new SLinkerErrDialog(0);
             ((SLinkerErrDialog)win).m_dtTable = m_dtTable_Err;
             ((SLinkerErrDialog)win).m_TotalMsg = _sMsg;
             win.Owner = Owner;
@@ -1766,7 +1766,7 @@ namespace J3Main
 
                     // The delete is logged before the balance is adjusted and before the receive
                     // row is removed.
-                    dbRcvPay.WriteLog(null, BizMode.SALE, DBOWorkType.DELETE, int.Parse(dr["nidx"].ToString()), 0, DataInputPath.BRAMEZA_STAY);
+                    dbRcvPay.WriteLog(null, BizMode.SALE, 2, int.Parse(dr["nidx"].ToString()), 0, DataInputPath.BRAMEZA_STAY);
 
                     // A receive row's total is added back to the customer's cur_recvbl before the
                     // row is removed. If the update touches no row, the loop stops and later rows

@@ -795,7 +795,7 @@ namespace J3Main
             // selector is shown only when the office has more than one store for that marketplace.
             if (this.i_SiteCatKey > 0)
             {
-                string sData = OmSiteKeyTable.GetFillComboBoxData_StoreName(this.i_SiteCatKey, GMod.ConvertToInt(cmbOfficeCategory.SelectedValue));
+                var sData = OmSiteKeyTable.GetFillComboBoxData_StoreName(this.i_SiteCatKey, GMod.ConvertToInt(cmbOfficeCategory.SelectedValue));
 
                 FillComboBoxUtil.Fill(myCmb, sData, FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
                 bool bdual = OmSiteKeyTable.SiteDualChk(this.i_SiteCatKey, GMod.ConvertToInt(cmbOfficeCategory.SelectedValue));

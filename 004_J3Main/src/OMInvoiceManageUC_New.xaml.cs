@@ -226,7 +226,7 @@ namespace J3Main
                 selectedTable.Rows.Add(addRow);
             }
 
-            OMInvoiceImportWindow importWindow = new OMInvoiceImportWindow(selectedTable, officeCode);
+            CallaVel.OMInvoiceImportWindow importWindow = new CallaVel.OMInvoiceImportWindow(selectedTable, officeCode);
             importWindow.Owner = Window.GetWindow(this);
             importWindow.ShowDialog();
 

@@ -423,21 +423,21 @@ namespace J3Main
             // so reading that column would fail there.
             if (_iSiteKey == (int)OmKind.ELEVENST || _iSiteKey == (int)OmKind.COUPANG)
             {
-                DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)eReceive.DealType.Cash);
+                DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)PaymentType.CASH);
             }
             else
             {
                 if (nRow[strColDealType].ToString().Contains("카드"))
                 {
-                    DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)eReceive.DealType.Card);
+                    DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)PaymentType.CREDIT_CARD);
                 }
                 else if ((nRow[strColDealType].ToString().Contains("무통장입금")) && strBankCode != string.Empty)
                 {
-                    DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)eReceive.DealType.Bank);
+                    DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)PaymentType.BANK_BOOK);
                 }
                 else
                 {
-                    DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)eReceive.DealType.Cash);
+                    DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)PaymentType.CASH);
                 }
 
                 // Card payments use the shop card's fee and code and the THIRD point rule. Bank
@@ -697,12 +697,12 @@ namespace J3Main
                 }
                 else
                 {
-                    InsertReceiptCode(_iOcode, (int)eReceive.DealType.CreditCard);
+                    InsertReceiptCode(_iOcode, (int)PaymentType.CREDIT_CARD);
                 }
             }
             else
             {
-                InsertReceiptCode(_iOcode, (int)eReceive.DealType.CreditCard);
+                InsertReceiptCode(_iOcode, (int)PaymentType.CREDIT_CARD);
             }
 
             dtTemp = null;
@@ -726,12 +726,12 @@ namespace J3Main
                 }
                 else
                 {
-                    InsertReceiptCode(_iOcode, (int)eReceive.DealType.VirtualAccount);
+                    InsertReceiptCode(_iOcode, (int)PaymentType.BANK_BOOK);
                 }
             }
             else
             {
-                InsertReceiptCode(_iOcode, (int)eReceive.DealType.VirtualAccount);
+                InsertReceiptCode(_iOcode, (int)PaymentType.BANK_BOOK);
             }
 
             dtTemp = null;
@@ -755,12 +755,12 @@ namespace J3Main
                 }
                 else
                 {
-                    InsertReceiptCode(_iOcode, (int)eReceive.DealType.MoneyTransfer);
+                    InsertReceiptCode(_iOcode, (int)PaymentType.BANK_BOOK);
                 }
             }
             else
             {
-                InsertReceiptCode(_iOcode, (int)eReceive.DealType.MoneyTransfer);
+                InsertReceiptCode(_iOcode, (int)PaymentType.BANK_BOOK);
             }
 
         }
@@ -811,15 +811,15 @@ namespace J3Main
                 DataRow nRow = dtTemp.Rows[0];
                 DbObject.TableBase.ChangedAssign(nRow, "ocode", _iOcode);
                 DbObject.TableBase.ChangedAssign(nRow, "biztype", 1);
-                if (_iType == (int)eReceive.DealType.CreditCard)
+                if (_iType == (int)PaymentType.CREDIT_CARD)
                 {
                     DbObject.TableBase.ChangedAssign(nRow, "name", "오픈마켓카드");
                 }
-                else if (_iType == (int)eReceive.DealType.VirtualAccount)
+                else if (_iType == (int)PaymentType.BANK_BOOK)
                 {
                     DbObject.TableBase.ChangedAssign(nRow, "name", "오픈마켓가상계좌");
                 }
-                else if (_iType == (int)eReceive.DealType.MoneyTransfer)
+                else if (_iType == (int)PaymentType.BANK_BOOK)
                 {
                     DbObject.TableBase.ChangedAssign(nRow, "name", "오픈마켓계좌이체");
                 }
@@ -839,19 +839,19 @@ namespace J3Main
 
                 if (dbCard.InsertRow(nRow, true))
                 {
-                    if (_iType == (int)eReceive.DealType.CreditCard)
+                    if (_iType == (int)PaymentType.CREDIT_CARD)
                     {
                         m_sShopCardCode = nRow["nidx"].ToString();
                         m_sShopCardText = "오픈마켓카드";
                         m_dShopCardFee = 0;
                     }
-                    else if (_iType == (int)eReceive.DealType.VirtualAccount)
+                    else if (_iType == (int)PaymentType.BANK_BOOK)
                     {
                         m_sShopVirtualCode = nRow["nidx"].ToString();
                         m_sShopVirtualText = "오픈마켓가상계좌";
                         m_dShopVirtualFee = 0;
                     }
-                    else if (_iType == (int)eReceive.DealType.MoneyTransfer)
+                    else if (_iType == (int)PaymentType.BANK_BOOK)
                     {
                         m_sShopTransCode = nRow["nidx"].ToString();
                         m_sShopTransText = "오픈마켓계좌이체";

@@ -257,7 +257,7 @@ namespace J3Main
             }
 
             //하드코딩 11번가는 고객관리 연동이 없음.
-            m_sCcode_11stLink = OmSiteKeyTable.GetSiteInfo(this.i_OmKey, (int)enumOmSiteKey.ccode);
+            m_sCcode_11stLink = OmSiteKeyTable.GetSiteInfo(this.i_OmKey, (int)OmSiteKeyTable.SiteKeyIndex.Ccode);
 
             iNum = 0;
             if (dataGrid_11st.SelectedItems.Count > 0)
@@ -832,7 +832,7 @@ namespace J3Main
                 return false;
             }
 
-            _sCcodeLink = OmSiteKeyTable.GetSiteInfo(this.i_OmKey, (int)enumOmSiteKey.ccode);
+            _sCcodeLink = OmSiteKeyTable.GetSiteInfo(this.i_OmKey, (int)OmSiteKeyTable.SiteKeyIndex.Ccode);
 
             iNum = 0;
             if (_dataGrid.SelectedItems.Count > 0)

@@ -433,7 +433,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, true, false);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, false);
 
             dataGrid1.SetColumnTypeNumber("sumamt", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("sumwamt", GVar.ConfigDB.OptAmtDecNum);
@@ -485,7 +485,7 @@ namespace J3Main
 
             //==================================================================================================================
             // ★ 상세내역 DataGrid 초기화
-            dataGridDetail.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, true, false);
+            dataGridDetail.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, false);
 
             dataGridDetail.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGridDetail.SetColumnTypeNumber("price", GVar.ConfigDB.OptAmtDecNum);

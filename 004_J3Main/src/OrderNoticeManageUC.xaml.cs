@@ -43,7 +43,7 @@ namespace J3Main
             InitializeComponent();
             m_dbObject = new OrdNoticeTable(GVar.Db);
 
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)FormConfigType.SELECT);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
         }
 
@@ -60,7 +60,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this,MjDataGridStyle.WithTotalCountColumn, CustomSummaryType.None,true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this,MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None,true);
             if (!GVar.ConfigDB.AddonHanForYu)
             {
                 //초기값은 보이는걸로인데 한포유가 아닐때는 표현하지 않는다.

@@ -98,7 +98,7 @@ namespace J3Main
             // join in LoadDataTable, so the row may carry no value there.
             m_dbObject.SkipValidations = new string[] { "comp_sn" };
 
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, ConfigCategory.User);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name);
 
             // With "-1" the query matches no row, so LoadDataTable returns an empty table that
             // still has the column layout. ADDNEW then builds its row on that layout.

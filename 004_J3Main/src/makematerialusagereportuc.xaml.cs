@@ -157,7 +157,7 @@ namespace J3Main
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            this.GMod.ExportToExcel(dataGrid1);
+            GMod.ExportToExcel(dataGrid1);
         }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)

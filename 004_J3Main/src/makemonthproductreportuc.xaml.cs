@@ -40,10 +40,10 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, ConfigType.Form);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
-            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", ConfigType.Form));
+            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
         }
 
 

@@ -219,10 +219,10 @@ namespace J3Main {
         private void InitSpread_Det() {
             this.dataGrid1.SetMjStyle(m_cfgGrid1, this);
 
-            cmbColDataCreator1.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db, false);
-            cmbColDataUpdater1.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db, false);
-            cmbColBomType.ItemsSource = GMod.GetCodeDictionary(CodeGroup.SL_BOMTYPE);
-            cmbColMakeType.ItemsSource = GMod.GetCodeDictionary(CodeGroup.SL_OUT_MAKE_TYPE);
+            cmbColDataCreator1.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColDataUpdater1.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColBomType.ItemsSource = GMod.GetCodeDictionary(CodeType.BomType);
+            cmbColMakeType.ItemsSource = GMod.GetCodeDictionary(CodeType.MakeType);
             cmbColBomType_seq.ItemsSource = J3Main.DbObject.BomListSeqTable.GetGridComboBoxItems(GVar.Db, m_BomMode);
             this.dataGrid1.SetColumnTypeNumber("box_qty", 0, false, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("bowl_qty", 0, false, false, true, false);
@@ -245,8 +245,8 @@ namespace J3Main {
         private void InitSpread_Raw() {
             this.dataGrid2.SetMjStyle(m_cfgGrid2, this);
 
-            cmbColDataCreator2.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db, false);
-            cmbColDataUpdater2.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db, false);
+            cmbColDataCreator2.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColDataUpdater2.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
             this.dataGrid2.SetColumnTypeNumber("box_qty", 0, false, false, true, false);
             this.dataGrid2.SetColumnTypeNumber("bowl_qty", 0, false, false, true, false);

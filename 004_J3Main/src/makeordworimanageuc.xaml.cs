@@ -2,6 +2,7 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraPrinting;
+using J3Main.BaseClasses;
 using J3Main.BaseClasses.Report;
 using J3Main.DbObject;
 using J3Main.Modules;

@@ -402,8 +402,8 @@ namespace J3Main
             #region 품목분류 콤보필드 설정
             Modules.FillComboBoxUtil.Fill(cmbProduct_Make,
                                             DbObject.ProductCategoryTable.GetFillComboBoxData(
-                                                                                                IsRegisterLevelProd: true
-                                                                                                , iSLDaeConnIdx: int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"))
+                                                                                                
+                                                                                                 _iOcode: int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"))
                                                                                              )
                                             , Modules.FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct_Make", "-1"));
             #endregion
@@ -429,8 +429,8 @@ namespace J3Main
             #region 품목분류 콤보필드 설정
             Modules.FillComboBoxUtil.Fill(cmbProduct_Pack,
                                             DbObject.ProductCategoryTable.GetFillComboBoxData(
-                                                                                                IsRegisterLevelProd: true
-                                                                                                , iSLDaeConnIdx: int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"))
+                                                                                                
+                                                                                                 _iOcode: int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"))
                                                                                              )
                                             , Modules.FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct_Pack", "-1"));
             #endregion
@@ -468,8 +468,8 @@ namespace J3Main
             #region 품목분류 콤보필드 설정
             Modules.FillComboBoxUtil.Fill(cmbProduct_BoxPack,
                                             DbObject.ProductCategoryTable.GetFillComboBoxData(
-                                                                                                IsRegisterLevelProd: true
-                                                                                                , iSLDaeConnIdx: int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"))
+                                                                                                
+                                                                                                 _iOcode: int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"))
                                                                                              )
                                             , Modules.FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct_BoxPack", "-1"));
             #endregion

@@ -37,13 +37,13 @@ namespace J3Main
             m_dbObject_Mftm = new MakeFtMstTable(GVar.Db);
             m_dbObject_Mftd = new MakeFtDetTable(GVar.Db);
 
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, GMod.UserType.CURRENT_USER);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             m_iCodeM = 0;
 
-            m_FindSetupWindow_Mftm = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID(), GMod.UserType.CURRENT_USER));
-            m_FindSetupWindow_Mftd = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID(), GMod.UserType.CURRENT_USER));
+            m_FindSetupWindow_Mftm = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID()));
+            m_FindSetupWindow_Mftd = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID()));
         }
 
         private void Window_Loaded(object sender, System.Windows.RoutedEventArgs e)

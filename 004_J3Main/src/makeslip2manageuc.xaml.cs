@@ -778,7 +778,7 @@ namespace J3Main
                 return;
 
             //입력
-            makelistdettable.InsertRow(nRow);
+            makelistdettable.InsertRow(nRow, null);
         }
         //-----
 

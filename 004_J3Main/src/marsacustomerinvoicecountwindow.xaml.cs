@@ -132,7 +132,7 @@ namespace J3Main
 			dataGrid.Columns["sum_type_name"].Header = (cmbSumType.SelectedItem as KeyValuePair<int, string>?).Value.Value;
 			fbCustomers.SetTextCode(string.Empty, string.Empty);
 			cmbProductCategory.SelectedIndex = 0;
-			switch (cmbSumType.SelectedValue.ConvertToInt())
+			switch (GMod.ConvertToInt(cmbSumType.SelectedValue))
 			{
 				case 0:
 					dpCustomers.Visibility = Visibility.Visible;
@@ -169,7 +169,7 @@ namespace J3Main
 			string sAndWhere = string.Empty;
 			string sGroup = string.Empty;
 			string sOrder = string.Empty;
-			switch (cmbSumType.SelectedValue.ConvertToInt())
+			switch (GMod.ConvertToInt(cmbSumType.SelectedValue))
 			{
 				case 0:
 					{

@@ -961,7 +961,7 @@ namespace J3Main
                 if (cmbGrade.SelectedItems.Count == 0)
                     cmbGrade.SelectAllItems();
 
-                string sBcode = GVar.LoginUser.OfficeCode;
+                string sBcode = GVar.LoginUser.OfficeCodeStr;
                 string sGrade = string.Empty;
                 string sTest = string.Empty;
 

@@ -73,7 +73,7 @@ namespace J3Main
 
         private void Image_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            new MjWpfForms.AppIntroWindow() { bDataBackupMode = true, Owner = this }.ShowDialog();
+            new AppIntroWindow() { bDataBackupMode = true, Owner = this }.ShowDialog();
         }
 
         #region mouse evet

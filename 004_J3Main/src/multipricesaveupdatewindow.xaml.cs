@@ -42,7 +42,7 @@ namespace J3Main
             InitializeComponent();
             m_dbObject = new MultpriceTable(GVar.Db);
 
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, (int)GetUserConfigFormat.FORM);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             M_BizMode = _bizmode;
@@ -108,7 +108,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.EditableAutoRow);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
             dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum);
             dataGrid1.SetColumnTypeNumber("price_cal", GVar.ConfigDB.OptPriceDecNum);
 
@@ -577,7 +577,7 @@ namespace J3Main
             _nRow["seq"] = m_dtTable.Rows.Count;
             // The default price type comes from the "cmbDefMType" setting of MultiPriceManageUC
             // and falls back to "0".
-            _nRow["price_type"] = int.Parse(GMod.GetUserConfig("MultiPriceManageUC", (int)GetUserConfigFormat.FORM).GetValue("cmbDefMType", "0"));
+            _nRow["price_type"] = int.Parse(GMod.GetUserConfig("MultiPriceManageUC").GetValue("cmbDefMType", "0"));
             _nRow["data_creator"] = GVar.LoginUser.UserCode;
             _nRow["data_updater"] = GVar.LoginUser.UserCode;
             _nRow["price"] = System.DBNull.Value;
@@ -870,16 +870,16 @@ namespace J3Main
                 dPrice = GMod.ConvertToDouble(e.GetListSourceFieldValue("price"));
                 nType = GMod.ConvertToInt(e.GetListSourceFieldValue("price_type"));
 
-                if (nType == (int)PriceType.NORMAL) //정액
+                if (nType == (int)MultpriceTable.AmountType.Price) //정액
                 {
                     bPrice = dPrice;
                 }
-                else if (nType == (int)PriceType.PLUS_FIXED) //정액가산
+                else if (nType == (int)MultpriceTable.AmountType.DifferentialAmount) //정액가산
                 {
                     bPrice = dBasePrice + dPrice;
 
                 }
-                else if (nType == (int)PriceType.PERCENT) //원가 백분율
+                else if (nType == (int)MultpriceTable.AmountType.RatePrice) //원가 백분율
                 {
                     // The percentage result is rounded to OptPriceDecNum places, half away from
                     // zero, before any unit rounding below. For example, base 1,234 at 15% gives
@@ -895,7 +895,7 @@ namespace J3Main
                 // Fixed (NORMAL) prices are shown exactly as typed. Only surcharge and percentage
                 // results get unit rounding, and an unknown unitopt value leaves the price
                 // unchanged.
-                if (nType != (int)PriceType.NORMAL && unitopt != (int)UnitCalcType.NONE)
+                if (nType != (int)MultpriceTable.AmountType.Price && unitopt != (int)RoundUpDownMethod.NONE)
                 {
                     // The unit is 10 to the power of |digit|+1. A digit setting of 0 gives a unit
                     // of 10 and a setting of 1 gives 100, and a negative setting acts like its
@@ -905,16 +905,16 @@ namespace J3Main
                     switch (unitopt)
                     {
 
-                        case (int)UnitCalcType.ROUND:
+                        case (int)RoundUpDownMethod.ROUND:
                             bPrice = Math.Round(bPrice / calUnit, MidpointRounding.AwayFromZero) * calUnit;
 
                             break;
-                        case (int)UnitCalcType.CEIL:
+                        case (int)RoundUpDownMethod.ROUNDUP:
                             bPrice = Math.Ceiling(bPrice / calUnit) * calUnit;
 
                             break;
 
-                        case (int)UnitCalcType.FLOOR:
+                        case (int)RoundUpDownMethod.ROUNDDOWN:
                             bPrice = Math.Floor(bPrice / calUnit) * calUnit;
 
                             break;

@@ -476,7 +476,7 @@ namespace J3Main
 
             // The 11st delivery number column is shown because IsValidDataType reads dlvNo from
             // m_dtTable.
-            if (i_SiteCateKey == 3) { dataGridOrd.AddColumn("배송방법", "dlvNo"); }
+            if (i_SiteCateKey == 3) { dataGridOrd.Columns.Add(new DevExpress.Xpf.Grid.GridColumn { Header = "배송방법", FieldName = "dlvNo" }); }
         }
 
         // 필드 콤보박스 초기화.

@@ -131,7 +131,7 @@ namespace J3Main
 
         private void InitControls()
         {
-            FillComboBoxUtil.Fill(cmbDelivery_type, DbObject.OmSiteKeyTable.GetFillComboBoxData_Code(FillComboBoxUtil.TopItemType.NONE, 0), FillComboBoxUtil.TopItemType.NONE, m_cfgForm.GetValue("오픈마켓_송장내보내기_택배사", "-1"));
+            FillComboBoxUtil.Fill(cmbDelivery_type, DbObject.OmSiteKeyTable.GetFillComboBoxData_Code((int)FillComboBoxUtil.TopItemType.NONE, 0), FillComboBoxUtil.TopItemType.NONE, m_cfgForm.GetValue("오픈마켓_송장내보내기_택배사", "-1"));
         }
 
         private void RefreshSheet()

@@ -89,7 +89,7 @@ namespace J3Main
         {
             // The view permission is checked after rendering, and the window closes silently if it
             // is missing.
-            if (!GVar.Auth.CheckAuth(GetType().Name, DbObject.AuthorityType.VIEW_OR_USE, _IsErrorShow: false)) { Close(); return; }
+            if (!GVar.Auth.CheckAuth(GetType().Name, DbObject.AuthorityType.VIEW_OR_USE, _isShowMsg: false)) { Close(); return; }
         }
 
         private void Window_Closing(object sender, ItemCancelEventArgs e)

@@ -4,6 +4,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 using MjLib;
+using MjWpfForms;
 using J3Main.Properties;
 using J3Main.BaseClasses;
 using J3Main.Modules;
