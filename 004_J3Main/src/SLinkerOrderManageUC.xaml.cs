@@ -2098,7 +2098,7 @@ namespace J3Main
                 prms.BizMode = BizMode.SALE;
                 prms.IsAllowAddNew = true;
                 prms.AddTitleName = sMsgCode;
-                DataRow nRowFind = TableBase.ShowFindWindow<CustomersTable.DataFind, CustomersFindWindow.Params>(new CustomersTable.DataFind(), prms, Window.GetWindow(this));
+                DataRow nRowFind = TableBase.ShowFindWindow(new CustomersTable.DataFind(), prms, Window.GetWindow(this));
                 if (nRowFind != null)
                 {
                     iCCode = int.Parse(nRowFind["code"].ToString());
@@ -2238,7 +2238,7 @@ namespace J3Main
                 prms.BizMode = BizMode.SALE;
                 prms.IsAllowAddNew = true;
                 prms.AddTitleName = sMsgCode;
-                DataRow nRow = TableBase.ShowFindWindow<CustomersTable.DataFind, CustomersFindWindow.Params>(new CustomersTable.DataFind(), prms, Window.GetWindow(this));
+                DataRow nRow = TableBase.ShowFindWindow(new CustomersTable.DataFind(), prms, Window.GetWindow(this));
                 if (nRow != null)
                 {
                     iCCode = int.Parse(nRow["code"].ToString());
@@ -2351,7 +2351,7 @@ namespace J3Main
                         prms.IsAllowProdAddNew = false;
                         prms.Ocode = int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"));
                         prms.IsShopLinkSyncYn = true;
-                        drRow = TableBase.ShowFindWindow<ProductTable.DataFind, ProductDalvazoFindWindow.Params>(new ProductTable.DataFind(), prms, Window.GetWindow(this));
+                        drRow = TableBase.ShowFindWindow(new ProductTable.DataFind(), prms, Window.GetWindow(this));
                     }
                     else if (bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")) == false)
                     {
@@ -2360,7 +2360,7 @@ namespace J3Main
                         prms.IsAllowProdAddNew = false;
                         prms.Ocode = int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"));
                         prms.IsShopLinkSyncYn = true;
-                        drRow = TableBase.ShowFindWindow<ProductTable.DataFind, ProductFindWindow.Params>(new ProductTable.DataFind(), prms, Window.GetWindow(this));
+                        drRow = TableBase.ShowFindWindow(new ProductTable.DataFind(), prms, Window.GetWindow(this));
                     }
                     else
                     {
@@ -2369,7 +2369,7 @@ namespace J3Main
                         prms.IsAllowProdAddNew = false;
                         prms.Ocode = int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"));
                         prms.IsShopLinkSyncYn = true;
-                        drRow = TableBase.ShowFindWindow<ProductTable.DataFind, ProductInformalFindWindow.Params>(new ProductTable.DataFind(), prms, Window.GetWindow(this));
+                        drRow = TableBase.ShowFindWindow(new ProductTable.DataFind(), prms, Window.GetWindow(this));
 
                     }
 

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
+using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;

@@ -20,6 +20,9 @@ namespace J3Main
     {
         #region [ 집계 함수 ]
 
+        /// <summary>cmbHideSumType의 항목 순서 (SaleInspectionManageUC와 같음): 0 전체표시, 1 전체숨김, 2 전표/일 표시, 3 전표/일/월 표시</summary>
+        private enum HIDE_SUMTYPE { MONTH별과_YEAR별 = 0, 기간별합계 = 1, MONTH별과_YEAR별2 = 3 }
+
         private void InitSpread2()
         {
             dataGridSum.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
@@ -68,7 +71,7 @@ namespace J3Main
         }
 
         // 집계표를 모두 갱신하는 공통메서드
-        private void RefreshSumGridAll(bool _isForceSum, bool _isRecvOnly)
+        private void RefreshSumGridAll(bool _isForceSum, bool _isRecvOnly = false)
         {
             int ccode = fbCustomer.GetCodeToInt();
             int gcode = fbProject.GetCodeToInt();

@@ -2994,7 +2994,7 @@ namespace J3Main
                         dataGrid[DGcount].Columns.Remove(l_GridClounmn);
                     }
 
-                    dataGrid[DGcount].Columns.Add("No", "No");
+                    dataGrid[DGcount].Columns.Add(new DevExpress.Xpf.Grid.GridColumn { FieldName = "No", Header = "No" });
                     dataGrid[DGcount].Columns["No"].Visible = true;
                     dataGrid[DGcount].Columns["No"].VisibleIndex = 0;
                     dataGrid[DGcount].Columns["No"].Width = 60;

@@ -57,7 +57,7 @@ public partial class SaleSaveUC2 : MdiChildCommon
         string[] sheetTitles = new string[2] { "전표", "합계" };
         // The two grids become two sheets of one workbook, paired by position with sheetTitles.
         // Both arrays must keep the same length and order.
-        GMod.ExportToExcel_Multy(new MjDataGrid[2] { dataGrid1, dataGridSum }, sheetTitles, "", useGridFilter: false);
+        GMod.ExportToExcel_Multy(new MjDataGrid[2] { dataGrid1, dataGridSum }, sheetTitles, "");
     }
 
     private void btnOption_Click(object sender, RoutedEventArgs e)

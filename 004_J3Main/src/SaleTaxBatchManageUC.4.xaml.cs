@@ -163,9 +163,9 @@ namespace J3Main
                     {
                         // The flag is set before every call. It is cleared only when the user
                         // accepts a failed lookup.
-                        BaseClasses.GetCrnRequest.m_bCheckCrnYn = true;
+                        GetCrnRequest.m_bCheckCrnYn = true;
 
-                        if (BaseClasses.GetCrnRequest.CheckCrnYn_API(row["comp_sn"].ToString(), out _sMsg) == false)
+                        if (GetCrnRequest.CheckCrnYn_API(row["comp_sn"].ToString(), out _sMsg) == false)
                         {
                             // A message containing "400" is treated as a tax service outage, and
                             // the user may go on without the check. Any other failure is taken as
@@ -179,7 +179,7 @@ namespace J3Main
                                 }
                                 else
                                 {
-                                    BaseClasses.GetCrnRequest.m_bCheckCrnYn = false;
+                                    GetCrnRequest.m_bCheckCrnYn = false;
                                 }
                             }
                             else

@@ -492,7 +492,7 @@ namespace J3Main
                 panel = ((MainWindow)System.Windows.Application.Current.MainWindow).GetPanelByTagName("SaleSaveUC2_SALE");
                 if (panel != null && this.m_SaleMastNO != -1 && ((SaleSaveUC2)panel).IsExistMidx(this.m_SaleMastNO))
                 {
-                    ((SaleSaveUC2)panel).NeedRefreshState = (int)TalletixErpGlobal.SaleSaveUC2RefreshState.TAX;
+                    ((SaleSaveUC2)panel).NeedRefreshState = 1;    // 계산서 발행에 따른 갱신: SaleSaveUC2는 0보다 크면 다시 읽는다
                 }
             }
             #endregion

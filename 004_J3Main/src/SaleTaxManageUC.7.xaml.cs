@@ -17,6 +17,9 @@ namespace J3Main
 {
     public partial class SaleTaxManageUC : MdiChildCommon
     {
+        /// <summary>cmbInputTypeShop의 항목 순서: 0 전체, 1 매장 (shop_type = 0), 2 쇼핑몰 (shop_type &lt;&gt; 0)</summary>
+        private enum C_TYPE_SHOP { 전체 = 0, 매장 = 1, 쇼핑몰 = 2 }
+
         private string GetSqlSelect_Detail_New()
         {
             string sSql = string.Empty;
@@ -538,7 +541,7 @@ namespace J3Main
                 m_dtTable_Select.Dispose();
             m_dtTable_Select = GVar.Db.GetDataTable(sSql, true, false);
 
-            SetIssueTargetKeys((int)C_TARGET_HEADINGS.발행, dtTable_IssueTarget, nGridRowHandle);
+            SetIssueTargetKeys(1, dtTable_IssueTarget, nGridRowHandle);     // 품목별 발행: 상품명/규격/상품으로 묶는다 (GetIssueGroupKey)
             // The primary key on mkey only works because the numbering is unique within a single
             // query run.
             GVar.Db.CreateTablePrimaryKey(m_dtTable_Select, new string[] { "mkey" });

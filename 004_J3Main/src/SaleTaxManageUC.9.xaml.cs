@@ -561,7 +561,7 @@ namespace J3Main
                     fbProject.ClearTextAndCode();
                     // The project finder is limited to the customer just found. On failure it is
                     // set to CCode -1, and any project picked before is cleared.
-                    fbProject.Parms.CCode = fbCustomers.GetCodeToInt(0);
+                    ((ProjectFindWindow.Params)fbProject.Parms).CCode = fbCustomers.GetCodeToInt(0);
                 }
             }
             else
@@ -569,7 +569,7 @@ namespace J3Main
                 if (m_bProjectUseYn)
                 {
                     fbProject.ClearTextAndCode();
-                    fbProject.Parms.CCode = -1;
+                    ((ProjectFindWindow.Params)fbProject.Parms).CCode = -1;
                 }
             }
         }

@@ -518,7 +518,7 @@ namespace J3Main
             dtTable_Check.Rows[0]["vat"] = _nRow["vat"];
             
 
-            if (!m_dbDet.IsValidInput_Brameza(SaveMode.EDIT, dtTable_Check.Rows[0]))
+            if (!m_dbDet.IsValidInput_Marsa(SaveMode.EDIT, dtTable_Check.Rows[0]))
             {
                 // The specific message from the validator is preferred; the generic resource text
                 // is used only when the validator gives none.

@@ -98,7 +98,7 @@ namespace J3Main
             }
             
             // 상품대분류
-            FillComboBoxUtil.Fill(this.cmbProduct, ProductCategoryTable.GetFillComboBoxData(true, (int)ProductCategoryTable.ProductCateType.Middle), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct" + m_BizMode.ToString() , "-1"));
+            FillComboBoxUtil.Fill(this.cmbProduct, ProductCategoryTable.GetFillComboBoxData(true, -1), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct" + m_BizMode.ToString() , "-1"));
             // 사업장별 사용상품만 검색하는 가
             m_bOfficeProdView = bool.Parse(GVar.ConfigDB.GetValue("사업장별지정상품만검색", "False"));
             m_bOfficePCategoryView = bool.Parse(GVar.ConfigDB.GetValue("사업장별지정상품소분류만검색", "False"));

@@ -254,7 +254,7 @@ namespace J3Main
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            GMod.ExportToExcel(dataGrid1, fixedBand: false);
+            GMod.ExportToExcel(dataGrid1);
         }
 
         private void btnQuery_Click(object sender, RoutedEventArgs e)

@@ -96,7 +96,7 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonAllalor && txtFind.Text != string.Empty && m_FindSetupWindow.SelCount() > 0)
             {
-                sWhere = sWhere + " AND (" + m_FindSetupWindow.GetSQL(txtFind.Text, withSum: false, symbol: false) + ")";
+                sWhere = sWhere + " AND (" + m_FindSetupWindow.GetSQL(txtFind.Text) + ")";
             }
             if (((ComboBox)cmbProductCategory2).SelectedIndex > 0)
             {

@@ -268,7 +268,7 @@ namespace J3Main
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
             string tabName = string.Empty;
-            GMod.ExportToExcel(this.dataGrid1, false, pa_tabName: tabName);
+            GMod.ExportToExcel(this.dataGrid1, false, tabName);
         }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
