@@ -70,7 +70,7 @@ namespace J3Main
             if (bool.Parse(m_cfgForm.GetValue("견적서인쇄_커스텀양식사용", false.ToString())))
             {
                 ////커스텀 양식
-                EstimateReport_New __rpt = new EstimateReport_New(m_dtRowMst, m_dtTableDet, null, m_dtRowOffice, strTotalHangul, columnWidth, m_DataGridPrintWith, m_Items);
+                EstimateReport_New __rpt = new EstimateReport_New(m_dtRowMst, m_dtTableDet, null, m_dtRowOffice, strTotalHangul, columnWidth, m_DataGridPrintWith, m_Items, "");
                 // Image export writes a single file that holds the pages one after another.
                 __rpt.ExportOptions.Image.ExportMode = DevExpress.XtraPrinting.ImageExportMode.SingleFilePageByPage; 
                 // Hides open, save, export, e-mail, direct-print and page-setup commands, so the
@@ -116,7 +116,7 @@ namespace J3Main
             else
             {
                ////구 양식
-                EstimateReport __rpt = new EstimateReport(m_dtRowMst, m_dtTableDet, null, m_dtRowOffice, strTotalHangul, columnWidth, m_DataGridPrintWith, m_Items);
+                EstimateReport __rpt = new EstimateReport(m_dtRowMst, m_dtTableDet, null, m_dtRowOffice, strTotalHangul, columnWidth, m_DataGridPrintWith, m_Items, "");
                 // The old layout is set up exactly like the custom layout above and differs only
                 // in the report class. Keep both branches in step.
                 __rpt.ExportOptions.Image.ExportMode = DevExpress.XtraPrinting.ImageExportMode.SingleFilePageByPage;

@@ -567,7 +567,7 @@ namespace J3Main
         /// m_NidxList are left as they are.
         /// </summary>
         private double GetReceiveNidxList(DataTable _mainTable, DataTable _saleTable, int _ccode, string _dealdate, int _midx, ref List<int> _prevNidxKeyList,
-            DateTime _data_created, bool _bProject = false, int _gcode = 0, string _midxs = "", string _dealdates = "", BaseClasses.ReceiptPrint.TotalInfo _totalInfo = null, int _iDealType = -1)
+            DateTime _data_created, bool _bProject = false, int _gcode = 0, string _midxs = "", string _dealdates = "", TotalInfo _totalInfo = null, int _iDealType = -1)
         {
             string sPrevNidxKeys = string.Empty;
 

@@ -134,11 +134,11 @@ namespace J3Main {
             // A null table means no query has run yet, which is different from a query that
             // returned no rows.
             if (m_dtTable == null) {
-                MsgBox.ShowInformation(Resources.Str05323);
+                MsgBox.ShowInformation(Properties.Resources.Str05323);
                 return;
             }
             if (dataGrid1.SelectedItems.Count == 0) {
-                MsgBox.ShowInformation(Resources.Str05325);
+                MsgBox.ShowInformation(Properties.Resources.Str05325);
                 return;
             }
             
@@ -160,7 +160,7 @@ namespace J3Main {
                     // Assumes dealdate is never DBNull; a null value would throw on this cast.
                     var dealdate = (DateTime)row["dealdate"];
                     if (GMod.GetPastDayYN(dealdate)) {
-                        MsgBox.ShowInformation(Resources.Str05321);
+                        MsgBox.ShowInformation(Properties.Resources.Str05321);
                         return;
                     }
                 }               
@@ -401,10 +401,10 @@ namespace J3Main {
 
             #region CmbUserType 고객/담당자/승인자 구분
             var userTypeList = new List<KeyValuePair<int, string>>();
-            userTypeList.Add(new KeyValuePair<int, string>(0, Resources.Str02132));
-            userTypeList.Add(new KeyValuePair<int, string>(1, Resources.Str04983));
-            userTypeList.Add(new KeyValuePair<int, string>(2, Resources.Str04982));
-            userTypeList.Add(new KeyValuePair<int, string>(3, Resources.Str05646));
+            userTypeList.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str02132));
+            userTypeList.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str04983));
+            userTypeList.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str04982));
+            userTypeList.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str05646));
             CmbUserType.ItemsSource = userTypeList;
             // Saved settings are parsed with int.Parse, so a non-numeric stored value throws here
             // and aborts initialization.
@@ -413,29 +413,29 @@ namespace J3Main {
 
             #region cmbOrderBy1
             var orderByList1 = new List<KeyValuePair<int, string>>();
-            orderByList1.Add(new KeyValuePair<int, string>(0, Resources.Str00516)); // 적요
-            orderByList1.Add(new KeyValuePair<int, string>(1, Resources.Str00421)); // 상품명
-            orderByList1.Add(new KeyValuePair<int, string>(2, Resources.Str00170)); // 규격
-            orderByList1.Add(new KeyValuePair<int, string>(3, Resources.Str00634)); // 정번호
-            orderByList1.Add(new KeyValuePair<int, string>(4, Resources.Str05328)); // 바로가기
-            orderByList1.Add(new KeyValuePair<int, string>(5, Resources.Str00105)); // 수정일
+            orderByList1.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00516)); // 적요
+            orderByList1.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00421)); // 상품명
+            orderByList1.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str00170)); // 규격
+            orderByList1.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str00634)); // 정번호
+            orderByList1.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str05328)); // 바로가기
+            orderByList1.Add(new KeyValuePair<int, string>(5, Properties.Resources.Str00105)); // 수정일
             cmbOrderBy1.ItemsSource = orderByList1;
             cmbOrderBy1.SelectedIndex = int.Parse(m_cfgForm.GetValue("거래명세표_정렬구분1", "0"));
             #endregion
 
             #region cmbOrderBy2
             var orderByList2 = new List<KeyValuePair<int, string>>();
-            orderByList2.Add(new KeyValuePair<int, string>(0, Resources.Str00117)); // 동록일
-            orderByList2.Add(new KeyValuePair<int, string>(1, Resources.Str00086)); // 상품
-            orderByList2.Add(new KeyValuePair<int, string>(2, Resources.Str00551)); // 상품타입
-            orderByList2.Add(new KeyValuePair<int, string>(3, Resources.Str00829)); // 시리얼넘버
-            orderByList2.Add(new KeyValuePair<int, string>(4, Resources.Str00085)); // 프로젝트
-            orderByList2.Add(new KeyValuePair<int, string>(5, Resources.Str03674)); // 제조사
-            orderByList2.Add(new KeyValuePair<int, string>(6, Resources.Str01913)); // 바코드
+            orderByList2.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00117)); // 동록일
+            orderByList2.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00086)); // 상품
+            orderByList2.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str00551)); // 상품타입
+            orderByList2.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str00829)); // 시리얼넘버
+            orderByList2.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str00085)); // 프로젝트
+            orderByList2.Add(new KeyValuePair<int, string>(5, Properties.Resources.Str03674)); // 제조사
+            orderByList2.Add(new KeyValuePair<int, string>(6, Properties.Resources.Str01913)); // 바코드
             // The value 6 appears twice and 7 is absent, so the two barcode entries share a key.
-            orderByList2.Add(new KeyValuePair<int, string>(6, Resources.Str01810)); // 바코드2
-            orderByList2.Add(new KeyValuePair<int, string>(8, Resources.Str13040)); // 원 산지
-            orderByList2.Add(new KeyValuePair<int, string>(9, Resources.Str02258)); // 대표단가
+            orderByList2.Add(new KeyValuePair<int, string>(6, Properties.Resources.Str01810)); // 바코드2
+            orderByList2.Add(new KeyValuePair<int, string>(8, Properties.Resources.Str13040)); // 원 산지
+            orderByList2.Add(new KeyValuePair<int, string>(9, Properties.Resources.Str02258)); // 대표단가
             orderByList2.Add(new KeyValuePair<int, string>(10, "상품코드")); // 상품코드
             // 정렬11 : 임의번호순 : idx_removal
             if (m_bAldarixYn) {
@@ -464,8 +464,8 @@ namespace J3Main {
             #endregion
             #region cmbOrderBy
             var orderByList = new List<KeyValuePair<int, string>>();
-            orderByList.Add(new KeyValuePair<int, string>(0, Resources.Str02433)); // ASC
-            orderByList.Add(new KeyValuePair<int, string>(1, Resources.Str02442)); // DESC
+            orderByList.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str02433)); // ASC
+            orderByList.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str02442)); // DESC
             cmbOrderBy.ItemsSource = orderByList;
             cmbOrderBy.SelectedIndex = int.Parse(m_cfgForm.GetValue("거래명세표_정렬차순", "0"));
             #endregion
@@ -585,12 +585,12 @@ namespace J3Main {
             if (GVar.ConfigDB.AddonLebj6307) {
                 dcpSearch.Visibility = Visibility.Visible;
                 var list = new ArrayList();
-                list.Add(new SearchManageBox.SearchItem("b.pnorm", Resources.Str00083, false));
+                list.Add(new SearchManageBox.SearchItem("b.pnorm", Properties.Resources.Str00083, false));
                 if (m_bizMode == BizMode.SALE) {
-                    list.Add(new SearchManageBox.SearchItem("b.remarks", Resources.Str01956, false));
+                    list.Add(new SearchManageBox.SearchItem("b.remarks", Properties.Resources.Str01956, false));
                 }
                 else {
-                    list.Add(new SearchManageBox.SearchItem("b.remarks", Resources.Str05085, false));
+                    list.Add(new SearchManageBox.SearchItem("b.remarks", Properties.Resources.Str05085, false));
                 }
                 searchManageBox.Setting(list, 2, m_cfgForm);
             }
@@ -621,7 +621,7 @@ namespace J3Main {
                 dataGrid1.SetColumnHidden("dc", true);
                 dataGrid1.SetColumnHidden("tot_amt", true);
                 
-                FloatMsg.Show(Resources.Str04213, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.Str04213, this, false, 1000);
             }
 
             // A copy is taken so that adding error rows never alters the template table returned

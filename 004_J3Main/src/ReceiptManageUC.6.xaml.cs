@@ -17,8 +17,6 @@ namespace J3Main
 	using MjWpfForms;
 	using Newtonsoft.Json;
 	using DataVerify = MjLib.DataVerify;
-	using ToInfo = J3Main.BaseClasses.ReceiptPrint.ToInfo;
-	using FromInfo = J3Main.BaseClasses.ReceiptPrint.FromInfo;
 
 	public partial class ReceiptManageUC : MdiChildCommon
 	{
@@ -46,7 +44,7 @@ namespace J3Main
 			// before any query is run.
 			if (myPrintServer.GetPrintQueues().Count() == 0)
 			{
-				MessageBox.Show(Resources.Str04062, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str04062, Properties.Resources.Str01055);
 				return;
 			}
 
@@ -271,9 +269,9 @@ namespace J3Main
 				{
 					// A project name that is present and differs from Str03961 takes priority, so
 					// the project phone and fax replace the customer line.
-					if (!(string.IsNullOrEmpty(_row["const_name"].ToString())) && _row["const_name"].ToString() != Resources.Str03961)
+					if (!(string.IsNullOrEmpty(_row["const_name"].ToString())) && _row["const_name"].ToString() != Properties.Resources.Str03961)
 					{
-						_Toinfo.PrintTel = string.Format(Resources.Str05346, _Toinfo.ConstHpNo, _Toinfo.ConstFaxNo);
+						_Toinfo.PrintTel = string.Format(Properties.Resources.Str05346, _Toinfo.ConstHpNo, _Toinfo.ConstFaxNo);
 					}
 					else
 					{
@@ -283,13 +281,13 @@ namespace J3Main
 						switch (m_receiptOptions.PrintToTel)
 						{
 							case 0:
-								_Toinfo.PrintTel = string.Format(Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno);
+								_Toinfo.PrintTel = string.Format(Properties.Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno);
 								break;
 							case 1:
-								_Toinfo.PrintTel = string.Format(Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno);
+								_Toinfo.PrintTel = string.Format(Properties.Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno);
 								break;
 							case 2:
-								_Toinfo.PrintTel = string.Format(Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno);
+								_Toinfo.PrintTel = string.Format(Properties.Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno);
 								break;
 							case 3:
 								switch (m_receiptOptions.PrintCharge)
@@ -319,13 +317,13 @@ namespace J3Main
 					switch (m_receiptOptions.PrintToTel)
 					{
 						case 0:
-							_Toinfo.PrintTel = string.Format(Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno);
+							_Toinfo.PrintTel = string.Format(Properties.Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno);
 							break;
 						case 1:
-							_Toinfo.PrintTel = string.Format(Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno);
+							_Toinfo.PrintTel = string.Format(Properties.Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno);
 							break;
 						case 2:
-							_Toinfo.PrintTel = string.Format(Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno);
+							_Toinfo.PrintTel = string.Format(Properties.Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno);
 							break;
 						case 3:
 							switch (m_receiptOptions.PrintCharge)
@@ -347,13 +345,13 @@ namespace J3Main
 				switch (m_receiptOptions.PrintToTel)
 				{
 					case 0:
-					_Toinfo.PrintTel = string.Format(Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno);
+					_Toinfo.PrintTel = string.Format(Properties.Resources.Str05346, _Toinfo.Telno, _Toinfo.Faxno);
 					break;
 					case 1:
-						_Toinfo.PrintTel = string.Format(Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno);
+						_Toinfo.PrintTel = string.Format(Properties.Resources.Str05345, _Toinfo.Telno, _Toinfo.Hpno);
 						break;
 					case 2:
-						_Toinfo.PrintTel = string.Format(Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno);
+						_Toinfo.PrintTel = string.Format(Properties.Resources.Str05347, _Toinfo.Hpno, _Toinfo.Faxno);
 						break;
 					case 3:
 						switch (m_receiptOptions.PrintCharge)
@@ -385,7 +383,7 @@ namespace J3Main
 
 						sql = "SELECT bankalias FROM bank WHERE code = " + GMod.ConvertToInt(_row["cms_bankcode"]).ToString();
 						strBankAlias = GVar.Db.ExecuteScalar(sql);
-						_Toinfo.CustBankBook = string.Format(Resources.Str05353, strBankAlias, _row["cms_acntnumber"].ToString(), _row["cms_accountholder"].ToString());
+						_Toinfo.CustBankBook = string.Format(Properties.Resources.Str05353, strBankAlias, _row["cms_acntnumber"].ToString(), _row["cms_accountholder"].ToString());
 					}
 				}
 				else if (GMod.ConvertToInt(_row["bankbook_code_sale"]) > 0)
@@ -399,7 +397,7 @@ namespace J3Main
 					DataRow dr = GVar.Db.GetDataRow(sql);
 					if (dr != null)
 					{
-						_Toinfo.CustBankBook = string.Format(Resources.Str05353, dr["bankalias"].ToString(), dr["acntnumber"].ToString(), dr["accountholder"].ToString());
+						_Toinfo.CustBankBook = string.Format(Properties.Resources.Str05353, dr["bankalias"].ToString(), dr["acntnumber"].ToString(), dr["accountholder"].ToString());
 					}
 				}
 			}
@@ -569,15 +567,15 @@ namespace J3Main
 			{
 				case 0:
 					// FromInfo의 자료들을 출력 (담당자, 전화번호, 팩스번호)
-					_FromInfo.PrintTel = string.Format(Resources.Str05354, _FromInfo.Telno, _FromInfo.Faxno);
+					_FromInfo.PrintTel = string.Format(Properties.Resources.Str05354, _FromInfo.Telno, _FromInfo.Faxno);
 					break;
 				case 1:
 					// FromInfo의 자료들을 출력 (담당자, 전화번호, H.P)
-					_FromInfo.PrintTel = string.Format(Resources.Str05357, _FromInfo.Telno, _FromInfo.Hpno);
+					_FromInfo.PrintTel = string.Format(Properties.Resources.Str05357, _FromInfo.Telno, _FromInfo.Hpno);
 					break;
 				case 2:
 					// FromInfo의 자료들을 출력 (담당자, H.P, 팩스)
-					_FromInfo.PrintTel = string.Format(Resources.Str05355, _FromInfo.Hpno, _FromInfo.Faxno);
+					_FromInfo.PrintTel = string.Format(Properties.Resources.Str05355, _FromInfo.Hpno, _FromInfo.Faxno);
 					break;
 				case 3:
 					switch (m_receiptOptions.PrintCharge)

@@ -32,7 +32,7 @@ namespace J3Main
         /// <param name="_dealnum"></param>
         /// <param name="_bProject"></param>
         /// <param name="_gcode"></param>
-        private void GetReceivableData(J3Main.BaseClasses.ReceiptPrint.TotalInfo _totalInfo, int _ccode, int _midx, string _dealdateFrom, string _dealdateTo, 
+        private void GetReceivableData(TotalInfo _totalInfo, int _ccode, int _midx, string _dealdateFrom, string _dealdateTo, 
 					DateTime _data_created, string _dealnum, bool _bProject = false, int _gcode = 0, BizMode _bizMode = BizMode.SALE, bool bDealRecv = false)
 		{
 			// _Receive1 holds the customer's balance; _Receive2 holds the receipts or same-day
@@ -420,7 +420,7 @@ namespace J3Main
         /// <param name="_totalInfo">TotalInfo</param>
         /// <param name="_toInfo">ToInfo</param>
         /// <returns></returns>
-        private int CalPrintProductCount(int _productCount, int _productLineNumber, J3Main.BaseClasses.ReceiptPrint.TotalInfo _totalInfo, J3Main.BaseClasses.ReceiptPrint.ToInfo _toInfo)
+        private int CalPrintProductCount(int _productCount, int _productLineNumber, TotalInfo _totalInfo, ToInfo _toInfo)
 		{
 			// Starts from the product count and adds lines for each extra section the printout
 			// shows. Only page sizes of 7, 15, 21 and 42 lines add rows.

@@ -24,20 +24,10 @@ namespace J3Main
     public partial class ReceiptManageUC : MdiChildCommon
     {
         #region 멤버변수
-        private DataTable m_dtTable;                        // 영수증 정보를 가지고 있는 Datatable   
-        private IConfigManager m_cfgGrid;
-        private BizMode m_bizMode;  
-        private string m_table1M;                           // 접속에 필요한 뷰 또는 조인문  또는 편집에 필요한 테이블 및 느낌표(!)
-        private string m_table1D;                           // 접속에 필요한 뷰 또는 조인문  또는 편집에 필요한 테이블 및 느낌표(!)
 
         //-------------------------------
         // [거래명세표 --> ] 견적서, 작업일보
         //-------------------------------
-        private DataTable m_dtTableDet;
-        private DataRow m_dtRowMst;
-        private int m_estMstIdx;       // 생성된 견적서 Index
-        public int m_iOcode;
-        private bool m_bUniqueYn = false;
         #endregion
 
         #region private 함수
@@ -211,10 +201,6 @@ namespace J3Main
             GVar.Db.ExecuteNonQuery("UPDATE sale_d SET gcode = " + gcode + " WHERE midx = " + midx + " AND seq = " + seq);
         }
 
-        private int i_VisibleIndex_reptDate = -1;
-        private bool b_reptDate;
-        private int iReceiptPublisherVisibleIndex = -1;
-        private bool bIsReceiptPublisherVisible = false;
         /// <summary>
         /// Switches columns and buttons between the standard and summary layouts. Shipment
         /// confirmation is only available in the summary layout, and only in SALE mode with the
@@ -833,5 +819,29 @@ namespace J3Main
 
         #endregion
 
+        /// <summary>
+        /// 전표 데이타 변경 메시지: 같은 업무(매출/매입)의 그 화면이 열려 있으면 다음에 보일 때 다시 조회하도록 표시한다.
+        /// 이미 표시된 요청은 덮어쓰지 않는다.
+        /// </summary>
+        private void SendDataChangedMsg(string _formName)
+        {
+            MdiChildCommon panel = ((MainWindow)Application.Current.MainWindow).GetPanelByTagName(string.Format("{0}_{1}", _formName, m_bizMode.ToString()), false);
+            SaleManageUC manage = panel as SaleManageUC;
+            if (manage != null && manage.NeedRefreshState == 0)
+                manage.NeedRefreshState = 2;
+            SaleSaveUC save = panel as SaleSaveUC;
+            if (save != null && save.NeedRefreshState == 0)
+                save.NeedRefreshState = 2;
+        }
+
+        /// <summary>
+        /// 바뀐 전표(_midx)를 열어 둔 전표입력 화면이 그 전표를 다시 읽어 들이게 한다.
+        /// </summary>
+        private void tradeDataRefresh(int _midx)
+        {
+            SaleSaveUC save = ((MainWindow)Application.Current.MainWindow).GetPanelByTagName(string.Format("{0}_{1}", "SaleSaveUC", m_bizMode.ToString()), false) as SaleSaveUC;
+            if (save != null && save.MasterIndex == _midx)
+                save.RefreshDataTable(_midx);
+        }
     }
 }

@@ -74,7 +74,7 @@ namespace J3Main
 
 
         #region GetProductInfo
-        private ReceiptPrint.ProductInfo GetProductInfo(DataRow _row)
+        private ProductInfo GetProductInfo(DataRow _row)
         {
             // Every column read below must exist in the row's table, because DataRow indexing by
             // name throws on an unknown column. Only the user_define, renlevik and rcpersalarycode
@@ -88,13 +88,13 @@ namespace J3Main
                 switch (_row["slip_type"].ToString())
                 {
                     case "20":
-                        _pname = string.Format("[{0}]", Resources.DB_CD_2320);
+                        _pname = string.Format("[{0}]", Properties.Resources.DB_CD_2320);
                         break;
                     case "21":
-                        _pname = string.Format("[{0}]", Resources.DB_CD_2321);
+                        _pname = string.Format("[{0}]", Properties.Resources.DB_CD_2321);
                         break;
                     case "22":
-                        _pname = string.Format("[{0}]", Resources.DB_CD_2322);
+                        _pname = string.Format("[{0}]", Properties.Resources.DB_CD_2322);
                         break;
                     default:
                         break;
@@ -406,7 +406,7 @@ namespace J3Main
             _packqty = GMod.ConvertToDouble(_row["packqty"]);
             _bowlpackqty = GMod.ConvertToDouble(_row["bowlpackqty"]);
 
-            return new ReceiptPrint.ProductInfo(_pcode, _dealdate, _barcodeText, _pname, _pnorm, _unit, _qty, _price, _supply, _vat, _dc, _bigo,
+            return new ProductInfo(_pcode, _dealdate, _barcodeText, _pname, _pnorm, _unit, _qty, _price, _supply, _vat, _dc, _bigo,
                 _prod_remarks, _boxQty, _pceQty, _bowlQty,
                 _row["user_define1"].ToString(), _barCode, _serialNo, _boxPrice, _cp2201, _row["user_define2"].ToString(), _row["user_define3"].ToString(),
                 _row["user_define4"].ToString(), _row["user_define5"].ToString(), _row["user_define6"].ToString(), _row["user_define7"].ToString(), _row["user_define8"].ToString(),
@@ -423,16 +423,16 @@ namespace J3Main
         /// entries in the result are the same objects as the input, so input items that merged into
         /// others have their fields changed.
         /// </summary>
-        private List<ReceiptPrint.ProductInfo> GetMergeProductList(List<ReceiptPrint.ProductInfo> _productList)
+        private List<ProductInfo> GetMergeProductList(List<ProductInfo> _productList)
         {
-            List<ReceiptPrint.ProductInfo> _tempProductList = new List<ReceiptPrint.ProductInfo>();
+            List<ProductInfo> _tempProductList = new List<ProductInfo>();
             for (int i = 0; i < _productList.Count; i++)
             {
-                ReceiptPrint.ProductInfo _row = _productList[i];
+                ProductInfo _row = _productList[i];
                 bool _check = false;
                 for (int j = 0; j < _tempProductList.Count; j++)
                 {
-                    ReceiptPrint.ProductInfo _tempRow = _tempProductList[j];
+                    ProductInfo _tempRow = _tempProductList[j];
                     if (_tempRow.Name.Equals(_row.Name) && _tempRow.Unit.Equals(_row.Unit) && _tempRow.Price == _row.Price)
                     {
                         // With return handling on, normal lines (detail type 10 or 0) merge only
@@ -578,7 +578,7 @@ namespace J3Main
         /// point balance. _prevNidxKeyList holds the point rows already printed, and they are
         /// excluded so they are not counted twice.
         /// </summary>
-        private void GetPointData(ReceiptPrint.TotalInfo _totalInfo, int _ccode, string _dealdate, int _midx, ref List<int> _prevNidxKeyList, DateTime _data_created, Boolean _bProject = false, int _gcode = 0, string _midxs = "", string _dealdates = "")
+        private void GetPointData(TotalInfo _totalInfo, int _ccode, string _dealdate, int _midx, ref List<int> _prevNidxKeyList, DateTime _data_created, Boolean _bProject = false, int _gcode = 0, string _midxs = "", string _dealdates = "")
         {
             string _sql = string.Empty;
             string _prevNidxKey = string.Empty;
@@ -665,7 +665,7 @@ namespace J3Main
             // only to the last OR term.
             if (_bProject) _sql += string.Format(" AND gcode = {0}", _gcode);
 
-            DataTable _table = GVar.Db.GetDataTable(_sql, scheme: false);
+            DataTable _table = GVar.Db.GetDataTable(_sql);
             double _savePoint = 0.00;
             double _usePoint = 0.00;
             // If the query returns null, the earned and used totals on _totalInfo are left as they

@@ -58,9 +58,9 @@ namespace J3Main
 		private ProjectFindWindow.Params m_parm;
 		private bool m_bSelectionChanged;
 
-		private List<BaseClasses.ReceiptPrint.ToInfo>      m_ListToInfo    = new  List<BaseClasses.ReceiptPrint.ToInfo>();
-		private List<BaseClasses.ReceiptPrint.ProductInfo> m_ProductList   = new  List<BaseClasses.ReceiptPrint.ProductInfo>();
-		private BaseClasses.ReceiptPrint.TotalInfo         m_TotalInfo     = new  BaseClasses.ReceiptPrint.TotalInfo();
+		private List<ToInfo>      m_ListToInfo    = new  List<ToInfo>();
+		private List<ProductInfo> m_ProductList   = new  List<ProductInfo>();
+		private TotalInfo         m_TotalInfo     = new  TotalInfo();
 
 		DataTable     m_dtReceiptType;
 		DataTable m_dtTableDet = null;

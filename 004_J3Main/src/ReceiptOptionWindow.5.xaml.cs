@@ -7,8 +7,6 @@ namespace J3Main {
     /// ReceiptOptionWindow.xaml 的互動邏輯
     /// </summary>
     public partial class ReceiptOptionWindow : Window {
-        /// <summary> 單據類型 DT </summary>
-        DataTable m_dtReceiptType;
 
 
         /// <summary> 取得單據類型 </summary>

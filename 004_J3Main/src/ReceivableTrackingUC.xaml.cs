@@ -104,8 +104,8 @@ namespace J3Main
 
             // Both grids are printed, and both are exported below, whichever one is currently
             // visible.
-            dataGrid1.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
-            dataGrid2.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+            dataGrid1.PrintDialog(content, false, null, true);
+            dataGrid2.PrintDialog(content, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
@@ -209,15 +209,15 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, isGroupable: true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
             
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, isGroupable: true);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
 
-            dataGrid1.SetColumnTypeNumber("pre_bal", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-            dataGrid1.SetColumnTypeNumber("recv_change", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-            dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-            dataGrid1.SetColumnTypeNumber("tot_recv", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
+            dataGrid1.SetColumnTypeNumber("pre_bal", GVar.ConfigDB.OptAmtDecNum);
+            dataGrid1.SetColumnTypeNumber("recv_change", GVar.ConfigDB.OptAmtDecNum);
+            dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum);
+            dataGrid1.SetColumnTypeNumber("tot_recv", GVar.ConfigDB.OptAmtDecNum);
 
             dataGrid1.AddTotalSummary("pre_bal", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.AddTotalSummary("recv_change", GVar.ConfigDB.OptAmtDecNum);
@@ -236,10 +236,10 @@ namespace J3Main
                 dataGrid1.Bands[i].Columns[2].Visible = true;
             }
 
-            dataGrid2.SetColumnTypeNumber("pre_bal", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-            dataGrid2.SetColumnTypeNumber("recv_change", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-            dataGrid2.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-            dataGrid2.SetColumnTypeNumber("tot_recv", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
+            dataGrid2.SetColumnTypeNumber("pre_bal", GVar.ConfigDB.OptAmtDecNum);
+            dataGrid2.SetColumnTypeNumber("recv_change", GVar.ConfigDB.OptAmtDecNum);
+            dataGrid2.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum);
+            dataGrid2.SetColumnTypeNumber("tot_recv", GVar.ConfigDB.OptAmtDecNum);
 
             dataGrid2.AddTotalSummary("pre_bal", GVar.ConfigDB.OptAmtDecNum);
             dataGrid2.AddTotalSummary("recv_change", GVar.ConfigDB.OptAmtDecNum);
@@ -372,7 +372,7 @@ namespace J3Main
                 strSQL += " WHERE 1=1" + where;
                 strSQL += " GROUP BY c.code";
 
-                m_dtTable1 = GVar.Db.GetDataTable(strSQL, showWaitWrapper: false);
+                m_dtTable1 = GVar.Db.GetDataTable(strSQL);
                 // The primary key on code is required for Rows.Find, which both the
                 // opening-balance fill and the per-period fills use.
                 GVar.Db.CreateTablePrimaryKey(m_dtTable1, "code");
@@ -385,9 +385,9 @@ namespace J3Main
 
                 for (int i = 1; i < 11; i++)
                 {
-                    dataGrid1.SetColumnTypeNumber($"tot_amt_year_{i}", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-                    dataGrid1.SetColumnTypeNumber($"recv_year_{i}", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-                    dataGrid1.SetColumnTypeNumber($"remainamount_year_{i}", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
+                    dataGrid1.SetColumnTypeNumber($"tot_amt_year_{i}", GVar.ConfigDB.OptAmtDecNum);
+                    dataGrid1.SetColumnTypeNumber($"recv_year_{i}", GVar.ConfigDB.OptAmtDecNum);
+                    dataGrid1.SetColumnTypeNumber($"remainamount_year_{i}", GVar.ConfigDB.OptAmtDecNum);
 
                     var columnTotal = new DataColumn($"tot_amt_year_{i}", typeof(double));
                     columnTotal.DefaultValue = 0;
@@ -478,7 +478,7 @@ namespace J3Main
                 strSQL += " WHERE 1=1" + where;
                 strSQL += " GROUP BY c.code";
 
-                m_dtTable2 = GVar.Db.GetDataTable(strSQL, showWaitWrapper: false);
+                m_dtTable2 = GVar.Db.GetDataTable(strSQL);
                 GVar.Db.CreateTablePrimaryKey(m_dtTable2, "code");
 
                 var columnPreBal = new DataColumn("pre_bal", typeof(double)); //예전 잔액 컬럼 추가
@@ -487,9 +487,9 @@ namespace J3Main
 
                 for (int i = 1; i < 13; i++)
                 {
-                    dataGrid2.SetColumnTypeNumber($"tot_amt_month_{i}", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-                    dataGrid2.SetColumnTypeNumber($"recv_month_{i}", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
-                    dataGrid2.SetColumnTypeNumber($"remainamount_month_{i}", GVar.ConfigDB.OptAmtDecNum, hasMinus: true);
+                    dataGrid2.SetColumnTypeNumber($"tot_amt_month_{i}", GVar.ConfigDB.OptAmtDecNum);
+                    dataGrid2.SetColumnTypeNumber($"recv_month_{i}", GVar.ConfigDB.OptAmtDecNum);
+                    dataGrid2.SetColumnTypeNumber($"remainamount_month_{i}", GVar.ConfigDB.OptAmtDecNum);
 
                     var columnTotal = new DataColumn($"tot_amt_month_{i}", typeof(double));
                     columnTotal.DefaultValue = 0;
@@ -705,7 +705,7 @@ namespace J3Main
             // Customers whose net is zero are dropped here. In the main table they keep the
             // pre_bal default of 0, so dropping them gives the same result.
             strSQL += $" HAVING SUM(tot_amt) <> 0";
-            pre_bal = GVar.Db.GetDataTable(strSQL, showWaitWrapper: false);
+            pre_bal = GVar.Db.GetDataTable(strSQL);
             GVar.Db.CreateTablePrimaryKey(pre_bal, "code");
 
         }
@@ -722,7 +722,7 @@ namespace J3Main
                 strSQL += " INNER JOIN sale_d AS sd ON s.midx = sd.midx";
                 strSQL += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", Int32.Parse(cmbYear.Text) + "-01-01", Int32.Parse(cmbYear2.Text) + "-12-31");
                 strSQL += " GROUP BY s.ccode, YEAR(s.dealdate)";
-                var dtSale = GVar.Db.GetDataTable(strSQL, showWaitWrapper: false);
+                var dtSale = GVar.Db.GetDataTable(strSQL);
                 foreach (DataRow sale in dtSale.Rows)
                 {
                     DataRow customer = m_dtTable1.Rows.Find(sale["code"]);
@@ -748,7 +748,7 @@ namespace J3Main
                 strSQL1 += " FROM receive AS s";
                 strSQL1 += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", Int32.Parse(cmbYear.Text) + "-01-01", Int32.Parse(cmbYear2.Text) + "-12-31");
                 strSQL1 += " GROUP BY s.ccode, YEAR(s.dealdate)";
-                var dtrecv = GVar.Db.GetDataTable(strSQL1, showWaitWrapper: false);
+                var dtrecv = GVar.Db.GetDataTable(strSQL1);
                 foreach (DataRow sale in dtrecv.Rows)
                 {
                     DataRow customer = m_dtTable1.Rows.Find(sale["code"]);
@@ -774,7 +774,7 @@ namespace J3Main
                 strSQL += " INNER JOIN sale_d AS sd ON s.midx = sd.midx";
                 strSQL += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", Int32.Parse(cmbMonth.Text) + "-01-01", Int32.Parse(cmbMonth.Text) + "-12-31");
                 strSQL += " GROUP BY s.ccode, MONTH(s.dealdate)";
-                var dtSale = GVar.Db.GetDataTable(strSQL, showWaitWrapper: false);
+                var dtSale = GVar.Db.GetDataTable(strSQL);
                 foreach (DataRow sale in dtSale.Rows)
                 {
                     DataRow customer = m_dtTable2.Rows.Find(sale["code"]);
@@ -796,7 +796,7 @@ namespace J3Main
                 strSQL1 += " FROM receive AS s";
                 strSQL1 += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", Int32.Parse(cmbMonth.Text) + "-01-01", Int32.Parse(cmbMonth.Text) + "-12-31");
                 strSQL1 += " GROUP BY s.ccode, month(s.dealdate)";
-                var dtrecv = GVar.Db.GetDataTable(strSQL1, showWaitWrapper: false);
+                var dtrecv = GVar.Db.GetDataTable(strSQL1);
                 foreach (DataRow sale in dtrecv.Rows)
                 {
                     DataRow customer = m_dtTable2.Rows.Find(sale["code"]);

@@ -321,7 +321,7 @@ namespace J3Main {
         private void InitSpread() {
             // [Set.4] from ~ 에 들어갈 데이터그리드의 속성 수정
 
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None);
             this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             this.cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
@@ -356,7 +356,7 @@ namespace J3Main {
 
             // On the select grid, the summaries are added before SetMjStyle, while on dataGrid1
             // the style comes first. Both grids share m_cfgGrid but use different style kinds.
-            this.dataGrid1_Select.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None, true);
+            this.dataGrid1_Select.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.MULTI_SELECT, MjDataGrid.CustomSummaryType.None);
 
             this.dataGrid1_Select.SetColumnTypeNumber("qty", 0, true, false, true, false);
             this.dataGrid1_Select.SetColumnTypeNumber("price", 0, true, false, true, false);

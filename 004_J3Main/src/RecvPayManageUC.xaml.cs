@@ -76,7 +76,7 @@ namespace J3Main
 				case BizMode.BUY:
 					this.backPanel.SetDocumentPanelBackground(BizMode.BUY);
 
-					this.Title = Resources.Str06153;
+					this.Title = Properties.Resources.Str06153;
 					this.Name = BizMode.BUY.ToString();
 					this.m_Title_Name = this.GetType().Name + "_BUY";
 					MainTable = "payment";
@@ -85,7 +85,7 @@ namespace J3Main
 				case BizMode.SALE:
 					this.backPanel.SetDocumentPanelBackground(BizMode.SALE);
 
-					this.Title = Resources.Str06152;
+					this.Title = Properties.Resources.Str06152;
 					this.Name = BizMode.SALE.ToString();
 					this.m_Title_Name = this.GetType().Name + "_SALE";
 					MainTable = "receive";
@@ -189,14 +189,14 @@ namespace J3Main
 
 
 			//검색 항목 표시
-			this.m_FindSetupWindow.AddA("m.submemo", Resources.Str00747, FindSetupWindow.OperatorType.LIKE, true);
-			this.m_FindSetupWindow.AddA("m.remarks", Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
-			this.m_FindSetupWindow.AddN("m.amount", Resources.Str03151, FindSetupWindow.OperatorType.EQUAL, false);
-            this.m_FindSetupWindow.AddN("m.dc", Resources.Str00088, FindSetupWindow.OperatorType.EQUAL, false);
-			this.m_FindSetupWindow.AddN("m.total", Resources.Str00120, FindSetupWindow.OperatorType.EQUAL, false);
+			this.m_FindSetupWindow.AddA("m.submemo", Properties.Resources.Str00747, FindSetupWindow.OperatorType.LIKE, true);
+			this.m_FindSetupWindow.AddA("m.remarks", Properties.Resources.Str00126, FindSetupWindow.OperatorType.LIKE, false);
+			this.m_FindSetupWindow.AddN("m.amount", Properties.Resources.Str03151, FindSetupWindow.OperatorType.EQUAL, false);
+            this.m_FindSetupWindow.AddN("m.dc", Properties.Resources.Str00088, FindSetupWindow.OperatorType.EQUAL, false);
+			this.m_FindSetupWindow.AddN("m.total", Properties.Resources.Str00120, FindSetupWindow.OperatorType.EQUAL, false);
 			if (m_BizMode == BizMode.SALE)
 			{
-				this.m_FindSetupWindow.AddA("m.depositor_name", Resources.Str09262, FindSetupWindow.OperatorType.LIKE, false);
+				this.m_FindSetupWindow.AddA("m.depositor_name", Properties.Resources.Str09262, FindSetupWindow.OperatorType.LIKE, false);
 			}
 
 			// 이전 검색 설정의 복원
@@ -218,8 +218,8 @@ namespace J3Main
                 this.dpChargeCode.Visibility = Visibility.Visible;
             }
             var userTypeItemCollection = new List<KeyValuePair<int, string>>();
-			userTypeItemCollection.Add(new KeyValuePair<int, string>(0, Resources.Str05645)); // 담당자(영업) - 01
-			userTypeItemCollection.Add(new KeyValuePair<int, string>(1, Resources.Str05646)); // 담당자(수금) - 02
+			userTypeItemCollection.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05645)); // 담당자(영업) - 01
+			userTypeItemCollection.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05646)); // 담당자(수금) - 02
 			this.CmbUserType.ItemsSource = userTypeItemCollection;
             this.CmbUserType.SelectedIndex = int.Parse(this.m_cfgForm.GetValue("CmbUserType", "0").ToString());
 
@@ -238,11 +238,11 @@ namespace J3Main
 			// 금액
 			if (m_BizMode == BizMode.SALE)
 			{
-				this.dc.Header = Resources.Str00456;
+				this.dc.Header = Properties.Resources.Str00456;
 			}
 			else
 			{
-				this.dc.Header = Resources.Str04223;
+				this.dc.Header = Properties.Resources.Str04223;
 			}
 
 			//프로젝트 사용유무
@@ -266,8 +266,8 @@ namespace J3Main
 
             // 세금계산서 발행여부
             var colTaxItemCollection = new List<KeyValuePair<int, string>>();
-            colTaxItemCollection.Add(new KeyValuePair<int, string>(0, Resources.Str00022));
-            colTaxItemCollection.Add(new KeyValuePair<int, string>(1, Resources.Str04188));
+            colTaxItemCollection.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00022));
+            colTaxItemCollection.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str04188));
             this.cmbColTaxYn.ItemsSource = colTaxItemCollection;
 
 			if (this.m_BizMode == BizMode.BUY)
@@ -493,7 +493,7 @@ namespace J3Main
 		{
 			if (GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true) == false)
 			{
-				MsgBox.ShowInformation(Resources.Str11068);
+				MsgBox.ShowInformation(Properties.Resources.Str11068);
 				return;
 			}
 
@@ -526,7 +526,7 @@ namespace J3Main
 				return;
 			}
 
-            if (MessageBox.Show("화면내의 조회결과를 대상으로 중복자료를 검색하는 기능입니다.\n\n단순히 거래일자, 거래처, 금액이 동일한 건을 찾아주기 때문에\n\n실제 중복여부는 직접판단하셔야 합니다.\n\n정말, 중복검사를 하시겠습니까?", Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+            if (MessageBox.Show("화면내의 조회결과를 대상으로 중복자료를 검색하는 기능입니다.\n\n단순히 거래일자, 거래처, 금액이 동일한 건을 찾아주기 때문에\n\n실제 중복여부는 직접판단하셔야 합니다.\n\n정말, 중복검사를 하시겠습니까?", Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
 			{
 				string[] cols = { "dealdate", "ccode", "amount", "dealtype" };
 				bool isMatched;
@@ -747,7 +747,7 @@ namespace J3Main
 			this.RefreshDataCount();
 			if (this.m_dtTable.Rows.Count == 0)
 			{
-				FloatMsg.Show(Resources.MSG_ROWS_ZERO, this);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
 			}
 		}
 
@@ -874,13 +874,13 @@ namespace J3Main
 
 			if (nidx == null)
 			{
-				MessageBox.Show(Resources.MSG_EDIT_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
 				return;
 			}
 
 			if (GMod.ConvertToInt(nidx) <= 0)
 			{
-				MessageBox.Show(Resources.MSG_EDIT_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
 				return;
 			}
 
@@ -922,17 +922,17 @@ namespace J3Main
 			}
             else if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
-                Window findWindow = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                Window findWindow = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 if (findWindow != null)
                 {
                     findWindow.Close();
-                    findWindow = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    findWindow = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
                 if (findWindow != null)
                 {
                     return;
                 }
-                new RecvPaySaveWindow_modeless(SaveMode.EDIT, this.m_BizMode)
+                new CallaVel.RecvPaySaveWindow_modeless(SaveMode.EDIT, this.m_BizMode)
                 {
                     Owner = this.Owner,
                     Nidx = nidx,
@@ -1053,17 +1053,17 @@ namespace J3Main
 		{
             if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
-                Window findWindow = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                Window findWindow = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 if (findWindow != null)
                 {
                     findWindow.Close();
-                    findWindow = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    findWindow = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
                 if (findWindow != null)
                 {
                     return;
                 }
-                new RecvPaySaveWindow_modeless(SaveMode.ADDNEW, this.m_BizMode)
+                new CallaVel.RecvPaySaveWindow_modeless(SaveMode.ADDNEW, this.m_BizMode)
                 {
                     Owner = this.Owner,
                     IsShowContinue = true,
@@ -1140,11 +1140,11 @@ namespace J3Main
 			switch (this.m_BizMode)
 			{
 				case BizMode.BUY:
-					strMsg = Resources.Str06154;
+					strMsg = Properties.Resources.Str06154;
 					break;
 
 				case BizMode.SALE:
-					strMsg = Resources.Str06158;
+					strMsg = Properties.Resources.Str06158;
 					break;
 			}
 
@@ -1152,7 +1152,7 @@ namespace J3Main
 				return;
 			if (((DataControlBase)this.dataGrid1).SelectedItems.Count == 0)
 			{
-				MessageBox.Show(Resources.Str06157, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str06157, Properties.Resources.Str01055);
 				return;
 			}
 
@@ -1161,7 +1161,7 @@ namespace J3Main
 			{
 				if (DateTime.Compare(DateTime.Parse(drv.Row["dealdate"].ToString()), GVar.ConfigDB.LastClosingDate) <= 0)
 				{
-					MessageBox.Show(string.Format(Resources.Str06160, GVar.ConfigDB.LastClosingDate), Resources.Str01055);
+					MessageBox.Show(string.Format(Properties.Resources.Str06160, GVar.ConfigDB.LastClosingDate), Properties.Resources.Str01055);
 					return;
 				}
 			}
@@ -1172,7 +1172,7 @@ namespace J3Main
 				{
 					if (_dr.Row["taxno"].ToString() == "1")
 					{
-						MessageBox.Show(Resources.Str06161 + "\n\n" + Resources.Str06155 + "\n\n" + Resources.Str06159, Resources.Str01055);
+						MessageBox.Show(Properties.Resources.Str06161 + "\n\n" + Properties.Resources.Str06155 + "\n\n" + Properties.Resources.Str06159, Properties.Resources.Str01055);
 						return;
 					}
 				}
@@ -1190,7 +1190,7 @@ namespace J3Main
                 }
             }
 
-			if (MsgBox.ShowYesNo(Resources.Str06156, strMsg) == MessageBoxResult.No)
+			if (MsgBox.ShowYesNo(Properties.Resources.Str06156, strMsg) == MessageBoxResult.No)
 			{
 				return;
 			}
@@ -1314,14 +1314,14 @@ namespace J3Main
                     }
                 }
 
-				FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+				FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
 				((DataControlBase)this.dataGrid1).SelectedItems.Clear();
                 this.RefreshSaleSaveUC();
                 ((GridControl)this.dataGrid1).View.Focus();
 			}
 			else
 			{
-				FloatMsg.Show(Resources.MSG_DEL_FAIL, this);
+				FloatMsg.Show(Properties.Resources.MSG_DEL_FAIL, this);
 			}
 
 		}
@@ -1402,7 +1402,7 @@ namespace J3Main
 
 			if (nidx == null)
 			{
-				MessageBox.Show(Resources.MSG_DEL_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
 				return false;
 			}
 
@@ -1412,17 +1412,17 @@ namespace J3Main
 			double _total = double.Parse(dr["total"].ToString());
 			int _b_logcode = int.Parse(dr["b_logcode"].ToString());
 
-			strMsg = Resources.Str06162; //삭제하시겠습니까?
+			strMsg = Properties.Resources.Str06162; //삭제하시겠습니까?
 			switch (this.m_BizMode)
 			{
 				case BizMode.BUY:
-					strMsg = Resources.Str06154;
+					strMsg = Properties.Resources.Str06154;
 					break;
 				case BizMode.SALE:
-					strMsg = Resources.Str06158;
+					strMsg = Properties.Resources.Str06158;
 					break;
 			}
-			if (MsgBox.ShowYesNo(Resources.MSG_DEL_YN, strMsg) == MessageBoxResult.No)
+			if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, strMsg) == MessageBoxResult.No)
 			{
 				return false;
 			}
@@ -1452,7 +1452,7 @@ namespace J3Main
 				this.Before_Office_Customers_Update(this.m_BizMode, _ccode, ocode, _total);
 			}
 
-			FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+			FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
 
 			GVar.Db.DataRowDelete(this.m_dtTable, nidx);
 			((GridControl)this.dataGrid1).View.Focus();
@@ -1471,7 +1471,7 @@ namespace J3Main
 			string nidx = _sNidx;
 			if (nidx == null)
 			{
-				MessageBox.Show(Resources.MSG_DEL_SELECT);
+				MessageBox.Show(Properties.Resources.MSG_DEL_SELECT);
 				return false;
 			}
 
@@ -1494,7 +1494,7 @@ namespace J3Main
 			// 락체크
 			if (DateTime.Compare(_dealdate, GVar.ConfigDB.LastClosingDate) <= 0)
 			{
-				MessageBox.Show(string.Format(Resources.Str06200 + "\n\n" + Resources.Str06203, GVar.ConfigDB.LastClosingDate), Resources.Str01055);
+				MessageBox.Show(string.Format(Properties.Resources.Str06200 + "\n\n" + Properties.Resources.Str06203, GVar.ConfigDB.LastClosingDate), Properties.Resources.Str01055);
 				return false;
 			}
 
@@ -1519,13 +1519,13 @@ namespace J3Main
 			// 상계 키체크
 			if (iReceiveKey == -1)
 			{
-				MessageBox.Show("상계 입금전표 키를 가져오는 오류가 발생하였습니다.", Resources.Str01055);
+				MessageBox.Show("상계 입금전표 키를 가져오는 오류가 발생하였습니다.", Properties.Resources.Str01055);
 				return false;
 			}
 
 			if (iPaymentKey == -1)
 			{
-				MessageBox.Show(Resources.Str06201, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str06201, Properties.Resources.Str01055);
 				return false;
 			}
 
@@ -1564,7 +1564,7 @@ namespace J3Main
 				this.Before_Office_Customers_Update(BizMode.BUY, _ccode, ocode, _total);
 			}
 			//삭제성공 메시지 표시
-			FloatMsg.Show(Resources.MSG_DEL_SUCC, this);
+			FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
 			//삭제된 행 데이터 테이블에서 바로 지워버림.
 			//여기서는 btnQuery를 수행하지 않고 Refresh만 한다. 이유는 기존 데이터가 대부분 그대로 유지되면서 쿼리하는 시간을 줄이기 위한 목적이다.
 			GVar.Db.DataRowDelete(this.m_dtTable, nidx);
@@ -1959,7 +1959,7 @@ namespace J3Main
 
 			if (((DataControlBase)this.dataGrid1).SelectedItems.Count == 0)
 			{
-				MessageBox.Show("회계전표를 생성할 데이터를 선택하여 주십시오.", Resources.Str01055);
+				MessageBox.Show("회계전표를 생성할 데이터를 선택하여 주십시오.", Properties.Resources.Str01055);
 				return;
 			}
 
@@ -1975,7 +1975,7 @@ namespace J3Main
 
             if (((DataControlBase)this.dataGrid1).SelectedItems.Count == 0)
             {
-                MessageBox.Show("회계전표를 생성할 데이터를 선택하여 주십시오.\n이미 회계전표가 생성되어 있는경우는 선택이 자동해제됩니다.", Resources.Str01055);
+                MessageBox.Show("회계전표를 생성할 데이터를 선택하여 주십시오.\n이미 회계전표가 생성되어 있는경우는 선택이 자동해제됩니다.", Properties.Resources.Str01055);
                 return;
             }
 
@@ -1986,7 +1986,7 @@ namespace J3Main
 
 			ProgressDialog progress_dlg = new ProgressDialog();
 
-			progress_dlg.Show(this.Owner, Resources.Str06150, ((DataControlBase)this.dataGrid1).SelectedItems.Count);
+			progress_dlg.Show(this.Owner, Properties.Resources.Str06150, ((DataControlBase)this.dataGrid1).SelectedItems.Count);
 
 			foreach (object cdr in ((DataControlBase)this.dataGrid1).SelectedItems)
 			{
@@ -2003,7 +2003,7 @@ namespace J3Main
 
 			progress_dlg.Close();
 
-			FloatMsg.Show(Resources.Str04060, this, false);
+			FloatMsg.Show(Properties.Resources.Str04060, this, false);
 		}
 
 		/// <summary>

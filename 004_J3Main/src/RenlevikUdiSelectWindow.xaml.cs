@@ -61,7 +61,7 @@ namespace J3Main
             // Styling is applied after RefreshData so the grid already has its ItemsSource when
             // the user's saved column settings are applied.
             this.dataGrid1.SetMjStyle(this.m_cfgGrid, this,
-                MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+                MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 
             InitControl();
         }

@@ -218,7 +218,7 @@ namespace J3Main
             sQuery += " WHERE ccode = " + GMod.ConvertToInt(fbCustomers.Code);
             sQuery += " ORDER BY code";
 
-            m_dtMaster = GVar.Db.GetDataTable(sQuery, bUsingNoLock: true);
+            m_dtMaster = GVar.Db.GetDataTable(sQuery);
             dataGridMaster.ItemsSource = m_dtMaster;
 
             // A blank trailing row is always appended. Typing a name into it creates a new list in
@@ -444,7 +444,7 @@ namespace J3Main
             sQuery += string.Format(" WHERE d.orders_code = {0}", m_lastFocusedOrdersCode);
             sQuery += " ORDER BY d.code";
 
-            m_dtDetail = GVar.Db.GetDataTable(sQuery, bUsingNoLock: true);
+            m_dtDetail = GVar.Db.GetDataTable(sQuery);
             dataGridDetail.ItemsSource = m_dtDetail;
 
             AddDetailNewRow(m_dtDetail);

@@ -77,7 +77,7 @@ namespace J3Main
             }
 
             var content = new MjWpfControls.MjDataGridPrintContent();
-            dataGrid1.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+            dataGrid1.PrintDialog(content, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
@@ -168,7 +168,7 @@ namespace J3Main
             , this
             , MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW
             , MjWpfControls.MjDataGrid.CustomSummaryType.None
-            , true, null, false, true);
+            );
         }
 
         private void RefreshSheet(MjWpfControls.MjDataGrid _datagrid)

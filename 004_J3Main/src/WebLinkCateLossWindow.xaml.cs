@@ -39,7 +39,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
             dataGrid1.SetColumnTypePercent("lossrate1");
             dataGrid1.SetColumnTypePercent("lossrate2");
             dataGrid1.SetColumnTypePercent("lossrate3");

@@ -108,7 +108,7 @@ namespace J3Main {
 			printContent.IsLandscape = true;
 			// This matches the on-screen row height so the padded labels print the same way.
 			printContent.CellHeightSize = 240;
-			dataGrid1.PrintDialog(printContent, false, null, true, false, false, false, false, false, false, false);
+			dataGrid1.PrintDialog(printContent, false, null, true);
 		}
 
 		private void btnExcel_Click(object sender, RoutedEventArgs e) {

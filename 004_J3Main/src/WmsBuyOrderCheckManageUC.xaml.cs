@@ -150,7 +150,7 @@ namespace J3Main
             }
             printContent.Header.CenterText += " )";
             printContent.IsLandscape = true; // 가로정렬
-            dataGrid1.PrintDialog(printContent, false, null, true, false, false, false, false, false, false, false, "", "");
+            dataGrid1.PrintDialog(printContent, false, null, true);
         }
 
         //****************************************************************************************

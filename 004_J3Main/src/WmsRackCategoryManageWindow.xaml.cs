@@ -181,7 +181,7 @@ namespace J3Main
             headerContent.Header.Title = Title + (cmbCate.SelectedIndex + 1).ToString();
             headerContent.Header.LeftText = Properties.Resources.Str00404 + " " + GVar.LoginUser.OfficeName;
             headerContent.IsLandscape = true;
-            dataGrid1.PrintDialog(headerContent, false, null, true, false, false, false, false, false, false);
+            dataGrid1.PrintDialog(headerContent, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
@@ -292,7 +292,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
         }

@@ -302,7 +302,7 @@ namespace J3Main
 			dataGrid1.ItemsSource = m_dtMast;
 			if (m_dtMast.Rows.Count == 0)
 			{
-				FloatMsg.Show(Resources.MSG_FIND_FAIL, false);
+				FloatMsg.Show(Properties.Resources.MSG_FIND_FAIL, false);
 			}
 			else
 			{
@@ -427,7 +427,7 @@ namespace J3Main
 				{
 					if (Int32.Parse(nRow["delprint_order"].ToString()) != 0)
 					{
-						MessageBox.Show("피킹번호가 있는 경우에는 변경할 수가 없습니다.", Resources.Str01055);
+						MessageBox.Show("피킹번호가 있는 경우에는 변경할 수가 없습니다.", Properties.Resources.Str01055);
 						nMRowv.Row[e.Column.FieldName] = e.OldValue;
 						return;
 					}
@@ -447,14 +447,14 @@ namespace J3Main
 					{
 						if (Int32.Parse(nRow["delprint_bundle"].ToString()) == 0)
 						{
-							MessageBox.Show("묶음피킹번호를 먼저 등록하여 주십시오.", Resources.Str01055);
+							MessageBox.Show("묶음피킹번호를 먼저 등록하여 주십시오.", Properties.Resources.Str01055);
 							nMRowv.Row[e.Column.FieldName] = e.OldValue;
 							return;
 						}
 						sDeliveryNum = DuplicDeliveryCheck(Int32.Parse(e.Value.ToString()), nRow);
 						if (sDeliveryNum != string.Empty)
 						{
-							MessageBox.Show("입력한 정렬순번은 이미 송장번호[" + sDeliveryNum + "]에서 사용중입니다." + "\n\n" + "다시 입력하여 주십시오.", Resources.Str01055);
+							MessageBox.Show("입력한 정렬순번은 이미 송장번호[" + sDeliveryNum + "]에서 사용중입니다." + "\n\n" + "다시 입력하여 주십시오.", Properties.Resources.Str01055);
 							nMRowv.Row[e.Column.FieldName] = e.OldValue;
 							return;
 						}
@@ -618,7 +618,7 @@ namespace J3Main
 			var printQueue = new System.Printing.PrintServer();
 			if(printQueue.GetPrintQueues().Count() == 0)
 			{
-				MessageBox.Show(Resources.Str04062, Resources.Str01055);
+				MessageBox.Show(Properties.Resources.Str04062, Properties.Resources.Str01055);
 				return;
 			}
 

@@ -322,7 +322,7 @@ namespace J3Main
                 {
                     if (GetIslandYn(dRow["consignee_zipcode"].ToString()) == true)
                     {
-                        if (MessageBox.Show("자동계산된 [배송비] 입니다." + "\n\n" + "도서산간 지역은 해당배송비에 자동으로" + "\n\n" + "추가도서산간비용이 포함되어 표시됩니다." + "\n\n" + "그래도, 수정하시겠습니까?", Resources.Str06035, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                        if (MessageBox.Show("자동계산된 [배송비] 입니다." + "\n\n" + "도서산간 지역은 해당배송비에 자동으로" + "\n\n" + "추가도서산간비용이 포함되어 표시됩니다." + "\n\n" + "그래도, 수정하시겠습니까?", Properties.Resources.Str06035, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                         {
                             dRow[e.Column.FieldName] = e.OldValue;
                             return;
@@ -334,7 +334,7 @@ namespace J3Main
                     }
                     else
                     {
-                        if (MessageBox.Show("자동계산된 [배송비] 입니다." + "\n\n" + "그래도, 수정하시겠습니까?", Resources.Str06035, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                        if (MessageBox.Show("자동계산된 [배송비] 입니다." + "\n\n" + "그래도, 수정하시겠습니까?", Properties.Resources.Str06035, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                         {
                             dRow[e.Column.FieldName] = e.OldValue;
                             return;
@@ -343,7 +343,7 @@ namespace J3Main
                 }
                 else
                 {
-                    if (MessageBox.Show("자동계산된 [배송비] 입니다." + "\n\n" + "그래도, 수정하시겠습니까?", Resources.Str06035, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                    if (MessageBox.Show("자동계산된 [배송비] 입니다." + "\n\n" + "그래도, 수정하시겠습니까?", Properties.Resources.Str06035, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                     {
                         dRow[e.Column.FieldName] = e.OldValue;
                         return;

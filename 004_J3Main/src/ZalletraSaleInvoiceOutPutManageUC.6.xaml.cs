@@ -117,7 +117,7 @@ namespace J3Main
             sQuery += " WHERE";
             sQuery += " a.invoiceno_det_moto = '" + EscapeSqlText(_sInvoiceno) + "'";
 
-            DataTable dt = GVar.Db.GetDataTable(sQuery, ignoreState: true);
+            DataTable dt = GVar.Db.GetDataTable(sQuery);
 
             // With no result table, the waybill is treated as not inspected.
             if (dt == null) return bYn;
@@ -237,7 +237,7 @@ namespace J3Main
             sQuery += " a.invc_no IN (" + m_sPrintinvoice + ")";
             sQuery += " ORDER BY a.invc_no";
 
-            dt = GVar.Db.GetDataTable(sQuery, ignoreState: true);
+            dt = GVar.Db.GetDataTable(sQuery);
 
             if (dt != null && dt.Rows.Count > 0)
             {
@@ -277,7 +277,7 @@ namespace J3Main
 
                 sQuery += " GROUP BY a.invoiceno_det_moto";
 
-                DataTable dt2 = GVar.Db.GetDataTable(sQuery, ignoreState: true);
+                DataTable dt2 = GVar.Db.GetDataTable(sQuery);
 
                 if (dt2 != null && dt2.Rows.Count > 0)
                 {
@@ -393,7 +393,7 @@ namespace J3Main
                     }
                 }
 
-                dt3 = GVar.Db.GetDataTable(sQuery, ignoreState: true);
+                dt3 = GVar.Db.GetDataTable(sQuery);
                 #endregion
 
                 string sMsg = string.Empty;
@@ -553,7 +553,7 @@ namespace J3Main
             sQuery += " ORDER BY sc_price DESC";
             sQuery += " LIMIT 1";
 
-            dtTable = GVar.Db.GetDataTable(sQuery, notMakeTime: true, ignoreState: true);
+            dtTable = GVar.Db.GetDataTable(sQuery);
 
             if (dtTable == null)
             {
@@ -606,7 +606,7 @@ namespace J3Main
             sQuery += " WHERE";
             sQuery += " a.shopexport_code = " + sShopExport_code;
 
-            dtTable = GVar.Db.GetDataTable(sQuery, ignoreState: true);
+            dtTable = GVar.Db.GetDataTable(sQuery);
 
             if (dtTable == null) return;
 
@@ -788,18 +788,6 @@ namespace J3Main
             return items.Length > 0 ? items[0] : string.Empty;
         }
 
-        /// <summary>
-        /// SQL 문자열 리터럴에 넣을 값의 따옴표와 역슬래시를 이스케이프합니다.
-        /// </summary>
-        private static string EscapeSqlText(string _sValue)
-        {
-            // Null is treated like an empty value.
-            if (_sValue == null) return string.Empty;
-
-            // Backslashes are doubled before quotes are doubled, so a value like O'Re\ becomes
-            // O''Re\\ inside the literal. Null becomes an empty literal.
-            return _sValue.Replace("\\", "\\\\").Replace("'", "''");
-        }
         #endregion
 
         #region 저장윈도우 핸들러

@@ -455,7 +455,7 @@ namespace J3Main
         {
             this.dataGrid1.SetMjStyle(m_cfgGrid, this
                 , MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None
-                , true, null, false, true);
+                );
 
             // Quantity uses the configured quantity decimals. Weight and volume share the weight
             // decimals. Charges are shown with no decimals.

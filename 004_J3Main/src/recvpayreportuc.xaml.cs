@@ -58,7 +58,7 @@ namespace J3Main
             {
                 case BizMode.BUY:
                     ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.BUY, true);
-                    Title = Resources.Str06148;
+                    Title = Properties.Resources.Str06148;
                     Name = BizMode.BUY.ToString();
                     m_Title_Name = GetType().Name + "_BUY";
                     m_UTitle_Name += "_BUY";
@@ -66,7 +66,7 @@ namespace J3Main
                     break;
                 case BizMode.SALE:
                     ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.SALE, true);
-                    Title = Resources.Str06147;
+                    Title = Properties.Resources.Str06147;
                     Name = BizMode.SALE.ToString();
                     m_Title_Name = GetType().Name + "_SALE";
                     m_UTitle_Name += "_SALE";
@@ -93,9 +93,9 @@ namespace J3Main
             txt_stime.EditValue = "2015-01-01 00:00:00";
             txt_etime.EditValue = "2015-01-01 23:59:59";
 
-            FillComboBoxUtil.Fill(cmbGroup1, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Resources.Str01661, m_cfgForm.GetValue("cmbGroup1", "-1"));
-            FillComboBoxUtil.Fill(cmbGroup2, CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Resources.Str01663, m_cfgForm.GetValue("cmbGroup2", "-1"));
-            FillComboBoxUtil.Fill(cmbGroup3, CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Resources.Str01664, m_cfgForm.GetValue("cmbGroup3", "-1"));
+            FillComboBoxUtil.Fill(cmbGroup1, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661, m_cfgForm.GetValue("cmbGroup1", "-1"));
+            FillComboBoxUtil.Fill(cmbGroup2, CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Properties.Resources.Str01663, m_cfgForm.GetValue("cmbGroup2", "-1"));
+            FillComboBoxUtil.Fill(cmbGroup3, CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Properties.Resources.Str01664, m_cfgForm.GetValue("cmbGroup3", "-1"));
             FillComboBoxUtil.Fill(cmbDealType, RecvPayTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, null);
             Set_fbList();
 
@@ -105,11 +105,11 @@ namespace J3Main
             crOption.IsAllowAddNew = true;
             fbCRCard.Parms = crOption;
 
-            m_FindSetupWindow.AddA("m.submemo", Resources.Str00747, default(FindSetupWindow.OperatorType), true);
-            m_FindSetupWindow.AddA("m.remarks", Resources.Str00126);
-            m_FindSetupWindow.AddN("m.amount", Resources.Str03151);
-            m_FindSetupWindow.AddN("m.dc", Resources.Str00088);
-            m_FindSetupWindow.AddN("m.total", Resources.Str00120);
+            m_FindSetupWindow.AddA("m.submemo", Properties.Resources.Str00747, default(FindSetupWindow.OperatorType), true);
+            m_FindSetupWindow.AddA("m.remarks", Properties.Resources.Str00126);
+            m_FindSetupWindow.AddN("m.amount", Properties.Resources.Str03151);
+            m_FindSetupWindow.AddN("m.dc", Properties.Resources.Str00088);
+            m_FindSetupWindow.AddN("m.total", Properties.Resources.Str00120);
             m_FindSetupWindow.LoadRecentSetting();
             m_FindSetupWindow.Owner = Owner;
 
@@ -120,11 +120,11 @@ namespace J3Main
             FillComboBoxUtil.Fill(cmbUsersType, RecvPayTable.GetFillComboBoxDataUsersType(m_BizMode), FillComboBoxUtil.TopItemType.ALL, null);
 
             var commbDataSource = new List<KeyValuePair<int, string>>();
-            commbDataSource.Add(new KeyValuePair<int, string>(0, Resources.Str05645));
-            commbDataSource.Add(new KeyValuePair<int, string>(1, Resources.Str05646));
-            commbDataSource.Add(new KeyValuePair<int, string>(2, Resources.Str04983));
-            commbDataSource.Add(new KeyValuePair<int, string>(3, Resources.Str01122));
-            commbDataSource.Add(new KeyValuePair<int, string>(4, Resources.Str06173));
+            commbDataSource.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05645));
+            commbDataSource.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05646));
+            commbDataSource.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str04983));
+            commbDataSource.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str01122));
+            commbDataSource.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str06173));
 
             CmbUserType.ItemsSource = commbDataSource;
             CmbUserType.SelectedIndex = int.Parse(m_cfgForm.GetValue("CmbUserType", "0").ToString());
@@ -152,9 +152,9 @@ namespace J3Main
         private void InitSpread()
         {
             if (m_BizMode == BizMode.SALE)
-                dc.Header = Resources.Str00456;
+                dc.Header = Properties.Resources.Str00456;
             else
-                dc.Header = Resources.Str04223;
+                dc.Header = Properties.Resources.Str04223;
             if (m_bProjectUseYn)
             {
                 dataGrid1.Columns.GetColumnByFieldName("const_name").Visible = true;
@@ -278,14 +278,14 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
             var dgpContent = new MjDataGridPrintContent();
             dgpContent.Header.Title = this.Title;
             dgpContent.Header.LeftText = GVar.LoginUser.OfficeName;
             dgpContent.IsLandscape = true;
-            dataGrid1.PrintDialog(dgpContent, false, null, true, false);
+            dataGrid1.PrintDialog(dgpContent, false, null, true);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
@@ -550,7 +550,7 @@ namespace J3Main
             
             if (m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
                 return;
             }
         }

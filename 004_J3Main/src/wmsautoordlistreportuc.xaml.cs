@@ -92,7 +92,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
             {
-                MsgBox.ShowInformation(Resources.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -102,11 +102,11 @@ namespace J3Main
             // The print header labels the range with the date type currently selected.
             if(cmbType.SelectedIndex == 0 )
             {
-                sDate = Resources.Str08369;
+                sDate = Properties.Resources.Str08369;
             }
             else
             {
-                sDate = Resources.Str08370;
+                sDate = Properties.Resources.Str08370;
             }
             ct.Header.Title = this.Title;
             ct.Header.LeftText = GVar.LoginUser.OfficeName;
@@ -152,7 +152,7 @@ namespace J3Main
 
             List<KeyValuePair<int, string>> list1 = new List<KeyValuePair<int, string>>();
 
-            list1.Add(new KeyValuePair<int, string>(0, Resources.Str08366)); //요청일자
+            list1.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str08366)); //요청일자
             list1.Add(new KeyValuePair<int, string>(1, "처리일자"));
 
             cmbType.ItemsSource = list1;
@@ -162,9 +162,9 @@ namespace J3Main
 
             List<KeyValuePair<int, string>> list2 = new List<KeyValuePair<int, string>>();
             
-            list2.Add(new KeyValuePair<int, string>(0, Resources.Str00428));
-            list2.Add(new KeyValuePair<int, string>(1, Resources.Str08364)); 
-            list2.Add(new KeyValuePair<int, string>(2, Resources.Str08365));
+            list2.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00428));
+            list2.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str08364)); 
+            list2.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str08365));
 
             cmbState.ItemsSource = list2;
             // The saved status filter is restored the same way, as an index into list2.
@@ -354,7 +354,7 @@ namespace J3Main
             // shown.
             if (m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO);
             }
             else
             {
@@ -464,14 +464,14 @@ namespace J3Main
             {
                 if(m_dtTable_Err.Rows.Count > 0)
                 {
-                    ShowErrDataTable(Resources.Str08371);
+                    ShowErrDataTable(Properties.Resources.Str08371);
                     return;
                 }
                 else
                 {
                     if(iResultVal > 0)
                     {
-                        FloatMsg.Show(Resources.Str08372, this);
+                        FloatMsg.Show(Properties.Resources.Str08372, this);
                     }
                 }
             }
@@ -479,7 +479,7 @@ namespace J3Main
             {
                 if (iResultVal > 0)
                 {
-                    FloatMsg.Show(Resources.Str08372, this);
+                    FloatMsg.Show(Properties.Resources.Str08372, this);
                 }
             }
         }
@@ -510,7 +510,7 @@ namespace J3Main
 
             if (dChkRows == 0)
             {
-                MessageBox.Show(Resources.Str08373, Resources.Str01055);
+                MessageBox.Show(Properties.Resources.Str08373, Properties.Resources.Str01055);
                 return iResult;
             }
 
@@ -519,15 +519,15 @@ namespace J3Main
 
             if (!_isAllCheck)
             {
-                sTitle = Resources.Str08374;
+                sTitle = Properties.Resources.Str08374;
                 // The confirmation shows the number of selected rows, which can be larger than the
                 // number that will actually be ordered.
-                sMessage = string.Format(Resources.Str04025, Resources.Str08375, dataGrid1.SelectedItems.Count);
+                sMessage = string.Format(Properties.Resources.Str04025, Properties.Resources.Str08375, dataGrid1.SelectedItems.Count);
             }
             else
             {
-                sTitle = Resources.Str08376;
-                sMessage = string.Format("{0}", Resources.Str08377);
+                sTitle = Properties.Resources.Str08376;
+                sMessage = string.Format("{0}", Properties.Resources.Str08377);
             }
             
             // Answering No clears the selection and returns 0, so nothing is written.
@@ -541,7 +541,7 @@ namespace J3Main
             ProgressDialog dlg = new ProgressDialog();
 
             // The dialog's maximum is dChkRows, and Increase is called once per eligible row.
-            dlg.Show(this.Owner, Resources.Str08378, dChkRows);
+            dlg.Show(this.Owner, Properties.Resources.Str08378, dChkRows);
 
             foreach (DataRowView item in dataGrid1.SelectedItems)
             {
@@ -598,13 +598,13 @@ namespace J3Main
 
             if (dtCust == null)
             {
-                SetErrDataTable(_nRow, Resources.Str08379);
+                SetErrDataTable(_nRow, Properties.Resources.Str08379);
                 return false;
             }
 
             if (dtCust.Rows.Count == 0)
             {
-                SetErrDataTable(_nRow, Resources.Str08379);
+                SetErrDataTable(_nRow, Properties.Resources.Str08379);
                 return false;
             }
 
@@ -634,7 +634,7 @@ namespace J3Main
             // -1 is the failure value from ExportToOrdMaster, and it is reported with Str08380.
             if (iMidx == -1)
             {
-                SetErrDataTable(_nRow, Resources.Str08380);
+                SetErrDataTable(_nRow, Properties.Resources.Str08380);
                 return false;
             }
 
@@ -652,7 +652,7 @@ namespace J3Main
             // requests for the same supplier today will reuse it.
             if (!ExportToOrdDetail(drDet, drOri, dbDet, _nRow, dtCust.Rows[0]))
             {
-                SetErrDataTable(_nRow, Resources.Str08381);
+                SetErrDataTable(_nRow, Properties.Resources.Str08381);
                 return false;
             }
 
@@ -843,12 +843,12 @@ namespace J3Main
                     {
                         if (int.Parse(e.GetListSourceFieldValue("check_state").ToString()) == 0)
                         {
-                            sRetMsg = Resources.Str08364;
+                            sRetMsg = Properties.Resources.Str08364;
 
                         }
                         else
                         {
-                            sRetMsg = Resources.Str08365;
+                            sRetMsg = Properties.Resources.Str08365;
                         }
 
                         e.Value = sRetMsg;

@@ -57,7 +57,7 @@ namespace J3Main
 
 		private void InitSpread()
 		{
-			dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+			dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
 			dataGrid.SetColumnTypeNumber("pallet_qty", GVar.ConfigDB.OptQtyDecNum);
 		}
 

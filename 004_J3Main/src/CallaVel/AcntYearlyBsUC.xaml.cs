@@ -33,7 +33,7 @@ namespace CallaVel
         // 폼의 스크린에 표시되는 DB 테이블명
         const string TABLE_NAME = "account_yearly_bs";
 
-        private CallaVel.DbObject.AccountYearlyBsTable m_dbObject;
+        private J3Main.DbObject.AccountYearlyBsTable m_dbObject;
         private DataTable m_dtTable;
         private IConfigManager m_cfgForm;       // 폼의 폰트, 색깔 등
         private IConfigManager m_cfgGrid;       // 그리드의 컬럼 너비, 컬럼 표시/숨김, 순서
@@ -51,7 +51,7 @@ namespace CallaVel
             // Stays writable until Window_ContentRendered checks the INPUT right.
             m_isReadOnlyAuth = false;
 
-            m_dbObject = new CallaVel.DbObject.AccountYearlyBsTable(GVar.Db);
+            m_dbObject = new J3Main.DbObject.AccountYearlyBsTable(GVar.Db);
 
             // MDI 화면 설정 config를 불러옴
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
@@ -103,8 +103,8 @@ namespace CallaVel
             // 그리드 초기화
             this.dataGrid1.SetMjStyle(m_cfgGrid, this);
 
-            cmbColDataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
-            cmbColDataUpdater.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColDataCreator.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColDataUpdater.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
 
             dataGrid1.SetColumnTypeNumber("dr_amt", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("cr_amt", GVar.ConfigDB.OptAmtDecNum);
@@ -116,14 +116,14 @@ namespace CallaVel
         private void Window_ContentRendered(object sender, EventArgs e)
         {
             // Without view rights the screen closes before anything is queried.
-            if (!GVar.Auth.CheckAuth(this.GetType().Name, DbObject.AuthorityType.VIEW_OR_USE))
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, J3Main.DbObject.AuthorityType.VIEW_OR_USE))
             {
                 this.Close();
                 return;
             }
 
             // 쓰기 권한을 체크한다.
-            if (GVar.Auth.GetValue(this.GetType().Name, DbObject.AuthorityType.INPUT) == false)
+            if (GVar.Auth.GetValue(this.GetType().Name, J3Main.DbObject.AuthorityType.INPUT) == false)
             {
                 m_isReadOnlyAuth = true;
                 tableView1.AllowEditing = false;
@@ -201,7 +201,7 @@ namespace CallaVel
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
             // 출력 여부 체크
-            if (GVar.Auth.GetValue("(GV)PrintYn", DbObject.AuthorityType.VIEW_OR_USE) == false)
+            if (GVar.Auth.GetValue("(GV)PrintYn", J3Main.DbObject.AuthorityType.VIEW_OR_USE) == false)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str11068, "");
                 return;
@@ -307,7 +307,7 @@ namespace CallaVel
         private int DeleteDetail()
         {
             // 삭제 권한을 체크한다.
-            if (GVar.Auth.CheckAuth(this.GetType().Name, DbObject.AuthorityType.DEL) == false)
+            if (GVar.Auth.CheckAuth(this.GetType().Name, J3Main.DbObject.AuthorityType.DEL) == false)
             {
                 return 0;
             }
@@ -320,7 +320,7 @@ namespace CallaVel
 
             // 삭제할 행을 선택함
             bool isSelected;
-            if (!DbObject.TableBase.SelectRowsToDelete(this.dataGrid1, this.m_dtTable, out isSelected))
+            if (!J3Main.DbObject.TableBase.SelectRowsToDelete(this.dataGrid1, this.m_dtTable, out isSelected))
             {
                 return 0;
             }
@@ -439,7 +439,7 @@ namespace CallaVel
         {
             AcntFindWindow.Params param = new AcntFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
             param.AccountKinds = new sbyte[] { 1, 2, 3 };
-            DataRow dt = DbObject.TableBase.ShowFindWindow(new CallaVel.DbObject.AccountsTable.DataFind(), param, Window.GetWindow(this));
+            DataRow dt = J3Main.DbObject.TableBase.ShowFindWindow(new J3Main.DbObject.AccountsTable.DataFind(), param, Window.GetWindow(this));
             if (dt != null)
             {
                 DataRow dtRow = ((DataRowView)e.Row).Row;

@@ -27,7 +27,7 @@ namespace CallaVel
     [System.ComponentModel.DesignTimeVisible(false)] // 해당 UC 가 Designer 에서는 보이지 않게 한다.
     public partial class MakeProdDispenseManageUC : MdiChildCommon
     {
-        private CallaVel.DbObject.StockMoveTable m_dbObject;
+        private J3Main.DbObject.StockMoveTable m_dbObject;
         private DataTable m_dtTable;
         private IConfigManager m_cfgForm;
         private IConfigManager m_cfgGrid;
@@ -47,7 +47,7 @@ namespace CallaVel
         public MakeProdDispenseManageUC()
         {
             InitializeComponent();
-            m_dbObject = new CallaVel.DbObject.StockMoveTable(GVar.Db);
+            m_dbObject = new J3Main.DbObject.StockMoveTable(GVar.Db);
             m_cfgForm = GMod.GetUserConfig(GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
             NeedRefreshState = 0;
@@ -124,7 +124,7 @@ namespace CallaVel
         private void MdiChildCommon_ContentRendered(object sender, EventArgs e)
         {
             // 실사용유저는 조회만 가능
-            if (GVar.Auth.CheckAuth(GetType().Name, CallaVel.DbObject.AuthorityType.VIEW_OR_USE, msgError: false, msgPermitted: true,
+            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.VIEW_OR_USE, msgError: false, msgPermitted: true,
                 throwEx: true) == false)
             {
                 Close();
@@ -132,7 +132,7 @@ namespace CallaVel
             }
 
             // Without input rights the editable columns are locked, but the screen stays viewable.
-            if (GVar.Auth.CheckAuth(GetType().Name, CallaVel.DbObject.AuthorityType.INPUT, msgError: false, msgPermitted: true, throwEx: false) == false)
+            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.INPUT, msgError: false, msgPermitted: true, throwEx: false) == false)
             {
                 this.dataGrid1.Columns["dealdate"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
                 this.dataGrid1.Columns["sname_o"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
@@ -187,7 +187,7 @@ namespace CallaVel
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-            if (!GVar.Auth.GetValue("(GV)PrintYn", CallaVel.DbObject.AuthorityType.VIEW_OR_USE))
+            if (!GVar.Auth.GetValue("(GV)PrintYn", J3Main.DbObject.AuthorityType.VIEW_OR_USE))
             {
                 MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
@@ -253,19 +253,19 @@ namespace CallaVel
             if (LoadedCommon(m_cfgForm) == false) return false;
 
             // 분류C 초기화
-            FillComboBoxUtil.Fill(cmbProductCategory, CallaVel.DbObject.ProductCategoryTable.GetFillComboBoxData(true),
+            FillComboBoxUtil.Fill(cmbProductCategory, J3Main.DbObject.ProductCategoryTable.GetFillComboBoxData(true),
                 FillComboBoxUtil.TopItemType.ALL);
 
             // 업체/창고 세팅
-            FillComboBoxUtil.Fill(cmbOffice_in, DbObject.OfficesTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL);
-            FillComboBoxUtil.Fill(cmbOffice_out, DbObject.OfficesTable.GetFillComboBoxData(),
+            FillComboBoxUtil.Fill(cmbOffice_in, J3Main.DbObject.OfficesTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL);
+            FillComboBoxUtil.Fill(cmbOffice_out, J3Main.DbObject.OfficesTable.GetFillComboBoxData(),
                 FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
 
             FillComboBoxUtil.Fill(cmbStoreHouses_in,
-                DbObject.StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice_in.SelectedValue.ToString()), string.Empty),
+                J3Main.DbObject.StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice_in.SelectedValue.ToString()), string.Empty),
                 FillComboBoxUtil.TopItemType.ALL);
             FillComboBoxUtil.Fill(cmbStoreHouses_out,
-                DbObject.StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode, string.Empty),
+                J3Main.DbObject.StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode, string.Empty),
                 FillComboBoxUtil.TopItemType.ALL);
 
             // 그리드컬럼 초기화 및 셋팅
@@ -299,7 +299,7 @@ namespace CallaVel
         private void InitSpread()
         {
             // Grid Style
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, default(MjDataGrid.CustomSummaryType), true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, default(MjDataGrid.CustomSummaryType));
 
             // Grid Columns
             dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false);
@@ -332,8 +332,8 @@ namespace CallaVel
             dataGrid1.SetColumnTypeNumber("qty_bowl", 0, false, false);
 
             // 관리자 정보 표시
-            cmbColDataCreator.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
-            cmbColDataUpdater.ItemsSource = DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColDataCreator.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColDataUpdater.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
         }
 
         /// <summary>
@@ -639,7 +639,7 @@ namespace CallaVel
                 return; // 초기화 할 때 호출됨
             }
 
-            FillComboBoxUtil.Fill(cmbStoreHouses_in, DbObject.StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice_in.SelectedValue.ToString()), string.Empty),
+            FillComboBoxUtil.Fill(cmbStoreHouses_in, J3Main.DbObject.StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice_in.SelectedValue.ToString()), string.Empty),
                 FillComboBoxUtil.TopItemType.ALL);
         }
 
@@ -658,7 +658,7 @@ namespace CallaVel
                 return; // 초기화 할 때 호출됨
             }
 
-            FillComboBoxUtil.Fill(cmbStoreHouses_out, DbObject.StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice_out.SelectedValue.ToString()), string.Empty),
+            FillComboBoxUtil.Fill(cmbStoreHouses_out, J3Main.DbObject.StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice_out.SelectedValue.ToString()), string.Empty),
                 FillComboBoxUtil.TopItemType.ALL);
         }
 
@@ -680,7 +680,7 @@ namespace CallaVel
 
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
-            if (GVar.Auth.CheckAuth(GetType().Name, CallaVel.DbObject.AuthorityType.DEL, msgError: false, msgPermitted: true, throwEx: true) == false)
+            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.DEL, msgError: false, msgPermitted: true, throwEx: true) == false)
             {
                 return;
             }
@@ -824,9 +824,9 @@ namespace CallaVel
                 int nToOfficeCode = int.Parse(_rowView["ocode_i"].ToString());
                 // The stock correction only runs when the delete succeeded, so a failed delete
                 // leaves stock counts untouched.
-                CallaVel.DbObject.StockCurrentTable.UpdateQty(GVar.Db, nProductCode, dQty * -1,
+                J3Main.DbObject.StockCurrentTable.UpdateQty(GVar.Db, nProductCode, dQty * -1,
                     nToStroreHouseCode, nToOfficeCode);
-                CallaVel.DbObject.StockCurrentTable.UpdateQty(GVar.Db, nProductCode, dQty,
+                J3Main.DbObject.StockCurrentTable.UpdateQty(GVar.Db, nProductCode, dQty,
                     nFromStroreHouseCode, nFromOfficeCode);
                 return true;
             }
@@ -932,7 +932,7 @@ namespace CallaVel
 
                 // When an office code changes, the row's warehouse on that side is reset to the
                 // office's first warehouse. oFieldName defaults to the target side.
-                oCode = DbObject.StoreHousesTable.GetFirstData(GVar.Db,
+                oCode = J3Main.DbObject.StoreHousesTable.GetFirstData(GVar.Db,
                     int.Parse(this.dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out oName, false);
 
             }
@@ -1068,7 +1068,7 @@ namespace CallaVel
             if (currentRow["nidx"] == null || currentRow["nidx"].ToString() == "0" || currentRow["nidx"].ToString() == "")
             {
                 // 권한 리턴
-                if (GVar.Auth.CheckAuth(GetType().Name, CallaVel.DbObject.AuthorityType.INPUT, msgError: false, msgPermitted: true, throwEx: true) == false)
+                if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.INPUT, msgError: false, msgPermitted: true, throwEx: true) == false)
                 {
                     // Without input rights the edit is undone and the entry row is recreated.
                     currentRow.RejectChanges();
@@ -1126,7 +1126,7 @@ namespace CallaVel
             else
             {
                 // 권한 리턴
-                if (GVar.Auth.CheckAuth(GetType().Name, CallaVel.DbObject.AuthorityType.EDIT, msgError: false, msgPermitted: true, throwEx: true) == false)
+                if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.EDIT, msgError: false, msgPermitted: true, throwEx: true) == false)
                 {
                     currentRow.RejectChanges();
                     return;
@@ -1239,7 +1239,7 @@ namespace CallaVel
                     prodParams.IsProdSetMulti = true;
                 }
                 prodParams.IsAllowMultiSelect = !isSetGridValues;
-                IFindBox productFindBox = new DbObject.ProductTable.DataFind();
+                IFindBox productFindBox = new J3Main.DbObject.ProductTable.DataFind();
                 m_findedTable = TableBase.ShowMuitiFindWindow(productFindBox, prodParams, Window.GetWindow(this));
             }
             else
@@ -1257,7 +1257,7 @@ namespace CallaVel
                         prodParams.IsProdSetMulti = true;
                     }
                     prodParams.IsAllowMultiSelect = !isSetGridValues;
-                    IFindBox productFindBox = new DbObject.ProductTable.DataFind();
+                    IFindBox productFindBox = new J3Main.DbObject.ProductTable.DataFind();
                     m_findedTable = TableBase.ShowMuitiFindWindow(productFindBox, prodParams, Window.GetWindow(this));
                 }
                 else
@@ -1273,7 +1273,7 @@ namespace CallaVel
                         prodParams.IsProdSetMulti = true;
                     }
                     prodParams.IsAllowMultiSelect = !isSetGridValues;
-                    IFindBox productFindBox = new DbObject.ProductTable.DataFind();
+                    IFindBox productFindBox = new J3Main.DbObject.ProductTable.DataFind();
                     m_findedTable = TableBase.ShowMuitiFindWindow(productFindBox, prodParams, Window.GetWindow(this));
                 }
             }
@@ -1401,7 +1401,7 @@ namespace CallaVel
                     // The cut-off is dealdate + 1 day so that lots dated on the deal day itself
                     // are included. _nidx is passed so that an existing line can be priced apart
                     // from its own stored movement.
-                    dtProdCalc = BaseClasses.ModProdCalc.GetProdCalc_FiFo(_dealdate.AddDays(1), GVar.LoginUser.OfficeCode,
+                    dtProdCalc = J3Main.BaseClasses.ModProdCalc.GetProdCalc_FiFo(_dealdate.AddDays(1), GVar.LoginUser.OfficeCode,
                         _pcode, _nidx, false);
                     if (dtProdCalc.Rows.Count > 0)
                     {
@@ -1509,7 +1509,7 @@ namespace CallaVel
             // The warehouse search is limited to the office on the same side as the edited column.
             prodparams.Ocode = (int)m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][e.Column.FieldName == "sname_o" ? "ocode_o" : "ocode_i"];
             DataRow showedRow = TableBase.ShowFindWindow(
-                new CallaVel.DbObject.StoreHousesTable.DataFind(), prodparams, Window.GetWindow(this));
+                new J3Main.DbObject.StoreHousesTable.DataFind(), prodparams, Window.GetWindow(this));
             if (showedRow != null)
             {
                 this.dataGrid1.View.ActiveEditor.EditValue = showedRow["name"];
@@ -1538,7 +1538,7 @@ namespace CallaVel
             //출하업체 뽑기
             FindWindowParamsBase prodparams = new OfficesFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
             DataRow showedRow = TableBase.ShowFindWindow(
-                new CallaVel.DbObject.OfficesTable.DataFind(), prodparams, Window.GetWindow(this));
+                new J3Main.DbObject.OfficesTable.DataFind(), prodparams, Window.GetWindow(this));
             if (showedRow != null)
             {
                 this.dataGrid1.View.ActiveEditor.EditValue = showedRow["comp_name"];
@@ -1562,7 +1562,7 @@ namespace CallaVel
             //입고업체 뽑기
             FindWindowParamsBase prodparams = new OfficesFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
             DataRow showedRow = TableBase.ShowFindWindow(
-                new CallaVel.DbObject.OfficesTable.DataFind(), prodparams, Window.GetWindow(this));
+                new J3Main.DbObject.OfficesTable.DataFind(), prodparams, Window.GetWindow(this));
             if (showedRow != null)
             {
                 this.dataGrid1.View.ActiveEditor.EditValue = showedRow["comp_name"];

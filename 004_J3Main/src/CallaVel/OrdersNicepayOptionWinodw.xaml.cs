@@ -104,10 +104,10 @@ namespace CallaVel
     private void InitSpread()
     {
       dataGrid1.SetMjStyle(
-               configManager: m_cfgGrid
-              , ownerControl: this
-              , layoutType: MjDataGrid.MjDataGridStyle.NORMAL
-              , customSummaryType: default(MjDataGrid.CustomSummaryType)
+               m_cfgGrid
+              , this
+              , MjDataGrid.MjDataGridStyle.NORMAL
+              , default(MjDataGrid.CustomSummaryType)
               );
     }
     /// <summary>

@@ -392,7 +392,7 @@ namespace CallaVel
                 formParms.IsGetByBarCode = true;
                 formParms.IsAllowMultiSelect = false;  // 멀티 선택 안됨
                 formParms.Ocode = GVar.LoginUser.OfficeCode;
-                var currRow = DbObject.TableBase.ShowFindWindow(new DbObject.ProductTable.DataFind(), formParms, Window.GetWindow(this));
+                var currRow = J3Main.DbObject.TableBase.ShowFindWindow(new J3Main.DbObject.ProductTable.DataFind(), formParms, Window.GetWindow(this));
                 if (currRow != null)
                 {
                     dataGrid_Prod.View.ActiveEditor.EditValue = currRow["name"];                    //파인드 row 상품명
@@ -415,7 +415,7 @@ namespace CallaVel
                 formParms.IsGetByBarCode = true;
                 formParms.IsAllowMultiSelect = false;  // 멀티 선택 안됨
                 formParms.Ocode = GVar.LoginUser.OfficeCode;
-                var currRow = DbObject.TableBase.ShowFindWindow(new DbObject.ProductTable.DataFind(), formParms, Window.GetWindow(this));
+                var currRow = J3Main.DbObject.TableBase.ShowFindWindow(new J3Main.DbObject.ProductTable.DataFind(), formParms, Window.GetWindow(this));
                 if (currRow != null)
                 {
                     dataGrid_Prod.View.ActiveEditor.EditValue = currRow["name"];                    //파인드 row 상품명
@@ -438,7 +438,7 @@ namespace CallaVel
                 formParms.IsGetByBarCode = true;
                 formParms.IsAllowMultiSelect = false;  // 멀티 선택 안됨
                 formParms.Ocode = GVar.LoginUser.OfficeCode;
-                var currRow = DbObject.TableBase.ShowFindWindow(new DbObject.ProductTable.DataFind(), formParms, Window.GetWindow(this));
+                var currRow = J3Main.DbObject.TableBase.ShowFindWindow(new J3Main.DbObject.ProductTable.DataFind(), formParms, Window.GetWindow(this));
                 if (currRow != null)
                 {
                     dataGrid_Prod.View.ActiveEditor.EditValue = currRow["name"];                    //파인드 row 상품명
@@ -662,7 +662,7 @@ namespace CallaVel
             formParms.IsAllowMultiSelect = false;           // 멀티 선택 안됨
             formParms.BizMode = BizMode.SALE;
             formParms.Ocode = GVar.LoginUser.OfficeCode;
-            var currRow = DbObject.TableBase.ShowFindWindow(new DbObject.CustomersTable.DataFind(), formParms, Window.GetWindow(this));
+            var currRow = J3Main.DbObject.TableBase.ShowFindWindow(new J3Main.DbObject.CustomersTable.DataFind(), formParms, Window.GetWindow(this));
             if (currRow != null)
             {
                 dataGrid.View.ActiveEditor.EditValue = currRow["comp_name"];
@@ -687,7 +687,7 @@ namespace CallaVel
             formParms.IsAllowMultiSelect = false;           // 멀티 선택 안됨
             formParms.BizMode = BizMode.SALE;
             formParms.Ocode = GVar.LoginUser.OfficeCode;
-            var currRow = DbObject.TableBase.ShowFindWindow(new DbObject.CustomersTable.DataFind(), formParms, Window.GetWindow(this));
+            var currRow = J3Main.DbObject.TableBase.ShowFindWindow(new J3Main.DbObject.CustomersTable.DataFind(), formParms, Window.GetWindow(this));
             if (currRow != null)
             {
                 dataGrid_Shop.View.ActiveEditor.EditValue = currRow["comp_name"];

@@ -3012,7 +3012,7 @@ namespace CallaVel
             m_drate = double.Parse(this.txtDc_rate.Value.ToString());
             m_dAmount = double.Parse(this.txtTotal.Value.ToString());
 
-            if (GVar.ConfigDB.OptDcRateType == BaseClasses.OptDcRateType.NORMAL)
+            if (GVar.ConfigDB.OptDcRateType == 0) // 0: 공급가 기준(환경설정 할인율 계산)
             {
                 if (m_dCTotal != 0 && m_drate != 0)
                 {

@@ -23,7 +23,7 @@ namespace CallaVel
     /// </summary>
     public partial class SLinkerOrderOptionWindow : System.Windows.Window
     {
-        private BaseClasses.OptionWindowHelper m_helper;
+        private J3Main.OptionWindowHelper m_helper;
 
         private IConfigManager m_cfgForm;
         private IConfigManager m_cfgGrid_Order;

@@ -14,18 +14,6 @@ namespace J3Main.ZALRORIA
     /// </summary>
     public partial class JegoTypeReportUC : MdiChildCommon
     {
-        /// <summary>
-        /// SQL 문자열 리터럴에 넣을 값의 따옴표와 역슬래시를 이스케이프한다.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            if (string.IsNullOrEmpty(value))
-            {
-                return value;
-            }
-
-            return value.Replace("\\", "\\\\").Replace("'", "''");
-        }
 
         /// <summary>
         /// 상품 구성 상품별 재고집계

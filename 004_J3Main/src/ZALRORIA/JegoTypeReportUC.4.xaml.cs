@@ -354,21 +354,6 @@ namespace J3Main.ZALRORIA
 
         #endregion
 
-        /// <summary>
-        /// SQL 문자열 리터럴에 넣을 값의 따옴표와 역슬래시를 이스케이프 합니다.
-        /// </summary>
-        private static string EscapeSqlText(string text)
-        {
-            if (text == null)
-            {
-                return null;
-            }
-
-            // Backslashes are doubled before quotes, so the backslash introduced by the quote
-            // handling is never escaped twice. For example, a'b\ becomes a''b\\.
-            return text.Replace("\\", "\\\\").Replace("'", "''");
-        }
-
         #region 창 관련
 
         private void btnClose_Click(object sender, RoutedEventArgs e)

@@ -89,15 +89,15 @@ namespace J3Main.ZALRORIA
             var UserTypeItem = new List<KeyValuePair<int, string>>();
             // Keys match list positions, so the saved SelectedIndex and the key stay the same
             // number. Keep new entries appended in order.
-            UserTypeItem.Add(new KeyValuePair<int, string>(0, Resources.Str02132));//전체
-            UserTypeItem.Add(new KeyValuePair<int, string>(1, Resources.Str04983));//영업담당자
-            UserTypeItem.Add(new KeyValuePair<int, string>(2, Resources.Str04982));//영업장소등록담당자
-            UserTypeItem.Add(new KeyValuePair<int, string>(3, Resources.Str09132 + ":"));//입력담당자
-            UserTypeItem.Add(new KeyValuePair<int, string>(4, Resources.Str05646));//인수담당자
+            UserTypeItem.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str02132));//전체
+            UserTypeItem.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str04983));//영업담당자
+            UserTypeItem.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str04982));//영업장소등록담당자
+            UserTypeItem.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str09132 + ":"));//입력담당자
+            UserTypeItem.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str05646));//인수담당자
 
             if (GVar.ConfigDB.AddonShopOrderManageYn == true)
             {
-                UserTypeItem.Add(new KeyValuePair<int, string>(5, Resources.Str00480));//판촉담당자
+                UserTypeItem.Add(new KeyValuePair<int, string>(5, Properties.Resources.Str00480));//판촉담당자
                 // The combo is widened only when a sixth entry exists, so the longer label fits.
                 CmbUserType.Width = 90;
             }
@@ -115,25 +115,25 @@ namespace J3Main.ZALRORIA
 
             // 상품/거래처 검색조건 콤보박스
             var arrItem = new ArrayList();
-            arrItem.Add(new SearchManageBox.SearchItem("c.addr_m", Resources.Str05083, false));// 주소(구분된번지)
-            arrItem.Add(new SearchManageBox.SearchItem("c.addr_d", Resources.Str05084, false));// 주소(상세정보)            
-            arrItem.Add(new SearchManageBox.SearchItem("sd.pname", Resources.Str00086, false));// 상품명
-            arrItem.Add(new SearchManageBox.SearchItem("sd.pnorm", Resources.Str00083, false));// 규격
+            arrItem.Add(new SearchManageBox.SearchItem("c.addr_m", Properties.Resources.Str05083, false));// 주소(구분된번지)
+            arrItem.Add(new SearchManageBox.SearchItem("c.addr_d", Properties.Resources.Str05084, false));// 주소(상세정보)            
+            arrItem.Add(new SearchManageBox.SearchItem("sd.pname", Properties.Resources.Str00086, false));// 상품명
+            arrItem.Add(new SearchManageBox.SearchItem("sd.pnorm", Properties.Resources.Str00083, false));// 규격
             if (m_bizMode == BizMode.SALE)
-                arrItem.Add(new SearchManageBox.SearchItem("sd.remarks", Resources.Str01956, false));// 적요(전표)
+                arrItem.Add(new SearchManageBox.SearchItem("sd.remarks", Properties.Resources.Str01956, false));// 적요(전표)
             else
-                arrItem.Add(new SearchManageBox.SearchItem("sd.remarks", Resources.Str05085, false));// 적요(입고)
-            arrItem.Add(new SearchManageBox.SearchItem("p.remarks", Resources.Str00106, false));// 상품설명 11
-            arrItem.Add(new SearchManageBox.SearchItem("p.code2", Resources.Str00085, false));// 상품바코드 12
+                arrItem.Add(new SearchManageBox.SearchItem("sd.remarks", Properties.Resources.Str05085, false));// 적요(입고)
+            arrItem.Add(new SearchManageBox.SearchItem("p.remarks", Properties.Resources.Str00106, false));// 상품설명 11
+            arrItem.Add(new SearchManageBox.SearchItem("p.code2", Properties.Resources.Str00085, false));// 상품바코드 12
             // The search box gets the column list together with the form config, so it can restore
             // its own saved choice.
             searchManageBox.Setting(arrItem, 2, m_cfgForm);
 
             // 반품구분
             var cmbSource2 = new List<KeyValuePair<int, string>>();
-            cmbSource2.Add(new KeyValuePair<int, string>(0, Resources.Str05460));// 반품 포함
-            cmbSource2.Add(new KeyValuePair<int, string>(1, Resources.Str05468));// 반품 만
-            cmbSource2.Add(new KeyValuePair<int, string>(2, Resources.Str05461));// 반품 제외하고            
+            cmbSource2.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05460));// 반품 포함
+            cmbSource2.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05468));// 반품 만
+            cmbSource2.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05461));// 반품 제외하고            
             this.cmbReturn.ItemsSource = cmbSource2;
             this.cmbReturn.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_반품구분", "0"));
 
@@ -141,27 +141,27 @@ namespace J3Main.ZALRORIA
             if (cmbRecvPrn1.Visibility == Visibility.Visible)
             {
                 var cmbSource4 = new List<KeyValuePair<int, string>>();
-                cmbSource4.Add(new KeyValuePair<int, string>(0, Resources.Str05474));// 발행여부 전체
-                cmbSource4.Add(new KeyValuePair<int, string>(1, Resources.Str05464));// 발행된 것만
-                cmbSource4.Add(new KeyValuePair<int, string>(2, Resources.Str05469));// 발행되지 않은 것
+                cmbSource4.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05474));// 발행여부 전체
+                cmbSource4.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05464));// 발행된 것만
+                cmbSource4.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05469));// 발행되지 않은 것
                 this.cmbRecvPrn1.ItemsSource = cmbSource4;
                 this.cmbRecvPrn1.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_명세표발행구분", "0"));
             }
 
             // 명세표발행구분  (계산서)
             var cmbSource5 = new List<KeyValuePair<int, string>>();
-            cmbSource5.Add(new KeyValuePair<int, string>(0, Resources.Str05473));// 발행여부 전체
-            cmbSource5.Add(new KeyValuePair<int, string>(1, Resources.Str05464));// 발행된 것만
-            cmbSource5.Add(new KeyValuePair<int, string>(2, Resources.Str05469));// 발행되지 않은 것
+            cmbSource5.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05473));// 발행여부 전체
+            cmbSource5.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05464));// 발행된 것만
+            cmbSource5.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05469));// 발행되지 않은 것
             this.cmbRecvPrn2.ItemsSource = cmbSource5;
             this.cmbRecvPrn2.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_계산서발행구분", "0"));
             
             // 과면세구분
             var cmbSource7 = new List<KeyValuePair<int, string>>();
-            cmbSource7.Add(new KeyValuePair<int, string>(0, Resources.Str05470));// 과 + 면 세
-            cmbSource7.Add(new KeyValuePair<int, string>(1, Resources.Str05472));// 영세만
-            cmbSource7.Add(new KeyValuePair<int, string>(2, Resources.Str05462));// 과세만
-            cmbSource7.Add(new KeyValuePair<int, string>(3, Resources.Str05463));//면세만
+            cmbSource7.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05470));// 과 + 면 세
+            cmbSource7.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05472));// 영세만
+            cmbSource7.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05462));// 과세만
+            cmbSource7.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str05463));//면세만
             this.cmbProdVat.ItemsSource = cmbSource7;
             this.cmbProdVat.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_과면세구분", "0"));
 
@@ -173,18 +173,18 @@ namespace J3Main.ZALRORIA
 
             // 금액구분
             var cmbSource12 = new List<KeyValuePair<int, string>>();
-            cmbSource12.Add(new KeyValuePair<int, string>(0, Resources.Str05086));// 매입금액
-            cmbSource12.Add(new KeyValuePair<int, string>(1, Resources.Str05087));// 출고금액
-            cmbSource12.Add(new KeyValuePair<int, string>(2, Resources.Str05093));// 마진금액
-            cmbSource12.Add(new KeyValuePair<int, string>(3, Resources.Str01044));// 부가세
+            cmbSource12.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05086));// 매입금액
+            cmbSource12.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05087));// 출고금액
+            cmbSource12.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05093));// 마진금액
+            cmbSource12.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str01044));// 부가세
             this.cmbAmount.ItemsSource = cmbSource12;
             this.cmbAmount.SelectedIndex = 0;
 
             // 부가세구분
             var cmbSource13 = new List<KeyValuePair<int, string>>();
-            cmbSource13.Add(new KeyValuePair<int, string>(0, Resources.Str05471));// 전체
-            cmbSource13.Add(new KeyValuePair<int, string>(1, Resources.Str05465));// 부가세 있음
-            cmbSource13.Add(new KeyValuePair<int, string>(2, Resources.Str05466));// 부가세 없음
+            cmbSource13.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05471));// 전체
+            cmbSource13.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05465));// 부가세 있음
+            cmbSource13.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05466));// 부가세 없음
             this.cmbVatYN.ItemsSource = cmbSource13;
             this.cmbVatYN.SelectedIndex = 0;
 
@@ -192,7 +192,7 @@ namespace J3Main.ZALRORIA
             var dtCodeSale = GMod.GetCodeDictionary(23).Copy(); // 매출구분
             // The extra row uses code -1 for "all" and sits at position 0, which is the one the
             // default selection picks.
-            var drNew = dtCodeSale.NewRow(); drNew["code"] = -1; drNew["name"] = Resources.Str05467; dtCodeSale.Rows.InsertAt(drNew, 0);
+            var drNew = dtCodeSale.NewRow(); drNew["code"] = -1; drNew["name"] = Properties.Resources.Str05467; dtCodeSale.Rows.InsertAt(drNew, 0);
             this.cmbSlipType.ItemsSource = dtCodeSale.DefaultView;
             this.cmbSlipType.SelectedIndex = 0;
 
@@ -354,7 +354,7 @@ namespace J3Main.ZALRORIA
                     DpShopInputType.Visibility = Visibility.Visible;
 
                     var dtShopInputType = new List<KeyValuePair<int, string>>();
-                    dtShopInputType.Add(new KeyValuePair<int, string>(0, Resources.Str00428));// 전체
+                    dtShopInputType.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00428));// 전체
                     dtShopInputType.Add(new KeyValuePair<int, string>(1, "쇼핑몰 주문건 제외"));// 쇼핑몰 주문건 제외
                     dtShopInputType.Add(new KeyValuePair<int, string>(2, "쇼핑몰 주문건"));// 쇼핑몰 주문건
                     cmbInputTypeShop.ItemsSource = dtShopInputType;
@@ -405,31 +405,31 @@ namespace J3Main.ZALRORIA
         {
             // 정렬구분
             var cmbSource8 = new List<KeyValuePair<int, string>>();
-            cmbSource8.Add(new KeyValuePair<int, string>(0, Resources.Str02441));// 일자순
-            cmbSource8.Add(new KeyValuePair<int, string>(1, Resources.Str05479));// 거래처별
-            cmbSource8.Add(new KeyValuePair<int, string>(2, Resources.Str13042));// 상품별
+            cmbSource8.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str02441));// 일자순
+            cmbSource8.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05479));// 거래처별
+            cmbSource8.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str13042));// 상품별
             this.cmbOrderBy1.ItemsSource = cmbSource8;
             // Each saved index must fall within its list. The lists here have two to five entries.
             this.cmbOrderBy1.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_일자별정렬구분", "0"));
 
             // 상품별정렬구분
             var cmbSource9 = new List<KeyValuePair<int, string>>();
-            cmbSource9.Add(new KeyValuePair<int, string>(0, Resources.Str00908));// 상품코드
-            cmbSource9.Add(new KeyValuePair<int, string>(1, Resources.Str05094));//  상품명
+            cmbSource9.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00908));// 상품코드
+            cmbSource9.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05094));//  상품명
             this.cmbOrderBy2.ItemsSource = cmbSource9;
             this.cmbOrderBy2.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_상품별정렬구분", "0"));
 
             // 업체별정렬구분
             var cmbSource10 = new List<KeyValuePair<int, string>>();
-            cmbSource10.Add(new KeyValuePair<int, string>(0,Resources.Str05095));//  거래처명
-            cmbSource10.Add(new KeyValuePair<int, string>(1, Resources.Str00909));// 거래처코드
+            cmbSource10.Add(new KeyValuePair<int, string>(0,Properties.Resources.Str05095));//  거래처명
+            cmbSource10.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00909));// 거래처코드
             this.cmbOrderBy3.ItemsSource = cmbSource10;
             this.cmbOrderBy3.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_업체별정렬구분", "0"));
 
             // 거래처분류별 매출정렬구분
             var cmbSource14 = new List<KeyValuePair<int, string>>();
-            cmbSource14.Add(new KeyValuePair<int, string>(0, Resources.Str03448));// 매출액
-            cmbSource14.Add(new KeyValuePair<int, string>(1, Resources.Str00909));// 거래처코드
+            cmbSource14.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str03448));// 매출액
+            cmbSource14.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00909));// 거래처코드
             this.cmbOrderBy7.ItemsSource = cmbSource14;
             this.cmbOrderBy7.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_거래처분류별매출정렬구분", "0"));
 
@@ -448,11 +448,11 @@ namespace J3Main.ZALRORIA
             // 일자별 2차 정렬구분
             var cmbSource16 = new List<KeyValuePair<int, string>>();
             // Index 0 means no secondary sort. Only that index skips the second ordering by date.
-            cmbSource16.Add(new KeyValuePair<int, string>(0, Resources.Str08124));// 미지정 
-            cmbSource16.Add(new KeyValuePair<int, string>(1, Resources.Str00908)); // 상품코드
-            cmbSource16.Add(new KeyValuePair<int, string>(2, Resources.Str05479)); // 거래처별
-            cmbSource16.Add(new KeyValuePair<int, string>(3, Resources.Str05094));// 상품명
-            cmbSource16.Add(new KeyValuePair<int, string>(4, Resources.Str14087));// 거래처 분류
+            cmbSource16.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str08124));// 미지정 
+            cmbSource16.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str00908)); // 상품코드
+            cmbSource16.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str05479)); // 거래처별
+            cmbSource16.Add(new KeyValuePair<int, string>(3, Properties.Resources.Str05094));// 상품명
+            cmbSource16.Add(new KeyValuePair<int, string>(4, Properties.Resources.Str14087));// 거래처 분류
             cmbOrderBy1_2.ItemsSource = cmbSource16;
             cmbOrderBy1_2.SelectedIndex = int.Parse(m_cfgForm.GetValue("유형별매출현황_일자별2차정렬구분", "0"));
         }

@@ -24,27 +24,27 @@ namespace J3Main.ZALRORIA
         {
             var comboDataCols = new List<KeyValuePair<int, string>>
             {
-                new KeyValuePair<int, string>(0, Resources.Str00796),
-                new KeyValuePair<int, string>(1, Resources.Str05477),
-                new KeyValuePair<int, string>(2, Resources.Str05478),
-                new KeyValuePair<int, string>(3, Resources.Str05481),
-                new KeyValuePair<int, string>(4, Resources.Str05482),
-                new KeyValuePair<int, string>(5, Resources.Str05483),
-                new KeyValuePair<int, string>(6, Resources.Str10018),
-                new KeyValuePair<int, string>(7, Resources.Str10022),
+                new KeyValuePair<int, string>(0, Properties.Resources.Str00796),
+                new KeyValuePair<int, string>(1, Properties.Resources.Str05477),
+                new KeyValuePair<int, string>(2, Properties.Resources.Str05478),
+                new KeyValuePair<int, string>(3, Properties.Resources.Str05481),
+                new KeyValuePair<int, string>(4, Properties.Resources.Str05482),
+                new KeyValuePair<int, string>(5, Properties.Resources.Str05483),
+                new KeyValuePair<int, string>(6, Properties.Resources.Str10018),
+                new KeyValuePair<int, string>(7, Properties.Resources.Str10022),
                 new KeyValuePair<int, string>(8, "업체/거래번호별"),
             };
 
             var comboDataCols2 = new List<KeyValuePair<int, string>>
             {
-                new KeyValuePair<int, string>(0, Resources.Str05491),
-                new KeyValuePair<int, string>(1, Resources.Str05493),
-                new KeyValuePair<int, string>(2, Resources.Str05485),
-                new KeyValuePair<int, string>(3, Resources.Str05486),
-                new KeyValuePair<int, string>(4, Resources.Str05492),
-                new KeyValuePair<int, string>(5, Resources.Str05490),
-                new KeyValuePair<int, string>(6, Resources.Str11063),
-                new KeyValuePair<int, string>(7, Resources.Str11075)
+                new KeyValuePair<int, string>(0, Properties.Resources.Str05491),
+                new KeyValuePair<int, string>(1, Properties.Resources.Str05493),
+                new KeyValuePair<int, string>(2, Properties.Resources.Str05485),
+                new KeyValuePair<int, string>(3, Properties.Resources.Str05486),
+                new KeyValuePair<int, string>(4, Properties.Resources.Str05492),
+                new KeyValuePair<int, string>(5, Properties.Resources.Str05490),
+                new KeyValuePair<int, string>(6, Properties.Resources.Str11063),
+                new KeyValuePair<int, string>(7, Properties.Resources.Str11075)
             };
             this.cmbSumType2.ItemsSource = comboDataCols2;
             // Selection is restored by position from the saved form setting, so reordering or
@@ -54,13 +54,13 @@ namespace J3Main.ZALRORIA
 
             var comboDataExcelCols = new List<KeyValuePair<int, string>>
             {
-                new KeyValuePair<int, string>(0, Resources.Str01620),
-                new KeyValuePair<int, string>(1, Resources.Str05484),
-                new KeyValuePair<int, string>(2, Resources.Str05494),
-                new KeyValuePair<int, string>(3, Resources.Str05489),
-                new KeyValuePair<int, string>(4, Resources.Str10013),
-                new KeyValuePair<int, string>(5, Resources.Str05483),
-                new KeyValuePair<int, string>(6, Resources.Str09300),
+                new KeyValuePair<int, string>(0, Properties.Resources.Str01620),
+                new KeyValuePair<int, string>(1, Properties.Resources.Str05484),
+                new KeyValuePair<int, string>(2, Properties.Resources.Str05494),
+                new KeyValuePair<int, string>(3, Properties.Resources.Str05489),
+                new KeyValuePair<int, string>(4, Properties.Resources.Str10013),
+                new KeyValuePair<int, string>(5, Properties.Resources.Str05483),
+                new KeyValuePair<int, string>(6, Properties.Resources.Str09300),
                 new KeyValuePair<int, string>(7, "업체/소분류별"),
                 new KeyValuePair<int, string>(8, "업체/일자/상품별"),
                 new KeyValuePair<int, string>(9, "업체/일별/과면세별"),
@@ -75,24 +75,24 @@ namespace J3Main.ZALRORIA
 
             var comboDataCols4 = new List<KeyValuePair<int, string>>
             {
-                new KeyValuePair<int, string>(0, Resources.Str01153),
-                new KeyValuePair<int, string>(1, Resources.Str01620),
-                new KeyValuePair<int, string>(2, Resources.Str01615),
-                new KeyValuePair<int, string>(3, Resources.Str02163),
-                new KeyValuePair<int, string>(4, Resources.Str01168),
-                new KeyValuePair<int, string>(5, Resources.Str05484),
-                new KeyValuePair<int, string>(6, Resources.Str01937)
+                new KeyValuePair<int, string>(0, Properties.Resources.Str01153),
+                new KeyValuePair<int, string>(1, Properties.Resources.Str01620),
+                new KeyValuePair<int, string>(2, Properties.Resources.Str01615),
+                new KeyValuePair<int, string>(3, Properties.Resources.Str02163),
+                new KeyValuePair<int, string>(4, Properties.Resources.Str01168),
+                new KeyValuePair<int, string>(5, Properties.Resources.Str05484),
+                new KeyValuePair<int, string>(6, Properties.Resources.Str01937)
             };
             this.cmbSumType4.ItemsSource = comboDataCols4;
             this.cmbSumType4.SelectedIndex = int.Parse(this.m_cfgForm.GetValue("유형별매출현황_담당별집계구분", "0"));
 
             var comboDataCols5 = new List<KeyValuePair<int, string>>
             {
-                new KeyValuePair<int, string>(0, Resources.Str01153),
-                new KeyValuePair<int, string>(1, Resources.Str02192),
-                new KeyValuePair<int, string>(2, Resources.Str01620),
-                new KeyValuePair<int, string>(3, Resources.Str01615),
-                new KeyValuePair<int, string>(4, Resources.Str10019)
+                new KeyValuePair<int, string>(0, Properties.Resources.Str01153),
+                new KeyValuePair<int, string>(1, Properties.Resources.Str02192),
+                new KeyValuePair<int, string>(2, Properties.Resources.Str01620),
+                new KeyValuePair<int, string>(3, Properties.Resources.Str01615),
+                new KeyValuePair<int, string>(4, Properties.Resources.Str10019)
             };
             // Entry 5 exists only when project management is on. A saved index of 5 therefore only
             // matches an item when the add-on is enabled.
@@ -102,20 +102,20 @@ namespace J3Main.ZALRORIA
 
             var comboDataCols6 = new List<KeyValuePair<int, string>>
             {
-                new KeyValuePair<int, string>(0, Resources.Str14045),
-                new KeyValuePair<int, string>(1, Resources.Str05487),
-                new KeyValuePair<int, string>(2, Resources.Str05488),
-                new KeyValuePair<int, string>(3, Resources.Str10020),
-                new KeyValuePair<int, string>(4, Resources.Str10021)
+                new KeyValuePair<int, string>(0, Properties.Resources.Str14045),
+                new KeyValuePair<int, string>(1, Properties.Resources.Str05487),
+                new KeyValuePair<int, string>(2, Properties.Resources.Str05488),
+                new KeyValuePair<int, string>(3, Properties.Resources.Str10020),
+                new KeyValuePair<int, string>(4, Properties.Resources.Str10021)
             };
             this.cmbSumType6.ItemsSource = comboDataCols6;
             this.cmbSumType6.SelectedIndex = int.Parse(this.m_cfgForm.GetValue("유형별매출현황_소분류별집계구분", "0"));
 
             var comboDataCols7 = new List<KeyValuePair<int, string>>
             {
-                new KeyValuePair<int, string>(0, Resources.Str01661),
-                new KeyValuePair<int, string>(1, Resources.Str01663),
-                new KeyValuePair<int, string>(2, Resources.Str01664)
+                new KeyValuePair<int, string>(0, Properties.Resources.Str01661),
+                new KeyValuePair<int, string>(1, Properties.Resources.Str01663),
+                new KeyValuePair<int, string>(2, Properties.Resources.Str01664)
             };
 
             var comboDataCols8 = new List<KeyValuePair<int, string>>
@@ -423,7 +423,7 @@ namespace J3Main.ZALRORIA
 
         private void btnHelp_Click(object sender, RoutedEventArgs e)
         {
-            MessageBox.Show(Resources.Str05097, GMod.GetApplicationProductName(), MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            MessageBox.Show(Properties.Resources.Str05097, GMod.GetApplicationProductName(), MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
 
         private void cmbProductGroup1_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -191,79 +191,79 @@ namespace J3Main.ZALRORIA {
                     case 0:
                         content.Header.Title = string.Format("LOCATION별_ITEM_재고현황_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid1.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid1.PrintDialog(content, false, null, true);
                         break;
 
                     case 1:
                         content.Header.Title = string.Format("공병재고금액_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid2.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid2.PrintDialog(content, false, null, true);
                         break;
 
                     case 2:
                         content.Header.Title = string.Format("단품별_재고금액(상세)_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = true;
-                        this.dataGrid3.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid3.PrintDialog(content, false, null, true);
                         break;
 
                     case 3:
                         content.Header.Title = string.Format("단품별_재고금액_BIG100_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid4.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid4.PrintDialog(content, false, null, true);
                         break;
 
                     case 4:
                         content.Header.Title = string.Format("단품별_재고수량_BIG100_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid5.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid5.PrintDialog(content, false, null, true);
                         break;
 
                     case 5:
                         content.Header.Title = string.Format("매익률_하위상품_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = true;
-                        this.dataGrid6.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid6.PrintDialog(content, false, null, true);
                         break;
 
                     case 6:
                         content.Header.Title = string.Format("매입처별_재고금액(단품별)_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = true;
-                        this.dataGrid7.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid7.PrintDialog(content, false, null, true);
                         break;
 
                     case 7:
                         content.Header.Title = string.Format("매입처별_재고금액_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid8.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid8.PrintDialog(content, false, null, true);
                         break;
 
                     case 8:
                         content.Header.Title = string.Format("매장미진열_상품리스트_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid9.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid9.PrintDialog(content, false, null, true);
                         break;
 
                     case 9:
                         content.Header.Title = string.Format("섹션별_재고금액_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid10.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid10.PrintDialog(content, false, null, true);
                         break;
 
                     case 10:
                         content.Header.Title = string.Format("원장별_실사내역_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid11.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid11.PrintDialog(content, false, null, true);
                         break;
 
                     case 11:
                         content.Header.Title = string.Format("재고조사_집계표(단품별)_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = true;
-                        this.dataGrid12.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid12.PrintDialog(content, false, null, true);
                         break;
 
                     case 12:
                         content.Header.Title = string.Format("재고조사_집계표(원장별)_{0}", GVar.LoginUser.OfficeName);
                         content.IsLandscape = false;
-                        this.dataGrid13.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+                        this.dataGrid13.PrintDialog(content, false, null, true);
                         break;
                 }
             }

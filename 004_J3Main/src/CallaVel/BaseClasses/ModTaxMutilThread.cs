@@ -267,7 +267,7 @@ namespace CallaVel.BaseClasses
 
                 if (_sRVarr.Length > 0)
                 {
-                    CallaVel.DbObject.SaleTaxTable _dbMastInsert = new CallaVel.DbObject.SaleTaxTable(m_db);
+                    J3Main.DbObject.SaleTaxTable _dbMastInsert = new J3Main.DbObject.SaleTaxTable(m_db);
                     //거래명세서 전표번호(마스터 Key)
                     for (iPrcSubCount = 0; iPrcSubCount < _sRVarr.Length; iPrcSubCount++)
                     {
@@ -527,7 +527,7 @@ namespace CallaVel.BaseClasses
         /// to 999. When the next code comes back with more than three digits, for example "1000",
         /// the series rolls over to the next bookno1 and bookno2 restarts at "001".
         /// </summary>
-        private void SetStartSerial(CallaVel.DbObject.SaleTaxTable _dbObject)
+        private void SetStartSerial(J3Main.DbObject.SaleTaxTable _dbObject)
         {
             string s_western_year;
             string sSiyang;
@@ -1172,7 +1172,7 @@ namespace CallaVel.BaseClasses
 
         private bool DeleteAccountbook(int _iMstIdx)
         {
-            CallaVel.DbObject.AccountBookCreate _obj = new CallaVel.DbObject.AccountBookCreate(m_db);
+            J3Main.DbObject.AccountBookCreate _obj = new J3Main.DbObject.AccountBookCreate(m_db);
 
             if (_obj.DeleteMaster(_iMstIdx))
             {
@@ -1253,7 +1253,7 @@ namespace CallaVel.BaseClasses
             System.Data.DataTable _dtData;
             int _iMidx;
 
-            CallaVel.DbObject.AccountBookCreate _dbInsert = new CallaVel.DbObject.AccountBookCreate(m_db);
+            J3Main.DbObject.AccountBookCreate _dbInsert = new J3Main.DbObject.AccountBookCreate(m_db);
             System.Data.DataTable _dtSaleLink;
             System.Data.DataTable _dtSaleCustInfo;
             double _dSaleLink_sumamt = 0;

@@ -365,7 +365,7 @@ namespace CallaVel.DbObject
         #endregion
 
         #region *FindBox 사용하기 위한 클래스.
-        internal class DataFind : CallaVel.BaseClasses.IFindBox
+        internal class DataFind : J3Main.BaseClasses.IFindBox
         {
             public System.Windows.Window GetFindWindow(object _parms)
             {
