@@ -7,17 +7,16 @@ using System.Windows.Forms;
 using System.Windows.Markup;
 using MjLib;
 using MjWpfForms;
-using CallaVel.DbObject;
-using CallaVel.Properties;
+using J3Main.DbObject;
 using DevExpress.Xpf.Grid;
 
 
-namespace CallaVel
+namespace J3Main
 {
 	/// <summary>
 	/// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
 	/// </summary>
-	public partial class MarsaSaleStayImportUC : MdiChildCommon
+	public partial class BramezaSaleStayImportUC : MdiChildCommon
 	{
 		#region IsValidDataType_21
 		/// <summary>
@@ -45,7 +44,7 @@ namespace CallaVel
 			var toCounts = string.Empty;
 
 			toCounts = "대기매출";
-			toCounts += Resources.Str04407;
+			toCounts += Properties.Resources.Str04407;
 
 			ProgressDialog.Show(Owner, toCounts, toCount);
 			#endregion
@@ -111,7 +110,7 @@ namespace CallaVel
 				#endregion
 
 				// A new table object is built for each row before GetNewRow is called on it.
-				m_dbDet = new CallaVel.DbObject.MarsaSaleStayTable(GVar.Db);
+				m_dbDet = new MarsaSaleStayTable(GVar.Db);
 
 				#region 엑셀데이터 가져오기
 				mk_site = "안산선부동고객센터";
@@ -150,7 +149,7 @@ namespace CallaVel
 
 				m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-				m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+				m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 				// inflow_type identifies which channel's column mapping produced the row: 21, 22
 				// or 23.
 				m_dtRowDet["inflow_type"] = 21;
@@ -295,7 +294,7 @@ namespace CallaVel
 			var toCounts = string.Empty;
 
 			toCounts = "대기매출";
-			toCounts += Resources.Str04407;
+			toCounts += Properties.Resources.Str04407;
 
 			ProgressDialog.Show(Owner, toCounts, toCount);
 			#endregion
@@ -357,7 +356,7 @@ namespace CallaVel
 
 				#endregion
 
-				m_dbDet = new CallaVel.DbObject.MarsaSaleStayTable(GVar.Db);
+				m_dbDet = new MarsaSaleStayTable(GVar.Db);
 
 				#region 엑셀데이터 가져오기
 
@@ -446,7 +445,7 @@ namespace CallaVel
 
 				m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-				m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+				m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 				m_dtRowDet["inflow_type"] = 22;
 
 				m_dtRowDet["dealdate"] = mk_dealdate;
@@ -622,7 +621,7 @@ namespace CallaVel
 			var toCounts = string.Empty;
 
 			toCounts = "대기매출";
-			toCounts += Resources.Str04407;
+			toCounts += Properties.Resources.Str04407;
 
 			ProgressDialog.Show(Owner, toCounts, toCount);
 			#endregion
@@ -684,7 +683,7 @@ namespace CallaVel
 
 				#endregion
 
-				m_dbDet = new CallaVel.DbObject.MarsaSaleStayTable(GVar.Db);
+				m_dbDet = new MarsaSaleStayTable(GVar.Db);
 
 				#region 엑셀데이터 가져오기
 
@@ -742,7 +741,7 @@ namespace CallaVel
 
 				m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
-				m_dtRowDet["input_type"] = DataInputPath.MARSA_EXCEL;
+				m_dtRowDet["input_type"] = DataInputPath.BRAMEZA_EXCEL;
 				m_dtRowDet["inflow_type"] = 23;
 
 				m_dtRowDet["dealdate"] = mk_dealdate;

@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     ///  판매 대기매출 엑셀 가져오기
@@ -243,7 +243,7 @@ namespace CallaVel
 
                 // A new table object is created on every row, but each new row is added to the
                 // shared m_dtTableDet.
-                m_dbDet = new DbObject.BramezaSaleStayTable(GVar.Db);
+                m_dbDet = new DbObject.MarsaSaleStayTable(GVar.Db);
 
                 //사이트정보 
                 mk_site = "가나상회"; //사이트
@@ -571,7 +571,7 @@ namespace CallaVel
                 double mk_price = 0;
                 double mk_amount = 0;
 
-                m_dbDet = new DbObject.BramezaSaleStayTable(GVar.Db);
+                m_dbDet = new DbObject.MarsaSaleStayTable(GVar.Db);
 
                 //사이트정보 
                 mk_site = "다라상사"; //사이트
