@@ -1,4 +1,4 @@
-namespace CallaVel {
+namespace J3Main {
     using MjWpfControls;
     using System.Runtime.CompilerServices;
     using System;
