@@ -245,7 +245,7 @@ namespace J3Main
                     InitOpenmarketStoreInfo();
                 }
 
-                if (GVar.ConfigDB.AddonLanvotec)
+                if (GVar.ConfigDB.AddonGoldentr)
                 {
                     cmbInvPackQty.Tag = new ComboBoxTag(lblInvPackQty.Content.ToString(), "InvPackQty");
                 }

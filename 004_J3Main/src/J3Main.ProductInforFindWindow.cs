@@ -75,13 +75,13 @@ namespace J3Main
                             // The purchase layout m_cfgGrid_Buy is chosen only when multi-price
                             // columns are on and the mode is Purchase. Every other case shares
                             // m_cfgGrid, so the two saved layouts stay separate.
-                            this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                            this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                         }
                         else
-                            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                     }
                     else
-                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                 }
                 else
                 {
@@ -89,13 +89,13 @@ namespace J3Main
                     {
                         if (this.m_parms.BizMode == BizMode.BUY)
                         {
-                            this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                            this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                         }
                         else
-                            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                     }
                     else
-                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                     // These hides come after SetMjStyle, so a saved layout that had the quantity
                     // columns visible cannot bring them back in multi-select mode without quantity
                     // entry.
@@ -121,13 +121,13 @@ namespace J3Main
                 {
                     if (this.m_parms.BizMode == BizMode.BUY)
                     {
-                        this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                        this.dataGrid1.SetMjStyle(this.m_cfgGrid_Buy, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                     }
                     else
-                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                        this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                 }
                 else
-                    this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+                    this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.GRID_LAYOUT_CHANGER, MjDataGrid.CustomSummaryType.SUM);
                 // Single selection also goes through the helper's one-select setup. Row selection
                 // mode is then set last so it is not replaced by the helper or the style call.
                 this.m_helper.InitOneSelectGrid();
@@ -149,7 +149,7 @@ namespace J3Main
                 this.dataGrid1.Columns["box_jqty"].Visible = false;
                 this.dataGrid1.Columns["bowl_jqty"].Visible = false;
                 this.dataGrid1.Columns["piece_jqty"].Visible = false;
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                     this.dataGrid1.Columns["keepqty"].Visible = false;
             }
             else
@@ -158,7 +158,7 @@ namespace J3Main
                 this.dataGrid1.Columns["box_jqty"].Visible = GVar.IsBoxUse;
                 this.dataGrid1.Columns["bowl_jqty"].Visible = GVar.IsBowlUse;
                 this.dataGrid1.Columns["piece_jqty"].Visible = GVar.IsBoxUse;
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                     this.dataGrid1.Columns["keepqty"].Visible = true;
             }
 
@@ -171,7 +171,7 @@ namespace J3Main
             this.dataGrid1.SetColumnTypePercent("buyrate", 2);
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true);
             this.dataGrid1.SetColumnTypeNumber("jqty", GVar.ConfigDB.OptQtyDecNum);
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
                 this.dataGrid1.SetColumnTypeNumber("keepqty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.SetColumnTypeNumber("box_jqty", GVar.ConfigDB.OptQtyDecNum);
             this.dataGrid1.SetColumnTypeNumber("bowl_jqty", GVar.ConfigDB.OptQtyDecNum);

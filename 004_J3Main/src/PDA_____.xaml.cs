@@ -810,5 +810,67 @@ namespace J3Main
                 RollBackMain(wndReceivePC.m_sLollbakFilename);
             }
         }
+
+        /// <summary>
+        /// PDA 수신 취소: 수신 때 WriteRollBackScript가 남긴 파일("테이블;키=값" 한 줄씩)의 자료를 나중에 들어온 것부터 지운다.
+        /// 전표(주문서, 매출/매입)는 상세를 지운 뒤 빈 마스터를 지우고, 다 지우면 롤백 파일을 없앤다.
+        /// </summary>
+        private void RollBackMain(string sFileName)
+        {
+            if (!System.IO.File.Exists(sFileName))
+                return;
+
+            string[] lines = System.IO.File.ReadAllLines(sFileName);
+            if (MsgBox.ShowYesNo(this, Properties.Resources.MSG_DEL_YN, "") != MessageBoxResult.Yes)
+                return;
+
+            for (int i = lines.Length - 1; i >= 0; i--)
+            {
+                string[] part = lines[i].Split(';');
+                if (part.Length < 2 || part[1].IndexOf('=') < 0)
+                    continue;
+                string table = part[0].Trim();
+                string code = part[1].Substring(part[1].IndexOf('=') + 1).Trim();
+                BizMode bizMode = table.StartsWith("buy") || table == "payment" ? BizMode.BUY : BizMode.SALE;
+
+                switch (table)
+                {
+                    case "buy_m":
+                    case "sale_m":
+                        {
+                            DbObject.SaleDetTable det = new DbObject.SaleDetTable(GVar.Db, bizMode);
+                            foreach (DataRow dr in det.GetDataTable(code).Rows)
+                                det.DeleteRow(code, dr["seq"].ToString(), true);
+                            new DbObject.SaleMstTable(GVar.Db, bizMode).DeleteEmptyMaster(GMod.ConvertToInt(code));
+                        }
+                        break;
+                    case "buy_ord_m":
+                    case "sale_ord_m":
+                        {
+                            DbObject.SaleOrderDetTable det = new DbObject.SaleOrderDetTable(GVar.Db, bizMode);
+                            foreach (DataRow dr in det.GetDataTable(code).Rows)
+                                det.DeleteRow(code, dr["seq"].ToString(), true);
+                            new DbObject.SaleOrderMstTable(GVar.Db, bizMode).DeleteEmptyMaster(GMod.ConvertToInt(code));
+                        }
+                        break;
+                    case "receive":
+                    case "payment":
+                        new DbObject.RecvPayTable(GVar.Db).DeleteRow_Biz(code, true, bizMode);
+                        break;
+                    case "stock_move":
+                        new DbObject.StockMoveTable(GVar.Db).DeleteRow(code, true);
+                        break;
+                    case "customers":
+                        new DbObject.CustomersTable(GVar.Db).DeleteRow(code, true);
+                        break;
+                    case "product_m":
+                        new DbObject.ProductTable(GVar.Db).DeleteRow(code, true);
+                        break;
+                }
+            }
+
+            System.IO.File.Delete(sFileName);
+            MsgBox.ShowInformation(Properties.Resources.MSG_DEL_SUCC, "");
+        }
     }
 }

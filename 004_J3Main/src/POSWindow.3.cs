@@ -395,7 +395,7 @@ namespace J3Main {
 			//버튼 상태일 때만 체크
 			if(
 				GVar.ConfigDB.AddonTaxRefund 
-				&& J3Main.Properties.Settings.Default.POS_Van == (int)EnmPaycardAdon.EnmBRAMEVIAAddon 
+				&& J3Main.Properties.Settings.Default.POS_Van == (int)GVar.eVanType.Kicc_IC 
 				&& m_bIsTaxRefundState 
 				&& !CheckTaxRefundPossible()
 			) {

@@ -403,6 +403,29 @@ namespace J3Main
 		{
 			File.AppendAllText(pda_RollbackPath + @"\" + m_sFileNameRollback, sLog + Environment.NewLine);
 		}
+		/// <summary>
+		/// PDA DB에서 받아온 행에 전송완료(trans_yn = 1) 표시.
+		/// </summary>
+		private void UpdateTransYN(String tableName, String condition)
+		{
+			dbCE.ExecuteNonQuery(" UPDATE " + tableName + " SET trans_yn = 1 WHERE " + condition);
+		}
+		/// <summary>
+		/// PDA DB에 이미 받아온(trans_yn = 1) 자료가 있으면 true.
+		/// realfinish: 남은 자료 없이 모두 받아온 상태면 true, 받지 않은 자료(미송)가 남아 있으면 false.
+		/// </summary>
+		private Boolean DataTransYN(ref bool realfinish)
+		{
+			String[] tables = { "customers", "product_m", "buy_ord_m", "sale_ord_m", "buy_m", "sale_m", "receive", "payment", "stock_move", "stock_check" };
+			int sent = 0, unsent = 0;
+			foreach (String tableName in tables)
+			{
+				sent += Math.Max(GetSQLCount(dbCE, tableName, "trans_yn = 1"), 0);
+				unsent += Math.Max(GetSQLCount(dbCE, tableName, "trans_yn = 0"), 0);
+			}
+			realfinish = (unsent == 0);
+			return sent > 0;
+		}
 		private Boolean Valide_ExistLockedMonth(DbSqlCe dbCE, String tableName, String dateField)
 		{
 			StringBuilder sbQuery = new StringBuilder();

@@ -1504,9 +1504,9 @@ namespace J3Main
             _dtRowMst["route"] = (byte)0;
             _dtRowMst["ccode"] = _sCCode;
             _dtRowMst["ocode"] = GVar.LoginUser.OfficeCode;
-            // The order master uses MANUAL as its input type, while its detail lines use
+            // The order master uses NONE (0) as its input type, while its detail lines use
             // ORDER_EXPORT.
-            _dtRowMst["input_type"] = (byte)DataInputPath.MANUAL;
+            _dtRowMst["input_type"] = (byte)DataInputPath.NONE;
             _dtRowMst["ordstate"] = (byte)0;
             _dtRowMst["remarks"] = "타이어뱅크 주문자료";
             _dtRowMst["data_creator"] = GVar.LoginUser.UserCode;
@@ -2490,7 +2490,7 @@ namespace J3Main
 
                 // sale_trans is passed as the column that shows the subtotal label, and the sbTary
                 // keys follow the chosen sort.
-                dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, sTary, columnLongNumericTotalAry, sNameStr, _subJudge, "", "", false, "", null, "", null, false, sbTary);
+                dataGrid1.AddSubTotalRowMutliIndicate(m_dtTable, sTary, columnLongNumericTotalAry, sNameStr, _subJudge);
                     
 
                 for (int i = 0; i < m_dtTable.Rows.Count; i++)

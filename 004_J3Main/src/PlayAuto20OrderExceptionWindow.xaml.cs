@@ -312,7 +312,7 @@ namespace J3Main
 
         private void ShowErrDataTable(string _sMsg)
         {
-            SLinkerErrDialog sLinkerErrDialog = new SLinkerErrDialog((int)SLinkerErrDialog.SlinkType.playauto20);
+            SLinkerErrDialog sLinkerErrDialog = new SLinkerErrDialog(3);
             sLinkerErrDialog.m_dtTable = this.m_dtTable_Err;
             sLinkerErrDialog.m_TotalMsg = _sMsg;
             sLinkerErrDialog.Owner = this.Owner;

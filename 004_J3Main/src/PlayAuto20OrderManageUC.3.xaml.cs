@@ -461,7 +461,7 @@ namespace J3Main
 
             // With address splitting on, the address is compared in the same split form that
             // ExportToOrdMaster stores. Otherwise a match would never be found.
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 string fromFullAddr = string.Empty;
                 string addr_m = string.Empty;
@@ -708,7 +708,7 @@ namespace J3Main
                 sRemarks = "플레이오토 주문자료";
             _dtRowMst["remarks"] = sRemarks;
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 string fromFullAddr = string.Empty;
                 string addr_m = string.Empty;

@@ -119,7 +119,7 @@ namespace J3Main
             cmbSearchType.SelectedIndex = Int32.Parse(m_cfgForm.GetValue("검색타입", "0"));
 
             // 출고요청등록 설정
-            if (GVar.ConfigDB.AddonTorrovik == true)
+            if (GVar.ConfigDB.AddonChltmdans == true)
             {
                 btnSaleRequest.Visibility = Visibility.Visible;
                 cmbSaleRequest.Visibility = Visibility.Visible;
@@ -166,7 +166,7 @@ namespace J3Main
                 dataGrid1.Columns.GetColumnByFieldName("sale_ss_trans").ShowInColumnChooser = true;
             }
             // Same rule as above for the request column, tied to the other add-on flag.
-            if (GVar.ConfigDB.AddonTorrovik == false)
+            if (GVar.ConfigDB.AddonChltmdans == false)
             {
                 dataGrid1.Columns.GetColumnByFieldName("request_trans").Visible = false;
                 dataGrid1.Columns.GetColumnByFieldName("request_trans").ShowInColumnChooser = false;

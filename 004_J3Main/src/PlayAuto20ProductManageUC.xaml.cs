@@ -743,7 +743,7 @@ namespace J3Main
 
         private void ShowErrDataTable(string _sMsg)
         {
-            SLinkerErrDialog dlg = new SLinkerErrDialog(SLinkerErrDialog.GoodKind.Prod);
+            SLinkerErrDialog dlg = new SLinkerErrDialog(1);
             dlg.m_dtTable = m_dtTable_Err;
             dlg.m_TotalMsg = _sMsg;
             dlg.Owner = Owner;

@@ -160,10 +160,8 @@ namespace J3Main
         {
             // 데이타 그리드 초기화
 
-            MjDataGridStyleBuilder builder = new MjDataGridStyleBuilder();
-            builder.DefaultRowHeight = 30.0;
-            builder.DefaultFontSzie = 18.0;
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.VIEW, builder);
+            dataGrid1.FontSize = 18.0;
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.VIEW);
 
             dataGrid1.SetColumnTypeNumber("amount", GVar.ConfigDB.OptAmtDecNum, true, false, true);
             // 금액설정
@@ -301,7 +299,7 @@ namespace J3Main
             sSQL += " FROM ((sale_m AS m";
             sSQL += " INNER JOIN sale_d as d ON m.midx = d.midx)";
             sSQL += " INNER JOIN customers AS c ON m.ccode = c.code)";
-            sSQL += " WHERE" + " ( m.input_type in (" + (int)(BizMode.SALE) + "," + (int)(BizMode.MISU) + "," + (int)(BizMode.ADPAY) + ")";
+            sSQL += " WHERE" + " ( m.input_type in (" + (int)DataInputPath.BASIC + "," + (int)DataInputPath.POS + "," + (int)DataInputPath.OFFLINE_POS + ")";
             sSQL += " OR  m.receipt_date IS NOT NULL ) ";
             sSQL += " AND m.dealdate ";
             sSQL += " AND m.midx = " + _midx;
@@ -857,7 +855,7 @@ namespace J3Main
         {
             double nPoint = 0;
             //일단 로그를 남기고
-            m_dbObject.WriteLog(null, BizMode.SALE, (int)CsDbControl.PROC_MODE.DELETE, (int)_nRow["nidx"], 0, DataInputPath.POS);
+            m_dbObject.WriteLog(null, BizMode.SALE, 2, (int)_nRow["nidx"], 0, DataInputPath.POS);
             // 고객미수를 업데이트 해준다.
             if (Before_Customers_Update((int)_nRow["ccode"], (double)_nRow["total"]) == false)
             {

@@ -220,7 +220,7 @@ namespace J3Main
 			sWhere += string.Format(" AND a.ccode = {0}", ccode);
 			sWhere += string.Format(" AND b.data_creator = {0}", GVar.LoginUser.UserCode);
 			sWhere += " AND a.receipt_yn = 0";
-			if (!GVar.ConfigDB.AddonSymeZa)
+			if (!GVar.ConfigDB.AddonUniqueSilver)
 			{
 				sWhere += string.Format(" AND a.ocode = {0}", GVar.LoginUser.OfficeCode);
 			}
@@ -451,7 +451,7 @@ namespace J3Main
 				return false;
 			}
 
-			if (m_iPayType == (int)EmPos.Pay.Cash)
+			if (m_iPayType == 0)
 			{
 				m_dbObject.SetAccount(GVar.Db, m_dtTable, BizMode.SALE, SaveMode.ADDNEW);
 			}
@@ -536,7 +536,7 @@ namespace J3Main
 			DbObject.TableBase.ChangedAssign(drReceipt, "ccode", drSaleM["ccode"]);
 			DbObject.TableBase.ChangedAssign(drReceipt, "cur_recvbl", Get_cur(drSaleM["ccode"].ToString(), dChargeTot));
 
-			if (!GVar.ConfigDB.AddonSymeZa)
+			if (!GVar.ConfigDB.AddonUniqueSilver)
 			{
 				DbObject.TableBase.ChangedAssign(drReceipt, "ocode", GVar.LoginUser.OfficeCode);
 			}
@@ -593,7 +593,7 @@ namespace J3Main
 			{
 				DbObject.TableBase.ChangedAssign(drReceipt, "dealidx", drSaleM["midx"]);
 			}
-			DbObject.TableBase.ChangedAssign(drReceipt, "input_type", BaseClasses.DataInputPath.POS);
+			DbObject.TableBase.ChangedAssign(drReceipt, "input_type", DataInputPath.POS);
 
 			return true;
 		}
@@ -628,7 +628,7 @@ namespace J3Main
 				return false;
 			}
 
-			if (GVar.ConfigDB.AddonTalraVio)
+			if (GVar.ConfigDB.AddonToolSmart)
 			{
 				if (GVar.Auth.PosLimitFuntion && txtCashReceipt.Value < 0)
 				{
@@ -681,7 +681,7 @@ namespace J3Main
 				}
 			}
 
-			if (GVar.ConfigDB.AddonSymeZa)
+			if (GVar.ConfigDB.AddonUniqueSilver)
 			{
 				m_dtTable.Rows[0]["ocode"] = m_iOcode;
 			}
@@ -708,7 +708,7 @@ namespace J3Main
 				m_dbObject.UpdateDealNum(GVar.Db, m_dtTable.Rows[0], BizMode.SALE, complexNum);
 			}
 
-			if (m_iPayType == (int)EmPos.Pay.Cash)
+			if (m_iPayType == 0)
 			{
 				m_dbObject.PosCloseKeyUpdate(int.Parse(m_dtTable.Rows[0]["nidx"].ToString()));
 				m_dbObject.PosBfRecvblUpdate(int.Parse(m_dtTable.Rows[0]["nidx"].ToString()));
@@ -727,7 +727,7 @@ namespace J3Main
 					infoList.Add(Crypto.EncryptDES(m_sTaxRefund_Country, "DES_KEY!"));
 
 					//외화 영수증
-					PosReceiptPrint.PrintRcpt(Convert.ToInt32(m_dtTable.Rows[0]["dealidx"].ToString()), (int)EmPos.Print.Foreign, this.Owner, infoList: infoList);
+					PosReceiptPrint.PrintRcpt(Convert.ToInt32(m_dtTable.Rows[0]["dealidx"].ToString()), 5, this.Owner, listPassPort: infoList);
 				}
 			}
 

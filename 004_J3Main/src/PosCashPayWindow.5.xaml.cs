@@ -211,7 +211,7 @@ namespace J3Main
 					   + " c.telno, c.hpno, c.faxno, c.tradestop_yn, c.vattype, c.limit_amt, c.limit_amt_off_yn"
 					   + $" , c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln, e1.name AS charge_name, c.cur_pt, c.buy_price_no, c.comp_name";
 
-			if (GVar.ConfigDB.AddonValriNor)
+			if (GVar.ConfigDB.AddonHanForYu)
 			{
 				sql += ", c.han_deposit_amt";
 			}

@@ -61,19 +61,19 @@ namespace J3Main
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
             this.dataGrid1.SetColumnTypeNumber("cnt1", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("amount1", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("cnt2", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("amount2", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("cnt3", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("amount3", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
-            this.dataGrid1.AddTotalSummary("cnt1", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
-            this.dataGrid1.AddTotalSummary("amount1", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
-            this.dataGrid1.AddTotalSummary("cnt2", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
-            this.dataGrid1.AddTotalSummary("amount2", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
-            this.dataGrid1.AddTotalSummary("cnt3", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
-            this.dataGrid1.AddTotalSummary("amount3", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum, false, null, false, null, null, "", "");
+            this.dataGrid1.AddTotalSummary("cnt1", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
+            this.dataGrid1.AddTotalSummary("amount1", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum);
+            this.dataGrid1.AddTotalSummary("cnt2", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
+            this.dataGrid1.AddTotalSummary("amount2", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum);
+            this.dataGrid1.AddTotalSummary("cnt3", GVar.ConfigDB.OptQtyDecNum, SummaryItemType.Sum);
+            this.dataGrid1.AddTotalSummary("amount3", GVar.ConfigDB.OptPriceDecNum, SummaryItemType.Sum);
         }
 
         /// <summary>

@@ -406,7 +406,7 @@ namespace J3Main
                     sbQuery.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
                     sbQuery.Append(", e1.name AS charge_name, c.cur_pt");
                     sbQuery.Append(", c.buy_price_no");
-                    if (GVar.ConfigDB.AddonValriNor)
+                    if (GVar.ConfigDB.AddonHanForYu)
                     {
                         sbQuery.Append(", c.han_deposit_amt");
                     }
@@ -432,7 +432,7 @@ namespace J3Main
                 sbQuery.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
                 sbQuery.Append(", e1.name AS charge_name, c.cur_pt");
                 sbQuery.Append(", c.buy_price_no");
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     sbQuery.Append(", c.han_deposit_amt");
                 }
@@ -858,7 +858,7 @@ namespace J3Main
                 return;
             }
 
-            if (GVar.ConfigDB.AddonTalraVio && GVar.Auth.PosLimitFuntion && (double)_drCurRow["qty"] + _qty < 0)
+            if (GVar.ConfigDB.AddonToolSmart && GVar.Auth.PosLimitFuntion && (double)_drCurRow["qty"] + _qty < 0)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str03672, GMod.GetApplicationProductName());
                 return;

@@ -60,7 +60,7 @@ namespace J3Main
 
 		private void InitSpread()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 		}
 
 		private void Window_ContentRendered(object sender, EventArgs e)
@@ -326,7 +326,7 @@ namespace J3Main
 			content.Header.Title = Title;
 			content.Header.LeftText = GVar.LoginUser.OfficeName;
 			content.IsLandscape = true;
-			dataGrid1.PrintDialog(content, false, null, true, false, false, false, false, false, false, false, "", "");
+			dataGrid1.PrintDialog(content, false, null, true);
 		}
 
 		private void btnExcel_Click(object sender, RoutedEventArgs e)

@@ -322,14 +322,14 @@ namespace J3Main
                 if (this.chkShowSilpSaleData.IsChecked == false)
                 {   // 오프라인 전표
                     // Without slip sales, only POS-entered sales are shown. When the coupon filter
-                    // or the multiple-payment filter is selected, Tobat sales are included as
-                    // well.
+                    // or the multiple-payment filter is selected, Tobat app sales (input_type 61) are
+                    // included as well.
                     strWHERE += " AND s.input_type in ( "
-                            + (int)PosSaleInputType.PosUSBPrint + ","
-                            + (int)PosSaleInputType.PosEXE;
+                            + (int)DataInputPath.POS + ","
+                            + (int)DataInputPath.OFFLINE_POS;
 
                     if (this.cmbRecvType.SelectedIndex == 3 || this.cmbRecvType.SelectedIndex == 5)
-                        strWHERE += ", " + (int)PosSaleInputType.Tobat ;
+                        strWHERE += ", " + (int)DataInputPath.ANDROID_APP ;
 
                     strWHERE += ")";
 
@@ -344,7 +344,7 @@ namespace J3Main
                     // With no customer chosen, results cover this office's customers plus shared
                     // customers, limited to the selling business types.
                     strWHERE += " AND (c.ocode = " + GVar.LoginUser.OfficeCode + " OR c.custshare = true)";
-                    strWHERE += " AND (c.biztype = " + (int)CustomerBizType.SELLING + " OR c.biztype = " + (int)CustomerBizType.SELLING_BUYING + ") ";
+                    strWHERE += " AND (c.biztype = " + (int)BizMode.SALE + " OR c.biztype = " + (int)BizMode.BOTH + ") ";
                 }
 
                 if (fbEmployees.Code.Equals(string.Empty) == false && fbEmployees.Code != null)
@@ -1268,7 +1268,7 @@ namespace J3Main
                     sQry += " SELECT rr.dealidx";
                     sQry += " FROM (receive AS rr ";
                     sQry += " INNER JOIN sale_m AS ms ON rr.dealidx = ms.midx)";
-                    sQry += " WHERE (rr.dealtype = " + (int)InDealType.CASH + " OR rr.dealtype = " + (int)InDealType.CARD + " OR rr.dealtype = " + (int)InDealType.COUPON + " )";
+                    sQry += " WHERE (rr.dealtype = " + (int)PaymentType.CASH + " OR rr.dealtype = " + (int)PaymentType.CREDIT_CARD + " OR rr.dealtype = " + (int)PaymentType.BANK_BOOK + " )";
                     sQry += " AND ( rr.dealidx <> 0 ) ";
 
                     // 생성일 or 거래일 체크
@@ -1330,19 +1330,19 @@ namespace J3Main
             switch (cmbRecvType.SelectedIndex)
             {
                 case 1: // 카드
-                    sDealNumWhere = sDealNumWhere + " AND r.dealtype = " + (int)InDealType.CARD;
+                    sDealNumWhere = sDealNumWhere + " AND r.dealtype = " + (int)PaymentType.CREDIT_CARD;
                     break;
                 case 2: // 현금
-                    sDealNumWhere = sDealNumWhere + " AND r.dealtype = " + (int)InDealType.CASH;
+                    sDealNumWhere = sDealNumWhere + " AND r.dealtype = " + (int)PaymentType.CASH;
                     break;
                 case 3: // 쿠폰
-                    sDealNumWhere = sDealNumWhere + " AND r.dealtype = " + (int)InDealType.COUPON;
+                    sDealNumWhere = sDealNumWhere + " AND r.dealtype = " + (int)PaymentType.BANK_BOOK;
                     break;
                 case 4: // 현금영수증 현금 조회 전용
                     // This replaces the slip-number and VAT filters built above instead of
                     // appending to them. Only cash and coupon receipts tagged with a cash-receipt
                     // memo remain.
-                    sDealNumWhere = " AND (r.dealtype = " + (int)InDealType.CASH + " OR r.dealtype = " + (int)InDealType.COUPON + " ) AND ( r.submemo = '소득공제' OR r.submemo = '지출증빙' OR r.submemo = '자진발급' ) ";
+                    sDealNumWhere = " AND (r.dealtype = " + (int)PaymentType.CASH + " OR r.dealtype = " + (int)PaymentType.BANK_BOOK + " ) AND ( r.submemo = '소득공제' OR r.submemo = '지출증빙' OR r.submemo = '자진발급' ) ";
                     break;
                 case 5: // 모두
                     break;
@@ -1465,21 +1465,21 @@ namespace J3Main
             switch (cmbRecvType.SelectedIndex)
             {
                 case 1: // 카드
-                    sWHERE += " AND s.dealtype = " + (int)InDealType.CARD;
+                    sWHERE += " AND s.dealtype = " + (int)PaymentType.CREDIT_CARD;
                     break;
                 case 2: // 현금
-                    sWHERE += " AND s.dealtype = " + (int)InDealType.CASH;
+                    sWHERE += " AND s.dealtype = " + (int)PaymentType.CASH;
                     break;
                 case 3: // 쿠폰
-                    sWHERE += " AND s.dealtype = " + (int)InDealType.COUPON;
+                    sWHERE += " AND s.dealtype = " + (int)PaymentType.BANK_BOOK;
                     break;
                 case 4: // 현금영수증 현금 조회 전용
-                    sWHERE += " AND (s.dealtype = " + (int)InDealType.CASH + " OR s.dealtype = " + (int)InDealType.COUPON + " ) AND ( s.submemo = '소득공제' OR s.submemo = '지출증빙' OR s.submemo = '자진발급' ) ";
+                    sWHERE += " AND (s.dealtype = " + (int)PaymentType.CASH + " OR s.dealtype = " + (int)PaymentType.BANK_BOOK + " ) AND ( s.submemo = '소득공제' OR s.submemo = '지출증빙' OR s.submemo = '자진발급' ) ";
                     break;
                 case 5:
                     // AND binds more tightly than OR here, so the dealidx condition applies only
                     // to the coupon term.
-                    sWHERE += " AND ( s.dealtype = " + (int)InDealType.CASH + " OR s.dealtype = " + (int)InDealType.CARD + " OR s.dealtype = " + (int)InDealType.COUPON + " AND s.dealidx <> '' )";
+                    sWHERE += " AND ( s.dealtype = " + (int)PaymentType.CASH + " OR s.dealtype = " + (int)PaymentType.CREDIT_CARD + " OR s.dealtype = " + (int)PaymentType.BANK_BOOK + " AND s.dealidx <> '' )";
                     break;
             }
 

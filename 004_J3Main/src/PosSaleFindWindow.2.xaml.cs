@@ -17,14 +17,24 @@ namespace J3Main
     /// </summary>
     public partial class PosSaleFindWindow : Window
     {
+        /// <summary>
+        /// 입력구분 조회조건: CmbInClusion3S의 항목(0 제외, 1 건만, 2 전체)과 sale_m/receive.input_type 값
+        /// (POS 10, 오프라인 POS 11, 3S = 기본화면 전표 1).
+        /// </summary>
+        static class GDlg
+        {
+            public enum InputOption { InputOptionExclusion = 0, InputOptionInclusion = 1, InputOptionETC = 2 }
+            public enum InputWaytype { eWTIOnline = (int)DataInputPath.POS, eWTIOffline = (int)DataInputPath.OFFLINE_POS, eWTIInclusion = (int)DataInputPath.BASIC }
+        }
+
         void InitSpread()
         {
             DevExpress.Xpf.Core.ThemeManager.SetThemeName(fbCustomer, "Default");
             DevExpress.Xpf.Core.ThemeManager.SetThemeName(termDate, "Default");
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
-            dataGrid_P.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
-            dataGrid_R.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
+            dataGrid_P.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
+            dataGrid_R.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.SUM);
 
             dataGrid1.SetColumnTypeNumber("cnt", GVar.ConfigDB.OptQtyDecNum, true, false);
             dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum, true, false);

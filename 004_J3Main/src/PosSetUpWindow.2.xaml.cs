@@ -700,6 +700,96 @@ namespace J3Main
         }
         #endregion KCP Check
         #endregion
+
+        #region 밴 구분 / 단말기 설정줄
+        /// <summary>
+        /// cmbVan 항목 순서 = Settings.POS_Van 값 (SetVanSetUp의 순서; 10/11 더베스트페이 KK1/KK2, 12/13 KIS StandGo).
+        /// </summary>
+        private enum VAN_Type { KSNET = 0, VCAT = 1, KICC = 2, EASYCARD = 3, FIRSTDATA = 4, NICE = 5, NICEVCAT = 6, NICEPAYMENTS = 7, KOCES = 8, KOCESIC = 9, BESTPAY = 10, BestPay1592 = 11, KISAGENT = 12, KIS = 13, Tosoptoss = 14 }
+
+        /// <summary>
+        /// cmbKsNet 항목 순서 = Settings.POS_KsnetTermianl 값 (1: 1030형 단말기, 회선 cmbKsnet1030Line을 고른다).
+        /// </summary>
+        private enum NetworkLine { Line_1030 = 1 }
+
+        /// <summary>
+        /// 단말기 설정줄 배치: KSNET형은 단말기 종류 패널(dplKsnet)을 2열에 두고 단말기번호/외부결제잠금/단말기 패널을 3/5/6열에,
+        /// 그 밖의 밴은 dplKsnet을 숨기고 세 패널을 2/4/5열로 당긴다. 세 패널은 보이게 돌려놓고, 밴별로 숨길 것은 호출한 쪽이 숨긴다.
+        /// </summary>
+        private void DockPanelSetColumn(bool bKsnet)
+        {
+            int col = bKsnet ? 3 : 2;
+
+            dplKsnet.Visibility = bKsnet ? Visibility.Visible : Visibility.Collapsed;
+            dplTerminalNo.Visibility = Visibility.Visible;
+            dplOutsideLock.Visibility = Visibility.Visible;
+            dplTeminal.Visibility = Visibility.Visible;
+
+            Grid.SetColumn(dplKsnet, 2);
+            Grid.SetColumn(dplTerminalNo, col);
+            Grid.SetColumn(dplOutsideLock, col + 2);
+            Grid.SetColumn(dplTeminal, col + 3);
+        }
+        #endregion
+
+        #region 연동 프로그램 확인
+        /// <summary>
+        /// 밴 연동 프로그램 상태확인 (CheckBestPayPos와 같은 안내): 프로그램이 실행 중이 아니면 밴사와 통신이 되지 않는다.
+        /// 실행 파일 이름은 EasyCard(PosWindow와 같음) 말고는 소스에 없어 확인 함수 이름의 프로그램 이름을 쓴다.
+        /// </summary>
+        private void CheckVanProgram(string sName, string sProcessName)
+        {
+            MessageBox.Show(string.Concat(sName, " 사용 시 별도의 ", sName, " 프로그램\n\n실행이 되어 있어야 합니다.\n\n", sName, " 프로그램이 실행 중인지 확인합니다."), J3Main.Properties.Resources.Str01055);
+            if (System.Diagnostics.Process.GetProcessesByName(sProcessName).Length < 1)
+            {
+                MessageBox.Show(string.Concat(sName, " 프로그램이 실행되어 있지 않습니다.\n\n", sName, " 프로그램이 실행되어 있지 않으면\n\nVan사와 통신이 되지 않습니다.\n\n확인 후 사용하시길 바랍니다."), J3Main.Properties.Resources.Str01055);
+                return;
+            }
+            MessageBox.Show(string.Concat(sName, " 프로그램이 실행되어 있습니다."), J3Main.Properties.Resources.Str01055);
+        }
+        private void CheckKSCAT() { CheckVanProgram("KSCAT", "KSCAT"); }
+        private void CheckEasyCard() { CheckVanProgram("EasyCard", "EasyCard"); }
+        private void CheckNICEVCAT() { CheckVanProgram("NICE VCAT", "NICEVCAT"); }
+        private void CheckKocesICPosUp() { CheckVanProgram("KOCES ICPOS", "KocesICPos"); }
+
+        /// <summary>
+        /// 연결확인: 더베스트페이는 VtrApp, KIS는 KIS Agent, 포트를 쓰는 밴은 포트(STX/ENQ/ETX 핑)를 확인한다.
+        /// </summary>
+        private void btnOpen_Click(object sender, RoutedEventArgs e)
+        {
+            switch (cmbVan.SelectedIndex)
+            {
+                case (int)VAN_Type.BESTPAY:
+                case (int)VAN_Type.BestPay1592:
+                    CheckBestPayPos(0);
+                    break;
+                case (int)VAN_Type.KIS:
+                    CheckKIS(1);
+                    break;
+                default:
+                    CheckKIS(0);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 이 PC의 COM 포트 목록을 포트 선택에 채운다.
+        /// </summary>
+        private void btnPortSearch_Click(object sender, RoutedEventArgs e)
+        {
+            string sPort = cmbPort_Kcp.Text;
+            cmbPort_Kcp.ItemsSource = SerialPort.GetPortNames();
+            cmbPort_Kcp.Text = sPort;
+        }
+
+        /// <summary>
+        /// 단말기번호 잠금: 잠그면 단말기번호를 고칠 수 없다 (LoadVan과 같음).
+        /// </summary>
+        private void ChkTerminalNoLock_Click(object sender, RoutedEventArgs e)
+        {
+            txtTerminalNo.IsEnabled = ChkTerminalNoLock.IsChecked != true;
+        }
+        #endregion
     }
 
 }

@@ -168,7 +168,7 @@ namespace J3Main
 
             // With this add-on and a limited customer search, the base customer cannot be changed
             // here, even after it was filled in above.
-            if (GVar.ConfigDB.AddonTalraVio && GVar.Auth.CustomerSearchLimit)
+            if (GVar.ConfigDB.AddonToolSmart && GVar.Auth.CustomerSearchLimit)
             {
                 fbCustomer.IsEnabled = false;
             }

@@ -645,6 +645,34 @@ namespace J3Main
             DialogResult = false;
         }
 
+        /// <summary>
+        /// 카드단말기 직접 연동(KSNET, KICC, FDK, NICE, tPay): 단말기는 이 프로그램이 다시 만들지 않는 장치라
+        /// 여기서는 승인하지 않는다. 요청은 "단말기가 연결되어 있지 않음"으로 끝나고, 다른 흐름의 실패와 같은 길
+        /// (메시지, DialogResult = false)로 돌아가 승인 자료를 남기지 않는다.
+        /// </summary>
+        private void VanRequest_NotConnected(string sVanName)
+        {
+            showMessage("결재실패", 1);
+            MessageBox.Show(sVanName + " 단말기가 연결되어 있지 않습니다.");
+            DialogResult = false;
+        }
+        /// <summary>KSNET 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
+        private void VanRequest_KsNet() { VanRequest_NotConnected("KSNET"); }
+        /// <summary>KSNET IC 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
+        private void VanRequest_KsNet_Ic() { VanRequest_NotConnected("KSNET IC"); }
+        /// <summary>KICC 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
+        private void VanRequest_Kicc() { VanRequest_NotConnected("KICC"); }
+        /// <summary>KICC IC 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
+        private void VanRequest_Kicc_Ic() { VanRequest_NotConnected("KICC IC"); }
+        /// <summary>FDK 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
+        private void VanRequest_FDK() { VanRequest_NotConnected("FDK"); }
+        /// <summary>NICE 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
+        private void VanRequest_Nice() { VanRequest_NotConnected("NICE"); }
+        /// <summary>NICE IC 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
+        private void VanRequest_Nice_Ic() { VanRequest_NotConnected("NICE IC"); }
+        /// <summary>tPay 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
+        private void VanRequest_tPay() { VanRequest_NotConnected("tPay"); }
+
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
             DialogResult = false;

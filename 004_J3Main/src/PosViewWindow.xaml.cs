@@ -132,11 +132,9 @@ namespace J3Main
 
         private void InitSpread()
         {
-            MjDataGridStyleBuilder gridStyle = new MjDataGridStyleBuilder();
-            gridStyle.DefaultRowHeight = 30;
-            gridStyle.DefaultFontSzie  = 18;
+            dataGrid.FontSize = 18;
 
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, gridStyle);
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             this.dataGrid.SetColumnTypeNumber("qty",      GVar.ConfigDB.OptQtyDecNum,   true, false, true, false);
             this.dataGrid.SetColumnTypeNumber("price",    GVar.ConfigDB.OptPriceDecNum, true, false, true, false);

@@ -130,7 +130,7 @@ namespace J3Main
             System.String sDC_Nm = string.Empty; //상품할인 pss_No
             if (!_bNoDCYn)// 할인금액
             {
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     int iOCode = (int)m_dtRowMst["ocode"];
                     dbDCAmt = FnPrice.HanGetEventDc(GVar.Db, iProdCode, iOCode, dbQty, dtpTradeDate.DateTime, dbPrice, out sDC_Nm);

@@ -740,7 +740,7 @@ namespace J3Main
             // 행사상품할인금액   //이벤트 할인금액을 먼저 잡고 그 담 에 할인금액 처리 ( 할인계산 시 이벤트 할인금액을 가지고 계산해야하기 때문)
             double dc = 0;
             string HanEventName = string.Empty;
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 // When this add-on is on, only the event discount is applied and the general
                 // discount lookup is skipped.
@@ -829,7 +829,7 @@ namespace J3Main
             }
 
             //행사 표시행추가
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 row["han_eventdc_name"] = HanEventName; //행사할인
             }

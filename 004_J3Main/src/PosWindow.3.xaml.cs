@@ -601,7 +601,7 @@ namespace J3Main
             sb.Append(", c.comp_name"); //마트이름
             // han_deposit_amt is selected only with this add-on, so other code must not read that
             // column without the same check.
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sb.Append(", c.han_deposit_amt");
             }
@@ -681,7 +681,7 @@ namespace J3Main
                 m_iPointIndex = 0;
             }
 
-            if (GVar.ConfigDB.AddonSymeZa)
+            if (GVar.ConfigDB.AddonUniqueSilver)
             {
                 m_iOcode = CustomersTable.GetOcode(GVar.Db, int.Parse(m_dtRowCust["code"].ToString()));
             }

@@ -151,7 +151,7 @@ namespace J3Main
 
                 // With this addon, the deposit is added to the limit. Example: limit 1,000,000
                 // plus deposit 200,000 gives 1,200,000.
-                if( GVar.ConfigDB.AddonValriNor == true )
+                if( GVar.ConfigDB.AddonHanForYu == true )
                 {
                     sSql += ", a.han_deposit_amt";
                 }
@@ -164,7 +164,7 @@ namespace J3Main
                 {
                     dLimitAmt = (double)dtError.Rows[0]["limit_amt"];
 
-                    if( GVar.ConfigDB.AddonValriNor == true )
+                    if( GVar.ConfigDB.AddonHanForYu == true )
                     {
                         dLimitAmt += (double)dtError.Rows[0]["han_deposit_amt"];
                     }
@@ -217,7 +217,7 @@ namespace J3Main
                 return;
             }
             m_dtTableMst.Rows[0]["ccode"] = fbCustomer.Code;
-            if (GVar.ConfigDB.AddonSymeZa)
+            if (GVar.ConfigDB.AddonUniqueSilver)
             {
                 m_dtTableMst.Rows[0]["ocode"] = m_iOcode;
             }
@@ -274,7 +274,7 @@ namespace J3Main
                 return false;
             }
 
-			if (GVar.ConfigDB.AddonSymeZa)
+			if (GVar.ConfigDB.AddonUniqueSilver)
 			{
 				// This is fetched first because the ocode it returns is written into every sale_m,
 				// receive and accountbook_m update below.
@@ -352,7 +352,7 @@ namespace J3Main
                     sSql += " ccode = " + fbCustomer.Code;
                     sSql += " , data_updater = " + GVar.LoginUser.UserCode.ToString();
 
-					if (GVar.ConfigDB.AddonSymeZa) {
+					if (GVar.ConfigDB.AddonUniqueSilver) {
 						sSql += " , ocode = " + m_iOcode.ToString();
 					}
 
@@ -391,7 +391,7 @@ namespace J3Main
 
                     m_dtRowMst["ccode"] = fbCustomer.Code;
 
-                    if (GVar.ConfigDB.AddonSymeZa)
+                    if (GVar.ConfigDB.AddonUniqueSilver)
                     {
                         m_dtRowMst["ocode"] = m_iOcode;
                     }
@@ -450,7 +450,7 @@ namespace J3Main
                                 sSql += " ,`savepoint` = 0  ";
                                 sSql += " , data_updater = " + GVar.LoginUser.UserCode.ToString();
 
-                                if (GVar.ConfigDB.AddonSymeZa)
+                                if (GVar.ConfigDB.AddonUniqueSilver)
                                 {
                                     sSql += " , ocode = " + m_iOcode.ToString();
                                 }
@@ -487,7 +487,7 @@ namespace J3Main
                                 sSql += " midx = " + int.Parse( dtRecvRow["accountbook_code"].ToString() );
                                 GVar.Db.ExecuteNonQuery( sSql );
 
-                                if( GVar.ConfigDB.AddonSymeZa )
+                                if( GVar.ConfigDB.AddonUniqueSilver )
                                 {
                                     sSql = "";
                                     sSql += " update accountbook_m set ";
@@ -559,7 +559,7 @@ namespace J3Main
                     sSql += " ccode = " + fbCustomer.Code;
                     sSql += " , data_updater = " + GVar.LoginUser.UserCode.ToString();
 
-					if (GVar.ConfigDB.AddonSymeZa) {
+					if (GVar.ConfigDB.AddonUniqueSilver) {
 						sSql += " , ocode = " + m_iOcode.ToString();
 					}
 

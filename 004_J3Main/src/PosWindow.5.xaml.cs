@@ -649,7 +649,7 @@ namespace J3Main
                 return;
             }
 
-            if ((int)m_iInputPath == (int)DataInputPath.POS_SURETCH) {
+            if ((int)m_iInputPath == (int)DataInputPath.ANDROID_APP) {
 				m_dbMst.PosCloseKeyUpdate(MasterIndex);
 			}
 			
@@ -759,7 +759,7 @@ namespace J3Main
                 return;
             }
 
-            if ((int)m_iInputPath == (int)DataInputPath.POS_SURETCH) {
+            if ((int)m_iInputPath == (int)DataInputPath.ANDROID_APP) {
 				m_dbMst.PosCloseKeyUpdate(MasterIndex);
 			}
 			

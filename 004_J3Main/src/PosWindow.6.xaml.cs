@@ -42,7 +42,7 @@ namespace J3Main
             m_taxRefund_Code = -1;
 
             #region 택스리펀드
-            if(GVar.ConfigDB.AddonTaxRefund && Properties.Settings.Default.POS_Van == (int)VanType.V03_KICC && m_bIsTaxRefundState)
+            if(GVar.ConfigDB.AddonTaxRefund && Properties.Settings.Default.POS_Van == (int)GVar.eVanType.Kicc_IC && m_bIsTaxRefundState)
             {
                 // 택스리펀드 인식가능한 계산 여부만 확인
                 if (!this.CheckTaxRefundPossible())
@@ -125,11 +125,11 @@ namespace J3Main
                 win.ResultMasterIdx = MasterIndex;
                 win.m_iCcode = fbCustomer.GetCodeToInt(0);
                 win.m_bCredit = m_bCredit;
-                m_iReceiveType = (int)RECEPT_TYPE.GENERAL;
+                m_iReceiveType = 0;
             #endregion
 
             #region TaxRefund값 전달
-                if (GVar.ConfigDB.AddonTaxRefund && Properties.Settings.Default.POS_Van == (int)VanType.V03_KICC)
+                if (GVar.ConfigDB.AddonTaxRefund && Properties.Settings.Default.POS_Van == (int)GVar.eVanType.Kicc_IC)
                 {
                     Double _totalPrice = Double.Parse(txtTot.Text.Replace(",", ""));
                     win.m_sTaxRefundPrice = txtTaxRefund.Text;
@@ -152,7 +152,7 @@ namespace J3Main
                 CalTotalMisu();
 
                 //결제 취소시 쿨에이젼트 취소요청
-                if (GVar.ConfigDB.AddonTaxRefund && Properties.Settings.Default.POS_Van == (int)VanType.V03_KICC && m_taxRefund_Code != -1)
+                if (GVar.ConfigDB.AddonTaxRefund && Properties.Settings.Default.POS_Van == (int)GVar.eVanType.Kicc_IC && m_taxRefund_Code != -1)
                     this.SendTaxRefund_KICC_Cancel(this.m_taxRefund_Code);
 
                 return;
@@ -160,7 +160,7 @@ namespace J3Main
 
             // Only cash-path sales get the close key written, and this happens before NewSale
             // resets MasterIndex.
-            if (m_iInputPath == (int)BillType.CASH)
+            if (m_iInputPath == (int)DataInputPath.ANDROID_APP)
             {
                 m_dbMst.PosCloseKeyUpdate(MasterIndex);
             }

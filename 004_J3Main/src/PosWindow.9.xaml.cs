@@ -622,7 +622,7 @@ namespace J3Main
             // The stored text is put into the input box and handled like typed input. m_bHotKeyYn
             // is set only after InputProd returns.
             txtInput.Text = m_sHotKey[sHotKey];
-            InputProd(false, UseWinAudio: true);   //핫키 버튼 누를때만 해당.
+            InputProd(false);
             m_bHotKeyYn = true;
         }
 

@@ -532,16 +532,12 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            MjDataGridStyleBuilder builder;
-
             #region OptDisplay
-            builder = new MjDataGridStyleBuilder();
-            builder.DefaultRowHeight = 30;
-            builder.DefaultFontSzie = 18;
+            dataGrid.FontSize = 18;
 
             // The grid style is applied before the column formats and summaries, so that these
             // later settings are not replaced by the style defaults.
-            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, builder, true); // 그리드 스타일 초기화
+            dataGrid.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL); // 그리드 스타일 초기화
 
             dataGrid.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true);
             dataGrid.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true);

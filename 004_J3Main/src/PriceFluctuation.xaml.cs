@@ -277,7 +277,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		// The details column can be picked in the chooser only when the product-set addon is on.
 		dataGrid2.Columns["details"].ShowInColumnChooser = GVar.ConfigDB.AddonProductSet;
 		dataGrid3.Columns["details"].ShowInColumnChooser = GVar.ConfigDB.AddonProductSet;
-		if (GVar.ConfigDB.AddonTorrovik)
+		if (GVar.ConfigDB.AddonChltmdans)
 		{
 			dataGrid8.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 			dataGrid8.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
@@ -642,7 +642,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			{
 				Refresh_MakeList();
 			}
-			if (lbl8.Visibility == Visibility.Visible && GVar.ConfigDB.AddonTorrovik)
+			if (lbl8.Visibility == Visibility.Visible && GVar.ConfigDB.AddonChltmdans)
 			{
 				Refresh_SaleRequestList();
 			}

@@ -151,7 +151,7 @@ namespace J3Main {
                     activatedGridCnt++;
             }
 
-            if (GVar.ConfigDB.AddonTorrovik) {
+            if (GVar.ConfigDB.AddonChltmdans) {
                 if (chkGrid8.IsChecked == true)
                     activatedGridCnt++;
             }
@@ -285,7 +285,7 @@ namespace J3Main {
                 m_helper.LoadSettingCheckBox(chkGrid7, "그리드_최근생산이력" + postfix, false);
             }
 
-            if (GVar.ConfigDB.AddonTorrovik) {
+            if (GVar.ConfigDB.AddonChltmdans) {
                 GridLengthConverter gridLengthConverter = new GridLengthConverter();
                 this.cdf_req1.Width = (GridLength)gridLengthConverter.ConvertFromString("0.4*");
                 this.cdf_req2.Width = (GridLength)gridLengthConverter.ConvertFromString("10");
@@ -362,7 +362,7 @@ namespace J3Main {
                     return true;
             }
 
-            if (GVar.ConfigDB.AddonTorrovik) {
+            if (GVar.ConfigDB.AddonChltmdans) {
                 if ((bool)chkGrid8.Tag != chkGrid8.IsChecked)
                     return true;
             }
@@ -431,7 +431,7 @@ namespace J3Main {
                 m_helper.SaveSettingCheckBox(chkGrid7, "그리드_최근생산이력" + postfix);
             }
 
-            if (GVar.ConfigDB.AddonTorrovik) {
+            if (GVar.ConfigDB.AddonChltmdans) {
                 m_helper.SaveSettingCheckBox(chkGrid8, "그리드_출고요청이력" + postfix);
             }
 

@@ -210,7 +210,7 @@ namespace J3Main
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            GMod.ExportToExcel(dataGrid1, isShowOpenFileOption: true);
+            GMod.ExportToExcel(dataGrid1);
         }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)

@@ -79,10 +79,10 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST, MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.CHECKLIST, MjDataGrid.CustomSummaryType.None);
 
             dataGrid1.SetColumnTypeNumber("day_qty", 0);
-            dataGrid1.AddTotalSummary("day_qty", 0, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null, "", "");
+            dataGrid1.AddTotalSummary("day_qty", 0, DevExpress.Data.SummaryItemType.Sum);
         }
         /// <summary sid="10342">
         /// </summary>

@@ -6,6 +6,7 @@ using MjWpfControls;
 using MjWpfForms;
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -98,9 +99,9 @@ namespace J3Main
                     this.fbProduct.Parms = parms;
                 }
 
-                ProductCategoryTable.FillComboBoxData fillComboBoxData = ProductCategoryTable.GetFillComboBoxData();
+                FillComboBoxUtil.FillComboBoxData fillComboBoxData = ProductCategoryTable.GetFillComboBoxData();
                 FillComboBoxUtil.Fill(this.cmbProductCategory, fillComboBoxData, FillComboBoxUtil.TopItemType.ALL, null);
-                EquipTable.FillComboBoxData fillComboBoxData1 = EquipTable.GetFillComboBoxData();
+                FillComboBoxUtil.FillComboBoxData fillComboBoxData1 = EquipTable.GetFillComboBoxData();
                 FillComboBoxUtil.Fill(this.cmbEquip, fillComboBoxData1, FillComboBoxUtil.TopItemType.ALL, this.m_cfgForm.GetValue("cmbEquip", "0"));
 
                 this.dtpDate.DateTime = DateTime.Now;
@@ -216,14 +217,12 @@ namespace J3Main
 
         private void InitSpread()
         {
-            MjDataGridStyleBuilder spreadEvents = new MjWpfControls.MjDataGridStyleBuilder();
-            spreadEvents.mjGridMenuStyle = MjWpfControls.MjDataGrid.MjGridMenuStyle.CONTEXT_MENU;
             // dataGrid1 and dataGrid3 use the EDIT style, while dataGrid2 and dataGrid4 use VIEW.
             // All four share the same per-user grid config.
-            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, spreadEvents, true, null, false, true);
-            this.dataGrid2.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, spreadEvents, true, null, false, true);
+            this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
+            this.dataGrid2.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
             this.dataGrid3.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjDataGrid.CustomSummaryType.None);
-            this.dataGrid4.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, spreadEvents, true, null, false, true);
+            this.dataGrid4.SetMjStyle(this.m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW);
 
             this.dataGrid1.SetColumnTypeNumber("jego", GVar.ConfigDB.OptQtyDecNum, false, false, true);
             this.dataGrid1.SetColumnTypeNumber("rjego", GVar.ConfigDB.OptQtyDecNum, false, false, true);
@@ -494,6 +493,224 @@ namespace J3Main
             DataColumn dataColumn16 = new DataColumn("month4", typeof(double));
             dataColumn16.DefaultValue = DBNull.Value;
             this.m_dtTable.Columns.Add(dataColumn16);
+        }
+
+        /// <summary>
+        /// 조회일(dtpDate)을 조회에 쓰는 년/월/일 값으로 옮긴다.
+        /// </summary>
+        private void DtpDate()
+        {
+            DateTime dt = this.dtpDate.DateTime;
+            this.this_year = dt.ToString("yyyy");
+            this.this_month = dt.ToString("MM");
+            this.this_day = dt.ToString("dd");
+            this.last_day = DateTime.DaysInMonth(dt.Year, dt.Month);
+            this.dtp_Date = dt.ToString("yyyy-MM-dd");
+        }
+
+        /// <summary>
+        /// 주문수량: 조회일부터 12일(day1~day12, view_Item의 머리글)의 일자별 매출주문 수량과 그 합(day_sum; 잔량 jego_b = 재고 - day_sum).
+        /// _sWHR은 select_item의 품목 조건(p, pc 별칭).
+        /// </summary>
+        private void RefreshSheetOrd(string _sWHR)
+        {
+            DateTime dtStart = this.dtpDate.DateTime.Date;
+            string Sql = "SELECT d.pcode, m.orddate, SUM(d.qty) AS qty";
+            Sql += " FROM sale_ord_m AS m";
+            Sql += " INNER JOIN sale_ord_d AS d ON m.midx = d.midx";
+            Sql += " INNER JOIN product_m AS p ON d.pcode = p.code";
+            Sql += " INNER JOIN product_category AS pc ON(p.prod_cate_code = pc.code)";
+            Sql += " WHERE m.orddate BETWEEN @date1 AND @date2" + _sWHR;
+            Sql += " GROUP BY d.pcode, m.orddate";
+            DataTable dataTable = GVar.Db.GetDataTable(Sql, new DbParameter[] {
+                GVar.Db.CreateDbParameter("@date1", dtStart), GVar.Db.CreateDbParameter("@date2", dtStart.AddDays(11)) });
+            if (dataTable == null)
+                return;
+            foreach (DataRow dataRow1 in dataTable.Rows)
+            {
+                DataRow dataRow2 = this.m_dtTable.Rows.Find(dataRow1["pcode"]);
+                if (dataRow2 == null)
+                    continue;
+                int dayNo = (Convert.ToDateTime(dataRow1["orddate"]).Date - dtStart).Days + 1;
+                double qty = GMod.ConvertToDouble(dataRow1["qty"]);
+                dataRow2["day" + dayNo.ToString()] = qty;
+                dataRow2["day_sum"] = GMod.ConvertToDouble(dataRow2["day_sum"]) + qty;
+            }
+            this.m_dtTable.AcceptChanges();
+            dataTable.Dispose();
+        }
+
+        /// <summary>
+        /// 판매수량: 조회월(month1, 당월)과 그 전 석 달(month4 지난달, month3 두 달 전, month2 석 달 전; view_Item의 머리글)의 월별 매출 수량.
+        /// </summary>
+        private void RefreshSheetSale(string _sWHR)
+        {
+            DateTime dtMonth = new DateTime(this.dtpDate.DateTime.Year, this.dtpDate.DateTime.Month, 1);
+            string Sql = "SELECT d.pcode, YEAR(m.dealdate) AS deal_year, MONTH(m.dealdate) AS deal_month, SUM(d.qty) AS qty";
+            Sql += " FROM sale_m AS m";
+            Sql += " INNER JOIN sale_d AS d ON m.midx = d.midx";
+            Sql += " INNER JOIN product_m AS p ON d.pcode = p.code";
+            Sql += " INNER JOIN product_category AS pc ON(p.prod_cate_code = pc.code)";
+            Sql += " WHERE m.dealdate >= @date1 AND m.dealdate < @date2" + _sWHR;
+            Sql += " GROUP BY d.pcode, YEAR(m.dealdate), MONTH(m.dealdate)";
+            DataTable dataTable = GVar.Db.GetDataTable(Sql, new DbParameter[] {
+                GVar.Db.CreateDbParameter("@date1", dtMonth.AddMonths(-3)), GVar.Db.CreateDbParameter("@date2", dtMonth.AddMonths(1)) });
+            if (dataTable == null)
+                return;
+            foreach (DataRow dataRow1 in dataTable.Rows)
+            {
+                DataRow dataRow2 = this.m_dtTable.Rows.Find(dataRow1["pcode"]);
+                if (dataRow2 == null)
+                    continue;
+                int monthsBack = (dtMonth.Year - GMod.ConvertToInt(dataRow1["deal_year"])) * 12 + dtMonth.Month - GMod.ConvertToInt(dataRow1["deal_month"]);
+                dataRow2[monthsBack == 0 ? "month1" : "month" + (5 - monthsBack).ToString()] = GMod.ConvertToDouble(dataRow1["qty"]);
+            }
+            this.m_dtTable.AcceptChanges();
+            dataTable.Dispose();
+        }
+
+        /// <summary>
+        /// 설비별 생산계획(lv2): 조회일부터 14일 동안 계획이 걸친 품목/설비마다 한 줄, 날짜(day01~day14)마다 24시간 칸
+        /// (수량, 색상 _cname, 계획번호 _midx; 한 줄을 다시 만드는 RefreshSheetRow와 같은 모양)을 만들어 dataGrid2에 보인다.
+        /// 계획의 수량은 창 안의 첫 시간 칸에, 색상과 계획번호는 시작부터 종료까지의 시간 칸마다. cmbEquip에서 설비를 고르면 그 설비만.
+        /// </summary>
+        public void select_equip(string _year, string _month, string _day)
+        {
+            DateTime dtStart = new DateTime(int.Parse(_year), int.Parse(_month), int.Parse(_day));
+            DbParameter[] prm = new DbParameter[] {
+                GVar.Db.CreateDbParameter("@date1", dtStart), GVar.Db.CreateDbParameter("@date2", dtStart.AddDays(14)),
+                GVar.Db.CreateDbParameter("@equip", GMod.ConvertToInt(this.cmbEquip.SelectedValue)) };
+            string sWhere = " WHERE (pm.plandate BETWEEN @date1 AND @date2 OR pm.plandate_end BETWEEN @date1 AND @date2)";
+            if (this.cmbEquip.SelectedIndex > 0)
+                sWhere += " AND pm.equip_code = @equip";
+
+            string Sql = "SELECT CONCAT(pm.code1 , '_' , e.equip_code) AS pkey, pm.code1, e.equip_code, e.equip_name, e.rout_code, p.norm, p.name, p.code1 AS pcode1, 1 as rowyn";
+            Sql += " FROM prodplan_mmdd AS pm";
+            Sql += " INNER JOIN equip AS e ON e.equip_code = pm.equip_code";
+            Sql += " INNER JOIN product_m AS p ON pm.code1 = p.code";
+            Sql += sWhere;
+            Sql += " GROUP BY pm.code1, e.equip_code, e.equip_name, e.rout_code, p.norm, p.name, p.code1";
+            Sql += " ORDER BY e.equip_name, p.code1";
+            DataTable dtEquip = GVar.Db.GetDataTable(Sql, prm);
+            if (dtEquip == null)
+                return;
+
+            for (int iDay = 1; iDay <= 14; iDay++)
+            {
+                for (int iTime = 0; iTime < 24; iTime++)
+                {
+                    string sCol = "day" + iDay.ToString("00") + "_" + iTime.ToString("00");
+                    dtEquip.Columns.Add(new DataColumn(sCol, typeof(int)) { DefaultValue = DBNull.Value });
+                    dtEquip.Columns.Add(new DataColumn(sCol + "_cname", typeof(string)) { DefaultValue = "#00FFFFFF" });
+                    dtEquip.Columns.Add(new DataColumn(sCol + "_midx", typeof(int)) { DefaultValue = -1 });
+                }
+            }
+
+            Sql = "SELECT pm.midx, pm.plandate, pm.plan_hour, pm.plan_minute, pm.plandate_end, pm.plan_hour_end,";
+            Sql += " pm.day_qty, pm.code1, pm.equip_code, pm.color_name";
+            Sql += " FROM prodplan_mmdd AS pm";
+            Sql += sWhere;
+            Sql += " ORDER BY pm.plan_time";
+            DataTable dtPlan = GVar.Db.GetDataTable(Sql, new DbParameter[] {
+                GVar.Db.CreateDbParameter("@date1", dtStart), GVar.Db.CreateDbParameter("@date2", dtStart.AddDays(14)),
+                GVar.Db.CreateDbParameter("@equip", GMod.ConvertToInt(this.cmbEquip.SelectedValue)) });
+            if (dtPlan == null)
+                return;
+
+            foreach (DataRow row in dtPlan.Rows)
+            {
+                DataRow[] ndrTmp = dtEquip.Select("code1 = " + row["code1"].ToString() + " AND equip_code = " + row["equip_code"].ToString());
+                if (ndrTmp.Length == 0)
+                    continue;
+                DateTime dtFrom = Convert.ToDateTime(row["plandate"]).Date.AddHours(GMod.ConvertToInt(row["plan_hour"]));
+                DateTime dtTo = Convert.ToDateTime(row["plandate_end"]).Date.AddHours(GMod.ConvertToInt(row["plan_hour_end"]));
+                bool bQty = false;
+                for (DateTime dtTim = dtFrom; dtTim <= dtTo; dtTim = dtTim.AddHours(1))
+                {
+                    int iDay = (dtTim.Date - dtStart).Days + 1;
+                    if (iDay < 1 || iDay > 14)
+                        continue;
+                    string sCol = "day" + iDay.ToString("00") + "_" + dtTim.ToString("HH");
+                    if (!bQty)
+                    {
+                        ndrTmp[0][sCol] = row["day_qty"];
+                        bQty = true;
+                    }
+                    ndrTmp[0][sCol + "_cname"] = row["color_name"].ToString();
+                    ndrTmp[0][sCol + "_midx"] = row["midx"];
+                }
+            }
+            dtEquip.AcceptChanges();
+
+            if (this.m_dtTable2 != null)
+                this.m_dtTable2.Dispose();
+            this.m_dtTable2 = dtEquip;
+            this.dataGrid2.ItemsSource = this.m_dtTable2;
+            if (this.m_dtTable2.Rows.Count == 0)
+                this.RefreshSheet_Ord(null);
+        }
+
+        /// <summary>
+        /// 작업지시(lv3): 고른 계획 줄(품목/설비)의 작업지시 중 조회일부터 14일 사이 것을 dataGrid3에 보인다 (null이면 비운다).
+        /// tyn은 같은 계획에서 나뉜 다른 작업지시 수 (0보다 크면 출력 때 계획의 작업지시를 모두 출력).
+        /// </summary>
+        private void RefreshSheet_Ord(DataRow _nPlanRow)
+        {
+            this.dataGrid3.ItemsSource = null;
+            if (this.m_dtTable3 != null)
+                this.m_dtTable3.Dispose();
+            this.m_dtTable3 = null;
+            if (_nPlanRow == null)
+                return;
+
+            DateTime dtStart = this.dtpDate.DateTime.Date;
+            string Sql = "SELECT a.midx, a.order_no, a.orderseq, CONCAT(a.order_no, '_L', a.orderseq) AS order_lot, a.order_dt,";
+            Sql += " a.order_qty, a.order_state, a.confirm_yn, a.plan_midx, a.equip_code, e.equip_name,";
+            Sql += " a.code, p.code1 AS pcode1, p.name AS pname, p.norm AS pnorm,";
+            Sql += " (SELECT COUNT(*) FROM prod_order AS b WHERE b.plan_midx = a.plan_midx) - 1 AS tyn";
+            Sql += " FROM prod_order AS a";
+            Sql += " INNER JOIN equip AS e ON a.equip_code = e.equip_code";
+            Sql += " INNER JOIN product_m AS p ON a.code = p.code";
+            Sql += " WHERE a.code = @code AND a.equip_code = @equip AND a.order_dt BETWEEN @dt1 AND @dt2";
+            Sql += " ORDER BY a.order_dt, a.order_no, a.orderseq";
+            this.m_dtTable3 = GVar.Db.GetDataTable(Sql, new DbParameter[] {
+                GVar.Db.CreateDbParameter("@code", GMod.ConvertToInt(_nPlanRow["code1"])),
+                GVar.Db.CreateDbParameter("@equip", GMod.ConvertToInt(_nPlanRow["equip_code"])),
+                GVar.Db.CreateDbParameter("@dt1", dtStart.ToString("yyyyMMdd") + "00"),
+                GVar.Db.CreateDbParameter("@dt2", dtStart.AddDays(13).ToString("yyyyMMdd") + "23") });
+            this.dataGrid3.ItemsSource = this.m_dtTable3;
+        }
+
+        /// <summary>
+        /// 작업지시서 출력: dataGrid3에서 고른 작업지시 중 준비(0)는 출력과 함께 작업시작(1)으로 바꾸고
+        /// (출력 함수들은 0보다 큰 것만 출력), 일반용지만(chkPrintOnlyMain) 또는 작업지시서(chkPrintPlus면 일반용지도),
+        /// chkBarcodePrintYn이면 바코드 라벨까지 출력한다.
+        /// </summary>
+        private void btnPrintOrder_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.dataGrid3.SelectedItems.Count == 0)
+                return;
+            foreach (DataRowView row in this.dataGrid3.SelectedItems)
+            {
+                if (GMod.ConvertToInt(row["order_state"]) != 0)
+                    continue;
+                if (GVar.Db.ExecuteNonQuery("UPDATE prod_order SET order_state = 1 WHERE midx = @midx",
+                    new DbParameter[] { GVar.Db.CreateDbParameter("@midx", row["midx"]) }) > 0)
+                    row["order_state"] = 1;
+            }
+
+            if (this.chkPrintOnlyMain.IsChecked == true)
+            {
+                this.PrintOrderMain_Mast();
+            }
+            else
+            {
+                this.PrintOrder_Mast();
+                if (this.chkPrintPlus.IsChecked == true)
+                    this.PrintOrderMain_Mast();
+            }
+            if (this.chkBarcodePrintYn.IsChecked == true)
+                this.PrintBacode_Mast();
         }
 
         /// <summary>

@@ -91,10 +91,6 @@ namespace J3Main
                 , this               //wnd
                 , MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL             //eStyle
                 , MjWpfControls.MjDataGrid.CustomSummaryType.None                    //eCustomSummaryType
-                , true               //blUseTableView
-                , null               //sTableViewStyle
-                , false              //blUseDataRowNavigationByKeyboard
-                , true               //blUnGroupingInMergeCell
                 );
 
             dataGrid1.SetColumnTypeNumber("order_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -230,14 +226,13 @@ namespace J3Main
 
             param.IsLandscape = true;
 
-            dataGrid1.PrintDialog(param, isAutoFit: false, isUseCustPrintManger: true);
+            dataGrid1.PrintDialog(param, false);
         }
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
             GMod.ExportToExcel(
                 dataGrid1                                  //grid
-                , autoFit: false                            //autoFit
                 );
         }
 

@@ -562,7 +562,7 @@ namespace J3Main
             {
                 Close(); return;
             }
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 // With this add-on, only office 1 can add or edit products.
                 if (GVar.LoginUser.OfficeCode != 1)

@@ -24,7 +24,7 @@ namespace J3Main {
             this.InitializeComponent();
 
             // 유저 설정파일 초기설정
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, GMod.eCalledBy.FIND_WINDOW);            // form 에 해당되는 config manager
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);            // form 에 해당되는 config manager
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());                                      // grid 에 해당되는 config manager
 
             // 오브젝트 생성

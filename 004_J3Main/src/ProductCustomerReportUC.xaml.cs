@@ -92,7 +92,7 @@ namespace J3Main
             }
             try
             {
-                dataGrid1.PrintDialog(printInfo,false,null,true,false,false,false,false,false,false,false);
+                dataGrid1.PrintDialog(printInfo,false,null,true);
             }
             finally
             {
@@ -164,9 +164,9 @@ namespace J3Main
             // Each SQL query then also joins office_x_office to limit sales to offices under the
             // login office.
             if(GVar.ConfigDB.AddonOfficesDirector)
-                Modules.FillComboBoxUtil.Fill(cmbOffice , DbObject.OfficesTable.GetFillComboBoxData(false, isUseComp: 1), _topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, _selectedValue: GVar.LoginUser.OfficeCode);
+                Modules.FillComboBoxUtil.Fill(cmbOffice , DbObject.OfficesTable.GetFillComboBoxData(false, 1), _topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, _selectedValue: GVar.LoginUser.OfficeCode);
             else
-                Modules.FillComboBoxUtil.Fill(cmbOffice , DbObject.OfficesTable.GetFillComboBoxData(false, isUseComp: 0), _topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, _selectedValue: GVar.LoginUser.OfficeCode);
+                Modules.FillComboBoxUtil.Fill(cmbOffice , DbObject.OfficesTable.GetFillComboBoxData(false, 0), _topItemType: Modules.FillComboBoxUtil.TopItemType.ALL, _selectedValue: GVar.LoginUser.OfficeCode);
             // Only admins can change the office. Everyone else is held to their own office, which
             // is preselected.
             if (!GVar.LoginUser.IsAdmin)

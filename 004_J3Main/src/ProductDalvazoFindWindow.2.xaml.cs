@@ -457,7 +457,7 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonProductSet) //세트관리 모듈 사용
                 {
                     ProductSetSaveWindow popw = null;
-                    popw = new ProductSetSaveWindow(SaveMode.VIEW, EditLocal.EMPTY);
+                    popw = new ProductSetSaveWindow(SaveMode.VIEW, 1);
 
                     popw.Owner = this;
                     popw.Code = code;

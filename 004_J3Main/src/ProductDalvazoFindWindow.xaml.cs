@@ -163,7 +163,7 @@ namespace J3Main
             m_NoSelComboYn = false;
 
             this.m_bFilterCCode = false;
-            if (this.m_parms.BizMode == FindCode.Buy)
+            if (this.m_parms.BizMode == BizMode.BUY)
             {
                 // The product_buy filter is only turned on in buy mode, when the PC option is set
                 // and a partner code is given, and only if that partner has at least one row for

@@ -129,7 +129,7 @@ namespace J3Main
             {
                 dplRepFind.Visibility = Visibility.Visible;
             }
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 dplTxtFind.Visibility = Visibility.Visible;
             }
@@ -230,7 +230,7 @@ namespace J3Main
             m_helper.LoadSettingCheckBox(chkNextRow, "엔터입력시다음행이동", false);
 
             // 검색조건 초기화 부가기능 사용
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 // 검색창_검색_시_검색조건_초기화 설정
                 m_helper.LoadSettingCheckBox(chkTxtFind, "검색창_검색_시_검색조건_초기화", false);
@@ -357,7 +357,7 @@ namespace J3Main
             #region [ 검색조건 초기화 ]
             // The add-on condition matches LoadSettings; without the add-on, chkTxtFind's Tag was
             // never set and casting it would throw.
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 // 검색창_검색_시_검색조건_초기화 설정
                 bSavedValue = (bool)chkTxtFind.Tag;
@@ -431,7 +431,7 @@ namespace J3Main
             m_helper.SaveSettingCheckBox(chkNextRow, "엔터입력시다음행이동");
 
             // 검색조건 초기화
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 m_helper.SaveSettingCheckBox(chkTxtFind, "검색창_검색_시_검색조건_초기화");
             }

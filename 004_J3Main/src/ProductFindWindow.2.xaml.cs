@@ -126,7 +126,7 @@ namespace J3Main
                 dpSelect.Visibility = Visibility.Collapsed;
             }
 
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
             {
                 // This option shrinks the tree to one row so the sum panel below it can be shown.
                 Grid.SetRowSpan(trvProt, 1);
@@ -549,7 +549,7 @@ namespace J3Main
             }
             // The reset applies only with this addon, when the caller passed initial search text
             // and the option is on.
-            if(GVar.ConfigDB.AddonBrarevio && txtFind.Text.Length > 0)
+            if(GVar.ConfigDB.AddonAskjay && txtFind.Text.Length > 0)
             {
                 if(bool.Parse(m_cfgForm.GetValue("검색창_검색_시_검색조건_초기화", false.ToString())) == true)
                 {

@@ -90,7 +90,7 @@ namespace J3Main
         MarkPreProduct(true);
       }
 
-      if(GVar.ConfigDB.AddonTalraVio)
+      if(GVar.ConfigDB.AddonToolSmart)
       {
         RefreshSheetProdSum();
       }
@@ -162,7 +162,7 @@ namespace J3Main
           }
 
           // With this addon on, only office code 1 may register or edit products.
-          if(GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+          if(GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
           {
             MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.", "확인");
             this.Close();
@@ -528,11 +528,11 @@ namespace J3Main
       {
         if (GVar.ConfigDB.GetValue("샵링커매핑상품필드", "code1") == "code1")
         {
-          syncType = (int)SyncInfoDbClass.SyncType.QUERYCODE1;
+          syncType = 1; // 상품코드(code1) 매핑
         }
         else
         {
-          syncType = (int)SyncInfoDbClass.SyncType.USERCODE;
+          syncType = 2; // 바코드 매핑
         }
       }
 

@@ -339,7 +339,7 @@ namespace J3Main
                     c7.DefaultValue = 0;
                     m_helper.m_dtTable.Columns.Add(c7);
                 }
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     c8 = new DataColumn("keepqty", typeof(double));
                     c8.DefaultValue = 0;
@@ -399,7 +399,7 @@ namespace J3Main
             {
                 MarkPreProduct(_isFirstQuery);
             }
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
             {
                 RefreshSheetProdSum();
             }
@@ -481,7 +481,7 @@ namespace J3Main
                 return;
             }
 
-            if (!GVar.ConfigDB.AddonTalraVio)
+            if (!GVar.ConfigDB.AddonToolSmart)
             {
                 return;
             }
@@ -759,7 +759,7 @@ namespace J3Main
 
             // Reloads one product after a save or change instead of running the whole search
             // again.
-            m_helper.RefreshSheetRowCommon(sqlSelect, _code, _savemode, showPcodeMessage: true, isStoreHouses: m_bStoreHouses, isMutilPrice: m_bMutilPrice, bizMode: (int)m_parms.BizMode);
+            m_helper.RefreshSheetRowCommon(sqlSelect, _code, _savemode, "", true, m_bStoreHouses, m_bMutilPrice, (int)m_parms.BizMode);
 
             CalculateStockQtyToBox(_code);
             if (GVar.ConfigDB.AddonZalletra563Yn)

@@ -1050,7 +1050,7 @@ namespace J3Main
                 return;
             }
 
-            if (GVar.ConfigDB.AddonBrarevio == true)
+            if (GVar.ConfigDB.AddonAskjay == true)
             {
                 if (m_bIsTxtFindChanging == true)
                 {

@@ -524,7 +524,7 @@ namespace J3Main
 
             // While the find text is changing with this add-on enabled, the maker change does not
             // save or query.
-            if (GVar.ConfigDB.AddonBrarevio && m_bIsTxtFindChanging == true)
+            if (GVar.ConfigDB.AddonAskjay && m_bIsTxtFindChanging == true)
             {
                 return;
             }

@@ -140,7 +140,7 @@ namespace J3Main
 				}
 				text += " GROUP BY a.pcode ";
 			}
-			if (GVar.ConfigDB.AddonTorrovik)
+			if (GVar.ConfigDB.AddonChltmdans)
 			{
 				// Wraps the chosen stock query as a subquery and adds keepqty. Only warehouse 1
 				// subtracts pending sale requests (status 0 to 3) from its stock; other warehouses
@@ -171,7 +171,7 @@ namespace J3Main
 						if (dataRow2 != null)
 						{
 							dataRow["jqty"] = dataRow2["qty"];
-							if (GVar.ConfigDB.AddonTorrovik)
+							if (GVar.ConfigDB.AddonChltmdans)
 							{
 								dataRow["keepqty"] = dataRow2["keepqty"];
 							}
@@ -203,7 +203,7 @@ namespace J3Main
 			{
 				return;
 			}
-			if (GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+			if (GVar.ConfigDB.AddonAskjay && this.m_bIsTxtFindChanging)
 			{
 				return;
 			}
@@ -545,7 +545,7 @@ namespace J3Main
 			{
 				return;
 			}
-			if (GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+			if (GVar.ConfigDB.AddonAskjay && this.m_bIsTxtFindChanging)
 			{
 				return;
 			}
@@ -576,7 +576,7 @@ namespace J3Main
 			{
 				return;
 			}
-			if (GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+			if (GVar.ConfigDB.AddonAskjay && this.m_bIsTxtFindChanging)
 			{
 				return;
 			}

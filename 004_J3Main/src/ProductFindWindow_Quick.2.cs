@@ -183,7 +183,7 @@ namespace J3Main
                     str1 = str1 + " AND a.pcode = " + _code;
                 str1 += " GROUP BY a.pcode ";
             }
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 // When the Torrovik addon is on, the stock query built above is wrapped as
                 // subquery z and joined to open sale requests, so every branch above must keep
@@ -250,7 +250,7 @@ namespace J3Main
                         if (row2 != null)
                         {
                             row1["jqty"] = row2["qty"];
-                            if (GVar.ConfigDB.AddonTorrovik)
+                            if (GVar.ConfigDB.AddonChltmdans)
                                 row1["keepqty"] = row2["keepqty"];
                             // AcceptChanges keeps these refreshed stock values from counting as
                             // user edits in the row state.
@@ -274,7 +274,7 @@ namespace J3Main
             // does not trigger a query.
             if (e.RemovedItems.Count == 0 || this.cmbMaker_pos.Items.Count == 0)
                 return;
-            if (GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+            if (GVar.ConfigDB.AddonAskjay && this.m_bIsTxtFindChanging)
                 return;
             if (this.cmbMaker_pos.SelectedValue != null)
                 this.m_cfgForm.SetValue("cmbMaker_pos", ((Selector)this.cmbMaker_pos).SelectedValue.ToString());
@@ -543,7 +543,7 @@ namespace J3Main
         
         private void cmbProdCateGroup1_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (e.RemovedItems.Count == 0 || this.cmbProdCateGroup1.Items.Count == 0 || this.m_NoSelTreeYn || GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+            if (e.RemovedItems.Count == 0 || this.cmbProdCateGroup1.Items.Count == 0 || this.m_NoSelTreeYn || GVar.ConfigDB.AddonAskjay && this.m_bIsTxtFindChanging)
                 return;
             // m_NoSelComboYn is held while the query and refocus run so that other handlers can
             // tell the change came from this combo.
@@ -562,7 +562,7 @@ namespace J3Main
         
         private void cmbProdCateGroup2_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (e.RemovedItems.Count == 0 || this.cmbProdCateGroup2.Items.Count == 0 || this.m_NoSelTreeYn || GVar.ConfigDB.AddonBrarevio && this.m_bIsTxtFindChanging)
+            if (e.RemovedItems.Count == 0 || this.cmbProdCateGroup2.Items.Count == 0 || this.m_NoSelTreeYn || GVar.ConfigDB.AddonAskjay && this.m_bIsTxtFindChanging)
                 return;
             this.m_NoSelComboYn = true;
             if (this.cmbProdCateGroup2.SelectedValue != null)

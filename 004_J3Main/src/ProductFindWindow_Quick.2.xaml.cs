@@ -60,7 +60,7 @@ namespace J3Main
                 {
                     MarkPreProduct(true);
                 }
-                if (GVar.ConfigDB.AddonTalraVio)
+                if (GVar.ConfigDB.AddonToolSmart)
                 {
                     RefreshSheetProdSum();
                 }
@@ -137,7 +137,7 @@ namespace J3Main
                         {
                             // With the ValriNor addon, only office 1 may add products; other
                             // offices close after a message.
-                            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+                            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
                             {
                                 MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.","확인");
                                 this.Close();

@@ -314,7 +314,7 @@ namespace J3Main
                     m_helper.m_dtTable.Columns.Add(colJqty_total);
                 }
 
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     DataColumn colKeepqnt = new DataColumn("keepqty", typeof(double));
                     colKeepqnt.DefaultValue = 0;
@@ -375,7 +375,7 @@ namespace J3Main
                 MarkPreProduct(_isFirstQuery);
             }
 
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
             {
                 RefreshSheetProdSum();
             }
@@ -455,7 +455,7 @@ namespace J3Main
                 return;
             }
 
-            if (!GVar.ConfigDB.AddonTalraVio)
+            if (!GVar.ConfigDB.AddonToolSmart)
             {
                 return;
             }

@@ -32,7 +32,7 @@ namespace J3Main
                     if (GVar.ConfigDB.AddonProductSet)
                     {
                         if (
-                            new ProductSetSaveWindow(SaveMode.EDIT, (int)Common.PRD_SET_USAGE.매대, "")
+                            new ProductSetSaveWindow(SaveMode.EDIT, 1, "")
                             {
                                 Owner = this,
                                 Code = code,
@@ -56,7 +56,7 @@ namespace J3Main
                     if (GVar.ConfigDB.AddonBoxManage2)
                     {
                         if (
-                            new ProductSetSaveWindow(SaveMode.EDIT, (int)Common.PRD_SET_USAGE.박스상자, "")
+                            new ProductSetSaveWindow(SaveMode.EDIT, 2, "")
                             {
                                 Owner = Owner,
                                 Code = code,
@@ -92,7 +92,7 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonProductSet)
                 {
                     if (
-                            new ProductSetSaveWindow(SaveMode.VIEW, (int)Common.PRD_SET_USAGE.매대, "")
+                            new ProductSetSaveWindow(SaveMode.VIEW, 1, "")
                             {
                                 Owner = this,
                                 Code = code,
@@ -220,7 +220,7 @@ namespace J3Main
             if (m_NoSelTreeYn)
                 return;
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 if (m_bIsTxtFindChanging == true)
                     return;
@@ -309,7 +309,7 @@ namespace J3Main
                 dataGrid1.Columns["bowl_jqty"].Visible = false;
                 dataGrid1.Columns["piece_jqty"].Visible = false;
 
-                if(GVar.ConfigDB.AddonTorrovik)
+                if(GVar.ConfigDB.AddonChltmdans)
                     dataGrid1.Columns["keepqty"].Visible = false;
             }
             else
@@ -322,7 +322,7 @@ namespace J3Main
                     dataGrid1.Columns["bowl_jqty"].Visible = false;
                     dataGrid1.Columns["piece_jqty"].Visible = false;
 
-                    if (GVar.ConfigDB.AddonTorrovik)
+                    if (GVar.ConfigDB.AddonChltmdans)
                         dataGrid1.Columns["keepqty"].Visible = false;
                 }
                 else
@@ -332,7 +332,7 @@ namespace J3Main
                     dataGrid1.Columns["bowl_jqty"].Visible = GVar.IsBowlUse;
                     dataGrid1.Columns["piece_jqty"].Visible = GVar.IsBoxUse;
 
-                    if (GVar.ConfigDB.AddonTorrovik)
+                    if (GVar.ConfigDB.AddonChltmdans)
                         dataGrid1.Columns["keepqty"].Visible = true;
                 }
 

@@ -335,7 +335,7 @@ namespace J3Main
             if (e.RemovedItems.Count == 0 || cmbMaker.Items.Count == 0) return;
 
             //입력중에는 콤보 선택해도 조회하지 않는다...
-            if (GVar.ConfigDB.AddonBrarevio && m_bIsTxtFindChanging) return;
+            if (GVar.ConfigDB.AddonAskjay && m_bIsTxtFindChanging) return;
 
             if (cmbMaker.SelectedValue != null)
             {

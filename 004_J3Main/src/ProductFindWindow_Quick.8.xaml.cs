@@ -470,7 +470,7 @@ namespace J3Main
 
             WelrarioModeChange();
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 // When text is passed in and the reset option is on, the combos are reset to
                 // "all". m_bIsTxtFindChanging is raised around this, presumably so the combo
@@ -537,7 +537,7 @@ namespace J3Main
 
                 // With this add-on, only office code 1 may register products. Other offices get a
                 // message and the window closes without adding.
-                if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+                if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
                 {
                     System.Windows.MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.", "확인");
                     this.Hide();

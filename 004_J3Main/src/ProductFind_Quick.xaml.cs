@@ -164,7 +164,7 @@ namespace J3Main
                 dpSelect.Visibility = Visibility.Collapsed;
             }
 
-            if (GVar.ConfigDB.AddonTalraVio == true)
+            if (GVar.ConfigDB.AddonToolSmart == true)
             {
                 Grid.SetRowSpan(trvProt, 1);
                 dplDataSum.Visibility = Visibility.Visible;
@@ -578,7 +578,7 @@ namespace J3Main
                 col_prod_type_name.CellStyle = style;
             }
 
-            if (GVar.ConfigDB.AddonBrarevio && txtFind.Text.Length > 0)
+            if (GVar.ConfigDB.AddonAskjay && txtFind.Text.Length > 0)
             {
                 if (bool.Parse(m_cfgForm.GetValue("검색창_검색_시_검색조건_초기화", false.ToString())))
                 {

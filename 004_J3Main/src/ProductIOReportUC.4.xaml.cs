@@ -145,7 +145,7 @@ namespace J3Main
                 dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, keyProperty, isSUM,
                 Properties.Resources.Str04549, // 소계 (인덱스 번호)
                 "name",    // 유닛키의 컬럼명
-                false, null, null, null, "", null, null, null, "", "");
+                false);
                 this.dataGrid1.AddGrandTotalSummaryRow(m_dtTable, keyProperty, isSUM,
                 Properties.Resources.Str04450,
                 "name");

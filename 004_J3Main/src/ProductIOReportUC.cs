@@ -597,7 +597,7 @@ namespace J3Main
 
                 bool bVisible = true;
 
-                if (v.slip_type == (int)MyEnums.SlipType.StoreMove)
+                if (v.slip_type == (int)SerialAndDate.SlipType.Moves)
                 {
                     dr["remarks"] = J3Main.Properties.Resources.Str04919;
 

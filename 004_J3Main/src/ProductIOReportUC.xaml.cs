@@ -179,9 +179,9 @@ namespace J3Main
                 btnCurStock.Visibility = Visibility.Collapsed;
 
                 if (GVar.ConfigDB.AddonOfficesDirector)
-                    cmbOffice.Fill(OfficesTable.GetFillComboBoxData(false, OfficesTable.AddOnDataType.Director, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                    cmbOffice.Fill(OfficesTable.GetFillComboBoxData(false, 1, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
                 else
-                    cmbOffice.Fill(OfficesTable.GetFillComboBoxData(false, OfficesTable.AddOnDataType.PositionYn, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                    cmbOffice.Fill(OfficesTable.GetFillComboBoxData(false, 0, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
 
                 // A warehouse code passed in by the caller is preselected only when it is positive
                 // and differs from the user's own warehouse. Otherwise the user's warehouse is

@@ -318,7 +318,7 @@ namespace J3Main
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            GMod.ExportToExcel(dataGrid1, showSummaryCount: false);
+            GMod.ExportToExcel(dataGrid1);
         }
 
         private void txtFind_KeyDown(object sender, KeyEventArgs e)
@@ -420,9 +420,9 @@ namespace J3Main
         private void InitSpread() 
         {
             dataGrid1.SetMjStyle(
-               _cfg: m_cfgGrid,
-               _container: this,
-               _style: MjDataGrid.MjDataGridStyle.NORMAL
+               cfgGrid: m_cfgGrid,
+               owner: this,
+               style: MjDataGrid.MjDataGridStyle.NORMAL
               );
         }
 

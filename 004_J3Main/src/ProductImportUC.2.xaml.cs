@@ -485,7 +485,7 @@ namespace J3Main
             }
 
             //창고별수량정보
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 dpInvPackQty.Visibility = Visibility.Visible;
             }
@@ -587,7 +587,7 @@ namespace J3Main
             var gridLengthConverter = new GridLengthConverter();
 
             // 라벨 변경
-            if (GVar.ConfigDB.AddonElreRio)
+            if (GVar.ConfigDB.AddonJHService)
             {
                 lblName.Content = "판매상품명";
                 lblPce_bcode1.Content = "판매상품코드";

@@ -175,7 +175,7 @@ namespace J3Main
 
             // With the ValriNor addon on, only office code 1 may register or edit products, so
             // every other office is turned away here.
-            if (GVar.ConfigDB.AddonValriNor == true && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu == true && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.", "확인");
                 Close();

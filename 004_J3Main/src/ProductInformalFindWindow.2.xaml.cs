@@ -482,7 +482,7 @@ namespace J3Main
 
             #endregion
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 // The reset only happens when the window opens with preset find text and the
                 // option is on.

@@ -169,7 +169,7 @@ namespace J3Main
                     }
                     else
                     {
-                        if (GVar.ConfigDB.AddonValriNor == true)
+                        if (GVar.ConfigDB.AddonHanForYu == true)
                         {
                             // With this add-on, products can be added or edited only from office
                             // code 1, the head office.

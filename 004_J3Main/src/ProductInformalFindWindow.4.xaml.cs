@@ -337,7 +337,7 @@ namespace J3Main
 					m_helper.m_dtTable.Columns.Add(dcJQtyTotal);
 				}
 
-				if (GVar.ConfigDB.AddonTorrovik)
+				if (GVar.ConfigDB.AddonChltmdans)
 				{
 					DataColumn dcKeepQty = new DataColumn("keepqty", typeof(double));
 					dcKeepQty.DefaultValue = 0;

@@ -642,9 +642,9 @@ namespace J3Main
             // An empty RemovedItems means the first selection made while loading, which should not
             // trigger a query.
             if (e.RemovedItems.Count == 0) { return; }
-            // While the search text is being changed with AddonBrarevio, the category change does
+            // While the search text is being changed with AddonAskjay, the category change does
             // not save or query, so no second search runs.
-            if (GVar.ConfigDB.AddonBrarevio && m_bIsTxtFindChanging) { return; }
+            if (GVar.ConfigDB.AddonAskjay && m_bIsTxtFindChanging) { return; }
 
             if (cmbProduct.SelectedValue != null)
             {
@@ -721,7 +721,7 @@ namespace J3Main
                 dataGrid1.Columns["bowl_jqty"].Visible = false;
                 dataGrid1.Columns["piece_jqty"].Visible = false;
 
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     dataGrid1.Columns["keepqty"].Visible = false;
                 }
@@ -737,7 +737,7 @@ namespace J3Main
                     dataGrid1.Columns["bowl_jqty"].Visible = GVar.IsBowlUse;
                     dataGrid1.Columns["piece_jqty"].Visible = GVar.IsBoxUse;
 
-                    if (GVar.ConfigDB.AddonTorrovik)
+                    if (GVar.ConfigDB.AddonChltmdans)
                     {
                         dataGrid1.Columns["keepqty"].Visible = true;
                     }
@@ -749,7 +749,7 @@ namespace J3Main
                     dataGrid1.Columns["bowl_jqty"].Visible = false;
                     dataGrid1.Columns["piece_jqty"].Visible = false;
 
-                    if (GVar.ConfigDB.AddonTorrovik)
+                    if (GVar.ConfigDB.AddonChltmdans)
                     {
                         dataGrid1.Columns["keepqty"].Visible = false;
                     }

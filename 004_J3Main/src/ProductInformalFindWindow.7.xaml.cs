@@ -429,7 +429,7 @@ namespace J3Main
                 return;
             }
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 // With this add-on, changes made while the quick-find text is being updated do not
                 // trigger a query.

@@ -752,7 +752,7 @@ namespace J3Main
             // confirmed, packing or packed, within the configured number of days. Set products
             // count against each child product by the child quantity, and the deduction applies
             // only to store 1.
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 strSql =
                     " SELECT z.*" +
@@ -813,7 +813,7 @@ namespace J3Main
                         {
                             dr["jqty"] = dr2["qty"];
 
-                            if (GVar.ConfigDB.AddonTorrovik)
+                            if (GVar.ConfigDB.AddonChltmdans)
                             {
                                 dr["keepqty"] = dr2["keepqty"];
                             }

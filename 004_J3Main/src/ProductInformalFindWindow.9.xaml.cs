@@ -30,7 +30,7 @@ namespace J3Main
             if (e.RemovedItems.Count == 0 || cmbMaker_pos.Items.Count == 0)
                 return;
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 if (m_bIsTxtFindChanging) return;
             }
@@ -280,7 +280,7 @@ namespace J3Main
             if (e.RemovedItems.Count == 0)
                 return;
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 if (m_bIsTxtFindChanging) return;
             }
@@ -304,7 +304,7 @@ namespace J3Main
             if (e.RemovedItems.Count == 0)
                 return;
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 if (m_bIsTxtFindChanging) return;
             }

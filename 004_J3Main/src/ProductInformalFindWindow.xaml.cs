@@ -154,11 +154,11 @@ namespace J3Main
             this.m_bAllSelected = false;
             this.m_bAllSelected_Real = false;
             this.m_bFilterCCode = false;
-            // Limiting results to the main supplier applies only in QtyDn mode with the PC option
+            // Limiting results to the main supplier applies only in buy mode with the PC option
             // on, a supplier code given, and buy info visible to the user. It also needs at least
             // one product_buy row for this office and supplier, so a supplier with no such rows is
             // not filtered to an empty list.
-            if (this.m_parms.BizMode == Params.EBizMode.QtyDn &&
+            if (this.m_parms.BizMode == BizMode.BUY &&
                 bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False")))
             {
                 if (this.m_parms.Ccode != 0 && GVar.Auth.IsVisibleCustBuyInfo)

@@ -487,7 +487,7 @@ namespace J3Main
                 this.col_prod_type_name.CellStyle = prodTypeCellStyle;
             }
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 if (this.txtFind.Text.Length > 0)
                 {

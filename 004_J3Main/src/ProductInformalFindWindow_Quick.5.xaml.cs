@@ -247,7 +247,7 @@ namespace J3Main
                                     ((SaleInspectionManageUC)tempWindow).ReturnProdDataTable(null, sTrCodeD);
                             }
                         }
-                        else if (GVar.ConfigDB.AddonLanvotec == true)
+                        else if (GVar.ConfigDB.AddonGoldentr == true)
                         {
                             tempWindow = mainWindow.GetPanelByTagName("GoldenInspectionManageUC_", true);
                             if (tempWindow != null)
@@ -853,7 +853,7 @@ namespace J3Main
             // runs at startup.
             if (e.RemovedItems.Count == 0) return;
 
-            if (GVar.ConfigDB.AddonBrarevio)
+            if (GVar.ConfigDB.AddonAskjay)
             {
                 // Prevents a second search while the search text is updating the category.
                 if (m_bIsTxtFindChanging) return;

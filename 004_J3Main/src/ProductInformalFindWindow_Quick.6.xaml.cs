@@ -52,7 +52,7 @@ namespace J3Main
                 dataGrid1.Columns["piece_jqty"].Visible = false;
 
 
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     dataGrid1.Columns["keepqty"].Visible = false;
                 }
@@ -65,7 +65,7 @@ namespace J3Main
                 dataGrid1.Columns["piece_jqty"].Visible = false;
 
 
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     dataGrid1.Columns["keepqty"].Visible = false;
                 }
@@ -82,7 +82,7 @@ namespace J3Main
                 // as a remainder of boxes.
                 dataGrid1.Columns["piece_jqty"].Visible = GVar.IsBoxUse;
 
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     dataGrid1.Columns["keepqty"].Visible = true;
                 }

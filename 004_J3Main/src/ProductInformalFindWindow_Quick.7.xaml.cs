@@ -552,9 +552,9 @@ namespace J3Main
                 return;
             }
 
-            // With the AddonBrarevio add-on, a change made while the find text is changing does not
+            // With the AddonAskjay add-on, a change made while the find text is changing does not
             // start a query.
-            if (GVar.ConfigDB.AddonBrarevio && m_bIsTxtFindChanging == true)
+            if (GVar.ConfigDB.AddonAskjay && m_bIsTxtFindChanging == true)
             {
                 return;
             }

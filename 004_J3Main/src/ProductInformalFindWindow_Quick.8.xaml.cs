@@ -422,7 +422,7 @@ namespace J3Main
             txtFind.Text = m_parms.FindText;
             WelrarioModeChange();
             //검색창 검색시 조건 초기화 전역변수 추가
-            if(GVar.ConfigDB.AddonBrarevio&& txtFind.Text.Length > 0)
+            if(GVar.ConfigDB.AddonAskjay&& txtFind.Text.Length > 0)
             {
                 if(bool.Parse(m_cfgForm.GetValue("검색창_검색_시_검색조건_초기화", false.ToString())) == true)
                 {
@@ -476,7 +476,7 @@ namespace J3Main
                     return;
                 }
                 //본사에서만 상품추가 가능한지 확인
-                if (GVar.ConfigDB.AddonValriNor==true && GVar.LoginUser.OfficeCode!= 1)
+                if (GVar.ConfigDB.AddonHanForYu==true && GVar.LoginUser.OfficeCode!= 1)
                 {
                     System.Windows.MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.","확인");
                     this.Hide();

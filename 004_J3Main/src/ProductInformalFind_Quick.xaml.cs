@@ -331,7 +331,7 @@ namespace J3Main
                     m_helper.m_dtTable.Columns.Add(nc);
                 }
 
-                if (GVar.ConfigDB.AddonTorrovik == true)
+                if (GVar.ConfigDB.AddonChltmdans == true)
                 {
                     nc = new DataColumn("keepqty", typeof(double));    //보관수량
                     nc.DefaultValue = (object)0;

@@ -286,7 +286,7 @@ namespace J3Main {
 			}
 
 			//상품가져오기 제한
-			if (GVar.ConfigDB.AddonTalraVio) {
+			if (GVar.ConfigDB.AddonToolSmart) {
 				btnImport.Visibility = Visibility.Collapsed;
 			}
 

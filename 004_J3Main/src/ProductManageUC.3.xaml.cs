@@ -75,7 +75,7 @@ namespace J3Main
 
 
             // 현재고
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 // 유지
                 dataGrid1.SetColumnTypeNumber("keepqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
@@ -365,7 +365,7 @@ namespace J3Main
             }
 
             // 네이버스토어팜 팜사용자와 그외 사용자에 따른 그리드 컬럼 표시
-            if (!GVar.ConfigDB.AddonZendatroYn)
+            if (!GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 dataGrid1.Columns["shopsyncyn_name"].Visible = false;
                 dataGrid1.Columns["shopsyncyn_name"].ShowInColumnChooser = false;
@@ -455,7 +455,7 @@ namespace J3Main
 
             }
 
-            if (GVar.ConfigDB.AddonElreRio)
+            if (GVar.ConfigDB.AddonJHService)
             {
                 // These headers are fixed text and replace any caption set earlier, including the
                 // user-defined or add-on headers, for these columns.

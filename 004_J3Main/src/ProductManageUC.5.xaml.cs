@@ -262,9 +262,9 @@ namespace J3Main
 
             this.Add_StockCurrentCategory("");
 
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
-                this.GetTorrovikColumns();
+                this.GetChltmdansColumns();
             }
             dataGrid1.BeginDataUpdate();
 
@@ -543,7 +543,7 @@ namespace J3Main
                     }
 
                     // 보유재고와 주문요청량 차이
-                    if (GVar.ConfigDB.AddonTorrovik)
+                    if (GVar.ConfigDB.AddonChltmdans)
                     {
                         query = "SELECT sc.pcode, sc.qty, IFNULL(sc.qty, 0) - IFNULL(sr.total_qty, 0) AS keepqty"
                                 + " FROM ("
@@ -655,7 +655,7 @@ namespace J3Main
                             row["box"] = dBox;
                             row["piece"] = dPiece;
 
-                            if (GVar.ConfigDB.AddonTorrovik)
+                            if (GVar.ConfigDB.AddonChltmdans)
                             {
                                 row["keepqty"] = selectRows[0]["keepqty"];
                             }

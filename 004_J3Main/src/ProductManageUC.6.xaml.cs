@@ -155,7 +155,7 @@ namespace J3Main
                     int v = 0;
                     foreach (DataRow drow in selDt)
                     {
-                        int iPriceSeq = MjLib.GMod.ConvertToInt(drow["seq"].ToString());
+                        int iPriceSeq = GMod.ConvertToInt(drow["seq"].ToString());
 
                         DispRealMPriceInfo(iPriceSeq, tmpRow2, drow);
                         PricePct_Multi(iPriceSeq, tmpRow2, drow);
@@ -192,7 +192,7 @@ namespace J3Main
 
                     foreach (DataRow tmpRow in selDt)
                     {
-                        int iPriceSeq = MjLib.GMod.ConvertToInt(Convert.ToString(tmpRow["seq"]));
+                        int iPriceSeq = GMod.ConvertToInt(Convert.ToString(tmpRow["seq"]));
 
                         DispRealMPriceInfo(iPriceSeq, drow, tmpRow);
                         PricePct_Multi(iPriceSeq, drow, tmpRow);

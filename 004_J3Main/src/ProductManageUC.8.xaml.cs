@@ -203,7 +203,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 sqlSelect += " , a.franchise";
                 sqlSelect += " , 0 as hpfsync";
@@ -222,7 +222,7 @@ namespace J3Main
             }
 
 
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 sqlSelect += ", a.mainCategory, a.subCategory";
             }
@@ -247,7 +247,7 @@ namespace J3Main
                 sqlSelect += " , 0.0 AS stockedit_qty, '' AS stockedit_date";
             }
 
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 sqlSelect += ", 0 as keepqty, 0 AS non_qty, 0 AS non_qty_s";
             }
@@ -262,7 +262,7 @@ namespace J3Main
             sqlSelect += ", CASE a.set_yn WHEN 1 THEN a.set_saleauto ELSE 0 END as saleauto";
             sqlSelect += ", CASE a.set_yn WHEN 1 THEN a.set_buyauto ELSE 0 END as buyauto";
 
-            if (GVar.ConfigDB.AddonAlrovex == true)
+            if (GVar.ConfigDB.AddonLebj6307 == true)
             {
                 if (GVar.License.RegisterID == "register_a" || GVar.License.RegisterID == "register_test")
                 {
@@ -837,14 +837,14 @@ namespace J3Main
         {
             // 사용권한 체크
             if (GVar.Auth.CheckAuth(GetType().Name, AuthorityType.DEL,
-                    checkUsed: false, checkNum: true, showMessage: true) == false)
+                    false, true, true) == false)
             {
                 return;
             }
 
             // With this addon, products can be deleted only from office 1; other offices get a
             // message and the screen closes.
-            if (GVar.ConfigDB.AddonValriNor == true && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu == true && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("상품삭제는 본사에서만 가능합니다.", "확인");
                 this.Close();

@@ -843,7 +843,7 @@ namespace J3Main
 
         private void btnPackageType_S_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            ProductPackageTypeManageWindow prodPT = new ProductPackageTypeManageWindow(isReadOnly:true);
+            ProductPackageTypeManageWindow prodPT = new ProductPackageTypeManageWindow(true);
             prodPT.Owner = Owner;
             bool? result = prodPT.ShowDialog();
             if (result == true)

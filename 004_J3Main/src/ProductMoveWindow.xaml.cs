@@ -103,7 +103,7 @@ namespace J3Main
             }
 
             // 애드온 사용 시 소분류추가는 본사에서만 가능하도록 막습니다.
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("상품분류 등록/수정은 본사에서만 가능합니다.", "확인");
                 Close();

@@ -176,7 +176,7 @@ namespace J3Main
             // With this add-on, products always apply to all offices and the user cannot change
             // that; otherwise the stored setting decides, with anything other than the exact
             // string "False" treated as checked.
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 chkAllOffice.IsChecked = true;
                 chkAllOffice.IsEnabled = false;
@@ -261,7 +261,7 @@ namespace J3Main
 
 
             // 주문가능 시간
-            if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "dbuser01")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "dbuser01")
             {
                 dpOrderTimeYn.Visibility = Visibility.Visible;
                 dpOrderTime.Visibility = Visibility.Visible;
@@ -508,7 +508,7 @@ namespace J3Main
             // written then.
             if (dt != null && dt.Rows.Count > 0)
             {
-                J3Main.DbObject.ProductTable.WriteUpdatedConfigLog(dt);
+                J3Main.DbObject.ProductTable.WriteUpdatedConfigLog(dt, 0);
             }
             // Runs on every close that is not cancelled, including closes forced by failed checks
             // in Window_Loaded or Window_ContentRendered.
@@ -548,7 +548,7 @@ namespace J3Main
                 return;
             }
             // 본사에서만 가능
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 // 대화상자 출력
                 if (GVar.LoginUser.OfficeCode != 1)

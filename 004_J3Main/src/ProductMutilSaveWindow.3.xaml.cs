@@ -255,7 +255,7 @@ namespace J3Main
                 sSql += ", a.belnenor_exclusion"; // 2020-12-03 : 외부연동 제외하기 필드 추가함.
             }
 
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
                 sSql += ", a.mainCategory, a.subCategory";
 
             // 2020-09-07 : 카테고리
@@ -278,13 +278,13 @@ namespace J3Main
 
 
             // 2020-11-13
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 sSql += ", a.cj_box_type, a.invpackqty"; // CJ택배.박스분류(CJ)
             }
 
             // 문전송주문.
-            if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "custuser02")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "custuser02")
             {
                 sSql += ", a.online_prod_ordertime_yn, a.online_prod_ordertime"; // 요일설정사용여부. 요일설정(문전/판매처제외).
             }
@@ -299,7 +299,7 @@ namespace J3Main
             sSql += ", b.ordminqty"; // 주문최소수량
 
 
-            if (GVar.ConfigDB.AddonAlrovex == true)
+            if (GVar.ConfigDB.AddonLebj6307 == true)
             {             //20210411 상품등록화면 자동품절 체크항목 추가
                 // This column is added only when the Alrovex add-on is on and the license is one
                 // of these two register IDs.

@@ -114,7 +114,7 @@ namespace J3Main
 
             // The opening-price option is refused once any begin month is set; "000000" is the
             // only value that allows it.
-            if (chkBaseApply.IsChecked == true && Options.LastBeginMonth != "000000")
+            if (chkBaseApply.IsChecked == true && CallaVel.DbObject.Options.LastBeginMonth != "000000")
             {
                 MsgBox.ShowInformation(this, J3Main.Properties.Resources.Str10032, GMod.GetApplicationProductName());
                 return;
@@ -196,7 +196,7 @@ namespace J3Main
 
             // This checks the same begin-month rule again, so isUpdatedBase is true only if the
             // option is checked and no begin month is set.
-            if (chkBaseApply.IsChecked == true && Options.LastBeginMonth == "000000")
+            if (chkBaseApply.IsChecked == true && CallaVel.DbObject.Options.LastBeginMonth == "000000")
             {
                 isUpdatedBase = true;
             }

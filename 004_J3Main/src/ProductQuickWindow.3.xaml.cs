@@ -77,7 +77,7 @@ namespace J3Main
 
 			// The sheet is redrawn even when nothing changed, so the zero-stock and sort settings
 			// take effect.
-			RefreshSheet(bill_existence: false);
+			RefreshSheet(false);
 		}
 		private void btnCopy_Click(object sender, RoutedEventArgs e)
 		{

@@ -24,6 +24,13 @@ namespace J3Main
    /// </summary>
    public partial class ProductSaveWindow : Window
    {
+      /// <summary>
+      /// 이 창이 읽는 쇼핑몰 연동 테이블 (플레이오토 상품 연결: pt_kcode, pcode, sale_cd, sku_cd).
+      /// </summary>
+      private static class TableName
+      {
+         public const string PlayAuto = "playauto20_prod_link";
+      }
 
       //-----------------------------------------------------------------
       //
@@ -302,7 +309,7 @@ namespace J3Main
          }
          catch (Exception ex)
          {
-            ex.ExceptionCommon(true);
+            GMod.ExceptionCommon(ex, true);
             return false;
          }
 

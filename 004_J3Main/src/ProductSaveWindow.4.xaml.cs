@@ -346,7 +346,7 @@ namespace J3Main
             #region [본사/지사 에러 체크]
             // Only office code 1 may add or edit products under this add-on; this close leaves
             // DialogResult unset, so the unsaved checks in Window_Closing still run.
-            if (GVar.ConfigDB.AddonValriNor == true)
+            if (GVar.ConfigDB.AddonHanForYu == true)
             {
                 if (GVar.LoginUser.OfficeCode != 1)
                 {
@@ -466,7 +466,7 @@ namespace J3Main
             if(GVar.ConfigDB.AddonWeblink)
                 query = query + " , a.fish_use_yn";
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 if (GVar.License.RegisterID == "alrovex" || GVar.License.RegisterID == "zalbereltest")
                 {
@@ -592,7 +592,7 @@ namespace J3Main
             }
             #endregion
             #region [ 카테고리 ]
-            if(GVar.ConfigDB.AddonZendatroYn == true)
+            if(GVar.ConfigDB.AddonBrinelix1937Yn == true)
                 query = query + ", a.mainCategory, a.subCategory";
             #endregion
             #region [ 상품 파트 ]
@@ -602,11 +602,11 @@ namespace J3Main
             query = query + ", b.ordmaxqty";
             query = query + ", b.ordminqty";
             #region [ 게시일시 설정 ]
-            if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "talbeto")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "talbeto")
                 query = query + ", a.online_prod_ordertime_yn, a.online_prod_ordertime";
             #endregion
 
-            if (GVar.ConfigDB.AddonLanvotec == true)
+            if (GVar.ConfigDB.AddonGoldentr == true)
             {
                 query = query + ", a.cj_box_type";
                 query = query + ", a.invpackqty";

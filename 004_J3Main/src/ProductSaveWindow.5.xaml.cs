@@ -704,7 +704,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 // Convert.ToSByte throws above 127 or below -128, and on DBNull.
                 cmbCjBox.SelectedIndex = Convert.ToSByte(dr["cj_box_type"]);

@@ -734,7 +734,7 @@ namespace J3Main
                 TableBase.ChangedAssign(row, "online_prod_ordertime", this.txtOrderStart.Text.ToString()+"~"+ this.txtOrderEnd.Text.ToString());
             }
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 TableBase.ChangedAssign(row, "cj_box_type", this.cmbCjBox.SelectedIndex);
                 TableBase.ChangedAssign(row, "invpackqty", this.txtInvPackQty.Value);

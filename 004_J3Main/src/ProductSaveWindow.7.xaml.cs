@@ -171,7 +171,7 @@ namespace J3Main
                     MessageBox.Show(J3Main.Properties.Resources.MSG_SAVE_FAIL);
                     return;
                 }
-                if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "sample_user")
+                if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "sample_user")
                 {
                     if (m_saveMode == SaveMode.EDIT)
                     {
@@ -273,7 +273,7 @@ namespace J3Main
 
             // Only head office (office code 1) pushes an edited buy price to every office's fee
             // table. New and copied products are skipped.
-            if (GVar.ConfigDB.AddonEvtaVik && GVar.LoginUser.OfficeCode == 1 && m_saveMode == SaveMode.EDIT)
+            if (GVar.ConfigDB.AddonOneFood && GVar.LoginUser.OfficeCode == 1 && m_saveMode == SaveMode.EDIT)
             {
                 var prodCode = GMod.ConvertToInt(Code);
                 var buyPrice = GMod.ConvertToDouble(txtBuyprice.Value);
@@ -355,7 +355,7 @@ namespace J3Main
             {
                 m_dtTable_Product_Equip = null;
             }
-            if (m_bSelnoria)
+            if (m_bNongga2020)
             {
                 m_dtTable_Product_PriceCom = null;
                 LoadProductPriceCom();
@@ -536,7 +536,7 @@ namespace J3Main
                 {
                     m_dtTable.Rows[0]["brameza_prod_part"] = cmbBramezaProdPart.SelectedValue;
                 }
-                if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "sample_user")
+                if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "sample_user")
                 {
                     m_dtTable.Rows[0]["online_prod_ordertime_yn"] = 0;
                     m_dtTable.Rows[0]["online_prod_ordertime"] = "";
@@ -572,7 +572,7 @@ namespace J3Main
                     cmbNormGroupItem3.IsEnabled = false;
                 }
 
-                if (GVar.ConfigDB.AddonLanvotec)
+                if (GVar.ConfigDB.AddonGoldentr)
                 {
                     m_dtTable.Rows[0]["cj_box_type"] = cmbCjBox.SelectedIndex;
                 }
@@ -617,7 +617,7 @@ namespace J3Main
                 return false;
             }
 
-            if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "sample_user")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "sample_user")
             {
                 int iChk = 0;
                 string sMsg = string.Empty;
@@ -736,7 +736,7 @@ namespace J3Main
                     if (m_bAddMultiPrice == true)
                         return true;
 
-                    if (m_bSelnoria && m_bPriceComTouch == true)
+                    if (m_bNongga2020 && m_bPriceComTouch == true)
                         return true;
 
                     if (GVar.ConfigDB.AddonMjOpenMarket)
@@ -887,7 +887,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonBritetiaCST && m_bEquipTouch)
                 DbSaveEquip(null);
 
-            if (m_bSelnoria && m_bPriceComTouch)
+            if (m_bNongga2020 && m_bPriceComTouch)
                 DbSavePriceCom();
 
             if (GVar.ConfigDB.AddonMjOpenMarket && m_bOmTouch)

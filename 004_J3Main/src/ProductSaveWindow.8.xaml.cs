@@ -250,7 +250,7 @@ namespace J3Main
 
             // With a box pack quantity, order limits count whole boxes, so decimals are turned
             // off. Without one, the configured quantity decimals apply.
-            if (this.txtPackqty.Value != 0M)
+            if (this.txtPackqty.Value != 0)
             {
                 this.txtOrderMinQty.DecimalPlaces = 0;
                 this.txtOrderMaxQty.DecimalPlaces = 0;

@@ -89,7 +89,7 @@ namespace J3Main
                 }
             }
 
-            if (m_bSelnoria && m_bPriceComTouch)
+            if (m_bNongga2020 && m_bPriceComTouch)
             {
                 DbSavePriceCom();
             }

@@ -209,7 +209,7 @@ using DevExpress.XtraPrinting.BarCode;
                         wd.Close();
                     }
 
-                    GMod.ExportToExcel(dataGrid_Set, bUsingGrouping: true);
+                    GMod.ExportToExcel(dataGrid_Set);
 
                     //재수정 원복
                     if (isChanged_dv)
@@ -366,7 +366,7 @@ using DevExpress.XtraPrinting.BarCode;
 
         private void InitSpread()
         {
-            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None, true, null, false, true);
+            this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.None);
             this.dataGrid1.SetColumnTypeNumber("unitqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("sale_qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid1.SetColumnTypeNumber("avg_price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
@@ -374,7 +374,7 @@ using DevExpress.XtraPrinting.BarCode;
 
             this.isChecked[0] = bool.Parse(m_cfgForm.GetValue("세트별매출현황_단품제외", "False"));
 
-            this.dataGrid_Set.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+            this.dataGrid_Set.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.VIEW, MjWpfControls.MjDataGrid.CustomSummaryType.SUM);
             this.dataGrid_Set.SetColumnHidden("const_name", !GVar.ConfigDB.AddonProjectManage);
             this.dataGrid_Set.SetColumnTypeNumber("qty_s", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
             this.dataGrid_Set.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);

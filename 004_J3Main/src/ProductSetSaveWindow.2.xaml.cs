@@ -216,7 +216,7 @@ namespace J3Main
 			}
 			// With this add-on, only office code 1 may register or edit products. Every other
 			// office sees the message and the window closes.
-			bool flag4 = GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1;
+			bool flag4 = GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1;
 			if (flag4)
 			{
 				MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.", "확인");
@@ -338,7 +338,7 @@ namespace J3Main
                 {
                     text += " , a.fish_use_yn";
                 }
-                bool addonLebj = GVar.ConfigDB.AddonAlrovex;
+                bool addonLebj = GVar.ConfigDB.AddonLebj6307;
                 if (addonLebj)
                 {
                     // This column is added only when both the add-on is on and the registered ID
@@ -456,7 +456,7 @@ namespace J3Main
                     text += ", a.lot_yn, a.accept_code, certificate_yn";
                     text += ", a.belnenor_exclusion";
                 }
-                bool addonZendatroYn = GVar.ConfigDB.AddonZendatroYn;
+                bool addonZendatroYn = GVar.ConfigDB.AddonBrinelix1937Yn;
                 if (addonZendatroYn)
                 {
                     text += ", a.mainCategory, a.subCategory";
@@ -475,7 +475,7 @@ namespace J3Main
                 }
                 text += ", b.ordmaxqty";
                 text += ", b.ordminqty";
-                bool flag9 = GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "talbeto";
+                bool flag9 = GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "talbeto";
                 if (flag9)
                 {
                     text += ", a.online_prod_ordertime_yn, a.online_prod_ordertime";

@@ -317,7 +317,7 @@ namespace J3Main
 
             if ( GVar.ConfigDB.AddonCp2201Yn )
             {
-                txtCp2201_lot.Text = dr["cp2201_lot"].ToString();
+                txtJalvinix_lot.Text = dr["cp2201_lot"].ToString();
             }
 
             if ( GVar.ConfigDB.AddonPlayAuto )

@@ -353,7 +353,7 @@ namespace J3Main
             #region LOT넘버
             if (GVar.ConfigDB.AddonCp2201Yn == true)
             {
-                TableBase.ChangedAssign(dr, "cp2201_lot", txtCp2201_lot.Text);
+                TableBase.ChangedAssign(dr, "cp2201_lot", txtJalvinix_lot.Text);
             }
             #endregion
 

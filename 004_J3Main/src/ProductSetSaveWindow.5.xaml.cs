@@ -966,7 +966,7 @@ namespace J3Main
       chkAllOffice.Tag = "1";
 
       // With this add-on the stored option is always true, whatever the checkbox shows.
-      if (GVar.ConfigDB.AddonValriNor)
+      if (GVar.ConfigDB.AddonHanForYu)
       {
         GVar.ConfigDB.SetValue("상품모든사업장적용(세트)_" + m_iMode.ToString(), true.ToString());
       }

@@ -117,10 +117,10 @@ namespace J3Main
             if (GVar.ConfigDB.AddonWeblink)
                 chkFish_use_yn.Visibility = Visibility.Visible;            
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 if (GVar.License.RegisterID == "alrovex" || GVar.License.RegisterID == "user_h08")
-                    chkLebj_autoexclyn.Visibility = Visibility.Visible;
+                    chkValvoza_autoexclyn.Visibility = Visibility.Visible;
             }
 
             if (GVar.ConfigDB.AddonZalletra563Yn)
@@ -338,7 +338,7 @@ namespace J3Main
                 this.chkBCodeChkDGT.IsChecked = true;
 
             //모든 사업장 체크
-            if (GVar.ConfigDB.AddonValriNor) // 모든 사업장 체크 상태가 기본값
+            if (GVar.ConfigDB.AddonHanForYu) // 모든 사업장 체크 상태가 기본값
             {
                 chkAllOffice.IsChecked = true;
                 chkAllOffice.IsEnabled = false;

@@ -412,9 +412,9 @@ namespace J3Main
                 return;
             }
 
-            // When AddonValriNor is on, only office code 1 may delete. Any other office gets a
+            // When AddonHanForYu is on, only office code 1 may delete. Any other office gets a
             // message and the whole window closes.
-            if (ConfigDB.AddonValriNor && LoginUser.OfficeCode != 1)
+            if (ConfigDB.AddonHanForYu && LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("상품삭제는 본사에서만 가능합니다.", "확인");
                 Close();

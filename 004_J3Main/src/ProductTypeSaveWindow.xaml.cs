@@ -83,7 +83,7 @@ namespace J3Main
             }
 
             // 추가 기능에서 본사및 총괄이 아닌경우
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 Windows.MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.", "확인");
                 Close();

@@ -208,7 +208,7 @@ namespace J3Main
 		private void InitSpread()
 		{
 			// gird initialize
-			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.눈금선, MjWpfControls.MjDataGrid.CustomSummaryType.없음);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
 			if (m_SelectedItems == null)
 			{

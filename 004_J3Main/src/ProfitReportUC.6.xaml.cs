@@ -832,21 +832,16 @@ namespace J3Main
                 // unless the form config turns them off.
                 if (cmbType.SelectedIndex == 8 || cmbType.SelectedIndex == 9 || cmbType.SelectedIndex == 10)
                 {
-                    dataGrid1.AddGrandTotalSummaryRow(m_dtTable, scol, scolSum, Properties.Resources.Str04450, "cname", null);
+                    dataGrid1.AddGrandTotalSummaryRow(m_dtTable, scol, scolSum, Properties.Resources.Str04450, "cname");
                 }
                 else
                 {
                     if (bool.Parse(m_cfgForm.GetValue("영업이익현황_소계생략", "False")) == false)
                     {
-                        dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, scol, scolSum, Properties.Resources.Str04549,
-                                                          "cname", true,
-                                                          null, null, null,
-                                                          "",
-                                                          null, null, null,
-                                                          "", "");
+                        dataGrid1.AddSubTotalRowSingleIndicate(m_dtTable, scol, scolSum, Properties.Resources.Str04549, "cname", true);
                     }
 
-                    dataGrid1.AddGrandTotalSummaryRow(m_dtTable, scol, scolSum, Properties.Resources.Str04450, "cname", null);
+                    dataGrid1.AddGrandTotalSummaryRow(m_dtTable, scol, scolSum, Properties.Resources.Str04450, "cname");
                 }
 
                 CalcAvgrate_Mast();

@@ -914,7 +914,7 @@ namespace J3Main
 
             double dbOldVal = double.Parse(_nRow["ucost"].ToString());
             
-                MultiPricePopUpWindow multiPricePop = new MultiPricePopUpWindow(MultiPricePopUpWindow.MultPriceType.BRAMEZA,true);
+                MultiPricePopUpWindow multiPricePop = new MultiPricePopUpWindow(MultiPricePopUpWindow.MultPriceType.MARSA,true);
 
                 if(multiPricePop.ShowDialog() == true)
                 {

@@ -192,7 +192,7 @@ namespace J3Main
         private void InitSpread()
         {
             // 1. 거래처별 조회
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH, MjDataGrid.CustomSummaryType.SUM);
             dataGrid1.SetColumnTypeNumber("sumbuy", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("sumsale", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.SetColumnTypeNumber("revenue", GVar.ConfigDB.OptAmtDecNum);
@@ -201,7 +201,7 @@ namespace J3Main
             dataGrid1.AddGroupSummary("revenue", GVar.ConfigDB.OptQtyDecNum);
 
             // 2. 거래처-제품별 조회
-            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH, MjDataGrid.CustomSummaryType.SUM, true, null, false, true);
+            dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.AUTO_WIDTH, MjDataGrid.CustomSummaryType.SUM);
             dataGrid2.SetColumnTypeNumber("sumbuy", GVar.ConfigDB.OptAmtDecNum);
             dataGrid2.SetColumnTypeNumber("sumsale", GVar.ConfigDB.OptAmtDecNum);
             dataGrid2.SetColumnTypeNumber("revenue", GVar.ConfigDB.OptAmtDecNum);

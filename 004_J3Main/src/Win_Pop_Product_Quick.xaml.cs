@@ -80,19 +80,16 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == BizMode.BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
-                                                 null, false);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
-                                                 null, false);
+                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
-                                                 null, false);
+                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);
                     }
                 }
                 else
@@ -101,19 +98,16 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == BizMode.BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None,
-                                                 true, null, false);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None,
-                                                 true, null, false);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true,
-                                            null, false);
+                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);
                     }
                     // Quantity and unit columns are hidden after the style is applied, because
                     // applying the style could otherwise make them visible again.
@@ -137,16 +131,16 @@ namespace J3Main
                 {
                     if (m_parms.BizMode == BizMode.BUY)
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true, null, false);
+                        dataGrid1.SetMjStyle(m_cfgGrid_Buy_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true, null, false);
+                        dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);
                     }
                 }
                 else
                 {
-                    dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None, true, null, false);                    
+                    dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.None);                    
                 }
                 // Single-select mode sets up one-row picking before columns are hidden, and then
                 // limits selection to whole rows.
@@ -188,11 +182,8 @@ namespace J3Main
             // allows everything except deleting theme presets.
             if (GVar.ConfigDB.AddonToolSmart)
             {
-                var styleBuilder = new MjDataGridStyleBuilder();
-                
-                styleBuilder.mjGridMenuStyle = MjGridMenuStyle.AllExceptDeleteThemePreset;
                 dataGridSum.SetMjStyle(
-                    m_cfgGrid, this, MjDataGridStyle.NORMAL, styleBuilder, true);
+                    m_cfgGrid, this, MjDataGridStyle.NORMAL);
             }
             #endregion
 

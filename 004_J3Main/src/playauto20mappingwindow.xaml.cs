@@ -235,7 +235,7 @@ namespace J3Main
 			parms.Ocode					= GVar.LoginUser.OfficeCode;	// 지점별 대리점의 상품을 Load 한다.
 			parms.IsGetByBarCode		= true;
 
-			IFindBox barns = new DataFind();
+			IFindBox barns = new ProductTable.DataFind();
 
 			m_prodFindedTable = TableBase.ShowMuitiFindWindow(barns, parms, System.Windows.Window.GetWindow(this));
 			// On cancel or an empty result, the editor is closed and the row keeps its previous

@@ -329,7 +329,7 @@ namespace J3Main
             strSql = " select ifnull(sum(amount),0) as cashamount from receive ";
             strSql += " where ";
             strSql += " dealtype = 0 "; //입금
-            strSql += " and input_type in (" + ((int)RecvPayType.CASH).ToString() + "," + ((int)RecvPayType.CASH_PAYMENT).ToString() + ")";
+            strSql += " and input_type in (" + ((int)DataInputPath.POS).ToString() + "," + ((int)DataInputPath.OFFLINE_POS).ToString() + ")";
             // Unlike GetStartAmount, this query is filtered only by shift key, not by user or
             // office.
             strSql += " and pos_close_key = " + this.m_iWorkKey.ToString();

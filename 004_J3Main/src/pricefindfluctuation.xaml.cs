@@ -37,7 +37,7 @@ namespace J3Main
         DataTable m_dtTableSale = null;
         public int pcode = 0;
         DataTable m_dtTableMultiPrice = null;
-        BizMode m_BizMode = BizMode.NONE;
+        BizMode m_BizMode;
         DataTable m_dtTableProd = null;
         double m_fBasePrice = 0;
         bool bAllOfficeView = false;            // 전체사무소 보기여부

@@ -329,7 +329,7 @@ namespace J3Main {
       // A midx of 0 marks a row without a stored record, so nothing is deleted for it.
       if((int)row["midx"] == 0) { dataGrid1.Focus(); return false; }
 
-      if(m_dbMst.DeleteRow_SyvaTor(row)) {
+      if(m_dbMst.DeleteRow_BritetiaCST(row)) {
         return true;
       }
       else {

@@ -48,7 +48,7 @@ namespace J3Main
 				object oNorm       = dataRow[sRootColName+"_norm"];
 				if (MsgBox.ShowYesNo(string.Format("{0} {1}({2})\n[{3} / {4}]\n등록된 상품을 삭제하시겠습니까?",dataRow["dealdate"],sEquipName,sOfficeName,oPName,(oNorm==DBNull.Value)?string.Empty:oNorm.ToString()),"",false)==MessageBoxResult.Yes)
 				{
-					if (m_dbProdPlanBoard.DeleteRow(dataRow[sMidxCol].ToString(),confirmMsg:false))
+					if (m_dbProdPlanBoard.DeleteRow(dataRow[sMidxCol].ToString()))
 					{
 						dataRow[sRootColName+"_pcode"] = DBNull.Value;
 						dataRow[sRootColName+"_norm" ] = DBNull.Value;
@@ -94,7 +94,7 @@ namespace J3Main
 					drUpProdPlan["midx" ] = dataRow[sMidxCol];
 					drUpProdPlan["pcode"] = drProd["code"];
 					drUpProdPlan["data_updater"] = GVar.LoginUser.UserCode;
-					bOk = m_dbProdPlanBoard.UpdateRow(drUpProdPlan,confirmMsg:true);
+					bOk = m_dbProdPlanBoard.UpdateRow(drUpProdPlan);
 				}
 				else
 				{
@@ -107,7 +107,7 @@ namespace J3Main
 					drNewProd["pcode"     ] = drProd["code"];
 					drNewProd["remarks"   ] = "";
 					drNewProd["data_creator"] = GVar.LoginUser.UserCode;
-					bOk = m_dbProdPlanBoard.InsertRow(drNewProd,confirmMsg:false);
+					bOk = m_dbProdPlanBoard.InsertRow(drNewProd);
 					if (bOk)
 					{
 						// Keep the new midx on the board row so later changes and deletes find it.

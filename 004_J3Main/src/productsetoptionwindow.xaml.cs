@@ -72,7 +72,7 @@ namespace J3Main
             m_cfgForm.SetValue("세트별매출현황_단품제외", chkOnlySet.IsChecked.ToString());
 
             isModified = false;
-            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, Owner, false, 1000);
+            MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, Owner, false, 1000);
             DialogResult = true;
         }
 

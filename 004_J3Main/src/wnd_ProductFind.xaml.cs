@@ -72,19 +72,16 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == BizMode.BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
-                                , CustomSummaryType.None, true, null, false,true);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
-                                , CustomSummaryType.None, true, null, false,true);
+                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
-                                , CustomSummaryType.None, true, null, false, true);
+                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                     }
                 }
                 else
@@ -93,19 +90,16 @@ namespace J3Main
                     {
                         if (m_parms.BizMode == BizMode.BUY)
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
-                                , CustomSummaryType.None, true, null, false, true);
+                            dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                         }
                         else
                         {
-                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
-                                , CustomSummaryType.None, true, null, false, true);
+                            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                         }
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
-                                , CustomSummaryType.None, true, null, false, true);
+                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                     }
 
                     // Without quantity entry, qty and the box, bowl and piece columns are hidden.
@@ -139,19 +133,16 @@ namespace J3Main
                 {
                     if (m_parms.BizMode == BizMode.BUY)
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL
-                            , CustomSummaryType.None, true, null, false,true);
+                        dataGrid1.SetMjStyle(m_cfgGrid_Buy, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                     }
                     else
                     {
-                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
-                            , CustomSummaryType.None, true, null, false,true);
+                        dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                     }
                 }
                 else
                 {
-                    dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
-                                , CustomSummaryType.None, true, null, false, true);
+                    dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL, CustomSummaryType.None);
                 }
 
 
@@ -208,11 +199,7 @@ namespace J3Main
             // configuration and a menu without row commands.
             if (GVar.ConfigDB.AddonToolSmart)
             {
-                MjDataGridStyleBuilder style = new MjDataGridStyleBuilder();
-                style.mjGridMenuStyle = MjGridMenuStyle.MenuSmart_NoRow;
-
-                dataGridSum.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL
-                    , style, true, null, false, true);
+                dataGridSum.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CELL);
             }
 
             // Decimal places come from the configuration: quantities use the quantity setting,

@@ -584,7 +584,7 @@ namespace J3Main
                             }
                         }
                     }
-                    else if (GVar.ConfigDB.AddonLanvotec)
+                    else if (GVar.ConfigDB.AddonGoldentr)
                     {
                         win = ((MainWindow)Application.Current.MainWindow).GetPanelByTagName("GoldenInspectionManageUC_", true);
                         if (win != null)
