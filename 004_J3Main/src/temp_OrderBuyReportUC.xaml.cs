@@ -232,7 +232,7 @@ namespace J3Main
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle( m_cfgGrid, this, MjDataGrid.MjDataGridStyle.PACK_PRICE );
+            dataGrid1.SetMjStyle( m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL );
 
             dataGrid1.SetColumnTypeNumber( "qty", GVar.ConfigDB.OptQtyDecNum, false,false,true,false );
             dataGrid1.SetColumnTypeNumber( "buyprice", GVar.ConfigDB.OptQtyDecNum, false,false,true,false  );
