@@ -190,7 +190,7 @@ namespace DevExpress.Xpf.Grid
 		{
 			SelectedItem = SelectedItems.Count > 0 ? SelectedItems[0] : null;
 			if (selectionLock > 0) { selectionDirty = true; return; }
-			SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(this, CollectionChangeAction.Refresh, InvalidRowHandle));
+			SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(View, CollectionChangeAction.Refresh, InvalidRowHandle));
 		}
 		public void BeginSelection() => selectionLock++;
 		public void EndSelection()

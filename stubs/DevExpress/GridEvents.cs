@@ -41,17 +41,18 @@ namespace DevExpress.Xpf.Grid
 	}
 	public class SelectedItemChangedEventArgs : RoutedEventArgs
 	{
-		public SelectedItemChangedEventArgs(object source, object oldItem, object newItem) : base(null, source) { OldItem = oldItem; NewItem = newItem; }
+		public SelectedItemChangedEventArgs(DataControlBase source, object oldItem, object newItem) : base(null, source) { OldItem = oldItem; NewItem = newItem; }
 		public object OldItem { get; }
 		public object NewItem { get; }
+		// The grid whose selected item changed (callers count its SelectedItems).
+		public new DataControlBase Source => (DataControlBase)base.Source;
 	}
 	public class GridSelectionChangedEventArgs : RoutedEventArgs
 	{
-		public GridSelectionChangedEventArgs(DataControlBase source, CollectionChangeAction action, int controllerRow) : base(null, source) { Action = action; ControllerRow = controllerRow; }
+		public GridSelectionChangedEventArgs(DataViewBase source, CollectionChangeAction action, int controllerRow) : base(null, source) { Action = action; ControllerRow = controllerRow; }
 		public CollectionChangeAction Action { get; }
 		public int ControllerRow { get; }
-		// The grid whose selection changed (callers count its SelectedItems).
-		public new DataControlBase Source => (DataControlBase)base.Source;
+		public new DataViewBase Source => (DataViewBase)base.Source;
 	}
 	public class CurrentColumnChangedEventArgs : RoutedEventArgs
 	{
