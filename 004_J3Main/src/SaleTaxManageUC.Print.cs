@@ -5,6 +5,7 @@ using System;
 using System.Data;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Shapes;
 
 namespace J3Main
 {
