@@ -1,4 +1,4 @@
-namespace CallaVel.BaseClasses.Report {
+namespace J3Main.BaseClasses.Report {
     partial class MakeOrdBelnenorDoorReport {
         
         private void InitializeComponentPart5() {
