@@ -29,6 +29,16 @@ namespace J3Main.Modules
         }
 
         /// <summary>
+        /// 버튼의 드롭다운 메뉴 중 _item을 누른 것으로 한다 (PerformClick(MenuItem)과 같다; 버튼이 사용 불가면 무시).
+        /// </summary>
+        public static void PerformClick(this ButtonBase _button, System.Windows.Controls.MenuItem _item)
+        {
+            if (_button.IsEnabled == false || _item == null)
+                return;
+            _item.PerformClick();
+        }
+
+        /// <summary>
         /// 메뉴 클릭을 코드에서 발생시킨다. (사용 불가 메뉴는 무시)
         /// </summary>
         public static void PerformClick(this System.Windows.Controls.MenuItem _menu)
