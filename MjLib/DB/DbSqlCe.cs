@@ -13,6 +13,12 @@ namespace MjLib.DB
 	{
 		public override DataBaseKind DataBaseKind { get { return DataBaseKind.SqlCe; } }
 
+		/// <summary>Opens the .sdf file (no password).</summary>
+		public bool OpenDB(string _sdfPath)
+		{
+			return OpenDB(_sdfPath, string.Empty, string.Empty, string.Empty, string.Empty);
+		}
+
 		protected override DbProviderFactory Factory { get { return SqlCeProviderFactory.Instance; } }
 
 		protected override string MakeConnectionString(string _host, string _dbName, string _user, string _passwd, string _option, bool _isCompress, string _port)
