@@ -146,4 +146,22 @@ namespace J3Main
         public const string ElevenCode = "3";
         public const string CoupangWINGCode = "6";
     }
+
+    /// <summary>
+    /// Open-market keys: CODE = om_category.code, numbered in the order AddonRegisterWindow.15 inserts the
+    /// categories (1 스마트스토어, 2 G마켓/옥션, 3 11번가, 4 인터파크, 5 위메프, 6 쿠팡); the same numbers as
+    /// om_sitekey.omcode (MCode_OpenMarket).
+    /// </summary>
+    public static class OMKey
+    {
+        public enum CODE
+        {
+            NAVER = 1,
+            ESM = 2,
+            ELEVEN_ST = 3,
+            INTERPARK = 4,
+            WEMAKEPRICE = 5,
+            COUPANG = 6
+        }
+    }
 }

@@ -12,6 +12,16 @@ namespace J3Main.DbObject
         /// 3 다중단가, 4 행사단가, 5 할인단가, 6 자동단가. PDA is the special price: PosWindow tags a
         /// typed price as "PDA단가" when it equals the customer's special price (FnPrice.GetSpecialPrice).
         /// </summary>
+        /// <summary>
+        /// product_m.ptype (제조상품구분, AddonRegisterWindow.3's column comment): 0 완제품, 1 반제품, 2 원재료.
+        /// </summary>
+        public enum PType
+        {
+            완제품 = 0,
+            반제품 = 1,
+            원재료 = 2
+        }
+
         public enum PriceType
         {
             Manual = 0,

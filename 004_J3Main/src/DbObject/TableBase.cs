@@ -713,6 +713,20 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
+		/// 목록 위치 _listIndex에 빈 행을 넣고(_addNewRow(위치)) 그 행의 첫 탭 컬럼으로 간다 (위치는 호출한 쪽이
+		/// GetListIndexValidInsertRow로 정한 것).
+		/// </summary>
+		public bool InsertEmptyRow(int _listIndex, MjWpfControls.MjDataGrid _grid, Func<int, DataRow> _addNewRow, MjWpfControls.MjDataGrid.IsTabStopColumnDelegate _isTabStop)
+		{
+			DataRow row = _addNewRow(_listIndex);
+			if (row == null) return false;
+
+			_grid.View.FocusedRowHandle = _grid.GetRowHandleByListIndex(row.Table.Rows.IndexOf(row));
+			_grid.CurrentColumn = _grid.GetFirstTabColumn(_isTabStop);
+			return true;
+		}
+
+		/// <summary>
 		/// 값을 컬럼 형식으로 바꿀 수 있는지 (빈 값은 됨)
 		/// </summary>
 		public static bool IsValidDataType(DataColumn _column, object _value)

@@ -26,8 +26,21 @@ namespace J3Main.UserControls
 			panel.Children.Add(txtValue);
 			Content = panel;
 
-			chkLimit.Click += (s, e) => Save();
-			txtValue.LostFocus += (s, e) => Save();
+			chkLimit.Click += (s, e) => { Save(); OnQuery(); };
+			txtValue.LostFocus += (s, e) => { Save(); if (GetIntValue() != m_lastValue) OnQuery(); };
+		}
+
+		/// <summary>
+		/// The user changed the limit (the check, or the count when the box loses focus): the screen queries again.
+		/// </summary>
+		public event System.EventHandler Query;
+
+		private int m_lastValue = DEFAULT_VALUE;
+
+		private void OnQuery()
+		{
+			m_lastValue = GetIntValue();
+			Query?.Invoke(this, System.EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -45,7 +58,7 @@ namespace J3Main.UserControls
 		public int Value
 		{
 			get { return GetIntValue(); }
-			set { txtValue.Text = value.ToString(); }
+			set { txtValue.Text = value.ToString(); m_lastValue = GetIntValue(); }
 		}
 
 		public int GetIntValue()
@@ -63,6 +76,7 @@ namespace J3Main.UserControls
 			bool isChecked;
 			IsChecked = bool.TryParse(_cfgForm.GetValue(CFG_CHECKED, true.ToString()), out isChecked) ? isChecked : true;
 			txtValue.Text = _cfgForm.GetValue(CFG_VALUE, DEFAULT_VALUE.ToString());
+			m_lastValue = GetIntValue();
 			m_cfgForm = _cfgForm;
 		}
 
