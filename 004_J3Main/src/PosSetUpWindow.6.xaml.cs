@@ -326,6 +326,47 @@ namespace J3Main {
             chk_SetCommon.Click += chk_SetCommon_Click;
             chk_lock_NotPCSetting.Click += chk_lock_NotPCSetting_Click;
             btnSave.Click += btnSave_Click;
+            // The controls above go into backPanel top to bottom, inside a scroll viewer.
+            foreach (UIElement c in new UIElement[] {
+                kisHost, lab_Van, cmbVan, dplKsnet, cmbKsNet, cmbKsnet1030Line, dplTerminalNo, lab_TerminalNo,
+                txtTerminalNo, dpBestPaySimplePay, chkBestPaySimplePayScanner, txt_BestPaySimplePayScanner,
+                btnH_BestPaySimplePayScanner, dpBestPay_Money_IC, chkBestPay_Use_Money_IC, txt_BestPay_Use_Money_IC,
+                cmbMoney_IC_Type, dpBestPay_Connect_Check, btnOpen_BestPay, dplOutsideLock, chkOutsidePaymentlLock,
+                txt_OutsidePaymentlLock, dplTeminal, ChkTerminalNoLock, chkNoSign, chkTerminalChk, grp_Vantype,
+                lab_Prot_Kcp, cmbPort_Kcp, lab_Rate_kcp, cmbRate_Kcp, chkKcpSelfPrint, chkKcpPrintYn, dcp_Port,
+                btnPortSearch, btnOpen, lab_Customer, fbCustomer, chkLocalSet, chkPointYn, chkAutoCustMemo,
+                btnOpenCustMemo, ChkOpenCD, chkNoQMsg, chkAddQty, btnH_AddQty, chkNewSaleNoQust, ChkViewStock,
+                ChkTotalView, chkCRCardLodWrite, chkAutoDC, btnH_AutoDC, dplDCview, chkDCview, chkDCFieldview,
+                btnH_DCFieldView, cmbDCFieldView, chkChangeCustomer, btnH_ChangeCustomer, chkEditCustMsg,
+                dplPosDisplay, ChkPosDisplay, ChkPosDisplay_Misu, dplOutstanding, chkAddOutstanding, chkViewReceive,
+                dbpNewSaleBefore, chkNewSaleBefore, chkSaleDirectSave, dplSpecialPrice, chkSpecialPrice, chkSaveTax,
+                btnH_SaveTax, dplVatTypeUse, chkVatTypeUse, dplEnd, txt_Close, rdoClose1, rdoClose2, rdoClose3,
+                chkNoMsg, chkSumQnt, chkWindowFix, chkReceipt, btnH_Receipt, chkChangeMes, chkPosSeqYn, chkNoDc,
+                btnNoDc, chkNotPrintRainCheck, chkSumTotalCash, radiotaxType1, radiotaxType2, btnViewProc,
+                chkCheckQntZero, chkSearchMyHoldData, lblIME, cmbIME, chkMisuZeroReceive, chkChangeCharge,
+                lblProdSchLen, cmbProdSchLen, btnProdSchLen, chkAmountPoint, dpSearchPos, chkSearchPos, chkKaKao,
+                chkPosLogoYn, chkFocusInput, chkBeforeReceiptType, chkChangeCustNewSale, chkArbitraryProdReCalNot,
+                chkSaleHoldCcode, btnSaleHoldCcode, chkProdSetType, btnProdSetType, dkShowRcpt, chkShowRcptBtn,
+                dkChangeMoneyTest, chkChangeMoneyEdit, ChkPosDisplay_HideAD, ChkPosDisplay_Point,
+                dpOfficeCustomerBalanceShow, chkOfficeCustomerBalanceShow, chkFirstCursorCustomer,
+                chkDefaultCardApprovalType, cmbDefaultCardApprovalType, chkDefaultInputAutoPrice, cmbTaxType,
+                GroupBoxPassPort, lbPassPortTitle, cmbPort_PassPort, lab_PrintType, rdoPrintType1, rdoPrintType2,
+                cmbPrintLine, dck_OpenMultiPort, chkOpenMultiPort, dck_P1Type_1, lab_Print_Setting,
+                cmbPrint_Setting, dck_P1Type_2, lab_UpMargin, txtUpMargin, lab_LeftMargin, txtLeftMargin,
+                dck_P2Type_1, lab_Prot_R, cmbPort_R, dck_P2Type_2, lab_Rate_R, cmbRate_R, dck_P2Type_3, lab_Prot_R2,
+                cmbPort_R2, dck_P2Type_4, lab_Rate_R2, cmbRate_R2, dck_P2Type_5, lab_Prot_R3, cmbPort_R3,
+                dck_P2Type_6, lab_Rate_R3, cmbRate_R3, dckTestPrint, btnTest, lab_Prot_M, cmbPort_M, lab_Rate_M,
+                cmbRate_M, lab_ReceiptType, cmbReceiptType, btnReceipt, lab_PosBillTitle1, txtPosBillTitle,
+                lab_PosBillTitle2, lab_CardNum1, txtCardNum1, lab_CardNum2, txtCardNum2, lab_CardNum3, txtCardNum3,
+                lab_CardNum4, dpl, lab_CashNum1, txtCardSimpleNum, lab_CashNum2, lab_CashNum3, txtCashNum,
+                lab_CashNum4, chkCardBillType, lab_PosName, txtPosName, chkRePrint, chkPrintDc,
+                chkPrintNotIncludeDisCount, btnPrintNotIncludeDisCount, chk2Line, chk2Line_OnlyPname, btnOnlyPname,
+                lab_BottomHeight, txtBottomHeight, chkCheckPrintCard, chkPrnVat, chkPointListPrint,
+                chkReturnReceipt, chkPrintOrderNumber, chkReceiptNumAskYn, lab_ReceiptMsgYn, cmbReceiptMsgYn,
+                chk_SetPc, chk_SetUser, chk_SetCommon, chk_lock_NotPCSetting, btnSave, btnClose
+            })
+                backPanel.Children.Add(c);
+            Content = new ScrollViewer { Content = backPanel };
         }
     }
 }

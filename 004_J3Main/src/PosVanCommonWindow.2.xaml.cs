@@ -12,6 +12,7 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Xaml;
 using J3Main.BaseClasses;
+using KISReader = J3Main.BaseClasses.KIS.KISReader;
 using J3Main.BaseClasses.KIS.KISDevice;
 using J3Main.DbObject;
 using MjLib;
