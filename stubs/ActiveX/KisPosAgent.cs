@@ -11,6 +11,7 @@ namespace AxKisPosAgentLib
 		public int inAgentPort { get; set; }
 		public string inTranCode { get; set; }
 		public string inTradeType { get; set; }
+		public string inTranGubun { get; set; }
 		public string inUnitUIMode { get; set; }
 		public string inTranAmt { get; set; }
 		public string inVatAmt { get; set; }

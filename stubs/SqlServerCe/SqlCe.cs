@@ -57,6 +57,13 @@ namespace System.Data.SqlServerCe
 
 	public sealed class SqlCeDataAdapter : DbDataAdapter { }
 
+	public sealed class SqlCeEngine : IDisposable
+	{
+		public SqlCeEngine(string connectionString) { }
+		public void CreateDatabase() => throw Engine.NotAvailable();
+		public void Dispose() { }
+	}
+
 	public sealed class SqlCeParameter : DbParameter
 	{
 		public override DbType DbType { get; set; } = DbType.String;
