@@ -1694,7 +1694,7 @@ namespace J3Main
                 ProductInformalFindWindow.Params prodparams = new ProductInformalFindWindow.Params("");
                 prodparams.IsAllowMultiSelect = false;
                 prodparams.IsAllowProdAddNew = false;
-                prodparams.MarsaProdTitle = "매핑할 상품명:" + strProdDisplayName;
+                prodparams.BramezaProdTitle = "매핑할 상품명:" + strProdDisplayName;
                 prodparams.Ocode = GVar.LoginUser.OfficeCode; // 약식에서 선택안함
                 dbProdRow = ProductTable.ShowFindWindow(new ProductTable.DataFind(), prodparams, Window.GetWindow(this));
             }

@@ -2404,7 +2404,7 @@ namespace J3Main
                 ProductInformalFindWindow.Params prm = new ProductInformalFindWindow.Params("");
                 prm.IsAllowMultiSelect = false;
                 prm.IsAllowProdAddNew = false;
-                prm.MarsaProdTitle = "매핑할 상품명:" + strTitle;
+                prm.BramezaProdTitle = "매핑할 상품명:" + strTitle;
                 prm.Ocode = GVar.LoginUser.OfficeCode;
                 drFind = TableBase.ShowFindWindow(new ProductTable.DataFind(), prm, System.Windows.Window.GetWindow(this));
             }

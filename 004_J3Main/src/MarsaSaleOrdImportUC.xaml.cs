@@ -2132,7 +2132,7 @@ namespace J3Main
                 var prodFind = new ProductInformalFindWindow.Params("");
                 prodFind.IsAllowMultiSelect = false;
                 prodFind.IsAllowProdAddNew = false;
-                prodFind.MarsaProdTitle = "매핑할 상품명:" + _sMk_pname;
+                prodFind.BramezaProdTitle = "매핑할 상품명:" + _sMk_pname;
                 prodFind.Ocode = GVar.LoginUser.OfficeCode;
 
                 selectedRow = TableBase.ShowFindWindow(new ProductTable.DataFind(), prodFind, Window.GetWindow(this));

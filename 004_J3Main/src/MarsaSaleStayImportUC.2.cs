@@ -124,7 +124,7 @@ namespace J3Main
                 ProductInformalFindWindow.Params DataParams = new ProductInformalFindWindow.Params("");
                 DataParams.IsAllowMultiSelect = false;
                 DataParams.IsAllowProdAddNew = false;
-                DataParams.MarsaProdTitle = "매핑할 상품명:" + _sPname;
+                DataParams.BramezaProdTitle = "매핑할 상품명:" + _sPname;
                 DataParams.Ocode = GVar.LoginUser.OfficeCode;
                 row = TableBase.ShowFindWindow(new ProductTable.DataFind(), DataParams, Window.GetWindow(this));
             }

@@ -1021,7 +1021,6 @@ namespace J3Main
                     TabCoupang.Height = 50;
                     break;
                 case (int)OMKey.CODE.INTERPARK:
-                case (int)OMKey.CODE.OBRORA_ON:
                 default:
                     break;
             }
@@ -1041,7 +1040,6 @@ namespace J3Main
                     break;
                 case (int)OMKey.CODE.ESM:
                 case (int)OMKey.CODE.INTERPARK:
-                case (int)OMKey.CODE.OBRORA_ON:
                 default:
                     break;
             }
@@ -1060,9 +1058,6 @@ namespace J3Main
                     btnAddSearch.Visibility = System.Windows.Visibility.Collapsed;
                     break;
                 case (int)OMKey.CODE.INTERPARK:
-                    btnAddSearch.Visibility = System.Windows.Visibility.Collapsed;
-                    break;
-                case (int)OMKey.CODE.OBRORA_ON:
                     btnAddSearch.Visibility = System.Windows.Visibility.Collapsed;
                     break;
                 case (int)OMKey.CODE.COUPANG:
@@ -1140,7 +1135,6 @@ namespace J3Main
 
                 case (int)J3Main.OMKey.CODE.ESM:
                 case (int)J3Main.OMKey.CODE.INTERPARK:
-                case (int)J3Main.OMKey.CODE.OBRORA_ON:
                 default:
                     break;
             }

@@ -49,13 +49,13 @@ namespace J3Main
             dTotal = dQty * dPrice - dDis;
             switch (i_SiteKey)
             {
-                case (int)OmKind.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     strSubRemark = "스마트스토어";
                     break;
-                case (int)OmKind.ELEVENST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     strSubRemark = "11번가";
                     break;
-                case (int)OmKind.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     strSubRemark = "쿠팡";
                     break;
             }
@@ -96,7 +96,7 @@ namespace J3Main
                 int iFreight_term = 0;
                 switch (i_SiteKey)
                 {
-                    case (int)OmKind.NAVER:
+                    case (int)OMKey.CODE.NAVER:
 
                         // 네이버 스마트 스토어 주문_수령정보
                         _dtRowSaleDet["consignee_name"] = _nRow["p_s_name"].ToString();
@@ -131,7 +131,7 @@ namespace J3Main
                         break;
 
 
-                    case (int)OmKind.ELEVENST:
+                    case (int)OMKey.CODE.ELEVEN_ST:
 
                         // 11번가 : 수취인 정보
                         _dtRowSaleDet["consignee_name"] = _nRow["rcvrNm"].ToString();            // 수취인명
@@ -162,7 +162,7 @@ namespace J3Main
                         _dtRowSaleDet["freight_term"] = iFreight_term;
                         break;
 
-                    case (int)OmKind.COUPANG:
+                    case (int)OMKey.CODE.COUPANG:
                         break;
 
 
@@ -224,13 +224,13 @@ namespace J3Main
             string strTable = string.Empty;
             switch (i_SiteKey)
             {
-                case (int)OmKind.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     strTable = "om_naver_ord_m";
                     break;
-                case (int)OmKind.ELEVENST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     strTable = "om_11st_ord_m";
                     break;
-                case (int)OmKind.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     strTable = "om_coupang_sale_m";
                     break;
             }
@@ -301,17 +301,17 @@ namespace J3Main
             double dDealAmt = 0;
             switch (_iSiteKey)
             {
-                case (int)OmKind.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     strColDealDe = "o_paymentDate";
                     strColDealType = "o_paymentMeans";
                     strOrderName = "스마트스토어";
                     break;
-                case (int)OmKind.ELEVENST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     strColDealDe = "ordStlEndDt";
                     strOrderName = "11번가";
 
                     break;
-                case (int)OmKind.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     strColDealDe = "paidAt";  // 결제일
                     strColDealType = "refer";
                     strOrderName = "쿠팡";
@@ -322,11 +322,11 @@ namespace J3Main
             // tot_amt of the sale lines, and IFNULL makes that 0 when no lines exist.
             if (m_iSyncType == (int)eSyncType.Monthly)
             {
-                if (_iSiteKey == (int)OmKind.NAVER)
+                if (_iSiteKey == (int)OMKey.CODE.NAVER)
                 {
                     dDealAmt = Double.Parse(nRow["p_totalPaymentAmount"].ToString());
                 }
-                else if (_iSiteKey == (int)OmKind.ELEVENST)
+                else if (_iSiteKey == (int)OMKey.CODE.ELEVEN_ST)
                 {
                     dDealAmt = Double.Parse(nRow["ordSumAmt"].ToString());
                 }
@@ -348,7 +348,7 @@ namespace J3Main
             // The bank-account prompt applies only to Naver bank-deposit orders, and only while
             // the option is enabled.
             if (nRow[strColDealType].ToString().Contains("무통장입금") &&
-                _iSiteKey == (int)OmKind.NAVER &&
+                _iSiteKey == (int)OMKey.CODE.NAVER &&
                 bool.Parse(m_cfgForm.GetValue("오픈마켓_무통장입금계좌", "False"))
                 )
             {
@@ -421,7 +421,7 @@ namespace J3Main
             DbObject.TableBase.ChangedAssign(nRowNew, "gcode", 0);
             // 11st and Coupang are always recorded as cash. 11st also leaves strColDealType empty,
             // so reading that column would fail there.
-            if (_iSiteKey == (int)OmKind.ELEVENST || _iSiteKey == (int)OmKind.COUPANG)
+            if (_iSiteKey == (int)OMKey.CODE.ELEVEN_ST || _iSiteKey == (int)OMKey.CODE.COUPANG)
             {
                 DbObject.TableBase.ChangedAssign(nRowNew, "dealtype", (int)PaymentType.CASH);
             }

@@ -54,13 +54,13 @@ namespace J3Main
             {
                 switch (i_SiteKey)
                 {
-                    case (int)SiteKey.NAVER:
+                    case (int)OMKey.CODE.NAVER:
                         dtTargetDate = DateTime.ParseExact(_nRow["o_orderDate"].ToString(), "yyyy-MM-dd HH:mm:ss", null);
                         break;
-                    case (int)SiteKey.ELEVEN_ST:
+                    case (int)OMKey.CODE.ELEVEN_ST:
                         dtTargetDate = DateTime.ParseExact(_nRow["ordDt"].ToString(), "yyyy-MM-dd HH:mm:ss", null);
                         break;
-                    case (int)SiteKey.COUPANG:
+                    case (int)OMKey.CODE.COUPANG:
                         dtTargetDate = DateTime.ParseExact(_nRow["orderedAt"].ToString(), "yyyy-MM-dd HH:mm:ss", null);
                         break;
                 }
@@ -71,19 +71,19 @@ namespace J3Main
             // below skips any row whose detail_pcode is empty.
             switch (i_SiteKey)
             {
-                case (int)SiteKey.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     if (!GetProdValid_Naver(_nRow, out _dtRowProds))//매핑상품 체크
                     {
                         return false;
                     }
                     break;
-                case (int)SiteKey.ELEVEN_ST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     if (!GetProdValid_11st(_nRow, out _dtRowProds))
                     {
                         return false;
                     }
                     break;
-                case (int)SiteKey.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     if (!GetProdValid_Coupang(_nRow, out _dtRowProds))
                     {
                         return false;
@@ -164,19 +164,19 @@ namespace J3Main
                     // check drops a repeated shipment box id.
                     switch (i_SiteKey)
                     {
-                        case (int)SiteKey.NAVER:
+                        case (int)OMKey.CODE.NAVER:
                             if (_dRow["p_placeOrderStatus"].ToString() != "OK")
                             {
                                 order_id_str += _dRow["p_productOrderId"].ToString() + " ,";
                             }
                             break;
-                        case (int)SiteKey.ELEVEN_ST:
+                        case (int)OMKey.CODE.ELEVEN_ST:
                             if (_dRow["ordPrdStat"].ToString() != "301")//301은 결제완료상태
                             {
                                 order_id_str += _dRow["ordNo"].ToString() + " ,";
                             }
                             break;
-                        case (int)SiteKey.COUPANG:
+                        case (int)OMKey.CODE.COUPANG:
 
                             if (_dRow["status"].ToString() == "ACCEPT")
                             {
@@ -250,15 +250,15 @@ namespace J3Main
             // is not checked here.
             switch (i_SiteKey)
             {
-                case (int)SiteKey.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     InsertOrdSync_Naver(_dtRowOrdMst, _nRow);
                     ovserdata = m_dtTable_Naver_Back;
                     break;
-                case (int)SiteKey.ELEVEN_ST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     InsertOrdSync_11st(_dtRowOrdMst, _nRow);
                     ovserdata = m_dtTable_11st_Back;
                     break;
-                case (int)SiteKey.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     InsertOrdSync("om_coupang_ord_m", _dtRowOrdMst, _nRow);
                     ovserdata = m_dtTable_Coupang_Back;
                     break;
@@ -277,13 +277,13 @@ namespace J3Main
                 {
                     switch (i_SiteKey)
                     {
-                        case (int)SiteKey.NAVER:
+                        case (int)OMKey.CODE.NAVER:
                             // Drops the trailing comma. For Naver this leaves a trailing space,
                             // for example "A ,B ," becomes "A ,B ".
                             order_id_str = order_id_str.Substring(0, order_id_str.Length - 1);
                             m_modNaverApi.NaverOrderStatusUpdate(GVar.Db, order_id_str, false, false, i_OmKey);
                             break;
-                        case (int)SiteKey.ELEVEN_ST:
+                        case (int)OMKey.CODE.ELEVEN_ST:
                             // The ids are split, trimmed and de-duplicated, and every product row
                             // sharing an ordNo gets its own update call. The ordNo is placed into
                             // the Select filter without quotes, so it has to be numeric text for
@@ -301,7 +301,7 @@ namespace J3Main
                                 }
                             }
                             break;
-                        case (int)SiteKey.COUPANG:
+                        case (int)OMKey.CODE.COUPANG:
                             String[] sheetId = order_id_str.Split(',');
                             m_modCoupangApi.UpdateOrderSheetReady(GVar.Db, false, i_OmKey, sheetId);
                             break;
@@ -345,15 +345,15 @@ namespace J3Main
 
             switch (i_SiteKey)
             {
-                case (int)SiteKey.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     _pQty = "p_quantity";
                     _sSite = "스마트스토어";
                     break;
-                case (int)SiteKey.ELEVEN_ST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     _pQty = "ordQty";
                     _sSite = "11번가";
                     break;
-                case (int)SiteKey.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     _pQty = "shippingCount";
                     _sSite = "쿠팡";
                     break;
@@ -375,17 +375,17 @@ namespace J3Main
             {
                 switch (i_SiteKey)
                 {
-                    case (int)SiteKey.NAVER:
+                    case (int)OMKey.CODE.NAVER:
                         // For Naver the unit price is the option price plus the base unit price,
                         // for example 500 + 12000 = 12500.
                         _dOPrice = double.Parse(_nRow["p_optionPrice"].ToString()) + double.Parse(_nRow["p_unitPrice"].ToString());
                         _dDCPrice = double.Parse(_nRow["p_productDiscountAmount"].ToString());
                         break;
-                    case (int)SiteKey.ELEVEN_ST:
+                    case (int)OMKey.CODE.ELEVEN_ST:
                         _dOPrice = double.Parse(_nRow["ordAmt"].ToString());
                         _dDCPrice = double.Parse(_nRow["lstTmallDscPrc"].ToString()) + double.Parse(_nRow["lstSellerDscPrc"].ToString());
                         break;
-                    case (int)SiteKey.COUPANG:
+                    case (int)OMKey.CODE.COUPANG:
                         _dOPrice = GMod.ConvertToDouble(_nRow["salesPrice"]);
                         _dDCPrice = GMod.ConvertToDouble(_nRow["discountPrice"]);
                         break;
@@ -499,15 +499,15 @@ namespace J3Main
 
             switch (i_SiteKey)
             {
-                case (int)SiteKey.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     _sSite = "스마트스토어";
                     _sName_Col = "ordererName";
                     break;
-                case (int)SiteKey.ELEVEN_ST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     _sSite = "11번가";
                     _sName_Col = "ordNm";
                     break;
-                case (int)SiteKey.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     _sSite = "쿠팡";
                     _sName_Col = "ordererName";
                     break;
@@ -601,13 +601,13 @@ namespace J3Main
             string _om_table = string.Empty;
             switch (i_SiteKey)
             {
-                case (int)SiteKey.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     _om_table = "om_naver_ord_m";
                     break;
-                case (int)SiteKey.ELEVEN_ST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     _om_table = "om_11st_ord_m";
                     break;
-                case (int)SiteKey.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     _om_table = "om_coupang_ord_m";
                     break;
             }
@@ -878,21 +878,21 @@ namespace J3Main
 
             switch (i_SiteKey)
             {
-                case (int)SiteKey.NAVER:
+                case (int)OMKey.CODE.NAVER:
                     dataGrid = dataGrid_Naver;
                     pcode = "p_productId";
                     opcode = "p_optionCode";
                     pName = "p_productName";
                     opName = "p_productOption";
                     break;
-                case (int)SiteKey.ELEVEN_ST:
+                case (int)OMKey.CODE.ELEVEN_ST:
                     dataGrid = dataGrid_11st;
                     pcode = "prdNo";
                     opcode = "prdStckNo";
                     pName = "prdNm";
                     opName = "slctPrdOptNm";
                     break;
-                case (int)SiteKey.COUPANG:
+                case (int)OMKey.CODE.COUPANG:
                     dataGrid = dataGrid_Coupang;
                     pcode = "o_pcode";
                     opcode = "o_opcode";
@@ -929,7 +929,7 @@ namespace J3Main
 
                 switch (i_SiteKey)
                 {
-                    case (int)SiteKey.NAVER:
+                    case (int)OMKey.CODE.NAVER:
                         #region 네이버
                         sOrderNos = dr["p_productOrderId"].ToString().Split(',');//주문번호 배열로 변경
                         _dtProds = m_modNaverApi.NaverDetOrderSearch(GVar.Db, sOrderNos, false, true, i_OmKey, false, false);
@@ -938,7 +938,7 @@ namespace J3Main
                         _dtProds = _dtProds.DefaultView.ToTable(true, pcode, opcode, pName, opName);
                         break;
                     #endregion 네이버
-                    case (int)SiteKey.ELEVEN_ST:
+                    case (int)OMKey.CODE.ELEVEN_ST:
                         #region 11번가
 
                         sOrderNos = dr["ordNo"].ToString().Split(',');//주문번호 배열로 변경
@@ -967,7 +967,7 @@ namespace J3Main
                         _dtProds = _dtProds.DefaultView.ToTable(true, pcode, opcode, pName, opName);
                         break;
                     #endregion 11번가
-                    case (int)SiteKey.COUPANG:
+                    case (int)OMKey.CODE.COUPANG:
                         #region 쿠팡
                         // Only the first seller product id is looked up for Coupang, and its
                         // option list takes the place of the order lines.
@@ -1007,9 +1007,9 @@ namespace J3Main
 
                         switch (i_SiteKey)
                         {
-                            case (int)SiteKey.NAVER:
-                            case (int)SiteKey.ELEVEN_ST:
-                            case (int)SiteKey.COUPANG:
+                            case (int)OMKey.CODE.NAVER:
+                            case (int)OMKey.CODE.ELEVEN_ST:
+                            case (int)OMKey.CODE.COUPANG:
                                 if (!String.IsNullOrEmpty(drInfo[opName].ToString()))
                                 {
                                     drNew["om_opcode"] = drInfo[opcode].ToString();

@@ -190,13 +190,13 @@ namespace J3Main
             double d_Cost = 0;
             foreach(DataRow row in m_dtTable.Rows)
             {
-                if (GMod.ConvertToInt(row["ptype"].ToString()) == (int)ProductTable.PType.부자재)
+                if (GMod.ConvertToInt(row["ptype"].ToString()) == (int)ProductTable.PType.원재료)
                 {
                     d_Cost = GMod.ConvertToDouble(row["buyprice"].ToString());
                 }
                 else
                 {
-                    d_Cost = BomListTable.GetCost(row["pscode"].ToString(), GMod.ConvertToInt(row["bomtype"].ToString()), (int)ProductTable.PType.제품, GMod.ConvertToInt(row["bom_seq"].ToString()));
+                    d_Cost = BomListTable.GetCost(row["pscode"].ToString(), GMod.ConvertToInt(row["bomtype"].ToString()), (int)ProductTable.PType.완제품, GMod.ConvertToInt(row["bom_seq"].ToString()));
                 }
                 row["price"] = String.Format("{0:#,##0.#####}", d_Cost);
                 row["required_amt"] = d_Cost * GMod.ConvertToDouble(row["qty"].ToString());

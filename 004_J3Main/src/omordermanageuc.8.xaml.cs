@@ -442,13 +442,13 @@ namespace J3Main {
 			MjDataGrid _orderGrid = null;
 			switch (i_SiteKey)
 			{
-				case (int)J3Site.Naver:
+				case (int)OMKey.CODE.NAVER:
 					_orderGrid = dataGrid_Naver;
 					break;
-				case (int)J3Site.EleventStreet:
+				case (int)OMKey.CODE.ELEVEN_ST:
 					_orderGrid = dataGrid_11st;
 					break;
-				case (int)J3Site.Coupang:
+				case (int)OMKey.CODE.COUPANG:
 					_orderGrid = dataGrid_Coupang;
 					break;
 			}
