@@ -416,12 +416,14 @@ namespace J3Main
 		/// </summary>
 		private Boolean DataTransYN(ref bool realfinish)
 		{
+			// 거래처/상품은 PDA에서 새로 등록한 것(new_added_data = 1)만 받는다.
 			String[] tables = { "customers", "product_m", "buy_ord_m", "sale_ord_m", "buy_m", "sale_m", "receive", "payment", "stock_move", "stock_check" };
 			int sent = 0, unsent = 0;
 			foreach (String tableName in tables)
 			{
-				sent += Math.Max(GetSQLCount(dbCE, tableName, "trans_yn = 1"), 0);
-				unsent += Math.Max(GetSQLCount(dbCE, tableName, "trans_yn = 0"), 0);
+				String cond = (tableName == "customers" || tableName == "product_m") ? "new_added_data = 1 AND " : "";
+				sent += Math.Max(GetSQLCount(dbCE, tableName, cond + "trans_yn = 1"), 0);
+				unsent += Math.Max(GetSQLCount(dbCE, tableName, cond + "trans_yn = 0"), 0);
 			}
 			realfinish = (unsent == 0);
 			return sent > 0;

@@ -59,7 +59,7 @@ namespace J3Main
                         }
                         else
                         {
-                            var taxRefundYn = new TaxRefundYnDialog();
+                            var taxRefundYn = new ZALRORIA.TaxRefund.TaxRefundYnDialog();
                             m_bTaxTRS = taxRefundYn.ShowDialog();
 
                             if (m_bTaxTRS == true)

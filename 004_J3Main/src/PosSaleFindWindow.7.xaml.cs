@@ -142,7 +142,7 @@ namespace J3Main
                     m_ListTaxRefundReturnData.Add(GetTagValue(parsedData, "RQ02"));
 
                     // Taxrefund 환급금액 표시
-                    TaxRefundResultDialog dlg = new TaxRefundResultDialog();
+                    ZALRORIA.TaxRefund.TaxRefundResultDialog dlg = new ZALRORIA.TaxRefund.TaxRefundResultDialog();
                     dlg.m_dTotalPrice = 0;
                     dlg.m_dTotalReturnPrice = 0;
 

@@ -366,6 +366,8 @@ namespace J3Main {
                 chk_SetPc, chk_SetUser, chk_SetCommon, chk_lock_NotPCSetting, btnSave, btnClose
             })
                 backPanel.Children.Add(c);
+            // 밴 목록: 항목 순서가 Settings.POS_Van 번호 (VAN_Type).
+            cmbVan.ItemsSource = System.Enum.GetNames(typeof(VAN_Type));
             Content = new ScrollViewer { Content = backPanel };
         }
     }
