@@ -5,6 +5,8 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlServerCe;
+using System.IO;
+using MjLib.DB.Properties;
 using System.Text.RegularExpressions;
 
 namespace MjLib.DB
@@ -12,6 +14,28 @@ namespace MjLib.DB
 	public class DbSqlCe : Database
 	{
 		public override DataBaseKind DataBaseKind { get { return DataBaseKind.SqlCe; } }
+
+		/// <summary>Makes a new empty .sdf file (an existing one is replaced when _isOverwrite); false, with the error shown, when it cannot.</summary>
+		public bool CreateDB(string _sdfPath, bool _isOverwrite)
+		{
+			try
+			{
+				if (File.Exists(_sdfPath))
+				{
+					if (!_isOverwrite)
+						return false;
+					File.Delete(_sdfPath);
+				}
+				using (SqlCeEngine engine = new SqlCeEngine(MakeConnectionString(_sdfPath, string.Empty, string.Empty, string.Empty, string.Empty, false, string.Empty)))
+					engine.CreateDatabase();
+				return true;
+			}
+			catch (Exception ex) when (ex is InvalidOperationException || ex is IOException || ex is UnauthorizedAccessException)
+			{
+				MsgBox.ShowError(ex.Message, Resources.MSG_DB_ERROR);
+				return false;
+			}
+		}
 
 		/// <summary>Opens the .sdf file (no password).</summary>
 		public bool OpenDB(string _sdfPath)
