@@ -31,7 +31,7 @@ using System.Windows.Threading;
 
 namespace J3Main
 {
-	public partial class ReceiptManageUC : MdiChildCommon, IComponentConnector
+	public partial class ReceiptManageUC : MdiChildCommon
 	{
 		/// <summary>
 		/// Builds one PrintData per slip group from the grid selection and returns the total page
@@ -614,12 +614,12 @@ namespace J3Main
 				IConfigManager userConfig = GMod.GetUserConfig("ReceiptOptionWindow", 1);
 				// When the option is set, each slip asks whether to edit the notice. An accepted
 				// edit is saved into m_receiptOptions and carries over to later slips.
-				if (bool.Parse(userConfig.GetValue("알림판_출력시묻기", false.ToString())) && MsgBox.ShowYesNo("알림판 :\n" + userConfig.GetValue("알림판", string.Empty) + "\n을 수정하시겠습니까?", "알림판 수정") == MessageBoxResult.Yes && new ReceiptNoticeWindow("ReceiptOptionWindow", J3Main.Properties.Resources.Str06914, hideYesBtn: true)
+				if (bool.Parse(userConfig.GetValue("알림판_출력시묻기", false.ToString())) && MsgBox.ShowYesNo("알림판 :\n" + userConfig.GetValue("알림판", string.Empty) + "\n을 수정하시겠습니까?", "알림판 수정") == MessageBoxResult.Yes && new ReceiptNoticeWindow("ReceiptOptionWindow", J3Main.Properties.Resources.Str06914)
 				{
 					Owner = base.Owner
 				}.ShowDialog() == true)
 				{
-					FloatMsg.Show(J3Main.Properties.Resources.Str06915, this, delay: 1000);
+					FloatMsg.Show(J3Main.Properties.Resources.Str06915, this, false, 1000);
 					m_receiptOptions.Notice = userConfig.GetValue("알림판", string.Empty);
 					string value = userConfig.GetValue("알림판색상", string.Empty);
 					Color noticeColor = default(Color);
@@ -785,7 +785,7 @@ namespace J3Main
 						}
 						if (flag6)
 						{
-							GetReceivableData(totalInfo2, Convert.ToInt32(toInfo2.Code), 0, empty7, empty8, Convert.ToDateTime(row5["data_created"]), empty9, flag, num15, (BizMode)Convert.ToInt32(row5["cust_biztype"]), chkSumCom: true);
+							GetReceivableData(totalInfo2, Convert.ToInt32(toInfo2.Code), 0, empty7, empty8, Convert.ToDateTime(row5["data_created"]), empty9, flag, num15, (BizMode)Convert.ToInt32(row5["cust_biztype"]), true);
 						}
 						if (GVar.ConfigDB.AddonBrinelix1937Yn && toInfo2.NoPrintAmt == 1)
 						{

@@ -13,8 +13,6 @@ using J3Main.Modules;
 using J3Main.DbObject;
 using J3Main.UserControls;
 using MjLib;
-using Util = J3Main.Modules.Util;
-using XtraCr = J3Main.BaseClasses.ViewPrint.XtraCr;
 
 namespace J3Main
 {
@@ -447,7 +445,7 @@ namespace J3Main
                     iscarryoverOnOff = true;
                 }
                 //결재방법 1lin...
-                if (m_receiptOptions.IsUseNote_Marsa && _toInfo.CustMemo2.Length != 0)
+                if (m_receiptOptions.IsUseNote_Brameza && _toInfo.CustMemo2.Length != 0)
                 {
                     ispaymentmethodOnOff = true;
                 }

@@ -29,7 +29,7 @@ using J3Main.DbObject;
 
 namespace J3Main
 {
-	public partial class ReceiptManageUC : MdiChildCommon, System.Windows.Markup.IComponentConnector
+	public partial class ReceiptManageUC : MdiChildCommon
 	{
 		#region 멤버
 
@@ -232,7 +232,7 @@ namespace J3Main
 		{
 			// The rights check runs when the screen is rendered, so a user without view rights
 			// sees the screen briefly before it closes.
-			if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, ignoreException: true, useMessage: true))
+			if (!GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.VIEW_OR_USE, _isShowMsg: true))
 			{
 				this.Close();
 				return;
@@ -485,7 +485,7 @@ namespace J3Main
 					// receive row keyed by dealidx before it may be published.
 					if (datarow != null && datarow["midx"] != null && datarow["midx"] != System.DBNull.Value)
 					{
-                        if (GVar.Db.ExecuteScalar(String.Format("SELECT m.input_type FROM sale_m AS m WHERE m.midx = {0}", datarow["midx"].ToString())) == DealInputType.POS)
+                        if (GVar.Db.ExecuteScalar(String.Format("SELECT m.input_type FROM sale_m AS m WHERE m.midx = {0}", datarow["midx"].ToString())) == ((int)DataInputPath.POS).ToString())
                         {
                             if (GVar.Db.GetRowCount("receive", String.Format("dealidx = {0}", datarow["midx"].ToString())) <= 0)
                             {
@@ -607,7 +607,7 @@ namespace J3Main
 				else
 				{
 					bool bSaleOutYN = (rdoPrnTake.IsChecked == true);
-					ReceiptOptionWindow optWin = new ReceiptOptionWindow(ReceiptManageUC.Mode.PUBLISH, bSaleOutYN, i_OCode: m_iOcode);
+					ReceiptOptionWindow optWin = new ReceiptOptionWindow(ReceiptManageUC.Mode.PUBLISH, bSaleOutYN, _iOcode: m_iOcode);
 					optWin.Owner = this.Owner;
 					optWin.IsBizMode = m_bizMode;
 					optWin.m_bComHidden = this.chkSumCom.IsChecked.Value;

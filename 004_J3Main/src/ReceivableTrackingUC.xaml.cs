@@ -172,11 +172,11 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
-                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(update: false, kiosek: OfficesTable.KiosekType.VIEW_KIOSEK, where: ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             }
             else
             {
-                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(update: false, kiosek: OfficesTable.KiosekType.JUST_HEAD_ONLY, where: ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             }
 
             if (GVar.LoginUser.IsAdmin == false)
@@ -683,7 +683,7 @@ namespace J3Main
             // selected year. It then adds all sales before that year and subtracts all receipts
             // before that year. Receipts are negated in the union so that one SUM gives the net.
             // Example: begin 1,000, prior sales 5,000 and prior receipts 4,500 give 1,500.
-            var beginMonth = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, DateTime.Parse($"{cmbdate}-01-01"));
+            var beginMonth = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, DateTime.Parse($"{cmbdate}-01-01"));
             string where = CreateWhere(true); 
             string strSQL = $"SELECT ccode AS code, SUM(tot_amt) AS pre_bal";
             strSQL += $" FROM (";
@@ -884,7 +884,7 @@ namespace J3Main
             // Any ledger window that is already open is closed before the new one is shown, so
             // only one linked ledger exists at a time.
             owner.MdiChildClose(newUC);
-            owner.MdiChildShow(newUC, true, withWindow: true).ContentRendered += LinkWin_ContentRendered;
+            owner.MdiChildShow(newUC, true).ContentRendered += LinkWin_ContentRendered;
         }
 
         

@@ -502,7 +502,6 @@ namespace J3Main
 			param.Header.Title = this.Title;
 			param.Header.LeftText = GVar.LoginUser.OfficeName;
 			param.IsLandscape = true;
-			param.bSavePrintContentData = false;
 			this.dataGrid1.PrintDialog(param);
 		}
 
@@ -1343,7 +1342,7 @@ namespace J3Main
 			}
 
 			//SP_DEL_RECVPAY : 삭제할 글의 키값(string), bBilIn(bool), m_BizMode(BizMode), bDel_SlipUpdate(bool), _b_logcode, b_PayUpdate(bool) 
-			m_dbObject.WriteLog(null, this.m_BizMode, LogType.DELETE, int.Parse(_nidx));
+			m_dbObject.WriteLog(null, this.m_BizMode, 2, int.Parse(_nidx));
 
 			//1. customers에 현재금액을 더함
 			if (!Before_Customers_Update(_ccode, _total))
@@ -1430,7 +1429,7 @@ namespace J3Main
 			// SP_DEL_RECVPAY : 삭제할 글의 키값, bBilIn, m_BizMode, bDel_SlipUpdate, b_PayUpdate
 			// 분개장(slip)테이블과, 입출금(payment, receive) 테이블간의 순서문제때문에 우선 입출금에 대해서만 처리해야한다.
 			//--
-			m_dbObject.WriteLog(null, this.m_BizMode, LogType.DELETE, int.Parse(nidx));
+			m_dbObject.WriteLog(null, this.m_BizMode, 2, int.Parse(nidx));
 
 			//1. customers에 현재금액을 더함
 			if (!Before_Customers_Update(_ccode, _total))
@@ -1532,7 +1531,7 @@ namespace J3Main
 
 			// 1. receive (입금)
 			//1.1 customers 테이블의 현재금액 롤백
-			m_dbObject.WriteLog(null, BizMode.SALE, LogType.DELETE, iReceiveKey);
+			m_dbObject.WriteLog(null, BizMode.SALE, 2, iReceiveKey);
 			if (!Before_Customers_Update(_ccode, _total, BizMode.SALE))
 			{
 				return false;
@@ -1545,7 +1544,7 @@ namespace J3Main
 
 			// 2. payment (지급)
 			//2.1 customers 테이블의 현재금액 롤백
-			m_dbObject.WriteLog(null, BizMode.BUY, LogType.DELETE, iPaymentKey);
+			m_dbObject.WriteLog(null, BizMode.BUY, 2, iPaymentKey);
 			if (!Before_Customers_Update(_ccode, _total, BizMode.BUY))
 			{
 				return false;
@@ -1963,7 +1962,7 @@ namespace J3Main
 				return;
 			}
 
-			List<int> dataHandles = ((DataControlBase)this.dataGrid1).GetSelectedRowHandles();
+			List<int> dataHandles = new List<int>(((DataControlBase)this.dataGrid1).GetSelectedRowHandles());
 
 			foreach (int drv_ in dataHandles)
 			{

@@ -20,7 +20,7 @@ namespace J3Main
     {
         private BizMode m_bizMode;
         private IConfigManager m_cfgForm;
-        private BaseClasses.OptionWindowHelper m_helper;
+        private OptionWindowHelper m_helper;
 
         public RecvPayPintOptionDialog(BizMode _bizMode)
         {
@@ -30,7 +30,7 @@ namespace J3Main
             // Settings are stored per business mode, so each BizMode keeps its own print options.
             string sConfigName = this.GetType().Name + string.Format("_{0}", this.m_bizMode);
             m_cfgForm = GMod.GetUserConfig(sConfigName);
-            m_helper = new BaseClasses.OptionWindowHelper(m_cfgForm);
+            m_helper = new OptionWindowHelper(m_cfgForm);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

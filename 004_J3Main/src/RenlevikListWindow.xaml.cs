@@ -116,8 +116,8 @@ namespace J3Main
             this.dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
 
 
-            this.dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum, ShowInColumn: false, StringFormat: ""); // 판매수량
-            this.dataGrid1.AddTotalSummary("stock_current", GVar.ConfigDB.OptQtyDecNum, ShowInColumn: false, StringFormat: ""); // 현재재고
+            this.dataGrid1.AddTotalSummary("qty", GVar.ConfigDB.OptQtyDecNum); // 판매수량
+            this.dataGrid1.AddTotalSummary("stock_current", GVar.ConfigDB.OptQtyDecNum); // 현재재고
 
             
             this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);

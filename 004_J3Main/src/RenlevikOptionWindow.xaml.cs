@@ -33,7 +33,7 @@ namespace J3Main
 
             // If common window setup fails the dialog closes before the checkbox is loaded, so the
             // Tag baseline is never set.
-            if (!this.WindowLoadedCommon(m_cfgForm))
+            if (!GMod.WindowLoadedCommon(this, m_cfgForm))
             {
                 this.Close();
                 return;
@@ -56,7 +56,7 @@ namespace J3Main
             }
 
             //-----------------------------------------------------
-            this.WindowClosingCommon(m_cfgForm);
+            GMod.WindowClosingCommon(this, m_cfgForm);
         }
         //-------------------------------------------------------------------------
         private void Window_PreviewKeyDown(object sender, KeyEventArgs e)

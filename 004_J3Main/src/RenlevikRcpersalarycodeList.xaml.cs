@@ -68,11 +68,11 @@ namespace J3Main {
 
 			// 멤버데이터 초기화
 			m_dbObject = new SaleDetTable(GVar.Db, BizType);
-			m_cfgForm = GMod.GetUserConfig(GetType().Name, UserConfigKind.Window);
+			m_cfgForm = GMod.GetUserConfig(GetType().Name);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 			// The find setup keeps its own saved settings under this form's config ID plus
 			// "_FindSetup", separate from the form and grid layouts.
-			m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", UserConfigKind.Window));
+			m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
             
             // The product name is upper-cased once here and shown in the find box on load, so the
             // first search always runs on the upper-case form.

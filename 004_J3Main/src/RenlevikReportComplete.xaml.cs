@@ -69,7 +69,7 @@ namespace J3Main {
 
             // 멤버데이터 초기화
             m_dbObject = new RenlevikStdCdInfoUDITable(GVar.Db);
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, UserConfigKind.Window);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name);
 
             // "-1" and -1 mark the state where no code has been given yet.
             Code = "-1";

@@ -102,7 +102,7 @@ namespace J3Main
         {
             if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false))
             {
-                MsgBox.ShowInformation(Properties.Str11068);
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
 
@@ -152,12 +152,12 @@ namespace J3Main
             FillComboBoxUtil.Fill(cmbMaker, ProductMakerTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL);
 
             ArrayList list = new ArrayList();
-            list.Add(new SearchManageBox.SearchItem("m.code1", Properties.Str00270, true));
-            list.Add(new SearchManageBox.SearchItem("m.code2", Properties.Str00085));
-            list.Add(new SearchManageBox.SearchItem("m.name", Properties.Str00086));
-            list.Add(new SearchManageBox.SearchItem("m.norm", Properties.Str00083));
-            list.Add(new SearchManageBox.SearchItem("m.remarks", Properties.Str00126));
-            list.Add(new SearchManageBox.SearchItem("m.pce_bcode1, m.pce_bcode2, m.pce_bcode3, m.box_bcode1, m.box_bcode2, m.box_bcode3, m.bowl_bcode1, m.bowl_bcode2, m.bowl_bcode3", Properties.Str00082));
+            list.Add(new SearchManageBox.SearchItem("m.code1", Properties.Resources.Str00270, true));
+            list.Add(new SearchManageBox.SearchItem("m.code2", Properties.Resources.Str00085));
+            list.Add(new SearchManageBox.SearchItem("m.name", Properties.Resources.Str00086));
+            list.Add(new SearchManageBox.SearchItem("m.norm", Properties.Resources.Str00083));
+            list.Add(new SearchManageBox.SearchItem("m.remarks", Properties.Resources.Str00126));
+            list.Add(new SearchManageBox.SearchItem("m.pce_bcode1, m.pce_bcode2, m.pce_bcode3, m.box_bcode1, m.box_bcode2, m.box_bcode3, m.bowl_bcode1, m.bowl_bcode2, m.bowl_bcode3", Properties.Resources.Str00082));
             searchManageBox.Setting(list, 4, m_cfgForm);
             searchLimitBox.Setting(m_cfgForm);
           
@@ -230,7 +230,7 @@ namespace J3Main
 
             if (m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Properties.MSG_ROWS_ZERO, false);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false);
                 return;
             }
             else if (m_dtTable.Rows.Count > 0)

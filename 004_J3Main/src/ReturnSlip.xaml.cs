@@ -103,8 +103,8 @@ namespace J3Main
             dataGrid2.SetColumnTypeNumber("dc", GVar.ConfigDB.OptAmtDecNum);
             dataGrid2.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptAmtDecNum);
 
-            cmbColTaxType.ItemsSource = GMod.GetCodeDictionary(MjItem.Code.CodeType.TT);
-            cmbColTaxType2.ItemsSource = GMod.GetCodeDictionary(MjItem.Code.CodeType.TT);
+            cmbColTaxType.ItemsSource = GMod.GetCodeDictionary(CodeType.TaxType);
+            cmbColTaxType2.ItemsSource = GMod.GetCodeDictionary(CodeType.TaxType);
             // The setting is stored as the text of a bool and defaults to true, so all returns are
             // shown at first. bool.Parse throws if the stored text is not "True" or "False".
             chkAll.IsChecked = bool.Parse(m_cfgForm.GetValue("반품정보_전체보기", true.ToString()));       

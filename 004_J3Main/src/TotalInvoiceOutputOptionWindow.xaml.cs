@@ -6,7 +6,7 @@ namespace J3Main {
 	/// TotalInvoiceOutputOptionWindow.xaml 상호 작용 논리
 	/// </summary>
 	public partial class TotalInvoiceOutputOptionWindow : Window {
-		BaseClasses.OptionWindowHelper m_helper;
+		OptionWindowHelper m_helper;
 
 		MjLib.IConfigManager m_cfgForm;
 
@@ -15,7 +15,7 @@ namespace J3Main {
 
 		public TotalInvoiceOutputOptionWindow(MjLib.IConfigManager _cfgForm) {
 			InitializeComponent();
-			m_helper = new BaseClasses.OptionWindowHelper(_cfgForm);
+			m_helper = new OptionWindowHelper(_cfgForm);
 
 			m_cfgForm = _cfgForm;
 		}

@@ -86,7 +86,7 @@ namespace J3Main
         /// </summary>
         internal ComboBoxItem cmbSlipCustMemo;
         internal ComboBoxItem cmbSlipCustBigo;
-        internal NumericUpDownTextBox txtPrintSheetCount;
+        internal MjNumericBox txtPrintSheetCount;
         internal CheckBox chkContinuePrint;
         internal Button btnContinuePrintHelp;
         internal CheckBox chkBankbook;
@@ -483,7 +483,7 @@ namespace J3Main
             cmbSlipBigo.Items.Add(cmbSlipCustBigo);
 
             row = Row(options);
-            txtPrintSheetCount = Add(row, new NumericUpDownTextBox());
+            txtPrintSheetCount = Add(row, new MjNumericBox());
             ((TextBoxBase)txtPrintSheetCount).TextChanged += txtPrintSheetCount_TextChanged;
             chkContinuePrint = Add(row, new CheckBox());
             btnContinuePrintHelp = Add(row, new Button());

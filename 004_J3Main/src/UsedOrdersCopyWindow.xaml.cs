@@ -7,6 +7,7 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
 using MjWpfControls;
+using MjWpfForms;
 
 namespace J3Main
 {

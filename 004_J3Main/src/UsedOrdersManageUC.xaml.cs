@@ -71,8 +71,8 @@ namespace J3Main
         void InitSpread()
         {
             // DataGrid 초기화
-            dataGridMaster.SetMjStyle(m_cfgGrid_Master);
-            dataGridDetail.SetMjStyle(m_cfgGrid_Detail);
+            dataGridMaster.SetMjStyle(m_cfgGrid_Master, this);
+            dataGridDetail.SetMjStyle(m_cfgGrid_Detail, this);
         }
 
         /// <summary>
@@ -748,8 +748,8 @@ namespace J3Main
 
             GMod.ExportToExcel(
                 dataGridDetail,
-                bExportFilterList: false,
-                sTitle: "즐겨찾기 상품목록" + "[" + sMasterName + "]"
+                _bTitleYn: true,
+                _sTitleMsg: "즐겨찾기 상품목록" + "[" + sMasterName + "]"
                 );
         }
 

@@ -273,9 +273,7 @@ namespace J3Main {
 		}
 
 		private void InitSpread() {
-			MjDataGridStyleBuilder sb = new MjDataGridStyleBuilder();
-			sb.mjGridMenuStyle = MjDataGrid.MjGridMenuStyle.USER_DEFINED_DEFAULT;
-			this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, sb);
+			this.dataGrid1.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
 
 			this.dataGrid1.SetRowHeight(240);
 		}

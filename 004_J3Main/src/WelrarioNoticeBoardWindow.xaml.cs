@@ -28,7 +28,7 @@ namespace J3Main
         public WelrarioNoticeBoardWindow()
         {
             InitializeComponent();
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)GEnum.ProgramType.일반회원용);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

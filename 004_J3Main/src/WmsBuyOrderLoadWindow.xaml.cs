@@ -47,7 +47,7 @@ namespace J3Main
             // is keyed by the form config's ID, so the form config must exist first.
             InitializeComponent();
 
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, ConfigScope.CPNT_USER);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             m_dbCheckMst = new BuyOrdCheckTable(GVar.Db);
@@ -584,7 +584,7 @@ namespace J3Main
             sbSQL.Append("SELECT a.*, (a.qty - a.out_tot_qty) AS remainder_qty");
             sbSQL.Append(", p.code1 AS pcode1, p.code2 AS pcode2, p.pce_bcode1, p.packqty, p.bowlpackqty, p.tax_yn");
             sbSQL.Append(", p.unit, ck.qty AS check_qty");            
-            sbSQL.AppendFormat(" FROM {0} as a", BuyOrdDetTable.TableName);
+            sbSQL.AppendFormat(" FROM {0} as a", new SaleOrderDetTable(GVar.Db, BizMode.BUY).TableName);
             sbSQL.Append(" INNER JOIN product_m p ON a.pcode = p.code");
             // The inner join drops order lines that have no check record.
             sbSQL.Append(" INNER JOIN buy_ord_check AS ck ON a.check_code = ck.midx");
@@ -660,8 +660,8 @@ namespace J3Main
         {
             string sql = string.Empty;
             string sql_hint = string.Empty;
-            string table1 = BuyOrdMstTable.TableName;
-            string table2 = BuyOrdDetTable.TableName;
+            string table1 = new SaleOrderMstTable(GVar.Db, BizMode.BUY).TableName;
+            string table2 = new SaleOrderDetTable(GVar.Db, BizMode.BUY).TableName;
 
             // The grid is unbound before the reload so it never shows the previous table.
             dataGrid1.ItemsSource = null;

@@ -33,9 +33,9 @@ namespace J3Main
             this.InitializeComponent();
             m_dbObject = new WmsRackCategoryTable(GVar.Db);
 
-            m_cfgForm = GMod.GetUserConfig(GetType().Name, (int)CfgFileKind.CFG_FORM);
+            m_cfgForm = GMod.GetUserConfig(GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
-            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", (int)CfgFileKind.CFG_FORM));
+            m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
 
             // This selection goes through cmbCate_SelectionChanged with no removed items, so it
             // does not set TableName or run a query.

@@ -143,7 +143,7 @@ namespace J3Main
         /// </summary>
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            GMod.ExportToExcel(dataGrid1, addHiddenColumn:false);
+            GMod.ExportToExcel(dataGrid1);
         }
         
         /// <summary>

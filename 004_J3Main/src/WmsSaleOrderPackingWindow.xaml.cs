@@ -24,6 +24,10 @@ namespace J3Main
     /// </summary>
     public partial class WmsSaleOrderPackingWindow : Window
     {
+        // WMS 불출 check_state 값 (0:불출대기, 1:불출완료, 2:패킹완료, 3:출고완료)
+        private enum CheckStateType { WAIT = 0, PACKING = 2, CONFIRM_OUT = 3 }
+        private enum SaleOrderCheckState { Wait = 0, Packing = 2, ConfirmOut = 3 }
+
         #region [ 멤버변수 ]
         private DataTable m_dtTable = null;
         private DataTable m_dtTable_Check = null;
@@ -1891,7 +1895,7 @@ namespace J3Main
             builder.AppendFormat(" AND dealdate = '{0}'", $"{_nRow["packingdate"]:yyyy-MM-dd}");
             builder.AppendFormat(" AND ccode = {0}", _nRow["ccode"]);
             builder.AppendFormat(" AND ocode = {0}", _nRow["ocode_in"]);
-            builder.AppendFormat(" AND input_type IN ({0}, {1})", (int)DataInputPath.WMS_PC_OUT, (int)DataInputPath.WMS_PLL_OUT);
+            builder.AppendFormat(" AND input_type = {0}", (int)DataInputPath.ORDER_EXPORT); // ExportToSaleMaster가 만든 매출전표
             builder.Append(" AND receipt_yn = 0");
 
             return GVar.Db.GetDataRow(builder.ToString());

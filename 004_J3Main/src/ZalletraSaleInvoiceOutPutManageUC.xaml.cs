@@ -37,7 +37,7 @@ namespace J3Main
     {
         #region ================================= 폼 전역변수 선언 =================================
         private System.Data.DataTable m_dtTable = null;
-        private BizMode m_BizMode = BizMode.VIEW;
+        private BizMode m_BizMode = BizMode.SALE;
         private MjLib.IConfigManager m_cfgForm = null;
         private MjLib.IConfigManager m_cfgGrid = null;
         private ProjectFindWindow.Params m_parm = null;

@@ -651,14 +651,14 @@ namespace J3Main
             {
                 if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
                 {
-                    Window window = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    Window window = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                     if(window != null)
                     {
                         window.Close();
-                        window = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                        window = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                     }
                     if (window != null) return;
-                    var wnd = new RecvPaySaveWindow_modeless(SaveMode.EDIT, m_BizMode);
+                    var wnd = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.EDIT, m_BizMode);
                     wnd.Owner = Owner;
                     wnd.CallerHandler = handlerSave;
                     wnd.DeleteHandler = DeleteWindowHandler;

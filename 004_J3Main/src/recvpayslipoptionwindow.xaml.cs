@@ -5,7 +5,6 @@ using MjLib;
 using MjWpfForms;
 using MjWpfControls;
 using J3Main.Modules;
-using ComboVal = MjLib.TripleVal<string, string, string>;
 using System.ComponentModel;
 using J3Main.BaseClasses;
 using System.Diagnostics;

@@ -213,12 +213,12 @@ namespace J3Main
             // Pack-size columns are hidden when box or bowl units are not in use. This is done
             // only while they are visible, so a saved layout that already hides them is left as it
             // is.
-            if ((!GVar.IsBoxUse) && dataGrid1.MjGridControl.Columns["packqty"].Visible)
+            if ((!GVar.IsBoxUse) && dataGrid1.Columns["packqty"].Visible)
             {
                 dataGrid1.SetColumnHidden("packqty", true);
             }
 
-            if ((!GVar.IsBowlUse) && dataGrid1.MjGridControl.Columns["bowlpackqty"].Visible)
+            if ((!GVar.IsBowlUse) && dataGrid1.Columns["bowlpackqty"].Visible)
             {
                 dataGrid1.SetColumnHidden("bowlpackqty", true);
             }

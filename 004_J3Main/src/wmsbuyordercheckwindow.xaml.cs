@@ -25,6 +25,9 @@ namespace J3Main
     /// </summary>
     public partial class WmsBuyOrderCheckWindow : Window
     {
+        // buy_ord_check.check_state 값 (0:미검수, 1:검수완료, 2:적재완료)
+        private enum BuyOrdCheckState { READY = 0, CHECKING = 1 }
+
         #region 기본설정
 
         /// <summary>

@@ -219,7 +219,7 @@ namespace CallaVel
         
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            string savePath = GMod.ExportToExcel(this.dataGrid1);
+            GMod.ExportToExcel(this.dataGrid1);
         }
 
         private void btnQuery_Click(object sender, RoutedEventArgs e)
@@ -638,7 +638,7 @@ namespace CallaVel
             }
 
             // 수정불가능 셀은 이동 적용
-            if (this.dataGrid1.Columns[_fieldName].GetValue(GridColumn.AllowEditingProperty) == DevExpress.Utils.DefaultBoolean.False)
+            if ((DevExpress.Utils.DefaultBoolean)this.dataGrid1.Columns[_fieldName].GetValue(GridColumn.AllowEditingProperty) == DevExpress.Utils.DefaultBoolean.False)
             {
                 isTabStop = false;
             }

@@ -1208,7 +1208,7 @@ namespace CallaVel
         }
         private void ShowErrDataTable(string _sMsg)
         {
-            SLinkerErrDialog sLinkrErrDlg = new SLinkerErrDialog((int)CallaVel.Modules.EIntegralDlgType.MAPPINGERR_완제품);
+            SLinkerErrDialog sLinkrErrDlg = new SLinkerErrDialog(1); // 1: 천년 상품코드 열(완제품 매핑 오류)
             sLinkrErrDlg.m_dtTable = m_dtTable_Err;
             sLinkrErrDlg.m_TotalMsg = _sMsg;
             sLinkrErrDlg.Owner = Owner;

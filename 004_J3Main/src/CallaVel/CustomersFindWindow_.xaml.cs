@@ -445,8 +445,8 @@ namespace CallaVel
             chkViewCName.IsChecked = bool.Parse(m_cfgForm.GetValue("거래처검색_상호명보기", false.ToString()));
             InitSpread();
 
-            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL0, true); //코드1
-            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL0, true); //코드2
+            m_FindSetupWindow.AddA("a.code1", Properties.Resources.Str00270, FindSetupWindow.OperatorType.EQUAL, true); //코드1
+            m_FindSetupWindow.AddA("a.code2", Properties.Resources.Str00085, FindSetupWindow.OperatorType.EQUAL, true); //코드2
             m_FindSetupWindow.AddA("a.comp_name", Properties.Resources.Str03200, FindSetupWindow.OperatorType.LIKE, true); //상호명
             m_FindSetupWindow.AddA("a.comp_alias", Properties.Resources.Str01636, FindSetupWindow.OperatorType.LIKE, true); //약칭
             m_FindSetupWindow.AddA("a.ceo_name", Properties.Resources.Str01156, FindSetupWindow.OperatorType.LIKE); //대표자명
@@ -469,11 +469,11 @@ namespace CallaVel
                 string strName = GVar.ConfigDB.GetValue("거래처추가항목명칭_" + i, "");
                 if (strName != string.Empty)
                 {
-                    m_FindSetupWindow.AddA("a.user_define" + i, strName, FindSetupWindow.OperatorType.EQUAL0, true); //추가항목
+                    m_FindSetupWindow.AddA("a.user_define" + i, strName, FindSetupWindow.OperatorType.EQUAL, true); //추가항목
                 }
                 else
                 {
-                    m_FindSetupWindow.AddA("a.user_define" + i, Properties.Resources.Str01794 + i, FindSetupWindow.OperatorType.EQUAL0, true); //추가항목
+                    m_FindSetupWindow.AddA("a.user_define" + i, Properties.Resources.Str01794 + i, FindSetupWindow.OperatorType.EQUAL, true); //추가항목
                 }
             }
 
@@ -486,11 +486,11 @@ namespace CallaVel
                     string strName = GVar.ConfigDB.GetValue("거래처추가항목명칭_" + i, "");
                     if (strName != string.Empty)
                     {
-                        m_FindSetupWindow.AddA("a.user_define" + i, strName, FindSetupWindow.OperatorType.EQUAL0, true); //추가항목
+                        m_FindSetupWindow.AddA("a.user_define" + i, strName, FindSetupWindow.OperatorType.EQUAL, true); //추가항목
                     }
                     else
                     {
-                        m_FindSetupWindow.AddA("a.user_define" + i, Properties.Resources.Str01794 + i, FindSetupWindow.OperatorType.EQUAL0, true); //추가항목
+                        m_FindSetupWindow.AddA("a.user_define" + i, Properties.Resources.Str01794 + i, FindSetupWindow.OperatorType.EQUAL, true); //추가항목
                     }
                 }
             }

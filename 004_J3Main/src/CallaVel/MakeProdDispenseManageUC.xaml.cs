@@ -124,15 +124,14 @@ namespace CallaVel
         private void MdiChildCommon_ContentRendered(object sender, EventArgs e)
         {
             // 실사용유저는 조회만 가능
-            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.VIEW_OR_USE, msgError: false, msgPermitted: true,
-                throwEx: true) == false)
+            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.VIEW_OR_USE, false, true) == false)
             {
                 Close();
                 return;
             }
 
             // Without input rights the editable columns are locked, but the screen stays viewable.
-            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.INPUT, msgError: false, msgPermitted: true, throwEx: false) == false)
+            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.INPUT, false, true) == false)
             {
                 this.dataGrid1.Columns["dealdate"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
                 this.dataGrid1.Columns["sname_o"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
@@ -680,7 +679,7 @@ namespace CallaVel
 
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
-            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.DEL, msgError: false, msgPermitted: true, throwEx: true) == false)
+            if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.DEL, false, true) == false)
             {
                 return;
             }
@@ -1068,7 +1067,7 @@ namespace CallaVel
             if (currentRow["nidx"] == null || currentRow["nidx"].ToString() == "0" || currentRow["nidx"].ToString() == "")
             {
                 // 권한 리턴
-                if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.INPUT, msgError: false, msgPermitted: true, throwEx: true) == false)
+                if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.INPUT, false, true) == false)
                 {
                     // Without input rights the edit is undone and the entry row is recreated.
                     currentRow.RejectChanges();
@@ -1126,7 +1125,7 @@ namespace CallaVel
             else
             {
                 // 권한 리턴
-                if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.EDIT, msgError: false, msgPermitted: true, throwEx: true) == false)
+                if (GVar.Auth.CheckAuth(GetType().Name, J3Main.DbObject.AuthorityType.EDIT, false, true) == false)
                 {
                     currentRow.RejectChanges();
                     return;

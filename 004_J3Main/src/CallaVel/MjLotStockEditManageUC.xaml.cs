@@ -960,7 +960,7 @@ namespace CallaVel
         {
             if(bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
             {
-                if (fbProduct.Parms.ToString() == "CallaVel.ProductInformalFindWindow+Params" || fbProduct.Parms.ToString() == "CallaVel.ProductFindWindow+Params")
+                if (fbProduct.Parms.ToString() == "J3Main.ProductInformalFindWindow+Params" || fbProduct.Parms.ToString() == "J3Main.ProductFindWindow+Params")
                 {
                     //상품검색창 변경
                     ProductDalvazoFindWindow.Params param = new ProductDalvazoFindWindow.Params("");
@@ -975,7 +975,7 @@ namespace CallaVel
             }
             else if(!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출","False")))
             {
-                if (fbProduct.Parms.ToString() == "CallaVel.ProductInformalFindWindow+Params" || fbProduct.Parms.ToString() == "CallaVel.ProductDalvazoFindWindow+Params")
+                if (fbProduct.Parms.ToString() == "J3Main.ProductInformalFindWindow+Params" || fbProduct.Parms.ToString() == "J3Main.ProductDalvazoFindWindow+Params")
                 {
                     //상품검색창 변경
                     ProductFindWindow.Params param = new ProductFindWindow.Params("");
@@ -989,7 +989,7 @@ namespace CallaVel
             }
             else
             {
-                if (fbProduct.Parms.ToString() == "CallaVel.ProductFindWindow+Params" || fbProduct.Parms.ToString() == "CallaVel.ProductDalvazoFindWindow+Params")
+                if (fbProduct.Parms.ToString() == "J3Main.ProductFindWindow+Params" || fbProduct.Parms.ToString() == "J3Main.ProductDalvazoFindWindow+Params")
                 {
                     //상품검색창 변경
                     ProductInformalFindWindow.Params param = new ProductInformalFindWindow.Params("");

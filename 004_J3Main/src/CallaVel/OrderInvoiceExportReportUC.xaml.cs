@@ -148,7 +148,7 @@ namespace CallaVel
         /// <param name="e"></param>
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            GMod.ExportToExcel(dataGrid1, showXlsx: true);
+            GMod.ExportToExcel(dataGrid1);
         }
 
         /// <summary>

@@ -12,7 +12,6 @@ using MjLib;
 using MjWpfControls;
 using MjWpfForms;
 
-using IDbConnection = MjLib.DB.IDbConnection;
 using CallaVel.DbObject;
 using CallaVel.Properties;
 using CallaVel.BaseClasses;
@@ -562,7 +561,7 @@ FROM udi_stock AS a";
 
             // On success the editor shows ReadUDI's normalised result. On failure the editor is
             // hidden, so the edit is not kept.
-            if (m_modmdeq.ReadUDI(udi, BizMode.BUY, Bucdb_gubun.가격변경_바코드수신))
+            if (m_modmdeq.ReadUDI(udi, BizMode.BUY))
             {
                 dataGrid2.View.ActiveEditor.EditValue = m_modmdeq.m_result;
             }

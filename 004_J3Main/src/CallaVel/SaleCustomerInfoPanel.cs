@@ -74,7 +74,7 @@ namespace CallaVel
 					break;
 			}
 
-			m_cfgForm = GMod.GetUserConfig(GetType().Name, ConfigType.DockLayout);
+			m_cfgForm = GMod.GetUserConfig(GetType().Name);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
 			var param = new CustomersFindWindow.Params("");

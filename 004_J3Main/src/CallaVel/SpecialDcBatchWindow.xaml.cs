@@ -106,13 +106,13 @@ namespace CallaVel
             {
                 if (bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", false.ToString())) == false)
                 {
-                    CallaVel.ProductFindWindow.Params pProduct = new CallaVel.ProductFindWindow.Params("");
+                    J3Main.ProductFindWindow.Params pProduct = new J3Main.ProductFindWindow.Params("");
                     pProduct.IsAllowMultiSelect = true;
                     fbProduct.Parms = pProduct;
                 }
                 else
                 {
-                    CallaVel.ProductInformalFindWindow.Params pProduct = new CallaVel.ProductInformalFindWindow.Params("");
+                    J3Main.ProductInformalFindWindow.Params pProduct = new J3Main.ProductInformalFindWindow.Params("");
                     pProduct.IsAllowMultiSelect = true;
                     fbProduct.Parms = pProduct;
                 }
@@ -184,7 +184,7 @@ namespace CallaVel
             string str = " SELECT code ";
             str = str + " FROM customers ";
             str = str + " WHERE  ";
-            str = str + " (biztype = " + ((int)BizMode.ALL).ToString() + " OR biztype = " + ((int)m_BizType).ToString() + ") ";
+            str = str + " (biztype = " + ((int)BizMode.BOTH).ToString() + " OR biztype = " + ((int)m_BizType).ToString() + ") ";
             if (fbCustomers.Code != "")
             {
                 str = str + " and code = " + fbCustomers.Code;

@@ -129,14 +129,14 @@ namespace CallaVel
             if (e.Key == Key.Return)
             {
                 e.Handled = true;
-                CallaVel.Modules.ControlsUtil.PerformClick(this.btnSelect);
+                J3Main.Modules.ControlsUtil.PerformClick(this.btnSelect);
             }
         }
 
         private void dataview_RowDoubleClick(object sender, DevExpress.Xpf.Grid.RowDoubleClickEventArgs e)
         {
             if (e.ChangedButton != System.Windows.Input.MouseButton.Left) return;
-            CallaVel.Modules.ControlsUtil.PerformClick(btnSelect);
+            J3Main.Modules.ControlsUtil.PerformClick(btnSelect);
         }
 
         private void DataSelect()

@@ -17,7 +17,7 @@ namespace CallaVel
 { 
     public partial class MarsaDailySumNotcManageUC : MdiChildCommon
     {
-        MarsaDailySumTable m_dbObject;
+        BramezaDailySumTable m_dbObject;
         IConfigManager m_cfgForm;
         IConfigManager m_cfgGrid;
         FindSetupWindow m_FindSetupWindow;
@@ -26,7 +26,7 @@ namespace CallaVel
         public MarsaDailySumNotcManageUC()
         {
             InitializeComponent();
-            m_dbObject = new MarsaDailySumTable(GVar.Db);
+            m_dbObject = new BramezaDailySumTable(GVar.Db);
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
             m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
@@ -393,14 +393,14 @@ namespace CallaVel
         private void dataview_RowDoubleClick(object sender, DevExpress.Xpf.Grid.RowDoubleClickEventArgs e)
         {
             if (e.ChangedButton != System.Windows.Input.MouseButton.Left) return;
-            CallaVel.Modules.ControlsUtil.PerformClick(btnEdit);
+            J3Main.Modules.ControlsUtil.PerformClick(btnEdit);
         }
         private void dataGrid1_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
             {
                 e.Handled = true;
-                CallaVel.Modules.ControlsUtil.PerformClick(btnEdit);
+                J3Main.Modules.ControlsUtil.PerformClick(btnEdit);
             }
         }
 
@@ -408,7 +408,7 @@ namespace CallaVel
         {
             if (e.Key == Key.Return)
             {
-                CallaVel.Modules.ControlsUtil.PerformClick(btnQuery);
+                J3Main.Modules.ControlsUtil.PerformClick(btnQuery);
                 e.Handled = true;
             }
         }

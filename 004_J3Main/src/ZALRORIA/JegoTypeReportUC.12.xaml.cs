@@ -25,7 +25,6 @@ using DevExpress.Xpf.Docking;
 
 namespace J3Main.ZALRORIA
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class JegoTypeReportUC : MdiChildCommon
     {
 

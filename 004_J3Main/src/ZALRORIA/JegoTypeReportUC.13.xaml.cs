@@ -8,7 +8,6 @@ using J3Main.BaseClasses;
 
 namespace J3Main.ZALRORIA
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class JegoTypeReportUC : MdiChildCommon
     {
         /// <summary>

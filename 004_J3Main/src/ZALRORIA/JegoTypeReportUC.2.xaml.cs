@@ -12,7 +12,6 @@ using J3Main.UserControls;
 
 namespace J3Main.ZALRORIA
 {
-    [System.ComponentModel.DesignTimeVisible(false)]
     public partial class JegoTypeReportUC : MdiChildCommon
     {
         #region SetComma
@@ -528,7 +527,7 @@ namespace J3Main.ZALRORIA
                 gridcol.HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Center;
                 gridcol.Width = 150;
                 mListGridColumn4.Add(gridcol);
-                dataGrid4.AddColumn(gridcol);
+                dataGrid4.Columns.Add(gridcol);
                 dataGrid4.SetColumnTypeNumber(string.Format("storePrice{0}", i), GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 
 
@@ -594,7 +593,7 @@ namespace J3Main.ZALRORIA
             gridcol2.HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Center;
             gridcol2.Width = 150;
             mListGridColumn4.Add(gridcol2);
-            dataGrid4.AddColumn(gridcol2);
+            dataGrid4.Columns.Add(gridcol2);
             dataGrid4.SetColumnTypeNumber("jegoPrice", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 
             DevExpress.Xpf.Grid.GridColumn gridcol3 = new DevExpress.Xpf.Grid.GridColumn();
@@ -603,7 +602,7 @@ namespace J3Main.ZALRORIA
             gridcol3.HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Center;
             gridcol3.Width = 150;
             mListGridColumn4.Add(gridcol3);
-            dataGrid4.AddColumn(gridcol3);
+            dataGrid4.Columns.Add(gridcol3);
             dataGrid4.SetColumnTypeNumber("jegoQty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 
             // Refresh!!

@@ -177,7 +177,7 @@ namespace J3Main.ZALRORIA
                 gc.HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
                 gc.Width = 150;//컬럼 간격        
                 mListGridColumn5.Add(gc);
-                dataGrid5.AddColumn(gc);
+                dataGrid5.Columns.Add(gc);
                 dataGrid5.SetColumnTypeNumber(string.Format("storeHouse{0}", i), GVar.ConfigDB.OptPriceDecNum, false, false);
 
                 // m_dtTable is reloaded above, but the check stops a duplicate column name from
@@ -217,7 +217,7 @@ namespace J3Main.ZALRORIA
             gc_jegoQtyTotal.ColumnHeaderContentStyle = contentStyleCenter;
             gc_jegoQtyTotal.Width = 150;//컬럼 간격        
             mListGridColumn5.Add(gc_jegoQtyTotal);
-            dataGrid5.AddColumn(gc_jegoQtyTotal);
+            dataGrid5.Columns.Add(gc_jegoQtyTotal);
             dataGrid5.SetColumnTypeNumber("jegoQtyTotal", GVar.ConfigDB.OptQtyDecNum, false, false);
 
             GridColumn gc_jegoPriceTotal = new GridColumn();
@@ -227,7 +227,7 @@ namespace J3Main.ZALRORIA
             gc_jegoPriceTotal.ColumnHeaderContentStyle = contentStyleCenter;
             gc_jegoPriceTotal.Width = 150;//컬럼 간격        
             mListGridColumn5.Add(gc_jegoPriceTotal);
-            dataGrid5.AddColumn(gc_jegoPriceTotal);
+            dataGrid5.Columns.Add(gc_jegoPriceTotal);
             dataGrid5.SetColumnTypeNumber("jegoPriceTotal", GVar.ConfigDB.OptPriceDecNum, false, false);
 
 

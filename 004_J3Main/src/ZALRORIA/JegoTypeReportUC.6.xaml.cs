@@ -11,7 +11,7 @@ namespace J3Main.ZALRORIA
     using DevExpress.Xpf.Printing;
     using Microsoft.Win32;
     using Modules;
-    using MjWpfControls.MjDataGrid;
+    using static MjWpfControls.MjDataGrid;
     using MjWpfForms;
     using Properties;
 

@@ -8,7 +8,6 @@ using J3Main.Modules;
 
 namespace J3Main.ZALRORIA
 {
-    [DesignTimeVisible(false)]
     public partial class JegoTypeReportUC : MdiChildCommon
     {
         private string GetSQL1(string sBaseField, string sCharge, string sLastMonth, string sDateTo, string sDateFrom, string _sWHERE)

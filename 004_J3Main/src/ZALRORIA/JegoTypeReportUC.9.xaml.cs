@@ -273,7 +273,7 @@ namespace J3Main.ZALRORIA
                     {
                         if (GVar.Auth.IsShowBuyPrice && _datagrid.Columns[i].Visible)
                         {
-                            dataGrid_copy.AddColumn(_datagrid.Columns[i]);
+                            dataGrid_copy.Columns.Add(_datagrid.Columns[i]);
 
                             //마지막에 틀고정할 때 CellStyle 정보가 유실되는 문제를 해결하기 위해서 CellStyle을 적용하는 코드를 추가함.
                             dataGrid_copy.Columns[_datagrid.Columns[i].FieldName].CellStyle = _datagrid.Columns[i].CellStyle;
@@ -286,7 +286,7 @@ namespace J3Main.ZALRORIA
                     }
                     else if (_datagrid.Columns[i].Visible)
                     {
-                        dataGrid_copy.AddColumn(_datagrid.Columns[i]);
+                        dataGrid_copy.Columns.Add(_datagrid.Columns[i]);
 
                         //마지막에 틀고정할 때 CellStyle 정보가 유실되는 문제를 해결하기 위해서 CellStyle을 적용하는 코드를 추가함.
                         dataGrid_copy.Columns[_datagrid.Columns[i].FieldName].CellStyle = _datagrid.Columns[i].CellStyle;

@@ -460,7 +460,7 @@ namespace J3Main.ZALRORIA
 							// 2017-08-02 : 발주 및 사입품 설정을 위해 동기화 대상인 0.감가적용자료, 2.사입자료, 4.재고실사 에 체크
 							string syncmsg = string.Empty;
 							syncmsg = dtpDate.DateText.ToString();
-							RepairListTable.InsertList(GVar.Db, (int)RepairList.SYNCTYPE.STOCK_CHECK, pcode_save, syncmsg, false);		// 4.재고실사
+							RepairListTable.InsertList(GVar.Db, 4, pcode_save, syncmsg, false);		// 4.재고실사
 
 							//------------------------------------------
 							// 2020-02-26 : 아이모바일/툴스마트 연동

@@ -64,7 +64,8 @@ namespace J3Main.eldenix
         /// </summary>
         private void InitSpread()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL, new MjDataGridStyleBuilder() { DefaultRowHeight = 80 });
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.NORMAL);
+            dataGrid1.SetRowHeight(80);
         }
 
         // 이벤트 헨들러들 //////////////////////////////////////////////////////////////////////////

@@ -5,6 +5,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using J3Main;
+using Document = J3Main.BaseClasses.Document;
+using Page = J3Main.BaseClasses.Page;
 
 namespace CallaVel.BaseClasses
 {

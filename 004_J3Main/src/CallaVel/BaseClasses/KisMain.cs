@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
+using J3Main.BaseClasses.KIS.KISReader;
 
 namespace CallaVel.BaseClasses
 {

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Threading;
+using J3Main;
+using J3Main.DbObject;
+using J3Main.Modules;
 
 namespace CallaVel.BaseClasses
 {

@@ -5,6 +5,9 @@ using System.Data;
 using System.IO;
 using System.Net;
 using System.Text;
+using J3Main;
+using J3Main.DbObject;
+using J3Main.Modules;
 
 namespace CallaVel.BaseClasses
 {
