@@ -164,4 +164,35 @@ namespace J3Main
             COUPANG = 6
         }
     }
+
+    /// <summary>Shared codes the screens name under Common.</summary>
+    public static class Common
+    {
+        /// <summary>
+        /// customers.pt_index: 0 none; 1 POINT — the customer's own cash/card point rates (RecvPayPointWindow
+        /// edits them); 2 CARD_PAYMENT — the other kind (the customer edit log labels pt_index 2 상품별), for
+        /// which the point window shows its message and no rates.
+        /// </summary>
+        public enum POINTTYPE
+        {
+            NONE = 0,
+            POINT = 1,
+            CARD_PAYMENT = 2
+        }
+    }
+
+    /// <summary>Screen-state codes shared between screens.</summary>
+    public static class AppConfig
+    {
+        /// <summary>
+        /// An open screen's NeedRefreshState: Already (0) nothing pending; NeedRefresh (2) another screen changed
+        /// its data, so it reloads when it is shown next (the value StockMoveReceiptUC, SaleTaxManageUC and
+        /// SaleSaveUC write).
+        /// </summary>
+        public enum RefreshState
+        {
+            Already = 0,
+            NeedRefresh = 2
+        }
+    }
 }

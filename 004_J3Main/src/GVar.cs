@@ -80,8 +80,8 @@ namespace J3Main
 
 		/// <summary>전표 master가 없을 때의 midx</summary>
 		public const int NONE_TRANSACTION_INDEX = 0;
-		/// <summary>"수동원가변경" 옵션이 없을 때의 값</summary>
-		public const bool IsDefaultCostSelfValue = false;
+		/// <summary>"수동원가변경" 옵션이 없을 때의 값: Options.LoadAllOptions sets it (true for databases made after 2024-07-31).</summary>
+		public static bool IsDefaultCostSelfValue = false;
 
 		/// <summary>박스 수량 관리(신박스관리)</summary>
 		public static bool IsBoxUse { get { return ConfigDB != null && ConfigDB.AddonBoxManage2; } }
