@@ -233,15 +233,15 @@ namespace J3Main
                 // 세트상품 사용여부
                 if (GVar.ConfigDB.AddonProductSet)
                 {
-                    p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == SetProductType.Set); //재판매증인때는 세트상품을 선택하지 못함
+                    p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == 0); //재판매증인때는 세트상품을 선택하지 못함
                     // Multiple set products can be selected in sale mode, or in any mode when the
                     // set type is Set.
-                    p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == SetProductType.Set);
+                    p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == 0);
                 }
                 // 묶음상품
                 if (GVar.ConfigDB.AddonBoxManage2 && GVar.ConfigDB.AddonIsProdSetMulti_BoxManage2)
                 {
-                    p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == SetProductType.Set;
+                    p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == 0;
                 }
                 IFindBox findbox = new ProductTable.DataFind();
                 this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(findbox, p, Window.GetWindow(this));
@@ -271,13 +271,13 @@ namespace J3Main
                     // 세트상품 사용여부
                     if (GVar.ConfigDB.AddonProductSet)
                     {
-                        p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == SetProductType.Set); //재판매증인때는 세트상품을 선택하지 못함
-                        p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == SetProductType.Set);
+                        p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == 0); //재판매증인때는 세트상품을 선택하지 못함
+                        p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == 0);
                     }
                     // 묶음상품
                     if (GVar.ConfigDB.AddonBoxManage2 && GVar.ConfigDB.AddonIsProdSetMulti_BoxManage2)
                     {
-                        p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == SetProductType.Set;
+                        p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == 0;
                     }
                     p.ParentName = this.m_cfgForm.GetID();
                     p.UseParentConfig = true;
@@ -325,13 +325,13 @@ namespace J3Main
                     // 세트상품 사용여부
                     if (GVar.ConfigDB.AddonProductSet)
                     {
-                        p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == SetProductType.Set); //재판매증인때는 세트상품을 선택하지 못함
-                        p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == SetProductType.Set);
+                        p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == 0); //재판매증인때는 세트상품을 선택하지 못함
+                        p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == 0);
                     }
                     // 묶음상품
                     if (GVar.ConfigDB.AddonBoxManage2 && GVar.ConfigDB.AddonIsProdSetMulti_BoxManage2)
                     {
-                        p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == SetProductType.Set;
+                        p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == 0;
                     }
                     p.IsRememberProd = true;
 
@@ -369,13 +369,13 @@ namespace J3Main
                     // 세트상품 사용여부
                     if (GVar.ConfigDB.AddonProductSet)
                     {
-                        p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == SetProductType.Set); //재판매증인때는 세트상품을 선택하지 못함
-                        p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == SetProductType.Set);
+                        p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == 0); //재판매증인때는 세트상품을 선택하지 못함
+                        p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == 0);
                     }
                     // 묶음상품
                     if (GVar.ConfigDB.AddonBoxManage2 && GVar.ConfigDB.AddonIsProdSetMulti_BoxManage2)
                     {
-                        p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == SetProductType.Set;
+                        p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == 0;
                     }
                     p.ParentName = this.m_cfgForm.GetID();
                     p.UseParentConfig = true;
@@ -421,13 +421,13 @@ namespace J3Main
                     // 세트상품 사용여부
                     if (GVar.ConfigDB.AddonProductSet)
                     {
-                        p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == SetProductType.Set); //재판매증인때는 세트상품을 선택하지 못함
-                        p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == SetProductType.Set);
+                        p.IsProdSetNoSelect = (isResale == true && GVar.ConfigDB.ProductSetType == 0); //재판매증인때는 세트상품을 선택하지 못함
+                        p.IsProdSetMulti = this.m_bizMode == BizMode.SALE || (GVar.ConfigDB.ProductSetType == 0);
                     }
                     // 묶음상품
                     if (GVar.ConfigDB.AddonBoxManage2 && GVar.ConfigDB.AddonIsProdSetMulti_BoxManage2)
                     {
-                        p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == SetProductType.Set;
+                        p.IsProdSetMulti_BoxManage2 = GVar.ConfigDB.ProductSetType_BoxManage2 == 0;
                     }
                     p.IsRememberProd = true;
 

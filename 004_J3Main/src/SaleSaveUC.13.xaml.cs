@@ -312,8 +312,8 @@ namespace J3Main
 				else if (_fieldName == "expriation_date")
 				{
 					// Expiry dates on rows for which IsBuyExpOutRow is true are not typed in, so
-					// Enter skips them in normal business mode.
-					if (m_bizMode == MooamhBizMode.NORMAL)
+					// Enter skips them in sale mode.
+					if (m_bizMode == BizMode.SALE)
 					{
 						DataRowView focusedRow = (DataRowView)dataGrid1.GetFocusedRow();
 						if (focusedRow != null && IsBuyExpOutRow(focusedRow.Row))
@@ -387,7 +387,7 @@ namespace J3Main
 			#region 소비기한
 			else if (e.Column == col_expriation_date)
 			{
-				if (GVar.ConfigDB.AddonExpriation && m_bizMode == MooamhBizMode.NORMAL)
+				if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.SALE)
 				{
 					// expriation_yn and mj_lot_yn must be present on the row. Convert.ToSByte
 					// throws on DBNull.
@@ -410,7 +410,7 @@ namespace J3Main
 			#region 로트코드
 			else if (e.Column == col_lot_code)
 			{
-				if (GVar.ConfigDB.AddonLotManage && m_bizMode == MooamhBizMode.NORMAL)
+				if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.SALE)
 				{
 					if (Convert.ToSByte(row["mj_lot_yn"]) == 0)
 					{

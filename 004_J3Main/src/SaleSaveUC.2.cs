@@ -91,7 +91,7 @@ namespace J3Main
                         // back from deletion.
                         if (Convert.ToSByte(dr.Row["expriation_yn"]) == 1)
                         {
-                            if (!ExpriationStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)ExpriationUpdateYnType.DELETE_PO, out _expriationMidxList, dr.Row["expriation_midx"].ToString(), false))
+                            if (!ExpriationStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)ExpriationStockTable.InType.BUY, out _expriationMidxList, dr.Row["expriation_midx"].ToString(), false))
                             {
                                 _isExriationClear = true;
                                 // Failing row handles are gathered as a comma-separated string and
@@ -147,7 +147,7 @@ namespace J3Main
                         // A failure means the returned expiry stock has been shipped out again.
                         if ( _slip_type == 10 && _set_yn == 1 ) //[반품매출]
                         {
-                            if (!ExpriationStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)ExpriationUpdateYnType.DELETE_SALE_RETURN, out _expriationMidxList, int.Parse(dr.Row["midx"].ToString()), int.Parse(dr.Row["seq"].ToString()), false))
+                            if (!ExpriationStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)ExpriationStockTable.InType.RETURN, out _expriationMidxList, int.Parse(dr.Row["midx"].ToString()), int.Parse(dr.Row["seq"].ToString()), false))
                             {
                                 _isExriationClear = true;
                                 if (_str_num == "") _str_num = _row_handle.ToString();
@@ -199,7 +199,7 @@ namespace J3Main
                         DataRowView dr = (DataRowView)dataGrid1.GetRow(_row_handle);
                         if (Convert.ToSByte(dr.Row["mj_lot_yn"]) == 1)
                         {
-                            if (!MjLotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)MjLotUpdateYnType.DELETE_PO, out _expriationMidxList, dr.Row["mj_lot_midx"].ToString(), false))
+                            if (!MjLotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)ExpriationStockTable.InType.BUY, out _expriationMidxList, dr.Row["mj_lot_midx"].ToString(), false))
                             {
                                 _isLotClear = true;
                                 if (_str_num == "") _str_num = _row_handle.ToString();
@@ -245,7 +245,7 @@ namespace J3Main
 
                         if (_slip_type == 10 && _set_yn2 == 1) //[반품매출]
                         {
-                            if (!MjLotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)MjLotUpdateYnType.DELETE_SALE_RETURN, out _expriationMidxList, int.Parse(dr.Row["midx"].ToString()), int.Parse(dr.Row["seq"].ToString()), false))
+                            if (!MjLotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)ExpriationStockTable.InType.RETURN, out _expriationMidxList, int.Parse(dr.Row["midx"].ToString()), int.Parse(dr.Row["seq"].ToString()), false))
                             {
                                 _isLotClear = true;
                                 if (_str_num == "") _str_num = _row_handle.ToString();
@@ -292,7 +292,7 @@ namespace J3Main
                         DataRowView dr = (DataRowView)dataGrid1.GetRow(_row_handle);
                         if (Convert.ToSByte(dr.Row["lot_yn"]) == 1)
                         {
-                            if (!LotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)ExpriationUpdateYnType.DELETE_PO, out _expriationMidxList, dr.Row["lot_midx"].ToString(), false))
+                            if (!LotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, (int)ExpriationStockTable.InType.BUY, out _expriationMidxList, dr.Row["lot_midx"].ToString(), false))
                             {
                                 _isExriationClear = true;
                                 if (_str_num == "") _str_num = _row_handle.ToString();
@@ -434,7 +434,7 @@ namespace J3Main
                     break;
                 }
                 // 계정상태 갱신(계정증빙이 발행된 상태 이면)
-                if (GVar.License.IsAcntDbLicensed && GMod.ConvertToInt(m_dtRowMst["acnt_stat"]) == (int)AcntOutputStateType.RELEASE)
+                if (GVar.License.IsAcntDbLicensed && GMod.ConvertToInt(m_dtRowMst["acnt_stat"]) == 2)   // 2: 전표기준 (SaleDetTable과 같이)
                 {
                     // Once account documents have been issued, the master's customer and account
                     // state are reloaded. The account side may have changed the customer, and the
@@ -528,7 +528,7 @@ namespace J3Main
             if (nRet > 0) AddSumGridSale();
 
             // Other open screens are told the slip changed even when no line was deleted.
-            SaleManageUC.SendDataChangedMsg(m_bizMode, (int)RequestDataType.CHANGE_SLIP);
+            SaleManageUC.SendDataChangedMsg(m_bizMode, 1);   // 1: 합계까지 다시 읽음 (전표 내용 변경)
                     
 
             // 전체 삭제라면 새 전표 준비
@@ -604,7 +604,7 @@ namespace J3Main
             if (nFailCount > 0) AddSumGridSale();
 
        
-            SaleManageUC.SendDataChangedMsg(m_bizMode, (int)RequestDataType.CHANGE_SLIP);
+            SaleManageUC.SendDataChangedMsg(m_bizMode, 1);   // 1: 합계까지 다시 읽음 (전표 내용 변경)
             return nFailCount;
         }
 

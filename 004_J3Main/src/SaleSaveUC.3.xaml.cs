@@ -229,10 +229,10 @@ namespace J3Main
         /// </summary>
         private bool m_bQuickProdYn = false;
         /// <summary>
-        /// This field initializer reads the add-on setting once, when the screen is constructed.
-        /// Changing the setting later does not affect a screen that is already open.
+        /// Set by SaveSpecialPrice when it has just saved a new special price, and reset to false
+        /// before each save (SaleSaveUC.16).
         /// </summary>
-        private bool bNewSpecialPriceYN = ConfigManagerAddOn.ApplyNewSpicalPriceYn;
+        private bool bNewSpecialPriceYN = false;
 
         #endregion
 

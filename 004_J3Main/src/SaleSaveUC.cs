@@ -33,7 +33,7 @@ namespace J3Main
                 rowView["price"] = wnd.price;
 
                 // NORDAZO-643 구매가 기준 단가표 사용시 입력시점의 입수량을 반영해야함
-                ProductTable.inputPriceType(rowView.Row, (int)SaleInputPriceType.구매가기준단가표선택가 ,"", wnd.m_iReturnNo, m_bizMode);
+                ProductTable.inputPriceType(rowView.Row, (int)ProductTable.PriceType.Multi ,"", wnd.m_iReturnNo, m_bizMode);
                 UpdateDetail(rowView.Row, "price", tableView1.FocusedRowHandle);
             }
         }
@@ -213,7 +213,7 @@ namespace J3Main
             }
 
             if (pcode == 0) return; // 상품상세란은 자유입력이므로 무시함
-            if (pcode == (int)ProductType.Comment) return; // 일반코멘트는 무시함
+            if (pcode == 1) return; // 일반코멘트는 무시함
 
             if (ucPriceFluctuation == null) CreateDetailPanelChildren();
             switch (m_detailPanelTabIndex)
