@@ -19,6 +19,9 @@ namespace J3Main
 {
 	public partial class ReceiptManageUC : MdiChildCommon
 	{
+		/// <summary>반품 명세표로 열 때 (수량이 음수인 줄만); 여는 쪽이 정한다.</summary>
+		public bool IsSaleReturn { get; set; }
+
 		private void DataQuery()
 		{
 			string condition = string.Empty;
@@ -66,7 +69,7 @@ namespace J3Main
 				{
 					sql += string.Format(" AND a.midx = {0}", this.m_midx);
 				}
-				if (this.m_bizMode == BizMode.SALE_RETURN)
+				if (this.IsSaleReturn)
 				{
 					sql += " AND  b.qty < 0";
 				}

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using MjLib;
 using MjWpfForms;
 using FluentFTP;
-using MjLib.Crypto;
 using J3Main.DbObject;
 using J3Main.Modules;
 using System.Diagnostics;
@@ -47,7 +46,7 @@ namespace J3Main
             
             // Equipment mode hides every receivable, point, receive, colour and receive discount
             // option.
-            if (IsBizMode == BizMode.EQUIPMENT)
+            if (IsEquipment)
             {
                 lblPrintReceivable.Visibility = Visibility.Hidden;
                 chkPrintReceivable.Visibility = Visibility.Hidden;

@@ -718,7 +718,7 @@ namespace J3Main
             m_helper.LoadSettingCheckBox(chkPrintUnit, "모든양식_단위인쇄", true);
 
             //워터마크인쇄
-            m_helper.LoadSettingCheckBox(chkUseWatermark, "워터마크인쇄", defValue : false);
+            m_helper.LoadSettingCheckBox(chkUseWatermark, "워터마크인쇄", false);
             UseWatermark = chkUseWatermark.IsChecked == true;
 
             //워터마크인쇄대상

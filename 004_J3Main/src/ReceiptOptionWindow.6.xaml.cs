@@ -374,13 +374,13 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonSoltelio)
             {
-                dpIxtatixNotice.Visibility = Visibility.Visible;
-                lblIxtaTixNotice.Visibility = Visibility.Visible;
+                dpPeplefishNotice.Visibility = Visibility.Visible;
+                lblPepleFishNotice.Visibility = Visibility.Visible;
             }
             else
             {
-                dpIxtatixNotice.Visibility = Visibility.Collapsed;
-                lblIxtaTixNotice.Visibility = Visibility.Collapsed;
+                dpPeplefishNotice.Visibility = Visibility.Collapsed;
+                lblPepleFishNotice.Visibility = Visibility.Collapsed;
             }
             if (GVar.ConfigDB.AddonRenlevik)
             {
@@ -608,7 +608,7 @@ namespace J3Main
             // The currency-unit text box is usable only when the per-customer unit is not chosen.
             SetUnitControlEnabled(!(chkCurrency_Unit.IsChecked == true));
             txtReceiptTitle.Text = ReceiptTypeTitle;
-            txtIxtatixNotice.Text = IxtatixNotice;
+            txtPeplefishNotice.Text = IxtatixNotice;
 
             if (chkPrintIssueDate.IsChecked == true)
             {

@@ -224,6 +224,8 @@ namespace J3Main
         public bool IsBigoYN { get; set; }
 
         public BizMode IsBizMode { get; set; }
+        /// <summary>장비 명세표로 열 때 (미수, 포인트, 입금 항목을 숨김); 여는 쪽이 정한다.</summary>
+        public bool IsEquipment { get; set; }
 
         public bool IsSlipBigo { get; set; }
 
