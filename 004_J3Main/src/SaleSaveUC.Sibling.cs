@@ -2775,5 +2775,240 @@ namespace J3Main
             System.Windows.MessageBox.Show(Properties.Resources.Str04069);
             dataGrid1.View.Focus();
         }
+
+        private void RefreshCustomerInfo(int _customerCode, bool _isClearDetail = false, bool _isShowWin = false) {
+            ClearCustomerInfo(_isClearDetail);
+            if (_customerCode <= 0) { RefreshBalance(); return; }
+            StringBuilder sb = new StringBuilder();
+            sb.Append("select c.code, c.comp_alias, c.charge_code, c.charge_code2, c.ceo_name, c.comp_sn, c.telno, c.hpno, c.faxno, c.tradestop_yn, c.vattype, c.limit_amt, c.limit_amt_off_yn, LEFT(c.memo, 1) AS `memo`");
+
+            // cur_baln is the one-sided balance for the mode (arrears for BUY, receivables
+            // otherwise). cur_bal is the net of the two, seen from the mode's side. For example,
+            // on a SALE with recvbl 500 and arrear 200, cur_bal is 300.
+            if (m_bizMode == BizMode.BUY) sb.Append(", c.buy_price_no AS price_no, c.buy_dcrate AS dcrate, c.cur_arrear AS cur_baln"); else sb.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
+            if (m_bizMode == BizMode.SALE) sb.Append(", c.cur_recvbl - c.cur_arrear AS cur_bal "); else sb.Append(", c.cur_arrear - c.cur_recvbl AS cur_bal ");
+            sb.Append(", c.biztype ");
+
+            if (GVar.ConfigDB.AddonCp2201Yn) sb.Append(", c.memo as memo_real");
+            // Only the first character of memo is fetched, because it is used just to test whether
+            // a memo exists.
+            sb.Append(", c.addr_m, c.addr_d, c.biz_status, c.biz_item, c.comp_name");
+            sb.Append(", e1.name AS charge_name");
+            if (GVar.ConfigDB.AddonRenlevik) sb.Append(", c.bcnccode, c.bcnccobdetailname, c.bcnccobflagcodenm, c.suplytypecode");
+            sb.Append(", c.ocode, c.custshare");
+            if (GVar.ConfigDB.AddonAnimalTrace) sb.Append(", c.animal_type");
+            if (GVar.ConfigDB.AddonHanForYu) sb.Append(", c.han_deposit_amt");
+            if (GVar.ConfigDB.AddonSionsa8904) sb.Append(", cc1.name AS cust_cate_name");
+         if (GVar.ConfigDB.AddonModuSign) {
+            sb.Append(", IFNULL(c.ms_doc_id, '') AS ms_doc_id");
+            sb.Append(", IFNULL(c.ms_doc_status, '') AS ms_doc_status");
+         }
+         if (GVar.ConfigDB.AddonBrinelix1937Yn) sb.Append(", c.brinelix_temp_allow");
+            sb.Append(" from customers c");
+            // These are inner joins, so a customer whose charge_code has no employee row (or, with
+            // the category addon, no category row) returns nothing. The screen then stays cleared
+            // and unlocked.
+            sb.Append(" inner join employees e1 on c.charge_code = e1.code");
+            if (GVar.ConfigDB.AddonSionsa8904) sb.Append(" inner join customer_category cc1 on c.cust_cate_code = cc1.code");
+            sb.AppendFormat(" where c.code = {0}", _customerCode);
+
+            DataTable tableInfo = GVar.Db.GetDataTable(sb.ToString(), true, false);
+            // No row returns without calling RefreshBalance or enabling the customer fields.
+            if (tableInfo == null || tableInfo.Rows.Count == 0) return;
+            m_dtRowCust = tableInfo.Rows[0];
+            if (GVar.ConfigDB.AddonMarsaYn) {
+                // m_DoNewSlipNo is true only while the office combo is set from the customer's
+                // ocode. SetOfficeSel runs after it is lowered again.
+                m_DoNewSlipNo = true;
+                cmbOffice.SelectedValue = (int)m_dtRowCust["ocode"];
+                m_DoNewSlipNo = false;
+                SetOfficeSel();
+            }
+
+            txtCeoName.Text = m_dtRowCust["ceo_name"].ToString();
+            txtTelNo1.Text = m_dtRowCust["telno"].ToString();
+            txtHpNo.Text = m_dtRowCust["hpno"].ToString();
+            txtFaxNo.Text = m_dtRowCust["faxno"].ToString();
+            // The stored vattype and price_no are used directly as combo indexes. The same index
+            // is written back on change, so list order must match the stored numbers.
+            cmbVattype.SelectedIndex = Convert.ToInt32(m_dtRowCust["vattype"]);
+            fbEmployee.SetTextCode(m_dtRowCust["charge_code"], m_dtRowCust["charge_name"]);
+            cmbMultiPrice.SelectedIndex = (int)m_dtRowCust["price_no"];
+            txtDcRate.Text = m_dtRowCust["dcrate"].ToString();
+            txtBusinessNo.Visibility = Visibility.Visible;
+            txtBusinessNo.Content = string.Format(Properties.Resources.Str09282, m_dtRowCust["comp_sn"].ToString());
+            txtCustAddr.Visibility = Visibility.Visible;
+            txtCustAddr.Content = string.Format(Properties.Resources.Str10186, m_dtRowCust["addr_m"].ToString() + " " + m_dtRowCust["addr_d"].ToString());
+
+            if (GVar.ConfigDB.AddonSionsa8904) {
+                txtCustCategory1.Visibility = Visibility.Visible;
+                txtCustCategory1.Content = string.Format("분류1 : {0}", m_dtRowCust["cust_cate_name"]);
+            }
+
+            EnabledCustomerInfo(true);
+
+            if (m_dtRowCust["biztype"].ToString() == "2" && m_cfgForm.GetValue("현상계잔액보기", "False") == "True")
+            {
+                if (m_bizMode == BizMode.BUY)
+                {
+                    lblBalanceCaption.Content = Properties.Resources.Str04208 + "(" + Properties.Resources.Str01714 + ")";
+                }
+                else
+                {
+                    lblBalanceCaption.Content = Properties.Resources.Str01049 + "(" + Properties.Resources.Str01714 + "):";
+                }
+            }
+            else
+            {
+                if (m_bizMode == BizMode.BUY)
+                {
+                    lblBalanceCaption.Content = Properties.Resources.Str04208;
+                }
+                else
+                {
+                    lblBalanceCaption.Content = Properties.Resources.Str00098;
+                }
+            }
+
+            {
+                // With OptRealBalanceYn the balance comes from RepairListTable.LastValue instead
+                // of the stored column.
+                double dCpBala = GVar.ConfigDB.OptRealBalanceYn ? RepairListTable.LastValue(_customerCode, m_bizMode, -1) : (double)m_dtRowCust["cur_baln"];
+                dCpBala = Math.Round(dCpBala, GVar.ConfigDB.OptAmtDecNum);
+                m_cur_bal = (double)m_dtRowCust["cur_bal"];
+                if (m_dtRowCust["biztype"].ToString() == "2" && m_cfgForm.GetValue("현상계잔액보기", "False") == "True")
+                {
+                    // For example, dCpBala 1234567.5 and m_cur_bal -200 give "1,234,567.5(-200)".
+                    // Up to five decimals are shown and trailing zeros are dropped.
+                    txtBalance.Content = string.Format("{0:#,##0.#####}({1:#,##0.#####})", dCpBala, m_cur_bal);
+                }
+                else
+                {
+                    txtBalance.Content = string.Format("{0:#,##0.#####}", dCpBala);
+                }
+            }
+
+            SetIndicateCustMemo(m_dtRowCust["memo"].ToString() != string.Empty);
+            RefreshCustomerMemoWindow(_isShowWin, _customerCode, m_dtRowCust["comp_alias"].ToString());
+            // The copy-to-office button can only be enabled when more than one office exists and a
+            // linked office is found.
+            if (OfficesTable.GetCountAll(GVar.Db, false) > 1) {
+                int fromOcode, toOcode;
+                string toOname;
+                if (GVar.ConfigDB.AddonMarsaYn) {
+                    if (SaleOfficeCopy2Dialog.GetLinkOCode(GVar.Db, m_bizMode, (int)cmbOffice.SelectedValue, _customerCode, out fromOcode, out toOcode, out toOname)) btnCopyToOffie.IsEnabled = true;
+                } else {
+                    if (SaleOfficeCopy2Dialog.GetLinkOCode(GVar.Db, m_bizMode, GVar.LoginUser.OfficeCode, _customerCode, out fromOcode, out toOcode, out toOname)) btnCopyToOffie.IsEnabled = true;
+                }
+            }
+            fbProduct.IsEnabled = true;
+            fbProduct.ClearTextAndCode();
+            if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False"))) {//코파스는 약식으로 인풋값이 다르다.
+                ProductDalvazoFindWindow.Params po = (ProductDalvazoFindWindow.Params) fbProduct.Parms;   //코파스상품창용   
+                po.Ccode = fbCustomer.GetCodeToInt(0);
+                if (GVar.ConfigDB.AddonMarsaYn) po.Ocode = (int)cmbOffice.SelectedValue;
+                else if (m_dtRowCust == null) po.Ocode = GVar.LoginUser.OfficeCode;
+                else po.Ocode = (int)m_dtRowCust["ocode"];
+            } else if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"))) {
+                ProductFindWindow.Params po = (ProductFindWindow.Params)fbProduct.Parms;
+                po.Ccode = fbCustomer.GetCodeToInt(0);
+                if (GVar.ConfigDB.AddonMarsaYn) po.Ocode = (int)cmbOffice.SelectedValue;
+                else if (m_dtRowCust == null) po.Ocode = GVar.LoginUser.OfficeCode;
+                else po.Ocode = (int)m_dtRowCust["ocode"];
+            } else {
+                ProductInformalFindWindow.Params po = (ProductInformalFindWindow.Params) fbProduct.Parms;
+                po.Ccode = fbCustomer.GetCodeToInt(0);
+                if (GVar.ConfigDB.AddonMarsaYn) po.Ocode = (int)cmbOffice.SelectedValue;
+                else if (m_dtRowCust == null) po.Ocode = GVar.LoginUser.OfficeCode;
+                else po.Ocode = (int)m_dtRowCust["ocode"];
+            }
+            if (ucSaleCustomerInfoPanel != null) ucSaleCustomerInfoPanel.ChangeCustomer(_customerCode.ToString(), m_dtRowCust["comp_alias"].ToString());
+            if (GVar.ConfigDB.AddonCp2201Yn) txtMemo_Cp2201.Text = m_dtRowCust["memo_real"].ToString();
+
+            // Detail lines still holding the "-1" placeholder take the customer's supply type.
+            // AcceptChanges keeps this fill from counting as a pending edit.
+            if (GVar.ConfigDB.AddonRenlevik && m_bizMode == BizMode.SALE && m_dtTableDet != null) {
+                for (int i = 0; i < m_dtTableDet.Rows.Count; i++) {
+                    if (m_dtTableDet.Rows[i]["suplyTypeCode"].ToString() == "-1") {
+                        m_dtTableDet.Rows[i]["suplyTypeCode"] = m_dtRowCust["suplyTypeCode"];
+                    }
+                }
+                m_dtTableDet.AcceptChanges();
+            }
+            // The lock is taken only after the customer row loaded. Every path through
+            // ClearCustomerInfo releases the previous lock first, so an early return leaves no
+            // customer locked.
+            CustLockAcqurie();
+        }
+
+        private void ClearCustomerInfo(bool _isClearDetail) {
+            CustReleaseLock();
+            EnabledCustomerInfo(false);
+            m_dtRowCust = null;
+            txtCeoName.Text = string.Empty;
+            txtTelNo1.Text = string.Empty;
+            txtHpNo.Text = string.Empty;
+            txtFaxNo.Text = string.Empty;
+            SetIndicateCustMemo(false);
+            cmbVattype.SelectedIndex = -1;
+            fbEmployee.Text = string.Empty;
+            cmbMultiPrice.SelectedIndex = -1;
+            txtDcRate.Text = "0";
+            txtBalance.Content = string.Empty;
+            txtPreBala.Content = string.Empty;
+            if (GVar.ConfigDB.AddonCp2201Yn) txtMemo_Cp2201.Text = string.Empty;
+            ClearTotProfit();
+            // Detail lines are cleared only on request, so a customer change can keep the lines
+            // being entered.
+            if (_isClearDetail && m_dtTableDet != null) m_dtTableDet.Clear();
+            btnCopyToOffie.IsEnabled = false;
+            txtBusinessNo.Visibility = Visibility.Hidden;
+            txtCustAddr.Visibility = Visibility.Hidden;
+            txtRemarks.Text = string.Empty;
+
+            if (GVar.ConfigDB.AddonSionsa8904) {
+                txtCustCategory1.Visibility = Visibility.Hidden;
+            }
+        }
+
+        public void RefreshBalance() {
+            // With no customer chosen, the all-customer sum runs only when the "전체거래처집계생략" setting
+            // is not "True". Its default is "True", so by default nothing runs.
+            if (fbCustomer.Code == string.Empty && m_cfgForm.GetValue("전체거래처집계생략", "True") == "True") return;
+            StringBuilder sb = new StringBuilder();
+            sb.Append("SELECT");
+            if (m_bizMode == BizMode.BUY) sb.Append(" SUM(c.cur_arrear) AS cur_baln"); else sb.Append(" SUM(c.cur_recvbl) AS cur_baln");
+            sb.Append(" FROM customers c");
+            // The filter order is: the chosen customer, then the office combo, then m_iOcode, then
+            // the login office.
+            if (fbCustomer.Code != string.Empty) sb.AppendFormat(" WHERE c.code = {0}", fbCustomer.GetCodeToInt()); else if (GVar.ConfigDB.AddonMarsaYn) sb.AppendFormat(" WHERE c.ocode = {0}", (int)cmbOffice.SelectedValue); else sb.AppendFormat(" WHERE c.ocode = {0}", GVar.LoginUser.OfficeCode);
+
+            object balance = GVar.Db.ExecuteScalarObject(sb.ToString());
+            // SUM over no rows yields NULL, and the previous balance text is then left as it was.
+            if (balance == null || balance == DBNull.Value) return;
+            double dCpBala = 0;
+            if (fbCustomer.Code != string.Empty) {
+                dCpBala = GVar.ConfigDB.OptRealBalanceYn ? RepairListTable.LastValue(fbCustomer.GetCodeToInt(0), m_bizMode, -1) : (double)balance;
+                dCpBala = Math.Round(dCpBala, GVar.ConfigDB.OptAmtDecNum);
+                if (m_dtRowCust["biztype"].ToString() == "2" && m_cfgForm.GetValue("현상계잔액보기", "False") == "True") {
+                    txtBalance.Content = string.Format("{0:#,##0.#####}({1:#,##0.#####})", dCpBala, m_cur_bal);
+                } else {
+                    txtBalance.Content = string.Format("{0:#,##0.#####}", dCpBala);
+                }
+                // The cached cur_baln is kept in step with what is displayed.
+                if (m_dtRowCust != null) m_dtRowCust["cur_baln"] = dCpBala;
+            } else {
+                dCpBala = Math.Round((double)balance, GVar.ConfigDB.OptAmtDecNum);
+                txtBalance.Content = string.Format("{0:#,##0.#####}", dCpBala);
+            }
+        }
+
+        private void EnabledCustomerInfo(bool _isEnabled) {
+            // Without input authority on CustomersManageUC, or with "부가세구분고정" set to "1", the VAT
+            // combo stays disabled whatever _isEnabled is.
+            if (!GVar.Auth.GetValue("CustomersManageUC", AuthorityType.INPUT, false, true)) { cmbVattype.IsEnabled = false; } else if (GVar.ConfigDB.GetValue("부가세구분고정", "0").ToString() == "1") { cmbVattype.IsEnabled = false; } else cmbVattype.IsEnabled = _isEnabled;
+            fbEmployee.IsEnabled = _isEnabled;
+            cmbMultiPrice.IsEnabled = _isEnabled;
+        }
     }
 }
