@@ -585,7 +585,7 @@ namespace J3Main
 
             if (!GVar.LoginUser.IsAdmin)
             {
-                UserAuthorityTable authDBForm = GVar.Auth;
+                Authority authDBForm = GVar.Auth;
                 if (!authDBForm.GetValue("SaleCopyDialog_Select_Office", AuthorityType.VIEW_OR_USE, false, true))
                 {
                     cmbOffice.IsEnabled = false;

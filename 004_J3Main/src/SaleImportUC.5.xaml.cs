@@ -637,8 +637,8 @@ namespace J3Main
 
             double _supAmt = 0, _vat = 0, _money = 0;
             TaxType tax_type = TaxType.NORMAL_TAX; //과세
-            TaxCalculateType vat_type = TaxCalculateType.BySUP_AMT; //부터세 계산
-            // The customer row must carry a numeric vattype; this cast overrides the BySUP_AMT
+            TaxCalculateType vat_type = TaxCalculateType.ADD_TAX; //부터세 계산
+            // The customer row must carry a numeric vattype; this cast overrides the ADD_TAX
             // default set above.
             vat_type = (TaxCalculateType)Convert.ToInt32(_nRow_Cust["vattype"]);
             // The commission is treated as a tax-inclusive total for quantity 1, split according
@@ -718,7 +718,7 @@ namespace J3Main
             _storehouseName = GVar.LoginUser.StoreHouseName;
 
             //미지정 출고창고 가져오기
-            Dictionary<string, string> dic = GMod.GetUserConfig("SaleSaveUC" + m_bizMode.ToString(), 1);
+            IConfigManager dic = GMod.GetUserConfig("SaleSaveUC" + m_bizMode.ToString(), 1);
             string value = dic.GetValue("창고기본값", "0");
             // The default setting is "0". Any value other than "1" or "2" keeps the login user's
             // storehouse.

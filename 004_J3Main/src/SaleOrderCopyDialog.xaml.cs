@@ -1147,7 +1147,7 @@ namespace J3Main
                 ((CustomersFindWindow.Params)fbCustomer.Parms).Ocode = (int)cmbOffice.SelectedValue;
             }
 
-            fbCustomer.SetTextCode();
+            fbCustomer.ClearTextAndCode();
         }
 
         private void cmbOrderType_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -1173,7 +1173,7 @@ namespace J3Main
                 if (m_custNameFrom != null)
                 {
                     fbCustomer.Parms = paramsCust;
-                    fbCustomer.SetTextCode();
+                    fbCustomer.ClearTextAndCode();
                 }
             }
             else if (cmbOrderType.SelectedIndex == 1) // 발주
@@ -1195,7 +1195,7 @@ namespace J3Main
                 if (m_custNameFrom != null)
                 {
                     fbCustomer.Parms = paramsCust;
-                    fbCustomer.SetTextCode();
+                    fbCustomer.ClearTextAndCode();
                 }
             }
             else if (cmbOrderType.SelectedIndex == 2) // 견적서
@@ -1217,7 +1217,7 @@ namespace J3Main
                 if (m_custNameFrom != null)
                 {
                     fbCustomer.Parms = paramsCust;
-                    fbCustomer.SetTextCode();
+                    fbCustomer.ClearTextAndCode();
                 }
             }
 
@@ -1243,7 +1243,7 @@ namespace J3Main
             // 복사화면에서 프로젝트 초기화 하기
             if (GVar.ConfigDB.AddonProjectManage)
             {
-                fbProject.SetTextCode();
+                fbProject.ClearTextAndCode();
                 if (fbProject.Parms != null)
                 {
                     ((ProjectFindWindow.Params)fbProject.Parms).CCode = 0;
@@ -1274,7 +1274,7 @@ namespace J3Main
                     if (m_custNameFrom != null)
                     {
                         fbCustomer.Parms = paramsCust;
-                        fbCustomer.SetTextCode();
+                        fbCustomer.ClearTextAndCode();
                     }
                 }
                 else if (cmbOrderType.SelectedIndex == 1) // 발주
@@ -1296,7 +1296,7 @@ namespace J3Main
                     if (m_custNameFrom != null)
                     {
                         fbCustomer.Parms = paramsCust;
-                        fbCustomer.SetTextCode();
+                        fbCustomer.ClearTextAndCode();
                     }
                 }
                 else if (cmbOrderType.SelectedIndex == 2) // 견적서
@@ -1318,7 +1318,7 @@ namespace J3Main
                     if (m_custNameFrom != null)
                     {
                         fbCustomer.Parms = paramsCust;
-                        fbCustomer.SetTextCode();
+                        fbCustomer.ClearTextAndCode();
                     }
                 }
 
@@ -1399,7 +1399,7 @@ namespace J3Main
 
                 if (m_custCodeTo != miChangedCCode)
                 {
-                    fbProject.SetTextCode();
+                    fbProject.ClearTextAndCode();
                     ((ProjectFindWindow.Params)fbProject.Parms).CCode = miChangedCCode;
 
                     m_custCodeTo = miChangedCCode;

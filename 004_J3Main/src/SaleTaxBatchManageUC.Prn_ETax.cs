@@ -1,4 +1,5 @@
 using System;
+using J3Main.eldenix;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

@@ -202,7 +202,7 @@ namespace J3Main
             MyFieldList.Add(new SearchManageBox.SearchItem("m.norm", Properties.Resources.Str00083, false));
             MyFieldList.Add(new SearchManageBox.SearchItem("m.remarks", Properties.Resources.Str00126, false));
             MyFieldList.Add(new SearchManageBox.SearchItem("m.pce_bcode1, m.pce_bcode2, m.pce_bcode3, m.box_bcode1, m.box_bcode2, m.box_bcode3, m.bowl_bcode1, m.bowl_bcode2, m.bowl_bcode3", Properties.Resources.Str00082, false));
-            searchManageBox.Setting(MyFieldList, (int)ProductMDataGridPopup.ColumnHeaderText.NAME, m_cfgForm);
+            searchManageBox.Setting(MyFieldList, 2, m_cfgForm);     // 2: 상품명 (m.name)
             searchLimitBox.Setting(m_cfgForm);
 
             // 0인 상품 숨기기

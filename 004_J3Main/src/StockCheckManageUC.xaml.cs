@@ -3285,11 +3285,11 @@ namespace J3Main
             int ustype = int.Parse(this.cmbOffice.SelectedValue.ToString());
 
             var saveWindow = new ZALRORIA.StockCheckAllWindow(
-                vdate: vdate
-                , ocode: ocode
-                , scode: vscode
-                , pricetype: vpricetype
-                , ustype: ustype
+                vdate
+                , ocode
+                , vscode
+                , vpricetype
+                , ustype
                 );
             saveWindow.ShowDialog();
         }

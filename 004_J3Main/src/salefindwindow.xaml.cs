@@ -1536,7 +1536,7 @@ namespace J3Main
 
                 // The row is passed along with the master index, so the accounting book code can
                 // be read from it. As with posting, processing stops at the first failure.
-                if (!tblMast.DeleteAccountbook(iMidx, rowView.Row))
+                if (!tblMast.DeleteAccountbook(iMidx, rowView.Row, true))
                 {
                     break;
                 }

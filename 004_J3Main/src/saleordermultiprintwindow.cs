@@ -1371,7 +1371,7 @@ namespace J3Main
                     sqlQuery = "UPDATE " + MST_TABLE_NAME + " SET print_yn = True WHERE midx in (" + sMidxList + ")";
                     if (GVar.Db.ExecuteNonQuery(sqlQuery) <= 0)
                     {
-                        MsgBox.ShowError(this, Properties.Resources.Str04280);
+                        MsgBox.ShowError(this, Properties.Resources.Str04280, "");
                         return;
                     }
 
@@ -1466,7 +1466,7 @@ namespace J3Main
 
                 if (GVar.Db.ExecuteNonQuery(sqlQuery) <= 0)
                 {
-                    MsgBox.ShowError(this, Properties.Resources.Str04280);
+                    MsgBox.ShowError(this, Properties.Resources.Str04280, "");
                     return;
                 }
             }
