@@ -24,7 +24,7 @@ namespace J3Main
         //-------------------------------------------------------------------------//
         //상세 Grid의 한행을 추가 한다
         //-------------------------------------------------------------------------//
-        private bool InputProduct(int _listindex, DataRow _prodFindedRow, bool _isActiveEditor)
+        private bool InputProduct(int _listindex, DataRow _prodFindedRow, bool _isActiveEditor = false)
         {
             // Adds or re-prices one detail row from a product lookup row. Returns false, leaving
             // the row's product fields unchanged, when the customer refresh lock fails or the sale

@@ -317,7 +317,7 @@ namespace J3Main
                 }
 
                 // Lines with input_type 98 cannot be marked fully delivered.
-                if (grdRow["input_type"].ConvertToInt() == 98)
+                if (GMod.ConvertToInt(grdRow["input_type"]) == 98)
                 {
                     MsgBox.ShowInformation("쇼핑몰에서 입력된 자료는 완납 불가", "");
                     return;
@@ -418,13 +418,13 @@ namespace J3Main
                     // price times qty against tot_amt.
                     if (m_bIsProfitRateUseBuyPrice)
                     {
-                        buyPrice = e.GetListSourceFieldValue("buyprice").ConvertToDouble();
-                        price = e.GetListSourceFieldValue("price").ConvertToDouble();
+                        buyPrice = GMod.ConvertToDouble(e.GetListSourceFieldValue("buyprice"));
+                        price = GMod.ConvertToDouble(e.GetListSourceFieldValue("price"));
                     }
                     else
                     {
-                        buyPrice = e.GetListSourceFieldValue("buyprice").ConvertToDouble() * e.GetListSourceFieldValue("qty").ConvertToDouble();
-                        price = e.GetListSourceFieldValue("tot_amt").ConvertToDouble();
+                        buyPrice = GMod.ConvertToDouble(e.GetListSourceFieldValue("buyprice")) * GMod.ConvertToDouble(e.GetListSourceFieldValue("qty"));
+                        price = GMod.ConvertToDouble(e.GetListSourceFieldValue("tot_amt"));
                     }
                     object val = null;
 
@@ -445,7 +445,7 @@ namespace J3Main
 
                     if (val != null)
                     {
-                        e.Value = val.ConvertToDouble() * 100;
+                        e.Value = GMod.ConvertToDouble(val) * 100;
                     }
                 }
             }

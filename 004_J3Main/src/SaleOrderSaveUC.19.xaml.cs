@@ -260,7 +260,7 @@ namespace J3Main
                     return;
             }
 
-            long lParentCustomerCode = fbCustomer.Code;
+            long lParentCustomerCode = fbCustomer.GetCodeToInt();
 
             if (SetOfficeInfo() == false)
             {

@@ -794,7 +794,7 @@ namespace J3Main
                 {
                     // Only the detail data is reloaded after a confirmed payment; the master
                     // fields stay as the user left them.
-                    RefreshDataTable(MasterIndex, isRefreshMst: false);
+                    RefreshSheet();
                 }
             }
         }

@@ -286,11 +286,11 @@ namespace J3Main {
 
                         // 송장번호 변경 시, 메세지 보내기
                         if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0") {
-                            SaleSaveUC.SendDataChangedMsg(base.m_bizMode, 2);
-                            SaleManageUC.SendDataChangedMsg(base.m_bizMode, 1);
+                            SaleSaveUC.SendDataChangedMsg(m_bizMode, 2);
+                            SaleManageUC.SendDataChangedMsg(m_bizMode, 1);
                         }
                         else {
-                            SaleSaveUC2.SendDataChangedMsg(base.m_bizMode, 2); // 판매입력2 로 보내기
+                            SaleSaveUC2.SendDataChangedMsg(m_bizMode, 2); // 판매입력2 로 보내기
                         }
                     }
                 }

@@ -25,7 +25,7 @@ namespace J3Main
 		/// throws. m_isRefreshMaster stays true for the whole load and is reset in finally, even
 		/// after an exception.
 		/// </summary>
-		private bool RefreshMaster( bool _isInserted )
+		private bool RefreshMaster( bool _isInserted = false )
 		{
 			m_isRefreshMaster = true;
 			try {
