@@ -317,52 +317,27 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Shows or hides one option item for the form type _iTypeValue. A built-in type is hidden
-        /// when it is not in arrFormType. Custom types (over 1000) start visible and are then
-        /// adjusted by their stored r_type. The combo's selected index is captured first because
+        /// Shows or hides one option item for the form type _iTypeValue. A type is hidden when it
+        /// is not in arrFormType; a custom type (over 1000) counts as the built-in form of its
+        /// stored paper layout. The combo's selected index is captured first because
         /// changing visibility can affect the selection. It is restored afterwards, but if the
         /// selected item itself became hidden, the selection falls back to index 0.
         /// </summary>
         private void SetViewComboBoxItem(List<cmbFormType> arrFormType, ComboBoxItem _item, cmbFormType _iTypeValue)
         {
-            DataTable dtTmp = null;
-            int iTypeValue = -1;
             var iSelectIndex = ((ComboBox) ItemsControl.ItemsControlFromItemContainer(_item)).SelectedIndex;
 
-            _item.Visibility = (arrFormType.Contains(_iTypeValue) == false && (int) _iTypeValue <= 1000)
-                                   ? Visibility.Collapsed
-                                   : Visibility.Visible;
-
-            // Only custom forms are looked up. iTypeValue stays -1 for built-in ones, so the
-            // switch below falls through to default.
+            // A custom form (over 1000) counts as the built-in form of its paper layout
+            // (receipt_custom.r_type % 100), so it offers the items that form offers.
+            cmbFormType formType = _iTypeValue;
             if ((int) _iTypeValue > 1000)
-                dtTmp = GVar.Db.GetDataTable("SELECT r_type, nidx FROM receipt_custom WHERE nidx = "
-                                             + ((int) _iTypeValue - 1000), true, false);
-            if (dtTmp != null) iTypeValue = int.Parse(dtTmp.Rows[0]["r_type"].ToString());
-            switch (iTypeValue)
             {
-                case (int) ReceiptFormType.거래명세서:
-                    _item.Visibility = Visibility.Collapsed;
-                    break;
-                case (int) ReceiptFormType.약식출고증:
-                    _item.Visibility = Visibility.Visible;
-                    break;
-                case (int) ReceiptFormType.바코드라벨:
-                    // Only the specific barcode-label and slip memo items are affected by these
-                    // form types. Other items keep the visibility decided above.
-                    if (_item == cmbBacodeLabel)
-                        cmbBacodeLabel.Visibility = Visibility.Collapsed;
-                    break;
-                case (int) ReceiptFormType.출고증:
-                    if (_item == cmbSlipCustMemo)
-                    {
-                        cmbSlipCustMemo.Visibility = Visibility.Collapsed;
-                        cmbSlipCustBigo.Visibility = Visibility.Collapsed;
-                    }
-                    break;
-                default:
-                    break;
+                DataTable dtTmp = GVar.Db.GetDataTable("SELECT r_type, nidx FROM receipt_custom WHERE nidx = "
+                                                       + ((int) _iTypeValue - 1000), true, false);
+                if (dtTmp != null && dtTmp.Rows.Count > 0)
+                    formType = GetLayoutFormType(GMod.ConvertToInt(dtTmp.Rows[0]["r_type"].ToString()));
             }
+            _item.Visibility = arrFormType.Contains(formType) ? Visibility.Visible : Visibility.Collapsed;
 
             if (_item.Visibility == Visibility.Visible)
                 ((ComboBox) ItemsControl.ItemsControlFromItemContainer(_item)).SelectedIndex = iSelectIndex;
@@ -381,40 +356,19 @@ namespace J3Main
         /// </summary>
         private void setVisibilityComboBoxItem(List<cmbFormType> arrFormType, ComboBoxItem _item, cmbFormType _iTypeValue)
         {
-            DataTable dtTmp = null;
-            int iTypeValue = -1;
             var iSelectIndex = ((ComboBox) ItemsControl.ItemsControlFromItemContainer(_item)).SelectedIndex;
 
-            _item.Visibility = (arrFormType.Contains(_iTypeValue) == false && (int) _iTypeValue <= 1000)
-                                   ? Visibility.Collapsed
-                                   : Visibility.Visible;
-
+            // A custom form (over 1000) counts as the built-in form of its paper layout
+            // (receipt_custom.r_type % 100), so it offers the items that form offers.
+            cmbFormType formType = _iTypeValue;
             if ((int) _iTypeValue > 1000)
-                dtTmp = GVar.Db.GetDataTable("SELECT r_type, nidx FROM receipt_custom WHERE nidx = "
-                                             + ((int) _iTypeValue - 1000), true, false);
-            if (dtTmp != null) iTypeValue = int.Parse(dtTmp.Rows[0]["r_type"].ToString());
-            switch (iTypeValue)
             {
-                case (int) ReceiptFormType.거래명세서:
-                    _item.Visibility = Visibility.Collapsed;
-                    break;
-                case (int) ReceiptFormType.약식출고증:
-                    _item.Visibility = Visibility.Visible;
-                    break;
-                case (int) ReceiptFormType.바코드라벨:
-                    if (_item == cmbBacodeLabel)
-                        cmbBacodeLabel.Visibility = Visibility.Collapsed;
-                    break;
-                case (int) ReceiptFormType.출고증:
-                    if (_item == cmbSlipCustMemo)
-                    {
-                        cmbSlipCustMemo.Visibility = Visibility.Collapsed;
-                        cmbSlipCustBigo.Visibility = Visibility.Collapsed;
-                    }
-                    break;
-                default:
-                    break;
+                DataTable dtTmp = GVar.Db.GetDataTable("SELECT r_type, nidx FROM receipt_custom WHERE nidx = "
+                                                       + ((int) _iTypeValue - 1000), true, false);
+                if (dtTmp != null && dtTmp.Rows.Count > 0)
+                    formType = GetLayoutFormType(GMod.ConvertToInt(dtTmp.Rows[0]["r_type"].ToString()));
             }
+            _item.Visibility = arrFormType.Contains(formType) ? Visibility.Visible : Visibility.Collapsed;
 
             if (_item.Visibility == Visibility.Visible)
                 ((ComboBox) ItemsControl.ItemsControlFromItemContainer(_item)).SelectedIndex = iSelectIndex;
@@ -588,58 +542,34 @@ namespace J3Main
         }
 
         /// <summary>
-        /// The phone position combos are usable only for the listed statement-type forms, or for
-        /// custom forms whose r_type is statement, shipping slip or delivery request. Each combo is
-        /// enabled only when its phone checkbox is also checked. All other forms disable both.
+        /// The phone position combos are usable only for the A4 half-page forms (the only layouts
+        /// that print them, as the help text says). Each combo is enabled only when its phone
+        /// checkbox is also checked. All other forms disable both.
         /// </summary>
         private void SetPrintTelLoc(int _iTypeKey, object sender)
         {
             if (((MjComboBox) sender).SelectedItem == null) return;
 
-            if (((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key == (int) cmbFormType.거래명세서 ||
-                ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key == (int) cmbFormType.납품의뢰서 ||
-                ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key == (int) cmbFormType.일자별거래명세서 ||
-                ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key == (int) cmbFormType.직원용거래명세서 ||
-                ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key == (int) cmbFormType.요약거래명세서 ||
-                ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key == (int) cmbFormType.발송거래명세서 ||
-                ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key == (int) cmbFormType.질문거래명세서)
+            // The phone positions print on the A4 half-page forms only: the built-in half forms,
+            // and custom forms (over 1000) whose paper layout (r_type % 100) is a half page.
+            bool isHalfPage;
+            if (_iTypeKey > 1000)
             {
-                if (chkPrintFromTel.IsChecked == true)
-                    cmbPrintFromTelLoc.IsEnabled = true;
-                else
-                    cmbPrintFromTelLoc.IsEnabled = false;
-
-                if (chkPrintToTel.IsChecked == true)
-                    cmbPrintToTelLoc.IsEnabled = true;
-                else
-                    cmbPrintToTelLoc.IsEnabled = false;
-            }
-            else if (_iTypeKey > 1000)
-            {
-                // ExecuteScalar yields the first column of the first row, r_type. The nidx column
-                // in the query does not affect the result.
+                // ExecuteScalar yields the first column of the first row, r_type.
                 var iComp = GMod.ConvertToInt(GVar.Db.ExecuteScalar(
                     "SELECT r_type, nidx FROM receipt_custom WHERE nidx = " + (_iTypeKey - 1000), false));
-                switch (iComp)
-                {
-                    case (int) ReceiptFormType.거래명세서:
-                    case (int) ReceiptFormType.출고증:
-                    case (int) ReceiptFormType.납품의뢰서:
-                        if (chkPrintFromTel.IsChecked == true)
-                            cmbPrintFromTelLoc.IsEnabled = true;
-                        else
-                            cmbPrintFromTelLoc.IsEnabled = false;
+                isHalfPage = HalfPageFormTypes.Contains(GetLayoutFormType(iComp));
+            }
+            else
+            {
+                int iFormKey = ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key;
+                isHalfPage = HalfPageFormTypes.Contains((cmbFormType) iFormKey);
+            }
 
-                        if (chkPrintToTel.IsChecked == true)
-                            cmbPrintToTelLoc.IsEnabled = true;
-                        else
-                            cmbPrintToTelLoc.IsEnabled = false;
-                        break;
-                    default:
-                        cmbPrintFromTelLoc.IsEnabled = false;
-                        cmbPrintToTelLoc.IsEnabled = false;
-                        break;
-                }
+            if (isHalfPage)
+            {
+                cmbPrintFromTelLoc.IsEnabled = chkPrintFromTel.IsChecked == true;
+                cmbPrintToTelLoc.IsEnabled = chkPrintToTel.IsChecked == true;
             }
             else
             {
