@@ -16,6 +16,7 @@ using MjLib.Email;
 using MjWpfForms;
 using MjWpfForms.PhpBridge;
 using J3Main.BaseClasses;
+using ETaxV3IssueDiag5Window = CallaVel.ETaxV3IssueDiag5Window;
 
 namespace J3Main
 {

@@ -277,7 +277,7 @@ namespace J3Main {
                 diag.pageCanvas.Children.Clear();
                 diag.Document.CurrentPageIndex = i;
 
-                System.Windows.FrameworkElement page = (System.Windows.FrameworkElement)diag.Document.CurrentPage;
+                var page = diag.Document.CurrentPage;
 
                 if (i == 0)
                 {
@@ -360,7 +360,7 @@ namespace J3Main {
                 diag.pageCanvas.Children.Clear();
                 diag.Document.CurrentPageIndex = i;
 
-                System.Windows.FrameworkElement page = (System.Windows.FrameworkElement)diag.Document.CurrentPage;
+                var page = diag.Document.CurrentPage;
 
                 Print_Background(diag, iPrintType, nPageType, _sLaBType, iTaxKind);    //배경 한줄만찍기 출력타입 0=세금계산서지원, 1=거래명세서, 인쇄매수, 라벨타입(출력문구), 계산서여부(0=면세만아니면 0 1=면세만 1)
                 Print_Header_Data(diag, _dtPrint, iPrintType, nPageType, iTaxKind);     //공급자,공급받는자 정보
