@@ -227,7 +227,7 @@ namespace J3Main
 			dataGrid1.ItemsSource = null;
 			this.m_dtTable = null;
 			this.Cursor = System.Windows.Input.Cursors.Wait;
-			sqlselect1 = GetSqlSelect(SELECT_GUBUN.SALE_D);
+			sqlselect1 = GetSqlSelect((int)SELECT_GUBUN.SALE_D);
 			sqlFrom1 = " FROM " + sqlPjJoin + "((((((" + m_TableName_M + " AS m";
 			sqlFrom1 += " INNER JOIN " + m_TableName_D + " AS d ON (m.midx = d.midx))";
 			sqlFrom1 += " INNER JOIN customers AS c ON (m.ccode = c.code))";
@@ -245,7 +245,7 @@ namespace J3Main
 				sqlFrom1 += " LEFT JOIN constrt AS g ON (d.gcode = g.code))";
 			}
 
-			sqlselect2 = GetSqlSelect(SELECT_GUBUN.SALE_INVOICE_D);
+			sqlselect2 = GetSqlSelect((int)SELECT_GUBUN.SALE_INVOICE_D);
 			sqlFrom2 = " FROM " + sqlPjJoin + "((((((" + m_TableName_M + " AS m";
 			sqlFrom2 += " INNER JOIN sale_d_invoice AS d ON (m.midx = d.midx))";
 			sqlFrom2 += " INNER JOIN customers AS c ON (m.ccode = c.code))";

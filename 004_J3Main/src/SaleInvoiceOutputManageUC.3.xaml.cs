@@ -507,6 +507,20 @@ namespace J3Main
         #region 한진 일괄처리 메서드 (hj_code)
 
         /// <summary>
+        /// 한진 처리 대기 항목 (hj_code): 송장번호(WblNo), 운임구분(PayTypCd), 박스구분(BoxTypCd)을 적을 행의 키.
+        /// Subseq "0"이면 sale_d, 그 밖에는 sale_d_invoice의 행이다 (FlushHanjinPendingUpdates_hj).
+        /// </summary>
+        internal class HanjinPendingItem_hj
+        {
+            public string Midx { get; set; }
+            public string Seq { get; set; }
+            public string Subseq { get; set; }
+            public string WblNo { get; set; }
+            public string PayTypCd { get; set; }
+            public string BoxTypCd { get; set; }
+        }
+
+        /// <summary>
         /// 한진 대기중인 업데이트를 DB에 일괄 반영 (hj_code)
         /// sale_d, sale_d_invoice, sale_ord_d 테이블을 일괄 업데이트하여 성능 최적화
         /// </summary>

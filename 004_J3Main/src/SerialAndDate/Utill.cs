@@ -75,9 +75,10 @@ namespace J3Main.SerialAndDate
         }
 
         /// <summary>
-        /// Returns true only when no serial of the given type is attached to this slip line yet.
+        /// Returns true only when no serial of the given type (serial_m.type, 0 by default as in
+        /// CheckIsValid) is attached to this slip line yet.
         /// </summary>
-        public static bool CheckSelectDataUseSerial(int midx, int seq, int sliptype, int type)
+        public static bool CheckSelectDataUseSerial(int midx, int seq, int sliptype, int type = 0)
         {
             string comm = "";
             comm = @"SELECT COUNT(*) AS cnt FROM serial_d AS s";

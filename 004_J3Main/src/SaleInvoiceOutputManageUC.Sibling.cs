@@ -1,0 +1,93 @@
+// Members of SaleInvoiceOutputManageUC that its EDI print paths (SaleInvoiceOutputManageUC.3/.4) and its setup call and
+// no file of the class defines: the error list of a batch, the EDI state colour, and the bookkeeping after one Hanjin
+// waybill (the batch form of OrderInvoiceOutputManageUC's Edi_Hanjin_After). Written after the sibling invoice screens
+// (goldenordinvoiceoutputmanageuc, ZalletraSaleInvoiceOutPutManageUC) that keep the same error table.
+using System.Collections.Generic;
+using System.Data;
+using J3Main.DbObject;
+using J3Main.Modules;
+
+namespace J3Main
+{
+    public partial class SaleInvoiceOutputManageUC
+    {
+        /// <summary>GetSqlSelect(_iStype)의 행 종류: 0 sale_d의 기본 행 (subseq 0), 1 sale_d_invoice의 추가 송장 행</summary>
+        private enum SELECT_GUBUN { SALE_D = 0, SALE_INVOICE_D = 1 }
+
+        /// <summary>배치 에러목록에 한 줄 추가: API 결과 행은 주문번호(orderNo, 곧 midx)로 적는다.</summary>
+        private void SetErrDataTable(DataRow _nRow, string _sMsg)
+        {
+            DataRow nrow = m_dtTable_Err.NewRow();
+            nrow["midx"] = _nRow.Table.Columns.Contains("orderNo") ? _nRow["orderNo"].ToString() : _nRow["midx"].ToString();
+            nrow["msg"] = _sMsg;
+            m_dtTable_Err.Rows.Add(nrow);
+        }
+
+        private void ShowErrDataTable(string _sMsg)
+        {
+            new SLinkerErrDialog(3) { m_dtTable = m_dtTable_Err, m_TotalMsg = _sMsg, Owner = this.Owner }.ShowDialog();
+        }
+
+        /// <summary>송장출력여부 콤보(0 전체, 1 생성, 2 생성완료)에 따라 배경색을 바꾼다.</summary>
+        private void SetEdiState()
+        {
+            if (cmbEdiType.SelectedIndex == 0)
+                ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.BOTH, true);
+            else if (cmbEdiType.SelectedIndex == 1)
+                ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.SALE, true);
+            else if (cmbEdiType.SelectedIndex == 2)
+                ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.BUY, true);
+        }
+
+        /// <summary>
+        /// 한진 송장 하나가 접수된 뒤: hanjin_invoice 행을 (없으면 배치 INSERT 목록에, 있으면 바로) 기록하고,
+        /// detail_sno_temp("seq:subseq;...")의 각 행에 송장번호/운임구분/박스구분을 적도록 대기목록에 넣고,
+        /// 송장번호를 알림 대상에 더한다. 운임/박스 구분이 비면 CD/S (OrderInvoiceOutputManageUC와 같음).
+        /// </summary>
+        private void Edi_Hanjin_After(DataRow _nRow, HashSet<string> _existingSet, List<string> _pendingInserts,
+                                      List<HanjinPendingItem_hj> _pendingUpdates, HashSet<string> _checkedWblSet)
+        {
+            string payTypCd = _nRow["invoiceno_payTypCd"].ToString() != "" ? _nRow["invoiceno_payTypCd"].ToString() : "CD";
+            string boxTypCd = _nRow["invoiceno_boxTypCd"].ToString() != "" ? _nRow["invoiceno_boxTypCd"].ToString() : "S";
+            string wblNo = _nRow["wblNo"].ToString();
+            string midx = _nRow["orderNo"].ToString();
+
+            DataRow newRow = m_dtTable_Cj_Base.NewRow();
+            foreach (DataColumn col in m_dtTable_Cj_Base.Columns)
+            {
+                if (_nRow.Table.Columns.Contains(col.ColumnName) && _nRow[col.ColumnName] != System.DBNull.Value)
+                    newRow[col.ColumnName] = _nRow[col.ColumnName];
+            }
+            newRow["ordNo"] = midx;
+            newRow["payTypCd"] = payTypCd;
+            newRow["boxTypCd"] = boxTypCd;
+
+            HanjinInvoiceTable hanjinInvoiceTable = new HanjinInvoiceTable(GVar.Db);
+            if (!_existingSet.Contains(wblNo))
+            {
+                _pendingInserts.Add(hanjinInvoiceTable.BuildInsertValuesTuple(newRow));
+                _existingSet.Add(wblNo);
+            }
+            else
+            {
+                hanjinInvoiceTable.UpdateRow(newRow);
+            }
+
+            foreach (string sno in _nRow["detail_sno_temp"].ToString().Split(';'))
+            {
+                if (sno == string.Empty) continue;
+                string[] key = sno.Split(':');
+                _pendingUpdates.Add(new HanjinPendingItem_hj
+                {
+                    Midx = midx,
+                    Seq = key[0],
+                    Subseq = key.Length > 1 ? key[1] : "0",
+                    WblNo = wblNo,
+                    PayTypCd = payTypCd,
+                    BoxTypCd = boxTypCd,
+                });
+            }
+            _checkedWblSet.Add(wblNo);
+        }
+    }
+}
