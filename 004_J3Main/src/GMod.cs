@@ -222,7 +222,7 @@ namespace J3Main
             if (_cfgFile != null)
                 LoadWindowLocation(_wnd, _cfgFile);
 
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
             {
                 //엑셀 버튼을 숨김
                 //객체가 없으면 에러가 남
@@ -849,7 +849,7 @@ namespace J3Main
         public static bool ExportToExcel(MjDataGrid _dataGrid, bool _isAllowPrinting = false, string _sFormName = "", bool _isAllowSubTotalColor = false,
             bool _bMargeMustYn = false, bool _isShowBandsHeader = false, bool _isOpenExcel = true, bool _isSkipMsgBox = false, bool _bTitleYn = false, string _sTitleMsg = "", string _sSubTitleMsg = "", bool _isJegoReport = false, object _exportOptionsEx = null, bool _isOnlySelection = false)
         {
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
                 return false;
 
             //권한 체크.
@@ -900,7 +900,7 @@ namespace J3Main
             // With this add-on and a stock report, the file name puts the form name first instead
             // of the "Exp" prefix.
             bool isAddMasterSlipNoExcel = false;
-            if (GVar.ConfigDB.AddonElreRio && _isJegoReport)
+            if (GVar.ConfigDB.AddonJHService && _isJegoReport)
             {
                 _sExciFileName = string.Format("{0}_{1}", sFormName, DateTime.Now.ToString("yyMMdd_HHmmss"));
                 isAddMasterSlipNoExcel = true;
@@ -2273,7 +2273,7 @@ namespace J3Main
         /// </summary>
         public static void ExportToExcel_Multy(MjDataGrid[] _dataGrids, string[] _sheetNames, string _sFileName = "", bool _bMsgYn = false)
         {
-            if (GVar.ConfigDB.AddonTalraVio)
+            if (GVar.ConfigDB.AddonToolSmart)
                 return;
 
             //권한 체크.

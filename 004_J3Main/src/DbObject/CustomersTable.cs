@@ -395,7 +395,7 @@ namespace J3Main.DbObject
             string sSql = string.Empty;
             sSql = "SELECT code, limit_amt, cur_recvbl, comp_alias, limit_amt_off_yn, limit_amt";
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sSql += " , han_deposit_amt";
             }
@@ -418,7 +418,7 @@ namespace J3Main.DbObject
 
             bool limitOff = (bool)_dtRowCust["limit_amt_off_yn"];
             double limitAmt = (double)_dtRowCust["limit_amt"];
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 limitAmt += (double)_dtRowCust["han_deposit_amt"];
             }
@@ -1799,7 +1799,7 @@ namespace J3Main.DbObject
 
             sSql += ", quickorder_id, quickorder_passwd, usequickorder ";
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 sSql += ", stockgroup ";
             }
@@ -1808,7 +1808,7 @@ namespace J3Main.DbObject
                 sSql += ", deliverysaleyn ";
             }
             sSql += ", dealtype ";
-            if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "dbuser_e" || GVar.Db.DbUser == "dbuser_f")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "dbuser_e" || GVar.Db.DbUser == "dbuser_f")
             {
                 sSql += ", onlineordertime_yn, onlineordertime ";
             }
@@ -1817,11 +1817,11 @@ namespace J3Main.DbObject
                 sSql += ", rec_cafe24_yn ";
             }
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sSql += ", han_deposit_amt, han_delivery_seq, han_delivery_code";
             }
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 sSql += ", noprintamt";
                 sSql += ", brinelix_temp_allow";
@@ -1833,7 +1833,7 @@ namespace J3Main.DbObject
             }
 
             sSql += ", scode";
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 sSql += ", lebj_autopricedc";
             }
@@ -2085,7 +2085,7 @@ namespace J3Main.DbObject
                 m_db.InsertAppendN(sbSql, string.Format("SHA2('{0}', 256)", GVar.Db.AddSlashes(_dtRow["quickorder_passwd"])));
             m_db.InsertAppendN(sbSql, _dtRow["usequickorder"]);
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 m_db.InsertAppendN(sbSql, _dtRow["stockgroup"]);
             }
@@ -2094,7 +2094,7 @@ namespace J3Main.DbObject
                 m_db.InsertAppendN(sbSql, _dtRow["deliverysaleyn"]);
             }
             m_db.InsertAppendN(sbSql, _dtRow["dealtype"]);
-            if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "dbuser_e" || GVar.Db.DbUser == "dbuser_f")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "dbuser_e" || GVar.Db.DbUser == "dbuser_f")
             {
                 m_db.InsertAppendN(sbSql, _dtRow["onlineordertime_yn"]);
                 m_db.InsertAppendA(sbSql, _dtRow["onlineordertime"]);
@@ -2104,13 +2104,13 @@ namespace J3Main.DbObject
                 m_db.InsertAppendN(sbSql, _dtRow["rec_cafe24_yn"]);
             }
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 m_db.InsertAppendN(sbSql, _dtRow["han_deposit_amt"]);
                 m_db.InsertAppendN(sbSql, _dtRow["han_delivery_seq"]);
                 m_db.InsertAppendN(sbSql, _dtRow["han_delivery_code"]);
             }
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 m_db.InsertAppendN(sbSql, _dtRow["noprintamt"]);
                 m_db.InsertAppendN(sbSql, _dtRow["brinelix_temp_allow"]);
@@ -2128,7 +2128,7 @@ namespace J3Main.DbObject
 
             m_db.InsertAppendN(sbSql, _dtRow["scode"]);
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 m_db.InsertAppendA(sbSql, _dtRow["lebj_autopricedc"]);
             }
@@ -2531,7 +2531,7 @@ namespace J3Main.DbObject
 
             m_db.UpdateAppendN(sbSql, _dtRow, "usequickorder");
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 m_db.UpdateAppendN(sbSql, _dtRow, "stockgroup");
             }
@@ -2540,7 +2540,7 @@ namespace J3Main.DbObject
                 m_db.UpdateAppendN(sbSql, _dtRow, "deliverysaleyn");
             }
             m_db.UpdateAppendN(sbSql, _dtRow, "dealtype");
-            if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "dbuser_e" || GVar.Db.DbUser == "dbuser_f")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "dbuser_e" || GVar.Db.DbUser == "dbuser_f")
             {
                 m_db.UpdateAppendN(sbSql, _dtRow, "onlineordertime_yn");
                 m_db.UpdateAppendA(sbSql, _dtRow, "onlineordertime");
@@ -2550,13 +2550,13 @@ namespace J3Main.DbObject
                 m_db.UpdateAppendN(sbSql, _dtRow, "rec_cafe24_yn");
             }
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 m_db.UpdateAppendN(sbSql, _dtRow, "han_deposit_amt");
                 m_db.UpdateAppendN(sbSql, _dtRow, "han_delivery_seq");
                 m_db.UpdateAppendN(sbSql, _dtRow, "han_delivery_code");
             }
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 m_db.UpdateAppendN(sbSql, _dtRow, "noprintamt");
                 m_db.UpdateAppendN(sbSql, _dtRow, "brinelix_temp_allow");
@@ -2574,7 +2574,7 @@ namespace J3Main.DbObject
 
             m_db.UpdateAppendN(sbSql, _dtRow, "scode");
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 m_db.UpdateAppendA(sbSql, _dtRow, "lebj_autopricedc");
             }
@@ -3109,7 +3109,7 @@ namespace J3Main.DbObject
 
             sSql += ", a.quickorder_id, '' AS quickorder_passwd, a.quickorder_passwd AS chkquickpasswd, a.usequickorder ";
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 sSql += ", a.stockgroup, IF(a.stockgroup = 0, '직영', '대리점') AS stockgroupname";
             }
@@ -3118,7 +3118,7 @@ namespace J3Main.DbObject
                 sSql += ", a.deliverysaleyn ";
             }
             sSql += ", a.dealtype ";
-            if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "dbuser_e" || GVar.Db.DbUser == "dbuser_f")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "dbuser_e" || GVar.Db.DbUser == "dbuser_f")
             {
                 sSql += ", a.onlineordertime_yn, a.onlineordertime ";
             }
@@ -3126,11 +3126,11 @@ namespace J3Main.DbObject
             {
                 sSql += ", a.rec_cafe24_yn ";
             }
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sSql += ", a.han_deposit_amt, a.han_delivery_seq, a.han_delivery_code";
             }
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 sSql += ", a.noprintamt";
                 sSql += ", a.brinelix_temp_allow";
@@ -3142,7 +3142,7 @@ namespace J3Main.DbObject
 
             sSql += ", a.scode";
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 sSql += ", a.lebj_autopricedc";
             }
@@ -3942,7 +3942,7 @@ namespace J3Main.DbObject
             dr["Comment"] = "발주퀵 사용여부";
             dt.Rows.Add(dr);
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
             {
                 dr = dt.NewRow();
                 dr["Field"] = "stockgroup";

@@ -111,7 +111,7 @@ namespace J3Main.DbObject
             {
                 sql += ", special_Price_hidden"; //할인판매가
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 sql += ", sndCustNm, sndTelNo, sndHandNo, sndZipCd, sndCustAddr1, sndCustAddr2"; //롯데택배 보내는사람정보 추가
             }
@@ -185,7 +185,7 @@ namespace J3Main.DbObject
             {
                 m_db.InsertAppendA(sbColumn, _dtRow["special_Price_hidden"]);
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 m_db.InsertAppendA(sbColumn, _dtRow["sndCustNm"]);
                 m_db.InsertAppendA(sbColumn, _dtRow["sndTelNo"]);
@@ -367,7 +367,7 @@ namespace J3Main.DbObject
             {
                 m_db.UpdateAppendN(sbSet, _dtRow, "special_Price_hidden");
             }
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 m_db.UpdateAppendA(sbSet, _dtRow, "sndCustNm");
                 m_db.UpdateAppendA(sbSet, _dtRow, "sndTelNo");

@@ -44,12 +44,12 @@ namespace J3Main.DbObject
             sql = "INSERT INTO " + TABLE_NAME;
             sql += " (ocode, biztype, title, cont, ccode, noticegroup, data_created, data_creator, data_updater";
 
-            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor || GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu || GVar.ConfigDB.AddonHanForYu)
             {
                 sql += ", attachment_moto";
             }
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 sql += ", start_date";
                 sql += ", end_date";
@@ -70,12 +70,12 @@ namespace J3Main.DbObject
             m_db.InsertAppendN(sbVal, _dtRow["data_creator"]);
             m_db.InsertAppendN(sbVal, _dtRow["data_updater"]);
 
-            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
             {
                 m_db.InsertAppendA(sbVal, _dtRow["attachment_moto"]);
             }
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
             {
                 m_db.InsertAppendD(sbVal, _dtRow["start_date"]);
                 m_db.InsertAppendD(sbVal, _dtRow["end_date"]);
@@ -95,7 +95,7 @@ namespace J3Main.DbObject
             // notice.
             GetCountAll(m_db, true);
 
-            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
             {
                 this.UpLoadFile(_dtRow);
             }
@@ -116,7 +116,7 @@ namespace J3Main.DbObject
                 if (!IsValidInput(SaveMode.ADDNEW, _dtRow))
                     return false;
 
-            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
             {
                 // An empty attachment_moto counts as no attachment and takes the single-statement
                 // path.
@@ -134,7 +134,7 @@ namespace J3Main.DbObject
                 sql = "INSERT INTO " + TABLE_NAME;
                 sql += " (ocode, biztype, title, cont, ccode, noticegroup, data_created, data_creator, data_updater";
 
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     sql += ", start_date";
                     sql += ", end_date";
@@ -154,7 +154,7 @@ namespace J3Main.DbObject
                 m_db.InsertAppendN(sbVal, _dtRow["data_creator"]);
                 m_db.InsertAppendN(sbVal, _dtRow["data_updater"]);
 
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     m_db.InsertAppendD(sbVal, _dtRow["start_date"]);
                     m_db.InsertAppendD(sbVal, _dtRow["end_date"]);
@@ -194,7 +194,7 @@ namespace J3Main.DbObject
                             sql = "INSERT INTO " + TABLE_NAME;
                             sql += " (ocode, biztype, title, cont, ccode, noticegroup, data_created, data_creator, data_updater, attachment_moto";
 
-                            if (GVar.ConfigDB.AddonValriNor)
+                            if (GVar.ConfigDB.AddonHanForYu)
                             {
                                 sql += ", start_date";
                                 sql += ", end_date";
@@ -213,7 +213,7 @@ namespace J3Main.DbObject
                             m_db.InsertAppendN(sbVal, _dtRow["data_updater"]);
                             m_db.InsertAppendA(sbVal, _dtRow["attachment_moto"]);
 
-                            if (GVar.ConfigDB.AddonValriNor)
+                            if (GVar.ConfigDB.AddonHanForYu)
                             {
                                 m_db.InsertAppendD(sbVal, _dtRow["start_date"]);
                                 m_db.InsertAppendD(sbVal, _dtRow["end_date"]);
@@ -234,7 +234,7 @@ namespace J3Main.DbObject
                             // The upload needs the key of the copy just inserted.
                             _dtRow[CODE_FIELD] = GVar.Db.GetLastInsertID();
 
-                            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                             {
                                 this.UpLoadFile(_dtRow);
                             }
@@ -263,7 +263,7 @@ namespace J3Main.DbObject
                 if (!IsValidInput(SaveMode.EDIT, _dtRow))
                     return false;
 
-            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
             {
                 if (_dtRow["noticegroup"].ToString() != "" || _dtRow["noticegroup"].ToString() != "0")
                 {
@@ -295,12 +295,12 @@ namespace J3Main.DbObject
                 m_db.UpdateAppendA(sbVal, _dtRow, "noticegroup");
                 m_db.UpdateAppendN(sbVal, _dtRow, "data_updater");
 
-                if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                 {
                     m_db.UpdateAppendA(sbVal, _dtRow, "attachment_moto");
                 }
 
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     m_db.UpdateAppendD(sbVal, _dtRow, "start_date");
                     m_db.UpdateAppendD(sbVal, _dtRow, "end_date");
@@ -316,7 +316,7 @@ namespace J3Main.DbObject
                 if (m_db.ExecuteNonQuery(sql) <= 0)
                     return false;
 
-                if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                 {
                     this.UpLoadFile(_dtRow);
                 }
@@ -355,12 +355,12 @@ namespace J3Main.DbObject
                                     m_db.UpdateAppendA(sbVal, _dtRow, "noticegroup");
                                     m_db.UpdateAppendN(sbVal, _dtRow, "data_updater");
 
-                                    if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                                    if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                                     {
                                         m_db.UpdateAppendA(sbVal, _dtRow, "attachment_moto");
                                     }
 
-                                    if (GVar.ConfigDB.AddonValriNor)
+                                    if (GVar.ConfigDB.AddonHanForYu)
                                     {
                                         m_db.UpdateAppendD(sbVal, _dtRow, "start_date");
                                         m_db.UpdateAppendD(sbVal, _dtRow, "end_date");
@@ -378,7 +378,7 @@ namespace J3Main.DbObject
                                     // file is filed under that row.
                                     _dtRow[CODE_FIELD] = dtTmp.Rows[i][CODE_FIELD];
 
-                                    if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                                    if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                                     {
                                         this.UpLoadFile(_dtRow);
                                     }
@@ -412,12 +412,12 @@ namespace J3Main.DbObject
                                 m_db.UpdateAppendA(sbVal, _dtRow, "noticegroup");
                                 m_db.UpdateAppendN(sbVal, _dtRow, "data_updater");
 
-                                if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                                if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                                 {
                                     m_db.UpdateAppendA(sbVal, _dtRow, "attachment_moto");
                                 }
 
-                                if (GVar.ConfigDB.AddonValriNor)
+                                if (GVar.ConfigDB.AddonHanForYu)
                                 {
                                     m_db.UpdateAppendD(sbVal, _dtRow, "start_date");
                                     m_db.UpdateAppendD(sbVal, _dtRow, "end_date");
@@ -432,7 +432,7 @@ namespace J3Main.DbObject
 
                                 _dtRow[CODE_FIELD] = dtTmp.Rows[i][CODE_FIELD];
 
-                                if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                                if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                                 {
                                     this.UpLoadFile(_dtRow);
                                 }
@@ -454,12 +454,12 @@ namespace J3Main.DbObject
                         m_db.UpdateAppendA(sbVal, _dtRow, "noticegroup");
                         m_db.UpdateAppendN(sbVal, _dtRow, "data_updater");
 
-                        if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                        if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                         {
                             m_db.UpdateAppendA(sbVal, _dtRow, "attachment_moto");
                         }
 
-                        if (GVar.ConfigDB.AddonValriNor)
+                        if (GVar.ConfigDB.AddonHanForYu)
                         {
                             m_db.UpdateAppendD(sbVal, _dtRow, "start_date");
                             m_db.UpdateAppendD(sbVal, _dtRow, "end_date");
@@ -473,7 +473,7 @@ namespace J3Main.DbObject
                         if (m_db.ExecuteNonQuery(sql) <= 0)
                             return false;
 
-                        if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+                        if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
                         {
                             this.UpLoadFile(_dtRow);
                         }
@@ -591,7 +591,7 @@ namespace J3Main.DbObject
         {
             // Uploads only when the row carries an attachment_moto_change column equal to 1.
             // int.Parse throws if that value is empty or not a number.
-            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
             {
                 bool _isChanged = false;
                 if (_dtRow.Table.Columns.Contains("attachment_moto_change"))
@@ -618,7 +618,7 @@ namespace J3Main.DbObject
         /// </summary>
         private void DeleteMotoFile(int _iDelType, string _nidx)
         {
-            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonAllalor || GVar.ConfigDB.AddonHanForYu)
             {
                 string sql2 = string.Empty;
                 int i;

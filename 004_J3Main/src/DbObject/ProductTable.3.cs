@@ -453,7 +453,7 @@ namespace J3Main.DbObject
 			}
 
 			// 사용자애드온 항목 추가
-			if (GVar.ConfigDB.AddonZendatroYn)
+			if (GVar.ConfigDB.AddonBrinelix1937Yn)
 			{
 				m_db.UpdateAppendA(sql, _dtRow, "mainCategory");
 				m_db.UpdateAppendA(sql, _dtRow, "subCategory");
@@ -471,13 +471,13 @@ namespace J3Main.DbObject
 			}
 
 			//#0002270 애드온 관련사항.
-			if (GVar.ConfigDB.AddonLanvotec)
+			if (GVar.ConfigDB.AddonGoldentr)
 			{
 				m_db.UpdateAppendN(sql, _dtRow, "cj_box_type");     //CJ사용에서 박스 바꿨을 경우.
 				m_db.UpdateAppendN(sql, _dtRow, "invpackqty");     //CJ사용에서 박스 바꿨을 경우.
 			}
 
-			if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "talbeto")
+			if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "talbeto")
 			{
 				m_db.UpdateAppendN(sql, _dtRow, "online_prod_ordertime_yn");
 				m_db.UpdateAppendA(sql, _dtRow, "online_prod_ordertime");
@@ -491,7 +491,7 @@ namespace J3Main.DbObject
 			m_db.UpdateAppendN(sql, _dtRow, "eord_is_box_only_ord");				//i-ORDER 최소구매수량 박스 단위로만 주문가능
 
 			//#0002062 숨김(검색제외) 자동 처리
-			if (GVar.ConfigDB.AddonAlrovex == true)
+			if (GVar.ConfigDB.AddonLebj6307 == true)
 			{
 				if (GVar.License.RegisterID == "alrovex" || GVar.License.RegisterID == "zalbereltest")
 				{

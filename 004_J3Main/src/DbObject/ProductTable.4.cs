@@ -45,7 +45,7 @@ namespace J3Main.DbObject
 
             if ((GVar.ConfigDB.AddonBoxManage2) 
                 || (GVar.ConfigDB.AddonProductSet && bool.Parse(GVar.ConfigDB.GetValue("세트상품단가자동계산여부", "False"))) 
-                || (GVar.ConfigDB.AddonMarsaYn) || (GVar.ConfigDB.AddonValriNor))             // 신박스권역용
+                || (GVar.ConfigDB.AddonMarsaYn) || (GVar.ConfigDB.AddonHanForYu))             // 신박스권역용
             {
                 // Each office is updated one by one, because the auto-calculation steps need each
                 // office's own ocode. Without any of these add-ons, a single UPDATE covers every
@@ -59,10 +59,10 @@ namespace J3Main.DbObject
 
                     sql = "UPDATE product_d SET ";
 
-                    // Under AddonValriNor every office except office 1 gets a shifted price set:
+                    // Under AddonHanForYu every office except office 1 gets a shifted price set:
                     // buyprice takes the row's saleprice, and both saleprice and baseprice take
                     // the row's baseprice. Office 1 keeps the row's prices as they are.
-                    if (GVar.ConfigDB.AddonValriNor && GMod.ConvertToInt(dr["code"]) != 1)
+                    if (GVar.ConfigDB.AddonHanForYu && GMod.ConvertToInt(dr["code"]) != 1)
                     {
                         m_db.UpdateAppendN(sb, "buyprice", _dtRow["saleprice"]);
                         m_db.UpdateAppendN(sb, "saleprice", _dtRow["baseprice"]);

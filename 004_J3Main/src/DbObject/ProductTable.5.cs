@@ -523,7 +523,7 @@ namespace J3Main.DbObject
         {
             // With this add-on only head office (office code 1) may change products; other offices
             // are stopped with a message.
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.", "확인");
                 return false;
@@ -618,13 +618,13 @@ namespace J3Main.DbObject
 
                 // Under this add-on, branch offices get shifted prices: buyprice takes the row's
                 // saleprice, and both saleprice and baseprice take its baseprice.
-                if (GVar.ConfigDB.AddonValriNor && GMod.ConvertToInt(dr_office["code"]) != 1)
+                if (GVar.ConfigDB.AddonHanForYu && GMod.ConvertToInt(dr_office["code"]) != 1)
                 {
                     m_db.UpdateAppendN(sb, "buyprice", _dtRow["saleprice"]);
                     m_db.UpdateAppendN(sb, "saleprice", _dtRow["baseprice"]);
                     m_db.UpdateAppendN(sb, "baseprice", _dtRow["baseprice"]);
                 }
-                else if (GVar.ConfigDB.AddonEvtaVik && GVar.LoginUser.OfficeCode == 1)
+                else if (GVar.ConfigDB.AddonOneFood && GVar.LoginUser.OfficeCode == 1)
                 {
                     // Under this add-on, when head office saves and the office has a fee row for
                     // this product, that office's buyprice is the row's buyprice raised by the fee
@@ -901,7 +901,7 @@ namespace J3Main.DbObject
                 return true;
             }
 
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 return true;
             }

@@ -33,7 +33,7 @@ namespace J3Main.DbObject
             }
 
             bool isSubmainProdAllApplyNot = false;
-            if ((!GVar.ConfigDB.AddonValriNor && GVar.ConfigDB.GetValue("상품모든사업장적용(일반)", false.ToString()) != true.ToString()) && GVar.ConfigDB.GetValue("상품등록시현사업장에만단가적용", false.ToString()) == true.ToString())
+            if ((!GVar.ConfigDB.AddonHanForYu && GVar.ConfigDB.GetValue("상품모든사업장적용(일반)", false.ToString()) != true.ToString()) && GVar.ConfigDB.GetValue("상품등록시현사업장에만단가적용", false.ToString()) == true.ToString())
             {
                 isSubmainProdAllApplyNot = true;
             }
@@ -78,7 +78,7 @@ namespace J3Main.DbObject
                 m_db.InsertAppendN(strFieldInsert, _dtRow["code"]);
                 m_db.InsertAppendN(strFieldInsert, dtOfficeCode["code"]);
 
-                if (GVar.ConfigDB.AddonValriNor && GMod.ConvertToInt(dtOfficeCode["code"]) != 1)
+                if (GVar.ConfigDB.AddonHanForYu && GMod.ConvertToInt(dtOfficeCode["code"]) != 1)
                 {
                     m_db.InsertAppendN(strFieldInsert, _dtRow["saleprice"]);
                     m_db.InsertAppendN(strFieldInsert, _dtRow["baseprice"]);

@@ -290,7 +290,7 @@ namespace J3Main.DbObject {
 				strQuery += " , lot_yn, accept_code, certificate_yn";
 				strQuery += " , belnenor_exclusion";
 			}
-			if (GVar.ConfigDB.AddonZendatroYn) {
+			if (GVar.ConfigDB.AddonBrinelix1937Yn) {
 				strQuery += " , mainCategory, subCategory";
 			}
 			if (GVar.ConfigDB.AddonMarsaYn) {
@@ -299,11 +299,11 @@ namespace J3Main.DbObject {
 			if (GVar.ConfigDB.AddonWeblink) {
 				strQuery += " , fish_use_yn";
 			}
-			if (GVar.ConfigDB.AddonLanvotec) {
+			if (GVar.ConfigDB.AddonGoldentr) {
 				strQuery += " , cj_box_type, invpackqty";
 			}
 
-			if (GVar.ConfigDB.AddonZendatroYn ||
+			if (GVar.ConfigDB.AddonBrinelix1937Yn ||
 				GVar.Db.DbUser == "talbeto") {
 				strQuery += ", online_prod_ordertime_yn";
 				strQuery += ", online_prod_ordertime ";
@@ -320,7 +320,7 @@ namespace J3Main.DbObject {
 			strQuery += ", eord_Infinite_stock ";
 			strQuery += ", eord_is_box_only_ord ";
 
-			if (GVar.ConfigDB.AddonAlrovex) {
+			if (GVar.ConfigDB.AddonLebj6307) {
 				// This column needs both the add-on flag and one of the two register IDs. The
 				// value side nests the same two tests.
 				if (GVar.License.RegisterID == "alrovex" || GVar.License.RegisterID == "zalbereltest") {
@@ -629,7 +629,7 @@ namespace J3Main.DbObject {
 				m_db.InsertAppendN(stbData, _dtRow["certificate_yn"]);
 				m_db.InsertAppendN(stbData, _dtRow["belnenor_exclusion"]);
 			}
-			if (GVar.ConfigDB.AddonZendatroYn) {
+			if (GVar.ConfigDB.AddonBrinelix1937Yn) {
 				m_db.InsertAppendA(stbData, _dtRow["mainCategory"]);
 				m_db.InsertAppendA(stbData, _dtRow["subCategory"]);
 			}
@@ -639,12 +639,12 @@ namespace J3Main.DbObject {
 			if (GVar.ConfigDB.AddonWeblink) {
 				m_db.InsertAppendN(stbData, _dtRow["fish_use_yn"]);
 			}
-			if (GVar.ConfigDB.AddonLanvotec) {
+			if (GVar.ConfigDB.AddonGoldentr) {
 				m_db.InsertAppendN(stbData, _dtRow["cj_box_type"]);
 				m_db.InsertAppendN(stbData, _dtRow["invpackqty"]);
 			}
 
-			if (GVar.ConfigDB.AddonZendatroYn ||
+			if (GVar.ConfigDB.AddonBrinelix1937Yn ||
 				GVar.Db.DbUser == "talbeto") {
 				m_db.InsertAppendN(stbData, _dtRow["online_prod_ordertime_yn"]);
 				m_db.InsertAppendA(stbData, _dtRow["online_prod_ordertime"]);
@@ -658,7 +658,7 @@ namespace J3Main.DbObject {
 			m_db.InsertAppendN(stbData, _dtRow["eord_Infinite_stock"]);
 			m_db.InsertAppendN(stbData, _dtRow["eord_is_box_only_ord"]);
 
-			if (GVar.ConfigDB.AddonAlrovex) {
+			if (GVar.ConfigDB.AddonLebj6307) {
 				if (GVar.License.RegisterID == "alrovex" || GVar.License.RegisterID == "zalbereltest") {
 					m_db.InsertAppendN(stbData, _dtRow["lebj_autoexclyn"]);
 				}

@@ -222,7 +222,7 @@ namespace J3Main.DbObject
                 strQuery += ", lot_seq, lot_num, lot_num_real";
             }
 
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 strQuery += ", brinelix_print_type";
             }
@@ -232,7 +232,7 @@ namespace J3Main.DbObject
                 strQuery += ", shop_type";
             }
 
-            if (GVar.ConfigDB.AddonValriNor && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonHanForYu && m_bizMode == BizMode.SALE)
             {
                 if (_dtRow.Table.Columns.Contains("han_eventdc_name"))
                 {
@@ -492,7 +492,7 @@ namespace J3Main.DbObject
                 m_db.InsertAppendA(sbQuery, _dtRow["lot_num_real"]);
             }
 
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 m_db.InsertAppendN(sbQuery, _dtRow["brinelix_print_type"]);
             }
@@ -502,7 +502,7 @@ namespace J3Main.DbObject
                 m_db.InsertAppendN(sbQuery, _dtRow["shop_type"]);
             }
 
-            if (GVar.ConfigDB.AddonValriNor && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonHanForYu && m_bizMode == BizMode.SALE)
             {
                 if (_dtRow.Table.Columns.Contains("han_eventdc_name"))
                 {

@@ -49,7 +49,7 @@ namespace J3Main.DbObject
 
             // han_eventdc_name is added only when both the option is on and the column is present.
             // The value loop checks the same pair so the column and value counts match.
-            if (GVar.ConfigDB.AddonValriNor && _dt.Columns.Contains("han_eventdc_name"))
+            if (GVar.ConfigDB.AddonHanForYu && _dt.Columns.Contains("han_eventdc_name"))
             {
                 qry += ", han_eventdc_name";
             }
@@ -109,7 +109,7 @@ namespace J3Main.DbObject
                     m_db.InsertAppendA(sb, row["bundle_seq"]);
                 }
 
-                if (GVar.ConfigDB.AddonValriNor && _dt.Columns.Contains("han_eventdc_name"))
+                if (GVar.ConfigDB.AddonHanForYu && _dt.Columns.Contains("han_eventdc_name"))
                 {
                     m_db.InsertAppendA(sb, row["han_eventdc_name"]);
                 }
@@ -146,7 +146,7 @@ namespace J3Main.DbObject
             qry = "INSERT INTO salehold (holdno, seq, holddatetime, ccode, ocode, pcode, scode, qty, ";
             qry += " price, sup_amt, vat, dc, tot_amt, tax_type, data_created, data_creator, data_updater, pname, sale_remarks";
 
-            if (GVar.ConfigDB.AddonValriNor && _dtRow.Table.Columns.Contains("han_eventdc_name"))
+            if (GVar.ConfigDB.AddonHanForYu && _dtRow.Table.Columns.Contains("han_eventdc_name"))
             {
                 qry += " , han_eventdc_name";
             }
@@ -183,7 +183,7 @@ namespace J3Main.DbObject
             m_db.InsertAppendA(sb, _dtRow["pname"]);
             m_db.InsertAppendA(sb, _dtRow["sale_remarks"]);           
 
-            if (GVar.ConfigDB.AddonValriNor && _dtRow.Table.Columns.Contains("han_eventdc_name"))
+            if (GVar.ConfigDB.AddonHanForYu && _dtRow.Table.Columns.Contains("han_eventdc_name"))
             {
                 m_db.InsertAppendA(sb, _dtRow["han_eventdc_name"]);
             }

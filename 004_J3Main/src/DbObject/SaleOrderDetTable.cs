@@ -162,7 +162,7 @@ namespace J3Main.DbObject
                 queryInsert += ", sale_ord_ccode";
             }
             
-            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonLanvotec && _dtRow.Table.Columns.Contains("istoday"))
+            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonGoldentr && _dtRow.Table.Columns.Contains("istoday"))
             {
                 queryInsert += ", istoday";
             }
@@ -351,7 +351,7 @@ namespace J3Main.DbObject
                 }
             }
 
-            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonLanvotec && _dtRow.Table.Columns.Contains("istoday"))
+            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonGoldentr && _dtRow.Table.Columns.Contains("istoday"))
             {
                 m_db.InsertAppendN(rowText, _dtRow["istoday"]);
             }
@@ -531,7 +531,7 @@ namespace J3Main.DbObject
                 m_db.UpdateAppendN(query2, _dtRow, "sale_ord_ccode");
             }
 
-            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonLanvotec)
+            if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonGoldentr)
             {
                 // 판매자료에 수량검사값 전달
                 m_db.UpdateAppendN(query2, _dtRow, "insp_qty");

@@ -103,7 +103,7 @@ namespace J3Main.DbObject
             // The Allalor columns are split into two blocks with the Cp2201 columns between them.
             // The VALUES section repeats this split, so the two must stay interleaved in exactly
             // this order.
-            if (GVar.ConfigDB.AddonTalraVio && m_bizMode == BizMode.SALE) sql += ", tools_returned, tools_return_user";
+            if (GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE) sql += ", tools_returned, tools_return_user";
             if (GVar.ConfigDB.AddonAllalor)
             {
                 sql += ", attachment_moto, invoiceno_moto";
@@ -125,7 +125,7 @@ namespace J3Main.DbObject
                 sql += ", belnenor_type, dealdate, dlvdate";
                 sql += ", belnenor_memo";
             }
-            if (GVar.ConfigDB.AddonBrarevio && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE)
             {
                 sql += ", ask_delivery_type, ask_shipping_type, ask_packing, ask_memo, ask_price, ask_ship_charge, ask_special_charge, ask_etc_charge";
             }
@@ -173,7 +173,7 @@ namespace J3Main.DbObject
                 if (m_bizMode == BizMode.SALE)
                     m_db.InsertAppendN(sbSql, _dtRow["vehicle_code"]);
             }
-            if (GVar.ConfigDB.AddonTalraVio && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE)
             {
                 m_db.InsertAppendN(sbSql, _dtRow["tools_returned"]);
                 m_db.InsertAppendN(sbSql, _dtRow["tools_return_user"]);
@@ -203,7 +203,7 @@ namespace J3Main.DbObject
                 m_db.InsertAppendD(sbSql, _dtRow["dlvdate"]);
                 m_db.InsertAppendA(sbSql, _dtRow["belnenor_memo"]);
             }
-            if (GVar.ConfigDB.AddonBrarevio && m_bizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE)
             {
                 m_db.InsertAppendN(sbSql, _dtRow["ask_delivery_type"]);
                 m_db.InsertAppendN(sbSql, _dtRow["ask_shipping_type"]);
@@ -279,7 +279,7 @@ namespace J3Main.DbObject
                     m_db.UpdateAppendN(sbSql, _dtRow, _fieldName);
                     // With the TalraVio addon on a sale, changing any of these fields also
                     // re-saves phone, mobile and main address from the same row.
-                    if (GVar.ConfigDB.AddonTalraVio && m_bizMode == BizMode.SALE)
+                    if (GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE)
                     {
                         m_db.UpdateAppendA(sbSql, _dtRow, "consignee_telno");
                         m_db.UpdateAppendA(sbSql, _dtRow, "consignee_hpno");
@@ -335,7 +335,7 @@ namespace J3Main.DbObject
                 case "ask_ship_charge":
                 case "ask_special_charge":
                 case "ask_etc_charge":
-                    if (GVar.ConfigDB.AddonBrarevio && m_bizMode == BizMode.SALE)
+                    if (GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE)
                     {
                         m_db.UpdateAppendN(sbSql, _dtRow, _fieldName);
                         break;
@@ -343,7 +343,7 @@ namespace J3Main.DbObject
                     break;
                 case "ask_packing":
                 case "ask_memo":
-                    if (GVar.ConfigDB.AddonBrarevio && m_bizMode == BizMode.SALE)
+                    if (GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE)
                     {
                         m_db.UpdateAppendA(sbSql, _dtRow, _fieldName);
                         break;

@@ -236,7 +236,7 @@ namespace J3Main.DbObject
             // curGoodQty is the quantity before the change and curBadQty the quantity after it.
             // When the config flag is 1, both are reduced by the open sale_request quantity.
             // Example: stock 5, open requests 2, change -4 gives good 3 and bad -1.
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 if (isJefupsuChk == 1)
                 {
@@ -327,7 +327,7 @@ namespace J3Main.DbObject
             }
 
             // 주주몰 - 솔루션 연동 관련
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 // Logs a shortage only when this change takes available stock from non-negative to
                 // zero or below.
@@ -1147,7 +1147,7 @@ namespace J3Main.DbObject
             // The manufacturing add-ons add makelist rows. With makemode 1, the detail lines are
             // added as stock; with makemode 0, the header's good quantity (qty - badqty) is added.
             // These branches always filter by office, even when stock is shared.
-            if (GVar.ConfigDB.AddonJejoPro || GVar.ConfigDB.AddonSyvaTor)
+            if (GVar.ConfigDB.AddonJejoPro || GVar.ConfigDB.AddonBritetiaCST)
             {
                 stockCurrentSQL += " UNION ALL";
                 stockCurrentSQL += " SELECT s.pcode, s.qty AS cur_qty ";
@@ -1301,7 +1301,7 @@ namespace J3Main.DbObject
 
             // SyvaTor also removes the quantities it added above (with the signs reversed), so on
             // that add-on those two makelist flows add up to zero.
-            if (GVar.ConfigDB.AddonSyvaTor)
+            if (GVar.ConfigDB.AddonBritetiaCST)
             {
                 stockCurrentSQL += " UNION ALL";
                 stockCurrentSQL += " SELECT m.pcode, -(m.qty-m.badqty) AS cur_qty ";
@@ -3214,7 +3214,7 @@ namespace J3Main.DbObject
                             return;
                         }
 
-                        if (GVar.ConfigDB.AddonTorrovik)
+                        if (GVar.ConfigDB.AddonChltmdans)
                         {
                             // 1. 해당 창고의 재고 (0인값 포함해서)
                             sSQLCommand = "SELECT a.qty - (ifnull(b.request_qty, 0) + ifnull(b.confirm_qty, 0) + ifnull(b.packstart_qty, 0) + ifnull(b.packdone_qty, 0)) AS qty";
@@ -3258,7 +3258,7 @@ namespace J3Main.DbObject
                     {
                         // 기존 1건 상품에 대한 가능 수량 계산
 
-                        if (GVar.ConfigDB.AddonTorrovik)
+                        if (GVar.ConfigDB.AddonChltmdans)
                         {
                             // 1. 해당 창고의 재고 (0인값 포함해서)
                             sSQLCommand = "SELECT a.qty - (ifnull(b.request_qty, 0) + ifnull(b.confirm_qty, 0) + ifnull(b.packstart_qty, 0) + ifnull(b.packdone_qty, 0)) AS qty";
@@ -3988,7 +3988,7 @@ namespace J3Main.DbObject
                 }
                 else
                 {
-                    if (GVar.ConfigDB.AddonTorrovik)
+                    if (GVar.ConfigDB.AddonChltmdans)
                     {
                         // Torrovik adds product_m.user_define9 to the stock. This is read for
                         // _iPcode, not for the loop's iPcode.

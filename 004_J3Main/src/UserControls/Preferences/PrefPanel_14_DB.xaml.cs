@@ -30,7 +30,7 @@ namespace J3Main.UserControls.Preferences
             {
                 chkStockZeroNotOrd.Content = "가용재고 없을 시 주문불가";
             }
-            if (GVar.ConfigDB.AddonFendedex)
+            if (GVar.ConfigDB.AddonMkseafood)
             {
                 cmbOrderTimeType.Visibility = Visibility.Visible;
                 btnCateOrderTime.Visibility = Visibility.Visible;
@@ -136,9 +136,9 @@ namespace J3Main.UserControls.Preferences
             if ((txtOrderStart.Text.ToString().Equals(txtOrderStart.Tag.ToString()) == false)) { return true; }
             if ((txtOrderEnd.Text.ToString().Equals(txtOrderEnd.Tag.ToString()) == false)) { return true; }
 
-            if (GVar.ConfigDB.AddonFendedex)
+            if (GVar.ConfigDB.AddonMkseafood)
             {
-                // The order-time type takes part in change detection only when the AddonFendedex
+                // The order-time type takes part in change detection only when the AddonMkseafood
                 // option is on. That matches the only case in which it is loaded and saved.
                 if ( (int)cmbOrderTimeType.Tag != cmbOrderTimeType.SelectedIndex) { return true; }
             }
@@ -216,7 +216,7 @@ namespace J3Main.UserControls.Preferences
             // Start and end are stored as one string joined by '~', for example "09:00~18:00".
             // LoadSettings splits it back on '~'.
             m_configDB.SetValue("ON마감시간_" + GVar.LoginUser.OfficeCodeStr, txtOrderStart.Text.ToString() + "~" + txtOrderEnd.Text.ToString());
-            if ( GVar.ConfigDB.AddonFendedex)
+            if ( GVar.ConfigDB.AddonMkseafood)
             {
                 m_configDB.SetValue("ON마감시간방식_" + GVar.LoginUser.OfficeCodeStr, cmbOrderTimeType.SelectedIndex.ToString());
             }
@@ -370,7 +370,7 @@ namespace J3Main.UserControls.Preferences
             txtOrderEnd.Text = m_configDB.GetValue("ON마감시간_" + GVar.LoginUser.OfficeCodeStr, "00:00~24:00").Split('~')[1];
             txtOrderEnd.Tag = txtOrderEnd.Text;
 
-            if (GVar.ConfigDB.AddonFendedex)
+            if (GVar.ConfigDB.AddonMkseafood)
             {
                 // The saved index is restored and snapshotted before ApplyOrderTimeTypeState runs,
                 // so the time boxes are enabled or disabled to match the loaded mode.
@@ -969,17 +969,17 @@ namespace J3Main.UserControls.Preferences
 
         private void cmbOrderTimeType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Without the AddonFendedex option the type combo is collapsed, and its changes are
+            // Without the AddonMkseafood option the type combo is collapsed, and its changes are
             // ignored.
-            if ( GVar.ConfigDB.AddonFendedex == false ) { return; }
+            if ( GVar.ConfigDB.AddonMkseafood == false ) { return; }
             ApplyOrderTimeTypeState();
         }
 
         private void btnCateOrderTime_Click(object sender, RoutedEventArgs e)
         {
-            if (GVar.ConfigDB.AddonFendedex == false) { return; }
+            if (GVar.ConfigDB.AddonMkseafood == false) { return; }
 
-            if ( GVar.ConfigDB.AddonFendedex)
+            if ( GVar.ConfigDB.AddonMkseafood)
             {
                 var dlg = new ProductCategoryOrderTimeWindow()
                 {

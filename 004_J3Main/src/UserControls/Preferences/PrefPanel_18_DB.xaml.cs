@@ -254,7 +254,7 @@ namespace J3Main.UserControls.Preferences
             // The shop-link fields are compared when any of these three add-ons is on, not only
             // the shop-link one, so they must have a Tag and a selected value whenever any of the
             // three is licensed.
-            if (GVar.ConfigDB.AddonShopLinker == true || GVar.ConfigDB.AddonGodo5 == true || GVar.ConfigDB.AddonSyvaTor == true)
+            if (GVar.ConfigDB.AddonShopLinker == true || GVar.ConfigDB.AddonGodo5 == true || GVar.ConfigDB.AddonBritetiaCST == true)
             {
                 if (txtShopLinkerCode.Tag.ToString() != txtShopLinkerCode.Text.ToString())
                     return true;

@@ -61,7 +61,7 @@ namespace J3Main.UserControls.Preferences
             grbPlayAutoMain.Visibility = Visibility.Visible;
             PlayAutoDBPatch();
 
-            if (GVar.ConfigDB.AddonTorrovik) spProdSync.Visibility = Visibility.Visible;
+            if (GVar.ConfigDB.AddonChltmdans) spProdSync.Visibility = Visibility.Visible;
         }
 
         #region =====IPreferences=====
