@@ -17,6 +17,10 @@ namespace CallaVel.DbObject
     /// </summary>
     class Cafe24ProductLinkTable : TableBase
     {
+        /// <summary>Column names, for callers that build SQL or grids over the links.</summary>
+        public const string pcode = "pcode";
+        public const string cafe24Code = "cafe24_code";
+        public const string code2 = "code2";
         private const string TABLE_NAME = "cafe24_prod_link";
         private const string CODE_FIELD = "pcode";                      // 제품코드
         private const string CODE_FIELD2 = "cafe24_code";               // 제품코드

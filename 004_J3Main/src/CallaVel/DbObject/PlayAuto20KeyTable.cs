@@ -20,6 +20,9 @@ namespace CallaVel.DbObject
     /// </summary>
     class PlayAuto20KeyTable : TableBase
     {
+        /// <summary>The table and the office column, for callers that build SQL over it.</summary>
+        public const string Name = "playauto20_key";
+        public const string ocode = "ocode";
 
         private const string TABLE_NAME = "playauto20_key";
         private const string CODE_FIELD = "code";                                 //  발주업체번호

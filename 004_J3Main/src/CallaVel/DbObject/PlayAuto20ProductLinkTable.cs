@@ -17,6 +17,13 @@ namespace CallaVel.DbObject
     /// </summary>
     class PlayAuto20ProductLinkTable : TableBase
     {
+        /// <summary>Column names, for callers that build SQL or grids over the links.</summary>
+        public const string pt_kcode = "pt_kcode";
+        public const string pcode = "pcode";
+        public const string saleCode = "sale_cd";
+        public const string skuCode = "sku_cd";
+        /// <summary>The link grid's delete-button column (no table column).</summary>
+        public const string pt_codeDel = "pt_code_del";
         private const string TABLE_NAME = "playauto20_prod_link";
         private const string CODE_FIELD = "pcode";                      // 제품코드
         private const string CODE_FIELD2 = "sale_cd";                   // 제품코드
