@@ -14,6 +14,16 @@ namespace J3Main
         /// <summary>GetSqlSelect(_iStype)의 행 종류: 0 sale_d의 기본 행 (subseq 0), 1 sale_d_invoice의 추가 송장 행</summary>
         private enum SELECT_GUBUN { SALE_D = 0, SALE_INVOICE_D = 1 }
 
+        /// <summary>
+        /// 줄별 배송지(ship_base_type 0 거래처, 1..5 추가배송지) 수정 여부: 그 열은 AddonZalletra563Yn이 sale_d에 두는 열이고
+        /// (SaleDetTable.AddSaleInvoice가 같은 조건으로 쓴다), 고치는 일은 이 화면의 수정 권한이 있는 사용자만 한다.
+        /// </summary>
+        private bool CanEditInvoiceShipping()
+        {
+            return GVar.ConfigDB.AddonZalletra563Yn
+                && GVar.Auth.GetValue(this.GetType().Name, m_BizMode.ToString(), AuthorityType.EDIT, false);
+        }
+
         /// <summary>배치 에러목록에 한 줄 추가: API 결과 행은 주문번호(orderNo, 곧 midx)로 적는다.</summary>
         private void SetErrDataTable(DataRow _nRow, string _sMsg)
         {
