@@ -39,7 +39,7 @@ namespace J3Main
         /// <summary>
         /// Turns one shop order into a sales slip: a header, one line per product, then extra lines
         /// for discounts, deposit, points, coupons and shipping, then payments. It returns false
-        /// after recording an error on _nRow and undoing the slip. When AddonTorrovik is on, it
+        /// after recording an error on _nRow and undoing the slip. When AddonChltmdans is on, it
         /// also undoes the cafe24_sale_m reservation and the sale_request status.
         /// </summary>
         private bool TransSaleMain(DataRow _nRow, DateTime _destDate, int _IDateType, int _sCode, DataRow _nRow_Cust)
@@ -77,7 +77,7 @@ namespace J3Main
             // Every item must have a shipping request in packed state (status 3) before anything
             // is written. The first item that fails stops the whole order, so a slip never holds
             // only some of the order.
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 for (int i = 0; i < nTableCafe24Det.Rows.Count; i++)
                 {
@@ -90,7 +90,7 @@ namespace J3Main
 
             LoadDataReceipt();
             bool bAddonSale = false;
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 bAddonSale = true;
             }
@@ -132,7 +132,7 @@ namespace J3Main
                         countT++;
                         DataRow nSaleDet = dbSaleDet.GetNewRow(nTableSaleDet);
 
-                        if (GVar.ConfigDB.AddonTorrovik)
+                        if (GVar.ConfigDB.AddonChltmdans)
                         {
                             // The update targets every request in the order's group, not only this
                             // item, and it runs once per item line. iTransCount counts the runs
@@ -165,7 +165,7 @@ namespace J3Main
                             DeleteCafe24Sync_OrderId(_nRow, "cafe24_sale_m");
                             // Puts the requests back to packed (3) so the order can be picked up
                             // again after the slip is deleted.
-                            if (GVar.ConfigDB.AddonTorrovik)
+                            if (GVar.ConfigDB.AddonChltmdans)
                             {
                                 string sQueryUpd = string.Empty;
                                 sQueryUpd = " UPDATE sale_request";
@@ -182,7 +182,7 @@ namespace J3Main
                         }
                     }
                 }
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     // When no request row moved to status 4, the order is not treated as shipped
                     // from a request, and the slip and the claim are removed.
@@ -349,9 +349,9 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
-                    // With AddonTorrovik, a bank-transfer order always records a receipt. Other
+                    // With AddonChltmdans, a bank-transfer order always records a receipt. Other
                     // payment methods record one only when the per-shop skip setting is False.
                     // bool.Parse throws if that setting holds anything other than True or False.
                     if (_nRow["payment_method_name"].ToString().Contains("계좌이체"))
@@ -417,7 +417,7 @@ namespace J3Main
 
             } else
             {
-                // Without AddonTorrovik there is no claim step. An existing midx above zero means
+                // Without AddonChltmdans there is no claim step. An existing midx above zero means
                 // the order already has a slip. The grid row is marked as processed with that slip
                 // number and no new slip is made.
                 string _check_m = GVar.Db.ExecuteScalar("SELECT ifnull(midx, 0) as midx FROM cafe24_sale_m WHERE c24_kcode=" + GMod.ConvertToInt(_nRow["cafe24_key"]).ToString() + " AND order_id='" + _nRow["order_id"].ToString().Replace("'", "''") + "'", false);
@@ -617,7 +617,7 @@ namespace J3Main
 
                 // The receipt rules here are the same as in the claim branch: bank transfers
                 // always record a receipt, and other methods depend on the per-shop skip setting.
-                if (GVar.ConfigDB.AddonTorrovik)
+                if (GVar.ConfigDB.AddonChltmdans)
                 {
                     if (_nRow["payment_method_name"].ToString().Contains("계좌이체"))
                     {

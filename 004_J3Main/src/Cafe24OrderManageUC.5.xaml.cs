@@ -500,7 +500,7 @@ namespace J3Main
 
                     //추가개발(요청관리)
                     Dictionary<string, string> dicRequest = null;
-                    if (GVar.ConfigDB.AddonTorrovik)
+                    if (GVar.ConfigDB.AddonChltmdans)
                     {
                         DataTable dtAllRequestMids = GetAllRequestIds(orderIds);
                         // Request rows are keyed by group_no, but CheckSyncRequest looks them up
@@ -522,7 +522,7 @@ namespace J3Main
                     #region << 두개다 처리완료된 것만 보여줌.. >> #WA1803#TMS#259
 
                     //추가개발(요청관리)
-                    if (GVar.ConfigDB.AddonTorrovik && cmbSaleRequest.SelectedIndex > 0)
+                    if (GVar.ConfigDB.AddonChltmdans && cmbSaleRequest.SelectedIndex > 0)
                     {
                         string sCondition = string.Empty;
                         switch (cmbSaleRequest.SelectedIndex)
@@ -684,7 +684,7 @@ namespace J3Main
             CheckSyncOrd(row, _dicOrder);
             // The request dictionary is built only when this option is on, so the check is skipped
             // otherwise.
-            if (GVar.ConfigDB.AddonTorrovik) CheckSyncRequest(row, _dicRequest);
+            if (GVar.ConfigDB.AddonChltmdans) CheckSyncRequest(row, _dicRequest);
         }
 
 

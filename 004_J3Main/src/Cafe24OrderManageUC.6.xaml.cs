@@ -473,14 +473,14 @@ namespace J3Main {
 				pWindow.IsAllowProdAddNew = false;
 				pWindow.MarsaProdTitle = sTitle;
 				pWindow.Ocode = GVar.LoginUser.OfficeCode;
-				fRow = new DbObject.ProductTable.DataFind().ShowFindWindow(pWindow, Window.GetWindow(this));
+				fRow = DbObject.TableBase.ShowFindWindow(new DbObject.ProductTable.DataFind(), pWindow, Window.GetWindow(this));
 			} else {
 				var pWindow = new ProductInformalFindWindow.Params("");
 				pWindow.IsAllowMultiSelect = false;
 				pWindow.IsAllowProdAddNew = false;
-				pWindow.MarsaProdTitle = sTitle;
+				pWindow.BramezaProdTitle = sTitle;
 				pWindow.Ocode = GVar.LoginUser.OfficeCode;
-				fRow = new DbObject.ProductTable.DataFind().ShowFindWindow(pWindow, Window.GetWindow(this));
+				fRow = DbObject.TableBase.ShowFindWindow(new DbObject.ProductTable.DataFind(), pWindow, Window.GetWindow(this));
 			}
 
 			if (fRow != null) {

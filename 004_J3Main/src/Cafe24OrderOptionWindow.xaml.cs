@@ -106,7 +106,7 @@ namespace J3Main
             fbPcode_Delivery.Parms = pf_params;
 
             // 추가 서비스
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 //입금확인없는계좌입금
                 dck_BankReceive.Visibility = Visibility.Visible;
@@ -201,7 +201,7 @@ namespace J3Main
         {
             // 입금처리생략 옵션 얻기
             m_helper.LoadSettingCheckBox(chkReceiveSkip, string.Concat("카페24_입금처리생략_", m_iCafe24_Key), false);
-            if(GVar.ConfigDB.AddonTorrovik)
+            if(GVar.ConfigDB.AddonChltmdans)
             {
                 m_helper.LoadSettingCheckBox(chkBankReceiveYn, string.Concat("카페24_계좌이체무조건입금_", m_iCafe24_Key), false);
             }
@@ -263,7 +263,7 @@ namespace J3Main
             }
 
             // 추가 서비스
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 if ((bool)chkBankReceiveYn.Tag != chkBankReceiveYn.IsChecked)
                 {
@@ -329,7 +329,7 @@ namespace J3Main
             // 입금처리생략 옵션 저장
             m_helper.SaveSettingCheckBox(chkReceiveSkip, string.Concat("카페24_입금처리생략_", m_iCafe24_Key));
             // 추가 서비스
-            if (GVar.ConfigDB.AddonTorrovik)
+            if (GVar.ConfigDB.AddonChltmdans)
             {
                 //무조건입금
                 m_helper.SaveSettingCheckBox(chkBankReceiveYn, string.Concat("카페24_계좌이체무조건입금_", m_iCafe24_Key));

@@ -3053,7 +3053,7 @@ namespace J3Main
         /// <param name="_sMsg">보여질 전송 건 수 (ex. ※ 처리대상 6건 중 3건 성공)</param>
         private void ShowErrDataTable(string _sMsg)
         {
-            SLinkerErrDialog dlg = new SLinkerErrDialog((int)DataControl.KDataControl.SL_TYPE.CAFE24);
+            SLinkerErrDialog dlg = new SLinkerErrDialog((int)ShopType.CAFE24);
             dlg.m_dtTable = m_dtTable_Err;
             dlg.m_TotalMsg = _sMsg;
             dlg.Owner = this.Owner;

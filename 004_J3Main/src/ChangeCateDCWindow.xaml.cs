@@ -71,7 +71,7 @@ namespace J3Main
 
 
             // With this addon only office code 1 may use the window.
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 Close();
@@ -118,7 +118,7 @@ namespace J3Main
             CustomersFindWindow.Params custFindWinParams = new CustomersFindWindow.Params("");
             // Without the shared-customer addon, the customer search is limited to the user's own
             // office.
-            if (false == GVar.ConfigDB.AddonSymeZa)
+            if (false == GVar.ConfigDB.AddonUniqueSilver)
             { custFindWinParams.Ocode = GVar.LoginUser.OfficeCode; }
             custFindWinParams.IsAllowMultiSelect = true;
             fbCustomer.Parms = custFindWinParams;
@@ -451,7 +451,7 @@ namespace J3Main
             // The office condition sits in the join's ON clause, so customers of other offices
             // still appear, but with no dc columns.
             sbSql.AppendFormat(" AND (c.ocode = {0}", GVar.LoginUser.OfficeCode);
-            if (GVar.ConfigDB.AddonSymeZa)
+            if (GVar.ConfigDB.AddonUniqueSilver)
             { sbSql.Append(" OR c.custshare = 1"); }
             sbSql.Append(" )");
             sbSql.Append(" LEFT JOIN product_category AS pc ON dc.prod_cate_code = pc.code");
@@ -518,7 +518,7 @@ namespace J3Main
                 // Only customers with a non-zero biztype receive a fixed rate.
                 sbSql.Append(" AND biztype <> 0 ");
                 sbSql.AppendFormat(" AND (c.ocode = {0}", GVar.LoginUser.OfficeCode);
-                if (GVar.ConfigDB.AddonSymeZa)
+                if (GVar.ConfigDB.AddonUniqueSilver)
                 { sbSql.Append(" OR c.custshare = 1"); }
                 sbSql.Append(" ) ");
                 if (rdoCustType2.IsChecked == true)

@@ -18,6 +18,9 @@ namespace J3Main {
     /// </summary>
     [DesignTimeVisible(false)]
     public partial class CustLastPriceReportUC {
+        /// <summary>명세 구분(slip_type)의 견적 명세: 이 판의 매출/매입 명세 구분(SaleType)에는 견적이 없어 어느 명세도 빠지지 않는다.</summary>
+        enum DataSlipType : sbyte { W_ESTIMATE = -1 }
+
 
         #region 생성자 및 해제
 

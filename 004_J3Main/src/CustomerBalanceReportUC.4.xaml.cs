@@ -217,13 +217,13 @@ namespace J3Main
             if (GVar.ConfigDB.AddonWeblink)
                 sField += ", a.limit_amt_off_yn";
 
-            if (GVar.ConfigDB.AddonValriNor)
+            if (GVar.ConfigDB.AddonHanForYu)
                 sField += ", a.han_deposit_amt";
 
-            if (GVar.ConfigDB.AddonAlrovex && GVar.License.RegisterID == "alrovex")
+            if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "alrovex")
                 sField += ", a.lebj_autopricedc";
 
-            if (GVar.ConfigDB.AddonAlrovex)
+            if (GVar.ConfigDB.AddonLebj6307)
                 sField += ", a.first_trading_date";
 
             sField += ",  IFNULL(d.sale_count, 0) AS sale_count";
@@ -287,13 +287,13 @@ namespace J3Main
                     if (GVar.ConfigDB.AddonWeblink)
                         sField += ", c.user_define9, c.user_define10, c.user_define11, c.user_define12, c.user_define13, c.user_define14, c.user_define15, c.user_define16";
                     sField += ", c.limit_amt";
-                    if (GVar.ConfigDB.AddonValriNor)
+                    if (GVar.ConfigDB.AddonHanForYu)
                         sField += ", c.han_deposit_amt";
 
-                    if (GVar.ConfigDB.AddonAlrovex && GVar.License.RegisterID == "alrovex")
+                    if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "alrovex")
                         sField += ", c.lebj_autopricedc";
 
-                    if (GVar.ConfigDB.AddonAlrovex)
+                    if (GVar.ConfigDB.AddonLebj6307)
                         sField += ", c.first_trading_date";
 
                     if (GVar.ConfigDB.AddonWeblink)
@@ -377,13 +377,13 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonWeblink)
                     sField += ", c.user_define9, c.user_define10, c.user_define11, c.user_define12, c.user_define13, c.user_define14, c.user_define15, c.user_define16";
                 sField += ", c.limit_amt";
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                     sField += ", c.han_deposit_amt";
 
-                if (GVar.ConfigDB.AddonAlrovex && GVar.License.RegisterID == "alrovex")
+                if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "alrovex")
                     sField += ", c.lebj_autopricedc";
 
-                if (GVar.ConfigDB.AddonAlrovex)
+                if (GVar.ConfigDB.AddonLebj6307)
                     sField += ", c.first_trading_date";
 
                 if (GVar.ConfigDB.AddonWeblink)
@@ -461,13 +461,13 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonWeblink)
                     sField += ", c.user_define9, c.user_define10, c.user_define11, c.user_define12, c.user_define13, c.user_define14, c.user_define15, c.user_define16";
                 sField += ", c.limit_amt";
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                     sField += ", c.han_deposit_amt";
 
-                if (GVar.ConfigDB.AddonAlrovex && GVar.License.RegisterID == "alrovex")
+                if (GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "alrovex")
                     sField += ", c.lebj_autopricedc";
 
-                if (GVar.ConfigDB.AddonAlrovex)
+                if (GVar.ConfigDB.AddonLebj6307)
                     sField += ", c.first_trading_date";
 
                 if (GVar.ConfigDB.AddonWeblink)

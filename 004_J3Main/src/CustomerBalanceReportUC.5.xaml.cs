@@ -26,7 +26,7 @@ namespace J3Main
     {
         private void dataGrid1_CustomUnboundColumnData(object sender, GridColumnDataEventArgs e)
         {
-            if (e.IsGetData && GVar.ConfigDB.AddonAlrovex && GVar.License.RegisterID == "alrovex")
+            if (e.IsGetData && GVar.ConfigDB.AddonLebj6307 && GVar.License.RegisterID == "alrovex")
             {
                 if (e.Column == col_valvoza_autopricedc_name) //자동단가채번여부
                 {

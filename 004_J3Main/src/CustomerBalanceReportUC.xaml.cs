@@ -196,7 +196,7 @@ namespace J3Main
             if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
                 //저장화면이 모달리스로 열려있으면 닫는다.
-                System.Windows.Window existWindow = J3Main.Modules.ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                System.Windows.Window existWindow = J3Main.Modules.ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
 
                 if (existWindow != null)
                 {
@@ -204,7 +204,7 @@ namespace J3Main
                     // up again. If it is still there after the close, the method returns instead
                     // of opening a second one.
                     existWindow.Close();
-                    existWindow = J3Main.Modules.ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    existWindow = J3Main.Modules.ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
 
                 if (existWindow != null)      // 이미 열려 있는 경우.
@@ -212,7 +212,7 @@ namespace J3Main
                     return;
                 }
 
-                var f = new RecvPaySaveWindow_modeless(SaveMode.ADDNEW, this.m_BizMode, -1);
+                var f = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.ADDNEW, this.m_BizMode, -1);
                 f.Owner = Owner;
                 f.IsShowContinue = false;
                 f.m_bSaleYn = false;

@@ -60,7 +60,7 @@ namespace J3Main
             m_dbObject.TableName = _tableName;
 
             string _cfgFormId = this.GetType().Name;
-            m_cfgForm = GMod.GetUserConfig(_cfgFormId, ConfigOption.APPDATAPATH);
+            m_cfgForm = GMod.GetUserConfig(_cfgFormId, 0);
         }
 
         #endregion

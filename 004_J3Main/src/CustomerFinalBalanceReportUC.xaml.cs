@@ -683,7 +683,7 @@ namespace J3Main
                     PointEditTable.GetCustomerPointRate(GVar.Db, int.Parse(_nRow["code"].ToString()), 
                         out dUseRate, out dSaveRate);
 
-                    if (_iDealType == (int)DealType.CARD_RECV)
+                    if (_iDealType == (int)J3Main.PaymentType.CREDIT_CARD)
                     {
                         // A card receipt earns points at the save rate, and any other deal type
                         // earns at the use rate; e.g. 10000 at a rate of 1 gives 100 points.

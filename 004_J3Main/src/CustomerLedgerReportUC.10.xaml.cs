@@ -29,6 +29,7 @@ using J3Main.BaseClasses;
 using J3Main.BaseClasses.Report;
 using MjWpfForms;
 using MjWpfForms.PhpBridge;
+using MjWpfForms.Email;
 using NAudio.CoreAudioApi;
 using System.Linq;
 using System.Net.Http.Headers;
@@ -616,7 +617,7 @@ namespace J3Main
                 if (m_bIsEmailExcel == true)
                 {
                     string tmpExt = string.Empty;
-                    if (global::J3Main.Properties.Settings.Default.ExcelExtension == (int)ExcelExtension.Xlsx)
+                    if (global::J3Main.Properties.Settings.Default.ExcelExtension == 1) // 1: xlsx, 0: xls (GMod.ExportToExcel)
                     {
                         tmpExt = ".xlsx";
                     }

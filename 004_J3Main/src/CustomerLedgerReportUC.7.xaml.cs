@@ -270,16 +270,16 @@ namespace J3Main
 					// Modeless mode keeps only one payment window. An existing one is closed
 					// first, and if it is still open afterwards (for example, the close was
 					// refused), the method stops instead of opening a second one.
-					Window fm1 = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+					Window fm1 = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
 					if (fm1 != null)
 					{
 						fm1.Close();
-						fm1 = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+						fm1 = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
 					}
 
 					if (fm1 != null)
 						return;
-					new RecvPaySaveWindow_modeless(SaveMode.EDIT, m_BizMode) { Owner = Owner, Nidx = nIdx }.Show();
+					new CallaVel.RecvPaySaveWindow_modeless(SaveMode.EDIT, m_BizMode) { Owner = Owner, Nidx = nIdx }.Show();
 				}
 				else
 				{

@@ -847,15 +847,15 @@ namespace J3Main
 
             if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
-                var window = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                var window = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 if (window != null)
                 {
                     window.Close();
-                    window = ControlsUtil.GetExistWindow(typeof(RecvPaySaveWindow_modeless));
+                    window = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
                 if (window != null) return;
 
-                var dialog = new RecvPaySaveWindow_modeless(SaveMode.ADDNEW, m_BizMode)
+                var dialog = new CallaVel.RecvPaySaveWindow_modeless(SaveMode.ADDNEW, m_BizMode)
                 {
                     Owner = this.Owner,
                     IsShowContinue = false,

@@ -167,7 +167,7 @@ namespace J3Main
             m_bRefresh = false;
 
             // m_bUniqueYn is set only under this add-on and otherwise stays false.
-            if (GVar.ConfigDB.AddonSymeZa)
+            if (GVar.ConfigDB.AddonUniqueSilver)
             {
                 m_bUniqueYn = true;
             }

@@ -303,8 +303,8 @@ namespace J3Main
                 {
                     bool bConnectPrint = true;
 
-                    // With the AddonTalraVio option the send window gets false for bConnectPrint.
-                    if (GVar.ConfigDB.AddonTalraVio)
+                    // With the AddonToolSmart option the send window gets false for bConnectPrint.
+                    if (GVar.ConfigDB.AddonToolSmart)
                     {
                         bConnectPrint = false;
                     }
@@ -492,7 +492,7 @@ namespace J3Main
 
                 bool bConnectPrint = true;
 
-                if (GVar.ConfigDB.AddonTalraVio)
+                if (GVar.ConfigDB.AddonToolSmart)
                 {
                     bConnectPrint = false;
                 }

@@ -89,8 +89,8 @@ namespace J3Main
 
             InitSpread();
 
-            m_FindSetupWindow.AddA("a.comp_name", J3Main.Properties.Resources.Str00516, FindSetupWindow.OperatorType.Equals, true);
-            m_FindSetupWindow.AddA("a.comp_alias", J3Main.Properties.Resources.Str00170, FindSetupWindow.OperatorType.Equals, false);
+            m_FindSetupWindow.AddA("a.comp_name", J3Main.Properties.Resources.Str00516, FindSetupWindow.OperatorType.EQUAL, true);
+            m_FindSetupWindow.AddA("a.comp_alias", J3Main.Properties.Resources.Str00170, FindSetupWindow.OperatorType.EQUAL, false);
 
             m_FindSetupWindow.LoadRecentSetting();
             // The find window is owned by this window's owner, not by this window, so it is closed

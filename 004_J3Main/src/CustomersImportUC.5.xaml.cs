@@ -315,7 +315,7 @@ namespace J3Main
                         // for new rows.
                         if (row["comp_alias"].ToString().Equals(string.Empty))
                         {
-                            row["comp_alias"] = MijinFunc.GetCompNameAlias(row["comp_name"].ToString());
+                            row["comp_alias"] = ElvevanFunc.GetCompNameAlias(row["comp_name"].ToString());
                         }
 
                         if (bCheckOnly)
@@ -424,7 +424,7 @@ namespace J3Main
 
                         if (row["comp_alias"].ToString().Equals(string.Empty))
                         {
-                            row["comp_alias"] = MijinFunc.GetCompNameAlias(row["comp_name"].ToString());
+                            row["comp_alias"] = ElvevanFunc.GetCompNameAlias(row["comp_name"].ToString());
                         }
 
                         if (int.Parse(row["biztype"].ToString()) == 2)  // 매출&매입

@@ -135,7 +135,7 @@ namespace J3Main
 			cmbPrint_recvbl.ItemsSource = print_recvbl_source;
 
 			// #18460 추가항목
-			if (!GVar.ConfigDB.AddonValriNor)
+			if (!GVar.ConfigDB.AddonHanForYu)
 			{
 				((GridColumn)dataGrid1.Columns["han_delivery_name"]).Visible = false;
 				((GridColumn)dataGrid1.Columns["han_delivery_name"]).ShowInColumnChooser = false;

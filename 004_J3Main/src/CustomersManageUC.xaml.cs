@@ -144,7 +144,7 @@ namespace J3Main
 			} //if
 
 			// Without this add-on, all three delivery and deposit columns are hidden together.
-			if (GVar.ConfigDB.AddonValriNor == false) {
+			if (GVar.ConfigDB.AddonHanForYu == false) {
 				dataGrid1.Columns["han_delivery_name"].Visible = false; dataGrid1.Columns["han_delivery_name"].ShowInColumnChooser = false;
 				dataGrid1.Columns["han_delivery_seq"].Visible = false; dataGrid1.Columns["han_delivery_seq"].ShowInColumnChooser = false;
 				dataGrid1.Columns["han_deposit_amt"].Visible = false; dataGrid1.Columns["han_deposit_amt"].ShowInColumnChooser = false;   // 추가 20211015

@@ -309,7 +309,7 @@ namespace J3Main
 
             // The order time rows are shown for this addon or for two specific database users.
             // AssignData and IsValid use the same condition.
-            if (GVar.ConfigDB.AddonZendatroYn == true || GVar.Db.DbUser == "talbeto" || GVar.Db.DbUser == "drarenex")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn == true || GVar.Db.DbUser == "talbeto" || GVar.Db.DbUser == "drarenex")
             {
                 dpOrderTimeYn.Visibility = Visibility.Visible;
                 dpOrderTime.Visibility = Visibility.Visible;
@@ -339,7 +339,7 @@ namespace J3Main
                 dpDeliveryCheck.Visibility = Visibility.Visible;
             }
             /////////////////////////////////////////////// 판매시 설정한 할인율 자동적용 ///////////////////////////////////////////
-            if (GVar.ConfigDB.AddonAlrovex == true && GVar.License.RegisterID == "alrovex")
+            if (GVar.ConfigDB.AddonLebj6307 == true && GVar.License.RegisterID == "alrovex")
             {
                 if (this.BizType != BizMode.BUY)
                 {
@@ -811,7 +811,7 @@ namespace J3Main
                 }
                 /////////////////////////////////////////////// 주문시간 ///////////////////////////////////////////
 
-                if (GVar.ConfigDB.AddonZendatroYn == true || GVar.Db.DbUser == "talbeto" || GVar.Db.DbUser == "drarenex")
+                if (GVar.ConfigDB.AddonBrinelix1937Yn == true || GVar.Db.DbUser == "talbeto" || GVar.Db.DbUser == "drarenex")
                 {
                     if (this.chkOrderTimeYn.IsChecked == true)
                     {
@@ -847,7 +847,7 @@ namespace J3Main
                     }
                 }
                 /////////////////////////////////////////////// 판매시 설정한 할인율 자동적용 ///////////////////////////////////////////
-                if (GVar.ConfigDB.AddonAlrovex == true && this.BizType != BizMode.BUY)
+                if (GVar.ConfigDB.AddonLebj6307 == true && this.BizType != BizMode.BUY)
                 {
                     if (this.chk_Valvoza_autopricedc.IsChecked == true)
                     {
@@ -912,7 +912,7 @@ namespace J3Main
                 return false;
             }
 
-            if (GVar.ConfigDB.AddonZendatroYn == true || GVar.Db.DbUser == "talbeto" || GVar.Db.DbUser == "drarenex")
+            if (GVar.ConfigDB.AddonBrinelix1937Yn == true || GVar.Db.DbUser == "talbeto" || GVar.Db.DbUser == "drarenex")
             {
                 int _result = 0;
                 string _strMsg = string.Empty;

@@ -63,12 +63,12 @@ namespace J3Main
                 TableBase.ChangedAssign(dr, "cust_cate_code", cmbCustCateCode.SelectedValue);
                 TableBase.ChangedAssign(dr, "cust_cate2_code", cmbCustCate2Code.SelectedValue);
                 TableBase.ChangedAssign(dr, "cust_cate3_code", cmbCustCate3Code.SelectedValue);
-                if (GVar.License.bWelrarioAgencyYn && ModValsaLin_Function.GetValsaLinCustCategoryYn())
+                if (GVar.License.bWelrarioAgencyYn && BaseClasses.ModValsaLin_Function.GetValsaLinCustCategoryYn())
                 {
                     TableBase.ChangedAssign(dr, "cust_cate_code_valsalin", cmbCustCateCodeValsaLin.SelectedValue);
                 }
 
-                if (GVar.ConfigDB.AddonAlrovex)
+                if (GVar.ConfigDB.AddonLebj6307)
                     TableBase.ChangedAssign(dr, "stockgroup", cmbAlrovex.SelectedIndex);
 
                 TableBase.ChangedAssign(dr, "ceo_name", txtCeoName.Text);
@@ -532,7 +532,7 @@ namespace J3Main
 
                 TableBase.ChangedAssign(dr, "dealtype", GMod.ConvertToInt(cmbDealType.SelectedValue) + 1);
 
-                if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "tenant09" || GVar.Db.DbUser == "tenant10")
+                if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "tenant09" || GVar.Db.DbUser == "tenant10")
                 {
                     TableBase.ChangedAssign(dr, "onlineordertime_yn", chkOrderTime.IsChecked == true ? 1 : 0);
                     TableBase.ChangedAssign(dr, "onlineordertime", txtOrderStart.Text.ToString() + "~" + txtOrderEnd.Text.ToString());
@@ -543,14 +543,14 @@ namespace J3Main
                     TableBase.ChangedAssign(dr, "rec_cafe24_yn", this.ChkRecCafe24_Yn.IsChecked);
                 }
 
-                if (GVar.ConfigDB.AddonValriNor)
+                if (GVar.ConfigDB.AddonHanForYu)
                 {
                     TableBase.ChangedAssign(dr, "han_deposit_amt", this.txtDepositAmt.Value);
                     TableBase.ChangedAssign(dr, "han_delivery_seq", this.txtHanDeliverySeq.Value);
                     TableBase.ChangedAssign(dr, "han_delivery_code", this.cmbHanDeliveryCode.SelectedValue);
                 }
 
-                if (GVar.ConfigDB.AddonZendatroYn)
+                if (GVar.ConfigDB.AddonBrinelix1937Yn)
                 {
                     TableBase.ChangedAssign(dr, "noprintamt", this.chkNoPrintAmt.IsChecked);
                     TableBase.ChangedAssign(dr, "brinelix_temp_allow", this.chkBrinelix_temp_allow.IsChecked);
@@ -575,7 +575,7 @@ namespace J3Main
                     }
                 }
 
-                if (GVar.ConfigDB.AddonAlrovex)
+                if (GVar.ConfigDB.AddonLebj6307)
                     TableBase.ChangedAssign(dr, "lebj_autopricedc", chkLebjAutopricedcYn.IsChecked == true ? 1 : 0);
 
 

@@ -22,7 +22,7 @@ using Newtonsoft.Json;
 
 namespace J3Main
 {
-	public partial class CustomersSaveWindow : Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+	public partial class CustomersSaveWindow : Window, System.Windows.Markup.IComponentConnector
 	{
 		/// <summary>
 		/// Sets up the window before it is shown, in a fixed order: option lists first, then the

@@ -1,5 +1,5 @@
 namespace J3Main {
-	public partial class CustomersSaveWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+	public partial class CustomersSaveWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
 		/// <summary>
 		/// Copies the first row of m_dtTable into the form controls. Any exception is reported
 		/// through GMod.ExceptionCommon and the method returns false, but controls filled before
@@ -39,7 +39,7 @@ namespace J3Main {
 				if (GVar.License.bWelrarioAgencyYn && J3Main.BaseClasses.ModValsaLin_Function.GetValsaLinCustCategoryYn()) {
 					cmbCustCateCodeValsaLin.SelectedValue = row["cust_cate_code_valsalin"];
 				}
-				if (GVar.ConfigDB.AddonAlrovex) {
+				if (GVar.ConfigDB.AddonLebj6307) {
 					cmbAlrovex.SelectedIndex = System.Convert.ToInt32(row["stockgroup"]);
 				}
 				txtCeoName.Text = row["ceo_name"].ToString();
@@ -354,7 +354,7 @@ namespace J3Main {
 				if (GVar.ConfigDB.AddonDeliveryCj || GVar.ConfigDB.AddonDeliveryilogen || GVar.ConfigDB.AddonDeliveryObrora || GVar.ConfigDB.AddonDeliveryHanjin) {
 					chkDeliveryCheck.IsChecked = (bool)row["deliverysaleyn"];
 				}
-				if (GVar.ConfigDB.AddonZendatroYn || GVar.Db.DbUser == "custuser07" || GVar.Db.DbUser == "custuser08") {
+				if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "custuser07" || GVar.Db.DbUser == "custuser08") {
 					chkOrderTime.IsChecked = System.Convert.ToBoolean(row["onlineordertime_yn"]);
 					// The stored window has the form "start~end", e.g. "09:00~18:00" gives a start
 					// of 09:00 and an end of 18:00. The value must contain '~', or reading index 1
@@ -371,12 +371,12 @@ namespace J3Main {
 				if (GVar.Db.DbUser.Contains("custuser09")) {
 					ChkRecCafe24_Yn.IsChecked = (bool)row["rec_cafe24_yn"];
 				}
-				if (GVar.ConfigDB.AddonValriNor) {
+				if (GVar.ConfigDB.AddonHanForYu) {
 					txtDepositAmt.Text = row["han_deposit_amt"].ToString();
 					txtHanDeliverySeq.Text = row["han_delivery_seq"].ToString();
 					cmbHanDeliveryCode.SelectedValue = row["han_delivery_code"];
 				}
-				if (GVar.ConfigDB.AddonZendatroYn) {
+				if (GVar.ConfigDB.AddonBrinelix1937Yn) {
 					chkNoPrintAmt.IsChecked = (bool)row["noprintamt"];
 					chkBrinelix_temp_allow.IsChecked = (bool)row["brinelix_temp_allow"];
 				}
@@ -389,11 +389,11 @@ namespace J3Main {
 					txtMs_doc_time.Text = row["ms_doc_time"].ToString();
 					// When the record already has a document ID and the user lacks the
 					// BrinelixCustTempAllow view-or-use right, the document ID is made read-only.
-					if (GVar.ConfigDB.AddonZendatroYn && !GVar.Auth.CheckAuth("BrinelixCustTempAllow", J3Main.DbObject.AuthorityType.VIEW_OR_USE, false, true, false) && txtMs_doc_id.Text != "") {
+					if (GVar.ConfigDB.AddonBrinelix1937Yn && !GVar.Auth.CheckAuth("BrinelixCustTempAllow", J3Main.DbObject.AuthorityType.VIEW_OR_USE, false, true, false) && txtMs_doc_id.Text != "") {
 						txtMs_doc_id.IsReadOnly = true;
 					}
 				}
-				if (GVar.ConfigDB.AddonAlrovex) {
+				if (GVar.ConfigDB.AddonLebj6307) {
 					// The column is an integer flag, and only the value 1 counts as checked.
 					chkLebjAutopricedcYn.IsChecked = System.Convert.ToInt32(row["lebj_autopricedc"]) == 1;
 				}

@@ -18,7 +18,7 @@ using System.Windows.Media.Imaging;
 
 namespace J3Main
 {
-    public partial class CustomersSaveWindow : Window, IComponentConnector, IStyleConnector
+    public partial class CustomersSaveWindow : Window, IComponentConnector
     {
         /// <summary>
         /// Copies the shop options from the window's controls into the single shop row. Returns

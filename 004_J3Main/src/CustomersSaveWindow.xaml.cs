@@ -20,7 +20,7 @@ namespace J3Main
 	/// <summary>
 	/// 고객/공급처 등록 및 수정 폼
 	/// </summary>
-	public partial class CustomersSaveWindow : Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+	public partial class CustomersSaveWindow : Window, System.Windows.Markup.IComponentConnector
 	{
 		/// <summary>
 		/// Codes are limited to 6 characters.

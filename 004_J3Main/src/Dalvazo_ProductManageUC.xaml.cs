@@ -2785,7 +2785,7 @@ namespace J3Main
                 return;
             }
             double value = 0;
-            MultiPricePopUpWindow m_sWin = new MultiPricePopUpWindow(MultiPricePopUpWindow.MultPriceType.BRAMEZA, true);
+            MultiPricePopUpWindow m_sWin = new MultiPricePopUpWindow(MultiPricePopUpWindow.MultPriceType.MARSA, true);
 
             if (m_sWin.ShowDialog() == true)
             {
@@ -2963,7 +2963,7 @@ namespace J3Main
             switch (m_detailPanelTabIndex)
             {
                 case 0:
-                    ucPriceFluctuation.Refresh(_bizMode, pCode);
+                    ucPriceFluctuation.Refresh(_bizMode, pCode, -1);
                     break;
                 case 1://전표내역 갱신
                     SaleType slipType = (SaleType)Convert.ToSByte(drRow["slip_type"]);

@@ -297,8 +297,8 @@ namespace J3Main
 
 
             // 검색 항목 초기화
-            m_FindSetupWindow.AddN("a.equip_code", "코드", FindSetupWindow.OperatorType.Equals);
-            m_FindSetupWindow.AddN("a.equip_code2", "설비코드", FindSetupWindow.OperatorType.Equals);
+            m_FindSetupWindow.AddN("a.equip_code", "코드", FindSetupWindow.OperatorType.EQUAL);
+            m_FindSetupWindow.AddN("a.equip_code2", "설비코드", FindSetupWindow.OperatorType.EQUAL);
             m_FindSetupWindow.AddA("a.equip_name", "설비명");
             m_FindSetupWindow.AddA("a.equip_cate_code", "설비분류");
             m_FindSetupWindow.AddA("a.rout_name", "공정명", FindSetupWindow.OperatorType.LIKE, false);

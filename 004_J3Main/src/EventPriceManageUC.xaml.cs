@@ -240,7 +240,7 @@ namespace J3Main {
                 }
             }
 
-            if (GVar.ConfigDB.AddonLanvotec) {
+            if (GVar.ConfigDB.AddonGoldentr) {
                 dataGrid_prod.Columns.GetColumnByFieldName("buyrate").Visible = true;
                 dataGrid_prod.Columns.GetColumnByFieldName("buyrate").ShowInColumnChooser = true;
             }
@@ -516,7 +516,7 @@ namespace J3Main {
 
             GVar.Db.CreateTablePrimaryKey(m_dtTable_Prod, "pcode");
             this.dataGrid_prod.ItemsSource = m_dtTable_Prod;
-            if (GVar.ConfigDB.AddonLanvotec) {
+            if (GVar.ConfigDB.AddonGoldentr) {
                 CalcBuyRate();
             }
 
@@ -553,7 +553,7 @@ namespace J3Main {
             strSql += " , p.user_define1, p.user_define2, p.user_define3, p.user_define4, p.user_define5";
             strSql += " , p.user_define6, p.user_define7, p.user_define8, p.user_define9, p.user_define10";
 
-            if (GVar.ConfigDB.AddonLanvotec) {
+            if (GVar.ConfigDB.AddonGoldentr) {
                 strSql += ", 0.0 AS buyrate";
             }
 
@@ -659,7 +659,7 @@ namespace J3Main {
                 return;
             }
 
-            if (GVar.ConfigDB.AddonValriNor && GVar.LoginUser.OfficeCode != 1) {
+            if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1) {
                 MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 Close();
                 return;
@@ -1479,7 +1479,7 @@ namespace J3Main {
                     editingRow.RejectChanges();
                 }
             }
-            if (GVar.ConfigDB.AddonLanvotec) {
+            if (GVar.ConfigDB.AddonGoldentr) {
                 CalcBuyRate();
             }
         }

@@ -246,7 +246,7 @@ namespace J3Main
 
             // With this add-on on, only office code 1 may use the dialog. Any other branch is
             // shown a message and the window closes.
-            if (GVar.ConfigDB.AddonValriNor == true && GVar.LoginUser.OfficeCode != 1)
+            if (GVar.ConfigDB.AddonHanForYu == true && GVar.LoginUser.OfficeCode != 1)
             {
                 MessageBox.Show("해당기능은 본사에서만 가능합니다.", "확인");
                 Close();

@@ -242,7 +242,7 @@ namespace J3Main
 
             if(m_TableExiryDate == null || m_TableExiryDate.Rows.Count == 0)
             {
-                FloatMsg.Show(Resources.MSG_ROWS_ZERO, this, false);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false);
             }
         }
 

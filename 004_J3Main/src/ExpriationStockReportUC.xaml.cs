@@ -140,7 +140,7 @@ namespace J3Main
             dataGrid1.SetColumnHidden("bowl_qty", !GVar.IsBowlUse);
             dataGrid1.SetColumnHidden("piece_qty", !GVar.IsBoxUse);
 
-            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.None | MjDataGridStyle.UseSelectControl | MjDataGridStyle.UseSpreadSheetView, CustomSummaryType.SUM_MID_COL, true);
+            dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.VIEW, CustomSummaryType.SUM, true);
 
             dataGrid1.SetColumnTypeNumber("f_qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid1.SetColumnTypeNumber("cur_qty", GVar.ConfigDB.OptQtyDecNum);

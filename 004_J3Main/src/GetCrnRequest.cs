@@ -61,5 +61,25 @@ namespace J3Main
         {
             if (!string.IsNullOrEmpty(_path) && System.IO.File.Exists(_path)) System.IO.File.Delete(_path);
         }
+
+        /// <summary>
+        /// 홈택스 자료의 상호명(_compName)을 거래처(_ccode)에 매핑해 둔다 (customers_h_sync): 다음 자료부터 같은 상호는
+        /// 그 거래처로 연동된다. 이미 있는 매핑이면 그대로 둔다. false: 저장 오류. (_compSn: 홈택스 자료의 사업자번호; 매핑은
+        /// 상호로 한다.)
+        /// </summary>
+        public static bool InsertHotaxCustMapping(int _ccode, string _compName, string _compSn)
+        {
+            return GVar.Db.ExecuteNonQuery("INSERT IGNORE INTO customers_h_sync (ccode, custname) VALUES (@ccode, @name)",
+                new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@ccode", _ccode), GVar.Db.CreateDbParameter("@name", _compName) }) >= 0;
+        }
+
+        /// <summary>
+        /// 홈택스 자료의 품목명(_pname)을 상품(_pcode)에 매핑해 둔다 (product_h_sync). false: 저장 오류.
+        /// </summary>
+        public static bool InsertHotaxProdMapping(int _pcode, string _pname)
+        {
+            return GVar.Db.ExecuteNonQuery("INSERT IGNORE INTO product_h_sync (pcode, pname) VALUES (@pcode, @name)",
+                new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@pcode", _pcode), GVar.Db.CreateDbParameter("@name", _pname) }) >= 0;
+        }
     }
 }

@@ -968,7 +968,7 @@ namespace J3Main
 
             System.Data.DataRow nRow = null;
 
-            TableBase dbSaleMst = new SaleMstTable(GVar.Db, BizMode.SALE);
+            SaleMstTable dbSaleMst = new SaleMstTable(GVar.Db, BizMode.SALE);
 
             System.Data.DataTable dtSaleMstTable = GVar.Db.GetEmptyDataTable(dbSaleMst.TableName);
             nRow = dbSaleMst.GetNewRow(dtSaleMstTable);
@@ -3614,7 +3614,7 @@ namespace J3Main
                 return false;
             }
 
-            TableBase dbSaleMst = new SaleMstTable(GVar.Db, BizMode.SALE);
+            SaleMstTable dbSaleMst = new SaleMstTable(GVar.Db, BizMode.SALE);
             TableBase dbSaleDet = new SaleDetTable(GVar.Db, BizMode.SALE);
 
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -3679,7 +3679,7 @@ namespace J3Main
                     dTotal = double.Parse(row["total"].ToString());
                     iLogCode = int.Parse(row["b_logcode"].ToString());
 
-                    recvTable.WriteLog(null, BizMode.SALE, DbLogType.SOURCE_DELETE, int.Parse(row["nidx"].ToString()), 0, DataInputPath.GODO5_ORDER);
+                    recvTable.WriteLog(null, BizMode.SALE, 2, int.Parse(row["nidx"].ToString()), 0, DataInputPath.GODO5_ORDER);
                     if (!this.Before_Customers_Update(iCcode, dTotal))
                         break;
 
@@ -3730,7 +3730,7 @@ namespace J3Main
                 bMasterDel = true;
             }
 
-            TableBase dbSaleMst = new SaleMstTable(GVar.Db, BizMode.SALE);
+            SaleMstTable dbSaleMst = new SaleMstTable(GVar.Db, BizMode.SALE);
             TableBase dbSaleDet = new SaleDetTable(GVar.Db, BizMode.SALE);
 
             if (bMasterDel)
@@ -3806,7 +3806,7 @@ namespace J3Main
                 return false;
             }
 
-            TableBase dbSaleOrdMst = new SaleOrderMstTable(GVar.Db, BizMode.SALE);
+            SaleOrderMstTable dbSaleOrdMst = new SaleOrderMstTable(GVar.Db, BizMode.SALE);
             TableBase dbSaleOrdDet = new SaleOrderDetTable(GVar.Db, BizMode.SALE, BelnenorMakeType.BASIC);
 
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -3868,7 +3868,7 @@ namespace J3Main
                 bMasterDel = true;
             }
 
-            TableBase dbSaleOrdMst = new SaleOrderMstTable(GVar.Db, BizMode.SALE);
+            SaleOrderMstTable dbSaleOrdMst = new SaleOrderMstTable(GVar.Db, BizMode.SALE);
             TableBase dbSaleOrdDet = new SaleOrderDetTable(GVar.Db, BizMode.SALE, BelnenorMakeType.BASIC);
 
             if (bMasterDel)

@@ -276,7 +276,7 @@ namespace J3Main
         private void InitSpread()
         {
             this.dataGrid1.SetMjStyle(m_cfgGrid, this);
-            ((DevExpress.Xpf.Editors.Settings.LookUpEditSettingsBase)this.cmbColTaxType).ItemsSource = GMod.GetCodeDictionary(CodeGubun.TAX_TYPE);
+            ((DevExpress.Xpf.Editors.Settings.LookUpEditSettingsBase)this.cmbColTaxType).ItemsSource = GMod.GetCodeDictionary(CodeType.TaxType);
 
             if (!GVar.ConfigDB.AddonBoxPrice)
             {
@@ -1330,7 +1330,7 @@ namespace J3Main
                         }
                     }
 
-                    if (Convert.ToSByte(row["tax_type"]) == (sbyte)TaxType.EXEMPTION_ARTICLES && row["sum_tot"] != DBNull.Value)
+                    if (Convert.ToSByte(row["tax_type"]) == (sbyte)TaxType.FREE_TAX && row["sum_tot"] != DBNull.Value)
                     {
                         m_dtTableSum.Rows[_rowidx]["sum_tot3"] = (double)m_dtTableSum.Rows[_rowidx]["sum_tot3"] + (double)row["sum_tot"];
                     }

@@ -323,7 +323,7 @@ namespace J3Main
             FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(
                 GVar.LoginUser.OfficeCode, ""), FillComboBoxUtil.TopItemType.ALL);
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 FillComboBoxUtil.Fill(cmbStoreHouses_Multi, StoreHousesTable.GetFillComboBoxData(
                 GVar.LoginUser.OfficeCode, ""), null);
@@ -475,7 +475,7 @@ namespace J3Main
             if (!GVar.Auth.IsVisibleCustBuyInfo)
                 dplCustBuy.Visibility = Visibility.Collapsed;
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
                 btnStockOffset.Visibility = Visibility.Visible;
 
             m_isLoadplaceColumnShow = bool.Parse(m_cfgForm.GetValue("최종재고현황_적재위치칼럼표시", false.ToString()));
@@ -640,7 +640,7 @@ namespace J3Main
                 dataGrid1.Columns.GetColumnByFieldName("buy_stockprice").Header = "원가재고금액";
             }
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 dataGrid1.SetColumnTypeNumber("non_qty_s", GVar.ConfigDB.OptQtyDecNum, false, false, true);
                 dataGrid1.Columns.GetColumnByFieldName("non_qty_s").Visible = true;
@@ -1253,7 +1253,7 @@ namespace J3Main
                     ViewKeepQtyLine();
             }
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 dataGrid1.FilterString = "";
             }
@@ -1519,7 +1519,7 @@ namespace J3Main
             dataGrid1.ItemsSource = null;
 
             var strStoreHsMulti = "";
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
                 strStoreHsMulti = FillComboBoxUtil.GetComboBoxEditString(cmbStoreHouses_Multi, false);
 
             if (fbOffices.ResultMutiCode != "" && fbOffices.ResultDataTable.Rows.Count > 0)
@@ -1607,7 +1607,7 @@ namespace J3Main
             if (_ocode != null && _ocode.GetType() == typeof(Int32))
                 nOcode = (int)_ocode;
 
-            if (!GVar.ConfigDB.AddonLanvotec)
+            if (!GVar.ConfigDB.AddonGoldentr)
                 if (_scode != null)
                     nScode = (int)_scode;
 
@@ -1619,7 +1619,7 @@ namespace J3Main
 
             qry += " AND loadplace <> '' ";
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
             {
                 if (_scode_multi != "")
                     qry += " AND scode " + _scode_multi;
@@ -1924,7 +1924,7 @@ namespace J3Main
             strQuery += " a.ocode = " + fbOffices.Code;
 
             // 판매
-            strQuery += " and a.biztype = " + Sale.SaleJukyoTable.J10_SALE;
+            strQuery += " and a.biztype = " + (int)BizMode.SALE;
 
             strQuery += " AND a.viewyn = 1";
 
@@ -2010,7 +2010,7 @@ namespace J3Main
             strQuery = GetSqlSelect_MultiPrice();
 
             string strWhere = string.Empty;
-            strWhere += string.Format(" AND b.biztype = {0}", Sale.SaleJukyoTable.J10_SALE);
+            strWhere += string.Format(" AND b.biztype = {0}", (int)BizMode.SALE);
 
             if (fbOffices.Code != "" && fbOffices.Code != null)
             {
@@ -2410,7 +2410,7 @@ namespace J3Main
             {
                 dataGrid1.ItemsSource = null;
 
-                if (GVar.ConfigDB.AddonLanvotec)
+                if (GVar.ConfigDB.AddonGoldentr)
                 {
                     var strStoreHsMulti = "";
 
@@ -2595,7 +2595,7 @@ namespace J3Main
 
             var strStoreHsMulti = "";
 
-            if (GVar.ConfigDB.AddonLanvotec)
+            if (GVar.ConfigDB.AddonGoldentr)
                 strStoreHsMulti = FillComboBoxUtil.GetComboBoxEditString(cmbStoreHouses_Multi, false);
 
             if (fbOffices.ResultMutiCode != "" && fbOffices.ResultDataTable.Rows.Count > 0)

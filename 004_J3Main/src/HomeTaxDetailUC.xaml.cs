@@ -631,7 +631,7 @@ namespace J3Main
                             // The mapping stores the chosen code with this invoice's name and
                             // number, so later invoices from the same supplier match
                             // automatically.
-                            if (!J3Main.BaseClasses.GetCrnRequest.InsertHotaxCustMapping(iKey, _dtTable.Rows[0]["h_comp_name"].ToString(), _dtTable.Rows[0]["h_comp_sn"].ToString()))
+                            if (!GetCrnRequest.InsertHotaxCustMapping(iKey, _dtTable.Rows[0]["h_comp_name"].ToString(), _dtTable.Rows[0]["h_comp_sn"].ToString()))
                             {
                                 _sMsg = "거래처명 : [" + _dtTable.Rows[0]["h_comp_name"].ToString() + "] 매핑시 오류가 발생하였습니다.";
                                 return false;
@@ -655,7 +655,7 @@ namespace J3Main
                 // not stop the export.
                 if (_dtTable.Rows[0]["temp_ccode"].ToString() == "")  // 기등록된 매핑테이블 거래처가 있다면
                 {
-                    J3Main.BaseClasses.GetCrnRequest.InsertHotaxCustMapping(int.Parse(_dtTable.Rows[0]["ccode"].ToString()), _dtTable.Rows[0]["h_comp_name"].ToString(), _dtTable.Rows[0]["h_comp_sn"].ToString());
+                    GetCrnRequest.InsertHotaxCustMapping(int.Parse(_dtTable.Rows[0]["ccode"].ToString()), _dtTable.Rows[0]["h_comp_name"].ToString(), _dtTable.Rows[0]["h_comp_sn"].ToString());
                 }
             }
 
@@ -697,7 +697,7 @@ namespace J3Main
                         // The two PC settings choose which product search window opens, and the
                         // first setting takes precedence. Any value that is not a bool makes
                         // bool.Parse throw.
-                        if (bool.Parse(J3Main.Modules.GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
+                        if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
                         {
                             ProductDalvazoFindWindow.Params _prms = new ProductDalvazoFindWindow.Params(_nProdRow["pname"].ToString());
 
@@ -707,7 +707,7 @@ namespace J3Main
 
                             _nDataRow_geo = J3Main.DbObject.TableBase.ShowFindWindow(new ProductTable.DataFind(), _prms, System.Windows.Window.GetWindow(this));
                         }
-                        else if (!bool.Parse(J3Main.Modules.GVar.ConfigPC.GetValue("상품검색창약식호출", "False")))
+                        else if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")))
                         {
                             ProductFindWindow.Params _prms = new ProductFindWindow.Params(_nProdRow["pname"].ToString());
 
@@ -754,7 +754,7 @@ namespace J3Main
                         // the find window, never for the general product code 1.
                         if (iKey != 1)
                         {
-                            if (!J3Main.BaseClasses.GetCrnRequest.InsertHotaxProdMapping(iKey, _nProdRow["pname"].ToString()))
+                            if (!GetCrnRequest.InsertHotaxProdMapping(iKey, _nProdRow["pname"].ToString()))
                             {
                                 _sMsg = "상품명 : [" + _nProdRow["pname"].ToString() + "] 매핑시 오류가 발생하였습니다.";
                                 return false;

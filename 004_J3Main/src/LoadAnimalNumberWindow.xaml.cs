@@ -154,7 +154,7 @@ namespace J3Main
         }
         private void InitSpread()
         {
-            dataGrid_Animal.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.CommandButtonView, CustomSummaryType.None, true);
+            dataGrid_Animal.SetMjStyle(m_cfgGrid, this, MjDataGridStyle.VIEW, CustomSummaryType.None, true);
 
             // This initial selection has no removed items, so cmbType_SelectionChanged does not
             // query here.

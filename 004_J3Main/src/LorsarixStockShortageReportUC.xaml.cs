@@ -57,11 +57,11 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonOfficesDirector == true)
             {
-                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)AuthorityType.USE, ""), FillComboBoxUtil.TopItemType.NONE, 1);
+                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""), FillComboBoxUtil.TopItemType.NONE, 1);
             }
             else
             {
-                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)AuthorityType.VIEW, ""), FillComboBoxUtil.TopItemType.NONE, 1);
+                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""), FillComboBoxUtil.TopItemType.NONE, 1);
             }
 
             if (bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")) == false)

@@ -215,7 +215,7 @@ namespace J3Main
             dataGrid3.SetColumnTypeNumber("cash", GVar.ConfigDB.OptAmtDecNum);
             dataGrid3.SetColumnTypeNumber("etc", GVar.ConfigDB.OptAmtDecNum);
             dataGrid3.SetColumnTypeNumber("totalRev", GVar.ConfigDB.OptAmtDecNum);
-            this.cmbColSlipType.ItemsSource = GMod.GetCodeDictionaryBizMode((int)ObbetoCommonCodeType.Slip, BizMode.SALE);
+            this.cmbColSlipType.ItemsSource = GMod.GetCodeDictionaryBizMode(CodeType.SlipType, BizMode.SALE);
 
             dataGrid3.AddTotalSummary("card", GVar.ConfigDB.OptAmtDecNum);
             dataGrid3.AddTotalSummary("cash", GVar.ConfigDB.OptAmtDecNum);
@@ -680,7 +680,7 @@ namespace J3Main
                         // The shop split reruns the sales query with mall-order filters appended.
                         // This only works because the WHERE is the last clause in strSQL, with no
                         // GROUP BY after it.
-                        strSQL += " AND a.input_type = " + ((int)ObbetoCommonCodeType.SaleInputType.mallOrder).ToString();
+                        strSQL += " AND a.input_type = " + ((int)J3Main.DataInputPath.ORDER_EXPORT).ToString();
                         strSQL += " AND a.remarks = '쇼핑몰 주문자료'";
                         row2 = GVar.Db.GetDataRow(strSQL);
 
@@ -688,7 +688,7 @@ namespace J3Main
                         // can apply. The replacement text must match the FROM clause exactly, or
                         // the join is silently not added.
                         strSQL2 = strSQL2.Replace("receive AS a", "receive AS a INNER JOIN sale_m AS sm on (sm.midx = a.dealidx)");
-                        strSQL2 += " AND sm.input_type = " + ((int)ObbetoCommonCodeType.SaleInputType.mallOrder).ToString();
+                        strSQL2 += " AND sm.input_type = " + ((int)J3Main.DataInputPath.ORDER_EXPORT).ToString();
                         strSQL2 += " AND sm.remarks = '쇼핑몰 주문자료'";
                         row4 = GVar.Db.GetDataRow(strSQL2);
 

@@ -189,7 +189,7 @@ namespace J3Main
                 }
             }
 
-            if (GVar.Db.GetRowCount(DbObject.Tables.EMPLOYEES,
+            if (GVar.Db.GetRowCount("employees",
                 "login_id = 'ADMIN' AND login_passwd = SHA2('" + GVar.Db.AddSlashes(txtPassword.Password) + "', 256)", false) <= 0)
             {
                 MjLib.MsgBox.ShowInformation(J3Main.Properties.Resources.Str04037, "");
@@ -558,7 +558,7 @@ namespace J3Main
                 J3Main.Properties.Resources.Str05704, false) == System.Windows.MessageBoxResult.No) { return; }
 
 
-            if (GVar.Db.GetRowCount(DbObject.Tables.EMPLOYEES,
+            if (GVar.Db.GetRowCount("employees",
                     "login_id = 'ADMIN' AND login_passwd = SHA2('" + GVar.Db.AddSlashes(txtPassword.Password) + "', 256)", false) <= 0)
             {
                 MjLib.MsgBox.ShowInformation(J3Main.Properties.Resources.Str04037, "");

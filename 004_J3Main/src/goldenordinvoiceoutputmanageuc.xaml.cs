@@ -925,7 +925,7 @@ namespace J3Main
 
             this.Cursor = Cursors.Arrow;
 
-            if (GVar.ConfigDB.AddonLanvotec == true)
+            if (GVar.ConfigDB.AddonGoldentr == true)
             {
                 m_dtTable.Columns.Add(new DataColumn("insp_stat", typeof(int)));
                 foreach (DataRow row in m_dtTable.Rows)
@@ -2254,7 +2254,7 @@ namespace J3Main
 
         private void ShowErrDataTable_PlayAuto(string _sMsg)
         {
-            new J3Main.SLinkerErrDialog(FuncType.PLAYAUTO20_INVOICE) { m_dtTable = m_dtTable_Err_PlayAuto, m_TotalMsg = _sMsg, Owner = this.Owner }.ShowDialog();
+            new J3Main.SLinkerErrDialog(12) { m_dtTable = m_dtTable_Err_PlayAuto, m_TotalMsg = _sMsg, Owner = this.Owner }.ShowDialog();
         }
 
         private void chkShowRectangle_Click(object sender, RoutedEventArgs e)
@@ -2805,7 +2805,7 @@ namespace J3Main
                     dtTable.Columns.Add(col);
 
                     int iRowCnt = 8;
-                    if (GVar.ConfigDB.AddonLanvotec == true)
+                    if (GVar.ConfigDB.AddonGoldentr == true)
                     {
                         iRowCnt = 5;
                     }

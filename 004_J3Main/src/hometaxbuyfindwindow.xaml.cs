@@ -988,7 +988,7 @@ namespace J3Main
         /// </summary>
         private bool CellValueChanged_Total(DataRow _dtRow)
         {
-            FnPrice.VatRoundType iRoundType = GVar.ConfigDB.OptTaxRoundType;
+            int iRoundType = GVar.ConfigDB.OptTaxRoundType;
             double sup_amt = 0;
             double vat = 0;
             int tax_yn = 1;

@@ -36,7 +36,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)UserConfigType.FormOnly);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             m_dtTable_Err = null;
