@@ -164,6 +164,7 @@ namespace DevExpress.Xpf.Charts
 	public class SimpleMarker2DModel : Marker2DModel { }
 	public abstract class SeriesAnimationBase : ChartElement { }
 	public class Marker2DFadeInAnimation : SeriesAnimationBase { }
+	public class Marker2DSlideFromLeftBottomCornerAnimation : SeriesAnimationBase { }
 	public class PieSeries2D : Series { }
 	public abstract class Bar2DModel : ChartElement { }
 	public class TransparentBar2DModel : Bar2DModel { }
