@@ -33,6 +33,18 @@ namespace DevExpress.XtraGrid
 	public enum ColumnSortMode { Default, Value, DisplayText, Custom }
 }
 
+namespace DevExpress.XtraEditors.Controls
+{
+	// An item of a checked list: the value it stands for and the text shown for it.
+	public class CheckedListBoxItem
+	{
+		public CheckedListBoxItem(object value, string description) { Value = value; Description = description; }
+		public object Value { get; set; }
+		public string Description { get; set; }
+		public override string ToString() => Description;
+	}
+}
+
 namespace DevExpress.XtraEditors.DXErrorProvider
 {
 	public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
