@@ -686,12 +686,12 @@ namespace J3Main
             if (win != null)
             {
                 win.Close();
-                ReceiptManageUC contentUc = new ReceiptManageUC(BizMode.SALE, dealdate, ccode, compalias, ResultMasterIdx, receiptYn, useBgPhoto: true);
+                ReceiptManageUC contentUc = new ReceiptManageUC(BizMode.SALE, dealdate, ccode, compalias, ResultMasterIdx, receiptYn, true);
                 (System.Windows.Application.Current.MainWindow as MainWindow).MdiChildShow(contentUc);
             }
             else
             {
-                ReceiptManageUC contentUc = new ReceiptManageUC(BizMode.SALE, dealdate, ccode, compalias, ResultMasterIdx, receiptYn, useBgPhoto: true);
+                ReceiptManageUC contentUc = new ReceiptManageUC(BizMode.SALE, dealdate, ccode, compalias, ResultMasterIdx, receiptYn, true);
                 (Application.Current.MainWindow as MainWindow).MdiChildShow(contentUc);
             }
         }
