@@ -331,7 +331,7 @@ namespace J3Main
 
                 sSQL += string.Format(sAddTable, "scode");
                 sSQL += String.Format(" WHERE m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
-                sSQL += " AND m.makemode = " + (int)comProdMakeClass.만들기;
+                sSQL += " AND m.makemode = " + (int)BomMode.YEO;
                 if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
                 {
                     if (fbProduct.Code != string.Empty && int.Parse(fbProduct.Code) > 0)
@@ -389,7 +389,7 @@ namespace J3Main
 
                 sSQL += string.Format(sAddTable, "scode");
                 sSQL += String.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
-                sSQL += " AND s.makemode = " + (int)comProdMakeClass.계획;
+                sSQL += " AND s.makemode = " + (int)BomMode.JEONG;
                 if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
                 {
                     if (fbProduct.Code != string.Empty && int.Parse(fbProduct.Code) > 0)
@@ -766,7 +766,7 @@ namespace J3Main
 
                 sSQL += string.Format(sAddTable, "scode");
                 sSQL += String.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
-                sSQL += " AND s.makemode = " + (int)comProdMakeClass.만들기;
+                sSQL += " AND s.makemode = " + (int)BomMode.YEO;
                 if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
                 {
                     if (fbProduct.Code != string.Empty && int.Parse(fbProduct.Code) > 0)
@@ -825,7 +825,7 @@ namespace J3Main
 
                 sSQL += string.Format(sAddTable, "scode");
                 sSQL += String.Format(" WHERE m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
-                sSQL += " AND m.makemode = " + (int)comProdMakeClass.계획;
+                sSQL += " AND m.makemode = " + (int)BomMode.JEONG;
                 if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
                 {
                     if (fbProduct.Code != string.Empty && int.Parse(fbProduct.Code) > 0)

@@ -11,6 +11,7 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
 using J3Main.Stockrasing;
+using J3Main.SerialAndDate;
 using MjLib;
 using MjWpfControls;
 using MjWpfForms;
