@@ -129,7 +129,7 @@ namespace J3Main
         /// This module is created with every screen instance and is public, so other code can reach
         /// it without going through this screen.
         /// </summary>
-        public BaseClasses.ModRenlevik m_modmdeq = new BaseClasses.ModRenlevik();  // 의료기기 거래명세서 모듈
+        public BaseClasses.ModRenlevik m_modmdeq = BaseClasses.ModRenlevik.Instance;  // 의료기기 거래명세서 모듈
 
 
         private CallaVel.SaleCustomerInfoPanel ucSaleCustomerInfoPanel;      // 거래처정보

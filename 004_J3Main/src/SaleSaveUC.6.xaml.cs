@@ -21,7 +21,7 @@ namespace J3Main
     public partial class SaleSaveUC : MdiChildCommon
     {
         // 폼 Config 설정
-        private void InitFormConfig(bool _isFirst)
+        private void InitFormConfig(bool _isFirst = false)
         {
             //거래일자
             Modules.ControlsUtil.SetTabStop(dtpTradeDate, m_cfgForm.GetValue("TabStop_거래일자", "False") == "True", KeyboardNavigationMode.Once);

@@ -48,7 +48,7 @@ namespace J3Main
             if (m_dtTableDet.Rows.Count <= 1)
             { 
                 FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false, 1000);
-                DoNewSlip();
+                DoNewSlip(false);
             }
            
         }
@@ -213,14 +213,14 @@ namespace J3Main
             // waits for a result and refreshes this slip afterwards.
             if (GVar.ConfigPC.GetValue("입금모달리스", "False") == "True")
             {
-                Window exist = ControlsUtil.GetExistWindow(typeof(J3Main.RecvPaySaveWindow_modeless));
+                Window exist = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 // Pressing again while the modeless window is open closes it. If it is still found
                 // after Close, the new window is not opened, so two never exist at once.
                 if (exist != null)
                 {
                     // 열려있는 상태에서 버튼 두번 누르면 새거래처로 바꾸어줌
                     exist.Close();
-                    exist = ControlsUtil.GetExistWindow(typeof(J3Main.RecvPaySaveWindow_modeless));
+                    exist = ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
                 }
                 if (exist != null)
                     return;
@@ -535,9 +535,9 @@ namespace J3Main
             string custname = fbCustomer.Text;
 
             MdiChildCommon panel = null;
-            // General taxpayers always open by master index. Other types first check the focused
-            // line for an existing tax invoice.
-            if (m_taxIssuedType == TaxIssuedType.General) //일반과세자
+            // A slip with no tax invoice yet opens the tax screen for the whole slip. An issued
+            // one first looks up the invoice of the focused line.
+            if (m_taxIssuedType == TaxIssuedType.NONE) //미발행
             {
                 if (m_bizMode == BizMode.SALE)
                 {
@@ -567,7 +567,7 @@ namespace J3Main
                     }
                 }
             }
-            else //면건과세자
+            else //발행
             {
                 int rowhandle = dataGrid1.GetListIndexByRowHandle(((TableView)dataGrid1.View).FocusedRowHandle);
                 // When the focused row is the last table row and other rows exist, the index steps

@@ -721,15 +721,17 @@ namespace J3Main
                 }
                 List<int> lstbizMode = new List<int>();
 
-                // A buy slip is checked against sale returns and a sale slip against production
-                // returns, so serials already used by those cannot be changed.
+                // The slip's own serial kinds (purchase and purchase return, or sale and sale
+                // return): a serial that a later slip used after this line can no longer change.
                 if (m_bizMode == BizMode.BUY)
                 {
-                    lstbizMode.Add((int)BizMode.SALE_RETURN);
+                    lstbizMode.Add((int)SlipType.Buy);
+                    lstbizMode.Add((int)SlipType.BuyOrder);
                 }
                 else
                 {
-                    lstbizMode.Add((int)BizMode.PROD_RETURN);
+                    lstbizMode.Add((int)SlipType.Sale);
+                    lstbizMode.Add((int)SlipType.ReturnSale);
                 }
 
 

@@ -849,6 +849,33 @@ namespace J3Main
             Closing += Window_Closing;
             PreviewKeyDown += Window_PreviewKeyDown;
             ConnectLayoutEvents();
+            ConnectViewEvents();
+        }
+
+        /// <summary>
+        /// What the missing XAML wired that ConnectLayoutEvents does not: the find boxes, the button cells of the
+        /// grid (pallet, expiry of a sale line, medical supply), and the order panel's date kinds.
+        /// </summary>
+        private void ConnectViewEvents()
+        {
+            fbCustomer.AfterFind += fbCustomer_AfterFind;
+            fbProduct.AfterFind += fbProduct_AfterFind;
+            fbProduct.GotFocus += fbProduct_GotFocus;
+            col_pallet.CellTemplate = ButtonCell(ButtonEditSettings_PalletButtonClick);
+            col_expriation_date_sale.CellTemplate = ButtonCell(ButtonEditSettings_ExpriationButtonClick);
+            var mdeqsuplySettings = new DevExpress.Xpf.Editors.Settings.ButtonEditSettings();
+            mdeqsuplySettings.DefaultButtonClick += ButtonEditSettings_DefaultButtonClick_mdeqsuply;
+            col_mdeqsuply.EditSettings = mdeqsuplySettings;
+            cmbDateType.Items.Add("주문일자");
+            cmbDateType.Items.Add("납기일자");
+        }
+
+        private static System.Windows.DataTemplate ButtonCell(System.Windows.RoutedEventHandler _click)
+        {
+            var button = new System.Windows.FrameworkElementFactory(typeof(Button));
+            button.SetBinding(System.Windows.Controls.ContentControl.ContentProperty, new System.Windows.Data.Binding("Value"));
+            button.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, _click);
+            return new System.Windows.DataTemplate { VisualTree = button };
         }
     }
 }
