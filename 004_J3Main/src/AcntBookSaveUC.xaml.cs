@@ -1444,7 +1444,7 @@ namespace J3Main
                 return false;
             }
 
-            if (Convert.ToSByte(m_dtRowMst["input_type"]) == (sbyte)DataInputPath.EXTERNAL)
+            if (Convert.ToSByte(m_dtRowMst["input_type"]) == (sbyte)DataInputPath.ACNT_AUTO_CLOSING)
             {
                 MsgBox.ShowInformation("결산에서 생성된 회계전표이므로 수정을 할 수 없습니다.");
                 return false;
@@ -1732,7 +1732,7 @@ namespace J3Main
 
         private void GridColumn_SlipType_Validate(object sender, GridCellValidationEventArgs e)
         {
-            if(Convert.ToSByte(e.Value) == (int)AccountBookType.DisposeSlip || Convert.ToSByte(e.Value) == (int)AccountBookType.BusinessSlip)
+            if(Convert.ToSByte(e.Value) == (int)AccountBookType.CloseDr || Convert.ToSByte(e.Value) == (int)AccountBookType.CloseCr)
             {
                 e.IsValid = false;
                 e.ErrorContent = "결차, 결대는 결산처리창에서 사용되며 직접 선택할 수 없습니다.";

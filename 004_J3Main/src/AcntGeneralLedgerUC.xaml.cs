@@ -533,8 +533,8 @@ namespace J3Main
                 {
                     // An empty month's debit and credit are DBNull, and so can the opening values
                     // be. These count as 0, so they carry the previous balance forward.
-                    dbDebit = DBDataUtil.IsDBNull(dr["debit"]) ? 0 : (double)dr["debit"];
-                    dbCredit = DBDataUtil.IsDBNull(dr["credit"]) ? 0 : (double)dr["credit"];
+                    dbDebit = Convert.IsDBNull(dr["debit"]) ? 0 : (double)dr["debit"];
+                    dbCredit = Convert.IsDBNull(dr["credit"]) ? 0 : (double)dr["credit"];
                     dbBalance += dbDebit - dbCredit;        //차변 잔액
                     dr["balance"] = dbBalance;
                 }
@@ -543,8 +543,8 @@ namespace J3Main
             {
                 foreach (DataRow dr in _dtTable.Rows)
                 {
-                    dbDebit = DBDataUtil.IsDBNull(dr["debit"]) ? 0 : (double)dr["debit"];
-                    dbCredit = DBDataUtil.IsDBNull(dr["credit"]) ? 0 : (double)dr["credit"];
+                    dbDebit = Convert.IsDBNull(dr["debit"]) ? 0 : (double)dr["debit"];
+                    dbCredit = Convert.IsDBNull(dr["credit"]) ? 0 : (double)dr["credit"];
                     dbBalance += dbCredit - dbDebit;        //대변 잔액
                     dr["balance"] = dbBalance;
                 }

@@ -368,7 +368,7 @@ namespace J3Main
 			//신규추가된 행과 수정된 행이 Validate 됨
 
 			AcntFindWindow.Params p = new AcntFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
-			p.AccountKinds = new sbyte[] { (sbyte)AccountKindType.PL };
+			p.AccountKinds = new sbyte[] { 4 };
 
 			DataRow dtRow = DbObject.TableBase.ShowFindWindow(new DbObject.AccountsTable.DataFind(), p, Window.GetWindow(this));
 			if (dtRow != null)
@@ -618,11 +618,11 @@ namespace J3Main
 			// Compute returns DBNull when no row matches, so a category with no rows counts as
 			// zero.
 			object objSum = m_dtTable.Compute("SUM(amt)",
-				string.Format("cate_code = '{0}' AND balance_side = {1}", _categoryCode, (sbyte)(int)AccountBalanceSide.Receiving));
+				string.Format("cate_code = '{0}' AND balance_side = {1}", _categoryCode, (sbyte)(int)AccountDrCrType.Credit));
 			if (objSum != DBNull.Value) credit = (double)objSum;
 
 			objSum = m_dtTable.Compute("SUM(amt)",
-				string.Format("cate_code = '{0}' AND balance_side = {1}", _categoryCode, (sbyte)(int)AccountBalanceSide.Payable));
+				string.Format("cate_code = '{0}' AND balance_side = {1}", _categoryCode, (sbyte)(int)AccountDrCrType.Debit));
 			if (objSum != DBNull.Value) debit = (double)objSum;
 
 			if (_drcr == AccountDrCrType.Credit)

@@ -235,12 +235,12 @@ namespace J3Main
             if (GVar.ConfigDB.AddonOfficesDirector == true)
             {
                 // 지사
-                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)Employee_Type.지사, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficeKindType.OfficesDirector, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             }
             else
             {
                 // 지사 : (관리자, 대표s) 아닐때: 자기 (지사코드), 관리자, 대표s면 전체
-                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)Employee_Type.대표, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, (int)OfficesTable.OfficeKindType.Offices, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             }
             // 분류
             FillComboBoxUtil.Fill(cmbCustCateCode, CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661, m_cfgForm.GetValue("거래처관리_분류변경", "-1"));

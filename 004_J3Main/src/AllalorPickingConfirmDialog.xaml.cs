@@ -44,7 +44,7 @@ namespace J3Main
         public AllalorPickingConfirmDialog(int _iDialogType = (int)EnumData.ConfirmType.AutoCloseType, string _sMsg = "", string _sPickingNum = "")
         {
             InitializeComponent();
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)(EnumData.EFormConfig.FRM));
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
             
             m_iDialogType = _iDialogType;
@@ -312,5 +312,14 @@ namespace J3Main
             this.DialogResult = false;
             this.Close();
         }
+    }
+
+    /// <summary>
+    /// 피킹 확인창 종류(m_iDialogType, 호출측이 0~4로 넘김)와 발주 운임구분(sale_ord_m.freight_term 0, 1, 2 — AllalorPickingConfirmEdiDialog의 같은 CASE 문: 0·1 운임 2650, 2 직접수령 0).
+    /// </summary>
+    public static class EnumData
+    {
+        public enum ConfirmType { AutoCloseType = 0, CancelType = 1, ShipConfirmType = 2, PackingConfirmType = 3, ImageType = 4 }
+        public enum EProdFreightTerm { FreightCollect = 0, PrePay = 1, DirectRecieve = 2 }
     }
 }

@@ -34,7 +34,7 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, (int)(EnumData.EFormConfig.FRM));
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 
             // An empty input string still yields one empty key, which RefreshSheet_Det rejects,

@@ -472,9 +472,9 @@ namespace J3Main
                 // These calls register the menu permissions for the screens added with this step.
                 // Per the comment above, a matching entry in the automatic list takes precedence
                 // for the name.
-                UpdateAuthorityItem("BramezaSaleDeilCalManageUC", "[향천전용] 대기송장생성관리", 30, true, false, true, false, false, string.Empty, "");
-                UpdateAuthorityItem("mnuBramezaSaleInvoiceOutPutManageUC", "[향천전용] 대기송장출력관리", 30, true, false, true, false, false, string.Empty, "");
-                UpdateAuthorityItem("BramezaSaleDeliveryListManageUC", "[향천전용] 송장별피킹리스트", 30, true, false, false, false, false, string.Empty, "");
+                UpdateAuthorityItem("MarsaSaleDeilCalManageUC", "[향천전용] 대기송장생성관리", 30, true, false, true, false, false, string.Empty, "");
+                UpdateAuthorityItem("BramezaSaleInvoiceOutPutManageUC", "[향천전용] 대기송장출력관리", 30, true, false, true, false, false, string.Empty, "");
+                UpdateAuthorityItem("MarsaSaleDeliveryListManageUC", "[향천전용] 송장별피킹리스트", 30, true, false, false, false, false, string.Empty, "");
             }
             #endregion
             #region  [5번] ===========
@@ -516,7 +516,7 @@ namespace J3Main
             if (_iCur_Ver < 7)
             {
                 // Registers only a permission entry. This step changes no schema.
-                UpdateAuthorityItem("BramezaSaleInvoiceOutPutImportUC", "[향천전용] 대기송장 엑셀가져오기", 30, false, false, false, false, false, string.Empty, "");
+                UpdateAuthorityItem("MarsaSaleInvoiceOutPutImportUC", "[향천전용] 대기송장 엑셀가져오기", 30, false, false, false, false, false, string.Empty, "");
 
             }
             #endregion

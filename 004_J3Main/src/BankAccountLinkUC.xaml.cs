@@ -171,7 +171,7 @@ namespace J3Main
             m_dtTable_Err.Columns.Add(new DataColumn("midx", typeof(string)));
             m_dtTable_Err.Columns.Add(new DataColumn("msg", typeof(string)));
 
-            if (GVar.ConfigDB.AddonTornebex)
+            if (GVar.ConfigDB.AddonGolf3434)
             {
                 if (GVar.LoginUser.UserID.ToUpper() == "ADMIN")
                 {
@@ -1553,7 +1553,7 @@ namespace J3Main
                     ndr["save"] = GMod.ConvertToDouble(nlist_Save[i].InnerText.Replace(",", ""));
                     ndr["pay"] = GMod.ConvertToDouble(nlist_Pay[i].InnerText.Replace(",", ""));
                     // 잔액 조회
-                    if (GVar.ConfigDB.AddonTornebex)
+                    if (GVar.ConfigDB.AddonGolf3434)
                     {
                         ndr["balance"] = GMod.ConvertToDouble(nlist_Balance[i].InnerText.Replace(",", ""));
                     }
@@ -2075,7 +2075,7 @@ namespace J3Main
             sSql += " (bkname, number, dealdate, gubun, save, pay, bkorder, bankbook_code, data_created, data_creator, data_updater, dealtime, dealnote, position, cmscode";
 
             // 잔액 저장
-            if (GVar.ConfigDB.AddonTornebex)
+            if (GVar.ConfigDB.AddonGolf3434)
             {
                 sSql += ", balance";
             }
@@ -2099,7 +2099,7 @@ namespace J3Main
             sSql += ", '" + GMod.CnvSQLData(_dr["cmscode"].ToString(), false) + "'";
 
             // 잔액 저장
-            if (GVar.ConfigDB.AddonTornebex)
+            if (GVar.ConfigDB.AddonGolf3434)
             {
                 sSql += ", " + _dr["balance"]?.ToString();
             }
@@ -2195,7 +2195,7 @@ namespace J3Main
             }
 
             // 잔액 조회
-            if (GVar.ConfigDB.AddonTornebex)
+            if (GVar.ConfigDB.AddonGolf3434)
             {
                 sSql += ", a.balance";
             }

@@ -337,7 +337,7 @@ namespace J3Main
 
                 sSql += " FROM payment AS a ";
                 sSql += " WHERE ";
-                sSql += " a.dealtype = " + ((sbyte)DealType.NORMAL);
+                sSql += " a.dealtype = " + ((sbyte)PaymentType.BANK_BOOK);
                 sSql += " GROUP BY a.bankbook_code ";
 
                 sSql += " UNION ALL ";
@@ -356,7 +356,7 @@ namespace J3Main
 
                 sSql += " FROM receive AS a ";
                 sSql += " WHERE ";
-                sSql += " a.dealtype = " + ((sbyte)DealType.NORMAL);
+                sSql += " a.dealtype = " + ((sbyte)PaymentType.BANK_BOOK);
                 sSql += " GROUP BY a.bankbook_code ";
 
                 sSql += " UNION ALL ";
@@ -366,7 +366,7 @@ namespace J3Main
                 sSql += " IFNULL(SUM(a.income),0) - IFNULL(SUM(a.outlay),0) AS remain ";
                 sSql += " FROM cashbook AS a ";
                 sSql += " WHERE ";
-                sSql += " a.ctype = " + ((sbyte)CashCategoryType.BANKBOOK);
+                sSql += " a.ctype = " + ((sbyte)PaymentType.BANK_BOOK);
                 sSql += " GROUP BY a.subcode ) AS a GROUP BY a.bcode) AS r on a.nidx  = r.bcode ";
             }
 

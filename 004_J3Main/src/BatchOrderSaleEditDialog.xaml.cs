@@ -144,12 +144,12 @@ namespace J3Main
                         // refresh.
                         if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0")
                         {
-                            SaleSaveUC.SendDataChangedMsg(m_bizMode, eCudFlag.RefFunctionCall);
-                            SaleManageUC.SendDataChangedMsg(m_bizMode, eCudFlag.Relational);
+                            SaleSaveUC.SendDataChangedMsg(m_bizMode, 2);
+                            SaleManageUC.SendDataChangedMsg(m_bizMode, 1);
                         }
                         else
                         {
-                            SaleSaveUC2.SendDataChangedMsg(m_bizMode, eCudFlag.RefFunctionCall);
+                            SaleSaveUC2.SendDataChangedMsg(m_bizMode, 2);
                         }
                     }
                 }

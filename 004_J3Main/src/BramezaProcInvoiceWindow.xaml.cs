@@ -31,8 +31,8 @@ namespace J3Main
         private DataTable m_dtTable_Det;
         private DataTable m_dtTable_CList;
 
-        private DbObject.BramezaSaleInvoicenoMstTable m_dbMst;
-        private DbObject.BramezaSaleInvoicenoDetTable m_dbDet;
+        private DbObject.MarsaSaleInvoicenoMstTable m_dbMst;
+        private DbObject.MarsaSaleInvoicenoDetTable m_dbDet;
 
         private IConfigManager m_cfgForm;
         private IConfigManager m_cfgGrid_Bro;
@@ -62,8 +62,8 @@ namespace J3Main
         {
             InitializeComponent();
 
-            m_dbMst = new J3Main.DbObject.BramezaSaleInvoicenoMstTable(GVar.Db);
-            m_dbDet = new J3Main.DbObject.BramezaSaleInvoicenoDetTable(GVar.Db);
+            m_dbMst = new J3Main.DbObject.MarsaSaleInvoicenoMstTable(GVar.Db);
+            m_dbDet = new J3Main.DbObject.MarsaSaleInvoicenoDetTable(GVar.Db);
             m_cfgForm = GMod.GetUserConfig(GetType().Name, 1);
             m_cfgGrid_Bro = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Bro");
             m_cfgGrid_Main = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Main");
@@ -2643,7 +2643,7 @@ namespace J3Main
             if (m_dtTable_CList == null) { MessageBox.Show("조합된 내역이 없습니다.", "확인"); return; }
             if (m_dtTable_CList.Rows.Count == 0) { MessageBox.Show("조합된 내역이 없습니다.", "확인"); return; }
 
-            BramezaAddClistPopUpWindow win = new BramezaAddClistPopUpWindow(m_dtTable_CList, 0);
+            MarsaAddClistPopUpWindow win = new MarsaAddClistPopUpWindow(m_dtTable_CList, 0);
             win.Owner = this.Owner;
             bool? dResult = win.ShowDialog();
             if (dResult ?? false)
@@ -2765,7 +2765,7 @@ namespace J3Main
                 var findW_Params = new ProductFindWindow.Params("");
                 findW_Params.IsAllowMultiSelect = false;
                 findW_Params.IsAllowProdAddNew = false;
-                findW_Params.BramezaProdTitle = "매핑할 상품명:" + strTemp;
+                findW_Params.MarsaProdTitle = "매핑할 상품명:" + strTemp;
                 findW_Params.Ocode = GVar.LoginUser.OfficeCode;
                 nProdRow = (DataRow)TableBase.ShowFindWindow(new J3Main.DbObject.ProductTable.DataFind(), findW_Params, Window.GetWindow(this));
             }
@@ -2873,7 +2873,7 @@ namespace J3Main
             // there, before the message is shown.
             if (nSyncTable == null) { MessageBox.Show("매핑된 상품명으로 분할할 상품이 없습니다.", "확인"); return; }
 
-            BramezaAddClistPopUpWindow win = new BramezaAddClistPopUpWindow(nSyncTable, 1);
+            MarsaAddClistPopUpWindow win = new MarsaAddClistPopUpWindow(nSyncTable, 1);
             win.Owner = this.Owner;
             bool? dResult = win.ShowDialog();
             if (dResult ?? false)

@@ -985,7 +985,7 @@ namespace J3Main {
             int sOfficeCode = int.Parse(cmbOfficeCategory.SelectedValue.ToString());
 
             // 데이타 복제 화면으로
-            bool? bRes = new BramezaProdReturnRateCopyWindow(sourceTable, sCustOldname, sCustOldcode, sOfficeCode) {
+            bool? bRes = new MarsaProdReturnRateCopyWindow(sourceTable, sCustOldname, sCustOldcode, sOfficeCode) {
                 Owner = this.Owner
             }.ShowDialog();
         }
@@ -1109,7 +1109,7 @@ namespace J3Main {
                 return;
 
             // 데이타 복제 화면으로
-            bool? bRes = new BramezaProdReturnRateBatchWindow() {
+            bool? bRes = new MarsaProdReturnRateBatchWindow() {
                 Owner = this.Owner,
                 m_OfficeCode = int.Parse(cmbOfficeCategory.SelectedValue.ToString())
             }.ShowDialog();

@@ -3282,7 +3282,7 @@ namespace J3Main
                 ProductFindWindow.Params cparams = new ProductFindWindow.Params("");
                 cparams.IsAllowMultiSelect = false;
                 cparams.IsAllowProdAddNew = false;
-                cparams.BramezaProdTitle = "매핑할 상품명:" + _sMk_pname;
+                cparams.MarsaProdTitle = "매핑할 상품명:" + _sMk_pname;
                 cparams.Ocode = GVar.LoginUser.OfficeCode;
                 nDataRow = TableBase.ShowFindWindow(new ProductTable.DataFind(), cparams, Window.GetWindow(this));
             }

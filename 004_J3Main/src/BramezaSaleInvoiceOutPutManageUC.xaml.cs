@@ -459,7 +459,7 @@ namespace J3Main
 			int nPrintProductCount = _productCount;
 
 			//1. 별도 계산하지 않음 
-			if (GVar.ConfigDB.AddonTalraVio)
+			if (GVar.ConfigDB.AddonToolSmart)
 			{
 				return nPrintProductCount;
 			}

@@ -85,7 +85,7 @@ namespace J3Main
                 double mk_amount = 0; // 추가금액
 
                 // 디비
-                m_dbDet = new BramezaSaleStayTable(GVar.Db);
+                m_dbDet = new MarsaSaleStayTable(GVar.Db);
 
                 // Every row from this format is tagged with the same fixed site name.
                 mk_site = "꿈꾸는이웃"; // 사이트  

@@ -335,7 +335,7 @@ namespace J3Main
                         sWHERE += " WHERE c.ocode = " + GVar.LoginUser.OfficeCode;
                     }
                     if (this.checkbox1.IsChecked == true)
-                        sWHERE += " AND c.biztype = " + (int)BIZTYPE.BUSINESS;
+                        sWHERE += " AND c.biztype = " + (int)BizMode.BOTH;
                     // Index 0 of each category combo counts as no filter, so only a later
                     // selection adds a condition.
                     if (this.cmbCustomerCategory.SelectedIndex > 0)

@@ -79,7 +79,7 @@ namespace J3Main
                 {
                     q += " AND c.ocode = " + GVar.LoginUser.OfficeCode;
                     if (checkbox1.IsChecked == true)
-                        q += " AND c.biztype = " + ((int)Buy_BizType.ManufactureDistribution).ToString();
+                        q += " AND c.biztype = " + ((int)BizMode.BOTH).ToString();
 
                     if (cmbCustomerCategory.SelectedIndex > 0)
                         q += " AND c.cust_cate_code = " + cmbCustomerCategory.SelectedValue?.ToString();

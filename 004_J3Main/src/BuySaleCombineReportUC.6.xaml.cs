@@ -61,7 +61,7 @@ namespace J3Main
                 {
                     strSQL += " AND c.ocode = " + GVar.LoginUser.OfficeCode;
                     if (checkbox1.IsChecked == true)
-                        strSQL += " AND c.biztype = " + (int)CustomerBizType.거래처;
+                        strSQL += " AND c.biztype = " + (int)BizMode.BOTH;
 
                     // 거래처
                     if (cmbCustomerCategory.SelectedIndex > 0)
@@ -152,7 +152,7 @@ namespace J3Main
 
                     strSQL += " WHERE c.ocode = " + GVar.LoginUser.OfficeCode;
                     if (checkbox1.IsChecked == true)
-                        strSQL += " AND c.biztype = " + (int)CustomerBizType.거래처;
+                        strSQL += " AND c.biztype = " + (int)BizMode.BOTH;
 
                     // 거래처
                     if (cmbCustomerCategory.SelectedIndex > 0)
@@ -284,7 +284,7 @@ namespace J3Main
                 {
                     strSQL += " WHERE c.ocode = " + GVar.LoginUser.OfficeCode;
                     if (checkbox1.IsChecked == true)
-                        strSQL += " AND c.biztype = " + (int)CustomerBizType.거래처;
+                        strSQL += " AND c.biztype = " + (int)BizMode.BOTH;
 
                     // 거래처
                     if (cmbCustomerCategory.SelectedIndex > 0)
@@ -392,7 +392,7 @@ namespace J3Main
                 {
                     strSQL += " WHERE c.ocode = " + GVar.LoginUser.OfficeCode;
                     if (checkbox1.IsChecked == true)
-                        strSQL += " AND c.biztype = " + (int)CustomerBizType.거래처;
+                        strSQL += " AND c.biztype = " + (int)BizMode.BOTH;
 
                     // 거래처
                     if (cmbCustomerCategory.SelectedIndex > 0)
@@ -467,7 +467,7 @@ namespace J3Main
                 {
                     strSQL += " WHERE c.ocode = " + GVar.LoginUser.OfficeCode;
                     if (checkbox1.IsChecked == true)
-                        strSQL += " AND c.biztype = " + (int)CustomerBizType.거래처;
+                        strSQL += " AND c.biztype = " + (int)BizMode.BOTH;
 
                     // 거래처
                     if (cmbCustomerCategory.SelectedIndex > 0)

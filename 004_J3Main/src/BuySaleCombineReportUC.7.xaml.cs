@@ -460,7 +460,7 @@ namespace J3Main
 			{
 				if (fbCustomersBuy.ResultMutiCode == "" || fbCustomersBuy.ResultMutiCode == null)
 				{
-					if (this.checkbox1.IsChecked == true) sWHERE_1 += " AND c.biztype = " + ((int)CustomerType.MONTHLY).ToString(); //집계거래처 
+					if (this.checkbox1.IsChecked == true) sWHERE_1 += " AND c.biztype = " + ((int)BizMode.BOTH).ToString(); //집계거래처 
 					if (this.cmbCustomerCategory.SelectedIndex > 0) sWHERE_1 += " AND c.cust_cate_code = " + Int32.Parse(this.cmbCustomerCategory.SelectedValue.ToString()).ToString();
 					if (this.cmbCustomerCategory2.SelectedIndex > 0) sWHERE_1 += " AND c.cust_cate2_code = " + Int32.Parse(this.cmbCustomerCategory2.SelectedValue.ToString()).ToString();
 					if (this.cmbCustomerCategory3.SelectedIndex > 0) sWHERE_1 += " AND c.cust_cate3_code = " + Int32.Parse(this.cmbCustomerCategory3.SelectedValue.ToString()).ToString();
@@ -669,7 +669,7 @@ namespace J3Main
 			{
 				if (fbCustomersBuy.ResultMutiCode == "" || fbCustomersBuy.ResultMutiCode == null)
 				{
-					if (checkbox1.IsChecked == true) sSql += " AND c.biztype = " + (int)CustomerType.MONTHLY; //집계거래처
+					if (checkbox1.IsChecked == true) sSql += " AND c.biztype = " + (int)BizMode.BOTH; //집계거래처
 					if (cmbCustomerCategory.SelectedIndex > 0) sSql += " AND c.cust_cate_code = " + int.Parse(cmbCustomerCategory.SelectedValue.ToString());
 					if (cmbCustomerCategory2.SelectedIndex > 0) sSql += " AND c.cust_cate2_code = " + int.Parse(cmbCustomerCategory2.SelectedValue.ToString());
 					if (cmbCustomerCategory3.SelectedIndex > 0) sSql += " AND c.cust_cate3_code = " + int.Parse(cmbCustomerCategory3.SelectedValue.ToString());

@@ -209,7 +209,7 @@ namespace J3Main
                 {
                     if (checkbox1.IsChecked == true)
                     {
-                        sWHERE = sWHERE + " AND c.biztype = " + ((int)EnumData.E_CUSTOMER_TYPE.매출처).ToString();
+                        sWHERE = sWHERE + " AND c.biztype = " + ((int)BizMode.SALE).ToString();
                     }
 
                     if (cmbCustomerCategory.SelectedIndex > 0)
@@ -541,7 +541,7 @@ namespace J3Main
                 {
                     if (checkbox1.IsChecked == true)
                     {
-                        sWHERE = sWHERE + " AND c.biztype = " + ((int)EnumData.E_CUSTOMER_TYPE.매출처).ToString();
+                        sWHERE = sWHERE + " AND c.biztype = " + ((int)BizMode.SALE).ToString();
                     }
 
                     if (cmbCustomerCategory.SelectedIndex > 0)

@@ -41,7 +41,7 @@ namespace J3Main
 
 		string m_TableName_M = string.Empty;
 		string m_TableName_D = string.Empty;
-		BizMode m_bizMode = BizMode.NONE;
+		BizMode m_bizMode;
 		ProjectFindWindow.Params m_parm = null;  // 2015-10-30 프로젝트관리 추가
 
 		private CustomersFindWindow.Params m_parm_cust = null;   // 2019-11-07 사무소별 업체 추가

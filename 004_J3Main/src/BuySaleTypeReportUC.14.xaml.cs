@@ -21,6 +21,7 @@ using System.Windows.Input.Manipulations;
 using DevExpress.Utils;
 using MjWpfForms.ZipCode;
 using J3Main.DbObject;
+using J3Main.UserControls;
 using J3Main.Modules;
 using System.Data;
 using J3Main.BaseClasses;
@@ -116,7 +117,7 @@ namespace J3Main
                 FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             FillComboBoxUtil.Fill(cmbProductMaker, ProductCategoryGroupTable.GetFillComboBoxData("product_maker"), FillComboBoxUtil.TopItemType.ALL);
             FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.StoreHouseCode);
-            if (GVar.ConfigDB.AddonZendatroYn)
+            if (GVar.ConfigDB.AddonBrinelix1937Yn)
             {
                 dckChangeBrinelixPrintType.Visibility = Visibility.Visible;
                 FillComboBoxUtil.Fill(cmbChangeBrinelixPrintType, GMod.GetCodeDictionary_Dt((int)CodeType.BrinelixPrintGubun), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("유형별매출현황_출력차수", "-1"));
@@ -148,7 +149,7 @@ namespace J3Main
             {
                 chkOfficeMutil.Visibility = Visibility.Visible;
                 cmbOfficeMutil.Visibility = Visibility.Visible;
-                FillComboBoxUtil.Fill(cmbOfficeMutil, OfficesTable.GetFillComboBoxData(), GVar.LoginUser.OfficeCode);
+                FillComboBoxUtil.Fill(cmbOfficeMutil, OfficesTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
                 // This uses the same admin-then-authority order as the single office combo.
                 if (!GVar.LoginUser.IsAdmin)
                     cmbOfficeMutil.IsEnabled = false;

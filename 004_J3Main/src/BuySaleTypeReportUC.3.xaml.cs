@@ -483,7 +483,7 @@ namespace J3Main
                             sSELECT += ", c.wlcharge_code5 as wlcharge_name5, c.wlcharge_code6 as wlcharge_name6, c.wlcharge_code7 as wlcharge_name7, c.wlcharge_code8 as wlcharge_name8";
                         }
 
-                        if (GVar.ConfigDB.AddonAlrovex)
+                        if (GVar.ConfigDB.AddonLebj6307)
                         {
                             sSELECT += ", c.first_trading_date";
                         }
@@ -795,7 +795,7 @@ namespace J3Main
                         sSELECT += ", c.wlcharge_code5 as wlcharge_name5, c.wlcharge_code6 as wlcharge_name6, c.wlcharge_code7 as wlcharge_name7, c.wlcharge_code8 as wlcharge_name8";
                     }
 
-                    if (GVar.ConfigDB.AddonAlrovex)
+                    if (GVar.ConfigDB.AddonLebj6307)
                     {
                         sSELECT += ", c.first_trading_date";
                     }
@@ -1221,7 +1221,7 @@ namespace J3Main
                         sSELECT += ", c.wlcharge_code1 as wlcharge_name1, c.wlcharge_code2 as wlcharge_name2, c.wlcharge_code3 as wlcharge_name3, c.wlcharge_code4 as wlcharge_name4";
                         sSELECT += ", c.wlcharge_code5 as wlcharge_name5, c.wlcharge_code6 as wlcharge_name6, c.wlcharge_code7 as wlcharge_name7, c.wlcharge_code8 as wlcharge_name8";
                     }
-                    if (GVar.ConfigDB.AddonAlrovex)
+                    if (GVar.ConfigDB.AddonLebj6307)
                     {
                         sSELECT += ", c.first_trading_date";
                     }
@@ -1559,7 +1559,7 @@ namespace J3Main
                         sSELECT += ", c.wlcharge_code5 as wlcharge_name5, c.wlcharge_code6 as wlcharge_name6, c.wlcharge_code7 as wlcharge_name7, c.wlcharge_code8 as wlcharge_name8";
                     }
 
-                    if (GVar.ConfigDB.AddonAlrovex)
+                    if (GVar.ConfigDB.AddonLebj6307)
                     {
                         sSELECT += ", c.first_trading_date";
                     }

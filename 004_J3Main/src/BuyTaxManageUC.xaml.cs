@@ -2399,7 +2399,7 @@ namespace J3Main
 
         private bool CellValueChanged_Total(DataRow _dtRow)
         {
-            TaxTypeRoundType tTaxType = GVar.ConfigDB.OptTaxRoundType;
+            int tTaxType = GVar.ConfigDB.OptTaxRoundType;
 
             double vt_Suppamt = 0;
             double vt_Vatamt = 0;

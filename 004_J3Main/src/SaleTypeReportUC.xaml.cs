@@ -28,9 +28,9 @@ namespace J3Main {
         private string             m_TableName_M = "";
         private string             m_TableName_D = "";
         /// <summary>
-        /// Starts in BizMode.PROD until it is assigned elsewhere.
+        /// Set by the constructor that takes the mode.
         /// </summary>
-        private BizMode            m_bizMode     = BizMode.PROD;
+        private BizMode            m_bizMode;
 
         ProjectFindWindow.Params   m_parm_project;
         CustomersFindWindow.Params m_parm_cust;

@@ -571,7 +571,7 @@ namespace J3Main
             if (DeleteDetails() > 0)
             {
                 FloatMsg.Show(J3Main.Properties.Resources.MSG_DEL_SUCC, this, false);
-                AcntBookSaveUC.SendDataChangedMsg((int)DataState.EDIT);
+                AcntBookSaveUC.SendDataChangedMsg((int)SaveMode.EDIT);
             }
             dataGrid1.View.Focus();
         }
@@ -1206,7 +1206,7 @@ namespace J3Main
             if (new AcntBookMutilSaveWindow(CopySelectedRows()) { Owner =  this.Owner }.ShowDialog() != true)
                 return false;
 
-            AcntBookSaveUC.SendDataChangedMsg((int)DataState.EDIT);
+            AcntBookSaveUC.SendDataChangedMsg((int)SaveMode.EDIT);
 
             RefreshSheet();
             return true;
@@ -1317,7 +1317,7 @@ namespace J3Main
         private void Delete_BankLogData(string _code)
         {
             string sql = string.Empty;
-            sql = "UPDATE bank_log SET linktype = null, linkcode = 0 WHERE linktype = " + (int)LinkType.ACNT + " AND linkcode = " + _code;
+            sql = "UPDATE bank_log SET linktype = null, linkcode = 0 WHERE linktype = 3 AND linkcode = " + _code;
             GVar.Db.ExecuteNonQuery(sql);
         }
 

@@ -131,7 +131,7 @@ namespace J3Main
             _grid.SetMjStyle(m_cfgGrid, this);
             cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
             cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
-            cmbColInputType.ItemsSource = GMod.GetCodeDictionary((int)CodeHelpType.DATAINPUTPATH);
+            cmbColInputType.ItemsSource = GMod.GetCodeDictionary(CodeType.InputType);
             _grid.SetColumnTypeNumber(col_cost.FieldName, GVar.ConfigDB.OptAmtDecNum);
 
             // With the smart add-on, only administrators see the created and updated timestamps.
