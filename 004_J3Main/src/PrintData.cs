@@ -137,14 +137,17 @@ namespace J3Main
         /// <summary>전표 상세의 비고, 현장명</summary>
         public string DetRemarks = string.Empty, DetConstName = string.Empty;
         public string LoadPlace = string.Empty, CustProductBigo = string.Empty;
+        /// <summary>사용자정의 1..10, 시리얼, 색상, 이력번호, 등급, 급여코드, 제조사 (사용자 양식 명세표에 찍는 값)</summary>
+        public string UserDefine1 = string.Empty, UserDefine2 = string.Empty, UserDefine3 = string.Empty, UserDefine4 = string.Empty, UserDefine5 = string.Empty,
+            UserDefine6 = string.Empty, UserDefine7 = string.Empty, UserDefine8 = string.Empty, UserDefine9 = string.Empty, UserDefine10 = string.Empty;
+        public string SerialNo = string.Empty, ColorName = string.Empty, AnimalTrace = string.Empty, Grade = string.Empty, SalaryCode = string.Empty, Production = string.Empty;
+        public double PrePrice, PackQty, BowlPackQty;
         /// <summary>상세 전표구분 (slip_type)</summary>
         public double DetSlipType;
         public int Tax_type;
 
         /// <summary>
-        /// 명세표 품목 (ReceiptManageUC, BramezaSaleInvoiceOutPutManageUC). The user-define, colour, serial,
-        /// animal-trace, grade, salary-code, previous-price, maker, pack-quantity and buy-price arguments are
-        /// passed by the callers but read by no form, so they are not kept.
+        /// 명세표 품목 (ReceiptManageUC, BramezaSaleInvoiceOutPutManageUC).
         /// </summary>
         public ProductInfo(int _code, string _dealdate, string _barcode, string _name, string _norm, string _unit, double _qty, double _price, double _amount,
             double _vat, double _dc, string _remarks, string _pRemarks, double _boxQty, double _pceQty, double _bowlQty, string _userDefine1, string _barcodeOnly,
@@ -158,10 +161,14 @@ namespace J3Main
             BoxQty = _boxQty; PceQty = _pceQty; BowlQty = _bowlQty; Barcode_Only = _barcodeOnly; Box_Price = _boxPrice; Lot_Cp2201 = _lotCp2201;
             DetRemarks = _detRemarks; DetConstName = _detConstName; LoadPlace = _loadPlace; DetSlipType = _detSlipType; VatBarcode = _vatBarcode;
             Tax_type = _taxType; CurrentQty = _currentQty; CustProductBigo = _custProductBigo;
+            UserDefine1 = _userDefine1; UserDefine2 = _userDefine2; UserDefine3 = _userDefine3; UserDefine4 = _userDefine4; UserDefine5 = _userDefine5;
+            UserDefine6 = _userDefine6; UserDefine7 = _userDefine7; UserDefine8 = _userDefine8; UserDefine9 = _userDefine9; UserDefine10 = _userDefine10;
+            SerialNo = _serialNo; ColorName = _colorName; AnimalTrace = _animalTrace; Grade = _grade; SalaryCode = _salaryCode; Production = _production;
+            PrePrice = _prePrice; PackQty = _packQty; BowlPackQty = _bowlPackQty;
         }
 
         /// <summary>
-        /// 출고명세표 품목 (StockMoveReceiptUC): no prices; the user-define arguments are read by no form.
+        /// 출고명세표 품목 (StockMoveReceiptUC): no prices.
         /// </summary>
         public ProductInfo(int _code, string _dealdate, string _barcode, string _name, string _norm, string _unit, double _qty, double _boxQty, double _pceQty,
             double _bowlQty, string _remarks, string _pRemarks, string _barcodeOnly, string _userDefine1, string _userDefine2, string _userDefine3, string _userDefine4,
@@ -170,6 +177,8 @@ namespace J3Main
             Code = _code; Dealdate = _dealdate; Barcode = _barcode; Name = _name; Norm = _norm; Unit = _unit;
             Qty = _qty; BoxQty = _boxQty; PceQty = _pceQty; BowlQty = _bowlQty; Remarks = _remarks; PRemarks = _pRemarks;
             Barcode_Only = _barcodeOnly; LoadPlace = _loadPlace;
+            UserDefine1 = _userDefine1; UserDefine2 = _userDefine2; UserDefine3 = _userDefine3; UserDefine4 = _userDefine4; UserDefine5 = _userDefine5;
+            UserDefine6 = _userDefine6; UserDefine7 = _userDefine7; UserDefine8 = _userDefine8; UserDefine9 = _userDefine9; UserDefine10 = _userDefine10;
         }
     }
 
