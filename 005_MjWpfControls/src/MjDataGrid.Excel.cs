@@ -1,6 +1,7 @@
 // MjDataGrid: export to an Excel file. The visible columns (in display order) and rows go under an
 // optional title and band line into ExpExcel\<name>.xls or .xlsx beside the program, which is then
-// reported and, when asked, opened.
+// reported and, when asked, opened. Texts set by SetExcelLastMergeRowDatas follow the rows, each in one
+// row merged over all columns, in the next export.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -18,6 +19,14 @@ namespace MjWpfControls
 {
     public partial class MjDataGrid
     {
+        string[] m_excelLastMergeRows;
+
+        /// <summary>Texts (lines split by line breaks) the next ExportToExcel writes below the rows, each in a row merged over all columns.</summary>
+        public void SetExcelLastMergeRowDatas(string[] datas)
+        {
+            m_excelLastMergeRows = datas;
+        }
+
         /// <summary>
         /// Writes the grid to ExpExcel\fileName (.xls when isExcelExt97, else .xlsx); returns whether the file was written.
         /// asDisplayed keeps each number column's displayed decimals as the cell format; titleYn puts titleMsg and
@@ -31,6 +40,8 @@ namespace MjWpfControls
             DataTable imageTable = null, bool asDisplayed = false, bool titleYn = false, string titleMsg = "", string subTitleMsg = "",
             bool addMasterSlipNo = false, object exportOptionsEx = null, bool onlySelection = false)
         {
+            string[] lastRows = m_excelLastMergeRows;
+            m_excelLastMergeRows = null;
             var columns = Columns.Where(c => c.Visible && c.VisibleIndex >= 0).OrderBy(c => c.VisibleIndex).ToList();
             if (columns.Count == 0)
                 return false;
@@ -134,6 +145,23 @@ namespace MjWpfControls
 
                 if (mergeSameValues)
                     MergeSameValues(sheet, firstData, r - 1, columns.Count);
+                if (lastRows != null)
+                {
+                    var wrap = book.CreateCellStyle();
+                    wrap.WrapText = true;
+                    wrap.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Top;
+                    foreach (string text in lastRows)
+                    {
+                        var row = sheet.CreateRow(r);
+                        var cell = row.CreateCell(0);
+                        cell.SetCellValue(text);
+                        cell.CellStyle = wrap;
+                        row.HeightInPoints = sheet.DefaultRowHeightInPoints * Math.Max(1, (text ?? string.Empty).Split('\n').Length);
+                        if (columns.Count > 1)
+                            sheet.AddMergedRegion(new CellRangeAddress(r, r, 0, columns.Count - 1));
+                        r++;
+                    }
+                }
                 if (isAllowPrinting)
                 {
                     sheet.FitToPage = true;

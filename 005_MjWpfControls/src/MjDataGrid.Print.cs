@@ -1,7 +1,8 @@
 // MjDataGrid: printing. PrintDialog lays the visible columns, rows and total row out under the
 // content's header, previews it at the print scale stored for this grid, prints through the WPF
 // print dialog (or straight to the content's printer) and stores the scale again (SetScaleFactor).
-// SetCellColor colours single cells on paper; SendEmail writes the same page as HTML for e-mail.
+// SetCellColor colours single cells on paper; the content's CellHeightSize keeps rows that tall;
+// SendEmail writes the same page as HTML for e-mail.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -208,7 +209,7 @@ namespace MjWpfControls
             for (int h = 0; h < VisibleRowCount; h++)
             {
                 int rowHandle = GetRowHandleByVisibleIndex(h);
-                TableRow line = TableLine(columns.Select(c => CellText(c, GetCellValue(rowHandle, c))), columns, false);
+                TableRow line = TableLine(columns.Select(c => CellText(c, GetCellValue(rowHandle, c))), columns, false, content.CellHeightSize * scale);
                 for (int i = 0; i < columns.Count; i++)
                 {
                     Brush[] colors;
@@ -259,14 +260,17 @@ namespace MjWpfControls
             return name.EndsWith("Right") ? TextAlignment.Right : name.EndsWith("Center") ? TextAlignment.Center : name.EndsWith("Justify") ? TextAlignment.Justify : TextAlignment.Left;
         }
 
-        static TableRow TableLine(System.Collections.Generic.IEnumerable<string> texts, System.Collections.Generic.IList<GridColumn> columns, bool bold)
+        /// <summary>One printed row; minHeight (1/96 inch) &gt; 0 keeps each cell at least that tall.</summary>
+        static TableRow TableLine(System.Collections.Generic.IEnumerable<string> texts, System.Collections.Generic.IList<GridColumn> columns, bool bold, double minHeight = 0)
         {
             var row = new TableRow();
             int i = 0;
             foreach (var text in texts)
             {
                 var settings = columns[i++].EditSettings;
-                row.Cells.Add(new TableCell(new Paragraph(new Run(text)) { Margin = new Thickness(2, 1, 2, 1) })
+                Block block = minHeight > 0 ? new BlockUIContainer(new TextBlock { Text = text, MinHeight = minHeight, TextWrapping = TextWrapping.Wrap }) { Margin = new Thickness(2, 1, 2, 1) }
+                    : (Block)new Paragraph(new Run(text)) { Margin = new Thickness(2, 1, 2, 1) };
+                row.Cells.Add(new TableCell(block)
                 {
                     BorderBrush = Brushes.Gray,
                     BorderThickness = new Thickness(0.5),

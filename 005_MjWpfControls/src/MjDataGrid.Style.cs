@@ -179,6 +179,14 @@ namespace MjWpfControls
             GridLayout.Apply(m_defaultLayout ?? string.Empty, LayoutColumns());
         }
 
+        /// <summary>Gives the rows of the grid's table view this height (after a restored layout, which may change it).</summary>
+        public void SetRowHeight(double height)
+        {
+            var table = View as TableView;
+            if (table != null)
+                table.MinRowHeight = height;
+        }
+
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             IsEnterKeyPressed = e.Key == Key.Enter || e.Key == Key.Return;

@@ -1,6 +1,7 @@
 // MjWpfControls.MjDataGridPrintContent: what MjDataGrid.PrintDialog puts around the grid on paper:
 // a header (title and left/center/right texts, their size and alignment), an optional line above
-// it, the orientation, margins (1/100 inch), page size (1/96 inch), the printer and the copies.
+// it, the orientation, margins (1/100 inch), page size (1/96 inch), the printer, the copies and the
+// least row height.
 using DevExpress.XtraPrinting;
 
 namespace MjWpfControls
@@ -24,6 +25,8 @@ namespace MjWpfControls
         /// <summary>The printer to print on without asking (empty: the print dialog asks).</summary>
         public string sPrinterName { get; set; }
         public int iPrintNum { get; set; } = 1;
+        /// <summary>Least height of a printed row in 1/96 inch, as the rows on screen (0: as the text needs).</summary>
+        public int CellHeightSize { get; set; }
 
         /// <summary>Height of the line above the header, once it is turned on by IsUseHeaderTop(height).</summary>
         public float HeaderTopHeight { get; private set; } = -1;

@@ -208,5 +208,17 @@ namespace MjWpfForms.Properties {
                 return ResourceManager.GetString("FaxNone", resourceCulture);
             }
         }
+
+        public static string FaxFrom {
+            get {
+                return ResourceManager.GetString("FaxFrom", resourceCulture);
+            }
+        }
+
+        public static string FaxPoint {
+            get {
+                return ResourceManager.GetString("FaxPoint", resourceCulture);
+            }
+        }
     }
 }
