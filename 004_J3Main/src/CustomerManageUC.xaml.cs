@@ -510,6 +510,12 @@ namespace J3Main
             dataview.RowDoubleClick += dataview_RowDoubleClick;
             dataGrid1.View = dataview;
 
+            // 열 col_X의 필드는 X다. 화면이 채우는 열(_name으로 끝나는 상태/구분 표시)은 unbound로 둔다.
+            foreach (var fi in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+                if (fi.FieldType == typeof(DevExpress.Xpf.Grid.GridColumn) && fi.Name.StartsWith("col_"))
+                    ((DevExpress.Xpf.Grid.GridColumn)fi.GetValue(this)).FieldName = fi.Name.Substring(4);
+            col_shopsyncyn_name.UnboundType = col_ms_doc_status_name.UnboundType = col_lebj_autopricedc_name.UnboundType = DevExpress.Data.UnboundColumnType.String;
+
             Content = backPanel;
         }
 

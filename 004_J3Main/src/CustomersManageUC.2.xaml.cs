@@ -79,8 +79,8 @@ namespace J3Main
 				// option are on; otherwise it keeps its designer visibility.
 				if (ModValsaLin_Function.GetValsaLinCustCategoryYn())
 				{
-					((GridColumn)dataGrid1.Columns["cust_cate_code_valsalin_name"]).Visible = true;
-					((GridColumn)dataGrid1.Columns["cust_cate_code_valsalin_name"]).ShowInColumnChooser = true;
+					((GridColumn)dataGrid1.Columns["cust_cate_code_sgdream_name"]).Visible = true;
+					((GridColumn)dataGrid1.Columns["cust_cate_code_sgdream_name"]).ShowInColumnChooser = true;
 				}
 			}
 			// #12944

@@ -70,19 +70,19 @@ namespace J3Main
 			// The column is offered only when the add-on is on, the licence RegisterID matches,
 			// and the mode is not CUSTOMERS. Every other combination hides it.
 			if (GVar.ConfigDB.AddonLebj6307 == false) {
-				dataGrid1.Columns["valvoza_autopricedc_name"].Visible = false; dataGrid1.Columns["valvoza_autopricedc_name"].ShowInColumnChooser = false;
+				dataGrid1.Columns["lebj_autopricedc_name"].Visible = false; dataGrid1.Columns["lebj_autopricedc_name"].ShowInColumnChooser = false;
             }
             else if(GVar.License.RegisterID != "tenant_d0001") {
-				dataGrid1.Columns["valvoza_autopricedc_name"].Visible = false; dataGrid1.Columns["valvoza_autopricedc_name"].ShowInColumnChooser = false;
+				dataGrid1.Columns["lebj_autopricedc_name"].Visible = false; dataGrid1.Columns["lebj_autopricedc_name"].ShowInColumnChooser = false;
 			}
 			else if (_bizMode_New != BizMode.BOTH) {
 				// In that one offered case, visibility stays as the restored layout left it. Only
 				// the chooser entry is enabled, so the user decides whether to show the column.
-				if (dataGrid1.Columns.GetColumnByFieldName("valvoza_autopricedc_name").Visible) dataGrid1.Columns["valvoza_autopricedc_name"].Visible = true;
-				dataGrid1.Columns["valvoza_autopricedc_name"].ShowInColumnChooser = true;
+				if (dataGrid1.Columns.GetColumnByFieldName("lebj_autopricedc_name").Visible) dataGrid1.Columns["lebj_autopricedc_name"].Visible = true;
+				dataGrid1.Columns["lebj_autopricedc_name"].ShowInColumnChooser = true;
 			}
 			else {
-				dataGrid1.Columns["valvoza_autopricedc_name"].Visible = false; dataGrid1.Columns["valvoza_autopricedc_name"].ShowInColumnChooser = false;
+				dataGrid1.Columns["lebj_autopricedc_name"].Visible = false; dataGrid1.Columns["lebj_autopricedc_name"].ShowInColumnChooser = false;
 			}
 			// ShopManage 애드온
 			if (GVar.ConfigDB.AddonShopManage == true) {
