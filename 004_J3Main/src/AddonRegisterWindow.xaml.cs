@@ -335,7 +335,7 @@ namespace J3Main
                     break;
                 case "addon_비제이무역":
                     {
-                        if (DbUpdate_Lebj6307() == false)
+                        if (DbUpdate_Alrovex() == false)
                             return;
                     }
                     break;

@@ -14,6 +14,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Docking.Base;
+using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraScheduler;
 
 using MjLib;
