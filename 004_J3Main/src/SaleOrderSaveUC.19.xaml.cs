@@ -407,12 +407,12 @@ namespace J3Main
 
                         if (GVar.is64Bit)
                         {
-                            iRet = BaseClasses.BizMoashot.MoashotSendFAX_64("YOUR_BIZMOA_ID", MjLib.Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY),
+                            iRet = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX_64("YOUR_BIZMOA_ID", MjLib.Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY),
                                  m_bBizMoashotFromTel, m_bBizMoashotToTel, arrAttachList[j], GVar.Db.DbUser + "__" + iLastId, m_sPtUserID, "");
                         }
                         else
                         {
-                            iRet = BaseClasses.BizMoashot.MoashotSendFAX("YOUR_BIZMOA_ID", MjLib.Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY),
+                            iRet = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX("YOUR_BIZMOA_ID", MjLib.Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY),
                                  m_bBizMoashotFromTel, m_bBizMoashotToTel, arrAttachList[j], GVar.Db.DbUser + "__" + iLastId, m_sPtUserID, "");
                         }
                         if (iRet == 0)

@@ -538,9 +538,9 @@ namespace J3Main {
 				var serialGubun = new List<int>();
 
 				if (this.m_bizMode == BizMode.BUY)
-					serialGubun.Add((int)Serial_Type.구매등록);
+					serialGubun.Add((int)SlipType.Buy);
 				else
-					serialGubun.Add((int)Serial_Type.판매주문);
+					serialGubun.Add((int)SlipType.SellOrder);
 
 				foreach (DataRowView dr in this.dataGrid1.SelectedItems)
 				{
