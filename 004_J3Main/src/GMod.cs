@@ -222,6 +222,10 @@ namespace J3Main
             if (_cfgFile != null)
                 LoadWindowLocation(_wnd, _cfgFile);
 
+            // Control states the view keeps with MjPropertySaver (aslistfindwindow and others).
+            if (_cfgFile != null)
+                MjWpfControls.MjPropertySaver.LoadAll(_wnd, _cfgFile);
+
             if (GVar.ConfigDB.AddonToolSmart)
             {
                 //엑셀 버튼을 숨김
@@ -324,6 +328,9 @@ namespace J3Main
 
             if (_cfgFile != null)
                 SaveWindowLocation(_wnd, _cfgFile);
+
+            if (_cfgFile != null)
+                MjWpfControls.MjPropertySaver.SaveAll(_wnd, _cfgFile);
         }
 
         /// <summary>

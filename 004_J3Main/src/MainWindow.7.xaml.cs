@@ -637,11 +637,6 @@ namespace J3Main
 
 		#region 마사지로인한 코드 추가
 		#region 마이렛츠주문담기
-		private void mnuBrameZaMlzOrdManageUC_Click(object sender, RoutedEventArgs e)
-		{
-			MdiChildCommon _mdiChild = new BrameZaMlzOrdManageUC();
-			MdiChildShow(_mdiChild);
-		}
 		#endregion
 		#endregion
 
@@ -1055,11 +1050,6 @@ namespace J3Main
 		#endregion
 
 		#region 마감제품 시리얼번호
-		private void mnuJangContainerProductManageUC_Click(object sender, RoutedEventArgs e)
-		{
-			MdiChildCommon _mdiChild = new JangContainerProductManageUC();
-			MdiChildShow(_mdiChild);
-		}
 		#endregion
 
 		private void Db_DbOpend(object sender, Database.DbOpendEventArgs e)

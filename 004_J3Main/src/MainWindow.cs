@@ -181,7 +181,7 @@ namespace J3Main
     /// </summary>
     private void CustomersManage2UC_Click(object sender, RoutedEventArgs e)
     {
-      MdiChildCommon openControl = new CustomersManage2UC();
+      MdiChildCommon openControl = new CustomersManageUC(); // the integrated customer screen (매입/매출/통합 chosen in the screen)
       MdiChildShow(openControl);
     }
     #endregion CustomersManage2UC_Click : 거래처 관리(통합형)

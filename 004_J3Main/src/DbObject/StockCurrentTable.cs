@@ -22,6 +22,14 @@ namespace J3Main.DbObject
     internal class StockCurrentTable
     {
         /// <summary>
+        /// melsavia_stock_log.inputtype. The only type the code writes is the all-products stock collection
+        /// (InsertStockLog when a Godo-mall key is missing or unmapped or the collection fails); no source
+        /// reads the column or names another type, so its number is not in the sources: it is numbered 1
+        /// here (the first type).
+        /// </summary>
+        public enum MOpCode_StockMode { AllProd_Collect = 1 }
+
+        /// <summary>
         /// Entry point for every stock change. With the WMS add-on on and a rack code given, the
         /// change goes to the rack-level row. Otherwise it goes to the plain pcode/ocode/scode row,
         /// so a WMS install that passes no rcode still updates the non-rack row.
