@@ -402,7 +402,7 @@ namespace J3Main
             // 마감일보다 전표일자가 이전이면 수정불가
             if (termDate.SelectedDate1 <= GVar.ConfigDB.LastClosingDate)
             {
-                MsgBox.ShowInformation(string.Format(Properties.Resources.Str04160, GVar.ConfigDB.LastClosingDate.GetDate()));
+                MsgBox.ShowInformation(string.Format(Properties.Resources.Str04160, DateTimeUtil.GetDate(GVar.ConfigDB.LastClosingDate)));
                 return false;
             }
 
@@ -759,7 +759,7 @@ namespace J3Main
                                 dDestPrice = dDestPriceNew;
                             }
                         }
-                        if (GVar.ConfigDB.g_iMPriceSelection == (int)MPriceSelection.ByBiz) //사업장별
+                        if (GVar.ConfigDB.g_iMPriceSelection == 1) //사업장별
                         {
                             ProductTable.inputPriceType(dtRowSaleD, 3, (string)"일괄변경", GVar.ConfigDB.g_iMultiPriceNo, m_bizMode);
                         }
@@ -821,7 +821,7 @@ namespace J3Main
                                 ProductTable.inputPriceType(dtRowSaleD, 4, "일괄변경", iCustPriceNo, m_bizMode);
                                 break;
                             case FnPrice.PriceKind.MULTI:
-                                if (GVar.ConfigDB.g_iMPriceSelection == (int)MPriceSelection.ByBiz) //사업장별
+                                if (GVar.ConfigDB.g_iMPriceSelection == 1) //사업장별
                                 {
                                     ProductTable.inputPriceType(dtRowSaleD, 3, "일괄변경", GVar.ConfigDB.g_iMultiPriceNo, m_bizMode);
                                 }
@@ -979,7 +979,7 @@ namespace J3Main
             //단가변경
             if (chkSaveSpecialPrice.IsChecked == true)
             {
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if ((double)_rowSaleD["price"] != 0)  //단가가 0이 아닌경우
                         ProductTable.inputPriceType(_rowSaleD, 2, (string)"일괄변경");
@@ -1005,7 +1005,7 @@ namespace J3Main
 
             if (chkSaveSpecialPrice.IsChecked == true)
             {
-                if (GVar.ConfigDB.AddonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if (dblPrice != 0)  //단가가 0이 아닌경우
                         SpecialpriceTable.SaveSpecialPrice(GVar.Db, dblPrice, iPcode, iCcode, m_bizMode);
@@ -1306,7 +1306,7 @@ namespace J3Main
             // 마감일보다 전표일자가 이전이면 수정불가
             if (termDate.SelectedDate1 <= GVar.ConfigDB.LastClosingDate)
             {
-                MsgBox.ShowInformation(string.Format(Properties.Resources.Str04160, GVar.ConfigDB.LastClosingDate.GetDate()));
+                MsgBox.ShowInformation(string.Format(Properties.Resources.Str04160, DateTimeUtil.GetDate(GVar.ConfigDB.LastClosingDate)));
                 return false;
             }
 
