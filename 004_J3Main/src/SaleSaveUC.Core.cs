@@ -233,8 +233,15 @@ namespace J3Main
             if (GVar.ConfigDB.AddonWeblink)
             {
                 sb.Append(", d.fish_qty");
-                if (m_bizMode == BizMode.SALE) sb.Append(", d.inspection_qty, d.inspection_price, d.lossrate");
+                if (m_bizMode == BizMode.SALE)
+                {
+                    sb.Append(", d.inspection_qty, d.inspection_price, d.lossrate");
+                    // 검수수량은 이 줄을 만든 주문 줄(sale_ord_sd로 이어진 sale_ord_d)의 것 (UpdateCheckQnt가 그리로 적는다)
+                    foreach (string f in new[] { "check_qnt", "check_bigo", "checker" })
+                        sb.AppendFormat(", (SELECT od.{0} FROM sale_ord_sd osd INNER JOIN sale_ord_d od ON od.midx = osd.midx AND od.seq = osd.seq WHERE osd.dest_midx = d.midx AND osd.dest_seq = d.seq LIMIT 1) AS {0}", f);
+                }
             }
+            if (GVar.ConfigDB.AddonSoltelio && m_bizMode == BizMode.SALE) sb.Append(", d.factoryreferralno, d.cargoinvoiceno");
             if (GVar.ConfigDB.AddonAllalor)
             {
                 sb.Append(", d.dc_bigo, d.out_sync_yn_allalor");
