@@ -230,7 +230,7 @@ namespace J3Main
 
 			// 합계 특정열 표시
 
-			dataGrid1.AddTotalSummary("cnt", 0, DevExpress.Data.SummaryItemType.Sum, false, null, false, null, null);
+			dataGrid1.AddTotalSummary("cnt", 0, DevExpress.Data.SummaryItemType.Sum, false, null, false);
 
 			dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 
@@ -249,7 +249,7 @@ namespace J3Main
 
 		{
 
-			dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL_GRID);
+			dataGrid2.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.DETAIL);
 
 
 			//- 사용하지 않는 컬럼 숨김
