@@ -464,7 +464,7 @@ namespace J3Main
             passWord = Crypto.DecryptAES128(passWord, GVar.CRYPT_KEY);
 
             Database db = new DbMySQL();
-            if (db.CheckOpenDB(GVar.License.RegisterDbIp, GVar.License.RegisterDbName, GVar.License.RegisterID + "_cal", passWord) == true)
+            if (db.OpenDB(GVar.License.RegisterDbIp, GVar.License.RegisterDbName, GVar.License.RegisterID + "_cal", passWord, false) == true)
             {
                 m_iCalcType = 1;
                 db.CloseDB(true);
@@ -564,7 +564,7 @@ namespace J3Main
                 strDate = GMod.AddDay(dtpDate.SelectedDate1, -1, "yyyy-MM-dd");
 
                 // 마지막 기초재고 등록월을 가져온다.
-                lastMon = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1.Date);
+                lastMon = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1.Date);
                 strMonStart = string.Empty;
                 // "0000-00" means no base stock month is registered. Then yyyymm = 0 matches no
                 // stock_begin rows, and the date floor "0000-00-00" lets every earlier purchase
@@ -1204,7 +1204,7 @@ namespace J3Main
                 m_dTOutTable_Back = dTOutTable.Copy();
 
                 strDate = GMod.AddDay(dtpDate.SelectedDate1, -1, "yyyy-MM-dd");
-                lastMon = J3Main.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1.Date);
+                lastMon = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, dtpDate.SelectedDate1.Date);
                 strMonStart = string.Empty;
                 if (lastMon != "0000-00")
                 {
