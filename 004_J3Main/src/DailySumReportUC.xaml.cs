@@ -2951,7 +2951,7 @@ namespace J3Main
         private void btnNotice_Click(object sender, RoutedEventArgs e)
         {
             if (GVar.ConfigDB.AddonMarsaYn) {
-                MdiChildCommon mw = new BramezaDailySumNotcManageUC();
+                MdiChildCommon mw = new CallaVel.MarsaDailySumNotcManageUC();
                 ((MainWindow)Application.Current.MainWindow).MdiChildShow(mw);
             }
         }
