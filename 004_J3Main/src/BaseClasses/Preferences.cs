@@ -36,6 +36,7 @@ namespace J3Main
         ORDER_EXPORT = 41,
         ESTIMATE_EXPORT = 42,
         SALE_EXPORT = 43,
+        ORDER_SUB_DETAIL_TO_SALE = 44, // 수주 하위상세 → 매출 (이 프로그램에서 쓰는 곳은 없고 조회만 한다: 비어 있던 번호)
         ORDER_DETAIL_TO_SALE = 45,
         ONLINE_ORDER_AUTO_SALE = 46,
         SALE_AUTO_BUY = 47,
@@ -97,7 +98,8 @@ namespace J3Main
         SALE_DC_BATCH = 125, // 매출 DC 일괄
         BASIC_RECEIPT_DET = 126, // 매출자료 이체,
 
-        BRAMEZA_DIRECT_STAY = 127 // 직수주 디비 직접 입력 임시 확정 매출 매입
+        BRAMEZA_DIRECT_STAY = 127, // 직수주 디비 직접 입력 임시 확정 매출 매입
+        DATA_OUTPUT_PRINT = 128 // 피킹/송장 출력으로 만든 전표 (이 프로그램에서 쓰는 곳은 없고 조회만 한다: 다음 번호)
     }
 
     public enum EmpTotalCode
