@@ -1,12 +1,16 @@
 // Tests of the J3Main start's rules that run without a window: the server address file
-// (Modules/ServerAddressUtil) and the per-user config store (Modules/UserConfig) on MariaDB.
+// (Modules/ServerAddressUtil), the per-user config store (Modules/UserConfig) on MariaDB, and the
+// rights of the logged-in user's group (DbObject/Authority; its LoadAllAuthority runs AuthorityPatch,
+// which names MessageBox, so only the answers that need no loaded rows are reached).
 using System;
 using System.IO;
+using J3Main;
+using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib.DB;
 using Xunit;
 
-namespace Tests.J3Main
+namespace Tests.J3MainTests
 {
 	public class ServerAddressTests : IDisposable
 	{
@@ -75,6 +79,21 @@ namespace Tests.J3Main
 			Assert.False(cfg.IsLastValueDefault());
 			Assert.Equal("9", cfg.GetValue("없는키", "9"));
 			Assert.True(cfg.IsLastValueDefault());
+		}
+	}
+
+	public class AuthorityTests
+	{
+		[Theory]
+		[InlineData(1, "mnuSaleSave", true)]                    // 관리자: every item
+		[InlineData(2, "mnuSaleSave", true)]                    // 사업장관리자: every item ...
+		[InlineData(2, "(GV)AllOfficeStockView", false)]        // ... but the other offices' stock and the few kept to the group's rows
+		[InlineData(5, "mnuSaleSave", false)]                   // other groups: only their rows
+		public void AGroupsRightsFollowItsCode(int group, string item, bool allowed)
+		{
+			Authority auth = new Authority(null, group);
+
+			Assert.Equal(allowed, auth.GetValue(item, AuthorityType.VIEW_OR_USE, false, true));
 		}
 	}
 }

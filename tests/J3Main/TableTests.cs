@@ -7,7 +7,7 @@ using J3Main.DbObject;
 using MjLib.DB;
 using Xunit;
 
-namespace Tests.J3Main
+namespace Tests.J3MainTests
 {
 	public class TableTests : IDisposable
 	{
