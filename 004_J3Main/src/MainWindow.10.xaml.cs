@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -218,6 +220,73 @@ namespace J3Main
 
             BuildWorkArea();
             layoutRoot.Children.Add(dockPanel);
+            NameMenuItems();
+        }
+
+        /// <summary>
+        /// Menu items and separators the code only ever shows (under an add-on or an option), so they
+        /// start hidden, and the menu items it only ever enables, so they start disabled.
+        /// </summary>
+        private static readonly string[] HiddenMenuItems =
+        {
+            "mnuASManagement", "mnuAllalorCostChangeReportUC", "mnuAllalorDailySalesGraph", "mnuAllalorManageRoot",
+            "mnuAmaranth10", "mnuAnimalStockEditManageUC", "mnuAnimalStockReportUC", "mnuBankbookTransferAdminSaveUC",
+            "mnuBankbookTransferSaveUC", "mnuBatchSaleDelWebLinkWindow", "mnuBelnenorRoot", "mnuBramezaOptimizeManage",
+            "mnuBramezaRoot", "mnuBramezaSaleDeilCalManageUC", "mnuBramezaSaleDeliveryListManageUC",
+            "mnuBramezaSaleInvoiceOutPutManageUC", "mnuBramezaSaleStayImportUC", "mnuBuyAnimalTrace",
+            "mnuBuyOrderSave_Foreign", "mnuBuySaleOrderTypeReportUC_BUY", "mnuBuySaleOrderTypeReportUC_SALE",
+            "mnuCafe24ManageRoot", "mnuCallHistoryReportUC", "mnuCompReceAmt", "mnuCopyCustomer",
+            "mnuCustom14596Report", "mnuCustomerManage2", "mnuCustomerProductBigoManageUC",
+            "mnuDistributionHistoryReport", "mnuEventPriceManage", "mnuExpirDate", "mnuExpirationdateManage",
+            "mnuExpriationStockEditManageUC", "mnuExpriationStockReportUC", "mnuGarmelinSalePinkingManageUC",
+            "mnuGodo5ManageRoot", "mnuGoldenInspectionManageUC", "mnuGoldenOrdDeilCalManageUC",
+            "mnuGoldenOrdInvoiceOutputManageUC", "mnuGoldenStockCheckUserManageUC", "mnuHanBaseRoot",
+            "mnuHanOrderRoot", "mnuIxradexDeliveryListManageUC", "mnuJhProductImportQuirkUC", "mnuJhProductQtyQuirkUC",
+            "mnuMakeRoot", "mnuMelsaviaDeliveryListManageUC", "mnuMjLotStockEditManageUC", "mnuMjLotStockReportUC",
+            "mnuOfficeXProdctFee", "mnuOpenMarketSaleImport", "mnuOrderInvoiceOutputManageUC",
+            "mnuPOSCustomerChangeUC", "mnuPOSMoneyReportUC", "mnuPeldeZoOrderManageUC", "mnuPointReport",
+            "mnuProdBritetia", "mnuProdQuick", "mnuProjectCustomerBalanceReportUC", "mnuReceivableTrackingUC",
+            "mnuRecvPayImport", "mnuRecvPayImport2", "mnuRegPosWindow", "mnuRenlevikManage",
+            "mnuRenlevikStdCdInfoService", "mnuRenlevikStockBeginManage", "mnuRenlevikStockCheck",
+            "mnuRenlevikStockManage", "mnuSLinkerOrderManage", "mnuSLinkerProdcutManage", "mnuSaleBuyTotalReport",
+            "mnuSaleDcBatchManage", "mnuSaleInspectionManage", "mnuSaleInvoiceOutputManageUC", "mnuSaleMonthlyReport",
+            "mnuSaleOrdCopyManageUC", "mnuSaleOrdMakeReport", "mnuSaleOrderSave_Door", "mnuSaleOrderSave_Frame",
+            "mnuSaleTaxBatchManage", "mnuSearchExpirationdate", "mnuSearchSerial", "mnuSerialManage",
+            "mnuShipAskOrdListManageUC", "mnuShopLinkerRoot", "mnuShopMallManageUC", "mnuSollazoOrderManageUC",
+            "mnuStockRaisingHistory", "mnuStockRaisingManage", "mnuUserLog", "mnuVehicleManageUC", "mnuWMSRootNew",
+            "mnuWeblinkOrderRoot", "mnuWelrarioNoticeBoardManage", "mnuWmsAutoOrdListReport",
+            "mnuZalletraSaleDeilCalManageUC", "mnuZalletraSaleDeliveryListManageUC",
+            "mnuZalletraSaleInvoiceOutPutManageUC", "sep_Han_Base", "sep_Han_Order", "sep_Weblink_Order", "sep_stay",
+            "spProjectCustomerBalanceReportUC", "sprPoint", "stSaleOrderTypeReportUC"
+        };
+        private static readonly string[] DisabledMenuItems =
+        {
+            "mnuShopMallManageUC", "mnuOpenMarketLiteManage", "mnuShopLinkerRoot", "mnuMjOpenMarketManage"
+        };
+
+        /// <summary>
+        /// The rest of MainWindow finds the menu items by name (FindName for the toolbar, the tree menu and the
+        /// start screens) and shows their Header, so each MenuItem and Separator field is named after itself
+        /// and registered in the window's name scope. The menu texts are not in the sources: an item without
+        /// a Header shows its name.
+        /// </summary>
+        private void NameMenuItems()
+        {
+            NameScope.SetNameScope(this, new NameScope());
+            foreach (FieldInfo field in typeof(MainWindow).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            {
+                FrameworkElement element = field.GetValue(this) as FrameworkElement;
+                if (!(element is MenuItem) && !(element is Separator))
+                    continue;
+                element.Name = field.Name;
+                RegisterName(field.Name, element);
+                if (element is MenuItem item && item.Header == null)
+                    item.Header = field.Name;
+                if (Array.IndexOf(HiddenMenuItems, field.Name) >= 0)
+                    element.Visibility = Visibility.Collapsed;
+                if (Array.IndexOf(DisabledMenuItems, field.Name) >= 0)
+                    element.IsEnabled = false;
+            }
         }
 
         /// <summary>

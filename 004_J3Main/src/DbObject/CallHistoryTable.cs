@@ -1,59 +1,130 @@
+using DevExpress.XtraEditors;
+using MjLib;
 using MjLib.DB;
+using MjWpfControls;
 using System;
-using System.Collections.Generic;
 using System.Data;
-using System.Data.Common;
-
+using System.Windows;
+using System.Windows.Controls;
+using WpfAnimatedGif;
 namespace J3Main.DbObject
 {
     /// <summary>
-    /// callhistory: calls of the Centrex/DCS caller-ID (schema: MainWindow.xaml.cs DbUpdate_DCS). One row a
-    /// call, keyed by the exchange's unique id (uniqid); calltype 0 received / 1 dialled, callnumber the
-    /// other party, mynumber this line, callstrdate / callenddate when the call was connected / ended.
-    /// CIDManager inserts the row when the phone rings and updates it when the channel connects or ends.
+    /// Phone call log keyed by uniqid, which the caller supplies as text rather than the database
+    /// generating it.
     /// </summary>
-    internal class CallHistoryTable : TableBase
+    class CallHistoryTable : TableBase
     {
-        public const string TABLE_NAME = "callhistory";
-        public const string CODE_FIELD = "uniqid";
+        private const string TABLE_NAME = "callhistory";
+        private const string CODE_FIELD = "uniqid";
+        public CallHistoryTable(Database _db) : base(_db, TABLE_NAME, CODE_FIELD, true) { }
 
-        public CallHistoryTable(Database _db) : base(_db, TABLE_NAME, CODE_FIELD, false)
-        {
-        }
-
-        /// <summary>Inserts the call; data_created (NOT NULL, no default) is stamped now when empty.</summary>
         public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
-            if (_dtRow.Table.Columns.Contains("data_created") && _dtRow["data_created"] == DBNull.Value)
-                _dtRow["data_created"] = DateTime.Now;
-            return base.InsertRow(_dtRow, _isCheckedValidity);
-        }
+            if (!_isCheckedValidity && !IsValidInput(SaveMode.ADDNEW, _dtRow))
+                return false;
 
-        /// <summary>
-        /// Marks the call connected or ended: the row's "strend" (a column CIDManager adds) true sets
-        /// callstrdate, false sets callenddate, to now; mynumber is written when the row carries one;
-        /// data_updater as given. Keyed by uniqid.
-        /// </summary>
+            string DmlStat;
+            System.Text.StringBuilder VValue = new System.Text.StringBuilder();
+
+            DmlStat = "INSERT INTO callhistory (uniqid, ccode, calltype, callnumber, mynumber, data_created, data_creator, data_updater) VALUES (";
+            m_db.InsertAppendA(VValue, _dtRow[CODE_FIELD]);
+            m_db.InsertAppendN(VValue, _dtRow["ccode"]);
+            m_db.InsertAppendN(VValue, _dtRow["calltype"]);
+            m_db.InsertAppendA(VValue, _dtRow["callnumber"]);
+            m_db.InsertAppendA(VValue, _dtRow["mynumber"]);
+            m_db.InsertAppendN(VValue, "NOW()");
+            m_db.InsertAppendN(VValue, _dtRow["data_creator"]);
+            m_db.InsertAppendN(VValue, _dtRow["data_updater"]);
+            VValue.Append(")");
+            DmlStat += VValue.ToString();
+
+            if (m_db.ExecuteNonQuery(DmlStat) <= 0)
+                return false;
+
+            return true;
+        }
         public override bool UpdateRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
-            if (!_dtRow.Table.Columns.Contains("strend"))
-                return base.UpdateRow(_dtRow, _isCheckedValidity);
+            if (!_isCheckedValidity && !IsValidInput(SaveMode.EDIT, _dtRow))
+                return false;
 
-            List<string> sets = new List<string>();
-            List<DbParameter> parms = new List<DbParameter>();
-            sets.Add(Convert.ToBoolean(_dtRow["strend"]) ? "callstrdate = NOW()" : "callenddate = NOW()");
-            if (_dtRow["mynumber"] != DBNull.Value)
+
+            string DmlStat;
+            System.Text.StringBuilder SetColumns = new System.Text.StringBuilder();
+
+            DmlStat = "UPDATE callhistory SET ";
+            // StrEnd is cast directly to bool, so it must hold a boolean value; true stamps the
+            // call start time and false stamps the end time.
+            if((bool)_dtRow["StrEnd"])
+                m_db.UpdateAppendN(SetColumns, "callstrdate", "NOW()");
+            else
+                m_db.UpdateAppendN(SetColumns, "callenddate", "NOW()");
+            // mynumber is only replaced for calls whose calltype is 0 and only when it differs; an
+            // empty value leaves the stored number untouched.
+            if (_dtRow["mynumber"].ToString() != string.Empty)
+                SetColumns.AppendFormat(", mynumber = case when calltype=0 and mynumber <> {0} then {0} else mynumber end ", SqlLiteral(m_db, _dtRow["mynumber"].ToString()));
+            m_db.UpdateAppendN(SetColumns, _dtRow, "data_updater");
+
+            // The key is quoted as a literal because uniqid is text.
+            SetColumns.AppendFormat(" WHERE {0}={1}", KeyField, SqlLiteral(m_db, _dtRow[KeyField].ToString()));
+            DmlStat += SetColumns.ToString();
+
+            if (m_db.ExecuteNonQuery(DmlStat) <= 0)
+                return false;
+
+            return true;
+        }
+        public override bool DeleteRow(string _code, bool _isCheckedValidity = false)
+        {
+            if (!_isCheckedValidity && !IsValidDelete(_code))
+                return false;
+
+            if (m_db.ExecuteDeleteN(TableName, KeyField, _code) <= 0)
             {
-                sets.Add("mynumber = @mynumber");
-                parms.Add(m_db.CreateDbParameter("@mynumber", _dtRow["mynumber"]));
+                System.Windows.MessageBox.Show(Properties.Resources.MSG_DEL_FAIL);
+                return false;
             }
-            if (_dtRow.Table.Columns.Contains("data_updater") && _dtRow["data_updater"] != DBNull.Value)
+
+            return true;
+        }
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
+        {
+            if (!base.IsValidInput(_saveMode, _dtRow))
+                return false;
+
+            if (_saveMode == SaveMode.ADDNEW)
             {
-                sets.Add("data_updater = @updater");
-                parms.Add(m_db.CreateDbParameter("@updater", _dtRow["data_updater"]));
+                // insert...
             }
-            parms.Add(m_db.CreateDbParameter("@uniqid", _dtRow[CODE_FIELD]));
-            return m_db.ExecuteNonQuery(string.Format("UPDATE {0} SET {1} WHERE uniqid = @uniqid", TABLE_NAME, string.Join(", ", sets)), parms.ToArray()) > 0;
+            else
+            {
+                // edit...
+            }
+
+            return true;
+        }
+        public override bool IsValidDelete(string _code)
+        {
+            if (!base.IsValidDelete(_code))
+                return false;
+
+            return true;
+        }
+        public override DataRow GetNewRow(DataTable _dtTable)
+        {
+            return base.GetNewRow(_dtTable);
+        }
+        public static string GetName(string _code, Database _db)
+        {
+            string strSQL = string.Format("SELECT name FROM {0} WHERE code = {1}", TABLE_NAME, SqlLiteral(_db, _code ?? string.Empty));
+            return _db.ExecuteScalar(strSQL, false);
+        }
+        private static string SqlLiteral(Database _db, object _value)
+        {
+            System.Text.StringBuilder literal = new System.Text.StringBuilder();
+            _db.InsertAppendA(literal, _value);
+            return literal.ToString();
         }
     }
 }

@@ -338,8 +338,8 @@ namespace J3Main.DbObject
                     dValue = qty - double.Parse(dtOld["qty"].ToString());
                     if (dValue != 0)
                     {
-                        StockCurrentTable.UpdateQty(GVar.Db, pcode, dValue * -1, scode_o, ocode_o, false, false, rcode_o, rccode_o);
-                        StockCurrentTable.UpdateQty(GVar.Db, pcode, dValue, scode_i, ocode_i, false, false, rcode_i, rccode_i);
+                        StockCurrentTable.UpdateQty(GVar.Db, int.Parse(dtOld["pcode"].ToString()), dValue * -1, scode_o, ocode_o, false, false, rcode_o, rccode_o);
+                        StockCurrentTable.UpdateQty(GVar.Db, int.Parse(dtOld["pcode"].ToString()), dValue, scode_i, ocode_i, false, false, rcode_i, rccode_i);
                         // Clearing bResult1 and bResult2 skips the rack and rack-case corrections
                         // below, so a row whose quantity or other keys changed is not adjusted a
                         // second time for its rack fields.
@@ -348,8 +348,8 @@ namespace J3Main.DbObject
                     }
                 }
                 // A product change first reverses the full new qty on the old product at both
-                // ends, then applies it to the new product; this uses the new qty, so it assumes
-                // any quantity difference was already applied by the step above.
+                // ends, then applies it to the new product; this uses the new qty, so the step above
+                // posts any quantity difference on the old product.
                 if (int.Parse(dtOld["pcode"].ToString()) != pcode)
                 {
                     StockCurrentTable.UpdateQty(GVar.Db, int.Parse(dtOld["pcode"].ToString()), qty, scode_o, ocode_o, false, false, rcode_o, rccode_o);
@@ -424,15 +424,15 @@ namespace J3Main.DbObject
             }
             else
             {
-                // Without the rack addon the same correction order is used, but every branch runs
-                // independently, with no flags to stop more than one from posting.
+                // Without the rack addon the same correction order is used; as there, a receiving
+                // office change moves the whole incoming side off its old storehouse and office.
                 if (double.Parse(dtOld["qty"].ToString()) != qty)
                 {
                     dValue = qty - double.Parse(dtOld["qty"].ToString());
                     if (dValue != 0)
                     {
-                        StockCurrentTable.UpdateQty(GVar.Db, pcode, dValue * -1, scode_o, ocode_o, false, false, -1, -1);
-                        StockCurrentTable.UpdateQty(GVar.Db, pcode, dValue, scode_i, ocode_i, false, false, -1, -1);
+                        StockCurrentTable.UpdateQty(GVar.Db, int.Parse(dtOld["pcode"].ToString()), dValue * -1, scode_o, ocode_o, false, false, -1, -1);
+                        StockCurrentTable.UpdateQty(GVar.Db, int.Parse(dtOld["pcode"].ToString()), dValue, scode_i, ocode_i, false, false, -1, -1);
                     }
                 }
                 if (int.Parse(dtOld["pcode"].ToString()) != pcode)
@@ -447,14 +447,14 @@ namespace J3Main.DbObject
                     StockCurrentTable.UpdateQty(GVar.Db, pcode, qty, int.Parse(dtOld["scode_o"].ToString()), ocode_o, false, false, -1, -1);
                     StockCurrentTable.UpdateQty(GVar.Db, pcode, qty * -1, scode_o, ocode_o, false, false, -1, -1);
                 }
-                if (int.Parse(dtOld["scode_i"].ToString()) != scode_i)
+                if (int.Parse(dtOld["ocode_i"].ToString()) == ocode_i && int.Parse(dtOld["scode_i"].ToString()) != scode_i)
                 {
                     StockCurrentTable.UpdateQty(GVar.Db, pcode, qty * -1, int.Parse(dtOld["scode_i"].ToString()), ocode_i, false, false, -1, -1);
                     StockCurrentTable.UpdateQty(GVar.Db, pcode, qty, scode_i, ocode_i, false, false, -1, -1);
                 }
                 if (int.Parse(dtOld["ocode_i"].ToString()) != ocode_i)
                 {
-                    StockCurrentTable.UpdateQty(GVar.Db, pcode, qty * -1, scode_i, int.Parse(dtOld["ocode_i"].ToString()), false, false, -1, -1);
+                    StockCurrentTable.UpdateQty(GVar.Db, pcode, qty * -1, int.Parse(dtOld["scode_i"].ToString()), int.Parse(dtOld["ocode_i"].ToString()), false, false, -1, -1);
                     StockCurrentTable.UpdateQty(GVar.Db, pcode, qty, scode_i, ocode_i, false, false, -1, -1);
                 }
             }
