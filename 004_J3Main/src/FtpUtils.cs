@@ -6,8 +6,8 @@ using System.Net;
 namespace J3Main
 {
     /// <summary>
-    /// FTP client (FtpWebRequest): the class 001_J3Main/src/J3Main/FtpUtils.cs holds for RestoreJego3,
-    /// with the further calls J3Main makes (upload, delete, file date and existence). Listed names come
+    /// FTP client (FtpWebRequest) of J3Main and RestoreJego3 (which links this file): listing, size,
+    /// download, upload, delete, file date and existence. Listed names come
     /// back as "&lt;last folder&gt;/&lt;name&gt;", e.g. "UTF8/a.zip" for "BK/id/UTF8", which is how the callers
     /// join and compare them. Download reports its progress through the three events.
     /// </summary>

@@ -4,7 +4,7 @@ using System.Windows.Threading;
 namespace J3Main
 {
     /// <summary>
-    /// (J3Main's copy of 001_J3Main/src/J3Main/UpdateProgressUtil.cs.)
+    /// (RestoreJego3 links this file.)
     /// Sets a ProgressBar's value or maximum through its dispatcher, like UpdateListboxUtil does for
     /// list boxes, so callers on a worker thread or in a long loop on the UI thread see the bar move.
     /// </summary>
