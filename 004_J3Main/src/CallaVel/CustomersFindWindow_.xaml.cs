@@ -17,7 +17,7 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.UserControls;
 
-namespace CallaVel
+namespace J3Main
 {
     /// <summary>
     /// CustomersFindWindow.xaml에 대한 상호 작용 논리
@@ -273,7 +273,7 @@ namespace CallaVel
         }
         private void btnNameOrAlias_Click(object sender, RoutedEventArgs e)
         {
-            MsgBox.ShowInformation(Properties.Resources.Str09147, GMod.GetApplicationProductName());
+            MsgBox.ShowInformation(CallaVel.Properties.Resources.Str09147, GMod.GetApplicationProductName());
         }
         private void cmbCustCateCode_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
@@ -501,7 +501,7 @@ namespace CallaVel
 
             txtFind.Text = m_parms.FindText;
             //대기화면 조정
-            this.m_Wait = new WaitDialog(this, Properties.Resources.Str05109);
+            this.m_Wait = new WaitDialog(this, CallaVel.Properties.Resources.Str05109);
 
             List<KeyValuePair<int, string>> list = new List<KeyValuePair<int, string>>();
             list.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00909)); //코드1,2
