@@ -1,9 +1,10 @@
 // Tests of the J3Main start's rules that run without a window: the server address file
-// (Modules/ServerAddressUtil), the per-user config store (Modules/UserConfig) on MariaDB, and the
-// rights of the logged-in user's group (DbObject/Authority; its LoadAllAuthority runs AuthorityPatch,
-// which names MessageBox, so only the answers that need no loaded rows are reached).
+// (Modules/ServerAddressUtil), the per-user config store (Modules/UserConfig), the group rights
+// (DbObject/Authority, answers that need no loaded rows), the licence counts (LicenseInfo.GetLicenseNum)
+// and AppDbPatch's steps on MariaDB (CheckDBpatch/DbPatchStart and the flag parsing name WPF types).
 using System;
 using System.IO;
+using System.Reflection;
 using J3Main;
 using J3Main.DbObject;
 using J3Main.Modules;
@@ -94,6 +95,96 @@ namespace Tests.J3MainTests
 			Authority auth = new Authority(null, group);
 
 			Assert.Equal(allowed, auth.GetValue(item, AuthorityType.VIEW_OR_USE, false, true));
+		}
+	}
+
+	public class LicenseTests
+	{
+		[Theory]
+		[InlineData("05", false, 1, 5)]
+		[InlineData("00", true, 1, 1)]         // a demo user gets the PDA default when the count is 0 ...
+		[InlineData("00", false, 1, 0)]        // ... others don't
+		[InlineData("00", true, -1, 0)]        // online banking has no demo default
+		public void LicenceCountsComeFromTheirTwoDigits(string digits, bool demo, int demoDefault, int expected)
+		{
+			LicenseInfo license = new LicenseInfo { IsDemoUser = demo };
+
+			object num = typeof(LicenseInfo).GetMethod("GetLicenseNum", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(license, new object[] { "", digits, demoDefault });
+
+			Assert.Equal(expected, num);
+		}
+	}
+
+	public class AppDbPatchTests
+	{
+		static readonly BindingFlags inst = BindingFlags.NonPublic | BindingFlags.Instance;
+
+		static AppDbPatch Patch()
+		{
+			J3App.Open("CREATE TABLE IF NOT EXISTS db_version (code VARCHAR(10) PRIMARY KEY, ver INT NOT NULL)",
+				"CREATE TABLE IF NOT EXISTS db_version_history (code VARCHAR(10), ver INT, ver_name VARCHAR(20), worker_pc_name VARCHAR(50), data_created DATETIME)",
+				"INSERT IGNORE INTO db_version VALUES ('main', 131)");
+			AppDbPatch patch = new AppDbPatch();
+			typeof(AppDbPatch).GetField("m_db", inst).SetValue(patch, GVar.Db);
+			typeof(AppDbPatch).GetField("m_myPCName", inst).SetValue(patch, "PC-7");
+			return patch;
+		}
+
+		static object Call(AppDbPatch patch, string method, params object[] args) => typeof(AppDbPatch).GetMethod(method, inst).Invoke(patch, args);
+
+		static long Count(string sql) => Convert.ToInt64(TestDb.Scalar(sql));
+
+		[Fact]
+		public void TheLastStepAddsThePriceTypeAndTheHiddenFlag()
+		{
+			AppDbPatch patch = Patch();
+			TestDb.Exec("CREATE TABLE IF NOT EXISTS salehold (midx INT PRIMARY KEY)");
+			TestDb.Exec("CREATE TABLE IF NOT EXISTS multi_price_name (code INT PRIMARY KEY)");
+			TestDb.Exec("INSERT INTO salehold VALUES (1)");
+			TestDb.Exec("INSERT INTO multi_price_name VALUES (1)");
+
+			Assert.Equal(true, Call(patch, "Patch_v133"));
+
+			Assert.Equal("", TestDb.Scalar("SELECT pricetype FROM salehold"));
+			Assert.Equal(0L, Convert.ToInt64(TestDb.Scalar("SELECT hidden FROM multi_price_name")));
+		}
+
+		[Theory]
+		[InlineData(132, 1)]   // a step below the last is logged as '00.00.00' ...
+		[InlineData(133, 0)]   // ... the last one is not: CheckDBpatch renames the 'main_' marker into its entry
+		public void EachStepRecordsItsVersion(int ver, long historyRows)
+		{
+			AppDbPatch patch = Patch();
+
+			Assert.Equal(true, Call(patch, "UpdateVerValue", ver));
+
+			Assert.Equal(ver, Convert.ToInt32(TestDb.Scalar("SELECT ver FROM db_version WHERE code = 'main'")));
+			Assert.Equal(historyRows, Count($"SELECT COUNT(*) FROM db_version_history WHERE code = 'main' AND ver = {ver} AND ver_name = '00.00.00' AND worker_pc_name = 'PC-7'"));
+		}
+
+		[Fact]
+		public void TheOrderAddonPatchRunsOnlyWithItsAddonAndOnce()
+		{
+			AppDbPatch patch = Patch();
+			TestDb.Exec("CREATE TABLE IF NOT EXISTS employees (code INT PRIMARY KEY)");
+			string column = "SELECT COUNT(*) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = 'employees' AND COLUMN_NAME = 'price_info_limit'";
+
+			Call(patch, "OrderDevPatch");
+			Assert.Equal(0L, Count(column));
+
+			GVar.ConfigDB.AddonSionsa8904 = true;
+			try
+			{
+				Call(patch, "OrderDevPatch");
+				Assert.Equal(1L, Count(column));
+				Assert.Equal("1", GVar.ConfigDB.GetValue("시온산업DB_VER", "0"));
+
+				TestDb.Exec("ALTER TABLE employees DROP COLUMN price_info_limit");
+				Call(patch, "OrderDevPatch");
+				Assert.Equal(0L, Count(column));
+			}
+			finally { GVar.ConfigDB.AddonSionsa8904 = false; }
 		}
 	}
 }
