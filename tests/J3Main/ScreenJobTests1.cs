@@ -78,6 +78,12 @@ namespace Tests.J3MainTests
 			Assert.Equal(new[] { "이월 1200000/50000", "전표 999/0", "일계 999/", "전표 0/300", "전표 100/0", "일계 100/300", "월계 1099/300", "누계 1201099/50300" }, Lines(book));
 		}
 
+		[Fact]
+		public void TheDaysCashIsTheOfficesCarriedCashAndItsSlipsOfTheYear()
+		{
+			Assert.Equal(1150999, AccountBookMstTable.GetCashBalance(GVar.Db, new DateTime(2041, 3, 1), 5));
+		}
+
 		[Theory]
 		[InlineData("13500", AccountDrCrType.Debit, true, 35)]    // 135xx sub-accounts summed
 		[InlineData("13500", AccountDrCrType.Debit, false, 10)]
@@ -184,6 +190,20 @@ namespace Tests.J3MainTests
 			GVar.ConfigDB.SetValue("원단위처리", "0");
 			GVar.ConfigDB.SetValue("원단위자리수", "0");
 			Assert.Equal(price, result);
+		}
+
+		[Fact]
+		public void EachTierShowsTheNameSavedForItsNumber()
+		{
+			TestDb.Exec("DROP TABLE IF EXISTS multi_price_name");
+			TestDb.Exec("CREATE TABLE multi_price_name (biztype INT NOT NULL, seq INT NOT NULL, pricename VARCHAR(50) NOT NULL, hidden TINYINT NOT NULL DEFAULT 0, PRIMARY KEY (biztype, seq))");
+			TestDb.Exec("INSERT INTO multi_price_name VALUES (1, 1, '대리점', 0), (1, 2, '도매', 1), (1, 3, '소매', 0)");
+
+			List<KeyValuePair<int, string>> list = MultpriceTable.GetComboBoxMultiPriceList(BizMode.SALE);
+
+			Assert.Equal("대리점", list[1].Value);
+			Assert.Equal("2" + J3Main.Properties.Resources.Str03900, list[2].Value);
+			Assert.Equal("소매", list[3].Value);
 		}
 
 		static DataRow NewMove(OfficeXCustomerMoveBalanceTable table, int ccode)

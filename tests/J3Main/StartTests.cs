@@ -140,7 +140,8 @@ namespace Tests.J3MainTests
 		{
 			AppDbPatch patch = Patch();
 			TestDb.Exec("CREATE TABLE IF NOT EXISTS salehold (midx INT PRIMARY KEY)");
-			TestDb.Exec("CREATE TABLE IF NOT EXISTS multi_price_name (code INT PRIMARY KEY)");
+			TestDb.Exec("DROP TABLE IF EXISTS multi_price_name");
+			TestDb.Exec("CREATE TABLE multi_price_name (code INT PRIMARY KEY)");
 			TestDb.Exec("INSERT INTO salehold VALUES (1)");
 			TestDb.Exec("INSERT INTO multi_price_name VALUES (1)");
 

@@ -531,6 +531,7 @@ namespace J3Main.DbObject
             query.AppendFormat(" WHERE m.dealdate >= '{0:yyyy-01-01}'", _date);
             query.AppendFormat(" AND m.dealdate <= '{0:yyyy-MM-dd}'", _date);
             query.Append(" AND d.account_code = '10100'");
+            query.AppendFormat(" AND m.ocode = {0}", _ocode);
 
             DataTable dt = _db.GetDataTable(query.ToString(), true, false);
             if (dt == null) return 0;

@@ -434,11 +434,10 @@ namespace J3Main.DbObject
                 for (int i = 1; i <= pMaxNumber; i++)
                 {
                     DataRow row = null;
-                    // Names are matched by position in the ordered result, not by seq; with seqs 1
-                    // and 3 named, the name for 3 appears at position 2.
-                    if (dt.Rows.Count >= i)
+                    // Each tier gets the name saved for its seq (hidden names are not read).
+                    if (dt.Select("seq = " + i).Length > 0)
                     {
-                        row = dt.Rows[i - 1];
+                        row = dt.Select("seq = " + i)[0];
                     }
                     else
                     {
@@ -511,7 +510,7 @@ namespace J3Main.DbObject
         }
 
         /// <summary>
-        /// Same sizing and positional naming as GetComboBoxMultiPriceList, but hidden tiers are
+        /// Same sizing and naming by seq as GetComboBoxMultiPriceList, but hidden tiers are
         /// included and entry 0 is a "select" placeholder instead of the base price.
         /// </summary>
         public static System.Data.DataTable GetComboBoxMultiPriceList_Allalor(BizMode _bizmode)
@@ -557,9 +556,9 @@ namespace J3Main.DbObject
                 for (int i = 1; i <= pMaxNumber; i++)
                 {
                     DataRow row = null;
-                    if (dt.Rows.Count >= i)
+                    if (dt.Select("seq = " + i).Length > 0)
                     {
-                        row = dt.Rows[i - 1];
+                        row = dt.Select("seq = " + i)[0];
                     }
                     else
                     {
