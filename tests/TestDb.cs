@@ -18,7 +18,9 @@ namespace Tests
 		static readonly Lazy<string> created = new Lazy<string>(() =>
 		{
 			Server("CREATE DATABASE `" + Name + "` CHARACTER SET utf8mb4");
-			AppDomain.CurrentDomain.ProcessExit += (s, e) => Server("DROP DATABASE IF EXISTS `" + Name + "`");
+			EventHandler drop = (s, e) => Server("DROP DATABASE IF EXISTS `" + Name + "`");
+			AppDomain.CurrentDomain.ProcessExit += drop;
+			AppDomain.CurrentDomain.DomainUnload += drop;
 			return Name;
 		});
 

@@ -23,7 +23,7 @@ namespace Tests.OffLineSync
 		static readonly Lazy<MjLib.DB.DbMySQL> server = new Lazy<MjLib.DB.DbMySQL>(() =>
 		{
 			Exec("CREATE DATABASE `" + DbName + "` CHARACTER SET utf8mb4", TestDb.ServerConnectionString);
-			AppDomain.CurrentDomain.ProcessExit += (s, e) => Exec("DROP DATABASE IF EXISTS `" + DbName + "`", TestDb.ServerConnectionString);
+			AppDomain.CurrentDomain.DomainUnload += (s, e) => Exec("DROP DATABASE IF EXISTS `" + DbName + "`", TestDb.ServerConnectionString);
 			string db = TestDb.ServerConnectionString + ";Database=" + DbName;
 			Exec("CREATE TABLE offices (code INT PRIMARY KEY, comp_name VARCHAR(50))", db);
 			Exec("CREATE TABLE storehouses (code INT PRIMARY KEY, name VARCHAR(50))", db);

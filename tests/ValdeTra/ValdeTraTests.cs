@@ -23,7 +23,7 @@ namespace Tests.ValdeTra
 
 		static ValdeTraTests()
 		{
-			AppDomain.CurrentDomain.ProcessExit += (s, e) => Exec("DROP DATABASE IF EXISTS `" + MainDb + "`; DROP DATABASE IF EXISTS `" + MesDb + "`", null);
+			AppDomain.CurrentDomain.DomainUnload += (s, e) => Exec("DROP DATABASE IF EXISTS `" + MainDb + "`; DROP DATABASE IF EXISTS `" + MesDb + "`", null);
 		}
 
 		static void Exec(string sql, string db)
