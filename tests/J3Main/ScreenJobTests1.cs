@@ -78,6 +78,18 @@ namespace Tests.J3MainTests
 			Assert.Equal(new[] { "이월 1200000/50000", "전표 999/0", "일계 999/", "전표 0/300", "전표 100/0", "일계 100/300", "월계 1099/300", "누계 1201099/50300" }, Lines(book));
 		}
 
+		[Theory]
+		[InlineData("2041-03-06", "이월 1000/0|전표 100/0|일계 100/|전표 50/0|일계 50/|월계 150/|누계 1150/")]
+		[InlineData("2041-04-01", "이월 1000/0|전표 100/0|일계 100/|월계 100/|누계 1100/|전표 50/0|일계 50/|월계 50/|누계 1150/")]
+		public void ALastSlipOnANewDayGetsItsOwnDayAndMonthTotals(string lastDate, string expected)
+		{
+			DataTable book = Listing(1000, 0, "2041-03-05", 100.0, 0.0, lastDate, 50.0, 0.0);
+
+			InKorean(() => AccountBookMstTable.AddDailyAccount(book, "dealdate", new[] { "dr_amt", "cr_amt" }, "brief_cont", "일계", "월계", "누계"));
+
+			Assert.Equal(expected.Split('|'), Lines(book));
+		}
+
 		[Fact]
 		public void TheDaysCashIsTheOfficesCarriedCashAndItsSlipsOfTheYear()
 		{

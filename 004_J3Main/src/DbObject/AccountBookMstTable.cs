@@ -999,6 +999,7 @@ namespace J3Main.DbObject
             double[] dailyTot = new double[_sumFields.Length];
             double[] monthlyTot = new double[_sumFields.Length];
             double[] grandTot = new double[_sumFields.Length];
+            bool atEnd = false;
 
             if (isBf)   //전기이월
             {
@@ -1026,12 +1027,13 @@ namespace J3Main.DbObject
                 }
 
                 // The daily total is written when the date changes, or when the last data row is
-                // reached. On the last row, that row is added to the day first, and the index is
-                // moved past it so the total lands after it.
+                // reached. On the last row of the current day, that row is added to the day first,
+                // and the index is moved past it so the total lands after it.
                 if (currDate != date || i == _dtTable.Rows.Count - 1)
                 {
-                    if (i == _dtTable.Rows.Count - 1)
+                    if (i == _dtTable.Rows.Count - 1 && currDate == date)
                     {
+                        atEnd = true;
                         for (int s = 0; s < _sumFields.Length; s++)
                         {
                             dailyTot[s] += dr[_sumFields[s]] == DBNull.Value ? 0 : (double)dr[_sumFields[s]];
@@ -1066,10 +1068,8 @@ namespace J3Main.DbObject
 
                 // The month is closed when it changes, or when the index reaches the end of the
                 // table. At the end, the monthly and running rows follow the last daily total.
-                if (currMonth != month || i >= _dtTable.Rows.Count - 1)
+                if (currMonth != month || atEnd)
                 {
-                    if (i == _dtTable.Rows.Count - 1) i++;
-
                     for (int s = 0; s < _sumFields.Length; s++)
                     {
                         grandTot[s] += monthlyTot[s];
@@ -1104,11 +1104,14 @@ namespace J3Main.DbObject
                     i++;
                     // Stops once the totals for the end of the table have been written. This keeps
                     // the current row from being counted again.
-                    if (i == _dtTable.Rows.Count - 1) break;
+                    if (atEnd) break;
 
                     Array.Clear(monthlyTot, 0, monthlyTot.Length);
                     currMonth = month;
                 }
+
+                // A last row of a new day is read again, now as the last row of its own day.
+                if (i == _dtTable.Rows.Count - 1) continue;
 
                 // The current row counts toward the day it belongs to. Any total rows for the
                 // previous day or month have already been inserted ahead of it.
