@@ -3,12 +3,20 @@ using J3Main.Modules;
 namespace J3Main
 {
     /// <summary>
-    /// RestoreJego3's globals: the server addresses its restore uses. They come from
+    /// RestoreJego3's globals: the key and server addresses its restore uses. The addresses come from
     /// server_address_setting.json beside the program, as J3Main reads them, else the built-in ones.
     /// </summary>
     static class GVar
     {
+        public static readonly string CRYPT_KEY = "<CRYPT_KEY>";
+
         public static ServerDataInfo ServerData = ServerAddressUtil.LoadServerData() ?? new ServerDataInfo();
+
+        // As J3Main's GVar.UpdateServerURL: the entry of the same name, else the placeholder (NetUtil
+        // compares the URL it is given with these).
+        public static string WAS_MJSOFT_URL { get { return ServerHost("WAS_MJSOFT_URL", "<WAS_MJSOFT_URL>"); } }
+        public static string WAS_TEST_MJSOFT_URL { get { return ServerHost("WAS_TEST_MJSOFT_URL", "<WAS_TEST_MJSOFT_URL>"); } }
+        public static string MWAS_MJSOFT_URL { get { return ServerHost("MWAS_MJSOFT_URL", "<MWAS_MJSOFT_URL>"); } }
 
         /// <summary>
         /// Member login server (web_membinfo.php): the "MDB_정품확인_2차" host, as J3Main's NetUtil uses it.
@@ -20,6 +28,12 @@ namespace J3Main
                 ServerInfo si = ServerData.GetServerByName("MDB_정품확인_2차");
                 return (si != null && !string.IsNullOrEmpty(si.host) ? si.host : "203.0.113.12") + "/was_login";
             }
+        }
+
+        private static string ServerHost(string _name, string _current)
+        {
+            ServerInfo si = ServerData == null ? null : ServerData.GetServerByName(_name);
+            return (si != null && string.IsNullOrEmpty(si.host) == false) ? si.host : _current;
         }
     }
 }
