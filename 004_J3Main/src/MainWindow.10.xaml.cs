@@ -30,7 +30,7 @@ namespace J3Main
 
         internal MenuItem mnuDCManageRoot, mnuProductCategoryDcManage, mnuChangeCateDCWindow, mnuSpecialDcBuyingManage,
             mnuSpecialDcSellingManage, mnuSpecialDcProductBuyingManage, mnuSpecialDcProductSellingManage,
-            mnuSpecialDcReportBuyingManage, mnuSpecialDcReportSellingManage, mnuBundleDisCountManage, mnuBonusEventManage, mnuSaleDcBatchManage;
+            mnuSpecialDcReportBuyingManage, mnuSpecialDcReportSellingManage, mnuBundleDisCountManage, mnuSaleDcBatchManage;
 
         internal Separator sep_Han_Base, ProjectManageSeperator, sepSecurity;
 
@@ -385,7 +385,6 @@ namespace J3Main
             mnuSpecialDcReportBuyingManage = AddMenuItem(mnuDCManageRoot, mnuSpecialDcReportBuyingManage_Click);
             mnuSpecialDcReportSellingManage = AddMenuItem(mnuDCManageRoot, mnuSpecialDcReportSellingManage_Click);
             mnuBundleDisCountManage = AddMenuItem(mnuDCManageRoot, mnuBundleDisCountManage_Click);
-            mnuBonusEventManage = AddMenuItem(mnuDCManageRoot, mnuBonusEventManage_Click);
             mnuSaleDcBatchManage = AddMenuItem(mnuDCManageRoot, mnuSaleDcBatchManage_Click);
 
             sep_Han_Base = AddSeparator(mnuBaseRoot);

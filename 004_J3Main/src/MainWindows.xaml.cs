@@ -429,12 +429,10 @@ namespace J3Main
             if (GVar.ConfigDB.AddonBundleDisCount == true)
             {
                 this.mnuBundleDisCountManage.Visibility = Visibility.Visible;
-                this.mnuBonusEventManage.Visibility = Visibility.Visible;
             }
             else
             {
                 this.mnuBundleDisCountManage.Visibility = Visibility.Collapsed;
-                this.mnuBonusEventManage.Visibility = Visibility.Collapsed;
             }
 
             if (GVar.Db.DbUser.Equals("tenant07") || GVar.Db.DbUser.Equals("tenant08") || GVar.Db.DbUser.Equals("tenant09"))
