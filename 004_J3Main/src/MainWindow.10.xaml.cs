@@ -176,6 +176,7 @@ namespace J3Main
         internal Image imgClient;
 
         internal ToolBar mainToolBar;
+        internal System.Windows.Controls.Primitives.StatusBar statusBar;
         internal TextBlock txtHost, txtDbUser, txtLoginID, txtLoginName, txtLicenseNum, txtUlimit;
         internal Separator sepPCName;
         internal TextBlock txtPCName, txtOffLineStatus;
@@ -195,6 +196,7 @@ namespace J3Main
         //화면 구성
         public void InitializeComponent()
         {
+            WindowState = WindowState.Maximized;
             Loaded += Window_Loaded;
             ContentRendered += Window_ContentRendered;
             Closing += Window_Closing;
@@ -215,6 +217,8 @@ namespace J3Main
             layoutRoot.Children.Add(spLogo);
 
             BuildStatusBar();
+            DockPanel.SetDock(statusBar, Dock.Bottom);
+            layoutRoot.Children.Add(statusBar);
             DockPanel.SetDock(mainToolBar, Dock.Bottom);
             layoutRoot.Children.Add(mainToolBar);
 
@@ -904,33 +908,33 @@ namespace J3Main
             // Same rule as the logo strip: mainToolBar has to exist before InitializeComponent
             // docks it to the bottom.
             mainToolBar = new ToolBar();
-            // Preview events tunnel. This handler runs on the toolbar before any status text
-            // element sees the right press, and can mark it handled.
+            // Preview events tunnel. This handler runs on the toolbar before any button sees the
+            // right press, and can mark it handled.
             mainToolBar.PreviewMouseRightButtonDown += mainToolBar_PreviewMouseRightButtonDown;
+            // The status texts have their own bar: LoadToolbarMenu rebuilds the toolbar's items.
+            statusBar = new System.Windows.Controls.Primitives.StatusBar();
 
-            // Entries show left to right in the order they are added. When the toolbar is too
-            // narrow, items at the end go to the overflow area first, so the later entries are
-            // hidden before the earlier ones.
+            // Entries show left to right in the order they are added.
             txtHost = new TextBlock();
-            mainToolBar.Items.Add(txtHost);
+            statusBar.Items.Add(txtHost);
             txtDbUser = new TextBlock();
-            mainToolBar.Items.Add(txtDbUser);
+            statusBar.Items.Add(txtDbUser);
             txtLoginID = new TextBlock();
-            mainToolBar.Items.Add(txtLoginID);
+            statusBar.Items.Add(txtLoginID);
             txtLoginName = new TextBlock();
-            mainToolBar.Items.Add(txtLoginName);
+            statusBar.Items.Add(txtLoginName);
             txtLicenseNum = new TextBlock();
-            mainToolBar.Items.Add(txtLicenseNum);
+            statusBar.Items.Add(txtLicenseNum);
             txtUlimit = new TextBlock();
-            mainToolBar.Items.Add(txtUlimit);
-            // Inside a ToolBar a Separator takes the toolbar's separator style instead of the
+            statusBar.Items.Add(txtUlimit);
+            // Inside a StatusBar a Separator takes the status bar's separator style instead of the
             // default horizontal line.
             sepPCName = new Separator();
-            mainToolBar.Items.Add(sepPCName);
+            statusBar.Items.Add(sepPCName);
             txtPCName = new TextBlock();
-            mainToolBar.Items.Add(txtPCName);
+            statusBar.Items.Add(txtPCName);
             txtOffLineStatus = new TextBlock();
-            mainToolBar.Items.Add(txtOffLineStatus);
+            statusBar.Items.Add(txtOffLineStatus);
         }
 
         //작업 영역(좌측 메뉴 + 도킹 화면)

@@ -1,10 +1,12 @@
-// Stand-in for DevExpress.Xpf.Docking: a DockLayoutManager keeps its layout tree of groups and panels, activates and closes items and raises their events; it draws only plain WPF.
+// Stand-in for DevExpress.Xpf.Docking: a DockLayoutManager keeps its layout tree of groups and panels, activates and closes items and raises their events; it draws only plain WPF (its background, and its panels as the tabs of a TabControl).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
 using System.Windows.Markup;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
@@ -52,8 +54,8 @@ namespace DevExpress.Xpf.Docking
 	{
 		readonly LayoutGroup owner;
 		public BaseLayoutItemCollection(LayoutGroup owner) { this.owner = owner; }
-		protected override void InsertItem(int index, BaseLayoutItem item) { item.Parent = owner; item.IsClosed = false; base.InsertItem(index, item); }
-		protected override void RemoveItem(int index) { this[index].Parent = null; base.RemoveItem(index); }
+		protected override void InsertItem(int index, BaseLayoutItem item) { item.Parent = owner; item.IsClosed = false; base.InsertItem(index, item); owner.GetDockLayoutManager()?.RefreshTabs(); }
+		protected override void RemoveItem(int index) { this[index].Parent = null; base.RemoveItem(index); owner.GetDockLayoutManager()?.RefreshTabs(); }
 	}
 
 	[ContentProperty("Items")]
@@ -100,12 +102,44 @@ namespace DevExpress.Xpf.Docking
 	public class DockLayoutManager : Control
 	{
 		LayoutGroup layoutRoot;
+		readonly TabControl tabs = new TabControl { Visibility = Visibility.Collapsed };
+		readonly Dictionary<BaseLayoutItem, TabItem> tabOf = new Dictionary<BaseLayoutItem, TabItem>();
 		public DockLayoutManager()
 		{
 			DockController = new DockController(this);
+			AddVisualChild(tabs);
+			AddLogicalChild(tabs);
+			tabs.SelectionChanged += (s, e) => { if (e.OriginalSource == tabs && tabs.SelectedItem is TabItem t) DockController.Activate((BaseLayoutItem)t.Tag); };
 			LayoutRoot = new LayoutGroup();
 		}
-		public LayoutGroup LayoutRoot { get => layoutRoot; set { layoutRoot = value; if (value != null) value.manager = this; } }
+		public LayoutGroup LayoutRoot { get => layoutRoot; set { layoutRoot = value; if (value != null) value.manager = this; RefreshTabs(); } }
+
+		protected override int VisualChildrenCount => 1;
+		protected override Visual GetVisualChild(int index) => tabs;
+		protected override Size MeasureOverride(Size constraint) { tabs.Measure(constraint); return tabs.DesiredSize; }
+		protected override Size ArrangeOverride(Size arrangeBounds) { tabs.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
+		protected override void OnRender(DrawingContext dc) => dc.DrawRectangle(Background, null, new Rect(RenderSize));
+
+		/// <summary>Each open panel of the layout is a tab (its Caption the header); the active one is selected.</summary>
+		internal void RefreshTabs()
+		{
+			var items = Items().Where(i => !(i is LayoutGroup)).ToList();
+			foreach (var gone in tabOf.Keys.Except(items).ToList())
+			{
+				tabOf[gone].Content = null;
+				tabs.Items.Remove(tabOf[gone]);
+				tabOf.Remove(gone);
+			}
+			foreach (var item in items.Where(i => !tabOf.ContainsKey(i)))
+			{
+				var tab = new TabItem { Content = item, Tag = item };
+				tab.SetBinding(HeaderedContentControl.HeaderProperty, new Binding("Caption") { Source = item });
+				tabOf[item] = tab;
+				tabs.Items.Add(tab);
+			}
+			if (DockController.ActiveItem != null && tabOf.TryGetValue(DockController.ActiveItem, out var active)) tabs.SelectedItem = active;
+			tabs.Visibility = tabs.Items.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+		}
 		public DockController DockController { get; }
 		public ObservableCollection<BaseLayoutItem> DecomposedItems { get; } = new ObservableCollection<BaseLayoutItem>();
 		public ObservableCollection<BaseLayoutItem> ClosedPanels { get; } = new ObservableCollection<BaseLayoutItem>();
@@ -172,6 +206,7 @@ namespace DevExpress.Xpf.Docking
 				if (item is DocumentPanel dp) dp.LastActivationDateTime = DateTime.Now;
 				if (item.Parent != null) item.Parent.SelectedTabIndex = item.Parent.Items.IndexOf(item);
 			}
+			manager.RefreshTabs();
 			manager.RaiseActivated(item, old);
 			return true;
 		}
