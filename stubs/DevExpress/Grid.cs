@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpf.Grid (GridControl and its rows): keeps items, columns, focus and selection; draws only plain WPF.
+// Stand-in for DevExpress.Xpf.Grid (GridControl and its rows): keeps items, columns, focus and selection; shows its rows in a plain WPF DataGrid.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
+using System.Windows.Media;
 using DevExpress.Data;
 
 namespace DevExpress.Xpf.Grid
@@ -38,10 +39,43 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty ShowLoadingPanelProperty = Reg("ShowLoadingPanel", false);
 		public static readonly DependencyProperty ShowBorderProperty = Reg("ShowBorder", true);
 
+		// What shows: one plain WPF DataGrid of the rows (read-only, unsorted), a text column per visible column; its selected row is the focused row.
+		readonly DataGrid table = new DataGrid { AutoGenerateColumns = false, IsReadOnly = true, CanUserSortColumns = false, SelectionMode = DataGridSelectionMode.Single, IsSynchronizedWithCurrentItem = false };
+		bool showingFocus;
+
 		protected DataControlBase()
 		{
 			SelectedItems = new ObservableCollection<object>();
+			AddVisualChild(table);
+			AddLogicalChild(table);
+			table.SelectionChanged += OnTableSelectionChanged;
 			View = CreateDefaultView();
+		}
+		protected override int VisualChildrenCount => 1;
+		protected override Visual GetVisualChild(int index) => table;
+		protected override Size MeasureOverride(Size constraint) { table.Measure(constraint); return table.DesiredSize; }
+		protected override Size ArrangeOverride(Size arrangeBounds) { table.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
+
+		internal void ShowColumns()
+		{
+			table.Columns.Clear();
+			bool byIndex = rows is DataView || rows.Count > 0 && rows[0] is DataRowView;
+			foreach (var c in View.VisibleColumns)
+				table.Columns.Add(new DataGridTextColumn { Header = c.Header ?? c.FieldName, Binding = string.IsNullOrEmpty(c.FieldName) ? null : new System.Windows.Data.Binding(byIndex ? "[" + c.FieldName + "]" : c.FieldName) });
+		}
+		void ShowFocus()
+		{
+			object row = GetRow(View.FocusedRowHandle);
+			if (table.SelectedItem == row) return;
+			showingFocus = true;
+			try { table.SelectedItem = row; } finally { showingFocus = false; }
+			if (row != null && table.IsLoaded) table.ScrollIntoView(row);
+		}
+		void OnTableSelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			if (showingFocus || e.OriginalSource != table || table.SelectedItem == null) return;
+			int h = FindRow(table.SelectedItem);
+			if (IsValidRowHandle(h)) View.FocusedRowHandle = h;
 		}
 		protected abstract DataViewBase CreateDefaultView();
 
@@ -80,6 +114,8 @@ namespace DevExpress.Xpf.Grid
 			if (rows is IBindingList nbl) nbl.ListChanged += OnListChanged;
 			else if (rows is INotifyCollectionChanged nnc) nnc.CollectionChanged += OnCollectionChanged;
 			OnRowsReset();
+			table.ItemsSource = rows;
+			ShowColumns();
 			SelectedItems?.Clear();
 			View.FocusedRowHandle = rows.Count > 0 ? 0 : InvalidRowHandle;
 			SyncFocus();
@@ -158,6 +194,7 @@ namespace DevExpress.Xpf.Grid
 		{
 			object row = GetRow(View.FocusedRowHandle);
 			if (!Equals(CurrentItem, row)) CurrentItem = row;
+			ShowFocus();
 		}
 		void OnCurrentItemChanged(object oldItem, object newItem)
 		{
@@ -252,6 +289,7 @@ namespace DevExpress.Xpf.Grid
 		{
 			Children = new ChildRouter(this);
 			Columns = new GridColumnCollection(this);
+			Columns.CollectionChanged += (s, e) => ShowColumns();
 			Bands = new GridBandCollection(this);
 			TotalSummary = new GridSummaryItemCollection();
 			GroupSummary = new GridSummaryItemCollection();
