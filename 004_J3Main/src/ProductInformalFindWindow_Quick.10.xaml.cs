@@ -246,6 +246,13 @@ namespace J3Main
             this.StateChanged += Window_StateChanged;
             this.LocationChanged += Window_LocationChanged;
 
+            // The menu the grid opens on a set product (right click), looked up as a resource.
+            ContextMenu gridContextMenu = new ContextMenu();
+            MenuItem menuProductSetStockShow = new MenuItem();
+            menuProductSetStockShow.Click += MenuProductSetStockShow_Click;
+            gridContextMenu.Items.Add(menuProductSetStockShow);
+            Resources["gridContextMenu"] = gridContextMenu;
+
             backPanel = new DockPanel();
 
             btnSelect = new Button();
