@@ -278,7 +278,7 @@ namespace J3Main
             sb.Append(", pd.buyprice, pd.saleprice, pd.baseprice");
             sb.Append(GVar.ConfigDB.OptLoadplaceByStore ? ", pl.loadplace" : ", pd.loadplace");
             if (GVar.IsBowlUse) sb.Append(", p.bowl_bcode1, p.bowl_bcode2, p.bowl_bcode3");
-            if (GVar.ConfigDB.AddonBoxManage2) sb.Append(", p.boru_qty AS n_boruqty, p.box_qty AS n_boxqty");
+            if (GVar.ConfigDB.AddonBoxManage2) sb.Append(", p.boru_qty AS n_boru_qty, p.box_qty AS n_box_qty");
             if (GVar.ConfigDB.AddonMelsavia) sb.Append(", p.package_code, ppt.name AS package_name");
             sb.Append(", pc2.name AS product_category2_name, pc3.name AS product_category3_name");
             sb.Append(", '' AS pclassnm1, '' AS pclassnm2, '' AS pclassnm3, '' AS cust_buy_name");

@@ -492,8 +492,12 @@ namespace J3Main
             brd_WebLinkPanel.Children.Add(txtBusinessNo);
             brd_WebLinkPanel.Children.Add(txtCustAddr);
             brd_WebLinkPanel.Children.Add(txtCustCategory1);
+            // Rows 0 and 2 around rowDef1: the detail panel code saves and restores their heights.
+            grid1.RowDefinitions.Add(new System.Windows.Controls.RowDefinition { Height = System.Windows.GridLength.Auto });
             grid1.RowDefinitions.Add(rowDef1);
+            grid1.RowDefinitions.Add(new System.Windows.Controls.RowDefinition { Height = System.Windows.GridLength.Auto });
             StackPanel grid1Panel = new StackPanel();
+            Grid.SetRow(grid1Panel, 1);
             grid1.Children.Add(grid1Panel);
             grid_sub.RowDefinitions.Add(rowSub);
             StackPanel grid_subPanel = new StackPanel();
@@ -581,9 +585,9 @@ namespace J3Main
             dataGrid1.Columns.Add(col_bowl_qty);
             col_pce_qty.FieldName = "pce_qty";
             dataGrid1.Columns.Add(col_pce_qty);
-            col_n_boruqty.FieldName = "n_boruqty";
+            col_n_boruqty.FieldName = "n_boru_qty";
             dataGrid1.Columns.Add(col_n_boruqty);
-            col_n_boxqty.FieldName = "n_boxqty";
+            col_n_boxqty.FieldName = "n_box_qty";
             dataGrid1.Columns.Add(col_n_boxqty);
             col_allalor_order_qty.FieldName = "allalor_order_qty";
             dataGrid1.Columns.Add(col_allalor_order_qty);
