@@ -248,7 +248,7 @@ namespace J3Main
             user_define9.FieldName = "user_define9";
             user_define10.FieldName = "user_define10";
             col_buyprice.FieldName = "buyprice";
-            col_price2.FieldName = "price";
+            col_price2.FieldName = "price2";
             col_cust_name.FieldName = "cust_name";
             col_remarks.FieldName = "remarks";
             col_pcode.FieldName = "pcode";

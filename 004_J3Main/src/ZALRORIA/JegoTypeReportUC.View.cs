@@ -99,6 +99,8 @@ namespace J3Main.ZALRORIA
             dataGrid1.Columns.Add(col_jegoPrice);
             col_qty.FieldName = "qty";
             dataGrid1.Columns.Add(col_qty);
+            var col_cust_buy_name = new DevExpress.Xpf.Grid.GridColumn { FieldName = "cust_buy_name" };
+            dataGrid1.Columns.Add(col_cust_buy_name);
             dataGrid1.View = dataview;
             var grid1Area = new System.Windows.Controls.Grid();
             grid1Area.RowDefinitions.Add(new System.Windows.Controls.RowDefinition());
