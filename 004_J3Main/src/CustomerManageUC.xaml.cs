@@ -516,6 +516,10 @@ namespace J3Main
                     ((DevExpress.Xpf.Grid.GridColumn)fi.GetValue(this)).FieldName = fi.Name.Substring(4);
             col_shopsyncyn_name.UnboundType = col_ms_doc_status_name.UnboundType = col_lebj_autopricedc_name.UnboundType = DevExpress.Data.UnboundColumnType.String;
 
+            Loaded += MdiChildCommon_Loaded;
+            ContentRendered += MdiChildCommon_ContentRendered;
+            Closing += MdiChildCommon_Closing;
+            PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
             Content = backPanel;
         }
 

@@ -52,6 +52,7 @@ namespace J3Main
             dockTradeNum = new System.Windows.Controls.DockPanel();
             txtTradeNum = new MjWpfControls.MjTextBox();
             dtpTradeDate = new MjWpfControls.MjStepDateEdit();
+            dtpTradeDate.DateTime = System.DateTime.Today;
             btnToday = new System.Windows.Controls.Button();
             btnTomorrow = new System.Windows.Controls.Button();
             btnMemo = new System.Windows.Controls.Button();
