@@ -93,11 +93,22 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
-		/// 새 Row를 만들어 _insertPos 위치(범위 밖이면 끝)에 추가한다.
+		/// 새 Row를 만들어 _insertPos 위치(범위 밖이면 끝)에 추가한다. Besides the key, number columns start at
+		/// 0 and text columns empty, as the screens read them (a new line's seq is 0, its pcode 0); the table classes and
+		/// screens set back to NULL the fields a new line leaves open (SaleDetTable's tax fields, the slip
+		/// screens' quantities and prices).
 		/// </summary>
 		public virtual DataRow GetNewRow(DataTable _dtTable, int _insertPos)
 		{
 			DataRow dtRow = _dtTable.NewRow();
+			foreach (DataColumn column in _dtTable.Columns)
+			{
+				if (column.AutoIncrement || column.ReadOnly || column.Expression.Length > 0 || column.ColumnName == KeyField) continue;
+				if (column.DataType == typeof(string))
+					dtRow[column] = string.Empty;
+				else if (column.DataType.IsPrimitive && column.DataType != typeof(bool) && column.DataType != typeof(char) || column.DataType == typeof(decimal))
+					dtRow[column] = Convert.ChangeType(0, column.DataType);
+			}
 			if (_insertPos < 0 || _insertPos >= _dtTable.Rows.Count)
 				_dtTable.Rows.Add(dtRow);
 			else
@@ -462,16 +473,16 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
-		/// 그리드 중간에 끼워 넣어 자리(KeyField2)가 이미 정해진 새 Row인지
+		/// 그리드 중간에 끼워 넣어 자리(KeyField2)가 이미 정해진 새 Row인지 (a new line's 0 is no position)
 		/// </summary>
 		protected bool IsMidInsertedRow(DataRow _dtRow)
 		{
-			return !IsEmptyValue(_dtRow[KeyField2]);
+			return ToInt(_dtRow[KeyField2]) > 0;
 		}
 
 		protected bool IsMidInsertedRow_Key3(DataRow _dtRow)
 		{
-			return !IsEmptyValue(_dtRow[KeyField3]);
+			return ToInt(_dtRow[KeyField3]) > 0;
 		}
 
 		/// <summary>
