@@ -41,7 +41,7 @@ namespace DevExpress.Xpf.Grid
 
 		// What shows: one plain WPF DataGrid of the rows (read-only, unsorted), a text column per visible column; its selected row is the focused row.
 		readonly DataGrid table = new DataGrid { AutoGenerateColumns = false, IsReadOnly = true, CanUserSortColumns = false, SelectionMode = DataGridSelectionMode.Single, IsSynchronizedWithCurrentItem = false };
-		bool showingFocus;
+		bool showingFocus, columnsShown;
 
 		protected DataControlBase()
 		{
@@ -53,11 +53,14 @@ namespace DevExpress.Xpf.Grid
 		}
 		protected override int VisualChildrenCount => 1;
 		protected override Visual GetVisualChild(int index) => table;
-		protected override Size MeasureOverride(Size constraint) { table.Measure(constraint); return table.DesiredSize; }
+		protected override Size MeasureOverride(Size constraint) { if (!columnsShown) BuildTableColumns(); table.Measure(constraint); return table.DesiredSize; }
 		protected override Size ArrangeOverride(Size arrangeBounds) { table.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
 
-		internal void ShowColumns()
+		// The table's columns are rebuilt once, at the next layout, however many columns were added or rows reset before it.
+		internal void ShowColumns() { columnsShown = false; InvalidateMeasure(); }
+		void BuildTableColumns()
 		{
+			columnsShown = true;
 			table.Columns.Clear();
 			bool byIndex = rows is DataView || rows.Count > 0 && rows[0] is DataRowView;
 			foreach (var c in View.VisibleColumns)

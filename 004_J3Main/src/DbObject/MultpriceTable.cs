@@ -435,9 +435,10 @@ namespace J3Main.DbObject
                 {
                     DataRow row = null;
                     // Each tier gets the name saved for its seq (hidden names are not read).
-                    if (dt.Select("seq = " + i).Length > 0)
+                    DataRow[] named = dt.Select("seq = " + i);
+                    if (named.Length > 0)
                     {
-                        row = dt.Select("seq = " + i)[0];
+                        row = named[0];
                     }
                     else
                     {
@@ -556,9 +557,10 @@ namespace J3Main.DbObject
                 for (int i = 1; i <= pMaxNumber; i++)
                 {
                     DataRow row = null;
-                    if (dt.Select("seq = " + i).Length > 0)
+                    DataRow[] named = dt.Select("seq = " + i);
+                    if (named.Length > 0)
                     {
-                        row = dt.Select("seq = " + i)[0];
+                        row = named[0];
                     }
                     else
                     {
