@@ -1,4 +1,6 @@
-// Stand-in for DevExpress.Xpf.Editors (TextEdit, ComboBoxEdit, DateEdit, SpinEdit, CheckEdit...): keep EditValue and raise its change events; draw only plain WPF.
+// Stand-in for DevExpress.Xpf.Editors (TextEdit, ButtonEdit, ComboBoxEdit, ListBoxEdit, DateEdit, SpinEdit, CheckEdit, ProgressBarEdit...): each
+// editor shows the plain WPF control that does its work (a TextBox, ComboBox, ListBox, DatePicker, CheckBox or ProgressBar), keeps it two-way
+// with EditValue and raises EditValueChanging/EditValueChanged and Validate; the settings classes give a grid cell its editor and display text.
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -7,6 +9,9 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Media;
 using DevExpress.Xpf.Editors.Settings;
 
@@ -33,13 +38,22 @@ namespace DevExpress.Xpf.Editors
 		public bool Handled { get; set; }
 	}
 
+	// Every editor shows one plain WPF control (its Inner) that does its work and keeps it two-way with
+	// EditValue; key and focus events in that control reach the editor's own handlers.
 	public class BaseEdit : Control
 	{
+		static BaseEdit()
+		{
+			IsTabStopProperty.OverrideMetadata(typeof(BaseEdit), new FrameworkPropertyMetadata(false));
+			KeyboardNavigation.TabNavigationProperty.OverrideMetadata(typeof(BaseEdit), new FrameworkPropertyMetadata(KeyboardNavigationMode.Local));
+		}
+		public BaseEdit() { SetInner(CreateInner()); }
+
 		protected static DependencyProperty Reg<T>(Type owner, string name, T def, PropertyChangedCallback cb = null, bool twoWay = false) =>
 			DependencyProperty.Register(name, typeof(T), owner, new FrameworkPropertyMetadata(def, twoWay ? FrameworkPropertyMetadataOptions.BindsTwoWayByDefault : 0, cb));
 
 		public static readonly DependencyProperty EditValueProperty = Reg<object>(typeof(BaseEdit), "EditValue", null, (d, e) => ((BaseEdit)d).OnEditValueChanged(e.OldValue, e.NewValue), true);
-		public static readonly DependencyProperty IsReadOnlyProperty = Reg(typeof(BaseEdit), "IsReadOnly", false);
+		public static readonly DependencyProperty IsReadOnlyProperty = Reg(typeof(BaseEdit), "IsReadOnly", false, (d, e) => ((BaseEdit)d).ShowReadOnly());
 		public static readonly DependencyProperty ShowBorderProperty = Reg(typeof(BaseEdit), "ShowBorder", true);
 		public static readonly DependencyProperty DisplayFormatStringProperty = Reg(typeof(BaseEdit), "DisplayFormatString", "");
 		public static readonly DependencyProperty DisplayTextProperty = Reg(typeof(BaseEdit), "DisplayText", "");
@@ -59,27 +73,64 @@ namespace DevExpress.Xpf.Editors
 		public event EditValueChangingEventHandler EditValueChanging;
 		public event ValidationEventHandler Validate;
 
-		bool reverting;
+		FrameworkElement inner;
+		protected virtual FrameworkElement CreateInner() => null;
+		protected void SetInner(FrameworkElement element)
+		{
+			if (inner != null) { RemoveVisualChild(inner); RemoveLogicalChild(inner); }
+			inner = element;
+			if (inner != null) { AddLogicalChild(inner); AddVisualChild(inner); ShowReadOnly(); }
+			InvalidateMeasure();
+		}
+		protected override int VisualChildrenCount => inner == null ? 0 : 1;
+		protected override Visual GetVisualChild(int index) => inner;
+		protected override Size MeasureOverride(Size constraint) { if (inner == null) return new Size(); inner.Measure(constraint); return inner.DesiredSize; }
+		protected override Size ArrangeOverride(Size arrangeBounds) { inner?.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
+		// Focus given to the editor goes on to the control that takes the input.
+		protected virtual UIElement FocusTarget => inner;
+		protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e)
+		{
+			base.OnGotKeyboardFocus(e);
+			if (e.NewFocus == this && FocusTarget != null && FocusTarget.Focusable) FocusTarget.Focus();
+		}
+		protected virtual void ShowReadOnly() { if (inner != null) inner.IsHitTestVisible = !IsReadOnly; }
+
+		bool reverting, changed;
 		protected virtual void OnEditValueChanged(object oldValue, object newValue)
 		{
 			if (reverting) return;
 			var changing = new EditValueChangingEventArgs(oldValue, newValue);
 			EditValueChanging?.Invoke(this, changing);
 			if (changing.IsCancel) { reverting = true; EditValue = oldValue; reverting = false; return; }
+			changed = true;
 			DisplayText = FormatDisplay(newValue);
 			EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(oldValue, newValue));
 		}
-		protected virtual string FormatDisplay(object value) =>
-			value is IFormattable f && !string.IsNullOrEmpty(DisplayFormatString) ? f.ToString(DisplayFormatString.Replace("{0:", "").TrimEnd('}'), CultureInfo.CurrentCulture) : Convert.ToString(value);
+		protected virtual string FormatDisplay(object value) => Format(value, DisplayFormatString);
+		// A display format is a .NET format ("#,0") or a composite one ("{0:#,0}").
+		internal static string Format(object value, string format) =>
+			value is IFormattable f && !string.IsNullOrEmpty(format) ? (format.Contains("{0") ? string.Format(CultureInfo.CurrentCulture, format, value) : f.ToString(format, CultureInfo.CurrentCulture)) : Convert.ToString(value);
 
+		// A changed value is validated when the user leaves the editor or presses Enter (in a grid cell the grid validates).
+		protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+		{
+			base.OnIsKeyboardFocusWithinChanged(e);
+			if (!(bool)e.NewValue && changed && EditMode == EditMode.Standalone) DoValidate();
+		}
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			base.OnKeyDown(e);
+			if (e.Key == Key.Enter && changed && EditMode == EditMode.Standalone) DoValidate();
+		}
 		public bool DoValidate()
 		{
+			changed = false;
 			var e = new ValidationEventArgs(EditValue, CultureInfo.CurrentCulture);
 			Validate?.Invoke(this, e);
 			HasValidationError = !e.IsValid;
 			return e.IsValid;
 		}
-		public void SelectAll() { }
+		public void SelectAll() => (FocusTarget as TextBox)?.SelectAll();
 		public void ClearError() => HasValidationError = false;
 	}
 
@@ -95,15 +146,31 @@ namespace DevExpress.Xpf.Editors
 		public TextWrapping TextWrapping { get => (TextWrapping)GetValue(TextWrappingProperty); set => SetValue(TextWrappingProperty, value); }
 		public bool MaskUseAsDisplayFormat { get; set; }
 		public CultureInfo MaskCulture { get; set; }
-		public CharacterCasing CharacterCasing { get; set; }
-		public int MaxLength { get; set; }
-		public bool AcceptsReturn { get; set; }
-		public bool AcceptsTab { get; set; }
-		public TextAlignment TextAlignment { get; set; }
-		public int SelectionStart { get; set; }
-		public int SelectionLength { get; set; }
-		public int CaretIndex { get; set; }
-		public string SelectedText { get; set; }
+
+		// The text box, where the editor shows one: its Text is the editor's Text.
+		protected TextBox Box { get; private set; }
+		protected override FrameworkElement CreateInner() => NewBox();
+		protected TextBox NewBox()
+		{
+			Box = new TextBox { MaxLength = maxLength, AcceptsReturn = acceptsReturn, AcceptsTab = acceptsTab, CharacterCasing = casing, TextAlignment = alignment, VerticalContentAlignment = VerticalAlignment.Center };
+			Box.SetBinding(TextBox.TextProperty, new Binding("Text") { Source = this, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+			Box.SetBinding(TextBox.TextWrappingProperty, new Binding("TextWrapping") { Source = this });
+			return Box;
+		}
+		protected override UIElement FocusTarget => Box ?? base.FocusTarget;
+		protected virtual bool TextEditable => true;
+		protected override void ShowReadOnly() { if (Box != null) Box.IsReadOnly = IsReadOnly || !TextEditable; else base.ShowReadOnly(); }
+
+		int maxLength; bool acceptsReturn, acceptsTab; CharacterCasing casing; TextAlignment alignment;
+		public CharacterCasing CharacterCasing { get => casing; set { casing = value; if (Box != null) Box.CharacterCasing = value; } }
+		public int MaxLength { get => maxLength; set { maxLength = value; if (Box != null) Box.MaxLength = value; } }
+		public bool AcceptsReturn { get => acceptsReturn; set { acceptsReturn = value; if (Box != null) Box.AcceptsReturn = value; } }
+		public bool AcceptsTab { get => acceptsTab; set { acceptsTab = value; if (Box != null) Box.AcceptsTab = value; } }
+		public TextAlignment TextAlignment { get => alignment; set { alignment = value; if (Box != null) Box.TextAlignment = value; } }
+		public int SelectionStart { get => Box?.SelectionStart ?? 0; set { if (Box != null) Box.SelectionStart = value; } }
+		public int SelectionLength { get => Box?.SelectionLength ?? 0; set { if (Box != null) Box.SelectionLength = value; } }
+		public int CaretIndex { get => Box?.CaretIndex ?? 0; set { if (Box != null) Box.CaretIndex = value; } }
+		public string SelectedText { get => Box?.SelectedText ?? ""; set { if (Box != null) Box.SelectedText = value; } }
 
 		bool syncing;
 		protected virtual void OnTextChanged(string text)
@@ -122,33 +189,82 @@ namespace DevExpress.Xpf.Editors
 	public class TextEdit : TextEditBase { }
 	public class PasswordBoxEdit : TextEdit
 	{
+		PasswordBox pass;
 		public string Password { get => Text; set => Text = value; }
+		protected override FrameworkElement CreateInner()
+		{
+			pass = new PasswordBox { VerticalContentAlignment = VerticalAlignment.Center };
+			pass.PasswordChanged += (s, e) => { if (Text != pass.Password) Text = pass.Password; };
+			return pass;
+		}
+		protected override void OnTextChanged(string text)
+		{
+			if (pass != null && pass.Password != (text ?? "")) pass.Password = text ?? "";
+			base.OnTextChanged(text);
+		}
 	}
+	// The text box with a button for each ButtonInfo and, unless one of them is the default button, a "..." default button.
 	[System.Windows.Markup.ContentProperty("Buttons")]
 	public class ButtonEdit : TextEdit
 	{
-		public bool AllowDefaultButton { get; set; } = true;
-		public bool IsTextEditable { get; set; } = true;
+		bool allowDefaultButton = true, isTextEditable = true;
+		public bool AllowDefaultButton { get => allowDefaultButton; set { allowDefaultButton = value; ShowButtons(); } }
+		public bool IsTextEditable { get => isTextEditable; set { isTextEditable = value; ShowReadOnly(); } }
 		public ObservableCollection<ButtonInfoBase> Buttons { get; } = new ObservableCollection<ButtonInfoBase>();
 		public event RoutedEventHandler DefaultButtonClick;
+		protected override bool TextEditable => isTextEditable;
+
+		DockPanel panel;
+		protected override FrameworkElement CreateInner()
+		{
+			panel = new DockPanel();
+			NewBox();
+			Buttons.CollectionChanged += (s, e) => ShowButtons();
+			ShowButtons();
+			return panel;
+		}
+		void ShowButtons()
+		{
+			if (panel == null) return;
+			foreach (var old in panel.Children.OfType<Button>()) old.Content = null;
+			panel.Children.Clear();
+			var infos = Buttons.OfType<ButtonInfo>().ToList();
+			if (allowDefaultButton && !infos.Any(b => b.IsDefaultButton)) infos.Add(new ButtonInfo { IsDefaultButton = true });
+			foreach (var info in infos)
+			{
+				var button = new Button { Content = info.Content ?? "...", ToolTip = info.ToolTip, Focusable = false, MinWidth = 20 };
+				DockPanel.SetDock(button, info.IsLeft ? Dock.Left : Dock.Right);
+				button.Click += (s, e) => { info.RaiseClick(); if (info.IsDefaultButton) DefaultButtonClick?.Invoke(this, new RoutedEventArgs()); };
+				panel.Children.Add(button);
+			}
+			panel.Children.Add(Box);
+		}
 	}
 	public class PopupBaseEdit : ButtonEdit
 	{
-		public bool IsPopupOpen { get; set; }
+		protected override FrameworkElement CreateInner() => NewBox();
+		public bool IsPopupOpen { get => PopupOpen; set => PopupOpen = value; }
+		protected virtual bool PopupOpen { get; set; }
 		public void ShowPopup() => IsPopupOpen = true;
 		public void ClosePopup() => IsPopupOpen = false;
 		public event RoutedEventHandler PopupOpened;
 		public event ClosePopupEventHandler PopupClosed;
+		protected void RaisePopupOpened() => PopupOpened?.Invoke(this, new RoutedEventArgs());
+		protected void RaisePopupClosed() => PopupClosed?.Invoke(this, new ClosePopupEventArgs(PopupCloseMode.Normal, EditValue));
 	}
-	public class MemoEdit : PopupBaseEdit { }
+	public class MemoEdit : PopupBaseEdit
+	{
+		public MemoEdit() { AcceptsReturn = true; TextWrapping = TextWrapping.Wrap; }
+	}
 
 	// Items editors: EditValue is the ValueMember of the selected item (the item itself without a ValueMember).
+	// They show a ComboBox (a ListBox for ListBoxEdit; a drop-down list of several choices for a checked combo) over ItemsSource.
 	public class LookUpEditBase : PopupBaseEdit
 	{
-		public static readonly DependencyProperty ItemsSourceProperty = Reg<object>(typeof(LookUpEditBase), "ItemsSource", null);
+		public static readonly DependencyProperty ItemsSourceProperty = Reg<object>(typeof(LookUpEditBase), "ItemsSource", null, (d, e) => ((LookUpEditBase)d).OnItemsChanged());
 		public static readonly DependencyProperty SelectedItemProperty = Reg<object>(typeof(LookUpEditBase), "SelectedItem", null, (d, e) => ((LookUpEditBase)d).OnSelectedItemChanged(e.NewValue), true);
 		public static readonly DependencyProperty SelectedIndexProperty = Reg(typeof(LookUpEditBase), "SelectedIndex", -1, (d, e) => ((LookUpEditBase)d).OnSelectedIndexChanged((int)e.NewValue), true);
-		public static readonly DependencyProperty DisplayMemberProperty = Reg(typeof(LookUpEditBase), "DisplayMember", "");
+		public static readonly DependencyProperty DisplayMemberProperty = Reg(typeof(LookUpEditBase), "DisplayMember", "", (d, e) => ((LookUpEditBase)d).ShowItems());
 		public static readonly DependencyProperty ValueMemberProperty = Reg(typeof(LookUpEditBase), "ValueMember", "");
 		public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
 		public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
@@ -156,23 +272,96 @@ namespace DevExpress.Xpf.Editors
 		public string DisplayMember { get => (string)GetValue(DisplayMemberProperty); set => SetValue(DisplayMemberProperty, value); }
 		public string ValueMember { get => (string)GetValue(ValueMemberProperty); set => SetValue(ValueMemberProperty, value); }
 		public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
+		public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
 		public bool AutoComplete { get; set; }
 		public bool IncrementalFiltering { get; set; }
 		public bool ImmediatePopup { get; set; }
-		public BaseEditStyleSettings StyleSettings { get; set; }
-		public DataTemplate ItemTemplate { get; set; }
+		BaseEditStyleSettings styleSettings;
+		public BaseEditStyleSettings StyleSettings { get => styleSettings; set { styleSettings = value; OnStyleSettingsChanged(); } }
+		DataTemplate itemTemplate;
+		public DataTemplate ItemTemplate { get => itemTemplate; set { itemTemplate = value; ShowItems(); } }
 		public event RoutedEventHandler SelectedIndexChanged;
 
-		public IList ItemsList
+		public LookUpEditBase()
 		{
-			get
+			Items.CollectionChanged += (s, e) => { if (ItemsSource == null) OnItemsChanged(); };
+			// One selected item (a plain combo) is SelectedItems' only item; a list of several choices shows SelectedItems.
+			SelectedItems.CollectionChanged += (s, e) => SyncItems(() =>
 			{
-				object s = ItemsSource;
-				if (s == null) return Items;
-				if (s is System.Data.DataTable t) return t.DefaultView;
-				if (s is IListSource ls && !(s is IList)) return ls.GetList();
-				return s as IList ?? ((IEnumerable)s).Cast<object>().ToList();
+				if (list != null && list.SelectionMode != SelectionMode.Single) { list.SelectedItems.Clear(); foreach (var o in SelectedItems) list.SelectedItems.Add(o); }
+				else SelectedItem = SelectedItems.LastOrDefault();
+			});
+		}
+
+		ComboBox combo;
+		protected override FrameworkElement CreateInner()
+		{
+			combo = new ComboBox { VerticalContentAlignment = VerticalAlignment.Center };
+			combo.SetBinding(Selector.SelectedItemProperty, new Binding("SelectedItem") { Source = this, Mode = BindingMode.TwoWay });
+			combo.DropDownOpened += (s, e) => RaisePopupOpened();
+			combo.DropDownClosed += (s, e) => RaisePopupClosed();
+			ShowItems();
+			return combo;
+		}
+		protected override UIElement FocusTarget => (UIElement)list ?? combo;
+		protected override bool PopupOpen { get => combo?.IsDropDownOpen ?? false; set { if (combo != null) combo.IsDropDownOpen = value; } }
+		protected virtual void OnStyleSettingsChanged() { }
+
+		ListBox list;
+		bool itemsSyncing;
+		protected ListBox NewList(SelectionMode mode)
+		{
+			list = new ListBox { SelectionMode = mode };
+			if (mode == SelectionMode.Single) list.SetBinding(Selector.SelectedItemProperty, new Binding("SelectedItem") { Source = this, Mode = BindingMode.TwoWay });
+			else list.SelectionChanged += (s, e) => SyncItems(() => { SelectedItems.Clear(); foreach (var o in list.SelectedItems) SelectedItems.Add(o); });
+			ShowItems();
+			return list;
+		}
+		void SyncItems(Action sync)
+		{
+			if (itemsSyncing) return;
+			itemsSyncing = true;
+			try { sync(); } finally { itemsSyncing = false; }
+			OnSelectedItemsShown();
+		}
+		protected virtual void OnSelectedItemsShown() { }
+		// The shown controls take the items anew; the selection follows EditValue (SelectedItems, for several choices).
+		void ShowItems()
+		{
+			var items = ItemsList;
+			bool was = syncing;
+			syncing = itemsSyncing = true;
+			try
+			{
+				foreach (var c in new ItemsControl[] { combo, list })
+				{
+					if (c == null) continue;
+					c.DisplayMemberPath = null;
+					c.ItemTemplate = ItemTemplate;
+					if (ItemTemplate == null) c.DisplayMemberPath = DisplayMember;
+					c.ItemsSource = items;
+				}
+				if (list != null && list.SelectionMode != SelectionMode.Single) foreach (var o in SelectedItems) if (items.Contains(o)) list.SelectedItems.Add(o);
 			}
+			finally { syncing = was; itemsSyncing = false; }
+		}
+		void OnItemsChanged()
+		{
+			ShowItems();
+			syncing = true;
+			var item = FindItem(EditValue);
+			SelectedItem = item;
+			SelectedIndex = item == null ? -1 : ItemsList.IndexOf(item);
+			syncing = false;
+		}
+
+		public IList ItemsList => ListOf(ItemsSource, Items);
+		internal static IList ListOf(object s, IList items)
+		{
+			if (s == null) return items;
+			if (s is System.Data.DataTable t) return t.DefaultView;
+			if (s is IListSource ls && !(s is IList)) return ls.GetList();
+			return s as IList ?? ((IEnumerable)s).Cast<object>().ToList();
 		}
 		protected static object Member(object item, string member)
 		{
@@ -181,11 +370,14 @@ namespace DevExpress.Xpf.Editors
 			return TypeDescriptor.GetProperties(item).Find(member, true)?.GetValue(item);
 		}
 		public object GetDisplayValueByKeyValue(object key) => Member(FindItem(key), DisplayMember);
-		protected object FindItem(object value)
+		protected object FindItem(object value) => FindIn(ItemsList, ValueMember, value);
+		internal static object FindIn(IList list, string valueMember, object value)
 		{
-			foreach (var it in ItemsList) if (Equals(Member(it, ValueMember), value) || Convert.ToString(Member(it, ValueMember)) == Convert.ToString(value) && value != null) return it;
+			foreach (var it in list) if (Equals(Member(it, valueMember), value) || Convert.ToString(Member(it, valueMember)) == Convert.ToString(value) && value != null) return it;
 			return null;
 		}
+		// The text a value shows with: its item's DisplayMember, or the value itself.
+		internal static string DisplayOf(IList list, string valueMember, string displayMember, object value) => Convert.ToString(Member(FindIn(list, valueMember, value), displayMember) ?? value);
 
 		bool syncing;
 		void OnSelectedItemChanged(object item)
@@ -195,6 +387,7 @@ namespace DevExpress.Xpf.Editors
 			SelectedIndex = item == null ? -1 : ItemsList.IndexOf(item);
 			EditValue = Member(item, ValueMember);
 			syncing = false;
+			SyncItems(() => { SelectedItems.Clear(); if (item != null) SelectedItems.Add(item); });
 			SelectedIndexChanged?.Invoke(this, new RoutedEventArgs());
 		}
 		void OnSelectedIndexChanged(int index)
@@ -212,11 +405,12 @@ namespace DevExpress.Xpf.Editors
 				SelectedItem = item;
 				SelectedIndex = item == null ? -1 : ItemsList.IndexOf(item);
 				syncing = false;
+				SyncItems(() => { SelectedItems.Clear(); if (item != null) SelectedItems.Add(item); });
 				SelectedIndexChanged?.Invoke(this, new RoutedEventArgs());
 			}
 			base.OnEditValueChanged(oldValue, newValue);
 		}
-		protected override string FormatDisplay(object value) => Convert.ToString(Member(FindItem(value), DisplayMember) ?? value);
+		protected override string FormatDisplay(object value) => DisplayOf(ItemsList, ValueMember, DisplayMember, value);
 		protected override string EditValueToText(object value) => FormatDisplay(value);
 		protected override object TextToEditValue(string text)
 		{
@@ -226,15 +420,36 @@ namespace DevExpress.Xpf.Editors
 	}
 	public class ComboBoxEdit : LookUpEditBase
 	{
-		public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
 		public void SelectAllItems() { SelectedItems.Clear(); foreach (var i in ItemsList) SelectedItems.Add(i); }
 		public void UnselectAllItems() => SelectedItems.Clear();
 		public bool ApplyItemTemplateToSelectedItem { get; set; }
+
+		// A checked combo: the chosen items' text, and a drop-down list where several are chosen.
+		TextBox chosen;
+		protected override void OnStyleSettingsChanged()
+		{
+			if (!(StyleSettings is CheckedComboBoxStyleSettings) || chosen != null) return;
+			var popup = new Popup { Child = NewList(SelectionMode.Multiple), StaysOpen = false, PlacementTarget = this, MinWidth = 120, MaxHeight = 300 };
+			var drop = new ToggleButton { Content = "▼", Focusable = false };
+			drop.SetBinding(ToggleButton.IsCheckedProperty, new Binding("IsOpen") { Source = popup, Mode = BindingMode.TwoWay });
+			popup.Opened += (s, e) => RaisePopupOpened();
+			popup.Closed += (s, e) => RaisePopupClosed();
+			chosen = new TextBox { IsReadOnly = true, VerticalContentAlignment = VerticalAlignment.Center };
+			var panel = new DockPanel();
+			DockPanel.SetDock(drop, Dock.Right);
+			panel.Children.Add(drop);
+			panel.Children.Add(popup);
+			panel.Children.Add(chosen);
+			SetInner(panel);
+			OnSelectedItemsShown();
+		}
+		protected override void OnSelectedItemsShown() { if (chosen != null) chosen.Text = string.Join(", ", SelectedItems.Select(i => Convert.ToString(Member(i, DisplayMember)))); }
 	}
 	public class ListBoxEdit : LookUpEditBase
 	{
-		public SelectionMode SelectionMode { get; set; }
-		public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
+		SelectionMode mode;
+		public SelectionMode SelectionMode { get => mode; set { mode = value; SetInner(NewList(value)); } }
+		protected override FrameworkElement CreateInner() => NewList(SelectionMode.Single);
 	}
 
 	public class DateEdit : PopupBaseEdit
@@ -247,10 +462,26 @@ namespace DevExpress.Xpf.Editors
 		public DateTime MaxValue { get => (DateTime)GetValue(MaxValueProperty); set => SetValue(MaxValueProperty, value); }
 		public bool ShowClearButton { get; set; }
 		public bool ShowToday { get; set; }
+
+		// A DatePicker whose chosen date is EditValue (null when none).
+		DatePicker picker;
+		bool picking;
+		protected override FrameworkElement CreateInner()
+		{
+			picker = new DatePicker { VerticalContentAlignment = VerticalAlignment.Center };
+			picker.SelectedDateChanged += (s, e) => { if (!picking) EditValue = picker.SelectedDate; };
+			picker.CalendarOpened += (s, e) => RaisePopupOpened();
+			picker.CalendarClosed += (s, e) => RaisePopupClosed();
+			return picker;
+		}
+		protected override UIElement FocusTarget => picker;
+		protected override bool PopupOpen { get => picker?.IsDropDownOpen ?? false; set { if (picker != null) picker.IsDropDownOpen = value; } }
 		protected override object TextToEditValue(string text) => DateTime.TryParse(text, out var d) ? (object)d : null;
 		protected override void OnEditValueChanged(object oldValue, object newValue)
 		{
-			if (newValue is DateTime d) DateTime = d;
+			DateTime? date = newValue is DateTime d ? d : DateTime.TryParse(newValue as string, out var p) ? p : (DateTime?)null;
+			if (date.HasValue) DateTime = date.Value;
+			if (picker != null && picker.SelectedDate != date) { picking = true; picker.SelectedDate = date; picking = false; }
 			base.OnEditValueChanged(oldValue, newValue);
 		}
 	}
@@ -277,9 +508,18 @@ namespace DevExpress.Xpf.Editors
 		public static readonly DependencyProperty ContentProperty = Reg<object>(typeof(CheckEdit), "Content", null);
 		public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
 		public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
-		public bool IsThreeState { get; set; }
+		public bool IsThreeState { get => box.IsThreeState; set => box.IsThreeState = value; }
 		public event RoutedEventHandler Checked;
 		public event RoutedEventHandler Unchecked;
+		// A CheckBox whose IsChecked and Content are the editor's.
+		CheckBox box;
+		protected override FrameworkElement CreateInner()
+		{
+			box = new CheckBox { VerticalAlignment = VerticalAlignment.Center };
+			box.SetBinding(ToggleButton.IsCheckedProperty, new Binding("IsChecked") { Source = this, Mode = BindingMode.TwoWay });
+			box.SetBinding(ContentControl.ContentProperty, new Binding("Content") { Source = this });
+			return box;
+		}
 		protected override void OnEditValueChanged(object oldValue, object newValue)
 		{
 			bool? v = newValue as bool?;
@@ -293,12 +533,26 @@ namespace DevExpress.Xpf.Editors
 	{
 		public static readonly DependencyProperty ColorProperty = Reg(typeof(PopupColorEdit), "Color", Colors.Transparent, (d, e) => ((PopupColorEdit)d).EditValue = e.NewValue, true);
 		public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
+		// The colour is typed as text (#AARRGGBB or a colour name).
+		protected override object TextToEditValue(string text) { try { return ColorConverter.ConvertFromString(text); } catch (FormatException) { return text; } }
+		protected override void OnEditValueChanged(object oldValue, object newValue)
+		{
+			if (newValue is Color c && c != Color) Color = c;
+			base.OnEditValueChanged(oldValue, newValue);
+		}
 	}
 	public class ProgressBarEdit : BaseEdit
 	{
-		public double Minimum { get; set; }
-		public double Maximum { get; set; } = 100;
+		ProgressBar bar;
+		protected override FrameworkElement CreateInner() => bar = new ProgressBar();
+		public double Minimum { get => bar.Minimum; set => bar.Minimum = value; }
+		public double Maximum { get => bar.Maximum; set => bar.Maximum = value; }
 		public double Value { get => Convert.ToDouble(EditValue ?? 0d); set => EditValue = value; }
+		protected override void OnEditValueChanged(object oldValue, object newValue)
+		{
+			bar.Value = double.TryParse(Convert.ToString(newValue), out var v) ? v : 0;
+			base.OnEditValueChanged(oldValue, newValue);
+		}
 	}
 
 	public delegate void ClosePopupEventHandler(object sender, ClosePopupEventArgs e);
@@ -323,6 +577,7 @@ namespace DevExpress.Xpf.Editors
 		public bool IsDefaultButton { get; set; }
 		public bool AllowDefaultButtonAction { get; set; }
 		public event RoutedEventHandler Click;
+		internal void RaiseClick() => Click?.Invoke(this, new RoutedEventArgs());
 	}
 
 	public class BaseEditStyleSettings : DependencyObject { }
@@ -355,6 +610,9 @@ namespace DevExpress.Xpf.Editors.Settings
 		public bool ShowEditorButtons { get; set; }
 		public bool ValidateOnTextInput { get; set; }
 		public bool AllowNullInput { get; set; }
+		// The editor a grid cell of the column edits with, and the text the cell shows for a value.
+		internal virtual BaseEdit CreateEditor() => new TextEdit();
+		internal virtual string DisplayText(object value) => BaseEdit.Format(value, DisplayFormat);
 	}
 	public class TextEditSettings : BaseEditSettings
 	{
@@ -365,6 +623,8 @@ namespace DevExpress.Xpf.Editors.Settings
 		public TextWrapping TextWrapping { get; set; }
 		public int MaxLength { get; set; }
 		public bool AllowDefaultButton { get; set; }
+		internal override BaseEdit CreateEditor() => Fill(new TextEdit());
+		internal T Fill<T>(T editor) where T : TextEditBase { editor.MaxLength = MaxLength; editor.CharacterCasing = CharacterCasing; return editor; }
 	}
 	[System.Windows.Markup.ContentProperty("Buttons")]
 	public class ButtonEditSettings : TextEditSettings
@@ -373,14 +633,30 @@ namespace DevExpress.Xpf.Editors.Settings
 		public bool AutoComplete { get; set; }
 		public ObservableCollection<ButtonInfoBase> Buttons { get; } = new ObservableCollection<ButtonInfoBase>();
 		public event RoutedEventHandler DefaultButtonClick;
+		public ButtonEditSettings() { AllowDefaultButton = true; }
+		// The cell's editor has the settings' buttons; its default button raises the settings' DefaultButtonClick.
+		internal override BaseEdit CreateEditor()
+		{
+			var editor = Fill(new ButtonEdit { IsTextEditable = IsTextEditable, AllowDefaultButton = AllowDefaultButton });
+			foreach (var b in Buttons) editor.Buttons.Add(b);
+			editor.DefaultButtonClick += (s, e) => DefaultButtonClick?.Invoke(s, e);
+			return editor;
+		}
 	}
-	public class PopupBaseEditSettings : ButtonEditSettings { }
+	public class PopupBaseEditSettings : ButtonEditSettings
+	{
+		internal override BaseEdit CreateEditor() => Fill(new PopupBaseEdit());
+	}
 	public class MemoEditSettings : PopupBaseEditSettings
 	{
 		public bool AcceptsReturn { get; set; }
 		public bool AcceptsTab { get; set; }
+		internal override BaseEdit CreateEditor() => Fill(new MemoEdit());
 	}
-	public class PasswordBoxEditSettings : TextEditSettings { }
+	public class PasswordBoxEditSettings : TextEditSettings
+	{
+		internal override BaseEdit CreateEditor() => new PasswordBoxEdit();
+	}
 	public class LookUpEditSettingsBase : PopupBaseEditSettings
 	{
 		public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditSettingsBase));
@@ -391,23 +667,43 @@ namespace DevExpress.Xpf.Editors.Settings
 		public DataTemplate ItemTemplate { get; set; }
 		public BaseEditStyleSettings StyleSettings { get; set; }
 		public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
+		internal override BaseEdit CreateEditor() => FillLookUp(new ComboBoxEdit());
+		internal T FillLookUp<T>(T editor) where T : LookUpEditBase
+		{
+			foreach (var i in Items) editor.Items.Add(i);
+			editor.DisplayMember = DisplayMember;
+			editor.ValueMember = ValueMember;
+			editor.ItemTemplate = ItemTemplate;
+			editor.StyleSettings = StyleSettings;
+			editor.ItemsSource = ItemsSource;
+			return editor;
+		}
+		internal override string DisplayText(object value) => LookUpEditBase.DisplayOf(LookUpEditBase.ListOf(ItemsSource, Items), ValueMember, DisplayMember, value);
 	}
 	public class ComboBoxEditSettings : LookUpEditSettingsBase
 	{
 		public bool ApplyItemTemplateToSelectedItem { get; set; }
 	}
-	public class DateEditSettings : PopupBaseEditSettings { }
+	public class DateEditSettings : PopupBaseEditSettings
+	{
+		internal override BaseEdit CreateEditor() => new DateEdit();
+	}
 	public class SpinEditSettings : TextEditSettings
 	{
 		public decimal? MinValue { get; set; }
 		public decimal? MaxValue { get; set; }
 		public bool IsFloatValue { get; set; }
+		internal override BaseEdit CreateEditor() => Fill(new SpinEdit { MinValue = MinValue, MaxValue = MaxValue, IsFloatValue = IsFloatValue });
 	}
 	public class CheckEditSettings : BaseEditSettings
 	{
 		public bool IsThreeState { get; set; }
+		internal override BaseEdit CreateEditor() => new CheckEdit { IsThreeState = IsThreeState };
 	}
-	public class PopupColorEditSettings : PopupBaseEditSettings { }
+	public class PopupColorEditSettings : PopupBaseEditSettings
+	{
+		internal override BaseEdit CreateEditor() => new PopupColorEdit();
+	}
 	public class ProgressBarEditSettings : BaseEditSettings
 	{
 		public ProgressBarDisplayMode DisplayMode { get; set; }
@@ -415,5 +711,6 @@ namespace DevExpress.Xpf.Editors.Settings
 		public bool ShowText { get; set; }
 		public double Minimum { get; set; }
 		public double Maximum { get; set; } = 100;
+		internal override BaseEdit CreateEditor() => new ProgressBarEdit { Minimum = Minimum, Maximum = Maximum, IsReadOnly = true };
 	}
 }

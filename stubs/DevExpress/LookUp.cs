@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpf.Grid.LookUp and the grid's cell/row element types that styles target: keep their values; draw only plain WPF.
+// Stand-in for DevExpress.Xpf.Grid.LookUp (a LookUpEdit is a combo over its items, also in a grid cell) and the grid's cell/row element types that styles target: keep their values; draw only plain WPF.
 using System.Windows.Controls;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
@@ -15,6 +15,7 @@ namespace DevExpress.Xpf.Grid.LookUp
 	{
 		public bool AutoPopulateColumns { get; set; } = true;
 		public bool IsPopupAutoWidth { get; set; }
+		internal override BaseEdit CreateEditor() => FillLookUp(new LookUpEdit());
 	}
 }
 
