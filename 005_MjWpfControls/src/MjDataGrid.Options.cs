@@ -6,7 +6,7 @@
 // its styles: its help key, the code of its user-defined data, its master table, edit and shell
 // button modes, focused row colours, and whether the user may fix columns, import rows, expand or
 // detail groups, use the calculator or the column chooser, whether lines are drawn and whether
-// summaries follow the selected rows.
+// summaries follow the selected rows. Enter moves on to the next cell, as in the maker's grid.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -124,6 +124,9 @@ namespace MjWpfControls
         protected override void OnInitialized(EventArgs e)
         {
             ApplyViewSettings();
+            // The maker's grid moves on to the next cell with Enter (StayCurrentCell keeps a cell that failed validation).
+            if (View is TableView)
+                ((TableView)View).EnterMoveNextColumn = true;
             foreach (GridSummaryItem item in FixedTotalSummary)
             {
                 if (item.Alignment == GridSummaryItemAlignment.Default)

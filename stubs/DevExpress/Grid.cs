@@ -1,4 +1,5 @@
-// Stand-in for DevExpress.Xpf.Grid (GridControl and its rows): keeps items, columns, focus and selection; shows its rows in a plain WPF DataGrid.
+// Stand-in for DevExpress.Xpf.Grid (GridControl and its rows): keeps items, columns, focus and selection; its view shows the rows in a plain
+// WPF DataGrid whose editable cells edit with the editor of the column's EditSettings and raise the view's editing and double-click events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,10 +10,18 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using System.Globalization;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
+using System.Windows.Threading;
 using DevExpress.Data;
+using DevExpress.Utils;
+using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Xpf.Grid
 {
@@ -33,53 +42,299 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty SelectedItemProperty = Reg<object>("SelectedItem", null, (d, e) => ((DataControlBase)d).OnSelectedItemChanged(e.OldValue, e.NewValue), true);
 		public static readonly DependencyProperty SelectedItemsProperty = Reg<IList>("SelectedItems", null);
 		public static readonly DependencyProperty SelectionModeProperty = Reg("SelectionMode", MultiSelectMode.None);
-		public static readonly DependencyProperty CurrentColumnProperty = Reg<ColumnBase>("CurrentColumn", null, (d, e) => ((DataControlBase)d).CurrentColumnChanged?.Invoke(d, new CurrentColumnChangedEventArgs(d, (ColumnBase)e.OldValue, (ColumnBase)e.NewValue)), true);
+		public static readonly DependencyProperty CurrentColumnProperty = Reg<ColumnBase>("CurrentColumn", null, (d, e) => ((DataControlBase)d).OnCurrentColumnChanged((ColumnBase)e.OldValue, (ColumnBase)e.NewValue), true);
 		public static readonly DependencyProperty ViewProperty = Reg<DataViewBase>("View", null, (d, e) => ((DataControlBase)d).OnViewChanged((DataViewBase)e.OldValue, (DataViewBase)e.NewValue));
 		public static readonly DependencyProperty FilterStringProperty = Reg("FilterString", "");
 		public static readonly DependencyProperty ShowLoadingPanelProperty = Reg("ShowLoadingPanel", false);
 		public static readonly DependencyProperty ShowBorderProperty = Reg("ShowBorder", true);
 
-		// What shows: one plain WPF DataGrid of the rows (read-only, unsorted), a text column per visible column; its selected row is the focused row.
-		readonly DataGrid table = new DataGrid { AutoGenerateColumns = false, IsReadOnly = true, CanUserSortColumns = false, SelectionMode = DataGridSelectionMode.Single, IsSynchronizedWithCurrentItem = false };
-		bool showingFocus, columnsShown;
+		// What shows: the view, which holds one plain WPF DataGrid of the rows (unsorted), a column per visible column; the DataGrid's current
+		// cell is the focused row and CurrentColumn. A cell is edited where the view and the column allow it, with the editor of the column's
+		// EditSettings: opening it raises ShowingEditor and ShownEditor, its changes CellValueChanging, and committing it the column's Validate,
+		// then the value goes into the row and CellValueChanged is raised. A double-click on a row raises RowDoubleClick.
+		readonly DataGrid table = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false, CanUserDeleteRows = false, CanUserSortColumns = false, SelectionMode = DataGridSelectionMode.Single, IsSynchronizedWithCurrentItem = false };
+		bool showingFocus, columnsShown, focusPending, afterEditPending, hideRequested, editorChanged, showEditorPending, itemsPending;
+		int commitLock;
+		BaseEdit activeEditor;
+		object editRow;
+		ColumnBase editColumn;
 
+		static DataControlBase() { IsTabStopProperty.OverrideMetadata(typeof(DataControlBase), new FrameworkPropertyMetadata(false)); }
 		protected DataControlBase()
 		{
 			SelectedItems = new ObservableCollection<object>();
-			AddVisualChild(table);
 			AddLogicalChild(table);
 			table.SelectionChanged += OnTableSelectionChanged;
+			table.CurrentCellChanged += OnTableCurrentCellChanged;
+			table.BeginningEdit += OnTableBeginningEdit;
+			table.MouseDoubleClick += (s, e) =>
+			{
+				var hit = HitInfo(e.OriginalSource as DependencyObject);
+				if (hit.InRow) View.RaiseRowDoubleClick(new RowDoubleClickEventArgs(hit, e.ChangedButton, View));
+			};
+			// An editor is committed when the focus moves elsewhere in the window (not when a dialog opens over it).
+			table.IsKeyboardFocusWithinChanged += (s, e) =>
+			{
+				if ((bool)e.NewValue || activeEditor == null || (activeEditor as PopupBaseEdit)?.IsPopupOpen == true) return;
+				Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() =>
+				{
+					var focused = Keyboard.FocusedElement as DependencyObject;
+					if (!table.IsKeyboardFocusWithin && focused != null && Window.GetWindow(focused) == Window.GetWindow(this)) CloseEditor();
+				}));
+			};
+			// Enter commits the open editor and stays there (or moves to the next cell where the view's EnterMoveNextColumn says so);
+			// on a cell with no editor open it opens one. A key handler of the view that handles Enter comes first.
+			table.PreviewKeyDown += (s, e) =>
+			{
+				if (e.Key != Key.Enter || Keyboard.Modifiers != ModifierKeys.None || (activeEditor as PopupBaseEdit)?.IsPopupOpen == true || activeEditor is MemoEdit) return;
+				e.Handled = true;
+				bool editing = activeEditor != null;
+				if (editing && !CloseEditor()) return;
+				if ((View as TableView)?.EnterMoveNextColumn == true) View.MoveNextCell();
+				else if (!editing) OpenCurrentCell();
+			};
 			View = CreateDefaultView();
 		}
-		protected override int VisualChildrenCount => 1;
-		protected override Visual GetVisualChild(int index) => table;
-		protected override Size MeasureOverride(Size constraint) { if (!columnsShown) BuildTableColumns(); table.Measure(constraint); return table.DesiredSize; }
-		protected override Size ArrangeOverride(Size arrangeBounds) { table.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
+		protected override int VisualChildrenCount => View == null ? 0 : 1;
+		protected override Visual GetVisualChild(int index) => View;
+		protected override Size MeasureOverride(Size constraint)
+		{
+			if (!columnsShown && activeEditor == null) BuildTableColumns();
+			if (View == null) return new Size();
+			View.Measure(constraint);
+			return View.DesiredSize;
+		}
+		protected override Size ArrangeOverride(Size arrangeBounds) { View?.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
+		protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e) { base.OnGotKeyboardFocus(e); if (e.NewFocus == this) FocusCell(); }
 
-		// The table's columns are rebuilt once, at the next layout, however many columns were added or rows reset before it.
+		// The table's columns are rebuilt once, at the next layout, however many columns were added, changed or rows reset before it.
 		internal void ShowColumns() { columnsShown = false; InvalidateMeasure(); }
 		void BuildTableColumns()
 		{
 			columnsShown = true;
 			table.Columns.Clear();
-			bool byIndex = rows is DataView || rows.Count > 0 && rows[0] is DataRowView;
-			foreach (var c in View.VisibleColumns)
-				table.Columns.Add(new DataGridTextColumn { Header = c.Header ?? c.FieldName, Binding = string.IsNullOrEmpty(c.FieldName) ? null : new System.Windows.Data.Binding(byIndex ? "[" + c.FieldName + "]" : c.FieldName) });
+			foreach (var c in View.VisibleColumns) table.Columns.Add(new CellColumn(this, c));
+			Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(ShowFocus));
 		}
+		// The DataGrid's current cell follows the focused row and CurrentColumn; one asked for while a cell commits is shown after the commit.
 		void ShowFocus()
 		{
+			if (showingFocus) return;
+			if (commitLock > 0) { focusPending = true; return; }
 			object row = GetRow(View.FocusedRowHandle);
-			if (table.SelectedItem == row) return;
+			var col = TableColumn(CurrentColumn) ?? (table.Columns.Contains(table.CurrentCell.Column) ? table.CurrentCell.Column : table.Columns.FirstOrDefault());
 			showingFocus = true;
-			try { table.SelectedItem = row; } finally { showingFocus = false; }
-			if (row != null && table.IsLoaded) table.ScrollIntoView(row);
+			try
+			{
+				if (table.SelectedItem != row) table.SelectedItem = row;
+				if (row != null && col != null && (table.CurrentCell.Item != row || table.CurrentCell.Column != col)) table.CurrentCell = new DataGridCellInfo(row, col);
+			}
+			finally { showingFocus = false; }
+			if (row != null && table.IsLoaded) table.ScrollIntoView(row, col);
 		}
+		DataGridColumn TableColumn(ColumnBase column) => column == null ? null : table.Columns.OfType<CellColumn>().FirstOrDefault(c => c.Column == column);
 		void OnTableSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			if (showingFocus || e.OriginalSource != table || table.SelectedItem == null) return;
+			if (showingFocus || focusPending || e.OriginalSource != table || table.SelectedItem == null) return;
 			int h = FindRow(table.SelectedItem);
-			if (IsValidRowHandle(h)) View.FocusedRowHandle = h;
+			showingFocus = true;
+			try { if (IsValidRowHandle(h)) View.FocusedRowHandle = h; } finally { showingFocus = false; }
 		}
+		void OnTableCurrentCellChanged(object sender, EventArgs e)
+		{
+			if (showingFocus || focusPending) return;
+			int h = FindRow(table.CurrentCell.Item);
+			showingFocus = true;
+			try
+			{
+				if (table.CurrentCell.Column is CellColumn c) CurrentColumn = c.Column;
+				if (IsValidRowHandle(h)) View.FocusedRowHandle = h;
+			}
+			finally { showingFocus = false; }
+		}
+		internal void FocusCell()
+		{
+			var cell = table.CurrentCell.Column?.GetCellContent(table.CurrentCell.Item)?.Parent as DataGridCell;
+			if (cell != null) cell.Focus(); else table.Focus();
+		}
+		internal TableViewHitInfo HitInfo(DependencyObject d)
+		{
+			DataGridRow row = null; DataGridCell cell = null;
+			for (; d != null && d != table && row == null; d = d is Visual ? VisualTreeHelper.GetParent(d) : LogicalTreeHelper.GetParent(d))
+			{
+				cell = cell ?? d as DataGridCell;
+				row = d as DataGridRow;
+			}
+			return new TableViewHitInfo(row == null ? InvalidRowHandle : FindRow(row.Item), (cell?.Column as CellColumn)?.Column);
+		}
+
+		// What a cell shows: the display text of its value (a check box for a check column, the column's CellTemplate where it has one).
+		Type FieldType(string field) => rows is DataView v && v.Table != null && v.Table.Columns.Contains(field ?? "") ? v.Table.Columns[field].DataType : null;
+		bool IsCheck(ColumnBase c) => c.EditSettings is CheckEditSettings || c.EditSettings == null && FieldType(c.FieldName) == typeof(bool);
+		internal FrameworkElement CellElement(ColumnBase column)
+		{
+			if (column.CellTemplate != null)
+			{
+				var p = new ContentPresenter { ContentTemplate = column.CellTemplate };
+				p.SetBinding(ContentPresenter.ContentProperty, CellBinding(column, (row, v) => new GridCellData { Row = row, Column = column as GridColumn, Value = v }));
+				return p;
+			}
+			if (IsCheck(column))
+			{
+				var c = new CheckBox { IsHitTestVisible = false, Focusable = false, HorizontalAlignment = HorizontalAlignment.Center };
+				c.SetBinding(ToggleButton.IsCheckedProperty, CellBinding(column, (row, v) => v as bool?));
+				return c;
+			}
+			var t = new TextBlock { Margin = new Thickness(2, 0, 2, 0), TextAlignment = column.EditSettings?.HorizontalContentAlignment == EditSettingsHorizontalAlignment.Right ? TextAlignment.Right : TextAlignment.Left };
+			t.SetBinding(TextBlock.TextProperty, CellBinding(column, (row, v) => DisplayText(row, column, v)));
+			return t;
+		}
+		MultiBinding CellBinding(ColumnBase column, Func<object, object, object> show)
+		{
+			string f = column.FieldName;
+			var b = new MultiBinding { Mode = BindingMode.OneWay, Converter = new CellConverter(show) };
+			b.Bindings.Add(new Binding());
+			bool byIndex = rows is DataView || rows.Count > 0 && rows[0] is DataRowView;
+			b.Bindings.Add(string.IsNullOrEmpty(f) || column.UnboundType != UnboundColumnType.Bound ? new Binding() : new Binding(byIndex && !System.Text.RegularExpressions.Regex.IsMatch(f, @"^\w+$") ? "[" + f + "]" : f));
+			return b;
+		}
+		sealed class CellConverter : IMultiValueConverter
+		{
+			readonly Func<object, object, object> show;
+			public CellConverter(Func<object, object, object> show) { this.show = show; }
+			public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture) => show(values[0], values[1] == DependencyProperty.UnsetValue || values[1] == values[0] ? null : values[1]);
+			public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture) => null;
+		}
+		string DisplayText(object row, ColumnBase column, object value)
+		{
+			if (column.UnboundType != UnboundColumnType.Bound) value = GetCellValue(FindRow(row), column);
+			string text = value == null || value == DBNull.Value ? "" : column.EditSettings?.DisplayText(value) ?? Convert.ToString(value);
+			return CustomDisplayText(row, column, value, text);
+		}
+		protected virtual string CustomDisplayText(object row, ColumnBase column, object value, string text) => text;
+
+		// Editing a cell.
+		bool CanEdit(ColumnBase c) => View.NavigationStyle == GridViewNavigationStyle.Cell && !c.ReadOnly && (c.AllowEditing == DefaultBoolean.True || c.AllowEditing == DefaultBoolean.Default && View.AllowEditing);
+		void OnTableBeginningEdit(object sender, DataGridBeginningEditEventArgs e)
+		{
+			var column = (e.Column as CellColumn)?.Column;
+			int h = FindRow(e.Row.Item);
+			e.Cancel = column == null || !IsValidRowHandle(h) || !CanEdit(column) || !View.RaiseShowingEditor(h, column, GetCellValue(h, column));
+		}
+		// The editor starts with the cell's value; a change the user or a handler makes in it raises CellValueChanging.
+		internal BaseEdit CreateEditor(ColumnBase column, object row)
+		{
+			var editor = column.EditSettings?.CreateEditor() ?? (IsCheck(column) ? new CheckEdit() : (BaseEdit)new TextEdit());
+			object value = GetCellValue(FindRow(row), column);
+			editor.EditMode = EditMode.InplaceActive;
+			editor.EditValue = value == DBNull.Value ? null : value;
+			editor.EditValueChanged += (s, e) =>
+			{
+				if (activeEditor != editor) return;
+				editorChanged = true;
+				int h = FindRow(row);
+				View.RaiseCellValueChanging(new CellValueChangedEventArgs(View, h, column, e.NewValue, GetCellValue(h, column)));
+			};
+			editRow = row; editColumn = column;
+			return editor;
+		}
+		// A typed key goes into the new editor, a click on a check cell toggles it; then ShownEditor.
+		internal void OpenEditor(BaseEdit editor, RoutedEventArgs args)
+		{
+			activeEditor = editor;
+			editorChanged = hideRequested = false;
+			editor.Focus();
+			if (args is TextCompositionEventArgs t && editor is TextEditBase te && !(editor is LookUpEditBase) && !(editor is DateEdit)) { te.Text = t.Text; te.CaretIndex = t.Text.Length; }
+			else editor.SelectAll();
+			if (args is MouseButtonEventArgs && editor is CheckEdit check)
+			{
+				check.IsChecked = check.IsChecked != true;
+				Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() => { if (activeEditor == check) CloseEditor(); }));
+			}
+			View.RaiseShownEditor(new EditorEventArgs(View, FindRow(editRow), editColumn, editor.EditValue, editor));
+		}
+		// A changed cell: the column's Validate (its handlers may change the editor's value or hide the editor), then the value goes into
+		// the row and CellValueChanged is raised. An invalid value, or one the row refuses, keeps the editor open.
+		internal bool CommitEditor(BaseEdit editor)
+		{
+			if (commitLock > 0) return false;
+			if (activeEditor != editor) return true;
+			object row = editRow;
+			var column = editColumn;
+			int h = FindRow(row);
+			commitLock++;
+			try
+			{
+				if (editorChanged && !hideRequested && IsValidRowHandle(h))
+				{
+					var v = new GridCellValidationEventArgs(View, h, column, editor.EditValue);
+					column.RaiseValidate(v);
+					if (!v.IsValid && !hideRequested) { editor.ToolTip = v.ErrorContent; return false; }
+					if (!hideRequested && !PostValue(editor, h, column)) return false;
+				}
+			}
+			finally { commitLock--; AfterEdit(); }
+			EndEditor(editor);
+			return true;
+		}
+		bool PostValue(BaseEdit editor, int h, ColumnBase column)
+		{
+			object old = GetCellValue(h, column), value = editor.EditValue;
+			if (value is string s && s.Length == 0 && FieldType(column.FieldName) is Type t && t != typeof(string)) value = null;
+			try { SetCellValue(h, column, value); }
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is DataException) { editor.ToolTip = e.Message; return false; }
+			View.RaiseCellValueChanged(new CellValueChangedEventArgs(View, h, column, GetCellValue(h, column), old));
+			return true;
+		}
+		internal void EndEditor(BaseEdit editor)
+		{
+			if (activeEditor != editor) return;
+			activeEditor = null;
+			hideRequested = false;
+			View.RaiseHiddenEditor(new EditorEventArgs(View, FindRow(editRow), editColumn, editor.EditValue, editor));
+			AfterEdit();
+		}
+		// After an edit: the DataGrid's row edit ends (the values are current in the row), and what the screen asked for while the cell
+		// committed (a new focused cell, an editor, new rows) is shown.
+		void AfterEdit()
+		{
+			if (afterEditPending) return;
+			afterEditPending = true;
+			Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() =>
+			{
+				afterEditPending = false;
+				if (commitLock > 0) return;
+				if (itemsPending) { itemsPending = false; DropEdit(); table.ItemsSource = rows; }
+				else if (activeEditor == null) table.CommitEdit(DataGridEditingUnit.Row, true);
+				if (!columnsShown) InvalidateMeasure();
+				if (focusPending) { focusPending = false; ShowFocus(); }
+				if (showEditorPending) { showEditorPending = false; OpenCurrentCell(); }
+			}));
+		}
+		// Before the rows are replaced: the open editor is dropped and the row's edit ends.
+		void DropEdit() { table.CancelEdit(DataGridEditingUnit.Cell); table.CommitEdit(DataGridEditingUnit.Row, true); }
+		internal BaseEdit ActiveEditor => activeEditor;
+		internal void OpenCurrentCell()
+		{
+			if (commitLock > 0 || focusPending) { showEditorPending = true; AfterEdit(); return; }
+			if (activeEditor != null) return;
+			ShowFocus();
+			table.UpdateLayout();
+			FocusCell();
+			table.BeginEdit();
+		}
+		internal void HideEditor()
+		{
+			if (activeEditor == null) return;
+			if (commitLock > 0) hideRequested = true;
+			else table.CancelEdit(DataGridEditingUnit.Cell);
+		}
+		internal bool CloseEditor()
+		{
+			if (activeEditor != null && commitLock == 0) table.CommitEdit(DataGridEditingUnit.Cell, true);
+			return activeEditor == null;
+		}
+		internal bool CommitEditing() => CloseEditor() && (commitLock > 0 || table.CommitEdit(DataGridEditingUnit.Row, true));
 		protected abstract DataViewBase CreateDefaultView();
 
 		public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
@@ -117,7 +372,8 @@ namespace DevExpress.Xpf.Grid
 			if (rows is IBindingList nbl) nbl.ListChanged += OnListChanged;
 			else if (rows is INotifyCollectionChanged nnc) nnc.CollectionChanged += OnCollectionChanged;
 			OnRowsReset();
-			table.ItemsSource = rows;
+			if (commitLock > 0) { itemsPending = true; AfterEdit(); }
+			else { DropEdit(); table.ItemsSource = rows; }
 			ShowColumns();
 			SelectedItems?.Clear();
 			View.FocusedRowHandle = rows.Count > 0 ? 0 : InvalidRowHandle;
@@ -184,7 +440,7 @@ namespace DevExpress.Xpf.Grid
 			object row = GetRow(rowHandle);
 			if (row == null || string.IsNullOrEmpty(fieldName)) return;
 			if (column != null && column.UnboundType != UnboundColumnType.Bound) UnboundData(column, rowHandle, row, value, false);
-			else if (row is DataRowView rv) rv[fieldName] = value ?? DBNull.Value;
+			else if (row is DataRowView rv) rv.Row[fieldName] = value ?? DBNull.Value;   // not through the view: that would start the DataGrid's pending row edit
 			else TypeDescriptor.GetProperties(row).Find(fieldName, true)?.SetValue(row, value);
 		}
 		public void SetFocusedRowCellValue(string fieldName, object value) => SetCellValue(View.FocusedRowHandle, fieldName, value);
@@ -208,11 +464,22 @@ namespace DevExpress.Xpf.Grid
 		}
 		void OnSelectedItemChanged(object oldItem, object newItem) =>
 			SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(this, oldItem, newItem));
+		void OnCurrentColumnChanged(ColumnBase oldColumn, ColumnBase newColumn)
+		{
+			ShowFocus();
+			CurrentColumnChanged?.Invoke(this, new CurrentColumnChangedEventArgs(this, oldColumn, newColumn));
+			View?.RaiseFocusedColumnChanged(oldColumn, newColumn);
+		}
+		// The view is the grid's child and holds the DataGrid.
 		void OnViewChanged(DataViewBase oldView, DataViewBase newView)
 		{
 			int h = oldView?.FocusedRowHandle ?? InvalidRowHandle;
-			if (oldView != null) oldView.DataControl = null;
+			if (oldView != null) { oldView.DataControl = null; oldView.SetHost(null); RemoveVisualChild(oldView); RemoveLogicalChild(oldView); }
+			InvalidateMeasure();
 			if (newView == null) return;
+			if (LogicalTreeHelper.GetParent(newView) == null) AddLogicalChild(newView);
+			if (VisualTreeHelper.GetParent(newView) == null) AddVisualChild(newView);
+			newView.SetHost(table);
 			newView.DataControl = this;
 			if (newView is TableView tv && tv.multiSelectMode.HasValue) SelectionMode = tv.multiSelectMode.Value;
 			newView.FocusedRowHandle = h;
@@ -270,6 +537,25 @@ namespace DevExpress.Xpf.Grid
 		public IList SortedSelectedItems => GetSelectedRowHandles().Select(GetRow).ToList();
 	}
 
+	// A grid column in the DataGrid: its cells come from the grid (CellElement), and an edited cell holds the column's editor.
+	sealed class CellColumn : DataGridColumn
+	{
+		internal readonly ColumnBase Column;
+		readonly DataControlBase grid;
+		public CellColumn(DataControlBase grid, ColumnBase column)
+		{
+			this.grid = grid;
+			Column = column;
+			Header = column.Header ?? column.FieldName;
+			if (!double.IsNaN(column.Width)) Width = column.Width;
+		}
+		protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem) => grid.CellElement(Column);
+		protected override FrameworkElement GenerateEditingElement(DataGridCell cell, object dataItem) => grid.CreateEditor(Column, dataItem);
+		protected override object PrepareCellForEdit(FrameworkElement editingElement, RoutedEventArgs editingEventArgs) { grid.OpenEditor((BaseEdit)editingElement, editingEventArgs); return null; }
+		protected override bool CommitCellEdit(FrameworkElement editingElement) => grid.CommitEditor((BaseEdit)editingElement);
+		protected override void CancelCellEdit(FrameworkElement editingElement, object uneditedValue) => grid.EndEditor((BaseEdit)editingElement);
+	}
+
 	[ContentProperty("Children")]
 	public class GridControl : DataControlBase
 	{
@@ -323,6 +609,14 @@ namespace DevExpress.Xpf.Grid
 		public event RoutedEventHandler EndSorting;
 		public event CustomSummaryEventHandler CustomSummary;
 		public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
+		protected override string CustomDisplayText(object row, ColumnBase column, object value, string text)
+		{
+			if (CustomColumnDisplayText == null) return text;
+			int h = FindRow(row);
+			var e = new CustomColumnDisplayTextEventArgs { Row = row, Column = column as GridColumn, Value = value, DisplayText = text, RowHandle = h, ListSourceIndex = h };
+			CustomColumnDisplayText(this, e);
+			return e.DisplayText;
+		}
 
 		protected override void OnRowsReset()
 		{

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpf.Grid columns, bands and summaries: keep what is set; draw nothing.
+// Stand-in for DevExpress.Xpf.Grid columns, bands and summaries: keep what is set (a change of what a column shows redraws the grid's columns); draw nothing.
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -26,12 +26,14 @@ namespace DevExpress.Xpf.Grid
 
 	public abstract class BaseColumn : FrameworkContentElement
 	{
-		protected static DependencyProperty Reg<T>(string name, T def) =>
-			DependencyProperty.Register(name, typeof(T), typeof(BaseColumn), new FrameworkPropertyMetadata(def));
-		public static readonly DependencyProperty HeaderProperty = Reg<object>("Header", null);
-		public static readonly DependencyProperty VisibleProperty = Reg("Visible", true);
-		public static readonly DependencyProperty VisibleIndexProperty = Reg("VisibleIndex", -1);
-		public static readonly DependencyProperty WidthProperty = Reg("Width", double.NaN);
+		protected static DependencyProperty Reg<T>(string name, T def, PropertyChangedCallback cb = null) =>
+			DependencyProperty.Register(name, typeof(T), typeof(BaseColumn), new FrameworkPropertyMetadata(def, cb));
+		// A change of what the grid shows of a column shows the grid's columns anew.
+		internal static void Shown(DependencyObject d, DependencyPropertyChangedEventArgs e) => (d as ColumnBase)?.OwnerControl?.ShowColumns();
+		public static readonly DependencyProperty HeaderProperty = Reg<object>("Header", null, Shown);
+		public static readonly DependencyProperty VisibleProperty = Reg("Visible", true, Shown);
+		public static readonly DependencyProperty VisibleIndexProperty = Reg("VisibleIndex", -1, Shown);
+		public static readonly DependencyProperty WidthProperty = Reg("Width", double.NaN, Shown);
 		public static readonly DependencyProperty FixedProperty = Reg("Fixed", FixedStyle.None);
 		public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
 		public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
@@ -52,8 +54,8 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty FieldNameProperty = Reg("FieldName", "");
 		public static readonly DependencyProperty AllowEditingProperty = Reg("AllowEditing", DefaultBoolean.Default);
 		public static readonly DependencyProperty ReadOnlyProperty = Reg("ReadOnly", false);
-		public static readonly DependencyProperty EditSettingsProperty = Reg<BaseEditSettings>("EditSettings", null);
-		public static readonly DependencyProperty CellTemplateProperty = Reg<DataTemplate>("CellTemplate", null);
+		public static readonly DependencyProperty EditSettingsProperty = Reg<BaseEditSettings>("EditSettings", null, Shown);
+		public static readonly DependencyProperty CellTemplateProperty = Reg<DataTemplate>("CellTemplate", null, Shown);
 		public static readonly DependencyProperty HeaderTemplateProperty = Reg<DataTemplate>("HeaderTemplate", null);
 		public static readonly DependencyProperty ShowInColumnChooserProperty = Reg("ShowInColumnChooser", true);
 

@@ -1,4 +1,5 @@
-// Stand-in for DevExpress.Xpf.Grid views (TableView, TreeListView, CardView): keep the focused row and column of their grid; draw only plain WPF.
+// Stand-in for DevExpress.Xpf.Grid views (TableView, TreeListView, CardView): keep the focused row and column of their grid and hold the plain WPF
+// DataGrid that shows its rows (so key, mouse and focus events in the rows reach the view); the grid raises the view's editing events.
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -22,6 +23,21 @@ namespace DevExpress.Xpf.Grid
 
 	public abstract class DataViewBase : Control
 	{
+		static DataViewBase() { IsTabStopProperty.OverrideMetadata(typeof(DataViewBase), new FrameworkPropertyMetadata(false)); }
+		UIElement host;
+		internal void SetHost(UIElement element)
+		{
+			if (host != null) RemoveVisualChild(host);
+			host = element;
+			if (host != null) AddVisualChild(host);
+			InvalidateMeasure();
+		}
+		protected override int VisualChildrenCount => host == null ? 0 : 1;
+		protected override Visual GetVisualChild(int index) => host;
+		protected override Size MeasureOverride(Size constraint) { if (host == null) return new Size(); host.Measure(constraint); return host.DesiredSize; }
+		protected override Size ArrangeOverride(Size arrangeBounds) { host?.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
+		protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e) { base.OnGotKeyboardFocus(e); if (e.NewFocus == this) DataControl?.FocusCell(); }
+
 		protected static DependencyProperty Reg<T>(Type owner, string name, T def, PropertyChangedCallback cb = null) =>
 			DependencyProperty.Register(name, typeof(T), owner, new FrameworkPropertyMetadata(def, cb));
 
@@ -59,16 +75,16 @@ namespace DevExpress.Xpf.Grid
 		public UseLightweightTemplates UseLightweightTemplates { get; set; }
 		public ObservableCollection<ColumnBase> ColumnChooserColumns { get; } = new ObservableCollection<ColumnBase>();
 
-		// No cell editor is ever shown by the stand-in: ActiveEditor stays null and editing commits at once.
-		public BaseEdit ActiveEditor => null;
-		public bool IsEditing => false;
-		public void ShowEditor() { }
-		public void ShowEditor(bool selectAll) { }
-		public void HideEditor() { }
-		public void CloseEditor() { }
-		public void PostEditor() { }
-		public bool CommitEditing() => true;
-		public bool CommitEditing(bool forceCommit) => true;
+		// The editor of the cell being edited. ShowEditor opens the focused cell's; HideEditor drops it, CloseEditor and PostEditor commit it.
+		public BaseEdit ActiveEditor => DataControl?.ActiveEditor;
+		public bool IsEditing => ActiveEditor != null;
+		public void ShowEditor() => DataControl?.OpenCurrentCell();
+		public void ShowEditor(bool selectAll) => DataControl?.OpenCurrentCell();
+		public void HideEditor() => DataControl?.HideEditor();
+		public void CloseEditor() => DataControl?.CloseEditor();
+		public void PostEditor() => DataControl?.CloseEditor();
+		public bool CommitEditing() => DataControl?.CommitEditing() ?? true;
+		public bool CommitEditing(bool forceCommit) => CommitEditing();
 		public void CancelRowEdit() { }
 
 		public event CellValueChangedEventHandler CellValueChanged;
@@ -87,6 +103,19 @@ namespace DevExpress.Xpf.Grid
 		public event CopyingToClipboardEventHandler CopyingToClipboard;
 		public event PastingFromClipboardEventHandler PastingFromClipboard;
 		public event HiddenColumnChooserEventHandler HiddenColumnChooser;
+
+		internal virtual bool RaiseShowingEditor(int rowHandle, ColumnBase column, object value)
+		{
+			var e = new ShowingEditorEventArgs(this, rowHandle, column, value);
+			ShowingEditor?.Invoke(this, e);
+			return !e.Cancel;
+		}
+		internal void RaiseShownEditor(EditorEventArgs e) => ShownEditor?.Invoke(this, e);
+		internal void RaiseHiddenEditor(EditorEventArgs e) => HiddenEditor?.Invoke(this, e);
+		internal void RaiseCellValueChanging(CellValueChangedEventArgs e) => CellValueChanging?.Invoke(this, e);
+		internal virtual void RaiseCellValueChanged(CellValueChangedEventArgs e) => CellValueChanged?.Invoke(this, e);
+		internal void RaiseRowDoubleClick(RowDoubleClickEventArgs e) => RowDoubleClick?.Invoke(this, e);
+		internal void RaiseFocusedColumnChanged(ColumnBase oldColumn, ColumnBase newColumn) => FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(oldColumn, newColumn));
 
 		void OnFocusedRowHandleChanged(int oldHandle, int newHandle)
 		{
@@ -178,6 +207,8 @@ namespace DevExpress.Xpf.Grid
 		internal MultiSelectMode? multiSelectMode;
 		public MultiSelectMode MultiSelectMode { get => DataControl?.SelectionMode ?? multiSelectMode ?? MultiSelectMode.None; set { multiSelectMode = value; if (DataControl != null) DataControl.SelectionMode = value; } }
 		public NewItemRowPosition NewItemRowPosition { get; set; }
+		// Enter, after committing a cell, moves to the next cell.
+		public bool EnterMoveNextColumn { get; set; }
 		public bool ShowBandsPanel { get; set; }
 		public bool AllowBandMoving { get; set; }
 		public bool AllowBandResizing { get; set; }
@@ -224,8 +255,9 @@ namespace DevExpress.Xpf.Grid
 		public void ExportToCsv(string path) { }
 		public event CellMergeEventHandler CellMerge;
 		public void AddFormatCondition(FormatConditionBase condition) => FormatConditions.Add(condition);
-		public TableViewHitInfo CalcHitInfo(DependencyObject d) => new TableViewHitInfo(FocusedRowHandle, FocusedColumn);
-		public TableViewHitInfo CalcHitInfo(Point p) => new TableViewHitInfo(DataControlBase.InvalidRowHandle, null);
+		// The row and cell under an element (or a point of the view).
+		public TableViewHitInfo CalcHitInfo(DependencyObject d) => DataControl?.HitInfo(d) ?? new TableViewHitInfo(DataControlBase.InvalidRowHandle, null);
+		public TableViewHitInfo CalcHitInfo(Point p) => CalcHitInfo(VisualTreeHelper.HitTest(this, p)?.VisualHit);
 	}
 
 	public class CardView : GridViewBase

@@ -1,4 +1,5 @@
-// Stand-in for the DevExpress.Xpf.Grid tree list (TreeListView, TreeListNode): builds its nodes from the grid rows by KeyFieldName/ParentFieldName; draws only plain WPF, exports nothing.
+// Stand-in for the DevExpress.Xpf.Grid tree list (TreeListView, TreeListNode): builds its nodes from the grid rows by KeyFieldName/ParentFieldName
+// and raises its CellValueChanged/ShowingEditor with the node as the grid edits its cells; draws only plain WPF (the rows as a flat list), exports nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,6 +58,18 @@ namespace DevExpress.Xpf.Grid
 
 		public new event TreeListCellValueChangedEventHandler CellValueChanged;
 		public new event TreeListShowingEditorEventHandler ShowingEditor;
+		// The grid's editing events reach the tree list's own handlers too, with the node of the row.
+		internal override bool RaiseShowingEditor(int rowHandle, ColumnBase column, object value)
+		{
+			var e = new TreeListShowingEditorEventArgs(GetNodeByRowHandle(rowHandle), this, column, value);
+			ShowingEditor?.Invoke(this, e);
+			return !e.Cancel && base.RaiseShowingEditor(rowHandle, column, value);
+		}
+		internal override void RaiseCellValueChanged(CellValueChangedEventArgs e)
+		{
+			base.RaiseCellValueChanged(e);
+			CellValueChanged?.Invoke(this, new TreeListCellValueChangedEventArgs(GetNodeByRowHandle(e.RowHandle), this, e.Column, e.Value, e.OldValue));
+		}
 	}
 }
 
