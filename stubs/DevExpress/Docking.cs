@@ -1,4 +1,5 @@
-// Stand-in for DevExpress.Xpf.Docking: a DockLayoutManager keeps its layout tree of groups and panels, activates and closes items and raises their events; it draws only plain WPF (its background, and its panels as the tabs of a TabControl).
+// Stand-in for DevExpress.Xpf.Docking: a DockLayoutManager keeps its layout tree of groups and panels, activates and closes items and raises their events;
+// it draws only plain WPF (its background, and its panels as the tabs of a TabControl, each with a close button where the panel may close).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -133,7 +134,22 @@ namespace DevExpress.Xpf.Docking
 			foreach (var item in items.Where(i => !tabOf.ContainsKey(i)))
 			{
 				var tab = new TabItem { Content = item, Tag = item };
-				tab.SetBinding(HeaderedContentControl.HeaderProperty, new Binding("Caption") { Source = item });
+				var caption = new TextBlock { VerticalAlignment = VerticalAlignment.Center };
+				caption.SetBinding(TextBlock.TextProperty, new Binding("Caption") { Source = item });
+				var header = new StackPanel { Orientation = Orientation.Horizontal };
+				header.Children.Add(caption);
+				// A panel the code lets close has a close button on its tab (on the active tab only, where the group's mode says so): it closes
+				// through the DockController, which raises DockItemClosing (a handler may cancel) and DockItemClosed.
+				var mode = (item.Parent as DocumentGroup)?.ClosePageButtonShowMode ?? ClosePageButtonShowMode.Default;
+				if (item.AllowClose && item.ShowCloseButton && mode != ClosePageButtonShowMode.NoWhere)
+				{
+					var close = new Button { Content = "×", Focusable = false, Margin = new Thickness(4, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0), ToolTip = DockingStringId.MenuItemClose };
+					close.Click += (s, e) => DockController.Close(item);
+					if (mode == ClosePageButtonShowMode.InActiveTabPageHeader || mode == ClosePageButtonShowMode.InActiveTabPageAndTabControlHeader || mode == ClosePageButtonShowMode.InTabControlHeader)
+						close.SetBinding(VisibilityProperty, new Binding("IsSelected") { Source = tab, Converter = new BooleanToVisibilityConverter() });
+					header.Children.Add(close);
+				}
+				tab.Header = header;
 				tabOf[item] = tab;
 				tabs.Items.Add(tab);
 			}
