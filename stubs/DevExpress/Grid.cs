@@ -69,7 +69,8 @@ namespace DevExpress.Xpf.Grid
 			table.BeginningEdit += OnTableBeginningEdit;
 			table.MouseDoubleClick += (s, e) =>
 			{
-				var hit = HitInfo(e.OriginalSource as DependencyObject);
+				// The element under the mouse now (a click that opened an editor has replaced the cell's text).
+				var hit = HitInfo(table.InputHitTest(e.GetPosition(table)) as DependencyObject ?? e.OriginalSource as DependencyObject);
 				if (hit.InRow) View.RaiseRowDoubleClick(new RowDoubleClickEventArgs(hit, e.ChangedButton, View));
 			};
 			// An editor is committed when the focus moves elsewhere in the window (not when a dialog opens over it).
