@@ -1,26 +1,34 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.Common;
+using System.IO;
+using System.Net;
 using System.Windows;
+using MjLib;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace J3Main.BaseClasses
 {
     /// <summary>
     /// CJ택배 (CJ대한통운) 송장 연동. Written from its callers (the invoice output screens) and its sibling
-    /// ModDaehanDelivery, which is the same CJ대한통운 link and reads this class's 1Day token.
-    /// The CJ API is an outside service that is not rebuilt: the 1Day token cannot be issued here
-    /// ("not connected"), so the calls that need it refuse as ModDaehanDelivery's do without a token.
-    /// The local parts are real: the key setting (cj_invoice_key), the waybill state (cj_invoice), the
-    /// send table built from the orders, and the waybill label print.
+    /// ModDaehanDelivery, which is the same CJ대한통운 client and reads this class's 1Day token.
+    /// The 1Day token is requested here (ReqOneDayToken); waybill numbers, bookings and tracking go through
+    /// ModDaehanDelivery's client with that token. The local parts: the key setting (cj_invoice_key), the
+    /// waybill state (cj_invoice), the send table built from the orders, and the waybill label print.
     /// </summary>
     public static class ModCjDelivery
     {
         /// <summary>CJ API 1Day 토큰 (발급되지 않았으면 빈 글)</summary>
         public static string m_s1DayToken = string.Empty;
 
-        /// <summary>CJ 서버에 연결할 수 없을 때의 안내</summary>
-        public const string NOT_CONNECTED = "CJ대한통운 서버에 연결할 수 없습니다.";
+        /// <summary>
+        /// CJ API 주소 (appSetting "CjApiUrl"): 비어 있지 않으면 ModDaehanDelivery가 CJ 운영/테스트 주소 대신 쓴다
+        /// (이곳에서 돌릴 때 App.config가 127.0.0.1을 가리킨다).
+        /// </summary>
+        public static string m_sApiUrl = ConfigurationManager.AppSettings["CjApiUrl"] ?? string.Empty;
 
         /// <summary>
         /// 사업장의 CJ택배 연동정보 (custid, custname, invoicest, invoiceend, comp_sn).
@@ -57,35 +65,77 @@ namespace J3Main.BaseClasses
             return false;
         }
 
-        /// <summary>CJ API 1Day 토큰 발급: 바깥 서비스라 연결할 수 없다.</summary>
+        /// <summary>
+        /// CJ API 1Day 토큰 발급: 고객ID와 사업자번호로 받은 TOKEN_NUM을 m_s1DayToken에 둔다. 받지 못하면 그 사유를 알린다.
+        /// </summary>
         public static bool SetCj1DayTocken(string _sCustId, string _sCompSn)
         {
-            m_s1DayToken = string.Empty;
-            MessageBox.Show(NOT_CONNECTED, "확인");
+            string sErrMsg;
+            if (RequestCj1DayTocken(_sCustId, _sCompSn, out sErrMsg))
+                return true;
+            MsgBox.ShowExclamation(sErrMsg, "확인");
             return false;
         }
 
-        /// <summary>운송장번호 채번: 토큰이 없으면 빈 글.</summary>
-        public static string GetReqInvcNo(string _sCustId)
+        /// <summary>
+        /// ReqOneDayToken 요청 ({"DATA":{"CUST_ID", "BIZ_REG_NUM"}}); 답의 RESULT_CD가 "S"이면 DATA.TOKEN_NUM이 토큰이다.
+        /// </summary>
+        internal static bool RequestCj1DayTocken(string _sCustId, string _sCompSn, out string _sErrMsg)
         {
-            return m_s1DayToken == "" ? string.Empty : ModDaehanDelivery.GetReqInvcNo(_sCustId);
-        }
+            m_s1DayToken = string.Empty;
+            _sErrMsg = string.Empty;
 
-        /// <summary>운송장 한 건 상품추적: 토큰이 없으면 false.</summary>
-        public static bool GetReqOneGdsTrc(string _sCustId, string _sInvoiceNo, out DataTable _dtTable)
-        {
-            _dtTable = null;
-            return m_s1DayToken != "" && ModDaehanDelivery.GetReqOneGdsTrc(_sCustId, _sInvoiceNo, out _dtTable);
-        }
+            JObject jPostData = new JObject();
+            jPostData.Add("CUST_ID", _sCustId);
+            jPostData.Add("BIZ_REG_NUM", _sCompSn);
+            JObject jPostDataTotal = new JObject();
+            jPostDataTotal.Add("DATA", jPostData);
 
-        /// <summary>예약 접수(취소): 토큰이 없으면 접수하지 못한다.</summary>
-        public static bool TransRegBook(string _sCustId, DataRow _nRow, out string _sErrMsg, bool _bCancelYn = false)
-        {
-            if (m_s1DayToken == "")
+            JObject jResult;
+            try
             {
-                _sErrMsg = NOT_CONNECTED;
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(ModDaehanDelivery.GetBaseUrl(0));
+                req.Method = "POST";
+                req.ContentType = "application/json";
+                req.Accept = "application/json";
+                using (StreamWriter sw = new StreamWriter(req.GetRequestStream()))
+                    sw.Write(jPostDataTotal.ToString(Formatting.None));
+                using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
+                using (StreamReader sr = new StreamReader(res.GetResponseStream()))
+                    jResult = JObject.Parse(sr.ReadToEnd());
+            }
+            catch (Exception ex) when (ex is WebException || ex is IOException || ex is JsonException)
+            {
+                _sErrMsg = "1Day 토큰을 받지 못했습니다.\n" + ex.Message;
                 return false;
             }
+
+            if (jResult["RESULT_CD"]?.ToString() != "S")
+            {
+                _sErrMsg = "1Day 토큰을 받지 못했습니다.\n" + jResult["RESULT_DETAIL"];
+                return false;
+            }
+            m_s1DayToken = jResult["DATA"]?["TOKEN_NUM"]?.ToString() ?? string.Empty;
+            if (m_s1DayToken == "")
+                _sErrMsg = "1Day 토큰을 받지 못했습니다.";
+            return m_s1DayToken != "";
+        }
+
+        /// <summary>운송장번호 채번 (받지 못하면 빈 글).</summary>
+        public static string GetReqInvcNo(string _sCustId)
+        {
+            return ModDaehanDelivery.GetReqInvcNo(_sCustId) ?? string.Empty;
+        }
+
+        /// <summary>운송장 한 건 상품추적.</summary>
+        public static bool GetReqOneGdsTrc(string _sCustId, string _sInvoiceNo, out DataTable _dtTable)
+        {
+            return ModDaehanDelivery.GetReqOneGdsTrc(_sCustId, _sInvoiceNo, out _dtTable);
+        }
+
+        /// <summary>예약 접수(취소).</summary>
+        public static bool TransRegBook(string _sCustId, DataRow _nRow, out string _sErrMsg, bool _bCancelYn = false)
+        {
             return ModDaehanDelivery.TransRegBook(_sCustId, _nRow, out _sErrMsg, _bCancelYn);
         }
 

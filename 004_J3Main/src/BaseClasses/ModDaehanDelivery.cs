@@ -448,7 +448,7 @@ namespace J3Main.BaseClasses {
         /// </summary>
         /// <param name="isType"></param>
         /// <returns></returns>
-        private static string GetBaseUrl(int isType) {
+        internal static string GetBaseUrl(int isType) {
             string sRtn = string.Empty;
 
             bool IsServerCheck = true;
@@ -463,6 +463,10 @@ namespace J3Main.BaseClasses {
 
             string BaseURL = "https://dxapi.cjlogistics.com:5052";
             string TestURL = "https://dxapi-dev.cjlogistics.com:5054";
+            // The appSetting "CjApiUrl" (ModCjDelivery.m_sApiUrl) points both elsewhere, e.g. at 127.0.0.1 for a run here.
+            if (ModCjDelivery.m_sApiUrl != "") {
+                BaseURL = TestURL = ModCjDelivery.m_sApiUrl.TrimEnd('/');
+            }
 
             // An unknown type returns an empty string, which makes WebRequest.Create throw inside
             // GetJsonCom.
