@@ -1,13 +1,11 @@
+// Stand-in for the FDK (KCP) card terminal library that ModVan.FDK_Auth and the receipt printer's cash drawer call
+// as ModFDK_Dongle: the terminal is a device that is not rebuilt, so none is ever connected. A request handle is
+// given out and takes the named inputs, but every Execute answers "not connected" (a non-zero code whose text
+// FDK_OutContent gives), so FDK_Auth reports the error and never an approval.
 using System.Collections.Generic;
 
 namespace J3Main.BaseClasses
 {
-    /// <summary>
-    /// FDK(KCP) 카드 단말기 동글 모듈. Device stand-in: the FDK terminal library and its card reader are a
-    /// device that is not rebuilt, so no terminal is ever connected here. A request handle is given out and
-    /// takes the named inputs, but every Execute answers "not connected" (a non-zero code whose text
-    /// FDK_OutContent gives), so ModVan.FDK_Auth reports the error and never an approval.
-    /// </summary>
     public static class ModFDK_Dongle
     {
         /// <summary>단말기 미연결 응답 코드</summary>
