@@ -647,32 +647,162 @@ namespace J3Main
         }
 
         /// <summary>
-        /// 카드단말기 직접 연동(KSNET, KICC, FDK, NICE, tPay): 단말기는 이 프로그램이 다시 만들지 않는 장치라
-        /// 여기서는 승인하지 않는다. 요청은 "단말기가 연결되어 있지 않음"으로 끝나고, 다른 흐름의 실패와 같은 길
-        /// (메시지, DialogResult = false)로 돌아가 승인 자료를 남기지 않는다.
+        /// KSNET, KICC, NICE, tPay 결제요청, VanRequest_Koces와 같은 단계: VAN 설정과 VAN DB(요청 행), 요청전문,
+        /// 단말기 호출(fnTerminal: 요청전문을 보내 응답을 버퍼에 받고 받은 길이, 0 이하면 받지 못했다), 받은 전문으로
+        /// VAN 행 저장. bJson이면 받은 전문은 JSON(KICC IC)이다.
         /// </summary>
-        private void VanRequest_NotConnected(string sVanName)
+        private void VanRequest_Terminal(string sVanName, Func<string, byte[], int> fnTerminal, bool bJson = false)
         {
-            showMessage("결재실패", 1);
-            MessageBox.Show(sVanName + " 단말기가 연결되어 있지 않습니다.");
-            DialogResult = false;
+            if (!VanRequest_SetVanDB())
+                return;
+
+            string s_SendMeseage = ModVan.MakeTextLayOut();
+            if (s_SendMeseage == "")
+            {
+                MessageBox.Show("VAN사 요청전문 생성시 오류가 발생하였습니다.");
+                this.DialogResult = false;
+                return;
+            }
+
+            if (GMod.GetUserConfig("PosSetUpWindow").GetValue("POS_카드결제로그남김", false.ToString()) == true.ToString())
+            {
+                WriteLog("IN:" + s_SendMeseage);
+            }
+
+            showMessage(sVanName + " 단말기 요청전문전송");
+            byte[] sRecvBuf = new byte[4096];
+            int nRtn;
+            try
+            {
+                nRtn = fnTerminal(s_SendMeseage, sRecvBuf);
+            }
+            catch (DllNotFoundException)
+            {
+                // 단말기 라이브러리(ksnetcomm.dll, KiccPos.dll)가 없는 PC: 연결된 단말기가 없다.
+                nRtn = -1;
+            }
+
+            if (nRtn <= 0)
+            {
+                DbDeleteVanIn();
+                showMessage("요청전문 송신 실패");
+                MessageBox.Show(sVanName + " 단말기가 연결되어 있지 않거나 응답이 없습니다. (" + nRtn + ")");
+                this.DialogResult = false;
+                return;
+            }
+
+            showMessage("요청전문 송신 성공");
+            byte[] sRecv = ModVan.SplitArray(sRecvBuf, 0, nRtn);
+            VanRequest_Recv(bJson ? ModVan.SetTextRecvData_Json(JObject.Parse(Encoding.GetEncoding(949).GetString(sRecv)))
+                                  : ModVan.SetTextRecvData(sRecv));
         }
-        /// <summary>KSNET 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
-        private void VanRequest_KsNet() { VanRequest_NotConnected("KSNET"); }
-        /// <summary>KSNET IC 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
-        private void VanRequest_KsNet_Ic() { VanRequest_NotConnected("KSNET IC"); }
-        /// <summary>KICC 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
-        private void VanRequest_Kicc() { VanRequest_NotConnected("KICC"); }
-        /// <summary>KICC IC 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
-        private void VanRequest_Kicc_Ic() { VanRequest_NotConnected("KICC IC"); }
-        /// <summary>FDK 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
-        private void VanRequest_FDK() { VanRequest_NotConnected("FDK"); }
-        /// <summary>NICE 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
-        private void VanRequest_Nice() { VanRequest_NotConnected("NICE"); }
-        /// <summary>NICE IC 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
-        private void VanRequest_Nice_Ic() { VanRequest_NotConnected("NICE IC"); }
-        /// <summary>tPay 단말기: 연결되지 않음 (VanRequest_NotConnected).</summary>
-        private void VanRequest_tPay() { VanRequest_NotConnected("tPay"); }
+
+        /// <summary>VAN 공통변수(설정, vanin/vanout 테이블)를 읽고 요청 행을 남긴다.</summary>
+        private bool VanRequest_SetVanDB()
+        {
+            if (ModVan.SetVanSetup(m_VanType) == false)
+            {
+                MessageBox.Show("Van사 관련정보를 가져오는 오류가 발생하였습니다.");
+                this.DialogResult = false;
+                return false;
+            }
+            SetVanDB();
+            return true;
+        }
+
+        /// <summary>받은 전문을 읽은 결과: 승인이면 응답 행을 넣고 요청 행을 고치며, 아니면 요청 행을 지운다.</summary>
+        private void VanRequest_Recv(bool bRecv)
+        {
+            if (bRecv)
+            {
+                DbInsertVanOut();
+                DbUpdateVanIn();
+                showMessage("응답전문 수신 완료");
+                showMessage("결제 완료");
+                this.DialogResult = true;
+            }
+            else
+            {
+                DbDeleteVanIn();
+                showMessage("응답전문 수신 완료");
+                showMessage("결제 실패");
+                this.DialogResult = false;
+            }
+        }
+
+        /// <summary>KSNET: CAT 단말기와 시리얼로 주고받는다 (KS_KCP 전문).</summary>
+        private void VanRequest_KsNet()
+        {
+            VanRequest_Terminal("KSNET", ModksNet_Dongle.TextWriteRead);
+        }
+
+        /// <summary>
+        /// KSNET IC: 길이(4자리)를 앞에 붙인 KS_IC 전문으로 리더기 승인(KSCATApproval)을 KSNET 서버
+        /// (VanOfficeNoRequest의 실서버)에 요청한다.
+        /// </summary>
+        private void VanRequest_KsNet_Ic()
+        {
+            VanRequest_Terminal("KSNET IC", (sText, sRecv) =>
+            {
+                string sSend = sText.Length.ToString().PadLeft(4, '0') + sText;
+                return ModksNet_Dongle.KSCATApproval(sRecv, "210.181.28.137", 9563, sSend, sSend.Length, 0);
+            });
+        }
+
+        /// <summary>KICC: KiccPos 단말기 (KICC_KCP 전문).</summary>
+        private void VanRequest_Kicc()
+        {
+            VanRequest_Terminal("KICC", ModKicc_Dongle.Request);
+        }
+
+        /// <summary>KICC IC: 리더기 에이전트 ('^' 구분 전문, JSON 응답).</summary>
+        private void VanRequest_Kicc_Ic()
+        {
+            VanRequest_Terminal("KICC IC", ModKiccIc_Dongle.Request, true);
+        }
+
+        /// <summary>
+        /// FDK: ModVan.FDK_Auth가 단말기 요청(이름 붙은 입력값, 실행, 출력값)과 VAN 행 채우기를 한다.
+        /// </summary>
+        private void VanRequest_FDK()
+        {
+            string sError;
+
+            if (!VanRequest_SetVanDB())
+                return;
+
+            showMessage("FDK 단말기 승인요청");
+            if (ModVan.FDK_Auth(out sError))
+            {
+                showMessage("요청전문 송신 성공");
+                VanRequest_Recv(true);
+            }
+            else
+            {
+                DbDeleteVanIn();
+                showMessage("요청전문 송신 실패");
+                MessageBox.Show(sError);
+                this.DialogResult = false;
+            }
+        }
+
+        /// <summary>NICE: NICE 단말기 (NICE_KCP 전문, FS 구분).</summary>
+        private void VanRequest_Nice()
+        {
+            VanRequest_Terminal("NICE", ModNice_Dongle.Request);
+        }
+
+        /// <summary>NICE IC: 니스본 에이전트 (NICE_IC 전문, FS 구분).</summary>
+        private void VanRequest_Nice_Ic()
+        {
+            VanRequest_Terminal("NICE IC", ModNice_Dongle.Request);
+        }
+
+        /// <summary>tPay: tPay 단말기 (TPAY_KCP 전문).</summary>
+        private void VanRequest_tPay()
+        {
+            VanRequest_Terminal("tPay", ModTPay_Dongle.Request);
+        }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {

@@ -53,5 +53,30 @@ namespace J3Main.BaseClasses
                                             byte[] RData, byte[] RHexData, int WaitTime, int WaitType, 
                                             string DispMsg, byte[] ErrMsg);        
         
+        /// <summary>
+        /// One request to the terminal on the POS port: KLoad opens it, KReqCmd sends the text as a
+        /// command 253 (the command the cancel button sends "TM" with), KWaitCmdN waits up to
+        /// 180 for the reply in RData, and KUnLoad closes it. Returns the reply's length up to its
+        /// first 0 byte; a negative code means the terminal could not be opened or gave no reply.
+        /// </summary>
+        public static int Request(string SendData, byte[] RData)
+        {
+            byte[] ErrMsg = new byte[4096];
+            byte[] RHexData = new byte[RData.Length * 2];
+            int CMD = 0, GCD = 0, JCD = 0, RCD = 0;
+
+            int nRtn = KLoad(System.Convert.ToInt32(Properties.Settings.Default.POS_KcpPort.Replace("COM", "")),
+                int.Parse(Properties.Settings.Default.POS_KcpRate), ErrMsg);
+            if (nRtn >= 0)
+                nRtn = KReqCmd(253, 0, 0, SendData, ErrMsg);
+            if (nRtn >= 0)
+                nRtn = KWaitCmdN(ref CMD, ref GCD, ref JCD, ref RCD, RData, RHexData, 180, 0, "", ErrMsg);
+            KUnLoad();
+            if (nRtn < 0)
+                return nRtn;
+
+            int iLen = System.Array.IndexOf(RData, (byte)0);
+            return iLen < 0 ? RData.Length : iLen;
+        }
     }
 }

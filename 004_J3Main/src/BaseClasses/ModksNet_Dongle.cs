@@ -367,6 +367,42 @@ namespace J3Main.BaseClasses
             // 로깅 켜기
             ModksNet_Dongle.Logging(1);
 
+            byte[] SendPacket = MakeTextPacket(_sText);
+
+            // 전송하기
+            int rst = ModksNet_Dongle.CATAsyncWrite(SendPacket, SendPacket.Length);
+            // Only a negative result counts as failure. The channel is then closed, so OpenCAT
+            // must run again before the next send.
+            if (rst < 0)
+            {
+                MessageBox.Show("오류[" + rst.ToString() + "]");
+                ModksNet_Dongle.CATAsyncClose();		
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Sends the framed text on the configured port and reads the terminal's reply into
+        /// _recvData with the blocking CATWriteRead (reply buffer first, as SearchPort calls it).
+        /// Returns the reply's byte count; 0 or less means no reply came.
+        /// </summary>
+        public static int TextWriteRead(string _sText, byte[] _recvData)
+        {
+            int portNum = System.Convert.ToInt32(Settings.Default.POS_KcpPort.Replace("COM", ""));
+            CATSerialPort(portNum, int.Parse(Settings.Default.POS_KcpRate));
+            ModksNet_Dongle.Logging(1);
+
+            byte[] SendPacket = MakeTextPacket(_sText);
+            return CATWriteRead(_recvData, SendPacket, SendPacket.Length);
+        }
+
+        /// <summary>
+        /// The CAT frame of a text: STX, LEN, DATA, ETX, LRC.
+        /// </summary>
+        internal static byte[] MakeTextPacket(string _sText)
+        {
             // The length prefix is four digits holding the character count plus one. For example,
             // "ABC" becomes "0004ABC".
             string sText = "";
@@ -405,18 +441,7 @@ namespace J3Main.BaseClasses
             // For the 10-byte example, this fills index 9 with the XOR of indexes 1 to 8.
             SendPacket[SendPacket.Length - 1] = xor;	// xor 합이 LRC 값이 된다.
 
-            // 전송하기
-            int rst = ModksNet_Dongle.CATAsyncWrite(SendPacket, SendPacket.Length);
-            // Only a negative result counts as failure. The channel is then closed, so OpenCAT
-            // must run again before the next send.
-            if (rst < 0)
-            {
-                MessageBox.Show("오류[" + rst.ToString() + "]");
-                ModksNet_Dongle.CATAsyncClose();		
-                return false;
-            }
-
-            return true;
+            return SendPacket;
         }
     }
 }
