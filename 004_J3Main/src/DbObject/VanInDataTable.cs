@@ -20,6 +20,8 @@ namespace J3Main.DbObject
         /// <summary>
         /// Inserts a copy of the row without its code, so the server numbers it: a row uploaded from
         /// the offline POS carries the local database's code, which can already be taken on the server.
+        /// A new row (no code yet, the card window's request) takes the code the server gave, so that
+        /// the window's update and delete of it find it.
         /// </summary>
         public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
@@ -30,7 +32,11 @@ namespace J3Main.DbObject
             row.ItemArray = _dtRow.ItemArray;
             row[CODE_FIELD] = DBNull.Value;
             copy.Rows.Add(row);
-            return base.InsertRow(row, _isCheckedValidity);
+            if (!base.InsertRow(row, _isCheckedValidity))
+                return false;
+            if (_dtRow[CODE_FIELD] == DBNull.Value)
+                _dtRow[CODE_FIELD] = row[CODE_FIELD];
+            return true;
         }
     }
 }
