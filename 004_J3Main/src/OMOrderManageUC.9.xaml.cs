@@ -207,6 +207,10 @@ namespace J3Main
         {
             backPanel = new System.Windows.Controls.DockPanel();
             Content = backPanel;
+            Loaded += Window_Loaded;
+            ContentRendered += Window_ContentRendered;
+            Closing += Window_Closing;
+            PreviewKeyDown += Window_PreviewKeyDown;
 
             System.Windows.Controls.StackPanel topBar = AddSearchBar(backPanel);
 
