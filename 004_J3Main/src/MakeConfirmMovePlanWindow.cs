@@ -22,7 +22,7 @@ namespace J3Main
     using System.Windows.Input;
     using System.Windows.Markup;
 
-    public class MakeConfirmMovePlanWindow : Window, IComponentConnector
+    public partial class MakeConfirmMovePlanWindow : Window
     {
         /// <summary>
         /// An office code of -1 means none has been set yet; InitControls replaces it with the
@@ -39,41 +39,6 @@ namespace J3Main
         /// cancel run. It is reset at the start of each run.
         /// </summary>
         private string m_sMidxNo;
-        internal DockPanel backPanel;
-        internal Button btnConfirm;
-        internal Button btnConfirmDel;
-        internal Button btnQuery;
-        internal Button btnClose;
-        internal RadioButton rdoMakeMode1;
-        internal RadioButton rdoMakeMode2;
-        internal MjDateTerm termDealdate;
-        internal FindBox fbCustomer;
-        internal RowDefinition rdf_1;
-        internal RowDefinition rdf_2;
-        internal MjDataGrid dataGrid_ConFirm_Main;
-        internal GridColumn col_cm_midx;
-        internal GridColumn col_cm_makemode_name;
-        internal GridColumn col_cm_reqnum;
-        internal GridColumn col_cm_makenum;
-        internal GridColumn col_cm_makedate;
-        internal GridColumn col_cm_code1;
-        internal GridColumn col_cm_comp_name;
-        internal GridColumn col_cm_pname;
-        internal GridColumn col_cm_qty;
-        internal GridColumn col_cm_make_charge_name;
-        internal TableView dataView_ConFirm_Main;
-        internal MjDataGrid dataGrid_Stand_Main;
-        internal GridColumn col_sm_midx;
-        internal GridColumn col_sm_makemode_name;
-        internal GridColumn col_sm_reqnum;
-        internal GridColumn col_sm_reqdate;
-        internal GridColumn col_sm_code1;
-        internal GridColumn col_sm_comp_name;
-        internal GridColumn col_sm_pname;
-        internal GridColumn col_sm_qty;
-        internal GridColumn col_sm_charge_name;
-        internal TableView dataView_Stand_Main;
-        private bool _contentLoaded;
 
         /// <summary>
         /// This is -1 until a confirmed row is chosen with a double-click or Enter.
@@ -331,17 +296,6 @@ namespace J3Main
             if (succ)
             {
                 ControlsUtil.PerformClick(this.btnQuery);
-            }
-        }
-
-        [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (!this._contentLoaded)
-            {
-                this._contentLoaded = true;
-                Uri resourceLocator = new Uri("/J3Main;component/dev_make/makeconfirmmoveplanwindow.xaml", UriKind.Relative);
-                Application.LoadComponent(this, resourceLocator);
             }
         }
 
@@ -672,170 +626,5 @@ namespace J3Main
                     return;
             }
         }
-
-        #region Connect
-        [EditorBrowsable(EditorBrowsableState.Never), GeneratedCode("PresentationBuildTasks", "4.0.0.0"), DebuggerNonUserCode]
-        void IComponentConnector.Connect(int connectionId, object target)
-        {
-            // The connection ids follow the order of the elements in the XAML and must match it;
-            // adding an element there shifts every id after it.
-            switch (connectionId)
-            {
-                case 1:
-                    ((MakeConfirmMovePlanWindow)target).Loaded += this.Window_Loaded;
-                    ((MakeConfirmMovePlanWindow)target).PreviewKeyDown += this.Window_PreviewKeyDown;
-                    ((MakeConfirmMovePlanWindow)target).ContentRendered += this.Window_ContentRendered;
-                    ((MakeConfirmMovePlanWindow)target).Closing += this.Window_Closing;
-                    return;
-
-                case 2:
-                    this.backPanel = (DockPanel)target;
-                    return;
-
-                case 3:
-                    this.btnConfirm = (Button)target;
-                    this.btnConfirm.Click += this.btnConfirm_Click;
-                    return;
-
-                case 4:
-                    this.btnConfirmDel = (Button)target;
-                    this.btnConfirmDel.Click += this.btnConfirmDel_Click;
-                    return;
-
-                case 5:
-                    this.btnQuery = (Button)target;
-                    this.btnQuery.Click += this.btnQuery_Click;
-                    return;
-
-                case 6:
-                    this.btnClose = (Button)target;
-                    this.btnClose.Click += this.btnClose_Click;
-                    return;
-
-                case 7:
-                    this.rdoMakeMode1 = (RadioButton)target;
-                    this.rdoMakeMode1.Click += this.rdoMakeMode1_Click;
-                    return;
-
-                case 8:
-                    this.rdoMakeMode2 = (RadioButton)target;
-                    this.rdoMakeMode2.Click += this.rdoMakeMode2_Click;
-                    return;
-
-                case 9:
-                    this.termDealdate = (MjDateTerm)target;
-                    return;
-
-                case 10:
-                    this.fbCustomer = (FindBox)target;
-                    return;
-
-                case 11:
-                    this.rdf_1 = (RowDefinition)target;
-                    return;
-
-                case 12:
-                    this.rdf_2 = (RowDefinition)target;
-                    return;
-
-                case 13:
-                    this.dataGrid_ConFirm_Main = (MjDataGrid)target;
-                    this.dataGrid_ConFirm_Main.PreviewKeyDown += this.dataGrid_ConFirm_Main_PreviewKeyDown;
-                    return;
-
-                case 14:
-                    this.col_cm_midx = (GridColumn)target;
-                    return;
-
-                case 15:
-                    this.col_cm_makemode_name = (GridColumn)target;
-                    return;
-
-                case 0x10:
-                    this.col_cm_reqnum = (GridColumn)target;
-                    return;
-
-                case 0x11:
-                    this.col_cm_makenum = (GridColumn)target;
-                    return;
-
-                case 0x12:
-                    this.col_cm_makedate = (GridColumn)target;
-                    return;
-
-                case 0x13:
-                    this.col_cm_code1 = (GridColumn)target;
-                    return;
-
-                case 20:
-                    this.col_cm_comp_name = (GridColumn)target;
-                    return;
-
-                case 0x15:
-                    this.col_cm_pname = (GridColumn)target;
-                    return;
-
-                case 0x16:
-                    this.col_cm_qty = (GridColumn)target;
-                    return;
-
-                case 0x17:
-                    this.col_cm_make_charge_name = (GridColumn)target;
-                    return;
-
-                case 0x18:
-                    this.dataView_ConFirm_Main = (TableView)target;
-                    this.dataView_ConFirm_Main.RowDoubleClick += this.dataView_ConFirm_Main_RowDoubleClick;
-                    return;
-
-                case 0x19:
-                    this.dataGrid_Stand_Main = (MjDataGrid)target;
-                    return;
-
-                case 0x1a:
-                    this.col_sm_midx = (GridColumn)target;
-                    return;
-
-                case 0x1b:
-                    this.col_sm_makemode_name = (GridColumn)target;
-                    return;
-
-                case 0x1c:
-                    this.col_sm_reqnum = (GridColumn)target;
-                    return;
-
-                case 0x1d:
-                    this.col_sm_reqdate = (GridColumn)target;
-                    return;
-
-                case 30:
-                    this.col_sm_code1 = (GridColumn)target;
-                    return;
-
-                case 0x1f:
-                    this.col_sm_comp_name = (GridColumn)target;
-                    return;
-
-                case 0x20:
-                    this.col_sm_pname = (GridColumn)target;
-                    return;
-
-                case 0x21:
-                    this.col_sm_qty = (GridColumn)target;
-                    return;
-
-                case 0x22:
-                    this.col_sm_charge_name = (GridColumn)target;
-                    return;
-
-                case 0x23:
-                    this.dataView_Stand_Main = (TableView)target;
-                    return;
-            }
-            // An id with no case marks the content as loaded, which stops InitializeComponent from
-            // loading the XAML a second time.
-            this._contentLoaded = true;
-        }
-        #endregion
     }
 }
