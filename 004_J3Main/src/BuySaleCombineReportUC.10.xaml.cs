@@ -322,6 +322,8 @@ namespace J3Main
 
 			dp_Product = new DockPanel();
 			fbProduct = new FindBox();
+			fbProduct.AfterFind += fbProduct_AfterFind;
+			fbProduct.GotFocus += fbProduct_GotFocus;
 			dp_Product.Children.Add(fbProduct);
 
 			dp_ProductCategory = new DockPanel();
@@ -339,6 +341,7 @@ namespace J3Main
 			AddChildren(dp_ProductGroup, cmbProductGroup1, cmbProductGroup2);
 
 			fbCustomersBuy = new FindBox();
+			fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
 
 			pnlFbProject = new DockPanel();
 			fbProject = new FindBox();
@@ -355,6 +358,7 @@ namespace J3Main
 			CmbUserType.SelectionChanged += CmbUserType_SelectionChanged;
 
 			fbEmployees = new FindBox();
+			fbEmployees.AfterFind += fbEmployees_AfterFind;
 
 			checkbox1 = new CheckBox();
 			checkbox1.Click += Checkbox_Click;
@@ -587,6 +591,10 @@ namespace J3Main
 			myTabCtrl.Items.Add(BuildSheet(new TabItem(), options6, null, dataGridTab6));
 
 			AddChildren(backPanel, buttonPanel, searchPanel, myTabCtrl);
+			Loaded += MdiChildCommon_Loaded;
+			ContentRendered += MdiChildCommon_ContentRendered;
+			Closing += MdiChildCommon_Closing;
+			PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
 			Content = backPanel;
 		}
 

@@ -225,6 +225,7 @@ namespace J3Main
             System.Windows.Controls.Button btnCustInfo = new System.Windows.Controls.Button { Content = "Customer" };
             btnCustInfo.Click += btnCustInfo_Click;
             fbCustomersBuy = new J3Main.UserControls.FindBox { Name = "fbCustomersBuy" };
+            fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
 
             cmbCustomerCategory = new DevExpress.Xpf.Editors.ComboBoxEdit { Name = "cmbCustomerCategory" };
             cmbCustomerCategory2 = new DevExpress.Xpf.Editors.ComboBoxEdit { Name = "cmbCustomerCategory2" };
@@ -235,11 +236,14 @@ namespace J3Main
             pnlFbProject.Children.Add(fbProject);
 
             fbProduct = new J3Main.UserControls.FindBox { Name = "fbProduct" };
+            fbProduct.AfterFind += fbProduct_AfterFind;
+            fbProduct.GotFocus += fbProduct_GotFocus;
             cmbType = new MjWpfControls.MjComboBox { Name = "cmbType" };
             cmbType.SelectionChanged += cmbType_SelectionChanged;
             dtpDate = new MjWpfControls.MjDateTerm { Name = "dtpDate" };
             cmbCharge = new MjWpfControls.MjComboBox { Name = "cmbCharge" };
             fbEmployees = new J3Main.UserControls.FindBox { Name = "fbEmployees" };
+            fbEmployees.AfterFind += fbEmployees_AfterFind;
             cmbStoreHouses = new MjWpfControls.MjComboBox { Name = "cmbStoreHouses" };
             cmbStoreHouses.SelectionChanged += cmbStoreHouses_SelectionChanged;
 
@@ -438,6 +442,10 @@ namespace J3Main
             dataGrid1.View = dataview;
             backPanel.Children.Add(dataGrid1);
 
+            Loaded += MdiChildCommon_Loaded;
+            ContentRendered += MdiChildCommon_ContentRendered;
+            Closing += MdiChildCommon_Closing;
+            PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
             Content = backPanel;
         }
 
