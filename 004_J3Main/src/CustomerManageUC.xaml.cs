@@ -310,6 +310,7 @@ namespace J3Main
             cmbCharge = new MjWpfControls.MjComboBox();
             findPanel.Children.Add(cmbCharge);
             fbEmployees = new J3Main.UserControls.FindBox();
+            fbEmployees.AfterFind += fbEmployees_AfterFind;
             findPanel.Children.Add(fbEmployees);
             txtFind = new System.Windows.Controls.TextBox();
             txtFind.KeyDown += txtFind_KeyDown;
