@@ -591,11 +591,24 @@ namespace J3Main
 			myTabCtrl.Items.Add(BuildSheet(new TabItem(), options6, null, dataGridTab6));
 
 			AddChildren(backPanel, buttonPanel, searchPanel, myTabCtrl);
+			// 열 col_X(시트 번호)의 필드는 그 시트의 쿼리가 돌려주는 X다 (추가한 순서대로).
+			SetFieldNames(dataGrid1, "code1", "code2", "comp_name", "comp_alias", "const_name", "dealdate", "dealdate_recv", "type", "pname", "pnorm", "box_qty", "bowl_qty", "pce_qty", "qty", "price", "box_price", "buy_amt", "buy_vat", "sale_amt", "sale_vat", "dc", "buy_tot", "sale_tot", "receive", "payment", "remainAmount", "remarks", "ceo_name", "telno", "address", "code", "result", "comp_sn", "dealnum");
+			SetFieldNames(dataGrid2, "code1", "code2", "comp_name", "comp_alias", "dealdate", "type", "buy_price", "pay_price", "buy_balance", "sale_price", "recv_price", "sale_balance", "setoff_balance", "ceo_name", "telno", "address", "ccode", "comp_sn");
+			SetFieldNames(dataGrid3, "code", "code2", "comp_name", "comp_alias", "buy_pre_balance", "buy_price", "pay_price", "buy_balance", "sale_pre_balance", "sale_price", "recv_price", "sale_balance", "setoff_balance", "ceo_name", "telno", "address", "recv_cash", "recv_card", "ccode", "comp_sn");
+			SetFieldNames(dataGrid4, "code", "prod_name", "norm", "buy_qty", "buy_price", "sale_qty", "sale_price", "diff_price", "sname", "pce_bcode1", "pce_bcode2", "pce_bcode3", "box_bcode1", "box_bcode2", "box_bcode3", "ccode");
+			SetFieldNames(dataGridTab5, "dealdate", "buy_price", "sale_price", "diff_price", "code");
+			SetFieldNames(dataGridTab6, "dealdate", "buy_price", "sale_price", "diff_price", "code");
 			Loaded += MdiChildCommon_Loaded;
 			ContentRendered += MdiChildCommon_ContentRendered;
 			Closing += MdiChildCommon_Closing;
 			PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
 			Content = backPanel;
+		}
+
+		private static void SetFieldNames(GridControl grid, params string[] fields)
+		{
+			for (int i = 0; i < fields.Length; i++)
+				grid.Columns[i].FieldName = fields[i];
 		}
 
 		private static void AddChildren(Panel panel, params UIElement[] children)
