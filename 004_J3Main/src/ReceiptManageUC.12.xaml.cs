@@ -409,6 +409,10 @@ namespace J3Main {
         /// </summary>
         public void InitializeComponent() {
             backPanel = new DockPanel();
+            Loaded += MdiChildCommon_Loaded;
+            ContentRendered += MdiChildCommon_ContentRendered;
+            Closing += MdiChildCommon_Closing;
+            PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
 
             btnQuery = new Button();
             btnQuery.Click += btnQuery_Click;
@@ -462,6 +466,7 @@ namespace J3Main {
             fbEmployees = new FindBox();
             dpProduct = new DockPanel();
             fbProduct = new FindBox();
+            fbProduct.GotFocus += fbProduct_GotFocus;
             dpProduct.Children.Add(fbProduct);
             cmbStoreHouses = new MjComboBox();
             cmbStoreHouses.SelectionChanged += cmbStoreHouses_SelectionChanged;
@@ -476,6 +481,7 @@ namespace J3Main {
             dtpDate = new MjDateTerm();
             dcpSearch = new DockPanel();
             searchManageBox = new SearchManageBox();
+            searchManageBox.Query += searchManageBox_Query;
             dcpSearch.Children.Add(searchManageBox);
 
             chkPrnDeposit = new CheckBox();
