@@ -45,58 +45,58 @@ namespace J3Main
         /// The GridColumn fields below belong to dataGrid only after InitializeComponent adds them.
         /// Until then, settings placed on a column are not reflected in the grid.
         /// </summary>
-        internal MjDataGrid dataGrid = new MjDataGrid();
-        internal GridColumn col_scode = new GridColumn();
-        internal GridColumn col_sname = new GridColumn();
-        internal GridColumn col_charge_code = new GridColumn();
-        internal GridColumn col_charge_name = new GridColumn();
-        internal GridColumn col_pcode1 = new GridColumn();
-        internal GridColumn col_pce_bcode1 = new GridColumn();
-        internal GridColumn col_code2 = new GridColumn();
-        internal GridColumn col_pname = new GridColumn();
-        internal GridColumn col_pnorm = new GridColumn();
-        internal GridColumn col_punit = new GridColumn();
-        internal GridColumn col_packqty = new GridColumn();
-        internal GridColumn col_box_qty = new GridColumn();
-        internal GridColumn col_pce_qty = new GridColumn();
-        internal GridColumn col_qty = new GridColumn();
-        internal GridColumn col_price = new GridColumn();
-        internal GridColumn col_pricetype = new GridColumn();
-        internal GridColumn col_dc = new GridColumn();
-        internal GridColumn col_sup_amt = new GridColumn();
-        internal GridColumn col_vat = new GridColumn();
-        internal GridColumn col_tot_amt = new GridColumn();
-        internal GridColumn col_tax_type = new GridColumn();
+        internal MjDataGrid dataGrid = new MjDataGrid { Name = "dataGrid" };
+        internal GridColumn col_scode = new GridColumn { Name = "col_scode", FieldName = "scode" };
+        internal GridColumn col_sname = new GridColumn { Name = "col_sname", FieldName = "sname" };
+        internal GridColumn col_charge_code = new GridColumn { Name = "col_charge_code", FieldName = "charge_code" };
+        internal GridColumn col_charge_name = new GridColumn { Name = "col_charge_name", FieldName = "charge_name" };
+        internal GridColumn col_pcode1 = new GridColumn { Name = "col_pcode1", FieldName = "pcode1" };
+        internal GridColumn col_pce_bcode1 = new GridColumn { Name = "col_pce_bcode1", FieldName = "pce_bcode1" };
+        internal GridColumn col_code2 = new GridColumn { Name = "col_code2", FieldName = "code2" };
+        internal GridColumn col_pname = new GridColumn { Name = "col_pname", FieldName = "pname" };
+        internal GridColumn col_pnorm = new GridColumn { Name = "col_pnorm", FieldName = "pnorm" };
+        internal GridColumn col_punit = new GridColumn { Name = "col_punit", FieldName = "punit" };
+        internal GridColumn col_packqty = new GridColumn { Name = "col_packqty", FieldName = "packqty" };
+        internal GridColumn col_box_qty = new GridColumn { Name = "col_box_qty", FieldName = "box_qty" };
+        internal GridColumn col_pce_qty = new GridColumn { Name = "col_pce_qty", FieldName = "pce_qty" };
+        internal GridColumn col_qty = new GridColumn { Name = "col_qty", FieldName = "qty" };
+        internal GridColumn col_price = new GridColumn { Name = "col_price", FieldName = "price" };
+        internal GridColumn col_pricetype = new GridColumn { Name = "col_pricetype", FieldName = "pricetype" };
+        internal GridColumn col_dc = new GridColumn { Name = "col_dc", FieldName = "dc" };
+        internal GridColumn col_sup_amt = new GridColumn { Name = "col_sup_amt", FieldName = "sup_amt" };
+        internal GridColumn col_vat = new GridColumn { Name = "col_vat", FieldName = "vat" };
+        internal GridColumn col_tot_amt = new GridColumn { Name = "col_tot_amt", FieldName = "tot_amt" };
+        internal GridColumn col_tax_type = new GridColumn { Name = "col_tax_type", FieldName = "tax_type" };
         /// <summary>
         /// This is attached to col_tax_type as its editor settings in InitializeComponent, not to
         /// the grid as a whole.
         /// </summary>
         internal ComboBoxEditSettings cmbColTaxType = new ComboBoxEditSettings();
-        internal GridColumn col_remarks = new GridColumn();
-        internal GridColumn col_taxno = new GridColumn();
-        internal GridColumn col_data_created = new GridColumn();
-        internal GridColumn col_data_creator = new GridColumn();
-        internal GridColumn col_data_updated = new GridColumn();
-        internal GridColumn col_data_updater = new GridColumn();
-        internal GridColumn col_midx = new GridColumn();
-        internal GridColumn col_seq = new GridColumn();
-        internal GridColumn col_pcode = new GridColumn();
-        internal GridColumn col_savepoint = new GridColumn();
-        internal GridColumn col_bundle = new GridColumn();
-        internal GridColumn col_bigo = new GridColumn();
-        internal GridColumn col_user_define1 = new GridColumn();
-        internal GridColumn col_user_define2 = new GridColumn();
-        internal GridColumn col_user_define3 = new GridColumn();
-        internal GridColumn col_user_define4 = new GridColumn();
-        internal GridColumn col_user_define5 = new GridColumn();
-        internal GridColumn col_user_define6 = new GridColumn();
-        internal GridColumn col_user_define7 = new GridColumn();
-        internal GridColumn col_user_define8 = new GridColumn();
-        internal GridColumn col_user_define9 = new GridColumn();
-        internal GridColumn col_user_define10 = new GridColumn();
-        internal GridColumn color_name = new GridColumn();
-        internal GridColumn prod_remarks = new GridColumn();
-        internal GridColumn maker_name = new GridColumn();
+        internal GridColumn col_remarks = new GridColumn { Name = "col_remarks", FieldName = "remarks" };
+        internal GridColumn col_taxno = new GridColumn { Name = "col_taxno", FieldName = "taxno" };
+        internal GridColumn col_data_created = new GridColumn { Name = "col_data_created", FieldName = "data_created" };
+        internal GridColumn col_data_creator = new GridColumn { Name = "col_data_creator", FieldName = "data_creator" };
+        internal GridColumn col_data_updated = new GridColumn { Name = "col_data_updated", FieldName = "data_updated" };
+        internal GridColumn col_data_updater = new GridColumn { Name = "col_data_updater", FieldName = "data_updater" };
+        internal GridColumn col_midx = new GridColumn { Name = "col_midx", FieldName = "midx" };
+        internal GridColumn col_seq = new GridColumn { Name = "col_seq", FieldName = "seq" };
+        internal GridColumn col_pcode = new GridColumn { Name = "col_pcode", FieldName = "pcode" };
+        internal GridColumn col_savepoint = new GridColumn { Name = "col_savepoint", FieldName = "savepoint" };
+        internal GridColumn col_bundle = new GridColumn { Name = "col_bundle", FieldName = "bundle" };
+        internal GridColumn col_bigo = new GridColumn { Name = "col_bigo", FieldName = "bigo" };
+        internal GridColumn col_user_define1 = new GridColumn { Name = "col_user_define1", FieldName = "user_define1" };
+        internal GridColumn col_user_define2 = new GridColumn { Name = "col_user_define2", FieldName = "user_define2" };
+        internal GridColumn col_user_define3 = new GridColumn { Name = "col_user_define3", FieldName = "user_define3" };
+        internal GridColumn col_user_define4 = new GridColumn { Name = "col_user_define4", FieldName = "user_define4" };
+        internal GridColumn col_user_define5 = new GridColumn { Name = "col_user_define5", FieldName = "user_define5" };
+        internal GridColumn col_user_define6 = new GridColumn { Name = "col_user_define6", FieldName = "user_define6" };
+        internal GridColumn col_user_define7 = new GridColumn { Name = "col_user_define7", FieldName = "user_define7" };
+        internal GridColumn col_user_define8 = new GridColumn { Name = "col_user_define8", FieldName = "user_define8" };
+        internal GridColumn col_user_define9 = new GridColumn { Name = "col_user_define9", FieldName = "user_define9" };
+        internal GridColumn col_user_define10 = new GridColumn { Name = "col_user_define10", FieldName = "user_define10" };
+        internal GridColumn color_name = new GridColumn { Name = "color_name", FieldName = "color_name" };
+        internal GridColumn prod_remarks = new GridColumn { Name = "prod_remarks", FieldName = "prod_remarks" };
+        internal GridColumn maker_name = new GridColumn { Name = "maker_name", FieldName = "maker_name" };
         /// <summary>
         /// This becomes dataGrid.View. Editing events (ShowingEditor, CellValueChanged) are
         /// subscribed on this view, not on the grid, so replacing the view would disconnect them.

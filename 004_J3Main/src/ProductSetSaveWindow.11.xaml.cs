@@ -449,32 +449,32 @@ namespace J3Main
             dpImage = new DockPanel();
             btnPic1 = new Button();
             btnPic1.Click += btnPic1_Click;
-            img1 = new Image();
+            img1 = new Image { Name = "img1" };
             btnDelete1 = new Button();
             btnDelete1.Click += btnDelete1_Click;
             btnPic2 = new Button();
             btnPic2.Click += btnPic2_Click;
-            img2 = new Image();
+            img2 = new Image { Name = "img2" };
             btnDelete2 = new Button();
             btnDelete2.Click += btnDelete2_Click;
             btnPic3 = new Button();
             btnPic3.Click += btnPic3_Click;
-            img3 = new Image();
+            img3 = new Image { Name = "img3" };
             btnDelete3 = new Button();
             btnDelete3.Click += btnDelete3_Click;
             btnPic4 = new Button();
             btnPic4.Click += btnPic4_Click;
-            img4 = new Image();
+            img4 = new Image { Name = "img4" };
             btnDelete4 = new Button();
             btnDelete4.Click += btnDelete4_Click;
             btnPic5 = new Button();
             btnPic5.Click += btnPic5_Click;
-            img5 = new Image();
+            img5 = new Image { Name = "img5" };
             btnDelete5 = new Button();
             btnDelete5.Click += btnDelete5_Click;
             btnPic6 = new Button();
             btnPic6.Click += btnPic6_Click;
-            img6 = new Image();
+            img6 = new Image { Name = "img6" };
             btnDelete6 = new Button();
             btnDelete6.Click += btnDelete6_Click;
 
@@ -585,15 +585,15 @@ namespace J3Main
             // columns, attach column editors and validators, create the TableView and its
             // handlers, add the columns, then assign the View. Columns are added in the order they
             // appear in the grid.
-            dataGrid_Cust_Except = new MjDataGrid();
+            dataGrid_Cust_Except = new MjDataGrid { Name = "dataGrid_Cust_Except" };
             // CurrentColumnChanged is on the grid, while the editing events below are on the
             // TableView, so both objects need their own subscriptions.
             dataGrid_Cust_Except.CurrentColumnChanged += dataGrid_Cust_Except_CurrentColumnChanged;
-            col_ocode_except = new GridColumn();
-            col_pcode_except = new GridColumn();
-            col_ccode_except = new GridColumn();
-            col_code1_except = new GridColumn();
-            col_cname_except = new GridColumn();
+            col_ocode_except = new GridColumn { Name = "col_ocode_except", FieldName = "ocode" };
+            col_pcode_except = new GridColumn { Name = "col_pcode_except", FieldName = "pcode" };
+            col_ccode_except = new GridColumn { Name = "col_ccode_except", FieldName = "ccode" };
+            col_code1_except = new GridColumn { Name = "col_code1_except", FieldName = "code1" };
+            col_cname_except = new GridColumn { Name = "col_cname_except", FieldName = "cname" };
             // Validate runs when an edited customer name cell is committed, and the button below
             // opens a lookup from the same cell. Both the typed entry and the button route depend
             // on the column's EditSettings being set.
@@ -606,7 +606,7 @@ namespace J3Main
             ButtonEditSettings exceptNameSettings = new ButtonEditSettings();
             exceptNameSettings.Buttons.Add(exceptFindButton);
             col_cname_except.EditSettings = exceptNameSettings;
-            col_except_yn = new GridColumn();
+            col_except_yn = new GridColumn { Name = "col_except_yn", FieldName = "except_yn" };
             tableView_Cust_Except = new TableView();
             // ShowingEditor fires before an editor opens and can refuse it; ShownEditor fires
             // after it has opened. CellValueChanging fires during editing and CellValueChanged
@@ -636,27 +636,27 @@ namespace J3Main
             btnExcel.Click += btnExcel_Click;
             btnDel = new Button();
             btnDel.Click += btnDel_Click;
-            dataGrid = new MjDataGrid();
+            dataGrid = new MjDataGrid { Name = "dataGrid" };
             dataGrid.CustomColumnSort += dataGrid_CustomColumnSort;
             dataGrid.MouseDoubleClick += dataGrid_MouseDoubleClick;
-            col_child_pcode = new GridColumn();
-            col_code1 = new GridColumn();
-            col_code2 = new GridColumn();
-            col_name = new GridColumn();
+            col_child_pcode = new GridColumn { Name = "col_child_pcode", FieldName = "child_pcode" };
+            col_code1 = new GridColumn { Name = "col_code1", FieldName = "code1" };
+            col_code2 = new GridColumn { Name = "col_code2", FieldName = "code2" };
+            col_name = new GridColumn { Name = "col_name", FieldName = "name" };
             // Only the name column of the set-component grid has a validator.
             col_name.Validate += name_Validate_product;
-            col_norm = new GridColumn();
-            col_child_qty = new GridColumn();
-            col_buyprice = new GridColumn();
-            col_saleprice = new GridColumn();
-            col_buytotal = new GridColumn();
-            col_saletotal = new GridColumn();
-            col_parent_pcode = new GridColumn();
-            col_child_seq = new GridColumn();
-            col_data_created = new GridColumn();
-            col_data_creator = new GridColumn();
-            col_data_updated = new GridColumn();
-            col_data_updater = new GridColumn();
+            col_norm = new GridColumn { Name = "col_norm", FieldName = "norm" };
+            col_child_qty = new GridColumn { Name = "col_child_qty", FieldName = "child_qty" };
+            col_buyprice = new GridColumn { Name = "col_buyprice", FieldName = "buyprice" };
+            col_saleprice = new GridColumn { Name = "col_saleprice", FieldName = "saleprice" };
+            col_buytotal = new GridColumn { Name = "col_buytotal", FieldName = "buytotal" };
+            col_saletotal = new GridColumn { Name = "col_saletotal", FieldName = "saletotal" };
+            col_parent_pcode = new GridColumn { Name = "col_parent_pcode", FieldName = "parent_pcode" };
+            col_child_seq = new GridColumn { Name = "col_child_seq", FieldName = "child_seq" };
+            col_data_created = new GridColumn { Name = "col_data_created", FieldName = "data_created" };
+            col_data_creator = new GridColumn { Name = "col_data_creator", FieldName = "data_creator" };
+            col_data_updated = new GridColumn { Name = "col_data_updated", FieldName = "data_updated" };
+            col_data_updater = new GridColumn { Name = "col_data_updater", FieldName = "data_updater" };
             dataview_product = new TableView();
             // The set-component grid has no editor events, only CellValueChanged, key, focus and
             // focused-column handlers.
@@ -708,23 +708,23 @@ namespace J3Main
             txtUserDefine10 = new MjTextBox();
 
             // Customers of this product
-            dataGrid_Cust = new MjDataGrid();
+            dataGrid_Cust = new MjDataGrid { Name = "dataGrid_Cust" };
             // The customer grid is wired like the exclusion grid above, with the same five
             // TableView events and a lookup button on the name column. The handlers are separate,
             // so a change to one grid's behaviour does not carry over to the other.
             dataGrid_Cust.CurrentColumnChanged += dataGrid_Cust_CurrentColumnChanged;
-            col3_ocode = new GridColumn();
-            col3_pcode = new GridColumn();
-            col3_ccode = new GridColumn();
-            col3_code1 = new GridColumn();
-            col3_cname = new GridColumn();
+            col3_ocode = new GridColumn { Name = "col3_ocode", FieldName = "ocode" };
+            col3_pcode = new GridColumn { Name = "col3_pcode", FieldName = "pcode" };
+            col3_ccode = new GridColumn { Name = "col3_ccode", FieldName = "ccode" };
+            col3_code1 = new GridColumn { Name = "col3_code1", FieldName = "code1" };
+            col3_cname = new GridColumn { Name = "col3_cname", FieldName = "cname" };
             col3_cname.Validate += GridColumn_CoName_Validate;
             ButtonInfo custFindButton = new ButtonInfo();
             custFindButton.Click += ButtonEditSettings_DefaultButtonClick;
             ButtonEditSettings custNameSettings = new ButtonEditSettings();
             custNameSettings.Buttons.Add(custFindButton);
             col3_cname.EditSettings = custNameSettings;
-            col3_main_yn = new GridColumn();
+            col3_main_yn = new GridColumn { Name = "col3_main_yn", FieldName = "main_yn" };
             tableView_Cust = new TableView();
             tableView_Cust.PreviewKeyDown += tableView_Cust_PreviewKeyDown;
             tableView_Cust.CellValueChanged += tableView_Cust_CellValueChanged;
@@ -749,19 +749,19 @@ namespace J3Main
             // A change of store house raises cmbStoreHouses_SelectionChanged.
             cmbStoreHouses.SelectionChanged += cmbStoreHouses_SelectionChanged;
             gbLoadPlace = new GroupBox();
-            dataGrid_Load = new MjDataGrid();
+            dataGrid_Load = new MjDataGrid { Name = "dataGrid_Load" };
             dataGrid_Load.CurrentColumnChanged += dataGrid_Load_CurrentColumnChanged;
-            col2_ocode = new GridColumn();
-            col2_pcode = new GridColumn();
-            col2_scode = new GridColumn();
-            col2_sname = new GridColumn();
-            col2_loadplace = new GridColumn();
+            col2_ocode = new GridColumn { Name = "col2_ocode", FieldName = "ocode" };
+            col2_pcode = new GridColumn { Name = "col2_pcode", FieldName = "pcode" };
+            col2_scode = new GridColumn { Name = "col2_scode", FieldName = "scode" };
+            col2_sname = new GridColumn { Name = "col2_sname", FieldName = "sname" };
+            col2_loadplace = new GridColumn { Name = "col2_loadplace", FieldName = "loadplace" };
             cmbLoadPlace = new ComboBoxEditSettings();
             // The load-place column edits through a combo box. The ComboBoxEditSettings field is
             // kept so its item source can be filled after construction.
             col2_loadplace.EditSettings = cmbLoadPlace;
-            col2_min_optimum_qty = new GridColumn();
-            col2_max_optimum_qty = new GridColumn();
+            col2_min_optimum_qty = new GridColumn { Name = "col2_min_optimum_qty", FieldName = "min_optimum_qty" };
+            col2_max_optimum_qty = new GridColumn { Name = "col2_max_optimum_qty", FieldName = "max_optimum_qty" };
             tableView_Load = new TableView();
             // The load-place grid handles only ShownEditor and CellValueChanged; it has no
             // ShowingEditor, so no handler here can stop an editor from opening.
@@ -812,11 +812,11 @@ namespace J3Main
             chkJegomax = new CheckBox();
 
             grp_op = new GroupBox();
-            dataGrid_Op = new MjDataGrid();
+            dataGrid_Op = new MjDataGrid { Name = "dataGrid_Op" };
             dataGrid_Op.CurrentColumnChanged += dataGrid_Op_CurrentColumnChanged;
-            col_Op_code = new GridColumn();
-            col_Op_code1 = new GridColumn();
-            col_Op_name = new GridColumn();
+            col_Op_code = new GridColumn { Name = "col_Op_code", FieldName = "pcode" };
+            col_Op_code1 = new GridColumn { Name = "col_Op_code1", FieldName = "code1" };
+            col_Op_name = new GridColumn { Name = "col_Op_name", FieldName = "name" };
             // The option, add and related-product grids each follow the customer-grid pattern with
             // their own validator and lookup button. None of them has a CellValueChanging handler.
             col_Op_name.Validate += GridColumn_OpName_Validate;
@@ -825,8 +825,8 @@ namespace J3Main
             ButtonEditSettings opNameSettings = new ButtonEditSettings();
             opNameSettings.Buttons.Add(opFindButton);
             col_Op_name.EditSettings = opNameSettings;
-            col_Op_saleprice = new GridColumn();
-            col_Op_seq = new GridColumn();
+            col_Op_saleprice = new GridColumn { Name = "col_Op_saleprice", FieldName = "saleprice" };
+            col_Op_seq = new GridColumn { Name = "col_Op_seq", FieldName = "seq" };
             tableView_Op = new TableView();
             tableView_Op.PreviewKeyDown += tableView_Op_PreviewKeyDown;
             tableView_Op.CellValueChanged += tableView_Op_CellValueChanged;
@@ -840,19 +840,19 @@ namespace J3Main
             dataGrid_Op.View = tableView_Op;
 
             grp_add = new GroupBox();
-            dataGrid_Add = new MjDataGrid();
+            dataGrid_Add = new MjDataGrid { Name = "dataGrid_Add" };
             dataGrid_Add.CurrentColumnChanged += dataGrid_Add_CurrentColumnChanged;
-            col_Add_code = new GridColumn();
-            col_Add_code1 = new GridColumn();
-            col_Add_name = new GridColumn();
+            col_Add_code = new GridColumn { Name = "col_Add_code", FieldName = "pcode" };
+            col_Add_code1 = new GridColumn { Name = "col_Add_code1", FieldName = "code1" };
+            col_Add_name = new GridColumn { Name = "col_Add_name", FieldName = "name" };
             col_Add_name.Validate += GridColumn_AddName_Validate;
             ButtonInfo addFindButton = new ButtonInfo();
             addFindButton.Click += ButtonEditSettingsAdd_DefaultButtonClick;
             ButtonEditSettings addNameSettings = new ButtonEditSettings();
             addNameSettings.Buttons.Add(addFindButton);
             col_Add_name.EditSettings = addNameSettings;
-            col_Add_saleprice = new GridColumn();
-            col_Add_seq = new GridColumn();
+            col_Add_saleprice = new GridColumn { Name = "col_Add_saleprice", FieldName = "saleprice" };
+            col_Add_seq = new GridColumn { Name = "col_Add_seq", FieldName = "seq" };
             tableView_Add = new TableView();
             tableView_Add.PreviewKeyDown += tableView_Add_PreviewKeyDown;
             tableView_Add.CellValueChanged += tableView_Add_CellValueChanged;
@@ -867,11 +867,11 @@ namespace J3Main
 
             // Unlike the option and add grids, the related-product grid is not wrapped in a
             // GroupBox field.
-            dataGrid_Re = new MjDataGrid();
+            dataGrid_Re = new MjDataGrid { Name = "dataGrid_Re" };
             dataGrid_Re.CurrentColumnChanged += dataGrid_Re_CurrentColumnChanged;
-            col_Re_code = new GridColumn();
-            col_Re_code1 = new GridColumn();
-            col_Re_name = new GridColumn();
+            col_Re_code = new GridColumn { Name = "col_Re_code", FieldName = "pcode" };
+            col_Re_code1 = new GridColumn { Name = "col_Re_code1", FieldName = "code1" };
+            col_Re_name = new GridColumn { Name = "col_Re_name", FieldName = "name" };
             // The validator for the related-product name column is col_Re_cname_Validate, even
             // though the column itself is col_Re_name.
             col_Re_name.Validate += col_Re_cname_Validate;
@@ -880,9 +880,9 @@ namespace J3Main
             ButtonEditSettings relNameSettings = new ButtonEditSettings();
             relNameSettings.Buttons.Add(relFindButton);
             col_Re_name.EditSettings = relNameSettings;
-            col_Re_norm = new GridColumn();
-            col_Re_saleprice = new GridColumn();
-            col_Re_seq = new GridColumn();
+            col_Re_norm = new GridColumn { Name = "col_Re_norm", FieldName = "norm" };
+            col_Re_saleprice = new GridColumn { Name = "col_Re_saleprice", FieldName = "saleprice" };
+            col_Re_seq = new GridColumn { Name = "col_Re_seq", FieldName = "seq" };
             tableView_Re = new TableView();
             tableView_Re.PreviewKeyDown += tableView_Re_PreviewKeyDown;
             tableView_Re.CellValueChanged += tableView_Re_CellValueChanged;
@@ -938,20 +938,24 @@ namespace J3Main
             // Open markets
             tbOpenMarket = new TabItem();
             grOpenMarket_N = new GroupBox();
-            dataGrid_Naver = new MjDataGrid();
+            // The delete cells hold a button; ButtonEditSettings_OpenMarket walks up from it to its grid.
+            var omDelButton = new FrameworkElementFactory(typeof(Button));
+            omDelButton.AddHandler(Button.ClickEvent, new RoutedEventHandler(ButtonEditSettings_OpenMarket));
+            var omDelTemplate = new DataTemplate { VisualTree = omDelButton };
+            dataGrid_Naver = new MjDataGrid { Name = "dataGrid_Naver" };
             // The three open-market grids share dataGrid_OpenMarket_CurrentColumnChanged and the
             // shared OpenMarket key, showing-editor and cell-changed handlers. Those handlers have
             // to tell from the sender which grid raised the event.
             dataGrid_Naver.CurrentColumnChanged += dataGrid_OpenMarket_CurrentColumnChanged;
-            colN_om_pcode = new GridColumn();
-            colN_om_opcode = new GridColumn();
-            colN_store_name = new GridColumn();
+            colN_om_pcode = new GridColumn { Name = "colN_om_pcode", FieldName = "om_pcode" };
+            colN_om_opcode = new GridColumn { Name = "colN_om_opcode", FieldName = "om_opcode" };
+            colN_store_name = new GridColumn { Name = "colN_store_name", FieldName = "key_code" };
             // The store-name column edits through a combo box whose settings are kept in a field
             // so its items can be supplied later; each open-market grid has its own settings
             // object.
             cmbN_store_name = new ComboBoxEditSettings();
             colN_store_name.EditSettings = cmbN_store_name;
-            colN_om_code_del = new GridColumn();
+            colN_om_code_del = new GridColumn { Name = "colN_om_code_del", FieldName = "om_code_del", CellTemplate = omDelTemplate };
             tableView_Naver = new TableView();
             tableView_Naver.PreviewKeyDown += tableView_OpenMarket_PreviewKeyDown;
             tableView_Naver.ShowingEditor += tableView_OpenMarket_ShowingEditor;
@@ -967,14 +971,14 @@ namespace J3Main
             dataGrid_Naver.View = tableView_Naver;
 
             grOpenMarket_11st = new GroupBox();
-            dataGrid_11st = new MjDataGrid();
+            dataGrid_11st = new MjDataGrid { Name = "dataGrid_11st" };
             dataGrid_11st.CurrentColumnChanged += dataGrid_OpenMarket_CurrentColumnChanged;
-            col11st_om_pcode = new GridColumn();
-            col11st_om_opcode = new GridColumn();
-            col11st_store_name = new GridColumn();
+            col11st_om_pcode = new GridColumn { Name = "col11st_om_pcode", FieldName = "om_pcode" };
+            col11st_om_opcode = new GridColumn { Name = "col11st_om_opcode", FieldName = "om_opcode" };
+            col11st_store_name = new GridColumn { Name = "col11st_store_name", FieldName = "key_code" };
             cmb11st_store_name = new ComboBoxEditSettings();
             col11st_store_name.EditSettings = cmb11st_store_name;
-            col11st_om_code_del = new GridColumn();
+            col11st_om_code_del = new GridColumn { Name = "col11st_om_code_del", FieldName = "om_code_del", CellTemplate = omDelTemplate };
             tableView_11st = new TableView();
             tableView_11st.PreviewKeyDown += tableView_OpenMarket_PreviewKeyDown;
             tableView_11st.ShowingEditor += tableView_OpenMarket_ShowingEditor;
@@ -987,14 +991,14 @@ namespace J3Main
             dataGrid_11st.View = tableView_11st;
 
             grOpenMarket_Coupang = new GroupBox();
-            dataGrid_Coupang = new MjDataGrid();
+            dataGrid_Coupang = new MjDataGrid { Name = "dataGrid_Coupang" };
             dataGrid_Coupang.CurrentColumnChanged += dataGrid_OpenMarket_CurrentColumnChanged;
-            colCoupang_om_pcode = new GridColumn();
-            colCoupang_om_opcode = new GridColumn();
-            colCoupang_store_name = new GridColumn();
+            colCoupang_om_pcode = new GridColumn { Name = "colCoupang_om_pcode", FieldName = "om_pcode" };
+            colCoupang_om_opcode = new GridColumn { Name = "colCoupang_om_opcode", FieldName = "om_opcode" };
+            colCoupang_store_name = new GridColumn { Name = "colCoupang_store_name", FieldName = "key_code" };
             cmbCoupang_store_name = new ComboBoxEditSettings();
             colCoupang_store_name.EditSettings = cmbCoupang_store_name;
-            colCoupang_om_code_del = new GridColumn();
+            colCoupang_om_code_del = new GridColumn { Name = "colCoupang_om_code_del", FieldName = "om_code_del", CellTemplate = omDelTemplate };
             tableView_Coupang = new TableView();
             tableView_Coupang.PreviewKeyDown += tableView_OpenMarket_PreviewKeyDown;
             tableView_Coupang.ShowingEditor += tableView_OpenMarket_ShowingEditor;
