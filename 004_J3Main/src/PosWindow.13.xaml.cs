@@ -318,6 +318,9 @@ namespace J3Main
             cmbStoreHouses.SelectionChanged += cmbStoreHouses_SelectionChanged;
             cmbRack.SelectionChanged += cmbRack_SelectionChanged;
             cmbCustProject.SelectionChanged += cmbCustProject_SelectionChanged;
+            fbCustomer.AfterFind += fbCustomer_AfterFind;
+            fbCustomer.ReTryEnterKeyDown += fbCustomer_ReTryEnterKeyDown;
+            fbProject.AfterFind += fbProject_AfterFind;
             btnMemo.Click += btnMemo_Click;
             btnClose.Click += btnClose_Click;
 

@@ -455,6 +455,7 @@ namespace J3Main {
             OrderByDockPanel.Children.Add(cmbOrderBy);
 
             fbCustomers = new FindBox();
+            fbCustomers.AfterFind += fbCustomers_AfterFind;
             pnlFbProject = new DockPanel();
             fbProject = new FindBox();
             pnlFbProject.Children.Add(fbProject);
@@ -464,9 +465,11 @@ namespace J3Main {
             CmbUserType = new MjComboBox();
             CmbUserType.SelectionChanged += CmbUserType_SelectionChanged;
             fbEmployees = new FindBox();
+            fbEmployees.AfterFind += fbEmployees_AfterFind;
             dpProduct = new DockPanel();
             fbProduct = new FindBox();
             fbProduct.GotFocus += fbProduct_GotFocus;
+            fbProduct.AfterFind += fbProduct_AfterFind;
             dpProduct.Children.Add(fbProduct);
             cmbStoreHouses = new MjComboBox();
             cmbStoreHouses.SelectionChanged += cmbStoreHouses_SelectionChanged;
