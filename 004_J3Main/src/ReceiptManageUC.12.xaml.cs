@@ -409,6 +409,10 @@ namespace J3Main {
         /// </summary>
         public void InitializeComponent() {
             backPanel = new DockPanel();
+            Loaded += MdiChildCommon_Loaded;
+            ContentRendered += MdiChildCommon_ContentRendered;
+            Closing += MdiChildCommon_Closing;
+            PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
 
             btnQuery = new Button();
             btnQuery.Click += btnQuery_Click;
@@ -451,6 +455,7 @@ namespace J3Main {
             OrderByDockPanel.Children.Add(cmbOrderBy);
 
             fbCustomers = new FindBox();
+            fbCustomers.AfterFind += fbCustomers_AfterFind;
             pnlFbProject = new DockPanel();
             fbProject = new FindBox();
             pnlFbProject.Children.Add(fbProject);
@@ -460,8 +465,11 @@ namespace J3Main {
             CmbUserType = new MjComboBox();
             CmbUserType.SelectionChanged += CmbUserType_SelectionChanged;
             fbEmployees = new FindBox();
+            fbEmployees.AfterFind += fbEmployees_AfterFind;
             dpProduct = new DockPanel();
             fbProduct = new FindBox();
+            fbProduct.GotFocus += fbProduct_GotFocus;
+            fbProduct.AfterFind += fbProduct_AfterFind;
             dpProduct.Children.Add(fbProduct);
             cmbStoreHouses = new MjComboBox();
             cmbStoreHouses.SelectionChanged += cmbStoreHouses_SelectionChanged;
@@ -476,6 +484,7 @@ namespace J3Main {
             dtpDate = new MjDateTerm();
             dcpSearch = new DockPanel();
             searchManageBox = new SearchManageBox();
+            searchManageBox.Query += searchManageBox_Query;
             dcpSearch.Children.Add(searchManageBox);
 
             chkPrnDeposit = new CheckBox();
