@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using J3Main.Modules;
 
 namespace J3Main
 {
@@ -7,9 +8,9 @@ namespace J3Main
     /// The windows of the e-tax-invoice service account (TASP: 회원가입 ETaxJoinWindow, 로그인 ETaxLoginWindow)
     /// the tax-invoice screens open for the supplier's business number when EtaxDB says it has not passed
     /// membership: Params(사업자번호, 상호) then ShowDialog; the callers check EtaxDB.IsPassMember afterwards.
-    /// The service is an outside web service, not rebuilt here (PLAN.md): the windows show the business
-    /// and take the entries, and the request answers that the service cannot be reached (the dialog
-    /// returns false; membership stays as it was).
+    /// ModETax_OpenNet.OPNET_LogIn opens the login without Params. The dialog returns true once the request
+    /// passes; joining is a request to the outside service, not rebuilt here (PLAN.md): it answers that the
+    /// service cannot be reached.
     /// </summary>
     public abstract class ETaxServiceWindow : Window
     {
@@ -82,11 +83,18 @@ namespace J3Main
             return true;
         }
 
+        /// <summary>the service's request for the entries: true when it passed (the callers' own messages tell why not)</summary>
+        protected virtual bool Request()
+        {
+            // joining is a request to the outside e-tax service (not rebuilt): nothing can be registered
+            MessageBox.Show("전자세금계산서 서비스에 연결할 수 없습니다.", Title);
+            return false;
+        }
+
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
             if (!IsValidInput()) return;
-            // the e-tax service is outside (not rebuilt): nothing can be registered or confirmed
-            MessageBox.Show("전자세금계산서 서비스에 연결할 수 없습니다.", Title);
+            if (Request()) DialogResult = true;
         }
     }
 
@@ -119,6 +127,17 @@ namespace J3Main
         public ETaxLoginWindow()
             : base("전자세금계산서 로그인", "로그인")
         {
+        }
+
+        /// <summary>
+        /// for a business (Params): the e-mail invoice membership check, which passes the business in EtaxDB;
+        /// else the e-tax (OPNET) login, which keeps the member in ModETax_OpenNet
+        /// </summary>
+        protected override bool Request()
+        {
+            if (m_sCompSn != string.Empty)
+                return EtaxDB.CheckPWD(this, m_sCompSn, txtUserID.Text.Trim(), txtPassword.Password);
+            return BaseClasses.ModETax_OpenNet.ETAX_V3_Init(txtUserID.Text.Trim(), txtPassword.Password, this);
         }
     }
 }
