@@ -1,16 +1,20 @@
 using System;
 using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.Text;
+using System.Xml;
+using HomeTax;
 using J3Main.BaseClasses;
 
 namespace J3Main
 {
     /// <summary>
-    /// The calls to the outside services of the tax office (국세청): the business-status check of a
-    /// business number (휴폐업 조회) and the HomeTax collection of tax-invoice details. Outside web services
-    /// are not rebuilt here (PLAN.md): every call answers as when the service cannot be reached — the
-    /// status check fails with a "400" message (its callers then ask whether to go on without it, as they
-    /// do on a server fault), the HomeTax session check fails with its message, and the collection
-    /// returns nothing.
+    /// The calls to the tax office (국세청): the business-status check of a business number (휴폐업 조회), not
+    /// rebuilt here (it answers as when the service cannot be reached: "400", so its callers ask whether to go on), and
+    /// the HomeTax collection of e-(tax) invoices into the *_h_tax tables. The HomeTax portal
+    /// itself, behind its sign-in, is the stand-in HomeTax.HomeTaxPortal (stubs/HomeTax): there the collection stops
+    /// with its message.
     /// </summary>
     public static class GetCrnRequest
     {
@@ -33,30 +37,161 @@ namespace J3Main
         /// <summary>홈택스 로그인 세션 확인. false: no session (_msg: why)</summary>
         public static bool HomeTaxSessionCheck(out string _msg)
         {
-            _msg = "국세청 홈택스 서비스에 연결할 수 없습니다.";
-            return false;
+            return HomeTaxPortal.SessionCheck(out _msg);
         }
 
-        /// <summary>승인번호(_dtRow)의 전자세금계산서 상세 수집: the path of the collected file, "" when nothing was collected (_msg: why)</summary>
+        static string BizType(BizMode _bizMode) => _bizMode == BizMode.SALE ? "01" : "02";   // 01 매출 02 매입
+
+        /// <summary>기간(_from ~ _to, 작성일자)의 매출/매입 전자(세금)계산서 목록 수집: null when nothing was collected (_msg: why)</summary>
+        public static DataTable EtaxCollect(BizMode _bizMode, DateTime _from, DateTime _to, out string _msg)
+        {
+            return HomeTaxPortal.CollectList(BizType(_bizMode), _from, _to, out _msg);
+        }
+
+        /// <summary>the columns of sale_h_tax_m / buy_h_tax_m that a collected list row fills</summary>
+        static readonly string[] MASTER_COLUMNS =
+        {
+            "h_appv_no", "h_tax_type", "h_writedate", "h_issuedate", "h_transdate",
+            "h_comp_name", "h_ceo_name", "h_comp_sn", "h_sub_comp_sn", "h_addr", "h_email", "h_biz_status", "h_biz_item",
+            "h_comp_name_add", "h_ceo_name_add", "h_comp_sn_add", "h_sub_comp_sn_add", "h_addr_add", "h_email_add", "h_biz_status_add", "h_biz_item_add",
+            "h_clsnm", "h_kndnm", "h_kind", "h_appv_no_t", "h_isntype", "h_recved_yn", "h_pname",
+            "h_sup_amt", "h_vat", "h_tot_amt", "h_remarks", "h_changereason"
+        };
+
+        /// <summary>
+        /// 수집한 목록(_dtList, EtaxCollect's rows)을 sale_h_tax_m / buy_h_tax_m에 저장한다. 이미 있는 승인번호는 그대로 둔다
+        /// (연동·경비·회계 처리가 걸려 있을 수 있다). 돌려주는 값: 새로 저장한 건수, -1: 저장 오류 (모두 취소).
+        /// </summary>
+        public static int InsertHomeTax_M(DataTable _dtList, BizMode _bizMode)
+        {
+            string table = _bizMode == BizMode.SALE ? "sale_h_tax_m" : "buy_h_tax_m";
+            int saved = 0;
+            DbTransaction trans = GVar.Db.BeginTransaction();
+            foreach (DataRow row in _dtList.Rows)
+            {
+                DbParameter appvNo = GVar.Db.CreateDbParameter("@h_appv_no", row["h_appv_no"].ToString());
+                if (Convert.ToInt64(GVar.Db.ExecuteScalarObject("SELECT COUNT(*) FROM " + table + " WHERE h_appv_no = @h_appv_no", new[] { appvNo })) > 0)
+                    continue;
+
+                StringBuilder fields = new StringBuilder(), values = new StringBuilder();
+                var prms = new System.Collections.Generic.List<DbParameter>();
+                foreach (string col in MASTER_COLUMNS)
+                {
+                    if (!_dtList.Columns.Contains(col)) continue;
+                    fields.Append(col).Append(", ");
+                    values.Append('@').Append(col).Append(", ");
+                    prms.Add(GVar.Db.CreateDbParameter("@" + col, row[col]));
+                }
+                prms.Add(GVar.Db.CreateDbParameter("@data_creator", GVar.LoginUser.UserCode));
+                string sql = "INSERT INTO " + table + " (" + fields + "data_created, data_creator) VALUES (" + values + "NOW(), @data_creator)";
+                if (GVar.Db.ExecuteNonQuery(sql, prms.ToArray()) < 0)
+                {
+                    trans.Rollback();
+                    return -1;
+                }
+                saved++;
+            }
+            trans.Commit();
+            return saved;
+        }
+
+        /// <summary>승인번호(_dtRow: appvno, taxtype, biztype)의 전자(세금)계산서 상세 수집: the path of the collected XML file, "" when nothing was collected (_msg: why)</summary>
         public static string EtaxCollectDet(DataRow _dtRow, out string _msg)
         {
-            _msg = "국세청 홈택스 서비스에 연결할 수 없습니다.";
+            string path = Path.Combine(Path.GetTempPath(), "HomeTax_" + _dtRow["appvno"] + ".xml");
+            if (!HomeTaxPortal.CollectDetail(_dtRow["appvno"].ToString(), _dtRow["taxtype"].ToString(), _dtRow["biztype"].ToString(), path, out _msg))
+                return string.Empty;
+            return path;
+        }
+
+        /// <summary>the child element _name of _node (by local name), "" when missing</summary>
+        static string Child(XmlNode _node, string _name)
+        {
+            foreach (XmlNode child in _node.ChildNodes)
+                if (child.LocalName == _name) return child.InnerText.Trim();
             return string.Empty;
         }
 
-        /// <summary>the rows of a collected file (EtaxCollectDet's result); no file is ever collected here</summary>
+        static double Number(string _text)
+        {
+            double value;
+            return double.TryParse(_text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0;
+        }
+
+        /// <summary>
+        /// the lines of a collected file (EtaxCollectDet's result): the e-(tax) invoice XML of the tax office's standard, one row per
+        /// TaxInvoiceTradeLineItem with the columns of sale_h_tax_d / buy_h_tax_d (seq, dealdate, pname, qty, price, sup_amt, vat, remarks)
+        /// </summary>
         public static DataTable EtaxCollectDetParsing(string _path)
         {
-            throw new NotSupportedException("홈택스 상세자료 수집은 이 빌드에 없습니다.");
+            DataTable dt = new DataTable();
+            dt.Columns.Add("seq", typeof(int));
+            dt.Columns.Add("dealdate", typeof(DateTime));
+            dt.Columns.Add("pname", typeof(string));
+            dt.Columns.Add("qty", typeof(double));
+            dt.Columns.Add("price", typeof(double));
+            dt.Columns.Add("sup_amt", typeof(double));
+            dt.Columns.Add("vat", typeof(double));
+            dt.Columns.Add("remarks", typeof(string));
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(_path);
+            foreach (XmlNode item in doc.SelectNodes("//*[local-name()='TaxInvoiceTradeLineItem']"))
+            {
+                DataRow row = dt.NewRow();
+                int seq;
+                row["seq"] = int.TryParse(Child(item, "SequenceNumeric"), out seq) ? seq : dt.Rows.Count + 1;
+                DateTime dealDate;
+                if (DateTime.TryParseExact(Child(item, "PurchaseExpiry"), "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out dealDate))
+                    row["dealdate"] = dealDate;
+                row["pname"] = Child(item, "NameText");
+                row["qty"] = Number(Child(item, "ChargeableUnitQuantity"));
+                XmlNode price = item.SelectSingleNode("*[local-name()='UnitPrice']");
+                row["price"] = price == null ? 0 : Number(Child(price, "UnitAmount"));
+                row["sup_amt"] = Number(Child(item, "InvoiceAmount"));
+                XmlNode tax = item.SelectSingleNode("*[local-name()='TotalTax']");
+                row["vat"] = tax == null ? 0 : Number(Child(tax, "CalculatedAmount"));
+                row["remarks"] = Child(item, "DescriptionText");
+                dt.Rows.Add(row);
+            }
+            return dt;
         }
 
-        /// <summary>saves the collected detail rows of approval number _appvNo; no rows are ever collected here</summary>
+        /// <summary>
+        /// 승인번호(_appvNo)의 상세 줄(_dtDetail, EtaxCollectDetParsing's rows)을 sale_h_tax_d / buy_h_tax_d에 저장한다: 그 승인번호의
+        /// 이전 줄은 지우고 새로 넣는다. 오류가 나면 모두 취소된다.
+        /// </summary>
         public static void InsertHomeTax_D(DataTable _dtDetail, BizMode _bizMode, string _appvNo)
         {
-            throw new NotSupportedException("홈택스 상세자료 수집은 이 빌드에 없습니다.");
+            string table = _bizMode == BizMode.SALE ? "sale_h_tax_d" : "buy_h_tax_d";
+            DbTransaction trans = GVar.Db.BeginTransaction();
+            if (GVar.Db.ExecuteNonQuery("DELETE FROM " + table + " WHERE h_appv_no = @h_appv_no", new[] { GVar.Db.CreateDbParameter("@h_appv_no", _appvNo) }) < 0)
+            {
+                trans.Rollback();
+                return;
+            }
+            foreach (DataRow row in _dtDetail.Rows)
+            {
+                string sql = "INSERT INTO " + table + " (h_appv_no, seq, dealdate, pname, qty, price, sup_amt, vat, remarks, data_created, data_creator)";
+                sql += " VALUES (@h_appv_no, @seq, @dealdate, @pname, @qty, @price, @sup_amt, @vat, @remarks, NOW(), @data_creator)";
+                DbParameter[] prms =
+                {
+                    GVar.Db.CreateDbParameter("@h_appv_no", _appvNo), GVar.Db.CreateDbParameter("@seq", row["seq"]),
+                    GVar.Db.CreateDbParameter("@dealdate", row["dealdate"]), GVar.Db.CreateDbParameter("@pname", row["pname"]),
+                    GVar.Db.CreateDbParameter("@qty", row["qty"]), GVar.Db.CreateDbParameter("@price", row["price"]),
+                    GVar.Db.CreateDbParameter("@sup_amt", row["sup_amt"]), GVar.Db.CreateDbParameter("@vat", row["vat"]),
+                    GVar.Db.CreateDbParameter("@remarks", row["remarks"]), GVar.Db.CreateDbParameter("@data_creator", GVar.LoginUser.UserCode)
+                };
+                if (GVar.Db.ExecuteNonQuery(sql, prms) < 0)
+                {
+                    trans.Rollback();
+                    return;
+                }
+            }
+            trans.Commit();
         }
 
-        /// <summary>deletes the local file of a collection; no file is ever collected here</summary>
+        /// <summary>deletes the local file of a collection</summary>
         public static void DelLocalXml(string _path)
         {
             if (!string.IsNullOrEmpty(_path) && System.IO.File.Exists(_path)) System.IO.File.Delete(_path);
