@@ -2,17 +2,19 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Net;
 using System.Text;
 using System.Xml;
 using HomeTax;
 using J3Main.BaseClasses;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace J3Main
 {
     /// <summary>
-    /// The calls to the tax office (국세청): the business-status check of a business number (휴폐업 조회), not
-    /// rebuilt here (it answers as when the service cannot be reached: "400", so its callers ask whether to go on), and
-    /// the HomeTax collection of e-(tax) invoices into the *_h_tax tables. The HomeTax portal
+    /// The calls to the tax office (국세청): the business-status check of a business number (휴폐업 조회) against its
+    /// public status service, and the HomeTax collection of e-(tax) invoices into the *_h_tax tables. The HomeTax portal
     /// itself, behind its sign-in, is the stand-in HomeTax.HomeTaxPortal (stubs/HomeTax): there the collection stops
     /// with its message.
     /// </summary>
@@ -21,17 +23,64 @@ namespace J3Main
         /// <summary>raised by the callers before each status check, lowered when the user goes on without it</summary>
         public static bool m_bCheckCrnYn = false;
 
-        /// <summary>the service's answer when it cannot be reached</summary>
-        public const string SERVICE_UNREACHABLE = "400: 국세청 사업자 상태조회 서비스에 연결할 수 없습니다.";
+        /// <summary>국세청 사업자등록정보 상태조회 서비스 (공공데이터포털); Properties.Settings.NtsBizStatusUrl, when set, points it elsewhere</summary>
+        private const string NTS_STATUS_URL = "https://api.odcloud.kr/api/nts-businessman/v1/status";
+        /// <summary>the service key (인증키) the program is issued: not in the sources</summary>
+        private const string NTS_SERVICE_KEY = "YOUR_SERVICE_KEY";
+
+        /// <summary>the result when no answer came (not reached, or no status in it): the callers take "400" for the service's fault and let the user go on</summary>
+        private const string NO_ANSWER = "400: 국세청 사업자 상태조회 서비스의 응답을 받지 못했습니다.";
 
         /// <summary>
-        /// 사업자번호(_compSn, dashes allowed)의 휴폐업 상태 조회. true: 계속사업자 (_result: the status text);
-        /// false: 조회 실패 or 휴/폐업 (_result: the reason; "400" in it means the service failed).
+        /// 사업자번호(_compSn, dashes allowed)의 휴폐업 상태 조회. true: 계속사업자 (_result: 상태 (과세유형));
+        /// false: 휴/폐업 or 미등록 (_result: 상태 (과세유형, 폐업일자) or the service's reason), or the service failed
+        /// (_result: the HTTP status, e.g. "400 ...", or NO_ANSWER).
         /// </summary>
         public static bool CheckCrnYn_API(string _compSn, out string _result)
         {
-            _result = SERVICE_UNREACHABLE;
-            return false;
+            string url = Properties.Settings.Default.NtsBizStatusUrl;
+            url = (string.IsNullOrEmpty(url) ? NTS_STATUS_URL : url) + "?serviceKey=" + Uri.EscapeDataString(NTS_SERVICE_KEY);
+            byte[] body = Encoding.UTF8.GetBytes(new JObject { ["b_no"] = new JArray(_compSn.Replace("-", "").Trim()) }.ToString(Newtonsoft.Json.Formatting.None));
+
+            JToken biz;
+            try
+            {
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
+                req.Method = "POST";
+                req.ContentType = "application/json";
+                req.Accept = "application/json";
+                req.Timeout = 10000;
+                using (Stream s = req.GetRequestStream())
+                    s.Write(body, 0, body.Length);
+                using (WebResponse res = req.GetResponse())
+                using (StreamReader sr = new StreamReader(res.GetResponseStream(), Encoding.UTF8))
+                    biz = JObject.Parse(sr.ReadToEnd())["data"]?.First;
+            }
+            catch (WebException ex) when (ex.Response is HttpWebResponse)
+            {
+                HttpWebResponse res = (HttpWebResponse)ex.Response;
+                using (StreamReader sr = new StreamReader(res.GetResponseStream(), Encoding.UTF8))
+                    _result = (int)res.StatusCode + " " + sr.ReadToEnd();
+                return false;
+            }
+            catch (Exception ex) when (ex is WebException || ex is IOException || ex is JsonException || ex is UriFormatException)
+            {
+                _result = NO_ANSWER;
+                return false;
+            }
+            if (biz == null)
+            {
+                _result = NO_ANSWER;
+                return false;
+            }
+
+            // b_stt_cd 01 계속사업자, 02 휴업자, 03 폐업자; a number the office doesn't know has no status and says so in tax_type
+            string status = (string)biz["b_stt"], taxType = (string)biz["tax_type"], endDate = (string)biz["end_dt"];
+            if (string.IsNullOrEmpty(status))
+                _result = taxType;
+            else
+                _result = status + " (" + taxType + (string.IsNullOrEmpty(endDate) ? "" : ", 폐업일자 " + endDate) + ")";
+            return (string)biz["b_stt_cd"] == "01";
         }
 
         /// <summary>홈택스 로그인 세션 확인. false: no session (_msg: why)</summary>

@@ -1,12 +1,17 @@
-// The tax office's services as the tax-invoice screens use them: the HomeTax collection saved into the
+// The tax office's services as the tax-invoice screens use them: the business-status check (GetCrnRequest.CheckCrnYn_API,
+// run before an e-invoice) against a small local stand-in of the status service, and the HomeTax collection saved into the
 // *_h_tax tables (HomeTaxCollectWindow's list, HomeTaxReportUC's invoice lines). The e-tax login (EtaxDB.CheckPWD,
 // ModETax_OpenNet.ETAX_V3_Init) names MessageBox and opens the service's member database with its hidden credentials,
 // so it is followed by reading only.
 using System;
 using System.Data;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using J3Main;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests.J3MainTests
@@ -18,6 +23,83 @@ namespace Tests.J3MainTests
 			J3App.Open(
 				"CREATE TABLE IF NOT EXISTS sale_h_tax_m (h_appv_no VARCHAR(24) NOT NULL PRIMARY KEY, h_tax_type TINYINT NOT NULL DEFAULT 1, h_writedate DATE NOT NULL, h_issuedate DATE NOT NULL, h_transdate DATE NOT NULL, h_comp_name VARCHAR(70) NOT NULL DEFAULT '', h_comp_sn VARCHAR(14) NOT NULL DEFAULT '', h_sup_amt DOUBLE NOT NULL DEFAULT 0, h_vat DOUBLE NOT NULL DEFAULT 0, h_tot_amt DOUBLE NOT NULL DEFAULT 0, h_taxno INT NULL, data_created DATETIME NOT NULL, data_creator INT NOT NULL DEFAULT 0, data_updated TIMESTAMP NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP, data_updater INT NOT NULL DEFAULT 0)",
 				"CREATE TABLE IF NOT EXISTS sale_h_tax_d (h_appv_no VARCHAR(24) NOT NULL, seq INT NOT NULL DEFAULT 0, dealdate DATE NULL, pname VARCHAR(100) NOT NULL DEFAULT '', qty DOUBLE NOT NULL DEFAULT 0, price DOUBLE NOT NULL DEFAULT 0, sup_amt DOUBLE NOT NULL DEFAULT 0, vat DOUBLE NOT NULL DEFAULT 0, remarks VARCHAR(100) NOT NULL DEFAULT '', data_created DATETIME NOT NULL, data_creator INT NOT NULL DEFAULT 0, data_updated TIMESTAMP NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP, data_updater INT NOT NULL DEFAULT 0, PRIMARY KEY (h_appv_no, seq), FOREIGN KEY (h_appv_no) REFERENCES sale_h_tax_m (h_appv_no) ON UPDATE CASCADE ON DELETE CASCADE)");
+		}
+
+		static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		/// <summary>
+		/// CheckCrnYn_API against a local status service that answers one request as the tax office's does: 400 for a number
+		/// that is not 10 digits, else the number's status from its list. _sent: the number it was asked about.
+		/// </summary>
+		static bool Check(string compSn, out string result, out string sent)
+		{
+			string url = "http://127.0.0.1:" + FreePort() + "/api/nts-businessman/v1/status/";
+			J3Main.Properties.Settings.Default["NtsBizStatusUrl"] = url;
+			using (HttpListener listener = new HttpListener())
+			{
+				listener.Prefixes.Add(url);
+				listener.Start();
+				Task<string> server = Task.Run(() =>
+				{
+					HttpListenerContext ctx = listener.GetContext();
+					string bNo = (string)JObject.Parse(new StreamReader(ctx.Request.InputStream).ReadToEnd())["b_no"][0];
+					string json;
+					if (bNo.Length != 10)
+					{
+						ctx.Response.StatusCode = 400;
+						json = "{\"status_code\":\"BAD_JSON_REQUEST\"}";
+					}
+					else if (bNo == "1234567890")
+						json = "{\"status_code\":\"OK\",\"data\":[{\"b_no\":\"1234567890\",\"b_stt\":\"계속사업자\",\"b_stt_cd\":\"01\",\"tax_type\":\"부가가치세 일반과세자\",\"tax_type_cd\":\"01\",\"end_dt\":\"\"}]}";
+					else
+						json = "{\"status_code\":\"OK\",\"data\":[{\"b_no\":\"" + bNo + "\",\"b_stt\":\"폐업자\",\"b_stt_cd\":\"03\",\"tax_type\":\"부가가치세 간이과세자\",\"tax_type_cd\":\"02\",\"end_dt\":\"20231231\"}]}";
+					byte[] body = Encoding.UTF8.GetBytes(json);
+					ctx.Response.ContentType = "application/json";
+					ctx.Response.OutputStream.Write(body, 0, body.Length);
+					ctx.Response.Close();
+					return bNo;
+				});
+				bool ok = GetCrnRequest.CheckCrnYn_API(compSn, out result);
+				sent = server.Result;
+				return ok;
+			}
+		}
+
+		[Fact]
+		public void ARunningBusinessPassesWithItsStatusAndTaxType()
+		{
+			string result, sent;
+			Assert.True(Check("123-45-67890", out result, out sent));
+			Assert.Equal("1234567890", sent);
+			Assert.Equal("계속사업자 (부가가치세 일반과세자)", result);
+		}
+
+		[Fact]
+		public void AClosedBusinessIsRefusedWithItsStatusNotAsAServiceFault()
+		{
+			string result, sent;
+			Assert.False(Check("987-65-43210", out result, out sent));
+			Assert.Equal("폐업자 (부가가치세 간이과세자, 폐업일자 20231231)", result);
+			Assert.DoesNotContain("400", result);
+		}
+
+		[Fact]
+		public void ABadNumberOrNoServiceAnswers400SoTheCallersMayGoOn()
+		{
+			string result, sent;
+			Assert.False(Check("123-45-678", out result, out sent));
+			Assert.StartsWith("400", result);
+
+			J3Main.Properties.Settings.Default["NtsBizStatusUrl"] = "http://127.0.0.1:" + FreePort() + "/status";
+			Assert.False(GetCrnRequest.CheckCrnYn_API("1234567890", out result));
+			Assert.StartsWith("400", result);
 		}
 
 		[Fact]

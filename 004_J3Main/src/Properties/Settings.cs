@@ -178,6 +178,9 @@ namespace J3Main.Properties {
         public int MainWindowBackgroundTileMode { get { return (int)this["MainWindowBackgroundTileMode"]; } set { this["MainWindowBackgroundTileMode"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string MarsaSaleUpdateImportExcelPath { get { return (string)this["MarsaSaleUpdateImportExcelPath"]; } set { this["MarsaSaleUpdateImportExcelPath"] = value; } }
+        /// <summary>the tax office's business-status service (GetCrnRequest.CheckCrnYn_API) at another address; empty: its own</summary>
+        [ApplicationScopedSetting, DefaultSettingValue("")]
+        public string NtsBizStatusUrl { get { return (string)this["NtsBizStatusUrl"]; } }
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool OffLineAutoSync { get { return (bool)this["OffLineAutoSync"]; } set { this["OffLineAutoSync"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
