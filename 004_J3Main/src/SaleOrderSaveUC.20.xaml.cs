@@ -504,6 +504,11 @@ namespace J3Main
         /// </summary>
         private void InitializeComponent()
         {
+            Loaded += Window_Loaded;
+            ContentRendered += Window_ContentRendered;
+            Closing += Window_Closing;
+            MdiTabActivated += Window_MdiTabActivated;
+            PreviewKeyDown += Window_PreviewKeyDown;
             #region 상단 툴바
             btnClose.Click += btnClose_Click;
             btnNew.Click += btnNew_Click;
@@ -562,6 +567,7 @@ namespace J3Main
             btnDocNo.Click += btnDocNo_Click;
             cmbCp_combobigo.SelectionChanged += cmbCp_combobigo_SelectionChanged;
             txtRemarks.LostKeyboardFocus += txtRemarks_LostKeyboardFocus;
+            fbCustomer2.LostKeyboardFocus += fbCustomer2_LostKeyboardFocus;
             rdoOrdState0.Click += rdoOrdStates_Click;
             rdoOrdState1.Click += rdoOrdStates_Click;
             rdoOrdState2.Click += rdoOrdStates_Click;
