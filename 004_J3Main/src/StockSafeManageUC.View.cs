@@ -262,6 +262,12 @@ namespace J3Main
             col_ldays2.FieldName = "ldays2";
             col_scode.FieldName = "scode";
             col_sname.FieldName = "sname";
+            fbProduct.GotFocus += fbProduct_GotFocus;
+            Loaded += MdiChildCommon_Loaded;
+            ContentRendered += MdiChildCommon_ContentRendered;
+            Closing += MdiChildCommon_Closing;
+            MdiTabActivated += MdiChildCommon_MdiTabActivated;
+            PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
             Content = backPanel;
         }
 

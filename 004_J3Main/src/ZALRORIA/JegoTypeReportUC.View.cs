@@ -15,7 +15,6 @@ namespace J3Main.ZALRORIA
             var top = new System.Windows.Controls.WrapPanel();
             System.Windows.Controls.DockPanel.SetDock(top, System.Windows.Controls.Dock.Top);
             var expPanel = new System.Windows.Controls.WrapPanel();
-            top.Children.Add(backPanel);
             top.Children.Add(spExportJson);
             top.Children.Add(btnQuery);
             top.Children.Add(btnClose);
@@ -472,6 +471,12 @@ namespace J3Main.ZALRORIA
             backPanel.Children.Add(top);
             backPanel.Children.Add(myTabCtrl);
             this.Content = backPanel;
+            searchManageBox.Query += searchManageBox_Query;
+            fbProduct.GotFocus += fbProduct_GotFocus;
+            Loaded += MdiChildCommon_Loaded;
+            ContentRendered += MdiChildCommon_ContentRendered;
+            Closing += MdiChildCommon_Closing;
+            PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
         }
     }
 }
