@@ -704,6 +704,17 @@ namespace J3Main
             {
                 dataGrid1.Columns.Add(column);
             }
+            // 열 col_X의 필드는 X다 (color_*는 이름 그대로). 코드가 채우는 열은 unbound로 둔다.
+            foreach (var fi in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+                if (fi.FieldType == typeof(GridColumn) && fi.Name.StartsWith("col_"))
+                    ((GridColumn)fi.GetValue(this)).FieldName = fi.Name.Substring(4);
+            color_name.FieldName = "color_name";
+            color_code.FieldName = "color_code";
+            color_display.FieldName = "color_display";
+            color_display.UnboundType = DevExpress.Data.UnboundColumnType.Object;
+            col_ord_status.UnboundType = DevExpress.Data.UnboundColumnType.String;
+            col_buy_profit_rate.UnboundType = col_delay_remarks_New.UnboundType = col_etc_tot.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
+            dataGrid1.Columns.Add(new GridColumn { FieldName = "jalvinix_lot" });
 
             tableView1.PreviewKeyDown += tableView1_PreviewKeyDown;
             tableView1.CellValueChanged += tableView1_CellValueChanged;

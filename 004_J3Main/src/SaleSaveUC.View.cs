@@ -749,6 +749,7 @@ namespace J3Main
             dataGrid1.Columns.Add(col_dvyfgPlaceBcncName);
             col_dvyfgPlaceBcncCode.FieldName = "dvyfgPlaceBcncCode";
             dataGrid1.Columns.Add(col_dvyfgPlaceBcncCode);
+            dataGrid1.Columns.Add(new DevExpress.Xpf.Grid.GridColumn { FieldName = "isdiffdvyfg" });
             col_indvdlzsuplyqty.FieldName = "indvdlzsuplyqty";
             dataGrid1.Columns.Add(col_indvdlzsuplyqty);
             col_pclassnm1.FieldName = "pclassnm1";
@@ -847,6 +848,9 @@ namespace J3Main
             DockPanel.SetDock(pnlProdDetail, Dock.Top);
             backPanel.Children.Add(pnlProdDetail);
             backPanel.Children.Add(dataGrid1);
+            col_profit_rate.UnboundType = col_buy_profit_rate.UnboundType = col_allalor_difference_qty.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
+            col_color_display.UnboundType = DevExpress.Data.UnboundColumnType.Object;
+            col_transfer_yn_visible.UnboundType = col_out_sync_yn_allalor_name.UnboundType = col_faxyn.UnboundType = DevExpress.Data.UnboundColumnType.String;
             Content = backPanel;
             Loaded += Window_Loaded;
             ContentRendered += Window_ContentRendered;

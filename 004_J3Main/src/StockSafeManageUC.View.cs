@@ -262,6 +262,9 @@ namespace J3Main
             col_ldays2.FieldName = "ldays2";
             col_scode.FieldName = "scode";
             col_sname.FieldName = "sname";
+            col_datecap.UnboundType = DevExpress.Data.UnboundColumnType.String;
+            col_sales_rate.UnboundType = col_total_order_mt.UnboundType = col_order_keepqty_mt.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
+            col_dayqnt.UnboundType = col_ldays.UnboundType = col_tqnt.UnboundType = col_ldays2.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
             fbProduct.GotFocus += fbProduct_GotFocus;
             Loaded += MdiChildCommon_Loaded;
             ContentRendered += MdiChildCommon_ContentRendered;
