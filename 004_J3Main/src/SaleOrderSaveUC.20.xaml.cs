@@ -568,6 +568,12 @@ namespace J3Main
             cmbCp_combobigo.SelectionChanged += cmbCp_combobigo_SelectionChanged;
             txtRemarks.LostKeyboardFocus += txtRemarks_LostKeyboardFocus;
             fbCustomer2.LostKeyboardFocus += fbCustomer2_LostKeyboardFocus;
+            fbCustomer.AfterFind += fbCustomer_AfterFind;
+            fbCustomer2.AfterFind += fbCustomer2_AfterFind;
+            fbProject.AfterFind += fbProject_AfterFind;
+            fbEmployee.AfterFind += fbEmployee_AfterFind;
+            fbEmployee_Delivery.AfterFind += fbEmployee_Delivery_AfterFind;
+            fbVehicle.AfterFind += fbVehicle_AfterFind;
             rdoOrdState0.Click += rdoOrdStates_Click;
             rdoOrdState1.Click += rdoOrdStates_Click;
             rdoOrdState2.Click += rdoOrdStates_Click;

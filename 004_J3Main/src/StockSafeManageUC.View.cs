@@ -266,6 +266,8 @@ namespace J3Main
             col_sales_rate.UnboundType = col_total_order_mt.UnboundType = col_order_keepqty_mt.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
             col_dayqnt.UnboundType = col_ldays.UnboundType = col_tqnt.UnboundType = col_ldays2.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
             fbProduct.GotFocus += fbProduct_GotFocus;
+            fbProduct.AfterFind += fbProduct_AfterFind;
+            fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
             Loaded += MdiChildCommon_Loaded;
             ContentRendered += MdiChildCommon_ContentRendered;
             Closing += MdiChildCommon_Closing;

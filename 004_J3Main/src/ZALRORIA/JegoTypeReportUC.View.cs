@@ -473,6 +473,9 @@ namespace J3Main.ZALRORIA
             this.Content = backPanel;
             searchManageBox.Query += searchManageBox_Query;
             fbProduct.GotFocus += fbProduct_GotFocus;
+            fbProduct.AfterFind += fbProduct_AfterFind;
+            fbCustomers.AfterFind += fbCustomers_AfterFind;
+            fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
             Loaded += MdiChildCommon_Loaded;
             ContentRendered += MdiChildCommon_ContentRendered;
             Closing += MdiChildCommon_Closing;
