@@ -262,6 +262,17 @@ namespace J3Main
             col_ldays2.FieldName = "ldays2";
             col_scode.FieldName = "scode";
             col_sname.FieldName = "sname";
+            col_datecap.UnboundType = DevExpress.Data.UnboundColumnType.String;
+            col_sales_rate.UnboundType = col_total_order_mt.UnboundType = col_order_keepqty_mt.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
+            col_dayqnt.UnboundType = col_ldays.UnboundType = col_tqnt.UnboundType = col_ldays2.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
+            fbProduct.GotFocus += fbProduct_GotFocus;
+            fbProduct.AfterFind += fbProduct_AfterFind;
+            fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
+            Loaded += MdiChildCommon_Loaded;
+            ContentRendered += MdiChildCommon_ContentRendered;
+            Closing += MdiChildCommon_Closing;
+            MdiTabActivated += MdiChildCommon_MdiTabActivated;
+            PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
             Content = backPanel;
         }
 
