@@ -1,6 +1,6 @@
 // JegoTypeReportUC의 화면 배치: 첫 커밋의 InitializeNamedElements가 요소를 만들고 이벤트를 연결한다(.12). 이 파일은 그
 // 요소들을 화면에 놓고 그 메서드가 연결하지 않은 핸들러(화면의 Loaded/ContentRendered/Closing/PreviewKeyDown, 찾기 상자,
-// searchManageBox, dataGrid2의 현재 행)를 연결하는 InitializeComponent다 (이 클래스의 .xaml이 없다).
+// searchManageBox)를 연결하는 InitializeComponent다 (이 클래스의 .xaml이 없다).
 using System.Windows;
 
 namespace J3Main.ZALRORIA
@@ -22,7 +22,6 @@ namespace J3Main.ZALRORIA
             fbCustomers.AfterFind += fbCustomers_AfterFind;
             fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
             searchManageBox.Query += searchManageBox_Query;
-            dataGrid2.CurrentItemChanged += dataGrid2_CurrentItemChanged;
             var top = new System.Windows.Controls.WrapPanel();
             System.Windows.Controls.DockPanel.SetDock(top, System.Windows.Controls.Dock.Top);
             var expPanel = new System.Windows.Controls.WrapPanel();
@@ -482,15 +481,6 @@ namespace J3Main.ZALRORIA
             backPanel.Children.Add(top);
             backPanel.Children.Add(myTabCtrl);
             this.Content = backPanel;
-            searchManageBox.Query += searchManageBox_Query;
-            fbProduct.GotFocus += fbProduct_GotFocus;
-            fbProduct.AfterFind += fbProduct_AfterFind;
-            fbCustomers.AfterFind += fbCustomers_AfterFind;
-            fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
-            Loaded += MdiChildCommon_Loaded;
-            ContentRendered += MdiChildCommon_ContentRendered;
-            Closing += MdiChildCommon_Closing;
-            PreviewKeyDown += MdiChildCommon_PreviewKeyDown;
         }
     }
 }
