@@ -514,8 +514,9 @@ namespace J3Main
 
 			//외국어팩에 따라 추가된 DB mj_string, ko-KR용 DB, mj_language 및 다항목 처리를 위해 추가된
 			//인쇄물관리, 전자세금(jsonRequest 값, 상태정보) 테이블 부분 업그레이드 하는 처리
+			// 사내 사무실에서 창 닫기로 업데이트를 건너뛰면(IsPreAppUpgrading false) DB 버전을 현재로 보고 계속한다.
 			AppDbPatch appDbPatch = new AppDbPatch();
-			if (appDbPatch.CheckDBpatch(GVar.Db) == false)
+			if (appDbPatch.CheckDBpatch(GVar.Db) == false && (AppDbPatch.IsPreAppUpgrading || AppDbPatch.IsAppUpgrading || !GMod.IsRalnetiaOffice()))
 			{
 				return false;
 			}

@@ -2,8 +2,10 @@
 // so it is written from what the start needs: the member (C/S) login at the licence server
 // (login/cs_login_v3.php, NetUtil routes it) gives GVar.License and the registered database,
 // App.AppInit opens it, the user logs in against employees, and MainWindow opens.
-// The reply is "[ok];id=..;..." or "[err];msg=..;cd=.." as NetUtil and LoginWebWindow read them; the
-// other reply keys (name, dbip, dbname, edate, usernum, options, demo) are not in the sources.
+// The reply is read as NetUtil and LoginWebWindow read it: "[ok];id=..;.." (id: the member's DB ID,
+// License.RegisterID) or "[err];msg=..;cd=..". The database is j3_<id> with user <id>, as OffLineSync
+// forms them from J3Main's DB user (the other connections add _tmp, _cal, _off). No other key of the
+// reply is in the sources, so the expiry date and licence options stay unknown and their checks refuse.
 using System;
 using System.Data.Common;
 using System.Text;
@@ -35,7 +37,7 @@ namespace J3Main
             {
                 txtUserID.Text = Settings.Default.Login1ID;
             }
-            if (Settings.Default.Login1PasswdSaved)
+            if (Settings.Default.Login2Auto)
             {
                 txtPassword.Password = Crypto.DecryptAES128(Settings.Default.Login1Passwd, GVar.CRYPT_KEY);
             }
@@ -83,12 +85,15 @@ namespace J3Main
                 }
 
                 App app = (App)Application.Current;
-                if (!app.CheckMultipleInstances2(uid))
+                if (!app.CheckMultipleInstances2(GVar.License.RegisterID))
                 {
                     return;
                 }
-                if (!app.AppInit(GVar.License.RegisterDbIp, GVar.License.RegisterDbName, uid))
+                if (!app.AppInit(GVar.License.RegisterDbIp, GVar.License.RegisterDbName, GVar.License.RegisterID))
                 {
+                    // 프로그램보다 새 DB에서 "업데이트"를 고른 경우
+                    if (AppDbPatch.IsAppUpgrading)
+                        new AppUpdate().ShowUpdateWindow(null, false, true);
                     app.Shutdown();
                     return;
                 }
@@ -118,6 +123,14 @@ namespace J3Main
                 return;
             }
 
+            // Allalor 전용이면 최종마감일자 초기화 (사번 1번 Allalor 관리자는 제한 없음)
+            if (GVar.ConfigDB.AddonAllalor)
+            {
+                DateTime closeDt;
+                if (userCode == 1 || !DateTime.TryParse(GVar.ConfigDB.GetValue("최종마감일자", "1900-01-01"), out closeDt)) closeDt = new DateTime(1900, 1, 1);
+                GVar.ConfigDB.LastClosingDate = closeDt;
+            }
+
             if (!Settings.Default.AppIntroSkip)
             {
                 new AppIntroWindow().ShowDialog();
@@ -141,25 +154,14 @@ namespace J3Main
             string result = NetUtil.GetWebPostResult(url, postParam, Encoding.UTF8, Encoding.UTF8, true, _uid);
             this.Cursor = Cursors.Arrow;
 
-            if (!result.StartsWith("[ok]"))
+            LicenseInfo license = LoginReply.Read(result);
+            if (license == null)
             {
                 string msg = NetUtil.WebResultParseData(result, "msg");
                 MsgBox.ShowInformation(msg == string.Empty ? result : msg, GMod.GetApplicationProductName());
                 return false;
             }
-
-            LicenseInfo license = new LicenseInfo();
-            license.RegisterID = NetUtil.WebResultParseData(result, "id");
-            license.RegisterName = NetUtil.WebResultParseData(result, "name");
-            license.RegisterDbIp = NetUtil.WebResultParseData(result, "dbip");
-            license.RegisterDbName = NetUtil.WebResultParseData(result, "dbname");
-            license.IsDemoUser = NetUtil.WebResultParseData(result, "demo") == "1";
             license.sLoginPass = _pwd;
-
-            DateTime expirationDate;
-            int userNum;
-            if (DateTime.TryParse(NetUtil.WebResultParseData(result, "edate"), out expirationDate)) license.ExpirationDate = expirationDate;
-            if (int.TryParse(NetUtil.WebResultParseData(result, "usernum"), out userNum)) license.UserLicenseNum = userNum;
 
             // 사용기한 검사
             if (license.ExpirationDate < DateTime.Today)
@@ -169,7 +171,7 @@ namespace J3Main
             }
 
             GVar.License = license;
-            license.SetLicenseOptions(NetUtil.WebResultParseData(result, "options"));
+            license.SetLicenseOptions(string.Empty);
             return true;
         }
 
@@ -202,6 +204,20 @@ namespace J3Main
             {
                 GMod.CheckCapsLock(txtLoginPasswd);
             }
+        }
+    }
+
+    /// <summary>
+    /// 회원 로그인 응답("[ok];id=..")의 라이선스: 등록 ID와 그 DB(j3_ID). 응답이 [ok]가 아니거나 id가 없으면 null.
+    /// </summary>
+    static class LoginReply
+    {
+        internal static LicenseInfo Read(string _result)
+        {
+            string id = _result.StartsWith("[ok]") ? NetUtil.WebResultParseData(_result, "id") : string.Empty;
+            if (id == string.Empty)
+                return null;
+            return new LicenseInfo { RegisterID = id, RegisterDbName = "j3_" + id };
         }
     }
 }
