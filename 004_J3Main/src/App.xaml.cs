@@ -372,6 +372,12 @@ namespace J3Main
 				return false;
 			}
 
+			// (고객사 변경) 외부 DB 연결: 그 고객사의 쇼핑몰 DB (ModBrinelixProc, 상품/거래처 동기화)
+			if (GVar.ConfigDB.AddonBrinelix1937Yn)
+			{
+				OpenMainDb_Brinelix();
+			}
+
 			if (J3Main.Properties.Settings.Default.Order_Alert)
 			{
 				// 계약이 없으면 무시
