@@ -156,21 +156,8 @@ namespace J3Main
                 this.mnuSaleOrderSave_Frame.Header = "수주 등록 [문틀]";
             }
 
-            // Must come before DoWindowLoaded so that code resolving
-            // Application.Current.MainWindow (for example the WaitDialog owner) gets this window.
-            Application.Current.MainWindow = this;
-            this.DoWindowLoaded();
-
-            // Set only after DoWindowLoaded, so tree items expanded or collapsed during loading
-            // are not saved back to the user config.
-            this.m_isFinishLoadedEvent = true;
-
-
-            // 프로그램 Log
-            GMod.WriteUserLog("◈로그인(PC:" + GVar.MyPC.MyComputerName + ")");
-
             // These menus are hidden by default and shown only for the JHService add-on, which
-            // also hides the daily stock menu.
+            // also hides the daily stock menu. Before DoWindowLoaded, whose tree menu copies the visible items.
             this.SeparatorJego.Visibility = System.Windows.Visibility.Collapsed;
             this.mnuStockTypeList.Visibility = System.Windows.Visibility.Collapsed;
             this.mnuWmsEnBloc.Visibility = Visibility.Collapsed;
@@ -191,6 +178,20 @@ namespace J3Main
                 mnuOCRReport.Visibility = Visibility.Visible;
                 mnuOCRLine.Visibility = Visibility.Visible;
             }
+
+            // Must come before DoWindowLoaded so that code resolving
+            // Application.Current.MainWindow (for example the WaitDialog owner) gets this window.
+            Application.Current.MainWindow = this;
+            this.DoWindowLoaded();
+
+            // Set only after DoWindowLoaded, so tree items expanded or collapsed during loading
+            // are not saved back to the user config.
+            this.m_isFinishLoadedEvent = true;
+
+
+            // 프로그램 Log
+            GMod.WriteUserLog("◈로그인(PC:" + GVar.MyPC.MyComputerName + ")");
+
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)
