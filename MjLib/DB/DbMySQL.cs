@@ -121,14 +121,14 @@ namespace MjLib.DB
 			return GetRowCount("information_schema.PROCESSLIST", where, _isShowErrMsg);
 		}
 
-		/// <summary>Ends up to _count of this database's other connections that have slept at least _sleepTimeOut seconds, the longest sleeping first.</summary>
+		/// <summary>Ends up to _count of this database's other sleeping connections, the longest sleeping first; with _sleepTimeOut above 0 only those the licence count still counts (idle less than that).</summary>
 		/// <returns>끊은 접속 수</returns>
 		public int KillSleepProcess(int _sleepTimeOut, int _count, bool _isShowErrMsg)
 		{
 			if (_count <= 0)
 				return 0;
-			string sql = string.Format("SELECT `ID` FROM information_schema.PROCESSLIST WHERE {0} AND `COMMAND` = 'Sleep' AND `TIME` >= {1} AND `ID` <> CONNECTION_ID() ORDER BY `TIME` DESC LIMIT {2}",
-				ProcessWhere(), Math.Max(_sleepTimeOut, 0), _count);
+			string sql = string.Format("SELECT `ID` FROM information_schema.PROCESSLIST WHERE {0} AND `COMMAND` = 'Sleep'{1} AND `ID` <> CONNECTION_ID() ORDER BY `TIME` DESC LIMIT {2}",
+				ProcessWhere(), _sleepTimeOut > 0 ? " AND `TIME` < " + _sleepTimeOut : "", _count);
 			DataTable dt = GetDataTable(sql, _isShowErrMsg);
 			if (dt == null)
 				return 0;

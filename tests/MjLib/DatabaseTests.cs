@@ -168,7 +168,7 @@ namespace Tests.MjLibTests
 				Assert.Equal(2, first.GetConnectUsersCount(0, false));
 				System.Threading.Thread.Sleep(1100);
 				Assert.Equal(1, first.GetConnectUsersCount(1, false));
-				Assert.Equal(1, first.KillSleepProcess(1, 10, false));
+				Assert.Equal(1, first.KillSleepProcess(0, 10, false));
 				Assert.Equal(1, first.GetConnectUsersCount(0, false));
 				first.CloseDB(true);
 				second.CloseDB(true);
