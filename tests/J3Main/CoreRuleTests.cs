@@ -1,6 +1,8 @@
 // J3Main's core rules that run without a window: the member login reply (LoginReply), freeing a seat
-// as the "too many users" dialog does (DbMySQL.KillSleepProcess with the licence's sleep timeout), ...
+// as the "too many users" dialog does (DbMySQL.KillSleepProcess with the licence's sleep timeout), detail
+// numbers within their group (TableBase.GetNewDtlSeq through CustomerContactTable and NormGroupItemTable), ...
 using System;
+using System.Data;
 using J3Main;
 using J3Main.DbObject;
 using MjLib.DB;
@@ -48,5 +50,26 @@ namespace Tests.J3MainTests
 				TestDb.Exec("DROP DATABASE " + name);
 			}
 		}
-	}
+	
+		[Fact]
+		public void DetailNumbersCountWithinTheirGroup()
+		{
+			J3App.Open("CREATE TABLE IF NOT EXISTS customer_contact (ccode INT NOT NULL, seq INT NOT NULL, dept_nm VARCHAR(50), name VARCHAR(50), title VARCHAR(50), duty VARCHAR(50), telno VARCHAR(30), hpno VARCHAR(30), faxno VARCHAR(30), email VARCHAR(100), remarks VARCHAR(200), tax_hpno VARCHAR(30), tax_email VARCHAR(100), data_created DATETIME, data_creator INT, data_updater INT, PRIMARY KEY (ccode, seq))",
+				"CREATE TABLE IF NOT EXISTS norm_group_item (code INT AUTO_INCREMENT PRIMARY KEY, ngcode INT NOT NULL, seq INT NOT NULL, item_name VARCHAR(30), data_created DATETIME, data_creator INT, data_updater INT)");
+			CustomerContactTable contacts = new CustomerContactTable(GVar.Db);
+			NormGroupItemTable items = new NormGroupItemTable(GVar.Db);
+			DataTable dtContact = GVar.Db.GetEmptyDataTable("customer_contact"), dtItem = GVar.Db.GetEmptyDataTable("norm_group_item");
+			foreach (string name in new[] { "kim", "lee" })
+			{
+				DataRow c = contacts.GetNewRow(dtContact);
+				c["ccode"] = 501; c["name"] = name; c["email"] = c["tax_email"] = name + "@b.kr"; c["data_creator"] = 1; c["data_updater"] = 1;
+				Assert.True(contacts.InsertRow(c));
+				DataRow i = items.GetNewRow(dtItem);
+				i["ngcode"] = 31; i["item_name"] = name; i["data_creator"] = 1; i["data_updater"] = 1;
+				Assert.True(items.InsertRow(i));
+			}
+			Assert.Equal("1,2", TestDb.Scalar("SELECT GROUP_CONCAT(seq ORDER BY seq) FROM customer_contact WHERE ccode = 501"));
+			Assert.Equal("1,2", TestDb.Scalar("SELECT GROUP_CONCAT(seq ORDER BY seq) FROM norm_group_item WHERE ngcode = 31"));
+		}
+}
 }

@@ -440,17 +440,15 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
-		/// 상세 일련번호: Row에 자리(KeyField2)가 정해져 있으면(중간 삽입) 그 값, 아니면 같은 마스터(KeyField) 안의
-		/// 최대값+1 (_seqField, _sqlWhere로 바꿀 수 있음)
+		/// 상세 일련번호: Row에 자리(_seqField, 기본 KeyField2)가 정해져 있으면(중간 삽입) 그 값, 아니면 같은
+		/// 묶음(_groupField, 기본 KeyField) 안의 최대값+1
 		/// </summary>
-		protected int GetNewDtlSeq(DataRow _dtRow, string _seqField = "", string _sqlWhere = "")
+		protected int GetNewDtlSeq(DataRow _dtRow, string _groupField = "", string _seqField = "")
 		{
 			string seqField = string.IsNullOrEmpty(_seqField) ? KeyField2 : _seqField;
-			if (IsMidInsertedRow(_dtRow)) return ToInt(_dtRow[seqField]);
+			if (ToInt(_dtRow[seqField]) > 0) return ToInt(_dtRow[seqField]);
 
-			string where = KeyWhere(_dtRow, KeyField);
-			if (!string.IsNullOrEmpty(_sqlWhere)) where += " AND " + _sqlWhere;
-			return m_db.GetNextSeq(TableName, seqField, where);
+			return m_db.GetNextSeq(TableName, seqField, KeyWhere(_dtRow, string.IsNullOrEmpty(_groupField) ? KeyField : _groupField));
 		}
 
 		/// <summary>
