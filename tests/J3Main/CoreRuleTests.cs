@@ -1,6 +1,7 @@
 // J3Main's core rules that run without a window: the member login reply (LoginReply), freeing a seat
 // as the "too many users" dialog does (DbMySQL.KillSleepProcess with the licence's sleep timeout), detail
-// numbers within their group (TableBase.GetNewDtlSeq through CustomerContactTable and NormGroupItemTable), ...
+// numbers within their group (TableBase.GetNewDtlSeq through CustomerContactTable and NormGroupItemTable), a
+// slip's required codes (TableBase.IsValidCaseRequired through SaleMstTable), ...
 using System;
 using System.Data;
 using J3Main;
@@ -70,6 +71,19 @@ namespace Tests.J3MainTests
 			}
 			Assert.Equal("1,2", TestDb.Scalar("SELECT GROUP_CONCAT(seq ORDER BY seq) FROM customer_contact WHERE ccode = 501"));
 			Assert.Equal("1,2", TestDb.Scalar("SELECT GROUP_CONCAT(seq ORDER BY seq) FROM norm_group_item WHERE ngcode = 31"));
+		}
+
+		[Fact]
+		public void ASlipWhoseCustomerWasNeverChosenIsRefused()
+		{
+			J3App.Open("CREATE TABLE IF NOT EXISTS sale_m (midx INT AUTO_INCREMENT PRIMARY KEY, dealdate DATE NOT NULL, dealseq INT NOT NULL DEFAULT 0, dealnum VARCHAR(30) NOT NULL DEFAULT '', ccode INT NOT NULL, ocode INT NOT NULL, input_type TINYINT NOT NULL DEFAULT 0, receipt_yn TINYINT(1) NOT NULL DEFAULT 0, receipt_date DATETIME NULL, receipt_publisher INT NOT NULL DEFAULT 0, remarks VARCHAR(500) NOT NULL DEFAULT '', data_created DATETIME NULL, data_creator INT NOT NULL DEFAULT 0, data_updated TIMESTAMP NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP, data_updater INT NOT NULL DEFAULT 0)");
+			SaleMstTable table = new SaleMstTable(GVar.Db, BizMode.SALE);
+			DataRow row = table.GetNewRow(table.GetEmptyDataTable());
+			row["dealdate"] = new DateTime(2031, 3, 5);
+
+			Assert.Equal(0, row["ccode"]);   // the screens read a new row's codes as numbers
+			Assert.False(table.IsValidInput(SaveMode.ADDNEW, row));
+			Assert.Equal("ccode", table.LastInvalidErrField);
 		}
 }
 }

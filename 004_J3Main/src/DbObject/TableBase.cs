@@ -264,7 +264,9 @@ namespace J3Main.DbObject
 		/// </summary>
 		protected bool IsValidCaseRequired(string _caption, string _field, DataRow _dtRow)
 		{
-			if (IsEmptyValue(_dtRow[_field]))
+			// A number code (ccode, pcode, ocode...) starts at 0 in a new row (GetNewRow): 0 is no code chosen.
+			object value = _dtRow[_field];
+			if (IsEmptyValue(value) || (_field.Contains("code") && !(value is string) && Convert.ToString(value) == "0"))
 				return SetInvalid(InvalidErrorType.REQUIRED, _field, _caption);
 			return true;
 		}
