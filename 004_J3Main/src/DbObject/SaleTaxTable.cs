@@ -65,28 +65,28 @@ namespace J3Main.DbObject
         /// </summary>
         public bool PosDelTax(Database _db, int _saleMidx)
         {
-            DbParameter[] sale = { _db.CreateDbParameter("@midx", _saleMidx) };
-            object taxno = _db.ExecuteScalarObject("SELECT MAX(taxno) FROM sale_d WHERE midx = @midx", sale);
-            if (taxno == null || taxno == DBNull.Value || Convert.ToInt32(taxno) <= 0)
-                return true;
-
-            DbParameter[] tax = { _db.CreateDbParameter("@taxno", taxno) };
-            _db.ExecuteNonQuery("UPDATE sale_d SET taxno = 0, data_updated = data_updated WHERE taxno = @taxno", tax);
-            _db.ExecuteNonQuery("DELETE FROM sale_tax_d WHERE midx = @taxno", new DbParameter[] { _db.CreateDbParameter("@taxno", taxno) });
-            return _db.ExecuteNonQuery("DELETE FROM sale_tax_m WHERE midx = @taxno", new DbParameter[] { _db.CreateDbParameter("@taxno", taxno) }) >= 0;
+            // 과세구분마다 한 장씩이므로 전표의 세금계산서를 모두 지운다
+            string taxnos = "SELECT taxno FROM sale_d WHERE midx = @midx AND taxno > 0";
+            _db.ExecuteNonQuery("DELETE FROM sale_tax_d WHERE midx IN (" + taxnos + ")", new DbParameter[] { _db.CreateDbParameter("@midx", _saleMidx) });
+            int deleted = _db.ExecuteNonQuery("DELETE FROM sale_tax_m WHERE midx IN (" + taxnos + ")", new DbParameter[] { _db.CreateDbParameter("@midx", _saleMidx) });
+            _db.ExecuteNonQuery("UPDATE sale_d SET taxno = 0, data_updated = data_updated WHERE midx = @midx AND taxno > 0", new DbParameter[] { _db.CreateDbParameter("@midx", _saleMidx) });
+            return deleted >= 0;
         }
 
         /// <summary>
         /// 쇼핑몰 주문의 매출 전표(_saleMidx)로 세금계산서를 발행한다 (내부 발행).
         /// </summary>
+        /// <param name="_result">주문의 오류 목록에 남길 말: 국세청(오픈넷) 전송을 고른 경우, 여기서는 내부 발행만 한다는 것</param>
         public bool ShopMallTax(Database _db, int _saleMidx, out string _result, bool _isOpenNet, bool _isPointExpire)
         {
-            _result = string.Empty;
+            // 오픈넷 전송(포인트 정액제 여부 _isPointExpire 포함)은 세금계산서 화면의 전송으로 한다.
+            _result = _isOpenNet ? "내부발행만 처리됩니다." : string.Empty;
             return IssueForSale(_db, _saleMidx, string.Empty) > 0;
         }
 
         /// <summary>
-        /// 매출 전표의 줄들로 세금계산서(영수, 과세)를 만들고 줄에 taxno를 남긴다. 이미 발행된 전표는 그대로.
+        /// 매출 전표의 줄들로 세금계산서(영수)를 줄의 과세구분(과세/면세/영세)마다 한 장씩 만들고 줄에 taxno를 남긴다.
+        /// 이미 발행된 전표는 그대로.
         /// </summary>
         /// <returns>세금계산서 midx (실패 -1, 이미 있으면 그 번호)</returns>
         private int IssueForSale(Database _db, int _saleMidx, string _remarks)
@@ -99,44 +99,49 @@ namespace J3Main.DbObject
             object ocode = _db.ExecuteScalarObject("SELECT ocode FROM sale_m WHERE midx = @midx", new DbParameter[] { _db.CreateDbParameter("@midx", _saleMidx) });
             object ccode = _db.ExecuteScalarObject("SELECT ccode FROM sale_m WHERE midx = @midx", new DbParameter[] { _db.CreateDbParameter("@midx", _saleMidx) });
             object dealdate = _db.ExecuteScalarObject("SELECT dealdate FROM sale_m WHERE midx = @midx", new DbParameter[] { _db.CreateDbParameter("@midx", _saleMidx) });
-            if (ocode == null || ccode == null || dealdate == null || dealdate == DBNull.Value) return -1;
+            DataTable taxTypes = _db.GetDataTable("SELECT DISTINCT tax_type FROM sale_d WHERE midx = @midx", new DbParameter[] { _db.CreateDbParameter("@midx", _saleMidx) });
+            if (ocode == null || ccode == null || dealdate == null || dealdate == DBNull.Value || taxTypes == null) return -1;
 
-            // 일련번호는 사업장·연도별, 발행번호는 권(001~999)별
-            DateTime writeDate = Convert.ToDateTime(dealdate);
-            int taxSn = MaxNo(_db, "taxsn", ocode, writeDate.Year, null) + 1;
-            int bookNo1 = Math.Max(MaxNo(_db, "bookno1", ocode, writeDate.Year, null), 1);
-            int bookNo2 = MaxNo(_db, "bookno2", ocode, writeDate.Year, bookNo1) + 1;
-            if (bookNo2 > 999)
+            int taxMidx = -1;
+            foreach (DataRow taxType in taxTypes.Rows)
             {
-                bookNo1++;
-                bookNo2 = 1;
+                // 일련번호는 사업장·연도별, 발행번호는 권(001~999)별
+                DateTime writeDate = Convert.ToDateTime(dealdate);
+                int taxSn = MaxNo(_db, "taxsn", ocode, writeDate.Year, null) + 1;
+                int bookNo1 = Math.Max(MaxNo(_db, "bookno1", ocode, writeDate.Year, null), 1);
+                int bookNo2 = MaxNo(_db, "bookno2", ocode, writeDate.Year, bookNo1) + 1;
+                if (bookNo2 > 999)
+                {
+                    bookNo1++;
+                    bookNo2 = 1;
+                }
+
+                int userCode = GVar.LoginUser.UserCode;
+                if (_db.ExecuteNonQuery("INSERT INTO sale_tax_m (ocode, taxsn, bookno1, bookno2, immd_yn, tax_type, ccode, writedate, issue_dttime, blank, remarks,"
+                    + " recved_yn, card_yn, etax_appv_no, etax_srvc_no, cng_reason, data_created, data_creator, data_updater)"
+                    + " VALUES (@ocode, @taxsn, @bookno1, @bookno2, 1, @tax_type, @ccode, @writedate, NOW(), 0, @remarks, @recved_yn, @card_yn, '', '', '', NOW(), @user, @user)",
+                    new DbParameter[] {
+                        _db.CreateDbParameter("@ocode", ocode), _db.CreateDbParameter("@taxsn", taxSn),
+                        _db.CreateDbParameter("@bookno1", bookNo1), _db.CreateDbParameter("@bookno2", bookNo2),
+                        _db.CreateDbParameter("@tax_type", taxType["tax_type"]), _db.CreateDbParameter("@ccode", ccode),
+                        _db.CreateDbParameter("@writedate", writeDate.Date), _db.CreateDbParameter("@remarks", _remarks),
+                        _db.CreateDbParameter("@recved_yn", (int)TaxRigthType.REC), _db.CreateDbParameter("@card_yn", (int)TaxCardType.GENERAL),
+                        _db.CreateDbParameter("@user", userCode) }) <= 0)
+                    return -1;
+
+                taxMidx = _db.GetLastInsertID();
+                DbParameter[] link = { _db.CreateDbParameter("@taxno", taxMidx), _db.CreateDbParameter("@midx", _saleMidx), _db.CreateDbParameter("@user", userCode), _db.CreateDbParameter("@tax_type", taxType["tax_type"]) };
+                if (_db.ExecuteNonQuery("INSERT INTO sale_tax_d (midx, seq, dealdate, pname, pnorm, unit, qty, price, sup_amt, vat, remarks, data_created, data_creator, data_updater)"
+                    + " SELECT @taxno, d.seq, m.dealdate, d.pname, d.pnorm, p.unit, d.qty, d.price, d.sup_amt, d.vat, '', NOW(), @user, @user"
+                    + " FROM (sale_d AS d INNER JOIN sale_m AS m ON d.midx = m.midx) INNER JOIN product_m AS p ON d.pcode = p.code WHERE d.midx = @midx AND d.tax_type = @tax_type", link) <= 0)
+                {
+                    _db.ExecuteNonQuery("DELETE FROM sale_tax_m WHERE midx = @taxno", new DbParameter[] { _db.CreateDbParameter("@taxno", taxMidx) });
+                    return -1;
+                }
+
+                _db.ExecuteNonQuery("UPDATE sale_d SET taxno = @taxno, data_updated = data_updated WHERE midx = @midx AND tax_type = @tax_type",
+                    new DbParameter[] { _db.CreateDbParameter("@taxno", taxMidx), _db.CreateDbParameter("@midx", _saleMidx), _db.CreateDbParameter("@tax_type", taxType["tax_type"]) });
             }
-
-            int userCode = GVar.LoginUser.UserCode;
-            if (_db.ExecuteNonQuery("INSERT INTO sale_tax_m (ocode, taxsn, bookno1, bookno2, immd_yn, tax_type, ccode, writedate, issue_dttime, blank, remarks,"
-                + " recved_yn, card_yn, etax_appv_no, etax_srvc_no, cng_reason, data_created, data_creator, data_updater)"
-                + " VALUES (@ocode, @taxsn, @bookno1, @bookno2, 1, @tax_type, @ccode, @writedate, NOW(), 0, @remarks, @recved_yn, @card_yn, '', '', '', NOW(), @user, @user)",
-                new DbParameter[] {
-                    _db.CreateDbParameter("@ocode", ocode), _db.CreateDbParameter("@taxsn", taxSn),
-                    _db.CreateDbParameter("@bookno1", bookNo1), _db.CreateDbParameter("@bookno2", bookNo2),
-                    _db.CreateDbParameter("@tax_type", (int)TaxTypeEnum.SALE), _db.CreateDbParameter("@ccode", ccode),
-                    _db.CreateDbParameter("@writedate", writeDate.Date), _db.CreateDbParameter("@remarks", _remarks),
-                    _db.CreateDbParameter("@recved_yn", (int)TaxRigthType.REC), _db.CreateDbParameter("@card_yn", (int)TaxCardType.GENERAL),
-                    _db.CreateDbParameter("@user", userCode) }) <= 0)
-                return -1;
-
-            int taxMidx = _db.GetLastInsertID();
-            DbParameter[] link = { _db.CreateDbParameter("@taxno", taxMidx), _db.CreateDbParameter("@midx", _saleMidx), _db.CreateDbParameter("@user", userCode) };
-            if (_db.ExecuteNonQuery("INSERT INTO sale_tax_d (midx, seq, dealdate, pname, pnorm, unit, qty, price, sup_amt, vat, remarks, data_created, data_creator, data_updater)"
-                + " SELECT @taxno, d.seq, m.dealdate, d.pname, d.pnorm, p.unit, d.qty, d.price, d.sup_amt, d.vat, '', NOW(), @user, @user"
-                + " FROM (sale_d AS d INNER JOIN sale_m AS m ON d.midx = m.midx) INNER JOIN product_m AS p ON d.pcode = p.code WHERE d.midx = @midx", link) <= 0)
-            {
-                _db.ExecuteNonQuery("DELETE FROM sale_tax_m WHERE midx = @taxno", new DbParameter[] { _db.CreateDbParameter("@taxno", taxMidx) });
-                return -1;
-            }
-
-            _db.ExecuteNonQuery("UPDATE sale_d SET taxno = @taxno, data_updated = data_updated WHERE midx = @midx",
-                new DbParameter[] { _db.CreateDbParameter("@taxno", taxMidx), _db.CreateDbParameter("@midx", _saleMidx) });
             return taxMidx;
         }
 
