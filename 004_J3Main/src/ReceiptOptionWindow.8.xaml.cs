@@ -317,27 +317,58 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Shows or hides one option item for the form type _iTypeValue. A type is hidden when it
-        /// is not in arrFormType; a custom type (over 1000) counts as the built-in form of its
-        /// stored paper layout. The combo's selected index is captured first because
+        /// The form a custom form (receipt_custom.r_type) is, in the per-form rules below; the values are not in
+        /// the sources, so the members are numbered in the order the rules name them.
+        /// </summary>
+        private enum ReceiptFormType { 거래명세서, 약식출고증, 바코드라벨, 출고증 }
+
+        /// <summary>
+        /// Shows or hides one option item for the form type _iTypeValue. A built-in type is hidden
+        /// when it is not in arrFormType. Custom types (over 1000) start visible and are then
+        /// adjusted by their stored r_type. The combo's selected index is captured first because
         /// changing visibility can affect the selection. It is restored afterwards, but if the
         /// selected item itself became hidden, the selection falls back to index 0.
         /// </summary>
         private void SetViewComboBoxItem(List<cmbFormType> arrFormType, ComboBoxItem _item, cmbFormType _iTypeValue)
         {
+            DataTable dtTmp = null;
+            int iTypeValue = -1;
             var iSelectIndex = ((ComboBox) ItemsControl.ItemsControlFromItemContainer(_item)).SelectedIndex;
 
-            // A custom form (over 1000) counts as the built-in form of its paper layout
-            // (receipt_custom.r_type % 100), so it offers the items that form offers.
-            cmbFormType formType = _iTypeValue;
+            _item.Visibility = (arrFormType.Contains(_iTypeValue) == false && (int) _iTypeValue <= 1000)
+                                   ? Visibility.Collapsed
+                                   : Visibility.Visible;
+
+            // Only custom forms are looked up. iTypeValue stays -1 for built-in ones, so the
+            // switch below falls through to default.
             if ((int) _iTypeValue > 1000)
+                dtTmp = GVar.Db.GetDataTable("SELECT r_type, nidx FROM receipt_custom WHERE nidx = "
+                                             + ((int) _iTypeValue - 1000), true, false);
+            if (dtTmp != null) iTypeValue = int.Parse(dtTmp.Rows[0]["r_type"].ToString());
+            switch (iTypeValue)
             {
-                DataTable dtTmp = GVar.Db.GetDataTable("SELECT r_type, nidx FROM receipt_custom WHERE nidx = "
-                                                       + ((int) _iTypeValue - 1000), true, false);
-                if (dtTmp != null && dtTmp.Rows.Count > 0)
-                    formType = GetLayoutFormType(GMod.ConvertToInt(dtTmp.Rows[0]["r_type"].ToString()));
+                case (int) ReceiptFormType.거래명세서:
+                    _item.Visibility = Visibility.Collapsed;
+                    break;
+                case (int) ReceiptFormType.약식출고증:
+                    _item.Visibility = Visibility.Visible;
+                    break;
+                case (int) ReceiptFormType.바코드라벨:
+                    // Only the specific barcode-label and slip memo items are affected by these
+                    // form types. Other items keep the visibility decided above.
+                    if (_item == cmbBacodeLabel)
+                        cmbBacodeLabel.Visibility = Visibility.Collapsed;
+                    break;
+                case (int) ReceiptFormType.출고증:
+                    if (_item == cmbSlipCustMemo)
+                    {
+                        cmbSlipCustMemo.Visibility = Visibility.Collapsed;
+                        cmbSlipCustBigo.Visibility = Visibility.Collapsed;
+                    }
+                    break;
+                default:
+                    break;
             }
-            _item.Visibility = arrFormType.Contains(formType) ? Visibility.Visible : Visibility.Collapsed;
 
             if (_item.Visibility == Visibility.Visible)
                 ((ComboBox) ItemsControl.ItemsControlFromItemContainer(_item)).SelectedIndex = iSelectIndex;
@@ -356,19 +387,40 @@ namespace J3Main
         /// </summary>
         private void setVisibilityComboBoxItem(List<cmbFormType> arrFormType, ComboBoxItem _item, cmbFormType _iTypeValue)
         {
+            DataTable dtTmp = null;
+            int iTypeValue = -1;
             var iSelectIndex = ((ComboBox) ItemsControl.ItemsControlFromItemContainer(_item)).SelectedIndex;
 
-            // A custom form (over 1000) counts as the built-in form of its paper layout
-            // (receipt_custom.r_type % 100), so it offers the items that form offers.
-            cmbFormType formType = _iTypeValue;
+            _item.Visibility = (arrFormType.Contains(_iTypeValue) == false && (int) _iTypeValue <= 1000)
+                                   ? Visibility.Collapsed
+                                   : Visibility.Visible;
+
             if ((int) _iTypeValue > 1000)
+                dtTmp = GVar.Db.GetDataTable("SELECT r_type, nidx FROM receipt_custom WHERE nidx = "
+                                             + ((int) _iTypeValue - 1000), true, false);
+            if (dtTmp != null) iTypeValue = int.Parse(dtTmp.Rows[0]["r_type"].ToString());
+            switch (iTypeValue)
             {
-                DataTable dtTmp = GVar.Db.GetDataTable("SELECT r_type, nidx FROM receipt_custom WHERE nidx = "
-                                                       + ((int) _iTypeValue - 1000), true, false);
-                if (dtTmp != null && dtTmp.Rows.Count > 0)
-                    formType = GetLayoutFormType(GMod.ConvertToInt(dtTmp.Rows[0]["r_type"].ToString()));
+                case (int) ReceiptFormType.거래명세서:
+                    _item.Visibility = Visibility.Collapsed;
+                    break;
+                case (int) ReceiptFormType.약식출고증:
+                    _item.Visibility = Visibility.Visible;
+                    break;
+                case (int) ReceiptFormType.바코드라벨:
+                    if (_item == cmbBacodeLabel)
+                        cmbBacodeLabel.Visibility = Visibility.Collapsed;
+                    break;
+                case (int) ReceiptFormType.출고증:
+                    if (_item == cmbSlipCustMemo)
+                    {
+                        cmbSlipCustMemo.Visibility = Visibility.Collapsed;
+                        cmbSlipCustBigo.Visibility = Visibility.Collapsed;
+                    }
+                    break;
+                default:
+                    break;
             }
-            _item.Visibility = arrFormType.Contains(formType) ? Visibility.Visible : Visibility.Collapsed;
 
             if (_item.Visibility == Visibility.Visible)
                 ((ComboBox) ItemsControl.ItemsControlFromItemContainer(_item)).SelectedIndex = iSelectIndex;
