@@ -108,7 +108,8 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Checks that the server answers for path; outMsg gets the server's answer when it doesn't.
+        /// Checks that the server answers for path; outMsg gets the server's answer when it doesn't, without its
+        /// status number ("550 service" gives "service", the not-subscribed answer DataLCBackUpWindow looks for).
         /// </summary>
         public bool GetRequest(string path, ref string outMsg)
         {
@@ -120,7 +121,7 @@ namespace J3Main
             catch (WebException ex)
             {
                 FtpWebResponse response = ex.Response as FtpWebResponse;
-                outMsg = response != null ? response.StatusDescription.Trim() : ex.Message;
+                outMsg = response != null ? System.Text.RegularExpressions.Regex.Replace(response.StatusDescription.Trim(), @"^\d{3}[ -]", "") : ex.Message;
                 return false;
             }
         }
