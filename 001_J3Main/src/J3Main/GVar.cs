@@ -19,16 +19,10 @@ namespace J3Main
         public static string MWAS_MJSOFT_URL { get { return ServerHost("MWAS_MJSOFT_URL", "<MWAS_MJSOFT_URL>"); } }
 
         /// <summary>
-        /// Member login server (web_membinfo.php): the "MDB_정품확인_2차" host, as J3Main's NetUtil uses it.
+        /// Member login server (LoginWebWindow posts web_membinfo.php here): as J3Main's GVar, the
+        /// "WAS_RALNETIA_URL" entry of server_address_setting.json, else the placeholder.
         /// </summary>
-        public static string WAS_RALNETIA_URL
-        {
-            get
-            {
-                ServerInfo si = ServerData.GetServerByName("MDB_정품확인_2차");
-                return (si != null && !string.IsNullOrEmpty(si.host) ? si.host : "203.0.113.12") + "/was_login";
-            }
-        }
+        public static string WAS_RALNETIA_URL { get { return ServerHost("WAS_RALNETIA_URL", "<WAS_RALNETIA_URL>"); } }
 
         private static string ServerHost(string _name, string _current)
         {
