@@ -264,7 +264,9 @@ namespace J3Main.DbObject
 		/// </summary>
 		protected bool IsValidCaseRequired(string _caption, string _field, DataRow _dtRow)
 		{
-			if (IsEmptyValue(_dtRow[_field]))
+			// A number code (ccode, pcode, ocode...) starts at 0 in a new row (GetNewRow): 0 is no code chosen.
+			object value = _dtRow[_field];
+			if (IsEmptyValue(value) || (_field.Contains("code") && !(value is string) && Convert.ToString(value) == "0"))
 				return SetInvalid(InvalidErrorType.REQUIRED, _field, _caption);
 			return true;
 		}
@@ -440,17 +442,15 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
-		/// 상세 일련번호: Row에 자리(KeyField2)가 정해져 있으면(중간 삽입) 그 값, 아니면 같은 마스터(KeyField) 안의
-		/// 최대값+1 (_seqField, _sqlWhere로 바꿀 수 있음)
+		/// 상세 일련번호: Row에 자리(_seqField, 기본 KeyField2)가 정해져 있으면(중간 삽입) 그 값, 아니면 같은
+		/// 묶음(_groupField, 기본 KeyField) 안의 최대값+1
 		/// </summary>
-		protected int GetNewDtlSeq(DataRow _dtRow, string _seqField = "", string _sqlWhere = "")
+		protected int GetNewDtlSeq(DataRow _dtRow, string _groupField = "", string _seqField = "")
 		{
 			string seqField = string.IsNullOrEmpty(_seqField) ? KeyField2 : _seqField;
-			if (IsMidInsertedRow(_dtRow)) return ToInt(_dtRow[seqField]);
+			if (ToInt(_dtRow[seqField]) > 0) return ToInt(_dtRow[seqField]);
 
-			string where = KeyWhere(_dtRow, KeyField);
-			if (!string.IsNullOrEmpty(_sqlWhere)) where += " AND " + _sqlWhere;
-			return m_db.GetNextSeq(TableName, seqField, where);
+			return m_db.GetNextSeq(TableName, seqField, KeyWhere(_dtRow, string.IsNullOrEmpty(_groupField) ? KeyField : _groupField));
 		}
 
 		/// <summary>
