@@ -1,6 +1,6 @@
 // MjLib.DB.DbSqlCe: the Database kind for a SQL Server Compact (.sdf) file, the PDA's database.
 // DbHost is the file's path; the password is the file's password. Here the provider is a stand-in
-// (stubs/SqlServerCe) that cannot open a file, so OpenDB answers false.
+// (stubs/SqlServerCe) that keeps the file as a SQLite database.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -30,7 +30,7 @@ namespace MjLib.DB
 					engine.CreateDatabase();
 				return true;
 			}
-			catch (Exception ex) when (ex is InvalidOperationException || ex is IOException || ex is UnauthorizedAccessException)
+			catch (Exception ex) when (ex is InvalidOperationException || ex is IOException || ex is UnauthorizedAccessException || ex is DbException)
 			{
 				MsgBox.ShowError(ex.Message, Resources.MSG_DB_ERROR);
 				return false;
