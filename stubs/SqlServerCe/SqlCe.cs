@@ -148,6 +148,9 @@ namespace System.Data.SqlServerCe
 			Type t = GetFieldType(ordinal);
 			if (v == DBNull.Value || t.IsInstanceOfType(v))
 				return v;
+			// '' written into a number or date column reads as 0 or 1900-01-01 in SQL Server Compact.
+			if (v is string s && s.Trim().Length == 0)
+				v = t == typeof(DateTime) ? (object)new DateTime(1900, 1, 1) : 0;
 			return Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 		}
 		public override int GetValues(object[] values)

@@ -29,7 +29,7 @@ namespace Tests.MjLibTests
 
 			Assert.Equal(1, db.ExecuteNonQuery(" INSERT INTO sendinfo (code, last_send_date) VALUES (1,  '2024-05-06 07:08:09' ) "));
 			Assert.Equal(1, db.ExecuteNonQuery("INSERT INTO stock_move (dealdate, pcode, qty) VALUES ('2016-05-13', 7, 2.5)"));
-			Assert.Equal(1, db.ExecuteNonQuery("INSERT INTO stock_move (dealdate, qty) VALUES ('2016-05-14', -1)"));
+			Assert.Equal(1, db.ExecuteNonQuery("INSERT INTO stock_move (dealdate, qty) VALUES ('', -1)"));
 			Assert.Equal(1, db.ExecuteNonQuery(" UPDATE stock_move SET trans_yn = 1 WHERE nidx = 2"));
 
 			DataRow info = db.GetDataTable(" SELECT * FROM sendinfo WHERE code = 1 ", true, false).Rows[0];
@@ -44,7 +44,10 @@ namespace Tests.MjLibTests
 			Assert.Equal(7, move["pcode"]);
 			Assert.Equal(2.5, move["qty"]);
 			Assert.Equal(DateTime.Today, ((DateTime)move["data_updated"]).Date);
-			Assert.Equal(0, db.GetDataTable(" SELECT * FROM stock_move WHERE nidx = 2", true, false).Rows[0]["pcode"]);
+			// '' in a number or date column reads as SQL Server Compact reads it
+			DataRow blank = db.GetDataTable(" SELECT * FROM stock_move WHERE nidx = 2", true, false).Rows[0];
+			Assert.Equal(0, blank["pcode"]);
+			Assert.Equal(new DateTime(1900, 1, 1), blank["dealdate"]);
 			Assert.Equal("2", db.ExecuteScalar("SELECT COUNT(*) FROM stock_move"));
 			Assert.Equal(1, db.ExecuteNonQuery("INSERT INTO receive (amount) VALUES (5000)"));
 			Assert.Equal("1", db.ExecuteScalar("SELECT nidx FROM receive"));
