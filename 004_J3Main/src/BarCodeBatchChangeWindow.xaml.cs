@@ -12,6 +12,7 @@ using J3Main.BaseClasses;
 using System.Data;
 using MjLib.DB;
 using MjWpfForms.ZipCode;
+using Oracle.ManagedDataAccess.Client;
 
 
 

@@ -15,6 +15,7 @@ using J3Main.Modules;
 using J3Main.Properties;
 using MjWpfControls;
 using MjWpfForms;
+using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

@@ -1,4 +1,5 @@
 using MjLib;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Data;
 using System.Linq;

@@ -6,6 +6,7 @@ namespace J3Main
     using MjLib;
     using MjWpfControls;
     using MjWpfForms;
+    using Oracle.ManagedDataAccess.Client;
     using System;
     using System.Data;
     using System.Resources;

@@ -3,6 +3,7 @@ using DevExpress.Xpf.Printing;
 using MjLib;
 using MjWpfControls;
 using Newtonsoft.Json;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Net.Http;
 using System.Runtime.CompilerServices;

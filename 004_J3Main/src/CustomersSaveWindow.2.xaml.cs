@@ -4,6 +4,7 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
 using MjWpfControls;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Data;
 using System.Windows;

@@ -7,6 +7,7 @@ using MjLib;
 using MjLib.DB;
 using MjWpfForms;
 using Newtonsoft.Json;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Data;
 using System.IO;

@@ -6,6 +6,7 @@ using MjLib;
 using J3Main.DbObject;
 using J3Main.Modules;
 using Newtonsoft.Json;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

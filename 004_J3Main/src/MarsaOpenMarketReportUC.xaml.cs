@@ -15,6 +15,7 @@ using System.Net.Http.Headers;
 
 using System.Data;
 using MjLib;
+using Oracle.ManagedDataAccess.Client;
 using MjWpfControls;
 using MjWpfForms;
 using J3Main.Modules;

@@ -12,6 +12,7 @@ using J3Main.BaseClasses;
 using J3Main.Properties;
 using MjLib;
 using MjWpfForms;
+using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

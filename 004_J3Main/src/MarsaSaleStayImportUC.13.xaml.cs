@@ -6,6 +6,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using MjLib;
 using MjWpfForms;
+using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

@@ -8,6 +8,7 @@ using MjLib.DB;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using MjWpfControls;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Text.RegularExpressions;
 using System.Windows;

@@ -4,6 +4,7 @@ using DevExpress.Xpf.Grid;
 using MjLib;
 using MjLib.DB;
 using MjWpfForms;
+using Oracle.ManagedDataAccess.Client;
 using System.Windows;
 using DevExpress.Xpf.Printing;
 using ICSharpCode.SharpZipLib.Zip;

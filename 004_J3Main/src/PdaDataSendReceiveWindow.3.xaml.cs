@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MjLib;
 using MjWpfForms;
+using Oracle.ManagedDataAccess.Client;
 
 using MjLib.DB;
 using ICSharpCode.SharpZipLib.Zip;

@@ -15,6 +15,7 @@ using MjWpfForms;
 using MjWpfControls;
 using System.Data.SqlClient;
 using AxKisPosAgentLib;
+using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

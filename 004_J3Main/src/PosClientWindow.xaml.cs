@@ -13,6 +13,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Timers;
 using System.Windows.Interop;
+using Oracle.ManagedDataAccess.Client;
 using System.IO;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;

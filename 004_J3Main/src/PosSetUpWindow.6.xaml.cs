@@ -4,6 +4,7 @@ using J3Main.UserControls;
 using MjWpfControls;
 using MjWpfForms;
 using Newtonsoft.Json;
+using Oracle.ManagedDataAccess.Client;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -6,6 +6,7 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Collections.Generic;
 using System.Data;

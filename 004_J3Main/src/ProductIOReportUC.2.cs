@@ -8,6 +8,7 @@ using MjLib;
 using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.ComponentModel;
 using System.Windows;

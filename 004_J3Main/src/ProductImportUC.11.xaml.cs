@@ -19,6 +19,7 @@ using System.Globalization;
 using DevExpress.Xpf.LayoutControl;
 using System.Data.Common;
 using DevExpress.XtraPrinting;
+using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

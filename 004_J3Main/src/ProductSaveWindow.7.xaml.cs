@@ -25,6 +25,7 @@ using DevExpress.Xpf.Grid;
 using MjLib.Email;
 using System.Net.Http;
 using WpfAnimatedGif;
+using Oracle.ManagedDataAccess.Client;
 
 namespace J3Main
 {

@@ -13,6 +13,7 @@ using MjWpfControls;
 using MjWpfForms;
 using J3Main.DbObject;
 using J3Main.Modules;
+using Oracle.ManagedDataAccess.Client;
 
 
 namespace J3Main

@@ -10,6 +10,7 @@ using System.Windows.Input;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.Properties;
+using Oracle.ManagedDataAccess.Client;
 using static J3Main.GMod;
 using MjWpfForms;
 using MjWpfControls;

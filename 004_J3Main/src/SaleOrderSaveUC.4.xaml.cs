@@ -14,6 +14,7 @@ using MjWpfForms.ZipCode;
 using NAudio.CoreAudioApi;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Oracle.ManagedDataAccess.Client;
 using OpenNETCF.Desktop.Communication;
 using System;
 using System.Data;

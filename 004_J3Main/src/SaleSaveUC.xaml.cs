@@ -11,6 +11,7 @@ using MjWpfForms;
 using MjWpfForms.ZipCode;
 using NAudio.MediaFoundation;
 using Newtonsoft.Json;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Collections;
 using System.Collections.Generic;

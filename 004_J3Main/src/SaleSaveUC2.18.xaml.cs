@@ -20,6 +20,7 @@ using J3Main.Properties;
 using J3Main.SerialAndDate;
 using J3Main.UserControls;
 using DevExpress.Xpf.Grid;
+using Oracle.ManagedDataAccess.Client;
 using OpenNETCF.Desktop.Communication;
 using AxKisPosAgentLib;
 using WpfAnimatedGif;

@@ -13,6 +13,7 @@ using MjLib.DB;
 using MjWpfControls;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
+using Oracle.ManagedDataAccess.Client;
 using J3Main.DbObject;
 
 namespace J3Main

@@ -5,6 +5,7 @@ using MjLib;
 using MjWpfControls;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Oracle.ManagedDataAccess.Client;
 using OpenNETCF.Desktop.Communication;
 using System;
 using System.Data;

@@ -17,6 +17,7 @@ using System.Windows.Controls.Primitives;
 using DevExpress.XtraScheduler;
 using OpenNETCF.Desktop.Communication;
 using System.Net.Mail;
+using Oracle.ManagedDataAccess.Client;
 
 #pragma warning disable 1591
 

@@ -7,6 +7,7 @@ using MjWpfControls;
 using MjWpfForms;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -23,6 +23,7 @@ using DevExpress.Xpf.TreeMap;
 using J3Main.BaseClasses;
 using J3Main.Modules;
 using J3Main.DbObject;
+using Oracle.ManagedDataAccess.Client;
 
 
 using System.Data;

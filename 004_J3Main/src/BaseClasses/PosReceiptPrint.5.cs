@@ -11,6 +11,7 @@ using System.Windows.Ink;
 using System.Text;
 using J3Main.Properties;
 using System.Security.Cryptography;
+using Oracle.ManagedDataAccess.Client;
 using ZXing;
 using System.Printing;
 using System.Windows.Xps;

@@ -8,6 +8,7 @@ using MjLib;
 using J3Main;
 using MjWpfForms;
 using MjWpfControls;
+using Oracle.ManagedDataAccess.Client;
 using J3Main.DbObject;
 
 namespace J3Main.BaseClasses

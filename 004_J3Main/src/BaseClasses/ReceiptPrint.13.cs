@@ -8,6 +8,7 @@ using MjLib;
 using MjWpfForms;
 using MjWpfForms.ZipCode;
 using Newtonsoft.Json;
+using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Collections.Concurrent;
 using System.Printing;

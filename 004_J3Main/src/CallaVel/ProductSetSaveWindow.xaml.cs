@@ -5,6 +5,7 @@ using System.Windows.Threading;
 using MjLib;
 using MjLib.DB;
 using MjWpfControls;
+using Oracle.ManagedDataAccess.Client;
 using static ICSharpCode.SharpZipLib.Zip.ExtendedUnixData;
 
 namespace J3Main

@@ -13,6 +13,7 @@ namespace J3Main.ZALRORIA
     using Modules;
     using static MjWpfControls.MjDataGrid;
     using MjWpfForms;
+    using Oracle.ManagedDataAccess.Client;
     using Properties;
 
     /// <summary>
