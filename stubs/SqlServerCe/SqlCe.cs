@@ -2,6 +2,7 @@
 // hand the work on to SQLite (Microsoft.Data.Sqlite): the .sdf "database file" is a SQLite file. The
 // SQL the PDA screens write in SQL Server Compact's dialect is turned into SQLite's (SqlCeDialect),
 // and read columns get the .NET type of their declared column type, as SQL Server Compact gives them.
+// A file password is not kept (this SQLite has no encryption); the program passes none.
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
