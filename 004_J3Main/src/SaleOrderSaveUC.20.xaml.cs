@@ -728,6 +728,7 @@ namespace J3Main
             tableView1.ShowingEditor += tableView1_ShowingEditor;
             dataGrid1.View = tableView1;
             #endregion
+            PlaceElements();
         }
     }
 }
