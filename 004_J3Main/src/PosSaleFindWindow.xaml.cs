@@ -56,6 +56,7 @@ namespace J3Main
 		public PosSaleFindWindow()
 		{
 			InitializeComponent();
+			ConnectEvents();
 			// -1 means no slip was selected. Callers read this after the window closes.
 			ResultMasterIdx = -1;
 			M_iReceiveType = 0;
