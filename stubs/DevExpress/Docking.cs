@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Xpf.Docking: a DockLayoutManager keeps its layout tree of groups and panels, activates and closes items and raises their events;
+// Stand-in for DevExpress.Xpf.Docking: a DockLayoutManager keeps its layout tree of groups and panels, activates, closes and hides items and raises their events;
 // it draws only plain WPF (its background, and its panels as the tabs of a TabControl, each with a close button where the panel may close).
 using System;
 using System.Collections.Generic;
@@ -169,6 +169,7 @@ namespace DevExpress.Xpf.Docking
 		public event DockItemClosedEventHandler DockItemClosed;
 		public event DockItemActivatedEventHandler DockItemActivated;
 		public event DockItemCancelEventHandler DockItemActivating;
+		public event DockItemCancelEventHandler DockItemHiding;
 		public event DockItemEventHandler DockItemHidden;
 		public event DockItemCancelEventHandler DockItemStartDocking;
 		public event ShowingDockMenuEventHandler ShowingMenu;
@@ -192,6 +193,12 @@ namespace DevExpress.Xpf.Docking
 			return !e.Cancel;
 		}
 		internal void RaiseActivated(BaseLayoutItem item, BaseLayoutItem oldItem) => DockItemActivated?.Invoke(this, new DockItemActivatedEventArgs(item, oldItem));
+		internal bool RaiseHiding(BaseLayoutItem item)
+		{
+			var e = new ItemCancelEventArgs(item);
+			DockItemHiding?.Invoke(this, e);
+			return !e.Cancel;
+		}
 		internal void RaiseHidden(BaseLayoutItem item) => DockItemHidden?.Invoke(this, new ItemEventArgs(item));
 	}
 
@@ -244,7 +251,7 @@ namespace DevExpress.Xpf.Docking
 			manager.RaiseClosed(item);
 			return true;
 		}
-		public bool Hide(BaseLayoutItem item) { manager.RaiseHidden(item); return true; }
+		public bool Hide(BaseLayoutItem item) { if (!manager.RaiseHiding(item)) return false; manager.RaiseHidden(item); return true; }
 		public bool Restore(BaseLayoutItem item) { manager.ClosedPanels.Remove(item); manager.LayoutRoot.Add(item); return true; }
 		public bool Dock(BaseLayoutItem item) => true;
 		public bool Float(BaseLayoutItem item) => true;

@@ -210,4 +210,5 @@ namespace DevExpress.Xpf.Grid
 		public bool Handled { get; set; }
 	}
 	public class GridMenuEventArgs : RoutedEventArgs { }
+	public delegate void GridMenuEventHandler(object sender, GridMenuEventArgs e);
 }

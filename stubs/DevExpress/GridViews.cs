@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Xpf.Grid views (TableView, TreeListView, CardView): keep the focused row and column of their grid and hold the plain WPF
 // DataGrid that shows its rows (so key, mouse and focus events in the rows reach the view); the grid raises the view's editing events.
+// A right-click on a table view is where its grid menu would open: it raises ShowGridMenu, and a handler that sets Handled keeps any menu shut.
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -220,7 +221,14 @@ namespace DevExpress.Xpf.Grid
 		public bool AllowMoveColumnToDropArea { get; set; }
 		public bool AllowHorizontalScrollingVirtualization { get; set; }
 		public ShowUpdateRowButtons ShowUpdateRowButtons { get; set; }
-		public bool ShowGridMenu { get; set; }
+		public event GridMenuEventHandler ShowGridMenu;
+		protected override void OnMouseRightButtonUp(MouseButtonEventArgs e)
+		{
+			base.OnMouseRightButtonUp(e);
+			var args = new GridMenuEventArgs();
+			ShowGridMenu?.Invoke(this, args);
+			if (args.Handled) e.Handled = true;
+		}
 		public bool PrintAutoWidth { get; set; }
 		public double IndicatorWidth { get; set; }
 		public double MinRowHeight { get; set; }
