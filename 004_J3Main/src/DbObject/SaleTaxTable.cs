@@ -102,11 +102,12 @@ namespace J3Main.DbObject
             DataTable taxTypes = _db.GetDataTable("SELECT DISTINCT tax_type FROM sale_d WHERE midx = @midx", new DbParameter[] { _db.CreateDbParameter("@midx", _saleMidx) });
             if (ocode == null || ccode == null || dealdate == null || dealdate == DBNull.Value || taxTypes == null) return -1;
 
+            DateTime writeDate = Convert.ToDateTime(dealdate);
+            int userCode = GVar.LoginUser.UserCode;
             int taxMidx = -1;
             foreach (DataRow taxType in taxTypes.Rows)
             {
                 // 일련번호는 사업장·연도별, 발행번호는 권(001~999)별
-                DateTime writeDate = Convert.ToDateTime(dealdate);
                 int taxSn = MaxNo(_db, "taxsn", ocode, writeDate.Year, null) + 1;
                 int bookNo1 = Math.Max(MaxNo(_db, "bookno1", ocode, writeDate.Year, null), 1);
                 int bookNo2 = MaxNo(_db, "bookno2", ocode, writeDate.Year, bookNo1) + 1;
@@ -116,7 +117,6 @@ namespace J3Main.DbObject
                     bookNo2 = 1;
                 }
 
-                int userCode = GVar.LoginUser.UserCode;
                 if (_db.ExecuteNonQuery("INSERT INTO sale_tax_m (ocode, taxsn, bookno1, bookno2, immd_yn, tax_type, ccode, writedate, issue_dttime, blank, remarks,"
                     + " recved_yn, card_yn, etax_appv_no, etax_srvc_no, cng_reason, data_created, data_creator, data_updater)"
                     + " VALUES (@ocode, @taxsn, @bookno1, @bookno2, 1, @tax_type, @ccode, @writedate, NOW(), 0, @remarks, @recved_yn, @card_yn, '', '', '', NOW(), @user, @user)",
