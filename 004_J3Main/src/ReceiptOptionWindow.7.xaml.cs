@@ -152,10 +152,9 @@ namespace J3Main
                 DataRow[] drs = m_dtReceiptType.Select("nidx = '" + ((int)cmbForm.SelectedValue - 1000).ToString() + "'");
                 // r_type % 100 gives the base receipt layout and drops the hundreds and above. For
                 // example, 205 and 5 give the same layout.
-                int layout = GMod.ConvertToInt(drs[0]["r_type"].ToString()) % 100;
-                if (layout == (int)ReceiptType.A4Half || layout == (int)ReceiptType.A4Half7)
+                if (((GMod.ConvertToInt(drs[0]["r_type"].ToString()) % 100) == (int)ReceiptType.ProductLst))
                 {
-                    // half-page layout: charge per side, as the built-in half forms
+                    // 품목내역서 양식
                     chkPrintFromCharge.Visibility = Visibility.Visible;
                     chkPrintAllCharge.Visibility = Visibility.Hidden;
                     chkPrintToCharge.Visibility = Visibility.Visible;
@@ -176,7 +175,7 @@ namespace J3Main
                 }
                 else
                 {
-                    // full-page layout: one charge for all, as the built-in full forms
+                    // 구역양식
                     chkPrintFromCharge.Visibility = Visibility.Hidden;
                     chkPrintAllCharge.Visibility = Visibility.Visible;
                     chkPrintToCharge.Visibility = Visibility.Hidden;
@@ -207,19 +206,21 @@ namespace J3Main
                 chkPrintPoint.Visibility = Visibility.Visible; lblPrintPoint.Visibility = Visibility.Visible;
                 chkDcRed.Visibility = Visibility.Visible;
 
-                // The switch uses the same r_type % 100 layout as above; only the 42-line layout
-                // offers the 42-line dotted option.
-                switch (layout)
+                // The switch uses the same r_type % 100 value as above. The default case and the
+                // price-showing layouts return early, so only the no-price layouts reach the
+                // 42-line option.
+                switch (GMod.ConvertToInt(drs[0]["r_type"].ToString()) % 100)
                 {
                     default:
-                        // half-page layouts hide the "receipt note" option, as the built-in half forms
+                        return;
+                    case (int)ReceiptType.Normal:
+                    case (int)ReceiptType.BoardLst:
+                        // Price-showing layouts hide the "receipt note" option. The no-price
+                        // layouts show it together with the 42-line dotted option.
                         chkPrintReceiveBigoPoint.Visibility = Visibility.Hidden;
                         return;
-                    case (int)ReceiptType.A4Full21:
-                        chkPrintReceiveBigoPoint.Visibility = Visibility.Visible;
-                        break;
-                    case (int)ReceiptType.A4Full42:
-                        // the 42-line dotted option, as the built-in 42-line forms (A442, A442_LINE)
+                    case (int)ReceiptType.NormalNoPrice:
+                    case (int)ReceiptType.BoardLstNoPrice:
                         chkPrintReceiveBigoPoint.Visibility = Visibility.Visible;
                         lbl42LineDot.Visibility = Visibility.Visible; chk42LineDot.Visibility = Visibility.Visible;
                         break;

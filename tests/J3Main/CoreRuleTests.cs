@@ -1,7 +1,8 @@
 // J3Main's core rules that run without a window: the member login reply (LoginReply), freeing a seat
 // as the "too many users" dialog does (DbMySQL.KillSleepProcess with the licence's sleep timeout), detail
 // numbers within their group (TableBase.GetNewDtlSeq through CustomerContactTable and NormGroupItemTable), a
-// slip's required codes (TableBase.IsValidCaseRequired through SaleMstTable), ...
+// slip's required codes and its new row saved (TableBase through SaleMstTable), an employee's codes and
+// true/false range (EmployeesTable), ...
 using System;
 using System.Data;
 using J3Main;
@@ -84,6 +85,30 @@ namespace Tests.J3MainTests
 			Assert.Equal(0, row["ccode"]);   // the screens read a new row's codes as numbers
 			Assert.False(table.IsValidInput(SaveMode.ADDNEW, row));
 			Assert.Equal("ccode", table.LastInvalidErrField);
+
+			Assert.Equal(false, row["receipt_yn"]);   // sale_m.receipt_yn is NOT NULL: a new slip saves it as not issued
+			row["ccode"] = 21; row["ocode"] = 1; row["dealdate"] = new DateTime(2039, 9, 9);   // a day no other slip test numbers
+			Assert.True(table.InsertRow(row));
+			Assert.Equal(1L, TestDb.Scalar("SELECT COUNT(*) FROM sale_m WHERE ccode = 21 AND receipt_yn = 0"));
+		}
+
+		[Fact]
+		public void AnEmployeeOfTheDefaultDepartmentSavesAndOnlyAChosenCodeOfZeroIsRefused()
+		{
+			J3App.Open("CREATE TABLE IF NOT EXISTS employees (code INT PRIMARY KEY, name VARCHAR(30), empl_no VARCHAR(20), ocode INT, scode INT, deptcode INT, ssn VARCHAR(14), joindate DATE, rejoindate DATE, leavedate DATE, zipcode VARCHAR(7), addr_m VARCHAR(150), addr_d VARCHAR(100), telno VARCHAR(20), hpno VARCHAR(20), hidden TINYINT(1) NOT NULL DEFAULT 0, remarks VARCHAR(100), email VARCHAR(50), login_id VARCHAR(20), login_passwd VARCHAR(100), auth_group_code INT, data_created DATETIME, data_creator INT, data_updated TIMESTAMP NOT NULL DEFAULT CURRENT_TIMESTAMP, data_updater INT)");
+			EmployeesTable table = new EmployeesTable(GVar.Db);
+			DataRow row = table.GetNewRow(table.GetEmptyDataTable());
+			row["name"] = "홍길동"; row["ocode"] = 1; row["scode"] = 2;
+
+			Assert.Equal(0, row["deptcode"]);   // department 0 is the default one that the data clear moves everyone into
+			Assert.Equal(false, row["hidden"]);
+			Assert.True(table.IsValidInput(SaveMode.ADDNEW, row), table.LastInvalidErrField);
+			row["hidden"] = true;
+			Assert.True(table.IsValidInput(SaveMode.ADDNEW, row), table.LastInvalidErrField);
+
+			row["scode"] = 0;   // a storehouse is chosen by the user: 0 is none chosen
+			Assert.False(table.IsValidInput(SaveMode.ADDNEW, row));
+			Assert.Equal("scode", table.LastInvalidErrField);
 		}
 }
 }

@@ -94,7 +94,7 @@ namespace J3Main.DbObject
 
 		/// <summary>
 		/// 새 Row를 만들어 _insertPos 위치(범위 밖이면 끝)에 추가한다. Besides the key, number columns start at
-		/// 0 and text columns empty, as the screens read them (a new line's seq is 0, its pcode 0); the table classes and
+		/// 0, true/false columns at false and text columns empty, as the screens read them (a new line's seq is 0, its pcode 0); the table classes and
 		/// screens set back to NULL the fields a new line leaves open (SaleDetTable's tax fields, the slip
 		/// screens' quantities and prices).
 		/// </summary>
@@ -106,7 +106,9 @@ namespace J3Main.DbObject
 				if (column.AutoIncrement || column.ReadOnly || column.Expression.Length > 0 || column.ColumnName == KeyField) continue;
 				if (column.DataType == typeof(string))
 					dtRow[column] = string.Empty;
-				else if (column.DataType.IsPrimitive && column.DataType != typeof(bool) && column.DataType != typeof(char) || column.DataType == typeof(decimal))
+				else if (column.DataType == typeof(bool))
+					dtRow[column] = false;
+				else if (column.DataType.IsPrimitive && column.DataType != typeof(char) || column.DataType == typeof(decimal))
 					dtRow[column] = Convert.ChangeType(0, column.DataType);
 			}
 			if (_insertPos < 0 || _insertPos >= _dtTable.Rows.Count)
@@ -262,11 +264,14 @@ namespace J3Main.DbObject
 		/// <summary>
 		/// 필수 입력: 값이 없으면 실패 (메시지는 항목명)
 		/// </summary>
+		private static readonly string[] ChosenCodeFields = { "ccode", "pcode", "ocode", "scode", "ccode_in", "pcode_in", "ocode_in", "scode_in" };
+
 		protected bool IsValidCaseRequired(string _caption, string _field, DataRow _dtRow)
 		{
-			// A number code (ccode, pcode, ocode...) starts at 0 in a new row (GetNewRow): 0 is no code chosen.
+			// The customer, product, office and storehouse codes start at 0 in a new row (GetNewRow) for the user
+			// to choose: there 0 is no code chosen. Other codes (category, department, rack) have a real row 0.
 			object value = _dtRow[_field];
-			if (IsEmptyValue(value) || (_field.Contains("code") && !(value is string) && Convert.ToString(value) == "0"))
+			if (IsEmptyValue(value) || (Array.IndexOf(ChosenCodeFields, _field) >= 0 && !(value is string) && Convert.ToString(value) == "0"))
 				return SetInvalid(InvalidErrorType.REQUIRED, _field, _caption);
 			return true;
 		}
@@ -289,7 +294,9 @@ namespace J3Main.DbObject
 			if (IsEmptyValue(_dtRow[_field])) return true;
 
 			double value;
-			if (!double.TryParse(Convert.ToString(_dtRow[_field]), out value) || value < _min || value > _max)
+			object raw = _dtRow[_field];
+			if (raw is bool) raw = (bool)raw ? 1 : 0;
+			if (!double.TryParse(Convert.ToString(raw), out value) || value < _min || value > _max)
 				return SetInvalid(InvalidErrorType.OVER_RANGE, _field, string.Format("{0} ({1} ~ {2})", _caption, _min, _max));
 			return true;
 		}
