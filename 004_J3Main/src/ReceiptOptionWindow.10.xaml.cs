@@ -51,28 +51,10 @@ namespace J3Main
         }
         
         /// <summary>
-        /// The paper layout of a custom form: receipt_custom.r_type % 100, as ReceiptFormOptionWindow
-        /// writes it (r_type 100 and up marks the same layout on pre-printed paper).
+        /// The layout of a custom form (receipt_custom.r_type % 100) in the custom-form charge and 42-line rules;
+        /// the values are not in the sources, so the members are numbered in the order the rules name them.
         /// </summary>
-        public enum ReceiptType
-        {
-            A4Half = 0,
-            A4Full21 = 1,
-            A4Full42 = 2,
-            A4Half7 = 3,
-        }
-
-        /// <summary>The built-in form a custom form of this r_type prints like.</summary>
-        private static cmbFormType GetLayoutFormType(int _rType)
-        {
-            switch (_rType % 100)
-            {
-                case (int)ReceiptType.A4Full21: return cmbFormType.A421;
-                case (int)ReceiptType.A4Full42: return cmbFormType.A442;
-                case (int)ReceiptType.A4Half7: return cmbFormType.A4HALF_7;
-                default: return cmbFormType.A4HALF;
-            }
-        }
+        public enum ReceiptType { ProductLst, Normal, BoardLst, NormalNoPrice, BoardLstNoPrice }
 
         /// <summary>The built-in A4 half-page forms (the ones printing the phone positions).</summary>
         private static readonly cmbFormType[] HalfPageFormTypes =

@@ -320,7 +320,7 @@ namespace J3Main
         /// The form a custom form (receipt_custom.r_type) is, in the per-form rules below; the values are not in
         /// the sources, so the members are numbered in the order the rules name them.
         /// </summary>
-        private enum ReceiptFormType { 거래명세서, 약식출고증, 바코드라벨, 출고증 }
+        private enum ReceiptFormType { 거래명세서, 약식출고증, 바코드라벨, 출고증, 납품의뢰서 }
 
         /// <summary>
         /// Shows or hides one option item for the form type _iTypeValue. A built-in type is hidden
@@ -594,34 +594,53 @@ namespace J3Main
         }
 
         /// <summary>
-        /// The phone position combos are usable only for the A4 half-page forms (the only layouts
-        /// that print them, as the help text says). Each combo is enabled only when its phone
-        /// checkbox is also checked. All other forms disable both.
+        /// The phone position combos are usable only for the built-in A4 half-page forms (the statement
+        /// forms, as the help text says), or for custom forms whose r_type is statement, shipping slip or
+        /// delivery request. Each combo is enabled only when its phone checkbox is also checked. All other
+        /// forms disable both.
         /// </summary>
         private void SetPrintTelLoc(int _iTypeKey, object sender)
         {
             if (((MjComboBox) sender).SelectedItem == null) return;
 
-            // The phone positions print on the A4 half-page forms only: the built-in half forms,
-            // and custom forms (over 1000) whose paper layout (r_type % 100) is a half page.
-            bool isHalfPage;
-            if (_iTypeKey > 1000)
+            if (HalfPageFormTypes.Contains((cmbFormType) ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key))
             {
-                // ExecuteScalar yields the first column of the first row, r_type.
+                if (chkPrintFromTel.IsChecked == true)
+                    cmbPrintFromTelLoc.IsEnabled = true;
+                else
+                    cmbPrintFromTelLoc.IsEnabled = false;
+
+                if (chkPrintToTel.IsChecked == true)
+                    cmbPrintToTelLoc.IsEnabled = true;
+                else
+                    cmbPrintToTelLoc.IsEnabled = false;
+            }
+            else if (_iTypeKey > 1000)
+            {
+                // ExecuteScalar yields the first column of the first row, r_type. The nidx column
+                // in the query does not affect the result.
                 var iComp = GMod.ConvertToInt(GVar.Db.ExecuteScalar(
                     "SELECT r_type, nidx FROM receipt_custom WHERE nidx = " + (_iTypeKey - 1000), false));
-                isHalfPage = HalfPageFormTypes.Contains(GetLayoutFormType(iComp));
-            }
-            else
-            {
-                int iFormKey = ((KeyValuePair<int, string>) ((MjComboBox) sender).SelectedItem).Key;
-                isHalfPage = HalfPageFormTypes.Contains((cmbFormType) iFormKey);
-            }
+                switch (iComp)
+                {
+                    case (int) ReceiptFormType.거래명세서:
+                    case (int) ReceiptFormType.출고증:
+                    case (int) ReceiptFormType.납품의뢰서:
+                        if (chkPrintFromTel.IsChecked == true)
+                            cmbPrintFromTelLoc.IsEnabled = true;
+                        else
+                            cmbPrintFromTelLoc.IsEnabled = false;
 
-            if (isHalfPage)
-            {
-                cmbPrintFromTelLoc.IsEnabled = chkPrintFromTel.IsChecked == true;
-                cmbPrintToTelLoc.IsEnabled = chkPrintToTel.IsChecked == true;
+                        if (chkPrintToTel.IsChecked == true)
+                            cmbPrintToTelLoc.IsEnabled = true;
+                        else
+                            cmbPrintToTelLoc.IsEnabled = false;
+                        break;
+                    default:
+                        cmbPrintFromTelLoc.IsEnabled = false;
+                        cmbPrintToTelLoc.IsEnabled = false;
+                        break;
+                }
             }
             else
             {
