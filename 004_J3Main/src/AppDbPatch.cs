@@ -26,10 +26,10 @@ namespace J3Main
         /// </summary>
         public static bool  IsAppUpgrading;
         /// <summary>
-        /// Set true when the user cancels the update or the connection wait; set false when the
-        /// office close button skips the update.
+        /// True unless the office close button skipped the update (then false): every other failed
+        /// patch (a newer database, a cancel, another PC's marker, a failed step) keeps it true.
         /// </summary>
-        public static bool  IsPreAppUpgrading;
+        public static bool  IsPreAppUpgrading = true;
 
         // 최종 버전 번호
         public const int    LAST_DB_VER_NO = 133;                   // '24.06.20 db정보 갱신
