@@ -34,7 +34,7 @@ namespace J3Main
         /// <summary>
         /// 사업자번호(_compSn, dashes allowed)의 휴폐업 상태 조회. true: 계속사업자 (_result: 상태 (과세유형));
         /// false: 휴/폐업 or 미등록 (_result: 상태 (과세유형, 폐업일자) or the service's reason), or the service failed
-        /// (_result: the HTTP status, e.g. "400 ...", or NO_ANSWER).
+        /// (_result: NO_ANSWER, with the HTTP status and answer of a refused request, e.g. "(401 ...)").
         /// </summary>
         public static bool CheckCrnYn_API(string _compSn, out string _result)
         {
@@ -60,7 +60,7 @@ namespace J3Main
             {
                 HttpWebResponse res = (HttpWebResponse)ex.Response;
                 using (StreamReader sr = new StreamReader(res.GetResponseStream(), Encoding.UTF8))
-                    _result = (int)res.StatusCode + " " + sr.ReadToEnd();
+                    _result = NO_ANSWER + " (" + (int)res.StatusCode + " " + sr.ReadToEnd() + ")";   // the callers read "400" as the service's fault
                 return false;
             }
             catch (Exception ex) when (ex is WebException || ex is IOException || ex is JsonException || ex is UriFormatException)

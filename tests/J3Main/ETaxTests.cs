@@ -36,7 +36,7 @@ namespace Tests.J3MainTests
 
 		/// <summary>
 		/// CheckCrnYn_API against a local status service that answers one request as the tax office's does: 400 for a number
-		/// that is not 10 digits, else the number's status from its list. _sent: the number it was asked about.
+		/// that is not 10 digits, 401 (its key refused) for 9999999999, else the number's status from its list. _sent: the number it was asked about.
 		/// </summary>
 		static bool Check(string compSn, out string result, out string sent)
 		{
@@ -55,6 +55,11 @@ namespace Tests.J3MainTests
 					{
 						ctx.Response.StatusCode = 400;
 						json = "{\"status_code\":\"BAD_JSON_REQUEST\"}";
+					}
+					else if (bNo == "9999999999")
+					{
+						ctx.Response.StatusCode = 401;
+						json = "{\"code\":-4,\"msg\":\"등록되지 않은 인증키 입니다.\"}";
 					}
 					else if (bNo == "1234567890")
 						json = "{\"status_code\":\"OK\",\"data\":[{\"b_no\":\"1234567890\",\"b_stt\":\"계속사업자\",\"b_stt_cd\":\"01\",\"tax_type\":\"부가가치세 일반과세자\",\"tax_type_cd\":\"01\",\"end_dt\":\"\"}]}";
@@ -91,10 +96,12 @@ namespace Tests.J3MainTests
 		}
 
 		[Fact]
-		public void ABadNumberOrNoServiceAnswers400SoTheCallersMayGoOn()
+		public void ABadNumberARefusedRequestOrNoServiceAnswers400SoTheCallersMayGoOn()
 		{
 			string result, sent;
 			Assert.False(Check("123-45-678", out result, out sent));
+			Assert.StartsWith("400", result);
+			Assert.False(Check("999-99-99999", out result, out sent));   // a refused service key is the service's fault, not the supplier's status
 			Assert.StartsWith("400", result);
 
 			J3Main.Properties.Settings.Default["NtsBizStatusUrl"] = "http://127.0.0.1:" + FreePort() + "/status";
