@@ -123,9 +123,10 @@ namespace J3Main
                 return;
             }
 
+            // a cash-book line is linked as linktype 2, as BankbookRecvPaySaveWindow and BankAccountLinkUC link it
             if (m_iBankLogCode > 0)
             {
-                GVar.Db.ExecuteNonQuery("UPDATE bank_log SET linkcode = @link, data_updater = @user WHERE code = @code", new DbParameter[] {
+                GVar.Db.ExecuteNonQuery("UPDATE bank_log SET linkcode = @link, linktype = 2, data_updater = @user WHERE code = @code", new DbParameter[] {
                     GVar.Db.CreateDbParameter("@link", drBank["code"]), GVar.Db.CreateDbParameter("@user", GVar.LoginUser.UserCode),
                     GVar.Db.CreateDbParameter("@code", m_iBankLogCode) });
             }

@@ -114,10 +114,7 @@ namespace J3Main
             {
                 sb.Append(", e.cp2201_lot");
             }
-            if (GVar.ConfigDB.AddonSoltelio)
-            {
-                sb.Append(", e.color_name");
-            }
+            sb.Append(", e.color_name");   // the print reads the product's colour (원산지) for every user
             sb.Append(", f.loadplace AS prod_loadplace");
             sb.Append(", m.name AS prod_category_name, m.code2 AS cate_code, m.code2 AS prod_cate_code2, m.cate2_name AS prod_category_name2");
             sb.Append(", g.name AS cust_cate_name, h.name AS cust_cate2_name, i.name AS cust_cate3_name");

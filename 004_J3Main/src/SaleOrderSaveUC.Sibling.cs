@@ -153,7 +153,7 @@ namespace J3Main
                 // 수정
                 int dtRow_pcode = (int)dtRow["pcode"];
                 var ccode = fbCustomer.GetCodeToInt();
-                var estidate = (DateTime) m_dtRowMst["estidate"];
+                var estidate = (DateTime) m_dtRowMst["orddate"];   // the order master's date (sale_ord_m / buy_ord_m)
                 string message;
                 double price;
                 switch (e.Column.FieldName)
