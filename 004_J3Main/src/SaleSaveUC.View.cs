@@ -371,23 +371,28 @@ namespace J3Main
             pnlReceiptYn.Children.Add(lblReceiptYn);
             pnlReceiptYn.Children.Add(btnReceiptTime);
             pnlReceiptYn.Children.Add(lblTaxBillYn);
+            // dockTradeNum (collapsed for a purchase) holds the number only, pnlProject (collapsed without the project
+            // add-on) the project only; the slip's date, customer and customer fields are master fields.
             dockTradeNum.Children.Add(txtTradeNum);
-            dockTradeNum.Children.Add(dtpTradeDate);
-            dockTradeNum.Children.Add(btnToday);
-            dockTradeNum.Children.Add(btnTomorrow);
-            dockTradeNum.Children.Add(btnMemo);
-            dockTradeNum.Children.Add(fbCustomer);
+            panelMasterPanel.Children.Add(dtpTradeDate);
+            panelMasterPanel.Children.Add(btnToday);
+            panelMasterPanel.Children.Add(btnTomorrow);
+            panelMasterPanel.Children.Add(btnMemo);
+            panelMasterPanel.Children.Add(fbCustomer);
             pnlProject.Children.Add(fbProject);
-            pnlProject.Children.Add(txtRemarks);
-            pnlProject.Children.Add(txtTelNo1);
-            pnlProject.Children.Add(cmbVattype);
-            pnlProject.Children.Add(txtCeoName);
-            pnlProject.Children.Add(txtHpNo);
-            pnlProject.Children.Add(btnSms);
-            pnlProject.Children.Add(fbEmployee);
-            pnlProject.Children.Add(txtFaxNo);
-            pnlProject.Children.Add(txtDcRate);
-            pnlProject.Children.Add(cmbMultiPrice);
+            panelMasterPanel.Children.Add(txtRemarks);
+            panelMasterPanel.Children.Add(txtTelNo1);
+            panelMasterPanel.Children.Add(cmbVattype);
+            panelMasterPanel.Children.Add(txtCeoName);
+            panelMasterPanel.Children.Add(txtHpNo);
+            panelMasterPanel.Children.Add(btnSms);
+            panelMasterPanel.Children.Add(fbEmployee);
+            panelMasterPanel.Children.Add(txtFaxNo);
+            panelMasterPanel.Children.Add(txtDcRate);
+            panelMasterPanel.Children.Add(cmbMultiPrice);
+            // cmbVattype's index is the customer's vattype, a TaxCalculateType (names as the customer log gives them)
+            foreach (string vattype in new[] { "계산안함", "부가세 포함", "부가세 별도", "영세율" })
+                cmbVattype.Items.Add(new ComboBoxItem { Content = vattype });
             WrapPanel expander1Panel = new WrapPanel();
             expander1.Content = expander1Panel;
             dck_Order.Children.Add(cmbDateType);
@@ -471,6 +476,10 @@ namespace J3Main
             pnlSaleOut.Child = pnlSaleOutPanel;
             pnlSaleOutPanel.Children.Add(txtSaleOut);
             pnlSaleOutPanel.Children.Add(cmbSort);
+            // cmbSort's index is RefreshSheet's ORDER BY (0 seq ... 5 remarks); the items SaleSaveUC2 gives the same combo
+            cmbSort.Items.Add(Properties.Resources.Str00117);
+            foreach (string sort in new[] { Properties.Resources.Str00086, Properties.Resources.Str00083, Properties.Resources.Str00081, Properties.Resources.Str00085, Properties.Resources.Str00106 })
+                cmbSort.Items.Add(Properties.Resources.Str00116 + "," + sort);
             WrapPanel pnlTotProfitPanel = new WrapPanel();
             pnlTotProfit.Child = pnlTotProfitPanel;
             pnlTotProfitPanel.Children.Add(txtTotProfitAmt);
@@ -503,6 +512,13 @@ namespace J3Main
             grid_sub.RowDefinitions.Add(rowSub);
             StackPanel grid_subPanel = new StackPanel();
             grid_sub.Children.Add(grid_subPanel);
+            // The grid's dropdowns list code tables (code dictionary, employees, medical supply kinds: code, name)
+            foreach (var codeSettings in new[] { cmbColSlipType, cmbColTaxType, cmbColInputType, cmbColDataCreator, cmbColDataUpdater,
+                cmbColChecker, cmbColsuplyFlagCode, cmbColsuplyTypeCode, cmbColBrinelixPrintType })
+            {
+                codeSettings.DisplayMember = "name";
+                codeSettings.ValueMember = "code";
+            }
             col_slip_type.FieldName = "slip_type";
             dataGrid1.Columns.Add(col_slip_type);
             col_slip_type.EditSettings = cmbColSlipType;
