@@ -487,7 +487,6 @@ namespace J3Main
             WrapPanel pnlStockPanel = new WrapPanel();
             pnlStock.Child = pnlStockPanel;
             pnlStockPanel.Children.Add(txtStock);
-            pnlStockPanel.Children.Add(fbProduct);
             dck_SelOffice.Children.Add(cmbOffice);
             dck_SelOffice.Children.Add(ChkCursorP);
             WrapPanel brd_WebLinkPanel = new WrapPanel();
@@ -807,6 +806,10 @@ namespace J3Main
             dataGrid1.Columns.Add(col_package_name);
             dataGrid1.View = tableView1;
             dataGrid_Sum.View = dataview_Sum;
+            // Each grid keeps its layout under its own name (MjDataGrid.GridName is the x:Name): without one, dataGrid_Order's
+            // saved layout was restored onto dataGrid1's columns of the same fields
+            dataGrid1.Name = "dataGrid1";
+            dataGrid_Order.Name = "dataGrid_Order";
             StackPanel pnlProdDetailPanel = new StackPanel();
             pnlProdDetail.Children.Add(pnlProdDetailPanel);
             DockPanel.SetDock(rightPanel, Dock.Top);
@@ -845,6 +848,9 @@ namespace J3Main
             backPanel.Children.Add(pnlTotProfit);
             DockPanel.SetDock(pnlStock, Dock.Top);
             backPanel.Children.Add(pnlStock);
+            // pnlStock (collapsed when 재고표시 is off) holds the stock only; the product box stays
+            DockPanel.SetDock(fbProduct, Dock.Top);
+            backPanel.Children.Add(fbProduct);
             DockPanel.SetDock(dck_SelOffice, Dock.Top);
             backPanel.Children.Add(dck_SelOffice);
             DockPanel.SetDock(dpSelectTotal, Dock.Top);
