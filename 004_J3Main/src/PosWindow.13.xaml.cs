@@ -449,6 +449,7 @@ namespace J3Main
             btnPay_P_BestPay.Click += btnPay_P_Click;
             btnPay_C_BestPay.Click += btnPay_C_Click;
             btnPay_SimplePay_BestPay.Click += btnPay_SimplePay_Click;
+            PlaceElements(dragPanel);
         }
     }
 }
