@@ -369,6 +369,17 @@ namespace J3Main {
                 backPanel.Children.Add(c);
             // 밴 목록: 항목 순서가 Settings.POS_Van 번호 (VAN_Type).
             cmbVan.ItemsSource = System.Enum.GetNames(typeof(VAN_Type));
+            // 저장된 순번으로 읽는 콤보: 항목 순서가 그 값 (단말기 1 = NetworkLine.Line_1030; 회선 0이면 48열 출력 (PosReceiptPrint);
+            // 출력줄 1 48열, 2 42열; 영수증메시지 0 없음, 1~3 1~3초, 4 0초; 검색란 0 영문, 1 한글, 그 밖은 그대로 (SetIMEMode);
+            // 검색자릿수 = 순번 + 2 (Input_Enter); 할인기준 0 단가, 1 합계, 2 매번 선택; 현금IC Type 0~3 (PosVanCommonWindow))
+            cmbKsNet.ItemsSource = new[] { "KSNET", "1030" };
+            cmbKsnet1030Line.ItemsSource = new[] { "48열", "42열" };
+            cmbPrintLine.ItemsSource = new[] { "기본", "48열", "42열" };
+            cmbReceiptMsgYn.ItemsSource = new[] { "사용안함", "1초", "2초", "3초", "0초" };
+            cmbIME.ItemsSource = new[] { "영문 설정", "한글 설정", "기본" };
+            cmbProdSchLen.ItemsSource = new[] { "2", "3", "4" };
+            cmbDCFieldView.ItemsSource = new[] { "단가기준", "합계기준", "할인기준선택" };
+            cmbMoney_IC_Type.ItemsSource = new[] { "0", "1", "2", "3" };
             Content = new ScrollViewer { Content = backPanel };
         }
     }
