@@ -94,6 +94,20 @@ namespace DevExpress.Xpf.Editors
 			if (e.NewFocus == this && FocusTarget != null && FocusTarget.Focusable) FocusTarget.Focus();
 		}
 		protected virtual void ShowReadOnly() { if (inner != null) inner.IsHitTestVisible = !IsReadOnly; }
+		// A read-only editor on a form without a text box of its own (date, combo, list, check, password) also refuses the typed text and the
+		// keys that would change or drop down its value.
+		bool KeysLocked => IsReadOnly && EditMode == EditMode.Standalone && !(FocusTarget is TextBox);
+		protected override void OnPreviewTextInput(TextCompositionEventArgs e) { if (KeysLocked) e.Handled = true; base.OnPreviewTextInput(e); }
+		protected override void OnPreviewKeyDown(KeyEventArgs e)
+		{
+			var key = e.Key == Key.System ? e.SystemKey : e.Key;
+			if (KeysLocked && (Array.IndexOf(ChangeKeys, key) >= 0 || (key == Key.V || key == Key.X) && Keyboard.Modifiers.HasFlag(ModifierKeys.Control))) e.Handled = true;
+			base.OnPreviewKeyDown(e);
+		}
+		static readonly Key[] ChangeKeys = { Key.Up, Key.Down, Key.Left, Key.Right, Key.PageUp, Key.PageDown, Key.Home, Key.End, Key.Back, Key.Delete, Key.Space, Key.F4 };
+		// A typed property (DateTime, Value, IsChecked, Color) gives EditValue its value only when it differs from the one EditValue holds,
+		// so that one change raises EditValueChanging/EditValueChanged once.
+		protected void SetEditValue(object value, object current) { if (!Equals(current, value)) EditValue = value; }
 
 		bool reverting, changed;
 		protected virtual void OnEditValueChanged(object oldValue, object newValue)
@@ -313,7 +327,7 @@ namespace DevExpress.Xpf.Editors
 		{
 			list = new ListBox { SelectionMode = mode };
 			if (mode == SelectionMode.Single) list.SetBinding(Selector.SelectedItemProperty, new Binding("SelectedItem") { Source = this, Mode = BindingMode.TwoWay });
-			else list.SelectionChanged += (s, e) => SyncItems(() => { SelectedItems.Clear(); foreach (var o in list.SelectedItems) SelectedItems.Add(o); });
+			else list.SelectionChanged += (s, e) => SyncItems(() => { SelectedItems.Clear(); foreach (var o in list.SelectedItems) SelectedItems.Add(o); TickedToEditValue(); });
 			ShowItems();
 			return list;
 		}
@@ -325,6 +339,14 @@ namespace DevExpress.Xpf.Editors
 			OnSelectedItemsShown();
 		}
 		protected virtual void OnSelectedItemsShown() { }
+		// Ticking items of several choices gives EditValue the list of the ticked items' values (ValueMember).
+		void TickedToEditValue()
+		{
+			if (syncing) return;
+			syncing = true;
+			EditValue = SelectedItems.Select(i => Member(i, ValueMember)).ToList();
+			syncing = false;
+		}
 		// The shown controls take the items anew; the selection follows EditValue (SelectedItems, for several choices).
 		void ShowItems()
 		{
@@ -404,13 +426,16 @@ namespace DevExpress.Xpf.Editors
 				var item = FindItem(newValue);
 				SelectedItem = item;
 				SelectedIndex = item == null ? -1 : ItemsList.IndexOf(item);
+				// A list EditValue (of several choices) ticks the items whose ValueMember it holds.
+				var values = newValue is IEnumerable several && !(newValue is string) ? several.Cast<object>().ToList() : null;
+				if (values != null) { SelectedItems.Clear(); foreach (var i in ItemsList) if (FindIn(values, null, Member(i, ValueMember)) != null) SelectedItems.Add(i); }
 				syncing = false;
-				SyncItems(() => { SelectedItems.Clear(); if (item != null) SelectedItems.Add(item); });
+				if (values == null) SyncItems(() => { SelectedItems.Clear(); if (item != null) SelectedItems.Add(item); });
 				SelectedIndexChanged?.Invoke(this, new RoutedEventArgs());
 			}
 			base.OnEditValueChanged(oldValue, newValue);
 		}
-		protected override string FormatDisplay(object value) => DisplayOf(ItemsList, ValueMember, DisplayMember, value);
+		protected override string FormatDisplay(object value) => value is IEnumerable values && !(value is string) ? string.Join(", ", values.Cast<object>().Select(FormatDisplay)) : DisplayOf(ItemsList, ValueMember, DisplayMember, value);
 		protected override string EditValueToText(object value) => FormatDisplay(value);
 		protected override object TextToEditValue(string text)
 		{
@@ -454,7 +479,7 @@ namespace DevExpress.Xpf.Editors
 
 	public class DateEdit : PopupBaseEdit
 	{
-		public static readonly DependencyProperty DateTimeProperty = Reg(typeof(DateEdit), "DateTime", DateTime.MinValue, (d, e) => ((DateEdit)d).EditValue = e.NewValue, true);
+		public static readonly DependencyProperty DateTimeProperty = Reg(typeof(DateEdit), "DateTime", DateTime.MinValue, (d, e) => ((DateEdit)d).SetEditValue(e.NewValue, DateOf(((DateEdit)d).EditValue)), true);
 		public static readonly DependencyProperty MinValueProperty = Reg(typeof(DateEdit), "MinValue", DateTime.MinValue);
 		public static readonly DependencyProperty MaxValueProperty = Reg(typeof(DateEdit), "MaxValue", DateTime.MaxValue);
 		public DateTime DateTime { get => (DateTime)GetValue(DateTimeProperty); set => SetValue(DateTimeProperty, value); }
@@ -477,9 +502,10 @@ namespace DevExpress.Xpf.Editors
 		protected override UIElement FocusTarget => picker;
 		protected override bool PopupOpen { get => picker?.IsDropDownOpen ?? false; set { if (picker != null) picker.IsDropDownOpen = value; } }
 		protected override object TextToEditValue(string text) => DateTime.TryParse(text, out var d) ? (object)d : null;
+		static DateTime? DateOf(object value) => value is DateTime d ? d : DateTime.TryParse(value as string, out var p) ? p : (DateTime?)null;
 		protected override void OnEditValueChanged(object oldValue, object newValue)
 		{
-			DateTime? date = newValue is DateTime d ? d : DateTime.TryParse(newValue as string, out var p) ? p : (DateTime?)null;
+			DateTime? date = DateOf(newValue);
 			if (date.HasValue) DateTime = date.Value;
 			if (picker != null && picker.SelectedDate != date) { picking = true; picker.SelectedDate = date; picking = false; }
 			base.OnEditValueChanged(oldValue, newValue);
@@ -488,7 +514,7 @@ namespace DevExpress.Xpf.Editors
 
 	public class SpinEdit : TextEdit
 	{
-		public static readonly DependencyProperty ValueProperty = Reg(typeof(SpinEdit), "Value", 0m, (d, e) => ((SpinEdit)d).EditValue = e.NewValue, true);
+		public static readonly DependencyProperty ValueProperty = Reg(typeof(SpinEdit), "Value", 0m, (d, e) => ((SpinEdit)d).SetEditValue(e.NewValue, decimal.TryParse(Convert.ToString(((SpinEdit)d).EditValue), out var v) ? v : (object)null), true);
 		public decimal Value { get => (decimal)GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
 		public decimal? MinValue { get; set; }
 		public decimal? MaxValue { get; set; }
@@ -504,7 +530,7 @@ namespace DevExpress.Xpf.Editors
 
 	public class CheckEdit : BaseEdit
 	{
-		public static readonly DependencyProperty IsCheckedProperty = Reg<bool?>(typeof(CheckEdit), "IsChecked", false, (d, e) => ((CheckEdit)d).EditValue = e.NewValue, true);
+		public static readonly DependencyProperty IsCheckedProperty = Reg<bool?>(typeof(CheckEdit), "IsChecked", false, (d, e) => ((CheckEdit)d).SetEditValue(e.NewValue, ((CheckEdit)d).EditValue as bool?), true);
 		public static readonly DependencyProperty ContentProperty = Reg<object>(typeof(CheckEdit), "Content", null);
 		public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
 		public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
@@ -531,7 +557,7 @@ namespace DevExpress.Xpf.Editors
 
 	public class PopupColorEdit : PopupBaseEdit
 	{
-		public static readonly DependencyProperty ColorProperty = Reg(typeof(PopupColorEdit), "Color", Colors.Transparent, (d, e) => ((PopupColorEdit)d).EditValue = e.NewValue, true);
+		public static readonly DependencyProperty ColorProperty = Reg(typeof(PopupColorEdit), "Color", Colors.Transparent, (d, e) => ((PopupColorEdit)d).SetEditValue(e.NewValue, ((PopupColorEdit)d).EditValue), true);
 		public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
 		// The colour is typed as text (#AARRGGBB or a colour name).
 		protected override object TextToEditValue(string text) { try { return ColorConverter.ConvertFromString(text); } catch (FormatException) { return text; } }
@@ -656,6 +682,8 @@ namespace DevExpress.Xpf.Editors.Settings
 	public class PasswordBoxEditSettings : TextEditSettings
 	{
 		internal override BaseEdit CreateEditor() => new PasswordBoxEdit();
+		// The cell shows one mask character (the PasswordBox's own) for each character of the password, not the password.
+		internal override string DisplayText(object value) => new string('●', Convert.ToString(value).Length);
 	}
 	public class LookUpEditSettingsBase : PopupBaseEditSettings
 	{
