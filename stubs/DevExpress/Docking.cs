@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Xpf.Docking: a DockLayoutManager keeps its layout tree of groups and panels, activates, closes and hides items and raises their events;
-// it draws only plain WPF (its background, and its panels as the tabs of a TabControl, each with a close button where the panel may close).
+// it draws only plain WPF: its background; the items of a DocumentGroup or TabbedGroup as the tabs of a TabControl (each with a close button where the
+// panel may close); the items of any other LayoutGroup side by side along its Orientation, with a splitter between them.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -15,6 +16,8 @@ using DevExpress.Xpf.Docking.Base;
 
 namespace DevExpress.Xpf.Docking
 {
+	using Grid = System.Windows.Controls.Grid;
+
 	public enum ClosePageButtonShowMode { Default, InTabControlHeader, InActiveTabPageHeader, InAllTabPageHeaders, InActiveTabPageAndTabControlHeader, InAllTabPagesAndTabControlHeader, NoWhere }
 	public enum ClosingBehavior { Default, HideToClosedPanelsCollection, ImmediatelyRemove }
 
@@ -30,8 +33,10 @@ namespace DevExpress.Xpf.Docking
 		public bool AllowMaximize { get; set; } = true;
 		public bool ShowCaption { get; set; } = true;
 		public bool ShowCloseButton { get; set; } = true;
-		public GridLength ItemHeight { get; set; } = new GridLength(1, GridUnitType.Star);
-		public GridLength ItemWidth { get; set; } = new GridLength(1, GridUnitType.Star);
+		public static readonly DependencyProperty ItemHeightProperty = DependencyProperty.Register("ItemHeight", typeof(GridLength), typeof(BaseLayoutItem), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
+		public static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register("ItemWidth", typeof(GridLength), typeof(BaseLayoutItem), new PropertyMetadata(new GridLength(1, GridUnitType.Star)));
+		public GridLength ItemHeight { get => (GridLength)GetValue(ItemHeightProperty); set => SetValue(ItemHeightProperty, value); }
+		public GridLength ItemWidth { get => (GridLength)GetValue(ItemWidthProperty); set => SetValue(ItemWidthProperty, value); }
 		public bool IsActive { get; internal set; }
 		public bool IsHidden { get; set; }
 		public bool IsClosed { get; internal set; }
@@ -55,8 +60,8 @@ namespace DevExpress.Xpf.Docking
 	{
 		readonly LayoutGroup owner;
 		public BaseLayoutItemCollection(LayoutGroup owner) { this.owner = owner; }
-		protected override void InsertItem(int index, BaseLayoutItem item) { item.Parent = owner; item.IsClosed = false; base.InsertItem(index, item); owner.GetDockLayoutManager()?.RefreshTabs(); }
-		protected override void RemoveItem(int index) { this[index].Parent = null; base.RemoveItem(index); owner.GetDockLayoutManager()?.RefreshTabs(); }
+		protected override void InsertItem(int index, BaseLayoutItem item) { item.Parent = owner; item.IsClosed = false; base.InsertItem(index, item); owner.GetDockLayoutManager()?.RefreshLayout(); }
+		protected override void RemoveItem(int index) { this[index].Parent = null; base.RemoveItem(index); owner.GetDockLayoutManager()?.RefreshLayout(); }
 	}
 
 	[ContentProperty("Items")]
@@ -103,58 +108,129 @@ namespace DevExpress.Xpf.Docking
 	public class DockLayoutManager : Control
 	{
 		LayoutGroup layoutRoot;
-		readonly TabControl tabs = new TabControl { Visibility = Visibility.Collapsed };
-		readonly Dictionary<BaseLayoutItem, TabItem> tabOf = new Dictionary<BaseLayoutItem, TabItem>();
+		readonly Border view = new Border();
+		// Each group's element (a TabControl or a Grid), and each item's host in its group's element (a TabItem; in a Grid the item itself,
+		// or the panel under its caption) with the splitter before it.
+		readonly Dictionary<LayoutGroup, FrameworkElement> groupViews = new Dictionary<LayoutGroup, FrameworkElement>();
+		readonly Dictionary<BaseLayoutItem, Host> hosts = new Dictionary<BaseLayoutItem, Host>();
+		sealed class Host { public LayoutGroup Group; public FrameworkElement Element; public GridSplitter Splitter = new GridSplitter { ShowsPreview = false }; }
 		public DockLayoutManager()
 		{
 			DockController = new DockController(this);
-			AddVisualChild(tabs);
-			AddLogicalChild(tabs);
-			tabs.SelectionChanged += (s, e) => { if (e.OriginalSource == tabs && tabs.SelectedItem is TabItem t) DockController.Activate((BaseLayoutItem)t.Tag); };
+			AddVisualChild(view);
+			AddLogicalChild(view);
 			LayoutRoot = new LayoutGroup();
 		}
-		public LayoutGroup LayoutRoot { get => layoutRoot; set { layoutRoot = value; if (value != null) value.manager = this; RefreshTabs(); } }
+		public LayoutGroup LayoutRoot { get => layoutRoot; set { layoutRoot = value; if (value != null) value.manager = this; RefreshLayout(); } }
 
 		protected override int VisualChildrenCount => 1;
-		protected override Visual GetVisualChild(int index) => tabs;
-		protected override Size MeasureOverride(Size constraint) { tabs.Measure(constraint); return tabs.DesiredSize; }
-		protected override Size ArrangeOverride(Size arrangeBounds) { tabs.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
+		protected override Visual GetVisualChild(int index) => view;
+		protected override Size MeasureOverride(Size constraint) { view.Measure(constraint); return view.DesiredSize; }
+		protected override Size ArrangeOverride(Size arrangeBounds) { view.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
 		protected override void OnRender(DrawingContext dc) => dc.DrawRectangle(Background, null, new Rect(RenderSize));
 
-		/// <summary>Each open panel of the layout is a tab (its Caption the header); the active one is selected.</summary>
-		internal void RefreshTabs()
+		/// <summary>Shows the layout tree: a DocumentGroup or TabbedGroup is a TabControl of its items (each one's Caption the header, the
+		/// active one selected); any other LayoutGroup lays its items side by side along its Orientation, each sized by its ItemWidth or
+		/// ItemHeight (a splitter between two items resizes them), a panel under its Caption where ShowCaption is on. A group with no
+		/// visible items takes no room. Items that stay keep their hosts, so their content is not reloaded.</summary>
+		internal void RefreshLayout()
 		{
-			var items = Items().Where(i => !(i is LayoutGroup)).ToList();
-			foreach (var gone in tabOf.Keys.Except(items).ToList())
+			var items = Items().ToList();
+			foreach (var gone in hosts.Keys.Except(items).ToList()) Release(gone);
+			foreach (var gone in groupViews.Keys.Except(items.OfType<LayoutGroup>()).ToList()) groupViews.Remove(gone);
+			view.Child = LayoutRoot == null ? null : Show(LayoutRoot);
+			if (DockController.ActiveItem != null && hosts.TryGetValue(DockController.ActiveItem, out var active) && active.Element is TabItem tab) tab.IsSelected = true;
+		}
+		FrameworkElement Show(LayoutGroup group)
+		{
+			if (!groupViews.TryGetValue(group, out var shown))
 			{
-				tabOf[gone].Content = null;
-				tabs.Items.Remove(tabOf[gone]);
-				tabOf.Remove(gone);
-			}
-			foreach (var item in items.Where(i => !tabOf.ContainsKey(i)))
-			{
-				var tab = new TabItem { Content = item, Tag = item };
-				var caption = new TextBlock { VerticalAlignment = VerticalAlignment.Center };
-				caption.SetBinding(TextBlock.TextProperty, new Binding("Caption") { Source = item });
-				var header = new StackPanel { Orientation = Orientation.Horizontal };
-				header.Children.Add(caption);
-				// A panel the code lets close has a close button on its tab (on the active tab only, where the group's mode says so): it closes
-				// through the DockController, which raises DockItemClosing (a handler may cancel) and DockItemClosed.
-				var mode = (item.Parent as DocumentGroup)?.ClosePageButtonShowMode ?? ClosePageButtonShowMode.Default;
-				if (item.AllowClose && item.ShowCloseButton && mode != ClosePageButtonShowMode.NoWhere)
+				if (group is TabbedGroup)
 				{
-					var close = new Button { Content = "×", Focusable = false, Margin = new Thickness(4, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0), ToolTip = DockingStringId.MenuItemClose };
-					close.Click += (s, e) => DockController.Close(item);
-					if (mode == ClosePageButtonShowMode.InActiveTabPageHeader || mode == ClosePageButtonShowMode.InActiveTabPageAndTabControlHeader || mode == ClosePageButtonShowMode.InTabControlHeader)
-						close.SetBinding(VisibilityProperty, new Binding("IsSelected") { Source = tab, Converter = new BooleanToVisibilityConverter() });
-					header.Children.Add(close);
+					var tabs = new TabControl();
+					tabs.SelectionChanged += (s, e) => { if (e.OriginalSource == tabs && tabs.SelectedItem is TabItem t) DockController.Activate((BaseLayoutItem)t.Tag); };
+					shown = tabs;
 				}
-				tab.Header = header;
-				tabOf[item] = tab;
-				tabs.Items.Add(tab);
+				else shown = new Grid();
+				groupViews[group] = shown;
 			}
-			if (DockController.ActiveItem != null && tabOf.TryGetValue(DockController.ActiveItem, out var active)) tabs.SelectedItem = active;
-			tabs.Visibility = tabs.Items.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+			var items = group.Items.ToList();
+			bool vertical = group.Orientation == Orientation.Vertical;
+			if (shown is Grid grid) { grid.RowDefinitions.Clear(); grid.ColumnDefinitions.Clear(); }
+			for (int i = 0; i < items.Count; i++)
+			{
+				var host = HostOf(items[i], group);
+				if (shown is TabControl tabs) { if (tabs.Items.IndexOf(host.Element) != i) { tabs.Items.Remove(host.Element); tabs.Items.Insert(i, host.Element); } continue; }
+				grid = (Grid)shown;
+				if (host.Element.Parent != grid) { grid.Children.Add(host.Element); grid.Children.Add(host.Splitter); }
+				bool visible = IsShown(items[i]), split = visible && i > 0 && IsShown(items[i - 1]);
+				DefinitionBase definition = vertical ? new RowDefinition() : (DefinitionBase)new ColumnDefinition();
+				var length = vertical ? RowDefinition.HeightProperty : ColumnDefinition.WidthProperty;
+				if (visible) BindingOperations.SetBinding(definition, length, new Binding(vertical ? "ItemHeight" : "ItemWidth") { Source = items[i], Mode = BindingMode.TwoWay });
+				else definition.SetValue(length, GridLength.Auto);
+				if (definition is RowDefinition row) grid.RowDefinitions.Add(row); else grid.ColumnDefinitions.Add((ColumnDefinition)definition);
+				foreach (var e in new FrameworkElement[] { host.Element, host.Splitter }) { Grid.SetRow(e, vertical ? i : 0); Grid.SetColumn(e, vertical ? 0 : i); }
+				host.Element.Margin = split ? (vertical ? new Thickness(0, 4, 0, 0) : new Thickness(4, 0, 0, 0)) : new Thickness();
+				host.Splitter.Visibility = split ? Visibility.Visible : Visibility.Collapsed;
+				host.Splitter.ResizeDirection = vertical ? GridResizeDirection.Rows : GridResizeDirection.Columns;
+				host.Splitter.HorizontalAlignment = vertical ? HorizontalAlignment.Stretch : HorizontalAlignment.Left;
+				host.Splitter.VerticalAlignment = vertical ? VerticalAlignment.Top : VerticalAlignment.Stretch;
+				host.Splitter.Width = vertical ? double.NaN : 4;
+				host.Splitter.Height = vertical ? 4 : double.NaN;
+			}
+			shown.Visibility = group.HasVisibleItems ? Visibility.Visible : Visibility.Collapsed;
+			return shown;
+		}
+		static bool IsShown(BaseLayoutItem item) => !(item is LayoutGroup g) || g.HasVisibleItems;
+		Host HostOf(BaseLayoutItem item, LayoutGroup group)
+		{
+			var content = item is LayoutGroup g ? Show(g) : item;
+			if (hosts.TryGetValue(item, out var had) && had.Group == group) return had;
+			if (had != null) Release(item);
+			FrameworkElement host = content;
+			if (group is TabbedGroup) host = NewTab(item, content);
+			else if (!(item is LayoutGroup) && item.ShowCaption)
+			{
+				var caption = new TextBlock { Margin = new Thickness(4, 2, 4, 2) };
+				caption.SetBinding(TextBlock.TextProperty, new Binding("Caption") { Source = item });
+				DockPanel.SetDock(caption, Dock.Top);
+				host = new DockPanel { Children = { caption, content } };
+			}
+			return hosts[item] = new Host { Group = group, Element = host };
+		}
+		TabItem NewTab(BaseLayoutItem item, FrameworkElement content)
+		{
+			var tab = new TabItem { Content = content, Tag = item };
+			var caption = new TextBlock { VerticalAlignment = VerticalAlignment.Center };
+			caption.SetBinding(TextBlock.TextProperty, new Binding("Caption") { Source = item });
+			var header = new StackPanel { Orientation = Orientation.Horizontal };
+			header.Children.Add(caption);
+			// A panel the code lets close has a close button on its tab (on the active tab only, where the group's mode says so): it closes
+			// through the DockController, which raises DockItemClosing (a handler may cancel) and DockItemClosed.
+			var mode = (item.Parent as DocumentGroup)?.ClosePageButtonShowMode ?? ClosePageButtonShowMode.Default;
+			if (item.AllowClose && item.ShowCloseButton && mode != ClosePageButtonShowMode.NoWhere)
+			{
+				var close = new Button { Content = "×", Focusable = false, Margin = new Thickness(4, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0), ToolTip = DockingStringId.MenuItemClose };
+				close.Click += (s, e) => DockController.Close(item);
+				if (mode == ClosePageButtonShowMode.InActiveTabPageHeader || mode == ClosePageButtonShowMode.InActiveTabPageAndTabControlHeader || mode == ClosePageButtonShowMode.InTabControlHeader)
+					close.SetBinding(VisibilityProperty, new Binding("IsSelected") { Source = tab, Converter = new BooleanToVisibilityConverter() });
+				header.Children.Add(close);
+			}
+			tab.Header = header;
+			return tab;
+		}
+		// An item that left its group leaves the group's element; its content is let go of its host.
+		void Release(BaseLayoutItem item)
+		{
+			var host = hosts[item];
+			hosts.Remove(item);
+			if (groupViews.TryGetValue(host.Group, out var shown))
+			{
+				if (shown is TabControl tabs) tabs.Items.Remove(host.Element);
+				else { ((Grid)shown).Children.Remove(host.Element); ((Grid)shown).Children.Remove(host.Splitter); }
+			}
+			if (host.Element is TabItem tab) tab.Content = null;
+			else if (host.Element is DockPanel captioned) captioned.Children.Clear();
 		}
 		public DockController DockController { get; }
 		public ObservableCollection<BaseLayoutItem> DecomposedItems { get; } = new ObservableCollection<BaseLayoutItem>();
@@ -229,7 +305,7 @@ namespace DevExpress.Xpf.Docking
 				if (item is DocumentPanel dp) dp.LastActivationDateTime = DateTime.Now;
 				if (item.Parent != null) item.Parent.SelectedTabIndex = item.Parent.Items.IndexOf(item);
 			}
-			manager.RefreshTabs();
+			manager.RefreshLayout();
 			manager.RaiseActivated(item, old);
 			return true;
 		}
