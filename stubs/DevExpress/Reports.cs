@@ -1,4 +1,7 @@
-// Stand-in for DevExpress.XtraReports.UI: a report keeps its bands, controls, parameters and data source; it prints and exports nothing.
+// Stand-in for DevExpress.XtraReports.UI: a report keeps its bands, controls, parameters and data source. Its report engine is a renderer
+// stand-in: pages are not rendered. Creating the document (CreateDocument, and ShowPreview, Print or an export of a report not yet created)
+// walks the data rows and raises BeforePrint on the report, its bands and their controls, so the report classes' own code runs; nothing is
+// printed, and an image export writes one blank page of the report's page size.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -152,6 +155,25 @@ namespace DevExpress.XtraReports.UI
 		public XtraReportBase Report => this as XtraReportBase ?? Parent?.Report;
 
 		public event PrintEventHandler BeforePrint;
+		// BeforePrint on this control (its "Text" and "Tag" bindings first take the report's current row), then on its controls unless a
+		// handler cancels; a report's bands are walked by the report.
+		internal void RaiseBeforePrint(XtraReportBase report)
+		{
+			var row = report.GetCurrentRow();
+			foreach (var b in DataBindings)
+			{
+				if (row == null || string.IsNullOrEmpty(b.DataMember) || b.DataSource != null && !ReferenceEquals(b.DataSource, report.DataSource) || b.PropertyName != "Text" && b.PropertyName != "Tag") continue;
+				object v = report.GetCurrentColumnValue(b.DataMember) ?? report.GetCurrentColumnValue(b.DataMember.Substring(b.DataMember.LastIndexOf('.') + 1));
+				if (v is DBNull) v = null;
+				if (b.PropertyName == "Tag") Tag = v;
+				else Text = v == null ? "" : string.IsNullOrEmpty(b.FormatString) ? Convert.ToString(v) : string.Format(b.FormatString, v);
+			}
+			var e = new PrintEventArgs();
+			BeforePrint?.Invoke(this, e);
+			if (e.Cancel || this is XtraReportBase) return;
+			foreach (var c in Controls.ToList()) c.RaiseBeforePrint(report);
+			if (this is Band band) foreach (var sub in band.SubBands) sub.RaiseBeforePrint(report);
+		}
 		public event EventHandler AfterPrint;
 		public event PrintOnPageEventHandler PrintOnPage;
 		public event PreviewMouseEventHandler PreviewClick;
@@ -431,6 +453,23 @@ namespace DevExpress.XtraReports.UI
 		public object GetPreviousColumnValue(string fieldName) { CurrentRowIndex--; try { return GetCurrentColumnValue(fieldName); } finally { CurrentRowIndex++; } }
 		public object GetNextColumnValue(string fieldName) { CurrentRowIndex++; try { return GetCurrentColumnValue(fieldName); } finally { CurrentRowIndex--; } }
 		public event EventHandler DataSourceRowChanged;
+		// The bands in their places: margins and headers once, the detail bands and detail reports once for each data row (once with no data
+		// source), then the footers and margins (at the last row).
+		internal void Walk()
+		{
+			Func<Band, bool> inRows = b => b is DetailBand || b is DetailReportBand;
+			Func<Band, bool> closing = b => b is GroupFooterBand || b is ReportFooterBand || b is PageFooterBand || b is BottomMarginBand;
+			CurrentRowIndex = 0;
+			foreach (var b in Bands.Where(b => !inRows(b) && !closing(b)).ToList()) b.RaiseBeforePrint(this);
+			int rows = DataSource == null ? 1 : RowCount;
+			for (int i = 0; i < rows; i++)
+			{
+				CurrentRowIndex = i;
+				foreach (var b in Bands.Where(inRows).ToList()) { b.RaiseBeforePrint(this); (b as DetailReportBand)?.Walk(); }
+			}
+			CurrentRowIndex = Math.Max(0, rows - 1);
+			foreach (var b in Bands.Where(closing).ToList()) b.RaiseBeforePrint(this);
+		}
 	}
 	public class DetailReportBand : XtraReportBase
 	{
@@ -467,33 +506,47 @@ namespace DevExpress.XtraReports.UI
 		public ExportOptions ExportOptions => PrintingSystem.ExportOptions;
 		public PageList Pages => PrintingSystem.Document.Pages;
 
-		// The stand-in lays out no pages: the document stays empty, and printing and exporting do nothing.
-		public void CreateDocument() { }
-		public void CreateDocument(bool buildPagesInBackground) { }
-		public void Print() { }
-		public void Print(string printerName) { }
+		// The stand-in lays out no pages: creating the document runs the report's own code (BeforePrint on the report, then Walk), and the
+		// document stays empty. Printing, previewing and exporting create it first when it was not created; they print and write nothing,
+		// but an image export, which writes one blank page image of the report's page size.
+		bool documentCreated;
+		public void CreateDocument() { documentCreated = true; RaiseBeforePrint(this); Walk(); }
+		public void CreateDocument(bool buildPagesInBackground) => CreateDocument();
+		void Document() { if (!documentCreated) CreateDocument(); }
+		public void Print() => Document();
+		public void Print(string printerName) => Document();
 		public bool? PrintDialog() => false;
-		public void ShowPreview() { }
-		public void ShowPreviewDialog() { }
-		public void ExportToPdf(string path) { }
-		public void ExportToPdf(Stream stream) { }
-		public void ExportToPdf(string path, PdfExportOptions options) { }
-		public void ExportToPdf(Stream stream, PdfExportOptions options) { }
-		public void ExportToImage(string path) { }
-		public void ExportToImage(Stream stream) { }
-		public void ExportToImage(string path, ImageExportOptions options) { }
-		public void ExportToImage(Stream stream, ImageExportOptions options) { }
-		public void ExportToImage(string path, System.Drawing.Imaging.ImageFormat format) { }
-		public void ExportToImage(Stream stream, System.Drawing.Imaging.ImageFormat format) { }
-		public void ExportToXlsx(string path) { }
-		public void ExportToXlsx(string path, XlsxExportOptions options) { }
-		public void ExportToXls(string path) { }
-		public void ExportToXls(string path, XlsExportOptions options) { }
-		public void ExportToHtml(string path) { }
-		public void ExportToRtf(string path) { }
-		public void ExportToText(string path) { }
-		public void ExportToCsv(string path) { }
-		public void ExportToMail(string path) { }
+		public void ShowPreview() => Document();
+		public void ShowPreviewDialog() => Document();
+		public void ExportToPdf(string path) => Document();
+		public void ExportToPdf(Stream stream) => Document();
+		public void ExportToPdf(string path, PdfExportOptions options) => Document();
+		public void ExportToPdf(Stream stream, PdfExportOptions options) => Document();
+		public void ExportToImage(string path) => ExportToImage(path, new ImageExportOptions());
+		public void ExportToImage(Stream stream) => ExportToImage(stream, new ImageExportOptions());
+		public void ExportToImage(string path, ImageExportOptions options) { using (var stream = File.Create(path)) ExportToImage(stream, options); }
+		public void ExportToImage(Stream stream, ImageExportOptions options)
+		{
+			Document();
+			double perInch = ReportUnit == ReportUnit.TenthsOfAMillimeter ? 254 : ReportUnit == ReportUnit.Pixels ? 96 : 100;
+			using (var page = new Bitmap(Math.Max(1, (int)Math.Round(PageWidth / perInch * options.Resolution)), Math.Max(1, (int)Math.Round(PageHeight / perInch * options.Resolution))))
+			{
+				page.SetResolution(options.Resolution, options.Resolution);
+				using (var g = Graphics.FromImage(page)) g.Clear(Color.White);
+				page.Save(stream, options.Format ?? System.Drawing.Imaging.ImageFormat.Png);
+			}
+		}
+		public void ExportToImage(string path, System.Drawing.Imaging.ImageFormat format) => ExportToImage(path, new ImageExportOptions(format));
+		public void ExportToImage(Stream stream, System.Drawing.Imaging.ImageFormat format) => ExportToImage(stream, new ImageExportOptions(format));
+		public void ExportToXlsx(string path) => Document();
+		public void ExportToXlsx(string path, XlsxExportOptions options) => Document();
+		public void ExportToXls(string path) => Document();
+		public void ExportToXls(string path, XlsExportOptions options) => Document();
+		public void ExportToHtml(string path) => Document();
+		public void ExportToRtf(string path) => Document();
+		public void ExportToText(string path) => Document();
+		public void ExportToCsv(string path) => Document();
+		public void ExportToMail(string path) => Document();
 		public void SaveLayout(string path) { }
 		public void SaveLayout(Stream stream) { }
 		public void LoadLayout(string path) { }
