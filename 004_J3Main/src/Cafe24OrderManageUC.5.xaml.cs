@@ -231,6 +231,7 @@ namespace J3Main
                 {
                     item = selItem;
                     DataRow dtRow = ((DataRowView)item).Row;
+                    if (dtRow[cmbOrderStatus.ValueMember].ToString() == FillComboBoxUtil.TOP_ITEM_VALUE.ToString()) continue;
                     sOrderStatus += dtRow[cmbOrderStatus.ValueMember].ToString() + ",";
                 }
             }
@@ -273,6 +274,7 @@ namespace J3Main
                 {
                     item = selItem;
                     DataRow dtRow = ((DataRowView)item).Row;
+                    if (dtRow[cmbPayMethod.ValueMember].ToString() == FillComboBoxUtil.TOP_ITEM_VALUE.ToString()) continue;
                     sPayMethod += dtRow[cmbPayMethod.ValueMember].ToString() + ",";
                 }
             }
@@ -353,6 +355,7 @@ namespace J3Main
                 item = selItem;
                 DataRow dtRow = ((DataRowView)item).Row;
                 string sCafeKey = dtRow[cmbCafe24_Key.ValueMember].ToString(); //Cafe24 연동설정 고유번호
+                if (sCafeKey == FillComboBoxUtil.TOP_ITEM_VALUE.ToString()) continue;
 
                 //#WA1754#TMS#234
                 //Cafe24 연동 고유번호로 API 요청시 필요한 파라미터 추출하여 모든파라미터들 취합

@@ -216,7 +216,8 @@ namespace J3Main
 
             // 컨트롤 닫힘시 관리사이트 선택 내역 저장
             var selectedValues = cmbCafe24_Key.SelectedItems.Cast<DataRowView>()
-                                .Select(drv => drv.Row[cmbCafe24_Key.ValueMember].ToString());
+                                .Select(drv => drv.Row[cmbCafe24_Key.ValueMember].ToString())
+                                .Where(v => v != FillComboBoxUtil.TOP_ITEM_VALUE.ToString());
             string sSelectedCafeKeys = string.Join(",", selectedValues);
             m_cfgForm.SetValue("카페24_관리사이트선택내역", sSelectedCafeKeys);            
         }
