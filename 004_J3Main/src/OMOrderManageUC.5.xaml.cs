@@ -697,12 +697,12 @@ namespace J3Main
                 }
                 else
                 {
-                    InsertReceiptCode(_iOcode, (int)PaymentType.CREDIT_CARD);
+                    InsertReceiptCode(_iOcode, 0);
                 }
             }
             else
             {
-                InsertReceiptCode(_iOcode, (int)PaymentType.CREDIT_CARD);
+                InsertReceiptCode(_iOcode, 0);
             }
 
             dtTemp = null;
@@ -726,12 +726,12 @@ namespace J3Main
                 }
                 else
                 {
-                    InsertReceiptCode(_iOcode, (int)PaymentType.BANK_BOOK);
+                    InsertReceiptCode(_iOcode, 1);
                 }
             }
             else
             {
-                InsertReceiptCode(_iOcode, (int)PaymentType.BANK_BOOK);
+                InsertReceiptCode(_iOcode, 1);
             }
 
             dtTemp = null;
@@ -755,12 +755,12 @@ namespace J3Main
                 }
                 else
                 {
-                    InsertReceiptCode(_iOcode, (int)PaymentType.BANK_BOOK);
+                    InsertReceiptCode(_iOcode, 2);
                 }
             }
             else
             {
-                InsertReceiptCode(_iOcode, (int)PaymentType.BANK_BOOK);
+                InsertReceiptCode(_iOcode, 2);
             }
 
         }
@@ -811,15 +811,15 @@ namespace J3Main
                 DataRow nRow = dtTemp.Rows[0];
                 DbObject.TableBase.ChangedAssign(nRow, "ocode", _iOcode);
                 DbObject.TableBase.ChangedAssign(nRow, "biztype", 1);
-                if (_iType == (int)PaymentType.CREDIT_CARD)
+                if (_iType == 0)
                 {
                     DbObject.TableBase.ChangedAssign(nRow, "name", "오픈마켓카드");
                 }
-                else if (_iType == (int)PaymentType.BANK_BOOK)
+                else if (_iType == 1)
                 {
                     DbObject.TableBase.ChangedAssign(nRow, "name", "오픈마켓가상계좌");
                 }
-                else if (_iType == (int)PaymentType.BANK_BOOK)
+                else if (_iType == 2)
                 {
                     DbObject.TableBase.ChangedAssign(nRow, "name", "오픈마켓계좌이체");
                 }
@@ -839,19 +839,19 @@ namespace J3Main
 
                 if (dbCard.InsertRow(nRow, true))
                 {
-                    if (_iType == (int)PaymentType.CREDIT_CARD)
+                    if (_iType == 0)
                     {
                         m_sShopCardCode = nRow["nidx"].ToString();
                         m_sShopCardText = "오픈마켓카드";
                         m_dShopCardFee = 0;
                     }
-                    else if (_iType == (int)PaymentType.BANK_BOOK)
+                    else if (_iType == 1)
                     {
                         m_sShopVirtualCode = nRow["nidx"].ToString();
                         m_sShopVirtualText = "오픈마켓가상계좌";
                         m_dShopVirtualFee = 0;
                     }
-                    else if (_iType == (int)PaymentType.BANK_BOOK)
+                    else if (_iType == 2)
                     {
                         m_sShopTransCode = nRow["nidx"].ToString();
                         m_sShopTransText = "오픈마켓계좌이체";
