@@ -411,6 +411,10 @@ namespace J3Main
             txtPce_bcode3_qty = new MjNumericBox();
             txtRemarks1 = new MjTextBox();
             cmbTaxYn = new MjComboBox();
+            // tax_yn is the item's index, in TaxType order.
+            cmbTaxYn.Items.Add("면세");
+            cmbTaxYn.Items.Add("과세");
+            cmbTaxYn.Items.Add("영세");
             btnUnit = new Button();
             btnUnit.Click += btnUnit_Click;
             cmbUnit = new MjComboBox();
@@ -913,7 +917,12 @@ namespace J3Main
             txtGoods_Cbm = new MjNumericBox();
             txtGoods_hscode = new MjTextBox();
             cmbGoods_stype = new MjComboBox();
+            cmbGoods_stype.Items.Add("제품");
+            cmbGoods_stype.Items.Add("상품");
             cmbGoods_saletype = new MjComboBox();
+            cmbGoods_saletype.Items.Add("판매");
+            cmbGoods_saletype.Items.Add("미판매");
+            cmbGoods_saletype.Items.Add("일시품절");
             txtGoods_Volume = new MjNumericBox();
             txtGoods_Ratio = new MjNumericBox();
             dcp_temp1 = new DockPanel();
@@ -1096,6 +1105,12 @@ namespace J3Main
                 txtDataUpdater })
                 basePnl.Children.Add(c);
             svMain.Content = basePnl;
+            // Window_Loaded finds the custom-field labels by name, as x:Name would register them.
+            NameScope.SetNameScope(this, new NameScope());
+            Label[] userDefineLabels = { lblUserDefine1, lblUserDefine2, lblUserDefine3, lblUserDefine4, lblUserDefine5,
+                lblUserDefine6, lblUserDefine7, lblUserDefine8, lblUserDefine9, lblUserDefine10 };
+            for (int i = 0; i < userDefineLabels.Length; i++)
+                RegisterName("lblUserDefine" + (i + 1), userDefineLabels[i]);
             Content = svMain;
         }
     }
