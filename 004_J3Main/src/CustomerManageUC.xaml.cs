@@ -321,6 +321,9 @@ namespace J3Main
             searchLimitBox = new J3Main.UserControls.SearchLimitBox();
             findPanel.Children.Add(searchLimitBox);
             cmbHideData = new MjWpfControls.MjComboBox();
+            cmbHideData.Items.Add("전체");
+            cmbHideData.Items.Add("보임");
+            cmbHideData.Items.Add("숨김");
             cmbHideData.SelectionChanged += cmbHideData_SelectionChanged;
             findPanel.Children.Add(cmbHideData);
             chkViewRenlevik = new System.Windows.Controls.CheckBox();
