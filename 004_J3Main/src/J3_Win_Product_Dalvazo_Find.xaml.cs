@@ -373,6 +373,9 @@ namespace J3Main
             treePanel.Children.Add(txtNameSearch);
 
             cmbViewTree = new ComboBox();
+            cmbViewTree.Items.Add("전체펼침");
+            cmbViewTree.Items.Add("대분류까지");
+            cmbViewTree.Items.Add("중분류까지");
             cmbViewTree.SelectionChanged += cmbViewTree_SelectionChanged;
             DockPanel.SetDock(cmbViewTree, Dock.Top);
             treePanel.Children.Add(cmbViewTree);
