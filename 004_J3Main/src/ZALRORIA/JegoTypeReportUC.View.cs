@@ -44,6 +44,9 @@ namespace J3Main.ZALRORIA
             top.Children.Add(dck_Rack);
             dck_RackCase.Children.Add(cmbRackCase);
             top.Children.Add(dck_RackCase);
+            // cmbDateType's index is the date the period filters by (.5's "0:거래일, 1:출고일,2:입고일, 3:입금일")
+            foreach (string dateType in new[] { "거래일", "출고일", "입고일", "입금일" })
+                cmbDateType.Items.Add(new System.Windows.Controls.ComboBoxItem { Content = dateType });
             top.Children.Add(cmbDateType);
             top.Children.Add(dtpDate);
             top.Children.Add(chkBoxManualYn);
@@ -67,6 +70,8 @@ namespace J3Main.ZALRORIA
             expPanel.Children.Add(cmbProductMaker);
             expPanel.Children.Add(searchManageBox);
             expPanel.Children.Add(cmbReturn);
+            cmbSlipType.DisplayMemberPath = "name";
+            cmbSlipType.SelectedValuePath = "code";
             expPanel.Children.Add(cmbSlipType);
             expPanel.Children.Add(cmbRecvPrn1);
             expPanel.Children.Add(cmbRecvPrn2);
@@ -480,6 +485,15 @@ namespace J3Main.ZALRORIA
             myTabCtrl.Items.Add(tab11);
             backPanel.Children.Add(top);
             backPanel.Children.Add(myTabCtrl);
+            // Each element is named after its field and registered (as x:Name would), so the tab switch's
+            // FindName("dataGrid" + n) finds the grid whose layout it saves, and each grid keeps its own layout.
+            NameScope.SetNameScope(this, new NameScope());
+            foreach (System.Reflection.FieldInfo field in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (!(field.GetValue(this) is FrameworkElement element)) continue;
+                element.Name = field.Name;
+                RegisterName(field.Name, element);
+            }
             this.Content = backPanel;
         }
     }
