@@ -880,6 +880,10 @@ namespace J3Main
             spLogo.MouseRightButtonDown += DockPanel_MouseRightButtonDown;
 
             cmbCidTestType = new ComboBox();
+            // btnSeeIDTest_Click sends the test number as a direct call (InputSeeID's _bDirect) only at index 1;
+            // the texts are not in the sources, so each item shows the _bDirect it passes.
+            cmbCidTestType.Items.Add(bool.FalseString);
+            cmbCidTestType.Items.Add(bool.TrueString);
             spLogo.Children.Add(cmbCidTestType);
 
             gdAxLGUBASEOPENAPI = new Grid();
