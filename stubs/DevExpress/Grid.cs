@@ -1,5 +1,7 @@
 // Stand-in for DevExpress.Xpf.Grid (GridControl and its rows): keeps items, columns, focus and selection; its view shows the rows in a plain
-// WPF DataGrid whose editable cells edit with the editor of the column's EditSettings and raise the view's editing and double-click events.
+// WPF DataGrid whose editable cells edit with the editor of the column's EditSettings (opened by Enter, F2, a typed key, or one click on a
+// check cell) and raise the view's editing, double-click and paste events; several rows select where MultiSelectMode asks, a CustomRowFilter
+// handler hides rows, and a total row under the table shows the summaries.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,7 +43,7 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty CurrentItemProperty = Reg<object>("CurrentItem", null, (d, e) => ((DataControlBase)d).OnCurrentItemChanged(e.OldValue, e.NewValue), true);
 		public static readonly DependencyProperty SelectedItemProperty = Reg<object>("SelectedItem", null, (d, e) => ((DataControlBase)d).OnSelectedItemChanged(e.OldValue, e.NewValue), true);
 		public static readonly DependencyProperty SelectedItemsProperty = Reg<IList>("SelectedItems", null);
-		public static readonly DependencyProperty SelectionModeProperty = Reg("SelectionMode", MultiSelectMode.None);
+		public static readonly DependencyProperty SelectionModeProperty = Reg("SelectionMode", MultiSelectMode.None, (d, e) => ((DataControlBase)d).OnSelectionModeChanged());
 		public static readonly DependencyProperty CurrentColumnProperty = Reg<ColumnBase>("CurrentColumn", null, (d, e) => ((DataControlBase)d).OnCurrentColumnChanged((ColumnBase)e.OldValue, (ColumnBase)e.NewValue), true);
 		public static readonly DependencyProperty ViewProperty = Reg<DataViewBase>("View", null, (d, e) => ((DataControlBase)d).OnViewChanged((DataViewBase)e.OldValue, (DataViewBase)e.NewValue));
 		public static readonly DependencyProperty FilterStringProperty = Reg("FilterString", "");
@@ -51,19 +53,42 @@ namespace DevExpress.Xpf.Grid
 		// What shows: the view, which holds one plain WPF DataGrid of the rows (unsorted), a column per visible column; the DataGrid's current
 		// cell is the focused row and CurrentColumn. A cell is edited where the view and the column allow it, with the editor of the column's
 		// EditSettings: opening it raises ShowingEditor and ShownEditor, its changes CellValueChanging, and committing it the column's Validate,
-		// then the value goes into the row and CellValueChanged is raised. A double-click on a row raises RowDoubleClick.
-		readonly DataGrid table = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false, CanUserDeleteRows = false, CanUserSortColumns = false, SelectionMode = DataGridSelectionMode.Single, IsSynchronizedWithCurrentItem = false };
-		bool showingFocus, columnsShown, focusPending, afterEditPending, hideRequested, editorChanged, showEditorPending, itemsPending;
+		// then the value goes into the row and CellValueChanged is raised. A double-click on a row raises RowDoubleClick. Under the table, the
+		// total row (the view's ShowTotalSummary) shows each column's summaries.
+		readonly Table table = new Table { AutoGenerateColumns = false, CanUserAddRows = false, CanUserDeleteRows = false, CanUserSortColumns = false, SelectionMode = DataGridSelectionMode.Single, IsSynchronizedWithCurrentItem = false };
+		sealed class Table : DataGrid
+		{
+			internal void Select(IEnumerable items)
+			{
+				BeginUpdateSelectedItems();
+				SelectedItems.Clear();
+				foreach (var o in items) SelectedItems.Add(o);
+				EndUpdateSelectedItems();
+			}
+		}
+		readonly DockPanel frame = new DockPanel();
+		readonly StackPanel totals = new StackPanel { Orientation = Orientation.Horizontal };
+		readonly Border totalsBar = new Border { ClipToBounds = true, BorderThickness = new Thickness(0, 1, 0, 0), BorderBrush = SystemColors.ControlDarkBrush, Visibility = Visibility.Collapsed };
+		readonly TranslateTransform totalsShift = new TranslateTransform();
+		bool showingFocus, columnsShown, focusPending, afterEditPending, hideRequested, editorChanged, showEditorPending, itemsPending, tableSelecting, changesPending, refilterPending, showingCells;
 		int commitLock;
-		BaseEdit activeEditor;
-		object editRow;
+		BaseEdit activeEditor, lastEditor;
+		object editRow, unselectClicked;
 		ColumnBase editColumn;
 
 		static DataControlBase() { IsTabStopProperty.OverrideMetadata(typeof(DataControlBase), new FrameworkPropertyMetadata(false)); }
 		protected DataControlBase()
 		{
 			SelectedItems = new ObservableCollection<object>();
-			AddLogicalChild(table);
+			totals.RenderTransform = totalsShift;
+			totalsBar.Child = totals;
+			DockPanel.SetDock(totalsBar, Dock.Bottom);
+			frame.Children.Add(totalsBar);
+			frame.Children.Add(table);
+			AddLogicalChild(frame);
+			// The total row follows the table's columns as they scroll sideways or are moved.
+			table.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((s, e) => { if ((e.OriginalSource as ScrollViewer)?.TemplatedParent == table) totalsShift.X = -e.HorizontalOffset; }));
+			table.ColumnReordered += (s, e) => ShowChanges();
 			table.SelectionChanged += OnTableSelectionChanged;
 			table.CurrentCellChanged += OnTableCurrentCellChanged;
 			table.BeginningEdit += OnTableBeginningEdit;
@@ -94,6 +119,37 @@ namespace DevExpress.Xpf.Grid
 				if ((View as TableView)?.EnterMoveNextColumn == true) View.MoveNextCell();
 				else if (!editing) OpenCurrentCell();
 			};
+			// Space on the check-box selector column selects or unselects the focused row.
+			table.PreviewKeyDown += (s, e) =>
+			{
+				if (e.Key != Key.Space || activeEditor != null || CurrentColumn != selectorColumn) return;
+				ToggleRow(GetRow(View.FocusedRowHandle));
+				e.Handled = true;
+			};
+			// A key typed on a cell with no editor open opens the cell's editor with that key (as Enter and F2 open it); where rows or cells
+			// are selectable (MultiSelectMode), Space is the selection's.
+			table.TextInput += (s, e) =>
+			{
+				if (activeEditor == null && e.OriginalSource is DataGridCell && e.Text.Length > 0 && !char.IsControl(e.Text[0]) && !(SelectionMode != MultiSelectMode.None && e.Text == " ") && table.BeginEdit(e)) e.Handled = true;
+			};
+			// One click on a check cell toggles it (a click that only focuses the cell would need a second one); a click on the check-box
+			// selector column selects or unselects its row (unselects it after the cell's own click, which would select it alone).
+			table.PreviewMouseLeftButtonDown += (s, e) =>
+			{
+				var cell = CellOf(e.OriginalSource as DependencyObject);
+				var column = (cell?.Column as CellColumn)?.Column;
+				bool check = column != null && column != selectorColumn && IsCheck(column) && column.CellTemplate == null && CanEdit(column);
+				if (cell == null || cell.IsEditing || Keyboard.Modifiers != ModifierKeys.None || column != selectorColumn && !check) return;
+				bool selected = SelectedItems.Contains(cell.DataContext);
+				cell.Focus();
+				if (column == selectorColumn) { if (selected) unselectClicked = cell.DataContext; else SelectItem(FindRow(cell.DataContext)); }
+				else if (activeEditor != null || table.CurrentCell.Column != cell.Column || !Equals(table.CurrentCell.Item, cell.DataContext)) return;
+				else { if (MultiRow) table.SelectedItem = cell.DataContext; table.BeginEdit(e); }
+				e.Handled = true;
+			};
+			table.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler((s, e) => { if (unselectClicked != null) UnselectItem(FindRow(unselectClicked)); unselectClicked = null; }), true);
+			// Ctrl+V on a cell with no editor open raises the view's PastingFromClipboard.
+			table.CommandBindings.Add(new CommandBinding(ApplicationCommands.Paste, (s, e) => View?.RaisePastingFromClipboard(new PastingFromClipboardEventArgs()), (s, e) => e.CanExecute = activeEditor == null));
 			View = CreateDefaultView();
 		}
 		protected override int VisualChildrenCount => View == null ? 0 : 1;
@@ -114,7 +170,9 @@ namespace DevExpress.Xpf.Grid
 		{
 			columnsShown = true;
 			table.Columns.Clear();
+			if (View is TableView tv && tv.ShowCheckBoxSelectorColumn && MultiRow) table.Columns.Add(new CellColumn(this, selectorColumn) { Width = tv.CheckBoxSelectorColumnWidth > 0 ? tv.CheckBoxSelectorColumnWidth : DataGridLength.Auto });
 			foreach (var c in View.VisibleColumns) table.Columns.Add(new CellColumn(this, c));
+			ShowChanges();
 			Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(ShowFocus));
 		}
 		// The DataGrid's current cell follows the focused row and CurrentColumn; one asked for while a cell commits is shown after the commit.
@@ -127,7 +185,7 @@ namespace DevExpress.Xpf.Grid
 			showingFocus = true;
 			try
 			{
-				if (table.SelectedItem != row) table.SelectedItem = row;
+				if (!MultiRow && table.SelectedItem != row) table.SelectedItem = row;
 				if (row != null && col != null && (table.CurrentCell.Item != row || table.CurrentCell.Column != col)) table.CurrentCell = new DataGridCellInfo(row, col);
 			}
 			finally { showingFocus = false; }
@@ -136,7 +194,12 @@ namespace DevExpress.Xpf.Grid
 		DataGridColumn TableColumn(ColumnBase column) => column == null ? null : table.Columns.OfType<CellColumn>().FirstOrDefault(c => c.Column == column);
 		void OnTableSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			if (showingFocus || focusPending || e.OriginalSource != table || table.SelectedItem == null) return;
+			if (e.OriginalSource == table && MultiRow && !tableSelecting)
+			{
+				tableSelecting = true;
+				try { SetSelection(table.SelectedItems.Cast<object>()); } finally { tableSelecting = false; }
+			}
+			if (MultiRow || showingFocus || focusPending || e.OriginalSource != table || table.SelectedItem == null) return;
 			int h = FindRow(table.SelectedItem);
 			showingFocus = true;
 			try { if (IsValidRowHandle(h)) View.FocusedRowHandle = h; } finally { showingFocus = false; }
@@ -158,6 +221,11 @@ namespace DevExpress.Xpf.Grid
 			var cell = table.CurrentCell.Column?.GetCellContent(table.CurrentCell.Item)?.Parent as DataGridCell;
 			if (cell != null) cell.Focus(); else table.Focus();
 		}
+		static DataGridCell CellOf(DependencyObject d)
+		{
+			while (d != null && !(d is DataGridCell)) d = d is Visual ? VisualTreeHelper.GetParent(d) : LogicalTreeHelper.GetParent(d);
+			return d as DataGridCell;
+		}
 		internal TableViewHitInfo HitInfo(DependencyObject d)
 		{
 			DataGridRow row = null; DataGridCell cell = null;
@@ -174,10 +242,16 @@ namespace DevExpress.Xpf.Grid
 		bool IsCheck(ColumnBase c) => c.EditSettings is CheckEditSettings || c.EditSettings == null && FieldType(c.FieldName) == typeof(bool);
 		internal FrameworkElement CellElement(ColumnBase column)
 		{
+			if (column == selectorColumn)
+			{
+				var s = new CheckBox { IsHitTestVisible = false, Focusable = false, HorizontalAlignment = HorizontalAlignment.Center };
+				s.SetBinding(ToggleButton.IsCheckedProperty, new Binding("IsSelected") { RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(DataGridRow), 1), Mode = BindingMode.OneWay });
+				return s;
+			}
 			if (column.CellTemplate != null)
 			{
 				var p = new ContentPresenter { ContentTemplate = column.CellTemplate };
-				p.SetBinding(ContentPresenter.ContentProperty, CellBinding(column, (row, v) => new GridCellData { Row = row, Column = column as GridColumn, Value = v }));
+				p.SetBinding(ContentPresenter.ContentProperty, CellBinding(column, (row, v) => CellData(row, column, v)));
 				return p;
 			}
 			if (IsCheck(column))
@@ -213,6 +287,8 @@ namespace DevExpress.Xpf.Grid
 			return CustomDisplayText(row, column, value, text);
 		}
 		protected virtual string CustomDisplayText(object row, ColumnBase column, object value, string text) => text;
+		// What a cell template and a cell's editor see as their data: the row, the column, the value and the row's RowData.
+		GridCellData CellData(object row, ColumnBase column, object value) => new GridCellData { Row = row, Column = column as GridColumn, Value = value, RowData = new RowData { RowHandle = new RowHandle(FindRow(row)), Row = row } };
 
 		// Editing a cell.
 		bool CanEdit(ColumnBase c) => View.NavigationStyle == GridViewNavigationStyle.Cell && !c.ReadOnly && (c.AllowEditing == DefaultBoolean.True || c.AllowEditing == DefaultBoolean.Default && View.AllowEditing);
@@ -225,10 +301,13 @@ namespace DevExpress.Xpf.Grid
 		// The editor starts with the cell's value; a change the user or a handler makes in it raises CellValueChanging.
 		internal BaseEdit CreateEditor(ColumnBase column, object row)
 		{
-			var editor = column.EditSettings?.CreateEditor() ?? (IsCheck(column) ? new CheckEdit() : (BaseEdit)new TextEdit());
+			// The elements in the settings' buttons (one set for every editor made from them) leave the last editor first.
+			(lastEditor as ButtonEdit)?.Buttons.Clear();
+			var editor = lastEditor = column.EditSettings?.CreateEditor() ?? (IsCheck(column) ? new CheckEdit() : (BaseEdit)new TextEdit());
 			object value = GetCellValue(FindRow(row), column);
 			editor.EditMode = EditMode.InplaceActive;
 			editor.EditValue = value == DBNull.Value ? null : value;
+			editor.DataContext = CellData(row, column, editor.EditValue);
 			editor.EditValueChanged += (s, e) =>
 			{
 				if (activeEditor != editor) return;
@@ -266,6 +345,8 @@ namespace DevExpress.Xpf.Grid
 			commitLock++;
 			try
 			{
+				// A date typed into a date cell is the picker's only once its text box loses the focus: it loses it (and takes it back) first.
+				if (editor is DateEdit && editor.IsKeyboardFocusWithin) { FocusCell(); editor.Focus(); }
 				if (editorChanged && !hideRequested && IsValidRowHandle(h))
 				{
 					var v = new GridCellValidationEventArgs(View, h, column, editor.EditValue);
@@ -285,6 +366,7 @@ namespace DevExpress.Xpf.Grid
 			try { SetCellValue(h, column, value); }
 			catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is DataException) { editor.ToolTip = e.Message; return false; }
 			View.RaiseCellValueChanged(new CellValueChangedEventArgs(View, h, column, GetCellValue(h, column), old));
+			ShowChanges(GetRow(h));
 			return true;
 		}
 		internal void EndEditor(BaseEdit editor)
@@ -305,7 +387,7 @@ namespace DevExpress.Xpf.Grid
 			{
 				afterEditPending = false;
 				if (commitLock > 0) return;
-				if (itemsPending) { itemsPending = false; DropEdit(); table.ItemsSource = rows; }
+				if (itemsPending) { itemsPending = false; DropEdit(); table.ItemsSource = Shown; }
 				else if (activeEditor == null) table.CommitEdit(DataGridEditingUnit.Row, true);
 				if (!columnsShown) InvalidateMeasure();
 				if (focusPending) { focusPending = false; ShowFocus(); }
@@ -373,42 +455,120 @@ namespace DevExpress.Xpf.Grid
 			if (rows is IBindingList nbl) nbl.ListChanged += OnListChanged;
 			else if (rows is INotifyCollectionChanged nnc) nnc.CollectionChanged += OnCollectionChanged;
 			OnRowsReset();
-			if (commitLock > 0) { itemsPending = true; AfterEdit(); }
-			else { DropEdit(); table.ItemsSource = rows; }
+			shown = ShownRows();
+			ShowRows();
 			ShowColumns();
 			SelectedItems?.Clear();
-			View.FocusedRowHandle = rows.Count > 0 ? 0 : InvalidRowHandle;
+			View.FocusedRowHandle = Shown.Count > 0 ? 0 : InvalidRowHandle;
 			SyncFocus();
+			ShowChanges();
+		}
+		void ShowRows()
+		{
+			if (commitLock > 0) { itemsPending = true; AfterEdit(); }
+			else { DropEdit(); table.ItemsSource = Shown; }
+		}
+		// Rows a CustomRowFilter handler hides are not shown: the table shows the others, and row handles count only those (a row's list
+		// index stays its index in the rows). The rows are filtered when they load and change, a changed row's own values after the change.
+		List<object> shown;
+		IList Shown => (IList)shown ?? rows;
+		protected virtual bool FiltersRows => false;
+		protected virtual bool RowShown(int listIndex) => true;
+		List<object> ShownRows() => FiltersRows ? Enumerable.Range(0, rows.Count).Where(RowShown).Select(i => rows[i]).ToList() : null;
+		void FilterRows()
+		{
+			var list = ShownRows();
+			if (list == null ? shown == null : shown != null && list.SequenceEqual(shown)) return;
+			object focused = GetRow(View.FocusedRowHandle);
+			shown = list;
+			ShowRows();
+			if (IsValidRowHandle(FindRow(focused))) View.FocusedRowHandle = FindRow(focused);
 		}
 		protected virtual void OnRowsReset() { }
 		internal void AddColumnChild(object column) => AddLogicalChild(column);
 		internal void RemoveColumnChild(object column) => RemoveLogicalChild(column);
-		void OnListChanged(object sender, ListChangedEventArgs e) => OnRowsChanged();
+		void OnListChanged(object sender, ListChangedEventArgs e)
+		{
+			bool changed = e.ListChangedType == ListChangedType.ItemChanged;
+			if (changed && e.NewIndex >= 0 && e.NewIndex < rows.Count) ShowChanges(rows[e.NewIndex], FiltersRows);
+			OnRowsChanged(!changed);
+		}
 		void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnRowsChanged();
-		void OnRowsChanged()
+		void OnRowsChanged(bool filter = true)
 		{
 			if (dataLock > 0) return;
+			if (filter) FilterRows();
 			int h = View.FocusedRowHandle;
-			if (rows.Count == 0) View.FocusedRowHandle = InvalidRowHandle;
+			if (Shown.Count == 0) View.FocusedRowHandle = InvalidRowHandle;
 			else if (h == InvalidRowHandle) View.FocusedRowHandle = 0;
-			else if (h >= rows.Count) View.FocusedRowHandle = rows.Count - 1;
+			else if (h >= Shown.Count) View.FocusedRowHandle = Shown.Count - 1;
 			SyncFocus();
+			ShowChanges();
 		}
+		// What a change shows is shown anew once, after it: the changed rows' cells (an unbound cell asks CustomUnboundColumnData again),
+		// the rows a filter shows and the total row.
+		readonly HashSet<object> changedRows = new HashSet<object>();
+		internal void ShowChanges(object row = null, bool refilter = false)
+		{
+			if (row != null) changedRows.Add(row);
+			refilterPending |= refilter;
+			if (changesPending) return;
+			changesPending = true;
+			Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
+			{
+				changesPending = false;
+				if (refilterPending && dataLock == 0) { refilterPending = false; OnRowsChanged(); }
+				var changed = changedRows.ToList();
+				changedRows.Clear();
+				foreach (var r in changed) ShowRowCells(r);
+				ShowTotals();
+			}));
+		}
+		void ShowRowCells(object row)
+		{
+			if (showingCells || !(table.ItemContainerGenerator.ContainerFromItem(row) is DataGridRow r)) return;
+			showingCells = true;
+			try
+			{
+				foreach (var c in table.Columns)
+					if (c.GetCellContent(r) is FrameworkElement e && e != activeEditor)
+						foreach (var dp in new[] { TextBlock.TextProperty, ToggleButton.IsCheckedProperty, ContentPresenter.ContentProperty })
+							BindingOperations.GetMultiBindingExpression(e, dp)?.UpdateTarget();
+			}
+			finally { showingCells = false; }
+		}
+		// The total row: under each column the texts of its summaries.
+		void ShowTotals()
+		{
+			totals.Children.Clear();
+			totalsBar.Visibility = View?.ShowTotalSummary == true ? Visibility.Visible : Visibility.Collapsed;
+			if (totalsBar.Visibility != Visibility.Visible) return;
+			var head = new FrameworkElement();
+			head.SetBinding(WidthProperty, new Binding("RowHeaderActualWidth") { Source = table });
+			totals.Children.Add(head);
+			foreach (var c in table.Columns.OrderBy(c => c.DisplayIndex))
+			{
+				var t = new TextBlock { Text = c is CellColumn cc ? TotalText(cc.Column) : "", TextAlignment = TextAlignment.Right, Padding = new Thickness(2, 1, 2, 1) };
+				t.SetBinding(WidthProperty, new Binding("ActualWidth") { Source = c });
+				totals.Children.Add(t);
+			}
+		}
+		protected virtual string TotalText(ColumnBase column) => "";
 		public void BeginDataUpdate() => dataLock++;
 		public void EndDataUpdate() { if (--dataLock <= 0) { dataLock = 0; OnRowsChanged(); } }
 		public void RefreshData() => OnRowsChanged();
 
-		// Row handles are list indices: the stand-in neither sorts nor groups its rows.
-		public int VisibleRowCount => rows.Count;
-		public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count;
+		// Row handles are the indices of the shown rows (the list indices, where no filter hides a row): the stand-in neither sorts nor groups.
+		public int VisibleRowCount => Shown.Count;
+		public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < Shown.Count;
 		public bool IsGroupRowHandle(int rowHandle) => false;
-		public object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? rows[rowHandle] : null;
-		public object GetRowByListIndex(int listIndex) => GetRow(listIndex);
-		public int GetRowHandleByListIndex(int listIndex) => IsValidRowHandle(listIndex) ? listIndex : InvalidRowHandle;
-		public int GetListIndexByRowHandle(int rowHandle) => IsValidRowHandle(rowHandle) ? rowHandle : -1;
-		public int GetRowHandleByVisibleIndex(int visibleIndex) => GetRowHandleByListIndex(visibleIndex);
-		public int GetRowVisibleIndexByHandle(int rowHandle) => GetListIndexByRowHandle(rowHandle);
-		public int FindRow(object row) => row == null ? InvalidRowHandle : GetRowHandleByListIndex(rows.IndexOf(row));
+		public object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? Shown[rowHandle] : null;
+		public object GetRowByListIndex(int listIndex) => listIndex >= 0 && listIndex < rows.Count ? rows[listIndex] : null;
+		public int GetRowHandleByListIndex(int listIndex) => shown == null ? GetRowHandleByVisibleIndex(listIndex) : FindRow(GetRowByListIndex(listIndex));
+		public int GetListIndexByRowHandle(int rowHandle) => !IsValidRowHandle(rowHandle) ? -1 : shown == null ? rowHandle : rows.IndexOf(shown[rowHandle]);
+		public int GetRowHandleByVisibleIndex(int visibleIndex) => IsValidRowHandle(visibleIndex) ? visibleIndex : InvalidRowHandle;
+		public int GetRowVisibleIndexByHandle(int rowHandle) => IsValidRowHandle(rowHandle) ? rowHandle : -1;
+		public int FindRow(object row) => row == null ? InvalidRowHandle : GetRowHandleByVisibleIndex(Shown.IndexOf(row));
 
 		public object GetFocusedRow() => GetRow(View.FocusedRowHandle);
 		protected abstract ColumnBase FindColumn(string fieldName);
@@ -431,8 +591,9 @@ namespace DevExpress.Xpf.Grid
 		public object GetCellValueByListIndex(int listIndex, ColumnBase column) => GetCellValue(GetRowHandleByListIndex(listIndex), column);
 		public object GetFocusedRowCellValue(string fieldName) => GetCellValue(View.FocusedRowHandle, fieldName);
 		public object GetFocusedRowCellValue(ColumnBase column) => GetCellValue(View.FocusedRowHandle, column);
-		public string GetCellDisplayText(int rowHandle, string fieldName) => Convert.ToString(GetCellValue(rowHandle, fieldName));
-		public string GetCellDisplayText(int rowHandle, ColumnBase column) => Convert.ToString(GetCellValue(rowHandle, column));
+		// The text the cell shows (a combo or lookup column's display member, CustomColumnDisplayText's text).
+		public string GetCellDisplayText(int rowHandle, string fieldName) => FindColumn(fieldName) is ColumnBase c ? GetCellDisplayText(rowHandle, c) : Convert.ToString(GetCellValue(rowHandle, fieldName));
+		public string GetCellDisplayText(int rowHandle, ColumnBase column) => GetRow(rowHandle) is object row && column != null ? DisplayText(row, column, GetCellValue(rowHandle, column)) : Convert.ToString(GetCellValue(rowHandle, column));
 
 		public void SetCellValue(int rowHandle, string fieldName, object value) => SetCellValue(rowHandle, FindColumn(fieldName), fieldName, value);
 		public void SetCellValue(int rowHandle, ColumnBase column, object value) => SetCellValue(rowHandle, column, column?.FieldName, value);
@@ -443,6 +604,7 @@ namespace DevExpress.Xpf.Grid
 			if (column != null && column.UnboundType != UnboundColumnType.Bound) UnboundData(column, rowHandle, row, value, false);
 			else if (row is DataRowView rv) rv.Row[fieldName] = value ?? DBNull.Value;   // not through the view: that would start the DataGrid's pending row edit
 			else TypeDescriptor.GetProperties(row).Find(fieldName, true)?.SetValue(row, value);
+			ShowChanges(row);
 		}
 		public void SetFocusedRowCellValue(string fieldName, object value) => SetCellValue(View.FocusedRowHandle, fieldName, value);
 		public void SetFocusedRowCellValue(ColumnBase column, object value) => SetCellValue(View.FocusedRowHandle, column, value);
@@ -460,7 +622,9 @@ namespace DevExpress.Xpf.Grid
 		{
 			int h = FindRow(newItem), f = View.FocusedRowHandle;
 			if (newItem != null ? h != f : IsValidRowHandle(f)) View.FocusedRowHandle = h;
-			if (selectionLock == 0 && SelectionMode != MultiSelectMode.Cell) SetSelection(newItem == null ? new object[0] : new[] { newItem });
+			// Where several rows are selectable, the table's clicks and keys select; a move made in code takes a selection of one row (or none) along.
+			bool follow = !MultiRow || !showingFocus && SelectedItems.Count <= 1;
+			if (selectionLock == 0 && SelectionMode != MultiSelectMode.Cell && follow) SetSelection(newItem == null ? new object[0] : new[] { newItem });
 			CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem));
 		}
 		void OnSelectedItemChanged(object oldItem, object newItem) =>
@@ -476,11 +640,12 @@ namespace DevExpress.Xpf.Grid
 		{
 			int h = oldView?.FocusedRowHandle ?? InvalidRowHandle;
 			if (oldView != null) { oldView.DataControl = null; oldView.SetHost(null); RemoveVisualChild(oldView); RemoveLogicalChild(oldView); }
+			ShowChanges();
 			InvalidateMeasure();
 			if (newView == null) return;
 			if (LogicalTreeHelper.GetParent(newView) == null) AddLogicalChild(newView);
 			if (VisualTreeHelper.GetParent(newView) == null) AddVisualChild(newView);
-			newView.SetHost(table);
+			newView.SetHost(frame);
 			newView.DataControl = this;
 			if (newView is TableView tv && tv.multiSelectMode.HasValue) SelectionMode = tv.multiSelectMode.Value;
 			newView.FocusedRowHandle = h;
@@ -498,7 +663,27 @@ namespace DevExpress.Xpf.Grid
 		{
 			SelectedItem = SelectedItems.Count > 0 ? SelectedItems[0] : null;
 			if (selectionLock > 0) { selectionDirty = true; return; }
-			SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(View, CollectionChangeAction.Refresh, InvalidRowHandle));
+			if (MultiRow && !tableSelecting)
+			{
+				tableSelecting = true;
+				try { table.Select(SelectedItems); } finally { tableSelecting = false; }
+			}
+			var e = new GridSelectionChangedEventArgs(View, CollectionChangeAction.Refresh, InvalidRowHandle);
+			SelectionChanged?.Invoke(this, e);
+			View?.RaiseSelectionChanged(e);
+		}
+		// With MultiSelectMode Row or MultipleRow the table selects several rows (Ctrl/Shift-click, Shift with the arrows) and the
+		// selection is the table's; a selection made in code shows in the table.
+		bool MultiRow => SelectionMode == MultiSelectMode.Row || SelectionMode == MultiSelectMode.MultipleRow;
+		void OnSelectionModeChanged()
+		{
+			table.SelectionMode = MultiRow ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
+			ShowColumns();
+		}
+		readonly GridColumn selectorColumn = new GridColumn { FieldName = "DX$CheckboxSelectorColumn", Header = "", AllowEditing = DefaultBoolean.False };
+		void ToggleRow(object row)
+		{
+			if (SelectedItems.Contains(row)) UnselectItem(FindRow(row)); else SelectItem(FindRow(row));
 		}
 		public void BeginSelection() => selectionLock++;
 		public void EndSelection()
@@ -527,7 +712,7 @@ namespace DevExpress.Xpf.Grid
 			for (int h = Math.Min(startRowHandle, endRowHandle); h <= Math.Max(startRowHandle, endRowHandle); h++) SelectItem(h);
 			EndSelection();
 		}
-		public void SelectAll() => SetSelection(rows.Cast<object>());
+		public void SelectAll() => SetSelection(Shown.Cast<object>());
 		public void UnselectAll() => SetSelection(new object[0]);
 		public System.Data.DataRow GetDataRow(int rowHandle) => (GetRow(rowHandle) as DataRowView)?.Row;
 		public int[] GetSelectedRowHandles()
@@ -582,6 +767,7 @@ namespace DevExpress.Xpf.Grid
 			Columns.CollectionChanged += (s, e) => ShowColumns();
 			Bands = new GridBandCollection(this);
 			TotalSummary = new GridSummaryItemCollection();
+			TotalSummary.CollectionChanged += (s, e) => ShowChanges();
 			GroupSummary = new GridSummaryItemCollection();
 			SortInfo = new GridSortInfoCollection();
 		}
@@ -589,7 +775,7 @@ namespace DevExpress.Xpf.Grid
 		protected override ColumnBase FindColumn(string fieldName) => Columns.GetColumnByFieldName(fieldName);
 		protected override object UnboundData(ColumnBase column, int rowHandle, object row, object value, bool get)
 		{
-			var e = new GridColumnDataEventArgs((GridColumn)column, rowHandle, row, value, get);
+			var e = new GridColumnDataEventArgs((GridColumn)column, GetListIndexByRowHandle(rowHandle), row, value, get);
 			CustomUnboundColumnData?.Invoke(this, e);
 			return e.Value;
 		}
@@ -607,6 +793,13 @@ namespace DevExpress.Xpf.Grid
 		public event GridColumnDataEventHandler CustomUnboundColumnData;
 		public event CustomColumnSortEventHandler CustomColumnSort;
 		public event RowFilterEventHandler CustomRowFilter;
+		protected override bool FiltersRows => CustomRowFilter != null;
+		protected override bool RowShown(int listIndex)
+		{
+			var e = new RowFilterEventArgs { ListSourceRowIndex = listIndex };
+			CustomRowFilter(this, e);
+			return !e.Handled || e.Visible;
+		}
 		public event RoutedEventHandler EndSorting;
 		public event CustomSummaryEventHandler CustomSummary;
 		public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
@@ -614,7 +807,7 @@ namespace DevExpress.Xpf.Grid
 		{
 			if (CustomColumnDisplayText == null) return text;
 			int h = FindRow(row);
-			var e = new CustomColumnDisplayTextEventArgs { Row = row, Column = column as GridColumn, Value = value, DisplayText = text, RowHandle = h, ListSourceIndex = h };
+			var e = new CustomColumnDisplayTextEventArgs { Row = row, Column = column as GridColumn, Value = value, DisplayText = text, RowHandle = h, ListSourceIndex = GetListIndexByRowHandle(h) };
 			CustomColumnDisplayText(this, e);
 			return e.DisplayText;
 		}
@@ -632,7 +825,7 @@ namespace DevExpress.Xpf.Grid
 			return Rows.Count > 0 ? TypeDescriptor.GetProperties(Rows[0]) : PropertyDescriptorCollection.Empty;
 		}
 
-		public void RefreshRow(int rowHandle) { }
+		public void RefreshRow(int rowHandle) => ShowChanges(GetRow(rowHandle));
 
 		// No groups: every row handle is a data row at the top level.
 		public int GetChildRowCount(int rowHandle) => 0;
@@ -680,7 +873,12 @@ namespace DevExpress.Xpf.Grid
 			}
 			return null;
 		}
-		public void UpdateTotalSummary() { }
+		public void UpdateTotalSummary() => ShowChanges();
+		protected override string TotalText(ColumnBase column)
+		{
+			try { return string.Join(" ", TotalSummary.Where(s => s.Visible && (string.IsNullOrEmpty(s.ShowInColumn) ? s.FieldName : s.ShowInColumn) == column.FieldName).Select(s => BaseEdit.Format(GetTotalSummaryValue(s), s.DisplayFormat))); }
+			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException) { return ""; }
+		}
 		public void UpdateGroupSummary() { }
 
 		// Layout: the visible columns' order, width and visibility, one line each.

@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Xpf.Grid views (TableView, TreeListView, CardView): keep the focused row and column of their grid and hold the plain WPF
-// DataGrid that shows its rows (so key, mouse and focus events in the rows reach the view); the grid raises the view's editing events.
+// DataGrid that shows its rows and the total row under it (so key, mouse and focus events in the rows reach the view); the grid raises the view's
+// editing, selection and paste events. A table view's ShowCheckBoxSelectorColumn shows a check column of the selected rows.
 // A right-click on a table view is where its grid menu would open: it raises ShowGridMenu, and a handler that sets Handled keeps any menu shut.
 using System;
 using System.Collections.ObjectModel;
@@ -45,7 +46,7 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty FocusedRowHandleProperty = Reg(typeof(DataViewBase), "FocusedRowHandle", DataControlBase.InvalidRowHandle, (d, e) => ((DataViewBase)d).OnFocusedRowHandleChanged((int)e.OldValue, (int)e.NewValue));
 		public static readonly DependencyProperty AllowEditingProperty = Reg(typeof(DataViewBase), "AllowEditing", true);
 		public static readonly DependencyProperty NavigationStyleProperty = Reg(typeof(DataViewBase), "NavigationStyle", GridViewNavigationStyle.Cell);
-		public static readonly DependencyProperty ShowTotalSummaryProperty = Reg(typeof(DataViewBase), "ShowTotalSummary", false);
+		public static readonly DependencyProperty ShowTotalSummaryProperty = Reg(typeof(DataViewBase), "ShowTotalSummary", false, (d, e) => ((DataViewBase)d).DataControl?.ShowChanges());
 		public static readonly DependencyProperty ShowFixedTotalSummaryProperty = Reg(typeof(DataViewBase), "ShowFixedTotalSummary", false);
 		public static readonly DependencyProperty ShowColumnHeadersProperty = Reg(typeof(DataViewBase), "ShowColumnHeaders", true);
 		public static readonly DependencyProperty AllowSortingProperty = Reg(typeof(DataViewBase), "AllowSorting", true);
@@ -117,6 +118,8 @@ namespace DevExpress.Xpf.Grid
 		internal virtual void RaiseCellValueChanged(CellValueChangedEventArgs e) => CellValueChanged?.Invoke(this, e);
 		internal void RaiseRowDoubleClick(RowDoubleClickEventArgs e) => RowDoubleClick?.Invoke(this, e);
 		internal void RaiseFocusedColumnChanged(ColumnBase oldColumn, ColumnBase newColumn) => FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(oldColumn, newColumn));
+		internal void RaiseSelectionChanged(GridSelectionChangedEventArgs e) => SelectionChanged?.Invoke(this, e);
+		internal void RaisePastingFromClipboard(PastingFromClipboardEventArgs e) => PastingFromClipboard?.Invoke(this, e);
 
 		void OnFocusedRowHandleChanged(int oldHandle, int newHandle)
 		{
@@ -192,7 +195,7 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty ShowHorizontalLinesProperty = Reg(typeof(TableView), "ShowHorizontalLines", true);
 		public static readonly DependencyProperty ShowVerticalLinesProperty = Reg(typeof(TableView), "ShowVerticalLines", true);
 		public static readonly DependencyProperty AllowCellMergeProperty = Reg(typeof(TableView), "AllowCellMerge", false);
-		public static readonly DependencyProperty ShowCheckBoxSelectorColumnProperty = Reg(typeof(TableView), "ShowCheckBoxSelectorColumn", false);
+		public static readonly DependencyProperty ShowCheckBoxSelectorColumnProperty = Reg(typeof(TableView), "ShowCheckBoxSelectorColumn", false, (d, e) => ((TableView)d).DataControl?.ShowColumns());
 		public static readonly DependencyProperty RowStyleProperty = Reg<Style>(typeof(TableView), "RowStyle", null);
 		public static readonly DependencyProperty CellStyleProperty = Reg<Style>(typeof(TableView), "CellStyle", null);
 		public static readonly DependencyProperty ShowAutoFilterRowProperty = Reg(typeof(TableView), "ShowAutoFilterRow", false);

@@ -30,6 +30,7 @@ namespace DevExpress.Xpf.Grid
 		public object Value { get; set; }
 		public GridColumn Column { get; set; }
 		public object Row { get; set; }
+		public RowData RowData { get; set; }
 	}
 	public class RowControl : ContentControl { }
 	public class CellContentPresenter : ContentControl { }
