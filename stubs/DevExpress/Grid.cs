@@ -363,9 +363,9 @@ namespace DevExpress.Xpf.Grid
 		{
 			object old = GetCellValue(h, column), value = editor.EditValue;
 			if (value is string s && s.Length == 0 && FieldType(column.FieldName) is Type t && t != typeof(string)) value = null;
-			try { SetCellValue(h, column, value); }
+			try { WriteCellValue(h, column, column.FieldName, value); }
 			catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is DataException) { editor.ToolTip = e.Message; return false; }
-			View.RaiseCellValueChanged(new CellValueChangedEventArgs(View, h, column, GetCellValue(h, column), old));
+			RaiseCellValueChanged(h, column, old);
 			ShowChanges(GetRow(h));
 			return true;
 		}
@@ -597,14 +597,30 @@ namespace DevExpress.Xpf.Grid
 
 		public void SetCellValue(int rowHandle, string fieldName, object value) => SetCellValue(rowHandle, FindColumn(fieldName), fieldName, value);
 		public void SetCellValue(int rowHandle, ColumnBase column, object value) => SetCellValue(rowHandle, column, column?.FieldName, value);
+		// A value set in code is reported through CellValueChanged as a typed one is (StockCheckManageUC's paste saves each value so,
+		// SaleSaveWindow forces its name handler through it), but not again for a cell whose own CellValueChanged is running.
 		void SetCellValue(int rowHandle, ColumnBase column, string fieldName, object value)
 		{
+			object old = column != null ? GetCellValue(rowHandle, column) : null;
+			if (WriteCellValue(rowHandle, column, fieldName, value) && column != null) RaiseCellValueChanged(rowHandle, column, old);
+		}
+		readonly HashSet<Tuple<int, ColumnBase>> changingCells = new HashSet<Tuple<int, ColumnBase>>();
+		void RaiseCellValueChanged(int rowHandle, ColumnBase column, object old)
+		{
+			var cell = Tuple.Create(rowHandle, column);
+			if (!changingCells.Add(cell)) return;
+			try { View.RaiseCellValueChanged(new CellValueChangedEventArgs(View, rowHandle, column, GetCellValue(rowHandle, column), old)); }
+			finally { changingCells.Remove(cell); }
+		}
+		bool WriteCellValue(int rowHandle, ColumnBase column, string fieldName, object value)
+		{
 			object row = GetRow(rowHandle);
-			if (row == null || string.IsNullOrEmpty(fieldName)) return;
+			if (row == null || string.IsNullOrEmpty(fieldName)) return false;
 			if (column != null && column.UnboundType != UnboundColumnType.Bound) UnboundData(column, rowHandle, row, value, false);
 			else if (row is DataRowView rv) rv.Row[fieldName] = value ?? DBNull.Value;   // not through the view: that would start the DataGrid's pending row edit
 			else TypeDescriptor.GetProperties(row).Find(fieldName, true)?.SetValue(row, value);
 			ShowChanges(row);
+			return true;
 		}
 		public void SetFocusedRowCellValue(string fieldName, object value) => SetCellValue(View.FocusedRowHandle, fieldName, value);
 		public void SetFocusedRowCellValue(ColumnBase column, object value) => SetCellValue(View.FocusedRowHandle, column, value);
