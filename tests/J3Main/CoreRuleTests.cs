@@ -95,7 +95,11 @@ namespace Tests.J3MainTests
 		[Fact]
 		public void AnEmployeeOfTheDefaultDepartmentSavesAndOnlyAChosenCodeOfZeroIsRefused()
 		{
-			J3App.Open("CREATE TABLE IF NOT EXISTS employees (code INT PRIMARY KEY, name VARCHAR(30), empl_no VARCHAR(20), ocode INT, scode INT, deptcode INT, ssn VARCHAR(14), joindate DATE, rejoindate DATE, leavedate DATE, zipcode VARCHAR(7), addr_m VARCHAR(150), addr_d VARCHAR(100), telno VARCHAR(20), hpno VARCHAR(20), hidden TINYINT(1) NOT NULL DEFAULT 0, remarks VARCHAR(100), email VARCHAR(50), login_id VARCHAR(20), login_passwd VARCHAR(100), auth_group_code INT, data_created DATETIME, data_creator INT, data_updated TIMESTAMP NOT NULL DEFAULT CURRENT_TIMESTAMP, data_updater INT)");
+			// other tests make employees with fewer columns: add what the employee window's row holds
+			J3App.Open("CREATE TABLE IF NOT EXISTS employees (code INT PRIMARY KEY)", "ALTER TABLE employees ADD COLUMN IF NOT EXISTS " + string.Join(", ADD COLUMN IF NOT EXISTS ",
+				"name VARCHAR(30)", "empl_no VARCHAR(20)", "ocode INT", "scode INT", "deptcode INT", "ssn VARCHAR(14)", "joindate DATE", "rejoindate DATE", "leavedate DATE",
+				"zipcode VARCHAR(7)", "addr_m VARCHAR(150)", "addr_d VARCHAR(100)", "telno VARCHAR(20)", "hpno VARCHAR(20)", "hidden TINYINT(1) NOT NULL DEFAULT 0", "remarks VARCHAR(100)",
+				"email VARCHAR(50)", "login_id VARCHAR(20)", "login_passwd VARCHAR(100)", "auth_group_code INT", "data_created DATETIME", "data_creator INT", "data_updater INT"));
 			EmployeesTable table = new EmployeesTable(GVar.Db);
 			DataRow row = table.GetNewRow(table.GetEmptyDataTable());
 			row["name"] = "홍길동"; row["ocode"] = 1; row["scode"] = 2;
