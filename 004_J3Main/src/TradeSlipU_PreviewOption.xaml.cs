@@ -626,6 +626,9 @@ namespace J3Main
             chkPrintToTel.Click += chkPrintToTel_Click;
             cmbPrintToTel = Add(row, new MjComboBox());
             cmbPrintToTelLoc = Add(row, new MjComboBox());
+            // the four positions the option rules switch on, 0-2 named as the print names them, 3 (no phone) without a text
+            foreach (string loc in new[] { "ToTelLeft", "ToTelRight", "ToTelLeftFromTelRight", null })
+                cmbPrintToTelLoc.Items.Add(new ComboBoxItem { Content = loc });
             ((Selector)cmbPrintToTelLoc).SelectionChanged += cmbPrintToTelLoc_SelectionChanged;
 
             chkPrintFromInfo = Add(options, new CheckBox());
@@ -636,6 +639,8 @@ namespace J3Main
             chkPrintFromTel.Click += chkPrintFromTel_Click;
             cmbPrintFromTel = Add(row, new MjComboBox());
             cmbPrintFromTelLoc = Add(row, new MjComboBox());
+            foreach (string loc in new[] { "FromTelLeft", "FromTelRight", "ToTelLeftFromTelRight", null })
+                cmbPrintFromTelLoc.Items.Add(new ComboBoxItem { Content = loc });
             ((Selector)cmbPrintFromTelLoc).SelectionChanged += cmbPrintFromTelLoc_SelectionChanged;
             btnPrintTelHelp = Add(row, new Button());
             btnPrintTelHelp.Click += btnPrintTelHelp_Click;
