@@ -118,13 +118,7 @@ namespace J3Main
 
             // Each element is named after its field and registered, as x:Name would; the button texts are not in the
             // sources: a button without one shows its name, and so does a caption in a button.
-            NameScope.SetNameScope(this, new NameScope());
-            foreach (FieldInfo field in GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-            {
-                if (!(field.GetValue(this) is FrameworkElement element)) continue;
-                element.Name = field.Name;
-                RegisterName(field.Name, element);
-            }
+            Modules.ControlsUtil.RegisterFieldNames(this);
             foreach (FieldInfo field in GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
             {
                 object named = field.GetValue(this);

@@ -366,7 +366,6 @@ namespace DevExpress.Xpf.Grid
 			try { WriteCellValue(h, column, column.FieldName, value); }
 			catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is DataException) { editor.ToolTip = e.Message; return false; }
 			RaiseCellValueChanged(h, column, old);
-			ShowChanges(GetRow(h));
 			return true;
 		}
 		internal void EndEditor(BaseEdit editor)

@@ -16,6 +16,20 @@ namespace J3Main.Modules
     static class ControlsUtil
     {
         /// <summary>
+        /// A view built in code: each element field is named after its field and registered in a new name scope of _owner, as x:Name would.
+        /// </summary>
+        public static void RegisterFieldNames(FrameworkElement _owner)
+        {
+            NameScope.SetNameScope(_owner, new NameScope());
+            foreach (FieldInfo field in _owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            {
+                if (!(field.GetValue(_owner) is FrameworkElement element)) continue;
+                element.Name = field.Name;
+                _owner.RegisterName(field.Name, element);
+            }
+        }
+
+        /// <summary>
         /// 버튼 클릭을 코드에서 발생시킨다. (사용 불가 버튼은 무시)
         /// </summary>
         public static void PerformClick(this ButtonBase _button)

@@ -487,13 +487,7 @@ namespace J3Main.ZALRORIA
             backPanel.Children.Add(myTabCtrl);
             // Each element is named after its field and registered (as x:Name would), so the tab switch's
             // FindName("dataGrid" + n) finds the grid whose layout it saves, and each grid keeps its own layout.
-            NameScope.SetNameScope(this, new NameScope());
-            foreach (System.Reflection.FieldInfo field in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
-            {
-                if (!(field.GetValue(this) is FrameworkElement element)) continue;
-                element.Name = field.Name;
-                RegisterName(field.Name, element);
-            }
+            J3Main.Modules.ControlsUtil.RegisterFieldNames(this);
             this.Content = backPanel;
         }
     }
