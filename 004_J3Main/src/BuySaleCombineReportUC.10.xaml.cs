@@ -321,7 +321,7 @@ namespace J3Main
 			dp_Storehouse.Children.Add(cmbStoreHouses);
 
 			dp_Product = new DockPanel();
-			fbProduct = new FindBox();
+			fbProduct = new FindBox { FindTypes = FindBox.FindBoxFindType.Product };
 			fbProduct.AfterFind += fbProduct_AfterFind;
 			fbProduct.GotFocus += fbProduct_GotFocus;
 			dp_Product.Children.Add(fbProduct);
@@ -340,11 +340,11 @@ namespace J3Main
 			cmbProductGroup2.SelectionChanged += cmbProductGroup2_SelectionChanged;
 			AddChildren(dp_ProductGroup, cmbProductGroup1, cmbProductGroup2);
 
-			fbCustomersBuy = new FindBox();
+			fbCustomersBuy = new FindBox { FindTypes = FindBox.FindBoxFindType.Customers };
 			fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
 
 			pnlFbProject = new DockPanel();
-			fbProject = new FindBox();
+			fbProject = new FindBox { FindTypes = FindBox.FindBoxFindType.Project };
 			pnlFbProject.Children.Add(fbProject);
 
 			cmbCustomerCategory = new MjWpfControls.MjComboBox();
@@ -357,7 +357,7 @@ namespace J3Main
 			CmbUserType = new MjWpfControls.MjComboBox();
 			CmbUserType.SelectionChanged += CmbUserType_SelectionChanged;
 
-			fbEmployees = new FindBox();
+			fbEmployees = new FindBox { FindTypes = FindBox.FindBoxFindType.Employees };
 			fbEmployees.AfterFind += fbEmployees_AfterFind;
 
 			checkbox1 = new CheckBox();

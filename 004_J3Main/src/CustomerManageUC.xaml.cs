@@ -309,7 +309,7 @@ namespace J3Main
             findPanel.Children.Add(cmbCustomerCategory3);
             cmbCharge = new MjWpfControls.MjComboBox();
             findPanel.Children.Add(cmbCharge);
-            fbEmployees = new J3Main.UserControls.FindBox();
+            fbEmployees = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Employees };
             fbEmployees.AfterFind += fbEmployees_AfterFind;
             findPanel.Children.Add(fbEmployees);
             txtFind = new System.Windows.Controls.TextBox();

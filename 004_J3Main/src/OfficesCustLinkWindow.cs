@@ -16,7 +16,7 @@ namespace J3Main
     {
         private readonly ComboBox cmbOffice = new ComboBox { Width = 180, Margin = new Thickness(3) };
         private readonly DataGrid dataGrid1 = new DataGrid { IsReadOnly = true, AutoGenerateColumns = true, SelectionMode = DataGridSelectionMode.Single, Margin = new Thickness(3) };
-        private readonly FindBox fbCustomer = new FindBox { Width = 200, Margin = new Thickness(3) };
+        private readonly FindBox fbCustomer = new FindBox { Width = 200, Margin = new Thickness(3), FindTypes = FindBox.FindBoxFindType.Customers };
         private DataTable m_dtTable;
 
         public OfficesCustLinkWindow()

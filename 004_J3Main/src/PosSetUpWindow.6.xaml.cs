@@ -77,7 +77,7 @@ namespace J3Main {
         /// </summary>
         internal RowDefinition gridRowSet = new RowDefinition();
         internal Label lab_Customer = new Label();
-        internal FindBox fbCustomer = new FindBox();
+        internal FindBox fbCustomer = new FindBox { FindTypes = FindBox.FindBoxFindType.Customers };
         internal CheckBox chkLocalSet = new CheckBox();
         internal CheckBox chkPointYn = new CheckBox();
         internal CheckBox chkAutoCustMemo = new CheckBox();

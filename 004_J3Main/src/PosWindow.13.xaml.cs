@@ -37,8 +37,8 @@ namespace J3Main
         internal Label LabelCustTitle = new Label();
         internal Label LabelCustTitle2 = new Label();
         internal Button btnMemo = new Button();
-        internal UserControls.FindBox fbCustomer = new UserControls.FindBox();
-        internal UserControls.FindBox fbProject = new UserControls.FindBox();
+        internal UserControls.FindBox fbCustomer = new UserControls.FindBox { FindTypes = UserControls.FindBox.FindBoxFindType.Customers };
+        internal UserControls.FindBox fbProject = new UserControls.FindBox { FindTypes = UserControls.FindBox.FindBoxFindType.Project };
         internal Button btnClose = new Button();
 
         /// <summary>

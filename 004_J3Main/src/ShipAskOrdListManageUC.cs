@@ -26,7 +26,7 @@ namespace J3Main
         private DataTable m_dtTable;
 
         private readonly MjDateTerm dtpDate = new MjDateTerm { Margin = new Thickness(3) };
-        private readonly FindBox fbCustomer = new FindBox { Width = 160, Margin = new Thickness(3) };
+        private readonly FindBox fbCustomer = new FindBox { Width = 160, Margin = new Thickness(3), FindTypes = FindBox.FindBoxFindType.Customers };
         private readonly ComboBox cmbDeliveryType = new ComboBox { Width = 90, Margin = new Thickness(3) };
         private readonly ComboBox cmbShippingType = new ComboBox { Width = 90, Margin = new Thickness(3) };
         private readonly MjDataGrid dataGrid1 = new MjDataGrid();

@@ -64,14 +64,14 @@ namespace J3Main
             btnProduct.Click += btnProduct_Click;
 
             dplCustBuy = new DockPanel();
-            fbCustomersBuy = new FindBox();
+            fbCustomersBuy = new FindBox { FindTypes = FindBox.FindBoxFindType.Customers };
 
             expander1 = new Expander();
             cmbProductCategory2 = NewComboBox();
             cmbProductCategory2.SelectionChanged += cmbProductCategory2_SelectionChanged;
             cmbProductCategory3 = NewComboBox();
             cmbProductCategory3.SelectionChanged += cmbProductCategory3_SelectionChanged;
-            fbProduct = new FindBox();
+            fbProduct = new FindBox { FindTypes = FindBox.FindBoxFindType.Product };
             cmbMaker = NewComboBox();
             btnMaker_S = NewButton();
             btnMaker_S.Click += btnMaker_S_Click;

@@ -511,9 +511,9 @@ namespace J3Main {
 			// These new boxes are replaced whenever the sender's name matches one of the five
 			// combo names. If a combo with any other name is wired to this handler, the visibility
 			// changes fall on the detached placeholder boxes and have no effect on the window.
-			J3Main.UserControls.FindBox fbBankBook = new J3Main.UserControls.FindBox();
-			J3Main.UserControls.FindBox fbCard = new J3Main.UserControls.FindBox();
-			J3Main.UserControls.FindBox fbBillNote = new J3Main.UserControls.FindBox();
+			J3Main.UserControls.FindBox fbBankBook = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Bankbook };
+			J3Main.UserControls.FindBox fbCard = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.CreditCard };
+			J3Main.UserControls.FindBox fbBillNote = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.BillNote };
 			switch (txtCombo.Name.ToString()) {
 				case "cmbDealType1":
 					fbBankBook = fbBankbook1;

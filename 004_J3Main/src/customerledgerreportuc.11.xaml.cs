@@ -224,7 +224,7 @@ namespace J3Main
 
             System.Windows.Controls.Button btnCustInfo = new System.Windows.Controls.Button { Content = "Customer" };
             btnCustInfo.Click += btnCustInfo_Click;
-            fbCustomersBuy = new J3Main.UserControls.FindBox { Name = "fbCustomersBuy" };
+            fbCustomersBuy = new J3Main.UserControls.FindBox { Name = "fbCustomersBuy", FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Customers };
             fbCustomersBuy.AfterFind += fbCustomersBuy_AfterFind;
 
             cmbCustomerCategory = new DevExpress.Xpf.Editors.ComboBoxEdit { Name = "cmbCustomerCategory" };
@@ -232,17 +232,17 @@ namespace J3Main
             cmbCustomerCategory3 = new DevExpress.Xpf.Editors.ComboBoxEdit { Name = "cmbCustomerCategory3" };
 
             pnlFbProject = new System.Windows.Controls.DockPanel { Name = "pnlFbProject" };
-            fbProject = new J3Main.UserControls.FindBox { Name = "fbProject" };
+            fbProject = new J3Main.UserControls.FindBox { Name = "fbProject", FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Project };
             pnlFbProject.Children.Add(fbProject);
 
-            fbProduct = new J3Main.UserControls.FindBox { Name = "fbProduct" };
+            fbProduct = new J3Main.UserControls.FindBox { Name = "fbProduct", FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Product };
             fbProduct.AfterFind += fbProduct_AfterFind;
             fbProduct.GotFocus += fbProduct_GotFocus;
             cmbType = new MjWpfControls.MjComboBox { Name = "cmbType" };
             cmbType.SelectionChanged += cmbType_SelectionChanged;
             dtpDate = new MjWpfControls.MjDateTerm { Name = "dtpDate" };
             cmbCharge = new MjWpfControls.MjComboBox { Name = "cmbCharge" };
-            fbEmployees = new J3Main.UserControls.FindBox { Name = "fbEmployees" };
+            fbEmployees = new J3Main.UserControls.FindBox { Name = "fbEmployees", FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Employees };
             fbEmployees.AfterFind += fbEmployees_AfterFind;
             cmbStoreHouses = new MjWpfControls.MjComboBox { Name = "cmbStoreHouses" };
             cmbStoreHouses.SelectionChanged += cmbStoreHouses_SelectionChanged;

@@ -275,7 +275,7 @@ namespace J3Main.ZALRORIA
             btnNewPage.Click += btnNewPage_Click;
 
             // 조회 조건
-            fbProduct = new J3Main.UserControls.FindBox();
+            fbProduct = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Product };
 
             cmbProductGroup1 = new ComboBoxEdit();
             // The product group combos react on PopupClosed rather than on every selection change.
@@ -313,9 +313,9 @@ namespace J3Main.ZALRORIA
             chkShowHiddinStoreHouseYn = new System.Windows.Controls.CheckBox();
             chkShowHiddinStoreHouseYn.Click += chkShowHiddinStoreHouseYn_click;
 
-            fbCustomers = new J3Main.UserControls.FindBox();
+            fbCustomers = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Customers };
             pnlFbProject = new System.Windows.Controls.DockPanel();
-            fbProject = new J3Main.UserControls.FindBox();
+            fbProject = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Project };
 
             cmbProductCategory = new MjComboBox();
             cmbProductCategory.SelectionChanged += cmbProductCategory_SelectionChanged;
@@ -323,7 +323,7 @@ namespace J3Main.ZALRORIA
             btnProduct.Click += btnProduct_Click;
 
             dplCustBuy = new System.Windows.Controls.DockPanel();
-            fbCustomersBuy = new J3Main.UserControls.FindBox();
+            fbCustomersBuy = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Customers };
 
             expander1 = new System.Windows.Controls.Expander();
             // Both Collapsed and Expanded are handled. Each direction of the expander has its own
@@ -333,7 +333,7 @@ namespace J3Main.ZALRORIA
 
             CmbUserType = new MjComboBox();
             CmbUserType.SelectionChanged += CmbUserType_SelectionChanged;
-            fbEmployees = new J3Main.UserControls.FindBox();
+            fbEmployees = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Employees };
 
             cmbCustomerCategory = new ComboBoxEdit();
             // The three customer category combos each have their own PopupClosed handler. Changing
