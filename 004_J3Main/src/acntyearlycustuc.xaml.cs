@@ -277,16 +277,16 @@ namespace J3Main
         private void InitSpreadLeft()
         {
             dataGridLeft1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
-            dataGridLeft1.SetColumnTypeNumber("bs_amt", GVar.ConfigDB.OptAmtDecNum);
-            dataGridLeft1.SetColumnTypeNumber("diff_amt", GVar.ConfigDB.OptAmtDecNum);
-            dataGridLeft1.SetColumnTypeNumber("input_amt", GVar.ConfigDB.OptAmtDecNum);
+            dataGridLeft1.SetColumnTypeNumber("bs_amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
+            dataGridLeft1.SetColumnTypeNumber("diff_amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
+            dataGridLeft1.SetColumnTypeNumber("input_amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
 
         }
 
         private void InitSpreadRight()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
-            dataGrid1.SetColumnTypeNumber("amt", GVar.ConfigDB.OptAmtDecNum);
+            dataGrid1.SetColumnTypeNumber("amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
             dataGrid1.AddTotalSummary("amt", GVar.ConfigDB.OptAmtDecNum);
         }
         #endregion

@@ -28,8 +28,12 @@ namespace MjWpfControls
             return (thousandSeparator ? "#,0" : "0") + (decimals > 0 ? "." + new string('0', decimals) : string.Empty);
         }
 
-        /// <summary>Makes a right-aligned number column with decimalCount places; hideZero leaves zero cells blank; addTotalSummary also sums it in the total row.</summary>
-        public void SetColumnTypeNumber(string fieldName, int decimalCount = 0, bool allowEditing = false, bool hideZero = false, bool thousandSeparator = true, bool addTotalSummary = false)
+        /// <summary>
+        /// Makes a right-aligned number column with decimalCount places; hideZero leaves zero cells blank; addTotalSummary also sums it in the
+        /// total row. It formats only: allowEditing opens the column and readOnly locks it, otherwise its editing stays as the style, the view
+        /// and the column's own AllowEditing give it.
+        /// </summary>
+        public void SetColumnTypeNumber(string fieldName, int decimalCount = 0, bool allowEditing = false, bool hideZero = false, bool thousandSeparator = true, bool addTotalSummary = false, bool readOnly = false)
         {
             var column = ColumnOf(fieldName);
             string pattern = NumberPattern(decimalCount, thousandSeparator);
@@ -40,12 +44,12 @@ namespace MjWpfControls
                 DisplayFormat = hideZero ? pattern + ";-" + pattern + ";''" : pattern,
                 HorizontalContentAlignment = EditSettingsHorizontalAlignment.Right,
             };
-            column.AllowEditing = allowEditing ? DefaultBoolean.True : DefaultBoolean.False;
+            SetColumnEditing(column, allowEditing, readOnly);
             if (addTotalSummary)
                 AddTotalSummary(fieldName, decimalCount);
         }
 
-        /// <summary>Makes a right-aligned percent column: the value followed by '%', with decimalCount places.</summary>
+        /// <summary>Makes a right-aligned percent column: the value followed by '%', with decimalCount places (allowEditing opens it, as in SetColumnTypeNumber).</summary>
         public void SetColumnTypePercent(string fieldName, int decimalCount = 2, bool allowEditing = false)
         {
             var column = ColumnOf(fieldName);
@@ -57,7 +61,15 @@ namespace MjWpfControls
                 DisplayFormat = pattern + "'%'",
                 HorizontalContentAlignment = EditSettingsHorizontalAlignment.Right,
             };
-            column.AllowEditing = allowEditing ? DefaultBoolean.True : DefaultBoolean.False;
+            SetColumnEditing(column, allowEditing, false);
+        }
+
+        static void SetColumnEditing(GridColumn column, bool allowEditing, bool readOnly)
+        {
+            if (readOnly)
+                column.AllowEditing = DefaultBoolean.False;
+            else if (allowEditing)
+                column.AllowEditing = DefaultBoolean.True;
         }
 
         /// <summary>Hides (or shows again) a column; a hidden column is also kept out of the column chooser.</summary>
