@@ -126,11 +126,18 @@ namespace MjWpfControls
             m_bGridInited = true;
         }
 
+        /// <summary>
+        /// VIEW makes the grid read-only with row navigation, unless the view's XAML or code edits the grid (editor or cell-value handlers
+        /// on the view, a column's Validate handler, a column opened with AllowEditing True): such a grid edits as they say, its columns
+        /// locked one by one staying read-only. CHECKLIST turns the check-box selector column on; no style turns it off.
+        /// </summary>
         void ApplyStyle(MjDataGridStyle style)
         {
             bool view = (style & MjDataGridStyle.VIEW) != 0;
-            View.AllowEditing = !view;
-            View.NavigationStyle = view ? GridViewNavigationStyle.Row : GridViewNavigationStyle.Cell;
+            bool locked = view && !View.HandlesEditing && !Columns.Any(c => c.HandlesValidate || c.AllowEditing == DevExpress.Utils.DefaultBoolean.True);
+            if (!view || locked)
+                View.AllowEditing = !locked;
+            View.NavigationStyle = locked ? GridViewNavigationStyle.Row : GridViewNavigationStyle.Cell;
 
             if ((style & MjDataGridStyle.CHECKLIST) != 0 || (style & MjDataGridStyle.MULTI_SELECT) != 0)
                 SelectionMode = MultiSelectMode.MultipleRow;
@@ -142,7 +149,8 @@ namespace MjWpfControls
             var table = View as TableView;
             if (table != null)
             {
-                table.ShowCheckBoxSelectorColumn = (style & MjDataGridStyle.CHECKLIST) != 0;
+                if ((style & MjDataGridStyle.CHECKLIST) != 0)
+                    table.ShowCheckBoxSelectorColumn = true;
                 table.NewItemRowPosition = (style & MjDataGridStyle.DETAIL) != 0 && !view ? NewItemRowPosition.Bottom : NewItemRowPosition.None;
                 table.AutoWidth = (style & MjDataGridStyle.AUTO_WIDTH) != 0;
                 table.AllowColumnMoving = (style & MjDataGridStyle.GRID_LAYOUT_CHANGER) != 0;

@@ -1,5 +1,9 @@
 // Stand-in for DevExpress: maps the DevExpress XAML namespaces that the project's XAML uses onto the stand-in types.
+using System.Runtime.CompilerServices;
 using System.Windows.Markup;
+
+// MjDataGrid's styles ask whether the view's XAML or code edits a grid (DataViewBase.HandlesEditing, ColumnBase.HandlesValidate).
+[assembly: InternalsVisibleTo("MjWpfControls")]
 
 [assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/grid", "DevExpress.Xpf.Grid")]
 [assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/grid", "DevExpress.Xpf.Grid.LookUp")]

@@ -100,6 +100,7 @@ namespace DevExpress.Xpf.Grid
 
 		public event GridCellValidationEventHandler Validate;
 		internal void RaiseValidate(GridCellValidationEventArgs e) => Validate?.Invoke(this, e);
+		internal bool HandlesValidate => Validate != null;
 	}
 
 	public class GridColumnBase : ColumnBase { }

@@ -106,6 +106,8 @@ namespace DevExpress.Xpf.Grid
 		public event PastingFromClipboardEventHandler PastingFromClipboard;
 		public event HiddenColumnChooserEventHandler HiddenColumnChooser;
 
+		// Whether editor or cell-value handlers hang on the view (MjDataGrid's VIEW style leaves such a grid editable).
+		internal bool HandlesEditing => ShowingEditor != null || ShownEditor != null || CellValueChanging != null || CellValueChanged != null;
 		internal virtual bool RaiseShowingEditor(int rowHandle, ColumnBase column, object value)
 		{
 			var e = new ShowingEditorEventArgs(this, rowHandle, column, value);
