@@ -411,6 +411,8 @@ namespace DevExpress.Xpf.Grid
 			if (commitLock > 0) hideRequested = true;
 			else table.CancelEdit(DataGridEditingUnit.Cell);
 		}
+		// A move made in code (not the table's own, not one a handler makes while a cell commits) first closes the open editor.
+		internal bool CloseEditorForMove() => showingFocus || commitLock > 0 || CloseEditor();
 		internal bool CloseEditor()
 		{
 			if (activeEditor != null && commitLock == 0) table.CommitEdit(DataGridEditingUnit.Cell, true);
@@ -424,7 +426,7 @@ namespace DevExpress.Xpf.Grid
 		public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
 		public IList SelectedItems { get => (IList)GetValue(SelectedItemsProperty); set => SetValue(SelectedItemsProperty, value); }
 		public MultiSelectMode SelectionMode { get => (MultiSelectMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
-		public ColumnBase CurrentColumn { get => (ColumnBase)GetValue(CurrentColumnProperty); set => SetValue(CurrentColumnProperty, value); }
+		public ColumnBase CurrentColumn { get => (ColumnBase)GetValue(CurrentColumnProperty); set { if (value == CurrentColumn || CloseEditorForMove()) SetValue(CurrentColumnProperty, value); } }
 		public DataViewBase View { get => (DataViewBase)GetValue(ViewProperty); set => SetValue(ViewProperty, value); }
 		public string FilterString { get => (string)GetValue(FilterStringProperty); set => SetValue(FilterStringProperty, value); }
 		public bool ShowLoadingPanel { get => (bool)GetValue(ShowLoadingPanelProperty); set => SetValue(ShowLoadingPanelProperty, value); }

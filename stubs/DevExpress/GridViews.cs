@@ -53,7 +53,9 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty AllowColumnFilteringProperty = Reg(typeof(DataViewBase), "AllowColumnFiltering", true);
 
 		public DataControlBase DataControl { get; internal set; }
-		public int FocusedRowHandle { get => (int)GetValue(FocusedRowHandleProperty); set => SetValue(FocusedRowHandleProperty, value); }
+		// A move made in code first closes the open editor, so its value is committed on its own row, as in DevExpress (a handler of that
+		// commit that focuses its row again changes nothing); an editor that cannot close (an invalid value) keeps the focus where it is.
+		public int FocusedRowHandle { get => (int)GetValue(FocusedRowHandleProperty); set { if (value == FocusedRowHandle || DataControl?.CloseEditorForMove() != false) SetValue(FocusedRowHandleProperty, value); } }
 		public bool AllowEditing { get => (bool)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
 		public GridViewNavigationStyle NavigationStyle { get => (GridViewNavigationStyle)GetValue(NavigationStyleProperty); set => SetValue(NavigationStyleProperty, value); }
 		public bool ShowTotalSummary { get => (bool)GetValue(ShowTotalSummaryProperty); set => SetValue(ShowTotalSummaryProperty, value); }
