@@ -119,6 +119,22 @@ namespace DevExpress.Xpf.Grid
 				if ((View as TableView)?.EnterMoveNextColumn == true) View.MoveNextCell();
 				else if (!editing) OpenCurrentCell();
 			};
+			// Ctrl+Up/Down, where several rows are selectable, moves one row and keeps the selection (the DataGrid would jump to the first or
+			// last row), so Ctrl+arrow and Space pick rows one by one.
+			table.PreviewKeyDown += (s, e) =>
+			{
+				if (!MultiRow || activeEditor != null || Keyboard.Modifiers != ModifierKeys.Control || e.Key != Key.Up && e.Key != Key.Down) return;
+				int h = View.FocusedRowHandle + (e.Key == Key.Up ? -1 : 1);
+				if (IsValidRowHandle(h))
+				{
+					showingFocus = true;
+					try { View.FocusedRowHandle = h; } finally { showingFocus = false; }
+					ShowFocus();
+					table.UpdateLayout();
+					FocusCell();
+				}
+				e.Handled = true;
+			};
 			// Space on the check-box selector column selects or unselects the focused row.
 			table.PreviewKeyDown += (s, e) =>
 			{
