@@ -881,8 +881,19 @@ namespace DevExpress.Xpf.Grid
 		}
 		public void ClearSorting() { SortInfo.Clear(); EndSorting?.Invoke(this, new RoutedEventArgs()); }
 
-		// Summaries computed over the rows (Sum, Count, Min, Max, Average; Custom asks CustomSummary).
+		// Summaries computed over the rows (Sum, Count, Min, Max, Average; Custom asks CustomSummary, an empty cell's FieldValue being null).
+		// Each total is kept: one asked for while totals are being calculated (a CustomSummary handler asking for another) is the one
+		// already stored, as in DevExpress.
+		readonly Dictionary<GridSummaryItem, object> totalValues = new Dictionary<GridSummaryItem, object>();
+		bool calculatingTotals;
 		public object GetTotalSummaryValue(GridSummaryItem item)
+		{
+			if (calculatingTotals) return totalValues.TryGetValue(item, out object stored) ? stored : null;
+			calculatingTotals = true;
+			try { return totalValues[item] = TotalSummaryValue(item); }
+			finally { calculatingTotals = false; }
+		}
+		object TotalSummaryValue(GridSummaryItem item)
 		{
 			var vals = Enumerable.Range(0, VisibleRowCount).Select(h => GetCellValue(h, item.FieldName)).Where(v => v != null && v != DBNull.Value).ToList();
 			switch (item.SummaryType)
@@ -897,7 +908,7 @@ namespace DevExpress.Xpf.Grid
 					CustomSummary?.Invoke(this, e);
 					for (int h = 0; h < VisibleRowCount; h++)
 					{
-						e.SummaryProcess = CustomSummaryProcess.Calculate; e.RowHandle = h; e.Row = GetRow(h); e.FieldValue = GetCellValue(h, item.FieldName);
+						e.SummaryProcess = CustomSummaryProcess.Calculate; e.RowHandle = h; e.Row = GetRow(h); e.FieldValue = GetCellValue(h, item.FieldName) is object v && v != DBNull.Value ? v : null;
 						CustomSummary?.Invoke(this, e);
 					}
 					e.SummaryProcess = CustomSummaryProcess.Finalize;
