@@ -90,6 +90,7 @@ namespace DevExpress.Xpf.Grid
 			table.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((s, e) => { if ((e.OriginalSource as ScrollViewer)?.TemplatedParent == table) totalsShift.X = -e.HorizontalOffset; }));
 			table.ColumnReordered += (s, e) => ShowChanges();
 			table.SelectionChanged += OnTableSelectionChanged;
+			table.SelectedCellsChanged += (s, e) => { if (CellSelect) SetSelection(table.SelectedCells.Select(c => c.Item).Where(i => FindRow(i) != InvalidRowHandle).Distinct()); };
 			table.CurrentCellChanged += OnTableCurrentCellChanged;
 			table.BeginningEdit += OnTableBeginningEdit;
 			table.MouseDoubleClick += (s, e) =>
@@ -201,7 +202,7 @@ namespace DevExpress.Xpf.Grid
 			showingFocus = true;
 			try
 			{
-				if (!MultiRow && table.SelectedItem != row) table.SelectedItem = row;
+				if (!MultiRow && !CellSelect && table.SelectedItem != row) table.SelectedItem = row;
 				if (row != null && col != null && (table.CurrentCell.Item != row || table.CurrentCell.Column != col)) table.CurrentCell = new DataGridCellInfo(row, col);
 			}
 			finally { showingFocus = false; }
@@ -657,7 +658,7 @@ namespace DevExpress.Xpf.Grid
 			if (newItem != null ? h != f : IsValidRowHandle(f)) View.FocusedRowHandle = h;
 			// Where several rows are selectable, the table's clicks and keys select; a move made in code takes a selection of one row (or none) along.
 			bool follow = !MultiRow || !showingFocus && SelectedItems.Count <= 1;
-			if (selectionLock == 0 && SelectionMode != MultiSelectMode.Cell && follow) SetSelection(newItem == null ? new object[0] : new[] { newItem });
+			if (selectionLock == 0 && !CellSelect && follow) SetSelection(newItem == null ? new object[0] : new[] { newItem });
 			CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem));
 		}
 		void OnSelectedItemChanged(object oldItem, object newItem) =>
@@ -708,9 +709,12 @@ namespace DevExpress.Xpf.Grid
 		// With MultiSelectMode Row or MultipleRow the table selects several rows (Ctrl/Shift-click, Shift with the arrows) and the
 		// selection is the table's; a selection made in code shows in the table.
 		bool MultiRow => SelectionMode == MultiSelectMode.Row || SelectionMode == MultiSelectMode.MultipleRow;
+		// With MultiSelectMode Cell or MultipleCell the table selects cells, and the selection (SelectedItems) is the rows of the selected cells.
+		bool CellSelect => SelectionMode == MultiSelectMode.Cell || SelectionMode == MultiSelectMode.MultipleCell;
 		void OnSelectionModeChanged()
 		{
-			table.SelectionMode = MultiRow ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
+			table.SelectionMode = MultiRow || CellSelect ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
+			table.SelectionUnit = CellSelect ? DataGridSelectionUnit.Cell : DataGridSelectionUnit.FullRow;
 			ShowColumns();
 		}
 		readonly GridColumn selectorColumn = new GridColumn { FieldName = "DX$CheckboxSelectorColumn", Header = "", AllowEditing = DefaultBoolean.False };
