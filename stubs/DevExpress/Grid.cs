@@ -70,7 +70,7 @@ namespace DevExpress.Xpf.Grid
 		readonly StackPanel totals = new StackPanel { Orientation = Orientation.Horizontal };
 		readonly Border totalsBar = new Border { ClipToBounds = true, BorderThickness = new Thickness(0, 1, 0, 0), BorderBrush = SystemColors.ControlDarkBrush, Visibility = Visibility.Collapsed };
 		readonly TranslateTransform totalsShift = new TranslateTransform();
-		bool showingFocus, columnsShown, focusPending, afterEditPending, hideRequested, editorChanged, showEditorPending, itemsPending, tableSelecting, changesPending, refilterPending, showingCells;
+		bool showingFocus, firstColumn, columnsShown, focusPending, afterEditPending, hideRequested, editorChanged, showEditorPending, itemsPending, tableSelecting, changesPending, refilterPending, showingCells;
 		int commitLock;
 		BaseEdit activeEditor, lastEditor;
 		object editRow, unselectClicked;
@@ -198,12 +198,19 @@ namespace DevExpress.Xpf.Grid
 			if (showingFocus) return;
 			if (commitLock > 0) { focusPending = true; return; }
 			object row = GetRow(View.FocusedRowHandle);
-			var col = TableColumn(CurrentColumn) ?? (table.Columns.Contains(table.CurrentCell.Column) ? table.CurrentCell.Column : table.Columns.FirstOrDefault());
+			var col = TableColumn(CurrentColumn) ?? (table.Columns.Contains(table.CurrentCell.Column) ? table.CurrentCell.Column : table.Columns.OfType<CellColumn>().FirstOrDefault(c => c.Column != selectorColumn) ?? table.Columns.FirstOrDefault());
 			showingFocus = true;
 			try
 			{
 				if (!MultiRow && !CellSelect && table.SelectedItem != row) table.SelectedItem = row;
 				if (row != null && col != null && (table.CurrentCell.Item != row || table.CurrentCell.Column != col)) table.CurrentCell = new DataGridCellInfo(row, col);
+				// Once the grid has rows and a current cell, its current column is a real column (not the check-box selector), as in DevExpress;
+				// no column was left, so no CurrentColumnChanged is raised for it.
+				if (row != null && CurrentColumn == null && col is CellColumn cc && cc.Column != selectorColumn)
+				{
+					firstColumn = true;
+					try { CurrentColumn = cc.Column; } finally { firstColumn = false; }
+				}
 			}
 			finally { showingFocus = false; }
 			if (row != null && table.IsLoaded) table.ScrollIntoView(row, col);
@@ -666,6 +673,7 @@ namespace DevExpress.Xpf.Grid
 		void OnCurrentColumnChanged(ColumnBase oldColumn, ColumnBase newColumn)
 		{
 			ShowFocus();
+			if (firstColumn) return;
 			CurrentColumnChanged?.Invoke(this, new CurrentColumnChangedEventArgs(this, oldColumn, newColumn));
 			View?.RaiseFocusedColumnChanged(oldColumn, newColumn);
 		}
