@@ -557,7 +557,7 @@ namespace DevExpress.Xpf.Editors
 
 	public class PopupColorEdit : PopupBaseEdit
 	{
-		public static readonly DependencyProperty ColorProperty = Reg(typeof(PopupColorEdit), "Color", Colors.Transparent, (d, e) => ((PopupColorEdit)d).SetEditValue(e.NewValue, ((PopupColorEdit)d).EditValue), true);
+		public static readonly DependencyProperty ColorProperty = Reg(typeof(PopupColorEdit), "Color", default(Color), (d, e) => ((PopupColorEdit)d).SetEditValue(e.NewValue, ((PopupColorEdit)d).EditValue), true);
 		public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
 		// The colour is typed as text (#AARRGGBB or a colour name).
 		protected override object TextToEditValue(string text) { try { return ColorConverter.ConvertFromString(text); } catch (FormatException) { return text; } }
