@@ -346,9 +346,9 @@ namespace J3Main
 
 
             // The bank-account prompt applies only to Naver bank-deposit orders, and only while
-            // the option is enabled.
-            if (nRow[strColDealType].ToString().Contains("무통장입금") &&
-                _iSiteKey == (int)OMKey.CODE.NAVER &&
+            // the option is enabled. The site is checked first: 11st leaves strColDealType empty.
+            if (_iSiteKey == (int)OMKey.CODE.NAVER &&
+                nRow[strColDealType].ToString().Contains("무통장입금") &&
                 bool.Parse(m_cfgForm.GetValue("오픈마켓_무통장입금계좌", "False"))
                 )
             {

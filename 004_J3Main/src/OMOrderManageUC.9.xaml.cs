@@ -252,6 +252,32 @@ namespace J3Main
             InitializeInterparkTab();
             InitializeCoupangTab();
             InitializeObroraTab();
+            SetColumnFieldNames();
+        }
+
+        /// <summary>
+        /// Each column shows the field its variable names after the grid's prefix (colN_p_quantity -> p_quantity, col11_ordNo ->
+        /// ordNo), or the name the rows give that field where they name it otherwise: the Naver order date and discount
+        /// (o_orderDate, o_orderDiscountAmount, as InitSpread_Naver and the sale transfer read them) and the Coupang orderer,
+        /// receiver and oversea fields (ModCoupangWingMarketApi's ordererSafeNumber, receiverName...).
+        /// </summary>
+        private void SetColumnFieldNames()
+        {
+            System.Collections.Generic.Dictionary<string, string> rowNames = new System.Collections.Generic.Dictionary<string, string>
+            {
+                { "orderDate", "o_orderDate" }, { "p_orderDiscountAmount", "o_orderDiscountAmount" },
+                { "orderer_safeNumber", "ordererSafeNumber" }, { "receiver_name", "receiverName" }, { "receiver_safeNumber", "receiverSafeNumber" },
+                { "receiver_number", "receiverNumber" }, { "receiver_poseCode", "receiverPostCode" }, { "receiver_add", "receiverAdd" },
+                { "oversea_personalCustomsClearanceCode", "overseaPersonalCustomsClearanceCode" }, { "oversea_ordererPhoneNumber", "overseaOrdererPhoneNumber" },
+            };
+            foreach (System.Reflection.FieldInfo field in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+            {
+                GridColumn column = field.GetValue(this) as GridColumn;
+                if (column == null)
+                    continue;
+                string name = field.Name.Substring(field.Name.IndexOf('_') + 1);
+                column.FieldName = rowNames.ContainsKey(name) ? rowNames[name] : name;
+            }
         }
 
         /// <summary>
