@@ -70,7 +70,7 @@ namespace DevExpress.Xpf.Grid
 		readonly StackPanel totals = new StackPanel { Orientation = Orientation.Horizontal };
 		readonly Border totalsBar = new Border { ClipToBounds = true, BorderThickness = new Thickness(0, 1, 0, 0), BorderBrush = SystemColors.ControlDarkBrush, Visibility = Visibility.Collapsed };
 		readonly TranslateTransform totalsShift = new TranslateTransform();
-		bool showingFocus, columnsShown, focusPending, afterEditPending, hideRequested, editorChanged, showEditorPending, itemsPending, tableSelecting, changesPending, refilterPending, showingCells;
+		bool showingFocus, firstColumn, columnsShown, focusPending, afterEditPending, hideRequested, editorChanged, showEditorPending, itemsPending, tableSelecting, changesPending, refilterPending, showingCells;
 		int commitLock;
 		BaseEdit activeEditor, lastEditor;
 		object editRow, unselectClicked;
@@ -90,6 +90,7 @@ namespace DevExpress.Xpf.Grid
 			table.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((s, e) => { if ((e.OriginalSource as ScrollViewer)?.TemplatedParent == table) totalsShift.X = -e.HorizontalOffset; }));
 			table.ColumnReordered += (s, e) => ShowChanges();
 			table.SelectionChanged += OnTableSelectionChanged;
+			table.SelectedCellsChanged += (s, e) => { if (CellSelect) SetSelection(table.SelectedCells.Select(c => c.Item).Where(i => FindRow(i) != InvalidRowHandle).Distinct()); };
 			table.CurrentCellChanged += OnTableCurrentCellChanged;
 			table.BeginningEdit += OnTableBeginningEdit;
 			table.MouseDoubleClick += (s, e) =>
@@ -118,6 +119,22 @@ namespace DevExpress.Xpf.Grid
 				if (editing && !CloseEditor()) return;
 				if ((View as TableView)?.EnterMoveNextColumn == true) View.MoveNextCell();
 				else if (!editing) OpenCurrentCell();
+			};
+			// Ctrl+Up/Down, where several rows are selectable, moves one row and keeps the selection (the DataGrid would jump to the first or
+			// last row), so Ctrl+arrow and Space pick rows one by one.
+			table.PreviewKeyDown += (s, e) =>
+			{
+				if (!MultiRow || activeEditor != null || Keyboard.Modifiers != ModifierKeys.Control || e.Key != Key.Up && e.Key != Key.Down) return;
+				int h = View.FocusedRowHandle + (e.Key == Key.Up ? -1 : 1);
+				if (IsValidRowHandle(h))
+				{
+					showingFocus = true;
+					try { View.FocusedRowHandle = h; } finally { showingFocus = false; }
+					ShowFocus();
+					table.UpdateLayout();
+					FocusCell();
+				}
+				e.Handled = true;
 			};
 			// Space on the check-box selector column selects or unselects the focused row.
 			table.PreviewKeyDown += (s, e) =>
@@ -181,12 +198,19 @@ namespace DevExpress.Xpf.Grid
 			if (showingFocus) return;
 			if (commitLock > 0) { focusPending = true; return; }
 			object row = GetRow(View.FocusedRowHandle);
-			var col = TableColumn(CurrentColumn) ?? (table.Columns.Contains(table.CurrentCell.Column) ? table.CurrentCell.Column : table.Columns.FirstOrDefault());
+			var col = TableColumn(CurrentColumn) ?? (table.Columns.Contains(table.CurrentCell.Column) ? table.CurrentCell.Column : table.Columns.OfType<CellColumn>().FirstOrDefault(c => c.Column != selectorColumn) ?? table.Columns.FirstOrDefault());
 			showingFocus = true;
 			try
 			{
-				if (!MultiRow && table.SelectedItem != row) table.SelectedItem = row;
+				if (!MultiRow && !CellSelect && table.SelectedItem != row) table.SelectedItem = row;
 				if (row != null && col != null && (table.CurrentCell.Item != row || table.CurrentCell.Column != col)) table.CurrentCell = new DataGridCellInfo(row, col);
+				// Once the grid has rows and a current cell, its current column is a real column (not the check-box selector), as in DevExpress;
+				// no column was left, so no CurrentColumnChanged is raised for it.
+				if (row != null && CurrentColumn == null && col is CellColumn cc && cc.Column != selectorColumn)
+				{
+					firstColumn = true;
+					try { CurrentColumn = cc.Column; } finally { firstColumn = false; }
+				}
 			}
 			finally { showingFocus = false; }
 			if (row != null && table.IsLoaded) table.ScrollIntoView(row, col);
@@ -411,6 +435,8 @@ namespace DevExpress.Xpf.Grid
 			if (commitLock > 0) hideRequested = true;
 			else table.CancelEdit(DataGridEditingUnit.Cell);
 		}
+		// A move made in code (not the table's own, not one a handler makes while a cell commits) first closes the open editor.
+		internal bool CloseEditorForMove() => showingFocus || commitLock > 0 || CloseEditor();
 		internal bool CloseEditor()
 		{
 			if (activeEditor != null && commitLock == 0) table.CommitEdit(DataGridEditingUnit.Cell, true);
@@ -424,7 +450,7 @@ namespace DevExpress.Xpf.Grid
 		public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
 		public IList SelectedItems { get => (IList)GetValue(SelectedItemsProperty); set => SetValue(SelectedItemsProperty, value); }
 		public MultiSelectMode SelectionMode { get => (MultiSelectMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
-		public ColumnBase CurrentColumn { get => (ColumnBase)GetValue(CurrentColumnProperty); set => SetValue(CurrentColumnProperty, value); }
+		public ColumnBase CurrentColumn { get => (ColumnBase)GetValue(CurrentColumnProperty); set { if (value == CurrentColumn || CloseEditorForMove()) SetValue(CurrentColumnProperty, value); } }
 		public DataViewBase View { get => (DataViewBase)GetValue(ViewProperty); set => SetValue(ViewProperty, value); }
 		public string FilterString { get => (string)GetValue(FilterStringProperty); set => SetValue(FilterStringProperty, value); }
 		public bool ShowLoadingPanel { get => (bool)GetValue(ShowLoadingPanelProperty); set => SetValue(ShowLoadingPanelProperty, value); }
@@ -639,7 +665,7 @@ namespace DevExpress.Xpf.Grid
 			if (newItem != null ? h != f : IsValidRowHandle(f)) View.FocusedRowHandle = h;
 			// Where several rows are selectable, the table's clicks and keys select; a move made in code takes a selection of one row (or none) along.
 			bool follow = !MultiRow || !showingFocus && SelectedItems.Count <= 1;
-			if (selectionLock == 0 && SelectionMode != MultiSelectMode.Cell && follow) SetSelection(newItem == null ? new object[0] : new[] { newItem });
+			if (selectionLock == 0 && !CellSelect && follow) SetSelection(newItem == null ? new object[0] : new[] { newItem });
 			CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem));
 		}
 		void OnSelectedItemChanged(object oldItem, object newItem) =>
@@ -647,6 +673,7 @@ namespace DevExpress.Xpf.Grid
 		void OnCurrentColumnChanged(ColumnBase oldColumn, ColumnBase newColumn)
 		{
 			ShowFocus();
+			if (firstColumn) return;
 			CurrentColumnChanged?.Invoke(this, new CurrentColumnChangedEventArgs(this, oldColumn, newColumn));
 			View?.RaiseFocusedColumnChanged(oldColumn, newColumn);
 		}
@@ -690,9 +717,12 @@ namespace DevExpress.Xpf.Grid
 		// With MultiSelectMode Row or MultipleRow the table selects several rows (Ctrl/Shift-click, Shift with the arrows) and the
 		// selection is the table's; a selection made in code shows in the table.
 		bool MultiRow => SelectionMode == MultiSelectMode.Row || SelectionMode == MultiSelectMode.MultipleRow;
+		// With MultiSelectMode Cell or MultipleCell the table selects cells, and the selection (SelectedItems) is the rows of the selected cells.
+		bool CellSelect => SelectionMode == MultiSelectMode.Cell || SelectionMode == MultiSelectMode.MultipleCell;
 		void OnSelectionModeChanged()
 		{
-			table.SelectionMode = MultiRow ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
+			table.SelectionMode = MultiRow || CellSelect ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
+			table.SelectionUnit = CellSelect ? DataGridSelectionUnit.Cell : DataGridSelectionUnit.FullRow;
 			ShowColumns();
 		}
 		readonly GridColumn selectorColumn = new GridColumn { FieldName = "DX$CheckboxSelectorColumn", Header = "", AllowEditing = DefaultBoolean.False };
@@ -863,8 +893,19 @@ namespace DevExpress.Xpf.Grid
 		}
 		public void ClearSorting() { SortInfo.Clear(); EndSorting?.Invoke(this, new RoutedEventArgs()); }
 
-		// Summaries computed over the rows (Sum, Count, Min, Max, Average; Custom asks CustomSummary).
+		// Summaries computed over the rows (Sum, Count, Min, Max, Average; Custom asks CustomSummary, an empty cell's FieldValue being null).
+		// Each total is kept: one asked for while totals are being calculated (a CustomSummary handler asking for another) is the one
+		// already stored, as in DevExpress.
+		readonly Dictionary<GridSummaryItem, object> totalValues = new Dictionary<GridSummaryItem, object>();
+		bool calculatingTotals;
 		public object GetTotalSummaryValue(GridSummaryItem item)
+		{
+			if (calculatingTotals) return totalValues.TryGetValue(item, out object stored) ? stored : null;
+			calculatingTotals = true;
+			try { return totalValues[item] = TotalSummaryValue(item); }
+			finally { calculatingTotals = false; }
+		}
+		object TotalSummaryValue(GridSummaryItem item)
 		{
 			var vals = Enumerable.Range(0, VisibleRowCount).Select(h => GetCellValue(h, item.FieldName)).Where(v => v != null && v != DBNull.Value).ToList();
 			switch (item.SummaryType)
@@ -879,7 +920,7 @@ namespace DevExpress.Xpf.Grid
 					CustomSummary?.Invoke(this, e);
 					for (int h = 0; h < VisibleRowCount; h++)
 					{
-						e.SummaryProcess = CustomSummaryProcess.Calculate; e.RowHandle = h; e.Row = GetRow(h); e.FieldValue = GetCellValue(h, item.FieldName);
+						e.SummaryProcess = CustomSummaryProcess.Calculate; e.RowHandle = h; e.Row = GetRow(h); e.FieldValue = GetCellValue(h, item.FieldName) is object v && v != DBNull.Value ? v : null;
 						CustomSummary?.Invoke(this, e);
 					}
 					e.SummaryProcess = CustomSummaryProcess.Finalize;
