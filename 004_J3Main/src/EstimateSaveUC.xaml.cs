@@ -46,6 +46,8 @@ namespace J3Main
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
             m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
             m_cfgGridMail = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Mail");
+            // The project finder's params, which ClearScreen and the customer change narrow to the customer
+            fbProject.Parms = new ProjectFindWindow.Params();
         }
 
         private void MdiChildCommon_Loaded(object sender, RoutedEventArgs e)
@@ -71,10 +73,11 @@ namespace J3Main
             }
             ShowDetailPanel(tabIndex < 0 ? 0 : tabIndex, tabIndex >= 0);
 
-            if (MasterIndex == -1)
-                DoNewSlip();
-            else
-                RefreshDataTable(MasterIndex);
+            // The index is handed to RefreshDataTable with MasterIndex at -1, as the sibling slip screens load:
+            // only LoadMaster makes the master table, and ClearScreen must not take a saved slip for an open one.
+            int nMasterIdx = MasterIndex;
+            MasterIndex = -1;
+            RefreshDataTable(nMasterIdx);
         }
 
         private void InitFormConfig()
