@@ -366,7 +366,8 @@ namespace J3Main
             FillSheetRows();
 
             m_taxIssuedType = GetTaxIssuedType();
-            AddNewRow(-1);
+            // 새 전표의 입력 행은 거래처를 고른 뒤에 붙는다 (CustomerAfter)
+            if (MasterIndex != -1 || m_dtRowCust != null) AddNewRow(-1);
 
             // 포커스: 요청한 줄, 없으면 마지막(입력) 행
             DataRow active = _activeDetailSeq > 0 ? m_dtTableDet.Rows.Find(_activeDetailSeq) : null;

@@ -56,9 +56,9 @@ namespace J3Main
             btnToday = new System.Windows.Controls.Button();
             btnTomorrow = new System.Windows.Controls.Button();
             btnMemo = new System.Windows.Controls.Button();
-            fbCustomer = new J3Main.UserControls.FindBox();
+            fbCustomer = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Customers };
             pnlProject = new System.Windows.Controls.StackPanel();
-            fbProject = new J3Main.UserControls.FindBox();
+            fbProject = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Project };
             txtRemarks = new MjWpfControls.MjTextBox();
             gridColPan1 = new System.Windows.Controls.ColumnDefinition();
             txtTelNo1 = new MjWpfControls.MjTextBox();
@@ -66,7 +66,7 @@ namespace J3Main
             txtCeoName = new MjWpfControls.MjTextBox();
             txtHpNo = new MjWpfControls.MjTextBox();
             btnSms = new System.Windows.Controls.Button();
-            fbEmployee = new J3Main.UserControls.FindBox();
+            fbEmployee = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Employees };
             txtFaxNo = new MjWpfControls.MjTextBox();
             txtDcRate = new MjWpfControls.MjTextBox();
             cmbMultiPrice = new MjWpfControls.MjComboBox();
@@ -151,7 +151,7 @@ namespace J3Main
             txtTotProfitRate = new System.Windows.Controls.TextBlock();
             pnlStock = new System.Windows.Controls.Border();
             txtStock = new System.Windows.Controls.TextBlock();
-            fbProduct = new J3Main.UserControls.FindBox();
+            fbProduct = new J3Main.UserControls.FindBox { FindTypes = J3Main.UserControls.FindBox.FindBoxFindType.Product };
             dck_SelOffice = new System.Windows.Controls.DockPanel();
             cmbOffice = new System.Windows.Controls.ComboBox();
             ChkCursorP = new System.Windows.Controls.CheckBox();
@@ -495,6 +495,10 @@ namespace J3Main
             brd_WebLinkPanel.Children.Add(txt_Sup);
             brd_WebLinkPanel.Children.Add(txt_Vat);
             brd_WebLinkPanel.Children.Add(txt_Total);
+            // Each detail toggle's Tag is the tab ShowDetailPanel switches on (SaleSaveUC.cs: 0 price, 1 return, 2 online claim)
+            btnPriceInfo.Tag = 0;
+            btnReturnInfo.Tag = 1;
+            btnRenlevikInfo.Tag = 2;
             brd_WebLinkPanel.Children.Add(btnPriceInfo);
             brd_WebLinkPanel.Children.Add(btnReturnInfo);
             brd_WebLinkPanel.Children.Add(btnRenlevikInfo);
@@ -873,6 +877,10 @@ namespace J3Main
             col_profit_rate.UnboundType = col_buy_profit_rate.UnboundType = col_allalor_difference_qty.UnboundType = DevExpress.Data.UnboundColumnType.Decimal;
             col_color_display.UnboundType = DevExpress.Data.UnboundColumnType.Object;
             col_transfer_yn_visible.UnboundType = col_out_sync_yn_allalor_name.UnboundType = col_faxyn.UnboundType = DevExpress.Data.UnboundColumnType.String;
+            // The button texts are not in the sources: a button without one shows its name (as SaleOrderSaveUC's view)
+            foreach (System.Reflection.FieldInfo field in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+                if (field.GetValue(this) is System.Windows.Controls.Primitives.ButtonBase button && !(button is RadioButton) && button.Content == null)
+                    button.Content = field.Name;
             Content = backPanel;
             Loaded += Window_Loaded;
             ContentRendered += Window_ContentRendered;
