@@ -125,12 +125,12 @@ namespace J3Main
         internal DevExpress.Xpf.Editors.TextEdit txtDealtime = new DevExpress.Xpf.Editors.TextEdit();
         internal DockPanel pnlCustomer = new DockPanel();
         internal Button btnMemo = new Button();
-        internal FindBox fbCustomer = new FindBox();
+        internal FindBox fbCustomer = new FindBox { FindTypes = FindBox.FindBoxFindType.Customers };
         internal DockPanel pnlProject = new DockPanel();
-        internal FindBox fbProject = new FindBox();
-        internal FindBox fbEmployee = new FindBox();
+        internal FindBox fbProject = new FindBox { FindTypes = FindBox.FindBoxFindType.Project };
+        internal FindBox fbEmployee = new FindBox { FindTypes = FindBox.FindBoxFindType.Employees };
         internal DockPanel dpEmployee_Delivery = new DockPanel();
-        internal FindBox fbEmployee_Delivery = new FindBox();
+        internal FindBox fbEmployee_Delivery = new FindBox { FindTypes = FindBox.FindBoxFindType.Employees };
         internal DockPanel dpAllalor_Invoiceno = new DockPanel();
         internal MjTextBox txtInvoiceno_moto = new MjTextBox();
         internal DockPanel dpCp_del_status = new DockPanel();
@@ -138,9 +138,9 @@ namespace J3Main
         internal DockPanel dpBelnenor_DocNo = new DockPanel();
         internal MjTextBox txtBelnenor_DocNo = new MjTextBox();
         internal Button btnDocNo = new Button();
-        internal FindBox fbCreator = new FindBox();
+        internal FindBox fbCreator = new FindBox { FindTypes = FindBox.FindBoxFindType.Employees };
         internal DockPanel dpEmployee_Vehicle = new DockPanel();
-        internal FindBox fbVehicle = new FindBox();
+        internal FindBox fbVehicle = new FindBox { FindTypes = FindBox.FindBoxFindType.Vehicle };
         internal MjComboBox cmbCp_combobigo = new MjComboBox();
         internal MjTextBox txtRemarks = new MjTextBox();
         internal MjComboBox cmbOrdRoute = new MjComboBox();
@@ -214,7 +214,7 @@ namespace J3Main
         /// </summary>
         internal RowDefinition rdf_ask1 = new RowDefinition();
         internal RowDefinition rdf_ask2 = new RowDefinition();
-        internal FindBox fbCustomer2 = new FindBox();
+        internal FindBox fbCustomer2 = new FindBox { FindTypes = FindBox.FindBoxFindType.Customers };
         internal MjTextBox txtTrackingNumber = new MjTextBox();
         internal Button btnTransInvoice = new Button();
         internal Button btnEdi_ilogen = new Button();

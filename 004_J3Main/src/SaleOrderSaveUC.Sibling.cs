@@ -169,10 +169,9 @@ namespace J3Main
                             if (price > 0)
                             {
                                 // A base price is saved only for a positive price, and only when
-                                // the sale base-unit option is on and the estimate-specific one is
-                                // off.
-                                if (GVar.ConfigDB.OptCngBasicUnit_Sale && !GVar.ConfigDB.OptCngBasicUnit_Estimate_Ext)
-                                    ProductTable.SaveBasePrice(GVar.Db, price, dtRow_pcode, BizMode.SALE);
+                                // the base-unit option of the slip's mode is on.
+                                if ((m_bizMode == BizMode.SALE && GVar.ConfigDB.OptCngBasicUnit_Sale) || (m_bizMode == BizMode.BUY && GVar.ConfigDB.OptCngBasicUnit_Buy))
+                                    ProductTable.SaveBasePrice(GVar.Db, price, dtRow_pcode, m_bizMode);
                             }
 
                             if (GVar.ConfigDB.OptUseSpecialPrice && ccode > 0)
@@ -198,7 +197,7 @@ namespace J3Main
                                         {
                                             if (MsgBox.ShowYesNo(message, Properties.Resources.Str02113, true) == MessageBoxResult.Yes)
                                             {
-                                                SpecialpriceTable.SaveSpecialPrice(GVar.Db, price, dtRow_pcode, ccode, BizMode.SALE, estidate);
+                                                SpecialpriceTable.SaveSpecialPrice(GVar.Db, price, dtRow_pcode, ccode, m_bizMode, estidate);
 
                                                 // After a special price is saved, the price type is
                                                 // 2 when this setting is "True" (the default) and 0
@@ -227,7 +226,7 @@ namespace J3Main
                                     {
                                         if (MsgBox.ShowYesNo(message, Properties.Resources.Str02113, true) == MessageBoxResult.Yes)
                                         {
-                                            SpecialpriceTable.SaveSpecialPrice(GVar.Db, price, dtRow_pcode, ccode, BizMode.SALE, estidate);
+                                            SpecialpriceTable.SaveSpecialPrice(GVar.Db, price, dtRow_pcode, ccode, m_bizMode, estidate);
 
                                             if (GVar.ConfigDB.GetValue("전표단가수정시단가타입특별단가로지정", "True") == "True")
                                             {

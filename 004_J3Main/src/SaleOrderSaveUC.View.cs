@@ -30,6 +30,7 @@ namespace J3Main
                 btnExportToMakePlanAll, btnExportToMakeOrdAll, btnDeadlineOrder, sepMakeOrdBelnenor,
                 btnExportToMakeOrdBelnenorAll, btnExportToBuyAutoOrder, btnReturnAccept, btnInvnMoveWork_Ch, btnTransOrder,
                 btnSaleReq_Manual, btnPriceInfo));
+            btnPriceInfo.Tag = 0;   // the detail panel's tab (ShowDetailPanel: 0 price fluctuation)
 
             // 마스터 정보: the fields in spMst, the expander under it (UpdateMstRowHeight sizes row 0 from the two), the sums beside
             Fill(dck_Belnenor_Status, lab_Belnenor_Status);
@@ -63,6 +64,12 @@ namespace J3Main
             // cmbOrdRoute shows the slip's route (0 direct, 1 online: SaleOrderFindWindow's items less its "all")
             cmbOrdRoute.Items.Add("직접입력");
             cmbOrdRoute.Items.Add("온라인");
+            // The add-on combos hold the codes their columns store by index: returnyn_allalor 0 order, 1 return
+            // (SaleOrderFindWindow's 자료구분 less its "all"), cp_combobigo and cp_del_status as OrderDailyReportUC
+            // names them (cp_del_status 0 has no text)
+            Fill(cmbReturnyn_allalor, "주문", "반품");
+            Fill(cmbCp_combobigo, "오전배송", "오후배송", "금일배송", "사직내사", "명장내사", "일정미정", "사직퀵", "명장퀵");
+            Fill(cmbCp_del_status, "", "재고", "혼합", "비재고", "준비완료", "이동완료", "관련없음");
 
             // 합계: one row each; row 5 (weight) opens only where the code stretches it
             foreach (UIElement sum in new UIElement[] { txtTotSupl, txtTotVat, txtTotDc, txtTotAmt, txtTotQty })
@@ -70,6 +77,9 @@ namespace J3Main
             Row(Grid_Sum, new RowDefinition { Height = new GridLength(0) }, Fill(new StackPanel { Orientation = Orientation.Horizontal }, lblTotWtLabel, txtTotWt));
 
             // 배송 / 요청 정보: the consignee fields, then the request rows rdf_ask1 and rdf_ask2
+            // ask_delivery_type / ask_shipping_type by their column comments (AuthorityPatch.2)
+            Fill(cmbAck_del_type, "미정", "경동", "대신", "쿽서비스", "방문수령", "기타");
+            Fill(cmbAck_ship_type, "미정", "현불화물", "현불택배", "착불화물", "착불택배", "직접수령");
             Fill(dck_ask1, cmbAck_del_type, cmbAck_ship_type, txtAsk_price, txtAsk_ship_charge, txtAsk_special_charge,
                 txtAsk_etc_charge, txtAsk_packing);
             Fill(dck_ask2, txtAsk_memo);
@@ -89,6 +99,8 @@ namespace J3Main
             Fill(dckOfficeOut, cmbOffice_out, cmbStoreHouses_out);
             Fill(dckOfficeIn, cmbOffice_in, cmbStoreHouses_in);
             Fill(dck_AllalorPriceChange, txtChangeBuyPrice, btnChangeBuyPrice, txtChangeEtcPrice, btnChangeEtcPrice);
+            // belnenor_doortype: 1 SD, 2 FSD as the door report prints them (0 has no text)
+            Fill(cmbDoorType, "", "SD", "FSD");
             Fill(dpDoorType, cmbDoorType);
             // cmbSort's index is the ORDER BY of RefreshSheet (0 seq ... 4 pcode2, which cbmCode2 is)
             foreach (string sort in new[] { "seq", "loadplace", "pname", "color_code" })
@@ -151,6 +163,12 @@ namespace J3Main
             foreach (UIElement element in _elements)
                 _panel.Children.Add(element);
             return _panel;
+        }
+
+        private static void Fill(ItemsControl _combo, params string[] _items)
+        {
+            foreach (string item in _items)
+                _combo.Items.Add(item);
         }
 
         private static void Caption(ContentControl _button, params UIElement[] _parts)
