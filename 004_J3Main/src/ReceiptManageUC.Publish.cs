@@ -183,6 +183,11 @@ namespace J3Main
         /// <summary>What the options dialog asked for: print, publish, e-mail or cancel.</summary>
         private void ReceiptOptionResult(ReceiptOptionWindow.Result _result)
         {
+            // The dialog has just saved the user's choices: the options the print and e-mail read are made anew
+            // (as StockMoveReceiptUC's print does), not the ones read before the dialog.
+            m_receiptOptions?.Close();
+            m_receiptOptions = null;
+            GetReceiptOptions();
             switch (_result)
             {
                 case ReceiptOptionWindow.Result.PUBLISH_PRINT:

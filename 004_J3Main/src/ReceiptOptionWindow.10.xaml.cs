@@ -56,11 +56,11 @@ namespace J3Main
         /// </summary>
         public enum ReceiptType { ProductLst, Normal, BoardLst, NormalNoPrice, BoardLstNoPrice }
 
-        /// <summary>The built-in A4 half-page forms (the ones printing the phone positions).</summary>
+        /// <summary>The built-in A4 half-page forms (the ones printing the phone positions, ChukSan's header too).</summary>
         private static readonly cmbFormType[] HalfPageFormTypes =
         {
             cmbFormType.A4HALF, cmbFormType.A4HALF_LINE, cmbFormType.A4HALF_BIGO, cmbFormType.A4HALF_BIGO_LINE,
-            cmbFormType.A4HALF_7, cmbFormType.A4HALF_LINE_7,
+            cmbFormType.A4HALF_7, cmbFormType.A4HALF_LINE_7, cmbFormType.CHUKSAN, cmbFormType.CHUKSAN_LINE_7,
         };
 
         private enum TABINDEX

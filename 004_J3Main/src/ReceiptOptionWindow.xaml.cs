@@ -260,6 +260,7 @@ namespace J3Main
             // InitializeComponent must run first so the XAML controls exist before
             // LoadReceiptOptions fills them from the saved settings.
             InitializeComponent();
+            FillIndexCombos();
             // Settings are keyed by this class's type name, so renaming the class points it at a
             // different stored configuration and the saved options would no longer be found.
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
@@ -297,6 +298,7 @@ namespace J3Main
         public ReceiptOptionWindow(ReceiptManageUC.Mode _mode, bool _isPublished, bool _stockMove = false, int _iOcode = -1)
         {
             InitializeComponent();
+            FillIndexCombos();
             m_PublishMode = _mode;
             m_IsPublished = _isPublished;
             // Same per-class settings key as the other constructor, so both entry points read and
@@ -329,6 +331,44 @@ namespace J3Main
         }
 
         #endregion
+
+        /// <summary>
+        /// The combos whose options are loaded and saved by index get the items their readers switch on (the code-built
+        /// view leaves them empty, so loading selected nothing and saving wrote -1). Texts are those the code's comments
+        /// give (ReceiptPrint_RCPT_A: 전화/휴대전화/팩스/담당자, 거래처 담당자/입력자; ReceiptPrint: 위만/아래만/모두;
+        /// ReceiptManageUC.8: 미수금/전일미수금/전일잔고), the field the print reads, or the size (index + 10);
+        /// items whose texts are not in the sources have none.
+        /// </summary>
+        private void FillIndexCombos()
+        {
+            string[] tel = { "전화", "휴대전화", "팩스", "담당자" };
+            string[] halves = { "모두", "위만", "아래만" };
+            string[] fontSizes = { "10", "11", "12", "13" };    // the print adds 10 to the index (3, the default, prints at 13)
+            Items(cmbPrintFromTel, tel);
+            Items(cmbPrintToTel, tel);
+            Items(cmbPrintCharge, "거래처 담당자", "입력자");
+            foreach (System.Windows.Controls.ItemsControl font in new System.Windows.Controls.ItemsControl[] {
+                cmbFromFontSize, cmbToFontSize, cmbCompSnFontSize, cmbBankbookFontSize, cmbCustMemoFont, cmbSlipBigoFont })
+                Items(font, fontSizes);
+            Items(cmbPrintA4HalfPaperUpDown, halves);
+            Items(cmbWatermarkTarget, halves);
+            Items(cmbPrintCustCode2Supplier, "모두", "위만");
+            Items(cmbPrintBarcodeNo, "pce_bcode1", "pce_bcode2", "pce_bcode3", "box_bcode1", "box_bcode2", "box_bcode3");
+            Items(cmbReceivableType, "미수금", "전일미수금(??원+???원)", "전일잔고(??원)");
+            Items(cmbCustBankType, "bankbook_code_sale", "cms_acntnumber");       // 0 the sales bank book, 1 the CMS account
+            Items(cmbAutoCostOffsetType, null, "autocostoffset_yn");             // 1 reads the customer's offset flag
+            Items(cmbPrintTotalAmountType, null, null, null);                    // 0 first page, 1 last page, else every page
+            Items(cmbLastReceivableType, null, null);                            // 0 current balance, else as of the slip date
+            Items(cmbProjectNamePoint, null, null);
+            Items(cmbPrevSalePrice, null, null);                                 // not 0: the change is marked
+            Items(cmbReturnColorType, null, null, null);
+        }
+
+        private static void Items(System.Windows.Controls.ItemsControl _combo, params string[] _texts)
+        {
+            foreach (string text in _texts)
+                _combo.Items.Add(new System.Windows.Controls.ComboBoxItem { Content = text });
+        }
 
 
         /// <summary>
