@@ -454,20 +454,20 @@ namespace J3Main {
             OrderByDockPanel.Children.Add(cmbOrderBy2);
             OrderByDockPanel.Children.Add(cmbOrderBy);
 
-            fbCustomers = new FindBox();
+            fbCustomers = new FindBox { FindTypes = FindBox.FindBoxFindType.Customers };
             fbCustomers.AfterFind += fbCustomers_AfterFind;
             pnlFbProject = new DockPanel();
-            fbProject = new FindBox();
+            fbProject = new FindBox { FindTypes = FindBox.FindBoxFindType.Project };
             pnlFbProject.Children.Add(fbProject);
             cmbCustomerCategory = new ComboBoxEdit();
             cmbCustomerCategory2 = new ComboBoxEdit();
             cmbCustomerCategory3 = new ComboBoxEdit();
             CmbUserType = new MjComboBox();
             CmbUserType.SelectionChanged += CmbUserType_SelectionChanged;
-            fbEmployees = new FindBox();
+            fbEmployees = new FindBox { FindTypes = FindBox.FindBoxFindType.Employees };
             fbEmployees.AfterFind += fbEmployees_AfterFind;
             dpProduct = new DockPanel();
-            fbProduct = new FindBox();
+            fbProduct = new FindBox { FindTypes = FindBox.FindBoxFindType.Product };
             fbProduct.GotFocus += fbProduct_GotFocus;
             fbProduct.AfterFind += fbProduct_AfterFind;
             dpProduct.Children.Add(fbProduct);
