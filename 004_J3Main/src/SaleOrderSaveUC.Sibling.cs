@@ -185,7 +185,7 @@ namespace J3Main
                                 {
                                     // When both "do not apply special price" settings are on, the
                                     // row's price type is reset to 0 with no prompt.
-                                    if (Convert.ToBoolean(GVar.ConfigDB.GetValue("전표단가수정시특별단가적용안함", "False")) && Convert.ToBoolean(GVar.ConfigDB.GetValue("전표단가수정시특별단가적용안함_견적서", "False")))
+                                    if (Convert.ToBoolean(GVar.ConfigDB.GetValue("전표단가수정시특별단가적용안함", "False")) && Convert.ToBoolean(GVar.ConfigDB.GetValue("전표단가수정시특별단가적용안함_수발주", "False")))
                                     {
                                         ProductTable.inputPriceType(dtRow, 0, "", 0, BizMode.BOTH);
                                     }
