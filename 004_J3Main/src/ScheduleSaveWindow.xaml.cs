@@ -84,7 +84,12 @@ namespace J3Main
                 if (m_apt != null && !string.IsNullOrEmpty(m_apt.Subject)) txtSubject.Text = m_apt.Subject;
                 cmbCycle.SelectedIndex = 0;
                 txtPeriod.Text = "0";
-                cmbCharge.SelectedValue = 2;
+                // 스케줄 화면이 여는 용도구분 설정 그대로 (ScheduleManageUC.InitControls)
+                IConfigManager cfgForm = GMod.GetUserConfig("ScheduleManageUC", 1);
+                if (bool.Parse(cfgForm.GetValue("스케줄관리_기본용도구분사용", false.ToString())) == true)
+                    cmbCharge.SelectedValue = GMod.ConvertToInt(cfgForm.GetValue("스케줄관리_기본용도구분", "0"));
+                else
+                    cmbCharge.SelectedValue = GMod.ConvertToInt(cfgForm.GetValue("스케줄관리_용도구분", "0"));
             }
             txtSubject.Focus();
         }
