@@ -518,11 +518,15 @@ namespace J3Main
 
             txtMaker_name = new MjTextBox();
             fbCustomer = new FindBox();
+            fbCustomer.FindTypes = FindBox.FindBoxFindType.Customers;
             radStock_mng_n = new RadioButton();
             radStock_mng_y = new RadioButton();
+            // 한 패널에 놓이므로 짝마다 그룹을 나눔
+            radStock_mng_n.GroupName = radStock_mng_y.GroupName = "Stock_mng";
             txtPackqty = new MjNumericBox();
             txtBasePirce = new MjNumericBox();
             fbEmployees = new FindBox();
+            fbEmployees.FindTypes = FindBox.FindBoxFindType.Employees;
             txtMin_optimum_qty = new MjNumericBox();
             txtMax_optimum_qty = new MjNumericBox();
             dpSlinker = new DockPanel();
@@ -783,8 +787,10 @@ namespace J3Main
             // Accounts
             tabAcnt = new TabItem();
             fbBuyAcntCode = new FindBox();
+            fbBuyAcntCode.FindTypes = FindBox.FindBoxFindType.AcntCode;
             dplSaleAcnt = new DockPanel();
             fbSaleAcntCode = new FindBox();
+            fbSaleAcntCode.FindTypes = FindBox.FindBoxFindType.AcntCode;
             chkacnt_tax_non = new CheckBox();
 
             // Shop
@@ -812,6 +818,7 @@ namespace J3Main
             radOptYn1.Click += radOptYn1_Click;
             radOptYn2 = new RadioButton();
             radOptYn2.Click += radOptYn2_Click;
+            radOptYn1.GroupName = radOptYn2.GroupName = "OptYn";
             chkShopHidden = new CheckBox();
             chkJegomax = new CheckBox();
 
