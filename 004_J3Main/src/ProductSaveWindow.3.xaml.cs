@@ -675,6 +675,16 @@ namespace J3Main
                     m_dtTable.Rows[0]["sale_charge_code"] = 0;
                     m_dtTable.Rows[0]["sale_charge_name"] = Properties.Resources.Str00396;
                     m_dtTable.Rows[0]["stock_mng_yn"] = true;
+                    // 자동처리 여부는 스키마 기본값(1)대로
+                    m_dtTable.Rows[0]["boru_saleauto"] = true;
+                    m_dtTable.Rows[0]["boru_buyauto"] = true;
+                    m_dtTable.Rows[0]["box_saleauto"] = true;
+                    m_dtTable.Rows[0]["box_buyauto"] = true;
+                    if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
+                    {
+                        m_dtTable.Rows[0]["set_saleauto"] = true;
+                        m_dtTable.Rows[0]["set_buyauto"] = true;
+                    }
 
                     if (GVar.ConfigDB.AddonSoltelio == true)
                     {

@@ -629,6 +629,16 @@ namespace J3Main
                 m_dtTable.Rows[0][ProductTable.ProdCateCode2] = cmbProdCateGroup1.SelectedValue;
                 m_dtTable.Rows[0][ProductTable.ProdCateCode3] = cmbProdCateGroup2.SelectedValue;
                 m_dtTable.Rows[0][ProductTable.MakerCode] = cmbMaker.SelectedValue;
+                // 자동처리 여부는 스키마 기본값(1)대로
+                m_dtTable.Rows[0][ProductTable.boru_saleauto] = true;
+                m_dtTable.Rows[0][ProductTable.boru_buyauto] = true;
+                m_dtTable.Rows[0][ProductTable.box_saleauto] = true;
+                m_dtTable.Rows[0][ProductTable.box_buyauto] = true;
+                if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
+                {
+                    m_dtTable.Rows[0][ProductTable.set_saleauto] = true;
+                    m_dtTable.Rows[0][ProductTable.set_buyauto] = true;
+                }
 
                 if (m_iMode == 1)
                     m_dtTable.Rows[0][ProductTable.SetYn] = 1;

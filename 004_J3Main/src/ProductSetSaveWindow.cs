@@ -462,6 +462,16 @@ namespace J3Main
                     m_dtTable.Rows[0]["prod_cate_code3"] = cmbProdCateGroup2.SelectedValue;
                     m_dtTable.Rows[0]["maker_code"] = cmbMaker.SelectedValue;
                     m_dtTable.Rows[0]["stock_mng_yn"] = false;
+                    // 자동처리 여부는 스키마 기본값(1)대로
+                    m_dtTable.Rows[0]["boru_saleauto"] = true;
+                    m_dtTable.Rows[0]["boru_buyauto"] = true;
+                    m_dtTable.Rows[0]["box_saleauto"] = true;
+                    m_dtTable.Rows[0]["box_buyauto"] = true;
+                    if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
+                    {
+                        m_dtTable.Rows[0]["set_saleauto"] = true;
+                        m_dtTable.Rows[0]["set_buyauto"] = true;
+                    }
                     // The VAT default comes from the user's product settings. int.Parse throws if
                     // that value is not a whole number.
                     m_dtTable.Rows[0]["tax_yn"] = int.Parse(GMod.GetUserConfig("ProductManageUC", 1).GetValue("상품관리설정_VAT구분", "1").ToString());
