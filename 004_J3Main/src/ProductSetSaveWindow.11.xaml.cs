@@ -803,11 +803,18 @@ namespace J3Main
             chkPType4 = new CheckBox();
             chkPNaver = new CheckBox();
             cmbP_deli_type = new MjComboBox();
-            // The two delivery-type items are added in this order, so the first is at index 0 and
-            // the second at index 1; code that picks by index depends on this order.
+            // The index is stored as p_deli_type: the delivery-fee types of ProductImportUC.8 (0-10, no
+            // type 8); 7 and 10 are the extras Window_Loaded shows for some users only.
             cmbiQtySetOver = new ComboBoxItem();
             cmbiOnlyVisitAndErrand = new ComboBoxItem();
+            cmbiQtySetOver.Content = "수량설정초과 부과";
+            cmbiOnlyVisitAndErrand.Content = "용달&방문만 가능(택배불가)";
+            cmbiQtySetOver.Visibility = cmbiOnlyVisitAndErrand.Visibility = Visibility.Collapsed;
+            foreach (string deliType in new[] { "쇼핑몰기본설정", "무료배송", "조건부 무료배송", "유료배송", "수량당 부과", "수량초과 부과", "배송비후불(착불)" })
+                cmbP_deli_type.Items.Add(new ComboBoxItem { Content = deliType });
             cmbP_deli_type.Items.Add(cmbiQtySetOver);
+            cmbP_deli_type.Items.Add(new ComboBoxItem { Visibility = Visibility.Collapsed });
+            cmbP_deli_type.Items.Add(new ComboBoxItem { Content = "배송불가(방문수령만)" });
             cmbP_deli_type.Items.Add(cmbiOnlyVisitAndErrand);
             txtPMinBuy = new MjNumericBox();
             txtPMaxBuy = new MjNumericBox();
