@@ -521,7 +521,7 @@ namespace J3Main
             fbCustomer.FindTypes = FindBox.FindBoxFindType.Customers;
             radStock_mng_n = new RadioButton();
             radStock_mng_y = new RadioButton();
-            // 한 패널에 놓이므로 짝마다 그룹을 나눔
+            // All sit in basePnl, so each pair gets its own group.
             radStock_mng_n.GroupName = radStock_mng_y.GroupName = "Stock_mng";
             txtPackqty = new MjNumericBox();
             txtBasePirce = new MjNumericBox();
@@ -550,6 +550,8 @@ namespace J3Main
             cmbBrinelixMiscMast.SelectionChanged += cmbBrinelixMiscMast_SelectionChanged;
             dpBrinelixMiscDet = new DockPanel();
             cmbBrinelixMiscDet = new MjComboBox();
+            // The code reads and writes only .Text, so the category is typed in.
+            cmbBrinelixMiscMast.IsEditable = cmbBrinelixMiscDet.IsEditable = true;
             dpProd_wt = new DockPanel();
             txtProd_wt = new MjNumericBox();
             dplZalletraVolume = new DockPanel();
