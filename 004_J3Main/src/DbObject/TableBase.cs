@@ -302,9 +302,9 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
-		/// 형식 검사 (_isAllowEmpty: 값이 없으면 통과)
+		/// 형식 검사 (_isAllowEmpty: 값이 없으면 통과; 생략하면 통과, CustomerContactTable/ProjectTable의 이메일처럼)
 		/// </summary>
-		protected bool IsValidFormat(IsValidHandler _validator, string _caption, string _field, DataRow _dtRow, bool _isAllowEmpty = false)
+		protected bool IsValidFormat(IsValidHandler _validator, string _caption, string _field, DataRow _dtRow, bool _isAllowEmpty = true)
 		{
 			string value = Convert.ToString(_dtRow[_field]);
 			if (_isAllowEmpty && value.Trim() == string.Empty) return true;
@@ -316,11 +316,12 @@ namespace J3Main.DbObject
 		/// <summary>
 		/// 중복 검사.
 		/// _isAskContinue: 중복이면 계속할지 묻고 예이면 통과, _isSkipEmpty: 값이 없으면 검사하지 않음,
-		/// _saveMode EDIT: 자기 Row(키)는 제외, _sqlWhere: 추가 조건, _isNumeric: 값을 숫자로 비교,
+		/// _saveMode EDIT: 자기 Row(키)는 제외 (모드를 주지 않으면(NONE) Row에 키가 있을 때, 곧 저장된 자료일 때 제외),
+		/// _sqlWhere: 추가 조건, _isNumeric: 값을 숫자로 비교,
 		/// _isExcludeHidden: 숨김(hidden) 자료는 제외.
 		/// </summary>
 		protected bool IsValidCaseUniq(string _caption, string _field, DataRow _dtRow, bool _isAskContinue = false, bool _isSkipEmpty = false,
-			SaveMode _saveMode = SaveMode.ADDNEW, string _sqlWhere = "", bool _isNumeric = false, bool _isExcludeHidden = false)
+			SaveMode _saveMode = SaveMode.NONE, string _sqlWhere = "", bool _isNumeric = false, bool _isExcludeHidden = false)
 		{
 			object value = _dtRow[_field];
 			if (IsEmptyValue(value))
@@ -337,7 +338,9 @@ namespace J3Main.DbObject
 			}
 			else
 				where.AppendFormat("`{0}` = '{1}'", _field, m_db.AddSlashes(Convert.ToString(value)));
-			if (_saveMode == SaveMode.EDIT)
+			bool isSavedRow = _saveMode == SaveMode.NONE && !IsKeyField(_field) && !string.IsNullOrEmpty(KeyField)
+				&& _dtRow.Table.Columns.Contains(KeyField) && !IsEmptyValue(_dtRow[KeyField]);
+			if (_saveMode == SaveMode.EDIT || isSavedRow)
 			{
 				foreach (string key in new string[] { KeyField, KeyField2, KeyField3 })
 				{
