@@ -518,11 +518,15 @@ namespace J3Main
 
             txtMaker_name = new MjTextBox();
             fbCustomer = new FindBox();
+            fbCustomer.FindTypes = FindBox.FindBoxFindType.Customers;
             radStock_mng_n = new RadioButton();
             radStock_mng_y = new RadioButton();
+            // All sit in basePnl, so each pair gets its own group.
+            radStock_mng_n.GroupName = radStock_mng_y.GroupName = "Stock_mng";
             txtPackqty = new MjNumericBox();
             txtBasePirce = new MjNumericBox();
             fbEmployees = new FindBox();
+            fbEmployees.FindTypes = FindBox.FindBoxFindType.Employees;
             txtMin_optimum_qty = new MjNumericBox();
             txtMax_optimum_qty = new MjNumericBox();
             dpSlinker = new DockPanel();
@@ -546,6 +550,8 @@ namespace J3Main
             cmbBrinelixMiscMast.SelectionChanged += cmbBrinelixMiscMast_SelectionChanged;
             dpBrinelixMiscDet = new DockPanel();
             cmbBrinelixMiscDet = new MjComboBox();
+            // The code reads and writes only .Text, so the category is typed in.
+            cmbBrinelixMiscMast.IsEditable = cmbBrinelixMiscDet.IsEditable = true;
             dpProd_wt = new DockPanel();
             txtProd_wt = new MjNumericBox();
             dplZalletraVolume = new DockPanel();
@@ -783,8 +789,10 @@ namespace J3Main
             // Accounts
             tabAcnt = new TabItem();
             fbBuyAcntCode = new FindBox();
+            fbBuyAcntCode.FindTypes = FindBox.FindBoxFindType.AcntCode;
             dplSaleAcnt = new DockPanel();
             fbSaleAcntCode = new FindBox();
+            fbSaleAcntCode.FindTypes = FindBox.FindBoxFindType.AcntCode;
             chkacnt_tax_non = new CheckBox();
 
             // Shop
@@ -797,11 +805,18 @@ namespace J3Main
             chkPType4 = new CheckBox();
             chkPNaver = new CheckBox();
             cmbP_deli_type = new MjComboBox();
-            // The two delivery-type items are added in this order, so the first is at index 0 and
-            // the second at index 1; code that picks by index depends on this order.
+            // The index is stored as p_deli_type: the delivery-fee types of ProductImportUC.8 (0-10, no
+            // type 8); 7 and 10 are the extras Window_Loaded shows for some users only.
             cmbiQtySetOver = new ComboBoxItem();
             cmbiOnlyVisitAndErrand = new ComboBoxItem();
+            cmbiQtySetOver.Content = "수량설정초과 부과";
+            cmbiOnlyVisitAndErrand.Content = "용달&방문만 가능(택배불가)";
+            cmbiQtySetOver.Visibility = cmbiOnlyVisitAndErrand.Visibility = Visibility.Collapsed;
+            foreach (string deliType in new[] { "쇼핑몰기본설정", "무료배송", "조건부 무료배송", "유료배송", "수량당 부과", "수량초과 부과", "배송비후불(착불)" })
+                cmbP_deli_type.Items.Add(new ComboBoxItem { Content = deliType });
             cmbP_deli_type.Items.Add(cmbiQtySetOver);
+            cmbP_deli_type.Items.Add(new ComboBoxItem { Visibility = Visibility.Collapsed });
+            cmbP_deli_type.Items.Add(new ComboBoxItem { Content = "배송불가(방문수령만)" });
             cmbP_deli_type.Items.Add(cmbiOnlyVisitAndErrand);
             txtPMinBuy = new MjNumericBox();
             txtPMaxBuy = new MjNumericBox();
@@ -812,6 +827,7 @@ namespace J3Main
             radOptYn1.Click += radOptYn1_Click;
             radOptYn2 = new RadioButton();
             radOptYn2.Click += radOptYn2_Click;
+            radOptYn1.GroupName = radOptYn2.GroupName = "OptYn";
             chkShopHidden = new CheckBox();
             chkJegomax = new CheckBox();
 
