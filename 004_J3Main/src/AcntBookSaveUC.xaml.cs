@@ -2359,8 +2359,8 @@ namespace J3Main
         #region 복사 버튼
         private bool DataCopy()
         {
-            // Removes the empty rows, including the trailing blank row. The count check below then
-            // looks at the remaining rows.
+            // Removes the unsaved rows but the trailing blank entry row, so one or fewer rows left
+            // means there is nothing to copy.
             m_dbDet.DeleteAllEmptyRows(m_dtTableDet);
 
             if (MasterIndex == -1 || m_dtTableDet.Rows.Count <= 1)

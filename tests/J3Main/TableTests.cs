@@ -77,5 +77,23 @@ namespace Tests.J3MainTests
 			Assert.Equal(TableBase.InvalidErrorType.DUPLICATED, table.LastInvalidErrCode);
 			Assert.Equal(1L, Convert.ToInt64(TestDb.Scalar("SELECT COUNT(*) FROM shop_invoice_setup WHERE invoice_seq = " + seq)));
 		}
+
+		[Fact]
+		public void ClearingUnsavedRowsKeepsTheTrailingEntryRow()
+		{
+			// The slip screens copy or convert after DeleteAllEmptyRows and treat the last row as the
+			// entry row (EstimateSaveUC.6:327 refuses a table of one row, loops to Rows.Count - 1).
+			CustomerXProductBigoTable table = new CustomerXProductBigoTable(db);
+			DataTable dt = db.GetEmptyDataTable("customer_x_product_bigo");
+			table.GetNewRow(dt);
+			dt.AcceptChanges();   // a saved line
+			table.GetNewRow(dt);   // a line left unsaved
+			table.GetNewRow(dt);   // the entry row
+
+			table.DeleteAllEmptyRows(dt);
+			Assert.Equal(2, dt.Rows.Count);
+			Assert.Equal(DataRowState.Unchanged, dt.Rows[0].RowState);
+			Assert.Equal(DataRowState.Added, dt.Rows[1].RowState);
+		}
 	}
 }

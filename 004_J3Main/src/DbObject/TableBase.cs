@@ -631,11 +631,11 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
-		/// 저장되지 않은(추가만 된) 빈 행들을 지운다.
+		/// 저장되지 않은(추가만 된) 빈 행들을 지운다. 끝의 입력용 빈 행은 남긴다.
 		/// </summary>
 		public void DeleteAllEmptyRows(DataTable _dtTable)
 		{
-			for (int i = _dtTable.Rows.Count - 1; i >= 0; i--)
+			for (int i = _dtTable.Rows.Count - 2; i >= 0; i--)
 			{
 				if (_dtTable.Rows[i].RowState == DataRowState.Added)
 					_dtTable.Rows.RemoveAt(i);
