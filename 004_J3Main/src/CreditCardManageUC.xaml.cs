@@ -127,7 +127,12 @@ namespace J3Main
                 }
                 else result = m_dbObject.UpdateRow(dr);
 
-                if (!result) return;
+                if (!result)
+                {
+                    if (m_dbObject.LastInvalidErrMessage != string.Empty)
+                        MessageBox.Show(m_dbObject.LastInvalidErrMessage);
+                    return;
+                }
                 dr.AcceptChanges();
             }
 

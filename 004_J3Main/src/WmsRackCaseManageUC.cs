@@ -319,6 +319,8 @@ namespace J3Main
             bool ok = isNew ? m_dbObject.InsertRow(row) : m_dbObject.UpdateRow(row);
             if (!ok)
             {
+                if (m_dbObject.LastInvalidErrMessage != string.Empty)
+                    MessageBox.Show(m_dbObject.LastInvalidErrMessage);
                 return;
             }
             MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this, false, 1000);
