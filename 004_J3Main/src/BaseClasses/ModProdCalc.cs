@@ -12,11 +12,11 @@ namespace J3Main.BaseClasses
     {
         /// <summary>
         /// _dtDate 전날까지의 남은 입고 계층 (pcode, ocode, scode, qty, price, dealdate, part, midx, seq; 선입선출 순서).
-        /// _iNidx: 부르는 전표 번호 (호출부가 넘김). _bDealdateYn: 입고를 기준일까지로 자른다 (ModProdCalcMutilThread의 같은 이름 설정).
+        /// _iNidx: 부르는 전표 번호 (호출부가 넘김). _bDealdateYn: 입고를 출고처럼 기준일 전날까지로 자른다 (ModProdCalcMutilThread의 같은 이름 설정).
         /// </summary>
         public static DataTable GetProdCalc_FiFo(DateTime _dtDate, int _iOcode, string _sPcode, int _iNidx = 0, bool _bDealdateYn = false)
         {
-            ModProdCalcMutilThread calc = new ModProdCalcMutilThread(_sPcode, _dtDate, _dtDate, false, 3, null, "", false, _bDealdateYn);
+            ModProdCalcMutilThread calc = new ModProdCalcMutilThread(_sPcode, _dtDate, _dtDate.AddDays(-1), false, 3, null, "", false, _bDealdateYn);
             return calc.GetFiFoLayers(_iOcode);
         }
     }
