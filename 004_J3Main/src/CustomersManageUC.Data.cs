@@ -264,7 +264,7 @@ namespace J3Main
             int iDeleted = 0;
             foreach (string code in codes)
             {
-                if (m_dbObject.DeleteRow(code, true) == false) break;
+                if (m_dbObject.DeleteRow(code) == false) break;
 
                 GVar.Db.DataRowDelete(m_dtTable, code);
                 iDeleted++;
