@@ -1,9 +1,11 @@
 // DataClearPartWindow: 일부자료삭제 [전문가용] — 고른 기간의 매출/매입(전표와 명세), 입금/출금, 금전출납 자료를 지운다.
-// 자료삭제(DataClearWindow)처럼 관리자만, ADMIN 암호를 확인한 뒤에 한다. 지운 뒤 거래처 잔액을 장부로 다시 계산한다
-// (DataRepairWindow.RepairCustomerBalances).
+// 자료삭제(DataClearWindow)처럼 관리자만, ADMIN 암호를 확인한 뒤에 한다. 전표와 입출금은 전표 화면처럼 테이블의 삭제로 지우고
+// (재고, 포인트, 잔액, 자동 분개를 되돌린다), 지운 뒤 거래처 잔액을 장부로 다시 계산한다 (DataRepairWindow.RepairCustomerBalances).
 using System;
+using System.Data;
 using System.Data.Common;
 using System.Windows;
+using J3Main.DbObject;
 using MjLib;
 
 namespace J3Main
@@ -56,15 +58,13 @@ namespace J3Main
             Cursor = System.Windows.Input.Cursors.Wait;
             bool bOk = true;
             if (chkSale.IsChecked == true)
-                bOk &= GVar.Db.ExecuteNonQuery("DELETE d FROM sale_d AS d INNER JOIN sale_m AS m ON d.midx = m.midx WHERE m.dealdate BETWEEN @from AND @to", param) >= 0
-                    && GVar.Db.ExecuteNonQuery("DELETE FROM sale_m WHERE dealdate BETWEEN @from AND @to", param) >= 0;
+                bOk &= DeleteSlips(BizMode.SALE, param);
             if (chkBuy.IsChecked == true)
-                bOk &= GVar.Db.ExecuteNonQuery("DELETE d FROM buy_d AS d INNER JOIN buy_m AS m ON d.midx = m.midx WHERE m.dealdate BETWEEN @from AND @to", param) >= 0
-                    && GVar.Db.ExecuteNonQuery("DELETE FROM buy_m WHERE dealdate BETWEEN @from AND @to", param) >= 0;
+                bOk &= DeleteSlips(BizMode.BUY, param);
             if (chkReceive.IsChecked == true)
-                bOk &= GVar.Db.ExecuteNonQuery("DELETE FROM receive WHERE dealdate BETWEEN @from AND @to", param) >= 0;
+                bOk &= DeleteRecvPays(BizMode.SALE, param);
             if (chkPayment.IsChecked == true)
-                bOk &= GVar.Db.ExecuteNonQuery("DELETE FROM payment WHERE dealdate BETWEEN @from AND @to", param) >= 0;
+                bOk &= DeleteRecvPays(BizMode.BUY, param);
             if (chkCashBook.IsChecked == true)
                 bOk &= GVar.Db.ExecuteNonQuery("DELETE FROM cashbook WHERE sdate BETWEEN @from AND @to", param) >= 0;
 
@@ -73,6 +73,42 @@ namespace J3Main
 
             MessageBox.Show(bOk ? Properties.Resources.MSG_DEL_SUCC : Properties.Resources.MSG_SAVE_FAIL, Title);
             if (bOk) DialogResult = true;
+        }
+
+        // 기간의 전표 명세를 전표 화면(SaleManageUC)처럼 한 줄씩 SaleDetTable의 삭제로 지우고 빈 전표를 지운다.
+        // 반품이 원 전표보다 먼저 지워지도록 뒤의 전표부터 지운다.
+        private static bool DeleteSlips(BizMode _bizMode, DbParameter[] _param)
+        {
+            SaleMstTable dbMst = new SaleMstTable(GVar.Db, _bizMode);
+            SaleDetTable dbDet = new SaleDetTable(GVar.Db, _bizMode);
+            DataTable dt = GVar.Db.GetDataTable(string.Format("SELECT m.midx, d.seq FROM {0} AS m LEFT JOIN {1} AS d ON m.midx = d.midx WHERE m.dealdate BETWEEN @from AND @to ORDER BY m.midx DESC, d.seq DESC",
+                dbMst.TableName, dbDet.TableName), _param);
+            if (dt == null) return false;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["seq"] != DBNull.Value && !dbDet.DeleteRow(dr["midx"].ToString(), dr["seq"].ToString()))
+                {
+                    if (dbDet.LastInvalidErrMessage != string.Empty)
+                        MessageBox.Show(dbDet.LastInvalidErrMessage);
+                    return false;
+                }
+                dbMst.DeleteEmptyMaster(GMod.ConvertToInt(dr["midx"]));
+            }
+            return true;
+        }
+
+        // 기간의 입금(SALE)/출금(BUY)을 입출금 화면(RecvPayManageUC)처럼 RecvPayTable의 삭제로 지운다 (분개, 은행/카드 연결).
+        private static bool DeleteRecvPays(BizMode _bizMode, DbParameter[] _param)
+        {
+            RecvPayTable dbObject = new RecvPayTable(GVar.Db);
+            DataTable dt = GVar.Db.GetDataTable(string.Format("SELECT nidx FROM {0} WHERE dealdate BETWEEN @from AND @to",
+                _bizMode == BizMode.SALE ? "receive" : "payment"), _param);
+            if (dt == null) return false;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (!dbObject.DeleteRow_Biz(dr["nidx"].ToString(), false, _bizMode)) return false;
+            }
+            return true;
         }
     }
 }
