@@ -1,11 +1,17 @@
 // Members of SaleInvoiceOutputManageUC that its EDI print paths (SaleInvoiceOutputManageUC.3/.4) and its setup call and
 // no file of the class defines: the error list of a batch, the EDI state colour, and the bookkeeping after one Hanjin
 // waybill (the batch form of OrderInvoiceOutputManageUC's Edi_Hanjin_After). Written after the sibling invoice screens
-// (goldenordinvoiceoutputmanageuc, ZalletraSaleInvoiceOutPutManageUC) that keep the same error table.
+// (goldenordinvoiceoutputmanageuc, ZalletraSaleInvoiceOutPutManageUC) that keep the same error table. The buttons
+// 송장출력[EDI연동] and 송장인쇄 and the invoice-number cell button join this screen's Lotte (Obrora) and Hanjin paths as
+// OrderInvoiceOutputManageUC.3:108-399 joins its own.
+using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Windows;
+using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
+using MjLib;
 
 namespace J3Main
 {
@@ -31,6 +37,105 @@ namespace J3Main
             nrow["midx"] = _nRow.Table.Columns.Contains("orderNo") ? _nRow["orderNo"].ToString() : _nRow["midx"].ToString();
             nrow["msg"] = _sMsg;
             m_dtTable_Err.Rows.Add(nrow);
+        }
+
+        /// <summary>송장출력[EDI연동]: 선택한 행, 사업장(송하인) 행, 택배사 키로 롯데/한진 EDI 전송 (Edi_Obrora_Print, Edi_Hanjin_Print).</summary>
+        private void btnEdi_ilogen_Click(object sender, RoutedEventArgs e)
+        {
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, m_BizMode.ToString(), AuthorityType.INPUT, false, true, true))
+                return;
+            if (m_dtTable == null)
+            {
+                MessageBox.Show("검색된 매출자료가 없습니다.", Properties.Resources.Str01055);
+                return;
+            }
+            if (dataGrid1.SelectedItems.Count == 0)
+            {
+                MessageBox.Show("처리할 매출자료가 선택되지 않았습니다.", Properties.Resources.Str01055);
+                return;
+            }
+
+            DataTable dtOrderTable = GVar.Db.GetDataTable("SELECT a.comp_name, a.zipcode, a.addr_m, a.addr_d, a.telno1, a.telno2, a.hpno FROM offices AS a WHERE a.code = " + GVar.LoginUser.OfficeCode, true, false);
+            if (dtOrderTable == null || dtOrderTable.Rows.Count == 0)
+            {
+                MessageBox.Show("해당 사업장의 송하인정보를 가져오지 못하였습니다.\n확인 후 다시 시도하여 주십시오.", "확인");
+                return;
+            }
+
+            DataTable copiedTable = m_dtTable.Clone();
+            foreach (DataRowView drv in dataGrid1.SelectedItems)
+                copiedTable.ImportRow(drv.Row);
+
+            bool bKey;
+            string sCompany;
+            m_dtTable_CjKey = null;
+            if (SelectedDeliveryCompany == DeliveryCompany.OBRORA)
+            {
+                bKey = ModObroraDelivery.GetObroraDeliveryKeySetting(out m_dtTable_CjKey, true, -1);
+                sCompany = "롯데택배사";
+            }
+            else if (SelectedDeliveryCompany == DeliveryCompany.HANJIN)
+            {
+                bKey = ModHanjinDelivery.GetHanjinKeySetting(out m_dtTable_CjKey, true, -1);
+                sCompany = "한진택배사";
+            }
+            else
+                return;
+            if (!bKey || m_dtTable_CjKey == null || m_dtTable_CjKey.Rows.Count == 0)
+            {
+                m_dtTable_CjKey = null;
+                return;
+            }
+
+            if (MsgBox.ShowYesNo("정말 선택한 매출자료에 한해 송장출력을 하시겠습니까?\n이미 송장번호가 있는경우에는 현재정보\n기준으로 " + sCompany + "로 전송됩니다.", "송장출력[EDI연동]", false) == MessageBoxResult.No)
+                return;
+
+            if (SelectedDeliveryCompany == DeliveryCompany.OBRORA)
+                Edi_Obrora_Print(copiedTable, dtOrderTable);
+            else
+                Edi_Hanjin_Print(copiedTable, dtOrderTable);
+        }
+
+        /// <summary>송장인쇄: 선택한 행의 송장번호들을 롯데/한진 송장으로 인쇄 (ObroraInvoicePrint, HanjinInvoicePrint).</summary>
+        private void btnPrint_ilogen_Click(object sender, RoutedEventArgs e)
+        {
+            if (m_dtTable == null)
+            {
+                MessageBox.Show("검색된 매출자료가 없습니다.", Properties.Resources.Str01055);
+                return;
+            }
+            if (dataGrid1.SelectedItems.Count == 0)
+            {
+                MessageBox.Show("인쇄할 매출자료가 선택되지 않았습니다.", Properties.Resources.Str01055);
+                return;
+            }
+
+            m_sPrintinvoice = string.Empty;
+            foreach (DataRowView drv in dataGrid1.SelectedItems)
+            {
+                string sInvoiceNo = drv.Row["invoiceno_det_moto"].ToString();
+                if (sInvoiceNo != "" && m_sPrintinvoice.IndexOf("'" + sInvoiceNo.Replace("'", "''") + "'") < 0)
+                    m_sPrintinvoice += (m_sPrintinvoice == "" ? "'" : ", '") + sInvoiceNo.Replace("'", "''") + "'";
+            }
+            if (m_sPrintinvoice == "")
+            {
+                MessageBox.Show("송장번호가 있는 자료가 선택되지 않았습니다.", Properties.Resources.Str01055);
+                return;
+            }
+
+            if (SelectedDeliveryCompany == DeliveryCompany.OBRORA)
+                ObroraInvoicePrint();
+            else if (SelectedDeliveryCompany == DeliveryCompany.HANJIN)
+                HanjinInvoicePrint();
+        }
+
+        /// <summary>송장번호 셀버튼: 그 송장의 배송추적 (그리드가 클릭을 마친 뒤에).</summary>
+        private void ButtonEditSettings_DefaultButtonClick(object sender, RoutedEventArgs e)
+        {
+            if (SelectedDeliveryCompany == DeliveryCompany.OBRORA)
+                Dispatcher.BeginInvoke(new Action(CellButtonClick_Obrora), null);
+            else if (SelectedDeliveryCompany == DeliveryCompany.HANJIN)
+                Dispatcher.BeginInvoke(new Action(CellButtonClick_Hanjin), null);
         }
 
         private void ShowErrDataTable(string _sMsg)
