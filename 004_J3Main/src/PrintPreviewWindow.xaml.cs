@@ -57,9 +57,10 @@ namespace J3Main
         public bool m_bFixedPoint = false;
         public string m_sExprieDate = string.Empty, m_sPtUserID = string.Empty, m_sPtUserName = string.Empty;
 
-        // Set by the callers for what the window did beyond preview, print and mail: the fax share (btnShare; its
-        // sending window, BizMoashotWindow, is in no file), the invoice-reprint and e-tax preview modes and a
-        // printer-font switch. No file of the first commit shows that handling, so they are only kept as given.
+        // Set by the callers for what the window did beyond preview, print and mail: the fax share (btnShare_Click:
+        // m_sFaxno, m_sCustName, m_bFaxyn, m_bizmode, m_sTableName/m_sColName and the documents' m_sBizmoashot_*), the
+        // invoice-reprint and e-tax preview modes and a printer-font switch. No file of the first commit shows the
+        // handling of the modes and the font switch, so they are only kept as given.
         public bool m_bAllalorInvoicePrintYn = false, m_bEtaxPreviewYn = false, m_bRcptPrint = false, m_bFaxyn = false, m_bPrintFontChange = false;
         public BizMode m_bizmode;
         public string m_sCustName, m_sFaxno, m_iCcode, m_sTableName, m_sColName;
@@ -336,6 +337,105 @@ namespace J3Main
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
             PrintOut();
+        }
+
+        /// <summary>
+        /// 공유 (웹팩스): 발송 서비스에 로그인하고 받는 번호를 물은 뒤, 문서마다 (m_sBizmoashot_Midx, _Pages, _gubun; 없으면
+        /// 한 문서 m_iMidx, 구분 1) PDF 를 만들어 BizMoa 로 보내고, bizmoashot 행을 적어 m_sTableName 의 그 문서
+        /// (m_sColName)에 bizmoa_code 로 잇는다 (SaleOrderSaveUC.19 의 팩스 전송처럼).
+        /// </summary>
+        private void btnShare_Click(object sender, RoutedEventArgs e)
+        {
+            if (m_bFaxyn && MjLib.MsgBox.ShowYesNo("이미 전송한 내역입니다. 재전송하시겠습니까?", "확인", false) == MessageBoxResult.No)
+                return;
+
+            EmailLoginWindow loginWindow = new EmailLoginWindow();
+            loginWindow.Owner = this;
+            loginWindow.m_bChkLogin = true;
+            loginWindow.Title = "웹팩스 발송 서비스 로그인";
+            loginWindow.dpNoticeCS.Visibility = Visibility.Hidden;
+            loginWindow.lbNotice1.Content = "웹팩스 발송 서비스 도입 문의";
+            loginWindow.chkAutoLogin.Visibility = Visibility.Visible;
+            loginWindow.m_bFax = true;
+            if (loginWindow.ShowDialog() != true)
+                return;
+            m_nCurPoint = loginWindow.m_nCurPoint;
+            m_bFixedPoint = loginWindow.m_bFixedPoint;
+            m_sExprieDate = loginWindow.m_sExprieDate;
+            m_sPtUserID = loginWindow.m_sPtUserID;
+            m_sPtUserName = loginWindow.m_sPtUserName;
+
+            MjWpfForms.PhpBridge.PhpBridgeDialog.GetCurTotalPoint(this, m_sPtUserID, out m_nCurPoint, false);
+
+            MjWpfForms.BizMoashotWindow win = new MjWpfForms.BizMoashotWindow(GVar.ConfigDB, "", m_sFaxno, m_sCustName, 0);
+            win.Owner = this;
+            win.m_nCurPoint = m_nCurPoint;
+            win.m_bFixedPoint = m_bFixedPoint;
+            win.m_sExprieDate = m_sExprieDate;
+            win.m_sPtUserID = m_sPtUserID;
+            win.m_sPtUserName = m_sPtUserName;
+            if (win.ShowDialog() != true)
+                return;
+
+            string[] midxs = m_sBizmoashot_Midx ?? new[] { m_iMidx.ToString() };
+            int[] pages = m_sBizmoashot_Pages ?? new[] { Document.PageCount };
+            string[] files = CaptureCanvas(PrintType.Receipt, pages, midxs.Select(x => m_sCustName).ToArray());
+
+            string sUnitPrice;
+            if (MjWpfForms.PhpBridge.PhpBridgeDialog.GetPrice(this, m_sPtUserID, 6, out sUnitPrice, false) == false)
+            {
+                MessageBox.Show("팩스 서비스 정보를 확인할 수 없습니다.", "확인");
+                return;
+            }
+            double dUnitPoint = double.Parse(sUnitPrice.Split(',')[0]);
+            if (m_bFixedPoint == false && m_nCurPoint < dUnitPoint * pages.Sum())
+            {
+                MessageBox.Show("잔여포인트가 부족해서 팩스를 보낼 수 없습니다." + "잔여 포인트: " + m_nCurPoint.ToString() + "\n\n필요 포인트:" + (dUnitPoint * pages.Sum()).ToString(), "확인");
+                return;
+            }
+
+            MjWpfForms.ProgressDialog pdlgSend = new MjWpfForms.ProgressDialog();
+            pdlgSend.Show(this, "팩스 접수중입니다.", (double)files.Length);
+            for (int j = 0; j < files.Length; j++)
+            {
+                double dUsePoint = dUnitPoint * pages[j];
+                GVar.Db.ExecuteNonQuery("INSERT INTO bizmoashot (gubun, biztype, midx, type, faxno, data_creator, data_created, usepoint) VALUES (@gubun, @biztype, @midx, 1, @faxno, @creator, NOW(), @usepoint)",
+                    new DbParameter[] { GVar.Db.CreateDbParameter("@gubun", m_sBizmoashot_gubun != null ? m_sBizmoashot_gubun[j] : 1), GVar.Db.CreateDbParameter("@biztype", (int)m_bizmode),
+                        GVar.Db.CreateDbParameter("@midx", midxs[j]), GVar.Db.CreateDbParameter("@faxno", win.m_ToTel), GVar.Db.CreateDbParameter("@creator", GVar.LoginUser.UserCode),
+                        GVar.Db.CreateDbParameter("@usepoint", dUsePoint) });
+                int iLastId = GVar.Db.GetLastInsertID();
+                GVar.Db.ExecuteNonQuery(string.Format("UPDATE {0} SET bizmoa_code = @code WHERE {1} = @midx", m_sTableName, m_sColName),
+                    new DbParameter[] { GVar.Db.CreateDbParameter("@code", iLastId), GVar.Db.CreateDbParameter("@midx", midxs[j]) });
+
+                int iRet;
+                if (GVar.is64Bit)
+                    iRet = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX_64("YOUR_BIZMOA_ID", MjLib.Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY),
+                         win.m_FromTel, win.m_ToTel, files[j], GVar.Db.DbUser + "__" + iLastId, m_sPtUserID, "");
+                else
+                    iRet = CallaVel.BaseClasses.BizMoashot.MoashotSendFAX("YOUR_BIZMOA_ID", MjLib.Crypto.DecryptAES128(GVar.BIZMOA_PW, GVar.CRYPT_KEY),
+                         win.m_FromTel, win.m_ToTel, files[j], GVar.Db.DbUser + "__" + iLastId, m_sPtUserID, "");
+
+                if (iRet == 0)
+                {
+                    string sComplete;
+                    if (MjWpfForms.PhpBridge.PhpBridgeDialog.UseTotalPointSave(this, m_sPtUserID, dUsePoint, 6, iLastId.ToString(), m_sCustName + " " + win.m_ToTel + " 거래명세표", out sComplete, false) == false)
+                    {
+                        MessageBox.Show("통합포인트 차감시 오류가 발생하였습니다.", Properties.Resources.Str01055);
+                        GVar.Db.ExecuteNonQuery("UPDATE bizmoashot SET refund_yn = 1 WHERE code = " + iLastId);
+                        pdlgSend.Close();
+                        return;
+                    }
+                    GVar.Db.ExecuteNonQuery("UPDATE bizmoashot SET titlename = @title WHERE code = " + iLastId,
+                        new DbParameter[] { GVar.Db.CreateDbParameter("@title", m_sPtUserID + "__" + iLastId) });
+                }
+                else
+                {
+                    GVar.Db.ExecuteNonQuery("UPDATE bizmoashot SET result = 2, refund_yn = 1 WHERE code = " + iLastId);
+                }
+                pdlgSend.Increase();
+            }
+            pdlgSend.Close();
+            MessageBox.Show("팩스 접수가 완료되었습니다.", "확인");
         }
 
         /// <summary>
