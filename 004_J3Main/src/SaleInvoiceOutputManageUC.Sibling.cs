@@ -3,7 +3,7 @@
 // waybill (the batch form of OrderInvoiceOutputManageUC's Edi_Hanjin_After). Written after the sibling invoice screens
 // (goldenordinvoiceoutputmanageuc, ZalletraSaleInvoiceOutPutManageUC) that keep the same error table. The buttons
 // 송장출력[EDI연동] and 송장인쇄 and the invoice-number cell button join this screen's Lotte (Obrora) and Hanjin paths as
-// OrderInvoiceOutputManageUC.3:108-399 joins its own.
+// OrderInvoiceOutputManageUC.3:108-399 joins its own; the edit_shipping cell button opens SaleInvoiceShippingEditWindow.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -136,6 +136,18 @@ namespace J3Main
                 Dispatcher.BeginInvoke(new Action(CellButtonClick_Obrora), null);
             else if (SelectedDeliveryCompany == DeliveryCompany.HANJIN)
                 Dispatcher.BeginInvoke(new Action(CellButtonClick_Hanjin), null);
+        }
+
+        /// <summary>
+        /// 배송지 변경 셀버튼 (col_edit_shipping, CanEditInvoiceShipping일 때 보인다): 그 줄(midx, seq, subseq, s_type, ccode,
+        /// ship_base_type)의 배송지를 SaleInvoiceShippingEditWindow로 고른다; 창이 sale_d(_invoice)와 그 줄에 적는다.
+        /// </summary>
+        private void ButtonEditSettings_EditShipping_DefaultButtonClick(object sender, RoutedEventArgs e)
+        {
+            if (dataGrid1.View.FocusedRowHandle < 0)
+                return;
+            DataRow row = (dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView).Row;
+            new SaleInvoiceShippingEditWindow(row) { Owner = Owner }.ShowDialog();
         }
 
         private void ShowErrDataTable(string _sMsg)
