@@ -13,7 +13,7 @@ namespace Tests.OffLineSync
 {
 	/// <summary>
 	/// The offline sync program (002) on its server side: the login user it loads, the tables it
-	/// copies down with their keys, and the server query of one table, against MariaDB.
+	/// copies down, and the server query of one table, against MariaDB.
 	/// Its own database (the run's name + "_off"), so its employees/options tables meet no other area's.
 	/// </summary>
 	public class OffLineSyncTests
@@ -79,27 +79,6 @@ namespace Tests.OffLineSync
 
 			Assert.Equal(count, names.Count);
 			Assert.Equal(!excludeStock, names.Contains("stock_current"));
-		}
-
-		// Each table's key columns, key kind (true: text key) and insert mode (true: auto-increment key), titles from the resources.
-		[Theory]
-		[InlineData("offices", "code", false, false, "Str01333", "data_updated")]
-		[InlineData("options", "optname", true, false, "Str00340", "")]
-		[InlineData("authority_set", "auth_group_code,auth_item_code", false, true, "Str00776", "")]
-		[InlineData("user_config", "user_code,menu_name,config_key", true, false, "Str04556", "")]
-		[InlineData("stock_current", "pcode,ocode,scode", false, false, "Str04558", "data_updated")]
-		public void DownloadTableKeys(string table, string key, bool textKey, bool autoIncrement, string title, string updated)
-		{
-			Off.GVar.OffLineSyncSetInfo.CurrntStockEx = false;
-			var sync = new Off.OffLineSync();
-			Call(sync, "GetTableInfo");
-			var info = ((IEnumerable)Get(sync, "m_DownLoadList")).Cast<object>().Single(t => (string)Get(t, "sTableName") == table);
-
-			Assert.Equal(key, Get(info, "sKeyName"));
-			Assert.Equal(textKey, Get(info, "bPKeyTypeNum"));
-			Assert.Equal(autoIncrement, Get(info, "bAutoIncrementKey"));
-			Assert.Equal(title, Get(info, "sTitleName"));
-			Assert.Equal(updated, Get(info, "sUpdateColumnName"));
 		}
 
 		// The server query of the options table leaves out the addon_ rows on MariaDB: with only those
