@@ -1,47 +1,18 @@
 // Issue 35: 이월 (databoltupwindow.Transfer_Stock_Each) carries each product's stock of an office into the next
 // month through ModProdCalc.GetProdCalc_FiFo: the opening stock and the month's receipts, first-in-first-out
-// against the month's issues, one stock_begin row per layer left. The calculation opens its own connection as
-// <RegisterID>_cal (ModProdCalcMutilThread.DB_Open), so the fixture makes that login on the run's database.
+// against the month's issues, one stock_begin row per layer left, on the screen's connection (GVar.Db).
 using System;
 using System.Data;
 using System.Linq;
 using CallaVel.DbObject;
 using J3Main;
 using J3Main.BaseClasses;
-using MySqlConnector;
 using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue35Tests : IClassFixture<Issue35Tests.CalcLogin>
+	public class Issue35Tests
 	{
-		public sealed class CalcLogin : IDisposable
-		{
-			readonly string user = "'" + TestDb.Name + "_cal'@'%'";
-
-			public CalcLogin()
-			{
-				J3App.Open();
-				Server("CREATE USER IF NOT EXISTS " + user + " IDENTIFIED BY '" + TestDb.Password + "'");
-				Server("GRANT ALL ON `" + TestDb.Name + "`.* TO " + user);
-				GVar.License.RegisterID = TestDb.Name;
-				GVar.License.RegisterDbIp = TestDb.Host;
-				GVar.License.RegisterDbName = TestDb.Name;
-				J3Main.Properties.Settings.Default["DB_PASSWD"] = MjLib.Crypto.EncryptAES128(TestDb.Password, GVar.CRYPT_KEY);
-			}
-
-			public void Dispose() { Server("DROP USER IF EXISTS " + user); }
-
-			static void Server(string sql)
-			{
-				using (var c = new MySqlConnection(TestDb.ServerConnectionString))
-				{
-					c.Open();
-					using (var cmd = new MySqlCommand(sql, c)) cmd.ExecuteNonQuery();
-				}
-			}
-		}
-
 		public Issue35Tests()
 		{
 			// other tests make some of these tables with fewer columns: add what the calculation reads (sale_m and
