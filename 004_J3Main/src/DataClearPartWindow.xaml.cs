@@ -97,16 +97,30 @@ namespace J3Main
             return true;
         }
 
-        // 기간의 입금(SALE)/출금(BUY)을 입출금 화면(RecvPayManageUC)처럼 RecvPayTable의 삭제로 지운다 (분개, 은행/카드 연결).
+        // 기간의 입금(SALE)/출금(BUY)을 입출금 화면의 삭제(RecvPayManageUC.DataDeleteTotal)처럼 한 건씩 지운다:
+        // 약정서 연결, RecvPayTable의 삭제(분개, 은행/카드 연결), 포인트와 본지사 잔액을 되돌린다 (거래처 잔액은 뒤에서 다시 계산한다).
         private static bool DeleteRecvPays(BizMode _bizMode, DbParameter[] _param)
         {
             RecvPayTable dbObject = new RecvPayTable(GVar.Db);
-            DataTable dt = GVar.Db.GetDataTable(string.Format("SELECT nidx FROM {0} WHERE dealdate BETWEEN @from AND @to",
+            DataTable dt = GVar.Db.GetDataTable(string.Format("SELECT nidx, ccode, total, dealtype, billnote_code, savepoint, usepoint, b_logcode, ocode FROM {0} WHERE dealdate BETWEEN @from AND @to",
                 _bizMode == BizMode.SALE ? "receive" : "payment"), _param);
             if (dt == null) return false;
             foreach (DataRow dr in dt.Rows)
             {
-                if (!dbObject.DeleteRow_Biz(dr["nidx"].ToString(), false, _bizMode)) return false;
+                string sNidx = dr["nidx"].ToString();
+                string sBillNote = dr["billnote_code"].ToString();
+                int iCcode = GMod.ConvertToInt(dr["ccode"]);
+                int iOcode = GMod.ConvertToInt(dr["ocode"]);
+                int iDealType = GMod.ConvertToInt(dr["dealtype"]);
+                int iBillNoteRelaCode = 0;
+                bool bBillNote = false;
+                if (iDealType == 3 && !RecvPayTable.Before_BillNote_Update(_bizMode, sBillNote, sNidx, out iBillNoteRelaCode, out bBillNote)) return false;
+                if (!dbObject.DeleteRow_Biz(sNidx, false, _bizMode, true, GMod.ConvertToInt(dr["b_logcode"]))) return false;
+                if (iDealType == 3 && iBillNoteRelaCode > 0)
+                    RecvPayTable.DelBillNote(sBillNote, iBillNoteRelaCode, bBillNote);
+                if (!CustomersTable.UpdateCurnPoint(GVar.Db, iCcode, GMod.ConvertToDouble(dr["usepoint"]) - GMod.ConvertToDouble(dr["savepoint"]), iOcode)) return false;
+                if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
+                    OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, iCcode, iOcode, _bizMode == BizMode.BUY ? "arrear" : "recvbl", GMod.ConvertToDouble(dr["total"]));
             }
             return true;
         }
