@@ -1696,6 +1696,7 @@ namespace J3Main
             {
                 window = new ScheduleSaveWindow(SaveMode.ADDNEW);
                 window.m_SelectedDate = dataScheduler1.SelectedInterval.Start;
+                window.m_Charge = GMod.ConvertToInt(cmbCharge.SelectedValue);
                 // A new entry takes the appointment the scheduler proposed for the selected cell.
                 apt = e.Appointment;
             }
@@ -1771,6 +1772,7 @@ namespace J3Main
             {
                 window = new ScheduleSaveWindow(SaveMode.ADDNEW);
                 window.m_SelectedDate = dataScheduler1.SelectedInterval.Start;
+                window.m_Charge = GMod.ConvertToInt(cmbCharge.SelectedValue);
                 // A blank appointment is created for a new entry. Unlike
                 // EditAppointmentFormShowing, no realDiv check is made when editing.
                 apt = this.dataScheduler1.Storage.CreateAppointment(AppointmentType.Normal);

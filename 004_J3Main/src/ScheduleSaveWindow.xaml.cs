@@ -1,6 +1,7 @@
 // ScheduleSaveWindow: adds or edits one schedule (table schedules) for ScheduleManageUC (no file of the first commit
-// defines it). ScheduleManageUC gives the mode, the selected date and view, and either the appointment (its "nidx"
-// custom field) or, from the list, getNidx; the window returns true after a save, when the caller refreshes.
+// defines it). ScheduleManageUC gives the mode, the selected date and view, for a new one its use type (cmbCharge),
+// and either the appointment (its "nidx" custom field) or, from the list, getNidx; the window returns true after a save,
+// when the caller refreshes.
 // Columns as ScheduleManageUC reads them: start_date, start_time, end_time, subject, note, type, cycle (0 none, 1 weekly,
 // 2 monthly, 3 yearly, 4 every `period` months, 5 payment), period, hidden (closed), and the scope as ocode/charge_code
 // (0/0 all, office/0 the office, charge_code = the user for personal use).
@@ -21,6 +22,8 @@ namespace J3Main
     {
         public DateTime m_SelectedDate = DateTime.Today;
         public SchedulerViewType m_SchedulerViewType = SchedulerViewType.Month;
+        /// <summary>새 일정의 용도구분 (0 전체공용, 1 사업장공용, 2 개인용): 스케줄 화면의 cmbCharge.SelectedValue</summary>
+        public int m_Charge = 0;
         public Appointment m_apt;
         /// <summary>고칠 일정의 nidx (목록 화면에서 넘김; 0 이하이면 m_apt의 nidx)</summary>
         public int getNidx = -1;
@@ -84,12 +87,8 @@ namespace J3Main
                 if (m_apt != null && !string.IsNullOrEmpty(m_apt.Subject)) txtSubject.Text = m_apt.Subject;
                 cmbCycle.SelectedIndex = 0;
                 txtPeriod.Text = "0";
-                // 스케줄 화면이 여는 용도구분 설정 그대로 (ScheduleManageUC.InitControls)
-                IConfigManager cfgForm = GMod.GetUserConfig("ScheduleManageUC", 1);
-                if (bool.Parse(cfgForm.GetValue("스케줄관리_기본용도구분사용", false.ToString())) == true)
-                    cmbCharge.SelectedValue = GMod.ConvertToInt(cfgForm.GetValue("스케줄관리_기본용도구분", "0"));
-                else
-                    cmbCharge.SelectedValue = GMod.ConvertToInt(cfgForm.GetValue("스케줄관리_용도구분", "0"));
+                // 스케줄 화면이 지금 보이는 용도구분 그대로 (설정으로 연 값이나 사용자가 바꾼 값)
+                cmbCharge.SelectedValue = m_Charge;
             }
             txtSubject.Focus();
         }
