@@ -423,6 +423,11 @@ namespace J3Main
         {
             if (e.RemovedItems.Count == 0)
                 return;
+            if (cmbRack.SelectedValue != null)
+            {
+                int rack = int.Parse(cmbRack.SelectedValue.ToString());
+                FillComboBoxUtil.Fill(cmbRackCase, WmsRackCaseTable.GetFillComboBoxData(rack), FillComboBoxUtil.TopItemType.ALL, null);
+            }
             dataGrid1.ItemsSource = null;
             btnQuery.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
