@@ -464,6 +464,10 @@ namespace J3Main
             cmbColDataUpdater = new DevExpress.Xpf.Editors.Settings.ComboBoxEditSettings();
             data_updater.EditSettings = cmbColDataUpdater;
             dataGrid1.Columns.Add(col_prod_type_name = new GridColumn { Name = "col_prod_type_name", FieldName = "prod_type_name" });
+            // Only the quantity cells (dataview_CellValueChanged) and the event price button cell are edited.
+            foreach (GridColumn column in dataGrid1.Columns)
+                if (column != qty && column != box && column != bowl && column != piece && column != eventprice)
+                    column.AllowEditing = DevExpress.Utils.DefaultBoolean.False;
 
             dataview = new TableView();
             dataview.RowDoubleClick += dataview_RowDoubleClick;
