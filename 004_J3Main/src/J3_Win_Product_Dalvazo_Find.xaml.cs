@@ -508,6 +508,10 @@ namespace J3Main
             dataGrid1.Columns.Add(data_updated = new GridColumn { Name = "data_updated", FieldName = "data_updated" });
             cmbColDataUpdater = new ComboBoxEditSettings();
             dataGrid1.Columns.Add(data_updater = new GridColumn { Name = "data_updater", FieldName = "data_updater", EditSettings = cmbColDataUpdater });
+            // Only the quantity cells (dataview_CellValueChanged) and the event price button cell are edited.
+            foreach (GridColumn column in dataGrid1.Columns)
+                if (column != qty && column != box && column != bowl && column != piece && column != eventprice)
+                    column.AllowEditing = DevExpress.Utils.DefaultBoolean.False;
 
             dataview = new TableView();
             dataview.RowDoubleClick += dataview_RowDoubleClick;
