@@ -30,8 +30,8 @@ namespace MjWpfControls
 
         /// <summary>
         /// Makes a right-aligned number column with decimalCount places; hideZero leaves zero cells blank; addTotalSummary also sums it in the
-        /// total row. It formats only: allowEditing opens the column and readOnly locks it, otherwise its editing stays as the style, the view
-        /// and the column's own AllowEditing give it.
+        /// total row. It formats only: allowEditing opens the column unless it is locked already, and readOnly locks it; otherwise its editing
+        /// stays as the style, the view and the column's own AllowEditing give it.
         /// </summary>
         public void SetColumnTypeNumber(string fieldName, int decimalCount = 0, bool allowEditing = false, bool hideZero = false, bool thousandSeparator = true, bool addTotalSummary = false, bool readOnly = false)
         {
@@ -68,7 +68,7 @@ namespace MjWpfControls
         {
             if (readOnly)
                 column.AllowEditing = DefaultBoolean.False;
-            else if (allowEditing)
+            else if (allowEditing && column.AllowEditing != DefaultBoolean.False)
                 column.AllowEditing = DefaultBoolean.True;
         }
 

@@ -129,8 +129,8 @@ namespace MjWpfControls
         /// <summary>
         /// VIEW makes the grid read-only with row navigation, unless the view's XAML or code edits the grid (editor or cell-value handlers
         /// on the view, a column's Validate handler, a column opened with AllowEditing True): such a grid edits as they say, its columns
-        /// locked one by one staying read-only; where columns are opened one by one, only those edit. CHECKLIST turns the check-box
-        /// selector column on; no style turns it off.
+        /// locked one by one staying read-only; where the XAML opens columns one by one, or nothing but columns opened in code edits,
+        /// only the opened columns edit. CHECKLIST turns the check-box selector column on; no style turns it off.
         /// </summary>
         void ApplyStyle(MjDataGridStyle style)
         {
@@ -138,7 +138,7 @@ namespace MjWpfControls
             bool locked = view && !View.HandlesEditing && !Columns.Any(c => c.HandlesValidate || c.AllowEditing == DevExpress.Utils.DefaultBoolean.True);
             if (!view || locked)
                 View.AllowEditing = !locked;
-            else if (Columns.Any(c => c.AllowEditing == DevExpress.Utils.DefaultBoolean.True))
+            else if (Columns.Any(c => c.OpenedInView) || !View.HandlesEditing && !Columns.Any(c => c.HandlesValidate))
                 View.AllowEditing = false;
             View.NavigationStyle = locked ? GridViewNavigationStyle.Row : GridViewNavigationStyle.Cell;
 

@@ -101,6 +101,9 @@ namespace DevExpress.Xpf.Grid
 		public event GridCellValidationEventHandler Validate;
 		internal void RaiseValidate(GridCellValidationEventArgs e) => Validate?.Invoke(this, e);
 		internal bool HandlesValidate => Validate != null;
+		// Opened by its view's XAML (AllowEditing="True" once the XAML has set the column up), as against opened later in code.
+		internal bool OpenedInView { get; private set; }
+		public override void EndInit() { base.EndInit(); OpenedInView = AllowEditing == DefaultBoolean.True; }
 	}
 
 	public class GridColumnBase : ColumnBase { }
