@@ -398,7 +398,7 @@ namespace J3Main {
             }
         }
 
-        private bool CheckSnderInfoYn(DataTable _dtTable) {
+        internal static bool CheckSnderInfoYn(DataTable _dtTable) {
             string[] arrtel;
             DataRow dr = _dtTable.Rows[0];
             string compname = dr["comp_name"].ToString();

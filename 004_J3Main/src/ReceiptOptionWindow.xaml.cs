@@ -378,8 +378,7 @@ namespace J3Main
 
         private static void Items(System.Windows.Controls.ItemsControl _combo, params string[] _texts)
         {
-            foreach (string text in _texts)
-                _combo.Items.Add(new System.Windows.Controls.ComboBoxItem { Content = text });
+            InsertItems(_combo, _combo.Items.Count, _texts);
         }
 
 

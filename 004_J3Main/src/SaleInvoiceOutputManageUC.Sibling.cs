@@ -71,14 +71,14 @@ namespace J3Main
             m_dtTable_CjKey = null;
             if (SelectedDeliveryCompany == DeliveryCompany.OBRORA)
             {
-                if (!CheckSnderInfoYn(dtOrderTable))
+                if (!OrderInvoiceOutputManageUC.CheckSnderInfoYn(dtOrderTable))
                     return;
                 bKey = ModObroraDelivery.GetObroraDeliveryKeySetting(out m_dtTable_CjKey, true, -1);
                 sCompany = "롯데택배사";
             }
             else if (SelectedDeliveryCompany == DeliveryCompany.HANJIN)
             {
-                if (!CheckSnderInfoYn(dtOrderTable))
+                if (!OrderInvoiceOutputManageUC.CheckSnderInfoYn(dtOrderTable))
                     return;
                 bKey = ModHanjinDelivery.GetHanjinKeySetting(out m_dtTable_CjKey, true, -1);
                 sCompany = "한진택배사";
@@ -98,64 +98,6 @@ namespace J3Main
                 Edi_Obrora_Print(copiedTable, dtOrderTable);
             else
                 Edi_Hanjin_Print(copiedTable, dtOrderTable);
-        }
-
-        /// <summary>송하인(사업장) 정보 확인: 이름, 전화/핸드폰(형식 0-0-0), 우편번호, 주소 (OrderInvoiceOutputManageUC.CheckSnderInfoYn과 같음).</summary>
-        private bool CheckSnderInfoYn(DataTable _dtTable)
-        {
-            string[] arrtel;
-            DataRow dr = _dtTable.Rows[0];
-            string compname = dr["comp_name"].ToString();
-            string telno1 = dr["telno1"].ToString();
-            string hpno = dr["hpno"].ToString();
-            string zipcode = dr["zipcode"].ToString();
-            string addr_m = dr["addr_m"].ToString();
-            string addr_d = dr["addr_d"].ToString();
-
-            if (compname == "")
-            {
-                MessageBox.Show("송화인명은 필수입니다.\n사업장 정보를 확인하여 주십시오.", "확인");
-                return false;
-            }
-            if (telno1 == "" && hpno == "")
-            {
-                MessageBox.Show("송화인 전화번호 또는 핸드폰번호는 필수입니다.\n사업장 정보를 확인하여 주십시오.", "확인");
-                return false;
-            }
-            if (telno1 != "")
-            {
-                arrtel = telno1.Split('-');
-                if (arrtel.Length < 3)
-                {
-                    MessageBox.Show("송화인 전화번호 형식이 잘못되었습니다.\n사업장 정보를 확인하여 주십시오.", "확인");
-                    return false;
-                }
-            }
-            if (hpno != "")
-            {
-                arrtel = hpno.Split('-');
-                if (arrtel.Length < 3)
-                {
-                    MessageBox.Show("송화인 핸드폰 형식이 잘못되었습니다.\n사업장 정보를 확인하여 주십시오.", "확인");
-                    return false;
-                }
-            }
-            if (zipcode == "")
-            {
-                MessageBox.Show("송화인 우편번호는 필수입니다.\n사업장 정보를 확인하여 주십시오.", "확인");
-                return false;
-            }
-            if (addr_m == "")
-            {
-                MessageBox.Show("송화인 기본주소는 필수입니다.\n사업장 정보를 확인하여 주십시오.", "확인");
-                return false;
-            }
-            if (addr_d == "" && !GVar.ConfigDB.AddonZalrenex)
-            {
-                MessageBox.Show("송화인 상세주소는 필수입니다.\n사업장 정보를 확인하여 주십시오.", "확인");
-                return false;
-            }
-            return true;
         }
 
         /// <summary>송장인쇄: 선택한 행의 송장번호들을 롯데/한진 송장으로 인쇄 (ObroraInvoicePrint, HanjinInvoicePrint).</summary>
