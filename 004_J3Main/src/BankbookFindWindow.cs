@@ -36,6 +36,8 @@ namespace J3Main
             return where;
         }
 
+        protected override string OrderBy { get { return "a.nidx"; } }
+
         protected override void AddColumns()
         {
             AddColumn("nidx", "코드", 60);

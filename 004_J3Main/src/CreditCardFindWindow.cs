@@ -7,7 +7,7 @@ namespace J3Main
 {
     /// <summary>
     /// 신용카드 검색 (credit_card: nidx, name, cardnumber; biztype 0 매입카드, 1 매출카드), as CreditCardTable.DataFind
-    /// and the FindBoxes of the receipt/payment and card screens open it. The result row has nidx and name.
+    /// and the FindBoxes of the receipt/payment and card screens open it. The result row has nidx, name and code (the nidx, which a multi-select FindBox reads).
     /// </summary>
     public class CreditCardFindWindow : CodeFindWindow
     {
@@ -26,7 +26,7 @@ namespace J3Main
 
         protected override string GetSqlSelect()
         {
-            return "SELECT a.nidx, a.name, a.cardnumber, a.biztype,"
+            return "SELECT a.nidx, a.nidx AS code, a.name, a.cardnumber, a.biztype,"
                 + " CASE a.biztype WHEN 0 THEN '매입' WHEN 1 THEN '매출' ELSE '' END AS biztype_name,"
                 + " a.fee, a.setday, a.remarks"
                 + " FROM credit_card AS a";

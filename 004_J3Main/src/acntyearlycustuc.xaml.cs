@@ -286,7 +286,7 @@ namespace J3Main
         private void InitSpreadRight()
         {
             dataGrid1.SetMjStyle(m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL);
-            dataGrid1.SetColumnTypeNumber("amt", GVar.ConfigDB.OptAmtDecNum, readOnly: true);
+            dataGrid1.SetColumnTypeNumber("amt", GVar.ConfigDB.OptAmtDecNum);
             dataGrid1.AddTotalSummary("amt", GVar.ConfigDB.OptAmtDecNum);
         }
         #endregion

@@ -1,5 +1,5 @@
-// MjDataGrid: column kinds (number, percent, hidden) and the total/group summaries, looked up by
-// field name.
+// MjDataGrid: column kinds (number, percent, hidden), the members of combo columns over code/name
+// tables, and the total/group summaries, looked up by field name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,6 +70,32 @@ namespace MjWpfControls
                 column.AllowEditing = DefaultBoolean.False;
             else if (allowEditing && column.AllowEditing != DefaultBoolean.False)
                 column.AllowEditing = DefaultBoolean.True;
+        }
+
+        /// <summary>
+        /// Combo columns over code/name tables (GMod.GetCodeDictionary, EmployeesTable.GetGridComboBoxItems): where a column names no
+        /// DisplayMember/ValueMember, or names no column of its DataTable items, the items' code is the value and their name shows.
+        /// Members naming real columns, and items that are no table (KeyValuePairs), stay as they are; items set later are heard too.
+        /// </summary>
+        void SetCodeNameMembers()
+        {
+            foreach (var settings in Columns.Select(c => c.EditSettings).OfType<LookUpEditSettingsBase>())
+            {
+                settings.ItemsSourceChanged -= SetCodeNameMembers;
+                settings.ItemsSourceChanged += SetCodeNameMembers;
+                SetCodeNameMembers(settings);
+            }
+        }
+
+        static void SetCodeNameMembers(LookUpEditSettingsBase settings)
+        {
+            var table = settings.ItemsSource as System.Data.DataTable ?? (settings.ItemsSource as System.Data.DataView)?.Table;
+            if (table == null || !table.Columns.Contains("code") || !table.Columns.Contains("name"))
+                return;
+            if (string.IsNullOrEmpty(settings.DisplayMember) || !table.Columns.Contains(settings.DisplayMember))
+                settings.DisplayMember = "name";
+            if (string.IsNullOrEmpty(settings.ValueMember) || !table.Columns.Contains(settings.ValueMember))
+                settings.ValueMember = "code";
         }
 
         /// <summary>Hides (or shows again) a column; a hidden column is also kept out of the column chooser.</summary>

@@ -109,6 +109,7 @@ namespace MjWpfControls
             m_cfgGrid = cfgGrid;
             m_owner = owner;
             ApplyStyle(style ?? MyGridStyle);
+            SetCodeNameMembers();
 
             if (summaryType != CustomSummaryType.None)
                 View.ShowTotalSummary = true;
@@ -128,9 +129,9 @@ namespace MjWpfControls
 
         /// <summary>
         /// VIEW makes the grid read-only with row navigation, unless the view's XAML or code edits the grid (editor or cell-value handlers
-        /// on the view, a column's Validate handler, a column opened with AllowEditing True): such a grid edits as they say, its columns
-        /// locked one by one staying read-only; where the XAML opens columns one by one, or nothing but columns opened in code edits,
-        /// only the opened columns edit. CHECKLIST turns the check-box selector column on; no style turns it off.
+        /// on the view, a column's Validate handler, a column opened with AllowEditing True): such a grid's view is opened (also where its
+        /// XAML locks it) and the columns locked one by one stay read-only; where the XAML opens columns one by one, or nothing but columns
+        /// opened in code edits, only the opened columns edit. CHECKLIST turns the check-box selector column on; no style turns it off.
         /// </summary>
         void ApplyStyle(MjDataGridStyle style)
         {
@@ -140,6 +141,8 @@ namespace MjWpfControls
                 View.AllowEditing = !locked;
             else if (Columns.Any(c => c.OpenedInView) || !View.HandlesEditing && !Columns.Any(c => c.HandlesValidate))
                 View.AllowEditing = false;
+            else
+                View.AllowEditing = true;
             View.NavigationStyle = locked ? GridViewNavigationStyle.Row : GridViewNavigationStyle.Cell;
 
             if ((style & MjDataGridStyle.CHECKLIST) != 0 || (style & MjDataGridStyle.MULTI_SELECT) != 0)

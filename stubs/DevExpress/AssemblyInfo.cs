@@ -2,7 +2,8 @@
 using System.Runtime.CompilerServices;
 using System.Windows.Markup;
 
-// MjDataGrid's styles ask whether the view's XAML or code edits a grid (DataViewBase.HandlesEditing, ColumnBase.HandlesValidate).
+// MjDataGrid's styles ask whether the view's XAML or code edits a grid (DataViewBase.HandlesEditing, ColumnBase.HandlesValidate),
+// and it hears a combo column's new items (LookUpEditSettingsBase.ItemsSourceChanged).
 [assembly: InternalsVisibleTo("MjWpfControls")]
 
 [assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/grid", "DevExpress.Xpf.Grid")]

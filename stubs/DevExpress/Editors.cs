@@ -557,13 +557,14 @@ namespace DevExpress.Xpf.Editors
 
 	public class PopupColorEdit : PopupBaseEdit
 	{
-		public static readonly DependencyProperty ColorProperty = Reg(typeof(PopupColorEdit), "Color", default(Color), (d, e) => ((PopupColorEdit)d).SetEditValue(e.NewValue, ((PopupColorEdit)d).EditValue), true);
+		public static readonly DependencyProperty ColorProperty = Reg(typeof(PopupColorEdit), "Color", default(Color), (d, e) => ((PopupColorEdit)d).SetEditValue(e.NewValue, ((PopupColorEdit)d).EditValue ?? default(Color)), true);
 		public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
-		// The colour is typed as text (#AARRGGBB or a colour name).
-		protected override object TextToEditValue(string text) { try { return ColorConverter.ConvertFromString(text); } catch (FormatException) { return text; } }
+		// The colour is typed as text (#AARRGGBB or a colour name); an emptied box has no colour (EditValue null, Color 0), as at start.
+		protected override object TextToEditValue(string text) { if (string.IsNullOrWhiteSpace(text)) return null; try { return ColorConverter.ConvertFromString(text); } catch (FormatException) { return text; } }
 		protected override void OnEditValueChanged(object oldValue, object newValue)
 		{
 			if (newValue is Color c && c != Color) Color = c;
+			else if (newValue == null) Color = default(Color);
 			base.OnEditValueChanged(oldValue, newValue);
 		}
 	}
@@ -615,6 +616,7 @@ namespace DevExpress.Xpf.Editors
 	public class ValidationEventArgs : RoutedEventArgs
 	{
 		public ValidationEventArgs(object value, CultureInfo culture) { Value = value; Culture = culture; }
+		protected ValidationEventArgs(object source, object value, CultureInfo culture) : base(null, source) { Value = value; Culture = culture; }
 		public object Value { get; }
 		public CultureInfo Culture { get; }
 		public bool IsValid { get; set; } = true;
@@ -687,7 +689,9 @@ namespace DevExpress.Xpf.Editors.Settings
 	}
 	public class LookUpEditSettingsBase : PopupBaseEditSettings
 	{
-		public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditSettingsBase));
+		public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditSettingsBase), new PropertyMetadata((d, e) => ((LookUpEditSettingsBase)d).ItemsSourceChanged?.Invoke((LookUpEditSettingsBase)d)));
+		// New items of a grid column's combo (MjDataGrid gives code/name tables their members).
+		internal event Action<LookUpEditSettingsBase> ItemsSourceChanged;
 		public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
 		public string DisplayMember { get; set; }
 		public string ValueMember { get; set; }

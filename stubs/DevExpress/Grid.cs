@@ -49,6 +49,13 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty FilterStringProperty = Reg("FilterString", "");
 		public static readonly DependencyProperty ShowLoadingPanelProperty = Reg("ShowLoadingPanel", false);
 		public static readonly DependencyProperty ShowBorderProperty = Reg("ShowBorder", true);
+		// The events the grid raises carry their routed event, as DevExpress's do (the screens tell a handler call made in code, whose
+		// arguments have none, by a null RoutedEvent); handlers are still the CLR events' own.
+		static RoutedEvent Routed<T>(string name) => EventManager.RegisterRoutedEvent(name, RoutingStrategy.Direct, typeof(T), typeof(DataControlBase));
+		public static readonly RoutedEvent CurrentItemChangedEvent = Routed<CurrentItemChangedEventHandler>("CurrentItemChanged");
+		public static readonly RoutedEvent SelectedItemChangedEvent = Routed<SelectedItemChangedEventHandler>("SelectedItemChanged");
+		public static readonly RoutedEvent SelectionChangedEvent = Routed<GridSelectionChangedEventHandler>("SelectionChanged");
+		public static readonly RoutedEvent CurrentColumnChangedEvent = Routed<CurrentColumnChangedEventHandler>("CurrentColumnChanged");
 
 		// What shows: the view, which holds one plain WPF DataGrid of the rows (unsorted), a column per visible column; the DataGrid's current
 		// cell is the focused row and CurrentColumn. A cell is edited where the view and the column allow it, with the editor of the column's
@@ -373,7 +380,7 @@ namespace DevExpress.Xpf.Grid
 				if (editor is DateEdit && editor.IsKeyboardFocusWithin) { FocusCell(); editor.Focus(); }
 				if (editorChanged && !hideRequested && IsValidRowHandle(h))
 				{
-					var v = new GridCellValidationEventArgs(View, h, column, editor.EditValue);
+					var v = new GridCellValidationEventArgs(View, h, column, editor.EditValue) { RoutedEvent = ColumnBase.ValidateEvent };
 					column.RaiseValidate(v);
 					if (!v.IsValid && !hideRequested) { editor.ToolTip = v.ErrorContent; return false; }
 					if (!hideRequested && !PostValue(editor, h, column)) return false;
@@ -666,15 +673,15 @@ namespace DevExpress.Xpf.Grid
 			// Where several rows are selectable, the table's clicks and keys select; a move made in code takes a selection of one row (or none) along.
 			bool follow = !MultiRow || !showingFocus && SelectedItems.Count <= 1;
 			if (selectionLock == 0 && !CellSelect && follow) SetSelection(newItem == null ? new object[0] : new[] { newItem });
-			CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem));
+			CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem) { RoutedEvent = CurrentItemChangedEvent });
 		}
 		void OnSelectedItemChanged(object oldItem, object newItem) =>
-			SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(this, oldItem, newItem));
+			SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(this, oldItem, newItem) { RoutedEvent = SelectedItemChangedEvent });
 		void OnCurrentColumnChanged(ColumnBase oldColumn, ColumnBase newColumn)
 		{
 			ShowFocus();
 			if (firstColumn) return;
-			CurrentColumnChanged?.Invoke(this, new CurrentColumnChangedEventArgs(this, oldColumn, newColumn));
+			CurrentColumnChanged?.Invoke(this, new CurrentColumnChangedEventArgs(this, oldColumn, newColumn) { RoutedEvent = CurrentColumnChangedEvent });
 			View?.RaiseFocusedColumnChanged(oldColumn, newColumn);
 		}
 		// The view is the grid's child and holds the DataGrid.
@@ -710,7 +717,7 @@ namespace DevExpress.Xpf.Grid
 				tableSelecting = true;
 				try { table.Select(SelectedItems); } finally { tableSelecting = false; }
 			}
-			var e = new GridSelectionChangedEventArgs(View, CollectionChangeAction.Refresh, InvalidRowHandle);
+			var e = new GridSelectionChangedEventArgs(View, CollectionChangeAction.Refresh, InvalidRowHandle) { RoutedEvent = SelectionChangedEvent };
 			SelectionChanged?.Invoke(this, e);
 			View?.RaiseSelectionChanged(e);
 		}
@@ -845,6 +852,7 @@ namespace DevExpress.Xpf.Grid
 			CustomRowFilter(this, e);
 			return !e.Handled || e.Visible;
 		}
+		public static readonly RoutedEvent EndSortingEvent = EventManager.RegisterRoutedEvent("EndSorting", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(GridControl));
 		public event RoutedEventHandler EndSorting;
 		public event CustomSummaryEventHandler CustomSummary;
 		public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
@@ -889,9 +897,9 @@ namespace DevExpress.Xpf.Grid
 		void Sort(string fieldName, ColumnSortOrder order)
 		{
 			SortInfo.Add(new GridSortInfo(fieldName, order == ColumnSortOrder.Descending ? ListSortDirection.Descending : ListSortDirection.Ascending));
-			EndSorting?.Invoke(this, new RoutedEventArgs());
+			EndSorting?.Invoke(this, new RoutedEventArgs(EndSortingEvent, this));
 		}
-		public void ClearSorting() { SortInfo.Clear(); EndSorting?.Invoke(this, new RoutedEventArgs()); }
+		public void ClearSorting() { SortInfo.Clear(); EndSorting?.Invoke(this, new RoutedEventArgs(EndSortingEvent, this)); }
 
 		// Summaries computed over the rows (Sum, Count, Min, Max, Average; Custom asks CustomSummary, an empty cell's FieldValue being null).
 		// Each total is kept: one asked for while totals are being calculated (a CustomSummary handler asking for another) is the one

@@ -98,6 +98,8 @@ namespace DevExpress.Xpf.Grid
 		public DataViewBase View => OwnerControl?.View;
 		public string HeaderCaption => Header?.ToString();
 
+		// The grid's commit raises Validate with this routed event, as the grid's own events carry theirs.
+		public static readonly RoutedEvent ValidateEvent = EventManager.RegisterRoutedEvent("Validate", RoutingStrategy.Direct, typeof(GridCellValidationEventHandler), typeof(ColumnBase));
 		public event GridCellValidationEventHandler Validate;
 		internal void RaiseValidate(GridCellValidationEventArgs e) => Validate?.Invoke(this, e);
 		internal bool HandlesValidate => Validate != null;

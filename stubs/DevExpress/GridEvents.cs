@@ -134,8 +134,9 @@ namespace DevExpress.Xpf.Grid
 	}
 	public class GridRowValidationEventArgs : ValidationEventArgs
 	{
-		public GridRowValidationEventArgs(DataViewBase view, int rowHandle, object value) : base(value, System.Globalization.CultureInfo.CurrentCulture)
-		{ Source = view; RowHandle = rowHandle; Row = view?.DataControl?.GetRow(rowHandle); }
+		// The view is the source from the start (WPF lets Source be set afterwards only on arguments that already carry their routed event).
+		public GridRowValidationEventArgs(DataViewBase view, int rowHandle, object value) : base(view, value, System.Globalization.CultureInfo.CurrentCulture)
+		{ RowHandle = rowHandle; Row = view?.DataControl?.GetRow(rowHandle); }
 		public int RowHandle { get; }
 		public object Row { get; }
 		public DataViewBase View => (DataViewBase)Source;

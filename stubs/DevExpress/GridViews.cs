@@ -91,6 +91,19 @@ namespace DevExpress.Xpf.Grid
 		public bool CommitEditing(bool forceCommit) => CommitEditing();
 		public void CancelRowEdit() { }
 
+		// The events the view raises carry their routed event, as the grid's do; handlers are still the CLR events' own.
+		static RoutedEvent Routed<T>(string name) => EventManager.RegisterRoutedEvent(name, RoutingStrategy.Direct, typeof(T), typeof(DataViewBase));
+		public static readonly RoutedEvent CellValueChangedEvent = Routed<CellValueChangedEventHandler>("CellValueChanged");
+		public static readonly RoutedEvent CellValueChangingEvent = Routed<CellValueChangedEventHandler>("CellValueChanging");
+		public static readonly RoutedEvent ShowingEditorEvent = Routed<ShowingEditorEventHandler>("ShowingEditor");
+		public static readonly RoutedEvent ShownEditorEvent = Routed<EditorEventHandler>("ShownEditor");
+		public static readonly RoutedEvent HiddenEditorEvent = Routed<EditorEventHandler>("HiddenEditor");
+		public static readonly RoutedEvent RowDoubleClickEvent = Routed<RowDoubleClickEventHandler>("RowDoubleClick");
+		public static readonly RoutedEvent FocusedRowChangedEvent = Routed<FocusedRowChangedEventHandler>("FocusedRowChanged");
+		public static readonly RoutedEvent FocusedRowHandleChangedEvent = Routed<FocusedRowHandleChangedEventHandler>("FocusedRowHandleChanged");
+		public static readonly RoutedEvent FocusedColumnChangedEvent = Routed<FocusedColumnChangedEventHandler>("FocusedColumnChanged");
+		public static readonly RoutedEvent SelectionChangedEvent = Routed<GridSelectionChangedEventHandler>("SelectionChanged");
+		public static readonly RoutedEvent PastingFromClipboardEvent = Routed<PastingFromClipboardEventHandler>("PastingFromClipboard");
 		public event CellValueChangedEventHandler CellValueChanged;
 		public event CellValueChangedEventHandler CellValueChanging;
 		public event ShowingEditorEventHandler ShowingEditor;
@@ -112,26 +125,26 @@ namespace DevExpress.Xpf.Grid
 		internal bool HandlesEditing => ShowingEditor != null || ShownEditor != null || CellValueChanging != null || CellValueChanged != null;
 		internal virtual bool RaiseShowingEditor(int rowHandle, ColumnBase column, object value)
 		{
-			var e = new ShowingEditorEventArgs(this, rowHandle, column, value);
+			var e = new ShowingEditorEventArgs(this, rowHandle, column, value) { RoutedEvent = ShowingEditorEvent };
 			ShowingEditor?.Invoke(this, e);
 			return !e.Cancel;
 		}
-		internal void RaiseShownEditor(EditorEventArgs e) => ShownEditor?.Invoke(this, e);
-		internal void RaiseHiddenEditor(EditorEventArgs e) => HiddenEditor?.Invoke(this, e);
-		internal void RaiseCellValueChanging(CellValueChangedEventArgs e) => CellValueChanging?.Invoke(this, e);
-		internal virtual void RaiseCellValueChanged(CellValueChangedEventArgs e) => CellValueChanged?.Invoke(this, e);
-		internal void RaiseRowDoubleClick(RowDoubleClickEventArgs e) => RowDoubleClick?.Invoke(this, e);
-		internal void RaiseFocusedColumnChanged(ColumnBase oldColumn, ColumnBase newColumn) => FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(oldColumn, newColumn));
-		internal void RaiseSelectionChanged(GridSelectionChangedEventArgs e) => SelectionChanged?.Invoke(this, e);
-		internal void RaisePastingFromClipboard(PastingFromClipboardEventArgs e) => PastingFromClipboard?.Invoke(this, e);
+		internal void RaiseShownEditor(EditorEventArgs e) { e.RoutedEvent = ShownEditorEvent; ShownEditor?.Invoke(this, e); }
+		internal void RaiseHiddenEditor(EditorEventArgs e) { e.RoutedEvent = HiddenEditorEvent; HiddenEditor?.Invoke(this, e); }
+		internal void RaiseCellValueChanging(CellValueChangedEventArgs e) { e.RoutedEvent = CellValueChangingEvent; CellValueChanging?.Invoke(this, e); }
+		internal virtual void RaiseCellValueChanged(CellValueChangedEventArgs e) { e.RoutedEvent = CellValueChangedEvent; CellValueChanged?.Invoke(this, e); }
+		internal void RaiseRowDoubleClick(RowDoubleClickEventArgs e) { e.RoutedEvent = RowDoubleClickEvent; RowDoubleClick?.Invoke(this, e); }
+		internal void RaiseFocusedColumnChanged(ColumnBase oldColumn, ColumnBase newColumn) => FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(oldColumn, newColumn) { RoutedEvent = FocusedColumnChangedEvent });
+		internal void RaiseSelectionChanged(GridSelectionChangedEventArgs e) { e.RoutedEvent = SelectionChangedEvent; SelectionChanged?.Invoke(this, e); }
+		internal void RaisePastingFromClipboard(PastingFromClipboardEventArgs e) { e.RoutedEvent = PastingFromClipboardEvent; PastingFromClipboard?.Invoke(this, e); }
 
 		void OnFocusedRowHandleChanged(int oldHandle, int newHandle)
 		{
 			var grid = DataControl;
 			object oldRow = grid?.CurrentItem;
 			grid?.SyncFocus();
-			FocusedRowHandleChanged?.Invoke(this, new FocusedRowHandleChangedEventArgs(new RowData { RowHandle = new RowHandle(newHandle), Row = grid?.GetRow(newHandle) }));
-			FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(this, oldRow, grid?.GetRow(newHandle)));
+			FocusedRowHandleChanged?.Invoke(this, new FocusedRowHandleChangedEventArgs(new RowData { RowHandle = new RowHandle(newHandle), Row = grid?.GetRow(newHandle) }) { RoutedEvent = FocusedRowHandleChangedEvent });
+			FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(this, oldRow, grid?.GetRow(newHandle)) { RoutedEvent = FocusedRowChangedEvent });
 		}
 
 		public void MoveNextRow() { if (DataControl != null && FocusedRowHandle < DataControl.VisibleRowCount - 1) FocusedRowHandle++; }
@@ -228,11 +241,12 @@ namespace DevExpress.Xpf.Grid
 		public bool AllowMoveColumnToDropArea { get; set; }
 		public bool AllowHorizontalScrollingVirtualization { get; set; }
 		public ShowUpdateRowButtons ShowUpdateRowButtons { get; set; }
+		public static readonly RoutedEvent ShowGridMenuEvent = EventManager.RegisterRoutedEvent("ShowGridMenu", RoutingStrategy.Direct, typeof(GridMenuEventHandler), typeof(TableView));
 		public event GridMenuEventHandler ShowGridMenu;
 		protected override void OnMouseRightButtonUp(MouseButtonEventArgs e)
 		{
 			base.OnMouseRightButtonUp(e);
-			var args = new GridMenuEventArgs();
+			var args = new GridMenuEventArgs { RoutedEvent = ShowGridMenuEvent };
 			ShowGridMenu?.Invoke(this, args);
 			if (args.Handled) e.Handled = true;
 		}

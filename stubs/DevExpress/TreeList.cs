@@ -61,14 +61,14 @@ namespace DevExpress.Xpf.Grid
 		// The grid's editing events reach the tree list's own handlers too, with the node of the row.
 		internal override bool RaiseShowingEditor(int rowHandle, ColumnBase column, object value)
 		{
-			var e = new TreeListShowingEditorEventArgs(GetNodeByRowHandle(rowHandle), this, column, value);
+			var e = new TreeListShowingEditorEventArgs(GetNodeByRowHandle(rowHandle), this, column, value) { RoutedEvent = ShowingEditorEvent };
 			ShowingEditor?.Invoke(this, e);
 			return !e.Cancel && base.RaiseShowingEditor(rowHandle, column, value);
 		}
 		internal override void RaiseCellValueChanged(CellValueChangedEventArgs e)
 		{
 			base.RaiseCellValueChanged(e);
-			CellValueChanged?.Invoke(this, new TreeListCellValueChangedEventArgs(GetNodeByRowHandle(e.RowHandle), this, e.Column, e.Value, e.OldValue));
+			CellValueChanged?.Invoke(this, new TreeListCellValueChangedEventArgs(GetNodeByRowHandle(e.RowHandle), this, e.Column, e.Value, e.OldValue) { RoutedEvent = CellValueChangedEvent });
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Issue 33: FindBox.LoadInterfaceFindBox (UserControls/FindBox.xaml.cs) picks the table to search only
 // from FindTypes, which starts at None, and Finding then opens no find window. This reads J3Main's
 // sources and fails on any find box, in a view (<prefix:FindBox> for the prefix that maps to
-// J3Main.UserControls) or built in code (new FindBox), that is given no FindTypes.
+// J3Main.UserControls) or built in code (new FindBox), that is given no FindTypes, or None.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +16,8 @@ namespace Tests.J3MainTests
 		// Boxes whose kind neither a Parms class, nor their Code, nor their name shows: nothing in
 		// their screen's code reads or sets them.
 		static readonly string[] Unknown = { "StoreHouseManageUC.xaml:fb", "VehicleManageUC.xaml:fb" };
+		// a FindTypes given in code, None counting as none
+		const string CodeType = @"FindTypes\s*=\s*[\w.]*FindBoxFindType\.(?!None\b)";
 
 		static string SourceDir()
 		{
@@ -41,7 +43,7 @@ namespace Tests.J3MainTests
 					{
 						boxes++;
 						string name = Regex.Match(tag.Value, @"\bName=""(\w+)""").Groups[1].Value;
-						if (!tag.Value.Contains("FindTypes=") && !Unknown.Contains(rel + ":" + name)) missing.Add(rel + ":" + name);
+						if (!Regex.IsMatch(tag.Value, @"\bFindTypes\s*=\s*""(?!None"")") && !Unknown.Contains(rel + ":" + name)) missing.Add(rel + ":" + name);
 					}
 			}
 
@@ -53,7 +55,7 @@ namespace Tests.J3MainTests
 				{
 					boxes++;
 					string name = box.Groups[1].Value;
-					if (!box.Value.Contains("FindTypes") && !Regex.IsMatch(text, @"\b" + name + @"\.FindTypes\s*=")) missing.Add(rel + ":" + name);
+					if (!Regex.IsMatch(box.Value, CodeType) && !Regex.IsMatch(text, @"\b" + name + @"\." + CodeType)) missing.Add(rel + ":" + name);
 				}
 			}
 
