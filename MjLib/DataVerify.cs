@@ -78,15 +78,16 @@ namespace MjLib
 			return IsValidSaUpNumb(_number) || IsValidJuMinNumb(_number);
 		}
 
-		public static bool IsValidPassword(string _password) { return IsValidPassword(_password, true); }
+		public static bool IsValidPassword(string _password) { return IsValidPassword(_password, false); }
 
-		/// <summary>At least 8 characters with a letter and a digit.</summary>
-		public static bool IsValidPassword(string _password, bool _isShowMsg)
+		/// <summary>At least 8 characters with a letter and a digit; a refusal shows the rule's message unless _isSilent
+		/// (every caller passes false and only puts the focus back).</summary>
+		public static bool IsValidPassword(string _password, bool _isSilent)
 		{
 			string pw = _password ?? string.Empty;
 			if (pw.Length >= 8 && pw.Any(char.IsLetter) && pw.Any(char.IsDigit))
 				return true;
-			return Fail(_isShowMsg, Resources.MSG_INVALID_PASSWORD);
+			return Fail(!_isSilent, Resources.MSG_INVALID_PASSWORD);
 		}
 
 		/// <summary>"123-45-67890" into _value when the text holds 10 digits.</summary>

@@ -478,7 +478,8 @@ namespace J3Main
             {
                 dialog.PrintTicket.PageOrientation = m_PageOrientation;
             }
-            dialog.PrintTicket.CopyCount = Math.Max(1, m_iPrintSheetCount);
+            // 연속인쇄: the layout already holds every copy (m_iContinue_Email_Pages set), so one copy of the document
+            dialog.PrintTicket.CopyCount = m_iContinue_Email_Pages != null ? 1 : Math.Max(1, m_iPrintSheetCount);
 
             Size size = new Size(dialog.PrintableAreaWidth, dialog.PrintableAreaHeight);
             DocumentPaginator paginator = m_bDocumentPaginatorExYn

@@ -17,7 +17,7 @@ namespace J3Main
     /// which its other files call but no file held. They follow the receipt screen's own siblings:
     /// the list query is the one PosSaleFindWindow and PosCashPayWindow copied from this screen
     /// (same columns, same sort_receipt / print_recvbl_state names), widened to the columns this
-    /// screen's grid and print code read; publishing is the one PosSaleFindWindow copied
+    /// screen's grid, sorts and print code read; publishing is the one PosSaleFindWindow copied
     /// (receipt_yn / receipt_date / receipt_publisher on the slip, dealnum_recv on payment-only
     /// rows); print and e-mail are StockMoveReceiptUC's (the stock-move statement screen built on
     /// the same ReceiptOptionWindow / ReceiptPrint / PrintPreviewWindow).
@@ -41,7 +41,7 @@ namespace J3Main
             sb.Append(", IF(bm.code IS NULL, '미전송', '전송') AS faxyn");
             sb.Append(", b.data_created AS data_created_d, b.data_creator AS data_creator_d, b.data_updated AS data_updated_d, b.data_updater AS data_updater_d");
             sb.Append(", b.seq, b.pcode, b.gcode, b.slip_type, b.charge_code, b.pname, b.pnorm, b.unit_det, b.qty, b.price, b.sup_amt, b.vat, b.dc, b.tot_amt, b.remarks, b.tax_type");
-            sb.Append(", b.box_qty, b.pce_qty, b.bowl_qty");
+            sb.Append(", b.box_qty, b.pce_qty, b.bowl_qty, b.seq_line");
             if (GVar.ConfigDB.AddonBoxPrice)
             {
                 sb.Append(", b.box_price");
@@ -117,6 +117,11 @@ namespace J3Main
             sb.Append(", e.color_name");   // the print reads the product's colour (원산지) for every user
             sb.Append(", f.loadplace AS prod_loadplace");
             sb.Append(", m.name AS prod_category_name, m.code2 AS cate_code, m.code2 AS prod_cate_code2, m.cate2_name AS prod_category_name2");
+            sb.Append(", pc2.name AS prod_cate_name2, pc3.name AS prod_cate_name3");
+            if (GVar.ConfigDB.AddonMelsavia)
+            {
+                sb.Append(", ppt.sortorder AS ppt_sortorder");
+            }
             sb.Append(", g.name AS cust_cate_name, h.name AS cust_cate2_name, i.name AS cust_cate3_name");
             sb.Append(", j.name AS charge_name, j.hpno AS charge_hp_no, c.name AS creator_name, c.hpno AS creator_hp_no");
             sb.Append(", k.qty AS current_qty, sh.name AS storehouses_name");
@@ -150,7 +155,7 @@ namespace J3Main
             sb.Append(", '' AS serialno, '0' + 0.0 AS preprice, '' AS pricecomp, '' AS renlevik_grade, '' AS animal_no, '' AS order_id");
 
             sb.Append(" FROM ");
-            sb.Append("(((((((((((((((").Append(m_table1M).Append(" AS a");
+            sb.Append("(((((((((((((((((").Append(m_table1M).Append(" AS a");
             sb.Append(" INNER JOIN ").Append(m_table1D).Append(" AS b ON a.midx = b.midx)");
             sb.Append(" INNER JOIN customers AS d ON a.ccode = d.code)");
             sb.Append(" INNER JOIN product_m AS e ON b.pcode = e.code)");
@@ -162,6 +167,8 @@ namespace J3Main
             sb.Append(" INNER JOIN employees AS j ON b.charge_code = j.code)");
             sb.Append(" INNER JOIN employees AS c ON b.data_creator = c.code)");
             sb.Append(" INNER JOIN product_maker AS maker ON e.maker_code = maker.code)");
+            sb.Append(" INNER JOIN product_category2 AS pc2 ON e.prod_cate_code2 = pc2.code)");
+            sb.Append(" INNER JOIN product_category3 AS pc3 ON e.prod_cate_code3 = pc3.code)");
             sb.Append(" LEFT JOIN stock_current AS k ON (b.pcode = k.pcode AND b.scode = k.scode AND k.ocode = ")
               .Append(GVar.LoginUser.OfficeCode).Append("))");
             sb.Append(" LEFT JOIN storehouses AS sh ON b.scode = sh.code)");
@@ -174,6 +181,10 @@ namespace J3Main
             if (GVar.ConfigDB.AddonSaleOutResult && isSale)
             {
                 sb.Append(" LEFT JOIN sale_out AS o ON b.midx = o.midx AND b.seq = o.seq");
+            }
+            if (GVar.ConfigDB.AddonMelsavia)
+            {
+                sb.Append(" INNER JOIN product_package_type AS ppt ON e.package_code = ppt.code");
             }
             sb.Append(_sWHERE);
             sb.Append(" ) AS a, (SELECT @RNUM:=0) AS b");

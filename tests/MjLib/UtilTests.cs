@@ -75,7 +75,13 @@ namespace Tests.MjLibTests
 			Assert.True(DataVerify.FormatSaUpNumb("1248100998", ref value, false));
 			Assert.Equal("124-81-00998", value);
 			Assert.True(DataVerify.IsValidPassword("abcd1234", false));
-			Assert.False(DataVerify.IsValidPassword("abcdefgh", false));
+			// The callers pass false and only refocus: the refusal shows the rule's message (stderr where WPF is missing).
+			var err = new System.IO.StringWriter();
+			var stderr = System.Console.Error;
+			System.Console.SetError(err);
+			try { Assert.False(DataVerify.IsValidPassword("abcdefgh", false)); }
+			finally { System.Console.SetError(stderr); }
+			Assert.Contains(global::MjLib.Properties.Resources.MSG_INVALID_PASSWORD, err.ToString());
 		}
 	}
 }
