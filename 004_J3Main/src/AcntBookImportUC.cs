@@ -2,7 +2,7 @@
 // 엑셀 파일의 시트를 읽어 그리드로 보여 주고, 같은 일자·전표번호의 행을 회계전표 한 장으로 만든다 — 자동 생성 화면들
 // (AcntClosingUC, SaleTaxBatchManageUC)처럼 AccountBookCreate.CreateMaster(입력경로 엑셀) → 행마다 AddDetail.
 // 시트의 열 (첫 줄이 제목): 일자, 전표번호, 구분(출금·입금·차변·대변 — 전표구분 코드의 이름 또는 번호 1~4), 계정코드, 금액,
-// 적요(없어도 된다), 거래처코드(거래처의 코드1, 없어도 된다).
+// 적요(없어도 된다), 거래처코드(거래처의 코드1 = 회계거래처 account_cust.code, 없어도 된다; 행의 ac_ccode로 적는다).
 // 전표 한 장이 모두 맞을 때만 만든다: 마감일 이전·미래 일자, 없는 계정·거래처, 0 이하 금액, 결차·결대(결산처리창 전용),
 // 차변·대변 합계가 다른 전표는 건너뛰고 까닭을 결과 열에 적는다.
 using System;
@@ -255,7 +255,7 @@ namespace J3Main
                 string code1 = Cell(r, "거래처코드");
                 if (code1 != string.Empty)
                 {
-                    DataTable cust = GVar.Db.GetDataTable("SELECT code FROM customers WHERE code1 = @code1 AND code > 0 LIMIT 1",
+                    DataTable cust = GVar.Db.GetDataTable("SELECT code FROM account_cust WHERE code = @code1 LIMIT 1",
                         new[] { GVar.Db.CreateDbParameter("@code1", code1) });
                     if (cust == null || cust.Rows.Count == 0)
                         return "거래처 없음: " + code1;

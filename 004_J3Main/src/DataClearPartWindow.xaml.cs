@@ -99,10 +99,11 @@ namespace J3Main
 
         // 기간의 입금(SALE)/출금(BUY)을 입출금 화면의 삭제(RecvPayManageUC.DataDeleteTotal)처럼 한 건씩 지운다:
         // 약정서 연결, RecvPayTable의 삭제(분개, 은행/카드 연결), 포인트와 본지사 잔액을 되돌린다 (거래처 잔액은 뒤에서 다시 계산한다).
+        // 상계(dealtype 4)는 화면의 상계 삭제(DataDelete_offset)처럼 짝을 SearchKey로 찾아 입금과 출금 두 쪽을 지우고, 분개는 입금 쪽에서 한 번 지운다.
         private static bool DeleteRecvPays(BizMode _bizMode, DbParameter[] _param)
         {
             RecvPayTable dbObject = new RecvPayTable(GVar.Db);
-            DataTable dt = GVar.Db.GetDataTable(string.Format("SELECT nidx, ccode, total, dealtype, billnote_code, savepoint, usepoint, b_logcode, ocode FROM {0} WHERE dealdate BETWEEN @from AND @to",
+            DataTable dt = GVar.Db.GetDataTable(string.Format("SELECT nidx, ccode, dealdate, total, dealtype, billnote_code, savepoint, usepoint, b_logcode, ocode FROM {0} WHERE dealdate BETWEEN @from AND @to",
                 _bizMode == BizMode.SALE ? "receive" : "payment"), _param);
             if (dt == null) return false;
             foreach (DataRow dr in dt.Rows)
@@ -114,6 +115,21 @@ namespace J3Main
                 int iDealType = GMod.ConvertToInt(dr["dealtype"]);
                 int iBillNoteRelaCode = 0;
                 bool bBillNote = false;
+                if (iDealType == 4)
+                {
+                    string sDealDate = DateTime.Parse(dr["dealdate"].ToString()).ToString("yyyy-MM-dd");
+                    int iReceiveKey = _bizMode == BizMode.SALE ? int.Parse(sNidx) : RecvPayManageUC.SearchKey(iCcode, sDealDate, "receive");
+                    int iPaymentKey = _bizMode == BizMode.BUY ? int.Parse(sNidx) : RecvPayManageUC.SearchKey(iCcode, sDealDate, "payment");
+                    if (iReceiveKey == -1 || iPaymentKey == -1) return false;
+                    if (!dbObject.DeleteRow_Biz(iReceiveKey.ToString(), false, BizMode.SALE, true, 0)) return false;
+                    if (!dbObject.DeleteRow_Biz(iPaymentKey.ToString(), false, BizMode.BUY, false, 0)) return false;
+                    if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
+                    {
+                        OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, iCcode, iOcode, "recvbl", GMod.ConvertToDouble(dr["total"]));
+                        OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, iCcode, iOcode, "arrear", GMod.ConvertToDouble(dr["total"]));
+                    }
+                    continue;
+                }
                 if (iDealType == 3 && !RecvPayTable.Before_BillNote_Update(_bizMode, sBillNote, sNidx, out iBillNoteRelaCode, out bBillNote)) return false;
                 if (!dbObject.DeleteRow_Biz(sNidx, false, _bizMode, true, GMod.ConvertToInt(dr["b_logcode"]))) return false;
                 if (iDealType == 3 && iBillNoteRelaCode > 0)

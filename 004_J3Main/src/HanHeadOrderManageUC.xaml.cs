@@ -42,8 +42,8 @@ namespace J3Main
         /// </summary>
         private DataRow m_dtRowCust;
 
-        private DbObject.ObtedorSaleImsiMstTable m_dbMst_Shop;
-        private DbObject.ObtedorSaleImsiDetTable m_dbDet_Shop;
+        private DbObject.HanSaleImsiMstTable m_dbMst_Shop;
+        private DbObject.HanSaleImsiDetTable m_dbDet_Shop;
 
         private IConfigManager m_cfgForm;         // 환경설정 csv
         private IConfigManager[] m_cfgGrids = new IConfigManager[3];
@@ -94,8 +94,8 @@ namespace J3Main
 
             m_dtTable_Err = null;
 
-            m_dbMst_Shop = new ObtedorSaleImsiMstTable(GVar.Db);
-            m_dbDet_Shop = new ObtedorSaleImsiDetTable(GVar.Db);
+            m_dbMst_Shop = new HanSaleImsiMstTable(GVar.Db);
+            m_dbDet_Shop = new HanSaleImsiDetTable(GVar.Db);
 
             // No window is selected until the user picks a row in the left grid.
             m_iNidx = -1;
@@ -1447,7 +1447,7 @@ namespace J3Main
             if (dtRowOrdMst == null)    //주문정보가 비어있으면
             {
                 //이전 예상주문함 마스터가 없을경우 추가.
-                TableBase dbOrdMst = new ObtedorSaleImsiMstTable(GVar.Db);
+                TableBase dbOrdMst = new HanSaleImsiMstTable(GVar.Db);
                 DataTable dtTable = GVar.Db.GetEmptyDataTable(dbOrdMst.TableName);
                 dtRowOrdMst = dbOrdMst.GetNewRow(dtTable);
 
@@ -1488,7 +1488,7 @@ namespace J3Main
                 TableBase dbOrdDet = null;
                 DataTable dtTableDet = null;
 
-                dbOrdDet = new ObtedorSaleImsiDetTable(GVar.Db);
+                dbOrdDet = new HanSaleImsiDetTable(GVar.Db);
                 dtTableDet = GVar.Db.GetEmptyDataTable(dbOrdDet.TableName);
 
                 DataRow dtRowOrdDet = dbOrdDet.GetNewRow(dtTableDet);

@@ -901,7 +901,7 @@ namespace J3Main
 				}
 				else
 				{
-					RecvPaySlipSaveWindow.Nidx = this.SearchKey((int)dr["ccode"], DateTime.Parse(dr["dealdate"].ToString()).ToString("yyyy-MM-dd"), "receive").ToString();
+					RecvPaySlipSaveWindow.Nidx = SearchKey((int)dr["ccode"], DateTime.Parse(dr["dealdate"].ToString()).ToString("yyyy-MM-dd"), "receive").ToString();
 				}
 				bool? result = RecvPaySlipSaveWindow.ShowDialog();
 				if (result == null || result == false)
@@ -974,7 +974,7 @@ namespace J3Main
             }
 		}
 
-		private int SearchKey(int _ccode, string _dealdate, string _sTName)
+		internal static int SearchKey(int _ccode, string _dealdate, string _sTName)
 		{
 			int nResult = -1;
 			string strSelect = string.Empty;

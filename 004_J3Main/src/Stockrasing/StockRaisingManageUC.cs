@@ -254,9 +254,10 @@ namespace J3Main.Stockrasing
                 return;
             }
             int scode = GMod.ConvertToInt(cmbStoreHouses.SelectedValue?.ToString());
+            int ocode = GMod.ConvertToInt(cmbOffice.SelectedValue?.ToString());   // 목록(RefreshSheet)의 사업장
             object found = GVar.Db.ExecuteScalarObject(string.Format(
                 "SELECT midx FROM stock_raising_m WHERE pcode = {0} AND scode = {1} AND ocode = {2} AND stockno = '{3}' LIMIT 1",
-                m_pcode, scode, GVar.LoginUser.OfficeCode, stockno.Replace("\\", "\\\\").Replace("'", "''")));
+                m_pcode, scode, ocode, stockno.Replace("\\", "\\\\").Replace("'", "''")));
             int midx = found == null || found == DBNull.Value ? -1 : GMod.ConvertToInt(found.ToString());
             if (_type == 1 && midx <= 0)
             {
@@ -264,7 +265,7 @@ namespace J3Main.Stockrasing
                 return;
             }
             StockType slipType = _type == 0 ? StockType.AdjustBuy : StockType.AdjustSale;
-            if (StockRasingUtill.Insert(m_pcode, qty, "0", scode, DateTime.Today.ToString("yyyy-MM-dd"), 0, 0, slipType, stockno, _type, 0, midx) <= 0)
+            if (StockRasingUtill.Insert(m_pcode, qty, "0", scode, DateTime.Today.ToString("yyyy-MM-dd"), 0, 0, slipType, stockno, _type, 0, midx, ocode) <= 0)
             {
                 MsgBox.ShowError(Properties.Resources.Str05338);
                 return;

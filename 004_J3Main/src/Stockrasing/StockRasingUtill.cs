@@ -48,11 +48,13 @@ namespace J3Main.Stockrasing
         /// <summary>
         /// 이력 상세 한 행을 넣는다. midx가 없으면(-1) 이력번호의 마스터를 새로 만든다.
         /// type 0(입고)은 마스터 수량에 더하고, 1(출고)은 뺀다. 마스터 번호를 돌려준다 (실패시 -1).
+        /// ocode가 없으면(-1) 로그인 사업장에 적는다 (전표들); 재고번호 관리의 임의 입출고는 목록의 사업장을 넘긴다.
         /// </summary>
         public static int Insert(int pcode, double qty, string ccode, int scode, string dealdate, int slipmidx, int slipseq,
-            StockType slip_type, string stockno, int type, int sType, int midx = -1)
+            StockType slip_type, string stockno, int type, int sType, int midx = -1, int ocode = -1)
         {
-            int ocode = GVar.LoginUser.OfficeCode;
+            if (ocode < 0)
+                ocode = GVar.LoginUser.OfficeCode;
 
             if (midx <= 0)
             {
