@@ -473,7 +473,7 @@ namespace DevExpress.Xpf.Grid
 		// Rows come from ItemsSource: a DataView (DataTable/DataSet through IListSource) or any list.
 		IList rows = new object[0];
 		protected IList Rows => rows;
-		int selectionLock, dataLock;
+		int selectionLock, dataLock, currentItemLock;
 		bool selectionDirty;
 
 		void ResetRows()
@@ -673,7 +673,11 @@ namespace DevExpress.Xpf.Grid
 			// Where several rows are selectable, the table's clicks and keys select; a move made in code takes a selection of one row (or none) along.
 			bool follow = !MultiRow || !showingFocus && SelectedItems.Count <= 1;
 			if (selectionLock == 0 && !CellSelect && follow) SetSelection(newItem == null ? new object[0] : new[] { newItem });
-			CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem) { RoutedEvent = CurrentItemChangedEvent });
+			// A handler that reloads its own grid (PrefPanel_24_DB's RefreshData sets ItemsSource) moves the current row again: that move is not raised anew.
+			if (currentItemLock > 0) return;
+			currentItemLock++;
+			try { CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(this, oldItem, newItem) { RoutedEvent = CurrentItemChangedEvent }); }
+			finally { currentItemLock--; }
 		}
 		void OnSelectedItemChanged(object oldItem, object newItem) =>
 			SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs(this, oldItem, newItem) { RoutedEvent = SelectedItemChangedEvent });
