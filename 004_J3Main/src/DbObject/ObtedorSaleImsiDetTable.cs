@@ -17,7 +17,9 @@ namespace J3Main.DbObject
         const string MAST_CODE = "midx";
         const string DET_SEQ = "seq";
 
-        public ObtedorSaleImsiDetTable(Database _db) : base(_db, TABLE_NAME, MAST_CODE, true, DET_SEQ, true) { }
+        public ObtedorSaleImsiDetTable(Database _db) : this(_db, TABLE_NAME) { }
+        // 같은 모양의 다른 장바구니 (발주함의 han_sale_imsi_d)
+        protected ObtedorSaleImsiDetTable(Database _db, string _tableName) : base(_db, _tableName, MAST_CODE, true, DET_SEQ, true) { }
 
        #region ▶ CREATE
 
@@ -47,7 +49,7 @@ namespace J3Main.DbObject
             string sQuery;
 
             #region 쿼리 작성 
-             sQuery = string.Format(@"INSERT INTO " + ObtedorSaleImsiDetTable.TABLE_NAME + @" (");
+             sQuery = string.Format(@"INSERT INTO " + TableName + @" (");
             sQuery += "midx, seq, pcode, pname, pnorm, qty, price, ";
             sQuery += "sup_amt, vat, dc, tot_amt";
             sQuery += ",tax_type, box_qty, bowl_qty, pce_qty, remarks, input_type";
@@ -118,7 +120,7 @@ namespace J3Main.DbObject
             var sbQuery = new StringBuilder();
             string sQuery;
 
-            sQuery = String.Format(@"UPDATE {0} SET ", TABLE_NAME);
+            sQuery = String.Format(@"UPDATE {0} SET ", TableName);
             m_db.UpdateAppendN(sbQuery, _dtRow, "pcode");
             m_db.UpdateAppendA(sbQuery, _dtRow, "pname");
             m_db.UpdateAppendA(sbQuery, _dtRow, "pnorm");

@@ -22,9 +22,17 @@ namespace J3Main.DbObject
         #endregion
 
 
-        public ObtedorSaleImsiMstTable(Database _db) : base(_db, TABLE_NAME, CODE_FIELD, true)
+        readonly string m_sDetTableName;
+
+        public ObtedorSaleImsiMstTable(Database _db) : this(_db, TABLE_NAME, TABLE_DET_NAME)
         {
 
+        }
+
+        // 같은 모양의 다른 장바구니 (발주함의 han_sale_imsi_m/_d)
+        protected ObtedorSaleImsiMstTable(Database _db, string _tableName, string _detTableName) : base(_db, _tableName, CODE_FIELD, true)
+        {
+            m_sDetTableName = _detTableName;
         }
 
 
@@ -44,7 +52,7 @@ namespace J3Main.DbObject
                       
             var sbQuery = new StringBuilder();
             string sQuery;
-            sQuery = string.Format(@"INSERT INTO {0}", TABLE_NAME);
+            sQuery = string.Format(@"INSERT INTO {0}", TableName);
             sQuery += " (orddate, deliverydate, route, ordstate, ccode, ocode, charge_code, input_type, remarks, gcode, consignee_name, ";
             sQuery += " consignee_zipcode, consignee_addr_m, consignee_addr_d, consignee_telno, consignee_hpno, transport_msg, ";
             sQuery += " freight_term, tracking_number, s_nidx, close_datatime, data_created, data_creator, data_updater";
@@ -119,7 +127,7 @@ namespace J3Main.DbObject
             var sbQuery = new StringBuilder();
             string sQuery;
 
-            sQuery = string.Format(@"UPDATE {0} SET ", TABLE_NAME);
+            sQuery = string.Format(@"UPDATE {0} SET ", TableName);
             switch (_fieldName)
             {
                 case "orddate":
@@ -316,9 +324,9 @@ namespace J3Main.DbObject
         {
             string sQuery = string.Empty;
 
-            if (m_db.GetRowCount(TABLE_DET_NAME, "midx = " + _midx.ToString(), true) == 0)
+            if (m_db.GetRowCount(m_sDetTableName, "midx = " + _midx.ToString(), true) == 0)
             {
-                sQuery = string.Format(@"DELETE FROM {0} WHERE midx = {1} ", TABLE_NAME, _midx);
+                sQuery = string.Format(@"DELETE FROM {0} WHERE midx = {1} ", TableName, _midx);
                 m_db.ExecuteNonQuery(sQuery);
             }
         }
