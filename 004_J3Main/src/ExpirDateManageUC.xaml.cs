@@ -89,7 +89,7 @@ namespace J3Main
 
             if(chkTerm.IsChecked == true)
             {
-                listWhere.Add(String.Format(" e.data_created BETWEEN '{0}' AND '{1}'", EscapeSql(dtpDate.Text1), EscapeSql(dtpDate.Text2)));
+                listWhere.Add(String.Format(" e.data_created BETWEEN '{0}' AND '{1} 23:59:59'", EscapeSql(dtpDate.Text1), EscapeSql(dtpDate.Text2)));
             }
 
             if(!String.IsNullOrEmpty(fbProduct.Code))

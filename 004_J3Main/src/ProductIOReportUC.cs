@@ -597,10 +597,7 @@ namespace J3Main
 
                 bool bVisible = true;
 
-                // 창고이동은 이 조회에서 slip_type을 따로 갖지 않는다: stock_move 행은 sect 2, 0 AS slip_type의 入/出 두 행으로 온다
-                // (ProductIO-11.xaml.cs:641, :1721). slip_type은 매입/매출 행의 구분(0 일반, 10 반품, 11 폐기, 20 덤, 21 증정, 22 샘플)이라
-                // 어느 값도 창고이동이 아니다 (시리얼의 창고이동 20은 덤과 겹친다).
-                if (false)
+                if (v.slip_type == (int)SaleType.Discard)
                 {
                     dr["remarks"] = J3Main.Properties.Resources.Str04919;
 

@@ -121,7 +121,7 @@ namespace J3Main
                 else
                 {
                     //삭제
-                    string strSql = "DELETE FROM userlog as l";
+                    string strSql = "DELETE l FROM userlog AS l";
                     // Deletes every log row in the selected date range, not only the rows shown in
                     // the grid. The end bound is 23:59:59, so both chosen days are included whole;
                     // for example, 2024-03-01 to 2024-03-02 covers two full days.

@@ -463,7 +463,7 @@ namespace J3Main
                 TableBase.ChangedAssign(row, "equip_gbn", txtEquipGbn.Text);
                 TableBase.ChangedAssign(row, "rout_code", cmbRoutCode.SelectedValue);
                 TableBase.ChangedAssign(row, "equip_cate_code", cmbEquipCateGroup.SelectedValue);
-                TableBase.ChangedAssign(row, "equip_type", cmbEquipType.SelectedValue);
+                TableBase.ChangedAssign(row, "equip_type", cmbEquipType.SelectedValue ?? row["equip_type"]);
                 TableBase.ChangedAssign(row, "buy_dt", buy_dt.GetSelectedDateDbNull());
                 TableBase.ChangedAssign(row, "disuse_dt", disuse_dt.GetSelectedDateDbNull());
                 TableBase.ChangedAssign(row, "equip_no", txtEquipNo.Text);
