@@ -1,4 +1,4 @@
-// HanOrdHouseHoldManageUC: 가맹점 집품현황 — 로그인한 사업장(가맹점)의 출고일 발주(sale_ord_m/d)를 상품별로 모아 발주수량과
+// HanOrdHouseHoldManageUC: 가맹점 집품현황 — 로그인한 가맹점의 출고일 발주(sale_ord_m/d)를 상품별로 모아 발주수량과
 // 출고수량을 보여 준다. 본사용 페이지단 화면(HanOrdHouseHoldAdminManageUC)의 상품별 합계를 그 가맹점 자신의 발주로 본다.
 using System;
 using System.Data;
@@ -63,7 +63,8 @@ namespace J3Main
             sql += " FROM sale_ord_m AS m";
             sql += " INNER JOIN sale_ord_d AS d ON m.midx = d.midx";
             sql += " INNER JOIN product_m AS p ON d.pcode = p.code";
-            sql += string.Format(" WHERE m.ocode = {0} AND m.deliverydate = '{1:yyyy-MM-dd}'", GVar.LoginUser.OfficeCode, dtpDate.SelectedDate ?? DateTime.Today);
+            // 가맹점 발주는 본사(사업장 1)에 가맹점의 거래처코드(ocustlink)로 들어 있다 (HanHeadOrderListReportUC와 같이)
+            sql += string.Format(" WHERE m.ccode = (SELECT a.ccode FROM ocustlink AS a WHERE a.ocode_to = {0} LIMIT 1) AND m.ocode = 1 AND m.deliverydate = '{1:yyyy-MM-dd}'", GVar.LoginUser.OfficeCode, dtpDate.SelectedDate ?? DateTime.Today);
             sql += " GROUP BY d.pcode, p.code1, d.pname, d.pnorm";
             sql += " ORDER BY d.pname, d.pnorm";
 

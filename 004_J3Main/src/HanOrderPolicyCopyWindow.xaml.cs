@@ -18,7 +18,7 @@ namespace J3Main
 	[DesignTimeVisible(false)]
 	public partial class HanOrderPolicyCopyWindow : Window
 	{
-		private ObtedorCustomerXProductTable m_dbObject;
+		private HanCustomerXProductTable m_dbObject;
 		private DataTable m_dtTable;
 		private DataTable m_dtTable_Save;
 		private IConfigManager m_cfgForm;
@@ -35,7 +35,7 @@ namespace J3Main
 			m_dtSP = _dtTable;
 			m_strPreName = _preName;
 			m_strPreCode = _PreCode;
-			m_dbObject = new ObtedorCustomerXProductTable(GVar.Db);
+			m_dbObject = new HanCustomerXProductTable(GVar.Db);
 			m_cfgForm = GMod.GetUserConfig(GetType().Name);
 			m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
 			// This key is used for the authority check, which ties the window to the permissions
@@ -267,7 +267,7 @@ namespace J3Main
 			// Each source policy row is matched to the target store by pcode. An existing row is
 			// updated in place; otherwise a new row is inserted. The first failure returns false,
 			// and rows already written for this store stay written.
-			for (int i = 0; i < m_dtSP.Rows.Count - 1; i++)
+			for (int i = 0; i < m_dtSP.Rows.Count; i++)
 			{
 				DataRow row_sp = m_dtSP.Rows[i];
 

@@ -23,7 +23,7 @@ namespace J3Main
         private DataRow m_dtRowCust;
 
         private DataTable m_dtTable;
-        private DbObject.ObtedorSaleRtnTable m_dbRtn;
+        private DbObject.HanSaleRtnTable m_dbRtn;
 
         private IConfigManager m_cfgForm;
         private IConfigManager m_cfgGrid1;
@@ -33,7 +33,7 @@ namespace J3Main
         {
             this.InitializeComponent();
 
-            this.m_dbRtn = new DbObject.ObtedorSaleRtnTable(GVar.Db);
+            this.m_dbRtn = new DbObject.HanSaleRtnTable(GVar.Db);
 
             this.m_cfgForm = GMod.GetUserConfig("HanSaleRtnUC", 1);
             this.m_cfgGrid1 = GMod.GetUserGridConfig(this.m_cfgForm.GetID() + "_1");

@@ -20,7 +20,7 @@ namespace J3Main
     /// </summary>
     public partial class HanOrderPolicyManageUC : MdiChildCommon
     {
-        private ObtedorCustomerXProductTable m_dbObject = null;
+        private HanCustomerXProductTable m_dbObject = null;
         private DataTable m_dtTable_C = null;
         private DataTable m_dtTable_P = null;
         private IConfigManager m_cfgForm = null;
@@ -34,7 +34,7 @@ namespace J3Main
         public HanOrderPolicyManageUC()
         {
             InitializeComponent();
-            m_dbObject = new ObtedorCustomerXProductTable(GVar.Db);
+            m_dbObject = new HanCustomerXProductTable(GVar.Db);
             m_cfgForm = GMod.GetUserConfig(GetType().Name, 1);
             m_cfgGrid1 = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_1");
             m_cfgGrid2 = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_2");

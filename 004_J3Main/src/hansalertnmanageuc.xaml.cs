@@ -28,7 +28,7 @@ namespace J3Main {
         // DATA TABLE
         DataTable m_dtMaster;           // 거래처별 요약 (master)
         DataTable m_dtDetail;           // 선택된 거래처의 품목 표시용
-        ObtedorSaleRtnTable m_dbRtn;        // DB 처리
+        HanSaleRtnTable m_dbRtn;        // DB 처리
         bool m_isFirstLoad = true;      // 최초 로딩 플래그
         #endregion
 
@@ -48,7 +48,7 @@ namespace J3Main {
             InitializeComponent();
 
 			// DB 처리
-			m_dbRtn = new ObtedorSaleRtnTable(GVar.Db);
+			m_dbRtn = new HanSaleRtnTable(GVar.Db);
 
 			// 환경 정보 그리드 지정
 			m_cfgForm = GMod.GetUserConfig("HanSaleRtnManageUC", 1);

@@ -18,7 +18,9 @@ namespace J3Main.DbObject
         const string MAST_TABLE_Fk1 = "ccode";   // 거래처코드
         const string MAST_TABLE_Fk2 = "pcode";   // 상품코드
 
-        public ObtedorCustomerXProductTable(Database _db) : base(_db, MAST_TABLE_NAME, MAST_TABLE_Fk1, true, MAST_TABLE_Fk2, true) { }
+        public ObtedorCustomerXProductTable(Database _db) : this(_db, MAST_TABLE_NAME) { }
+        // 같은 모양의 다른 가맹점별 품목 (Han 애드온의 han_customer_x_product)
+        protected ObtedorCustomerXProductTable(Database _db, string _tableName) : base(_db, _tableName, MAST_TABLE_Fk1, true, MAST_TABLE_Fk2, true) { }
 
         #region ▶ CREATE,INSERT
 
@@ -36,7 +38,7 @@ namespace J3Main.DbObject
             var sbQuery = new StringBuilder();
             string sQuery;
 
-            sQuery = string.Format(@"INSERT INTO " + MAST_TABLE_NAME + @" (ccode, pcode, ord_price, ord_qty, data_created, data_creator, data_updater) VALUES (");
+            sQuery = string.Format(@"INSERT INTO " + TableName + @" (ccode, pcode, ord_price, ord_qty, data_created, data_creator, data_updater) VALUES (");
             m_db.InsertAppendN(sbQuery, _dtRow[MAST_TABLE_Fk1]);
             m_db.InsertAppendN(sbQuery, _dtRow[MAST_TABLE_Fk2]);
             m_db.InsertAppendN(sbQuery, _dtRow["ord_price"]);
@@ -73,7 +75,7 @@ namespace J3Main.DbObject
             var sbQuery = new StringBuilder();
             string sQuery;
 
-            sQuery = string.Format(@"UPDATE obtedor_customer_x_product SET ");
+            sQuery = string.Format(@"UPDATE {0} SET ", TableName);
             m_db.UpdateAppendN(sbQuery, _dtRow, "ord_price");
             m_db.UpdateAppendN(sbQuery, _dtRow, "ord_qty");
             m_db.UpdateAppendN(sbQuery, _dtRow, "data_updater");

@@ -18,7 +18,13 @@ namespace J3Main.DbObject
         const string CODE_FIELD = "midx";
         #endregion
 
-        public ObtedorSaleRtnTable(Database _db) : base(_db, TABLE_NAME, CODE_FIELD, true)
+        public ObtedorSaleRtnTable(Database _db) : this(_db, TABLE_NAME)
+        {
+
+        }
+
+        // 같은 모양의 다른 반품신청서 (Han 애드온의 han_sale_rtn)
+        protected ObtedorSaleRtnTable(Database _db, string _tableName) : base(_db, _tableName, CODE_FIELD, true)
         {
 
         }
@@ -41,7 +47,7 @@ namespace J3Main.DbObject
             // 삽입 쿼리 작성 
             var sbQuery = new StringBuilder();
             string sQuery;
-            sQuery = string.Format(@"INSERT INTO {0}", TABLE_NAME);
+            sQuery = string.Format(@"INSERT INTO {0}", TableName);
             sQuery += " (ccode, requestdate, pcode, pname, pnorm,";
             sQuery += "  qty, price, sup_amt, vat, tot_amt, tax_type, remarks,";
             sQuery += "  rtn_state, input_type, data_created, data_creator, data_updater)";
@@ -107,7 +113,7 @@ namespace J3Main.DbObject
             m_db.UpdateAppendA(sbSets, _dtRow, "remarks");
             m_db.UpdateAppendN(sbSets, _dtRow, "data_updater");
 
-            string sql = String.Format(@"UPDATE {0} SET {1} WHERE {2} = {3}", TABLE_NAME, sbSets.ToString(),
+            string sql = String.Format(@"UPDATE {0} SET {1} WHERE {2} = {3}", TableName, sbSets.ToString(),
                 CODE_FIELD, _dtRow[CODE_FIELD]);
 
             return (m_db.ExecuteNonQuery(sql) > 0);
@@ -121,7 +127,7 @@ namespace J3Main.DbObject
         public bool DeleteRow(DataRow _dtRow)
         {
             string sql = string.Format(@"DELETE FROM {0} WHERE {1} = {2}", 
-                TABLE_NAME, CODE_FIELD, _dtRow[CODE_FIELD]);
+                TableName, CODE_FIELD, _dtRow[CODE_FIELD]);
             return (m_db.ExecuteNonQuery(sql) > 0);
         }
 
@@ -139,7 +145,7 @@ namespace J3Main.DbObject
             m_db.UpdateAppendN(sbSets, _dtRow, "rtn_state");
             m_db.UpdateAppendN(sbSets, _dtRow, "data_updater");
 
-            string sql = String.Format(@"UPDATE {0} SET {1} WHERE {2} = {3}", TABLE_NAME, sbSets.ToString(),
+            string sql = String.Format(@"UPDATE {0} SET {1} WHERE {2} = {3}", TableName, sbSets.ToString(),
                 CODE_FIELD, _dtRow[CODE_FIELD]);
 
             return (m_db.ExecuteNonQuery(sql) > 0);
@@ -159,7 +165,7 @@ namespace J3Main.DbObject
             }
             sbSets.AppendFormat(", data_updater = {0}", GMod.ConvertToInt(_dtRow["data_updater"]));
 
-            string sql = String.Format(@"UPDATE {0} SET {1} WHERE {2} = {3}", TABLE_NAME, sbSets.ToString(),
+            string sql = String.Format(@"UPDATE {0} SET {1} WHERE {2} = {3}", TableName, sbSets.ToString(),
                 CODE_FIELD, _dtRow[CODE_FIELD]);
 
             if (m_db.ExecuteNonQuery(sql) <= 0)
@@ -211,7 +217,7 @@ namespace J3Main.DbObject
             }
             sbSets.AppendFormat(", data_updater = {0}", GMod.ConvertToInt(_dtRow["data_updater"]));
 
-            string sql = String.Format(@"UPDATE {0} SET {1} WHERE {2} = {3}", TABLE_NAME, sbSets.ToString(),
+            string sql = String.Format(@"UPDATE {0} SET {1} WHERE {2} = {3}", TableName, sbSets.ToString(),
                  CODE_FIELD, _dtRow[CODE_FIELD]);
 
             return (m_db.ExecuteNonQuery(sql) > 0);
