@@ -2,6 +2,7 @@
 // 출고수량을 보여 준다. 본사용 페이지단 화면(HanOrdHouseHoldAdminManageUC)의 상품별 합계를 그 가맹점 자신의 발주로 본다.
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Windows;
 using System.Windows.Input;
 using MjLib;
@@ -64,11 +65,13 @@ namespace J3Main
             sql += " INNER JOIN sale_ord_d AS d ON m.midx = d.midx";
             sql += " INNER JOIN product_m AS p ON d.pcode = p.code";
             // 가맹점 발주는 본사(사업장 1)에 가맹점의 거래처코드(ocustlink)로 들어 있다 (HanHeadOrderListReportUC와 같이)
-            sql += string.Format(" WHERE m.ccode = (SELECT a.ccode FROM ocustlink AS a WHERE a.ocode_to = {0} LIMIT 1) AND m.ocode = 1 AND m.deliverydate = '{1:yyyy-MM-dd}'", GVar.LoginUser.OfficeCode, dtpDate.SelectedDate ?? DateTime.Today);
+            sql += " WHERE m.ccode = (SELECT a.ccode FROM ocustlink AS a WHERE a.ocode_to = @ocode LIMIT 1) AND m.ocode = 1 AND m.deliverydate = @deliverydate";
             sql += " GROUP BY d.pcode, p.code1, d.pname, d.pnorm";
             sql += " ORDER BY d.pname, d.pnorm";
 
-            m_dtTable = GVar.Db.GetDataTable(sql);
+            m_dtTable = GVar.Db.GetDataTable(sql, new DbParameter[] {
+                GVar.Db.CreateDbParameter("@ocode", GVar.LoginUser.OfficeCode),
+                GVar.Db.CreateDbParameter("@deliverydate", (dtpDate.SelectedDate ?? DateTime.Today).ToString("yyyy-MM-dd")) });
             dataGrid1.ItemsSource = m_dtTable;
         }
 
