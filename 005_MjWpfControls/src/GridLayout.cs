@@ -33,12 +33,16 @@ namespace MjWpfControls
                 c.GetVisible() ? "1" : "0")));
         }
 
-        /// <summary>Applies a stored layout; entries of columns that no longer exist, or that cannot be read, are skipped.</summary>
+        /// <summary>
+        /// Applies a stored layout; entries of columns that no longer exist, or that cannot be read, are skipped. The index is the one
+        /// among the visible columns (-1 hidden): the columns are shown or hidden first, then put at their indexes from the first on.
+        /// </summary>
         public static void Apply(string layout, IEnumerable<Column> columns)
         {
             if (string.IsNullOrEmpty(layout))
                 return;
             var byField = columns.GroupBy(c => c.FieldName).ToDictionary(g => g.Key, g => g.First());
+            var indexes = new List<KeyValuePair<Column, int>>();
             foreach (var entry in layout.Split('|'))
             {
                 var f = entry.Split(',');
@@ -49,10 +53,12 @@ namespace MjWpfControls
                     || !int.TryParse(f[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out index)
                     || !double.TryParse(f[2], NumberStyles.Float, CultureInfo.InvariantCulture, out width))
                     continue;
-                c.SetIndex(index);
+                indexes.Add(new KeyValuePair<Column, int>(c, index));
                 c.SetWidth(width);
                 c.SetVisible(f[3] == "1");
             }
+            foreach (var i in indexes.OrderBy(i => i.Value))
+                i.Key.SetIndex(i.Value);
         }
     }
 }

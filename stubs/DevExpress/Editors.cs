@@ -530,7 +530,7 @@ namespace DevExpress.Xpf.Editors
 
 	public class CheckEdit : BaseEdit
 	{
-		public static readonly DependencyProperty IsCheckedProperty = Reg<bool?>(typeof(CheckEdit), "IsChecked", false, (d, e) => ((CheckEdit)d).SetEditValue(e.NewValue, ((CheckEdit)d).EditValue as bool?), true);
+		public static readonly DependencyProperty IsCheckedProperty = Reg<bool?>(typeof(CheckEdit), "IsChecked", false, (d, e) => ((CheckEdit)d).SetEditValue(e.NewValue, IsCheckedValue(((CheckEdit)d).EditValue)), true);
 		public static readonly DependencyProperty ContentProperty = Reg<object>(typeof(CheckEdit), "Content", null);
 		public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
 		public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
@@ -546,9 +546,17 @@ namespace DevExpress.Xpf.Editors
 			box.SetBinding(ContentControl.ContentProperty, new Binding("Content") { Source = this });
 			return box;
 		}
+		// What a value shows: a number is checked where it isn't 0 (the 0/1 columns that queries give, IF(…,0,1)), so that a click
+		// toggles what shows; any other value than a bool or a number is neither.
+		internal static bool? IsCheckedValue(object value)
+		{
+			if (value is bool b) return b;
+			var code = (value as IConvertible)?.GetTypeCode() ?? TypeCode.Empty;
+			return code >= TypeCode.SByte && code <= TypeCode.Decimal ? ((IConvertible)value).ToDouble(CultureInfo.InvariantCulture) != 0 : (bool?)null;
+		}
 		protected override void OnEditValueChanged(object oldValue, object newValue)
 		{
-			bool? v = newValue as bool?;
+			bool? v = IsCheckedValue(newValue);
 			if (v != IsChecked) IsChecked = v;
 			base.OnEditValueChanged(oldValue, newValue);
 			(v == true ? Checked : Unchecked)?.Invoke(this, new RoutedEventArgs());

@@ -288,7 +288,7 @@ namespace DevExpress.Xpf.Grid
 			if (IsCheck(column))
 			{
 				var c = new CheckBox { IsHitTestVisible = false, Focusable = false, HorizontalAlignment = HorizontalAlignment.Center };
-				c.SetBinding(ToggleButton.IsCheckedProperty, CellBinding(column, (row, v) => v as bool?));
+				c.SetBinding(ToggleButton.IsCheckedProperty, CellBinding(column, (row, v) => CheckEdit.IsCheckedValue(v)));
 				return c;
 			}
 			var t = new TextBlock { Margin = new Thickness(2, 0, 2, 0), TextAlignment = column.EditSettings?.HorizontalContentAlignment == EditSettingsHorizontalAlignment.Right ? TextAlignment.Right : TextAlignment.Left };
@@ -644,13 +644,15 @@ namespace DevExpress.Xpf.Grid
 			try { View.RaiseCellValueChanged(new CellValueChangedEventArgs(View, rowHandle, column, GetCellValue(rowHandle, column), old)); }
 			finally { changingCells.Remove(cell); }
 		}
+		// A field that the rows don't have is left as it is: nothing is written, nothing reported, nothing thrown.
 		bool WriteCellValue(int rowHandle, ColumnBase column, string fieldName, object value)
 		{
 			object row = GetRow(rowHandle);
 			if (row == null || string.IsNullOrEmpty(fieldName)) return false;
 			if (column != null && column.UnboundType != UnboundColumnType.Bound) UnboundData(column, rowHandle, row, value, false);
-			else if (row is DataRowView rv) rv.Row[fieldName] = value ?? DBNull.Value;   // not through the view: that would start the DataGrid's pending row edit
-			else TypeDescriptor.GetProperties(row).Find(fieldName, true)?.SetValue(row, value);
+			else if (row is DataRowView rv) { if (!rv.Row.Table.Columns.Contains(fieldName)) return false; rv.Row[fieldName] = value ?? DBNull.Value; }   // not through the view: that would start the DataGrid's pending row edit
+			else if (TypeDescriptor.GetProperties(row).Find(fieldName, true) is PropertyDescriptor p) p.SetValue(row, value);
+			else return false;
 			ShowChanges(row);
 			return true;
 		}
@@ -838,6 +840,17 @@ namespace DevExpress.Xpf.Grid
 
 		public GridColumnCollection Columns { get; }
 		internal void AdoptColumn(GridColumn column) { if (!Columns.Contains(column)) Columns.Add(column); }
+		// The columns in the order they show, hidden ones at their places; a move to a visible index renumbers the places (VisibleIndex).
+		internal List<GridColumn> OrderedColumns() => Columns.OrderBy(c => c.Place).ToList();
+		internal void MoveColumn(GridColumn column, int visibleIndex)
+		{
+			var order = OrderedColumns();
+			if (visibleIndex < 0 || order.TakeWhile(c => c != column).Count(c => c.Visible) == visibleIndex) return;
+			order.Remove(column);
+			var shown = order.Where(c => c.Visible).ToList();
+			order.Insert(visibleIndex < shown.Count ? order.IndexOf(shown[visibleIndex]) : order.Count, column);
+			for (int i = 0; i < order.Count; i++) order[i].Place = i;
+		}
 		public GridBandCollection Bands { get; }
 		public GridSummaryItemCollection TotalSummary { get; }
 		public GridSummaryItemCollection GroupSummary { get; }
@@ -956,16 +969,19 @@ namespace DevExpress.Xpf.Grid
 			foreach (var c in Columns) w.WriteLine(string.Join("\t", c.FieldName, c.VisibleIndex, c.Width, c.Visible));
 			w.Flush();
 		}
+		// The columns are shown or hidden first, then put at their visible indexes from the first on, so that each lands where it was.
 		public void RestoreLayoutFromStream(Stream stream)
 		{
 			var r = new StreamReader(stream);
+			var indexes = new List<Tuple<GridColumn, int>>();
 			for (string line; (line = r.ReadLine()) != null;)
 			{
 				var f = line.Split('\t');
 				var c = f.Length == 4 ? Columns.GetColumnByFieldName(f[0]) : null;
 				if (c == null) continue;
-				c.VisibleIndex = int.Parse(f[1]); c.Width = double.Parse(f[2]); c.Visible = bool.Parse(f[3]);
+				indexes.Add(Tuple.Create(c, int.Parse(f[1]))); c.Width = double.Parse(f[2]); c.Visible = bool.Parse(f[3]);
 			}
+			foreach (var t in indexes.OrderBy(t => t.Item2)) t.Item1.VisibleIndex = t.Item2;
 		}
 		public void SaveLayoutToXml(string path) { using (var s = File.Create(path)) SaveLayoutToStream(s); }
 		public void RestoreLayoutFromXml(string path) { if (File.Exists(path)) using (var s = File.OpenRead(path)) RestoreLayoutFromStream(s); }
@@ -984,7 +1000,7 @@ namespace DevExpress.Xpf.Grid
 		protected override void InsertItem(int index, T item)
 		{
 			item.OwnerControl = owner;
-			if (item.VisibleIndex < 0) item.VisibleIndex = Count;
+			if (item.Place < 0) item.Place = Count;
 			base.InsertItem(index, item);
 			owner.AddColumnChild(item);
 		}

@@ -37,7 +37,16 @@ namespace DevExpress.Xpf.Grid
 		public static readonly DependencyProperty FixedProperty = Reg("Fixed", FixedStyle.None);
 		public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
 		public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
-		public int VisibleIndex { get => (int)GetValue(VisibleIndexProperty); set => SetValue(VisibleIndexProperty, value); }
+		// A grid's column counts its VisibleIndex among the visible columns only (a hidden one has -1), as in DevExpress. The property
+		// holds its place among all the grid's columns, hidden ones included, so that a column shown again comes back where it was; a set
+		// puts it before the visible column now at that index (past the last one at the end), and -1 leaves it where it is.
+		public int VisibleIndex
+		{
+			get => OwnerGrid is GridControl g ? (Visible ? g.OrderedColumns().Where(c => c.Visible).ToList().IndexOf((GridColumn)this) : -1) : Place;
+			set { if (OwnerGrid is GridControl g) g.MoveColumn((GridColumn)this, value); else Place = value; }
+		}
+		internal int Place { get => (int)GetValue(VisibleIndexProperty); set => SetValue(VisibleIndexProperty, value); }
+		GridControl OwnerGrid => this is GridColumn c && c.OwnerControl is GridControl g && g.Columns.Contains(c) ? g : null;
 		[System.ComponentModel.TypeConverter(typeof(ColumnWidthConverter))]
 		public double Width { get => (double)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
 		public FixedStyle Fixed { get => (FixedStyle)GetValue(FixedProperty); set => SetValue(FixedProperty, value); }
