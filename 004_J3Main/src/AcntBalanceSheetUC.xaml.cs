@@ -802,8 +802,8 @@ namespace J3Main
             if(drv == null) { return; }
 
             // Only detail account rows (lv 9 from the account query) have a ledger; subtotal,
-            // grouped and total rows are skipped. The query supplies lv as Int64.
-            if ((Int64)drv["lv"] != 9) { return; }
+            // grouped and total rows are skipped. The query's constant lv is read at either width.
+            if (Convert.ToInt64(drv["lv"]) != 9) { return; }
 
             AcntCustomerLedgerUC.Params param = new AcntCustomerLedgerUC.Params();
             param.OfficeCode = (int)cmbOffice.SelectedValue;

@@ -976,9 +976,9 @@ namespace J3Main
 
         private void tableView1_ShowingEditor(object sender, ShowingEditorEventArgs e)
         {
-            // Only rows marked is_writeable can be edited. The flag comes back from the database
-            // as a long, so the cast is to long and not to int.
-            if ((long) ((DataRowView) e.Row)["is_writeable"] == 0)
+            // Only rows marked is_writeable can be edited. The flag is a constant of the query (INT
+            // on MariaDB, BIGINT on MySQL), so it is read at either width.
+            if (Convert.ToInt64(((DataRowView) e.Row)["is_writeable"]) == 0)
             {
                 e.Cancel = true;
                 return;

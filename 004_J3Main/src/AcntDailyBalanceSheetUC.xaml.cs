@@ -473,9 +473,8 @@ namespace J3Main
             if (focusedRowHandle == GridControl.InvalidRowHandle) return;
 
             DataRowView rowView = dataGrid1.GetRow(focusedRowHandle) as DataRowView;
-            // Only account rows, lv 9, open the ledger. The cast requires lv to be stored as
-            // Int64.
-            if ((long)rowView["lv"] != 9) return;
+            // Only account rows, lv 9, open the ledger.
+            if (Convert.ToInt64(rowView["lv"]) != 9) return;
 
             AcntAccountLedgerUC.Params pars = new AcntAccountLedgerUC.Params();
             pars.OfficeCode = (int)cmbOffice.SelectedValue;

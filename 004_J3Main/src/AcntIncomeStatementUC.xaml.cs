@@ -608,7 +608,7 @@ namespace J3Main
             {
                 // Rows with lv 10 are the cost-of-sales detail rows built in AddSaleCostRows. They
                 // are left out so those amounts are not added to category 420 a second time.
-                if ((long)_dr["lv"] == 10) continue;
+                if (Convert.ToInt64(_dr["lv"]) == 10) continue;
 
                 string _key = _dr["cate_code"].ToString();
                 DataRow _catRow = _dtCate.Rows.Find(_key);
@@ -1129,7 +1129,7 @@ namespace J3Main
             if (_drv == null) return;
             // Only account-level rows with lv 9 open a ledger. Category, subtotal and
             // cost-of-sales rows do not.
-            if ((long)_drv["lv"] != 9) return;   // 계정단계
+            if (Convert.ToInt64(_drv["lv"]) != 9) return;   // 계정단계
 
             AcntCustomerLedgerUC.Params _form_params = new AcntCustomerLedgerUC.Params();
             _form_params.OfficeCode = (int)cmbOffice.SelectedValue;

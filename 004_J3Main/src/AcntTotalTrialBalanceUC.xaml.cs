@@ -593,7 +593,7 @@ namespace J3Main
 			}
 
 			// 최하위 계정 행이 아니면
-			if ((long)rowView["lv"] != 9)
+			if (System.Convert.ToInt64(rowView["lv"]) != 9)
 			{
 				return;
 			}
@@ -638,7 +638,7 @@ namespace J3Main
 			}
 
 			// 최하위 계정 행이 아니면
-			if ((long)rowView["lv"] != 9)
+			if (System.Convert.ToInt64(rowView["lv"]) != 9)
 			{
 				return;
 			}

@@ -543,7 +543,7 @@ namespace J3Main
             DataRow nNewRow = m_dbMst.GetNewRow(m_dtTable_Mst);
             // The next rowkey is the current maximum + 1. Max() throws on an empty table, so this
             // path needs at least one loaded master row.
-            nNewRow["rowkey"] = m_dtTable_Mst.AsEnumerable().Max(row => row.Field<long>("rowkey")) + 1;
+            nNewRow["rowkey"] = m_dtTable_Mst.AsEnumerable().Max(row => Convert.ToInt64(row["rowkey"])) + 1;
             nNewRow["midx"] = DBNull.Value;
             nNewRow["dealdate"] = DateTime.Today;
 

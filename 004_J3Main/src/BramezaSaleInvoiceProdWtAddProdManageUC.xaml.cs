@@ -715,9 +715,9 @@ public partial class BramezaSaleInvoiceProdWtAddProdManageUC : MdiChildCommon
     {
         DataRow newRow = m_dbMst.GetNewRow(m_dtTable_Mst);
 
-        // Max throws on an empty table; if rowkey comes back with another type than long,
-        // Field<long> fails.
-        long maxRowKeyVal = m_dtTable_Mst.AsEnumerable().Max(row => row.Field<long>("rowkey"));
+        // Max throws on an empty table. rowkey, the user-variable count, arrives as DOUBLE on
+        // MariaDB (the first commit read a BIGINT), so it is read through Convert.
+        long maxRowKeyVal = m_dtTable_Mst.AsEnumerable().Max(row => Convert.ToInt64(row["rowkey"]));
         newRow["rowkey"] = maxRowKeyVal + 1;
         newRow["midx"] = System.DBNull.Value;
 

@@ -446,7 +446,7 @@ namespace J3Main
                         }
                     }
 
-                    List<long> items = ofcdt.AsEnumerable().Select(r => r.Field<long>("code")).ToList();
+                    List<long> items = ofcdt.AsEnumerable().Select(r => Convert.ToInt64(r["code"])).ToList();
                     cmboffice.EditValue = items;
                 }
 

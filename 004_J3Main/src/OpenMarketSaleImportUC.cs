@@ -111,7 +111,7 @@ namespace J3Main
 					// Matches on the detail rows' consignee address, so a master is only found
 					// here after at least one of its details has been added.
 					IEnumerable<DataRow> enumerable = from mst in m_dtTableMst.AsEnumerable()
-							join det in m_dtTableDet.AsEnumerable() on mst.Field<long?>("tempmidx") equals det.Field<long?>("tempmidx")
+							join det in m_dtTableDet.AsEnumerable() on Convert.ToInt64(mst["tempmidx"]) equals Convert.ToInt64(det["tempmidx"])
 							select new
 							{
 								mst,

@@ -133,8 +133,8 @@ namespace J3Main
                     // address therefore gets its own master.
                     dr = m_dtTableMst.AsEnumerable().Join(
                                     m_dtTableDet.AsEnumerable(),
-                                    mst => mst.Field<long?>("tempmidx"),
-                                    det => det.Field<long?>("tempmidx"),
+                                    mst => Convert.ToInt64(mst["tempmidx"]),
+                                    det => Convert.ToInt64(det["tempmidx"]),
                                     (mst, det) => new { mst, det }
                                 ).Where(a =>
                                     a.mst.Field<int?>("ccode") == _ccode &&

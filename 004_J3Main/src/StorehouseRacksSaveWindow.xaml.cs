@@ -61,6 +61,7 @@ namespace J3Main
                     // In ADDNEW the query for rack_no -1 returns no rows, so the new row from
                     // GetNewRow becomes Rows[0].
                     m_dbObject.GetNewRow(m_dtTable);
+                    m_dtTable.Rows[0]["scode"] = this.StoreHouseCode;
                     if (String.IsNullOrEmpty(AddNewDefaultText) == false)
                     {
                         m_dtTable.Rows[0]["rack_name"] = AddNewDefaultText;
@@ -303,6 +304,7 @@ namespace J3Main
             // starts blank and RackNo is reset to "-1".
             m_dtTable.Rows.Clear();
             m_dbObject.GetNewRow(m_dtTable);
+            m_dtTable.Rows[0]["scode"] = this.StoreHouseCode;
             m_dtTable.Rows[0].AcceptChanges();
             if (RefreshData() == false)
             {

@@ -281,7 +281,7 @@ namespace J3Main
             {
                 // Level 10 rows are skipped so they never feed category totals; the totals below
                 // come only from account-level rows.
-                if ((long)dr["lv"] == 10) { continue; }
+                if (Convert.ToInt64(dr["lv"]) == 10) { continue; }
 
                 string cateCode = dr["cate_code"].ToString();
 
@@ -619,7 +619,7 @@ namespace J3Main
             if (drv == null) { return; }
             // Only level 9 rows are real accounts from the query; category and total rows have no
             // ledger.
-            if ((long)drv["lv"] != 9) { return; }
+            if (Convert.ToInt64(drv["lv"]) != 9) { return; }
 
             string acntCode = drv["account_code"].ToString();
             // Spaces are stripped to remove the indent and padding added by FitAcntName.

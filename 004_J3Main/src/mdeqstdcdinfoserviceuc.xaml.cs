@@ -124,7 +124,7 @@ namespace J3Main
                     }
                 }
 
-                List<long> selectKey = _ndt.AsEnumerable().Select(r => r.Field<long>("nidx")).ToList();
+                List<long> selectKey = _ndt.AsEnumerable().Select(r => Convert.ToInt64(r["nidx"])).ToList();
                 cmbGrade.EditValue = selectKey;
             }
 

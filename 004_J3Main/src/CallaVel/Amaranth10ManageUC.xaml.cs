@@ -822,7 +822,7 @@ namespace CallaVel
                               from table2 in grp.DefaultIfEmpty()
                               select new
                               {
-                                     ocode = table1.Field<long?>("ocode") ?? 0,
+                                     ocode = Convert.ToInt64(table1["ocode"]),
                                     account_code = (table1 != null && table1.Field<string>("account_code") != null ? table1.Field<string>("account_code") : ""),
                                     account_name =(table1 != null && table1.Field<string>("account_name") != null ? table1.Field<string>("account_name") : ""),
                                     cate_code =(table1 != null && table1.Field<string>("cate_code") != null ? table1.Field<string>("cate_code") : ""),
@@ -940,7 +940,7 @@ namespace CallaVel
                               from table2 in grp.DefaultIfEmpty()
                               select new
                               {
-                                ocode= table1.Field<long?>("ocode") ?? 0,
+                                ocode= Convert.ToInt64(table1["ocode"]),
                                 ccode= table1.Field<int?>("ccode") ?? 0,
                                 code=table1.Field<string>("code") ?? "",
                                 co_name=table1.Field<string>("co_name") ?? "",

@@ -56,6 +56,14 @@ namespace J3Main.Modules
 		}
 
 		/// <summary>
+		/// 문구와 그 형식으로 맨 위 항목을 넣는다: MANUAL은 _topText, 그 외는 그 형식의 문구. 맨 위 항목이 선택된다.
+		/// </summary>
+		public static void Fill(this ComboBox _combo, FillComboBoxData _data, string _topText, TopItemType _topItemType)
+		{
+			Fill(_combo, _data, _topItemType == TopItemType.MANUAL ? _topText : TopText(_topItemType));
+		}
+
+		/// <summary>
 		/// _topText가 있으면 그 문구로 맨 위 항목(값 -1)을 넣는다.
 		/// </summary>
 		public static void Fill(this ComboBox _combo, FillComboBoxData _data, string _topText, object _selectedValue = null)
