@@ -208,6 +208,9 @@ namespace J3Main {
             tSQL += "CREATE TABLE `prod_order` (";
             tSQL += " `midx` INT(11) NOT NULL AUTO_INCREMENT COMMENT '고유번호',";
             tSQL += " `order_no` VARCHAR(20) NOT NULL COMMENT '작업지시번호',";
+            // ProdOrderTable writes it (shift, yyMMdd, equip_code2) and ProdMakeListLotReportUC groups the
+            // lots by it.
+            tSQL += " `order_no_group` VARCHAR(30) NOT NULL DEFAULT '' COMMENT '작업지시그룹',";
             tSQL += " `order_num` INT(11) NOT NULL COMMENT '작업지시순번',";
             tSQL += " `orderseq` INT(11) NOT NULL DEFAULT '1' COMMENT '작업지시LOT_시퀀스',";
             // INT(2) only sets the display width. The column is still a full INT and matches

@@ -584,7 +584,7 @@ namespace J3Main
                     if (_bPlusPrintOrderYn == true)
                     {
                         // After a new plan is inserted, printing uses complex_midx, which
-                        // InsertRow is expected to have filled on the row.
+                        // InsertRow has filled on the row (the plan's own midx).
                         PrintOrderMain(int.Parse(m_dtTable.Rows[0]["complex_midx"].ToString()));
                     }
                 }

@@ -113,6 +113,7 @@ namespace J3Main
 
         /// <summary>
         /// 계획기간(설비)의 작업지시 실적. plan_hour_s(계획시작 일시)는 시작일시가 비어 있는 실적을 고칠 때 ProdResultTable.UpdateField가 시작으로 쓴다.
+        /// UpdateField는 data_updater(수정자: 고치는 사용자)를 쓰고 data_updated를 고친 시각으로 바꾼다.
         /// </summary>
         private void RefreshSheet()
         {
@@ -121,7 +122,7 @@ namespace J3Main
             sql += " CONCAT(DATE_FORMAT(b.plandate, '%Y-%m-%d'), ' ', LPAD(b.plan_hour, 2, '0'), ':', LPAD(b.plan_minute, 2, '0'), ':00') AS plan_hour_s,";
             sql += " e.equip_name, p.code1 AS pcode1, p.name AS pname, p.norm AS pnorm,";
             sql += " r.order_qty, r.prod_qty, r.bad_qty, r.out_qty, r.out_ccode, c.comp_name AS out_cname,";
-            sql += " r.start_dt, r.start_dtm, r.end_dt, r.end_dtm, r.work_state, r.stay_qty, r.los_weight, r.remark";
+            sql += " r.start_dt, r.start_dtm, r.end_dt, r.end_dtm, r.work_state, r.stay_qty, r.los_weight, r.remark, r.data_updated, @updater AS data_updater";
             sql += " FROM prod_result AS r";
             sql += " INNER JOIN prod_order AS a ON r.order_midx = a.midx";
             sql += " INNER JOIN prodplan_mmdd AS b ON a.plan_midx = b.midx";
@@ -138,7 +139,8 @@ namespace J3Main
             m_dtTable = GVar.Db.GetDataTable(sql, new DbParameter[] {
                 GVar.Db.CreateDbParameter("@date1", dtpDate.SelectedDate1.Date),
                 GVar.Db.CreateDbParameter("@date2", dtpDate.SelectedDate2.Date),
-                GVar.Db.CreateDbParameter("@equip", GMod.ConvertToInt(cmbEquip.SelectedValue)) });
+                GVar.Db.CreateDbParameter("@equip", GMod.ConvertToInt(cmbEquip.SelectedValue)),
+                GVar.Db.CreateDbParameter("@updater", GVar.LoginUser.UserCode) });
             dataGrid1.ItemsSource = m_dtTable;
 
             if (m_dtTable == null || m_dtTable.Rows.Count == 0)

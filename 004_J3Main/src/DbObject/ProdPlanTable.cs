@@ -1,6 +1,7 @@
 using MjLib.DB;
 using System;
 using System.Data;
+using System.Data.Common;
 
 namespace J3Main.DbObject
 {
@@ -28,7 +29,12 @@ namespace J3Main.DbObject
 
         /// <summary>
         /// Inserts the plan; data_created (NOT NULL, no default) is stamped now when empty. The new
-        /// midx is written back to the row.
+        /// midx is written back to the row. The plan is its own complex (complex_midx = midx, on the
+        /// row too: the plan window prints the new plan's work order by it, and the plan screen checks
+        /// the work orders through it), and gets its work order: one prod_order row of the plan
+        /// (plan_midx) through ProdOrderTable, which numbers it, with the plan's product, machine (and
+        /// the machine's process), shift, quantity and hours, order_dt the start as yyyyMMddHH (as the
+        /// order grid and ProdOrderTable read it), 준비 (order_state 0) and not printed (confirm_yn N).
         /// </summary>
         public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
@@ -36,7 +42,30 @@ namespace J3Main.DbObject
                 _dtRow["data_created"] = DateTime.Now;
             if (_dtRow.Table.Columns.Contains("data_updated") && _dtRow["data_updated"] == DBNull.Value)
                 _dtRow["data_updated"] = DateTime.Now;
-            return base.InsertRow(_dtRow, _isCheckedValidity);
+            if (!base.InsertRow(_dtRow, _isCheckedValidity)) return false;
+
+            _dtRow["complex_midx"] = _dtRow["midx"];
+            if (m_db.ExecuteNonQuery("UPDATE prodplan_mmdd SET complex_midx = @midx WHERE midx = @midx",
+                new DbParameter[] { m_db.CreateDbParameter("@midx", _dtRow["midx"]) }) < 0) return false;
+
+            CallaVel.DbObject.ProdOrderTable dbOrder = new CallaVel.DbObject.ProdOrderTable(m_db);
+            DataRow order = dbOrder.GetNewRow(m_db.GetEmptyDataTable(dbOrder.TableName));
+            order["rout_code"] = m_db.ExecuteScalarObject("SELECT a.rout_code FROM equip AS a WHERE a.equip_code = @equip",
+                new DbParameter[] { m_db.CreateDbParameter("@equip", _dtRow["equip_code"]) });
+            order["equip_code"] = _dtRow["equip_code"];
+            order["nightyn"] = _dtRow["nightyn"];
+            order["code"] = _dtRow["code1"];
+            order["order_dt"] = Convert.ToDateTime(_dtRow["plandate"]).ToString("yyyyMMdd") + _dtRow["plan_hour"];
+            order["order_qty"] = _dtRow["day_qty"];
+            order["confirm_yn"] = "N";
+            order["plan_midx"] = _dtRow["midx"];
+            order["plan_hour_s"] = _dtRow["plan_hour"];
+            order["plan_hour_e"] = _dtRow["plan_hour_end"];
+            order["plan_minute_s"] = _dtRow["plan_minute"];
+            order["plan_minute_e"] = _dtRow["plan_minute_end"];
+            order["data_creator"] = _dtRow["data_creator"];
+            order["data_updater"] = _dtRow["data_updater"];
+            return dbOrder.InsertRow(order, true);
         }
 
         /// <summary>
