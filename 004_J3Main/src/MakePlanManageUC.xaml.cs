@@ -1485,9 +1485,9 @@ namespace J3Main
             }
 
             int seq = (int)sourceViewRow[this.m_dbDet.KeyField2];
-            // A seq of 0 belongs to a row that has not been saved, and such a row has nothing to
-            // order.
-            if (seq == 0)
+            // A seq not above 0 belongs to a row that has not been saved (행삽입 gives such rows keys
+            // below 0), and such a row has nothing to order.
+            if (seq <= 0)
             {
                 return;
             }
