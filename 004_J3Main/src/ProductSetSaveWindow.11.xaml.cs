@@ -1066,7 +1066,7 @@ namespace J3Main
             // The save and close buttons are subscribed last among the controls with handlers,
             // after every control the save handler may read has been created.
             btnSave.Click += btnSave_Click;
-            btnClose = new Button();
+            btnClose = new Button { IsCancel = true };
             btnClose.Click += btnClose_Click;
 
             // The audit text blocks have no handlers and only display values set elsewhere.
