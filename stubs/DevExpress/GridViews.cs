@@ -169,7 +169,7 @@ namespace DevExpress.Xpf.Grid
 		public ObservableCollection<Bars.IControllerAction> RowCellMenuCustomizations { get; } = new ObservableCollection<Bars.IControllerAction>();
 		public RowData FocusedRowData => new RowData { RowHandle = new RowHandle(FocusedRowHandle), Row = FocusedRow };
 		public FrameworkElement GetCellElementByRowHandleAndColumn(int rowHandle, ColumnBase column) => null;
-		public System.Collections.Generic.IList<GridColumn> VisibleColumns => (DataControl as GridControl)?.Columns.Where(c => c.Visible).OrderBy(c => c.Place).ToList() ?? new System.Collections.Generic.List<GridColumn>();
+		public System.Collections.Generic.IList<GridColumn> VisibleColumns => (DataControl as GridControl)?.OrderedColumns().Where(c => c.Visible).ToList() ?? new System.Collections.Generic.List<GridColumn>();
 		// Cell moves follow the visible column order of the grid.
 		public void MoveNextCell()
 		{
