@@ -651,7 +651,7 @@ namespace J3Main
         }
 
         /// <summary>
-        /// 작업지시(lv3): 고른 계획 줄(품목/설비)의 작업지시 중 조회일부터 14일 사이 것을 dataGrid3에 보인다 (null이면 비운다).
+        /// 작업지시(lv3): 고른 계획 줄(품목/설비)의 작업지시 중 계획표와 같은 창(조회일부터 14일 뒤까지 시작 또는 종료)에 걸친 계획의 것을 dataGrid3에 보인다 (null이면 비운다).
         /// tyn은 같은 계획에서 나뉜 다른 작업지시 수 (0보다 크면 출력 때 계획의 작업지시를 모두 출력).
         /// </summary>
         private void RefreshSheet_Ord(DataRow _nPlanRow)
@@ -663,7 +663,7 @@ namespace J3Main
             if (_nPlanRow == null)
                 return;
 
-            DateTime dtStart = this.dtpDate.DateTime.Date;
+            DateTime dtStart = new DateTime(int.Parse(this.this_year), int.Parse(this.this_month), int.Parse(this.this_day));
             string Sql = "SELECT a.midx, a.order_no, a.orderseq, CONCAT(a.order_no, '_L', a.orderseq) AS order_lot, a.order_dt,";
             Sql += " a.order_qty, a.order_state, a.confirm_yn, a.plan_midx, a.equip_code, e.equip_name,";
             Sql += " a.code, p.code1 AS pcode1, p.name AS pname, p.norm AS pnorm,";
@@ -671,13 +671,13 @@ namespace J3Main
             Sql += " FROM prod_order AS a";
             Sql += " INNER JOIN equip AS e ON a.equip_code = e.equip_code";
             Sql += " INNER JOIN product_m AS p ON a.code = p.code";
-            Sql += " WHERE a.code = @code AND a.equip_code = @equip AND a.order_dt BETWEEN @dt1 AND @dt2";
+            Sql += " WHERE a.code = @code AND a.equip_code = @equip AND a.plan_midx IN (SELECT pm.midx FROM prodplan_mmdd AS pm";
+            Sql += " WHERE pm.plandate BETWEEN @date1 AND @date2 OR pm.plandate_end BETWEEN @date1 AND @date2)";
             Sql += " ORDER BY a.order_dt, a.order_no, a.orderseq";
             this.m_dtTable3 = GVar.Db.GetDataTable(Sql, new DbParameter[] {
                 GVar.Db.CreateDbParameter("@code", GMod.ConvertToInt(_nPlanRow["code1"])),
                 GVar.Db.CreateDbParameter("@equip", GMod.ConvertToInt(_nPlanRow["equip_code"])),
-                GVar.Db.CreateDbParameter("@dt1", dtStart.ToString("yyyyMMdd") + "00"),
-                GVar.Db.CreateDbParameter("@dt2", dtStart.AddDays(13).ToString("yyyyMMdd") + "23") });
+                GVar.Db.CreateDbParameter("@date1", dtStart), GVar.Db.CreateDbParameter("@date2", dtStart.AddDays(14)) });
             this.dataGrid3.ItemsSource = this.m_dtTable3;
         }
 

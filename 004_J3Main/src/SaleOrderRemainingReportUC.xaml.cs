@@ -266,10 +266,10 @@ namespace J3Main {
 					strSQL += " INNER JOIN customer_category as cc1 on (c.cust_cate_code = cc1.code))";
 				}
 				if (this.cmbCustomerCategory2.SelectedIndex > 0) {
-					strSQL += " INNER JOIN customer_category as cc2 on (c.cust_cate2_code = cc2.code))";
+					strSQL += " INNER JOIN customer_category2 as cc2 on (c.cust_cate2_code = cc2.code))";
 				}
 				if (this.cmbCustomerCategory3.SelectedIndex > 0) {
-					strSQL += " INNER JOIN customer_category as cc3 on (c.cust_cate3_code = cc3.code))";
+					strSQL += " INNER JOIN customer_category3 as cc3 on (c.cust_cate3_code = cc3.code))";
 				}
 				if (this.cmbProductCategory.SelectedIndex > 0) {
 					strSQL += " INNER JOIN product_category as pc1 on (p.prod_cate_code = pc1.code))";
@@ -297,10 +297,10 @@ namespace J3Main {
 					strSQL += " INNER JOIN customer_category as cc1 on (c.cust_cate_code = cc1.code))";
 				}
 				if (this.cmbCustomerCategory2.SelectedIndex > 0) {
-					strSQL += " INNER JOIN customer_category as cc2 on (c.cust_cate2_code = cc2.code))";
+					strSQL += " INNER JOIN customer_category2 as cc2 on (c.cust_cate2_code = cc2.code))";
 				}
 				if (this.cmbCustomerCategory3.SelectedIndex > 0) {
-					strSQL += " INNER JOIN customer_category as cc3 on (c.cust_cate3_code = cc3.code))";
+					strSQL += " INNER JOIN customer_category3 as cc3 on (c.cust_cate3_code = cc3.code))";
 				}
 				if (this.cmbProductCategory.SelectedIndex > 0) {
 					strSQL += " INNER JOIN product_category as pc1 on (p.prod_cate_code = pc1.code))";

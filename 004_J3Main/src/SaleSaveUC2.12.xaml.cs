@@ -1206,12 +1206,12 @@ namespace J3Main
                     }
                     else //비고 master unit set
                     {
-                        // Header remarks are copied into every other line of that header; lines
-                        // other than seq 0 are then marked clean, so they are not saved again.
+                        // Header remarks are copied into every other line of that header; saved
+                        // lines (seq above 0) are then marked clean, so they are not saved again.
                         foreach (DataRow headerRow in m_dtTableDet.Select(String.Format("midx = {0} AND seq <> {1}", row["midx"], row["seq"])))
                         {
                             headerRow[e.Column.FieldName] = newValue;
-                            if ((int)headerRow["seq"] != 0) 
+                            if ((int)headerRow["seq"] > 0) 
                             {
                                 headerRow.AcceptChanges();
                             }

@@ -96,9 +96,10 @@ namespace J3Main.DbObject
 		/// 새 Row를 만들어 _insertPos 위치(범위 밖이면 끝)에 추가한다. Besides the key, number columns start at
 		/// 0, true/false columns at false and text columns empty, as the screens read them (a new line's seq is 0, its pcode 0); the table classes and
 		/// screens set back to NULL the fields a new line leaves open (SaleDetTable's tax fields, the slip
-		/// screens' quantities and prices). Where the DataTable's primary key is one number column and another
-		/// unsaved line already holds 0 (행삽입 above the trailing entry line), the new line takes one below the
-		/// smallest key: unsaved lines keep keys below 1, and the screens' DeleteDetail drops a key below 0 locally.
+		/// screens' quantities and prices). Where the DataTable's primary key ends in a number column (seq alone, or
+		/// midx and seq, whose midx the screen copies from the neighbour afterwards) and another unsaved line already
+		/// holds 0 there (행삽입 above the trailing entry line), the new line takes one below the smallest: unsaved
+		/// lines keep keys below 1, the save numbers them anew, and the screens' DeleteDetail drops a key below 0 locally.
 		/// </summary>
 		public virtual DataRow GetNewRow(DataTable _dtTable, int _insertPos)
 		{
@@ -114,8 +115,9 @@ namespace J3Main.DbObject
 					dtRow[column] = Convert.ChangeType(0, column.DataType);
 			}
 			DataColumn[] pk = _dtTable.PrimaryKey;
-			if (pk.Length == 1 && pk[0].DataType != typeof(string) && pk[0].DataType != typeof(bool) && dtRow[pk[0]] != DBNull.Value && _dtTable.Rows.Find(dtRow[pk[0]]) != null)
-				dtRow[pk[0]] = Convert.ChangeType(Math.Min(0L, Convert.ToInt64(_dtTable.Compute("MIN([" + pk[0].ColumnName + "])", string.Empty))) - 1, pk[0].DataType);
+			DataColumn seq = pk.Length == 0 ? null : pk[pk.Length - 1];
+			if (seq != null && seq.DataType != typeof(string) && seq.DataType != typeof(bool) && dtRow[seq] != DBNull.Value && _dtTable.Select("[" + seq.ColumnName + "] = " + dtRow[seq]).Length > 0)
+				dtRow[seq] = Convert.ChangeType(Math.Min(0L, Convert.ToInt64(_dtTable.Compute("MIN([" + seq.ColumnName + "])", string.Empty))) - 1, seq.DataType);
 			if (_insertPos < 0 || _insertPos >= _dtTable.Rows.Count)
 				_dtTable.Rows.Add(dtRow);
 			else
