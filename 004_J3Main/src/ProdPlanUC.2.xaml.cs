@@ -671,8 +671,9 @@ namespace J3Main
             Sql += " FROM prod_order AS a";
             Sql += " INNER JOIN equip AS e ON a.equip_code = e.equip_code";
             Sql += " INNER JOIN product_m AS p ON a.code = p.code";
-            Sql += " WHERE a.code = @code AND a.equip_code = @equip AND a.plan_midx IN (SELECT pm.midx FROM prodplan_mmdd AS pm";
-            Sql += " WHERE pm.plandate BETWEEN @date1 AND @date2 OR pm.plandate_end BETWEEN @date1 AND @date2)";
+            Sql += " INNER JOIN prodplan_mmdd AS pm ON a.plan_midx = pm.midx";
+            Sql += " WHERE pm.code1 = @code AND pm.equip_code = @equip";
+            Sql += " AND (pm.plandate BETWEEN @date1 AND @date2 OR pm.plandate_end BETWEEN @date1 AND @date2)";
             Sql += " ORDER BY a.order_dt, a.order_no, a.orderseq";
             this.m_dtTable3 = GVar.Db.GetDataTable(Sql, new DbParameter[] {
                 GVar.Db.CreateDbParameter("@code", GMod.ConvertToInt(_nPlanRow["code1"])),

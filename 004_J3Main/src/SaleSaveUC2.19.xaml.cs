@@ -558,8 +558,8 @@ namespace J3Main
 
 			nSeq = int.Parse(nRow["seq"].ToString());
 
-			// A seq of 0 marks the empty input row, which has no saved line to attach pallets to.
-			if (nSeq == 0)
+			// A seq of 0 or below marks an unsaved line, which has no saved line to attach pallets to.
+			if (nSeq <= 0)
 			{
 				MessageBox.Show("상품을 먼저 입력하여 주십시오.", "확인");
 				return;
@@ -781,7 +781,7 @@ namespace J3Main
 				foreach (DataRowView nView in dataGrid1.SelectedItems)
 				{
 					//마지막 줄은 선택 하지 않게 한다.
-					if (GMod.ConvertToInt(nView["seq"].ToString()) != 0)
+					if (GMod.ConvertToInt(nView["seq"].ToString()) > 0)
 					{
 						InsertExpiryDateWindow dlg = new InsertExpiryDateWindow();
 

@@ -637,9 +637,9 @@ namespace J3Main
 
             int nMidx = 0, nSeq = 0;
             nSeq = int.Parse(nRow["seq"].ToString());
-            // seq 0 means the line has not been saved yet, so there is nothing to attach batches
-            // to.
-            if (nSeq == 0)
+            // seq 0 or below means the line has not been saved yet, so there is nothing to attach
+            // batches to.
+            if (nSeq <= 0)
             {
                 MessageBox.Show("상품을 먼저 입력하여 주십시오.", "확인");
                 return;
@@ -979,7 +979,7 @@ namespace J3Main
 
             int nMidx = 0, nSeq = 0;
             nSeq = int.Parse(nRow["seq"].ToString());
-            if (nSeq == 0)
+            if (nSeq <= 0)
             {
                 MessageBox.Show("상품을 먼저 입력하여 주십시오.", "확인");
                 return;

@@ -192,10 +192,10 @@ namespace J3Main
 
             int iMidx = 0;
             int iRow_Cnt = 0;
-            // A seq of 0 marks a line that has no product saved yet, so there is nothing to attach
-            // trace numbers to.
+            // A seq of 0 or below marks a line that has no product saved yet, so there is nothing to
+            // attach trace numbers to.
             iRow_Cnt = Int32.Parse(nRow["seq"].ToString());
-            if (iRow_Cnt == 0)
+            if (iRow_Cnt <= 0)
             {
                 System.Windows.MessageBox.Show("상품을 먼저 입력하여 주십시오.", "확인");
                 return;

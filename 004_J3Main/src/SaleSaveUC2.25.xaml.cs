@@ -337,8 +337,8 @@ namespace J3Main
             int nSeq = 0;
 
             nSeq = int.Parse(nRow["seq"].ToString());
-            // A row with seq 0 has no saved product line yet, so lots cannot be attached to it.
-            if (nSeq == 0)
+            // A row with seq 0 or below has no saved product line yet, so lots cannot be attached to it.
+            if (nSeq <= 0)
             {
                 MessageBox.Show("상품을 먼저 입력하여 주십시오.", "확인");
                 return;

@@ -465,7 +465,8 @@ namespace J3Main {
                 prevMidx = (int)dr_mst["midx"];
                 newMstMode = 1;
             } else dr_mst = m_dtTableMst.Rows.Find(prevMidx);
-            _dtRowDet["seq"] = -1;
+            // A seq below every other line's (unsaved lines hold 0 and below) asks UpdateMidx for the next one.
+            _dtRowDet["seq"] = Math.Min(0, Convert.ToInt32(m_dtTableDet.Compute("MIN(seq)", string.Empty))) - 1;
             _dtRowDet["midx"] = prevMidx;
             // The move is not logged when the source slip's master is still new.
             m_dbDet.IsSkipLog = IsNewMaster(currMidx);

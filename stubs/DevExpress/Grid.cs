@@ -530,6 +530,8 @@ namespace DevExpress.Xpf.Grid
 		{
 			if (dataLock > 0) return;
 			if (filter) FilterRows();
+			// A row removed from the source leaves the selection too, as it does in DevExpress.
+			if (SelectedItems.Count > 0) SetSelection(SelectedItems.Cast<object>().Where(rows.Contains));
 			int h = View.FocusedRowHandle;
 			if (Shown.Count == 0) View.FocusedRowHandle = InvalidRowHandle;
 			else if (h == InvalidRowHandle) View.FocusedRowHandle = 0;

@@ -650,13 +650,17 @@ namespace J3Main.DbObject
 		}
 
 		/// <summary>
-		/// 포커스가 있는 행이 저장되지 않은 빈 행이면 지운다.
+		/// 포커스가 있는 행과 선택한 행 중 저장되지 않은 빈 행을 지운다 (끝의 입력용 빈 행은 포커스가 있을 때만).
 		/// </summary>
 		public void DeleteSelectedEmptyRows(DataTable _dtTable, MjWpfControls.MjDataGrid _grid)
 		{
-			DataRow row = _grid.GetDataRow(_grid.View.FocusedRowHandle);
-			if (row != null && row.RowState == DataRowState.Added)
-				_dtTable.Rows.Remove(row);
+			List<DataRow> rows = new List<DataRow> { _grid.GetDataRow(_grid.View.FocusedRowHandle) };
+			foreach (int handle in _grid.GetSelectedRowHandles())
+				if (_grid.GetDataRow(handle) != _dtTable.Rows[_dtTable.Rows.Count - 1])
+					rows.Add(_grid.GetDataRow(handle));
+			foreach (DataRow row in rows)
+				if (row != null && row.RowState == DataRowState.Added)
+					_dtTable.Rows.Remove(row);
 		}
 
 		/// <summary>
