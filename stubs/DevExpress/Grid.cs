@@ -531,7 +531,7 @@ namespace DevExpress.Xpf.Grid
 			if (dataLock > 0) return;
 			if (filter) FilterRows();
 			// A row removed from the source leaves the selection too, as it does in DevExpress.
-			if (SelectedItems.Count > 0) SetSelection(SelectedItems.Cast<object>().Where(rows.Contains));
+			if (filter && SelectedItems.Cast<object>().Any(RemovedRow)) SetSelection(SelectedItems.Cast<object>().Where(o => !RemovedRow(o)));
 			int h = View.FocusedRowHandle;
 			if (Shown.Count == 0) View.FocusedRowHandle = InvalidRowHandle;
 			else if (h == InvalidRowHandle) View.FocusedRowHandle = 0;
@@ -539,6 +539,7 @@ namespace DevExpress.Xpf.Grid
 			SyncFocus();
 			ShowChanges();
 		}
+		bool RemovedRow(object row) => row is DataRowView v ? v.Row.RowState == DataRowState.Detached || v.Row.RowState == DataRowState.Deleted : !rows.Contains(row);
 		// What a change shows is shown anew once, after it: the changed rows' cells (an unbound cell asks CustomUnboundColumnData again),
 		// the rows a filter shows and the total row.
 		readonly HashSet<object> changedRows = new HashSet<object>();
