@@ -139,7 +139,7 @@ namespace J3Main
 				// Setting seq below every other line's (unsaved lines hold 0 and below) marks the line as
 				// unnumbered; UpdateMidx assigns the real seq under the target slip and returns it through
 				// newSeq, so these three assignments must happen before that call.
-				_dtRowDet["seq"] = Math.Min(0, Convert.ToInt32(m_dtTableDet.Compute("MIN(seq)", string.Empty))) - 1;
+				_dtRowDet["seq"] = DbObject.TableBase.GetKeyBelowAll(m_dtTableDet, "seq");
 				_dtRowDet["midx"] = targetMidx;
 				_dtRowDet["data_updater"] = GVar.LoginUser.UserCode;
 				// The source header is copied into a detached clone and its midx and dealdate

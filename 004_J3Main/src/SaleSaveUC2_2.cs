@@ -466,7 +466,7 @@ namespace J3Main {
                 newMstMode = 1;
             } else dr_mst = m_dtTableMst.Rows.Find(prevMidx);
             // A seq below every other line's (unsaved lines hold 0 and below) asks UpdateMidx for the next one.
-            _dtRowDet["seq"] = Math.Min(0, Convert.ToInt32(m_dtTableDet.Compute("MIN(seq)", string.Empty))) - 1;
+            _dtRowDet["seq"] = DbObject.TableBase.GetKeyBelowAll(m_dtTableDet, "seq");
             _dtRowDet["midx"] = prevMidx;
             // The move is not logged when the source slip's master is still new.
             m_dbDet.IsSkipLog = IsNewMaster(currMidx);

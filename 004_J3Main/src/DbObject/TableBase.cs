@@ -117,12 +117,20 @@ namespace J3Main.DbObject
 			DataColumn[] pk = _dtTable.PrimaryKey;
 			DataColumn seq = pk.Length == 0 ? null : pk[pk.Length - 1];
 			if (seq != null && seq.DataType != typeof(string) && seq.DataType != typeof(bool) && dtRow[seq] != DBNull.Value && _dtTable.Select("[" + seq.ColumnName + "] = " + dtRow[seq]).Length > 0)
-				dtRow[seq] = Convert.ChangeType(Math.Min(0L, Convert.ToInt64(_dtTable.Compute("MIN([" + seq.ColumnName + "])", string.Empty))) - 1, seq.DataType);
+				dtRow[seq] = Convert.ChangeType(GetKeyBelowAll(_dtTable, seq.ColumnName), seq.DataType);
 			if (_insertPos < 0 || _insertPos >= _dtTable.Rows.Count)
 				_dtTable.Rows.Add(dtRow);
 			else
 				_dtTable.Rows.InsertAt(dtRow, _insertPos);
 			return dtRow;
+		}
+
+		/// <summary>
+		/// 저장되지 않은 행의 번호 키: _column의 가장 작은 값과 0보다 하나 작은 값 (행이 하나 이상 있을 때)
+		/// </summary>
+		public static long GetKeyBelowAll(DataTable _dtTable, string _column)
+		{
+			return Math.Min(0L, Convert.ToInt64(_dtTable.Compute("MIN([" + _column + "])", string.Empty))) - 1;
 		}
 		#endregion
 
@@ -655,9 +663,9 @@ namespace J3Main.DbObject
 		public void DeleteSelectedEmptyRows(DataTable _dtTable, MjWpfControls.MjDataGrid _grid)
 		{
 			List<DataRow> rows = new List<DataRow> { _grid.GetDataRow(_grid.View.FocusedRowHandle) };
-			foreach (int handle in _grid.GetSelectedRowHandles())
-				if (_grid.GetDataRow(handle) != _dtTable.Rows[_dtTable.Rows.Count - 1])
-					rows.Add(_grid.GetDataRow(handle));
+			foreach (DataRow row in _grid.GetSelectedRowHandles().Select(_grid.GetDataRow))
+				if (row != _dtTable.Rows[_dtTable.Rows.Count - 1])
+					rows.Add(row);
 			foreach (DataRow row in rows)
 				if (row != null && row.RowState == DataRowState.Added)
 					_dtTable.Rows.Remove(row);
