@@ -403,7 +403,7 @@ namespace J3Main {
                 if (nRow == null) {
                     return;
                 }
-                if (int.Parse(nRow.Row["seq"].ToString()) == 0) {
+                if (int.Parse(nRow.Row["seq"].ToString()) <= 0) {
                     return;
                 }
                 ReceivingChange_Allalor(nRow.Row);

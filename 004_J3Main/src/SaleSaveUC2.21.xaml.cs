@@ -258,9 +258,9 @@ namespace J3Main
 
                         int tidx = 0;
                         int tseq = 0;
-                        // A line already saved has midx and a non-zero seq; those keys are passed
+                        // A line already saved has midx and a seq above 0; those keys are passed
                         // so the trace record links to it.
-                        if (tag != null && !string.IsNullOrEmpty(tag["midx"].ToString()) && tag["seq"].ToString() != "0")
+                        if (tag != null && !string.IsNullOrEmpty(tag["midx"].ToString()) && int.Parse(tag["seq"].ToString()) > 0)
                         {
                             //수정일 때, DB에서 가져옴.
                             tidx = int.Parse(tag["midx"].ToString());

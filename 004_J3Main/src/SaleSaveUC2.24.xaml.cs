@@ -131,11 +131,11 @@ namespace J3Main
                     int iMidx = 0;
                     int iRow_Cnt = 0;
                     sVal = string.Empty;
-                    // midx and seq are parsed only when the row has a midx and a nonzero seq;
+                    // midx and seq are parsed only when the row has a midx and a seq above 0;
                     // otherwise 0 and 0 go to Animal_Trace_In.
                     if (_nRow != null
                         && (_nRow["midx"].ToString() != "" && _nRow["midx"].ToString() != null)
-                        && _nRow["seq"].ToString() != "0")
+                        && Int32.Parse(_nRow["seq"].ToString()) > 0)
                     {
                         iMidx = Int32.Parse(_nRow["midx"].ToString());
                         iRow_Cnt = Int32.Parse(_nRow["seq"].ToString());

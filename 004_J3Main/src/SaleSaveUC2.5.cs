@@ -407,10 +407,10 @@ namespace J3Main
                         dataGrid1.SetCellValue(tableView1.FocusedRowHandle, col_pname, sel_dataRow["pname"].ToString());
 
 
-                        // For lines not yet saved (empty midx or seq "0"), m and s stay 0 and the
+                        // For lines not yet saved (empty midx or seq 0 or below), m and s stay 0 and the
                         // insert gets no slip key.
                         var m = 0; var s = 0;
-                        if (row != null && !String.IsNullOrEmpty(row["midx"].ToString()) && row["seq"].ToString() != "0")
+                        if (row != null && !String.IsNullOrEmpty(row["midx"].ToString()) && int.Parse(row["seq"].ToString()) > 0)
                         {
                             m = int.Parse(row["midx"].ToString());
                             s = int.Parse(row["seq"].ToString());

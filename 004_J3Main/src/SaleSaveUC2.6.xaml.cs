@@ -319,9 +319,9 @@ namespace J3Main
 
             DataRowView selectedrow = (DataRowView)dataGrid1.GetFocusedRow();
 
-            // When the blank last row (seq 0) is focused and this setting is on, the
-            // second-to-last visible row, the last real line, is used instead.
-            if (selectedrow != null && (int)selectedrow.Row["seq"] == 0 &&
+            // When an unsaved line (seq 0 or below, such as the blank last row) is focused and this
+            // setting is on, the second-to-last visible row, the last real line, is used instead.
+            if (selectedrow != null && (int)selectedrow.Row["seq"] <= 0 &&
                 m_cfgForm.GetValue("마지막행(빈칸) 선택 시 마지막 거래일자로 명세서 발행", "False") == "True")
             {
                 selectedrow = (DataRowView)dataGrid1.GetRow(dataGrid1.VisibleRowCount - 2);

@@ -522,23 +522,33 @@ namespace DevExpress.Xpf.Grid
 		void OnListChanged(object sender, ListChangedEventArgs e)
 		{
 			bool changed = e.ListChangedType == ListChangedType.ItemChanged;
+			rowsRemoved |= e.ListChangedType == ListChangedType.ItemDeleted;
 			if (changed && e.NewIndex >= 0 && e.NewIndex < rows.Count) ShowChanges(rows[e.NewIndex], FiltersRows);
 			OnRowsChanged(!changed);
 		}
-		void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnRowsChanged();
+		void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			rowsRemoved |= e.Action == NotifyCollectionChangedAction.Remove;
+			OnRowsChanged();
+		}
 		void OnRowsChanged(bool filter = true)
 		{
 			if (dataLock > 0) return;
 			if (filter) FilterRows();
 			// A row removed from the source leaves the selection too, as it does in DevExpress.
 			if (filter && SelectedItems.Cast<object>().Any(RemovedRow)) SetSelection(SelectedItems.Cast<object>().Where(o => !RemovedRow(o)));
+			// Where rows were removed, the focus the grid moves on from them takes no selection along (OnCurrentItemChanged).
+			keepSelection = rowsRemoved;
+			rowsRemoved = false;
 			int h = View.FocusedRowHandle;
 			if (Shown.Count == 0) View.FocusedRowHandle = InvalidRowHandle;
 			else if (h == InvalidRowHandle) View.FocusedRowHandle = 0;
 			else if (h >= Shown.Count) View.FocusedRowHandle = Shown.Count - 1;
 			SyncFocus();
+			keepSelection = false;
 			ShowChanges();
 		}
+		bool rowsRemoved, keepSelection;
 		bool RemovedRow(object row) => row is DataRowView v ? v.Row.RowState == DataRowState.Detached || v.Row.RowState == DataRowState.Deleted : !rows.Contains(row);
 		// What a change shows is shown anew once, after it: the changed rows' cells (an unbound cell asks CustomUnboundColumnData again),
 		// the rows a filter shows and the total row.
@@ -675,8 +685,10 @@ namespace DevExpress.Xpf.Grid
 		{
 			int h = FindRow(newItem), f = View.FocusedRowHandle;
 			if (newItem != null ? h != f : IsValidRowHandle(f)) View.FocusedRowHandle = h;
-			// Where several rows are selectable, the table's clicks and keys select; a move made in code takes a selection of one row (or none) along.
-			bool follow = !MultiRow || !showingFocus && SelectedItems.Count <= 1;
+			// Where several rows are selectable, the table's clicks and keys select; a move made in code takes a selection of one row (or none) along,
+			// but not the move the grid itself makes off removed rows (the screen's own moves from the handlers below follow again).
+			bool follow = !MultiRow || !showingFocus && !keepSelection && SelectedItems.Count <= 1;
+			keepSelection = false;
 			if (selectionLock == 0 && !CellSelect && follow) SetSelection(newItem == null ? new object[0] : new[] { newItem });
 			// A handler that reloads its own grid (PrefPanel_24_DB's RefreshData sets ItemsSource) moves the current row again: that move is not raised anew.
 			if (currentItemLock > 0) return;
