@@ -572,8 +572,8 @@ namespace J3Main {
                         {
                             Animal_No = sel_dataRow["animal_no"].ToString();
                             dataGrid1.SetCellValue(tableView1.FocusedRowHandle, col_qty, double.Parse(sel_dataRow["qty"].ToString()));
-                            // midx and seq stay 0 for a line that has not been saved yet (seq 0 or below),
-                            // and the trace records are then written with slip 0/0.
+                            // midx and seq stay 0 for a line that has not been saved yet, and the
+                            // trace records are then written with slip 0/0.
                             if (curRow != null && !string.IsNullOrEmpty(curRow["midx"].ToString()) && int.Parse(curRow["seq"].ToString()) > 0)
                             {
                                 midx = int.Parse(curRow["midx"].ToString());

@@ -534,18 +534,21 @@ namespace DevExpress.Xpf.Grid
 		void OnRowsChanged(bool filter = true)
 		{
 			if (dataLock > 0) return;
-			if (filter) FilterRows();
-			// A row removed from the source leaves the selection too, as it does in DevExpress.
-			if (filter && SelectedItems.Cast<object>().Any(RemovedRow)) SetSelection(SelectedItems.Cast<object>().Where(o => !RemovedRow(o)));
-			// Where rows were removed, the focus the grid moves on from them takes no selection along (OnCurrentItemChanged).
-			keepSelection = rowsRemoved;
-			rowsRemoved = false;
-			int h = View.FocusedRowHandle;
-			if (Shown.Count == 0) View.FocusedRowHandle = InvalidRowHandle;
-			else if (h == InvalidRowHandle) View.FocusedRowHandle = 0;
-			else if (h >= Shown.Count) View.FocusedRowHandle = Shown.Count - 1;
-			SyncFocus();
-			keepSelection = false;
+			try
+			{
+				if (filter) FilterRows();
+				// A row removed from the source leaves the selection too, as it does in DevExpress.
+				if (filter && SelectedItems.Cast<object>().Any(RemovedRow)) SetSelection(SelectedItems.Cast<object>().Where(o => !RemovedRow(o)));
+				// Where rows were removed, the focus the grid moves on from them takes no selection along (OnCurrentItemChanged).
+				keepSelection = rowsRemoved;
+				rowsRemoved = false;
+				int h = View.FocusedRowHandle;
+				if (Shown.Count == 0) View.FocusedRowHandle = InvalidRowHandle;
+				else if (h == InvalidRowHandle) View.FocusedRowHandle = 0;
+				else if (h >= Shown.Count) View.FocusedRowHandle = Shown.Count - 1;
+				SyncFocus();
+			}
+			finally { rowsRemoved = keepSelection = false; }
 			ShowChanges();
 		}
 		bool rowsRemoved, keepSelection;
