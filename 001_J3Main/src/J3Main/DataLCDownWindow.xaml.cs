@@ -128,9 +128,19 @@ namespace J3Main
                     this.Cursor = Cursors.Wait;
 
                     // The extraction runs synchronously on the UI thread, so the wait dialog and
-                    // cursor only change once the call returns; an exception here skips win.Close
-                    // and the cursor reset.
-                    ExtractZipFile(dlg.FileName, string.Empty, this.txtDBPath.Text); 
+                    // cursor only change once the call returns; an exception here closes the wait
+                    // dialog, resets the cursor and is reported to the user.
+                    try
+                    {
+                        ExtractZipFile(dlg.FileName, string.Empty, this.txtDBPath.Text); 
+                    }
+                    catch (Exception ex)
+                    {
+                        win.Close();
+                        this.Cursor = Cursors.Arrow;
+                        MsgBox.ShowInformation(this, ex.Message, "");
+                        return;
+                    }
 
                     win.Close();
                     this.Cursor = Cursors.Arrow;
@@ -272,7 +282,17 @@ namespace J3Main
                             }
 
                             // 실제 압축 해제부분
-                            ExtractZipFile(this.txtBackupPath.Text + standardFile, string.Empty, this.txtDBPath.Text);  
+                            try
+                            {
+                                ExtractZipFile(this.txtBackupPath.Text + standardFile, string.Empty, this.txtDBPath.Text);  
+                            }
+                            catch (Exception ex)
+                            {
+                                this.Cursor = Cursors.Arrow;
+                                MsgBox.ShowInformation(this, "데이터 가져오기를 실패하였습니다.\n" + ex.Message, ApplicationDetails.ProductName);
+                                Close();
+                                return;
+                            }
                         }
 
                         this.Cursor = Cursors.Arrow;
