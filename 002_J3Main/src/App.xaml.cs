@@ -91,7 +91,12 @@ namespace J3Main
             }
             OffSync.AutoSyncSendMsg("OffLine STEP - 4", true);
 
-            IsLoginOk(_userName);
+            if (!IsLoginOk(_userName))
+            {
+                OffSync.AutoSyncSendMsg("로그인 실패로 인한 종료", true);
+                Shutdown();
+                return;
+            }
             OffSync.AutoSyncSendMsg("OffLine STEP - 5", true);
             // Fields 4 and 5 go through Convert.ToBoolean, which accepts "true" or "false" in any
             // letter case and throws on any other text.
