@@ -373,9 +373,9 @@ namespace J3Main
             // storehouse code 1 to exist, or the constraint cannot be created.
             m_db.AddColumn(false, "customers", "scode", "INT", false, "1", "관할창고");
 
-            // With ON DELETE CASCADE, deleting a storehouse also deletes every customer whose
+            // With ON DELETE NO ACTION, a storehouse cannot be deleted while any customer's
             // scode points to it.
-            sql = " ALTER TABLE `customers` ADD CONSTRAINT `fk_customers__scode` FOREIGN KEY (`scode`) REFERENCES `storehouses` (`code`) ON UPDATE CASCADE ON DELETE CASCADE";
+            sql = " ALTER TABLE `customers` ADD CONSTRAINT `fk_customers__scode` FOREIGN KEY (`scode`) REFERENCES `storehouses` (`code`) ON UPDATE CASCADE ON DELETE NO ACTION";
             m_db.ExecuteNonQuery(sql);
             #endregion
 
