@@ -732,7 +732,7 @@ namespace J3Main
                 m_listQueryMissInsert.Clear();
                 //삽입을 하기위한 테이블 조회
                 string sQueryInsert = string.Empty;
-                System.Type[] N_typeList = new Type[] { typeof(long), typeof(int), typeof(Int16), typeof(sbyte), typeof(double), typeof(byte) };
+                System.Type[] N_typeList = new Type[] { typeof(long), typeof(int), typeof(Int16), typeof(sbyte), typeof(double), typeof(byte), typeof(decimal), typeof(float) };
                 System.Type S_typeList = typeof(string);
                 System.Type[] B_typeList = new Type[] { typeof(bool), typeof(System.Boolean) };
                 System.Type D_typeList = typeof(DateTime);
@@ -919,6 +919,8 @@ namespace J3Main
                                 if (count > 0)
                                 {
                                     sbSqlCol = new StringBuilder();
+                                    m_dbOff.ExecuteNonQuerySilent(string.Format("DELETE FROM {0} WHERE {1}", _sTable, _sKey + " = " + sPKeyVal));
+                                    m_dbOff.ExecuteNonQuerySilent(sSql1);
                                 }
                                 else
                                 {
