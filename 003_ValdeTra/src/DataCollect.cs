@@ -130,8 +130,7 @@ namespace ValdeTra
 			// yesterday to today.
 			int days = -1;
 			str = "SELECT optvalue FROM options AS a WHERE a.optname = 'MES자동수집기간'";
-			// Unlike SetRepairTime there is no try here, so a value that does not parse throws out
-			// of the collection loop.
+			// A stored value that does not parse keeps the default of -1.
 			DataTable dataTable = GVar.Db.GetDataTable(str, true, true);
 			if (dataTable != null)
 			{
@@ -143,7 +142,10 @@ namespace ValdeTra
 				}
 				else
 				{
-					days = int.Parse(dataTable.Rows[0]["optvalue"].ToString());
+					if (!int.TryParse(dataTable.Rows[0]["optvalue"].ToString(), out days))
+					{
+						days = -1;
+					}
 					dataTable = null;
 				}
 			}
@@ -356,6 +358,10 @@ namespace ValdeTra
 			double num = 0.0;
 			SetProdTable();
 			SetCustTable();
+			if (m_dtTable_Prod == null || m_dtTable_Cust == null)
+			{
+				return;
+			}
             //임시 테이블에서의 행수 만큼 반복
 			for (nCol = 0; nCol < _dtTable.Rows.Count; nCol++)
 			{
