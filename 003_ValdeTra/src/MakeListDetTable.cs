@@ -283,21 +283,21 @@ namespace ValdeTra
             else
             {
                 // When the item key changes, the old quantity is reversed in full and the new
-                // quantity applied in full. Unlike the same-item path, this path uses raw qty
-                // without subtracting recyleqty.
+                // quantity applied in full. Like the same-item path, this path subtracts
+                // recyleqty from qty.
                 if (m_BomMode == BomMode.D)
                 {
                     //-- 변경전 품목 수량 원복
-                    StockCurrentTable.UpdateQty(m_db, opcode, oqty, oscode, oocode, false);
+                    StockCurrentTable.UpdateQty(m_db, opcode, oqty - orecyleqty, oscode, oocode, false);
                     //-- 변경후 품목 수량 차감
-                    StockCurrentTable.UpdateQty(m_db, pcode, qty * -1, scode, ocode, false);
+                    StockCurrentTable.UpdateQty(m_db, pcode, (qty - recyleqty) * -1, scode, ocode, false);
                 }
                 else
                 {
                     //-- 변경전 품목 수량 원복
-                    StockCurrentTable.UpdateQty(m_db, opcode, oqty * -1, oscode, oocode, false);
+                    StockCurrentTable.UpdateQty(m_db, opcode, (oqty - orecyleqty) * -1, oscode, oocode, false);
                     //-- 변경후 품목 수량 차감
-                    StockCurrentTable.UpdateQty(m_db, pcode, qty, scode, ocode, false);
+                    StockCurrentTable.UpdateQty(m_db, pcode, qty - recyleqty, scode, ocode, false);
                 }
             }
 
@@ -371,7 +371,7 @@ namespace ValdeTra
                 query += " AND seq =" + _detSeq;
 
                 foreach (DataRow dr in GVar.Db.GetDataTable(query, true, true).Rows)
-                { MjLotStockTable.DBUpdateJego(GVar.Db, dr["mj_lot_midx"].ToString(), -1 * GMod.ConvertToInt(dr["qty"])); }
+                { MjLotStockTable.DBUpdateJego(GVar.Db, dr["mj_lot_midx"].ToString(), -1 * Convert.ToDouble(dr["qty"])); }
             }
 
             //-- 행 삭제
