@@ -175,12 +175,12 @@ namespace ValdeTra
 			int iSCode = (int)dtrow["scode"];
 			int iOCode = (int)dtrow["ocode"];
 
-			// For IN mode, stock gains qty minus bad qty, rounded to a whole number. For example
-			// qty 10.6 and badqty 0.2 give 10.4, which adds 10. Recycle qty is not counted here.
+			// For IN mode, stock gains qty minus bad qty. For example
+			// qty 10.6 and badqty 0.2 give 10.4, which adds 10.4. Recycle qty is not counted here.
 			double dTargetQty = (double)dtrow["qty"];
 			double dBadQty = (double)dtrow["badqty"];
 			double dRecyleQty = (double)dtrow["recyleqty"];
-			double dRealQty = Math.Round(dTargetQty - dBadQty, MidpointRounding.AwayFromZero);
+			double dRealQty = dTargetQty - dBadQty;
 
 			// 제품 취급여부 확인 및 설정
 			ProductTable.GetSetYn(iPCode);
@@ -329,18 +329,18 @@ namespace ValdeTra
 				}
 				else
 				{
-					StockCurrentTable.UpdateQty(m_db, iNewPCode, dNewTargetQty * -1, iNewSCode, iNewOCode, false, false, -1, -1, -1);
-					UpdateMakeOrdMqty(iMakeOrdMidx, iMakeOrdSeq, dNewTargetQty * -1);
+					StockCurrentTable.UpdateQty(m_db, iNewPCode, dGabQty * -1, iNewSCode, iNewOCode, false, false, -1, -1, -1);
+					UpdateMakeOrdMqty(iMakeOrdMidx, iMakeOrdSeq, dGabQty * -1);
 				}
 			}
 			else
 			{
 				// When the product, store or ocode changed, the old entry is fully reversed and
-				// the new one applied. Here recycle qty is included.
+				// the new one applied. Recycle qty is not counted, as in InsertRow.
 				if (m_BomMode == BomMode.IN)
 				{
-					StockCurrentTable.UpdateQty(m_db, iPCode, (dTargetQty - dBadQty + dRecyleQty) * -1, iSCode, iOCode, false, false, -1, -1, -1);
-					StockCurrentTable.UpdateQty(m_db, iNewPCode, dNewTargetQty - dNewBadQty + dNewRecyleQty, iNewSCode, iNewOCode, false, false, -1, -1, -1);
+					StockCurrentTable.UpdateQty(m_db, iPCode, (dTargetQty - dBadQty) * -1, iSCode, iOCode, false, false, -1, -1, -1);
+					StockCurrentTable.UpdateQty(m_db, iNewPCode, dNewTargetQty - dNewBadQty, iNewSCode, iNewOCode, false, false, -1, -1, -1);
 				}
 				else
 				{
@@ -381,7 +381,7 @@ namespace ValdeTra
 						MjLotStockTable.DBUpdateMain(m_db, (int)MjLotStockTable.EN_IN_TYPE.CUS_MakeProdExp, _dtRow, dtExpMainRow, sExpDealDate);
 					}
 				}
-				else
+				else if (_dtRow["lot_code"].ToString() != string.Empty)
 				{
 					//없으면 추가
 					MjLotStockTable.DBInsertMain(m_db, (int)MjLotStockTable.EN_IN_TYPE.CUS_MakeProdExp, _dtRow);
