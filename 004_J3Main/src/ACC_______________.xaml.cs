@@ -226,6 +226,11 @@ namespace J3Main
                 }
             }
 
+            if (cmbDealType.SelectedIndex > 0)
+            {
+                strSQL += " AND a.dealtype = " + GMod.ConvertToInt(cmbDealType.SelectedValue);
+            }
+
             // ORDER BY applies to the whole union, and the later balance passes depend on rows of
             // one customer being contiguous and in date order.
             if (cmbOrderBY.SelectedIndex == 0)
@@ -747,9 +752,9 @@ namespace J3Main
 
             Cursor = Cursors.Arrow;
 
-            // Any empty result stops here, before subtotal rows are added, so the balance passes
-            // never run on an empty table.
-            if (m_dtTable2_1 == null || m_dtTable2_2 == null || m_dtTable2_1.Rows.Count == 0 || m_dtTable2_2.Rows.Count == 0)
+            // Any empty result stops here, except the opening table in a transaction staff search,
+            // before subtotal rows are added, so the balance passes never run on an empty table.
+            if (m_dtTable2_1 == null || m_dtTable2_2 == null || m_dtTable2_1.Rows.Count == 0 || (m_dtTable2_2.Rows.Count == 0 && !(CmbUserType.SelectedIndex == 1 && fbEmployees.Code != "")))
             {
                 FloatMsg.Show(J3Main.Properties.Resources.MSG_ROWS_ZERO, false, 1000);
                 return;
