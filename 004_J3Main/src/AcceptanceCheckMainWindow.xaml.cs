@@ -238,11 +238,9 @@ namespace J3Main
             {
                 bool _bisChange = false;
 
-                // The pivot is changed and the new row's form is built before the change check
-                // below runs.
-                m_iPivot -= 1;
+                // The change check below runs on the form now on screen, before the pivot is
+                // changed and the previous row's form is built.
                 DataRow _nRow = GetCurrentRow();
-                AcceptanceView(_nRow);
 
                 object _objDTCheck = _nRow["accept_code"];
 
@@ -313,8 +311,13 @@ namespace J3Main
 
                 if (_bisChange)
                 {
-                    MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011);
+                    if (MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011) == MessageBoxResult.No)
+                    {
+                        return;
+                    }
                 }
+                m_iPivot -= 1;
+                AcceptanceView(GetCurrentRow());
                 return;
             }
         }
@@ -332,9 +335,9 @@ namespace J3Main
                 // The prompt comes only for a row in the Modified state whose accept_ins_midx
                 // converts to zero or less. A row with a positive accept_ins_midx moves on without
                 // asking.
-                if (m_dtTable.Rows[m_iPivot].RowState == DataRowState.Modified)
+                if (GetCurrentRow().RowState == DataRowState.Modified)
                 {
-                    if (GMod.ConvertToInt(m_dtTable.Rows[m_iPivot]["accept_ins_midx"]) <= 0)
+                    if (GMod.ConvertToInt(GetCurrentRow()["accept_ins_midx"]) <= 0)
                     {
                         // Answering No keeps the pivot and the current form unchanged. Any other
                         // answer moves on, and the entries are not saved.
