@@ -175,7 +175,6 @@ namespace J3Main
 
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            dataGrid1.ExportToExcel();
             GMod.ExportToExcel(dataGrid1);
         }
 
