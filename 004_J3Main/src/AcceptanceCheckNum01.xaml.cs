@@ -243,9 +243,8 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjWpfControls.MjNumericBox txtTextBox = (MjWpfControls.MjNumericBox)this.FindName(sTextBox);
-            // The "#,###.#" format keeps one decimal and drops zero. For example 1234.56 shows as
-            // "1,234.6" and 0 shows as an empty box.
-            txtTextBox.Text = string.Format("{0:#,###.#}", GMod.ConvertToDouble(sValue));
+            // The format keeps the stored decimals, so 1234.56 shows as "1,234.56".
+            txtTextBox.Text = string.Format("{0:#,##0.##########}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
@@ -261,6 +260,7 @@ namespace J3Main
         /// </summary>
         public void SaveData()
         {
+            object[] first = null;
             for (int i = 0; i < m_Cnt; i++)
             {
                 // AssignData also sets m_saveMode for this sample, based on whether its detail row
@@ -286,7 +286,13 @@ namespace J3Main
                     System.Windows.MessageBox.Show(Properties.Resources.MSG_SAVE_FAIL);
                     return;
                 }
+                if (i == 0)
+                    first = m_dtTable.Rows[0].ItemArray;
+                else if (i < m_dtTable.Rows.Count)
+                    m_dtTable.Rows[i].ItemArray = m_dtTable.Rows[0].ItemArray;
             }
+            m_dtTable.Rows[0].ItemArray = first;
+            m_dtTable.AcceptChanges();
 
             //최초저장시 수정 or 추가로 전환
             if (m_saveMode == SaveMode.ADDNEW)
@@ -360,8 +366,9 @@ namespace J3Main
                 TableBase.ChangedAssign(curRow, "judg_after_check", chkAfterY.IsChecked.Value ? 1 : 0);
                 TableBase.ChangedAssign(curRow, "judg_cas_hazard", chkGasY.IsChecked.Value ? 1 : 0);
                 TableBase.ChangedAssign(curRow, "publisher", this.txtPublisher.Text);
-                // pubdate is set to the save time, not to the text in txtPubDate.
-                TableBase.ChangedAssign(curRow, "pubdate", DateTime.Now);
+                // pubdate comes from txtPubDate, or the save time when that text is not a date.
+                DateTime dtPub;
+                TableBase.ChangedAssign(curRow, "pubdate", DateTime.TryParse(this.txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now);
                 TableBase.ChangedAssign(curRow, "pubnum", this.txtPubNum.Text);
                 TableBase.ChangedAssign(curRow, "result", chkResultY.IsChecked.Value ? 1 : 0);
             }
@@ -400,8 +407,9 @@ namespace J3Main
                     if ((bool)da["judg_heat_over"] != chkOverY.IsChecked.Value) return true;
                     if ((bool)da["judg_after_check"] != chkAfterY.IsChecked.Value) return true;
                     if ((bool)da["judg_cas_hazard"] != chkGasY.IsChecked.Value) return true;
-                    // Of the publisher fields, only the publisher name is compared here.
+                    // Of the publisher fields, the publisher name and number are compared here.
                     if (da["publisher"].ToString() != this.txtPublisher.Text) return true;
+                    if (da["pubnum"].ToString() != this.txtPubNum.Text) return true;
                     if ((bool)da["result"] != chkResultY.IsChecked.Value) return true;
                 }
                 if ((bool)da["appearance_check"] != ((CheckBox)this.FindName("chkAppear" + i.ToString() + "Y")).IsChecked.Value) return true;
