@@ -251,9 +251,8 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             var txtBox = this.FindName(sTextBox) as MjWpfControls.MjNumericBox;
-            // The "#,###.#" format shows one decimal place and shows zero as an empty string. For
-            // example, 1234.56 becomes "1,234.6", which is shorter than DecimalPlaces may allow.
-            txtBox.Text = string.Format("{0:#,###.#}",GMod.ConvertToDouble(sValue));
+            // The format keeps the stored decimals, so 1234.56 shows as "1,234.56".
+            txtBox.Text = string.Format("{0:#,##0.##########}",GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
@@ -374,8 +373,9 @@ namespace J3Main
 
             nRow_Mst["mineralwool_check"] = GetCheckBoxValue("chkMineralWool");
             nRow_Mst["publisher"] = txtPublisher.Text;
-            // The certificate date is saved as the current time, not the text in txtPubDate.
-            nRow_Mst["pubdate"] = System.DateTime.Now;
+            // The certificate date comes from txtPubDate, or the current time when that text is not a date.
+            DateTime dtPub;
+            nRow_Mst["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             nRow_Mst["pubnum"] = txtPubNum.Text;
 
             nRow_Mst["result"] = (chkResultY.IsChecked.Value) ? 1 : 0;
@@ -415,7 +415,7 @@ namespace J3Main
                     if ((bool)nRow2["judg_hotshrink"] != chkHotShrinkY.IsChecked.Value) { return true; }
                     if ((bool)nRow2["mineralwool_check"] != chkMineralWoolY.IsChecked.Value) { return true; }
                     if (nRow2["publisher"].ToString() != txtPublisher.Text) { return true; }
-
+                    if (nRow2["pubnum"].ToString() != txtPubNum.Text) { return true; }
                     if ((bool)nRow2["result"] != chkResultY.IsChecked.Value) { return true; }
                 }
 
