@@ -246,9 +246,10 @@ namespace J3Main
 		{
 			MjWpfControls.MjNumericBox txt = (MjWpfControls.MjNumericBox)this.FindName(sTextBox);
 
-			// "#,###" uses thousands separators and no decimals. For example, 1234.5 shows as
-			// "1,235", and 0 shows as an empty string.
-			txt.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+			// "#,###" uses thousands separators, and up to the box's DecimalPlaces decimals are
+			// kept. For example, 1234.5 shows as "1,234.5", and 0 shows as an empty string.
+			string sDec = (txt.DecimalPlaces > 0) ? "." + new string('#', txt.DecimalPlaces) : "";
+			txt.Text = string.Format("{0:#,###" + sDec + "}", GMod.ConvertToDouble(sValue));
 		}
 
 		private double GetTextBoxValue(string sTextBox)
@@ -385,7 +386,8 @@ namespace J3Main
 			row["judg_elongation_num"] = (this.chkElongationY.IsChecked.Value) ? 1 : 0;
 
 			row["publisher"] = this.txtPublisher.Text;
-			row["pubdate"] = DateTime.Now;
+			DateTime dtPub;
+			row["pubdate"] = DateTime.TryParse(this.txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
 			row["pubnum"] = this.txtPubNum.Text;
 
 			row["result"] = (this.chkResultY.IsChecked.Value) ? 1 : 0;
