@@ -247,13 +247,12 @@ namespace J3Main
         }
 
         /// <summary>
-        /// "{0:#,###}" drops decimals and adds group separators. 1234.5 shows as "1,235", and 0
-        /// shows as an empty box.
+        /// The stored value is shown in full, decimals included. 1234.5 shows as "1234.5".
         /// </summary>
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjWpfControls.MjNumericBox txtTextBox = (MjWpfControls.MjNumericBox)this.FindName(sTextBox);
-            txtTextBox.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            txtTextBox.Text = GMod.ConvertToDouble(sValue).ToString();
         }
 
         /// <summary>
@@ -388,8 +387,8 @@ namespace J3Main
                 this.m_saveMode = SaveMode.ADDNEW;
             }
 
-            // The check date and certificate issue date both become the save time. The txtPubDate
-            // text is never stored.
+            // The check date becomes the save time. The certificate issue date comes from
+            // txtPubDate, or the save time when that text is not a date.
             nRow["checkdate"] = DateTime.Now;
             nRow["acc_code"] = m_Row["accept_code"].ToString();
             // Only this field goes through TableBase.ChangedAssign. The other fields are assigned
@@ -400,7 +399,8 @@ namespace J3Main
             nRow["judg_tensile_check"] = chkTensileY.IsChecked == true ? 1 : 0;
             nRow["judg_elongation_check"] = chkElongationY.IsChecked == true ? 1 : 0;
             nRow["publisher"] = this.txtPublisher.Text;
-            nRow["pubdate"] = DateTime.Now;
+            DateTime dtPubDate;
+            nRow["pubdate"] = DateTime.TryParse(this.txtPubDate.Text, out dtPubDate) ? dtPubDate : DateTime.Now;
             nRow["pubnum"] = this.txtPubNum.Text;
             nRow["result"] = chkResultY.IsChecked == true ? 1 : 0;
 
