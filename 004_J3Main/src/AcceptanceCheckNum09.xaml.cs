@@ -158,7 +158,8 @@ namespace J3Main {
             return false;
         }
         void SetTextBox(String sTextBox, string sValue) {
-            ((TextBox)(MjWpfControls.MjNumericBox)this.FindName(sTextBox)).Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            MjWpfControls.MjNumericBox box = (MjWpfControls.MjNumericBox)this.FindName(sTextBox);
+            ((TextBox)box).Text = GMod.ConvertToDouble(sValue).ToString("N" + box.DecimalPlaces);
         }
         Double GetTextBoxValue(String sTextBox) {
             return GMod.ConvertToDouble(((TextBox)(MjWpfControls.MjNumericBox)this.FindName(sTextBox)).Text);
@@ -183,6 +184,8 @@ namespace J3Main {
                     return;
                 }
             }
+
+            AssignData(1);
 
             if (m_saveMode == SaveMode.ADDNEW) {
                 m_saveMode = SaveMode.EDIT;
@@ -243,7 +246,8 @@ namespace J3Main {
             row["judg_tensile_num"] = chkTensileY.IsChecked.Value ? 1 : 0;
             row["judg_elongation_num"] = chkElongationY.IsChecked.Value ? 1 : 0;
             row["publisher"] = txtPublisher.Text;
-            row["pubdate"] = DateTime.Now;
+            DateTime dtPub;
+            row["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             row["pubnum"] = txtPubNum.Text;
             row["result"] = chkResultY.IsChecked.Value ? 1 : 0;
 
