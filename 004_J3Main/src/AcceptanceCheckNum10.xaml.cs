@@ -244,12 +244,13 @@ namespace J3Main
         }
 
         /// <summary>
-        /// The "#,###" format drops the fraction and shows zero as an empty box. For example,
-        /// 1234.5 shows as "1,235" and 0 shows as "".
+        /// The "#,###" format keeps as many fraction digits as the box's DecimalPlaces and shows
+        /// zero as an empty box. For example, 0 shows as "".
         /// </summary>
         private void SetTextBox(string sTextBox, string sValue)
         {
-            ((MjNumericBox)FindName(sTextBox)).Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            MjNumericBox box = (MjNumericBox)FindName(sTextBox);
+            box.Text = string.Format("{0:#,###" + (box.DecimalPlaces > 0 ? "." + new string('#', box.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
@@ -367,8 +368,8 @@ namespace J3Main
                 m_saveMode = SaveMode.ADDNEW;
             }
 
-            // The check date and the certificate date are stamped with the current time on every
-            // save. The typed txtPubDate text is not stored.
+            // The check date is stamped with the current time on every save. The certificate date
+            // is taken from the typed txtPubDate text, or the current time if it is not a date.
             nRow["checkdate"] = DateTime.Now;
             nRow["acc_code"] = m_Row["accept_code"].ToString();
 
@@ -379,7 +380,8 @@ namespace J3Main
             nRow["judg_tensile_check"] = chkTensile1Y.IsChecked.Value ? 1 : 0;
             nRow["judg_elongation_check"] = chkElongation1Y.IsChecked.Value ? 1 : 0;
             nRow["publisher"] = txtPublisher.Text;
-            nRow["pubdate"] = DateTime.Now;
+            DateTime dtPub;
+            nRow["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             nRow["pubnum"] = txtPubNum.Text;
             nRow["result"] = chkResultY.IsChecked.Value ? 1 : 0;
 
