@@ -268,9 +268,8 @@ namespace J3Main
         void SetTextBox(string sTextBox, string sValue)
         {
             MjNumericBox txtBox = this.FindName(sTextBox) as MjNumericBox;
-            // The format "#,###" drops decimals and shows zero as empty. For example, 1234.56
-            // displays as "1,235". This does not match DecimalPlaces.
-            txtBox.Text =  string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            // The format keeps the stored decimals, so 1234.56 displays as "1,234.56".
+            txtBox.Text =  string.Format("{0:#,##0.##########}", GMod.ConvertToDouble(sValue));
         }
 
         double GetTextBoxValue(string sTextBox)
@@ -390,9 +389,9 @@ namespace J3Main
             row["judg_tensile_num"]             = chkTensileY.IsChecked.Value == true ? 1 : 0;
             row["judg_elongation_num"]          = chkElongationY.IsChecked.Value == true ? 1 : 0;
             row["publisher"]                    = txtPublisher.Text;
-            // The issue date is always the save time. Whatever is typed in txtPubDate is not
-            // saved.
-            row["pubdate"]                      = DateTime.Now;
+            // The issue date comes from txtPubDate, or the save time when that text is not a date.
+            DateTime dtPub;
+            row["pubdate"]                      = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             row["pubnum"]                       = txtPubNum.Text;            
             row["result"]                       = chkResultY.IsChecked.Value == true ? 1 : 0;
 
@@ -423,6 +422,7 @@ namespace J3Main
                     if ((bool)row2["judg_tensile_num"] != chkTensileY.IsChecked.Value)           return true;
                     if ((bool)row2["judg_elongation_num"] != chkElongationY.IsChecked.Value)     return true;
                     if (row2["publisher"].ToString() != txtPublisher.Text)                       return true;
+                    if (row2["pubnum"].ToString() != txtPubNum.Text)                             return true;
                     if ((bool)row2["result"] != chkResultY.IsChecked.Value)                      return true;
                 }
 
@@ -433,11 +433,13 @@ namespace J3Main
                 if (GMod.ConvertToDouble(row2["sop_num"])            != GMod.ConvertToDouble(((MjNumericBox)this.FindName("txtSop" + iSeq.ToString())).Text))             return true;
                 if (GMod.ConvertToDouble(row2["tensile_num"])        != GMod.ConvertToDouble(((MjNumericBox)this.FindName("txtTensile" + iSeq.ToString())).Text))         return true;
                 if (GMod.ConvertToDouble(row2["elongation_num"])     != GMod.ConvertToDouble(((MjNumericBox)this.FindName("txtElongation" + iSeq.ToString())).Text))      return true;
+                if (GMod.ConvertToDouble(row2["basesize_blank1"])    != GMod.ConvertToDouble(((MjNumericBox)this.FindName("txtBlank1" + iSeq.ToString())).Text))          return true;
+                if (GMod.ConvertToDouble(row2["basesize_blank2"])    != GMod.ConvertToDouble(((MjNumericBox)this.FindName("txtBlank2" + iSeq.ToString())).Text))          return true;
+                if (GMod.ConvertToDouble(row2["basesize_blank3"])    != GMod.ConvertToDouble(((MjNumericBox)this.FindName("txtBlank3" + iSeq.ToString())).Text))          return true;
 
                 // Only the first row of m_dtTable is ever written on save, so in practice this
                 // loop compares that one row against the sample-1 controls. The blank (기타) fields
-                // and the certificate number are not compared, so edits to only those fields
-                // report no change.
+                // and the certificate number are compared as well.
                 iSeq++;
             }
 
