@@ -224,7 +224,7 @@ namespace J3Main
 		}
 		private void SetTextBox(string sTextBox, string sValue)
 		{
-			((MjNumericBox)this.FindName(sTextBox)).Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+			((MjNumericBox)this.FindName(sTextBox)).Text = GMod.ConvertToDouble(sValue).ToString("N" + GVar.ConfigDB.OptPriceDecNum);
 		}
 		private double GetTextBoxValue(string sTextBox)
 		{
@@ -313,8 +313,8 @@ namespace J3Main
 			{
 				this.m_saveMode = SaveMode.ADDNEW;
 			}
-			// Check date and publication date are both stamped with the current time on each save;
-			// the text typed into txtPubDate is not saved.
+			// Check date is stamped with the current time on each save; the publication date comes
+			// from txtPubDate, or the current time when it is not a valid date.
 			outrow["checkdate"] = DateTime.Now;
 			outrow["acc_code"] = m_Row["accept_code"].ToString();
 
@@ -327,7 +327,8 @@ namespace J3Main
 			outrow["judg_after_check"] = chkAfterY.IsChecked.Value ? 1 : 0;
 			outrow["judg_stoptime_check"] = chkStopTimeY.IsChecked.Value ? 1 : 0;
 			outrow["publisher"] = txtPublisher.Text;
-			outrow["pubdate"] = DateTime.Now;
+			DateTime dtPubDate;
+			outrow["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPubDate) ? dtPubDate : DateTime.Now;
 			outrow["pubnum"] = txtPubNum.Text;
 			outrow["result"] = chkResultY.IsChecked.Value ? 1 : 0;
 
