@@ -223,7 +223,7 @@ namespace J3Main
 
         private void SetTextBox(string sTextBox, string sValue)
         {
-            ((MjNumericBox)this.FindName(sTextBox)).Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            ((MjNumericBox)this.FindName(sTextBox)).Text = GMod.ConvertToDouble(sValue).ToString();
         }
 
         private double GetTextBoxValue(string sTextBox)
@@ -263,6 +263,7 @@ namespace J3Main
                 }
             }
 
+            AssignData(1);
             if (m_saveMode == SaveMode.ADDNEW) m_saveMode = SaveMode.EDIT;
             MessageBox.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC);
         }
@@ -326,7 +327,8 @@ namespace J3Main
             dr["judg_basesize_length"] = chkLengthY.IsChecked.Value ? 1 : 0;
             dr["judg_temp_20"] = chkTemp20Y.IsChecked.Value ? 1 : 0;
             dr["publisher"] = txtPublisher.Text;
-            dr["pubdate"] = DateTime.Now;
+            DateTime dtPub;
+            dr["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             dr["pubnum"] = txtPubNum.Text;
             dr["result"] = chkResultY.IsChecked.Value ? 1 : 0;
             dr["seq"] = iSeq;
