@@ -276,9 +276,9 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjNumericBox txtVal = (MjNumericBox)FindName(sTextBox);
-            // The "#,###" format drops the fraction and shows zero as empty text. 1234.56 appears
-            // as "1,235", so decimals set in InitControls are lost on load.
-            txtVal.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            // The format keeps the thousands separator, the stored fraction and a zero value.
+            // 1234.56 appears as "1,234.56".
+            txtVal.Text = string.Format("{0:#,##0.###############}", GMod.ConvertToDouble(sValue));
 
         }
         //========================================================================================
@@ -416,8 +416,9 @@ namespace J3Main
                 cRow["judg_dfd"]                    = chkDfdY.IsChecked == true ? 1 : 0;
                 cRow["judg_durability_check"]       = chkDurabilityY.IsChecked == true ? 1 : 0;
                 cRow["publisher"]                   = txtPublisher.Text;
-                // The stored publish date is the save time, not the text typed in txtPubDate.
-                cRow["pubdate"]                     = DateTime.Now;
+                // The stored publish date comes from txtPubDate, or the save time when that text is not a date.
+                DateTime dtPub;
+                cRow["pubdate"]                     = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
                 cRow["pubnum"]                      = txtPubNum.Text;
 
                 cRow["result"]                      = chkResultY.IsChecked == true ? 1 : 0;
