@@ -277,6 +277,7 @@ namespace J3Main
             string sql = GetSQL();
             dtTbl = GVar.Db.GetDataTable(sql, true, false);
 
+            UpdateEndStock(dtTbl, "14600"); // 상품
             AddUREarnings(dtTbl);
 
             AddCategorySum(dtTbl);
