@@ -186,9 +186,10 @@ namespace J3Main {
             if (isChecked[0])
                 sb.Append(" GROUP BY m.midx, m.dealdate, d.brief_cont, d.ac_ccode, c.co_name, d.data_created, d.data_creator, d.data_updated, d.data_updater ");
 
-            // ORDER BY still names d.seq when the option is on; the running balance below depends
-            // on this date-then-voucher order.
-            sb.Append(" ORDER BY m.dealdate, m.midx, d.seq");
+            // ORDER BY uses MIN(d.seq) when the option is on, since d.seq is then grouped away; the
+            // running balance below depends on this date-then-voucher order.
+            sb.Append(" ORDER BY m.dealdate, m.midx");
+            sb.Append(isChecked[0] ? ", MIN(d.seq)" : ", d.seq");
 
             string query = sb.ToString();
             dtTable = GVar.Db.GetDataTable(query);
