@@ -1097,7 +1097,7 @@ namespace J3Main
                 return false;
             }
 
-            double amt = (double)_dtRow["amt3"];
+            double amt = GMod.ConvertDbToDouble(_dtRow["amt3"]);
             // Clearing a value to zero deletes the detail row instead of storing 0, which keeps
             // the empty-means-insert rule in the edit handler consistent.
             if (amt == 0)   // 값이 0 이면 행 삭제
