@@ -466,6 +466,21 @@ namespace J3Main
 				sbQuery.AppendFormat(" AND b.account_code = '{0}'", SqlText(fbAccount.Code));
 			}
 
+			if (this.cmbCustomerCategory_1.SelectedIndex > 0)
+			{
+				sbQuery.AppendFormat(" AND c2.cust_cate_code = {0}", this.cmbCustomerCategory_1.SelectedValue);
+			}
+
+			if (this.cmbCustomerCategory2_1.SelectedIndex > 0)
+			{
+				sbQuery.AppendFormat(" AND c2.cust_cate2_code = {0}", this.cmbCustomerCategory2_1.SelectedValue);
+			}
+
+			if (this.cmbCustomerCategory3_1.SelectedIndex > 0)
+			{
+				sbQuery.AppendFormat(" AND c2.cust_cate3_code = {0}", this.cmbCustomerCategory3_1.SelectedValue);
+			}
+
 			sbQuery.Append(" GROUP BY b.ac_ccode, c.co_name, c.comp_sn, c.ps_name");
 			sbQuery.Append(", c2.opendate, c2.user_define1, c2.user_define2, c2.user_define3, c2.user_define4, c2.user_define5, c2.user_define6, c2.user_define7, c2.user_define8"); // 8개 detail 추가 , CH_ADD
 
