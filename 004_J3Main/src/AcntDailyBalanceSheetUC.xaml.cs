@@ -164,11 +164,11 @@ namespace J3Main
             // Each account row is tagged lv 9. AddGrandTotal sums only lv 9 rows, and ShowDetails
             // drills down only from them, so category and total rows never count twice.
             sb.AppendFormat("SELECT a.cate_code, d.account_code, {0}.name AS account_name, 9 AS lv", AccountsTable.TransTblAlias("a"));
-            sb.Append(", SUM(d.dr_amt - d.cash_amt) AS debit_trans, SUM(d.cr_amt - d.cash_amt) AS credit_trans");
-            // The "* 0" keeps dr_amt/cr_amt in the expression but adds nothing, so both cash
-            // columns sum cash_amt. Example: dr_amt 100, cr_amt 0, cash_amt 30 gives debit_trans
-            // 70, debit_cash 30, credit_trans -30, credit_cash 30.
-            sb.Append(", SUM(d.dr_amt * 0 + d.cash_amt) AS debit_cash, SUM(d.cr_amt * 0 + d.cash_amt) AS credit_cash");
+            sb.Append(", SUM(CASE WHEN d.dr_amt <> 0 THEN d.dr_amt - d.cash_amt ELSE 0 END) AS debit_trans, SUM(CASE WHEN d.cr_amt <> 0 THEN d.cr_amt - d.cash_amt ELSE 0 END) AS credit_trans");
+            // cash_amt counts only on the side whose amount is nonzero. Example: dr_amt 100,
+            // cr_amt 0, cash_amt 30 gives debit_trans 70, debit_cash 30, credit_trans 0,
+            // credit_cash 0.
+            sb.Append(", SUM(CASE WHEN d.dr_amt <> 0 THEN d.cash_amt ELSE 0 END) AS debit_cash, SUM(CASE WHEN d.cr_amt <> 0 THEN d.cash_amt ELSE 0 END) AS credit_cash");
             sb.Append(" FROM accountbook_m m");
             sb.Append(" INNER JOIN accountbook_d d ON m.midx = d.midx");
             sb.Append(" INNER JOIN accounts a ON d.account_code = a.code");
