@@ -292,7 +292,7 @@ namespace J3Main
             bandCurrTerm1_11.Visible = false;
             bandCurrTerm1_12.Visible = false;
 
-            if (chk1Month.IsChecked == true)
+            if (chkMonth.IsChecked == true && chk1Month.IsChecked == true)
             {
                 // In single-month mode the year-to-date band is hidden and only the selected
                 // month's band is shown.
