@@ -88,7 +88,11 @@ namespace J3Main
             }
 
             // 상위 정보 할당
-            LoadParentAcnt();
+            if (LoadParentAcnt() == false && m_saveMode == SaveMode.ADDNEW)
+            {
+                Close();
+                return;
+            }
 
             // LoadParentAcnt runs before AddNewRow so the inherited category, balance side and
             // summary codes are available when the new row is built.
@@ -179,6 +183,7 @@ namespace J3Main
             // reflects the current screen. A DialogResult of true means the save already
             // succeeded, so no question is asked.
             if (this.DialogResult != true &&
+                m_dtTable != null && m_dtTable.Rows.Count > 0 &&
                 AssignData() == true &&
                 m_dtTable.Rows[0].RowState == DataRowState.Modified)
             {
@@ -214,10 +219,10 @@ namespace J3Main
             sbCmd.Append(", b.name AS data_updater_name, c.name AS data_creator_name");
             sbCmd.Append(" FROM accounts a");
             sbCmd.Append(AccountsTable.TransTblJoin("accounts", "a"));
-            // Inner joins mean an account whose creator or updater has no employee row is not
-            // found, and RefreshData then has no row to read.
-            sbCmd.Append(" INNER JOIN employees b on a.data_updater=b.code");
-            sbCmd.Append(" INNER JOIN employees c on a.data_creator=c.code");
+            // Left joins keep an account whose creator or updater has no employee row; the
+            // name columns are then empty.
+            sbCmd.Append(" LEFT JOIN employees b on a.data_updater=b.code");
+            sbCmd.Append(" LEFT JOIN employees c on a.data_creator=c.code");
             // The code is embedded as a literal with single quotes doubled. In ADDNEW mode Code is
             // "", so the query returns an empty table that receives only the new row.
             sbCmd.AppendFormat(" WHERE a.code='{0}'", (_code ?? String.Empty).Replace("'", "''"));
@@ -234,9 +239,8 @@ namespace J3Main
 
         private bool LoadParentAcnt()
         {
-            // ParentCode has only a setter from outside; when it was never set it is null, not
-            // empty, and this check does not catch that.
-            if (this.ParentCode == String.Empty)
+            // ParentCode is null when the caller had no focused row, and "" when set empty.
+            if (String.IsNullOrEmpty(this.ParentCode))
             {
                 return false;
             }
@@ -306,6 +310,11 @@ namespace J3Main
         {
             DataRow row = m_dtTable.Rows[0];
 
+            // An empty code box keeps the parent prefix, so the insert numbers the code itself.
+            if (m_saveMode == SaveMode.ADDNEW && txtCode.Text != String.Empty)
+            {
+                TableBase.ChangedAssign(row, "code", txtCode.Text);
+            }
             TableBase.ChangedAssign(row, "name", txtAcntName.Text);
             TableBase.ChangedAssign(row, "remarks", txtRemarks.Text);
             TableBase.ChangedAssign(row, "hidden", chkHidden.IsChecked);
@@ -381,6 +390,8 @@ namespace J3Main
             this.Code = "";
             // Code is cleared so a later failed save does not report the previous account's code.
             this.m_dtTable.Rows.Clear();
+            // The saved code is cleared too, or the next save would reuse it.
+            txtCode.Text = String.Empty;
 
             // 다시 Table을 Window에 로딩한다.
             AddNewRow();
