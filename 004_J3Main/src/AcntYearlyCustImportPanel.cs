@@ -646,6 +646,9 @@ namespace J3Main
                 DataTable objDataTable = new DataTable();
 
                 objOleDbDataAdapter.Fill(objDataTable);
+                objOleDbDataAdapter.Dispose();
+                objOleDbCommand.Dispose();
+                objOleDbConnection.Dispose();
 
                 EmptyColumnDel(objDataTable);
 
@@ -1249,11 +1252,10 @@ namespace J3Main
         /// </summary>
         private bool MakeDataTable()
         {
-            // If the layout fails to load this still returns true, so later steps run against
-            // whatever m_dtImport holds.
+            // If the layout fails to load this returns false, so the later steps do not run.
             if (!m_dbObject.LoadDataTable(out m_dtImport, "-1"))
             {
-                return true;
+                return false;
             }
 
             for (int i = this.m_fromIndex; i <= this.m_toIndex; i++)
