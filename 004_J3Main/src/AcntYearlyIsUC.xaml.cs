@@ -416,10 +416,10 @@ namespace J3Main
 				v_row[e.Column.FieldName] = value;
 			}
 
-			// OldValue is null on a fresh cell of the blank new row, so this Equals call assumes
-			// the first test already caught that case.
+			// OldValue is null on a fresh cell of the blank new row, so the static Equals is used
+			// to compare it safely.
 			if (e.OldValue == value
-				|| e.OldValue.Equals(value)) return; //변경된 내용이 없으면 리턴
+				|| object.Equals(e.OldValue, value)) return; //변경된 내용이 없으면 리턴
 
 			if (m_isReadOnlyAuth) //입력 권한이 없는 경우
 			{
