@@ -72,9 +72,10 @@ namespace J3Main
             strSql += "SELECT a.*";
             strSql += " FROM " + " account_yearly_mc AS a";
             strSql += " WHERE";
-            // Rows are selected by year alone. The account codes below pick the six amounts out of
-            // that result.
+            // Rows are selected by year and the login user's office. The account codes below pick
+            // the six amounts out of that result.
             strSql += " a.yyyy = " + m_iYear.ToString();
+            strSql += " AND a.ocode = " + GVar.LoginUser.OfficeCode.ToString();
 
             this.m_dtTable = GVar.Db.GetDataTable(strSql, true, false);
             // A null table means the query failed, and the caller then closes the window. An empty
