@@ -210,7 +210,7 @@ namespace J3Main
             if (DialogResult != true)
             {
                 // 저장되지 않고 종료하려 할 경우.
-                if (AssignData() && m_dtTable.Rows[0].RowState == DataRowState.Modified)
+                if (m_dtTable != null && AssignData() && m_dtTable.Rows[0].RowState == DataRowState.Modified)
                     if (MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011)
                         == MessageBoxResult.No)
                     {
