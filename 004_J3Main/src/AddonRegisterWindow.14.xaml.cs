@@ -968,7 +968,7 @@ namespace J3Main {
 			query += " `auth_key` VARCHAR(100) NOT NULL DEFAULT '' COMMENT '솔루션 인증키',";
 			query += " `maptype` TINYINT(4) NOT NULL DEFAULT '0' COMMENT '매핑방식(0:쇼핑몰별, 1:주문자별)',";
 			query += " `sync_type` TINYINT(4) NOT NULL DEFAULT '0' COMMENT '주문동기화구분(0:카페24상품단가, 1:천년상품단가)',";
-			query += " `token` TEXT NOT NULL DEFAULT '' COMMENT '발행된 토큰',";
+			query += " `token` TEXT NOT NULL COMMENT '발행된 토큰',";
 			query += " `exp_date` DATETIME NULL DEFAULT NULL COMMENT '토큰 만료일시',";
 			query += " `sol_no` VARCHAR(50) NOT NULL DEFAULT '' COMMENT '솔루션 번호',";
 			query += " PRIMARY KEY(`code`)";

@@ -48,13 +48,15 @@ namespace CallaVel.DbObject
             string sSql;
             StringBuilder sb = new System.Text.StringBuilder();
 
-            sSql = "INSERT INTO playauto20_key (api_key, ocode, mail_id, mail_pw, auth_key, sync_type) VALUES (";
+            sSql = "INSERT INTO playauto20_key (api_key, ocode, mail_id, mail_pw, auth_key, sync_type, token) VALUES (";
             m_db.InsertAppendA(sb, _dtRow["api_key"]);
             m_db.InsertAppendN(sb, _dtRow["ocode"]);
             m_db.InsertAppendA(sb, _dtRow["mail_id"]);
             m_db.InsertAppendA(sb, _dtRow["mail_pw"]);
             m_db.InsertAppendA(sb, _dtRow["auth_key"]);
             m_db.InsertAppendA(sb, _dtRow["sync_type"]);
+            // token is a TEXT column with no default, so a new key gives it empty.
+            m_db.InsertAppendA(sb, string.Empty);
             sb.Append(")");
 
             sSql += sb.ToString();
