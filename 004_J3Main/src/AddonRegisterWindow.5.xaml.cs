@@ -248,9 +248,8 @@ namespace J3Main
             sql += " COMMENT='매출 오픈마켓(향천주문개발)'";
 			sql += " CHARSET = utf8";
             sql += " ENGINE=InnoDB";
-            // Unlike every other statement here, this one goes through ExecuteNonQuery rather than
-            // ExecuteNonQuerySilent.
-            GVar.Db.ExecuteNonQuery(sql);
+            // Like every other statement here, this one goes through ExecuteNonQuerySilent.
+            GVar.Db.ExecuteNonQuerySilent(sql);
 
             // Keyed only on nidx. Nothing in the schema stops two rows for the same ccode and
             // pcode pair.
