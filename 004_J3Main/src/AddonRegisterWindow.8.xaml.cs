@@ -448,9 +448,9 @@ namespace J3Main {
             // This check gates the rest of the method. If a table named bomlist is found, the
             // method returns true here and skips the BOM, production record and packing tables,
             // the storehouses column and the permission registration. The query filters on
-            // TABLE_NAME only, so a bomlist table in any schema visible to the connection counts.
+            // TABLE_NAME and the current schema, so only a bomlist table in this database counts.
             string tret = "";
-            tret = " SELECT COUNT(*) FROM information_schema.`TABLES` WHERE TABLE_NAME ='bomlist' ";
+            tret = " SELECT COUNT(*) FROM information_schema.`TABLES` WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME ='bomlist' ";
             DataTable dt = GVar.Db.GetDataTable(tret,true,false);
             // COUNT(*) always yields exactly one row, so Rows[0][0] is present even when nothing
             // matches. The count is compared as text against "0".
