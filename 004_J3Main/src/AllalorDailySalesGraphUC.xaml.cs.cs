@@ -408,7 +408,8 @@ namespace J3Main
 
             try
             {
-                m_dtTable = GVar.Db.GetDataTable(strSql, true, false);
+                // GetDataTable returns null when the query fails; an empty table stands in.
+                m_dtTable = GVar.Db.GetDataTable(strSql, true, false) ?? new DataTable();
             }
             catch (Exception ex)
             {
@@ -617,6 +618,7 @@ namespace J3Main
             txt_BastCust.Content = strName;
 
             // 8.4 당일 거래처 상품 구매순위 TOP 1
+            txt_BastCustSum.Content = "";
             if (strCode != "")
             {
                 strName = string.Empty;
