@@ -496,15 +496,17 @@ namespace J3Main
                 if (!IsValidExcelFile())
                     return false;
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                conn.Open();
-
-                OleDbDataAdapter adapter = new OleDbDataAdapter();
-                OleDbCommand conn2 = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
-                adapter.SelectCommand = conn2;
-
                 DataTable aTable = new DataTable();
-                adapter.Fill(aTable);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    conn.Open();
+
+                    OleDbDataAdapter adapter = new OleDbDataAdapter();
+                    OleDbCommand conn2 = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
+                    adapter.SelectCommand = conn2;
+
+                    adapter.Fill(aTable);
+                }
                 dataGridExcel.ItemsSource = aTable;
 
                 RefreshDataCount();
