@@ -2265,6 +2265,15 @@ namespace J3Main
                                     break;
                                 }
                                 new CjInvoiceTable(GVar.Db).InsertRow(nRow, false);
+                                if (this.m_sPrintinvoice == "")
+                                {
+                                    this.m_sPrintinvoice = "'" + GMod.CnvSQLData(nRow["INVC_NO"].ToString(), false) + "'";
+                                }
+                                else
+                                {
+                                    this.m_sPrintinvoice = this.m_sPrintinvoice + ", '" + GMod.CnvSQLData(nRow["INVC_NO"].ToString(), false) + "'";
+                                }
+                                dCnt++;
                             }
                         }
                         else
@@ -2289,7 +2298,7 @@ namespace J3Main
 
                     if (dCnt > 0 && this.m_bAutoInvoicePrint == true)
                     {
-                        this.IlogenInvoicePrint();
+                        this.CjInvoicePrint();
                     }
                 }
             }
@@ -2535,7 +2544,7 @@ namespace J3Main
                     }
                     else
                     {
-                        if (sMidx.Contains(drRow["midx"].ToString()) == false)
+                        if (sMidx.Split(',').Contains(drRow["midx"].ToString()) == false)
                         {
                             sMidx = sMidx + "," + drRow["midx"].ToString();
                         }
