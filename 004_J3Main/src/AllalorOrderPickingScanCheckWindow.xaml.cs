@@ -577,7 +577,8 @@ namespace J3Main
             {
                 // Quantity entry needs both a nonzero quantity and a barcode. Otherwise Enter does
                 // nothing.
-                if (double.Parse(this.txtSearchProdQty.Text) != 0 && this.txtSearchProd.Text != "")
+                double dQty;
+                if (double.TryParse(this.txtSearchProdQty.Text, out dQty) && dQty != 0 && this.txtSearchProd.Text != "")
                 {
                     this.ProdScanProc();
                 }
@@ -603,8 +604,9 @@ namespace J3Main
             #region 스캔갯수 설정
             // The quantity box overrides the per-barcode pack size. With 5 entered, 5 units are
             // added, whatever barcode type was scanned. A value of 0 means one scan of the
-            // barcode's pack size. Non-numeric text throws here.
-            double dPushScanQty = double.Parse(this.txtSearchProdQty.Text);
+            // barcode's pack size. Non-numeric text counts as 0.
+            double dPushScanQty;
+            double.TryParse(this.txtSearchProdQty.Text, out dPushScanQty);
             double dScanqty = 1;
             bool bAddYn = false;
             if (dPushScanQty != 0)
@@ -648,6 +650,17 @@ namespace J3Main
                 sql += " a.box_bcode1, a.box_bcode2, a.box_bcode3, ";
                 sql += " a.bowl_bcode1, a.bowl_bcode2, a.bowl_bcode3, ";
                 sql += " a.packqty, a.bowlpackqty ";
+                if (GVar.ConfigDB.AddonAllalor)
+                {
+                    for (int n = 4; n <= 20; n++)
+                    {
+                        sql += ", a.box_bcode" + n;
+                        if (GVar.IsBowlUse)
+                        {
+                            sql += ", a.bowl_bcode" + n;
+                        }
+                    }
+                }
                 sql += " FROM product_m AS a";
                 sql += " WHERE";
                 sql += " 1 = 1";
@@ -917,13 +930,20 @@ namespace J3Main
                                                     }
                                                     else
                                                     {
-                                                        // Without an explicit quantity, the whole amount
-                                                        // goes onto this one line, even if the order's other
-                                                        // lines have room. AcceptChanges keeps the row
+                                                        // Without an explicit quantity, the amount is spread
+                                                        // over the order's lines that have room. AcceptChanges
+                                                        // keeps the row
                                                         // Unchanged, because these counts are never saved as
                                                         // table edits.
-                                                        nRow1["qtycheck"] = int.Parse(nRow1["qtycheck"].ToString()) + (dScanqty * iUseQty);
-                                                        nRow1.AcceptChanges();
+                                                        if (dr_filter.Length > 1)
+                                                        {
+                                                            this.MutilScanProdProc(dr_filter, dScanqty * iUseQty);
+                                                        }
+                                                        else
+                                                        {
+                                                            nRow1["qtycheck"] = int.Parse(nRow1["qtycheck"].ToString()) + (dScanqty * iUseQty);
+                                                            nRow1.AcceptChanges();
+                                                        }
                                                         this.BatchSetTreeTable(nRow1);
 
                                                         this.txtSearchProd.Text = "";
@@ -1135,8 +1155,8 @@ namespace J3Main
         /// <returns></returns>
         private int GetBcodeType(DataRow _nRow)
         {
-            // Piece barcodes and unmatched codes both give 0. Only slots 1–3 are compared here, so
-            // a match in Allalor slots 4–20 counts as a piece scan. The input runs through the same
+            // Piece barcodes and unmatched codes both give 0. Allalor box and bowl slots 4–20 are
+            // compared after slots 1–3. The input runs through the same
             // CnvSQLData as the query text, so the two compare on equal terms.
             int iRtn = 0;
             string sScanItem = string.Empty;
@@ -1176,6 +1196,22 @@ namespace J3Main
             else if (_nRow["bowl_bcode3"].ToString() == sScanItem)
             {
                 iRtn = 1;
+            }
+            else if (GVar.ConfigDB.AddonAllalor)
+            {
+                for (int n = 4; n <= 20; n++)
+                {
+                    if (_nRow.Table.Columns.Contains("box_bcode" + n) && _nRow["box_bcode" + n].ToString() == sScanItem)
+                    {
+                        iRtn = 2;
+                        break;
+                    }
+                    if (_nRow.Table.Columns.Contains("bowl_bcode" + n) && _nRow["bowl_bcode" + n].ToString() == sScanItem)
+                    {
+                        iRtn = 1;
+                        break;
+                    }
+                }
             }
             return iRtn;
         }
@@ -1959,7 +1995,7 @@ namespace J3Main
             // from the focused grid row, which overwrites any earlier tree selection.
             if (!this.m_bForeignYn)
             {
-                if (this.m_SelectRow == null)
+                if (this.m_SelectRow == null || this.m_dtTable == null)
                 {
                     MessageBox.Show("삭제할 피킹내역을 선택하여 주십시오.", "확인");
                     return;
@@ -1975,7 +2011,7 @@ namespace J3Main
                     DataRowView drv = this.dataGrid1.GetRow(this.dataGrid1.View.FocusedRowHandle) as DataRowView;
                     this.m_SelectRow = drv.Row as DataRow;
                 }
-                if (this.m_SelectRow == null)
+                if (this.m_SelectRow == null || this.m_dtTable == null)
                 {
                     MessageBox.Show("삭제할 피킹내역을 선택하여 주십시오.", "확인");
                     return;
