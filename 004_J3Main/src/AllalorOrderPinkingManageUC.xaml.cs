@@ -1118,7 +1118,7 @@ namespace J3Main
             int iSuccCnt = 0;
             int iTotCnt = 0;
 
-            int iDecNum = Int32.Parse(txtOrderTotal.Text);
+            int iDecNum; Int32.TryParse(txtOrderTotal.Text, out iDecNum);
             if (cmbPickingType.SelectedIndex == 1) { iDecNum = 1; }
             if (iDecNum <= 0) { iDecNum = 1; }  //기본값
 
@@ -1287,7 +1287,7 @@ namespace J3Main
             int iSuccCnt = 0;
             int iTotCnt = 0;
 
-            int iDecNum = Int32.Parse(txtOrderTotal.Text);
+            int iDecNum; Int32.TryParse(txtOrderTotal.Text, out iDecNum);
             if (cmbPickingType.SelectedIndex == 1) { iDecNum = 1; }
             if (iDecNum <= 0) { iDecNum = 1; }  //기본값
 
