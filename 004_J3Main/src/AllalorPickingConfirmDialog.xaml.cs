@@ -131,6 +131,8 @@ namespace J3Main
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (m_timer != null)
+                m_timer.Stop();
             GMod.WindowClosingCommon(this, m_cfgForm);
         }
 
