@@ -166,6 +166,11 @@ namespace J3Main
       sql += " INNER JOIN stock_move AS b ON a.link_key_mast = b.nidx";
       sql += " INNER JOIN offices AS o ON b.ocode_o = o.code";
       sql += " INNER JOIN storehouses AS s ON b.scode_o = s.code";
+      if (GVar.ConfigDB.AddonWms)
+      {
+        sql += " INNER JOIN wms_rack AS r ON b.rcode_o = r.code";
+        sql += " INNER JOIN wms_rack_case AS rr ON b.rccode_o = rr.code";
+      }
       sql += " WHERE";
       sql += " a.in_type = 2";
       sql += " AND a.pcode = " + m_nRow["pcode"].ToString();
@@ -288,6 +293,11 @@ namespace J3Main
       sql += " INNER JOIN stock_move AS m ON a.midx = m.nidx";
       sql += " INNER JOIN offices AS o ON m.ocode_o = o.code";
       sql += " INNER JOIN storehouses AS s ON m.scode_o = s.code";
+      if (GVar.ConfigDB.AddonWms)
+      {
+        sql += " INNER JOIN wms_rack AS r ON m.rcode_o = r.code";
+        sql += " INNER JOIN wms_rack_case AS rr ON m.rccode_o = rr.code";
+      }
       sql += " INNER JOIN product_m AS p ON a.pcode = p.code";
       sql += " WHERE";
       sql += " a.pcode = " + m_nRow["pcode"].ToString();
