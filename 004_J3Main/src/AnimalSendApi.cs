@@ -166,7 +166,7 @@ namespace J3Main
 
             GetInputPigMstData(_carcass.info, _dr, _bizMode);
 
-            var _part = GetInputPigItmData(_dr, BizMode.BUY);
+            var _part = GetInputPigItmData(_dr, _bizMode);
 
             _carcass.part.Add(_part);
 
