@@ -559,17 +559,16 @@ namespace J3Main
 
             dt = GVar.Db.GetDataTable(sql);
             if (dt == null) return;
-            if (dt.Rows.Count == 0) return;
 
             foreach (DataRow dr in m_dtTable.Rows)
             {
                 // Rows are matched on pcode, ocode and scode; with the WMS add-on rcode and rccode
-                // are matched too.
+                // are matched too when both tables carry them.
                 select = "pcode = " + dr["pcode"].ToString();
                 select += " AND ocode = " + dr["ocode"].ToString();
                 select += " AND scode = " + dr["scode"].ToString();
 
-                if (GVar.ConfigDB.AddonWms)
+                if (GVar.ConfigDB.AddonWms && m_dtTable.Columns.Contains("rcode") && dt.Columns.Contains("rcode"))
                 {
                     select += " AND rcode = " + dr["rcode"].ToString();
                     select += " AND rccode = " + dr["rccode"].ToString();
@@ -1153,7 +1152,7 @@ namespace J3Main
 
             // With one row or none, only the blank entry row is present, so there is nothing to
             // delete.
-            if (m_dtTable_Ani.Rows.Count <= 1) return 0;
+            if (m_dtTable_Ani == null || m_dtTable_Ani.Rows.Count <= 1) return 0;
 
             bool isUnselect = false;
 
