@@ -285,7 +285,7 @@ public partial class AnimalTraceInfo : UserControl {
 				ANIMAL_MST_TABLE_NAME = "animal_trade_sale";
 			}
 
-			dataGrid1.ItemsSource = null;
+			dataGrid2.ItemsSource = null;
 			sb.Append("SELECT m.dealdate, ");
 			sb.Append("       m.dealnum, ");
 			sb.Append("       d.scode, ");
@@ -379,7 +379,7 @@ public partial class AnimalTraceInfo : UserControl {
 				ANIMAL_MST_TABLE_NAME = "animal_egg_trade_sale";
 			}
 
-			dataGrid1.ItemsSource = null;
+			dataGrid3.ItemsSource = null;
 
 			sb.Append( "SELECT m.dealdate, ");
 			sb.Append("       m.dealnum, ");
