@@ -641,6 +641,8 @@ namespace J3Main
                 {
                     dataGrid1.Columns["part_type_nm"].Visible = false;
                     dataGrid1.Columns["typeNm"].Visible = false;
+                    dataGrid1.Columns["returnYnNm"].Visible = true;
+                    col_weight.Visible = true;
                     col_but_chery_no.Visible = false;
                     col_grade_nm.Visible = false;
                     col_qty.Visible = false;
@@ -678,6 +680,8 @@ namespace J3Main
                 else if (cmbType.SelectedIndex == 1)
                 {
                     dataGrid1.Columns["part_type_nm"].Visible = true;
+                    dataGrid1.Columns["returnYnNm"].Visible = true;
+                    col_weight.Visible = true;
                     col_but_chery_no.Visible = true;
                     col_grade_nm.Visible = true;
                     col_process_no.Visible = false;
@@ -724,6 +728,7 @@ namespace J3Main
                     dataGrid1.Columns["LotTypeNm"].Visible = false;
                     col_lot_no.Visible = false;
                     col_qty.Visible = true;
+                    col_weight.Visible = true;
                     dataGrid1.Columns["part_nm"].Visible = true;
 
                     if (m_BizMode == BizMode.BUY)
@@ -1050,6 +1055,7 @@ namespace J3Main
                 if (m_dbBuy.IsValidReport(row, _isReport, m_BizMode, cmbType.SelectedIndex + 1) == false)
                 {
                     pg.Close();
+                    m_BizMode = _ucBizMode;
                     return false;
                 }
 
