@@ -474,9 +474,9 @@ namespace J3Main
             // origin_slip_type 의 기본값이 없을 경우 alter table 기본값 쿼리 호출
             sql = "SELECT COLUMN_DEFAULT ";
             sql += " FROM INFORMATION_SCHEMA.COLUMNS ";
-            // The lookup filters by table name only, not by schema, so a sale_d table in another
-            // database on the same server can also match.
-            sql += " WHERE TABLE_NAME = 'sale_d' ";
+            // The lookup is limited to the sale_d table of the current database.
+            sql += " WHERE TABLE_SCHEMA = DATABASE() ";
+            sql += " AND TABLE_NAME = 'sale_d' ";
             sql += " AND COLUMN_NAME = 'origin_slip_type'";
             var dr = m_db.GetDataRow(sql);
             if(dr != null && dr["COLUMN_DEFAULT"] == DBNull.Value)
