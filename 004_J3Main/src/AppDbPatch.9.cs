@@ -403,7 +403,7 @@ namespace J3Main
 
             // customers.scode defaults to 1, so every existing customer points at storehouse code
             // 1. That code must exist in storehouses, or this constraint cannot be added.
-            sql = " ALTER TABLE `customers` ADD CONSTRAINT `fk_customers__scode` FOREIGN KEY (`scode`) REFERENCES `storehouses` (`code`) ON UPDATE CASCADE ON DELETE CASCADE";
+            sql = " ALTER TABLE `customers` ADD CONSTRAINT `fk_customers__scode` FOREIGN KEY (`scode`) REFERENCES `storehouses` (`code`) ON UPDATE CASCADE ON DELETE RESTRICT";
             m_db.ExecuteNonQuery(sql);
             return true;
         }
