@@ -188,9 +188,9 @@ namespace J3Main
         {
             string sql = @"select a.*, c.comp_name, c.comp_alias, b1.name AS data_updater_name, b2.name AS data_creator_name FROM link as a INNER JOIN customers AS c ON a.linkccode = c.code";
 
-            // Inner joins drop any link whose creator or updater is not in employees, so a record
-            // like that loads no row.
-            sql += " INNER JOIN employees AS b1	ON a.data_updater = b1.code INNER JOIN employees AS b2 ON a.data_creator = b2.code";
+            // Left joins keep a link whose creator or updater is not in employees; the name
+            // columns are then empty.
+            sql += " LEFT JOIN employees AS b1	ON a.data_updater = b1.code LEFT JOIN employees AS b2 ON a.data_creator = b2.code";
 
 
             // Single quotes are doubled before the key is placed in the literal, so a quote in
