@@ -580,6 +580,7 @@ namespace J3Main
             _pd.Show(this.Owner, "[카페24주문상태] 변경중...", _iTotCount);
 
             int _iResultCount = 0;
+            List<DataRow> _okRows = new List<DataRow>();
             foreach (Object obj in dataGrid1.SelectedItems)
             {
                 DataRow _row = ((DataRowView)obj).Row;
@@ -587,6 +588,7 @@ namespace J3Main
                 if (TransPaymentsUpdate(_row))
                 {               
                     _iResultCount ++;
+                    _okRows.Add(_row);
                 }
                 //프로그래스바 이동
                 _pd.Increase();
@@ -602,6 +604,7 @@ namespace J3Main
                 foreach (DataRowView _row in this.dataGrid1.SelectedItems)
                 {
                     DataRow _dr = _row.Row;
+                    if (!_okRows.Contains(_dr)) continue;
                     InsertBankLogCafe24(m_RbankRow[0]["code"].ToString(), _dr["order_id"].ToString());
                     _sShop_no = _dr["shop_no"].ToString();
                     _row2 = _row.Row;
@@ -669,7 +672,7 @@ namespace J3Main
                 return;
             }
 
-            DataRow _row = (m_dtTable.Rows[dataGrid1.View.FocusedRowHandle]);
+            DataRow _row = (dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView).Row;
 
             if (_row["bank_tran"].ToString() == "1")
             {
