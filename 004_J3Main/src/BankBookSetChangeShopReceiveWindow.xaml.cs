@@ -571,6 +571,7 @@ namespace J3Main
 
             // Setting DialogResult closes the window. Window_Closing then runs and assigns
             // m_isDataModified to DialogResult.
+            m_isDataModified = true;
             this.DialogResult = true;
         }
 
