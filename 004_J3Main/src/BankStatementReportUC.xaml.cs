@@ -427,6 +427,12 @@ namespace J3Main
 			}
 
 
+			if (sb.Length == 0)
+			{
+				Cursor = Cursors.Arrow;
+				return;
+			}
+
 			sb.Append(" ORDER BY 3");
 			if (this.cmbSort.SelectedIndex == 0)
 			{
@@ -520,7 +526,8 @@ namespace J3Main
 			{
 				sql += " AND a.total <> 0";
 			}
-			sql += " AND a.dealtype = " + ((sbyte)m_PaymentType).ToString();
+			sql += " AND a.dealtype = " + (m_PaymentType != PaymentType.OTHER ? ((sbyte)m_PaymentType).ToString() : i_OtherPayType.ToString());
+			if (this.cmbAcnt.SelectedIndex == 2) sql += " AND 1 = 0";
 			if(this.cmbSubcode.SelectedIndex > 0)
             {
 				if (m_PaymentType == PaymentType.BANK_BOOK && this.cmbOffice.SelectedIndex == 0 && where1 != "")
@@ -559,7 +566,8 @@ namespace J3Main
 			{
 				sql += " AND a.total <> 0";
 			}
-			sql += " AND a.dealtype = " + ((sbyte)m_PaymentType).ToString();
+			sql += " AND a.dealtype = " + (m_PaymentType != PaymentType.OTHER ? ((sbyte)m_PaymentType).ToString() : i_OtherPayType.ToString());
+			if (this.cmbAcnt.SelectedIndex == 2) sql += " AND 1 = 0";
 			if (this.cmbSubcode.SelectedIndex > 0)
 			{
                 if (m_PaymentType == PaymentType.BANK_BOOK && this.cmbOffice.SelectedIndex == 0 && where1 != "")
@@ -575,7 +583,7 @@ namespace J3Main
 			}
 
             //통장 시작일
-            if (m_PaymentType == PaymentType.BANK_BOOK)
+            if (m_PaymentType == PaymentType.BANK_BOOK && this.cmbAcnt.SelectedIndex < 2)
             {
 				sql += " UNION ALL";
 				sql += " SELECT SUM(a.begin_amount) as totamt";
@@ -597,7 +605,7 @@ namespace J3Main
 			}
 
             
-			if (m_iTypeCode2 == PaymentType.BANK_BOOK || m_iTypeCode2 == PaymentType.CREDIT_CARD)
+			if (((m_iTypeCode2 == PaymentType.BANK_BOOK || m_iTypeCode2 == PaymentType.CREDIT_CARD) && this.cmbAcnt.SelectedIndex != 1) || m_iTypeCode2 == PaymentType.OTHER)
 			{
                 acnt_num = "";
 
@@ -629,7 +637,7 @@ namespace J3Main
 				{
 					sql += " AND a.ocode = " + this.cmbOffice.SelectedValue?.ToString();
 				}
-				sql += " AND a.ctype = " + ((sbyte)m_iTypeCode2).ToString();
+				sql += " AND a.ctype = " + (m_iTypeCode2 != PaymentType.OTHER ? ((sbyte)m_iTypeCode2).ToString() : i_OtherPayType.ToString());
 				if (this.cmbSubcode.SelectedIndex > 0)
 				{
 					if (m_PaymentType == PaymentType.BANK_BOOK && this.cmbOffice.SelectedIndex == 0 && where1 != "")
