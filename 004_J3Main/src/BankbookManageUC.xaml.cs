@@ -704,6 +704,7 @@ namespace J3Main
 			}
 			catch (Exception)
 			{
+				MessageBox.Show(Properties.Resources.Str05602, Properties.Resources.Str01055);
 			}
 		}
 
