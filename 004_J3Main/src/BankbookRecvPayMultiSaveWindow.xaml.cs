@@ -129,6 +129,11 @@ namespace J3Main
             txtAmt.DecimalPlaces = GVar.ConfigDB.OptAmtDecNum;
             txtRemainAmt.DecimalPlaces = GVar.ConfigDB.OptAmtDecNum;            
 
+            // Today (the DB date) and the past-date right, which CheckChangeDayYn uses.
+            DataTable dtToday = GVar.Db.GetDataTable("SELECT CURDATE() as today", true);
+            m_DtToday = dtToday != null ? (DateTime)dtToday.Rows[0]["today"] : DateTime.Today;
+            m_bPastDayInputYn = GVar.Auth.CheckAuth(m_BizMode == BizMode.BUY ? "RecvPayPastDay_BUY" : "RecvPayPastDay_SALE", AuthorityType.VIEW_OR_USE, false, true, false);
+
             #region 가게수정부분
             Modules.FillComboBoxUtil.Fill(cmbUsersType, RecvPayTable.GetFillComboBoxDataUsersType(m_BizMode), Modules.FillComboBoxUtil.TopItemType.NONE);
             #endregion
@@ -544,8 +549,6 @@ namespace J3Main
                 if (m_iPart != 2)
                 {
                     // A date earlier than m_DtToday is rejected when m_bPastDayInputYn is false.
-                    // The constructor and Load never assign either field, so they keep their
-                    // default values.
                     if (!CheckChangeDayYn(date))
                     {
                         if (m_BizMode == BizMode.SALE)
@@ -1446,6 +1449,7 @@ namespace J3Main
             txtFee.Text = "0";
             txtSaleNum.Text = string.Empty;
             txtDealNum.Text = string.Empty;
+            m_iMasterIndex = -1;
 
             DispTotal_Sub();
 
@@ -1858,8 +1862,7 @@ namespace J3Main
             }
 
 
-            // The tax-invoice lock is updated only for sales in edit mode. Otherwise it keeps its
-            // previous value.
+            // The tax-invoice lock is set only for sales in edit mode. Otherwise it is cleared.
             if (m_BizMode == BizMode.SALE && m_saveMode == SaveMode.EDIT)
             {
                 if (dr["taxno"].ToString() != "")
@@ -1870,6 +1873,10 @@ namespace J3Main
                 {
                     m_ReceiveTaxType = ReceiveTaxType.NONE;
                 }
+            }
+            else
+            {
+                m_ReceiveTaxType = ReceiveTaxType.NONE;
             }
 
             #endregion
