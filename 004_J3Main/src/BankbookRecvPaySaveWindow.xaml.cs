@@ -170,6 +170,8 @@ namespace J3Main
                  null);
             #endregion
 
+            SetToDay();
+
             if (!LoadBankLogData())
             {
                 this.Close();
@@ -978,11 +980,11 @@ namespace J3Main
                     // The balance is read from the customer row before this insert, then the entry
                     // total is subtracted. Example: a balance of 500,000 and a total of 120,000
                     // store 380,000.
-                    _dr["cur_recvbl"] = GetRecvPayPrice(fbCustomers.Code) - (double)_dr["total"];
+                    _dr["cur_recvbl"] = GetRecvPayPrice(_dr["ccode"].ToString()) - (double)_dr["total"];
                 }
                 else
                 {
-                    _dr["cur_arrear"] = GetRecvPayPrice(fbCustomers.Code) - (double)_dr["total"];
+                    _dr["cur_arrear"] = GetRecvPayPrice(_dr["ccode"].ToString()) - (double)_dr["total"];
                 }
 
                 if (!m_dbObject.InsertRow_Biz(_dr, true, m_BizMode, true)) return false;
@@ -1295,12 +1297,12 @@ namespace J3Main
             // 과거 날짜 입력 권한 확인: 구매
             if (m_BizMode == BizMode.BUY)
             {
-                m_bPastDayInputYn = GVar.Auth.CheckAuth("RecvPayPastDay_BUY", AuthorityType.VIEW_OR_USE,false);
+                m_bPastDayInputYn = GVar.Auth.CheckAuth("RecvPayPastDay_BUY", AuthorityType.VIEW_OR_USE,false, true, false);
             }
             // 과거 날짜 입력 권한 확인: 매출
             else
             {
-                m_bPastDayInputYn = GVar.Auth.CheckAuth("RecvPayPastDay_SALE", AuthorityType.VIEW_OR_USE,false);
+                m_bPastDayInputYn = GVar.Auth.CheckAuth("RecvPayPastDay_SALE", AuthorityType.VIEW_OR_USE,false, true, false);
             }
         }
 
@@ -1326,8 +1328,8 @@ namespace J3Main
 
             string sQuery = string.Empty;
 
-            // -1 means no slip is linked, so any customer passes.
-            if (_idx == -1)
+            // -1 or 0 means no slip is linked, so any customer passes.
+            if (_idx <= 0)
                 return true;
 
             sQuery = "select s.ccode";
