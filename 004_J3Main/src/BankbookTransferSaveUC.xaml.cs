@@ -690,10 +690,10 @@ namespace J3Main
             if (e.Cell.Property.ToString() == "dealdate" && dr["biztype"].ToString() != "1")
             {
                 dr["arrear_baln"] = GetCurArrear_baln(
-                    (DateTime)dr["dealdate"], GVar.LoginUser.OfficeCode.ToString(), dr["ccode"].ToString());
+                    (DateTime)dr["dealdate"], dr["ocode"].ToString(), dr["ccode"].ToString());
 
                 dr["account_baln"] = GetCurAccount_baln(
-                    (DateTime)dr["dealdate"], GVar.LoginUser.OfficeCode.ToString(), dr["ccode1"].ToString(), dr["acnt_code_buy"].ToString());
+                    (DateTime)dr["dealdate"], dr["ocode"].ToString(), dr["ccode1"].ToString(), dr["acnt_code_buy"].ToString());
 
                 dr["arrear_account_baln"] = GMod.ConvertToDouble(dr["arrear_baln"]) - GMod.ConvertToDouble(dr["account_baln"]);
             }
