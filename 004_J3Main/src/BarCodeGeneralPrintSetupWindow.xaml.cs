@@ -78,15 +78,22 @@ namespace J3Main
             if (sNote != "")
             {
                 string[] sNoteList = sNote.Split(';');
-                cmbNote1.SelectedValue = int.Parse(sNoteList[0]);
-                cmbNote2.SelectedValue = int.Parse(sNoteList[1]);
-                cmbNote3.SelectedValue = int.Parse(sNoteList[2]);
-                cmbNote4.SelectedValue = int.Parse(sNoteList[3]);
-                cmbNote5.SelectedValue = int.Parse(sNoteList[4]);
-                cmbNote6.SelectedValue = int.Parse(sNoteList[5]);
-                cmbNote7.SelectedValue = int.Parse(sNoteList[6]);
-                cmbNote8.SelectedValue = int.Parse(sNoteList[7]);
+                cmbNote1.SelectedValue = ParseNoteKey(sNoteList[0]);
+                cmbNote2.SelectedValue = ParseNoteKey(sNoteList[1]);
+                cmbNote3.SelectedValue = ParseNoteKey(sNoteList[2]);
+                cmbNote4.SelectedValue = ParseNoteKey(sNoteList[3]);
+                cmbNote5.SelectedValue = ParseNoteKey(sNoteList[4]);
+                cmbNote6.SelectedValue = ParseNoteKey(sNoteList[5]);
+                cmbNote7.SelectedValue = ParseNoteKey(sNoteList[6]);
+                cmbNote8.SelectedValue = ParseNoteKey(sNoteList[7]);
             }
+        }
+
+        // An empty or unreadable segment maps to key 0, the empty entry.
+        private static int ParseNoteKey(string sKey)
+        {
+            int iKey;
+            return int.TryParse(sKey, out iKey) ? iKey : 0;
         }
 
         private void InitCmbPrinter()
@@ -218,10 +225,10 @@ namespace J3Main
             GVar.ConfigPC.SetValue("일반바코드프린터_Custom_여백위", txtTopMargin.Text);
             GVar.ConfigPC.SetValue("일반바코드프린터_Custom_여백좌", txtLeftMargin.Text);
 
-            // A box with no selection contributes an empty segment, but the eight-part shape is
-            // kept.
-            sNote = cmbNote1.SelectedValue?.ToString() + ';' + cmbNote2.SelectedValue?.ToString() + ';' + cmbNote3.SelectedValue?.ToString() + ';' + cmbNote4.SelectedValue?.ToString() + ';' +
-                    cmbNote5.SelectedValue?.ToString() + ';' + cmbNote6.SelectedValue?.ToString() + ';' + cmbNote7.SelectedValue?.ToString() + ';' + cmbNote8.SelectedValue?.ToString();
+            // A box with no selection is saved as key 0, the empty entry, so every segment stays
+            // a number.
+            sNote = (cmbNote1.SelectedValue ?? 0).ToString() + ';' + (cmbNote2.SelectedValue ?? 0).ToString() + ';' + (cmbNote3.SelectedValue ?? 0).ToString() + ';' + (cmbNote4.SelectedValue ?? 0).ToString() + ';' +
+                    (cmbNote5.SelectedValue ?? 0).ToString() + ';' + (cmbNote6.SelectedValue ?? 0).ToString() + ';' + (cmbNote7.SelectedValue ?? 0).ToString() + ';' + (cmbNote8.SelectedValue ?? 0).ToString();
 
             GVar.ConfigPC.SetValue("일반바코드프린터_기타출력", sNote);
             GVar.ConfigPC.SetValue("일반바코드프린터_폰트크기", cmbFontSize.SelectionBoxItem.ToString());
@@ -421,6 +428,11 @@ namespace J3Main
                     case 8:
                         cmbNote3.IsEnabled = true;
                         cmbNote4.IsEnabled = true;
+                        if (cmbNote5.SelectedIndex == 0 && cmbNote6.SelectedIndex == 0)
+                        {
+                            cmbNote1.IsEnabled = true;
+                            cmbNote2.IsEnabled = true;
+                        }
                         break;
                 }
             }
