@@ -764,14 +764,18 @@ namespace J3Main
                         break;
                     case 2:
                         report = new BarCodePrint_3040(seperatedndTableList[seq], gitaSend);
-                        // These offsets are added inside the per-page loop, so they add up again
-                        // for each page exported.
-                        iMarginTop += 10;
+                        // These offsets are added once, on the first page, and kept for the
+                        // pages after it.
+                        if (seq == 0)
+                            iMarginTop += 10;
                         break;
                     case 3:
                         report = new BarCodePrint_3065(seperatedndTableList[seq], gitaSend);
-                        iMarginTop += 10;
-                        iMarginLeft += -20;
+                        if (seq == 0)
+                        {
+                            iMarginTop += 10;
+                            iMarginLeft += -20;
+                        }
                         break;
                     case 4:
                         report = new BarCodePrint_EO(seperatedndTableList[seq], gitaSend);
@@ -1611,7 +1615,7 @@ namespace J3Main
 
             strCommand = strCommand + "SW" + (labelWidth * dSpace).ToString() + "\r\n";
             strCommand = strCommand + "SD" + fontDensity + "\r\n";
-            strCommand = strCommand + "SO" + reversePrint;
+            strCommand = strCommand + "SO" + reversePrint + "\r\n";
 
             bCommand = System.Text.Encoding.GetEncoding("EUC-KR").GetBytes(strCommand);
             //  오자마자 출력해줘야지...
@@ -1711,6 +1715,7 @@ namespace J3Main
             }
 
             int PDCnt = 0;
+            int PDQty = 0;	// copy count of the last product put in the row
 
             DataTable resultTable = m_dtTable.Clone();
             foreach (DataRowView drv in dataGrid1.SelectedItems)
@@ -2157,10 +2162,11 @@ namespace J3Main
 
                                 // In multi-column mode, the print command is sent only when all
                                 // columns are filled, using the copy count of the last product. If
-                                // the last row is not full, its columns are never sent.
+                                // the last row is not full, it is sent after all products are read.
                                 if (_2partyn > 1)
                                 {
                                     PDCnt++;
+                                    PDQty = n12;
 
                                     if (PDCnt == _2partyn)
                                     {
@@ -2186,6 +2192,14 @@ namespace J3Main
                         }
                     }
                 }
+            }
+
+            if (_2partyn > 1 && PDCnt > 0)
+            {
+                strCommand = strCommand + "'" + "\r\n";
+                strCommand = strCommand + "P1," + PDQty.ToString() + "\r\n";
+                bCommand = System.Text.Encoding.GetEncoding("EUC-KR").GetBytes(strCommand);
+                sp.Write(bCommand, 0, bCommand.Length);
             }
 
             sp.Close();
@@ -2841,9 +2855,9 @@ namespace J3Main
                         if (iPackqty > 0)
                         {
                             // The pack price is the sale price times the pack quantity. Example:
-                            // 1500 × 12 = 18000. The int.Parse call requires an integer sale
-                            // price.
-                            price = (int.Parse(price) * iPackqty).ToString();
+                            // 1500 × 12 = 18000. A sale price with a decimal part is kept as
+                            // is.
+                            price = (GMod.ConvertToDouble(price) * iPackqty).ToString();
                         }
                     }
                 }
