@@ -1036,8 +1036,10 @@ namespace J3Main
             if (GVar.ConfigPC.GetValue("바코드인쇄_폰트크기" + SaveNumber, "1") != "1")
             {
                 string value = GVar.ConfigPC.GetValue("바코드인쇄_폰트크기" + SaveNumber, "1");
-                GVar.ConfigPC.GetValue("바코드인쇄_폰트크기_w" + SaveNumber, value);
-                GVar.ConfigPC.GetValue("바코드인쇄_폰트크기_h" + SaveNumber, value);
+                cmbFontSize_w.Text = value;
+                cmbFontSize_h.Text = value;
+                GVar.ConfigPC.SetValue("바코드인쇄_폰트크기_w" + SaveNumber, value);
+                GVar.ConfigPC.SetValue("바코드인쇄_폰트크기_h" + SaveNumber, value);
                 GVar.ConfigPC.DeleteKey("바코드인쇄_폰트크기" + SaveNumber);
             }
             else
@@ -1733,8 +1735,7 @@ namespace J3Main
             }
             buffer = buffer + "SW" + (fLabelW * p_sizex).ToString() + "\r\n";
             buffer = buffer + "SD" + sDensity + "\r\n";
-            // No line ending after the direction command.
-            buffer = buffer + "SO" + sDirection;
+            buffer = buffer + "SO" + sDirection + "\r\n";
 
             b = System.Text.Encoding.GetEncoding(51949).GetBytes(buffer);
             SP.Write(b, 0, b.Length);
