@@ -103,16 +103,24 @@ namespace J3Main
 
         private bool SaveQty()
         {
-            // Parsed as double first so the 999 limit is checked before int.Parse, which would
-            // throw on a fraction or a value past int range.
-            if (double.Parse(txtQty.Text) > MAX_QTY)
+            // Parsed as double first so the 999 limit is checked before the integer parse, which
+            // refuses a fraction or a value past int range.
+            double dQty;
+            if (!double.TryParse(txtQty.Text, out dQty))
+                return false;
+
+            if (dQty > MAX_QTY)
             {
                 MessageBox.Show("인쇄매수 최대 값은 "+ MAX_QTY + "까지입니다.");
                 return false;
             }
 
-            // A value like 12.5 passes the limit check but makes int.Parse throw here.
-            Change_Qty = int.Parse(txtQty.Text);
+            // A value like 12.5 passes the limit check but is rejected here.
+            int iQty;
+            if (!int.TryParse(txtQty.Text, out iQty))
+                return false;
+
+            Change_Qty = iQty;
             
             return true;
         }
