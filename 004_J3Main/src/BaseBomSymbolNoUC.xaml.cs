@@ -252,11 +252,13 @@ namespace J3Main {
                 newRow["pname_display"] = $"{sourceRow["level"]}. {sourceRow["pname"]} {sourceRow["pnorm"]}";
                 treeTable.Rows.Add(newRow);
 
-                // Children are rows whose pcode equals this row's pscode within the same bomtype.
+                // Children are rows one level deeper whose pcode equals this row's pscode within
+                // the same bomtype.
                 // A part that lists itself as a child, or any cycle of parts, keeps recursing,
                 // because each level gets a new parentMkey and so a new key.
                 var children = dtBom.AsEnumerable().Where(r =>
                     GMod.ConvertToInt(r["bomtype"]) == GMod.ConvertToInt(sourceRow["bomtype"]) &&
+                    GMod.ConvertToInt(r["level"]) == GMod.ConvertToInt(sourceRow["level"]) + 1 &&
                     GMod.ConvertToInt(r["pcode"]) == GMod.ConvertToInt(sourceRow["pscode"])).ToList();
                 foreach (var child in children) {
                     AddTreeRecursive(child, mkey);
@@ -469,7 +471,7 @@ namespace J3Main {
                 MessageBoxImage.Question);
 
                 if (result == MessageBoxResult.No) {
-                    rowView.Row[e.Column.Name] = e.OldValue;
+                    rowView.Row[e.Column.FieldName] = e.OldValue;
                     return;
                 }
             }
@@ -479,7 +481,7 @@ namespace J3Main {
             bool r = SaveBomList();
             if (r == false) {
                 MessageBox.Show(Properties.Resources.MSG_SAVE_FAIL);
-                rowView.Row[e.Column.Name] = e.OldValue;
+                rowView.Row[e.Column.FieldName] = e.OldValue;
             }
         }
 
