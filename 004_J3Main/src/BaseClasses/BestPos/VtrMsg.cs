@@ -458,6 +458,7 @@ namespace J3Main.BaseClasses.BestPos
             // set.
             SendData_Hanuriit_101_SDATA = "";
             SendData_Hanuriit_101_Msg_type = "";
+            SendData_Hanuriit_101_Cancel_reason = "";
             SendData_Hanuriit_101_Keyin = "";
             SendData_Hanuriit_101_Track_data = "";
             SendData_Hanuriit_101_Halbu = "";
