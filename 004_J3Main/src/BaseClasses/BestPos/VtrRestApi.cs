@@ -134,10 +134,10 @@ namespace J3Main.BaseClasses.BestPos
             request.Method = "POST";
             request.ContentType = "application/json";
 
-            // ASCII encoding turns every non-ASCII character (Korean text, for example) into '?',
-            // so Body must be plain ASCII. A null Body makes GetBytes throw before anything is
+            // The body is encoded as UTF-8, like the other calls, so non-ASCII text (Korean, for
+            // example) is sent intact. A null Body makes GetBytes throw before anything is
             // sent.
-            byte[] sentData = Encoding.ASCII.GetBytes(Api_Request.Body);
+            byte[] sentData = Encoding.UTF8.GetBytes(Api_Request.Body);
             request.ContentLength = sentData.Length;
 
             using (Stream sendStream = request.GetRequestStream())
