@@ -139,14 +139,25 @@ namespace J3Main.BaseClasses
                 return "등록할 주문 라인이 없습니다.";
             }
 
-            // 공통 데이터 로드 (명세서 4.4)
-            DataRow custRow = GVar.Db.GetDataRow($"SELECT vattype, sale_price_no FROM customers WHERE code = {customerCode} LIMIT 1");
-            // A missing customer row falls back to vattype 0 and sale price number -1.
-            TaxCalculateType vatType = (TaxCalculateType)(custRow != null ? GMod.ConvertToInt(custRow["vattype"]) : 0);
-            int salePriceNo = custRow != null ? GMod.ConvertToInt(custRow["sale_price_no"]) : -1;
+            TaxCalculateType vatType;
+            int salePriceNo;
+            DateTime deliveryDate;
+            try
+            {
+                // 공통 데이터 로드 (명세서 4.4)
+                DataRow custRow = GVar.Db.GetDataRow($"SELECT vattype, sale_price_no FROM customers WHERE code = {customerCode} LIMIT 1");
+                // A missing customer row falls back to vattype 0 and sale price number -1.
+                vatType = (TaxCalculateType)(custRow != null ? GMod.ConvertToInt(custRow["vattype"]) : 0);
+                salePriceNo = custRow != null ? GMod.ConvertToInt(custRow["sale_price_no"]) : -1;
 
-            // 등록일 결정: 첫 행의 final_delivery_date 사용
-            DateTime deliveryDate = Convert.ToDateTime(confirmedLines[0]["final_delivery_date"]).Date;
+                // 등록일 결정: 첫 행의 final_delivery_date 사용
+                deliveryDate = Convert.ToDateTime(confirmedLines[0]["final_delivery_date"]).Date;
+            }
+            catch (Exception ex)
+            {
+                m_dbSession.RevertStatus(sessionMidx, status);
+                return "등록 실패: " + ex.Message;
+            }
 
             DbTransaction trans = GVar.Db.BeginTransaction();
             try
