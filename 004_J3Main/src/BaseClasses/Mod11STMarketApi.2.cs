@@ -31,7 +31,7 @@ namespace J3Main.BaseClasses
 
                 // A reply with no stock entries leaves the table empty; an orders result text,
                 // when present, is shown to the user instead.
-                if (data["ns2:ProductStocks"]["ns2:ProductStock"] == null)
+                if (data["ns2:ProductStocks"] == null || data["ns2:ProductStocks"]["ns2:ProductStock"] == null)
                 {
                     if (data["ns2:orders"] != null)
                     {
