@@ -57,7 +57,8 @@ namespace J3Main.BaseClasses
                     }
 
 
-                    var _ar = o["ns2:orders"]["ns2:order"].ToArray<JToken>();
+                    var _tk = o["ns2:orders"]["ns2:order"];
+                    var _ar = _tk is JObject ? new JToken[] { _tk } : _tk.ToArray<JToken>();
                     if (_ar != null)
                     {
                         // Copy gives each call its own table, so rows never carry over between
@@ -176,7 +177,8 @@ namespace J3Main.BaseClasses
                     }
 
 
-                    var _ar = o["ns2:orders"]["ns2:order"].ToArray<JToken>();
+                    var _tk = o["ns2:orders"]["ns2:order"];
+                    var _ar = _tk is JObject ? new JToken[] { _tk } : _tk.ToArray<JToken>();
                     if (_ar != null)
                     {
                         dtReturn = Get11StOrderStateEmptyTable().Copy();
@@ -694,7 +696,8 @@ namespace J3Main.BaseClasses
                             return;
                         }
 
-                        var _ar = o["ns2:products"]["ns2:product"].ToArray<JToken>();
+                        var _tk = o["ns2:products"]["ns2:product"];
+                        var _ar = _tk is JObject ? new JToken[] { _tk } : _tk.ToArray<JToken>();
                         if (_ar == null) return;
 
                         foreach (var _jt in _ar)
