@@ -87,13 +87,13 @@ namespace J3Main.BaseClasses
         /// </summary>
         public bool InsertAniMalTrace(List<DataRow> _dRows, BizMode _bizMode)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("https://api.mtrace.go.kr/rest/pig/marketIn/uploadMarketIn");
-            request.Method = "POST";
-            request.ContentType = "application/json";
             var products = GetInputDataTabletoClass(_dRows, _bizMode);
             
             foreach (var product in products)
             {
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create("https://api.mtrace.go.kr/rest/pig/marketIn/uploadMarketIn");
+                request.Method = "POST";
+                request.ContentType = "application/json";
                 var requestData = JsonConvert.SerializeObject(product);
                 var bytes = Encoding.UTF8.GetBytes(requestData);
                 // ContentLength must be the UTF-8 byte count, not the string length. Korean text
@@ -129,21 +129,20 @@ namespace J3Main.BaseClasses
         private List<Root> GetInputDataTabletoClass(List<DataRow> _dRows, BizMode _bizMode)
         {
             var roots = new List<Root>();
-            Root root = new Root();
-            root.item = new List<object>();
             dynamic carCassAndButchery = null;
 
             if (_bizMode == BizMode.BUY)
                 foreach (var _temp in _dRows)
                 {
+                    Root root = new Root();
+                    root.item = new List<object>();
                     root.userId = LoginInfo.userId;
                     root.apiKey = LoginInfo.apiKey;
                     // A pigTypeNm of "0" selects carcass ("T"); every other value selects cut meat
                     // ("P").
                     root.typeCode = _temp["pigTypeNm"].ToString() == "0" ? "T" : "P";
 
-                    if (root.typeCode == "T") carCassAndButchery = new Carcass();
-                    else carCassAndButchery = new Butchery();
+                    carCassAndButchery = new Carcass();
 
                     
                     carCassAndButchery.T1 = new Dictionary<string, string>();
@@ -192,6 +191,7 @@ namespace J3Main.BaseClasses
                     // entry.
                     carCassAndButchery.T2 = new List<Dictionary<string, string>>();
                     carCassAndButchery.T2.Add(temp);
+                    if (root.typeCode == "P") carCassAndButchery = new Butchery { P1 = carCassAndButchery.T1, P2 = carCassAndButchery.T2 };
                     root.item.Add(carCassAndButchery);
                     roots.Add(root);
                 }
