@@ -286,7 +286,7 @@ namespace J3Main.BaseClasses
                 sSql = @"UPDATE `Product` AS a SET";
                 sSql += @" name = '" + EscapeSql(_nRow["name"].ToString()) + @"'";
                 sSql += @" , stock = " + dQty.ToString();
-                sSql += @" , price = " + int.Parse(_nRow["saleprice"].ToString()).ToString();
+                sSql += @" , price = " + double.Parse(_nRow["saleprice"].ToString()).ToString();
                 if (DoesFieldExist(_nRow, "franchise"))
                 {
                     sSql += @" , franchise = " + _nRow["franchise"]?.ToString();
