@@ -40,9 +40,18 @@ namespace J3Main.BaseClasses
         {
             Int32 threadIndex = (Int32)threadContext;
 
-            _bSuccYn = Calc();
-
-            _doneEvent.Set();
+            try
+            {
+                _bSuccYn = Calc();
+            }
+            catch (Exception)
+            {
+                _bSuccYn = false;
+            }
+            finally
+            {
+                _doneEvent.Set();
+            }
 
         }
 
