@@ -75,7 +75,7 @@ namespace J3Main.BaseClasses
                 // This is process-wide and affects every HttpWebRequest in the application. If the
                 // runtime rejects any flag in the combination, the assignment throws and the empty
                 // catch keeps the previous setting, so construction still succeeds.
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12 | SecurityProtocolType.Tls13;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12 | SecurityProtocolType.Tls13;
             }
             catch
             {
@@ -2334,7 +2334,7 @@ namespace J3Main.BaseClasses
             DataTable dtTemp = null;
 
             // Splits the requested range into windows of at most 31 days, one API call each.
-            // Example: a 70-day range gives days 0–31, then 31–62, then 62–70. dDay is measured on
+            // Example: a 70-day range gives days 0–31, then 32–63, then 64–70. dDay is measured on
             // the remaining span before clipping, which is what keeps the loop going.
             DateTime dStart = _dtCreatedAtFrom;
             DateTime dEnd = _dtCreatedAtTo;
@@ -2342,7 +2342,7 @@ namespace J3Main.BaseClasses
             double dDay;
             do
             {
-                ts = dEnd - dStart;
+                ts = dEnd.Date - dStart.Date;
                 dDay = ts.TotalDays;
                 if (dDay > 31) dEnd = dStart.AddDays(31);
 
@@ -2378,7 +2378,7 @@ namespace J3Main.BaseClasses
                 #endregion
 
                 //다하면 기간 초기화
-                dStart = dEnd;
+                dStart = dEnd.AddDays(1);
                 dEnd = _dtCreatedAtTo;
             } while (dDay > 31);
 
@@ -2879,7 +2879,7 @@ namespace J3Main.BaseClasses
             CoupangCallCenterInquiryConfirmData req = new CoupangCallCenterInquiryConfirmData();
             req.confirmBy = _sConfirmBy;
 
-            SetCoupangApiBaseData(sPath, POST, req);
+            SetCoupangApiBaseData(sPath, PUT, req);
 
             CoupangApiBaseResponse2 result = Post<CoupangApiBaseResponse2, CoupangCallCenterInquiryConfirmData>(sDEFAULT_PATH, req);
             if (result == null)
