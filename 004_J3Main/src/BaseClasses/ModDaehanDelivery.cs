@@ -663,7 +663,7 @@ namespace J3Main.BaseClasses {
                 }
             }
 
-            return true;
+            return !bError;
         }
 
         /// <summary>
@@ -934,8 +934,10 @@ namespace J3Main.BaseClasses {
                 sSeqList = string.Empty;
 
                 // sPname is empty when every row of the last group was a freight line and the
-                // group was not opened in the new-order branch; Substring(0, -1) then throws.
-                dtFilter.Rows[dtFilter.Rows.Count - 1]["pname"] = sPname.Substring(0, sPname.Length - 1);
+                // group was not opened in the new-order branch; the row's pname is then kept.
+                if (sPname.Length > 0) {
+                    dtFilter.Rows[dtFilter.Rows.Count - 1]["pname"] = sPname.Substring(0, sPname.Length - 1);
+                }
 
                 if (GVar.ConfigDB.AddonZalrenex) {
                     // 기본 상품명이 너무 길어서, 일단은 고유 처리한다.
@@ -1187,9 +1189,12 @@ namespace J3Main.BaseClasses {
                                 newData["SENDR_ZIP_NO"] = jResultAddr[0]["road_address"]["zone_no"].ToString();
                             }
 
+                        } else {
+                            re_addr = newRow["ship_addr"].ToString();
+                            re_addr_d = "";
                         }
-                        // When the lookup returns null, re_addr and re_addr_d stay empty, so the
-                        // sender address is sent blank.
+                        // When the lookup returns null, the ship address is sent as it is with no
+                        // detail part.
                         newData["SENDR_ADDR"] = re_addr; //필수 보내는분 주소
                         newData["SENDR_DETAIL_ADDR"] = re_addr_d; //필수 보내는분 상세 주소
 
@@ -1353,7 +1358,7 @@ namespace J3Main.BaseClasses {
                 }
 
                 // 대한통운 택배 지역번호를 가지고 온다.
-                DataTable dtReqAddrRfn = ModDaehanDelivery.GetReqAddrRfn(_dtDaehanKeyRow["custid"].ToString(), newRow["consignee_addr_m"].ToString() + newRow["consignee_addr_d"].ToString());
+                DataTable dtReqAddrRfn = ModDaehanDelivery.GetReqAddrRfn(_dtDaehanKeyRow["custid"].ToString(), newRow["consignee_addr_m"].ToString() + " " + newRow["consignee_addr_d"].ToString());
 
                 // reqaddryn records whether routing codes were found; a null table and an empty
                 // table both give 0 and leave the p_ routing columns unset.
