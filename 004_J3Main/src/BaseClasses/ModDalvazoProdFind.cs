@@ -514,9 +514,9 @@ namespace J3Main.BaseClasses
 
                 m_findTable.AcceptChanges();
                 string sCode = m_findTable.Rows[iSelPos]["code"].ToString();
-                // int.Parse fails if qty holds a fractional value, for example a packqty of 2.5
-                // copied in by BarcodeApplyQty.
-                int iqty = int.Parse(m_findTable.Rows[iSelPos]["qty"].ToString());
+                // qty can hold a fractional value, for example a packqty of 2.5 copied in by
+                // BarcodeApplyQty, so it is read as a double and truncated to a whole count.
+                int iqty = (int)double.Parse(m_findTable.Rows[iSelPos]["qty"].ToString());
                 m_ReturnTable = m_findTable.Clone();
                 // set_yn 0 is a plain product, 1 is a set, and any other value (box items are
                 // filtered as 2) goes to the BoxManage2 branch. When a set is expanded, the return
