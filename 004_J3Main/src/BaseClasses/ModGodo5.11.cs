@@ -267,8 +267,8 @@ namespace J3Main.BaseClasses
                 if (arrTemp.Length > 0)
                 {
                     newDr["SENDR_TEL_NO1"] = arrTemp[0];
-                    newDr["SENDR_TEL_NO2"] = arrTemp[1];
-                    newDr["SENDR_TEL_NO3"] = arrTemp[2];
+                    newDr["SENDR_TEL_NO2"] = arrTemp.Length > 1 ? arrTemp[1] : "";
+                    newDr["SENDR_TEL_NO3"] = arrTemp.Length > 2 ? arrTemp[2] : "";
                 }
                 arrTemp = new string[3];
                 // When the mobile number is empty, the three blank slots of a new array are used.
@@ -280,8 +280,8 @@ namespace J3Main.BaseClasses
                 if (arrTemp.Length > 0)
                 {
                     newDr["SENDR_CELL_NO1"] = arrTemp[0];
-                    newDr["SENDR_CELL_NO2"] = arrTemp[1];
-                    newDr["SENDR_CELL_NO3"] = arrTemp[2];
+                    newDr["SENDR_CELL_NO2"] = arrTemp.Length > 1 ? arrTemp[1] : "";
+                    newDr["SENDR_CELL_NO3"] = arrTemp.Length > 2 ? arrTemp[2] : "";
                 }
                 newDr["SENDR_SAFE_NO1"] = "";
                 newDr["SENDR_SAFE_NO2"] = "";
@@ -308,8 +308,8 @@ namespace J3Main.BaseClasses
                 if (arrTemp.Length > 0)
                 {
                     newDr["RCVR_TEL_NO1"] = arrTemp[0];
-                    newDr["RCVR_TEL_NO2"] = arrTemp[1];
-                    newDr["RCVR_TEL_NO3"] = arrTemp[2];
+                    newDr["RCVR_TEL_NO2"] = arrTemp.Length > 1 ? arrTemp[1] : "";
+                    newDr["RCVR_TEL_NO3"] = arrTemp.Length > 2 ? arrTemp[2] : "";
                 }
                 arrTemp = new string[3];
                 if (dr["consignee_hpno"].ToString() != "")
@@ -319,8 +319,8 @@ namespace J3Main.BaseClasses
                 if (arrTemp.Length > 0)
                 {
                     newDr["RCVR_CELL_NO1"] = arrTemp[0];
-                    newDr["RCVR_CELL_NO2"] = arrTemp[1];
-                    newDr["RCVR_CELL_NO3"] = arrTemp[2];
+                    newDr["RCVR_CELL_NO2"] = arrTemp.Length > 1 ? arrTemp[1] : "";
+                    newDr["RCVR_CELL_NO3"] = arrTemp.Length > 2 ? arrTemp[2] : "";
                 }
                 newDr["RCVR_SAFE_NO1"] = "";
                 newDr["RCVR_SAFE_NO2"] = "";
