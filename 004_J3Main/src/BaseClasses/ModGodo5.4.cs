@@ -235,14 +235,19 @@ namespace J3Main.BaseClasses
                             System.Data.DataRow[] drSelect = dtReturn.Select(sQuery);
 
                             // The option flags are copied only when exactly one option matches the
-                            // sno; otherwise the values from an earlier loop pass, or the empty
-                            // defaults, are used.
+                            // sno; otherwise this mapping is skipped and counts as failed.
                             if (drSelect.Length == 1)
                             {
                                 // 옵션 재고를 수정하기 위해 변수에 담아둔다.
                                 sDetail_optionViewFl = drSelect[0]["optionViewFl"].ToString();
                                 sDetail_optionSellFl = drSelect[0]["optionSellFl"].ToString();
                                 sDetail_optionPrice = drSelect[0]["optionPrice"].ToString();
+                            }
+                            else
+                            {
+                                blStatus = false;
+
+                                continue;
                             }
                         }
 
