@@ -498,7 +498,7 @@ namespace J3Main.BaseClasses
                         // prefix appears only when both are "Y".
                         if (dtGetEleven.Rows[0]["A6"].ToString() == "Y" || dtGetEleven.Rows[0]["A7"].ToString() == "Y")//해운지역 || 도서산간여부
                         {
-                            if (nRow["freightType"].ToString() != "02")
+                            if (nRow["freightType"].ToString() != "020")
                             {
                                 nRow["shipAmtYn"] = "010";
                             }
@@ -825,7 +825,7 @@ namespace J3Main.BaseClasses
                     }
                     if (dtGetEleven.Rows[0]["A6"].ToString() == "Y" || dtGetEleven.Rows[0]["A7"].ToString() == "Y")
                     {
-                        if (nRow["freightType"].ToString() != "02")
+                        if (nRow["freightType"].ToString() != "020")
                         {
                             nRow["shipAmtYn"] = "010";
                         }
