@@ -347,7 +347,7 @@ namespace J3Main.BaseClasses
             _wnd.Document.AddBorder(_wnd.Border(nPL + 94, nPU + 56, 10, 5, _nRow["bran_cd"].ToString(), cColor, 12, TextAlignment.Left, true, false, false, true, true, sFontFamily, VerticalAlignment.Top, 1, 1.3));
             tmp = MaskName(_nRow["sndCustNm"].ToString(), bVisible_SndCustNm_Real);
             _wnd.Document.AddBorder(_wnd.Border(nPL + 101, nPU + 57, 36, 5, tmp, cColor, 11, TextAlignment.Left, true, false, false, false, true, sFontFamily, VerticalAlignment.Top));
-            tmp = MaskPhone(_nRow["sndCustNm"].ToString(), bVisible_SndHandNo_Real);
+            tmp = MaskPhone(_nRow["sndTelNo"].ToString() != "" ? _nRow["sndTelNo"].ToString() : _nRow["sndHandNo"].ToString(), bVisible_SndHandNo_Real);
             _wnd.Document.AddBorder(_wnd.Border(nPL + 94, nPU + 61, 44, 5, tmp, cColor, 11, TextAlignment.Left, true, false, false, false, true, sFontFamily, VerticalAlignment.Top));
 
 
