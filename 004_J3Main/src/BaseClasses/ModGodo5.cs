@@ -137,10 +137,11 @@ namespace J3Main.BaseClasses
                 // this path; it is only ever passed to DelLocalXml and is never read.
                 _host_file_name = DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_ProdSearch.xml";
                 _host_file_path = m_XmlFilePath + "\\" + _host_file_name;
-                // Values go into the query string as given, without URL encoding, so a name
-                // containing & or = changes the parameters sent.
+                // The search values are URL-encoded before going into the query string, so a name
+                // containing & or = stays a single parameter value.
                 _Parameter = String.Format(@"partner_key={0}&key={1}&goodsNm={2}&goodsNo={3}&goodsCd={4}"
-                                            , _sPartner_key, _sApi_key, _sGoodsNm, _sGoodsNo, _sGoodsCd);
+                                            , _sPartner_key, _sApi_key, Uri.EscapeDataString(_sGoodsNm ?? string.Empty)
+                                            , Uri.EscapeDataString(_sGoodsNo ?? string.Empty), Uri.EscapeDataString(_sGoodsCd ?? string.Empty));
 
 
                 _sFileName = ModGodo5.GetGodo5MallXml(0, _Parameter);
@@ -303,12 +304,12 @@ namespace J3Main.BaseClasses
                     // _iNum is the page number requested, defaulting to 1; combine it with
                     // GodoProdSearchTotal_PageCnt to walk every page.
                     _Parameter = String.Format(@"partner_key={0}&key={1}&goodsNm={2}&goodsNo={3}&goodsCd={4}&page={5}"
-                                           , _sPartner_key, _sApi_key, _sGoodsNm, _sGoodsNo, _sGoodsCd, _iNum);
+                                           , _sPartner_key, _sApi_key, Uri.EscapeDataString(_sGoodsNm ?? string.Empty), Uri.EscapeDataString(_sGoodsNo ?? string.Empty), Uri.EscapeDataString(_sGoodsCd ?? string.Empty), _iNum);
                 }
                 else
                 {
                     _Parameter = String.Format(@"partner_key={0}&key={1}&goodsNm={2}&goodsNo={3}&goodsCd={4}&searchDateType={5}&startDate={6}&endDate={7}&page={8}"
-                                           , _sPartner_key, _sApi_key, _sGoodsNm, _sGoodsNo, _sGoodsCd, _sDateType, _sStartDate, _sEndDate, _iNum);
+                                           , _sPartner_key, _sApi_key, Uri.EscapeDataString(_sGoodsNm ?? string.Empty), Uri.EscapeDataString(_sGoodsNo ?? string.Empty), Uri.EscapeDataString(_sGoodsCd ?? string.Empty), _sDateType, _sStartDate, _sEndDate, _iNum);
                 }
 
               
@@ -477,12 +478,12 @@ namespace J3Main.BaseClasses
                 if (_sDateType == string.Empty)
                 {
                     _Parameter = String.Format(@"partner_key={0}&key={1}&goodsNm={2}&goodsNo={3}&goodsCd={4}&page={5}"
-                                            , _sPartner_key, _sApi_key, _sGoodsNm, _sGoodsNo, _sGoodsCd, _iNum);
+                                            , _sPartner_key, _sApi_key, Uri.EscapeDataString(_sGoodsNm ?? string.Empty), Uri.EscapeDataString(_sGoodsNo ?? string.Empty), Uri.EscapeDataString(_sGoodsCd ?? string.Empty), _iNum);
                 }
                 else
                 {
                     _Parameter = String.Format(@"partner_key={0}&key={1}&goodsNm={2}&goodsNo={3}&goodsCd={4}&searchDateType={5}&startDate={6}&endDate={7}&page={8}"
-                                           , _sPartner_key, _sApi_key, _sGoodsNm, _sGoodsNo, _sGoodsCd, _sDateType, _sStartDate, _sEndDate, _iNum);
+                                           , _sPartner_key, _sApi_key, Uri.EscapeDataString(_sGoodsNm ?? string.Empty), Uri.EscapeDataString(_sGoodsNo ?? string.Empty), Uri.EscapeDataString(_sGoodsCd ?? string.Empty), _sDateType, _sStartDate, _sEndDate, _iNum);
                 }
 
 
