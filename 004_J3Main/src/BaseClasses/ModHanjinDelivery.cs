@@ -107,7 +107,7 @@ namespace J3Main.BaseClasses
             dtTable.Clear();
           }
 
-          bSuccess = true;
+          bSuccess = !_bNotEmpty;
         }
         else
         {
