@@ -150,8 +150,8 @@ namespace J3Main.BaseClasses
                     sParam = string.Format("&url={0}", SERVER_URL_PHP);
                     sParam += string.Format("&f_name={0}", "W_PHP_Tx_Get_SlipNo");
                     sParam += string.Format("&f_rname={0}", "W_PHP_Tx_Get_SlipNoResult");
-                    sParam += string.Format("&userID={0}", m_sId);
-                    sParam += string.Format("&passWord={0}", m_sPwd);
+                    sParam += string.Format("&userID={0}", Uri.EscapeDataString(m_sId));
+                    sParam += string.Format("&passWord={0}", Uri.EscapeDataString(m_sPwd));
                     sParam += string.Format("&slipQty={0}", 500);
 
                     strReturn = J3Main.Modules.NetUtil.GetWebPostResult(url, sParam, Encoding.UTF8, Encoding.UTF8, false, "");
@@ -336,8 +336,8 @@ namespace J3Main.BaseClasses
                     sParam = string.Format("&url={0}", SERVER_URL_PHP);
                     sParam += string.Format("&f_name={0}", "W_PHP_NTx_Get_RcvDivCd");
                     sParam += string.Format("&f_rname={0}", "W_PHP_NTx_Get_RcvDivCdResult");
-                    sParam += string.Format("&userID={0}", m_sId);
-                    sParam += string.Format("&passWord={0}", m_sPwd);
+                    sParam += string.Format("&userID={0}", Uri.EscapeDataString(m_sId));
+                    sParam += string.Format("&passWord={0}", Uri.EscapeDataString(m_sPwd));
                     sParam += string.Format("&strAddr={0}", _sAddr);
 
                     strReturn2 = J3Main.Modules.NetUtil.GetWebPostResult(url, sParam, Encoding.UTF8, Encoding.UTF8, false, "");
@@ -543,11 +543,11 @@ namespace J3Main.BaseClasses
 					sParam = string.Format("&url={0}",			SERVER_URL_PHP);
 					sParam += string.Format("&f_name={0}",		"W_PHP_Tx_Order_Save");
 					sParam += string.Format("&f_rname={0}",		"W_PHP_Tx_Order_SaveResult");
-					sParam += string.Format("&userID={0}",		m_sId);
-					sParam += string.Format("&passWord={0}",	m_sPwd);
+					sParam += string.Format("&userID={0}",		Uri.EscapeDataString(m_sId));
+					sParam += string.Format("&passWord={0}",	Uri.EscapeDataString(m_sPwd));
 					sParam += string.Format("&printYn={0}",		_nRow["printYn"].ToString());
 					sParam += string.Format("&slipNo={0}",		_nRow["invoice"].ToString());
-					sParam += string.Format("&fixCustCd={0}",	m_sId);
+					sParam += string.Format("&fixCustCd={0}",	Uri.EscapeDataString(m_sId));
 					sParam += string.Format("&sndCustNm={0}",	_nRow["sndCustNm"].ToString());
 
 					if(sEncryptValue == "0"){
@@ -974,8 +974,8 @@ namespace J3Main.BaseClasses
                     sParam = string.Format("&url={0}", SERVER_URL_PHP);
                     sParam += string.Format("&f_name={0}", "W_PHP_NTx_Get_FixCustSales");
                     sParam += string.Format("&f_rname={0}", "W_PHP_NTx_Get_FixCustSalesResult");
-                    sParam += string.Format("&userID={0}", m_sId);
-                    sParam += string.Format("&passWord={0}", m_sPwd);
+                    sParam += string.Format("&userID={0}", Uri.EscapeDataString(m_sId));
+                    sParam += string.Format("&passWord={0}", Uri.EscapeDataString(m_sPwd));
 
                     strReturn2 = J3Main.Modules.NetUtil.GetWebPostResult(url, sParam, Encoding.UTF8, Encoding.UTF8, false, "");
 
@@ -1090,8 +1090,8 @@ namespace J3Main.BaseClasses
                     sParam = string.Format("&url={0}", SERVER_URL_PHP);
                     sParam += string.Format("&f_name={0}", "W_PHP_NTx_Get_Trace");
                     sParam += string.Format("&f_rname={0}", "W_PHP_NTx_Get_TraceResult");
-                    sParam += string.Format("&userID={0}", m_sId);
-                    sParam += string.Format("&passWord={0}", m_sPwd);
+                    sParam += string.Format("&userID={0}", Uri.EscapeDataString(m_sId));
+                    sParam += string.Format("&passWord={0}", Uri.EscapeDataString(m_sPwd));
                     sParam += string.Format("&slipNo={0}", _sSlipNo);
 
                     strReturn = J3Main.Modules.NetUtil.GetWebPostResult(url, sParam, Encoding.UTF8, Encoding.UTF8, false, "");
