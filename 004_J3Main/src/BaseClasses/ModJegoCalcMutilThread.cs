@@ -38,17 +38,27 @@ namespace J3Main.BaseClasses
         }
 
         /// <summary>
-        /// threadContext must be a boxed int. Any other value makes the cast throw before the done
-        /// event is set.
+        /// threadContext must be a boxed int. Any other value makes the cast throw and the run
+        /// report failure.
         /// </summary>
         public void ThreadPoolCallback(Object threadContext)
         {
-            int threadIndex = (int)threadContext;
+            try
+            {
+                int threadIndex = (int)threadContext;
 
-            // The result is stored before the event is set, so a waiter that wakes on the event
-            // reads the final m_bSuccYn.
-            this._bSuccYn = this.Calculate();
-            _doneEvent.Set();
+                // The result is stored before the event is set, so a waiter that wakes on the event
+                // reads the final m_bSuccYn.
+                this._bSuccYn = this.Calculate();
+            }
+            catch (System.Exception)
+            {
+                this._bSuccYn = false;
+            }
+            finally
+            {
+                _doneEvent.Set();
+            }
         }
 
         public bool Calculate()
