@@ -505,6 +505,7 @@ namespace J3Main.BaseClasses
             {
                 if (String.Equals(jObjResult["code"].ToString(), "API_PRC_S000"))        //200 : "서비스가 정상적으로 처리되었습니다."
                 {
+                    fRtnBool = true;
                     foreach (var item in (JArray)jObjResult["data"]["list"])
                     {
 
@@ -703,9 +704,9 @@ namespace J3Main.BaseClasses
                                 }
                                 if (jObjproduct["count"] != null)
                                 {
-                                    // int.Parse throws on non-integer text here and in the volume
-                                    // block below. The catch then returns the table as it stands:
-                                    // null, or partly filled if rows were already added.
+                                    // int.Parse throws on non-integer text here. The catch then
+                                    // returns the table as it stands: null, or partly filled if
+                                    // rows were already added.
                                     _nRow["count"] = int.Parse(jObjproduct["count"].ToString());
                                 }
                                 if (jObjproduct["pay"] != null)
@@ -799,23 +800,23 @@ namespace J3Main.BaseClasses
                             {
                                 if (jObjvolume["width"] != null)
                                 {
-                                    _nRow["width"] = int.Parse(jObjvolume["width"].ToString());
+                                    _nRow["width"] = (int)Math.Round(double.Parse(jObjvolume["width"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                                 }
                                 if (jObjvolume["vertical"] != null)
                                 {
-                                    _nRow["vertical"] = int.Parse(jObjvolume["vertical"].ToString());
+                                    _nRow["vertical"] = (int)Math.Round(double.Parse(jObjvolume["vertical"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                                 }
                                 if (jObjvolume["height"] != null)
                                 {
-                                    _nRow["height"] = int.Parse(jObjvolume["height"].ToString());
+                                    _nRow["height"] = (int)Math.Round(double.Parse(jObjvolume["height"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                                 }
                                 if (jObjvolume["weight"] != null)
                                 {
-                                    _nRow["weight"] = int.Parse(jObjvolume["weight"].ToString());
+                                    _nRow["weight"] = (int)Math.Round(double.Parse(jObjvolume["weight"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                                 }
                                 if (jObjvolume["cbm"] != null)
                                 {
-                                    _nRow["cbm"] = int.Parse(jObjvolume["cbm"].ToString());
+                                    _nRow["cbm"] = (int)Math.Round(double.Parse(jObjvolume["cbm"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
                                 }
                             }
 
@@ -914,10 +915,10 @@ namespace J3Main.BaseClasses
                     _sErrMsg = "알수없는 오류가 발생하였습니다.";
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Any failure returns the current table and leaves _sErrMsg unchanged, so the
-                // caller cannot tell an exception from an empty result.
+                // Any failure returns the current table and puts the exception text in _sErrMsg.
+                _sErrMsg = ex.Message;
                 return _outTable;
             }
 
