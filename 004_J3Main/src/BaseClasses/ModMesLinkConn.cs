@@ -78,7 +78,7 @@ namespace J3Main.BaseClasses
             sSql += " INNER JOIN make_lot_d AS b ON a.lidx = b.lidx";
             sSql += _sWhere;
             sSql += " ORDER BY a.lidx, b.ldidx";
-            _dtOutTable = GVar.Db.GetDataTable(sSql, true, false);
+            _dtOutTable = DB_OPENDBT.GetDataTable(sSql, true, false);
 
             CloseDb_OPENDBT();
         }
