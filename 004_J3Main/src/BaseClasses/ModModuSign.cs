@@ -36,12 +36,12 @@ namespace J3Main.BaseClasses
 
         /// <summary>
         /// Loads the stored credentials for the given ocode; returns true only when a modusign_key
-        /// row was found. A credential object from an earlier successful call is not cleared when a
-        /// later ocode has no row, so true can be returned for stale credentials.
+        /// row was found. Credentials from an earlier call are cleared before loading.
         /// </summary>
         public bool RequestModuSign(Database _db, int _Ocode = 1)
         {
             m_Ocode = _Ocode;
+            ModuSignOauthInfo = null;
             ModuSignAppInfo(_db, m_Ocode);
             if (ModuSignOauthInfo != null)
             {
