@@ -647,7 +647,7 @@ namespace J3Main.BaseClasses
                                         drTable["p_optionCode"] = (string)element.SelectToken("productOrder.optionCode");
                                     }
                                 }
-                                else if (element.SelectToken("productOrder.productClass").ToString() == "조합형옵션상품" || element.SelectToken("productOrder.productClass").ToString() == "추가구성상품")
+                                else if ((string)element.SelectToken("productOrder.productClass") == "조합형옵션상품" || (string)element.SelectToken("productOrder.productClass") == "추가구성상품")
                                 {
                                     // The guard checks productId, while the value written comes
                                     // from itemNo. A missing itemNo therefore writes null into
