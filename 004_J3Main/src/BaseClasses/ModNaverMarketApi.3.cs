@@ -23,8 +23,8 @@ namespace J3Main.BaseClasses
         /// are grouped by order ID, or by order ID plus package number when _packGroupYn is true.
         /// Grouping only joins neighbouring items, so the items of one group must be adjacent in
         /// "data"; if they are split by another order's item, they produce separate rows. On any
-        /// exception the method stops without a signal: _dtTable stays null if the failure happens
-        /// before the copy, and otherwise holds only the rows added so far.
+        /// exception the method stops and passes the exception on to the caller: _dtTable stays
+        /// null if the failure happens before the copy, and otherwise holds only the rows added so far.
         /// </summary>
         private void NaverDetOrderGroupSearch_Passing(string _sJson, out DataTable _dtTable, bool _packGroupYn = false)
         {
@@ -2534,7 +2534,7 @@ namespace J3Main.BaseClasses
                 }
 
             }
-            catch { }
+            catch { throw; }
         }
     }
 }
