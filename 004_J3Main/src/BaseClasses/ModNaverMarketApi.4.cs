@@ -228,6 +228,7 @@ namespace J3Main.BaseClasses {
 				}
 			}
 			catch {
+				throw;
 			}
 		}
 		#endregion
@@ -400,6 +401,7 @@ namespace J3Main.BaseClasses {
 				}
 			}
 			catch {
+				throw;
 			}
 		}
 
