@@ -85,7 +85,7 @@ namespace J3Main.BaseClasses
                         dataRow["afterServiceGuideContent"] = (string)jObject.SelectToken("originProduct.detailAttribute.afterServiceInfo.afterServiceGuideContent");
 
                     if (jObject.SelectToken("originProduct.detailAttribute.originAreaInfo.originAreaCode") != null)
-                        dataRow["afterServiceGuideContent"] = (string)jObject.SelectToken("originProduct.detailAttribute.originAreaInfo.originAreaCode");
+                        dataRow["originAreaCode"] = (string)jObject.SelectToken("originProduct.detailAttribute.originAreaInfo.originAreaCode");
 
                     if (jObject.SelectToken("originProduct.detailAttribute.minorPurchasable") != null)
                         dataRow["minorPurchasable"] = (bool)jObject.SelectToken("originProduct.detailAttribute.minorPurchasable"); 
