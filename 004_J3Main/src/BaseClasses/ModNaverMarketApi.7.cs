@@ -228,9 +228,9 @@ namespace J3Main.BaseClasses
               string _sResultData = reader.ReadToEnd();
 
               JObject _job = JObject.Parse(_sResultData);
-              JsonConvert.DeserializeObject<OrderReturnItem>(_job["data"].ToString());
+              OrderReturnItem _returnItem = JsonConvert.DeserializeObject<OrderReturnItem>(_job["data"].ToString());
 
-              _bRtn = true;
+              _bRtn = _returnItem?.failProductOrderInfos == null || _returnItem.failProductOrderInfos.Count == 0;
             }
           }
         }
