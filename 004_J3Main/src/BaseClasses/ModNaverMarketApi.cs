@@ -566,8 +566,11 @@ namespace J3Main.BaseClasses
 
                 rtnTable = NaverMarketOrderSearchDetEmptyTable().Copy();
 
+                do
+                {
                 sJson = "";
                 sJson = NaverTotalOrderSearch(_db, sStime, sEtime, sOrderType, sMoreSeq, _bMsgYn);
+                sMoreSeq = "";
                 
                 if (sJson != "" && sJson.Contains("data"))
                 {
@@ -636,6 +639,7 @@ namespace J3Main.BaseClasses
                     if (jResult.SelectToken("message") != null)
                         MessageBox.Show(jResult.SelectToken("message").ToString());
                 }
+                } while (sMoreSeq != "");
             }
             catch (Exception ex)
             {
