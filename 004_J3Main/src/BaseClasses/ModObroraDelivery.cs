@@ -565,10 +565,10 @@ namespace J3Main.BaseClasses
                 JToken[] myObj = jObject["DATA"].ToArray();
                 if (myObj.Length > 0)
                 {
-                    // The table built here uses the order layout. In the "0" configuration, each
+                    // The table built here uses the tracking layout. In the "0" configuration, each
                     // property under DATA is written into the column with the same name, so every
                     // property name must match one of those columns or the row assignment throws.
-                    _dtTable = GetObroraEmptyTable((int)ObroraApiType.Order).Copy();
+                    _dtTable = GetObroraEmptyTable((int)ObroraApiType.Delivery_Tracking).Copy();
 
                     // The same configuration key that selects the development server also selects
                     // how the response is shaped: "0" gives a single object, anything else gives a
@@ -1147,9 +1147,9 @@ namespace J3Main.BaseClasses
                         nSumRow["invoiceno_fareSctCd"] = nRow["invoiceno_fareSctCd"];
                         nSumRow["invoiceno_oxTypCd"] = nRow["invoiceno_oxTypCd"];
 
-                        // In this branch sSno is set only when AddonSaleInvoiceYn is on. When it
-                        // is off, the flush for this row happens only if later lines add keys.
-                        if (GVar.ConfigDB.AddonSaleInvoiceYn)
+                        // In this branch sSno is always set to the first line's key, in the same
+                        // form that the later lines of the waybill use.
+                        if (GVar.ConfigDB.AddonZalletra563Yn || GVar.ConfigDB.AddonSaleInvoiceYn)
                         {
                             if (_bSaleYn)
                             {
@@ -1162,6 +1162,14 @@ namespace J3Main.BaseClasses
                             {
                                 sSno = nRow["seq"].ToString();
                             }
+                        }
+                        else if (GVar.Db.DbUser == "lanvotec" || GVar.Db.DbUser == "jalrotor_1")
+                        {
+                            sSno = nRow["seq"].ToString() + ":" + nRow["subseq"].ToString();
+                        }
+                        else
+                        {
+                            sSno = nRow["seq"].ToString();
                         }
 
                         pname = nRow["pname"].ToString();
@@ -1223,6 +1231,9 @@ namespace J3Main.BaseClasses
                         {
                             nSumRow["freight_term"] = nRow["freight_term"];
                         }
+
+                        nSumRow["invoiceno_fareSctCd"] = nRow["invoiceno_fareSctCd"];
+                        nSumRow["invoiceno_oxTypCd"] = nRow["invoiceno_oxTypCd"];
 
                         if (GVar.ConfigDB.AddonZalletra563Yn || GVar.ConfigDB.AddonSaleInvoiceYn)
                         {
@@ -1484,27 +1495,27 @@ namespace J3Main.BaseClasses
 
                 // Values "A" to "F" are passed straight through as the box type. Any other value
                 // becomes "A".
-                if (nRow["invoiceno_fareSctCd"].ToString() == "A")
+                if (nRow["invoiceno_oxTypCd"].ToString() == "A")
                 {
                     nRowRfn["boxTypCd"] = "A";
                 }
-                else if (nRow["invoiceno_fareSctCd"].ToString() == "B")
+                else if (nRow["invoiceno_oxTypCd"].ToString() == "B")
                 {
                     nRowRfn["boxTypCd"] = "B";
                 }
-                else if (nRow["invoiceno_fareSctCd"].ToString() == "C")
+                else if (nRow["invoiceno_oxTypCd"].ToString() == "C")
                 {
                     nRowRfn["boxTypCd"] = "C";
                 }
-                else if (nRow["invoiceno_fareSctCd"].ToString() == "D")
+                else if (nRow["invoiceno_oxTypCd"].ToString() == "D")
                 {
                     nRowRfn["boxTypCd"] = "D";
                 }
-                else if (nRow["invoiceno_fareSctCd"].ToString() == "E")
+                else if (nRow["invoiceno_oxTypCd"].ToString() == "E")
                 {
                     nRowRfn["boxTypCd"] = "E";
                 }
-                else if (nRow["invoiceno_fareSctCd"].ToString() == "F")
+                else if (nRow["invoiceno_oxTypCd"].ToString() == "F")
                 {
                     nRowRfn["boxTypCd"] = "F";
                 }
