@@ -162,16 +162,29 @@ namespace J3Main.BaseClasses
             char[] cArrMsg = msg.ToCharArray();
 
             bool bYn = true;
+            int iDepth = 0;
+            bool bInStr = false, bEsc = false;
             foreach (char chars in cArrMsg)
             {
                 if (bYn == true)
                 {
-                    if (chars == '}')
-                    {
-                        json += chars.ToString();
-                        break;
-                    }
                     json += chars.ToString();
+
+                    if (bEsc)
+                        bEsc = false;
+                    else if (bInStr)
+                    {
+                        if (chars == '\\')
+                            bEsc = true;
+                        else if (chars == '"')
+                            bInStr = false;
+                    }
+                    else if (chars == '"')
+                        bInStr = true;
+                    else if (chars == '{')
+                        iDepth++;
+                    else if (chars == '}' && --iDepth == 0)
+                        break;
                 }
             }
 
@@ -894,7 +907,7 @@ namespace J3Main.BaseClasses
                 else if (dTbl.Rows.Count >= 1)
                 {
                     //상품명으로 검색(완전일치)
-                    DataRow[] dRows = dTbl.Select("[prodname] LIKE '" + _sPname.Replace("'", "''") + "'");
+                    DataRow[] dRows = dTbl.Select("[prodname] = '" + _sPname.Replace("'", "''") + "'");
 
                     if (dRows != null)
                     {
