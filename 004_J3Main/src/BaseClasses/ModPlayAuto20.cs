@@ -127,6 +127,7 @@ namespace J3Main.BaseClasses {
 		/// still valid. Token checks happen later, inside each request helper.
 		/// </summary>
 		public bool RequestPlayAuto(Database _db, int _oCode = 1) {
+			if (_oCode != m_oCode) { PlayAuto20authInfo = null; }
 			m_oCode = _oCode;
 			PlayAutoAppInfo(_db, m_oCode);
 
@@ -324,7 +325,8 @@ namespace J3Main.BaseClasses {
 		public bool isValidateToken() {
 			// Lazy load uses the global database and the login user's office code, not the code
 			// from an earlier RequestPlayAuto call.
-			if (PlayAuto20authInfo == null) { RequestPlayAuto(GVar.Db, GVar.LoginUser.OfficeCode); }
+			if (PlayAuto20authInfo == null) { m_oCode = GVar.LoginUser.OfficeCode; PlayAutoAppInfo(GVar.Db, m_oCode); }
+			if (PlayAuto20authInfo == null) { return false; }
 			if (DateTime.Now > PlayAuto20authInfo.exp_date) {
 				// Sign-in type comes from the config value, with 0 (email) as the default.
 				return RequestAccessToken(GMod.ConvertToInt(GVar.ConfigDB.GetValue("플레이오토20_인증방식", "0")), PlayAuto20authInfo.Mail_id, PlayAuto20authInfo.Mail_pw, PlayAuto20authInfo.auth_key);
@@ -476,9 +478,11 @@ namespace J3Main.BaseClasses {
 			}
 			catch(WebException wex) {
 				var resp = wex.Response as HttpWebResponse;
+				bool bTooMany = resp != null && resp.StatusCode == (HttpStatusCode)429;
+				if (wex.Response != null) { wex.Response.Close(); }
 				// 429 is kept apart from other failures so the pager can wait and ask for the same
 				// page again instead of giving up.
-				if(resp != null && resp.StatusCode == (HttpStatusCode)429) {
+				if(bTooMany) {
 					m_bLastTooMany = true;
 					return null;
 				}
@@ -644,21 +648,29 @@ namespace J3Main.BaseClasses {
 		}
 
 		/// <summary>
-		/// Keeps characters up to and including the first '}' and drops the rest. Example:
-		/// {"a":1},{"b":2} becomes {"a":1}. A result that has no '}' is returned whole.
+		/// Keeps characters up to and including the '}' that closes the first object and drops the
+		/// rest. Example: {"a":{"x":1}},{"b":2} becomes {"a":{"x":1}}. A result whose first object
+		/// is not closed is returned whole.
 		/// </summary>
 		static string JsonFinialCheck(string msg) {
 			string json = string.Empty;
 			char[] checkJson = msg.ToCharArray();
 
 			bool flag = true;
+			int depth = 0;
+			bool inStr = false, esc = false;
 			foreach (char chr in checkJson) {
 				if (flag) {
-					if (chr == '}') {
-						json += chr.ToString();
-						break;
-					}
 					json += chr.ToString();
+
+					if (esc) { esc = false; }
+					else if (inStr) {
+						if (chr == '\\') { esc = true; }
+						else if (chr == '"') { inStr = false; }
+					}
+					else if (chr == '"') { inStr = true; }
+					else if (chr == '{') { depth++; }
+					else if (chr == '}' && --depth == 0) { break; }
 				}
 			}
 			return json;
