@@ -80,9 +80,20 @@ namespace J3Main.BaseClasses
         /// </summary>
         public void ThreadPoolCallback(Object threadContext)
         {
-            int threadIndex = (int)threadContext;
-            _bSuccYn = Calculate();
-            _doneEvent.Set();
+            try
+            {
+                int threadIndex = (int)threadContext;
+                _bSuccYn = Calculate();
+            }
+            catch (Exception _e)
+            {
+                _bSuccYn = false;
+                GMod.ExceptionCommon(_e);
+            }
+            finally
+            {
+                _doneEvent.Set();
+            }
         }
 
         /// <summary>
@@ -631,7 +642,7 @@ namespace J3Main.BaseClasses
                                 _sQuery = _sQuery + " AND seq = " + dRow_Assigned["seq"].ToString();
                                 _sQuery = _sQuery + " AND wseq = " + dRow_Assigned["wseq"].ToString();
 
-                                GVar.Db.ExecuteNonQuery(_sQuery);
+                                m_db.ExecuteNonQuery(_sQuery);
                             }
                             continue;
                         default:
@@ -1015,7 +1026,7 @@ namespace J3Main.BaseClasses
                                 _sQuery = _sQuery + " AND seq = " + dRow_Assigned["seq"]?.ToString ();
                                 _sQuery = _sQuery + " AND wseq = " + dRow_Assigned["wseq"].ToString();
 
-                                GVar.Db.ExecuteNonQuery(_sQuery);
+                                m_db.ExecuteNonQuery(_sQuery);
                             }
                             break;
                     }
@@ -1252,7 +1263,7 @@ namespace J3Main.BaseClasses
             {
                 _sMsg = _sMsg + " UNION ALL";
 
-                _sMsg = _sMsg + " SELECT 4 AS maintype, d.pcode as pcode, d.scode as scode, d.qty as qty, s.midx as midx, s.dealdate, pd.buyprice as bprice, d.seq as seq, IFNULL(s.ccode,0) as ccode, d.pcode as setcode, d.wseq as wseq";
+                _sMsg = _sMsg + " SELECT 6 AS maintype, d.pcode as pcode, d.scode as scode, d.qty as qty, s.midx as midx, s.dealdate, pd.buyprice as bprice, d.seq as seq, IFNULL(s.ccode,0) as ccode, d.pcode as setcode, d.wseq as wseq";
                 _sMsg = _sMsg + " FROM sale_ord_m AS s";
                 _sMsg = _sMsg + " INNER JOIN makeord_belnenor_w AS d ON (s.midx = d.midx)";
                 _sMsg = _sMsg + " INNER JOIN product_m AS p ON (d.pcode = p.code and p.set_yn = 0)";
@@ -1464,6 +1475,8 @@ namespace J3Main.BaseClasses
                 _sQuery = _sQuery + " WHERE s.dealdate  >= '" + _sDataFrom + "'";
                 _sQuery = _sQuery + " AND s.ocode_i = " + _iOcode.ToString();
             }
+            if (m_bDealdateYn == true)
+                _sQuery = _sQuery + " AND s.dealdate <= '" + m_dtEndDate.ToString("yyyy-MM-dd") + "'";
             _sQuery = _sQuery + " AND s.qty <> 0 ";
             _sQuery = _sQuery + " AND s.pcode in (" + m_sPcode + ")";
             _sQuery = _sQuery + " UNION ALL";
@@ -1543,7 +1556,7 @@ namespace J3Main.BaseClasses
                     _sQuery = _sQuery + " AND s.ocode = " + _iOcode.ToString();
                 }
                 _sQuery = _sQuery + " and s.qty - s.badqty > 0";
-                _sQuery = _sQuery + " and s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
+                _sQuery = _sQuery + " and s.ocode = " + (_iOcode == -1 ? GVar.LoginUser.OfficeCode.ToString() : _iOcode.ToString());
                 _sQuery = _sQuery + " and s.pcode <> 1";
                 _sQuery = _sQuery + " AND s.makemode = " + ((int)0).ToString();
                 _sQuery = _sQuery + " AND s.pcode in (" + m_sPcode + ")";
@@ -1774,7 +1787,7 @@ namespace J3Main.BaseClasses
                     _sQuery = _sQuery + " AND s.ocode = " + _iOcode.ToString();
                 }
                 _sQuery = _sQuery + " and s.qty - s.badqty > 0";
-                _sQuery = _sQuery + " and s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
+                _sQuery = _sQuery + " and s.ocode = " + (_iOcode == -1 ? GVar.LoginUser.OfficeCode.ToString() : _iOcode.ToString());
                 _sQuery = _sQuery + " and s.pcode <> 1";
                 _sQuery = _sQuery + " AND s.makemode = " + ((int)0).ToString();
                 _sQuery = _sQuery + " AND s.pcode in (" + _sChildProdID + ")";
@@ -3064,6 +3077,9 @@ namespace J3Main.BaseClasses
             {
                 return false;
             }
+            foreach (DataRow _dRowLate in _dtInTable.Select("dealdate > '" + _sDateBefore + "'"))
+                _dRowLate.Delete();
+            _dtInTable.AcceptChanges();
             _dtOutBeforeTable = GetOutBeforeDataTable(_sLastMon, _sDateBefore, _sDataFrom, _iOcode);
 
             if (_dtOutBeforeTable != null)
@@ -3208,6 +3224,7 @@ namespace J3Main.BaseClasses
                 for (int j = 0; j < m_dTStock_Temp.Rows.Count; j++)
                 {
                     DataRow dRow = m_dTStock_Temp.Rows[j];
+                    if (dRow["ocode"].ToString() != _iOcode.ToString()) continue;
 
                     _sMsg = string.Empty;
                     _sMsg = "pcode = " + dRow["pcode"].ToString();
