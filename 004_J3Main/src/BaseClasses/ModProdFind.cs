@@ -1117,7 +1117,7 @@ namespace J3Main.BaseClasses
                 // have a product_buy row for this customer and office. The barcode lookup instead
                 // compares a.cust_buy_code directly.
                 _WhereSql += string.Format(" AND a.code in ( SELECT pcode FROM product_buy WHERE ocode = {0}" +
-                                            " AND ccode = {1} ) ", GVar.LoginUser.OfficeCode, m_parms.Ccode);
+                                            " AND ccode = {1} ) ", m_iOcode, m_parms.Ccode);
             }
             
             // On POS with this add-on, products flagged nosearch_pos are hidden unless the POS
@@ -1404,9 +1404,8 @@ namespace J3Main.BaseClasses
                                             int iKey = GMod.ConvertToInt(dr["seq"].ToString());
 
                                             // A price row whose seq has no column (a hidden tier)
-                                            // would fail on the indexer. The loop relies on the
-                                            // tier list and the price rows having the same seqs.
-                                            if (drRow2["addMutil_" + iKey.ToString()] != null)
+                                            // is skipped.
+                                            if (drRow2.Table.Columns.Contains("addMutil_" + iKey.ToString()))
                                             {
                                                 drRow2["addMutil_" + iKey.ToString()] = DispRealMPriceInfo(drRow2, dr);
                                             }
