@@ -1027,14 +1027,14 @@ namespace J3Main.BaseClasses
                 sWhr += " AND a.hidden = 0) ";
             }
 
-            // The list search applies the customer restriction through product_buy for the login
+            // The list search applies the customer restriction through product_buy for the searched
             // office, not through cust_buy_code as the barcode search does.
             if ((int)m_parms.BizMode == (int)BizMode.BUY && bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False"))
                     && m_parms.Ccode != 0
                     && GVar.Auth.IsVisibleCustBuyInfo == true)
             {
                 sWhr += " AND a.code in ( SELECT pcode FROM product_buy WHERE ocode = "
-                     + GVar.LoginUser.OfficeCode
+                     + m_iOcode
                      + " AND ccode = "
                      + m_parms.Ccode + " ) ";
             }
@@ -1335,7 +1335,7 @@ namespace J3Main.BaseClasses
                                         foreach (DataRow multi in dr)
                                         {
                                             int seq = GMod.ConvertToInt (multi["seq"].ToString());
-                                            if (dtrow["addMutil_" + seq.ToString()] != null)
+                                            if (dtrow.Table.Columns.Contains("addMutil_" + seq.ToString()))
                                             {
                                                 dtrow["addMutil_" + seq.ToString()] = (double)DispRealMPriceInfo(dtrow, multi);
                                             }
