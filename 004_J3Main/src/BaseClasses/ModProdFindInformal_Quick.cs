@@ -521,7 +521,7 @@ namespace J3Main.BaseClasses
                         {
                             whr += " LIKE '%" + GMod.CnvSQLData(m_parms.FindText.Trim(), false) + "'";
                         }
-                        else if (data.Equals("="))
+                        else
                         {
                             whr += " = '" + GMod.CnvSQLData(m_parms.FindText.Trim(), false) + "'";
                         }
@@ -816,8 +816,8 @@ namespace J3Main.BaseClasses
                     dt.Rows[iSelectRow]["qty"] = dt.Rows[iSelectRow]["pce_bcode3_qty"];
                 }
 
-                // int.Parse fails on a fractional qty, for example a pack quantity of 2.5.
-                int iQty = int.Parse(dt.Rows[iSelectRow]["qty"].ToString());
+                // A fractional qty is cut to its whole part, for example a pack quantity of 2.5 gives 2.
+                int iQty = (int)double.Parse(dt.Rows[iSelectRow]["qty"].ToString());
 
                 // Clone copies the columns without rows. The chosen product or its set parts are
                 // then added, so the caller gets only the selection.
@@ -1043,7 +1043,7 @@ namespace J3Main.BaseClasses
             if (m_parms.BizMode == BizMode.BUY && bool.Parse(GVar.ConfigPC.GetValue("주매입처상품만검색", "False")) == true && m_parms.Ccode != 0 && GVar.Auth.IsVisibleCustBuyInfo == true)
             {
                 whr += " AND a.code in ( SELECT pcode FROM product_buy WHERE ocode = " +
-                    GVar.LoginUser.OfficeCode.ToString() + " AND ccode = " + m_parms.Ccode.ToString() + " ) ";
+                    m_iOcode.ToString() + " AND ccode = " + m_parms.Ccode.ToString() + " ) ";
             }
 
             // In POS mode with this add-on, products marked not searchable in POS are hidden
@@ -1743,7 +1743,7 @@ namespace J3Main.BaseClasses
                 dt.AcceptChanges();
 
                 string sCode = dt.Rows[iSelectRow]["code"].ToString();
-                int iQty = int.Parse(dt.Rows[iSelectRow]["qty"].ToString());
+                int iQty = (int)double.Parse(dt.Rows[iSelectRow]["qty"].ToString());
 
                 m_ReturnTable = dt.Clone();
                 if (dt.Rows[iSelectRow]["set_yn"].ToString() == "0")
