@@ -1284,7 +1284,7 @@ namespace J3Main.BaseClasses
             _SQL += " , c.name as prod_cate_name";
 
             //CHECK_TIP : 샵링커연결 조건으로 조회되기에 실제 연결된 SKU 중복시 쿼리 실행 오류 처리
-            if (m_parms.IsShopLinkerYn == 2)
+            if (m_parms.IsShopLinkerYn == 2 && GVar.ConfigDB.GetValue("샵링커SKU여부", true.ToString()) == true.ToString())
             {
                 _SQL += " , sk.product_id";
             }
