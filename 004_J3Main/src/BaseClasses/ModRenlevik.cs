@@ -264,6 +264,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return false;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -346,10 +350,14 @@ namespace J3Main.BaseClasses
                         {
                             return false;
                         }
-                        // A one-item page is taken as the match without comparing the code.
+                        // A one-item page is matched by code in the same way as a larger page.
                         if (jsonObjectr["items"].Count() == 1)
                         {
-                            Mdeqcustinfo = JsonConvert.DeserializeObject<RenlevikCustinfo>(jsonObjectr["items"].ToString().Substring(1, jsonObjectr["items"].ToString().Length - 2));
+                            MdeqcustinfoArray = new RenlevikCustinfo[] { JsonConvert.DeserializeObject<RenlevikCustinfo>(jsonObjectr["items"].ToString().Substring(1, jsonObjectr["items"].ToString().Length - 2)) };
+                            if (MdeqcustinfoArray[0].bcncCode.Equals(_c_comp_bcnccode))
+                            {
+                                Mdeqcustinfo = MdeqcustinfoArray[0];
+                            }
                         }
                         else if (jsonObjectr["items"].Count() > 1)
                         {
@@ -398,6 +406,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return false;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -475,6 +487,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return false;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -587,6 +603,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return false;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -690,6 +710,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return string.Empty;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -770,6 +794,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -931,6 +959,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return false;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream errData = response.GetResponseStream())
                     using (var errReader = new StreamReader(errData))
@@ -1025,6 +1057,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return false;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -1083,8 +1119,10 @@ namespace J3Main.BaseClasses
                 //Barcode 길이가 16보다 작은 경우
                 if (_UDI.Length < 16)
                 {
+                    m_UDI_Di = _UDI;
+                    m_result = _UDI;
                     temp = CheckUDI(m_UDI_Di);
-                    if (!temp.Equals("") && !m_UDI_Di.Equals(""))
+                    if (!temp.Equals("해당없음") && !temp.Equals("") && !m_UDI_Di.Equals(""))
                     {
                         if (_bizMode == BizMode.SALE && !GVar.ConfigDB.OptUdiNoStock)
                         {
@@ -1679,7 +1717,7 @@ namespace J3Main.BaseClasses
                     // (serial), "16D" (manufacture) or "14D" (use-by) prefix. A matching segment
                     // overrides what the '$' rules set. A segment shorter than 3 characters that
                     // is not "S" throws, and the catch block then handles it.
-                    string[] keyarray = m_UDI_Pi.Split('/');
+                    string[] keyarray = _UDI.Split('/');
                     for (int i = 2; i < keyarray.Length; i++)
                     {
                         if (keyarray[i].Substring(0, 1).Equals("S"))
@@ -1850,6 +1888,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -2049,8 +2091,8 @@ namespace J3Main.BaseClasses
             // from the candidate arrays in the window.
             if (dr["uselotno"].ToString().Equals("1") && dr["useitemseq"].ToString().Equals("1") && arrString.Length == 2)
             {
-                m_lotno = m_alotno[0].Substring(2);
-                m_itemseq = m_aitemseq[0].Substring(2);
+                m_lotno = m_alotno[0];
+                m_itemseq = m_aitemseq[0];
             }
             else if (dr["uselotno"].ToString().Equals("1") && dr["useitemseq"].ToString().Equals("1") && arrString.Length > 2)
             {
@@ -2161,6 +2203,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return CkfindType;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
@@ -2240,6 +2286,10 @@ namespace J3Main.BaseClasses
                 using (WebResponse response = ex.Response)
                 {
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
+                    if (httpResponse == null)
+                    {
+                        return strResult;
+                    }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
