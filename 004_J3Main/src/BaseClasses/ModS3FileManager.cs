@@ -75,10 +75,12 @@ namespace J3Main.BaseClasses
             catch (AmazonS3Exception e)
             {
                 Console.WriteLine("S3 오류: " + e.Message);
+                throw;
             }
             catch (Exception e)
             {
                 Console.WriteLine("오류: " + e.Message);
+                throw;
             }
         }
 
@@ -106,10 +108,12 @@ namespace J3Main.BaseClasses
             catch (AmazonS3Exception e)
             {
                 Console.WriteLine("S3 오류: " + e.Message);
+                throw;
             }
             catch (Exception e)
             {
                 Console.WriteLine("오류: " + e.Message);
+                throw;
             }
         }
 
