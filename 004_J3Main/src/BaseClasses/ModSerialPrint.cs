@@ -200,8 +200,8 @@ namespace J3Main.BaseClasses
             if (Properties.Settings.Default.POS_OpenMultiPort && GVar.ConfigDB.AddonZalletra563Yn && PosReceiptPrint.m_iCopyCheck == 0)
             {
                 // Lines are buffered only for the first copy (copy check 0) so PrintDrawText2/3
-                // can replay them; the array holds 200 entries and iTextCnt is not bounds-checked,
-                // so a receipt longer than 200 buffered lines throws here.
+                // can replay them; the array starts with 200 entries and grows when it is full.
+                if (iTextCnt >= m_sTextStack.Length) Array.Resize(ref m_sTextStack, m_sTextStack.Length * 2);
                 m_sTextStack[iTextCnt++] = strHex;
             }
 
@@ -299,6 +299,7 @@ namespace J3Main.BaseClasses
             // 2개출력 체크라면 저장후 엔터를 치라
             if (Properties.Settings.Default.POS_OpenMultiPort && GVar.ConfigDB.AddonZalletra563Yn && PosReceiptPrint.m_iCopyCheck == 0)
             {
+                if (iTextCnt >= m_sTextStack.Length) Array.Resize(ref m_sTextStack, m_sTextStack.Length * 2);
                 m_sTextStack[iTextCnt++] = strHex;
             }
 
