@@ -127,6 +127,10 @@ namespace J3Main.BaseClasses
             {
                 bResult = InsertOrder(_nRow);
             }
+            else
+            {
+                bResult = UpdateOrder(iMidx, _nRow);
+            }
 
 			return bResult;
         }
