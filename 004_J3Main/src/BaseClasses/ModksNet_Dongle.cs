@@ -403,16 +403,16 @@ namespace J3Main.BaseClasses
         /// </summary>
         internal static byte[] MakeTextPacket(string _sText)
         {
-            // The length prefix is four digits holding the character count plus one. For example,
+            // The length prefix is four digits holding the code page 949 byte count plus one. For example,
             // "ABC" becomes "0004ABC".
             string sText = "";
 
             // 실제로 전송할 메시지를 만든다.
             // STX LEN DATA ETX LRC
-            sText = String.Format("{0:0000}", _sText.Length + 1) + _sText;
+            sText = String.Format("{0:0000}", Encoding.GetEncoding(949).GetByteCount(_sText) + 1) + _sText;
 
-            // Code page 949 can take two bytes per Korean character, so the byte count can exceed
-            // the character-based prefix.
+            // Code page 949 can take two bytes per Korean character, so the prefix counts bytes
+            // rather than characters.
             byte[] DataBuff = Encoding.GetEncoding(949).GetBytes(sText);	//  한글 인코딩
 
             // The packet length is DataBuff.Length + 3 for STX, ETX and LRC. For "0004ABC" that is
