@@ -151,7 +151,7 @@ namespace J3Main.BaseClasses
             strQuery += " FROM ((";
 
             strQuery += " SELECT a.dealdate, a.dealnum, a.tot_amt, a.real_amt, a.midx, a.ccode, a.ocode, a.sup_notax, a.sup_tax, a.vat, SUM(a.amount1) AS cash_amount, SUM(a.amount2) AS card_amount, SUM(a.dc) as dc, SUM(a.amount3) AS cash_only_amount, SUM(a.amount4) AS bankbook_only_amount,";
-            strQuery += " (a.sale_dc * -1) AS sale_dc, SUM(a.s_point) as s_point, a.sale_dc AS sale_dc2,";
+            strQuery += " (a.sale_dc * -1) AS sale_dc, " + (pt_index == 1 ? "SUM" : "MAX") + "(a.s_point) as s_point, a.sale_dc AS sale_dc2,";
 
             strQuery += " SUM(a.u_point) AS u_point , SUM(a.changemoney) AS changemoney,";
 
