@@ -188,7 +188,7 @@ namespace J3Main.BaseClasses
                 {
                     tmpnextLine = nextLine.Substring(0, m_iTotalLength - 26);
                     Ssplit[i] = new string(' ', 10) + tmpnextLine;
-                    nextLine = nextLine.Substring(m_iTotalLength - 26, nextLine.Length - 20);
+                    nextLine = nextLine.Substring(m_iTotalLength - 26);
                 }
                 else
                 {
