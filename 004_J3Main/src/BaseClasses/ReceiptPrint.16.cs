@@ -261,10 +261,10 @@ namespace J3Main.BaseClasses
                     }
                     // The loop stops after _productLineNumber rows per half, because idx counts
                     // from 0 and the check is idx == _productLineNumber - 1. On the page selected
-                    // by lastPageViewLines it can also stop earlier, when the absolute list index
-                    // i reaches printLines (11, or 5 for the 7-line layout). That leaves room for
+                    // by lastPageViewLines it can also stop earlier, when the per-page row index
+                    // idx reaches printLines (11, or 5 for the 7-line layout). That leaves room for
                     // the notice box or the sum box.
-                    if ( ( _pageIndex == lastPageViewLines && i == printLines && m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0 ) || ( _pageIndex == lastPageViewLines && i == printLines && m_receiptOptions.IsSumAmt ) || idx == ( _productLineNumber - 1 ) )
+                    if ( ( _pageIndex == lastPageViewLines && idx == printLines && m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0 ) || ( _pageIndex == lastPageViewLines && idx == printLines && m_receiptOptions.IsSumAmt ) || idx == ( _productLineNumber - 1 ) )
                     {
                         break;
                     }
@@ -411,10 +411,11 @@ namespace J3Main.BaseClasses
                         string getDcNum = "DC : {0}";
                         getDcNum = string.Format(getDcNum, _win.SetComma(Math.Round(_data.Total.Dc, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString()));
                         _win.Document.AddBorder( _win.Border( setStartX + 133.5, posY, 24.5, 4.25, getDcNum, printColor, m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, m_receiptOptions.IsPrintRcptBold, false, false, is7lines, true ) );
-                        // The printed flag is set only on the second pass. That way the upper half
-                        // still draws this line and the lower half draws it too. Once set, later
-                        // calls skip it.
-                        if ( pn == 1 )      // this processing is the data for the half view paper
+                        // The printed flag is set only on the last pass drawn (the second, or the
+                        // first when only the upper half prints). That way the upper half still
+                        // draws this line and the lower half draws it too. Once set, later calls
+                        // skip it.
+                        if ( pn == 1 || m_receiptOptions.PrintA4HalfPaperUpDown == 1 )      // this processing is the data for the half view paper
                         {
                             _data.Total.IsPrintDc = true;
                         }
@@ -505,7 +506,7 @@ namespace J3Main.BaseClasses
                                 }
                             }
 
-                            if ( pn == 1 )      // this processing is the data for the half view paper
+                            if ( pn == 1 || m_receiptOptions.PrintA4HalfPaperUpDown == 1 )      // this processing is the data for the half view paper
                             {
                                 _data.Total.IsPrintQty = true;
                             }
@@ -514,6 +515,7 @@ namespace J3Main.BaseClasses
                         }
                     }
                 }
+                bool isReceivePending = _data.Total.IsPrintReceive == false;
                 if ( remainLines > 0 && m_receiptOptions.IsPrintReceive == true )
                 {
                     if ( _data.Total.ReceiveTotal != 0 || _data.Total.ReceiveTotal_OffSet != 0 )
@@ -644,7 +646,7 @@ namespace J3Main.BaseClasses
                             {
                                 _win.Document.AddBorder( _win.Border( setStartX + 159, posY, 24.5, 4.25, "입금DC: " + getRcpmentDcNum, _data.ReceiveTxtColor, m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, m_receiptOptions.IsPrintRcptBold, false, false, true, true ) );
                             }
-                            if ( pn == 1 )      // this processing is the data for the half view paper
+                            if ( pn == 1 || m_receiptOptions.PrintA4HalfPaperUpDown == 1 )      // this processing is the data for the half view paper
                             {
                                 _data.Total.IsPrintReceive = true;
                             }
@@ -653,15 +655,17 @@ namespace J3Main.BaseClasses
                         }
                     }
                 }
-                // Lists each receive of a combined payment on its own row. This loop does not
-                // check remainLines, so it can drive the budget to zero or below.
-                if ( _data.Total.Compnidx == false && m_receiptOptions.IsReceiveDealType == true && _data.Total.Nidxs != null )
+                // Lists each receive of a combined payment on its own row. This loop stops
+                // when remainLines runs out.
+                if ( remainLines > 0 && isReceivePending && _data.Total.Compnidx == false && m_receiptOptions.IsReceiveDealType == true && _data.Total.Nidxs != null )
                 {
                     DataTable myTable = GetReceiveInfo( _data.Total.Nidxs );
                     string getRcpmentNum = string.Empty;
                     string printMent = string.Empty;
                     for ( int i = 0 ; i < myTable.Rows.Count ; i++ )
                     {
+                        if ( remainLines <= 0 )
+                            break;
                         getRcpmentNum = string.Empty;
                         if ( m_receiptOptions.IsPrintReceiveDealDate == true )
                         {
@@ -673,6 +677,10 @@ namespace J3Main.BaseClasses
                         _win.Document.AddBorder( _win.Border( qtySetStartX, posY, Qty_width, 4.25, printMent, _data.ReceiveTxtColor, m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, m_receiptOptions.IsPrintRcptBold, false, false, true, true ) );
                         posY += lineHeihgt;
                         remainLines -= 1;
+                    }
+                    if ( pn == 1 || m_receiptOptions.PrintA4HalfPaperUpDown == 1 )      // this processing is the data for the half view paper
+                    {
+                        _data.Total.IsPrintReceive = true;
                     }
                 }
                 // Fills the first free slot with the end-of-items marker. It is left out when the
