@@ -35,8 +35,8 @@ namespace J3Main.BaseClasses {
 			else {
 				num4 = 0;
 			}
-			// num5 is an absolute product index, not a row count on this page. When the notice or
-			// totals go on this page, the product loop stops after index num5 so the bottom rows
+			// num5 is a row index on this page, counted from 0. When the notice or
+			// totals go on this page, the product loop stops after row num5 so the bottom rows
 			// stay free for them.
 			int num5 = 11;
 			bool flag = false;
@@ -648,11 +648,11 @@ namespace J3Main.BaseClasses {
 							// This stop happens only on the notice page, and only when something
 							// will be printed in the reserved rows. On other pages, products fill
 							// every row.
-							if (_pageIndex == num4 && j == num5 && ((this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0) || (this.m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length != 0))) {
+							if (_pageIndex == num4 && j - _startIndex == num5 && ((this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0) || (this.m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length != 0))) {
 								break;
 							}
 						}
-						else if (_pageIndex == num4 && j == num5 && (this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0 || this.m_receiptOptions.IsSumAmt)) {
+						else if (_pageIndex == num4 && j - _startIndex == num5 && (this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0 || this.m_receiptOptions.IsSumAmt)) {
 							break;
 						}
 						// Stop once the half is full. num8 starts at 0, so this allows exactly
@@ -863,11 +863,12 @@ namespace J3Main.BaseClasses {
 					num9 -= Convert.ToInt32((num7 - (num2 + 50.5)) / num6);
 					// The DC, quantity total and receipt lines are each printed once per
 					// statement, on the first page with room. The printed flag is set only after
-					// the lower copy (i == 1), so both halves show the line.
+					// the last copy drawn (i == 1, or the upper copy when only that is printed),
+					// so both halves show the line.
 					if (num9 > 0 && this.m_receiptOptions.IsDcChangeTotal && _data.Total.Dc != 0.0 && !_data.Total.IsPrintDc) {
 						string text4 = string.Format("DC : {0}", _win.SetComma(Math.Round(_data.Total.Dc, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString()));
 						_win.Document.AddBorder(_win.Border(num + 133.5, num7, 24.5, 4.25, text4, black, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, true, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
-						if (i == 1) {
+						if (i == 1 || this.m_receiptOptions.PrintA4HalfPaperUpDown == 1) {
 							_data.Total.IsPrintDc = true;
 						}
 						num7 += num6;
@@ -962,7 +963,7 @@ namespace J3Main.BaseClasses {
 							else {
 								_win.Document.AddBorder(_win.Border(num + 91.5, num7, 18.5, 4.25, str9, color2, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, true, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 							}
-							if (i == 1) {
+							if (i == 1 || this.m_receiptOptions.PrintA4HalfPaperUpDown == 1) {
 								_data.Total.IsPrintQty = true;
 							}
 							num7 += num6;
@@ -1043,7 +1044,7 @@ namespace J3Main.BaseClasses {
 								_win.Document.AddBorder(_win.Border(num + 1.0, num7, 79.0, 4.25, text5, _data.ReceiveTxtColor, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Left, this.m_receiptOptions.IsPrintRcptBold, false, false, true, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 								_win.Document.AddBorder(_win.Border(num + 133.5, num7, 24.5, 4.25, text7, _data.ReceiveTxtColor, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, true, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 							}
-							if (i == 1) {
+							if (i == 1 || this.m_receiptOptions.PrintA4HalfPaperUpDown == 1) {
 								_data.Total.IsPrintReceive = true;
 							}
 							num7 += num6;
@@ -1056,14 +1057,14 @@ namespace J3Main.BaseClasses {
 							num9--;
 						}
 					}
-					// Lists each receipt record on its own line. These lines reduce num9 even when
-					// it is already zero or below, and they are not limited to a single page.
-					if (!_data.Total.Compnidx && this.m_receiptOptions.IsReceiveDealType && _data.Total.Nidxs != null) {
+					// Lists each receipt record on its own line. These lines are printed only while
+					// free rows remain, and only once per statement.
+					if (num9 > 0 && !_data.Total.Compnidx && this.m_receiptOptions.IsReceiveDealType && _data.Total.Nidxs != null && !_data.Total.IsPrintReceive) {
 						string txt = string.Empty;
 						DataTable receiveInfo = this.GetReceiveInfo(_data.Total.Nidxs);
 						txt = string.Empty;
 						string value = string.Empty;
-						for (int num41 = 0; num41 < receiveInfo.Rows.Count; num41++) {
+						for (int num41 = 0; num41 < receiveInfo.Rows.Count && num9 > 0; num41++) {
 							txt = string.Empty;
 							if (this.m_receiptOptions.IsPrintReceiveDealDate) {
 								txt = receiveInfo.Rows[num41][0].ToString().Substring(5, 6);
@@ -1074,6 +1075,9 @@ namespace J3Main.BaseClasses {
 							_win.Document.AddBorder(_win.Border(num + 133.5, num7, 24.5, 4.25, value, _data.ReceiveTxtColor, this.m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, true, true, string.Empty, VerticalAlignment.Center, 0.0, 0.0, "0", false, false, false, false, null));
 							num7 += num6;
 							num9--;
+						}
+						if (i == 1 || this.m_receiptOptions.PrintA4HalfPaperUpDown == 1) {
+							_data.Total.IsPrintReceive = true;
 						}
 					}
 					// Adds the closing line under the last row only when a free row is left in
