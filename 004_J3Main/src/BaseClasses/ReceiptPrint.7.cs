@@ -240,10 +240,10 @@ namespace J3Main.BaseClasses
                             inputString = inputString + _data.SlipBigo.Split(new char[] { '\n' })[i];
                             continue;
                         }
-                        // Every line except the last loses its final character, which is meant to
-                        // remove the '\r' of CRLF text. With plain '\n' line ends, this cuts off a
-                        // real character instead. The lines are joined without a separator.
-                        inputString = inputString + _data.SlipBigo.Split(new char[] { '\n' })[i].Substring(0, _data.SlipBigo.Split(new char[] { '\n' })[i].Length - 1);
+                        // Every line except the last loses a trailing '\r' of CRLF text, if it has
+                        // one. The lines are joined without a separator.
+                        string line = _data.SlipBigo.Split(new char[] { '\n' })[i];
+                        inputString = inputString + (line.EndsWith("\r") ? line.Substring(0, line.Length - 1) : line);
                     }
                     // The joined memo is cut to 100 characters before any label is added, so the
                     // label does not count toward the limit.
