@@ -634,8 +634,8 @@ namespace J3Main.BaseClasses
 				// row that was not drawn.
 				result = i + 1;
 				int breakIndex = 0;
-				// The row where the loop stops is an absolute product index, not a count within
-				// the page. Examples: 21 - 3 = 18 and 42 - 5 = 37. When a notice and a memo are
+				// The row where the loop stops is a count within the page, not an absolute
+				// product index. Examples: 21 - 3 = 18 and 42 - 5 = 37. When a notice and a memo are
 				// both present under this add-on, it is moved up 3 or 5 more rows.
 				breakIndex = ((_productLineNumber == 21) ? (_productLineNumber - 3) : (_productLineNumber - 5));
 				if (GVar.ConfigDB.AddonMarsaYn && m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0 && m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length != 0)
@@ -659,12 +659,12 @@ namespace J3Main.BaseClasses
 				}
 				if (GVar.ConfigDB.AddonMarsaYn)
 				{
-					if (_pageIndex == noticePageIndex && i == breakIndex && ((m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0) || (m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length != 0)))
+					if (_pageIndex == noticePageIndex && lineCount == breakIndex && ((m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0) || (m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length != 0)))
 					{
 						break;
 					}
 				}
-				else if (_pageIndex == noticePageIndex && i == breakIndex && (m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0 || m_receiptOptions.IsSumAmt))
+				else if (_pageIndex == noticePageIndex && lineCount == breakIndex && (m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0 || m_receiptOptions.IsSumAmt))
 				{
 					break;
 				}
@@ -1158,15 +1158,15 @@ namespace J3Main.BaseClasses
 					remainLines--;
 				}
 			}
-			// Each receive line is drawn without checking remainLines, so it can push the count to
-			// zero or below and suppress the blank marker.
-			if (!_data.Total.Compnidx && m_receiptOptions.IsReceiveDealType && _data.Total.Nidxs != null)
+			// The receive lines are drawn on the last page only, and only while remainLines has free
+			// rows.
+			if (remainLines > 0 && !_data.Total.Compnidx && m_receiptOptions.IsReceiveDealType && _data.Total.Nidxs != null && _pageIndex == _lastIndex)
 			{
 				string receiveLineTitle = string.Empty;
 				DataTable receiveInfo = GetReceiveInfo(_data.Total.Nidxs);
 				receiveLineTitle = string.Empty;
 				string receiveLineAmount = string.Empty;
-				for (int m = 0; m < receiveInfo.Rows.Count; m++)
+				for (int m = 0; m < receiveInfo.Rows.Count && remainLines > 0; m++)
 				{
 					receiveLineTitle = string.Empty;
 					if (m_receiptOptions.IsPrintReceiveDealDate)
