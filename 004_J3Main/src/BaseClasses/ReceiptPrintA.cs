@@ -405,7 +405,7 @@ namespace J3Main.BaseClasses
 							{
 								string tempConstNameStr = string.Empty;
 
-								// Every line except the last loses its final character. This drops
+								// Every line except the last loses a trailing '\r'. This drops
 								// the '\r' of CRLF breaks, joining the lines with no separator.
 								// For example, "ab\r\ncd" becomes "abcd".
 								for (int j = 0; j < _data.SlipBigo.Split('\n').Length; j++)
@@ -416,9 +416,8 @@ namespace J3Main.BaseClasses
 									}
 									else
 									{
-										// An empty interior line (a bare "\n\n") makes Substring
-										// throw, because its length minus 1 is -1.
-										tempConstNameStr += _data.SlipBigo.Split('\n')[j].Substring(0, _data.SlipBigo.Split('\n')[j].Length - 1);
+										// An empty interior line (a bare "\n\n") adds nothing.
+										tempConstNameStr += _data.SlipBigo.Split('\n')[j].TrimEnd('\r');
 									}
 								}
 
@@ -574,7 +573,7 @@ namespace J3Main.BaseClasses
 									}
 									else
 									{
-										tempConstNameStr += _data.SlipBigo.Split('\n')[j].Substring(0, _data.SlipBigo.Split('\n')[j].Length - 1);
+										tempConstNameStr += _data.SlipBigo.Split('\n')[j].TrimEnd('\r');
 									}
 								}
 
@@ -979,7 +978,7 @@ namespace J3Main.BaseClasses
 									}
 									else
 									{
-										tempConstNameStr += _data.SlipBigo.Split('\n')[j].Substring(0, _data.SlipBigo.Split('\n')[j].Length - 1);
+										tempConstNameStr += _data.SlipBigo.Split('\n')[j].TrimEnd('\r');
 									}
 
 									// Trimming inside the loop keeps the running string at 62 or
@@ -1100,7 +1099,7 @@ namespace J3Main.BaseClasses
 									}
 									else
 									{
-										tempConstNameStr += _data.SlipBigo.Split('\n')[j].Substring(0, _data.SlipBigo.Split('\n')[j].Length - 1);
+										tempConstNameStr += _data.SlipBigo.Split('\n')[j].TrimEnd('\r');
 									}
 								}
 
