@@ -330,10 +330,9 @@ namespace J3Main.BaseClasses
 
                 if (_productLineNumber == 21)
                 {
-                    // This is an absolute product index, not a per-page count, so the early break
-                    // only triggers on the page where i reaches it. With 21 lines it is 18,
-                    // leaving rows for the double-height notice or sum block. With 42 lines it is
-                    // 37.
+                    // This is a row count on the page, compared with _rowCount. With 21 lines it
+                    // is 18, leaving rows for the double-height notice or sum block. With 42 lines
+                    // it is 37.
                     iEndindex = _productLineNumber - 3;
                 }
                 else
@@ -345,8 +344,8 @@ namespace J3Main.BaseClasses
                 // or sum block, or after _productLineNumber rows. _rowCount starts at 0 and is
                 // compared to capacity minus 1, so a page never holds more than _productLineNumber
                 // rows.
-                if ((_pageIndex == _lastPage && i == iEndindex && m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0) ||
-                (_pageIndex == _lastPage && i == iEndindex && m_receiptOptions.IsSumAmt) ||
+                if ((_pageIndex == _lastPage && _rowCount == iEndindex && m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length != 0) ||
+                (_pageIndex == _lastPage && _rowCount == iEndindex && m_receiptOptions.IsSumAmt) ||
                 _rowCount == _productLineNumber - 1)
                 {
                     break;
@@ -887,15 +886,15 @@ namespace J3Main.BaseClasses
                 #endregion
 
                 #region 복합결제 입금내역 추가
-                // These lines do not check _lineNumber, but each one still lowers it. A large
-                // count can therefore stop the closing marker from printing.
-                if (!(_data.Total.Compnidx) && m_receiptOptions.IsReceiveDealType && _data.Total.Nidxs != null)
+                // These lines print on the last page only and stop when no row is left. Each one
+                // lowers _lineNumber, so a large count can stop the closing marker from printing.
+                if (_pageIndex == _lastIndex && !(_data.Total.Compnidx) && m_receiptOptions.IsReceiveDealType && _data.Total.Nidxs != null)
                 {
                     DataTable _nidxs = GetReceiveInfo(_data.Total.Nidxs);
                     string _compLabeltype = string.Empty;
 
                     string _PrintPayAmt = string.Empty;
-                    for (int i = 0; i < _nidxs.Rows.Count; i++)
+                    for (int i = 0; i < _nidxs.Rows.Count && _lineNumber > 0; i++)
                     {
                         _compLabeltype = string.Empty;
                         if (m_receiptOptions.IsPrintReceiveDealDate == true)
