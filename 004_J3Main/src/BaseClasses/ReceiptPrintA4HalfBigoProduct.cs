@@ -45,7 +45,8 @@ namespace J3Main.BaseClasses
             else
                 lastDataIndex = 0;
 
-            // Index of the last product row on the notice page, when the notice page is used.
+            // Row of the notice page, counted from 0 on that page, where the product rows end,
+            // when the notice page is used.
             int itemLastIndex = 11;
             if (GVar.ConfigDB.AddonMarsaYn)
             {
@@ -524,6 +525,10 @@ namespace J3Main.BaseClasses
                                     else
                                         strPriceVat = _win.SetComma(Math.Round(_d.Price, GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero).ToString());
                                 }
+                                if (GVar.ConfigDB.AddonBrinelix1937Yn == true && _data.To.NoPrintAmt == 1)
+                                {
+                                    strPriceVat = string.Empty;
+                                }
                                 _win.Document.AddBorder(_win.Border(ml + 91.5, mtVer, 18.5, 4.25, strPriceVat, Color,
                                     this.m_receiptOptions.PriceAmtFontSize, System.Windows.TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold));
                             }
@@ -716,7 +721,7 @@ namespace J3Main.BaseClasses
                     if (GVar.ConfigDB.AddonMarsaYn)
                     {
                         // 주의사항 있는 페이지 11번재(마지막) 라인에서 강제 Out
-                        if (_pageIndex == lastDataIndex && n == itemLastIndex
+                        if (_pageIndex == lastDataIndex && j == itemLastIndex
     && (this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0 || this.m_receiptOptions.IsUseNote_Brameza && _data.To.CustMemo2.Length > 0))
                         {
                             break;
@@ -725,12 +730,12 @@ namespace J3Main.BaseClasses
                     else
                     {
                         // 주의사항 있는 페이지 11번째(마지막) 라인에서 강제 Out
-                        if (_pageIndex == lastDataIndex && n == itemLastIndex && this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0)
+                        if (_pageIndex == lastDataIndex && j == itemLastIndex && this.m_receiptOptions.IsUseNotice && this.m_receiptOptions.Notice.Length > 0)
                         {
                             break;
                         }
 
-                        if (_pageIndex == lastDataIndex && n == itemLastIndex && this.m_receiptOptions.IsSumAmt)
+                        if (_pageIndex == lastDataIndex && j == itemLastIndex && this.m_receiptOptions.IsSumAmt)
                         {
                             break;
                         }
@@ -1010,9 +1015,10 @@ namespace J3Main.BaseClasses
                         _win.Document.AddBorder(_win.Border(ml + 112, mtVer, 22, 4.25, strDC, Color,
                             this.m_receiptOptions.PriceAmtFontSize, System.Windows.TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, true));
 
-                        // The flag is set only on i = 1, so the upper copy does not stop the lower
+                        // The flag is set only on the last copy drawn (i = 1, or the upper copy
+                        // when only that is printed), so the upper copy does not stop the lower
                         // copy from drawing the same line.
-                        if (i == 1)
+                        if (i == 1 || this.m_receiptOptions.PrintA4HalfPaperUpDown == 1)
                         {
                             _data.Total.IsPrintDc = true;
                         }
@@ -1147,7 +1153,7 @@ namespace J3Main.BaseClasses
                                 this.m_receiptOptions.PriceAmtFontSize, System.Windows.TextAlignment.Right, this.m_receiptOptions.IsPrintRcptBold, false, false, true));
                         }
 
-                        if (i == 1)
+                        if (i == 1 || this.m_receiptOptions.PrintA4HalfPaperUpDown == 1)
                         {
                             _data.Total.IsPrintQty = true;
                         }
@@ -1268,7 +1274,7 @@ namespace J3Main.BaseClasses
 
                                 // This uses the same print-once rule as the DC and quantity lines,
                                 // so both copies show the payment.
-                                if (i == 1)
+                                if (i == 1 || this.m_receiptOptions.PrintA4HalfPaperUpDown == 1)
                                 {
                                     _data.Total.IsPrintReceive = true;
                                 }
@@ -1290,10 +1296,9 @@ namespace J3Main.BaseClasses
                     }
                 }
 
-                // The per-record payment lines do not check lineCnt, so they can push it to zero
-                // or below. That suppresses the end-of-list marker and can run past the copy's row
-                // area.
-                if (_data.Total.Compnidx == false && this.m_receiptOptions.IsReceiveDealType && _data.Total.Nidxs != null)
+                // The per-record payment lines are printed only while lineCnt has free rows, and
+                // only once per statement.
+                if (lineCnt > 0 && _data.Total.Compnidx == false && this.m_receiptOptions.IsReceiveDealType && _data.Total.Nidxs != null && !_data.Total.IsPrintReceive)
                 {
                     string Ments = string.Empty;
                     DataTable dt = GetReceiveInfo(_data.Total.Nidxs);
@@ -1301,7 +1306,7 @@ namespace J3Main.BaseClasses
                     Ments = string.Empty;
 
                     string Receive = string.Empty;
-                    for (int ins = 0; ins < dt.Rows.Count; ins++)
+                    for (int ins = 0; ins < dt.Rows.Count && lineCnt > 0; ins++)
                     {
                         Ments = string.Empty;
 
@@ -1323,6 +1328,10 @@ namespace J3Main.BaseClasses
 
                         mtVer += 4.25;
                         lineCnt -= 1;
+                    }
+                    if (i == 1 || this.m_receiptOptions.PrintA4HalfPaperUpDown == 1)
+                    {
+                        _data.Total.IsPrintReceive = true;
                     }
                 }
 
