@@ -226,6 +226,9 @@ namespace J3Main.BaseClasses {
                         if(IsBizMode != BizMode.BUY || GVar.Auth.IsShowBuyPrice) {
                             string total = unit;
                             total += _win.SetComma(Math.Round((_data.Total.Amount + _data.Total.Vat), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
+                            if(GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) {
+                                total = string.Empty;
+                            }
                             _win.Document.AddBorder(_win.Border(50 + x, 245.5 + y, 27, 8.5, total, Colors.Black,
                                 this.m_receiptOptions.BottomFontSize, TextAlignment.Right, true, false, false, true, true, "", VerticalAlignment.Center, 0, 0, "0"));
                         }
@@ -239,6 +242,9 @@ namespace J3Main.BaseClasses {
                         if(IsBizMode != BizMode.BUY || GVar.Auth.IsShowBuyPrice) {
                             string total = unit;
                             total += _win.SetComma(Math.Round((_data.Total.Amount + _data.Total.Vat + _data.Total.BeforeRecvbl), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
+                            if(GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) {
+                                total = string.Empty;
+                            }
                             _win.Document.AddBorder(_win.Border(82 + x, 245.5 + y, 30.5, 8.5, total, Colors.Black,
                                 this.m_receiptOptions.BottomFontSize, TextAlignment.Right, true, false, false, true, true, "", VerticalAlignment.Center, 0, 0, "0"));
                         }
@@ -248,6 +254,9 @@ namespace J3Main.BaseClasses {
                     #region 총입금
                     if(this.m_receiptOptions.IsShowZeroAmount || _data.Total.ReceiveTotal != 0d) {
                         string receiveTotal = unit + _win.SetComma(Math.Round(_data.Total.ReceiveTotal, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString());
+                        if(GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) {
+                            receiveTotal = string.Empty;
+                        }
                         _win.Document.AddBorder(_win.Border(116 + x, 245.5 + y, 30, 8.5, receiveTotal, Colors.Black,
                             this.m_receiptOptions.BottomFontSize, TextAlignment.Right, true, false, false, true, true, "", VerticalAlignment.Center, 0, 0, "0"));
                     }
@@ -259,13 +268,13 @@ namespace J3Main.BaseClasses {
                             if(_isPrintBeforeReceivable) {
                                 // Unlike the left layout, this cell is unlabeled because it sits
                                 // in the bottom row of the printed form.
-                                _win.Document.AddBorder(_win.Border(15 + x, 245.5 + y, 25.5, 8.5, unit + _win.SetComma(Math.Round(_data.Total.BeforeRecvbl, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString()), Colors.Black, this.m_receiptOptions.BottomFontSize,
+                                _win.Document.AddBorder(_win.Border(15 + x, 245.5 + y, 25.5, 8.5, (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) ? string.Empty : unit + _win.SetComma(Math.Round(_data.Total.BeforeRecvbl, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString()), Colors.Black, this.m_receiptOptions.BottomFontSize,
                                 TextAlignment.Right, true, false, false, true, true, "", VerticalAlignment.Center, 0, 0, "0"));
                             }
                         }
                         // 금회 매출금액
                         if(this.m_receiptOptions.IsShowZeroAmount || _data.Total.Recvbl != 0d) {
-                            _win.Document.AddBorder(_win.Border(156.5 + x, 245.5 + y, 26.5, 8.5, unit + _win.SetComma(Math.Round(_data.Total.Recvbl, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString()), Colors.Black, this.m_receiptOptions.BottomFontSize,
+                            _win.Document.AddBorder(_win.Border(156.5 + x, 245.5 + y, 26.5, 8.5, (GVar.ConfigDB.AddonBrinelix1937Yn && _data.To.NoPrintAmt == 1) ? string.Empty : unit + _win.SetComma(Math.Round(_data.Total.Recvbl, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString()), Colors.Black, this.m_receiptOptions.BottomFontSize,
                                 TextAlignment.Right, true, false, false, true, true, "", VerticalAlignment.Center, 0, 0, "0"));
                         }
                     }
