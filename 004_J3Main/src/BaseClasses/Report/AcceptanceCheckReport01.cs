@@ -64,11 +64,10 @@ namespace J3Main.BaseClasses.Report {
             sSql += " FROM buy_m as m ";
             sSql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // The inner joins return a row only when the buy line points to an inspection record
-            // and that record's creator is found in employees. Otherwise the header cells keep
-            // their designer text.
-            sSql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The outer joins still return the buy line when it has no inspection record or that
+            // record's creator is not found in employees. The charge cell is then left empty.
+            sSql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             sSql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
             sSql += "   AND d.seq=" + m_iBuy_Seq.ToString();
 
