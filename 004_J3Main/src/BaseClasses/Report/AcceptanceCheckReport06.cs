@@ -358,10 +358,10 @@ namespace J3Main.BaseClasses.Report {
             sSql += " FROM buy_m as m ";
             sSql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // These are inner joins, so a buy_d line with no matching inspection master or creator
-            // employee returns no row. The header cells then keep their designer text.
-            sSql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // These are left joins, so a buy_d line with no matching inspection master or creator
+            // employee still returns its row, with an empty charge.
+            sSql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both values are ints, so they are written into the query as plain numeric literals.
             sSql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
             sSql += "   AND d.seq=" + m_iBuy_Seq.ToString();
