@@ -358,11 +358,10 @@ namespace J3Main.BaseClasses.Report
             sSql = sSql + " FROM buy_m as m ";
             sSql = sSql + " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSql = sSql + " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // Every join is INNER, so a receipt line with no inspection record or no matching
-            // creator employee returns no row. In that case the header cells keep their designer
-            // text.
-            sSql = sSql + " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSql = sSql + " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a receipt line with no inspection
+            // record or no matching creator employee still returns a row, with an empty charge.
+            sSql = sSql + " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSql = sSql + " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // The purchase key and sequence are ints, so the concatenated values are plain digits.
             sSql = sSql + " WHERE d.midx=" + m_iBuy_Midx.ToString();
             sSql = sSql + "   AND d.seq=" + m_iBuy_Seq.ToString();
