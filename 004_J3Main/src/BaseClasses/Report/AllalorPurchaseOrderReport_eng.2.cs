@@ -141,8 +141,8 @@ namespace J3Main.BaseClasses.Report
                     "",
                 };
             // A row's sort key is the position of its pgroup in this list. "Apparel/Uniform" rows
-            // come first and rows with an empty group come last, and OrderBy keeps the query order
-            // within one group.
+            // come first, rows with an empty group follow the listed groups, rows with any other
+            // group come last, and OrderBy keeps the query order within one group.
             for (int i = 0; i < sort.Length; i++)
             {
 
@@ -153,7 +153,7 @@ namespace J3Main.BaseClasses.Report
                 }
             }
             var sortedRows = sourceTable.AsEnumerable()
-            .OrderBy(row => row.Field<int>("sort"));
+            .OrderBy(row => row.Field<int?>("sort") ?? sort.Length);
             // Clone copies only the schema, including the added sort column, and no rows.
             var targetTable = sourceTable.Clone();
 
