@@ -1033,8 +1033,8 @@ namespace J3Main.BaseClasses.Report
 
         private void setViewText()
         {
-            // If the string is empty, nothing is bound and the band keeps its design height of
-            // 285.
+            // If the string is empty, nothing is bound, but the band is still shrunk so that 13
+            // strips fit on a page.
             if (this.m_sViewTextSettings != string.Empty)
             {
                 string[] strArray = this.m_sViewTextSettings.Split(new char[] { ';' });
@@ -1073,6 +1073,10 @@ namespace J3Main.BaseClasses.Report
                     // InitializeComponent.
                     this.Detail.HeightF = 211f;
                 }
+            }
+            else
+            {
+                this.Detail.HeightF = 211f;
             }
         }
 
