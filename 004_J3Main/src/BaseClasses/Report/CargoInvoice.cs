@@ -173,7 +173,7 @@ namespace J3Main.BaseClasses.Report {
         private void SetPageFooter(string _sMidx)  {
             // These bind to the DataSource set in SetDetail, which must run first.
             rf_total_qty.DataBindings.Add("Text", DataSource, "qty", "{0:#,##0.#####}");
-            rf_total_wt.DataBindings.Add("Text", DataSource, "prod_wt", "{0:#,##0.00}");
+            rf_total_wt.DataBindings.Add("Text", DataSource, "prod_wt_sum", "{0:#,##0.00}");
 
             rf_bigo.Text = m_sBigo;
             pf_bigo.Text = m_sBigo;
