@@ -70,9 +70,9 @@ namespace J3Main.BaseClasses.Report
                 foreach (DataRow row in m_dDatatable.Rows)
                 {
                     if (row["box_qty"].ToString()  == null) break;
-                    // The first row with an empty box_qty ends the whole loop. That row and all
-                    // later rows keep a null box_pce_qty.
-                    if (row["box_qty"].ToString()  == "") break;
+                    // A row with an empty box_qty is skipped and keeps a null box_pce_qty.
+                    // Later rows are still filled.
+                    if (row["box_qty"].ToString()  == "") continue;
 
                     if (GVar.IsBowlUse)
                     {
