@@ -49,9 +49,9 @@ namespace J3Main.BaseClasses.Report
                 m_dDatatable.Columns.Add(new System.Data.DataColumn("box_pce_qty", typeof(string)));
                 foreach (System.Data.DataRow dr in m_dDatatable.Rows)
                 {
-                    // The first row with an empty box_qty ends the loop, so that row and all later
-                    // rows keep box_pce_qty unset.
-                    if (dr["box_qty"].ToString() == null || dr["box_qty"].ToString() == "") break;
+                    // A row with an empty box_qty is skipped and keeps box_pce_qty unset. Later
+                    // rows are still filled.
+                    if (dr["box_qty"].ToString() == null || dr["box_qty"].ToString() == "") continue;
 
                     if (GVar.IsBowlUse)
                     {
@@ -154,10 +154,10 @@ namespace J3Main.BaseClasses.Report
                 }
 
                 // 부가세 별도 칼럼 삭제
-                if ((int)this.m_Items["견적서인쇄_부가세설정"] == 3 && sColName == "vat")
+                if ((int)this.m_Items["견적서인쇄_부가세설정"] == 3 && this.Report_Col_Name[i] == "vat")
                 {
-                    // This compares the untrimmed settings name, while the rename below searches
-                    // the trimmed names.
+                    // This compares the trimmed name, as the rename below searches the trimmed
+                    // names.
                     this.Report_Col_Width[i] = 0;
                 }
             }
