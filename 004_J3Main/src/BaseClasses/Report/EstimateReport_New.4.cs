@@ -28,10 +28,9 @@ public partial class EstimateReport_New : XtraReport {
                 string str = DbObject.BankbookTable.GetFullData(m_Items["견적서인쇄_계좌번호"].ToString(), GVar.Db);
                 pf_Remarks.Text = str;
                 rf_Remarks.Text = str;
-                // The check is on "remarks" even when "const_remarks" is what gets printed, so
-                // project remarks under the account are skipped whenever the quotation's own
-                // remarks are blank.
-                if (row["remarks"].ToString() != string.Empty) {
+                // The check is on whichever column gets printed, so a blank remark adds no empty
+                // line under the account.
+                if (((GVar.ConfigDB.AddonProjectManage && (bool)m_Items["견적서인쇄_프로젝트정보인쇄"]) ? row["const_remarks"] : row["remarks"]).ToString() != string.Empty) {
                     // Project information wins over quotation remarks. With the project add-on on
                     // and 견적서인쇄_프로젝트정보인쇄 set, quotation remarks are never shown, even if
                     // 견적서인쇄_견적비고인쇄 is also set. "\r\n" puts the remark on the line below the
