@@ -464,6 +464,8 @@ namespace J3Main.BaseClasses.Report
                 xrPic2.ImageUrl = pic2;
                 xrPic2.Sizing = ImageSizeMode.StretchImage;
             }
+            else
+                xrPic2.ImageUrl = "";
 
             if (!String.IsNullOrEmpty(pic3))
             {
@@ -471,6 +473,8 @@ namespace J3Main.BaseClasses.Report
                 xrPic3.ImageUrl = pic3;
                 xrPic3.Sizing = ImageSizeMode.StretchImage;
             }
+            else
+                xrPic3.ImageUrl = "";
 
             if (!String.IsNullOrEmpty(pic4))
             {
@@ -478,6 +482,8 @@ namespace J3Main.BaseClasses.Report
                 xrPic4.ImageUrl = pic4;
                 xrPic4.Sizing = ImageSizeMode.StretchImage;
             }
+            else
+                xrPic4.ImageUrl = "";
 
             if (!String.IsNullOrEmpty(pic5))
             {
@@ -485,6 +491,8 @@ namespace J3Main.BaseClasses.Report
                 xrPic5.ImageUrl = pic5;
                 xrPic5.Sizing = ImageSizeMode.StretchImage;
             }
+            else
+                xrPic5.ImageUrl = "";
 
         }
 
