@@ -8,8 +8,9 @@ namespace J3Main.BaseClasses.Report
     public partial class MakeOrdBelnenorResultDoorReport : XtraReport
     {
         /// <summary>
-        /// Fills the inspection sheet for the order line held in m_drDet. Item, model, quantity and
-        /// order date come from the caller's rows; the rest comes from the query result.
+        /// Fills the inspection sheet for the order line held in m_drDet. Item, spec, model,
+        /// quantity and order date come from the caller's rows; the rest comes from the query
+        /// result.
         /// </summary>
         private void RefreshReport()
         {
@@ -41,7 +42,7 @@ namespace J3Main.BaseClasses.Report
                 cCname.Text = drResult["comp_name"].ToString();
                 cPname.Text = m_drDet["pname"].ToString();
                 cModel.Text = m_drDet["belnenor_door_norm"].ToString();
-                cNorm.Text = drResult["comp_name"].ToString();
+                cNorm.Text = m_drDet["pnorm"].ToString();
                 cQty.Text = m_drDet["qty"].ToString();
                 cOrdDate.Text = Convert.ToDateTime(m_drMst["orddate"]).ToString("yyyy-MM-dd");
 
