@@ -105,7 +105,7 @@ namespace J3Main.BaseClasses.Report {
                 cCname.Text = dr["comp_name"].ToString();
                 cPname.Text = m_drDet["pname"].ToString();
                 cModel.Text = m_drDet["belnenor_door_norm"].ToString();
-                cNorm.Text = dr["comp_name"].ToString();
+                cNorm.Text = m_drDet["pnorm"].ToString();
                 cQty.Text = m_drDet["qty"].ToString();
                 cOrdDate.Text = Convert.ToDateTime(m_drMst["orddate"]).ToString("yyyy-MM-dd");
 
