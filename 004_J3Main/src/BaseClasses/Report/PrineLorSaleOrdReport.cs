@@ -260,8 +260,8 @@ namespace J3Main.BaseClasses.Report {
 
             // 합계에 대한 필드 데이터 바인딩
             pf_Qnt.DataBindings.Add("Text", DataSource, "qnt", "{0:#,##0.#####}");
-            // pf_Qnt and pf_Total carry summaries that run per page, so each page shows the totals
-            // of its own rows. Amount, price and tax have no footer total.
+            // pf_Qnt and pf_Total carry summaries that run over the whole report, so the footer shows
+            // the order totals. Amount, price and tax have no footer total.
             pf_Total.DataBindings.Add("Text", DataSource, "total", "{0:#,##0.#####}");
 
             // 두줄이상안되게
@@ -1339,7 +1339,7 @@ namespace J3Main.BaseClasses.Report {
             this.pf_Qnt.StylePriority.UsePadding = false;
             this.pf_Qnt.StylePriority.UseTextAlignment = false;
             xrSummary1.FormatString = "{0:#,#}";
-            xrSummary1.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            xrSummary1.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
             this.pf_Qnt.Summary = xrSummary1;
             this.pf_Qnt.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
             this.pf_Qnt.Weight = 0.16559683776708378;
@@ -1403,7 +1403,7 @@ namespace J3Main.BaseClasses.Report {
             this.pf_Total.StylePriority.UsePadding = false;
             this.pf_Total.StylePriority.UseTextAlignment = false;
             xrSummary2.FormatString = "{0:#,#}";
-            xrSummary2.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            xrSummary2.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
             this.pf_Total.Summary = xrSummary2;
             this.pf_Total.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
             this.pf_Total.Weight = 0.34785331485712584;
