@@ -263,7 +263,7 @@ namespace J3Main.BaseClasses.Report
             // The total always adds Vat to Amount, whatever IsAddVat is set to.
             rf_total.Text = string.Format("{0:#,##0.#####}", m_totalInfo.Amount + m_totalInfo.Vat);
             rf_BeforeRecvbl.Text = string.Format("{0:#,##0.#####}", m_totalInfo.BeforeRecvbl);
-            rf_Recvbl.Text = string.Format("{0:#,##0.#####}", m_totalInfo.Amount);
+            rf_Recvbl.Text = string.Format("{0:#,##0.#####}", m_totalInfo.Recvbl);
 
             // The bank account and the bigo notice fill only when their options are on. Otherwise
             // the cells stay blank.
