@@ -99,6 +99,8 @@ namespace J3Main
                 return;
 
             string strQuery = string.Empty;
+            if (string.IsNullOrEmpty(fbEmployees.Text) && string.IsNullOrEmpty(fbVehicle.Text))
+                return;
             // Each order is updated by its own statement. If a later statement fails, the orders
             // already processed stay changed.
             foreach (SaleOrdItem_m item in m_item_m)
