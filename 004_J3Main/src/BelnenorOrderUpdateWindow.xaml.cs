@@ -23,6 +23,7 @@ namespace J3Main
         private DataRow m_dtRowMst;
         private DataRow m_dtRow;
         private Int32 m_iBelnenorType=0;
+        private bool m_bDataLoaded = false;
 
         public BelnenorOrderUpdateWindow(Int32 _iBelnenorType, DataRow _nRow, DataRow _dtRowMst)
         {
@@ -95,16 +96,18 @@ namespace J3Main
                 this.grb_type1.Visibility = Visibility.Collapsed;
             }
             if (!RefreshData()) { this.Close(); return; }
+            m_bDataLoaded = true;
             this.txtBelnenor_width.Focus();
         }
 
         /// <summary>
         /// Runs on every close, including after a successful save; the unsaved-changes prompt is
-        /// skipped only when DialogResult is already true, so the save path closes without asking.
+        /// skipped when DialogResult is already true or the fields were never filled, so the save
+        /// path closes without asking.
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            if (this.DialogResult != true)
+            if (this.DialogResult != true && m_bDataLoaded)
             {
                 // Copies the controls into the row first so RowState reflects edits made since the
                 // last save; without this, closing after typing would look unmodified and skip the
