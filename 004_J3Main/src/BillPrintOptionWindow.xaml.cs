@@ -423,10 +423,7 @@ namespace J3Main
             m_help.SaveSettingCheckBox(chkSeal, "청구서_도장인쇄");
 
             // 도장 이미지 저장
-            if (imgSeal.Source != null)
-            {
-                m_cfgForm.SetValue("청구서_도장파일경로", imgSeal.Source.ToString());
-            }
+            m_cfgForm.SetValue("청구서_도장파일경로", Convert.ToString(btnSeal.Tag));
 
             m_help.SaveSettingComboBoxIndex(cmbSealKind, "청구서_도장종류");
             m_cfgForm.SetValue("청구서_도장사이즈", txtSealSize.Text.ToString());
@@ -472,7 +469,7 @@ namespace J3Main
             if (wndSealSave.m_DelYn)
             {
                 // A delete clears the stored blob, the preview and the Tag. The saved config path
-                // changes only on the next Save, and only if an image is present.
+                // changes only on the next Save, which stores the Tag.
                 J3Main.DbObject.TableBase.BlobToImage(null, imgSeal);
                 imgSeal.Source = null;
                 btnSeal.Tag = string.Empty;
