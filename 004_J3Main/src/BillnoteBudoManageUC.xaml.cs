@@ -522,6 +522,12 @@ namespace J3Main
                     outbigo = dr["comp_name"].ToString();
                     outamount = GMod.ConvertToDouble(dr["total"].ToString());
                 }
+                else
+                {
+                    dealdate = string.Empty;
+                    outbigo = string.Empty;
+                    outamount = 0;
+                }
 
                 //처리상태
                 if (dealdate == string.Empty)
