@@ -427,7 +427,7 @@ namespace J3Main
             }
 
             Str_SQL = "select profits_yn from cashbook_accounts where code = " + cmbAcnt.SelectedValue.ToString();
-            if (GVar.Db.ExecuteScalar(Str_SQL).ToString() == "False")
+            if (GVar.Db.ExecuteScalar(Str_SQL)?.ToString() == "False")
             {
                 iProfitYn = 0;
             }
@@ -441,6 +441,7 @@ namespace J3Main
             foreach (DataRowView row in this.dataGrid1.SelectedItems)
             {
                 dtExpire = DateTime.Parse(row.Row["expiredate"].ToString());
+                dDcRate = double.Parse(txtDcRate.Text);
                 strCode = row.Row["code"].ToString();
                 dAmount = double.Parse(row.Row["amount"].ToString());
                 TimeSpan ts = dtExpire - dtOut;
@@ -599,7 +600,9 @@ namespace J3Main
                     Str_SQL2 = "";
                     Str_SQL2 += " delete from cashbook ";
                     Str_SQL2 += " where ";
-                    Str_SQL2 += " ocode = "+row.Row["ocode"].ToString();
+                    // The entry was written under the login office of whoever discounted the note:
+                    // this login office, or the note's own office.
+                    Str_SQL2 += " ocode IN (" + GVar.LoginUser.OfficeCode.ToString() + ", " + row.Row["ocode"].ToString() + ")";
                     Str_SQL2 += " and acntcode = "+cmbAcnt.SelectedValue.ToString();
                     Str_SQL2 += " and detail = '" + strCode.Replace("'", "''") + "'";
                 }
