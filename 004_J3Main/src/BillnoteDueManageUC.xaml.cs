@@ -400,7 +400,7 @@ namespace J3Main
             
             //손익계산서계정유무
             SQL = "select profits_yn from cashbook_accounts where code = " +  cmbAcnt.SelectedValue.ToString();
-            if (GVar.Db.ExecuteScalar(SQL).ToString() == "False") //손익계산서계정 유무
+            if (Convert.ToString(GVar.Db.ExecuteScalar(SQL)) == "False") //손익계산서계정 유무
             {
                 acntcode = 0;
             }
@@ -491,6 +491,7 @@ namespace J3Main
             foreach (System.Data.DataRowView Rowview in dataGrid1.SelectedItems)
             {
                 BillnoteCode = Rowview.Row["code"].ToString().Replace("'", "''");
+                outdate = string.Empty; outbigo = string.Empty; outamount = 0;
                 SQL = string.Empty;
                 SQL = " select p.dealdate, p.total, c.comp_name from payment AS p";
                 SQL += " INNER JOIN customers AS c ON p.ccode = c.code ";
@@ -543,7 +544,9 @@ namespace J3Main
                     cashSQL = "";
                     cashSQL += " delete from cashbook ";
                     cashSQL += " where ";
-                    cashSQL += " ocode = " + Rowview.Row["ocode"].ToString();
+                    // The entry was written under the login office of whoever processed the note:
+                    // this login office, or the note's own office.
+                    cashSQL += " ocode IN (" + GVar.LoginUser.OfficeCode.ToString() + ", " + Rowview.Row["ocode"].ToString() + ")";
                     cashSQL += " and acntcode = " + cmbAcnt.SelectedValue.ToString();
                     cashSQL += " and detail = '" + BillnoteCode + "'";
                 }
