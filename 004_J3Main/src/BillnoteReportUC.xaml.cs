@@ -656,7 +656,7 @@ namespace J3Main
             BillnoteSaveWindow f_save = new BillnoteSaveWindow(SaveMode.EDIT);
             f_save.Owner = Application.Current.MainWindow;
             f_save.Code = code;
-            f_save.m_BizMode = m_parms.BizMode;
+            f_save.m_BizMode = m_bizMode;
             f_save.m_InputMode = BillMode.GeneralBill;
             
 
