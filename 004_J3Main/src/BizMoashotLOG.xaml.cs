@@ -416,7 +416,7 @@ namespace J3Main
 
             string sqlText = string.Empty;
 
-            sqlText = "SELECT COUNT(*) FROM bizmoashot_lock AS bm WHERE bm.lock_yn = 1 AND lock_time < NOW() - INTERVAL 5 MINUTE";
+            sqlText = "SELECT COUNT(*) FROM bizmoashot_lock AS bm WHERE bm.lock_yn = 1 AND lock_time > NOW() - INTERVAL 5 MINUTE";
             if (GVar.Db.ExecuteScalar((sqlText)) != "0")
             {
                 MsgBox.ShowExclamation("다른 PC에서 환불처리를 진행중입니다.\n 해당 메시지가 반복된다면 고객센터에 문의해주시기 바랍니다.", "");
@@ -456,10 +456,10 @@ namespace J3Main
                         sqlText = "UPDATE bizmoashot SET refund_yn = 1 WHERE code = " + codesArg[i];
                         GVar.Db.ExecuteNonQuery(sqlText);
                     }
-                }
 
-                RefreshSheet();
-                MsgBox.ShowExclamation(string.Format("총 {0} 포인트가 환불처리되었습니다.", usepoint), "");
+                    RefreshSheet();
+                    MsgBox.ShowExclamation(string.Format("총 {0} 포인트가 환불처리되었습니다.", usepoint), "");
+                }
             }
 
             sqlText = "UPDATE bizmoashot_lock SET lock_yn = 0, lock_time = NOW()";
