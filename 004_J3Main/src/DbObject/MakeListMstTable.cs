@@ -146,9 +146,9 @@ namespace J3Main.DbObject
             double dQty = (double)dtrow["qty"];
             double dRepaired = (double)dtrow["badqty"];
             double dRecRepaired = (double)dtrow["recyleqty"];
-            // The good quantity is rounded half away from zero. For example, qty 10.5 with badqty
-            // 0 gives 11, and qty 12.5 with badqty 0.5 gives 12.
-            double dLastQty = Math.Round(dQty - dRepaired, MidpointRounding.AwayFromZero);
+            // The good quantity, qty minus badqty. For example, qty 10.5 with badqty 0 gives 10.5,
+            // and qty 12.5 with badqty 0.5 gives 12.
+            double dLastQty = dQty - dRepaired;
 
             ProductTable.GetSetYn(iPCode, null);
 
@@ -286,8 +286,8 @@ namespace J3Main.DbObject
                 }
                 else
                 {
-                    StockCurrentTable.UpdateQty(m_db, pcode, qty * -1, scode, ocode, false, false, -1, -1, -1); // -(출고수량)
-                    UpdateMakeOrdMqty(iMakeOrdMidx, iMakeOrdSeq, qty * -1); //생산제품수량
+                    StockCurrentTable.UpdateQty(m_db, pcode, dQtyPersent * -1, scode, ocode, false, false, -1, -1, -1); // -(출고수량)
+                    UpdateMakeOrdMqty(iMakeOrdMidx, iMakeOrdSeq, dQtyPersent * -1); //생산제품수량
                 }
             }
             else
@@ -298,8 +298,8 @@ namespace J3Main.DbObject
                     // When product, storage or owner code changed, the whole original quantity is
                     // reversed on the old key and the whole new quantity is applied to the new
                     // key. Deltas are not used here.
-                    StockCurrentTable.UpdateQty(m_db, iPcode, (dQty - dRepaired + dRecRepaired) * -1, iScode, iOcode);
-                    StockCurrentTable.UpdateQty(m_db, pcode, qty - drepaired + drecrepaired, scode, ocode);
+                    StockCurrentTable.UpdateQty(m_db, iPcode, (dQty - dRepaired) * -1, iScode, iOcode);
+                    StockCurrentTable.UpdateQty(m_db, pcode, qty - drepaired, scode, ocode);
                 }
                 else
                 {
@@ -353,7 +353,7 @@ namespace J3Main.DbObject
                         MjLotStockTable.DBUpdateMain(m_db, 5, _dtRow, lotRow, szLotDealDate);
                     }
                 }
-                else
+                else if (_dtRow["lot_code"].ToString() != string.Empty)
                     MjLotStockTable.DBInsertMain(m_db, 5, _dtRow);
             }
 
