@@ -315,7 +315,7 @@ namespace J3Main.DbObject
             if (m_bStockChange == true)
             {
                 // If any key changed, the old quantity is reversed on the old key and the new
-                // quantity posted on the new key; these use raw qty, not qty minus recyleqty.
+                // quantity posted on the new key, both as qty minus recyleqty.
                 if (pCode == oldPCode && sCode == oldSCode && oCode == oldOCode)
                 {
                     if (m_BomMode == BomMode.JEONG)
@@ -325,13 +325,13 @@ namespace J3Main.DbObject
                 }
                 else if (m_BomMode == BomMode.JEONG)
                 {
-                    StockCurrentTable.UpdateQty(m_db, oldPCode, oldQty, oldSCode, oldOCode);    //이전제품 수량업데이트
-                    StockCurrentTable.UpdateQty(m_db, pCode, qty * -1, sCode, oCode);    //변경된 제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, oldPCode, oldQty - oldRecyleQty, oldSCode, oldOCode);    //이전제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, pCode, (qty - recyleQty) * -1, sCode, oCode);    //변경된 제품 수량업데이트
                 }
                 else
                 {
-                    StockCurrentTable.UpdateQty(m_db, oldPCode, oldQty * -1, oldSCode, oldOCode);    //이전제품 수량업데이트
-                    StockCurrentTable.UpdateQty(m_db, pCode, qty, sCode, oCode);    //변경된 제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, oldPCode, (oldQty - oldRecyleQty) * -1, oldSCode, oldOCode);    //이전제품 수량업데이트
+                    StockCurrentTable.UpdateQty(m_db, pCode, qty - recyleQty, sCode, oCode);    //변경된 제품 수량업데이트
                 }
             }
             else  //정비료 진행하면서 수량 변경해줘야할 제품이라면
@@ -455,9 +455,7 @@ namespace J3Main.DbObject
                 DataTable dtExpriation = GVar.Db.GetDataTable(sql);
                 foreach (DataRow dr in dtExpriation.Rows)
                 {
-                    // Lot quantities are converted to int here, so a fractional lot draw is
-                    // returned only in part.
-                    _ = MjLotStockTable.DBUpdateJego(GVar.Db, dr["mj_lot_midx"].ToString(), -1 * GMod.ConvertToInt(dr["qty"]));
+                    _ = MjLotStockTable.DBUpdateJego(GVar.Db, dr["mj_lot_midx"].ToString(), -1 * GMod.ConvertToDouble(dr["qty"]));
                 }
             }
 
