@@ -1060,7 +1060,7 @@ namespace J3Main.DbObject
             string sQuery = string.Empty;
             DataTable dt = null;
 
-            sQuery = "SELECT a.midx, a.mj_lot_midx, a.qty FROM stock_move_mj_lot AS a";
+            sQuery = "SELECT a.midx, a.mj_lot_midx, a.qty, a.lot_code FROM stock_move_mj_lot AS a";
             sQuery += " WHERE";
             sQuery = sQuery + " a.midx = " + _sMidx;
             sQuery = sQuery + " AND a.lot_code_seq = " + _sExpSeq;
@@ -1081,7 +1081,7 @@ namespace J3Main.DbObject
                 if (nRow["mj_lot_midx"].ToString() != "")
                 {
                     DBUpdateJego(_db, nRow["mj_lot_midx"].ToString(), -1 * (double)nRow["qty"]);
-                    DBDeleteMidxKey(_db, 2, _sMidx);
+                    _db.ExecuteNonQuerySilent("DELETE FROM " + MjLotStockTable.TABLE_NAME + " WHERE in_type = 2 AND link_key_mast = '" + _sMidx + "' AND lot_code = '" + nRow["lot_code"].ToString().Replace("'", "''") + "' LIMIT 1");
                 }   
             }
 
