@@ -372,6 +372,7 @@ namespace J3Main.DbObject
                 string[,] checkList =
                 {
                     {"buy_d"        , "scode"    , Properties.Resources.Str00771},   //구매
+                    {"customers"    , "scode"    , Properties.Resources.Str00705},   //거래처
                     {"employees"    , "scode"    , Properties.Resources.Str03937},   //직원
                     {"sale_d"       , "scode"    , Properties.Resources.Str00542},   //판매
                     {"stock_begin"  , "scode"    , Properties.Resources.Str03940},   //재고초기설정
