@@ -129,6 +129,17 @@ namespace Tests.ValdeTra
 			Assert.Equal("101:69,201:-7.2,202:-48", Main("SELECT GROUP_CONCAT(pcode, ':', qty ORDER BY pcode) FROM stock_current"));
 		}
 
+		// A made qty with a fraction enters stock as made, not rounded.
+		[Fact]
+		public void FractionalMadeQtyEntersStockAsMade()
+		{
+			Seed("");
+			Exec("UPDATE make_lot_d SET real_make_qty = 29.5 WHERE ldidx = 11", MesDb);
+			RunOnePass();
+
+			Assert.Equal(69.5, (double)Main("SELECT qty FROM stock_current WHERE pcode = 101"));
+		}
+
 		// Lot management (addon_로트번호관리) and WMS (addon_WMS관리옵션) from the options: with lots on, the made
 		// lot enters lot stock (in_type 5, linked from makelist_m) and 3.2 of material lot S-9 is drawn, first
 		// entered first; with WMS on too, only from the line's rack (0); with lots off, no lot rows at all.
@@ -153,6 +164,7 @@ namespace Tests.ValdeTra
 		[InlineData("", 3, "1:1,2:2,3:0", 1)]
 		[InlineData(", ('MES자동수집기간', '-7')", 3, "1:2,2:2,3:0", 2)]
 		[InlineData(", ('MES자동수집기간', '-7')", 8, "1:1,2:2,3:0", 1)]
+		[InlineData(", ('MES자동수집기간', '')", 0, "1:2,2:2,3:0", 2)]     // not a number: -1
 		public void CollectsWithinThePeriodFromTheOptions(string options, int daysBack, string flags, long records)
 		{
 			Seed(options, daysBack);
