@@ -160,7 +160,6 @@ namespace J3Main
         }
         private void btnExcel_Click(object sender, RoutedEventArgs e)
         {
-            dataGrid1.ExportToExcel();
             GMod.ExportToExcel(dataGrid1, false, "", false, false, false, true, false, false, "", "", false, null, false);
         }
 
