@@ -329,8 +329,8 @@ namespace J3Main
             else
                 m_saveMode=SaveMode.ADDNEW;
 
-            // The check date and publish date are stamped with the current time on every save. The
-            // text typed in txtPubDate is never stored.
+            // The check date is stamped with the current time on every save. The publish date comes
+            // from txtPubDate, or the current time when that text is not a date.
             tmpRow["checkdate"] = DateTime.Now;
             tmpRow["acc_code"] = m_Row["accept_code"].ToString(); ;
 
@@ -344,7 +344,8 @@ namespace J3Main
             tmpRow["judg_fc_length"] = chkFc_LengthY.IsChecked.Value ? 1 : 0;
             tmpRow["judg_fc_m6"] = chkFc_M6Y.IsChecked.Value ? 1 : 0;
             tmpRow["publisher"] = this.txtPublisher.Text;
-            tmpRow["pubdate"] = DateTime.Now;
+            DateTime dtPub;
+            tmpRow["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             tmpRow["pubnum"] = this.txtPubNum.Text;
             tmpRow["result"] = chkResultY.IsChecked.Value ? 1 : 0;
             tmpRow["seq"] = iSeq;
