@@ -332,8 +332,9 @@ namespace J3Main
             dtRow["judg_basesize_width"] = chkWidthY.IsChecked.Value ? 1 : 0;
             dtRow["judg_basesize_height"] = chkHeightY.IsChecked.Value ? 1 : 0;
             dtRow["publisher"] = txtPublisher.Text;
-            // The issue date is always set to now. Any text typed in txtPubDate is not saved.
-            dtRow["pubdate"] = DateTime.Now;
+            // The issue date comes from txtPubDate, or now when that text is not a date.
+            DateTime dtPub;
+            dtRow["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             dtRow["pubnum"] = txtPubNum.Text;
             dtRow["result"] = chkResultY.IsChecked.Value ? 1 : 0;
 
