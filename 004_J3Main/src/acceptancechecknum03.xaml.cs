@@ -382,9 +382,9 @@ namespace J3Main
             dr["judg_basis_weight"] = chkWeightY.IsChecked.Value ? 1 : 0;
 
             dr["publisher"] = txtPublisher.Text;
-            // The issue date is always the current time. The txtPubDate text is shown but never
-            // read back.
-            dr["pubdate"] = DateTime.Now;
+            // The issue date comes from txtPubDate, or the current time when that text is not a date.
+            DateTime dtPub;
+            dr["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             dr["pubnum"] = txtPubNum.Text;
 
             dr["result"] = chkResultY.IsChecked.Value ? 1 : 0;
