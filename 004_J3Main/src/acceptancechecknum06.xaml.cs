@@ -365,9 +365,9 @@ namespace J3Main
             row["judg_mortis_range"]         = chkMortis_rangeY.IsChecked.Value ? 1 : 0;
             row["judg_mortis_height"]        = chkMortis_heightY.IsChecked.Value ? 1 : 0;
             row["publisher"]                 = ((TextBox)txtPublisher).Text;
-            // The issue date saved is always the current time. The txtPubDate text is shown but
-            // never read here.
-            row["pubdate"]                  = DateTime.Now;
+            // The issue date comes from txtPubDate, or the current time when that text is not a date.
+            DateTime dtPub;
+            row["pubdate"]                  = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             row["pubnum"]                    = ((TextBox)txtPubNum).Text;
             row["result"]                    = chkResultY.IsChecked.Value ? 1 : 0;
 
