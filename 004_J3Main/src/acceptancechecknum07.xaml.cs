@@ -353,7 +353,8 @@ namespace J3Main
             dRow["judg_tensile_num"] = chkTensileY.IsChecked==true?1:0;
 
             dRow["publisher"] = txtPublisher.Text;
-            dRow["pubdate"] = DateTime.Now;
+            DateTime dtPub;
+            dRow["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
             dRow["pubnum"] = txtPubNum.Text;
 
             dRow["result"] = chkResultY.IsChecked == true ? 1 : 0; 
