@@ -396,7 +396,8 @@ namespace J3Main
                 row["judg_durability_check"] = chkDurabilityY.IsChecked.Value ? 1 : 0;
 
                 row["publisher"] = txtPublisher.Text;
-                row["pubdate"] = DateTime.Now;
+                DateTime dtPub;
+                row["pubdate"] = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
                 row["pubnum"] = txtPubNum.Text;
                 row["result"] = chkResultY.IsChecked.Value ? 1 : 0;
                 row["durability_check"] = GetCheckBoxValue("chkDurability" + iSeq.ToString());
