@@ -228,7 +228,7 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjNumericBox nTxtBox = (MjNumericBox)this.FindName(sTextBox);
-            nTxtBox.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            nTxtBox.Text = string.Format("{0:#,###" + (nTxtBox.DecimalPlaces > 0 ? "." + new string('#', nTxtBox.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
         private double GetTextBoxValue(string sTextBox)
         {
