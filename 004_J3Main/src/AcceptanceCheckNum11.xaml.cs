@@ -207,9 +207,9 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjNumericBox txt = (MjNumericBox)FindName(sTextBox);
-            // The "#,###" format shows whole numbers only, and zero shows as empty. For example,
-            // 1234.5 is shown as "1,235" and 0 as "".
-            txt.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            // The "#,###" format keeps as many fraction digits as the box's DecimalPlaces and shows
+            // zero as an empty box. For example, 1234.5 shows as "1,234.5" when DecimalPlaces is 1.
+            txt.Text = string.Format("{0:#,###" + (txt.DecimalPlaces > 0 ? "." + new string('#', txt.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
