@@ -258,9 +258,9 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjWpfControls.MjNumericBox temp = (MjWpfControls.MjNumericBox)this.FindName(sTextBox);
-            // This format drops the fraction and groups thousands. For example, 1234.5 shows as
-            // "1,235", and 0 shows as an empty string.
-            temp.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            // The "#,###" format keeps as many fraction digits as the box's DecimalPlaces and shows
+            // zero as an empty box. For example, 1234.5 shows as "1,234.5" when DecimalPlaces is 1.
+            temp.Text = string.Format("{0:#,###" + (temp.DecimalPlaces > 0 ? "." + new string('#', temp.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
