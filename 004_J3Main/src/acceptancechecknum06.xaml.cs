@@ -240,13 +240,13 @@ namespace J3Main
         }
 
         /// <summary>
-        /// "#,###" shows no decimals and adds group separators, for example 1234.56 becomes
-        /// "1,235". A value of 0 displays as an empty box.
+        /// The "#,###" format keeps as many fraction digits as the box's DecimalPlaces and shows
+        /// zero as an empty box. For example, 1234.5 shows as "1,234.5" when DecimalPlaces is 1.
         /// </summary>
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjNumericBox mjNbox = (MjNumericBox)this.FindName(sTextBox);
-            ((TextBox)mjNbox).Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            ((TextBox)mjNbox).Text = string.Format("{0:#,###" + (mjNbox.DecimalPlaces > 0 ? "." + new string('#', mjNbox.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
