@@ -243,9 +243,9 @@ namespace J3Main
         private void SetTextBox(String sTextBox, String sValue)
         {
             MjWpfControls.MjNumericBox numeric = (MjWpfControls.MjNumericBox)this.FindName(sTextBox);
-            // The value is shown as a whole number with thousands separators. For example, 1234.56
-            // shows as "1,235" and 0 shows as an empty box.
-            numeric.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            // The "#,###" format keeps as many fraction digits as the box's DecimalPlaces and shows
+            // zero as an empty box. For example, 1234.5 shows as "1,234.5" when DecimalPlaces is 1.
+            numeric.Text = string.Format("{0:#,###" + (numeric.DecimalPlaces > 0 ? "." + new string('#', numeric.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(String sTextBox)
