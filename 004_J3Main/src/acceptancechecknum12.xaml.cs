@@ -248,9 +248,9 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjNumericBox tb = (MjNumericBox)FindName(sTextBox);
-            // The "#,###" format keeps no decimals and prints zero as an empty string. For
-            // example, 1234.56 shows as "1,235" and 0 shows as "".
-            tb.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            // The "#,###" format keeps as many fraction digits as the box's DecimalPlaces and shows
+            // zero as an empty box. For example, 1234.5 shows as "1,234.5" when DecimalPlaces is 1.
+            tb.Text = string.Format("{0:#,###" + (tb.DecimalPlaces > 0 ? "." + new string('#', tb.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
