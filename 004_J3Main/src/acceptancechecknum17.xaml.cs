@@ -259,9 +259,9 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjNumericBox txtBox = (MjNumericBox)this.FindName(sTextBox);
-            // The "#,###" format drops all decimals and group-separates thousands, e.g. 1234.56
-            // shows as "1,235", and 0 shows as an empty string.
-            txtBox.Text = string.Format("{0:#,###}", GMod.ConvertToDouble(sValue));
+            // The "#,###" format keeps as many fraction digits as the box's DecimalPlaces and shows
+            // zero as an empty box. For example, 1234.5 shows as "1,234.5" when DecimalPlaces is 1.
+            txtBox.Text = string.Format("{0:#,###" + (txtBox.DecimalPlaces > 0 ? "." + new string('#', txtBox.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
