@@ -386,10 +386,10 @@ namespace J3Main.BaseClasses.Report
             sql += " FROM buy_m as m ";
             sql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // Because these are inner joins, a purchase line only yields a row if it has an
-            // acceptance inspection and that inspection's creator is found in employees.
-            sql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
+            sql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both keys are ints taken from the constructor row, so only digits are appended to
             // the query.
             sql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
