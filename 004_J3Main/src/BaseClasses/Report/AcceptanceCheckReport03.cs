@@ -424,14 +424,14 @@ namespace J3Main.BaseClasses.Report
             query += " FROM buy_m as m ";
             query += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             query += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // All joins are INNER. A purchase line with no inspection master, no matching product,
-            // or a creator missing from employees returns no row, and the header cells are left
-            // unchanged. For the same reason, a line whose key became "-1" normally gets no header
-            // either, unless an inspection with that key exists.
-            query += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            // The product join is INNER, so a purchase line with no matching product returns no
+            // row and the header cells are left unchanged. The inspection and employee joins are
+            // LEFT, so a line with no inspection record or no matching creator employee still
+            // returns its row, with an empty charge.
+            query += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
             // The inspector shown is the employee who created the inspection record, not one
             // stored on the purchase line.
-            query += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            query += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both values are ints formatted with ToString, so the text holds only digits and an
             // optional minus sign.
             query += " WHERE d.midx=" + m_iBuy_Midx.ToString();
