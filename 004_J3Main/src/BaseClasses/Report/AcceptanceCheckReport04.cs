@@ -369,11 +369,10 @@ namespace J3Main.BaseClasses.Report
             SQL += " FROM buy_m as m ";
             SQL += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             SQL += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // These inner joins drop the purchase line when it has no linked inspection record or
-            // the inspection's creator is not in employees. In that case the header cells keep
-            // their designed text.
-            SQL += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            SQL += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
+            SQL += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            SQL += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both keys are ints obtained through ConvertToInt, so only digits and a possible
             // minus sign reach the SQL text.
             SQL += " WHERE d.midx=" + m_iBuy_Midx.ToString();
