@@ -361,15 +361,14 @@ namespace J3Main.BaseClasses.Report {
         {
             //매입거래처제품 정보
             string sql = string.Empty;
-            // Every join is INNER. If the line has no inspection record, or its data_creator has
-            // no employees row, nothing comes back. The header cells then keep their designer
-            // text.
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
             sql = " SELECT p.name as pname, p.norm, m.dealdate, d.lot_num, d.qty, e.name AS charge ";
             sql += " FROM buy_m as m ";
             sql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            sql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            sql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both values are ints, so only digits and a minus sign can enter the SQL text.
             sql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
             sql += "   AND d.seq=" + m_iBuy_Seq.ToString();
