@@ -326,15 +326,14 @@ namespace J3Main.BaseClasses.Report
             sSql += " FROM buy_m as m ";
             sSql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            sSql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            sSql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both values are ints, so the concatenated text can only be digits or a minus sign.
             sSql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
             sSql += "   AND d.seq=" + m_iBuy_Seq.ToString();
             DataRow Row = GVar.Db.GetDataRow(sSql);
-            // All joins are inner joins. A line with no acceptance record, or whose data_creator
-            // has no match in employees, returns no row, and the header cells keep their designer
-            // text.
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
             if (Row != null)
             {
                 this.cPname.Text = Row["pname"].ToString();
