@@ -285,11 +285,12 @@ namespace J3Main.BaseClasses.Report
             sSql += " FROM buy_m as m ";
             sSql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // Every join is an inner join. A receipt line with no acceptance inspection, product
-            // or creating employee row returns nothing, and the header cells keep their designer
-            // text.
-            sSql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The product join is INNER, so a receipt line with no product row returns nothing and
+            // the header cells keep their designer text. The inspection and employee joins are
+            // LEFT, so a line with no inspection record or no matching creator employee still
+            // returns its row, with an empty charge.
+            sSql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both keys are ints, so the WHERE clause receives plain digits. midx and seq together
             // pick a single receipt line.
             sSql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
