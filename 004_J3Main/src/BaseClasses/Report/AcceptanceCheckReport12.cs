@@ -368,10 +368,10 @@ namespace J3Main.BaseClasses.Report
             sSql += " FROM buy_m as m ";
             sSql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // All joins are inner, so no row comes back when the line has no inspection or its
-            // creator has no employees entry. The header cells then keep their designer text.
-            sSql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
+            sSql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Only integers from ConvertToInt are concatenated, so the WHERE clause holds nothing
             // but digits and an optional minus sign.
             sSql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
