@@ -363,15 +363,14 @@ namespace J3Main.BaseClasses.Report
         {
             string sSql = string.Empty;
 
-            // Every join is INNER, so a row comes back only when the purchase line has an
-            // acceptance inspection master and its data_creator matches an employee code. When rw
-            // is null, the header cells keep their layout text.
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
             sSql = " SELECT p.name as pname, p.norm, m.dealdate, d.lot_num, d.qty, e.name AS charge ";
             sSql += " FROM buy_m as m ";
             sSql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            sSql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            sSql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both values are ints, so only digits and a sign are spliced into the SQL text.
             sSql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
             sSql += "   AND d.seq=" + m_iBuy_Seq.ToString();
