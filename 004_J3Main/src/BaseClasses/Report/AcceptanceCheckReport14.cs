@@ -314,10 +314,10 @@ namespace J3Main.BaseClasses.Report {
             sQry += " FROM buy_m as m ";
             sQry += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sQry += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // The inner join drops a line with no matching inspection record. In that case no row
-            // comes back and the header cells stay as designed.
-            sQry += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sQry += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
+            sQry += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sQry += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             sQry += " WHERE d.midx=" + this.m_iBuy_Midx.ToString();
             sQry += "   AND d.seq=" + this.m_iBuy_Seq.ToString();
 
