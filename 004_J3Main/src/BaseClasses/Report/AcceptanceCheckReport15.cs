@@ -323,15 +323,14 @@ namespace J3Main.BaseClasses.Report
         private void RefreshData()
         {
             string sQuery = string.Empty;
-            // Every join is inner. A purchase line with no linked inspection, or an inspection
-            // whose creator is not in employees, returns no row. The header cells then keep their
-            // designer text.
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
             sQuery = " SELECT p.name as pname, p.norm, m.dealdate, d.lot_num, d.qty, e.name AS charge ";
             sQuery += " FROM buy_m as m ";
             sQuery += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sQuery += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            sQuery += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sQuery += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            sQuery += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sQuery += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both keys are ints, so the concatenated SQL is always a plain number comparison.
             sQuery += " WHERE d.midx=" + m_iBuy_Midx;
             sQuery += "   AND d.seq=" + m_iBuy_Seq;
