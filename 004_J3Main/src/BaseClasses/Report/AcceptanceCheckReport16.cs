@@ -437,11 +437,10 @@ namespace J3Main.BaseClasses.Report
             sSQL += " FROM buy_m as m ";
             sSQL += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSQL += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // These are inner joins, so a line with no inspection record, or whose inspection
-            // creator is not in employees, yields no row and the header cells keep their designed
-            // content.
-            sSQL += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSQL += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
+            sSQL += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSQL += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both ids are ints, so only their digits go into the WHERE clause.
             sSQL += " WHERE d.midx=" + m_iBuy_Midx.ToString();
             sSQL += "   AND d.seq=" + m_iBuy_Seq.ToString();
