@@ -439,11 +439,10 @@ namespace J3Main.BaseClasses.Report
             strSQL += " FROM buy_m as m ";
             strSQL += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             strSQL += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // These are inner joins. A purchase line whose inspection record is missing, or whose
-            // data_creator has no match in employees, returns no row. The header cells then keep
-            // their designer text.
-            strSQL += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            strSQL += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
+            strSQL += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            strSQL += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // Both keys are ints, so the concatenated text can only hold digits and a minus sign.
             strSQL += " WHERE d.midx=" + m_iBuy_Midx.ToString();
             strSQL += "   AND d.seq=" + m_iBuy_Seq.ToString();
