@@ -345,11 +345,10 @@ namespace CallaVel.BaseClasses.Report {
             sSql += " FROM buy_m as m ";
             sSql += " INNER JOIN buy_d as d ON m.midx=d.midx ";
             sSql += " INNER JOIN product_m as p ON d.pcode=p.code ";
-            // Because these are inner joins, a row comes back only when the line has an inspection
-            // record and that record's creator exists in employees. Otherwise row is null and the
-            // header cells keep their designer text.
-            sSql += " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
-            sSql += " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
+            sSql += " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx ";
+            sSql += " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             sSql += " WHERE d.midx=" + m_iBuy_Midx.ToString();
             sSql += "   AND d.seq=" + m_iBuy_Seq.ToString();
 
