@@ -964,7 +964,7 @@ namespace J3Main
         /// <returns></returns>
         private bool MakeDataTable()
         {
-            if (!m_dbObject.LoadDataTable(out m_dtImport, "-1")) return true;
+            if (!m_dbObject.LoadDataTable(out m_dtImport, "-1")) return false;
             // Creates one new row per selected grid row, so m_dtImport row i always corresponds to
             // grid row m_fromIndex - 1 + i.
             for (int i = m_fromIndex; i <= m_toIndex; i++) m_dbObject.GetNewRow(m_dtImport);
