@@ -534,7 +534,7 @@ namespace J3Main
         {
             if (!m_dbObject.LoadDataTable(out m_dtImport, "-1"))
             {
-                return true;
+                return false;
             }
             for (int i = m_fromIndex; i <= m_toIndex; i++)
             {
