@@ -1295,7 +1295,7 @@ namespace J3Main.UserControls.Preferences
                 strSql += " `auth_key` VARCHAR(100) NOT NULL DEFAULT '' COMMENT '솔루션 인증키',";
                 strSql += " `maptype` TINYINT(4) NOT NULL DEFAULT '0' COMMENT '매핑방식(0:쇼핑몰별, 1:주문자별)',";
                 strSql += " `sync_type` TINYINT(4) NOT NULL DEFAULT '0' COMMENT '주문동기화구분(0:카페24상품단가, 1:천년상품단가)',";
-                strSql += " `token` TEXT NOT NULL DEFAULT '' COMMENT '발행된 토큰',";
+                strSql += " `token` TEXT NOT NULL COMMENT '발행된 토큰',";
                 strSql += " `exp_date` DATETIME NULL DEFAULT NULL COMMENT '토큰 만료일시',";
                 strSql += " `sol_no` VARCHAR(50) NOT NULL DEFAULT '' COMMENT '솔루션 번호',";
                 strSql += " PRIMARY KEY(`code`)";
