@@ -42,7 +42,7 @@ namespace J3Main.BaseClasses.Report
             sourceTable.Columns.Add("sort", typeof(int));
             // The position in this list is the print order of the group, so 어패럴/도복 gets 0 and the
             // empty group gets 5. A row whose pgroup matches none of these keeps DBNull in sort,
-            // and Field<int> then throws when the rows are ordered below.
+            // and is ordered after all of them below.
             string[] strArray = new string[] { "어패럴/도복", "ACC", "벨트", "보호대", "수련용품", "" };
             for (int k = 0; k < strArray.Length; k++)
             {
@@ -56,7 +56,7 @@ namespace J3Main.BaseClasses.Report
             }
             // OrderBy is stable, so lines within one group keep their incoming order.
             var source = from row in sourceTable.AsEnumerable()
-                         orderby row.Field<int>("sort")
+                         orderby row.Field<int?>("sort") ?? strArray.Length
                          select row;
             // Clone copies the columns, including sort, but no rows.
             DataTable table = sourceTable.Clone();
