@@ -184,10 +184,13 @@ namespace J3Main.BaseClasses.Report
                     setResize(this.xrTableRow5, int.Parse(tmpArray[6]), int.Parse(tmpArray[7]));
 
                     // 270 tenths of a millimetre per label row: 10 rows × 270 = 2700, plus the 130
-                    // top margin gives 2830, inside the 2970 page. This is only applied when
-                    // settings are given; otherwise the designer height of 352 stays.
+                    // top margin gives 2830, inside the 2970 page.
                     this.Detail.HeightF = m_detailSize;
                 }
+            }
+            else
+            {
+                this.Detail.HeightF = m_detailSize;
             }
         }
 
