@@ -117,8 +117,9 @@ namespace J3Main.BaseClasses.Report
         /// </summary>
         private void setViewText()
         {
-            // With an empty string the designer layout stays as it is: the 8.25 pt font, all text
-            // rows and the designer detail height. m_FontStyle is never applied in that case.
+            // With an empty string the designer layout stays as it is, the 8.25 pt font and all
+            // text rows, and only the detail height is set. m_FontStyle is never applied in that
+            // case.
             if (m_sViewTextSettings != string.Empty)
             {
                 string[] tempArry = m_sViewTextSettings.Split(';');
@@ -154,6 +155,10 @@ namespace J3Main.BaseClasses.Report
                     // (2970 − 130).
                     Detail.HeightF = m_detailSize;
                 }
+            }
+            else
+            {
+                Detail.HeightF = m_detailSize;
             }
         }
         /// <summary>
