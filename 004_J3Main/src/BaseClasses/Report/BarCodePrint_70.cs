@@ -270,7 +270,7 @@ namespace J3Main.BaseClasses.Report
         private void setViewText()
         {
             // A null string passes this test and then fails in Split. An empty string skips all
-            // text binding and leaves Detail at its designer height of 264.
+            // text binding; Detail still takes the fixed height.
             if (this.m_sViewTextSettings != string.Empty)
             {
                 string[] sd = this.m_sViewTextSettings.Split(';');
@@ -319,6 +319,10 @@ namespace J3Main.BaseClasses.Report
                     this.Detail.HeightF = m_detailSize;
 
                 }
+            }
+            else
+            {
+                this.Detail.HeightF = m_detailSize;
             }
         }
 
