@@ -240,10 +240,9 @@ namespace J3Main.BaseClasses
                 // so deleting it does nothing unless a file of that name happens to exist.
                 sLocalXMLFilePath = m_XmlFilePath + "\\" + sLocalXMLFileName;
 
-                // Search terms are put into the query without escaping, so a goods name containing
-                // '&' or '=' changes the parameters the server sees. page is 1-based, with 1 as
-                // the default.
-                sSearch = string.Format("partner_key={0}&key={1}&goodsNm={2}&addGoodsNo={3}&page={4}", _sPartner_key, _sApi_key, _sGoodsNm, _sAddGoodsNo, _iNum);
+                // Search terms are URL-encoded into the query, so a goods name containing '&' or
+                // '=' stays a single parameter value. page is 1-based, with 1 as the default.
+                sSearch = string.Format("partner_key={0}&key={1}&goodsNm={2}&addGoodsNo={3}&page={4}", _sPartner_key, _sApi_key, Uri.EscapeDataString(_sGoodsNm ?? string.Empty), Uri.EscapeDataString(_sAddGoodsNo ?? string.Empty), _iNum);
 
                 sLocalRetXML = GetGodo5MallXml(5, sSearch);      // 55 => 05 추가 옵션 코드 조회
                 if (sLocalRetXML == "")
@@ -383,7 +382,7 @@ namespace J3Main.BaseClasses
                 sLocalXMLFileName = DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_AddProdSearch.xml";
                 sLocalXMLFilePath = m_XmlFilePath + "\\" + sLocalXMLFileName;
 
-                sSearch = string.Format("partner_key={0}&key={1}&goodsNm={2}&addGoodsNo={3}&page={4}", _sPartner_key, _sApi_key, _sGoodsNm, _sAddGoodsNo, _iNum);
+                sSearch = string.Format("partner_key={0}&key={1}&goodsNm={2}&addGoodsNo={3}&page={4}", _sPartner_key, _sApi_key, Uri.EscapeDataString(_sGoodsNm ?? string.Empty), Uri.EscapeDataString(_sAddGoodsNo ?? string.Empty), _iNum);
 
                 sLocalRetXML = GetGodo5MallXml(5, sSearch);      // 55 => 05 추가 옵션 코드 조회
                 if (sLocalRetXML == "")
