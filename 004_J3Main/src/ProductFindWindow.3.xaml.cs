@@ -546,9 +546,9 @@ namespace J3Main
       sRet = sRet + " h.name as tax_name,'' as lastdate, '' as lastqnt , '0' as lastyn, j.name AS maker_code_name ";
       sRet = sRet + ", b.cust_buy_code_d";
 
-      if (m_parms.IsShopLinkerYn == 2)
+      if (m_parms.IsShopLinkerYn == 2 && GVar.ConfigDB.GetValue("샵링커SKU여부", true.ToString()) == true.ToString())
       {
-        // product_id is selected only in mode 2, the only mode that always joins slinker_prod.
+        // product_id is selected only when mode 2 joins slinker_prod, that is with the SKU setting on.
         sRet = sRet + " , sk.product_id";
       }
      
