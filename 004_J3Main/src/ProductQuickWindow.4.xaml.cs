@@ -165,9 +165,9 @@ namespace J3Main
             sql += " h.name as tax_name,'' as lastdate, '' as lastqnt , '0' as lastyn, j.name as maker_code_name";
             sql += " , c.name as prod_cate_name";
 
-            // product_id is selected only in mode 2, where every product in the result has a
-            // linker row.
-            if (m_parms.IsShopLinkerYn == 2)
+            // product_id is selected only in mode 2 with the SKU setting on, where every product
+            // in the result has a linker row.
+            if (m_parms.IsShopLinkerYn == 2 && GVar.ConfigDB.GetValue("샵링커SKU여부", true.ToString()) == true.ToString())
             {
                 sql += " , sk.product_id";
             }
