@@ -344,10 +344,9 @@ namespace J3Main.BaseClasses.Report
             DataRow row;
             string str = string.Empty;
             str = " SELECT p.name as pname, p.norm, m.dealdate, d.lot_num, d.qty, e.name AS charge ";
-            // The inner join on acceptance_inspection_m means a purchase line without an
-            // inspection record returns no row. In that case the product, quantity, lot, inspector
-            // and date cells keep their designed text.
-            str = (((str + " FROM buy_m as m ") + " INNER JOIN buy_d as d ON m.midx=d.midx ") + " INNER JOIN product_m as p ON d.pcode=p.code ") + " INNER JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx " + " INNER JOIN employees AS e ON i.data_creator = e.code ";
+            // The inspection and employee joins are LEFT, so a line with no inspection record or no
+            // matching creator employee still returns its row, with an empty charge.
+            str = (((str + " FROM buy_m as m ") + " INNER JOIN buy_d as d ON m.midx=d.midx ") + " INNER JOIN product_m as p ON d.pcode=p.code ") + " LEFT JOIN acceptance_inspection_m AS i ON d.accept_ins_midx = i.midx " + " LEFT JOIN employees AS e ON i.data_creator = e.code ";
             // The keys come from int fields, so the concatenated values can only be numbers.
             str = (str + " WHERE d.midx=" + this.m_iBuy_Midx.ToString()) + "   AND d.seq=" + this.m_iBuy_Seq.ToString();
             // GetDataRow returning null leaves the whole header block untouched. The sample
