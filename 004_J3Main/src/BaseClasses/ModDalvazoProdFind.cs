@@ -720,7 +720,7 @@ namespace J3Main.BaseClasses
             {
                 if (m_parms.Ccode != 0)
                 {
-                    where += " AND a.code in ( SELECT pcode FROM product_buy WHERE ocode = " + GVar.LoginUser.OfficeCode + " AND ccode = " + m_parms.Ccode + " ) ";
+                    where += " AND a.code in ( SELECT pcode FROM product_buy WHERE ocode = " + m_iOcode + " AND ccode = " + m_parms.Ccode + " ) ";
                 }
             }
 
@@ -1988,7 +1988,7 @@ namespace J3Main.BaseClasses
                 {
                     if (m_parms.Ccode != 0)
                     {
-                        where += " AND a.code in ( SELECT pcode FROM product_buy WHERE ocode = " + GVar.LoginUser.OfficeCode + " AND ccode = " + m_parms.Ccode + " ) ";
+                        where += " AND a.code in ( SELECT pcode FROM product_buy WHERE ocode = " + m_iOcode + " AND ccode = " + m_parms.Ccode + " ) ";
                     }
                 }
 
