@@ -160,7 +160,7 @@ namespace J3Main.BaseClasses
             strQry += " SUM(a.amount1) AS cash_amount, SUM(a.amount2) AS card_amount, SUM(a.dc) as dc, ";
             strQry += " SUM(a.amount3) AS cash_only_amount,";
             strQry += " SUM(a.amount4) AS bankbook_only_amount,";
-            strQry += " (a.sale_dc * -1) AS sale_dc, SUM(a.s_point) as s_point, a.sale_dc AS sale_dc2,";
+            strQry += " (a.sale_dc * -1) AS sale_dc, " + (pt_index == 1 ? "SUM" : "MAX") + "(a.s_point) as s_point, a.sale_dc AS sale_dc2,";
             strQry += " SUM(a.u_point) AS u_point, SUM(a.changemoney) AS changemoney,";
 
             // When the user option is on, used points count toward the money received as well as
