@@ -356,15 +356,14 @@ namespace J3Main.BaseClasses
                         if (_data.SlipBigo.Split('\n').Length > 0)
                         {
                             string slipBigoStr = string.Empty;
-                            // Every line except the last loses its final character. With CRLF line
-                            // ends this removes the carriage return, joining the lines into one
-                            // line with no separator.
+                            // Every line except the last loses a trailing carriage return, joining
+                            // the lines into one line with no separator.
                             for (int iCnt = 0; iCnt < _data.SlipBigo.Split('\n').Length; iCnt++)
                             {
                                 if (iCnt == _data.SlipBigo.Split('\n').Length - 1)
                                     slipBigoStr += _data.SlipBigo.Split('\n')[iCnt];
                                 else
-                                    slipBigoStr += _data.SlipBigo.Split('\n')[iCnt].Substring(0, _data.SlipBigo.Split('\n')[iCnt].Length - 1);
+                                    slipBigoStr += _data.SlipBigo.Split('\n')[iCnt].TrimEnd('\r');
                             }
 
                             // The upper copy keeps at most 62 characters, and the lower copy
@@ -490,7 +489,7 @@ namespace J3Main.BaseClasses
                                 if (iCnt == _data.SlipBigo.Split('\n').Length - 1)
                                     slipBigoStr += _data.SlipBigo.Split('\n')[iCnt];
                                 else
-                                    slipBigoStr += _data.SlipBigo.Split('\n')[iCnt].Substring(0, _data.SlipBigo.Split('\n')[iCnt].Length - 1);
+                                    slipBigoStr += _data.SlipBigo.Split('\n')[iCnt].TrimEnd('\r');
                             }
 
                             if (slipBigoStr.Length >= 180)
