@@ -770,16 +770,15 @@ namespace J3Main.BaseClasses
 				iBlankCount = iBlankCount - Convert.ToInt32((_name_top - (_top + 50.5)) / 4.25);
 
 				// Each total row below is printed only while a blank row remains, and each one
-				// uses up a row. The IsPrint* flags are set only in the bottom-half pass, so the
-				// top half prints the same totals again. In top-only mode the flags are never set
-				// by this method.
+				// uses up a row. The IsPrint* flags are set only in the bottom-half pass, or in the
+				// top-half pass in top-only mode, so the top half prints the same totals again.
 				if (iBlankCount > 0 && m_receiptOptions.IsDcChangeTotal == true && _data.Total.Dc != 0 && !_data.Total.IsPrintDc)
 				{
 					string _totalDc = string.Format("DC : {0}", _win.SetComma(Math.Round(_data.Total.Dc, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString()));
 
 					_win.Document.AddBorder(_win.Border(_left + 133.5, _qty_top, 24.5d, 4.25, _totalDc, _LetterColor, m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, m_receiptOptions.IsPrintRcptBold, false, false, true, true, String.Empty, VerticalAlignment.Center));
 
-					if (_col == 1)
+					if (_col == 1 || m_receiptOptions.PrintA4HalfPaperUpDown == 1)
 					{
 						_data.Total.IsPrintDc = true;
 					}
@@ -925,7 +924,7 @@ namespace J3Main.BaseClasses
 							_win.Document.AddBorder(_win.Border(_left + 91.5, _qty_top, 18.5, 4.25, _qtyString, _txtColor, m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, m_receiptOptions.IsPrintRcptBold, false, false, true, true, String.Empty, VerticalAlignment.Center));
 						}
 
-						if (_col == 1)
+						if (_col == 1 || m_receiptOptions.PrintA4HalfPaperUpDown == 1)
 						{
 							_data.Total.IsPrintQty = true;
 						}
@@ -993,7 +992,7 @@ namespace J3Main.BaseClasses
 								_win.Document.AddBorder(_win.Border(_left + 133.5, _qty_top, 24.5, 4.25, _rpntTotal, _data.ReceiveTxtColor, m_receiptOptions.PriceAmtFontSize, TextAlignment.Right, m_receiptOptions.IsPrintRcptBold, false, false, true, true, String.Empty, VerticalAlignment.Center));
 							}
 
-							if (_col == 1)
+							if (_col == 1 || m_receiptOptions.PrintA4HalfPaperUpDown == 1)
 							{
 								_data.Total.IsPrintReceive = true;
 							}
