@@ -926,12 +926,9 @@ namespace J3Main
         {
             #region 도장파일
             this.m_helper.SaveSettingCheckBox(chkSeal, "견적서인쇄_도장인쇄");
-            // The seal path is only written when an image is shown. Its value is the image source
-            // URI string.
-            if (imgSeal.Source != null)
-            {
-                m_cfgForm.SetValue("견적서인쇄_도장파일경로", imgSeal.Source.ToString());
-            }
+            // The seal path is the button Tag: the image source URI string, or empty after a
+            // delete.
+            m_cfgForm.SetValue("견적서인쇄_도장파일경로", Convert.ToString(btnSeal.Tag));
             this.m_helper.SaveSettingComboBox(cmbSealKind, "견적서인쇄_도장종류");
             m_cfgForm.SetValue("견적서인쇄_도장사이즈", txtSealSize.Text.ToString());
             #endregion
