@@ -1388,12 +1388,8 @@ namespace J3Main
             //발주서 도장이미지파일 경로
             m_helper.SaveSettingCheckBox(chkSeal, "발주서인쇄_도장인쇄");
 
-            // The path is written only while an image is shown; after a delete the previous path
-            // stays in config even though the button Tag was cleared.
-            if (imgSeal.Source != null)
-            {
-                m_cfgForm.SetValue("발주서인쇄_도장파일경로", imgSeal.Source.ToString());
-            }
+            // The path written is the button Tag, so a deleted seal clears it.
+            m_cfgForm.SetValue("발주서인쇄_도장파일경로", Convert.ToString(btnSeal.Tag));
             m_helper.SaveSettingComboBox(cmbSealKind, "발주서인쇄_도장종류");
             // The size text is stored exactly as typed.
             m_cfgForm.SetValue("발주서인쇄_도장사이즈", txtSealSize.Text.ToString());
