@@ -1,6 +1,7 @@
 // The shop and courier clients that talk to outside services, each against a small local HTTP server
 // (LocalApi) that stands where the service would be: the CJ 1Day token (ModCjDelivery, through the
-// CJ address ModDaehanDelivery builds) and Cafe24's requests and answers (ModCafe24).
+// CJ address ModDaehanDelivery builds) and Cafe24's requests and answers (ModCafe24); and what some clients make
+// before they send or after they receive: Godo's CJ waybill rows, PlayAuto's answer text, the meat trace records.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -8,6 +9,7 @@ using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using J3Main;
@@ -228,6 +230,54 @@ namespace Tests.J3MainTests
 				Assert.True(ModCafe24.Instance.Cafe24IConSave(GVar.Db, "1", "7", "{ \n\"code\":\"custom_1\"\n}"));
 				Assert.Equal("POST /api/v2/admin/products/7/icons {\"shop_no\":1,\"request\":{\"image_list\":[{\"code\":\"custom_1\"}]}}", api.Requests[2].Line + " " + api.Requests[2].Body);
 			}
+		}
+
+		[Fact]
+		public void AGodoOrderWhoseConsigneePhoneHasNoHyphensStillGetsItsCjWaybillRow()
+		{
+			DataTable orders = new DataTable();
+			foreach (string c in "midx seq pname invoiceno_det_moto invoicenum shipcharge consignee_name consignee_zipcode consignee_addr_m consignee_addr_d consignee_telno consignee_hpno transport_msg freight_term".Split(' '))
+				orders.Columns.Add(c);
+			orders.Rows.Add("1001", "1", "사과", "", "1", "3000", "김수령", "04524", "서울 중구", "1층", "", "01012345678", "", "");
+			DataTable branch = new DataTable();
+			foreach (string c in "comp_name telno1 hpno zipcode addr_m addr_d".Split(' '))
+				branch.Columns.Add(c);
+			branch.Rows.Add("본점", "02-123-4567", "010-9876-5432", "06236", "서울 강남구", "2층");
+
+			Assert.True(ModGodo5.Cj_DeliveryTrans_Ord_Total(orders, branch, out DataTable waybills));
+
+			DataRow w = waybills.Rows[0];
+			Assert.Equal("01012345678||;01012345678||", w["RCVR_TEL_NO1"] + "|" + w["RCVR_TEL_NO2"] + "|" + w["RCVR_TEL_NO3"] + ";" + w["RCVR_CELL_NO1"] + "|" + w["RCVR_CELL_NO2"] + "|" + w["RCVR_CELL_NO3"]);
+		}
+
+		// PlayAuto (1.0 and 2.0) answers a lookup with a one-object array; the object is cut out of it before parsing
+		[Theory]
+		[InlineData(typeof(ModPlayAuto))]
+		[InlineData(typeof(ModPlayAuto20))]
+		public void APlayAutoAnswerWithANestedObjectIsKeptWhole(Type client)
+		{
+			string json = "{\"prod\":{\"name\":\"사과\",\"opt\":{\"size\":\"L\"}},\"stock\":2}";
+
+			object kept = client.GetMethod("JsonFinialCheck", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { json });
+
+			Assert.Equal(json, kept);
+		}
+
+		[Fact]
+		public void EachMeatTraceRowIsPostedAsItsOwnCarcassOrCutMeatRecord()
+		{
+			ModAnimalTrace trace = ModAnimalTrace.GetInstance;
+			typeof(ModAnimalTrace).GetProperty("LoginInfo").SetValue(trace, new ModAnimalTrace.AnimalLoginInfo { userId = "trace1", apiKey = "key1" });
+			DataTable rows = new DataTable();
+			foreach (string c in "pigTypeNm putTypeNm lotNo pigNo corpNo corpNm placeNm typeNm butCheryNo weight".Split(' '))
+				rows.Columns.Add(c);
+			rows.Rows.Add("0", "0", "", "160012345678", "123-45-67890", "도축장A", "0", "0", "B1", "80");   // carcass
+			rows.Rows.Add("1", "0", "", "160012345679", "123-45-67890", "도축장A", "1", "0", "P7", "12");   // cut meat
+
+			var records = (IList<ModAnimalTrace.Root>)typeof(ModAnimalTrace).GetMethod("GetInputDataTabletoClass", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(trace, new object[] { rows.Rows.Cast<DataRow>().ToList(), BizMode.BUY });
+
+			Assert.Equal("T 1 160012345678|P 1 160012345679", string.Join("|", records.Select(r => r.typeCode + " " + r.item.Count + " " + JObject.FromObject(r.item[0]).SelectToken(r.typeCode + "1.pigNo"))));
 		}
 	}
 
