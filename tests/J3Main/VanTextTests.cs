@@ -24,6 +24,14 @@ namespace Tests.J3MainTests
 		}
 
 		[Fact]
+		public void TheLengthOfAKsnetTextWithKoreanCountsItsBytesNotItsCharacters()
+		{
+			byte[] frame = ModksNet_Dongle.MakeTextPacket("상품A");   // 5 bytes in code page 949
+
+			Assert.Equal("0006", Encoding.ASCII.GetString(frame, 1, 4));   // the text's bytes + 1
+		}
+
+		[Fact]
 		public void TheRequestRowTheWindowInsertsIsTheOneItsUpdateAndDeleteFind()
 		{
 			J3App.Open("CREATE TABLE IF NOT EXISTS vanindata (code INT AUTO_INCREMENT PRIMARY KEY, ocode INT, dealidx INT, cashcard INT, sno VARCHAR(100), cardno VARCHAR(100), price DOUBLE, vat DOUBLE, allot VARCHAR(2), agreeno VARCHAR(20), agreedate VARCHAR(20), cashtype INT, data_creator INT, data_updater INT)");
