@@ -1,6 +1,7 @@
 // Issue 35: 이월 (databoltupwindow.Transfer_Stock_Each) carries each product's stock of an office into the next
 // month through ModProdCalc.GetProdCalc_FiFo: the opening stock and the month's receipts, first-in-first-out
 // against the month's issues, one stock_begin row per layer left, on the screen's connection (GVar.Db).
+// Issue 57: moves in (stock_move) after the month stay out of the carry-over, as buys and adjustments do.
 using System;
 using System.Data;
 using System.Linq;
@@ -58,6 +59,27 @@ namespace Tests.J3MainTests
 				// warehouse 1: the sale of 4 takes the opening 3 and 1 of the buy of 10; warehouse 2: the
 				// adjustment of the 31st; the buy and the adjustment of April 1st stay in April
 				Assert.Equal("1 9@1000|2 2@800", string.Join("|", layers.Rows.Cast<DataRow>().Select(r => r["scode"] + " " + r["qty"] + "@" + r["price"])));
+			}
+			finally
+			{
+				Options.LastBeginMonth = saved;
+			}
+		}
+
+		[Fact]
+		public void TheCarryOverTakesTheMonthsMovesInButNotThoseOfTheFirstOfTheNextMonth()
+		{
+			TestDb.Exec("INSERT INTO product_m (code) VALUES (3503)");
+			TestDb.Exec("INSERT INTO product_d (pcode, ocode) VALUES (3503, 1)");
+			TestDb.Exec("INSERT INTO stock_move (dealdate, ocode_o, ocode_i, scode_o, scode_i, pcode, qty, price) VALUES ('2033-03-15', 2, 1, 1, 1, 3503, 4, 700), ('2033-04-01', 2, 1, 1, 1, 3503, 6, 700)");
+
+			string saved = Options.LastBeginMonth;
+			Options.LastBeginMonth = "203303";
+			try
+			{
+				DataTable layers = ModProdCalc.GetProdCalc_FiFo(new DateTime(2033, 4, 1), 1, "3503", 0, true);   // 이월 of 2033-03
+
+				Assert.Equal("1 4@700", string.Join("|", layers.Rows.Cast<DataRow>().Select(r => r["scode"] + " " + r["qty"] + "@" + r["price"])));
 			}
 			finally
 			{
