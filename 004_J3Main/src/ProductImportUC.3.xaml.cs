@@ -816,7 +816,7 @@ namespace J3Main
         {
             if (m_dbObject.LoadDataTable(out m_dtImport, "-1") == false)
             {
-                return true;
+                return false;
             }
 
             // The image-change flags and backup names are added only when images are uploaded over
