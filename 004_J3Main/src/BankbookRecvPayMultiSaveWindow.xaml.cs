@@ -130,8 +130,7 @@ namespace J3Main
             txtRemainAmt.DecimalPlaces = GVar.ConfigDB.OptAmtDecNum;            
 
             // Today (the DB date) and the past-date right, which CheckChangeDayYn uses.
-            DataTable dtToday = GVar.Db.GetDataTable("SELECT CURDATE() as today", true);
-            m_DtToday = dtToday != null ? (DateTime)dtToday.Rows[0]["today"] : DateTime.Today;
+            m_DtToday = GMod.GetSeverTime();
             m_bPastDayInputYn = GVar.Auth.CheckAuth(m_BizMode == BizMode.BUY ? "RecvPayPastDay_BUY" : "RecvPayPastDay_SALE", AuthorityType.VIEW_OR_USE, false, true, false);
 
             #region 가게수정부분

@@ -156,7 +156,7 @@ namespace J3Main.BaseClasses
             }
         }
 
-        private static string JsonFinialCheck(string msg)
+        internal static string JsonFinialCheck(string msg)
         {
             string json = string.Empty;
             char[] cArrMsg = msg.ToCharArray();

@@ -653,27 +653,7 @@ namespace J3Main.BaseClasses {
 		/// is not closed is returned whole.
 		/// </summary>
 		static string JsonFinialCheck(string msg) {
-			string json = string.Empty;
-			char[] checkJson = msg.ToCharArray();
-
-			bool flag = true;
-			int depth = 0;
-			bool inStr = false, esc = false;
-			foreach (char chr in checkJson) {
-				if (flag) {
-					json += chr.ToString();
-
-					if (esc) { esc = false; }
-					else if (inStr) {
-						if (chr == '\\') { esc = true; }
-						else if (chr == '"') { inStr = false; }
-					}
-					else if (chr == '"') { inStr = true; }
-					else if (chr == '{') { depth++; }
-					else if (chr == '}' && --depth == 0) { break; }
-				}
-			}
-			return json;
+			return ModPlayAuto.JsonFinialCheck(msg);
 		}
 		/// <summary>
 		/// PATCH with a raw JSON string to a separate products endpoint. It sends only the API key,
