@@ -2,6 +2,7 @@ using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.UserControls;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Windows;
@@ -13,6 +14,9 @@ namespace J3Main
 {
     public partial class BomListManageUC : MdiChildCommon
     {
+        // seq:pcode keys of the products on the current recursion path of TreeDataTableSet_Only.
+        private readonly HashSet<string> m_hsBomPath = new HashSet<string>();
+
         #region BomLink 처리
         // BomList 연결 설정
         void SetBomLink(string _sSeq, string _sPcode)
@@ -235,6 +239,7 @@ namespace J3Main
 
             m_AllBomMat = new DataTable();
             GetTreeItemSQL_ALL();
+            m_hsBomPath.Clear();
 
             // 20180824
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -269,7 +274,7 @@ namespace J3Main
             // Every product is added as a row whether or not it has materials. If it has
             // materials, each one is added one level deeper with this product's code as
             // parent_code.
-            if (drlv3.Length != 0)
+            if (drlv3.Length != 0 && m_hsBomPath.Add(_iSeq + ":" + _iPcode))
             {
                 // 원자재가 있는 것만 등록 
                 AddTreeRow(_iPcode, _iSeq, _iPcode, _sPname, _iParent, _iQty, _iLv, _sImgUrl, _sProdType, _sCode1_Real, _sPname_Real);
@@ -281,10 +286,11 @@ namespace J3Main
                     // Recurses with the material code (pscode) as the next pcode and the
                     // material's own seq. Rows whose pcode equals pscode are excluded when
                     // m_AllBomMat is loaded, so a direct self-link cannot recurse. A longer cycle
-                    // between products is not cut here.
+                    // between products stops where a product already on the current path recurs.
                     TreeDataTableSet_Only(int.Parse(drNext["seq"].ToString()), int.Parse(drNext["pscode"].ToString()), drNext["name"].ToString(), _iPcode, double.Parse(drNext["qty"].ToString()), _iLv, _iBType, drNext["imgurl"].ToString()
                         , drNext["prod_type"].ToString(), drNext["code1_real"].ToString(), drNext["pname_real"].ToString());
                 }
+                m_hsBomPath.Remove(_iSeq + ":" + _iPcode);
             }
             else
             {
