@@ -295,8 +295,7 @@ namespace J3Main
                 return;
 
             string sQry = string.Empty;
-            // Unlike the set version, sppid is never taken from the selected node, so the save
-            // window always receives seq 0 here.
+            // As in the set version, sppid is taken from the selected node's seq.
             string sppid = "0";
             string spid = "0";
 
@@ -313,7 +312,9 @@ namespace J3Main
 
             if (selItem_Upper != null)
             {
+                sppid = selItem_Upper.seq.ToString();
                 spid = selItem_Upper.id.ToString();
+                if (sppid == string.Empty) sppid = "0";
                 if (spid == string.Empty) spid = "0";
             }
 
