@@ -677,6 +677,9 @@ namespace J3Main
                     {
                         // A move carries the source's current quantity to the new parent. When the
                         // link already exists there, dAddCnt stays 1 to match the +1 update.
+                        if (_sourceItem.seq == iSeq && _sourceItem.parent_code == iTargetCode)
+                            return;
+
                         if (!bExistenceYn)
                             dAddCnt = _sourceItem.qty;
 
