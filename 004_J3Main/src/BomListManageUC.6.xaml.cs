@@ -306,12 +306,12 @@ namespace J3Main
                     if ((Math.Abs(currentPosition.X - m_lastMouseDown.X) > 10.0) ||
                         (Math.Abs(currentPosition.Y - m_lastMouseDown.Y) > 10.0))
                     {
-                        m_sourceItem = (BomListTreeObject)trvBom.SelectedItem;
+                        m_sourceItem = (BomListTreeObject)trvBox.SelectedItem;
                         if (m_sourceItem != null)
                         {
                             // DoDragDrop blocks until trvBox_Drop has run and set m_targetItem.
                             // Only a Move result with a target goes on to CopyORMoveItem.
-                            DragDropEffects finalDropEffect = DragDrop.DoDragDrop(trvBox, trvBom.SelectedValue, DragDropEffects.Move);
+                            DragDropEffects finalDropEffect = DragDrop.DoDragDrop(trvBox, trvBox.SelectedValue, DragDropEffects.Move);
                             if ((finalDropEffect == DragDropEffects.Move) && (m_targetItem != null))
                             {
                                 // Finished products (lv 0) dropped on an unknown item (lv -1) are
@@ -446,7 +446,7 @@ namespace J3Main
             {
                 return;
             }
-            ProdUpdate(trvBom);
+            ProdUpdate(this.m_BomType == BomType.SET ? trvSet : (this.m_BomType == BomType.BOX ? trvBox : trvBom));
         }
 
         #endregion
