@@ -427,8 +427,8 @@ namespace J3Main
             sSql += " , CASE WHEN IFNULL(b.scode, '') <> '' THEN b.scode ELSE 1 END AS scode";
             sSql += " from product_m as a";
             sSql += " inner join product_category AS c ON a.prod_cate_code = c.code";
-            sSql += string.Format(" inner join {0} as b on a.code = b.pscode and b.pcode={1} and b.bomtype={2}"
-                        , m_sMainTable, m_PCode, (int)m_BomType);
+            sSql += string.Format(" inner join {0} as b on a.code = b.pscode and b.pcode={1} and b.bomtype={2} and b.seq={3}"
+                        , m_sMainTable, m_PCode, (int)m_BomType, m_iSeq);
             sSql += " {0}";
 
             // 약식상품 포함 쿼리
@@ -437,8 +437,8 @@ namespace J3Main
             sSql += " , CASE WHEN IFNULL(b.scode, '') <> '' THEN b.scode ELSE 1 END AS scode";
             sSql += " from product_m as a";
             sSql += " inner join product_category AS c ON a.prod_cate_code = c.code";
-            sSql += string.Format(" left join {0} as b on a.code = b.pscode and b.pcode={1} and b.bomtype={2}"
-                        , m_sMainTable, m_PCode, (int)m_BomType);
+            sSql += string.Format(" left join {0} as b on a.code = b.pscode and b.pcode={1} and b.bomtype={2} and b.seq={3}"
+                        , m_sMainTable, m_PCode, (int)m_BomType, m_iSeq);
             sSql += " {0}";
             sSql += " and b.pscode is null";
             sSql += " {1}";
