@@ -65,9 +65,9 @@ namespace J3Main
         {
             this.InitializeComponent();
 
-            // These two objects receive m_BomMode as it stands at this point in the constructor.
-            m_dbObject = new BomListTable(GVar.Db, m_BomMode);
-            m_dbLink = new BomListLinkTable(GVar.Db, m_BomMode);
+            // These two objects receive the mode passed to the constructor.
+            m_dbObject = new BomListTable(GVar.Db, _bomMode);
+            m_dbLink = new BomListLinkTable(GVar.Db, _bomMode);
 
             // The config key includes the mode, so the sale and purchase instances keep separate
             // layouts and filters.
@@ -391,7 +391,7 @@ namespace J3Main
                 return;
             }
             sId = _TrdC.id.ToString();
-            int.Parse(_TrdC.qty.ToString());
+            double.Parse(_TrdC.qty.ToString());
 
             if (sId == string.Empty)
             {
@@ -540,10 +540,19 @@ namespace J3Main
             //Bom
             if (m_BomType == BomType.BOM)
             {
-                // Only the BOM tab gets a new root. On the set and box tabs the rows are added to
-                // the lists that already exist.
+                // Each tab gets a new root before the rows are added.
                 this.SetRootList_Bom();
                 _Trv.ItemsSource = _dataRoot_Bom.Children;
+            }
+            else if (m_BomType == BomType.SET)
+            {
+                this.SetRootList_Set();
+                _Trv.ItemsSource = _dataRoot_Set.Children;
+            }
+            else if (m_BomType == BomType.BOX)
+            {
+                this.SetRootList_Box();
+                _Trv.ItemsSource = _dataRoot_Box.Children;
             }
 
             this.CreateAndAddNode_Only();
@@ -1846,9 +1855,9 @@ namespace J3Main
             string sCheck = string.Empty;
 
             sCheck = string.Empty;
-            // Single quotes are doubled, because the text goes into a DataTable.Select filter
-            // expression.
-            sCheck = @"name like '%" + this.txtNameSearch.Text.Replace("'", "''") + "%'";
+            // Single quotes are doubled and wildcard characters bracketed, because the text goes
+            // into a DataTable.Select filter expression.
+            sCheck = @"name like '%" + EscapeLikeValue(this.txtNameSearch.Text) + "%'";
 
             DataRow[] dr = m_dtTable.Select(sCheck, "code");
 
@@ -1882,6 +1891,27 @@ namespace J3Main
                     }
                 }
             }
+        }
+
+        private static string EscapeLikeValue(string _sValue)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (char c in _sValue)
+            {
+                if (c == '[' || c == ']' || c == '*' || c == '%')
+                {
+                    sb.Append('[').Append(c).Append(']');
+                }
+                else if (c == '\'')
+                {
+                    sb.Append("''");
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
         }
 
         /// <summary>
@@ -2384,11 +2414,8 @@ namespace J3Main
                     }
                     else
                     {
-                        // For a new link, a move keeps the quantity the node already had.
-                        if (!bExistenceYn)
-                        {
-                            dAddCnt = _sourceItem.qty;
-                        }
+                        // A move keeps the quantity the node already had.
+                        dAddCnt = _sourceItem.qty;
 
                         if (!this.SaveProd(iSourceCode, iTargetCode, dAddCnt))
                         {
@@ -2890,7 +2917,7 @@ namespace J3Main
 
             if (m_SaveTable.Rows.Count > 0)
             {
-                m_SaveTable.Rows[0]["qty"] = GMod.ConvertToDouble(m_SaveTable.Rows[0]["qty"].ToString()) + 1;
+                m_SaveTable.Rows[0]["qty"] = GMod.ConvertToDouble(m_SaveTable.Rows[0]["qty"].ToString()) + _dAddCnt;
                 m_SaveTable.Rows[0]["data_updater"] = GVar.LoginUser.UserCode;
                 m_SaveTable.AcceptChanges();
                 return m_dbObject.UpdateRow(m_SaveTable.Rows[0]);
@@ -3640,17 +3667,21 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Every tree is refreshed for the new revision. Only the BOM tree gets a new root, as
-        /// RefreshTree_Only shows.
+        /// Every tree is refreshed for the new revision, each under its own type.
         /// </summary>
         private void cmbBomListSeq_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (e.RemovedItems.Count == 0 || this.cmbBomListSeq.Items.Count == 0) { return; }
 
             this.Cursor = Cursors.Wait;
-            this.RefreshTree_Only(this.trvBom);
+            BomType bomTypeOrg = m_BomType;
+            m_BomType = BomType.SET;
             this.RefreshTree_Only(this.trvSet);
+            m_BomType = BomType.BOX;
             this.RefreshTree_Only(this.trvBox);
+            m_BomType = BomType.BOM;
+            this.RefreshTree_Only(this.trvBom);
+            m_BomType = bomTypeOrg;
             this.Cursor = Cursors.Arrow;
         }
 
