@@ -718,8 +718,11 @@ namespace J3Main
 			if (!ModCjDelivery.GetCjDeliveryKeySetting(out m_dtTable_CjKey, true, nCJType, cmbInvoiceType.SelectedIndex))
 			{
 				// If no key setting loads for the new selection, the combo flips to the other of
-				// the first two indexes; that change raises this handler again.
+				// the first two indexes without raising this handler, and that index is loaded once.
+				cmbInvoiceType.SelectionChanged -= cmbInvoiceType_SelectionChanged;
 				cmbInvoiceType.SelectedIndex = cmbInvoiceType.SelectedIndex == 1 ? 0 : 1;
+				cmbInvoiceType.SelectionChanged += cmbInvoiceType_SelectionChanged;
+				ModCjDelivery.GetCjDeliveryKeySetting(out m_dtTable_CjKey, true, nCJType, cmbInvoiceType.SelectedIndex);
 				return;
 			}
 		}
@@ -732,7 +735,13 @@ namespace J3Main
 			}
 
 			// Changing office resets the invoice type, which raises the invoice type handler and
-			// reloads the key setting for the new office.
+			// reloads the key setting for the new office; when it is already 0 the setting is loaded here.
+			if (cmbInvoiceType.SelectedIndex == 0)
+			{
+				if (!ModCjDelivery.GetCjDeliveryKeySetting(out m_dtTable_CjKey, true, GMod.ConvertToInt(cmbOffices.SelectedValue), 0))
+					cmbInvoiceType.SelectedIndex = 1;
+				return;
+			}
 			cmbInvoiceType.SelectedIndex = 0;
 		}
 		#endregion
