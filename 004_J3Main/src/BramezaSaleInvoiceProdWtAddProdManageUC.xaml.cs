@@ -334,7 +334,7 @@ public partial class BramezaSaleInvoiceProdWtAddProdManageUC : MdiChildCommon
 
         // Two rows or fewer means at most one saved product plus the blank entry row; an empty
         // master is then removed from the database and from the grid.
-        if (m_dtRowMst["midx"] != System.DBNull.Value && m_dtTable_Det.Rows.Count <= 1)
+        if (m_dtRowMst != null && m_dtRowMst["midx"] != System.DBNull.Value && m_dtTable_Det.Rows.Count <= 1)
             if (m_dbMst.DeleteEmptyMaster(Convert.ToInt32(m_dtRowMst["midx"])))
             {
                 // midx is cleared and accepted before the row is removed, so nothing else treats
@@ -778,7 +778,7 @@ public partial class BramezaSaleInvoiceProdWtAddProdManageUC : MdiChildCommon
 
     int DeleteDetail_Det(bool _isAllDelete)
     {
-        if (m_dtRowMst["midx"] == System.DBNull.Value)
+        if (m_dtRowMst == null || m_dtRowMst["midx"] == System.DBNull.Value)
             return 0;
 
         // A single row is only the blank entry row, so there is nothing to delete.
