@@ -165,6 +165,7 @@ namespace J3Main
                     // values the database rejected. The table's own message is preferred when it
                     // has one.
                     drChg.RejectChanges();
+                    AddNewRow();
 
                     if (m_dbMain.LastInvalidErrMessage != String.Empty)
                         MessageBox.Show(m_dbMain.LastInvalidErrMessage);
