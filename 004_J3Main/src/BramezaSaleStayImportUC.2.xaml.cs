@@ -90,11 +90,17 @@ namespace J3Main
                 // Every row from this format is tagged with the same fixed site name.
                 mk_site = "꿈꾸는이웃"; // 사이트  
                 mk_siteordno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_siteordno_3.SelectedIndex]).ToString(); // 마켓-주문서번호 
-                // The order time column is read twice: once for the date-only dealdate and once
-                // below for the full timestamp. DateTime.Parse throws on a blank or unparsable
-                // cell, which ends the whole loop.
-                mk_dealdate = DateTime.Parse(((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_ordtime_3.SelectedIndex]).ToString()).ToString("yyyy-MM-dd"); // 일자
-                mk_ordtime = DateTime.Parse(((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_ordtime_3.SelectedIndex]).ToString()).ToString("yyyy-MM-dd HH:mm:ss"); // 주문일시
+                // The order time column gives both the date-only dealdate and the full timestamp.
+                // A blank or unparsable cell closes the progress dialog and ends validation.
+                DateTime ordDate = DateTime.MinValue;
+                if (!IsDate(Convert.ToString(((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_ordtime_3.SelectedIndex])), ref ordDate))
+                {
+                    progress.Close();
+                    MessageBox.Show(Properties.Resources.Str03985);
+                    return false;
+                }
+                mk_dealdate = ordDate.ToString("yyyy-MM-dd"); // 일자
+                mk_ordtime = ordDate.ToString("yyyy-MM-dd HH:mm:ss"); // 주문일시
 
                 mk_buyname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buyname_3.SelectedIndex]).ToString(); // 보내는 분 성명
                 mk_buytelno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buytelno_3.SelectedIndex]).ToString(); // 보내는 분 유선
