@@ -455,7 +455,7 @@ namespace J3Main
                 return false;
             }
 
-            if (cmbMk_siteordno_1.SelectedIndex == 0)
+            if (cmbMk_receivname_1.SelectedIndex == 0)
             {
                 MsgBox.ShowInformation("수취인은 필수 입니다.\n[ * ]이 아닌 다른 필드를 선택해주십시오.");
                 return false;
