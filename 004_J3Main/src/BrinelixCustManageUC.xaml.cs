@@ -267,6 +267,8 @@ namespace J3Main
                 m_dtTable.Dispose();
             // Any older table is disposed before the new one replaces it.
             m_dtTable = GVar.Db_Brinelix.GetDataTable(strQuery, true);
+            if (m_dtTable == null)
+                return;
 
             //col_code1 외 data table 필드 처리
             this.AddColTable();
@@ -609,9 +611,9 @@ namespace J3Main
             dr["biztype"] = 1;
             dr["ocode"] = 1;
             dr["ceo_name"] = _nRow["ceoName"].ToString();
-            dr["biz_item"] = _nRow["businessType"].ToString();
+            dr["biz_item"] = _nRow["businessSector"].ToString();
             dr["comp_sn"] = _nRow["bizNum"].ToString();
-            dr["biz_status"] = _nRow["businessSector"].ToString();
+            dr["biz_status"] = _nRow["businessType"].ToString();
             dr["sub_comp_sn"] = _nRow["specifiedOrganization"].ToString();
             dr["zipcode"] = _nRow["zipCode"].ToString();
             dr["addr_m"] = _nRow["address"].ToString();
