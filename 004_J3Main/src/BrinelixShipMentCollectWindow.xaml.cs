@@ -178,7 +178,7 @@ namespace J3Main
                 foreach (DataRow dr in this.m_dtTable_B.Rows)
                 {
 
-                    // Builds a DataTable.Select filter on the six key columns the two lists share.
+                    // Builds a DataTable.Select filter on the eight key columns the two lists share.
                     // dealdate is compared as text from ToString(), so it only matches when both
                     // tables format the date the same way.
                     str = "ocode = " + dr["ocode"].ToString();
@@ -187,12 +187,14 @@ namespace J3Main
                     str = str + " AND cust_cate_code = " + dr["cust_cate_code"].ToString();
                     str = str + " AND prod_cate_code2 = " + dr["prod_cate_code2"].ToString();
                     str = str + " AND pcode = " + dr["pcode"].ToString();
+                    str = str + " AND ISNULL(pname, '') = '" + dr["pname"].ToString().Replace("'", "''") + "'";
+                    str = str + " AND ISNULL(pnorm, '') = '" + dr["pnorm"].ToString().Replace("'", "''") + "'";
 
                     DataRow[] ddr = this.m_dtTable_A.Select(str);
 
-                    // Only an exact single match is classified. With no match or with several
-                    // matches, update_type stays 0 and the row is inserted as a new line.
-                    if (ddr.Length == 1)
+                    // A row with one or more matches is classified against the first match. With
+                    // no match, update_type stays 0 and the row is inserted as a new line.
+                    if (ddr.Length >= 1)
                     {
                         // Same quantity gives update_type 2, which CollectSale_Det skips. A
                         // different quantity gives 1, and the existing midx is copied in for the
@@ -292,7 +294,7 @@ namespace J3Main
             sql = "SELECT";
             sql += " a.midx,";
             sql += " a.ocode, a.brinelix_print_type, a.dealdate,";
-            sql += " a.cust_cate_code, a.prod_cate_code2, a.pcode, a.qty";
+            sql += " a.cust_cate_code, a.prod_cate_code2, a.pcode, a.pname, a.pnorm, a.qty";
             sql += " FROM brinelix_shipment_list AS a";
 
 
