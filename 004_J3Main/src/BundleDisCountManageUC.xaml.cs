@@ -87,7 +87,11 @@ namespace J3Main
                 case "Edit":
                     // The focused grid row handle is mapped to a list index so sorting or
                     // filtering in the grid still finds the right DataTable row.
-                    DataRow row_A = m_dtTableBundleDiscount_M.Rows[dataGrid1.GetListIndexByRowHandle(dataGrid1.View.FocusedRowHandle)];
+                    DataRow row_A = GetRowAt(m_dtTableBundleDiscount_M, dataGrid1.GetListIndexByRowHandle(dataGrid1.View.FocusedRowHandle));
+                    if (row_A == null)
+                    {
+                        return;
+                    }
                     m_saveWindow.midx = row_A["midx"].ToString();
                     m_saveWindow.m_saveMode = SaveMode.EDIT;
                     break;
@@ -110,7 +114,7 @@ namespace J3Main
             switch (type)
             {
                 case "M":
-                    row_A = m_dtTableBundleDiscount_M.Rows[dataGrid1.GetListIndexByRowHandle(dataGrid1.View.FocusedRowHandle)];
+                    row_A = GetRowAt(m_dtTableBundleDiscount_M, dataGrid1.GetListIndexByRowHandle(dataGrid1.View.FocusedRowHandle));
                     // A row with an empty name is treated as not saved yet, so deleting it does
                     // nothing in the database.
                     if (row_A == null || string.IsNullOrEmpty(row_A["name"].ToString()))
@@ -124,7 +128,7 @@ namespace J3Main
                     }
                     break;
                 case "D":
-                    row_A = m_dtTableBundleDiscount_D.Rows[dataGrid2.GetListIndexByRowHandle(dataGrid2.View.FocusedRowHandle)];
+                    row_A = GetRowAt(m_dtTableBundleDiscount_D, dataGrid2.GetListIndexByRowHandle(dataGrid2.View.FocusedRowHandle));
                     if (row_A != null)
                     {
                         BundleDisCountUtill.Delete(row_A, type);
@@ -595,6 +599,16 @@ namespace J3Main
             }
 
             return "'" + (value ?? string.Empty).Replace("'", "''") + "'";
+        }
+
+        private static DataRow GetRowAt(DataTable table, int index)
+        {
+            if (table == null || index < 0 || index >= table.Rows.Count)
+            {
+                return null;
+            }
+
+            return table.Rows[index];
         }
 
         private void dataGrid2_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
