@@ -110,18 +110,20 @@ namespace J3Main
                 bAlreadyAssigned = false;
             }
 
-            if (string.IsNullOrEmpty(txtOrigQty.Text) == false)
+            int nQty;
+            if (string.IsNullOrEmpty(txtOrigQty.Text) == false && int.TryParse(txtOrigQty.Text, out nQty))
             {
-                J3Main.DbObject.TableBase.ChangedAssign(row, "qty", int.Parse(txtOrigQty.Text));
+                J3Main.DbObject.TableBase.ChangedAssign(row, "qty", nQty);
             }
             else
             {
                 bAlreadyAssigned = false;
             }
 
-            if (string.IsNullOrEmpty(txtPrice.Text) == false)
+            double dPrice;
+            if (string.IsNullOrEmpty(txtPrice.Text) == false && double.TryParse(txtPrice.Text, out dPrice))
             {
-                J3Main.DbObject.TableBase.ChangedAssign(row, "price", double.Parse(txtPrice.Text));
+                J3Main.DbObject.TableBase.ChangedAssign(row, "price", dPrice);
             }
             else
             {
