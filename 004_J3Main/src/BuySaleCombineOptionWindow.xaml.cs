@@ -126,8 +126,8 @@ namespace J3Main
 
             this.m_helper.SaveSettingCheckBox(this.chkBankbook, "매입매출집계_계좌인쇄");
             // The account number is written only while printing is checked. Unchecking keeps the
-            // previously stored number. A null selection here would throw on ToString.
-            if (this.chkBankbook.IsChecked == true)
+            // previously stored number. A null selection also keeps the stored number.
+            if (this.chkBankbook.IsChecked == true && this.cmbBankbook.SelectedValue != null)
             {
                 this.m_cfgForm.SetValue("매입매출집계_계좌번호", this.cmbBankbook.SelectedValue.ToString());
             }
