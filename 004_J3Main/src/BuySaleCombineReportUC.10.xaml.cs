@@ -42,6 +42,8 @@ namespace J3Main
 
 			// 그리드에서 현재 선택된 행을 가져온다.
 			var row = dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView;
+			if (row == null)
+				return;
 
             if(row["nidx"].ToString() != string.Empty)
             {
