@@ -385,7 +385,7 @@ namespace J3Main
                     _sql = _sql + " SELECT c.code, b.begin_recvbl - b.begin_arrear as sumtot, c.comp_name, c.comp_alias";
                     _sql = _sql + " FROM customers as c";
                     _sql = _sql + " INNER JOIN customer_begin_balance as b on (c.code = b.ccode)";
-                    _sql = _sql + " WHERE c.code = " + int.Parse(this.fbEmployees.Code) + ") as a ";
+                    _sql = _sql + sWHERE + " AND b.yyyymm = " + dtpFr.Replace("-", "") + ") as a ";
                     _sql = _sql + " GROUP BY a.code, a.comp_name, a.comp_alias";
                     try
                     {
