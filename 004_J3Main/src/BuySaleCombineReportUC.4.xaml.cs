@@ -435,7 +435,7 @@ namespace J3Main
                 else
                 {
                     q += ", b.sup_amt as buy_amt";
-                    q += ", 0 as vat as buy_vat";
+                    q += ", 0 as buy_vat";
                     q += ", b.tot_amt - b.vat as buy_tot";
                 }
             }
@@ -554,7 +554,7 @@ namespace J3Main
                 else
                 {
                     q += ", b.sup_amt as sale_amt";
-                    q += ", 0 as vat as sale_vat";
+                    q += ", 0 as sale_vat";
                     q += ", b.tot_amt - b.vat as sale_tot";
                 }
             }
