@@ -122,13 +122,24 @@ namespace J3Main
 			sSql += " GROUP BY s.ccode, s.dealdate";
 
 			sSql += " UNION ALL";
-			// Payments have no product or detail line, so the product and staff filters are not
-			// applied here. Discount and used points count toward the amount paid.
+			// Payments have no product or detail line, so the product filters are not applied
+			// here. Discount and used points count toward the amount paid.
 			sSql += " SELECT s.ccode" + addDic + ", 0 AS buy_price, SUM(s.amount + s.dc + s.usepoint) as pay_price, 0 as sale_price, 0 as recv_price, '지급' as type";
 			sSql += " FROM payment as s";
 			sSql += " INNER JOIN customers as c ON (c.code = s.ccode)";
 
 			sSql += _sWHERE;
+			if (this.fbEmployees.Code != string.Empty)
+			{
+				if (this.CmbUserType.SelectedIndex == 0)
+				{
+					sSql += " AND c.charge_code = " + Int32.Parse(this.fbEmployees.Code).ToString();
+				}
+				else
+				{
+					sSql += " AND s.charge_code = " + Int32.Parse(this.fbEmployees.Code).ToString();
+				}
+			}
 			if (GVar.ConfigDB.AddonProjectManage)
 			{
 				if (this.fbProject.Code != string.Empty)
