@@ -211,7 +211,7 @@ namespace J3Main
             }
             sSQL += ", c.comp_name, c.comp_alias";
             sSQL += ", c.comp_sn ";
-            if (fbProduct.Code != "" || fbProduct.ResultMutiCode != ""
+            if (fbProduct.Code != "" || fbProduct.ResultMutiCode != "" || fbProduct.ResultMutiCode != null
                 || cmbProductCategory.SelectedIndex > 0 || cmbProductGroup1.SelectedIndex > 0 || cmbProductGroup2.SelectedIndex > 0)
             {
                 sSQL += " FROM " + sCOMMAND + "(((sale_m as s";
@@ -249,6 +249,39 @@ namespace J3Main
                 {
                     sSQL += " AND d.charge_code = " + int.Parse(fbEmployees.Code);
                 }
+            }
+            if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
+            {
+                if (fbProduct.Code != string.Empty && int.Parse(fbProduct.Code) > 0)
+                {
+                    sSQL += " AND p.code = " + int.Parse(fbProduct.Code);
+                }
+            }
+            else
+            {
+                sSQL += string.Format(" AND p.code {0}", fbProduct.ResultMutiCode);
+            }
+            if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
+            {
+                if (fbProduct.Code == string.Empty)
+                {
+                    if (fbProduct.Text != string.Empty)
+                    {
+                        sSQL += " AND p.name LIKE '" + (fbProduct.Text ?? string.Empty).Replace("\\", "\\\\").Replace("'", "''") + "'";
+                    }
+                    if (cmbProductCategory.SelectedIndex > 0)
+                    {
+                        sSQL += " AND pc1.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
+                    }
+                }
+            }
+            if (cmbProductGroup1.SelectedIndex > 0)
+            {
+                sSQL += " AND pc2.code = " + cmbProductGroup1.SelectedValue;
+            }
+            if (cmbProductGroup2.SelectedIndex > 0)
+            {
+                sSQL += " AND pc3.code = " + cmbProductGroup2.SelectedValue;
             }
             if (GVar.ConfigDB.AddonProjectManage && fbProject.Code != string.Empty)
             {
@@ -465,11 +498,57 @@ namespace J3Main
             }
             sSQL += ", 0 as recv_price, '매출' as type";
             sSQL += ", 0 AS recv_cash, 0 AS recv_card";
-            sSQL += " FROM ((sale_m as s";
+            sSQL += " FROM " + sCOMMAND + "(((sale_m as s";
             sSQL += " INNER JOIN sale_d as d on (s.midx = d.midx))";
             sSQL += " INNER JOIN customers as c on (s.ccode = c.code))";
+            sSQL += " INNER JOIN product_m as p on (d.pcode = p.code))";
+            if (cmbProductCategory.SelectedIndex > 0)
+            {
+                sSQL += " INNER JOIN product_category as pc1 on (p.prod_cate_code = pc1.code))";
+            }
+            if (cmbProductGroup1.SelectedIndex > 0)
+            {
+                sSQL += " INNER JOIN product_category2 as pc2 on (p.prod_cate_code2 = pc2.code))";
+            }
+            if (cmbProductGroup2.SelectedIndex > 0)
+            {
+                sSQL += " INNER JOIN product_category3 as pc3 on (p.prod_cate_code3 = pc3.code))";
+            }
             sSQL += _sWHERE;
             sSQL += string.Format(" AND s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
+            if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
+            {
+                if (fbProduct.Code != string.Empty && int.Parse(fbProduct.Code) > 0)
+                {
+                    sSQL += " AND p.code = " + int.Parse(fbProduct.Code);
+                }
+            }
+            else
+            {
+                sSQL += string.Format(" AND p.code {0}", fbProduct.ResultMutiCode);
+            }
+            if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
+            {
+                if (fbProduct.Code == string.Empty)
+                {
+                    if (fbProduct.Text != string.Empty)
+                    {
+                        sSQL += " AND p.name LIKE '" + (fbProduct.Text ?? string.Empty).Replace("\\", "\\\\").Replace("'", "''") + "'";
+                    }
+                    if (cmbProductCategory.SelectedIndex > 0)
+                    {
+                        sSQL += " AND pc1.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
+                    }
+                }
+            }
+            if (cmbProductGroup1.SelectedIndex > 0)
+            {
+                sSQL += " AND pc2.code = " + cmbProductGroup1.SelectedValue;
+            }
+            if (cmbProductGroup2.SelectedIndex > 0)
+            {
+                sSQL += " AND pc3.code = " + cmbProductGroup2.SelectedValue;
+            }
             if (fbEmployees.Code != string.Empty)
             {
                 if (CmbUserType.SelectedIndex == 0)
@@ -636,10 +715,13 @@ namespace J3Main
             }
             if (cmbStoreHouses.SelectedIndex > 0)
             {
-                sSQL += " AND d.scode = " + cmbStoreHouses.SelectedIndex;
+                sSQL += " AND d.scode = " + cmbStoreHouses.SelectedValue;
             }
             Refresh_Sheet4_1(sSQL);
             this.Cursor = System.Windows.Input.Cursors.Arrow;
+
+            if (m_dtTable4 == null)
+                return;
 
             if (m_dtTable4.Rows.Count == 0)
             {
