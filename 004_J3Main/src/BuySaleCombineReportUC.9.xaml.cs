@@ -315,6 +315,9 @@ namespace J3Main
 
             Cursor = System.Windows.Input.Cursors.Arrow;
 
+            if (m_dtTable5 == null)
+                return;
+
             if (m_dtTable5.Rows.Count == 0)
             {
                 FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO);
@@ -647,6 +650,9 @@ namespace J3Main
 
 
             Cursor = System.Windows.Input.Cursors.Arrow;
+
+            if (m_dtTable6 == null)
+                return;
 
             if (m_dtTable6.Rows.Count == 0)
             {
