@@ -87,8 +87,8 @@ namespace J3Main
             sFROM_QUERY += "(";            //일할 경우
             sFROM_QUERY += "(";            //선시공 일할 경우
             sFROM_QUERY += "(";            //조정부터 메인테이블
-            // This matches the uu join, which is added only when grouping by customer.
-            if (this.cmbSumType12.SelectedIndex == 2) sFROM_QUERY += "(";
+            // This matches the uu join, which is added only when grouping by customer or customer site.
+            if (this.cmbSumType12.SelectedIndex == 2 || this.cmbSumType12.SelectedIndex == 5) sFROM_QUERY += "(";
             // This matches the product_loadplace join, which is added only when a load place is
             // entered.
             if (!this.cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty)) sFROM_QUERY += "(";
@@ -215,7 +215,7 @@ namespace J3Main
                 sFROM += " INNER JOIN constrt AS proj ON (sd.gcode = proj.code))";
             }
 
-            if (this.cmbSumType12.SelectedIndex == 2)
+            if (this.cmbSumType12.SelectedIndex == 2 || this.cmbSumType12.SelectedIndex == 5)
             {
                 sFROM += " INNER JOIN employees AS uu ON (c.charge_code2 = uu.code))";
             }
@@ -378,10 +378,11 @@ namespace J3Main
                             // SELECT, because UNION ALL pairs columns by position.
                             sSELECT += " UNION ALL";
                             sSELECT += " SELECT p.code, p.code1, p.name as prod_name, p.norm, 0 as tot_amt";
-                            sSELECT += ", '' AS dealdate, '' AS week, '' as lastweek, 0 as sumval";
+                            sSELECT += ", 0 as sumval";
                             sSELECT += ", pmk.name AS maker_name, p.prod_wt, p.unit, p.code2 AS pcode2";
                             sSELECT += ", p.set_yn";
                             sSELECT += ", p.color_code, p.color_name";
+                            sSELECT += ", '' AS week, '' AS dealdate, '' as lastweek";
                             sSELECT += " FROM product_m AS p INNER JOIN product_maker as pmk on (p.maker_code = pmk.code)";
                             sSELECT += " WHERE p.hidden = 0";
                         }
