@@ -234,7 +234,7 @@ namespace J3Main
             if (cmbCustomerCategory2.SelectedItems.Count > 0)
                 sWhere +=  $" AND c.cust_cate2_code {FillComboBoxUtil.GetComboBoxEditString(cmbCustomerCategory2)}";
             if (cmbCustomerCategory3.SelectedItems.Count > 0)
-                sWhere +=  $" AND c.cust_cate_code {FillComboBoxUtil.GetComboBoxEditString(cmbCustomerCategory3)}";
+                sWhere +=  $" AND c.cust_cate3_code {FillComboBoxUtil.GetComboBoxEditString(cmbCustomerCategory3)}";
             
             if (GVar.ConfigDB.AddonMarsaYn && GVar.Auth.IsEnabledTotalCustomerYn == false)
                 sWhere += $" AND c.charge_code = {GVar.LoginUser.UserCode}";
