@@ -77,9 +77,9 @@ namespace J3Main
             sQuery_From += " INNER JOIN customers AS c on (s.ccode = c.code))";
             sQuery_From += " INNER JOIN product_m AS p on (sd.pcode = p.code))";
             sQuery_From += " INNER JOIN product_d AS pd on p.code = pd.pcode AND pd.ocode = s.ocode)";
-            sQuery_From += " INNER JOIN product_category AS pc3 on (p.prod_cate_code = pc3.code))";
-            sQuery_From += " INNER JOIN product_category AS pc2 on (pc3.parent_code = pc2.code))";
-            sQuery_From += " INNER JOIN product_category AS pc on (pc2.parent_code = pc.code))";
+            sQuery_From += " INNER JOIN product_category AS pcat3 on (p.prod_cate_code = pcat3.code))";
+            sQuery_From += " INNER JOIN product_category AS pcat2 on (pcat3.parent_code = pcat2.code))";
+            sQuery_From += " INNER JOIN product_category AS pc on (pcat2.parent_code = pc.code))";
             sQuery_From += " INNER JOIN product_maker as pmk on (p.maker_code = pmk.code))";
             sQuery_From += " INNER JOIN storehouses AS sh ON (sd.scode = sh.code))";
 
@@ -267,7 +267,7 @@ namespace J3Main
             if (cmbSumType8.SelectedIndex == 0 || cmbSumType8.SelectedIndex == 1 || cmbSumType8.SelectedIndex == 3)
             {
                 sQuery += " GROUP BY pc.code, pc.name" + sQuery_Select.Replace("AS dealdate", "") + ", pc.code2";
-                sQuery += " , p.color_code, p.color_name , pd.loadplace , pmk.name , pd.saleprice, p.packqty, p.bowlpackqty ";
+                sQuery += " , p.color_code, p.color_name" + (cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty) ? " , pd.loadplace" : " , pl.loadplace") + " , pmk.name , pd.saleprice, p.packqty, p.bowlpackqty ";
                 sQuery += sQuery_Select_CompInfo_Groupby;
             }
             else if (cmbSumType8.SelectedIndex == 4)
@@ -314,6 +314,7 @@ namespace J3Main
             }
             catch (Exception ex)
             {
+                waitdlg.Close();
                 GMod.ExceptionCommon(ex, true);
                 return;
             }
