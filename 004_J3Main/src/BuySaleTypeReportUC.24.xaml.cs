@@ -275,7 +275,7 @@ namespace J3Main
                 if (cmbSumType9.SelectedIndex != 3)
                 {
                     sSELECT = sSELECT + " , p.color_code, p.color_name" +
-                        " , pd.loadplace" +
+                        (cmbLoadPlace.Text.ToString().Trim().Equals(String.Empty) ? " , pd.loadplace" : " , pl.loadplace") +
                         " , pmk.name" +
                         " , pd.saleprice" +
                         ", p.packqty, p.bowlpackqty ";
@@ -328,6 +328,7 @@ namespace J3Main
             }
             catch (Exception E)
             {
+                MWD.Close();
                 GMod.ExceptionCommon(E, true);
                 return;
             }
