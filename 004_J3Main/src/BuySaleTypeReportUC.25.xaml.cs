@@ -47,7 +47,7 @@ namespace J3Main
                         sWHERE += " AND sd.data_creator";
                         break;
                     case 3:
-                        sWHERE += " AND pd.sale_charge_code";
+                        sWHERE += " AND (SELECT pd.sale_charge_code FROM product_d AS pd WHERE pd.pcode = sd.pcode AND pd.ocode = m.ocode)";
                         break;
                     case 4:
                         sWHERE += " AND c.charge_code2";
