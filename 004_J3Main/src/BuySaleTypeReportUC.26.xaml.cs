@@ -117,7 +117,7 @@ namespace J3Main
 				}
 				else if (cmbUserTypeIndex == 3)
 				{
-					sqlCmd += " AND pd.sale_charge_code";
+					sqlCmd += " AND (SELECT pd.sale_charge_code FROM product_d AS pd WHERE pd.pcode = sd.pcode AND pd.ocode = m.ocode)";
 				}
 				else if (cmbUserTypeIndex == 4)
 				{
