@@ -362,9 +362,9 @@ namespace J3Main
                             dY1Qty = Double.Parse(row[0]["y1_qty"].ToString());
                             dGrowth = Double.Parse(row[0]["growth_rate"].ToString());
 
-                            // The guard tests Y-1 times (1 + growth/100), but the value stored
-                            // below is Y0/Y-1 times 100 and does not use the growth rate. For
-                            // example, Y0=120 and Y-1=100 give 120. When growth is -100 the guard
+                            // The guard tests Y-1 times (1 + growth/100), and the value stored
+                            // below is Y0 divided by that target, times 100. For
+                            // example, Y0=120, Y-1=100 and growth 0 give 120. When growth is -100 the guard
                             // gives 0 even though Y-1 is non-zero.
                             if ((dY1Qty + (dY1Qty * (dGrowth / 100))) == 0)//0이면 분모 계산 불가
                             {
@@ -372,7 +372,7 @@ namespace J3Main
                             }
                             else
                             {
-                                dResultCalc = (dY0Qty / dY1Qty) * 100;
+                                dResultCalc = (dY0Qty / (dY1Qty + (dY1Qty * (dGrowth / 100)))) * 100;
                                 newRow["year_work_goal"] = dResultCalc;
                             }
                             // AcceptChanges marks the row unchanged, so these filled values do not
