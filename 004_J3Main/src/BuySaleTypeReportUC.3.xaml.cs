@@ -495,7 +495,7 @@ namespace J3Main
                         switch (GVar.ConfigDB.GetValue("이익률계산방식", "0"))
                         { 
                             case "0":
-                                sSELECT += ", CONCAT(FORMAT(IF(sd.price = 0 AND pd.buyprice = 0, -100, (sd.price - pd.buyprice) / sd.price * 100) * 100, 2), '%') AS profitrate_string";
+                                sSELECT += ", CONCAT(FORMAT(IF(sd.price = 0 AND pd.buyprice = 0, -100, (sd.price - pd.buyprice) / sd.price * 100), 2), '%') AS profitrate_string";
                                 sSELECT += ", IF(sd.price = 0 AND pd.buyprice = 0, -100, (sd.price - pd.buyprice) / sd.price * 100) AS profitrate";
                                 break;
                             case "1":
@@ -1122,7 +1122,7 @@ namespace J3Main
 
                                 if (GVar.IsBowlUse)
                                 {
-                                    sSELECT += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty * -1 AS pce_qty";
+                                    sSELECT += ", (MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) * -1 AS pce_qty";
                                 }
                                 else
                                 {
@@ -1322,11 +1322,6 @@ namespace J3Main
                         sSELECT += ", SUM(sd.qty) * -1 AS qty, SUM(sd.dc) * -1 AS dc, SUM(sd.vat) * -1 AS vat, SUM(sd.sup_amt) * -1 AS sup_amt";
                         sSELECT += ", SUM(sd.tot_amt) * -1 AS tot_amt, IFNULL(SUM(sd.qty * sd.price) / SUM(sd.qty), 0) * -1 AS price";
 
-                        if (GVar.IsBoxUse)
-                        {
-                            sSELECT += ", (SUM(sd.qty) DIV p.packqty) * -1 as box_qty, MOD(SUM(sd.qty), p.packqty) * -1 as pce_qty";
-                        }
-
                         if (GVar.ConfigDB.AddonBoxPrice)
                         {
                             sSELECT += ", IFNULL(SUM(sd.box_qty * sd.box_price) / SUM(sd.box_qty), 0) * -1 AS box_price";
@@ -1349,7 +1344,7 @@ namespace J3Main
 
                                 if (GVar.IsBowlUse)
                                 {
-                                    sSELECT += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty * -1 AS pce_qty";
+                                    sSELECT += ", (MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) * -1 AS pce_qty";
                                 }
                                 else
                                 {
@@ -1505,7 +1500,7 @@ namespace J3Main
 
                     if (GVar.ConfigDB.AddonWeblink)
                     {
-                        sSELECT += ", SUM(sd.fish_qty) * -1 AS fish_qty";
+                        sSELECT += cmbReturn.SelectedIndex == (int)BuyingSalesReportReturnType.Return ? ", SUM(sd.fish_qty) * -1 AS fish_qty" : ", SUM(sd.fish_qty) AS fish_qty";
                     }
 
                     if (GVar.IsBoxUse)
@@ -1675,7 +1670,7 @@ namespace J3Main
 
                                 if (GVar.IsBowlUse)
                                 {
-                                    sSELECT += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty * -1 AS pce_qty";
+                                    sSELECT += ", (MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) * -1 AS pce_qty";
                                 }
                                 else
                                 {
