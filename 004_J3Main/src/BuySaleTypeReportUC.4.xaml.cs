@@ -125,7 +125,7 @@ namespace J3Main {
             }
 
             // Current stock is joined through a derived table e, keyed on product and storehouse.
-            // The outer filter s.ocode = e.ocode then picks the row for the slip's office.
+            // The join condition s.ocode = e.ocode then picks the row for the slip's office.
             if (chkStockHide.IsChecked == true)
             {
                 string sWhereForStock = string.Empty;
@@ -201,7 +201,7 @@ namespace J3Main {
                         gridFrom += " AND s.ocode = " + cmbOffice.SelectedValue;
                     gridFrom += " AND p.set_yn <> 0";
                     gridFrom += " GROUP BY p.code, sd.scode, s.ocode)";
-                    gridFrom += ") AS e ON (sd.pcode = e.pcode AND sd.scode = e.scode ))";
+                    gridFrom += ") AS e ON (sd.pcode = e.pcode AND sd.scode = e.scode AND s.ocode = e.ocode ))";
                 }
                 else
                 {
@@ -240,7 +240,7 @@ namespace J3Main {
                         gridFrom += " AND s.ocode = " + cmbOffice.SelectedValue;
                     gridFrom += " AND p.set_yn <> 0";
                     gridFrom += " GROUP BY p.code, sd.scode, s.ocode)";
-                    gridFrom += ") AS e ON (sd.pcode = e.pcode and sd.scode = e.scode )";
+                    gridFrom += ") AS e ON (sd.pcode = e.pcode and sd.scode = e.scode and s.ocode = e.ocode )";
                     gridFrom += ")";
                 }
             }
@@ -250,10 +250,10 @@ namespace J3Main {
             gridFrom += sWHERE; //where 1=1 and s.dealdate
             
             // Keeps only the stock row whose office equals the slip's office. Slip rows with no e
-            // row in that office are dropped by this condition.
+            // row in that office are kept, with e left empty.
             if (chkStockHide.IsChecked == true)
             {
-                gridFrom += " AND s.ocode = e.ocode ";
+                gridFrom += " AND (e.ocode IS NULL OR s.ocode = e.ocode) ";
             }
             
 
@@ -1102,12 +1102,17 @@ namespace J3Main {
 
                 if (chkViewLoadplace.IsChecked == true)
                 {
-                    // With a load place typed, the lookup joins on the selected storehouse. With
+                    // With a load place typed, the lookup joins on the selected storehouse, or on
+                    // any storehouse when all are selected. With
                     // all offices selected, several load places for one product and storehouse are
                     // merged into one list, and empty places are left out.
                     if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
                     {
-                        if (cmbOffice.SelectedIndex == 0)
+                        if (cmbStoreHouses.SelectedIndex == 0)
+                        {
+                            sFrom3 += " LEFT JOIN (SELECT DISTINCT a.pcode, a.loadplace FROM product_loadplace AS a) AS pl ON (x.code = pl.pcode))";
+                        }
+                        else if (cmbOffice.SelectedIndex == 0)
                         {
                             sFrom3 += " LEFT JOIN (SELECT a.pcode, a.scode, GROUP_CONCAT(DISTINCT IF(a.loadplace = '', NULL, a.loadplace)) AS loadplace FROM product_loadplace AS a GROUP BY a.pcode, a.scode) AS pl ON (x.code = pl.pcode AND pl.scode = " + cmbStoreHouses.SelectedValue + "))";
                         }
@@ -1141,7 +1146,7 @@ namespace J3Main {
 
                 // The typed load place filters the wrapped rows after the join, so products with
                 // no matching place are dropped.
-                if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
+                if (chkViewLoadplace.IsChecked == true && !cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
                 {
                     // Backslashes are doubled, then single quotes are doubled, so the typed text
                     // stays inside the string literal.
