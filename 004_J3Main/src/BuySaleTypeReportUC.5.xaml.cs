@@ -157,6 +157,8 @@ namespace J3Main
                     sQuery = " SELECT c.comp_alias, c.comp_name, c.comp_sn, s.ccode, c.code1";
                     sQuery += ", SUM(sd.qty) AS sum_qty, SUM(sd.dc) AS sum_dc, SUM(sd.vat) AS sum_vat, SUM(sup_amt) AS sum_sup_amt, SUM(tot_amt) AS sum_tot_amt";
                     sQuery += ", 1 as cnt";
+                    if (cmbSumType3.SelectedIndex == 7)
+                        sQuery += ", pc.name AS prod_cate_name";
                     if (GVar.IsBoxUse == true)
                     {
                         if (chkBoxManualYn.IsChecked == false)
@@ -235,8 +237,8 @@ namespace J3Main
                     sQuery += sFROM;
 
                     // Every non-aggregated select column must also appear here. Because ba.name is
-                    // selected wrapped in IFNULL, the same expression is grouped. This case
-                    // selects no category code column.
+                    // selected wrapped in IFNULL, the same expression is grouped. Category totals
+                    // also select the category name, which is grouped below.
                     sQuery += " GROUP BY c.comp_alias, c.comp_name, c.comp_sn, s.ccode, c.code1";
                     sQuery += ", c.code2";
                     sQuery += ", c.cust_bankbook";
@@ -253,9 +255,9 @@ namespace J3Main
                     if (cmbSumType3.SelectedIndex == 7)
                     {
                         // For category totals the grouping also splits each customer by product
-                        // category. That makes one row per customer and category, while the
-                        // selected columns stay the same as in case 0.
-                        sQuery += ", pc.code";
+                        // category. That makes one row per customer and category, and the
+                        // category name is selected to tell those rows apart.
+                        sQuery += ", pc.code, pc.name";
                     }
                     sQuery += ", c.remarks";
                     sQuery += " , c.user_define1, c.user_define2, c.user_define3, c.user_define4";
@@ -457,15 +459,15 @@ namespace J3Main
                         }
                         else
                         {
-                            sQuery += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sQuery += ", SUM(sd.qty DIV p.packqty) as box_qty";
 
                             if (GVar.IsBowlUse == true)
                             {
-                                sQuery += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sQuery += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sQuery += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sQuery += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -477,7 +479,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sQuery += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sQuery += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
                     }
 
@@ -573,15 +575,15 @@ namespace J3Main
                         }
                         else
                         {
-                            sQuery += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sQuery += ", SUM(sd.qty DIV p.packqty) as box_qty";
                             
                             if (GVar.IsBowlUse == true)
                             {
-                                sQuery += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sQuery += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sQuery += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sQuery += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -593,7 +595,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sQuery += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sQuery += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
                     }
 
@@ -705,15 +707,15 @@ namespace J3Main
                         }
                         else
                         {
-                            sQuery += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sQuery += ", SUM(sd.qty DIV p.packqty) as box_qty";
 
                             if (GVar.IsBowlUse == true)
                             {
-                                sQuery += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sQuery += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sQuery += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sQuery += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -725,7 +727,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sQuery += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sQuery += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
 
                     }
