@@ -162,7 +162,7 @@ namespace J3Main
                 {
                     sFROM += string.Format(" FROM ((({0} AS s", m_TableName_M);
                     sFROM += string.Format(" INNER JOIN {0} AS c ON s.midx = c.midx)", m_TableName_D);
-                    sFROM += " INNER JOIN product_d AS pd ON c.pcode = pd.pcode)";
+                    sFROM += " INNER JOIN product_d AS pd ON c.pcode = pd.pcode AND pd.ocode = s.ocode)";
                     sFROM += " INNER JOIN employees AS ee ON pd.sale_charge_code = ee.code)";
                 }
                 else if (CmbUserType.SelectedIndex == 4) // 거래처 담당자별2
@@ -210,7 +210,7 @@ namespace J3Main
                 sFROM += " GROUP BY ee.code";
                 sFROM += ", s.dealdate";
                 sFROM += " )";
-                sFROM += " AS a ON u.name = a.name";
+                sFROM += " AS a ON u.code = a.code";
                 sFROM += " AND s.dealdate = a.dealdate";
             }
 
@@ -269,7 +269,7 @@ namespace J3Main
 
           sFROM += ") AS a";
           sFROM += " GROUP BY a.pcode, a.scode, a.ocode";
-          sFROM += ") AS e ON (sd.pcode = e.pcode AND sd.scode = e.scode ))";
+          sFROM += ") AS e ON (sd.pcode = e.pcode AND sd.scode = e.scode AND s.ocode = e.ocode ))";
 
                 }
                 else
@@ -309,7 +309,7 @@ namespace J3Main
 
           sFROM += ") AS a";
           sFROM += " GROUP BY a.pcode, a.scode, a.ocode";
-          sFROM += ") AS e ON (sd.pcode = e.pcode and sd.scode = e.scode )";
+          sFROM += ") AS e ON (sd.pcode = e.pcode and sd.scode = e.scode and s.ocode = e.ocode )";
 
                     sFROM += ")";
                 }      
@@ -317,7 +317,7 @@ namespace J3Main
 
             sFROM += sWHERE;
 
-            if (cmbSumType4.SelectedIndex == 2 && (chkStockShow4.IsChecked == true)) sFROM += " AND s.ocode = e.ocode ";
+            if (cmbSumType4.SelectedIndex == 2 && (chkStockShow4.IsChecked == true)) sFROM += " AND (e.ocode IS NULL OR s.ocode = e.ocode) ";
             if (fbCustomers.Code == string.Empty)
             {
                 if (chkTradeStop.IsChecked == true)
