@@ -227,9 +227,9 @@ namespace J3Main
 
             double avgtot = 0;
 
-            // The division is guarded so that a weekcolmux of 0 leaves the average equal to the
-            // total. For example, a total of 500 with weekcolmux 5 gives an average of 100.
-            avgtot = weekcolmux > 0 ? weektot / weekcolmux : weektot;
+            // The division is guarded so that an empty week range leaves the average equal to the
+            // total. For example, a total of 500 over five week columns gives an average of 100.
+            avgtot = (weekcolmux - tempcount + 1) > 0 ? weektot / (weekcolmux - tempcount + 1) : weektot;
 
             tempTable.Rows[0]["avg_amt"] = avgtot;
             
@@ -343,9 +343,9 @@ namespace J3Main
                     row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
                     row["tot_amt"] = GMod.ConvertToDouble(row["tot_amt"]) + GMod.ConvertToDouble(row[Column.FieldName]);
                     // The average is recomputed after every week, so only the value written for
-                    // the last week remains. For example, a tot_amt of 600 with weekcolmux 6 gives
-                    // 100.
-                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / weekcolmux;
+                    // the last week remains. For example, a tot_amt of 600 over six week columns
+                    // gives 100.
+                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (weekcolmux - tempcount + 1);
                 }
             }
 
@@ -522,7 +522,7 @@ namespace J3Main
                     string str2 = string.Format("ccode = {0} AND week = '{1}'", row["code"], strweek);
                     row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
                     row["tot_amt"] = GMod.ConvertToDouble(row["tot_amt"]) + GMod.ConvertToDouble(row[Column.FieldName]);
-                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / weekcolmux;
+                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (weekcolmux - tempcount + 1);
                 }
             }
 
@@ -650,7 +650,7 @@ namespace J3Main
                     string str2 = string.Format("code = {0} AND prod_name = '{1}' AND norm = '{2}' AND week = '{3}'", row["code"], GMod.CnvSQLData(row["cate_remarks"].ToString(), true), GMod.CnvSQLData(row["norm"].ToString(), true), strweek);
                     row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
                     row["tot_amt"] = GMod.ConvertToDouble(row["tot_amt"]) + GMod.ConvertToDouble(row[Column.FieldName]);
-                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / weekcolmux;
+                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (weekcolmux - tempcount + 1);
                 }
             }
 
@@ -755,7 +755,7 @@ namespace J3Main
 
                     row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
                     row["tot_amt"] = GMod.ConvertToDouble(row["tot_amt"]) + GMod.ConvertToDouble(row[Column.FieldName]);
-                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / weekcolmux;
+                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (weekcolmux - tempcount + 1);
                 }
             }
 
