@@ -153,9 +153,9 @@ namespace J3Main
                 }
                 else
                 {
-                    // Within a single year the header and the lookup key use the loop index
-                    // itself, not _firstWeek + j.
-                    tmpWeek = j;
+                    // Within a single year the header and the lookup key are counted from
+                    // _firstWeek without wrapping.
+                    tmpWeek = _firstWeek + j;
                 }
 
                 string sweek = string.Format("{0}", tmpWeek);
