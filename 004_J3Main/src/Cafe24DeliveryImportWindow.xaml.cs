@@ -678,16 +678,18 @@ namespace J3Main
                 if (!IsValidExcelFile())
                     return false;
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
-                conn.Open();
-
-                OleDbCommand cmdSelect = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
-                OleDbDataAdapter oda = new OleDbDataAdapter();
-
-                oda.SelectCommand = cmdSelect;
-
                 DataTable dtSource = new DataTable();
-                oda.Fill(dtSource);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text)))
+                {
+                    conn.Open();
+
+                    OleDbCommand cmdSelect = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
+                    OleDbDataAdapter oda = new OleDbDataAdapter();
+
+                    oda.SelectCommand = cmdSelect;
+
+                    oda.Fill(dtSource);
+                }
 
                 dataGridExcel.ItemsSource = dtSource;
                 RefreshDataCount();
@@ -1043,7 +1045,7 @@ namespace J3Main
                 MsgBox.ShowInformation("[택배사일괄적용]이 아닌경우\n\n택배사명은 필수 입니다.\n\n[ * ]이 아닌 다른 필드를 선택해주십시오.", ""); return false;
             }
             // "-1" is the value of the placeholder row that InitDelivery inserts into cmbDelivery.
-            if (chkDelivery.IsChecked == true && cmbDelivery.SelectedValue.ToString() == "-1")
+            if (chkDelivery.IsChecked == true && (cmbDelivery.SelectedValue == null || cmbDelivery.SelectedValue.ToString() == "-1"))
             {
                 MsgBox.ShowInformation("[택배사일괄적용]시 택배사를 선택하여 주십시오.", ""); cmbDelivery.Focus(); return false;
             }
