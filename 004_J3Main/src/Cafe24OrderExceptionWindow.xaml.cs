@@ -317,6 +317,9 @@ namespace J3Main
             }
 
             SetCafeKey();
+            this.Cursor = Cursors.Wait;
+            this.RefreshSheet();
+            this.Cursor = Cursors.Arrow;
         }
 
         private void SetCafeKey()
