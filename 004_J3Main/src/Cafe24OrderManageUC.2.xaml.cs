@@ -220,6 +220,7 @@ namespace J3Main
                         SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 매출처리시 오류발생!");
                         SaleDelRollBack(_nRow, returnSaleMIdx);
                         DeleteCafe24Sync_OrderId(_nRow, "cafe24_sale_m");
+                        RestoreRequestStatus(_nRow);
                         return false;
                     }
                 }
@@ -247,6 +248,7 @@ namespace J3Main
                         SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 매출처리시 오류발생!");
                         SaleDelRollBack(_nRow, returnSaleMIdx);
                         DeleteCafe24Sync_OrderId(_nRow, "cafe24_sale_m");
+                        RestoreRequestStatus(_nRow);
                         return false;
                     }
                 }
@@ -274,6 +276,7 @@ namespace J3Main
                         SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 매출처리시 오류발생!");
                         SaleDelRollBack(_nRow, returnSaleMIdx);
                         DeleteCafe24Sync_OrderId(_nRow, "cafe24_sale_m");
+                        RestoreRequestStatus(_nRow);
                         return false;
                     }
                 }
@@ -296,6 +299,7 @@ namespace J3Main
                         SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 주문처리시 오류발생!");
                         SaleDelRollBack(_nRow, returnSaleMIdx);
                         DeleteCafe24Sync_OrderId(_nRow, "cafe24_sale_m");
+                        RestoreRequestStatus(_nRow);
                         return false;
                     }
                 }
@@ -322,6 +326,7 @@ namespace J3Main
                             SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 매출처리시 오류발생!");
                             SaleDelRollBack(_nRow, returnSaleMIdx);
                             DeleteCafe24Sync_OrderId(_nRow, "cafe24_sale_m");
+                            RestoreRequestStatus(_nRow);
                             return false;
                         }
                     }
@@ -344,6 +349,7 @@ namespace J3Main
                             SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 매출처리시 오류발생!");
                             SaleDelRollBack(_nRow, returnSaleMIdx);
                             DeleteCafe24Sync_OrderId(_nRow, "cafe24_sale_m");
+                            RestoreRequestStatus(_nRow);
                             return false;
                         }
                     }
@@ -412,6 +418,7 @@ namespace J3Main
                     SetErrDataTable(_nRow, "주문번호: [" + _nRow["order_id"].ToString() + "]자료 매출전표번호 연결실패!");
                     SaleDelRollBack(_nRow, returnSaleMIdx);
                     DeleteCafe24Sync_OrderId(_nRow, "cafe24_sale_m");
+                    RestoreRequestStatus(_nRow);
                     return false;
                 }
 
@@ -674,6 +681,20 @@ namespace J3Main
                 InsertGodoSale(nSaleMst, _nRow);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Puts the order's shipping requests back to packed (3) so the order can be picked up again.
+        /// </summary>
+        private void RestoreRequestStatus(DataRow _nRow)
+        {
+            string sQueryUpd = string.Empty;
+            sQueryUpd = " UPDATE sale_request";
+            sQueryUpd += " SET status=" + 3.ToString();
+            sQueryUpd += string.Format(" WHERE group_no ='{0}'", _nRow["order_id"].ToString().Replace("'", "''"));
+            sQueryUpd += " AND shop_key = " + GMod.ConvertToInt(_nRow["cafe24_key"]).ToString();
+            sQueryUpd += " AND shop_type = 0";
+            GVar.Db.ExecuteNonQuerySilent(sQueryUpd);
         }
 
         /// <summary>
