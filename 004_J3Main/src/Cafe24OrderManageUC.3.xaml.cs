@@ -673,8 +673,9 @@ namespace J3Main
                     ccode = int.Parse(nRow["code"].ToString());
                 }
 
-                // The mapping is inserted even when the user cancels, in which case ccode is -1.
-                InsertCafe24CustMapping(ccode, _nSLRow);
+                // The mapping is inserted only when the user picks a customer.
+                if (ccode != -1)
+                    InsertCafe24CustMapping(ccode, _nSLRow);
 
                 if (_bValid)
                     return null;
@@ -774,7 +775,8 @@ namespace J3Main
                     ccode = int.Parse(nRow["code"].ToString());
                 }
 
-                InsertCafe24CustMapping(ccode, _nSLRow);
+                if (ccode != -1)
+                    InsertCafe24CustMapping(ccode, _nSLRow);
             }
 
             return ccode;
