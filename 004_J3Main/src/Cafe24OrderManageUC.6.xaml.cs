@@ -64,6 +64,9 @@ namespace J3Main {
 		/// <param name="e"></param>
 		private void txtSaleDelivery_KeyDown(object sender, KeyEventArgs e) {
 			if (e.Key == Key.Return && txtSaleDelivery.Text.ToString() != string.Empty) {
+				//매출넘기기
+				SaleOrOrderDelivery(true, txtSaleDelivery.Text.ToString());
+
 				dataGrid1.UnselectAll();
 				txtSaleDelivery.Text = string.Empty;
 			}
@@ -120,8 +123,7 @@ namespace J3Main {
 				, true
 				);
 			inputDialog.Owner = this.Owner;
-			// The dialog is switched to order mode only when this is not a sale; the key handler
-			// always passes false.
+			// The dialog is switched to order mode only when this is not a sale.
 			if (!_bSaleYn) inputDialog.m_bOrdYn = true;
 			// OCODE는 무조건 문서설정 관할사업장으로 바인딩
 			inputDialog.m_iOcode = int.Parse(GVar.ConfigDB.GetValue("카페24관할사업장", "1"));
