@@ -568,22 +568,25 @@ namespace J3Main
                     }
 
                     long lShopKey;
-                    // The shop key of the first deletable order is applied to every deleted order,
-                    // so all selected orders are assumed to share one shop.
-                    if (deletableOrderIds.Count > 0 && long.TryParse(orderRowMap[deletableOrderIds[0]]["cafe24_key"].ToString(), out lShopKey))
+                    // Deletable orders are grouped by their own shop key, and each group is deleted
+                    // with that key.
+                    foreach (var shopGroup in deletableOrderIds.GroupBy(id => orderRowMap[id]["cafe24_key"].ToString()))
                     {
-                        string strIn = string.Join(",", deletableOrderIds.Select(id => "'" + EscapeSql(id) + "'"));
+                        if (!long.TryParse(shopGroup.Key, out lShopKey))
+                            continue;
+
+                        string strIn = string.Join(",", shopGroup.Select(id => "'" + EscapeSql(id) + "'"));
 
                         strQuery = "DELETE FROM sale_request ";
                         strQuery += "WHERE group_no IN (" + strIn + ") ";
                         strQuery += string.Format("AND shop_key = {0} ", lShopKey);
                         strQuery += "AND shop_type = 0";
 
-                        // Any affected row counts every deletable order as deleted; the grid rows
-                        // are not re-read from the database.
+                        // Any affected row counts every order of that shop group as deleted; the
+                        // grid rows are not re-read from the database.
                         if (GVar.Db.ExecuteNonQuerySilent(strQuery) > 0)
                         {
-                            foreach (var orderId in deletableOrderIds)
+                            foreach (var orderId in shopGroup)
                             {
                                 DataRow dr = orderRowMap[orderId];
 
