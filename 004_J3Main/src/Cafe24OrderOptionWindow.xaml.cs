@@ -336,7 +336,7 @@ namespace J3Main
             }
 
             // 뒷부분 활성여부를 저장
-            m_cfgForm.SetValue("카페24_설정잠금", chkSetLock.IsChecked.ToString());
+            m_helper.SaveSettingCheckBox(chkSetLock, string.Concat("카페24_설정잠금_", m_iCafe24_Key));
 
             // 비고 반영
             m_helper.SaveSettingCheckBox(chkRemarks, string.Concat("카페24_주문매출처리시비고입력_", m_iCafe24_Key));
