@@ -595,9 +595,8 @@ namespace J3Main
         private void dockFindSetting_Prod()
         {
             string _sH = m_cfgForm.GetValue("lap_Prod", "90");
-            // Heights are stored as whole pixels. A non-integer value in the saved settings makes
-            // int.Parse throw.
-            lap_Prod.ItemHeight = new GridLength(int.Parse(_sH), GridUnitType.Pixel);
+            // Heights are stored as pixels and may hold a fractional value.
+            lap_Prod.ItemHeight = new GridLength(double.Parse(_sH), GridUnitType.Pixel);
 
             m_ProdH = _sH;
         }
@@ -624,7 +623,7 @@ namespace J3Main
             // The last open height is restored before docking starts or after hiding, so the panel
             // keeps its size.
             if (m_ProdH != "")
-            { lap_Prod.ItemHeight = new GridLength(int.Parse(m_ProdH), GridUnitType.Pixel); }
+            { lap_Prod.ItemHeight = new GridLength(double.Parse(m_ProdH), GridUnitType.Pixel); }
         }
         #endregion
 
@@ -635,7 +634,7 @@ namespace J3Main
         private void dockManager_Prod_DockItemHidden(object sender, DevExpress.Xpf.Docking.Base.ItemEventArgs e)
         {
             if (m_ProdH != "")
-            { lap_Prod.ItemHeight = new GridLength(int.Parse(m_ProdH), GridUnitType.Pixel); }
+            { lap_Prod.ItemHeight = new GridLength(double.Parse(m_ProdH), GridUnitType.Pixel); }
         }
         #endregion
 
@@ -650,7 +649,7 @@ namespace J3Main
             string _sH = string.Empty;
 
             _sH = m_cfgForm.GetValue("lap_MutilProd", "90");
-            lap_MutilProd.ItemHeight = new GridLength(int.Parse(_sH), GridUnitType.Pixel);
+            lap_MutilProd.ItemHeight = new GridLength(double.Parse(_sH), GridUnitType.Pixel);
 
             m_MutilH = _sH;
         }
@@ -673,7 +672,7 @@ namespace J3Main
         private void dockManager_MutilProd_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
         {
             if (m_MutilH != "")
-            { lap_MutilProd.ItemHeight = new GridLength(int.Parse(m_MutilH), GridUnitType.Pixel); }
+            { lap_MutilProd.ItemHeight = new GridLength(double.Parse(m_MutilH), GridUnitType.Pixel); }
         }
         #endregion
 
@@ -684,7 +683,7 @@ namespace J3Main
         private void dockManager_MutilProd_DockItemHidden(object sender, DevExpress.Xpf.Docking.Base.ItemEventArgs e)
         {
             if (m_MutilH != "")
-            { lap_MutilProd.ItemHeight = new GridLength(int.Parse(m_MutilH), GridUnitType.Pixel); }
+            { lap_MutilProd.ItemHeight = new GridLength(double.Parse(m_MutilH), GridUnitType.Pixel); }
         }
         #endregion
                
@@ -699,7 +698,7 @@ namespace J3Main
             string _sH = string.Empty;
 
             _sH = m_cfgForm.GetValue("lap_SellState", "90");
-            lap_SellState.ItemHeight = new GridLength(int.Parse(_sH), GridUnitType.Pixel);
+            lap_SellState.ItemHeight = new GridLength(double.Parse(_sH), GridUnitType.Pixel);
 
             m_SellStateH = _sH;
         }
@@ -722,7 +721,7 @@ namespace J3Main
         private void dockManager_SellState_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
         {
             if (m_SellStateH != "")
-            { lap_SellState.ItemHeight = new GridLength(int.Parse(m_SellStateH), GridUnitType.Pixel); }
+            { lap_SellState.ItemHeight = new GridLength(double.Parse(m_SellStateH), GridUnitType.Pixel); }
         }
         #endregion
 
@@ -733,7 +732,7 @@ namespace J3Main
         private void dockManager_SellState_DockItemHidden(object sender, DevExpress.Xpf.Docking.Base.ItemEventArgs e)
         {
             if (m_SellStateH != "")
-            { lap_SellState.ItemHeight = new GridLength(int.Parse(m_SellStateH), GridUnitType.Pixel); }
+            { lap_SellState.ItemHeight = new GridLength(double.Parse(m_SellStateH), GridUnitType.Pixel); }
         }
         #endregion
         #endregion
@@ -745,7 +744,7 @@ namespace J3Main
         private void dockFindSetting_MainProd()
         {
             string _sH = m_cfgForm.GetValue("lap_MainProd", "90");
-            lap_MainProd.ItemHeight = new GridLength(int.Parse(_sH), GridUnitType.Pixel);
+            lap_MainProd.ItemHeight = new GridLength(double.Parse(_sH), GridUnitType.Pixel);
 
             m_MainProdH = _sH;
         }
@@ -768,7 +767,7 @@ namespace J3Main
         private void dockManager_MainProd_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
         {
             if (m_MainProdH != "")
-            { lap_MainProd.ItemHeight = new GridLength(int.Parse(m_MainProdH), GridUnitType.Pixel); }
+            { lap_MainProd.ItemHeight = new GridLength(double.Parse(m_MainProdH), GridUnitType.Pixel); }
         }
         #endregion
 
@@ -779,7 +778,7 @@ namespace J3Main
         private void dockManager_MainProd_DockItemHidden(object sender, DevExpress.Xpf.Docking.Base.ItemEventArgs e)
         {
             if (m_MainProdH != "")
-            { lap_MainProd.ItemHeight = new GridLength(int.Parse(m_MainProdH), GridUnitType.Pixel); }
+            { lap_MainProd.ItemHeight = new GridLength(double.Parse(m_MainProdH), GridUnitType.Pixel); }
         }
         #endregion
 
