@@ -122,6 +122,10 @@ namespace J3Main
                 // caller and the closing scan see no pending rows.
                 this.m_dtTable?.Clear(); // 데이터 비우기
                 this.m_dtTable?.AcceptChanges(); // 변경 사항 커밋
+                if (this.m_dtTable != null)
+                {
+                    dataGrid1.ItemsSource = this.m_dtTable;
+                }
 
                 this.Close();
                 return;
