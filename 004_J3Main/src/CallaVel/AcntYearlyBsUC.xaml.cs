@@ -227,7 +227,7 @@ namespace CallaVel
             // Items are ints from InitControls, so the unboxing holds while a year is selected.
             int year = (int)cmbYear.SelectedItem;
            
-            RefreshSheet(year, GVar.LoginUser.OfficeCode);
+            if (!RefreshSheet(year, GVar.LoginUser.OfficeCode)) return;
             RefreshSum();
             dataGrid1.View.Focus();
         }
@@ -518,8 +518,8 @@ namespace CallaVel
                         MessageBox.Show(Properties.Resources.Str03985);
                     }
 
-                    // An invalid new row keeps no name, so it stays the blank entry row.
-                    newRow[e.Column.FieldName] = e.OldValue;
+                    // An invalid new row is discarded and replaced by a fresh blank entry row.
+                    RowRejectChanges(newRow, e.RowHandle);
                     return;
                 }
 
@@ -716,6 +716,10 @@ namespace CallaVel
             if (sumLiab != 0)
             {
                 txtTot4.Text = sumLiab.ToString();
+            }
+            else
+            {
+                txtTot4.Text = "";
             }
 
             // 자산총계 - (부채총계 + 자본총계)
