@@ -351,7 +351,7 @@ namespace CallaVel
                 {
                     // The height is recorded only while the panel is visible, so auto-hiding does
                     // not overwrite the remembered height.
-                    this.m_AccountH = e.NewSize.Height.ToString();
+                    this.m_AccountH = ((int)e.NewSize.Height).ToString();
                 }
             }
 
@@ -386,7 +386,7 @@ namespace CallaVel
             {
                 if (!this.lap_Cust.IsHidden)
                 {
-                    this.m_CustH = e.NewSize.Height.ToString();
+                    this.m_CustH = ((int)e.NewSize.Height).ToString();
                 }
             }
 
@@ -549,6 +549,10 @@ namespace CallaVel
                     this.dataGrid_Account.ItemsSource = m_dtTable_Account;
                 }
             }
+            else
+            {
+                this.dataGrid_Account.ItemsSource = null;
+            }
         }
 
         private string GetSqlSelect_Account()
@@ -635,6 +639,10 @@ namespace CallaVel
                     GVar.Db.CreateTablePrimaryKey(m_dtTable_Cust, new string[] { "code" });
                     this.dataGrid_Cust.ItemsSource = m_dtTable_Cust;
                 }
+            }
+            else
+            {
+                this.dataGrid_Cust.ItemsSource = null;
             }
         }
 
@@ -1643,7 +1651,7 @@ namespace CallaVel
             {
                 if (!this.lap_Trans.IsHidden)
                 {
-                    this.m_TransH = e.NewSize.Height.ToString();
+                    this.m_TransH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
