@@ -296,9 +296,9 @@ namespace CallaVel.BaseClasses.BestPos
                 // shorter than 64 characters makes Substring throw, which is caught and leaves -1.
                 key = hanuriitSignData.Substring(13, hanuriitSignData.Length - 13 - 50 - 1);
 
-                byte_key = System.Text.Encoding.ASCII.GetBytes("SIGN_KEY_PLACEHOLDER");
-                byte[] data = System.Text.Encoding.ASCII.GetBytes(key);
-                byte[] path = System.Text.Encoding.ASCII.GetBytes(outSignBmpPath);
+                byte_key = System.Text.Encoding.ASCII.GetBytes("SIGN_KEY_PLACEHOLDER" + "\0");
+                byte[] data = System.Text.Encoding.ASCII.GetBytes(key + "\0");
+                byte[] path = System.Text.Encoding.ASCII.GetBytes(outSignBmpPath + "\0");
 
                 returnValue = VtrDllImport.SMT_SignDECData2(0, ref byte_key[0], ref data[0], ref path[0]);
             }
