@@ -56,11 +56,11 @@ namespace CallaVel.BaseClasses
             // ContentLength must be set before the request stream is opened, and it must equal the
             // byte count written.
             webRequest.ContentLength = msg.Length;
-            using (Stream requestStream = webRequest.GetRequestStream())
-                requestStream.Write(msg, 0, msg.Length);
             string responseText = string.Empty;
             try
             {
+                using (Stream requestStream = webRequest.GetRequestStream())
+                    requestStream.Write(msg, 0, msg.Length);
                 // GetResponse throws a WebException for non-success statuses, so the else branch
                 // below is reached only for other 2xx or 3xx codes.
                 using (HttpWebResponse responses = (HttpWebResponse)webRequest.GetResponse())
@@ -81,7 +81,11 @@ namespace CallaVel.BaseClasses
             catch (WebException we)
             {
                 // we.Response is null for connection or timeout failures. In that case this block
-                // throws a NullReferenceException instead of returning false.
+                // returns false without showing a message.
+                if (we.Response == null)
+                {
+                    return false;
+                }
                 using (var resp = we.Response)
                 {
                     var response = (HttpWebResponse)resp;
