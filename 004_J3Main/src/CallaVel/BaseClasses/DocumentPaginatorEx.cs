@@ -131,7 +131,7 @@ namespace CallaVel.BaseClasses
                                     fontSize,
                                     foreground,
                                     null,
-                                    (TextFormattingMode)(int)dScale
+                                    dScale >= 1 ? TextFormattingMode.Display : TextFormattingMode.Ideal
                                 );
 
                                 if (testFT.Width <= canvasInnerWidth)
@@ -166,7 +166,7 @@ namespace CallaVel.BaseClasses
                                     FlowDirection.LeftToRight,
                                     typeface, fontSize, foreground,
                                     null,
-                                    (TextFormattingMode)(int)dScale
+                                    dScale >= 1 ? TextFormattingMode.Display : TextFormattingMode.Ideal
                                 );
 
                                 double drawX = border.Rect.X;
