@@ -115,7 +115,11 @@ namespace CallaVel.BaseClasses
                             string responseText = readStream.ReadToEnd();
                             if (!string.IsNullOrEmpty(responseText))
                             {
-                                returnValue = JsonConvert.DeserializeObject<T>(responseText, this.jsonSerializerSetting);
+                                try
+                                {
+                                    returnValue = JsonConvert.DeserializeObject<T>(responseText, this.jsonSerializerSetting);
+                                }
+                                catch (JsonException) { }
                             }
                         }
                     }
