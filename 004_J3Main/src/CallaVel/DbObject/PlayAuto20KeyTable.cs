@@ -178,9 +178,8 @@ namespace CallaVel.DbObject
             SQL += " ORDER BY a.code";
 
             FillCombData.FullSql = SQL;
-            // ValueField is "code" but this query selects pt_site_code rather than code, so the
-            // value column must be resolved from elsewhere.
-            FillCombData.ValueField = CODE_FIELD;
+            // ValueField is pt_site_code, the value column this query selects.
+            FillCombData.ValueField = "pt_site_code";
             FillCombData.DisplayField = "name";
 
             return FillCombData;
