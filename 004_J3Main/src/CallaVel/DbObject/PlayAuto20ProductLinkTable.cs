@@ -335,7 +335,7 @@ namespace CallaVel.DbObject
                     if (IsUpdateYn(row))
                     {
                         //? 업데이트
-                        if (!UpdateProductTable(row))
+                        if (!UpdateProductLink(row))
                         {
                             return false;
                         }
@@ -344,6 +344,20 @@ namespace CallaVel.DbObject
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// pt_kcode, pcode 기준으로 연결 코드 업데이트
+        /// </summary>
+        private bool UpdateProductLink(DataRow _dtRow)
+        {
+            StringBuilder sb = new StringBuilder();
+            m_db.UpdateAppendA(sb, _dtRow, "sale_cd");
+            m_db.UpdateAppendA(sb, _dtRow, "sku_cd");
+            m_db.UpdateAppendN(sb, _dtRow, "data_updater");
+            m_db.UpdateAppendN(sb, "data_updated", "NOW()");
+            sb.AppendFormat(" WHERE pt_kcode={0} AND {1}={2}", _dtRow["pt_kcode"], KeyField, _dtRow[KeyField]);
+            return m_db.ExecuteNonQuery("UPDATE playauto20_prod_link SET " + sb.ToString()) > 0;
         }
 
 
