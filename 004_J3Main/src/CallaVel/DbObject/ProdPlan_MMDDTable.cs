@@ -328,7 +328,7 @@ namespace CallaVel.DbObject
 
             if (cachedDictionary == null)
             {
-                sqlCmd = string.Format("SELECT code, name FROM {0}", TABLE_NAME);
+                sqlCmd = "SELECT equip_code AS code, equip_name AS name FROM equip";
                 DataTable dtTable = GVar.Db.GetDataTable(sqlCmd);
                 cachedDictionary = new Dictionary<int, string>();
 
@@ -347,7 +347,7 @@ namespace CallaVel.DbObject
             {
                 if (!cachedDictionary.TryGetValue(int.Parse(_code), out returnValue))
                 {
-                    sqlCmd = string.Format("select name from {0} where code = {1}", TABLE_NAME, _code);
+                    sqlCmd = string.Format("select equip_name from equip where equip_code = {0}", _code);
                     object temp = _db.ExecuteScalarObject(sqlCmd);
                     if (temp != null)
                     {
