@@ -180,14 +180,17 @@ namespace CallaVel.DbObject
                 sEnd_dt = sEnd_dtm.Substring(0, 10);
             }
 
-            // 시작 날짜, 시간 조사.
+            // 시작 날짜, 시간 조사. A start time being entered is kept; otherwise the planned start is used.
             if (_dtRow["start_dt"].ToString() == "")
             {
-                sStart_dt = _dtRow["plan_hour_s"].ToString().Substring(0, 10);
-                sStart_dtm = _dtRow["plan_hour_s"].ToString();
+                if (fieldName != "start_dtm" || sStart_dtm == "")
+                {
+                    sStart_dt = _dtRow["plan_hour_s"].ToString().Substring(0, 10);
+                    sStart_dtm = _dtRow["plan_hour_s"].ToString();
+                }
 
-                m_db.UpdateAppendA(sb, "start_dt", _dtRow["plan_hour_s"].ToString().Substring(0, 10));
-                m_db.UpdateAppendA(sb, "start_dtm", _dtRow["plan_hour_s"].ToString());
+                m_db.UpdateAppendA(sb, "start_dt", sStart_dt);
+                m_db.UpdateAppendA(sb, "start_dtm", sStart_dtm);
                 m_db.UpdateAppendN(sb, "work_state", 1);
 
                 isStartDt = true;
