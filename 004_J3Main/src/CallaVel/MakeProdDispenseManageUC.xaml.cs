@@ -1036,10 +1036,10 @@ namespace CallaVel
                         GMod.ConvertToInt(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["nidx"].ToString())
                         );
 
-                    // ConvertToInt truncates a fractional qty before multiplying. Example: qty 2.5
-                    // at price 100 gives 200, while the query computes 250 for the same row.
-                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"].ToString());
-                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleprice"].ToString());
+                    // The full qty, fractions included, is multiplied, matching the query's
+                    // qty * price for the same row.
+                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"].ToString());
+                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleprice"].ToString());
 
                     // 수량 수정 시 박스/볼/낱개 갱신
                     if (e.Column.FieldName == "qty")
@@ -1090,12 +1090,17 @@ namespace CallaVel
                     prgdlg = new ProgressDialog();
                     prgdlg.Show(this.Owner, Properties.Resources.Str04963, this.m_findedTable.Rows.Count);
                 }
+                bool isSaved = true;
                 while (true)
                 {
                     // The last row is always the one being saved. RecSave's insert calls
                     // AddEmptyRow, which adds a fresh last row for InputProduct to fill on the
                     // next pass.
-                    this.RecSave(m_dtTable.Rows[m_dtTable.Rows.Count - 1]);
+                    if (this.RecSave(m_dtTable.Rows[m_dtTable.Rows.Count - 1]) == false)
+                    {
+                        isSaved = false;
+                        break;
+                    }
 
                     cnt++;
                     // The loop ends after one save per selected product; row 0 was already placed
@@ -1107,7 +1112,7 @@ namespace CallaVel
 
                     nCurListIndex = this.m_dtTable.Rows.Count - 1;
                     int nCurRowHandle = this.dataGrid1.GetRowHandleByListIndex(nCurListIndex);
-                    this.InputProduct(nCurRowHandle, m_findedTable.Rows[cnt], false);
+                    this.InputProduct(nCurListIndex, m_findedTable.Rows[cnt], false);
 
                     if (prgdlg != null)
                     {
@@ -1120,7 +1125,7 @@ namespace CallaVel
                     prgdlg.Close();
                 }
 
-                FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
+                FloatMsg.Show(isSaved ? Properties.Resources.MSG_SAVE_SUCC : Properties.Resources.MSG_SAVE_FAIL, false, 1000);
             }
             else
             {
@@ -1134,9 +1139,8 @@ namespace CallaVel
                 //수정한경우
                 if (RecSave(currentRow))
                 {
-                    // After an update, the price is looked up again without nidx and with the
-                    // edited cell value as the quantity. This is written only for box, piece or
-                    // total qty edits, not bowl.
+                    // After an update, the price is looked up again with nidx and the row's total
+                    // quantity. This is written only for box, piece or total qty edits, not bowl.
                     if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty")
                     {
                         if (e.Value.ToString() != string.Empty)
@@ -1145,11 +1149,12 @@ namespace CallaVel
                             GetBuyPrice(
                                 this.dataGrid1.GetCellValue(e.RowHandle, "pcode").ToString(),
                                 this.dataGrid1.GetCellValue(e.RowHandle, "scode_o").ToString(),
-                                DateTime.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "dealdate").ToString()), double.Parse(e.Value.ToString()));
+                                DateTime.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "dealdate").ToString()), nQty,
+                                GMod.ConvertToInt(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["nidx"].ToString()));
                         }
                     }
-                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"].ToString());
-                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleprice"].ToString());
+                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"].ToString());
+                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleprice"].ToString());
 
                     FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
                 }
@@ -1363,8 +1368,8 @@ namespace CallaVel
             // 박스입수, 볼입수
             currentRow["packqty"] = _prodFindedRow["packqty"];
             currentRow["bowlpackqty"] = _prodFindedRow["bowlpackqty"];
-            currentRow["stockprice"] = GMod.ConvertToInt(currentRow["qty"].ToString()) * GMod.ConvertToDouble(currentRow["price"].ToString());
-            currentRow["saleamount"] = GMod.ConvertToInt(currentRow["qty"].ToString()) * GMod.ConvertToDouble(currentRow["saleprice"].ToString());
+            currentRow["stockprice"] = GMod.ConvertToDouble(currentRow["qty"].ToString()) * GMod.ConvertToDouble(currentRow["price"].ToString());
+            currentRow["saleamount"] = GMod.ConvertToDouble(currentRow["qty"].ToString()) * GMod.ConvertToDouble(currentRow["saleprice"].ToString());
             this.dataGrid1.EndDataUpdate();
 
             return true;
