@@ -364,7 +364,7 @@ namespace J3Main
         }
         else
         {
-          if (!s0.Contains(nrow["midx"].ToString()))
+          if (!("," + s0 + ",").Contains("," + nrow["midx"].ToString() + ","))
           {
             s0 = s0 + "," + nrow["midx"].ToString();
           }
@@ -433,7 +433,7 @@ namespace J3Main
 
       foreach (DataRow nrow in this.m_dtTableDet.Rows)
       {
-        s0 = nrow["midx"].ToString();
+        s0 = s0 == "" ? nrow["midx"].ToString() : s0 + "," + nrow["midx"].ToString();
       }
       if (s0 == "")
       {
@@ -641,7 +641,7 @@ namespace J3Main
         }
         else
         {
-          if (!s0.Contains(nrow["midx"].ToString()))
+          if (!("," + s0 + ",").Contains("," + nrow["midx"].ToString() + ","))
           {
             s0 = s0 + "," + nrow["midx"].ToString();
           }
@@ -709,7 +709,7 @@ namespace J3Main
       DataTable dt;
       foreach (DataRow nrow in this.m_dtTableDet.Rows)
       {
-        s0 = nrow["midx"].ToString();
+        s0 = s0 == "" ? nrow["midx"].ToString() : s0 + "," + nrow["midx"].ToString();
       }
       if (s0 == "")
       {
