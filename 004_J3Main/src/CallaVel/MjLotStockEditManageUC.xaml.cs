@@ -649,6 +649,10 @@ namespace CallaVel
             }
             if (dtResult.Rows.Count == 0)
             {
+                foreach (DataRow dr in m_dtTable.Rows)
+                {
+                    dr["dif_qty"] = double.Parse(dr["cur_qty"].ToString()) - double.Parse(dr["exp_qty"].ToString());
+                }
                 return;
             }
 
@@ -1317,7 +1321,7 @@ namespace CallaVel
             string sInx = string.Empty;
             #region A. Check
 
-            if (m_dtTable_Exp.Rows.Count <= 1)
+            if (m_dtTable_Exp == null || m_dtTable_Exp.Rows.Count <= 1)
             {
                 return 0;
             }
