@@ -558,15 +558,15 @@ namespace CallaVel
                     return false;
                 }
 
-                var Conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                Conn.Open();
-
-                var Comm = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue + "]", Conn);
-                var Adapt = new OleDbDataAdapter();
-                Adapt.SelectCommand = Comm;
-
                 var dt = new DataTable();
-                Adapt.Fill(dt);
+                using (var Conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                using (var Comm = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue + "]", Conn))
+                using (var Adapt = new OleDbDataAdapter())
+                {
+                    Conn.Open();
+                    Adapt.SelectCommand = Comm;
+                    Adapt.Fill(dt);
+                }
 
                 dataGridExcel.ItemsSource = dt;
                 RefreshDataCount();
@@ -1017,14 +1017,14 @@ namespace CallaVel
                     iCol = 0;
                 }
 
-                // The row is compared as one-based against the visible count, then converted to a
-                // zero-based handle below.
-                if (iRow > dataGridExcel.VisibleRowCount || iCol > dataGridExcel.Columns.Count)
+                // The row is the zero-based handle that was logged, compared against the visible
+                // count and used directly below.
+                if (iRow >= dataGridExcel.VisibleRowCount || iCol > dataGridExcel.Columns.Count)
                 {
                     return;
                 }
 
-                dataGridExcel.View.FocusedRowHandle = Convert.ToInt32(iRow - 1);
+                dataGridExcel.View.FocusedRowHandle = Convert.ToInt32(iRow);
                 dataGridExcel.CurrentColumn = dataGridExcel.Columns[iCol];
             }
             catch (Exception ex)
@@ -1219,8 +1219,8 @@ namespace CallaVel
                         {
                             IsValid = false;
                             // The logged row is zero-based while the range the user enters is
-                            // one-based, so ExcelCellSelection subtracts one more when it jumps
-                            // back to the row.
+                            // one-based, so ExcelCellSelection uses it directly as the row handle
+                            // when it jumps back to the row.
                             AddLog(ImportErrorType.GAP, iRow, dr["invoice_key"].ToString());
                         }
                         else
@@ -1566,6 +1566,9 @@ namespace CallaVel
                                 continue;
                             }
 
+                            try
+                            {
+
                             iOmCode = int.Parse(drs[i]["omcode"].ToString());
                             iOmKey = int.Parse(drs[i]["omkey"].ToString());
                             // Unlike the check pass, code is compared here without quotes. Both
@@ -1619,6 +1622,12 @@ namespace CallaVel
                                         sCompleteCount += 1;
                                     }
                                     break;
+                            }
+                            }
+                            catch (Exception ex)
+                            {
+                                IsValid = false;
+                                AddLog(ImportErrorType.TRANS, iRow, (MjComboBox)null, ex.Message);
                             }
                         }
                     }
