@@ -333,10 +333,9 @@ namespace CallaVel
                 for (int r = 0; r < rowCount; r++)
                 {
                     int pcode = GMod.ConvertToInt(dt2.Rows[r]["pcode"]);      //합포상품 pcode
-                    // Consignee and address values are put inside quotes without escaping. A value
-                    // containing a quote makes Select throw, and the empty catch block then ends
-                    // the loop, leaving copyData only partly filled.
-                    filter = string.Format("pcode='{0}' AND consignee='{1}' AND con_addr='{2}'", pcode, dt2.Rows[r]["consignee"], dt2.Rows[r]["con_addr"]);
+                    // Consignee and address values have their quotes doubled before they are put
+                    // inside the filter, so Select reads them as plain text.
+                    filter = string.Format("pcode='{0}' AND consignee='{1}' AND con_addr='{2}'", pcode, EscapeFilterValue(dt2.Rows[r]["consignee"]), EscapeFilterValue(dt2.Rows[r]["con_addr"]));
                     foundRows = dt2.Select(filter);
 
                     if (foundRows.Length > 0)
@@ -382,7 +381,7 @@ namespace CallaVel
                                         // consignee, or a plain row for the same product, stops a
                                         // second row from being added, so quantities are never
                                         // summed.
-                                        filter = string.Format("pcode='{0}' AND consignee_addr_m='{1}' AND consignee_addr_d='{2}'", row["pcode"], row["consignee_addr_m"], row["consignee_addr_d"]);
+                                        filter = string.Format("pcode='{0}' AND consignee_addr_m='{1}' AND consignee_addr_d='{2}'", row["pcode"], EscapeFilterValue(row["consignee_addr_m"]), EscapeFilterValue(row["consignee_addr_d"]));
                                         DataRow[] dr1 = copyData.Select(filter);
 
                                         if (dr1.Length == 0)
@@ -397,9 +396,15 @@ namespace CallaVel
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MsgBox.ShowInformation(ex.Message);
             }
+        }
+
+        private static string EscapeFilterValue(object value)
+        {
+            return Convert.ToString(value).Replace("'", "''");
         }
     }
 }
