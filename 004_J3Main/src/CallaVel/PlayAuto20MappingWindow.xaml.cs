@@ -532,6 +532,7 @@ namespace CallaVel
             _sSql += " WHERE pt_kcode = " + row_prod["pt_kcode"].ToString();                        // 플레이오토 고유번호
             _sSql += " and pcode = " + row_prod["pt_pcode"].ToString();
             _sSql += " and pt_prod_no = '" + GVar.Db.AddSlashes(row_prod["pt_prod_no"].ToString()) + "'";
+            _sSql += " and pt_sku_cd = '" + GVar.Db.AddSlashes(row_prod["pt_sku_cd"].ToString()) + "'";
             if(row_prod["pt_prod_no"].ToString() == string.Empty)
             {
                 _sSql += " and pt_prod_name = '" + GVar.Db.AddSlashes(row_prod["pt_prod_name"].ToString()) + "'";
