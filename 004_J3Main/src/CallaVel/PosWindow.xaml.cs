@@ -155,7 +155,7 @@ namespace J3Main
         /// </summary>
         private void btnDCPct_M_Piece_Click(object sender, RoutedEventArgs e)
         {
-            if (GVar.ConfigDB.AddonBundleDisCount)
+            if (GVar.ConfigDB.AddonBundleDisCount && m_dtTableDet != null && m_dtTableDet.Rows.Count > 0)
             {
                 DataRow dr = m_dtTableDet.Rows[dataGrid.GetListIndexByRowHandle(dataGrid.View.FocusedRowHandle)];
                 //행사단품 확인
@@ -180,7 +180,7 @@ namespace J3Main
         /// </summary>
         private void btnDCPct_P_Piece_Click(object sender, RoutedEventArgs e)
         {
-            if (GVar.ConfigDB.AddonBundleDisCount)
+            if (GVar.ConfigDB.AddonBundleDisCount && m_dtTableDet != null && m_dtTableDet.Rows.Count > 0)
             {
                 DataRow dr = m_dtTableDet.Rows[dataGrid.GetListIndexByRowHandle(dataGrid.View.FocusedRowHandle)];
                 //행사단품 확인
@@ -208,7 +208,7 @@ namespace J3Main
         // 할인액 수정 버튼을 클릭했을 때 
         private void btnPriceCng_Click(object sender, RoutedEventArgs e)
         {
-            if (GVar.ConfigDB.AddonBundleDisCount)
+            if (GVar.ConfigDB.AddonBundleDisCount && m_dtTableDet != null && m_dtTableDet.Rows.Count > 0)
             {
                 DataRow dr = m_dtTableDet.Rows[dataGrid.GetListIndexByRowHandle(dataGrid.View.FocusedRowHandle)];
                 //행사단품 확인
@@ -511,7 +511,7 @@ namespace J3Main
             {
                 // In split-price mode the entered value is treated as the line total and divided
                 // by the absolute quantity. For example, 3000 over qty 3 gives 1000. With qty 0,
-                // sEdit stays empty.
+                // the entered value is used as the unit price.
                 if (m_bSplitPrice == true)
                 {
                     dblQuantity = Math.Abs((double)dr["qty"]);
@@ -519,6 +519,10 @@ namespace J3Main
                     {
                         sEdit = (double.Parse(sValue) / dblQuantity).ToString();	//입력단가
                         txtInput.Text = sEdit;
+                    }
+                    else
+                    {
+                        sEdit = sValue;
                     }
                 }
                 else
