@@ -207,7 +207,7 @@ namespace J3Main {
                     sqlStr += " AND p.name LIKE '" + fbProduct.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";      /// 상품명 검색
                 }
 
-                if (cmbProductCategory.SelectedIndex > 0) {
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0) {
                     sqlStr += " AND pc.code2 LIKE '" + this.cmbProductCategory.SelectedValue?.ToString() + "%'";  /// 상품분류명 검색
                 }
             }
@@ -317,7 +317,7 @@ namespace J3Main {
                     sqlStr += " AND p.name LIKE '" + fbProduct.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";      /// 상품명 검색
                 }
 
-                if (cmbProductCategory.SelectedIndex > 0) {
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0) {
                     sqlStr += " AND pc.code2 LIKE '" + this.cmbProductCategory.SelectedValue?.ToString() + "%'";  /// 상품분류명 검색
                 }
             }
