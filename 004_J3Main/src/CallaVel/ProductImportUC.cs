@@ -87,7 +87,7 @@ namespace J3Main
             // count of exactly one is treated as "only the default exists".
             query = "select code from product_category where lv = 2 order by code asc";
             System.Data.DataTable dt = GVar.Db.GetDataTable(query, true, false);
-            if (dt_Temp.Rows.Count > 0)
+            if (dt_Temp.Rows.Count > 0 && dt_Temp.Rows[0]["code"].ToString() != "")
             {
                 bDouble = true;
                 iValue_Cate3 = int.Parse(dt_Temp.Rows[0]["code"].ToString());
@@ -763,6 +763,7 @@ namespace J3Main
                             {
                                 // More than one level-0 category with this name is treated as
                                 // ambiguous, and the loop stops.
+                                drCategory1_Search = dtCategory1_Search.Rows[0];
                                 result = false;
                                 AddLog(string.Format(CallaVel.Properties.Resources.Str05898, drCategory1_Search["name"].ToString(), dataGridExcel.GetCellValue(RowIndex, dataGridExcel.Columns[cmbProd_cate_name1.SelectedIndex]).ToString()));
                                 break;
