@@ -452,7 +452,7 @@ namespace J3Main
                     // On write-back the picked Color is stored into color_code through the grid,
                     // so the packed column and the displayed swatch come from one value.
                     int _rowhandle = dataGrid1.GetRowHandleByListIndex(e.ListSourceRowIndex);
-                    dataGrid1.SetCellValue(_rowhandle, "color_code", e.Value);
+                    dataGrid1.SetCellValue(_rowhandle, "color_code", ToPackedColor(e.Value));
                 }
             }
             else if (e.Column.Name.Contains("pic"))
@@ -530,9 +530,16 @@ namespace J3Main
                 else
                 {
                     int _rowhandle = dataGrid1.GetRowHandleByListIndex(e.ListSourceRowIndex);
-                    dataGrid1.SetCellValue(_rowhandle, "cst_mix_color", e.Value);
+                    dataGrid1.SetCellValue(_rowhandle, "cst_mix_color", ToPackedColor(e.Value));
                 }
             }
+        }
+        private static object ToPackedColor(object value)
+        {
+            if (!(value is Color))
+                return value;
+            Color _c = (Color)value;
+            return BitConverter.ToInt32(new byte[] { _c.A, _c.R, _c.G, _c.B }, 0);
         }
         #region ==================== 입력 양식 ====================
 
