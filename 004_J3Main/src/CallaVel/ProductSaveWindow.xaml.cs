@@ -654,8 +654,17 @@ namespace J3Main
             if (!Keyboard.IsKeyDown(Key.Return) && !dataGrid_Equip.IsEnterKeyPressed)
                 return;
 
-            if (!IsTabStopColumn(e.NewColumn.FieldName))
+            if (!IsTabStopColumn_Equip(e.NewColumn.FieldName))
                 tableView_Equip.MoveNextCell();
+        }
+
+        private bool IsTabStopColumn_Equip(string _fieldName)
+        {
+            if (dataGrid_Equip.Columns[_fieldName] == null)
+                return false;
+
+            return (DevExpress.Utils.DefaultBoolean)dataGrid_Equip.Columns[_fieldName].GetValue(DevExpress.Xpf.Grid.GridColumn.AllowEditingProperty)
+                  != DevExpress.Utils.DefaultBoolean.True;
         }
 
         private void ButtonInfo_Click(object sender, RoutedEventArgs e)
@@ -669,9 +678,8 @@ namespace J3Main
             int selRow = dataGrid_Equip.View.FocusedRowHandle;
             DataRow dtRow = m_dtTable_Product_Equip.Rows[selRow];
 
-            // The blank entry row has code -1 only in add-new mode; in other modes it carries the
-            // product code, so this test does not skip it there.
-            if (dtRow["code"].ToString() == "-1")
+            // The blank entry row has equip_code -1 in every mode, so it cannot be deleted.
+            if (dtRow["equip_code"].ToString() == "-1")
                 return;
 
             if (MessageBox.Show(CallaVel.Properties.Resources.Str05946, "설비삭제",
