@@ -96,6 +96,7 @@ namespace CallaVel
 
         private bool m_bNoteAutoSave = true;
         private bool m_bDealTypeChangeYn = false;
+        private bool m_bDeleteRowSuccYn = false;
         private bool m_bNoCancelMsgYn = false;
         private bool m_bShowPopupOnPast = false;
         private IConfigManager m_cfgSetting;
@@ -1158,6 +1159,9 @@ namespace CallaVel
                 }
             }
 
+            this.m_fOldAmount = GMod.ConvertToDouble(dr["amount"].ToString());
+            this.m_fOldFee = GMod.ConvertToDouble(dr["fee"].ToString());
+
             FindDealTotalByDealNum();
 
             return true;
@@ -1430,6 +1434,14 @@ namespace CallaVel
                 return;
             }
 
+            // The bill-note duplicate check runs after validation, so the user is asked only about
+            // an otherwise valid record.
+            if (Save_YN(this.fbBNote.Code.ToString()) == false)
+            {
+                this.m_dtTable = this.m_dtTable_Copy.Copy();
+                return;
+            }
+
             if (m_saveMode == SaveMode.EDIT)
             {
                 m_dbObject.WriteLog(m_dtTable, m_BizMode, 0, -1);
@@ -1441,15 +1453,13 @@ namespace CallaVel
                 {
                     this.m_bDealTypeChangeYn = true;
                     DeleteRow();
+                    if (this.m_bDeleteRowSuccYn == false)
+                    {
+                        this.m_bDealTypeChangeYn = false;
+                        m_dtTable = m_dtTable_Copy.Copy();
+                        return;
+                    }
                 }
-            }
-
-            // The bill-note duplicate check runs after validation, so the user is asked only about
-            // an otherwise valid record.
-            if (Save_YN(this.fbBNote.Code.ToString()) == false)
-            {
-                this.m_dtTable = this.m_dtTable_Copy.Copy();
-                return;
             }
 
             bool bSucc = false;
@@ -1479,12 +1489,14 @@ namespace CallaVel
             }
             if (bSucc == false)
             {
+                this.m_bDealTypeChangeYn = false;
                 m_dtTable = m_dtTable_Copy.Copy();
                 MessageBox.Show(Properties.Resources.MSG_SAVE_FAIL);
                 return;
             }
 
             Save_After();
+            this.m_bDealTypeChangeYn = false;
 
             if (GVar.Db.DbUser == "zendatro" || GVar.Db.DbUser == "jalrotor")
             {
@@ -1675,7 +1687,8 @@ namespace CallaVel
                 // back and their points get the old point change back.
                 if (m_ccode != this.fbCustomers.Code)
                 {
-                    if (m_Total != 0)
+                    // After a payment-type change, DeleteRow has already given the old total back.
+                    if (m_Total != 0 && m_bDealTypeChangeYn == false)
                     {
                         if (Before_Customers_Update() == false)
                         {
@@ -1800,6 +1813,8 @@ namespace CallaVel
                         // before a new one is added from the current values.
                         mModso.AutoCRCardRecvDel(int.Parse(Nidx), this.m_fOldAmount, this.m_fOldFee);
                         mModso.AutoCRCardRecvAddNew(int.Parse(Nidx), this.dtpPaydate.DateTime, double.Parse(this.txtAmount.Text), double.Parse(this.txtChargeCard.Text), this.fbCRCard.Code, this.fbCRCard.Text);
+                        this.m_fOldAmount = double.Parse(this.txtAmount.Text);
+                        this.m_fOldFee = double.Parse(this.txtChargeCard.Text);
                     }
                 }
             }
@@ -3808,6 +3823,11 @@ namespace CallaVel
                 {
                     this.m_bDealTypeChangeYn = true;
                     DeleteRow();
+                    if (this.m_bDeleteRowSuccYn == false)
+                    {
+                        this.m_bDealTypeChangeYn = false;
+                        return;
+                    }
                 }
             }
 
@@ -3825,15 +3845,20 @@ namespace CallaVel
                      */
                     if (m_dtTable.Rows[0]["dealtype", DataRowVersion.Original].ToString() != m_dtTable.Rows[0]["dealtype", DataRowVersion.Current].ToString())
                     {
+                        string l_sOldNidx = this.Nidx;
                         bSucc = DbInsert();
 
                         m_dbObject.UpdateDeatype(m_dtTable.Rows[0], m_BizMode);
 
                         if (m_dtTable_Complex != null)
                         {
-                            // A payment-type change gave the record a new nidx, so the selected
-                            // grid row takes the new key.
-                            m_dtTable_Complex.Rows[this.dataGrid1.GetSelectedRowHandles()[0]]["nidx"] = m_dtTable.Rows[0]["nidx"];
+                            // A payment-type change gave the record a new nidx, so the grid row
+                            // holding the old key takes the new key.
+                            DataRow[] l_drComplex = m_dtTable_Complex.Select("nidx = " + int.Parse(l_sOldNidx).ToString());
+                            if (l_drComplex.Length > 0)
+                            {
+                                l_drComplex[0]["nidx"] = m_dtTable.Rows[0]["nidx"];
+                            }
                         }
                     }
                     else
@@ -3844,6 +3869,7 @@ namespace CallaVel
             }
             if (bSucc == false)
             {
+                this.m_bDealTypeChangeYn = false;
                 MessageBox.Show(Properties.Resources.MSG_SAVE_FAIL);
                 return;
             }
@@ -3851,6 +3877,7 @@ namespace CallaVel
             this.m_bComplexChangeYn = true;
 
             Save_After();
+            this.m_bDealTypeChangeYn = false;
 
             ComplexNumCreate();
 
@@ -4670,6 +4697,7 @@ namespace CallaVel
         private void DeleteRow()
         {
             bool bSucc = false;
+            this.m_bDeleteRowSuccYn = false;
 
             string _nidx;
             string _ccode;
@@ -4714,12 +4742,12 @@ namespace CallaVel
             }
 
             _nidx = string.Format("{0}", m_dtTable.Rows[0]["nidx"].ToString());
-            _ccode = string.Format("{0}", m_dtTable.Rows[0]["ccode"].ToString());
-            _ptotal = string.Format("{0}", m_dtTable.Rows[0]["total"].ToString());
+            _ccode = string.Format("{0}", m_dtTable.Rows[0]["ccode", DataRowVersion.Original].ToString());
+            _ptotal = string.Format("{0}", m_dtTable.Rows[0]["total", DataRowVersion.Original].ToString());
             _dealtype = string.Format("{0}", m_dtTable.Rows[0]["dealtype", DataRowVersion.Original].ToString());
             _billnote = string.Format("{0}", m_dtTable.Rows[0]["billnote_code", DataRowVersion.Original].ToString());
-            _savepoint = string.Format("{0}", m_dtTable.Rows[0]["savepoint"].ToString());
-            _usepoint = string.Format("{0}", m_dtTable.Rows[0]["usepoint"].ToString());
+            _savepoint = string.Format("{0}", m_dtTable.Rows[0]["savepoint", DataRowVersion.Original].ToString());
+            _usepoint = string.Format("{0}", m_dtTable.Rows[0]["usepoint", DataRowVersion.Original].ToString());
             _b_logcode = string.Format("{0}", m_dtTable.Rows[0]["b_logcode"].ToString());
 
             if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
@@ -4736,6 +4764,7 @@ namespace CallaVel
                 bSucc = true;
             }
 
+            this.m_bDeleteRowSuccYn = bSucc;
             if (bSucc == true)
             {
                 if (GVar.ConfigDB.AddonCardBuyReport)
