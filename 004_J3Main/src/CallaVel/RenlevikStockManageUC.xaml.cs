@@ -709,7 +709,7 @@ FROM udi_stock AS a";
                     end = udi.IndexOf("(", start + 1, (udi.Length - (start + 1)));
                     if (end != -1)
                     {
-                        string temp = udi.Substring(start, udi.Length - end + 3);
+                        string temp = udi.Substring(start, end - start);
                         udi = udi.Replace(temp, temp + "<GS>");
                     }
                 }
@@ -719,7 +719,7 @@ FROM udi_stock AS a";
                     end = udi.IndexOf("(", start + 1, (udi.Length - (start + 1)));
                     if (end != -1)
                     {
-                        string temp = udi.Substring(start, udi.Length - end + 3);
+                        string temp = udi.Substring(start, end - start);
                         udi = udi.Replace(temp, temp + "<GS>");
                     }
                 }
@@ -730,10 +730,10 @@ FROM udi_stock AS a";
             udi = udi.Replace("(", "");
             udi = udi.Replace(")", "");
 
-            // Codes longer than 26 characters that start with "01" carry the 2-digit AI plus a
+            // Codes of at least 16 characters that start with "01" carry the 2-digit AI plus a
             // 14-digit identifier, so the first 16 characters are skipped. Shorter input is parsed
             // from its start.
-            if (udi.Length > 26)
+            if (udi.Length >= 16)
             {
                 if (udi.Substring(0, 2) != "01")
                 {
