@@ -359,7 +359,7 @@ namespace CallaVel
                 // The shop-name filter runs in memory on the loaded table, which already includes
                 // the unmapped shops added by MallSyncGrid, so it matches mapped and unmapped
                 // shops alike. Quotes are doubled to fit DataTable.Select syntax.
-                DataRow[] dr = m_dtTable_Mall.Select(string.Format(" mall_name LIKE '%{0}%'", txtMall.Text.Replace("'", "''")), "mall_id");
+                DataRow[] dr = m_dtTable_Mall.Select(string.Format(" mall_name LIKE '%{0}%'", EscapeLikeFilter(txtMall.Text)), "mall_id");
 
                 if (dr.Length > 0)
                 {
@@ -1614,6 +1614,24 @@ namespace CallaVel
             // closing quote in MySQL-style string literals. Null becomes an empty string.
             string sValue = (_value == null) ? string.Empty : _value.ToString();
             return sValue.Replace("\\", "\\\\").Replace("'", "''");
+        }
+
+        /// <summary>
+        /// DataTable.Select LIKE 값 이스케이프
+        /// </summary>
+        private static string EscapeLikeFilter(string _value)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (char c in _value)
+            {
+                if (c == '*' || c == '%' || c == '[' || c == ']')
+                    sb.Append('[').Append(c).Append(']');
+                else if (c == '\'')
+                    sb.Append("''");
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
     }
 }
