@@ -1318,13 +1318,18 @@ namespace CallaVel
 
             String sTempBcode = ds.Rows[0]["bcode"].ToString();
 
-            // The check digit is appended only when the query yields exactly 12 digits; in every
-            // other case sBcode stays empty, including when auto-length is not 13 or the
-            // check-digit option is off, so the non-check-digit queries never feed the returned
-            // barcode.
-            if (bBcodeChkDgt == true && sTempBcode.Length == 12)
+            // With auto-length 13 and the check-digit option on, the check digit is appended only
+            // when the query yields exactly 12 digits; otherwise the queried value is returned as is.
+            if (GVar.ConfigDB.OptBarcodeAutoLen == 13 && bBcodeChkDgt == true)
             {
-                sBcode = Make_BarCodeChkDigit(sTempBcode);
+                if (sTempBcode.Length == 12)
+                {
+                    sBcode = Make_BarCodeChkDigit(sTempBcode);
+                }
+            }
+            else
+            {
+                sBcode = sTempBcode;
             }
 
             return sBcode;
@@ -1909,9 +1914,8 @@ namespace CallaVel
             if (dataGrid.View.FocusedRowHandle < 0)
                 return;
 
-            // The row handle is used directly as a list index, which holds only while the grid is
-            // unsorted and unfiltered.
-            DataRow dr = m_dtTable_ProductSet.Rows[dataGrid.View.FocusedRowHandle];
+            // The row handle is converted to a list index so sorting and filtering do not matter.
+            DataRow dr = m_dtTable_ProductSet.Rows[dataGrid.GetListIndexByRowHandle(dataGrid.View.FocusedRowHandle)];
 
             if (dr["product_id"].ToString() == "")
             {
