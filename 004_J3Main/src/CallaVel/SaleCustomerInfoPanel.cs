@@ -468,7 +468,14 @@ namespace CallaVel
 		private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
 		{
 			// The link target is bound to the access-path text and opened by the shell.
-			Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+			if (e.Uri != null && e.Uri.IsAbsoluteUri && (e.Uri.Scheme == Uri.UriSchemeHttp || e.Uri.Scheme == Uri.UriSchemeHttps))
+			{
+				Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+			}
+			else
+			{
+				MessageBox.Show("유효한 url주소가 아닙니다.", "확인");
+			}
 			e.Handled = true;
 		}
 		#endregion
