@@ -811,8 +811,8 @@ namespace J3Main
         #region << 웹링크 작업지시서 [문서출력] 버튼 처리 >>
         private void btnWeblinkRegPrint_Click(object sender, RoutedEventArgs e)
         {
-            // Web-link printing is refused in sales mode and only runs for other business modes.
-            if (m_bizMode == BizMode.SALE)
+            // Web-link printing only runs in sales mode and is refused for other business modes.
+            if (m_bizMode != BizMode.SALE)
                 return;
 
             #region << 출력권한 체크 >>
