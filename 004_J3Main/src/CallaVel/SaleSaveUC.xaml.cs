@@ -229,9 +229,9 @@ namespace J3Main
                         {
                             this.m_isChangeSerial = true;
                         }
-                        // The row's position in the table is passed as the grid row index, and the
+                        // The row's position in the table is turned into its grid row handle, and the
                         // confirmed total is written back into the quantity cell through the grid.
-                        int RowIndex = this.m_dtTableDet.Rows.IndexOf(dtRow);
+                        int RowIndex = this.dataGrid1.GetRowHandleByListIndex(this.m_dtTableDet.Rows.IndexOf(dtRow));
                         this.dataGrid1.SetCellValue(RowIndex, this.col_qty, total);
                     }
                     else
@@ -362,7 +362,7 @@ namespace J3Main
                         {
                             this.m_isChangeSerial = true;
                         }
-                        int nRowidex = this.m_dtTableDet.Rows.IndexOf(dtRow);
+                        int nRowidex = this.dataGrid1.GetRowHandleByListIndex(this.m_dtTableDet.Rows.IndexOf(dtRow));
                         this.dataGrid1.SetCellValue(nRowidex, this.col_qty, total);
                     }
                     else
