@@ -185,7 +185,7 @@ namespace J3Main
                                 m_isChangeSerial = true;
                             }
 
-                            int rowIndex = m_dtTableDet.Rows.IndexOf(dtRow);
+                            int rowIndex = dataGrid1.GetRowHandleByListIndex(m_dtTableDet.Rows.IndexOf(dtRow));
                             // The quantity is written through the grid rather than the row, so the
                             // grid's cell-change handling runs for the count the dialog returned.
                             dataGrid1.SetCellValue(rowIndex, col_qty, savequaty);
@@ -304,7 +304,7 @@ namespace J3Main
                                     m_isChangeSerial = true;
                                 }
 
-                                int rowIndex = m_dtTableDet.Rows.IndexOf(dtRow);
+                                int rowIndex = dataGrid1.GetRowHandleByListIndex(m_dtTableDet.Rows.IndexOf(dtRow));
                                 dataGrid1.SetCellValue(rowIndex, col_qty, savequaty);
 
                                 if (ucSerialInfo.Visibility == Visibility.Visible)
@@ -480,7 +480,7 @@ namespace J3Main
                             m_isChangeSerial = true;
                         }
 
-                        int rowIndex = m_dtTableDet.Rows.IndexOf(dtRow);
+                        int rowIndex = dataGrid1.GetRowHandleByListIndex(m_dtTableDet.Rows.IndexOf(dtRow));
                         dataGrid1.SetCellValue(rowIndex, col_qty, savequaty);
                     }
                     else
