@@ -311,6 +311,10 @@ namespace CallaVel
                     }
                     cnt = cnt + 1;
                 }
+                if (transactionOk == false)
+                {
+                    break;
+                }
             }
 
             if (transactionOk == false)
