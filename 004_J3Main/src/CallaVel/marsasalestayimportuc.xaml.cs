@@ -271,8 +271,14 @@ namespace J3Main
                 // Dashes are removed from the zip, so "123-45" is stored as "12345".
                 mk_delzip = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbMk_delzip_24.SelectedIndex]).ToString().Replace("-", ""); //우편번호
                 mk_deladdr = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbMk_deladdr_24.SelectedIndex]).ToString(); //배송지주소
-                mk_delmsg = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbMk_delmsg_24.SelectedIndex]).ToString(); //배송메시지
-                mk_siteordno = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbMk_siteordno_24.SelectedIndex]).ToString(); //사이트주문번호 
+                if (this.cmbMk_delmsg_24.SelectedIndex > 0)
+                {
+                    mk_delmsg = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbMk_delmsg_24.SelectedIndex]).ToString(); //배송메시지
+                }
+                if (this.cmbMk_siteordno_24.SelectedIndex > 0)
+                {
+                    mk_siteordno = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbMk_siteordno_24.SelectedIndex]).ToString(); //사이트주문번호 
+                }
 
 
                 #region..
