@@ -149,7 +149,7 @@ namespace J3Main
             if (DialogResult != true)
             {
                 // 저장되지 않고 종료하려 할 경우.
-                if (AssignData() && m_dtTable.Rows[0].RowState == DataRowState.Modified)
+                if (m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData() && m_dtTable.Rows[0].RowState == DataRowState.Modified)
                     if (MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011) 
                         == MessageBoxResult.No)
                     {
@@ -303,6 +303,9 @@ namespace J3Main
 
             m_dtTable = GVar.Db.GetDataTable(qry, true, false);
             if (m_dtTable == null)
+            { return false; }
+
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
             { return false; }
 
             return true;
