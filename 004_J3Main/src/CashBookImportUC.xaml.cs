@@ -163,7 +163,10 @@ namespace J3Main
                     // 담당사무소 사용 안 하는 옵션이면
                     FillComboBoxUtil.Fill(cmbOffice, DB.OfficesTable.GetFillComboBoxData(false, 0, string.Empty), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
                 }
-                cmbOffice.SelectedIndex = 0;
+                if (cmbOffice.SelectedIndex < 0)
+                {
+                    cmbOffice.SelectedIndex = 0;
+                }
 
                 // Subname data depends on the selected office, so it is loaded after the office
                 // combo is filled.
@@ -1462,16 +1465,18 @@ namespace J3Main
                 }
 
                 // dataGrid 초기화
-                System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                conn.Open();
-
-                System.Data.OleDb.OleDbCommand excelCmd = new System.Data.OleDb.OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
-
-                System.Data.OleDb.OleDbDataAdapter dataAdapter = new System.Data.OleDb.OleDbDataAdapter();
-                dataAdapter.SelectCommand = excelCmd;
-
                 DataTable dt = new DataTable();
-                dataAdapter.Fill(dt);
+                using (System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    conn.Open();
+
+                    System.Data.OleDb.OleDbCommand excelCmd = new System.Data.OleDb.OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
+
+                    System.Data.OleDb.OleDbDataAdapter dataAdapter = new System.Data.OleDb.OleDbDataAdapter();
+                    dataAdapter.SelectCommand = excelCmd;
+
+                    dataAdapter.Fill(dt);
+                }
 
                 // 엑셀에서 불러 올 시 공백 셀이 하나라도 있으면 faia.excel.data.dll 만 설치하면 datagrid 에 공백으로 자동 채워져서 공백 컬럼 제거함
                 EmptyColumnDel(dt);
