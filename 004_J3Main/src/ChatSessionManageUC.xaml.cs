@@ -583,9 +583,12 @@ namespace J3Main
                         // The selection may have changed or been cleared while the query ran. Rows
                         // are appended only if the view still belongs to the polled session.
                         if (m_messageItems == null || m_currentSessionMidx != sessionMidx) return;
+                        // Another poll may already have appended these rows from the same mark.
+                        int seenMidx = m_lastMessageMidx;
                         foreach (DataRow row in dtNew.Rows)
                         {
                             int midx = row["midx"] != DBNull.Value ? GMod.ConvertToInt(row["midx"]) : 0;
+                            if (midx <= seenMidx) continue;
                             m_messageItems.Add(new cv<string, string, string, string, string, DateTime>
                             {
                                 Col_Vh = "0",
@@ -1174,7 +1177,7 @@ namespace J3Main
             // The Source binding turns the Col_01 text into a BitmapImage. Its UriSource holds the
             // address that is opened.
             string url = (bitmap != null && bitmap.UriSource != null) ? bitmap.UriSource.ToString() : null;
-            if (!string.IsNullOrEmpty(url)) Process.Start(url);
+            if (!string.IsNullOrEmpty(url)) OpenWebAddress(url);
         }
 
         private void ChatFile_Click(object sender, MouseButtonEventArgs e)
@@ -1182,7 +1185,16 @@ namespace J3Main
             var tb = sender as TextBlock;
             if (tb == null) return;
             string url = tb.Tag != null ? tb.Tag.ToString() : null;
-            if (!string.IsNullOrEmpty(url)) Process.Start(url);
+            if (!string.IsNullOrEmpty(url)) OpenWebAddress(url);
+        }
+
+        // Only absolute http/https addresses are opened in the browser.
+        private static void OpenWebAddress(string url)
+        {
+            Uri uri;
+            if (Uri.TryCreate(url, UriKind.Absolute, out uri)
+                && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+                Process.Start(uri.AbsoluteUri);
         }
 
         // ======================================================================
