@@ -192,10 +192,10 @@ namespace J3Main
             strBd.Append(" (SELECT c.code, c.code1, c.ceo_name, c.comp_name, c.telno, c.hpno, c.comp_sn, c.cust_cate_code, c.cust_cate2_code, c.cust_cate3_code, 0 AS bhtm_tot_amt, 0 AS btd_tot_amt, 0 AS sn_tot_amt, IF(SUM(ad.cr_amt) IS NULL, 0, SUM(ad.cr_amt)) AS ad_amt");
             strBd.Append(" FROM customers AS c");
             // Only slip type 4 rows count toward the ledger amount. The period limit sits on the
-            // accountbook_m join, so detail rows whose header falls outside the period still pass
-            // this join.
+            // accountbook_m join, so detail rows whose header falls outside the period are dropped
+            // by this join.
             strBd.Append(" LEFT JOIN accountbook_d AS ad ON (ad.ac_ccode = c.code1 AND ad.slip_type = 4)");
-            strBd.Append(" LEFT JOIN accountbook_m AS am ON (am.midx = ad.midx AND am.dealdate BETWEEN '" + dateFrom + "' AND '" + dateTo + "')");
+            strBd.Append(" INNER JOIN accountbook_m AS am ON (am.midx = ad.midx AND am.dealdate BETWEEN '" + dateFrom + "' AND '" + dateTo + "')");
             // The account code test sits in WHERE, so suppliers with no matching ledger row drop
             // out of this branch; the other branches still supply their rows.
             strBd.Append(" WHERE c.comp_sn <> '' AND (ad.account_code = '25100' OR ad.account_code = '26200')  AND (c.biztype = 0 OR c.biztype = 2)");
