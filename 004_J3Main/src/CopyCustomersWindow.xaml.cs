@@ -181,7 +181,7 @@ namespace J3Main
             // Keeps the dialog from being closed while records are being moved.
             btnClose.IsEnabled = false;
             string sql = null;
-            // One row per sale deal (no = 1) with the order, tax invoice and receipt keys it links
+            // Rows per sale deal (no = 1), one for each order, tax invoice and receipt key it links
             // to. All UNION ALL branches keep the same nine columns in the same order, so Update
             // can read any row by name.
             sql = "SELECT 1 as no, sm.midx AS sm_midx, sd.seq AS sd_seq, sd.taxno AS sd_taxno, r.nidx AS r_nidx, st.midx AS st_midx, st.etax_appv_no, sod.midx AS sod_midx, sod.seq AS sod_seq";
@@ -192,9 +192,9 @@ namespace J3Main
             sql += " LEFT JOIN sale_ord_sd AS sod ON sm.midx = sod.dest_midx AND sd.seq = sod.dest_seq";
             sql += " WHERE";
             sql += string.Format(" sm.ccode = {0}", this.fbCustomer1.Code);
-            // Grouping by the deal index keeps one row per deal even when several detail lines or
-            // receipts match. The non-grouped columns then come from one of the joined rows.
-            sql += " GROUP BY sm.midx";
+            // Grouping by every linked key keeps one row per distinct combination, so each receipt,
+            // tax invoice and order line linked to a deal gets its own row.
+            sql += " GROUP BY sm.midx, sd.seq, sd.taxno, r.nidx, st.midx, st.etax_appv_no, sod.midx, sod.seq";
             sql += " UNION ALL";
             // Order-only rows fill every column but sod_midx with empty strings, so Update acts
             // only at level 1 for them and skips the other levels.
@@ -216,7 +216,7 @@ namespace J3Main
                 sql += " LEFT JOIN buy_ord_sd AS bod ON bm.midx = bod.dest_midx AND bd.seq = bod.dest_seq";
                 sql += " WHERE";
                 sql += string.Format(" bm.ccode = {0}", this.fbCustomer1.Code);
-                sql += " GROUP BY bm.midx";
+                sql += " GROUP BY bm.midx, bd.seq, bd.taxno, p.nidx, bt.midx, bt.etax_appv_no, bod.midx, bod.seq";
                 sql += " UNION ALL";
                 sql += " SELECT 2 AS NO, '', '', '','','','',bbm.midx, ''  FROM buy_ord_m AS bbm";
                 sql += " WHERE";
@@ -501,65 +501,64 @@ namespace J3Main
             // no = 1 selects the sale tables. Any other value uses the purchase tables.
             if (no == 1)
             {
-                if (level <= 1)
+                if (level > 1)
                 {
                     if (!string.IsNullOrEmpty(_row["sod_midx"].ToString()))
                     {
                         sql = string.Format("UPDATE sale_ord_m AS s SET s.ccode = {0} WHERE s.midx = {1}",
                                 this.fbCustomer1.Code,
                                 _row["sod_midx"].ToString());
+                        GVar.Db.ExecuteNonQuery(sql);
                     }
                     
                 }
-                // sql keeps its last value between steps, so each ExecuteNonQuery runs whatever
-                // statement the step before it built.
-                GVar.Db.ExecuteNonQuery(sql);
+                // Each step runs only the statement it built, and only for a key the row has.
 
 
-                if (level <= 2)
+                if (level > 2 && !string.IsNullOrEmpty(_row["st_midx"].ToString()))
                 {
                     sql = string.Format("UPDATE sale_tax_m AS s SET s.ccode = {0} WHERE s.midx = {1}",
                         this.fbCustomer1.Code,
                         _row["st_midx"].ToString());
+                    GVar.Db.ExecuteNonQuery(sql);
                 }
-                GVar.Db.ExecuteNonQuery(sql);
 
-                if (level <= 3)
+                if (level > 3 && !string.IsNullOrEmpty(_row["r_nidx"].ToString()))
                 {
                     sql = string.Format("UPDATE receive AS s SET s.ccode = {0} WHERE s.nidx = {1}",
                      this.fbCustomer1.Code,
                      _row["r_nidx"].ToString());
+                    GVar.Db.ExecuteNonQuery(sql);
                 }
-                GVar.Db.ExecuteNonQuery(sql);
             }
             else
             {
-                if (level <= 1)
+                if (level > 1)
                 {
                     if (!string.IsNullOrEmpty(_row["sod_midx"].ToString()))
                     {
                         sql = string.Format("UPDATE buy_ord_m AS s SET s.ccode = {0} WHERE s.midx = {1}",
                                 this.fbCustomer1.Code,
                                 _row["sod_midx"].ToString());
+                        GVar.Db.ExecuteNonQuery(sql);
                     }
                 }
-                GVar.Db.ExecuteNonQuery(sql);
 
-                if (level <= 2)
+                if (level > 2 && !string.IsNullOrEmpty(_row["st_midx"].ToString()))
                 {
                     sql = string.Format("UPDATE buy_tax_m AS s SET s.ccode = {0} WHERE s.midx = {1}",
                         this.fbCustomer1.Code,
                         _row["st_midx"].ToString());
+                    GVar.Db.ExecuteNonQuery(sql);
                 }
-                GVar.Db.ExecuteNonQuery(sql);
 
-                if (level <= 3)
+                if (level > 3 && !string.IsNullOrEmpty(_row["r_nidx"].ToString()))
                 {
                     sql = string.Format("UPDATE payment AS s SET s.ccode = {0} WHERE s.nidx = {1}",
                      this.fbCustomer1.Code,
                      _row["r_nidx"].ToString());
+                    GVar.Db.ExecuteNonQuery(sql);
                 }
-                GVar.Db.ExecuteNonQuery(sql);
             }
         }
         /// <summary>
