@@ -276,6 +276,7 @@ namespace J3Main {
                     sql += ", b.box_price";
                 sql += string.Format(" FROM {0} AS a INNER JOIN {1} AS b ON a.midx = b.midx", strMasterTable, strDetailTable);
                 sql += string.Format(" WHERE a.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", termDate.Text1, termDate.Text2);
+                sql += " AND b.slip_type <> " + (sbyte)DataSlipType.W_ESTIMATE;
                 sql += string.Format(" AND b.pcode = {0}", row["pcode"]);
                 sql += string.Format(" AND a.ccode = {0}", row["ccode"]);
                 sql += " ORDER BY b.midx DESC, b.seq DESC";
