@@ -211,7 +211,7 @@ namespace J3Main
 			stringBuilder.AppendFormat(" AND m.ocode = {0}", GVar.LoginUser.OfficeCode);
 			stringBuilder.Append(" GROUP BY m.ccode");
 			stringBuilder.Append(", c.comp_sn, c.comp_name");
-			stringBuilder.Append(", d.pname, d.pnorm");
+			stringBuilder.Append(", d.pname, d.pnorm, d.price");
 			stringBuilder.Append(" ORDER BY c.comp_name, c.comp_sn, d.pname, d.pnorm, d.price");
 			string sqlQry = stringBuilder.ToString();
 			DataTable dataTable = GVar.Db.GetDataTable(sqlQry, true, false);
