@@ -116,6 +116,7 @@ namespace J3Main
             // Combo changes alone never set isModified, so a close after only changing a combo is
             // not prompted.
             m_cfgForm.SetValue("미수_미불금현황_개월분할시조회방법", cmbDealNumType.SelectedIndex.ToString());
+            isChecked[6] = cmbDealNumType.SelectedIndex != 0;
 
             m_cfgForm.SetValue("미수_미불금현황_지연일계산기준", cmbDelayType.SelectedIndex.ToString());
 
