@@ -354,11 +354,23 @@ namespace J3Main
             if (bDateWhere == true)
             {
                 strWhere += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.Text1, dtpDate.Text2);
+                if (!string.IsNullOrEmpty(fbEmployees.Code) || !string.IsNullOrEmpty(fbEmployees.ResultMutiCode))
+                {
+                    switch (cmbCharge.SelectedIndex)
+                    {
+                        case 0:
+                            strWhere += " AND c.charge_code";
+                            break;
+                        case 1:
+                            strWhere += " AND c.charge_code2";
+                            break;
+                    }
+                }
             }
 
             #region 거래처담당자
-            // The employee comparison is appended with no column name in front of it, so the
-            // caller's text must end with the column being compared.
+            // Without the date filter the employee comparison is appended with no column name in
+            // front of it, so the caller's text must end with the column being compared.
             if (fbEmployees.ResultMutiCode == "" || fbEmployees.ResultMutiCode == null)
             {
                 if ((fbEmployees.Code.Equals(string.Empty) == false) && (fbEmployees.Code != null))
