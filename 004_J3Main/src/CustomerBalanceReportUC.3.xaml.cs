@@ -975,6 +975,10 @@ namespace J3Main {
                     sTableName += " INNER JOIN office_x_office as ox ON (c.ocode = ox.sub_ocode AND ox.ocode = " + GVar.LoginUser.OfficeCode + "))";
                 }
                 sTableName += " LEFT JOIN " + m_TableName_M + " AS m ON (m.midx = s.dealidx))";
+                if (GVar.ConfigDB.AddonTaxRefund) {
+                    // AddonOption.4-3-3 T_조세특례환급
+                    sTableName += " LEFT JOIN taxrefunddata AS t ON s.taxRefund_Key = t.midx";
+                }
 
                 if (cmbCustomerCategory.SelectedIndex > 0) {
                     sTableName += " INNER JOIN customer_category AS cc1 ON (c.cust_cate_code = cc1.code))";
@@ -1586,7 +1590,7 @@ namespace J3Main {
                         // AddonOption.5-1-2 E_본지사관리
                         sTableName += " INNER JOIN office_x_office as ox ON (c.ocode = ox.sub_ocode AND ox.ocode = " + GVar.LoginUser.OfficeCode + "))";
                     }
-                    sTableName += " LEFT JOIN " + m_TableName_M + " AS m ON (m.midx = s.dealidx))";
+                    sTableName += " LEFT JOIN sale_m AS m ON (m.midx = s.dealidx))";
 
                     if (cmbCustomerCategory.SelectedIndex > 0) {
                         sTableName += " INNER JOIN customer_category AS cc1 ON (c.cust_cate_code = cc1.code))";
@@ -1891,7 +1895,7 @@ namespace J3Main {
                         num2 += dec4 + dec15;
 
                         if (cmbDivide.SelectedIndex > 0) {
-                            num2 += dec5 + dec19;
+                            num2 += dec5;
                             num2 += dec18;
                         }
                         num2 += dec10 - dec11 - dec16;
@@ -1928,7 +1932,7 @@ namespace J3Main {
                             num2 = dec2 + dec22;
                             num2 += dec23 + dec32;
                             if (cmbDivide.SelectedIndex > 0) {
-                                num2 += dec24 + dec36;
+                                num2 += dec24;
                                 num2 += dec35;
                             }
                             num2 += dec29 - dec30 - dec33;
@@ -2191,8 +2195,25 @@ namespace J3Main {
                         if (isChecked[3] == true)
                             sTableName += " AND c.hidden = 0";
 
+                        switch (cmbCharge.SelectedIndex) {
+                            case 0:
+                                if (fbEmployees.Code != string.Empty) {
+                                    sTableName += " AND c.charge_code";
+                                }
+                                break;
+                            case 1:
+                                if (fbEmployees.Code != string.Empty) {
+                                    sTableName += " AND c.charge_code2";
+                                }
+                                break;
+                        }
                         if (fbEmployees.Code != string.Empty) {
-                            sTableName = sTableName + " AND c.charge_code = " + fbEmployees.Code;
+                            if (fbEmployees.ResultMutiCode == "" || fbEmployees.ResultMutiCode == null) {
+                                sTableName = sTableName + " = " + fbEmployees.Code;
+                            }
+                            else {
+                                sTableName = sTableName + " " + fbEmployees.ResultMutiCode;
+                            }
                         }
                         if (GVar.ConfigDB.AddonMarsaYn) {
                             // AddonOption.3-3-4
