@@ -99,7 +99,7 @@ namespace J3Main
 
                 if (cmbDivide.SelectedIndex > 0)
                 {
-                    sField += " + IFNULL(c1.tot_amt, 0) + IFNULL(recv_f.tot_amt, 0)";
+                    sField += " + IFNULL(c1.tot_amt, 0)";
                     sField += " + IFNULL(recv_g.tot_amt, 0)";
                 }
 
@@ -148,7 +148,7 @@ namespace J3Main
 
                     if (cmbDivide.SelectedIndex > 0)
                     {
-                        sField += " + IFNULL(c1_s.tot_amt, 0) + IFNULL(recv_f_s.tot_amt, 0)";
+                        sField += " + IFNULL(c1_s.tot_amt, 0)";
                         sField += " + IFNULL(recv_g_s.tot_amt, 0)";
                     }
 
@@ -1075,6 +1075,8 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonOfficesDirector)
                     sField += " INNER JOIN office_x_office as ox ON (c.ocode = ox.sub_ocode AND ox.ocode = " + GVar.LoginUser.OfficeCode + "))";
                 sField += " LEFT JOIN " + m_TableName_M + " AS m ON (m.midx = s.dealidx))";
+                if (GVar.ConfigDB.AddonTaxRefund)
+                    sField += " LEFT JOIN taxrefunddata AS t ON s.taxRefund_Key = t.midx";
                 if (cmbCustomerCategory.SelectedIndex > 0)
                 {
                     sField += " INNER JOIN customer_category AS cc1 ON (c.cust_cate_code = cc1.code))";
@@ -1638,7 +1640,7 @@ namespace J3Main
                     sField += " INNER JOIN customers AS c ON (c.code = s.ccode))";
                     if (GVar.ConfigDB.AddonOfficesDirector)
                         sField += " INNER JOIN office_x_office as ox ON (c.ocode = ox.sub_ocode AND ox.ocode = " + GVar.LoginUser.OfficeCode + "))";
-                    sField += " LEFT JOIN " + m_TableName_M + " AS m ON (m.midx = s.dealidx))";
+                    sField += " LEFT JOIN sale_m AS m ON (m.midx = s.dealidx))";
                     if (cmbCustomerCategory.SelectedIndex > 0)
                     {
                         sField += " INNER JOIN customer_category AS cc1 ON (c.cust_cate_code = cc1.code))";
@@ -1951,8 +1953,24 @@ namespace J3Main
                         if (isChecked[3])
                             sSQL += " AND c.hidden = 0";
 
+                        switch (cmbCharge.SelectedIndex)
+                        {
+                            case 0:
+                                if (fbEmployees.Code != string.Empty)
+                                    sSQL += " AND c.charge_code";
+                                break;
+                            case 1:
+                                if (fbEmployees.Code != string.Empty)
+                                    sSQL += " AND c.charge_code2";
+                                break;
+                        }
                         if (fbEmployees.Code != string.Empty)
-                            sSQL += " AND c.charge_code = " + fbEmployees.Code;
+                        {
+                            if (fbEmployees.ResultMutiCode == "" || fbEmployees.ResultMutiCode == null)
+                                sSQL += " = " + fbEmployees.Code;
+                            else
+                                sSQL += " " + fbEmployees.ResultMutiCode;
+                        }
 
                         if (GVar.ConfigDB.AddonMarsaYn)
                         {
