@@ -456,7 +456,7 @@ namespace J3Main
             sQuery += " SELECT s.ccode, IFNULL(SUM(s.amount + s.dc + s.usepoint), 0) AS tot_amt, LEFT(s.dealdate, 7) AS mon";
             if (isChecked[7])
             {
-                sQuery += ", sd.gcode";
+                sQuery += ", s.gcode";
             }
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
@@ -616,7 +616,7 @@ namespace J3Main
 
             if (fbProject.Code != string.Empty && GVar.ConfigDB.AddonProjectManage)
             {
-                sQuery += " AND sd.gcode = " + fbProject.Code;
+                sQuery += " AND s.gcode = " + fbProject.Code;
             }
 
             // 전체사업장 여부 체크 시 사업장 필터 조건 사용하지 않음 configdb.officesDirector 일 때만 옵션 사용을 허용해줌.
@@ -632,8 +632,8 @@ namespace J3Main
 
             if (isChecked[7])
             {
-                sQuery += " GROUP BY s.ccode, sd.gcode, LEFT(s.dealdate, 7)";
-                sQuery += " ORDER BY s.ccode, sd.gcode, LEFT(s.dealdate, 7)";
+                sQuery += " GROUP BY s.ccode, s.gcode, LEFT(s.dealdate, 7)";
+                sQuery += " ORDER BY s.ccode, s.gcode, LEFT(s.dealdate, 7)";
             }
             else
             {
