@@ -539,6 +539,7 @@ namespace J3Main
 
             // 테이블 교체
             m_dtTable = m_dtTable.Select().OrderBy(r => r.Field<int>("sort")).CopyToDataTable();
+            GVar.Db.CreateTablePrimaryKey(m_dtTable, "code");
             dataGrid1.ItemsSource = m_dtTable;
 
             // 체크 복원
@@ -603,6 +604,7 @@ namespace J3Main
 
             // 테이블 교체
             m_dtTable = m_dtTable.Select().OrderBy(r => r.Field<int>("sort")).CopyToDataTable();
+            GVar.Db.CreateTablePrimaryKey(m_dtTable, "code");
             dataGrid1.ItemsSource = m_dtTable;
 
             // 체크 복원
