@@ -109,6 +109,7 @@ namespace J3Main
             // row has become Modified. This relies on InitControls accepting the blank new row, so
             // an untouched new form counts as unchanged.
             if (this.DialogResult != true
+                && m_dtTable != null && m_dtTable.Rows.Count > 0
                 && this.AssignData() == true 
                 && m_dtTable.Rows[0].RowState == DataRowState.Modified)
             {
@@ -240,6 +241,8 @@ namespace J3Main
         private bool RefreshData()
         {
             // Always works on the first row; the window holds exactly one category at a time.
+            if (m_dtTable.Rows.Count == 0)
+                return false;
             DataRow _dr = m_dtTable.Rows[0];
 
             txtCode.Text = _dr["code"].ToString();
@@ -315,14 +318,20 @@ namespace J3Main
         {
             DataRow _dr = m_dtTable.Rows[0];
 
-            // The code is only written when adding. Empty text becomes DBNull; any other text must
-            // be all digits, or int.Parse throws.
+            // The code is only written when adding. Empty text becomes DBNull; text that is not an
+            // integer fails the assignment.
             if (m_saveMode == SaveMode.ADDNEW)
             {
+                int _codeValue;
                 if (txtCode.Text == string.Empty)
                     TableBase.ChangedAssign(_dr, "code", DBNull.Value);
+                else if (int.TryParse(txtCode.Text, out _codeValue))
+                    TableBase.ChangedAssign(_dr, "code", _codeValue);
                 else
-                    TableBase.ChangedAssign(_dr, "code", int.Parse(txtCode.Text));
+                {
+                    txtCode.Focus();
+                    return false;
+                }
             }
             TableBase.ChangedAssign(_dr, "name", txtName.Text);
             TableBase.ChangedAssign(_dr, "remarks", txtRemarks.Text);
