@@ -62,9 +62,9 @@ namespace J3Main
             isChecked[2] = bool.Parse(m_cfgForm.GetValue("매입_매출처원장_업체계생략", "False"));
             m_helper.LoadSettingCheckBox(this.chk3, "매입_매출처원장_업체계생략");
 
-            // isChecked[3] is read from config, but chk4 is never loaded or saved here. The
-            // checkbox starts unchecked, and only a click changes isChecked[3] for this session.
+            // isChecked[3] is read from config, and chk4 is loaded here and saved in btnSave_Click.
             isChecked[3] = bool.Parse(m_cfgForm.GetValue("매입_매출처원장_할인금액을입금액에포함", "False"));
+            m_helper.LoadSettingCheckBox(this.chk4, "매입_매출처원장_할인금액을입금액에포함");
 
             isChecked[4] = bool.Parse(m_cfgForm.GetValue("매입_매출처원장_건별잔액숨김", "False"));
             m_helper.LoadSettingCheckBox(this.chk5, "매입_매출처원장_건별잔액숨김");
@@ -262,6 +262,7 @@ namespace J3Main
             m_helper.SaveSettingCheckBox(this.chk1, "매입_매출처원장_일계생략");
             m_helper.SaveSettingCheckBox(this.chk2, "매입_매출처원장_월계생략");
             m_helper.SaveSettingCheckBox(this.chk3, "매입_매출처원장_업체계생략");
+            m_helper.SaveSettingCheckBox(this.chk4, "매입_매출처원장_할인금액을입금액에포함");
             m_helper.SaveSettingCheckBox(this.chk5, "매입_매출처원장_건별잔액숨김");
             m_helper.SaveSettingCheckBox(this.chk6, "매입_매출처원장_거래번호별조회");
             m_helper.SaveSettingCheckBox(this.chk7, "매입_매출처원장_일별빈줄삽입");
