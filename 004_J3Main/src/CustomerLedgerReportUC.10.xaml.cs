@@ -151,9 +151,10 @@ namespace J3Main
 
 
             // Maps a row index to the original pnorm of each payment row (data_type "1"), so that
-            // pnorm can be blanked for the report and put back at the end. This depends on
-            // m_dtTable keeping the same row order and count until the restore.
+            // pnorm can be blanked for the report and put back at the end, into this same table
+            // even when a multi-customer send has reloaded m_dtTable since.
             Dictionary<int, string> dic = new Dictionary<int, string>();
+            DataTable dtBlanked = m_dtTable;
             // bool.Parse throws unless the stored value is "True" or "False" in any case.
             if (m_dtTable != null && bool.Parse(m_cfgForm.GetValue("매입_매출처원장_인쇄시결제정보제외", "False")))
             {
@@ -296,6 +297,14 @@ namespace J3Main
                     // This reloads the data for one customer code before that customer's PDF is
                     // built.
                     RefreshSheet(grid, true, GMod.ConvertToInt(cCodeArr[i]), false);
+                    if (m_dtTable != null && bool.Parse(m_cfgForm.GetValue("매입_매출처원장_인쇄시결제정보제외", "False")))
+                    {
+                        foreach (DataRow drPay in m_dtTable.Rows)
+                        {
+                            if (drPay["data_type"].ToString() == "1")
+                                drPay["pnorm"] = "";
+                        }
+                    }
 
                     // 화면 리스트 출력
                     if (m_dtTable != null)
@@ -780,11 +789,11 @@ namespace J3Main
             }
 
             // Puts back the pnorm values blanked before printing, matched by row index.
-            if (m_dtTable != null && bool.Parse(m_cfgForm.GetValue("매입_매출처원장_인쇄시결제정보제외", "False")))
+            if (dtBlanked != null && bool.Parse(m_cfgForm.GetValue("매입_매출처원장_인쇄시결제정보제외", "False")))
             {
                 foreach(var a in dic)
                 {
-                    m_dtTable.Rows[a.Key]["pnorm"] = a.Value;
+                    dtBlanked.Rows[a.Key]["pnorm"] = a.Value;
                 }
             }
         }
