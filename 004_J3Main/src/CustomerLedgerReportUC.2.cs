@@ -499,6 +499,7 @@ namespace J3Main
                     if (isChecked[1] == false && _table.Rows[nIndex]["dealdate"].ToString() != string.Empty)
                         dataRow["dealdate_month"] = DateTime.Parse(_table.Rows[nIndex]["dealdate"].ToString()).ToString("yyyy-MM");
 
+                    preRemainAmount = 0.0;
                     if (m_dtTable2 != null)
                     {
                         int nCode = int.Parse(dataRow["code"].ToString());
