@@ -252,8 +252,8 @@ namespace J3Main
 			#region 그리드 '유통기한' 컬럼
 			if ( !GVar.ConfigDB.AddonExpriation || cmbGroupBy.SelectedIndex != 0 )
 			{
-				dataGrid1.SetColumnHidden("expriation_date", false);
-				dataGrid1.Columns.GetColumnByFieldName("expriation_date").ShowInColumnChooser = true;
+				dataGrid1.SetColumnHidden("expriation_date", true);
+				dataGrid1.Columns.GetColumnByFieldName("expriation_date").ShowInColumnChooser = false;
 			}
 			#endregion
 			#region 비즈모드 별 Panel Background색상
