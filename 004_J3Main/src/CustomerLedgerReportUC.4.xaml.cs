@@ -189,12 +189,12 @@ namespace J3Main
                     }
 
                     //임시 코드 (잔액부분)
+                    nTempRemainAmount = 0;
                     if (m_dtTable2 != null)
                     {
                         // The opening balance comes from m_dtTable2's sumtot, not from the query's
-                        // balance column; when no row matches, nTempRemainAmount keeps the
-                        // previous customer's running balance and is carried into this customer's
-                        // opening figure and total [0].
+                        // balance column; when no row matches, the opening figure added to total
+                        // [0] is zero.
                         int nCode = int.Parse(drNew["code"].ToString());
                         DataRow[] drs = m_dtTable2.Select("code = " + nCode.ToString());
                         if (drs != null && drs.Length > 0)
@@ -310,9 +310,10 @@ namespace J3Main
                 // fbCustomersBuy.
                 if (string.IsNullOrEmpty(fbCustomersBuy.Code))
                 {
-                    if (i == (nRowCount - 1) && GMod.ConvertDbToDouble(dr["remainAmount"]) == 0)
+                    if (i == (nRowCount - 1) && GMod.ConvertDbToDouble(dr["remainAmount"]) == 0 && dicRowCount[nTemp] <= 1)
                     {
-                        if (m_bIncludeZero == false || isChecked[21])
+                        bool bNoSumtot = m_dtTable2 != null && m_dtTable2.Select("code = " + nTemp + " and sumtot <> 0").Length == 0;
+                        if ((m_bIncludeZero == false && (!isChecked[21] || bNoSumtot)) || (m_bIncludeZero && isChecked[21] && bNoSumtot))
                         {
                             sDeleteCodes += (sDeleteCodes == "" ? "" : ",") + nTemp;
                         }
