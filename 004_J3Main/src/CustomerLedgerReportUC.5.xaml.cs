@@ -383,7 +383,7 @@ namespace J3Main
                     //정가 구분표 출력
                     if (GVar.Db.DbUser == "hallmark")
                     {
-                        sSQL += ", pd.saleprice, (pd.saleprice - b.price) / pd.saleprice * 100, '%' AS dcbst";
+                        sSQL += ", pd.saleprice, (pd.saleprice - b.price) / pd.saleprice * 100 AS dcbst";
                     }
 
                     #region 테이블조인
@@ -853,7 +853,7 @@ namespace J3Main
             }
 
             //영업직수일때는 로그인 직원에 해당되는 내역만 검색
-            if (cmbCharge.SelectedIndex == 2)
+            if (cmbCharge.SelectedIndex == 2 && fbEmployees.Code != string.Empty)
             {
                 _sWHERE = _sWHERE + " AND b.charge_code = " + fbEmployees.Code;
                 sSQL_WHERE_prewhere += " AND b.charge_code = " + fbEmployees.Code;
@@ -865,7 +865,7 @@ namespace J3Main
             m_dt_RsSale = GVar.Db.GetDataTable(sSQL, true, false);
 
             // 선입선출 유통기한
-            if (GVar.ConfigDB.AddonExpriation && m_BizMode == BizMode.SALE)
+            if (GVar.ConfigDB.AddonExpriation && m_BizMode == BizMode.SALE && !m_dt_RsSale.Columns.Contains("expriation_date"))
             {
                 DataColumn addColumn = new DataColumn("expriation_date", typeof(string));
                 addColumn.DefaultValue = string.Empty;
