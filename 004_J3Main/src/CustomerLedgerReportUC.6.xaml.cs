@@ -79,7 +79,7 @@ namespace J3Main
             {
                 gTable += "(";
             }
-            if (cmbCharge.SelectedIndex == 2) gTable += "(";          
+            if (cmbCharge.SelectedIndex == 2 && this.fbEmployees.Code != string.Empty) gTable += "(";          
 
             if (this.m_BizMode == BizMode.SALE)
             {
@@ -321,7 +321,7 @@ namespace J3Main
             }
 
             sql += " LEFT JOIN " + this.m_TableName_M + " AS d ON a.dealidx = d.midx)";
-            if (cmbCharge.SelectedIndex == 2) sql += " LEFT JOIN " + this.m_TableName_D + " AS sd ON d.midx = sd.midx)";
+            if (cmbCharge.SelectedIndex == 2 && this.fbEmployees.Code != string.Empty) sql += " LEFT JOIN (SELECT DISTINCT midx, charge_code FROM " + this.m_TableName_D + ") AS sd ON d.midx = sd.midx)";
             if (GVar.ConfigDB.AddonProjectManage) sql += " INNER JOIN constrt AS t ON (a.gcode = t.code))"; //고!현장  manage
             sql += " LEFT JOIN billnote bi ON a.billnote_code = bi.code)";
             sql += " LEFT JOIN credit_card cc ON a.card_code = cc.nidx)";
@@ -339,7 +339,7 @@ namespace J3Main
             sql += " WHERE 1=1";
             if (this.cmbType.SelectedIndex > 0) sql += string.Format(" AND a.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", this.dtpDate.Text1, this.dtpDate.Text2);
 
-            if (this.cmbCharge.SelectedIndex == 2) _sWHERE += " AND sd.charge_code = " + this.fbEmployees.Code;
+            if (this.cmbCharge.SelectedIndex == 2 && this.fbEmployees.Code != string.Empty) _sWHERE += " AND sd.charge_code = " + this.fbEmployees.Code;
 
             sql += _sWHERE;
 
@@ -568,7 +568,7 @@ namespace J3Main
                 sql += sCcodeTot;
             }
 
-            if (this.cmbCharge.SelectedIndex == 2)
+            if (this.cmbCharge.SelectedIndex == 2 && this.fbEmployees.Code != string.Empty)
             {
                 sql += " AND b.charge_code = " + this.fbEmployees.Code;
             }
