@@ -227,6 +227,9 @@ namespace J3Main
 			}
 			else //미수금세부, 전잔이월, 매출계, 입금계, 잔액
 			{
+				if (rowView == null)
+					return;
+
 				string nIdx = rowView["nidx"].ToString();
 
 				// An empty or non-numeric nidx means the row is a subtotal or balance line with
