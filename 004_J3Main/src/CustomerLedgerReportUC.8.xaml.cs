@@ -351,10 +351,9 @@ namespace J3Main {
 					}
 				}
 
-				// Four "(" fit the four joins below. The optional tax-statement join relies on
-				// sFromParen for its parenthesis only when the project paren is present, so the
-				// count has to be checked before enabling it together with other options.
-				v_sSELECT += " FROM " + sFromParen + "((((" + m_TableName_M_Trans + " AS a";
+				// Four "(" fit the four joins below. The optional tax-statement join opens one
+				// more "(" of its own when it is enabled.
+				v_sSELECT += " FROM " + sFromParen + "((((" + (cmbType.SelectedIndex == 2 ? "(" : "") + m_TableName_M_Trans + " AS a";
 				v_sSELECT += " INNER JOIN " + m_TableName_D_Trans + " as b ON a.midx = b.midx and a.ccode = b.ccode and a.transnum = b.transnum)";
 				v_sSELECT += " INNER JOIN customers AS c ON a.ccode = c.code)";
 				v_sSELECT += " INNER JOIN product_m AS e ON b.pcode = e.code)";
@@ -697,8 +696,7 @@ namespace J3Main {
 				v_sSELECT += ", c.email";
 				v_sSELECT += ", c.user_define1, c.user_define2";
 				v_sSELECT += ", c.user_define3, c.user_define4, c.user_define5, c.user_define6, c.user_define7, c.user_define8 ";
-				v_sSELECT += ", c.code1 AS comp_code";
-				v_sSELECT += ", cct.name AS cust_cate_name, cct2.name AS cust_cate2_name, cct3.name AS cust_cate3_name";
+				v_sSELECT += ", c.code1";
 			}
 
 			m_dt_RsRecv_Trans = GVar.Db.GetDataTable(v_sSELECT, true, false);
