@@ -255,6 +255,7 @@ namespace J3Main
                     // 거래처코드가 변경되었다면(이전코드가 없다면)
 
                     nPrecCode = (int)_table.Rows[i]["code"];
+                    preBalance = 0;
 
                     // nPrecCode의 '전월이월잔액'의 정보를 추가한다.
 
@@ -264,6 +265,8 @@ namespace J3Main
                         row = _table.NewRow();
                     else
                         row = _table.Rows[i];
+
+                    row["transnum"] = _table.Rows[i]["transnum"];
 
                     if (_table.Rows[i]["transnum"].ToString() != "9999999")
                     {
