@@ -61,6 +61,9 @@ namespace J3Main
         private BomMode m_BomMode;
         private BomType m_BomType;
 
+        // pcodes of the products on the current recursion path of TreeDataTableSet_Only.
+        private readonly System.Collections.Generic.HashSet<int> m_hsBomPath = new System.Collections.Generic.HashSet<int>();
+
         public BomListUC(BomMode _bomMode)
         {
             this.InitializeComponent();
@@ -679,6 +682,7 @@ namespace J3Main
 
             MjWpfForms.ProgressDialog pd = new MjWpfForms.ProgressDialog();
             pd.Show(Owner, "LIST 갱신중..", dt.Rows.Count);
+            m_hsBomPath.Clear();
             foreach (DataRow row in dt.Rows)
             {
                 // Top-level products start with parent 0, quantity 0 and level 0.
@@ -699,7 +703,9 @@ namespace J3Main
             sSql = this.GetTreeItemSQL(_iPcode);
             dt = GVar.Db.GetDataTable(sSql, true);
 
-            if (dt.Rows.Count > 0)
+            // A product already on the current path is added without its components, so a cycle
+            // between products ends there.
+            if (dt.Rows.Count > 0 && m_hsBomPath.Add(_iPcode))
             {
                 // A product with components is added before they are, so its row is already in
                 // m_dtTable when its children look for a parent.
@@ -713,6 +719,7 @@ namespace J3Main
                 {
                     this.TreeDataTableSet_Only(int.Parse(row["pscode"].ToString()), row["name"].ToString(), _iPcode, double.Parse(row["qty"].ToString()), _iLv, _iBType, row["imgurl"].ToString());
                 }
+                m_hsBomPath.Remove(_iPcode);
             }
             else
             {
