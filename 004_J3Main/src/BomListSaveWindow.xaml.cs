@@ -38,6 +38,8 @@ namespace J3Main
         int m_iSeq;
 
         bool m_ParentFlag;
+        // Products whose parents TreeDataTableSet_Parent has already walked.
+        HashSet<int> m_hsParentVisited = new HashSet<int>();
         #endregion
 
         #region Properties
@@ -710,6 +712,7 @@ namespace J3Main
 
                 // 상위 BOM 구성에 현재 상품 코드가 등록되어 있는 지 확인.
                 this.m_ParentFlag = false;
+                this.m_hsParentVisited.Clear();
                 this.TreeDataTableSet_Parent(m_iSeq, (int)m_BomType, int.Parse(m_PCode), int.Parse(_nRow["code"].ToString()));
                 if (this.m_ParentFlag)
                 {
@@ -830,6 +833,10 @@ namespace J3Main
 
         private void TreeDataTableSet_Parent(int _iSeq, int _iBType, int _iPcode_Parent, int _iPcode_chlid)
         {
+            // A product met again is not walked again, so a cycle between products ends here.
+            if (!this.m_hsParentVisited.Add(_iPcode_Parent))
+                return;
+
             string sSql = string.Empty;
 
             DataTable dataTable = null;
