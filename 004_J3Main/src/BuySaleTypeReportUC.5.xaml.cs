@@ -122,8 +122,9 @@ namespace J3Main
             if (cmbLoadPlace.Text.ToString().Trim() != string.Empty)
             {
                 // LEFT JOIN keeps lines whose product has no load place row for the selected
-                // storehouse. In that case pl.loadplace is NULL in the product-level select.
-                sFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + "))";
+                // storehouse, or for the line's own storehouse when all are selected. In that case
+                // pl.loadplace is NULL in the product-level select.
+                sFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + "))";
             }
 
             // The cct, cct2 and cct3 joins are always present and feed the category name columns.
