@@ -119,7 +119,7 @@ namespace J3Main
                 strFROM += " INNER JOIN customer_category3 AS cc3 on (c.cust_cate3_code = cc3.code))";
 
             if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
-                strFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + "))";
+                strFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + "))";
 
             strFROM += sWHERE;
 
@@ -423,7 +423,7 @@ namespace J3Main
                 strFROM += " INNER JOIN product_maker AS pm on (p.maker_code = pm.code))";
 
             if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
-                strFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + "))";
+                strFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + "))";
 
             strFROM += sWHERE;
 
