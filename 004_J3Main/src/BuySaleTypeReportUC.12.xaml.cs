@@ -125,7 +125,7 @@ namespace J3Main
             strJoin += " INNER JOIN customer_category3 AS cc3 on (c.cust_cate3_code = cc3.code))";
 
             if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
-                strJoin = strJoin + " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + "))";
+                strJoin = strJoin + " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + "))";
 
             if (GMod.ConvertToInt(cmbSumType10.SelectedValue) == 0)
             {
