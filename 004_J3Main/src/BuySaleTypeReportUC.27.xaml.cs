@@ -449,7 +449,7 @@ namespace J3Main
 
 			if(cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty) == false)
 			{
-				sbQuery	+= " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() +")"; 
+				sbQuery	+= " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") +")"; 
 			}
 
 			sbQuery	+= sbWhere;
@@ -519,7 +519,7 @@ namespace J3Main
 
 			if(cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty) == false)
 			{
-				sbQuery	+= " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() +")"; 
+				sbQuery	+= " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") +")"; 
 			}
 
 			sbQuery	+= sbWhere;
@@ -590,7 +590,7 @@ namespace J3Main
 
 			if (cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty) == false)
 			{
-				sbQuery += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + ")";
+				sbQuery += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + ")";
 			}
 
 			sbQuery += sbWhere;
