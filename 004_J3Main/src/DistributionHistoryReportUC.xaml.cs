@@ -483,7 +483,7 @@ namespace J3Main
             strJoin += " LEFT JOIN customers AS buy_name ON (pd.cust_buy_code_d = buy_name.code)";
             if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
             {
-                strJoin = strJoin + " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + ")";
+                strJoin = strJoin + " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + ")";
             }
            
             strJoin += sWHERE;
