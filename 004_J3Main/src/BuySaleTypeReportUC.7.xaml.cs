@@ -341,14 +341,14 @@ namespace J3Main
                         }
                         else
                         {
-                            sSQL += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sSQL += ", SUM(sd.qty DIV p.packqty) as box_qty";
                             if (GVar.IsBowlUse)
                             {
-                                sSQL += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sSQL += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sSQL += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sSQL += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -360,7 +360,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sSQL += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sSQL += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
                     }
 
@@ -391,14 +391,14 @@ namespace J3Main
                         }
                         else
                         {
-                            sSQL += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sSQL += ", SUM(sd.qty DIV p.packqty) as box_qty";
                             if (GVar.IsBowlUse)
                             {
-                                sSQL += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sSQL += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sSQL += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sSQL += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -410,7 +410,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sSQL += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sSQL += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
                     }
                     sSQL += sFROM;
@@ -535,14 +535,14 @@ namespace J3Main
                         }
                         else
                         {
-                            sSQL += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sSQL += ", SUM(sd.qty DIV p.packqty) as box_qty";
                             if (GVar.IsBowlUse)
                             {
-                                sSQL += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sSQL += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sSQL += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sSQL += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -554,7 +554,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sSQL += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sSQL += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
                     }
 
@@ -642,14 +642,14 @@ namespace J3Main
                         }
                         else
                         {
-                            sSQL += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sSQL += ", SUM(sd.qty DIV p.packqty) as box_qty";
                             if (GVar.IsBowlUse)
                             {
-                                sSQL += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sSQL += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sSQL += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sSQL += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -661,7 +661,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sSQL += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sSQL += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
                     }
                     sSQL += ", pc.cate1_name AS prod_cate_name_l, pc.cate2_name AS prod_cate_name_m, pc.name AS prod_cate_name_s";
