@@ -225,15 +225,15 @@ namespace J3Main
                 else
                 {
                     // 박스환산값으로 박스수량, 낱개수량 계산
-                    strSQL += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                    strSQL += cmbSumType6.SelectedIndex == 2 ? ", SUM(sd.qty DIV p.packqty) as box_qty" : ", SUM(sd.qty) DIV p.packqty as box_qty";
 
                     if (GVar.IsBowlUse)
                     {
-                        strSQL += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                        strSQL += cmbSumType6.SelectedIndex == 2 ? ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty" : ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
                     }
                     else
                     {
-                        strSQL += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                        strSQL += cmbSumType6.SelectedIndex == 2 ? ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty" : ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
                     }
                 }
             }
