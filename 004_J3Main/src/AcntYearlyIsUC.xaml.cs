@@ -172,7 +172,7 @@ namespace J3Main
 		private void btnQuery_Click(object sender, RoutedEventArgs e)
 		{
 			int year = (int)cmbYear.SelectedItem;
-			RefreshSheet(year, GVar.LoginUser.OfficeCode);
+			if (!RefreshSheet(year, GVar.LoginUser.OfficeCode)) return;
 
 			//계정별합계 새로고침
 			RefreshSum();
@@ -446,7 +446,7 @@ namespace J3Main
 					else
 						MessageBox.Show(Properties.Resources.Str03985);
 
-					dtRowSave[e.Column.FieldName] = e.OldValue;
+					RowRejectChanges(dtRowSave, e.RowHandle);
 					return;
 				}
 
