@@ -118,7 +118,7 @@ namespace J3Main.DbObject
             sqlcmd += " ORDER BY a.code";
 
             _fcData.FullSql = sqlcmd;
-            _fcData.ValueField = CODE_FIELD;
+            _fcData.ValueField = "pt_site_code";
             _fcData.DisplayField = "name";
 
             return _fcData;
