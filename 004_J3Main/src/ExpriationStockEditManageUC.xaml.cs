@@ -570,7 +570,11 @@ namespace J3Main
 				return;
 
 			if (dtTable.Rows.Count == 0)
+			{
+				foreach (DataRow dr in m_dtTable.Rows)
+					dr["dif_qty"] = double.Parse(dr["cur_qty"].ToString()) - double.Parse(dr["exp_qty"].ToString());
 				return;
+			}
 
 			foreach (DataRow dr in m_dtTable.Rows)
 			{
@@ -1331,7 +1335,7 @@ namespace J3Main
 			// 행삭제 관련 됨.
 			string sMidxs = string.Empty;
 
-			if (m_dtTable_Exp.Rows.Count <= 1)
+			if (m_dtTable_Exp == null || m_dtTable_Exp.Rows.Count <= 1)
 				return 0;
 
 			bool bAggregate = false;	// 자동으로 첫번째 열을 Select 했을 때 true
