@@ -157,18 +157,17 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection oConn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
-
-                oConn.Open();
-
-                OleDbCommand oCmd = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", oConn);
-
-                OleDbDataAdapter oDa = new OleDbDataAdapter();
-
-                oDa.SelectCommand = oCmd;
-
                 DataTable loadDataTable = new DataTable();
-                oDa.Fill(loadDataTable);
+                using (OleDbConnection oConn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text)))
+                using (OleDbCommand oCmd = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", oConn))
+                using (OleDbDataAdapter oDa = new OleDbDataAdapter())
+                {
+                    oConn.Open();
+
+                    oDa.SelectCommand = oCmd;
+
+                    oDa.Fill(loadDataTable);
+                }
 
                 this.dataGridExcel.ItemsSource = loadDataTable;
 
