@@ -289,7 +289,7 @@ namespace J3Main
             {
                 if (lap_Make.IsHidden == false)
                 {
-                    m_MakeH = e.NewSize.Height.ToString();
+                    m_MakeH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -317,7 +317,7 @@ namespace J3Main
             {
                 if (lap_Pack.IsHidden == false)
                 {
-                    m_PackH = e.NewSize.Height.ToString();
+                    m_PackH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -343,7 +343,7 @@ namespace J3Main
             {
                 if (lap_BoxPack.IsHidden == false)
                 {
-                    m_BoxPackH = e.NewSize.Height.ToString();
+                    m_BoxPackH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
