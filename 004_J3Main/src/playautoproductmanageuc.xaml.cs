@@ -374,7 +374,7 @@ namespace J3Main
             {
                 // The height is remembered only while the panel is visible, so hiding it does not
                 // overwrite the last real height.
-                this.m_OrderH = e.NewSize.Height.ToString();
+                this.m_OrderH = ((int)e.NewSize.Height).ToString();
             }
         }
 
@@ -1426,7 +1426,7 @@ namespace J3Main
             // last real height.
             if (e.HeightChanged && !this.lap_Prod2.IsHidden)
             {
-                this.m_ProductH = e.NewSize.Height.ToString();
+                this.m_ProductH = ((int)e.NewSize.Height).ToString();
             }
         } 
         #endregion
