@@ -167,7 +167,7 @@ namespace J3Main
         {
             if (e.HeightChanged && lap_Cust.IsHidden == false)
             {
-                m_CustH = e.NewSize.Height.ToString();
+                m_CustH = ((int)e.NewSize.Height).ToString();
             }
         }
         private void dockManager_Cust_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
@@ -197,7 +197,7 @@ namespace J3Main
         {
             if (e.HeightChanged && lap_Prod.IsHidden == false)
             {
-                m_ProdH = e.NewSize.Height.ToString();
+                m_ProdH = ((int)e.NewSize.Height).ToString();
             }
         }
         private void dockManager_Prod_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
