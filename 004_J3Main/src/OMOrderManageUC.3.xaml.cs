@@ -135,7 +135,7 @@ namespace J3Main
             {
                 if (!this.lap_Naver.IsHidden)
                 {
-                    this.m_NaverH = e.NewSize.Height.ToString();
+                    this.m_NaverH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -149,7 +149,7 @@ namespace J3Main
             {
                 if (!this.lap_Esm.IsHidden)
                 {
-                    this.m_EsmH = e.NewSize.Height.ToString();
+                    this.m_EsmH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -163,7 +163,7 @@ namespace J3Main
             {
                 if (!this.lap_11st.IsHidden)
                 {
-                    this.m_11stH = e.NewSize.Height.ToString();
+                    this.m_11stH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace J3Main
             {
                 if (!this.lap_Interpark.IsHidden)
                 {
-                    this.m_InterparkH = e.NewSize.Height.ToString();
+                    this.m_InterparkH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace J3Main
             {
                 if (!this.lap_Coupang.IsHidden)
                 {
-                    this.m_CoupangH = e.NewSize.Height.ToString();
+                    this.m_CoupangH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -205,7 +205,7 @@ namespace J3Main
             {
                 if (!this.lap_Obrora.IsHidden)
                 {
-                    this.m_ObroraH = e.NewSize.Height.ToString();
+                    this.m_ObroraH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
