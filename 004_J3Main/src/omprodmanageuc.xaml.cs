@@ -770,9 +770,9 @@ namespace J3Main
             // would replace the height to restore.
             if (e.HeightChanged && !lap_Naver.IsHidden)
             {
-                // double.ToString can give a fractional height, such as "95.5". The int.Parse in
-                // the dock handlers would then fail.
-                m_NaverH = e.NewSize.Height.ToString();
+                // The height is kept in whole pixels, so the int.Parse in the dock handlers
+                // also takes a fractional height such as 95.5.
+                m_NaverH = ((int)e.NewSize.Height).ToString();
             }
         }
 
@@ -780,7 +780,7 @@ namespace J3Main
         {
             if (e.HeightChanged && !lap_Esm.IsHidden)
             {
-                m_EsmH = e.NewSize.Height.ToString();
+                m_EsmH = ((int)e.NewSize.Height).ToString();
             }
         }
 
@@ -788,7 +788,7 @@ namespace J3Main
         {
             if (e.HeightChanged && !lap_11st.IsHidden)
             {
-                m_11stH = e.NewSize.Height.ToString();
+                m_11stH = ((int)e.NewSize.Height).ToString();
             }
         }
 
@@ -796,7 +796,7 @@ namespace J3Main
         {
             if (e.HeightChanged && !lap_Interpark.IsHidden)
             {
-                m_InterparkH = e.NewSize.Height.ToString();
+                m_InterparkH = ((int)e.NewSize.Height).ToString();
             }
         }
 
@@ -804,7 +804,7 @@ namespace J3Main
         {
             if (e.HeightChanged && !lap_Coupang.IsHidden)
             {
-                m_CoupangH = e.NewSize.Height.ToString();
+                m_CoupangH = ((int)e.NewSize.Height).ToString();
             }
         }
 
@@ -812,7 +812,7 @@ namespace J3Main
         {
             if (e.HeightChanged && !lap_Obrora.IsHidden)
             {
-                m_ObroraH = e.NewSize.Height.ToString();
+                m_ObroraH = ((int)e.NewSize.Height).ToString();
             }
         }
 
