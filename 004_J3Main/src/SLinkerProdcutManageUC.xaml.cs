@@ -228,9 +228,9 @@ namespace J3Main {
             if(e.HeightChanged == true) {
                 //조회조건창이 최소화되지 않는 상태에서만 크기를 조절한다.
                 if(this.lap_Prod.IsHidden == false) {
-                    // The height is stored as text; a fractional height such as "90.5" makes
-                    // int.Parse throw when the panel is docked or hidden.
-                    this.m_ProdH = e.NewSize.Height.ToString();
+                    // The height is stored as text in whole pixels, so a fractional height such
+                    // as 90.5 still parses when the panel is docked or hidden.
+                    this.m_ProdH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -260,7 +260,7 @@ namespace J3Main {
 			if(e.HeightChanged == true) {
 				//조회조건창이 최소화되지 않는 상태에서만 크기를 조절한다.
 				if(this.lap_MainProd.IsHidden == false) {
-					this.m_MainProdH = e.NewSize.Height.ToString();
+					this.m_MainProdH = ((int)e.NewSize.Height).ToString();
 				}
 			}
 		}
