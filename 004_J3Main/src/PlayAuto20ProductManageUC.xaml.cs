@@ -283,7 +283,7 @@ namespace J3Main
             // The height is remembered only while the panel is visible, so hiding it does not
             // record a collapsed size. The saved value is restored when docking or hiding.
             if (e.HeightChanged && !lap_Prod.IsHidden)
-                m_MappingH = e.NewSize.Height.ToString();
+                m_MappingH = ((int)e.NewSize.Height).ToString();
         }
 
         private void dockManager_Prod_DockItemStartDocking(object sender, ItemCancelEventArgs e)
@@ -311,7 +311,7 @@ namespace J3Main
         private void lap_MainProd_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (e.HeightChanged && !lap_MainProd.IsHidden)
-                m_ProductH = e.NewSize.Height.ToString();
+                m_ProductH = ((int)e.NewSize.Height).ToString();
         }
 
         private void dockManager_MainProd_DockItemStartDocking(object sender, ItemCancelEventArgs e)
