@@ -989,7 +989,7 @@ namespace J3Main {
                 // The height is recorded only while the panel is visible, so the collapsed size of
                 // an auto-hidden panel never replaces the saved height.
                 if (!lap_Naver.IsHidden) {
-                    m_NaverH = e.NewSize.Height.ToString();
+                    m_NaverH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
@@ -997,7 +997,7 @@ namespace J3Main {
         private void lap_11st_SizeChanged(object sender, SizeChangedEventArgs e) {
             if (e.HeightChanged) {
                 if (!lap_11st.IsHidden) {
-                    m_11stH = e.NewSize.Height.ToString();
+                    m_11stH = ((int)e.NewSize.Height).ToString();
                 }
             }
         }
