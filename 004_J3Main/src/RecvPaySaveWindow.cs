@@ -632,6 +632,11 @@ namespace J3Main
                 return;
             }
 
+			// Declining the duplicate-note prompt restores the snapshot and saves nothing.
+			if (!Save_YN(fbBNote.Code.ToString())) {
+				m_dtTable = m_dtTable_Copy.Copy();
+				return;
+			} 
 
 				// The log is written before the row is deleted or saved, so it captures the
 				// Original and Current values.
@@ -650,12 +655,6 @@ namespace J3Main
 				}
 			}
 
-			// Declining the duplicate-note prompt restores the snapshot and saves nothing.
-			if (!Save_YN(fbBNote.Code.ToString())) {
-				m_dtTable = m_dtTable_Copy.Copy();
-				return;
-			} 
-	
 			bool result = false;
 			switch (m_saveMode)
 			{
