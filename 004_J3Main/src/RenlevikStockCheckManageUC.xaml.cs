@@ -838,7 +838,7 @@ namespace J3Main
                     gs_2_index = udi.IndexOf("(", gs_1_index + 1, udi.Length - (gs_1_index + 1));
                     if (gs_2_index != -1)
                     {
-                        string gs1_str = udi.Substring(gs_1_index, udi.Length - (gs_2_index) + 3);
+                        string gs1_str = udi.Substring(gs_1_index, gs_2_index - gs_1_index);
                         udi = udi.Replace(gs1_str, gs1_str + "<GS>");
                     }
                 }
@@ -849,7 +849,7 @@ namespace J3Main
                     gs_2_index = udi.IndexOf("(", gs_1_index + 1, udi.Length - (gs_1_index + 1));
                     if (gs_2_index != -1)
                     {
-                        string gs2_str = udi.Substring(gs_1_index, udi.Length - (gs_2_index) + 3);
+                        string gs2_str = udi.Substring(gs_1_index, gs_2_index - gs_1_index);
                         udi = udi.Replace(gs2_str, gs2_str + "<GS>");
                     }
                 }
@@ -860,11 +860,11 @@ namespace J3Main
             udi = udi.Replace("(", "");
             udi = udi.Replace(")", "");
 
-            // Only inputs longer than 26 characters that start with "01" lose their first 16
+            // Only inputs of at least 16 characters that start with "01" lose their first 16
             // characters ("01" plus the 14 characters after it). The rest of the string must then
             // start with one of the two-character element prefixes handled below. Shorter inputs
             // are parsed whole.
-            if (udi.Length > 26)
+            if (udi.Length >= 16)
             {
                 if (udi.Substring(0, 2) != "01")
                     temp = udi;
