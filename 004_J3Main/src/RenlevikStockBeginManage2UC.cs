@@ -891,9 +891,9 @@ namespace J3Main
             udi = udi.Replace("(", "");
             udi = udi.Replace(")", "");
 
-            // A string longer than 26 characters that starts with 01 has its first 16 characters
+            // A string of at least 16 characters that starts with 01 has its first 16 characters
             // cut off ("01" plus the 14-digit DI). Only the production part is parsed.
-            if (udi.Length > 26)
+            if (udi.Length >= 16)
             {
                 if (udi.Substring(0, 2) != "01")
                 {
