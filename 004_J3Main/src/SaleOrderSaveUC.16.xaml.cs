@@ -504,9 +504,9 @@ namespace J3Main
                             m_isChangeSerial = true;
                         }
 
-                        int Index = m_dtTableDet.Rows.IndexOf(dtRow);
-                        // The row's table index is used as the grid row index, which assumes the
-                        // grid shows the table unsorted.
+                        int Index = dataGrid1.GetRowHandleByListIndex(m_dtTableDet.Rows.IndexOf(dtRow));
+                        // The row's table index is turned into its grid row handle, so sorting
+                        // the grid does not move the quantity to another line.
                         this.dataGrid1.SetCellValue(Index, col_qty, qty);
                     }
                     else
@@ -667,7 +667,7 @@ namespace J3Main
                             m_isChangeSerial = true;
                         }
 
-                        int Index = m_dtTableDet.Rows.IndexOf(dtRow);
+                        int Index = dataGrid1.GetRowHandleByListIndex(m_dtTableDet.Rows.IndexOf(dtRow));
                         dataGrid1.SetCellValue(Index, col_qty, qty);
                     }
                     else
