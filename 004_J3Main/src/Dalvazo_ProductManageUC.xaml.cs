@@ -2245,7 +2245,7 @@ namespace J3Main
                 }
                 else
                 {
-                    dataGrid1.SetCellValue(dataGrid1.GetRowHandleByListIndex(e.ListSourceRowIndex), "color_code", e.Value);
+                    dataGrid1.SetCellValue(dataGrid1.GetRowHandleByListIndex(e.ListSourceRowIndex), "color_code", ToPackedColor(e.Value));
                 }
             }
             else if (((e.Column.Name as string).Contains("pic")))
@@ -2273,9 +2273,17 @@ namespace J3Main
                 }
                 else
                 {
-                    dataGrid1.SetCellValue(dataGrid1.GetRowHandleByListIndex(e.ListSourceRowIndex), "cst_mix_color", e.Value);
+                    dataGrid1.SetCellValue(dataGrid1.GetRowHandleByListIndex(e.ListSourceRowIndex), "cst_mix_color", ToPackedColor(e.Value));
                 }
             }
+        }
+
+        private static object ToPackedColor(object value)
+        {
+            if (!(value is System.Windows.Media.Color))
+                return value;
+            System.Windows.Media.Color _c = (System.Windows.Media.Color)value;
+            return BitConverter.ToInt32(new byte[] { _c.A, _c.R, _c.G, _c.B }, 0);
         }
 
         private void trvProt_PreviewKeyDown(object sender, KeyEventArgs e)
