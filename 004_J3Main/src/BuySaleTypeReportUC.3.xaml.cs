@@ -155,7 +155,7 @@ namespace J3Main
             }
             //적재장소 조건검색
             if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
-                sFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + ")";
+                sFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + ")";
 
             //주요구매처 조회
             if (mIsSearchMainBuyer && (
@@ -201,7 +201,7 @@ namespace J3Main
 
                 //적재장소 조건검색
                 if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
-                    sFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + ")";
+                    sFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + ")";
 
                 sFROM += sWHERE;
                 sFROM += "  group by e.midx, e.seq";
@@ -225,7 +225,7 @@ namespace J3Main
 
                 //적재장소 조건검색
                 if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
-                    sFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + ")";
+                    sFROM += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + ")";
 
                 sFROM += sWHERE;
                 sFROM += "  group by e.midx, e.seq";
