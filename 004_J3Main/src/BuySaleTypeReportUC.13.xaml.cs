@@ -201,8 +201,8 @@ namespace J3Main
             if (!this.cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
             {
                 // This is a LEFT JOIN so that products without a load place row in the chosen
-                // storehouse are still kept.
-                sFROM = sFROM + " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + this.cmbStoreHouses.SelectedValue.ToString() + "))";
+                // storehouse, or in the line's own storehouse when all are selected, are still kept.
+                sFROM = sFROM + " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (this.cmbStoreHouses.SelectedIndex > 0 ? this.cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + "))";
             }
 
             if (GMod.ConvertToInt(this.cmbSumType12.SelectedValue) == 0)
