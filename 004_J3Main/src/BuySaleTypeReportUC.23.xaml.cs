@@ -114,7 +114,7 @@ namespace J3Main
             }
             if (!cmbLoadPlace.Text.ToString().Trim().Equals(string.Empty))
             {
-                sQuery_From += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + "))";
+                sQuery_From += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + "))";
             }
             
             sQuery_From += sWHERE;
