@@ -106,7 +106,7 @@ namespace J3Main
 
             if (!cmbLoadPlace.Text.ToString().Trim().Equals(String.Empty))
             {
-                sFROM = sFROM + " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + cmbStoreHouses.SelectedValue.ToString() + "))";
+                sFROM = sFROM + " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND pl.scode = " + (cmbStoreHouses.SelectedIndex > 0 ? cmbStoreHouses.SelectedValue.ToString() : "sd.scode") + "))";
             }
 
             sFROM = sFROM + sWHERE;
