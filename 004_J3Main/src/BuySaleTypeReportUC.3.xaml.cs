@@ -757,15 +757,15 @@ namespace J3Main
                         }
                         else
                         {
-                            sSELECT += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sSELECT += ", SUM(sd.qty DIV p.packqty) as box_qty";
 
                             if (GVar.IsBowlUse)
                             {
-                                sSELECT += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sSELECT += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sSELECT += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sSELECT += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -777,7 +777,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sSELECT += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sSELECT += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
                     }
                     sSELECT += ", c.code1 AS ccode1";
@@ -1511,15 +1511,15 @@ namespace J3Main
                         }
                         else
                         {
-                            sSELECT += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                            sSELECT += ", SUM(sd.qty DIV p.packqty) as box_qty";
 
                             if (GVar.IsBowlUse)
                             {
-                                sSELECT += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                sSELECT += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                             }
                             else
                             {
-                                sSELECT += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                sSELECT += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                             }
                         }
                     }
@@ -1531,7 +1531,7 @@ namespace J3Main
                         }
                         else
                         {
-                            sSELECT += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                            sSELECT += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                         }
                     }
 
@@ -1666,15 +1666,15 @@ namespace J3Main
                             }
                             else
                             {
-                                sSELECT += ", SUM(sd.qty) DIV p.packqty * -1 as box_qty";
+                                sSELECT += ", SUM(sd.qty DIV p.packqty) * -1 as box_qty";
 
                                 if (GVar.IsBowlUse)
                                 {
-                                    sSELECT += ", (MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) * -1 AS pce_qty";
+                                    sSELECT += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) * -1 AS pce_qty";
                                 }
                                 else
                                 {
-                                    sSELECT += ", MOD(SUM(sd.qty), p.packqty) * -1 as pce_qty";
+                                    sSELECT += ", SUM(MOD(sd.qty, p.packqty)) * -1 as pce_qty";
                                 }
                             }
                         }
@@ -1686,7 +1686,7 @@ namespace J3Main
                             }
                             else
                             {
-                                sSELECT += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty * -1 as bowl_qty";
+                                sSELECT += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * -1 as bowl_qty";
                             }
                         }
                     }
@@ -1713,15 +1713,15 @@ namespace J3Main
                             }
                             else
                             {
-                                sSELECT += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                                sSELECT += ", SUM(sd.qty DIV p.packqty) as box_qty";
 
                                 if (GVar.IsBowlUse)
                                 {
-                                    sSELECT += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                                    sSELECT += ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty";
                                 }
                                 else
                                 {
-                                    sSELECT += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                                    sSELECT += ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty";
                                 }
                             }
                         }
@@ -1733,7 +1733,7 @@ namespace J3Main
                             }
                             else
                             {
-                                sSELECT += ", MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty as bowl_qty";
+                                sSELECT += ", SUM(MOD(sd.qty,p.packqty) DIV p.bowlpackqty) as bowl_qty";
                             }
                         }
                     }
