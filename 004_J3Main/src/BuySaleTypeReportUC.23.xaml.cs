@@ -243,14 +243,15 @@ namespace J3Main
                 }
                 else
                 {
-                    sQuery += ", SUM(sd.qty) DIV p.packqty as box_qty";
+                    // The all-products total (index 2) spans several pack sizes, so there the split is done per line and then summed.
+                    sQuery += cmbSumType8.SelectedIndex == 2 ? ", SUM(sd.qty DIV p.packqty) as box_qty" : ", SUM(sd.qty) DIV p.packqty as box_qty";
                     if (GVar.IsBowlUse == true)
                     {
-                        sQuery += ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                        sQuery += cmbSumType8.SelectedIndex == 2 ? ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty" : ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
                     }
                     else
                     {
-                        sQuery += ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                        sQuery += cmbSumType8.SelectedIndex == 2 ? ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty" : ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
                     }
                 }
                
