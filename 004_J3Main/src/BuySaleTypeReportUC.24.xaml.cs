@@ -253,14 +253,15 @@ namespace J3Main
                 }
                 else
                 {
-                    sSELECT = sSELECT + ", SUM(sd.qty) DIV p.packqty as box_qty";
+                    // The all-products (index 2) and monthly (index 3) totals span several pack sizes, so there the split is done per line and then summed.
+                    sSELECT = sSELECT + (cmbSumType9.SelectedIndex == 2 || cmbSumType9.SelectedIndex == 3 ? ", SUM(sd.qty DIV p.packqty) as box_qty" : ", SUM(sd.qty) DIV p.packqty as box_qty");
                     if (GVar.IsBowlUse == true)
                     {
-                        sSELECT = sSELECT + ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty";
+                        sSELECT = sSELECT + (cmbSumType9.SelectedIndex == 2 || cmbSumType9.SelectedIndex == 3 ? ", SUM(MOD(sd.qty,p.packqty) - (MOD(sd.qty,p.packqty) DIV p.bowlpackqty) * p.bowlpackqty) AS pce_qty" : ", MOD(SUM(sd.qty),p.packqty) - (MOD(SUM(sd.qty),p.packqty) DIV p.bowlpackqty) * p.bowlpackqty AS pce_qty");
                     }
                     else
                     {
-                        sSELECT = sSELECT + ", MOD(SUM(sd.qty), p.packqty) AS pce_qty";
+                        sSELECT = sSELECT + (cmbSumType9.SelectedIndex == 2 || cmbSumType9.SelectedIndex == 3 ? ", SUM(MOD(sd.qty, p.packqty)) AS pce_qty" : ", MOD(SUM(sd.qty), p.packqty) AS pce_qty");
                     }
                 }
 
