@@ -651,6 +651,7 @@ namespace J3Main
                 oleDbAdapter.SelectCommand = oleDbCmd;
                 DataTable dtTable = new DataTable();
                 oleDbAdapter.Fill(dtTable);
+                oleDbConn.Close();
 
                 dataGridExcel.ItemsSource = dtTable;
 
@@ -1086,7 +1087,7 @@ namespace J3Main
 
             // When one carrier is applied to all rows, "-1" is the "none chosen" entry that
             // InitDelivery inserts at the top of the list.
-            if (chkDelivery.IsChecked == true && (cmbDelivery.SelectedValue.ToString() == "-1"))
+            if (chkDelivery.IsChecked == true && (cmbDelivery.SelectedValue == null || cmbDelivery.SelectedValue.ToString() == "-1"))
             {
                 MsgBox.ShowInformation("[택배사일괄적용]시 택배사를 선택하여 주십시오.");
                 cmbDelivery.Focus();
