@@ -1128,7 +1128,7 @@ namespace J3Main
                 return false;
             }
             // Bulk courier mode requires a real courier code, not the "-1" sentinel.
-            if (chkDelivery.IsChecked == true && cmbDelivery.SelectedValue.ToString() == "-1")
+            if (chkDelivery.IsChecked == true && (cmbDelivery.SelectedValue == null || cmbDelivery.SelectedValue.ToString() == "-1"))
             {
                 MsgBox.ShowInformation("[택배사일괄적용]시 택배사를 선택하여 주십시오.");
                 cmbDelivery.Focus(); return false;
@@ -1139,7 +1139,7 @@ namespace J3Main
                 MsgBox.ShowInformation("[배송방법일괄적용]이 아닌경우\n\n배송방법은 필수 입니다.\n\n[ * ]이 아닌 다른 필드를 선택해주십시오.");
                 return false;
             }
-            if (chkDeliveryMethod.IsChecked == true && cmbDeliveryMethod.SelectedValue.ToString() == "-1")
+            if (chkDeliveryMethod.IsChecked == true && (cmbDeliveryMethod.SelectedValue == null || cmbDeliveryMethod.SelectedValue.ToString() == "-1"))
             {
                 MsgBox.ShowInformation("[배송방법일괄적용]시 배송방법을 선택하여 주십시오.");
                 cmbDeliveryMethod.Focus(); return false;
