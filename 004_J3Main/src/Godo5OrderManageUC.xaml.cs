@@ -2723,7 +2723,8 @@ namespace J3Main
                 }
 
                 // 매핑테이블 연결
-                InsertGodo5CustMapping(Ccode, _nSLRow);
+                if (Ccode != -1)
+                    InsertGodo5CustMapping(Ccode, _nSLRow);
 
                 if (_bValid)
                 {
@@ -2824,7 +2825,8 @@ namespace J3Main
                 }
 
                 // 매핑테이블 연결
-                InsertGodo5CustMapping(Ccode, _nSLRow);
+                if (Ccode != -1)
+                    InsertGodo5CustMapping(Ccode, _nSLRow);
             }
 
             return Ccode;
