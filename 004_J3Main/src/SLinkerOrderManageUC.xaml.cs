@@ -2088,7 +2088,7 @@ namespace J3Main
             }
 
             // A missing mapping opens the customer picker. The choice is saved as a new mapping
-            // even when the picker is cancelled, in which case it is stored with -1.
+            // only when a customer is picked.
             if (iCCode == -1)
             {
                 //거래처검색창 호출
@@ -2105,7 +2105,8 @@ namespace J3Main
                 }
 
                 //검색창으로 검색된 자료에 대한 거래처매핑생성
-                this.InsertSLCustMapping(iCCode, _nSLRow);
+                if (iCCode != -1)
+                    this.InsertSLCustMapping(iCCode, _nSLRow);
 
                 // In validation mode the row is never returned. Only the mapping side effect
                 // matters.
@@ -2245,7 +2246,8 @@ namespace J3Main
                 }
 
                 //검색창으로 검색된 자료에 대한 거래처매핑생성
-                this.InsertSLCustMapping(iCCode, _nSLRow);
+                if (iCCode != -1)
+                    this.InsertSLCustMapping(iCCode, _nSLRow);
             }
 
             return iCCode;
