@@ -2221,7 +2221,8 @@ namespace J3Main {
                 }
 
                 // 업체코드 연결
-                InsertGodo5CustMapping(_iCust, _nSLRow);
+                if (_iCust != -1)
+                    InsertGodo5CustMapping(_iCust, _nSLRow);
             }
             return _iCust;
         }
