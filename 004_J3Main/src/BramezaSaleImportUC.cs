@@ -1331,15 +1331,16 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection con = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-
-                con.Open();
-
-                OleDbDataAdapter sda = new OleDbDataAdapter();
-                OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", con);
-                sda.SelectCommand = cmd;
                 DataTable dt = new DataTable();
-                sda.Fill(dt);
+                using (OleDbConnection con = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    con.Open();
+
+                    OleDbDataAdapter sda = new OleDbDataAdapter();
+                    OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", con);
+                    sda.SelectCommand = cmd;
+                    sda.Fill(dt);
+                }
                 
                 m_dtTable = dt.Copy();
 
