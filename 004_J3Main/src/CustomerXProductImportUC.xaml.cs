@@ -450,14 +450,16 @@ namespace J3Main
         if (!IsValidExcelFile())
           return false;
 
-        OleDbConnection connection = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-        connection.Open();
-
-        OleDbCommand command = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", connection);                                    
-        OleDbDataAdapter adapter = new OleDbDataAdapter();
-        adapter.SelectCommand = command;
         DataTable dt = new DataTable();
-        adapter.Fill(dt);
+        using (OleDbConnection connection = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+        {
+          connection.Open();
+
+          OleDbCommand command = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", connection);                                    
+          OleDbDataAdapter adapter = new OleDbDataAdapter();
+          adapter.SelectCommand = command;
+          adapter.Fill(dt);
+        }
 
         dataGridExcel.ItemsSource = dt;
 
