@@ -355,15 +355,17 @@ namespace J3Main
          {
             if (!IsValidExcelFile()) return false;
 
-            OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-            conn.Open();
-
-            OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", conn);
-            OleDbDataAdapter adapter = new OleDbDataAdapter();
-
-            adapter.SelectCommand = cmd;
             DataTable dt = new DataTable();
-            adapter.Fill(dt);	// sheet 에서 읽어들인 data
+            using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+            {
+               conn.Open();
+
+               OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", conn);
+               OleDbDataAdapter adapter = new OleDbDataAdapter();
+
+               adapter.SelectCommand = cmd;
+               adapter.Fill(dt);	// sheet 에서 읽어들인 data
+            }
 
             EmptyColumnDel(dt);
 
