@@ -531,15 +531,17 @@ namespace J3Main
             {
                 if (!IsValidExcelFile()) return false;
 
-                OleDbConnection oConn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                oConn.Open();
-                // SelectedValue is the raw OLE DB table name, including '$'.
-                OleDbCommand oCmd = new OleDbCommand(@"SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", oConn);
-                OleDbDataAdapter oAdap = new OleDbDataAdapter();
-                oAdap.SelectCommand = oCmd;
-
                 DataTable dt = new DataTable();
-                oAdap.Fill(dt);
+                using (OleDbConnection oConn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    oConn.Open();
+                    // SelectedValue is the raw OLE DB table name, including '$'.
+                    OleDbCommand oCmd = new OleDbCommand(@"SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", oConn);
+                    OleDbDataAdapter oAdap = new OleDbDataAdapter();
+                    oAdap.SelectCommand = oCmd;
+
+                    oAdap.Fill(dt);
+                }
                 // Blank columns are dropped before binding, so the column indexes used by the
                 // combos refer to the trimmed table.
                 EmptyColumnDel(dt);
