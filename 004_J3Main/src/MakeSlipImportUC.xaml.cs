@@ -1981,15 +1981,17 @@ namespace J3Main
                 }
 
                 // DB 연결
-                OleDbConnection _connect = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
-                _connect.Open();
-                OleDbCommand _cmd = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", _connect);
-                OleDbDataAdapter _adapter = new OleDbDataAdapter();
-                _adapter.SelectCommand = _cmd;
-
-                // 데이터셋
                 DataTable _dt = new DataTable();
-                _adapter.Fill(_dt);
+                using (OleDbConnection _connect = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text)))
+                {
+                    _connect.Open();
+                    OleDbCommand _cmd = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", _connect);
+                    OleDbDataAdapter _adapter = new OleDbDataAdapter();
+                    _adapter.SelectCommand = _cmd;
+
+                    // 데이터셋
+                    _adapter.Fill(_dt);
+                }
 
                 //값이 없는 컬럼 삭제함
                 EmptyColumnDel(_dt);
