@@ -927,17 +927,19 @@ namespace J3Main
                 if (!IsValidExcelFile()) { return false; }
 
                 // 엑셀 파일을 엽니다.
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                conn.Open();
-
-                // 쿼리 실행
-                OleDbDataAdapter oleAdapter = new OleDbDataAdapter();
-                OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
-
-                // 테이블을 읽어옵니다.
-                oleAdapter.SelectCommand = cmd;
                 DataTable dt = new DataTable();
-                oleAdapter.Fill(dt);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    conn.Open();
+
+                    // 쿼리 실행
+                    OleDbDataAdapter oleAdapter = new OleDbDataAdapter();
+                    OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
+
+                    // 테이블을 읽어옵니다.
+                    oleAdapter.SelectCommand = cmd;
+                    oleAdapter.Fill(dt);
+                }
 
                 // 동기화된 DataTable
                 m_dtTable = dt.Copy();
