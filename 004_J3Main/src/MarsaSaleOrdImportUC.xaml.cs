@@ -607,17 +607,19 @@ namespace J3Main
 
                 var connectionString = GMod.GetExcelConnectString(txtPath.Text);
 
-                var cn = new OleDbConnection(connectionString);
-                cn.Open();
-
-                var da = new OleDbDataAdapter();
-
-                var cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue + "]", cn);
-
-                da.SelectCommand = cmd;
-
                 var dt = new DataTable();
-                da.Fill(dt);
+                using (var cn = new OleDbConnection(connectionString))
+                {
+                    cn.Open();
+
+                    var da = new OleDbDataAdapter();
+
+                    var cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue + "]", cn);
+
+                    da.SelectCommand = cmd;
+
+                    da.Fill(dt);
+                }
 
                 dataGridExcel.ItemsSource = dt;
 
