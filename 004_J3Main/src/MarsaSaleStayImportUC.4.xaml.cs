@@ -333,14 +333,16 @@ namespace J3Main {
 
 				string connectionString = GMod.GetExcelConnectString(txtPath.Text);
 
-				OleDbConnection _connect = new OleDbConnection(connectionString);
-				_connect.Open();
-
-				OleDbDataAdapter adpt = new OleDbDataAdapter();
-				OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", _connect);
-				adpt.SelectCommand = cmd;
 				DataTable dt = new DataTable();
-				adpt.Fill(dt);
+				using (OleDbConnection _connect = new OleDbConnection(connectionString))
+				{
+					_connect.Open();
+
+					OleDbDataAdapter adpt = new OleDbDataAdapter();
+					OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", _connect);
+					adpt.SelectCommand = cmd;
+					adpt.Fill(dt);
+				}
 
 				// 병합셀이 헤더에 있는 경우 헤더명과 텍스트에 따로 판단하여 컬럼명을 변경하는 영역(시작)
 				DataTable bigData = new DataTable();
