@@ -654,17 +654,18 @@ namespace J3Main
 
                 if (!IsValidExcelFile()) return false;
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-
-                conn.Open();
-
-                OleDbDataAdapter ad = new OleDbDataAdapter();
-                OleDbCommand query = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
-
-                ad.SelectCommand = query;
-
                 DataTable table = new DataTable();
-                ad.Fill(table);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    conn.Open();
+
+                    OleDbDataAdapter ad = new OleDbDataAdapter();
+                    OleDbCommand query = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
+
+                    ad.SelectCommand = query;
+
+                    ad.Fill(table);
+                }
 
                 dataGridExcel.ItemsSource = table;
 
