@@ -293,16 +293,17 @@ namespace J3Main
             {
                 if (!this.IsValidExcelFile()) { return false; }
 
-                OleDbConnection _conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
-
-                _conn.Open();
-
-                OleDbDataAdapter _adapter = new OleDbDataAdapter();
-                OleDbCommand _command = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", _conn);
-
-                _adapter.SelectCommand = _command;
                 DataTable _dataTable = new DataTable();
-                _adapter.Fill(_dataTable);
+                using (OleDbConnection _conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text)))
+                {
+                    _conn.Open();
+
+                    OleDbDataAdapter _adapter = new OleDbDataAdapter();
+                    OleDbCommand _command = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", _conn);
+
+                    _adapter.SelectCommand = _command;
+                    _adapter.Fill(_dataTable);
+                }
 
                 if (GVar.Db.DbUser == "tenant05" || GVar.Db.DbUser == "tenant06" || GVar.Db.DbUser == "tenant07")
                 {
