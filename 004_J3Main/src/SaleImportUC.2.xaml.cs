@@ -428,16 +428,18 @@ namespace J3Main
                 }
 
                 // connectionString
-                System.Data.OleDb.OleDbConnection excelOLeDBCon = new System.Data.OleDb.OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                excelOLeDBCon.Open();
-
-                System.Data.OleDb.OleDbDataAdapter excelAdater = new System.Data.OleDb.OleDbDataAdapter();
-                System.Data.OleDb.OleDbCommand excelCommand = new System.Data.OleDb.OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", excelOLeDBCon);
-
-                excelAdater.SelectCommand = excelCommand;//명령어 삽입
-
                 DataTable excelTable = new DataTable();
-                excelAdater.Fill(excelTable);
+                using (System.Data.OleDb.OleDbConnection excelOLeDBCon = new System.Data.OleDb.OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    excelOLeDBCon.Open();
+
+                    System.Data.OleDb.OleDbDataAdapter excelAdater = new System.Data.OleDb.OleDbDataAdapter();
+                    System.Data.OleDb.OleDbCommand excelCommand = new System.Data.OleDb.OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", excelOLeDBCon);
+
+                    excelAdater.SelectCommand = excelCommand;//명령어 삽입
+
+                    excelAdater.Fill(excelTable);
+                }
                 //엑셀 컬럼처리
                 if (GVar.Db.DbUser == "customer_h" || GVar.Db.DbUser == "customer_i" || GVar.Db.DbUser == "customer_j")
                 {
