@@ -676,14 +676,16 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                conn.Open();
-
-                OleDbDataAdapter da = new OleDbDataAdapter();
-                OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
-                da.SelectCommand = cmd;
                 DataTable dataTable = new DataTable();
-                da.Fill(dataTable);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    conn.Open();
+
+                    OleDbDataAdapter da = new OleDbDataAdapter();
+                    OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
+                    da.SelectCommand = cmd;
+                    da.Fill(dataTable);
+                }
 
                 //첫행을 밀어서 넣은 엑셀파일을 검토하기 위한 체크
                 if (GVar.Db.DbUser == "sampleuser5" || GVar.Db.DbUser == "sampleuser6" || GVar.Db.DbUser == "sampleuser7")
