@@ -507,16 +507,17 @@ namespace J3Main
 
                 // DataTable로 excel임포트
                 string conString = GMod.GetExcelConnectString(this.txtPath.Text);
-                OleDbConnection con = new OleDbConnection(conString);
-
-                con.Open();
-
-                OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", con);
-
-                OleDbDataAdapter adapter = new OleDbDataAdapter();
-                adapter.SelectCommand = cmd;
                 DataTable dt = new DataTable();
-                adapter.Fill(dt);
+                using (OleDbConnection con = new OleDbConnection(conString))
+                {
+                    con.Open();
+
+                    OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", con);
+
+                    OleDbDataAdapter adapter = new OleDbDataAdapter();
+                    adapter.SelectCommand = cmd;
+                    adapter.Fill(dt);
+                }
 
                 this.dataGridExcel.ItemsSource = dt;
 
