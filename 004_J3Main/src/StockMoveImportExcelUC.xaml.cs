@@ -568,16 +568,18 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
-                conn.Open();
-
-                // 그리드에 엑셀 파일의 데이터 로딩
-                OleDbCommand command = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", conn);
-                OleDbDataAdapter adapter = new OleDbDataAdapter();
-                adapter.SelectCommand = command;
-
                 DataTable dataTable = new DataTable();
-                adapter.Fill(dataTable);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text)))
+                {
+                    conn.Open();
+
+                    // 그리드에 엑셀 파일의 데이터 로딩
+                    OleDbCommand command = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", conn);
+                    OleDbDataAdapter adapter = new OleDbDataAdapter();
+                    adapter.SelectCommand = command;
+
+                    adapter.Fill(dataTable);
+                }
 
                 this.dataGridExcel.ItemsSource = dataTable;
 
