@@ -727,16 +727,18 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                conn.Open();
-
-                OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
-
-                OleDbDataAdapter adpt = new OleDbDataAdapter();
-                adpt.SelectCommand = cmd;
-
                 DataTable dtbl = new DataTable();
-                adpt.Fill(dtbl);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    conn.Open();
+
+                    OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
+
+                    OleDbDataAdapter adpt = new OleDbDataAdapter();
+                    adpt.SelectCommand = cmd;
+
+                    adpt.Fill(dtbl);
+                }
 
                 dataGridExcel.ItemsSource = dtbl;
 
