@@ -665,13 +665,15 @@ namespace J3Main
                 }
 
                 // 엑셀 파일 Load
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-                conn.Open();
-                OleDbDataAdapter sda = new OleDbDataAdapter();
-                OleDbCommand objCommand = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
-                sda.SelectCommand = objCommand;
                 DataTable dtTable = new DataTable();
-                sda.Fill(dtTable);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    conn.Open();
+                    OleDbDataAdapter sda = new OleDbDataAdapter();
+                    OleDbCommand objCommand = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", conn);
+                    sda.SelectCommand = objCommand;
+                    sda.Fill(dtTable);
+                }
 
                 // 그리드 오토 피팅
                 dataGridExcel.ItemsSource = dtTable;
