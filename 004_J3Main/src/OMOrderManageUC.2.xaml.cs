@@ -48,14 +48,14 @@ namespace J3Main
         private void CloseDockSetting()
         {
             // Dock 사이즈
-            m_cfgForm.SetValue("lap_Naver", lap_Naver.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_Naver", ((int)lap_Naver.ItemHeight.Value).ToString());
             // Every key written here must match the key its loader reads. Heights are stored as
-            // the pixel value of ItemHeight.
-            m_cfgForm.SetValue("lap_Esm", lap_Esm.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_11st", lap_11st.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Interpark", lap_Interpark.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Coupang", lap_Coupang.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Obrora", lap_Obrora.ItemHeight.Value.ToString());
+            // the whole-pixel value of ItemHeight, as the loaders read them with int.Parse.
+            m_cfgForm.SetValue("lap_Esm", ((int)lap_Esm.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_11st", ((int)lap_11st.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Interpark", ((int)lap_Interpark.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Coupang", ((int)lap_Coupang.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Obrora", ((int)lap_Obrora.ItemHeight.Value).ToString());
 
             // Dock 숨김/보임
             if (lap_Naver.AutoHidden) m_cfgForm.SetValue("lap_Naver_Hidden", "1");
