@@ -340,12 +340,12 @@ namespace J3Main
         {
             // ItemHeight.Value is saved without the pixel unit and is parsed back as an integer on
             // the next load.
-            m_cfgForm.SetValue("lap_Naver", lap_Naver.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Esm", lap_Esm.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_11st", lap_11st.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Interpark", lap_Interpark.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Coupang", lap_Coupang.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Obrora", lap_Obrora.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_Naver", ((int)lap_Naver.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Esm", ((int)lap_Esm.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_11st", ((int)lap_11st.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Interpark", ((int)lap_Interpark.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Coupang", ((int)lap_Coupang.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Obrora", ((int)lap_Obrora.ItemHeight.Value).ToString());
 
             if (lap_Naver.AutoHidden)
             {
@@ -929,7 +929,7 @@ namespace J3Main
                 // Heights are recorded only while the panel is visible, so sizes from the hidden
                 // state don't replace the remembered height.
                 if (lap_Naver.IsHidden == false)
-                    this.m_NaverH = e.NewSize.Height.ToString();
+                    this.m_NaverH = ((int)e.NewSize.Height).ToString();
             }
         }
         private void lap_Esm_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -937,7 +937,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_Esm.IsHidden == false)
-                    this.m_EsmH = e.NewSize.Height.ToString();
+                    this.m_EsmH = ((int)e.NewSize.Height).ToString();
             }
         }
         private void lap_11st_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -945,7 +945,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_11st.IsHidden == false)
-                    this.m_11stH = e.NewSize.Height.ToString();
+                    this.m_11stH = ((int)e.NewSize.Height).ToString();
             }
         }
         private void lap_Interpark_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -953,7 +953,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_Interpark.IsHidden == false)
-                    this.m_InterparkH = e.NewSize.Height.ToString();
+                    this.m_InterparkH = ((int)e.NewSize.Height).ToString();
             }
         }
         private void lap_Coupang_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -961,7 +961,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_Coupang.IsHidden == false)
-                    this.m_CoupangH = e.NewSize.Height.ToString();
+                    this.m_CoupangH = ((int)e.NewSize.Height).ToString();
             }
         }
         private void lap_Obrora_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -969,7 +969,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_Obrora.IsHidden == false)
-                    this.m_ObroraH = e.NewSize.Height.ToString();
+                    this.m_ObroraH = ((int)e.NewSize.Height).ToString();
             }
         }
         #endregion
