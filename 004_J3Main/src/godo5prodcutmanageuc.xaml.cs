@@ -303,10 +303,10 @@ namespace J3Main
         /// </summary>
         private void CloseDockSetting()
         {
-            m_cfgForm.SetValue("lap_Prod", lap_Prod.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_MainProd", lap_MainProd.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_MutilProd", lap_MutilProd.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_CheckProd", lap_CheckProd.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_Prod", ((int)lap_Prod.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_MainProd", ((int)lap_MainProd.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_MutilProd", ((int)lap_MutilProd.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_CheckProd", ((int)lap_CheckProd.ItemHeight.Value).ToString());
 
             if (lap_Prod.AutoHidden)
                 m_cfgForm.SetValue("lap_Prod_Hidden", "1");
@@ -372,7 +372,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_Prod.IsHidden == false)
-                    m_ProdH = e.NewSize.Height.ToString();
+                    m_ProdH = ((int)e.NewSize.Height).ToString();
             }
         }
 
@@ -384,7 +384,7 @@ namespace J3Main
 
         /// <summary>
         /// Reapplies the remembered height whenever docking starts. Int32.Parse needs a whole
-        /// number, and a fractional NewSize.Height string would not parse.
+        /// number, so the height is remembered in whole pixels.
         /// </summary>
         private void dockManager_Prod_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
         {
@@ -419,7 +419,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_MainProd.IsHidden == false)
-                    m_MainProdH = e.NewSize.Height.ToString();
+                    m_MainProdH = ((int)e.NewSize.Height).ToString();
             }
         }
 
