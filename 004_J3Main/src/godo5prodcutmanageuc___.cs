@@ -138,7 +138,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_MutilProd.IsHidden == false)
-                    m_MutilH = e.NewSize.Height.ToString();
+                    m_MutilH = ((int)e.NewSize.Height).ToString();
             }
         }
         #endregion 
@@ -180,7 +180,7 @@ namespace J3Main
             if (e.HeightChanged)
             {
                 if (lap_CheckProd.IsHidden == false)
-                    m_CheckH = e.NewSize.Height.ToString();
+                    m_CheckH = ((int)e.NewSize.Height).ToString();
             }
         }
         #endregion Check
