@@ -1148,9 +1148,9 @@ namespace J3Main
         {
             // Heights are saved from the current ItemHeight, not from the m_*H fields updated in
             // the SizeChanged handlers.
-            m_cfgForm.SetValue("lap_Naver", this.lap_Naver.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Esm", this.lap_Esm.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_11st", this.lap_11st.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_Naver", ((int)this.lap_Naver.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Esm", ((int)this.lap_Esm.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_11st", ((int)this.lap_11st.ItemHeight.Value).ToString());
             if (this.lap_Naver.AutoHidden == true)
             {
                 m_cfgForm.SetValue("lap_Naver_Hidden", "1");
