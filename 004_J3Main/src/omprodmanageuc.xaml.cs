@@ -293,12 +293,12 @@ namespace J3Main
         {
             // Heights are written as text, and dockFindSetting reads them back with int.Parse. A
             // fractional value written here would not parse on the next load.
-            m_cfgForm.SetValue("lap_Naver", this.lap_Naver.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Esm", this.lap_Esm.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_11st", this.lap_11st.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Interpark", this.lap_Interpark.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Coupang", this.lap_Coupang.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Obrora", this.lap_Obrora.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_Naver", ((int)this.lap_Naver.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Esm", ((int)this.lap_Esm.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_11st", ((int)this.lap_11st.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Interpark", ((int)this.lap_Interpark.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Coupang", ((int)this.lap_Coupang.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Obrora", ((int)this.lap_Obrora.ItemHeight.Value).ToString());
             if (lap_Naver.AutoHidden) m_cfgForm.SetValue("lap_Naver_Hidden", "1");
             else m_cfgForm.SetValue("lap_Naver_Hidden", "0");
             if (lap_Esm.AutoHidden) m_cfgForm.SetValue("lap_Esm_Hidden", "1");
