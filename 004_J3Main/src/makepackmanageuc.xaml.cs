@@ -244,9 +244,9 @@ namespace J3Main
         /// </summary>
         private void CloseDockSetting()
         {
-            m_cfgForm.SetValue("lap_Make", lap_Make.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Pack", lap_Pack.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_BoxPack", lap_BoxPack.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_Make", ((int)lap_Make.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Pack", ((int)lap_Pack.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_BoxPack", ((int)lap_BoxPack.ItemHeight.Value).ToString());
 
             //검색창 자동 화면 설정
             if (lap_Make.AutoHidden) { m_cfgForm.SetValue("lap_Make_Hidden", "1"); } else { m_cfgForm.SetValue("lap_Make_Hidden", "0"); }
@@ -259,8 +259,7 @@ namespace J3Main
             string sH = string.Empty;
 
             sH = m_cfgForm.GetValue("lap_Make", "90");
-            // Stored heights must be integer text; SizeChanged can save a fractional value that
-            // int.Parse rejects on the next load.
+            // Stored heights are whole-pixel text, as int.Parse needs.
             lap_Make.ItemHeight = new GridLength(int.Parse(sH), GridUnitType.Pixel);
             m_MakeH = sH;
         }
