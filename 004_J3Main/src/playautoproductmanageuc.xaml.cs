@@ -336,8 +336,8 @@ namespace J3Main
         {
             // ItemHeight.Value is stored as a number of pixels; dockFindSetting_Order reads it
             // back later with int.Parse.
-            this.m_cfgForm.SetValue("lap_Prod",  this.lap_Prod.ItemHeight.Value.ToString());
-            this.m_cfgForm.SetValue("lap_Prod2", this.lap_Prod2.ItemHeight.Value.ToString());
+            this.m_cfgForm.SetValue("lap_Prod",  ((int)this.lap_Prod.ItemHeight.Value).ToString());
+            this.m_cfgForm.SetValue("lap_Prod2", ((int)this.lap_Prod2.ItemHeight.Value).ToString());
             if (this.lap_Prod.AutoHidden)
             {
                 this.m_cfgForm.SetValue("lap_Prod_Hidden", "1");
