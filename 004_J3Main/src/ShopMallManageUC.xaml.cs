@@ -118,8 +118,8 @@ namespace J3Main
 
         private void CloseDockSetting()
         {
-            m_cfgForm.SetValue("lap_Cust", lap_Cust.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue("lap_Prod", lap_Prod.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_Cust", ((int)lap_Cust.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue("lap_Prod", ((int)lap_Prod.ItemHeight.Value).ToString());
 
             if (lap_Cust.AutoHidden == true)
             {
