@@ -209,8 +209,8 @@ namespace J3Main {
         private void CloseDockSetting () {
             // ItemHeight.Value is the height in pixels; it is read back with int.Parse, so a
             // fractional size would break the next load.
-            this.m_cfgForm.SetValue("lap_Prod", this.lap_Prod.ItemHeight.Value.ToString());
-            this.m_cfgForm.SetValue("lap_MainProd", this.lap_MainProd.ItemHeight.Value.ToString());
+            this.m_cfgForm.SetValue("lap_Prod", ((int)this.lap_Prod.ItemHeight.Value).ToString());
+            this.m_cfgForm.SetValue("lap_MainProd", ((int)this.lap_MainProd.ItemHeight.Value).ToString());
             if(this.lap_Prod.AutoHidden == true) { this.m_cfgForm.SetValue("lap_Prod_Hidden", "1"); } else { this.m_cfgForm.SetValue("lap_Prod_Hidden", "0"); }
             if(this.lap_MainProd.AutoHidden == true) { this.m_cfgForm.SetValue("lap_MainProd_Hidden", "1"); } else { this.m_cfgForm.SetValue("lap_MainProd_Hidden", "0"); }
         }
