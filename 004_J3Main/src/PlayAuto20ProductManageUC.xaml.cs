@@ -246,10 +246,10 @@ namespace J3Main
         private void CloseDockSetting()
         {
             // 상품검색
-            m_cfgForm.SetValue("lap_Prod", lap_Prod.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_Prod", ((int)lap_Prod.ItemHeight.Value).ToString());
 
             // 몰상품검색
-            m_cfgForm.SetValue("lap_MainProd", lap_MainProd.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue("lap_MainProd", ((int)lap_MainProd.ItemHeight.Value).ToString());
 
             if (lap_Prod.AutoHidden)
             {
