@@ -747,9 +747,9 @@ namespace J3Main {
         private void CloseDockSetting() {
             // Heights are saved as the pixel value only; the loaders read them back with
             // int.Parse, so a fractional height left here will make that parse throw.
-            m_cfgForm.SetValue(lap_Naver.Name, lap_Naver.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue(lap_11st.Name, lap_11st.ItemHeight.Value.ToString());
-            m_cfgForm.SetValue(lap_Coupang.Name, lap_Coupang.ItemHeight.Value.ToString());
+            m_cfgForm.SetValue(lap_Naver.Name, ((int)lap_Naver.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue(lap_11st.Name, ((int)lap_11st.ItemHeight.Value).ToString());
+            m_cfgForm.SetValue(lap_Coupang.Name, ((int)lap_Coupang.ItemHeight.Value).ToString());
 
             if (lap_Naver.AutoHidden) {
                 m_cfgForm.SetValue(lap_Naver.Name + "_Hidden", "1");
