@@ -260,16 +260,18 @@ namespace J3Main
                                 xtraReport.ExportToPdf(strtemp_FileName);
                             }
 
-                            // An empty name means the Excel export failed. That customer adds no
-                            // entry, so the file list can end up shorter than the customer list
-                            // and the later entries shift.
-                            if (strtemp_FileName != "")
-                            {
-                                if (midx != "")
-                                    midx += ";";
-                                midx += strtemp_FileName;
-                            }
                         }
+                        else
+                        {
+                            strtemp_FileName = string.Empty;
+                        }
+
+                        // An empty name means the Excel export failed or the refresh gave no
+                        // table. That customer still adds an empty entry, so entry i stays
+                        // with customer i.
+                        if (i > 0)
+                            midx += ";";
+                        midx += strtemp_FileName;
                     }
                 }
 
@@ -421,20 +423,23 @@ namespace J3Main
                     { Directory.CreateDirectory(expCustLedgerPath); }
 
                     strtemp_FileName = expCustLedgerPath + "\\Img" + DateTime.Now.ToString("yyMMdd_HHmmss") + ".htm";
-                    // In this single-customer branch no export is run here; the path assumes an
-                    // Excel file with the current GVar.ExcelFileName already exists.
+                    // The grid is exported to Excel here and the path is rebuilt from the
+                    // current GVar.ExcelFileName.
                     if (m_bIsEmailExcel == true)
                     {
-                        string extension = string.Empty;
-                        if (Settings.Default.ExcelExtension == 0 )
+                        if (GMod.ExportToExcel(dataGrid1, true, GMod.SpecialCharChange(comInfo["comp_name"].ToString(), ""), true, false, false, false, true, false, "", "", false))
                         {
-                            extension = ".xlsx";
+                            string extension = string.Empty;
+                            if (Settings.Default.ExcelExtension == 0 )
+                            {
+                                extension = ".xlsx";
+                            }
+                            else
+                            {
+                                extension = ".xls";
+                            }
+                            strtemp_FileName = AppDomain.CurrentDomain.BaseDirectory + "\\ExpExcel\\" + GVar.ExcelFileName + extension;
                         }
-                        else
-                        {
-                            extension = ".xls";
-                        }
-                        strtemp_FileName = AppDomain.CurrentDomain.BaseDirectory + "\\ExpExcel\\" + GVar.ExcelFileName + extension;
                  
 
                     }
@@ -452,16 +457,19 @@ namespace J3Main
 
                     if (m_bIsEmailExcel == true)
                     {
-                        string extension = string.Empty;
-                        if (Settings.Default.ExcelExtension == 0)
+                        if (GMod.ExportToExcel(dataGrid1, true, GMod.SpecialCharChange(comInfo["comp_name"].ToString(), ""), true, false, false, false, true, false, "", "", false))
                         {
-                            extension = ".xlsx";
+                            string extension = string.Empty;
+                            if (Settings.Default.ExcelExtension == 0)
+                            {
+                                extension = ".xlsx";
+                            }
+                            else
+                            {
+                                extension = ".xls";
+                            }
+                            strtemp_FileName = AppDomain.CurrentDomain.BaseDirectory + "\\ExpExcel\\" + GVar.ExcelFileName + extension;
                         }
-                        else
-                        {
-                            extension = ".xls";
-                        }
-                        strtemp_FileName = AppDomain.CurrentDomain.BaseDirectory + "\\ExpExcel\\" + GVar.ExcelFileName + extension;
                     }
                     else
                     {
