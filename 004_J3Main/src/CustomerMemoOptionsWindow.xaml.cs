@@ -134,7 +134,7 @@ namespace J3Main
             cmbBPS.Items.Add("14400");
             cmbBPS.Items.Add("19200");
             cmbBPS.Items.Add("38400");
-            cmbBPS.Items.Add("59600");
+            cmbBPS.Items.Add("57600");
             cmbBPS.Items.Add("115200");
             cmbBPS.Items.Add("128000");
 
