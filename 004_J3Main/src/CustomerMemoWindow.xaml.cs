@@ -148,6 +148,8 @@ namespace J3Main
             }
 
             fbCustomers.SetTextCode(ccode, cname);
+            m_iccode = ccode;
+            m_scname = cname;
 
             sql = "SELECT c.memo";
             if (GVar.ConfigDB.AddonMarsaYn)
