@@ -138,23 +138,23 @@ namespace J3Main
             q += ", wc5.name AS wlcharge_name5, wc6.name AS wlcharge_name6";
             q += ", wc7.name AS wlcharge_name7, wc8.name AS wlcharge_name8";
             q += " FROM customers c";
-            q += " INNER JOIN employees AS ec ON c.charge_code  = ec.code";
-            q += " INNER JOIN employees AS e2 ON c.charge_code2 = e2.code";
-            q += " INNER JOIN employees AS wc1 ON c.wlcharge_code1 = wc1.code";
-            q += " INNER JOIN employees AS wc2 ON c.wlcharge_code2 = wc2.code";
-            q += " INNER JOIN employees AS wc3 ON c.wlcharge_code3 = wc3.code";
-            q += " INNER JOIN employees AS wc4 ON c.wlcharge_code4 = wc4.code";
-            q += " INNER JOIN employees AS wc5 ON c.wlcharge_code5 = wc5.code";
-            q += " INNER JOIN employees AS wc6 ON c.wlcharge_code6 = wc6.code";
-            q += " INNER JOIN employees AS wc7 ON c.wlcharge_code7 = wc7.code";
-            q += " INNER JOIN employees AS wc8 ON c.wlcharge_code8 = wc8.code";
+            q += " LEFT JOIN employees AS ec ON c.charge_code  = ec.code";
+            q += " LEFT JOIN employees AS e2 ON c.charge_code2 = e2.code";
+            q += " LEFT JOIN employees AS wc1 ON c.wlcharge_code1 = wc1.code";
+            q += " LEFT JOIN employees AS wc2 ON c.wlcharge_code2 = wc2.code";
+            q += " LEFT JOIN employees AS wc3 ON c.wlcharge_code3 = wc3.code";
+            q += " LEFT JOIN employees AS wc4 ON c.wlcharge_code4 = wc4.code";
+            q += " LEFT JOIN employees AS wc5 ON c.wlcharge_code5 = wc5.code";
+            q += " LEFT JOIN employees AS wc6 ON c.wlcharge_code6 = wc6.code";
+            q += " LEFT JOIN employees AS wc7 ON c.wlcharge_code7 = wc7.code";
+            q += " LEFT JOIN employees AS wc8 ON c.wlcharge_code8 = wc8.code";
             // The customer code goes into the statement only through SqlQuote, as a quoted
             // literal.
             q += " WHERE c.code = " + SqlQuote(m_custCode);
 
             DataRow dr = GVar.Db.GetDataRow(q);
-            // No row leaves every field empty. Each employee join is INNER, so a row comes back
-            // only when all ten staff codes match an employee.
+            // No row leaves every field empty. Each employee join is LEFT, so a staff code that
+            // matches no employee leaves only that name empty.
             if (dr == null) return;
 
             lblCustomerName.Content = dr["cust_name"].ToString();
