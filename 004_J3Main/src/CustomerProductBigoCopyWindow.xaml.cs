@@ -398,13 +398,12 @@ namespace J3Main
         private void btnSelectBan_Click(object sender, RoutedEventArgs e)
         {
             // The code snapshot is sized to the whole result table. This is enough because
-            // SelectAll cannot select more rows than the grid's source holds.
+            // the selection cannot hold more rows than the grid's source holds.
             string[] strTmp = new string[this.m_dtTable.Rows.Count];
             int nCnt = 0;
             // BeginSelection and EndSelection batch the select-all and the unselects into one
             // selection change for the grid.
             this.dataGrid1.BeginSelection();
-            this.dataGrid1.SelectAll();
 
             foreach (DataRowView item in this.dataGrid1.SelectedItems)
             {
@@ -412,8 +411,10 @@ namespace J3Main
                 nCnt++;
             }
 
-            // Every visible data row was selected a moment ago, so each one is found in the
-            // snapshot and unselected. Group rows are skipped because they carry no code cell.
+            this.dataGrid1.SelectAll();
+
+            // Every visible data row is now selected, and each one found in the snapshot of the
+            // earlier selection is unselected. Group rows are skipped because they carry no code cell.
             for (int i = 0; i < this.dataGrid1.VisibleRowCount; i++)
             {
                 int rowHandle = this.dataGrid1.GetRowHandleByVisibleIndex(i);
