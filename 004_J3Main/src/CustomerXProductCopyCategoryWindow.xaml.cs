@@ -277,7 +277,7 @@ namespace J3Main
                         // just changed inside its own foreach.
                         if (m_dtTable.Rows[k]["code"].ToString().Equals(i.ToString()))
                         {
-                            dataGrid1.SelectItem(k);
+                            dataGrid1.SelectItem(dataGrid1.GetRowHandleByListIndex(k));
                             m_sCCodeList.Remove(i);
 
                             break; ;
@@ -515,12 +515,12 @@ namespace J3Main
             int i = 0;
 
             dataGrid1.BeginSelection();
-            dataGrid1.SelectAll();
             foreach (DataRowView row in dataGrid1.SelectedItems)
             {
                 codes[i] = row["code"].ToString();
                 ++i;
             }
+            dataGrid1.SelectAll();
             for (int j = 0; j < dataGrid1.VisibleRowCount; j++)
             {
                 int rowHandle = dataGrid1.GetRowHandleByVisibleIndex(j);
