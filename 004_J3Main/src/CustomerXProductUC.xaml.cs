@@ -230,7 +230,7 @@ namespace J3Main
             if (fbCustomers.Code != string.Empty)
             {
                 fbCustomers.Text = string.Empty;
-                m_dtTable.Clear();
+                m_dtTable?.Clear();
             }
         }
         // 매출 선택
@@ -245,7 +245,7 @@ namespace J3Main
             if (fbCustomers.Code != string.Empty)
             {
                 fbCustomers.Text = string.Empty;
-                m_dtTable.Clear();
+                m_dtTable?.Clear();
             }
         }
         // 사업장 선택
@@ -256,7 +256,7 @@ namespace J3Main
             if (fbCustomers.Code != string.Empty)
             {
                 fbCustomers.Text = string.Empty;
-                m_dtTable.Clear();
+                m_dtTable?.Clear();
             }
 
             m_parm.Ocode = int.Parse(cmbOffice.SelectedValue.ToString());
@@ -1004,7 +1004,7 @@ namespace J3Main
                     + " SELECT c.code, " + nRow[MASTER_CODE_NAME]?.ToString()
                     + ", " + (int)m_BizMode + ", NOW(), " + GVar.LoginUser.UserCode
                     + " FROM customers AS c"
-                    + " LEFT JOIN customer_x_product AS cp ON (c.code = cp.ccode AND cp.pcode = " + nRow[MASTER_CODE_NAME]?.ToString() + " ) "
+                    + " LEFT JOIN customer_x_product AS cp ON (c.code = cp.ccode AND cp.pcode = " + nRow[MASTER_CODE_NAME]?.ToString() + " AND cp.biztype = " + (int)m_BizMode + " ) "
                     + " WHERE code " + fbCustomers.ResultMutiCode + " AND cp.ccode IS NULL";
                 }
                 else
@@ -1044,7 +1044,7 @@ namespace J3Main
                     + " SELECT c.code, " + GetRowKeySetTable(_rowIndex)
                     + ", " + (int)m_BizMode + ", NOW(), " + GVar.LoginUser.UserCode
                     + " FROM customers AS c"
-                    + " LEFT JOIN customer_x_product AS cp ON (c.code = cp.ccode AND cp.pcode = " + GetRowKeySetTable(_rowIndex) +" ) "
+                    + " LEFT JOIN customer_x_product AS cp ON (c.code = cp.ccode AND cp.pcode = " + GetRowKeySetTable(_rowIndex) + " AND cp.biztype = " + (int)m_BizMode + " ) "
                     + " WHERE code " + fbCustomers.ResultMutiCode + " AND cp.ccode IS NULL";
                 }
                 else
@@ -1393,7 +1393,7 @@ namespace J3Main
                     + " SELECT c.code, " + _nRow[MASTER_CODE_NAME]?.ToString()
                     + ", " + (int)m_BizMode + ", NOW(), " + GVar.LoginUser.UserCode
                     + " FROM customers AS c"
-                    + " LEFT JOIN customer_x_product AS cp ON (c.code = cp.ccode AND cp.pcode = " + _nRow[MASTER_CODE_NAME]?.ToString() + " ) "
+                    + " LEFT JOIN customer_x_product AS cp ON (c.code = cp.ccode AND cp.pcode = " + _nRow[MASTER_CODE_NAME]?.ToString() + " AND cp.biztype = " + (int)m_BizMode + " ) "
                     + " WHERE code " + fbCustomers.ResultMutiCode + " AND cp.ccode IS NULL";
                 }
                 else
