@@ -168,7 +168,7 @@ namespace J3Main
         /// <summary>
         /// Builds m_dtImport with the schema of customers, loaded with key "-1", and adds one blank
         /// row per item in custlist. InsertDataTable relies on row i lining up with item i. If the
-        /// load fails it still returns true, and m_dtImport is then left with no rows added.
+        /// load fails it returns false.
         /// </summary>
         private bool MakeDataTable()
         {
@@ -178,13 +178,13 @@ namespace J3Main
                     m_dbObject.GetNewRow(m_dtImport);
             }
             else
-                return true;
+                return false;
             return true;
         }
         /// <summary>
         /// Fills row i from custlist item i. When a customer with the same comp_name exists, its
         /// values are copied in first and AcceptChanges is called, so ChangedAssign marks only the
-        /// fields that differ. comp_alias is set from companyName as well.
+        /// fields that differ. comp_alias is set from companyName only for a new customer.
         /// </summary>
         private bool InsertDataTable()
         {
@@ -204,7 +204,8 @@ namespace J3Main
                     iRow.AcceptChanges();
                 }
                 TableBase.ChangedAssign(iRow, "comp_name", m_modmdeq.custlist.Items[i].companyName);
-                TableBase.ChangedAssign(iRow, "comp_alias", m_modmdeq.custlist.Items[i].companyName);
+                if (bExist == false)
+                    TableBase.ChangedAssign(iRow, "comp_alias", m_modmdeq.custlist.Items[i].companyName);
                 TableBase.ChangedAssign(iRow, "ceo_name", m_modmdeq.custlist.Items[i].bossName);
                 TableBase.ChangedAssign(iRow, "addr_m", m_modmdeq.custlist.Items[i].entpAddr1);
                 TableBase.ChangedAssign(iRow, "addr_d", m_modmdeq.custlist.Items[i].entpAddr2);
@@ -817,10 +818,17 @@ namespace J3Main
             pd.Show(Owner, Properties.Resources.Str03710, dataGrid1.SelectedItems.Count);
 
             // The connection is tested after the progress dialog is shown and the columns are
-            // added. If the FTP check fails, the method returns with the dialog still open and the
-            // columns still on the table.
+            // added. If the FTP check fails, the dialog is closed and the columns are removed
+            // before returning.
             if (ModCustImage.isFtpConnection_ALL() == false)
             {
+                pd.Close();
+                m_dtTable.Columns.Remove(col1);
+                m_dtTable.Columns.Remove(col2);
+                m_dtTable.Columns.Remove(col3);
+                m_dtTable.Columns.Remove(col4);
+                m_dtTable.Columns.Remove(col5);
+                m_dtTable.Columns.Remove(col6);
                 MessageBox.Show("FTP 서버에 연결 할 수 없습니다.");
                 return;
             }
