@@ -462,13 +462,14 @@ namespace J3Main
                 progressDlg.Increase();
 
                 this.Cursor = Cursors.Wait;
-                if (UpdateUnit(strCode))
+                bool unitCommited = UpdateUnit(strCode);
+                if (unitCommited)
                 {
                     wasCommited = true;
                 }
 
                 // 로그인 id가 비어 있으면 스마트발주 정보는 저장하지 않음
-                if (GVar.ConfigDB.AddonShopManage && (this.BizType != BizMode.BUY) && wasCommited && (m_dtTable.Rows[0]["login_id"].ToString() != ""))
+                if (GVar.ConfigDB.AddonShopManage && (this.BizType != BizMode.BUY) && unitCommited && (m_dtTable.Rows[0]["login_id"].ToString() != ""))
                 {
                     // m_ShopSaveMode was set by RefreshDataShop during this row's UpdateUnit, so
                     // it always refers to the current customer.
@@ -883,7 +884,10 @@ namespace J3Main
                     }
                 }
 
-                TableBase.ChangedAssign(drCurrent, "currency_unit", strCurrencyCode);
+                if (this.chk_Currency_Unit.IsChecked == true)
+                {
+                    TableBase.ChangedAssign(drCurrent, "currency_unit", strCurrencyCode);
+                }
             }
             catch (Exception ex)
             {
