@@ -175,6 +175,7 @@ namespace J3Main
                 }
 
                 this.Close();
+                return;
             }
 
             isCreated = true;
@@ -212,8 +213,7 @@ namespace J3Main
             }
 
 
-            // The event-price table must load, or the closing check would read a null
-            // m_dtTable_EventCust.
+            // The window closes when the event-price table does not load.
             if (!LoadEventDataTable(Code))
             {
                 this.Close();
@@ -272,6 +272,8 @@ namespace J3Main
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (!isCreated)
+                return;
             //인터넷입금 처리시스템인 경우에만 추가 고려해야할 사항 존재함
             if (GVar.ConfigDB.AddonWeblink)
             {
@@ -329,7 +331,7 @@ namespace J3Main
 
                
             //행사가격 설정 처리
-            if (!isSuccess && m_saveMode == SaveMode.ADDNEW && m_dtTable_EventCust.Rows.Count > 1 &&
+            if (!isSuccess && m_saveMode == SaveMode.ADDNEW && m_dtTable_EventCust != null && m_dtTable_EventCust.Rows.Count > 1 &&
                 MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011, false) == MessageBoxResult.No)
             {
                 e.Cancel = true;
