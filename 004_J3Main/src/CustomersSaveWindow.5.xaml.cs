@@ -408,10 +408,10 @@ namespace J3Main
 						}
 					}
 
-					// Unlike the other extra inserts, automatic events are added even when
-					// isSuccess is false.
+					// Like the other extra inserts, automatic events are added only when
+					// isSuccess is true.
 					var table = GetAutoCustomerAddEvent();
-					if (table != null && table.Rows.Count > 0)
+					if (isSuccess && table != null && table.Rows.Count > 0)
 					{
 						foreach (DataRow nRow in table.Rows)
 						{
