@@ -433,9 +433,9 @@ namespace J3Main
             {
                 return;
             }
-            // The row handle is used directly as a table index. This holds only while the grid
-            // shows rows in the table's order.
-            int iRowIndex = dataGrid_Web.View.FocusedRowHandle;
+            // The row handle is converted to the list index, so sorting or grouping the grid
+            // does not change which table row is picked.
+            int iRowIndex = dataGrid_Web.GetListIndexByRowHandle(dataGrid_Web.View.FocusedRowHandle);
             DataRow nRow = m_dtTable_WebLink.Rows[iRowIndex];
             // seq 0 marks the empty editor row, which is never deleted.
             if (nRow["seq"].ToString() == "0")
