@@ -65,7 +65,7 @@ namespace J3Main
 			{
 				// Rows are written only for a new customer; in edit mode limit rows are saved one
 				// at a time through CustLimitSave.
-				if (m_saveMode == SaveMode.ADDNEW && !m_dbObject_WebLink.Mutil_Insert(tbl))
+				if (m_saveMode == SaveMode.ADDNEW && !m_dbObject_WebLimit.Mutil_Insert(tbl))
 					MessageBox.Show("서류링크 정보를 등록하는 중 오류가 발생하였습니다!", Properties.Resources.Str01055);
 			}
 		}
@@ -200,7 +200,7 @@ namespace J3Main
 			if (dataGrid_Web_L.View.FocusedRowHandle < 0)
 				return;
 
-			int iListIdx = dataGrid_Web_L.View.FocusedRowHandle;
+			int iListIdx = dataGrid_Web_L.GetListIndexByRowHandle(dataGrid_Web_L.View.FocusedRowHandle);
 			DataRow delRow = m_dtTable_WebLimit.Rows[iListIdx];
 			// The row with seq 0 is the blank entry row and cannot be deleted.
 			if (delRow["seq"].ToString() == "0")
@@ -723,7 +723,13 @@ namespace J3Main
 				}
 			}
 
-			// This reads the master table, which is null if the service returned no Master table.
+			// The status fields need the master table, so the search stops if the service returned
+			// no Master table.
+			if (mstTbl == null)
+			{
+				ModoSignDocStatusInit();
+				return;
+			}
 			this.txtMs_doc_status.Tag = mstTbl.Rows[0]["doc_status"].ToString();
 
 			if (mstTbl.Rows[0]["doc_status"].ToString() != "")
