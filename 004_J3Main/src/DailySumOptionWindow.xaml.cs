@@ -998,7 +998,7 @@ namespace J3Main
 
         /// <summary>
         /// The delete runs before the rebuild, so if SetDailyPrevSum throws partway, daily_prev_sum
-        /// stays partly filled. The empty catch hides that from the user.
+        /// stays partly filled. The catch shows the error to the user.
         /// </summary>
         private void CalcSumPrevTot()
         {
@@ -1012,8 +1012,9 @@ namespace J3Main
                 //이월처리
                 SetDailyPrevSum(GVar.Db, dtpDate.DateTime);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MsgBox.ShowInformation(ex.Message, J3Main.Properties.Resources.Str01055);
             }
         }
 
@@ -1096,9 +1097,8 @@ namespace J3Main
             sQry += " FROM " + payment + " AS a INNER JOIN customers AS c ON (a.ccode = c.code) ";
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
-                // In this query the join column depends on shareCust. In the first query of this
-                // method it depends on shareOcode.
-                if (!shareCust)
+                // As in the first query of this method, the join column depends on shareOcode.
+                if (!shareOcode)
                     sQry += " INNER JOIN office_x_office ox ON (a.ocode = ox.sub_ocode AND ox.ocode = " +
                          ocode.ToString() + ")";
                 else
