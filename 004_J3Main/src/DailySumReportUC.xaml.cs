@@ -858,10 +858,10 @@ namespace J3Main
                             sumDt.Rows[i]["taxRefund2"] = (GMod.ConvertToDouble(sumDt.Rows[i]["taxRefund2"].ToString()) + GMod.ConvertToDouble(_r["taxRefund2"].ToString()));
                         }
 
-                        // These are assigned, not added. When a customer has several payment
-                        // dealtypes, only the last row's cash-receipt split survives.
-                        sumDt.Rows[i]["cash_receipt"] = _r["sum_cash_receipt"].ToString();
-                        sumDt.Rows[i]["cash_no_receipt"] = _r["sum_cash_no_receipt"].ToString();
+                        // These are added over the payment rows, so every dealtype's
+                        // cash-receipt split is kept.
+                        sumDt.Rows[i]["cash_receipt"] = (GMod.ConvertToDouble(sumDt.Rows[i]["cash_receipt"].ToString()) + GMod.ConvertToDouble(_r["sum_cash_receipt"].ToString()));
+                        sumDt.Rows[i]["cash_no_receipt"] = (GMod.ConvertToDouble(sumDt.Rows[i]["cash_no_receipt"].ToString()) + GMod.ConvertToDouble(_r["sum_cash_no_receipt"].ToString()));
                     }
 
                 }
@@ -1453,7 +1453,7 @@ namespace J3Main
             _beginMonth = CallaVel.DbObject.Options.GetLastBeginMonth(_db, _date);
             // Without carry-forward, the sum starts at the first day of the last opening month, or
             // at 0000-01-01 when there is no such month. With carry-forward it starts the day
-            // after sPrevDate, which has to be exact yyyy-MM-dd.
+            // after sPrevDate, read as yyyy-MM-dd or else as a current-culture date.
             if (!isCheckedSumPrev) {
                 if (_beginMonth != "0000-00") {
                     _startDate = _beginMonth + "-01";
@@ -1463,7 +1463,10 @@ namespace J3Main
                 }
             }
             else {
-                DateTime dt = DateTime.ParseExact(sPrevDate, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                DateTime dt;
+                if (!DateTime.TryParseExact(sPrevDate, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out dt)) {
+                    dt = DateTime.Parse(sPrevDate);
+                }
                 dt = dt.AddDays(1);
                 _startDate = dt.ToString("yyyy-MM-dd");
             }
@@ -2017,9 +2020,15 @@ namespace J3Main
             if (tb == null) return _temp;
 
             if (tb.Rows.Count > 0) {
-                // CopyToDataTable throws when nothing matches, for example if the total label was
-                // placed in comp_name because comp_alias was hidden.
-                _temp = tb.Select(_field + " = '[합계]' ").CopyToDataTable();
+                // The total label is looked up in comp_name when comp_alias has none, as happens
+                // when comp_alias was hidden.
+                DataRow[] _rows = tb.Select(_field + " = '[합계]' ");
+                if (_rows.Length == 0 && iType == 1) {
+                    _rows = tb.Select("comp_name = '[합계]' ");
+                }
+                if (_rows.Length > 0) {
+                    _temp = _rows.CopyToDataTable();
+                }
             }
 
             return _temp;
