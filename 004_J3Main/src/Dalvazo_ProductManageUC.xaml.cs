@@ -600,7 +600,7 @@ namespace J3Main
                     {
                         currentContainer.IsExpanded = true;
                     }
-                    else if (ilevel < iLOOKUP)
+                    if (iLOOKUP == 0 || ilevel < iLOOKUP)
                     {
                         currentContainer.IsExpanded = true;
 
@@ -1850,7 +1850,7 @@ namespace J3Main
             string chkBoru = GVar.Db.ExecuteScalar(boru_code, false);
             if (chkBoru != string.Empty && chkBoru != null)
             {
-                RefreshSheetRow(chkBoru, SaveMode.ADDNEW);
+                RefreshSheetRow(chkBoru, m_dtTable.Select("code = " + chkBoru).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
 
             //박스면 제품체크
@@ -1858,7 +1858,7 @@ namespace J3Main
             string chkbox = GVar.Db.ExecuteScalar(box_code, false);
             if (chkbox != string.Empty && chkbox != null)
             {
-                RefreshSheetRow(chkbox, SaveMode.ADDNEW);
+                RefreshSheetRow(chkbox, m_dtTable.Select("code = " + chkbox).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
         }
         #endregion
@@ -3377,10 +3377,10 @@ namespace J3Main
 
                 // Rows with an already seen name add a sub-band to the most recently created name
                 // band, so rows of the same name must be consecutive. The lookup on user_define1
-                // covers all names.
+                // is made within the same name.
                 if (m_hedaers.Find(t => t.pname.Equals(_hData.pname)) != null)
                 {
-                    if (m_hedaers.Find(t => t.user_define1.Equals(_hData.user_define1)) == null)
+                    if (m_hedaers.Find(t => t.pname.Equals(_hData.pname) && t.user_define1.Equals(_hData.user_define1)) == null)
                     {
                         m_hedaers.Add(_hData);
                         DevExpress.Xpf.Grid.GridControlBand band_en = new DevExpress.Xpf.Grid.GridControlBand();
@@ -3587,7 +3587,7 @@ namespace J3Main
                     chk_parentname.Add(pname);
                 }
 
-                if (chk_length.Count == 0)
+                if (chk_length.Count == 0 && string.IsNullOrEmpty(user_define_2_lenght))
                 {
                     if (string.IsNullOrEmpty(user_define_2_lenght))
                     {
