@@ -223,6 +223,7 @@ namespace J3Main
             // block turns them back on on every exit path. This includes the early return after a
             // failed office delete, which also sets them back itself.
             GVar.Db.ExecuteNonQuery("SET FOREIGN_KEY_CHECKS = 0");
+            bool bSuccess = false;
 
             try
             {
@@ -818,7 +819,7 @@ namespace J3Main
                         {
                             // 기본 거래처는 삭제 하지 않음 (ID 10 이하)
                             // 따라서 product_m, product_d 에 생성된 거래처(ID 10 이하)는 참조 유지해야함
-                            GVar.Db.ExecuteNonQuery("UPDATE product_m set cust_buy_code = NULL WHERE cust_buy_code_d > 10");
+                            GVar.Db.ExecuteNonQuery("UPDATE product_m set cust_buy_code = NULL WHERE cust_buy_code > 10");
                             GVar.Db.ExecuteNonQuery("UPDATE product_d set cust_buy_code_d = NULL WHERE cust_buy_code_d > 10");
                             GVar.Db.ExecuteNonQuery("DELETE FROM customers WHERE code > 10");
                         }
@@ -1486,6 +1487,7 @@ namespace J3Main
                     UpdateProgressUtil.SetValue(this.m_totalProgressBar, (int)(m_totalProgressBar.Value) + 1);
                 }
 
+                bSuccess = true;
             }
             catch (Exception ex)
             {
@@ -1497,11 +1499,14 @@ namespace J3Main
                 GVar.Db.ExecuteNonQuery("SET FOREIGN_KEY_CHECKS = 1");
                 this.SetEnableControls(true);
                 this.Cursor = Cursors.Arrow;
-                // Setting DialogResult closes the window and reports success to the owner, even
-                // when an exception was caught above.
-                DialogResult = true;
+                // Setting DialogResult closes the window and reports success to the owner, only
+                // when every step above completed.
+                if (bSuccess)
+                {
+                    DialogResult = true;
 
-                MsgBox.ShowInformation(this, Properties.Resources.Str04845, GMod.GetApplicationProductName());
+                    MsgBox.ShowInformation(this, Properties.Resources.Str04845, GMod.GetApplicationProductName());
+                }
                 UpdateProgressUtil.SetValue(this.m_totalProgressBar, 0);
             }
         }
@@ -1729,7 +1734,13 @@ namespace J3Main
             }
 
             pProcess.WaitForExit();
+            int iExitCode = pProcess.ExitCode;
             pProcess.Close();
+
+            if (iExitCode != 0)
+            {
+                return false;
+            }
 
             showMessage(Properties.Resources.Str04470 + " " + System.DateTime.Now.ToString("G"), 1);
 
