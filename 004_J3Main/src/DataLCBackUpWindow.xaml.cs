@@ -523,6 +523,8 @@ namespace J3Main
 
                     // 커서 원복
                     this.Cursor = System.Windows.Input.Cursors.Arrow;
+                    dlg.Close();
+                    return;
                 }
 
                 dlg.Close();
@@ -550,8 +552,8 @@ namespace J3Main
                     return;
                 }
                  
-                // The upload copy is taken from the zip FileCompression made. If compression
-                // failed, an older zip with the same date name can still exist and be sent.
+                // The upload copy is taken from the zip FileCompression made. The backup stops
+                // above when compression fails, so only a zip made in this run is sent.
                 System.IO.File.Copy(this.LocalBackUpName, this.remoteFileName, true);
 
                 ftp.ftpDNTotalSizeEvt += ftp_ftpDNTotalSizeEvt;
