@@ -37,6 +37,7 @@ namespace J3Main
         string standardPath = @"c:\백업\";
         string standardFile = @"DBSDOWN.ZIP";
         DataLCBackUpWindow win;
+        bool m_extractFailed;
         /// <summary>
         /// Paths and saved choices are applied after rendering, then ChangeContent resizes the
         /// window and rewrites the guide text to match the selected mode.
@@ -127,7 +128,7 @@ namespace J3Main
 
                     dwait.Close();
                     this.Cursor = Cursors.Arrow;
-                    MsgBox.ShowInformation(this, "가져오기가 완료되었습니다.");
+                    MsgBox.ShowInformation(this, m_extractFailed ? "데이터 가져오기를 실패하였습니다." : "가져오기가 완료되었습니다.");
                     Close();
                 }
             }
@@ -284,7 +285,7 @@ namespace J3Main
                     }
 
                     this.Cursor = Cursors.Arrow;
-                    MsgBox.ShowInformation(this, "데이터 가져오기가 완료되었습니다.", ApplicationDetails.ProductName);
+                    MsgBox.ShowInformation(this, m_extractFailed ? "데이터 가져오기를 실패하였습니다." : "데이터 가져오기가 완료되었습니다.", ApplicationDetails.ProductName);
                     Close();
                 }));
             }
@@ -409,6 +410,7 @@ namespace J3Main
         public void ExtractZipFile(string archiveFilenameIn, string password, string outFolder)
         {
             ZipFile zf = null;
+            m_extractFailed = false;
             try
             {
                 FileStream fs = File.OpenRead(archiveFilenameIn);
@@ -464,6 +466,7 @@ namespace J3Main
             }
             catch (Exception e)
             {
+                m_extractFailed = true;
                 MessageBox.Show(e.Message);
             }
             finally
