@@ -10,7 +10,7 @@ namespace J3Main.DbObject
     class AcceptanceInspectionTable : TableBase
     {
         public const string MST_TABLE_NAME = "acceptance_inspection_m";
-        public const string TABLE_NAME = "acceptance_inspection_d";
+        public const string TABLE_NAME = "acceptance_inspection";
         const string MAST_CODE = "midx";
         const string DET_SEQ = "seq";
 
@@ -29,7 +29,7 @@ namespace J3Main.DbObject
             string strSql;
             StringBuilder strCols = new StringBuilder();
 
-            strSql = @"INSERT INTO acceptance_inspection (checkdate, acc_code, appearance_check, exterior_check,";
+            strSql = @"INSERT INTO " + TableName + " (checkdate, acc_code, appearance_check, exterior_check,";
             strSql += " judgment_check, basesize_blank, basesize_range, basesize_height, basesize_length, basesize_thickness,";
             strSql += " ch_cover, ch_handle, mortis_width, mortis_range, mortis_height, fc_diameter, fc_depth, fc_head, fc_length, fc_m6,";
             strSql += " dl_a, dl_b, dl_c, dl_length, dl_width, dl_thickness, dfu_a, dfu_c, dfu_length, dfu_thickness, dfd_a, dfd_b, dfd_c, dfd_length,";
@@ -139,7 +139,7 @@ namespace J3Main.DbObject
             string strSql;
             StringBuilder sbCols = new StringBuilder();
 
-            strSql = @"UPDATE acceptance_inspection SET ";
+            strSql = @"UPDATE " + TableName + " SET ";
             m_db.UpdateAppendA(sbCols, _dtRow, "checkdate");
             m_db.UpdateAppendN(sbCols, _dtRow, "acc_code");
             m_db.UpdateAppendN(sbCols, _dtRow, "appearance_check");
