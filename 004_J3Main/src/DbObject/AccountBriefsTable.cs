@@ -207,7 +207,7 @@ namespace J3Main.DbObject
 
             public void SetFindedData(out string _code, out string _name, DataRow _dtRow) 
             {
-                _code = _dtRow["seq"].ToString();
+                _code = _dtRow[PKEY].ToString();
                 _name = _dtRow["brief"].ToString();
             }
 
