@@ -40,7 +40,7 @@ namespace J3Main.DbObject
                 if (m_db.ExecuteNonQuery(sql) <= 0)
                     return false;
 
-                _midx = GVar.Db.GetLastInsertID();
+                _midx = m_db.GetLastInsertID();
                 // The builder is cleared so the detail values do not follow the master values.
                 sbValues.Clear();
             }
@@ -54,7 +54,7 @@ namespace J3Main.DbObject
             GVar.Db.InsertAppendN(sbValues, GVar.LoginUser.UserCode);
             sbValues.Append(")");
             sql += sbValues.ToString();
-            if (GVar.Db.ExecuteNonQuery(sql) <= 0)
+            if (m_db.ExecuteNonQuery(sql) <= 0)
                 return false;
 
             // The master insert is not undone if the detail insert fails, so a retry should pass
