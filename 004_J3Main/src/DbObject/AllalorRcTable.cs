@@ -104,7 +104,7 @@ namespace J3Main.DbObject
                     !IsValidCaseUniq(J3Main.Properties.Resources.Str00270, KeyField,
                                      _dtRow, false, false, _saveMode, "", true, false)) { return false; }
             }
-            else if (_saveMode == SaveMode.EDIT && _dtRow[KeyField].Equals("0"))
+            else if (_saveMode == SaveMode.EDIT && _dtRow[KeyField].ToString() == "0")
             {
                 LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                 LastInvalidErrMessage = J3Main.Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
