@@ -66,6 +66,10 @@ namespace J3Main.DbObject
                 bizMode = BizMode.SALE;
                 double _qty = double.Parse(_dtRow["qty"].ToString());
                 DataRow db = GetAnimalEggTradeSale(_dtRow);
+                if (db == null)
+                {
+                    return false;
+                }
                 db["slip_midx"] = _dtRow[CODE_FIELD].ToString();
                 db["slip_seq"] = _dtRow["seq"].ToString();
                 db["ccode"] = _dtRow["ccode"].ToString();
@@ -189,8 +193,11 @@ namespace J3Main.DbObject
          
             DataRow dtRow = GetAnimalEggTradeSale(_dtRow);
 
-            dtRow["slip_midx"] = _dtRow["slip_midx"];
-            dtRow["slip_seq"] = _dtRow["slip_seq"];
+            if (dtRow != null)
+            {
+                dtRow["slip_midx"] = _dtRow["slip_midx"];
+                dtRow["slip_seq"] = _dtRow["slip_seq"];
+            }
           
 
             if (!UpdateAnimalTraceBuy_M(_dtRow, bizMode ))
