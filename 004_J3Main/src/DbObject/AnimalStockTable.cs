@@ -248,7 +248,7 @@ namespace J3Main.DbObject
                 {
                     sSql = "UPDATE sale_d AS a SET";
                 }
-                sSql += " a.animal_no = '" + (_animal_no ?? string.Empty).Replace("'", "''") + "'";
+                sSql += " a.animal_no = " + ToSqlLiteral(_animal_no);
                 sSql += ", a.animal_midx = " + _iKey.ToString();
                 sSql += " WHERE";
                 sSql += " a.midx = " + _imidx.ToString();
@@ -767,7 +767,7 @@ namespace J3Main.DbObject
             string sSql = string.Empty;
             DataTable dtData = null;
 
-            sSql = "SELECT a.midx, a.animal_midx, a.qty FROM stock_move_animal AS a";
+            sSql = "SELECT a.midx, a.animal_midx, a.qty, a.animal_no FROM stock_move_animal AS a";
             sSql += " WHERE";
             sSql += " a.midx = " + ToSqlLiteral(_sMidx);
             sSql += " AND a.animal_seq = " + ToSqlLiteral(_saniSeq);
@@ -786,7 +786,8 @@ namespace J3Main.DbObject
                 if (nRow["animal_midx"].ToString() != "")
                 {
                     DBUpdateJego(_db, nRow["animal_midx"].ToString(), -1 * (double)nRow["qty"]);
-                    DBDeleteMidxKey(_db, 2, _sMidx);
+                    _db.ExecuteNonQuery("DELETE FROM " + TABLE_NAME + " WHERE in_type = 2 AND link_key_mast = @midx AND animal_no = @animal_no AND f_qty = @qty LIMIT 1",
+                        new System.Data.Common.DbParameter[] { _db.CreateDbParameter("@midx", _sMidx), _db.CreateDbParameter("@animal_no", nRow["animal_no"]), _db.CreateDbParameter("@qty", nRow["qty"]) });
                 }
             }
 
