@@ -174,9 +174,9 @@ namespace J3Main.DbObject
 		// Method
 		public static string GetName(string _code, Database _db)
 		{
-			// The lookup reads code and name from TABLE_NAME (link), escaping the code the same
+			// The lookup reads code and name from cashbook_accounts, escaping the code the same
 			// way as the price list.
-			string strSql = string.Format("SELECT name FROM {0} WHERE code = '{1}'", TABLE_NAME, (_code ?? string.Empty).Replace("\\", "\\\\").Replace("'", "''"));
+			string strSql = string.Format("SELECT name FROM {0} WHERE code = '{1}'", "cashbook_accounts", (_code ?? string.Empty).Replace("\\", "\\\\").Replace("'", "''"));
 			return _db.ExecuteScalar(strSql, false);
 		}
 
@@ -193,13 +193,13 @@ namespace J3Main.DbObject
 
 		/// <summary>
 		/// Lists accounts from cashbook_accounts whose section equals the numeric value of
-		/// _BizMode, sorted by name. ValueField is still midx while the SQL selects code.
+		/// _BizMode, sorted by name. ValueField is code, which the SQL selects.
 		/// </summary>
 		public static FillComboBoxUtil.FillComboBoxData GetFillComboBoxDataWithParam(BizMode _BizMode)	// _BizMode에 따른 (수입/지출 구분별) 계정과목 콤보박스 리스트	
 		{
 			FillComboBoxUtil.FillComboBoxData fcbData = new FillComboBoxUtil.FillComboBoxData()
 			{
-				ValueField = CODE_FIELD,
+				ValueField = "code",
 				DisplayField = "name",
 			};
 
