@@ -257,7 +257,8 @@ namespace J3Main.DbObject {
             m_db.UpdateAppendN(subSb, _dtRow, "begin_amount");
             m_db.UpdateAppendN(subSb, _dtRow, "data_updater");
 
-            subSb.AppendFormat(" WHERE {0}={1} and {2} = {3}", BEGIN_TABLE_PK1, _dtRow[BEGIN_TABLE_PK1], BEGIN_TABLE_PK2, _dtRow[BASE_TABLE_PK]);
+            object oldYyyymm = _dtRow.HasVersion(DataRowVersion.Original) ? _dtRow[BEGIN_TABLE_PK1, DataRowVersion.Original] : _dtRow[BEGIN_TABLE_PK1];
+            subSb.AppendFormat(" WHERE {0}={1} and {2} = {3}", BEGIN_TABLE_PK1, oldYyyymm, BEGIN_TABLE_PK2, _dtRow[BASE_TABLE_PK]);
             sSql += subSb.ToString();
 
             if (m_db.ExecuteNonQuery(sSql) <= 0) return false;
