@@ -610,6 +610,14 @@ namespace J3Main.DbObject
 
             if (dtTemp == null || dtTemp.Rows.Count == 0)
             {
+                if (dtTemp == null)
+                {
+                    dtTemp = new DataTable();
+                    dtTemp.Columns.Add("dealdate", typeof(object));
+                    dtTemp.Columns.Add("total", typeof(object));
+                    dtTemp.Columns.Add("comp_name", typeof(object));
+                    dtTemp.Columns.Add("billstat", typeof(object));
+                }
                 DataRow dr = dtTemp.NewRow();
                 dr["billstat"] = 0;
                 dr["dealdate"] = System.DBNull.Value;
