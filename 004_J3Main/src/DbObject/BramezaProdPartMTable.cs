@@ -141,9 +141,8 @@ namespace J3Main.DbObject
             }
             else if (_saveMode == SaveMode.EDIT)
             {
-                // Equals("0") matches only a string key. With a numeric column value the check is
-                // false, and the edit goes ahead.
-                if (_dtRow[KeyField].Equals("0"))
+                // The key is compared as text, so both string and numeric column values match 0.
+                if (System.Convert.ToString(_dtRow[KeyField]) == "0")
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = J3Main.Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
