@@ -122,7 +122,8 @@ public class BramezaSaleInvoiceProdWtAddProdDetTable : TableBase
 
     /// <summary>
     /// Returns the insert SQL, or null after an optional message when validation fails. If the
-    /// master is unsaved, it is first checked as a new row with the detail's ccode.
+    /// master is unsaved, it is first checked by the master table as a new row, taking the detail's
+    /// ccode when the detail has one.
     /// </summary>
     public string GetInsertCommandWithIsValid(SaveMode _mode, System.Data.DataRow _row, System.Data.DataRow _rowMst, bool _displayErrMsg)
     {
@@ -140,11 +141,13 @@ public class BramezaSaleInvoiceProdWtAddProdDetTable : TableBase
         {
             if (_mode == SaveMode.ADDNEW)
             {
-                _rowMst["ccode"] = _row["ccode"];
-                if (IsValidInput(SaveMode.ADDNEW, _rowMst) == false)
+                if (_row.Table.Columns.Contains("ccode"))
+                    _rowMst["ccode"] = _row["ccode"];
+                var mstTable = new BramezaSaleInvoiceProdWtAddProdMstTable(DB);
+                if (mstTable.IsValidInput(SaveMode.ADDNEW, _rowMst) == false)
                 {
-                    if (_displayErrMsg == true && this.LastInvalidErrMessage != string.Empty)
-                        MsgBox.Show(this.LastInvalidErrMessage);
+                    if (_displayErrMsg == true && mstTable.LastInvalidErrMessage != string.Empty)
+                        MsgBox.Show(mstTable.LastInvalidErrMessage);
 
                     return null;
                 }                
