@@ -80,7 +80,7 @@ namespace J3Main.DbObject
             if (!_isCheckedValidity && !IsValidDelete(_code))
                 return false;
 
-            if (m_db.ExecuteDeleteN(TableName, KeyField, _code) <= 0)
+            if (m_db.ExecuteNonQuery(string.Format("DELETE FROM {0} WHERE {1}={2}", TableName, KeyField, SqlLiteral(m_db, _code))) <= 0)
             {
                 System.Windows.MessageBox.Show(Properties.Resources.MSG_DEL_FAIL);
                 return false;
