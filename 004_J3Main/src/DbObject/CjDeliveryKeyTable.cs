@@ -169,7 +169,7 @@ namespace J3Main.DbObject
 
             strQry = "";
             // The list text is shown as "[code] name", for example "[3] north hub" for code 3.
-            strQry = "SELECT a.code, CONCAT('[', a.code, '] ', a.name) AS name";
+            strQry = "SELECT a.code, CONCAT('[', a.code, '] ', a.custname) AS name";
             strQry += " FROM cj_invoice_key AS a";
             strQry += " WHERE";
             // Only accounts of the logged-in user's office are listed.
