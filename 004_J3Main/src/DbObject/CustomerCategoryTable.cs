@@ -121,6 +121,8 @@ namespace J3Main.DbObject
                 return false;
             }
 
+            m_bComboItemsChanged = true;
+
             return true;
         }
 
@@ -160,6 +162,8 @@ namespace J3Main.DbObject
                 MessageBox.Show(Resources.MSG_DEL_FAIL);
                 return false;
             }
+
+            m_bComboItemsChanged = true;
 
             return true;
         }
@@ -289,7 +293,7 @@ namespace J3Main.DbObject
 
         /// <summary>
         /// Returns the code/name list for grid drop-downs of category level _type, cached per level
-        /// until InsertRow or UpdateRow marks it stale.
+        /// until InsertRow, UpdateRow or DeleteRow marks it stale.
         /// </summary>
         public static DataTable GetGridComboBoxItemsName(Database _db, int _type = 0)
         {
