@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Text;
 
 using DataType_Integer = System.Int64;
@@ -129,14 +130,18 @@ namespace J3Main.DbObject
 
 
         /// <summary>
-        /// Works as an upsert: it inserts when no row exists for the three keys, otherwise it
+        /// Works as an upsert: it inserts when no sale row exists for the three keys, otherwise it
         /// copies out_pname and data_updater onto the stored row and updates that row. Input checks
         /// run in both branches.
         /// </summary>
         public bool SaveRow(DataRow _dtRow)
         {
-            // The lookup uses the three keys only, not biztype.
-            DataTable dtCurrent = GetDataTable(_dtRow[CODE_FIELD1].ToString(), _dtRow[CODE_FIELD2].ToString(), _dtRow[CODE_FIELD3].ToString());
+            // The lookup uses the three keys and the sale biztype.
+            DataTable dtCurrent = m_db.GetDataTable(string.Format("SELECT * FROM {0} WHERE ccode = @ccode AND gcode = @gcode AND pcode = @pcode AND biztype = @biztype", TABLE_NAME),
+                                                    new DbParameter[] { m_db.CreateDbParameter("@ccode", _dtRow[CODE_FIELD1]),
+                                                                        m_db.CreateDbParameter("@gcode", _dtRow[CODE_FIELD2]),
+                                                                        m_db.CreateDbParameter("@pcode", _dtRow[CODE_FIELD3]),
+                                                                        m_db.CreateDbParameter("@biztype", BIZTYPE_SALE) });
             if (dtCurrent == null || dtCurrent.Rows.Count == 0) { return InsertRow(_dtRow); }
             else
             {
