@@ -136,7 +136,7 @@ namespace J3Main.DbObject
             else
                 sBeginYmDt = "0000-00-00";
 
-            sSql = "SELECT " + sBalanceField + " FROM customer_begin WHERE ccode = " + _ccode.ToString() + " AND yyyymm = " + Convert.ToInt32(sBaseMonth.Replace("-", "")).ToString();
+            sSql = "SELECT " + sBalanceField + " FROM customer_begin_balance WHERE ccode = " + _ccode.ToString() + " AND yyyymm = " + Convert.ToInt32(sBaseMonth.Replace("-", "")).ToString();
             dtRow = GVar.Db.GetDataRow(sSql);
             if (dtRow != null)
             {
@@ -147,19 +147,19 @@ namespace J3Main.DbObject
                 dblRet = 0;
             }
 
-            if (string.Compare(sBeginYmDt, datePrev) > 0)
+            if (string.Compare(sBeginYmDt, datePrev) <= 0)
             {
                 #region 매출/매입 계산
                 sbSql.Clear();
                 sbSql.Append("SELECT sum(b.tot_amt) as total");
                 sbSql.AppendFormat(" FROM {0} AS a", sMasterTbl);
                 sbSql.AppendFormat(" INNER JOIN {0} b ON a.midx = b.midx", sDetailTbl);
-                sbSql.AppendFormat(" WHERE a.deladate BETWEEN '{0}' AND '{1}'", sBeginYmDt, datePrev);
+                sbSql.AppendFormat(" WHERE a.dealdate BETWEEN '{0}' AND '{1}'", sBeginYmDt, datePrev);
                 sbSql.AppendFormat(" AND a.ccode = {0}", _ccode);
 
                 sSql = sbSql.ToString();
                 dtRow = GVar.Db.GetDataRow(sSql);
-                if (dtRow != null)
+                if (dtRow != null && dtRow["total"] != System.DBNull.Value)
                 {
                     dblRet += Convert.ToDouble(dtRow["total"]);
                 }
@@ -174,7 +174,7 @@ namespace J3Main.DbObject
 
                 sSql = sbSql.ToString();
                 dtRow = GVar.Db.GetDataRow(sSql);
-                if (dtRow != null)
+                if (dtRow != null && dtRow["total"] != System.DBNull.Value)
                 {
                     dblRet -= Convert.ToDouble(dtRow["total"]);
                 }
@@ -338,6 +338,8 @@ namespace J3Main.DbObject
                     sbSql.AppendFormat(" AND gcode = {0}", _gcode);
 
                 sbSql.Append(" AND (dealidx = 0 OR dealidx IS NULL)");
+                if (_nidx != "-1")
+                    sbSql.AppendFormat(" AND nidx != {0}", _nidx);
                 sbSql.Append(" UNION ALL");
                 sbSql.Append(" SELECT sum(a.total) as total");
                 sbSql.AppendFormat(" FROM {0} AS a", sTransferTbl);
@@ -348,13 +350,14 @@ namespace J3Main.DbObject
                 sbSql.AppendFormat(" WHERE a.dealdate BETWEEN '{0}' AND '{1}'", sBeginYmDt, _date.ToString("yyyy-MM-dd"));
                 sbSql.AppendFormat(" AND a.ccode = {0}", _ccode);
 
-                if (_nidx != "-1")
-                    sbSql.AppendFormat(" AND nidx != {0}", _nidx);
                 if (_bProject)
                     sbSql.AppendFormat(" AND b.gcode = {0}", _gcode);
 
                 sbSql.Append(" GROUP BY a.midx");
-                sbSql.Append(" ) as b on (a.dealidx = b.midx)) as a");
+                sbSql.Append(" ) as b on (a.dealidx = b.midx)");
+                if (_nidx != "-1")
+                    sbSql.AppendFormat(" WHERE a.nidx != {0}", _nidx);
+                sbSql.Append(") as a");
             }
             else
             {
@@ -591,7 +594,7 @@ namespace J3Main.DbObject
                 sSql = "";
 
                 if (_bAllSum)
-                    sSql += " select 0 as ccode, sum(d.tot_amt) as total ";
+                    sSql += " select 0 as ccode, ifnull(sum(d.tot_amt),0) as total ";
                 else
                     sSql += " select m.ccode, sum(d.tot_amt) as total ";
                 sSql += " from ((" + sMasterTable + " as m ";
@@ -1211,6 +1214,7 @@ namespace J3Main.DbObject
             sSql += " group by a.ccode, a.ocode ";
             
             sSql += " ) as a ";
+            sSql += " group by a.ccode, a.ocode ";
             
             sSql += " UNION ALL";    
             sSql += " SELECT a.ccode, a.ocode, SUM(a.arrear) AS arrear, SUM(a.recvbl) AS recvbl, SUM(a.pt) AS pt";
@@ -1373,7 +1377,7 @@ namespace J3Main.DbObject
                 sSql = "";
 
                 if (_bAllSum)
-                    sSql += " select 0 as ccode, 0 as ocode, sum(d.tot_amt) as total ";
+                    sSql += " select 0 as ccode, 0 as ocode, ifnull(sum(d.tot_amt),0) as total ";
                 else
                     sSql += " select m.ccode, m.ocode, sum(d.tot_amt) as total ";
                 sSql += " from ((" + sMasterTable + " as m ";
@@ -1455,7 +1459,6 @@ namespace J3Main.DbObject
                         }
                     }
                 }
-            }
 
             //비정상 이관 전기 미수금/원장미수금차이
             sSql = "";
@@ -1513,6 +1516,7 @@ namespace J3Main.DbObject
                 }
             }
             dtTemp = null;
+            }
 
             if (!_bAllSum && GVar.ConfigDB.AddonPointManage)
             {
@@ -3455,6 +3459,11 @@ namespace J3Main.DbObject
                                 field = _dtRowCust.Table.Columns[i].ToString();
                                 beforedata = _dtRowCust[i, DataRowVersion.Original].ToString();
                                 afterdata = _dtRowCust[i, DataRowVersion.Current].ToString();
+                                if (field.Equals("login_passwd") || field.Equals("quickorder_passwd"))
+                                {
+                                    beforedata = "-";
+                                    afterdata = "-";
+                                }
                                 isModified = true;
 
                                 if (!sbSql.ToString().Equals(""))
