@@ -201,7 +201,7 @@ namespace J3Main.DbObject
             {
                 // Code "0" is the default row and may not be edited; the error is reported through
                 // the LastInvalid fields instead of a message box.
-                if (_dtRow[KeyField].Equals("0") == true)
+                if (Convert.ToString(_dtRow[KeyField]) == "0")
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = J3Main.Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
