@@ -183,9 +183,10 @@ namespace J3Main.DbObject
 
             sql = "UPDATE equip SET ";
 
-            // equip_code2 and equip_type are not in the update list, so edits to those two fields
-            // are never saved.
+            // equip_type is in the update list, so edits to it are saved. equip_code2 is not: it is
+            // set on insert only (the save window assigns and checks it for a new row only).
             m_db.UpdateAppendA(updates, _dtRow, "equip_name");
+            m_db.UpdateAppendA(updates, _dtRow, "equip_type");
             m_db.UpdateAppendA(updates, _dtRow, "rout_code");
             m_db.UpdateAppendA(updates, _dtRow, "equip_gbn");
             m_db.UpdateAppendA(updates, _dtRow, "equip_cate_code");
@@ -561,7 +562,7 @@ namespace J3Main.DbObject
 
             if (equipNames == null)  //새로 생성!
             {
-                sql = string.Format("SELECT code, name FROM {0}", TABLE_NAME);
+                sql = string.Format("SELECT equip_code AS code, equip_name AS name FROM {0}", TABLE_NAME);
                 DataTable dt = GVar.Db.GetDataTable(sql);
 
                 //패치
@@ -591,7 +592,7 @@ namespace J3Main.DbObject
                 else
                 {
                     // 정보 없음.(많이 드문 경우 -> 최근에 추가, 수정한 설비)
-                    sql = string.Format("select name from {0} where code = {1}", TABLE_NAME, int.Parse(_code));
+                    sql = string.Format("select equip_name from {0} where equip_code = {1}", TABLE_NAME, int.Parse(_code));
                     object obj = _db.ExecuteScalarObject(sql);
                     if (obj != null)
                     {
