@@ -1012,7 +1012,7 @@ namespace J3Main.DbObject
             string sSql = string.Empty;
             System.Data.DataTable dtTable_Exp = null;
 
-            sSql = "SELECT a.midx, a.expriation_midx, a.qty FROM stock_move_expriation AS a";
+            sSql = "SELECT a.midx, a.expriation_midx, a.qty, a.expriation_date FROM stock_move_expriation AS a";
             sSql = sSql + " WHERE";
             sSql = sSql + " a.midx = " + ToSqlNumber(_sMidx);
             sSql = sSql + " AND a.expriation_seq = " + ToSqlNumber(_sExpSeq);
@@ -1035,7 +1035,10 @@ namespace J3Main.DbObject
                     //재고 원복
                     DBUpdateJego(_db, dr["expriation_midx"].ToString(), (-1) * (double)dr["qty"]);
                     //이동 원복
-                    DBDeleteMidxKey(_db, 2, _sMidx);
+                    sSql = "DELETE FROM " + TABLE_NAME + " WHERE in_type = 2 AND link_key_mast = @mast";
+                    sSql = sSql + " AND expriation_date = @date AND f_qty = @qty LIMIT 1";
+                    _db.ExecuteNonQuery(sSql, new System.Data.Common.DbParameter[] { _db.CreateDbParameter("@mast", _sMidx),
+                        _db.CreateDbParameter("@date", dr["expriation_date"]), _db.CreateDbParameter("@qty", dr["qty"]) });
                 }
             }
             sSql = "DELETE FROM stock_move_expriation";
