@@ -1881,6 +1881,10 @@ namespace J3Main.DbObject
 								_price = DiscountRoundUpDown(_price - priceDc);
 							}
 						}
+						else
+						{
+							_price -= priceDc;
+						}
 						return _price;
 					}
 
