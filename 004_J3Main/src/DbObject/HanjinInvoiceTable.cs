@@ -155,16 +155,16 @@ namespace J3Main.DbObject
             sQuery = "UPDATE hanjin_invoice SET ";
 
             // 주문번호
-            m_db.UpdateAppendA(sbSet, _dtRow, "custOrdNo");
+            m_db.UpdateAppendA(sbSet, _dtRow, "ordNo");
 
             // 서비스유형코드
             m_db.UpdateAppendA(sbSet, _dtRow, "svcCatCd");
 
             // 운임구분코드
-            m_db.UpdateAppendA(sbSet, _dtRow, "invoiceno_fareSctCd");
+            m_db.UpdateAppendA(sbSet, _dtRow, "payTypCd");
 
             // 박스크기코드
-            m_db.UpdateAppendA(sbSet, _dtRow, "invoiceno_boxTypCd");
+            m_db.UpdateAppendA(sbSet, _dtRow, "boxTypCd");
 
             // 상품명
             m_db.UpdateAppendA(sbSet, _dtRow, "comodityNm");
