@@ -52,6 +52,7 @@ namespace J3Main.DbObject
 			_dtRow["data_created"] = tm;
 			_dtRow["data_updated"] = tm;			
 			_dtRow.AcceptChanges();
+			m_bComboItemsChanged = true;
 
 			return true;
 		}
@@ -80,6 +81,7 @@ namespace J3Main.DbObject
 			
 			_dtRow["data_updated"] = DateTime.Now;
 			_dtRow.AcceptChanges();
+			m_bComboItemsChanged = true;
 
 			return true;
 		}
@@ -96,6 +98,7 @@ namespace J3Main.DbObject
 				MessageBox.Show(Properties.Resources.MSG_DEL_FAIL);
 				return false;
 			}
+			m_bComboItemsChanged = true;
 		
 			return true;
 		}
