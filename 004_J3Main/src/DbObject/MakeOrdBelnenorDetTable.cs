@@ -183,6 +183,7 @@ namespace J3Main.DbObject
             m_db.UpdateAppendN(strCols, _dtRow, "belnenor_lacquer");
             m_db.UpdateAppendN(strCols, _dtRow, "belnenor_baegob");
             m_db.UpdateAppendN(strCols, _dtRow, "belnenor_condens");
+            m_db.UpdateAppendA(strCols, _dtRow, "remarks");
             m_db.UpdateAppendA(strCols, _dtRow, "release_num");
             m_db.UpdateAppendA(strCols, _dtRow, "sitename");
 
