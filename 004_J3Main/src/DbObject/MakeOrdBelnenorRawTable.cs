@@ -449,6 +449,11 @@ namespace J3Main.DbObject
             if (!_isCheckedValidity && !IsValidDelete(_mastCode, _mastSeq, _detSeq))
                 return false;
 
+            // The saved line is read first so its quantity can be returned to current stock.
+            DataTable dtOld = m_db.GetDataTable("SELECT pcode, scode, ocode, qty FROM " + TABLE_NAME + " WHERE midx = @midx AND seq = @seq AND wseq = @wseq",
+                new System.Data.Common.DbParameter[] { m_db.CreateDbParameter("@midx", _mastCode), m_db.CreateDbParameter("@seq", _mastSeq), m_db.CreateDbParameter("@wseq", _detSeq) });
+            DataRow drOld = (dtOld == null || dtOld.Rows.Count == 0) ? null : dtOld.Rows[0];
+
             // lot 사용이력 및 수불 history 삭제.
             LotStockTable.DeleteMakeLot(m_db, _mastCode, _mastSeq, _detSeq, "");
 
@@ -457,6 +462,10 @@ namespace J3Main.DbObject
                 MessageBox.Show(Resources.MSG_DEL_FAIL);
                 return false;
             }
+
+            if (drOld != null)
+                StockCurrentTable.UpdateQty(m_db, Convert.ToInt32(drOld["pcode"]), Convert.ToDouble(drOld["qty"]),
+                    Convert.ToInt32(drOld["scode"]), Convert.ToInt32(drOld["ocode"]));
 
             return true;
         }
