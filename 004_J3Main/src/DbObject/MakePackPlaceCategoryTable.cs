@@ -142,7 +142,7 @@ namespace J3Main.DbObject
                     if (IsValidCaseUniq(Properties.Resources.Str00270, KeyField, _dtRow, false, false, _saveMode, "", true, false) == false) { return false; }
                 }
             }
-            else if (_saveMode == SaveMode.EDIT && _dtRow[KeyField].Equals("0"))
+            else if (_saveMode == SaveMode.EDIT && Convert.ToString(_dtRow[KeyField]) == "0")
             {
                 // Editing the default entry with code 0 is refused, and the reason is left in the
                 // LastInvalid fields for the caller to show.
