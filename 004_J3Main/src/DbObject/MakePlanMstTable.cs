@@ -165,9 +165,8 @@ namespace J3Main.DbObject
                 case "reqseq":
                 case "route":
                 case "ccode":
-                    // For makemode, reqseq, route and ccode, a ccode of "0" sets ccode to NULL in
-                    // place of the named field.
-                    if (_dtRow["ccode"].ToString() != "0")
+                    // When ccode itself is saved with a value of "0", ccode is set to NULL.
+                    if (_fieldName != "ccode" || _dtRow["ccode"].ToString() != "0")
                     {
                         m_db.UpdateAppendN(sqlValues, _dtRow, _fieldName);
                     }
