@@ -169,10 +169,9 @@ namespace J3Main.DbObject
             }
             else if (_saveMode == SaveMode.EDIT)///저장모드가 수정이면
             {
-                // Code 0 is the system default category and cannot be edited. The comparison is
-                // made against the string "0", so it matches only when the key value is stored as
-                // a string.
-                if (_dtRow[KeyField].Equals("0"))///code 값이 시스템 관리 중이면
+                // Code 0 is the system default category and cannot be edited. The key value is
+                // compared as text, so it matches whether it is stored as a number or a string.
+                if (_dtRow[KeyField].ToString() == "0")///code 값이 시스템 관리 중이면
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
