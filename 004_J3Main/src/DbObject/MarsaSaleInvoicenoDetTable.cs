@@ -165,6 +165,7 @@ namespace J3Main.DbObject
             m_db.UpdateAppendN(body, _dtRow, "box_qty");
             m_db.UpdateAppendN(body, _dtRow, "pce_qty");
             m_db.UpdateAppendN(body, _dtRow, "bowl_qty");
+            m_db.UpdateAppendA(body, _dtRow, "pricetype");
 
             // midx_sale and seq_sale are set only on update; insert leaves them out.
             m_db.UpdateAppendN(body, _dtRow, "midx_sale");
