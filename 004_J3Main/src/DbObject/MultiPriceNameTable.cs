@@ -24,11 +24,12 @@ namespace J3Main.DbObject
         #region 멤버변수
 
         /// <summary>
-        /// Cached across all instances and calls, shared regardless of the biztype argument used to
+        /// Cached across all instances and calls, together with the biztype argument used to
         /// build it.
         /// </summary>
         private static DataTable m_dtGridComboBoxItems;
         private static bool m_bComboItemsChanged;
+        private static int m_nComboItemsBiztype;
         #endregion
         public MultiPriceNameTable(Database _db)
             : base(_db, MAST_TABLE_NAME, MAST_TABLE_PK1, true)
@@ -152,9 +153,9 @@ namespace J3Main.DbObject
         /// <returns></returns>
         public static DataTable GetGridComboBoxItemsName(Database _db, int _biztype)
         {
-            // The table is rebuilt only when nothing is cached or the changed flag is set;
-            // otherwise a call with a different biztype still gets the earlier result.
-            if (m_dtGridComboBoxItems == null || m_bComboItemsChanged)
+            // The table is rebuilt when nothing is cached, the changed flag is set, or the
+            // biztype differs from the one the cached table was built for.
+            if (m_dtGridComboBoxItems == null || m_bComboItemsChanged || m_nComboItemsBiztype != _biztype)
             {
                 if (m_bComboItemsChanged)
                 {//변경이 생길때만.
@@ -181,6 +182,7 @@ namespace J3Main.DbObject
                 drAdd["name"] = Properties.Resources.Str00388;// 기본단가
                 dt.Rows.Add(drAdd);
                 m_dtGridComboBoxItems = dt;
+                m_nComboItemsBiztype = _biztype;
             }
             return m_dtGridComboBoxItems;
         }
