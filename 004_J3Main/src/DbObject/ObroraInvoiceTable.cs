@@ -161,8 +161,8 @@ namespace J3Main.DbObject {
 			m_db.UpdateAppendA(sb, _dtRow, "bdpkRpnSeq");
             
             // Both key values are quoted and escaped. The row's jobCustCd and invNo are matched
-            // against KeyField and KeyField2.
-            sb.AppendFormat(" WHERE {0} = '{1}' AND {2} = '{3}'", KeyField, EscapeSql(_dtRow["jobCustCd"].ToString()), KeyField2, EscapeSql(_dtRow["invNo"].ToString()));
+            // against the jobCustCd and invNo columns.
+            sb.AppendFormat(" WHERE {0} = '{1}' AND {2} = '{3}'", "jobCustCd", EscapeSql(_dtRow["jobCustCd"].ToString()), "invNo", EscapeSql(_dtRow["invNo"].ToString()));
 
             sSql += sb.ToString();
 
