@@ -128,7 +128,7 @@ namespace J3Main.DbObject
             else if (_saveMode == SaveMode.EDIT)
             {
                 //수정 모드일경우 고정데이터 변경을 방지
-                if (_dtRow[KeyField].Equals("0"))
+                if (Convert.ToString(_dtRow[KeyField]) == "0")
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     this.LastInvalidErrMessage = J3Main.Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
