@@ -153,10 +153,9 @@ namespace J3Main.DbObject
             string originValType   = this.GetOfficeXCustomerMoveBalanceValueType(originRow);
             double originValue     = GMod.ConvertToDouble(originRow[originValType]);
             
-            // Each block below reverses the old move and applies the new one, but the blocks are
-            // checked independently. When several fields change at once, more than one block runs
-            // for the same edit.
-            if (originValType != valType)
+            // Each block below reverses the old move and applies the new one. The blocks form one
+            // chain, so at most one runs for an edit; the first handles any change besides the amount.
+            if (originValType != valType || originCcode != cCode || originOriginOcode != originOcode || originInputOcode != inputOcode)
             {
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, originCcode, originOriginOcode, originValType, originValue);
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, originCcode, originInputOcode, originValType, originValue * -1);
@@ -165,7 +164,7 @@ namespace J3Main.DbObject
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, cCode, inputOcode, valType, value);
             }
 
-            if (originValue != value)
+            else if (originValue != value)
             {
                 // Applies only the difference. For example, an old value of 100 and a new value of
                 // 150 moves another 50 from the origin office to the receiving office.
@@ -174,7 +173,7 @@ namespace J3Main.DbObject
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, cCode, inputOcode, valType, temp);
             }
 
-            if (originCcode != cCode)
+            else if (originCcode != cCode)
             {
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, originCcode, originOriginOcode, valType, originValue);
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, originCcode, originInputOcode, valType, originValue * -1);
@@ -185,7 +184,7 @@ namespace J3Main.DbObject
 
             // This block replaces only the origin office. It gives the old amount back to the
             // previous origin office and takes the new amount from the new one.
-            if (originOriginOcode != originOcode)
+            else if (originOriginOcode != originOcode)
             {
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, originCcode, originOriginOcode, valType, originValue);
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, cCode, originOcode, valType, value * -1);
@@ -193,7 +192,7 @@ namespace J3Main.DbObject
 
             // This block replaces only the receiving office. It removes the old amount from the
             // previous receiving office and adds the new amount to the new one.
-            if (originInputOcode != inputOcode)
+            else if (originInputOcode != inputOcode)
             {
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, originCcode, originInputOcode, valType, originValue * -1);
                 OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(m_db, cCode, inputOcode, valType, value);
