@@ -69,9 +69,8 @@ namespace J3Main.DbObject
                 return false;
             }
 
-            // Reads the generated code through GVar.Db, not m_db. This gives the right value only
-            // when both refer to the same connection.
-            int iInsertedKey = GVar.Db.GetLastInsertID();
+            // Reads the generated code through m_db, the connection that ran the insert.
+            int iInsertedKey = m_db.GetLastInsertID();
 
             // Writes the new key back so the caller's row can be updated or deleted later without
             // reloading.
