@@ -121,9 +121,9 @@ namespace J3Main.DbObject
             }
             else if(_saveMode == SaveMode.EDIT)
             {
-                // This compares against the string "0", so it only matches when the key column
-                // holds a string; an integer 0 in the row does not match.
-                if(_dtRow[KeyField].Equals("0"))
+                // This compares the key's text form against "0", so it matches whether the key
+                // column holds a string or an integer.
+                if(_dtRow[KeyField].ToString() == "0")
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
