@@ -284,7 +284,7 @@ namespace J3Main.DbObject
 
             string strSQL = " SELECT a.ccode ";
             strSQL += " FROM playauto20_custmap AS a ";
-            strSQL += string.Format(" INNER JOIN playauto20_key AS b ON b.ocode = '{0}'", GVar.LoginUser.OfficeCode);
+            strSQL += string.Format(" INNER JOIN playauto20_key AS b ON a.pt_kcode = b.code AND b.ocode = '{0}'", GVar.LoginUser.OfficeCode);
             strSQL += " WHERE a.site_code = '" + EscapeSql(_sShopCode) + "'";
             strSQL += "   AND a.site_id = '" + EscapeSql(_sSiteId) + "'";
 
@@ -311,7 +311,7 @@ namespace J3Main.DbObject
 
             string strSQL = " SELECT a.site_code, a.site_id, b.code, b.api_key ";
             strSQL += " FROM playauto20_custmap AS a ";
-            strSQL += string.Format(" INNER JOIN playauto20_key AS b ON b.ocode = '{0}'", GVar.LoginUser.OfficeCode);
+            strSQL += string.Format(" INNER JOIN playauto20_key AS b ON a.pt_kcode = b.code AND b.ocode = '{0}'", GVar.LoginUser.OfficeCode);
             strSQL += " WHERE a.site_code = '" + EscapeSql(_sShopCode) + "'";
 
             DataTable dt = GVar.Db.GetDataTable(strSQL);
@@ -378,7 +378,7 @@ namespace J3Main.DbObject
 
             string strSQL = " SELECT a.site_code, a.site_id, b.code, b.api_key ";
             strSQL += " FROM playauto20_custmap AS a ";
-            strSQL += string.Format(" INNER JOIN playauto20_key AS b ON b.ocode = '{0}'", GVar.LoginUser.OfficeCode);
+            strSQL += string.Format(" INNER JOIN playauto20_key AS b ON a.pt_kcode = b.code AND b.ocode = '{0}'", GVar.LoginUser.OfficeCode);
             strSQL += " WHERE a.site_code = '" + EscapeSql(_sShopCode) + "'";
 
             DataTable dt = GVar.Db.GetDataTable(strSQL);
@@ -465,7 +465,8 @@ namespace J3Main.DbObject
             }
             public string GetNameByCode(string _code, Database _db)
             {
-                return GetName(_code, _db);
+                object sValue = _db.ExecuteScalarObject("SELECT name FROM playauto_code WHERE cate_code = '1' AND code = @code", new System.Data.Common.DbParameter[] { _db.CreateDbParameter("@code", _code) });
+                return (sValue == null) ? "" : sValue.ToString();
             }
         }
         #endregion
