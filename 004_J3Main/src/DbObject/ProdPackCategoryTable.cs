@@ -161,7 +161,7 @@ namespace J3Main.DbObject
             else if (_saveMode == SaveMode.EDIT)
             {
                 //0 값
-                if (_dtRow[KeyField].Equals("0"))
+                if (_dtRow[KeyField].ToString() == "0")
                 {
                     // The reserved row 0 is refused on edit, and the error is recorded for the
                     // caller to show.
