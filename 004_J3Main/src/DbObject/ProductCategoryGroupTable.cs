@@ -129,6 +129,7 @@ namespace J3Main.DbObject
                 System.Windows.MessageBox.Show(Properties.Resources.MSG_DEL_FAIL);
                 return false;
             }
+            m_bComboItemsChanged = true;
             return true;
         }
 
