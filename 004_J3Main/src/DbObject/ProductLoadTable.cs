@@ -141,11 +141,10 @@ namespace J3Main.DbObject
                 isreturn = true;
 
                 // The product detail record is refreshed only after the last row of the table, so
-                // it reflects the whole batch. With -1 as the office, SaveLoadPlace falls back to
-                // the login user's office.
+                // it reflects the whole batch. It is refreshed for each office the row was written to.
                 if (_iRow == _dtRow.Table.Rows.Count - 1)
                 {
-                    SaveLoadPlace(_iOcode, int.Parse(_dtRow[CODE_FIELD2].ToString()), 2);
+                    SaveLoadPlace(int.Parse(dtRow["code"].ToString()), int.Parse(_dtRow[CODE_FIELD2].ToString()), 2);
                 }
 
                 // The before table is a Clone of the after table, so it has the columns but no
@@ -573,9 +572,9 @@ namespace J3Main.DbObject
                 m_dbObject.GetProductLogTable = null;
             }
 
-            // Unlike the update paths, the detail sync here runs on the first row, with type 2, so
-            // all three columns are refreshed.
-            if (_iRow == 0)
+            // Unlike the update paths, the detail sync here runs on the first and the last row, with
+            // type 2, so all three columns are refreshed.
+            if (_iRow == 0 || _iRow == _nRow.Table.Rows.Count - 1)
             {
                 SaveLoadPlace(int.Parse(_nRow[CODE_FIELD1].ToString()), int.Parse(_nRow[CODE_FIELD2].ToString()));
             }
