@@ -182,7 +182,7 @@ namespace J3Main.DbObject
             else if (_saveMode == SaveMode.EDIT)
             {
                 // code 0 은 기본 데이터라서 수정하면 안됨
-                if(_dtRow[KeyField].Equals("0"))
+                if(Convert.ToString(_dtRow[KeyField]) == "0")
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = global::J3Main.Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
