@@ -57,6 +57,7 @@ namespace J3Main.DbObject {
             strQuery += query.ToString();
 
             if (m_db.ExecuteNonQuery(strQuery) <= 0) return false;
+            m_bComboItemsChanged = true;
 
             return true;
         }
@@ -79,6 +80,7 @@ namespace J3Main.DbObject {
             // Zero affected rows is treated as failure, so an update that matches no code returns
             // false.
             if (m_db.ExecuteNonQuery(strQuery) <= 0) return false;
+            m_bComboItemsChanged = true;
 
             return true;
         }
@@ -91,6 +93,7 @@ namespace J3Main.DbObject {
                 MessageBox.Show(Resources.MSG_DEL_FAIL);
                 return false;
             }
+            m_bComboItemsChanged = true;
 
             return true;
         }
@@ -114,9 +117,9 @@ namespace J3Main.DbObject {
                 }
 
             } else if (_saveMode == SaveMode.EDIT) {
-                // The key is compared as the string "0", so this catches the default entry only
-                // when the row holds its code as a string.
-                if (_dtRow[KeyField].Equals("0")) {
+                // The key is compared by its text as "0", so this catches the default entry
+                // whether the row holds its code as a number or a string.
+                if (_dtRow[KeyField].ToString().Equals("0")) {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Resources.MSG_DONT_EDIT_DEF_DATA;
                     LastInvalidErrField = KeyField;
