@@ -46,8 +46,8 @@ namespace J3Main.DbObject
 			bool b_isFlag = false;
 			if (addon_cst_use)
 			{
-				double new_minvalue = Double.Parse(_dtRow["cst_min_safe_qty"].ToString());
-				double new_maxvalue = Double.Parse(_dtRow["cst_max_safe_qty"].ToString());
+				double new_minvalue = _dtRow["cst_min_safe_qty"].ToString() == string.Empty ? 0 : Double.Parse(_dtRow["cst_min_safe_qty"].ToString());
+				double new_maxvalue = _dtRow["cst_max_safe_qty"].ToString() == string.Empty ? 0 : Double.Parse(_dtRow["cst_max_safe_qty"].ToString());
 
 				double old_minvalue = _dtRow["cst_min_safe_qty", DataRowVersion.Original] == DBNull.Value ? 0 : (double)_dtRow["cst_min_safe_qty", DataRowVersion.Original];
 				double old_maxvalue = _dtRow["cst_max_safe_qty", DataRowVersion.Original] == DBNull.Value ? 0 : (double)_dtRow["cst_max_safe_qty", DataRowVersion.Original];
