@@ -630,7 +630,10 @@ namespace J3Main.DbObject
                                                     // _pcode and _ocode are overwritten from the data
                                                     // row, so each result row carries the codes of the
                                                     // row that changed, and later rows inherit them.
-                                                    _pcode = int.Parse(dr[targetDataCode].ToString());
+                                                    if (!string.IsNullOrEmpty(targetDataCode))
+                                                    {
+                                                        _pcode = int.Parse(dr[targetDataCode].ToString());
+                                                    }
                                                     before_dual_data = dr[column.ColumnName].ToString();
                                                     after_dual_data = delRow[column.ColumnName].ToString();
 
@@ -709,7 +712,7 @@ namespace J3Main.DbObject
                                         // (after only) or removed (before only), and is appended
                                         // to that side of the list.
                                         DataRow[] beforeRows = beforeTable.Select("ccode = " + dr["ccode"].ToString() + " and main_yn = " + dr["main_yn"].ToString());
-                                        DataRow[] afterRows = afterTable.Select("ccode = " + dr["ccode"].ToString() + "and main_yn = " + dr["main_yn"].ToString());
+                                        DataRow[] afterRows = afterTable.Select("ccode = " + dr["ccode"].ToString() + " and main_yn = " + dr["main_yn"].ToString());
 
                                         if (beforeRows == null || beforeRows.Length == 0)
                                         {
