@@ -110,11 +110,11 @@ namespace J3Main.DbObject
                 {
                     // For multi_price values, the part up to and including the first ']' is kept
                     // as it is and only the number after it gets commas. With no ']', IndexOf
-                    // gives -1, so the whole string is treated as the number.
+                    // gives -1, so the number is looked for in the whole string.
                     _data = _data.Substring(_data.IndexOf(']') + 1);
                     //num_value1을 고칠때는 1.[3500]ㅤ4500-쉬프  이 상태에서 숫자만 바꿔준다.
                     //숫자가 모두같지 제각각이지만 숫자에 쉼표를 설정해준다
-                    str = str.Substring(0, (str.IndexOf(']') + 1)) + SetComma(_data);
+                    str = str.Substring(0, (str.IndexOf(']') + 1)) + SetCommaInText(_data);
                 }
                 else
                 {
@@ -149,6 +149,17 @@ namespace J3Main.DbObject
             }
 
             return result;
+        }
+
+        private static string SetCommaInText(string argText)
+        {
+            // Formats the first run of digits (with any '.') and keeps the text around it.
+            int start = 0;
+            while (start < argText.Length && (argText[start] < '0' || argText[start] > '9')) start++;
+            int end = start;
+            while (end < argText.Length && ((argText[end] >= '0' && argText[end] <= '9') || argText[end] == '.')) end++;
+            if (start == end) return argText;
+            return argText.Substring(0, start) + SetComma(argText.Substring(start, end - start)) + argText.Substring(end);
         }
         #endregion
 
