@@ -146,8 +146,8 @@ namespace J3Main.DbObject {
 				double cst_max_safe_qty = double.Parse(_dtRow["cst_max_safe_qty"].ToString());
 				// The original values are cast straight to double, so the column must hold doubles
 				// when it is not DBNull.
-				double cst_min_safe_qty_org = _dtRow["cst_min_safe_qty", DataRowVersion.Original] == DBNull.Value ? 0d : (double)_dtRow["cst_min_safe_qty", DataRowVersion.Original];
-				double cst_max_safe_qty_org = _dtRow["cst_max_safe_qty", DataRowVersion.Original] == DBNull.Value ? 0d : (double)_dtRow["cst_max_safe_qty", DataRowVersion.Original];
+				double cst_min_safe_qty_org = !_dtRow.HasVersion(DataRowVersion.Original) || _dtRow["cst_min_safe_qty", DataRowVersion.Original] == DBNull.Value ? 0d : (double)_dtRow["cst_min_safe_qty", DataRowVersion.Original];
+				double cst_max_safe_qty_org = !_dtRow.HasVersion(DataRowVersion.Original) || _dtRow["cst_max_safe_qty", DataRowVersion.Original] == DBNull.Value ? 0d : (double)_dtRow["cst_max_safe_qty", DataRowVersion.Original];
 
 				if (cst_min_safe_qty != cst_min_safe_qty_org) blCstMinMaxSafeQty = true;
 				if (cst_max_safe_qty != cst_max_safe_qty_org) blCstMinMaxSafeQty = true;
