@@ -80,7 +80,7 @@ namespace J3Main.DbObject
         {
             if (!_isCheckedValidity)
             {
-                if (!IsValidInput(SaveMode.ADDNEW, _dtRow))
+                if (!base.IsValidInput(SaveMode.ADDNEW, _dtRow))
                     return false;
             }
 
