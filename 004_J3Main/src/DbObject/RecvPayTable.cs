@@ -412,7 +412,7 @@ namespace J3Main.DbObject
                     if (masterRow != null)
                     {
                         transDate = ((DateTime)masterRow["dealdate"]).ToString("yyyyMMdd");
-                        transSeq = masterRow["dealseq"].ToString();
+                        transSeq = masterRow["transseq"].ToString();
                     }
                 }
                 accountBook.DeleteMaster(masterCode);
@@ -994,7 +994,7 @@ namespace J3Main.DbObject
             {
                 this.m_db.InsertAppendN(builder, _dtRow["use_predeposit"]);
             }
-            if (((GVar.Db.DbUser == "tenant06") || (GVar.Db.DbUser == "tenant03")) && _dtRow.Table.Columns.Contains("savepoint_back"))
+            if ((_bizMode == BizMode.SALE) && ((GVar.Db.DbUser == "tenant06") || (GVar.Db.DbUser == "tenant03")) && _dtRow.Table.Columns.Contains("savepoint_back"))
             {
                 this.m_db.InsertAppendA(builder, _dtRow["savepoint_back"]);
             }
@@ -1974,6 +1974,10 @@ namespace J3Main.DbObject
             }
             this.GetOldPoint(_dtRow);
             this.GetOldCustAndPoint(_dtRow, _bizMode);
+            if (_bizMode == BizMode.BUY)
+            {
+                this.m_dOldPoint_Save = this.m_iOldCcode.ToString().Equals(_dtRow["ccode"].ToString()) ? this.m_dOldPoint_BeforeCust : 0.0;
+            }
             if (!this.UpdateTable(_dtRow, _bizMode))
             {
                 return false;
@@ -2395,6 +2399,10 @@ namespace J3Main.DbObject
                 return true;
             }
             logNo = GVar.Db.GetLastInsertID();
+            if (row == null)
+            {
+                row = _dTable.Rows[0];
+            }
             strSql = "INSERT INTO " + logTableName;
             strSql = strSql + " (logno, part, nidx, ";
             strSql = strSql + " ocode, dealdate, ccode, dealtype, amount, dc, total, fee,  ";
