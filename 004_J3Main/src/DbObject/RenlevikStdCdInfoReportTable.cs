@@ -287,9 +287,9 @@ class RenlevikStdCdInfoReportTable : TableBase
     {
         Modules.FillComboBoxUtil.FillComboBoxData rtn = new Modules.FillComboBoxUtil.FillComboBoxData();
         rtn.ValueField = CODE_FIELD;
-        rtn.DisplayField = "udicode";
+        rtn.DisplayField = "name";
 
-        string SQL = "SELECT s.code, CONCAT('[', s.code, '] ', s.udicode) as name FROM RenlevikStdCdInfoReportTable AS s";
+        string SQL = "SELECT s.code, CONCAT('[', s.code, '] ', s.udicode) as name FROM " + TABLE_NAME + " AS s";
         if (_sOrder != "")  //Order 선정
         {
             SQL += " ORDER BY " + _sOrder;
