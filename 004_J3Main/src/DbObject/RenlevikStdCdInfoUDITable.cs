@@ -117,6 +117,7 @@ namespace J3Main.DbObject
             StringBuilder sb = new StringBuilder();
             sql = "UPDATE " + TABLE_NAME + " SET ";
             m_db.UpdateAppendN(sb, _dtRow, "pcode");
+            m_db.UpdateAppendA(sb, _dtRow, "udi");
             m_db.UpdateAppendA(sb, _dtRow, "remarks");
             m_db.UpdateAppendN(sb, _dtRow, "data_updater");
             sb.AppendFormat(" WHERE {0}={1}", KeyField, _dtRow[KeyField]);
@@ -294,9 +295,9 @@ namespace J3Main.DbObject
         {
             Modules.FillComboBoxUtil.FillComboBoxData rtn = new Modules.FillComboBoxUtil.FillComboBoxData();
             rtn.ValueField = CODE_FIELD;
-            rtn.DisplayField = "udi";
+            rtn.DisplayField = "name";
 
-            string SQL = "SELECT s.code, CONCAT('[', s.code, '] ', s.udi) as name FROM RenlevikStdCdInfoUDITable AS s";
+            string SQL = "SELECT s.code, CONCAT('[', s.code, '] ', s.udi) as name FROM " + TABLE_NAME + " AS s";
             if (_sOrder != "")  //Order 선정
             {
                 SQL += " ORDER BY " + _sOrder;
@@ -365,7 +366,7 @@ namespace J3Main.DbObject
                 sb.Append(" FROM product_m AS m");
                 sb.Append(" INNER JOIN product_d AS d ON m.code = d.pcode");
                 sb.AppendFormat(" LEFT JOIN stock_current AS s ON (d.pcode = s.pcode AND d.ocode = s.ocode AND s.scode = {0})", _scode);
-                sb.AppendFormat(" INNER JOIN stock_current_renlevik AS mde ON (m.code = mde.pcode AND d.ocode = mde.ocode  AND s.scode = {0})", _scode);
+                sb.AppendFormat(" INNER JOIN stock_current_renlevik AS mde ON (m.code = mde.pcode AND d.ocode = mde.ocode  AND mde.scode = {0})", _scode);
                 sb.AppendFormat(" LEFT JOIN product_loadplace AS pl ON (d.pcode = pl.pcode AND d.ocode = pl.ocode AND pl.scode = {0})", _scode);
                 sb.AppendFormat(" WHERE m.code = {0}", _pcode);
                 sb.AppendFormat(" AND d.ocode = {0}", _ocode);
@@ -381,7 +382,7 @@ namespace J3Main.DbObject
             // 신규 상품재고 등록하기
             if (GVar.ConfigDB.OptUseStockShare)
             {
-                if (_db.GetRowCount("stock_current", String.Format("pcode = {0} AND ocode = {1} AND scode = {2}", _pcode, _ocode, _scode)) == 0)
+                if (_db.GetRowCount(TABLE_NAME, String.Format("pcode = {0} AND ocode = {1} AND scode = {2} AND udi = '{3}'", _pcode, _ocode, _scode, udiSql)) == 0)
                 {
                     isExistStockChk = false;
                 }
