@@ -699,6 +699,8 @@ namespace J3Main.DbObject
                 if (GVar.ConfigDB.AddonExpriation)
                 {
                     query = "SELECT a.child_pcode, a.child_qty, p.expriation_yn, d.buyprice";
+                    if (GVar.ConfigDB.AddonLotManage)
+                        query += ", p.mj_lot_yn";
                     if (GVar.ConfigDB.AddonRenlevik)
                         query += ", p.udi_di";
 
@@ -710,12 +712,14 @@ namespace J3Main.DbObject
                 else
                 {
                     query = "SELECT a.child_pcode, a.child_qty, d.buyprice";
+                    if (GVar.ConfigDB.AddonLotManage)
+                        query += ", p.mj_lot_yn";
                     if (GVar.ConfigDB.AddonRenlevik)
                         query += ", p.udi_di";
 
                     query += " FROM product_set AS a";
                     query += " INNER JOIN product_d AS d ON a.child_pcode = d.pcode AND d.ocode = " + _ocode;
-                    if (GVar.ConfigDB.AddonRenlevik)
+                    if (GVar.ConfigDB.AddonRenlevik || GVar.ConfigDB.AddonLotManage)
                         query += " INNER JOIN product_m AS p ON a.child_pcode = p.code";
                     query += " WHERE a.parent_pcode = " + _parentPcode;
                 }
