@@ -110,6 +110,7 @@ namespace J3Main.DbObject
             if (GVar.ConfigDB.AddonLotManage)
             {
                 q += ", p.lot_code";
+                q += ", p.mj_lot_yn";
             }
 
             if (GVar.ConfigDB.AddonRenlevik)
