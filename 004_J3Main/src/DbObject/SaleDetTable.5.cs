@@ -705,8 +705,8 @@ namespace J3Main.DbObject
                 m_db.InsertAppendN(sb, _dtRowMst[MAST_CODE, rowVer]);
                 m_db.InsertAppendN(sb, tempInt);
                 m_db.InsertAppendD(sb, _dtRowMst["dealdate", rowVer]);
-                // ocode is always read from the current version, even in the before-row.
-                m_db.InsertAppendN(sb, _dtRowMst["ocode"]);
+                // ocode is read from the same row version as the other master fields.
+                m_db.InsertAppendN(sb, _dtRowMst["ocode", rowVer]);
                 m_db.InsertAppendN(sb, _dtRowDet["scode", rowVer]);
                 m_db.InsertAppendN(sb, _dtRowMst["ccode", rowVer]);
                 m_db.InsertAppendN(sb, _dtRowDet["pcode", rowVer]);
