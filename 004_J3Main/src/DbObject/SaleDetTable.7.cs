@@ -192,10 +192,10 @@ namespace J3Main.DbObject
             }
         
             // The user chose No at the earlier prompt, so when stock fell short every UDI row of
-            // this line is removed again and its stock restored.
+            // this product on this line is removed again and its stock restored.
             if (dQty_ReCalc > 0 && !GVar.ConfigDB.OptUdiNoStock && mboxResult == MessageBoxResult.No)
             {
-                DeleteProduct_Udi(_db, _midx.ToString(), _seq.ToString());
+                DeleteProduct_Udi(_db, _midx.ToString(), _seq.ToString(), _iPcode.ToString(), false);
             }
             return true;
         }
