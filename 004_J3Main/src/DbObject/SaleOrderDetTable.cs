@@ -382,13 +382,17 @@ namespace J3Main.DbObject
                 int pcode = int.Parse(_dtRow["pcode"].ToString());
                 double qty = double.Parse(_dtRow["qty"].ToString());
 
+                //대형샵체크여부
+                Boolean bShopYn = GVar.ConfigDB.AddonShopManage
+                    && m_db.GetRowCount("sale_ord_s", "midx = " + int.Parse(_dtRow[MAST_CODE].ToString()).ToString(), true) > 0;
+
                 if (ProductTable.GetSetYn(pcode, m_db) != 0)
                 {
-                    Insert_unpaid_qty_set(m_db, _dtRow, pcode, ocode, qty);
+                    Insert_unpaid_qty_set(m_db, _dtRow, pcode, ocode, qty, bShopYn);
                 }
                 else
                 {
-                    SoUnpaidCurrentTable.UpdateQty(m_db, pcode, qty, ocode);
+                    SoUnpaidCurrentTable.UpdateQty(m_db, pcode, qty, ocode, bShopYn);
                 }
             }
 
@@ -1026,7 +1030,7 @@ namespace J3Main.DbObject
 
                     if (ProductTable.GetSetYn(pcode, null) != 0)
                     { //세트상품
-                        Update_unpaid_qty_set(m_db, pcode, ocode, exceptQty, exceptQtyNew, false);
+                        Update_unpaid_qty_set(m_db, pcode, ocode, exceptQty, exceptQtyNew, bShopYn);
                     }
                     else
                     { //일반상품
