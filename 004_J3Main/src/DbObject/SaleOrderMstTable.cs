@@ -560,12 +560,12 @@ namespace J3Main.DbObject
         {
             string strSql;
 
-            // The attachment is deleted before the master row and whether or not the delete
-            // succeeds. An empty path skips the file step.
+            // The attachment is deleted before the master row, and only when the slip has no
+            // detail rows. An empty path skips the file step.
             if (GVar.ConfigDB.AddonAllalor)
             {
                 string strFilePath = string.Empty;
-                strFilePath = m_db.ExecuteScalar("SELECT attachment_moto FROM " + this.TableName + " WHERE midx = " + _midx.ToString(), true);
+                strFilePath = m_db.ExecuteScalar("SELECT a.attachment_moto FROM " + this.TableName + " AS a WHERE a.midx = " + _midx.ToString() + " AND NOT EXISTS (SELECT 1 FROM " + TABLE_DET_NAME + " AS b WHERE a.midx = b.midx)", true);
                 if (strFilePath != "")
                     ModFtpFile.FileDelete(strFilePath, _midx.ToString(), 1, m_bizMode);  //첨부파일 삭제
             }
