@@ -193,7 +193,7 @@ namespace J3Main.DbObject {
 			double adjQty = 0;
 			DataRow dOrow = null;
 			if (m_bizMode == BizMode.SALE) {
-				sSql1 = string.Format("select a.ocode, b.out_tot_qty, b.pcode, b.qty, b.delivery_qty, b.cancel_qty from {0} AS a INNER JOIN {1} AS b on a.midx = b.midx where b.midx={2} and b.seq={3}",
+				sSql1 = string.Format("select a.ocode, b.out_tot_qty, b.pcode, b.qty, b.delivery_qty, b.cancel_qty, b.keep_qty, b.delay_qty from {0} AS a INNER JOIN {1} AS b on a.midx = b.midx where b.midx={2} and b.seq={3}",
 					MST_TABLE_NAME, DET_TABLE_NAME, _mastCode, _detSeq);
 
 				dOrow = m_db.GetDataRow(sSql1);
@@ -212,11 +212,15 @@ namespace J3Main.DbObject {
 				dOrow[arrColName[dealtype]] = (double)dOrow[arrColName[dealtype]] - qty;
 			}
 
+			if (m_db.ExecuteDeleteN(TableName, KeyField, _mastCode, KeyField2, _detSeq, KeyField3, _subDetSeq) <= 0) {
+				MessageBox.Show(Resources.MSG_DEL_FAIL);
+				return false;
+			}
+
 			SaleOrderDetTable s_tbl = new SaleOrderDetTable(m_db, this.m_bizMode, BelnenorMakeType.BASIC); //sale_ord_d
 			StringBuilder uSql = new StringBuilder();
 			uSql.AppendFormat("UPDATE {0} SET ", s_tbl.TableName);
-			// The detail totals are reduced before the sub-detail row is removed; if the delete
-			// later fails, this reduction is not undone.
+			// The detail totals are reduced only after the sub-detail row has been removed.
 			uSql.AppendFormat("out_tot_qty = out_tot_qty - {0}", qty);
 			uSql.AppendFormat(", {0} = {0} - {1}", arrColName[dealtype], qty);
 
@@ -258,11 +262,6 @@ namespace J3Main.DbObject {
 					SoUnpaidCurrentTable.UpdateQty(m_db, igoodsCode, adjQty * -1, iocode, bShopYn);
 					SoUnpaidCurrentTable.UpdateQty(m_db, igoodsCode, adjQty_new, iocode, bShopYn);
 				}
-			}
-
-			if (m_db.ExecuteDeleteN(TableName, KeyField, _mastCode, KeyField2, _detSeq, KeyField3, _subDetSeq) <= 0) {
-				MessageBox.Show(Resources.MSG_DEL_FAIL);
-				return false;
 			}
 
 			// 미입가공 처리
