@@ -53,7 +53,7 @@ namespace J3Main.DbObject
             m_db.UpdateAppendN(sbColumns, _dtRow, "ocode");
             m_db.UpdateAppendN(sbColumns, _dtRow, "scode");
             m_db.UpdateAppendN(sbColumns, _dtRow, "out_yn");
-            sbColumns.AppendFormat(" WHERE {0}={1}", CODE_FIELD1, _dtRow["code"]);
+            sbColumns.AppendFormat(" WHERE {0}={1}", CODE_FIELD1, _dtRow[CODE_FIELD1]);
 
             sqlQuery += sbColumns.ToString();
             if (m_db.ExecuteNonQuery(sqlQuery) <= 0) return false;
