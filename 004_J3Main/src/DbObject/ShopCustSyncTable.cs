@@ -161,8 +161,8 @@ namespace J3Main.DbObject
                 return false;
             }
 
-            // pcode is required even though it is not among the inserted or updated columns.
-            if (IsValidCaseRequired(J3Main.Properties.Resources.Str00081, "pcode", _dtRow) == false) return false;
+            // pcode is checked only when the row carries that column; it is not among the inserted or updated columns.
+            if (_dtRow.Table.Columns.Contains("pcode") && IsValidCaseRequired(J3Main.Properties.Resources.Str00081, "pcode", _dtRow) == false) return false;
 
             return true;
         }
