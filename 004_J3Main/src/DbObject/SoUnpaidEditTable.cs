@@ -136,7 +136,7 @@ namespace J3Main.DbObject
             }
 
             // Auto_increment Key 리턴
-            int iKey = GVar.Db.GetLastInsertID();
+            int iKey = _db.GetLastInsertID();
             _nRow[CODE_FIELD] = iKey;
             DateTime dtTime = DateTime.Now;
             _nRow["data_created"] = dtTime;
