@@ -64,6 +64,7 @@ namespace J3Main.DbObject
             m_db.UpdateAppendN(sbColumns, _dtRow, "scode");
             m_db.UpdateAppendA(sbColumns, _dtRow, "rack_code");
             m_db.UpdateAppendA(sbColumns, _dtRow, "rack_name");
+            m_db.UpdateAppendN(sbColumns, _dtRow, "hidden");
             m_db.UpdateAppendA(sbColumns, _dtRow, "remarks");
             m_db.UpdateAppendN(sbColumns, _dtRow, "data_updater");
             sbColumns.AppendFormat(" WHERE {0}={1}", KeyField, _dtRow[KeyField]);
@@ -147,13 +148,13 @@ namespace J3Main.DbObject
 
             if (dictCodeToName == null)
             {
-                sqlQuery = string.Format("SELECT code, rack_code FROM {0}", TABLE_NAME);
+                sqlQuery = string.Format("SELECT {1}, rack_code FROM {0}", TABLE_NAME, CODE_FIELD);
                 DataTable dtItems = GVar.Db.GetDataTable(sqlQuery, true, false);
                 dictCodeToName = new Dictionary<int, string>();
 
                 foreach (DataRow dr in dtItems.Rows)
                 {
-                    dictCodeToName.Add((int)dr["code"], dr["rack_code"].ToString());
+                    dictCodeToName.Add((int)dr[CODE_FIELD], dr["rack_code"].ToString());
                 }
                 CacheItemPolicy cip = new CacheItemPolicy()
                 {
