@@ -243,11 +243,11 @@ namespace J3Main.DbObject
             }
 
             // 삭제대상 Table이 다른 Table과 '참조키'(reference key) 관계여부 체크
-            if (this.TableName.ToString() == "store_cate_code")
+            if (this.TableName.ToString() == StorehousesCategoryGroupTable.TABLE_NAME)
             {
-                // Each entry lists the referencing table, the key's table and a display label for
-                // the message.
-                string[,] strcheckTable = { { "storehouses", StorehousesCategoryGroupTable.TABLE_NAME, Properties.Resources.Str00984 } };
+                // Each entry lists the referencing table, its column that holds the category code and
+                // a display label for the message.
+                string[,] strcheckTable = { { "storehouses", "store_cate_code", Properties.Resources.Str00984 } };
 
                 if (false == IsOkForeignKeyChecks(_code, strcheckTable, true))
                 {
