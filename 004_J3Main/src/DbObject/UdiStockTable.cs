@@ -283,7 +283,7 @@ namespace J3Main.DbObject
 
                 DataRow dr = _db.GetDataRow(sql);
 
-                UdiStockCheckTable.DBUpdate(_db, ((double)dr["f_qty"] - _qty) * -1, (int)dr["link_key_mast"]);
+                UdiStockCheckTable.DBUpdate(_db, ((double)dr["f_qty"] - _qty) * -1, int.Parse(dr["link_key_mast"].ToString()));
 
                 DBUpdateJego(_db, _midx.ToString(), (double)dr["f_qty"] - _qty);
             }
