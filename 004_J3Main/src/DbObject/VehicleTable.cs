@@ -163,9 +163,9 @@ namespace J3Main.DbObject
 			}
 			else if (_saveMode == SaveMode.EDIT)
 			{
-				// This compares against the string "0". If the key column holds an integer,
-				// Equals("0") is false even when the value is zero.
-				if (_dtRow[KeyField].Equals("0"))
+				// This compares the key's text form against "0", so it matches whether the key
+				// column holds a string or an integer.
+				if (Convert.ToString(_dtRow[KeyField]) == "0")
 				{
 					this.LastInvalidErrCode = TableBase.InvalidErrorType.SYSTEM_DATA;
 					this.LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
