@@ -187,7 +187,7 @@ namespace J3Main.DbObject
                     }
 				}
 			}
-			else if ( _saveMode == SaveMode.EDIT && _dtRow[KeyField].Equals("0") == true )
+			else if ( _saveMode == SaveMode.EDIT && _dtRow[KeyField].ToString().Equals("0") == true )
 			{
 				LastInvalidErrCode = TableBase.InvalidErrorType.SYSTEM_DATA;
 				LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
