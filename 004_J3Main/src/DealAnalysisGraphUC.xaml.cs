@@ -1852,9 +1852,9 @@ namespace J3Main
                         sql = sql + childsql + where;
 
                         if (chkCompUse.IsChecked == true)
-                            sql += " GROUP BY DATE_FORMAT(s.dealdate, '%m') ORDER BY DATE_FORMAT(s.dealdate, '%m')";
+                            sql += " GROUP BY DATE_FORMAT(s.dealdate, '%m')";
                         else
-                            sql += " GROUP BY LEFT(s.dealdate, 7) ORDER BY LEFT(s.dealdate, 7)";
+                            sql += " GROUP BY LEFT(s.dealdate, 7)";
 
                         if (GVar.ConfigDB.AddonSoltelio)
                         {
@@ -1864,6 +1864,11 @@ namespace J3Main
                                 sql += ", d.pcode, d.pname";
                             }
                         }
+
+                        if (chkCompUse.IsChecked == true)
+                            sql += " ORDER BY DATE_FORMAT(s.dealdate, '%m')";
+                        else
+                            sql += " ORDER BY LEFT(s.dealdate, 7)";
                         break;
                     case 4:
                         sql += @" LEFT(s.dealdate, 4) AS dealdate, " + SummaryType;
@@ -1876,7 +1881,7 @@ namespace J3Main
                             }
                         }
                         sql = sql + childsql + where;
-                        sql += " GROUP BY LEFT(s.dealdate, 4) ORDER BY LEFT(s.dealdate, 4)";
+                        sql += " GROUP BY LEFT(s.dealdate, 4)";
                         if (GVar.ConfigDB.AddonSoltelio)
                         {
                             if (fbProduct.Code != string.Empty ||
@@ -1885,6 +1890,7 @@ namespace J3Main
                                 sql += ", d.pcode, d.pname";
                             }
                         }
+                        sql += " ORDER BY LEFT(s.dealdate, 4)";
                         break;
                     case 5:
                         sql += @" pc.code, pc.name, " + SummaryType;
