@@ -144,11 +144,11 @@ namespace J3Main
         {
             // A successful save sets DialogResult to true, which skips the unsaved-changes prompt
             // on the way out.
-            if (this.DialogResult != true)
+            if (this.DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
             {
                 // AssignData copies the fields into row 0 first, so RowState reflects the
                 // on-screen edits and not just what was loaded.
-                if (AssignData() && m_dtTable.Rows[0].RowState == DataRowState.Modified)
+                if (!AssignData() || m_dtTable.Rows[0].RowState == DataRowState.Modified)
                 {
                     if (MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011, false)
                           == MessageBoxResult.No)
@@ -213,15 +213,21 @@ namespace J3Main
             // The code is only written in add mode; in edit mode the key stays as loaded.
             if (m_saveMode == SaveMode.ADDNEW)
             {
-                // An empty code box stores DBNull; any other text goes through int.Parse, which
-                // throws on non-numeric text.
+                // An empty code box stores DBNull; any other text must parse as an integer, else
+                // the assignment stops and returns false.
                 if (this.txtCode.Text == string.Empty)
                 {
                     TableBase.ChangedAssign(row, "code", DBNull.Value);
                 }
                 else
                 {
-                    TableBase.ChangedAssign(row, "code", int.Parse(this.txtCode.Text));
+                    int code;
+                    if (!int.TryParse(this.txtCode.Text, out code))
+                    {
+                        this.txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(row, "code", code);
 
                 }
             }
