@@ -822,7 +822,7 @@ namespace J3Main
             string sMidx = string.Empty;
             string sMidx2 = string.Empty;
             string sql = string.Empty;
-            DataTable dt = null;
+            DataTable dt = new DataTable();
 
             nRowCnt = 0;
 
@@ -836,9 +836,10 @@ namespace J3Main
                 // string literal.
                 sql = sql + string.Format(" where a.etax_srvc_no='{0}'", dr.Row["srvc_busn_mgmt_no"].ToString().Replace("'", "''"));
 
-                dt = GVar.Db.GetDataTable(sql, true, false);
+                DataTable dtRow = GVar.Db.GetDataTable(sql, true, false);
+                dt.Merge(dtRow);
 
-                foreach (DataRow row in dt.Rows)
+                foreach (DataRow row in dtRow.Rows)
                 {
                     sMidx = sMidx + string.Format("{0},", row["midx"].ToString());
                 }
