@@ -61,9 +61,12 @@ namespace J3Main {
 
             DataTable dtIssue = null;
 
-            // Unlike the XML button, this does not check for a focused row first; it relies on the
-            // double-click landing on a data row.
-            DataRow dr = ((DataRowView)dataGrid1.GetFocusedRow()).Row;
+            // Unlike the XML button, this shows no message; it simply returns when no data row is
+            // focused, for example after a double-click on a group row.
+            DataRowView drv = dataGrid1.GetFocusedRow() as DataRowView;
+            if (drv == null)
+                return;
+            DataRow dr = drv.Row;
 
             m_sTaxCngReason = dr["etaxbil_rvs_cs_cd"].ToString();
             m_sTaxCngAPPV = dr["etaxbil_appv_no"].ToString();
