@@ -80,7 +80,8 @@ namespace J3Main
             // Asks before closing only when the row has unsaved edits. New rows are set back to
             // Unchanged after creation, so an untouched new entry closes without a prompt.
             // AssignData runs first so the state reflects what is on screen.
-            if (DialogResult != true && this.AssignData() && this.m_dtTable.Rows[0].RowState == DataRowState.Modified
+            if (DialogResult != true && this.m_dtTable != null && this.m_dtTable.Rows.Count > 0
+                    && this.AssignData() && this.m_dtTable.Rows[0].RowState == DataRowState.Modified
                     && MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011) == MessageBoxResult.No)
             {
                 e.Cancel = true;
@@ -324,14 +325,21 @@ namespace J3Main
             if (this.m_saveMode == SaveMode.ADDNEW)
             {
                 // An empty code box, either in auto mode or left blank, becomes DBNull. Typed text
-                // is parsed as int, so input that is not numeric throws here.
+                // is parsed as int; input that is not numeric is reported and nothing is assigned.
                 if (this.txtCode.Text == string.Empty)
                 {
                     DbObject.TableBase.ChangedAssign(dataRow, "code", DBNull.Value);
                 }
                 else
                 {
-                    DbObject.TableBase.ChangedAssign(dataRow, "code", int.Parse(this.txtCode.Text));
+                    int codeValue;
+                    if (!int.TryParse(this.txtCode.Text, out codeValue))
+                    {
+                        MessageBox.Show(Properties.Resources.Str00270);
+                        this.txtCode.Focus();
+                        return false;
+                    }
+                    DbObject.TableBase.ChangedAssign(dataRow, "code", codeValue);
                 }
             }
 
