@@ -149,9 +149,12 @@ namespace J3Main
                     {
                         NewMasterIndex = -1;
                     }
-                    // Inserting is expected to fill midx; the index is taken from the row even
-                    // when the insert reports failure.
-                    NewMasterIndex = (int)dr["midx"]; //기준값 = 추가한 로우 midx
+                    // Inserting is expected to fill midx; the index is taken from the row only
+                    // when the insert succeeds.
+                    else
+                    {
+                        NewMasterIndex = (int)dr["midx"]; //기준값 = 추가한 로우 midx
+                    }
 
                 }
                 else{ //기준값이 있다면
