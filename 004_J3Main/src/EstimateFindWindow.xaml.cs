@@ -889,9 +889,9 @@ namespace J3Main
             sb.Append(", d.sup_amt, d.vat, d.tot_amt, d.tax_type, d.dc, d.remarks AS remarks_d");
 
             // The opening parentheses pair with the closing ones after each join. The project join
-            // adds one more ")" only when AddonProjectManage is on, and the count here is fixed,
-            // so that flag and this count must be kept in step.
-            sb.AppendFormat(" FROM ((((({0} AS m", MST_TABLE_NAME);
+            // adds one more ")" only when AddonProjectManage is on, so one more "(" is opened
+            // here under the same flag.
+            sb.AppendFormat(" FROM {0}((((({1} AS m", GVar.ConfigDB.AddonProjectManage ? "(" : "", MST_TABLE_NAME);
             sb.AppendFormat(" INNER JOIN {0} d ON (m.midx = d.midx))", DET_TABLE_NAME);
             sb.Append(" INNER JOIN " + GMod.GetTransTable("code_dictionary") + " c15 ON (m.deal_state=c15.code AND c15.cate_code=15" + GMod.GetTransWhr("c15") + "))");
             sb.Append(" LEFT JOIN customers c ON (m.ccode = c.code))");
@@ -951,11 +951,15 @@ namespace J3Main
             }
 
             sb.AppendFormat(" WHERE m.estidate BETWEEN '{0}' AND '{1}'", GVar.Db.AddSlashes(termDate.Text1), GVar.Db.AddSlashes(termDate.Text2));
-            // This takes only the AddonMarsaYn branch of the charge-code rule; the authority check
-            // that RefreshSheet applies otherwise is not repeated here.
+            // This applies the same charge-code rule as RefreshSheet.
             if (GVar.ConfigDB.AddonMarsaYn && !GVar.Auth.IsEnabledTotalCustomerYn)
             {
                 sb.AppendFormat(" AND c.charge_code = {0}", GVar.LoginUser.UserCode);
+            }
+            else if (!GVar.ConfigDB.AddonMarsaYn && GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true) == false)
+            {
+                sb.AppendFormat(" AND (c.charge_code = {0}", GVar.LoginUser.UserCode);
+                sb.AppendFormat(" OR c.charge_code2 = {0})", GVar.LoginUser.UserCode);
             }
             if (fbCustomer.ResultMutiCode != string.Empty)
             {
