@@ -178,7 +178,7 @@ namespace J3Main
          }
          else
          {
-            int _listIdx = dataGrid1.GetListIndexByRowHandle(_iIndex);
+            int _listIdx = _iIndex;
 
             //New Row
             if (_dtRow.RowState == DataRowState.Added)
@@ -255,11 +255,9 @@ namespace J3Main
                   _listIdx++;
 
                   // _listIdx is the list position inside m_dtTableDet, which differs from the grid
-                  // row handle under sorting or grouping, so the handle is looked up again before
-                  // InputProduct.
+                  // row handle under sorting or grouping; InputProduct takes the list position.
                   _nNewRow = m_dtTableDet.Rows[_listIdx];
-                  int _rowHandle = dataGrid1.GetRowHandleByListIndex(_listIdx);
-                  if (!InputProduct(_rowHandle, m_prodFindedTable.Rows[jcnt], false))
+                  if (!InputProduct(_listIdx, m_prodFindedTable.Rows[jcnt], false))
                      break;
 
                   if (pgrsDlg != null)
