@@ -48,10 +48,9 @@ namespace J3Main {
       str.AppendFormat(" where c.code = {0}", _customerCode);
       string sql = str.ToString();
 
-      // Only a null table is treated as failure. If the query returns zero rows, Rows[0] throws on
-      // the next line.
+      // A null table or a table with no rows is treated as failure.
       DataTable dt = GVar.Db.GetDataTable(sql, true, false);
-      if (dt == null) {
+      if (dt == null || dt.Rows.Count == 0) {
         return false;
       }
 
