@@ -108,7 +108,23 @@ namespace J3Main
 			w.Owner = Window.GetWindow(this);
 			// If the login dialog is cancelled, nothing is previewed, saved or sent, and no send
 			// time is recorded.
-			if (w.ShowDialog() != true) return;
+			if (w.ShowDialog() != true)
+			{
+				if (_bSaleYn)
+				{
+					this.m_isPrintDeliverydate = bool.Parse(m_cfgForm.GetValue("견적서인쇄_납품예정일인쇄", true.ToString()));
+					if (m_cfgForm.GetValue("견적서인쇄_제목설정", "견적서") == "견적서")
+					{
+						m_PrintTitle = Properties.Resources.Str04051;
+					}
+					else
+					{
+						m_PrintTitle = m_cfgForm.GetValue("견적서인쇄_제목텍스트", string.Empty);
+					}
+					m_sEstimateMungu = m_cfgForm.GetValue("견적서인쇄_견적문구", Properties.Resources.Str04053);
+				}
+				return;
+			}
 			//고객 이메일 
 			string strCustemail = String.Empty;
 			if (m_dtRowCust != null)
