@@ -382,7 +382,7 @@ namespace J3Main
 							dialog.Increase();
 						}
 						dialog.Close();
-						MessageBox.Show("팩스 접수가 완료되었습니다.", "확인");
+						MessageBox.Show(iRes == 0 ? "팩스 접수가 완료되었습니다." : "팩스 접수에 실패하였습니다.", "확인");
 					}
 				}
 
@@ -539,7 +539,7 @@ namespace J3Main
 						dialog.Increase();
 					}
 					dialog.Close();
-					MessageBox.Show("팩스 접수가 완료되었습니다.", "확인");
+					MessageBox.Show(iRes == 0 ? "팩스 접수가 완료되었습니다." : "팩스 접수에 실패하였습니다.", "확인");
 				}
 			}
 		}
