@@ -82,6 +82,17 @@ namespace J3Main
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
+            float fTmp;
+            if (!float.TryParse(txtUpMargin.Text, out fTmp))
+            {
+                txtUpMargin.Focus();
+                return;
+            }
+            if (!float.TryParse(txtLeftMargin.Text, out fTmp))
+            {
+                txtLeftMargin.Focus();
+                return;
+            }
             // Setting DialogResult closes the dialog and makes ShowDialog return true; the close
             // button is IsCancel, which gives false.
             this.DialogResult = true;
