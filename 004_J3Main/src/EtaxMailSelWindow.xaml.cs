@@ -230,6 +230,13 @@ namespace J3Main
                 m_tax_charge_email = taxBillChargeEmail.address;
                 m_bMastYn = true;
             }
+            else
+            {
+                m_tax_charge_name = "";
+                m_tax_charge_hpno = "";
+                m_tax_charge_email = "";
+                m_bMastYn = false;
+            }
 
             if(chkEtaxDet.IsChecked == true)
             {
