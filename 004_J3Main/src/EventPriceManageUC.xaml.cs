@@ -688,9 +688,9 @@ namespace J3Main {
                 return false;
             }
 
-            // After a promotion is deleted, every promotion with a zero start or end date is also
-            // removed, across all branches.
-            if (GVar.Db.ExecuteNonQuery("DELETE FROM event_price WHERE DATE_FORMAT(start_date, '%Y-%m-%d') = '0000-00-00' OR DATE_FORMAT(end_date, '%Y-%m-%d') = '0000-00-00'") < 0) {
+            // After a promotion is deleted, every promotion with both a zero start and end date is
+            // also removed, across all branches.
+            if (GVar.Db.ExecuteNonQuery("DELETE FROM event_price WHERE DATE_FORMAT(start_date, '%Y-%m-%d') = '0000-00-00' AND DATE_FORMAT(end_date, '%Y-%m-%d') = '0000-00-00'") < 0) {
                 return false;
             }
 
@@ -1450,9 +1450,8 @@ namespace J3Main {
                     newFormRow = m_dtTable_Prod.Rows[_listIndex];
 
                     int rowHandle = dataGrid_prod.GetRowHandleByListIndex(_listIndex);
-                    // The row handle is passed where InputProduct expects a list index; with the
-                    // grid unsorted the two coincide.
-                    if (!InputProduct(rowHandle, m_prodFindedTable.Rows[insertedIndex], false)) { //선택한 상품 중에서 유효하지 않은 상품이 있으면 그전까지 추가한다.
+                    // InputProduct takes the list index of the row in the table.
+                    if (!InputProduct(_listIndex, m_prodFindedTable.Rows[insertedIndex], false)) { //선택한 상품 중에서 유효하지 않은 상품이 있으면 그전까지 추가한다.
                         break;
                     }
 
