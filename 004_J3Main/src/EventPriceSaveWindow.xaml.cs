@@ -206,7 +206,7 @@ namespace J3Main
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // editing 중이라면, 내용변경여부 체크
-            if (DialogResult != true && AssignData() == true)
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData() == true)
             {
                 // AssignData copies the controls into the row first. The row only becomes Modified
                 // if a value actually differs, so closing without edits raises no prompt.
@@ -295,6 +295,11 @@ namespace J3Main
         /// </summary>
         private bool RefreshData()
         {
+            if (m_dtTable == null || m_dtTable.Rows.Count == 0)
+            {
+                return false;
+            }
+
             DataRow dr = m_dtTable.Rows[0];
 
             this.cmbOcode.SelectedValue = dr["ocode"];
