@@ -150,11 +150,11 @@ namespace J3Main.ExpiryDate
                 {
                     values = string.Format(
                         "('{0}', '{1}', {2}, {3}, {4}, {5}, '{6}', {7}, NOW())",
-                        EscapeSql(this.dtpTradeDate.DateText), // 유통기한,데이터
+                        EscapeSql(string.IsNullOrEmpty(originRow["expiry_date"].ToString()) ? this.dtpTradeDate.DateText : originRow["expiry_date"].ToString()), // 유통기한,데이터
                         pcode, // 기본상품 코드
                         ocode, // 매입처 코드
                         scode, // 스토어 코드
-                        ccode, // 상품구분 코드
+                        GMod.ConvertToInt(ccode), // 상품구분 코드
                         this.type, // 아이템 구분
                         this.dest_midx, // 마스터 코드
                         this.dest_seq // 상세 코드
