@@ -1756,8 +1756,8 @@ namespace J3Main
             {
                 case 0:     // KByte
                     // The result is rounded to two decimals through a string format. A value below
-                    // 1 formats without a leading digit, such as ".5", and still parses.
-                    Size = double.Parse(string.Format("{0:##.##}", (_dByte / (1024))));
+                    // 1 formats with a leading zero, such as "0.5", and still parses.
+                    Size = double.Parse(string.Format("{0:0.##}", (_dByte / (1024))));
                     break;
                 case 1:     // MByte
                     Size = double.Parse(string.Format("{0:##.##}", (_dByte / (1024 * 1024))));
@@ -1872,7 +1872,7 @@ namespace J3Main
 
             //java에서 db에 스트링형 넘어올때 '\0'이 붙어서 오는 경우 검색 오류 방지.
             if (_sTemp.IndexOf('\0') > 0)
-                _sTemp = _sTemp.Substring(0, (_sTemp.IndexOf('\0') - 1));
+                _sTemp = _sTemp.Substring(0, _sTemp.IndexOf('\0'));
 
             _sTemp = _sTemp.Replace("'", "''");
 
