@@ -641,7 +641,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection oleDbConn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)); ;
+                using OleDbConnection oleDbConn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)); ;
                 oleDbConn.Open();
 
                 OleDbCommand oleDbCmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", oleDbConn);
