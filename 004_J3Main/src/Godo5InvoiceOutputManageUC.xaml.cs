@@ -1068,8 +1068,10 @@ namespace J3Main
                             nRow.AcceptChanges();
 
                             // 저장 성공시 테이블 입력, 마스터 업데이트
+                            int iErrCount = m_dtTable_Err.Rows.Count;
                             Edi_Ilogen_After(nRow);
-                            dProcCount++;
+                            if (m_dtTable_Err.Rows.Count == iErrCount)
+                                dProcCount++;
                         }
                         else
                         {
@@ -1093,7 +1095,7 @@ namespace J3Main
                     }
 
                     // 자동인쇄처리
-                    if (dProcCount > 0)
+                    if (m_sPrintinvoice != "")
                     {
                         if (m_bAutoInvoicePrint == true)
                         {
@@ -1184,6 +1186,10 @@ namespace J3Main
                         // AcceptChanges keeps these local edits from showing as pending row
                         // changes.
                         dr[0].AcceptChanges();
+                    }
+                    else
+                    {
+                        SetErrDataTable(dr[0], sResult);
                     }
                 }
             }
