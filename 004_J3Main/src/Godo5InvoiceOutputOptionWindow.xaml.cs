@@ -113,11 +113,11 @@ namespace J3Main
                 prnName = ps.DefaultPrintQueue.FullName;
             }
 
-            // Only the invoice printer name is checked here, even for the shipping-request type.
+            // The stored printer name for the current type is checked here.
             // When it is empty, the default queue name (or an empty string when DrivePrintYn is
             // false) is selected and the stored printer is skipped. An empty name matches no item,
             // so the combo box keeps no selection.
-            if (Properties.Settings.Default.Printer_Invoice == "") // printer 설정 name이 없을때 
+            if ((m_IType == 0 ? Properties.Settings.Default.Printer_Invoice : Properties.Settings.Default.Printer_ShipAsk) == "") // printer 설정 name이 없을때 
             {
                 cmbPrint_Setting.SelectedItem = prnName;
                 return;
