@@ -358,15 +358,15 @@ namespace J3Main
         // earlier stored values.
         if (iDealType == 1)
         {
-          m_configDB.SetValue(GetOptionName(sMethodName, "카드", m_iGodo5_Key), this.m_fbCreditCards[i].Code.ToString());
+          m_configDB.SetValue(GetOptionName(sMethodName, "카드", m_iGodo5_Key), (this.m_fbCreditCards[i].Code ?? "0").ToString());
         }
         else if (iDealType == 2)
         {
-          m_configDB.SetValue(GetOptionName(sMethodName, "통장", m_iGodo5_Key), this.m_fbBankbooks[i].Code.ToString());
+          m_configDB.SetValue(GetOptionName(sMethodName, "통장", m_iGodo5_Key), (this.m_fbBankbooks[i].Code ?? "0").ToString());
         }
         else if (iDealType == 3)
         {
-          m_configDB.SetValue(GetOptionName(sMethodName, "어음", m_iGodo5_Key), this.m_fbBillNotes[i].Code.ToString());
+          m_configDB.SetValue(GetOptionName(sMethodName, "어음", m_iGodo5_Key), (this.m_fbBillNotes[i].Code ?? "").ToString());
         }
       }
 
