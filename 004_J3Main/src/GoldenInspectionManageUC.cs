@@ -131,7 +131,7 @@ namespace J3Main
             m_dtTable_Err_PlayAuto = null;
         }
 
-        public GoldenInspectionManageUC(BizMode _bizMode, Params _pa)
+        public GoldenInspectionManageUC(BizMode _bizMode, Params _pa) : this()
         {
             m_initParm = _pa;
         }
@@ -787,6 +787,10 @@ namespace J3Main
             tempSql.Append(", CASE WHEN MIN(i.insp_invoice_yn) = 1 THEN i.qty ELSE 0 END AS inspqty");
             tempSql.Append(", CASE WHEN MIN(i.insp_invoice_yn) = 1 THEN '검수완료' ELSE '미검수' END AS issucc");
             tempSql.Append(", a.out_zero_qty");
+            if (GVar.ConfigDB.AddonBoxPrice)
+            {
+                tempSql.Append(", a.box_price");
+            }
 
             tempSql.AppendFormat(" from ((((({0} a", "sale_ord_d");
 
@@ -1826,7 +1830,7 @@ namespace J3Main
 
         private void btnInspectionOk_Click(object sender, RoutedEventArgs e)
         {
-            if (ExportToSaleAllMain() > 0)
+            if (InValidInspQty() && ExportToSaleAllMain() > 0)
             {
                 this.UpdateInspInvoiceYn();
                 if (this.chkTransPlayAuto.IsChecked.Value)
@@ -1916,6 +1920,9 @@ namespace J3Main
                 if (tempChkTable == null)
                 {
                     SpeakAsync("송장스캔_미등록송장");
+                    m_iMasterIndex = 0;
+                    m_sInvoiceNo = "";
+                    ClearScreen();
                     this.txtInvNo_Scan.Text = "";
                     return;
                 }
@@ -1923,6 +1930,9 @@ namespace J3Main
                 if (tempChkTable.Rows.Count == 0)
                 {
                     SpeakAsync("송장스캔_미등록송장");
+                    m_iMasterIndex = 0;
+                    m_sInvoiceNo = "";
+                    ClearScreen();
                     this.txtInvNo_Scan.Text = "";
                     return;
                 }
@@ -1931,10 +1941,16 @@ namespace J3Main
                 {
                     case 2:
                         SpeakAsync("송장스캔_이미확정된송장입니다");
-                        break;
+                        m_iMasterIndex = 0;
+                        m_sInvoiceNo = "";
+                        ClearScreen();
+                        return;
                     case 3:
                         SpeakAsync("송장스캔_취소된송장입니다");
-                        break;
+                        m_iMasterIndex = 0;
+                        m_sInvoiceNo = "";
+                        ClearScreen();
+                        return;
                 }
 
                 if (GMod.ConvertToInt(tempChkTable.Rows[0]["midx"]) > 0)
@@ -2116,7 +2132,7 @@ namespace J3Main
             string filter = string.Empty;
             if (m_cfgForm.GetValue("수량0개완납처리", "False").ToUpper() == "TRUE")
             {
-                filter = "qty = 0 AND out_zero_qty = 0";
+                filter = "qty > 0 OR (qty = 0 AND out_zero_qty = 0)";
             }
             else
             {
@@ -2135,7 +2151,7 @@ namespace J3Main
                 totAmt = (double)m_dtTableDet.Compute("SUM(tot_amt)", filter);
             }
 
-            if (m_bizMode == BizMode.SALE && CustomersTable.IsOverCreditLimit(GVar.Db, fbCustomer.GetCodeToInt(), totAmt, false))
+            if (m_bizMode == BizMode.SALE && CustomersTable.IsOverCreditLimit(GVar.Db, GMod.ConvertToInt(m_dtRowMst["ccode"]), totAmt, false))
             {
                 return -1;
             }
@@ -2299,9 +2315,9 @@ namespace J3Main
             }
             else
             {
-                boxQty = Math.Round((double)_dtRowSourceDet["box_qty"] / srcQty) * _outQty;
-                bowlQty = Math.Round((double)_dtRowSourceDet["bowl_qty"] / srcQty) * _outQty;
-                pceQty = Math.Round((double)_dtRowSourceDet["pce_qty"] / srcQty) * _outQty;
+                boxQty = Math.Round((double)_dtRowSourceDet["box_qty"] / srcQty * _outQty);
+                bowlQty = Math.Round((double)_dtRowSourceDet["bowl_qty"] / srcQty * _outQty);
+                pceQty = Math.Round((double)_dtRowSourceDet["pce_qty"] / srcQty * _outQty);
                 amount = price * _outQty;
             }
 
