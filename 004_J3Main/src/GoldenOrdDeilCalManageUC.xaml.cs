@@ -785,15 +785,15 @@ namespace J3Main
 				}
 
 				// 실제 자료 등록
-				if (iCnt > 0)
+				if (iCnt > 0 && insertRows.Count > 0)
 				{
 					sql = "INSERT INTO sale_ord_d_invoice (midx, seq, subseq, qty, cj_box_type, inv_type, data_created, data_creator) VALUES ";
 					sql = sql + string.Join(",", insertRows) + ";";
 					// All boxes of the order go into one multi-row INSERT, so they are written in
-					// a single statement; the return value of the call is not checked, and true is
-					// returned as soon as it runs.
-					GVar.Db.ExecuteNonQuerySilent(sql);
-					return true;
+					// a single statement; true is returned only when the call reports written
+					// rows.
+					if (GVar.Db.ExecuteNonQuerySilent(sql) > 0)
+						return true;
 				}
 			}
 
