@@ -189,6 +189,24 @@ namespace J3Main
                 return false;
             }
 
+            // 매입 생성
+            int iMidxBuy = -1;
+            DataRow drRowBuyMst = null;
+            TableBase dbRowBuyMst = null;
+            DataTable dtTableBuyMst = null;
+
+            dbRowBuyMst = new SaleMstTable(GVar.Db, BizMode.BUY);
+            dtTableBuyMst = GVar.Db.GetEmptyDataTable(dbRowBuyMst.TableName);
+            drRowBuyMst = dbRowBuyMst.GetNewRow(dtTableBuyMst);
+
+            iMidxBuy = ExportToBuyMaster(dbRowBuyMst, drRowBuyMst, dtpBuyDate.DateTime, m_officeCodeBuy, GMod.ConvertToInt(fbCustomer.Code));
+            if(iMidxBuy == -1)
+            {
+                SetErrDataTable(null, "매입처리 중 오류발생!");
+                SaleDelRollBack(iMidxSale);
+                progressDlg.Close();
+                return false;
+            }
 
             int rseq = 0;
             foreach (DataRow nRow in m_dtTable.Rows)
@@ -212,24 +230,6 @@ namespace J3Main
                     continue;
                 }
                 progressDlg.Increase();
-            }
-
-            // 매입 생성
-            int iMidxBuy = -1;
-            DataRow drRowBuyMst = null;
-            TableBase dbRowBuyMst = null;
-            DataTable dtTableBuyMst = null;
-
-            dbRowBuyMst = new SaleMstTable(GVar.Db, BizMode.BUY);
-            dtTableBuyMst = GVar.Db.GetEmptyDataTable(dbRowBuyMst.TableName);
-            drRowBuyMst = dbRowBuyMst.GetNewRow(dtTableBuyMst);
-
-            iMidxBuy = ExportToBuyMaster(dbRowBuyMst, drRowBuyMst, dtpBuyDate.DateTime, m_officeCodeBuy, GMod.ConvertToInt(fbCustomer.Code));
-            if(iMidxBuy == -1)
-            {
-                SetErrDataTable(null, "매입처리 중 오류발생!");
-                progressDlg.Close();
-                return false;
             }
 
             // Buy Det Insert
