@@ -234,7 +234,10 @@ namespace J3Main
 				dck_RackCase.Visibility = Visibility.Visible;
 				// This cast assumes the rack combo holds an int value after filling. Rack cases
 				// are loaded for the selected rack.
-				FillComboBoxUtil.Fill(cmbRackCase, WmsRackCaseTable.GetFillComboBoxData(((int)cmbRack.SelectedValue), "s.code, s.name"), FillComboBoxUtil.TopItemType.NONE, 0);
+				if (cmbRack.SelectedValue != null)
+				{
+					FillComboBoxUtil.Fill(cmbRackCase, WmsRackCaseTable.GetFillComboBoxData(((int)cmbRack.SelectedValue), "s.code, s.name"), FillComboBoxUtil.TopItemType.NONE, 0);
+				}
 			}
 
 			m_bBuyPriceView = bool.Parse(m_cfgForm.GetValue("실사재고_최종매입가_보기", "False"));
@@ -925,6 +928,11 @@ namespace J3Main
 			// stock_check row per group. A group updates the existing stock_check row for that key
 			// when one exists, otherwise it inserts a new one. Nothing happens when no rows are
 			// selected, because the grouping is then empty.
+			if (m_dtTable == null)
+			{
+				return;
+			}
+
 			DataTable selRows = m_dtTable.Clone();
 
 			foreach (DataRowView drv in dataGrid1.SelectedItems)
