@@ -444,7 +444,7 @@ namespace J3Main
             else
                 chkManageInc.IsChecked = true;
 
-            InitLoadPlace(Int32.Parse(fbOffices.Code), FillComboBoxUtil.GetComboBoxEditString(cmbStoreHouses_Multi, false));
+            InitLoadPlace(Int32.Parse(fbOffices.Code), cmbStoreHouses.SelectedValue);
 
             m_bOfficeProdView = bool.Parse(GVar.ConfigDB.GetValue("사업장별지정상품만검색", "False"));
 
@@ -756,6 +756,8 @@ namespace J3Main
             string strStoreHs = string.Empty;
             if (cmbStoreHouses_Multi.SelectedItems.Count > 0)
                 strStoreHs = FillComboBoxUtil.GetComboBoxEditString(cmbStoreHouses_Multi, false);
+            else if (!GVar.ConfigDB.AddonGoldentr && GMod.ConvertToInt(cmbStoreHouses.SelectedValue) > 0)
+                strStoreHs = " = " + GMod.ConvertToInt(cmbStoreHouses.SelectedValue).ToString();
 
             // 사업장설정
             string ocode_str = string.Empty;
