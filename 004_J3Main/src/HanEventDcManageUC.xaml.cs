@@ -536,6 +536,7 @@ namespace J3Main {
 			if ( GVar.ConfigDB.GetValue( "chkFixPrice", false.ToString() ) == false.ToString() )
 			{
 				// 일괄 동기화
+				this.RefreshData_Prod();
 				this.MutilEdit( true );
 			}
 
