@@ -71,7 +71,7 @@ namespace J3Main
 
         /// <summary>
         /// Set by the countdown column once any window shows as closed; cart delete and direct
-        /// order then only reload the cart and clear it.
+        /// order then only reload the window list and the cart and clear it.
         /// </summary>
         bool m_bCloseYn = false;
 
@@ -784,6 +784,7 @@ namespace J3Main
             sSql += " INNER JOIN han_sale_imsi_d AS b ON a.midx = b.midx";
             sSql += " WHERE";
             sSql += " a.s_nidx = " + m_iNidx;
+            sSql += " AND a.ccode = " + m_iCcode;
             sSql += " AND a.cart_state = 0";
             dtTable = GVar.Db.GetDataTable(sSql, true, true);
             if (dtTable == null)
@@ -1251,6 +1252,12 @@ namespace J3Main
 
                 , "장바구니담기", false) == MessageBoxResult.No)
             { return; }
+
+            if (IsValidOrderEndTimeYn(DateTime.Parse(m_dtRowMst["end_datetime"].ToString())))
+            {
+                MessageBox.Show("해당 발주함은 이미 마감되었습니다.", "확인");
+                return;
+            }
 
             SetTransCustRow();
             if (m_dtRowCust == null)
@@ -1875,6 +1882,7 @@ namespace J3Main
             {
                 MessageBox.Show("해당 화면을 표시하는동안 마감된 발주함이 있어" + '\n' + "장바구니 내역이 다시 조회됩니다.", "확인");
                 this.Cursor = Cursors.Wait;
+                RefreshData_Main();
                 RefreshData_Shop();
 
                 this.Cursor = Cursors.Arrow;
@@ -1967,6 +1975,7 @@ namespace J3Main
             {
                 MessageBox.Show("해당 화면을 표시하는동안 마감된 발주함이 있어" + '\n' + "장바구니 내역이 다시 조회됩니다.", "확인");
                 this.Cursor = Cursors.Wait;
+                RefreshData_Main();
                 RefreshData_Shop();
 
                 this.Cursor = Cursors.Arrow;
