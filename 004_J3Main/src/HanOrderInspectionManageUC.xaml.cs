@@ -683,10 +683,9 @@ namespace J3Main
                 {
                     DataRow row = (rowv as System.Data.DataRowView).Row;
 
-                    // Only decide_state 0 rows are processed. Unlike the validity check,
-                    // receipt_yn is not tested here, so selected rows still waiting for shipment
-                    // are processed too.
-                    if (int.Parse(row["decide_state"].ToString()) == 0)
+                    // Only decide_state 0 rows that are already shipped (receipt_yn true) are
+                    // processed, as in the validity check.
+                    if (int.Parse(row["decide_state"].ToString()) == 0 && (bool)row["receipt_yn"])
                     {
                         dialogp.Increase();
                         _iRowCnt++;
@@ -781,7 +780,12 @@ namespace J3Main
             #endregion
 
             // 발주 검수 연결 테이블 입력
-            InsertSyncBuy(dtRowMst, _nRow);
+            if (!InsertSyncBuy(dtRowMst, _nRow))
+            {
+                SetErrDataTable(_nRow, "거래번호: [" + _nRow["dealnum"].ToString() + "] 자료 매입처리시 오류발생!");
+                BuyDelRollBack(_nRow, _iNidx);
+                return false;
+            }
 
             return true;
         }
@@ -1034,8 +1038,8 @@ namespace J3Main
             strSql += ")";
 
             // If the link insert fails, this returns before decide_state is set, so the order
-            // stays uninspected. Trans_Main ignores this result and still counts the order as
-            // done.
+            // stays uninspected. Trans_Main then removes the voucher and counts the order as
+            // failed.
             if (GVar.Db.ExecuteNonQuery(strSql) < 0)
             {
                 return false;
