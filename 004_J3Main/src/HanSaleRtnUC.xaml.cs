@@ -18,6 +18,7 @@ namespace J3Main
     public partial class HanSaleRtnUC : MdiChildCommon
     {
         private bool m_isFirstLoad = true;
+        private bool m_isCcodeReady = false;
 
         private int m_iCcode;
         private DataRow m_dtRowCust;
@@ -47,6 +48,7 @@ namespace J3Main
             {
                 return;
             }
+            this.m_isCcodeReady = true;
 
             this.btnDate.Content = DateTime.Today.ToString("yyyy-MM");
             this.dtpDate.DateTime = DateTime.Today;
@@ -75,6 +77,12 @@ namespace J3Main
             if (GVar.LoginUser.OfficeCode == 1)
             {
                 MessageBox.Show("해당 메뉴는 가맹점 전용 메뉴입니다.", "확인");
+                this.Close();
+                return;
+            }
+
+            if (!this.m_isCcodeReady)
+            {
                 this.Close();
                 return;
             }
@@ -421,7 +429,7 @@ namespace J3Main
                 return;
             }
 
-            var rowView = this.dataGrid1.GetRow(e.ListSourceRowIndex) as DataRowView;
+            var rowView = this.dataGrid1.GetRowByListIndex(e.ListSourceRowIndex) as DataRowView;
             if (rowView == null)
             {
                 return;
@@ -606,6 +614,10 @@ namespace J3Main
             this.dataGrid1.View.ActiveEditor.EditValue = dtRowFind["name"].ToString();
 
             // 여러개가 선택되었다면, 나머지도 행 추가한다.
+            if (dtFind.Rows.Count > 1 && !GVar.Auth.CheckAuth(this.GetType().Name, AuthorityType.INPUT, false, true, false))
+            {
+                return;
+            }
             for (int i = 1; i < dtFind.Rows.Count; i++)
             {
                 var dtRowF = dtFind.Rows[i];
