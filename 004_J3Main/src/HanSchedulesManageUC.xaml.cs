@@ -790,10 +790,11 @@ namespace J3Main
                         newRow["pnorm"] = midRow["pnorm"];
 
                         // On failure RejectChanges clears the placeholder, which is still Added.
-                        // That removes it, leaving no placeholder until the next refresh.
+                        // That removes it, so a fresh placeholder is added in its place.
                         if (m_dbObject_Prod.IsValidInput(SaveMode.ADDNEW, newRow) == false)
                         {
                             newRow.RejectChanges();
+                            AddNewRow();
                         }
                         else if (m_dbObject_Prod.InsertRow(newRow) == true)
                         {
@@ -804,6 +805,7 @@ namespace J3Main
                         else
                         {
                             newRow.RejectChanges();
+                            AddNewRow();
                         }
                     }
 
@@ -1133,10 +1135,9 @@ namespace J3Main
                                     _dr = m_dtTable_Prod.Rows[nNewListIndex];
                                     var rowHandle = dataGrid_prod.GetRowHandleByListIndex(nNewListIndex);
 
-                                    // InputProduct reads m_dtTable_Prod.Rows at this argument, but
-                                    // a row handle is passed here. The two match only while the
-                                    // grid is unsorted and unfiltered.
-                                    if (InputProduct(rowHandle, m_prodFindedTable.Rows[multiCnt], false) == false)
+                                    // InputProduct reads m_dtTable_Prod.Rows at this argument, so
+                                    // the list index is passed here, not the row handle.
+                                    if (InputProduct(nNewListIndex, m_prodFindedTable.Rows[multiCnt], false) == false)
                                     {
                                         break;
                                     }
