@@ -108,7 +108,7 @@ namespace J3Main
         {
             // A successful save sets DialogResult to true before closing, so only other closes
             // check for unsaved edits.
-            if (DialogResult != true)    // X로 닫을 때만 처리 
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)    // X로 닫을 때만 처리 
             {
                 if (AssignData() == true)
                 {
@@ -166,6 +166,11 @@ namespace J3Main
 
             m_dtTable = GVar.Db.GetDataTable(sql, true, false);
             if (m_dtTable == null) { return false; }
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+            {
+                MessageBox.Show("데이터가 존재하지 않습니다.", "확인");
+                return false;
+            }
 
             return true;
         }
