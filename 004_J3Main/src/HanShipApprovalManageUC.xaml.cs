@@ -1040,9 +1040,8 @@ namespace J3Main
             DataTable dtList = null;
 
             strQuery = "SELECT";
-            // IFNULL covers only distribution_qty. If out_tot_qty sums to NULL, it reaches
-            // double.Parse as an empty string and throws.
-            strQuery += " IFNULL(SUM(a.distribution_qty), 0) AS distribution_qty, SUM(out_tot_qty) AS out_tot_qty";
+            // IFNULL covers both sums, so a NULL sum reaches double.Parse as 0.
+            strQuery += " IFNULL(SUM(a.distribution_qty), 0) AS distribution_qty, IFNULL(SUM(out_tot_qty), 0) AS out_tot_qty";
             strQuery += " FROM sale_ord_d AS a";
             strQuery += " WHERE";
             strQuery += " a.midx = " + _nRow["midx"].ToString();
