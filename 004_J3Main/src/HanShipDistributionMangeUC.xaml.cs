@@ -674,7 +674,7 @@ namespace J3Main
 
             if (_bJegoYn)
             {
-                sWHERE += " LEFT JOIN stock_current AS s ON d.pcode = p.code AND s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
+                sWHERE += " LEFT JOIN stock_current AS s ON s.pcode = p.code AND s.ocode = " + GVar.LoginUser.OfficeCode.ToString();
             }
             if (_bSchYn)
             {
