@@ -211,6 +211,7 @@ namespace J3Main
             }
             else
             {
+                m_dtTable_Err = ModShopLinker.GetSLErrEmptyTable().Copy();
                 col_h_taxno.Visible = false;
                 col_h_taxno.ShowInColumnChooser = false;
                 col_h_cashno.Visible = false;
@@ -1980,7 +1981,7 @@ VALUES (
 
             foreach (var item in this.dataGrid1.SelectedItems)
             {
-                if (((DataRowView)item).Row["h_taxno"].ToString() != "-1")
+                if (((DataRowView)item).Row["h_taxno"].ToString() == "-1")
                     dCount++;
             }
 
@@ -2007,7 +2008,7 @@ VALUES (
             {
                 DataRow dr = ((DataRowView)item).Row;
 
-                if (dr["h_taxno"].ToString() != "-1")
+                if (dr["h_taxno"].ToString() == "-1")
                 {
                     dlg.Increase();
                     sSql = "";
@@ -2508,6 +2509,7 @@ VALUES (
 
             ProgressDialog dlg = new ProgressDialog();
             dlg.Show(this.Owner, "임의발행처리중...", _dMaxCnt);
+            bool bAcntFindSel = bAcntFind;
 
             foreach (var item in this.dataGrid1.SelectedItems)
             {
@@ -2520,10 +2522,12 @@ VALUES (
                     dlg.Increase();
                     string sMsg = string.Empty;
 
+                    bAcntFind = bAcntFindSel;
                     if (ExportToImmdTax(dr, int.Parse(this.cmbSname.SelectedValue.ToString()), out sMsg) == true)
                         dCount++;
                 }
             }
+            bAcntFind = false;
 
             dlg.Close();
 
@@ -2714,6 +2718,7 @@ VALUES (
                 return iKey;
             }
             iKey = dbMst.GetLastID();
+            immdacc = 0;
 
             //상세테이블 저장
             for (int i = 0; i < _dtTable.Rows.Count; i++)
@@ -2772,7 +2777,7 @@ VALUES (
             sSql = "";
             sSql = "UPDATE buy_h_tax_m SET";
             sSql += " h_taxno = " + iKey;
-            sSql += ", h_accountbook_code = " + immdacc.ToString();
+            sSql += ", h_accountbook_code = " + (immdacc > 0 ? immdacc.ToString() : "NULL");
             sSql += " WHERE";
             sSql += " h_appv_no = '" + GMod.CnvSQLData(_dtTable.Rows[0]["h_appv_no"].ToString()) + "'";
             sSql += " AND h_tax_type = " + _dtTable.Rows[0]["h_tax_type"]?.ToString();
