@@ -1565,6 +1565,7 @@ namespace J3Main
             string _user_define6 = dataGridExcel.Columns[cmbUserDefine6.SelectedIndex].HeaderCaption.ToString();
             string _user_define7 = dataGridExcel.Columns[cmbUserDefine7.SelectedIndex].HeaderCaption.ToString();
             string _user_define8 = dataGridExcel.Columns[cmbUserDefine8.SelectedIndex].HeaderCaption.ToString();
+            bool isValid = true;
 
             foreach (DataRow row in m_dtTable.Rows)
             {
@@ -1577,16 +1578,27 @@ namespace J3Main
                     _drNew["pce_bcode1"] = row[_pce_bcode1].ToString();   // pce_bcode1
                     _drNew["name"] = row[_name].ToString();                                         // name
                     // pcate2_code and pcate3_code must hold integers by now. A row resolved to ""
-                    // or a non-numeric code throws here, and so does a non-numeric price cell
-                    // below.
-                    _drNew["prod_cate_code2"] = Int32.Parse(row["pcate2_code"].ToString());   // prod_cate_code2
-                    _drNew["prod_cate_code3"] = Int32.Parse(row["pcate3_code"].ToString());   // prod_cate_code3
+                    // or a non-numeric code is logged and skipped, and so is a non-numeric price
+                    // cell.
+                    int _cate2, _cate3;
+                    double _buyprice, _saleprice;
+                    int _rowIndex = m_dtTable.Rows.IndexOf(row);
+                    if (!Int32.TryParse(row["pcate2_code"].ToString(), out _cate2)) { isValid = false; AddLog(ImportErrorType.DATA, _rowIndex, cmbProd_cate_code2); }
+                    if (!Int32.TryParse(row["pcate3_code"].ToString(), out _cate3)) { isValid = false; AddLog(ImportErrorType.DATA, _rowIndex, cmbProd_cate_code3); }
+                    if (!Double.TryParse(row[_buyprice_temp].ToString(), out _buyprice)) { isValid = false; AddLog(ImportErrorType.DATA, _rowIndex, cmbBuyprice_temp); }
+                    if (!Double.TryParse(row[_saleprice_temp].ToString(), out _saleprice)) { isValid = false; AddLog(ImportErrorType.DATA, _rowIndex, cmbSaleprice_temp); }
+                    if (!isValid)
+                    {
+                        continue;
+                    }
+                    _drNew["prod_cate_code2"] = _cate2;   // prod_cate_code2
+                    _drNew["prod_cate_code3"] = _cate3;   // prod_cate_code3
                     _drNew["user_define1"] = row[_user_define1].ToString();                         // user_define1
                     _drNew["user_define2"] = row[_user_define2].ToString();                         // user_define2
                     _drNew["user_define3"] = row[_user_define3].ToString();                         // user_define3
                     _drNew["user_define4"] = row[_user_define4].ToString();                         // user_define4
-                    _drNew["buyprice_temp"] = Double.Parse(row[_buyprice_temp].ToString());                         // buyprice_temp
-                    _drNew["saleprice_temp"] = Double.Parse(row[_saleprice_temp].ToString());                         // saleprice_temp
+                    _drNew["buyprice_temp"] = _buyprice;                         // buyprice_temp
+                    _drNew["saleprice_temp"] = _saleprice;                         // saleprice_temp
                     _drNew["user_define5"] = row[_user_define5].ToString();                         // user_define5
                     // => User_Define의 Combo 활용
                     if (cmbUserDefine6.SelectedIndex == 0)
@@ -1619,7 +1631,7 @@ namespace J3Main
             }
             m_dtImport.EndLoadData();
 
-            return true;
+            return isValid;
         }
 
         private bool DataImport()
