@@ -195,7 +195,7 @@ namespace J3Main
             // The query always returns qty as 0.0, so a row keeps zero unless a quantity was typed
             // into the grid. In that case the caller's Qty is written in, and when the caller gave
             // none either, the selection is refused.
-            if (double.Parse(selectedRow.Row["qty"].ToString()) == 0)
+            if (string.IsNullOrEmpty(selectedRow.Row["qty"].ToString()) || double.Parse(selectedRow.Row["qty"].ToString()) == 0)
             {
                 if (string.IsNullOrEmpty(selectedRow["qty"].ToString()) || double.Parse(selectedRow["qty"].ToString()) == 0)
                 {
@@ -519,8 +519,9 @@ namespace J3Main
             }
 
             // SetAdded is accepted only for an Unchanged row.
-            if (m_dtTable.Rows.Count > 0)
-                m_dtTable.Rows[m_dtTable.Rows.Count - 1].SetAdded();
+            DataRowView focusedRow = dataGrid_Animal.GetRow(idx) as DataRowView;
+            if (focusedRow != null && focusedRow.Row.RowState == DataRowState.Unchanged)
+                focusedRow.Row.SetAdded();
 
             dataGrid_Animal.View.Focus();
         }
