@@ -888,7 +888,7 @@ namespace J3Main
                     _iPackqty = int.Parse(dr["packqty"].ToString());
                     if (_iPackqty != 0)
                     {
-                        _iTemp = int.Parse(_Ord_Qty_Back.ToString()) / _iPackqty;
+                        _iTemp = (int)(_Ord_Qty_Back / _iPackqty);
                         dr["ord_qty"] = _iTemp * (_iPackqty);
                     }
                     else
@@ -1243,7 +1243,7 @@ namespace J3Main
                     _iPackqty = int.Parse(dr["packqty"].ToString());
                     if (_iPackqty != 0)
                     {
-                        _iTemp = int.Parse(_Ord_Qty_Back.ToString()) / _iPackqty;
+                        _iTemp = (int)(_Ord_Qty_Back / _iPackqty);
                         dr["ord_qty"] = _iTemp * (_iPackqty);
                     }
                     else
@@ -1480,6 +1480,7 @@ namespace J3Main
             {
                 if (e.IsGetData)
                 {
+                    if (e.GetListSourceFieldValue("color_code") == DBNull.Value) return;
                     Byte[] b = BitConverter.GetBytes(int.Parse(e.GetListSourceFieldValue("color_code").ToString()));
                     Color c = Color.FromArgb(b[0], b[1], b[2], b[3]);
                     e.Value = c;
@@ -1646,7 +1647,10 @@ namespace J3Main
             if (m_pcodea != "")
             {
                 m_pcodea = " in (" + m_pcodea + ")";
-                SetAddColumnDataSet2(m_pcodea);
+                if (myTabCtrl.SelectedIndex == 2)
+                    SetAddColumnDataSet3(m_pcodea);
+                else
+                    SetAddColumnDataSet2(m_pcodea);
             }
 
             waitDialogThread.Close();
@@ -1682,6 +1686,7 @@ namespace J3Main
             {
                 if (e.IsGetData)
                 {
+                    if (e.GetListSourceFieldValue("color_code") == DBNull.Value) return;
                     Byte[] b = BitConverter.GetBytes(int.Parse(e.GetListSourceFieldValue("color_code").ToString()));
                     Color c = Color.FromArgb(b[0], b[1], b[2], b[3]);
                     e.Value = c;
@@ -2111,7 +2116,7 @@ namespace J3Main
                     _iPackqty = int.Parse(dr["packqty"].ToString());
                     if (_iPackqty != 0)
                     {
-                        _iTemp = int.Parse(_Ord_Qty_Back.ToString()) / _iPackqty;
+                        _iTemp = (int)(_Ord_Qty_Back / _iPackqty);
                         dr["ord_qty"] = _iTemp * (_iPackqty);
                     }
                     else
