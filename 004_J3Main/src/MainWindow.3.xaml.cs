@@ -468,16 +468,23 @@ namespace J3Main
                     // overwritten on each tick.
                     this.Dispatcher.BeginInvoke((Action)(() =>
                     {
-                        if (File.Exists(sDetFilePath))
+                        try
                         {
-                            File.Delete(sDetFilePath);
-                        }
+                            if (File.Exists(sDetFilePath))
+                            {
+                                File.Delete(sDetFilePath);
+                            }
 
-                        File.Copy(sFilePath, sDetFilePath);
-                        // This runs later on the UI thread, after the prefix in sText has already
-                        // been chosen on the timer thread.
-                        sText += File.ReadAllText(sDetFilePath);
-                        this.txtOffLineStatus.Text = sText;
+                            File.Copy(sFilePath, sDetFilePath);
+                            // This runs later on the UI thread, after the prefix in sText has already
+                            // been chosen on the timer thread.
+                            sText += File.ReadAllText(sDetFilePath);
+                            this.txtOffLineStatus.Text = sText;
+                        }
+                        catch
+                        {
+
+                        }
 
                     }));
                 }
