@@ -721,7 +721,7 @@ namespace J3Main
                 if (bImgMode)
                 {
                     ImgRead.BeginInit();
-                    ImgRead.UriSource = new Uri(sImage, UriKind.Relative);
+                    ImgRead.UriSource = new Uri(sImage, UriKind.RelativeOrAbsolute);
                     ImgRead.CacheOption = BitmapCacheOption.OnLoad;
                     ImgRead.EndInit();
                 }
