@@ -60,7 +60,7 @@ namespace J3Main
             CIDManager.UpdateCallHistory(true, dict["UNIQUEID1"].Substring(0, dict["UNIQUEID1"].IndexOf('.')), dict["CALLER2ID"]);
         }
 
-        private void axLGUBaseOpenApi1_SendRingEvent(object sender, AxLGUBASEOPENAPILib._DLGUBaseOpenApiEvents_SendRingEventEvent e)
+        private async void axLGUBaseOpenApi1_SendRingEvent(object sender, AxLGUBASEOPENAPILib._DLGUBaseOpenApiEvents_SendRingEventEvent e)
         {
             m_bRingCancel = false;
             m_sCallerID = "";
@@ -83,7 +83,7 @@ namespace J3Main
             if (dict["CALLERID"].Length > 3)
                 m_sCallerID = dict["CALLERID"];
 
-            Thread.Sleep(1000);
+            await Task.Delay(1000);
 
             if (m_sCallerID.Trim() == "" || m_bRingCancel)
             {
@@ -331,7 +331,7 @@ namespace J3Main
             CIDManager.UpdateCallHistory(true, dict["UNIQUEID1"].Substring(0, dict["UNIQUEID1"].IndexOf('.')), dict["CALLER2ID"]);
         }
 
-        private void axLGUBaseOpenApi1_DCS_SendRingEvent(object sender, AxLGUBASEOPENAPILib._DLGUBaseOpenApiEvents_SendRingEventEvent e)
+        private async void axLGUBaseOpenApi1_DCS_SendRingEvent(object sender, AxLGUBASEOPENAPILib._DLGUBaseOpenApiEvents_SendRingEventEvent e)
         {
             m_bRingCancel = false;
             m_sCallerID = "";
@@ -353,7 +353,7 @@ namespace J3Main
             if (dict["CALLERID"].Length > 3)
                 m_sCallerID = dict["CALLERID"];
 
-            Thread.Sleep(1000);
+            await Task.Delay(1000);
 
             if (m_sCallerID.Trim() == "" || m_bRingCancel)
             {
