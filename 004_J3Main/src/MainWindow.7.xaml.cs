@@ -113,7 +113,7 @@ namespace J3Main
 		private void Alert_Order_StopThread()
 		{
 			// Threads in any other state, such as already stopped, are left as they are.
-			switch (alert_order.ThreadState)
+			switch (alert_order.ThreadState & ~System.Threading.ThreadState.Background)
 			{
 				// { Unstarted }
 				case System.Threading.ThreadState.Unstarted:
