@@ -69,7 +69,7 @@ namespace J3Main
             sql += " PRIMARY KEY(`midx`, `seq`),";
             // One delivery-detail row per (midx, seq). Deleting or renumbering the parent
             // sale_ord_d row cascades here, so delivery details never outlive their order line.
-            sql += " CONSTRAINT `fk_sale_ord_p__midx` FOREIGN KEY(`midx`) REFERENCES `sale_ord_d` (`midx`) ON UPDATE CASCADE ON DELETE CASCADE";
+            sql += " CONSTRAINT `fk_sale_ord_p__midx` FOREIGN KEY(`midx`, `seq`) REFERENCES `sale_ord_d` (`midx`, `seq`) ON UPDATE CASCADE ON DELETE CASCADE";
             sql += " )";
             sql += " COMMENT = '수주 상품별 배송정보'";
             sql += " COLLATE = 'utf8_general_ci'";
@@ -99,7 +99,7 @@ namespace J3Main
             sql += " PRIMARY KEY(`midx`, `seq`),";
             // Same layout as sale_ord_p, but tied to purchase orders through buy_ord_d, so the two
             // tables evolve separately.
-            sql += " CONSTRAINT `fk_buy_ord_p__midx` FOREIGN KEY(`midx`) REFERENCES `buy_ord_d` (`midx`) ON UPDATE CASCADE ON DELETE CASCADE";
+            sql += " CONSTRAINT `fk_buy_ord_p__midx` FOREIGN KEY(`midx`, `seq`) REFERENCES `buy_ord_d` (`midx`, `seq`) ON UPDATE CASCADE ON DELETE CASCADE";
             sql += " )";
             sql += " COMMENT = '발주 상품별 배송정보'";
             sql += " COLLATE = 'utf8_general_ci'";
