@@ -17,7 +17,7 @@ namespace J3Main.UserControls.Preferences
 
             for (int i = 1; i <= 9; i++)
                 cmbReceiptPort.Items.Add("COM" + i);
-            foreach (string rate in new[] { "75", "110", "134", "150", "300", "600", "1200", "1800", "2400", "4800", "7200", "9600", "14400", "19200", "38400", "59600", "115200", "128000" })
+            foreach (string rate in new[] { "75", "110", "134", "150", "300", "600", "1200", "1800", "2400", "4800", "7200", "9600", "14400", "19200", "38400", "57600", "115200", "128000" })
                 cmbReceiptRate.Items.Add(rate);
         }
 
