@@ -414,13 +414,13 @@ namespace J3Main
             // Selection changes are batched between BeginSelection and EndSelection so the grid
             // updates only once.
             dataGrid1.BeginSelection();
-            dataGrid1.SelectAll();
 
             foreach (DataRowView row in dataGrid1.SelectedItems)
             {
                 strGUIDATA[i] = row["code"].ToString();
                 i++;
             }
+            dataGrid1.SelectAll();
 
             // Group rows are skipped because they have no code cell.
             for (int j = 0; j < dataGrid1.VisibleRowCount; j++)
