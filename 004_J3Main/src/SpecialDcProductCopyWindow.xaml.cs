@@ -409,8 +409,8 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Inverts the selection. It records every row code after SelectAll, then unselects each
-        /// visible data row whose code was recorded. Group rows are skipped because they have no
+        /// Inverts the selection. It records the selected rows' codes before SelectAll, then unselects
+        /// each visible data row whose code was recorded. Group rows are skipped because they have no
         /// code cell.
         /// </summary>
         private void btnSelectBan_Click(object sender, RoutedEventArgs e)
@@ -420,7 +420,6 @@ namespace J3Main
             string[] strCode = new string[m_dtTable.Rows.Count];
             int intI = 0;
             dataGrid1.BeginSelection();
-            dataGrid1.SelectAll();
 
 
             foreach (DataRowView item in dataGrid1.SelectedItems)
@@ -428,6 +427,7 @@ namespace J3Main
                 strCode[intI] = item["code"].ToString();
                 intI++;
             }
+            dataGrid1.SelectAll();
             for (int intJ = 0; intJ < dataGrid1.VisibleRowCount; intJ++)
             {
                 int RowHandle = dataGrid1.GetRowHandleByVisibleIndex(intJ);
