@@ -582,7 +582,6 @@ namespace J3Main
             int rCount = 0;
 
             dataGrid1.BeginSelection();
-            dataGrid1.SelectAll( );
             
             
             foreach (DataRowView dataRow in dataGrid1.SelectedItems)
@@ -590,6 +589,7 @@ namespace J3Main
                 strLower[rCount] = dataRow["code"].ToString();
                 rCount++;
             }
+            dataGrid1.SelectAll( );
 
             for(int i = 0;i<dataGrid1.VisibleRowCount; i++)
             {
