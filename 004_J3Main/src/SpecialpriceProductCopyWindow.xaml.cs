@@ -482,12 +482,12 @@ namespace J3Main
             string[] strSel = new string[m_dtTable.Rows.Count];
             int iCount = 0;
             dataGrid1.BeginSelection();
-            dataGrid1.SelectAll();
             foreach (System.Data.DataRowView oItem in dataGrid1.SelectedItems)
             {
                 strSel[iCount] = oItem["code"].ToString();
                 iCount++;
             }
+            dataGrid1.SelectAll();
 
             for (int i = 0; i < dataGrid1.VisibleRowCount; ++i)
             {
