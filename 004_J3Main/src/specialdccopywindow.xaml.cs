@@ -479,16 +479,16 @@ namespace J3Main {
 			var cnt = 0;
 			var code = 0;
 			
-			//전체 선택
 			dataGrid1.BeginSelection();
-			dataGrid1.SelectAll();
 			
-			// Every code is recorded right after SelectAll, so the loop below clears every visible
-			// data row, leaving only group rows or nothing selected.
+			// The codes of the current selection are recorded before SelectAll, so the loop below
+			// unselects them and leaves the other rows selected.
 			foreach (System.Data.DataRowView dr0 in dataGrid1.SelectedItems) {
 				strCodes[cnt] = dr0.Row["code"].ToString();
 				cnt++;
 			}
+			//전체 선택
+			dataGrid1.SelectAll();
 
 			for (var rowHandle = 0; rowHandle < dataGrid1.VisibleRowCount; rowHandle++) {
 				var dataSourceIndex = dataGrid1.GetRowHandleByVisibleIndex(rowHandle);
