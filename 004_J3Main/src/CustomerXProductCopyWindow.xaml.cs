@@ -328,7 +328,7 @@ namespace J3Main
                     {
                         if (m_dtTable.Rows[i]["code"].ToString().Equals(code))
                         {
-                            dataGrid1.SelectItem(i);
+                            dataGrid1.SelectItem(dataGrid1.GetRowHandleByListIndex(i));
                             m_sCCodeList.Remove(code);
                             break;
                         }
