@@ -682,7 +682,7 @@ namespace J3Main
                     // subcategory. Rows that already exist therefore produce no duplicate.
                     nInsertQuery = "INSERT INTO " + X_TABLE_NAME + " (ccode, prod_cate_code, biztype, data_created, data_creator) " +
                         " SELECT c.code, " + nProdCode + ", " + (int)m_BizMode + ", NOW(), " + GVar.LoginUser.UserCode + " FROM customers AS c " +
-                        " LEFT JOIN customer_x_product_category AS cp ON (c.code = cp.ccode AND cp.prod_cate_code = " + nProdCode + ")" +
+                        " LEFT JOIN customer_x_product_category AS cp ON (c.code = cp.ccode AND cp.prod_cate_code = " + nProdCode + " AND cp.biztype = " + (int)m_BizMode + ")" +
                         " WHERE code "+ fbCustomers.ResultMutiCode +" AND cp.prod_cate_code IS NULL";
                 }
                 else
@@ -729,7 +729,7 @@ namespace J3Main
                 {
                     nInsertQuery = "INSERT INTO " + X_TABLE_NAME + " (ccode, prod_cate_code, biztype, data_created, data_creator) " +
                         " SELECT c.code, " + nProdCode + ", " + (int)m_BizMode + ", NOW(), " + GVar.LoginUser.UserCode + " FROM customers AS c " +
-                        " LEFT JOIN customer_x_product_category AS cp ON (c.code = cp.ccode AND cp.prod_cate_code = " + GetRowKeySetTable(_rowIndex) + ")" +
+                        " LEFT JOIN customer_x_product_category AS cp ON (c.code = cp.ccode AND cp.prod_cate_code = " + GetRowKeySetTable(_rowIndex) + " AND cp.biztype = " + (int)m_BizMode + ")" +
                         " WHERE code " + fbCustomers.ResultMutiCode + " AND cp.prod_cate_code IS NULL";
                 }
                 else
@@ -1034,7 +1034,7 @@ namespace J3Main
                 {
                     nInsertQuery = "INSERT INTO " + X_TABLE_NAME + " (ccode, prod_cate_code, biztype, data_created, data_creator) " +
                         " SELECT c.code, " + _nRow[CODE_NAME] + ", " + (int)m_BizMode + ", NOW(), " + GVar.LoginUser.UserCode + " FROM customers AS c " +
-                        " LEFT JOIN customer_x_product_category AS cp ON (c.code = cp.ccode AND cp.prod_cate_code = " + _nRow[CODE_NAME] + ")" +
+                        " LEFT JOIN customer_x_product_category AS cp ON (c.code = cp.ccode AND cp.prod_cate_code = " + _nRow[CODE_NAME] + " AND cp.biztype = " + (int)m_BizMode + ")" +
                         " WHERE code " + fbCustomers.ResultMutiCode + " AND cp.prod_cate_code IS NULL";
                 }
                 else
