@@ -810,7 +810,7 @@ namespace J3Main
 
         /// <summary>
         /// Called by the save windows after each save; also adds the linked bundle and box
-        /// products, which the save may have created.
+        /// products, which the save may have created, or refreshes them when already in the sheet.
         /// </summary>
         private void SaveWindowHandler(string _code, SaveMode _saveMode)
         {
@@ -821,7 +821,7 @@ namespace J3Main
 
             if (bCode != string.Empty && bCode != null)
             {
-                this.RefreshSheetRow(bCode, SaveMode.ADDNEW);
+                this.RefreshSheetRow(bCode, m_dtTable.Select("code = " + bCode).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
 
             sql = "select box_code from product_m where code = " + _code;
@@ -829,7 +829,7 @@ namespace J3Main
 
             if (bxCode != string.Empty && bxCode != null)
             {
-                this.RefreshSheetRow(bxCode, SaveMode.ADDNEW);
+                this.RefreshSheetRow(bxCode, m_dtTable.Select("code = " + bxCode).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
         }
 
