@@ -258,14 +258,14 @@ namespace J3Main
 			string _boru_code = GVar.Db.ExecuteScalar(_sql);
 			if (_boru_code != string.Empty && _boru_code != null)
 			{
-				RefreshSheetRow(_boru_code, SaveMode.ADDNEW);
+				RefreshSheetRow(_boru_code, m_helper.m_dtTable.Select("code = " + _boru_code).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
 			}
 
 			_sql = "select box_code from product_m where code = " + GMod.ConvertToInt(_code);
 			string _box_code = GVar.Db.ExecuteScalar(_sql);
 			if (_box_code != string.Empty && _box_code != null)
 			{
-				RefreshSheetRow(_box_code, SaveMode.ADDNEW);
+				RefreshSheetRow(_box_code, m_helper.m_dtTable.Select("code = " + _box_code).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
 			}
 		}
 
