@@ -174,13 +174,13 @@ namespace J3Main
 			// An empty or null scalar means no linked product, so nothing more is refreshed.
 			if (_code2 != string.Empty && _code2 != null)
 			{
-				this.RefreshSheetRow(_code2, SaveMode.ADDNEW);
+				this.RefreshSheetRow(_code2, m_helper.m_dtTable.Select("code = " + _code2).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
 			}
 			_sql = "select box_code from product_m where code = " + GMod.ConvertToInt(_code);
 			_code2 = GVar.Db.ExecuteScalar(_sql);
 			if (_code2 != string.Empty && _code2 != null)
 			{
-				this.RefreshSheetRow(_code2, SaveMode.ADDNEW);
+				this.RefreshSheetRow(_code2, m_helper.m_dtTable.Select("code = " + _code2).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
 			}
 		}
 		private void chkFixColumn_Click(object sender, RoutedEventArgs e)
