@@ -190,9 +190,9 @@ namespace J3Main
             // save.
             if (_boroCode != String.Empty && _boroCode != null)
             {
-                // ADDNEW is passed so the linked row is refreshed even if it is not yet in the
-                // grid.
-                this.RefreshSheetRow(_boroCode, SaveMode.ADDNEW);
+                // ADDNEW adds the linked row when it is not yet in the grid; EDIT refreshes it
+                // when it is.
+                this.RefreshSheetRow(_boroCode, m_helper.m_dtTable.Select("code = " + _boroCode).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
 
             //신규는 강제 refresh
@@ -201,7 +201,7 @@ namespace J3Main
             string _boxCode = GVar.Db.ExecuteScalar(_query, false);
             if (_boxCode != String.Empty && _boxCode != null)
             {
-                this.RefreshSheetRow(_boxCode, SaveMode.ADDNEW);
+                this.RefreshSheetRow(_boxCode, m_helper.m_dtTable.Select("code = " + _boxCode).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
         }
 
