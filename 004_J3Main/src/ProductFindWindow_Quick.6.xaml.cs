@@ -554,9 +554,9 @@ namespace J3Main
             // there is nothing to refresh.
             if (Code_Boru != string.Empty && Code_Boru != null)
             {
-                // ADDNEW is used for linked rows, so a linked row not yet in the sheet is added
-                // rather than updated.
-                RefreshSheetRow(Code_Boru, SaveMode.ADDNEW);
+                // A linked row not yet in the sheet is added (ADDNEW); one already there is
+                // updated (EDIT).
+                RefreshSheetRow(Code_Boru, m_helper.m_dtTable.Select("code = " + Code_Boru).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
 
             q = "select box_code from product_m where code = '" + GVar.Db.AddSlashes(_code) + "'";
@@ -564,7 +564,7 @@ namespace J3Main
 
             if (Code_Box != string.Empty && Code_Box != null)
             {
-                RefreshSheetRow(Code_Box, SaveMode.ADDNEW);
+                RefreshSheetRow(Code_Box, m_helper.m_dtTable.Select("code = " + Code_Box).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
         }
 
