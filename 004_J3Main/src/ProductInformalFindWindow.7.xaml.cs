@@ -151,7 +151,7 @@ namespace J3Main
             if (strRetQuery != string.Empty && strRetQuery != null)
             {
                 // 연결된 보루 품목 라인 갱신
-                this.RefreshSheetRow(strRetQuery, SaveMode.ADDNEW);
+                this.RefreshSheetRow(strRetQuery, m_helper.m_dtTable.Select("code = " + strRetQuery).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
 
             strRetCheck = "select box_code from product_m where code = " + lCode.ToString();
@@ -159,7 +159,7 @@ namespace J3Main
             if (strRetQuery_Box != string.Empty && strRetQuery_Box != null)
             {
                 // 연결된 박스 품목 라인 갱신
-                this.RefreshSheetRow(strRetQuery_Box, SaveMode.ADDNEW);
+                this.RefreshSheetRow(strRetQuery_Box, m_helper.m_dtTable.Select("code = " + strRetQuery_Box).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
         }
 
