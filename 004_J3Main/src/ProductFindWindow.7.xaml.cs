@@ -949,11 +949,11 @@ namespace J3Main
 
             string borucode = GVar.Db.ExecuteScalar(_sqlBoruCode, false);
 
-            // The linked boru and box products are refreshed as well, as new rows, when a code
-            // comes back.
+            // The linked boru and box products are refreshed as well when a code comes back, as
+            // new rows unless they are already in the sheet.
             if (borucode != string.Empty && borucode != null)
             {
-                RefreshSheetRow(borucode.ToString(), SaveMode.ADDNEW);
+                RefreshSheetRow(borucode.ToString(), m_helper.m_dtTable.Select("code = " + borucode).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
 
             //19.06.26 박스코드 조회 시 바로 타도록 통합
@@ -963,7 +963,7 @@ namespace J3Main
 
             if (boxcode != string.Empty && boxcode != null)
             {
-                RefreshSheetRow(boxcode.ToString(), SaveMode.ADDNEW);
+                RefreshSheetRow(boxcode.ToString(), m_helper.m_dtTable.Select("code = " + boxcode).Length > 0 ? SaveMode.EDIT : SaveMode.ADDNEW);
             }
         }
 
