@@ -377,11 +377,13 @@ namespace J3Main.DbObject
 
             //소비기한 관리
             if (GVar.ConfigDB.AddonExpriation && (m_BomMode == BomMode.JEONG))
-                ExpriationStockTable.DBDeleteMain(m_db, GMod.ConvertToInt(_code));
+                ExpriationStockTable.DBDeleteMain(m_db, GMod.ConvertToInt(m_db.ExecuteScalarObject("SELECT midx FROM expriation_stock WHERE in_type = 5 AND link_key_mast = @midx",
+                    new System.Data.Common.DbParameter[] { m_db.CreateDbParameter("@midx", GMod.ConvertToInt(_code).ToString()) })));
 
             //LOT번호가 있는경우
             if (GVar.ConfigDB.AddonLotManage && (m_BomMode == BomMode.JEONG))
-                MjLotStockTable.DBDeleteMain(m_db, GMod.ConvertToInt(_code));
+                MjLotStockTable.DBDeleteMain(m_db, GMod.ConvertToInt(m_db.ExecuteScalarObject("SELECT midx FROM mj_lot_stock WHERE in_type = 5 AND link_key_mast = @midx",
+                    new System.Data.Common.DbParameter[] { m_db.CreateDbParameter("@midx", GMod.ConvertToInt(_code).ToString()) })));
 
             return true;
         }
