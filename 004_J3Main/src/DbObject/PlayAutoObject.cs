@@ -445,7 +445,8 @@ namespace J3Main.DbObject
 
             public string GetNameByCode(string _code, Database _db)
             {
-                return PlayAutoSiteTable.GetName(_code, _db);
+                object sValue = _db.ExecuteScalarObject("SELECT name FROM playauto_code WHERE cate_code = '1' AND code = @code", new System.Data.Common.DbParameter[] { _db.CreateDbParameter("@code", _code) });
+                return (sValue == null) ? "" : sValue.ToString();
             }
             #endregion
         }
