@@ -367,8 +367,8 @@ namespace J3Main
                 cmbTelno.Tag = new ComboBoxTag(lblTelno.Content.ToString(), "telno");
                 cmbHpno.Tag = new ComboBoxTag(lblHpno.Content.ToString(), "hpno");
                 cmbZipcode.Tag = new ComboBoxTag(lblZipcode.Content.ToString(), "zipcode");
-                cmbAddrD.Tag = new ComboBoxTag(lblAddrD.Content.ToString(), "addr_m");
-                cmbAddrM.Tag = new ComboBoxTag(lblAddrM.Content.ToString(), "addr_d");
+                cmbAddrD.Tag = new ComboBoxTag(lblAddrD.Content.ToString(), "addr_d");
+                cmbAddrM.Tag = new ComboBoxTag(lblAddrM.Content.ToString(), "addr_m");
                 cmbRemarks.Tag = new ComboBoxTag(lblRemarks.Content.ToString(), "remarks");
                 cmbLoginId.Tag = new ComboBoxTag(lblLoginId.Content.ToString(), "login_id");
                 cmbAuthGroupCode.Tag = new ComboBoxTag(lblAuthGroupCode.Content.ToString(), "auth_group_code");
@@ -1153,8 +1153,8 @@ namespace J3Main
                         if (!TableBase.IsValidDataType(dc, value)) { _flag = false; AddLog(ImportErrorType.TYPE_CASTING, j, cmb); }
                         else
                         {
-                            if(((ComboBoxTag)cmb.Tag).field == "scode"&& !StoreshouseCheck(row)) { _flag = false; AddLog(ImportErrorType.BELONGOFFICES, j, cmb); }
                             TableBase.ChangedAssign(row, ((ComboBoxTag)cmb.Tag).field, value);
+                            if(((ComboBoxTag)cmb.Tag).field == "scode"&& !StoreshouseCheck(row)) { _flag = false; AddLog(ImportErrorType.BELONGOFFICES, j, cmb); }
                         }
                     }
                 }
@@ -1224,10 +1224,10 @@ namespace J3Main
 
                 isExist[count] = true;
                 // A null lookup means the row is new. A match whose code is "1" is logged and
-                // skipped, and neither _importCount nor count moves forward for it.
+                // skipped, and _importCount does not move forward for it.
                 if (d == null) { isExist[count] = false; }
                 //system계정은 변경할 수 없음
-                else if (d["code"].ToString() == "1") { AddLog(ImportErrorType.ETC, m_fromIndex + _importCount - 1, null, Properties.Resources.Str04525); continue; }
+                else if (d["code"].ToString() == "1") { dt["code"] = d["code"]; AddLog(ImportErrorType.ETC, m_fromIndex + count - 1, null, Properties.Resources.Str04525); count++; continue; }
 
                 //중복인 경우 원본 가져오기
                 if (isExist[count] && cmbOverwrite.SelectedIndex == 1)
@@ -1300,7 +1300,7 @@ namespace J3Main
                 if (dt["ssn"].ToString() != null && dt["ssn"].ToString() != "") dt["ssn"] = Crypto.EncryptAES128(dt["ssn"].ToString(), GVar.CRYPT_KEY);
 
                 //overwrite mode 확인
-                if (isExist[count] && cmbOverwrite.SelectedIndex == 1)
+                if (isExist[count] && cmbOverwrite.SelectedIndex == 1 && dt["code"].ToString() != "1")
                 {
                     if (!DbUpdate(dt)) { AddLog(ImportErrorType.DB_UPDATE, originCnt); return false; }
                     cnt++;
@@ -1337,7 +1337,7 @@ namespace J3Main
                 // Rows that already exist are left out of validation while the duplicate mode is
                 // skip, since they are never written. Overwrite rows are checked in EDIT mode and
                 // new rows in NONE mode.
-                if (!isExist[count] || cmbOverwrite.SelectedIndex != 0)
+                if ((!isExist[count] || cmbOverwrite.SelectedIndex != 0) && dt["code"].ToString() != "1")
                 {
                     //trigger 실행 인자 명시
                     if (!m_dbObject.IsValidInput(eMode, dt))
@@ -1355,7 +1355,7 @@ namespace J3Main
                             }
                         }
                         //err list에 필드 표시 및 진행정보 텍스트 수정
-                        AddLog(ImportErrorType.DATA, count, _cmb, message);
+                        AddLog(ImportErrorType.DATA, m_fromIndex - 1 + count, _cmb, message);
 
                         return false;
                     }
