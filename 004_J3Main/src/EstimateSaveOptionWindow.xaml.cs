@@ -874,6 +874,14 @@ namespace J3Main
             {
                 return true;
             }
+            if (GVar.ConfigDB.AddonBritetiaCST && (bool)this.chkBritetiaReportYn.Tag != chkBritetiaReportYn.IsChecked)
+            {
+                return true;
+            }
+            if ((GVar.Db.DbUser.Equals("cust_user1") || GVar.Db.DbUser.Equals("cust_user2")) && (bool)this.chkHas.Tag != chkHas.IsChecked)
+            {
+                return true;
+            }
             #endregion
 
             return false;
