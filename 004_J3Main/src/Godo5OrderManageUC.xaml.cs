@@ -3489,7 +3489,7 @@ namespace J3Main
                 foreach (object row in this.dataGrid1.SelectedItems)
                 {
                     System.Data.DataRow nSGRow = (row as System.Data.DataRowView).Row;
-                    if (nSGRow["sale_midx"].ToString() == "" && nSGRow["ord_midx"].ToString() == "")
+                    if (nSGRow["sale_midx"].ToString() == "" && nSGRow["ord_midx"].ToString() == "" && nSGRow["delivery_invoice"].ToString() == _sDeliveryNum)
                     {
                         if (this.GetGodo5_Cust_Valid(nSGRow) == -1)
                         {
@@ -4122,6 +4122,7 @@ namespace J3Main
                 {
                     dt = null;
                     query = string.Empty;
+                    bErr = false;
 
                     query = "SELECT b.code, b.code1, b.name, b.norm, b.tax_yn, b.packqty, b.bowlpackqty ";
                     if (GVar.Db.DbUser == "gain" || GVar.Db.DbUser == "gain5" || GVar.Db.DbUser == "torsalin")
@@ -4187,6 +4188,7 @@ namespace J3Main
                     }
                     query += " AND a.g5_pmcode = '" + nGRow["detail_goodsNo"].ToString().Replace("'", "''") + "'";
 
+                    bErr = false;
                     dt = GVar.Db.GetDataTable(query);
                 }
 
