@@ -2779,7 +2779,8 @@ namespace J3Main {
             if (dataGrid1.SelectedItems.Count > 0) {
                 foreach (var item in dataGrid1.SelectedItems) {
                     System.Data.DataRow _nRow = (item as System.Data.DataRowView).Row;
-                    if (_nRow["sale_midx"].ToString() == "" && _nRow["ord_midx"].ToString() == "") {
+                    if (_nRow["sale_midx"].ToString() == "" && _nRow["ord_midx"].ToString() == ""
+                        && (_nRow["delivery_invoice"].ToString() == _sDeliveryNum)) {
                         // Each unposted row must resolve to a customer, or the whole run is
                         // refused. The check may open the customer finder.
                         if (GetGodo5_Cust_Valid(_nRow) == -1) {
