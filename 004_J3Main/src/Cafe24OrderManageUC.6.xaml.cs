@@ -116,8 +116,7 @@ namespace J3Main {
 			// Clears the error table before validation, so the report shown at the end only lists
 			// problems from this run.
 			m_dtTable_Err.Clear();
-			// Validation covers every unprocessed selected row, not only the rows with this
-			// invoice, so a missing customer on any unprocessed order stops the run.
+			// Validation covers the unprocessed rows with this invoice.
 			if (!TransValid_Delivery(_sDeliveryNum)) return;
 			ShopMallOrderToSaleDialog inputDialog = new ShopMallOrderToSaleDialog(true, true
 				, true
@@ -192,7 +191,7 @@ namespace J3Main {
 			if (dataGrid1.SelectedItems.Count > 0) {
 				foreach (var row in dataGrid1.SelectedItems) {
 					DataRow nRow = (row as System.Data.DataRowView).Row;
-					if (nRow["sale_midx"].ToString() == "" && nRow["ord_midx"].ToString() == "") { // 미처리분만
+					if (nRow["sale_midx"].ToString() == "" && nRow["ord_midx"].ToString() == "" && nRow["delivery_invoice"].ToString() == _sDeliveryNum) { // 미처리분만
 						// A return value of -1 means no customer is mapped for this order; the
 						// first such row stops validation.
 						if (this.GetCafe24_Cust_Valid(nRow) == -1) {
