@@ -217,8 +217,7 @@ namespace J3Main
 
             // 송장 매핑 테스트
             m_dtTable_Err.Clear();
-            // Validation covers every unprocessed row in the grid, not only those with this
-            // invoice. One unmapped customer anywhere blocks the scan.
+            // Validation covers the unprocessed rows with this invoice.
             if (!TransValid_Delivery(_sDeliveryNum))
             {
                 return;
@@ -308,7 +307,7 @@ namespace J3Main
                 {
                     DataRow nRow = r.Row;
 
-                    if (nRow["sale_midx"].ToString() == "" && nRow["ord_midx"].ToString() == "")
+                    if (nRow["sale_midx"].ToString() == "" && nRow["ord_midx"].ToString() == "" && nRow["delivery_invoice"].ToString() == _sDeliveryNum)
                     {
                         if (GetCustMapping_Valid(nRow) == -1)
                         {
