@@ -293,7 +293,7 @@ namespace J3Main {
 			if(e.Column.FieldName != "rtn_state_name") return;
 			if(!e.IsGetData) return;
 
-			DataRowView d = dataGrid2.GetRow(e.ListSourceRowIndex) as DataRowView;
+			DataRowView d = dataGrid2.GetRowByListIndex(e.ListSourceRowIndex) as DataRowView;
 			if(d == null) return;
 
 			switch(GMod.ConvertToInt(d["rtn_state"])) {
