@@ -2095,7 +2095,7 @@ namespace J3Main
             // The update runs after the optional voucher step so that the index created just above
             // is already in the field.
             ssql += " h_taxno = " + iTaxKey.ToString();
-            ssql += ", h_accountbook_code = " + this.immdacc.ToString();
+            ssql += ", h_accountbook_code = " + (this.immdacc > 0 ? this.immdacc.ToString() : "NULL");
             ssql += " WHERE";
             ssql += " h_appv_no = '" + GMod.CnvSQLData(_dtTable.Rows[0]["h_appv_no"].ToString(), false) + "'";
             ssql += " AND h_tax_type = " + _dtTable.Rows[0]["h_tax_type"].ToString();
