@@ -163,9 +163,9 @@ namespace J3Main.DbObject
             }
             else if (_saveMode == SaveMode.EDIT)
             {
-                // Editing the default row with code 0 is refused. Equals("0") matches only when
-                // the key is held as the string "0".
-                if (_dtRow[KeyField].Equals("0"))
+                // Editing the default row with code 0 is refused. The key's text form is compared,
+                // so it matches whether the key is held as a string or an integer.
+                if (_dtRow[KeyField].ToString().Equals("0"))
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
