@@ -138,7 +138,7 @@ namespace J3Main.DbObject
             }
             else if (_saveMode == SaveMode.EDIT)      // 변경
             {
-                if ((_dtRow[KeyField].Equals("0")) == true)     // 명칭 없음 항목은 변경 못하도록 
+                if ((Convert.ToString(_dtRow[KeyField]).Equals("0")) == true)     // 명칭 없음 항목은 변경 못하도록 
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Resources.MSG_DONT_EDIT_DEF_DATA;
