@@ -190,9 +190,9 @@ namespace J3Main.DbObject
 			}
 			else if (_saveMode == SaveMode.EDIT)
 			{
-				// This is the same string comparison with "0" as in the vehicle table, and it
-				// fails in the same way if the key is held as an integer.
-				if (_dtRow[KeyField].Equals("0"))
+				// As in the vehicle table, the key's text form is compared with "0", so it
+				// matches whether the key is held as a string or an integer.
+				if (_dtRow[KeyField].ToString().Equals("0"))
 				{
 					this.LastInvalidErrCode = TableBase.InvalidErrorType.SYSTEM_DATA;
 					this.LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
