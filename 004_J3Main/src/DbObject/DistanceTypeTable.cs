@@ -134,7 +134,7 @@ namespace J3Main.DbObject
             else
             {
                 // Code 0 is the built-in default row; editing and deleting it are both refused.
-                if (_saveMode == SaveMode.EDIT && _dtRow[KeyField].Equals("0"))
+                if (_saveMode == SaveMode.EDIT && _dtRow[KeyField].ToString().Equals("0"))
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = J3Main.Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
