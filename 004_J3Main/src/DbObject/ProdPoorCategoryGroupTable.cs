@@ -177,7 +177,7 @@ namespace J3Main.DbObject
             {
                 // Code "0" is the default row and may not be edited; the error is reported through
                 // the LastInvalid fields instead of a message box.
-                if (_dtRow[KeyField].Equals("0") == true)
+                if (_dtRow[KeyField].ToString().Equals("0") == true)
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = J3Main.Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
