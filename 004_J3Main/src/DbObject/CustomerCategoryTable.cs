@@ -201,7 +201,7 @@ namespace J3Main.DbObject
             else if (_saveMode == SaveMode.EDIT)
             {
                 // Code 0 is the default entry and cannot be edited.
-                if (_dtRow[KeyField].Equals("0"))
+                if (Convert.ToString(_dtRow[KeyField]).Equals("0"))
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Resources.MSG_DONT_EDIT_DEF_DATA;
