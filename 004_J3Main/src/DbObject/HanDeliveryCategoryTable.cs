@@ -207,7 +207,7 @@ namespace J3Main.DbObject
             {
                 // The default row, code "0", is read-only. The error is recorded in the
                 // LastInvalidErr fields, not shown here.
-                if (_dtRow[this.KeyField].Equals("0"))
+                if (_dtRow[this.KeyField].ToString().Equals("0"))
                 {
                     this.LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     this.LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
