@@ -116,7 +116,7 @@ namespace J3Main.DbObject
             }
             else if(_saveMode == SaveMode.EDIT)
             {
-                if(_dtRow[KeyField].Equals("0")) //기본코드.
+                if(_dtRow[KeyField].ToString().Equals("0")) //기본코드.
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
