@@ -180,7 +180,7 @@ namespace J3Main.DbObject
             }  // 수정 일때
             else if (_saveMode == SaveMode.EDIT)
             {
-                if (_dtRow[KeyField].Equals("0"))
+                if (_dtRow[KeyField].ToString().Equals("0"))
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
