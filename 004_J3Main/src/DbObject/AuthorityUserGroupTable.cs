@@ -200,7 +200,7 @@ namespace J3Main.DbObject
             {
                 // Group 0 is default data and cannot be edited. The error is recorded for the
                 // caller instead of being shown here.
-                if(_dtRow[KeyField].Equals("0"))
+                if(_dtRow[KeyField].ToString().Equals("0"))
                 {
                     LastInvalidErrCode = InvalidErrorType.SYSTEM_DATA;
                     LastInvalidErrMessage = Properties.Resources.MSG_DONT_EDIT_DEF_DATA;
