@@ -211,9 +211,9 @@ namespace J3Main.DbObject
             else if (_saveMode == SaveMode.EDIT)
             {
                 // Code "0" is the system default category. It cannot be edited here and cannot be
-                // deleted in IsValidDelete. The check compares against the string "0", so it only
-                // matches when the key column holds text.
-                if (true == _dtRow[this.KeyField].Equals("0"))
+                // deleted in IsValidDelete. The check compares the key's text form with "0", so it
+                // matches whether the key column holds text or an integer.
+                if (true == Convert.ToString(_dtRow[this.KeyField]).Equals("0"))
                 {
                     // The error code, message and field are stored so the caller can show them and
                     // focus that field.
