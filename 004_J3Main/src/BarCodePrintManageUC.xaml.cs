@@ -3141,7 +3141,6 @@ namespace J3Main
 
             int inputRowCount = 0;
             int searchedProdRowCount = 0;
-            int rowHandle;
 
             // The first found product is already in place. Each pass puts the next found product
             // into the blank row that follows.
@@ -3160,10 +3159,6 @@ namespace J3Main
 
                 DataRow currentrowRepeated = m_dtTable.Rows[listIndex];
 
-                // InputProduct is passed a row handle even though its parameter is a list index.
-                // These match only while the grid is unsorted.
-                rowHandle = dataGrid1.GetRowHandleByListIndex(listIndex);
-
                 // After more than one product is entered, focus can be sent to the new blank row
                 // at the next Enter.
                 if (inputRowCount > 1 && m_cfgForm.GetValue("상품다중등록후새줄포커스", "False") == "True")
@@ -3171,7 +3166,7 @@ namespace J3Main
                     m_bMoveLastRow = true;
                 }
             }
-            while (InputProduct(rowHandle, m_prodFindedTable.Rows[searchedProdRowCount], false));
+            while (InputProduct(listIndex, m_prodFindedTable.Rows[searchedProdRowCount], false));
         }
 
         /// <summary>
