@@ -1590,8 +1590,7 @@ namespace J3Main
 
                     listcurrentindex++;
                     nCellRow = m_MakeJob_D_Table.Rows[listcurrentindex];
-                    int rowHandle = dataGrid_Pd.GetRowHandleByListIndex(listcurrentindex);
-                    if (!this.InputProduct(rowHandle, m_prodFindedTable.Rows[iCellCnt], false))
+                    if (!this.InputProduct(listcurrentindex, m_prodFindedTable.Rows[iCellCnt], false))
                     {
                         break;
                     }
