@@ -1884,8 +1884,7 @@ namespace J3Main
 
                         iListIndex++;
                         nRow = m_dtTable_Det.Rows[iListIndex];
-                        int rowHandle = dataGrid_In_Det.GetRowHandleByListIndex(iListIndex);
-                        if (!InputProduct(rowHandle, m_prodFindedTable.Rows[iInsertCount2], false)) { break; }
+                        if (!InputProduct(iListIndex, m_prodFindedTable.Rows[iInsertCount2], false)) { break; }
                         if (progressDialog != null) { progressDialog.Increase(); }
                     }
                     if (progressDialog != null) { progressDialog.Close(); }
