@@ -1256,8 +1256,7 @@ namespace J3Main
 							break;
 						}
 						listIndexByRowHandle = this.m_dtTableMst.Rows.Count - 1;
-						int rowHandleByListIndex = this.dataGrid1.GetRowHandleByListIndex(listIndexByRowHandle);
-						this.InputProduct(rowHandleByListIndex, this.m_prodFindedTable.Rows[num16], false);
+						this.InputProduct(listIndexByRowHandle, this.m_prodFindedTable.Rows[num16], false);
 						bool flag45 = progressDialog != null;
 						if (flag45)
 						{
@@ -3627,7 +3626,7 @@ namespace J3Main
 		/// </summary>
 		private void GetMakePriceOrdCCode(int iRow, string _maketype)
 		{
-			DataRow dataRow = this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(iRow)];
+			DataRow dataRow = this.m_dtTableMst.Rows[iRow];
 			bool flag = dataRow["pcode"].ToString() == "";
 			if (!flag)
 			{
