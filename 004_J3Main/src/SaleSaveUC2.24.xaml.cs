@@ -181,6 +181,7 @@ namespace J3Main
         {
             // Assumes a data row is focused; a handle with no DataRowView gives a null here.
             var rowHandle = tableView1.FocusedRowHandle;
+            int listIndex = dataGrid1.GetListIndexByRowHandle(rowHandle);
             var viewRow = dataGrid1.GetRow(rowHandle) as DataRowView;
             DataRow nRow = viewRow.Row;
 
@@ -225,7 +226,7 @@ namespace J3Main
             // The product is looked up again so the line reprices with the trace number in place.
             if (GetProductFindWindowResult(nRow, Convert.ToInt32(nRow["pcode"].ToString())))
             {
-                if (!InputProduct(rowHandle, m_prodFindedTable.Rows[0], false))
+                if (!InputProduct(listIndex, m_prodFindedTable.Rows[0], false))
                 {
                     // When InputProduct fails, focus goes back to the product name cell of the
                     // same row so the user can fix it.
@@ -240,7 +241,7 @@ namespace J3Main
                 }
                 else
                 {
-                    m_dtTableDet.Rows[rowHandle].EndEdit();
+                    m_dtTableDet.Rows[listIndex].EndEdit();
                     m_dtTableDet.AcceptChanges();
 
                     // The flag stops the animal_no write from raising the cell-changed handler a
@@ -248,7 +249,7 @@ namespace J3Main
                     // that logic.
                     dataGrid1.isCellValueChangedNotEvent = true;
                     dataGrid1.SetCellValue(tableView1.FocusedRowHandle, col_animal_no, nRow["animal_no"].ToString());
-                    ProdCellValueChanged(rowHandle, m_dtTableDet.Rows[rowHandle], m_prodFindedTable);
+                    ProdCellValueChanged(rowHandle, m_dtTableDet.Rows[listIndex], m_prodFindedTable);
 
 
                     dataGrid1.isCellValueChangedNotEvent = false;
