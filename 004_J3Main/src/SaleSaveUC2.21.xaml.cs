@@ -224,7 +224,7 @@ namespace J3Main
                         // name cell so the user can correct it.
                         if (GetProductFindWindowResult(tag, Convert.ToInt32(tag["pcode"].ToString())))
                         {
-                            if (!InputProduct(targetIdx, m_prodFindedTable.Rows[0], false))
+                            if (!InputProduct(rowIdx, m_prodFindedTable.Rows[0], false))
                             {
                                 // This flag is cleared before focus moves so returning to the cell
                                 // does not count as a forced value change.
@@ -240,7 +240,7 @@ namespace J3Main
                             {
                                 // Rows are committed before the animal number is written so the
                                 // new value is not rolled back by a pending edit.
-                                m_dtTableDet.Rows[targetIdx].EndEdit();
+                                m_dtTableDet.Rows[rowIdx].EndEdit();
                                 m_dtTableDet.AcceptChanges();
 
                                 // With the suppress flag set, writing animal_no does not raise the
@@ -248,7 +248,7 @@ namespace J3Main
                                 // directly once.
                                 dataGrid1.isCellValueChangedNotEvent = true;
                                 dataGrid1.SetCellValue(tableView1.FocusedRowHandle, col_animal_no, tag["animal_no"].ToString());
-                                ProdCellValueChanged(targetIdx, m_dtTableDet.Rows[targetIdx], m_prodFindedTable);
+                                ProdCellValueChanged(targetIdx, m_dtTableDet.Rows[rowIdx], m_prodFindedTable);
                                 dataGrid1.isCellValueChangedNotEvent = false;
                                 // Quantity is written after the flag is cleared so its change
                                 // handler runs as normal.
