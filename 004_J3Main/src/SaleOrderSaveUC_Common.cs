@@ -244,7 +244,7 @@ namespace J3Main
                 }
             }
 
-            int listIndex = dataGrid1.GetListIndexByRowHandle(_iIndex);
+            int listIndex = _iIndex;
 
             if (nRow.RowState == DataRowState.Added)
             {
@@ -333,8 +333,7 @@ namespace J3Main
                     listIndex++;
                     nRow = m_dtTableDet.Rows[listIndex];
 
-                    int rowHandleEx = dataGrid1.GetRowHandleByListIndex(listIndex);
-                    if (!InputProduct(rowHandleEx, m_prodFindedTable.Rows[iLoopCnt]))
+                    if (!InputProduct(listIndex, m_prodFindedTable.Rows[iLoopCnt]))
                     {
                         break;
                     }
