@@ -539,8 +539,7 @@ namespace J3Main
                     {
                         nListIndex++;
                         dt = m_dtTable_Prod.Rows[nListIndex];
-                        int nRowHandle = dataGrid_prod.GetRowHandleByListIndex(nListIndex);
-                        if (InputProduct(nRowHandle, m_prodFindedTable.Rows[nCnt], false) == false)
+                        if (InputProduct(nListIndex, m_prodFindedTable.Rows[nCnt], false) == false)
                         {
                             break;
                         }
