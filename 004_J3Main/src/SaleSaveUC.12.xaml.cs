@@ -236,14 +236,13 @@ namespace J3Main
                             // The row added just above becomes the source for the next pass.
                             // InputProduct or InputReturnSlip fills it from found row nCountIdx.
                             srcRow = m_dtTableDet.Rows[listIdx];
-                            int rowHandle = dataGrid1.GetRowHandleByListIndex(listIdx);
                             if (this.m_prodFindedTable != null && this.m_prodFindedTable.Rows.Count > 0)
                             {
-                                if (!InputProduct(rowHandle, this.m_prodFindedTable.Rows[nCountIdx], false)) break;
+                                if (!InputProduct(listIdx, this.m_prodFindedTable.Rows[nCountIdx], false)) break;
                             }
                             else if (this.m_prodFindedReturnTable != null && this.m_prodFindedReturnTable.Rows.Count > 0)
                             {
-                                if (!InputReturnSlip(rowHandle, this.m_prodFindedReturnTable.Rows[nCountIdx], false)) break;
+                                if (!InputReturnSlip(listIdx, this.m_prodFindedReturnTable.Rows[nCountIdx], false)) break;
                             }
 
                             if (pdlg != null) pdlg.Increase();
