@@ -1692,13 +1692,11 @@ namespace J3Main
                     if (++_itrFindedTableRow >= m_prodFindedTable.Rows.Count)
                         break;
 
-                    // Later products are written into the last row. InputProduct receives a row
-                    // handle here, where its parameter is a list index.
+                    // Later products are written into the last row.
                     _listIndex = m_dtTableDet.Rows.Count - 1;
                     _dtRowToUse = m_dtTableDet.Rows[_listIndex];
-                    int _rowHandle = dataGrid1.GetRowHandleByListIndex(_listIndex);
 
-                    InputProduct(_rowHandle, m_prodFindedTable.Rows[_itrFindedTableRow], false);
+                    InputProduct(_listIndex, m_prodFindedTable.Rows[_itrFindedTableRow], false);
                 }
 
                 if (pgdialog != null) pgdialog.Close();
@@ -2010,9 +2008,8 @@ namespace J3Main
 
                     _listIndex = m_dtTableRaw.Rows.Count - 1;
                     _dtRowToUse = m_dtTableRaw.Rows[_listIndex];
-                    int _rowHandle = dataGrid2.GetRowHandleByListIndex(_listIndex);
 
-                    InputProduct_Raw(_rowHandle, m_prodFindedTable.Rows[_itrFindedTableRow], false);
+                    InputProduct_Raw(_listIndex, m_prodFindedTable.Rows[_itrFindedTableRow], false);
                 }
             }
             #endregion
