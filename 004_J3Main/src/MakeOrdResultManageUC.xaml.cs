@@ -760,8 +760,7 @@ namespace J3Main
                     nListIndex++;
                     dr = m_MakeOrdList_D_Table.Rows[nListIndex];
 
-                    int nRowHandle = dataGrid_Pd.GetRowHandleByListIndex(nListIndex);
-                    if (InputProduct(nRowHandle, m_prodFindedTable.Rows[nFindedRowIndex], false) == false)
+                    if (InputProduct(nListIndex, m_prodFindedTable.Rows[nFindedRowIndex], false) == false)
                         break;
 
                     if (prgWnd != null) { prgWnd.Increase(); }
