@@ -1006,11 +1006,9 @@ namespace J3Main
                     {
                         break;
                     }
-                    // A fresh row handle is needed because AddEmptyRow rebinds ItemsSource.
-                    // InputProduct receives this handle as its list index, so the two must agree.
+                    // InputProduct reads m_dtTable.Rows at this argument, so the list index is passed.
                     _listIndex = m_dtTable.Rows.Count - 1;
-                    int _rowHandle = dataGrid1.GetRowHandleByListIndex(_listIndex);
-                    InputProduct(_rowHandle, m_findedTable.Rows[idx]);
+                    InputProduct(_listIndex, m_findedTable.Rows[idx]);
                     if (pb != null)
                     {
                         pb.Increase();
