@@ -1512,8 +1512,7 @@ namespace J3Main
                     _listindex++;
                     multiDtRow = m_dtTableDet.Rows[_listindex];
 
-                    int _rowHandle = dataGrid1.GetRowHandleByListIndex(_listindex);
-                    InputProduct(_rowHandle, m_prodFindedTable.Rows[multiRowIndex], false);
+                    InputProduct(_listindex, m_prodFindedTable.Rows[multiRowIndex], false);
 
                     if (pd != null)
                     {
