@@ -513,7 +513,7 @@ namespace J3Main
             idx = dataGrid_Animal.View.FocusedRowHandle;
 
             // A row whose animal_no is "-1" is left untouched.
-            if (m_dtTable.Rows[idx]["animal_no"].ToString() == "-1")
+            if (m_dtTable.Rows[dataGrid_Animal.GetListIndexByRowHandle(idx)]["animal_no"].ToString() == "-1")
             {
                 return;
             }
