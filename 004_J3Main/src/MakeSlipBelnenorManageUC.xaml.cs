@@ -2536,8 +2536,7 @@ namespace J3Main
 							}
 							listIndexByRowHandle = this.m_dtTableDet.Rows.Count - 1;
 							nRow = this.m_dtTableDet.Rows[listIndexByRowHandle];
-							int rowHandleByListIndex = this.dataGrid2.GetRowHandleByListIndex(listIndexByRowHandle);
-							this.InputProduct_Det(rowHandleByListIndex, this.m_prodFindedTable.Rows[num2], false);
+							this.InputProduct_Det(listIndexByRowHandle, this.m_prodFindedTable.Rows[num2], false);
 						}
 					}
 				}
