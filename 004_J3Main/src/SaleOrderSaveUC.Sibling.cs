@@ -121,8 +121,7 @@ namespace J3Main
                     // 다음 row에 상품입력
                     _listindex++;
                     editingRow = m_dtTableDet.Rows[_listindex];
-                    var nextRow = dataGrid1.GetRowHandleByListIndex(_listindex);
-                    InputProduct(nextRow, m_prodFindedTable.Rows[multiCount], false);
+                    InputProduct(_listindex, m_prodFindedTable.Rows[multiCount], false);
 
                     if (pgDialog != null)
                         pgDialog.Increase();
