@@ -52,13 +52,8 @@ namespace J3Main
                 return;
             }
 
-            // List index of the edited row, used to read m_dtTableDet. It stays 0 when the handle
-            // is not a valid row handle.
-            int Rowindex = 0;
-            if (dataGrid1.IsValidRowHandle(_iIndex))
-            {
-                Rowindex = dataGrid1.GetListIndexByRowHandle(_iIndex);
-            }
+            // List index of the edited row, used to read m_dtTableDet; the caller passes it as such.
+            int Rowindex = _iIndex;
 
             if (row.RowState == DataRowState.Added)
             {
@@ -232,9 +227,8 @@ namespace J3Main
 
                     iProgressIndex++;
                     nRow = m_dtTableDet.Rows[iProgressIndex];
-                    int iDispRowIndex = dataGrid1.GetRowHandleByListIndex(iProgressIndex);
 
-                    if (InputProduct(iDispRowIndex, m_prodFindedTable.Rows[iFindedIndex], false) == false) break;
+                    if (InputProduct(iProgressIndex, m_prodFindedTable.Rows[iFindedIndex], false) == false) break;
 
                     if (pBar != null) pBar.Increase();
                 }
