@@ -260,8 +260,7 @@ namespace J3Main
                         break;
                     }
                     rowIndex = (m_dtTable.Rows.Count - 1);
-                    int iRowHandle = this.dataGrid1.GetRowHandleByListIndex(rowIndex);
-                    InputProduct(iRowHandle, m_findedTable.Rows[i]);
+                    InputProduct(rowIndex, m_findedTable.Rows[i]);
                     
                     if (f != null)
                     {
@@ -308,8 +307,8 @@ namespace J3Main
                     // Amounts are recomputed after a save from the quantity and unit prices. The
                     // quantity is truncated to an integer first, so a quantity of 2.5 at a price
                     // of 100 gives 200, not 250.
-                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(rowIndex)]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(rowIndex)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(rowIndex)]["price"].ToString());
-                    m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(rowIndex)]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(rowIndex)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(rowIndex)]["saleprice"].ToString());
+                    m_dtTable.Rows[rowIndex]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[rowIndex]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["price"].ToString());
+                    m_dtTable.Rows[rowIndex]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[rowIndex]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["saleprice"].ToString());
                     FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC);
                 }
             }
