@@ -1169,8 +1169,7 @@ namespace J3Main
 					// relies on a blank last row being present.
 					listIndex = m_dtTableDet.Rows.Count - 1;
 					nextrow = m_dtTableDet.Rows[listIndex];
-					int nextrowhandle = this.dataGrid1.GetRowHandleByListIndex(listIndex);
-					InputProduct(nextrowhandle, m_prodFindedTable.Rows[i], false);
+					InputProduct(listIndex, m_prodFindedTable.Rows[i], false);
 				}
             }
             else
