@@ -1964,8 +1964,7 @@ namespace J3Main
 
                     iListIndex = m_dtTableDet.Rows.Count - 1;
                     r = m_dtTableDet.Rows[iListIndex];
-                    int iRowHandle = dataGrid2.GetRowHandleByListIndex(iListIndex);
-                    InputProduct_Det(iRowHandle, m_prodFindedTable.Rows[iFindCount], false);
+                    InputProduct_Det(iListIndex, m_prodFindedTable.Rows[iFindCount], false);
                 }
             }
             else
