@@ -1222,8 +1222,7 @@ namespace J3Main
                         pos = m_dtTableDet.Rows.Count - 1;
                         thisDataRow = m_dtTableDet.Rows[pos];
 
-                        int iNewRowHandle = dataGrid1.GetRowHandleByListIndex(pos);
-                        this.InputProduct(iNewRowHandle, m_prodFindedTable.Rows[i], false);
+                        this.InputProduct(pos, m_prodFindedTable.Rows[i], false);
                     }
                     break;
 
