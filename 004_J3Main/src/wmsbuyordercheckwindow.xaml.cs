@@ -1720,8 +1720,7 @@ namespace J3Main
                     #region 두번째 제품부터는 추가해준다.
 
                     i = m_dtTable_Check.Rows.Count - 1;
-                    int nHandle = dataGrid1_Check.GetRowHandleByListIndex(i);
-                    InputProduct(nHandle, m_prodFindedTable.Rows[i2], false);
+                    InputProduct(i, m_prodFindedTable.Rows[i2], false);
 
                     if (dlg != null)
                         dlg.Increase();
