@@ -2674,8 +2674,7 @@ namespace J3Main
                     // product lands in the row that was just appended.
                     iListIndex = m_dtTableRaw.Rows.Count - 1;
                     dtRow = m_dtTableRaw.Rows[iListIndex];
-                    int rowHandle = dataGrid3.GetRowHandleByListIndex(iListIndex);
-                    InputProduct_Raw(rowHandle, m_prodFindedTable.Rows[iAddRow], false);
+                    InputProduct_Raw(iListIndex, m_prodFindedTable.Rows[iAddRow], false);
                 }
             }
             else
