@@ -1774,9 +1774,8 @@ namespace J3Main
                     // created by AddNewRow above.
                     listindex = m_dtTableDet.Rows.Count - 1;
                     targetRow = m_dtTableDet.Rows[listindex];
-                    int rowhandle = this.dataGrid1.GetRowHandleByListIndex(listindex);
 
-                    InputProduct(rowhandle, m_prodFindedTable.Rows[successCnt], false);
+                    InputProduct(listindex, m_prodFindedTable.Rows[successCnt], false);
                 }
 
 
