@@ -1295,8 +1295,7 @@ namespace J3Main
 
                     _listIndex = m_dtTableRaw_D.Rows.Count - 1;
                     nRow = m_dtTableRaw_D.Rows[_listIndex];
-                    int iRowHandle = dataGrid3_D.GetRowHandleByListIndex(_listIndex);
-                    InputProduct_Raw_D(iRowHandle, m_prodFindedTable.Rows[iListInsertCnt], false);
+                    InputProduct_Raw_D(_listIndex, m_prodFindedTable.Rows[iListInsertCnt], false);
                 }
 
                 RefreshSheet_Raw_D_List();
@@ -2186,8 +2185,7 @@ namespace J3Main
 
                     _listIndex = m_dtTableRaw_F.Rows.Count - 1;
                     nRow = m_dtTableRaw_F.Rows[_listIndex];
-                    int iRowHandle = dataGrid3_F.GetRowHandleByListIndex(_listIndex);
-                    InputProduct_Raw_F(iRowHandle, m_prodFindedTable.Rows[iListInsertCnt], false);
+                    InputProduct_Raw_F(_listIndex, m_prodFindedTable.Rows[iListInsertCnt], false);
                 }
 
                 RefreshSheet_Raw_F_List();
