@@ -1260,8 +1260,7 @@ namespace CallaVel
                 m_dtRowMain.AcceptChanges();
             }
 
-            int neweachHandle = dataGrid_Exp.GetRowHandleByListIndex(m_dtTable_Exp.Rows.Count - 1);
-            m_dtTable_Exp.Rows[neweachHandle]["f_qty"] = m_dtRowMain["dif_qty"];
+            m_dtTable_Exp.Rows[m_dtTable_Exp.Rows.Count - 1]["f_qty"] = m_dtRowMain["dif_qty"];
             m_dtTable_Exp.AcceptChanges();
         }
         private bool UpdateDetail_Exp(DataRow _dtRow,string _sField)
