@@ -1280,8 +1280,7 @@ namespace J3Main
 				m_dtRowMain.AcceptChanges();
 			}
 
-			int rowIndx = dataGrid_Exp.GetRowHandleByListIndex(m_dtTable_Exp.Rows.Count - 1);
-			m_dtTable_Exp.Rows[rowIndx]["f_qty"] = m_dtRowMain["dif_qty"];
+			m_dtTable_Exp.Rows[m_dtTable_Exp.Rows.Count - 1]["f_qty"] = m_dtRowMain["dif_qty"];
 			m_dtTable_Exp.AcceptChanges();
 		}
 
