@@ -434,8 +434,7 @@ namespace J3Main
                     else
                     {
                         iRow = m_dtTableMst.Rows.Count - 1;
-                        int iRowHandle = dataGrid1.GetRowHandleByListIndex(iRow);
-                        InputProduct(iRowHandle, m_prodFindedTable.Rows[revCount], false);
+                        InputProduct(iRow, m_prodFindedTable.Rows[revCount], false);
                     }
 
                     if (pdlg != null)
