@@ -275,7 +275,7 @@ namespace J3Main
                                     
             // This runs after pcode and the quantities are set, because the cost lookup for the
             // row depends on them.
-            GetMakePriceOrdCCode(_listindex, _dataRow["maketype"].ToString());
+            GetMakePriceOrdCCode(dataGrid1.GetRowHandleByListIndex(_listindex), _dataRow["maketype"].ToString());
 
             // 소비기한 사용시처리
             if (GVar.ConfigDB.AddonExpriation)
