@@ -253,12 +253,13 @@ namespace Tests.J3MainTests
 		[InlineData(41, "pt", 41, 1, "1:0/500/-100,2:0/0/100,3:0/0/0", "1:0/500/0,2:0/0/0,3:0/0/0")]   // 미수금 -> 포인트
 		[InlineData(43, "recvbl", 44, 1, "1:0/500/0,2:0/0/0,3:0/0/0", "1:0/400/0,2:0/100/0,3:0/0/0")]  // another customer
 		[InlineData(45, "recvbl", 45, 3, "1:0/500/0,2:0/100/0,3:0/-100/0", "1:0/500/0,2:0/0/0,3:0/0/0")] // another sending office
-		public void EditingAMovesTypeCustomerOrSendingOfficeMovesItOver(int ccode, string type, int newCcode, int newSender, string first, string second)
+		[InlineData(47, "recvbl", 48, 1, "1:0/500/0,2:0/0/0,3:0/0/0", "1:0/350/0,2:0/150/0,3:0/0/0", 150.0)] // another customer and amount in one save
+		public void EditingAMovesTypeCustomerOrSendingOfficeMovesItOver(int ccode, string type, int newCcode, int newSender, string first, string second, double amount = 100)
 		{
 			OfficeXCustomerMoveBalanceTable table = new OfficeXCustomerMoveBalanceTable(GVar.Db);
 			DataRow row = NewMove(table, ccode);
 
-			row["arrear"] = 0; row["recvbl"] = 0; row["pt"] = 0; row[type] = 100;
+			row["arrear"] = 0; row["recvbl"] = 0; row["pt"] = 0; row[type] = amount;
 			row["ccode"] = newCcode; row["ocode_o"] = newSender;
 			Assert.True(table.UpdateRow(row));
 

@@ -1,7 +1,7 @@
 // Jobs of the slice P and S screens and the BaseClasses/ExpiryDate folders that run without a window: the
 // batch tax invoice issue and cancel (SaleTaxManageUC's CallaVel ModTaxMutilThread), a buy line's expiry lot
-// and the sales taken from it (ExpriationStockTable), the POS payment's shift key and prior balance
-// (RecvPayTable, SaleMstTable), the KIS card terminal frames, and production serials (ModSerial).
+// and the sales taken from it, a stock move's expiry lines (ExpriationStockTable), the POS payment's shift key
+// and prior balance (RecvPayTable, SaleMstTable), the KIS card terminal frames, and production serials (ModSerial).
 using System;
 using System.Collections.Concurrent;
 using System.Data;
@@ -207,6 +207,29 @@ namespace Tests.J3MainTests
 
 			Assert.True(ExpriationStockTable.DBInsertMain(GVar.Db, 1, det.Rows.Add(7203, 1, 603, 3, 10, "")));
 			Assert.Equal("0", Text("SELECT COUNT(*) FROM expriation_stock WHERE pcode = 603"));
+		}
+
+		[Fact]
+		public void DeletingOneExpiryLineOfAStockMoveTakesBackOnlyThatLinesLot()
+		{
+			TestDb.Exec("CREATE TABLE IF NOT EXISTS stock_move_expriation (midx INT NOT NULL, pcode INT NOT NULL, expriation_seq INT NOT NULL, expriation_date DATE NULL, qty DOUBLE NOT NULL DEFAULT 0, expriation_midx INT NULL, data_created DATETIME NULL, PRIMARY KEY (midx, expriation_seq))");
+			TestDb.Exec("INSERT INTO expriation_stock (midx, ocode, pcode, scode, expriation_date, f_qty, c_qty, in_type) VALUES (7221, 1, 604, 3, '2031-05-01', 5, 5, 1), (7222, 1, 604, 3, '2031-06-01', 5, 5, 1)");
+			DataTable head = new DataTable();
+			foreach (string c in new[] { "nidx", "dealdate", "pcode", "ocode_i", "scode_i" })
+				head.Columns.Add(c);
+			DataRow move = head.Rows.Add(7220, "2031-04-01", 604, 2, 4);
+
+			// move 3 from the first lot and 4 from the second, as expriationoutwindow does (.xaml.cs:1292-1297)
+			foreach (string lot in new[] { "7221", "7222" })
+			{
+				double qty = lot == "7221" ? 3 : 4;
+				Assert.True(ExpriationStockTable.DBUpdateJego(GVar.Db, lot, qty));
+				Assert.True(ExpriationStockTable.InsertMoveProduct(GVar.Db, move, GVar.Db.GetDataRow("SELECT * FROM expriation_stock WHERE midx = " + lot), qty));
+			}
+
+			Assert.True(ExpriationStockTable.DeleteMoveExpriation(GVar.Db, "7220", "1"));   // 이동내역: its first line deleted (.xaml.cs:724)
+
+			Assert.Equal("5 1 2031-06-01 4", Text("SELECT CONCAT_WS(' ', (SELECT c_qty FROM expriation_stock WHERE midx = 7221), COUNT(*), MAX(expriation_date), SUM(c_qty)) FROM expriation_stock WHERE in_type = 2 AND link_key_mast = '7220'"));
 		}
 
 		[Fact]
