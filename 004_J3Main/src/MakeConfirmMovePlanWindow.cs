@@ -418,10 +418,9 @@ namespace J3Main
             }
             s = s + " GROUP BY a.midx) AS c1 ON a.midx = c1.midx)";
             s = s + " INNER JOIN employees AS e ON a.charge_code = e.code)";
-            // Joins the employee who confirmed the plan (confirm_code), but the column is aliased
-            // make_charge_name; an INNER JOIN here hides confirmed rows whose confirm_code has no
-            // employee row.
-            s = s + " INNER JOIN employees AS e1 ON a.confirm_code = e1.code)";
+            // Joins the production-charge employee (make_charge_code) for make_charge_name; a LEFT
+            // JOIN keeps confirmed rows whose make_charge_code has no employee row.
+            s = s + " LEFT JOIN employees AS e1 ON a.make_charge_code = e1.code)";
             s = s + " LEFT JOIN customers AS c ON a.ccode = c.code)";
             s = s + " WHERE 1 = 1";
             s = s + " AND a.input_mode = 0";
