@@ -400,10 +400,9 @@ namespace J3Main
             }
             else if (cmbDailyMakeSumType.SelectedIndex == 2)
             {
-                // The month range starts at 00:00 on the last day of the previous month, so that
-                // day's output is included as well. For example, in March it runs from Feb 28
-                // 00:00:00 to Mar 31 23:59:59.
-                sWhere += " AND a.end_dtm BETWEEN CONCAT(LAST_DAY(NOW() - interval 1 month), ' 00:00:00') AND CONCAT(LAST_DAY(NOW()), ' 23:59:59')";
+                // The month range starts at 00:00 on the first day of the current month. For
+                // example, in March it runs from Mar 1 00:00:00 to Mar 31 23:59:59.
+                sWhere += " AND a.end_dtm BETWEEN CONCAT(DATE_FORMAT(NOW(), '%Y-%m-01'), ' 00:00:00') AND CONCAT(LAST_DAY(NOW()), ' 23:59:59')";
                 lblDailyMakeSumTitle.Content = "기계별 월간 생산현황";
             }
             else if (cmbDailyMakeSumType.SelectedIndex == 3)
@@ -643,7 +642,7 @@ namespace J3Main
             }
             else if (m_iRdoBtn_Cutting == 3)
             {
-                sWhere += " AND a.end_dtm BETWEEN CONCAT(LAST_DAY(NOW() - interval 1 month), ' 00:00:00') AND CONCAT(LAST_DAY(NOW()), ' 23:59:59')";
+                sWhere += " AND a.end_dtm BETWEEN CONCAT(DATE_FORMAT(NOW(), '%Y-%m-01'), ' 00:00:00') AND CONCAT(LAST_DAY(NOW()), ' 23:59:59')";
             }
             else if (m_iRdoBtn_Cutting == 4)
             {
@@ -951,7 +950,7 @@ namespace J3Main
             }
             else if (m_iRdoBtn_Faulty == 3)
             {
-                sWhere += " AND a.start_dtm BETWEEN CONCAT(LAST_DAY(NOW() - interval 1 month), ' 00:00:00') AND CONCAT(LAST_DAY(NOW()), ' 23:59:59')";
+                sWhere += " AND a.start_dtm BETWEEN CONCAT(DATE_FORMAT(NOW(), '%Y-%m-01'), ' 00:00:00') AND CONCAT(LAST_DAY(NOW()), ' 23:59:59')";
             }
             else if (m_iRdoBtn_Faulty == 4)
             {
@@ -1294,7 +1293,7 @@ namespace J3Main
             }
             else if (m_iRdoBtn_Pack == 3)
             {
-                sWhere += " AND a.packdate BETWEEN LAST_DAY(NOW() - interval 1 month) AND LAST_DAY(NOW())";
+                sWhere += " AND a.packdate BETWEEN DATE_FORMAT(NOW(), '%Y-%m-01') AND LAST_DAY(NOW())";
             }
             else if (m_iRdoBtn_Pack == 4)
             {
@@ -1532,7 +1531,7 @@ namespace J3Main
             }
             else if (m_iRdoBtn_BoxPack == 3)
             {
-                sWhere += " AND a.boxpackdate BETWEEN LAST_DAY(NOW() - interval 1 month) AND LAST_DAY(NOW())";
+                sWhere += " AND a.boxpackdate BETWEEN DATE_FORMAT(NOW(), '%Y-%m-01') AND LAST_DAY(NOW())";
             }
             else if (m_iRdoBtn_BoxPack == 4)
             {
@@ -2200,7 +2199,7 @@ namespace J3Main
                 }
                 else if (m_iRdoBtn_Faulty == 3)
                 {
-                    sWhere += " AND a.start_dtm BETWEEN CONCAT(LAST_DAY(NOW() - interval 1 month), ' 00:00:00') AND CONCAT(LAST_DAY(NOW()), ' 23:59:59')";
+                    sWhere += " AND a.start_dtm BETWEEN CONCAT(DATE_FORMAT(NOW(), '%Y-%m-01'), ' 00:00:00') AND CONCAT(LAST_DAY(NOW()), ' 23:59:59')";
                 }
                 else if (m_iRdoBtn_Faulty == 4)
                 {
