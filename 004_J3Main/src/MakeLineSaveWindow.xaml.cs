@@ -139,7 +139,7 @@ namespace J3Main
             // After a successful save DialogResult is true and the unsaved-changes prompt is
             // skipped; any other close copies the controls into the row first so RowState reflects
             // edits.
-            if (this.DialogResult != true)
+            if (this.DialogResult != true && this.m_dtTable != null && this.m_dtTable.Rows.Count > 0)
             {
                 //UI상의 컨트롤 변경사항을 DataTable로 AssignData
                 if (this.AssignData() == true)
@@ -202,6 +202,7 @@ namespace J3Main
             // is still run to get the column layout; GetNewRow then adds the row.
             this.m_dtTable = GVar.Db.GetDataTable(sql, true, false);
             if (this.m_dtTable == null) return false;
+            if (this.m_saveMode == SaveMode.EDIT && this.m_dtTable.Rows.Count == 0) return false;
 
             return true;
         }
