@@ -115,6 +115,7 @@ namespace J3Main
             // AssignData runs first so the row state reflects what is on screen; a window closed
             // through a successful save has DialogResult true and skips the prompt.
             if (DialogResult != true
+                && m_dtTable != null && m_dtTable.Rows.Count > 0
                 && AssignData()
                 && m_dtTable.Rows[0].RowState == DataRowState.Modified
                 && MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011, false) == MessageBoxResult.No)
@@ -409,9 +410,9 @@ namespace J3Main
 
             string fileName = dialog.FileName;
 
-            // The comparison is case-sensitive, so "x.DXF" goes on as an ordinary image; a file
-            // with no extension makes Substring(1) throw.
-            if (Path.GetExtension(fileName).Substring(1) == "dxf")
+            // The comparison ignores case, so "x.DXF" is converted too; a file with no extension
+            // goes on as an ordinary image.
+            if (string.Equals(Path.GetExtension(fileName), ".dxf", StringComparison.OrdinalIgnoreCase))
             {
                 string errMessage = string.Empty;
                 string jpgPath = ModDxfToJpg.DxfIntoJpg(fileName, out errMessage);
