@@ -496,12 +496,12 @@ namespace J3Main
             sbQuery.Append(" e3.name AS assem_name, e4.name AS heat_name");
 
             sbQuery.AppendFormat(" FROM {0} AS s", MAKE_TABLE_NAME);
-            // The inner joins return no row unless all four employee codes resolve. In that case
-            // the line is treated as having no inspection record, and a new one is prepared.
-            sbQuery.Append(" INNER JOIN employees AS e1 ON s.cut_code = e1.code");
-            sbQuery.Append(" INNER JOIN employees AS e2 ON s.bend_code = e2.code");
-            sbQuery.Append(" INNER JOIN employees AS e3 ON s.assem_code = e3.code");
-            sbQuery.Append(" INNER JOIN employees AS e4 ON s.heat_code = e4.code");
+            // The left joins keep the record even when an employee code does not resolve. With no
+            // record at all, the line is treated as having no inspection record, and a new one is prepared.
+            sbQuery.Append(" LEFT JOIN employees AS e1 ON s.cut_code = e1.code");
+            sbQuery.Append(" LEFT JOIN employees AS e2 ON s.bend_code = e2.code");
+            sbQuery.Append(" LEFT JOIN employees AS e3 ON s.assem_code = e3.code");
+            sbQuery.Append(" LEFT JOIN employees AS e4 ON s.heat_code = e4.code");
             sbQuery.AppendFormat(" WHERE s.midx = {0} AND s.seq = {1}", _nRow["midx"].ToString(), _nRow["seq"].ToString());
             strQuery = sbQuery.ToString();
 
@@ -2551,7 +2551,7 @@ namespace J3Main
             // Setting a dummy value and then clearing it forces a real value change even when the
             // cell is already empty. The editor is then closed and reopened, so validation runs
             // and the find window opens with an empty search.
-            if (dataGrid3.View.ActiveEditor.EditValue.ToString() == string.Empty)
+            if (Convert.ToString(dataGrid3.View.ActiveEditor.EditValue) == string.Empty)
             {
                 dataGrid3.View.ActiveEditor.EditValue = 1;
             }
@@ -3214,8 +3214,8 @@ namespace J3Main
             sbQuery.Append(" INNER JOIN product_m AS p ON a.pcode = p.code)");
             sbQuery.Append(" INNER JOIN storehouses AS s ON a.scode = s.code)");
             sbQuery.Append(" INNER JOIN offices AS o ON a.ocode = o.code)");
-            sbQuery.AppendFormat(" WHERE a.midx = {0}", (int)GMod.ConvertToInt(m_dtRowDet["midx"].ToString()));
-            sbQuery.AppendFormat(" AND a.seq = {0}", (int)GMod.ConvertToInt(m_dtRowDet["seq"].ToString()));
+            sbQuery.AppendFormat(" WHERE a.midx = {0}", (int)GMod.ConvertToInt(_nRow["midx"].ToString()));
+            sbQuery.AppendFormat(" AND a.seq = {0}", (int)GMod.ConvertToInt(_nRow["seq"].ToString()));
             sbQuery.Append(" ORDER BY a.wseq");
 
             strQuery = sbQuery.ToString();
