@@ -496,9 +496,8 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Loads the inspection row for one order line, keyed by midx and seq. The inner joins to
-        /// employees mean a row whose worker codes match no employee comes back empty, and is then
-        /// treated as new.
+        /// Loads the inspection row for one order line, keyed by midx and seq. The left joins to
+        /// employees keep a row whose worker codes match no employee, with empty worker names.
         /// </summary>
         private bool LoadMaster(DataRow _nRow)
         {
@@ -509,9 +508,9 @@ namespace J3Main
 
             sb.AppendFormat(" FROM {0} AS s", MAKE_TABLE_NAME);
 
-            sb.Append(" INNER JOIN employees AS e1 ON s.cut_code = e1.code");
-            sb.Append(" INNER JOIN employees AS e2 ON s.bend_code = e2.code");
-            sb.Append(" INNER JOIN employees AS e3 ON s.assem_code = e3.code");
+            sb.Append(" LEFT JOIN employees AS e1 ON s.cut_code = e1.code");
+            sb.Append(" LEFT JOIN employees AS e2 ON s.bend_code = e2.code");
+            sb.Append(" LEFT JOIN employees AS e3 ON s.assem_code = e3.code");
 
             sb.AppendFormat(" WHERE s.midx = {0} AND s.seq = {1}"
                 , _nRow["midx"].ToString()
@@ -1681,6 +1680,11 @@ namespace J3Main
             if (rdoassem_welding_j1.IsChecked == true) TableBase.ChangedAssign(m_dtRowMst, "assem_welding_j", 1);
             else TableBase.ChangedAssign(m_dtRowMst, "assem_welding_j", 0);
 
+            if (rdoassem_mineral1.IsChecked == true) TableBase.ChangedAssign(m_dtRowMst, "assem_mineral", 1);
+            else TableBase.ChangedAssign(m_dtRowMst, "assem_mineral", 0);
+            if (rdoassem_mineral_j1.IsChecked == true) TableBase.ChangedAssign(m_dtRowMst, "assem_mineral_j", 1);
+            else TableBase.ChangedAssign(m_dtRowMst, "assem_mineral_j", 0);
+
             TableBase.ChangedAssign(m_dtRowMst, "assem_size_w", txtassem_size_w.Text);
             TableBase.ChangedAssign(m_dtRowMst, "assem_size_a", txtassem_size_a.Text);
             TableBase.ChangedAssign(m_dtRowMst, "assem_size_l", txtassem_size_l.Text);
@@ -2303,9 +2307,9 @@ namespace J3Main
 
             DataRow nRow = m_dtTableRaw.Rows[_listindex];
             double dCurrentQty_2 = (double)nRow["qty"];
-            // A positive KeyField2 means the row already exists in the database. Its quantity is
+            // A positive KeyField3 means the row already exists in the database. Its quantity is
             // kept, and only the product fields are replaced.
-            bool bExistRawData = (int)nRow[m_dbRaw.KeyField2] > 0;
+            bool bExistRawData = (int)nRow[m_dbRaw.KeyField3] > 0;
 
             int iOcode = (int)m_dtRowMast["ocode"];
             int iCcode = fbCustomer.GetCodeToInt();
