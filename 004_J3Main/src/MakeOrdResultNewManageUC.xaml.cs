@@ -868,12 +868,12 @@ namespace J3Main {
                     // typed row is saved.
                     if (m_prodFindedTable == null || loopCount >= m_prodFindedTable.Rows.Count) { break; }
                     listIndex++;
-                    // This assumes the row at listIndex is the blank row added above. The handle
-                    // passed on is used as a list index by InputProduct.
+                    // This assumes the row at listIndex is the blank row added above. The list
+                    // index is passed on to InputProduct.
                     insertRow = m_MakeOrdList_D_Table.Rows[listIndex];
 
                     int nextfocusHandle = ((GridControl)dataGrid_Pd).GetRowHandleByListIndex(listIndex);
-                    if (!InputProduct(nextfocusHandle, m_prodFindedTable.Rows[loopCount], false)) { break; }
+                    if (!InputProduct(listIndex, m_prodFindedTable.Rows[loopCount], false)) { break; }
                     if (dialog != null) {
                         dialog.Increase();
                     }
@@ -974,7 +974,7 @@ namespace J3Main {
                 + " IFNULL(i.qty, 0) AS jego_qty,"
                 + " (d.qty - d.makeqty) *w.unitqty AS soyo_qty,"
                 + " case when ((d.qty - d.makeqty) * w.unitqty) -IFNULL(i.qty, 0) > 0 then ((d.qty - d.makeqty) * w.unitqty) -IFNULL(i.qty, 0) end AS need_qty,"
-                + " CASE WHEN w.scode<> d.scode THEN((d.qty -d.makeqty) *w.unitqty) -IFNULL(i.qty, 0) ELSE 0 END AS new_qty,"
+                + " CASE WHEN w.scode<> d.scode AND ((d.qty -d.makeqty) *w.unitqty) -IFNULL(i.qty, 0) > 0 THEN((d.qty -d.makeqty) *w.unitqty) -IFNULL(i.qty, 0) ELSE 0 END AS new_qty,"
                 + " p.packqty, p.bowlpackqty,"
                 + " p.pce_bcode1, p.box_bcode1"
                 + " FROM makeord_m AS m"
@@ -1239,7 +1239,7 @@ namespace J3Main {
         /// <returns>삭제 행 갯수</returns>
         private int DeleteDetail_Pd(bool _isAllDelete) {
             // One row or fewer means the table holds only the blank entry row.
-            if (m_MakeOrdList_D_Table.Rows.Count <= 1) {
+            if (m_MakeOrdList_D_Table == null || m_MakeOrdList_D_Table.Rows.Count <= 1) {
                 return 0;
             }
 
@@ -2227,8 +2227,7 @@ namespace J3Main {
         }
         /// <summary>
         /// Inserts BOM items of the order's details that are not yet listed for this seq, with the
-        /// outsourcing vendor from bomlist_link or 0. The join on midx only, with no seq, can pull
-        /// items from every line of the order.
+        /// outsourcing vendor from bomlist_link or 0. Only items of this order line are taken.
         /// </summary>
         private bool InsetComponentOut(DataRow _nRowMst) {
             string strSql = string.Empty;
@@ -2239,11 +2238,12 @@ namespace J3Main {
 
             strSql = "SELECT d.bomtype, d.bomtype_seq, w.pcode, IFNULL(l.ord_ccode, 0) AS ord_ccode, w.qty";
             strSql += " FROM makeord_d AS d";
-            strSql += " INNER JOIN makeord_w AS w ON d.midx = w.midx";
+            strSql += " INNER JOIN makeord_w AS w ON (d.midx = w.midx AND d.seq = w.seq)";
             strSql += " INNER JOIN bomlist AS b ON(d.bomtype = b.bomtype AND d.bomtype_seq = b.seq AND w.pcode = b.pcode)";
             strSql += " LEFT JOIN bomlist_link AS l ON(b.bomtype = l.bomtype AND b.seq = l.seq AND w.pcode = l.pcode)";
             strSql += " WHERE";
             strSql += " d.midx = " + strMidx;
+            strSql += " AND d.seq = " + strSeq;
             dt = GVar.Db.GetDataTable(strSql, true);
             if (dt == null) { return false; }
             if (dt.Rows.Count == 0) { return false; }
@@ -2381,10 +2381,10 @@ namespace J3Main {
             string strWname = string.Empty;
             double iUpdateQty = 0;
 
-            // The process code is filled from qty and never read. The int.Parse of qty throws for
-            // fractional quantities.
-            iMftCode = int.Parse(_nRow["qty"].ToString());
-            iUpdateQty = int.Parse(_nRow["qty"].ToString());
+            // The process code is filled from qty and never read. qty is parsed as a double, so
+            // fractional quantities are kept.
+            iMftCode = (int)double.Parse(_nRow["qty"].ToString());
+            iUpdateQty = double.Parse(_nRow["qty"].ToString());
 
             // 마지막 공정의 가공수량(잔수량) 값 구하기
             strSql = ""; {
@@ -2609,8 +2609,7 @@ namespace J3Main {
         }
 
         /// <summary>
-        /// The count has no seq filter, so a saved step with the same wseq on any line of the order
-        /// blocks editing.
+        /// A saved step with the same wseq on the same order line blocks editing.
         /// </summary>
         private bool Pm_NoChange(DataRow _nRow) {
             bool bResult = false;
@@ -2621,6 +2620,7 @@ namespace J3Main {
             strSql += " FROM makeordlist_m AS a";
             strSql += " WHERE";
             strSql += " a.midx = " + int.Parse(_nRow["midx"].ToString()).ToString();
+            strSql += " AND a.seq = " + int.Parse(_nRow["seq"].ToString()).ToString();
             strSql += " AND a.wseq = " + int.Parse(_nRow["wseq"].ToString()).ToString();
             if (int.Parse(GVar.Db.ExecuteScalar(strSql, false)) > 0) {
                 bResult = true;
@@ -2800,7 +2800,7 @@ namespace J3Main {
         /// <summary>
         /// Saves outsourced items. Added rows are inserted only when the vendor name cell changes,
         /// so a product must be chosen before the vendor. Existing rows update with their original
-        /// pcode as the key. This path has no edit-right check, unlike the component grid.
+        /// pcode as the key. Edits to existing rows need the edit right, as in the component grid.
         /// </summary>
         private void dataview_Out_CellValueChanged(object sender, CellValueChangedEventArgs e) {
             object newValue = e.Value;
@@ -2875,6 +2875,10 @@ namespace J3Main {
                     dialog.Close();
                 }
             } else {
+                if (!GVar.Auth.CheckAuth("MakeOrdResultManageUC_JEONG", AuthorityType.EDIT, false, true)) {
+                    nRow.RejectChanges();
+                    return;
+                }
                 if ((nRow.RowState == DataRowState.Unchanged) && nRow.HasVersion(DataRowVersion.Proposed)) {
                     nRow.EndEdit();
                 }
