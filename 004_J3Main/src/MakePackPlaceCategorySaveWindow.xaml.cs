@@ -89,7 +89,8 @@ namespace J3Main {
             // left Modified asks before closing.
             if( DialogResult != true ) {
                 // 미저장 체크
-                if(AssignData() == true && m_dtTable.Rows[0].RowState ==
+                if(m_dtTable != null && m_dtTable.Rows.Count > 0 &&
+                    AssignData() == true && m_dtTable.Rows[0].RowState ==
                     System.Data.DataRowState.Modified &&
                     MsgBox.ShowYesNo(this,
                     Properties.Resources.MSG_NOT_SAVED_CLOSE,
@@ -352,8 +353,12 @@ namespace J3Main {
                     TableBase.ChangedAssign(dataR, "code", DBNull.Value);
                 }
                 else {
-                    TableBase.ChangedAssign(dataR, "code",
-                        Int32.Parse(txtCode.Text));
+                    int codeValue;
+                    if (!Int32.TryParse(txtCode.Text, out codeValue)) {
+                        txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(dataR, "code", codeValue);
                 }
             }
 
