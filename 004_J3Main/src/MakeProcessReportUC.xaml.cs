@@ -565,8 +565,8 @@ namespace J3Main
                         insRow["badqty_" + j.ToString()] = dr["badqty"];
                         insRow["workqty_" + j.ToString()] = workqty;
                         insRow["recyleqty_" + j.ToString()] = dr["recyleqty"];
-                        insRow["prodqty_" + j.ToString()] = workqty - GMod.ConvertToDouble(dr["badqty"].ToString());
-                        workqty = workqty - GMod.ConvertToDouble(dr["badqty"].ToString());
+                        insRow["prodqty_" + j.ToString()] = workqty - GMod.ConvertToDouble(dr["badqty"].ToString()) + GMod.ConvertToDouble(dr["recyleqty"].ToString());
+                        workqty = workqty - GMod.ConvertToDouble(dr["badqty"].ToString()) + GMod.ConvertToDouble(dr["recyleqty"].ToString());
                     }
 
                     sbuf = stemp1;
@@ -582,8 +582,8 @@ namespace J3Main
                         insRow["badqty_" + j.ToString()] = dr["badqty"];
                         insRow["workqty_" + j.ToString()] = workqty;
                         insRow["recyleqty_" + j.ToString()] = dr["recyleqty"];
-                        insRow["prodqty_" + j.ToString()] = workqty - GMod.ConvertToDouble(dr["badqty"].ToString());
-                        workqty = workqty - GMod.ConvertToDouble(dr["badqty"].ToString());
+                        insRow["prodqty_" + j.ToString()] = workqty - GMod.ConvertToDouble(dr["badqty"].ToString()) + GMod.ConvertToDouble(dr["recyleqty"].ToString());
+                        workqty = workqty - GMod.ConvertToDouble(dr["badqty"].ToString()) + GMod.ConvertToDouble(dr["recyleqty"].ToString());
                     }                    
                 }
             }
