@@ -300,6 +300,10 @@ namespace J3Main
             {
                 sSql = sSql + " AND d.scode = " + ToSqlNumber(cmbStoreHouses_in.SelectedValue);
             }
+            if (cmbProductCategory.SelectedIndex > 0)
+            {
+                sSql = sSql + " AND pc.code2 LIKE CONCAT(@code2_sub, '%')";
+            }
             // Both ends of the BETWEEN are inclusive, and the dates are formatted as yyyy-MM-dd
             // text.
             sSql = sSql + string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", this.dtpDate.Text1, this.dtpDate.Text2);
@@ -416,6 +420,10 @@ namespace J3Main
             sSql = sSql + string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", this.dtpDate.Text1, this.dtpDate.Text2);
 
             sSql = sSql + " AND m.makemode = 1";
+            if (cmbProductCategory.SelectedIndex > 0)
+            {
+                sSql = sSql + " AND pc.code2 LIKE CONCAT(@code2_sub, '%')";
+            }
             // Here the shortage test sits in WHERE, so each request line is checked on its own
             // rather than as a summed group.
             sSql = sSql + " AND(d.qty - d.makeqty) > IFNULL(i.qty, 0)";
@@ -433,7 +441,8 @@ namespace J3Main
             // the new table.
             if (m_dtTable != null) m_dtTable.Dispose();
             
-            m_dtTable = GVar.Db.GetDataTable(sSql);
+            m_dtTable = GVar.Db.GetDataTable(sSql, new System.Data.Common.DbParameter[] {
+                GVar.Db.CreateDbParameter("@code2_sub", Convert.ToString(cmbProductCategory.SelectedValue)) });
             this.dataGrid1.ItemsSource = m_dtTable;
 
             if (this.m_dtTable.Rows.Count == 0)
@@ -666,8 +675,8 @@ namespace J3Main
                 {
                     DataRow nRow = ((DataRowView)this.dataGrid1.SelectedItems[i]).Row;
 
-                    // Rows with a zero transfer quantity are not counted as targets, but MakeOut
-                    // still sends them to MakeOutDet.
+                    // Rows with a zero transfer quantity are not counted as targets, and MakeOut
+                    // skips them.
                     if (GMod.ConvertToDouble(nRow["new_qty"].ToString()) != 0)
                         m_MakeOutCnt++;
                 }
@@ -690,8 +699,8 @@ namespace J3Main
             SetMakeEmptyTable();
 
             ProgressDialog pd = new ProgressDialog();
-            // The progress maximum is the count of non-zero rows, while Increase is called once
-            // for every selected row.
+            // The progress maximum is the count of non-zero rows, and Increase is called once
+            // for each of them.
             pd.Show(this.Owner, Properties.Resources.Str08314, m_MakeOutCnt);
 
             if (this.dataGrid1.SelectedItems.Count > 0)
@@ -699,6 +708,9 @@ namespace J3Main
                 for (int i = 0; i < this.dataGrid1.SelectedItems.Count; i++)
                 {
                     nRow = ((DataRowView)this.dataGrid1.SelectedItems[i]).Row;
+
+                    if (GMod.ConvertToDouble(nRow["new_qty"].ToString()) == 0)
+                        continue;
 
                     // 출고내역 SAVE함수
                     if (MakeOutDet(nRow) == true)
