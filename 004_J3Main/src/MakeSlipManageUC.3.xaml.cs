@@ -252,7 +252,7 @@ namespace J3Main
             if (dr["midx"] != null && dr["midx"].ToString() != "0" && dr["midx"].ToString() != String.Empty)
             {
                 if (e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname" ||
-                    e.Column.FieldName == "box_qty" || e.Column.FieldName == "bowl_qty" ||
+                    e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_bowl" ||
                     e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty")
                 {
                     if (e.Value.ToString() != String.Empty)
