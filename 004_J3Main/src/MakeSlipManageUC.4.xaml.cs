@@ -144,8 +144,8 @@ namespace J3Main
                     m_prodFindedTable.Rows[0]["qty"] = dblMakeQty;
 
                     string qscript= string.Empty;
-                    // This takes the distinct code1 of every product that is a child of a child of
-                    // the picked product in bomlist, so it reaches two levels down.
+                    // This takes the distinct code1 of every direct child of the picked product in
+                    // bomlist that has a BOM of its own, i.e. the half-products that are made too.
                     qscript = " SELECT p.code1";
                     qscript += " FROM bomlist AS a";
                     qscript += " INNER JOIN bomlist AS b ON a.pscode=b.pcode";
@@ -170,13 +170,15 @@ namespace J3Main
                         // Each sub-component is looked up by its code1 with IsFindOneProd set, and
                         // the first row of the result is used.
                         System.Data.DataTable m_dtSearch_product = TableBase.ShowMuitiFindWindow(new ProductTable.DataFind(), _params, System.Windows.Window.GetWindow(this));
+                        if (m_dtSearch_product == null || m_dtSearch_product.Rows.Count == 0)
+                        { continue; }
 
                         // The per-unit BOM quantity is looked up by the row's bomtype, the parent
                         // pcode and the child pcode. Without a match the child simply gets the
                         // make quantity.
                         System.Data.DataRow[] drRows = this.m_dtTableBom.Select(string.Format("bomtype={0} and pcode={1} and pscode={2}"
                         , dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, dataGrid1.Columns["bomtype"])
-                        , m_prodFindedTable.Rows[0]["pcode"], m_dtSearch_product.Rows[0]["pcode"]));
+                        , m_prodFindedTable.Rows[0]["code"], m_dtSearch_product.Rows[0]["code"]));
 
                         if (drRows.Length > 0)
                         {
