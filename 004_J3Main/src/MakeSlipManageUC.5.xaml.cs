@@ -546,9 +546,9 @@ namespace J3Main
                         tempDetRow = detRow2;
                         int nRowHandle = dataGrid2.GetRowHandleByListIndex(listIndex);
 
-                        // Here a row handle is passed where InputProduct_Det expects a list index.
-                        // The two values are equal only while the grid is unsorted and unfiltered.
-                        InputProduct_Det(nRowHandle, m_prodFindedTable.Rows[findIndex],false); 
+                        // InputProduct_Det takes the list index of the row, not its row handle.
+                        // The two values differ while the grid is sorted or filtered.
+                        InputProduct_Det(listIndex, m_prodFindedTable.Rows[findIndex],false); 
                         // 다음 신규 detRow 에 대한 명칭, 단가, 규격, 단위 처리 끝
                     }
                     // 다건선택 처리 끝
