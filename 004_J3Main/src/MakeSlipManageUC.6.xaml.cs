@@ -287,6 +287,9 @@ namespace J3Main
             sSQL += " INNER JOIN product_d AS d ON b.pscode = d.pcode";
             sSQL += " WHERE a.pcode =" + sPcode;
             sSQL += " AND d.ocode =" + int.Parse(m_dtRowMst["ocode"].ToString());
+            sSQL += " AND a.bomtype = " + iBomType.ToString() + " AND a.seq = " + iBomTypeSeq.ToString();
+            sSQL += " AND b.bomtype = (SELECT MIN(x.bomtype) FROM bomlist AS x WHERE x.pcode = b.pcode)";
+            sSQL += " AND b.seq = (SELECT MIN(y.seq) FROM bomlist AS y WHERE y.pcode = b.pcode AND y.bomtype = b.bomtype)";
             sSQL += " GROUP BY a.pcode, b.pcode";
 			sSQL += " ) AS z ON a.pscode = z.pcode";
             sSQL += " INNER JOIN product_type AS t ON p.prod_type = t.code ";
@@ -329,7 +332,11 @@ namespace J3Main
             // Drops the trailing comma of the last value tuple. dtRet has at least one row here,
             // so strQuery[0] is never empty at this point.
             strSQL.Length = strSQL.Length - 1;
-            GVar.Db.ExecuteNonQuerySilent(strSQL.ToString());
+            if (GVar.Db.ExecuteNonQuerySilent(strSQL.ToString()) <= 0)
+            {
+                if (w1 != null) w1.Close();
+                return;
+            }
 
             // Stock rows that already exist are updated with a single CASE expression, one WHEN
             // branch per component, and all other rows keep their qty.
@@ -586,7 +593,11 @@ namespace J3Main
 			
 			if (_Mast_Midx == -1) { return false; }
 			int _Dst_Seq = 1;
-			if (!MakeBill_Det_Dst(_Dst_Seq, _Mast_Midx, dRow, oDet, dtRet.Rows[0])) { return false; }
+			if (!MakeBill_Det_Dst(_Dst_Seq, _Mast_Midx, dRow, oDet, dtRet.Rows[0]))
+			{
+				oMst.DeleteRow(_Mast_Midx.ToString(), true);
+				return false;
+			}
 			UpdateMakeBuyKey(_nRow, _Mast_Midx, _Dst_Seq);
 
 			_nRow["buyyn"] = "처리";
