@@ -706,7 +706,7 @@ namespace J3Main
         private void QualityPrint_Sub(int _iPrintCnt, DataTable _dtTable)
         {            
             int iRowLoopC;
-            int iRowCnt = _iPrintCnt;
+            int iRowCnt = Math.Min(_iPrintCnt, _dtTable.Rows.Count);
             // The print date is taken once, so every certificate in one run shows the same date.
             string sPrintDateTime = DateTime.Now.ToString("yyyy 년   MM월   dd일");
             string sQcNumber = string.Empty;
