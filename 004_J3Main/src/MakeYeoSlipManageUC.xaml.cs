@@ -353,7 +353,7 @@ namespace J3Main
             // are used as filters.
             if (fbProduct.Code != string.Empty && int.Parse(fbProduct.Code) > 0)
             {
-                sql += " AND s.pcode = " + fbProduct.Code;
+                sql += " AND m.pcode = " + fbProduct.Code;
             }
             else
             {
@@ -1635,7 +1635,7 @@ namespace J3Main
         private void CellButtonClick2()
         {
             if (dataGrid2.View.ActiveEditor == null) return;
-            if ((dataGrid2.View.ActiveEditor.EditValue).ToString() == string.Empty) dataGrid2.View.ActiveEditor.EditValue = 1;
+            if (dataGrid2.View.ActiveEditor.EditValue == null || dataGrid2.View.ActiveEditor.EditValue.ToString() == string.Empty) dataGrid2.View.ActiveEditor.EditValue = 1;
 
             dataGrid2.View.ActiveEditor.EditValue = string.Empty;
             dataGrid2.View.CloseEditor();
@@ -2421,7 +2421,7 @@ namespace J3Main
             //외주생산 db정보 업데이트
             UpdateMakeBuyKey(_nRow, _prebuymidx, iSaleSeq);
 
-            _nRow["buyyn"] = "처리";
+            if (_nRow.Table.Columns.Contains("buyyn")) _nRow["buyyn"] = "처리";
             _nRow.AcceptChanges();
             return true;
         }
