@@ -96,7 +96,7 @@ namespace J3Main
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (this.DialogResult != true)
+            if (this.DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
             {
                 if (AssignData() && m_dtTable.Rows[0].RowState == DataRowState.Modified)
                 {
