@@ -201,6 +201,14 @@ namespace J3Main
                 return;
             }
 
+            double dQty;
+            if (!double.TryParse(this.txtQty.Text, out dQty))
+            {
+                MessageBox.Show("수량을 입력하여 주십시오.", "확인");
+                this.txtQty.Focus();
+                return;
+            }
+
             if (!this.InsertBuy_Det())
             {
                 return;
@@ -389,6 +397,14 @@ namespace J3Main
             {
                 MessageBox.Show("발주거래처를 입력하여 주십시오.", "확인");
                 this.fbCustomers.Focus();
+                return;
+            }
+
+            double dQty;
+            if (!double.TryParse(this.txtQty.Text, out dQty))
+            {
+                MessageBox.Show("수량을 입력하여 주십시오.", "확인");
+                this.txtQty.Focus();
                 return;
             }
 
