@@ -1021,9 +1021,8 @@ namespace J3Main
             if (this.m_dtTable != null && this.m_dtTable.Rows.Count > 0)
             {
                 int iFocusedRowHandle = this.dataGrid1.View.FocusedRowHandle;
-                // Row handle 0 is skipped, so the first grid row is not rechecked here; negative
-                // handles are group or special rows and have no DataRowView.
-                if (iFocusedRowHandle > 0)
+                // Negative handles are group or special rows and have no DataRowView.
+                if (iFocusedRowHandle >= 0)
                 {
                     DataRowView vRow = this.dataGrid1.GetRow(iFocusedRowHandle) as DataRowView;
                     this.StateChange(vRow.Row);
@@ -1214,6 +1213,7 @@ namespace J3Main
             // 처리할 재고가 없음
             int iFocusedRowHandle = this.dataGrid1.View.FocusedRowHandle;
             DataRowView vRow = this.dataGrid1.GetRow(iFocusedRowHandle) as DataRowView;
+            if (vRow == null) { MessageBox.Show("이동할 창고를 선택하여 주십시오.", "확인"); return false; }
 
             // 재고조정 창고의 수량
             double dQty = double.Parse(vRow.Row["qty"].ToString());
