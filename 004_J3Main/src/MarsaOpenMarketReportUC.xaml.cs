@@ -462,7 +462,7 @@ namespace J3Main
                 }
             }
 
-            if (chkFixdate.IsChecked == true)
+            if (chkFixdate.IsChecked == true && rdo_Sale.IsChecked == true)
             {
                 if (rdo_Sale.IsChecked == true)
                     sWHERE += string.Format(" AND mk.mk_fixdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpFixdate.Text1, dtpFixdate.Text2);
@@ -1041,7 +1041,7 @@ namespace J3Main
             sSql += " a.midx = " + _nRow["midx"].ToString();
             sSql += " AND a.seq = " + _nRow["seq"].ToString();
 
-            if (GVar.Db.ExecuteNonQuery(sSql) < 0)
+            if (GVar.Db.ExecuteNonQuery(sSql) <= 0)
             {
                 return false;
             }
