@@ -409,8 +409,9 @@ namespace J3Main
         {
             // 다음 등록을 위해 초기화
             this.Code = "-1";
-            // The grid lines are not cleared here, so the next new set starts with the previous
-            // set's component lines.
+            // The grid lines are reloaded for the empty code, so the next new set starts with only
+            // the blank input line.
+            Search_Set(this.Code);
             m_dtTable.Rows.Clear();
             m_dbObject.GetNewRow(m_dtTable);
 
@@ -434,11 +435,14 @@ namespace J3Main
             if (m_saveMode == SaveMode.ADDNEW) 
             {
                 // An empty code is stored as DBNull, as with the auto-code option. A value that is
-                // not numeric throws here, because AssignData does not check it.
+                // not numeric is not assigned, and AssignData returns false.
+                int nCode;
                 if (this.txtCode.Text == string.Empty) 
                     TableBase.ChangedAssign(dtRow, "code", DBNull.Value);
+                else if (int.TryParse(this.txtCode.Text, out nCode))
+                    TableBase.ChangedAssign(dtRow, "code", nCode);
                 else
-                    TableBase.ChangedAssign(dtRow, "code", int.Parse(this.txtCode.Text));
+                    return false;
             }
 
             TableBase.ChangedAssign(dtRow, "name", this.txtName.Text);
@@ -613,9 +617,10 @@ namespace J3Main
 
                 do
                 {
-                    // Each pick fills the row at nIdx and then appends a new blank row, so the
-                    // next pick lands on the row just created. If a duplicate is found, the picks
-                    // already placed are kept and the rest are dropped.
+                    // Each pick fills the row at nIdx. A new blank row is appended only when the
+                    // trailing blank row was filled, and the next pick lands on the trailing blank
+                    // row. If a duplicate is found, the picks already placed are kept and the rest
+                    // are dropped.
                     if (!InputProduct(nIdx, this.m_prodFindedTable.Rows[idx], _isActiveEditor, idx))
                     {
                         dataGrid.View.HideEditor();
@@ -623,9 +628,10 @@ namespace J3Main
                             dataGrid.StayCurrentCell(e);
                         return;
                     }
-                    AddEmptyRow_Set();
+                    if (nIdx == m_dtTable_Set.Rows.Count - 1)
+                        AddEmptyRow_Set();
                     idx++;
-                    nIdx++;
+                    nIdx = m_dtTable_Set.Rows.Count - 1;
 
                     if (this.m_prodFindedTable == null)
                         return;
