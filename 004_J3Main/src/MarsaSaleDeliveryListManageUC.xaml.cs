@@ -896,7 +896,7 @@ namespace J3Main
                 query += @" INNER JOIN product_set AS ps ON p.code = ps.parent_pcode";
                 query += @" INNER JOIN product_m AS psp ON ps.child_pcode = psp.code";
                 query += @" INNER JOIN offices AS o ON m.ocode = o.code";
-                query += @" LEFT JOIN product_loadplace AS l ON m.ocode = l.ocode AND d.pcode = l.pcode AND l.scode = 1";
+                query += @" LEFT JOIN product_loadplace AS l ON m.ocode = l.ocode AND psp.code = l.pcode AND l.scode = 1";
                 query += @" WHERE";
                 query += @" m.delprint_bundle = " + int.Parse(nRow["delprint_bundle"].ToString()).ToString();
                 query += @" AND m.midx IN (" + _sKey + @")";
@@ -915,7 +915,7 @@ namespace J3Main
                 
 
                 // A bundle that yields no product lines leaves its slot in tables null, and the
-                // report loop below reads every slot.
+                // report loop below skips that slot.
                 if (dt2 != null && dt2.Rows.Count > 0)
                 {
                     query = @"SELECT";
@@ -970,6 +970,12 @@ namespace J3Main
 
             for (i = 0; i < cntMax; i++)
             {
+                if (tables[i] == null)
+                {
+                    WaitDialog1.Increase();
+                    continue;
+                }
+
                 subReports[i] = new MarsaDeliveryListReport(tables[i], _sKey, sFontSize); // 피킹목록출력(A4지)
                 // Each bundle is rendered as its own report and its pages are appended to one
                 // combined report, so all bundles appear in a single preview.
