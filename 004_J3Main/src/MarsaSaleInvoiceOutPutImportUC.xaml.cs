@@ -1396,6 +1396,15 @@ namespace J3Main
                 }
             }
         }
+        /// <summary>
+        /// IsDate로 읽은 날짜를 지정한 형식의 문자열로 바꿉니다.
+        /// </summary>
+        private string FormatDate(object _obj, string _format)
+        {
+            DateTime dt = default(DateTime);
+            IsDate(_obj, ref dt);
+            return dt.ToString(_format);
+        }
         #endregion
 
         #region 입력값 확인
@@ -1807,10 +1816,10 @@ namespace J3Main
                 dr["mk_deladdr_m"] = strAddrM;
                 dr["mk_deladdr_d"] = strAddrD;
 
-                dr["mk_delmsg"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkDelMsg_0.SelectedIndex]).ToString();
+                dr["mk_delmsg"] = cmbMkDelMsg_0.SelectedIndex > 0 ? dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkDelMsg_0.SelectedIndex]).ToString() : "";
                 dr["mk_invoice"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkInvoice_0.SelectedIndex]).ToString();
                 dr["mk_siteordno"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkSiteOrdNo_0.SelectedIndex]).ToString();
-                dr["mk_sitepcode"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkSitePcode_0.SelectedIndex]).ToString();
+                dr["mk_sitepcode"] = cmbMkSitePcode_0.SelectedIndex > 0 ? dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkSitePcode_0.SelectedIndex]).ToString() : "";
                 dr["mk_realprodnm"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPname_0.SelectedIndex]).ToString();
                 dr["mk_fixdate"] = DBNull.Value;
                 dr["data_creator"] = GVar.LoginUser.UserCode;
@@ -2697,9 +2706,9 @@ namespace J3Main
                 dr["mk_pname"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPname_1.SelectedIndex]).ToString();
                 dr["mk_opname"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkOPname_1.SelectedIndex]).ToString();
 
-                // The order time is reformatted through DateTime.Parse and is never empty here.
+                // The order time is reformatted through IsDate and is never empty here.
                 // The DBNull branch does not apply to this layout.
-                string strOrdtime = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkOrdtime_1.SelectedIndex]).ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                string strOrdtime = FormatDate(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkOrdtime_1.SelectedIndex]).ToString(), "yyyy-MM-dd HH:mm:ss");
                 if (string.IsNullOrEmpty(strOrdtime))
                 {
                     dr["mk_ordtime"] = DBNull.Value;
@@ -2709,8 +2718,8 @@ namespace J3Main
                     dr["mk_ordtime"] = GMod.ConvertToDateTimeString(strOrdtime, "yyyy-MM-dd HH:mm:ss");
                 }
 
-                dr["mk_paytime"] = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPaytime_1.SelectedIndex]).ToString()).ToString("yyyy-MM-dd HH:mm:ss");
-                dr["mk_coltime"] = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkColtime_1.SelectedIndex]).ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                dr["mk_paytime"] = FormatDate(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPaytime_1.SelectedIndex]).ToString(), "yyyy-MM-dd HH:mm:ss");
+                dr["mk_coltime"] = FormatDate(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkColtime_1.SelectedIndex]).ToString(), "yyyy-MM-dd HH:mm:ss");
                 dr["mk_ordno"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkOrdNo_1.SelectedIndex]).ToString();
                 dr["mk_price"] = GMod.ConvertToDouble(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPrice_1.SelectedIndex]));
                 dr["mk_amount"] = GMod.ConvertToDouble(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkAmount_1.SelectedIndex]));
@@ -2897,7 +2906,7 @@ namespace J3Main
                 dlgProgress.Increase();
 
                 DataRow dr = m_dbSaleStay.GetNewRow(m_dtSaleStay);
-                string strDealdate = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPaytime_2.SelectedIndex]).ToString()).ToString("yyyy-MM-dd");
+                string strDealdate = FormatDate(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPaytime_2.SelectedIndex]).ToString(), "yyyy-MM-dd");
 
                 dr["midx"] = DBNull.Value;
                 dr["dealdate"] = strDealdate;
@@ -2906,7 +2915,7 @@ namespace J3Main
                 dr["mk_site"] = "대기송장(나100샵)";
                 dr["mk_pname"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPname_2.SelectedIndex]).ToString();
                 dr["mk_opname"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkOPname_2.SelectedIndex]).ToString();
-                dr["mk_paytime"] = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPaytime_2.SelectedIndex]).ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                dr["mk_paytime"] = FormatDate(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPaytime_2.SelectedIndex]).ToString(), "yyyy-MM-dd HH:mm:ss");
                 dr["mk_ordno"] = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkOrdNo_2.SelectedIndex]).ToString();
                 dr["mk_price"] = GMod.ConvertToDouble(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkPrice_2.SelectedIndex]));
                 dr["mk_total"] = GMod.ConvertToDouble(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkTotal_2.SelectedIndex]));
@@ -2923,7 +2932,16 @@ namespace J3Main
                 string strZip = string.Empty;
                 string strAddrM = string.Empty;
                 string strAddrD = string.Empty;
-                AddrSeparation1(dr["mk_deladdr"].ToString(), out strZip, out strAddrM, out strAddrD);
+                try
+                {
+                    AddrSeparation1(dr["mk_deladdr"].ToString(), out strZip, out strAddrM, out strAddrD);
+                }
+                catch (ArgumentException)
+                {
+                    AddLog(ImportErrorType.DATA, i, cmbMkDelAddr_2);
+                    dlgProgress.Close();
+                    return false;
+                }
                 dr["mk_delzip"] = strZip;
                 dr["mk_deladdr_m"] = strAddrM;
                 dr["mk_deladdr_d"] = strAddrD;
@@ -3077,10 +3095,9 @@ namespace J3Main
                 dlgProgress.Increase();
 
                 DataRow dr = m_dbSaleStay.GetNewRow(m_dtSaleStay);
-                // This layout's order time is read only in the compact yyyyMMddHHmmss form. A
-                // value that passed IsDate through the general parser but is not in that form
-                // throws here.
-                string strDealdate = DateTime.ParseExact(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkOrdtime_3.SelectedIndex]).ToString(), "yyyyMMddHHmmss", null).ToString("yyyy-MM-dd");
+                // This layout's order time is read in any form IsDate accepts, including the
+                // compact yyyyMMddHHmmss form.
+                string strDealdate = FormatDate(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMkOrdtime_3.SelectedIndex]).ToString(), "yyyy-MM-dd");
 
                 dr["midx"] = DBNull.Value;
                 dr["dealdate"] = strDealdate;
