@@ -248,9 +248,9 @@ namespace J3Main
                 for (int i = 0; i < _saleStayRows.Length; i++)
                 {
                     DataRow drSaleStay = _saleStayRows[i];
-                    // Product and option names are pasted into the filter text, so an apostrophe
-                    // in either one breaks the Select expression.
-                    if (dtMappingProd.Select(string.Format("prodname = '{0}' AND opname = '{1}'", drSaleStay["mk_pname"], drSaleStay["mk_opname"])).Length == 0)
+                    // Product and option names are pasted into the filter text with apostrophes
+                    // doubled, so the Select expression stays valid.
+                    if (dtMappingProd.Select(string.Format("prodname = '{0}' AND opname = '{1}'", drSaleStay["mk_pname"].ToString().Replace("'", "''"), drSaleStay["mk_opname"].ToString().Replace("'", "''"))).Length == 0)
                     {
                         continue;
                     }
@@ -269,7 +269,7 @@ namespace J3Main
                 for (int i = 0; i < _saleStayRows.Length; i++)
                 {
                     DataRow drSaleStay = _saleStayRows[i];
-                    if (dtMappingProd.Select(string.Format("prodname = '{0}' AND opname = '{1}'", drSaleStay["mk_pname"], drSaleStay["mk_opname"])).Length == 0)
+                    if (dtMappingProd.Select(string.Format("prodname = '{0}' AND opname = '{1}'", drSaleStay["mk_pname"].ToString().Replace("'", "''"), drSaleStay["mk_opname"].ToString().Replace("'", "''"))).Length == 0)
                     {
                         continue;
                     }
