@@ -1099,10 +1099,10 @@ namespace J3Main
                 }
                 
                 // 결제시간 loop
-                var strReceivedate = (dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbReceivedate.SelectedIndex])).ToString();
+                var strReceivedate = GetOptionalExcelCellText(i, cmbReceivedate);
                 var dtReceivedate = new DateTime();
 
-                if(!IsDate(strReceivedate, ref dtReceivedate))
+                if(cmbReceivedate.SelectedIndex > 0 && !IsDate(strReceivedate, ref dtReceivedate))
                 {
                     success = false;
                     AddLog(ImportErrorType.DATA, i, cmbReceivedate);
@@ -1110,10 +1110,10 @@ namespace J3Main
                 }
 
                 // 배송일자 loop
-                var strMk_coltime = (dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_coltime.SelectedIndex])).ToString();
+                var strMk_coltime = GetOptionalExcelCellText(i, cmbMk_coltime);
                 var dtMk_coltime = new DateTime();
 
-                if(!IsDate(strMk_coltime, ref dtMk_coltime))
+                if(cmbMk_coltime.SelectedIndex > 0 && !IsDate(strMk_coltime, ref dtMk_coltime))
                 {
                     success = false;
                     AddLog(ImportErrorType.DATA, i, cmbMk_coltime);
@@ -1340,7 +1340,7 @@ namespace J3Main
                 var fsb = sb.ToString();
                 var dtCust = GVar.Db.GetDataTable(fsb);
                 
-                if (dtCust == null) 
+                if (dtCust == null || dtCust.Rows.Count == 0) 
                 {
                     progress.Close();
                     return false;
@@ -2077,6 +2077,7 @@ namespace J3Main
                                         // A failed check or delete closes the dialog, and the loop
                                         // continues with the next line.
                                         progress.Close();
+                                        continue;
                                     }
 
                                     if(!m_dbDet.DeleteRow(IntRow.ToString(), row2["seq"].ToString(), true)) // mvt on
