@@ -123,7 +123,8 @@ namespace J3Main
                         mk_total = GMod.ConvertToDouble(total);
                 }
                 //배송자
-                mk_delname = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delname_12.SelectedIndex]).ToString();
+                if (cmbMk_delname_12.SelectedIndex > 0)
+                    mk_delname = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delname_12.SelectedIndex]).ToString();
                 // The invoice column is optional and is left empty when its combo box shows the
                 // placeholder.
                 if (cmbMk_invoice_12.SelectedIndex > 0)
@@ -137,7 +138,8 @@ namespace J3Main
                 //수령인핸드폰번호
                 mk_receivhpno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_receivhpno_12.SelectedIndex]).ToString();
                 //배송메세지
-                mk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_12.SelectedIndex]).ToString();
+                if (cmbMk_delmsg_12.SelectedIndex > 0)
+                    mk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_12.SelectedIndex]).ToString();
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
@@ -220,8 +222,7 @@ namespace J3Main
         /// <summary>
         /// Every column named here must point to a real column, not the "[ * ]" placeholder at
         /// index 0. Optional columns such as invoice, delivery name and message are not checked,
-        /// yet IsValidDataType_12 still reads delivery name and message through their selected
-        /// index.
+        /// and IsValidDataType_12 leaves them empty when they show the placeholder.
         /// </summary>
         private bool IsValidMustComboBox_12()
         {
@@ -398,14 +399,18 @@ namespace J3Main
                 //수령인핸드폰번호
                 mk_receivhpno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_receivhpno_13.SelectedIndex]).ToString();                    
                 //우편번호
-                mk_delzip = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delzip_13.SelectedIndex]).ToString().Replace("-", "");
+                if (cmbMk_delzip_13.SelectedIndex > 0)
+                    mk_delzip = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delzip_13.SelectedIndex]).ToString().Replace("-", "");
                 //수령주소
                 mk_deladdr = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_deladdr_13.SelectedIndex]).ToString();
                 //배송메세지
-                mk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_13.SelectedIndex]).ToString();
+                if (cmbMk_delmsg_13.SelectedIndex > 0)
+                    mk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_13.SelectedIndex]).ToString();
 
-                mk_siteordno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_siteordno_13.SelectedIndex]).ToString();
-                mk_buyname = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyname_13.SelectedIndex]).ToString();
+                if (cmbMk_siteordno_13.SelectedIndex > 0)
+                    mk_siteordno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_siteordno_13.SelectedIndex]).ToString();
+                if (cmbMk_buyname_13.SelectedIndex > 0)
+                    mk_buyname = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyname_13.SelectedIndex]).ToString();
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
