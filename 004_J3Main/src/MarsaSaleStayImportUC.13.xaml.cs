@@ -123,7 +123,8 @@ namespace J3Main
                 // Hyphens are stripped so a zip written as "123-45" is stored as "12345".
                 sMk_delzip = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delzip_17.SelectedIndex]).ToString().Replace("-", ""); ;
                 sMk_deladdr = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_deladdr_17.SelectedIndex]).ToString();
-                sMk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_17.SelectedIndex]).ToString();
+                if (cmbMk_delmsg_17.SelectedIndex > 0)
+                    sMk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_17.SelectedIndex]).ToString();
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
@@ -472,9 +473,9 @@ namespace J3Main
                 sDealdate = DateTime.Now.ToString("yyyy-MM-dd");
                 // These three cells are parsed with DateTime.Parse and stored in the fixed
                 // "yyyy-MM-dd HH:mm:ss" form, so every source layout ends up in one text shape.
-                sMk_ordtime = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_ordtime_18.SelectedIndex]).ToString()).ToString("yyyy-MM-dd HH:mm:ss");
-                sMk_paytime = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_paytime_18.SelectedIndex]).ToString()).ToString("yyyy-MM-dd HH:mm:ss");
-                sMk_coltime = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_coltime_18.SelectedIndex]).ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                sMk_ordtime = DateTime.Parse(System.Text.RegularExpressions.Regex.Replace(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_ordtime_18.SelectedIndex]).ToString(), @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6")).ToString("yyyy-MM-dd HH:mm:ss");
+                sMk_paytime = DateTime.Parse(System.Text.RegularExpressions.Regex.Replace(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_paytime_18.SelectedIndex]).ToString(), @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6")).ToString("yyyy-MM-dd HH:mm:ss");
+                sMk_coltime = DateTime.Parse(System.Text.RegularExpressions.Regex.Replace(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_coltime_18.SelectedIndex]).ToString(), @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6")).ToString("yyyy-MM-dd HH:mm:ss");
                 sMk_buyname = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyname_18.SelectedIndex]).ToString();
                 sMk_buyhpno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyhpno_18.SelectedIndex]).ToString();
                 sMk_pname = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_pname_18.SelectedIndex]).ToString();
@@ -502,9 +503,11 @@ namespace J3Main
                 // Hyphens are stripped from the zip, as in the previous layout.
                 sMk_delzip = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delzip_18.SelectedIndex]).ToString().Replace("-", "");
                 sMk_deladdr = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_deladdr_18.SelectedIndex]).ToString();
-                sMk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_18.SelectedIndex]).ToString();
+                if (cmbMk_delmsg_18.SelectedIndex > 0)
+                    sMk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_18.SelectedIndex]).ToString();
                 // The delivery name is read from the sheet in this layout.
-                sMk_delname = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delname_18.SelectedIndex]).ToString();
+                if (cmbMk_delname_18.SelectedIndex > 0)
+                    sMk_delname = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delname_18.SelectedIndex]).ToString();
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
