@@ -85,8 +85,8 @@ namespace J3Main {
 
 		private bool IsValidDataType_19()
 		{
-			// This flag is never set to false in the loop, so once LoadBase succeeds the method
-			// always returns true; per-row problems surface as exceptions, not as a false result.
+			// This flag is set to false only when an order number has no readable date, which
+			// stops the loop; other per-row problems surface as exceptions, not as a false result.
 			bool isValidData = true;
 
 			#region [ Base 기준정보 Load or Create ]
@@ -187,10 +187,13 @@ namespace J3Main {
 				string[] orderDateFormats = new string[] { "yyMMdd", "yyyy-MM-dd", "yyyyMMddHHmmss" };
 				DateTime orderDate;
 				// The first six characters of the order number are parsed as yyMMdd; only that
-				// format can match six characters, so the other two never apply. On failure
-				// orderDate stays DateTime.MinValue and the row is stored as 0001-01-01 without
-				// any error, and an order number shorter than six characters throws.
-				DateTime.TryParseExact(mk_siteordno.Substring(0, 6), orderDateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out orderDate);
+				// format can match six characters, so the other two never apply. An order number
+				// that is shorter than six characters or has no date prefix stops the import.
+				if (mk_siteordno.Length < 6 || !DateTime.TryParseExact(mk_siteordno.Substring(0, 6), orderDateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out orderDate)) {
+					MsgBox.ShowInformation((rowIndex + 1) + "번째 행의 주문번호에서 주문일자를 확인할 수 없습니다.", "");
+					isValidData = false;
+					break;
+				}
 				mk_dealdate = orderDate.ToString("yyyy-MM-dd");
 				mk_ordtime = orderDate.ToString("yyyy-MM-dd HH:mm:ss");
 
