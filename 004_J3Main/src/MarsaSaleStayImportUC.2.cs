@@ -596,7 +596,10 @@ namespace J3Main
                 #endregion
 
                 #region 배송메시지
-                sMk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_4.SelectedIndex]).ToString();
+                if (cmbMk_delmsg_4.SelectedIndex > 0)
+                {
+                    sMk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_4.SelectedIndex]).ToString();
+                }
                 #endregion
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
