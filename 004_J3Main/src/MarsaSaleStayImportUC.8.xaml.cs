@@ -127,14 +127,15 @@ namespace J3Main
                 // are tried with the invariant culture.
                 string[] ordFormats = new string[] { "yyyyMMdd", "yyyy-MM-dd" };
                 DateTime wDtOrd;
-                // The result of TryParseExact is not checked. If the cell matches neither format,
-                // wDtOrd stays DateTime.MinValue, and both dealdate and mk_ordtime are then built
-                // from that value.
-                DateTime.TryParseExact(((dataGridExcel.GetCellValue(n,
-                                                 dataGridExcel.Columns[cmbMk_ordtime_5.SelectedIndex]))).ToString(), ordFormats, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out wDtOrd);
+                // If the cell matches neither format, it is read the same way IsValidDealDate_5
+                // checks it, and both dealdate and mk_ordtime are then built from that value.
+                string r_ordtime = ((dataGridExcel.GetCellValue(n,
+                                                 dataGridExcel.Columns[cmbMk_ordtime_5.SelectedIndex]))).ToString();
+                if (!DateTime.TryParseExact(r_ordtime, ordFormats, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out wDtOrd))
+                    IsDate(Regex.Replace(r_ordtime, @"(\d{4})(\d{2})(\d{2})", "$1-$2-$3"), ref wDtOrd);
 
-                // dealdate keeps only the date part, and mk_ordtime keeps the same date with a
-                // 00:00:00 time, since neither format carries a time.
+                // dealdate keeps only the date part, and mk_ordtime keeps the same date with the
+                // cell's time, or 00:00:00 when the cell carries none.
                 dealdate = wDtOrd.ToString("yyyy-MM-dd");
                 mk_ordtime = wDtOrd.ToString("yyyy-MM-dd HH:mm:ss");
                 mk_ordno = ((dataGridExcel.GetCellValue(n,
@@ -498,10 +499,10 @@ namespace J3Main
                                                  dataGridExcel.Columns[cmbMk_ordtime_detail_6.SelectedIndex]))).ToString();
 
                 DateTime wDtHD;
-                // The time column is joined to dealdate and must be exactly "HH:mm:ss", for
-                // example "09:05:00". Any other form leaves wDtHD at DateTime.MinValue, and that
-                // value is what gets stored.
-                DateTime.TryParseExact(dealdate + " " + mk_ordtime, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out wDtHD);
+                // The time column is joined to dealdate and may be "H:mm:ss" or "H:mm", for
+                // example "09:05:00" or "9:05". Any other form keeps dealdate with a 00:00:00 time.
+                if (!DateTime.TryParseExact(dealdate + " " + mk_ordtime, new string[] { "yyyy-MM-dd H:mm:ss", "yyyy-MM-dd H:mm" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out wDtHD))
+                    wDtHD = DateTime.ParseExact(dealdate, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
                 mk_ordtime = wDtHD.ToString("yyyy-MM-dd HH:mm:ss");
                 mk_delmsg = ((dataGridExcel.GetCellValue(n,
