@@ -225,6 +225,10 @@ namespace J3Main
                 GMod.ExceptionCommon(ex);
                 return;
             }
+            if (m_dtTable == null)
+            {
+                return;
+            }
             // An empty result only shows a brief notice. The empty table is still bound.
             if (m_dtTable.Rows.Count == 0)
             {
