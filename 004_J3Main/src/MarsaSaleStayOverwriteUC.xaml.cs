@@ -375,10 +375,10 @@ namespace J3Main
                 // Row indexes passed in are 0-based and are shown 1-based. ExcelCellSelection
                 // subtracts 1 again to get the grid row handle.
                 log.logExcelRow = (_rowIndex + 1).ToString();
-                log.logExcelColumn = _cmb == null ? string.Empty : _cmb.SelectedIndex.ToString();
-                // The combo index is used directly as the grid column index; this works because
-                // FillComboBoxItems builds the combo items in grid column order.
-                log.logHeaderCaption = _cmb == null ? string.Empty : dataGridExcel.Columns[_cmb.SelectedIndex].HeaderCaption.ToString();
+                log.logExcelColumn = _cmb == null ? string.Empty : (_cmb.SelectedIndex - 1).ToString();
+                // The combo index minus one is used as the grid column index; this works because
+                // FillComboBoxItems puts "*" first and then the items in grid column order.
+                log.logHeaderCaption = _cmb == null ? string.Empty : dataGridExcel.Columns[_cmb.SelectedIndex - 1].HeaderCaption.ToString();
                 log.logComboBoxLabel = _cmb == null ? string.Empty : ((ComboBoxTag)_cmb.Tag).label;
                 listViewLog.Items.Add(log);
                 listViewLog.ScrollIntoView(listViewLog.Items[listViewLog.Items.Count - 1]);
@@ -806,9 +806,9 @@ namespace J3Main
         {
             List<string> arrCol = new List<string>();
             arrCol.Add("*");
-            // Index 0 is filled with "*" instead of the first column's caption. As a result the
-            // first spreadsheet column can never be chosen as a key or as a target.
-            for (int i = 1; i < dataGridExcel.Columns.Count; i++)
+            // Index 0 is the "*" placeholder, and every spreadsheet column follows it, so combo
+            // index i refers to grid column i - 1.
+            for (int i = 0; i < dataGridExcel.Columns.Count; i++)
             {
                 arrCol.Add(dataGridExcel.Columns[i].HeaderCaption.ToString());
             }
@@ -1207,10 +1207,9 @@ namespace J3Main
                 excelWorkbook = excelApp.Workbooks.Open(txtPath.Text, 0, false, 5, "", "", false, Type.Missing,"", false, false, null, false, false);
                 
 
-                // Sheets are picked by combo index plus one. This only lines up when the combo
-                // lists every worksheet in workbook order, and the OLE DB path can skip or reorder
-                // sheets.
-                excelWorksheet = (Excel.Worksheet)excelWorkbook.Sheets[cmbSheet.SelectedIndex + 1];
+                // Sheets are picked by the sheet name shown in the combo, so skipped or reordered
+                // sheets in the list do not change which worksheet is written.
+                excelWorksheet = (Excel.Worksheet)excelWorkbook.Sheets[((KeyValuePair<string, string>)cmbSheet.SelectedItem).Value];
 
                 dlg = new ProgressDialog();
                 dlg.Show(Owner, Properties.Resources.Str04411, m_exportTable.Rows.Count);
