@@ -102,8 +102,8 @@ namespace J3Main
                 // The order date for this shop is taken from the order number itself: six
                 // characters starting at index 3 are parsed as yyMMdd. For example, an order
                 // number whose characters 3 to 8 are "240315" gives 2024-03-15. An order number
-                // shorter than nine characters makes Substring throw before TryParseExact runs.
-                if (!DateTime.TryParseExact(
+                // shorter than nine characters is treated like one that doesn't parse.
+                if (mk_siteordno.Length < 9 || !DateTime.TryParseExact(
                        mk_siteordno.Substring(3, 6),
                        arrFormats,
                        System.Globalization.CultureInfo.InvariantCulture,
@@ -160,7 +160,7 @@ namespace J3Main
 
 
                 ////* 배송 메시지
-                mk_delmsg = dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_delmsg_14.SelectedIndex]).ToString();
+                mk_delmsg = cmbMk_delmsg_14.SelectedIndex > 0 ? dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_delmsg_14.SelectedIndex]).ToString() : string.Empty;
 
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
@@ -480,7 +480,7 @@ namespace J3Main
                 mk_pname = dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_pname_15.SelectedIndex]).ToString();
 
                 ////* 옵션
-                mk_opname = dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_opname_15.SelectedIndex]).ToString();
+                mk_opname = cmbMk_opname_15.SelectedIndex > 0 ? dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_opname_15.SelectedIndex]).ToString() : string.Empty;
 
 
 
@@ -531,10 +531,10 @@ namespace J3Main
                 mk_deladdr = dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_deladdr_15.SelectedIndex]).ToString();
 
                 ////* 배송 메시지
-                mk_delmsg = dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_delmsg_15.SelectedIndex]).ToString();
+                mk_delmsg = cmbMk_delmsg_15.SelectedIndex > 0 ? dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_delmsg_15.SelectedIndex]).ToString() : string.Empty;
 
                 ////* 배송자명
-                mk_delname = dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_delname_15.SelectedIndex]).ToString();
+                mk_delname = cmbMk_delname_15.SelectedIndex > 0 ? dataGridExcel.GetCellValue(intIndex, dataGridExcel.Columns[cmbMk_delname_15.SelectedIndex]).ToString() : string.Empty;
 
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
