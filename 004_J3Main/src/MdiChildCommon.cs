@@ -183,9 +183,13 @@ namespace J3Main
             {
                 if (this.Closing != null)
                 {
-                    // Handlers run before the unhooking, and the unhooking happens even when a
+                    // Handlers run before the unhooking, and the unhooking is skipped when a
                     // handler sets e.Cancel.
                     this.Closing(sender, e);
+                    if (e.Cancel)
+                    {
+                        return;
+                    }
 
                     if (Closing != null)
                     {
