@@ -202,6 +202,7 @@ namespace J3Main
 
             if (!IsValidControls())
             {
+                m_AdminDb.CloseDB(true);
                 Cursor = Cursors.Arrow;
                 return;
             }
@@ -223,6 +224,7 @@ namespace J3Main
                 ;
             if (MsgBox.ShowYesNo(sLine, "",false) != MessageBoxResult.Yes)
             {
+                m_AdminDb.CloseDB(true);
                 Cursor = Cursors.Arrow;
                 return;
             }
@@ -238,6 +240,7 @@ namespace J3Main
                 Cursor = Cursors.Arrow;
                 AddLog(J3Main.Properties.Resources.Str04388);
                 MsgBox.ShowInformation(J3Main.Properties.Resources.Str04385, GMod.GetApplicationProductName());
+                m_AdminDb.CloseDB(true);
                 return;
             }
             AddLog(J3Main.Properties.Resources.Str04388);
@@ -249,6 +252,7 @@ namespace J3Main
             {
                 Cursor = Cursors.Arrow;
                 AddLog(J3Main.Properties.Resources.Str04386);
+                m_AdminDb.CloseDB(true);
                 MsgBox.ShowInformation(J3Main.Properties.Resources.Str04394, GMod.GetApplicationProductName());
             }
 
