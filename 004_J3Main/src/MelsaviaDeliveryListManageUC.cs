@@ -1015,6 +1015,11 @@ namespace J3Main
             _sFontSize = GetFontSize();
             for (_iIndex = 0; _iIndex < _iCount; _iIndex++)
             {
+                if (tab[_iIndex] == null)
+                {
+                    _pd.Increase();
+                    continue;
+                }
                 _report[_iIndex] = new MelsaviaListReport(tab[_iIndex], _sKey, _sFontSize);
                 _report[_iIndex].PrintingSystem.ContinuousPageNumbering = true;
                 _report[_iIndex].PaperKind = System.Drawing.Printing.PaperKind.A4;
