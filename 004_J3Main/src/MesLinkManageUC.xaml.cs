@@ -333,7 +333,7 @@ namespace J3Main
 
             // Accepts any pending edits on the lot table before the selected rows are checked and
             // processed.
-            m_dtTable.AcceptChanges();
+            m_dtTable?.AcceptChanges();
             // The count is built up by MakeListValid and shown later in the success message, so it
             // is reset on every click.
             m_MakeListCnt = 0;
@@ -487,7 +487,7 @@ namespace J3Main
 
             dataGrid1.ItemsSource = m_dtTable;
 
-            if (m_dtTable.Rows.Count == 0)
+            if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
                 FloatMsg.Show(J3Main.Properties.Resources.MSG_ROWS_ZERO);
             }
@@ -811,9 +811,9 @@ namespace J3Main
                     {
                         var row = ((DataRowView)nRow).Row;
 
-                        // The processing loop does not check mj_sync_flag, so the lots it handles
-                        // can differ from the ones MakeListValid counted.
-                        if (GMod.ConvertToDouble(row["real_make_qty"].ToString()) != 0 && row["make_midx"].ToString() == "")
+                        // The processing loop checks the same conditions as MakeListValid, so the
+                        // lots it handles are the ones that were counted.
+                        if (GMod.ConvertToDouble(row["real_make_qty"].ToString()) != 0 && row["mj_sync_flag"].ToString() == "1" && row["make_midx"].ToString() == "")
                         {
                             pDialog.Increase();
 
@@ -977,7 +977,13 @@ namespace J3Main
 
             // The link row and the sync flag are written last, so a lot counts as processed only
             // after its master, material rows and price have been saved.
-            InsertMesLink(_nRow_MakeMst, _nRow);
+            if (!InsertMesLink(_nRow_MakeMst, _nRow))
+            {
+                SetErrDataTable(_nRow, "MES 연결정보를 저장하지 못했습니다.");
+                var dtDel = GVar.Db.GetDataTable("SELECT a.* FROM makelist_m AS a WHERE a.midx = " + int.Parse(_nRow_MakeMst["midx"].ToString()));
+                if (dtDel != null && dtDel.Rows.Count == 1) _MakeMstTable.DeleteRow_New(dtDel.Rows[0], false);
+                return false;
+            }
 
             return true;
         }
