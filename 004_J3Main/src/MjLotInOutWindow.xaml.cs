@@ -375,8 +375,8 @@ namespace J3Main
                     strSql += " r.name AS rname, rr.name AS rrname, ";
                 }
                 strSql += " a.qty,";
-                strSql += " case when a.pcode<> d.pcode then p.name ELSE '' end AS pname_set,";
-                strSql += " case when a.pcode<> d.pcode then p.norm ELSE '' end AS pnorm_set,";
+                strSql += " case when a.pcode<> d.pcode then pd.name ELSE '' end AS pname_set,";
+                strSql += " case when a.pcode<> d.pcode then pd.norm ELSE '' end AS pnorm_set,";
                 strSql += " a.mj_lot_midx,";
                 strSql += " CONCAT('출고 창고: ', s.name) AS bigo";
                 strSql += " FROM makelist_d_mj_lot AS a";
@@ -390,6 +390,7 @@ namespace J3Main
                     strSql += " INNER JOIN wms_rack_case AS rr ON d.rccode = rr.code";
                 }
                 strSql += " INNER JOIN product_m AS p ON a.pcode = p.code";
+                strSql += " LEFT JOIN product_m AS pd ON d.pcode = pd.code";
                 strSql += " WHERE";
                 strSql += " a.pcode = " + m_nRow["pcode"].ToString();
                 strSql += " AND m.ocode = " + m_nRow["ocode"].ToString();
