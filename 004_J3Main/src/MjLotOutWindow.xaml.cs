@@ -755,8 +755,8 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Adds a typed lot code and quantity, for sale and transfer lines only. The new row is
-        /// built from the empty insert schema and then appended to the assigned grid.
+        /// Adds a typed lot code and quantity, for sale, transfer and production issue lines. The
+        /// new row is built from the empty insert schema and then appended to the assigned grid.
         /// </summary>
         private void InsertManual()
         {
@@ -769,7 +769,7 @@ namespace J3Main
             dtTable = m_dtTable_Insert.Clone();
             DataRow nRow = dtTable.NewRow();
 
-            if (m_iType == 1)
+            if (m_iType == 1 || m_iType == 5)
             {
                 nRow["midx"] = m_iMidx;
                 nRow["seq"] = m_iSeq;
@@ -825,7 +825,7 @@ namespace J3Main
 
             sSql = @"SELECT";
             sSql += @" a.midx, ";
-            if (m_iType == 1)
+            if (m_iType == 1 || m_iType == 5)
             {
                 sSql += @" a.seq, ";
             }
@@ -837,7 +837,7 @@ namespace J3Main
             sSql += @" INNER JOIN product_m AS p ON a.pcode = p.code";
             sSql += @" WHERE";
             sSql += @" a.midx = " + m_iMidx;
-            if (m_iType == 1)
+            if (m_iType == 1 || m_iType == 5)
             {
                 sSql += @" AND a.seq = " + m_iSeq;
             }
@@ -1238,11 +1238,14 @@ namespace J3Main
                             dCalQty = dQty;
                         }
 
-                        // Always goes through InsertSaleProduct, whatever the window type, using
-                        // the table name set in the constructor.
+                        // Transfers go through InsertMoveProduct; other types go through
+                        // InsertSaleProduct, using the table name set in the constructor.
                         if (MjLotStockTable.DBUpdateJego(GVar.Db, dtRows[i]["midx"].ToString(), dCalQty))
                         {
-                            if (!MjLotStockTable.InsertSaleProduct(GVar.Db, m_dtTable_Head.Rows[0], dtRows[i], dCalQty, this.m_sTableName))
+                            bool bInsOk = (m_iType == 2)
+                                ? MjLotStockTable.InsertMoveProduct(GVar.Db, m_dtTable_Head.Rows[0], dtRows[i], dCalQty)
+                                : MjLotStockTable.InsertSaleProduct(GVar.Db, m_dtTable_Head.Rows[0], dtRows[i], dCalQty, this.m_sTableName);
+                            if (!bInsOk)
                             {
                                 MjLotStockTable.DBUpdateJego(GVar.Db, dtRows[i]["midx"].ToString(), (-1) * dCalQty);
                             }
