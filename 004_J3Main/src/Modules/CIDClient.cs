@@ -262,8 +262,8 @@ namespace J3Main.Modules {
 				return;
 			}
 
-			// IPAddress.Parse throws on a host name or bad text, which ends the worker without
-			// starting the timer.
+			// IPAddress.Parse throws on a host name or bad text, which ends the worker; the
+			// completion handler then logs the error and starts the timer.
 			ipep = new IPEndPoint(IPAddress.Parse(strServerIP), CIDManager.CID_PORT_NUM);
 
 			Connect(ipep, m_bConnectMsg);
@@ -276,8 +276,12 @@ namespace J3Main.Modules {
 
 		private void _backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
 		{
-			if (m_Socket != null) {
+			if (sender == _backgroundWorker && m_Socket != null) {
 				m_Socket.Close();
+			}
+			if (e.Error != null) {
+				log.WriteExceptionLog(e.Error, "[CID 접속 실패]");
+				m_dispatcherTimer.Start();
 			}
 		}
 	}
