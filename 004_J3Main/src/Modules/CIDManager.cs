@@ -215,6 +215,7 @@ namespace J3Main.Modules {
       }
       sQry += ")";
       dr = db.GetDataRow(sQry);
+      db.CloseDB();
       if (dr != null) {
         sCompName = dr["comp_alias"].ToString();
         sCompMemo = dr["memo"].ToString();
@@ -397,6 +398,7 @@ namespace J3Main.Modules {
       }
       sQry += ")";
       dr = db.GetDataRow(sQry);
+      db.CloseDB();
       if (dr != null) {
         // Casts assume ocode and code come back as int and biztype as a numeric string.
         LL.logOcode           = (int)dr["ocode"];
