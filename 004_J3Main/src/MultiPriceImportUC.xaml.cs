@@ -1230,10 +1230,10 @@ namespace J3Main
                 DateTime tempDate = DateTime.Now;
                 string now = tempDate.ToString("yyyy-MM-dd HH:mm:ss");
 
-                // code2 is first read from cmbCode2's current column even when that combo is on
-                // "*", which is column 0. It is read again below only when a real column is
-                // mapped.
-                code2 = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[(int)cmbCode2.SelectedIndex]).ToString();
+                // code2 is read here only when cmbCode2 maps a real column, since "*" is index 0.
+                // It is read again below only when a real column is mapped.
+                if (cmbCode2.SelectedIndex > 0)
+                    code2 = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[(int)cmbCode2.SelectedIndex]).ToString();
 
                 string pcode1 = string.Empty;
                 // Combo index k maps straight to grid column k, because FillComboBoxItems puts "*"
@@ -1284,14 +1284,14 @@ namespace J3Main
                 {
                     if (cmbProdCmpType.SelectedIndex == 0)
                     {
-                        // Single quotes are doubled so that the value can be put inside the SQL
-                        // string literal.
-                        pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + pcode1.Replace("'", "''") + "'"));
-                        pname = GVar.Db.GetMaxData("product_m", "name", "code1 ='" + pcode1.Replace("'", "''") + "'").ToString();
+                        // The value is escaped with AddSlashes so that it can be put inside the
+                        // SQL string literal.
+                        pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + GVar.Db.AddSlashes(pcode1) + "'"));
+                        pname = GVar.Db.GetMaxData("product_m", "name", "code1 ='" + GVar.Db.AddSlashes(pcode1) + "'").ToString();
                     }
                     else if (cmbProdCmpType.SelectedIndex == 1 && pce_bcode1 != "")
                     {
-                        string bcode = pce_bcode1.Replace("'", "''");
+                        string bcode = GVar.Db.AddSlashes(pce_bcode1);
                         string where1 = ("(pce_bcode1 ='" + bcode + "' OR ");
                         where1 += ("pce_bcode2 ='" + bcode + "' OR ");
                         where1 += ("pce_bcode3 ='" + bcode + "' OR ");
@@ -1350,16 +1350,16 @@ namespace J3Main
 
                         var tempcode = string.Empty;
                         // Values with a quote take the direct-query path; values without one go
-                        // through GetMaxData, where the spec is also passed through AddSlashes.
+                        // through GetMaxData.
                         if ((!pname.Contains("'")) && (!pnorm.Contains("'")))
                         {
-                            tempcode = GVar.Db.GetMaxData("product_m", "code", "name ='" + pname.Replace("'", "''") + "' AND norm = '" + GVar.Db.AddSlashes(pnorm).Replace("'", "''") + "'");
+                            tempcode = GVar.Db.GetMaxData("product_m", "code", "name ='" + GVar.Db.AddSlashes(pname) + "' AND norm = '" + GVar.Db.AddSlashes(pnorm) + "'");
 
                         }
                         else
                         {
                             string sql = string.Empty;
-                            sql = " select code from product_m where name = '" + pname.Replace("'", "''") + "' AND norm = '" + pnorm.Replace("'", "''") + "'";
+                            sql = " select code from product_m where name = '" + GVar.Db.AddSlashes(pname) + "' AND norm = '" + GVar.Db.AddSlashes(pnorm) + "'";
                             DataRow tempdr = GVar.Db.GetDataRow(sql);
 
                             if (tempdr != null)
@@ -1383,13 +1383,13 @@ namespace J3Main
                         var tempcode = string.Empty;
                         if ((!pname.Contains("'")) && (!pnorm.Contains("'")))
                         {
-                            tempcode = GVar.Db.GetMaxData("product_m", "code", "name ='" + pname.Replace("'", "''") + "'");
+                            tempcode = GVar.Db.GetMaxData("product_m", "code", "name ='" + GVar.Db.AddSlashes(pname) + "'");
 
                         }
                         else
                         {
                             string sql = string.Empty;
-                            sql = " select code from product_m where name = '" + pname.Replace("'", "''") + "' ";
+                            sql = " select code from product_m where name = '" + GVar.Db.AddSlashes(pname) + "' ";
                             DataRow tempdr = GVar.Db.GetDataRow(sql);
 
                             if (tempdr != null)
@@ -1409,7 +1409,7 @@ namespace J3Main
                     }
                     else if (cmbProdCmpType.SelectedIndex == 4 && pname != "")
                     {
-                        string tempcode = GVar.Db.GetMaxData("import_prod_sync", "pcode", "pname ='" + pname.Replace("'", "''") + "' AND pnorm = '" + pnorm.Replace("'", "''") + "'");
+                        string tempcode = GVar.Db.GetMaxData("import_prod_sync", "pcode", "pname ='" + GVar.Db.AddSlashes(pname) + "' AND pnorm = '" + GVar.Db.AddSlashes(pnorm) + "'");
                         if (tempcode != "")
                         {
                             pcode = GMod.ConvertToInt(tempcode);
@@ -1417,8 +1417,8 @@ namespace J3Main
                     }
                     else if (!string.IsNullOrEmpty(code2) && code2.Length > 0)
                     {
-                        pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code2 = '" + code2.Replace("'", "''") + "'"));
-                        pname = GVar.Db.GetMaxData("product_m", "name", "code2 = '" + code2.Replace("'", "''") + "'").ToString();
+                        pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code2 = '" + GVar.Db.AddSlashes(code2) + "'"));
+                        pname = GVar.Db.GetMaxData("product_m", "name", "code2 = '" + GVar.Db.AddSlashes(code2) + "'").ToString();
                     }
 
                     if (cmbProdCmpType.SelectedIndex != 4)
@@ -1437,7 +1437,7 @@ namespace J3Main
                         // comparison type is chosen.
                         if (pcode1.Length > 0 && pcode == 0)
                         {
-                            pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + pcode1.Replace("'", "''") + "'"));
+                            pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + GVar.Db.AddSlashes(pcode1) + "'"));
                         }
 
                         // A missing product is logged here, but processing of the row goes on; it
@@ -1490,7 +1490,7 @@ namespace J3Main
                     // An empty spec is filled from the product that has the same code2.
                     if (pnorm == "")
                     {
-                        pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + code2.Replace("'", "''") + "'").ToString();
+                        pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + GVar.Db.AddSlashes(code2) + "'").ToString();
                     }
                     else
                     {
@@ -1540,7 +1540,7 @@ namespace J3Main
 
                     if (pnorm == "")
                     {
-                        pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + code2.Replace("'", "''") + "'").ToString();
+                        pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + GVar.Db.AddSlashes(code2) + "'").ToString();
                     }
                     else
                     {
@@ -1590,7 +1590,7 @@ namespace J3Main
 
                     if (pnorm == "")
                     {
-                        pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + code2.Replace("'", "''") + "'").ToString();
+                        pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + GVar.Db.AddSlashes(code2) + "'").ToString();
                     }
                     else
                     {
@@ -1608,7 +1608,7 @@ namespace J3Main
 
                 bool isValueContain = false;
                 // With chkMatchProduct checked, an unmatched row (pcode 0 or -1) asks the user;
-                // Cancel stops the whole import, No sets isValueContain, and Yes continues with
+                // Cancel stops the whole import, No skips the row, and Yes continues with
                 // the unmatched pcode.
                 if (pcode == 0 && chkMatchProduct.IsChecked == true || pcode == -1 && chkMatchProduct.IsChecked == true)
                 {
@@ -1625,6 +1625,8 @@ namespace J3Main
                     else if (messageboxresult == MessageBoxResult.No)
                     {
                         isValueContain = true;
+                        AddLog((i + 1).ToString() + J3Main.Properties.Resources.Str04743 + pname);
+                        continue;
                     }
                 }
                 else if (pcode == 0 && chkMatchProduct.IsChecked == false || pcode == -1 && chkMatchProduct.IsChecked == false)
@@ -1830,8 +1832,8 @@ namespace J3Main
         /// <summary>
         /// Writes one tier price for one product to every branch code in m_ocode. It updates the
         /// row when multi_price already holds (ocode, biztype, pcode, seq), and inserts otherwise.
-        /// m_ocode is filled only in cmboffice_PopupClosed, so it stays null until the branch popup
-        /// has closed once.
+        /// m_ocode is filled in cmboffice_PopupClosed; until the branch popup has closed once, it is
+        /// taken here from the current branch selection.
         /// </summary>
         private bool SaveMultiPrice(int _seq, int _pcode, double _price)
         {
@@ -1844,6 +1846,11 @@ namespace J3Main
             int ocode = 1;
 
             int nidx = -1;
+
+            if (m_ocode == null)
+            {
+                m_ocode = cmboffice.SelectedItems.Cast<DataRowView>().Select(r => r.Row.ItemArray[0].ToString()).ToArray();
+            }
 
             for (int i = 0; i < m_ocode.Length; i++)
             {
