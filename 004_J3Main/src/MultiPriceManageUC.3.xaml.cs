@@ -211,7 +211,6 @@ namespace J3Main
                 Column_4.EditSettings = cs;
 
                 this.dataGrid1.Columns.Add(Column_4);
-                band.Columns.Add(Column_nidx);
                 // The column is typed Int32 so its values match the integer Key of the combo
                 // items.
                 m_dtTable.Columns.Add(Column_4.FieldName, typeof(Int32));
