@@ -73,6 +73,13 @@ namespace J3Main
             if (dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "max_optimum_qty").ToString() != string.Empty)
                 _Max_optimum_qty = Double.Parse((dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "max_optimum_qty")).ToString());
 
+            // Both quantities are loaded as 0. They are kept per storehouse (product_loadplace) and
+            // this screen has no storehouse, so an entered value cannot be saved: the edit is refused,
+            // and the caller shows the save failure and restores the cell.
+            if (_Min_optimum_qty != 0 || _Max_optimum_qty != 0)
+            {
+                return false;
+            }
 
 
             string _Pce_Bcode1 = ((dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "pce_bcode1"))).ToString();    // 제조국
@@ -403,7 +410,7 @@ namespace J3Main
             }
 
             // With the agency licence only table price and price type can be bulk set. Otherwise
-            // baseprice and the stock limit columns are also accepted.
+            // baseprice is also accepted.
             if (GVar.License.bWelrarioAgencyYn == true)
             {
                 if (FieldName == "price_type" || FieldName == "price")
@@ -431,10 +438,10 @@ namespace J3Main
             }
             else
             {
-                if (FieldName == "baseprice" || FieldName == "min_optimum_qty" || FieldName == "max_optimum_qty" || FieldName == "price_type" || FieldName == "price")
+                if (FieldName == "baseprice" || FieldName == "price_type" || FieldName == "price")
                 {
                     //단가표에 선택된 행에 대해서 선택한 행 모두 값을 최대 값으로 바뀔 수 있도록
-                    if (FieldName == "baseprice" || FieldName == "min_optimum_qty" || FieldName == "max_optimum_qty")
+                    if (FieldName == "baseprice")
                     {
                         CurrentColumn.CellStyle = CelectColumnCellStyle;
                         //단가표에 포함된 선택된 행은 처리될때까지 lock표시
@@ -443,9 +450,6 @@ namespace J3Main
                             dataGrid1.SetCellValue(SelectedrRows[i], "isselect", "1");
                         }
 
-                        // Save_Total_Product assigns only baseprice. For min_optimum_qty and
-                        // max_optimum_qty, the selected rows are still written back, but with
-                        // their current values.
                         Save_Total_Product(FieldName);
 
                         CurrentColumn.CellStyle = OriginColumnCellStyle;
@@ -539,7 +543,7 @@ namespace J3Main
             {
                 DataRow gridRow = gridView.Row;
 
-                // 한 개의 컬럼만 동시에 바꿀 수 있게 변경 (최소 / 최대 / 기준가)
+                // 한 개의 컬럼만 동시에 바꿀 수 있게 변경 (기준가)
                 if (_Column_Name == "baseprice")
                 {
                     gridRow["baseprice"] = _ResultValue;
