@@ -536,6 +536,7 @@ namespace J3Main
 
 				MjWpfForms.ProgressDialog progDlg = new MjWpfForms.ProgressDialog();
 				progDlg.Show(Owner, Properties.Resources.Str05283, dtTemp.Rows.Count);
+				bool bCopyFail = false;
 
 				for (int i = 0; i < dtTemp.Rows.Count; i++)
 				{
@@ -565,6 +566,7 @@ namespace J3Main
 							progDlg.Close();
 							MessageBox.Show(Properties.Resources.Str05279, Properties.Resources.Str01055);
 							// A failed insert stops the loop. Rows copied before it stay copied.
+							bCopyFail = true;
 							break;
 						}
 					}
@@ -583,6 +585,7 @@ namespace J3Main
 						{
 							progDlg.Close();
 							MessageBox.Show(Properties.Resources.Str05279, Properties.Resources.Str01055);
+							bCopyFail = true;
 							break;
 						}
 					}
@@ -591,6 +594,9 @@ namespace J3Main
 
 					System.Threading.Thread.Sleep(1);
 				}
+
+				if (bCopyFail)
+					return;
 
 				progDlg.Close();
 				MessageBox.Show(Properties.Resources.Str05284, Properties.Resources.Str01055);
