@@ -526,7 +526,7 @@ namespace J3Main
             else
             {
                 //데이터 수정
-                nRow = int.Parse(this.dataGrid1.View.FocusedRowHandle.ToString());
+                nRow = m_dtTable.Rows.IndexOf((dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView).Row);
                 if (!AssignData(_Biztype, _Seq, _Pricename, nRow, _SaveType))
                 {
                     return false; //Data Assign Fail
