@@ -181,6 +181,7 @@ namespace J3Main
                 if (retInt == 0)
                 {
                     MessageBox.Show("정상 공유");
+                    return drvLetter + ":";
                 }
                 else if (retInt == 1203)
                 {
@@ -255,7 +256,7 @@ namespace J3Main
         private void optCSType_Click(object sender, RoutedEventArgs e)
         {
             RadioButton ctrl = (RadioButton)sender;
-            if ((ctrl.Name.Equals("optCSType1")) || !((bool)chkAutoFindSvr.IsChecked))
+            if ((ctrl.Name.Equals("optCSType1")) || ((bool)chkAutoFindSvr.IsChecked))
             {
                 SetEnable(false);
             }
