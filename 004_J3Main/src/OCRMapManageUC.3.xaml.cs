@@ -988,7 +988,7 @@ namespace J3Main
                     }
                     else
                     {
-                        if (ToInt(GVar.Db.ExecuteScalar(string.Format("SELECT COUNT(*) FROM serial_d AS d WHERE midx = {0} AND seq = {1}", serialRow["midx"], serialRow["seq"]), false), 0) < 1)
+                        if (ToInt(GVar.Db.ExecuteScalar(string.Format("SELECT COUNT(*) FROM serial_d AS d WHERE midx = {0}", serialRow["midx"]), false), 0) < 1)
                         {
                             query = string.Format("DELETE FROM serial_m WHERE midx = {0}", serialRow["midx"]);
                             GVar.Db.ExecuteNonQuery(query);
