@@ -189,7 +189,7 @@ namespace J3Main
             dateTypes.Add(new KeyValuePair<int, string>(1, "거래일자 : "));
 
             cmbDate.ItemsSource = dateTypes;
-            cmbDate.SelectedIndex = ToInt(m_cfgForm.GetValue("cmbSlipRegisterState", "0"), 0);
+            cmbDate.SelectedIndex = ToInt(m_cfgForm.GetValue("cmbDate", "0"), 0);
 
             SetTabButtonState();
         }
