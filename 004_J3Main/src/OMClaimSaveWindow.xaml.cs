@@ -140,9 +140,14 @@ namespace J3Main
             }
             else
             {
-                // Unchecking restores the stored answer from the answerContent column. That column
-                // exists only in the non-product Naver row layout.
-                txtAnswer.Text = m_nRow["answerContent"].ToString();
+                // Unchecking restores the stored answer from the column that matches the row
+                // layout. Coupang answers are always typed fresh.
+                if (m_sSiteType == "1")
+                    txtAnswer.Text = m_nRow[m_iType == 0 ? "answer" : "answerContent"].ToString();
+                else if (m_sSiteType == "3")
+                    txtAnswer.Text = m_nRow["answerCont"].ToString();
+                else
+                    txtAnswer.Text = "";
             }
         }
 
