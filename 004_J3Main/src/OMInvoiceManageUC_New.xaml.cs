@@ -37,6 +37,7 @@ namespace J3Main
 
         private bool m_bIsAuthUpdate;
         private DataRow m_dr11stSiteInfo;
+        private int m_n11stSiteCode;
 
 		/// <summary>
 		/// <see cref="OMInvoiceManageUC_New"/>의 새 인스턴스를 초기화합니다.
@@ -609,13 +610,14 @@ namespace J3Main
             }
             DataTable dtGrid = CreateEmptyGridTable();
 
-            // The 11st key row is reloaded only after the office changes or the form first loads.
-            // RefreshSheet clears m_bIsAuthUpdate after success, so later queries reuse
-            // m_dr11stSiteInfo. That row belongs to whichever 11st store was loaded last, which
-            // matters if an office has more than one 11st store.
-            if (m_bIsAuthUpdate)
+            // The 11st key row is reloaded after the office changes, when the form first loads,
+            // when no row is loaded yet, or when a different 11st store is queried. RefreshSheet
+            // clears m_bIsAuthUpdate after success, so later queries for the same store reuse
+            // m_dr11stSiteInfo.
+            if (m_bIsAuthUpdate || this.m_dr11stSiteInfo == null || this.m_n11stSiteCode != _siteCode)
             {
                 this.m_dr11stSiteInfo = this.m_mod11stApi.Set11stKeyTable(_siteCode.ToString());
+                this.m_n11stSiteCode = _siteCode;
             }
 
             // The API takes yyyyMMddHHmm. Appending 0000 and 2359 covers the start and end days in
