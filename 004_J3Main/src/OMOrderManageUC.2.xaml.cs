@@ -752,7 +752,7 @@ namespace J3Main
             // 선택된 탭이 없거나 이벤트가 발생한 원인이 없으면 동작하지 않음
             if (myTabCtrl.SelectedIndex < 0 || e.AddedItems.Count == 0) return;
 
-            if (myTabCtrl.SelectedItem != null && ((TabItem)myTabCtrl.SelectedItem).Tag != null)
+            if (myTabCtrl.SelectedItem != null && ((TabItem)myTabCtrl.SelectedItem).Tag != null && ((TabItem)myTabCtrl.SelectedItem).Tag.ToString() != "")
             {
                 // The tab tag holds the marketplace key set in SetTabDock. int.Parse throws if the
                 // tag is not a number.
