@@ -551,13 +551,11 @@ namespace J3Main
                     iPosn++;
 
                     DataRow dtRowSaleDet = dbSaleDet.GetNewRow(dtSaleDet);
-                    // On a line failure, lines already inserted are not deleted here. Only the
-                    // master is removed, and only while it holds no details.
+                    // On a line failure, lines already inserted and the master are rolled back.
                     if (ExportToSaleDetail(iPosn, nRow, dtRowSaleDet, dtRowSaleMst, dbSaleDet, _sCode, _nRow_Cust, dDealDate) == false)
                     {
                         SetErrDataTable(_nRow, "주문번호: [" + _nRow[ORDER_ID_KEY].ToString() + "]" + "자료 매출처리시 오류발생!");
-                        DbObject.SaleMstTable dbSaleMstDel = new DbObject.SaleMstTable(GVar.Db, BizMode.SALE);
-                        dbSaleMstDel.DeleteEmptyMaster(iSaleSeq);
+                        SaleDelRollBack(_nRow, iSaleSeq);
                         return false;
                     }
 
@@ -580,15 +578,14 @@ namespace J3Main
 
                             if (nRow["status"].ToString() == "ACCEPT")
                             {
-                                // Coupang IDs are joined by "," with no trailing comma. Contains
-                                // skips a box ID already listed, and it also skips one that
-                                // appears as a substring of an earlier ID.
-                                if (sDeliverySaleAccept.Length > 0)
+                                // Coupang IDs are joined by "," with no trailing comma. A box ID
+                                // already listed is skipped.
+                                if (!sDeliverySaleAccept.Split(',').Contains(nRow["shipmentBoxId"].ToString()))
                                 {
-                                    sDeliverySaleAccept = sDeliverySaleAccept + ",";
-                                }
-                                if (!sDeliverySaleAccept.Contains(nRow["shipmentBoxId"].ToString()))
-                                {
+                                    if (sDeliverySaleAccept.Length > 0)
+                                    {
+                                        sDeliverySaleAccept = sDeliverySaleAccept + ",";
+                                    }
                                     sDeliverySaleAccept = sDeliverySaleAccept + nRow["shipmentBoxId"].ToString();
                                 }
                             }
@@ -629,9 +626,8 @@ namespace J3Main
             else
             {
                 // In combined mode the region fee rides on the base fee line. Base 3000 plus
-                // region 2000 gives one 5000 line, but a base fee of 0 means no fee line at all,
-                // even with a region fee.
-                if (GMod.ConvertToDouble(nRow_Prod.Rows[0][DELIVERY_KEY].ToString()) > 0)
+                // region 2000 gives one 5000 line, and a line is written when the sum is positive.
+                if (GMod.ConvertToDouble(nRow_Prod.Rows[0][DELIVERY_KEY].ToString()) + GMod.ConvertToDouble(nRow_Prod.Rows[0][REGION_DELIVERY_KEY].ToString()) > 0)
                 {
                     iPosn++;
                     DataRow dtRowSaleDet = dbSaleDet.GetNewRow(dtSaleDet);
