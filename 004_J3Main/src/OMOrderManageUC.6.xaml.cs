@@ -24,8 +24,8 @@ namespace J3Main
         /// <summary>
         /// Converts one fetched marketplace order into a sales order master plus detail lines,
         /// links it in the marketplace sync table, and pushes a status change back to the
-        /// marketplace. Returns false when mapping, master creation or a detail insert fails; a
-        /// failure in the final status push is logged and rolled back but still returns true.
+        /// marketplace. Returns false when mapping, master creation, a detail insert or the final
+        /// status push fails; a failed status push is logged and rolled back.
         /// </summary>
         private bool TransOrdMain(DataRow _nRow, DateTime _destDate, int _IDateType, DataRow _nRow_Cust)
         {
@@ -108,8 +108,8 @@ namespace J3Main
 
                 _dtRowOrdMst = up_ordmt.GetNewRow(_dtOrdMaster);
                 // The first product row supplies the master's header values. If the validator
-                // returned rows but none were mapped, the master is still created here and is left
-                // without detail lines.
+                // returned rows but none were mapped, the master created here is rolled back after
+                // the line loop.
                 _iRow = ExportToOrdMaster(up_ordmt, _dtRowOrdMst, _dtRowProds.Rows[0], dtTargetDate, _nRow_Cust["code"].ToString());
             }
 
@@ -148,13 +148,9 @@ namespace J3Main
                     {
                         SetErrDataTable(_nRow, "주문번호: [" + _nRow[ORDER_ID_KEY].ToString() + "]자료 주문처리시 오류발생!");
 
-                        SaleOrderMstTable
-                            del_ordMt = new SaleOrderMstTable(GVar.Db, BizMode.SALE);
-
-                        // A failing product line deletes only the master, through
-                        // DeleteEmptyMaster. Detail lines written on earlier passes stay, unlike
-                        // the shipping-line failures below, which call OrdDelRollBack.
-                        del_ordMt.DeleteEmptyMaster(_iRow);
+                        // A failing product line removes the lines written on earlier passes and
+                        // the master through OrdDelRollBack, like the shipping-line failures below.
+                        OrdDelRollBack(_nRow, _iRow);
                         return false;
                     }
 
@@ -180,24 +176,30 @@ namespace J3Main
 
                             if (_dRow["status"].ToString() == "ACCEPT")
                             {
-                                // A comma is appended before the duplicate check, so a repeated
-                                // box id leaves an empty entry, for example "A,B," followed by "A"
-                                // gives "A,B,". That empty entry is passed on to the Coupang
-                                // update.
-                                if (order_id_str.Length > 0)
+                                // A box id already in the list is skipped, and the comma is
+                                // appended only together with a new id.
+                                string _sBoxId = _dRow["shipmentBoxId"].ToString();
+                                if (!order_id_str.Split(',').Contains(_sBoxId))
                                 {
-                                    order_id_str += ",";
-                                }
+                                    if (order_id_str.Length > 0)
+                                    {
+                                        order_id_str += ",";
+                                    }
 
-                                if (!order_id_str.Contains(_dRow["shipmentBoxId"].ToString()))
-                                {
-                                    order_id_str += _dRow["shipmentBoxId"].ToString();
+                                    order_id_str += _sBoxId;
                                 }
 
                             }
                             break;
                     }
                 }
+            }
+
+            if (_OrdSeq == 0)
+            {
+                SetErrDataTable(_nRow, "주문번호: [" + _nRow[ORDER_ID_KEY].ToString() + "]자료 주문처리시 오류발생!");
+                OrdDelRollBack(_nRow, _iRow);
+                return false;
             }
 
             // With the option on, the base fee and the regional surcharge become separate lines.
@@ -312,8 +314,17 @@ namespace J3Main
                 {
                     SetErrDataTable(_nRow, "주문번호: [" + _nRow[ORDER_ID_KEY].ToString() + "]자료 주문처리시 오류발생! " + ex.Message);
                     // After a failed marketplace update, the lines, master and link row just
-                    // written are removed, but the method still falls through to return true.
+                    // written are removed, along with the row copied into the back table, and the
+                    // grid row is marked unprocessed again.
                     OrdDelRollBack(_nRow, _iRow);
+                    _nRow["ord_midx"] = "";
+                    _nRow["order_trans"] = "미처리";
+                    _nRow.AcceptChanges();
+                    if (_needInsertSale_flag)
+                    {
+                        ovserdata.Rows.RemoveAt(ovserdata.Rows.Count - 1);
+                    }
+                    return false;
                 }
 
 
@@ -933,6 +944,10 @@ namespace J3Main
                         #region 네이버
                         sOrderNos = dr["p_productOrderId"].ToString().Split(',');//주문번호 배열로 변경
                         _dtProds = m_modNaverApi.NaverDetOrderSearch(GVar.Db, sOrderNos, false, true, i_OmKey, false, false);
+                        if (_dtProds == null)
+                        {
+                            continue;
+                        }
                         // ToTable with distinct set to true collapses repeated product and option
                         // pairs across the order's lines.
                         _dtProds = _dtProds.DefaultView.ToTable(true, pcode, opcode, pName, opName);
@@ -962,8 +977,11 @@ namespace J3Main
                             }
                         }
 
-                        // If every 11st detail lookup returned null, _dtProds is still null here
-                        // and this throws.
+                        // If every 11st detail lookup returned null, the selected row is skipped.
+                        if (_dtProds == null)
+                        {
+                            continue;
+                        }
                         _dtProds = _dtProds.DefaultView.ToTable(true, pcode, opcode, pName, opName);
                         break;
                     #endregion 11번가
