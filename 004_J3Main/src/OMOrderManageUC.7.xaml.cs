@@ -324,6 +324,7 @@ namespace J3Main
                     || nRowDet["ordPrdStat"].ToString() == "901")
                 {
                     dtTable_ProdSync = null;
+                    pcode = -1;
                     sSql = string.Empty;
                     sSql = @"SELECT b.code, b.code1, b.name, b.norm, b.tax_yn, b.packqty, b.bowlpackqty FROM om_prod_sync AS a";
                     sSql = sSql + @" INNER JOIN product_m AS b ON a.pcode = b.code";
