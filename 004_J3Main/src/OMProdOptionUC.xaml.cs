@@ -789,13 +789,13 @@ namespace J3Main
                         return false;
                     }
 
-                    // The option code must parse as a number. A value of 0 turns the option filter
-                    // off in GetSqlSelect_SingleProd, so option 0 would reload every mapped row
-                    // for the product.
-                    DataTable dtSqlResult = GetSqlSelect_SingleProd(double.Parse(nRow["o_opcode"].ToString()));
-                    // Find relies on the primary key set in RefreshData_*. With o_opcode as the
-                    // key this looks the row up by its option code.
-                    DataRow OrdDataRow = m_dtTable.Rows.Find(nRow["o_opcode"].ToString());
+                    // An empty option code (a product without options) is passed as 0; any other
+                    // code must parse as a number. A value of 0 turns the option filter off in
+                    // GetSqlSelect_SingleProd, so option 0 reloads every mapped row for the product.
+                    DataTable dtSqlResult = GetSqlSelect_SingleProd(string.IsNullOrEmpty(nRow["o_opcode"].ToString()) ? 0 : double.Parse(nRow["o_opcode"].ToString()));
+                    // Find relies on the primary key set in RefreshData_*. It looks the row up by
+                    // o_pcode when ReturnType is 1 (no options), otherwise by its option code.
+                    DataRow OrdDataRow = ReturnType == 1 ? m_dtTable.Rows.Find(nRow["o_pcode"].ToString()) : m_dtTable.Rows.Find(nRow["o_opcode"].ToString());
                     foreach (DataRow dataRow in dtSqlResult.Rows)
                     {
                         for (int i = 0; i < dtSqlResult.Columns.Count; i++)
@@ -1130,7 +1130,7 @@ namespace J3Main
                         foreach (var row in dt.Rows)
                         {
                             string opcode0 = ((DataRow)row)["om_opcode"].ToString();
-                            string query = "DELETE FROM om_prod_sync WHERE om_pcode = '" + SqlText(omPcode) + "' AND om_opcode = '" + SqlText(opcode0) + "'";
+                            string query = "DELETE FROM om_prod_sync WHERE om_pcode = '" + SqlText(omPcode) + "' AND om_opcode = '" + SqlText(opcode0) + "' AND om_key = " + OmCode.ToString();
                             GVar.Db.ExecuteNonQuery(query);
 
                             // Grid rows that showed the removed links lose their code and norm
@@ -1201,7 +1201,7 @@ namespace J3Main
                         foreach (var row in dt.Rows)
                         {
                             string opcode0 = ((DataRow)row)["om_opcode"].ToString();
-                            string query = "DELETE FROM om_prod_sync WHERE om_pcode = '" + SqlText(omPcode) + "' AND om_opcode = '" + SqlText(opcode0) + "'";
+                            string query = "DELETE FROM om_prod_sync WHERE om_pcode = '" + SqlText(omPcode) + "' AND om_opcode = '" + SqlText(opcode0) + "' AND om_key = " + OmCode.ToString();
                             GVar.Db.ExecuteNonQuery(query);
 
                             foreach (DataRow drow in m_dtTable.Rows)
