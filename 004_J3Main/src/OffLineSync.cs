@@ -267,9 +267,9 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Uploads in a fixed order: sales (with their details and receipts), then VAN records,
-        /// held sales, and special prices. Completion is only raised when the connection opened and
-        /// the local file belongs to the current DB user.
+        /// Uploads in a fixed order: sales (with their details and receipts), receipts kept from a
+        /// failed upload, then VAN records, held sales, and special prices. Completion is only
+        /// raised when the connection opened and the local file belongs to the current DB user.
         /// </summary>
         public void Data_Upload(ref bool bSkipAll)
         {
@@ -304,6 +304,7 @@ namespace J3Main
             stopWatch.Start();
 
             int iUnReceiveCount = 0;
+            iUnReceiveCount += Data_Upload_Receive();
             iCurrentCount = Data_Upload_Sale(ref iUnReceiveCount);
             AutoSyncSendMsg(Properties.Resources.Str04564 + iCurrentCount.ToString() + Properties.Resources.Str04561, 2);
             AutoSyncSendMsg(Properties.Resources.Str04563 + iUnReceiveCount.ToString() + Properties.Resources.Str04561, 2);
@@ -448,7 +449,10 @@ namespace J3Main
                 // deal number.
                 m_dtRowMst["remarks"] = sDealnum;
 
-                this.m_dbMst.InsertRow(m_dtRowMst, false);
+                if (this.m_dbMst.InsertRow(m_dtRowMst, false) == false)
+                {
+                    continue;
+                }
 
                 int iNewMidx = (int)m_dtRowMst["midx"];
                 if (offDetDt.Rows.Count > 0)
@@ -490,6 +494,13 @@ namespace J3Main
                             m_dbOff.ExecuteNonQuery(" DELETE FROM " + RECEIVE_TABLE_NAME + " WHERE dealidx = " + iMidx + " AND nidx = " + iNidx);
                             VanRow.Delete();
                         }
+                        else
+                        {
+                            // The master is deleted below, so the kept receipt takes the server midx,
+                            // negated so that it matches no local master; Data_Upload_Receive uploads it.
+                            m_dbOff.ExecuteNonQuery(" UPDATE " + RECEIVE_TABLE_NAME + " SET dealidx = ? WHERE nidx = ?",
+                                new System.Data.Common.DbParameter[] { m_dbOff.CreateDbParameter("@dealidx", -iNewMidx), m_dbOff.CreateDbParameter("@nidx", iNidx) });
+                        }
                         // This counts every matched receipt, including ones whose insert returned
                         // false and were kept locally.
                         bReceiveCount++; // 원장에 있는 수금 내역.
@@ -526,8 +537,8 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Uploads receipts on their own, deleting each local row by nidx only when the server
-        /// insert succeeds.
+        /// Uploads the receipts Data_Upload_Sale kept after a failed insert (dealidx holds the server
+        /// midx negated), deleting each local row by nidx only when the server insert succeeds.
         /// </summary>
         private int Data_Upload_Receive()
         {
@@ -535,8 +546,10 @@ namespace J3Main
             int iTotalCount = 0;
             int iSuccessCount = 0;
             RECEIVE_TABLE_NAME = "receive";
+            m_dbObject = new RecvPayTable(GVar.Db);
             sQuery = "SELECT a.*, b.cur_recvbl FROM " + RECEIVE_TABLE_NAME + " AS a";
             sQuery += " INNER JOIN customers AS b ON a.ccode = b.code";
+            sQuery += " WHERE a.dealidx < 0";
             this.m_dtTable = m_dbOff.GetDataTable(sQuery);
 
             DataTable dt = this.m_dtTable;
@@ -546,12 +559,13 @@ namespace J3Main
                 return iTotalCount;
             }
 
-            iTotalCount = this.m_dtTableMst.Rows.Count;
+            iTotalCount = dt.Rows.Count;
 
 
             foreach (DataRow row in dt.Rows)
             {
                 int iNidx = (int)row["nidx"];
+                row["dealidx"] = -GMod.ConvertToInt(row["dealidx"]);
 
                 row["cur_recvbl"] = Get_cur(row["ccode"].ToString(), GMod.ConvertToDouble(row["total"].ToString()));
 
