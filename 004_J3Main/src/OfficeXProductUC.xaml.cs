@@ -575,6 +575,8 @@ namespace J3Main {
 
 			sql = sql + ", b.data_updater = " + GVar.LoginUser.UserCode.ToString();
 
+			strInd = " AND a.code > 1";
+
 			// 조회 여부
 			if (cmbHideData.SelectedIndex > 0) {
 				strInd = strInd + string.Format(" AND a.hidden = {0}", Convert.ToBoolean(cmbHideData.SelectedIndex - 1));
@@ -611,6 +613,11 @@ namespace J3Main {
 			}
 			else {
 				strInd = strInd + string.Format(" AND b.cust_buy_code_d {0}", fbBuyCustomers.ResultMutiCode);
+			}
+
+			// 과세여부
+			if (cmbProdVat.SelectedIndex > 0) {
+				strInd = strInd + " AND a.tax_yn = " + (cmbProdVat.SelectedIndex - 1).ToString();
 			}
 			if (strInd != string.Empty) {
 				sql = sql + " WHERE" + strInd.Substring(4);
