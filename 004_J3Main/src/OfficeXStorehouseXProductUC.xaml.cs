@@ -632,6 +632,7 @@ namespace J3Main
                     drv.Row["sname"] = string.Empty;
                     drv.Row["data_created"] = System.DBNull.Value;
                     drv.Row["data_creator"] = System.DBNull.Value;
+                    drv.Row["nidx"] = System.DBNull.Value;
                 }
             }
 
