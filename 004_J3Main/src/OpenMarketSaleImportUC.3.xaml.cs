@@ -217,9 +217,8 @@ namespace J3Main
                 }
 
                 text.Append(" from customers AS c");
-                // The inner join means a customer without a matching employee charge code returns
-                // no row.
-                text.Append(" inner join employees AS e1 on c.charge_code = e1.code");
+                // The left join keeps a customer whose charge code has no matching employee.
+                text.Append(" left join employees AS e1 on c.charge_code = e1.code");
                 text.AppendFormat(" where c.code = {0}", nCcode);
 
                 string strQuery = text.ToString();
@@ -1431,7 +1430,7 @@ namespace J3Main
                         // 여기서 DC 적용 전 기본 세금계산
                         FnPrice.GetAmtVatTot(Math.Round(dblmultiqty * price, GVar.ConfigDB.OptAmtDecNum, System.MidpointRounding.AwayFromZero), typeTax, typeTaxCalc, out amtSupply, out amtVat, out totalAmt, 0, m_bizMode);
 
-                        if (GVar.ConfigDB.AddonBoxPrice && cmbBox_price.SelectedIndex > 0 && boxprice > 0)
+                        if (GVar.ConfigDB.AddonBoxPrice && cmbBox_price.SelectedIndex > 0 && boxprice > 0 && intPackQty > 0)
                         {
                             // The base tax amounts above were figured with the four-decimal box
                             // unit price. From here on the price is re-derived with the configured
