@@ -396,6 +396,7 @@ namespace J3Main
 									// including the lot step and the log entry.
 									if (!DateTime.TryParse(dataGridExcel.GetCellValue(num4, dataGridExcel.Columns[cmb_expriation_date.SelectedIndex]).ToString(), out var result))
 									{
+										num4++;
 										continue;
 									}
 									cmdText = "SELECT a.* FROM sale_d_expriation AS a WHERE a.midx = -1";
@@ -475,6 +476,7 @@ namespace J3Main
 									// An empty lot cell skips the rest of this detail.
 									if (string.IsNullOrEmpty(text3))
 									{
+										num4++;
 										continue;
 									}
 									cmdText = "SELECT a.* FROM sale_d_mj_lot AS a WHERE a.midx = -1";
