@@ -608,7 +608,7 @@ namespace J3Main {
 				{
 					if (this.fbProduct.Text != String.Empty)
 					{
-						whereSql = whereSql + " AND d.name LIKE '" + EscapeSqlText(this.fbProduct.Text) + "'";
+						whereSql = whereSql + " AND d.pname LIKE '" + EscapeSqlText(this.fbProduct.Text) + "'";
 					}
 					if (this.cmbProductCategory.SelectedIndex > 0)
 					{
