@@ -463,7 +463,7 @@ namespace J3Main
 			}
 			else if (GVar.ConfigDB.AddonAllalor && (m_BizMode == BizMode.SALE) && chkDealdateAllalor.IsChecked == true)
 			{
-				sSql += string.Format(" LEFT JOIN (SELECT sd.midx, sd.seq, MAX(sd.dealdate) AS max_dealdate FROM {0} AS m INNER JOIN {1} AS d ON (m.midx = d.midx) INNER JOIN {2} AS sd ON (d.midx = sd.midx AND d.seq = sd.seq) WHERE m.ocode = " + GVar.LoginUser.OfficeCode + " AND m.orddate BETWEEN '{3:yyyy-MM-dd}' AND '{4:yyyy-MM-dd}' GROUP BY midx, seq) AS sd ON (sd.midx = d.midx AND sd.seq = d.seq))", m_TableName_M, m_TableName_D, m_TableName_Sub, dtpDate.Text1, dtpDate.Text2);
+				sSql += string.Format(" LEFT JOIN (SELECT sd.midx, sd.seq, MAX(sd.dealdate) AS max_dealdate FROM {0} AS m INNER JOIN {1} AS d ON (m.midx = d.midx) INNER JOIN {2} AS sd ON (d.midx = sd.midx AND d.seq = sd.seq) WHERE m.ocode = " + GVar.LoginUser.OfficeCode + " AND m.{5} BETWEEN '{3:yyyy-MM-dd}' AND '{4:yyyy-MM-dd}' GROUP BY midx, seq) AS sd ON (sd.midx = d.midx AND sd.seq = d.seq))", m_TableName_M, m_TableName_D, m_TableName_Sub, dtpDate.Text1, dtpDate.Text2, cmbType.SelectedIndex == 0 ? "orddate" : "deliverydate");
 			}
 
 			// This subquery reads only dealtype 0 rows, and it filters on whichever date (order
