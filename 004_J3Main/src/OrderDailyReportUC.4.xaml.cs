@@ -461,6 +461,7 @@ namespace J3Main {
                                         double _dDcValue = FnPrice.GetAllDiscount(GVar.Db, m_BizMode, Convert.ToDateTime(row["orddate"]), ccode, pcode, (double)customerRow["dcrate"], daQty, dPrice, bEnablePriceChanged, dTotAmt, out bFlag);
                                         if (bFlag == true) {
                                             dPrice = _dDcValue;
+                                            dDc = 0;
                                             FnPrice.GetAmtVatTot(Math.Round(daQty * dPrice, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero), iTaxType, iVatType, out dSupAmt, out dVatAmt, out dTotAmt, dDc);
                                         } else {
                                             dDc = _dDcValue;
