@@ -343,6 +343,7 @@ namespace J3Main
 										if(!this.m_dbDet.IsValidDelete(masterMidx.ToString(), dataRow["seq"].ToString()))
 										{
 											progressDialog.Close();
+											return;
 										}
 										if(GVar.ConfigDB.AddonMarsaYn)
 										{
@@ -356,6 +357,7 @@ namespace J3Main
 										if(!this.m_dbDet.DeleteRow(masterMidx.ToString(), dataRow["seq"].ToString(), true))
 										{
 											progressDialog.Close();
+											return;
 										}
 									}
 									// The master is removed only after its logged details have
