@@ -395,18 +395,17 @@ namespace J3Main
 								{
 									if (isLoop == true) break;
 									DataRow dr_loop = dr_custom[j];
-									// Each candidate line is located by its position in the grid's
-									// current row order. isLoop ensures one scan updates at most
-									// one line.
+									// Each candidate line is located by its position in the loaded
+									// table. isLoop ensures one scan updates at most one line.
 									for (int k = 0; k < m_dtTable.Rows.Count; k++)
 									{
-										var value = dataGrid1.GetRow(k) as DataRowView;
-										if (dr_loop == value.Row)
+										var value = m_dtTable.Rows[k];
+										if (dr_loop == value)
 										{
 											// Lines with no open quantity left are passed over, so
 											// a product that appears on several lines fills the
 											// next open one.
-											if (int.Parse(dr_loop["non_qty"].ToString()) > 0)
+											if (Convert.ToDouble(dr_loop["non_qty"]) > 0)
 											{
 												// The unit type decides the multiplier: bowl uses
 												// bowlpackqty, box uses packqty, and anything else
@@ -421,12 +420,13 @@ namespace J3Main
 												if (nQty == 0) nQty = 1;
 
                                                 // A scan that would overshoot the open quantity is
-                                                // clamped. qtycheck becomes non_qty and the line is
+                                                // clamped. qtycheck becomes non_qty (a fraction is
+                                                // rounded to the whole count qtycheck holds) and the line is
                                                 // posted at once. Example: non_qty 5, qtycheck 3,
                                                 // box scan of packqty 12 gives 5, not 15.
-                                                if ((int.Parse(dr_loop["qtycheck"].ToString()) + nQty) > int.Parse(dr_loop["non_qty"].ToString()))
+                                                if ((int.Parse(dr_loop["qtycheck"].ToString()) + nQty) > Convert.ToDouble(dr_loop["non_qty"]))
 												{
-													dr_loop["qtycheck"] = dr_loop["non_qty"].ToString();
+													dr_loop["qtycheck"] = dr_loop["non_qty"];
                                                     dr_loop.AcceptChanges();
                                                     BatchSale(dr_loop);
                                                     isLoop = true;
@@ -814,7 +814,7 @@ namespace J3Main
 				}
 
 				// 일치하는 송장번호를 찾지 못했을 경우에는 주문번호(Midx)로 처리.
-				if (searchCodeField == "")
+				if (searchCodeField == "" && invoiceNo.Length > 0 && invoiceNo.All(c => c >= '0' && c <= '9'))
 				{
 					strSQL = "";
 					strSQL = "SELECT COUNT(*) AS cnt FROM " + sale_ord_d + " AS a";
@@ -1201,9 +1201,9 @@ namespace J3Main
 			{
 				var row = m_dtTable.Rows[i];
 
-				// Rows already at zero open quantity are skipped. non_qty is parsed as int here,
-				// so a fractional remainder that does not parse as an integer throws.
-				if (int.Parse(row["non_qty"].ToString()) > 0)
+				// Rows already at zero open quantity are skipped. non_qty is read as a double
+				// here, so fractional remainders are handled.
+				if (Convert.ToDouble(row["non_qty"]) > 0)
 				{
 					BatchSale(row, false);
 				}
