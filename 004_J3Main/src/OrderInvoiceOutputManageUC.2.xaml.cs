@@ -344,7 +344,7 @@ namespace J3Main
                             bTrue = true;
                         }
 
-                        sSQL += "d.cancel_qty <> 0";
+                        sSQL += " d.cancel_qty <> 0";
                     }
 
                     if (iCount > 1)
