@@ -21,7 +21,7 @@ namespace J3Main {
             string colname = string.Empty;
             if (GVar.ConfigDB.AddonZalrenex) {
                 colname = string.Format("consignee_name = '{0}' AND consignee_address = '{1}' AND shipper = '{2}' AND ship_addr = '{3}' AND midx = {4}",
-                    _dtRow["consignee_name"].ToString(), _dtRow["consignee_address"].ToString(), _dtRow["shipper"].ToString(), _dtRow["ship_addr"].ToString(), _dtRow["midx"].ToString());
+                    _dtRow["consignee_name"].ToString().Replace("'", "''"), _dtRow["consignee_address"].ToString().Replace("'", "''"), _dtRow["shipper"].ToString().Replace("'", "''"), _dtRow["ship_addr"].ToString().Replace("'", "''"), _dtRow["midx"].ToString());
 
                 arrRow = m_dtTable.Select(colname);
             }
