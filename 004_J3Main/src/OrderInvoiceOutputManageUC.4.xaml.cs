@@ -260,7 +260,7 @@ namespace J3Main
                                     for (int k = 0; k < m_dtTable.Rows.Count; k++)
                                     {
                                         var row = dataGrid1.GetRow(k) as DataRowView;
-                                        if (foundRow == row.Row)
+                                        if (row != null && foundRow == row.Row)
                                         {
                                             dataGrid1.SelectItem(k);
                                         }
@@ -495,14 +495,6 @@ namespace J3Main
                                     }
                                 }
 
-                                // The grid row is updated in memory before the delivery is
-                                // written. AcceptChanges clears its modified state, so the
-                                // DataTable does not treat the row as a pending edit.
-                                rGrid["non_qty"] = 0;
-                                rGrid["delivery_qty"] = (Double)(rGrid["delivery_qty"]) + dReturnQty;
-
-                                rGrid.AcceptChanges();
-
                                 // nSeq is raised before OrderDelivery, so the first shipped line
                                 // of a master is passed as seq 1. This matches the detail seq
                                 // computed above.
@@ -524,6 +516,14 @@ namespace J3Main
                                     progress_dialog.Close();
                                     return;
                                 }
+
+                                // The grid row is updated in memory after the delivery is
+                                // written. AcceptChanges clears its modified state, so the
+                                // DataTable does not treat the row as a pending edit.
+                                rGrid["non_qty"] = 0;
+                                rGrid["delivery_qty"] = (Double)(rGrid["delivery_qty"]) + dReturnQty;
+
+                                rGrid.AcceptChanges();
 
                                 nSuccesCnt++;
                             }
