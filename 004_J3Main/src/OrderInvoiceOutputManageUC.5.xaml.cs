@@ -426,9 +426,13 @@ namespace J3Main
                         {
                             System.Windows.MessageBox.Show("CJ택배사로 부터 송장번호를 부여받지 못하였습니다\n\n확인 후 다시 시도하여 주십시오.", "확인");
                             PDlg.Close();
-                            // Returning here skips the summary, the automatic print and
-                            // ExportToSaleAllMain. Rows already registered in this run stay
-                            // registered.
+                            // Returning here skips the summary and the automatic print. Rows
+                            // already registered in this run stay registered and are converted
+                            // to sale records first.
+                            if (GVar.ConfigDB.AddonZalrenex)
+                            {
+                                ExportToSaleAllMain();
+                            }
                             return;
                         }
 
