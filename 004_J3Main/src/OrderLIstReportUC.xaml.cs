@@ -1373,6 +1373,7 @@ namespace J3Main
                                     DataTable SaleMstDt = GVar.Db.GetEmptyDataTable(SaleMst.TableName);
                                     _tmpRowMst = SaleMst.GetNewRow(SaleMstDt);
                                     oldCcodeStr = currCcodeStr; // 이전에 저장되었던 거래처가 다시 나타날 경우도 구별하려면 idx 비교
+                                    existSalseSeq = 0;
                                     saleMidx = ExportToSaleMaster(SaleMst, _tmpRowMst, _dr.Row, dtmStd, GMod.ConvertToInt(_dr.Row["ccode"]), GMod.ConvertToInt(_dr.Row["ocode"]));
                                 }
 
@@ -1417,7 +1418,7 @@ namespace J3Main
                             else
                             {
                                 // 처리될 자료
-                                strSql.AppendFormat(" where a.midx={0} and ABS(qty) - ABS(out_tot_qty)", midx);
+                                strSql.AppendFormat(" where a.midx={0} and ABS(qty) - ABS(out_tot_qty) > 0", midx);
                             }
                             strSql.Append(" order by a.seq");
 
@@ -1447,7 +1448,8 @@ namespace J3Main
 
                                     if ((saleMidx != -1 && currCcodeStr == oldCcodeStr) && isBindSale)
                                     {
-                                        iSeq = existSalseSeq + iCount;
+                                        existSalseSeq++;
+                                        iSeq = existSalseSeq;
                                     }
                                     else
                                     {
@@ -1457,7 +1459,7 @@ namespace J3Main
                                     DataRow _tmpRowDet = SaleDet.GetNewRow(SaleDetDt);
                                     if (GVar.ConfigDB.AddonWeblink)
                                     {
-                                        if (ExportToSaleDetail(iCount, itemRow, _tmpRowDet, _tmpRowMst, SaleDet, _dourStockQt, iScode, iChargeCode, 0, 0, iRcode, iRCcode, 0, custBigoMap) == false)
+                                        if (ExportToSaleDetail(iSeq, itemRow, _tmpRowDet, _tmpRowMst, SaleDet, _dourStockQt, iScode, iChargeCode, 0, 0, iRcode, iRCcode, 0, custBigoMap) == false)
                                         {
                                             pDlg.Close();
                                             return false;
@@ -1474,7 +1476,8 @@ namespace J3Main
                                 }
 
 
-                                if (m_dbDet.OrderDelivery(itemRow, _dourStockQt, OrderProceedType.Delivery, dtmStd, string.Empty, saleMidx, iCount, false, true) <= 0)
+                                // existSalseSeq is the seq of the sale line just written (0 when no sale is made).
+                                if (m_dbDet.OrderDelivery(itemRow, _dourStockQt, OrderProceedType.Delivery, dtmStd, string.Empty, saleMidx, existSalseSeq, false, true) <= 0)
                                 {
                                     pDlg.Close();
                                     return false;
@@ -2116,7 +2119,7 @@ namespace J3Main
 
                     if (j == (iIdx - 1) || j == dtPageInfo.Rows.Count - 1)
                     {
-                        iIdx = iIdx * 2;
+                        iIdx += iLine;
                         count++;
                     }
                 }
