@@ -633,7 +633,7 @@ namespace J3Main
                     selectSQL = "SELECT pcode, qty FROM stock_current WHERE ocode = " + GVar.LoginUser.OfficeCode + " AND scode = " + p_Scode;
                 }
 
-                DataTable currQty = GVar.Db.GetDataTable(selectSQL, true);
+                DataTable currQty = string.IsNullOrEmpty(p_Scode) ? new DataTable() : GVar.Db.GetDataTable(selectSQL, true);
 
                 if (currQty.Rows.Count > 0)
                 {
