@@ -175,6 +175,8 @@ namespace J3Main
                                 }
                             }
                         }
+                        else
+                            continue;
 
                         UpdateTransYN(MST_TABLE_NAME_Sale, "midx = " + nOriginMidx.ToString());
 
@@ -431,13 +433,14 @@ namespace J3Main
                     for (int i = 0; i < m_StockMoveTable.Rows.Count; i++)
                     {
                         DataRow dr = m_StockMoveTable.Rows[i];
+                        string sOriginNidx = dr["nidx"].ToString();
                         int nNidx = RecSave(dr);
                         if (nNidx > 0)
                         {
                             sInsertScript = "stock_move;";
                             sInsertScript += "nidx=" + nNidx.ToString();
                             WriteRollBackScript(sInsertScript);
-                            UpdateTransYN("stock_move", "nidx = " + dtTemp.Rows[i]["nidx"].ToString());
+                            UpdateTransYN("stock_move", "nidx = " + sOriginNidx);
                         }
                         nImportSize++;
                     }
@@ -565,7 +568,7 @@ namespace J3Main
                             }
                             else                            // 기존 재고에 추가
                             {
-                                double dExistQty = GMod.ConvertToDouble(GVar.Db.ExecuteScalar(string.Format("SELECT qty FROM stock_check WHERE pcode = {0} AND ocode = {1} AND scode = {2}", sPcode, sOcode, sScode), false));
+                                double dExistQty = GMod.ConvertToDouble(GVar.Db.ExecuteScalar(string.Format("SELECT qty FROM stock_check WHERE nidx = {0}", sNidx), false));
 
                                 m_StockCheckTable.Rows[i]["act_qty"] = dExistQty + GMod.ConvertToDouble(m_StockCheckTable.Rows[i]["act_qty"]);
 
