@@ -55,15 +55,15 @@ namespace J3Main
 				return;
 
 			double preNum, result;
-			// An empty box counts as zero. Any other text must parse as a number or double.Parse
-			// throws.
+			// An empty box counts as zero. Text that does not parse as a number also counts as
+			// zero.
 			if (this.txtFive_M.Text.ToString() == "")
 			{
 				result = 0;
 			}
 			else
 			{
-				preNum = double.Parse(this.txtFive_M.Text.ToString());
+				double.TryParse(this.txtFive_M.Text.ToString(), out preNum);
 				result = 50000 * preNum;
 			}
 			// The "##,##0" format still prints "0" for zero, so CalcSumCash can always parse every
@@ -85,7 +85,7 @@ namespace J3Main
 			}
 			else
 			{
-				preNum = double.Parse(this.txtOne_M.Text.ToString());
+				double.TryParse(this.txtOne_M.Text.ToString(), out preNum);
 				result = 10000 * preNum;
 			}
 			this.labOne_M.Content = string.Format("{0:##,##0}", result);
@@ -104,7 +104,7 @@ namespace J3Main
 			}
 			else
 			{
-				preNum = double.Parse(this.txtFive_H.Text.ToString());
+				double.TryParse(this.txtFive_H.Text.ToString(), out preNum);
 				result = 5000 * preNum;
 			}
 			this.labFive_H.Content = string.Format("{0:##,##0}", result);
@@ -123,7 +123,7 @@ namespace J3Main
 			}
 			else
 			{
-				preNum = double.Parse(this.txtOne_H.Text.ToString());
+				double.TryParse(this.txtOne_H.Text.ToString(), out preNum);
 				result = 1000 * preNum;
 			}
 			this.labOne_H.Content = string.Format("{0:##,##0}", result);
@@ -143,7 +143,7 @@ namespace J3Main
 			}
 			else
 			{
-				preNum = double.Parse(this.txtFive_B.Text.ToString());
+				double.TryParse(this.txtFive_B.Text.ToString(), out preNum);
 				result = 500 * preNum;
 			}
 			this.labFive_B.Content = string.Format("{0:##,##0}", result);
@@ -163,7 +163,7 @@ namespace J3Main
 			}
 			else
 			{
-				preNum = double.Parse(this.txtOne_B.Text.ToString());
+				double.TryParse(this.txtOne_B.Text.ToString(), out preNum);
 				result = 100 * preNum;
 			}
 			this.labOne_B.Content = string.Format("{0:##,##0}", result);
@@ -182,7 +182,7 @@ namespace J3Main
 			}
 			else
 			{
-				preNum = double.Parse(this.txtFive_T.Text.ToString());
+				double.TryParse(this.txtFive_T.Text.ToString(), out preNum);
 				result = 50 * preNum;
 			}
 			this.labFive_T.Content = string.Format("{0:##,##0}", result);
@@ -201,7 +201,7 @@ namespace J3Main
 			}
 			else
 			{
-				preNum = double.Parse(this.txtOne_T.Text.ToString());
+				double.TryParse(this.txtOne_T.Text.ToString(), out preNum);
 				result = 10 * preNum;
 			}
 			this.labOne_T.Content = string.Format("{0:##,##0}", result);
