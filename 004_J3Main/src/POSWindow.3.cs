@@ -482,8 +482,8 @@ namespace J3Main {
 					// The refund amount is reset first so a failed or empty reply leaves zero.
 					m_dReturnPrice = 0;
 					if(!string.IsNullOrEmpty(sReceive)) {
-						// A reply not wrapped as name({...}) throws ArgumentException, which is
-						// not caught here.
+						// A reply not wrapped as name({...}) yields no tags and is reported as a
+						// failure below.
 						var data = ParseJsonp(sReceive);
 						//결과코드
 						var sResultCode	= GetTagValue(data, "RS04");
@@ -558,11 +558,12 @@ namespace J3Main {
 		private System.Collections.Generic.Dictionary<string, string> ParseJsonp(string jsonp) {
 
 			// Only single-quoted 'key':'value' pairs are read; a value with an escaped quote is
-			// cut at that quote, and repeated keys keep the last value.
+			// cut at that quote, and repeated keys keep the last value. A reply not wrapped as
+			// name({...}) gives an empty result, so callers report it as a failure.
 			var regex		= new System.Text.RegularExpressions.Regex(@"\w+\((?<json>\{.*\})\)");
 			var match		= regex.Match(jsonp);
 			if(!match.Success) {
-				throw new System.ArgumentException("Invalid JSONP format.");
+				return new System.Collections.Generic.Dictionary<string, string>();
 			}
 
 			string jsonPart = match.Groups["json"].Value;
