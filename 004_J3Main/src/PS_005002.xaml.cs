@@ -249,16 +249,15 @@ namespace J3Main {
 
                                 if (GVar.IsBowlUse)
                                 {
-                                    // The breakdown here is computed from quantity 1, not from the
-                                    // qty just set.
-                                    GMod.CalculateQtyToBox(1, _iPackQty, _iBowlPackQty, out _dBox, out _dBowl, out _dPiece);
+                                    // The breakdown here is computed from the qty just set.
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(_row["qty"].ToString()), _iPackQty, _iBowlPackQty, out _dBox, out _dBowl, out _dPiece);
                                     _row["bowl"] = _dBowl;
                                     _row["box"] = _dBox;
                                     _row["piece"] = _dPiece;
                                 }
                                 else
                                 {
-                                    GMod.CalculateQtyToBox(1, _iPackQty, out _dBox, out _dPiece);
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(_row["qty"].ToString()), _iPackQty, out _dBox, out _dPiece);
                                     _row["box"] = _dBox;
                                     _row["piece"] = _dPiece;
                                 }
@@ -293,6 +292,13 @@ namespace J3Main {
                                 // packqty.
                                 double _dBox = GMod.DivisionOrMod(_dQty, _iPackQty, 0, 0);
                                 _drv.Row["box"] = _dBox;
+                            }
+                            else
+                            {
+                                double _dBox = 0, _dPiece = 0;
+                                GMod.CalculateQtyToBox(GMod.ConvertToDouble(_drv.Row["qty"].ToString()), GMod.ConvertToInt(_drv.Row["packqty"].ToString()), out _dBox, out _dPiece);
+                                _drv.Row["box"] = _dBox;
+                                _drv.Row["piece"] = _dPiece;
                             }
                         }
                         else
