@@ -299,7 +299,13 @@ namespace J3Main {
                     // as "yyyyMMddHHmmss" is read the same way on any machine's regional settings.
                     string[] fomat = { "yyyyMMdd", "yyyy-MM-dd", "yyyyMMddHHmmss" };
                     DateTime tempdate;
-                    DateTime.TryParseExact(this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_ordtime_11.SelectedIndex]).ToString(), fomat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tempdate);
+                    string ordvalue = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_ordtime_11.SelectedIndex]).ToString();
+                    if (!DateTime.TryParseExact(ordvalue, fomat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tempdate)) {
+                        // Other forms are read the same way IsValidDealDate_11 checked them.
+                        ordvalue = System.Text.RegularExpressions.Regex.Replace(ordvalue, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6");
+                        ordvalue = System.Text.RegularExpressions.Regex.Replace(ordvalue, @"(\d{4})(\d{2})(\d{2})", "$1-$2-$3");
+                        IsDate(ordvalue, ref tempdate);
+                    }
                     // dealdate keeps only the date. mk_ordtime keeps the time as well, which is
                     // midnight when the cell has no time part.
                     mk_ordtime = tempdate.ToString("yyyy-MM-dd");
@@ -326,10 +332,12 @@ namespace J3Main {
                     }
                     
                     // The pay time reuses tempdate and the same format list as the order date.
-                    DateTime.TryParseExact(this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_paytime_11.SelectedIndex]).ToString(), fomat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tempdate);
-                    // mk_paytime is always a formatted non-empty string here, so the pay-time
-                    // check further down always writes it.
-                    mk_paytime = tempdate.ToString("yyyy-MM-dd HH:mm:ss");
+                    if (this.cmbMk_paytime_11.SelectedIndex > 0) {
+                        DateTime.TryParseExact(this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_paytime_11.SelectedIndex]).ToString(), fomat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tempdate);
+                        // mk_paytime is a formatted non-empty string only when the pay-time column
+                        // is mapped, so the pay-time check further down writes it only then.
+                        mk_paytime = tempdate.ToString("yyyy-MM-dd HH:mm:ss");
+                    }
                     
                     // This layout reads only the recipient mobile number. The fallback below
                     // copies it into the telephone field as well.
@@ -419,6 +427,8 @@ namespace J3Main {
                     // Inserts hyphens into an eight-digit date so IsDate can read it. For example,
                     // "yyyyMMdd" becomes "yyyy-MM-dd". Values that already contain hyphens do not
                     // match and pass through unchanged.
+                    // A fourteen-digit stamp is first reshaped into "yyyy-MM-dd HH:mm:ss".
+                    value = System.Text.RegularExpressions.Regex.Replace(value, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})", "$1-$2-$3 $4:$5:$6");
                     value = System.Text.RegularExpressions.Regex.Replace(value, @"(\d{4})(\d{2})(\d{2})", "$1-$2-$3");
                     DateTime temp = new DateTime();
                     if (IsDate(value, ref temp) == false) {
