@@ -104,7 +104,7 @@ namespace J3Main
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // 수정이 된 상태에서 저장하지 않고 close일 경우 Cancel
-            if (DialogResult != true)
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
             {
                 // AssignData copies the current control values into the row before RowState is
                 // read. The row was accepted when it was loaded or created, so Modified here means
@@ -273,6 +273,11 @@ namespace J3Main
         /// </summary>
         private bool RefreshData()
         {
+            if (m_dtTable.Rows.Count == 0)
+            {
+                return false;
+            }
+
             System.Data.DataRow R = m_dtTable.Rows[0];
 
             txtCode.Text = R["code"].ToString();
@@ -400,7 +405,14 @@ namespace J3Main
                 }
                 else
                 {
-                    TableBase.ChangedAssign(R, "code", int.Parse(txtCode.Text));
+                    int nCode;
+                    if (!int.TryParse(txtCode.Text, out nCode))
+                    {
+                        MessageBox.Show(Properties.Resources.Str00270);
+                        txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(R, "code", nCode);
                 }
             }
             TableBase.ChangedAssign(R, "name", txtName.Text);
