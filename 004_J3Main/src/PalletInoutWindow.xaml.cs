@@ -319,7 +319,7 @@ namespace J3Main
                     MjWpfForms.FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_FAIL, this);
                     // On failure the cell goes back to its old value, so the grid matches the
                     // database again.
-                    nRowView.Row[e.Column.Name] = e.OldValue;
+                    nRowView.Row[e.Column.FieldName] = e.OldValue;
                     return;
                 }
             }
