@@ -408,15 +408,6 @@ namespace J3Main
                     filter += string.Format(" AND p.pallet_code = {0}", cmbPallet.SelectedValue);
                 }
 
-                if (cmbCollect.SelectedIndex == 1)
-                {
-                    filter += " AND p.pallet_collect = 0";
-                }
-                else if (cmbCollect.SelectedIndex == 2)
-                {
-                    filter += " AND p.pallet_collect = 1";
-                }
-
                 if (filter != string.Empty)
                 {
                     query += " WHERE" + filter.Substring(4);
