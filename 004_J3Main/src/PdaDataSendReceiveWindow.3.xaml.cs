@@ -25,8 +25,8 @@ namespace J3Main
         /// Copies the head office's master tables into the local database file at pcSdfFile. Each
         /// table follows the same pattern: read the rows through GVar.Db, log a heading, insert the
         /// rows one at a time, then log the row count and a blank line. The tables are written in a
-        /// fixed order. From the depart table onward, a read that returns null closes the local
-        /// database and ends the method, so none of the later tables are written.
+        /// fixed order. A read that returns null closes the local database and ends the method,
+        /// so none of the later tables are written.
         /// </summary>
         private void InsertSdfData()
         {
@@ -73,12 +73,14 @@ namespace J3Main
             sb.AppendLine(" FROM employees  ");
 
             DataTable dt = GVar.Db.GetDataTable(sb.ToString(), true, false);
-            // The heading is logged only when a table came back. The loop below runs for every
-            // table.
-            if (dt != null)
+            // A read that returns null closes the local database and ends the method. The heading
+            // is logged only when a table came back.
+            if (dt == null)
             {
-                AddLog(Properties.Resources.Str04654);
+                dbsc.CloseDB();
+                return;
             }
+            AddLog(Properties.Resources.Str04654);
 
             // Reused for every table. It holds the fixed "INSERT ... VALUES (" prefix, and the
             // value list built in sbQry is appended to it.
@@ -152,11 +154,13 @@ namespace J3Main
             sb.AppendLine("  FROM options  ");
 
             dt = GVar.Db.GetDataTable(sb.ToString(), true, false);
-            if (dt != null)
+            if (dt == null)
             {
-                // This heading is logged only when the read returned a table.
-                AddLog(Properties.Resources.Str04653);
+                dbsc.CloseDB();
+                return;
             }
+            // This heading is logged only when the read returned a table.
+            AddLog(Properties.Resources.Str04653);
 
             for (int i = 0; i < dt.Rows.Count; i++)
             {
@@ -194,10 +198,12 @@ namespace J3Main
             sb.AppendLine(" WHERE use_pda = 1 ");
 
             dt = GVar.Db.GetDataTable(sb.ToString(), true, false);
-            if (dt != null)
+            if (dt == null)
             {
-                AddLog(Properties.Resources.Str04655);
+                dbsc.CloseDB();
+                return;
             }
+            AddLog(Properties.Resources.Str04655);
 
             for (int i = 0; i < dt.Rows.Count; i++)
             {
@@ -235,10 +241,12 @@ namespace J3Main
             sb.AppendLine("  FROM authority_set  ");
 
             dt = GVar.Db.GetDataTable(sb.ToString(), true, false);
-            if (dt != null)
+            if (dt == null)
             {
-                AddLog(Properties.Resources.Str04656);
+                dbsc.CloseDB();
+                return;
             }
+            AddLog(Properties.Resources.Str04656);
 
             for (int i = 0; i < dt.Rows.Count; i++)
             {
@@ -284,10 +292,12 @@ namespace J3Main
             sb.AppendLine(" FROM offices  ");
 
             dt = GVar.Db.GetDataTable(sb.ToString(), true, false);
-            if (dt != null)
+            if (dt == null)
             {
-                AddLog(Properties.Resources.Str04665);
+                dbsc.CloseDB();
+                return;
             }
+            AddLog(Properties.Resources.Str04665);
             
             for (int i = 0; i < dt.Rows.Count; i++)
             {
@@ -1790,10 +1800,10 @@ namespace J3Main
 
             // event_price
             sb.Remove(0, sb.Length);
-            // An event is selected once for every matching row of the join. With the product or
-            // customer joins active, an event with several qualifying products or customers is
-            // returned, and inserted, once per match.
-            sb.AppendLine(" SELECT s.nidx, s.ocode, s.name, s.start_date, s.end_date, s.e_base_price, s.e_type, s.e_price, s.remarks, s.hidden, s.data_created, s.data_creator, s.data_updated, s.data_updater ");
+            // DISTINCT keeps each event to a single row. With the product or customer joins
+            // active, an event with several qualifying products or customers is still returned,
+            // and inserted, only once.
+            sb.AppendLine(" SELECT DISTINCT s.nidx, s.ocode, s.name, s.start_date, s.end_date, s.e_base_price, s.e_type, s.e_price, s.remarks, s.hidden, s.data_created, s.data_creator, s.data_updated, s.data_updater ");
             sb.AppendLine(" FROM event_price AS s");
             if (pcls.Length > 0)
             {
