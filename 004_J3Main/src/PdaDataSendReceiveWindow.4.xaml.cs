@@ -217,17 +217,15 @@ namespace J3Main
 					// ----------------------
 					AddLog(Properties.Resources.Str04706 + title);
 					success = Import_Orders(dbCE, BizMode.BUY, i);
-					// On failure the device database is closed but the loop goes on, so later
-					// imports in the same pass run against a closed connection and fail into the
-					// catch block.
+					// On failure the device database is closed and the import stops.
 					if (ResultLog(success, i) == false)
-						IMPORT_FINISH_RTN(dbCE);
+					{ IMPORT_FINISH_RTN(dbCE); waitWin?.Close(); return; }
 
 					// 매출주문
 					AddLog(Properties.Resources.Str04708 + title);
 					success = Import_Orders(dbCE, BizMode.SALE, i);
 					if (ResultLog(success, i) == false)
-						IMPORT_FINISH_RTN(dbCE);
+					{ IMPORT_FINISH_RTN(dbCE); waitWin?.Close(); return; }
 
 					// ----------------------
 					// 주문서
@@ -235,12 +233,12 @@ namespace J3Main
 					AddLog(Properties.Resources.Str04707 + title);
 					success = Import_SaleBuy(dbCE, BizMode.BUY, i);
 					if (ResultLog(success, i) == false)
-						IMPORT_FINISH_RTN(dbCE);
+					{ IMPORT_FINISH_RTN(dbCE); waitWin?.Close(); return; }
 
 					AddLog(Properties.Resources.Str04711 + title);
 					success = Import_SaleBuy(dbCE, BizMode.SALE, i);
 					if (ResultLog(success, i) == false)
-						IMPORT_FINISH_RTN(dbCE);
+					{ IMPORT_FINISH_RTN(dbCE); waitWin?.Close(); return; }
 
 					// ----------------------
 					// 입금
@@ -248,7 +246,7 @@ namespace J3Main
 					AddLog(Properties.Resources.Str04712 + title);
 					success = Import_Pay(dbCE, BizMode.SALE, i);
 					if (ResultLog(success, i) == false)
-						IMPORT_FINISH_RTN(dbCE);
+					{ IMPORT_FINISH_RTN(dbCE); waitWin?.Close(); return; }
 
 					// ----------------------
 					// 출금
@@ -256,7 +254,7 @@ namespace J3Main
 					AddLog(Properties.Resources.Str04701 + title);
 					success = Import_Pay(dbCE, BizMode.BUY, i);
 					if (ResultLog(success, i) == false)
-						IMPORT_FINISH_RTN(dbCE);
+					{ IMPORT_FINISH_RTN(dbCE); waitWin?.Close(); return; }
 
 					// ----------------------
 					// 실사
@@ -264,7 +262,7 @@ namespace J3Main
 					AddLog(Properties.Resources.Str04703 + title);
 					success = Import_StockRealCheck(dbCE, i);
 					if (ResultLog(success, i) == false)
-						IMPORT_FINISH_RTN(dbCE);
+					{ IMPORT_FINISH_RTN(dbCE); waitWin?.Close(); return; }
 
 					// ----------------------
 					// 이동
@@ -272,7 +270,7 @@ namespace J3Main
 					AddLog(Properties.Resources.Str04714 + title);
 					success = Import_StockMove(dbCE, i);
 					if (ResultLog(success, i) == false)
-						IMPORT_FINISH_RTN(dbCE);
+					{ IMPORT_FINISH_RTN(dbCE); waitWin?.Close(); return; }
 				}
 
 				// The device database must be closed before it is copied back, so the transferred
@@ -619,6 +617,7 @@ namespace J3Main
 				{
 					DataRow dr = dt.Rows[i];
 
+					String deviceCode = dr["code"].ToString();
 					dr["code"] = DBNull.Value;
 					dr["acnt_code_sale"] = "40100";
 					dr["acnt_code_buy"] = "14600";
@@ -637,10 +636,9 @@ namespace J3Main
 							sLog = "product_m;";
 							sLog += "code=" + code.ToString();
 							WriteRollBackScript(sLog);
-							// m_ProductTable is the same DataTable as dt and code was set to
-							// DBNull before insert, so this reads whatever InsertRow wrote back
-							// into the row, not the device's product code.
-							UpdateTransYN("product_m", "code = " + m_ProductTable.Rows[i]["code"].ToString());
+							// The device's product code was kept before the row's code was
+							// cleared for insert.
+							UpdateTransYN("product_m", "code = " + deviceCode);
 							retVal++;
 						}
 					}
@@ -804,12 +802,11 @@ namespace J3Main
 									m_SaleOrderDetDt.InsertRow(dr, m_SaleOrderMstRow, true, false);
 								}
 							}
+							// Only a master that was inserted is marked as transferred and
+							// counted in retVal.
+							UpdateTransYN(MST_TABLE_NAME_SaleOrder, "midx = " + midx.ToString());
+							++retVal;
 						}
-						// This runs whether or not the master insert succeeded, so a master that
-						// failed validation is still marked as transferred and still counted in
-						// retVal.
-						UpdateTransYN(MST_TABLE_NAME_SaleOrder, "midx = " + dtMst.Rows[i]["midx"].ToString());
-						++retVal;
 					}
 				}
 			}
