@@ -401,9 +401,11 @@ namespace J3Main
             // The grid is bound before the subtotals are added, so they are inserted into the
             // bound table.
             dataGrid1.ItemsSource = m_dtTable;
+            if (m_dtTable == null)
+                return;
             AddSubTotal();
 
-            // When the query returns null, m_dtTable is null at this point.
+            // m_dtTable is not null at this point.
             if (m_dtTable.Rows.Count == 0)
             {
                 MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO);
@@ -2320,19 +2322,22 @@ namespace J3Main
                             {
                                 //여기서 이제 매출/주문 매핑자료가 있으면 매핑삭제 진행
 
+                                bool bUnlinkOk = true;
+
                                 //매출
                                 if (_nRow["sale_midx"].ToString() != "")
                                 {
-                                    // The results of SaleDel and OrdDel are not checked. A sale
-                                    // that is closed or invoiced stays linked, yet the order is
-                                    // still recorded as cancelled and counted as a success.
-                                    SaleDel(_nRow);
+                                    // A sale that is closed or invoiced stays linked. The order
+                                    // is still recorded as cancelled but not counted as a success.
+                                    if (!SaleDel(_nRow))
+                                        bUnlinkOk = false;
                                 }
 
                                 //주문
                                 if (_nRow["ord_midx"].ToString() != "")
                                 {
-                                    OrdDel(_nRow);
+                                    if (!OrdDel(_nRow))
+                                        bUnlinkOk = false;
                                 }
 
                                 _nRow["CANCEL_YN"] = 1;
@@ -2348,7 +2353,8 @@ namespace J3Main
                                 _nRow.AcceptChanges();
 
                                 UpdateCancelAfter(_nRow);
-                                trCount++;
+                                if (bUnlinkOk)
+                                    trCount++;
                             }
                         }
                     }
