@@ -611,9 +611,12 @@ namespace J3Main
                                 optBase.m_PlayAutoKey = m_PlayAutoKey;
                                 var optBaseResult = optBase.ShowDialog();
                                 // Cancelling the option window stops this order with false. Lines
-                                // already added are kept.
+                                // already added are removed.
                                 if (optBaseResult == false)
+                                {
+                                    OrdDelRollBack(_nRow, orderMidx);
                                     return false;
+                                }
                                 m_sPcode_Delivery = optBase.sRetPcode;
                                 m_sPname_Delivery = optBase.sRetPname;
                             }
@@ -663,7 +666,10 @@ namespace J3Main
                                 optBase.m_PlayAutoKey = m_PlayAutoKey;
                                 var optBaseResult = optBase.ShowDialog();
                                 if (optBaseResult == false)
+                                {
+                                    OrdDelRollBack(_nRow, orderMidx);
                                     return false;
+                                }
                                 m_sPcode_Delivery = optBase.sRetPcode;
                                 m_sPname_Delivery = optBase.sRetPname;
                             }
