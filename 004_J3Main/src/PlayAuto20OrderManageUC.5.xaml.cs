@@ -256,9 +256,9 @@ namespace J3Main {
                         //2021-08-18 플레이오토2.0 키값추가로 배송비 상품 가져올수없다는 오류 수정
                         optionWindow.m_PlayAutoKey = m_PlayAutoKey;
 
-                        // The picked product is copied back only when the dialog returns false.
-                        // For true or null the method returns and keeps the earlier values.
-                        if (optionWindow.ShowDialog() != false) return;
+                        // The picked product is copied back only when the dialog returns true.
+                        // For false or null the method returns and keeps the earlier values.
+                        if (optionWindow.ShowDialog() != true) return;
 
                         //상품명 출력
                         m_sPcode_Delivery = optionWindow.sRetPcode;
@@ -548,7 +548,11 @@ namespace J3Main {
 
 
             //플레이오토 주문대기매출 데이터 추가..
-            InsertPlayAutoSaleSs(dataRow, _nRow);
+            if (!InsertPlayAutoSaleSs(dataRow, _nRow)) {
+                saleStayTable.DeleteRow(dataRow["midx"].ToString(), true);
+                SetErrDataTable(_nRow, "주문자 : [" + _nRow["order_name"].ToString() + "] " + "대기매출 연결정보 등록실패");
+                return false;
+            }
             return true;
         }
 
