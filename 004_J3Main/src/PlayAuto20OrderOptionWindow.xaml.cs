@@ -243,7 +243,7 @@ namespace J3Main
 
             // Only an existing mapping row is compared here; when none exists, the checks below
             // catch a product chosen for the first time.
-            if (m_dt.Rows.Count > 0)
+            if (m_dt != null && m_dt.Rows.Count > 0)
             {
                 if (m_dt.Rows[0][0].ToString() != fbPcode_Delivery.Code) return true;
                 if (m_dt.Rows[0][1].ToString() != fbPcode_Delivery.Text) return true;
@@ -291,7 +291,7 @@ namespace J3Main
             // box is empty; at most one '배송비매핑' row per m_PlayAutoKey is used.
             if (fbPcode_Delivery.Code != "")
             {
-                if (m_dt.Rows.Count > 0)
+                if (m_dt != null && m_dt.Rows.Count > 0)
                 {
                     // m_dt was loaded when the window opened, so it may not match rows changed
                     // since then.
