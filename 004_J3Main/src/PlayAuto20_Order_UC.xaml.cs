@@ -45,14 +45,14 @@ namespace J3Main
             else
             {
                 // When the config switch is set, the quantity is sold count times pack unit, so 2
-                // sold of a 6-pack gives 12. The unit price below still divides by sale_cnt alone.
+                // sold of a 6-pack gives 12. The unit price below divides by this quantity.
                 dPrice_Qty = GMod.ConvertToDouble(_nRow["sale_cnt"].ToString()) * GMod.ConvertToDouble(_nRow["pack_unit"].ToString());
             }
 
             if (m_iSyncType == 0)
             {
                 //　주문수집일 경우 수주할인액만 할인처리됨
-                dPrice_Price   = double.Parse(_nRow["sales"].ToString())/int.Parse(_nRow["sale_cnt"].ToString());
+                dPrice_Price   = double.Parse(_nRow["sales"].ToString())/dPrice_Qty;
                 dDiscount_amt  = double.Parse(_nRow["discount_amt"].ToString());
                 // Total is quantity times unit price minus the discount: 12 x 10000 - 500 gives
                 // 119500. In this mode the shop discount always applies, with no config check.
