@@ -358,7 +358,7 @@ namespace J3Main
 		{
 			Match match = Regex.Match(jsonp, "\\w+\\((?<json>\\{.*\\})\\)");
 			if (!match.Success)
-				throw new ArgumentException("Invalid JSONP format.");
+				return new Dictionary<string, string>();
 
 			string json = match.Groups["json"].Value;
 			Dictionary<string, string> result = new Dictionary<string, string>();
