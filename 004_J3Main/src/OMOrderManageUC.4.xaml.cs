@@ -594,6 +594,15 @@ namespace J3Main
                 }
             }
 
+            // An order with no mapped product line is rolled back instead of being saved with
+            // fee lines only.
+            if (iPosn == 0)
+            {
+                SetErrDataTable(_nRow, "주문번호: [" + _nRow[ORDER_ID_KEY].ToString() + "]" + "자료 매출처리시 오류발생!");
+                SaleDelRollBack(_nRow, iSaleSeq);
+                return false;
+            }
+
             // Fees are read from the first product line only, since they apply once per order. In
             // split mode each positive fee becomes its own line.
             if (bool.Parse(m_cfgForm.GetValue("chkDivisionDelivery", "False")))
@@ -706,6 +715,10 @@ namespace J3Main
                 {
                     SetErrDataTable(_nRow, "주문번호: [" + _nRow[ORDER_ID_KEY].ToString() + "]" + "자료 매출처리시 오류발생! " + Exp.Message);
                     SaleDelRollBack(_nRow, iSaleSeq);
+                    _nRow["sale_midx"] = "";
+                    _nRow["sale_trans"] = "미처리";
+                    _nRow.AcceptChanges();
+                    return false;
                 }
             }
 
