@@ -233,7 +233,7 @@ namespace J3Main
             }
             else//배송비를 묶므로
             {
-                if (GMod.ConvertToDouble(_dtRowProds.Rows[0][DELIVERY_KEY].ToString()) > 0)
+                if (GMod.ConvertToDouble(_dtRowProds.Rows[0][DELIVERY_KEY].ToString()) + GMod.ConvertToDouble(_dtRowProds.Rows[0][REGION_DELIVERY_KEY].ToString()) > 0)
                 {
                     _OrdSeq++;
                     DataRow _dtRowOrdDet = ud_ord.GetNewRow(_dtOrdDetail);
