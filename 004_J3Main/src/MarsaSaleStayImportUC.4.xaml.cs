@@ -251,7 +251,7 @@ namespace J3Main {
 		/// </summary>
 		/// <returns></returns>
 		private bool InitExcelSheet() {
-			OleDbConnection conn;
+			OleDbConnection conn = null;
 
 			try {
 				if ( txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text) ) {
@@ -293,10 +293,12 @@ namespace J3Main {
 
 					OleDbCommand	_command	= new OleDbCommand("SELECT * FROM [" + sheetNames.Rows[i]["TABLE_NAME"].ToString() + "]", conn);
 					OleDbDataReader	_reader		= _command.ExecuteReader();
+					bool			_hasRows	= _reader.HasRows;
+					_reader.Close();
 
 					// Sheets with no rows are left out of the list. If none remain, SelectedIndex
 					// = 0 on an empty combo leaves nothing selected.
-					if ( !_reader.HasRows ) {
+					if ( !_hasRows ) {
 						continue;
 					}
 
@@ -314,6 +316,10 @@ namespace J3Main {
 			} catch ( Exception ex ) {
 				MsgBox.ShowInformation(ex.Message);
 				return false;
+			} finally {
+				if ( conn != null ) {
+					conn.Dispose();
+				}
 			}
 
 			return true;
