@@ -800,7 +800,7 @@ namespace J3Main
                                 #region 재고 수정
                                 // With the serial stock option set to "1", the serial master is
                                 // always kept and marked not shipped. Otherwise it is deleted only
-                                // when no serial_d row with this midx and seq remains.
+                                // when no serial_d row of this serial remains.
                                 if (GVar.ConfigDB.GetValue("시리얼_재고관리", "0").ToString() == "1")
                                 {
                                     tb = "UPDATE serial_m AS s SET s.out_yn = 0 WHERE s.midx = " + dtSerial.Rows[r]["midx"].ToString();
@@ -808,10 +808,7 @@ namespace J3Main
                                 }
                                 else
                                 {
-                                    // The serial_d row with this midx and seq was deleted just
-                                    // above, so the count is normally 0 and the master row is
-                                    // removed.
-                                    if (Convert.ToInt32(GVar.Db.ExecuteScalar("SELECT COUNT(*) FROM serial_d AS d WHERE midx = " + dtSerial.Rows[r]["midx"].ToString() + " AND seq = " + dtSerial.Rows[r]["seq"].ToString())) < 1)
+                                    if (Convert.ToInt32(GVar.Db.ExecuteScalar("SELECT COUNT(*) FROM serial_d AS d WHERE midx = " + dtSerial.Rows[r]["midx"].ToString())) < 1)
                                     {
                                         tb = "DELETE FROM serial_m WHERE midx = " + dtSerial.Rows[r]["midx"].ToString();
                                         GVar.Db.ExecuteNonQuery(tb);
