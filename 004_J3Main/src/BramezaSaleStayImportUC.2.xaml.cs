@@ -160,12 +160,18 @@ namespace J3Main
                     }
                 } 
                    
-                mk_delname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_delname_3.SelectedIndex]).ToString(); // 택배사                 
+                if (cmbMk_delname_3.SelectedIndex > 0)
+                {
+                    mk_delname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_delname_3.SelectedIndex]).ToString(); // 택배사                 
+                }
                 if(cmbMk_invoice_3.SelectedIndex > 0)
                 {
                     mk_invoice = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_invoice_3.SelectedIndex]).ToString(); // 운장번호
                 }
-                mk_delmsg = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_delmsg_3.SelectedIndex]).ToString(); // 주문자메모 
+                if (cmbMk_delmsg_3.SelectedIndex > 0)
+                {
+                    mk_delmsg = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_delmsg_3.SelectedIndex]).ToString(); // 주문자메모 
+                }
                 mk_sitepcode = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_sitepcode_3.SelectedIndex]).ToString(); // 마켓-단품배송코드 
 
                 // New rows are added to m_dtTableDet, which LoadBase just reloaded, so DataImport
