@@ -107,8 +107,14 @@ namespace J3Main
                 // "12345".
                 strDelZip = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delzip_8.SelectedIndex]).ToString().Replace("-", "");
                 strAddress = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_deladdr_8.SelectedIndex]).ToString();
-                strDelMsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_8.SelectedIndex]).ToString();
-                strDelName = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delname_8.SelectedIndex]).ToString();
+                if (cmbMk_delmsg_8.SelectedIndex > 0)
+                {
+                    strDelMsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_8.SelectedIndex]).ToString();
+                }
+                if (cmbMk_delname_8.SelectedIndex > 0)
+                {
+                    strDelName = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delname_8.SelectedIndex]).ToString();
+                }
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
 
@@ -340,7 +346,10 @@ namespace J3Main
                     strDealDate = DateTime.Now.ToString("yyyy-MM-dd");
                     strOrderTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 }
-                strSiteOrdno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_siteordno_9.SelectedIndex]).ToString();
+                if (cmbMk_siteordno_9.SelectedIndex > 0)
+                {
+                    strSiteOrdno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_siteordno_9.SelectedIndex]).ToString();
+                }
                 strSitePCode = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_sitepcode_9.SelectedIndex]).ToString();
 
                 string strOpTextName = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_pname_9.SelectedIndex]).ToString();
@@ -368,12 +377,23 @@ namespace J3Main
                     }
                 }
 
-                // These buyer and invoice combos are not required, so an unmapped one reads the
-                // column at index 0 of the grid rather than being skipped.
-                strBuyId = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyid_9.SelectedIndex]).ToString();
-                strBuyName = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyname_9.SelectedIndex]).ToString();
-                strBuyTelno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buytelno_9.SelectedIndex]).ToString();
-                strBuyHpno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyhpno_9.SelectedIndex]).ToString();
+                // These buyer combos are not required, so an unmapped one leaves its field empty.
+                if (cmbMk_buyid_9.SelectedIndex > 0)
+                {
+                    strBuyId = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyid_9.SelectedIndex]).ToString();
+                }
+                if (cmbMk_buyname_9.SelectedIndex > 0)
+                {
+                    strBuyName = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyname_9.SelectedIndex]).ToString();
+                }
+                if (cmbMk_buytelno_9.SelectedIndex > 0)
+                {
+                    strBuyTelno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buytelno_9.SelectedIndex]).ToString();
+                }
+                if (cmbMk_buyhpno_9.SelectedIndex > 0)
+                {
+                    strBuyHpno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_buyhpno_9.SelectedIndex]).ToString();
+                }
                 strReceivName = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_receivname_9.SelectedIndex]).ToString();
                 strReceivTelno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_receivtelno_9.SelectedIndex]).ToString();
                 strReceivHpno = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_receivhpno_9.SelectedIndex]).ToString();
@@ -381,8 +401,14 @@ namespace J3Main
                 // "12345".
                 strDelZip = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delzip_9.SelectedIndex]).ToString().Replace("-", "");
                 strAddress = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_deladdr_9.SelectedIndex]).ToString();
-                strDelMsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_9.SelectedIndex]).ToString();
-                strDelName = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delname_9.SelectedIndex]).ToString();
+                if (cmbMk_delmsg_9.SelectedIndex > 0)
+                {
+                    strDelMsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_9.SelectedIndex]).ToString();
+                }
+                if (cmbMk_delname_9.SelectedIndex > 0)
+                {
+                    strDelName = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delname_9.SelectedIndex]).ToString();
+                }
                 strInvoice = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_invoice_9.SelectedIndex]).ToString();
                 strCaution = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_caution_9.SelectedIndex]).ToString();
 
