@@ -460,7 +460,10 @@ namespace J3Main
                 mk_deladdr = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_deladdr_16.SelectedIndex]).ToString();
 
                 // 배송메시지 MK_DELMSG
-                mk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_16.SelectedIndex]).ToString();
+                if (cmbMk_delmsg_16.SelectedIndex > 0)
+                {
+                    mk_delmsg = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbMk_delmsg_16.SelectedIndex]).ToString();
+                }
 
                 m_dtRowDet = m_dbDet.GetNewRow(m_dtTableDet);
                 
