@@ -234,13 +234,17 @@ namespace J3Main {
 				mk_deladdr = ((GridControl)dataGridExcel)
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_deladdr_19.SelectedIndex]).ToString();
 
-				// Delivery message and name are not checked as required, so their combo boxes must
-				// still point at an existing column; index 0 maps to the grid's first column.
-				mk_delmsg = ((GridControl)dataGridExcel)
-					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delmsg_19.SelectedIndex]).ToString();
+				// Delivery message and name are not checked as required, so they stay empty while
+				// their combo boxes show the placeholder.
+				if (cmbMk_delmsg_19.SelectedIndex > 0) {
+					mk_delmsg = ((GridControl)dataGridExcel)
+						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delmsg_19.SelectedIndex]).ToString();
+				}
 
-				mk_delname = ((GridControl)dataGridExcel)
-					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delname_19.SelectedIndex]).ToString();
+				if (cmbMk_delname_19.SelectedIndex > 0) {
+					mk_delname = ((GridControl)dataGridExcel)
+						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delname_19.SelectedIndex]).ToString();
+				}
 
 				#endregion
 
@@ -344,8 +348,8 @@ namespace J3Main {
 		private bool IsValidMustComboBox_20() {
 
 			// Only product name and quantity are required for this type, but receiver, phone,
-			// address, message, name and invoice are still read below, so unmapped combo boxes
-			// fall back to the grid's first column.
+			// address and invoice are still read below, so unmapped combo boxes fall back to the
+			// grid's first column.
 			if (cmbMk_pname_20.SelectedIndex == 0)
 			{
 				MsgBox.ShowInformation("주문선택사항은 필수 입니다.\n[ * ]이 아닌 다른 필드를 선택해주십시오.", "");
@@ -490,17 +494,26 @@ namespace J3Main {
 				mk_receivhpno = ((GridControl)dataGridExcel)
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_receivhpno_20.SelectedIndex]).ToString();
 
-				mk_delzip = ((GridControl)dataGridExcel)
-					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delzip_20.SelectedIndex]).ToString().Replace("-", "");
+				if (cmbMk_delzip_20.SelectedIndex > 0)
+				{
+					mk_delzip = ((GridControl)dataGridExcel)
+						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delzip_20.SelectedIndex]).ToString().Replace("-", "");
+				}
 
 				mk_deladdr = ((GridControl)dataGridExcel)
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_deladdr_20.SelectedIndex]).ToString();
 
-				mk_delmsg = ((GridControl)dataGridExcel)
-					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delmsg_20.SelectedIndex]).ToString();
+				if (cmbMk_delmsg_20.SelectedIndex > 0)
+				{
+					mk_delmsg = ((GridControl)dataGridExcel)
+						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delmsg_20.SelectedIndex]).ToString();
+				}
 
-				mk_delname = ((GridControl)dataGridExcel)
-					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delname_20.SelectedIndex]).ToString();
+				if (cmbMk_delname_20.SelectedIndex > 0)
+				{
+					mk_delname = ((GridControl)dataGridExcel)
+						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delname_20.SelectedIndex]).ToString();
+				}
 
 				mk_invoice = ((GridControl)dataGridExcel)
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_invoice_20.SelectedIndex]).ToString();
