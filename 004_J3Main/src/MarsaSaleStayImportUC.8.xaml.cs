@@ -144,8 +144,11 @@ namespace J3Main
                                                      dataGridExcel.Columns[cmbMk_buyname_5.SelectedIndex]))).ToString();
                 mk_siteordno = ((dataGridExcel.GetCellValue(n,
                                                  dataGridExcel.Columns[cmbMk_siteordno_5.SelectedIndex]))).ToString();
-                mk_delmsg = ((dataGridExcel.GetCellValue(n,
-                                                 dataGridExcel.Columns[cmbMk_delmsg_5.SelectedIndex]))).ToString();
+                if (cmbMk_delmsg_5.SelectedIndex > 0)
+                {
+                    mk_delmsg = ((dataGridExcel.GetCellValue(n,
+                                                     dataGridExcel.Columns[cmbMk_delmsg_5.SelectedIndex]))).ToString();
+                }
                 mk_delzip = ((dataGridExcel.GetCellValue(n,
                                                  dataGridExcel.Columns[cmbMk_delzip_5.SelectedIndex]))).ToString();
 
@@ -505,10 +508,16 @@ namespace J3Main
                     wDtHD = DateTime.ParseExact(dealdate, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
                 mk_ordtime = wDtHD.ToString("yyyy-MM-dd HH:mm:ss");
-                mk_delmsg = ((dataGridExcel.GetCellValue(n,
-                                                    dataGridExcel.Columns[cmbMk_delmsg_6.SelectedIndex]))).ToString();
-                mk_delname = ((dataGridExcel.GetCellValue(n,
-                                                    dataGridExcel.Columns[cmbMk_delname_6.SelectedIndex]))).ToString();
+                if (cmbMk_delmsg_6.SelectedIndex > 0)
+                {
+                    mk_delmsg = ((dataGridExcel.GetCellValue(n,
+                                                        dataGridExcel.Columns[cmbMk_delmsg_6.SelectedIndex]))).ToString();
+                }
+                if (cmbMk_delname_6.SelectedIndex > 0)
+                {
+                    mk_delname = ((dataGridExcel.GetCellValue(n,
+                                                        dataGridExcel.Columns[cmbMk_delname_6.SelectedIndex]))).ToString();
+                }
                 // The invoice is read only when the delivery-fee column is mapped. Otherwise it
                 // stays empty.
                 if (cmbMk_delprice_6.SelectedIndex > 0)
