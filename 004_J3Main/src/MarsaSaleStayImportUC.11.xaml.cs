@@ -89,11 +89,15 @@ namespace J3Main
                 string[] sDateType = { "yyMMdd", "yyyy-MM-dd", "yyyyMMddHHmmss" };
                 DateTime resultdate;
                 // Only the first six characters of the order number are parsed, so only the yyMMdd
-                // pattern can match; the other two patterns are longer than six characters. If
-                // parsing fails, resultdate stays DateTime.MinValue and the deal date becomes
-                // 0001-01-01 without any error. An order number shorter than six characters makes
-                // Substring throw and ends the whole import.
-                DateTime.TryParseExact(mk_ordno.Substring(0, 6), sDateType, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out resultdate);
+                // pattern can match; the other two patterns are longer than six characters. An
+                // order number that is shorter than six characters or has no date prefix stops the
+                // import.
+                if (mk_ordno.Length < 6 || !DateTime.TryParseExact(mk_ordno.Substring(0, 6), sDateType, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out resultdate))
+                {
+                    MsgBox.ShowInformation((i + 1) + "번째 행의 주문번호에서 주문일자를 확인할 수 없습니다.", "");
+                    ret = false;
+                    break;
+                }
                 // An order number starting with 240315 gives a deal date of 2024-03-15. The order
                 // time is the same day at 00:00:00, because the first six characters carry no time
                 // part.
