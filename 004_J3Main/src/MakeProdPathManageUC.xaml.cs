@@ -744,7 +744,7 @@ namespace J3Main
             {
                 return;
             }
-            if (m_dtTable == null)
+            if (m_dtTable_Bom == null)
             {
                 return;
             }
@@ -758,7 +758,7 @@ namespace J3Main
             strFind = string.Empty;
             strFind = " name like '%" + this.txtNameSearch.Text + "%'";
 
-            foundRow = m_dtTable.Select(strFind, "code");
+            foundRow = m_dtTable_Bom.Select(strFind, "code");
             if (foundRow.Length != 0)
             {
                 m_Products = new string[foundRow.Length];
@@ -1210,6 +1210,7 @@ namespace J3Main
                 if (!this.UpdateDetail_Main(row))
                 {
                     row.RejectChanges();
+                    return;
                 }
 
                 if (e.Column.FieldName == "mft_name")
