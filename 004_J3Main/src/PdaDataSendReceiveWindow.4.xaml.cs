@@ -573,6 +573,7 @@ namespace J3Main
 					// A new customer code is requested before each insert so device-created
 					// customers get main-database codes.
 					m_CustomersDt.GetNewCode();
+					String deviceCode = dr["code"].ToString();
 					if (m_CustomersDt.InsertRow(dr, false))
 					{
 						Int32 code = GMod.ConvertToInt(dr["code"].ToString());
@@ -581,7 +582,8 @@ namespace J3Main
 							sLog = "customers;";
 							sLog += "code=" + code.ToString();
 							WriteRollBackScript(sLog);
-							UpdateTransYN(CUSTOMERS_TABLE_NAME, "code = " + m_CustomersTable.Rows[i]["code"].ToString());
+							// InsertRow put the main-database code in the row, so the device code kept above is used.
+							UpdateTransYN(CUSTOMERS_TABLE_NAME, "code = " + deviceCode);
 							retVal++;
 						}
 					}
