@@ -299,7 +299,7 @@ namespace J3Main
 				if (Save_Pallet(rRow, isExist) == false) // 저장
 				{
 					FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this);
-					rRowView.Row[e.Column.Name] = e.OldValue;
+					rRowView.Row[e.Column.FieldName] = e.OldValue;
 					return;
 				}
 			}
