@@ -262,7 +262,7 @@ namespace J3Main
                     FloatMsg.Show(Properties.Resources.MSG_SAVE_FAIL, this, false, 1000);
                     // On failure the grid cell is put back to its old value so the screen keeps
                     // matching the database.
-                    drv.Row[e.Column.Name] = e.OldValue;
+                    drv.Row[e.Column.FieldName] = e.OldValue;
                     return;
                 }
             }
