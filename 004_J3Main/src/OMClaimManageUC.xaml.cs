@@ -712,12 +712,17 @@ namespace J3Main
 
             if (((TabItem)myTabCtrl.SelectedItem).Tag != null)
             {
-                if (((TabItem)myTabCtrl.SelectedItem).Tag != null)
+                if (((TabItem)myTabCtrl.SelectedItem).Tag.ToString() != "")
                 {
                     // Tag holds the om_sitekey code set in SetTabDock. ClearTabDock leaves it as
-                    // an empty string, and int.Parse would throw on that.
+                    // an empty string, which leaves no marketplace key (0).
                     this.i_OmKey = int.Parse(((TabItem)myTabCtrl.SelectedItem).Tag.ToString());
                     this.i_SiteCatKey = int.Parse(OmSiteKeyTable.GetSiteInfo(this.i_OmKey, 2));
+                }
+                else
+                {
+                    this.i_OmKey = 0;
+                    this.i_SiteCatKey = 0;
                 }
             }
         }
