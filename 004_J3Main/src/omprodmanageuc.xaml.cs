@@ -568,12 +568,17 @@ namespace J3Main
             // SetTabDock sets SelectedIndex to -1 before choosing a tab. That change is ignored
             // here.
             if (myTabCtrl.SelectedIndex < 0 || e.AddedItems.Count == 0) return; // tab이 변하지 않은 경우
-            if (myTabCtrl.SelectedItem != null && ((TabItem)myTabCtrl.SelectedItem).Tag != null)
+            if (myTabCtrl.SelectedItem != null && ((TabItem)myTabCtrl.SelectedItem).Tag != null && ((TabItem)myTabCtrl.SelectedItem).Tag.ToString() != "")
             {
                 // The tab's Tag holds the store key that SetTabDock took from the office's site
                 // rows. The site category is looked up from that key.
                 i_OmKey = int.Parse(((TabItem)myTabCtrl.SelectedItem).Tag.ToString());
                 i_SiteCatKey = int.Parse(DbObject.OmSiteKeyTable.GetSiteInfo(i_OmKey, 2));
+            }
+            else
+            {
+                i_OmKey = 0;
+                i_SiteCatKey = 0;
             }
             SetTabCtrlSize();
         }
