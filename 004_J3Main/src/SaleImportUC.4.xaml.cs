@@ -114,7 +114,8 @@ namespace J3Main
                 // price and discount lookups. A cell that DateTime.Parse cannot read throws and
                 // stops the whole import.
                 date = DateTime.Parse(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbDealdate.SelectedIndex]).ToString()).ToString("yyyy-MM-dd");
-                code2 = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbCode2.SelectedIndex]).ToString();
+                if (cmbCode2.SelectedIndex > 0)
+                    code2 = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbCode2.SelectedIndex]).ToString();
 
                 // 거래처
                 if (chkShowCName.IsChecked == false)
