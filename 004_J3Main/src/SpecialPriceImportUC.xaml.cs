@@ -1351,7 +1351,8 @@ namespace J3Main
                 }
 
                 //상품 CODE1, NAME, NORM 처리
-                code2 = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[cmbCode2.SelectedIndex]).ToString();
+                if (cmbCode2.SelectedIndex > 0)
+                    code2 = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[cmbCode2.SelectedIndex]).ToString();
 
                 string code1 = string.Empty;
                 if (cmbPcode.SelectedIndex > 0)
