@@ -2866,7 +2866,7 @@ namespace J3Main {
                     insertRow = m_MakeOrdList_W_Table.Rows[listIndex];
 
                     int nextfocusHandle = ((GridControl)dataGrid_Out).GetRowHandleByListIndex(listIndex);
-                    if (!InputProduct_W(nextfocusHandle, m_prodFindedTable_Out.Rows[loopCount], false)) { break; }
+                    if (!InputProduct_W(listIndex, m_prodFindedTable_Out.Rows[loopCount], false)) { break; }
                     if (dialog != null) {
                         dialog.Increase();
                     }
