@@ -69,7 +69,7 @@ namespace J3Main
         {
             // The unsaved-changes prompt is skipped when closing after a successful save
             // (DialogResult true).
-            if (!(this.DialogResult == true))
+            if (!(this.DialogResult == true) && this.m_dtTable != null && this.m_dtTable.Rows.Count > 0)
             {
                 // dataChangedCheck
                 AssignData();
@@ -242,6 +242,7 @@ namespace J3Main
 
             if (!AssignData())
             {
+                txtCode.Focus();
                 return;
             }
 
@@ -310,6 +311,7 @@ namespace J3Main
         private bool AssignData()
         {
             DataRow savedr = m_dtTable.Rows[0];
+            bool codeParsed = true;
 
             if (m_saveMode == SaveMode.ADDNEW)
             {
@@ -320,14 +322,19 @@ namespace J3Main
                 }
                 else
                 {
-                    TableBase.ChangedAssign(savedr, "code", int.Parse(txtCode.Text));
+                    int code;
+                    codeParsed = int.TryParse(txtCode.Text, out code);
+                    if (codeParsed)
+                    {
+                        TableBase.ChangedAssign(savedr, "code", code);
+                    }
                 }
             }
             
             TableBase.ChangedAssign(savedr, "name", txtName.Text);
             TableBase.ChangedAssign(savedr, "remarks", txtRemarks.Text);
 
-            return true;
+            return codeParsed;
         }
 
         private bool IsValid()
