@@ -509,10 +509,8 @@ namespace J3Main {
                     strSql += " r.name AS rname, rr.name AS rrname, ";
                 }
                 strSql += " a.qty,";
-                // The production branch takes the set name from product_m, which is the component
-                // itself, unlike the sale and purchase branches, which use the detail line's name.
-                strSql += " case when a.pcode<> d.pcode then p.name ELSE '' end AS pname_set,";
-                strSql += " case when a.pcode<> d.pcode then p.norm ELSE '' end AS pnorm_set,";
+                strSql += " case when a.pcode<> d.pcode then pd.name ELSE '' end AS pname_set,";
+                strSql += " case when a.pcode<> d.pcode then pd.norm ELSE '' end AS pnorm_set,";
                 strSql += " a.expriation_midx,";
                 strSql += " CONCAT('출고 창고: ', s.name) AS bigo";
                 strSql += " FROM makelist_d_expriation AS a";
@@ -525,6 +523,7 @@ namespace J3Main {
                     strSql += " INNER JOIN wms_rack_case AS rr ON d.rccode = rr.code";
                 }
                 strSql += " INNER JOIN product_m AS p ON a.pcode = p.code";
+                strSql += " LEFT JOIN product_m AS pd ON d.pcode = pd.code";
                 strSql += " WHERE";
                 strSql += " a.pcode = " + SqlCode("pcode");
                 strSql += " AND m.ocode = " + SqlCode("ocode");
