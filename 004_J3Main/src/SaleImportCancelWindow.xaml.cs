@@ -403,11 +403,11 @@ namespace J3Main
                                     {
                                         pd.Increase();
                                         // A failed validity or delete check closes the progress
-                                        // dialog, but the loop keeps going and deletes the next
-                                        // rows.
+                                        // dialog and stops the run, keeping the log file.
                                         if (!m_dbDet.IsValidDelete(midx.ToString(), drRowDet["seq"].ToString()))
                                         {
                                             pd.Close();
+                                            return;
                                         }
                                         //오픈마켓 사용여부에 따른 삭제 로그 구분
                                         if (GVar.ConfigDB.AddonMarsaYn)
@@ -419,6 +419,7 @@ namespace J3Main
                                         if (!m_dbDet.DeleteRow(midx.ToString(), drRowDet["seq"].ToString(), true))
                                         {
                                             pd.Close();
+                                            return;
                                         }
                                     }
                                     // The master row is removed only if it no longer has detail
