@@ -303,10 +303,12 @@ namespace J3Main
                                 if (m_db.IsValidDelete(nIdx.ToString()) == false)
                                 {
                                     progress.Close();
+                                    return;
                                 }
                                 if (m_db.DeleteRow_Biz(nIdx.ToString(), false, m_bizMode, true, 0, false) == false)
                                 {
                                     progress.Close();
+                                    return;
                                 }
                             }
                         }
