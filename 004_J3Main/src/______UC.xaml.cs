@@ -410,12 +410,14 @@ namespace J3Main
                                         {
                                             // 세부에서 삭제하려는 Seq 삭제 안될경우          
                                             progressDiaglog.Close();
+                                            return;
                                         }
 
                                         if (!m_dbDet.DeleteRow(iMidx.ToString(), item2["seq"].ToString(), true))
                                         {
                                             // 세부에서 삭제하려는 Seq 삭제 안될경우          
                                             progressDiaglog.Close();
+                                            return;
                                         }
                                     }
                                     // Once its details are gone, the master is removed by
