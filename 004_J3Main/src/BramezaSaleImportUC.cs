@@ -3237,11 +3237,13 @@ namespace J3Main
                                         if (!m_dbDet.IsValidDelete(nmidx.ToString(), row2["seq"].ToString()))
                                         {
                                             wait.Close();
+                                            return;
                                         }
 
                                         if (!m_dbDet.DeleteRow(nmidx.ToString(), row2["seq"].ToString(), true))
                                         {
                                             wait.Close();
+                                            return;
                                         }
 
                                     }
