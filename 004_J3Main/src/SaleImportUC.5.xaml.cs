@@ -419,16 +419,17 @@ namespace J3Main
                                     {
                                         f.Increase();
                                         // A failed validity check or delete closes the progress
-                                        // dialog but does not stop the loop, so later rows are
-                                        // still attempted.
+                                        // dialog and stops the run.
                                         if (m_dbDet.IsValidDelete(midxx.ToString(), nRowDet["seq"].ToString()) == false)
                                         {
                                             f.Close();
+                                            return;
                                         }
 
                                         if (m_dbDet.DeleteRow(midxx.ToString(), nRowDet["seq"].ToString(), true) == false)
                                         {
                                             f.Close();
+                                            return;
                                         }
                                     }
 
