@@ -126,7 +126,7 @@ namespace J3Main {
 
             // Tabs get their Tag from SetTabDock (the store account code). Collapsed or
             // unconfigured tabs have no Tag or an empty one, and then the current keys are kept.
-            if (myTabCtrl.SelectedItem != null && ((System.Windows.Controls.TabItem)myTabCtrl.SelectedItem).Tag != null) {
+            if (myTabCtrl.SelectedItem != null && ((System.Windows.Controls.TabItem)myTabCtrl.SelectedItem).Tag != null && ((System.Windows.Controls.TabItem)myTabCtrl.SelectedItem).Tag.ToString() != "") {
                 i_OmKey = int.Parse(((System.Windows.Controls.TabItem)myTabCtrl.SelectedItem).Tag.ToString());
                 // The second field of the site info is the marketplace kind (1 smart store, 3
                 // 11st, 6 Coupang). It decides which store list and which grid the delete button
@@ -364,9 +364,9 @@ namespace J3Main {
             sQuery += " AND pcode <> " + _nRow["code"].ToString();
 
             DataTable _dtChk = GVar.Db.GetDataTable(sQuery, true, false);
-            // This rejects only when more than one other product holds the code; a single
-            // conflicting row passes. The shared GetProdValid rejects at one row.
-            if (_dtChk != null && _dtChk.Rows.Count > 1) {
+            // This rejects when any other product holds the code, as the shared GetProdValid
+            // does.
+            if (_dtChk != null && _dtChk.Rows.Count > 0) {
                 sMsg = "상품코드 : [" + _nRow["m_pcode"].ToString() + strMsg01 + "] -  등록된 매핑정보는 이미 다른 상품에 매핑된 상품입니다.";
                 _sMsg = sMsg;
                 return false;//스토어 상품이 이미 다른 상품에 매핑된 상품입니다.
@@ -745,8 +745,8 @@ namespace J3Main {
         /// 도킹 패널 설정값 저장.
         /// </summary>
         private void CloseDockSetting() {
-            // Heights are saved as the pixel value only; the loaders read them back with
-            // int.Parse, so a fractional height left here will make that parse throw.
+            // Heights are saved as the whole pixel value only, because the loaders read them
+            // back with int.Parse.
             m_cfgForm.SetValue(lap_Naver.Name, ((int)lap_Naver.ItemHeight.Value).ToString());
             m_cfgForm.SetValue(lap_11st.Name, ((int)lap_11st.ItemHeight.Value).ToString());
             m_cfgForm.SetValue(lap_Coupang.Name, ((int)lap_Coupang.ItemHeight.Value).ToString());
@@ -1288,8 +1288,8 @@ namespace J3Main {
 
             string strMsg01 = string.Empty;
 
-            // Same rules as GetProdValid_Naver, including the "more than one row" limit on
-            // conflicts.
+            // Same rules as GetProdValid_Naver, including the rejection at a single
+            // conflicting row.
             sQuery = string.Format(" SELECT * FROM om_prod_sync WHERE om_key = {0} and om_pcode = '{1}' ", i_OmKey, EscapeSqlText(_nRow["m_pcode"].ToString()));
 
             if (!string.IsNullOrEmpty(_nRow["m_opcode"].ToString())) {
@@ -1302,7 +1302,7 @@ namespace J3Main {
             sQuery += " AND pcode <> " + _nRow["code"].ToString();
 
             DataTable _dtChk = GVar.Db.GetDataTable(sQuery, true, false);
-            if (_dtChk != null && _dtChk.Rows.Count > 1) {
+            if (_dtChk != null && _dtChk.Rows.Count > 0) {
                 sMsg = "상품코드 : [" + _nRow["m_pcode"].ToString() + strMsg01 + "] -  등록된 매핑정보는 이미 다른 상품에 매핑된 상품입니다.";
                 _sMsg = sMsg;
                 return false;//스토어 상품이 이미 다른 상품에 매핑된 상품입니다.
@@ -1536,8 +1536,8 @@ namespace J3Main {
             sQuery += " AND pcode <> " + _nRow["code"].ToString();
 
             DataTable _dtChk = GVar.Db.GetDataTable(sQuery, true, false);
-            // Any single row synced to another product rejects here, a stricter limit than the
-            // per-marketplace versions.
+            // Any single row synced to another product rejects here, as in the per-marketplace
+            // versions.
             if (_dtChk != null && _dtChk.Rows.Count > 0) {
                 sMsg = string.Format("상품명 : [{0}] -  등록된 매핑정보는 이미 다른 상품에 매핑된 상품입니다.", _nRow["pname"]);
                 _sMsg = sMsg;
