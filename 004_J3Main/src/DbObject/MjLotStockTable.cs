@@ -1243,7 +1243,7 @@ namespace J3Main.DbObject
         /// <summary>
         /// 수주, 수주반품, 반입/출고 리스트에서 로트번호 입력시 
         /// 
-        /// _iType : 1, sale_d, 그 외 stock_move
+        /// _iType : 1, sale_d, 5, makelist_d, 그 외 stock_move
         /// </summary>
         /// <param name="_db"></param>
         /// <param name="_nRow"></param>
@@ -1253,10 +1253,11 @@ namespace J3Main.DbObject
         {
             string sQuery = string.Empty;
             Int32 iLotCodeSeq = 0;
+            string sTable = _iType == 5 ? "makelist_d_mj_lot" : "sale_d_mj_lot";
 
-            if (_iType == 1)
+            if (_iType == 1 || _iType == 5)
             {
-                iLotCodeSeq = _db.GetNextSeq("sale_d_mj_lot", "lot_code_seq", " midx = " + _nRow[CODE_FIELD].ToString() + " AND seq = " + _nRow["seq"].ToString(), -1);
+                iLotCodeSeq = _db.GetNextSeq(sTable, "lot_code_seq", " midx = " + _nRow[CODE_FIELD].ToString() + " AND seq = " + _nRow["seq"].ToString(), -1);
             }
             else
             {
@@ -1266,9 +1267,9 @@ namespace J3Main.DbObject
             #region __ DB INSERT SQL SETTING : sale_d_lot_code __
 
             StringBuilder addStr = new StringBuilder();
-            if (_iType == 1) 
+            if (_iType == 1 || _iType == 5) 
             {
-                sQuery = "INSERT INTO sale_d_mj_lot (midx, seq, pcode, lot_code_seq, lot_code, qty";
+                sQuery = "INSERT INTO " + sTable + " (midx, seq, pcode, lot_code_seq, lot_code, qty";
 
                 sQuery += " , data_created";
 
