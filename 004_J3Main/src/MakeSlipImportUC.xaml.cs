@@ -1129,6 +1129,7 @@ namespace J3Main
             {
                 // 예외처리 - custom Exception
                 bError = false;
+                m_dtImport = null;
                 MsgBox.ShowInformation(ex.Message);
             }
 
