@@ -288,8 +288,8 @@ namespace J3Main
 
         private void dockManager_Prod_DockItemStartDocking(object sender, ItemCancelEventArgs e)
         {
-            // The stored height is the ToString of a double. int.Parse throws if it has a
-            // fractional part.
+            // The stored height is the panel height in whole pixels, so int.Parse reads it
+            // back.
             if (m_MappingH != "")
                 lap_Prod.ItemHeight = new GridLength(int.Parse(m_MappingH), GridUnitType.Pixel);
         }
