@@ -1097,7 +1097,7 @@ namespace J3Main
 				bool flag23 = row["midx"] != null && row["midx"].ToString() != "0" && row["midx"].ToString() != "";
 				if (flag23)
 				{
-					bool flag24 = e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname" || e.Column.FieldName == "box_qty" || e.Column.FieldName == "bowl_qty" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty";
+					bool flag24 = e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname" || e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_bowl" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty";
 					if (flag24)
 					{
 						bool flag25 = value.ToString() != string.Empty;
