@@ -2998,6 +2998,9 @@ namespace J3Main
 			text += " INNER JOIN product_d AS d ON b.pscode = d.pcode";
 			text = text + " WHERE a.pcode =" + text2;
 			text = text + " AND d.ocode =" + int.Parse(this.m_dtRowMst["ocode"].ToString()).ToString();
+			text = text + " AND a.bomtype = " + num.ToString() + " AND a.seq = " + num2.ToString();
+			text += " AND b.bomtype = (SELECT MIN(x.bomtype) FROM bomlist AS x WHERE x.pcode = b.pcode)";
+			text += " AND b.seq = (SELECT MIN(y.seq) FROM bomlist AS y WHERE y.pcode = b.pcode AND y.bomtype = b.bomtype)";
 			text += " GROUP BY a.pcode";
 			text += " ) AS z ON a.pscode = z.pcode";
 			text += " INNER JOIN product_type AS t ON p.prod_type = t.code ";
@@ -3055,7 +3058,11 @@ namespace J3Main
 					stringBuilder.Append(array2[0]);
 					// Removes the trailing comma left by the last VALUES tuple.
 					stringBuilder.Length -= 1;
-					GVar.Db.ExecuteNonQuerySilent(stringBuilder.ToString());
+					if (GVar.Db.ExecuteNonQuerySilent(stringBuilder.ToString()) <= 0)
+					{
+						if (waitDialog != null) waitDialog.Close();
+						return;
+					}
 					bool flag6 = array2[1].Length > 0;
 					if (flag6)
 					{
@@ -3270,6 +3277,7 @@ namespace J3Main
 						bool flag4 = !this.MakeBill_Det_Dst(num2, num, nRow, saleDetTable, dataTable.Rows[0]);
 						if (flag4)
 						{
+							saleMstTable.DeleteRow(num.ToString(), true);
 							result = false;
 						}
 						else
