@@ -1481,6 +1481,9 @@ namespace J3Main
             sql += " INNER JOIN product_d AS d ON b.pscode = d.pcode";
             sql += " WHERE a.pcode =" + sPcode;
             sql += " AND d.ocode =" + int.Parse(m_dtRowMst["ocode"].ToString());
+            sql += " AND a.bomtype = " + iBomType.ToString() + " AND a.seq = " + iBomTypeSeq.ToString();
+            sql += " AND b.bomtype = (SELECT MIN(x.bomtype) FROM bomlist AS x WHERE x.pcode = b.pcode)";
+            sql += " AND b.seq = (SELECT MIN(y.seq) FROM bomlist AS y WHERE y.pcode = b.pcode AND y.bomtype = b.bomtype)";
             sql += " GROUP BY a.pcode, b.pcode";
             sql += " ) AS z ON a.pscode = z.pcode";
             sql += " INNER JOIN product_type AS t ON p.prod_type = t.code ";
