@@ -232,9 +232,9 @@ namespace J3Main
                                     }
                                 }
 
-                                // The box, bowl and piece columns are derived from a quantity of 1
-                                // and the row's pack sizes, not from the qty just set. The bowl
-                                // split is only used when bowls are enabled.
+                                // The box, bowl and piece columns are derived from the qty just
+                                // set and the row's pack sizes. The bowl split is only used when
+                                // bowls are enabled.
                                 int bowlpackqty = GMod.ConvertToInt(r["bowlpackqty"].ToString());
                                 int packqty = GMod.ConvertToInt(r["packqty"].ToString());
                                 double qtyBowl = 0;
@@ -243,7 +243,7 @@ namespace J3Main
 
                                 if (GVar.IsBowlUse)
                                 {
-                                    GMod.CalculateQtyToBox(1, packqty, bowlpackqty, out qtyBox, out qtyBowl, out qtyPiece);
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(r["qty"].ToString()), packqty, bowlpackqty, out qtyBox, out qtyBowl, out qtyPiece);
 
                                     r["bowl"] = qtyBowl; // 공기
                                     r["box"] = qtyBox; // 아이템수량
@@ -251,7 +251,7 @@ namespace J3Main
                                 }
                                 else
                                 {
-                                    GMod.CalculateQtyToBox(1, packqty, out qtyBox, out qtyPiece);
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(r["qty"].ToString()), packqty, out qtyBox, out qtyPiece);
 
                                     r["box"] = qtyBox; // 아이템수량
                                     r["piece"] = qtyPiece; // 낱개
@@ -332,6 +332,13 @@ namespace J3Main
                                         double BoxQty = GMod.DivisionOrMod(iQty, iPackQty, 0, 0);
 
                                         drv.Row["box"] = BoxQty;
+                                    }
+                                    else
+                                    {
+                                        double BoxQty = 0, PieceQty = 0;
+                                        GMod.CalculateQtyToBox(GMod.ConvertToDouble(drv.Row["qty"].ToString()), GMod.ConvertToInt(drv.Row["packqty"].ToString()), out BoxQty, out PieceQty);
+                                        drv.Row["box"] = BoxQty;
+                                        drv.Row["piece"] = PieceQty;
                                     }
                                 }
                             }
