@@ -410,17 +410,15 @@ namespace J3Main
                                 if (GVar.IsBowlUse)
                                 {
 
-                                    // The unit columns are split from a fixed 1, not from the
-                                    // default qty just written, so with a box default "qty" and
-                                    // the unit columns can disagree.
-                                    GMod.CalculateQtyToBox(1, packqty, bowlpackqty, out box, out bowl, out piece);
+                                    // The unit columns are split from the default qty just written.
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(dr_dr["qty"].ToString()), packqty, bowlpackqty, out box, out bowl, out piece);
                                     dr_dr["bowl"] = bowl;
                                     dr_dr["box"] = box;
                                     dr_dr["piece"] = piece;
                                 }
                                 else
                                 {
-                                    GMod.CalculateQtyToBox(1, packqty, out box, out piece);
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(dr_dr["qty"].ToString()), packqty, out box, out piece);
 
                                     dr_dr["box"] = box;
                                     dr_dr["piece"] = piece;
@@ -493,6 +491,13 @@ namespace J3Main
                                         // on this path.
                                         double box = GMod.DivisionOrMod(qty, packqty);
                                         dr_rv.Row["box"] = box;
+                                    }
+                                    else
+                                    {
+                                        double box = 0, piece = 0;
+                                        GMod.CalculateQtyToBox(GMod.ConvertToDouble(dr_rv.Row["qty"].ToString()), GMod.ConvertToInt(dr_rv.Row["packqty"].ToString()), out box, out piece);
+                                        dr_rv.Row["box"] = box;
+                                        dr_rv.Row["piece"] = piece;
                                     }
                                         
                                 }   
