@@ -570,9 +570,7 @@ namespace J3Main
                                     }
                                 }
 
-                                // Box, bowl and piece are always seeded from 1 piece, not from the
-                                // qty just written, so a whole-box default of packqty leaves these
-                                // columns showing one piece.
+                                // Box, bowl and piece are split from the qty just written.
                                 int intBowlPack = GMod.ConvertToInt(row["bowlpackqty"].ToString());
                                 int intTotPack = GMod.ConvertToInt(row["packqty"].ToString());
 
@@ -582,14 +580,14 @@ namespace J3Main
 
                                 if (GVar.IsBowlUse)
                                 {
-                                    GMod.CalculateQtyToBox(1, intTotPack, intBowlPack, out dbBox, out dbBowl, out dbPiece);
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(row["qty"].ToString()), intTotPack, intBowlPack, out dbBox, out dbBowl, out dbPiece);
                                     row["bowl"] = dbBowl;
                                     row["box"] = dbBox;
                                     row["piece"] = dbPiece;
                                 }
                                 else
                                 {
-                                    GMod.CalculateQtyToBox(1, intTotPack, out dbBox, out dbPiece);
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(row["qty"].ToString()), intTotPack, out dbBox, out dbPiece);
                                     row["box"] = dbBox;
                                     row["piece"] = dbPiece;
                                 }
@@ -675,6 +673,13 @@ namespace J3Main
                                         // values.
                                         double dbBox = GMod.DivisionOrMod(newQty, intTotPack, 0);
                                         gridItem.Row["box"] = dbBox;
+                                    }
+                                    else
+                                    {
+                                        double dbBox = 0, dbPiece = 0;
+                                        GMod.CalculateQtyToBox(GMod.ConvertToDouble(gridItem.Row["qty"].ToString()), GMod.ConvertToInt(gridItem.Row["packqty"].ToString()), out dbBox, out dbPiece);
+                                        gridItem.Row["box"] = dbBox;
+                                        gridItem.Row["piece"] = dbPiece;
                                     }
                                 }
                             }
