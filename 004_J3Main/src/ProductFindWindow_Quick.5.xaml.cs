@@ -288,9 +288,8 @@ namespace J3Main
                                     }
                                 }
 
-                                // Box and piece split is worked out for a quantity of 1, whatever
-                                // qty was just set to. For example, with packqty 12 and the box
-                                // default, qty becomes 12 while box/piece come from 1.
+                                // Box and piece split is worked out from the qty just set. For
+                                // example, with packqty 12 and the box default, qty 12 gives 1 box.
                                 int iBoxPackQty = GMod.ConvertToInt(rowDataTmp["bowlpackqty"].ToString());
                                 int iPackQty = GMod.ConvertToInt(rowDataTmp["packqty"].ToString());
 
@@ -302,14 +301,14 @@ namespace J3Main
                                 // piece. Otherwise only box and piece are written.
                                 if (GVar.IsBowlUse)
                                 {
-                                    GMod.CalculateQtyToBox(1, iPackQty, iBoxPackQty, out dCalBox, out dCalBowl, out dCalPiece);
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(rowDataTmp["qty"].ToString()), iPackQty, iBoxPackQty, out dCalBox, out dCalBowl, out dCalPiece);
                                     rowDataTmp["bowl"] = dCalBowl;
                                     rowDataTmp["box"] = dCalBox;
                                     rowDataTmp["piece"] = dCalPiece;
                                 }
                                 else
                                 {
-                                    GMod.CalculateQtyToBox(1, iPackQty, out dCalBox, out dCalPiece);
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(rowDataTmp["qty"].ToString()), iPackQty, out dCalBox, out dCalPiece);
                                     rowDataTmp["box"] = dCalBox;
                                     rowDataTmp["piece"] = dCalPiece;
                                 }
@@ -411,6 +410,13 @@ namespace J3Main
                                     int iBoxPackQty = GMod.ConvertToInt(rowData.Row["packqty"].ToString());
                                     double dCalRtn = GMod.DivisionOrMod(dQty, iBoxPackQty, 0, 0);
                                     rowData.Row["box"] = dCalRtn;
+                                }
+                                else
+                                {
+                                    double dCalBox = 0, dCalPiece = 0;
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(rowData.Row["qty"].ToString()), GMod.ConvertToInt(rowData.Row["packqty"].ToString()), out dCalBox, out dCalPiece);
+                                    rowData.Row["box"] = dCalBox;
+                                    rowData.Row["piece"] = dCalPiece;
                                 }
                             }
                             else if (!m_parms.IsQtyDefaultZero)
