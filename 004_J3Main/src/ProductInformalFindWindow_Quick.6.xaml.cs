@@ -439,18 +439,15 @@ namespace J3Main
                                     double nCakeUpBowl = 0, nCakeUpBox = 0, nCakeUpPiece = 0;
                                     if (GVar.IsBowlUse)
                                     {
-                                        // This split is always done for qty 1 and ignores the box
-                                        // default written just above. When that default is one
-                                        // full box, the parts show one piece while qty holds
-                                        // packqty.
-                                        GMod.CalculateQtyToBox(1, nBox, nBowl, out nCakeUpBox, out nCakeUpBowl, out nCakeUpPiece);
+                                        // This split is done from the qty written just above.
+                                        GMod.CalculateQtyToBox(GMod.ConvertToDouble(row["qty"].ToString()), nBox, nBowl, out nCakeUpBox, out nCakeUpBowl, out nCakeUpPiece);
                                         row["bowl"] = nCakeUpBowl;
                                         row["box"] = nCakeUpBox;
                                         row["piece"] = nCakeUpPiece;
                                     }
                                     else
                                     {
-                                        GMod.CalculateQtyToBox(1, nBox, out nCakeUpBox, out nCakeUpPiece);
+                                        GMod.CalculateQtyToBox(GMod.ConvertToDouble(row["qty"].ToString()), nBox, out nCakeUpBox, out nCakeUpPiece);
                                         row["box"] = nCakeUpBox;
                                         row["piece"] = nCakeUpPiece;
                                     }
@@ -537,6 +534,13 @@ namespace J3Main
                                     // keep their previous values.
                                     double nCakeUpBox = GMod.DivisionOrMod(qty, nBox, 0, 0);
                                     rowVeiw.Row["box"] = nCakeUpBox;
+                                }
+                                else
+                                {
+                                    double nCakeUpBox = 0, nCakeUpPiece = 0;
+                                    GMod.CalculateQtyToBox(GMod.ConvertToDouble(rowVeiw.Row["qty"].ToString()), GMod.ConvertToInt(rowVeiw.Row["packqty"].ToString()), out nCakeUpBox, out nCakeUpPiece);
+                                    rowVeiw.Row["box"] = nCakeUpBox;
+                                    rowVeiw.Row["piece"] = nCakeUpPiece;
                                 }
                             }
                             else if (!m_parms.IsQtyDefaultZero)
