@@ -940,7 +940,7 @@ namespace J3Main
             string sNext = "생산처리";
             double dQty = 0;
 
-            dQty = int.Parse(m_RowMst["qty"].ToString());
+            dQty = double.Parse(m_RowMst["qty"].ToString());
 
             sql = "";
             sql = "SELECT a.wseq, a.qty, a.badqty, a.qty - a.badqty AS difqty";
@@ -1022,7 +1022,7 @@ namespace J3Main
 
         private int DeleteDetail_Pd(bool _isAllDelete)
         {
-            if (m_MakeOrdList_D_Table.Rows.Count <= 1)//공란 때문에 RowCount == 1이 Empty임
+            if (m_MakeOrdList_D_Table == null || m_MakeOrdList_D_Table.Rows.Count <= 1)//공란 때문에 RowCount == 1이 Empty임
                 return 0;
 
             bool isTempSelectedMode = false;
@@ -2142,7 +2142,7 @@ namespace J3Main
             string sNext = "생산처리";
             double dQty = 0;
 
-            dQty = int.Parse(_nRow["qty"].ToString());
+            dQty = double.Parse(_nRow["qty"].ToString());
 
             sql = "";
             sql = "SELECT a.wseq, a.qty, a.badqty, a.qty - a.badqty AS difqty";
