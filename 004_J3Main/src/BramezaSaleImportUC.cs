@@ -534,7 +534,7 @@ namespace J3Main
                 sb.Append(", e1.name AS charge_name");
                 sb.Append(", c.ocode");
                 sb.Append(" from customers AS c");
-                sb.Append(" inner join employees AS e1 on c.charge_code = e1.code");
+                sb.Append(" left join employees AS e1 on c.charge_code = e1.code");
                 sb.AppendFormat(" where c.code = {0}", nCcode);
 
                 string sSql = sb.ToString();
@@ -546,8 +546,8 @@ namespace J3Main
                     return false;
                 }
 
-                // Rows[0] assumes the customer exists and has a matching employees row through the
-                // inner join. An empty table throws here instead of returning false.
+                // Rows[0] assumes the customer exists. An empty table throws here instead of
+                // returning false.
                 m_dtRowCust = dt.Rows[0];
 
                 int nPriceNo = (int)m_dtRowCust["price_no"];
@@ -2118,7 +2118,7 @@ namespace J3Main
                 sb.Append(", e1.name AS charge_name");
                 sb.Append(", c.ocode");
                 sb.Append(" from customers AS c");
-                sb.Append(" inner join employees AS e1 on c.charge_code = e1.code");
+                sb.Append(" left join employees AS e1 on c.charge_code = e1.code");
                 sb.AppendFormat(" where c.code = {0}", nCcode);
 
                 string sSql = sb.ToString();
