@@ -246,7 +246,7 @@ namespace J3Main
                     sqlCustomer.Append(", c.han_deposit_amt");
                 }
                 sqlCustomer.Append(" from customers AS c");
-                sqlCustomer.Append(" inner join employees AS e1 on c.charge_code = e1.code");
+                sqlCustomer.Append(" left join employees AS e1 on c.charge_code = e1.code");
                 sqlCustomer.Append(string.Format(" where c.code = {0}", cust_code));
                 string sqlCus = sqlCustomer.ToString();
 
