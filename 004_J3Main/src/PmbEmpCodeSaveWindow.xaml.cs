@@ -376,9 +376,16 @@ namespace J3Main
                 }
                 else
                 {
-                    // int.Parse throws when the text is not a whole number. The 4-character limit
-                    // keeps it within int range.
-                    TableBase.ChangedAssign(dr, "code", int.Parse(txtCode.Text));
+                    // Text that is not a whole number is refused here. The 4-character limit keeps
+                    // it within int range.
+                    int nCode;
+                    if (!int.TryParse(txtCode.Text, out nCode))
+                    {
+                        MessageBox.Show(Properties.Resources.Str00270);
+                        txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(dr, "code", nCode);
                 }
 
             }
