@@ -238,11 +238,18 @@ namespace J3Main
 
             // Code is written only for a new rack, so an edit never changes the key. Empty text,
             // including text cleared by the auto option, is stored as DBNull.
+            int nCode;
             if (m_saveMode == SaveMode.ADDNEW)
                 if (txtCode.Text == string.Empty)
                     TableBase.ChangedAssign(drData, "code", System.DBNull.Value);
+                else if (int.TryParse(txtCode.Text, out nCode))
+                    TableBase.ChangedAssign(drData, "code", nCode);
                 else
-                    TableBase.ChangedAssign(drData, "code", int.Parse(txtCode.Text));
+                {
+                    MessageBox.Show(Properties.Resources.Str00270);
+                    txtCode.Focus();
+                    return false;
+                }
             TableBase.ChangedAssign(drData, "name", txtName.Text);
             TableBase.ChangedAssign(drData, "scode", cmbSname.SelectedValue);
             TableBase.ChangedAssign(drData, "rack_cate1_code", cmbRack_cate1_code.SelectedValue);
