@@ -328,9 +328,16 @@ namespace J3Main
 				}
 				else
 				{
-					// The code box takes up to 4 characters; non-digit text makes int.Parse throw
-					// here before IsValid runs.
-					DbObject.TableBase.ChangedAssign(row, "code", int.Parse(txtCode.Text));
+					// The code box takes up to 4 characters; non-digit text is refused here
+					// before IsValid runs.
+					int nCode;
+					if (!int.TryParse(txtCode.Text, out nCode))
+					{
+						MessageBox.Show(Properties.Resources.Str00270);
+						txtCode.Focus();
+						return false;
+					}
+					DbObject.TableBase.ChangedAssign(row, "code", nCode);
 				}
 			}
 
