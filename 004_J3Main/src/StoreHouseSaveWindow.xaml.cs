@@ -329,10 +329,17 @@ namespace J3Main
                 // An empty code (auto checked, or left blank) is written as DBNull instead of
                 // being parsed. The code is written only in add mode, so an edit never changes the
                 // key.
+                int nCode;
                 if (txtCode.Text == string.Empty)
                     TableBase.ChangedAssign(row, "code", DBNull.Value);
+                else if (int.TryParse(txtCode.Text, out nCode))
+                    TableBase.ChangedAssign(row, "code", nCode);
                 else
-                    TableBase.ChangedAssign(row, "code", int.Parse(txtCode.Text));
+                {
+                    MessageBox.Show(Properties.Resources.Str00270);
+                    txtCode.Focus();
+                    return false;
+                }
             }
             TableBase.ChangedAssign(row, "name", txtName.Text);
             TableBase.ChangedAssign(row, "telno", txtTelno.Text);
