@@ -2867,7 +2867,7 @@ namespace J3Main
             sb.Append(" INNER JOIN customers AS c ON a.ccode = c.code");
             sb.Append(" INNER JOIN (SELECT @ROW_NUMBER:= 0) AS INIT");
             sb.AppendFormat(" WHERE d.release_num = '{0}'", m_sReleaseNum.Replace("'", "''"));
-            sb.AppendFormat(" AND a.ocode = {0}", GVar.LoginUser.OfficeCode);
+            sb.AppendFormat(" AND a.ocode = {0}", m_dtRowMast != null ? m_dtRowMast["ocode"] : GVar.LoginUser.OfficeCode);
             // 호수조건
             sb.Append(" AND p.norm LIKE '%★%'");
             // 거래처조건
