@@ -827,8 +827,7 @@ namespace J3Main
                             }
                             else
                             {
-                                // Returning here leaves the header and any details already
-                                // written. No rollback is called on this path.
+                                SaleDelRollBack(_nRow, iMidxSale);
                                 return false;
                             }
                         }
@@ -875,6 +874,7 @@ namespace J3Main
                             }
                             else
                             {
+                                SaleDelRollBack(_nRow, iMidxSale);
                                 return false;
                             }
                         }
