@@ -339,6 +339,7 @@ namespace J3Main
                         dtTemp.Rows[i]["input_type"] = input_type;
 
                         int ccode = GMod.ConvertToInt(dtTemp.Rows[i]["ccode"].ToString());
+                        string sOriginNidx = dtTemp.Rows[i]["nidx"].ToString();
 
 
 
@@ -360,7 +361,7 @@ namespace J3Main
                         sInsertScript += "nidx=" + dtTemp.Rows[i]["nidx"].ToString();
                         WriteRollBackScript(sInsertScript);
 
-                        UpdateTransYN(sTableName, "nidx = " + dtTemp.Rows[i]["nidx"].ToString());
+                        UpdateTransYN(sTableName, "nidx = " + sOriginNidx);
 
                         nImportSize++;
                     }
