@@ -2577,9 +2577,9 @@ namespace J3Main
         {
             DataRow _dtRow = m_dtTableRaw.Rows[_listindex];
             double _qty = (double)_dtRow["qty"];
-            // For raw rows, a positive KeyField2 means the row is linked to a saved line. Such a
-            // row keeps its typed quantity instead of taking the search result's.
-            bool bKeyExist = (int)_dtRow[m_dbRaw.KeyField2] > 0;
+            // For raw rows, a positive KeyField3 means the row is already saved. Such a row keeps
+            // its typed quantity instead of taking the search result's.
+            bool bKeyExist = (int)_dtRow[m_dbRaw.KeyField3] > 0;
             int iOcode = (int)m_dtRowMst["ocode"];
             int _clientCode = fbCustomer.GetCodeToInt();
 
