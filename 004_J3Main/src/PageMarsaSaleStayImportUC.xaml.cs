@@ -92,7 +92,8 @@ namespace J3Main {
                     // Hyphens are stripped from the postcode, so "123-456" is stored as "123456".
                     mk_delzip = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_delzip_10.SelectedIndex]).ToString().Replace("-", "");
                     mk_deladdr = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_deladdr_10.SelectedIndex]).ToString();
-                    mk_delmsg = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_delmsg_10.SelectedIndex]).ToString();
+                    if (this.cmbMk_delmsg_10.SelectedIndex > 0)
+                        mk_delmsg = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_delmsg_10.SelectedIndex]).ToString();
                     mk_receivtelno = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_receivtelno_10.SelectedIndex]).ToString();
                     // Amount columns are optional. When a column is unmapped (index 0) or its cell
                     // is blank, the value stays 0 instead of failing.
@@ -118,7 +119,8 @@ namespace J3Main {
                         }
                     }
                     mk_siteordno = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_siteordno_10.SelectedIndex]).ToString();
-                    mk_delname = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_delname_10.SelectedIndex]).ToString();
+                    if (this.cmbMk_delname_10.SelectedIndex > 0)
+                        mk_delname = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_delname_10.SelectedIndex]).ToString();
                     mk_invoice = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_invoice_10.SelectedIndex]).ToString();
                 }
 
@@ -355,7 +357,8 @@ namespace J3Main {
                             mk_qnt = GMod.ConvertToDouble(temp);
                         }
                     }
-                    mk_delmsg = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_delmsg_11.SelectedIndex]).ToString();
+                    if (this.cmbMk_delmsg_11.SelectedIndex > 0)
+                        mk_delmsg = this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbMk_delmsg_11.SelectedIndex]).ToString();
                 }
 
                 // 데이터 삽입
