@@ -2731,9 +2731,9 @@ namespace J3Main
 
             DataRow nRow = m_dtTableRaw.Rows[_listindex];
             double dOldQty = (double)nRow["qty"];
-            // A positive KeyField2 means the row is already saved. Its entered qty is kept, and
+            // A positive KeyField3 means the row is already saved. Its entered qty is kept, and
             // only product fields are replaced.
-            bool bIsAlreadyInput = (int)nRow[m_dbRaw.KeyField2] > 0;
+            bool bIsAlreadyInput = (int)nRow[m_dbRaw.KeyField3] > 0;
             int iOcode = (int)m_dtRowMast["ocode"];
             int iCcode = fbCustomer.GetCodeToInt(0);
             int iPcode = (int)_prodFindedRow["code"];
