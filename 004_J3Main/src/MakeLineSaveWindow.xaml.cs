@@ -247,9 +247,16 @@ namespace J3Main
                 }
                 else
                 {
-                    // int.Parse throws on non-numeric text; nothing shown here limits the box to
-                    // digits, only its length to CODE_MAX_LENGTH (4).
-                    TableBase.ChangedAssign(row, "code", int.Parse(txtCode.Text));
+                    // Text that is not a whole number is refused here; nothing shown limits the box
+                    // to digits, only its length to CODE_MAX_LENGTH (4).
+                    int nCode;
+                    if (!int.TryParse(txtCode.Text, out nCode))
+                    {
+                        MessageBox.Show(J3Main.Properties.Resources.Str00270);
+                        txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(row, "code", nCode);
                 }
             }
             //수정모드 - code: no change
