@@ -187,8 +187,8 @@ namespace J3Main
 
          private bool IsValidDataType_0()
         {
-            // This always returns true once LoadBase succeeds. Row problems surface as exceptions,
-            // not as a false result.
+            // This returns false when LoadBase fails or a row's address cannot be split. Other row
+            // problems surface as exceptions, not as a false result.
             bool isValid = true;
 
             // The base data must load before any rows are built. If it fails, nothing is added.
@@ -428,7 +428,16 @@ namespace J3Main
                 m_dtRowDet["mk_delprice"] = mk_delprice;
                 // This must run before the delivery columns below are set, because it fills the
                 // zip, main and detail values from the single address cell.
-                this.AddrSeparation1(mk_deladdr, out mk_delzip, out mk_deladdr_m, out mk_deladdr_d);
+                try
+                {
+                    this.AddrSeparation1(mk_deladdr, out mk_delzip, out mk_deladdr_m, out mk_deladdr_d);
+                }
+                catch (ArgumentException)
+                {
+                    AddLog(ImportErrorType.DATA, i, cmbMk_deladdr_0);
+                    pDialog.Close();
+                    return false;
+                }
                 m_dtRowDet["mk_delzip"] = mk_delzip;
                 // The full unsplit address is stored as well as its parts.
                 m_dtRowDet["mk_deladdr"] = mk_deladdr;
@@ -504,9 +513,8 @@ namespace J3Main
             }
             else
             {
-                // A non-matching address throws instead of returning blanks. Nothing in the row
-                // loop catches it, so one malformed address cell ends the whole import with the
-                // progress dialog still open.
+                // A non-matching address throws instead of returning blanks. IsValidDataType_0
+                // catches it, logs the row and stops the import before anything is saved.
                 throw new ArgumentException("주소 형식이 올바르지 않습니다.");
             }
         }
