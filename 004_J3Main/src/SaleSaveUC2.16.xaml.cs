@@ -556,7 +556,7 @@ namespace J3Main {
             if (dataGrid1.View.ActiveEditor == null) {
                 return;
             }
-            if (dataGrid1.View.ActiveEditor.EditValue.ToString() == string.Empty) {
+            if (System.Convert.ToString(dataGrid1.View.ActiveEditor.EditValue) == string.Empty) {
                 dataGrid1.View.ActiveEditor.EditValue = 1;
             }
             dataGrid1.View.ActiveEditor.EditValue = string.Empty;
