@@ -2190,7 +2190,7 @@ namespace J3Main {
             }
 
             // 강제명시 기능으로 실제 에디터에 값이 입력되지 않은 상태이기 때문에 행수정된 행유지가 되지 않는다.
-            if (dataGrid1.View.ActiveEditor.EditValue.ToString() == string.Empty) {
+            if (Convert.ToString(dataGrid1.View.ActiveEditor.EditValue) == string.Empty) {
                 dataGrid1.View.ActiveEditor.EditValue = 1;
             }
 
@@ -2213,7 +2213,7 @@ namespace J3Main {
             }
 
             // 강제명시 기능으로 실제 에디터에 값이 입력되지 않은 상태이기 때문에 행수정된 행유지가 되지 않는다.
-            if (dataGrid2.View.ActiveEditor.EditValue.ToString() == string.Empty) {
+            if (Convert.ToString(dataGrid2.View.ActiveEditor.EditValue) == string.Empty) {
                 dataGrid2.View.ActiveEditor.EditValue = 1;
             }
 
@@ -2594,7 +2594,7 @@ namespace J3Main {
             }
 
             // 강제명시 기능으로 실제 에디터에 값이 입력되지 않은 상태이기 때문에 행수정된 행유지가 되지 않는다.
-            if (dataGrid1.View.ActiveEditor.EditValue.ToString() == string.Empty) {
+            if (Convert.ToString(dataGrid1.View.ActiveEditor.EditValue) == string.Empty) {
                 dataGrid1.View.ActiveEditor.EditValue = 1;
             }
 
@@ -2725,7 +2725,7 @@ namespace J3Main {
             }
 
             // 강제명시 기능으로 실제 에디터에 값이 입력되지 않은 상태이기 때문에 행수정된 행유지가 되지 않는다.
-            if (dataGrid1.View.ActiveEditor.EditValue.ToString() == string.Empty) {
+            if (Convert.ToString(dataGrid1.View.ActiveEditor.EditValue) == string.Empty) {
                 dataGrid1.View.ActiveEditor.EditValue = 1;
             }
 
