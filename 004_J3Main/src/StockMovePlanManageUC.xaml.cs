@@ -2054,7 +2054,7 @@ namespace J3Main
             {
                 return;
             }
-            if (dataGrid1.View.ActiveEditor.EditValue.ToString() == string.Empty)
+            if (Convert.ToString(dataGrid1.View.ActiveEditor.EditValue) == string.Empty)
             {
                 dataGrid1.View.ActiveEditor.EditValue = 1;
             }
