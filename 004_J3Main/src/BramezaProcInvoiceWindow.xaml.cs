@@ -1555,7 +1555,7 @@ namespace J3Main
             // When the cell is already empty, the value is first set to 1 so that the following
             // reset to empty is a real change. Setting empty onto empty would not count as an
             // edit, and the column's Validate handler would not run to open the find window.
-            if (dataGrid_In_Det.View.ActiveEditor.EditValue.ToString() == string.Empty)
+            if (Convert.ToString(dataGrid_In_Det.View.ActiveEditor.EditValue) == string.Empty)
             {
                 dataGrid_In_Det.View.ActiveEditor.EditValue = 1;
             }
