@@ -183,7 +183,7 @@ namespace J3Main
             // Setting a non-empty value first makes the later clear count as a real change, even
             // when the cell was already empty. The editor is then closed and reopened, which
             // triggers Validate and the find window.
-            if (dataGrid2.View.ActiveEditor.EditValue.ToString() == string.Empty)
+            if (Convert.ToString(dataGrid2.View.ActiveEditor.EditValue) == string.Empty)
             {
                 dataGrid2.View.ActiveEditor.EditValue = 1;
             }
