@@ -2145,7 +2145,7 @@ namespace J3Main
             if (dataGrid3.View.ActiveEditor == null) return;
             // The value is set to 1 and then to empty, so the editor value always changes, even
             // when it was already empty. The editor is then closed and reopened on the same cell.
-            if (dataGrid3.View.ActiveEditor.EditValue.ToString() == string.Empty)
+            if (Convert.ToString(dataGrid3.View.ActiveEditor.EditValue) == string.Empty)
             {
                 dataGrid3.View.ActiveEditor.EditValue = 1;
             }
