@@ -2431,7 +2431,7 @@ namespace J3Main
                 return;
             }
 
-            if (dataGrid_Main.View.ActiveEditor.EditValue.ToString() == string.Empty)
+            if (Convert.ToString(dataGrid_Main.View.ActiveEditor.EditValue) == string.Empty)
             {
                 dataGrid_Main.View.ActiveEditor.EditValue = 1;
             }
