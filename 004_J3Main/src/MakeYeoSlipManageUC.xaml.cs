@@ -2416,7 +2416,11 @@ namespace J3Main
             _prebuymidx = MakeBill_Det_Mst(DbMst, dtMstRow, dtTable.Rows[0]);
             if (_prebuymidx == -1) return false;
             int iSaleSeq = 1;
-            if (!MakeBill_Det_Dst(iSaleSeq, _prebuymidx, dtMstRow, DbDet, dtTable.Rows[0])) return false;
+            if (!MakeBill_Det_Dst(iSaleSeq, _prebuymidx, dtMstRow, DbDet, dtTable.Rows[0]))
+            {
+                DbMst.DeleteRow(_prebuymidx.ToString(), true);
+                return false;
+            }
 
             //외주생산 db정보 업데이트
             UpdateMakeBuyKey(_nRow, _prebuymidx, iSaleSeq);
