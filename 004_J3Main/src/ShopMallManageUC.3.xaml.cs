@@ -837,7 +837,7 @@ namespace J3Main
                 }
             }
 
-            dtStockCurrent = GVar.Db.GetDataTable(sSql);
+            dtStockCurrent = string.IsNullOrEmpty(scode) ? GVar.Db.GetEmptyDataTable("stock_current") : GVar.Db.GetDataTable(sSql);
 
             if (_code == string.Empty)
             {
