@@ -565,7 +565,7 @@ namespace J3Main
                                 + ") AS sr ON sc.pcode = sr.pcode";
                     }
 
-                    dtStock = GVar.Db.GetDataTable(query);
+                    dtStock = string.IsNullOrEmpty(scode) && this.m_cfgForm.GetValue("기본창고기준", "0") != "2" ? GVar.Db.GetEmptyDataTable("stock_current") : GVar.Db.GetDataTable(query);
                 }
             }
             query =
