@@ -554,6 +554,8 @@ namespace J3Main
 
         private bool InitExcelSheet()
         {
+            OleDbConnection objOleDbConnection = null;
+
             try
             {
                 if (this.txtPath.Text == null || this.txtPath.Text == string.Empty || !File.Exists(this.txtPath.Text))
@@ -562,7 +564,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection objOleDbConnection = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
+                objOleDbConnection = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
                 objOleDbConnection.Open();
                 DataTable dtSheet = objOleDbConnection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null); //테이블정보 가져오기
 
@@ -598,9 +600,13 @@ namespace J3Main
 
                     OleDbCommand objOleDbCommand = new OleDbCommand("SELECT * FROM [" + dtSheet.Rows[i]["TABLE_NAME"].ToString() + "]", objOleDbConnection);
 
-                    // Sheets with no data rows are left out of the list. The reader is not closed
-                    // here; it is released when the connection is closed below.
-                    if (!objOleDbCommand.ExecuteReader().HasRows)    //시트 내 데이터 있는 시트만
+                    // Sheets with no data rows are left out of the list. The reader is closed
+                    // before the next sheet is checked.
+                    OleDbDataReader objOleDbDataReader = objOleDbCommand.ExecuteReader();
+                    bool bHasRows = objOleDbDataReader.HasRows;
+                    objOleDbDataReader.Close();
+
+                    if (!bHasRows)    //시트 내 데이터 있는 시트만
                     {
                         continue;
                     }
@@ -623,12 +629,21 @@ namespace J3Main
                 MsgBox.ShowInformation(ex.Message);
                 return false;
             }
+            finally
+            {
+                if (objOleDbConnection != null)
+                {
+                    objOleDbConnection.Dispose();
+                }
+            }
 
             return true;
         }
 
         private bool LoadExcelSheet()
         {
+            OleDbConnection objOleDbConnection = null;
+
             try
             {
                 if (!IsValidExcelFile())
@@ -636,7 +651,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection objOleDbConnection = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
+                objOleDbConnection = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
                 objOleDbConnection.Open();
 
                 OleDbCommand objOleDbCommand = new OleDbCommand("SELECT * FROM [" + this.cmbSheet.SelectedValue.ToString() + "]", objOleDbConnection);
@@ -648,7 +663,6 @@ namespace J3Main
                 objOleDbDataAdapter.Fill(objDataTable);
                 objOleDbDataAdapter.Dispose();
                 objOleDbCommand.Dispose();
-                objOleDbConnection.Dispose();
 
                 EmptyColumnDel(objDataTable);
 
@@ -665,6 +679,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (objOleDbConnection != null)
+                {
+                    objOleDbConnection.Dispose();
+                }
             }
 
             return true;
