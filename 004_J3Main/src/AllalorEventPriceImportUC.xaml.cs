@@ -418,6 +418,8 @@ namespace J3Main
         #region Functions - Etc
         private bool InitExcelSheet()
         {
+            OleDbConnection conn = null;
+
             try
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
@@ -426,7 +428,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 conn.Open();
 
                 DataTable sheets = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
@@ -460,7 +462,10 @@ namespace J3Main
 
                     OleDbCommand conn2 = new OleDbCommand("SELECT * FROM [" + sheets.Rows[i]["TABLE_NAME"].ToString() + "]", conn);
                     // Sheets with no data rows are not offered.
-                    if (!conn2.ExecuteReader().HasRows)
+                    OleDbDataReader reader = conn2.ExecuteReader();
+                    bool hasRows = reader.HasRows;
+                    reader.Close();
+                    if (!hasRows)
                         continue;
 
                     // The key is the raw OLE DB table name used in SELECT. The display value has
@@ -485,6 +490,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
 
             return true;
