@@ -1253,7 +1253,7 @@ namespace J3Main
         private bool InitExcelSheet()
         {
             string sExcelConnectionString;
-            OleDbConnection con;
+            OleDbConnection con = null;
             DataTable dt;
 
             try
@@ -1296,7 +1296,9 @@ namespace J3Main
                     if (arrSheetName[0].Contains("DvListSource1") || arrSheetName[0].ToUpper().Contains("FILTERDATABASE") || arrSheetName[0].ToUpper().Contains("PRINT_TITLES"))
                         continue;
                     OleDbDataReader reader = (new System.Data.OleDb.OleDbCommand("SELECT * FROM [" + dt.Rows[i]["TABLE_NAME"].ToString() + "]", con)).ExecuteReader();
-                    if (!reader.HasRows)
+                    bool hasRows = reader.HasRows;
+                    reader.Close();
+                    if (!hasRows)
                         continue;
                     cmbSheet.Items.Add(new KeyValuePair<string, string>(dt.Rows[i]["TABLE_NAME"].ToString(), arrSheetName[0].Replace("'", "").Trim()));
                 }
@@ -1315,6 +1317,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (con != null)
+                {
+                    con.Dispose();
+                }
             }
 
             return true;
