@@ -600,7 +600,7 @@ namespace J3Main
         /// </summary>
         private bool InitExcelSheet()
         {
-            OleDbConnection conn;
+            OleDbConnection conn = null;
             DataTable dbSchema;
             try
             {
@@ -643,8 +643,11 @@ namespace J3Main
                         continue;
                     }
                     // Sheets with no data rows are left out. This opens a reader for every sheet
-                    // on the same connection.
-                    if (new OleDbCommand("SELECT * FROM [" + dbSchema.Rows[i]["TABLE_NAME"].ToString() + "]", conn).ExecuteReader().HasRows)
+                    // on the same connection and closes it after the check.
+                    OleDbDataReader reader = new OleDbCommand("SELECT * FROM [" + dbSchema.Rows[i]["TABLE_NAME"].ToString() + "]", conn).ExecuteReader();
+                    bool hasRows = reader.HasRows;
+                    reader.Close();
+                    if (hasRows)
                     {
                         cmbSheet.Items.Add(new KeyValuePair<string, string>(dbSchema.Rows[i]["TABLE_NAME"].ToString(), arrSheet[0].Replace("'", "").Trim()));
                     }
@@ -662,6 +665,13 @@ namespace J3Main
             catch (Exception ex)
             {
                 MsgBox.ShowInformation(ex.Message, ""); return false;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
 
             return true;
@@ -1176,9 +1186,9 @@ namespace J3Main
             strQuery = "";
             strQuery += "SELECT a.scode AS code";
             strQuery += " FROM cafe24_delivery AS a ";
-            // Single quotes are doubled so a courier name from the sheet cannot end the SQL
-            // literal.
-            strQuery += " WHERE a.name = '" + (_sName ?? string.Empty).Replace("'", "''") + "'"; 
+            // The name is escaped with AddSlashes so a courier name from the sheet cannot end
+            // the SQL literal.
+            strQuery += " WHERE a.name = '" + GVar.Db.AddSlashes(_sName) + "'"; 
             strQuery += " ORDER BY a.code";
 
             dtMaster = GVar.Db.GetDataTable(strQuery, true);
