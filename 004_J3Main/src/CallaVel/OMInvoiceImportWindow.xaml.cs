@@ -481,6 +481,8 @@ namespace CallaVel
 
         private bool InitExcelSheet()
         {
+            OleDbConnection Conn = null;
+
             try
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || File.Exists(txtPath.Text) == false)
@@ -489,7 +491,7 @@ namespace CallaVel
                     return false;
                 }
 
-                var Conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                Conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 Conn.Open();
 
                 var schemaTable = Conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
@@ -515,10 +517,19 @@ namespace CallaVel
                         continue;
                     }
 
-                    // Running a query on every sheet opens a reader just to test HasRows, so
-                    // sheets with no data rows never reach the sheet list.
                     if (s[0].Contains("DvListSource1") || s[0].ToUpper().Contains("FILTERDATABASE") ||
-                        s[0].ToUpper().Contains("PRINT_TITLES") || !new OleDbCommand("SELECT * FROM [" + schemaTable.Rows[i]["TABLE_NAME"] + "]", Conn).ExecuteReader().HasRows)
+                        s[0].ToUpper().Contains("PRINT_TITLES"))
+                    {
+                        continue;
+                    }
+
+                    // Running a query on every sheet opens a reader just to test HasRows, so
+                    // sheets with no data rows never reach the sheet list. The reader is closed
+                    // right after the test.
+                    var reader = new OleDbCommand("SELECT * FROM [" + schemaTable.Rows[i]["TABLE_NAME"] + "]", Conn).ExecuteReader();
+                    var hasRows = reader.HasRows;
+                    reader.Close();
+                    if (!hasRows)
                     {
                         continue;
                     }
@@ -544,6 +555,13 @@ namespace CallaVel
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (Conn != null)
+                {
+                    Conn.Dispose();
+                }
             }
 
             return true;
