@@ -1375,6 +1375,8 @@ namespace J3Main
         /// </summary>
         private bool InitExcelSheet()
         {
+            System.Data.OleDb.OleDbConnection sqlConn = null;
+
             try
             {
                 if (txtPath.Text == null ||
@@ -1385,7 +1387,7 @@ namespace J3Main
                     return false;
                 }
 
-                System.Data.OleDb.OleDbConnection sqlConn = new System.Data.OleDb.OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                sqlConn = new System.Data.OleDb.OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 sqlConn.Open();
 
                 DataTable dtSheet = sqlConn.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables, null);
@@ -1419,7 +1421,10 @@ namespace J3Main
                         continue;
                     }
                     // Sheets with no data rows are left out of the list.
-                    if (!new System.Data.OleDb.OleDbCommand("SELECT * FROM [" + dtSheet.Rows[i]["TABLE_NAME"].ToString() + "]", sqlConn).ExecuteReader().HasRows)
+                    System.Data.OleDb.OleDbDataReader reader = new System.Data.OleDb.OleDbCommand("SELECT * FROM [" + dtSheet.Rows[i]["TABLE_NAME"].ToString() + "]", sqlConn).ExecuteReader();
+                    bool hasRows = reader.HasRows;
+                    reader.Close();
+                    if (!hasRows)
                     {
                         continue;
                     }
@@ -1448,6 +1453,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (sqlConn != null)
+                {
+                    sqlConn.Dispose();
+                }
             }
             return true;
         }
