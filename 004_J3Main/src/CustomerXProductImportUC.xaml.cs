@@ -387,6 +387,8 @@ namespace J3Main
 
     private bool InitExcelSheet()
     {
+      OleDbConnection connection = null;
+
       try
       { 
         if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
@@ -395,7 +397,7 @@ namespace J3Main
           return false;
         }
 
-        OleDbConnection connection = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+        connection = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
         connection.Open();
         DataTable schema = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
 
@@ -423,6 +425,7 @@ namespace J3Main
             OleDbDataReader reader = command.ExecuteReader();
             if (reader.HasRows)
               cmbSheet.Items.Add(new KeyValuePair<string, string>(schema.Rows[i]["TABLE_NAME"].ToString(), _tbSplit[0].Replace("'", "").Trim()));
+            reader.Close();
           }
         }
 
@@ -438,6 +441,13 @@ namespace J3Main
       {
         MsgBox.ShowInformation(ex.Message);
         return false;
+      }
+      finally
+      {
+        if (connection != null)
+        {
+          connection.Dispose();
+        }
       }
 
       return true;
