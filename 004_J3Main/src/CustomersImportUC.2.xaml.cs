@@ -277,7 +277,7 @@ namespace J3Main
 
       private bool InitExcelSheet()
       {
-         OleDbConnection conn;
+         OleDbConnection conn = null;
          DataTable dt;
          try
          {
@@ -315,7 +315,10 @@ namespace J3Main
                   || sheets[0].ToUpper().Contains("PRINT_TITLES"))
                   continue;
                OleDbCommand cmdCheckExist = new OleDbCommand("SELECT * FROM [" + dt.Rows[i]["TABLE_NAME"].ToString() + "]", conn);
-               if (!cmdCheckExist.ExecuteReader().HasRows)
+               OleDbDataReader reader = cmdCheckExist.ExecuteReader();
+               bool hasRows = reader.HasRows;
+               reader.Close();
+               if (!hasRows)
                {
                   continue;
                }
@@ -345,6 +348,13 @@ namespace J3Main
          {
             MsgBox.ShowInformation(ex.Message, "");
             return false;
+         }
+         finally
+         {
+            if (conn != null)
+            {
+               conn.Dispose();
+            }
          }
          return true;
       }
