@@ -469,9 +469,10 @@ namespace J3Main
         private bool InitExcelSheet()
         {
             if (txtPath.Text == null || txtPath.Text == string.Empty || !System.IO.File.Exists(txtPath.Text)){ MsgBox.ShowInformation(Properties.Resources.Str04392); return false; }
+            OleDbConnection oConn = null;
             try
             {
-                OleDbConnection oConn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                oConn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 oConn.Open();
                 DataTable dtTables = oConn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
                 if (dtTables == null) { oConn.Close(); MsgBox.ShowInformation(Properties.Resources.Str04391); return false; }
@@ -495,6 +496,7 @@ namespace J3Main
                         OleDbDataReader OleDbDr = OleDbCmd.ExecuteReader();
                         //empty sheet가 아니면 추가
                         if (OleDbDr.HasRows) cmbSheet.Items.Add(new KeyValuePair<string, string>(dtTables.Rows[j]["TABLE_NAME"].ToString(), _s[0].Replace("'", "").Trim()));
+                        OleDbDr.Close();
                     }                    
                 }
                 cmbSheet.SelectedIndex = 0;
@@ -516,6 +518,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (oConn != null)
+                {
+                    oConn.Dispose();
+                }
             }
 
             return true;
@@ -1214,12 +1223,12 @@ namespace J3Main
                     default:
                         break;
                 }
-                // Only a code comparison builds an unquoted literal. Name and ssn are quoted, with
-                // apostrophes doubled, so a value such as O'Neil stays inside the string.
+                // Only a code comparison builds an unquoted literal. Name and ssn are quoted and
+                // escaped with AddSlashes, so a value such as O'Neil stays inside the string.
                 string strQuery = string.Empty;
                 //str dataType에 string 형식도 존재하기 때문에 ''로 묶어줌
                 if (flag) strQuery = string.Format("SELECT * FROM employees WHERE {0} = {1}", (string)str, dt[str]);
-                else strQuery = string.Format("SELECT * FROM employees WHERE {0} = '{1}'", (string)str, dt[str].ToString().Replace("'", "''"));
+                else strQuery = string.Format("SELECT * FROM employees WHERE {0} = '{1}'", (string)str, GVar.Db.AddSlashes(dt[str]));
                 var d = GVar.Db.GetDataRow(strQuery);
 
                 isExist[count] = true;
