@@ -569,7 +569,7 @@ namespace J3Main
 
         private bool InitExcelSheet()
         {
-            OleDbConnection oleDbConn;
+            OleDbConnection oleDbConn = null;
             DataTable dtSchema;
             try
             {
@@ -610,6 +610,7 @@ namespace J3Main
                     {
                         cmbSheet.Items.Add(new KeyValuePair<string, string>(dtSchema.Rows[i]["TABLE_NAME"].ToString(), tableNames[0].Replace("'", "").Trim()));
                     }
+                    exeExcel.Close();
                 }
 
                 // Choosing the first sheet happens before LoadExcelSheet runs.
@@ -627,6 +628,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (oleDbConn != null)
+                {
+                    oleDbConn.Dispose();
+                }
             }
 
             return true;
@@ -1247,9 +1255,9 @@ namespace J3Main
             delivery += "SELECT a.code";
             delivery += " FROM godo5_delivery AS a ";
             delivery += " WHERE a.g5_kcode = " + m_sGodo5_Key;
-            // Single quotes in the name are doubled so the value stays inside the SQL string
+            // The name is escaped with AddSlashes so the value stays inside the SQL string
             // literal.
-            delivery += " AND a.name = '" + (_sName ?? string.Empty).Replace("'", "''") + "'";
+            delivery += " AND a.name = '" + GVar.Db.AddSlashes(_sName) + "'";
             delivery += " ORDER BY a.code";
 
             dtTmp = GVar.Db.GetDataTable(delivery, true);
