@@ -1895,6 +1895,8 @@ namespace J3Main
 
         private bool InitExcelSheet()
         {
+            OleDbConnection _connect = null;
+
             try
             {
                 // 파일 경로의 정상적이지 않을 경우
@@ -1903,7 +1905,7 @@ namespace J3Main
                     MsgBox.ShowInformation(Properties.Resources.Str04392);
                     return false;
                 }
-                OleDbConnection _connect = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
+                _connect = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
                 _connect.Open();
 
                 DataTable _worksheetsTable = _connect.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
@@ -1937,7 +1939,10 @@ namespace J3Main
                             continue;
                         }
                         // Sheets with no data rows are not listed.
-                        if (new OleDbCommand("SELECT * FROM [" + _worksheetsTable.Rows[i]["TABLE_NAME"].ToString() + "]", _connect).ExecuteReader().HasRows == false)
+                        OleDbDataReader _reader = new OleDbCommand("SELECT * FROM [" + _worksheetsTable.Rows[i]["TABLE_NAME"].ToString() + "]", _connect).ExecuteReader();
+                        bool _hasRows = _reader.HasRows;
+                        _reader.Close();
+                        if (_hasRows == false)
                         {
                             continue;
                         }
@@ -1968,6 +1973,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (_connect != null)
+                {
+                    _connect.Dispose();
+                }
             }
             return true;
         }
