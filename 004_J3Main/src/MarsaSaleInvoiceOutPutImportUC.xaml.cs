@@ -839,6 +839,8 @@ namespace J3Main
         /// <returns></returns>
         private bool InitExcelSheet()
         {
+            OleDbConnection cn = null;
+
             try
             {
                 if (txtPath.Text == null || txtPath.Text == String.Empty || !File.Exists(txtPath.Text))
@@ -847,7 +849,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection cn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                cn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 cn.Open();
                 DataTable dtSheet = cn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
                 if (dtSheet == null)
@@ -887,7 +889,10 @@ namespace J3Main
                                   "SELECT * FROM [" + dtSheet.Rows[i]["TABLE_NAME"].ToString() + "]", cn);
 
                     // Sheets without any data rows are left out of the list.
-                    if (!cmd.ExecuteReader().HasRows)
+                    OleDbDataReader reader = cmd.ExecuteReader();
+                    bool hasRows = reader.HasRows;
+                    reader.Close();
+                    if (!hasRows)
                     {
                         continue;
                     }
@@ -911,6 +916,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (cn != null)
+                {
+                    cn.Dispose();
+                }
             }
             return true;
         }
