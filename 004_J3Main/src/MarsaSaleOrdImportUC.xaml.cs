@@ -524,6 +524,8 @@ namespace J3Main
 
         private bool InitExcelSheet()
         {
+            OleDbConnection cn = null;
+
             try
             {
                 if(txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
@@ -536,7 +538,7 @@ namespace J3Main
 
                 FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode), FillComboBoxUtil.TopItemType.NONE);
 
-                var cn = new OleDbConnection(connectionString);
+                cn = new OleDbConnection(connectionString);
                 cn.Open();
                 var schemaTable = cn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
 
@@ -569,7 +571,10 @@ namespace J3Main
 
                     var oleCmd = new OleDbCommand("SELECT * FROM [" + schemaTable.Rows[i]["TABLE_NAME"] + "]", cn);
                     // Sheets that return no rows are not offered.
-                    if(!oleCmd.ExecuteReader().HasRows)
+                    var reader = oleCmd.ExecuteReader();
+                    var hasRows = reader.HasRows;
+                    reader.Close();
+                    if(!hasRows)
                         continue;
 
                     // The key is the raw OLE DB table name, including '$' and quotes, and it is
@@ -593,6 +598,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(e.Message);
                 return false;
+            }
+            finally
+            {
+                if(cn != null)
+                {
+                    cn.Dispose();
+                }
             }
 
             return true;
@@ -1334,7 +1346,7 @@ namespace J3Main
                 sb.Append(", e1.name AS charge_name");
                 sb.Append(", c.ocode");
                 sb.Append(" from customers AS c");
-                sb.Append(" inner join employees AS e1 on c.charge_code = e1.code");
+                sb.Append(" left join employees AS e1 on c.charge_code = e1.code");
                 sb.AppendFormat(" where c.code = {0}", ccode);
 
                 var fsb = sb.ToString();
