@@ -591,6 +591,8 @@ namespace J3Main
 
         private bool InitExcelSheet()
         {
+            OleDbConnection conn = null;
+
             try
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
@@ -599,7 +601,7 @@ namespace J3Main
                     return false;
                 }
                 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 conn.Open();
                 DataTable sheets = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
 
@@ -687,6 +689,7 @@ namespace J3Main
 
                             // Only sheets that return at least one row are offered in the list.
                             if (reader.HasRows) cmbSheet.Items.Add(new KeyValuePair<string, string>(sheets.Rows[i]["TABLE_NAME"].ToString(), temp[0].Replace("'", "").Trim()));
+                            reader.Close();
                         }
                     }
 
@@ -703,6 +706,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
 
             return true;
