@@ -745,6 +745,8 @@ namespace J3Main
         /// <returns></returns>
         private bool InitExcelSheet()
         {
+            OleDbConnection con = null;
+
             try
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
@@ -755,7 +757,7 @@ namespace J3Main
 
                 // The connection string comes from GMod for the chosen file. The provider is
                 // opened through OLE DB.
-                OleDbConnection con = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                con = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 con.Open();
 
                 DataTable dt = con.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
@@ -787,12 +789,14 @@ namespace J3Main
                         continue;
 
                     // Each candidate is queried only to check HasRows, so sheets with no rows are
-                    // left out of the list. The reader is not closed before the next command on
-                    // the same connection.
+                    // left out of the list. The reader is closed before the next command on the
+                    // same connection.
                     OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + dt.Rows[i]["TABLE_NAME"].ToString() + "]", con);
                     OleDbDataReader rd = cmd.ExecuteReader();
+                    bool hasRows = rd.HasRows;
+                    rd.Close();
 
-                    if (!rd.HasRows)
+                    if (!hasRows)
                         continue;
 
                     // The key is the raw table name used in SELECT. The display value has the
@@ -819,6 +823,13 @@ namespace J3Main
                 MsgBox.ShowInformation(ex.Message);
                 return false;
             }
+            finally
+            {
+                if (con != null)
+                {
+                    con.Dispose();
+                }
+            }
 
             return true;
         }
@@ -829,11 +840,13 @@ namespace J3Main
         /// <returns></returns>
         private bool LoadExcelSheet()
         {
+            OleDbConnection con = null;
+
             try
             {
                 if (!IsValidExcelFile()) return false;
 
-                OleDbConnection con = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                con = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 con.Open();
                 // The sheet name comes from the workbook and is only wrapped in brackets.
                 OleDbCommand ocmd = new OleDbCommand("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]", con);
@@ -857,6 +870,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (con != null)
+                {
+                    con.Dispose();
+                }
             }
 
             return true;
