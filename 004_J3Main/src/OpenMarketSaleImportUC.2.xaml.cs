@@ -163,6 +163,8 @@ namespace J3Main
         /// <returns></returns>
         private bool InitExcelSheet()
         {
+            OleDbConnection xl_conn = null;
+
             try
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
@@ -173,7 +175,7 @@ namespace J3Main
 
                 string _connectString = GMod.GetExcelConnectString(this.txtPath.Text);
                 FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode), FillComboBoxUtil.TopItemType.NONE);
-                OleDbConnection xl_conn = new OleDbConnection(_connectString);
+                xl_conn = new OleDbConnection(_connectString);
                 xl_conn.Open();
                 DataTable _sheetList = xl_conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
 
@@ -256,6 +258,7 @@ namespace J3Main
                                     // trimmed.
                                     this.cmbSheet.Items.Add(new KeyValuePair<string, string>(_sheetList.Rows[i]["TABLE_NAME"].ToString(), split[0].Replace("'", "").Trim()));
                                 }
+                                _reader.Close();
                             }
                         }
 
@@ -279,6 +282,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (xl_conn != null)
+                {
+                    xl_conn.Dispose();
+                }
             }
 
             return true;
