@@ -108,32 +108,32 @@ namespace J3Main
 
                     // The type selector decides which customer column the cell is matched against:
                     // 0 is the name, 1 is the alias, 2 is code1, and anything else is code2.
-                    // Quotes are doubled so the text works inside the SQL literal. When several
-                    // customers match, the highest code wins.
+                    // The text is escaped with AddSlashes so it works inside the SQL literal. When
+                    // several customers match, the highest code wins.
                     if (cmbCustType.SelectedIndex == 0)
                     {
-                        filter = filter + " AND comp_name ='" + cname.Replace("'", "''") + "'";
+                        filter = filter + " AND comp_name ='" + GVar.Db.AddSlashes(cname) + "'";
                         var c = GVar.Db.GetMaxData("customers", "code", filter);
                         if (c != "")
                             nCcode = int.Parse(c);
                     }
                     else if (cmbCustType.SelectedIndex == 1)
                     {
-                        filter = filter + " AND comp_alias ='" + cname.Replace("'", "''") + "'";
+                        filter = filter + " AND comp_alias ='" + GVar.Db.AddSlashes(cname) + "'";
                         var c = GVar.Db.GetMaxData("customers", "code", filter);
                         if (c != "")
                             nCcode = int.Parse(c);
                     }
                     else if (cmbCustType.SelectedIndex == 2)
                     {
-                        filter = filter + " AND code1 ='" + cname.Replace("'", "''") + "'";
+                        filter = filter + " AND code1 ='" + GVar.Db.AddSlashes(cname) + "'";
                         var c = GVar.Db.GetMaxData("customers", "code", filter);
                         if (c != "")
                             nCcode = int.Parse(c);
                     }
                     else
                     {
-                        filter = filter + " AND code2 ='" + cname.Replace("'", "''") + "'";
+                        filter = filter + " AND code2 ='" + GVar.Db.AddSlashes(cname) + "'";
                         var c = GVar.Db.GetMaxData("customers", "code", filter);
                         if (c != "")
                             nCcode = int.Parse(c);
@@ -256,14 +256,14 @@ namespace J3Main
                     string filter = "hidden = 0 AND ocode = " + GVar.LoginUser.OfficeCode.ToString();
                     if (cmbSaleChargeStoreType.SelectedIndex == 0)
                     {
-                        filter = filter + " AND code ='" + ctext.Replace("'", "''") + "'";
+                        filter = filter + " AND code ='" + GVar.Db.AddSlashes(ctext) + "'";
                         string c = GVar.Db.GetMaxData("employees", "code", filter);
                         if (c != "")
                             nFindChargeCode = int.Parse(c);
                     }
                     else if (cmbSaleChargeStoreType.SelectedIndex == 1)
                     {
-                        filter = filter + " AND name ='" + ctext.Replace("'", "''") + "'";
+                        filter = filter + " AND name ='" + GVar.Db.AddSlashes(ctext) + "'";
                         string c = GVar.Db.GetMaxData("employees", "code", filter);
                         if (c != "")
                             nFindChargeCode = int.Parse(c);
@@ -648,7 +648,7 @@ namespace J3Main
                             if (cmbStoreType.SelectedIndex == 0)
                             {
                                 column = "name";
-                                strQuery += column + " = '" + sname.Replace("'", "''") + "' AND x.ocode = " + GVar.LoginUser.OfficeCode.ToString();
+                                strQuery += column + " = '" + GVar.Db.AddSlashes(sname) + "' AND x.ocode = " + GVar.LoginUser.OfficeCode.ToString();
 
                                 string tempScode = GVar.Db.ExecuteScalar(strQuery);
                                 if (tempScode != "")
@@ -1243,7 +1243,7 @@ namespace J3Main
                             if (cmbStoreType.SelectedIndex == 0)
                             {
                                 column = "name";
-                                strQuery += column + " = '" + sname.Replace("'", "''") + "' AND x.ocode = " + GVar.LoginUser.OfficeCode.ToString();
+                                strQuery += column + " = '" + GVar.Db.AddSlashes(sname) + "' AND x.ocode = " + GVar.LoginUser.OfficeCode.ToString();
 
                                 string tempScode = GVar.Db.ExecuteScalar(strQuery);
                                 if (tempScode != "")
