@@ -74,6 +74,10 @@ namespace J3Main
             {
                 _win.m_ocode = int.Parse(cmbOfficeCategory.SelectedValue.ToString());
             }
+            else
+            {
+                _win.m_ocode = int.Parse((this.dataGrid1.GetRow(this.dataGrid1.View.FocusedRowHandle) as DataRowView).Row["ocode"].ToString());
+            }
 
             var dlr = _win.ShowDialog();
             if (dlr != null && (bool)dlr == false)
