@@ -99,13 +99,13 @@ namespace J3Main
                         break;
                 }
 
-                // Single quotes in cell values are doubled so a value like O'Neil stays inside the
+                // Cell values are escaped with AddSlashes so a value like O'Neil stays inside the
                 // SQL string literal. The field names come from combo box tags, not from the
                 // sheet.
-                sQuery = string.Format("SELECT code FROM product_m AS c WHERE {0} = '{1}'", sFieldNm, sSelectVal.Replace("'", "''"));
+                sQuery = string.Format("SELECT code FROM product_m AS c WHERE {0} = '{1}'", sFieldNm, GVar.Db.AddSlashes(sSelectVal));
                 if (!string.IsNullOrEmpty(sNorm))
                 {
-                    sQuery += string.Format(" AND {0} = '{1}'", sNorm, sNormVal.Replace("'", "''"));
+                    sQuery += string.Format(" AND {0} = '{1}'", sNorm, GVar.Db.AddSlashes(sNormVal));
                 }
 
                 // A row with no existing product gives 0 here, so the later pcode <> 0 test
@@ -165,7 +165,7 @@ namespace J3Main
 
                     // A mapping that already belongs to this same product is excluded by pcode <>
                     // nPcode, so a re-import of an already linked product does not fail.
-                    sWhere = string.Format("om_pcode = '{0}' AND om_opcode = '{1}' AND om_key = {2} AND pcode <> {3}", sOmPcode.Replace("'", "''"), sOmOpcode.Replace("'", "''"), nStoreCode, nPcode);
+                    sWhere = string.Format("om_pcode = '{0}' AND om_opcode = '{1}' AND om_key = {2} AND pcode <> {3}", GVar.Db.AddSlashes(sOmPcode), GVar.Db.AddSlashes(sOmOpcode), nStoreCode, nPcode);
                     if (GVar.Db.GetRowCount("om_prod_sync", sWhere, false) > 0)
                     {
                         AddLog(ImportErrorType.DUPLICATION_OPENMARKET_MAPPING, row, _cmb);
