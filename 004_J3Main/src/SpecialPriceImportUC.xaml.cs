@@ -552,6 +552,7 @@ namespace J3Main
 
         private bool InitExcelSheet()
         {
+            OleDbConnection conn = null;
             try
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
@@ -560,7 +561,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 conn.Open();
 
                 DataTable dtSheetName = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
@@ -638,9 +639,11 @@ namespace J3Main
                         // 시트 컬럼에 값 존재 여부 확인
                         OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + dtSheetName.Rows[i]["TABLE_NAME"].ToString() + "]", conn);
                         OleDbDataReader oReader = cmd.ExecuteReader();
+                        bool hasRows = oReader.HasRows;
+                        oReader.Close();
 
                         //시트에 값이 존재 할때만 사용자에게 보여줌. -> 엑셀에서 한 번 편집하면, FilterDatabase가 세팅됨. 이 부분을 제거하고 처리함.
-                        if (oReader.HasRows)
+                        if (hasRows)
                         {
                             cmbSheet.Items.Add(new KeyValuePair<string, string>(dtSheetName.Rows[i]["TABLE_NAME"].ToString(), array[0].Replace("'", "").Trim()));
                         }
@@ -659,6 +662,13 @@ namespace J3Main
             {
                 MjLib.MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
 
             return true;
@@ -1263,7 +1273,7 @@ namespace J3Main
 
                     if (cmbCustType.SelectedIndex == 0)
                     {
-                        strWhere += " AND comp_name ='" + compString.Replace("'", "''") + "'";
+                        strWhere += " AND comp_name ='" + GVar.Db.AddSlashes(compString) + "'";
 
                         string strCode = GVar.Db.GetMaxData("customers", "code", strWhere, false);
                         if (strCode != "")
@@ -1273,7 +1283,7 @@ namespace J3Main
                     }
                     else if (cmbCustType.SelectedIndex == 1)
                     {
-                        strWhere += " AND comp_alias ='" + compString.Replace("'", "''") + "'";
+                        strWhere += " AND comp_alias ='" + GVar.Db.AddSlashes(compString) + "'";
 
                         string strCode = GVar.Db.GetMaxData("customers", "code", strWhere, false);
                         if (strCode != "")
@@ -1283,7 +1293,7 @@ namespace J3Main
                     }
                     else if (cmbCustType.SelectedIndex == 2)
                     {
-                        strWhere += " AND code1 ='" + compString.Replace("'", "''") + "'";
+                        strWhere += " AND code1 ='" + GVar.Db.AddSlashes(compString) + "'";
 
                         string strCode = GVar.Db.GetMaxData("customers", "code", strWhere, false);
                         if (strCode != "")
@@ -1293,7 +1303,7 @@ namespace J3Main
                     }
                     else
                     {
-                        strWhere += " AND code2 ='" + compString.Replace("'", "''") + "'";
+                        strWhere += " AND code2 ='" + GVar.Db.AddSlashes(compString) + "'";
 
                         string strCode = GVar.Db.GetMaxData("customers", "code", strWhere, false);
                         if (strCode != "")
@@ -1389,12 +1399,12 @@ namespace J3Main
                 }
                 if (cmbProdCmpType.SelectedIndex == (int)ProdCompType.PRODUCTCODE)
                 {
-                    pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + code1.Replace("'", "''") + "'", false));
-                    pname = GVar.Db.GetMaxData("product_m", "name", "code1 ='" + code1.Replace("'", "''") + "'", false).ToString();
+                    pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + GVar.Db.AddSlashes(code1) + "'", false));
+                    pname = GVar.Db.GetMaxData("product_m", "name", "code1 ='" + GVar.Db.AddSlashes(code1) + "'", false).ToString();
                 }
                 else if (cmbProdCmpType.SelectedIndex == (int)ProdCompType.PCE_CODE && pce_bcode1 != "")
 				{
-                    string bcodeValue = pce_bcode1.Replace("'", "''");
+                    string bcodeValue = GVar.Db.AddSlashes(pce_bcode1);
 					string query = "(pce_bcode1 ='" + bcodeValue + "' OR ";
                     query += "pce_bcode2 ='" + bcodeValue + "' OR ";
                     query += "pce_bcode3 ='" + bcodeValue + "' OR ";
@@ -1449,12 +1459,12 @@ namespace J3Main
                     string strpcode = string.Empty;
                     if (!pname.Contains("'") && !pnorm.Contains("'"))
                     {
-                        strpcode = GVar.Db.GetMaxData("product_m", "code", "name ='" + pname.Replace("'", "''") + "'" + " AND norm = '" + GVar.Db.AddSlashes(pnorm).Replace("'", "''") + "'", false);
+                        strpcode = GVar.Db.GetMaxData("product_m", "code", "name ='" + GVar.Db.AddSlashes(pname) + "'" + " AND norm = '" + GVar.Db.AddSlashes(pnorm) + "'", false);
                     }
 					else
 					{
 						string query = string.Empty;
-						query = " select code from product_m where name = '" + pname.Replace("'", "''") + "'" + " AND norm = '" + pnorm.Replace("'", "''") + "'";
+						query = " select code from product_m where name = '" + GVar.Db.AddSlashes(pname) + "'" + " AND norm = '" + GVar.Db.AddSlashes(pnorm) + "'";
 						var _dr = GVar.Db.GetDataRow(query);
 						if (null != _dr)
 						{
@@ -1475,12 +1485,12 @@ namespace J3Main
                     string strpcode = string.Empty;
                     if (!pname.Contains("'") && !pnorm.Contains("'"))
                     {
-                        strpcode = GVar.Db.GetMaxData("product_m", "code", "name ='" + pname.Replace("'", "''") + "'", false);
+                        strpcode = GVar.Db.GetMaxData("product_m", "code", "name ='" + GVar.Db.AddSlashes(pname) + "'", false);
                     }
 					else
 					{
 						string query = string.Empty;
-						query = " select code from product_m where name = '" + pname.Replace("'", "''") + "' ";
+						query = " select code from product_m where name = '" + GVar.Db.AddSlashes(pname) + "' ";
 						var _dr = GVar.Db.GetDataRow(query);
 						if (null != _dr)
 						{
@@ -1500,7 +1510,7 @@ namespace J3Main
                 //전산 간 상품 정보 차이가 심한 경우를 위해 추가한 매치 조건
                 else if (cmbProdCmpType.SelectedIndex == (int)ProdCompType.MATCH_SYNC && pname != "")
                 {
-                    string strpcode = GVar.Db.GetMaxData("import_prod_sync", "pcode", "pname ='" + pname.Replace("'", "''") + "' AND pnorm = '" + pnorm.Replace("'", "''") + "'", false);
+                    string strpcode = GVar.Db.GetMaxData("import_prod_sync", "pcode", "pname ='" + GVar.Db.AddSlashes(pname) + "' AND pnorm = '" + GVar.Db.AddSlashes(pnorm) + "'", false);
                     if (strpcode != "")
                     {
                         pcode = GMod.ConvertToInt(strpcode);
@@ -1508,8 +1518,8 @@ namespace J3Main
                 }
                 else if (!string.IsNullOrEmpty(code2) && code2.Length > 0)
                 {
-                    pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code2 = '" + code2.Replace("'", "''") + "'", false));
-                    pname = GVar.Db.GetMaxData("product_m", "name", "code2 = '" + code2.Replace("'", "''") + "'", false).ToString();
+                    pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code2 = '" + GVar.Db.AddSlashes(code2) + "'", false));
+                    pname = GVar.Db.GetMaxData("product_m", "name", "code2 = '" + GVar.Db.AddSlashes(code2) + "'", false).ToString();
                 }
 
                 if (cmbProdCmpType.SelectedIndex != (int)ProdCompType.MATCH_SYNC)
@@ -1522,7 +1532,7 @@ namespace J3Main
                     }
                     if (code1.Length > 0 && pcode == 0)
                     {
-                        pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + code1.Replace("'", "''") + "'", false));
+                        pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + GVar.Db.AddSlashes(code1) + "'", false));
                     }
 
                     if (pcode == -1 && cmbProdCmpType.SelectedIndex != (int)ProdCompType.PRODUCTNAME_NORM)
@@ -1562,7 +1572,7 @@ namespace J3Main
                         }
                         if (pnorm == "")
                         {
-                            pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + code2.Replace("'", "''") + "'", false).ToString();
+                            pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + GVar.Db.AddSlashes(code2) + "'", false).ToString();
                         }
                         else if (pnorm.Length >= 100)
                         {
@@ -1606,7 +1616,7 @@ namespace J3Main
 						}
 						if (pnorm == "")
 						{
-							pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + code2.Replace("'", "''") + "'", false).ToString();
+							pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + GVar.Db.AddSlashes(code2) + "'", false).ToString();
 						}
 						else if (pnorm.Length >= 100)
 						{
@@ -1650,7 +1660,7 @@ namespace J3Main
 
                         if (pnorm == "")
                         {
-                            pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + code2.Replace("'", "''") + "'", false).ToString();
+                            pnorm = GVar.Db.GetMaxData("product_m", "norm", "code2 = '" + GVar.Db.AddSlashes(code2) + "'", false).ToString();
                         }
                         else if (pnorm.Length >= 100)
                         {
@@ -1724,11 +1734,11 @@ namespace J3Main
 
                         if (pcode == -1)
                         {
-                            pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + _drp["code1"].ToString().Replace("'", "''") + "'", false));
+                            pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + GVar.Db.AddSlashes(_drp["code1"].ToString()) + "'", false));
                         }
                         else
                         {
-                            pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + code1.Replace("'", "''") + "'", false));
+                            pcode = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + GVar.Db.AddSlashes(code1) + "'", false));
                         }
                     }
                 }
