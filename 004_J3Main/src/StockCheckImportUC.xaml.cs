@@ -433,6 +433,7 @@ namespace J3Main
 
         private bool InitExcelSheet()
         {
+            OleDbConnection con = null;
             try
             {
                 if (this.txtPath.Text == null || this.txtPath.Text == string.Empty || File.Exists(this.txtPath.Text) == false)
@@ -443,7 +444,7 @@ namespace J3Main
 
                 // DataTable로 excel임포트
                 string conString = GMod.GetExcelConnectString(this.txtPath.Text);
-                OleDbConnection con = new OleDbConnection(conString);
+                con = new OleDbConnection(conString);
 
                 con.Open();
 
@@ -473,8 +474,10 @@ namespace J3Main
                     OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + dt.Rows[i]["TABLE_NAME"].ToString() + "]", con);
                     OleDbDataReader dr;
                     dr = cmd.ExecuteReader();
+                    bool hasRows = dr.HasRows;
+                    dr.Close();
 
-                    if (dr.HasRows == false)
+                    if (hasRows == false)
                         continue;
 
                     this.cmbSheet.Items.Add(new KeyValuePair<string, string>(dt.Rows[i]["TABLE_NAME"].ToString(), sheetName[0].Replace("'", "").Trim()));
@@ -493,6 +496,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message, "");
                 return false;
+            }
+            finally
+            {
+                if (con != null)
+                {
+                    con.Dispose();
+                }
             }
 
             return true;
@@ -1017,13 +1027,13 @@ namespace J3Main
                             string plCode = string.Empty;
                             if (cmbProdCmpType.SelectedIndex == 0 && dc.ToString() == "pcode" && this.cmbPcode.SelectedIndex > 0) //품목 코드가 선택 되었을 때, 품목 코드가 존재하는지 알기 위함
                             {
-                                pCode = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[cmb.SelectedIndex]).ToString().Replace("'", "''");
+                                pCode = GVar.Db.AddSlashes(this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[cmb.SelectedIndex]).ToString());
                                 pidx = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code1 ='" + pCode + "'", false));
                                 value = pidx;
                             }
                             if (cmbProdCmpType.SelectedIndex == 1 && dc.ToString() == "pce_bcode1" && this.cmbPce_bcode1.SelectedIndex > 0)
                             {
-                                plCode = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[cmb.SelectedIndex]).ToString().Replace("'", "''");
+                                plCode = GVar.Db.AddSlashes(this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[cmb.SelectedIndex]).ToString());
                                 string strWhere = "(pce_bcode1 ='" + plCode + "' OR ";
                                 strWhere = strWhere + "pce_bcode2 ='" + plCode + "' OR ";
                                 strWhere = strWhere + "pce_bcode3 ='" + plCode + "' OR ";
@@ -1076,7 +1086,7 @@ namespace J3Main
                             }
                             if (cmbProdCmpType.SelectedIndex == 2 && dc.ToString() == "code2" && this.cmbCode2.SelectedIndex > 0) //품목 코드2가 선택 되었을 때, 품목이 존재하는지 알기 위함
                             {
-                                pCode = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[cmb.SelectedIndex]).ToString().Replace("'", "''");
+                                pCode = GVar.Db.AddSlashes(this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[cmb.SelectedIndex]).ToString());
                                 pidx = GMod.ConvertToInt(GVar.Db.GetMaxData("product_m", "code", "code2 ='" + pCode + "'", false));
                                 value = pidx;
                                 dr["pcode"] = value;
