@@ -25,6 +25,7 @@ namespace J3Main
     {
         private bool InitExcelSheet()
         {
+            OleDbConnection conn = null;
             try
             {
                 if (this.txtPath.Text == null || this.txtPath.Text == string.Empty || File.Exists(this.txtPath.Text) == false)
@@ -33,7 +34,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
+                conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
                 conn.Open();
 
                 DataTable oSheetTable = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
@@ -71,9 +72,11 @@ namespace J3Main
                     }
                     OleDbCommand oCmd = new OleDbCommand("SELECT * FROM [" + oSheetTable.Rows[i]["TABLE_NAME"].ToString() + "]", conn);
                     OleDbDataReader oDr = oCmd.ExecuteReader();
+                    bool bHasRows = oDr.HasRows;
+                    oDr.Close();
                     // Sheets that read back with no rows are left out of the list, so an all-blank
                     // sheet can never be selected.
-                    if (oDr.HasRows == false)
+                    if (bHasRows == false)
                     {
                         continue;
                     }
@@ -99,6 +102,13 @@ namespace J3Main
                 MsgBox.ShowInformation(oEx.Message);
                 return false;
             }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
+            }
 
             return true;
         }
@@ -111,17 +121,19 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
-                conn.Open();
-
-                // The selected value is the raw table name, so it is bracketed here just as it was
-                // while listing the sheets.
-                OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + (this.cmbSheet.SelectedValue.ToString()) + "]", conn);
-                OleDbDataAdapter da = new OleDbDataAdapter();
-                da.SelectCommand = cmd;
-
                 DataTable dtable = new DataTable();
-                da.Fill(dtable);
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text)))
+                {
+                    conn.Open();
+
+                    // The selected value is the raw table name, so it is bracketed here just as it was
+                    // while listing the sheets.
+                    OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + (this.cmbSheet.SelectedValue.ToString()) + "]", conn);
+                    OleDbDataAdapter da = new OleDbDataAdapter();
+                    da.SelectCommand = cmd;
+
+                    da.Fill(dtable);
+                }
 
                 dataGridExcel.ItemsSource = dtable;
                 RefreshDataCount();
@@ -131,8 +143,6 @@ namespace J3Main
                 // display name for the log message.
                 string sMsg = string.Format(Properties.Resources.Str04399, (this.cmbSheet.SelectedItem as KeyValuePair<string, string>?).Value.Value);
                 AddLog(sMsg);
-
-                conn.Close();
             }
             catch (Exception oEx)
             {
