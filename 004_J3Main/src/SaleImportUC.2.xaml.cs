@@ -291,6 +291,7 @@ namespace J3Main
         /// </summary>
         private bool InitExcelSheet()
         {
+            System.Data.OleDb.OleDbConnection excelOLeDBCon = null;
             try
             {
                 // 확장자 검사
@@ -308,7 +309,7 @@ namespace J3Main
                     , J3Main.DbObject.StoreHousesTable.GetFillComboBoxData(GVar.LoginUser.OfficeCode)
                     , J3Main.Modules.FillComboBoxUtil.TopItemType.NONE);
 
-                System.Data.OleDb.OleDbConnection excelOLeDBCon = new System.Data.OleDb.OleDbConnection(connectionString);
+                excelOLeDBCon = new System.Data.OleDb.OleDbConnection(connectionString);
                 excelOLeDBCon.Open();
                 System.Data.DataTable excelSchema = excelOLeDBCon.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables, null);
 
@@ -387,7 +388,9 @@ namespace J3Main
                     if (!temp[0].Contains("DvListSource1") && !temp[0].ToUpper().Contains("FILTERDATABASE") && !temp[0].ToUpper().Contains("PRINT_TITLES"))
                     {
                         System.Data.OleDb.OleDbCommand excelCommand = new System.Data.OleDb.OleDbCommand("SELECT * FROM [" + excelSchema.Rows[i]["TABLE_NAME"].ToString() + "]", excelOLeDBCon);
-                        bool dataFlag = excelCommand.ExecuteReader().HasRows;
+                        System.Data.OleDb.OleDbDataReader excelReader = excelCommand.ExecuteReader();
+                        bool dataFlag = excelReader.HasRows;
+                        excelReader.Close();
                         if (dataFlag)
                         {
                             cmbSheet.Items.Add(new KeyValuePair<string, string>(excelSchema.Rows[i]["TABLE_NAME"].ToString(), temp[0].Replace("'", "").Trim()));
@@ -410,6 +413,13 @@ namespace J3Main
             {
                 MjLib.MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (excelOLeDBCon != null)
+                {
+                    excelOLeDBCon.Dispose();
+                }
             }
             return true;
         }
