@@ -71,7 +71,7 @@ namespace J3Main
         /// </summary>
         private bool InitExcelSheet()
         {
-            OleDbConnection oConn;
+            OleDbConnection oConn = null;
             DataTable       dtSheets;
 
             try
@@ -118,7 +118,10 @@ namespace J3Main
                     if (arrSheetName[0].Contains("DvListSource1"))
                         continue;
 
-                    if(new OleDbCommand("SELECT * FROM [" + dtSheets.Rows[i]["TABLE_NAME"].ToString() + "]", oConn).ExecuteReader().HasRows)
+                    OleDbDataReader oReader = new OleDbCommand("SELECT * FROM [" + dtSheets.Rows[i]["TABLE_NAME"].ToString() + "]", oConn).ExecuteReader();
+                    bool bHasRows = oReader.HasRows;
+                    oReader.Close();
+                    if(bHasRows)
                     {
                         this.cmbSheet.Items.Add(new KeyValuePair<string, string>(dtSheets.Rows[i]["TABLE_NAME"].ToString(), arrSheetName[0].Replace("'", "").Trim()));
                     }
@@ -137,6 +140,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (oConn != null)
+                {
+                    oConn.Dispose();
+                }
             }
 
             return true;
