@@ -491,6 +491,7 @@ namespace J3Main
         /// <returns></returns>
         private bool InitExcelSheet()
         {
+            OleDbConnection conn = null;
             try
             {
                 if (this.txtPath.Text == null || this.txtPath.Text == string.Empty || !File.Exists(this.txtPath.Text))
@@ -499,9 +500,7 @@ namespace J3Main
                     return false;
                 }
 
-                // The connection is opened here and closed only on the two normal paths. The
-                // readers made for each sheet are not closed either.
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
+                conn = new OleDbConnection(GMod.GetExcelConnectString(this.txtPath.Text));
                 conn.Open();
 
                 DataTable schemaTable = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
@@ -529,9 +528,15 @@ namespace J3Main
                         continue;
                     }
                     //DvListSourceFiter, Print_Titles는 조회하지 않기 & 비어있는 시트 조회하지 않기
-                    if (!t[0].Contains("DvListSource1") && !t[0].ToUpper().Contains("FILTERDATABASE") && !t[0].ToUpper().Contains("PRINT_TITLES") && new OleDbCommand("SELECT * FROM [" + schemaTable.Rows[i]["TABLE_NAME"].ToString() + "]", conn).ExecuteReader().HasRows)
+                    if (!t[0].Contains("DvListSource1") && !t[0].ToUpper().Contains("FILTERDATABASE") && !t[0].ToUpper().Contains("PRINT_TITLES"))
                     {
-                        this.cmbSheet.Items.Add(new KeyValuePair<string, string>(schemaTable.Rows[i]["TABLE_NAME"].ToString(), t[0].Replace("'", "").Trim()));
+                        OleDbDataReader reader = new OleDbCommand("SELECT * FROM [" + schemaTable.Rows[i]["TABLE_NAME"].ToString() + "]", conn).ExecuteReader();
+                        bool hasRows = reader.HasRows;
+                        reader.Close();
+                        if (hasRows)
+                        {
+                            this.cmbSheet.Items.Add(new KeyValuePair<string, string>(schemaTable.Rows[i]["TABLE_NAME"].ToString(), t[0].Replace("'", "").Trim()));
+                        }
                     }
                 }
 
@@ -550,6 +555,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
 
             return true;
