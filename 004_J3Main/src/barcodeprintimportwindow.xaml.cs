@@ -639,6 +639,7 @@ namespace J3Main
         /// <returns>정상일 경우 True, 엑셀 파일 경로가 비어있거나 null일 경우 및 엑셀 파일 시트가 없을 경우 및 예외 발생시 False 반환.</returns>
         private bool InitExcelSheet()
         {
+            OleDbConnection conn = null;
             try
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || File.Exists(txtPath.Text) == false)
@@ -647,7 +648,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 conn.Open();
                 DataTable schemaTable = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
 
@@ -681,8 +682,10 @@ namespace J3Main
 
                     OleDbCommand cmd = new OleDbCommand("SELECT * FROM [" + schemaTable.Rows[i]["TABLE_NAME"].ToString() + "]", conn);
                     OleDbDataReader rs = cmd.ExecuteReader();
+                    bool hasRows = rs.HasRows;
+                    rs.Close();
                     // Sheets with no rows are left out of the combo.
-                    if (!rs.HasRows) { continue; }
+                    if (!hasRows) { continue; }
 
                     var display = sheets[0];
                     var value = schemaTable.Rows[i]["TABLE_NAME"].ToString();
@@ -708,6 +711,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
 
             return true;
