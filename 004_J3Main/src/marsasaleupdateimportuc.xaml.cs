@@ -600,9 +600,10 @@ namespace J3Main
                 MsgBox.ShowInformation(Properties.Resources.Str04392 + " " + txtPath.Text);
                 return false;
             }
+            OleDbConnection objConn = null;
             try
             {
-                OleDbConnection objConn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                objConn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
                 objConn.Open();
                 DataTable dbSchema = objConn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
 
@@ -628,7 +629,10 @@ namespace J3Main
                     {
                         if (!stringTemp[0].Contains("DvListSource1") && !stringTemp[0].ToUpper().Contains("FILTERDATABASE") && !stringTemp[0].ToUpper().Contains("PRINT_TITLES"))
                         {
-                            if (new OleDbCommand("SELECT * FROM [" + dbSchema.Rows[i]["TABLE_NAME"].ToString() + "]", objConn).ExecuteReader().HasRows == true)
+                            OleDbDataReader objReader = new OleDbCommand("SELECT * FROM [" + dbSchema.Rows[i]["TABLE_NAME"].ToString() + "]", objConn).ExecuteReader();
+                            bool hasRows = objReader.HasRows;
+                            objReader.Close();
+                            if (hasRows == true)
                             {
                                 cmbSheet.Items.Add(new KeyValuePair<string, string>(dbSchema.Rows[i]["TABLE_NAME"].ToString(), stringTemp[0].Replace("'", "").Trim()));
                             }
@@ -648,6 +652,13 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(e.Message);
                 return false;
+            }
+            finally
+            {
+                if (objConn != null)
+                {
+                    objConn.Dispose();
+                }
             }
             return true;
         }
