@@ -748,6 +748,7 @@ namespace J3Main
         /// <summary>선택된 엑셀 파일의 시트 Refresh</summary>
         private bool InitExcelSheet()
         {
+            OleDbConnection conn = null;
             try
             {
                 if (txtPath.Text == null || txtPath.Text == string.Empty || !File.Exists(txtPath.Text))
@@ -756,7 +757,7 @@ namespace J3Main
                     return false;
                 }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
+                conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
 
                 conn.Open();
 
@@ -779,10 +780,12 @@ namespace J3Main
                     // A sheet is listed only when it returns at least one row.
                     if (!tempFilter[0].Contains("DvListSource1")
                         && !tempFilter[0].ToUpper().Contains("FILTERDATABASE")
-                        && !tempFilter[0].ToUpper().Contains("PRINT_TITLES")
-                        && new OleDbCommand(("SELECT * FROM [" + tables.Rows[i]["TABLE_NAME"].ToString() + "]"), conn).ExecuteReader().HasRows)
+                        && !tempFilter[0].ToUpper().Contains("PRINT_TITLES"))
                     {
-                        cmbSheet.Items.Add(new KeyValuePair<string, string>(tables.Rows[i]["TABLE_NAME"].ToString(), tempFilter[0].Replace("'", "").Trim()));
+                        OleDbDataReader reader = new OleDbCommand(("SELECT * FROM [" + tables.Rows[i]["TABLE_NAME"].ToString() + "]"), conn).ExecuteReader();
+                        bool hasRows = reader.HasRows;
+                        reader.Close();
+                        if (hasRows) { cmbSheet.Items.Add(new KeyValuePair<string, string>(tables.Rows[i]["TABLE_NAME"].ToString(), tempFilter[0].Replace("'", "").Trim())); }
                     }
                 }
                 cmbSheet.SelectedIndex = 0;
@@ -801,6 +804,10 @@ namespace J3Main
                 MsgBox.ShowInformation(ex.Message);
                 return false;
             }
+            finally
+            {
+                if (conn != null) { conn.Dispose(); }
+            }
 
             return true;
         }
@@ -812,22 +819,21 @@ namespace J3Main
             {
                 if (!IsValidExcelFile()) { return false; }
 
-                OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text));
-
-                conn.Open();
-                OleDbCommand cmd = new OleDbCommand(("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]"), conn);  // 원하는 칼럼이 있는 시트를 선택해서 넣어준다.
-                OleDbDataAdapter adapter = new OleDbDataAdapter();
-
-                adapter.SelectCommand = cmd;
-
                 DataTable dataFromDB = new DataTable();
+                using (OleDbConnection conn = new OleDbConnection(GMod.GetExcelConnectString(txtPath.Text)))
+                {
+                    conn.Open();
+                    OleDbCommand cmd = new OleDbCommand(("SELECT * FROM [" + cmbSheet.SelectedValue.ToString() + "]"), conn);  // 원하는 칼럼이 있는 시트를 선택해서 넣어준다.
+                    OleDbDataAdapter adapter = new OleDbDataAdapter();
 
-                adapter.Fill(dataFromDB);   // DataSet
+                    adapter.SelectCommand = cmd;
+
+                    adapter.Fill(dataFromDB);   // DataSet
+                }
 
                 dataGridExcel.ItemsSource = dataFromDB; // dataGrid에 ItemSource로 DataTable을 전송
                 RefreshDataCount();
                 FillComboBoxItems();    // 필드를 담을 콤보박스들 Items값을 준다.(시트안의 칼럼명)
-                conn.Close();
 
                 string sTemp = string.Format(Properties.Resources.Str04399, ((KeyValuePair<string, string>)cmbSheet.SelectedItem).Value.ToString());
                 AddLog(sTemp);  // 로그에 파일 로드 성공 메세지 추가
