@@ -121,6 +121,7 @@ namespace J3Main
             // controls are copied into the row first, so only a real pending edit can make it
             // Modified and ask. Answering No keeps the window open.
             if (DialogResult != true &&
+                m_dtTable != null && m_dtTable.Rows.Count > 0 &&
                 AssignData() &&
                 m_dtTable.Rows[0].RowState == DataRowState.Modified &&
                 MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011, false) == MessageBoxResult.No)
