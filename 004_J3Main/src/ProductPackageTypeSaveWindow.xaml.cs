@@ -81,6 +81,7 @@ namespace J3Main
 			// edits; the ADDNEW row was accepted on creation, so only real user changes count as
 			// Modified.
 			if ((DialogResult != true)
+				&& m_dtTable != null && m_dtTable.Rows.Count > 0
 				&& AssignData()
 				&& m_dtTable.Rows[0].RowState == DataRowState.Modified
 				&& MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011, false) == MessageBoxResult.No )
