@@ -134,7 +134,7 @@ namespace J3Main
 		{
 			// The unsaved-changes prompt is skipped after a successful save, because DialogResult
 			// is already true then. Answering No keeps the window open.
-			if (DialogResult != true)
+			if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
 			{
 				// 변경사항 확인
 				if (
