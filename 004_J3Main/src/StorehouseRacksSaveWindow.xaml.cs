@@ -144,7 +144,7 @@ namespace J3Main
         {
             // AssignData copies the form into the row first so RowState reflects unsaved edits;
             // after a successful save DialogResult is true and the prompt is skipped.
-            if (DialogResult != true && AssignData() == true)
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData() == true)
             {
                 if (m_dtTable.Rows[0].RowState == DataRowState.Modified)
                 {
