@@ -145,7 +145,7 @@ namespace J3Main
         {
             // Only an unsaved close prompts. AssignData copies the screen into the row through
             // ChangedAssign, so RowState becomes Modified only when a value actually differs.
-            if (this.DialogResult != true)
+            if (this.DialogResult != true && this.m_dtTable != null && this.m_dtTable.Rows.Count > 0)
             {
                 if (this.AssignData())
                 {
