@@ -843,7 +843,7 @@ namespace CallaVel
             // An empty m_sComplexNum means this record is not part of a split.
             if (this.m_sComplexNum == "")
             {
-                if (m_bCloseCompulsoin == false && m_bDialogResult == false)
+                if (m_bCloseCompulsoin == false && m_bDialogResult == false && m_dtTable != null && m_dtTable.Rows.Count > 0)
                 {
                     if (AssignData() == true)
                     {
@@ -868,7 +868,7 @@ namespace CallaVel
             }
             else
             {
-                if (m_bCloseCompulsoin == false && m_bDialogResult == false)
+                if (m_bCloseCompulsoin == false && m_bDialogResult == false && m_dtTable != null && m_dtTable.Rows.Count > 0)
                 {
                     if (AssignData() == true)
                     {
