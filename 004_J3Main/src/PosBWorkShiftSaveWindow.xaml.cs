@@ -127,7 +127,7 @@ namespace J3Main
         {
             // AssignData runs before the RowState test so that unsaved edits in the controls reach
             // the row; after a successful save DialogResult is true and the prompt is skipped.
-            if (DialogResult != true && AssignData() && m_dtTable.Rows[0].RowState == System.Data.DataRowState.Modified)
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData() && m_dtTable.Rows[0].RowState == System.Data.DataRowState.Modified)
             {
                 if (MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011) == MessageBoxResult.No)
                 {
