@@ -61,7 +61,7 @@ namespace J3Main {
         private void Window_Closing(object sender, CancelEventArgs e) {
             // After a successful save DialogResult is true, so the unsaved-changes prompt is
             // skipped.
-            if (DialogResult != true) {
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0) {
                 if (this.AssignData()) {
                     if (m_dtTable.Rows[0].RowState == DataRowState.Modified) {
                         if (MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011) == MessageBoxResult.No) {
