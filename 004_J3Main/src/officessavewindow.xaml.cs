@@ -326,7 +326,7 @@ namespace J3Main
             // AssignData runs first so that the row reflects the controls before RowState is
             // checked. The close is cancelled only when the row is Modified and the user answers
             // No.
-            if (AssignData() && m_dtTable.Rows[0].RowState == DataRowState.Modified &&
+            if (m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData() && m_dtTable.Rows[0].RowState == DataRowState.Modified &&
                 MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011, false) == MessageBoxResult.No) // 변경된 자료가 있을 경우
             {
                 e.Cancel = true;
