@@ -148,7 +148,7 @@ namespace J3Main
             m_cfgForm.SetValue("상품_추가설정_표시", expander1.IsExpanded.ToString());
             // 자료 미저장도 클로징
 
-            if (this.m_saveMode == SaveMode.EDIT && Code == "1")
+            if ((this.m_saveMode == SaveMode.EDIT && Code == "1") || m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
                 return;
             }
@@ -158,8 +158,8 @@ namespace J3Main
                 // m_dtTable; if it fails, the main unsaved check is skipped.
                 if (DialogResult != true && AssignData())
                 {
-                    // Rows[0] is read with no count check; LoadDataTable can return an empty
-                    // table, so this assumes a row was loaded.
+                    // Rows[0] is read with no count check; a close with no loaded row has
+                    // already returned above.
                     if (m_dtTable.Rows[0].RowState == DataRowState.Modified
                         || this.m_dtTable_Boru != null || this.m_dtTable_Box != null || this.m_bBuyTouch   //### 보루, 박스 재고
                         || this.m_bLoadTouch
