@@ -52,7 +52,8 @@ namespace J3Main {
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
             if( DialogResult != true ) {
-                if(AssignData() == true && m_dtTable.Rows[0].RowState ==
+                if(m_dtTable != null && m_dtTable.Rows.Count > 0 &&
+                    AssignData() == true && m_dtTable.Rows[0].RowState ==
                     System.Data.DataRowState.Modified &&
                     MsgBox.ShowYesNo(this,
                     Properties.Resources.MSG_NOT_SAVED_CLOSE,
