@@ -125,7 +125,7 @@ namespace J3Main
 
             //변경내역 저장안하고 종료할 수 있음.
             //변경사항 확인 검사
-            if (AssignData()) // 4-1.화면 ==> 데이터 옮김
+            if (m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData()) // 4-1.화면 ==> 데이터 옮김
             {
                 // This works as a dirty check because in ADDNEW mode the loaded row was accepted
                 // in InitControls. Edits made since then mark it Modified, while a row with no
