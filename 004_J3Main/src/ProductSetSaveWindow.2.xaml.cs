@@ -26,6 +26,7 @@ namespace J3Main
 		/// </summary>
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			if (this.m_dtTable == null || this.m_dtTable.Rows.Count == 0) return;
 			bool? dialogResult = base.DialogResult;
 			bool flag = true;
 			// Lifted-nullable comparison: this holds for both null and false, so closing with the
@@ -38,8 +39,8 @@ namespace J3Main
 				bool flag2 = this.AssignData();
 				if (flag2)
 				{
-					// Row 0 is assumed to exist, so LoadDataTable must have filled at least one
-					// row. The touch flags cover edits that do not mark the DataRow itself as
+					// Row 0 exists, as a close with no loaded row returned at the top of this
+					// handler. The touch flags cover edits that do not mark the DataRow itself as
 					// Modified.
 					bool flag3 = this.m_dtTable.Rows[0].RowState == DataRowState.Modified || this.m_bTouch || this.m_bLoadTouch || this.m_bBuyTouch || this.m_bExcept;
 					if (flag3 && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
