@@ -193,7 +193,7 @@ namespace J3Main
         /// <param name="e"></param>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (this.DialogResult != true)
+            if (this.DialogResult != true && this.m_dtTable != null && this.m_dtTable.Rows.Count > 0)
             {
                 // AssignData pushes the form into the row first, and ChangedAssign is what can
                 // move RowState to Modified; the close is cancelled only when the row changed and
