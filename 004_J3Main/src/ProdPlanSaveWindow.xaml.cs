@@ -239,7 +239,7 @@ namespace J3Main
             if (this.bAuthCheckYn == false)
             {
                 // OK로 닫혔다면 저장된 것이므로 메시지를 표시하지 않고 닫음
-                if (DialogResult != true)
+                if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
                 {
                     // Copies form values into the row so RowState shows whether anything was
                     // changed since load.
