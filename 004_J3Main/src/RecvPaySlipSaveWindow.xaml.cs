@@ -210,6 +210,7 @@ namespace J3Main
 			// AssignData runs only when the dialog was not confirmed. It copies the form into the
 			// row, so its RowState reflects what is on screen before the user is asked.
 			if (this.DialogResult != true
+				&& m_dtTable != null && m_dtTable.Rows.Count > 0
 				&& AssignData()  // 폼값으로 데이터테이블로 모두 옮겼고
 				&& m_dtTable.Rows[0].RowState == DataRowState.Modified  // 여전히 데이터테이블이 수정된 상태(변화된 값이 있음)
 				&& MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011) == MessageBoxResult.No)
