@@ -268,7 +268,7 @@ namespace J3Main
             {
                 // The prompt appears only when the first row is Modified. New rows stay Unchanged
                 // through AcceptChanges until the user edits them.
-                if (m_dtTable.Rows.Count > 0 && m_dtTable.Rows[0].RowState == DataRowState.Modified)
+                if (m_dtTable != null && m_dtTable.Rows.Count > 0 && m_dtTable.Rows[0].RowState == DataRowState.Modified)
                 {
                     if (MsgBox.ShowYesNo(this, Properties.Resources.MSG_NOT_SAVED_CLOSE, Properties.Resources.Str04011/*입력창*/, false)
                         == MessageBoxResult.No)
