@@ -659,7 +659,7 @@ namespace J3Main {
 			{
 				if (!m_bCloseCompulsoin && DialogResult != true)  //기본 메시지창 체크 X
 				{ 
-					if (AssignData() == true && m_dtTable.Rows[0].RowState == DataRowState.Modified)
+					if (m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData() == true && m_dtTable.Rows[0].RowState == DataRowState.Modified)
 					{
 						// The prompt appears only for a modified row whose customer differs from
 						// the starting code or whose amount or discount is non-zero, and never for
@@ -687,7 +687,7 @@ namespace J3Main {
 			{
 				if (!m_bCloseCompulsoin && DialogResult != true)  //기본 메시지창 체크 X
 				{
-					if (AssignData() == true && m_dtTable.Rows[0].RowState == DataRowState.Modified)
+					if (m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData() == true && m_dtTable.Rows[0].RowState == DataRowState.Modified)
 					{
 						if (fbCustomers.Code != tempcode.ToString() || txtAmount.Value != 0 || txtDc.Value != 0)
 						{
