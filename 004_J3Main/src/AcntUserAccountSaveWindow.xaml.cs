@@ -148,7 +148,7 @@ namespace J3Main {
 
 		private void	Window_Closing(object sender, CancelEventArgs e) {
 			// 창 저장 여부 체크
-			if (DialogResult != true) { // 저장 상태가 아님
+			if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0) { // 저장 상태가 아님
 				// AssignData copies the fields into the row before the RowState check; the "not
 				// saved" question appears only when a value actually differs from the baseline.
 				if (AssignData()) {
