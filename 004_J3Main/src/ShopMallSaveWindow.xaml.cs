@@ -227,7 +227,7 @@ namespace J3Main
         {
             // DialogResult is true after a save or an export, so those closes skip the
             // unsaved-changes prompt.
-            if (DialogResult != true)
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
             {
                 //데이터 변경 여부
                 if (AssignData())
