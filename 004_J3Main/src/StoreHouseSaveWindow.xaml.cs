@@ -184,7 +184,7 @@ namespace J3Main
         {
             // DialogResult is true only after a successful save without continue-add, so the
             // prompt is skipped there.
-            if (DialogResult != true)
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
             {
                 // AssignData runs first so the row holds what is on screen, and only then is
                 // RowState checked. Because the new row was accepted at load, only edits made in
