@@ -176,9 +176,9 @@ namespace J3Main
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // DialogResult becomes true only after a save that does not continue entry. Every
-            // other close, including the Close button and the early Close calls in Window_Loaded,
-            // copies the controls into the row and asks before discarding changes.
-            if (this.DialogResult != true)
+            // other close with a loaded row, including the Close button and a later Close in
+            // Window_Loaded, copies the controls into the row and asks before discarding changes.
+            if (this.DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
             {
                 if (AssignData())
                 {
