@@ -94,7 +94,7 @@ namespace J3Main
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // 저장되지 않은 변경 확인
-            if (this.DialogResult != true)
+            if (this.DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
             {
                 // The AssignData call copies the control values into the row before RowState is
                 // checked. It also runs on a plain cancel, so the row's columns are overwritten
