@@ -149,7 +149,7 @@ namespace J3Main
         {
             // Closing after a successful save sets DialogResult to true, so the unsaved-changes
             // check is skipped in that case.
-            if (DialogResult != true && AssignData())
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0 && AssignData())
             {
                 // Only a row whose state is Modified triggers the prompt; answering No cancels the
                 // close and skips saving the window configuration.
