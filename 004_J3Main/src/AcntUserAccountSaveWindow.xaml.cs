@@ -186,6 +186,7 @@ namespace J3Main {
 			// 데이터 테이블 생성
 			m_dtTable		= GVar.Db.GetDataTable(bld.ToString());
 			if (m_dtTable == null) { return false; }
+			if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0) { return false; }
 
 			return true;
 		}
