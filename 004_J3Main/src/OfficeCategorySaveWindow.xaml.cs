@@ -155,6 +155,9 @@ namespace J3Main {
             if( m_dtTable == null) {
                 return false;
             }
+            if(m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0) {
+                return false;
+            }
 
             return true;
         }
