@@ -214,9 +214,10 @@ namespace J3Main
 			m_dtTable = GVar.Db.GetDataTable(strSql);
 			m_dtTable_temp = GVar.Db.GetDataTable(strSql);
 
-			// Only a null result fails here. An empty table passes, and RefreshData reads Rows[0],
-			// so it relies on a row being present.
+			// A null result fails here, and so does an empty table in edit mode; for a new record
+			// the row that RefreshData reads is added in Window_Loaded.
 			if (m_dtTable == null) return false;
+			if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0) return false;
 
 			return true;
 		}
