@@ -209,6 +209,10 @@ namespace J3Main
 			{
 				return false;
 			}
+			if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+			{
+				return false;
+			}
 
 			return true;
 		}
@@ -218,8 +222,8 @@ namespace J3Main
 		/// </summary>
 		private bool RefreshData()
 		{
-			// Assumes a row exists: in EDIT mode the code must match a stored type, or this
-			// throws.
+			// Assumes a row exists: in EDIT mode LoadDataTable refuses a code that matches no
+			// stored type.
 			DataRow row = m_dtTable.Rows[0];
 
 			txtCode.Text = row["code"].ToString();
