@@ -261,6 +261,10 @@ namespace J3Main
             {
                 return false;
             }
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+            {
+                return false;
+            }
 
             return true;
         }
@@ -268,7 +272,7 @@ namespace J3Main
         private bool RefreshData()
         {
             // Assumes the table has exactly one row. It comes either from the query or from
-            // GetNewRow for a new record. An EDIT on a code with no row would throw here.
+            // GetNewRow for a new record. An EDIT on a code with no row stops in LoadDataTable.
             DataRow dr = m_dtTable.Rows[0];
 
             this.txtCode.Text = dr["code"].ToString();
