@@ -201,10 +201,14 @@ namespace J3Main
                 str_query += " AND b.ccode = " + GMod.ConvertToInt(this.CCode);
             }
             
-            // A null table means the query failed. An empty table is still accepted here.
+            // A null table means the query failed. An empty table is accepted only for a new record.
             this.m_dtTable = GVar.Db.GetDataTable(str_query, true, false);
 
             if (this.m_dtTable == null)
+            {
+                return false;
+            }
+            if (this.m_saveMode == SaveMode.EDIT && this.m_dtTable.Rows.Count == 0)
             {
                 return false;
             }
