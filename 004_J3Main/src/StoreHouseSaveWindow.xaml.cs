@@ -255,8 +255,10 @@ namespace J3Main
             strSql += " where a." + "code" + "=" + codeValue;
 
             m_dtTable = GVar.Db.GetDataTable(strSql, true);
-            // Null means the query itself failed. An empty result is not treated as failure here.
+            // Null means the query itself failed. An empty result is a failure only in edit mode.
             if (m_dtTable == null)
+                return false;
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
                 return false;
 
             return true;
