@@ -197,14 +197,16 @@ namespace J3Main
             m_dtTable = GVar.Db.GetDataTable(sql);
             if(m_dtTable == null)
                 return false;
+            if(m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+                return false;
 
             return true;
         }
 
         private bool RefreshData()
         {
-            // Expects at least one row; an EDIT with a rack number that matches nothing leaves the
-            // table empty and this indexer throws.
+            // Expects at least one row; LoadDataTable refuses an EDIT with a rack number that
+            // matches nothing.
             DataRow row = m_dtTable.Rows[0];
 
             this.txtRackNo.Text = row["rack_no"].ToString();
