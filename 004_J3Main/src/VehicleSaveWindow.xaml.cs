@@ -265,9 +265,13 @@ namespace J3Main
             sql += " WHERE a.hidden = 0 AND a.code = " + code.ToString();
 
             // The table may come back with zero rows; RefreshData and AssignData index Rows[0], so
-            // EDIT depends on Code naming a code whose hidden flag is 0.
+            // EDIT refuses a Code that names no code whose hidden flag is 0.
             this.m_dtTable = GVar.Db.GetDataTable(sql, true, false);
             if (this.m_dtTable == null)
+            {
+                return false;
+            }
+            if (this.m_saveMode == SaveMode.EDIT && this.m_dtTable.Rows.Count == 0)
             {
                 return false;
             }
@@ -281,8 +285,8 @@ namespace J3Main
         /// </summary>
         private bool RefreshData()
         {
-            // Rows[0] is the row read in EDIT or the row GetNewRow added in ADDNEW; an empty table
-            // would throw here.
+            // Rows[0] is the row read in EDIT or the row GetNewRow added in ADDNEW; LoadDataTable
+            // refuses an empty table in EDIT.
             DataRow dr = this.m_dtTable.Rows[0];
 
             this.txtCode.Text = dr["code"].ToString();
