@@ -255,6 +255,10 @@ namespace J3Main
             {
                 return false;
             }
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+            {
+                return false;
+            }
 
             return true;
         }
