@@ -363,6 +363,7 @@ namespace J3Main
             m_dtTable = GVar.Db.GetDataTable(sql, true, false);
 
             if (m_dtTable == null) return false;
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0) return false;
 
             return true;
         }
