@@ -109,6 +109,10 @@ namespace J3Main
             {
                 return false;
             }
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+            {
+                return false;
+            }
 
             // Only EDIT keeps a snapshot. The save path restores the table from this copy on any
             // failure, and Save_YN reads the original note code from it.
