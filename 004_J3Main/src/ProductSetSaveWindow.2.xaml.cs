@@ -254,9 +254,9 @@ namespace J3Main
 
 		/// <summary>
 		/// Loads the single product row for the current office into m_dtTable. It returns false
-		/// only when the query gives null; an empty result still returns true. The column list
-		/// grows with each enabled add-on, so later code must check that an add-on's flag is on
-		/// before reading its columns.
+		/// when the query gives null, or gives no row in EDIT; otherwise an empty result still
+		/// returns true. The column list grows with each enabled add-on, so later code must check
+		/// that an add-on's flag is on before reading its columns.
 		/// </summary>
 		private bool LoadDataTable(string _code)
 		{
@@ -508,6 +508,10 @@ namespace J3Main
                 this.m_dtTable = GVar.Db.GetDataTable(text, true, false);
                 bool flag10 = this.m_dtTable == null;
                 if (flag10)
+                {
+                    return false;
+                }
+                if (this.m_saveMode == SaveMode.EDIT && this.m_dtTable.Rows.Count == 0)
                 {
                     return false;
                 }
