@@ -93,7 +93,7 @@ namespace J3Main
             // successful save. A change counts if the header row is Modified or any grid edit has
             // set m_bTouch. On ADDNEW the new row's changes were accepted at load, so an untouched
             // form closes without asking.
-            if (DialogResult != true)
+            if (DialogResult != true && m_dtTable != null && m_dtTable.Rows.Count > 0)
                 if (AssignData())
                     if (m_dtTable.Rows[0].RowState == DataRowState.Modified || m_bTouch)
                         if (MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011) == MessageBoxResult.No)
