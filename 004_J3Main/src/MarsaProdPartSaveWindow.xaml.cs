@@ -255,6 +255,8 @@ namespace J3Main
 
             if ((m_dtTable = GVar.Db.GetDataTable(strSql)) == null)
                 return false;
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+                return false;
             
             return true;
         }
