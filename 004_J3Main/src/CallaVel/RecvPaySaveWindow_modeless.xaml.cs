@@ -981,6 +981,10 @@ namespace CallaVel
                     m_dtTable_Copy = m_dtTable.Copy();
                 }
             }
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+            {
+                return false;
+            }
             return true;
         }
 
