@@ -310,15 +310,22 @@ namespace J3Main
 
             if (this.m_saveMode == SaveMode.ADDNEW)
             {
-                // An empty code field is stored as DBNull instead of being parsed, so int.Parse
-                // only ever sees text that is not empty; text that is not a number still throws.
+                // An empty code field is stored as DBNull instead of being parsed; text that is
+                // not a number is refused.
                 if (this.txtCode.Text == string.Empty)
                 {
                     TableBase.ChangedAssign(dr, "code", DBNull.Value);
                 }
                 else
                 {
-                    TableBase.ChangedAssign(dr, "code", int.Parse(this.txtCode.Text));
+                    int nCode;
+                    if (!int.TryParse(this.txtCode.Text, out nCode))
+                    {
+                        MessageBox.Show(J3Main.Properties.Resources.Str00270);
+                        this.txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(dr, "code", nCode);
                 }
             }
             TableBase.ChangedAssign(dr, "vehicle_type", this.txtType.Text);
