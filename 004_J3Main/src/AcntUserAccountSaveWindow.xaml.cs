@@ -236,9 +236,14 @@ namespace J3Main {
 				if (this.txtCode.Text == string.Empty) {
 					TableBase.ChangedAssign(dr, "code",					System.DBNull.Value		);
 				} else {
-					// int.Parse throws on non-digit text; IsValid runs only after this assignment,
-					// so non-numeric input does not reach the format checks.
-					TableBase.ChangedAssign(dr, "code",					int.Parse(this.txtCode.Text));
+					// IsValid runs only after this assignment, so non-numeric text is refused here.
+					int nCode;
+					if (!int.TryParse(this.txtCode.Text, out nCode)) {
+						MessageBox.Show(Properties.Resources.Str00270);
+						this.txtCode.Focus();
+						return false;
+					}
+					TableBase.ChangedAssign(dr, "code",					nCode);
 				}
 			}
 			TableBase.ChangedAssign(dr, "name",				this.txtAcntName.Text);
