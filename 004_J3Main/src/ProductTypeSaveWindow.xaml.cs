@@ -452,9 +452,16 @@ namespace J3Main
                 }
                 else
                 {
-                    // int.Parse throws on non-numeric text. Input is limited to CODE_MAX_LENGTH
-                    // (4) characters but is not otherwise checked before this point.
-                    TableBase.ChangedAssign(dr, "code", int.Parse(this.txtCode.Text));
+                    // Input is limited to CODE_MAX_LENGTH (4) characters but is not otherwise
+                    // checked before this point, so non-numeric text is refused here.
+                    int nCode;
+                    if (!int.TryParse(this.txtCode.Text, out nCode))
+                    {
+                        System.Windows.MessageBox.Show(Properties.Resources.Str00270);
+                        this.txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(dr, "code", nCode);
                 }
             }
 
