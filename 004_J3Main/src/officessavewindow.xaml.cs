@@ -508,15 +508,21 @@ namespace J3Main
             if (m_saveMode == SaveMode.ADDNEW)
             {
                 // An empty code becomes DBNull, and DbInsert reads the stored code back into Code
-                // after the insert. int.Parse throws on non-numeric text, so txtCode is expected
-                // to hold only digits.
+                // after the insert. Non-numeric text is refused.
                 if (txtCode.Text == string.Empty)
                 {
                     TableBase.ChangedAssign(row, OfficesTable.FLD_CODE, DBNull.Value);
                 }
                 else
                 {
-                    TableBase.ChangedAssign(row, OfficesTable.FLD_CODE, int.Parse(txtCode.Text));
+                    int nCode;
+                    if (!int.TryParse(txtCode.Text, out nCode))
+                    {
+                        System.Windows.MessageBox.Show(Properties.Resources.Str00270);
+                        txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(row, OfficesTable.FLD_CODE, nCode);
                 }
             }
 
