@@ -19,8 +19,8 @@ namespace J3Main
         /// Copies every control on the form into the first row of m_dtTable through
         /// TableBase.ChangedAssign. The table must already hold at least one row, or Rows[0]
         /// throws. Add-on fields are written only when their add-on or option flag is on, so with a
-        /// flag off the row keeps whatever value it already had. As shown, the method always
-        /// returns true.
+        /// flag off the row keeps whatever value it already had. It returns false only when a
+        /// typed code is not a number.
         /// </summary>
         private bool AssignData()
         {
@@ -38,9 +38,15 @@ namespace J3Main
                 }
                 else
                 {
-                    // int.Parse throws on text that is not a whole number or does not fit in an
-                    // Int32, so any non-empty text here must be numeric.
-                    TableBase.ChangedAssign(row, "code", int.Parse(this.txtCode.Text));
+                    // Text that is not a whole number or does not fit in an Int32 is refused.
+                    int nCode;
+                    if (!int.TryParse(this.txtCode.Text, out nCode))
+                    {
+                        MessageBox.Show(Properties.Resources.Str00270);
+                        this.txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(row, "code", nCode);
                 }
             }
 
