@@ -32,10 +32,17 @@ namespace J3Main
 
             if (m_saveMode == SaveMode.ADDNEW)
             {
+                int nCode;
                 if (txtCode.Text == string.Empty)
                     TableBase.ChangedAssign(dr, ProductTable.Code, DBNull.Value);
+                else if (int.TryParse(txtCode.Text, out nCode))
+                    TableBase.ChangedAssign(dr, ProductTable.Code, nCode);
                 else
-                    TableBase.ChangedAssign(dr, ProductTable.Code, int.Parse(txtCode.Text));
+                {
+                    MessageBox.Show(Properties.Resources.Str00270);
+                    txtCode.Focus();
+                    return false;
+                }
             }
 
             TableBase.ChangedAssign(dr, ProductTable.Code1, txtCode1.Text);
