@@ -254,7 +254,7 @@ namespace J3Main
 
 		/// <summary>
 		/// Loads the single product row for the current office into m_dtTable. It returns false
-		/// when the query gives null, or gives no row in EDIT; otherwise an empty result still
+		/// when the query gives null, or gives no row outside ADDNEW; otherwise an empty result still
 		/// returns true. The column list grows with each enabled add-on, so later code must check
 		/// that an add-on's flag is on before reading its columns.
 		/// </summary>
@@ -511,7 +511,7 @@ namespace J3Main
                 {
                     return false;
                 }
-                if (this.m_saveMode == SaveMode.EDIT && this.m_dtTable.Rows.Count == 0)
+                if (this.m_saveMode != SaveMode.ADDNEW && this.m_dtTable.Rows.Count == 0)
                 {
                     return false;
                 }
