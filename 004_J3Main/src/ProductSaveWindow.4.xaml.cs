@@ -651,12 +651,12 @@ namespace J3Main
             // Restricts the detail row to the login office, so buy and sale prices and the other
             // b.* fields are that office's values.
             query = query + " and b.ocode=" + GVar.LoginUser.OfficeCode;
-            // A null table means the query failed; an empty table is refused in EDIT but still
-            // returns true otherwise, so COPY, which reads Rows[0], assumes the product exists in
-            // the login office.
+            // A null table means the query failed; an empty table is refused except for a new
+            // product, because EDIT and COPY read Rows[0] of a product that must exist in the
+            // login office.
             m_dtTable = GVar.Db.GetDataTable(query, true, false);
             if (m_dtTable == null)  return false;
-            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0) return false;
+            if (m_saveMode != SaveMode.ADDNEW && m_dtTable.Rows.Count == 0) return false;
 
             return true;
         } // end_method
