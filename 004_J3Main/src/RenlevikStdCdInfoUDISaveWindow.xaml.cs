@@ -200,6 +200,8 @@ namespace J3Main
             // A null table means the query failed, and the caller closes the window.
             if (m_dtTable == null)
                 return false;
+            if (m_saveMode == SaveMode.EDIT && m_dtTable.Rows.Count == 0)
+                return false;
             return true;
         }
 
@@ -236,7 +238,16 @@ namespace J3Main
                 if (((TextBox)txtCode).Text == string.Empty)
                     TableBase.ChangedAssign(row, "code", DBNull.Value);
                 else
-                    TableBase.ChangedAssign(row, "code", int.Parse(((TextBox)txtCode).Text));
+                {
+                    int nCode;
+                    if (!int.TryParse(((TextBox)txtCode).Text, out nCode))
+                    {
+                        MessageBox.Show(J3Main.Properties.Resources.Str00270);
+                        ((TextBox)txtCode).Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(row, "code", nCode);
+                }
                 if (fbProduct.Text == string.Empty)
                     TableBase.ChangedAssign(row, "pcode", DBNull.Value);
                 else
