@@ -253,8 +253,12 @@ namespace J3Main {
                     TableBase.ChangedAssign(dataR, "code", DBNull.Value);
                 }
                 else {
-                    TableBase.ChangedAssign(dataR, "code",
-                        Int32.Parse(txtCode.Text));
+                    int codeValue;
+                    if (!Int32.TryParse(txtCode.Text, out codeValue)) {
+                        txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(dataR, "code", codeValue);
                 }
             }
 
