@@ -325,9 +325,15 @@ namespace J3Main
                 }
                 else
                 {
-                    // Int32.Parse throws on non-numeric text. Input is limited to CODE_MAX_LENGTH
-                    // characters.
-                    TableBase.ChangedAssign(dr, "code", Int32.Parse(txtCode.Text));
+                    // A non-numeric code is refused and the box gets focus. Input is limited to
+                    // CODE_MAX_LENGTH characters.
+                    int codeValue;
+                    if (!Int32.TryParse(txtCode.Text, out codeValue))
+                    {
+                        txtCode.Focus();
+                        return false;
+                    }
+                    TableBase.ChangedAssign(dr, "code", codeValue);
                 } 
             }
 
