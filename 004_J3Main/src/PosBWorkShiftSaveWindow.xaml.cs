@@ -67,8 +67,7 @@ namespace J3Main
 
             txtRemarks.MaxLength = 100;
 
-            // Any failure in loading closes the window before it is shown; the closing check then
-            // relies on m_dtTable already holding a row.
+            // Any failure in loading closes the window before it is shown.
             if(!LoadDataTable(Code))
             {
                 Close();
