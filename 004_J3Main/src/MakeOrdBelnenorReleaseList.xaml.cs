@@ -1348,7 +1348,7 @@ namespace J3Main
             double dBuyPrice = 0; ;
             DataRow dr = m_dtTableRaw_D.Rows[_listindex];
             double dOldQty = (double)dr["qty"];
-            bool isAutoAdded = ((int)dr[m_dbRaw_D.KeyField3]) > 0;	// 연동된 자동추가행
+            bool isAutoAdded = ((int)dr[m_dbRaw_D.KeyField3]) > 0;	// 저장된 행
             int iOcode = (int)m_dtRowMast["ocode"]; // 출고처
             int iCcode = fbCustomer.GetCodeToInt();
 
@@ -2411,7 +2411,7 @@ namespace J3Main
             double dBuyPrice = 0; ;
             DataRow dr = m_dtTableRaw_F.Rows[_listindex];
             double dOldQty = (double)dr["qty"];
-            bool isAutoAdded = ((int)dr[m_dbRaw_F.KeyField3]) > 0;	// 연동된 자동추가행
+            bool isAutoAdded = ((int)dr[m_dbRaw_F.KeyField3]) > 0;	// 저장된 행
             int iOcode = (int)m_dtRowMast["ocode"]; // 출고처
             int iCcode = fbCustomer.GetCodeToInt();
             int iUninb = (int)_prodFindedRow["code"]; // 상품코드
