@@ -200,6 +200,10 @@ namespace J3Main
             {
                 return false;
             }
+            if (this.m_saveMode == SaveMode.EDIT && this.m_dtTable.Rows.Count == 0)
+            {
+                return false;
+            }
 
             return true;
         }
