@@ -103,7 +103,10 @@ namespace J3Main
                 mk_ordtime = ordDate.ToString("yyyy-MM-dd HH:mm:ss"); // 주문일시
 
                 mk_buyname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buyname_3.SelectedIndex]).ToString(); // 보내는 분 성명
-                mk_buytelno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buytelno_3.SelectedIndex]).ToString(); // 보내는 분 유선
+                if (cmbMk_buytelno_3.SelectedIndex > 0)
+                {
+                    mk_buytelno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buytelno_3.SelectedIndex]).ToString(); // 보내는 분 유선
+                }
                 mk_buyhpno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buyhpno_3.SelectedIndex]).ToString(); // 보내는 분 무선
                 mk_receivname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_receivname_3.SelectedIndex]).ToString(); // 받는 분 성명
                 mk_receivtelno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_receivtelno_3.SelectedIndex]).ToString(); // 받는 분 유선
