@@ -980,7 +980,7 @@ namespace J3Main
             if (!InsertMesLink(_nRow_MakeMst, _nRow))
             {
                 SetErrDataTable(_nRow, "MES 연결정보를 저장하지 못했습니다.");
-                var dtDel = GVar.Db.GetDataTable("SELECT a.* FROM makelist_m AS a WHERE a.midx = " + int.Parse(_nRow_MakeMst["midx"].ToString()));
+                var dtDel = GVar.Db.GetDataTable("SELECT a.* FROM makelist_m AS a WHERE a.midx = @midx", new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@midx", _nRow_MakeMst["midx"]) });
                 if (dtDel != null && dtDel.Rows.Count == 1) _MakeMstTable.DeleteRow_New(dtDel.Rows[0], false);
                 return false;
             }

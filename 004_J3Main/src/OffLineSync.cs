@@ -267,8 +267,8 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Uploads in a fixed order: sales (with their details and receipts), receipts kept from a
-        /// failed upload, then VAN records, held sales, and special prices. Completion is only
+        /// Uploads in a fixed order: receipts kept from an earlier failed upload, sales (with their
+        /// details and receipts), then VAN records, held sales, and special prices. Completion is only
         /// raised when the connection opened and the local file belongs to the current DB user.
         /// </summary>
         public void Data_Upload(ref bool bSkipAll)
