@@ -126,6 +126,12 @@ namespace J3Main
 
         #region for save
 
+        private static string JsonEsc(string s)
+        {
+            var q = Newtonsoft.Json.JsonConvert.ToString(s ?? "");
+            return q.Substring(1, q.Length - 2);
+        }
+
         bool IsValid()
         {
             //상품명 필수
@@ -343,17 +349,17 @@ namespace J3Main
                 var strJson = string.Empty;
                 strJson += "{";
 
-                // Formats as "True", the .NET spelling of a boolean, inside the JSON text.
-                strJson += "\"UseNoEditSlave" + string.Format("\": {0},", true);
+                // Formats as "true", the JSON spelling of a boolean, inside the JSON text.
+                strJson += "\"UseNoEditSlave" + string.Format("\": {0},", "true");
                 strJson += "\"data\": [";
                 strJson += "{";
 
-                strJson += "\"MasterCode\": \"" + txtMasterCode.Text + "\",";
-                strJson += "\"ProdName\": \"" + txtName.Text + "\",";
-                strJson += "\"ProdNameShort\": \"" + txtSName.Text + "\",";
-                strJson += "\"Model\": \"" + txtModel.Text + "\",";
-                strJson += "\"Brand\": \"" + txtBrand.Text + "\",";
-                strJson += "\"Maker\": \"" + txtMadeComp.Text + "\",";
+                strJson += "\"MasterCode\": \"" + JsonEsc(txtMasterCode.Text) + "\",";
+                strJson += "\"ProdName\": \"" + JsonEsc(txtName.Text) + "\",";
+                strJson += "\"ProdNameShort\": \"" + JsonEsc(txtSName.Text) + "\",";
+                strJson += "\"Model\": \"" + JsonEsc(txtModel.Text) + "\",";
+                strJson += "\"Brand\": \"" + JsonEsc(txtBrand.Text) + "\",";
+                strJson += "\"Maker\": \"" + JsonEsc(txtMadeComp.Text) + "\",";
 
                 //과세구분
                 switch (cmbTaxType.SelectedIndex)
@@ -367,15 +373,14 @@ namespace J3Main
                 }
 
                 // Index 2 is the third item of the first origin combo; the value sent for it is
-                // the free-text name alone, while the local copy after save stores
-                // "category=name".
+                // "category=name", matching the local copy stored after save.
                 if (cmbOrigin.SelectedIndex == 2)
                 {
-                    strJson += "\"MadeIn\": \"" + txtOriginName.Text + "\",";
+                    strJson += "\"MadeIn\": \"" + JsonEsc(cmbOrigin.Text + "=" + txtOriginName.Text) + "\",";
                 }
                 else
                 {
-                    strJson += "\"MadeIn\": \"" + cmbOrigin.Text + "=" + cmbOrigin2.Text + "=" + cmbOrigin3.Text + "\",";
+                    strJson += "\"MadeIn\": \"" + JsonEsc(cmbOrigin.Text + "=" + cmbOrigin2.Text + "=" + cmbOrigin3.Text) + "\",";
                 }
 
                 //제조일 유효기간
@@ -405,21 +410,21 @@ namespace J3Main
                 }
                 else
                 {
-                    strJson += "\"ExprDate\": \"" + cmbEffDate.Text + "\",";
+                    strJson += "\"ExprDate\": \"" + JsonEsc(cmbEffDate.Text) + "\",";
                 }
 
                 //홍보문구
-                strJson += "\"ProdNameAd\": \"" + txtPromo.Text + "\",";
+                strJson += "\"ProdNameAd\": \"" + JsonEsc(txtPromo.Text) + "\",";
 
                 //검색키워드
-                strJson += "\"Keyword1\": \"" + txtKeyWord1.Text + "\",";
-                strJson += "\"Keyword2\": \"" + txtKeyWord2.Text + "\",";
-                strJson += "\"Keyword3\": \"" + txtKeyWord3.Text + "\",";
-                strJson += "\"Keyword4\": \"" + txtKeyWord4.Text + "\",";
-                strJson += "\"Keyword5\": \"" + txtKeyWord5.Text + "\",";
+                strJson += "\"Keyword1\": \"" + JsonEsc(txtKeyWord1.Text) + "\",";
+                strJson += "\"Keyword2\": \"" + JsonEsc(txtKeyWord2.Text) + "\",";
+                strJson += "\"Keyword3\": \"" + JsonEsc(txtKeyWord3.Text) + "\",";
+                strJson += "\"Keyword4\": \"" + JsonEsc(txtKeyWord4.Text) + "\",";
+                strJson += "\"Keyword5\": \"" + JsonEsc(txtKeyWord5.Text) + "\",";
 
                 //사은품
-                strJson += "\"Bonus\": \"" + txtGift.Text + "\",";
+                strJson += "\"Bonus\": \"" + JsonEsc(txtGift.Text) + "\",";
 
                 //판매가
                 strJson += "\"Price\": \"" + txtPrice.Text.Replace(",","") + "\",";
@@ -437,7 +442,7 @@ namespace J3Main
                 strJson += "\"Count\": \"" + txtQty.Text.Replace(",", "") + "\",";
 
                 //배송방식
-                strJson += "\"DelivMethod\": \"" + cmbDelivType.Text + "\",";
+                strJson += "\"DelivMethod\": \"" + JsonEsc(cmbDelivType.Text) + "\",";
 
                 //배송비
                 strJson += "\"DelivPrice\": \"" + txtDelivPrice.Text.Replace(",", "")+ "\",";
@@ -602,10 +607,14 @@ namespace J3Main
 
                     MjWpfForms.FloatMsg.Show(retData["message"].ToString(), this, false, 1000);
                 }
+                else
+                {
+                    MsgBox.ShowExclamation("상품정보를 저장하지 못했습니다.\n잠시후 다시 시도하여 주십시오.", GMod.GetApplicationProductName());
+                }
             }
             catch (Exception)
             {
-                
+                MsgBox.ShowExclamation("상품정보를 저장하지 못했습니다.\n잠시후 다시 시도하여 주십시오.", GMod.GetApplicationProductName());
             }
     
         }
@@ -648,7 +657,19 @@ namespace J3Main
 
             progWin.Increase();
 
-            if (!RefreshData())
+            bool bShown;
+            try
+            {
+                bShown = RefreshData();
+            }
+            catch (Exception)
+            {
+                // An empty code box makes UpdateCheck treat the half-filled form as not loaded.
+                txtMasterCode.Text = "";
+                bShown = false;
+            }
+
+            if (!bShown)
             {
                 progWin.Close();
                 Close();
@@ -771,8 +792,8 @@ namespace J3Main
             string PosCode = string.Empty;
             string PosItemCode = string.Empty;
 
-            // Same origin layout as in UpdateCheck. An origin with no "=" throws on [1] and the
-            // exception leaves Window_Loaded.
+            // Same origin layout as in UpdateCheck. An origin with no "=" throws on [1], and
+            // Window_Loaded then closes the window.
             if (MadeIn.Split('=').Count() >= 3)
             {
                 ObroraCode = MadeIn.Split('=')[0];
