@@ -116,7 +116,7 @@ namespace J3Main {
                 System.Windows.MessageBox.Show(J3Main.Properties.Resources.MSG_EDIT_SELECT);
                 return;
             }
-            var wnd = new J3Main.EmployeesSaveWindow(J3Main.SaveMode.EDIT);
+            var wnd = new J3Main.PmbEmployeesSaveWindow(J3Main.SaveMode.EDIT);
             wnd.Owner = this.Owner;
             wnd.Code = rowKey;
             // The editor opens on the field of the grid's current column.
