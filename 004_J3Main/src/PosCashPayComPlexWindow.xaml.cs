@@ -1345,6 +1345,7 @@ namespace J3Main
                         lstGcode.Add(Convert.ToInt32(dr["gcode"]));
                     }
                 }
+            }
                 //발행카운터
                 ProgressDialog pd = new ProgressDialog();
                 pd.Show(this.Owner, Properties.Resources.Str05337, lstMidx.Count);
@@ -1395,7 +1396,6 @@ namespace J3Main
                     }
                 }
                 pd.Close();
-            }
             return true;
         }
         // ================================================================================
