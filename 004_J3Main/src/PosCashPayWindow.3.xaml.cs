@@ -272,7 +272,7 @@ namespace J3Main
             if (!TextIsValid()) return;
 
             //입력충전금이 받을 충전금 0원 인경우 함께 셋팅해준다(승인금부터)
-            if (!this.m_isEditChangeMoney && Convert.ToDouble(this.txtCashReceipt.Text) == 0)
+            if (!this.m_isEditChangeMoney && !string.IsNullOrEmpty(this.txtCashReceipt.Text) && Convert.ToDouble(this.txtCashReceipt.Text) == 0)
             {
                 this.txtApprove.Text = this.txtCashReceipt.Text;
                 return;
@@ -286,7 +286,7 @@ namespace J3Main
             if (!TextIsValid()) return;
 
             //입력충전금이 DC 받을 충전금 0원 인경우는 프로세처리 X
-            if (Convert.ToDouble(this.txtCashReceipt.Text) == 0) return;
+            if (!string.IsNullOrEmpty(this.txtCashReceipt.Text) && Convert.ToDouble(this.txtCashReceipt.Text) == 0) return;
 
             if (this.m_bCalc == false) TextCal(true);
         }
