@@ -122,7 +122,7 @@ namespace J3Main
                     // written as opposite strings so they never both read True.
                     rdoVan2.IsChecked = true;
                     m_cfgForm.SetValue("rdoVan2", this.rdoVan2.IsChecked.ToString());
-                    if (rdoVan1.IsChecked == true) m_cfgForm.SetValue("rdoVan1", "False");
+                    if (rdoVan2.IsChecked == true) m_cfgForm.SetValue("rdoVan1", "False");
                     else m_cfgForm.SetValue("rdoVan1", "True");
 
                     SetCardDisPlay();
@@ -149,7 +149,7 @@ namespace J3Main
                 if (MsgBox.ShowYesNo("외부결제는 실제 승인은 진행되지 않으며 프로그램에 카드 결제 이력을 남기는 방식입니다 \n결제방식을 변경하시겠습니까?") == MessageBoxResult.Yes)
                 {
                     m_cfgForm.SetValue("rdoVan2", this.rdoVan2.IsChecked.ToString());
-                    if (rdoVan1.IsChecked == true) m_cfgForm.SetValue("rdoVan1", "False");
+                    if (rdoVan2.IsChecked == true) m_cfgForm.SetValue("rdoVan1", "False");
                     else m_cfgForm.SetValue("rdoVan1", "True");
                     SetCardDisPlay();
                 }
@@ -166,7 +166,7 @@ namespace J3Main
             {
                 rdoVan2.IsChecked = true;
                 m_cfgForm.SetValue("rdoVan2", this.rdoVan2.IsChecked.ToString());
-                if (rdoVan1.IsChecked == true) m_cfgForm.SetValue("rdoVan1", "False");
+                if (rdoVan2.IsChecked == true) m_cfgForm.SetValue("rdoVan1", "False");
                 else m_cfgForm.SetValue("rdoVan1", "True");
                 SetCardDisPlay();
             }
