@@ -284,6 +284,7 @@ namespace J3Main
 			req += payFlag + "^";
 			req += new string('^', 5);
 
+			req = req.Replace("%", "%25").Replace("&", "%26").Replace("+", "%2B").Replace(" ", "%20");
 			string url = $"{tb_url}?{cb}&REQ={req}";
 			url = url.Replace("#", "%23");
 
