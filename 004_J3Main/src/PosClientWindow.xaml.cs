@@ -1565,11 +1565,13 @@ namespace J3Main
                 }
             }
 
-            // When the detail insert fails, the dialog is closed and true is still returned, so
-            // the caller goes on to the card payment.
+            // When the detail insert fails, the dialog is closed and false is returned, so
+            // the caller does not go on to the card payment.
             if (!InsertTable(m_dtTableDet))
             {
                 progWin.Close();
+                m_dbMst.DeleteEmptyMaster(MasterIndex);
+                return false;
             }
             progWin.Close();
 
@@ -2521,12 +2523,13 @@ namespace J3Main
                         seqArray.Add(key.ToString());
                     }
 
-                    // The discount is the full price of the lines minus the bundle price per unit
-                    // times the quantity. Example: three items at 1,000 in a 3-for-2,500 set give
-                    // 3,000 − 3 × 833.33 = 500.
+                    // The discount covers only units in complete sets: their share of the full
+                    // price minus the bundle price per unit times those units. Example: three items
+                    // at 1,000 in a 3-for-2,500 set give 3,000 − 3 × 833.33 = 500.
                     if (iTotalQty >= iNeedQty)
                     {
-                        iDcPrice = (decimal)iTotCurQty - ((decimal)iTotalQty * (iBonusPrice / (decimal)iNeedQty));
+                        int iSetQty = (iTotalQty / iNeedQty) * iNeedQty;
+                        iDcPrice = ((decimal)iTotCurQty * iSetQty / (decimal)iTotalQty) - ((decimal)iSetQty * (iBonusPrice / (decimal)iNeedQty));
 
                         foreach (DataRow dRow in curRows)
                         {
