@@ -517,6 +517,7 @@ namespace J3Main
             v_sQuery += " a.code <> 1 ";
             v_sQuery += " and a.pos_main_yn = 1 ";
             v_sQuery += " and b.ocode = " + GVar.LoginUser.OfficeCode;
+            v_sQuery += " and a.hidden = 0";
             v_sQuery += " and d.code = " + _iKey;
             if (this.m_bOfficeProd)
             {
@@ -588,6 +589,7 @@ namespace J3Main
             v_sQuery += " a.code <> 1 ";
             v_sQuery += " and a.pos_main_yn = 1 ";
             v_sQuery += " and b.ocode = " + GVar.LoginUser.OfficeCode;
+            v_sQuery += " and a.hidden = 0";
             v_sQuery += " and e.code = " + _iKey;
             if (this.m_bOfficeProd)
             {
