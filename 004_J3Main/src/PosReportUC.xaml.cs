@@ -355,10 +355,12 @@ namespace J3Main
                 GetRecordSale(strWHERE);
                 GetRecordReceive(strWHERE);
 
-                // When either table is null, this returns without closing the wait dialog or
-                // restoring the cursor.
+                // When either table is null, this closes the wait dialog, restores the cursor
+                // and returns.
                 if (m_dtTable_Sale == null || m_dtTable_Recv == null)
                 {
+                    dlgWait.Close();
+                    this.Cursor = Cursors.Arrow;
                     return;
                 }
                 if (m_dtTable_Sale.Rows.Count == 0 && m_dtTable_Recv.Rows.Count == 0)
@@ -754,8 +756,9 @@ namespace J3Main
                     MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_VIEW_SUCC, false, 1000);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MsgBox.ShowInformation(ex.Message);
             }
 
             dlgWait.Close();
@@ -994,11 +997,10 @@ namespace J3Main
                         dRecvDc = GMod.ConvertToDouble(InDataRow["dc"].ToString());
                         m_fSubRecvDc += dRecvDc;
 
-                        // The receipt discount is subtracted here, while AddSubRow adds
-                        // m_fSubRecvDc to get the slip's received total. Per-row recv and the
-                        // subtotal's recv therefore differ by twice the discount whenever dc is
-                        // not 0.
-                        dRecv = dCash + dCard + dBank - dRecvDc + GMod.ConvertToDouble(InDataRow["use_pt"].ToString()) + dTaxRefund;
+                        // The receipt discount is added here, as AddSubRow adds m_fSubRecvDc to
+                        // get the slip's received total. Per-row recv and the subtotal's recv
+                        // therefore agree.
+                        dRecv = dCash + dCard + dBank + dRecvDc + GMod.ConvertToDouble(InDataRow["use_pt"].ToString()) + dTaxRefund;
                         m_fSubRecv += dRecv;
 
                         //신용카드 부가세 매칭수정.BEGIN
