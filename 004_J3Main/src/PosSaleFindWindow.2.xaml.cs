@@ -221,7 +221,7 @@ namespace J3Main
                     sbCmdView.Append(" OR  m.receipt_date IS NOT NULL ) ");
                     // Online mode still takes receipted offline slips through the OR above, and
                     // this clause then removes them, so only non-offline types remain.
-                    sbCmdView.Append(" AND m.input_type NOT IN ( " + sInputType + ((int)GDlg.InputWaytype.eWTIOffline).ToString() + " ) ");
+                    sbCmdView.Append(" AND m.input_type NOT IN ( " + ((int)GDlg.InputWaytype.eWTIOffline).ToString() + " ) ");
                 }
                 else if (rdoOffLine.IsChecked == true)
                 {
@@ -324,9 +324,12 @@ namespace J3Main
 
             if (chkNoReceipt.IsChecked == true)
             {
-                // This unreceived check leaves out amount3 (bank) and the tax refund, so a slip
-                // paid only by bank still counts as unreceived here.
-                sbCmdView.Append(" having SUM(a.amount1) + SUM(a.amount2) + SUM(a.dc) + SUM(a.usepoint) = 0");
+                // This unreceived check counts every payment column, including bank and the tax
+                // refund when that addon is on.
+                if (GVar.ConfigDB.AddonTaxRefund)
+                    sbCmdView.Append(" having SUM(a.amount1) + SUM(a.amount2) + SUM(a.amount3) + SUM(a.dc) + SUM(a.usepoint) + IFNULL(SUM(a.taxRefund),0) = 0");
+                else
+                    sbCmdView.Append(" having SUM(a.amount1) + SUM(a.amount2) + SUM(a.amount3) + SUM(a.dc) + SUM(a.usepoint) = 0");
             }
 
             if (chkMisuReceive.IsChecked == true)
