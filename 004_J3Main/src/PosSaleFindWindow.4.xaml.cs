@@ -135,6 +135,7 @@ namespace J3Main
                 }
                 else
                 {
+                    bool bVanOk = false;
                     // Dealtypes 0 and 2 go through a cash-receipt cancel, but only when an
                     // approval type was recorded (non-zero).
                     if (Convert.ToInt32(dr["dealtype"]) == 0 ||
@@ -142,7 +143,7 @@ namespace J3Main
                     {
                         if (Convert.ToInt32(dr["approvaltype"]) != 0)
                         {
-                            bRet = VanCommunication(PosCashPayWindow.CashPayType.CASH, PosVanCommonWindow.VanRequestType.CASH_CANCEL);
+                            bRet = bVanOk = VanCommunication(PosCashPayWindow.CashPayType.CASH, PosVanCommonWindow.VanRequestType.CASH_CANCEL);
                         }
                     }
                     //그외  카드
@@ -170,7 +171,7 @@ namespace J3Main
                             {
                                 reqType = PosVanCommonWindow.VanRequestType.CARD_CANCEL;
                             }
-                            bRet = VanCommunication(PosCashPayWindow.CashPayType.CARD, reqType);
+                            bRet = bVanOk = VanCommunication(PosCashPayWindow.CashPayType.CARD, reqType);
                         }
                         else if (Convert.ToInt32(dr["approvaltype"]) == 5)
                         {
@@ -242,13 +243,13 @@ namespace J3Main
                             {
                                 reqType = PosVanCommonWindow.VanRequestType.CARD_CANCEL;
                             }
-                            bRet = VanCommunication(PosCashPayWindow.CashPayType.CARD, reqType);
+                            bRet = bVanOk = VanCommunication(PosCashPayWindow.CashPayType.CARD, reqType);
                         }
                     }
                     // After a terminal call returns true, the approval number it reports replaces
                     // the remarks on the negative row that is about to be saved. When no terminal
-                    // call was made, this still copies whatever ModVan holds.
-                    if (bRet == true)
+                    // call was made, the remarks are left as copied.
+                    if (bVanOk == true)
                     {
                         //원본 승인번호 넣기
                         m_dtTable_M_Receipt.Rows[0]["remarks"] = ModVan.m_dbRowVanOut["agreeno"];
@@ -904,9 +905,10 @@ namespace J3Main
                     if (GVar.ConfigDB.AddonProjectManage)
                         gcodeList.Add(Convert.ToInt32(dr["gcode"]));
                 }
+            }
 
-                // The progress dialog and both update passes run inside the row loop, so they
-                // repeat for every row read so far.
+                // The progress dialog and both update passes run once, after all rows have been
+                // read.
                 MjWpfForms.ProgressDialog dlg = new MjWpfForms.ProgressDialog(); // timeout 0은 무제한
                 dlg.Show(Owner, Properties.Resources.Str05337, mIdxList.Count);
 
@@ -965,7 +967,6 @@ namespace J3Main
                 }
 
                 dlg.Close();
-            }
 
             return true;
         }
