@@ -59,12 +59,16 @@ namespace J3Main
 
             if (GVar.ConfigDB.GetValue("POS모니터링수집", "1") == "1")
             {
+                if (dtTable.Rows.Count == 0)
+                {
+                    return false;
+                }
+
                 if (M_iReceiveType == 0)
                 {
                     ModPosProc.Proc_Init(ResultMasterIdx, 0);  // sale_m만 있을때 
-                    // The first row's nidx is registered as the monitoring key before the loop; if
-                    // the query returned no rows, Rows[0] throws here, since only a null table is
-                    // rejected above.
+                    // The first row's nidx is registered as the monitoring key before the loop; an
+                    // empty result is rejected above, before any session is opened.
                     ModPosProc.Proc_Updatekey(Convert.ToInt32(dtTable.Rows[0]["nidx"].ToString()), 2);
 
                 }
