@@ -691,12 +691,10 @@ namespace J3Main
 
             String Result = retVal.Result.ToString().Trim();
 
-            // Parsed before Result is checked, so a reply whose Data has no ScanData throws even
-            // when the scan failed.
-            Data = JObject.Parse(retVal.Data)["ScanData"].ToString().Trim();
-
+            // Data is parsed only when Result is "0", so a failed scan returns its code.
             if (Result == "0")
             {
+                Data = JObject.Parse(retVal.Data)["ScanData"].ToString().Trim();
                 return Data;
             }
 
