@@ -487,7 +487,7 @@ namespace J3Main
                 ret = J3Main.BaseClasses.BestPos.VtrRestApi.Send_RestApi(new J3Main.BaseClasses.BestPos.Api_Request("VTR_APP_GetCreditToken", reqObj.ToString()), "");
 
                 resultString = ret.Result.ToString().Trim();
-                resObj = JObject.Parse(ret.Data);
+                resObj = string.IsNullOrWhiteSpace(ret.Data) ? new JObject() : JObject.Parse(ret.Data);
 
                 if (int.Parse(resultString) == 0)
                 {
@@ -553,13 +553,14 @@ namespace J3Main
             ret = J3Main.BaseClasses.BestPos.VtrRestApi.Send_RestApi(new J3Main.BaseClasses.BestPos.Api_Request("ApprovalServerSec", requestString), "");
             showMessage("요청전문전송", 1);
 
-            resultString = ret.Result.ToString().Trim();
+            resultString = (ret.Result == null ? "" : ret.Result.ToString().Trim());
 
-            resObj = JObject.Parse(ret.Data);
+            resObj = string.IsNullOrWhiteSpace(ret.Data) ? new JObject() : JObject.Parse(ret.Data);
 
             showMessage("응답전문 수신 완료", 1);
 
-            if (int.Parse(ret.Result) == 0)
+            int approvalCode;
+            if (int.TryParse(resultString, out approvalCode) && approvalCode == 0)
             {
                 if (resObj["Resp_code"] != null)
                     respCode = resObj["Resp_code"].ToString().TrimEnd(new char[0]);
