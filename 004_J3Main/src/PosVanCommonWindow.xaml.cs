@@ -87,6 +87,8 @@ namespace J3Main
                 nRes = ModKoces_Dongle.TradeCmdReq(sResult);
                 if (returnCmd(sResult, nRes) != 0)
                 {
+                    DbDeleteVanIn();
+                    ModKoces_Dongle.CloseCom();
                     this.DialogResult=false;
                     return;
                 }
@@ -121,6 +123,7 @@ namespace J3Main
                 MessageBox.Show("요청 전문 송신이 실패하였습니다.");
                 this.DialogResult=false;
             }//if nRtn == 0
+            ModKoces_Dongle.CloseCom();
 
         }
 
@@ -295,6 +298,14 @@ namespace J3Main
                     DbDeleteVanIn();
                     showMessage("요청전문 송신 실패(KocesICPos 미실행)");
                     MessageBox.Show("KocesICPos 미실행");
+                    this.DialogResult = false;
+                }
+                else
+                {
+
+                    DbDeleteVanIn();
+                    showMessage("요청전문 송신 실패");
+                    MessageBox.Show("요청 전문 송신이 실패하였습니다.");
                     this.DialogResult = false;
                 }
                 
