@@ -84,9 +84,9 @@ namespace J3Main
             {
                 string fileName = System.IO.Path.GetFileName(fileCount);
 
-                // Matching uses Contains on the lowered name, so any file whose name holds one of
-                // these extensions anywhere is taken.
-                if (fileName.ToLower().Contains(".jpg") || fileName.ToLower().Contains(".bmp") || fileName.ToLower().Contains(".gif") || fileName.ToLower().Contains(".png"))
+                // Matching uses EndsWith on the lowered name, so only files whose name ends with
+                // one of these extensions are taken.
+                if (fileName.ToLower().EndsWith(".jpg") || fileName.ToLower().EndsWith(".bmp") || fileName.ToLower().EndsWith(".gif") || fileName.ToLower().EndsWith(".png"))
                 {
                     if(adverList.Contains(fileCount) == false)
                           adverList.Add(fileCount);
