@@ -614,7 +614,7 @@ namespace J3Main
 
             DataTable dt = GVar.Db.GetDataTable(query, true, false);
 
-            if(dt is null)
+            if(dt is null || dt.Rows.Count == 0)
             {
                 return;
             }
