@@ -289,7 +289,7 @@ namespace J3Main
 
             // The project link on every detail line is cleared. This runs even for a new slip, in
             // which case it targets midx -1.
-            if( GVar.ConfigDB.AddonProjectManage == true )
+            if( GVar.ConfigDB.AddonProjectManage == true && ( MasterIndex == -1 || this.m_isClosedData == false ) )
             {
                 #region 프로젝트 초기화
                 sSql = "";
@@ -616,10 +616,9 @@ namespace J3Main
 
 
                     #region 포인트 다시계산~~~~~
-                    // This list leaves out dbuser10, unlike the same check used when prices are
-                    // not recalculated.
+                    // This list matches the same check used when prices are not recalculated.
                     if (GVar.Db.DbUser == "dbuser01" || GVar.Db.DbUser == "dbuser02" || GVar.Db.DbUser == "dbuser03" || GVar.Db.DbUser == "dbuser04" || GVar.Db.DbUser == "dbuser05" || GVar.Db.DbUser == "dbuser06" || GVar.Db.DbUser == "dbuser07" ||
-                        GVar.Db.DbUser == "dbuser08" || GVar.Db.DbUser == "dbuser09" )
+                        GVar.Db.DbUser == "dbuser08" || GVar.Db.DbUser == "dbuser09" || GVar.Db.DbUser == "dbuser10" )
                     {
                         ReCalcPoint( );
                     }
