@@ -181,9 +181,9 @@ namespace J3Main
 			// 07270 : 시스템상의 일자와 실제 날짜 불일치시 데이터를 저장 못하도록
 			if (chkDate.IsChecked == false) {
 				serverTime = GetSeverTime();
-				// The full DateTime is compared, so a trade date holding a time part differs from
-				// the server time even on the same calendar day and still raises the prompt.
-				if (dtpTradeDate.DateTime != serverTime) {
+				// Only the calendar dates are compared, so a time part on either side does not
+				// raise the prompt on the same calendar day.
+				if (dtpTradeDate.DateTime.Date != serverTime.Date) {
 
 					MessageBoxResult msgResult = MsgBox.ShowYesNoCancel("현재설정일자[" + dtpTradeDate.DateTime.ToString("yyyy-MM-dd") + "]와 서버일자[" + serverTime.ToString("yyyy-MM-dd") + "]가\n\n상이합니다.\n\n" +
 						"서버일자[" + serverTime.ToString("yyyy-MM-dd") + "]로 등록을 원한경우 [예]를 선택\n\n" +
