@@ -64,7 +64,13 @@ namespace J3Main
             // The bundle event is looked up while the focused row still exists, because the row is
             // deleted further down.
             if (GVar.ConfigDB.AddonBundleDisCount == true)
+            {
                 CheckBonusBundle((int)row["pcode"]);
+                // Only gift ("G") groups mark their items in bigo; "B" bundle items keep an empty
+                // bigo and would be taken for discount lines below.
+                if (row["bundle"].ToString() == "G")
+                    strBundleSeq = row["bundle_seq"].ToString();
+            }
 
             int count = 0;
 
@@ -98,7 +104,7 @@ namespace J3Main
             {
                 List<DataRow> ListUpdateRows = new List<DataRow>();
 
-                // strBundleSeq is empty at this point, so this block is skipped.
+                // strBundleSeq holds the deleted row's gift group; when it is empty this block is skipped.
                 if (!string.IsNullOrEmpty(strBundleSeq))
                 {
                     string strWhere = string.Format("bundle_seq = '{0}'", strBundleSeq);
@@ -764,7 +770,13 @@ namespace J3Main
                     }
                     else
                     {
-                        PosReceiptPrint.PrintRcpt(mIBeforeMast, m_iReceiveType, this, SetPrintRcpt(), true, selRceptYN, int.Parse(GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_간이영수증매수", "1")));
+                        // SetPrintRcpt reads MasterIndex, so it is pointed at the previous slip and then set back.
+                        int savedMast = MasterIndex;
+                        MasterIndex = mIBeforeMast;
+                        int iBeforePrintDivision = SetPrintRcpt();
+                        MasterIndex = savedMast;
+
+                        PosReceiptPrint.PrintRcpt(mIBeforeMast, m_iReceiveType, this, iBeforePrintDivision, true, selRceptYN, int.Parse(GMod.GetUserConfig("PosSetUpWindow", 1).GetValue("POS_간이영수증매수", "1")));
 
                         if (GVar.ConfigDB.AddonZalletra563Yn == true)
                         {
