@@ -264,6 +264,8 @@ namespace J3Main
         {
             if (e.RemovedItems.Count == 0) return;
 
+            object oRackValue = cmbRack.SelectedValue;
+
             if (GVar.ConfigDB.AddonWms)
             {
                 if (cmbStoreHouses.SelectedValue != null)
@@ -294,7 +296,8 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonWms)
                 {
                     cmbRack.SelectionChanged -= new SelectionChangedEventHandler(cmbRack_SelectionChanged);
-                    cmbRack.SelectedItem = e.RemovedItems[0];
+                    FillComboBoxUtil.Fill(cmbRack, WmsRackTable.GetFillComboBoxData(int.Parse(cmbStoreHouses.SelectedValue.ToString()), ""), FillComboBoxUtil.TopItemType.NONE, 0);
+                    cmbRack.SelectedValue = oRackValue;
                     cmbRack.SelectionChanged += new SelectionChangedEventHandler(cmbRack_SelectionChanged);
                 }
 
@@ -319,7 +322,8 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonWms)
                 {
                     cmbRack.SelectionChanged -= new SelectionChangedEventHandler(cmbRack_SelectionChanged);
-                    cmbRack.SelectedItem = e.RemovedItems[0];
+                    FillComboBoxUtil.Fill(cmbRack, WmsRackTable.GetFillComboBoxData(int.Parse(cmbStoreHouses.SelectedValue.ToString()), ""), FillComboBoxUtil.TopItemType.NONE, 0);
+                    cmbRack.SelectedValue = oRackValue;
                     cmbRack.SelectionChanged += new SelectionChangedEventHandler(cmbRack_SelectionChanged);
                 }
             }
@@ -545,6 +549,8 @@ namespace J3Main
             if (GVar.Auth.PosHoldLimit)
             {
                 MessageBox.Show("현재 로그인한 사용자[" + GVar.LoginUser.UserName + "]는 [POS계산보류권한]이 없기때문에\n\n보류처리가 되지 않습니다.", "확인");
+                txtInput.Focus();
+                return;
             }
             else
             {
