@@ -265,9 +265,9 @@ namespace J3Main
                         Api_Response jsonResult = VtrRestApi.Send_RestApi(new Api_Request("VTR_APP_Start", parameter.ToString()), "");
                         resultCd = jsonResult.Result.ToString().Trim();
                         JObject payInfo = JObject.Parse(jsonResult.Data);
-                        if (msg["m_Certify_no"] != null)
+                        if (payInfo["m_Certify_no"] != null)
                         {
-                            qryresult = msg["m_Certify_no"].ToString();
+                            qryresult = payInfo["m_Certify_no"].ToString();
                         }
 
                         if (!string.IsNullOrEmpty(qryresult))
@@ -287,9 +287,9 @@ namespace J3Main
                             jsonData = JObject.Parse(jsonResult.Data);
                             resultCd = jsonResult.Result.ToString().Trim();
 
-                            // This indexer throws if the response has no Certify_no field. The
-                            // "-1" check below only covers a field that is present.
-                            Certify_no = jsonData["Certify_no"].ToString();
+                            // A response with no Certify_no field leaves the key null. The null
+                            // and "-1" checks below cover both cases.
+                            Certify_no = jsonData["Certify_no"]?.ToString();
 
                             // A key is stored only when the result code is "0" and the key is not
                             // "-1". Any other outcome shows an error but still leaves the window
@@ -323,7 +323,7 @@ namespace J3Main
                         jsonData = JObject.Parse(jsonResult.Data);
                         String resultCd = jsonResult.Result.ToString().Trim();
 
-                        Certify_no = jsonData["Certify_no"].ToString();
+                        Certify_no = jsonData["Certify_no"]?.ToString();
 
                         if (resultCd.Equals("0")) //무결성 검사통과
                         {
