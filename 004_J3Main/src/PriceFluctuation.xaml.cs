@@ -111,7 +111,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		dtpDate.SelectedDate2 = DateTime.Now;
 		// The default range is the past 365 days up to now.
 		dtpDate.SelectedDate1 = dtpDate.SelectedDate2.AddDays(-365.0);
-		bAllOfficeView = bool.Parse(m_cfgForm.GetValue("단가변동표_전체거래처보기", false.ToString()));
+		bAllOfficeView = bool.Parse(m_cfgForm.GetValue("단가변동표_전체거래처보기" + m_BizType, false.ToString()));
 		if (!GVar.Auth.IsShowBuyPrice)
 		{
 			// Users who may not see buy prices lose the base and buy price labels and the price
