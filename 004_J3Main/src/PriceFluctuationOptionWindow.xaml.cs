@@ -127,13 +127,13 @@ namespace J3Main {
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e) {
             int activatedGridCnt = 0;
-            if (chkGrid1.IsChecked == true)
+            if (chkGrid1.IsChecked == true && chkGrid1.Visibility == Visibility.Visible)
                 activatedGridCnt++;
             if (chkGrid2.IsChecked == true)
                 activatedGridCnt++;
             if (chkGrid3.IsChecked == true)
                 activatedGridCnt++;
-            if (chkGrid4.IsChecked == true)
+            if (chkGrid4.IsChecked == true && chkGrid4.Visibility == Visibility.Visible)
                 activatedGridCnt++;
             if (chkGrid5.IsChecked == true)
                 activatedGridCnt++;
