@@ -872,15 +872,15 @@ namespace J3Main
 
 			if (m_sPriceCal == "BuyPrice" && GVar.Auth.IsShowBuyPrice == true)
 			{
-				dCalPrice = Double.Parse(txtPrice.Text);
+				Double.TryParse(txtPrice.Text, out dCalPrice);
 			}
 			else if (m_sPriceCal == "SalePrice")
 			{
-				dCalPrice = Double.Parse(txtPrice.Text);
+				Double.TryParse(txtPrice.Text, out dCalPrice);
 			}
 			else
 			{
-				dCalPrice = Double.Parse(txtPrice.Text);
+				Double.TryParse(txtPrice.Text, out dCalPrice);
 			}
 
 			dPrice_cal = 0;
