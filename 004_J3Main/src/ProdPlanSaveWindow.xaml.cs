@@ -738,16 +738,15 @@ namespace J3Main
                 sSql += " FROM prodplan_mmdd AS a";
                 sSql += " WHERE";
                 sSql = sSql + " a.code1 = " + m_dtTable.Rows[0]["code1"].ToString();
-                // Only existing plans starting on the same start date, product and equipment are
-                // compared.
-                sSql = sSql + " AND a.plandate = '" + this.dtpPlandate.DateTime.ToString("yyyy-MM-dd") + "'";
+                // Only existing plans of the same product and equipment starting on or before the
+                // new end date are compared.
+                sSql = sSql + " AND a.plandate <= '" + this.dtpPlandate_End.DateTime.ToString("yyyy-MM-dd") + "'";
                 sSql = sSql + " AND a.equip_code = " + m_dtTable.Rows[0]["equip_code"].ToString();
-                // A conflict is an existing plan whose start or end falls within the new range; an
-                // existing plan that fully covers the new range is not matched by either
-                // condition.
-                sSql = sSql + " AND (STR_TO_DATE(concat(a.plandate, ' ', a.plan_hour, ':',a.plan_minute, ':00'), '%Y-%m-%d %H:%i') between '" + SqlEscape(sPlandate) + "' AND '" + SqlEscape(sPlandate_End) + "'";
-                sSql += " OR";
-                sSql = sSql + " STR_TO_DATE(concat(a.plandate_end, ' ', a.plan_hour_end, ':',a.plan_minute_end, ':00'), '%Y-%m-%d %H:%i') between '" + SqlEscape(sPlandate) + "' AND '" + SqlEscape(sPlandate_End) + "'";
+                // A conflict is an existing plan that starts no later than the new end and ends no
+                // earlier than the new start.
+                sSql = sSql + " AND (STR_TO_DATE(concat(a.plandate, ' ', a.plan_hour, ':',a.plan_minute, ':00'), '%Y-%m-%d %H:%i') <= '" + SqlEscape(sPlandate_End) + "'";
+                sSql += " AND";
+                sSql = sSql + " STR_TO_DATE(concat(a.plandate_end, ' ', a.plan_hour_end, ':',a.plan_minute_end, ':00'), '%Y-%m-%d %H:%i') >= '" + SqlEscape(sPlandate) + "'";
                 sSql += " )";
 
                 // Excludes the row being edited so it cannot conflict with itself.
@@ -1655,8 +1654,12 @@ namespace J3Main
 
         private void dtpPlandate_End_EditValueChanged(object sender, DevExpress.Xpf.Editors.EditValueChangedEventArgs e)
         {
-            // Either date changing marks the plan as rescheduled, including the changes made at
-            // load.
+            // A change of the end date marks the plan as rescheduled; the first value set at
+            // load has no previous value and is ignored.
+            if (e.OldValue == null)
+            {
+                return;
+            }
             this.IsSelectionChanged = true;
         }
     }
