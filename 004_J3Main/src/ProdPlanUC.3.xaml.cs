@@ -630,6 +630,11 @@ namespace J3Main
       string
         sKey = GetRowKey(dataGrid1.View.FocusedRowHandle);
 
+      if (e.HitInfo.Column == null)
+      {
+        return;
+      }
+
       // A double click on the product name or spec columns edits the product. Any other column
       // opens a new plan for that product code.
       if (e.HitInfo.Column.FieldName.ToString() == "pname" || e.HitInfo.Column.FieldName.ToString() == "pnorm")
@@ -721,10 +726,13 @@ namespace J3Main
 
       // Order number comes from whatever row is focused in dataGrid3, not from the clicked cell.
       iMidxChk = this.dataGrid3.GetListIndexByRowHandle(this.dataview3.FocusedRowHandle);
-      DataRow
-        nPOrderRow = m_dtTable3.Rows[iMidxChk];
+      if (iMidxChk >= 0 && m_dtTable3 != null && iMidxChk < m_dtTable3.Rows.Count)
+      {
+        DataRow
+          nPOrderRow = m_dtTable3.Rows[iMidxChk];
 
-      sOrderno = nPOrderRow["order_no"].ToString();
+        sOrderno = nPOrderRow["order_no"].ToString();
+      }
 
       // Band "line" holds the fixed equipment columns. Any other band is a day band, whose header
       // carries the date.
