@@ -317,7 +317,7 @@ namespace J3Main
 					//계산공식
 					_itOutAbleQty = _orderQty - (_prodQty + _badQty + _outQty + _iLastGridQty);
 
-					_itProcCost = int.Parse(e.Value.ToString());
+					_itProcCost = int.Parse(applyValue.ToString());
 
 					// Zero and negative quantities are rejected here, and the old value is
 					// restored.
