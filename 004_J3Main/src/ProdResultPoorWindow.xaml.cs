@@ -346,6 +346,10 @@ namespace J3Main
                 {
                     this.AddEmptyCustRow();
                 }
+                else
+                {
+                    return;
+                }
             }
             //--// 기존 행 //--//
             else
@@ -364,7 +368,7 @@ namespace J3Main
                     {
                         // The edited row is skipped because its new value is checked against the
                         // limit below, not counted twice. The placeholder row adds its qty of 0.
-                        if (i != e.RowHandle)
+                        if (this.m_dtTable.Rows[i] != dtRow)
                         {
                             iInputPoorQty = iInputPoorQty + int.Parse(this.m_dtTable.Rows[i][DbDefine.ProdResultPoorTable.qty].ToString());
                         }                        
@@ -376,7 +380,7 @@ namespace J3Main
                     // defects 5 gives a maximum of 15 for this row. iNowQty is always 0 here.
                     iCanInputMaxQty = iOrderQty - (iProdQty + iNowQty + iOutQty + iInputPoorQty);
 
-                    iPoorQty = int.Parse(e.Value.ToString());
+                    iPoorQty = int.Parse(objValue.ToString());
                     // Zero and negative quantities are rejected and the old value is written back,
                     // even though the message wording says "0 or more".
                     if (iPoorQty <= 0)
