@@ -61,6 +61,8 @@ namespace J3Main
 
         // 초기 조회 후 적재위치 변경이 일어났는지 체크
         public bool m_bLoadTouch = false;
+        // Set while the buy-price boxes are written from code, so their change handlers stay quiet.
+        private bool m_bBuyPriceSync = false;
         #region 박스관련
         // 박스단가 자동계산에 필요한 변수
         public DataTable dtBeforeBoru = null;
@@ -1001,8 +1003,10 @@ namespace J3Main
             this.txtBoruBox_bcode2.Text = dr["box_bcode2"].ToString();
             this.txtBoruBox_bcode3.Text = dr["box_bcode3"].ToString();
             this.txtBoruqty.Text = dr["boru_qty"].ToString();
+            m_bBuyPriceSync = true;
             this.txtBoruBuyPrice.Text = dr["buyprice"].ToString();
             this.txtBoruBuyPrice_Hide.Password = dr["buyprice"].ToString();
+            m_bBuyPriceSync = false;
             this.txtBoruSalePrice.Text = dr["saleprice"].ToString();
             this.txtPointRate.Text = dr["pointrate"].ToString();
 
@@ -1039,8 +1043,10 @@ namespace J3Main
             this.txtBoxBox_bcode2.Text = dr["box_bcode2"].ToString();
             this.txtBoxBox_bcode3.Text = dr["box_bcode3"].ToString();
             this.txtBoxqty.Text = dr["box_qty"].ToString();
+            m_bBuyPriceSync = true;
             this.txtBoxBuyPrice.Text = dr["buyprice"].ToString();
             this.txtBoxBuyPrice_Hide.Password = dr["buyprice"].ToString();
+            m_bBuyPriceSync = false;
             this.txtBoxSalePrice.Text = dr["saleprice"].ToString();
             this.txtPointRate_Box.Text = dr["pointrate"].ToString();
 
@@ -1283,7 +1289,7 @@ namespace J3Main
             bValid = m_dbObject_ProductBoru.IsValidInput(m_saveMode_Boru, m_dtTable_ProductBoru.Rows[0]);
 
             // 적재위치 변경이 있으면 저장 대상이다.
-            if (m_bLoadTouch)
+            if (m_bLoadTouch && m_dbObject_ProductBoru.LastInvalidErrCode == TableBase.InvalidErrorType.NOT_MODIFIED)
             {
                 bValid = true;
             }
@@ -1341,7 +1347,7 @@ namespace J3Main
             bValid = m_dbObject_ProductBox.IsValidInput(m_saveMode_Box, m_dtTable_ProductBox.Rows[0]);
 
             // 적재위치 변경이 있으면 저장 대상이다.
-            if (m_bLoadTouch)
+            if (m_bLoadTouch && m_dbObject_ProductBox.LastInvalidErrCode == TableBase.InvalidErrorType.NOT_MODIFIED)
             {
                 bValid = true;
             }
@@ -1521,7 +1527,7 @@ namespace J3Main
         private void txtBoruBuyPrice_TextChanged(object sender, TextChangedEventArgs e)
         {
             // 매입가 수정시 권한 체크.
-            if (txtBoruBuyPrice_Hide == null)
+            if (txtBoruBuyPrice_Hide == null || m_bBuyPriceSync)
                 return;
 
             // Without edit rights, any change is undone by restoring the text from the hidden box.
@@ -1542,13 +1548,17 @@ namespace J3Main
 
         private void txtBoruBuyPrice_Hide_PasswordChanged(object sender, RoutedEventArgs e)
         {
+            if (m_bBuyPriceSync)
+                return;
             // 매입가 수정시 권한 체크.
             if (!GVar.Auth.IsEditBuyPrice)
             {
                 MessageBox.Show("매입가 수정권한이 없습니다.");
-                // Restores the visible box from the hidden one, which already holds the rejected
-                // input. The revert therefore copies the new value across, not the old one.
-                txtBoruBuyPrice.Text = txtBoruBuyPrice_Hide.Password;
+                // Restores the hidden box from the visible one, which still holds the last
+                // accepted value.
+                m_bBuyPriceSync = true;
+                txtBoruBuyPrice_Hide.Password = txtBoruBuyPrice.Text;
+                m_bBuyPriceSync = false;
                 return;
             }
 
@@ -1584,8 +1594,10 @@ namespace J3Main
                 }
                 if (chkBoruBuyAuto.IsChecked == true)
                 {
+                    m_bBuyPriceSync = true;
                     txtBoruBuyPrice.Text = (inqty * m_dBuyPrice).ToString("#,##0");
                     txtBoruBuyPrice_Hide.Password = (inqty * m_dBuyPrice).ToString("#,##0");
+                    m_bBuyPriceSync = false;
                 }
             }
         }
@@ -1801,8 +1813,10 @@ namespace J3Main
 
                 if (chkBoxBuyAuto.IsChecked == true)
                 {
+                    m_bBuyPriceSync = true;
                     txtBoxBuyPrice.Text = (inqty * m_dBuyPrice).ToString("#,##0");
                     txtBoxBuyPrice_Hide.Password = (inqty * m_dBuyPrice).ToString("#,##0");
+                    m_bBuyPriceSync = false;
                 }
             }
 
@@ -1836,7 +1850,7 @@ namespace J3Main
         private void txtBoxBuyPrice_TextChanged(object sender, TextChangedEventArgs e)
         {
             // 매입가 수정시 권한 체크.
-            if (txtBoxBuyPrice_Hide == null)
+            if (txtBoxBuyPrice_Hide == null || m_bBuyPriceSync)
                 return;
 
             if (!GVar.Auth.IsEditBuyPrice)
@@ -1854,11 +1868,15 @@ namespace J3Main
 
         private void txtBoxBuyPrice_Hide_PasswordChanged(object sender, RoutedEventArgs e)
         {
+            if (m_bBuyPriceSync)
+                return;
             // 매입가 수정시 권한 체크.
             if (!GVar.Auth.IsEditBuyPrice)
             {
                 MessageBox.Show("매입가 수정권한이 없습니다.");
-                this.txtBoxBuyPrice.Text = this.txtBoxBuyPrice_Hide.Password;
+                m_bBuyPriceSync = true;
+                this.txtBoxBuyPrice_Hide.Password = this.txtBoxBuyPrice.Text;
+                m_bBuyPriceSync = false;
                 return;
             }
 
@@ -2078,8 +2096,10 @@ namespace J3Main
 
                     if (this.chkBoruBuyAuto.IsChecked == true)
                     {
+                        m_bBuyPriceSync = true;
                         txtBoruBuyPrice.Text = (inqty * m_dBuyPrice).ToString("#,##0");
                         txtBoruBuyPrice_Hide.Password = (inqty * m_dBuyPrice).ToString("#,##0");
+                        m_bBuyPriceSync = false;
                     }
                 }
             }
@@ -2105,8 +2125,10 @@ namespace J3Main
 
                     if (this.chkBoxBuyAuto.IsChecked == true)
                     {
+                        m_bBuyPriceSync = true;
                         txtBoxBuyPrice.Text = (inqty * m_dBuyPrice).ToString("#,##0");
                         txtBoxBuyPrice_Hide.Password = (inqty * m_dBuyPrice).ToString("#,##0");
+                        m_bBuyPriceSync = false;
                     }
                 }
             }
