@@ -422,10 +422,9 @@ namespace J3Main
 
                         if (arrRow.Length > 0)
                         {
-                            // The data table index is used directly as the grid row handle, which
-                            // only lines up while the grid shows the rows in table order without
-                            // sorting or filtering.
-                            int findDtIndex = m_helper.m_dtTable.Rows.IndexOf(arrRow[0]);
+                            // The data table index is mapped to the grid row handle, so it stays
+                            // correct while the grid is sorted or filtered.
+                            int findDtIndex = dataGrid1.GetRowHandleByListIndex(m_helper.m_dtTable.Rows.IndexOf(arrRow[0]));
 
                             DataRowView grdSource = dataGrid1.GetRow(findDtIndex) as DataRowView;
 
@@ -455,7 +454,7 @@ namespace J3Main
 
                         if (arrRow.Length > 0)
                         {
-                            int findDtIndex = m_helper.m_dtTable.Rows.IndexOf(arrRow[0]);
+                            int findDtIndex = dataGrid1.GetRowHandleByListIndex(m_helper.m_dtTable.Rows.IndexOf(arrRow[0]));
                             
                             dataGrid1.SelectItem(findDtIndex);
                         }
@@ -485,6 +484,8 @@ namespace J3Main
             {
                 return;
             }
+
+            m_dtTable_sum = null;
 
             if (m_helper.m_dtTable != null && m_helper.m_dtTable.Rows.Count > 0)
             {
