@@ -83,11 +83,11 @@ namespace J3Main
                 m_helper.SelectedDataTable.PrimaryKey = null;
                 string key = m_helper.GetRowKey(rowHandle);
 
-                dQty = double.Parse(srcDataRow["qty"].ToString());
-
-                // Runs after qty is read, so any change it makes to the row's quantity is not part
+                // Runs before qty is read, so any change it makes to the row's quantity is part
                 // of dQty passed to the bundle expansion.
                 ModProdFind.BarcodeApplyQty(srcDataRow, m_parms.FindText);
+
+                dQty = double.Parse(srcDataRow["qty"].ToString());
 
                 if (key == null)
                 {
