@@ -83,7 +83,7 @@ namespace J3Main
 			{
 				if (!this.m_bAllScodeUse)
 				{
-					text = "SELECT a.pcode, a.scode, SUM(qty) AS qty";
+					text = "SELECT a.pcode, 1 AS ocode, a.scode, SUM(qty) AS qty";
 					text += " FROM stock_current AS a";
 					text += " WHERE";
 					text = text + " a.scode = " + this.m_parms.Scode.ToString();
@@ -95,7 +95,7 @@ namespace J3Main
 				}
 				else
 				{
-					text = "SELECT a.pcode, SUM(qty) AS qty";
+					text = "SELECT a.pcode, 1 AS ocode, 1 AS scode, SUM(qty) AS qty";
 					text += " FROM stock_current AS a";
 					if (_code != "")
 					{
