@@ -25,10 +25,11 @@ namespace J3Main
             if (this.m_dtMutilPrice != null && this.m_dtMutilPrice_Back != null)
             {
                 if (this.m_dtMutilPrice.Rows.Count != this.m_dtMutilPrice_Back.Rows.Count)
-                    return flag;
+                    return false;
                 IEnumerable<DataRow> second1 = this.m_dtMutilPrice_Back.AsEnumerable().Except<DataRow>((IEnumerable<DataRow>)this.m_dtMutilPrice.AsEnumerable(), (IEqualityComparer<DataRow>)DataRowComparer.Default);
                 IEnumerable<DataRow> second2 = this.m_dtMutilPrice.AsEnumerable().Except<DataRow>((IEnumerable<DataRow>)this.m_dtMutilPrice_Back.AsEnumerable(), (IEqualityComparer<DataRow>)DataRowComparer.Default);
                 int num = second2.Count<DataRow>() + second1.Count<DataRow>();
+                flag = num == 0;
             }
             else if (this.m_dtMutilPrice == null && this.m_dtMutilPrice_Back == null)
                 flag = true;
