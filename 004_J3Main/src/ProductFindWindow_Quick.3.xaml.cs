@@ -400,7 +400,7 @@ namespace J3Main
                         if (rows.Length > 0)
                         {
                             int nRowIndex = m_helper.m_dtTable.Rows.IndexOf(rows[0]);
-                            DataRowView drv = this.dataGrid1.GetRow(nRowIndex) as DataRowView;
+                            DataRowView drv = this.dataGrid1.GetRow(this.dataGrid1.GetRowHandleByListIndex(nRowIndex)) as DataRowView;
 
                             if (!m_SelectedItems.ContainsKey(_value) && drv != null)
                                 m_SelectedItems.Add(_value, drv);
@@ -435,7 +435,7 @@ namespace J3Main
                                 int nRowIndex = m_helper.m_dtTable.Rows.IndexOf(rows[0]);
 
                                 rows[0]["qty"] = drv["qty"];
-                                this.dataGrid1.SelectItem(nRowIndex);
+                                this.dataGrid1.SelectItem(this.dataGrid1.GetRowHandleByListIndex(nRowIndex));
                             }
                         }
                     }
@@ -460,6 +460,8 @@ namespace J3Main
             {
                 return;
             }
+
+            m_dtTable_sum = null;
 
             if (m_helper.m_dtTable != null && m_helper.m_dtTable.Rows.Count > 0)
             {
