@@ -475,9 +475,9 @@ namespace J3Main
             DataRow drSelected;
             if (IsFocusedRowGo == true)
             {
-                // The focused row handle is mapped to its list index, because grid sorting makes
-                // handles differ from table positions.
-                drSelected = m_helper.m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(dataGrid1.View.FocusedRowHandle)];
+                // The focused row is read from the grid itself, because sorting and the bound
+                // table can make handles differ from positions in m_dtTable.
+                drSelected = (dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView).Row;
             }
             else
             {
