@@ -628,7 +628,7 @@ namespace J3Main
             strTable += " IFNULL(b.biztype, -1) AS biztype,";
             strTable += " IFNULL(b.seq, -1) AS seq";
             strTable += " FROM product_d AS a";
-            strTable += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode";
+            strTable += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode AND b.ocode = a.ocode";
             strTable += " WHERE";
             strTable += " a.ocode = " + m_iOcode.ToString();
             dtTemp = GVar.Db.GetDataTable(strTable);
@@ -689,11 +689,12 @@ namespace J3Main
             {
                 if (m_dtStoreHouses.Rows.Count != m_dtStoreHouses_Back.Rows.Count)
                 {
-                    return compareValues;
+                    return false;
                 }
                 var after = m_dtStoreHouses.AsEnumerable().Except(m_dtStoreHouses_Back.AsEnumerable(), DataRowComparer.Default);
                 var before = m_dtStoreHouses_Back.AsEnumerable().Except(m_dtStoreHouses.AsEnumerable(), DataRowComparer.Default);
                 int rowCount = after.Count() + before.Count();
+                compareValues = rowCount == 0;
 
                 return compareValues;
             }
