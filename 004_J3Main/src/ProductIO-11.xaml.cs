@@ -287,7 +287,7 @@ namespace J3Main
                 {
                     if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                     {
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                         {
                             sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                         }
@@ -577,7 +577,7 @@ namespace J3Main
                 {
                     if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                     {
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                         {
                             sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                         }
@@ -807,7 +807,7 @@ namespace J3Main
                     {
                         if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                         {
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
@@ -998,7 +998,7 @@ namespace J3Main
                     {
                         if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                         {
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
@@ -1167,7 +1167,7 @@ namespace J3Main
                                 sSQl = sSQl + " AND p.name LIKE '" + sProductName + "'";
                             }
 
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
@@ -1355,7 +1355,7 @@ namespace J3Main
                                 sSQl = sSQl + " AND p.name LIKE '" + sProductName + "'";
                             }
 
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
@@ -1388,7 +1388,7 @@ namespace J3Main
             #region extra remarks serach
             if (cmbInOutView.SelectedIndex != 2 && !string.IsNullOrEmpty(txtRemarks.Text))
             {
-                if (GVar.ConfigDB.AddonJejoPro)
+                if (GVar.ConfigDB.AddonJejoPro || GVar.ConfigDB.AddonBritetiaCST)
                 {
                     sSQl = sSQl + " AND m.remarks LIKE '%" + sRemarks + "%'";
                 }
@@ -1647,7 +1647,7 @@ namespace J3Main
                 {
                     if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                     {
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                         {
                             sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                         }
@@ -1670,7 +1670,7 @@ namespace J3Main
                 {
                     if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                     {
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                         {
                             sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                         }
@@ -1890,7 +1890,7 @@ namespace J3Main
                     {
                         if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                         {
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
@@ -2083,7 +2083,7 @@ namespace J3Main
                     {
                         if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                         {
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
@@ -2341,7 +2341,7 @@ namespace J3Main
                 {
                     if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                     {
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                         {
                             sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                         }
@@ -2526,7 +2526,7 @@ namespace J3Main
                                 sSQl = sSQl + " AND p.name LIKE '" + sProductName + "'";
                             }
 
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
@@ -2711,7 +2711,7 @@ namespace J3Main
                                 sSQl = sSQl + " AND p.name LIKE '" + sProductName + "'";
                             }
 
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
@@ -2903,7 +2903,7 @@ namespace J3Main
                                 sSQl = sSQl + " AND p.name LIKE '" + sProductName + "'";
                             }
 
-                            if (cmbProductCategory.SelectedIndex > 0)
+                            if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             {
                                 sSQl = sSQl + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                             }
