@@ -586,7 +586,7 @@ namespace J3Main
                     strSql += " AND p.name LIKE '" + EscapeSqlLiteral(fbProduct.Text) + "'";
                 }
 
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     // The category filter is a prefix match, so choosing a parent category also
                     // takes in every code that starts with it.
@@ -652,7 +652,7 @@ namespace J3Main
                     strSql += " AND p.name LIKE '" + EscapeSqlLiteral(fbProduct.Text) + "'";
                 }
 
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     strSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                 }
@@ -716,7 +716,7 @@ namespace J3Main
                     strSql += " AND p.name LIKE '" + EscapeSqlLiteral(fbProduct.Text) + "'";
                 }
 
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     strSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                 }
@@ -778,7 +778,7 @@ namespace J3Main
                     strSql += " AND p.name LIKE '" + EscapeSqlLiteral(fbProduct.Text) + "'";
                 }
 
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     strSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                 }
