@@ -88,7 +88,7 @@ namespace J3Main
             string pCode = fbProduct.GetValue();
             string pCate = cmbProductCategory.SelectedValue.ToString();
             string pg1 = cmbProductGroup1.SelectedValue.ToString();
-            string pg2 = cmbProductGroup2.SelectedValue.ToString();
+            string pg2 = Convert.ToString(cmbProductGroup2.SelectedValue);
 
             this.DataSendText = "품명="+fbProduct.GetStringExclude1Row() + "/분류1=" + pCate + "/분류2=" + pg1 + "/분류3=" + pg2 + "/센터=" + cmbOffice.SelectedValue.ToString()
                 + "/창고=" + cmbStoreHouses.SelectedValue.ToString();
@@ -350,7 +350,7 @@ namespace J3Main
                 // grid.
                 if (queryResult == MessageBoxResult.Yes)
                 {
-                    GetData();
+                    btnQuery_Click(null, null);
                 }
                 else SetCalculateMultiVat();
             }
