@@ -91,7 +91,7 @@ namespace J3Main
                 {
                     sSql += " AND p.name LIKE '" + fbProduct.Text?.Replace("'", "''") + "'";
                 }
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     sSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                 }
@@ -148,7 +148,7 @@ namespace J3Main
                 {
                     sSql += " AND p.name LIKE '" + fbProduct.Text?.Replace("'", "''") + "'";
                 }
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     sSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                 }
@@ -205,7 +205,7 @@ namespace J3Main
                 {
                     sSql += " AND p.name LIKE '" + fbProduct.Text?.Replace("'", "''") + "'";
                 }
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     sSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                 }
@@ -261,7 +261,7 @@ namespace J3Main
                 {
                     sSql += " AND p.name LIKE '" + fbProduct.Text?.Replace("'", "''") + "'";
                 }
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     sSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                 }
@@ -318,7 +318,7 @@ namespace J3Main
                     {
                         sSql += " AND p.name LIKE '" + fbProduct.Text?.Replace("'", "''") + "'";
                     }
-                    if (cmbProductCategory.SelectedIndex > 0)
+                    if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                     {
                         sSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                     }
@@ -375,7 +375,7 @@ namespace J3Main
                     {
                         sSql += " AND p.name LIKE '" + fbProduct.Text?.Replace("'", "''") + "'";
                     }
-                    if (cmbProductCategory.SelectedIndex > 0)
+                    if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                     {
                         sSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                     }
@@ -434,7 +434,7 @@ namespace J3Main
                 {
                     sSql += " AND p.name LIKE '" + fbProduct.Text?.Replace("'", "''") + "'";
                 }
-                if (cmbProductCategory.SelectedIndex > 0)
+                if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                 {
                     sSql += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                 }
