@@ -220,9 +220,9 @@ namespace J3Main
                         case 2: // 합계
                             // With the grid's oneline mode off, the grand total is the sum of the
                             // subtotal rows' balances. With it on, the running grand total is
-                            // used, plus the row above when that row is itself a total row,
-                            // because the last product's balance is only added to grandTotalCurQty
-                            // when a new pcode starts.
+                            // used, plus the last product's balance (the row above's when that row
+                            // is itself a total row), because that balance is only added to
+                            // grandTotalCurQty when a new pcode starts.
                             if (!MjWpfControls.MjDataGrid.oneline)
                             {
                                 _table.Rows[i]["cur_qty"] = idxGhapCurQty;
@@ -238,7 +238,7 @@ namespace J3Main
                                 }
                                 else
                                 {
-                                    _table.Rows[i]["cur_qty"] = grandTotalCurQty;
+                                    _table.Rows[i]["cur_qty"] = grandTotalCurQty + subTotalCurQty;
                                 }
                             }
                             break;
