@@ -739,7 +739,7 @@ namespace J3Main
                         Sql += ") AS j1";
                         Sql += " ON t.pcode = j1.pcode )";
                     }
-                    if (cmbProductCategory.SelectedIndex > 0)
+                    if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                     {
                         sWHERE = sWHERE + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
                     }
@@ -943,7 +943,7 @@ namespace J3Main
             {
                 if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                 {
-                    if (cmbProductCategory.SelectedIndex > 0)
+                    if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                     {
                         Sql = Sql + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
                     }
@@ -1199,7 +1199,7 @@ namespace J3Main
             {
                 if (fbProduct.Code == string.Empty || int.Parse(fbProduct.Code) == 0)
                 {
-                    if (cmbProductCategory.SelectedIndex > 0)
+                    if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                     {
                         Sql = Sql + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
                     }
@@ -1312,7 +1312,7 @@ namespace J3Main
                         Sql += ") AS j1";
                         Sql += " ON t.pcode = j1.pcode )";
                     }
-                    if (cmbProductCategory.SelectedIndex > 0)
+                    if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                     {
                         sWHERE = sWHERE + " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
                     }
