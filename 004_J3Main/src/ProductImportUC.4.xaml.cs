@@ -745,7 +745,7 @@ namespace J3Main
                         // Point rates may have at most two decimal places. For example 1.234
                         // truncates to 1.23, which differs and is logged, while 1.23 passes. The
                         // value is still assigned after logging.
-                        if (box == cmbPointRate && GMod.ConvertToDouble(data) != 0 && GMod.ConvertToDouble(Math.Truncate(GMod.ConvertToDouble(double.Parse(data.ToString()) * 100)) / 100) != GMod.ConvertToDouble(data))
+                        if (box == cmbPointRate && GMod.ConvertToDouble(data) != 0 && Math.Truncate((decimal)GMod.ConvertToDouble(data) * 100) / 100 != (decimal)GMod.ConvertToDouble(data))
                         {
                             bResult = false;
                             AddLog(ImportErrorType.DECIMAL_PLACE, r, box);
