@@ -602,9 +602,9 @@ namespace J3Main
                             sWhere = string.Format("slinkercode = '{0}' and {1} <> '{2}'", GMod.CnvSQLData(sValue, false), sField, GMod.CnvSQLData(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[this.cmbName.SelectedIndex]).ToString(), false));
                             break;
                         case 4:
-                            // In mode 4 a clash counts only when the product name differs and the
-                            // spec is equal.
-                            sWhere = string.Format("slinkercode = '{0}' and {1} <> '{2}' and norm = '{3}'", GMod.CnvSQLData(sValue, false), sField, GMod.CnvSQLData(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[this.cmbName.SelectedIndex]).ToString(), false), GMod.CnvSQLData(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[this.cmbNorm.SelectedIndex]).ToString(), false));
+                            // In mode 4 a clash counts when the product name or the spec
+                            // differs.
+                            sWhere = string.Format("slinkercode = '{0}' and ({1} <> '{2}' or norm <> '{3}')", GMod.CnvSQLData(sValue, false), sField, GMod.CnvSQLData(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[this.cmbName.SelectedIndex]).ToString(), false), GMod.CnvSQLData(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[this.cmbNorm.SelectedIndex]).ToString(), false));
                             break;
                     }
 
