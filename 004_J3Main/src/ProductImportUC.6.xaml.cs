@@ -88,6 +88,10 @@ namespace J3Main
                             {
                                 return false;
                             }
+                            if (!m_dbObject_PlayAuto20.InsertRow(oRow, false))
+                            {
+                                return false;
+                            }
                             chkHash.Add(checkKey);
                             break;
                         }
@@ -304,7 +308,7 @@ namespace J3Main
                         if (GVar.ConfigDB.AddonShopManage)
                         {
                             if (cmbMulti_keyword.SelectedIndex > 0 || cmbP_bigo.SelectedIndex > 0 || cmbPMinBuy.SelectedIndex > 0 || cmbPMaxBuy.SelectedIndex > 0
-                              || cmbMarketprice.SelectedIndex > 0 || cmbP_deli_type.SelectedIndex > 0 || cmbP_origin.SelectedIndex > 0)
+                              || cmbMarketprice.SelectedIndex > 0 || cmbP_deli_type.SelectedIndex > 0 || cmbP_origin.SelectedIndex > 0 || cmbP_Soldout.SelectedIndex > 0 || cmbP_Use.SelectedIndex > 0)
                             {
                                 if (!DbSaveShop(nRow))
                                 {
@@ -322,12 +326,13 @@ namespace J3Main
                         {
                             // 06 vvv
                             int save_stock_mng_yn = GMod.ConvertToInt(nRow["stock_mng_yn"]);
+                            object[] saveItems = nRow.ItemArray;
                             nRow["stock_mng_yn"] = 0;
                             if (!nRow["pname_bowl"].ToString().Equals("") &&
                                 !nRow["pname_bowl"].ToString().Equals("0"))
                             {
                                 //보루 용량 체크
-                                if (nRow["packqty_bowl"] == null ||
+                                if (nRow["packqty_bowl"].ToString().Equals("") ||
                                     nRow["packqty_bowl"].ToString().Equals("0"))
                                 {
                                     AddLog(ImportErrorType.DB_EXCEPTION, m_fromIndex + importRowCnt - 1, null, "[신박스]볼내품수량 오류");
@@ -336,11 +341,11 @@ namespace J3Main
                                 }
 
                                 //데이터 없을때 값 넣어주고
-                                if (nRow["saleprice_bowl"] == null)
+                                if (nRow["saleprice_bowl"].ToString().Equals(""))
                                 {
                                     nRow["saleprice_bowl"] = 0;
                                 }
-                                if (nRow["buyprice_bowl"] == null)
+                                if (nRow["buyprice_bowl"].ToString().Equals(""))
                                 {
                                     nRow["buyprice_bowl"] = 0;
                                 }
@@ -427,7 +432,7 @@ namespace J3Main
                                 // 마루 보루 들어올 때 - 보루 코드가 없는 경우 = 입력 및 보루에 박스코드 넣기
 
                                 //박스 용량 체크
-                                if (nRow["packqty_box"] == null ||
+                                if (nRow["packqty_box"].ToString().Equals("") ||
                                     nRow["packqty_box"].ToString().Equals("0"))
                                 {
                                     AddLog(ImportErrorType.DB_EXCEPTION, m_fromIndex + importRowCnt - 1, null, "[신박스]박스내품수량 오류");
@@ -436,11 +441,11 @@ namespace J3Main
                                 }
 
                                 //데이터 없을때 값 넣어주고
-                                if (nRow["saleprice_box"] == null)
+                                if (nRow["saleprice_box"].ToString().Equals(""))
                                 {
                                     nRow["saleprice_box"] = 0;
                                 }
-                                if (nRow["buyprice_box"] == null)
+                                if (nRow["buyprice_box"].ToString().Equals(""))
                                 {
                                     nRow["buyprice_box"] = 0;
                                 }
@@ -524,6 +529,7 @@ namespace J3Main
                             }
                             // 06 ^^^
                             nRow["stock_mng_yn"] = save_stock_mng_yn;
+                            nRow.ItemArray = saveItems;
                         }
                         #endregion
                         #endregion
@@ -669,12 +675,13 @@ namespace J3Main
                         {
                             // 06 vvv
                             int save_stock_mng_yn = GMod.ConvertToInt(nRow["stock_mng_yn"]);
+                            object[] saveItems = nRow.ItemArray;
                             nRow["stock_mng_yn"] = 0;
                             if (!nRow["pname_bowl"].ToString().Equals("") &&
                                 !nRow["pname_bowl"].ToString().Equals("0"))
                             {
                                 //보루 용량 체크
-                                if (nRow["packqty_bowl"] == null ||
+                                if (nRow["packqty_bowl"].ToString().Equals("") ||
                                     nRow["packqty_bowl"].ToString().Equals("0"))
                                 {
                                     AddLog(ImportErrorType.DB_EXCEPTION, m_fromIndex + importRowCnt - 1, null, "[신박스]볼내품수량 오류");
@@ -683,11 +690,11 @@ namespace J3Main
                                 }
 
                                 //데이터 없을때 값 넣어주고
-                                if (nRow["saleprice_bowl"] == null)
+                                if (nRow["saleprice_bowl"].ToString().Equals(""))
                                 {
                                     nRow["saleprice_bowl"] = 0;
                                 }
-                                if (nRow["buyprice_bowl"] == null)
+                                if (nRow["buyprice_bowl"].ToString().Equals(""))
                                 {
                                     nRow["buyprice_bowl"] = 0;
                                 }
@@ -734,7 +741,7 @@ namespace J3Main
                                 // 마루 보루 들어올 때 - 보루 코드가 없는 경우 = 입력 및 보루에 박스코드 넣기
 
                                 //박스 용량 체크
-                                if (nRow["packqty_box"] == null ||
+                                if (nRow["packqty_box"].ToString().Equals("") ||
                                     nRow["packqty_box"].ToString().Equals("0"))
                                 {
                                     AddLog(ImportErrorType.DB_EXCEPTION, m_fromIndex + importRowCnt - 1, null, "[신박스]박스내품수량 오류");
@@ -743,11 +750,11 @@ namespace J3Main
                                 }
 
                                 //데이터 없을때 값 넣어주고
-                                if (nRow["saleprice_box"] == null)
+                                if (nRow["saleprice_box"].ToString().Equals(""))
                                 {
                                     nRow["saleprice_box"] = 0;
                                 }
-                                if (nRow["buyprice_box"] == null)
+                                if (nRow["buyprice_box"].ToString().Equals(""))
                                 {
                                     nRow["buyprice_box"] = 0;
                                 }
@@ -791,6 +798,7 @@ namespace J3Main
                             }
                             // 06 ^^^
                             nRow["stock_mng_yn"] = save_stock_mng_yn;
+                            nRow.ItemArray = saveItems;
                         }
                         #endregion
                         #endregion
