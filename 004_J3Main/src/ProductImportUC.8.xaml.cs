@@ -117,9 +117,9 @@ namespace J3Main
                 }
             }
             // Re-sorts by seq because the added rows were appended after the queried ones.
-            // CopyToDataTable would throw on an empty result, but rows were added for every seq up
-            // to rowCnt whenever rowCnt is above zero.
-            dtPrice = dtPrice.Select("", "seq ASC").CopyToDataTable();
+            // CopyToDataTable would throw on an empty result, so an empty table is kept as it is.
+            if (dtPrice.Rows.Count > 0)
+                dtPrice = dtPrice.Select("", "seq ASC").CopyToDataTable();
 
             for (int i = 0; i < rowCnt; i++)
             {
@@ -579,7 +579,7 @@ namespace J3Main
                                     && _hRow["pcode"].ToString() == _nRow["code"].ToString())
                                 {
                                     uniqueMap.Add(_uniqueKey);
-                                    break;
+                                    continue;
                                 }
                                 else
                                 {
@@ -617,26 +617,28 @@ namespace J3Main
                                 }
                             }
 
-                            // Inserts a new link only when no exact row exists yet. This runs for
-                            // each stored row that did not break out above, reusing _hRow as the
-                            // row buffer.
-                            string wCondition = string.Format(" om_key = {0} AND key_code = {1} AND pcode = '{2}' AND om_pcode = '{3}' AND om_opcode = '{4}'", omKey, keyCode, EscapeSqlValue(_nRow["code"].ToString()), EscapeSqlValue(_nRow[_omPcode].ToString()), EscapeSqlValue(_nRow[_omOpcode].ToString()));
+                            // Inserts a new link only when no row links these codes on this market yet; codes
+                            // linked to another product are left to that stored row's own pass, which applies
+                            // the overwrite option. This runs for each stored row that did not break out above, and
+                            // writes through a new row so the stored row keeps its codes for its own pairs.
+                            string wCondition = string.Format(" om_key = {0} AND key_code = {1} AND om_pcode = '{3}' AND om_opcode = '{4}'", omKey, keyCode, EscapeSqlValue(_nRow["code"].ToString()), EscapeSqlValue(_nRow[_omPcode].ToString()), EscapeSqlValue(_nRow[_omOpcode].ToString()));
                             if (GVar.Db.GetRowCount("om_prod_link", wCondition) == 0)
                             {
                                 if (uniqueMap.Contains(_uniqueKey)) // 중복 제거
                                 {
                                     continue;
                                 }
-                                TableBase.ChangedAssign(_hRow, "om_key", omKey.ToString());
-                                TableBase.ChangedAssign(_hRow, "key_code", keyCode.ToString());
-                                TableBase.ChangedAssign(_hRow, "pcode", _nRow["code"].ToString());
-                                TableBase.ChangedAssign(_hRow, "data_creator", GVar.LoginUser.UserCode);
-                                TableBase.ChangedAssign(_hRow, "data_updater", GVar.LoginUser.UserCode);
+                                DataRow _iRow = _dt.NewRow();
+                                TableBase.ChangedAssign(_iRow, "om_key", omKey.ToString());
+                                TableBase.ChangedAssign(_iRow, "key_code", keyCode.ToString());
+                                TableBase.ChangedAssign(_iRow, "pcode", _nRow["code"].ToString());
+                                TableBase.ChangedAssign(_iRow, "data_creator", GVar.LoginUser.UserCode);
+                                TableBase.ChangedAssign(_iRow, "data_updater", GVar.LoginUser.UserCode);
 
-                                TableBase.ChangedAssign(_hRow, "om_pcode", _nRow[_omPcode].ToString());
-                                TableBase.ChangedAssign(_hRow, "om_opcode", _nRow[_omOpcode].ToString());
+                                TableBase.ChangedAssign(_iRow, "om_pcode", _nRow[_omPcode].ToString());
+                                TableBase.ChangedAssign(_iRow, "om_opcode", _nRow[_omOpcode].ToString());
 
-                                if (!m_dbObject_OmProd.InsertRow(_hRow))
+                                if (!m_dbObject_OmProd.InsertRow(_iRow))
                                 {
                                     return false;
                                 }
