@@ -550,9 +550,9 @@ namespace J3Main
             msSQL = msSQL + " ,a.user_define1, a.user_define2, a.user_define3, a.user_define4, a.user_define5, a.user_define6, a.user_define7, a.user_define8, a.user_define9, a.user_define10";
             msSQL = msSQL + " ,b.cust_buy_code_d";
 
-            // sk.product_id is selected only in mode 2, where slinker_prod is inner-joined; if the
-            // SKU setting is off, sk is not joined and this column would name a missing table.
-            if (m_parms.IsShopLinkerYn == 2)
+            // sk.product_id is selected only in mode 2 with the SKU setting on, where slinker_prod is
+            // inner-joined; if the SKU setting is off, sk is not joined and this column would name a missing table.
+            if (m_parms.IsShopLinkerYn == 2 && GVar.ConfigDB.GetValue("샵링커SKU여부", true.ToString()) == true.ToString())
             {
                 msSQL = msSQL + " , sk.product_id";
             }
