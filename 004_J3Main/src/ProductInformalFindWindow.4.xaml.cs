@@ -407,7 +407,7 @@ namespace J3Main
                         DataRow[] row = m_helper.m_dtTable.Select("code = " + codeVal);
                         if (row.Length == 0) continue;
                         int idx = m_helper.m_dtTable.Rows.IndexOf(row[0]);
-                        DataRowView newdata = dataGrid1.GetRow(idx) as DataRowView;
+                        DataRowView newdata = dataGrid1.GetRow(dataGrid1.GetRowHandleByListIndex(idx)) as DataRowView;
                         if (!m_SelectedItems.ContainsKey(codeVal) && newdata != null) m_SelectedItems.Add(codeVal, newdata);
                     }
                     m_parms.ResultMutiCode = string.Empty;
@@ -421,7 +421,7 @@ namespace J3Main
 						DataRow[] row = m_helper.m_dtTable.Select("code = " + code);
 						if (row.Length == 0) continue;
 						int idx = m_helper.m_dtTable.Rows.IndexOf(row[0]);
-						dataGrid1.SelectItem(idx);
+						dataGrid1.SelectItem(dataGrid1.GetRowHandleByListIndex(idx));
 					}
 				}
 				lblSelectedCount.Content = string.Format(Properties.Resources.Str05870, m_SelectedItems.Count.ToString());
