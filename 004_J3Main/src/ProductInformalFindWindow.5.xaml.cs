@@ -224,9 +224,9 @@ namespace J3Main
             findRow = GVar.Db.GetDataRow(sql);
 
             // A fresh row read from the database has no qty column, so it is added here before
-            // being set. When _qty is -1 that value is stored as the quantity.
+            // being set. When _qty is -1 the quantity is 0, the grid's default.
             findRow.Table.Columns.Add("qty", typeof(double));
-            findRow["qty"] = (double)_qty;
+            findRow["qty"] = _qty == -1 ? 0 : (double)_qty;
 
             m_helper.SelectedDataTable.ImportRow(findRow);
         }
