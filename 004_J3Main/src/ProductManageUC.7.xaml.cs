@@ -99,7 +99,7 @@ namespace J3Main
                     {
                         tmpRow.Table.Columns.Add(column.FieldName, typeof(double));
                     }
-                    else if (!dataGrid1.Columns.Contains(column))
+                    else if (dataGrid1.Columns.GetColumnByFieldName(column.FieldName) == null)
                     {
                         if (!bColumnsChoose("Multi_Price" + m_multiDt.Rows[row]["seq"].ToString()))
                         {
@@ -110,6 +110,10 @@ namespace J3Main
                                 m_dtTable.Columns.Add(column.FieldName, typeof(double));
                             }
                         }
+                    }
+                    else if (m_dtTable != null && !m_dtTable.Columns.Contains(column.FieldName) && !bColumnsChoose(column.FieldName))
+                    {
+                        m_dtTable.Columns.Add(column.FieldName, typeof(double));
                     }
                 }
 
@@ -176,7 +180,7 @@ namespace J3Main
                         {
                             tmpRow.Table.Columns.Add(column.FieldName, typeof(double));
                         }
-                        else if (!dataGrid1.Columns.Contains(column))
+                        else if (dataGrid1.Columns.GetColumnByFieldName(column.FieldName) == null)
                         {
                             if (!bColumnsChoose("percent" + m_multiDt.Rows[row]["seq"].ToString()))
                             {
@@ -189,6 +193,10 @@ namespace J3Main
                                     m_dtTable.Columns.Add(column.FieldName, typeof(double));
                                 }
                             }
+                        }
+                        else if (m_dtTable != null && !m_dtTable.Columns.Contains(column.FieldName) && !bColumnsChoose(column.FieldName))
+                        {
+                            m_dtTable.Columns.Add(column.FieldName, typeof(double));
                         }
                     }
                 }
@@ -239,7 +247,7 @@ namespace J3Main
                         // double.
                         tmpRow.Table.Columns.Add(column.FieldName, typeof(int));
                     }
-                    else if (!dataGrid1.Columns.Contains(column))
+                    else if (dataGrid1.Columns.GetColumnByFieldName(column.FieldName) == null)
                     {
                         if (!bColumnsChoose("seq" + m_multiDt.Rows[row]["seq"].ToString()))
                         {
@@ -250,23 +258,24 @@ namespace J3Main
                             }
                         }
                     }
+                    else if (m_dtTable != null && !m_dtTable.Columns.Contains(column.FieldName) && !bColumnsChoose(column.FieldName))
+                    {
+                        m_dtTable.Columns.Add(column.FieldName, typeof(int));
+                    }
 
                 }
 
                 // Tiers flagged hidden = "1" have all three columns hidden and taken out of the
-                // chooser. The indexers require every column to be on the grid. That does not hold
-                // when the percent block was skipped, when tmpRow was used, or when bColumnsChoose
+                // chooser. A column that is not on the grid is skipped. That happens when the
+                // percent block was skipped, when tmpRow was used, or when bColumnsChoose
                 // blocked the add.
                 if (m_multiDt.Rows[row]["hidden"].ToString() == "1")
                 {
-					dataGrid1.Columns["Multi_Price" + m_multiDt.Rows[row]["seq"].ToString()].Visible = false;
-					dataGrid1.Columns["Multi_Price" + m_multiDt.Rows[row]["seq"].ToString()].ShowInColumnChooser = false;
+					HideTierColumn("Multi_Price" + m_multiDt.Rows[row]["seq"].ToString());
 
-					dataGrid1.Columns["percent" + m_multiDt.Rows[row]["seq"].ToString()].Visible = false;
-					dataGrid1.Columns["percent" + m_multiDt.Rows[row]["seq"].ToString()].ShowInColumnChooser = false;
+					HideTierColumn("percent" + m_multiDt.Rows[row]["seq"].ToString());
 
-					dataGrid1.Columns["seq" + m_multiDt.Rows[row]["seq"].ToString()].Visible = false;
-					dataGrid1.Columns["seq" + m_multiDt.Rows[row]["seq"].ToString()].ShowInColumnChooser = false;
+					HideTierColumn("seq" + m_multiDt.Rows[row]["seq"].ToString());
 				}
 
                 row++;
@@ -274,6 +283,16 @@ namespace J3Main
             
             // Runs after all tier columns and fields exist, so it can rely on them.
             Add_MultiPrice(_code, tmpRow);
+        }
+
+        private void HideTierColumn(string name)
+        {
+            GridColumn col = dataGrid1.Columns[name];
+            if (col != null)
+            {
+                col.Visible = false;
+                col.ShowInColumnChooser = false;
+            }
         }
     }
 }
