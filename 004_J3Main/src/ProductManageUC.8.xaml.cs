@@ -631,10 +631,9 @@ namespace J3Main
                 string sqlSelect = string.Format("{0} WHERE a.code = {1} and b.ocode = {2}", GetSqlSelect(), sltCode[i].ToString(), GVar.LoginUser.OfficeCode);
                 DataRow dr = GVar.Db.GetDataRow(sqlSelect);
 
-                // A missing product ends the whole loop early, leaving the progress dialog open
-                // and the tree not refreshed.
+                // A missing product is skipped; the remaining rows are still refreshed.
                 if (dr == null)
-                    return;
+                    continue;
 
                 //한개 다를때마다
                 this.Select_Multi(sltCode[i].ToString(), dr);
