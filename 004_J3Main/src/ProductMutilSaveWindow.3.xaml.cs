@@ -331,7 +331,7 @@ namespace J3Main
             // caller does not use m_dtTable.
             m_dtTable = GVar.Db.GetDataTable(sSql, true, false);
 
-            if (m_dtTable == null)
+            if (m_dtTable == null || m_dtTable.Rows.Count == 0)
                 return false;
 
 
