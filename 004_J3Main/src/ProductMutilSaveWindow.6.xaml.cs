@@ -885,7 +885,7 @@ namespace J3Main
            
                 if (!double.IsInfinity(priceBowlNorm_Sale_Temp))
                 {
-                    txtBuyPrice.Text = Math.Round(priceBowlNorm_Sale_Temp, GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero).ToString();
+                    txtSalePrice.Text = Math.Round(priceBowlNorm_Sale_Temp, GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero).ToString();
                 }
                 if (!double.IsInfinity(priceBowlNorm_Sale_Temp))
                 {
