@@ -383,9 +383,9 @@ namespace J3Main
 				return;
 			}
 
-			int _nRowIndex = dataview.FocusedRowHandle;
-			// The focused row handle is used directly as the table row index, which only holds
-			// while the grid shows rows in table order without sorting or grouping.
+			int _nRowIndex = dataGrid1.GetListIndexByRowHandle(dataview.FocusedRowHandle);
+			// The focused row handle is mapped to its list index, so the table row matches the
+			// focused grid row when the grid is sorted, grouped or filtered.
 			DataRow _dr = m_helper.m_dtTable.Rows[_nRowIndex];
 
 			this.Cursor = System.Windows.Input.Cursors.Wait;
