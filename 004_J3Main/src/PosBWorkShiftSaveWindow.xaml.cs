@@ -234,23 +234,27 @@ namespace J3Main
             DateTime dtShiftTime;
             int intPtr;
 
-            // ParseExact below expects yyyy-MM-dd, so this only works while the short date pattern
-            // of the current culture produces that form.
-            string strShiftDate = dtpShiftTime.DateTime.Date.ToShortDateString();
+            // ParseExact below expects yyyy-MM-dd, so the date is written in that form with the
+            // invariant culture.
+            string strShiftDate = dtpShiftTime.DateTime.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             strTime = txtShiftTime.Text.ToString();
             // If the text holds a date before the time, as in "2024-01-05 14:30:00", the 9
             // characters from the last space are " 14:30:00" and Trim leaves the time; a text with
-            // fewer than 8 characters after that space throws.
+            // fewer than 8 characters after that space is left whole and refused below.
             intPtr = strTime.LastIndexOf(" ");
-            if (intPtr > 0)
+            if (intPtr > 0 && strTime.Length >= intPtr + 9)
             {
                 strTime = strTime.Substring(intPtr, 9).Trim();
             }
 
             strDate = strShiftDate + " " + strTime;
-            // A time that is not exactly HH:mm:ss throws here instead of making AssignData return
-            // false.
-            dtShiftTime = DateTime.ParseExact(strDate, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+            // A time that is not exactly HH:mm:ss is refused here.
+            if (!DateTime.TryParseExact(strDate, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dtShiftTime))
+            {
+                MessageBox.Show("교대시간을 HH:mm:ss 형식으로 입력해 주십시오.");
+                txtShiftTime.Focus();
+                return false;
+            }
 
             System.Data.DataRow dRow = m_dtTable.Rows[0];
 
