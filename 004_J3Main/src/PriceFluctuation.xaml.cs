@@ -1087,15 +1087,15 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			// label must be filled before this runs, and Referesh_MulPriceList is only called
 			// after Refresh_Prod. The buy price is used only when the user may see it; otherwise
 			// the base price label is used.
-			basePrice = double.Parse(txtBuyPrice_Hide.Content.ToString());
+			double.TryParse(txtBuyPrice_Hide.Content as string, out basePrice);
 		}
 		else if (m_sPriceCal == "SalePrice")
 		{
-			basePrice = double.Parse(txtSalePrice.Content.ToString());
+			double.TryParse(txtSalePrice.Content as string, out basePrice);
 		}
 		else
 		{
-			basePrice = double.Parse(txtPrice.Content.ToString());
+			double.TryParse(txtPrice.Content as string, out basePrice);
 		}
 		// calcPrice is declared outside the loop, so a row whose price_type is not 0, 1 or 2 keeps
 		// the previous row's value.
