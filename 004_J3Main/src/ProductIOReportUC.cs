@@ -123,7 +123,7 @@ namespace J3Main
                         sProdWhereInner += " ON s.pcode = j1.pcode )";
                     }
                     
-                    if ((cmbProductCategory.SelectedIndex > 0)) sProdCateWhere += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
+                    if ((fbProduct.Text == string.Empty) && (cmbProductCategory.SelectedIndex > 0)) sProdCateWhere += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
                     
                 }
             }
@@ -249,7 +249,7 @@ namespace J3Main
                         sProdWhereInner += " ON p.code = j2.pcode )";
                     }
                         
-                    if ((cmbProductCategory.SelectedIndex > 0)) sProdCateWhere += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
+                    if ((fbProduct.Text == string.Empty) && (cmbProductCategory.SelectedIndex > 0)) sProdCateWhere += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue + "%'";
                 }
             }
             else
