@@ -60,14 +60,13 @@ namespace J3Main
                             return;
                         }
 
-                        // Indexes by position, so row iRowIdx in the DataTable is paired with grid
-                        // row handle iRowIdx. If the grid is sorted or filtered these can be
-                        // different products, and then the remembered view will not match the row
-                        // that had its quantity filled.
+                        // Indexes by position, and row iRowIdx in the DataTable is mapped to its
+                        // grid row handle, so the remembered view matches the row that had its
+                        // quantity filled even when the grid is sorted or filtered.
                         for (int iRowIdx = 0; iRowIdx < iRowCount; iRowIdx++)
                         {
                             //각 row를 가져온다 - 데이터테이블에서는 foreach 루프 돌아도, 리프레시때문에 에러남으로, for로 제공
-                            DataRowView rowViewTmp = dataGrid1.GetRow(iRowIdx) as DataRowView;
+                            DataRowView rowViewTmp = dataGrid1.GetRow(dataGrid1.GetRowHandleByListIndex(iRowIdx)) as DataRowView;
                             DataRow rowDataTmp = table.Rows[iRowIdx];
 
                             // Only rows with a zero quantity get a default. A quantity the user
@@ -963,7 +962,7 @@ namespace J3Main
                     {
                         currentContainer.IsExpanded = true;
                     }
-                    else if (iLv < iComboIdx)
+                    if (iComboIdx == 0 || iLv < iComboIdx)
                     {
                         currentContainer.IsExpanded = true;
 
