@@ -143,9 +143,8 @@ namespace J3Main
                     dr["piece"] = nPiece;
                 }
 
-                // This parses e.Value directly, so a value that cannot be parsed as a double
-                // throws here, even though ConvertToDouble above handled the same text.
-                if (double.Parse(e.Value.ToString()) != 0)
+                // The selection follows the same tolerant conversion that was used for the split.
+                if (qty != 0)
                 {
                     dataGrid1.SelectItem(e.RowHandle);
                 }
@@ -264,9 +263,9 @@ namespace J3Main
 
                         for (int i = 0; i < _intCount; i++)
                         {
-                            // GetRow takes a row handle, while Rows[i] is in table order. After
-                            // sorting, rowView and row can therefore refer to different products.
-                            DataRowView rowView = dataGrid1.GetRow(i) as DataRowView;
+                            // GetRow takes a row handle, while Rows[i] is in table order, so i is
+                            // mapped to its row handle to keep rowView and row on one product.
+                            DataRowView rowView = dataGrid1.GetRow(dataGrid1.GetRowHandleByListIndex(i)) as DataRowView;
                             DataRow row = _dataTable.Rows[i];
 
                             // Only rows that are still empty get a default quantity, so quantities
