@@ -853,7 +853,7 @@ namespace J3Main
                     MessageBox.Show(Properties.Resources.MSG_NOT_SELECT);
                     return;
                 }
-                DataRow rowTmp = m_helper.m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(dataGrid1.View.FocusedRowHandle)];
+                DataRow rowTmp = (dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView).Row;
 
                 // Clone copies the schema only. The primary key is dropped so the same product can
                 // be imported into it more than once.
