@@ -658,7 +658,7 @@ namespace J3Main
 
             if (m_cfgForm.GetValue("chkTradeOnly", false.ToString()) == true.ToString() && m_parms.Ccode != 0)
             {
-                if (double.Parse(m_helper.m_dtTable.Rows[e.ListSourceRowIndex]["lastyn"].ToString()) == 0)
+                if (double.Parse(((DataTable)dataGrid1.ItemsSource).Rows[e.ListSourceRowIndex]["lastyn"].ToString()) == 0)
                 {
                     e.Visible = false;
                     e.Handled = true;
