@@ -125,6 +125,7 @@ namespace J3Main
 						gcodeList.Add(Convert.ToInt32(_dataRow["gcode"]));
 					}
 				}
+			}
 
 				#region "본표"
 				ProgressDialog progressDialog = new ProgressDialog();
@@ -179,7 +180,6 @@ namespace J3Main
 				}
 				progressDialog.Close();
 				#endregion
-			}
 			return true;
 		}
 
