@@ -109,6 +109,7 @@ namespace J3Main
 
             string szUrl1 = "";
 
+            szData = szData.Replace("%", "%25").Replace("&", "%26").Replace("+", "%2B").Replace(" ", "%20");
             szUrl1 = $"{tb_url}?{cb}&REQ={szData}";
             szUrl1 = szUrl1.Replace("#", "%23");
 
