@@ -308,6 +308,7 @@ namespace J3Main
             reqData += "^";                                                     //Buff 항목1 포멧   체계를 정의(송신조회시 동일 방식으로 요청됨)
 
             string url = "";
+            reqData = reqData.Replace("%", "%25").Replace("&", "%26").Replace("+", "%2B").Replace(" ", "%20");
             url = string.Format("{0}?{1}&REQ={2}", tb_url, cb, reqData);
             
             url = url.Replace("#", "%23");
