@@ -73,6 +73,7 @@ namespace J3Main
             sParam += "^";
             sParam += "^";
 
+            sParam = sParam.Replace("%", "%25").Replace("&", "%26").Replace("+", "%2B").Replace(" ", "%20");
             var sURL = string.Format("{0}?{1}&REQ={2}", tb_url, cb, sParam);
             sURL = sURL.Replace("#", "%23");
 
