@@ -388,7 +388,7 @@ namespace J3Main
                         // The reply data is parsed before Result is checked. A non-JSON body
                         // throws here even when Result reports a failure. int.Parse on Result
                         // throws if the code is not numeric.
-                        recvJsonData = JObject.Parse(koces_Response.Data);
+                        recvJsonData = string.IsNullOrWhiteSpace(koces_Response.Data) ? new JObject() : JObject.Parse(koces_Response.Data);
 
                         showMessage("응답전문 수신 완료", 1);
 
@@ -446,7 +446,7 @@ namespace J3Main
 
                     res_value = tkData_Response.Result.ToString().Trim();
 
-                    responseData = JObject.Parse(tkData_Response.Data);
+                    responseData = string.IsNullOrWhiteSpace(tkData_Response.Data) ? new JObject() : JObject.Parse(tkData_Response.Data);
 
                     // Only a Result of 0 counts as a usable token. Any other code deletes the
                     // VAN-in row without sending a cancel.
@@ -511,7 +511,7 @@ namespace J3Main
 
                         res_value = koces_Response.Result.ToString().Trim();
 
-                        recvJsonData = JObject.Parse(koces_Response.Data);
+                        recvJsonData = string.IsNullOrWhiteSpace(koces_Response.Data) ? new JObject() : JObject.Parse(koces_Response.Data);
 
                         showMessage("응답전문 수신 완료", 1);
 
@@ -598,7 +598,7 @@ namespace J3Main
 
                             res_value = check_Response.Result.ToString().Trim();
 
-                            recvJsonData = JObject.Parse(check_Response.Data);
+                            recvJsonData = string.IsNullOrWhiteSpace(check_Response.Data) ? new JObject() : JObject.Parse(check_Response.Data);
 
                             // A transport Result of 0 only means the check reply arrived. Whether
                             // the barcode was accepted is decided by Resp_code below.
@@ -814,7 +814,7 @@ namespace J3Main
 
                         res_value = koces_Response.Result.ToString().Trim();
 
-                        recvJsonData = JObject.Parse(koces_Response.Data);
+                        recvJsonData = string.IsNullOrWhiteSpace(koces_Response.Data) ? new JObject() : JObject.Parse(koces_Response.Data);
 
                         // A transport Result of 0 is not enough. The approval also needs Auth_stat
                         // equal to "0", and a missing Auth_stat counts as refused.
@@ -955,7 +955,7 @@ namespace J3Main
 
                         res_value = koces_Response.Result.ToString().Trim();
 
-                        recvJsonData = JObject.Parse(koces_Response.Data);
+                        recvJsonData = string.IsNullOrWhiteSpace(koces_Response.Data) ? new JObject() : JObject.Parse(koces_Response.Data);
 
                         if (int.Parse(koces_Response.Result) == 0)
                         {
@@ -1167,7 +1167,7 @@ namespace J3Main
 
                 // The approval reply body is parsed before Result is checked. A non-JSON body
                 // throws here even when the gateway reports failure.
-                recvJsonData = JObject.Parse(koces_Response.Data);
+                recvJsonData = string.IsNullOrWhiteSpace(koces_Response.Data) ? new JObject() : JObject.Parse(koces_Response.Data);
 
                 if (int.Parse(res_value) == 0)
                 {
