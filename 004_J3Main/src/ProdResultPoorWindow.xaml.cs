@@ -200,9 +200,9 @@ namespace J3Main
 
             //
             int iHandle = dataGrid_Poor.View.FocusedRowHandle;
-            // The focused row handle is used directly as a table row index, which assumes the grid
-            // order matches the table order.
-            DataRow dtRow = this.m_dtTable.Rows[iHandle];
+            // The focused row is taken from the grid, so a sorted or filtered grid still gives the
+            // row the user chose.
+            DataRow dtRow = ((DataRowView)dataGrid_Poor.GetRow(iHandle)).Row;
 
             // The trailing placeholder row, coded -1, has no database record, so it has nothing to
             // delete.
