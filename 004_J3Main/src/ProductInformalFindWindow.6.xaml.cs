@@ -181,7 +181,7 @@ namespace J3Main
 
                         for (int i = 0; i < iCount; i++)
                         {
-                            var dr_rv = dataGrid1.GetRow(i) as DataRowView;
+                            var dr_rv = dataGrid1.GetRow(dataGrid1.GetRowHandleByListIndex(i)) as DataRowView;
                             var dr_dr = dt.Rows[i];
 
                             // A row whose barcode matches the search text is treated as scanned. A
