@@ -382,7 +382,7 @@ namespace J3Main
 
                         for (int i = 0; i < rowCount; i++)
                         {
-                            DataRowView view = dataGrid1.GetRow(i) as DataRowView;
+                            DataRowView view = dataGrid1.GetRow(dataGrid1.GetRowHandleByListIndex(i)) as DataRowView;
                             DataRow row = dt.Rows[i];
 
                             // Defaults are applied only while qty is 0, so rows that already hold
