@@ -81,13 +81,12 @@ namespace J3Main
                             return;
                         }
 
-                        // The loop walks table rows by index and grid rows by visible index
-                        // together. rowView can therefore point at a different row than r once the
-                        // grid is sorted or filtered.
+                        // The loop walks table rows by index and takes each grid row by its list
+                        // index, so rowView stays on the same row as r when the grid is sorted.
                         for (int i = 0; i < dataTableCount; i++)
                         {
                             //전체 선택컬럼의 갯수와 실재 datatable의 수량과 같으면
-                            DataRowView rowView = v.GetRow(i) as DataRowView;
+                            DataRowView rowView = v.GetRow(v.GetRowHandleByListIndex(i)) as DataRowView;
 
                             DataRow r = _dt.Rows[i];
 
