@@ -423,9 +423,9 @@ namespace J3Main
 
             System.Data.DataRow row = GVar.Db.GetDataRow(sGetSql);
             // The qty column is added to the fetched row's table so the row fits the result
-            // schema; with no quantity given it keeps the -1 marker.
+            // schema; with no quantity given it is 0, the grid's default.
             row.Table.Columns.Add("qty", typeof(double));
-            row["qty"] = _qty;
+            row["qty"] = _qty == -1 ? 0 : _qty;
             m_helper.SelectedDataTable.ImportRow(row);
         }
 
