@@ -636,10 +636,10 @@ namespace J3Main
 				string sCode;
 
 				sCode = m_helper.GetRowKey(iSelect);
-				qty = double.Parse(drFocus["qty"].ToString());
 
 				// 자동 바코드 처리
 				ModProdFindInformal.BarcodeApplyQty(drFocus, m_parms.FindText);
+				qty = double.Parse(drFocus["qty"].ToString());
 
 				// 세트 전개 수량 초기화
 				m_iSet_Cnt = 0;
