@@ -140,7 +140,7 @@ namespace J3Main
                 {
                     DataRow[] arrRow = m_helper.m_dtTable.Select("code = " + code);
                     if (arrRow.Length > 0)
-                        dataGrid1.SelectItem(m_helper.m_dtTable.Rows.IndexOf(arrRow[0]));
+                        dataGrid1.SelectItem(dataGrid1.GetRowHandleByListIndex(m_helper.m_dtTable.Rows.IndexOf(arrRow[0])));
                 }
             }
         }
