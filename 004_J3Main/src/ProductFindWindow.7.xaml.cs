@@ -886,7 +886,7 @@ namespace J3Main
 
             if (bMouseClick)
             {
-                _drOrigin = m_helper.m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(dataGrid1.View.FocusedRowHandle)];
+                _drOrigin = (dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView).Row;
             }
             else
             {
