@@ -697,7 +697,7 @@ namespace J3Main
             {
                 if (m_bAllScodeUse == false)
                 {
-                    strSql = "SELECT a.pcode, a.scode, SUM(qty) AS qty";
+                    strSql = "SELECT a.pcode, 1 AS ocode, a.scode, SUM(qty) AS qty";
                     strSql += " FROM stock_current AS a";
                     strSql += " WHERE";
                     strSql += " a.scode = " + m_parms.Scode.ToString();
@@ -707,7 +707,7 @@ namespace J3Main
                 }
                 else
                 {
-                    strSql = "SELECT a.pcode, SUM(qty) AS qty";
+                    strSql = "SELECT a.pcode, 1 AS ocode, 1 AS scode, SUM(qty) AS qty";
                     strSql += " FROM stock_current AS a";
                     if (_code != "")
                         strSql += " WHERE a.pcode = " + _code;
