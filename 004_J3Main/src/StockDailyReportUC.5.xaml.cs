@@ -243,7 +243,7 @@ namespace J3Main
                 {
                     if (fbProduct.Text != string.Empty)
                         sSQL += " AND p.name LIKE '%" + sProductName + "%'";
-                    if (cmbProductCategory.SelectedIndex > 0)
+                    if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                         sSQL += " AND pc.code2 LIKE '%" + cmbProductCategory.SelectedValue + "%'";
                 }
             }
@@ -343,7 +343,7 @@ namespace J3Main
                             sSQL += " AND s.pcode IN ( SELECT child_pcode FROM product_set AS pset INNER JOIN product_m AS pm ON (pset.child_pcode = pm.code) WHERE pm.name LIKE '%" + sProductName;
                             sSQL += "%')";
                         }
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             sSQL += " AND pc.code2 LIKE '%" + cmbProductCategory.SelectedValue + "%'";
                     }
                 }
@@ -401,7 +401,7 @@ namespace J3Main
                             sSQL += " AND s.pcode IN ( SELECT child_pcode FROM product_set AS pset INNER JOIN product_m AS pm ON (pset.child_pcode = pm.code) WHERE pm.name LIKE '%" + sProductName;
                             sSQL += "%')";
                         }
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             sSQL += " AND pc.code2 LIKE '%" + cmbProductCategory.SelectedValue + "%'";
                     }
                 }
@@ -533,7 +533,7 @@ namespace J3Main
                 {
                     if (fbProduct.Text != string.Empty)
                         sSQL += " AND p.name LIKE '%" + sProductName + "%'";
-                    if (cmbProductCategory.SelectedIndex > 0)
+                    if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                         sSQL += " AND pc.code2 LIKE '%" + cmbProductCategory.SelectedValue + "%'";
                 }
             }
@@ -723,7 +723,7 @@ namespace J3Main
                             sSQL += " AND s.pcode IN ( SELECT child_pcode FROM product_set AS pset INNER JOIN product_m AS pm ON (pset.child_pcode = pm.code) WHERE pm.name LIKE '%" + sProductName;
                             sSQL += "%')";
                         }
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             sSQL += " AND pc.code2 LIKE '%" + cmbProductCategory.SelectedValue + "%'";
                     }
                 }
@@ -778,7 +778,7 @@ namespace J3Main
                             sSQL += " AND s.pcode IN ( SELECT child_pcode FROM product_set AS pset INNER JOIN product_m AS pm ON (pset.child_pcode = pm.code) WHERE pm.name LIKE '%" + sProductName;
                             sSQL += "%')";
                         }
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             sSQL += " AND pc.code2 LIKE '%" + cmbProductCategory.SelectedValue + "%'";
                     }
                 }
@@ -837,7 +837,7 @@ namespace J3Main
                             sSQL += " AND s.pcode IN ( SELECT child_pcode FROM product_set AS pset INNER JOIN product_m AS pm ON (pset.child_pcode = pm.code) WHERE pm.name LIKE '%" + sProductName;
                             sSQL += "%')";
                         }
-                        if (cmbProductCategory.SelectedIndex > 0)
+                        if (fbProduct.Text == string.Empty && cmbProductCategory.SelectedIndex > 0)
                             sSQL += " AND pc.code2 LIKE '%" + cmbProductCategory.SelectedValue + "%'";
                     }
                 }
