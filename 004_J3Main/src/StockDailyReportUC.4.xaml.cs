@@ -259,7 +259,7 @@ namespace J3Main
                             if (BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0) != 0) SQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0);
                             SQL += " )";
                         }
-                        if (this.cmbProductCategory.SelectedIndex > 0)
+                        if (this.fbProduct.Text == string.Empty && this.cmbProductCategory.SelectedIndex > 0)
                         {
                             SQL += " AND pc.code2 LIKE '%" + this.cmbProductCategory.SelectedValue + "%'";
                         }
@@ -361,7 +361,7 @@ namespace J3Main
                             if (BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0) != 0) SQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0);
                             SQL += " )";
                         }
-                        if (this.cmbProductCategory.SelectedIndex > 0)
+                        if (this.fbProduct.Text == string.Empty && this.cmbProductCategory.SelectedIndex > 0)
                         {
                             SQL += " AND pc.code2 LIKE '%" + this.cmbProductCategory.SelectedValue + "%'";
                         }
@@ -552,7 +552,7 @@ namespace J3Main
                 else
                 {
                     if (this.fbProduct.Text != string.Empty) SQL += " AND p.name LIKE '%" + sProductText + "%'";
-                    if (this.cmbProductCategory.SelectedIndex > 0)
+                    if (this.fbProduct.Text == string.Empty && this.cmbProductCategory.SelectedIndex > 0)
                     {
                         SQL += " AND pc.code2 LIKE '%" + this.cmbProductCategory.SelectedValue + "%'";
                     }
@@ -695,7 +695,7 @@ namespace J3Main
                 else
                 {
                     if (this.fbProduct.Text != string.Empty) SQL += " AND p.name LIKE '%" + sProductText + "%'";
-                    if (this.cmbProductCategory.SelectedIndex > 0)
+                    if (this.fbProduct.Text == string.Empty && this.cmbProductCategory.SelectedIndex > 0)
                     {
                         SQL += " AND pc.code2 LIKE '%" + this.cmbProductCategory.SelectedValue + "%'";
                     }
@@ -898,7 +898,7 @@ namespace J3Main
                             if (BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0) != 0) SQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0);
                             SQL += " )";
                         }
-                        if (this.cmbProductCategory.SelectedIndex > 0)
+                        if (this.fbProduct.Text == string.Empty && this.cmbProductCategory.SelectedIndex > 0)
                         {
                             SQL += " AND pc.code2 LIKE '%" + this.cmbProductCategory.SelectedValue + "%'";
                         }
@@ -1001,7 +1001,7 @@ namespace J3Main
                             if (BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0) != 0) SQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0);
                             SQL += " )";
                         }
-                        if (this.cmbProductCategory.SelectedIndex > 0)
+                        if (this.fbProduct.Text == string.Empty && this.cmbProductCategory.SelectedIndex > 0)
                         {
                             SQL += " AND pc.code2 LIKE '%" + this.cmbProductCategory.SelectedValue + "%'";
                         }
@@ -1106,7 +1106,7 @@ namespace J3Main
                             if (BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0) != 0) SQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[] { pceColer_code.Color.A, pceColer_code.Color.R, pceColer_code.Color.G, pceColer_code.Color.B }, 0);
                             SQL += " )";
                         }
-                        if (this.cmbProductCategory.SelectedIndex > 0)
+                        if (this.fbProduct.Text == string.Empty && this.cmbProductCategory.SelectedIndex > 0)
                         {
                             SQL += " AND pc.code2 LIKE '%" + this.cmbProductCategory.SelectedValue + "%'";
                         }
