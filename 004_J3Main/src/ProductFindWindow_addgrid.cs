@@ -711,7 +711,7 @@ namespace J3Main
 			sSql += " IFNULL(b.biztype, -1) AS biztype,";
 			sSql += " IFNULL(b.seq, -1) AS seq";
 			sSql += " FROM product_d AS a";
-			sSql += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode";
+			sSql += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode AND b.ocode = a.ocode";
 			sSql += " WHERE";
 			sSql = sSql + " a.ocode = " + m_iOcode.ToString();
 
