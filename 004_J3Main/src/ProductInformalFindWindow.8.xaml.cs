@@ -496,7 +496,7 @@ namespace J3Main
             strSQL += " IFNULL(b.biztype, -1) AS biztype,";
             strSQL += " IFNULL(b.seq, -1) AS seq";
             strSQL += " FROM product_d AS a";
-            strSQL += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode";
+            strSQL += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode AND b.ocode = a.ocode";
             strSQL += " WHERE";
             strSQL += " a.ocode = " + m_iOcode.ToString();
 
