@@ -421,7 +421,7 @@ namespace J3Main
                     {
                         currentContainer.IsExpanded = true;
                     }
-                    else if (_iChildLV < _iSelectIdx)
+                    if (_iSelectIdx == 0 || _iChildLV < _iSelectIdx)
                     {
                         currentContainer.IsExpanded = true;
 
