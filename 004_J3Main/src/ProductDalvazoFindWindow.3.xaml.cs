@@ -769,31 +769,28 @@ namespace J3Main
                     {
                         currentContainer.IsExpanded = true;
                     }
-                    else
+                    if (iViewTree == 0 || iChildTree < iViewTree)
                     {
-                        if (iChildTree < iViewTree)
+                        currentContainer.IsExpanded = true;
+                        // A container's children do not exist until WPF generates them. The
+                        // handler waits for ContainersGenerated, recurses once, and then
+                        // detaches itself so it does not fire again.
+                        if (currentContainer.ItemContainerGenerator.Status != GeneratorStatus.ContainersGenerated)
                         {
-                            currentContainer.IsExpanded = true;
-                            // A container's children do not exist until WPF generates them. The
-                            // handler waits for ContainersGenerated, recurses once, and then
-                            // detaches itself so it does not fire again.
-                            if (currentContainer.ItemContainerGenerator.Status != GeneratorStatus.ContainersGenerated)
+                            EventHandler eh = null;
+                            eh = delegate (object sender, EventArgs args)
                             {
-                                EventHandler eh = null;
-                                eh = delegate (object sender, EventArgs args)
+                                if (currentContainer.ItemContainerGenerator.Status == GeneratorStatus.ContainersGenerated)
                                 {
-                                    if (currentContainer.ItemContainerGenerator.Status == GeneratorStatus.ContainersGenerated)
-                                    {
-                                        ExpandSubContainers(currentContainer);
-                                        currentContainer.ItemContainerGenerator.StatusChanged -= eh;
-                                    }
-                                };
-                                currentContainer.ItemContainerGenerator.StatusChanged += eh;
-                            }
-                            else
-                            {
-                                ExpandSubContainers(currentContainer);
-                            }
+                                    ExpandSubContainers(currentContainer);
+                                    currentContainer.ItemContainerGenerator.StatusChanged -= eh;
+                                }
+                            };
+                            currentContainer.ItemContainerGenerator.StatusChanged += eh;
+                        }
+                        else
+                        {
+                            ExpandSubContainers(currentContainer);
                         }
                     }
 
