@@ -62,7 +62,7 @@ namespace J3Main
                 // A nonzero quantity selects the row and zero unselects it, so typing a quantity
                 // is the same as ticking the item. This feeds SelectionChanged, which may apply
                 // default quantities to rows whose qty is still 0.
-                if (double.Parse(e.Value.ToString()) != 0)
+                if (value != 0)
                 {
                     dataGrid1.SelectItem(e.RowHandle);
                 }
