@@ -253,9 +253,8 @@ namespace J3Main
                     row["piece"] = dbPiece;
                 }
 
-                // This parses the raw edit value again rather than reusing newQty, so input that
-                // double.Parse cannot read throws here.
-                if (double.Parse(e.Value.ToString()) != 0)
+                // The selection follows the same tolerant conversion that was used for the split.
+                if (newQty != 0)
                 {
                     dataGrid1.SelectItem(e.RowHandle);
                 }
