@@ -743,7 +743,7 @@ namespace J3Main
 
                 // A nonzero quantity ticks the row in the checkbox selector, and zero unticks it.
                 // This keeps the selection in step with the entered quantities.
-                if (double.Parse(e.Value.ToString()) != 0)
+                if (dblQty != 0)
                 { dataGrid1.SelectItem(((RowEventArgs)e).RowHandle); }
                 else
                 { dataGrid1.UnselectItem(((RowEventArgs)e).RowHandle); }
