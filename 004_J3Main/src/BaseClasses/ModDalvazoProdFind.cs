@@ -1135,7 +1135,7 @@ namespace J3Main.BaseClasses
             ret += " h.name as tax_name,'' as lastdate, '' as lastqnt , '0' as lastyn, j.name as maker_code_name";
             ret += " , c.name as prod_cate_name";
 
-            if (m_parms.IsShopLinkerYn == 2)
+            if (m_parms.IsShopLinkerYn == 2 && GVar.ConfigDB.GetValue("샵링커SKU여부", true.ToString()) == true.ToString())
             {
                 ret += " , sk.product_id";
             }
