@@ -1586,7 +1586,7 @@ namespace J3Main.BaseClasses
             _Sql += " , c.name as prod_cate_name";
 
             // 샵링커 처리
-            if (m_parms.IsShopLinkerYn == 2)
+            if (m_parms.IsShopLinkerYn == 2 && GVar.ConfigDB.GetValue("샵링커SKU여부", true.ToString()) == true.ToString())
             {
                 _Sql += " , sk.product_id";
             }
