@@ -393,7 +393,7 @@ namespace J3Main.BaseClasses
                     {
                         if (m_dtTable.Rows[i]["code"].ToString().Equals(codenlower))
                         {
-                            m_dataGrid.SelectItem(i);
+                            m_dataGrid.SelectItem(m_dataGrid.GetRowHandleByListIndex(i));
                             sOldCodeList.Remove(codenlower);
                             break;
                         }
