@@ -83,10 +83,11 @@ namespace J3Main {
 					}
 					// 달성함
 					if(updateQty >= totalQty) {
-						// Each qualifying line is priced at price/totalQty and the sum is taken
-						// off the line total; e.g. qty 3000 total, updateQty 3, price 2000,
-						// totalQty 3 gives 3000 - 3*(2000/3) = 1000.
-						totHal = qty - (updateQty * (price / totalQty));
+						// Only units in complete sets are discounted: their share of the line
+						// total minus price/totalQty per unit; e.g. qty 3000 total, updateQty 3,
+						// price 2000, totalQty 3 gives 3000 - 3*(2000/3) = 1000.
+						int setQty = (updateQty / totalQty) * totalQty;
+						totHal = ((decimal)qty * setQty / updateQty) - (setQty * (price / totalQty));
 						System.Data.DataRow[] keyRow = m_dtTableDet.Select("seq = " + key.ToString());
 						// This walks every matching line, not only keyRow, resetting dc and
 						// tot_amt and tagging the row as part of bundle midx.
