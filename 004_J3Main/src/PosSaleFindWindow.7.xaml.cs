@@ -102,6 +102,7 @@ namespace J3Main
 
             string url = "";
 
+            REQ_Data = REQ_Data.Replace("%", "%25").Replace("&", "%26").Replace("+", "%2B").Replace(" ", "%20");
             url = string.Format("{0}?{1}&REQ={2}", tb_url, cb, REQ_Data);
             url = url.Replace("#", "%23");
 
