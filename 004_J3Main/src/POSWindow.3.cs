@@ -461,6 +461,7 @@ namespace J3Main {
 					sRequest += "" + "^";										// EMAIL 전송을 위한 SSE-KMS KEY
 
 					string sUrl = "";
+					sRequest = sRequest.Replace("%", "%25").Replace("&", "%26").Replace("+", "%2B").Replace(" ", "%20");
 					sUrl = string.Format("{0}?{1}&REQ={2}", tb_url, cb, sRequest);
 					sUrl = sUrl.Replace("#", "%23");
 
