@@ -157,9 +157,13 @@ namespace J3Main
 				}
 
 				// A failed insert closes the dialog here and falls through to the second Close
-				// below, so Close must tolerate being called twice.
+				// below, so Close must tolerate being called twice. The master left without lines
+				// is deleted and MasterIndex reset, so payment stops instead of charging for it.
 				if (!InsertTable(m_dtTableDet)) {
 					progWin.Close();
+					m_dbMst.DeleteEmptyMaster(MasterIndex);
+					MasterIndex = -1;
+					lblSaleNo.Content = Properties.Resources.Str02841;
 				}
 
 				progWin.Close();
