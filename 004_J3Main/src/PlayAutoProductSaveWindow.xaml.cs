@@ -480,20 +480,20 @@ namespace J3Main
                     strJson += "{";
                     strJson += "\"code\": \"" + sOpt_code + "\",";
                     strJson += "\"type\": \"" + sOpt_type + "\",";
-                    strJson += "\"title1\": \"" + sOpt_title1 + "\",";
-                    strJson += "\"opt1\": \"" + sOpt_opt1 + "\",";
-                    strJson += "\"title2\": \"" + sOpt_opttitle2 + "\",";
-                    strJson += "\"opt2\": \"" + sOpt_opt2 + "\",";
-                    strJson += "\"title3\": \"" + sOpt_opttitle3 + "\",";
-                    strJson += "\"opt3\": \"" + sOpt_opt3 + "\",";
+                    strJson += "\"title1\": \"" + JsonEsc(sOpt_title1) + "\",";
+                    strJson += "\"opt1\": \"" + JsonEsc(sOpt_opt1) + "\",";
+                    strJson += "\"title2\": \"" + JsonEsc(sOpt_opttitle2) + "\",";
+                    strJson += "\"opt2\": \"" + JsonEsc(sOpt_opt2) + "\",";
+                    strJson += "\"title3\": \"" + JsonEsc(sOpt_opttitle3) + "\",";
+                    strJson += "\"opt3\": \"" + JsonEsc(sOpt_opt3) + "\",";
                     // The format string opens the quote and the literal after it closes it, so
                     // each number goes out as a quoted string such as "price": "1500".
                     strJson += "\"price\": " + string.Format("\"{0}", dOpt_price) + "\",";
                     strJson += "\"stock\": " + string.Format("\"{0}", nOpt_stock) + "\",";
                     strJson += "\"weight\": " + string.Format("\"{0}", dOpt_weight) + "\",";
                     strJson += "\"soldout\": " + string.Format("\"{0}", nOpt_soldout) + "\",";
-                    strJson += "\"manage_code\": \"" + sManageCode + "\",";
-                    strJson += "\"barcode_user\": \"" + sBarcode + "\"";
+                    strJson += "\"manage_code\": \"" + JsonEsc(sManageCode) + "\",";
+                    strJson += "\"barcode_user\": \"" + JsonEsc(sBarcode) + "\"";
                     strJson += "},";
                     
                 }
