@@ -730,7 +730,7 @@ namespace J3Main
             sql += " IFNULL(b.biztype, -1) AS biztype,";
             sql += " IFNULL(b.seq, -1) AS seq";
             sql += " FROM product_d AS a";
-            sql += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode";
+            sql += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode AND b.ocode = a.ocode";
             sql += " WHERE";
             sql = sql + " a.ocode = " + m_iOcode.ToString();
 
@@ -773,8 +773,7 @@ namespace J3Main
 
         #region private bool StoreCompare() : 창고 변경 여부
         /// <summary>
-        /// Returns true in every branch as shown, so callers always treat the warehouse list as
-        /// changed.
+        /// Returns false when the warehouse list differs from the backup, else true.
         /// </summary>
         private bool StoreCompare() //창고 변경 여부
         {
@@ -783,7 +782,7 @@ namespace J3Main
             {
                 if (m_dtStoreHouses.Rows.Count != m_dtStoreHouses_Back.Rows.Count)
                 {
-                    return sucessYn;
+                    return false;
                 }
 
                 IEnumerable<DataRow> differenceQuery =
@@ -793,7 +792,7 @@ namespace J3Main
                 int diffTotalCount = differenceQuery.Count() + differenceQuery_two.Count();
                 if (diffTotalCount > 0)
                 {
-                    return sucessYn;
+                    return false;
                 }
 
             }
@@ -810,8 +809,7 @@ namespace J3Main
         #endregion
 
         /// <summary>
-        /// Returns true in every branch as shown, so the price level list is always treated as
-        /// changed.
+        /// Returns false when the price level list differs from the backup, else true.
         /// </summary>
         private bool MutilCompare() //다중단가 변경 여부
         {
@@ -822,7 +820,7 @@ namespace J3Main
             {
                 if (m_dtMutilPrice.Rows.Count != m_dtMutilPrice_Back.Rows.Count)
                 {
-                    return sucessYn;
+                    return false;
                 }
 
                 IEnumerable<DataRow> differenceQuery =
@@ -832,7 +830,7 @@ namespace J3Main
                 int diffTotalCount = differenceQuery.Count() + differenceQuery_two.Count();
                 if (diffTotalCount > 0)
                 {
-                    return sucessYn;
+                    return false;
                 }
             }
             else
