@@ -459,9 +459,9 @@ namespace J3Main
 
                 newDtRow = GVar.Db.GetDataRow(sQuery);
                 // A row read from the server has no qty column, so one is added here. With the -1
-                // sentinel, -1 is stored as the qty.
+                // sentinel, the qty is 0, the grid's default.
                 newDtRow.Table.Columns.Add("qty", typeof(double));
-                newDtRow["qty"] = _qty;
+                newDtRow["qty"] = _qty == -1 ? 0 : _qty;
 
                 m_helper.SelectedDataTable.Rows.Add(newDtRow.ItemArray);
             }
