@@ -697,10 +697,10 @@ namespace J3Main
 
                 //가져온 data를 전역 r변수에 담음
                 string code = m_helper.GetRowKey(rowHandle);
-                // Quantity is read before BarcodeApplyQty may change the row, and the value read
+                // Quantity is read after BarcodeApplyQty may change the row, and the value read
                 // here is what the set expansion gets.
-                qty = double.Parse(foundRow["qty"].ToString()); //넘겨주고 받은 결과 가치로 다시 한번 계산
                 ModProdFindInformal_Quick.BarcodeApplyQty(foundRow, m_parms.FindText);
+                qty = double.Parse(foundRow["qty"].ToString()); //넘겨주고 받은 결과 가치로 다시 한번 계산
                 // Reset before each single selection so the set count from an earlier selection is
                 // not carried over.
                 m_iSet_Cnt = 0;
