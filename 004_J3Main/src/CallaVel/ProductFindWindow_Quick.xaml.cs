@@ -74,10 +74,10 @@ namespace J3Main
 
                 string key = m_helper.GetRowKey(iUnder);
 
-                // The quantity is read before BarcodeApplyQty, so a set expansion scales by the
-                // quantity the grid showed, not by any barcode quantity applied to fr afterwards.
-                dqty = double.Parse(fr["qty"].ToString());
+                // The quantity is read after BarcodeApplyQty, so a set expansion scales by any
+                // barcode quantity applied to fr.
                 BaseClasses.ModProdFind_Quick.BarcodeApplyQty(fr, m_parms.FindText);
+                dqty = double.Parse(fr["qty"].ToString());
 
                 // Resetting the set counter makes the first expanded set get set_cnt 1 in
                 // DataSelectSet.
