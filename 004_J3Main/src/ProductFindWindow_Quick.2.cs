@@ -141,7 +141,7 @@ namespace J3Main
             {
                 if (!this.m_bAllScodeUse)
                 {
-                    str1 = "SELECT a.pcode, a.scode, SUM(qty) AS qty";
+                    str1 = "SELECT a.pcode, 1 AS ocode, a.scode, SUM(qty) AS qty";
                     string str2 = str1 + " FROM stock_current AS a";
                     str1 = str2 + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
                     if (_code != "")
@@ -150,7 +150,7 @@ namespace J3Main
                 }
                 else
                 {
-                    str1 = "SELECT a.pcode, SUM(qty) AS qty";
+                    str1 = "SELECT a.pcode, 1 AS ocode, 1 AS scode, SUM(qty) AS qty";
                     string str2 = str1 + " FROM stock_current AS a";
                     if (_code != "")
                         str2 = str2 + " WHERE a.pcode = " + _code;
