@@ -132,7 +132,7 @@ namespace J3Main
             {
                 if (m_bAllScodeUse == false)
                 {
-                    sQuery = "SELECT a.pcode, a.scode, SUM(qty) AS qty";
+                    sQuery = "SELECT a.pcode, 1 AS ocode, a.scode, SUM(qty) AS qty";
                     sQuery += " FROM stock_current AS a";
                     sQuery += " WHERE";
 
@@ -151,7 +151,7 @@ namespace J3Main
                 }
                 else
                 {
-                    sQuery = "SELECT a.pcode, SUM(qty) AS qty";
+                    sQuery = "SELECT a.pcode, 1 AS ocode, 1 AS scode, SUM(qty) AS qty";
                     sQuery += " FROM stock_current AS a";
 
                     if (_code != "")
