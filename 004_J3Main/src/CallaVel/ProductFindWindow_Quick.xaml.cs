@@ -800,10 +800,10 @@ namespace J3Main
                 strSql = strSql + " WHERE a.code = " + code;
 
                 fr = GVar.Db.GetDataRow(strSql);
-                // The fallback row gets a qty column added at the end. ItemArray order then has to
-                // line up with the selected table for the Add to fit.
+                // The fallback row gets a qty column added at the end, 0 (the grid's default) for
+                // the -1 sentinel. ItemArray order then has to line up with the selected table.
                 fr.Table.Columns.Add("qty", typeof(double));
-                fr["qty"] = _qty;
+                fr["qty"] = _qty == -1 ? 0 : _qty;
 
                 m_helper.SelectedDataTable.Rows.Add(fr.ItemArray);
             }
