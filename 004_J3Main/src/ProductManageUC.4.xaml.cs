@@ -561,35 +561,30 @@ namespace J3Main
                 {
                     
                     int viewT = (int)cmbViewTree.SelectedIndex;
-                    if (viewT == 0)
-                        currentContainer.IsExpanded = true;
-                    else
+                    if(viewT == 0 || level < viewT)
                     {
-                        if(level < viewT)
+                        currentContainer.IsExpanded = true;
+                        // Child containers may not exist yet right after expansion. The
+                        // handler waits for generation, recurses once, then unsubscribes
+                        // itself so it does not fire again.
+                        if (currentContainer.ItemContainerGenerator.Status != System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
                         {
-                            currentContainer.IsExpanded = true;
-                            // Child containers may not exist yet right after expansion. The
-                            // handler waits for generation, recurses once, then unsubscribes
-                            // itself so it does not fire again.
-                            if (currentContainer.ItemContainerGenerator.Status != System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
+                            EventHandler eh = null;
+                            eh = delegate
                             {
-                                EventHandler eh = null;
-                                eh = delegate
+                                if (currentContainer.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
                                 {
-                                    if (currentContainer.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
-                                    {
-                                        ExpandSubContainers(currentContainer);
-                                        currentContainer.ItemContainerGenerator.StatusChanged -= eh;
-                                    }
-                                };
-                                currentContainer.ItemContainerGenerator.StatusChanged += eh;
-                            }
-                            else
-                            {
-                                ExpandSubContainers(currentContainer);
-                            }
+                                    ExpandSubContainers(currentContainer);
+                                    currentContainer.ItemContainerGenerator.StatusChanged -= eh;
+                                }
+                            };
+                            currentContainer.ItemContainerGenerator.StatusChanged += eh;
                         }
-                    }                    
+                        else
+                        {
+                            ExpandSubContainers(currentContainer);
+                        }
+                    }
                 }
             }
         }
