@@ -637,35 +637,28 @@ namespace J3Main {
                 _iLv = ((TreeDataObject)_item).lv;
                 if (currentContainer != null && currentContainer.Items.Count > 0)
                 {
-                    if (_iGrade == 0)       // ((전체))일때
+                    if (_iGrade == 0 || _iLv < _iGrade)       // 0: ((전체))일때
                     {
                         currentContainer.IsExpanded = true;
-                    }
-                    else
-                    {
-                        if (_iLv < _iGrade)
+                        // Recursively expand/collapse subcontainers
+                        if (currentContainer.ItemContainerGenerator.Status != System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
                         {
-                            currentContainer.IsExpanded = true;
-                            // Recursively expand/collapse subcontainers
-                            if (currentContainer.ItemContainerGenerator.Status != System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
+                            // The currentContainer's ItemContainerGenerator is not yet generated. Wait untill it's generated.
+                            EventHandler eh = null;
+                            eh = new EventHandler(delegate
                             {
-                                // The currentContainer's ItemContainerGenerator is not yet generated. Wait untill it's generated.
-                                EventHandler eh = null;
-                                eh = new EventHandler(delegate
+                                if (currentContainer.ItemContainerGenerator.Status ==
+                                    System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
                                 {
-                                    if (currentContainer.ItemContainerGenerator.Status ==
-                                        System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
-                                    {
-                                        ExpandSubContainers(currentContainer);
-                                        currentContainer.ItemContainerGenerator.StatusChanged -= eh;
-                                    }
-                                });
-                                currentContainer.ItemContainerGenerator.StatusChanged += eh;
-                            }
-                            else
-                            {
-                                ExpandSubContainers(currentContainer);
-                            }
+                                    ExpandSubContainers(currentContainer);
+                                    currentContainer.ItemContainerGenerator.StatusChanged -= eh;
+                                }
+                            });
+                            currentContainer.ItemContainerGenerator.StatusChanged += eh;
+                        }
+                        else
+                        {
+                            ExpandSubContainers(currentContainer);
                         }
                     }
                 }
