@@ -647,41 +647,34 @@ namespace J3Main.SerialAndDate
                 if (currentContainer != null && currentContainer.Items.Count > 0)
                 {
                     // Level 0 of the combo means expand every node that has children.
-                    if (expandLevel == 0)
+                    if (expandLevel == 0 || level < expandLevel)
                     {
                         currentContainer.IsExpanded = true;
-                    }
-                    else
-                    {
-                        if (level < expandLevel)
+                        // The child containers of a node that was just expanded may not exist
+                        // yet. Recursing is put off until the generator reports
+                        // ContainersGenerated, and the handler then removes itself so it runs
+                        // only once.
+                        if (currentContainer.ItemContainerGenerator.Status !=
+                            System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
                         {
-                            currentContainer.IsExpanded = true;
-                            // The child containers of a node that was just expanded may not exist
-                            // yet. Recursing is put off until the generator reports
-                            // ContainersGenerated, and the handler then removes itself so it runs
-                            // only once.
-                            if (currentContainer.ItemContainerGenerator.Status !=
-                                System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
-                            {
-                                //create event handler that will wait till the sub-containers are loaded
-                                EventHandler eh = null;
-                                eh =
-                                    delegate
+                            //create event handler that will wait till the sub-containers are loaded
+                            EventHandler eh = null;
+                            eh =
+                                delegate
+                                {
+                                    if (currentContainer.ItemContainerGenerator.Status ==
+                                        System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
                                     {
-                                        if (currentContainer.ItemContainerGenerator.Status ==
-                                            System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
-                                        {
-                                            ExpandSubContainers(currentContainer);
-                                            currentContainer.ItemContainerGenerator.StatusChanged -= eh;
-                                        }
-                                    };
-                                //attach the event handler
-                                currentContainer.ItemContainerGenerator.StatusChanged += eh;
-                            }
-                            else
-                            {
-                                ExpandSubContainers(currentContainer);
-                            }
+                                        ExpandSubContainers(currentContainer);
+                                        currentContainer.ItemContainerGenerator.StatusChanged -= eh;
+                                    }
+                                };
+                            //attach the event handler
+                            currentContainer.ItemContainerGenerator.StatusChanged += eh;
+                        }
+                        else
+                        {
+                            ExpandSubContainers(currentContainer);
                         }
                     }
                 }
