@@ -2284,16 +2284,21 @@ namespace J3Main {
             DataRow nRow = ((DataRowView)e.Row).Row;
             int listIndex = ((GridControl)dataGrid_Pm).GetListIndexByRowHandle(e.RowHandle);
 
+            // A cleared cell takes the column's default (0), and that value is checked.
+            object applyValue = e.Value;
+            if (applyValue == DBNull.Value) {
+                applyValue = GVar.Db.GetDbNotNullValue(nRow.Table.Columns[e.Column.FieldName].DataType);
+                nRow[e.Column.FieldName] = applyValue;
+            }
+
             if (e.Column.FieldName == "badqty") {
-                // e.Value.ToString() and double.Parse throw if the cell was cleared to null or
-                // holds non-numeric text.
-                if ((double)nRow2.Row["qty"] < double.Parse(e.Value.ToString())) {
+                if ((double)nRow2.Row["qty"] < double.Parse(applyValue.ToString())) {
                     MessageBox.Show(Properties.Resources.Str08303, Properties.Resources.Str01055);
                     nRow2.Row[e.Column.FieldName] = e.OldValue;
                     dataGrid_Pm.SelectItem(((GridControl)dataGrid_Pm).View.FocusedRowHandle);
                     return;
                 } else {
-                    if (double.Parse(e.Value.ToString()) < (double)nRow2.Row["recyleqty"]) {
+                    if (double.Parse(applyValue.ToString()) < (double)nRow2.Row["recyleqty"]) {
                         MessageBox.Show(Properties.Resources.Str08304, Properties.Resources.Str01055);
                         nRow2.Row[e.Column.FieldName] = e.OldValue;
                         dataGrid_Pm.SelectItem(((GridControl)dataGrid_Pm).View.FocusedRowHandle);
@@ -2301,7 +2306,7 @@ namespace J3Main {
                     }
                 }
             } else if (e.Column.FieldName == "recyleqty") {
-                if ((double)nRow2.Row["badqty"] < double.Parse(e.Value.ToString())) {
+                if ((double)nRow2.Row["badqty"] < double.Parse(applyValue.ToString())) {
                     MessageBox.Show(Properties.Resources.Str08304, Properties.Resources.Str01055);
                     nRow2.Row[e.Column.FieldName] = e.OldValue;
                     dataGrid_Pm.SelectItem(((GridControl)dataGrid_Pm).View.FocusedRowHandle);
