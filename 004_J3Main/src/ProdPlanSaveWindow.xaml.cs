@@ -1631,8 +1631,10 @@ namespace J3Main
 
             sSql = sSql + " SELECT a.confirm_yn AS print_yn FROM prod_order AS a WHERE a.order_no = '" + SqlEscape(this.Order_No) + "'";
 
-            // confirm_yn "N" means not printed; any other value counts as printed.
-            if (GVar.Db.GetDataRow(sSql)["print_yn"].ToString() == "N")
+            // confirm_yn "N" means not printed; any other value counts as printed. An edit opened with no
+            // order focused has no order row, which counts as not printed.
+            DataRow drOrder = GVar.Db.GetDataRow(sSql);
+            if (drOrder == null || drOrder["print_yn"].ToString() == "N")
             {
                 return false;
             }
