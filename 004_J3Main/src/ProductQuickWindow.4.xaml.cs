@@ -42,7 +42,7 @@ namespace J3Main
             sql += " IFNULL(b.biztype, -1) AS biztype,";
             sql += " IFNULL(b.seq, -1) AS seq";
             sql += " FROM product_d AS a";
-            sql += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode";
+            sql += " LEFT JOIN multi_price AS b ON a.pcode = b.pcode AND b.ocode = a.ocode";
             sql += " WHERE";
             sql += " a.ocode = " + m_iOcode.ToString();
             dt_multiprice = GVar.Db.GetDataTable(sql, true, false);
