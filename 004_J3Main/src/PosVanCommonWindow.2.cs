@@ -385,9 +385,9 @@ namespace J3Main
 
                         res_value = koces_Response.Result.ToString().Trim();
 
-                        // The reply data is parsed before Result is checked. A non-JSON body
-                        // throws here even when Result reports a failure. int.Parse on Result
-                        // throws if the code is not numeric.
+                        // The reply data is parsed before Result is checked; a reply without data
+                        // reads as empty, and only a non-empty non-JSON body throws here. int.Parse
+                        // on Result throws if the code is not numeric.
                         recvJsonData = string.IsNullOrWhiteSpace(koces_Response.Data) ? new JObject() : JObject.Parse(koces_Response.Data);
 
                         showMessage("응답전문 수신 완료", 1);
@@ -1165,8 +1165,8 @@ namespace J3Main
 
                 res_value = koces_Response.Result.ToString().Trim();
 
-                // The approval reply body is parsed before Result is checked. A non-JSON body
-                // throws here even when the gateway reports failure.
+                // The approval reply body is parsed before Result is checked; a reply without
+                // data reads as empty, and only a non-empty non-JSON body throws here.
                 recvJsonData = string.IsNullOrWhiteSpace(koces_Response.Data) ? new JObject() : JObject.Parse(koces_Response.Data);
 
                 if (int.Parse(res_value) == 0)

@@ -1083,10 +1083,10 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		if (m_sPriceCal == "BuyPrice" && GVar.Auth.IsShowBuyPrice)
 		{
 			// The base is parsed back from the label text that Refresh_Prod wrote, so it is the
-			// value already rounded to OptPriceDecNum and formatted with thousands separators. The
-			// label must be filled before this runs, and Referesh_MulPriceList is only called
-			// after Refresh_Prod. The buy price is used only when the user may see it; otherwise
-			// the base price label is used.
+			// value already rounded to OptPriceDecNum and formatted with thousands separators. An
+			// empty or unset label reads as 0, and Referesh_MulPriceList is only called after
+			// Refresh_Prod. The buy price is used only when the user may see it; otherwise the
+			// base price label is used.
 			double.TryParse(txtBuyPrice_Hide.Content as string, out basePrice);
 		}
 		else if (m_sPriceCal == "SalePrice")

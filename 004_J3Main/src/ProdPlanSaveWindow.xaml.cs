@@ -1656,7 +1656,7 @@ namespace J3Main
 
         private void dtpPlandate_End_EditValueChanged(object sender, DevExpress.Xpf.Editors.EditValueChangedEventArgs e)
         {
-            // A change of the end date marks the plan as rescheduled; the first value set at
+            // A change of either date marks the plan as rescheduled; the first value set at
             // load has no previous value and is ignored.
             if (e.OldValue == null)
             {
