@@ -765,10 +765,6 @@ namespace J3Main
 
                 if (currentContainer != null && currentContainer.Items.Count > 0)
                 {
-                    if (iViewTree == 0)
-                    {
-                        currentContainer.IsExpanded = true;
-                    }
                     if (iViewTree == 0 || iChildTree < iViewTree)
                     {
                         currentContainer.IsExpanded = true;

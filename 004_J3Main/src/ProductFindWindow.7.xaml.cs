@@ -417,10 +417,6 @@ namespace J3Main
 
                 if ((currentContainer != null) && (currentContainer.Items.Count > 0))
                 {
-                    if (_iSelectIdx == 0)
-                    {
-                        currentContainer.IsExpanded = true;
-                    }
                     if (_iSelectIdx == 0 || _iChildLV < _iSelectIdx)
                     {
                         currentContainer.IsExpanded = true;

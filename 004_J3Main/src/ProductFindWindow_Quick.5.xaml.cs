@@ -958,10 +958,6 @@ namespace J3Main
                 if ((currentContainer != null) && (currentContainer.Items.Count > 0))
                 {
                     //펼치기 옵션이 모두 일 경우
-                    if (iComboIdx == 0)
-                    {
-                        currentContainer.IsExpanded = true;
-                    }
                     if (iComboIdx == 0 || iLv < iComboIdx)
                     {
                         currentContainer.IsExpanded = true;
