@@ -981,7 +981,7 @@ namespace J3Main {
             if (this.dataGrid_Op.View.FocusedRowHandle < 0)
                 return;
 
-            int rowIndex = this.dataGrid_Op.View.FocusedRowHandle;
+            int rowIndex = this.dataGrid_Op.GetListIndexByRowHandle(this.dataGrid_Op.View.FocusedRowHandle);
             DataRow currentDataRow = this.m_dtTable_Product_Op.Rows[rowIndex];
 
             // The placeholder row cannot be deleted.
