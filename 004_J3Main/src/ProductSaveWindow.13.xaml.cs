@@ -334,7 +334,7 @@ namespace J3Main
             double _Z;
             // A lone "-" is what a user types just before a negative number. double.Parse would
             // throw on it, so the calculation waits for the next keystroke.
-            if (this.txtGoods_Buyprice.Text == "-" ||
+            if (this.txtGoods_Buyprice.Text == "-" || this.txtGoods_Buyprice.Text == "." ||
                 this.txtPackqty.Text == "-" || this.txtBowlpackqty.Text == "-")
                 return;
 
@@ -567,9 +567,9 @@ namespace J3Main
         #region BOX단가
         private void txtGoods_Buyprice_Box_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (!PriceIsValid()) return;
+            if (!PriceIsValid_Allalor()) return;
 
-            PriceBoxCal();
+            PriceBoxCal_Allalor();
         }
         #endregion
         #endregion
