@@ -113,9 +113,9 @@ namespace J3Main
             {
                 for (int i = 0; i < m_dtTable_Product_Except.Rows.Count; i++)
                 {
-                    // Only one row may have except_yn set. This loop treats the grid row handle as
-                    // the row's index in the table, so the two must follow the same order.
-                    if (i != e.RowHandle) m_dtTable_Product_Except.Rows[i]["except_yn"] = 0;
+                    // Only one row may have except_yn set. This loop clears every other row of the
+                    // table.
+                    if (m_dtTable_Product_Except.Rows[i] != curDataRow) m_dtTable_Product_Except.Rows[i]["except_yn"] = 0;
                 }
                 m_bExcept = true;
             }
@@ -228,7 +228,11 @@ namespace J3Main
 
                 row["ccode"] = foundRow["code"];
                 row["code1"] = foundRow["code1"];
-                // A newly picked customer is checked at once. The other rows are not cleared here.
+                // A newly picked customer is checked at once. The other rows are cleared here.
+                foreach (DataRow otherRow in m_dtTable_Product_Except.Rows)
+                {
+                    if (otherRow != row) otherRow["except_yn"] = 0;
+                }
                 row["except_yn"] = 1;
 
                 // The cell shows the full company name from the find window, even though the query
@@ -347,8 +351,8 @@ namespace J3Main
                 return;
 
             iSelectedRow = dataGrid_Cust_Except.View.FocusedRowHandle;
-            // The focused row handle is used directly as the table index.
-            DataRow row = m_dtTable_Product_Except.Rows[iSelectedRow];
+            // The focused row handle is resolved to its data row through the grid.
+            DataRow row = ((DataRowView)dataGrid_Cust_Except.GetRow(iSelectedRow)).Row;
 
             // The blank input row cannot be deleted.
             if (row["ccode"].ToString() == "-1") return;
