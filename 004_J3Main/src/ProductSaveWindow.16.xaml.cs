@@ -370,9 +370,9 @@ namespace J3Main
 
             dtTableData = m_dtTable_Cafe24;
 
-            // This relies on the focused row handle matching the row's position in
-            // m_dtTable_Cafe24.
-            DataRow dr = dtTableData.Rows[iRowHandle];
+            // The row is taken from the grid by its focused row handle, so grid sorting and
+            // filtering do not change which row is deleted.
+            DataRow dr = ((DataRowView)_dataGrid.GetRow(iRowHandle)).Row;
             o_c24_kcode = GMod.ConvertToInt(dr["c24_kcode"]);
 
             // The blank entry row cannot be deleted.
