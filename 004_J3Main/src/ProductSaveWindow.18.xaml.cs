@@ -481,7 +481,7 @@ namespace J3Main
                 }
 
                 // When at least one product was accepted, a new empty placeholder row is added for
-                // the next entry.
+                // the next entry unless one is still there.
                 if (isValid)
                 {
                     e.IsValid = true;
@@ -490,7 +490,8 @@ namespace J3Main
                     dataGrid_Re.View.ActiveEditor.EditValue = setValueName;
 
                     m_bShopProdRelTouch = true;
-                    AddEmptyShopProdRelRow();
+                    if (m_dtTable_ShopProdRel.Rows.Find(-1) == null)
+                        AddEmptyShopProdRelRow();
 
                     dataGrid_Re.RefreshData();
                 }
@@ -646,8 +647,8 @@ namespace J3Main
         {
             if (dataGrid_Re.View.FocusedRowHandle < 0)
                 return;
-            int rowNum = dataGrid_Re.View.FocusedRowHandle;
-            // The focused row handle is used directly as the index into the table.
+            int rowNum = dataGrid_Re.GetListIndexByRowHandle(dataGrid_Re.View.FocusedRowHandle);
+            // The focused row handle is converted to its index into the table.
             var baseUnityRow = m_dtTable_ShopProdRel.Rows[rowNum];
 
             // The placeholder row cannot be deleted.
