@@ -667,7 +667,7 @@ namespace J3Main
                     return false;
                 }
                 if (Convert.ToInt32(txtOrderStart.Text.Split(':')[0]) > 24 ||
-                    Convert.ToInt32(txtOrderStart.Text.Split(':')[1]) > BARCODE_MAX_LENGTH ||
+                    Convert.ToInt32(txtOrderStart.Text.Split(':')[1]) > 59 ||
                     Convert.ToInt32(txtOrderStart.Text.Split(':')[0]) < 0 ||
                     Convert.ToInt32(txtOrderStart.Text.Split(':')[1]) < 0)
                 {
@@ -675,7 +675,7 @@ namespace J3Main
                     return false;
                 }
                 if (Convert.ToInt32(txtOrderEnd.Text.Split(':')[0]) > 24 ||
-                    Convert.ToInt32(txtOrderEnd.Text.Split(':')[1]) > BARCODE_MAX_LENGTH ||
+                    Convert.ToInt32(txtOrderEnd.Text.Split(':')[1]) > 59 ||
                     Convert.ToInt32(txtOrderEnd.Text.Split(':')[0]) < 0 ||
                     Convert.ToInt32(txtOrderEnd.Text.Split(':')[1]) < 0)
                 {
