@@ -123,11 +123,10 @@ namespace J3Main
             if (m_saveMode == SaveMode.ADDNEW)
             {
                 MultiPriceSaveWindow multi = new MultiPriceSaveWindow();
-                // double.Parse throws on empty or non-numeric price text, so these fields must
-                // hold numbers before the dialog opens.
-                multi.m_bBuyPrice = double.Parse(txtBuyprice.Text);
-                multi.m_bSalePrice = double.Parse(txtSaleprice.Text);
-                multi.m_bBasePrice = double.Parse(txtBasePirce.Text);
+                // Empty or non-numeric price text is passed to the dialog as 0.
+                multi.m_bBuyPrice = GMod.ConvertToDouble(txtBuyprice.Text);
+                multi.m_bSalePrice = GMod.ConvertToDouble(txtSaleprice.Text);
+                multi.m_bBasePrice = GMod.ConvertToDouble(txtBasePirce.Text);
 
                 // The tables are passed in and copied back only when the dialog leaves them
                 // non-null. Cancelling therefore keeps the earlier edits.
@@ -148,9 +147,9 @@ namespace J3Main
                 {
                     MultiPriceSaveWindow multi = new MultiPriceSaveWindow();
 
-                    multi.m_bBuyPrice = double.Parse(txtBuyprice.Text);
-                    multi.m_bSalePrice = double.Parse(txtSaleprice.Text);
-                    multi.m_bBasePrice = double.Parse(txtBasePirce.Text);
+                    multi.m_bBuyPrice = GMod.ConvertToDouble(txtBuyprice.Text);
+                    multi.m_bSalePrice = GMod.ConvertToDouble(txtSaleprice.Text);
+                    multi.m_bBasePrice = GMod.ConvertToDouble(txtBasePirce.Text);
 
                     multi.m_dtTable_Buy = m_dtTable_Multprice_Buy;
                     multi.m_dtTable_Sale = m_dtTable_Multprice_Sale;
@@ -167,9 +166,9 @@ namespace J3Main
                     multiUpdate.m_saveMode = SaveMode.COPY;
                     multiUpdate.m_OrginPcode = GMod.ConvertToInt(txtCode.Text);
                     multiUpdate.fbProduct.SetTextCode(txtCode.Text, txtName.Text);
-                    multiUpdate.m_bBuyPrice = double.Parse(txtBuyprice.Text);
-                    multiUpdate.m_bSalePrice = double.Parse(txtSaleprice.Text);
-                    multiUpdate.m_bBasePrice = double.Parse(txtBasePirce.Text);
+                    multiUpdate.m_bBuyPrice = GMod.ConvertToDouble(txtBuyprice.Text);
+                    multiUpdate.m_bSalePrice = GMod.ConvertToDouble(txtSaleprice.Text);
+                    multiUpdate.m_bBasePrice = GMod.ConvertToDouble(txtBasePirce.Text);
                     multiUpdate.ShowDialog();
 
                     if (multiUpdate.m_dtTable_Buy != null)
@@ -199,9 +198,9 @@ namespace J3Main
             {
                 MultiPriceSaveUpdateWindow multiUpdate = new MultiPriceSaveUpdateWindow(BizMode.SALE);
                 multiUpdate.fbProduct.SetTextCode(txtCode.Text, txtName.Text);
-                multiUpdate.m_bBuyPrice = double.Parse(txtBuyprice.Text);
-                multiUpdate.m_bSalePrice = double.Parse(txtSaleprice.Text);
-                multiUpdate.m_bBasePrice = double.Parse(txtBasePirce.Text);
+                multiUpdate.m_bBuyPrice = GMod.ConvertToDouble(txtBuyprice.Text);
+                multiUpdate.m_bSalePrice = GMod.ConvertToDouble(txtSaleprice.Text);
+                multiUpdate.m_bBasePrice = GMod.ConvertToDouble(txtBasePirce.Text);
                 multiUpdate.ShowDialog();
 
                 // For an existing product, the update window saves on its own, and only the
