@@ -111,10 +111,12 @@ namespace J3Main
             // The unit dialog is owned by this window's owner, not by this window.
             form.Owner = this.Owner;
             form.Code = Code;
-            // Both price boxes must hold numeric text here, or double.Parse throws before the
-            // dialog opens.
-            form.m_dBuyPrice = double.Parse(txtBuyprice.Text);
-            form.m_dSalePrice = double.Parse(txtSaleprice.Text);
+            // A price box that is empty or holds non-numeric text is passed to the dialog as 0.
+            double dBuyPrice, dSalePrice;
+            double.TryParse(txtBuyprice.Text, out dBuyPrice);
+            double.TryParse(txtSaleprice.Text, out dSalePrice);
+            form.m_dBuyPrice = dBuyPrice;
+            form.m_dSalePrice = dSalePrice;
             form.m_dtTable_ProductBoru = m_dtTable_Boru;
             form.m_dtTable_ProductBox = m_dtTable_Box;
             //2015.07.23 일반제품 마감사항을 상품,제품에도 넘겨줌
