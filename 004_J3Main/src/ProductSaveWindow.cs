@@ -28,21 +28,21 @@ namespace J3Main
             m_dtTable.Rows[0]["data_updater"] = GVar.LoginUser.UserCode;
             m_dtTable.Rows[0]["data_updater_name"] = GVar.LoginUser.UserName;
 
-            // bSuccess is overwritten by each later write below, so the result only shows the last
-            // of those writes to run. The add-on saves that follow do not feed into it.
+            // bSuccess is combined with each later write below, so the result fails if any of
+            // those writes fails. The add-on saves that follow do not feed into it.
             bSuccess = m_dbObject.UpdateRow(m_dtTable.Rows[0], true);
 
             if (chkAllOffice.IsChecked == true)
             {
                 // 전지점 상품 일괄 업데이트
-                bSuccess = m_dbObject.UpdateProductDetTable_TotalOffice(m_dtTable.Rows[0], true);
+                bSuccess &= m_dbObject.UpdateProductDetTable_TotalOffice(m_dtTable.Rows[0], true);
             }
             // A LastClosingDate of 19000101 means no closing has ever been run. In that case an
             // edit with a non-zero purchase price also updates the opening stock.
             if (GVar.ConfigDB.LastClosingDate.ToString("yyyyMMdd") == "19000101" && txtBuyprice.Text.ToString() != "0")
             {
                 //한번도 마감을 안했을때 수정으로 들어와서 매입처를 변경할 경우 재고관리에 넣어준다.
-                bSuccess = m_dbObject.UpdateRowStockBegin(m_dtTable.Rows[0], true);
+                bSuccess &= m_dbObject.UpdateRowStockBegin(m_dtTable.Rows[0], true);
             }
 
             if (m_bBuyTouch)
