@@ -969,9 +969,9 @@ using DevExpress.XtraPrinting.BarCode;
                 strSQL += " , grp.buyprice_c_sum, (d.tot_amt - (grp.buyprice_c_sum + mk.mk_delprice)) AS sumsales";
             }
 
-            strSQL += " FROM sale_m AS s";
-            strSQL += " INNER JOIN sale_d AS d ON s.midx = d.midx";
-            strSQL += " INNER JOIN sale_d_set AS ds ON(d.midx = ds.midx AND d.seq = ds.seq)";
+            strSQL += " FROM " + this.m_TableName_M + " AS s";
+            strSQL += " INNER JOIN " + this.m_TableName_D + " AS d ON s.midx = d.midx";
+            strSQL += " INNER JOIN " + this.m_TableName_Set + " AS ds ON(d.midx = ds.midx AND d.seq = ds.seq)";
             strSQL += " INNER JOIN product_m AS p ON d.pcode = p.code";
             strSQL += " INNER JOIN product_m AS ps ON ds.pcode = ps.code";
 
@@ -1206,6 +1206,22 @@ using DevExpress.XtraPrinting.BarCode;
                 else
                 {
                     strSQL_add = strSQL_add + " AND d.charge_code = " + fbEmployees.Code;
+                }
+            }
+
+            if (GVar.ConfigDB.AddonMarsaYn) //부가항목 관련
+            {
+                if(GVar.Auth.IsEnabledTotalCustomerYn == false)
+                {
+                    strSQL_add = strSQL_add + " AND c.charge_code = " + GVar.LoginUser.UserCode.ToString();
+                }
+            }
+            else
+            {
+                if (!GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false, true))
+                {
+                    strSQL_add = strSQL_add + " AND (c.charge_code = " + GVar.LoginUser.UserCode.ToString();
+                    strSQL_add = strSQL_add + " OR c.charge_code2 = " + GVar.LoginUser.UserCode.ToString() + ")";
                 }
             }
 
