@@ -411,8 +411,8 @@ namespace J3Main
                 }
 
                 // The editor text is set to the first accepted name so the edited cell keeps that
-                // name after validation. A fresh blank row is then added because the focused blank
-                // row has just been filled.
+                // name after validation. A fresh blank row is then added when no blank row is left,
+                // as when the focused blank row has just been filled.
                 if (sucess)
                 {
                     e.IsValid = true;
@@ -420,7 +420,10 @@ namespace J3Main
                     dataGrid_Re.View.ActiveEditor.EditValue = cname;
                     m_bShopProdRelTouch = true;
 
-                    AddEmptyShopProdRelRow();
+                    if (m_dtTable_ShopProdRel.Rows.Find(-1) == null)
+                    {
+                        AddEmptyShopProdRelRow();
+                    }
                     dataGrid_Re.RefreshData();
 
                 }
