@@ -235,9 +235,13 @@ namespace J3Main
       m_dtTable.Rows[0]["data_updater"] = GVar.LoginUser.UserCode;
       m_dtTable.Rows[0]["data_updater_name"] = GVar.LoginUser.UserName;
 
-      // The result of the all-office update replaces the row update result, so only the later call
-      // decides the return value.
+      // A failed row update stops the save; otherwise the result of the all-office update, when
+      // checked, decides the return value.
       bRet = m_dbObject.UpdateRow(m_dtTable.Rows[0], true);
+      if (bRet == false)
+      {
+        return false;
+      }
 
       if (chkAllOffice.IsChecked == true)
       {
