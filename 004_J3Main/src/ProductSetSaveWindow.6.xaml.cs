@@ -472,8 +472,8 @@ namespace J3Main
             // has a number.
             if (dr["child_qty"].ToString() != "")
             {
-                dr["buytotal"] = double.Parse(dr["child_qty"].ToString()) * double.Parse(dr["buyprice"].ToString());
-                dr["saletotal"] = double.Parse(dr["child_qty"].ToString()) * double.Parse(dr["saleprice"].ToString());
+                dr["buytotal"] = double.Parse(dr["child_qty"].ToString()) * (dr["buyprice"].ToString() == "" ? 0 : double.Parse(dr["buyprice"].ToString()));
+                dr["saletotal"] = double.Parse(dr["child_qty"].ToString()) * (dr["saleprice"].ToString() == "" ? 0 : double.Parse(dr["saleprice"].ToString()));
             }
             else
             {
