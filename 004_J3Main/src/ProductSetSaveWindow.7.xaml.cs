@@ -361,8 +361,9 @@ namespace J3Main
                     dataGrid_Add.View.ActiveEditor.EditValue = firstProductName;
 
                     m_bAddTouch = true;
-                    // A fresh blank entry row is added below the filled rows.
-                    AddEmptyProductAddRow();
+                    // A fresh blank entry row is added below the filled rows when none is left.
+                    if (m_dtTable_Product_Add.Rows.Find(-1) == null)
+                        AddEmptyProductAddRow();
                     dataGrid_Add.RefreshData();
                 }
             }
@@ -429,9 +430,9 @@ namespace J3Main
             if (dataGrid_Add.View.FocusedRowHandle < 0)
                 return;
 
-            // The grid row handle is used directly as an index into the DataTable. This only finds
-            // the right row while the grid shows rows in table order.
-            int nRowIndex = dataGrid_Add.View.FocusedRowHandle;
+            // The grid row handle is converted to its list index, which matches the DataTable row
+            // order regardless of sorting or filtering in the grid.
+            int nRowIndex = dataGrid_Add.GetListIndexByRowHandle(dataGrid_Add.View.FocusedRowHandle);
 
             DataRow dr = m_dtTable_Product_Add.Rows[nRowIndex];
 
