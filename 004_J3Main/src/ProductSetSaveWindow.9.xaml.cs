@@ -135,7 +135,9 @@ namespace J3Main
 
             hwnd = dataGrid_Cust_Except.View.FocusedRowHandle;
 
-            DataRow dr = this.m_dtTable_Product_Except.Rows[hwnd];
+            DataRowView drvExcept = dataGrid_Cust_Except.GetRow(hwnd) as DataRowView;
+            if (drvExcept == null) return;
+            DataRow dr = drvExcept.Row;
             // The blank entry row has ccode -1 and has no delete action.
             if (dr["ccode"].ToString() == "-1") {  //새 행인 경우
                 //삭제처리 하지 않음(마지막)
@@ -892,6 +894,10 @@ namespace J3Main
                 return;
             }
             int rowHandle = targetDataGrid.View.FocusedRowHandle;
+            if (rowHandle < 0)
+            {
+                return;
+            }
 
             DataTable dtTable = null;
             List<StoreItem> storeItems = new List<StoreItem>();
@@ -916,9 +922,14 @@ namespace J3Main
                     break;
                 }
             }
-            // dtTable stays null for a grid name other than the three marketplaces. A negative
-            // FocusedRowHandle is not checked before indexing into the rows.
-            DataRow dr = dtTable.Rows[rowHandle];
+            // dtTable stays null for a grid name other than the three marketplaces. The row is
+            // taken from the grid by its handle, so sorting does not change which row is used.
+            DataRowView drvOm = targetDataGrid.GetRow(rowHandle) as DataRowView;
+            if (drvOm == null)
+            {
+                return;
+            }
+            DataRow dr = drvOm.Row;
 
             // A row with an empty code is the blank entry row and is not deleted.
             if (dr["om_pcode"].ToString() == "")  //새 행인 경우
