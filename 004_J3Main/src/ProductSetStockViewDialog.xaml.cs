@@ -277,7 +277,7 @@ namespace J3Main
                 value = 0.0d;
             }
 
-            this.lbProductSetStockCnt.Content = String.Format("{0}", Math.Round(value, 0));
+            this.lbProductSetStockCnt.Content = String.Format("{0}", Math.Floor(value));
         }
     }
 }
