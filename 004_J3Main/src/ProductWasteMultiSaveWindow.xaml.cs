@@ -536,7 +536,7 @@ namespace J3Main
 						if (rows.Length > 0)
 						{
 							int iIndex = m_helper.m_dtTable.Rows.IndexOf(rows[0]);
-							dataGrid1.SelectItem(iIndex);
+							dataGrid1.SelectItem(dataGrid1.GetRowHandleByListIndex(iIndex));
 						}
 					}
 				}
@@ -1283,7 +1283,7 @@ namespace J3Main
             {
                 string sDealDate = string.Empty;
                 string sScode = string.Empty;
-                int iQty = 0;
+                double iQty = 0;
                 string sPrice = string.Empty;
                 string sRemarks = string.Empty;
 
@@ -1305,13 +1305,13 @@ namespace J3Main
                     sScode = row1["scode"].ToString();
                 }
 
-                if (string.IsNullOrEmpty(row1["sqty"].ToString()) || int.Parse(row1["sqty"].ToString()) == 0)
+                if (string.IsNullOrEmpty(row1["sqty"].ToString()) || double.Parse(row1["sqty"].ToString()) == 0)
                 {
                     iQty = int.Parse(txtQty.Text);
                 }
                 else
                 {
-                    iQty = int.Parse(row1["sqty"].ToString());
+                    iQty = double.Parse(row1["sqty"].ToString());
                 }
 
                 if (string.IsNullOrEmpty(row1["price"].ToString()))
