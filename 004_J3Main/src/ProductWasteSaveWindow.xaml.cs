@@ -288,6 +288,7 @@ namespace J3Main
             this.txtQty.Text = string.Empty;
             this.txtNorm.Text = string.Empty;
             this.m_dBuyPrice = 0;
+            this.m_bPartWaste = false;
             this.dpPrice.Visibility = Visibility.Visible;
             this.dpPriceHide.Visibility = Visibility.Hidden;
             this.txtBoxQty.Text = string.Empty;
@@ -371,10 +372,10 @@ namespace J3Main
             sQuery = sQuery + ", " + this.fbStoreHouses.Code;
             sQuery = sQuery + " , " + (-1 * dTotQty).ToString();
             sQuery = sQuery + ", " + this.GetPriceValue().ToString();
-            sQuery = sQuery + ", '폐기" + (string.IsNullOrEmpty(this.txtRemark.Text) ? "'" : " - " + this.txtRemark.Text.Replace("'", "''") + "'");
+            sQuery = sQuery + ", '폐기" + (string.IsNullOrEmpty(this.txtRemark.Text) ? "'" : " - " + this.txtRemark.Text.Replace("\\", "\\\\").Replace("'", "''") + "'");
             if (GVar.ConfigDB.AddonForforeigner) {
-                sQuery = sQuery + ", '" + this.txtWasteType1.Text.Replace("'", "''") + "'";
-                sQuery = sQuery + ", '" + this.txtWasteType2.Text.Replace("'", "''") + "'";
+                sQuery = sQuery + ", '" + this.txtWasteType1.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";
+                sQuery = sQuery + ", '" + this.txtWasteType2.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";
             }
             sQuery += ", NOW()";
             sQuery = sQuery + ", " + GVar.LoginUser.UserCode.ToString();
@@ -394,13 +395,13 @@ namespace J3Main
             {
                 sQuery = "";
                 sQuery = " UPDATE " + this.m_detTable;
-                sQuery = sQuery + " SET qty = qty + " + Convert.ToDouble(this.txtQty.Text).ToString();
-                sQuery = sQuery + ", sup_amt = ROUND(tot_amt * " + Convert.ToDouble((this.m_parms.Qty - Convert.ToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptAmtDecNum.ToString() + ")";
-                sQuery = sQuery + ", vat = ROUND(vat * " + Convert.ToDouble((this.m_parms.Qty - Convert.ToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptAmtDecNum.ToString() + ")";
-                sQuery = sQuery + ", dc = ROUND(dc * " + Convert.ToDouble((this.m_parms.Qty - Convert.ToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptAmtDecNum.ToString() + ")";
-                sQuery = sQuery + ", tot_amt = ROUND(tot_amt * " + Convert.ToDouble((this.m_parms.Qty - Convert.ToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptAmtDecNum.ToString() + ")";
-                sQuery = sQuery + ", box_qty = ROUND(box_qty * " + Convert.ToDouble((this.m_parms.Qty - Convert.ToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptQtyDecNum.ToString() + ")";
-                sQuery = sQuery + ", pce_qty = ROUND(pce_qty * " + Convert.ToDouble((this.m_parms.Qty - Convert.ToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptQtyDecNum.ToString() + ")";
+                sQuery = sQuery + " SET qty = qty + " + GMod.ConvertToDouble(this.txtQty.Text).ToString();
+                sQuery = sQuery + ", sup_amt = ROUND(sup_amt * " + Convert.ToDouble((this.m_parms.Qty - GMod.ConvertToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptAmtDecNum.ToString() + ")";
+                sQuery = sQuery + ", vat = ROUND(vat * " + Convert.ToDouble((this.m_parms.Qty - GMod.ConvertToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptAmtDecNum.ToString() + ")";
+                sQuery = sQuery + ", dc = ROUND(dc * " + Convert.ToDouble((this.m_parms.Qty - GMod.ConvertToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptAmtDecNum.ToString() + ")";
+                sQuery = sQuery + ", tot_amt = ROUND(tot_amt * " + Convert.ToDouble((this.m_parms.Qty - GMod.ConvertToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptAmtDecNum.ToString() + ")";
+                sQuery = sQuery + ", box_qty = ROUND(box_qty * " + Convert.ToDouble((this.m_parms.Qty - GMod.ConvertToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptQtyDecNum.ToString() + ")";
+                sQuery = sQuery + ", pce_qty = ROUND(pce_qty * " + Convert.ToDouble((this.m_parms.Qty - GMod.ConvertToDouble(this.txtQty.Text)) / this.m_parms.Qty).ToString() + ", " + GVar.ConfigDB.OptQtyDecNum.ToString() + ")";
                 
                 sQuery = sQuery + ", data_updated = '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 sQuery = sQuery + " WHERE pcode = " + this.fbProduct.Code;
@@ -413,7 +414,7 @@ namespace J3Main
 
                 sQuery = "";
                 sQuery = " UPDATE customers";
-                sQuery = sQuery + " SET cur_" + m_valType + " = cur_" + m_valType + " +" + Math.Round(this.m_parms.Price * Convert.ToDouble(this.txtQty.Text), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString();
+                sQuery = sQuery + " SET cur_" + m_valType + " = cur_" + m_valType + " +" + Math.Round(this.m_parms.Price * GMod.ConvertToDouble(this.txtQty.Text), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero).ToString();
                 sQuery = sQuery + ", data_updated = '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 sQuery = sQuery + " WHERE code = " + this.m_parms.Ccode.ToString();
                 if (GVar.Db.ExecuteNonQuery(sQuery) <= 0)
@@ -424,9 +425,9 @@ namespace J3Main
                 //환경설정 - 사무실별 매출처잔액관리
                 if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
                 {
-                    int iOcode = SaleMstTable.GetOcode(GVar.Db, BizMode.SALE, this.m_parms.Sale_midx);
+                    int iOcode = SaleMstTable.GetOcode(GVar.Db, m_bizMode, this.m_parms.Sale_midx);
                     //사무실별 매출처잔액 테이블 업데이트
-                    OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, this.m_parms.Ccode, iOcode, m_valType, Math.Round(this.m_parms.Price * Convert.ToDouble(this.txtQty.Text), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero));
+                    OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, this.m_parms.Ccode, iOcode, m_valType, Math.Round(this.m_parms.Price * GMod.ConvertToDouble(this.txtQty.Text), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero));
                 }
                 
                 if (Convert.ToInt32(oCurQty) <= 0)
@@ -436,7 +437,7 @@ namespace J3Main
                     sQuery = sQuery + this.fbProduct.Code + ", ";
                     sQuery = sQuery + GVar.LoginUser.OfficeCodeStr + ", ";
                     sQuery = sQuery + this.fbStoreHouses.Code + ", ";
-                    sQuery = sQuery + (-2 * Convert.ToDouble(this.txtQty.Text)).ToString() + ", '";
+                    sQuery = sQuery + (-2 * GMod.ConvertToDouble(this.txtQty.Text)).ToString() + ", '";
                     sQuery = sQuery + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                     sQuery = sQuery + ")";
                     if (GVar.Db.ExecuteNonQuery(sQuery) <= 0)
@@ -448,7 +449,7 @@ namespace J3Main
                 {
                     sQuery = "";
                     sQuery = " UPDATE stock_current";
-                    sQuery = sQuery + " SET qty = qty +" + (-2 * Convert.ToDouble(this.txtQty.Text)).ToString();
+                    sQuery = sQuery + " SET qty = qty +" + (-2 * GMod.ConvertToDouble(this.txtQty.Text)).ToString();
                     sQuery = sQuery + ", data_updated = '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                     sQuery = sQuery + " WHERE pcode = " + this.fbProduct.Code;
                     sQuery = sQuery + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
