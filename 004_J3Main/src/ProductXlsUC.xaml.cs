@@ -149,9 +149,9 @@ namespace J3Main
                         DataRow row = dt.Rows[0];
                         // An existing opening stock is overwritten only while its qty is 0. A
                         // non-zero opening stock is left as it is, so importing the same file
-                        // again does not change it. Convert.ToInt32 throws if qty holds a
-                        // fractional number.
-                        if (Convert.ToInt32(row["qty"].ToString()) == 0)
+                        // again does not change it. qty is read as a double, so a fractional
+                        // value is accepted.
+                        if (GMod.ConvertToDouble(row["qty"].ToString()) == 0)
                         {
                             //기초재고가 0일경우에만 Update합니다.
                             sQry = string.Empty;
