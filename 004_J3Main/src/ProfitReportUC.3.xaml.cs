@@ -273,7 +273,7 @@ namespace J3Main
             //품목분류(대)
             if (cmbProductGroup1.SelectedItems.Count > 0)
             {
-                sWhere += " INNER JOIN product_category2 AS pc2 ON p.prod_cate_code2 = pc2.code)";
+                sWhere += " INNER JOIN product_category2 AS pcg2 ON p.prod_cate_code2 = pcg2.code)";
             }
 
             //품목분류(중)
@@ -354,7 +354,7 @@ namespace J3Main
                     //품목분류(대)
                     if (cmbProductGroup1.SelectedItems.Count > 0)
                     {
-                        sWhere += " AND pc2.code " + FillComboBoxUtil.GetComboBoxEditString(cmbProductGroup1);
+                        sWhere += " AND pcg2.code " + FillComboBoxUtil.GetComboBoxEditString(cmbProductGroup1);
                     }
 
                     //품목분류(중)
