@@ -180,6 +180,9 @@ namespace J3Main
 
             if (bool.Parse(GVar.ConfigDB.GetValue("수동원가변경", GVar.IsDefaultCostSelfValue.ToString())) == true)
                 sSql += " , sd.cost_self";
+
+            if (GVar.ConfigDB.AddonJejoPro)
+                sSql += " , d.makeprice";
             sSql += ", p.prod_wt";
             #endregion
 
