@@ -543,12 +543,12 @@ namespace J3Main
             strSQL += @") as cost_amt_backa_novat 
                             , 0 as usale";
 
-            // buy_dcrate is summed here, not taken from a single row. With two rows at 10 and 20,
-            // the column shows 30.
+            // buy_dcrate is taken as the largest rate among the grouped rows, so it is always a
+            // rate that one of the rows carries.
             strSQL += @", SUM(" + sFidName + @") as sale
 	                              , 0 as prft
                                   , 0 as rate
-                                  , SUM(IF(c1.buy_dcrate IS NULL, 0, c1.buy_dcrate)) as buy_dcrate
+                                  , MAX(IF(c1.buy_dcrate IS NULL, 0, c1.buy_dcrate)) as buy_dcrate
                                   , '' as remarks
                                   , '' as remarks_det";
 
