@@ -517,25 +517,25 @@ namespace J3Main
                     // Index 0 is margin on sale, (sale - cost) / sale * 100. Sale 1000 and cost
                     // 800 give 20. The result is multiplied by -1 when sale is negative. Sale 0
                     // gives 0 if cost is also 0, and -100 otherwise.
-                    sSql += " ,IF(a.sale = 0, IF(a.cost = 0, 0, -100 * IF(a.sale < 0, -1, 1)), (((a.sale - a.cost) / IF(a.sale = 0, 1, a.sale))" + sSubtr + ") * 100 * IF(a.sale < 0, -1, 1))";
+                    sSql += " ,IF(a.sale = 0, IF(a.cost" + sAdd + " = 0, 0, -100 * IF(a.sale < 0, -1, 1)), ((a.sale - (a.cost" + sAdd + ")) / IF(a.sale = 0, 1, a.sale)) * 100 * IF(a.sale < 0, -1, 1))";
                 }
                 else if (cmbPriPCT.SelectedIndex == 1)
                 {
                     // Index 1 is markup on cost: sale 1000 and cost 800 give 25. A zero cost gives
                     // null.
-                    sSql += " ,IF(IF(a.cost = -1, 0, a.cost)" + sSubtr + " = 0, null, ((a.sale - IF(a.cost = -1, 0, (a.cost" + sSubtr + "))) / (a.cost" + sSubtr + ")) * 100 * IF(a.sale < 0, -1, 1))";
+                    sSql += " ,IF(IF(a.cost = -1, 0, a.cost)" + sAdd + " = 0, null, ((a.sale - IF(a.cost = -1, 0, (a.cost" + sAdd + "))) / (a.cost" + sAdd + ")) * 100 * IF(a.sale < 0, -1, 1))";
                 }
                 else if (cmbPriPCT.SelectedIndex == 2)
                 {
                     // Index 2 is sale as a percentage of cost: 1000 over 800 gives 125. A zero
                     // cost gives null.
-                    sSql += " ,IF(IF(a.cost = -1, 0, a.cost)" + sSubtr + " = 0, null, (a.sale / (a.cost" + sSubtr + ")) * 100 * IF(a.sale < 0, -1, 1))";
+                    sSql += " ,IF(IF(a.cost = -1, 0, a.cost)" + sAdd + " = 0, null, (a.sale / (a.cost" + sAdd + ")) * 100 * IF(a.sale < 0, -1, 1))";
                 }
                 else if (cmbPriPCT.SelectedIndex == 3)
                 {
                     // Index 3 is cost as a percentage of sale: 800 over 1000 gives 80. A zero sale
                     // gives null.
-                    sSql += " ,IF(a.sale = 0, null, ((IF(a.cost = -1, 0, a.cost) / a.sale)" + sSubtr + ") * 100 * IF(a.sale < 0, -1, 1))";
+                    sSql += " ,IF(a.sale = 0, null, ((IF(a.cost = -1, 0, a.cost)" + sAdd + ") / a.sale) * 100 * IF(a.sale < 0, -1, 1))";
                 }
             }
             else
