@@ -847,6 +847,7 @@ namespace J3Main
                 DataRow crnRow = m_dtTable.NewRow();
                 crnRow["cname"] = nRow["sdate"].ToString();
                 crnRow["prft"] = nRow["price"];
+                crnRow["isSubTotal"] = 0;
 
                 m_dtTable.Rows.InsertAt(crnRow, m_dtTable.Rows.Count);
             }
