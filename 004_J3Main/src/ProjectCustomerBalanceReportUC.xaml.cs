@@ -263,7 +263,7 @@ namespace J3Main
                     case 1:
                         if (Convert.ToDouble(nRow["sumbuy"]) != 0)
                         {
-                            nRow["balance"] = (Math.Round(((Convert.ToDouble(nRow["sumbuy"]) - Convert.ToDouble(nRow["sumsale"])) / Convert.ToDouble(nRow["sumbuy"]) * 100), 2).ToString() + "%");
+                            nRow["balance"] = (Math.Round(((Convert.ToDouble(nRow["sumsale"]) - Convert.ToDouble(nRow["sumbuy"])) / Convert.ToDouble(nRow["sumbuy"]) * 100), 2).ToString() + "%");
                         }
                         else
                         {
