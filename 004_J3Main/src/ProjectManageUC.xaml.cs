@@ -601,6 +601,8 @@ namespace J3Main
             }
             else
             {
+                string[] listKey = { "code" };
+                GVar.Db.CreateTablePrimaryKey(m_ProjectTable, listKey);
                 GVar.Db.DataRowDelete(m_ProjectTable, sCode);
                 dataGridProject.View.Focus();
                 m_countAll--;
