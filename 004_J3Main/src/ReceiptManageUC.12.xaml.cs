@@ -231,7 +231,7 @@ namespace J3Main {
                 strDataFilter += $") OR dealidx in ({_midxs}) OR dealidx2 in ({_midxs})";
             }
 
-            if (_bProject) strDataFilter += $" AND gcode = {_gcode}";
+            if (_bProject) strDataFilter = $"({strDataFilter}) AND gcode = {_gcode}";
 
             // A null _mainTable or an empty match leaves tableCopy null and skips the totals.
             var selectRows = _mainTable?.Select(strDataFilter);
