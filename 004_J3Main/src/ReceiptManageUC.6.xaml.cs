@@ -499,7 +499,7 @@ namespace J3Main
 			{
 				_FromInfo.CompSn = string.Empty;
 			}
-			else if(s_spt[0].Length < 1)
+			else if(s_spt[0].Length < 1 || s_spt.Length < 2)
 			{
 				_FromInfo.CompSn = s_spt[0].ToString();
 			}
