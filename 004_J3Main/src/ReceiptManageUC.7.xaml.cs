@@ -257,14 +257,14 @@ namespace J3Main
 					{
 						obj += "SELECT a.ocode";
 						obj += " FROM sale_m AS a ";
-						obj = obj + " WHERE midx = " + text7;
+						obj = obj + " WHERE midx = " + text7.Split('|')[0];
 						dataRow6 = GVar.Db.GetDataRow(obj);
 					}
 					else
 					{
 						obj += "SELECT a.ocode";
 						obj += " FROM customers AS a ";
-						obj = obj + " WHERE code = " + text7;
+						obj = obj + " WHERE code = " + text7.Split('|')[0];
 						dataRow6 = GVar.Db.GetDataRow(obj);
 					}
 					if (dataRow6 != null)
@@ -601,9 +601,9 @@ namespace J3Main
 					num10 = -1;
 				}
 				string text12 = "0";
-				// This loop runs over every selected row, not just the group, so the last row's
-				// sign_nidx and print count end up on every slip.
-				foreach (DataRow row3 in dataTable.Rows)
+				// This loop runs over the rows of the current group, so the group's last row
+				// gives this slip its sign_nidx and print count.
+				foreach (DataRow row3 in array3)
 				{
 					text12 = Convert.ToString(row3["sign_nidx"]);
 					if (m_bizMode == BizMode.SALE && (GVar.Db.DbUser == "custuser7" || GVar.Db.DbUser == "custuser8"))
