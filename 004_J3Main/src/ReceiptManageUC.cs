@@ -157,7 +157,7 @@ namespace J3Main
                 _serialNo = _row["serialno"].ToString();
             }
 
-            if (GVar.ConfigDB.AddonBoxPrice == true && _row["box_price"] != null) _boxPrice = Convert.ToDouble(_row["box_price"]);
+            if (GVar.ConfigDB.AddonBoxPrice == true && _row["box_price"] != DBNull.Value) _boxPrice = Convert.ToDouble(_row["box_price"]);
             if (GVar.ConfigDB.AddonCp2201Yn == true && _row["cp2201_lot"] != null) _cp2201 = _row["cp2201_lot"].ToString();
             if (GVar.ConfigDB.AddonProjectManage == true) _projectName = _row["const_name"].ToString();
             if (GVar.ConfigDB.AddonAnimalTrace == true) _animalTrace = _row["animal_no"].ToString();
@@ -316,11 +316,13 @@ namespace J3Main
                             // A preprice of 0 means there is no earlier price, so the line is
                             // marked as new. A nonzero preprice below or above the current price
                             // marks a rise or a fall. An equal price leaves the remark empty.
-                            if (Convert.ToDouble(_row["preprice"]) != 0 && Convert.ToDouble(_row["preprice"]) < Convert.ToDouble(_row["price"]))
+                            if (string.IsNullOrEmpty(_row["preprice"].ToString()))
+                                _bigo = "신규";
+                            else if (Convert.ToDouble(_row["preprice"]) != 0 && Convert.ToDouble(_row["preprice"]) < Convert.ToDouble(_row["price"]))
                                 _bigo = "인상";
                             else if (Convert.ToDouble(_row["preprice"]) != 0 && Convert.ToDouble(_row["preprice"]) > Convert.ToDouble(_row["price"]))
                                 _bigo = "▼";
-                            else if (Convert.ToDouble(_row["preprice"]) == 0 || string.IsNullOrEmpty(_row["preprice"].ToString()))
+                            else if (Convert.ToDouble(_row["preprice"]) == 0)
                                 _bigo = "신규";
                             break;
                         case 4:
@@ -538,6 +540,8 @@ namespace J3Main
                                     _tempRow["box_qty"] = GMod.ConvertToDouble(_tempRow["box_qty"].ToString()) + GMod.ConvertToDouble(_row["box_qty"].ToString());
                                     _tempRow["pce_qty"] = GMod.ConvertToDouble(_tempRow["pce_qty"].ToString()) + GMod.ConvertToDouble(_row["pce_qty"].ToString());
                                     _tempRow["bowl_qty"] = GMod.ConvertToDouble(_tempRow["bowl_qty"].ToString()) + GMod.ConvertToDouble(_row["bowl_qty"].ToString());
+                                    _tempRow["tot_amt"] = GMod.ConvertToDouble(_tempRow["tot_amt"].ToString()) + GMod.ConvertToDouble(_row["tot_amt"].ToString());
+                                    _tempRow["dc"] = GMod.ConvertToDouble(_tempRow["dc"].ToString()) + GMod.ConvertToDouble(_row["dc"].ToString());
                                     _check = true;
                                     continue;
                                 }
@@ -545,8 +549,9 @@ namespace J3Main
                         }
 
                         // This is reached both when return handling is off and when the return
-                        // checks above do not apply. The line is then merged regardless of slip
-                        // type or quantity sign.
+                        // checks above do not apply. With return handling on, only two
+                        // negative-quantity lines are merged here.
+                        if (m_receiptOptions.IsReturnProduct && !(GMod.ConvertDbToDouble(_tempRow["qty"].ToString()) < 0 && GMod.ConvertDbToDouble(_row["qty"].ToString()) < 0)) continue;
                         if (_tempRow["prod_code"].ToString() != _row["prod_code"].ToString())
                         {
                             _tempRow["pnorm"] = _tempRow["pnorm"] + string.Format(", {0}", _row["pnorm"]);
@@ -557,6 +562,8 @@ namespace J3Main
                         _tempRow["box_qty"] = GMod.ConvertToDouble(_tempRow["box_qty"].ToString()) + GMod.ConvertToDouble(_row["box_qty"].ToString());
                         _tempRow["pce_qty"] = GMod.ConvertToDouble(_tempRow["pce_qty"].ToString()) + GMod.ConvertToDouble(_row["pce_qty"].ToString());
                         _tempRow["bowl_qty"] = GMod.ConvertToDouble(_tempRow["bowl_qty"].ToString()) + GMod.ConvertToDouble(_row["bowl_qty"].ToString());
+                        _tempRow["tot_amt"] = GMod.ConvertToDouble(_tempRow["tot_amt"].ToString()) + GMod.ConvertToDouble(_row["tot_amt"].ToString());
+                        _tempRow["dc"] = GMod.ConvertToDouble(_tempRow["dc"].ToString()) + GMod.ConvertToDouble(_row["dc"].ToString());
                         _check = true;
                     }
                 }
