@@ -246,13 +246,14 @@ namespace J3Main
 
         private void btnPublishPrint_Click(object sender, RoutedEventArgs e)
         {
-            double normLen = Convert.ToDouble(txtNormLen.Text);
+            double normLen;
+            bool normLenOk = double.TryParse(txtNormLen.Text, out normLen);
 
             // The length limit applies only when product split by spec is checked, and both ends
             // are allowed: 2 and 40 pass, while 1.5 or 41 shows the error and keeps the dialog
             // open.
             if (chkProdSplitNorm.IsChecked == true &&
-                (normLen < 2 || normLen > 40))
+                (!normLenOk || normLen < 2 || normLen > 40))
             {
                 MsgBox.ShowError(Properties.Resources.Str06906);
                 return;
