@@ -37,10 +37,9 @@ namespace J3Main
                     l_sFileName = OfficeSeal.ToString();
             }
 
-            // The Seal length test runs for both kinds, so an office seal is also cleared when
-            // Seal holds seven characters or fewer. A null Seal throws here once a file name has
-            // been found.
-            if (l_sFileName == String.Empty || l_sFileName == null || Seal.Length <= 7)
+            // The Seal length test applies only to the per-user kind, and it is reached only once
+            // a file name has been found.
+            if (l_sFileName == String.Empty || l_sFileName == null || (this.SealKind == 1 && Seal.Length <= 7))
             {
                 imgSeal.Source = null;
                 return;
@@ -230,7 +229,8 @@ namespace J3Main
             }
             // The allowed range is 2 to 40 inclusive, so 1.5 or 41 is rejected. A rejected value
             // leaves the box empty and puts focus back on it.
-            if (Convert.ToDouble(txtNormLen.Text) < 2 || Convert.ToDouble(txtNormLen.Text) > 40)
+            double l_dNormLen;
+            if (!double.TryParse(txtNormLen.Text, out l_dNormLen) || l_dNormLen < 2 || l_dNormLen > 40)
             {
                 // 설정가능 용지폭은 2~40(mm) 사이\n\n다시입력바랍니다.
                 MsgBox.ShowError(Properties.Resources.Str06906);
@@ -246,12 +246,13 @@ namespace J3Main
             if (e.RoutedEvent == null)
                 return;
             // An empty box falls back to 0. Only whole numbers from 0 to 99 pass, and a decimal
-            // such as 1.5 makes Convert.ToInt32 throw.
+            // such as 1.5 is rejected with the range message.
             if (txtNormLen2.Text.Length == 0 || txtNormLen2.Text.Equals(String.Empty))
             {
                 txtNormLen2.Text = "0";
             }
-            if (Convert.ToInt32(txtNormLen2.Text) < 0 || Convert.ToInt32(txtNormLen2.Text) > 99)
+            int l_iNormLen2;
+            if (!int.TryParse(txtNormLen2.Text, out l_iNormLen2) || l_iNormLen2 < 0 || l_iNormLen2 > 99)
             {
                 // 설정가능 금액간 간격은 0~99(mm) 사이\n\n다시입력바랍니다.
                 MsgBox.ShowError(Properties.Resources.Str06917);
