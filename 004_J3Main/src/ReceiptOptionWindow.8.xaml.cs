@@ -175,7 +175,7 @@ namespace J3Main
             // The custom form table is reloaded after the editor closes because the user may have
             // added, renamed or deleted forms there.
             SetReceiptTypeTable();
-            if (m_dtReceiptType != null && m_dtReceiptType.Rows.Count > 0)
+            if (m_dtReceiptType != null)
             {
                 var arrComboItem = new List<KeyValuePair<int, string>>();
                 arrComboItem = (List<KeyValuePair<int, string>>) cmbForm.ItemsSource;
@@ -196,7 +196,8 @@ namespace J3Main
             // For a selected custom form, the nidx is recovered by subtracting 1000. An r_type
             // that is a multiple of 100 shows the separate supplier and recipient charge options.
             // Any other r_type shows the single all-charges option instead.
-            if ((int) cmbForm.SelectedValue > 1000)
+            if (cmbForm.SelectedValue is int && (int) cmbForm.SelectedValue > 1000
+                && m_dtReceiptType.Select("nidx = '" + ((int) cmbForm.SelectedValue - 1000) + "'").Length > 0)
             {
                 if (GMod.ConvertToInt(m_dtReceiptType.Select("nidx = '" + ((int) cmbForm.SelectedValue - 1000)
                                                              + "'")[0]["r_type"]) % 100 == 0)
