@@ -269,6 +269,8 @@ namespace J3Main
             // m_cfgForm is set and before options are loaded through it.
             m_helper = new OptionWindowHelper(m_cfgForm);
 
+            m_bComHidden = _bComHidden;
+
             // In this constructor the options load before the office code below is resolved, so
             // any office-dependent loading sees m_iOcode still at its default of 0.
             LoadReceiptOptions();
