@@ -419,22 +419,22 @@ namespace J3Main
                     DataColumn columnRemainAmount = null;
                     if (cmbYear.SelectedIndex - cmbYear2.SelectedIndex == 0)
                     {
-                        columnRemainAmount = new DataColumn($"remainamount_year_{i}", typeof(double), $"tot_amt_year_{10 - i} - recv_year_{10 - i}+pre_bal");
+                        columnRemainAmount = new DataColumn($"remainamount_year_{10 - cmbYear.SelectedIndex + i - 1}", typeof(double), $"tot_amt_year_{10 - cmbYear.SelectedIndex + i - 1} - recv_year_{10 - cmbYear.SelectedIndex + i - 1}+pre_bal");
 
                         columnRemainAmount.DefaultValue = 0;
                     }
                     else if (i == 1)
                     {
-                        columnRemainAmount = new DataColumn($"remainamount_year_{10}", typeof(double), $"tot_amt_year_{10} - recv_year_{10}+pre_bal");
+                        columnRemainAmount = new DataColumn($"remainamount_year_{10 - cmbYear.SelectedIndex}", typeof(double), $"tot_amt_year_{10 - cmbYear.SelectedIndex} - recv_year_{10 - cmbYear.SelectedIndex}+pre_bal");
 
                         columnRemainAmount.DefaultValue = 0;
                     }
                     else
                     {
                         // This year's balance is its sales minus its receipts plus the balance of
-                        // the year after it in column order. Example: sales 500, receipts 200 and
+                        // the year before it in column order. Example: sales 500, receipts 200 and
                         // a prior balance of 1,000 give 1,300.
-                        columnRemainAmount = new DataColumn($"remainamount_year_{12 - i - 1}", typeof(double), $"tot_amt_year_{12 - i - 1} - recv_year_{12 - i - 1}+remainamount_year_{12 - i}");
+                        columnRemainAmount = new DataColumn($"remainamount_year_{10 - cmbYear.SelectedIndex + i - 1}", typeof(double), $"tot_amt_year_{10 - cmbYear.SelectedIndex + i - 1} - recv_year_{10 - cmbYear.SelectedIndex + i - 1}+remainamount_year_{10 - cmbYear.SelectedIndex + i - 2}");
 
                         columnRemainAmount.DefaultValue = 0;
                     }
@@ -680,8 +680,8 @@ namespace J3Main
         private void pre_bal_count(string cmbdate)
         {
             // The opening balance starts from the customer begin-balance month found for the
-            // selected year. It then adds all sales before that year and subtracts all receipts
-            // before that year. Receipts are negated in the union so that one SUM gives the net.
+            // selected year. It then adds sales from that month up to the selected year and subtracts
+            // receipts over the same range. Receipts are negated in the union so that one SUM gives the net.
             // Example: begin 1,000, prior sales 5,000 and prior receipts 4,500 give 1,500.
             var beginMonth = CallaVel.DbObject.Options.GetLastBeginMonth(GVar.Db, DateTime.Parse($"{cmbdate}-01-01"));
             string where = CreateWhere(true); 
@@ -693,12 +693,12 @@ namespace J3Main
             strSQL += $" SELECT s.ccode, SUM(sd.tot_amt) AS tot_amt";
             strSQL += $" FROM sale_m AS s";
             strSQL += $" INNER JOIN sale_d AS sd ON s.midx = sd.midx";
-            strSQL += $" WHERE s.dealdate BETWEEN '{"0000-01-01"}'" + $" AND '{Int32.Parse(cmbdate) - 1}-12-31'";
+            strSQL += $" WHERE s.dealdate BETWEEN '{beginMonth}-01'" + $" AND '{Int32.Parse(cmbdate) - 1}-12-31'";
             strSQL += $" GROUP BY s.ccode";
             strSQL += $" UNION ALL";
             strSQL += $" SELECT r.ccode, SUM(r.amount +r.dc + r.usepoint) * -1 AS tot_recv";
             strSQL += $" FROM receive AS r";
-            strSQL += $" WHERE r.dealdate BETWEEN '{"0000-01-01"}'" + $" AND '{Int32.Parse(cmbdate) - 1}-12-31'";
+            strSQL += $" WHERE r.dealdate BETWEEN '{beginMonth}-01'" + $" AND '{Int32.Parse(cmbdate) - 1}-12-31'";
             strSQL += $" GROUP BY r.ccode";
             strSQL += $") AS a";
             strSQL += $" GROUP BY ccode";
