@@ -556,9 +556,9 @@ namespace J3Main
                             string sEmail = string.Empty;
                             string sCustName = string.Empty;
                             string sccode = string.Empty;
-                            // The recipient is still looked up in dataGrid1 even though this
-                            // branch prints rows from dataGrid1_Select.
-                            foreach (DataRowView dr in dataGrid1.SelectedItems)
+                            // The recipient is looked up in dataGrid1_Select, the grid this
+                            // branch prints rows from.
+                            foreach (DataRowView dr in dataGrid1_Select.SelectedItems)
                             {
                                 if (dr.Row["email"].ToString() != string.Empty)
                                 {
