@@ -91,10 +91,15 @@ namespace J3Main
 
             if (!ETax_Main())
             {
-                // With nothing sent, ETax_Main has returned before any invoice went out. Only the
-                // message is shown, and temporary numbers are not released on this path.
+                // With nothing sent, ETax_Main has returned before any invoice went out. All
+                // temporary numbers are released and the message is shown.
                 if (m_sPrnno_Succ == "")
                 {
+                    if (!DeleteTaxNO())
+                    {
+                        MessageBox.Show(Properties.Resources.Str06038 + "\n\n" + Properties.Resources.Str06030, Properties.Resources.Str01055);
+                    }
+
                     MjWpfForms.FloatMsg.Show(Properties.Resources.Str06008, this, false);
                     return;
                 }
