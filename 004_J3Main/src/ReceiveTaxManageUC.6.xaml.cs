@@ -123,6 +123,7 @@ namespace J3Main
 
                 if (_clcode != _code || _Code != _Code_preview || _dealyear_yn != vNow || _remarks != _dealyear_before_yn)
                 {
+                    bool _bFirstTax = _Code_preview == -1;
                     _code = _clcode;
                     _Code_preview = _Code;
                     vNow = _dealyear_yn;
@@ -130,7 +131,7 @@ namespace J3Main
                     iPrnCnt = 0;
                     if (chkAutoSn.IsChecked == false)
                     {
-                        if (_Code_preview != -1)
+                        if (!_bFirstTax)
                         {
                             SetStartSerial();
                         }
@@ -798,7 +799,7 @@ namespace J3Main
                         _bResult = true;
                         for (int j = 0; j < _iRows; j++)
                         {
-                            DataRow _dr = m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(j)];
+                            DataRow _dr = m_dtTable.Rows[j];
                             if (_dr["prnsn"].ToString() == _sSplit_Prnnoes[i].ToString())
                             {
                                 _Selections += string.Format(",{0}", _dr["mkey"].ToString());
