@@ -63,10 +63,9 @@ namespace J3Main
             strSQL = string.Empty;
             strSQL = " update receive set taxno = null ";
             strSQL = strSQL + " where taxno = " + _iMidx.ToString();
-            // Requires at least one receipt to point at this invoice. With none, the method
-            // returns false after the invoice rows are already gone, and sales slips and the
-            // ledger entry are left untouched.
-            if (GVar.Db.ExecuteNonQuery(strSQL) <= 0)
+            // Zero rows here is accepted, because an invoice need not be referenced by any
+            // receipt.
+            if (GVar.Db.ExecuteNonQuery(strSQL) < 0)
             {
                 return false;
             }
@@ -75,7 +74,7 @@ namespace J3Main
             strSQL = string.Empty;
             strSQL = " update sale_d set taxno = null ";
             strSQL = strSQL + " where taxno = " + _iMidx.ToString();
-            // Unlike the receipt step, zero rows here is accepted, because an invoice need not
+            // As with the receipt step, zero rows here is accepted, because an invoice need not
             // come from any sales slip.
             if (GVar.Db.ExecuteNonQuery(strSQL) < 0)
             {
