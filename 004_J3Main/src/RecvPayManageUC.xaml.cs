@@ -1032,6 +1032,11 @@ namespace J3Main
 							dr.Table.Columns.Add(new DataColumn("cafe24_ordno", typeof(string)) { DefaultValue = DBNull.Value });
 						}
 
+						if (!this.m_dtTable.Columns.Contains("cafe24_ordno"))
+						{
+							SetAddColumnCafe24();
+						}
+
 						DataRow[] drs = this.m_dtTable.Select("nidx = " + dr["nidx"].ToString());
 						if (drs.Length > 0)
 						{
