@@ -99,8 +99,10 @@ namespace J3Main
             // true and change nothing.
             if (m_iPointIndex == (int)(Common.POINTTYPE.POINT))
             {
-                double dPointCash = double.Parse(txtPtPct_Cash.Text.ToString());
-                double dPointCard = double.Parse(txtPtPct_Credit.Text.ToString());
+                double dPointCash = 0;
+                double dPointCard = 0;
+                if (!double.TryParse(txtPtPct_Cash.Text.ToString(), out dPointCash) || !double.TryParse(txtPtPct_Credit.Text.ToString(), out dPointCard))
+                    return;
 
                 // The row is updated only when the rate differs from the value loaded in
                 // SetSaveRate. The old and new values go into the change log.
@@ -199,10 +201,10 @@ namespace J3Main
 
             // A box with no digit at all counts as 0 rather than being parsed.
             if (txtPtPct_Cash.Text != "" && Regex.Replace(txtPtPct_Cash.Text, @"\D", "") != "")
-                pt_cash = double.Parse(txtPtPct_Cash.Text.ToString());
+                double.TryParse(txtPtPct_Cash.Text.ToString(), out pt_cash);
 
             if (txtPtPct_Credit.Text != "" && Regex.Replace(txtPtPct_Credit.Text, @"\D", "") != "")
-                pt_card = double.Parse(txtPtPct_Credit.Text.ToString());
+                double.TryParse(txtPtPct_Credit.Text.ToString(), out pt_card);
 
             if (Regex.Replace(txtPrev_Point.Text, @"\D", "") != "")
                 prev_point = double.Parse(txtPrev_Point.Text.ToString());
@@ -284,12 +286,12 @@ namespace J3Main
             // digits.
             if (txtPtPct_Cash.Text != "")
             {
-                dPointCash = double.Parse(txtPtPct_Cash.Text.ToString());
+                double.TryParse(txtPtPct_Cash.Text.ToString(), out dPointCash);
             }
 
             if (txtPtPct_Credit.Text != "")
             {
-                dPointCard = double.Parse(txtPtPct_Credit.Text.ToString());
+                double.TryParse(txtPtPct_Credit.Text.ToString(), out dPointCard);
             }
 
             // The card rate applies unless the sale is marked as a cash save.
