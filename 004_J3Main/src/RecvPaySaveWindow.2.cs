@@ -442,7 +442,7 @@ namespace J3Main
                         // This keeps the list in step with the replacement row.
                         if (this.m_dtTable_Complex != null)
                         {
-                            this.m_dtTable_Complex.Rows[this.dataGrid1.GetSelectedRowHandles()[0]]["nidx"] = this.m_dtTable.Rows[0]["nidx"];
+                            this.m_dtTable_Complex.Rows[this.dataGrid1.GetListIndexByRowHandle(this.dataGrid1.GetSelectedRowHandles()[0])]["nidx"] = this.m_dtTable.Rows[0]["nidx"];
                         }
                     }
                     else
