@@ -165,9 +165,8 @@ namespace J3Main {
 					// as unsaved input.
 					m_dbObject.GetNewRow(m_dtTable);
 
-					// The first 10 characters of the current-culture date string are stored, so
-					// the stored form depends on the machine's short date format.
-					m_dtTable.Rows[0]["dealdate"] = DateTime.Today.ToString().Substring(0, 10);
+					// Today's date is stored as yyyy-MM-dd, whatever the machine's short date format.
+					m_dtTable.Rows[0]["dealdate"] = DateTime.Today.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
 					// 【 결제방법고정 】 세팅
 					if (m_cfgForm.GetValue("chkDealTypeFix", false.ToString()) == true.ToString()) cmbDealType.SelectedValue = m_cfgForm.GetValue("cmbDealType", "0");
