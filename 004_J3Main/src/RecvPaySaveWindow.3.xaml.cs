@@ -713,9 +713,9 @@ namespace J3Main
             sSql += " , a.dealtype ";
             sSql += " FROM";
             sSql += " (customers as a";
-            // The inner join on employees leaves out customers whose charge code has no employee.
-            // Such a customer shows a balance of 0 and no details.
-            sSql += " INNER JOIN employees e1 ON a.charge_code = e1.code)";
+            // The left join on employees keeps customers whose charge code has no employee.
+            // Such a customer gets an empty charge name.
+            sSql += " LEFT JOIN employees e1 ON a.charge_code = e1.code)";
             sSql += " LEFT JOIN bank AS b ON a.cust_bankcode = b.code";
             sSql += " WHERE a.code = " + int.Parse(_code).ToString();
             dtRead = GVar.Db.GetDataTable(sSql);
