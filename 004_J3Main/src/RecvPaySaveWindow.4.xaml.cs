@@ -800,6 +800,11 @@ namespace J3Main
 
 		private void btnMoveMain_Click(object sender, RoutedEventArgs e)
 		{
+			if (this.fbCustomers.Code == "")
+			{
+				MessageBox.Show(Properties.Resources.Str06167, Properties.Resources.Str01055);
+				return;
+			}
 			this.m_bCloseCompulsoin = true;
 			base.DialogResult = new bool?(false);
 			MdiChildCommon mdiChildCommon = null;
