@@ -481,10 +481,10 @@ namespace J3Main
 				return;
 			}
 
-			// Keeps the key from before FindKey replaces Nidx. SetAccount receives it through
-			// int.Parse, so it must be numeric here.
+			// Keeps the key from before Nidx is replaced (by m_CurNidx[0] in EDIT, else by
+			// FindKey). SetAccount receives it through int.Parse, so it must be numeric here.
 			string saveMode = this.Nidx;
-			this.Nidx = this.FindKey(Nidx);
+			this.Nidx = (this.m_saveMode == SaveMode.EDIT) ? this.m_CurNidx[0] : this.FindKey(Nidx);
 			// Writing the resolved key back and accepting the change marks the row as saved before
 			// SetAccount reads the table.
 			this.m_dtTable.Rows[0]["nidx"] = this.Nidx;
@@ -735,7 +735,7 @@ namespace J3Main
 				" a.charge_code, " +
 				" e1.name as charge_name " +
 				" FROM customers as a " +
-				" inner join employees e1 on a.charge_code = e1.code "+
+				" left join employees e1 on a.charge_code = e1.code "+
 				" WHERE a.code = " + int.Parse(_code).ToString();
 			DataTable dt = GVar.Db.GetDataTable(sQuery);
 			if (dt.Rows.Count > 0)
@@ -1032,6 +1032,18 @@ namespace J3Main
 			if (m_saveMode == SaveMode.EDIT)
 			{
 				GetRecvPayPrice(this.fbCustomers.Code);
+			}
+
+			this.m_oldOfficeXCustomerCurrentBalanceRow = null;
+			if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage && m_saveMode == SaveMode.EDIT)
+			{
+				int sCcode = GMod.ConvertToInt(m_dtTable.Rows[0]["ccode"]);
+				int sOcode = GMod.ConvertToInt(m_dtTable.Rows[0]["ocode"]);
+				string sQuery = "SELECT *";
+				sQuery += " FROM office_x_customer_current_balance";
+				sQuery += string.Format(" WHERE ccode = {0} AND ocode = {1}", sCcode, sOcode);
+
+				this.m_oldOfficeXCustomerCurrentBalanceRow = GVar.Db.GetDataRow(sQuery);
 			}
 		}
 
