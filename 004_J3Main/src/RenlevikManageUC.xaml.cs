@@ -302,8 +302,8 @@ namespace J3Main
             }
             else     // 등록일
             {
-                sWHR1 += String.Format(" AND sdu.data_created BETWEEN '{0:yyyyMMdd}' AND '{1:yyyyMMdd HH:mm:ss}'", dtpDate.Text1, Convert.ToDateTime(dtpDate.Text2).AddDays(1).AddSeconds(-1));
-                sWHR2 += String.Format(" AND us.data_created BETWEEN '{0:yyyyMMdd}' AND '{1:yyyyMMdd HH:mm:ss}'", dtpDate.Text1, Convert.ToDateTime(dtpDate.Text2).AddDays(1).AddSeconds(-1));
+                sWHR1 += String.Format(" AND sdu.data_created BETWEEN '{0:yyyyMMdd}' AND '{1:yyyyMMdd HH:mm:ss}'", Convert.ToDateTime(dtpDate.Text1), Convert.ToDateTime(dtpDate.Text2).AddDays(1).AddSeconds(-1));
+                sWHR2 += String.Format(" AND us.data_created BETWEEN '{0:yyyyMMdd}' AND '{1:yyyyMMdd HH:mm:ss}'", Convert.ToDateTime(dtpDate.Text1), Convert.ToDateTime(dtpDate.Text2).AddDays(1).AddSeconds(-1));
             }
 
             if (cmbOffice.SelectedIndex > 0)
@@ -419,6 +419,7 @@ namespace J3Main
             sSql += " LEFT JOIN udi_stock AS us ON (smu.midx = us.link_key_mast)";
             sSql += " LEFT JOIN stock_move AS d ON (smu.midx = d.nidx)";
             sSql += " LEFT JOIN storehouses AS s ON d.scode_o = s.code";
+            sSql += " LEFT JOIN customers AS c ON 1 = 0";
             sSql += " " + _sWHR2;
             sSql += " ORDER BY suplydate, pcode, ccode, type";
 
