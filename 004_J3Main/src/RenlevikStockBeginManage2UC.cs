@@ -373,14 +373,6 @@ namespace J3Main
 
             if (e.Column.FieldName == "udi")
             {
-                // A UDI may appear only once among opening entries (in_type = 0). A duplicate is
-                // rejected before any parsing.
-                if (Convert.ToInt32(GVar.Db.ExecuteScalar("SELECT COUNT(udi) FROM udi_stock WHERE in_type = 0 AND udi LIKE '" + EscapeSql(e.Value) + "'", false)) > 0)
-                {
-                    MsgBox.ShowError("이미 등록된 UDI입니다.");
-                    row.RejectChanges();
-                    return;
-                }
                 
                 // A value that does not start with an AI prefix ("(01)", "01", "+" or "=/") is
                 // treated as the production part alone. It is completed by prefixing "(01)" and
@@ -407,11 +399,25 @@ namespace J3Main
                     }
                 }
 
+                // A UDI may appear only once among opening entries (in_type = 0). A duplicate is
+                // rejected before any parsing.
+                if (Convert.ToInt32(GVar.Db.ExecuteScalar("SELECT COUNT(udi) FROM udi_stock WHERE in_type = 0 AND udi LIKE '" + EscapeSql(value) + "'", false)) > 0)
+                {
+                    MsgBox.ShowError("이미 등록된 UDI입니다.");
+                    row.RejectChanges();
+                    return;
+                }
+
                 // ReadUDI fills m_result and the lot, manufacture, expiry and serial fields used
-                // in the SQL below. If it returns false, those fields keep whatever values they
-                // last held.
+                // in the SQL below. If it returns false, the edit is rolled back and nothing is
+                // saved.
                 if (m_modmdeq.ReadUDI(value, BizMode.BUY, row["udi_di"].ToString().Length))
                     dataGrid2.View.ActiveEditor.EditValue = m_modmdeq.m_result;
+                else
+                {
+                    row.RejectChanges();
+                    return;
+                }
 
                 // midx 0 marks the blank line, so the entry is inserted. A quantity already typed
                 // on that line is stored as both f_qty and c_qty.
@@ -426,7 +432,7 @@ namespace J3Main
                     else
                         query = string.Format("INSERT INTO udi_stock (dealdate, pcode, ocode, scode, udi, f_qty, c_qty, in_type, lotno, manufym, timelimit, itemseq, data_updated) VALUES " +
                             "('{0}', {1}, {2}, {3}, '{4}', {5}, {6}, 0, '{7}', '{8}', '{9}', '{10}', NOW())",
-                            EscapeSql(row["udi_dealdate"]), row["pcode"], cmbOffice.SelectedValue.ToString(), cmbStoreHouses.SelectedValue.ToString(), EscapeSql(m_modmdeq.m_result), row["f_qty"], row["cur_qty"],
+                            EscapeSql(row["udi_dealdate"]), row["pcode"], cmbOffice.SelectedValue.ToString(), cmbStoreHouses.SelectedValue.ToString(), EscapeSql(m_modmdeq.m_result), row["f_qty"], row["f_qty"],
                             EscapeSql(m_modmdeq.m_lotno), EscapeSql(m_modmdeq.m_manufym), EscapeSql(m_modmdeq.m_timelimit), EscapeSql(m_modmdeq.m_itemseq));
                 }
 
@@ -601,7 +607,7 @@ namespace J3Main
             {
                 foreach (DataRowView row in dataGrid1.SelectedItems)
                 {
-                    string curqty = row["cur_qty"].ToString();
+                    string curqty = row["qty"].ToString();
                     // The expiry date window is opened only for a single product with positive
                     // current stock.
                     if (GMod.ConvertToInt(curqty) < 0)
@@ -624,7 +630,7 @@ namespace J3Main
                     window.scode = int.Parse(cmbStoreHouses.SelectedValue.ToString());
                     window.ccode = "0";
 
-                    if (!string.IsNullOrEmpty(row["midx"].ToString()))
+                    if (row.Row.Table.Columns.Contains("midx") && !string.IsNullOrEmpty(row["midx"].ToString()))
                         window.dest_midx = GMod.ConvertToInt(row["midx"].ToString());
                     else
                         window.dest_midx = 0;
