@@ -13,6 +13,7 @@ namespace J3Main
     public partial class RenlevikStockCheckManageUC : MdiChildCommon
     {
         string selectedudi_di = string.Empty;
+        private DataRowView m_udiRow;
         private DbObject.UdiStockTable m_dbObject;
         private DataTable m_dtTable, m_dtTable2;
         private MjLib.IConfigManager m_cfgForm, m_cfgGrid;
@@ -305,8 +306,8 @@ namespace J3Main
             string sql = "SELECT midx, dealdate, a.f_qty, udi, pcode, cur_qty_created, ocode, scode FROM udi_stock AS a";
             sql += " WHERE";
             sql += " a.in_type = 3";
-            sql += " AND a.ocode = " + ((DataRowView)dataGrid1.SelectedItem).Row["ocode"];
-            sql += " AND a.scode = " + ((DataRowView)dataGrid1.SelectedItem).Row["scode"];
+            sql += " AND a.ocode = " + m_udiRow.Row["ocode"];
+            sql += " AND a.scode = " + m_udiRow.Row["scode"];
 
             return sql;
         }        
@@ -374,8 +375,8 @@ namespace J3Main
 
                     if (DbObject.UdiStockTable.DBInsertOrUpdate(GVar.Db, 3,
                     m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["pcode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["ocode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["scode"].ToString(),
+                    m_udiRow.Row["ocode"].ToString(),
+                    m_udiRow.Row["scode"].ToString(),
                     DateTime.Now.ToString("yyyy-MM-dd"),
                     m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["udi"].ToString(),
                     Convert.ToDouble(m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["f_qty"]),
@@ -397,8 +398,8 @@ namespace J3Main
                 {
                     if (DbObject.UdiStockTable.DBInsertOrUpdate(GVar.Db, 3,
                         m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["pcode"].ToString(),
-                        ((DataRowView)dataGrid1.SelectedItem).Row["ocode"].ToString(),
-                        ((DataRowView)dataGrid1.SelectedItem).Row["scode"].ToString(),
+                        m_udiRow.Row["ocode"].ToString(),
+                        m_udiRow.Row["scode"].ToString(),
                         DateTime.Now.ToString("yyyy-MM-dd"),
                         m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["udi"].ToString(),
                         Convert.ToDouble(m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["f_qty"]),
@@ -425,7 +426,7 @@ namespace J3Main
                 {
                     int RowHandle = e.RowHandle;
                     var row2 = (dataGrid2.GetRow(RowHandle) as DataRowView);
-                    RenlevikStockList ps = new RenlevikStockList(Int32.Parse(row2["pcode"].ToString()), Double.Parse(row2["f_qty"].ToString()),(int)cmbOffice.SelectedValue, (int)cmbStoreHouses.SelectedValue);
+                    RenlevikStockList ps = new RenlevikStockList(Int32.Parse(row2["pcode"].ToString()), Double.Parse(row2["f_qty"].ToString()),Convert.ToInt32(m_udiRow.Row["ocode"]), Convert.ToInt32(m_udiRow.Row["scode"]));
                     ps.Owner = Owner;
                     bool? result = ps.ShowDialog();
 
@@ -452,8 +453,8 @@ namespace J3Main
                     dataGrid2.BeginDataUpdate();
                     if (DbObject.UdiStockTable.DBInsertOrUpdate(GVar.Db, 3,
                            m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["pcode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["ocode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["scode"].ToString(),
+                    m_udiRow.Row["ocode"].ToString(),
+                    m_udiRow.Row["scode"].ToString(),
                     DateTime.Now.ToString("yyyy-MM-dd"),
                     m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["udi"].ToString(),
                     Convert.ToDouble(m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["f_qty"]),
@@ -467,8 +468,8 @@ namespace J3Main
                         // The upper grid's total is changed by the difference instead of being
                         // queried again. For example, 10 + (-3) - 0 = 7 when a new row gets -3.
                         dataGrid1.BeginDataUpdate();
-                        ((DataRowView)dataGrid1.SelectedItem).Row["udiqty"] =
-                            (Convert.ToDouble(((DataRowView)dataGrid1.SelectedItem).Row["udiqty"])) + Convert.ToDouble(e.Value) - Convert.ToDouble(e.OldValue);
+                        m_udiRow.Row["udiqty"] =
+                            (Convert.ToDouble(m_udiRow.Row["udiqty"])) + Convert.ToDouble(e.Value) - Convert.ToDouble(e.OldValue);
                         dataGrid1.EndDataUpdate();
                         // Accepting the change keeps the upper table from holding a pending edit
                         // that a later RejectChanges could undo.
@@ -479,6 +480,7 @@ namespace J3Main
                 }
                 else if (e.OldValue.ToString().Contains("-"))
                 {
+                    int savedMidx = Convert.ToInt32(row["midx"]);
                     if (Convert.ToInt32(row["midx"]) != 0)
                     {
                         if (GVar.Auth.CheckAuth(GetType().Name, DbObject.AuthorityType.DEL, false, true, true) == false)
@@ -489,6 +491,7 @@ namespace J3Main
 
                         if (DbObject.UdiStockTable.DBDelete(GVar.Db, Convert.ToInt32(row["midx"]), true))
                         {
+                            savedMidx = 0;
                             RefreshSheet_UDI(Convert.ToInt32(row["pcode"]), e.RowHandle);
                         }
                     
@@ -496,16 +499,16 @@ namespace J3Main
 
                     // A new value of 0 removes the row without putting anything in its place.
                     if (e.Value.ToString().Equals("0")) return;
-                    if (m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["udi"].ToString() == string.Empty) return;
+                    if (row["udi"].ToString() == string.Empty) return;
                     dataGrid2.BeginDataUpdate();
                     if (DbObject.UdiStockTable.DBInsertOrUpdate(GVar.Db, 3,
-                    m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["pcode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["ocode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["scode"].ToString(),
+                    row["pcode"].ToString(),
+                    m_udiRow.Row["ocode"].ToString(),
+                    m_udiRow.Row["scode"].ToString(),
                     DateTime.Now.ToString("yyyy-MM-dd"),
-                    m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["udi"].ToString(),
-                    Convert.ToDouble(m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["f_qty"]),
-                    int.Parse(m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["midx"].ToString()),
+                    row["udi"].ToString(),
+                    Convert.ToDouble(row["f_qty"]),
+                    savedMidx,
                     row["midx"].ToString(),
                     m_modmdeq.m_lotno,
                     m_modmdeq.m_manufym,
@@ -514,8 +517,8 @@ namespace J3Main
                     false))
                     {
                         dataGrid1.BeginDataUpdate();
-                        ((DataRowView)dataGrid1.SelectedItem).Row["udiqty"] =
-                            (Convert.ToDouble(((DataRowView)dataGrid1.SelectedItem).Row["udiqty"])) + Convert.ToDouble(e.Value) - Convert.ToDouble(e.OldValue);
+                        m_udiRow.Row["udiqty"] =
+                            (Convert.ToDouble(m_udiRow.Row["udiqty"])) + Convert.ToDouble(e.Value) - Convert.ToDouble(e.OldValue);
                         dataGrid1.EndDataUpdate();
                         m_dtTable.AcceptChanges();
                         RefreshSheet_UDI(Convert.ToInt32(row["pcode"]), e.RowHandle);
@@ -527,22 +530,23 @@ namespace J3Main
                 else
                 {
                     // If the quantity changed between non-negative values, setting it to 0 deletes
-                    // the saved entry, and the row is then saved again with its current values.
+                    // the saved entry; otherwise the row is saved with its current values.
                     if (m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["udi"].ToString() == string.Empty) return;
                     if (Convert.ToInt32(row["midx"]) != 0 &&
                         e.Value.ToString().Equals("0"))
                     {
-                        if (DbObject.UdiStockTable.DBDelete(GVar.Db, Convert.ToInt32(row["midx"]), "", ""))
+                        if (DbObject.UdiStockTable.DBDelete(GVar.Db, Convert.ToInt32(row["midx"]), false))
                         {
                             RefreshSheet_UDI(Convert.ToInt32(row["pcode"]), e.RowHandle);
                         }
+                        return;
                     }
 
                     dataGrid2.BeginDataUpdate();
                     if (DbObject.UdiStockTable.DBInsertOrUpdate(GVar.Db, 3,
                     m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["pcode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["ocode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["scode"].ToString(),
+                    m_udiRow.Row["ocode"].ToString(),
+                    m_udiRow.Row["scode"].ToString(),
                     DateTime.Now.ToString("yyyy-MM-dd"),
                     m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["udi"].ToString(),
                     Convert.ToDouble(m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["f_qty"]),
@@ -555,8 +559,8 @@ namespace J3Main
                     false))
                     {
                         dataGrid1.BeginDataUpdate();
-                        ((DataRowView)dataGrid1.SelectedItem).Row["udiqty"] =
-                             (Convert.ToDouble(((DataRowView)dataGrid1.SelectedItem).Row["udiqty"])) + Convert.ToDouble(e.Value) - Convert.ToDouble(e.OldValue);
+                        m_udiRow.Row["udiqty"] =
+                             (Convert.ToDouble(m_udiRow.Row["udiqty"])) + Convert.ToDouble(e.Value) - Convert.ToDouble(e.OldValue);
                         dataGrid1.EndDataUpdate();
                         m_dtTable.AcceptChanges();
                         RefreshSheet_UDI(Convert.ToInt32(row["pcode"]), e.RowHandle);
@@ -564,7 +568,7 @@ namespace J3Main
                     }
                 }
             }
-            else if (e.Column.FieldName == "udi_dealdate")
+            else if (e.Column.FieldName == "dealdate")
             {
                 DateTime dteMakingDateTime;
                 if (!DateTime.TryParse(e.Value.ToString(), out dteMakingDateTime))
@@ -578,9 +582,9 @@ namespace J3Main
                 {
                     if (DbObject.UdiStockTable.DBInsertOrUpdate(GVar.Db, 3,
                     m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["pcode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["ocode"].ToString(),
-                    ((DataRowView)dataGrid1.SelectedItem).Row["scode"].ToString(),
-                    DateTime.Now.ToString("yyyy-MM-dd"),
+                    m_udiRow.Row["ocode"].ToString(),
+                    m_udiRow.Row["scode"].ToString(),
+                    dteMakingDateTime.ToString("yyyy-MM-dd"),
                     m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["udi"].ToString(),
                     Convert.ToDouble(m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["f_qty"]),
                     int.Parse(m_dtTable2.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)]["midx"].ToString()),
@@ -622,7 +626,8 @@ namespace J3Main
             // The Delete key outside an editor sets the quantity to 0. That goes through the same
             // edit handler as typing 0.
             if (e.Key == Key.Delete &&
-                dataview.ActiveEditor == null)
+                dataview.ActiveEditor == null &&
+                dataGrid2.CurrentColumn.AllowEditing != DevExpress.Utils.DefaultBoolean.False)
             {
                 if (dataGrid2.CurrentColumn.FieldName.Equals("f_qty") ||
                      dataGrid2.CurrentColumn.FieldName.Equals("price"))
@@ -693,10 +698,12 @@ namespace J3Main
             string inputData = e.Value == null ? string.Empty : e.Value.ToString();
             string query = string.Empty;
             // A cleared cell deletes the stored entry for this row right away, before any edit
-            // event runs.
+            // event runs, if the user has delete permission.
             if (e.Value == null)
             {
                 dataGrid1.isCellValueChangedNotEvent = false;
+                if (GVar.Auth.CheckAuth(GetType().Name, DbObject.AuthorityType.DEL, false, true, true) == false)
+                    return;
                 DbObject.UdiStockTable.DBDelete(GVar.Db, Convert.ToInt32(row["midx"]), "", "");
                 return;
             }
@@ -749,12 +756,13 @@ namespace J3Main
             var row2 = (dataGrid1.SelectedItem as DataRowView);
             if (row2 == null || row2["code"] == null) return;
             selectedudi_di = row2["udi_di"].ToString();
+            m_udiRow = row2;
             RefreshSheet_UDI(Convert.ToInt32(row2["code"]));
         }
 
         /// <summary>
         /// Reloads the device-code entries of one product for the site and storehouse of the row
-        /// selected in the upper grid. This throws if nothing is selected there.
+        /// last double-clicked in the upper grid. This throws if no row was double-clicked.
         /// </summary>
         private void RefreshSheet_UDI(int pcode, int focus = 0)
         {
