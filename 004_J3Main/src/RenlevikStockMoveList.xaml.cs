@@ -399,10 +399,11 @@ namespace J3Main
             // Quantity is only checked against the total for rows that already carry a UDI.
             if (rows["udi"].ToString().Equals("")) return;
 
-            // The loop stops before the last row because AddEmptyRow always appends a blank row at
-            // the end, and that row is not part of the moved quantity.
-            for (int i = 0; i < m_dtTable.Rows.Count - 1; i++)
+            // Every row is summed, including the row appended by AddEmptyRow once it is filled.
+            // Rows with no quantity count as 0.
+            for (int i = 0; i < m_dtTable.Rows.Count; i++)
             {
+                if (m_dtTable.Rows[i]["qty"] == DBNull.Value) continue;
                 total += Convert.ToDouble(m_dtTable.Rows[i]["qty"]);
             } 
 
@@ -434,7 +435,7 @@ namespace J3Main
             }
             DataRow row = ((DataRowView)e.Row).Row;
 
-            if (e.Column.FieldName == "udi" && e.OldValue != e.Value && e.Value.ToString().Equals("")) return;
+            if (e.Column.FieldName == "udi" && e.OldValue != e.Value && Convert.ToString(e.Value).Equals("")) return;
 
             if (!row["udi"].ToString().Equals(""))
             {
