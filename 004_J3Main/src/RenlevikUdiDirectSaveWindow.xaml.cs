@@ -89,7 +89,11 @@ namespace J3Main
                 return;
             }
 
-            LoadDataTable();
+            if (!LoadDataTable())
+            {
+                Close();
+                return;
+            }
             
 
             if (!RefreshData())
@@ -226,7 +230,9 @@ namespace J3Main
 
         private bool RefreshData()
         {
-            // This assumes the query returned at least one row; an empty result throws here.
+            // An empty result means the UDI-DI is not registered, so the window is not shown.
+            if (m_dtTable.Rows.Count == 0)
+                return false;
             DataRow row = m_dtTable.Rows[0];
 
             /*
@@ -267,6 +273,8 @@ namespace J3Main
 
         private bool AssignData()
         {
+            if (m_dtTable == null || m_dtTable.Rows.Count == 0)
+                return false;
             DataRow row = m_dtTable.Rows[0];
 
             // ** controls data assign **
@@ -333,6 +341,7 @@ namespace J3Main
             string resultmsg = string.Empty;
             string fieldName = string.Empty;
             bool result = true;
+            int parsed;
             if (this.m_dtTable.Rows[0]["usemanufym"].ToString().Equals("1"))
             {
                 // A 4-character date such as "2403" is taken as year and month without a day. The
@@ -349,13 +358,13 @@ namespace J3Main
                     fieldName = "manufym";
                     result = false;
                 }
-                else if (int.Parse(txtManufym.Text.Substring(2, 2)) > 12 || txtManufym.Text.Substring(2, 2).Equals("00"))
+                else if (!int.TryParse(txtManufym.Text.Substring(2, 2), out parsed) || parsed > 12 || txtManufym.Text.Substring(2, 2).Equals("00"))
                 {
                     resultmsg = "제조연월이 양식에 맞지 않습니다. 정말 입력하시겠습니까?";
                     fieldName = "manufym";
                     result = false;
                 }
-                else if (int.Parse(txtManufym.Text.Substring(4, 2)) > 31 || txtManufym.Text.Substring(4, 2).Equals("00"))
+                else if (!int.TryParse(txtManufym.Text.Substring(4, 2), out parsed) || parsed > 31 || txtManufym.Text.Substring(4, 2).Equals("00"))
                 {
                     resultmsg = "제조연월이 양식에 맞지 않습니다. 정말 입력하시겠습니까?";
                     fieldName = "manufym";
@@ -378,13 +387,13 @@ namespace J3Main
                     fieldName = "timelimit";
                     result = false;
                 }
-                else if (int.Parse(txtTimelimit.Text.Substring(2, 2)) > 12 || txtTimelimit.Text.Substring(2, 2).Equals("00"))
+                else if (!int.TryParse(txtTimelimit.Text.Substring(2, 2), out parsed) || parsed > 12 || txtTimelimit.Text.Substring(2, 2).Equals("00"))
                 {
                     resultmsg = "사용기한이 양식에 맞지 않습니다. 정말 입력하시겠습니까?";
                     fieldName = "timelimit";
                     result = false;
                 }
-                else if (int.Parse(txtTimelimit.Text.Substring(4, 2)) > 31 || txtTimelimit.Text.Substring(4, 2).Equals("00"))
+                else if (!int.TryParse(txtTimelimit.Text.Substring(4, 2), out parsed) || parsed > 31 || txtTimelimit.Text.Substring(4, 2).Equals("00"))
                 {
                     resultmsg = "사용기한이 양식에 맞지 않습니다. 정말 입력하시겠습니까?";
                     fieldName = "timelimit";
