@@ -139,9 +139,8 @@ namespace J3Main
                 m_dtTable.Rows[i]["typeName"] = m_modmdeq.RenlevikUDIcodeinfoArray[i].typeName;
                 m_dtTable.Rows[i]["brandName"] = m_modmdeq.RenlevikUDIcodeinfoArray[i].brandName;
                 m_dtTable.Rows[i]["permitNo"] = m_modmdeq.RenlevikUDIcodeinfoArray[i].permitNo;
-                // This reads the column on the brand-new row, which is still empty, so every row
-                // shows "아니오".
-                if (m_dtTable.Rows[i]["isRcperSalaryTarget"].ToString().Equals("True"))
+                // The coverage flag is read from the source entry and shown as "예" or "아니오".
+                if (Convert.ToString(m_modmdeq.RenlevikUDIcodeinfoArray[i].isRcperSalaryTarget).Equals("True"))
                 {
                     m_dtTable.Rows[i]["isRcperSalaryTarget"] = "예";
                 }
