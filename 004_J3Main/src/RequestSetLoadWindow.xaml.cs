@@ -1205,7 +1205,7 @@ namespace J3Main
                 }
                 if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
                 {
-                    double dblBalance = GMod.ConvertToDouble(child["sum_price"]) + Math.Round((Convert.ToInt32(_dtRow["price"]) * Convert.ToDouble(child["sum_qty"])));
+                    double dblBalance = GMod.ConvertToDouble(child["sum_price"]) - Math.Round((Convert.ToInt32(_dtRow["price"]) * Convert.ToDouble(child["sum_qty"])));
                     OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, GMod.ConvertToInt(child["ccode"]), GVar.LoginUser.OfficeCode, "recvbl", -dblBalance);
                 }
             }
