@@ -236,8 +236,8 @@ namespace J3Main
             {
                 string sDelivery = string.Empty;
 
-                // SelectedValue is null if nothing is selected, which would throw here.
-                sDelivery = cmbDelivery.SelectedValue.ToString();
+                // SelectedValue is null if nothing is selected; the stored courier is then kept.
+                sDelivery = cmbDelivery.SelectedValue == null ? row["delivery"].ToString() : cmbDelivery.SelectedValue.ToString();
                 if (sDelivery == "-1")
                 {
                     sDelivery = "";
