@@ -92,7 +92,7 @@ namespace J3Main
             for (int i = 0; i < m_dtTable.Rows.Count; i++)
             {
                 DataRow dr = m_dtTable.Rows[i];
-                if (this.SearchBarcode(dr, strBcode))
+                if (dr["bcodeyn"].ToString() != "확인" && this.SearchBarcode(dr, strBcode))
                 {
                     bResult = true;
                     dr["bcodeyn"] = "확인";
