@@ -638,7 +638,7 @@ namespace J3Main
         {
             // This reads CurrentColumn before checking the key, so it is reached on every key
             // press in the grid.
-            string sColumnName = dataGrid1.CurrentColumn.FieldName;
+            string sColumnName = dataGrid1.CurrentColumn == null ? string.Empty : dataGrid1.CurrentColumn.FieldName;
 
             if (e.Key == Key.Enter)
             {
