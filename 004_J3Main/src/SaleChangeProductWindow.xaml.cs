@@ -414,7 +414,7 @@ namespace J3Main
                 sLeft += "(";
             }
 
-            if (cmbProdCate.SelectedIndex > 0) // 상품분류
+            if (rdoProdType3.IsChecked == true && cmbProdCate.SelectedIndex > 0) // 상품분류
             {
                 sLeft += "(";
             }
@@ -432,7 +432,7 @@ namespace J3Main
                 sb.Append(" INNER JOIN product_m AS pm ON d.pcode = pm.code)");
             }
 
-            if (cmbProdCate.SelectedIndex > 0) // 상품분류
+            if (rdoProdType3.IsChecked == true && cmbProdCate.SelectedIndex > 0) // 상품분류
             {
                 sb.Append(" INNER JOIN product_category AS pc ON pm.prod_cate_code = pc.code)");
             }
