@@ -66,6 +66,7 @@ namespace J3Main
 
 		private int m_rackCode;
 		private int m_rackcaseCode;
+		private DataRow m_srcDetRow;
 
         private FnPrice.PriceReCalcKind m_priceType;
         private int m_pricePercent;
@@ -187,11 +188,13 @@ namespace J3Main
 				}
             }
 
+            DataTable srcDetTable = m_detTable;
             if (DoCopy() == false)
             {
                 // A failed copy can leave changes in the source detail rows (sign flips,
                 // recalculated prices, set expansion); rolling them back keeps the caller's table
                 // unchanged so a retry starts from the original values.
+                m_detTable = srcDetTable;
                 m_detTable.RejectChanges();
                 return;
             }
@@ -1202,8 +1205,8 @@ namespace J3Main
                     }
 
                     // The expanded table replaces the member, so later steps (recalc, credit
-                    // check, detail insert) and the rejection in btnCopy_Click work on the copy,
-                    // not the caller's table.
+                    // check, detail insert) work on the copy, not the caller's table; btnCopy_Click
+                    // restores the caller's table on failure.
                     m_detTable = null;
                     m_detTable = dtTemp.Copy();
                 }
@@ -1650,6 +1653,7 @@ namespace J3Main
                 {
                     continue;
                 }
+                m_srcDetRow = _dtTableSrcDet.Rows[i];
 
                 // 기본행.
                 DataRow defaultRow = _dbDet.GetNewRow(dtDataTemp);
@@ -1657,15 +1661,14 @@ namespace J3Main
                 for (int col = 0; col < cols.Length; col++)
                 {
                     defaultRow[cols[col]] = _dtTableSrcDet.Rows[i][cols[col]];
-                    if (chkReturn.IsChecked == true)
+                    if (chkReturn.IsChecked == true && CopyType != CopyTypes.RETURN_GOODS)
                     {
                         if (cols[col] == "qty" || cols[col] == "sup_amt" || cols[col] == "vat" || cols[col] == "dc"
                             || cols[col] == "tot_amt" || cols[col] == "box_qty" || cols[col] == "bowl_qty" || cols[col] == "pce_qty")
                         {
-                            // The value goes through an integer conversion before negation, so
-                            // fractional quantities or amounts lose their fractional part here,
-                            // unlike SetMinusQty which keeps doubles.
-                            defaultRow[cols[col]] = (GMod.ConvertToInt(defaultRow[cols[col]]) * -1);
+                            // The value is negated as a double, so fractional quantities and
+                            // amounts keep their fractional part, as in SetMinusQty.
+                            defaultRow[cols[col]] = (Convert.ToDouble(defaultRow[cols[col]]) * -1);
                         }
                     }
                 }
@@ -2112,7 +2115,7 @@ namespace J3Main
         #region - SetRackCom : 창고별 랙 세팅 -
         private void SetRackCom()
 		{
-            int selrack = (int)cmbRack.SelectedValue;
+            int? selrack = (int?)cmbRack.SelectedValue;
             if (cmbStoreHouses.SelectedValue != null)
             {
                 if ((int)cmbStoreHouses.SelectedValue == -1)
@@ -2144,7 +2147,7 @@ namespace J3Main
             }
             else
             {
-                chkcode = (int)_nRow["rcode"];
+                chkcode = m_srcDetRow.Table.Columns.Contains("rcode") ? (int)m_srcDetRow["rcode"] : 0;
             }
 
             sql = "";
@@ -2190,7 +2193,7 @@ namespace J3Main
             }
             else
             {
-                chkcode = (int)_nRow["rccode"];
+                chkcode = m_srcDetRow.Table.Columns.Contains("rccode") ? (int)m_srcDetRow["rccode"] : 0;
             }
             sql = "";
             sql += "SELECT COUNT(*) FROM wms_rack_case AS a";
@@ -2324,12 +2327,11 @@ namespace J3Main
                 {
                     return false;
                 }
-                // The recalculation flag is cleared after the first inserted row, so only that row
-                // is recalculated to the estimate's tax type; the remaining rows keep their source
-                // amounts.
-                IsReCalcVat = false;
                 progWin.Increase();
             }
+            // The recalculation flag is cleared once all rows are inserted, so every row is
+            // recalculated to the estimate's tax type.
+            IsReCalcVat = false;
 
             progWin.Close();
 
