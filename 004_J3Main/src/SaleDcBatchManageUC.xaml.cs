@@ -536,7 +536,8 @@ namespace J3Main
 
                 if (exceptDc)
                 {
-                    price = GMod.ConvertToDouble(this.txtDc.Text) * qty;
+                    price = price - GMod.ConvertToDouble(this.txtDc.Text);
+                    dc = 0;
                     DbObject.FnPrice.GetAmtVatTot(Math.Round(qty * price, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero),
                         taxYn, vatType,
                         out supAmt, out vat, out totAmt, dc, m_BizMode);
