@@ -573,7 +573,7 @@ namespace J3Main
                     {
                         AddLog((i + 1) + string.Format(Properties.Resources.Str03963
                                                      , Properties.Resources.Str03674
-                                                     , 100));
+                                                     , 100, pnorm.Length));
                         dlg.Close();
                         return false;
                     }
@@ -1844,7 +1844,7 @@ namespace J3Main
                     FnPrice.GetAmtVatTot(Math.Round(qty * price, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero), taxtype, tax_calcu,
                                    out sup_amt, out vat, out tot_amt, 0, m_bizMode);
 
-                    if (GVar.ConfigDB.AddonBoxPrice && cmbBox_price.SelectedIndex > 0 && boxPrice > 0)
+                    if (GVar.ConfigDB.AddonBoxPrice && cmbBox_price.SelectedIndex > 0 && boxPrice > 0 && pkqty > 0)
                     {
                         // After the amounts are computed, the stored unit price is re-derived from
                         // the box price at the configured number of price decimals. The amounts
