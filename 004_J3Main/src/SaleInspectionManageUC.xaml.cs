@@ -783,6 +783,7 @@ namespace J3Main
 			s.Append(", CASE WHEN SUM(d.qty)=MAX(d.inspqty) THEN '일치' ELSE '불일치' END AS issucc");
 			s.Append(", CASE WHEN m.inspstatus = 1 THEN '검수완료' ELSE '미검수' END AS inspstatus");
 			s.Append(", inspdt");
+			s.Append(", MAX(d.data_updater) AS data_updater");
 			s.AppendFormat(" from {0} m", MST_TABLE_NAME);
 			s.AppendFormat(" inner join {0} d on m.midx = d.midx", DET_TABLE_NAME);
 			s.Append(" inner JOIN " + GMod.GetTransTable("code_dictionary") + " c23 on (d.slip_type=c23.code and c23.cate_code=23" + GMod.GetTransWhr("c23") + ")");
@@ -1170,11 +1171,11 @@ namespace J3Main
 
 			if (m_bizMode == BizMode.BUY)
 			{
-				s.Append(" c.cur_arrear AS cur_baln");
+				s.Append(" SUM(c.cur_arrear) AS cur_baln");
 			}
 			else
 			{
-				s.Append(" c.cur_recvbl AS cur_baln");
+				s.Append(" SUM(c.cur_recvbl) AS cur_baln");
 			}
 
 			s.Append(" FROM customers c");
@@ -1442,10 +1443,11 @@ namespace J3Main
 				s.Append("SELECT tax_type, SUM(d.qty) AS sum_qty, SUM(d.sup_amt) AS sum_sup, SUM(d.vat) AS sum_vat, SUM(d.dc) AS sum_dc, SUM(d.tot_amt) AS sum_tot");
 				s.AppendFormat(" FROM {0} AS m", MST_TABLE_NAME);
 				s.AppendFormat(" INNER JOIN {0} AS d ON m.midx = d.midx", DET_TABLE_NAME);
+				s.Append(" WHERE 1 = 1");
 
 				if (_customerCode > 0)
 				{
-					s.AppendFormat(" WHERE m.ccode = {0}", _customerCode);
+					s.AppendFormat(" AND m.ccode = {0}", _customerCode);
 				}
 
 				switch (_rowidx)
@@ -1504,10 +1506,11 @@ namespace J3Main
 			s.Clear();
 			s.Append("SELECT SUM(m.amount) AS sum_recv, SUM(m.dc) AS sum_recvdc, SUM(m.total) AS sum_recvtot");
 			s.AppendFormat(" FROM {0} AS m", PAY_TABLE_NAME);
+			s.Append(" WHERE 1 = 1");
 
 			if (_customerCode > 0)
 			{
-				s.AppendFormat(" WHERE m.ccode = {0}", _customerCode);
+				s.AppendFormat(" AND m.ccode = {0}", _customerCode);
 			}
 
 			switch (_rowidx)
@@ -1835,7 +1838,7 @@ namespace J3Main
 		{
 			m_isReceipt = false;
 
-			if (m_dtTableMain.Rows.Count <= 1)
+			if (m_dtTableMain.Rows.Count < 1)
 			{
 				return;
 			}
