@@ -375,15 +375,18 @@ namespace J3Main
                         if (dataRow == null || dataRow["midx"] == System.DBNull.Value)
                             continue;
 
-                        // The first valid row gives the minimum and the last one gives the
-                        // maximum. Selection order is not date order, so the pair is fixed up
-                        // below.
-                        if (min_dealdate == string.Empty)
+                        // Every valid row is compared, so the earliest and latest dates are kept
+                        // whatever the selection order.
+                        string row_dealdate = Convert.ToDateTime(dataRow["dealdate"].ToString()).ToString("yyyy-MM-dd");
+                        if (min_dealdate == string.Empty || string.CompareOrdinal(row_dealdate, min_dealdate) < 0)
                         {
-                            min_dealdate = Convert.ToDateTime(dataRow["dealdate"].ToString()).ToString("yyyy-MM-dd");
+                            min_dealdate = row_dealdate;
                         }
 
-                        max_dealdate = Convert.ToDateTime(dataRow["dealdate"].ToString()).ToString("yyyy-MM-dd");
+                        if (max_dealdate == string.Empty || string.CompareOrdinal(row_dealdate, max_dealdate) > 0)
+                        {
+                            max_dealdate = row_dealdate;
+                        }
                     }
 
                     if (min_dealdate != string.Empty && max_dealdate != string.Empty)
