@@ -360,7 +360,7 @@ namespace J3Main
                 }
             }
 
-            if (_midx > 0)
+            if (_midx > 0 && m_dtTableMain.Rows.Count > 0)
             {
                 // The header controls are filled from the first returned row so the screen matches
                 // the looked-up slip.
@@ -706,11 +706,11 @@ namespace J3Main
             sb.Append(@"SELECT");
             if (m_bizMode == BizMode.BUY)
             {
-                sb.Append(" c.cur_arrear AS cur_baln");
+                sb.Append(" SUM(c.cur_arrear) AS cur_baln");
             }
             else
             {
-                sb.Append(" c.cur_recvbl AS cur_baln");
+                sb.Append(" SUM(c.cur_recvbl) AS cur_baln");
             }
             sb.Append(" FROM customers c");
             if (this.fbCustomer.Code != string.Empty)
