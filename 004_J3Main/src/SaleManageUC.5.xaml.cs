@@ -274,7 +274,7 @@ namespace J3Main
                 // Grouping needs rows with the same dealdate, midx and scode to sit next to each
                 // other. The key is the three values joined as text with no separator, so
                 // different triples that join to the same text would fall into one group.
-                dv.Sort = "dealdate ASC, midx ASC, seq ASC, scode ASC";
+                dv.Sort = "dealdate ASC, midx ASC, scode ASC, seq ASC";
                 dtGridViewMain = dv.ToTable();
 
 
