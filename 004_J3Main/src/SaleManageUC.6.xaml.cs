@@ -603,8 +603,8 @@ namespace J3Main
 			// once per slip.
 			m_isReceipt = false; // isReceipt는 이 루틴 내에서만 의미 있는 전역변수임.
 
-			// With one row or fewer there is nothing to recalculate.
-			if (m_dtTableMain.Rows.Count <= 1)
+			// With no rows there is nothing to recalculate.
+			if (m_dtTableMain.Rows.Count < 1)
 				return; // 조회한 데이터 없으면
 			if (dataGrid1.SelectedItems.Count==0)
 				return;
@@ -659,17 +659,19 @@ namespace J3Main
             // a permission change takes effect before the checks below.
             SetReadOnlyAuth(!GVar.Auth.GetValue("SaleSaveUC", m_bizMode.ToString(), AuthorityType.EDIT, false, true));
 
-            // When the first loaded row's deal date is on or before the last closing date, the
-            // data counts as closed. Only row 0 is checked, not each selected slip.
-            if (DateTime.Compare((DateTime)m_dtTableMain.Rows[0]["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0)  
+            // When the earliest selected slip's deal date is on or before the last closing date, the
+            // data counts as closed.
+            DateTime minDealDate, maxDealDate;
+            MinMaxDateSelectedRows(out minDealDate, out maxDealDate);
+            m_isClosedData = false;
+            if (DateTime.Compare(minDealDate, GVar.ConfigDB.LastClosingDate) <= 0)  
             {
                 // 일반적으로... 해당 전표일이 월마감일보다 이전인 경우
                 m_isClosedData = true;
-            }else if(IsClosedPastDay((DateTime)m_dtTableMain.Rows[0]["dealdate"]))
+            }else if(IsClosedPastDay(minDealDate))
             {
-                // Past the per-user edit limit the closed flag is set to false here, not true, so
-                // the limit only ever clears the flag.
-                m_isClosedData = false;
+                // Past the per-user edit limit the data also counts as closed.
+                m_isClosedData = true;
             }
 
 			if (_actionType == 1)
@@ -842,9 +844,9 @@ namespace J3Main
 				return;
 
 			m_isReadOnlyAuth = _isReadOnly;
-			// The vattype combo is enabled when read-only is true, so it follows the read-only
-			// value rather than its inverse.
-			cmbVattype.IsEnabled = _isReadOnly;
+			// The vattype combo is disabled when read-only is true, so it follows the inverse of
+			// the read-only value.
+			cmbVattype.IsEnabled = !_isReadOnly;
 		}
 
         #region "부가세 구분콤보박스 수정"
