@@ -207,6 +207,7 @@ namespace J3Main
 
         private void CmbUserType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            this.sale_charge = this.cmbUserType.SelectedIndex == 2;
             // Skipping the first selection keeps the value loaded from config from being written
             // straight back.
             if (e.RemovedItems.Count == 0)
