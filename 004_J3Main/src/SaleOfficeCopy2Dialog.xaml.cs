@@ -253,7 +253,7 @@ namespace J3Main
 					dtRowNewMst = dbMst.GetNewRow(dtTableNewMst);
 
 					newMastIndex = DataCopyMasterMain(dbMst, dtRowNewMst, drCustomer, org_dtRowDet);//마스터 테이블 새로입력
-					if (newMastIndex == -1) return false;
+					if (newMastIndex == -1) { pd.Close(); return false; }
 				}
 				// Set products are split only when the copy becomes a purchase. A sale copy keeps
 				// the set line as it is.
@@ -266,7 +266,7 @@ namespace J3Main
 					// whole copy stops.
 					DataTable dtTarget = new DataTable();
 					dtTarget = GetChildProd(org_dtRowDet, drCustomer).Copy();
-					if (dtTarget == null) return false;
+					if (dtTarget == null) { pd.Close(); return false; }
 					dtTarget.AcceptChanges();
 					for (int i = 0; i < dtTarget.Rows.Count; i++)
 					{
@@ -280,12 +280,18 @@ namespace J3Main
 					// The set line fails only when none of its components could be inserted. If
 					// some succeed and others fail, the partial result is kept.
 					if (RowAffect == 0)
+					{
+						pd.Close();
 						return false;
+					}
 				}
 				else
 				{
 					if (DataCopyDetailMain(newMastIndex, ++seq, dtRowNewMst, dbDet, dtTableNewDet, org_dtRowDet, drCustomer, DrCurMastRow, dbDetailFrom) == false)
+					{
+						pd.Close();
 						return false;
+					}
 				}
 
 				pd.Increase();
