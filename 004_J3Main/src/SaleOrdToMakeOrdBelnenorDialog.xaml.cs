@@ -145,10 +145,10 @@ namespace J3Main
             }
             else
             {
-                // Taking the order date leaves the editor enabled, and IsValid skips the
-                // closing-period check for this option, so a date before the last closing date can
-                // be returned.
+                // Taking the order date disables the editor, since IsValid skips the
+                // closing-period check for this option.
                 dtpDate.DateTime = (DateTime)m_masterRow["orddate"];
+                dtpDate.IsEnabled = false;
             }
 
             // Checked fires during InitializeComponent and when InitControls restores the option,
