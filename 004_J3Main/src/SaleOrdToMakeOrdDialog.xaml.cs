@@ -205,8 +205,7 @@ namespace J3Main
             RadioButton rdoSender = sender as RadioButton;
             if (rdoSender == null) return;
 
-            // Choosing the order date copies "orddate" into the date box but leaves its enabled
-            // state unchanged.
+            // Choosing the order date copies "orddate" into the date box and disables the box.
             if (rdoSender.Name == "rdoDateType1") //원본 <-> 사용자설정
             {
                 this.dtpDate.IsEnabled = true;
@@ -214,6 +213,7 @@ namespace J3Main
             else
             {
                 this.dtpDate.DateTime = (DateTime)m_masterRow["orddate"];
+                this.dtpDate.IsEnabled = false;
             }
 
             // IsActive is false while the window is still loading, so restoring the option at load
