@@ -140,6 +140,7 @@ namespace J3Main
                 // The second option copies the order's orddate into the picker. A row without a
                 // DateTime in orddate throws here.
                 dtpDate.DateTime = (DateTime)m_masterRow["orddate"];
+                dtpDate.IsEnabled = false;
             }
 
             // Restoring the option during loading also fires Checked. The IsActive check keeps
