@@ -780,6 +780,7 @@ namespace J3Main
                             // amount rather than a rate. That amount replaces the unit price, and
                             // amounts are computed again from it.
                             newPrice = dTotalDcRate; // 현금할인시 종전 단가를 현금할인금액으로 대체
+                            dDc = 0;
                             FnPrice.GetAmtVatTot(Math.Round((double)(_qty2 * newPrice), GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero),
                                 _taxType, _taxCalType, out dSupplyAmount, out dVAT, out dTotAmount, dDc); // 새단가로 금액 재 조회
                             ProductTable.inputPriceType(m_detTable.Rows[i], 5);
