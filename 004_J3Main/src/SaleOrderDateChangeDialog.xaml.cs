@@ -125,7 +125,7 @@ namespace J3Main
         {
 
             /// 이동하려는 날짜와 마감일자에 대한 유효성 체크 ----- Start
-            if (m_ordDate.CompareTo(GVar.ConfigDB.LastClosingDate) <= 0)
+            if (m_ordDate.Date.CompareTo(GVar.ConfigDB.LastClosingDate) <= 0)
             {
                 // A target date on or before the last closing date is refused, since closed
                 // periods must not receive orders.
