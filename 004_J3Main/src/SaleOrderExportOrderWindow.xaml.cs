@@ -752,6 +752,8 @@ namespace J3Main
                     // 주문상세 수정하기
                     if (GVar.Db.ExecuteNonQuery(cmdText) > 0)
                     {
+                        _nRow["midx_cnt"] = inMidx;
+                        _nRow["seq_cnt"] = inSeq;
                         _nRow["ord_change"] = 1;
                         _nRow["ord_change_nm"] = "처리";
 
@@ -1466,6 +1468,14 @@ namespace J3Main
                         return;
                     }
 
+                    if (midx_sync != 0 && af_ord_qty != 0)
+                    {
+                        nRow["midx_cnt"] = midx_sync;
+                        nRow["seq_cnt"] = seq_sync;
+                        DataTable nSyncTable = GVar.Db.GetDataTable(GetSqlAfOrd(nRow));
+                        if ((nSyncTable != null) && (nSyncTable.Rows.Count == 1)) SepOrdDis(nSyncTable.Rows[0], -af_ord_qty);
+                    }
+
                     nRow["ord_change_nm"] = "미처리"; //출고처리 내용 초기화
                     nRow["ord_qty"] = 0;              //발주수량 초기화
                     nRow["af_ord_qty"] = 0;           //발주수량 초기화
@@ -1508,7 +1518,8 @@ namespace J3Main
             {
                 cmdText = "SELECT COUNT(*) as cnt FROM buy_ord_m AS a";
                 cmdText += " WHERE";
-                cmdText += " a.invoiceno_moto = '" + EscapeSqlText(_sNum) + "'";
+                cmdText += " (a.invoiceno_moto = '" + EscapeSqlText(_sNum) + "'";
+                cmdText += " OR SUBSTR(a.invoiceno_moto, 1, " + (_sNum.Length + 1).ToString() + ") = '" + EscapeSqlText(_sNum + "_") + "')";
 
                 nTableCnt = GVar.Db.GetDataTable(cmdText);
 
