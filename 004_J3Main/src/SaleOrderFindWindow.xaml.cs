@@ -1386,6 +1386,11 @@ namespace J3Main
 
             // The previous table is disposed before it is replaced. The grid is rebound below.
             m_dtMast = GVar.Db.GetDataTable(soSql);
+            if (m_dtMast == null)
+            {
+                dataGrid1.ItemsSource = null;
+                return;
+            }
 
             if (GVar.ConfigDB.AddonAllalor)
             {
@@ -2076,9 +2081,9 @@ namespace J3Main
         }
         #endregion
 
-        #region 자료일괄삭제 sale_ord_d 가공시 삭제하기 위한 메서드
+        #region 자료일괄삭제 상세(sale_ord_d/buy_ord_d) 가공시 삭제하기 위한 메서드
         /// <summary>
-        /// sale_ord_d에 대한 가공 삭제 메서드
+        /// DET_TABLE_NAME(sale_ord_d/buy_ord_d)에 대한 가공 삭제 메서드
         /// </summary>
         /// <param name="_sMidx"></param>
         /// <returns></returns>
@@ -2088,7 +2093,7 @@ namespace J3Main
             string sSql = string.Empty;
             DataTable dtDataTable = null;
 
-            sSql = "SELECT d.seq, d.midx FROM sale_ord_d AS d WHERE d.midx = " + _sMidx;
+            sSql = "SELECT d.seq, d.midx FROM " + DET_TABLE_NAME + " AS d WHERE d.midx = " + _sMidx;
             sSql += " ORDER BY d.seq";
 
             dtDataTable = GVar.Db.GetDataTable(sSql);
@@ -2116,6 +2121,14 @@ namespace J3Main
                     {
                         System.Windows.MessageBox.Show(Properties.Resources.Str03985);
                     }
+                    bDeleted = false;
+                    break;
+                }
+
+                string sUsedSerialno = GetUsedSerialNo(_sMidx, dr["seq"].ToString());
+                if (string.IsNullOrEmpty(sUsedSerialno) == false)
+                {
+                    MessageBox.Show($"수정할 수 없는 내역이 포함되어있습니다.\n시리얼번호 : {sUsedSerialno}");
                     bDeleted = false;
                     break;
                 }
@@ -2194,6 +2207,34 @@ namespace J3Main
             }
 
             return bDeleted;
+        }
+
+        /// <summary>
+        /// 해당 라인의 시리얼번호 중 다른 패킹, 출고에서 사용중인 번호 목록을 반환한다.
+        /// </summary>
+        private string GetUsedSerialNo(string _sMidx, string _sSeq)
+        {
+            if (!GVar.ConfigDB.AddonSerialManager)
+                return string.Empty;
+
+            int iType = (m_bizMode == BizMode.BUY) ? 8 : 17;
+            string sSQL = "SELECT sd.midx, sd.seq, s.serialno FROM serial_d AS sd ";
+            sSQL += " INNER JOIN serial_m AS s ON s.midx = sd.midx";
+            sSQL += string.Format(" WHERE sd.slip_midx = {0} AND sd.slip_seq = {1} AND sd.slip_type = {2}", _sMidx, _sSeq, iType);
+            DataTable dtSerial = GVar.Db.GetDataTable(sSQL);
+            string sSerialno = string.Empty;
+            if (dtSerial == null)
+                return sSerialno;
+
+            foreach (DataRow row in dtSerial.Rows)
+            {
+                string sROW_SQL = string.Format("SELECT d.slip_type FROM serial_d AS d WHERE d.midx = {0} ORDER BY d.seq DESC LIMIT 1", row["midx"]);
+                if (Convert.ToInt32(GVar.Db.ExecuteScalar(sROW_SQL, false)) != iType)
+                {
+                    sSerialno += $"{row["serialno"]}, ";
+                }
+            }
+            return sSerialno == string.Empty ? sSerialno : sSerialno.Substring(0, sSerialno.Length - 2);
         }
 
 
