@@ -250,7 +250,7 @@ namespace J3Main
                 J3Main.Modules.FillComboBoxUtil.Fill(cmbRack, WmsRackTable.GetFillComboBoxData((int)cmbStoreHouses.SelectedValue), FillComboBoxUtil.TopItemType.NONE);
                 // The rack-case list depends on the rack just selected, giving the order
                 // storehouse, then rack, then rack case.
-                J3Main.Modules.FillComboBoxUtil.Fill(cmbRackCase, WmsRackCaseTable.GetFillComboBoxData((int)cmbRack.SelectedValue), FillComboBoxUtil.TopItemType.NONE);
+                if (cmbRack.SelectedValue != null) J3Main.Modules.FillComboBoxUtil.Fill(cmbRackCase, WmsRackCaseTable.GetFillComboBoxData((int)cmbRack.SelectedValue), FillComboBoxUtil.TopItemType.NONE);
             }
 
             if (m_bResultJumpToSaleCollapsed == true)
@@ -369,8 +369,8 @@ namespace J3Main
             // Rack and rack-case codes are set only with the WMS add-on; otherwise they stay 0.
             if (GVar.ConfigDB.AddonWms == true)
             {
-                ResultRcodeCode = (int)cmbRack.SelectedValue;
-                ResultRCcodeCode = (int)cmbRackCase.SelectedValue;
+                ResultRcodeCode = cmbRack.SelectedValue == null ? 0 : (int)cmbRack.SelectedValue;
+                ResultRCcodeCode = cmbRackCase.SelectedValue == null ? 0 : (int)cmbRackCase.SelectedValue;
             }
 
             // The employee code falls back to 0 when the find box has no usable code.
