@@ -387,16 +387,16 @@ namespace J3Main
 			double newQty = _outQty;
 
 
-			// A partial quantity scales the order line by newQty/srcQty. The per-unit box/bowl/pce
-			// counts are rounded before multiplying: box_qty 5, qty 10, out 4 gives round(0.5)=0
-			// (banker's rounding) * 4 = 0. The discount is rounded after scaling: dc 100, qty 3,
+			// A partial quantity scales the order line by newQty/srcQty. The box/bowl/pce
+			// counts are rounded after scaling: box_qty 5, qty 10, out 4 gives round(2)=2.
+			// The discount is rounded after scaling: dc 100, qty 3,
 			// out 1 gives round(33.3)=33. Amount and VAT are then recomputed from price * newQty.
 			if (srcQty != newQty)// 부분수량입력
 			{
 				double price =  (double)_dtRowSourceDet["price"];
-				boxQty = Math.Round((double)_dtRowSourceDet["box_qty"] / srcQty) * newQty;
-				bowlQty = Math.Round((double)_dtRowSourceDet["bowl_qty"] / srcQty) * newQty;
-				pceQty = Math.Round((double)_dtRowSourceDet["pce_qty"] / srcQty) * newQty;
+				boxQty = Math.Round((double)_dtRowSourceDet["box_qty"] / srcQty * newQty);
+				bowlQty = Math.Round((double)_dtRowSourceDet["bowl_qty"] / srcQty * newQty);
+				pceQty = Math.Round((double)_dtRowSourceDet["pce_qty"] / srcQty * newQty);
 				double destAmt = price * newQty;
 				discount = Math.Round((double)_dtRowSourceDet["dc"] / srcQty * newQty);
 				FnPrice.GetAmtVatTot(destAmt, detailTaxType, taxTypeCalWith, out destSupAmt, out destVat,
