@@ -126,6 +126,7 @@ namespace J3Main
 
             double price = 0d;
             bool isokAllalor = false;
+            bool isokLookup = true;
 
             // For purchases with the Allalor add-on, a numeric price in user_define2 or user_define3
             // (chosen by m_iAllalorType) overrides the customer price lookup.
@@ -165,6 +166,7 @@ namespace J3Main
                     price = double.Parse(AllalorCostString);
                     // A price taken from the user-defined field is not flagged as a special price.
                     isokAllalor = false;
+                    isokLookup = false;
                 }
 
                 if (!isexistAllalor)
@@ -183,9 +185,9 @@ namespace J3Main
             }
 
             // LastPriceKind reflects the most recent GetCustPrice call; when the Allalor field
-            // supplied the price it may hold a kind from an earlier call.
-            bool isokMulti = FnPrice.LastPriceKind == FnPrice.PriceKind.MULTI ? true : false;
-            bool isokEvent = FnPrice.LastPriceKind == FnPrice.PriceKind.EVENT ? true : false;
+            // supplied the price it is not consulted.
+            bool isokMulti = isokLookup && FnPrice.LastPriceKind == FnPrice.PriceKind.MULTI ? true : false;
+            bool isokEvent = isokLookup && FnPrice.LastPriceKind == FnPrice.PriceKind.EVENT ? true : false;
             // Price type codes written to the row: 2 special, 3 multi, 4 event, 1 ordinary; 5 is
             // set later when the discount step returns a special price.
             if (isokAllalor)
@@ -297,6 +299,10 @@ namespace J3Main
                 if (isSpecialPrice)
                 {
                     price = amountDC;
+                    if (GVar.ConfigDB.AddonBoxPrice)
+                    {
+                        rowDetail["box_price"] = packqty != 0 ? Math.Round(price * packqty, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero) : price;
+                    }
                     if(m_iAllalorType == 1)
                     {
                         totalamt = Math.Round(qty * price, 2, MidpointRounding.AwayFromZero);
