@@ -632,6 +632,8 @@ namespace J3Main
             if (dtBom == null) return;
             if (dtBom.Rows.Count == 0) return;
 
+            double _lineQty = GMod.ConvertToDouble(m_dtTableRaw.Rows[0]["qty"].ToString());
+
             for (int ix = 0; ix < dtBom.Rows.Count; ix++)
             {
                 Amt = 0;
@@ -639,10 +641,9 @@ namespace J3Main
                 // one row before it is inserted.
                 DataRow _chldDataRow = m_dtTableRaw.Rows[0];
                 DataRow _newDataRow = m_dtTableRaw.Rows[0];
-                // Component quantity equals the first order line's qty times the BOM quantity,
-                // e.g. 10 times 2.5 gives 25; the first row is used whatever line is being
-                // processed.
-                Amt = GMod.ConvertToDouble(m_dtTableDet.Rows[0]["qty"].ToString()) * GMod.ConvertToDouble(dtBom.Rows[ix]["qty"].ToString());
+                // Component quantity equals the processed line's qty times the BOM quantity,
+                // e.g. 10 times 2.5 gives 25.
+                Amt = _lineQty * GMod.ConvertToDouble(dtBom.Rows[ix]["qty"].ToString());
                 _newDataRow["midx"] = _chldDataRow["midx"];
                 _newDataRow["seq"] = _chldDataRow["seq"];
                 // wseq steps up from the existing one per component, e.g. 0, 1, 2; a null wseq
