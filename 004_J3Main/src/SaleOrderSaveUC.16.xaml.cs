@@ -482,7 +482,7 @@ namespace J3Main
 
                         if (listRealSerial.Count == 1)
                             m_getSerialNo = string.Format("{0}", listRealSerial[0]);
-                        else
+                        else if (listRealSerial.Count > 1)
                             m_getSerialNo = string.Format("{0} 외 {1} 건", listRealSerial[0], listGetSerial.Count - 1);
 
                         if (type == 1)
