@@ -401,7 +401,7 @@ namespace J3Main
 
                 // 원발주상품
                 GetLowestSubItemsDataTable(drMsts[i]["pcode"].ToString(),
-                    GMod.ConvertToDouble(drMsts[i]["qty"].ToString()),
+                    ordQty,
                     m_dtTable_BomAutoOrder, GMod.ConvertToInt(drMsts[i]["midx"].ToString()), GMod.ConvertToInt(drMsts[i]["seq"].ToString()),
                     dtRes);
             }
