@@ -347,8 +347,8 @@ namespace J3Main
                     string _sBankAcnt = m_cfgForm.GetValue("굿텍_은행계좌선택", "");
                     string _sBankbook = "";
                     long bankIdx;
-                    // Only a numeric configured account index is looked up. GetDataRow is indexed
-                    // directly, so an index with no matching bankbook row fails here.
+                    // Only a numeric configured account index is looked up. An index with no
+                    // matching bankbook row leaves the account text empty.
                     if(!string.IsNullOrEmpty(_sBankAcnt) && long.TryParse(_sBankAcnt, out bankIdx))
                     {
                         string sqlQuery = "";
@@ -357,7 +357,9 @@ namespace J3Main
                         sqlQuery += " INNER JOIN bank AS bb ON b.bankcode = bb.code";
                         sqlQuery += " WHERE";
                         sqlQuery += string.Format(" b.nidx = {0}", bankIdx);
-                        _sBankbook = GVar.Db.GetDataRow(sqlQuery)["name"].ToString();
+                        DataRow bankRow = GVar.Db.GetDataRow(sqlQuery);
+                        if (bankRow != null)
+                            _sBankbook = bankRow["name"].ToString();
                     }
 
                     var _report = new BaseClasses.Report.PrineLorSaleOrdReport(_MstRow, _DetTable, m_dtRowOffice, m_dtRowCust, fbCustomer2.Text, _sDeliveryPhoneNo, _sAddrCombine, ((TextBox)txtTransportMsg).Text, _sBankbook);
