@@ -328,7 +328,12 @@ namespace J3Main
                 }
                 if (!TableBase.ChangedAssign(m_dtRowMst, "tools_returned", chkReturnd.IsChecked)) return;
                 TableBase.ChangedAssign(m_dtRowMst, "tools_return_user", GVar.LoginUser.UserCode);
-                UpdateMaster("tools_returned");
+                if (!UpdateMaster("tools_returned"))
+                {
+                    chkReturnd.IsChecked = !chkReturnd.IsChecked;
+                    m_dtRowMst.RejectChanges();
+                    return;
+                }
             }
             // The label shows the current user even when no master row exists or the value did not
             // change.
@@ -521,8 +526,6 @@ namespace J3Main
                     isFail = true;
                     break;
                 }
-                if (!m_dbDet.DeleteRow(MasterIndex.ToString(), strKeyValues[i], true)) { isFail = true; break; }
-
                 #region -- 출고시 생성된 시리얼 레코드 삭제 --
                 // 매입 삭제시 입고된 시리얼번호 중 이전 거래처에 출고되지 않은 시리얼 번호를 삭제, 나머지는 입고상태로 변경
                 if (GVar.ConfigDB.AddonSerialManager)
@@ -567,9 +570,9 @@ namespace J3Main
                         if (!string.IsNullOrEmpty(error))
                         {
                             MessageBox.Show("수정할 수 없는 내역이 포함되어있습니다.\n시리얼번호 : " + error.Substring(0,error.Length-2));
-                            // This return skips pd.Close and the sum refresh, yet the detail row
-                            // was already deleted by DeleteRow above.
-                            return 0;
+                            // The check runs before DeleteRow below, so the line is kept.
+                            isFail = true;
+                            break;
                         }
                         for (int i2 = 0; i2 < serialTable.Rows.Count;i2++)
                         {
@@ -594,6 +597,8 @@ namespace J3Main
                     }
                 }
                 #endregion
+
+                if (!m_dbDet.DeleteRow(MasterIndex.ToString(), strKeyValues[i], true)) { isFail = true; break; }
 
                 nVal++;
                 //리플랙션 시 ItemArray 데이터를 참조하므로 이를 지연시킨다.
