@@ -108,7 +108,7 @@ namespace J3Main
                     {
                         m_bTabCheck = true;
 
-                        if (!IsTabStopColumn(dataGrid1.CurrentColumn.FieldName))
+                        if (IsTabStopColumn(dataGrid1.CurrentColumn.FieldName))
                         {
                             for (i = 0; i < m_gridTabStops.Length; i++)
                             {
