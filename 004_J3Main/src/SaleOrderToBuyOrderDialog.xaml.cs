@@ -423,18 +423,23 @@ namespace J3Main {
                     //마스터DB에 아직 생성되어 있지 않을 경우, 새로 생성.
                     dtRowMst = dbBuyMst.GetNewRow(dtbMst);
                     midx = this.CreateBuyMaster(dbBuyMst, dtRowMst, dtRowCust);
-                    // Returning here leaves the progress dialog open and any masters and details
-                    // already inserted for earlier items in the database.
+                    // Returning here leaves any masters and details already inserted for
+                    // earlier items in the database.
                     if (midx == -1) {
+                        dlg.Close();
                         return false;
                     }
                 }
-                if (!buyItem.CalcBuyPrice(dtRowCust, m_buyOrdMast.OfficeCode, m_buyOrdMast.OrderDate))
+                if (!buyItem.CalcBuyPrice(dtRowCust, m_buyOrdMast.OfficeCode, m_buyOrdMast.OrderDate)) {
+                    dlg.Close();
                     return false; // 구매단가산출 오류.
+                }
 
                 dtRowDet = dbBuyDet.GetNewRow(dtbDet);
-                if (!this.CreateBuyDetail(dtRowMst, dtRowDet, dbBuyDet, buyItem))
+                if (!this.CreateBuyDetail(dtRowMst, dtRowDet, dbBuyDet, buyItem)) {
+                    dlg.Close();
                     return false; // 구매상세 오류.
+                }
 
                 dlg.Increase();
                 // Cleared after each item so the next item for the same supplier attaches to the
