@@ -166,6 +166,7 @@ namespace J3Main
 
                 int nInsCount = 0;
                 int nCountIdx = 0;
+                int nLastInsIdx = listIdx;
                 DataRow srcRow = row;
 
                 // This inserts one row per pass. When several products were found, each later
@@ -196,6 +197,7 @@ namespace J3Main
                         {
                             RefreshRowStock(srcRow);
                             nInsCount++;
+                            nLastInsIdx = listIdx;
 
                             // When the edited row is the last list row, a fresh blank row is
                             // appended. Otherwise a row is inserted right after it, but only while
@@ -267,15 +269,15 @@ namespace J3Main
                         // KeyField2 holds the detail sequence. m_InsertedSeq1..m_InsertedSeq2 mark
                         // the rows inserted by this batch; later qty edits inside that range skip
                         // the "modify slip?" prompt.
-                        this.m_InsertedSeq1 = (int)m_dtTableDet.Rows[listIdx][m_dbDet.KeyField2];
+                        this.m_InsertedSeq1 = (int)m_dtTableDet.Rows[nLastInsIdx][m_dbDet.KeyField2];
                         this.m_InsertedSeq2 = this.m_InsertedSeq1;
                     }
                     else if (nInsCount > 1)   //다중건 입력시는 범위가 되므로 first, last 각각의 값으로 set
                     {
-                        // listIdx is the last inserted row, so the first one sits nInsCount - 1
-                        // rows earlier. Example: listIdx 7 with 3 inserts gives rows 5 to 7.
-                        this.m_InsertedSeq1 = (int)m_dtTableDet.Rows[listIdx - nInsCount + 1][m_dbDet.KeyField2];
-                        this.m_InsertedSeq2 = (int)m_dtTableDet.Rows[listIdx][m_dbDet.KeyField2];
+                        // nLastInsIdx is the last inserted row, so the first one sits nInsCount - 1
+                        // rows earlier. Example: nLastInsIdx 7 with 3 inserts gives rows 5 to 7.
+                        this.m_InsertedSeq1 = (int)m_dtTableDet.Rows[nLastInsIdx - nInsCount + 1][m_dbDet.KeyField2];
+                        this.m_InsertedSeq2 = (int)m_dtTableDet.Rows[nLastInsIdx][m_dbDet.KeyField2];
                     }
 
                     /*#########################################################################################
