@@ -83,6 +83,8 @@ namespace J3Main
 
 				return;
 			}
+			if (e.NewColumn == null)
+				return;
 			if (IsTabStopColumn(e.NewColumn.FieldName))
 			{
 				mIsEnter = false;
@@ -542,7 +544,7 @@ namespace J3Main
 
 			if (GMod.ConvertToInt(dt.Rows[0]["foreign_allalor"]) == 0)
 			{
-				m_bForeign = true;
+				m_bForeign = false;
 			}
 			else if (GMod.ConvertToInt(dt.Rows[0]["foreign_allalor"]) == 1)
 			{
