@@ -488,6 +488,7 @@ namespace J3Main {
 					// The referral header is inserted before the lines are tagged, and both are
 					// written before the preview opens, whether or not the user prints.
 					GVar.Db.ExecuteNonQuery(query);
+					pReferralNos += (pReferralNos == "" ? "" : ",") + nReferralNo.ToString();
 
 
 					// 공장의뢰서 키값 매겨주기
