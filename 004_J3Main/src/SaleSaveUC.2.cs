@@ -300,6 +300,23 @@ namespace J3Main
                             }
                         }
                     }
+                    if (_isExriationClear == true)
+                    {
+                        MessageBox.Show("로트번호 출고내역이 있는상품은 삭제에서 제외됩니다.", "확인");
+                        if (_str_num != "") //해당row unselect 
+                        {
+                            string[] str_arry = _str_num.Split(',');
+                            for (int _i = 0; _i < str_arry.Length; _i++)
+                            {
+                                dataGrid1.UnselectItem(int.Parse(str_arry[_i]));
+                            }
+                        }
+
+                        if (dataGrid1.SelectedItems.Count == 0)  //제외하고나면 선택한 row가 0이면 return;
+                        {
+                            return 0;
+                        }
+                    }
                 }
             }
 
@@ -1019,7 +1036,7 @@ namespace J3Main
                     if (GVar.ConfigDB.OptSetProdScode == false)
                     {
                         // 반품시 창고값 미복사 기능 체크 추가
-                        if ((double)drAbove["qty"] < 0d &&
+                        if (drAbove["qty"] != DBNull.Value && (double)drAbove["qty"] < 0d &&
                             GVar.ConfigDB.OptReturnStoreHouseUse == true &&
                             GVar.ConfigDB.OptReturnStoreHouseCode == (int)drAbove["scode"])
                         {
