@@ -49,7 +49,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonSerialManager)
             {
                 Array.Resize<string>(ref m_gridTabStops, m_gridTabStops.Length + 1);
-                m_gridTabStops[3] = "serialno";
+                m_gridTabStops[m_gridTabStops.Length - 1] = "serialno";
             }
             if (GVar.ConfigDB.AddonExpirationDate)
             {
