@@ -267,7 +267,7 @@ namespace J3Main
             #endregion
 
             #region 전표 상세 제조일자 및 소비기한 일자 같이 변경
-            if (GVar.ConfigDB.AddonExpriation && (int)m_bizMode == (int)BizMode.BUY)
+            if (GVar.ConfigDB.AddonExpriation && (int)m_bizMode == (int)BizMode.BUY && _fieldName == "dealdate")
             {
                 if (MjLib.MsgBox.ShowYesNo("상품별 제조일자를 함께 변경하시겠습니까? \n 소비기한 관리상품 및 출고 내역이 존재하는 자료는 변경되지 않습니다.", "소비기한상품", false) == MessageBoxResult.Yes)
                 {
@@ -296,16 +296,17 @@ namespace J3Main
                                         " UPDATE expriation_stock SET expriation_date = '{0}' WHERE in_type = 1 AND link_key_mast = {1} AND link_key_det = {2}",
                                         _expDate.ToString("yyyy-MM-dd"), row["midx"], row["seq"]);
 
-                                    GVar.Db.ExecuteNonQuery(strQry);
+                                    // If the line update fails, the row changes are undone and
+                                    // the expiry_stock UPDATE is not run.
+                                    if (UpdateDetail(row, "expriation_date", i))
+                                    {
+                                        GVar.Db.ExecuteNonQuery(strQry);
 
-                                    // If the line update fails, the row changes are undone. The
-                                    // expiry_stock UPDATE just above has already run.
-                                    if (!UpdateDetail(row, "expriation_date", i)) row.RejectChanges();
-
-                                    // The same date is set again after UpdateDetail, so the row
-                                    // still shows the derived value even if RejectChanges rolled
-                                    // it back.
-                                    m_dtTableDet.Rows[i]["expriation_date"] = dtpTradeDate.DateTime.AddDays(GMod.ConvertToInt(m_dtTableDet.Rows[i]["expriation_day"]));
+                                        // The same date is set again after UpdateDetail, so the row
+                                        // still shows the derived value.
+                                        m_dtTableDet.Rows[i]["expriation_date"] = dtpTradeDate.DateTime.AddDays(GMod.ConvertToInt(m_dtTableDet.Rows[i]["expriation_day"]));
+                                    }
+                                    else row.RejectChanges();
                                 }
                             }
                         }
