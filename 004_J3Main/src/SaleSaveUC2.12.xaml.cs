@@ -98,7 +98,7 @@ namespace J3Main
                     {
                         // Only the first header row's inspection status is read, so this assumes
                         // the grid's header table describes one slip for this check.
-                        if (m_dtTableMst != null && m_dtTableMst.Rows.Count > 0 && GMod.ConvertToInt(m_dtTableMst.Rows[0]["inspstatus"]) == 1)
+                        if (masterRow != null && m_dtTableMst != null && m_dtTableMst.Rows.Count > 0 && GMod.ConvertToInt(m_dtTableMst.Rows[0]["inspstatus"]) == 1)
                         {
                             if (MsgBox.ShowYesNo("이미 검수완료된 매출전표입니다. \n검수취소로 변경하시겠습니까?", "검수상태변경") == MessageBoxResult.No)
                             {
