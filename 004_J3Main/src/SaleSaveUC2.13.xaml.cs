@@ -558,7 +558,7 @@ namespace J3Main
             //반품 시 보관창고 변경 - 2015.09.18
             if (m_bizMode == BizMode.SALE && qty != oriQty && qty < 0 && GVar.ConfigDB.OptReturnStoreHouseUse && GVar.ConfigDB.OptReturnStoreHouseCode != (int)_dtRow["scode"])
             {
-                if (!GVar.ConfigDB.OptReturnStoreHouseUseNoMsg || (MsgBox.ShowYesNo(Properties.Resources.Str06783, Properties.Resources.Str06784, true) == MessageBoxResult.Yes))
+                if (GVar.ConfigDB.OptReturnStoreHouseUseNoMsg || (MsgBox.ShowYesNo(Properties.Resources.Str06783, Properties.Resources.Str06784, true) == MessageBoxResult.Yes))
                 {
                     _dtRow["scode"] = GVar.ConfigDB.OptReturnStoreHouseCode;
                     _dtRow["sname"] = DbObject.StoreHousesTable.GetName(GVar.ConfigDB.OptReturnStoreHouseCode.ToString(), GVar.Db);
@@ -809,10 +809,10 @@ namespace J3Main
                         Weight = Double.Parse(_dtRow["prod_wt"].ToString());
                     }
 
-                    // Total weight is the unit weight times the edited cell's value. A blank or
+                    // Total weight is the unit weight times the line's total quantity. A blank or
                     // zero prod_wt counts as 1, so 3 at prod_wt 2.5 gives 7.5, and 3 at prod_wt 0
                     // gives 3.
-                    TotWT = Weight * Double.Parse(_dtRow[_fieldName].ToString());
+                    TotWT = Weight * newQty;
 
                     // A sign change of quantity (e.g. 5 to -2) moves the line between sale and
                     // return. The trace record is then deleted and inserted again with return_yn
