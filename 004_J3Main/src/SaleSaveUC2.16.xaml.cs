@@ -49,7 +49,8 @@ namespace J3Main {
             }
             // A column outside the Enter/Tab stop list only passes focus through, so the handler
             // moves straight to the next cell; mIsEnter records that the move came from this skip.
-            if (!IsTabStopColumn(e.NewColumn.FieldName)) //단순 셀에 포커스가 옮겨진 경우이므로
+            bool isTabStop = IsTabStopColumn(e.NewColumn.FieldName);
+            if (!isTabStop) //단순 셀에 포커스가 옮겨진 경우이므로
             {
                 mIsEnter = true;
                 tableView1.MoveNextCell();
@@ -58,7 +59,7 @@ namespace J3Main {
                 // The expiry popup opens only for a product whose expriation_yn is 1 and only on a
                 // line that has a product name; otherwise the expiry cell is skipped like a plain
                 // cell.
-                if (GVar.ConfigDB.AddonExpriation && e.NewColumn.FieldName == "expriation_date_sale" && IsTabStopColumn(e.NewColumn.FieldName) && dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "pname").ToString() != "") {
+                if (GVar.ConfigDB.AddonExpriation && e.NewColumn.FieldName == "expriation_date_sale" && isTabStop && !(m_bTabCheck && !bool.Parse(GVar.ConfigPC.GetValue("(구)상품검색창사용", false.ToString()))) && dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "pname").ToString() != "") {
                     var strSql = string.Empty;
                     strSql = " SELECT a.expriation_yn ";
                     strSql += " FROM product_m AS a ";
@@ -75,7 +76,7 @@ namespace J3Main {
                 }
                 // This does the same as the expiry check, but for lot numbers, driven by the
                 // product's mj_lot_yn flag.
-                if (GVar.ConfigDB.AddonLotManage && e.NewColumn.FieldName == "lot_code_sale" && IsTabStopColumn(e.NewColumn.FieldName) && dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "pname").ToString() != "") {
+                if (GVar.ConfigDB.AddonLotManage && e.NewColumn.FieldName == "lot_code_sale" && isTabStop && dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "pname").ToString() != "") {
                     var strSql = string.Empty;
                     strSql = " SELECT a.mj_lot_yn ";
                     strSql += " FROM product_m AS a ";
@@ -463,7 +464,7 @@ namespace J3Main {
             dtOrg.AcceptChanges();
 
             if (GMod.ConvertToInt(dtOrg.Rows[0]["foreign_allalor"]) == 0) {
-                foreign = true;
+                foreign = false;
             } else if (GMod.ConvertToInt(dtOrg.Rows[0]["foreign_allalor"]) == 1) {
                 foreign = true;
             }
