@@ -631,7 +631,7 @@ namespace J3Main {
 					if (!isNextMove) 
 					{
 						m_bTabCheck = true;
-						if (!IsTabStopColumn(dataGrid1.CurrentColumn.FieldName))
+						if (IsTabStopColumn(dataGrid1.CurrentColumn.FieldName))
 						{
 							for (tabIdx = 0; tabIdx < m_gridTabStops.Length; tabIdx++) {
 								if (m_gridTabStops[tabIdx] == dataGrid1.CurrentColumn.FieldName)
