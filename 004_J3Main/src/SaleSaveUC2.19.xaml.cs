@@ -480,7 +480,7 @@ namespace J3Main
 			// 고도 전표통합시 연동준비
 			if (GVar.ConfigDB.AddonGodo5)
 			{
-				// The Godo5 record is deleted and re-inserted with the same midx, zmidx. It is
+				// The Godo5 record is deleted and re-inserted under the base slip's midx. It is
 				// rewritten only when its stored midx differs from the base slip and is positive.
 				for (int i = 0; i < _dtMastTable.Rows.Count; i++)
 				{
@@ -525,7 +525,7 @@ namespace J3Main
 						// 고도 연동코드는 같도록 연결된 전표는 현재 midx 처럼
 						sql = "INSERT INTO `godo5_sale_m` (`g5_kcode`, `midx`, `orderNo`) VALUES (";
 						sql += QuoteSqlText(g5_kcode);
-						sql += " ," + zmidx.ToString();
+						sql += " ," + _mastIndex.ToString();
 						sql += " ," + QuoteSqlText(g5_orderNo);
 						sql += ")";
 						GVar.Db.ExecuteNonQuerySilent(sql);
