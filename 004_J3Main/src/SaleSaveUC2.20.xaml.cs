@@ -87,7 +87,7 @@ namespace J3Main
                 var params_return_yn = new string[dataGrid1.SelectedItems.Count];
                 var params_animal_type = new int[dataGrid1.SelectedItems.Count];
 
-                int[] selectedRowHandles = dataGrid1.GetSelectedRowHandles();
+                int[] selectedRowHandles = dataGrid1.GetSelectedRowHandles().Where(h => h >= 0).ToArray();
 
                 // Only non-negative handles are read. multiCnt1 starts at -1, so the first row
                 // read is stored at index 0.
@@ -113,9 +113,9 @@ namespace J3Main
                 string sMmes = string.Empty;
 
                 // The params arrays are sized by SelectedItems.Count. If a selected handle was
-                // negative, the last slots keep their defaults: key and seq 0, return_yn null,
-                // animal_type 0.
-                for (int i = 0; i < params_seq.Length; i++)
+                // negative, the last slots keep their defaults, so only the multiCnt1 + 1 filled
+                // slots are read.
+                for (int i = 0; i <= multiCnt1; i++)
                 {
                     // m_bizMode can be flipped for each line below, so it is reset to the screen's
                     // mode before every line.
@@ -129,9 +129,8 @@ namespace J3Main
 
                     if(iTable == null || iTable.Rows.Count == 0)
                     {
-                        // selectedRowHandles and the params arrays share one index only while
-                        // every selected handle is non-negative. A negative handle is skipped when
-                        // the arrays are filled, so from then on the two indexes no longer match.
+                        // selectedRowHandles and the params arrays share one index because both
+                        // hold only the non-negative handles, in the same order.
                         DataRowView dv = dataGrid1.GetRow(selectedRowHandles[i]) as DataRowView;
 
                         sMmes = "신고할 축산물 이력제 정보가 없습니다.";
