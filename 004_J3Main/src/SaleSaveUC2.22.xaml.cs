@@ -460,6 +460,18 @@ namespace J3Main
                                 }
                             }
 
+                            else
+                            {
+                                m_bForceCellValueChanged = false;
+                                dataGrid1.View.HideEditor();
+                                if (dataGrid1.IsEnterKeyPressed)
+                                {
+                                    dataGrid1.StayCurrentCell(e);
+                                }
+
+                                return;
+                            }
+
                             // This variant of InputProduct fills the current row (nbaseRow), not
                             // the last one. A false result keeps the editor open on the cell.
                             if (InputProduct(nbaseRow, m_prodFindedTable.Rows[0], true) == false)
@@ -478,7 +490,7 @@ namespace J3Main
                             #region
                             // A quantity the user already entered on the line (anything but 1)
                             // overrides the quantity from the selection.
-                            if (row["qty"].ToString() != "1")
+                            if (row["qty"].ToString() != "1" && row["qty"].ToString() != "")
                             {
                                 sel_dataRow["qty"] = row["qty"];
                             }
@@ -538,7 +550,8 @@ namespace J3Main
             string strSQL = string.Empty;
             strSQL = "SELECT bcnccode FROM customers WHERE code = '" + SqlText(ccode) + "'";
             // An empty bcnccode means the customer is not registered with the registry.
-            if (GVar.Db.GetDataRow(strSQL)["bcnccode"].ToString() == "")
+            DataRow drCust = GVar.Db.GetDataRow(strSQL);
+            if (drCust == null || drCust["bcnccode"].ToString() == "")
             {
                 return false;
             }
