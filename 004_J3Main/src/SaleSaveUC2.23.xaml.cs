@@ -76,13 +76,12 @@ namespace J3Main
         private void RefreshRowRenlevikSuply(System.Data.DataRow _dtRow)
         {
             //udi 조회
-            string selectComure = string.Format("SELECT udi, COUNT(udi_seq) - 1 AS udi_count FROM sale_d_udi WHERE midx = {0} AND seq = {1}",
+            string selectComure = string.Format("SELECT MIN(udi) AS udi, COUNT(udi_seq) - 1 AS udi_count FROM sale_d_udi WHERE midx = {0} AND seq = {1}",
                                                 _dtRow["midx"],
                                                 _dtRow["seq"]);
-            selectComure += " GROUP BY udi";
 
-            // The query groups by udi and GetDataRow yields a single row, so when several distinct
-            // UDIs exist only one group is summarised.
+            // The query aggregates every UDI entry of the line into a single row, which is
+            // returned even when no entry exists.
             System.Data.DataRow UdiReadrow = GVar.Db.GetDataRow(selectComure);
             if (UdiReadrow == null) return;
 
