@@ -32,18 +32,18 @@ namespace J3Main
     public partial class SaleSaveUC2 : MdiChildCommon
     {
         /// <summary>
-        /// Keeps the last visible row, the sum row, out of the normal order. It is compared by list
-        /// source index against the visible row count, and the comparer returns -1 whichever side
-        /// it is on.
+        /// Keeps the last list row, the sum row, out of the normal order. It is compared by list
+        /// source index against the last list index, and the comparer places it after the other
+        /// row whichever side it is on.
         /// </summary>
         private void DataGrid1_CustomColumnSort(object sender, CustomColumnSortEventArgs e)
         {
-            if (e.ListSourceRowIndex1 == dataGrid1.VisibleRowCount - 1)
+            if (e.ListSourceRowIndex1 == m_dtTableDet.Rows.Count - 1)
             {
-                e.Result = -1;
+                e.Result = 1;
                 e.Handled = true;
             }
-            else if (e.ListSourceRowIndex2 == dataGrid1.VisibleRowCount - 1)
+            else if (e.ListSourceRowIndex2 == m_dtTableDet.Rows.Count - 1)
             {
                 e.Result = -1;
                 e.Handled = true;
@@ -89,7 +89,7 @@ namespace J3Main
 
         private bool FindRowAndFocus(int rowIndex, string searchText, string columnName)
         {
-            var cellValue = dataGrid1.GetCellValue(rowIndex, columnName);
+            var cellValue = dataGrid1.GetCellValue(dataGrid1.GetRowHandleByVisibleIndex(rowIndex), columnName);
             // The match is case-sensitive and by substring. Null cells are skipped.
             if (cellValue != null && cellValue.ToString().Contains(searchText))
             {
@@ -97,7 +97,7 @@ namespace J3Main
                 _lastFoundRowIndex = rowIndex;
 
                 // DataGrid에서 해당 행으로 포커스 이동
-                dataGrid1.View.FocusedRowHandle = dataGrid1.GetRowHandleByListIndex(rowIndex);
+                dataGrid1.View.FocusedRowHandle = dataGrid1.GetRowHandleByVisibleIndex(rowIndex);
                 dataGrid1.View.ScrollIntoView(dataGrid1.View.FocusedRowHandle);
 
                 // 컬럼 포커스도 설정 (optional)
@@ -934,12 +934,12 @@ namespace J3Main
         private double GetProductSetStock(int _ocode, int _scode, int _pcode)
         {
             double dbMinSetQty = double.MaxValue;
-            string query = "SELECT ps.child_pcode, ps.child_seq, ps.child_qty, SUM(sc.qty) as stock_current_qty";
+            string query = "SELECT ps.child_pcode, ps.child_seq, ps.child_qty, IFNULL(SUM(sc.qty), 0) as stock_current_qty";
             query += " FROM product_set ps";
-            // The inner join drops children with no stock_current row at this office and
-            // storehouse, so such a child does not lower the minimum.
-            query += " INNER JOIN stock_current sc ON ps.child_pcode = sc.pcode";
-            query += $" WHERE ps.parent_pcode = {_pcode} AND sc.ocode = {_ocode} AND sc.scode = {_scode}";
+            // The left join keeps children with no stock_current row at this office and
+            // storehouse, so such a child counts as zero stock and lowers the minimum.
+            query += $" LEFT JOIN stock_current sc ON ps.child_pcode = sc.pcode AND sc.ocode = {_ocode} AND sc.scode = {_scode}";
+            query += $" WHERE ps.parent_pcode = {_pcode}";
             query += " GROUP BY ps.child_pcode, ps.child_seq, ps.child_qty";
             query += " ORDER BY ps.child_seq";
             
@@ -973,7 +973,7 @@ namespace J3Main
                 }
             }
 
-            // No rows means no children joined to stock rows here; the sentinel is turned into 0
+            // No rows means the product has no children; the sentinel is turned into 0
             // so that double.MaxValue never reaches the caller.
             if (dbMinSetQty == double.MaxValue)
             {
