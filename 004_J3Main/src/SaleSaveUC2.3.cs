@@ -64,7 +64,7 @@ namespace J3Main
             if (cmbDateKind.SelectedIndex == 0)
             {
                 //1. 가장 마지막 입력행의 전표번호가
-                if (m_iLastRefreshMidx > 0 && lastrow != null && (int)lastrow["midx"] == m_iLastRefreshMidx)
+                if (m_iLastRefreshMidx > 0 && lastrow != null && lastrow["midx"] != DBNull.Value && (int)lastrow["midx"] == m_iLastRefreshMidx)
                 {
                     //신규등록행에서 바로 일괄등록을 하신 후 신규등록을 하면 마지막 입력행의 날짜르 확인합니다.
                     sInputDate = (DateTime)lastrow["dealdate"];
@@ -360,7 +360,7 @@ namespace J3Main
                     // itself is never rechecked. When the new row sits at index 0 or 1 the loop
                     // does not run. If no row qualifies, iStoreCode stays -1 and the default
                     // warehouse is used below.
-                    if (m_bizMode == BizMode.SALE && (double)lastrow["qty"] < 0
+                    if (m_bizMode == BizMode.SALE && lastrow["qty"] != DBNull.Value && (double)lastrow["qty"] < 0
                         && GVar.ConfigDB.OptReturnStoreHouseUse && GVar.ConfigDB.OptReturnStoreHouseCode == (Int32)lastrow["scode"])
                     {
                         //직전 행의 수량이 마이너스이고 직전 창고 = 반품창고이면
@@ -673,7 +673,7 @@ namespace J3Main
                         {
                             // 재고내역이 없고 입출고내역이 없어서 수정이 가능하면
                             // 유통기간을 새로 계산해서 셋팅해줌
-                            DateTime sDate = ((DateTime)e.Value).AddDays(GMod.ConvertToInt(newrow["expriation_day"]));
+                            DateTime sDate = GetFinalDealDate((DateTime)e.Value, (DateTime)e.CellValue).AddDays(GMod.ConvertToInt(newrow["expriation_day"]));
 
                             newrow["expriation_date"] = sDate;
 
@@ -724,6 +724,15 @@ namespace J3Main
             {
                 dataGrid1.View.ActiveEditor.EditValue = new DateTime(sOldCellDate.Year, sOldCellDate.Month, newValueDate.Day);
             }
+        }
+
+        private static DateTime GetFinalDealDate(DateTime _newDate, DateTime _oldDate)
+        {
+            if (_newDate.Year == _oldDate.Year && _newDate.Month == _oldDate.Month)
+                return _newDate;
+            if (_newDate.Day > J3Main.Modules.DateTimeUtil.LastDayOfMonth(_oldDate).Day)
+                return _oldDate;
+            return new DateTime(_oldDate.Year, _oldDate.Month, _newDate.Day);
         }
 
         private void GridColumn_Sname_Validate(object sender, GridCellValidationEventArgs e)
