@@ -205,6 +205,11 @@ namespace J3Main {
                 if (animal_code != string.Empty)
                 {
                     System.Data.DataRow catrow = GetAnimalCode(animal_code);
+                    if (catrow == null)
+                    {
+                        MessageBox.Show("등록된 부위코드가 없습니다.");
+                        return;
+                    }
                     part_cd = catrow["code"].ToString();
                     part_nm = catrow["name"].ToString();
                     category_name = catrow["cate1_name"].ToString();
@@ -537,7 +542,7 @@ namespace J3Main {
                             if (bFlag)
                             {
                                 m_dtTableDet.Rows[cRow].EndEdit();
-                                m_dtTableDet.AcceptChanges();
+                                m_dtTableDet.Rows[cRow].AcceptChanges();
                             }
                             else
                             {
