@@ -44,7 +44,13 @@ namespace J3Main
                 // A line counts as a UDI line only when both udi and mdeqsuply are filled. Other
                 // lines are unselected and skipped, and the warning is shown only once per click
                 // however many lines fail.
-                if (string.IsNullOrEmpty(m_dtTableDet.Rows[selected[i]]["udi"].ToString()) || string.IsNullOrEmpty(m_dtTableDet.Rows[selected[i]]["mdeqsuply"].ToString()))
+                DataRowView selRow = this.dataGrid1.GetRow(selected[i]) as DataRowView;
+                if (selRow == null)
+                {
+                    dataGrid1.UnselectItem(selected[i]);
+                    continue;
+                }
+                if (string.IsNullOrEmpty(selRow["udi"].ToString()) || string.IsNullOrEmpty(selRow["mdeqsuply"].ToString()))
                 {
                     if (falg == false)
                     {
