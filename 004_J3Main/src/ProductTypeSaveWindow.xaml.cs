@@ -314,10 +314,12 @@ namespace J3Main
         //공용으로 사용할 이미지 불러오기 처리
         private void Image_Fresh(System.Windows.Controls.Image _img, string _data, string _code)
         {
-            // An empty image name leaves img.Tag null. Image_Save_Check turns that into an empty
-            // string, so the stored value stays empty.
+            // An empty image name clears the picture and sets img.Tag null. Image_Save_Check turns
+            // that into an empty string, so the stored value stays empty.
             if(_data == string.Empty)
             {
+                _img.Source = null;
+                _img.Tag = null;
                 return;
             }
 
