@@ -190,14 +190,14 @@ namespace J3Main
             str_query += " LEFT OUTER JOIN  employees f on (a.charge_code = f.code ))";
             // Opening balances are kept per customer and project, so the balance row is joined on
             // both the customer code and this project code.
-            str_query += " LEFT JOIN constrt_begin_balance g on (c.code = g.ccode AND g.gcode = " + code + " ))";
+            str_query += " LEFT JOIN constrt_begin_balance g on (c.code = g.ccode AND g.gcode = " + code
+                + ((this.CCode != null && this.CCode != string.Empty && GMod.ConvertToInt(CCode) > 0) ? " AND g.yyyymm = 0" : "") + " ))";
             str_query += " WHERE a.code = " + code;
 
-            // A customer filter is added only for a positive code. It selects the opening-balance
-            // row with yyyymm 0 and the link to that customer.
+            // A customer filter is added only for a positive code. The join then takes only the
+            // opening-balance row with yyyymm 0, and the WHERE selects the link to that customer.
             if (this.CCode != null && this.CCode != string.Empty && GMod.ConvertToInt(CCode) > 0)
             {
-                str_query += " AND g.yyyymm = 0";
                 str_query += " AND b.ccode = " + GMod.ConvertToInt(this.CCode);
             }
             
