@@ -530,10 +530,9 @@ namespace J3Main
 
             //0-3. 프린터 설정 LoadSettingComboBox
             m_helper.LoadSettingComboBox(cmbPrinter, "발주서_프린터설정");
-            // SelectedValue is read with no null check, so this line needs the saved or default
-            // printer to exist in cmbPrinter; when it does not, SelectedValue is null and ToString
-            // throws.
-            PrinterName = cmbPrinter.SelectedValue.ToString();
+            // When the saved printer is not in cmbPrinter, SelectedValue is null and PrinterName
+            // is left empty so the default-printer fallback applies.
+            PrinterName = Convert.ToString(cmbPrinter.SelectedValue);
 
             //0-4. 재고보기
             m_helper.LoadSettingCheckBox(chkViewStock, "기본창고_재고보기");
@@ -1087,7 +1086,7 @@ namespace J3Main
             // alone does not count as a change.
             if (m_bizMode == BizMode.BUY)
             {
-                if (cmbPrinter.Tag.ToString() != cmbPrinter.SelectedValue.ToString())
+                if (Convert.ToString(cmbPrinter.Tag) != Convert.ToString(cmbPrinter.SelectedValue))
                 {
                     return true;
                 }
