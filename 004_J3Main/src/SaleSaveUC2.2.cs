@@ -475,8 +475,8 @@ namespace J3Main
 
             #region Lot검증
 
-            // This block builds the list of failing rows but never deselects them or shows a
-            // message, so those rows stay selected for deletion.
+            // Rows that fail the lot check are deselected with a single message, so they are
+            // kept out of the delete.
             if (GVar.ConfigDB.AddonBelnenor)
             {
                 IsExpirationOut = false;
@@ -508,6 +508,23 @@ namespace J3Main
 
                             }
                         }
+                    }
+
+                    if (IsExpirationOut == true)
+                    {
+                        MessageBox.Show("Lot 출고내역이 있는상품은 삭제에서 제외됩니다.", "확인");
+
+                        if (sSelectedIndexCsv != "")
+                        {
+                            string[] tmp1 = sSelectedIndexCsv.Split(Convert.ToChar(","));
+                            for (int i = 0; i < tmp1.Length; i++)
+                            {
+                                this.dataGrid1.UnselectItem(int.Parse(tmp1[i]));
+                            }
+                        }
+
+                        if (this.dataGrid1.SelectedItems.Count == 0)
+                            return 0;
                     }
                 }
             }
@@ -618,6 +635,27 @@ namespace J3Main
 
             for (int i = 0; i < seq.Length; i++)
             {
+                // IsValidDelete and the serial check run before the livestock records and serial
+                // links of this line are removed, so a refusal leaves both the records and the line.
+                if (!this.m_dbDet.IsValidDelete(midx[i].ToString(), seq[i].ToString(), 0))
+                {
+                    if (this.m_dbDet.LastInvalidErrMessage != string.Empty)
+                    {
+                        MessageBox.Show(this.m_dbDet.LastInvalidErrMessage);
+                    }
+                    else
+                    {
+                        // 해당 거래는 삭제가 확인되지않습니다.
+                        MessageBox.Show(Properties.Resources.Str03985);
+                    }
+                    errYn = true; break;
+                }
+
+                if (GVar.ConfigDB.AddonSerialManager && !CheckSerialDeletable(midx[i], seq[i], Convert.ToInt32(this.m_dtTableDet.Rows.Find(new object[] { midx[i], seq[i] })["slip_type"])))
+                {
+                    errYn = true; break;
+                }
+
                 #region 가축이력처리
                 if (GVar.ConfigDB.AddonAnimalTrace)
                 {
@@ -650,23 +688,6 @@ namespace J3Main
                     }
                 }
                 #endregion
-
-                // IsValidDelete runs after the livestock records for this line were already
-                // removed, so a refusal here leaves those records gone while the line itself
-                // stays.
-                if (!this.m_dbDet.IsValidDelete(midx[i].ToString(), seq[i].ToString(), 0))
-                {
-                    if (this.m_dbDet.LastInvalidErrMessage != string.Empty)
-                    {
-                        MessageBox.Show(this.m_dbDet.LastInvalidErrMessage);
-                    }
-                    else
-                    {
-                        // 해당 거래는 삭제가 확인되지않습니다.
-                        MessageBox.Show(Properties.Resources.Str03985);
-                    }
-                    errYn = true; break;
-                }
 
                 // For a master where IsNewMaster is true, logging is skipped on the row delete.
                 // The flag is reset below before WriteDeletedLog, so the deleted-row log is still
@@ -1017,6 +1038,33 @@ namespace J3Main
             if (dlg != null) dlg.Close();
             
             return cnt;
+        }
+
+        /// <summary>
+        /// Serials of this line may be released only when this slip is their latest movement,
+        /// as the delete itself checks after the row is gone.
+        /// </summary>
+        private bool CheckSerialDeletable(int slipMidx, int slipSeq, int slipType)
+        {
+            int serialType = 0;
+            if (m_bizMode == BizMode.SALE)
+                serialType = slipType == 0 ? 2 : (slipType == 10 ? 15 : 0);
+            else
+                serialType = slipType == 0 ? 12 : (slipType == 10 ? 5 : 0);
+
+            DataTable dtSerial = GVar.Db.GetDataTable("SELECT sm.serialno, sd.midx FROM serial_m AS sm INNER JOIN serial_d AS sd ON sm.midx = sd.midx WHERE sd.slip_midx = " + slipMidx + " AND sd.slip_seq = " + slipSeq + " AND sd.slip_type = " + serialType + " ");
+            if (dtSerial == null) return true;
+
+            string errSerialNo = string.Empty;
+            foreach (DataRow row in dtSerial.Rows)
+            {
+                if (Convert.ToInt32(GVar.Db.ExecuteScalar(string.Format("SELECT d.slip_type FROM serial_d AS d WHERE d.midx = {0} ORDER BY d.seq DESC LIMIT 1", row["midx"]))) != serialType)
+                    errSerialNo += row["serialno"]?.ToString() + ", ";
+            }
+            if (string.IsNullOrEmpty(errSerialNo)) return true;
+
+            MessageBox.Show("수정할 수 없는 내역이 포함되어있습니다.\n시리얼번호 : " + errSerialNo.Substring(0, errSerialNo.Length - 2));
+            return false;
         }
 
         private void CopyShippingInfoToEmptyRows(DataRow source)
