@@ -105,8 +105,8 @@ namespace J3Main
         {
             if (GVar.ConfigDB.AddonAnimalTrace)
             {
-                // dt is the whole detail table, and the product dialog below opens with its first
-                // row's pcode, not the clicked row's.
+                // dt is the whole detail table; the product dialog below opens with the clicked
+                // row's pcode.
                 var dt = ((DataRowView)e.Source.FocusedRow).Row.Table;
 
                 // Double-clicking a customer traceability column opens the slip's customer record,
@@ -129,7 +129,7 @@ namespace J3Main
                     || e.HitInfo.Column.FieldName.ToString() == "part_cd"
                     || e.HitInfo.Column.FieldName.ToString() == "lot_type")
                 {
-                    var win = new ProductSaveWindow(SaveMode.EDIT) { Code = dt.Rows[0]["pcode"].ToString(), Owner = Owner };
+                    var win = new ProductSaveWindow(SaveMode.EDIT) { Code = ((DataRowView)dataGrid1.GetRow(e.HitInfo.RowHandle)).Row["pcode"].ToString(), Owner = Owner };
                     win.ShowDialog();
                     RefreshSheetKeep();
                 }
