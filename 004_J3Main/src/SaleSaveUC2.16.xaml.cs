@@ -47,6 +47,8 @@ namespace J3Main {
                 };
                 return;
             }
+            if (e.NewColumn == null)
+                return;
             // A column outside the Enter/Tab stop list only passes focus through, so the handler
             // moves straight to the next cell; mIsEnter records that the move came from this skip.
             bool isTabStop = IsTabStopColumn(e.NewColumn.FieldName);
