@@ -422,6 +422,7 @@ namespace J3Main
 
                 int insertCount = 0;
                 int pdWorkingCount = 0;
+                int nLastInsIdx = rIndex;
                 DataRow actualUpdateRow = row;
                 // Inserts the edited line, then keeps filling the following lines from the found
                 // products or return rows, one per pass, until the list runs out or a step fails.
@@ -452,6 +453,7 @@ namespace J3Main
 
                     RefreshRowStock(actualUpdateRow);
                     insertCount++;
+                    nLastInsIdx = rIndex;
 
                     // 새줄 추가
                     if (rIndex == (m_dtTableDet.Rows.Count - 1))
@@ -520,15 +522,15 @@ namespace J3Main
                 {
                     // m_InsertedSeq1..2 mark the seq range just inserted; later qty edits inside
                     // that range skip the confirm prompt.
-                    m_InsertedSeq1 = (int)m_dtTableDet.Rows[rIndex][m_dbDet.KeyField2];
+                    m_InsertedSeq1 = (int)m_dtTableDet.Rows[nLastInsIdx][m_dbDet.KeyField2];
                     m_InsertedSeq2 = m_InsertedSeq1;
                 }
                 else if (insertCount > 1)
                 {
                     // For several inserts the range runs from the first new line to the last one,
-                    // e.g. rIndex 7 with 3 inserts covers the lines at 5 through 7.
-                    m_InsertedSeq1 = (int)m_dtTableDet.Rows[rIndex - insertCount + 1][m_dbDet.KeyField2];
-                    m_InsertedSeq2 = (int)m_dtTableDet.Rows[rIndex][m_dbDet.KeyField2];
+                    // e.g. nLastInsIdx 7 with 3 inserts covers the lines at 5 through 7.
+                    m_InsertedSeq1 = (int)m_dtTableDet.Rows[nLastInsIdx - insertCount + 1][m_dbDet.KeyField2];
+                    m_InsertedSeq2 = (int)m_dtTableDet.Rows[nLastInsIdx][m_dbDet.KeyField2];
                 }
 
                 // With the option on, focus later goes to the last row instead of refreshing stock
