@@ -680,14 +680,14 @@ namespace J3Main
                             string stUpdate = string.Empty;
                             stUpdate = string.Format(@" UPDATE expriation_stock SET expriation_date = '{0}' WHERE in_type = 1 AND link_key_mast = {1} AND link_key_det = {2}",
                                                             sDate.ToString("yyyy-MM-dd"), newrow["midx"], newrow["seq"]);
-                            // The expiry stock row is written before the detail row is saved. If
-                            // the detail update fails, only the grid row's changes are rejected.
-                            GVar.Db.ExecuteNonQuery(stUpdate);
+                            // The expiry stock row is written only after the detail row is saved.
+                            // If the detail update fails, the grid row's changes are rejected.
                             if (!UpdateDetail(newrow, "expriation_date", dataGrid1.GetListIndexByRowHandle(e.RowHandle)))
                             {
                                 RowRejectChanges(newrow, e.RowHandle);
                                 return;
                             }
+                            GVar.Db.ExecuteNonQuery(stUpdate);
                         }
                         else
                         {
