@@ -241,7 +241,7 @@ namespace J3Main
                                 // Rows are committed before the animal number is written so the
                                 // new value is not rolled back by a pending edit.
                                 m_dtTableDet.Rows[rowIdx].EndEdit();
-                                m_dtTableDet.AcceptChanges();
+                                m_dtTableDet.Rows[rowIdx].AcceptChanges();
 
                                 // With the suppress flag set, writing animal_no does not raise the
                                 // grid's change handler; ProdCellValueChanged is then called
