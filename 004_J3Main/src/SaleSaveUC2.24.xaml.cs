@@ -242,7 +242,7 @@ namespace J3Main
                 else
                 {
                     m_dtTableDet.Rows[listIndex].EndEdit();
-                    m_dtTableDet.AcceptChanges();
+                    m_dtTableDet.Rows[listIndex].AcceptChanges();
 
                     // The flag stops the animal_no write from raising the cell-changed handler a
                     // second time; it is cleared before qty is set so the quantity change does run
