@@ -431,11 +431,11 @@ namespace J3Main
             }
 
             // A negative quantity that differs from the original moves the line to the configured
-            // return storehouse unless it is already there; when the no-message option is set, the
+            // return storehouse unless it is already there; unless the no-message option is set, the
             // user is asked first.
             if (newQty != orgQty && newQty < 0 && GVar.ConfigDB.OptReturnStoreHouseUse && GVar.ConfigDB.OptReturnStoreHouseCode != (int)_dtRow["scode"])
             {
-                if (!GVar.ConfigDB.OptReturnStoreHouseUseNoMsg || MsgBox.ShowYesNo(J3Main.Properties.Resources.Str06783, J3Main.Properties.Resources.Str06784, true) == MessageBoxResult.Yes)
+                if (GVar.ConfigDB.OptReturnStoreHouseUseNoMsg || MsgBox.ShowYesNo(J3Main.Properties.Resources.Str06783, J3Main.Properties.Resources.Str06784, true) == MessageBoxResult.Yes)
                 {
                     _dtRow["scode"] = GVar.ConfigDB.OptReturnStoreHouseCode;
                     _dtRow["sname"] = J3Main.DbObject.StoreHousesTable.GetName(GVar.ConfigDB.OptReturnStoreHouseCode.ToString(), GVar.Db);
