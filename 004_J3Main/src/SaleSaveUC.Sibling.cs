@@ -1183,10 +1183,10 @@ namespace J3Main
 				dataRow["sortorder"] = _prodFindedRow["sortorder"];
 			}
 			// Returns go to the configured return warehouse unless the line already uses it. The
-			// confirmation prompt is shown only when OptReturnStoreHouseUseNoMsg is set.
+			// confirmation prompt is skipped only when OptReturnStoreHouseUseNoMsg is set.
 			if (num2 < 0.0 && GVar.ConfigDB.OptReturnStoreHouseUse && GVar.ConfigDB.OptReturnStoreHouseCode != (int)dataRow["scode"])
 			{
-				if (!GVar.ConfigDB.OptReturnStoreHouseUseNoMsg || MsgBox.ShowYesNo(Properties.Resources.Str06783, Properties.Resources.Str06784, true) == MessageBoxResult.Yes)
+				if (GVar.ConfigDB.OptReturnStoreHouseUseNoMsg || MsgBox.ShowYesNo(Properties.Resources.Str06783, Properties.Resources.Str06784, true) == MessageBoxResult.Yes)
 				{
 					dataRow["scode"] = GVar.ConfigDB.OptReturnStoreHouseCode;
 					dataRow["sname"] = StoreHousesTable.GetName(GVar.ConfigDB.OptReturnStoreHouseCode.ToString(), GVar.Db);
