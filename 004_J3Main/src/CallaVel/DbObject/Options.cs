@@ -519,7 +519,7 @@ namespace CallaVel.DbObject
             if (int.TryParse(GetValue("반품창고코드", "1"), out iValue))
                 OptReturnStoreHouseCode = iValue;
 
-            if (int.TryParse(GetValue("반품창고자동등록메세지생략", "0"), out iValue))
+            if (int.TryParse(GetValue("반품창고자동등록메시지생략", "0"), out iValue))
                 OptReturnStoreHouseUseNoMsg = ((iValue == 1) ? true : false);
 
             if (int.TryParse(GetValue("사업장재고공유", "0"), out iValue))
