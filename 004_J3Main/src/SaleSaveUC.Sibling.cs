@@ -2305,12 +2305,12 @@ namespace J3Main
         private double GetProductSetStock(int _ocode, int _scode, int _pcode)
         {
             double dbMinSetQty = double.MaxValue;
-            string query = "SELECT ps.child_pcode, ps.child_seq, ps.child_qty, SUM(sc.qty) as stock_current_qty";
+            string query = "SELECT ps.child_pcode, ps.child_seq, ps.child_qty, IFNULL(SUM(sc.qty), 0) as stock_current_qty";
             query += " FROM product_set ps";
-            // The inner join drops children with no stock_current row at this office and
-            // storehouse, so such a child does not lower the minimum.
-            query += " INNER JOIN stock_current sc ON ps.child_pcode = sc.pcode";
-            query += $" WHERE ps.parent_pcode = {_pcode} AND sc.ocode = {_ocode} AND sc.scode = {_scode}";
+            // The left join keeps children with no stock_current row at this office and
+            // storehouse, so such a child counts as zero stock and lowers the minimum.
+            query += $" LEFT JOIN stock_current sc ON ps.child_pcode = sc.pcode AND sc.ocode = {_ocode} AND sc.scode = {_scode}";
+            query += $" WHERE ps.parent_pcode = {_pcode}";
             query += " GROUP BY ps.child_pcode, ps.child_seq, ps.child_qty";
             query += " ORDER BY ps.child_seq";
             
@@ -2344,7 +2344,7 @@ namespace J3Main
                 }
             }
 
-            // No rows means no children joined to stock rows here; the sentinel is turned into 0
+            // No rows means the product has no children; the sentinel is turned into 0
             // so that double.MaxValue never reaches the caller.
             if (dbMinSetQty == double.MaxValue)
             {
