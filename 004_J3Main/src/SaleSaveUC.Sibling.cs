@@ -2378,7 +2378,7 @@ namespace J3Main
 
         private bool FindRowAndFocus(int rowIndex, string searchText, string columnName)
         {
-            var cellValue = dataGrid1.GetCellValue(rowIndex, columnName);
+            var cellValue = dataGrid1.GetCellValue(dataGrid1.GetRowHandleByVisibleIndex(rowIndex), columnName);
             // The match is case-sensitive and by substring. Null cells are skipped.
             if (cellValue != null && cellValue.ToString().Contains(searchText))
             {
@@ -2386,7 +2386,7 @@ namespace J3Main
                 _lastFoundRowIndex = rowIndex;
 
                 // DataGrid에서 해당 행으로 포커스 이동
-                dataGrid1.View.FocusedRowHandle = dataGrid1.GetRowHandleByListIndex(rowIndex);
+                dataGrid1.View.FocusedRowHandle = dataGrid1.GetRowHandleByVisibleIndex(rowIndex);
                 dataGrid1.View.ScrollIntoView(dataGrid1.View.FocusedRowHandle);
 
                 // 컬럼 포커스도 설정 (optional)
@@ -2700,13 +2700,12 @@ namespace J3Main
         private void RefreshRowRenlevikSuply(System.Data.DataRow _dtRow)
         {
             //udi 조회
-            string selectComure = string.Format("SELECT udi, COUNT(udi_seq) - 1 AS udi_count FROM sale_d_udi WHERE midx = {0} AND seq = {1}",
+            string selectComure = string.Format("SELECT MIN(udi) AS udi, COUNT(udi_seq) - 1 AS udi_count FROM sale_d_udi WHERE midx = {0} AND seq = {1}",
                                                 _dtRow["midx"],
                                                 _dtRow["seq"]);
-            selectComure += " GROUP BY udi";
 
-            // The query groups by udi and GetDataRow yields a single row, so when several distinct
-            // UDIs exist only one group is summarised.
+            // The query aggregates every UDI entry of the line into a single row, which is
+            // returned even when no entry exists.
             System.Data.DataRow UdiReadrow = GVar.Db.GetDataRow(selectComure);
             if (UdiReadrow == null) return;
 
