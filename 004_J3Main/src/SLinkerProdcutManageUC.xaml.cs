@@ -718,7 +718,7 @@ namespace J3Main {
             sShopCode = this.txtShopCode.Text;
             // The ItemsSource check comes first because SelectedValue is null before the combo is
             // filled.
-            if (this.cmbMallType.ItemsSource != null && this.cmbMallType.SelectedValue.ToString() != "-1") { sMallType = this.cmbMallType.SelectedValue.ToString(); }
+            if (this.cmbMallType.ItemsSource != null && this.cmbMallType.SelectedValue != null && this.cmbMallType.SelectedValue.ToString() != "-1") { sMallType = this.cmbMallType.SelectedValue.ToString(); }
 
             if (this.m_dtTable_Shop != null) { this.m_dtTable_Shop.Dispose(); }
             this.m_dtTable_Shop = J3Main.BaseClasses.ModShopLinker.SLMallProdList(sFrom, sTo, sShopCode, sMallType, false, out sRetMsg);
@@ -881,8 +881,7 @@ namespace J3Main {
         /// 상품 삭제
         /// </summary>
         private void CustDataDel_Main () {
-            // Delete rights are checked under another screen's name.
-            if (!GVar.Auth.CheckAuth("CustomersManageUC", J3Main.DbObject.AuthorityType.DEL, false, true, true)) { return; }
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, J3Main.DbObject.AuthorityType.DEL, false, true, true)) { return; }
             if (this.dataGrid_SProd.SelectedItems.Count == 0) { MessageBox.Show("삭제할 회원을 선택하여 주십시오!"); return; }
 
             this.Cursor = Cursors.Wait;
