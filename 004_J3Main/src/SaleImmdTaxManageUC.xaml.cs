@@ -302,7 +302,7 @@ namespace J3Main
         private void Window_Closing(object sender, ItemCancelEventArgs e)
         {
             // Same cleanup on close: a saved master without real lines is deleted.
-            if (MasterIndex != -1 && m_dtTableDet.Rows.Count <= 1)
+            if (MasterIndex != -1 && m_dtTableDet != null && m_dtTableDet.Rows.Count <= 1)
             {
                 m_dbMst.DeleteEmptyMaster(MasterIndex);
             }
