@@ -297,7 +297,8 @@ namespace J3Main
                     e.Handled = true;
                     dataGrid_Add.View.ActiveEditor.EditValue = gridValue;
                     m_bAddTouch = true;
-                    AddEmptyProductAddRow();
+                    if (m_dtTable_Product_Add.Rows.Find(-1) == null)
+                        AddEmptyProductAddRow();
                     dataGrid_Add.RefreshData();
                     return;
                 }
@@ -354,10 +355,10 @@ namespace J3Main
 
         private void CellButtonClick_Add()
         {
-            // The row handle is used as the DataTable row index. This depends on the grid being
-            // unsorted and unfiltered.
+            // The row handle is converted to its DataTable row index, so grid sorting and
+            // filtering do not change which row is deleted.
             if (dataGrid_Add.View.FocusedRowHandle < 0) return;
-            int nIndex = dataGrid_Add.View.FocusedRowHandle;
+            int nIndex = dataGrid_Add.GetListIndexByRowHandle(dataGrid_Add.View.FocusedRowHandle);
 
             System.Data.DataRow row_del = m_dtTable_Product_Add.Rows[nIndex];
             // The blank entry row has nothing to delete.
