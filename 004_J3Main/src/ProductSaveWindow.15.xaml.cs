@@ -646,7 +646,7 @@ namespace J3Main
 
          dt = m_dtTable_PlayAuto;
 
-         DataRow row = dt.Rows[gridIndex];
+         DataRow row = ((DataRowView)dataGrid.GetRow(gridIndex)).Row;
          pt_kcode = GMod.ConvertToInt(row[CallaVel.DbObject.PlayAuto20ProductLinkTable.pt_kcode]);
 
          // The blank entry row, with an empty SKU, cannot be deleted.
