@@ -512,10 +512,12 @@ namespace J3Main
             ProductBoxSaveWindow dlg = new ProductBoxSaveWindow();
             dlg.Owner = this.Owner;
             dlg.Code = Code;
-            // double.Parse throws if the price boxes hold empty or non-numeric text, so both must
-            // be valid numbers before this is called.
-            dlg.m_dBuyPrice = double.Parse(txtBuyprice.Text);
-            dlg.m_dSalePrice = double.Parse(txtSaleprice.Text);
+            // A price box that is empty or holds non-numeric text is passed to the dialog as 0.
+            double dBuyPrice, dSalePrice;
+            double.TryParse(txtBuyprice.Text, out dBuyPrice);
+            double.TryParse(txtSaleprice.Text, out dSalePrice);
+            dlg.m_dBuyPrice = dBuyPrice;
+            dlg.m_dSalePrice = dSalePrice;
             dlg.m_dtTable_ProductBoru = m_dtTable_Boru;
             dlg.m_dtTable_ProductBox = m_dtTable_Box;
             dlg.m_dtTable_Product_Loadplace = m_dtTable_Product_Loadplace;
