@@ -365,7 +365,7 @@ namespace J3Main
             {
                 for (int i = 0; i < this.m_dtTable_Product_Buy.Rows.Count; i++)
                 {
-                    if (i == e.RowHandle)
+                    if (this.m_dtTable_Product_Buy.Rows[i] == drChanging)
                         continue;
 
                     this.m_dtTable_Product_Buy.Rows[i]["main_yn"] = 0;
@@ -399,7 +399,7 @@ namespace J3Main
                 return;
 
             currentHandle = this.dataGrid_Cust.View.FocusedRowHandle;
-            DataRow dr = this.m_dtTable_Product_Buy.Rows[currentHandle];
+            DataRow dr = ((DataRowView)this.dataGrid_Cust.GetRow(currentHandle)).Row;
 
             // The blank entry row cannot be deleted.
             if (dr["ccode"].ToString() == "-1")
@@ -701,7 +701,7 @@ namespace J3Main
             {
                 for (int i = 0; i < this.m_dtTable_Product_Except.Rows.Count; i++)
                 {
-                    if (i == e.RowHandle)
+                    if (this.m_dtTable_Product_Except.Rows[i] == drChanging)
                         continue;
 
                     this.m_dtTable_Product_Except.Rows[i]["except_yn"] = 0;
@@ -817,7 +817,12 @@ namespace J3Main
 
                 currentRow["ccode"] = dr["code"];
                 currentRow["code1"] = dr["code1"];
-                // Every customer picked in this grid starts with except_yn set to 1.
+                // Every customer picked in this grid starts with except_yn set to 1, and the
+                // other rows are cleared.
+                foreach (DataRow otherRow in this.m_dtTable_Product_Except.Rows)
+                {
+                    if (otherRow != currentRow) otherRow["except_yn"] = 0;
+                }
                 currentRow["except_yn"] = 1;
                 this.dataGrid_Cust_Except.View.ActiveEditor.EditValue = dr["comp_name"];
 
