@@ -978,7 +978,8 @@ namespace J3Main
                     //선택한 1개만 현재 행에 추가
                     dataGrid_Op.View.ActiveEditor.EditValue = sName;
                     m_bOpTouch = true;
-                    AddEmptyProductOpRow();
+                    if (m_dtTable_Product_Op.Rows.Find(-1) == null)
+                        AddEmptyProductOpRow();
                     dataGrid_Op.RefreshData();
                 }
             }
