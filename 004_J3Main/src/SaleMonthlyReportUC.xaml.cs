@@ -137,7 +137,7 @@ namespace J3Main
             this.cmbUserType.ItemsSource = lst;
             // The saved value is the index of the user-type choice, and "0" is used when none is
             // stored.
-            this.cmbUserType.SelectedIndex = int.Parse(this.m_cfgForm.GetValue("CmbUserType", "0").ToString());
+            this.cmbUserType.SelectedIndex = int.Parse(this.m_cfgForm.GetValue("cmbUserType", "0").ToString());
 
             return true;
         }
