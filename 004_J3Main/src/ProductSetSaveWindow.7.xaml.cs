@@ -48,9 +48,9 @@ namespace J3Main
             if (dataGrid_Op.View.FocusedRowHandle < 0)
                 return;
 
-            // The grid row handle is used directly as an index into the DataTable. This only finds
-            // the right row while the grid shows rows in table order.
-            int nRowIndex = dataGrid_Op.View.FocusedRowHandle;
+            // The grid row handle is converted to its list index, which matches the DataTable row
+            // order regardless of sorting or filtering in the grid.
+            int nRowIndex = dataGrid_Op.GetListIndexByRowHandle(dataGrid_Op.View.FocusedRowHandle);
 
             DataRow dr = m_dtTable_Product_Op.Rows[nRowIndex];
 
@@ -589,7 +589,12 @@ namespace J3Main
         private void Image_Fresh_Add(Image _img, string _data, string _code)
         {
             // An empty value means the product has no stored photo for this slot.
-            if (_data == string.Empty) return;
+            if (_data == string.Empty)
+            {
+                _img.Source = null;
+                _img.Tag = null;
+                return;
+            }
             Image_Fresh_Local(_img, _data, _code);
         }
         #endregion
