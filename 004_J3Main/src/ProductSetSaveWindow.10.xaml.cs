@@ -587,9 +587,9 @@ namespace J3Main
             {
                 return;
             }
-            int rowHandle = dataGrid_Re.View.FocusedRowHandle;
-            // The focused row handle is used directly as an index into the DataTable rows. This
-            // assumes the grid shows rows in table order, with no sorting or filtering.
+            int rowHandle = dataGrid_Re.GetListIndexByRowHandle(dataGrid_Re.View.FocusedRowHandle);
+            // The focused row handle is converted to its index into the DataTable rows, so sorting
+            // or filtering in the grid does not matter.
             DataRow row = m_dtTable_ShopProdRel.Rows[rowHandle];
 
             if (row["pcode"].ToString() == "-1")
