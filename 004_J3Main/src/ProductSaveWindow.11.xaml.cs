@@ -890,15 +890,16 @@ namespace J3Main {
                 }
 
                 // If at least one pick was valid, the editor shows the first product's name, the
-                // table is marked as changed, and a fresh placeholder is added because the edited
-                // row is no longer one.
+                // table is marked as changed, and a fresh placeholder is added unless one is still
+                // there, as when the edited row was an existing component.
                 if (isFindedPro)
                 {
                     e.IsValid = true;
                     e.Handled = true;
                     this.dataGrid_Op.View.ActiveEditor.EditValue = mainProductName;
                     m_bOpTouch = true;
-                    AddEmptyProductOpRow();
+                    if (m_dtTable_Product_Op.Rows.Find(-1) == null)
+                        AddEmptyProductOpRow();
 
                     this.dataGrid_Op.RefreshData();
                 }
