@@ -29,11 +29,10 @@ namespace J3Main
             if (m_saveMode == SaveMode.ADDNEW)
             {   // 1. 신규 등록 
                 MultiPriceSaveWindow win = new MultiPriceSaveWindow();
-                // The price text boxes must hold numbers; double.Parse throws on empty or
-                // non-numeric text.
-                win.m_bBuyPrice = double.Parse(txtBuyPrice.Text);
-                win.m_bSalePrice = double.Parse(txtSalePrice.Text);
-                win.m_bBasePrice = double.Parse(txtBasePirce.Text);
+                // Empty or non-numeric price text is passed to the dialog as 0.
+                win.m_bBuyPrice = GMod.ConvertToDouble(txtBuyPrice.Text);
+                win.m_bSalePrice = GMod.ConvertToDouble(txtSalePrice.Text);
+                win.m_bBasePrice = GMod.ConvertToDouble(txtBasePirce.Text);
                 win.m_dtTable_Buy = m_dtTable_Multprice_Buy;
                 win.m_dtTable_Sale = m_dtTable_Multprice_Sale;
                 if (win.ShowDialog() == true)
@@ -50,9 +49,9 @@ namespace J3Main
                 if (GVar.Db.GetRowCount("multi_price", "pcode =" + ToSqlCode(CopyCode)) == 0)
                 {   // 복사시 multi_price 테이블에 없는쿼리
                     MultiPriceSaveWindow win = new MultiPriceSaveWindow();
-                    win.m_bBuyPrice = double.Parse(txtBuyPrice.Text);
-                    win.m_bSalePrice = double.Parse(txtSalePrice.Text);
-                    win.m_bBasePrice = double.Parse(txtBasePirce.Text);
+                    win.m_bBuyPrice = GMod.ConvertToDouble(txtBuyPrice.Text);
+                    win.m_bSalePrice = GMod.ConvertToDouble(txtSalePrice.Text);
+                    win.m_bBasePrice = GMod.ConvertToDouble(txtBasePirce.Text);
                     win.m_dtTable_Buy = m_dtTable_Multprice_Buy;
                     win.m_dtTable_Sale = m_dtTable_Multprice_Sale;
                     if (win.ShowDialog() == true)
@@ -65,9 +64,9 @@ namespace J3Main
                 {
                     MultiPriceSaveUpdateWindow win = new MultiPriceSaveUpdateWindow(BizMode.SALE);
                     win.fbProduct.SetTextCode(txtCode.Text, txtName.Text);
-                    win.m_bBuyPrice = double.Parse(txtBuyPrice.Text);
-                    win.m_bSalePrice = double.Parse(txtSalePrice.Text);
-                    win.m_bBasePrice = double.Parse(txtBasePirce.Text);
+                    win.m_bBuyPrice = GMod.ConvertToDouble(txtBuyPrice.Text);
+                    win.m_bSalePrice = GMod.ConvertToDouble(txtSalePrice.Text);
+                    win.m_bBasePrice = GMod.ConvertToDouble(txtBasePirce.Text);
                     win.ShowDialog();
                     // After the update dialog, the held multi-price rows are marked unsaved (nidx
                     // 0). SaveBuyMutilPrice then inserts them under the new code.
@@ -91,9 +90,9 @@ namespace J3Main
             {
                 MultiPriceSaveUpdateWindow win = new MultiPriceSaveUpdateWindow(BizMode.SALE);
                 win.fbProduct.SetTextCode(txtCode.Text, txtName.Text);
-                win.m_bBuyPrice = double.Parse(txtBuyPrice.Text);
-                win.m_bSalePrice = double.Parse(txtSalePrice.Text);
-                win.m_bBasePrice = double.Parse(txtBasePirce.Text);
+                win.m_bBuyPrice = GMod.ConvertToDouble(txtBuyPrice.Text);
+                win.m_bSalePrice = GMod.ConvertToDouble(txtSalePrice.Text);
+                win.m_bBasePrice = GMod.ConvertToDouble(txtBasePirce.Text);
                 win.ShowDialog();
             }
         }
