@@ -301,6 +301,8 @@ namespace J3Main
     {
       if (_data == string.Empty)
       {
+        _img.Source = null;
+        _img.Tag = null;
         return;
       }
 
