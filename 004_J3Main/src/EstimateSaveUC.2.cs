@@ -84,10 +84,9 @@ namespace J3Main
                {
                   m_bTabCheck = true;
 
-                  if (!IsTabStopColumn(dataGrid1.CurrentColumn.FieldName))
+                  if (IsTabStopColumn(dataGrid1.CurrentColumn.FieldName))
                   {
-                     // Finds the position of the current column in the tab-stop list; if it is
-                     // missing idx stays 0 and focus goes to the second tab stop.
+                     // Finds the position of the current column in the tab-stop list.
                      for (int i = 0; i < m_gridTabStops.Length; i++)
                      {
                         if (m_gridTabStops[i] == dataGrid1.CurrentColumn.FieldName)
