@@ -582,7 +582,7 @@ namespace J3Main
                     if (isEnd == false)
                     {
                         m_bTabCheck = true;
-                        if (!IsTabStopColumn(dataGrid1.CurrentColumn.FieldName))
+                        if (IsTabStopColumn(dataGrid1.CurrentColumn.FieldName))
                         {
                             for (int fc = 0; fc < m_gridTabStops.Length; fc++)
                             {
