@@ -250,6 +250,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
         }// m_prodFindedTable.Rows.Count : 다중등록 건수
 
         int iApplyRow = 0, iApplyRow2 = 0;
+        int nLastInsIdx = iRowIndex;
         DataRow tmpRow;
 
         //
@@ -305,6 +306,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
             RefreshRowStock(tmpRow);
 
             iApplyRow++;
+            nLastInsIdx = iRowIndex;
 
             // 처음 전표등록 창을 열었을때 마지막 행에는 신규행이 있으므로 입력상태에서 한줄을 추가해준다.
             if (iRowIndex == m_dtTableDet.Rows.Count - 1)
@@ -362,19 +364,19 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
             if (pdlg != null)
                 pdlg.Close();
 
-            // Records the seq range just inserted. Example: 3 products inserted with iRowIndex
+            // Records the seq range just inserted. Example: 3 products inserted with nLastInsIdx
             // ending at 7 gives rows 5 to 7, so m_InsertedSeq1 is the seq of row 5 and
             // m_InsertedSeq2 is the seq of row 7. Edits inside this range skip the overwrite
             // warning below.
             if (iApplyRow == 1)
             {
-                m_InsertedSeq1 = (int)m_dtTableDet.Rows[iRowIndex][m_dbDet.KeyField2];
+                m_InsertedSeq1 = (int)m_dtTableDet.Rows[nLastInsIdx][m_dbDet.KeyField2];
                 m_InsertedSeq2 = m_InsertedSeq1;
             }
             else if (iApplyRow > 1)
             {
-                m_InsertedSeq1 = (int)m_dtTableDet.Rows[iRowIndex - iApplyRow + 1][m_dbDet.KeyField2];
-                m_InsertedSeq2 = (int)m_dtTableDet.Rows[iRowIndex][m_dbDet.KeyField2];
+                m_InsertedSeq1 = (int)m_dtTableDet.Rows[nLastInsIdx - iApplyRow + 1][m_dbDet.KeyField2];
+                m_InsertedSeq2 = (int)m_dtTableDet.Rows[nLastInsIdx][m_dbDet.KeyField2];
             }
 
             // After a multi-product insert with this option on, focus goes to the last row later,
