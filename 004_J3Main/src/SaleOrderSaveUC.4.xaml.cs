@@ -484,7 +484,7 @@ namespace J3Main
                 m_cfgForm.SetValue("grid1.Row[4].Height", "-1");
             }
             // 마스터가 있는데 그리드에 품목이 하나도 없으면
-            if (MasterIndex != -1 && m_dtTableDet.Rows.Count <= 1)
+            if (MasterIndex != -1 && m_dtTableDet != null && m_dtTableDet.Rows.Count <= 1)
             {
                 // 빈 마스터 자료를 삭제 시도함
                 m_dbMst.DeleteEmptyMaster(MasterIndex);
