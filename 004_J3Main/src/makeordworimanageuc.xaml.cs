@@ -314,7 +314,7 @@ namespace J3Main
             // At this point the detail table holding one row or fewer means it holds only the
             // blank input row. A master with no saved lines is deleted on close so it does not
             // remain as an empty document.
-            if (MasterIndex != -1 && m_dtTableDet.Rows.Count <= 1)
+            if (MasterIndex != -1 && m_dtTableDet != null && m_dtTableDet.Rows.Count <= 1)
             {
                 //입력한 상품이 하나도 없고, 빈 칸이 하나 남아있으면 자료를 삭제해준다.
                 m_dbMst.DeleteEmptyMaster(MasterIndex);
