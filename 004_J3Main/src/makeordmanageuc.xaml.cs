@@ -287,7 +287,7 @@ namespace J3Main {
 
         private void Window_Closing(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e) {
             // 신규키가 발급되었고 디테일 내역이 비어있으면 마스터를 서버에서 삭제한다(데이터 저장시 DB에서 신규키 발급됨)
-            if (MasterIndex != -1 && m_dtTableDet.Rows.Count <= 1) {
+            if (MasterIndex != -1 && m_dtTableDet != null && m_dtTableDet.Rows.Count <= 1) {
                 m_dbMst.DeleteEmptyMaster(MasterIndex);
             }
 
