@@ -333,7 +333,7 @@ namespace J3Main
         private void Window_Closing(object sender, ItemCancelEventArgs e)
         {
             // 마스터 INS, DET가 하나도 없으면 마스터 DEL
-            if (MasterIndex != -1 && m_dtTableDet.Rows.Count <= 1) //이 폼 첫 동작이 INS인데 이걸 안하고 창을 닫으면
+            if (MasterIndex != -1 && m_dtTableDet != null && m_dtTableDet.Rows.Count <= 1) //이 폼 첫 동작이 INS인데 이걸 안하고 창을 닫으면
             {
                 m_dbMst.DeleteEmptyMaster(MasterIndex);
             }
