@@ -143,6 +143,7 @@ namespace J3Main
                 }
 
                 int InsertingCnt = 0;
+                int iLastInsIndex = iProgressIndex;
                 int iFindedIndex = 0;
                 DataRow nRow = row;
                 // Each pass validates and inserts the current row. It then prepares the next blank
@@ -203,6 +204,7 @@ namespace J3Main
                     }
                     RefreshRowStock(nRow);
                     InsertingCnt++;
+                    iLastInsIndex = iProgressIndex;
 
                     // On the last table row a blank row is appended at the end. Otherwise a row is
                     // inserted after the current one only while more matches remain, so that the
@@ -248,13 +250,13 @@ namespace J3Main
                     // confirmation.
                     if (InsertingCnt == 1)
                     {
-                        m_InsertedSeq1 = (int)m_dtTableDet.Rows[iProgressIndex][m_dbDet.KeyField2];
+                        m_InsertedSeq1 = (int)m_dtTableDet.Rows[iLastInsIndex][m_dbDet.KeyField2];
                         m_InsertedSeq2 = m_InsertedSeq1;
                     }
                     else if (InsertingCnt > 1)
                     {
-                        m_InsertedSeq1 = (int)m_dtTableDet.Rows[iProgressIndex - InsertingCnt + 1][m_dbDet.KeyField2];
-                        m_InsertedSeq2 = (int)m_dtTableDet.Rows[iProgressIndex][m_dbDet.KeyField2];
+                        m_InsertedSeq1 = (int)m_dtTableDet.Rows[iLastInsIndex - InsertingCnt + 1][m_dbDet.KeyField2];
+                        m_InsertedSeq2 = (int)m_dtTableDet.Rows[iLastInsIndex][m_dbDet.KeyField2];
                     }
                     if (InsertingCnt > 1 && m_cfgForm.GetValue("다중등록후새줄포커스", "False") == "True")
                     {
