@@ -1496,7 +1496,7 @@ namespace J3Main
                     {
                         if (pnorm.Length >= 100)
                         {
-                            AddLog((i + 1).ToString() + string.Format(J3Main.Properties.Resources.Str03963, J3Main.Properties.Resources.Str03674, 100));   // 는 100 글자를 초과할 수 없습니다.
+                            AddLog((i + 1).ToString() + string.Format(J3Main.Properties.Resources.Str03963, J3Main.Properties.Resources.Str03674, 100, pnorm.Length));   // 는 100 글자를 초과할 수 없습니다.
                             dlg.Close();
                             return false;
                         }
