@@ -1576,7 +1576,7 @@ namespace J3Main
                         }
                         else if (pnorm.Length >= 100)
                         {
-                            this.AddLog((i + 1).ToString() + string.Format(J3Main.Properties.Resources.Str03963, J3Main.Properties.Resources.Str03674, 100));
+                            this.AddLog((i + 1).ToString() + string.Format(J3Main.Properties.Resources.Str03963, J3Main.Properties.Resources.Str03674, 100, pnorm.Length));
                             pgDialog.Close();
                             return false;
                         }
