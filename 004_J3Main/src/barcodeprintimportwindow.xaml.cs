@@ -1301,7 +1301,7 @@ namespace J3Main
                 }
                 if (sNorm.Length >= 100)
                 {
-                    AddLog((rowIndex + 1).ToString() + string.Format(Properties.Resources.Str03963, Properties.Resources.Str03674, 100));
+                    AddLog((rowIndex + 1).ToString() + string.Format(Properties.Resources.Str03963, Properties.Resources.Str03674, 100, sNorm.Length));
                     pd.Close();
                     return false;
                 }
