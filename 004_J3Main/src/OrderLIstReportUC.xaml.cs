@@ -1796,9 +1796,9 @@ namespace J3Main
                 }
                 else
                 {
-                    boxQty = Math.Round((double)_dtRowSourceDet["box_qty"] / qty) * _qty;
-                    bowlQty = Math.Round((double)_dtRowSourceDet["bowl_qty"] / qty) * _qty;
-                    pceQty = Math.Round((double)_dtRowSourceDet["pce_qty"] / qty) * _qty;
+                    boxQty = Math.Round((double)_dtRowSourceDet["box_qty"] / qty * _qty);
+                    bowlQty = Math.Round((double)_dtRowSourceDet["bowl_qty"] / qty * _qty);
+                    pceQty = Math.Round((double)_dtRowSourceDet["pce_qty"] / qty * _qty);
                     amt = price * _qty;
                 }
                 dc = Math.Round((double)_dtRowSourceDet["dc"] / qty * _qty);
