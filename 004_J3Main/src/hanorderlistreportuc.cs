@@ -830,11 +830,11 @@ namespace J3Main
                 }
                 else
                 {
-                    // The per-unit ratio is rounded before it is scaled. For example, box_qty 2 on
-                    // qty 10 gives round(0.2)=0, so 0 boxes for any shipped quantity.
-                    boxQty = Math.Round(((double)_dtRowSourceDet["box_qty"] / qty)) * _qty;
-                    bowlQty = Math.Round(((double)_dtRowSourceDet["bowl_qty"] / qty)) * _qty;
-                    pceQty = Math.Round(((double)_dtRowSourceDet["pce_qty"] / qty)) * _qty;
+                    // The per-unit ratio is scaled before it is rounded. For example, box_qty 2 on
+                    // qty 10 with 6 shipped gives round(1.2)=1 box.
+                    boxQty = Math.Round(((double)_dtRowSourceDet["box_qty"] / qty) * _qty);
+                    bowlQty = Math.Round(((double)_dtRowSourceDet["bowl_qty"] / qty) * _qty);
+                    pceQty = Math.Round(((double)_dtRowSourceDet["pce_qty"] / qty) * _qty);
                     // For example, price 1000 and 6 to ship give an amount of 6000.
                     amt = price * _qty;
                 }
