@@ -1708,9 +1708,9 @@ namespace J3Main
                 //수량변경에 따른 출고공급가액/출고세액/총액 계산
                 double dPrice = (double)_dtRowSourceDet["price"];
 
-                dTransBoxQty = Math.Round((double)_dtRowSourceDet["box_qty"] / dOriQty) * _qty;
-                dTransBowlQty = Math.Round((double)_dtRowSourceDet["bowl_qty"] / dOriQty) * _qty;
-                dTransPceQty_1 = Math.Round((double)_dtRowSourceDet["pce_qty"] / dOriQty) * _qty;
+                dTransBoxQty = Math.Round((double)_dtRowSourceDet["box_qty"] / dOriQty * _qty);
+                dTransBowlQty = Math.Round((double)_dtRowSourceDet["bowl_qty"] / dOriQty * _qty);
+                dTransPceQty_1 = Math.Round((double)_dtRowSourceDet["pce_qty"] / dOriQty * _qty);
 
                 double dSourceCalcAmt = dPrice * _qty;
                 dTransDc = Math.Round((double)_dtRowSourceDet["dc"] / dOriQty * _qty);
