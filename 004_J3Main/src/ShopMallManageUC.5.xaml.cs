@@ -929,11 +929,11 @@ namespace J3Main
 			if ( qty != _qty )  // 당초 주문대상 납품100에서 출고 가능한 잔량이 30개인경우 30개로 쪼개진다, 이경우 부가세, 공급가, 합계등을 다시 구해야 한다
 			{
 				double origPrice = (double)_dtRowSourceDet["price"];
-				// For a partial shipment, each count is its per-unit ratio, rounded, times the
-				// quantity shipped.
-				box_qty = (Math.Round( (double)_dtRowSourceDet["box_qty"] / qty )) * _qty;
-				bowl_qty = (Math.Round( (double)_dtRowSourceDet["bowl_qty"] / qty )) * _qty;
-				pce_qty = (Math.Round( (double)_dtRowSourceDet["pce_qty"] / qty )) * _qty;
+				// For a partial shipment, each count is its per-unit ratio times the quantity
+				// shipped, rounded.
+				box_qty = Math.Round( (double)_dtRowSourceDet["box_qty"] / qty * _qty );
+				bowl_qty = Math.Round( (double)_dtRowSourceDet["bowl_qty"] / qty * _qty );
+				pce_qty = Math.Round( (double)_dtRowSourceDet["pce_qty"] / qty * _qty );
 
 				double tmpPrice2 = origPrice * _qty;
 				// Example: ordered 100, remaining 30, price 1000, dc 500. The base is 1000 × 30 =
