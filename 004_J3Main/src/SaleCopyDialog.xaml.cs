@@ -917,7 +917,7 @@ namespace J3Main
                 m_storehouseCode = (int)cmbStoreHouses.SelectedValue;
 				if (GVar.ConfigDB.AddonWms)
 				{
-					m_rackCode = (int)cmbRack.SelectedValue;
+					m_rackCode = cmbRack.SelectedValue == null ? 0 : (int)cmbRack.SelectedValue;
 					m_rackcaseCode = (int)cmbRackCase.SelectedValue;
 				}
 
