@@ -704,7 +704,7 @@ namespace J3Main
                 dataGrid1.isCellValueChangedNotEvent = false;
                 if (GVar.Auth.CheckAuth(GetType().Name, DbObject.AuthorityType.DEL, false, true, true) == false)
                     return;
-                DbObject.UdiStockTable.DBDelete(GVar.Db, Convert.ToInt32(row["midx"]), "", "");
+                DbObject.UdiStockTable.DBDelete(GVar.Db, Convert.ToInt32(row["midx"]), (double)row["f_qty"] < 0);
                 return;
             }
 
