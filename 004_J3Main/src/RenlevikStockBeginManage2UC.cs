@@ -739,7 +739,7 @@ namespace J3Main
             if (e.Value == null)
             {
                 dataGrid1.isCellValueChangedNotEvent = true;
-                UdiStockTable.DBDelete(GVar.Db, int.Parse(row["midx"].ToString()), "", "");
+                UdiStockTable.DBDelete(GVar.Db, int.Parse(row["midx"].ToString()), false);
                 return;
             }
         }
