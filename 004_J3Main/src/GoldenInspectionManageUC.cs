@@ -1042,11 +1042,11 @@ namespace J3Main
             tempSql.Append("SELECT");
             if (m_bizMode == BizMode.BUY)
             {
-                tempSql.Append(" c.cur_arrear AS cur_baln");
+                tempSql.Append(" SUM(c.cur_arrear) AS cur_baln");
             }
             else
             {
-                tempSql.Append(" c.cur_recvbl AS cur_baln");
+                tempSql.Append(" SUM(c.cur_recvbl) AS cur_baln");
             }
             tempSql.Append(" FROM customers c");
             if (this.fbCustomer.Code != string.Empty)
