@@ -99,7 +99,7 @@ namespace J3Main
         private bool IsValid(DataRow cRow)
         {
             //마감일자의 저장허용기간
-            if (m_estiDate.CompareTo(GVar.ConfigDB.LastClosingDate) <= 0)
+            if (m_estiDate.Date.CompareTo(GVar.ConfigDB.LastClosingDate) <= 0)
             {
                 MsgBox.ShowInformation(string.Format(Properties.Resources.Str04050,  //마감일자 [{0}] 이전의 데이터는 수정/삭제 할 수 없습니다.
                     DateTimeUtil.GetDate(GVar.ConfigDB.LastClosingDate)));
