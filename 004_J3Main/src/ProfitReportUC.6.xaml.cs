@@ -174,7 +174,7 @@ namespace J3Main
 
             sSql += ", 0 as prft";
             sSql += ", 0 as rate";
-            sSql += ", SUM(IF(c1.buy_dcrate IS NULL, 0, c1.buy_dcrate)) as buy_dcrate";
+            sSql += ", MAX(IF(c1.buy_dcrate IS NULL, 0, c1.buy_dcrate)) as buy_dcrate";
 
             sSql += " ,'' as remarks ";
             sSql += ", '' as remarks_det";
