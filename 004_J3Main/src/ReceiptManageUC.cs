@@ -421,7 +421,7 @@ namespace J3Main
         #region GetMergeProductList
         /// <summary>
         /// Merges lines that have the same name, unit and price into the first matching entry.
-        /// Quantities, amounts, VAT and the box, piece and bowl counts are added together. The
+        /// Quantities, amounts, VAT, discount and the box, piece and bowl counts are added together. The
         /// entries in the result are the same objects as the input, so input items that merged into
         /// others have their fields changed.
         /// </summary>
@@ -455,6 +455,7 @@ namespace J3Main
                                         _tempRow.Qty += _row.Qty;
                                         _tempRow.Amount += _row.Amount;
                                         _tempRow.Vat += _row.Vat;
+                                        _tempRow.Dc += _row.Dc;
                                         _tempRow.BoxQty += _row.BoxQty;
                                         _tempRow.PceQty += _row.PceQty;
                                         _tempRow.BowlQty += _row.BowlQty;
@@ -473,6 +474,7 @@ namespace J3Main
                                 _tempRow.Qty += _row.Qty;
                                 _tempRow.Amount += _row.Amount;
                                 _tempRow.Vat += _row.Vat;
+                                _tempRow.Dc += _row.Dc;
                                 _tempRow.BoxQty += _row.BoxQty;
                                 _tempRow.PceQty += _row.PceQty;
                                 _tempRow.BowlQty += _row.BowlQty;
@@ -486,6 +488,7 @@ namespace J3Main
 
                             _tempRow.Amount += _row.Amount;
                             _tempRow.Vat += _row.Vat;
+                            _tempRow.Dc += _row.Dc;
                             _tempRow.BoxQty += _row.BoxQty;
                             _tempRow.PceQty += _row.PceQty;
                             _tempRow.BowlQty += _row.BowlQty;
