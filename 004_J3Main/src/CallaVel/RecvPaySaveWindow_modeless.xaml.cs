@@ -362,7 +362,7 @@ namespace CallaVel
                     }
                     Title = Title + Properties.Resources.Str04012;
                     m_dbObject.GetNewRow(m_dtTable);
-                    this.m_dtTable.Rows[0]["dealdate"] = DateTime.Today.ToString().Substring(0, 10);
+                    this.m_dtTable.Rows[0]["dealdate"] = DateTime.Today.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
                     if (m_cfgForm.GetValue("chkDealTypeFix", false.ToString()) == true.ToString())
                     {
@@ -2354,7 +2354,7 @@ namespace CallaVel
             strQry += " , a.dealtype ";
             strQry += " FROM";
             strQry += " (customers as a";
-            strQry += " INNER JOIN employees e1 ON a.charge_code = e1.code)";
+            strQry += " LEFT JOIN employees e1 ON a.charge_code = e1.code)";
             strQry += " LEFT JOIN bank AS b ON a.cust_bankcode = b.code";
             strQry = strQry + " WHERE a.code = " + int.Parse(_code).ToString();
 
@@ -3383,6 +3383,11 @@ namespace CallaVel
 
         private void btnMoveMain_Click(object sender, RoutedEventArgs e)
         {
+            if (this.fbCustomers.Code == "")
+            {
+                MessageBox.Show(Properties.Resources.Str06167, Properties.Resources.Str01055);
+                return;
+            }
             // Moving to the ledger closes the window without the unsaved-changes prompt.
             m_bCloseCompulsoin = true;
             MdiChildCommon panel = null;
