@@ -207,18 +207,13 @@ namespace J3Main
 
         private void CmbUserType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // Index 2 is the sale-charge choice. It switches both queries to join sale_d and
+            // filter by its charge code.
             this.sale_charge = this.cmbUserType.SelectedIndex == 2;
             // Skipping the first selection keeps the value loaded from config from being written
             // straight back.
             if (e.RemovedItems.Count == 0)
                 return;
-
-            // Index 2 is the sale-charge choice. It switches both queries to join sale_d and
-            // filter by its charge code.
-            if (this.cmbUserType.SelectedIndex == 2)
-                this.sale_charge = true;
-            else
-                this.sale_charge = false;
 
             this.m_cfgForm.SetValue("cmbUserType", this.cmbUserType.SelectedIndex.ToString());
         }

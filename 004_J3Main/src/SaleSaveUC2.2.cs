@@ -766,34 +766,6 @@ namespace J3Main
 
                     if (dtSerial != null && dtSerial.Rows.Count > 0)
                     {
-                        #region 출고된 시리얼이 삭제 가능 한지 체크
-                        string errSerialNo = string.Empty;
-                        string chkSql = string.Empty;
-                        // A serial can only be released if this slip is its latest movement: the
-                        // highest-seq serial_d row for that serial must carry the same serialType.
-                        // One serial failing the check stops the whole delete.
-                        foreach (DataRow row in dtSerial.Rows)
-                        {
-                            chkSql = string.Format("SELECT d.slip_type FROM serial_d AS d WHERE d.midx = {0} ORDER BY d.seq DESC LIMIT 1", row["midx"]);
-
-                            if (Convert.ToInt32(GVar.Db.ExecuteScalar(chkSql)) != serialType)
-                            {
-                                errSerialNo += row["serialno"]?.ToString() + ", ";
-                            }
-                        }
-
-                        if (!string.IsNullOrEmpty(errSerialNo))
-                        {
-                            // Substring removes the trailing ", " added after each serial number.
-                            // For example, "A1, B2, " becomes "A1, B2".
-                            MessageBox.Show("수정할 수 없는 내역이 포함되어있습니다.\n시리얼번호 : " + errSerialNo.Substring(0, errSerialNo.Length - 2));
-                            // This returns 0 even when earlier lines were already deleted in the
-                            // database. In that case the totals refresh below is skipped and the
-                            // progress dialog stays open.
-                            return 0;
-                        }
-                        #endregion
-
                         ProgressDialog dlg1 = new ProgressDialog();
                         dlg1.Show(Owner, "시리얼 삭제 중입니다. 잠시만 기다려주세요...", dtSerial.Rows.Count);
 
@@ -1041,8 +1013,9 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Serials of this line may be released only when this slip is their latest movement,
-        /// as the delete itself checks after the row is gone.
+        /// Serials of this line may be released only when this slip is their latest movement: the
+        /// highest-seq serial_d row for that serial must carry the same serialType. One serial
+        /// failing the check stops the whole delete.
         /// </summary>
         private bool CheckSerialDeletable(int slipMidx, int slipSeq, int slipType)
         {
