@@ -233,7 +233,7 @@ namespace J3Main
 				}
 				else
 				{
-					strSql.Append(", transfer_yn");
+					strSql.Append(", CAST(transfer_yn AS CHAR) AS transfer_yn");
 					strSql.Append(", sdu.udi, '0' AS suplyqty, '' AS mdeqsuply");                               // 매입: 전송, 판매: 피전송
 					strSql.Append(", p.meddevItemSeq, p.seq AS mdeqseq, p.udiDiSeq");
 					// A suplyTypeCode of -1 marks a sale row that has no UDI record. After loading
@@ -247,7 +247,7 @@ namespace J3Main
 					// udi_count is MAX(udi_seq) - 1. transfer_yn_MAX and transfer_yn_MIN are
 					// compared after loading to find partly transferred lines, and -1 means there
 					// are no UDI rows.
-					strSql.Append(", c.bcnccode, MAX(sdu.udi_seq) - 1 AS udi_count, IFNULL(MAX(sdu.transfer_yn), -1) AS transfer_yn_MAX, IFNULL(MIN(sdu.transfer_yn), -1) AS transfer_yn_MIN");
+					strSql.Append(", c.bcnccode, MAX(sdu.max_udi_seq) - 1 AS udi_count, IFNULL(MAX(sdu.max_transfer_yn), -1) AS transfer_yn_MAX, IFNULL(MIN(sdu.min_transfer_yn), -1) AS transfer_yn_MIN");
 					strSql.Append(", p.udi_di");
 				}
 			}
@@ -447,10 +447,10 @@ namespace J3Main
 					// udi_seq, so the line is not multiplied. That UDI row then links to the
 					// udi_stock row with the lowest itemseq.
 					strSql.Append(" LEFT JOIN (" +
-						"   SELECT s1.*" +
+						"   SELECT s1.*, s2.max_udi_seq, s2.max_transfer_yn, s2.min_transfer_yn" +
 						"   FROM sale_d_udi s1" +
 						"   INNER JOIN (" +
-						"     SELECT midx, seq, MIN(udi_seq) AS min_udi_seq" +
+						"     SELECT midx, seq, MIN(udi_seq) AS min_udi_seq, MAX(udi_seq) AS max_udi_seq, MAX(transfer_yn) AS max_transfer_yn, MIN(transfer_yn) AS min_transfer_yn" +
 						"     FROM sale_d_udi" +
 						"     GROUP BY midx, seq" +
 						"   ) s2 ON s1.midx = s2.midx AND s1.seq = s2.seq AND s1.udi_seq = s2.min_udi_seq" +
