@@ -216,7 +216,7 @@ namespace J3Main {
             if (fbCustomer.Code != string.Empty) {
                 dCpBala = GVar.ConfigDB.OptRealBalanceYn ? RepairListTable.LastValue(fbCustomer.GetCodeToInt(0), m_bizMode, -1) : (double)balance;
                 dCpBala = Math.Round(dCpBala, GVar.ConfigDB.OptAmtDecNum);
-                if (m_dtRowCust["biztype"].ToString() == "2" && m_cfgForm.GetValue("현상계잔액보기", "False") == "True") {
+                if (m_dtRowCust != null && m_dtRowCust["biztype"].ToString() == "2" && m_cfgForm.GetValue("현상계잔액보기", "False") == "True") {
                     txtBalance.Content = string.Format("{0:#,##0.#####}({1:#,##0.#####})", dCpBala, m_cur_bal);
                 } else {
                     txtBalance.Content = string.Format("{0:#,##0.#####}", dCpBala);
