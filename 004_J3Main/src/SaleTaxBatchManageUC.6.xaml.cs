@@ -295,7 +295,7 @@ namespace J3Main
                     // 채번은 자동일번호 일때만 유효함.
                     if (chkAutoSn.IsChecked == false)
                     {
-                        if (idx != -1)
+                        if (prn_cou > 0)
                             SetStartSerial();
                     }
                     else
