@@ -106,10 +106,9 @@ namespace J3Main
                     {
                         DataRow dr;
 
-                        // Row handles follow the grid's visible sort and filter order.
-                        // GetListIndexByRowHandle maps the handle back to the m_dtTable row, so
-                        // the prnsn check reads the right row.
-                        dr = m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(i)];
+                        // The scan reads m_dtTable directly, so rows hidden by a grid filter or
+                        // moved by a grid sort are still checked against the prnsn.
+                        dr = m_dtTable.Rows[i];
 
                         if (dr["prnsn"].ToString() == sPrnnoArray[j].ToString())
                         {
@@ -130,7 +129,7 @@ namespace J3Main
 
                 for (i = 0; i < sKeyArray.Length; i++)
                 {
-                    // Rows are removed only after the scan, so the row-handle indexes used above
+                    // Rows are removed only after the scan, so the row indexes used above
                     // are not shifted while looping.
                     GVar.Db.DataRowDelete(m_dtTable, sKeyArray[i]);
                 }
