@@ -228,7 +228,7 @@ namespace J3Main
 					sSql += ", NOW()";
 					sSql += ", " + GVar.LoginUser.UserCode.ToString();
 					sSql += ", " + GVar.LoginUser.UserCode.ToString();
-					if (bDelLine == false && GVar.Db.DbUser == "dbuser_delta")
+					if (bDelLine == false && GVar.ConfigDB.GetValue("전자세금계산서_내부발행값구분", "False") == "True")
 						sSql += ", 1";
 
 					sSql += " )";
