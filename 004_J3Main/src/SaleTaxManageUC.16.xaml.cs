@@ -413,7 +413,7 @@ namespace J3Main
                             m_bSelectSumViewYn = false;
                             GVar.Db.DataRowDelete(m_dtTable_Select, sDdkey_array_real2[j]);
                             m_bSelectSumViewYn = true;
-                            sKeyText = sKeyText.Replace("," + sDdkey_array_real2[j], "");
+                            sKeyText = string.Concat(sKeyText.Split(',').Skip(1).Where(s => s != sDdkey_array_real2[j]).Select(s => "," + s));
                             break;
                         }
                     }
@@ -700,14 +700,14 @@ namespace J3Main
                         }
                         else if (_iType == 1)
                         {
-                            // For a cancel, every visible grid row whose prnsn matches the
-                            // returned key is queued for removal. Rows are looked up through grid
-                            // row handles, so the current sort and filter order is used.
+                            // For a cancel, every loaded row whose prnsn matches the returned
+                            // key is queued for removal. m_dtTable is read directly, so rows
+                            // hidden by a grid filter are removed too.
                             if (iListCount > 0)
                             {
                                 for (k = 0; k < iListCount; k++)
                                 {
-                                    DataRow row = m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(k)];
+                                    DataRow row = m_dtTable.Rows[k];
                                     if (row["prnsn"].ToString() == taxTth[j].m_sKey_Return)
                                     {
                                         m_sKey_Mutil += string.Format(",{0}", row["mkey"].ToString());
