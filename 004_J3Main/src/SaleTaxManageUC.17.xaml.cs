@@ -678,6 +678,10 @@ namespace J3Main
             sRetSql += " WHERE a.dealnum = b.dealnum  ";
             sRetSql += " AND a.tax_yn = b.tax_yn  ";
             sRetSql += " AND a.code = b.ccode  ";
+            if (m_bProjectView)
+            {
+                sRetSql += " AND a.gcode = b.gcode ";
+            }
             if (this.cmbOrderType.SelectedIndex == 4)
             {
                 sRetSql += " AND e.dealnum = a.dealnum AND e.ccode = a.code ";
