@@ -424,7 +424,7 @@ namespace J3Main
 								dataGrid1_Select.SelectItem(row);
 							}
 
-							nViewIdx += childRows.Count() - 1;
+							nViewIdx += childRows.Count() - 1 - childRows.ToList().IndexOf(nRowHandle);
 						}
 					}
 				}
