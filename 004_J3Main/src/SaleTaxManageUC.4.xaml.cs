@@ -52,17 +52,20 @@ namespace J3Main
                                         Crypto.DecryptAES128(ModETax_OpenNet.EBILL_DB_PWD, GVar.CRYPT_KEY),
                                         ";allow user variables=true;"))
                 {
-                    // If the electronic invoice database cannot be opened, the method returns
-                    // before anything is written, so not even the minus invoice is saved.
+                    // If the electronic invoice database cannot be opened, only the minus invoice
+                    // is saved, without the replacement sale.
                     dbTemp.CloseDB();
-                    return;
+                    _bInsSale = false;
                 }
                 string _eBillAppCode = string.Empty;
 
                 // Takes the highest APP_CODE stored for this approval number. When no row matches,
                 // the result will not equal "53", so only the minus entry is written.
-                _eBillAppCode = dbTemp.GetMaxData("tn_eaaa_mjdata", "APP_CODE", "ETAXBIL_APPV_NO = '" + GMod.CnvSQLData(_appvno) + "'");
-                dbTemp.CloseDB();
+                if (_bInsSale)
+                {
+                    _eBillAppCode = dbTemp.GetMaxData("tn_eaaa_mjdata", "APP_CODE", "ETAXBIL_APPV_NO = '" + GMod.CnvSQLData(_appvno) + "'");
+                    dbTemp.CloseDB();
+                }
 
                 // Any value other than "53", including an empty one, turns the replacement sale
                 // off for the rest of the method.
