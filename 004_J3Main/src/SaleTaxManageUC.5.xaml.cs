@@ -23,12 +23,12 @@ namespace J3Main
         #region 전자세금계산서
 
         /// <summary>
-        /// Doubles each single quote so a value can sit inside a quoted SQL literal, e.g. O'Neil
-        /// becomes O''Neil. A null value becomes an empty literal.
+        /// Doubles each backslash and each single quote so a value can sit inside a quoted SQL
+        /// literal, e.g. O'Neil becomes O''Neil. A null value becomes an empty literal.
         /// </summary>
         private static string EscapeSqlLiteral(string value)
         {
-            return value == null ? "" : value.Replace("'", "''");
+            return value == null ? "" : value.Replace("\\", "\\\\").Replace("'", "''");
         }
 
         /// <summary>
