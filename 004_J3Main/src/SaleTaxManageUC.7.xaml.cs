@@ -68,11 +68,11 @@ namespace J3Main
                 // comp_name_real follows the total-amount order, e.g. rank 7 becomes "[000007]"
                 // and sorts before "[000010]".
                 sSql += " , CONCAT('[', LPAD(c.mkey_ccode, '6', '0'),']',' ', comp_name, ', 합계액 : ', ";
-                // Only values that look numeric are formatted. FORMAT(x,0) adds thousands
-                // separators and rounds, and the substring from the '.' puts the original fraction
-                // back, e.g. 1234567.5 becomes "1,234,568.5". With no '.', INSTR returns 0 and
+                // Only values that look numeric are formatted. FORMAT(TRUNCATE(x,0),0) adds thousands
+                // separators to the integer part, and the substring from the '.' puts the original fraction
+                // back, e.g. 1234567.5 becomes "1,234,567.5". With no '.', INSTR returns 0 and
                 // SUBSTRING(...,0) gives an empty string.
-                sSql += " CASE WHEN c.sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(c.sum_tot_amt, 0), substring(c.sum_tot_amt, instr(c.sum_tot_amt, '.'))) ";
+                sSql += " CASE WHEN c.sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(truncate(c.sum_tot_amt, 0), 0), substring(c.sum_tot_amt, instr(c.sum_tot_amt, '.'))) ";
                 sSql += " ELSE c.sum_tot_amt END";
                 sSql += ") AS comp_name_real";
 
