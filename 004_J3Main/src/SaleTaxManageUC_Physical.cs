@@ -209,11 +209,11 @@ namespace J3Main
 
                 if (cmbAcntType_Take.SelectedIndex == 1)
                 {
-                    sSql += string.Format(" and a.accountbook_code is not null", string.Empty);
+                    Columns += string.Format(" and a.accountbook_code is not null", string.Empty);
                 }
                 else if (cmbAcntType_Take.SelectedIndex == 2)
                 {
-                    sSql += string.Format(" and a.accountbook_code is null", string.Empty);
+                    Columns += string.Format(" and a.accountbook_code is null", string.Empty);
                 }
             }
             else
