@@ -670,15 +670,15 @@ namespace J3Main
             if (!_dbBuyDet.InsertRow(_dtRowDet, _dtRowMst, true, false))
                 return false;
 
-            // This applies the same one-second shift. Unlike the master update, the values here
-            // use default DateTime formatting, which follows the current culture.
+            // This applies the same one-second shift, written in the same format as the master
+            // update.
             if (m_bBuyFirstDate)
             {
                 DateTime buyCreated = (DateTime)_buyItem.data_created;
                 DateTime buyupdated = (DateTime)_buyItem.data_updated;
 
                 string strtmp = string.Empty;
-                strtmp = string.Format(" UPDATE buy_d SET data_created = '{0}', data_updated = '{1}' WHERE midx = {2} AND seq = {3}", buyCreated.AddSeconds(-1), buyupdated.AddSeconds(-1), _dtRowDet["midx"], _dtRowDet["seq"]);
+                strtmp = string.Format(" UPDATE buy_d SET data_created = '{0:yyyy-MM-dd HH:mm:ss}', data_updated = '{1:yyyy-MM-dd HH:mm:ss}' WHERE midx = {2} AND seq = {3}", buyCreated.AddSeconds(-1), buyupdated.AddSeconds(-1), _dtRowDet["midx"], _dtRowDet["seq"]);
                 GVar.Db.ExecuteNonQuery(strtmp);
             }
 
