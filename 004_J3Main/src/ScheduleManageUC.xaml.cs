@@ -810,8 +810,8 @@ namespace J3Main
             _Query += string.Format(" WHERE (start_date = '{0:yyyy-MM-dd}'", dt.ToString("yyyy-MM-dd"));
             _Query += string.Format("  OR (SUBSTRING(start_date, 9,2) = '{0}' AND cycle = 2 AND start_date < '{1}' )", dt.ToString("dd"), dt.ToString("yyyy-MM-dd"));
             // The database WEEKDAY counts Monday as 0, while DayOfWeek counts Sunday as 0, hence
-            // the minus one.
-            _Query += string.Format("  OR (WEEKDAY(start_date) = {0} AND cycle = 1 AND start_date < '{1}') ", (int)dt.DayOfWeek - 1, dt.ToString("yyyy-MM-dd"));
+            // the shift by six days modulo seven.
+            _Query += string.Format("  OR (WEEKDAY(start_date) = {0} AND cycle = 1 AND start_date < '{1}') ", ((int)dt.DayOfWeek + 6) % 7, dt.ToString("yyyy-MM-dd"));
             _Query += string.Format("  OR (SUBSTRING(start_date, 6,5) = '{0}' AND cycle = 3 AND start_date < '{1}')", dt.ToString("MM-dd"), dt.ToString("yyyy-MM-dd"));
             _Query += ")";
             // Interval (4) and daily (5) repeats are added by the separate queries below.
@@ -872,7 +872,8 @@ namespace J3Main
                 //  ==================  순번간격 Table Select ==================  
                 _Query = "SELECT * FROM schedules AS s";
                 _Query += " WHERE";
-                _Query += " s.cycle = 5 AND s.hidden = 0";
+                _Query += " s.cycle = 5";
+                _Query += WhereQuery;
 
                 DataTable _dtCycleWeeks = GVar.Db.GetDataTable(_Query);
 
@@ -1036,7 +1037,7 @@ namespace J3Main
             _Query += " ,(select @RNUM:= 0) AS r ";
             _Query += string.Format(" WHERE (start_date = '{0:yyyy-MM-dd}'", dtpDate.DateText);
             _Query += string.Format("  OR (SUBSTRING(start_date, 9,2) = '{0}' AND cycle = 2 AND start_date < '{1}' )", dtpDate.DateTime.ToString("dd"), dtpDate.DateText);
-            _Query += string.Format("  OR (WEEKDAY(start_date) = {0} AND cycle = 1 AND start_date < '{1}') ", (int)dtpDate.DateTime.DayOfWeek - 1, dtpDate.DateText);
+            _Query += string.Format("  OR (WEEKDAY(start_date) = {0} AND cycle = 1 AND start_date < '{1}') ", ((int)dtpDate.DateTime.DayOfWeek + 6) % 7, dtpDate.DateText);
             // The last format closes both the OR group and the WHERE parenthesis, so the filters
             // appended below apply to all branches.
             _Query += string.Format("  OR (SUBSTRING(start_date, 6,5) = '{0}' AND cycle = 3 AND start_date < '{1}'))", dtpDate.DateTime.ToString("MM-dd"), dtpDate.DateText);
@@ -1286,7 +1287,16 @@ namespace J3Main
         /// </summary>
         private void fbEmployee_AfterFind(object sender, bool succ)
         {
-            RefreshSheet(false);
+            if (btnListView.IsChecked == true && dpDataGrid.Visibility == Visibility.Visible)
+            {
+                RefreshSheet_ListView();
+                return;
+            }
+
+            if (dataScheduler1.ActiveViewType == SchedulerViewType.Day)
+                RefreshSheet_Day(dtpDate.DateTime);
+            else
+                RefreshSheet(false);
         }
 
         private void cmbCharge_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -1446,6 +1456,8 @@ namespace J3Main
             {
                 string _findQurey = string.Empty; ;
                 // 해당일의 실제 스케쥴 조회
+                if (dataScheduler1.ActiveViewType != SchedulerViewType.Month)
+                    seletedDate = dtpDate.DateTime;
                 _findQurey = " SELECT nidx FROM schedules";
                 // Without a selected appointment, the ids of everything on seletedDate are
                 // collected: one-off rows on that date, monthly rows on that day number and yearly
@@ -1486,8 +1498,8 @@ namespace J3Main
                 // 현재 스케줄의 날짜에 해당하는 주간 조회
                 TimeInterval scheduleView = this.dataScheduler1.LimitInterval;
                 _findQurey = " SELECT nidx, ";
-                // WEEKDAY + 1 maps Monday to 1 through Sunday to 7. This matches DayOfWeek from
-                // Monday (1) to Saturday (6). Sunday is 0 in DayOfWeek.
+                // WEEKDAY + 1 maps Monday to 1 through Sunday to 7. The selected date's DayOfWeek
+                // (Sunday 0) is shifted the same way below, so Sunday compares as 7.
                 _findQurey += " WEEKDAY(start_date) + 1 AS dayofweek FROM schedules WHERE cycle = 1 ";
                 // Only weekly rows that started before the end of the shown month are considered.
                 _findQurey += string.Format(" AND start_date < '{0:yyyy-MM-dd}'", scheduleView.End.ToString("yyyy-MM-dd"));
@@ -1497,7 +1509,7 @@ namespace J3Main
 
                 if (_dtCycleWeek.Rows.Count > 0)
                 {
-                    var getCycleWeek = _dtCycleWeek.Select(" dayofweek = " + (int)seletedDate.DayOfWeek);
+                    var getCycleWeek = _dtCycleWeek.Select(" dayofweek = " + (((int)seletedDate.DayOfWeek + 6) % 7 + 1));
 
                     if (getCycleWeek.Length > 0)
                     {
@@ -1575,6 +1587,7 @@ namespace J3Main
             {
                 string _findQurey = string.Empty; ;
                 // 해당일의 실제 스케쥴 조회
+                seletedDate = dtpDate.DateTime;
                 _findQurey = " SELECT nidx FROM schedules";
                 _findQurey += string.Format(" WHERE ((start_date = '{0:yyyy-MM-dd}'", seletedDate.ToString("yyyy-MM-dd"));
                 _findQurey += " AND cycle = 0  ) ";
@@ -1721,7 +1734,17 @@ namespace J3Main
         {
             // The setting is saved before the refresh, which reads the check state directly.
             m_cfgForm.SetValue("스케줄관리_종결숨김", chkHidden.IsChecked.ToString());
-            RefreshSheet();
+
+            if (btnListView.IsChecked == true && dpDataGrid.Visibility == Visibility.Visible)
+            {
+                RefreshSheet_ListView();
+                return;
+            }
+
+            if (dataScheduler1.ActiveViewType == SchedulerViewType.Day)
+                RefreshSheet_Day(dtpDate.DateTime);
+            else
+                RefreshSheet();
         }
 
         /// <summary>
