@@ -39,12 +39,13 @@ namespace J3Main.SerialAndDate
 
         /// <summary>
         /// Every field is checked before deciding, so one empty box does not stop later ones from
-        /// being read. A non-numeric digit count or start number makes Convert.ToInt32 throw
-        /// instead of showing the message.
+        /// being read. A non-numeric digit count or start number is treated like an empty box
+        /// and shows the message.
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
             bool rtn = true;
+            int count, startNum;
             if (!string.IsNullOrEmpty(this.txtStartCode.Text))
             {
                 mStartCode = this.txtStartCode.Text;
@@ -53,17 +54,17 @@ namespace J3Main.SerialAndDate
             {
                 rtn = false;
             }
-            if (!string.IsNullOrEmpty(this.txtCount.Text))
+            if (!string.IsNullOrEmpty(this.txtCount.Text) && int.TryParse(this.txtCount.Text, out count))
             {
-                mLenght = Convert.ToInt32(this.txtCount.Text);
+                mLenght = count;
             }
             else
             {
                 rtn = false;
             }
-            if (!string.IsNullOrEmpty(this.txtStartNum.Text))
+            if (!string.IsNullOrEmpty(this.txtStartNum.Text) && int.TryParse(this.txtStartNum.Text, out startNum))
             {
-                mStartNumber = Convert.ToInt32(this.txtStartNum.Text);
+                mStartNumber = startNum;
             }
             else
             {
