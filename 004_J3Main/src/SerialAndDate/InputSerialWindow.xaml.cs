@@ -22,6 +22,7 @@ namespace J3Main.SerialAndDate
         private int midx;
         private int rowCount;
         private int useCount;
+        private int outCount;
 
         #endregion
 
@@ -172,9 +173,11 @@ namespace J3Main.SerialAndDate
                     }
 
                 }
-                // Shipped serials are subtracted from qty, so the padding below and the quantity
-                // checks count only unshipped rows.
-                qty -= outTable.Rows.Count;
+                // Shipped serials are subtracted from qty once: outCount keeps the number already
+                // taken off, so a reload subtracts only the change. The padding below and the
+                // quantity checks count only unshipped rows.
+                qty += outCount - outTable.Rows.Count;
+                outCount = outTable.Rows.Count;
             }
 
             if (isUpdate == true)
@@ -616,12 +619,12 @@ namespace J3Main.SerialAndDate
 
         private void txtQty_LostFocus(object sender, RoutedEventArgs e)
         {
-            // The quantity cannot rise above qty. Since qty already excludes shipped serials, the
-            // limit is the number of unshipped rows.
-            if (Convert.ToInt32(txtQty.Text) > qty)
+            // The quantity cannot rise above qty plus the shipped serials, which qty excludes, so
+            // the limit matches the quantity the sheet was loaded with.
+            if (Convert.ToInt32(txtQty.Text) > qty + outCount)
             {
                 MsgBox.ShowError("기존 재고보다 많은 수량을 입력할 수 없습니다.");
-                txtQty.Text = qty.ToString();
+                txtQty.Text = (qty + outCount).ToString();
             }
         }
     }
