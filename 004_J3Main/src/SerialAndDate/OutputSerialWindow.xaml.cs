@@ -293,8 +293,9 @@ namespace J3Main.SerialAndDate
                 m_dtTableExpirationDate = GVar.Db.GetDataTable(query, true, false);
 
                 // No available serial at all: the user is told to register serials first and the
-                // window closes before the second query runs.
-                if (m_dtTableExpirationDate.Rows.Count == 0)
+                // window closes before the second query runs. A later search that matches nothing
+                // leaves the window open.
+                if (m_dtTableExpirationDate.Rows.Count == 0 && (mIsFirst || string.IsNullOrEmpty(target)))
                 {
                     MsgBox.ShowExclamation(J3Main.Properties.Resources.Str04998 + "\n시리얼 등록을 해주시기 바랍니다.", "");
                     Close();
@@ -613,7 +614,7 @@ namespace J3Main.SerialAndDate
         /// </summary>
         private void btnAutoCheck_Click(object sender, RoutedEventArgs e)
         {
-            if (TableAllSearch.Rows.Count == 0)
+            if (TableAllSearch == null || TableAllSearch.Rows.Count == 0)
             {
                 System.Windows.MessageBox.Show("등록된 시리얼이 없습니다.");
                 return;
@@ -807,18 +808,20 @@ namespace J3Main.SerialAndDate
                 {
                     // The condition does not use row, so it deletes the same rows on every pass; a
                     // stock move removes both its out (20) and in (6) rows in both stores.
-                    query += string.Format(" slip_midx = {0} and (slip_type = 6 or slip_type = 20) and (scode = {1} or scode = {2})", slip_midx, scode, scode_i);
+                    query += string.Format(" slip_midx = {0} and slip_seq = {3} and (slip_type = 6 or slip_type = 20) and (scode = {1} or scode = {2})", slip_midx, scode, scode_i, slip_seq);
                 }
                 else
                 {
-                    query += string.Format(" slip_midx = {0} and slip_type = {1} and scode = {2}", slip_midx, (int)slip_type, scode);
+                    query += string.Format(" slip_midx = {0} and slip_type = {1} and scode = {2} and slip_seq = {3}", slip_midx, (int)slip_type, scode, slip_seq);
                 }
 
                 GVar.Db.ExecuteNonQuery(query);
 
-                // Every serial this line had shipped goes back to stock before the new picks are
-                // written.
-                query = string.Format("UPDATE serial_m AS s SET s.out_yn = 0 WHERE s.midx = {0}", row["midx"]);
+                // Every serial this line had shipped goes back to stock (a moved one back to its
+                // source store) before the new picks are written.
+                query = slip_type == SlipType.StockMoveOut
+                    ? string.Format("UPDATE serial_m AS s SET s.out_yn = 0, s.ocode = {0}, s.scode = {1} WHERE s.midx = {2}", ocode, scode, row["midx"])
+                    : string.Format("UPDATE serial_m AS s SET s.out_yn = 0 WHERE s.midx = {0}", row["midx"]);
                 GVar.Db.ExecuteNonQuery(query);
             }
 
