@@ -151,14 +151,18 @@ namespace J3Main.SerialAndDate
             else
                 btnAutoAllRegist.Visibility = Visibility.Collapsed;
             RefreshTree();
+            trvProt.UpdateLayout();
             //가지확장
             ExpandSubContainers(trvProt);
 
             // Items[0] is the "all" node that RefreshTree always adds first, so the tree is never
             // empty at this point.
             TreeViewItem tvi = trvProt.ItemContainerGenerator.ContainerFromItem(this.trvProt.Items[0]) as TreeViewItem;
-            tvi.IsSelected = true;
-            tvi.Focus();
+            if (tvi != null)
+            {
+                tvi.IsSelected = true;
+                tvi.Focus();
+            }
 
             RefreshSheet();
         }
@@ -537,6 +541,9 @@ namespace J3Main.SerialAndDate
                     oldValue = dataGrid2.GetFocusedValue().ToString();
                 }
 
+                if (dataGrid2.View.ActiveEditor == null)
+                    return;
+
                 if (dataGrid2.View.ActiveEditor != null && dataGrid2.View.ActiveEditor.EditValue != null)
                 {
                     newValue = dataGrid2.View.ActiveEditor.EditValue.ToString();
@@ -865,6 +872,7 @@ namespace J3Main.SerialAndDate
             _str += " INNER JOIN product_d AS d ON p.code = d.pcode AND ";
             _str += " d.ocode = " + GVar.LoginUser.OfficeCode.ToString();
             _str += " AND p.code <> 1  ";
+            _str += " AND p.set_yn = 0 AND p.use_serial = 1";
             _str += string.Format(" AND p.hidden = 0");
             _str += " where p.prod_cate_code = a.code ";
             _str += " ),']') else a.name end AS name, a.name as name_real ";
