@@ -98,7 +98,7 @@ namespace J3Main
             // d.seq = 1 in the subquery picks each serial through its first movement row on this
             // slip line. COUNT(m.midx) then counts all of that serial's movement rows, because the
             // outer join to serial_d is unfiltered.
-            sql = " SELECT p.name, m.midx, m.serialno, d.slip_type, d.seq, d.slip_type, d.slip_seq, COUNT(m.midx) AS cnt";
+            sql = " SELECT p.name, m.midx, m.serialno, sd.slip_type, sd.seq, sd.slip_type, sd.slip_seq, COUNT(m.midx) AS cnt";
             // out_yn 0 shows as stock-in and any other value as stock-out, so a null or unexpected
             // flag also shows as stock-out.
             sql += ",  IF(m.out_yn = 0, '입고', '출고') AS out_yn";
@@ -106,12 +106,12 @@ namespace J3Main
             sql += " INNER JOIN serial_d AS d ON m.midx = d.midx";
             sql += " INNER JOIN product_m AS p ON p.code = m.pcode";
             sql += " INNER JOIN(";
-            sql += " SELECT d.midx";
+            sql += " SELECT d.midx, d.slip_type, d.seq, d.slip_seq";
             sql += " FROM serial_d AS d";
             sql += " WHERE d.seq = 1 AND d.slip_midx = " + midx + " AND d.slip_seq = " + seq + ") AS sd ON m.midx = sd.midx";
-            // Grouping by m.midx alone gives one grid row per serial. The slip_type, seq and
-            // slip_seq values come from whichever movement row the database picks.
-            sql += " GROUP BY m.midx";
+            // Grouping by m.midx gives one grid row per serial. The slip_type, seq and
+            // slip_seq values come from the serial's movement row on this slip line.
+            sql += " GROUP BY m.midx, sd.slip_type, sd.seq, sd.slip_seq";
 
             m_dtTableProd = GVar.Db.GetDataTable(sql, true);
             // The product name is taken from the first serial only. All serials are assumed to
