@@ -533,8 +533,13 @@ namespace J3Main
             //마스터의 데이터로우의 키
             _iSeq = ShopOrderBatchMaster(_dbMst, _dtRowMst, dDate, _iOcode, _iCcode, _sBigo, _bizMode);
             // The out key is set right after the master insert, and -1 means the insert failed.
-            // The detail lines still run afterwards with that row.
+            // The detail lines are then not posted.
             _iSaleKey = _iSeq;
+
+            if (_iSeq == -1)
+            {
+                return false;
+            }
 
             //(주)출고디테일
             //디테일의 데이터로우 생성.
@@ -662,8 +667,8 @@ namespace J3Main
                 return;
             }
 
-            // A master with no detail rows gives no rows through the inner join, so it is left in
-            // place here.
+            // A master with no detail rows gives no rows through the inner join, so it is deleted
+            // directly in the else branch.
             if (dataTable.Rows.Count > 0)
             {
                 //마스터의 데이터로우 생성.
@@ -682,6 +687,10 @@ namespace J3Main
                 }
 
                 dbMst.DeleteEmptyMaster(_iKey);
+            }
+            else
+            {
+                new SaleMstTable(GVar.Db, _bizMode).DeleteEmptyMaster(_iKey);
             }
         }
 
