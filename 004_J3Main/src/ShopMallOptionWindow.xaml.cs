@@ -954,21 +954,29 @@ namespace J3Main
                 return true;
             }
 
+            string strPtFrom = " FROM receive AS r2 INNER JOIN sale_m AS s2 ON r2.dealidx = s2.midx";
+            if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage) {
+                strPtFrom += " INNER JOIN office_x_customer_current_balance AS ocb2 ON ocb2.ccode = r2.ccode AND ocb2.ocode = r2.ocode";
+            }
+            strPtFrom += string.Format(" WHERE s2.dealdate BETWEEN '{0}' AND '{1}' AND r2.savepoint_back <> 0", strsDate, strcDate);
+
             strSql = "UPDATE receive AS r";
             strSql += " INNER JOIN sale_m AS s ON r.dealidx = s.midx";
             strSql += " INNER JOIN customers AS c ON r.ccode = c.code";
+            strSql += " INNER JOIN (SELECT r2.ccode, SUM(r2.savepoint_back) AS pt" + strPtFrom + " GROUP BY r2.ccode) AS pc ON pc.ccode = r.ccode";
             // When office balances are on, the office balance table is joined and credited as
             // well. The join and SET parts are added under the same flag and must stay paired.
             if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage) {
                 strSql += " INNER JOIN office_x_customer_current_balance AS ocb ON ocb.ccode = r.ccode AND ocb.ocode = r.ocode";
+                strSql += " INNER JOIN (SELECT r2.ccode, r2.ocode, SUM(r2.savepoint_back) AS pt" + strPtFrom + " GROUP BY r2.ccode, r2.ocode) AS po ON po.ccode = r.ccode AND po.ocode = r.ocode";
             }
             // Each qualifying receipt moves its deferred points into savepoint and clears
-            // savepoint_back. The customer's current points go up by the same amount.
+            // savepoint_back. The customer's current points go up by the sum of those amounts.
             strSql += " SET r.savepoint = r.savepoint_back,";
             strSql += " r.savepoint_back = 0,";
-            strSql += " c.cur_pt = c.cur_pt + r.savepoint_back,";
+            strSql += " c.cur_pt = c.cur_pt + pc.pt,";
             if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage) {
-                strSql += " ocb.cur_pt = ocb.cur_pt + r.savepoint_back,";
+                strSql += " ocb.cur_pt = ocb.cur_pt + po.pt,";
             }
             // data_updated is set to its own value so the customer's update time is kept as it
             // was.
