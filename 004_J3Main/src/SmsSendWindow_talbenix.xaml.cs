@@ -487,6 +487,11 @@ namespace J3Main
                             // Moves i forward while peeking at the next selected row, so the outer
                             // loop does not visit rows already taken into this message.
                             int index1 = _selectItems[i++ + 1];
+                            if (index1 < 0)
+                            {
+                                sCompName = "";
+                                break;
+                            }
                             sCompName = m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(index1)]["comp_name"].ToString();
                         }
                         else
