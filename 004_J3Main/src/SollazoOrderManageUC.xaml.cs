@@ -482,7 +482,7 @@ namespace J3Main
 
         private void ShopDB_Close()
         {
-            m_It_db.CloseDB();
+            if (m_It_db != null) m_It_db.CloseDB();
         }
 
 
@@ -1075,7 +1075,13 @@ namespace J3Main
             SaveRecv(iTemp_ExportSaleKey, _nRow, dealDate, _nRow_Cust, GVar.LoginUser.UserCode);
 
 
-            InsertShopSale(nMasterRow, _nRow);
+            if (!InsertShopSale(nMasterRow, _nRow))
+            {
+                SetErrDataTable(_nRow, "주문번호: [" + _nRow["od_id"].ToString() + "] 자료 매출처리시 오류발생!");
+                DeleteReceive(iTemp_ExportSaleKey.ToString());
+                SaleDelRollBack(_nRow, iTemp_ExportSaleKey);
+                return false;
+            }
 
             return true;
 
@@ -2248,6 +2254,12 @@ namespace J3Main
             {
                 DeleteReceive(iNidx.ToString());
                 (dbSaleMst as SaleMstTable).DeleteEmptyMaster(iNidx);
+            }
+
+            if (GVar.Db.ExecuteNonQuery("DELETE FROM sollazosync_sale_m WHERE midx = @midx", new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@midx", iNidx) }) < 0)
+            {
+                SetErrDataTable(_nRow, "매핑자료 삭제중 오류가 발생하였습니다.");
+                return false;
             }
 
             _nRow["sale_trans"] = "미처리";
