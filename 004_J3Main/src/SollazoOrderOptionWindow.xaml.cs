@@ -397,6 +397,14 @@ namespace J3Main
 			// value. LoadSettings_Sub then loads the per-branch mapping and account codes.
 			FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice.SelectedValue.ToString())), FillComboBoxUtil.TopItemType.NONE, null);
 
+			// The mapping customer, account and card find boxes follow the selected branch.
+			fbCustSync.Parms = new CustomersFindWindow.Params("") { Ocode = int.Parse(cmbOffice.SelectedValue.ToString()), BizMode = BizMode.SALE };
+			BankbookFindWindow.Params pBank = new BankbookFindWindow.Params("") { Ocode = int.Parse(cmbOffice.SelectedValue.ToString()) };
+			fbAccount.Parms = pBank;
+			fbBank.Parms = pBank;
+			fbImagine.Parms = pBank;
+			fbCard.Parms = new CreditCardFindWindow.Params("") { Ocode = int.Parse(cmbOffice.SelectedValue.ToString()), BizMode = BizMode.SALE };
+
 			LoadSettings_Sub();
 			m_ChangeYn = true;
 		}
