@@ -498,12 +498,12 @@ namespace J3Main {
 
         /// <summary>
         /// This appends a blank row for choosing a new customer. It copies product and branch data
-        /// from the focused product row. It assumes m_dtTable_Product has a row at
-        /// FocusedRowHandle, so it must run only after the product grid is filled and focused.
+        /// from the focused product row, resolved through the grid. It assumes a data row is
+        /// focused, so it must run only after the product grid is filled and focused.
         /// </summary>
         private void AddEmptyRow_Special() {
             //현재상품정보행
-            DataRow dtLinkInfo = this.m_dtTable_Product.Rows[dataGridProduct.View.FocusedRowHandle];
+            DataRow dtLinkInfo = this.m_dtTable_Product.Rows[dataGridProduct.GetListIndexByRowHandle(dataGridProduct.View.FocusedRowHandle)];
             //추가 할행
             DataRow dtRow = this.m_dbObject.GetNewRow(m_dtTable);
             dtRow["pcode"] = dtLinkInfo["code"];
