@@ -311,7 +311,7 @@ namespace J3Main
         private bool UpdateDetail(DataRow _dtRow, string _fieldName, int _listindex)
         {
             int nRowHandle = this.dataGrid1.GetRowHandleByListIndex(_listindex);
-            // The Original versions hold the values last loaded into the row. The box-edit branch
+            // The Original versions hold the values last loaded or saved into the row. The box-edit branch
             // below compares the freshly computed quantity against qty_org.
             int code = (int)_dtRow["code", DataRowVersion.Original];
             double tot_amt = (double)_dtRow["tot_amt", DataRowVersion.Original];
@@ -542,6 +542,7 @@ namespace J3Main
             }
 
             m_isDataModified = true;
+            _nRow.AcceptChanges();
             return true;
         }
 
@@ -927,9 +928,8 @@ namespace J3Main
 
             pdialog.Close();
 
-            // The summary is shown only when at least one line was saved; if every line failed,
-            // the error list is not shown.
-            if (m_isDataModified)
+            // The summary is shown when at least one line was saved or any line failed.
+            if (m_isDataModified || (m_dtTable_Err != null && m_dtTable_Err.Rows.Count > 0))
             {
                 if (m_dtTable_Err != null)
                 {
