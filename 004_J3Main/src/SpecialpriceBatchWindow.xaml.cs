@@ -300,6 +300,7 @@ namespace J3Main
                     }
                     nRet++;
                 }
+                if (!bSaveStatus) break;
             }
             if (bSaveStatus == false)
             {
