@@ -460,9 +460,9 @@ namespace J3Main
             //선택한거만 체크하기
             if (bValue)
             {
-                // The focused row handle is used as a DataTable row index, which holds only while
-                // the grid shows the rows unsorted and unfiltered in table order.
-                mDataTable.Rows[iRowHandle]["isselect"] = bValue;
+                // The focused row handle is resolved through the grid to its DataTable row, so
+                // sorting or filtering the grid does not change which row is checked.
+                ((DataRowView)datagrid.GetRow(iRowHandle)).Row["isselect"] = bValue;
             }
             // The checks are committed right away so the table never holds pending edits, and the
             // Select calls in StoreBatchMove see the current values.
