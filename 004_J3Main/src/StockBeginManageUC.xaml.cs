@@ -686,7 +686,7 @@ namespace J3Main
                 {
                     m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["cur_qty"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["cur_qty"].ToString()) + dbdiffqty;
                 }
-                else if (e.Column.FieldName == "box_qty" || e.Column.FieldName == "piece_qty")
+                else if (e.Column.FieldName == "box_qty" || e.Column.FieldName == "piece_qty" || e.Column.FieldName == "bowl_qty")
                 {
                     m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["cur_qty"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["cur_qty"].ToString()) + dbdiffqty;
                     m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) + dbdiffqty;
@@ -718,8 +718,8 @@ namespace J3Main
                 }
 
 
-                // After the row is inserted, nidx in the table is not refreshed here, so later
-                // edits on the same row still read it as 0 until the next query.
+                // DBInsert writes the new nidx back into the row, so later edits on the same row
+                // update the inserted row.
                 if (!nkey.HasValue || nkey == 0)
                 {
                     m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["data_creator"] = GVar.LoginUser.UserCode;
