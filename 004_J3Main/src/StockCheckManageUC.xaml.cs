@@ -2514,7 +2514,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonWms)
             {
                 m_query = string.Format("DELETE FROM stock_check WHERE ocode = {0} AND scode = {1} AND dealdate = '{2}' AND rcode = {3} AND rccode = {4}", m_office, m_scode, dtpDate.DateTime.ToString("yyyy-MM-dd"), m_rcode, m_rccode);
-                m_query1 = string.Format("DELETE FROM stock_edit WHERE ocode = {0} AND scode = {1} AND dealdate = '{2}' AND rcode = {3} AND rccode = {4}", m_office, m_scode, dtpDate.DateTime.ToString("yyyy-MM-dd"), m_rcode, m_rccode);
+                m_query1 = string.Format("DELETE FROM stock_edit WHERE ocode = {0} AND scode = {1} AND dealdate = '{2}' AND rcode = {3} AND rccode = {4} AND remarks LIKE '재고실사%'", m_office, m_scode, dtpDate.DateTime.ToString("yyyy-MM-dd"), m_rcode, m_rccode);
 
                 // Selects the adjustments to reverse. Only rows whose remarks start with this
                 // prefix are undone.
@@ -2523,7 +2523,7 @@ namespace J3Main
             else
             {
                 m_query = string.Format("DELETE FROM stock_check WHERE ocode = {0} AND scode = {1} AND dealdate = '{2}'", m_office, m_scode, dtpDate.DateTime.ToString("yyyy-MM-dd"));
-                m_query1 = string.Format("DELETE FROM stock_edit WHERE ocode = {0} AND scode = {1} AND dealdate = '{2}'", m_office, m_scode, dtpDate.DateTime.ToString("yyyy-MM-dd"));
+                m_query1 = string.Format("DELETE FROM stock_edit WHERE ocode = {0} AND scode = {1} AND dealdate = '{2}' AND remarks LIKE '재고실사%'", m_office, m_scode, dtpDate.DateTime.ToString("yyyy-MM-dd"));
 
                 m_query2 += " SELECT * FROM stock_edit WHERE dealdate = '" + dtpDate.Text + "'";
             }
