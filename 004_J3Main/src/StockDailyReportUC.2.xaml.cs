@@ -507,12 +507,12 @@ namespace J3Main
             dataGrid1.ItemsSource = null;
 
             // Load places follow the office filter. A multi selection passes its clause string,
-            // and a single office is parsed as an int, which throws if Code is empty.
+            // and a single office is parsed as an int. With no office the list is left as it is.
             if (fbOffices.ResultMutiCode != "" && fbOffices.ResultDataTable.Rows.Count > 0)
             {
                 InitLoadPlace(fbOffices.ResultMutiCode, cmbStoreHouses.SelectedValue);
             }
-            else
+            else if (!string.IsNullOrEmpty(fbOffices.Code))
             {
                 InitLoadPlace(int.Parse(fbOffices.Code), cmbStoreHouses.SelectedValue);
             }
