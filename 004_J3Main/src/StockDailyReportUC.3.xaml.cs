@@ -228,9 +228,9 @@ namespace J3Main
             {
                 in_out = 13;
             }
-            // Office and warehouse come from the logged-in user, not from the screen's selections.
-            mcode = GVar.LoginUser.OfficeCode;
-            scode = GVar.LoginUser.StoreHouseCode;
+            // Office and warehouse come from the screen's office selection and the edited warehouse.
+            mcode = GMod.ConvertToInt(fbOffices.Code);
+            scode = GMod.ConvertToInt(win.GetEditStoreHouseCode().ToString());
             midx = Convert.ToInt32(win.GetNidx());
             sidx = 0;
             pcode = (int)detRow["pcode"];
