@@ -164,7 +164,7 @@ namespace J3Main
 					bColroBytes[3] = this.pceColer_code.Color.B;
 					if (BitConverter.ToInt32(bColroBytes, 0) != 0)
 					{
-						sWHERE += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
+						sSQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
 						{
 							this.pceColer_code.Color.A,
 							this.pceColer_code.Color.R,
@@ -324,7 +324,7 @@ namespace J3Main
 					bColroBytes[3] = this.pceColer_code.Color.B;
 					if (BitConverter.ToInt32(bColroBytes, 0) != 0)
 					{
-						sWHERE += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
+						sSQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
 						{
 							this.pceColer_code.Color.A,
 							this.pceColer_code.Color.R,
@@ -483,7 +483,7 @@ namespace J3Main
 					bColroBytes[3] = this.pceColer_code.Color.B;
 					if (BitConverter.ToInt32(bColroBytes, 0) != 0)
 					{
-						sWHERE += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
+						sSQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
 						{
 							this.pceColer_code.Color.A,
 							this.pceColer_code.Color.R,
@@ -649,7 +649,7 @@ namespace J3Main
 					bColroBytes[3] = this.pceColer_code.Color.B;
 					if (BitConverter.ToInt32(bColroBytes, 0) != 0)
 					{
-						sWHERE += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
+						sSQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
 						{
 							this.pceColer_code.Color.A,
 							this.pceColer_code.Color.R,
@@ -810,7 +810,7 @@ namespace J3Main
 					bColroBytes[3] = this.pceColer_code.Color.B;
 					if (BitConverter.ToInt32(bColroBytes, 0) != 0)
 					{
-						sWHERE += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
+						sSQL += " AND pm.color_code = " + BitConverter.ToInt32(new byte[4]
 						{
 							this.pceColer_code.Color.A,
 							this.pceColer_code.Color.R,
