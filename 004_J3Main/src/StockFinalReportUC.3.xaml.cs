@@ -639,10 +639,10 @@ namespace J3Main
 
 				if (GVar.ConfigDB.AddonGoldentr)
 				{
-					if (string.IsNullOrEmpty(sGroupByStoreHouses))
+					if (!string.IsNullOrEmpty(sGroupByStoreHouses))
 					{
-						// An empty sGroupByStoreHouses means a specific storehouse was chosen, so
-						// sales are filtered to it.
+						// A non-empty sGroupByStoreHouses means storehouses were chosen, so
+						// sales are filtered to them.
 						sql += " AND sd.scode " + FillComboBoxUtil.GetComboBoxEditString(cmbStoreHouses_Multi, false);
 					}
 				}
