@@ -527,9 +527,9 @@ namespace J3Main
             if (dtBefore != null && dtBefore.Rows.Count > 0 && dtAfter != null && dtAfter.Rows.Count > 0)
             {
                 // The before and after snapshots are compared to write one change-log row per
-                // changed field. The office code is parsed from fbOffices.Code, so it must hold an
-                // integer here.
-                dtlog = ProductTable.CompareBeforeAfter(dtBefore, dtAfter, int.Parse(_code), int.Parse(fbOffices.Code), false, "", 0);
+                // changed field. The office code is converted from fbOffices.Code, which may be
+                // empty when no office is chosen.
+                dtlog = ProductTable.CompareBeforeAfter(dtBefore, dtAfter, int.Parse(_code), GMod.ConvertToInt(fbOffices.Code), false, "", 0);
             }
 
             if (dtlog != null && dtlog.Rows.Count > 0)
