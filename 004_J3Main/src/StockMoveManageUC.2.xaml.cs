@@ -70,9 +70,9 @@ namespace J3Main
                         .Replace("bowl_qty;", "qty_bowl;")
                         .Replace("pce_qty;", "qty_ea;");
                     // The rewritten list is saved back, so the renaming runs only once per stored
-                    // setting. The four fixed origin and destination columns are saved along with
-                    // it.
-                    m_cfgForm.SetValue("StockMove_MainGrid_TabStop", gridTabStops);
+                    // setting. The four fixed origin and destination columns are left out of the
+                    // saved value.
+                    m_cfgForm.SetValue("StockMove_MainGrid_TabStop", gridTabStops.Substring("oname_o;sname_o;oname_i;sname_i;".Length));
                 }
             }
 
