@@ -299,6 +299,7 @@ namespace J3Main
                     MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
                     if (pd != null)
                         pd.Close();
+                    RefreshSheet(true, -1);
 
                     return;
                 }
@@ -314,6 +315,7 @@ namespace J3Main
                         MessageBox.Show("현재 사용 중인 시리얼이 있습니다.", GMod.GetApplicationProductName());
                         if (pd != null)
                             pd.Close();
+                        RefreshSheet(true, -1);
 
                         return;
                     }
@@ -332,6 +334,7 @@ namespace J3Main
                         MessageBox.Show("사용중인 축산물이력이 있어 수정 및 삭제가 불가능 합니다");
                         if (pd != null)
                             pd.Close();
+                        RefreshSheet(true, -1);
 
                         return;
                     }
@@ -341,6 +344,7 @@ namespace J3Main
                         MessageBox.Show("사용중인 축산물이력이 있어 수정 및 삭제가 불가능 합니다");
                         if (pd != null)
                             pd.Close();
+                        RefreshSheet(true, -1);
 
                         return;
                     }
