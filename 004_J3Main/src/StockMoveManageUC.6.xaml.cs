@@ -674,10 +674,10 @@ namespace J3Main
             }
             row["packqty"] = _prodFindedRow["packqty"]; // 팩량.
             row["bowlpackqty"] = _prodFindedRow["bowlpackqty"];  // 보울팩량.
-            // qty goes through ConvertToInt here, so a fractional quantity is truncated in the
-            // amount; with qty 2.5 and price 1000 the stock amount comes out as 2000, not 2500.
-            row["stockprice"] = (GMod.ConvertToInt(row["qty"].ToString()) * GMod.ConvertToDouble(row["price"].ToString()));
-            row["saleamount"] = (GMod.ConvertToInt(row["qty"].ToString()) * GMod.ConvertToDouble(row["saleprice"].ToString()));
+            // qty goes through ConvertToDouble here, so a fractional quantity is kept in the
+            // amount; with qty 2.5 and price 1000 the stock amount comes out as 2500.
+            row["stockprice"] = (GMod.ConvertToDouble(row["qty"].ToString()) * GMod.ConvertToDouble(row["price"].ToString()));
+            row["saleamount"] = (GMod.ConvertToDouble(row["qty"].ToString()) * GMod.ConvertToDouble(row["saleprice"].ToString()));
 
             row["color_name"] = _prodFindedRow["color_name"];
             row["color_code"] = _prodFindedRow["color_code"];
