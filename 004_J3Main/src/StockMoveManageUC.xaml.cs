@@ -170,9 +170,8 @@ namespace J3Main
 				FloatMsg.Show(J3Main.Properties.Resources.Str04213, this, false, 1000);
 			}
 
-			// The comparison uses the combo's SelectedIndex, not SelectedValue. It matches the
-			// office code only when list positions equal office codes.
-			if (GVar.LoginUser.IsOfficeAdmin && GVar.LoginUser.OfficeCode == cmbOffice_out.SelectedIndex)
+			// The comparison uses the combo's SelectedValue, which holds the office code.
+			if (GVar.LoginUser.IsOfficeAdmin && GVar.LoginUser.OfficeCode == Int32.Parse(cmbOffice_out.SelectedValue.ToString()))
 			{//보낸지점관리자만 수정할수있게
 				m_isChangeCell = true;
 			}
