@@ -415,8 +415,8 @@ namespace J3Main
             strSql += " , s.data_creator, s.data_updater";
             strSql += " , s.data_updated, s.data_created";
             strSql += " FROM stock_move_plan AS s";
-            // The sale price comes from product_d. Without an outgoing office filter, this join
-            // returns one row per office's product_d entry.
+            // The sale price comes from product_d. Without an outgoing office filter, the row's
+            // own outgoing office selects the product_d entry.
             strSql += " INNER JOIN product_d AS d ON (s.pcode = d.pcode AND d.pcode > 1 ";
             if (this.cmbOffice_out.SelectedIndex > 0)
             {
@@ -424,7 +424,7 @@ namespace J3Main
             }
             else
             {
-                strSql += ")";
+                strSql += " AND d.ocode = s.ocode_o )";
             }
             strSql += " INNER JOIN product_m AS p ON (s.pcode = p.code AND p.code > 1)";
             strSql += " INNER JOIN storehouses AS ho ON (s.scode_o = ho.code)";
@@ -889,7 +889,7 @@ namespace J3Main
                                 // the each count is taken as the total.
                                 if (packqty <= 0 && bowlpackqty <= 0)
                                 {
-                                    iQty = Double.Parse(dataGrid1.GetCellValue(e.RowHandle, "piece_qty").ToString());
+                                    iQty = Double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
                                 }
                                 else
                                 {
