@@ -1155,6 +1155,9 @@ namespace J3Main
                                 existing.Qty += item.Qty;
                                 existing.Amount += item.Amount;
                                 existing.Vat += item.Vat;
+                                existing.BoxQty += item.BoxQty;
+                                existing.PceQty += item.PceQty;
+                                existing.BowlQty += item.BowlQty;
                                 merged = true;
                             }
                         }
@@ -1167,6 +1170,9 @@ namespace J3Main
                             existing.Qty += item.Qty;
                             existing.Amount += item.Amount;
                             existing.Vat += item.Vat;
+                            existing.BoxQty += item.BoxQty;
+                            existing.PceQty += item.PceQty;
+                            existing.BowlQty += item.BowlQty;
                             merged = true;
                         }
                     }
