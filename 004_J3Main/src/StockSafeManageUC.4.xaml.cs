@@ -257,7 +257,7 @@ namespace J3Main
                         && dataGrid1.Columns[i].FieldName != "norm" && dataGrid1.Columns[i].FieldName != "packqty"
                         && dataGrid1.Columns[i].FieldName != "out_qty" && dataGrid1.Columns[i].FieldName != "RowNumber"
                         && dataGrid1.Columns[i].FieldName != "box_qty"
-                        && dataGrid1.Columns[i].FieldName != "buyprice" && GVar.Auth.IsShowBuyPrice)
+                        && (dataGrid1.Columns[i].FieldName != "buyprice" || !GVar.Auth.IsShowBuyPrice))
                     {
                         dataGrid1.Columns[i].AllowPrinting = false;
                     }
@@ -383,6 +383,7 @@ namespace J3Main
             if (dataGrid1.CurrentColumn.FieldName == "out_qty" || dataGrid1.CurrentColumn.FieldName == "buyprice") return;
 
             DataRowView drv = dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView;
+            if (drv == null) return;
             string szCode = drv.Row["pcode"].ToString();
 
             if (szCode == string.Empty)
