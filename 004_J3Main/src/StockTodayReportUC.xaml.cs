@@ -482,9 +482,9 @@ namespace J3Main
             query += " LEFT JOIN (SELECT code, comp_name FROM customers) AS c ON (c.code = pd.cust_buy_code_d)";
             // BETWEEN includes both the start and end dates of the chosen period.
             query += " WHERE sm.dealdate BETWEEN '" + dtpDate.Text1 + "' AND '" + dtpDate.Text2 + "'";
-            // An office index above 0 uses the chosen office value; otherwise the query uses the
-            // logged-in user's office.
-            if (cmbOffice.SelectedIndex > 0)
+            // Any selected office index uses the chosen office value; with no selection the query
+            // uses the logged-in user's office.
+            if (cmbOffice.SelectedIndex >= 0)
                 query += " AND sm.ocode = " + cmbOffice.SelectedValue?.ToString();
             else
                 query += " AND sm.ocode = " + GVar.LoginUser.OfficeCode.ToString();
@@ -652,7 +652,7 @@ namespace J3Main
                 query += " LEFT JOIN product_loadplace AS pl ON (pd.pcode = pl.pcode AND pd.ocode = pl.ocode AND sd.scode = pl.scode) ";
                 query += " LEFT JOIN (SELECT code, comp_name FROM customers) AS c ON (c.code = pd.cust_buy_code_d) ";
                 query += " WHERE sm.dealdate BETWEEN '" + dtpDate.Text1 + "' AND '" + dtpDate.Text2 + "'";
-                if (cmbOffice.SelectedIndex > 0)
+                if (cmbOffice.SelectedIndex >= 0)
                     query += " AND sm.ocode = " + cmbOffice.SelectedValue?.ToString();
                 else
                     query += " AND sm.ocode = " + GVar.LoginUser.OfficeCode.ToString();
@@ -744,6 +744,11 @@ namespace J3Main
                     }
                     query += ", c.comp_name";
                     query += " , p.user_define1, p.user_define2, p.user_define3, p.user_define4, p.user_define5, p.user_define6, p.user_define7, p.user_define8, p.user_define9, p.user_define10, p.remarks AS prod_remarks, pd.min_optimum_qty AS safe_min_qty, pd.max_optimum_qty AS safe_max_qty";
+                    if (GVar.ConfigDB.AddonWms)
+                    {
+                        query += " ,NULL AS rcode, '' AS rname";
+                        query += " ,NULL AS rccode, '' AS rcname";
+                    }
                     //sr.status 매핑
                     //SALE_REQUEST = 0,
                     //SALE_CONFIRM = 1,
@@ -931,8 +936,8 @@ namespace J3Main
                         {
                             if (HasLoadPlaceFilter())
                             {
-                                loadplaceWhere += GetLoadPlaceWhere();
-                                loadplaceFrom += " LEFT JOIN product_loadplace AS pl ON ( d.pcode = pl.pcode AND m.ocode = pl.ocode ";
+                                loadplaceWhere = GetLoadPlaceWhere();
+                                loadplaceFrom = " LEFT JOIN product_loadplace AS pl ON ( d.pcode = pl.pcode AND m.ocode = pl.ocode ";
                                 loadplaceFrom += " AND pl.scode = " + scode.ToString();
                                 loadplaceFrom += ")";
                             }
