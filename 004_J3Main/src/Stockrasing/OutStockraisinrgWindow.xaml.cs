@@ -207,6 +207,10 @@ namespace J3Main.Stockrasing
                 {
                     calcQnt -= dQnt;
                     mListFinishRowView.Add((DataRowView)item);
+
+                    // Whole rows that use up the quantity exactly end the loop.
+                    if (calcQnt <= 0)
+                        break;
                 }
             }
 
