@@ -104,6 +104,7 @@ namespace J3Main
         private bool DoSave()
         {
             if (!AssignData()) return false;
+            if (!IsValid()) return false;
 
             ProgressDialog progWin = new ProgressDialog();
             // The progress maximum is the total row count, but Increase runs only for changed
@@ -131,8 +132,8 @@ namespace J3Main
             return true;
         }
         /// <summary>
-        /// This rejects the save if any changed row fails the edit-mode check, or if no row changed
-        /// at all.
+        /// This rejects the save if any changed row fails the input check (add mode for a row that
+        /// has no nidx yet), or if no row changed at all.
         /// </summary>
         private bool IsValid()
         {
@@ -141,7 +142,7 @@ namespace J3Main
             {
                 if (dr.RowState != DataRowState.Unchanged)
                 {
-                    if (!m_db.IsValidInput(SaveMode.EDIT, dr))
+                    if (!m_db.IsValidInput(dr["nidx"].ToString() == string.Empty ? SaveMode.ADDNEW : SaveMode.EDIT, dr))
                     {
                         if (m_db.LastInvalidErrMessage != string.Empty)
                             MsgBox.ShowInformation(m_db.LastInvalidErrMessage);
