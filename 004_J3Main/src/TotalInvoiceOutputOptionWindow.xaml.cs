@@ -120,7 +120,7 @@ namespace J3Main {
 			// defPrinter stays empty when printing is not available, so first use selects nothing.
 			if (GMod.DrivePrintYn()) {
 				System.Printing.LocalPrintServer printServer = new System.Printing.LocalPrintServer();
-				defPrinter = printServer.DefaultPrintQueue.FullName;
+				defPrinter = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			// An empty stored name means first use, so the default printer is picked. A name not
@@ -140,7 +140,7 @@ namespace J3Main {
 
 			if (GMod.DrivePrintYn()) {
 				System.Printing.LocalPrintServer printServer = new System.Printing.LocalPrintServer();
-				defPrinter = printServer.DefaultPrintQueue.FullName;
+				defPrinter = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			if (Properties.Settings.Default.Printer_Kdexp == "") {
@@ -158,7 +158,7 @@ namespace J3Main {
 
 			if (GMod.DrivePrintYn()) {
 				System.Printing.LocalPrintServer printServer = new System.Printing.LocalPrintServer();
-				defPrinter = printServer.DefaultPrintQueue.FullName;
+				defPrinter = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			if (Properties.Settings.Default.Printer_Obrora == "") {
@@ -170,8 +170,8 @@ namespace J3Main {
 		}
 
 		/// <summary>
-		/// Unlike the other couriers, this tolerates a missing or failing default queue. It falls
-		/// back to the first installed printer, so a selection is made whenever any printer exists.
+		/// Unlike the other couriers, this tolerates a failing default queue by falling back to the
+		/// first installed printer. A missing default gives an empty name, as in the others.
 		/// </summary>
 		private void SetPrint_Cj_Priority() {
 			string defPrinter = string.Empty;
@@ -221,7 +221,7 @@ namespace J3Main {
 
 			if (GMod.DrivePrintYn()) {
 				System.Printing.LocalPrintServer printServer = new System.Printing.LocalPrintServer();
-				defPrinter = printServer.DefaultPrintQueue.FullName;
+				defPrinter = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			if (Properties.Settings.Default.Printer_Hanjin == "") {
