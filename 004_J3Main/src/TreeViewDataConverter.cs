@@ -20,8 +20,8 @@ namespace J3Main
             dt.Columns.Add("lv", typeof(int));
             dt.Columns.Add("prod_type", typeof(string));
 
-            // The path is stored across ten fixed columns. A node more than ten levels deep has no
-            // column for its path.
+            // The path is stored across ten fixed columns. A node more than ten levels deep keeps
+            // only the first ten levels of its path.
             for (int level = 1; level <= 10; level++)
             {
                 dt.Columns.Add(string.Format("Level{0}", level), typeof(string));
@@ -54,7 +54,7 @@ namespace J3Main
             row["prod_type"] = node.prod_type;
 
 
-            for (int i = 0; i < currentParentNodes.Count; i++)
+            for (int i = 0; i < currentParentNodes.Count && dataTable.Columns.Contains(string.Format("Level{0}", i + 1)); i++)
             {
                 row[string.Format("Level{0}", i + 1)] = currentParentNodes[i];
             }
