@@ -509,7 +509,7 @@ namespace J3Main
                 {
                     if (m_helper.m_dtTable.Rows[i]["code"].ToString() == focusedCode)
                     {
-                        dataview.MoveFocusedRow(i);
+                        dataview.MoveFocusedRow(dataGrid1.GetRowHandleByListIndex(i));
                         break;
                     }
                 }
