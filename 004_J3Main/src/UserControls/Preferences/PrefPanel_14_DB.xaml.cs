@@ -196,7 +196,7 @@ namespace J3Main.UserControls.Preferences
             m_configDB.SetValue("ON메모내용", txtMemo.Text.ToString());
             m_configDB.SetValue("ON매출가숨김", (chkSalePriceHidden.IsChecked.Value == true ? "1" : "0"));
             m_configDB.SetValue("ON품절주문불가", (chkStockZeroNotOrd.IsChecked.Value == true ? "1" : "0"));
-            m_configDB.SetValue("ON지정창고", cmbStoreHouses.SelectedValue.ToString());
+            m_configDB.SetValue("ON지정창고", cmbStoreHouses.SelectedValue == null ? "-1" : cmbStoreHouses.SelectedValue.ToString());
 
             if (rbtnLimit.IsChecked == true)
             {
