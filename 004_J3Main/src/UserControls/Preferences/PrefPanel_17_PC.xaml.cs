@@ -159,7 +159,7 @@ namespace J3Main.UserControls.Preferences
             {
                 // The Centrex popup controls are compared only when they were loaded, which means
                 // the same user condition and Centrex being selected.
-                if (cmbCID_Device.SelectedIndex == 1)
+                if (GMod.ConvertToInt(cmbCID_Device.SelectedValue) == 1)
                 {
                     //팝업 타입
                     if (int.Parse(cmbPopupType_Centrex.Tag.ToString()) != cmbPopupType_Centrex.SelectedIndex)
@@ -225,7 +225,7 @@ namespace J3Main.UserControls.Preferences
             #region Centrex
             if (GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b")
             {
-                if (cmbCID_Device.SelectedIndex == 1)
+                if (GMod.ConvertToInt(cmbCID_Device.SelectedValue) == 1)
                 {
                     // This block runs after the DCS block and writes the same *_DCS keys. When
                     // both apply, the Centrex popup type, close setting and close time are the
@@ -463,6 +463,9 @@ namespace J3Main.UserControls.Preferences
                 cmbPopupType.SelectedIndex = J3Main.Properties.Settings.Default.PopupType_DCS ? 0 : 1;
                 cmbPopupCloseUse.SelectedIndex = J3Main.Properties.Settings.Default.PopupCloseUSE_DCS ? 0 : 1;
                 txtPopupCloseTime.Text = J3Main.Properties.Settings.Default.PopupCloseTime_DCS.ToString();
+                cmbPopupType.Tag = cmbPopupType.SelectedIndex;
+                cmbPopupCloseUse.Tag = cmbPopupCloseUse.SelectedIndex;
+                txtPopupCloseTime.Tag = txtPopupCloseTime.Text;
 
                 //전파기능 사용
                 chkBroadcast_DCS.IsChecked = J3Main.Properties.Settings.Default.OpenSeeIDBroadcast_DCS;
@@ -484,12 +487,15 @@ namespace J3Main.UserControls.Preferences
 
             if (GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b")
             {
-                if (cmbCID_Device.SelectedIndex == 1)
+                if (GMod.ConvertToInt(cmbCID_Device.SelectedValue) == 1)
                 {
 
                     cmbPopupType_Centrex.SelectedIndex = J3Main.Properties.Settings.Default.PopupType_DCS ? 0 : 1;
                     cmbPopupCloseUse_Centrex.SelectedIndex = J3Main.Properties.Settings.Default.PopupCloseUSE_DCS ? 0 : 1;
                     txtPopupCloseTime_Centrex.Text = J3Main.Properties.Settings.Default.PopupCloseTime_DCS.ToString();
+                    cmbPopupType_Centrex.Tag = cmbPopupType_Centrex.SelectedIndex;
+                    cmbPopupCloseUse_Centrex.Tag = cmbPopupCloseUse_Centrex.SelectedIndex;
+                    txtPopupCloseTime_Centrex.Tag = txtPopupCloseTime_Centrex.Text;
 
                     // For these users the Centrex grid is bound when Centrex is selected.
                     // Refresh_Sheet picks that grid by the same condition.
@@ -632,7 +638,7 @@ namespace J3Main.UserControls.Preferences
 
             // The bound grid is chosen by the same user and device test used throughout the rest
             // of this panel.
-            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && cmbCID_Device.SelectedIndex == 1)
+            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && GMod.ConvertToInt(cmbCID_Device.SelectedValue) == 1)
             {
                 dataGrid_Centrex.ItemsSource = m_dtTable;
             }
@@ -644,7 +650,7 @@ namespace J3Main.UserControls.Preferences
         {
             string sValue = string.Empty;
 
-            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && cmbCID_Device.SelectedIndex == 1)
+            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && GMod.ConvertToInt(cmbCID_Device.SelectedValue) == 1)
             {
                 for (int i = 0; i < dataGrid_Centrex.VisibleRowCount; i++)
                 {
@@ -678,7 +684,7 @@ namespace J3Main.UserControls.Preferences
             if (e.OldValue.ToString() == e.Value.ToString())
                 return;
 
-            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && cmbCID_Device.SelectedIndex == 1)
+            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && GMod.ConvertToInt(cmbCID_Device.SelectedValue) == 1)
             {
                 if (dataGrid_Centrex.isCellValueChangedNotEvent) return;
             }
@@ -700,7 +706,7 @@ namespace J3Main.UserControls.Preferences
             if (e.OldValue.ToString() == e.Value.ToString())
                 return;
 
-            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && cmbCID_Device.SelectedIndex == 1)
+            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && GMod.ConvertToInt(cmbCID_Device.SelectedValue) == 1)
             {
                 if (dataGrid_Centrex.isCellValueChangedNotEvent) return;
             }
@@ -755,7 +761,7 @@ namespace J3Main.UserControls.Preferences
 
             m_dtTable.Rows.Add(row);
 
-            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && cmbCID_Device.SelectedIndex == 1)
+            if ((GVar.Db.DbUser == "customer_a" || GVar.Db.DbUser == "customer_b") && GMod.ConvertToInt(cmbCID_Device.SelectedValue) == 1)
             {
                 dataview2.MoveLastRow();
             }
