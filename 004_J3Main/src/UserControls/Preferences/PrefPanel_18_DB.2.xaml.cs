@@ -84,8 +84,8 @@ namespace J3Main.UserControls.Preferences
                 FillComboBoxUtil.Fill(cmbShopLinkerOffice, OfficesTable.GetFillComboBoxData(false));
                 cmbShopLinkerOffice.SelectedValue = m_configDB.GetValue("샵링커관할사업장", "1");
                 // SelectedValue is read straight after it is set. If the stored office is not in
-                // the list this is null, and ToString throws.
-                cmbShopLinkerOffice.Tag = cmbShopLinkerOffice.SelectedValue.ToString();
+                // the list this is null, and the Tag becomes an empty string.
+                cmbShopLinkerOffice.Tag = Convert.ToString(cmbShopLinkerOffice.SelectedValue);
 
                 List<KeyValuePair<int, string>> pLst = new List<KeyValuePair<int, string>>();
                 pLst.Add(new KeyValuePair<int, string>(0, "상품코드"));
