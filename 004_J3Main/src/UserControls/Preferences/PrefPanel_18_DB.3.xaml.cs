@@ -267,7 +267,7 @@ namespace J3Main.UserControls.Preferences
         private void btnAllUpdatePnorm_Click(object sender, RoutedEventArgs e)
         {
             string sQuery = "";
-            // The four mismatch counts are summed into one total that is shown in the confirmation
+            // The five mismatch counts are summed into one total that is shown in the confirmation
             // message.
             sQuery = "SELECT SUM(z.count) as count FROM (";
             sQuery += " SELECT COUNT(*) AS count FROM sale_d AS sd";
@@ -286,6 +286,11 @@ namespace J3Main.UserControls.Preferences
             sQuery += " sd.pnorm <> p.norm";
             sQuery += " UNION ALL";
             sQuery += " SELECT COUNT(*) AS count FROM sale_ord_d AS sd";
+            sQuery += " INNER JOIN product_m AS p ON sd.pcode = p.code";
+            sQuery += " WHERE";
+            sQuery += " sd.pnorm <> p.norm";
+            sQuery += " UNION ALL";
+            sQuery += " SELECT COUNT(*) AS count FROM buy_ord_d AS sd";
             sQuery += " INNER JOIN product_m AS p ON sd.pcode = p.code";
             sQuery += " WHERE";
             sQuery += " sd.pnorm <> p.norm";
