@@ -137,8 +137,8 @@ namespace J3Main.UserControls.Preferences
             if (((GridControl)dataGrid_Cafe24).View.FocusedRowHandle < 0) return;
 
             int focusedRow = ((GridControl)dataGrid_Cafe24).View.FocusedRowHandle;
-            // The focused row handle is used directly as the index into the table.
-            DataRow row = m_dtTableCafe24.Rows[focusedRow];
+            // The focused row handle is resolved to its data row through the grid.
+            DataRow row = ((DataRowView)((GridControl)dataGrid_Cafe24).GetRow(focusedRow)).Row;
 
             if (row["code"].ToString() == "-1") return;
             if (row["ocode"].ToString() == "") return;
@@ -626,6 +626,7 @@ namespace J3Main.UserControls.Preferences
 
                         strWhere = "ocode=" + ocode.ToString();
                         strWhere += " AND invoice_type=" + invoice_type.ToString();
+                        strWhere += " AND code<>" + GMod.ConvertToInt(nRowView.Row["code"]).ToString();
 
                         if (GVar.Db.GetRowCount("cj_invoice_key", strWhere) > 0)
                         {
