@@ -124,9 +124,9 @@ namespace J3Main.UserControls.Preferences
 
             int RowIndex = dataGrid_KdexpDelivery.View.FocusedRowHandle;
 
-            // The focused handle is used directly as a table index. This holds only while grid
-            // order matches table order, which is code order with the blank row last.
-            DataRow row = m_dtTableKdexp.Rows[RowIndex];
+            // The focused handle is resolved through the grid, so filtering and sorting still
+            // give the row the user sees.
+            DataRow row = (dataGrid_KdexpDelivery.GetRow(RowIndex) as DataRowView).Row;
 
 
 
@@ -628,8 +628,8 @@ namespace J3Main.UserControls.Preferences
 
             int RowIndex = dataGrid_ObroraDelivery.View.FocusedRowHandle;
 
-            // Uses the same handle-as-table-index rule as the kdexp grid.
-            DataRow row = m_dtTableObrora.Rows[RowIndex];
+            // Resolves the focused handle through the grid, as the kdexp grid does.
+            DataRow row = (dataGrid_ObroraDelivery.GetRow(RowIndex) as DataRowView).Row;
 
 
 
