@@ -566,9 +566,9 @@ namespace J3Main.UserControls.Preferences {
 
 			int handle = this.dataGrid_KbBaroErp.View.FocusedRowHandle;
 
-			// The focused row handle is used directly as an index into the DataTable, which
-			// assumes the grid shows the rows unsorted and unfiltered in table order.
-			DataRow row = this.m_dtTableKbBaroErp.Rows[handle];
+			// The focused row handle is resolved through the grid, so sorting and filtering do
+			// not affect which DataTable row is used.
+			DataRow row = (this.dataGrid_KbBaroErp.GetRow(handle) as DataRowView).Row;
 			if (row["code"].ToString() == "-1") return;	//새로추가하는 행은 무시
 
 			if (row["ocode"].ToString() == "") return;	//사업장이 없어도 무시
