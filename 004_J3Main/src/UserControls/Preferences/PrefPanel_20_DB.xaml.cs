@@ -144,11 +144,21 @@ namespace J3Main.UserControls.Preferences
             // already run.
             if ((bool)chkPassive.Tag != chkPassive.IsChecked)
                 return true;
+            if ((radioButton_FTP1.IsChecked == true) != (Int32.Parse(m_configDB.GetValue("사용자FTP_인코딩_거래처", "1")) != 0))
+                return true;
             if ((bool)chkCustViewLoacl.Tag != chkCustViewLoacl.IsChecked)
                 return true;
             #endregion 이미지 변경여부 검사
 
             if (this.txtTadestopNotice.Tag.ToString() != this.txtTadestopNotice.Text) return true;
+            if (GVar.ConfigDB.AddonLebj6307)
+            {
+                if (this.txtLebLowQty.Tag.ToString() != this.txtLebLowQty.Text) return true;
+                if (this.txtLebLowDis.Tag.ToString() != this.txtLebLowDis.Text) return true;
+                if (this.txtLebHighQty.Tag.ToString() != this.txtLebHighQty.Text) return true;
+                if (this.txtLebHighDis.Tag.ToString() != this.txtLebHighDis.Text) return true;
+                if (this.txtLebRecvQty.Tag.ToString() != this.txtLebRecvQty.Text) return true;
+            }
             return false;
         }
 
@@ -369,6 +379,11 @@ namespace J3Main.UserControls.Preferences
 				this.txtLebHighDis.Text = m_configDB.GetValue("자동할인_최대수량할인", "0");	
                 this.txtLebRecvQty.Text = m_configDB.GetValue("자동할인_입금기간", "0");	
 			}
+            this.txtLebLowQty.Tag = this.txtLebLowQty.Text;
+            this.txtLebLowDis.Tag = this.txtLebLowDis.Text;
+            this.txtLebHighQty.Tag = this.txtLebHighQty.Text;
+            this.txtLebHighDis.Tag = this.txtLebHighDis.Text;
+            this.txtLebRecvQty.Tag = this.txtLebRecvQty.Text;
         }
         #endregion
         /// <summary>
