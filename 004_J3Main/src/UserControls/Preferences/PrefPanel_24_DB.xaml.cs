@@ -319,17 +319,16 @@ namespace J3Main.UserControls.Preferences
 
             if (_result == MessageBoxResult.No) { return; }
 
-            _nRow["oname"] = "";
-            _nRow["ocode"] = -1;
-
-            // Accepting the changes makes the blanked values the row's baseline, so a later
-            // RejectChanges cannot restore the deleted office.
-            _nRow.AcceptChanges();
-
             int _iDelCount = 0;
-            if (DelApiValidity(out _iDelCount))
+            if (DelApiValidity(out _iDelCount) && DataDeleteApi(_ihandle) &&
+                _nRow.RowState != DataRowState.Detached && _nRow.RowState != DataRowState.Deleted)
             {
-                DataDeleteApi(_ihandle);
+                _nRow["oname"] = "";
+                _nRow["ocode"] = -1;
+
+                // Accepting the changes makes the blanked values the row's baseline, so a later
+                // RejectChanges cannot restore the deleted office.
+                _nRow.AcceptChanges();
             }
 
             m_CustNoFindYn = true;
