@@ -305,8 +305,8 @@ namespace J3Main.UserControls.Preferences
 		}
 
 		/// <summary>
-		/// Sends a form-encoded POST to the SMS API path given. On any exception it returns the
-		/// exception text instead of throwing.
+		/// Sends a form-encoded POST to the SMS API path given. On any exception it returns an
+		/// empty JSON object instead of throwing.
 		/// </summary>
 		private string GetWebPostResultSt(string _url, string _postData, System.Text.Encoding _writeEncode, System.Text.Encoding _readEncode)
 		{
@@ -332,7 +332,8 @@ namespace J3Main.UserControls.Preferences
 			}
 			catch (Exception exx)
 			{
-				return exx.ToString();
+				System.Diagnostics.Debug.WriteLine(exx.ToString());
+				return "{}";
 			}
 
 			return resultSt;
