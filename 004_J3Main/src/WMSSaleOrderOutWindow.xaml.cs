@@ -380,14 +380,20 @@ namespace J3Main
                     strSql += " a.box_bcode1, a.box_bcode2, a.box_bcode3, ";
                     strSql += " a.bowl_bcode1, a.bowl_bcode2, a.bowl_bcode3, ";
                     strSql += " a.packqty, a.bowlpackqty ";
+                    if (GVar.ConfigDB.AddonAllalor == true)
+                    {
+                        for (int k = 4; k <= 20; k++)
+                        {
+                            strSql += ", a.pce_bcode" + k + ", a.box_bcode" + k + ", a.bowl_bcode" + k;
+                        }
+                    }
                     strSql += " FROM product_m AS a";
                     strSql += " WHERE";
                     strSql += " 1 = 1";
                     strWhr = "";
                     // Bowl barcodes are searched only when bowls are in use. AddonAllalor widens the
-                    // search from three to twenty barcodes per unit, but GetBcodeType checks only
-                    // slots 1 to 3. A match found in slot 4 or higher is therefore counted as a
-                    // single piece.
+                    // search from three to twenty barcodes per unit, and GetBcodeType then checks
+                    // slots 4 to 20 as well.
                     if (GVar.IsBowlUse == false)
                     {
                         strWhr = strWhr + " AND ( a.pce_bcode1 = '" + GMod.CnvSQLData(txtSearchProd.Text.ToString().Trim(), false) + "'";
@@ -543,12 +549,12 @@ namespace J3Main
                                     for (int j = 0; j < m_dtTable.Rows.Count; j++) // Row Count가 Zero가 아닌 상태
                                     {
                                         DataRowView dr = dataGrid1.GetRow(j) as DataRowView;
-                                        if (nRow.Equals(dr.Row))
+                                        if (dr != null && nRow.Equals(dr.Row))
                                         {
                                             // Lines with nothing left, or already marked picked
                                             // (check_state 2), ignore scans and the search moves
                                             // on to the next matching line.
-                                            if (int.Parse(nRow["non_qty"].ToString()) > 0 && int.Parse(nRow["check_state"].ToString()) != 2)
+                                            if (double.Parse(nRow["non_qty"].ToString()) > 0 && int.Parse(nRow["check_state"].ToString()) != 2)
                                             {
                                                 if (iPcePackQty == 1)
                                                 {
@@ -570,10 +576,10 @@ namespace J3Main
                                                     iPackQty = 1;
                                                 }
                                                 /// 수량 확인
-                                                if (int.Parse(nRow["qtycheck"].ToString()) + iPackQty > int.Parse(nRow["non_qty"].ToString()))
+                                                if (double.Parse(nRow["qtycheck"].ToString()) + iPackQty > double.Parse(nRow["non_qty"].ToString()))
                                                 {
                                                     /// 남은 수량을 넘어서면 남은 수량으로 맞춘 후 피킹 처리
-                                                    nRow["qtycheck"] = nRow["non_qty"].ToString();
+                                                    nRow["qtycheck"] = nRow["non_qty"];
 
                                                     // AcceptChanges keeps this screen-only count from
                                                     // marking the row as modified, since qtycheck is not
@@ -675,6 +681,30 @@ namespace J3Main
             else if (_nRow["bowl_bcode3"].ToString() == sBarcode)
             {
                 iReturn = 1;
+            }
+            else if (GVar.ConfigDB.AddonAllalor == true)
+            {
+                for (int k = 4; k <= 20; k++)
+                {
+                    if (_nRow["pce_bcode" + k].ToString() == sBarcode)
+                    {
+                        return 0;
+                    }
+                }
+                for (int k = 4; k <= 20; k++)
+                {
+                    if (_nRow["box_bcode" + k].ToString() == sBarcode)
+                    {
+                        return 2;
+                    }
+                }
+                for (int k = 4; k <= 20; k++)
+                {
+                    if (_nRow["bowl_bcode" + k].ToString() == sBarcode)
+                    {
+                        return 1;
+                    }
+                }
             }
 
             return iReturn;
@@ -1151,6 +1181,7 @@ namespace J3Main
             strSql += ", p.pce_bcode1, p.pce_bcode2, p.pce_bcode3, p.box_bcode1, p.box_bcode2, p.box_bcode3";
             strSql += ", o.comp_name AS oname";
             strSql += ", d.check_state, d.state_qty";
+            strSql += ", c.vattype, c.sale_price_no, c.buy_price_no";
 
             strSql = strSql + " FROM " + strSql_Pre + "((((((((" + strSql_Dbname + " AS m";
 
@@ -1245,10 +1276,8 @@ namespace J3Main
             strSql += " INNER JOIN customers AS c ON a.ccode = c.code";
             strSql += " INNER JOIN offices AS o ON a.ocode = o.code";
             strSql += " INNER JOIN storehouses AS s ON a.scode = s.code";
-            // The rack is joined on rcode_in, and rname shows the staging rack. An outbound row
-            // whose rcode_in has no wms_rack entry, such as 0 unless that code exists, is left out
-            // of the list.
-            strSql += " INNER JOIN wms_rack AS r ON a.rcode_in = r.code";
+            // The rack is joined on rcode, and rname shows the source rack being picked from.
+            strSql += " INNER JOIN wms_rack AS r ON a.rcode = r.code";
             strSql += " INNER JOIN offices AS oi ON a.ocode_in = oi.code";
             strSql += " INNER JOIN storehouses AS si ON a.scode_in = si.code";
             if (_bBaseYn == true)
@@ -1301,6 +1330,9 @@ namespace J3Main
                 nRowNew["oname_in"] = m_dtTable.Rows[0]["oname"];
                 nRowNew["ccode"] = m_dtTable.Rows[0]["ccode"];
                 nRowNew["cname"] = m_dtTable.Rows[0]["comp_name"];
+                nRowNew["vattype"] = m_dtTable.Rows[0]["vattype"];
+                nRowNew["sale_price_no"] = m_dtTable.Rows[0]["sale_price_no"];
+                nRowNew["buy_price_no"] = m_dtTable.Rows[0]["buy_price_no"];
             }
             else
             {
@@ -1873,8 +1905,8 @@ namespace J3Main
 
             CustomersFindWindow.Params findParams = new CustomersFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
             findParams.Ocode = (int)dataGrid1_Check.GetCellValue(dataGrid1_Check.View.FocusedRowHandle, dataGrid1_Check.Columns["ocode"]);
-            // The customer search runs in BUY mode, and ExportToOrdDetail also prices these rows
-            // with BizMode.BUY and buy_price_no.
+            // The customer search runs in BUY mode, while ExportToOrdDetail prices these rows
+            // with BizMode.SALE and sale_price_no.
             findParams.BizMode = BizMode.BUY;
             findParams.IsAllowAddNew = true;
             DataRow drFind = TableBase.ShowFindWindow(new CustomersTable.DataFind(), findParams, Window.GetWindow(this));
@@ -3116,8 +3148,8 @@ namespace J3Main
 
             double[] arrPrices = ProductTable.GetAllPrices(GVar.Db, int.Parse(_nRow["pcode"].ToString()), int.Parse(_nRow["ocode"].ToString()));
 
-            dPrice = FnPrice.GetCustPrice(GVar.Db, int.Parse(_nRow["pcode"].ToString()), int.Parse(_nRow["ccode"].ToString()), BizMode.BUY,
-                int.Parse(_nRow["ocode"].ToString()), (DateTime)_nRow["outdate"], (int)_nRow["buy_price_no"],
+            dPrice = FnPrice.GetCustPrice(GVar.Db, int.Parse(_nRow["pcode"].ToString()), int.Parse(_nRow["ccode"].ToString()), BizMode.SALE,
+                int.Parse(_nRow["ocode"].ToString()), (DateTime)_nRow["outdate"], (int)_nRow["sale_price_no"],
                 arrPrices[0], arrPrices[1], arrPrices[2], false, false, false);
             dDc = 0;
             dTotAmt = dQty * dPrice;
