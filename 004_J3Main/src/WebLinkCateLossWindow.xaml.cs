@@ -168,6 +168,10 @@ namespace J3Main
                 // matches the database again.
                 nRow.RejectChanges();
             }
+            else
+            {
+                nRow.AcceptChanges();
+            }
         }
 
         /// <summary>
