@@ -232,6 +232,10 @@ namespace J3Main
                 // shows a value the database did not take.
                 thisRow.RejectChanges();                
             }
+            else
+            {
+                thisRow.AcceptChanges();
+            }
         }
         #endregion
 
