@@ -163,12 +163,13 @@ namespace J3Main {
 			if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, "") == MessageBoxResult.No)
 				return;
 
-			string sql = "Delete FROM weeklyplan ";
+			bool isRemark = dataGrid1.CurrentColumn.Header.ToString() == "시장동향";
+			string sql = isRemark ? "Delete FROM weeklyplanadd " : "Delete FROM weeklyplan ";
 			// The entry is keyed by owner, date and row. The date is the week's Sunday plus col -
-			// 1 days, and the focused row handle (0 plan, 1 results, 2 instructions/reports) is
+			// 1 days (the Sunday itself for remarks), and the focused row handle (0 plan, 1 results, 2 instructions/reports) is
 			// the planrow. Example: Sunday hidden, Tuesday column at index 2, col 3, so Sunday + 2
 			// days.
-			sql += string.Format("WHERE charge_code = {0} AND plandate = '{1}' AND planrow = {2}", charge_code, dtpDate.DateTime.AddDays(-(int)this.dtpDate.DateTime.DayOfWeek).AddDays(col - 1).ToString("yyyy-MM-dd"), dataGrid1.View.FocusedRowHandle);
+			sql += string.Format("WHERE charge_code = {0} AND plandate = '{1}' AND planrow = {2}", charge_code, dtpDate.DateTime.AddDays(-(int)this.dtpDate.DateTime.DayOfWeek).AddDays(isRemark ? 0 : col - 1).ToString("yyyy-MM-dd"), dataGrid1.View.FocusedRowHandle);
 			// A negative count means the statement failed, and the success message and refresh are
 			// skipped.
 			if (GVar.Db.ExecuteNonQuery(sql) < 0)
