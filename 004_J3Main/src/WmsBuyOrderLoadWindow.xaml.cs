@@ -421,12 +421,12 @@ namespace J3Main
                                     {
                                         DataRowView drv = this.dataGrid1.GetRow(nr2) as DataRowView;
 
-                                        if (dr3 == drv.Row)
+                                        if (drv != null && dr3 == drv.Row)
                                         {
                                             // A scan counts only on a line with quantity still
                                             // outstanding, a positive load quantity, and a check
                                             // in the waiting state (1).
-                                            if (int.Parse(dr3["non_qty"].ToString()) > 0 && int.Parse(dr3["check_qty"].ToString()) > 0 && int.Parse(dr3["check_state"].ToString()) == 1)
+                                            if (double.Parse(dr3["non_qty"].ToString()) > 0 && double.Parse(dr3["check_qty"].ToString()) > 0 && int.Parse(dr3["check_state"].ToString()) == 1)
                                             {
                                                 // One scan adds a whole pack: inner-box pack size
                                                 // for inner-box codes, outer pack size for box
@@ -455,13 +455,14 @@ namespace J3Main
                                                 // loads the line at once. Example: pack 12,
                                                 // check_qty 30: scans give 12, 24, then 36 > 30, so
                                                 // the count becomes 30 and the line loads.
-                                                if ((int.Parse(dr3["qtycheck"].ToString()) + nBarCodeUnit) > int.Parse(dr3["check_qty"].ToString()))
+                                                if ((int.Parse(dr3["qtycheck"].ToString()) + nBarCodeUnit) > double.Parse(dr3["check_qty"].ToString()))
                                                 {
-                                                    dr3["qtycheck"] = dr3["check_qty"].ToString();
+                                                    dr3["qtycheck"] = dr3["check_qty"];
                                                     // AcceptChanges keeps the grid table free of pending
                                                     // changes; the count lives only in memory until the
                                                     // line loads.
                                                     dr3.AcceptChanges();
+                                                    i = dr2.Length;
 
                                                     BatchLoadRow(dr3, true);
                                                     break;
@@ -470,13 +471,14 @@ namespace J3Main
                                                 // The count increases by one pack per scan.
                                                 dr3["qtycheck"] = int.Parse(dr3["qtycheck"].ToString()) + nBarCodeUnit;
                                                 dr3.AcceptChanges();
+                                                i = dr2.Length;
 
                                                 //	적재완료 체크
                                                 if (dr3["check_qty"].ToString().Equals(dr3["qtycheck"].ToString()))
                                                 {
                                                     // An exact match on the load quantity loads the
-                                                    // line. The break leaves only the grid search, so
-                                                    // other lines of the same product are still checked.
+                                                    // line. The break leaves the grid search, and no
+                                                    // other line of the same product takes this scan.
                                                     BatchLoadRow(dr3, true);
                                                     break;
                                                 }
@@ -871,9 +873,9 @@ namespace J3Main
             {
                 DataRow dr = m_dtTable.Rows[i];
 
-                // Batch loading skips the waiting-state check used by scanning, and loads the full
-                // check quantity of every outstanding line without a message per line.
-                if (double.Parse(dr["non_qty"].ToString()) > 0 && int.Parse(dr["check_qty"].ToString()) > 0)
+                // Batch loading skips checks already loaded (state 2), and loads the full check
+                // quantity of every other outstanding line without a message per line.
+                if (double.Parse(dr["non_qty"].ToString()) > 0 && int.Parse(dr["check_qty"].ToString()) > 0 && int.Parse(dr["check_state"].ToString()) != 2)
                 {
                     BatchLoad(dr, false);
                 }
