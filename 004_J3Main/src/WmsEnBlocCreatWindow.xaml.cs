@@ -174,9 +174,11 @@ namespace J3Main
                 DataRow drRack = dtRack.Rows[i];
                 for (int j = 0; j < ListInputRackName.Count; j++)
                 {
-                    if (drRack["name"].ToString().Equals(ListInputRackName[j]))
+                    string sPaddedName = String.Format("{0:D3}", int.Parse(ListInputRackName[j]));
+                    if ((drRack["name"].ToString().Equals(ListInputRackName[j]) || drRack["name"].ToString().Equals(sPaddedName))
+                        && !mListOverLapRackName.Contains(ListInputRackName[j]))
                     {
-                        mListOverLapRackName.Add(drRack["name"].ToString());
+                        mListOverLapRackName.Add(ListInputRackName[j]);
                     }
                 }
             }
