@@ -234,6 +234,13 @@ namespace J3Main
                     sSQL += " a.box_bcode1, a.box_bcode2, a.box_bcode3, ";
                     sSQL += " a.bowl_bcode1, a.bowl_bcode2, a.bowl_bcode3, ";
                     sSQL += " a.packqty, a.bowlpackqty ";
+                    if (GVar.ConfigDB.AddonAllalor)
+                    {
+                        for (int n = 4; n <= 20; n++)
+                        {
+                            sSQL += ", a.pce_bcode" + n + ", a.box_bcode" + n + ", a.bowl_bcode" + n;
+                        }
+                    }
                     sSQL += " FROM product_m AS a";
                     sSQL += " WHERE";
                     sSQL += " 1 = 1";
@@ -385,9 +392,9 @@ namespace J3Main
                                     for (int i = 0; i < m_dtTable.Rows.Count; i++)
                                     {
                                         DataRowView drView = this.dataGrid1.GetRow(i) as DataRowView;
-                                        if (dr == drView.Row)
+                                        if (drView != null && dr == drView.Row)
                                         {
-                                            if (int.Parse(dr["non_qty"].ToString()) > 0 && int.Parse(dr["check_state"].ToString()) < 2)
+                                            if (double.Parse(dr["non_qty"].ToString()) > 0 && int.Parse(dr["check_state"].ToString()) < 2)
                                             {
                                                 if(bcodeType == 1)
                                                 {
@@ -407,9 +414,9 @@ namespace J3Main
                                                     packqty = 1;
                                                 }
 
-                                                if (int.Parse(dr["qtycheck"].ToString()) + packqty > int.Parse(dr["out_qty"].ToString()))
+                                                if (int.Parse(dr["qtycheck"].ToString()) + packqty > double.Parse(dr["out_qty"].ToString()))
                                                 {
-                                                    dr["qtycheck"] = dr["out_qty"].ToString();
+                                                    dr["qtycheck"] = dr["out_qty"];
                                                     dr.AcceptChanges();
 
                                                     BatchCheckRow(dr);
@@ -483,6 +490,24 @@ namespace J3Main
             else if (_nRow["bowl_bcode3"].ToString() == sSearchText)
             {
                 rtn = 1;
+            }
+            else if (GVar.ConfigDB.AddonAllalor)
+            {
+                for (int n = 4; n <= 20 && rtn == 0; n++)
+                {
+                    if (_nRow["pce_bcode" + n].ToString() == sSearchText)
+                    {
+                        break;
+                    }
+                    if (_nRow["box_bcode" + n].ToString() == sSearchText)
+                    {
+                        rtn = 2;
+                    }
+                    else if (_nRow["bowl_bcode" + n].ToString() == sSearchText)
+                    {
+                        rtn = 1;
+                    }
+                }
             }
 
             return rtn;
@@ -1837,7 +1862,7 @@ namespace J3Main
                     double dOrdRemainderQty = (double)r["remainder_qty"];
                     double dOutCalcQty = (double)_nRow["qty"];
 
-                    if(dOutCalcQty > dOrdRemainderQty)
+                    if(dOutCalcQty != dOrdRemainderQty)
                     {
                         dOrdRemainderQty = dOutCalcQty;
                     }
