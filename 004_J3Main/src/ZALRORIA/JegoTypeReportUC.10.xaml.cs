@@ -162,9 +162,9 @@ namespace J3Main.ZALRORIA
                 comp_name = r["comp_name"].ToString();
 
                 // Each line has ten pipe-separated fields. The first field is the part of remarks
-                // before the first '|', and the last field is the part after it. This needs
-                // remarks to contain at least one '|'; without one, index [1] throws and the whole
-                // file is abandoned. comp_name is read but not written into the line.
+                // before the first '|', and the last field is the part after it. Without a '|'
+                // in remarks, the last field is left empty.
+                // comp_name is read but not written into the line.
                 result = $"{remarks.Split('|').ToList()[0]}|" +
                     $"{nowDate}|" +
                     $"{empty1}|" +
@@ -174,7 +174,7 @@ namespace J3Main.ZALRORIA
                     $"{qty}|" +
                     $"{empty3}|" +
                     $"{saleprice}|" +
-                    $"{remarks.Split('|').ToList()[1]}|";
+                    $"{remarks.Split('|').ElementAtOrDefault(1)}|";
                 
                 list.Add(result);
 
