@@ -389,7 +389,7 @@ namespace J3Main.ZALRORIA
             for (int i = 0; i < m_dtTable.Rows.Count; i++)
             {
                 DataRow row = m_dtTable.Rows[i];
-                if (row != null)
+                if (row != null && row["qty"] != DBNull.Value)
                 {
                     jumQy += double.Parse(row["qty"].ToString());
                     jumJegoPrice += double.Parse(row["jegoPrice"].ToString());                    
@@ -446,7 +446,7 @@ namespace J3Main.ZALRORIA
             List<string> storeList = new List<string>();
 
 	       
-            sSql = "SELECT ";
+            sSql = "SELECT DISTINCT ";
             sSql += " CASE WHEN p.code <> 1 THEN CONCAT(LEFT(pc2.name, 3),LEFT(pc3.name, 3)) ELSE '' END AS wonjang";
             sSql += ",CASE WHEN p.code <> 1 THEN SUBSTRING(pc3.name, 5) ELSE '' END AS wonjangName";            
             sSql += ",p.pce_bcode1 AS pcode, p.name AS pname";
@@ -569,13 +569,12 @@ namespace J3Main.ZALRORIA
                     string p_pcod = cr["pcode"].ToString();
                     if (pcode.Equals(p_pcod))
                     {
-                        // Within one warehouse column, a later stock row overwrites the amount
-                        // while the quantity keeps adding. Stock split across several offices for
-                        // the same warehouse therefore keeps only the last amount.
+                        // Within one warehouse column, the amounts and quantities of several stock
+                        // rows add up, so stock split across several offices is fully counted.
                         string storePriceCol = $"storePrice{index}";
                         if(m_dtTable.Columns.Contains(storePriceCol))
                         { 
-                            cr[$"storePrice{index}"] = double.Parse(row["jegoprice"].ToString());
+                            cr[$"storePrice{index}"] = double.Parse(cr[$"storePrice{index}"].ToString()) + double.Parse(row["jegoprice"].ToString());
                             double old_jegoQty = double.Parse(cr["jegoQty"].ToString());
                             cr["jegoQty"] = old_jegoQty + double.Parse(row["qty"].ToString());
                         }
@@ -668,8 +667,8 @@ namespace J3Main.ZALRORIA
                 for (int i = 0; i < allDt2.Rows.Count; i++)
                 {
                     DataRow row = allDt2.Rows[i];
-                    // Only the first two warehouse columns are totalled. Further storePrice
-                    // columns keep their default of 0 in the total row.
+                    // The first two warehouse columns are totalled here. Further storePrice
+                    // columns are totalled below.
                     if (allDt2.Columns.Contains("storePrice0"))
                     {
                         jum1 += double.Parse(row["storePrice0"].ToString());
@@ -690,6 +689,10 @@ namespace J3Main.ZALRORIA
                 if (allDt2.Columns.Contains("storePrice1"))
                 {
                     row2["storePrice1"] = jum2;
+                }
+                for (int k = 2; k < storeList.Count; k++)
+                {
+                    row2[$"storePrice{k}"] = allDt2.AsEnumerable().Sum(r => double.Parse(r[$"storePrice{k}"].ToString()));
                 }
                 row2["jegoPrice"] = jum3;
                 row2["jegoQty"] = jum4;
