@@ -287,10 +287,9 @@ namespace J3Main.ZALRORIA
                     addRow[storeHouseColName] = Convert.ToDouble(addRow[storeHouseColName]) + qty;
                     double dtotal = Convert.ToDouble(addRow["jegoQtyTotal"]) + qty;
                     addRow["jegoQtyTotal"] = dtotal;
-                    // The price total is recomputed from the running quantity each time, so it
-                    // ends as the product's whole quantity times the sale price of the last stock
-                    // row seen. For example, 3 units then 2 units at 1000 give 5 × 1000 = 5000.
-                    addRow["jegoPriceTotal"] = dtotal * price;//합계에서 가격 계산 후 곱할 것
+                    // Each stock row adds its own quantity times its own sale price to the price
+                    // total. For example, 3 units at 1000 then 2 units at 1200 give 3000 + 2400 = 5400.
+                    addRow["jegoPriceTotal"] = Convert.ToDouble(addRow["jegoPriceTotal"]) + qty * price;
                 }
             }
 
@@ -375,7 +374,8 @@ namespace J3Main.ZALRORIA
             List<string> listUserDefineFieldName = new System.Collections.Generic.List<string>();
 
 
-            // Only the user_define columns among 1 to 10 that have a configured name are selected.
+            // The user_define columns among 1 to 10 that have a configured name are selected,
+            // and user_define5 is always selected because the rows below read it.
             for (int i = 1; i <= 10; i++)
             {
                 if (GVar.ConfigDB.GetValue("상품추가항목명칭_" + i.ToString(), "") != string.Empty)
@@ -383,6 +383,8 @@ namespace J3Main.ZALRORIA
                     listUserDefineFieldName.Add(string.Format("p.user_define{0}", i));
                 }
             }
+
+            if (!listUserDefineFieldName.Contains("p.user_define5")) listUserDefineFieldName.Add("p.user_define5");
 
             strQuery = "SELECT";
             strQuery += " CASE WHEN p.code <> 1 THEN CONCAT(LEFT(pc2.name, 3),LEFT(pc3.name, 3)) ELSE '' END AS wonjang";
@@ -403,7 +405,7 @@ namespace J3Main.ZALRORIA
             strQuery += " INNER JOIN product_d AS pd ON p.code = pd.pcode";
             strQuery += " INNER JOIN product_category2 AS pc2 ON p.prod_cate_code2 = pc2.code";
             strQuery += " INNER JOIN product_category3 AS pc3 ON p.prod_cate_code3 = pc3.code";
-            strQuery += " LEFT JOIN stock_current AS s ON p.code = s.pcode";
+            strQuery += " LEFT JOIN stock_current AS s ON p.code = s.pcode AND s.ocode = pd.ocode";
             strQuery += " WHERE";
             strQuery += " p.code <> 1";
             // Only products whose user_define5, read as a decimal, is below zero are returned. A
@@ -583,7 +585,7 @@ namespace J3Main.ZALRORIA
             strQuery += " INNER JOIN product_d AS pd ON p.code = pd.pcode";
             strQuery += " INNER JOIN product_category2 AS pc2 ON p.prod_cate_code2 = pc2.code";
             strQuery += " INNER JOIN product_category3 AS pc3 ON p.prod_cate_code3 = pc3.code";
-            strQuery += " LEFT JOIN stock_current AS sc ON p.code = sc.pcode";
+            strQuery += " LEFT JOIN stock_current AS sc ON p.code = sc.pcode AND sc.ocode = pd.ocode";
             strQuery += " WHERE";
             strQuery += " p.code <> 1";
             // These are row-level conditions before grouping, so zero-priced product_d rows are
@@ -681,7 +683,7 @@ namespace J3Main.ZALRORIA
             strQuery += " INNER JOIN product_d AS pd ON p.code = pd.pcode";
             // With LEFT JOIN and IFNULL, products without stock add 0 instead of being lost. Their
             // groups can still be removed below.
-            strQuery += " LEFT JOIN stock_current AS sc ON p.code = sc.pcode";
+            strQuery += " LEFT JOIN stock_current AS sc ON p.code = sc.pcode AND sc.ocode = pd.ocode";
             strQuery += " WHERE p.code <> 1";
             if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
             {
