@@ -346,7 +346,7 @@ namespace J3Main.ZALRORIA
 							}
 							else
 							{
-								sql = sql + ", " + GVar.LoginUser.OfficeCode.ToString();
+								sql = sql + ", " + ocode.ToString();
 							}
 
 							if(cmbStoreHouses.SelectedIndex < 0)
