@@ -257,9 +257,6 @@ namespace J3Main.ZALRORIA
                     Options_CustomizeCell(e);
                 };
 
-                _xlsOption.CustomizeCell -= Options_CustomizeCell;
-                _xlsOption.CustomizeCell += Options_CustomizeCell;
-
                 _xlsOption.ShowGridLines = true;
                 try
                 {
