@@ -245,7 +245,7 @@ namespace J3Main
 			sSql = sSql + " INNER JOIN customers AS c ON m.ccode = c.code";
 			sSql = sSql + " INNER JOIN zalletra_box_space_sale_m AS h ON m.midx = h.midx_sale";
 			sSql = sSql + " WHERE";
-			sSql = sSql + " m.ocode = " + GVar.LoginUser.OfficeCode.ToString();
+			sSql = sSql + " m.ocode = " + Int32.Parse(cmbOfficeCategory.SelectedValue.ToString()).ToString();
 			sSql = sSql + string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", termDate.Text1, termDate.Text2);
 
 			if (fbCustomers.ResultMutiCode == "" || fbCustomers.ResultMutiCode == null)
@@ -274,7 +274,7 @@ namespace J3Main
 			sSql = sSql + " INNER JOIN zalletra_box_space_sale_m AS h ON m.midx = h.midx_sale";
 			sSql = sSql + " INNER JOIN zalletra_box_space_sale_d AS d ON h.midx = d.midx";
 			sSql = sSql + " WHERE";
-			sSql = sSql + " m.ocode = " + GVar.LoginUser.OfficeCode.ToString();
+			sSql = sSql + " m.ocode = " + Int32.Parse(cmbOfficeCategory.SelectedValue.ToString()).ToString();
 			sSql = sSql + string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", termDate.Text1, termDate.Text2);
 			if (fbCustomers.ResultMutiCode == "" || fbCustomers.ResultMutiCode == null)
 			{
@@ -731,9 +731,9 @@ namespace J3Main
 				sSql = sSql + " GROUP BY o.comp_name, h.delprint_bundle, p.code, p.name, p.norm, p.code1, IFNULL(l.loadplace,'')";
 
 				if (cmbOrderBy.SelectedIndex == 0)
-					sSql = sSql + " ORDER BY IFNULL(l.loadplace,'') DESC, p.name";
-				else
 					sSql = sSql + " ORDER BY IFNULL(l.loadplace,'') ASC, p.name";
+				else
+					sSql = sSql + " ORDER BY IFNULL(l.loadplace,'') DESC, p.name";
 
 				dTable2 = GVar.Db.GetDataTable(sSql);
 				if (dTable2 != null && dTable2.Rows.Count > 0)
