@@ -243,6 +243,10 @@ namespace J3Main
             {
                 sSql += ", h.visit_take";
             }
+            else
+            {
+                sSql += ", NULL AS visit_take";
+            }
             sSql += " FROM sale_m AS m";
             sSql += " INNER JOIN customers AS c ON m.ccode = c.code";
             sSql += " INNER JOIN zalletra_box_space_sale_m AS h ON m.midx = h.midx_sale";
