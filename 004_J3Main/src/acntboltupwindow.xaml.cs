@@ -307,11 +307,13 @@ namespace J3Main
             {
                 // Takes the minimum year from both the balance sheet and the income statement
                 // table. Because of ORDER BY, ExecuteScalarObject returns the smaller of the two.
-                // A NULL minimum from one table sorts ahead of the other's value, which makes the
-                // result read as 0.
+                // A table with no rows for the office returns no row, so it does not affect the
+                // result.
                 string query = "SELECT MIN(yyyy) FROM account_yearly_bs WHERE ocode = " + _ocode.ToString()
+                            + " HAVING MIN(yyyy) IS NOT NULL"
                             + " UNION"
                             + " SELECT MIN(yyyy) FROM account_yearly_is WHERE ocode = " + _ocode.ToString()
+                            + " HAVING MIN(yyyy) IS NOT NULL"
                             + " ORDER BY 1";
 
                 object val = GVar.Db.ExecuteScalarObject(query);
