@@ -573,10 +573,10 @@ namespace J3Main
             // Row 2900 is set from dbCurSum alone.
             drFind[arrCol[_index]] = dbCurSum;
 
-            // 계 = SUM(3410:3490)
-            drFind = _dtTable.Rows.Find((int)3400);
+            // 계 = SUM(3310:3390)
+            drFind = _dtTable.Rows.Find((int)3300);
             obSum = _dtTable.Compute(string.Format("Sum({0})", arrSumCol[_index]),
-                                             "seq >= 3410 AND seq <= 3490 AND lv = 3");
+                                             "seq >= 3310 AND seq <= 3390 AND lv = 3");
             if (obSum != DBNull.Value)
             {
                 drFind[arrCol[_index]] = (double)obSum;
@@ -586,7 +586,7 @@ namespace J3Main
 
             // 처분액 계 = SUM(3100:3900)
             obSum = _dtTable.Compute(string.Format("Sum({0})", arrSumCol[_index]),
-                                             "seq >= 3100 AND seq <= 3900 AND lv = 2");
+                                             "seq >= 3100 AND seq <= 3900 AND lv >= 2");
             if (obSum != DBNull.Value)
             {
                 dbBalance = (double)obSum;
@@ -632,7 +632,7 @@ namespace J3Main
 
 
         /// <summary>
-        /// Saves an edited amount immediately. A blank old value (DBNull) means there is no detail
+        /// Saves an edited amount immediately. A blank or zero old value means there is no detail
         /// row yet, so an INSERT is used; otherwise an UPDATE is used, and an UPDATE to 0 deletes
         /// the row instead. On any failure RejectChanges puts the cell back to its last accepted
         /// value.
@@ -661,7 +661,7 @@ namespace J3Main
             }
 
             bool bInsertData = false;
-            if (e.OldValue == DBNull.Value)
+            if (e.OldValue == DBNull.Value || (e.OldValue is double && (double)e.OldValue == 0))
             {
                 bInsertData = true;
             }
