@@ -354,10 +354,10 @@ namespace J3Main
             DataRow row570 = CreateNewRow(_dtTable, "570", "00000570", "합계", 1);
             PlusDataRows(_dtTable, new string[] { "540", "550", "560" }, new char[] { '+', '+' }, row570, debCreStr);
 
-            // 599 = 560 - 570 - 580 - 590 by the operator list as written; it depends on 570
+            // 599 = 570 - 580 - 590 by the operator list as written; it depends on 570
             // already existing.
             DataRow row599 = CreateNewRow(_dtTable, "599", "00000599", "당기제품 제조원가", 1);
-            PlusDataRows(_dtTable, new string[] { "560", "570", "580", "590" }, new char[] { '-', '-', '-'}, row599, debCreStr);
+            PlusDataRows(_dtTable, new string[] { "570", "580", "590" }, new char[] { '-', '-'}, row599, debCreStr);
         }
 
         private void PlusDataRows(DataTable _dtTable, string[] _cate, char[] _op, DataRow _newRow, string[] _sumfields)
