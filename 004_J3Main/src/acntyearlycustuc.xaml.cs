@@ -331,9 +331,9 @@ namespace J3Main
             {
                 if (!string.IsNullOrEmpty(s_returnAcntCode))        // 임포트작업할때 포커스 줄 과목을 설정했을때
                 {
-                    // The code is put into the filter without quotes, so the filter compares it as
-                    // a value.
-                    DataRow[] rows = m_dtTableL.Select("account_code = " + s_returnAcntCode);
+                    // The code is put into the filter as a quoted string, so the filter compares it
+                    // as text.
+                    DataRow[] rows = m_dtTableL.Select("account_code = '" + s_returnAcntCode.Replace("'", "''") + "'");
                     if (rows != null && rows.Length > 0)
                     {
                         int index = m_dtTableL.Rows.IndexOf(rows[0]);
@@ -639,10 +639,10 @@ namespace J3Main
             }
             else
             {
-                // Sum skips NULL amounts, including the blank row's amount. The cast assumes amt
-                // is a double column.
+                // Sum skips NULL amounts, including the blank row's amount. The result is
+                // converted to double, and NULL when no amount is set.
                 object sumMonth = m_dtTableR.Compute("Sum(amt)", string.Empty);
-                sum = (double)sumMonth;
+                sum = (sumMonth == null || sumMonth == DBNull.Value) ? (double?)null : Convert.ToDouble(sumMonth);
             }
 
             // The left table's primary key is account_code, which lets Find locate the account row
