@@ -416,10 +416,10 @@ namespace J3Main
             tableRow["amt2"] = amt2_sum1;
 
             //-----------------------
-            // 3400 사업확장적립금
+            // 3300 배당금
             //-----------------------
-            tableRow = _dtTable.Rows.Find(3400);
-            sumObj = _dtTable.Compute("Sum(amt)", "seq >= 3410 AND seq <= 3490 AND lv = 3");
+            tableRow = _dtTable.Rows.Find(3300);
+            sumObj = _dtTable.Compute("Sum(amt)", "seq >= 3310 AND seq <= 3390 AND lv = 3");
             if (sumObj != System.DBNull.Value)
             {
                 tableRow["amt2"] = (double)sumObj;
@@ -429,8 +429,8 @@ namespace J3Main
             // 3000 III. 이익잉여금처분액
             //-----------------------
             tableRow = _dtTable.Rows.Find(3000);
-            // Only level-2 rows between 3100 and 3900 count toward section III.
-            sumObj = _dtTable.Compute("Sum(amt)", "seq >= 3100 AND seq <= 3900 AND lv = 2");
+            // Level-2 and level-3 amounts between 3100 and 3900 count toward section III.
+            sumObj = _dtTable.Compute("Sum(amt)", "seq >= 3100 AND seq <= 3900 AND lv >= 2");
             if (sumObj != System.DBNull.Value)
             {
                 amt2_sum2 = (double)sumObj;
