@@ -31,15 +31,18 @@ namespace J3Main {
                 string sErrMsg = string.Empty;
 
                 // The database name, user and password are stored encrypted and decrypted with
-                // GVar.CRYPT_KEY. If the connection fails, the method returns before anything is
-                // written, so neither the amended invoice nor a sale is saved.
+                // GVar.CRYPT_KEY. If the connection fails, only the amended invoice is saved,
+                // without a sale.
                 if(!m_AGLDb.OpenDB(ModETax_OpenNet.EBILL_DB_HOST, MjLib.Crypto.DecryptAES128(ModETax_OpenNet.EBILL_DB_NAME, GVar.CRYPT_KEY), MjLib.Crypto.DecryptAES128(ModETax_OpenNet.EBILL_DB_USER, GVar.CRYPT_KEY), MjLib.Crypto.DecryptAES128(ModETax_OpenNet.EBILL_DB_PWD, GVar.CRYPT_KEY), ";allow user variables=true;")) {
                     m_AGLDb.CloseDB();
-                    return;
+                    _bInsSale = false;
                 }
 
-                string sAppCd = m_AGLDb.GetMaxData("tn_eaaa_mjdata", "APP_CODE", "ETAXBIL_APPV_NO = '" + GMod.CnvSQLData(sSappvno) + "'");
-                m_AGLDb.CloseDB();
+                string sAppCd = string.Empty;
+                if(_bInsSale) {
+                    sAppCd = m_AGLDb.GetMaxData("tn_eaaa_mjdata", "APP_CODE", "ETAXBIL_APPV_NO = '" + GMod.CnvSQLData(sSappvno) + "'");
+                    m_AGLDb.CloseDB();
+                }
 
                 // Only when the e-invoice database returns app code "53" for this approval number
                 // is a reversal sale booked. Any other code, including an empty result, falls back
