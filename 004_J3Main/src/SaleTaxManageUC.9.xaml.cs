@@ -76,13 +76,13 @@ namespace J3Main
                 ret += " , sum_tot_amt, mkey_ccode ";
                 // Index 4 puts a six-digit rank before the deal number and shows the deal total
                 // with thousands separators. For example, rank 7 with a total of 1234567.5 gives
-                // "[000007] <dealnum>, 합계액 : 1,234,568.5". FORMAT(...,0) rounds to a whole number
-                // and the substring from the '.' adds back the original decimals. A value that is
-                // not numeric is shown as it is.
+                // "[000007] <dealnum>, 합계액 : 1,234,567.5". FORMAT(TRUNCATE(...,0),0) formats the
+                // whole part and the substring from the '.' adds back the original decimals. A value
+                // that is not numeric is shown as it is.
                 ret += " , CONCAT('[', LPAD(mkey_ccode, '6', '0'),']',' ', a.dealnum, ', 합계액 : ', ";
                 // For a whole number, INSTR returns 0 and SUBSTRING from 0 returns an empty
                 // string, so nothing is added.
-                ret += " CASE WHEN sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(sum_tot_amt, 0), substring(sum_tot_amt, instr(sum_tot_amt, '.'))) ";
+                ret += " CASE WHEN sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(truncate(sum_tot_amt, 0), 0), substring(sum_tot_amt, instr(sum_tot_amt, '.'))) ";
                 ret += " ELSE sum_tot_amt END";
                 ret += ") AS comp_name_real";
                 ret += " , REPLACE(CONCAT('[', LPAD(mkey_ccode, '6', '0'),']',' ', a.dealnum),',','') AS comp_name_real2";
