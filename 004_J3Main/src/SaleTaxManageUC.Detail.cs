@@ -41,7 +41,7 @@ namespace J3Main
             {
                 sql += " tot.*  ";
                 sql += " , CONCAT('[', LPAD(mkey_ccode, '6', '0'),']',' ', comp_name, ', 합계액 : ', ";
-                sql += " CASE WHEN sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(sum_tot_amt, 0), substring(sum_tot_amt, instr(sum_tot_amt, '.'))) ";
+                sql += " CASE WHEN sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(truncate(sum_tot_amt, 0), 0), substring(sum_tot_amt, instr(sum_tot_amt, '.'))) ";
                 sql += " ELSE sum_tot_amt END";
                 sql += ") AS comp_name_real";
                 sql += " , REPLACE(CONCAT('[', LPAD(mkey_ccode, '6', '0'),']',' ', comp_name),',','') AS comp_name_real2";
