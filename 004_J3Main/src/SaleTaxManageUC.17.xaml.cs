@@ -91,7 +91,7 @@ namespace J3Main
             {
                 sRetSql += ", sum_tot_amt, mkey_ccode ";
                 sRetSql += " , concat('[', LPAD(mkey_ccode, '6', '0'),']',' ', a.dealnum, ', 합계액 : ', " +
-                    " CASE WHEN sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(sum_tot_amt, 0), substring(sum_tot_amt, instr(sum_tot_amt, '.'))) " +
+                    " CASE WHEN sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(truncate(sum_tot_amt, 0), 0), substring(sum_tot_amt, instr(sum_tot_amt, '.'))) " +
                     " ELSE sum_tot_amt END" +
                     ") AS comp_name_real";
                 sRetSql += " , REPLACE(concat('[', LPAD(mkey_ccode, '6', '0'),']',' ', a.dealnum),',','') AS comp_name_real2";
