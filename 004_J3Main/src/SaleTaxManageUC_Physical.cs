@@ -50,7 +50,7 @@ namespace J3Main
             else if(cmbOrderType_p.SelectedIndex == 6)
             {
                 sSql += " , CONCAT('[', LPAD(c.mkey_ccode, '6', '0'),']',' ', comp_name, ', 합계액 : ', ";
-                sSql += " CASE WHEN c.sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(c.sum_tot_amt, 0), substring(c.sum_tot_amt, instr(c.sum_tot_amt, '.'))) ";
+                sSql += " CASE WHEN c.sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(truncate(c.sum_tot_amt, 0), 0), substring(c.sum_tot_amt, instr(c.sum_tot_amt, '.'))) ";
                 sSql += " ELSE c.sum_tot_amt END";
                 sSql += ") AS prnsnview";
             }
