@@ -1632,7 +1632,7 @@ namespace J3Main
 
                 if (_dtCycleWeek.Rows.Count > 0)
                 {
-                    var getCycleWeek = _dtCycleWeek.Select(" dayofweek = " + (int)seletedDate.DayOfWeek);
+                    var getCycleWeek = _dtCycleWeek.Select(" dayofweek = " + (((int)seletedDate.DayOfWeek + 6) % 7 + 1));
 
                     if (getCycleWeek.Length > 0)
                     {
