@@ -215,8 +215,8 @@ namespace J3Main
 					DataRow row = rowView.Row;
 					dtTableNew.Rows.Add( row.ItemArray );
 					// Each selected order is marked with state 1 before any filtering. This makes
-					// CheckShopexport on other PCs reject these orders from now on, including rows
-					// that are skipped below.
+					// CheckShopexport on other PCs reject each order until the loop below has
+					// handled it, including rows that are skipped there.
 					UpdateShopexport( GMod.ConvertToInt( row["midx"].ToString() ), 1 );
 				}
 
@@ -407,6 +407,11 @@ namespace J3Main
 							UpdateRowdeli_Company( row );
 						}
 					}
+
+					// The order is released for other PCs once this row is done, whether it was
+					// exported, skipped or failed; lines booked as delivered keep state 2.
+					GVar.Db.ExecuteNonQuery( "UPDATE sale_ord_d SET shopexport_state = 0 WHERE midx = @midx AND shopexport_state = 1",
+						new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter( "@midx", GMod.ConvertToInt( row["midx"].ToString() ) ) } );
 				}
 				
 				progress.Close();
