@@ -481,6 +481,7 @@ namespace J3Main
 
 			iSaleMidx = ExportToSaleMaster( _dbMst, _dtRowMst, dateTimeDest, iZalletraDeilStand );
 			_iSaleKey = iSaleMidx;
+			if ( iSaleMidx == -1 ) return false;
 
 			// select되어진 모든 출고 디테일을 서버 테이블에서 받아오기
 			SaleOrderDetTable dbOrderDetBatch = new SaleOrderDetTable( GVar.Db, BizMode.SALE, BelnenorMakeType.BASIC );
