@@ -821,9 +821,9 @@ namespace J3Main
             if (e.RemovedItems.Count == 0) return;
 
             // The combo's first item is "모두", so SelectedIndex 1..6 stands for states 0..5 only if
-            // the combo index lines up with state_number plus one; here the raw index is stored,
-            // so "미입금" gives 1 and "주문취소" gives 6, not 5.
-            m_iAssignState = cmbOrdState.SelectedIndex;
+            // the combo index lines up with state_number plus one; here the index minus one is
+            // stored, so "미입금" gives 0 and "주문취소" gives 5.
+            m_iAssignState = cmbOrdState.SelectedIndex - 1;
         }
         #endregion
         #region 우편번호 찾기 서비스 이용
@@ -938,6 +938,7 @@ namespace J3Main
             this.Cursor = Cursors.Wait;
             ExportToSaleBatch_Mast();
             this.Cursor = Cursors.Arrow;
+            if (!m_bExported) return;
             MjWpfForms.FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC, this.Owner, false, 1000);
             this.DialogResult = true;
 
@@ -1229,6 +1230,7 @@ namespace J3Main
             iSaleKey = ExportToSaleMaster(dbSaleMst, pRowSaleMst, _destDate_term);
 
             _iSaleKey = iSaleKey;
+            if (iSaleKey == -1) return false;
 
             //주문출고상세 생성
             SaleOrderDetTable dbOrdDet = new SaleOrderDetTable(GVar.Db, BizMode.SALE, BelnenorMakeType.BASIC);
@@ -1500,6 +1502,7 @@ namespace J3Main
             sQuery += " WHERE";
             sQuery += " midx = " + _sOrdNo;
             GVar.Db.ExecuteNonQuerySilent(sQuery);
+            m_bExported = true;
         }
         /// <summary>
         /// 쿼리에 넣을 정수 키값 (숫자가 아니면 -1)
