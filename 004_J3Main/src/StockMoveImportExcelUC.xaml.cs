@@ -1479,7 +1479,13 @@ namespace J3Main
                                     //pcode 입력
                                     this.m_dtImport.Rows[row - this.m_fromIndex + 1 + addRowCount]["pcode"] = pcode;
                                     //pcode 수량 변경
-                                    this.m_dtImport.Rows[row - this.m_fromIndex + 1 + addRowCount]["qty"] = child_qty * int.Parse(this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbQty.SelectedIndex]).ToString());
+                                    double sheetQty;
+                                    if (!double.TryParse(this.dataGridExcel.GetCellValue(row, this.dataGridExcel.Columns[this.cmbQty.SelectedIndex]).ToString(), out sheetQty))
+                                    {
+                                        result = false;
+                                        AddLog(ImportErrorType.TYPE_CASTING, row, this.cmbQty);
+                                    }
+                                    this.m_dtImport.Rows[row - this.m_fromIndex + 1 + addRowCount]["qty"] = child_qty * sheetQty;
                                     //비고 입력
                                     if (this.cmbRemarks.SelectedIndex > 0)
                                     {
@@ -1619,11 +1625,12 @@ namespace J3Main
             DataRow[] findRows;
             DataRow stockRow;
             //재고테이블을 만들고 현재 수량이 출항에 크거나 같은지 판단한다.
-            for (int row = m_fromIndex - 1; row < m_toIndex; row++)
+            // Every import row is checked, including rows added for product sets. Sheet rows are
+            // logged only when no set added rows, so import rows still line up with the sheet.
+            bool aligned = this.m_dtImport.Rows.Count == m_toIndex - m_fromIndex + 1;
+            for (int idx = 0; idx < this.m_dtImport.Rows.Count; idx++)
             {
-                // The import row is found without the product-set offset. After a set was
-                // expanded, rows here and in the sheet may not line up.
-                DataRow impRow = this.m_dtImport.Rows[row - this.m_fromIndex + 1];
+                DataRow impRow = this.m_dtImport.Rows[idx];
 
                 int ocode_o = GMod.ConvertToInt(impRow["ocode_o"]);
                 int scode_o = GMod.ConvertToInt(impRow["scode_o"]);
@@ -1651,7 +1658,7 @@ namespace J3Main
 
                 if (!StockMoveTable.IsCanStockMove(ocode_o, scode_o, pcode, qty, false))
                 {
-                    AddLog(J3Main.Properties.Resources.Str14114, row, this.cmbQty);
+                    AddLog(J3Main.Properties.Resources.Str14114, aligned ? m_fromIndex - 1 + idx : -1, this.cmbQty);
                     result = false;
                 }
 
