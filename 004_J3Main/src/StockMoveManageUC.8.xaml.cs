@@ -30,11 +30,16 @@ namespace J3Main
             m_sProdUuid = string.Empty;
 
             bool isMoveLast = false;
-            // A negative index means the caller gave no target row, so the focused row takes its
-            // place. If nothing is focused, the index stays negative.
+            // _iIndex is a list index. A negative index means the caller gave no target row, so
+            // the focused row's list index takes its place. If nothing is focused, nothing is done.
             if (_iIndex < 0 && this.dataGrid1.View.FocusedRowHandle > -1)
             {
-                _iIndex = this.dataGrid1.View.FocusedRowHandle;
+                _iIndex = this.dataGrid1.GetListIndexByRowHandle(this.dataGrid1.View.FocusedRowHandle);
+            }
+            if (_iIndex < 0)
+            {
+                m_iFocusProd = 0;
+                return;
             }
             var row = this.dataGrid1.GetRow(_iIndex);
 
@@ -81,7 +86,7 @@ namespace J3Main
                 {
                     this.dataGrid1.View.HideEditor();
                     this.dataGrid1.CurrentColumn = this.dataGrid1.Columns["pname"];
-                    dataview.FocusedRowHandle = _iIndex;
+                    dataview.FocusedRowHandle = this.dataGrid1.GetRowHandleByListIndex(_iIndex);
                     dataview.ShowEditor();
                 }
                 else
@@ -98,7 +103,7 @@ namespace J3Main
                         m_dtTable.Rows[_iIndex].AcceptChanges();
                         m_dtTable.Rows[_iIndex].SetAdded();
                     }
-                    ProdCellValueChanged(_iIndex, m_dtTable.Rows[_iIndex], m_findedTable);
+                    ProdCellValueChanged(this.dataGrid1.GetRowHandleByListIndex(_iIndex), m_dtTable.Rows[_iIndex], m_findedTable);
                     // After an edit the cursor moves on through the tab stops. After a new entry,
                     // or when there are no tab stops or exactly five, it jumps to the product name
                     // column of the last row.
@@ -179,7 +184,7 @@ namespace J3Main
             {
                 this.dataGrid1.View.HideEditor();
                 this.dataGrid1.CurrentColumn = this.dataGrid1.Columns["pname"];
-                dataview.FocusedRowHandle = _iIndex;
+                dataview.FocusedRowHandle = this.dataGrid1.GetRowHandleByListIndex(_iIndex);
                 if (this.dataview.ActiveEditor == null)
                 {
                     dataview.ShowEditor();
@@ -311,9 +316,14 @@ namespace J3Main
                     m_dtTable.Rows[rowIndex]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[rowIndex]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["saleprice"].ToString());
                     FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC);
                 }
+                else
+                {
+                    return;
+                }
             }
-            // Every pending change in the grid table is committed here, even when the save was
-            // skipped, so the grid no longer reports these rows as dirty.
+            // Every pending change in the grid table is committed here, even when a new row's save
+            // was skipped, so the grid no longer reports these rows as dirty. A failed save of an
+            // existing row returns above and stays dirty.
             m_dtTable.AcceptChanges();
         }
 
@@ -389,14 +399,18 @@ namespace J3Main
                         }
                     }
 
-                    if (serialNums.Count == 1)
+                    if (serialNums.Count == 0)
+                    {
+                        m_getSerialNo = string.Empty;
+                    }
+                    else if (serialNums.Count == 1)
                     {
                         m_getSerialNo = string.Format("{0}", serialNums[0]);
                     }
                     else
                     {
-                        // With no serials returned this path indexes element zero of an empty
-                        // list. The label shows the first serial plus how many others were
+                        // This path runs only when more than one serial was returned.
+                        // The label shows the first serial plus how many others were
                         // returned, so 3 serials show the first one and "외 2 건".
                         m_getSerialNo = string.Format("{0} 외 {1} 건", serialNums[0], getSerials.Count - 1);
                     }
@@ -487,7 +501,7 @@ namespace J3Main
                 }
             }
             // 창고책임자가 아니면 타 창고는 수정할 수 없음.
-            if (!GVar.LoginUser.IsAdminOrOfficeAdmin && this.dataGrid1.GetFocusedRowCellValue("ocode_o").ToString() != GVar.LoginUser.OfficeCodeStr)
+            if (!GVar.LoginUser.IsAdminOrOfficeAdmin && (_dRow != null ? _dRow["ocode_o"] : this.dataGrid1.GetFocusedRowCellValue("ocode_o")).ToString() != GVar.LoginUser.OfficeCodeStr)
             {
                 MessageBox.Show(J3Main.Properties.Resources.Str04985, GMod.GetApplicationProductName());
                 return false;
@@ -622,7 +636,12 @@ namespace J3Main
 
             //Scode = Sotck 기준으로 FindControl
             WmsRackFindWindow.Params prm = new WmsRackFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
-            // The warehouse code must be numeric. An empty code makes int.Parse throw.
+            // The warehouse code must be numeric, so nothing opens until a warehouse is chosen.
+            if (string.IsNullOrEmpty(scode))
+            {
+                this.dataGrid1.View.HideEditor();
+                return;
+            }
             prm.Scode = int.Parse(scode);
 
             DataRow dRow = DbObject.TableBase.ShowFindWindow(new DbObject.WmsRackTable.DataFind(), prm, Window.GetWindow(this));
@@ -678,8 +697,14 @@ namespace J3Main
             }
 
             // Rack cases are limited to the rack already chosen on the same side, so the rack must
-            // be set first. An empty rack code makes int.Parse throw.
-            int rcode = int.Parse(m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][e.Column.FieldName == "rcname_o" ? "rcode_o" : "rcode_i"].ToString());
+            // be set first. Nothing opens while the rack code is empty.
+            string rcodeStr = m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][e.Column.FieldName == "rcname_o" ? "rcode_o" : "rcode_i"].ToString();
+            if (string.IsNullOrEmpty(rcodeStr))
+            {
+                this.dataGrid1.View.HideEditor();
+                return;
+            }
+            int rcode = int.Parse(rcodeStr);
 
             WmsRackCaseFindWindow.Params prm = new WmsRackCaseFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
             //rcode == Sotck 기준으로 FindControl
@@ -714,7 +739,7 @@ namespace J3Main
             WmsRackCaseFindWindow.Params prm = new WmsRackCaseFindWindow.Params("");
             prm.Rcode = _iRcode;
 
-            DataRow dRow = DbObject.TableBase.ShowFindWindow(new DbObject.WmsRackTable.DataFind(), prm, Window.GetWindow(this));
+            DataRow dRow = DbObject.TableBase.ShowFindWindow(new DbObject.WmsRackCaseTable.DataFind(), prm, Window.GetWindow(this));
             if (dRow != null)
             {
                 _sRCname = dRow["name"].ToString();
