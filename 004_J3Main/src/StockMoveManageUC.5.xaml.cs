@@ -606,10 +606,10 @@ namespace J3Main
                             // the deal date, the quantity and the row's nidx. dealdate must parse
                             // as a date.
                             m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"] = GetBuyPrice(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "pcode").ToString(), ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "scode_o").ToString(), DateTime.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "dealdate").ToString()), num4, GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["nidx"].ToString()));
-                            // Both amounts truncate qty to an int before multiplying. For example,
-                            // a qty of 2.5 at a price of 100 gives 200, not 250.
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
+                            // Both amounts keep a fractional qty. For example, a qty of 2.5 at a
+                            // price of 100 gives 250.
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
+                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
                             // When the total qty is edited directly, the box, bowl and piece
                             // breakdown is recomputed. BeginDataUpdate and EndDataUpdate batch
                             // those writes so the grid refreshes once.
@@ -687,8 +687,8 @@ namespace J3Main
             }
             else if (RecSave(dataRow))
             {
-                m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
-                m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
+                m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
+                m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
                 FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
             }
             // This refresh runs whenever the Renlevik add-on is on, even when the row was not saved.
