@@ -309,11 +309,11 @@ namespace J3Main
 
                 if (RecSave(nRow))
                 {
-                    // Amounts are recomputed after a save from the quantity and unit prices. The
-                    // quantity is truncated to an integer first, so a quantity of 2.5 at a price
-                    // of 100 gives 200, not 250.
-                    m_dtTable.Rows[rowIndex]["stockprice"] = GMod.ConvertToInt(m_dtTable.Rows[rowIndex]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["price"].ToString());
-                    m_dtTable.Rows[rowIndex]["saleamount"] = GMod.ConvertToInt(m_dtTable.Rows[rowIndex]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["saleprice"].ToString());
+                    // Amounts are recomputed after a save from the quantity and unit prices. A
+                    // fractional quantity is kept, so a quantity of 2.5 at a price of 100 gives
+                    // 250.
+                    m_dtTable.Rows[rowIndex]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["price"].ToString());
+                    m_dtTable.Rows[rowIndex]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[rowIndex]["saleprice"].ToString());
                     FloatMsg.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC);
                 }
                 else
