@@ -252,8 +252,8 @@ namespace J3Main.UserControls.Preferences
                 return true;
 
             // The shop-link fields are compared when any of these three add-ons is on, not only
-            // the shop-link one, so they must have a Tag and a selected value whenever any of the
-            // three is licensed.
+            // the shop-link one, so they must have a Tag whenever any of the three is licensed. A
+            // missing office selection compares as empty text.
             if (GVar.ConfigDB.AddonShopLinker == true || GVar.ConfigDB.AddonGodo5 == true || GVar.ConfigDB.AddonBritetiaCST == true)
             {
                 if (txtShopLinkerCode.Tag.ToString() != txtShopLinkerCode.Text.ToString())
@@ -262,7 +262,7 @@ namespace J3Main.UserControls.Preferences
                     return true;
                 // This compares the selected value's text, while the combo boxes below compare the
                 // selected index as text, so their Tags must hold the matching form.
-                if (cmbShopLinkerOffice.Tag.ToString() != cmbShopLinkerOffice.SelectedValue.ToString())
+                if (cmbShopLinkerOffice.Tag.ToString() != System.Convert.ToString(cmbShopLinkerOffice.SelectedValue))
                     return true;
                 if (cmbShopLinkerProdCode.Tag.ToString() != cmbShopLinkerProdCode.SelectedIndex.ToString())
                     return true;
