@@ -162,9 +162,9 @@ namespace J3Main.UserControls.Preferences
                 return;
 
             int nFocusedRow = dataGrid_Godo5.View.FocusedRowHandle;
-            // The focused row handle is used directly as an index into m_dtTable. This relies on
-            // the grid being unsorted and unfiltered.
-            System.Data.DataRow row = m_dtTable.Rows[nFocusedRow];
+            // The focused row handle is resolved through the grid, so sorting and filtering do
+            // not change which m_dtTable row is used.
+            System.Data.DataRow row = ((DataRowView)dataGrid_Godo5.GetRow(nFocusedRow)).Row;
 
             if (row["code"].ToString() == "-1")
                 return;
@@ -206,7 +206,7 @@ namespace J3Main.UserControls.Preferences
                 return;
             
             int nFocusedRow = dataGrid_Godo5.View.FocusedRowHandle;
-            System.Data.DataRow row = m_dtTable.Rows[nFocusedRow];
+            System.Data.DataRow row = ((DataRowView)dataGrid_Godo5.GetRow(nFocusedRow)).Row;
 
             if (row["code"].ToString() == "-1")
                 return;
