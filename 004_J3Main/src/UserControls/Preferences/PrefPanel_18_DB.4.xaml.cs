@@ -177,7 +177,7 @@ namespace J3Main.UserControls.Preferences
             if (((GridControl)dataGrid_Cafe24).View.FocusedRowHandle < 0) return;
 
             int focusedRow = ((GridControl)dataGrid_Cafe24).View.FocusedRowHandle;
-            DataRow row = m_dtTableCafe24.Rows[focusedRow];
+            DataRow row = ((DataRowView)((GridControl)dataGrid_Cafe24).GetRow(focusedRow)).Row;
 
             if (row["code"].ToString() == "-1") return;
             // Nothing happens unless the row is a saved site row that already has a customer
@@ -526,7 +526,7 @@ namespace J3Main.UserControls.Preferences
             if (((GridControl)dataGrid_CjDelivery).View.FocusedRowHandle < 0) return;
 
             int focusedRow = ((GridControl)dataGrid_CjDelivery).View.FocusedRowHandle;
-            DataRow row = m_dtTableCj.Rows[focusedRow];
+            DataRow row = ((DataRowView)((GridControl)dataGrid_CjDelivery).GetRow(focusedRow)).Row;
 
             if (row["code"].ToString() == "-1") return;
             // Nothing happens unless the row is saved and has an office linked.
