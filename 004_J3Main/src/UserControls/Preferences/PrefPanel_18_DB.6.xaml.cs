@@ -116,9 +116,9 @@ namespace J3Main.UserControls.Preferences
             }
 
             int idx = dataGrid_HanjinDelivery.View.FocusedRowHandle;
-            // This uses the row handle as an index into the table's Rows. It relies on the grid
-            // showing the rows in table order, with no sorting or filtering.
-            DataRow nRow = m_dtTableHanjin.Rows[idx];
+            // The row handle is resolved through the grid, so sorting and filtering do not change
+            // which table row is used.
+            DataRow nRow = ((DataRowView)dataGrid_HanjinDelivery.GetRow(idx)).Row;
             if (nRow["code"].ToString() == "-1")
             {
                 return;
@@ -513,7 +513,7 @@ namespace J3Main.UserControls.Preferences
             }
 
             int idx = dataGrid_ModuSign.View.FocusedRowHandle;
-            DataRow nRow = m_dtTableModuSign.Rows[idx];
+            DataRow nRow = ((DataRowView)dataGrid_ModuSign.GetRow(idx)).Row;
             if (nRow["code"].ToString() == "-1")
             {
                 return;
