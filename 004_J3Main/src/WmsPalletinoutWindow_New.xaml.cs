@@ -274,9 +274,9 @@ namespace J3Main
         {
             string sQuery = string.Empty;
             // The existing-row path keeps only the newest record (highest midx) for the ocode, day
-            // and pallet and updates it; every older duplicate is deleted. The lookup does not
-            // filter on ccode, so it can also match another customer's record for the same day and
-            // pallet.
+            // and pallet and updates it; every older duplicate is deleted. The lookup filters on
+            // ccode the same way as the sheet query, so only this customer's (or the office's)
+            // records match.
             string sQuery2 = string.Empty;
 
             if (_isExist)
@@ -287,6 +287,10 @@ namespace J3Main
                 sQuery += " a.ocode = " + m_iOcode;
                 sQuery += " AND a.dealdate = '" + System.Convert.ToDateTime(_nRow["dealdate"].ToString()).ToString("yyyy-MM-dd") + "'";
                 sQuery += " AND a.pallet_code = " + _nRow["pallet_code"].ToString();
+                if (m_iCcode != -1)
+                    sQuery += " AND a.ccode = " + m_iCcode;
+                else
+                    sQuery += " AND a.ccode is null ";
                 sQuery += " ORDER BY a.midx DESC";                
                 dtInfo = GVar.Db.GetDataTable(sQuery);
 
