@@ -328,7 +328,7 @@ namespace J3Main.ZALRORIA
             sSql += " INNER JOIN product_d AS pd ON p.code = pd.pcode";
             sSql += " INNER JOIN product_category2 AS pc2 ON p.prod_cate_code2 = pc2.code";
             sSql += " INNER JOIN product_category3 AS pc3 ON p.prod_cate_code3 = pc3.code";
-            sSql += " LEFT JOIN stock_current AS sc ON p.code = sc.pcode";
+            sSql += " LEFT JOIN stock_current AS sc ON p.code = sc.pcode AND sc.ocode = pd.ocode";
             // Index 0 of the office combo means all offices, so no office condition is added.
             if (cmbOffice.SelectedIndex > 0)
             {
