@@ -108,7 +108,7 @@ namespace J3Main.ZALRORIA
             SQL += @" p.code";
             SQL += @" FROM stock_current AS s";
             SQL += @" INNER JOIN product_m AS p ON s.pcode = p.code";
-            SQL += @" INNER JOIN product_d AS pd ON p.code = pd.pcode";
+            SQL += @" INNER JOIN product_d AS pd ON p.code = pd.pcode AND s.ocode = pd.ocode";
             SQL += @" INNER JOIN offices AS o ON s.ocode = o.code";
             // Product code 1 is left out of the stock file.
             SQL += @" WHERE p.code <> 1";
