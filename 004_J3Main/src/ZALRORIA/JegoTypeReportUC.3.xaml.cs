@@ -336,8 +336,8 @@ namespace J3Main.ZALRORIA
             DataRow footerRow = dtView.NewRow();
             foreach (DataRow row in dtView.Rows)
             {
-                // Only storeHouse0 and storeHouse1 are summed for the totals row. Any further
-                // warehouse columns stay empty there.
+                // storeHouse0 and storeHouse1 are summed here for the totals row. Further
+                // warehouse columns are totalled below.
                 if (dtView.Columns.Contains("storeHouse0")) sumStore1 += double.Parse(row["storeHouse0"].ToString());
                 if (dtView.Columns.Contains("storeHouse1")) sumStore2 += double.Parse(row["storeHouse1"].ToString());
                 sumStoreTotal += double.Parse(row["jegoQtyTotal"].ToString());
@@ -346,6 +346,10 @@ namespace J3Main.ZALRORIA
             footerRow["pname"] = "합 계";
             if (dtView.Columns.Contains("storeHouse0")) footerRow["storeHouse0"] = sumStore1;
             if (dtView.Columns.Contains("storeHouse1")) footerRow["storeHouse1"] = sumStore2;
+            for (int k = 2; k < listStoreHouse.Count; k++)
+            {
+                footerRow[$"storeHouse{k}"] = dtView.AsEnumerable().Sum(r => double.Parse(r[$"storeHouse{k}"].ToString()));
+            }
             footerRow["jegoQtyTotal"] = sumStoreTotal;
             footerRow["jegoPriceTotal"] = sumJegoPrice;
             dtView.Rows.Add(footerRow);
