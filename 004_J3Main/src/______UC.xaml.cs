@@ -137,11 +137,11 @@ namespace J3Main
                 // NaN here.
                 dc = Math.Round((double)m_dtRowDet["dc"] / dProdTotQty * dExcelQty);
                 totAmt = dSupMt + vat - dc;
-                // The per-unit box and piece counts are rounded before multiplying. Box 3 over qty
-                // 4 is 0.75, which rounds to 1, so 2 Excel units give 2. Math.Round rounds halves
+                // The box and piece counts are scaled by Excel qty / product qty and then rounded.
+                // Box 2 over qty 4 with 2 Excel units gives 1. Math.Round rounds halves
                 // to even, so 0.5 becomes 0.
-                boxQty = Math.Round((double)m_dtRowDet["box_qty"] / dProdTotQty) * dExcelQty;
-                pceQty = Math.Round((double)m_dtRowDet["pce_qty"] / dProdTotQty) * dExcelQty;
+                boxQty = Math.Round((double)m_dtRowDet["box_qty"] / dProdTotQty * dExcelQty);
+                pceQty = Math.Round((double)m_dtRowDet["pce_qty"] / dProdTotQty * dExcelQty);
             }
 
             #region 가공데이터 세팅
@@ -755,10 +755,10 @@ namespace J3Main
                 
             }
             // Entries with the same code are merged, summing quantities with int.Parse, so a
-            // fractional quantity throws. The price element is taken from the first entry of each
-            // group.
+            // fractional quantity throws. The amount elements (quantity × buy price) of each
+            // group are summed as well.
             result = result.GroupBy(item => item[0])
-                           .Select(group => new string[] { group.Key, group.Sum(item => int.Parse(item[1])).ToString(),group.First()[2] })
+                           .Select(group => new string[] { group.Key, group.Sum(item => int.Parse(item[1])).ToString(),group.Sum(item => Convert.ToDouble(item[2])).ToString() })
                            .ToList();
             return result;
         }
