@@ -445,6 +445,10 @@ namespace J3Main
                     {
                         return true;
                     }
+                    if ((bool)row["judg_durability_check"] != chkDurabilityY.IsChecked.Value)
+                    {
+                        return true;
+                    }
                     if (row["publisher"].ToString() != txtPublisher.Text)
                     {
                         return true;
