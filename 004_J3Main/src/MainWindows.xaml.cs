@@ -702,9 +702,10 @@ namespace J3Main
                     sql5 = "UPDATE receive AS r";
                     sql5 +=  " INNER JOIN sale_m AS s ON r.dealidx = s.midx";
                     sql5 +=  " INNER JOIN customers AS c ON r.ccode = c.code";
+                    sql5 +=  string.Format(" INNER JOIN (SELECT r2.ccode, SUM(r2.savepoint_back) AS pt FROM receive AS r2 INNER JOIN sale_m AS s2 ON r2.dealidx = s2.midx WHERE s2.dealdate BETWEEN '{0}' AND '{1}' AND r2.savepoint_back <> 0 GROUP BY r2.ccode) AS pc ON pc.ccode = r.ccode", date2String, date4String);
                     sql5 += " SET r.savepoint = r.savepoint_back,";
                     sql5 +=  " r.savepoint_back = 0,";
-                    sql5 +=  " c.cur_pt = c.cur_pt + r.savepoint_back,";
+                    sql5 +=  " c.cur_pt = c.cur_pt + pc.pt,";
                     sql5 +=  " c.data_updated = c.data_updated";
                     sql5 +=  string.Format(" WHERE s.dealdate BETWEEN '{0}' AND '{1}' AND r.savepoint_back <> 0", date2String, date4String);
                     if (GVar.Db.ExecuteNonQuerySilent(sql5) <= 0)
@@ -726,9 +727,10 @@ namespace J3Main
                 // 미계산 포인트 적립 내역 지급
                 sql5 = "UPDATE receive AS r";
                 sql5 +=  " INNER JOIN customers AS c ON r.ccode = c.code";
+                sql5 += string.Format(" INNER JOIN (SELECT r2.ccode, SUM(r2.savepoint_back) AS pt FROM receive AS r2 WHERE IFNULL(r2.dealidx, 0) = 0 AND r2.dealdate BETWEEN '{0}' AND '{1}' AND r2.savepoint_back <> 0 GROUP BY r2.ccode) AS pc ON pc.ccode = r.ccode", date2String, date4String);
                 sql5 += " SET r.savepoint = r.savepoint_back,";
                 sql5 +=  " r.savepoint_back = 0,";
-                sql5 +=  " c.cur_pt = c.cur_pt + r.savepoint_back,";
+                sql5 +=  " c.cur_pt = c.cur_pt + pc.pt,";
                 sql5 +=  " c.data_updated = c.data_updated";
                 sql5 += string.Format(" WHERE IFNULL(r.dealidx, 0) = 0 AND r.dealdate BETWEEN '{0}' AND '{1}' AND r.savepoint_back <> 0", date2String, date4String);
                 if (GVar.Db.ExecuteNonQuerySilent(sql5) <= 0)
