@@ -194,16 +194,20 @@ namespace J3Main
             cmbHideData.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbHideData", "1"));
             cmbViewTree.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbViewTree", "0"));
             RefreshTree();
+            trvProt.UpdateLayout();
 
             // Expands the tree according to cmbViewTree, then selects the first top-level node.
             // m_bRefreshSheetYn is still false, so this selection loads no data.
             this.ExpandSubContainers(trvProt);
-            // Assumes the tree has at least one item and that its container already exists.
-            // RefreshTree always adds the product root node first.
+            // The tree has at least one item: RefreshTree always adds the product root node first.
+            // UpdateLayout above generates its container; if it is still missing, nothing is selected.
             TreeViewItem item = trvProt.ItemContainerGenerator.ContainerFromItem(trvProt.Items[0]) as TreeViewItem;
 
-            item.IsSelected = true;
-            item.Focus();
+            if (item != null)
+            {
+                item.IsSelected = true;
+                item.Focus();
+            }
         }
 
         /// <summary>
