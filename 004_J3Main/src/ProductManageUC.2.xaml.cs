@@ -246,13 +246,16 @@ namespace J3Main {
 			this.cmbSortTree.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbSortTree", "0"));
 
 			RefreshTree();
+			this.trvProt.UpdateLayout();
 			ExpandSubContainers(this.trvProt);
-			// This assumes RefreshTree left at least one item and that ExpandSubContainers has
-			// already generated its container. Otherwise the cast yields null and item.IsSelected
-			// throws.
+			// RefreshTree always leaves at least one item. UpdateLayout above generates its
+			// container, so ExpandSubContainers and the selection work; if the container is still
+			// missing, nothing is selected.
 			TreeViewItem item = this.trvProt.ItemContainerGenerator.ContainerFromItem(this.trvProt.Items[0]) as TreeViewItem;
-			item.IsSelected = true;
-			item.Focus();
+			if (item != null) {
+				item.IsSelected = true;
+				item.Focus();
+			}
 
 			if (m_bSetUseYn) {
 				btnAddSet.Visibility = Visibility.Visible;
