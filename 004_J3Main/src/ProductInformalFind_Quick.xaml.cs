@@ -595,7 +595,7 @@ namespace J3Main
                 {
                     if (m_helper.m_dtTable.Rows[i]["code"].ToString() ==  _pCodeYn)
                     {
-                        dataview.MoveFocusedRow(i);
+                        dataview.MoveFocusedRow(dataGrid1.GetRowHandleByListIndex(i));
                         break;
                     }
                 }
