@@ -715,7 +715,7 @@ namespace J3Main
                 {
                     if (m_helper.m_dtTable.Rows[i]["code"].ToString() == viewFocusRow)
                     {
-                        dataview.MoveFocusedRow(i);
+                        dataview.MoveFocusedRow(dataGrid1.GetRowHandleByListIndex(i));
                         break;
                     }
                 }
