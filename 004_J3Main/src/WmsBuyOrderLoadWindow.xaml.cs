@@ -875,7 +875,7 @@ namespace J3Main
 
                 // Batch loading skips checks already loaded (state 2), and loads the full check
                 // quantity of every other outstanding line without a message per line.
-                if (double.Parse(dr["non_qty"].ToString()) > 0 && int.Parse(dr["check_qty"].ToString()) > 0 && int.Parse(dr["check_state"].ToString()) != 2)
+                if (double.Parse(dr["non_qty"].ToString()) > 0 && double.Parse(dr["check_qty"].ToString()) > 0 && int.Parse(dr["check_state"].ToString()) != 2)
                 {
                     BatchLoad(dr, false);
                 }
@@ -893,7 +893,7 @@ namespace J3Main
         {
             // The (double) cast requires non_qty to hold a double. The same filter is checked
             // again so that direct calls are also guarded.
-            if ((double)_nRow["non_qty"] > 0 && int.Parse(_nRow["check_qty"].ToString()) > 0)
+            if ((double)_nRow["non_qty"] > 0 && double.Parse(_nRow["check_qty"].ToString()) > 0)
             {
                 BatchLoadRow(_nRow, _bMsgYn);
             }
