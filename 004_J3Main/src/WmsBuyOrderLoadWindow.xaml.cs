@@ -250,6 +250,13 @@ namespace J3Main
                     sSQL += " a.box_bcode1, a.box_bcode2, a.box_bcode3, ";
                     sSQL += " a.bowl_bcode1, a.bowl_bcode2, a.bowl_bcode3, ";
                     sSQL += " a.packqty, a.bowlpackqty ";
+                    if (GVar.ConfigDB.AddonAllalor)
+                    {
+                        for (int n = 4; n <= 20; n++)
+                        {
+                            sSQL += ", a.pce_bcode" + n + ", a.box_bcode" + n + ", a.bowl_bcode" + n;
+                        }
+                    }
                     sSQL += " FROM product_m AS a";
                     sSQL += " WHERE";
                     sSQL += " 1 = 1";
@@ -399,8 +406,8 @@ namespace J3Main
                             int i = 0;
 
                             DataRow dr = dtd.Rows[nr];
-                            // The unit type is worked out from the first three codes of each kind
-                            // only. A match on codes 4-20 counts as a single piece.
+                            // The unit type is worked out from codes 1-3 of each kind, and from
+                            // codes 4-20 with the add-on.
                             iBcodeType = GetBcodeType(dr);
 
                             sWhere = string.Empty;
@@ -504,7 +511,7 @@ namespace J3Main
         /// - 대형박스(외포장) = 2
         private int GetBcodeType(DataRow _nRow)
         {
-            // Returns 0 for piece codes and for codes not among the first three of any kind.
+            // Returns 0 for piece codes and for codes not found in any checked slot.
             int nReturnValue = 0;
             string sSearch = string.Empty;
 
@@ -548,6 +555,24 @@ namespace J3Main
             else if (_nRow["bowl_bcode3"].ToString() == sSearch)
             {
                 nReturnValue = 1;
+            }
+            else if (GVar.ConfigDB.AddonAllalor)
+            {
+                for (int n = 4; n <= 20 && nReturnValue == 0; n++)
+                {
+                    if (_nRow["pce_bcode" + n].ToString() == sSearch)
+                    {
+                        break;
+                    }
+                    if (_nRow["box_bcode" + n].ToString() == sSearch)
+                    {
+                        nReturnValue = 2;
+                    }
+                    else if (_nRow["bowl_bcode" + n].ToString() == sSearch)
+                    {
+                        nReturnValue = 1;
+                    }
+                }
             }
 
             return nReturnValue;
