@@ -406,7 +406,7 @@ namespace J3Main
                                     for (int j = 0; j < m_dtTable.Rows.Count; j++)
                                     {
                                         DataRowView dr = dataGrid1.GetRow(j) as DataRowView;
-                                        if (nMapRow == dr.Row && int.Parse(nMapRow["non_qty"].ToString()) > 0 && int.Parse(nMapRow["check_code"].ToString()) == 0)
+                                        if (dr != null && nMapRow == dr.Row && int.Parse(nMapRow["non_qty"].ToString()) > 0 && int.Parse(nMapRow["check_code"].ToString()) == 0)
                                         {
                                             if (nbcodetype == 1) // 발주 배수 계산
                                             {
