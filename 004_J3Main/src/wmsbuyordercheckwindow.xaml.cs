@@ -406,7 +406,7 @@ namespace J3Main
                                     for (int j = 0; j < m_dtTable.Rows.Count; j++)
                                     {
                                         DataRowView dr = dataGrid1.GetRow(j) as DataRowView;
-                                        if (dr != null && nMapRow == dr.Row && int.Parse(nMapRow["non_qty"].ToString()) > 0 && int.Parse(nMapRow["check_code"].ToString()) == 0)
+                                        if (dr != null && nMapRow == dr.Row && double.Parse(nMapRow["non_qty"].ToString()) > 0 && int.Parse(nMapRow["check_code"].ToString()) == 0)
                                         {
                                             if (nbcodetype == 1) // 발주 배수 계산
                                             {
@@ -429,9 +429,9 @@ namespace J3Main
                                             // packqty 12, qtycheck 30, non_qty 36. 30 + 12 = 42 >
                                             // 36, so qtycheck becomes 36 and the line is checked
                                             // at once.
-                                            if (int.Parse(nMapRow["qtycheck"].ToString()) + nqty > int.Parse(nMapRow["non_qty"].ToString()))
+                                            if (int.Parse(nMapRow["qtycheck"].ToString()) + nqty > double.Parse(nMapRow["non_qty"].ToString()))
                                             {
-                                                nMapRow["qtycheck"] = nMapRow["non_qty"].ToString();
+                                                nMapRow["qtycheck"] = nMapRow["non_qty"];
                                                 // AcceptChanges keeps the unbound scan count from
                                                 // showing as a pending edit.
                                                 nMapRow.AcceptChanges();
