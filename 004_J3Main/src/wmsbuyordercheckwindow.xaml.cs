@@ -247,6 +247,13 @@ namespace J3Main
                     str_SQL += " a.box_bcode1, a.box_bcode2, a.box_bcode3, ";
                     str_SQL += " a.bowl_bcode1, a.bowl_bcode2, a.bowl_bcode3, ";
                     str_SQL += " a.packqty, a.bowlpackqty ";
+                    if (GVar.ConfigDB.AddonAllalor == true)
+                    {
+                        for (int n = 4; n <= 20; n++)
+                        {
+                            str_SQL += ", a.pce_bcode" + n + ", a.box_bcode" + n + ", a.bowl_bcode" + n;
+                        }
+                    }
                     str_SQL += " FROM product_m AS a";
                     str_SQL += " WHERE";
                     str_SQL += " 1 = 1";
@@ -263,9 +270,8 @@ namespace J3Main
                         str_Where += " OR a.box_bcode2 = '" + GMod.CnvSQLData(txtSearchProd.Text.ToString().Trim(), false) + "'";
                         str_Where += " OR a.box_bcode3 = '" + GMod.CnvSQLData(txtSearchProd.Text.ToString().Trim(), false) + "'";
 
-                        // Slots 4 to 20 are searched only with the AddonAllalor option. They are
-                        // not selected, so GetBcodeType never sees them, and such a match counts
-                        // as a single piece.
+                        // Slots 4 to 20 are searched, selected and typed by GetBcodeType only
+                        // with the AddonAllalor option.
                         if (GVar.ConfigDB.AddonAllalor == true)
                         {
                             str_Where += " OR a.pce_bcode4 = '" + GMod.CnvSQLData(txtSearchProd.Text.ToString().Trim(), false) + "'";
@@ -507,6 +513,24 @@ namespace J3Main
             else if (_nRow["bowl_bcode3"].ToString() == sBcode)
             {
                 ntype = 1;
+            }
+            else if (GVar.ConfigDB.AddonAllalor == true)
+            {
+                for (int n = 4; n <= 20 && ntype == 0; n++)
+                {
+                    if (_nRow["pce_bcode" + n].ToString() == sBcode)
+                    {
+                        break;
+                    }
+                    if (_nRow["box_bcode" + n].ToString() == sBcode)
+                    {
+                        ntype = 2;
+                    }
+                    else if (_nRow["bowl_bcode" + n].ToString() == sBcode)
+                    {
+                        ntype = 1;
+                    }
+                }
             }
             return ntype;
         }
