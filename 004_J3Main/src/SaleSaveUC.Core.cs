@@ -303,13 +303,13 @@ namespace J3Main
                 }
                 else
                 {
-                    sb.Append(", transfer_yn, sdu.udi, '0' AS suplyqty, '' AS mdeqsuply, p.meddevItemSeq, p.seq AS mdeqseq, p.udiDiSeq");
+                    sb.Append(", CAST(transfer_yn AS CHAR) AS transfer_yn, sdu.udi, '0' AS suplyqty, '' AS mdeqsuply, p.meddevItemSeq, p.seq AS mdeqseq, p.udiDiSeq");
                     sb.Append(", IFNULL(sdu.suplyflagcode, 1) AS suplyFlagCode, IFNULL(sdu.suplytypecode, -1) AS suplyTypeCode");
                     sb.Append(", CASE WHEN sdu.isdiffdvyfg = '1' THEN 'true' ELSE 'false' END AS isdiffdvyfg");
                     sb.Append(", IFNULL(sdu.dvyfgplacebcnccode, '') AS dvyfgplacebcnccode, sdu.indvdlzsuplyqty, IFNULL(c.comp_name,'') AS dvyfgPlaceBcncName");
                     sb.Append(", p.itemname, p.typename, p.brandname, p.permitno, p.meaclassno, p.grade, p.packquantity, p.rcpersalarycode");
                     sb.Append(", us.lotno, us.itemseq, us.manufym, us.timelimit");
-                    sb.Append(", c.bcnccode, IFNULL(MAX(sdu.transfer_yn), -1) AS transfer_yn_MAX, IFNULL(MIN(sdu.transfer_yn), -1) AS transfer_yn_MIN, p.udi_di");
+                    sb.Append(", c.bcnccode, IFNULL(MAX(sdu.max_transfer_yn), -1) AS transfer_yn_MAX, IFNULL(MIN(sdu.min_transfer_yn), -1) AS transfer_yn_MIN, p.udi_di");
                 }
             }
 
@@ -335,7 +335,7 @@ namespace J3Main
                     sb.Append(" left join udi_stock us on us.link_key_mast = d.midx and us.link_key_det = d.seq");
                 else
                 {
-                    sb.Append(" left join (select s1.* from sale_d_udi s1 inner join (select midx, seq, MIN(udi_seq) AS min_udi_seq from sale_d_udi group by midx, seq) s2");
+                    sb.Append(" left join (select s1.*, s2.max_transfer_yn, s2.min_transfer_yn from sale_d_udi s1 inner join (select midx, seq, MIN(udi_seq) AS min_udi_seq, MAX(transfer_yn) AS max_transfer_yn, MIN(transfer_yn) AS min_transfer_yn from sale_d_udi group by midx, seq) s2");
                     sb.Append(" on s1.midx = s2.midx and s1.seq = s2.seq and s1.udi_seq = s2.min_udi_seq) sdu on sdu.midx = d.midx and sdu.seq = d.seq");
                     sb.Append(" left join (select u1.* from udi_stock u1 inner join (select midx, MIN(itemseq) AS min_itemseq from udi_stock group by midx) u2");
                     sb.Append(" on u1.midx = u2.midx and u1.itemseq = u2.min_itemseq) us on us.midx = sdu.udi_midx");
