@@ -234,8 +234,7 @@ namespace J3Main
             sql += " , IFNULL(d.box_name, '경동택배') AS box_name, c.qty, a.transport_msg";
             sql += " , a.deli_price, a.add_price, a.island_price";
             sql += " , a.visit_take";
-            // visit_take is selected in the inner query only when AddonZalletra563Yn is set. With the
-            // option off, this outer reference has no column to read.
+            // visit_take is the column when AddonZalletra563Yn is set, and NULL when it is off.
             sql += " , case ifnull(a.visit_take, '') when 0 then '택배' when 1 then '방문' when 2 then '직배송' when 3 then '퀵' when 4 then '배달' ELSE '' end as visit_take_name ";
             sql += " FROM";
             sql += " (";
@@ -248,11 +247,14 @@ namespace J3Main
             sql += " h.invoiceprinter, h.shipprinter, h.invoiceprinter_date, h.shipprinter_date,";
             sql += " h.Invoice_cancel_date, h.inspection_type";
             
-            // This column is added only when the option is on, and the outer select reads it. The
-            // two must be kept in step.
+            // The outer select reads this column, so it is NULL when the option is off.
             if (GVar.ConfigDB.AddonZalletra563Yn)
             {
                 sql += ", h.visit_take";
+            }
+            else
+            {
+                sql += ", NULL AS visit_take";
             }
             
             sql += " FROM sale_m AS m";
