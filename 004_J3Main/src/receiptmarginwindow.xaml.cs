@@ -58,7 +58,7 @@ namespace J3Main
 			// empty name is selected, which matches no listed printer.
 			if (GMod.DrivePrintYn())
 			{
-				printerName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+				printerName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			if (Properties.Settings.Default.Printer_Receipt == "")
