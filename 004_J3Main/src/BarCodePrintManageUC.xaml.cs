@@ -829,7 +829,7 @@ namespace J3Main
             {
                 string defPrinter = string.Empty;
 
-                if (GMod.DrivePrintYn()) defPrinter = new LocalPrintServer().DefaultPrintQueue.FullName;
+                if (GMod.DrivePrintYn()) defPrinter = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
 
                 // An empty configured barcode printer falls back to the system default printer,
                 // which is looked up only when GMod.DrivePrintYn allows it.
@@ -3209,7 +3209,7 @@ namespace J3Main
             string strPath = AppDomain.CurrentDomain.BaseDirectory + "\\setting.txt";
             string strPrinterName = string.Empty;
 
-            if (GMod.DrivePrintYn()) strPrinterName = new LocalPrintServer().DefaultPrintQueue.FullName;
+            if (GMod.DrivePrintYn()) strPrinterName = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
 
             if (Properties.Settings.Default.Printer_Barcode != "")
             {
