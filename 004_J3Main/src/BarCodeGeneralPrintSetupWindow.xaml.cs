@@ -109,7 +109,7 @@ namespace J3Main
             // sDefP stays empty.
             if (GMod.DrivePrintYn())
             {
-                sDefP = new LocalPrintServer().DefaultPrintQueue.FullName;
+                sDefP = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             // An empty saved printer name means the default printer is used. The printer is stored
