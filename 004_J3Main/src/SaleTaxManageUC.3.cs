@@ -64,7 +64,7 @@ namespace J3Main
 			if (GMod.DrivePrintYn())
 			{
 				LocalPrintServer printServer = new LocalPrintServer();
-				sMailPrn = printServer.DefaultPrintQueue.FullName;
+				sMailPrn = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			if (Properties.Settings.Default.Printer_ETax == "")
