@@ -1291,7 +1291,7 @@ namespace J3Main
             if (GMod.DrivePrintYn())
             {
                 System.Printing.LocalPrintServer printServer = new System.Printing.LocalPrintServer();
-                sPrintName = printServer.DefaultPrintQueue.FullName;
+                sPrintName = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             // An empty invoice-printer setting falls back to the default print queue, which is
