@@ -1024,7 +1024,7 @@ namespace J3Main
             if (GMod.DrivePrintYn())
             {
                 LocalPrintServer ps = new LocalPrintServer();
-                strSpoolPrint = ps.DefaultPrintQueue.FullName;
+                strSpoolPrint = ps.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (Settings.Default.Printer_Invoice == "")
@@ -2353,7 +2353,7 @@ namespace J3Main
             if (GMod.DrivePrintYn())
             {
                 LocalPrintServer ps = new LocalPrintServer();
-                strSpoolPrint = ps.DefaultPrintQueue.FullName;
+                strSpoolPrint = ps.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (Settings.Default.Printer_Invoice == "")
