@@ -474,7 +474,7 @@ namespace J3Main
             // selection.
             if (GMod.DrivePrintYn())
             {
-                text = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                text = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (PrinterName == "")
