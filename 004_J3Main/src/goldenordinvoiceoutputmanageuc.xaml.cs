@@ -2871,7 +2871,7 @@ namespace J3Main
 
             if (GMod.DrivePrintYn())
             {
-                sPrinterName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                sPrinterName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (Properties.Settings.Default.Printer_Invoice == "")
