@@ -742,7 +742,7 @@ namespace J3Main
 			// 기본 설정 프린터가 없을 때 프린터가 많으면 다음 창을 띄우는 방식이라 굉장히 번거롭다. 프린터 설정에서 기본 프린터를 만들 수도 없고..
 			if ((GMod.DrivePrintYn() == true))
 			{
-				sPrinter = new System.Printing.LocalPrintServer ().DefaultPrintQueue.FullName;
+				sPrinter = new System.Printing.LocalPrintServer ().DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 			
 			// An empty Printer_Invoice setting falls back to the system default queue. That queue
