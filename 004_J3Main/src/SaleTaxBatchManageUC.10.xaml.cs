@@ -779,7 +779,7 @@ namespace J3Main
                 //  have to be created to determine default print queue
                 LocalPrintServer ps = new LocalPrintServer();
                 //  get default printer ...
-                sPrinter = ps.DefaultPrintQueue.FullName;
+                sPrinter = ps.DefaultPrintQueue?.FullName ?? string.Empty;
             }
             if (Properties.Settings.Default.Printer_ETax == "")
             {
