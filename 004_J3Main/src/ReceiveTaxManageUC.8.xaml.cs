@@ -519,7 +519,7 @@ namespace J3Main
             // the stored setting or an empty name is used.
             if (GMod.DrivePrintYn())
             {
-                strDefaultPrinter = new LocalPrintServer().DefaultPrintQueue.FullName;
+                strDefaultPrinter = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (J3Main.Properties.Settings.Default.Printer_ETax == "")
