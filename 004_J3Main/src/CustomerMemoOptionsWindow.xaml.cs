@@ -213,7 +213,7 @@ namespace J3Main
             // saved.
             if (GMod.DrivePrintYn() == true)
             {
-                sPrinterName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                sPrinterName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
             if (Properties.Settings.Default.CustomerMemo_Printer == "")
             {
