@@ -238,7 +238,7 @@ namespace J3Main {
 
 
             if (GMod.DrivePrintYn())
-                sPrintName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                sPrintName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
 
             if (J3Main.Properties.Settings.Default.Printer_ETax == "")
             {
@@ -316,7 +316,7 @@ namespace J3Main {
             // The Windows default printer is looked up only when GMod.DrivePrintYn allows it;
             // otherwise the fallback name stays empty.
             if (GMod.DrivePrintYn())
-                sPrintName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                sPrintName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
 
             // A printer saved in Printer_ETax takes priority; the default printer found above is
             // used only when that setting is empty.
