@@ -110,7 +110,7 @@ namespace J3Main
             if(GMod.DrivePrintYn()) {
                 // default printer name으로 설정한다 
                 LocalPrintServer ps = new LocalPrintServer();
-                prnName = ps.DefaultPrintQueue.FullName;
+                prnName = ps.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             // The stored printer name for the current type is checked here.
