@@ -1406,7 +1406,7 @@ namespace J3Main
             // is present; otherwise an empty name selects nothing.
             if (GMod.DrivePrintYn() == true)
             {
-                DefaultPrint = new LocalPrintServer().DefaultPrintQueue.FullName;
+                DefaultPrint = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             // An empty saved printer means none chosen yet, so the default printer is used.
