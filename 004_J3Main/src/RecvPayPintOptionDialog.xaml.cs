@@ -158,7 +158,7 @@ namespace J3Main
             {
                 //  저장된 프린터가 없는데 드라이버를 사용하는 경우엔 기본 프린터를 가져온다.
                 System.Printing.LocalPrintServer oServer = new System.Printing.LocalPrintServer();
-                sPrinter = oServer.DefaultPrintQueue.FullName;
+                sPrinter = oServer.DefaultPrintQueue?.FullName ?? string.Empty;
             }
             this.cmbPrinter.SelectedValue = sPrinter;
 
