@@ -592,7 +592,7 @@ namespace J3Main
             if (GMod.DrivePrintYn())
             {
                 LocalPrintServer psf = new LocalPrintServer();
-                sPrnName = psf.DefaultPrintQueue.FullName;
+                sPrnName = psf.DefaultPrintQueue?.FullName ?? string.Empty;
             }
             // An empty Printer_ETax setting means the default queue is used, and sPrnName stays
             // empty if DrivePrintYn is false.
