@@ -177,7 +177,7 @@ namespace J3Main
             if (GMod.DrivePrintYn())
             {
                 LocalPrintServer printServer = new LocalPrintServer();
-                strPrintDrive = printServer.DefaultPrintQueue.FullName;
+                strPrintDrive = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             // An empty saved receipt printer falls back to the default queue name; if that name is
