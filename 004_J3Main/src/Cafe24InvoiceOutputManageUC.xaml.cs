@@ -1376,7 +1376,7 @@ namespace J3Main
 
             if (GMod.DrivePrintYn())
             {
-                defaultPrintName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                defaultPrintName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (Properties.Settings.Default.Printer_ETax == "")
