@@ -91,7 +91,7 @@ namespace J3Main
             if (GMod.DrivePrintYn())
             {
                 var printServer = new System.Printing.LocalPrintServer();
-                DefaultPrinter = printServer.DefaultPrintQueue.FullName;
+                DefaultPrinter = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (m_iType == 0)
