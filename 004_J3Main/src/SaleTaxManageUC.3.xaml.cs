@@ -624,7 +624,7 @@ namespace J3Main
                 // With driver print settings on, the Windows default printer is used unless a
                 // dedicated tax-invoice printer is saved in settings.
                 LocalPrintServer localPrintServer = new LocalPrintServer();
-                sPrinter = localPrintServer.DefaultPrintQueue.FullName;
+                sPrinter = localPrintServer.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (J3Main.Properties.Settings.Default.Printer_ETax == "")
