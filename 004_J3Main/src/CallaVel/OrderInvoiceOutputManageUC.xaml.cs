@@ -518,7 +518,7 @@ namespace J3Main {
             printWindow.Owner = Owner;
 
             if (GMod.DrivePrintYn()) {
-				pclip = new LocalPrintServer().DefaultPrintQueue.FullName;
+				pclip = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			// An empty invoice printer setting falls back to the system default queue. That queue
