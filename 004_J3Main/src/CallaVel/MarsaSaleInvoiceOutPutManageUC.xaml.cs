@@ -474,7 +474,7 @@ namespace J3Main
             if (GMod.DrivePrintYn()) //출력 설정을 드라이브에 저장 체크하는 경우 
             {
                 //프린터명을 이용해서 출력
-                sLocalPrinter = new LocalPrintServer().DefaultPrintQueue.FullName;
+                sLocalPrinter = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (Properties.Settings.Default.Printer_Invoice == "")
