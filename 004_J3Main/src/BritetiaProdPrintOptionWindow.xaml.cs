@@ -297,7 +297,7 @@ namespace J3Main
             if (GMod.DrivePrintYn())
             {
                 LocalPrintServer localPrintServer = new LocalPrintServer();
-                strDefaultPrinter = localPrintServer.DefaultPrintQueue.FullName;
+                strDefaultPrinter = localPrintServer.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
 
