@@ -821,7 +821,7 @@ namespace J3Main
             if (GMod.DrivePrintYn())
             {
                 System.Printing.LocalPrintServer pServer = new System.Printing.LocalPrintServer();
-                sName = pServer.DefaultPrintQueue.FullName;
+                sName = pServer.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if ( Properties.Settings.Default.Printer_ETax == "")
