@@ -248,7 +248,7 @@ namespace J3Main
 
             if (GMod.DrivePrintYn())
             {
-                defPrintName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                defPrintName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (Properties.Settings.Default.Printer_Invoice == "")
