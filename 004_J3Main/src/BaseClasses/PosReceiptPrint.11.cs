@@ -422,7 +422,7 @@ namespace J3Main.BaseClasses
             if (GMod.DrivePrintYn())
             {
                 LocalPrintServer printServer = new LocalPrintServer();
-                sPrintName = printServer.DefaultPrintQueue.FullName;
+                sPrintName = printServer.DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             // A configured receipt printer wins. The system default queue is used only when that
