@@ -415,7 +415,7 @@ namespace J3Main
             // the fallback stays an empty string.
             if (GMod.DrivePrintYn())
             {
-                arDefPrinter = new LocalPrintServer().DefaultPrintQueue.FullName;
+                arDefPrinter = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             //도장콤보박스 초기화
