@@ -493,7 +493,7 @@ namespace J3Main
 			// Printer_Invoice setting passes an empty printer name to the preview window.
 			if (GMod.DrivePrintYn() == true)
 			{
-				printName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+				printName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			if (Properties.Settings.Default.Printer_Invoice == String.Empty)
@@ -961,7 +961,7 @@ namespace J3Main
 			
 			if (GMod.DrivePrintYn() == true)
 			{
-				printName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+				printName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
 			}
 
 			if (Properties.Settings.Default.Printer_Invoice == String.Empty)
