@@ -448,7 +448,7 @@ namespace J3Main
 
             if (GMod.DrivePrintYn())
             {
-                PrinterName = new LocalPrintServer().DefaultPrintQueue.FullName;
+                PrinterName = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             // A printer saved in settings wins over the default queue. With no saved printer and
