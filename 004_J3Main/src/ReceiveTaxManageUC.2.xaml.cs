@@ -455,7 +455,7 @@ namespace J3Main
             {
                 // The default queue of the local print server is used only when
                 // GMod.DrivePrintYn() is true. Otherwise sPrinterName stays empty.
-                sPrinterName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                sPrinterName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             // A printer saved in Printer_ETax overrides the default queue.
