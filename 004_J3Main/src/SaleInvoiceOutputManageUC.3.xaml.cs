@@ -346,7 +346,7 @@ namespace J3Main
 
             if (GMod.DrivePrintYn())
             {
-                sPrintName = new LocalPrintServer().DefaultPrintQueue.FullName;
+                sPrintName = new LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
             }
 
             if (Settings.Default.Printer_Invoice == "")
