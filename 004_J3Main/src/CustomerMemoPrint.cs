@@ -62,7 +62,7 @@ namespace J3Main
                         m_wnd.Owner = _win;
                         if (GMod.DrivePrintYn() == true)
                         {
-                            sPrinterName = new System.Printing.LocalPrintServer().DefaultPrintQueue.FullName;
+                            sPrinterName = new System.Printing.LocalPrintServer().DefaultPrintQueue?.FullName ?? string.Empty;
                         }
                         // Same fallback as the options window: the saved name is used, and the
                         // default queue only when it is empty.
