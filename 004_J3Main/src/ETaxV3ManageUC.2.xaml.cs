@@ -651,7 +651,7 @@ namespace J3Main
             {
                 LocalPrintServer printServer = new LocalPrintServer();
                 PrintQueue default_printer = printServer.DefaultPrintQueue;
-                strPrinerName = default_printer.FullName;
+                strPrinerName = default_printer?.FullName ?? string.Empty;
             }
 
             if (Properties.Settings.Default.Printer_ETax == "")
