@@ -224,7 +224,7 @@ namespace J3Main {
             var win = new PrintPreviewWindow(true) { Owner = this.Owner };
             if (GMod.DrivePrintYn()) {
                 System.Printing.PrintQueue pq = new System.Printing.LocalPrintServer().DefaultPrintQueue;
-                filename = pq.FullName;
+                filename = pq?.FullName ?? string.Empty;
             }
 
             if (J3Main.Properties.Settings.Default.Printer_Invoice == "") {
