@@ -79,12 +79,12 @@ namespace J3Main
                 // Otherwise the name stays empty.
                 if (GMod.DrivePrintYn())
                 {
-                    // LocalPrintServer opens the local spooler. Reading DefaultPrintQueue can
-                    // throw if no default printer exists.
+                    // LocalPrintServer opens the local spooler. DefaultPrintQueue is null when no
+                    // default printer is set, and the name then stays empty.
                     var printServer = new System.Printing.LocalPrintServer();
                     var printQueueCollection = printServer.DefaultPrintQueue;
 
-                    defPrintName = printQueueCollection.FullName;
+                    defPrintName = printQueueCollection?.FullName ?? string.Empty;
                 }
 
                 // Assigned whether or not a name was found, so PrinterName is never left at its
