@@ -119,7 +119,7 @@ namespace J3Main
             {
                 sSql += ", d.sum_tot_amt, d.mkey_ccode ";
                 sSql += @" , CONCAT('[', LPAD(d.mkey_ccode, '6', '0'),']',' ', comp_name, ', 합계액 : ', ";
-                sSql += " CASE WHEN d.sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(d.sum_tot_amt, 0), substring(d.sum_tot_amt, instr(d.sum_tot_amt, '.'))) ";
+                sSql += " CASE WHEN d.sum_tot_amt REGEXP '^-?[0-9]+(\\.[0-9]+)?$' THEN concat(format(truncate(d.sum_tot_amt, 0), 0), substring(d.sum_tot_amt, instr(d.sum_tot_amt, '.'))) ";
                 sSql += @" ELSE d.sum_tot_amt END";
                 sSql += @") AS comp_name_real";
                 sSql += @" , REPLACE(CONCAT('[', LPAD(d.mkey_ccode, '6', '0'),']',' ', comp_name),',','') AS comp_name_real2";
