@@ -544,7 +544,7 @@ namespace J3Main.SerialAndDate
                 if (dataGrid2.View.ActiveEditor == null)
                     return;
 
-                if (dataGrid2.View.ActiveEditor != null && dataGrid2.View.ActiveEditor.EditValue != null)
+                if (dataGrid2.View.ActiveEditor.EditValue != null)
                 {
                     newValue = dataGrid2.View.ActiveEditor.EditValue.ToString();
                 }
