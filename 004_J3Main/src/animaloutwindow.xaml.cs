@@ -195,6 +195,11 @@ namespace J3Main
                if (m_iType == 1)
                {
                     RefreshSheet_Head();
+                    if (m_dtTable_Head == null || m_dtTable_Head.Rows.Count != 1)
+                    {
+                         Cursor = Cursors.Arrow;
+                         return;
+                    }
 
                     dck_Main.Visibility = Visibility.Visible;
                     lab_custname.Content = m_dtTable_Head.Rows[0]["compname"].ToString();
@@ -275,8 +280,8 @@ namespace J3Main
                     m_MainQty = (double)m_dtTable_Head.Rows[0]["qty"];
                else
                {
-                    // Close is requested, but the caller in Window_ContentRendered goes on to read
-                    // the head table afterwards.
+                    // Close is requested; the type 1 branch of Window_ContentRendered stops when the
+                    // head table does not hold exactly one row.
                     MessageBox.Show("필요한 자료를 가져오는 실패하였습니다.", "확인");
                     Close();
                }
