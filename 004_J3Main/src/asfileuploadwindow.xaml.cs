@@ -180,9 +180,19 @@ namespace J3Main
             var waitDialog = new WaitDialog(this, "AS 파일 전송중입니다.. 잠시만 기다려주세요...");
 
             // Runs on the UI thread and must finish before the upload starts, since the upload
-            // reads the zip from disk. An exception here leaves the wait cursor set and the wait
-            // dialog open.
-            CreateSample(this.sFilePath, Path.GetDirectoryName(this.txtPath.Text), this.txtPath.Text);
+            // reads the zip from disk. An exception here resets the wait cursor and closes the
+            // wait dialog.
+            try
+            {
+                CreateSample(this.sFilePath, Path.GetDirectoryName(this.txtPath.Text), this.txtPath.Text);
+            }
+            catch (Exception err)
+            {
+                MsgBox.ShowInformation(this, "AS 파일 전송에 실패했습니다.\n" + err.Message);
+                this.Cursor = Cursors.Arrow;
+                waitDialog.Close();
+                return;
+            }
 
             // A true result only means the background upload was started. The real outcome arrives
             // later in m_UtilFtp_ftpDNFinishEvt.
