@@ -480,7 +480,7 @@ namespace J3Main
             foreach (DataRowView row in this.dataGrid1.SelectedItems)
             {
                 //multi select 만해당
-                iRowIndex = this.m_dtMast.Rows.IndexOf(row.Row);
+                iRowIndex = this.dataGrid1.GetRowHandleByListIndex(this.m_dtMast.Rows.IndexOf(row.Row));
             }
 
             DataRowView rowv = this.dataGrid1.GetRow(iRowIndex) as DataRowView;
