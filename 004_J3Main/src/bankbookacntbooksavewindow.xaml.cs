@@ -446,13 +446,13 @@ namespace J3Main
 
                 if (GMod.ConvertToDouble(txtFee.Text) > 0)
                 {
-                    // The credit follows the same rule as a withdrawal: with a fee it is amount -
-                    // fee + discount, and otherwise it is the raw amount.
+                    // The credit matches the debits: with a fee it is amount - fee + discount,
+                    // and otherwise it is amount + discount.
                     drNew["cr_amt"] = GMod.ConvertToDouble(m_dtTable_BankLog.Rows[i]["amount"]) - GMod.ConvertToDouble(txtFee.Text) + GMod.ConvertToDouble(txtDc.Text);    // 출금액보다 대변에 수수료와 저장불가이기 때문에....
                 }
                 else
                 {
-                    drNew["cr_amt"] = m_dtTable_BankLog.Rows[i]["amount"];
+                    drNew["cr_amt"] = GMod.ConvertToDouble(m_dtTable_BankLog.Rows[i]["amount"]) + GMod.ConvertToDouble(txtDc.Text);
                 }
                 drNew["charge_code"] = 0;
                 drNew["dept_code"] = 0;
