@@ -59,6 +59,7 @@ namespace J3Main
                 return;
             }
             InitSpread();
+            SetToDay();
             if (m_dtTable_BankLog != null)
             {
                 foreach (DataRow dr in m_dtTable_BankLog.Rows)
