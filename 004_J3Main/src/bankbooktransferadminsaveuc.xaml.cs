@@ -361,6 +361,7 @@ namespace J3Main {
                     if(m_dbObject.LastInvalidErrMessage != string.Empty) {
                         MessageBox.Show(m_dbObject.LastInvalidErrMessage);
                     } else { MessageBox.Show(Properties.Resources.Str03985); }
+                    if(progress != null) { progress.Close(); }
                     return nRet;
                 }
 
@@ -368,7 +369,7 @@ namespace J3Main {
                 string sSql = string.Empty;
                 sSql = "UPDATE bankbook_transfer SET state = 0, data_updater = " + GVar.LoginUser.UserCode.ToString()
                         + " WHERE nidx = " + idxs[i] + " AND state = 1";
-                if(GVar.Db.ExecuteNonQuery(sSql) == 0) { return nRet; }
+                if(GVar.Db.ExecuteNonQuery(sSql) == 0) { if(progress != null) { progress.Close(); } return nRet; }
 
                 nRet++;
                 if(progress != null) { progress.Increase(); }
@@ -417,6 +418,7 @@ namespace J3Main {
                     if(m_dbObject.LastInvalidErrMessage != string.Empty) {
                         MessageBox.Show(m_dbObject.LastInvalidErrMessage);
                     } else { MessageBox.Show(Properties.Resources.Str03985); }
+                    if(progress != null) { progress.Close(); }
                     return nRet;
                 }
 
@@ -424,7 +426,7 @@ namespace J3Main {
                 string sSql = string.Empty;
                 sSql = "UPDATE bankbook_transfer SET state = 1, data_updater = " + GVar.LoginUser.UserCode.ToString()
                         + " WHERE nidx = " + idxs[i] + " AND state = 2";
-                if(GVar.Db.ExecuteNonQuery(sSql) == 0) { return nRet; }
+                if(GVar.Db.ExecuteNonQuery(sSql) == 0) { if(progress != null) { progress.Close(); } return nRet; }
 
                 nRet++;
                 if(progress != null) { progress.Increase(); }
@@ -472,6 +474,7 @@ namespace J3Main {
                     if(m_dbObject.LastInvalidErrMessage != string.Empty) {
                         MessageBox.Show(m_dbObject.LastInvalidErrMessage);
                     } else { MessageBox.Show(Properties.Resources.Str03985); }
+                    if(progress != null) { progress.Close(); }
                     return nRet;
                 }
 
@@ -479,7 +482,7 @@ namespace J3Main {
                 string sSql = string.Empty;
                 sSql = "UPDATE bankbook_transfer SET state = 2, data_updater = " + GVar.LoginUser.UserCode.ToString()
                         + " WHERE nidx = " + idxs[i] + " AND state = 1";
-                if(GVar.Db.ExecuteNonQuery(sSql) == 0) { return nRet; }
+                if(GVar.Db.ExecuteNonQuery(sSql) == 0) { if(progress != null) { progress.Close(); } return nRet; }
 
                 nRet++;
                 if(progress != null) { progress.Increase(); }
