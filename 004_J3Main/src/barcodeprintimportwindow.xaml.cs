@@ -1558,6 +1558,7 @@ namespace J3Main
                 else
                 {
                     sPrice = Get_Price(code, bcodeType);
+                    if (string.IsNullOrEmpty(sPrice)) { sPrice = "0"; }
                 }
 
                 // An empty quantity cell means 1. If no column is chosen, nCnt keeps its initial
@@ -1613,6 +1614,7 @@ namespace J3Main
 
                 m_dtExcel.Rows.Add(dr);
             }
+            pd.Close();
             return isValidDataType;
         }
 
