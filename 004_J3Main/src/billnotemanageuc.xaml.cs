@@ -667,8 +667,8 @@ namespace J3Main
             sql += " INNER JOIN " + GMod.GetTransTable("code_dictionary") + " AS e ON a.billstat = e.code AND e.cate_code = 14" + J3Main.GMod.GetTransWhr("e") + ")";
             sql += " LEFT JOIN customers AS f ON a.ccode2 = f.code)";
             sql += " LEFT JOIN billnote_begin AS i ON a.code=i.code)";
-            sql += " LEFT JOIN receive AS r ON a.code = r.billnote_code)";
-            sql += " LEFT JOIN payment AS p ON a.code = p.billnote_code)";
+            sql += " LEFT JOIN (SELECT billnote_code, SUM(total) AS total FROM receive GROUP BY billnote_code) AS r ON a.code = r.billnote_code)";
+            sql += " LEFT JOIN (SELECT billnote_code, SUM(total) AS total FROM payment GROUP BY billnote_code) AS p ON a.code = p.billnote_code)";
 
             return sql;
         }
