@@ -128,8 +128,8 @@ namespace J3Main
 
                 // Box pricing totals each unit separately. Example: 2 boxes at 15,000, 1 bowl of 6
                 // at 1,250 and 3 pieces at 1,250 give 30,000 + 7,500 + 3,750 = 41,250. Boxes,
-                // bowls and pieces are never set by ExportToBuyMain, so this total is 0 there.
-                if (GVar.ConfigDB.AddonBoxPrice)
+                // bowls and pieces are never set by ExportToBuyMain, so the quantity total below is used there.
+                if (GVar.ConfigDB.AddonBoxPrice && (boxQty != 0 || bowlQty != 0 || pieceQty != 0))
                 {
                     double bowlAmount = 0d;
                     double pieceAmount = 0d;
@@ -142,7 +142,7 @@ namespace J3Main
                 }
                 else
                 {
-                    // Without box pricing the amount is the order quantity times the unit price.
+                    // Without box pricing or box quantities the amount is the order quantity times the unit price.
                     // Example: 7 × 1,250 = 8,750.
                     totAmt = Math.Round(orderQty * price, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);  //반올림
                 }
