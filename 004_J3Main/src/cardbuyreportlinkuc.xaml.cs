@@ -776,6 +776,7 @@ namespace J3Main
                     File.Delete(sResultPath);
                     if (File.Exists(sResultPath))
                     {
+                        File.Delete(sFilePath);
                         MsgBox.ShowInformation(Properties.Resources.Str05021);
                         return;
                     }
@@ -788,6 +789,7 @@ namespace J3Main
                 }
                 if (!File.Exists(sRunPath))
                 {
+                    File.Delete(sFilePath);
                     MsgBox.ShowInformation(Properties.Resources.Str05022);
                     return;
                 }
@@ -815,6 +817,10 @@ namespace J3Main
                 {
                     if(csa != null)
                         csa.Close();
+                }
+                finally
+                {
+                    try { File.Delete(sFilePath); } catch (IOException) { }
                 }
 
                 wait.Close();
