@@ -12,6 +12,7 @@ namespace J3Main
     /// </summary>
     public partial class CardLoginWindow : Window
     {
+        private string savedPwd = string.Empty;
         public CardLoginWindow()
         {
             InitializeComponent();
@@ -33,7 +34,8 @@ namespace J3Main
 
             if (GVar.ConfigDB.GetValue("여신금융협회PWD", string.Empty) != string.Empty)
             {
-                txtPassword.Password  = GVar.ConfigDB.GetValue("여신금융협회PWD", string.Empty);
+                savedPwd = GVar.ConfigDB.GetValue("여신금융협회PWD", string.Empty);
+                txtPassword.Password  = savedPwd;
             }
 
             // The upper-case setting goes on the inner editable TextBox found by template part
@@ -95,7 +97,8 @@ namespace J3Main
             GVar.ConfigDB.SetValue("여신금융협회ID", txtUserID.Text.ToString());
             // The password is stored AES-encrypted with GVar.CRYPT_KEY, so any reader of this
             // setting needs the same key to decrypt it.
-            GVar.ConfigDB.SetValue("여신금융협회PWD", Crypto.EncryptAES128(txtPassword.Password.ToString(), GVar.CRYPT_KEY));
+            string pwd = (savedPwd != string.Empty && txtPassword.Password == savedPwd) ? savedPwd : Crypto.EncryptAES128(txtPassword.Password.ToString(), GVar.CRYPT_KEY);
+            GVar.ConfigDB.SetValue("여신금융협회PWD", pwd);
 
             return true;
         }
