@@ -203,6 +203,8 @@ namespace J3Main
             this.txtPresent.DecimalPlaces = GVar.ConfigDB.OptAmtDecNum;
             this.txtBefore.DecimalPlaces = GVar.ConfigDB.OptAmtDecNum;
 
+            SetToDay();
+
             // The card records are loaded before the target table. This fills txtAmount with their
             // sum before any balance is shown.
             if (!LoadCardLogData())
@@ -466,10 +468,10 @@ namespace J3Main
                 {
                     newRow["dealtype"] = 1;
                     newRow["amount"] = dr[m_sFieldName];
-                    newRow["dc"] = double.Parse(this.txtDc.Value.ToString());
+                    newRow["dc"] = (m_dtTable.Rows.Count == 0) ? double.Parse(this.txtDc.Value.ToString()) : 0.0;
                     // total is amount plus the value typed in txtDc. For an amount of 10000 and
-                    // 500 in txtDc, total is 10500. The same txtDc value is added to every card
-                    // row.
+                    // 500 in txtDc, total is 10500. The txtDc value is added to the first card
+                    // row only.
                     newRow["total"] = GMod.ConvertToDouble(newRow["amount"]) + GMod.ConvertToDouble(newRow["dc"]);
                     newRow["fee"] = 0;
 
