@@ -112,7 +112,8 @@ namespace J3Main
             {
                 MsgBox.ShowInformation(Properties.Resources.Str05016, "");
                 wait.Close();
-                _process.Close();
+                if (_process != null)
+                    _process.Close();
             }
         }
 
@@ -726,7 +727,7 @@ namespace J3Main
             _sXMLTag += "<abCert></abCert>";
             _sXMLTag += "<abCertPass></abCertPass>";
             _sXMLTag += "<abID>" + GVar.ConfigDB.GetValue("여신금융협회ID") + "</abID>";
-            _sXMLTag += "<abPwd>" + MjLib.Crypto.DecryptAES128(GVar.ConfigDB.GetValue("여신금융협회PWD"), GVar.CRYPT_KEY) + "</abPwd>";
+            _sXMLTag += "<abPwd>" + (bBackUpUse ? "" : MjLib.Crypto.DecryptAES128(GVar.ConfigDB.GetValue("여신금융협회PWD"), GVar.CRYPT_KEY)) + "</abPwd>";
             _sXMLTag += "<uIDNum>" + GVar.Db.ExecuteScalar("SELECT comp_sn FROM offices WHERE code = " + GVar.LoginUser.OfficeCode).Replace("-", "") + "</uIDNum>";
             _sXMLTag += "<sStartDate>" + this.dtpDate.Text1.ToString().Replace("-", "") + "</sStartDate>";
             _sXMLTag += "<sEndDate>" + this.dtpDate.Text2.ToString().Replace("-", "") + "</sEndDate>";
@@ -917,19 +918,19 @@ namespace J3Main
                     }
 
                     _xd.LoadXml(sLangth[i]);
-                    MessageSlice = new string[Convert.ToInt32(_xd.GetElementsByTagName("COUNT")[i].InnerText) + 1];
+                    MessageSlice = new string[Convert.ToInt32(_xd.GetElementsByTagName("COUNT")[0].InnerText) + 1];
 
                     #region 카드내역조회 - 데이터 돌림 반복확률
                     for (int k = 1; k <= MessageSlice.Length - 1; k++)
                     {
-                        MessageSlice = Regex.Split(sLangth[i], "<LIST>");
-                        MessageSlice[k] = "<LIST>" + MessageSlice[k];
-                        MessageSlice[k] = ReplaceSpecialChar(MessageSlice[k]);
-
                         if (sLangth[i].Contains("</DATA></STDATA>"))
                         {
                             sLangth[i] = sLangth[i].Substring(0, sLangth[i].Length - 16);
                         }
+
+                        MessageSlice = Regex.Split(sLangth[i], "<LIST>");
+                        MessageSlice[k] = "<LIST>" + MessageSlice[k];
+                        MessageSlice[k] = ReplaceSpecialChar(MessageSlice[k]);
 
                         _xd.LoadXml(MessageSlice[k]);
                         XmlNodeList _xlist = _xd.GetElementsByTagName("LIST");
@@ -1032,13 +1033,13 @@ namespace J3Main
                     _xd.LoadXml(sLangth[i]);
                     XmlNodeList xCount_List = _xd.GetElementsByTagName("COUNT");
 
-                    if (xCount_List[i].InnerText == "0")
+                    if (xCount_List[0].InnerText == "0")
                     {
                         MsgBox.ShowInformation("불러올 데이터가 없습니다.");
                         return;
                     }
 
-                    MessageSlice = new string[Convert.ToInt32(xCount_List[i].InnerText) + 1];
+                    MessageSlice = new string[Convert.ToInt32(xCount_List[0].InnerText) + 1];
 
                     #region 카드매출 스트링 배열만큼 보내주기
                     for (int k = 1; k <= MessageSlice.Length - 1; k++)
