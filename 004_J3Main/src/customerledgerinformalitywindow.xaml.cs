@@ -293,6 +293,7 @@ namespace J3Main
             label_telno.Content = string.Empty;
             txtMemo.Text = string.Empty;
             label_count.Content = string.Empty;
+            label_total.Content = string.Empty;
             // Resets the Total accumulator, which AddPreBalanceRow only ever adds to.
             m_fSaleTotal = 0;
             label_balance.Content = string.Empty;
@@ -338,6 +339,9 @@ namespace J3Main
             Refresh_Sheet2(_sWHERE, _sDateTo, _sDateBeginMonth);
 
             this.Cursor = Cursors.Arrow;
+
+            if (m_dtTable == null)
+                return;
 
             // When both queries return nothing, the grid stays unbound and no carried row is
             // added. If only the prior-period sum has rows, the grid shows just the carried row
@@ -446,6 +450,7 @@ namespace J3Main
             }
             catch (Exception ex)
             {
+                m_dtTable = null;
                 GMod.ExceptionCommon(ex, true);
             }
 
@@ -523,10 +528,10 @@ namespace J3Main
                 _sDataType = J3Main.Properties.Resources.Str00804;
             }
 
-            _sql = " SELECT a.ccode AS code, 0.0 AS cur_balance, 0.0 AS base_balance, a.remarks";
+            _sql = " SELECT a.ccode AS code, 0.0 AS cur_balance, 0.0 AS base_balance, '' AS cust_remarks";
             _sql += ", DATE_FORMAT(a.dealdate, '%Y-%m-%d') as dealdate";
             _sql += ", CONCAT('" + _sDataType + "','(', b.name, ')') AS pname";
-            _sql += ", 0 AS qty, 0 AS price, a.total AS tot_amt, '' AS cust_remarks, 0 AS remainAmount ";
+            _sql += ", 0 AS qty, 0 AS price, a.total AS tot_amt, a.remarks, 0 AS remainAmount ";
             // data_type 1 marks payment rows. AddPreBalanceRow subtracts these from the running
             // balance.
             _sql += ", 1 AS data_type";
@@ -570,17 +575,15 @@ namespace J3Main
             if (m_dtTable2 != null && m_dtTable2.Rows.Count > 0 && m_dtTable2.Rows[_num]["sumtot"].ToString() != string.Empty)
             {
                 _newRow["remainAmount"] = double.Parse(m_dtTable2.Rows[_num]["sumtot"].ToString());
-                // This post-increment leaves _num at 1, so base_balance is read from the second
-                // row unless the line below resets it.
-                _dSaleTotal = double.Parse(m_dtTable2.Rows[_num++]["sumtot"].ToString());
+                // _num stays at 0 here; base_balance is read below from the first item row.
+                _dSaleTotal = double.Parse(m_dtTable2.Rows[_num]["sumtot"].ToString());
                 if (_table != null && _table.Rows.Count > 0)
                 {
                     try
                     {
-                        // With a single row, index 1 would be out of range, so the read falls back
-                        // to row 0.
-                        if (_table.Rows.Count == 1)
-                            _num = 0;
+                        // Payment rows (data_type 1) carry 0 as base_balance, so they are skipped.
+                        while (_num < _table.Rows.Count - 1 && GMod.ConvertToInt(_table.Rows[_num]["data_type"]) == 1)
+                            _num++;
                         _newRow["remainAmount"] = GMod.ConvertToDouble(_newRow["remainAmount"]) + GMod.ConvertToDouble(_table.Rows[_num]["base_balance"]);
                         _dSaleTotal += GMod.ConvertToDouble(_table.Rows[_num]["base_balance"]);
                     }
