@@ -123,30 +123,43 @@ namespace J3Main
                 }
             }
 
-            StartFunctionLog();
+            try
+            {
+                StartFunctionLog();
 
-            // Both values come from the selected month plus one: selected yyyy-MM gives
-            // m_sBaseDate as the first day of the following month (yyyy-MM-dd) and m_sNextMonth as
-            // that month's yyyyMM. They must be set before StartForWard, because NotNoramlDel and
-            // every insert read them.
-            m_sBaseDate = GetDate1().AddMonths(1).ToString("yyyy-MM-dd");
-            m_sNextMonth = GetDate1().AddMonths(1).ToString("yyyyMM");
+                // Both values come from the selected month plus one: selected yyyy-MM gives
+                // m_sBaseDate as the first day of the following month (yyyy-MM-dd) and m_sNextMonth as
+                // that month's yyyyMM. They must be set before StartForWard, because NotNoramlDel and
+                // every insert read them.
+                m_sBaseDate = GetDate1().AddMonths(1).ToString("yyyy-MM-dd");
+                m_sNextMonth = GetDate1().AddMonths(1).ToString("yyyyMM");
 
-            this.Cursor = System.Windows.Input.Cursors.Wait;
-            this.IsEnabled = false;
+                this.Cursor = System.Windows.Input.Cursors.Wait;
+                this.IsEnabled = false;
 
-            m_bCalcNow = true;
-            // The start time is taken from the database server so it is measured on the same clock
-            // as each tick.
-            m_CalcTime = GetServerTime();
+                m_bCalcNow = true;
+                // The start time is taken from the database server so it is measured on the same clock
+                // as each tick.
+                m_CalcTime = GetServerTime();
 
-            SetTimer();
+                SetTimer();
 
-            StartForWard();
-
-            m_bCalcNow = false;
-            this.IsEnabled = true;
-            this.Cursor = System.Windows.Input.Cursors.Arrow;
+                StartForWard();
+            }
+            catch
+            {
+                if (chkUserLock.IsChecked == true)
+                {
+                    GMod.SystemLock(0);
+                }
+                throw;
+            }
+            finally
+            {
+                m_bCalcNow = false;
+                this.IsEnabled = true;
+                this.Cursor = System.Windows.Input.Cursors.Arrow;
+            }
 
         }
 
