@@ -421,8 +421,8 @@ namespace J3Main {
         sbSql.AppendFormat(" INNER JOIN office_x_office ox ON (s.ocode = ox.sub_ocode AND ox.ocode = {0})", GVar.LoginUser.OfficeCode);
 
       sbSql.Append(" INNER JOIN accounts b ON s.account_code=b.code");
-      // The return value of TransTblJoin is not appended to sbSql.
-      AccountsTable.TransTblJoin("accounts", "b");
+      // The translation join for alias b is appended to sbSql.
+      sbSql.Append(AccountsTable.TransTblJoin("accounts", "b"));
       sbSql.Append(" INNER JOIN employees e ON s.data_creator=e.code");
       sbSql.Append(" INNER JOIN depart d2 ON s.dept_code=d2.code");
       sbSql.Append(" INNER JOIN employees e2 ON s.slip_data_creator = e2.code");
@@ -1210,6 +1210,11 @@ namespace J3Main {
           sql += " s.submemo, s.billnote_code, s.card_code, s.bankbook_code,";
           sql += " s.amount, s.dc, s.total, s.fee";
           tableName = "payment_log";
+          break;
+        case "dataGrid5":
+          sql = " SELECT s.part, s.dealdate, s.account_code, s.ac_ccode, s.brief_no, s.brief_cont,";
+          sql += " s.dr_amt, s.cr_amt, s.charge_code, s.dept_code";
+          tableName = "accountbook_log";
           break;
         case "dataGrid6":
           sql = " SELECT s.part, s.dealdate, s.dealnum, s.ocode_o AS oname_o, ";
