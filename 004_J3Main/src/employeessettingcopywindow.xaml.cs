@@ -75,15 +75,15 @@ namespace J3Main
             }
 
             // The copy is one INSERT ... SELECT, so a source with no user_config rows gives 0 and
-            // stops here, before the grid table is touched.
-            if (GVar.Db.ExecuteNonQuery(GetInsertUserConfigSql()) <= 0)
+            // the grid table is still copied.
+            if (GVar.Db.ExecuteNonQuery(GetInsertUserConfigSql()) < 0)
             {
                 MsgBox.ShowInformation(Properties.Resources.MSG_SAVE_FAIL);
                 return;
             }
 
             // Grid layouts go through the same delete-then-copy steps only after the config copy
-            // has returned a positive count.
+            // has not failed.
             nRes = GVar.Db.ExecuteDeleteN("user_grid_config", "user_code", cmbTo.SelectedValue);
 
             if (nRes < 0)
@@ -94,7 +94,7 @@ namespace J3Main
 
             // If this copy fails, the target's grid rows are already deleted and its config rows
             // already replaced; no step here puts the old rows back.
-            if (GVar.Db.ExecuteNonQuery(GetInsertUserGridConfigSql()) <= 0)
+            if (GVar.Db.ExecuteNonQuery(GetInsertUserGridConfigSql()) < 0)
             {
                 MsgBox.ShowInformation(Properties.Resources.MSG_SAVE_FAIL);
                 return;
