@@ -48,6 +48,7 @@ namespace J3Main
             if (dataGrid_print.m_bGridInited)
             {
                 dataGrid_print.MjSaveLayout();
+                m_sDefaultLayout = GetLayoutString();
                 UpdateLayout(m_sDefaultLayout);
             }
         }
@@ -179,6 +180,7 @@ namespace J3Main
             dataGrid_print.MjSaveLayout();
             if (dataGrid_print.m_bGridInited)
             {
+                m_sDefaultLayout = GetLayoutString();
                 UpdateLayout(m_sDefaultLayout);
             }
             else
@@ -236,6 +238,9 @@ namespace J3Main
                 }
             }
 
+            // Print orders as read, before narrow columns are marked -2.
+            int[] iorder = (int[])iindex.Clone();
+
             // Every one of the 25 slots is written to the form settings, so every key from 1 to 25
             // gets a value. An empty slot stores width "0" and order -1.
             for (int n = 0; n < strlen.Length; n++)
@@ -260,12 +265,12 @@ namespace J3Main
 
                 m_cfgForm.SetValue("견적서_커스텀칼럼길이" + (n + 1).ToString(), strlen[n].ToString());
                 m_cfgForm.SetValue("견적서_커스텀칼럼순서" + (n + 1).ToString(), iindex[n].ToString());
-                m_cfgForm.SetValue("견적서_커스텀칼럼명" + (n + 1).ToString(), strHeader[n].ToString());
+                m_cfgForm.SetValue("견적서_커스텀칼럼명" + (n + 1).ToString(), (strHeader[n] ?? "").ToString());
             }
 
             // For each print order k from 1 to 25, the slot holding k is lowered by the number of
-            // -2 entries in array slots 0 to k-2. Example: orders {3, -2, 1, 2}. For k=3 the value
-            // sits in slot 0, and slots 0 to 1 hold one -2, so 3 becomes 2.
+            // -2 entries whose original order was below k. Example: orders {4, 2, 1, 3} with slot 1
+            // too narrow give {4, -2, 1, 3}; for k=4 one -2 had order 2, so 4 becomes 3.
             for (int nChkIndex = 1; nChkIndex < (strlen.Length + 1); nChkIndex++)
             {
                 Int32 foundIndex = Array.IndexOf(iindex, nChkIndex);
@@ -274,9 +279,9 @@ namespace J3Main
                 
                 if (foundIndex != -1)
                 {
-                    for (int ii = 0; ii < nChkIndex - 1; ii++)
+                    for (int ii = 0; ii < iindex.Length; ii++)
                     {
-                        if (iindex[ii].ToString() == "-2")
+                        if (iindex[ii].ToString() == "-2" && iorder[ii] < nChkIndex)
                         {
                             num1 = num1 + 1;
                         }
