@@ -238,6 +238,12 @@ namespace J3Main
                 _sql = GetDealSQL();
             }
             _dtDeal = GVar.Db.GetDataTable(_sql);
+            // A failed query gives null after the database error was shown.
+            if (_dtDeal == null || (chkShowCatePrice.IsChecked != true && _dtDateQty == null))
+            {
+                Cursor = Cursors.Arrow;
+                return;
+            }
 
             // If there are no deal rows, the grid already holds the new product table but still
             // shows the old date bands.
