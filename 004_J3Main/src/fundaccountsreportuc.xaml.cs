@@ -867,9 +867,9 @@ namespace J3Main
                 }
 
                 DataRow[] thisRows1 = dsTemp.Select(" bcheck = 1");
-                // Reads the type of the last consumed row; for type 3 the whole-history balance is
+                // Uses the type of the current group; for type 3 the whole-history balance is
                 // not carried into the balance columns.
-                if (j > 0 && (int)dsTemp.Rows[j - 1]["ctypeX"].ToString().ConvertToDouble() != 3)
+                if (iType != 3)
                 {
                     dTotBaln = dBalanceTot;          // 잔액 = 합계
                     // Opening balance is worked back from the closing one: with a closing total of
