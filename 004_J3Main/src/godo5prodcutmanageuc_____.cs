@@ -30,7 +30,7 @@ namespace J3Main
         }
 
         /// <summary>
-        /// A column is a tab stop unless its AllowEditing is True. Unknown field names return
+        /// A column is a tab stop unless its AllowEditing is False. Unknown field names return
         /// false, so they are skipped too.
         /// </summary>
         private bool IsTabStopColumn(string _fieldName)
@@ -40,7 +40,7 @@ namespace J3Main
             {
                 return false;
             }
-            if ((DevExpress.Utils.DefaultBoolean) dataGrid_MutilSync.Columns[_fieldName].GetValue(ColumnBase.AllowEditingProperty) == DevExpress.Utils.DefaultBoolean.True)
+            if ((DevExpress.Utils.DefaultBoolean) dataGrid_MutilSync.Columns[_fieldName].GetValue(ColumnBase.AllowEditingProperty) == DevExpress.Utils.DefaultBoolean.False)
             {
                 bReturn = false;
             }
