@@ -3077,7 +3077,7 @@ namespace J3Main
                 {
                     if (rows[i]["inv_type"].ToString() == "1")
                     {
-                        sql = "UPDATE sale_d_invoice SET";
+                        sql = "UPDATE " + m_TableName_I + " SET";
                         sql += " invoiceno_det_moto = ''";
                         sql += " , Invoice_cancel_date = '" + sInvoice_cancel_date + "'";
                         sql += " , data_updated = data_updated";
@@ -3104,7 +3104,10 @@ namespace J3Main
                     {
                         bInvoiceUsing = true;
                         rows[i]["invoiceno_det_moto"] = "";
-                        rows[i]["Invoice_cancel_date"] = sInvoice_cancel_date;
+                        if (m_dtTable.Columns.Contains("Invoice_cancel_date"))
+                        {
+                            rows[i]["Invoice_cancel_date"] = sInvoice_cancel_date;
+                        }
                         rows[i].AcceptChanges();
                     }
 
