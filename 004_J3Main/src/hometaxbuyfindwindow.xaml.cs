@@ -1262,7 +1262,16 @@ namespace J3Main
                 strSQL += ", " + GVar.LoginUser.UserCode;    // data_updater
                 strSQL += " )";
 
-                if (GVar.Db.ExecuteNonQuery(strSQL) <= 0) return false;
+                if (GVar.Db.ExecuteNonQuery(strSQL) <= 0)
+                {
+                    // Undo what was already written for this master so no partial invoice remains.
+                    foreach (string sUndo in new[] { "UPDATE buy_h_tax_m SET h_taxno = NULL WHERE h_taxno = @idx", "UPDATE buy_d SET taxno = NULL WHERE taxno = @idx",
+                                                     "DELETE FROM buy_tax_d WHERE midx = @idx", "DELETE FROM buy_tax_m WHERE midx = @idx" })
+                    {
+                        GVar.Db.ExecuteNonQuery(sUndo, new[] { GVar.Db.CreateDbParameter("@idx", nIDX) });
+                    }
+                    return false;
+                }
 
                 b = true;
 
