@@ -88,9 +88,10 @@ namespace J3Main {
             // m_Code is quoted into the SQL text, so single quotes are doubled; a null code
             // becomes an empty string and matches no record.
             sql += " a.h_appv_no = '" + (this.m_Code ?? string.Empty).Replace("'", "''") + "'";
-            // Only records not yet linked to a tax document are loaded, so an already processed
-            // record yields no rows and the window closes.
+            // Only records not yet linked to a tax document or a cashbook entry are loaded, so an
+            // already processed record yields no rows and the window closes.
             sql += " AND a.h_taxno IS NULL";
+            sql += " AND a.h_cashno IS NULL";
             
             this.m_dtTable_HomeTax = GVar.Db.GetDataTable(sql, true);
 
