@@ -311,6 +311,12 @@ namespace J3Main {
 
                 if(GVar.Db.ExecuteNonQuerySilent(strSQL) < 0)
                     return false;
+
+                int iNewIdx = GVar.Db.GetLastInsertID();
+                if(iNewIdx > 0) {
+                    dr["midx"] = iNewIdx;
+                    dr["type"] = 1;
+                }
             } else {
                 strSQL = "UPDATE customers_h_sync2 SET";
                 strSQL += " ccode = "+ dr["ccode"];
