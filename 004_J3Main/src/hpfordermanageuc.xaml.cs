@@ -284,12 +284,12 @@ namespace J3Main
 
             // det_id is one shop order item, so it is unique per row and serves as the key of the
             // bound table.
-            GVar.Db_Brinelix.CreateTablePrimaryKey(m_dtTable, new string[] { "det_id" });
+            if (m_dtTable != null)
+                GVar.Db_Brinelix.CreateTablePrimaryKey(m_dtTable, new string[] { "det_id" });
             dataGrid1.ItemsSource = m_dtTable;
 
-            // Here m_dtTable is assumed non-null after the query. A null result from GetDataTable
-            // would fail at this line.
-            if (m_dtTable.Rows.Count == 0)
+            // A null result from GetDataTable is shown the same way as an empty result.
+            if (m_dtTable == null || m_dtTable.Rows.Count == 0)
             {
                 FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this);
             }
@@ -812,7 +812,7 @@ namespace J3Main
             _dtRowSaleDet["tax_type"] = _nRow_Prod["tax_yn"];
             _dtRowSaleDet["box_qty"] = box_qty_cal;
             _dtRowSaleDet["bowl_qty"] = bowl_qty_cal;
-            _dtRowSaleDet["pce_qty"] = qty_m;
+            _dtRowSaleDet["pce_qty"] = pce_qty_cal;
             _dtRowSaleDet["remarks"] = "햇품쇼핑몰에서 넘어온 자료";
             _dtRowSaleDet["scode"] = _scode;
             _dtRowSaleDet["input_type"] = DataInputPath.ORDER_EXPORT;
@@ -987,7 +987,7 @@ namespace J3Main
             _dtRowOrdDet["tax_type"] = _nRow_Prod["tax_yn"];
             _dtRowOrdDet["box_qty"] = box_qty_cal;
             _dtRowOrdDet["bowl_qty"] = bowl_qty_cal;
-            _dtRowOrdDet["pce_qty"] = qty_m;
+            _dtRowOrdDet["pce_qty"] = pce_qty_cal;
             _dtRowOrdDet["remarks"] = "햇품쇼핑몰에서 넘어온 자료";
             _dtRowOrdDet["input_type"] = DataInputPath.ORDERSHOP;
             _dtRowOrdDet["data_creator"] = GVar.LoginUser.UserCode;
