@@ -341,6 +341,9 @@ namespace J3Main
 
             #endregion ======== 조건부 ========
 
+            DataRow _cntRow = GVar.Db.GetDataRow($"SELECT COUNT(*) FROM ({strSql}) cnt_t");
+            this.m_countAll = _cntRow == null ? 0 : Convert.ToInt32(_cntRow[0]);
+
             strSql = strSql + " ORDER BY a.code";
 
             if (this.searchLimitBox.IsChecked == true)
