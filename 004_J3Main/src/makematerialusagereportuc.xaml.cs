@@ -248,7 +248,7 @@ namespace J3Main
             sb.Append(" d.unitqty, pd.unit AS unit_d, pm.unit AS unit_m,");
             
             // BOM 계산 - 예상사용량, 차이
-            sb.Append(" bom.qty * m.qty AS bom_expected_qty, SUM(d.qty) AS actual_consumed_qty, SUM(d.qty) - (bom.qty * m.qty) AS qty_diff,");
+            sb.Append(" bom.qty * SUM(m.qty) AS bom_expected_qty, SUM(d.qty) AS actual_consumed_qty, SUM(d.qty) - (bom.qty * SUM(m.qty)) AS qty_diff,");
             
             // 단가, 라인, 제조타입
             sb.Append(" d.price AS unit_price, SUM(d.qty * d.price) AS total_cost,");
@@ -262,7 +262,7 @@ namespace J3Main
             sb.Append(" LEFT JOIN product_m AS pm ON m.pcode = pm.code");
             
             // BOM 테이블 조인
-            sb.Append(" LEFT JOIN bomlist AS bom ON bom.pscode = pm.code AND bom.pcode = m.pcode AND bom.seq = m.bomtype_seq");
+            sb.Append(" LEFT JOIN bomlist AS bom ON bom.bomtype = m.bomtype AND bom.pscode = d.pcode AND bom.pcode = m.pcode AND bom.seq = m.bomtype_seq");
             
             // 라인 테이블 조인
             sb.Append(" LEFT JOIN makeline_m AS line ON m.line_code = line.code");
