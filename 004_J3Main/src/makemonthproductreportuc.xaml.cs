@@ -241,7 +241,7 @@ namespace J3Main
             }
             else if (!string.IsNullOrEmpty(this.fbProduct.Text))
             {
-                sqlWhere += " AND pm.name LIKE '" + this.fbProduct.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";
+                sqlWhere += " AND m.pcode IN (SELECT code FROM product_m WHERE name LIKE '" + this.fbProduct.Text.Replace("\\", "\\\\").Replace("'", "''") + "')";
             }
 
             if (!string.IsNullOrEmpty(sqlWhere))
