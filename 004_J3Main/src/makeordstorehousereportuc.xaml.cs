@@ -249,6 +249,10 @@ namespace J3Main
             // 조회기간
             condition += String.Format(" AND m.dealdate between '{0}' and '{1}'", dtpDate.Text1, dtpDate.Text2);
 
+            // 회계명
+            if (cmbOffice.SelectedIndex > 0)
+                condition += String.Format(" AND m.ocode = {0}", cmbOffice.SelectedValue.ToString());
+
             // 거래처
             if ((fbCustomers.ResultMutiCode == "" || fbCustomers.ResultMutiCode == null))
             {
