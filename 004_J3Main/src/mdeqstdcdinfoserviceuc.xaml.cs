@@ -570,7 +570,7 @@ namespace J3Main
 
                             if (m_modmdeq.ReportRegister(rowView, rowView["suplycontstdmt"].ToString(), rowView["suplydate"].ToString(), rowView["bcnccode"].ToString()))
                             {
-                                string a_sql = string.Format("UPDATE sale_d_udi SET transfer_yn = 1 WHERE midx = {0} AND seq = {1}", rowView["midx"], rowView["seq"]);
+                                string a_sql = string.Format("UPDATE sale_d_udi SET transfer_yn = 1 WHERE midx = {0} AND seq = {1} AND udi_seq = {2}", rowView["midx"], rowView["seq"], rowView["udi_seq"]);
                                 if (GVar.Db.ExecuteNonQuery(a_sql) <= 0)
                                 {
                                     DataRow _newRow = _dtMsg.NewRow();
