@@ -494,7 +494,7 @@ namespace J3Main
             // Totals must be updated before CalcCost, because both cost formulas read
             // out_allalor_qty_total and tot_amt_f_total.
             SetTotalQty(_mIdx);
-            CalcCost(_mIdx);
+            if (m_BforeignYn ? ValueValid_F() : ValueValid_i()) CalcCost(_mIdx);
             return true;
         }
       
@@ -808,6 +808,11 @@ namespace J3Main
             return isNum;
         }
 
+        private double CostValue(string _text)
+        {
+            return _text == "" ? 0 : double.Parse(_text);
+        }
+
         /// <summary>
         /// Draft save (type 1). It stores quantities and costs without posting a purchase.
         /// </summary>
@@ -867,13 +872,13 @@ namespace J3Main
 
             if (!m_BforeignYn)
             {
-                if (double.Parse(txtChrriage_i_allalor.Text) == 0)
+                if (CostValue(txtChrriage_i_allalor.Text) == 0)
                     bYn = false;
             }
             else
             {
-                if (double.Parse(txtTariff_f_allalor.Text) == 0 || double.Parse(txtVat_f_allalor.Text) == 0 || double.Parse(txtExchange_f_allalor.Text) == 0
-                    || double.Parse(txtChrriage_f_allalor.Text) == 0 || double.Parse(txtCommission_f_allalor.Text) == 0)
+                if (CostValue(txtTariff_f_allalor.Text) == 0 || CostValue(txtVat_f_allalor.Text) == 0 || CostValue(txtExchange_f_allalor.Text) == 0
+                    || CostValue(txtChrriage_f_allalor.Text) == 0 || CostValue(txtCommission_f_allalor.Text) == 0)
                     bYn = false;
             }
 
@@ -1103,10 +1108,9 @@ namespace J3Main
                             continue;
                         }
 
-                        // Undelivered quantity becomes order quantity minus this receipt, and
-                        // delivered quantity grows by it. For example, an order of 100 with 30
-                        // received leaves 70.
-                        _nRow["non_qty"] = (double)_nRow["qty"] - dbOutQty;
+                        // Undelivered quantity shrinks by this receipt, and delivered quantity
+                        // grows by it. For example, 100 undelivered with 30 received leaves 70.
+                        _nRow["non_qty"] = (double)_nRow["non_qty"] - dbOutQty;
                         _nRow["delivery_qty"] = (double)_nRow["delivery_qty"] + dbOutQty;
                         _nRow.AcceptChanges();
 
@@ -1370,13 +1374,13 @@ namespace J3Main
 
             if (!m_BforeignYn)
             {
-                if (double.Parse(txtChrriage_i_allalor.Text) == 0)
+                if (CostValue(txtChrriage_i_allalor.Text) == 0)
                     bYn = false;
             }
             else
             {
-                if (double.Parse(txtTariff_f_allalor.Text) == 0 || double.Parse(txtVat_f_allalor.Text) == 0 || double.Parse(txtExchange_f_allalor.Text) == 0
-                    || double.Parse(txtChrriage_f_allalor.Text) == 0 || double.Parse(txtCommission_f_allalor.Text) == 0)
+                if (CostValue(txtTariff_f_allalor.Text) == 0 || CostValue(txtVat_f_allalor.Text) == 0 || CostValue(txtExchange_f_allalor.Text) == 0
+                    || CostValue(txtChrriage_f_allalor.Text) == 0 || CostValue(txtCommission_f_allalor.Text) == 0)
                     bYn = false;
             }
 
