@@ -145,8 +145,8 @@ namespace J3Main
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
-            // Only emptiness is checked here. Parsing happens further down, so input that is
-            // present but not a number still reaches Parse.
+            // Only emptiness is checked here. Parsing happens further down, where SAVE text
+            // input that is not a number shows the warning instead of being stored.
             if (this.M_DefMType == false)
             {
                 if(m_bNumericType==false)
@@ -188,7 +188,13 @@ namespace J3Main
                     {
                         if(m_bNumericType==false)
                         {
-                            SaveDate = Double.Parse(txtCnt.Text);
+                            double dValue;
+                            if (!Double.TryParse(txtCnt.Text, out dValue))
+                            {
+                                MessageBox.Show(J3Main.Properties.Resources.Str05287, J3Main.Properties.Resources.Str01055);
+                                return;
+                            }
+                            SaveDate = dValue;
                         }
                         else
                         {
