@@ -438,7 +438,7 @@ namespace J3Main
                 return;
             }
 
-            DataRow nRow = m_dtTable.Rows[e.RowHandle];
+            DataRow nRow = m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)];
             // A level with an empty price is not saved, so a blank placeholder row stays unsaved
             // until a value is entered.
             if (nRow["price"].ToString() == string.Empty)
@@ -960,7 +960,7 @@ namespace J3Main
                 // placeholder, so the seq positions after them stay the same.
                 if (focusedRowHandle == lastRowHandle)  // 마지막 행이면
                 {
-                    _nRow = m_dtTable.Rows[lastRowHandle];
+                    _nRow = m_dtTable.Rows[m_dtTable.Rows.Count - 1];
 
                     // A blank row that was never saved is only removed from the grid, without
                     // touching the database.
@@ -972,9 +972,10 @@ namespace J3Main
                     }
 
 
+                    string _seq = _nRow["seq"].ToString();
                     if (m_dbObject.DeleteRow(_nRow["nidx"].ToString()))
                     {
-                        GVar.Db.DataRowDelete(m_dtTable, _nRow["seq"].ToString());
+                        GVar.Db.DataRowDelete(m_dtTable, _seq);
                         // After a delete, the row with the same seq is deleted at every other site
                         // in the snapshot. A site is removed from the snapshot only when its
                         // delete succeeds.
@@ -988,7 +989,7 @@ namespace J3Main
                                 officecode = GMod.ConvertToInt(m_officeTable.Rows[i]["code"]);
                                 if (officecode != GVar.LoginUser.OfficeCode)
                                 {
-                                    DataRow[] nRows = m_officePriceTable.Select(string.Format("ocode = {0} AND seq = {1}", officecode, _nRow["seq"]));
+                                    DataRow[] nRows = m_officePriceTable.Select(string.Format("ocode = {0} AND seq = {1}", officecode, _seq));
                                     if (nRows.Length > 0)
                                     {
                                         DataRow nRow = nRows[0];
@@ -1011,7 +1012,7 @@ namespace J3Main
                 }
                 else
                 {
-                    _nRow = m_dtTable.Rows[focusedRowHandle];
+                    _nRow = m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(focusedRowHandle)];
                     if (_nRow["nidx"].ToString() != "-1")
                     {
                         if (m_dbObject.DeleteRow(_nRow["nidx"].ToString()))
