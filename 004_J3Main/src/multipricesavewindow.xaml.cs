@@ -248,6 +248,8 @@ namespace J3Main
 
             strWhere += $@" and ocode = {GVar.LoginUser.OfficeCode}";
 
+            strWhere += $@" and biztype = {(int)BizMode.BUY}";
+
             if (strWhere != string.Empty)
             {
                 // Substring(4) removes the leading " and" of the first condition, which leaves "
@@ -315,6 +317,8 @@ namespace J3Main
             strWhere += $@" and pcode = {-1}";  // (-1) : 상품공통
 
             strWhere += $@" and ocode = {GVar.LoginUser.OfficeCode}";
+
+            strWhere += $@" and biztype = {(int)BizMode.SALE}";
 
             if (strWhere != string.Empty)
             {
@@ -847,7 +851,7 @@ namespace J3Main
                 }
                 else
                 {
-                    basePrice = double.Parse(txtBasePirce.Text);
+                    basePrice = double.Parse(txtBasePirceSale.Text);
                 }
 
                 double calValue = 0;
