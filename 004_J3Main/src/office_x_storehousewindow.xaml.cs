@@ -93,7 +93,8 @@ namespace J3Main
 
                 // 선택된 창고의 보여지기 상태를 업데이트
                 var item = StoreHouseList.SelectedItem as StoreHouseListItem;
-                if (item != null) FillOffices(item.code);
+                if (item == null) return;
+                FillOffices(item.code);
                 item.ContentColor = Brushes.Black;
                 StoreHouseList.Items.Refresh();
                 var dt = GetOfficeXStoreHouseDt();
@@ -498,7 +499,7 @@ namespace J3Main
         private void StoreHouseList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The very first selection has nothing to compare against, so no prompt is shown.
-            if (e.RemovedItems.Count == 0) return;
+            if (e.RemovedItems.Count == 0) { StoreHousesListPrevIndex = StoreHouseList.SelectedIndex; return; }
 
             bool bChecked;
             // 저장 여부 체크
@@ -521,6 +522,7 @@ namespace J3Main
                 }
             }
 
+            StoreHousesListPrevIndex = StoreHouseList.SelectedIndex;
             if (StoreHouseList.SelectedItem != null)
             {
                 StoreHouseListItem itm = StoreHouseList.SelectedItem as StoreHouseListItem;
