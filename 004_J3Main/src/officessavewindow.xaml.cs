@@ -352,12 +352,12 @@ namespace J3Main
             int code;
             if (int.TryParse(_code, out code) == false) return false;
 
-            // Inner joins drop any office whose creator or updater has no matching employee row,
-            // leaving the table empty for it. The code is parsed to int before concatenation, so
+            // Left joins keep an office whose creator or updater has no matching employee row;
+            // its name columns are then null. The code is parsed to int before concatenation, so
             // only digits reach the SQL.
             string sql = "select a.*, b.name AS data_updater_name, c.name AS data_creator_name from offices a";
-            sql += " inner join employees b on a.data_updater=b.code";
-            sql += " inner join employees c on a.data_creator=c.code";
+            sql += " left join employees b on a.data_updater=b.code";
+            sql += " left join employees c on a.data_creator=c.code";
             sql += " where a.code=" + code;
 
             m_dtTable = GVar.Db.GetDataTable(sql, true, false);
