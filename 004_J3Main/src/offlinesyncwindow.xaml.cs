@@ -437,6 +437,11 @@ namespace J3Main
             // This compares the local row count with the server row count for each table that gets
             // downloaded and marks any mismatch. It needs m_dbOff, which is set only after the
             // background sync start has finished.
+            if (m_dbOff == null)
+            {
+                return;
+            }
+
             foreach (OffLineTableInfo dlInfo in m_DownLoadList)
             {
                 int iMdbCnt = m_dbOff.GetRowCount(dlInfo.sTableName, "");
