@@ -1537,11 +1537,11 @@ namespace J3Main
                 
                 if(chkTotalYn.IsChecked == true)           // 그리드에서 선택된 건만
                 {
-                    for(int i = 0; i < m_dtTable.Rows.Count; i++)
+                    for(int i = lOrdOpenIds.Count - 1; i >= 0; i--)
                     {
-                        if (!lOrdOpenIds.Contains(m_dtTable.Rows[i]["orderNo"].ToString()))
+                        if (!m_dtTable.AsEnumerable().Any(ordRow => ordRow["orderNo"].ToString() == lOrdOpenIds[i]))
                         {
-                            lOrdOpenIds.Remove(m_dtTable.Rows[i]["orderNo"].ToString());
+                            lOrdOpenIds.RemoveAt(i);
                         }
                     }
                 }
@@ -2094,11 +2094,11 @@ namespace J3Main
             List<string> lOrdOpenIds = m_dtExcel.AsEnumerable().Select(excelRow => excelRow.Field<string>("orderNo")).Distinct().ToList();
             if (chkTotalYn.IsChecked == true)           // 그리드에서 선택된 건만
             {
-                for (int i = 0; i < m_dtTable.Rows.Count; i++)
+                for (int i = lOrdOpenIds.Count - 1; i >= 0; i--)
                 {
-                    if (!lOrdOpenIds.Contains(m_dtTable.Rows[i]["orderNo"].ToString()))
+                    if (!m_dtTable.AsEnumerable().Any(ordRow => ordRow["orderNo"].ToString() == lOrdOpenIds[i]))
                     {
-                        lOrdOpenIds.Remove(m_dtTable.Rows[i]["orderNo"].ToString());
+                        lOrdOpenIds.RemoveAt(i);
                     }
                 }
             }
