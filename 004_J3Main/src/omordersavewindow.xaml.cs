@@ -381,8 +381,8 @@ namespace J3Main
                 txtbmDlvCst.Text = r["bmDlvCst"].ToString();
                 // The discount shown is the seller discount plus the market discount, parsed from
                 // their text values. For example, sellerDscPrc "1000" and tmallDscPrc "500" give
-                // "1500". Both columns must hold numeric text for the parse to succeed.
-                txtDscPrc.Text = (Convert.ToDouble(r["sellerDscPrc"].ToString()) + Convert.ToDouble(r["tmallDscPrc"].ToString())).ToString();
+                // "1500". An empty column counts as zero; otherwise it must hold numeric text.
+                txtDscPrc.Text = ((string.IsNullOrWhiteSpace(r["sellerDscPrc"].ToString()) ? 0 : Convert.ToDouble(r["sellerDscPrc"].ToString())) + (string.IsNullOrWhiteSpace(r["tmallDscPrc"].ToString()) ? 0 : Convert.ToDouble(r["tmallDscPrc"].ToString()))).ToString();
                 txtordStlEndDt.Text = r["ordStlEndDt"].ToString();
                 txtordDt.Text = r["ordDt"].ToString();
                 txtsndEndDt.Text = r["sndEndDt"].ToString();
