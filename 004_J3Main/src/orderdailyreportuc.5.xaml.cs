@@ -553,9 +553,8 @@ namespace J3Main
                 return;
             }
 
-            // The null test is on cmbProductGroup1, yet the value saved is from cmbCpProgress; if
-            // cmbCpProgress has no selected value, ToString throws.
-            if (this.cmbProductGroup1.SelectedValue != null)
+            // The null test is on cmbCpProgress, the same combo whose value is saved.
+            if (this.cmbCpProgress.SelectedValue != null)
             {
                 m_cfgForm.SetValue("일자별주문현황_진행", this.cmbCpProgress.SelectedValue.ToString());
             }
