@@ -595,7 +595,7 @@ namespace J3Main
 
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
-            if (m_cfgForm.GetValue("플레이오토_거래처매핑타입", "0") == "0")
+            if (cmbMapType.SelectedIndex != 1)
             {
                 if (dataGrid_Shop.SelectedItems.Count == 0)
                 {
@@ -716,7 +716,7 @@ namespace J3Main
         {
             // CommandText
             string sSql = string.Empty;
-            DataRow oRow = m_dtTable.Rows[_iRow];
+            DataRow oRow = m_dtTable_Shop.Rows[_iRow];
 
                 sSql = "UPDATE playauto_cust SET";
                 sSql += " ccode = '" + GVar.Db.AddSlashes(oRow["ccode"]?.ToString()) + "'";
@@ -876,10 +876,10 @@ namespace J3Main
             }
             sSelect += " ORDER BY b.name";
 
-            if (m_dtTable != null) m_dtTable.Dispose();
-            m_dtTable = GVar.Db.GetDataTable(sSelect, true);
-            GVar.Db.CreateTablePrimaryKey(m_dtTable, new string[] { "code" });
-            dataGrid_Shop.ItemsSource = m_dtTable;
+            if (m_dtTable_Shop != null) m_dtTable_Shop.Dispose();
+            m_dtTable_Shop = GVar.Db.GetDataTable(sSelect, true);
+            GVar.Db.CreateTablePrimaryKey(m_dtTable_Shop, new string[] { "code" });
+            dataGrid_Shop.ItemsSource = m_dtTable_Shop;
         }
 
         private string GetSqlSelect_Shop()
@@ -947,7 +947,7 @@ namespace J3Main
 
         private void DataView_Shop_GotFocus(object sender, RoutedEventArgs e)
         {
-            if (m_dtTable != null && m_dtTable.Rows.Count >= 1 && this.DataView_Shop.ActiveEditor == null) this.DataView_Shop.ShowEditor();   // 행이 추가되지 않는 상황에서 에디터 숨겨지는 문제해결
+            if (m_dtTable_Shop != null && m_dtTable_Shop.Rows.Count >= 1 && this.DataView_Shop.ActiveEditor == null) this.DataView_Shop.ShowEditor();   // 행이 추가되지 않는 상황에서 에디터 숨겨지는 문제해결
         }
 
         private void cmbMapType_SelectionChanged(object sender, SelectionChangedEventArgs e)
