@@ -86,7 +86,7 @@ namespace J3Main
             bAllOfficeView = bool.Parse(m_cfgForm.GetValue("단가변동표_전체거래처보기", false.ToString()));
             bCurrentCus = bool.Parse(m_cfgForm.GetValue("단가변동표_최종이력우선조회", false.ToString()));
 
-            if (GVar.Auth.IsShowBuyPrice == false && GVar.ConfigDB.BuyMultiPriceBaseType.ToString() == "BuyPrice")
+            if (GVar.Auth.IsShowBuyPrice == false)
             {
                 dataGrid1.SetColumnHidden("price", true);
 
