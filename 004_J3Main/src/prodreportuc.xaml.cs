@@ -89,7 +89,7 @@ namespace J3Main
             //설비
 
             J3Main.Modules.FillComboBoxUtil.Fill(this.cmbEquip, J3Main.DbObject.EquipTable
-                .GetFillComboBoxData(), Modules.FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbEquip", "0"));
+                .GetFillComboBoxData(), Modules.FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbEquip", "-1"));
 
             dtpDate.DateTime = DateTime.Now;
 
@@ -293,6 +293,8 @@ namespace J3Main
             sql += "               ON po.equip_code = e.equip_code ";
             sql += "       INNER JOIN prodplan_mmdd AS ppm";
             sql += "             ON po.midx = ppm.midx";
+            sql += "       LEFT JOIN product_category AS pc";
+            sql += "             ON p.prod_cate_code = pc.code";
             sql += "       left JOIN (SELECT pcode ";
             sql += "                          ,Sum(qty) AS current_qty ";
             sql += "                   FROM   stock_current ";
@@ -317,6 +319,7 @@ namespace J3Main
             where += "AND p.cst_produce_yn = 1 ";
             where += "AND m.dealdate BETWEEN '" + dtpDate.DateTime.AddMonths(-3).ToString("yyyy-MM-01") + "' AND '" + dtpDate.DateTime.ToString("yyyy-MM-dd") + "' ";
             where += "AND m.ocode = 1 ";
+            int baseLen = where.Length;
 
             // P BIGIN
             if (fbProduct.ResultMutiCode == "" || fbProduct.ResultMutiCode == null)
@@ -349,6 +352,14 @@ namespace J3Main
             sql += "                  GROUP  BY d.pcode ";
             sql += "                            ,Substr(m.dealdate, 1, 7)) AS T ";
             sql += "              ON po.code = T.pcode";
+
+            string outerWhere = where.Substring(baseLen);
+            if (cmbEquip.SelectedIndex > 0)
+            {
+                outerWhere += " AND po.equip_code = '" + cmbEquip.SelectedValue?.ToString().Replace("\\", "\\\\").Replace("'", "''") + "'";
+            }
+            if (outerWhere != string.Empty)
+                sql += " WHERE" + outerWhere.Substring(4);
 
             if (m_dtTable != null)
             {
@@ -441,7 +452,7 @@ namespace J3Main
             {
                 return;
             }
-            m_cfgForm.SetValue("cmbEquip", ((ComboBox)sender).SelectedIndex.ToString());
+            m_cfgForm.SetValue("cmbEquip", ((ComboBox)sender).SelectedValue?.ToString() ?? "-1");
             btnQuery.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
     }
