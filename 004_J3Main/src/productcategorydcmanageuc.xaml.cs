@@ -254,11 +254,11 @@ namespace J3Main
             // the same level.
             sql += " where a.lv =2 ";
 
-            // Only when no customer is chosen. Here ccode is the alias whose IFNULL falls back to
-            // -1, so this filter adds no extra restriction.
+            // Only when no customer is chosen. The filter repeats the IFNULL fallback to -1, so it
+            // adds no extra restriction.
             if (fbCustomer.Code.ToString() == string.Empty)
             {
-                sql = sql + " and ccode = " + _ccode.ToString();
+                sql = sql + " and ifnull(b.ccode," + _ccode.ToString() + ") = " + _ccode.ToString();
             }
 
             sql += " ORDER BY a.code";
@@ -396,10 +396,11 @@ namespace J3Main
             // change from being saved or prompting the user again.
             if (dataGrid1.isCellValueChangedNotEvent) return;
 
-            // All later reads use the focused row. They assume the edited cell is in that row and
-            // that the grid row handle equals the DataTable index used by AssignData.
+            // All later reads use the focused row. They assume the edited cell is in that row; the
+            // DataTable index used by AssignData is taken from that row's DataRow.
             int _row = int.Parse( dataGrid1.View.FocusedRowHandle.ToString() );
             DataRowView dr = dataGrid1.GetRow(_row) as DataRowView;
+            int _index = m_dtTable.Rows.IndexOf(dr.Row);
 
             int _ccode = int.Parse(dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "ccode").ToString());
             int _prod_cate_code = int.Parse(dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "prod_cate_code").ToString());
@@ -429,7 +430,7 @@ namespace J3Main
             // reports failure.
             checkInsertOrUpdate = SaveTypeFunctoin(_ccode, _prod_cate_code);
 
-            if (AssignData(_ccode, _prod_cate_code, _dc, _remarks, _row) == false)
+            if (AssignData(_ccode, _prod_cate_code, _dc, _remarks, _index) == false)
             {
                 return;
             }
@@ -437,11 +438,11 @@ namespace J3Main
             bool result = false;
             if (checkInsertOrUpdate == 0)   // Insert
             {
-                result = DbInsert(_row);
+                result = DbInsert(_index);
             }
             else if (checkInsertOrUpdate == 1)   // Update
             {
-                result = DbUpdate(_row);
+                result = DbUpdate(_index);
             }
             
             if (result == false)
