@@ -1025,6 +1025,10 @@ namespace J3Main
                     ExpandSubContainers_Sub(_dataRoot.Children, cbo_selidx);
                 }
             }
+            else if (_dataRoot != null)
+            {
+                ExpandSubContainers(_dataRoot.Children);
+            }
 
             
         }
