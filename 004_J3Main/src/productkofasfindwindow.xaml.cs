@@ -565,7 +565,8 @@ namespace J3Main
             }
 
 
-            if (m_bCustPCategoryView == true
+            if (m_parms.BizMode != BizMode.BOTH
+                && m_bCustPCategoryView == true
                 && IsCustProdCateYN(m_parms.Ccode) == true)
             {
                 // 지정 품목군 보기
