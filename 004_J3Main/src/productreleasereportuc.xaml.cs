@@ -569,11 +569,11 @@ namespace J3Main
 
                 if (this.cmbStoreHouses.SelectedIndex > 0)
                 {
-                    strSql += " LEFT JOIN stock_current AS sc ON ( sd.pcode = sc.pcode AND sc.ocode = " + GVar.LoginUser.OfficeCode + " AND sc.scode =" + this.cmbStoreHouses.SelectedValue?.ToString() + ")) ";
+                    strSql += " LEFT JOIN stock_current AS sc ON ( sd.pcode = sc.pcode" + whereStr + ")) ";
                 }
                 else
                 {
-                    strSql += " LEFT JOIN stock_current AS sc ON ( sd.pcode = sc.pcode AND sc.ocode = " + GVar.LoginUser.OfficeCode + " )) ";
+                    strSql += " LEFT JOIN stock_current AS sc ON ( sd.pcode = sc.pcode" + whereStr + ")) ";
                 }
 
                 if (this.cmbStoreHouses.SelectedIndex > 0)
