@@ -1412,14 +1412,14 @@ namespace J3Main
                         }
 
                         // 현재고수량 증가
-                        if (Convert.ToInt32(GVar.Db.ExecuteScalar("SELECT COUNT(*) FROM stock_current WHERE pcode = " + rowDet["pcode"] + " AND ocode = " + GVar.LoginUser.OfficeCodeStr + " AND scode = " + rowDet["scode"])) > 0)
+                        if (Convert.ToInt32(GVar.Db.ExecuteScalar("SELECT COUNT(*) FROM stock_current WHERE pcode = " + rowDet["pcode"] + " AND ocode = " + rowDet["ocode"] + " AND scode = " + rowDet["scode"])) > 0)
                         {
                             sql = "";
                             sql = " UPDATE stock_current";
                             sql = sql + " SET qty = qty +" + (-1 * Convert.ToDouble(rowDet["qty"])).ToString();
                             sql = sql + ", data_updated = '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                             sql = sql + " WHERE pcode = " + rowDet["pcode"].ToString();
-                            sql = sql + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
+                            sql = sql + " AND ocode = " + rowDet["ocode"];
                             sql = sql + " AND scode = " + rowDet["scode"];
                                 
                             if (GVar.Db.ExecuteNonQuery(sql) <= 0)
@@ -1457,7 +1457,7 @@ namespace J3Main
                     case 1: //폐기 버튼눌렀을때 체크 사항
                         if (!string.IsNullOrEmpty(drv["remarks"].ToString())) nIndexwaste = drv["remarks"].ToString().IndexOf(string.Format("(({0})", Properties.Resources.Str10092));
 
-                        if (drv["slip_type"].ToString() == "11" && nIndexwaste >= 0)
+                        if ((drv["slip_type"].ToString() == "11" && nIndexwaste >= 0) || drv["ind"].ToString() == "2")
                         {
                             MsgBox.ShowInformation(Properties.Resources.Str08182);
                             return false;
