@@ -356,6 +356,8 @@ namespace J3Main
                 ApplyCurPrice(m_dtTable);
             }
 
+            if (m_dtTable == null) { dataGrid1.ItemsSource = null; return; }
+
             // midx and seq together identify a request line.
             Db.CreateTablePrimaryKey(m_dtTable, "midx", "seq");
 
@@ -483,7 +485,7 @@ namespace J3Main
             // 승인완료건 제외, 수량 0건 제외
             List<DataRowView> lstDrSelView = dataGrid1.SelectedItems.Cast<DataRowView>()
                 .Where(r => r["deal_yn"]?.ToString() != "승인완료")
-                .Where(r => GMod.ConvertToInt(r["deal_qty"]) > 0)
+                .Where(r => GMod.ConvertToDouble(r["deal_qty"]) > 0)
                 .ToList();
 
             // 거래처, 사업장으로 그루핑
@@ -526,7 +528,7 @@ namespace J3Main
                     {
                         DataRow dtRowDet = dbDet.GetNewRow(dtTableDet);
 
-                        if (GMod.ConvertToInt(grpDrow0["deal_qty"]) > 0) 
+                        if (GMod.ConvertToDouble(grpDrow0["deal_qty"]) > 0) 
                         {
                             if (MakeOrdDetail(nMidx, ref nSeq, grpDrow0.Row, dtRowDet, dtRowMst, dbDet))
                             {
@@ -736,7 +738,7 @@ namespace J3Main
             sQuery = string.Format(" UPDATE {0}", DET_TABLE_NAME)
                         + string.Format(" SET ord_midx = {0}", _detRow["midx"])
                         + string.Format(", ord_seq = {0}", _detRow["seq"])
-                        + string.Format(", deal_qty = {0}", GMod.ConvertToInt(_detRow["qty"]) * -1)
+                        + string.Format(", deal_qty = {0}", GMod.ConvertToDouble(_detRow["qty"]) * -1)
                         + string.Format(", dealdate = '{0}'", DateTime.Now.ToString("yyyy-MM-dd"))
                         + string.Format(", deal_yn = 1")
                         + string.Format(", price = {0}", GMod.ConvertToDouble(_detRow["price"]))
