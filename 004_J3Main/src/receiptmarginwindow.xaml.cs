@@ -92,10 +92,11 @@ namespace J3Main
 			this.m_cfgForm.SetValue("위쪽여백", this.txtUpMargin.Text.ToString());
 			this.m_cfgForm.SetValue("왼쪽여백", this.txtLeftMargin.Text.ToString());
             // The printer is written only when its group is visible, so a margins-only dialog
-            // never overwrites it.
+            // never overwrites it. With no printer selected, the saved one is kept.
             if (grbPrint.Visibility == Visibility.Visible)
             {
-                Properties.Settings.Default.Printer_Receipt = this.cmbPrint_Setting.SelectedItem.ToString();
+                if (this.cmbPrint_Setting.SelectedItem != null)
+                    Properties.Settings.Default.Printer_Receipt = this.cmbPrint_Setting.SelectedItem.ToString();
                 Properties.Settings.Default.Save();
             }
 
