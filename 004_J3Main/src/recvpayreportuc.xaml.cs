@@ -299,7 +299,7 @@ namespace J3Main
             {
                 dataGrid1.ClearGrouping();
                 GMod.ExportToExcel(dataGrid1, false, "", false, false);
-                if (m_dtTable.Rows.Count > 0)
+                if (m_dtTable != null && m_dtTable.Rows.Count > 0)
                 {
                 	if(cmbSumType1.SelectedIndex == 0)
 	                {
