@@ -156,7 +156,7 @@ namespace J3Main
                     }
 
                     _report[i] = new J3Main.BaseClasses.Report.cargoinvoice(m_dtRowOffice, m_dtRowCust, dtTableView
-                                                                            , cargoinvoice, dtSaleInfo.Rows[0]["cargoinvoiceno"].ToString(), true);
+                                                                            , cargoinvoice, listInvoiceNo[i], true);
                     _report[i].CreateDocument();
                     // Pages of every later report are appended to the first report. One preview
                     // then shows all invoices, with page numbers running across them.
