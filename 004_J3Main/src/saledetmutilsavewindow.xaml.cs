@@ -458,8 +458,8 @@ namespace J3Main
         }
 
         /// <summary>
-        /// Returns the rack case code if one exists with that code, otherwise 0. Unlike the rack
-        /// check, this is not limited to the site or the rack.
+        /// Returns the rack case code if one exists with that code under the row's current rack,
+        /// otherwise 0.
         /// </summary>
         private Int32 GetRackCaseCode(DataRow _nRow, Int32 _iRCcode = -1) // iRCcode가 -1일 경우 DB조회하여 rccode 추출
         {
@@ -480,6 +480,7 @@ namespace J3Main
             _strSQL += "SELECT COUNT(*) FROM wms_rack_case AS a";
             _strSQL += " WHERE";
             _strSQL += " a.code = " + iRCcode;
+            _strSQL += " AND a.rcode = " + (Int32)_nRow["rcode"];
 
             if (Int32.Parse(GVar.Db.ExecuteScalar(_strSQL)) == 0)
             {
