@@ -976,7 +976,7 @@ namespace J3Main
                 if (!GVar.Auth.GetValue("(GV)OtherCustCharge_3CS", AuthorityType.VIEW_OR_USE, false))
                 {
                     sb.AppendFormat(" AND (c.charge_code = {0}", GVar.LoginUser.UserCode);
-                    sb.AppendFormat(" AND c.charge_code2 = {0})", GVar.LoginUser.UserCode);
+                    sb.AppendFormat(" OR c.charge_code2 = {0})", GVar.LoginUser.UserCode);
                 }
             }
 
@@ -1877,9 +1877,9 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonMelsavia && m_bizMode == BizMode.SALE)
             {
-                // midx is projected with Field<string>, which assumes the column holds strings. An
-                // integer column would throw an InvalidCastException here.
-                var midxs = dtMastCopy.AsEnumerable().Select(row => (string)row.Field<string>("midx")).Distinct().ToList();
+                // midx is converted to its string form, so this works whatever integer type the
+                // column holds.
+                var midxs = dtMastCopy.AsEnumerable().Select(row => row["midx"].ToString()).Distinct().ToList();
 
                 //이건... 매출일때만 사용함..
                 var saleTable = new SaleMstTable(GVar.Db, m_bizMode);
