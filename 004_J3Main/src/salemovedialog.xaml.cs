@@ -528,7 +528,7 @@ namespace J3Main
 
             // 전표 상세 일련번호 처리
             int seqIndex;
-            if (this.rdoMoveType1.IsChecked == true)
+            if (this.rdoMoveType1.IsChecked == true && !m_parmIsSelectAll)
             {
                 // 시점이동일 경우 신규 전표(master)의 상세 일련번호는 1부터..
                 seqIndex = 1;
@@ -652,8 +652,8 @@ namespace J3Main
 
                         if (_tempRow != null)
                         {
-                            _sql = string.Format("UPDATE sale_d SET origin_midx = {0}, origin_seq = {1} WHERE midx = {2} AND seq = {3}",
-                                            nRow["midx"], nRow["seq"], _tempRow["midx"], _tempRow["seq"]);
+                            _sql = string.Format("UPDATE sale_d SET origin_midx = {0}, origin_seq = {1} WHERE origin_midx = {2} AND origin_seq = {3}",
+                                            nRow["midx"], nRow["seq"], m_detTable.Rows[i]["midx"], m_detTable.Rows[i]["seq"]);
                             GVar.Db.ExecuteNonQuery(_sql);
                         }
                     }
