@@ -95,11 +95,15 @@ namespace J3Main {
         }
 
         /// <summary>
-        /// PointToScreen gives screen coordinates, matching Left and Top, so the rectangle can be
-        /// compared with this window's position directly.
+        /// PointToScreen gives device pixels, which are converted to device-independent units to
+        /// match Left and Top, so the rectangle can be compared with this window's position directly.
         /// </summary>
         private void UpdateOwnerBounds(MdiChildCommon mdiChild) {
             Point topLeft = mdiChild.PointToScreen(new Point(0, 0));
+            PresentationSource source = PresentationSource.FromVisual(mdiChild);
+            if(source != null && source.CompositionTarget != null) {
+                topLeft = source.CompositionTarget.TransformFromDevice.Transform(topLeft);
+            }
 
             _ownerBounds = new Rect(
                 topLeft.X,
