@@ -352,12 +352,14 @@ namespace J3Main
 
         /// <summary>
         /// A double-click on the tab strip runs the query again after 500 ms on a WinForms timer.
-        /// Any earlier timer reference is dropped without being stopped.
+        /// Any earlier timer is stopped and released before it is replaced.
         /// </summary>
         private void myTabCtrl_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (timer != null)
             {
+                timer.Stop();
+                timer.Dispose();
                 timer = null;
             }
             timer = new WinForms.Timer();
