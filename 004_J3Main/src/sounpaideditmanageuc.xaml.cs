@@ -670,7 +670,7 @@ namespace J3Main
 
 						//수불 원자료 삭제
 
-						if (this.m_dtTable_Exp.Rows.Count <= 1)
+						if (this.m_dtTable_Exp == null || this.m_dtTable_Exp.Rows.Count <= 1)
 						{
 								return 0;
 						}
