@@ -198,6 +198,10 @@ namespace J3Main {
 					pd.Increase();
 					this.Cursor = Cursors.Wait;
 
+					// 행별 기존 수량
+					object oldQty = GVar.Db.ExecuteScalarObject("SELECT qty FROM stock_edit WHERE nidx = @nidx", new[] { GVar.Db.CreateDbParameter("@nidx", row["nidx"]) });
+					m_oldQty = (oldQty == null || oldQty == DBNull.Value) ? "0" : oldQty.ToString();
+
 					sql = string.Empty;
 					// The builder is reused for every row, so it must be cleared before that row's
 					// SET and WHERE parts are added.
@@ -253,10 +257,10 @@ namespace J3Main {
 							if (qty != 0) {
 							    if (GVar.ConfigDB.AddonWms) {
 								    // 수량 변경
-								    StockCurrentTable.UpdateQty(GVar.Db, int.Parse(row["pcode"].ToString()), qty, int.Parse(m_scode), int.Parse(m_ocode), false, false, int.Parse(m_rcode), int.Parse(m_rccode), -1);
+								    StockCurrentTable.UpdateQty(GVar.Db, int.Parse(row["pcode"].ToString()), qty, int.Parse(row["scode"].ToString()), int.Parse(m_ocode), false, false, int.Parse(row["rcode"].ToString()), int.Parse(row["rccode"].ToString()), -1);
 							    } else {
 								    // 수량 변경
-								    StockCurrentTable.UpdateQty(GVar.Db, int.Parse(row["pcode"].ToString()), qty, int.Parse(m_scode), int.Parse(m_ocode), false, false, -1, -1, -1);
+								    StockCurrentTable.UpdateQty(GVar.Db, int.Parse(row["pcode"].ToString()), qty, int.Parse(row["scode"].ToString()), int.Parse(m_ocode), false, false, -1, -1, -1);
                                 }
 							}
 						}
