@@ -41,10 +41,18 @@ namespace J3Main
             {
                 return;
             }
+            // When the cell is cleared, the row's stored UDI links are deleted. The change-event
+            // flag is cleared first.
+            if (string.IsNullOrEmpty(input))
+            {
+                dataGrid1.isCellValueChangedNotEvent = false;
+                m_dbObject.DeleteProduct_Udi(GVar.Db, row["nidx"].ToString());
+                return;
+            }
             // Input of four characters or fewer, or not starting with "(01)", "01", "+" or "=/",
             // is taken as a short code and is completed from the product's stored DI before it is
-            // parsed. Input of four characters or fewer always goes this way, even when it starts
-            // with one of those prefixes.
+            // parsed. Non-empty input of four characters or fewer always goes this way, even when
+            // it starts with one of those prefixes.
             if (input.Length <= 4 || (!input.Substring(0, 4).Equals("(01)") && !input.Substring(0, 2).Equals("01") && !input.Substring(0, 1).Equals("+") && !input.ToString().Substring(0, 2).Equals("=/")))
             {
                 // pcode is put into the query as it stands, without quotes or escaping, so it has
@@ -100,13 +108,6 @@ namespace J3Main
                 // The editor gets the UDI picked in the window, not the parsed text. Udi is set
                 // only when the window returns a row.
                 dataGrid1.View.ActiveEditor.EditValue = Udi;
-            }
-            // When the cell is cleared, the row's stored UDI links are deleted. The change-event
-            // flag is cleared first.
-            if (e.Value == null)
-            {
-                dataGrid1.isCellValueChangedNotEvent = false;
-                m_dbObject.DeleteProduct_Udi(GVar.Db, row["nidx"].ToString());
             }
         }
 
