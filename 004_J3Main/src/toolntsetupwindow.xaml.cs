@@ -222,12 +222,14 @@ namespace J3Main
 				// Output must be redirected, with UseShellExecute off, so the result text of
 				// net.exe can be read below.
 				prc.RedirectStandardOutput = true;
+				prc.RedirectStandardInput = true;
 				prc.UseShellExecute = false;
 				prc.FileName = "net.exe";
 				prc.Arguments = myArg;
 				myP.StartInfo = prc;
 
 				var process = Process.Start(prc);
+				process.StandardInput.Close();
 				string dCMDStr = string.Empty;
 
 				// 연결 되었는지 확인 한다.
