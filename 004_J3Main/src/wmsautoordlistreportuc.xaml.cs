@@ -427,10 +427,10 @@ namespace J3Main
 
             if (ret == true)
             {
-                // Setting the category clears the grid. Any resulting selection change runs the
-                // query again through its handler.
-                cmbProductCategory.SelectedValue = win.Code2_Sub_Result;
+                // The grid is cleared first; setting the category then runs the query again
+                // through its selection handler, when the selection changes.
                 dataGrid1.ItemsSource = null;
+                cmbProductCategory.SelectedValue = win.Code2_Sub_Result;
             }
         }
 
@@ -494,7 +494,7 @@ namespace J3Main
             // counted. The -1 comes from the IFNULL in the list query. This count is also the
             // progress dialog's maximum, so it must use the same filter as the processing loop
             // below.
-            if (m_dtTable.Rows.Count <= 1)
+            if (m_dtTable.Rows.Count <= 0)
             {
                 return iResult;
             }
