@@ -664,7 +664,7 @@ namespace J3Main
 			dataGrid1.ItemsSource = m_dtMast;
 
 
-			if (m_dtMast.Rows.Count == 0)
+			if (m_dtMast == null || m_dtMast.Rows.Count == 0)
 
 			{
 
@@ -943,6 +943,12 @@ namespace J3Main
 
 							int maxAppraisalNum = (from row in m_dtMast.AsEnumerable()
 												   select row.Field<int>("delivery_order")).Max();
+							DataTable maxDt = GVar.Db.GetDataTable("SELECT MAX(delivery_order) AS max_order FROM sale_m WHERE dealdate = @dealdate", new System.Data.Common.DbParameter[] {
+								GVar.Db.CreateDbParameter("@dealdate", ((DateTime)nRow["dealdate"]).ToString("yyyy-MM-dd")) });
+							if (maxDt != null && maxDt.Rows.Count > 0 && maxDt.Rows[0]["max_order"] != DBNull.Value)
+							{
+								maxAppraisalNum = Math.Max(maxAppraisalNum, Convert.ToInt32(maxDt.Rows[0]["max_order"]));
+							}
 							maxAppraisalNum++;
 
 							UpdateDetail_DeliveryOrder(maxAppraisalNum, nRow);
