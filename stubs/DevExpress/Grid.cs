@@ -20,6 +20,8 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Threading;
+using System.Xml;
+using System.Xml.Linq;
 using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.Xpf.Editors;
@@ -980,24 +982,26 @@ namespace DevExpress.Xpf.Grid
 		}
 		public void UpdateGroupSummary() { }
 
-		// Layout: the visible columns' order, width and visibility, one line each.
+		// Layout: XML with one property node a column, whose child property nodes (Name, FieldName, Width, ActualWidth, Visible,
+		// VisibleIndex) callers read back by their name attribute (EstimateCustomWindow.UpdateLayout); a column with no width set
+		// is saved as 100 wide, the width the project prints such a column with (MjDataGrid.Print.cs).
 		public void SaveLayoutToStream(Stream stream)
 		{
-			var w = new StreamWriter(stream);
-			foreach (var c in Columns) w.WriteLine(string.Join("\t", c.FieldName, c.VisibleIndex, c.Width, c.Visible));
-			w.Flush();
+			new XElement("XtraSerializer", Columns.Select(c => new XElement("property", new XAttribute("name", "Column"),
+				new[] { Tuple.Create("Name", (object)(c.Name ?? "")), Tuple.Create("FieldName", (object)c.FieldName), Tuple.Create("Width", (object)c.Width),
+					Tuple.Create("ActualWidth", (object)(double.IsNaN(c.Width) ? 100d : c.ActualWidth)), Tuple.Create("Visible", (object)c.Visible), Tuple.Create("VisibleIndex", (object)c.VisibleIndex) }
+				.Select(p => new XElement("property", new XAttribute("name", p.Item1), p.Item2))))).Save(stream);
 		}
 		// The columns are shown or hidden first, then put at their visible indexes from the first on, so that each lands where it was.
 		public void RestoreLayoutFromStream(Stream stream)
 		{
-			var r = new StreamReader(stream);
 			var indexes = new List<Tuple<GridColumn, int>>();
-			for (string line; (line = r.ReadLine()) != null;)
+			foreach (var node in XElement.Load(stream).Elements("property"))
 			{
-				var f = line.Split('\t');
-				var c = f.Length == 4 ? Columns.GetColumnByFieldName(f[0]) : null;
+				Func<string, string> value = name => node.Elements("property").FirstOrDefault(p => (string)p.Attribute("name") == name)?.Value;
+				var c = Columns.GetColumnByFieldName(value("FieldName") ?? "");
 				if (c == null) continue;
-				indexes.Add(Tuple.Create(c, int.Parse(f[1]))); c.Width = double.Parse(f[2]); c.Visible = bool.Parse(f[3]);
+				indexes.Add(Tuple.Create(c, XmlConvert.ToInt32(value("VisibleIndex")))); c.Width = XmlConvert.ToDouble(value("Width")); c.Visible = XmlConvert.ToBoolean(value("Visible"));
 			}
 			foreach (var t in indexes.OrderBy(t => t.Item2)) t.Item1.VisibleIndex = t.Item2;
 		}
