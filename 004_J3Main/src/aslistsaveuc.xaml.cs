@@ -1696,8 +1696,7 @@ namespace J3Main
 
             if (m_prodFindedTable != null && m_prodFindedTable.Rows.Count > 0)
             {
-                // Called with a list index; the multi-row loop in CellValueChanged passes a row
-                // handle instead.
+                // Called with a list index, as the multi-row loop in CellValueChanged also does.
                 InputProduct(_listindex, m_prodFindedTable.Rows[0], false);
             }
             else
