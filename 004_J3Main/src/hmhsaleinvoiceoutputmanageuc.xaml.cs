@@ -272,10 +272,10 @@ namespace J3Main
             // pname lists each distinct product name with its summed quantity for the box, for
             // example "A(3), B(2)".
             sql += " GROUP_CONCAT(CONCAT(a.pname, '(', a.total_qty, ')') SEPARATOR ', ') AS pname,"; // 제품명 누적
-            // When a box holds more than one distinct product, pname_invoice shows only one name
-            // plus a count. The count is SUM(DISTINCT total_qty), so equal quantities on different
-            // products are counted once. For example, A(3) and B(3) give "외 3건".
-            sql += " CASE WHEN COUNT(DISTINCT a.pname) > 1 THEN CONCAT(a.pname, ' 외 ', SUM(DISTINCT a.total_qty), '건') ELSE";
+            // When a box holds more than one distinct product, pname_invoice shows only the first
+            // name by sort order plus a count. The count is SUM(total_qty). For example, A(3) and
+            // B(3) give "A 외 6건".
+            sql += " CASE WHEN COUNT(DISTINCT a.pname) > 1 THEN CONCAT(MIN(a.pname), ' 외 ', SUM(a.total_qty), '건') ELSE";
             sql += " GROUP_CONCAT(CONCAT(a.pname, '(', a.total_qty, ')') SEPARATOR ', ') END AS pname_invoice";
             sql += " FROM(";
             sql += " SELECT";
