@@ -891,7 +891,7 @@ namespace J3Main {
             }
 
             vSql += " from customers c";
-            vSql += " inner join employees e1 on c.charge_code = e1.code";
+            vSql += " left join employees e1 on c.charge_code = e1.code";
             vSql = vSql + " where c.code = " + _customerCode.ToString();
 
             DataTable dtTable = GVar.Db.GetDataTable(vSql, true, false);
@@ -1894,7 +1894,7 @@ namespace J3Main {
             DataRow row = m_dtTableRaw.Rows[_listindex];
             double originalQty = (double) row["qty"];
             // As in InputProduct, a stored raw row keeps its quantity.
-            bool rowAdded = (int) row[m_dbRaw.KeyField2] > 0;              // 기존 추가된 키?
+            bool rowAdded = (int) row[m_dbRaw.KeyField3] > 0;              // 기존 추가된 키?
             int ocode = (int) m_dtRowMst["ocode"];
             int ccode = fbCustomer.GetCodeToInt(0);
             int pcode = (int) _prodFindedRow["code"];                                              // 찾은 상품코드
