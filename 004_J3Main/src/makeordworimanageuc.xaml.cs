@@ -925,6 +925,11 @@ namespace J3Main
                     m_isClosedData = true;
                     SetInputEnabled(false);
                 }
+                else
+                {
+                    m_isClosedData = false;
+                    SetInputEnabled(!m_isReadOnlyAuth);
+                }
                 #endregion
 
                 return true;
@@ -1043,6 +1048,7 @@ namespace J3Main
                 if (!TableBase.ChangedAssign(m_dtRowMst, "ccode", fbCustomer.GetCodeToInt())) return;
 
                 UpdateMaster("ccode");
+                RefreshCustomerInfo(fbCustomer.GetCodeToInt());
             }
 
             //생성모드(MasterIndex가 -1) 일 때 거래처 코드를 맨상단에 셋팅해준다. 
