@@ -974,7 +974,7 @@ namespace J3Main
                 _sb.Append(", c.han_deposit_amt");
             }
             _sb.Append(" from customers c");
-            _sb.Append(" inner join employees e1 on c.charge_code = e1.code");
+            _sb.Append(" left join employees e1 on c.charge_code = e1.code");
 
             _sb.AppendFormat(" where c.code = {0}", _customerCode);
 
