@@ -2323,7 +2323,11 @@ namespace J3Main
         }
 
         #region 사용자 함수(입고창고이동)
-        private void btnStockMove_Click(object sender, RoutedEventArgs e) { StockMove(); }
+        private void btnStockMove_Click(object sender, RoutedEventArgs e)
+        {
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, J3Main.DbObject.AuthorityType.INPUT, false, true, true)) { return; }
+            StockMove();
+        }
 
         private void StockMove()
         {
