@@ -248,11 +248,12 @@ namespace J3Main
             // Only rows with pcode -1 are loaded here. This gives the grid its column layout; the
             // real values for the product are copied in afterwards by SetDataTableRealValue.
             _strWhere += string.Format(" and pcode = {0}", -1);
+            _strWhere += string.Format(" and biztype = {0}", (int)M_BizMode);
 
             if (_strWhere != "")
             {
                 // Substring(4) strips the leading " and" from the first condition, so the clause
-                // reads "WHERE pcode = -1".
+                // reads "WHERE pcode = -1 and biztype = ...".
                 _strSQLSelect = _strSQLSelect + " WHERE" + _strWhere.Substring(4);
             }
 
