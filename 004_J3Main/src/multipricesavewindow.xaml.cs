@@ -342,9 +342,9 @@ namespace J3Main
         /// <param name="e"></param>
         private void dataview_CellValueChanged(object sender, DevExpress.Xpf.Grid.CellValueChangedEventArgs e)
         {
-            // The row handle is used directly as an index into the DataTable. This holds only
-            // while the grid is neither sorted nor filtered differently from the table order.
-            DataRow nRow = m_dtTable_Buy.Rows[e.RowHandle];
+            // The row handle is turned into the list index, which is the DataTable index, so a
+            // sorted grid still validates the edited row.
+            DataRow nRow = m_dtTable_Buy.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)];
 
             if (lsValid(nRow, BizMode.BUY) == false)
             {
@@ -773,7 +773,7 @@ namespace J3Main
         /// <param name="e"></param>
         private void dataview2_CellValueChanged(object sender, DevExpress.Xpf.Grid.CellValueChangedEventArgs e)
         {
-            DataRow nRow = m_dtTable_Sale.Rows[e.RowHandle];
+            DataRow nRow = m_dtTable_Sale.Rows[dataGrid2.GetListIndexByRowHandle(e.RowHandle)];
 
             if (lsValid(nRow, BizMode.SALE) == false)
             {
