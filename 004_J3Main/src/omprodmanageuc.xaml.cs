@@ -909,6 +909,7 @@ namespace J3Main
             }
             // g stays null for site codes other than 1, 3 and 6, and only those tabs have delete
             // handling.
+            if (g == null) { MessageBox.Show("사이트 정보를 다시 확인해주십시오", Properties.Resources.Str01055); return; }
             if (g.SelectedItems.Count == 0) { MessageBox.Show("삭제할 자료를 선택하여 주십시오!", Properties.Resources.Str01055); return; }
             this.Cursor = Cursors.Wait;
             DelSyncProd(_iOmSiteCode, _iOmCode);
@@ -1100,9 +1101,8 @@ namespace J3Main
                     string _s11stPcode = string.Empty;
 
                     _s11stPcode = nRow["prdNo"].ToString();
-                    // Uses the 11st tab's Tag as the store key, not i_OmKey. This can differ when
-                    // a store is picked from the 11st store combo.
-                    m_mod11stApi.GetProdMappingYn(_s11stPcode, iCombo, out _mapping_yn, int.Parse(Tab11st.Tag.ToString()));
+                    // Uses i_OmKey, the same store the products were fetched for.
+                    m_mod11stApi.GetProdMappingYn(_s11stPcode, iCombo, out _mapping_yn, i_OmKey);
                     nRow["mapping_yn"] = _mapping_yn;
                 }
                 GVar.Db.CreateTablePrimaryKey(m_dtTable_11st, "prdNo");
@@ -1333,6 +1333,7 @@ namespace J3Main
             _sSql += " WHERE" + _sWhere.Substring(4);
             _sSql += " ORDER BY a.code";
             DataTable _dtGoods = GVar.Db.GetDataTable(_sSql, true, false);
+            RemoveDuplicateCode1Rows(_dtGoods);
             // code1 is the key that auto-mapping compares with each option's externalVendorSku.
             GVar.Db.CreateTablePrimaryKey(_dtGoods, "code1");
             double dCount = _dtTable.Rows.Count;
@@ -1404,8 +1405,8 @@ namespace J3Main
                         if (!string.IsNullOrEmpty(_omOpcode))
                         {
                             // Rows.Find works only because code1 was made the primary key of
-                            // _dtGoods above. If code1 had duplicates, creating that key would
-                            // fail.
+                            // _dtGoods above. Rows with an empty or repeated code1 are dropped
+                            // first, so creating that key does not fail.
                             _nGoodsDRow = _dtGoods.Rows.Find(_omOpcode);
                             if (_nGoodsDRow != null)
                             {
@@ -1445,6 +1446,20 @@ namespace J3Main
             // Reloads the current tab so the mapping_yn column shows the links just written. This
             // also throws away the listing table that was passed in.
             RefreshSheet_Main();
+        }
+
+        private static void RemoveDuplicateCode1Rows(DataTable _dt)
+        {
+            // Find on a keyed copy compares code1 the same way the primary key of _dt does, so
+            // every row left has a distinct, non-empty code1.
+            DataTable _dtKey = _dt.Clone();
+            GVar.Db.CreateTablePrimaryKey(_dtKey, "code1");
+            for (int i = 0; i < _dt.Rows.Count; )
+            {
+                object _oKey = _dt.Rows[i]["code1"];
+                if (_oKey.ToString() == "" || _dtKey.Rows.Find(_oKey) != null) _dt.Rows.RemoveAt(i);
+                else { _dtKey.ImportRow(_dt.Rows[i]); i++; }
+            }
         }
 
         private string GetSqlSelect(int _iSiteCatKey, int _iOmCode)
