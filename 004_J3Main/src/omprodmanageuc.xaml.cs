@@ -475,8 +475,8 @@ namespace J3Main
                             dckCoupang.Visibility = Visibility.Visible;
                             TabCoupang.Tag = nRow["code"].ToString();
                             // The Coupang mapping table is cached when the tab is set up. Refresh
-                            // and auto-mapping read this cache, and ProductOptionView_Coupang
-                            // reloads it after manual mapping.
+                            // reloads it for the searched store, auto-mapping reads this cache, and
+                            // ProductOptionView_Coupang reloads it after manual mapping.
                             m_mappingTable_coupang = m_modeCoupangApi.GetMappingDataSync(GVar.Db, int.Parse(TabCoupang.Tag.ToString()));
                             if (defaultOmCode == iOmCode)
                                 myTabCtrl.SelectedItem = TabCoupang;
@@ -1169,6 +1169,7 @@ namespace J3Main
             try
             {
                 int _iOmCode = i_OmKey;
+                m_mappingTable_coupang = m_modeCoupangApi.GetMappingDataSync(GVar.Db, _iOmCode);
                 // -1 means no sellerProductId filter. The empty strings mean no filter for the
                 // other fields.
                 long _lSellerProductId = -1;
@@ -1359,8 +1360,8 @@ namespace J3Main
             int totalCount = 0;
             bool _mapping_yn = false;
             bool bOption = false;
-            // Only Coupang supplies a mapping table, which is the cache loaded when the tab was
-            // set up.
+            // Only Coupang supplies a mapping table, which is the cache loaded by the search (or
+            // by a later manual mapping).
             if (i_SiteCatKey == 6) _mappingTable = m_mappingTable_coupang;
             // One progress step per marketplace listing, not per option. A failure in any step for
             // a listing is logged against its row index i, and the loop moves on to the next
