@@ -1734,9 +1734,14 @@ namespace J3Main
 
                 // Each pass saves the current last row. RecSaveCheck's insert calls
                 // AddEmptyCheckRow, so a new blank last row exists for the next picked product.
+                bool bSaved = true;
                 do
                 {
-                    RecSaveCheck(m_dtTable_Check.Rows[m_dtTable_Check.Rows.Count - 1], e.Column.FieldName);
+                    if (!RecSaveCheck(m_dtTable_Check.Rows[m_dtTable_Check.Rows.Count - 1], e.Column.FieldName))
+                    {
+                        bSaved = false;
+                        break;
+                    }
                     i2++;
                     if (i2 >= m_prodFindedTable.Rows.Count)
                         break;
@@ -1755,7 +1760,7 @@ namespace J3Main
                 if (dlg != null)
                     dlg.Close();
 
-                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
+                MjWpfForms.FloatMsg.Show(bSaved ? Properties.Resources.MSG_SAVE_SUCC : Properties.Resources.MSG_SAVE_FAIL, false, 1000);
             }
             else
             {
