@@ -2188,17 +2188,10 @@ namespace J3Main {
             int _iCust = -1;
             DataTable _dtTable = null;
 
-            // The mapping is searched for the grid's key, or -1 when no site is selected.
+            // The mapping is searched by the order's site code and site id, the columns the mapping insert writes.
             _sSQL = "SELECT a.ccode FROM playauto_cust AS a WHERE";
-            _sSQL += " a.ordername = '" + GMod.CnvSQLData(_nSLRow["orderName"].ToString(), false) + "'";
-            _sSQL += " AND a.memno = '" + GMod.CnvSQLData(_nSLRow["memNo"].ToString(), false) + "'";
-            _sSQL += " AND a.memid = '" + GMod.CnvSQLData(_nSLRow["memId"].ToString(), false) + "'";
-            if (cmbPlayAuto_Key.SelectedValue == null) {
-                _sSQL += " AND a.pt_kcode = -1";
-            }
-            else {
-                _sSQL += " AND a.pt_kcode = " + m_PlayAutoKey.ToString();
-            }
+            _sSQL += " a.site_code = '" + GMod.CnvSQLData(_nSLRow["sitecode"].ToString(), false) + "'";
+            _sSQL += " AND a.site_id = '" + GMod.CnvSQLData(_nSLRow["siteid"].ToString(), false) + "'";
             _dtTable = GVar.Db.GetDataTable(_sSQL);
 
             if (_dtTable != null) {
@@ -2781,8 +2774,8 @@ namespace J3Main {
                     System.Data.DataRow _nRow = (item as System.Data.DataRowView).Row;
                     if (_nRow["sale_midx"].ToString() == "" && _nRow["ord_midx"].ToString() == ""
                         && (_nRow["delivery_invoice"].ToString() == _sDeliveryNum)) {
-                        // Each unposted row must resolve to a customer, or the whole run is
-                        // refused. The check may open the customer finder.
+                        // Each unposted row with this invoice must resolve to a customer, or the
+                        // whole run is refused. The check may open the customer finder.
                         if (GetGodo5_Cust_Valid(_nRow) == -1) {
                             MessageBox.Show("주문자명: [" + _nRow["ordername"]?.ToString() + "]에 대한 거래처를 설정하지 않았습니다.", Properties.Resources.Str01055);
                             return false;
@@ -3511,12 +3504,11 @@ namespace J3Main {
                     sql += " INNER JOIN product_m AS b ON a.pcode = b.code";
                     sql += " WHERE 1 = 1";
                     // 추가구매상품인 경우
-                    if (_nDTRow["PlusOption"].ToString() != string.Empty && i > 0)
+                    if (_nDTRow["MasterCode"].ToString() == "추가구매상품")
                     {
-                        // The text is escaped for SQL before splitting, and the single name is
-                        // escaped again when it is added to the query.
-                        string[] _aPlusOption = GMod.CnvSQLData(_nDTRow["PlusOption"].ToString(), false).Split(',');
-                        string[] _saPlusOption = _aPlusOption[i-1].TrimStart(' ').Split('/');
+                        // The add-on name is taken from the row's own product name and escaped
+                        // when it is added to the query.
+                        string[] _saPlusOption = _nDTRow["ProdName"].ToString().TrimStart(' ').Split('/');
                         string _sPlusOptionName = string.Empty;
                         if (_saPlusOption.Count() <= 0)
                         {
