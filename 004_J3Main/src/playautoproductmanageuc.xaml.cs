@@ -1174,14 +1174,14 @@ namespace J3Main
 
         private void PrintMain()
         {
-            // Print is offered on tabs 0 and 1 only. Tab 0 prints the linked-products grid and tab
-            // 1 prints the catalogue grid.
+            // Print is offered on tabs 1 and 2 only. Tab 1 prints the linked-products grid and tab
+            // 2 prints the catalogue grid.
             switch (this.myTabCtrl.SelectedIndex)
             {
-                case 0:
+                case 1:
                     this.PrintSyncProd2();
                     break;
-                case 1:
+                case 2:
                     this.PrintPlayAutoProd();
                     break;
             }
