@@ -197,7 +197,7 @@ namespace J3Main
                 }
                 else
                 {
-                    sQuery = "SELECT a.pcode, SUM(qty) AS qty";
+                    sQuery = "SELECT a.pcode, " + this.m_iOcode.ToString() + " AS ocode, " + this.m_parms.Scode.ToString() + " AS scode, SUM(qty) AS qty";
                     sQuery += " FROM stock_current AS a";
                     sQuery += " WHERE";
 
