@@ -738,7 +738,7 @@ namespace J3Main
                 }
                 else
                 {
-                    strSql = "SELECT a.pcode, SUM(qty) AS qty";
+                    strSql = "SELECT a.pcode, " + m_iOcode.ToString() + " AS ocode, " + m_parms.Scode.ToString() + " AS scode, SUM(qty) AS qty";
                     strSql += " FROM stock_current AS a";
                     strSql += " WHERE";
                     strSql += " a.ocode = " + m_iOcode.ToString();
