@@ -234,6 +234,11 @@ namespace J3Main
             {
                 //출고등록
                 RefreshSheet_Head();
+                if (m_dtTable_Head == null || m_dtTable_Head.Rows.Count != 1)
+                {
+                    Cursor = Cursors.Arrow;
+                    return;
+                }
                 dck_Main.Visibility = Visibility.Visible;
                 lab_custname.Content = m_dtTable_Head.Rows[0]["compname"].ToString();
                 // For a set product, the component combo must be filled before RefreshSheet_Base
@@ -259,6 +264,11 @@ namespace J3Main
             {
                 //매입출고 
                 RefreshSheet_Head();
+                if (m_dtTable_Head == null || m_dtTable_Head.Rows.Count != 1)
+                {
+                    Cursor = Cursors.Arrow;
+                    return;
+                }
                 dck_Main.Visibility = Visibility.Visible;
                 lab_custname.Content = m_dtTable_Head.Rows[0]["compname"].ToString();
             }
@@ -266,6 +276,11 @@ namespace J3Main
             {
                 //생산 불출등록
                 RefreshSheet_Head();
+                if (m_dtTable_Head == null || m_dtTable_Head.Rows.Count != 1)
+                {
+                    Cursor = Cursors.Arrow;
+                    return;
+                }
                 dck_Main.Visibility = Visibility.Visible;
                 lab_custname.Content = "생산 불출등록";
                 if(int.Parse(m_dtTable_Head.Rows[0]["set_yn"].ToString()) != 0)
