@@ -2369,9 +2369,14 @@ namespace J3Main
                     progress.Show(Owner, Properties.Resources.Str08341, (double)m_prodFindedTable.Rows.Count);
                 }
 
+                bool bSaved = true;
                 while (true)
                 {
-                    RecSaveCheck(m_dtTable_Check.Rows[m_dtTable_Check.Rows.Count - 1], e.Column.FieldName);
+                    if (!RecSaveCheck(m_dtTable_Check.Rows[m_dtTable_Check.Rows.Count - 1], e.Column.FieldName))
+                    {
+                        bSaved = false;
+                        break;
+                    }
 
                     iProdIndex++;
                     if (iProdIndex >= m_prodFindedTable.Rows.Count)
@@ -2393,7 +2398,7 @@ namespace J3Main
                     progress.Close();
                 }
 
-                MjWpfForms.FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
+                MjWpfForms.FloatMsg.Show(bSaved ? Properties.Resources.MSG_SAVE_SUCC : Properties.Resources.MSG_SAVE_FAIL, false, 1000);
             }
             else
             {
