@@ -2186,7 +2186,7 @@ namespace J3Main
         {
             string sql = string.Empty;
             int chkcode = 0;
-            // A rack case code that does not exist falls back to 0.
+            // A rack case code that does not exist under the row's rack falls back to 0.
             if (m_rackcaseCode > 0)
             {
                 chkcode = (int)m_rackcaseCode;
@@ -2199,6 +2199,7 @@ namespace J3Main
             sql += "SELECT COUNT(*) FROM wms_rack_case AS a";
             sql += " WHERE";
             sql += " a.code = " + chkcode.ToString();
+            sql += " AND a.rcode = " + _nRow["rcode"].ToString();
 			if (int.Parse(GVar.Db.ExecuteScalar(sql, false)) == 0)
 			{
                 chkcode = 0;
