@@ -978,7 +978,7 @@ namespace J3Main
             }
             tempSql.Append(", e1.name AS charge_name");
             tempSql.Append(" from customers c");
-            tempSql.Append(" inner join employees e1 on c.charge_code = e1.code");
+            tempSql.Append(" left join employees e1 on c.charge_code = e1.code");
             tempSql.AppendFormat(" where c.code = {0}", _customerCode);
             string sql = tempSql.ToString();
 
