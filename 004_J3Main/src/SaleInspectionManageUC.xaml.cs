@@ -1070,7 +1070,7 @@ namespace J3Main
 			}
 
 			s.Append(" from customers c");
-			s.Append(" inner join employees e1 on c.charge_code = e1.code");
+			s.Append(" left join employees e1 on c.charge_code = e1.code");
 			s.AppendFormat(" where c.code = {0}", _customerCode);
 
 			string query = s.ToString();
