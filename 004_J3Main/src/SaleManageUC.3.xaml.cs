@@ -590,7 +590,7 @@ namespace J3Main
             }
             sb.Append(", c.custshare");
             sb.Append(" from customers c");
-            sb.Append(" inner join employees e1 on c.charge_code = e1.code");
+            sb.Append(" left join employees e1 on c.charge_code = e1.code");
             sb.AppendFormat(" where c.code = {0}", _customerCode);
 
             string strSQL = sb.ToString();
