@@ -91,7 +91,7 @@ namespace J3Main {
             }
 
             query.Append(" from customers c");
-            query.Append(" inner join employees e1 on c.charge_code = e1.code");
+            query.Append(" left join employees e1 on c.charge_code = e1.code");
             query.AppendFormat(" where c.code = {0}", _customerCode);
 
             var sql = query.ToString();
