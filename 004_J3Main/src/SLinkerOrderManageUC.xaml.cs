@@ -1162,8 +1162,7 @@ namespace J3Main
             _dtRowSaleDet["tax_type"] = _nRow_Prod["tax_yn"];
             _dtRowSaleDet["box_qty"] = dBox;
             _dtRowSaleDet["bowl_qty"] = dBowl;
-            // pce_qty holds the full quantity, not the dPce remainder from the box split.
-            _dtRowSaleDet["pce_qty"] = dQty;
+            _dtRowSaleDet["pce_qty"] = dPce;
             _dtRowSaleDet["remarks"] = "샵링커에서 넘어온 자료";
             _dtRowSaleDet["scode"] = _scode;
             //배송정보 옵션
@@ -1400,7 +1399,7 @@ namespace J3Main
             _dtRowSaleDet["tax_type"] = _nRow_Prod["tax_yn"];
             _dtRowSaleDet["box_qty"] = dBox;
             _dtRowSaleDet["bowl_qty"] = dBowl;
-            _dtRowSaleDet["pce_qty"] = dQty;
+            _dtRowSaleDet["pce_qty"] = dPce;
             _dtRowSaleDet["remarks"] = "샵링커에서 넘어온 자료";
             _dtRowSaleDet["scode"] = _scode;
             //배송정보 옵션
@@ -1686,7 +1685,7 @@ namespace J3Main
             _dtRowOrdDet["tax_type"] = _nRow_Prod["tax_yn"];
             _dtRowOrdDet["box_qty"] = dBox;
             _dtRowOrdDet["bowl_qty"] = dBowl;
-            _dtRowOrdDet["pce_qty"] = dQty;
+            _dtRowOrdDet["pce_qty"] = dPce;
             _dtRowOrdDet["remarks"] = "샵링커에서 넘어온 자료";
             _dtRowOrdDet["input_type"] = DataInputPath.ORDERSHOP;
             _dtRowOrdDet["data_creator"] = GVar.LoginUser.UserCode;
@@ -1885,7 +1884,7 @@ namespace J3Main
             _dtRowOrdDet["tax_type"] = _nRow_Prod["tax_yn"];
             _dtRowOrdDet["box_qty"] = dBox;
             _dtRowOrdDet["bowl_qty"] = dBowl;
-            _dtRowOrdDet["pce_qty"] = dQty;
+            _dtRowOrdDet["pce_qty"] = dPce;
             _dtRowOrdDet["remarks"] = "샵링커에서 넘어온 자료";
             _dtRowOrdDet["input_type"] = DataInputPath.ORDERSHOP;
             _dtRowOrdDet["data_creator"] = GVar.LoginUser.UserCode;
