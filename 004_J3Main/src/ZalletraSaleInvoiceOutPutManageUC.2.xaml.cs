@@ -292,7 +292,7 @@ namespace J3Main
             sSql += " (SELECT";
             sSql += " a.midx, a.midx_sale,";
             sSql += " GROUP_CONCAT(CONCAT(a.pname, '(', a.total_qty, ')') SEPARATOR ', ') AS pname,";
-            sSql += " CASE WHEN COUNT(DISTINCT a.pname) > 1 THEN CONCAT(a.pname, ' 외 ', SUM(DISTINCT a.total_qty), '건') ELSE";
+            sSql += " CASE WHEN COUNT(DISTINCT a.pname) > 1 THEN CONCAT(MIN(a.pname), ' 외 ', SUM(a.total_qty), '건') ELSE";
             sSql += " GROUP_CONCAT(CONCAT(a.pname, '(', a.total_qty, ')') SEPARATOR ', ') END AS pname_invoice";
             sSql += " FROM(";
             sSql += " SELECT";
