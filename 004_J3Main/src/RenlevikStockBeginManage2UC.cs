@@ -626,7 +626,7 @@ namespace J3Main
                     window.pnorm = row["norm"].ToString();
                     window.qty = GMod.ConvertToInt(curqty);
                     window.pname = row["name"].ToString();
-                    window.ocode = GVar.LoginUser.OfficeCode;
+                    window.ocode = (int)cmbOffice.SelectedValue;
                     window.scode = int.Parse(cmbStoreHouses.SelectedValue.ToString());
                     window.ccode = "0";
 
