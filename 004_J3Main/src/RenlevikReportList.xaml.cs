@@ -339,7 +339,7 @@ namespace J3Main
 
                                 if (m_modmdeq.ReportRegister(dataRowView, dataRowView["suplycontstdmt"].ToString(), dataRowView["suplydate"].ToString(), dataRowView["bcnccode"].ToString()))
                                 {
-                                    string strSql = "UPDATE sale_d_udi SET transfer_yn = 1 WHERE midx = " + dataRowView["midx"] + " AND seq = " + dataRowView["seq"];
+                                    string strSql = "UPDATE sale_d_udi SET transfer_yn = 1 WHERE midx = " + dataRowView["midx"] + " AND seq = " + dataRowView["seq"] + " AND udi_seq = " + dataRowView["udi_seq"];
                                     if ((GVar.Db.ExecuteNonQuery(strSql) <= 0))
                                     {
                                         // A row the service accepted but whose local update
@@ -353,7 +353,7 @@ namespace J3Main
                                         if (m_modmdeq.MdeqresultInfo.suplyContSeq.Equals("정상"))
                                         {                                           
                                             MsgBox.ShowInformation("보고내역에 테스트로 추가되었습니다.", "");
-                                            strSql = "UPDATE sale_d_udi SET suplycontseq = -1 WHERE midx = " + dataRowView["midx"] + " AND seq = " + dataRowView["seq"];
+                                            strSql = "UPDATE sale_d_udi SET suplycontseq = -1 WHERE midx = " + dataRowView["midx"] + " AND seq = " + dataRowView["seq"] + " AND udi_seq = " + dataRowView["udi_seq"];
                                             GVar.Db.ExecuteNonQuery(strSql);
                                         }
                                         else
@@ -361,7 +361,7 @@ namespace J3Main
                                             long contSeq;
                                             if (long.TryParse(Convert.ToString(m_modmdeq.MdeqresultInfo.suplyContSeq), out contSeq))
                                             {
-                                                strSql = $"UPDATE sale_d_udi SET suplycontseq = {contSeq} WHERE midx = {dataRowView["midx"]} AND seq = {dataRowView["seq"]}";
+                                                strSql = $"UPDATE sale_d_udi SET suplycontseq = {contSeq} WHERE midx = {dataRowView["midx"]} AND seq = {dataRowView["seq"]} AND udi_seq = {dataRowView["udi_seq"]}";
                                                 GVar.Db.ExecuteNonQuery(strSql);
                                             }
                                         }
