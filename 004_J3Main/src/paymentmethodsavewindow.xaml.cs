@@ -185,9 +185,9 @@ namespace J3Main
         private void dataview_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
 
-            // Assumes the grid row handle equals the DataTable row index. The grid shows no
-            // sorting or filtering that would break this.
-            DataRow _nRow = m_dtTable.Rows[e.RowHandle];
+            // The row handle is turned into the list index, which is the DataTable index, so a
+            // sorted grid still saves the edited row.
+            DataRow _nRow = m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)];
 
             // A blank name is neither inserted nor updated. The placeholder stays unsaved until it
             // is given a name.
@@ -399,7 +399,7 @@ namespace J3Main
 
             int _nRowNumber = dataGrid1.View.FocusedRowHandle;
 
-            DataRow _nRow = m_dtTable.Rows[_nRowNumber];
+            DataRow _nRow = m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(_nRowNumber)];
 
             // The placeholder has nothing stored, so there is nothing to delete.
             if (_nRow["code"].ToString() == "-1")
