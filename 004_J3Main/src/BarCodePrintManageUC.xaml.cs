@@ -2958,14 +2958,14 @@ namespace J3Main
                 if (e.DisplayText.Equals("") || e.DisplayText == null)
                 {
                     e.DisplayText = "0";
-                    m_dtTable.Rows[e.RowHandle]["cnt"] = 0;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["cnt"] = 0;
                     return;
                 }
 
                 if (Convert.ToDecimal(e.Value) < decimal.One)
                 {
                     e.DisplayText = "0";
-                    m_dtTable.Rows[e.RowHandle]["cnt"] = 0;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["cnt"] = 0;
                 }
             }
         }
