@@ -668,12 +668,12 @@ namespace J3Main
                     e.DisplayText = "0";
                     // A blank count or one below 1 is written back into the table as 0, so the
                     // print filter (cnt > 0) then skips the row.
-                    m_dtTable.Rows[e.RowHandle]["cnt"] = 0;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["cnt"] = 0;
                 }
                 else if (Convert.ToDecimal(e.Value) < 1)
                 {
                     e.DisplayText = "0";
-                    m_dtTable.Rows[e.RowHandle]["cnt"] = 0;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["cnt"] = 0;
                 }
             }
         }
