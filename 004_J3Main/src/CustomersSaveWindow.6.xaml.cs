@@ -687,6 +687,7 @@ namespace J3Main
             CustomersTelAddSaveWindow tmpForm = new CustomersTelAddSaveWindow(this);
             tmpForm.Owner = GetWindow(this);
             var thisOia = btnAddTelNo.PointToScreen(new Point(0, 0));
+            thisOia = PresentationSource.FromVisual(btnAddTelNo).CompositionTarget.TransformFromDevice.Transform(thisOia);
 
             tmpForm.Left = thisOia.X - 7;
             tmpForm.Top = thisOia.Y + 23;
