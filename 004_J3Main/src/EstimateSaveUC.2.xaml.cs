@@ -748,6 +748,7 @@ namespace J3Main
 
                 // 부모 창의 중심 좌표 계산
                 var parentCenter = this.PointToScreen(new Point(this.ActualWidth / 2, this.ActualHeight / 2));
+                parentCenter = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(parentCenter);
 
                 // 부모 창의 소유자 창의 화면 해상도 확인 및 위치 설정
                 win.Loaded += (s, e2) =>
