@@ -1339,6 +1339,7 @@ namespace J3Main
 
                     if (File.Exists(sPath_csa))
                     {
+                        File.Delete(sPath_send_xml);
                         MsgBox.ShowInformation(Properties.Resources.Str05021, "");
                         return;
                     }
@@ -1354,6 +1355,7 @@ namespace J3Main
 
                 if (!File.Exists(sPath_exe))
                 {
+                    File.Delete(sPath_send_xml);
                     MsgBox.ShowInformation(Properties.Resources.Str05022, "");
                     return;
                 }
@@ -1378,6 +1380,10 @@ namespace J3Main
                     {
                         process.Close();
                     }
+                }
+                finally
+                {
+                    try { File.Delete(sPath_send_xml); } catch (IOException) { }
                 }
 
                 dlgWait.Close();
