@@ -1229,7 +1229,7 @@ namespace J3Main.BaseClasses
             }
 
             // The category filter uses level-2 categories only.
-            if (m_bCustPCategoryView == true && IsCustProdCateYN(m_parms.Ccode) == true)
+            if (m_parms.BizMode != BizMode.BOTH && m_bCustPCategoryView == true && IsCustProdCateYN(m_parms.Ccode) == true)
             {
                 ret += " INNER JOIN customer_x_product_category as g on c.code = g.prod_cate_code and c.lv = 2 and g.ccode =" + m_parms.Ccode.ToString() + " and g.biztype = " + (int)m_parms.BizMode;
             }
