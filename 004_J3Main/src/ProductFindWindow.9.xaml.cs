@@ -130,7 +130,7 @@ namespace J3Main
 			}
 			else
 			{
-				text = "SELECT a.pcode, SUM(qty) AS qty";
+				text = "SELECT a.pcode, " + this.m_iOcode.ToString() + " AS ocode, " + this.m_parms.Scode.ToString() + " AS scode, SUM(qty) AS qty";
 				text += " FROM stock_current AS a";
 				text += " WHERE";
 				text = text + " a.ocode = " + this.m_iOcode.ToString();
