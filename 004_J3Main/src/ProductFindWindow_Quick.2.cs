@@ -177,7 +177,7 @@ namespace J3Main
             }
             else
             {
-                str1 = "SELECT a.pcode, SUM(qty) AS qty";
+                str1 = "SELECT a.pcode, " + this.m_iOcode.ToString() + " AS ocode, " + this.m_parms.Scode.ToString() + " AS scode, SUM(qty) AS qty";
                 string str2 = str1 + " FROM stock_current AS a";
                 str1 = str2 + " WHERE" + " a.ocode = " + this.m_iOcode.ToString();
                 if (_code != "")
@@ -187,9 +187,8 @@ namespace J3Main
             if (GVar.ConfigDB.AddonChltmdans)
             {
                 // When the Torrovik addon is on, the stock query built above is wrapped as
-                // subquery z and joined to open sale requests, so every branch above must keep
-                // returning pcode and qty; branches without ocode or scode columns will not match
-                // the join on z.ocode and z.scode.
+                // subquery z and joined to open sale requests, so every branch above must return
+                // pcode, ocode, scode and qty for the join on z.ocode and z.scode.
                 str1 = 
                     " SELECT z.*"
                 + ", CASE"
