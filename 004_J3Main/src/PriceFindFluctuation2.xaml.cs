@@ -65,8 +65,8 @@ namespace J3Main
 
             bAllOfficeView = false;
             // Purchase prices are hidden only on the purchase grid, and only when the user may not
-            // see buy prices and the price base is the buy price.
-            if (GVar.Auth.IsShowBuyPrice == false && GVar.ConfigDB.BuyMultiPriceBaseType.ToString() == "BuyPrice")
+            // see buy prices.
+            if (GVar.Auth.IsShowBuyPrice == false)
             {
                 dataGrid1.SetColumnHidden("price", true);
             }
