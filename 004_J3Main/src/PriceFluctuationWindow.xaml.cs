@@ -291,6 +291,9 @@ namespace J3Main
             {
                 dock_buy.Visibility = Visibility.Collapsed;
                 dock_buy_hide.Visibility = Visibility.Visible;
+            }
+            if (GVar.Auth.IsShowBuyPrice == false)
+            {
                 dataGrid1.SetColumnHidden("price", true);
             }
 
