@@ -987,10 +987,10 @@ namespace DevExpress.Xpf.Grid
 		// is saved as 100 wide, the width the project prints such a column with (MjDataGrid.Print.cs).
 		public void SaveLayoutToStream(Stream stream)
 		{
+			XElement Property(string name, object value) => new XElement("property", new XAttribute("name", name), value);
 			new XElement("XtraSerializer", Columns.Select(c => new XElement("property", new XAttribute("name", "Column"),
-				new[] { Tuple.Create("Name", (object)(c.Name ?? "")), Tuple.Create("FieldName", (object)c.FieldName), Tuple.Create("Width", (object)c.Width),
-					Tuple.Create("ActualWidth", (object)(double.IsNaN(c.Width) ? 100d : c.ActualWidth)), Tuple.Create("Visible", (object)c.Visible), Tuple.Create("VisibleIndex", (object)c.VisibleIndex) }
-				.Select(p => new XElement("property", new XAttribute("name", p.Item1), p.Item2))))).Save(stream);
+				Property("Name", c.Name ?? ""), Property("FieldName", c.FieldName), Property("Width", c.Width),
+				Property("ActualWidth", double.IsNaN(c.Width) ? 100d : c.ActualWidth), Property("Visible", c.Visible), Property("VisibleIndex", c.VisibleIndex)))).Save(stream);
 		}
 		// The columns are shown or hidden first, then put at their visible indexes from the first on, so that each lands where it was.
 		public void RestoreLayoutFromStream(Stream stream)
