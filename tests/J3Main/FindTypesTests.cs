@@ -24,7 +24,7 @@ namespace Tests.J3MainTests
 			DirectoryInfo dir = new DirectoryInfo(Path.GetDirectoryName(typeof(FindTypesTests).Assembly.Location));
 			while (dir != null && !File.Exists(Path.Combine(dir.FullName, "J3.sln"))) dir = dir.Parent;
 			Assert.NotNull(dir);
-			return Path.Combine(dir.FullName, "004_J3Main", "src");
+			return Path.Combine(dir.FullName, "J3Main", "src");
 		}
 
 		[Fact]

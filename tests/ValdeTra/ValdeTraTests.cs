@@ -11,7 +11,7 @@ namespace Tests.ValdeTra
 {
 	/// <summary>
 	/// The MES collector (003): one collection pass of DataCollect, started by the real MainFrom as
-	/// the program starts it, against two fresh databases (main and MES) loaded from 003_ValdeTra/schema.
+	/// the program starts it, against two fresh databases (main and MES) loaded from ValdeTra/schema.
 	/// MainFrom is a Windows Forms form and DataCollect reports through its Invoke, so these tests need
 	/// an X display (run under xvfb-run).
 	/// </summary>
@@ -19,7 +19,7 @@ namespace Tests.ValdeTra
 	{
 		static readonly string MainDb = TestDb.Name + "_vt";
 		static readonly string MesDb = TestDb.Name + "_vtmes";
-		static readonly string Schema = Path.Combine(Path.GetDirectoryName(typeof(ValdeTraTests).Assembly.Location), "..", "..", "..", "003_ValdeTra", "schema");
+		static readonly string Schema = Path.Combine(Path.GetDirectoryName(typeof(ValdeTraTests).Assembly.Location), "..", "..", "..", "ValdeTra", "schema");
 
 		static ValdeTraTests()
 		{

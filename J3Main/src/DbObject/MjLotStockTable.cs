@@ -1,4 +1,4 @@
-// MjLotStockTable: J3Main's copy of the lot stock table class that 003_ValdeTra's first commit holds
+// MjLotStockTable: J3Main's copy of the lot stock table class that ValdeTra's first commit holds
 // (mj_lot_stock, callers in DbObject and the lot screens); J3Main's callers also use LotCode_Idx and
 // GetFillComboBoxData, added below.
 using System;

@@ -1,5 +1,5 @@
 // Generated: the J3Main.Properties.Resources keys that code and XAML use and that the designer part in
-// 002_J3Main/src/Properties does not have; each value is its own key in Resources.resx.
+// OffLineSync/src/Properties does not have; each value is its own key in Resources.resx.
 namespace J3Main.Properties {
     public partial class Resources {
         public static string BTN_COPY => ResourceManager.GetString("BTN_COPY", resourceCulture);

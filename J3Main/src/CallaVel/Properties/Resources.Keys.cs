@@ -1,5 +1,5 @@
 // Generated: the CallaVel.Properties.Resources keys that code and XAML use and that the designer part in
-// 002_J3Main/src/CallaVel/Properties does not have; each value is its own key in Resources.resx.
+// OffLineSync/src/CallaVel/Properties does not have; each value is its own key in Resources.resx.
 namespace CallaVel.Properties {
     public partial class Resources {
         public static string MSG_DATA_CLOSED => ResourceManager.GetString("MSG_DATA_CLOSED", resourceCulture);
