@@ -1,748 +1,396 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
 using MjLib;
-using MjWpfForms;
+using System.Data;
+using J3Main.Modules;
+
 
 namespace J3Main
 {
-    /// <summary>
-    /// AddonRegisterWindow.xaml에 대한 상호 작용 논리
-    /// </summary>
-    public partial class AddonRegisterWindow : System.Windows.Window
+    public partial class AddonRegisterWindow : Window
     {
-        private void btnSave_Click(object sender, RoutedEventArgs e)
+        int m_tryCount = 0;
+
+        List<AddonItem> m_addonItemsAll = new List<AddonItem>();
+        List<AddonItem> m_addonItemsNew = new List<AddonItem>();
+        List<AddonItem> m_addonItemsOld = new List<AddonItem>();
+
+        public AddonRegisterWindow()
         {
-            if (lstAddonNew.SelectedItem == null)
+            InitializeComponent();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (GMod.WindowLoadedCommon(this) == false)
+            {
+                Close();
+                return;
+            }
+
+            InitControls();
+        }
+
+        private bool InitControls()
+        {
+            m_addonItemsAll.Add(new AddonItem() { Text = "세트관리", KeyName = "addon_세트관리", RegNum = "652852" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "박스관리(신)", KeyName = "addon_박스관리2", RegNum = "475813" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "포인트관리", KeyName = "addon_포인트관리", RegNum = "931745" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "프로젝트관리", KeyName = "addon_프로젝트관리", RegNum = "518981" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "거래처통합관리", KeyName = "addon_거래처통합관리", RegNum = "330524" });
+            m_addonItemsAll.Add(new AddonItem() { Text = Properties.Resources.Str00301, KeyName = "addon_자동발주", RegNum = "814787" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "POS매출거래처일괄변경", KeyName = "addon_POS매출거래처일괄변경", RegNum = "137912" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "할인 원단위 설정", KeyName = "addon_할인원단위설정", RegNum = "714733" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "매출/매입 1원 절사 설정", KeyName = "addon_매출1원절사설정", RegNum = "851749" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "beldenex", KeyName = "addon_beldenex", RegNum = "138396", IsCustom = true });
+            m_addonItemsAll.Add(new AddonItem() { Text = "사용자 로그", KeyName = "addon_사용자로그기록", RegNum = "214778" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "신용카드 자동정산", KeyName = "addon_신용카드자동정산", RegNum = "792849" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "PDA-R 전자서명", KeyName = "addon_PDA-R 전자서명", RegNum = "231857" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "생산관리(VALVOLIX)", KeyName = "addon_생산관리(VALVOLIX)", RegNum = "200622" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "쇼핑몰연동", KeyName = "addon_쇼핑몰연동", RegNum = "180514" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "가상계좌(CMS) 연동", KeyName = "addon_CMS연동", RegNum = "178896" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "WMS(사용안함)", KeyName = "addon_WMS", RegNum = "739749" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "축산물관리", KeyName = "addon_축산물관리", RegNum = "200623" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "오픈마켓Pro", KeyName = "addon_오픈마켓Pro", RegNum = "181205" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "오픈마켓Lite", KeyName = "addon_오픈마켓Lite", RegNum = "190227" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "solvolin", KeyName = "addon_solvolin", RegNum = "138497", IsCustom = true });
+            m_addonItemsAll.Add(new AddonItem() { Text = "dorvator", KeyName = "addon_dorvator", RegNum = "138598", IsCustom = true });
+            m_addonItemsAll.Add(new AddonItem() { Text = "볼박스 낱개처리", KeyName = "addon_볼박스관리", RegNum = "157535" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "국세청홈텍스연동", KeyName = "addon_국세청홈텍스연동", RegNum = "190424" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "총판관리옵션", KeyName = "addon_총판관리옵션", RegNum = "190426" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "제조관리옵션", KeyName = "addon_제조관리옵션", RegNum = "200611" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "CID(센트릭스)", KeyName = "addon_CID(센트릭스)", RegNum = "300200" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "무토주문개발", KeyName = "addon_무토주문개발", RegNum = "200413" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "푸드랩주문개발", KeyName = "addon_푸드랩주문개발", RegNum = "201527" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "현동주문개발", KeyName = "addon_현동주문개발", RegNum = "200702" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "고도몰5연동", KeyName = "addon_고도몰5연동", RegNum = "900429" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "매출세금계산서(임의)일괄발행", KeyName = "addon_매출세금계산서일괄", RegNum = "960707" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "고도몰5로젠택배", KeyName = "addon_고도몰5로젠택배", RegNum = "270611" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "출고확정기능", KeyName = "addon_출고확정기능", RegNum = "210215" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "시리얼관리", KeyName = "addon_시리얼관리", RegNum = "200911" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "원장다중메일", KeyName = "addon_원장다중메일", RegNum = "210112" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "매출배송관리", KeyName = "addon_매출배송", RegNum = "491753" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "유통기한관리", KeyName = "addon_유통기한관리", RegNum = "210531" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "유통기한관리2", KeyName = "addon_유통기한관리2", RegNum = "220512" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "묶음할인", KeyName = "addon_묶음할인", RegNum = "210504" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "카드지출내역조회", KeyName = "addon_카드매입내역조회", RegNum = "210614" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "카드매출내역조회", KeyName = "addon_카드입금내역조회", RegNum = "210615" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "박스단가", KeyName = "addon_박스단가", RegNum = "210825" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "카페24연동", KeyName = "addon_카페24연동", RegNum = "519021" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "지얼주문개발", KeyName = "addon_지얼주문개발", RegNum = "211018" });
+            // This feature is offered only when GMod.IsRalnetiaOffice() returns true. Elsewhere an
+            // enabled key for it is not listed.
+            if (GMod.IsRalnetiaOffice()) m_addonItemsAll.Add(new AddonItem() { Text = "오프라인모드", KeyName = "addon_오프라인", RegNum = "211105" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "천3S주문검수", KeyName = "addon_천3S주문검수", RegNum = "785599" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "WMS관리", KeyName = "addon_WMS관리옵션", RegNum = "202201" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "향천주문개발", KeyName = "addon_향천주문개발", RegNum = "211004" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "거래처복사[개발중]", KeyName = "addon_거래처복사", RegNum = "220502" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "CJ택배연동", KeyName = "addon_CJ택배연동", RegNum = "220525" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "의료기기공급내역보고", KeyName = "addon_의료기기공급내역보고", RegNum = "510475" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "소비기한관리", KeyName = "addon_소비기한관리", RegNum = "202301" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "플레이오토연동", KeyName = "addon_플레이오토연동", RegNum = "230118" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "매출전표 반품일자변경", KeyName = "addon_반품일자변경", RegNum = "230119" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "온라인 주문 알림", KeyName = "addon_온라인주문알림", RegNum = "230221" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "천년오픈마켓(개발중)", KeyName = "addon_천년오픈마켓", RegNum = "230410" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "사업장 특별단가지정", KeyName = "addon_특별단가지정", RegNum = "230629" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "전표 행이동", KeyName = "addon_전표행이동", RegNum = "230921" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "gartador 주문개발", KeyName = "addon_gartador", RegNum = "240109" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "입출금전표 엑셀 가져오기", KeyName = "addon_입금엑셀가져오기", RegNum = "240110" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "수발주 상품별 배송관리", KeyName = "addon_수발주상품별배송관리", RegNum = "231215" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "CID(DCS)", KeyName = "addon_CID(DCS)", RegNum = "240105" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "매출자료 송장출력", KeyName = "addon_매출자료송장출력", RegNum = "240311" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "규격그룹관리", KeyName = "addon_규격그룹관리", RegNum = "241225" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "타이어뱅크연동", KeyName = "addon_타이어뱅크연동", RegNum = "250310" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "에코한마음연동", KeyName = "addon_에코한마음연동", RegNum = "250120" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "타사MES연동", KeyName = "addon_타사MES연동", RegNum = "250429" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "사업장별 거래처 잔액관리", KeyName = "addon_사업장별거래처잔액관리", RegNum = "250305" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "로트번호관리", KeyName = "addon_로트번호관리", RegNum = "250510" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "롯데택배연동", KeyName = "addon_롯데택배연동", RegNum = "250708" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "창고 그룹 관리", KeyName = "addon_창고그룹관리", RegNum = "250731" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "KICC텍스리펀", KeyName = "addon_TaxRefund", RegNum = "250723" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "모두싸인연동", KeyName = "addon_모두싸인", RegNum = "250922" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "벨벳쇼핑몰연동", KeyName = "addon_벨벳쇼핑몰연동", RegNum = "251222" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "국민은행 바로ERP", KeyName = "addon_국민바로erp연동", RegNum = "260727" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "한진택배연동", KeyName = "addon_한진택배연동", RegNum = "260318" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "계좌연동분할입출금관리", KeyName = "addon_계좌연동분할입출금관리", RegNum = "260515" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "OCR자료관리", KeyName = "addon_OCR", RegNum = "260706" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "부가세별도할인적용방식", KeyName = "addon_DC계산방법", RegNum = "582914" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "톡채널연동", KeyName = "addon_톡채널연동", RegNum = "261001" });
+            m_addonItemsAll.Add(new AddonItem() { Text = "거래처상품별비고", KeyName = "addon_거래처상품별비고", RegNum = "261106" });
+
+
+
+            // Sorts each feature into one list. A feature is enabled when its stored config value
+            // equals its own RegNum. Custom features are listed only once enabled and never appear
+            // among the features that can be enabled.
+            foreach (AddonItem s in m_addonItemsAll)
+            {
+                // An empty default means a key that was never set never matches, because every
+                // RegNum here is non-empty.
+                if (GVar.ConfigDB.GetValue(s.KeyName, string.Empty) == s.RegNum)
+                {
+                    // The suffix is added to Text itself, so the search box on the new list and
+                    // anything else that reads Text will see it.
+                    if (s.IsRemoveable == false)
+                        s.Text += " (등록해제 불가)";
+                    m_addonItemsOld.Add(s);
+                }
+                else if (s.IsCustom == false)
+                    m_addonItemsNew.Add(s);
+            }
+
+            lstAddonNew.ItemsSource = m_addonItemsNew;
+            // With nothing left to enable, the code box and save button are disabled so a save
+            // cannot run with no selection.
+            if (lstAddonNew.Items.Count > 0)
+                lstAddonNew.SelectedIndex = 0;
+            else
+            {
+                txtRegisterNum.IsEnabled = false;
+                btnSave.IsEnabled = false;
+            }
+
+            lstAddonOld.ItemsSource = m_addonItemsOld;
+            // With nothing enabled, the release controls are disabled for the same reason.
+            if (lstAddonOld.Items.Count > 0)
+                lstAddonOld.SelectedIndex = 0;
+            else
+            {
+                txtRemoveNum.IsEnabled = false;
+                btnRemove.IsEnabled = false;
+            }
+
+            return true;
+        }
+
+        private void Window_ContentRendered(object sender, EventArgs e)
+        {
+            // The number shown is built from the drive serial, so the same machine shows the same
+            // number each time.
+            string strSerial = MyPC.GetDriveSerialNumber("");
+            // If the serial is missing or shorter than six characters, a random six-digit number
+            // is shown instead, and it changes each time the window opens.
+            if (string.IsNullOrWhiteSpace(strSerial) || strSerial.Length < 6)
+                strSerial = new Random().Next(100000, 999999).ToString();
+            else
+                strSerial = GetNumeric6Encoding(strSerial);
+
+            txtPcNum.Text = strSerial;
+        }
+
+        /// <summary>
+        /// Returns the six-digit form of the MD5 hash of the input.
+        /// </summary>
+        string GetMD5toNum(string sData)
+        {
+            string strMD5 = Crypto.GetMD5Hash(sData);
+            return GetNumeric6Encoding(strMD5);
+        }
+
+        /// <summary>
+        /// Turns a string into a six-digit number. Each character's ASCII code is written out in
+        /// decimal and joined, the digit string is cut into six-digit chunks (the last may be
+        /// shorter), the chunks are summed, and the last six digits of the sum are kept. For "AB"
+        /// the digits are "6566" and the sum is 6566.
+        /// </summary>
+        string GetNumeric6Encoding(string sData)
+        {
+            int i, nLen = sData.Length;
+            string strResult = string.Empty;
+            for (i = 0; i < nLen; i++)
+            {
+                byte[] value;
+                // Characters outside ASCII become '?' under this encoding, so they all add the
+                // same digits.
+                value = System.Text.Encoding.ASCII.GetBytes(sData.Substring(i, 1));
+                strResult += value[0].ToString();
+            }
+
+            int nSum = 0;
+            // Each chunk is at most 999999, so the sum stays within int only while the digit
+            // string is at most about 2147 chunks long.
+            for (int k = 0; k < strResult.Length; k += 6)
+            {
+                if (k + 6 > strResult.Length)
+                    nSum += int.Parse(strResult.Substring(k));
+                else
+                    nSum += int.Parse(strResult.Substring(k, 6));
+            }
+            string strNum = nSum.ToString();
+
+            // Only the last six digits are kept, so different inputs can give the same number.
+            return strNum.Substring(strNum.Length - 6);
+        }
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            GMod.WindowClosingCommon(this);
+        }
+
+
+        private void txtSecurityNum_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                txtSecurityNum.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
+                e.Handled = true;
+            }
+        }
+
+        private void txtRegisterNum_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                ControlsUtil.PerformClick(btnSave);
+                e.Handled = true;
+            }
+        }
+        private void txtRemoveNum_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                ControlsUtil.PerformClick(btnRemove);
+                e.Handled = true;
+            }
+        }
+
+        private void txtFindNew_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                // Focus goes back to the search box so the user can keep typing after the click.
+                ControlsUtil.PerformClick(btnFindNew);
+                txtFindNew.Focus();
+                e.Handled = true;
+            }
+        }
+        /// <summary>
+        /// Filters by setting IsHidden, not by changing the list. An empty search box shows every
+        /// item again.
+        /// </summary>
+        private void btnFindNew_Click(object sender, RoutedEventArgs e)
+        {
+            if (txtFindNew.Text == string.Empty)
+            {
+                foreach (var it in m_addonItemsNew)
+                    it.IsHidden = false;
+            }
+            else
+            {
+                foreach (var it in m_addonItemsNew)
+                    it.IsHidden = !it.Text.Contains(txtFindNew.Text);
+            }
+
+            // Refresh is needed because changing IsHidden alone does not redraw the items.
+            lstAddonNew.Items.Refresh();
+        }
+        private void chkLimit_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+
+
+
+
+        /// <summary>
+        /// Checks run in this order: a feature is selected, it may be released, it is still
+        /// enabled, a code was entered, and the code matches. Only then does feature-specific
+        /// cleanup run.
+        /// </summary>
+        private void btnRemove_Click(object sender, RoutedEventArgs e)
+        {
+            if (lstAddonOld.SelectedItem == null)
             {
                 MessageBox.Show("먼저 리스트에서 기능을 선택해 주세요.");
                 return;
             }
-            AddonItem item = (AddonItem)lstAddonNew.SelectedItem;
 
-            if (GVar.ConfigDB.GetValue(item.KeyName, string.Empty) == item.RegNum)
+            AddonItem item = (AddonItem)lstAddonOld.SelectedItem;
+
+            if (item.IsRemoveable == false)
             {
-                MessageBox.Show("이미 등록 된 기능입니다.");
+                MessageBox.Show("등록해제가 불가능한 기능입니다.");
                 return;
             }
 
-            // PC 인증번호
-            string strSecurityNum = txtSecurityNum.Password;
-            if (strSecurityNum == string.Empty)
+            // The config is read again in case another window released the feature after this list
+            // was built.
+            string strRegNum = GVar.ConfigDB.GetValue(item.KeyName, string.Empty);
+            if (strRegNum != item.RegNum)
             {
-                MessageBox.Show("장치인증번호를 입력해주세요.");
-                txtSecurityNum.Focus();
+                MessageBox.Show("이미 등록해제 된 기능입니다.");
                 return;
             }
-            // 등록번호
-            string strRegisterNum = txtRegisterNum.Password;
-            if (strRegisterNum == string.Empty)
+
+            // An empty entry returns before the counter, so only wrong non-empty codes count as
+            // tries.
+            if (txtRemoveNum.Password == string.Empty)
             {
-                MessageBox.Show("등록번호를 입력해주세요.");
-                txtRegisterNum.Focus();
+                MessageBox.Show("해제번호를 입력해주세요.");
+                txtRemoveNum.Focus();
                 return;
             }
-            
-            // 장치인증번호 일치하는지 확인
-            string strPcNum = GetMD5toNum(txtPcNum.Text);
-            if (strPcNum == string.Empty)
+
+            if (txtRemoveNum.Password != item.RegNum)
             {
-                MessageBox.Show("장치인증번호 암호화 오류가 발생했습니다.");
-                return;
-            }
-            if (strSecurityNum != strPcNum)
-            {
-                MessageBox.Show("장치인증번호가 맞지 않습니다.");
+                MessageBox.Show("해제번호가 맞지 않습니다.");
+                // The counter belongs to the window and is never reset, so five wrong codes across
+                // any features close it.
                 m_tryCount++;
                 if (m_tryCount >= 5)
-                    this.Close();
-                else
-                    txtSecurityNum.Focus();
-                return;
-            }
-            // 등록번호 일치하는지 확인
-            if (strRegisterNum != item.RegNum)
-            {
-                MessageBox.Show("등록번호가 맞지 않습니다.");
-                m_tryCount++;
-                if (m_tryCount >= 5)
-                    this.Close();
-                else
-                    txtRegisterNum.Focus();
+                {
+                    Close();
+                    return;
+                }
+                txtRemoveNum.Focus();
                 return;
             }
 
-            // 추가기능 별 DB Update
+            // This first switch only checks conditions and asks for confirmation. Nothing has been
+            // changed yet, so returning here leaves the data as it was.
             switch (item.KeyName)
             {
                 case "addon_세트관리":
+                    // Releasing is refused while any row exists in product_set.
+                    if (GVar.Db.IsExistRow("product_set"))
                     {
-                        if (DbUpdate_01() == false)
-                            return;
+                        MessageBox.Show("세트상품이 존재하기 때문에 해당 기능을 제거할 수 없습니다.\n먼저 등록된 세트상품을 모두 삭제해야 합니다.");
+                        return;
                     }
                     break;
-                case "addon_피플앤피쉬":
-                    {
-                        if (DbUpdate_AddonSoltelio() == false)
-                            return;
-                    }
-                    break;
-                case "addon_쇼핑몰연동":
-                    {
-                        if (DbUpdate_ShopMall() == false)
-                            return;
-                    }
-                    break;
-                case "addon_대성활어":
-                    {
-                        if (DbUpdate_AddonWeblink() == false)
-                            return;
-                    }
-                    break;
-                case "addon_툴스마트":
-                    {
-                        if (DbUpdate_ToolSmart() == false)
-                            return;
-                    }
-                    break;
-                case "addon_오픈마켓Pro":
-                    {
-                        if (DbUpdate_ShopLinker() == false)
-                            return;
-                    }
-                    break;
-                case "addon_포인트관리":
-                    {
-                        if (DbUpdate_PointIndex() == false)
-                            return;
-                    }
-                    break;
-                case "addon_총판관리옵션":
-                    {
-                        if (DbUpdate_OfficesDirector() == false)
-                            return;
-                    }
-                    break;
-                case "addon_제조관리옵션":
-                    {
-                        if (DbUpdate_JejoManage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_무토주문개발":
-                    {
-                        if (DbUpdate_AllalorManage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_고도몰5연동":
-                    {
-                        if (DbUpdate_Godo5Manage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_고도몰5로젠택배":
-                    {
-                        if (DbUpdate_Ilogen() == false)
-                            return;
-                    }
-                    break;
-                case "addon_시리얼관리":
-                    {
-                        if (DbUpdate_Serial() == false)
-                            return;
-                    }
-                    break;
-                case "addon_출고확정기능":
-                    {
-                        if (DbUpdate_SaleOutResult() == false)
-                            return;
-                    }
-                    break;
-                case "addon_WMS":
-                    {
-                        if (DbUpdate_WMS() == false)
-                            return;
-                    }
-                    break;
-                case "addon_신용카드자동정산":
-                    {
-                        if (DbUpdate_AutoCRCardRecv() == false)
-                            return;
-                    }
-                    break;
-                case "addon_푸드랩주문개발":
-                    {
-                        if (DbUpdate_Ixradex() == false)
-                            return;
-                    }
-                    break;
-                case "addon_유통기한관리":
-                    {
-                        if (DbUpdate_expirationDate() == false)
-                            return;
-                    }
-                    break;
-                case "addon_유통기한관리2":
-                    {
-                        if (DbUpdate_expirationDate() == false)
-                            return;
-                    }
-                    break;
-                case "addon_묶음할인":
-                    {
-                        if (DbUpdate_BundleDisCount() == false)
-                            return;
-                    }
-                    break;
-                case "addon_현동주문개발":
-                    {
-                        if (DbUpdate_Melsavia() == false)
-                            return;
-                    }
-                    break;
-                case "addon_카드매입내역조회":
-                    {
-                        if (DbUpdate_CardType() == false)
-                            return;
-                        if (DBAlter_CreditCard() == false)
-                            return;
-                        if (DbInsert_CardType() == false)
-                            return;
-                        
-
-                        if (DbUpdate_CardBuyReport() == false)
-                            return;
-
-                    }
-                    break;
-                case "addon_카드입금내역조회":
-                    {
-                        if (DbUpdate_CardReport() == false)
-                            return;
-                        if (DbUpdate_CardSaleReport() == false)
-                            return;
-
-                    }
-                    break;
-                case "addon_박스단가":
-                    {
-                        if (DbUpdate_BoxPrice() == false)
-                            return;
-
-                    }
-                    break;
-                case "addon_향천주문개발":
-                    {
-                        if (DbUpdate_Brameza() == false)
-                            return;
-                    }
-                    break;
-
-                case "addon_카페24연동":
-                    {
-                        if (DbUpdate_Cafe24Manage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_지얼주문개발":
-
-                    {
-                        if (DbUpdate_Cp2201Manage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_오프라인":
-
-                    {
-                        if (DbUpdate_Offline() == false)
-                            return;
-                    }
-                    break;
-                case "addon_천3S주문검수":
-
-                    {
-                        if (DbUpdate_OrdCheck() == false)
-                            return;
-                    }
-                    break;
-                case "addon_축산물이력제[개발중]":
-
-                    {
-                        if (DbUpdate_Stockraising() == false)
-                            return;
-                    }
-                    break;
-                case "addon_생산관리(대일CST)":
-                    {
-                        if (DBUpdate_Prod() == false)
-                            return;
-                    }
-                    break;
-
-                case "addon_WMS관리옵션":
-
-                    {
-                        if (DbUpdate_WmsManage() == false)
-                            return;
-                        
-                    }
-                    break;
-                case "addon_축산물관리":
-                    {
-                        if (DbUpdate_AnimalTrace() == false)
-                            return;
-                    }
-                    break;
-
-                case "addon_CJ택배연동":
-                    {
-                        if (DbUpdate_CjDelivery() == false)
-                            return;
-                    }
-                    break;
-
-                case "addon_의료기기공급내역보고":
-                    {
-                        if (DbUpdate_RenlevikStdCdInfoService() == false)
-                            return;
-                    }
-                    break;
-
-                case "addon_소비기한관리":
-                    {
-                        if (DbUpdate_Expriation() == false)
-                            return;
-                    }
-                    break;
-                case "addon_플레이오토연동":
-                    {
-                        if (DbUpdate_PlayAutoManage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_천년오픈마켓":
-                    {
-                        if (DbUpdate_MjOpenMarket() == false)
-                            return;
-                    }
-                    break;
-                case "addon_특별단가지정":
-                    {
-                        if (DbUpdate_SpecialPriceHidden() == false)
-                            return;
-                    }
-                    break;
-                case "addon_비제이무역":
-                    {
-                        if (DbUpdate_Alrovex() == false)
-                            return;
-                    }
-                    break;
-                case "addon_수발주상품별배송관리":
-                    {
-                        if (DbUpdate_OrdProdDelivery() == false)
-                            return;
-                    }
-                    break;
-                case "addon_CID(DCS)":
-                    {
-                        if (DbUpdate_DCS() == false)
-                            return;
-                    }
-                    break;
-                case "addon_매출자료송장출력":
-                    {
-                        if (DbUpdate_SaleInvoiceOutPut() == false)
-                            return;
-                    }
-                    break;
-                case "addon_규격그룹관리":
-                    {
-                        if (DbUpdate_NormGroupManage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_타이어뱅크연동":
-                    {
-                        if (DbUpdate_PeldeZoOrder() == false)
-                            return;
-                    }
-                    break;
-                case "addon_에코한마음연동":
-                    {
-                        if (DbUpdate_HanForYu() == false)
-                            return;
-                    }
-                    break;
-                case "addon_사업장별거래처잔액관리":
-                    {
-                        if (DbUpdate_OfficeCustomerBalanceManage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_타사MES연동":
-                    {
-                        if (DbUpdate_MesLink() == false)
-                            return;
-                    }
-                    break;
-                case "addon_로트번호관리":
-                    {
-                        if (DbUpdate_LotManage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_롯데택배연동":
-                    {
-                        if (DbUpdate_ObroraDelivery() == false)
-                            return;
-                    }
-                    break;
-                case "addon_창고그룹관리":
-                    {
-                        if (DbUpdate_StoreGroup() == false)
-                            return;
-                    }
-                    break;
-                case "addon_TaxRefund":
-                    {
-                        if (DbUpdate_TaxRefund() == false)
-                            return;
-                    }
-                    break;
-                case "addon_모두싸인":
-                    {
-                        if (DbUpdate_ModuSighManage() == false)
-                            return;
-                    }
-                    break;
-                case "addon_벨벳쇼핑몰연동":
-                    {
-                        if (DbUpdate_Itweenn() == false)
-                            return;
-                    }
-                    break;
-                case "addon_한진택배연동":
-                    {
-                        if (DbUpdate_HanjinDelivery() == false)
-                            return;
-                    }
-                    break;
-                case "addon_계좌연동분할입출금관리":
-                    {
-                        if (DbUpdate_SplitReceivePayment() == false)
-                            return;
-                    }
-                    break;
-                case "addon_OCR":
-                    {
-                        if (DbUpdate_OCR() == false)
-                            return;
-                    }
-                    break;
-                
-                case "addon_HRPay":
-                    {
-                        if (DbUpdate_HRPay() == false)
-                            return;
-                    }
-                    break;
-                case "addon_국민바로erp연동":
-                    {
-                        if (DbUpdate_KookminBaroErp() == false)
-                            return;
-                    }
-                    break;
-                case "addon_톡채널연동":
-                    {
-                        if (DbUpdate_Chat() == false)
-                            return;
-                    }
-                    break;
-                case "addon_거래처상품별비고":
-                    {
-                        if (DbUpdate_CustxProdBigo() == false)
-                            return;
-                    }
-                    break;
-
-                default:
+                case "addon_거래처통합관리":
+                    // Answering No stops the release before the customers table is touched.
+                    if (MsgBox.ShowYesNo("해당 옵션을 해제하려면 거래처 공유 설정을 모두 해제\r\n해야합니다.\r\n\r\n모두 해제 하시겠습니까?", "거래처공유삭제") == MessageBoxResult.No) return;
                     break;
             }
 
-            // 로컬설정 Config 업데이트
-            GVar.ConfigDB.SetValue(item.KeyName, item.RegNum);
+            // Cleanup that writes data runs only after every check above has passed.
+            switch (item.KeyName)
+            {
+                case "addon_세트관리":
+                    break;
+                case "addon_거래처통합관리":
+                    // Clears the share flag on every customer, as the user just agreed to.
+                    GVar.Db.ExecuteNonQuery(string.Format("UPDATE customers set custshare = 0 WHERE custshare <> 0"));
+                    break;
+            }
 
-            // 등록 완료 메시지 박스
-            MessageBox.Show("추가기능 등록이 완료되었습니다.\n프로그램을 다시 시작해 주세요.");
 
+            // The key is set to empty rather than deleted. An empty value no longer matches
+            // RegNum, so the feature is treated as disabled from then on.
+            GVar.ConfigDB.SetValue(item.KeyName, string.Empty);
+
+            // The change takes effect only after the program restarts.
+            MessageBox.Show("추가기능 해제가 완료되었습니다.\n프로그램을 다시 시작해 주세요.");
+
+            // Setting DialogResult closes the window, so it works only when the window was opened
+            // with ShowDialog.
             this.DialogResult = true;
-        }
-
-        /// <summary>
-        /// 세트관리
-        /// </summary>
-        /// <returns></returns>
-        private bool DbUpdate_01()
-        {
-            return true;
-        }
-
-        /// <summary>
-        /// 피플앤피쉬
-        /// </summary>
-        /// <returns></returns>
-        private bool DbUpdate_AddonSoltelio()
-        {
-            return true;
-        }
-        
-        /// <summary>
-        /// 쇼핑몰연동
-        /// </summary>
-        /// <returns></returns>
-        private bool DbUpdate_ShopMall()
-        {
-            if(false == GVar.Db.IsExistTable("customers_s"))
-            {
-                MessageBox.Show("아직 쇼핑몰 관련 테이블이 생성되지 않았습니다.\n\n쇼핑몰 담당자에게 확인 후 다시 시도하여 주십시오.", J3Main.Properties.Resources.Str01055);
-                return false;
-            }
-            return true;
-        }
-
-        /// <summary>
-        /// 대성활어
-        /// </summary>
-        /// <returns></returns>
-        private bool DbUpdate_AddonWeblink()
-        {
-            //아래부터는 DDL (DB Create, Alter, Index, Drop 명령어)를 의미합니다.
-            string strQuery = string.Empty;
-
-            // 이체신청
-            strQuery = @"CREATE TABLE `bankbook_transfer` (";
-            strQuery += @" `nidx` INT(11) NOT NULL AUTO_INCREMENT COMMENT '자동번호',";
-            strQuery += @" `ocode` INT(11) NOT NULL DEFAULT '1' COMMENT '사업장코드',";
-            strQuery += @" `dealdate` DATE NOT NULL COMMENT '신청일자',";
-            strQuery += @" `ccode` INT(11) NOT NULL COMMENT '업체코드',";
-            strQuery += @" `brief` VARCHAR(100) NOT NULL DEFAULT '' COMMENT '적요내용',";
-            strQuery += @" `arrear_baln` DOUBLE NOT NULL DEFAULT '0' COMMENT '미불금',";
-            strQuery += @" `account_baln` DOUBLE NOT NULL DEFAULT '0' COMMENT '회계관리잔액',";
-            strQuery += @" `arrear_account_baln` DOUBLE NOT NULL DEFAULT '0' COMMENT '매입-회계차액',";
-            strQuery += @" `approval_amt` DOUBLE NOT NULL DEFAULT '0' COMMENT '결제실행금액',";
-            strQuery += @" `state` TINYINT(4) NOT NULL DEFAULT '0' COMMENT '진행상태{0:미요청, 1:요청, 2:완료}',";
-            strQuery += @" `data_created` DATETIME NOT NULL COMMENT '자료등록일시',";
-            strQuery += @" `data_creator` INT(11) NOT NULL DEFAULT '0' COMMENT '자료등록자',";
-            strQuery += @" `data_updated` TIMESTAMP NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP COMMENT '자료수정일시',";
-            strQuery += @" `data_updater` INT(11) NOT NULL DEFAULT '0' COMMENT '자료수정자',";
-            strQuery += @" PRIMARY KEY (`nidx`),";
-            strQuery += @" INDEX `fk_bankbook_transfer__ocode` (`ocode`),";
-            strQuery += @" INDEX `fk_bankbook_transfer__ccode` (`ccode`),";
-            strQuery += @" CONSTRAINT `fk_bankbook_transfer__ccode` FOREIGN KEY (`ccode`) REFERENCES `customers` (`code`) ON UPDATE CASCADE,";
-            strQuery += @" CONSTRAINT `fk_bankbook_transfer__ocode` FOREIGN KEY (`ocode`) REFERENCES `offices` (`code`) ON UPDATE CASCADE";
-            strQuery += @")";
-            strQuery += @" COMMENT='이체신청관리'";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_item` (`view_auth_able`, `input_auth_able`, `edit_auth_able`, `del_auth_able`, `use_pda`, `use_android`, `data_created`, `auth_cate_code`, `code`, `name`)";
-            strQuery += @" VALUES";
-            strQuery += @" (1, 0, 0, 0, 0, 0, NOW(), 20, 'BankbookTransferSaveUC', '이체 신청')";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_set` (auth_group_code, auth_item_code, view_auth_allow, input_auth_allow, edit_auth_allow, del_auth_allow, data_created)";
-            strQuery += @" SELECT DISTINCT auth_group_code, 'BankbookTransferSaveUC', 1, 0, 0, 0, NOW() FROM authority_set";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_item` (`view_auth_able`, `input_auth_able`, `edit_auth_able`, `del_auth_able`, `use_pda`, `use_android`, `data_created`, `auth_cate_code`, `code`, `name`)";
-            strQuery += @" VALUES";
-            strQuery += @" (1, 0, 0, 0, 0, 0, NOW(), 20, 'BankbookTransferAdminSaveUC', '이체 관리')";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_set` (auth_group_code, auth_item_code, view_auth_allow, input_auth_allow, edit_auth_allow, del_auth_allow, data_created)";
-            strQuery += @" SELECT DISTINCT auth_group_code, 'BankbookTransferAdminSaveUC', 1, 0, 0, 0, NOW() FROM authority_set";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            // 수주 배송기사코드, 발주 배송기사코드
-            strQuery = "";
-            strQuery += @"ALTER TABLE `sale_ord_m`";
-            strQuery += @" ADD COLUMN `charge_code_delivery` INT NOT NULL DEFAULT '0' COMMENT '배송담당자 코드'";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"ALTER TABLE `buy_ord_m`";
-            strQuery += @" ADD COLUMN `charge_code_delivery` INT NOT NULL DEFAULT '0' COMMENT '배송담당자 코드'";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            // 유형별 주문현황 발주
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_item` (`view_auth_able`, `input_auth_able`, `edit_auth_able`, `del_auth_able`, `use_pda`, `use_android`, `data_created`, `auth_cate_code`, `code`, `name`)";
-            strQuery += @" VALUES";
-            strQuery += @" (1, 0, 0, 0, 0, 0, NOW(), 40, 'BuySaleOrderTypeReportUC_BUY', '유형별 주문현황 (발주)')";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_item` (`view_auth_able`, `input_auth_able`, `edit_auth_able`, `del_auth_able`, `use_pda`, `use_android`, `data_created`, `auth_cate_code`, `code`, `name`)";
-            strQuery += @" VALUES";
-            strQuery += @" (1, 0, 0, 0, 0, 0, NOW(), 40, 'BuySaleOrderTypeReportUC_SALE', '유형별 주문현황 (수주)')";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_set` (auth_group_code, auth_item_code, view_auth_allow, input_auth_allow, edit_auth_allow, del_auth_allow, data_created)";
-            strQuery += @" SELECT DISTINCT auth_group_code, 'BuySaleOrderTypeReportUC_BUY', 1, 0, 0, 0, NOW() FROM authority_set";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_set` (auth_group_code, auth_item_code, view_auth_allow, input_auth_allow, edit_auth_allow, del_auth_allow, data_created)";
-            strQuery += @" SELECT DISTINCT auth_group_code, 'BuySaleOrderTypeReportUC_SALE', 1, 0, 0, 0, NOW() FROM authority_set";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            // 유통이력신고
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_item` (`view_auth_able`, `input_auth_able`, `edit_auth_able`, `del_auth_able`, `use_pda`, `use_android`, `data_created`, `auth_cate_code`, `code`, `name`)";
-            strQuery += @" VALUES";
-            strQuery += @" (1, 0, 0, 0, 0, 0, NOW(), 30, 'DistributionHistoryReportUC', '유통이력신고')";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            strQuery = "";
-            strQuery += @"INSERT INTO `authority_set` (auth_group_code, auth_item_code, view_auth_allow, input_auth_allow, edit_auth_allow, del_auth_allow, data_created)";
-            strQuery += @" SELECT DISTINCT auth_group_code, 'DistributionHistoryReportUC', 1, 0, 0, 0, NOW() FROM authority_set";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            // 유통이력정보
-
-            strQuery = "";
-            strQuery += @" ALTER TABLE `sale_d`";
-            strQuery += @" ADD COLUMN `history_no` VARCHAR(40) NOT NULL DEFAULT '' COMMENT '유통이력번호',";
-            strQuery += @" ADD COLUMN `distribution_state` TINYINT NOT NULL DEFAULT 0 COMMENT '유통이력상태',";
-            strQuery += @" ADD COLUMN `distribution_creator` INT NOT NULL DEFAULT 0 COMMENT '유통이력처리자',";
-            strQuery += @" ADD COLUMN `distribution_created` DATETIME NOT NULL DEFAULT '1900-01-01 00:00:00' COMMENT '유통이력처리시간'";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            return true;
-        }
-
-        /// <summary>
-        /// 툴스마트
-        /// </summary>
-        /// <returns></returns>
-        private bool DbUpdate_ToolSmart()
-        {
-            // 회수여부, 회수처리자 추가
-            var strQuery = "ALTER TABLE `sale_ord_m` ADD COLUMN `tools_returned` TINYINT(1) NOT NULL DEFAULT '0' COMMENT '툴스마트 회수여부', ADD COLUMN `tools_return_user` INT NOT NULL DEFAULT '0' COMMENT '툴스마트 회수 처리자'";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            // 재고실사 확장테이블
-            strQuery = "CREATE TABLE IF NOT EXISTS stock_check_toolsmart ( " +
-                "`nidx`          INT          NOT NULL AUTO_INCREMENT COMMENT '자동번호'," +
-                "`pcode`         INT          NOT NULL             COMMENT '상품코드'," +
-                "`scode`         INT          NOT NULL DEFAULT '1' COMMENT '창고코드'," +
-                "`data_updated`  TIMESTAMP    NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP COMMENT '자료수정일시'," +
-                "`data_updater`  INT          NOT NULL DEFAULT '0' COMMENT '자료수정자'," +
-                "INDEX idx_stock_check_toolsmart_pcode(pcode)," +
-                "INDEX idx_stock_check_toolsmart_scode(scode)," +
-                "PRIMARY KEY (`nidx`)," +
-                "CONSTRAINT `fk_stock_check_toolsmart__pcode` FOREIGN KEY (`pcode`) REFERENCES `product_m` (`code`) ON UPDATE CASCADE," +
-                "CONSTRAINT `fk_stock_check_toolsmart__scode` FOREIGN KEY (`scode`) REFERENCES `storehouses` (`code`) ON UPDATE CASCADE" +
-                ") COMMENT = '툴스마트 재고실사 확장' ENGINE = InnoDB;";
-            GVar.Db.ExecuteNonQuery(strQuery);
-
-            // POS매출기능 제한
-            UpdateAuthorityItem("PosLimitFunction", "POS매출기능제한", 0, false, false, false, false, false, string.Empty);
-            // POS합계보기제한
-            UpdateAuthorityItem("PosSumtotalInvisible", "POS합계보기제한", 0, false, false, false, false, false, string.Empty);
-            // POS거래처변경제한
-            UpdateAuthorityItem("PosCustomerSerchLimit", "POS거래처변경제한", 0, false, false, false, false, false, string.Empty);
-
-            return true;
-        }
-
-        internal static int UpdateAuthorityItem(string _authItemCode, string _authName, int _category,
-            bool _inputEnabled = false, bool _editEnabled = false, bool _deleteEnabled = false, bool _usePda = false, bool _useAndroid = false,
-            string _remarks = "", string _expressionExistUsers = "")
-        {
-            if (GVar.Db.IsExistRow("authority_item", string.Format("code='{0}'", _authItemCode)))
-            {
-                System.Text.StringBuilder sb = new System.Text.StringBuilder();
-                var strQuery = @"UPDATE authority_item SET ";
-                GVar.Db.UpdateAppendA(sb, "name", _authName);
-                GVar.Db.UpdateAppendN(sb, "auth_cate_code", _category);
-                GVar.Db.UpdateAppendN(sb, "view_auth_able", 1);
-                GVar.Db.UpdateAppendN(sb, "input_auth_able", _inputEnabled ? 1 : 0);
-                GVar.Db.UpdateAppendN(sb, "edit_auth_able", _editEnabled ? 1 : 0);
-                GVar.Db.UpdateAppendN(sb, "del_auth_able", _deleteEnabled ? 1 : 0);
-                GVar.Db.UpdateAppendN(sb, "use_pda", _usePda ? 1 : 0);
-                GVar.Db.UpdateAppendN(sb, "use_android", _useAndroid ? 1 : 0);
-                GVar.Db.UpdateAppendA(sb, "remarks", _remarks);
-                sb.AppendFormat(" WHERE code = '{0}'", _authItemCode);
-                strQuery += sb.ToString();
-                var affectedRows = GVar.Db.ExecuteNonQuery(strQuery);
-                if (affectedRows <= 1)
-                    return affectedRows;
-                else
-                    return 1;
-            }
-            else
-            {
-                System.Text.StringBuilder sb = new System.Text.StringBuilder();
-                var strQuery = @"INSERT INTO authority_item (code, name, auth_cate_code, view_auth_able, input_auth_able, edit_auth_able, del_auth_able, use_pda, use_android, remarks, data_created) VALUES (";
-                GVar.Db.InsertAppendA(sb, _authItemCode);
-                GVar.Db.InsertAppendA(sb, _authName);
-                GVar.Db.InsertAppendN(sb, _category);
-                GVar.Db.InsertAppendN(sb, 1);
-                GVar.Db.InsertAppendN(sb, _inputEnabled ? 1 : 0);
-                GVar.Db.InsertAppendN(sb, _editEnabled ? 1 : 0);
-                GVar.Db.InsertAppendN(sb, _deleteEnabled ? 1 : 0);
-                GVar.Db.InsertAppendN(sb, _usePda ? 1 : 0);
-                GVar.Db.InsertAppendN(sb, _useAndroid ? 1 : 0);
-                GVar.Db.InsertAppendA(sb, _remarks);
-                GVar.Db.InsertAppendN(sb, "NOW()");
-                sb.Append(")");
-                strQuery += sb.ToString();
-                if (GVar.Db.ExecuteNonQuery(strQuery) <= 0)
-                    return - 1;  //에러
-                else
-                {
-                    // 권한 모든 아이템의 기본권한 설정
-                    if (_expressionExistUsers == "ALL_USERS")
-                    {
-                        sb.Clear();
-                        sb.Append(
-                            @"INSERT INTO `authority_set` (auth_group_code, auth_item_code, view_auth_allow, input_auth_allow, edit_auth_allow, del_auth_allow, data_created)");
-                        sb.AppendFormat("SELECT DISTINCT auth_group_code, '{0}'", _authItemCode);
-                        sb.Append(", 1");
-                        sb.AppendFormat(", {0}", _inputEnabled ? 1 : 0);
-                        sb.AppendFormat(", {0}", _editEnabled ? 1 : 0);
-                        sb.AppendFormat(", {0}", _deleteEnabled ? 1 : 0);
-                        sb.Append(", NOW()");
-                        sb.Append(" FROM authority_set");
-                        GVar.Db.ExecuteNonQuery(sb.ToString());
-                    }
-                    else if (_expressionExistUsers != string.Empty)
-                    {
-                        sb.Clear();
-                        sb.Append(
-                            @"INSERT INTO `authority_set` (auth_group_code, auth_item_code, view_auth_allow, input_auth_allow, edit_auth_allow, del_auth_allow, data_created)");
-                        sb.AppendFormat("SELECT auth_group_code, '{0}'", _authItemCode);
-                        sb.Append(", 1");
-                        sb.AppendFormat(", {0}", _inputEnabled ? 1 : 0);
-                        sb.AppendFormat(", {0}", _editEnabled ? 1 : 0);
-                        sb.AppendFormat(", {0}", _deleteEnabled ? 1 : 0);
-                        sb.Append(", NOW()");
-                        sb.Append(" FROM authority_set");
-                        sb.AppendFormat(" WHERE {0}", _expressionExistUsers);
-                        GVar.Db.ExecuteNonQuery(sb.ToString());
-                    }
-                    return 2;  //정상
-                }
-            }
         }
     }
 }

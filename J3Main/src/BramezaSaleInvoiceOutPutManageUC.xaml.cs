@@ -1,942 +1,553 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+
+using J3Main.UserControls;
+using DevExpress.Xpf.Grid;
+using System.Security.Cryptography;
+
+using MjLib;
+using J3Main.Modules;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using System.Windows.Controls.Primitives;
+using System.ComponentModel;
+using System.Web;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using J3Main.Properties;
+using MjWpfControls;
+
 namespace J3Main
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Data;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Controls;
-    using J3Main.DbObject;
-    using J3Main.BaseClasses;
-    using MjLib;
-
-	/// <summary>
-	/// 거래명세표 인쇄 구분UserControl.
-	/// </summary>
-	public partial class BramezaSaleInvoiceOutPutManageUC : MdiChildCommon
-	{
-		#region 인쇄
-		/// <summary>
-		/// 인쇄데이터를 가져온다.
-		/// </summary>
-		/// <param name="_dtTable"> 매입자료Table</param>
-		/// <param name="_dtProdTable">		매입품목Table</param>
-		/// <param name="_printDatas">		인쇄데이터</param>
-		/// <param name="_productLineNumber">	각 IRS295, IRS415 별 한줄에 프린트 할수 있는 품목수 </param>
-		/// <param name="_dicInvoiceNumberPageNumbers"></param>
-		/// <returns>
-		/// 인쇄할 전표 수
-		/// </returns>
-		private int GetPrintData(DataTable _dtTable, DataTable _dtProdTable, DataTable _mssTable, List<PrintData> _printDatas, Dictionary<string, string> _dicInvoiceNumberPageNumbers = null, int _productLineNumber = -1)
-		{
-			var printDetailCount = 0;
-			for (int i = 0; i < _dtTable.Rows.Count; i++)
-			{
-				var dr_mst = _dtTable.Rows[i];
-				var sInvc_no_mst = dr_mst["invc_no"].ToString();
-				// A master row is skipped when no header row in _mssTable matches its midx, or
-				// when it has no detail rows for its invoice number.
-				if (_mssTable.Select(string.Format("m_midx = '{0}'", GMod.ConvertToInt(dr_mst["midx"]))) == null ||
-					_mssTable.Select(string.Format("m_midx = '{0}'", GMod.ConvertToInt(dr_mst["midx"]))).Length == 0) continue;
-				
-				var dr_head = _mssTable.Select(string.Format("m_midx = '{0}'", GMod.ConvertToInt(dr_mst["midx"])));
-				if (dr_head == null || dr_head.Length == 0) continue;
-				var sMKSite = dr_head[0]["mk_site"].ToString();
-				var sDealdate = GMod.ConvertToDateTimeString(dr_head[0]["m_dealdate"].ToString(), "yyyy-MM-dd");
-				var detRows = _dtProdTable.Select("invoiceno_det_moto = '" + sInvc_no_mst + "'", "midx, pname");
-				if (detRows == null || detRows.Length == 0) continue;
-
-					// Throws KeyNotFoundException if a page map is passed but lacks this invoice
-					// number; a null map means no page number is printed.
-					string sPageNumber = _dicInvoiceNumberPageNumbers == null ? string.Empty : _dicInvoiceNumberPageNumbers[sInvc_no_mst].ToString();
-				// 인수처 정보를 저장한다.
-					FromInfo fromInfo = new FromInfo();
-				// 거래처 정보를 저장한다.
-					ToInfo toInfo = new ToInfo();
-				// 프린트에 사용할 품목데이터를 저장한다.
-					var printProductList = new List<ProductInfo>();
-				// 건별 총액정보를 저장한다.
-					var totalInfo = new TotalInfo();
-
-				int iPreTaxType = -1;
-				int iTotalVatTypeIndex = -1;
-
-				fromInfo.CompName = sMKSite;
-				fromInfo.AddrM = dr_mst["sndCustAddr1"].ToString();
-				fromInfo.AddrD = dr_mst["sndCustAddr2"].ToString();
-				fromInfo.Telno = dr_mst["sndTelNo"].ToString();
-				fromInfo.Hpno = dr_mst["sndHandNo"].ToString();
-
-				toInfo.Biztype = BizMode.SALE;
-				toInfo.CompName = dr_mst["rcvCustNm"].ToString();
-				toInfo.AddrM = dr_mst["rcvCustAddr1"].ToString();
-				toInfo.AddrD = dr_mst["rcvCustAddr2"].ToString();
-				toInfo.Telno = dr_mst["rcvTelNo"].ToString();
-				toInfo.Hpno = dr_mst["rcvHandNo"].ToString();
-
-				#region 품목 정보를 저장한다.
-
-				for (var nRow = 0; nRow < detRows.Length; nRow++)
-				{
-					var dr_product = detRows[nRow];
-					ProductInfo productInfo = GetProductInfo(detRows[nRow]);
-
-					if (productInfo != null)
-					{
-						// Totals are summed before merging, so merging identical items later does
-						// not change the statement totals.
-						totalInfo.Dc += productInfo.Dc;
-						totalInfo.Qty += productInfo.Qty;
-						totalInfo.Amount += productInfo.Amount;
-						totalInfo.Vat += productInfo.Vat;
-						totalInfo.BoxQty += productInfo.BoxQty;
-						totalInfo.PceQty += productInfo.PceQty;
-						totalInfo.BowlQty += productInfo.BowlQty;
-
-						// Tax type 0 goes to the tax-free totals; any other value goes to the
-						// taxable totals, including VAT.
-						if (Convert.ToInt32(dr_product["tax_type"]) == 0)
-						{
-							totalInfo.Tot_TaxN += GMod.ConvertToDouble(dr_product["tot_amt"].ToString());
-							totalInfo.Tot_TaxN_SupAmt += GMod.ConvertToDouble(dr_product["sup_amt"].ToString());
-						}
-						else
-						{
-							totalInfo.Tot_TaxY += GMod.ConvertToDouble(dr_product["tot_amt"].ToString());
-							totalInfo.Tot_TaxY_SupAmt += GMod.ConvertToDouble(dr_product["sup_amt"].ToString());
-							totalInfo.Tot_TaxY_Vat += GMod.ConvertToDouble(dr_product["vat"].ToString());
-						}
-
-						// 공급구분 체크
-						if (m_receiptOptions.IsVatTypeView && iPreTaxType == GMod.ConvertToInt(dr_product["tax_type"]))
-						{
-							switch (iPreTaxType)
-							{
-								case 0:
-									iTotalVatTypeIndex = 0;
-									break;
-								case 1:
-									if (iPreTaxType == 1)
-									{
-										// 과세품목에 부가세 제외상품이 섞여있으면 0, 모두 부가세 제외이면 1
-										if (GMod.ConvertToDouble(dr_product["price"]) * GMod.ConvertToDouble(dr_product["qty"]) - GMod.ConvertToDouble(dr_product["dc"]) == GMod.ConvertToDouble(dr_product["tot_amt"]))
-											iTotalVatTypeIndex = 1;
-										else
-											iTotalVatTypeIndex = 2;
-									}
-
-									break;
-								case 2:
-									iTotalVatTypeIndex = 3;
-									break;
-								default:
-									break;
-							}
-
-						}
-
-						printProductList.Add(productInfo);
-					}
-				}
-
-				// 통합출력 N버전
-				if (m_receiptOptions.IsPrintSameNorm)
-				{
-					// Merging happens after totals are taken and before the line count, so the
-					// line count reflects the merged rows.
-					printProductList = GetMergeProductList(printProductList);
-				}
-
-				// 프린트할 총 품목 수량 계산
-				CalPrintProductCount(printProductList.Count, _productLineNumber, totalInfo, toInfo);
-
-				#endregion
-				// Each statement counts as 1 toward the returned total, so the result equals the
-				// number of PrintData entries added, one per master row that reaches this point.
-				int nSlipClassType = 1; // IRS 영수증( 기본값 : 1->매출거래명세서 )
-				string sPageInvc = string.Format("송장번호 : {0}", sInvc_no_mst);
-					if (!string.IsNullOrEmpty(sPageNumber))
-					{
-						sPageInvc += string.Format(", 페이지번호 : {0}", sPageNumber);
-					}
-					var printData = new PrintData(m_receiptOptions, string.Empty, nSlipClassType, fromInfo, toInfo,
-						printProductList, totalInfo, sDealdate, sDealdate, string.Empty, string.Empty, string.Empty,
-						sPageInvc);
-
-				printDetailCount += nSlipClassType;
-
-				_printDatas.Add(printData);
-
-			}
-			return printDetailCount;
-		}
-
-		/// <summary>
-		/// MSS 품목정보를 얻어온다.
-		/// </summary>
-		/// <param name="_row"> 프로젝트 DB에서 얻은 마스터 정보</param>
-		/// <returns> MSS 품목 정보.</returns>
-		private ProductInfo GetProductInfo(DataRow _row)
-		{
-			// 품목정보
-			int nCode = Convert.ToInt32(_row["pcode"]);
-			string sDealDate = Convert.ToString(_row["dealdate"]);
-			string sProdName = Convert.ToString(_row["pname"]);
-			string sProdNorm = Convert.ToString(_row["pnorm"]);
-			string sProdUnit = Convert.ToString(_row["punit"]);
-			double dQty = Convert.ToDouble(_row["qty"]);
-			double dPrice = Convert.ToDouble(_row["price"]);
-			double dDc = Convert.ToDouble(_row["dc"]);
-			double dSupAmt = Convert.ToDouble(_row["sup_amt"]);
-			double dVat = Convert.ToDouble(_row["vat"]);
-			double dPceAmt = Convert.ToDouble(_row["tot_amt"]);
-			// 박스수량
-			double dBoxQty = Convert.ToDouble(_row["box_qty"]);
-			// 바구니수량
-			double dBowlQty = Convert.ToDouble(_row["bowl_qty"]);
-			// 낱개수량
-			double dPceQty = Convert.ToDouble(_row["pce_qty"]);
-			// 바코드번호
-			string sBCode = Convert.ToString(_row["pce_bcode1"]);
-			#region Variable
-			string sBowlName = string.Empty;
-			string sCustPnameSub = string.Empty;
-			string sDcRateName = string.Empty;
-			double dBoxPrice = 0d;
-			string sBowlNm = "";
-			string sProductCode = string.Empty;
-			string sProductName = string.Empty;
-			string sPackstdNm = string.Empty;
-			double dPackQty = 0;
-			double dBuyPrice = 0;
-			string sEdiGoodCode = string.Empty;
-			int nIsSpecial = -1;
-			double dEndUnitCost = 0;
-			string sLCauleCont = string.Empty;
-			#endregion
-			// 반품 박스가격 추가
-			if (GVar.ConfigDB.AddonBoxPrice && _row["box_price"] != null)
-			{
-				dBoxPrice = Convert.ToDouble(_row["box_price"]);
-			}
-
-			// 바코드의 중복되지 않고 바코드의 종류에 따라 출력을 변경해준다.
-			// 0 보루, 1 낱개, 2 박스
-			string sBarcodeGubun = string.Empty;
-			if (m_receiptOptions.IsPrintBarcode)
-			{
-				switch (m_receiptOptions.PrintBarcodeType)
-				{
-					case 0:
-					case 4:
-						#region 바코드 번호 사용자선택
-						switch (m_receiptOptions.PrintBarcodeNo)
-						{
-							case 0:
-								sBarcodeGubun = string.Format(" {0}", Convert.ToString(_row["pce_bcode1"]));
-								break;
-							case 1:
-								sBarcodeGubun = string.Format(" {0}", Convert.ToString(_row["pce_bcode2"]));
-								break;
-							case 2:
-								sBarcodeGubun = string.Format(" {0}", Convert.ToString(_row["pce_bcode3"]));
-								break;
-							case 3:
-								sBarcodeGubun = string.Format(" {0}", Convert.ToString(_row["box_bcode1"]));
-								break;
-							case 4:
-								sBarcodeGubun = string.Format(" {0}", Convert.ToString(_row["box_bcode2"]));
-								break;
-							case 5:
-								sBarcodeGubun = string.Format(" {0}", Convert.ToString(_row["box_bcode3"]));
-								break;
-							default:
-								break;
-						}
-						// Writes the chosen barcode back into the source row, so the later
-						// _row["pce_bcode1"] argument carries the selected code, not the original.
-						_row["pce_bcode1"] = sBarcodeGubun.Trim();
-						sBCode = sBarcodeGubun.Trim();
-						break;
-						#endregion
-					case 1:
-						sBarcodeGubun = string.Format(" {0}", Convert.ToString(_row["pcode2"]));
-						break;
-					case 2:
-						sBarcodeGubun = string.Format(" {0}", Convert.ToString(_row["pcode1"]));
-						break;
-					case 3:
-						// 제조회사명 출력
-						var makerGubun = string.Empty;
-						if (GMod.ConvertToInt(_row["maker_code"]) != 0)
-						{
-							makerGubun = Convert.ToString(_row["maker_name"]);
-						}
-						sBarcodeGubun = string.Format(" {0}", makerGubun);
-						break;
-					default:
-						break;
-				}
-			}
-
-			// 정의한 규격 표시 길이 만큼만 출력
-			int i = m_receiptOptions.NormLen2;
-			if (i < sProdNorm.Length)
-				sProdNorm = sProdNorm.Substring(0, i);
-
-
-			if (m_receiptOptions.IsVatInclude)
-			{
-				// 부가세 포함일때
-				// 할인 가격이 있고 건별 할인이 아니고 부가세가 영으로 저장되어 있다면 부가세 재계산
-				// 할인 가격이 없어도 부가세가 영으로 저장되어 있다면 부가세 재계산
-				// 현재는 할인 가격이 있어도 부가세가 영으로 저장되어 있다면 총금액을 사용해 부가세 재계산 
-				if (dDc != 0 && !m_receiptOptions.IsDcChangeTotal || dVat == 0)
-				{
-					// When discount is applied per slip, the discount is added back so supply and
-					// VAT are split from the pre-discount amount.
-					if (m_receiptOptions.IsDcChangeTotal)
-						dPceAmt += dDc;
-
-					dSupAmt = FnPrice.CalcSupply(dPceAmt);
-					dVat = dPceAmt - dSupAmt;
-				}
-			}
-			else
-			{
-				// 부가세 별도의 경우
-				// 할인 가격이 있고 건별 할인이 아니고 부가세가 영으로 저장되어 있다면 부가세 재계산하고
-				// 할인 가격이 없어도 부가세가 영으로 저장되어 있다면 부가세 재계산하고
-				if (dDc != 0 && !m_receiptOptions.IsDcChangeTotal)
-				{
-					// With VAT excluded and a stored VAT of zero, the whole total is treated as
-					// supply and VAT stays zero.
-					if (dVat == 0)
-					{
-						dSupAmt = dPceAmt;
-					}
-					else
-					{
-						dSupAmt = FnPrice.CalcSupply(dPceAmt);
-						dVat = dPceAmt - dSupAmt;
-					}
-				}
-			}
-
-			return new ProductInfo(nCode, sDealDate, sBarcodeGubun, sProdName, sProdNorm, sProdUnit,
-				dQty, dPrice, dSupAmt,
-				dVat, dDc, sProductCode, sProductName, dBoxQty, dPceQty, dBowlQty,
-				_row["user_define1"].ToString(),
-				sBCode,
-				sBowlName,
-				dBoxPrice,
-				sCustPnameSub,
-				_row["user_define2"].ToString(),
-				_row["user_define3"].ToString(),
-				_row["user_define4"].ToString(),
-				_row["user_define5"].ToString(),
-				_row["user_define6"].ToString(),
-				_row["user_define7"].ToString(),
-				_row["user_define8"].ToString(),
-				_row["user_define9"].ToString(),
-				_row["user_define10"].ToString(),
-				string.Empty,
-				_row["remarks"].ToString(),
-				sBowlNm,
-				sDcRateName,
-				sPackstdNm,
-				dPackQty,
-				sEdiGoodCode,
-				string.Empty,
-				string.Empty,
-				dBuyPrice,
-				_row["pce_bcode1"].ToString(),
-				nIsSpecial,
-				dEndUnitCost,
-				sLCauleCont,
-				0,
-				0,
-				"");
-		}
-
-		/// <summary>
-		/// 품목정보를 합쳐준다.
-		/// </summary>
-		/// <param name="_productList"></param>
-		/// <returns></returns>
-		private List<ProductInfo> GetMergeProductList(List<ProductInfo> _productList)
-		{
-			var returnData = new List<ProductInfo>();
-			for (int nRow = 0; nRow < _productList.Count; nRow++)
-			{
-				var productInfo = _productList[nRow];
-				bool bFind = false;
-				// No break after a match, so one incoming row can be added into every earlier row
-				// that matches it.
-				for (int i = 0; i < returnData.Count; i++)
-				{
-					var returnInfo = returnData[i];
-
-					// Rows merge only when name, unit and unit price all match; the first matching
-					// row absorbs the quantities and amounts, and later rows are dropped.
-					if (returnInfo.Name.Equals(productInfo.Name) && returnInfo.Unit.Equals(productInfo.Unit) && returnInfo.Price == productInfo.Price)
-					{
-						if (m_receiptOptions.IsReturnProduct)
-						{
-							// 품목명과 품목단위가 같은 경우
-							// "현금/기타/외상매출 -(-10)<->정상출고(+10)"과 "정상출고(+10)<->거래처반품(+10)", "현금/기타/외상매출 -(-10)<->거래처반품(-10)는 합침
-							if (returnInfo.DetSlipType.Equals(productInfo.DetSlipType) &&
-								(productInfo.DetSlipType == 10d || productInfo.DetSlipType == 0d) &&
-								Math.Sign(returnInfo.Qty).Equals(Math.Sign(productInfo.Qty)))
-							{
-								// When different product codes merge, the spec text of each
-								// absorbed row is appended, e.g. "500g" then "500g, 1kg".
-								if (returnInfo.Code != productInfo.Code)
-									returnInfo.Norm += string.Format(", {0}", productInfo.Norm);
-								returnInfo.Qty += productInfo.Qty;
-								returnInfo.Amount += productInfo.Amount;
-								returnInfo.Vat += productInfo.Vat;
-								returnInfo.BoxQty += productInfo.BoxQty;
-								returnInfo.PceQty += productInfo.PceQty;
-								returnInfo.BowlQty += productInfo.BowlQty;
-								bFind = true;
-							}
-							// 출고전표에 겹치는 항목이 있는 경우
-							// 출고 + 출고 = 출고
-							// 출고 - 출고	= 출고( 프로그램 로직상 음수로 저장)
-							// 반품 - 반품 = 반품( 프로그램 로직상 음수로 저장)
-							// 반품 + 반품	= 출고??? 이런경우 있나
-							// 출고 - 반품 = 출고( 프로그램 로직상 음수로 저장), 이경우는 +,- 부호 체크로 가능하나
-							// 반품 + 출고	= 힘듦 누적처리가 불가능
-							// 반품 - 출고	= 반품( 프로그램 로직상 음수로 저장) 이경우도 누적 처리 불가가능
-							// 하여 저장된 값이 - 이면 출고 + 반품 같은 반품인 경우를 체크하고 저장된 값이 + 이면 -를 통해 묶어준다.
-							else if (returnInfo.Qty < 0 && productInfo.Qty < 0)
-							{
-								if (returnInfo.Code != productInfo.Code)
-									returnInfo.Norm += string.Format(", {0}", productInfo.Norm);
-								returnInfo.Qty += productInfo.Qty;
-								returnInfo.Amount += productInfo.Amount;
-								returnInfo.Vat += productInfo.Vat;
-								returnInfo.BoxQty += productInfo.BoxQty;
-								returnInfo.PceQty += productInfo.PceQty;
-								returnInfo.BowlQty += productInfo.BowlQty;
-								bFind = true;
-							}
-						}
-						else
-						{
-							if (returnInfo.Code != productInfo.Code)
-								returnInfo.Norm += string.Format(", {0}", productInfo.Norm);
-							returnInfo.Qty += productInfo.Qty;
-							returnInfo.Amount += productInfo.Amount;
-							returnInfo.Vat += productInfo.Vat;
-							returnInfo.BoxQty += productInfo.BoxQty;
-							returnInfo.PceQty += productInfo.PceQty;
-							returnInfo.BowlQty += productInfo.BowlQty;
-							bFind = true;
-						}
-					}
-				}
-				if (!bFind)
-				{
-					returnData.Add(productInfo);
-				}
-			}
-
-			return returnData;
-		}
-
-		/// <summary>
-		/// 인쇄 품목수량 계산
-		/// </summary>
-		/// <param name="_productCount"> 인쇄 품목 총수량 </param>
-		/// <param name="_productLineNumber"> 품목 라인수 </param>
-		/// <param name="_totalInfo">합계정보</param>
-		/// <param name="_toInfo">거래처정보</param>
-		/// <returns> 계산된 수량</returns>
-		private int CalPrintProductCount(int _productCount, int _productLineNumber, TotalInfo _totalInfo, ToInfo _toInfo)
-		{
-			int nPrintProductCount = _productCount;
-
-			//1. 별도 계산하지 않음 
-			if (GVar.ConfigDB.AddonToolSmart)
-			{
-				return nPrintProductCount;
-			}
-
-
-			if (GVar.ConfigDB.AddonMarsaYn)
-			{
-				//비고 기준(비고가 Empty 체크)을 우선한 후 적요 기준(적요가 Empty 체크)으로 한다.
-				//비고에 대한 Yn 비고 값부여 안됨. 폼출력시 체크.
-				bool bNotice = false;
-				bool bRemark = false;
-				bool bYn = false;
-				bool bYn2 = false;
-				//비고 우선 기준
-				if (m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length > 0)
-				{
-					bNotice = true;
-				}
-				if (m_receiptOptions.IsUseNote_Brameza && _toInfo.CustMemo2.Length > 0)
-				{
-					bRemark = true;
-				}
-
-				// Every branch sets bYn, so one notice block is always counted; a second one is
-				// added only when both the notice and the customer memo are present.
-				if (bNotice && bRemark)
-				{
-					bYn = true;
-					bYn2 = true;
-				}
-				else if (bNotice && !bRemark)
-				{
-					bYn = true;
-				}
-				else if (!bNotice && bRemark)
-				{
-					bYn = true;
-				}
-				else if (!bNotice && !bRemark)
-				{
-					bYn = true;
-				}
-
-				if (bYn)
-				{
-					// 비고출력시 1줄
-					switch (_productLineNumber)
-					{
-						// 7행
-						case 7:
-							nPrintProductCount++;
-							break;
-
-						// 15행
-						case 15:
-							nPrintProductCount += 3;
-							break;
-
-						// 42행
-						case 42:
-							nPrintProductCount += 4;
-							break;
-
-						// 62행
-						case 21:
-							nPrintProductCount += 2;
-							break;
-					}
-				}
-
-				if (bYn2)
-				{
-					// 비고출력시 1줄
-					switch (_productLineNumber)
-					{
-						// 7행
-						case 7:
-							nPrintProductCount++;
-							break;
-
-						// 15행
-						case 15:
-							nPrintProductCount += 3;
-							break;
-
-						// 42행
-						case 42:
-							nPrintProductCount += 4;
-							break;
-
-						// 62행
-						case 21:
-							nPrintProductCount += 2;
-							break;
-					}
-				}
-
-			}
-			else
-			{
-				bool bIsUseNotice = false;
-				if (m_receiptOptions.IsUseNotice && m_receiptOptions.Notice.Length > 0)
-				{
-					switch (_productLineNumber)
-					{
-						// 7행
-						case 7:
-							nPrintProductCount++;
-							break;
-
-						// 15행
-						case 15:
-							nPrintProductCount += 3;
-							break;
-
-						// 42행
-						case 42:
-							nPrintProductCount += 4;
-							break;
-
-						// 62행
-						case 21:
-							nPrintProductCount += 2;
-							break;
-					}
-
-					// 비고 인쇄와 품목금액 합계 인쇄가 중복되므로 예외처리
-					if (_productLineNumber > 0)
-					{
-						bIsUseNotice = true;
-					}
-				}
-
-				// 공급가액합과 VAT합을 인쇄하는 경우 라인 수 1 추가
-				// 비고를 계산한 경우 이미 라인 수가 증가되어 있으므로 추가하지 않는다.
-				if (!bIsUseNotice && m_receiptOptions.IsSumAmt)
-				{
-					switch (_productLineNumber)
-					{
-						// 7행
-						case 7:
-							nPrintProductCount++;
-							break;
-
-						// 15행
-						case 15:
-							nPrintProductCount += 3;
-							break;
-
-						// 42행
-						case 42:
-							nPrintProductCount += 4;
-							break;
-
-						// 62행
-						case 21:
-							nPrintProductCount += 2;
-							break;
-					}
-				}
-			}
-			// 할인 합계 인쇄하는 경우 라인 수 1 추가
-			if (m_receiptOptions.IsDcChangeTotal && _totalInfo.Dc != 0)
-			{
-				nPrintProductCount++;
-			}
-			// 수량 합계 인쇄하는 경우 라인 수 1 추가
-			if (m_receiptOptions.IsPrintQntSum)
-			{
-				nPrintProductCount++;
-			}
-			// 입금액 합계 인쇄하는 경우 라인 수 1 추가
-			if (m_receiptOptions.IsPrintReceive && _totalInfo.ReceiveTotal != 0)
-			{
-				nPrintProductCount++;
-			}
-
-			return nPrintProductCount;
-		}
-		#endregion
-		#region 이벤트
-
-		private void btnPrintPublish_Click(object sender, RoutedEventArgs e)
-		{
-			if (m_dtTable == null)
-			{
-				MessageBox.Show("검색된 매출자료가 없습니다.", Properties.Resources.Str01055);
-				return;
-			}
-
-			if (dataGrid1.SelectedItems.Count == 0)
-			{
-				MessageBox.Show("인쇄할 매출자료가 선택되지 않았습니다.", Properties.Resources.Str01055);
-				return;
-			}
-
-			m_sPrintinvoice = string.Empty;
-			foreach (var r in dataGrid1.SelectedItems)
-			{
-				var loRow = ((System.Data.DataRowView)r).Row;
-				if (loRow["invoiceno_det_moto"].ToString() != "")
-				{
-					// Backslashes and single quotes are escaped because the numbers are joined
-					// into a quoted SQL IN list used by the queries below.
-					string sInvoiceNo = loRow["invoiceno_det_moto"].ToString().Replace("\\", "\\\\").Replace("'", "''");
-					if (m_sPrintinvoice == "")
-					{
-						m_sPrintinvoice = "'" + sInvoiceNo + "'";
-					}
-					else
-					{
-						// Duplicates are found by substring search, so a number contained inside
-						// an earlier one is also treated as already listed.
-						if (m_sPrintinvoice.IndexOf(sInvoiceNo) < 0)
-						{
-							m_sPrintinvoice = m_sPrintinvoice + ", '" + sInvoiceNo + "'";
-						}
-					}
-				}
-			}
-
-			if (m_sPrintinvoice == "")
-			{
-				MessageBox.Show("송장번호가 있는 자료가 선택되지 않았습니다.", Properties.Resources.Str01055);
-				return;
-			}
-
-			var dtMst = GetPrintInvoiceData(m_sPrintinvoice);
-			if (dtMst == null || dtMst.Rows.Count == 0)
-			{
-				MessageBox.Show("인쇄가능한 자료가 선택되지 않았습니다.", Properties.Resources.Str01055);
-				return;
-			}
-
-			var dtDet = GetPrintInvoiceProductData(m_sPrintinvoice);
-			this.PrintReceipt(dtMst, dtDet);
-		}
-
-		private void btnCustomerInvoiceCountShow_Click(object sender, RoutedEventArgs e)
-		{
-			var invoiceCountWindow = new BramezaCustomerInvoiceCountWindow();
-			invoiceCountWindow.Owner = this.Owner;
-			invoiceCountWindow.ShowDialog();
-		}
-
-		private void cmbInvoiceType_SelectionChanged(object sender, SelectionChangedEventArgs e)
-		{
-			// An empty RemovedItems means the first selection during load, which is ignored.
-			if (e.RemovedItems.Count == 0)
-			{
-				return;
-			}
-
-
-			int nCJType = GMod.ConvertToInt(cmbOffices.SelectedValue);
-			if (!ModCjDelivery.GetCjDeliveryKeySetting(out m_dtTable_CjKey, true, nCJType, cmbInvoiceType.SelectedIndex))
-			{
-				// If no key setting loads for the new selection, the combo flips to the other of
-				// the first two indexes without raising this handler, and that index is loaded once.
-				cmbInvoiceType.SelectionChanged -= cmbInvoiceType_SelectionChanged;
-				cmbInvoiceType.SelectedIndex = cmbInvoiceType.SelectedIndex == 1 ? 0 : 1;
-				cmbInvoiceType.SelectionChanged += cmbInvoiceType_SelectionChanged;
-				ModCjDelivery.GetCjDeliveryKeySetting(out m_dtTable_CjKey, true, nCJType, cmbInvoiceType.SelectedIndex);
-				return;
-			}
-		}
-
-		private void cmbOffices_SelectionChanged(object sender, SelectionChangedEventArgs e)
-		{
-			if (e.RemovedItems.Count == 0)
-			{
-				return;
-			}
-
-			// Changing office resets the invoice type, which raises the invoice type handler and
-			// reloads the key setting for the new office; when it is already 0 the setting is loaded here.
-			if (cmbInvoiceType.SelectedIndex == 0)
-			{
-				if (!ModCjDelivery.GetCjDeliveryKeySetting(out m_dtTable_CjKey, true, GMod.ConvertToInt(cmbOffices.SelectedValue), 0))
-					cmbInvoiceType.SelectedIndex = 1;
-				return;
-			}
-			cmbInvoiceType.SelectedIndex = 0;
-		}
-		#endregion
-
-		/// <summary>
-		/// 지정 제휴사는 특별단가 기준으로 금액과 부가세를 다시 계산한다.
-		/// </summary>
-		/// <param name="_dtMssTable"> MSS 헤더</param>
-		/// <param name="_dtProdTable"> MSS 상품테이블</param>
-		private void UpdateSpecialPrice(DataTable _dtMssTable, DataTable _dtProdTable)
-		{
-			List<string> mkSites = new List<string>();
-			mkSites.Add("바이오봄");
-
-			// 제휴사 송장번호 가져오기
-			var invNos = _dtMssTable.AsEnumerable().Where(r => mkSites.Contains(r.Field<string>("mk_site"))).Select(r => r.Field<string>("mk_invoice")).Distinct();
-			if (invNos == null || invNos.Count() == 0)
-			{
-				return;
-			}
-      
-			// 제휴사별 가격의 거래처 품목코드를 가져오기
-			foreach (var invNoRow in invNos)
-			{
-				var detRows = _dtProdTable.Select("invoiceno_det_moto = '" + invNoRow + "'", "midx, pname");
-				if (detRows != null && detRows.Length > 0)
-				{
-					foreach (var detRow in detRows)
-					{
-						int nCcode = GMod.ConvertToInt(detRow["ccode"]);
-						int nPCode = GMod.ConvertToInt(detRow["pcode"]);
-						double dQty = GMod.ConvertToDouble(detRow["qty"]);
-						double dBoxQty = GMod.ConvertToDouble(detRow["box_qty"]);
-						double dBowlQty = GMod.ConvertToDouble(detRow["bowl_qty"]);
-						double dPceQty = GMod.ConvertToDouble(detRow["pce_qty"]);
-						double dPackQty = GMod.ConvertToDouble(detRow["packqty"]);
-						double dBowlPackQty = GMod.ConvertToDouble(detRow["bowlpackqty"]);
-
-						double dSup_amt = 0;
-						double dVat_amt = 0;
-						double dTot_tmt = 0;
-						double dDc = 0;
-
-						DateTime dtm = GMod.ConvertToDateTimeAfterFilter(detRow["dealdate"]);
-						double dPrice = FnPrice.GetSpecialPrice(GVar.Db, nPCode, nCcode, BizMode.SALE, dtm, true);
-						double dBoxPrice = 0;
-						double dPceAmt = 0;
-						TaxType tPceType = (TaxType)GMod.ConvertToInt(detRow["tax_type"]);
-						TaxCalculateType iVatType = (TaxCalculateType)CustomersTable.GetVatType(GVar.Db, nCcode);
-
-
-
-						// 거래처 할인율
-						double dDcRate = CustomersTable.GetDcRate(GVar.Db, nCcode, BizMode.SALE);
-
-						if (GVar.ConfigDB.AddonBoxPrice)
-						{
-							if (dPackQty > 0)
-							{
-								// Box price is unit price times pack quantity, rounded to the
-								// configured decimals; e.g. 1,200 × 10 = 12,000.
-								dBoxPrice = Math.Round(dPrice * dPackQty, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
-							}
-							else
-							{
-								dBoxPrice = dPrice;
-							}
-
-							double dAmt1 = 0;
-							double dAmt2 = 0;
-							double dAmt3 = 0;
-							dAmt1 = dBoxQty * dBoxPrice;
-							// The bowl amount multiplies bowl count by units per bowl and unit
-							// price; e.g. 2 boxes at 12,000, 1 bowl of 5 at 1,200 and 3 pieces at
-							// 1,200 total 24,000 + 6,000 + 3,600 = 33,600.
-							dAmt2 = dBowlPackQty * dBowlQty * dPrice;
-							dAmt3 = dPceQty * dPrice;
-
-							dPceAmt = Math.Round(dAmt1 + dAmt2 + dAmt3, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
-						}
-						else
-						{
-							dBoxPrice = dPrice;
-							dPceAmt = Math.Round(dQty * dPrice, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
-						}
-
-						FnPrice.GetAmtVatTot(dPceAmt, tPceType, iVatType, out dSup_amt, out dVat_amt, out dTot_tmt, dDc, BizMode.SALE);
-						// The result is either a replacement unit price when a special price
-						// applies or a discount amount otherwise, so amounts are recomputed per
-						// case.
-						double dTotalPrice = FnPrice.GetAllDiscount(GVar.Db, BizMode.SALE, dtm, nCcode, nPCode, dDcRate, dQty, dPrice, true, dTot_tmt, out bool isSpecialprice, false);
-						if (isSpecialprice)
-						{
-							dPrice = dTotalPrice;
-							dDc = 0;
-							dPceAmt = Math.Round(dQty * dPrice, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
-							FnPrice.GetAmtVatTot(dPceAmt, tPceType, iVatType, out dSup_amt, out dVat_amt, out dTot_tmt, dDc, BizMode.SALE);
-						}
-						else
-						{
-							dDc = dTotalPrice;
-							if (dDc != 0)
-							{
-								dPceAmt = Math.Round(dQty * dPrice, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
-								FnPrice.GetAmtVatTot(dPceAmt, tPceType, iVatType, out dSup_amt, out dVat_amt, out dTot_tmt, dDc, BizMode.SALE);
-							}
-						}
-
-						// The detail rows are overwritten in place, so everything read from
-						// _dtProdTable afterwards sees the recalculated prices.
-						detRow["box_price"] = dBoxPrice;
-						detRow["price"] = dPrice;
-						detRow["sup_amt"] = dSup_amt;
-						detRow["vat"] = dVat_amt;
-						detRow["tot_amt"] = dTot_tmt;
-						detRow["dc"] = dDc;
-					}
-				}
-			}
-		}
-		
-		private DataTable GetPnameOrderTable(string _invoicenos)
-		{
-			string sSql = "";
-			sSql += "SELECT a.midx, a.invoiceno_det_moto, b.pname, a.p_clsfcd";
-			sSql += " FROM brameza_sale_invoiceno_m AS a";
-			sSql += " INNER JOIN (";
-
-			// <!-- 원결과 값 -->
-			sSql += "SELECT a.midx, GROUP_CONCAT(CONCAT(a.pname, ' ', a.pnorm, ' (', a.total_qty, ')') ORDER BY a.pname SEPARATOR ', ') AS pname";
-			sSql += " FROM (";
-			sSql += " SELECT t.midx, t.pcode, t.pname, t.pnorm, SUM(t.qty) AS total_qty";
-			sSql += " FROM (";
-
-			// <!-- 세트구분이 일반인 경우 -->
-			sSql += " SELECT m.midx, b.pcode, p.name AS pname, p.norm AS pnorm, b.qty";
-			sSql += " FROM brameza_sale_invoiceno_m AS m";
-			sSql += " INNER JOIN customers AS c ON m.ccode = c.code";
-			sSql += " INNER JOIN brameza_sale_invoiceno_d AS b ON m.midx = b.midx";
-			sSql += " INNER JOIN product_m AS p ON b.pcode = p.code";
-			sSql += " WHERE p.set_yn = 0 AND m.invoiceno_det_moto IN (" + _invoicenos + ")";
-			// 1st UNION
-			sSql += " UNION ALL";
-
-			// <!-- 세트구분이 모음인 경우 -->
-			sSql += " SELECT m.midx, pc.code AS pcode, pc.name AS pname, pc.norm AS pnorm, b.qty * ps.child_qty AS qty";
-			sSql += " FROM brameza_sale_invoiceno_m AS m";
-			sSql += " INNER JOIN customers AS c ON m.ccode = c.code";
-			sSql += " INNER JOIN brameza_sale_invoiceno_d AS b ON m.midx = b.midx";
-			sSql += " INNER JOIN product_m AS p ON b.pcode = p.code";
-			sSql += " INNER JOIN product_set ps ON p.code = ps.parent_pcode";
-			sSql += " INNER JOIN product_m pc ON ps.child_pcode = pc.code";
-			sSql += " WHERE p.set_yn <> 0 AND m.invoiceno_det_moto IN (" + _invoicenos + ")";
-			// END 1st UNION
-			sSql += ") AS t";
-			sSql += " GROUP BY t.midx, t.pcode, t.pname, t.pnorm";
-			sSql += ") AS a";
-			sSql += " GROUP BY a.midx";
-			// END <!-- 원결과 값 -->
-
-			sSql += ") AS b ON a.midx = b.midx";
-			sSql += " WHERE a.invoiceno_det_moto IN (" + _invoicenos + ")";
-			// Shipments are ordered by the joined product text, then by p_clsfcd.
-			sSql += " ORDER BY b.pname, a.p_clsfcd";
-
-			return GVar.Db.GetDataTable(sSql, true, false);
-		}
-
-		public DataTable GetPnameOrderMst(string _invoicenos, DataTable _mstTable)
-		{
-			DataTable pnameTable = GetPnameOrderTable(_invoicenos);
-
-			// 2. _mstTable을 invc_no 기준으로 딕셔너리 변환
-			Dictionary<string, DataRow> mstMap = _mstTable.AsEnumerable()
-				.ToDictionary(r => r.Field<string>("invc_no"));
-
-			// 3. pnameTable을 순회하면서 _mstTable과 조인하여 결과 생성
-			List<string> sInvNoList = new List<string>();
-			// Clone copies only the schema; rows are added by ImportRow in the loop below.
-			DataTable result = _mstTable.Clone(); // _mstTable의 구조를 복제
-			foreach (DataRow pnameRow in pnameTable.Rows)
-			{
-				string sInvcNo = pnameRow["invoiceno_det_moto"].ToString();
-
-				// invoice_no가 일치하는 경우 결과 테이블에 추가
-				if (mstMap.ContainsKey(sInvcNo) && !sInvNoList.Contains(sInvcNo))
-				{
-					result.ImportRow(mstMap[sInvcNo]);
-					sInvNoList.Add(sInvcNo);
-				}
-			}
-
-			return result;
-		}
-
-
-	}
+    /// <summary>
+    /// MarsaSaleInvoiceOutPutManageUC.xaml에 대한 상호 작용 논리
+    /// </summary>
+    [DesignTimeVisible(false)]
+    public partial class BramezaSaleInvoiceOutPutManageUC : MdiChildCommon
+    {
+        #region 변수 선언...
+        private int m_lastCjKeyOcode = -1;
+
+        System.Data.DataTable m_dtTable;
+
+        IConfigManager m_cfgForm;
+        IConfigManager m_cfgGrid;
+
+        private CustomersFindWindow.Params m_CustParams;
+
+        private bool m_bAutoInvoicePrint;
+        private string m_sPrintinvoice;
+
+        private System.Data.DataTable m_dtTable_Err;            // Error Table..
+        private System.Data.DataTable m_dtTable_CjKey;
+        private System.Data.DataTable m_dtTable_Cj_Base;
+
+
+        private ModPlayAuto20 m_ModPlayAuto; //Playauto
+        private System.Data.DataTable m_dtTable_PlayAuto;
+        private System.Data.DataTable m_dtTable_Err_PlayAuto;
+
+        private SaleOpenMarketTable m_saleMkDbObject;
+
+        private EmployeesFindWindow.Params m_employeesParams;       // 작성자
+
+        private bool m_bPaginatorExYn;
+
+        private List<string> m_changeFields;
+
+        private System.Data.DataTable m_dtInvoiceProd_Sale;     // CJ의 상품구분을 위한 데이터테이블
+        private System.Data.DataTable m_dtMappingProd_Sale;
+        private System.Data.DataTable m_dtSaleStay_Sale;
+
+
+        private bool m_bIsInitControls;
+
+
+        private ReceiptOptionWindow m_receiptOptions;   // 출력시 옵션
+        #endregion
+
+        #region 생성자... MarsaSaleInvoiceOutPutManageUC()
+        public BramezaSaleInvoiceOutPutManageUC()
+        {
+            InitializeComponent();
+            m_dtTable_Err = null;
+
+            // 사용자 설정 파일 읽기..
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
+            m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
+
+            m_ModPlayAuto = ModPlayAuto20.Instance;
+            m_dtTable_PlayAuto = null;
+            m_dtTable_Err_PlayAuto = null;
+
+            m_saleMkDbObject = new SaleOpenMarketTable(GVar.Db, BizMode.SALE);
+            m_changeFields = new List<string>();
+            m_changeFields.Add("invoiceno_det_moto");
+            m_changeFields.Add("shipcharge");
+            m_changeFields.Add("invoiceno_frt_dv_cd");
+            m_changeFields.Add("invoiceno_box_type_cd");
+            m_changeFields.Add("invoiceprinter");
+            m_changeFields.Add("shipprinter");
+            m_changeFields.Add("inspection_type");
+
+            m_changeFields.Add("consignee_telno");
+            m_changeFields.Add("consignee_hpno");
+            m_changeFields.Add("consignee_zipcode");
+            m_changeFields.Add("consignee_address");
+
+
+
+
+
+        }
+
+
+        #endregion
+
+        /// <summary>
+        /// 폼 최초 로딩되었을 때 호출.. Loaded 이벤트 핸들러 안에서 한번만 호출되게
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void MdiChildCommon_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A failed setup closes the form instead of leaving a half-initialised screen open.
+            if (InitControls() == false)
+            {
+                this.Close();       // 폼 종료..
+            }
+        }
+
+        /// <summary>
+        /// 폼 종료할 때 호출
+        /// </summary>
+        private void MdiChildCommon_Closing(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
+        {
+            // Form settings are saved before the grid layout, whenever the window closes.
+            base.ClosingCommon(m_cfgForm);
+
+            dataGrid1.MjSaveLayout();
+        }
+
+        private void MdiChildCommon_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            switch (e.Key)
+            {
+                case Key.F5:       // 조회
+                    // Only the bare key acts, so combinations such as Ctrl+F5 pass through.
+                    if (e.KeyboardDevice.Modifiers == ModifierKeys.None)
+                        ControlsUtil.PerformClick(btnQuery);
+                    break;
+                case Key.F7:       // 인쇄
+                    if (e.KeyboardDevice.Modifiers == ModifierKeys.None)
+                        ControlsUtil.PerformClick(btnPrint);
+                    break;
+                case Key.F8:       // 엑셀내보내기
+                    if (e.KeyboardDevice.Modifiers == ModifierKeys.None)
+                        ControlsUtil.PerformClick(btnExcel);
+                    break;
+            }
+        }
+
+
+        /// <summary>
+        /// 인쇄.. 툴바 버튼 클릭시 호출..
+        /// </summary>
+        private void btnPrint_Click(object sender, RoutedEventArgs e)
+        {
+            // Printing needs the print permission. Without it the user gets a message and nothing
+            // is printed.
+            if (!GVar.Auth.GetValue("(GV)PrintYn", AuthorityType.VIEW_OR_USE, false, true))
+            {
+                MsgBox.ShowInformation(Properties.Resources.Str11068);
+                return;
+            }
+
+            MjDataGridPrintContent printContent = new MjDataGridPrintContent();
+            printContent.Header.Title = this.Title;
+            printContent.Header.LeftText = GVar.LoginUser.OfficeName;
+
+            printContent.Header.CenterText = Properties.Resources.Str04545 + " " +
+                dtpDate.SelectedDate1.ToShortDateString() + " ~ " + dtpDate.SelectedDate2.ToShortDateString();
+
+            // The customer is added to the header only when one is picked.
+            if (fbCustomersBuy.Code != string.Empty)
+                printContent.Header.CenterText += Properties.Resources.Str05450 + " " + fbCustomersBuy.Text;
+
+            printContent.Header.CenterText += " )";
+
+            // Landscape because the grid has many columns.
+            printContent.IsLandscape = true;
+
+            dataGrid1.PrintDialog(printContent, false, null, true);
+        }
+
+        private void btnExcel_Click(object sender, RoutedEventArgs e)
+        {
+            GMod.ExportToExcel(dataGrid1, false);
+        }
+
+
+
+        private void btnQuery_Click(object sender, RoutedEventArgs e)
+        {
+            RefreshSheet();
+        }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+
+        /// <summary>
+        /// 조회 버튼..
+        /// </summary>
+        private void searchManageBox_Query(object sender, EventArgs e)
+        {
+            this.SetFirstGridFocus();
+        }
+
+        /// <summary>
+        /// 첫번째 그리드로 포커스 이동
+        /// </summary>
+        private void SetFirstGridFocus()
+        {
+            // Runs only when the last query returned rows. It clears the search text and puts the
+            // cursor in the first row.
+            if (m_dtTable != null && m_dtTable.Rows.Count > 0)
+            {
+                searchManageBox.SetEmpty();
+
+                dataGrid1.Focus();
+                dataGrid1.View.FocusedRowHandle = 0;
+
+                // Prefers the invoice printer column, then the ship printer column. If neither is
+                // visible the current column stays as it is.
+                if (col_invoiceprinter.Visible == true)
+                {
+                    dataGrid1.CurrentColumn = col_invoiceprinter;
+                }
+                else if (col_shipprinter.Visible == true)
+                {
+                    dataGrid1.CurrentColumn = col_shipprinter;
+                }
+
+                // Opens the cell editor, so typing goes straight into the focused cell.
+                dataview.ShowEditor();
+            }
+        }
+
+
+        private void btnSaleLink_Click(object sender, RoutedEventArgs e)
+        {
+            // 쇼핑몰 매출 등록된 정보는 배치로 등록하지 않고 즉시등록한다.
+            if (!GVar.Auth.CheckAuth("SaleSaveUC", BizMode.SALE.ToString(),
+                    AuthorityType.INPUT, false, true, true))
+                return;
+
+            // Runs only after the user passes the sale-entry input permission check above.
+            SaleTrans();
+        }
+
+        /// <summary>
+        /// 메모판에서 쎌 이동시 현재 위치에서 다음 Edit 가능한 위치로 이동
+        /// </summary>
+        private void dataGrid1_CurrentColumnChanged(object sender, CurrentColumnChangedEventArgs e)
+        {
+            // Column changes raised while the grid is still being built are ignored.
+            if (this.IsInitialized == false)
+            {
+                return;
+            }
+
+            // Only moves caused by Enter are redirected. Mouse clicks and other keys keep the
+            // column the user chose.
+            if (Keyboard.IsKeyDown(Key.Return) == false && dataGrid1.IsEnterKeyPressed == false)
+                return;
+
+            // Enter order is invoice printer, then ship printer if it is visible, then back to the
+            // search box. Leaving the last printer column ends the row walk.
+            if (e.OldColumn.FieldName == "invoiceprinter")
+            {
+                if (col_shipprinter.Visible == true)
+                {
+                    dataGrid1.CurrentColumn = col_shipprinter;
+                }
+                else
+                {
+                    searchManageBox.SetFocusTxt();
+                    return;
+                }
+            }
+
+            if (e.OldColumn.FieldName == "shipprinter")
+            {
+                searchManageBox.SetFocusTxt();
+                return;
+            }
+
+            // Skips columns that cannot be edited. MoveNextCell raises this handler again, so the
+            // walk continues until it reaches an editable column.
+            if (IsTabStopColumn(e.NewColumn.FieldName) == false)
+            {
+                dataview.MoveNextCell();
+            }
+
+        }
+
+        /// <summary>
+        /// Tab Focus를 받는 Column..
+        /// </summary>
+        private bool IsTabStopColumn(string _fieldName)
+        {
+            bool bTab = true;
+
+            // A field name with no column counts as not a tab stop, so the caller moves past it.
+            if (dataGrid1.Columns[_fieldName] == null)
+                return false;
+
+            // Only an explicit False blocks the column. Default and True both count as tab stops.
+            if ((DevExpress.Utils.DefaultBoolean)dataGrid1.Columns[_fieldName].GetValue(ColumnBase.AllowEditingProperty) == DevExpress.Utils.DefaultBoolean.False)
+            {
+                bTab = false;
+            }
+
+
+            return bTab;
+        }
+
+        #region InitControls..
+        private bool InitControls()
+        {
+            if (LoadedCommon(m_cfgForm) == false)
+            {
+                return false;
+            }
+
+            // Stays false for the whole setup and becomes true only at the end. An early return
+            // after LoadedCommon fails leaves it false.
+            m_bIsInitControls = false;
+
+            // int.Parse throws on a stored value that is not a whole number, and the saved index
+            // is applied to the combo as is. Only the sale-status value goes through
+            // GMod.ConvertToInt.
+            cmbEdiType.SelectedIndex = int.Parse(m_cfgForm.GetValue("송장출력여부", "0"));
+            cmbInspectionType.SelectedIndex = int.Parse(m_cfgForm.GetValue("패킹검수여부", "0"));
+            cmbOrderBy.SelectedIndex = int.Parse(m_cfgForm.GetValue("정렬조건", "0"));
+            cmbIsSaleType.SelectedIndex = GMod.ConvertToInt(m_cfgForm.GetValue("매출처리여부", "0"));
+            chkSenderChanged.IsChecked = bool.Parse(m_cfgForm.GetValue("송장출력_발송자를주문자로변경", false.ToString()));
+            cmbInvoiceType.SelectedIndex = int.Parse(m_cfgForm.GetValue("송장구분", "0"));
+
+            // 출력시 바로가기
+            SetEdiState();
+
+            // 검색 조건 설정...
+            ArrayList list = new ArrayList();
+            list.Add(new SearchManageBox.SearchItem("m.invoiceno_det_moto", "송장번호"));
+            list.Add(new SearchManageBox.SearchItem("m.consignee_name", "수화인명"));
+            list.Add(new SearchManageBox.SearchItem("m.consignee_zipcode", "우편번호"));
+            list.Add(new SearchManageBox.SearchItem("m.consignee_addr_m", "주소일반"));
+            list.Add(new SearchManageBox.SearchItem("m.consignee_addr_d", "주소상세"));
+            list.Add(new SearchManageBox.SearchItem("m.p_clsfcd", "도착지서브"));
+            searchManageBox.Setting(list, 2, m_cfgForm);
+
+            InitFormConfig();
+            InitSpread();
+
+            string strCheckYN = m_cfgForm.GetValue("chkShowRectangle", false.ToString());
+
+            // Only the exact text of false.ToString() selects checkbox multi-row mode. Any other
+            // stored text, including a malformed one, falls to single-row rectangle mode.
+            if (strCheckYN == false.ToString())
+            {
+                chkShowRectangle.IsChecked = false;
+                dataGrid1.SelectionMode = MultiSelectMode.MultipleRow;
+                dataview.RetainSelectionOnClickOutsideCheckBoxSelector = true;
+            }
+            else
+            {
+                chkShowRectangle.IsChecked = true;
+                dataGrid1.SelectionMode = MultiSelectMode.Row;
+                dataview.RetainSelectionOnClickOutsideCheckBoxSelector = false;
+            }
+
+
+
+
+            dtpDate.ToDay();
+            // Set after ToDay so that only the start moves back. The default range runs from one
+            // day ago to today.
+            dtpDate.SelectedDate1 = DateTime.Now.AddDays(-1);   // 최근 하루전 날자로 셋팅한다.
+
+            // 플레이 Auto가 체크된 상태만 가져온다.
+            m_CustParams = new CustomersFindWindow.Params("");
+            m_CustParams.Ocode = GVar.LoginUser.OfficeCode;
+            m_CustParams.IsPlayAutoYn = true;
+            // Several customers can be picked for the filter.
+            m_CustParams.IsAllowMultiSelect = true;
+            m_CustParams.BizMode = BizMode.SALE;
+
+            fbCustomersBuy.Parms = m_CustParams;
+
+            // Each error table gets its own copy, so rows added here never reach the shared empty
+            // template or the other table.
+            m_dtTable_Err = ModShopLinker.GetSLErrEmptyTable().Copy();      // 오류 테이블..
+            // The PlayAuto errors are kept apart from the general errors.
+            m_dtTable_Err_PlayAuto = ModShopLinker.GetSLErrEmptyTable().Copy();     // playautoo
+
+            // Holds bundle number, invoice number and message for each PlayAuto result.
+            m_dtTable_PlayAuto = new DataTable();
+
+            DataColumn colBundle_No = new DataColumn("bundle_no", typeof(string));
+            m_dtTable_PlayAuto.Columns.Add(colBundle_No);
+
+            DataColumn colInvc_No = new DataColumn("invc_no", typeof(string));
+            m_dtTable_PlayAuto.Columns.Add(colInvc_No);
+
+            DataColumn colMsg = new DataColumn("msg", typeof(string));
+            m_dtTable_PlayAuto.Columns.Add(colMsg);
+
+            // 송장 공급자 설정 추가
+            var offCboData = new FillComboBoxUtil.FillComboBoxData();
+            // 송장 공급자의 전체 데이터
+            string testDataSQl = "SELECT o.code, o.comp_name" +
+                " FROM offices AS o";
+
+            // CJ 송장키가 등록된 오피스만 조회되게
+            string strDataSql2 = " INNER JOIN cj_invoice_key AS cj ON o.code = cj.ocode";
+
+            // The join gives one row per CJ key. Grouping keeps each office once when it has
+            // several keys.
+            string strDataSql5 = " GROUP BY o.code, o.comp_name";
+
+            testDataSQl += strDataSql2;
+            testDataSQl += strDataSql5;
+
+            offCboData.FullSql = testDataSQl;
+            offCboData.ValueField = "code";
+            offCboData.DisplayField = "comp_name";
+            // Only offices with a CJ invoice key are listed, and the login office is preselected.
+            FillComboBoxUtil.Fill(cmbOffices, offCboData, FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
+
+            m_employeesParams = new EmployeesFindWindow.Params("");
+            // Several authors can be picked for the filter.
+            m_employeesParams.IsAllowMultiSelect = true;
+            m_employeesParams.Ocode = -1;
+            fbEmployees.Parms = m_employeesParams;
+
+            cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+
+            // 송장 처리 여부 셋팅
+            InitInvoiceSender();
+
+
+            // Set only after every control, table and combo above is ready.
+            m_bIsInitControls = true;
+            return true;
+        }
+
+        /// <summary>
+        /// 스프레드 컨트롤 초기화..
+        /// </summary>
+        private void InitSpread()
+        {
+            dataGrid1.SetMjStyle(m_cfgGrid, this);
+            dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum); // 수량 설정
+            dataGrid1.SetColumnTypeNumber("shipcharge");    // 자동 정수.
+
+            // 배송구분 Set..
+            cmbColFrtDvCD.ItemsSource = SetComboBox_Cj(0);
+            cmbColBoxTypeCd.ItemsSource = SetComboBox_Cj(1);
+            ControlsUtil.SetDocumentPanelBackground(backPanel, BizMode.SALE, true);
+            #region 송장검수 콤보박스 항목셋팅
+            // Keys are cast to sbyte so they line up with the inspection values held in the grid
+            // column.
+            var boolCbData = new List<KeyValuePair<sbyte, string>>();
+            boolCbData.Add(new KeyValuePair<sbyte, string>((sbyte)PackingInspection.NOT_DONE, "미완료"));
+            boolCbData.Add(new KeyValuePair<sbyte, string>((sbyte)PackingInspection.DONE, "완료"));
+            cmbInspectionType_Grid.ItemsSource = boolCbData;
+            #endregion
+        }
+
+        #endregion
+
+        #region SetComboBox_Cj.. 박스타입, 배송사항 Set...
+
+
+        /// <summary>
+        /// Type 0 gives the freight codes 1 to 3 and type 1 gives the box sizes 1 to 5. Any other
+        /// value returns an empty table that still has the code and name columns.
+        /// </summary>
+        private System.Data.DataTable SetComboBox_Cj(int _iType)
+        {
+            string sCjType = string.Empty;
+            DataTable dtTable = new DataTable();
+            DataColumn col = new DataColumn("code", typeof(int));
+            dtTable.Columns.Add(col);
+            col = new DataColumn("name", typeof(string));
+            dtTable.Columns.Add(col);
+
+            if (_iType == 0)
+            {
+                DataRow row;
+                row = dtTable.NewRow();
+                row["code"] = 1;
+                row["name"] = "선불";
+
+                dtTable.Rows.Add(row);
+
+                row = dtTable.NewRow();
+                row["code"] = 2;
+                row["name"] = "착불";
+
+                dtTable.Rows.Add(row);
+
+                row = dtTable.NewRow();
+                row["code"] = 3;
+                row["name"] = "신용";
+                dtTable.Rows.Add(row);
+            }
+            else if (_iType == 1)
+            {
+                DataRow row;
+                row = dtTable.NewRow();
+                row["code"] = 1;
+                row["name"] = "극소";
+                dtTable.Rows.Add(row);
+                row = dtTable.NewRow();
+                row["code"] = 2;
+                row["name"] = "소";
+                dtTable.Rows.Add(row);
+                row = dtTable.NewRow();
+                row["code"] = 3;
+                row["name"] = "중";
+                dtTable.Rows.Add(row);
+                row = dtTable.NewRow();
+                row["code"] = 4;
+                row["name"] = "대";
+                dtTable.Rows.Add(row);
+                row = dtTable.NewRow();
+                row["code"] = 5;
+                row["name"] = "특대";
+                dtTable.Rows.Add(row);
+            }
+
+            // Marks the built rows as Unchanged, so a list used only as lookup data carries no
+            // pending additions.
+            dtTable.AcceptChanges();
+
+            return dtTable;
+
+        }
+        #endregion
+    }
 }

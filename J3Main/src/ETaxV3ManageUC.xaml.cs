@@ -1,446 +1,584 @@
-using System.ComponentModel;
-using System.Data.SqlClient;
-using System.Net.Mail;
+// ETaxV3ManageUC: the parts of the e-tax issue list (국세청 전송 전자세금계산서 관리) that its first-commit
+// fragments call and no file had: constructor, fields, load/close, the list read from the e-tax server
+// (the tn_eaaa/tn_eaab tables ModETax_OpenNet reads), the amended-invoice tables (as SaleTaxManageUC /
+// ReceiveTaxManageUC build them) and the program's own copies (sale_tax_m/d) of invoices the server
+// issued. The e-tax server is an outside service: where it cannot be reached the calls say so.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
 using System.Windows;
-using System.Windows.Media;
-using System.Windows.Shapes;
-using DevExpress.Xpf.Grid;
+using System.Windows.Input;
 using MjLib;
-using MjWpfForms;
-using Newtonsoft.Json;
-using System.Windows.Markup;
+using MjLib.DB;
+using MjWpfForms.PhpBridge;
+using J3Main.BaseClasses;
 
 namespace J3Main
 {
-    /// <summary>
-    ///     ETaxV3ManageUC.xaml에 대한 상호 작용 논리
-    /// </summary>
-    [DesignTimeVisible(false)]
-    public partial class ETaxV3ManageUC : MdiChildCommon, IComponentConnector
+    public partial class ETaxV3ManageUC : MdiChildCommon
     {
-        /// <summary>
-        /// Draws the fixed background of a tax invoice page in millimetres: frame, grid and labels,
-        /// with no invoice data. iLoop is the number of copies per page. Pass 0 is the upper copy
-        /// and pass 1 the lower copy. iPrintType 2 gives blue ink and a "공급받는자" label on the first
-        /// copy. _iFreeTaxForm 1 gives the tax-free layout, which has no tax-amount columns.
-        /// </summary>
-        private void Print_Background(PrintPreviewWindow _wnd, int iPrintType = 1, int iLoop = 1, string _sLaBType = "", int _iFreeTaxForm = 0)
+        /// <summary>프로그램 코드: 이 프로그램이 발행한 계산서에 남기는 APP_CODE (tn_eaaa_mjdata)</summary>
+        enum IMS { SP = 53 }
+
+        IConfigManager m_cfgForm;
+        IConfigManager m_cfgGrid;
+        IConfigManager m_cfgGridMail;
+        DbObject.SaleTaxTable m_dbObject;
+
+        DataTable m_dtTable;                // 조회 목록 (인쇄시에는 인쇄 자료)
+        long m_nBIZNO_ID = 0;               // 전자세금계산서 서버의 공급자 번호 (로그인 후)
+        bool m_bIsManualQuery = false;      // 로그인 시 자동조회 안함
+        bool m_bChangeDeleteSaleTax = false;// 수정계산서 발행시 기존 계산서 미발행 처리
+        bool m_bRemoveQuesion = true;       // 내부 계산서 삭제 전에 묻는다
+        bool m_bRemove = false;             // 내부 계산서 삭제 승인
+        bool b_BottomMjView = false;        // 하단 광고문구 표시안함
+
+        // 수정세금계산서: 사유, 당초 승인번호, 당초 작성일자(yyyyMMdd), 프로그램의 당초 계산서 번호
+        string m_sTaxCngReason = "";
+        string m_sTaxCngAPPV = "";
+        string m_sTaxCngDate = "";
+        string m_midx_change = "";
+
+        // 인쇄 설정 (SetPrnSetting)
+        bool m_bchkSMS, m_bchkSeal, m_bchkFreeTaxForm, m_bchkSkipPreview, m_bchkPrnSerial, m_bchkPrnBookNo;
+        bool m_bchkZeroTaxForm, m_bchkCPPrn, m_bchkDamDang, m_bchk_Phone, m_bchkTaxZero, m_bchkPrintBigo;
+        bool m_bchkEtaxType, m_bDetDateExcept;
+        int m_iSealKInd, m_iPaperStyle, m_iPrintDateType, m_iDealDateType;
+        double m_dFontSize, m_dUpMargin, m_dLeftMargin;
+        string m_sBankAccount = "";
+
+        public ETaxV3ManageUC()
         {
-            var colorBlue = Colors.Blue;
+            b_BottomMjView = bool.Parse(GVar.ConfigDB.GetValue("엠제이광고표시안함", "False"));
 
-            // Only iPrintType 2 keeps blue. Every other value, including the default 1, prints the
-            // first copy in red.
-            if (iPrintType == 2)
-                colorBlue = Colors.Blue;
-            else
-                colorBlue = Colors.Red;
+            InitializeComponent();
 
+            m_dbObject = new DbObject.SaleTaxTable(GVar.Db);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
+            m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
+            m_cfgGridMail = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_mail_cust_user_grid");
+        }
 
-            // These are base offsets in mm. dManMargin is the vertical distance between the two
-            // copies. With no user offset, the upper frame starts at 8 mm and the lower one at 8 +
-            // 148 = 156 mm.
-            var dLeftMargin = 25.0;
-            var dUpMargin = 8.0;
-            var dManMargin = 148.0;
-
-            // User offsets are added once, before the copy loop, so both copies, the cut line and
-            // the page number move together.
-            dLeftMargin = dLeftMargin + m_dLeftMargin;
-            dUpMargin = dUpMargin + m_dUpMargin;
-
-            //x축 
-            for (var dX = 100.0; dX < _wnd.pageCanvas.Width; dX = dX + 100.0)
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (LoadedCommon(m_cfgForm) == false)
             {
-                // The dashed line sits at dUpMargin + 140. That is 18 mm below the upper frame's
-                // bottom edge (+122) and 8 mm above the lower frame (+148). It is computed before
-                // the loop moves dUpMargin.
-                var ln_x1 = new Line();
-                ln_x1.X1 = PrintPreviewWindow.Mm2Pixel(0);
-                ln_x1.Y1 = PrintPreviewWindow.Mm2Pixel(dUpMargin + 140);
-                ln_x1.X2 = PrintPreviewWindow.Mm2Pixel(dLeftMargin + 185);
-                ln_x1.Y2 = PrintPreviewWindow.Mm2Pixel(dUpMargin + 140);
-                ln_x1.Stroke = Brushes.Black;
-                ln_x1.StrokeDashArray = DoubleCollection.Parse("4, 3");
-                _wnd.Document.AddLine(ln_x1);
+                this.Close();
+                return;
             }
 
-            //페이지넘버 
-            _wnd.Document.AddText(_wnd.Text(dLeftMargin, dUpMargin - 5, "페이지넘버 : " + (_wnd.Document.CurrentPageIndex + 1), colorBlue, 10));
+            m_bIsManualQuery = bool.Parse(m_cfgForm.GetValue("국세청_전자세금계산서_로그인_자동조회_사용안함", false.ToString()));
+            m_bChangeDeleteSaleTax = bool.Parse(GVar.ConfigDB.GetValue("국세청_전자세금계산서_수정계산서발행시기존계산서미발행처리", false.ToString()));
 
-            // Only pass 1 moves the origin and switches to blue. Any later pass draws at the same
-            // position as pass 1, so iLoop above 2 adds no new copy position.
-            for (var i = 0; i < iLoop; i++)
+            cmbDBtype.ItemsSource = new List<string> { "현재DB", "과거DB" };
+            cmbDBtype.SelectedIndex = 0;
+            cmbCName.ItemsSource = new List<string> { "포함", "시작" };
+            cmbCName.SelectedIndex = int.Parse(m_cfgForm.GetValue("거래처명_검색조건", "0"));
+            chkDBChk.IsChecked = bool.Parse(m_cfgForm.GetValue("chkDBChk", false.ToString()));
+            dtpDate.ThisMonth();
+
+            dataGrid1.SetMjStyle(m_cfgGrid, this);
+            dataGrid1.SetColumnTypeNumber("sup_amt_sm", GVar.ConfigDB.OptPriceDecNum);
+            dataGrid1.SetColumnTypeNumber("tx_sm", GVar.ConfigDB.OptPriceDecNum);
+            dataGrid1.SetColumnTypeNumber("tot_amt", GVar.ConfigDB.OptPriceDecNum);
+            dataGrid1.AddTotalSummary("sup_amt_sm", GVar.ConfigDB.OptPriceDecNum);
+            dataGrid1.AddTotalSummary("tx_sm", GVar.ConfigDB.OptPriceDecNum);
+            dataGrid1.AddTotalSummary("tot_amt", GVar.ConfigDB.OptPriceDecNum);
+
+            // SetResult may have logged in already (the caller hands over invoices right after opening).
+            if (m_nBIZNO_ID == 0)
             {
-                if (i == 1)
+                if (!ModETax_OpenNet.OPNET_LogIn(this.Owner, false))
                 {
-                    // dUpMargin is changed in place, so every coordinate below it refers to the
-                    // lower copy. The page number was drawn before the loop, so it stays above the
-                    // upper copy.
-                    dUpMargin = dUpMargin + dManMargin;
-                    colorBlue = Colors.Blue;
+                    this.Close();
+                    return;
                 }
 
-                if (i == 1)
-                {
-                    // The lower copy prints the account as plain text 5 mm above its frame. The
-                    // upper copy shows it only when iPrintType is 2, right-aligned in a 60 mm box
-                    // from +112, which ends at +172, just inside the 172.5 mm frame edge.
-                    if (m_sBankAccount != "")
-                        _wnd.Document.AddText(_wnd.Text(dLeftMargin, dUpMargin - 5, "계좌번호 : " + m_sBankAccount, colorBlue, 10));
-                }
-                else
-                {
-                    if (iPrintType == 2 && m_sBankAccount != "")
-                        _wnd.Document.AddBorder(_wnd.Border(dLeftMargin + 112.0, dUpMargin - 5, 60, 4, "계좌번호 : " + m_sBankAccount, colorBlue, 10, TextAlignment.Right, false, false, false, true, true, "", VerticalAlignment.Center, 0, 0, "0", false, false, false, false, null));
-                }
+                Refresh_BasicDate();
 
-                //라인
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin, dLeftMargin + 172.5, dUpMargin, colorBlue, 2));
-                // The outer frame is 172.5 mm wide and 122 mm tall, drawn at thickness 2. All
-                // inner lines are clipped to these bounds.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 122.0, dLeftMargin + 172.5, dUpMargin + 122.0, colorBlue, 2));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin, dLeftMargin, dUpMargin + 122.0, colorBlue, 2));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 172.5, dUpMargin, dLeftMargin + 172.5, dUpMargin + 122.0, colorBlue, 2));
-
-                // This is the book/serial-number box from +147 to +172.5 across the header band.
-                // It has two rows split at +6.5, and the lower row is divided into digit cells.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 147.0, dUpMargin, dLeftMargin + 147.0, dUpMargin + 13, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 160.0, dUpMargin, dLeftMargin + 160.0, dUpMargin + 13, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 147.0, dUpMargin + 6.5, dLeftMargin + 172.5, dUpMargin + 6.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 151.5, dUpMargin + 6.5, dLeftMargin + 151.5, dUpMargin + 13, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 155.5, dUpMargin + 6.5, dLeftMargin + 155.5, dUpMargin + 13, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 164.0, dUpMargin + 6.5, dLeftMargin + 164.0, dUpMargin + 13, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 168.0, dUpMargin + 6.5, dLeftMargin + 168.0, dUpMargin + 13, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 13.0, dLeftMargin + 172.5, dUpMargin + 13.0, colorBlue));
-
-                //문서명
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 1, dUpMargin + 8.5, "(별지 제11호 서식)", colorBlue, 10));
-                // Paper style 0 prints _sLaBType in black in front of a shorter title. The x
-                // position moves left for "수정 전자" (12 vs 25 mm) because that label is longer.
-                // Other styles print the whole title as one blue string.
-                if (m_iPaperStyle == 0)
-                {
-                    if (_sLaBType == "수정 전자")
-                        _wnd.Document.AddText(_wnd.Text(dLeftMargin + 12, dUpMargin + 3, _sLaBType, Colors.Black, 21, true));
-                    else
-                        _wnd.Document.AddText(_wnd.Text(dLeftMargin + 25.0, dUpMargin + 3, _sLaBType, Colors.Black, 21, true));
-
-                    if (_iFreeTaxForm == 1)
-                        _wnd.Document.AddText(_wnd.Text(dLeftMargin + 36.0, dUpMargin + 3, "계       산       서", colorBlue, 21, true)); //계산서
-                    else
-                        _wnd.Document.AddText(_wnd.Text(dLeftMargin + 36.0, dUpMargin + 3, "세  금  계  산  서", colorBlue, 21, true));
-                }
-                else
-                {
-                    if (_iFreeTaxForm == 1)
-                    {
-                        if (_sLaBType == "수정 전자")
-                            _wnd.Document.AddText(_wnd.Text(dLeftMargin + 29.0, dUpMargin + 3, "수 정 전 자 계  산  서", colorBlue, 21, true)); //계산서
-                        else
-                            _wnd.Document.AddText(_wnd.Text(dLeftMargin + 32.0, dUpMargin + 3, "전   자   계   산   서", colorBlue, 21, true)); //계산서
-                    }
-                    else
-                    {
-                        if (_sLaBType == "수정 전자")
-                            _wnd.Document.AddText(_wnd.Text(dLeftMargin + 18.0, dUpMargin + 3, "수 정 전 자 세 금 계 산 서", colorBlue, 21, true));
-                        else
-                            _wnd.Document.AddText(_wnd.Text(dLeftMargin + 21.0, dUpMargin + 3, "전  자  세  금  계  산  서", colorBlue, 21, true));
-                    }
-                }
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 83.5, dUpMargin + 3, "(", colorBlue, 21, true));
-                // Only the upper copy's label depends on iPrintType. The lower copy is always the
-                // recipient's. Its closing parenthesis sits at 106.5 instead of 104.5 because "보
-                // 관   용" is spaced wider.
-                if (i == 0)
-                {
-                    if (iPrintType == 2)
-                        _wnd.Document.AddText(_wnd.Text(dLeftMargin + 86.0, dUpMargin + 2, "공급받는자", colorBlue, 15));
-
-                    else
-                        _wnd.Document.AddText(_wnd.Text(dLeftMargin + 86.0, dUpMargin + 2, "공  급  자", colorBlue, 15));
-
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 86.0, dUpMargin + 6.5, "보  관  용", colorBlue, 15));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 104.5, dUpMargin + 3, ")", colorBlue, 21, true));
-                }
-                else
-                {
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 86.0, dUpMargin + 2, "공급받는자", colorBlue, 15));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 85.8, dUpMargin + 6.5, "보   관   용", colorBlue, 15));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 106.5, dUpMargin + 3, ")", colorBlue, 21, true));
-                }
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 131.5, dUpMargin + 0.5, "책 번 호", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 131.5, dUpMargin + 7, "일련번호", colorBlue, 13.1));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 156.0, dUpMargin + 0.5, "권", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 168.5, dUpMargin + 0.5, "호", colorBlue, 14));
-
-                //밑에 건 
-                var dRowHe = 8.5;
-
-                //공급자 라인 ==========================================
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 5.5, dUpMargin + 13, dLeftMargin + 84.5, dUpMargin + 13, colorBlue, 2));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 5.5, dUpMargin + 30, dLeftMargin + 84.5, dUpMargin + 30, colorBlue, 2));
-
-                // Four rows, 8.5 mm apart, start at +13: 13, 21.5, 30 and 38.5. The lines at +13
-                // and +30 are drawn again thick above, so they overlap the thin ones.
-                for (var k = 0; k < 4; k++)
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 5.5, dUpMargin + 13 + dRowHe * k, dLeftMargin + 84.5, dUpMargin + 13 + dRowHe * k, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 90, dUpMargin + 13, dLeftMargin + 172.5, dUpMargin + 13, colorBlue, 2));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 90, dUpMargin + 30, dLeftMargin + 172.5, dUpMargin + 30, colorBlue, 2));
-
-                for (var k = 0; k < 4; k++)
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 90, dUpMargin + 13 + dRowHe * k, dLeftMargin + 172.5, dUpMargin + 13 + dRowHe * k, colorBlue));
-
-                // +46.5 closes the supplier/recipient block and starts the date/amount band.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 46.5, dLeftMargin + 172.5, dUpMargin + 46.5, colorBlue));
-                // The thick verticals cover only +13..+30, matching the thick horizontal band.
-                // Thin verticals below run the full 13..46.5.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 5.5, dUpMargin + 13, dLeftMargin + 5.5, dUpMargin + 30.0, colorBlue, 2));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 84.5, dUpMargin + 13, dLeftMargin + 84.5, dUpMargin + 30.0, colorBlue, 2));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 5.5, dUpMargin + 13, dLeftMargin + 5.5, dUpMargin + 46.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 21.0, dUpMargin + 13, dLeftMargin + 21.0, dUpMargin + 46.5, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 48.5, dUpMargin + 38.3, dLeftMargin + 48.5, dUpMargin + 46.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 53.0, dUpMargin + 38.3, dLeftMargin + 53, dUpMargin + 46.5, colorBlue));
-
-
-                // The short verticals at 59 and 63.5 form the "성명" cell in the second row
-                // (21.5..30). The recipient side repeats them 85 mm to the right, at 144 and
-                // 148.5.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 59.0, dUpMargin + 21.5, dLeftMargin + 59.0, dUpMargin + 30, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 63.5, dUpMargin + 21.5, dLeftMargin + 63.5, dUpMargin + 30, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 84.5, dUpMargin + 13, dLeftMargin + 84.5, dUpMargin + 46.5, colorBlue));
-
-                //공급받는자 라인 ============================================
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 90, dUpMargin + 13, dLeftMargin + 90, dUpMargin + 30, colorBlue, 2));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 90, dUpMargin + 13, dLeftMargin + 90, dUpMargin + 46.5, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 106, dUpMargin + 13, dLeftMargin + 106, dUpMargin + 46.5, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 133, dUpMargin + 38.3, dLeftMargin + 133, dUpMargin + 46.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 137.5, dUpMargin + 38.3, dLeftMargin + 137.5, dUpMargin + 46.5, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 144, dUpMargin + 21.5, dLeftMargin + 144, dUpMargin + 30, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 148.5, dUpMargin + 21.5, dLeftMargin + 148.5, dUpMargin + 30, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 172.5, dUpMargin + 13, dLeftMargin + 172.5, dUpMargin + 46.5, colorBlue));
-
-                //공급자 Text ==========================================
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 1, dUpMargin + 17, "공", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 1, dUpMargin + 27, "급", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 1, dUpMargin + 37, "자", colorBlue, 14));
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 6.0, dUpMargin + 14.5, "등록번호", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 6.3, dUpMargin + 21.0, "상     호", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 6.7, dUpMargin + 25.0, "(법인명)", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 6.3, dUpMargin + 29.8, "사 업 장", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 6.7, dUpMargin + 33.8, "주    소", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 6.3, dUpMargin + 39.8, "업     태", colorBlue, 14));
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 59.3, dUpMargin + 21.0, "성", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 59.3, dUpMargin + 25.0, "명", colorBlue, 14));
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 79.5, dUpMargin + 23.5, "(인)", colorBlue, 10));
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 49.0, dUpMargin + 37.9, "종", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 49.0, dUpMargin + 41.9, "목", colorBlue, 14));
-
-                //공급받은자 Text ==========================================
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 85.5, dUpMargin + 17, "공", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 85.5, dUpMargin + 22.0, "급", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 85.5, dUpMargin + 27.0, "받", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 85.5, dUpMargin + 32.0, "는", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 85.5, dUpMargin + 37.0, "자", colorBlue, 14));
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 90.7, dUpMargin + 14.5, "등록번호", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 91.0, dUpMargin + 21, "상     호", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 91.4, dUpMargin + 25.0, "(법인명)", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 91.0, dUpMargin + 29.8, "사 업 장", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 91.4, dUpMargin + 33.8, "주    소", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 91.0, dUpMargin + 39.8, "업     태", colorBlue, 14));
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 144.2, dUpMargin + 21.0, "성", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 144.2, dUpMargin + 25.0, "명", colorBlue, 14));
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 167.0, dUpMargin + 23.5, "(인)", colorBlue, 10));
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 133.5, dUpMargin + 37.9, "종", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 133.5, dUpMargin + 41.9, "목", colorBlue, 14));
-
-                //===========
-                if (_iFreeTaxForm == 1)
-                {
-                    // The tax-free form has no tax digits, so the amount band ends at 85.5 mm. The
-                    // taxed form extends it to 127.6 mm to hold ten more tax digit cells.
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 46.5, dLeftMargin + 85.5, dUpMargin + 46.5, colorBlue, 2));
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 64, dLeftMargin + 85.5, dUpMargin + 64, colorBlue, 2));
-                }
-                else
-                {
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 46.5, dLeftMargin + 127.6, dUpMargin + 46.5, colorBlue, 2));
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 64, dLeftMargin + 127.6, dUpMargin + 64, colorBlue, 2));
-                }
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 51, dLeftMargin + 172.5, dUpMargin + 51, colorBlue));
-
-                if (_iFreeTaxForm == 1)
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 55, dLeftMargin + 85.5, dUpMargin + 55, colorBlue));
-                else
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 55, dLeftMargin + 127.6, dUpMargin + 55, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 64, dLeftMargin + 172.5, dUpMargin + 64, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 9.5, dUpMargin + 51, dLeftMargin + 9.5, dUpMargin + 64, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 18, dUpMargin + 51, dLeftMargin + 18, dUpMargin + 64, colorBlue));
-
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 26.5, dUpMargin + 46.5, dLeftMargin + 26.5, dUpMargin + 64, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 39, dUpMargin + 51, dLeftMargin + 39, dUpMargin + 64, colorBlue));
-                // dRowHe is reused here as the width of one digit cell, 4.2 mm, and set back to
-                // 8.5 before the item rows.
-                dRowHe = 4.2;
-
-                //날짜===============================
-                if (_iFreeTaxForm == 1)
-                {
-                    // There are 11 lines from 43.5 to 43.5 + 10 × 4.2 = 85.5. Only k = 10 runs
-                    // full height, meeting the thick border at 85.5.
-                    for (var k = 0; k < 11; k++)
-                    {
-                        if (k == 10)
-                            _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 43.5 + dRowHe * k, dUpMargin + 46.5, dLeftMargin + 43.5 + dRowHe * k, dUpMargin + 64, colorBlue));
-                        else
-                            _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 43.5 + dRowHe * k, dUpMargin + 51, dLeftMargin + 43.5 + dRowHe * k, dUpMargin + 64, colorBlue));
-                    }
-
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 85.5, dUpMargin + 46.5, dLeftMargin + 85.5, dUpMargin + 64, colorBlue, 2));
-                }
-                else
-                {
-                    // There are 21 lines up to 43.5 + 20 × 4.2 = 127.5. k = 10 (85.5) separates
-                    // the supply-amount digits from the tax digits, and k = 20 sits at the band's
-                    // right edge. These two run full height.
-                    for (var k = 0; k < 21; k++)
-                    {
-                        if (k == 10 || k == 20)
-                            _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 43.5 + dRowHe * k, dUpMargin + 46.5, dLeftMargin + 43.5 + dRowHe * k, dUpMargin + 64, colorBlue));
-                        else
-                            _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 43.5 + dRowHe * k, dUpMargin + 51, dLeftMargin + 43.5 + dRowHe * k, dUpMargin + 64, colorBlue));
-                    }
-
-                    _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 127.6, dUpMargin + 46.5, dLeftMargin + 127.6, dUpMargin + 64, colorBlue, 2));
-                }
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 6.3, dUpMargin + 46.2, "작     성", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 2.8, dUpMargin + 50.4, "년", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 11.7, dUpMargin + 50.4, "월", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 20.0, dUpMargin + 50.4, "일", colorBlue, 14));
-
-                // The supply-amount digit headers run from 백억 down to 일, 11 places, one per 4.2 mm
-                // cell starting near 39.4.
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 40.0, dUpMargin + 46.2, "공     급     가     액", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 27.5, dUpMargin + 50.4, "공란수", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 39.4, dUpMargin + 50.4, "백", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 43.8, dUpMargin + 50.4, "십", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 48.0, dUpMargin + 50.4, "억", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 52.2, dUpMargin + 50.4, "천", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 56.4, dUpMargin + 50.4, "백", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 60.6, dUpMargin + 50.4, "십", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 65.0, dUpMargin + 50.4, "만", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 69.2, dUpMargin + 50.4, "천", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 73.3, dUpMargin + 50.4, "백", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 77.4, dUpMargin + 50.4, "십", colorBlue, 14));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 81.4, dUpMargin + 50.4, "일", colorBlue, 14));
-
-
-                //세액 계산서
-                if (_iFreeTaxForm == 1)
-                {
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 110, dUpMargin + 46.2, "비                        고", colorBlue, 14));
-                }
-                else
-                {
-                    // The tax digit headers run from 십억 down to 일, 10 places, continuing the 4.2
-                    // mm grid right of 85.5.
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 85.8, dUpMargin + 50.4, "십", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 90.0, dUpMargin + 50.4, "억", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 94.2, dUpMargin + 50.4, "천", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 98.5, dUpMargin + 50.4, "백", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 102.5, dUpMargin + 50.4, "십", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 106.8, dUpMargin + 50.4, "만", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 111.0, dUpMargin + 50.4, "천", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 115.2, dUpMargin + 50.4, "백", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 119.3, dUpMargin + 50.4, "십", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 123.3, dUpMargin + 50.4, "일", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 96.5, dUpMargin + 46.2, "세          액", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 140.0, dUpMargin + 46.2, "비          고", colorBlue, 14));
-                }
-
-                //==============
-                dRowHe = 8.5;
-                // Item rows are 8.5 mm apart. The header runs 64..68, and the item rows run 68,
-                // 76.5, 85, 93.5, 102 and 110.5, giving five lines.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 68, dLeftMargin + 172.5, dUpMargin + 68, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 76.5, dLeftMargin + 172.5, dUpMargin + 76.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 85, dLeftMargin + 172.5, dUpMargin + 85, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 93.5, dLeftMargin + 172.5, dUpMargin + 93.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 102, dLeftMargin + 172.5, dUpMargin + 102, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 110.5, dLeftMargin + 172.5, dUpMargin + 110.5, colorBlue));
-                // This line stops at 133.5, so the last cell (133.5..172.5) stays undivided for
-                // the "이 금액을 함." text.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin, dUpMargin + 114.5, dLeftMargin + 133.5, dUpMargin + 114.5, colorBlue));
-
-                // These column dividers end at 110.5. The total row below uses its own evenly
-                // spaced dividers instead.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 10.9, dUpMargin + 64, dLeftMargin + 10.9, dUpMargin + 110.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 63.5, dUpMargin + 64, dLeftMargin + 63.5, dUpMargin + 110.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 72.0, dUpMargin + 64, dLeftMargin + 72.0, dUpMargin + 110.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 89.7, dUpMargin + 64, dLeftMargin + 89.7, dUpMargin + 110.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 115, dUpMargin + 64, dLeftMargin + 115, dUpMargin + 110.5, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 143, dUpMargin + 64, dLeftMargin + 143, dUpMargin + 110.5, colorBlue));
-
-                // The total row has five 26.5 mm cells (0, 26.5, 53, 79.5, 106, 133.5): total,
-                // cash, cheque, note and receivable, followed by the wide closing cell.
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 26.5, dUpMargin + 110.5, dLeftMargin + 26.5, dUpMargin + 122, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 53, dUpMargin + 110.5, dLeftMargin + 53, dUpMargin + 122, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 79.5, dUpMargin + 110.5, dLeftMargin + 79.5, dUpMargin + 122, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 106, dUpMargin + 110.5, dLeftMargin + 106, dUpMargin + 122, colorBlue));
-                _wnd.Document.AddLine(_wnd.Line(dLeftMargin + 133.5, dUpMargin + 110.5, dLeftMargin + 133.5, dUpMargin + 122, colorBlue));
-
-                //===============================
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 2, dUpMargin + 63.7, "월일", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 23.6, dUpMargin + 63.7, "품   목   /   규   격", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 64.4, dUpMargin + 63.7, "단위", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 76.2, dUpMargin + 63.7, "수  량", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 96.0, dUpMargin + 63.7, "단     가", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 120.3, dUpMargin + 63.7, "공 급 가 액", colorBlue, 13));
-
-                // The last item column is labelled 비고 on the tax-free form and 세액 otherwise. Only
-                // the label changes; the grid is the same.
-                if (_iFreeTaxForm == 1)
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 150.3, dUpMargin + 63.7, "비       고", colorBlue, 13));    //비고
-                else
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 150.3, dUpMargin + 63.7, "세       액", colorBlue, 13));    //세액
-
-
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 4.5, dUpMargin + 110.1, "합 계 금 액", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 32.3, dUpMargin + 110.1, "현       금", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 58.8, dUpMargin + 110.1, "수       표", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 85.2, dUpMargin + 110.1, "어       음", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 109.1, dUpMargin + 110.1, "외 상 미 수 금", colorBlue, 13));
-                _wnd.Document.AddText(_wnd.Text(dLeftMargin + 136.0, dUpMargin + 113.5, "이 금액을           함.", colorBlue, 14));
-
-                // The footer is printed only when b_BottomMjView is false. It sits at +122,
-                // directly under the frame's bottom edge.
-                if (!b_BottomMjView)
-                {
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 2.0, dUpMargin + 122, "예제소프트 http://vendor.example", colorBlue, 14));
-                    _wnd.Document.AddText(_wnd.Text(dLeftMargin + 107.8, dUpMargin + 122, "천년경영(수발주관리) 문의:0000-0000 vendor.example", colorBlue, 11));
-                }
+                if (!m_bIsManualQuery)
+                    RefreshSheet();
             }
         }
+
+        private void Window_Closing(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
+        {
+            ClosingCommon(m_cfgForm);
+            dataGrid1.MjSaveLayout();
+        }
+
+        private void btnQuery_Click(object sender, RoutedEventArgs e)
+        {
+            RefreshSheet();
+        }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        private void btnSendMail_Click(object sender, RoutedEventArgs e)
+        {
+            if (dataGrid1.SelectedItems.Count == 0)
+            {
+                MessageBox.Show("먼저 자료를 선택하세요", Properties.Resources.Str01055);
+                return;
+            }
+
+            SendMail(false, true);
+        }
+
+        /// <summary>
+        /// 로그인한 사업자의 기본정보: 서버의 공급자 번호, 사업자번호, 남은 포인트
+        /// </summary>
+        private void Refresh_BasicDate()
+        {
+            string sSaUpNo = ModETax_OpenNet.OPNET_GetSaUpNum() ?? "";
+
+            m_nBIZNO_ID = ModETax_OpenNet.Get_Bizno_Id(sSaUpNo);
+            txtOCompSn.Text = ModETax_OpenNet.OPNET_FormatNumb(sSaUpNo);
+
+            long lPoint;
+            if (!PhpBridgeDialog.GetCurTotalPoint(this.Owner, ModETax_OpenNet.OPNET_GetUserID(), out lPoint, false))
+                lPoint = 0;
+            txtPoint.Text = lPoint.ToString("#,##0");
+        }
+
+        /// <summary>
+        /// 전자세금계산서 서버에서 발행내역을 읽는다. _sAppvNos('승인번호','승인번호'...)가 있으면 그 계산서만,
+        /// 없으면 작성일자 기간과 거래처명/종사업장번호 조건으로.
+        /// </summary>
+        private void RefreshSheet(string _sAppvNos = "")
+        {
+            string sDbName = cmbDBtype.SelectedIndex == 1 ? ModETax_OpenNet.EBILL_OLD_DB_NAME : ModETax_OpenNet.EBILL_DB_NAME;
+
+            Database db = new DbMySQL();
+            if (db.OpenDB(ModETax_OpenNet.EBILL_DB_HOST, Crypto.DecryptAES128(sDbName, GVar.CRYPT_KEY), Crypto.DecryptAES128(ModETax_OpenNet.EBILL_DB_USER, GVar.CRYPT_KEY), Crypto.DecryptAES128(ModETax_OpenNet.EBILL_DB_PWD, GVar.CRYPT_KEY), ";allow user variables=true;") == false)
+            {
+                db.CloseDB(true);
+                MessageBox.Show("전자세금계산서 서버접속중 오류가 발행하였습니다.\n\n잠시후 다시 시도하여 주십시오.", Properties.Resources.Str01055);
+                return;
+            }
+
+            List<DbParameter> lstParam = new List<DbParameter>();
+            lstParam.Add(db.CreateDbParameter("@bizid", m_nBIZNO_ID));
+
+            string sql = "select a.etaxbil_appv_no, str_to_date(a.write_dt,'%Y%m%d') as write_dt, a.isu_dt as isu_date";
+            sql += ", a.etaxbil_cl_cd, a.etaxbil_knd_cd, a.etaxbil_rvs_cs_cd, a.srvc_busn_mgmt_no, a.etaxbil_note, a.snd_status_cd";
+            sql += ", convert(decode(a.sup_amt_sm,'12345678'), signed) as sup_amt_sm";
+            sql += ", convert(decode(a.tx_sm,'12345678'), signed) as tx_sm";
+            sql += ", convert(decode(a.tot_amt,'12345678'), signed) as tot_amt";
+            sql += ", convert(decode(b.busnid,'12345678'), char) as busnid";
+            sql += ", convert(decode(b.trade_nm,'12345678'), char) as trade_nm";
+            sql += ", b.main_tx_offcr_email_addr";
+            sql += ", ifnull(c.app_code,'') as app_code, ifnull(concat(c.app_code,' ',c.app_ver),'') as app_name";
+            sql += " from (tn_eaaa as a";
+            sql += " inner join tn_eaab as b on b.etaxbil_appv_no = a.etaxbil_appv_no and b.busn_knd_cd = '02')";
+            sql += " left join tn_eaaa_mjdata as c on c.etaxbil_appv_no = a.etaxbil_appv_no";
+            sql += " where a.supler_busnid_id = @bizid";
+
+            if (_sAppvNos != "")
+            {
+                List<string> lstName = new List<string>();
+                foreach (string sNo in _sAppvNos.Split(','))
+                {
+                    string sName = "@appv" + lstName.Count;
+                    lstName.Add(sName);
+                    lstParam.Add(db.CreateDbParameter(sName, sNo.Trim().Trim('\'')));
+                }
+                sql += " and a.etaxbil_appv_no in (" + string.Join(",", lstName.ToArray()) + ")";
+            }
+            else
+            {
+                sql += " and a.write_dt between @from and @to";
+                lstParam.Add(db.CreateDbParameter("@from", dtpDate.SelectedDate1.ToString("yyyyMMdd")));
+                lstParam.Add(db.CreateDbParameter("@to", dtpDate.SelectedDate2.ToString("yyyyMMdd")));
+
+                if (txtCName.Text.Trim() != "")
+                {
+                    sql += " and convert(decode(b.trade_nm,'12345678'), char) like @cname";
+                    lstParam.Add(db.CreateDbParameter("@cname", (cmbCName.SelectedIndex == 1 ? "" : "%") + txtCName.Text.Trim() + "%"));
+                }
+
+                // 발행당시 공급자 종사업장번호
+                if (txtOSubCompSn.Text.Trim() != "")
+                {
+                    sql += " and exists (select 1 from tn_eaab as s where s.etaxbil_appv_no = a.etaxbil_appv_no and s.busn_knd_cd = '01' and s.sub_bd_no = @subno)";
+                    lstParam.Add(db.CreateDbParameter("@subno", txtOSubCompSn.Text.Trim()));
+                }
+            }
+            sql += " order by a.write_dt, a.etaxbil_appv_no";
+
+            Cursor = Cursors.Wait;
+            DataTable dt = db.GetDataTable(sql, lstParam.ToArray());
+            db.CloseDB(true);
+            Cursor = Cursors.Arrow;
+
+            if (dt == null) return;
+
+            dt.Columns.Add("txknd", typeof(string));
+            dt.Columns.Add("nts_tx", typeof(string));
+            dt.Columns.Add("indbcheck", typeof(string));
+            dt.Columns.Add("dbcheck", typeof(int));
+            dt.Columns.Add("tax_midx", typeof(int));
+
+            foreach (DataRow dr in dt.Rows)
+            {
+                // 종류: 구분코드 01/02 과세, 03/04 면세; 종류코드 02 수정
+                bool bFree = dr["etaxbil_cl_cd"].ToString() == "03" || dr["etaxbil_cl_cd"].ToString() == "04";
+                bool bChange = dr["etaxbil_knd_cd"].ToString() == "02";
+                if (bChange)
+                    dr["txknd"] = bFree ? "수정 면세" : "수정 세금계산서";
+                else
+                    dr["txknd"] = bFree ? Properties.Resources.Str00911 : "일반세금계산서";
+
+                // 국세청 전송상태: 전송을 마친 건(S)만 전송성공
+                dr["nts_tx"] = dr["snd_status_cd"].ToString() == "S" ? Properties.Resources.Str02544 : dr["snd_status_cd"].ToString();
+                dr["indbcheck"] = "False";
+                dr["dbcheck"] = 0;
+            }
+            dt.AcceptChanges();
+
+            m_dtTable = dt;
+
+            if (chkDBChk.IsChecked == true && m_dtTable.Rows.Count > 0)
+            {
+                ViewInDBCheack();
+                m_dtTable.AcceptChanges();
+            }
+
+            dataGrid1.ItemsSource = m_dtTable;
+        }
+
+        #region 수정세금계산서 자료
+
+        /// <summary>
+        /// 계산서 자료(Get_EtaxSql 구조, 날짜 yyyyMMdd)를 화면 표시용(Get_EtaxDisPlaySql 구조, 날짜/금액 형식)으로 옮긴다.
+        /// </summary>
+        private DataTable GetEtaxChangeDisPlayTable(DataTable _mDtTable)
+        {
+            DataTable dtDisplay = GVar.Db.GetDataTable(ModETax_OpenNet.Get_EtaxDisPlaySql());
+            dtDisplay.Columns.Add(new DataColumn("writedate", typeof(DateTime)));
+            dtDisplay.Columns.Add(new DataColumn("dealdate", typeof(DateTime)));
+            dtDisplay.Rows.RemoveAt(0);
+
+            foreach (DataRow drSrc in _mDtTable.Rows)
+            {
+                DataRow drNew = dtDisplay.NewRow();
+                foreach (DataColumn col in dtDisplay.Columns)
+                {
+                    if (!_mDtTable.Columns.Contains(col.ColumnName)) continue;
+
+                    string sValue = drSrc[col.ColumnName].ToString();
+                    if (col.DataType == typeof(DateTime))
+                    {
+                        if (sValue != "")
+                            drNew[col] = DateTime.ParseExact(sValue, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                    }
+                    else if (col.DataType == typeof(double) || col.DataType == typeof(decimal))
+                        drNew[col] = double.Parse(sValue == "" ? "0" : sValue);
+                    else
+                        drNew[col] = sValue;
+                }
+                dtDisplay.Rows.Add(drNew);
+            }
+
+            return dtDisplay;
+        }
+
+        /// <summary>
+        /// 당초 계산서 자료를 그 자리에서 마이너스(취소분) 수정계산서 자료로 바꾼다: 수정사유, 당초 승인번호/작성일자,
+        /// 수정 종류(01/02→02, 03/04→04), 금액은 부호를 바꾼다.
+        /// </summary>
+        private DataTable GetEtaxChangeTable(DataTable _mDtTable)
+        {
+            foreach (DataRow dr in _mDtTable.Rows)
+            {
+                dr["midx"] = m_midx_change;
+                dr["changereason"] = m_sTaxCngReason;
+                dr["changebillappv"] = m_sTaxCngAPPV;
+                dr["changebilldate"] = m_sTaxCngDate;
+
+                string sKind = dr["tax_type"].ToString().Substring(0, 2);
+                if (sKind == "01" || sKind == "02")
+                    dr["tax_type"] = "02" + dr["tax_type"].ToString().Substring(2, 2);
+                else if (sKind == "03" || sKind == "04")
+                    dr["tax_type"] = "04" + dr["tax_type"].ToString().Substring(2, 2);
+                else
+                {
+                    MessageBox.Show(Properties.Resources.Str06065 + "\n\ntax_type = " + sKind, Properties.Resources.Str01055);
+                    return null;
+                }
+
+                dr["sup_amt_sum"] = (double.Parse(dr["sup_amt_sum"].ToString()) * -1).ToString();
+                dr["vat_sum"] = (double.Parse(dr["vat_sum"].ToString()) * -1).ToString();
+                dr["qty"] = (double.Parse(dr["qty"].ToString()) * -1).ToString();
+                dr["price"] = (double.Parse(dr["price"].ToString()) * -1).ToString();
+                dr["sup_amt"] = (double.Parse(dr["sup_amt"].ToString()) * -1).ToString();
+                dr["vat"] = (double.Parse(dr["vat"].ToString()) * -1).ToString();
+            }
+
+            return _mDtTable;
+        }
+
+        /// <summary>
+        /// 화면에서 고친 표시용 자료를 전송할 계산서 자료(Get_EtaxSql 구조)로 되돌린다. 수정사유와 당초 승인번호/작성일자는
+        /// 지금 처리중인 수정계산서의 것으로 채운다.
+        /// </summary>
+        private DataTable GetEtaxChangeSendTable(DataTable _mDtTable)
+        {
+            DataTable dtSend = GVar.Db.GetDataTable(ModETax_OpenNet.Get_EtaxSql());
+            dtSend.Rows.RemoveAt(0);
+
+            foreach (DataRow drSrc in _mDtTable.Rows)
+            {
+                if (drSrc.RowState == DataRowState.Deleted) continue;
+
+                DataRow drNew = dtSend.NewRow();
+                foreach (DataColumn col in dtSend.Columns)
+                {
+                    if (!_mDtTable.Columns.Contains(col.ColumnName)) continue;
+
+                    object oValue = drSrc[col.ColumnName];
+                    if (oValue is DateTime)
+                        drNew[col] = ((DateTime)oValue).ToString("yyyyMMdd");
+                    else
+                        drNew[col] = oValue.ToString();
+                }
+
+                if (drNew["midx"].ToString() == "") drNew["midx"] = m_midx_change;
+                if (drNew["changereason"].ToString() == "") drNew["changereason"] = m_sTaxCngReason;
+                if (drNew["changebillappv"].ToString() == "") drNew["changebillappv"] = m_sTaxCngAPPV;
+                if (drNew["changebilldate"].ToString() == "") drNew["changebilldate"] = m_sTaxCngDate;
+
+                dtSend.Rows.Add(drNew);
+            }
+
+            return dtSend;
+        }
+
+        /// <summary>
+        /// 당초 계산서(서비스관리번호 _sPubcode)를 프로그램이 가지고 있으면(상세 포함) m_midx_change에 그 번호를 둔다.
+        /// </summary>
+        private void CheckAutoMinusTax(string _sPubcode)
+        {
+            m_midx_change = "";
+
+            if (string.IsNullOrEmpty(_sPubcode)) return;
+
+            DataTable dtTax = GVar.Db.GetDataTable("select midx from sale_tax_m where etax_srvc_no = @pubcode",
+                new DbParameter[] { GVar.Db.CreateDbParameter("@pubcode", _sPubcode) });
+            if (dtTax == null || dtTax.Rows.Count == 0) return;
+
+            int iMidx = GMod.ConvertToInt(dtTax.Rows[0]["midx"]);
+            if (GVar.Db.GetDataTable("select seq from sale_tax_d where midx = " + iMidx.ToString()).Rows.Count == 0) return;
+
+            m_midx_change = iMidx.ToString();
+        }
+
+        #endregion
+
+        #region 내부용 세금계산서
+
+        /// <summary>
+        /// 마이너스(취소분) 수정계산서의 내부용 계산서: 당초 계산서를 프로그램이 가지고 있으면(midx) 그 머리를 새 번호로
+        /// 복사하고 상세는 수량/금액의 부호를 바꿔 복사한다. 없으면 전송한 자료 그대로 만든다.
+        /// </summary>
+        private void SaveAutoMinusTax(DataTable _dTable)
+        {
+            DataRow drFirst = _dTable.Rows[0];
+            if (drFirst["midx"].ToString() == "")
+            {
+                SaveAutoNewTax(_dTable, false);
+                return;
+            }
+
+            int iOrgMidx = int.Parse(drFirst["midx"].ToString());
+            DataRow drOrg = GVar.Db.GetDataRow("select ocode, date_format(writedate,'%Y') as wyear from sale_tax_m where midx = " + iOrgMidx.ToString());
+            if (drOrg == null) return;
+
+            int iTaxSn, iBookNo1, iBookNo2;
+            GetNextTaxSerial(GMod.ConvertToInt(drOrg["ocode"]), drOrg["wyear"].ToString(), out iTaxSn, out iBookNo1, out iBookNo2);
+
+            string sql = "insert into sale_tax_m (ocode, taxsn, bookno1, bookno2, immd_yn, tax_type, ccode, writedate,";
+            sql += " issue_dttime, blank, remarks, recved_yn, card_yn, etax_appv_no, etax_srvc_no, cng_reason, data_created, data_creator, data_updater)";
+            sql += " select a.ocode, @taxsn, @bookno1, @bookno2, 1, a.tax_type, a.ccode, a.writedate,";
+            sql += " a.issue_dttime, a.blank, a.remarks, a.recved_yn, a.card_yn, @appvno, @pubcode, @reason, NOW(), @user, @user";
+            sql += " from sale_tax_m as a where a.midx = @midx";
+            DbParameter[] param = new DbParameter[] {
+                GVar.Db.CreateDbParameter("@taxsn", iTaxSn), GVar.Db.CreateDbParameter("@bookno1", iBookNo1), GVar.Db.CreateDbParameter("@bookno2", iBookNo2),
+                GVar.Db.CreateDbParameter("@appvno", drFirst["sappvno"].ToString()), GVar.Db.CreateDbParameter("@pubcode", drFirst["pubcode"].ToString()),
+                GVar.Db.CreateDbParameter("@reason", drFirst["changereason"].ToString()), GVar.Db.CreateDbParameter("@user", GVar.LoginUser.UserCode),
+                GVar.Db.CreateDbParameter("@midx", iOrgMidx) };
+            if (GVar.Db.ExecuteNonQuery(sql, param) <= 0)
+            {
+                MessageBox.Show(Properties.Resources.Str06050, Properties.Resources.Str01055);
+                return;
+            }
+            int iNewMidx = m_dbObject.GetLastID();
+
+            sql = "insert into sale_tax_d (midx, seq, dealdate, pname, pnorm, unit, qty, price, sup_amt, vat, remarks, data_created, data_creator, data_updater)";
+            sql += " select @newmidx, seq, dealdate, pname, pnorm, unit, -qty, price, -sup_amt, -vat, remarks, NOW(), @user, @user";
+            sql += " from sale_tax_d where midx = @midx";
+            if (GVar.Db.ExecuteNonQuery(sql, new DbParameter[] { GVar.Db.CreateDbParameter("@newmidx", iNewMidx),
+                GVar.Db.CreateDbParameter("@user", GVar.LoginUser.UserCode), GVar.Db.CreateDbParameter("@midx", iOrgMidx) }) <= 0)
+            {
+                DeleteInnerTax(iNewMidx);
+                MessageBox.Show(Properties.Resources.Str06050, Properties.Resources.Str01055);
+            }
+        }
+
+        /// <summary>
+        /// 전송한 계산서 자료(_dTable, 승인번호는 sappvno)로 내부용 계산서를 만든다. 사업장과 거래처는 당초 계산서(midx)가
+        /// 있으면 그것에서, 없으면 공급자/공급받는자 사업자번호로 찾는다. _bInsSale: 매출이 바뀌는 계산서(공급가액변동,
+        /// 환입)라 거래원장에도 기록한다.
+        /// </summary>
+        private void SaveAutoNewTax(DataTable _dTable, bool _bInsSale)
+        {
+            DataRow drFirst = _dTable.Rows[0];
+            int iOcode, iCcode;
+
+            if (drFirst["midx"].ToString() != "")
+            {
+                DataRow drOrg = GVar.Db.GetDataRow("select ocode, ccode from sale_tax_m where midx = " + int.Parse(drFirst["midx"].ToString()).ToString());
+                if (drOrg == null) return;
+                iOcode = GMod.ConvertToInt(drOrg["ocode"]);
+                iCcode = GMod.ConvertToInt(drOrg["ccode"]);
+            }
+            else
+            {
+                DataRow drOffice = FirstRow(GVar.Db.GetDataTable("select code from offices where comp_sn = @sn and hidden = 0",
+                    new DbParameter[] { GVar.Db.CreateDbParameter("@sn", ModETax_OpenNet.OPNET_FormatNumb(drFirst["o_comp_sn"].ToString())) }));
+                if (drOffice == null)
+                {
+                    MessageBox.Show(Properties.Resources.Str06164, Properties.Resources.Str01055);
+                    return;
+                }
+                string sCustSn = ModETax_OpenNet.OPNET_FormatNumb(drFirst["c_comp_sn"].ToString());
+                DataRow drCust = FirstRow(GVar.Db.GetDataTable("select code from customers where comp_sn = @sn and hidden = 0 order by code",
+                    new DbParameter[] { GVar.Db.CreateDbParameter("@sn", sCustSn) }));
+                if (drCust == null)
+                {
+                    MessageBox.Show(string.Format(Properties.Resources.Str06163, sCustSn), Properties.Resources.Str01055);
+                    return;
+                }
+                iOcode = GMod.ConvertToInt(drOffice["code"]);
+                iCcode = GMod.ConvertToInt(drCust["code"]);
+            }
+
+            DateTime dtWrite = DateTime.ParseExact(drFirst["writedate"].ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+            int iTaxSn, iBookNo1, iBookNo2;
+            GetNextTaxSerial(iOcode, dtWrite.ToString("yyyy"), out iTaxSn, out iBookNo1, out iBookNo2);
+
+            // 과세구분: 00 면세 0, 01 과세 1, 02 영세 2
+            int iTaxType = GMod.ConvertToInt(drFirst["tax_type_real"]);
+
+            string sql = "insert into sale_tax_m (ocode, taxsn, bookno1, bookno2, immd_yn, tax_type, ccode, writedate,";
+            sql += " issue_dttime, blank, remarks, recved_yn, card_yn, etax_appv_no, etax_srvc_no, cng_reason, data_created, data_creator, data_updater)";
+            sql += " values (@ocode, @taxsn, @bookno1, @bookno2, 1, @taxtype, @ccode, @writedate,";
+            sql += " @writedate, 0, '', @recved, 0, @appvno, @pubcode, @reason, NOW(), @user, @user)";
+            DbParameter[] param = new DbParameter[] {
+                GVar.Db.CreateDbParameter("@ocode", iOcode), GVar.Db.CreateDbParameter("@taxsn", iTaxSn),
+                GVar.Db.CreateDbParameter("@bookno1", iBookNo1), GVar.Db.CreateDbParameter("@bookno2", iBookNo2),
+                GVar.Db.CreateDbParameter("@taxtype", iTaxType), GVar.Db.CreateDbParameter("@ccode", iCcode),
+                GVar.Db.CreateDbParameter("@writedate", dtWrite), GVar.Db.CreateDbParameter("@recved", drFirst["recved_yn"].ToString() == "01" ? 1 : 0),
+                GVar.Db.CreateDbParameter("@appvno", drFirst["sappvno"].ToString()), GVar.Db.CreateDbParameter("@pubcode", drFirst["pubcode"].ToString()),
+                GVar.Db.CreateDbParameter("@reason", drFirst["changereason"].ToString()), GVar.Db.CreateDbParameter("@user", GVar.LoginUser.UserCode) };
+            if (GVar.Db.ExecuteNonQuery(sql, param) <= 0)
+            {
+                MessageBox.Show(Properties.Resources.Str06050, Properties.Resources.Str01055);
+                return;
+            }
+            int iNewMidx = m_dbObject.GetLastID();
+
+            for (int i = 0; i < _dTable.Rows.Count; i++)
+            {
+                DataRow dr = _dTable.Rows[i];
+                DateTime dtDeal = dr["dealdate"].ToString() == "" ? dtWrite
+                    : DateTime.ParseExact(dr["dealdate"].ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+
+                sql = "insert into sale_tax_d (midx, seq, dealdate, pname, pnorm, unit, qty, price, sup_amt, vat, remarks, data_created, data_creator, data_updater)";
+                sql += " values (@midx, @seq, @dealdate, @pname, @pnorm, @unit, @qty, @price, @supamt, @vat, @remarks, NOW(), @user, @user)";
+                param = new DbParameter[] {
+                    GVar.Db.CreateDbParameter("@midx", iNewMidx), GVar.Db.CreateDbParameter("@seq", i + 1), GVar.Db.CreateDbParameter("@dealdate", dtDeal),
+                    GVar.Db.CreateDbParameter("@pname", dr["pname"].ToString()), GVar.Db.CreateDbParameter("@pnorm", dr["pnorm"].ToString()),
+                    GVar.Db.CreateDbParameter("@unit", dr["unit"].ToString()), GVar.Db.CreateDbParameter("@qty", GMod.ConvertToDouble(dr["qty"])),
+                    GVar.Db.CreateDbParameter("@price", GMod.ConvertToDouble(dr["price"])), GVar.Db.CreateDbParameter("@supamt", GMod.ConvertToDouble(dr["sup_amt"])),
+                    GVar.Db.CreateDbParameter("@vat", GMod.ConvertToDouble(dr["vat"])), GVar.Db.CreateDbParameter("@remarks", dr["remarks_d"].ToString()),
+                    GVar.Db.CreateDbParameter("@user", GVar.LoginUser.UserCode) };
+                if (GVar.Db.ExecuteNonQuery(sql, param) <= 0)
+                {
+                    DeleteInnerTax(iNewMidx);
+                    MessageBox.Show(Properties.Resources.Str06050, Properties.Resources.Str01055);
+                    return;
+                }
+            }
+
+            if (_bInsSale)
+                InsertAccountbook(iNewMidx);
+        }
+
+        /// <summary>
+        /// 사업장/연도의 다음 세금계산서 번호: 일련번호, 책번호(권), 호 (호가 999를 넘으면 다음 권 1호)
+        /// </summary>
+        private void GetNextTaxSerial(int _iOcode, string _sYear, out int _iTaxSn, out int _iBookNo1, out int _iBookNo2)
+        {
+            string sWhere = " ocode = " + _iOcode.ToString() + " and writedate like '" + int.Parse(_sYear).ToString() + "%'";
+
+            _iTaxSn = int.Parse(m_dbObject.GetNextCode(sWhere, "taxsn", 6));
+            _iBookNo1 = Math.Max(1, int.Parse(m_dbObject.GetMaxCode(sWhere, "bookno1", 3)));
+            _iBookNo2 = int.Parse(m_dbObject.GetNextCode(sWhere + " and bookno1 = " + _iBookNo1.ToString(), "bookno2", 3));
+            if (_iBookNo2 > 999)
+            {
+                _iBookNo1++;
+                _iBookNo2 = 1;
+            }
+        }
+
+        private static DataRow FirstRow(DataTable _dt)
+        {
+            return (_dt != null && _dt.Rows.Count > 0) ? _dt.Rows[0] : null;
+        }
+
+        private void DeleteInnerTax(int _iMidx)
+        {
+            GVar.Db.ExecuteNonQuery("delete from sale_tax_d where midx = " + _iMidx.ToString());
+            GVar.Db.ExecuteNonQuery("delete from sale_tax_m where midx = " + _iMidx.ToString());
+        }
+
+        /// <summary>
+        /// 서비스관리번호 _sPubcode의 내부용 계산서를 지우고(거래원장 기록 포함) 매출과의 연결을 풀어 미발행으로 돌린다.
+        /// m_bRemoveQuesion이면 먼저 묻고, 승인(m_bRemove)되었을 때만 지운다.
+        /// </summary>
+        private void EtaxRemoveDBUpdate(string _sPubcode)
+        {
+            if (m_bRemoveQuesion)
+            {
+                m_bRemove = MessageBox.Show("기존 세금계산서를 삭제하고 미발행 처리하시겠습니까?", Properties.Resources.Str01055,
+                    MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
+            }
+
+            if (m_bRemove && !string.IsNullOrEmpty(_sPubcode))
+            {
+                DataTable dtTax = GVar.Db.GetDataTable("select midx, accountbook_code from sale_tax_m where etax_srvc_no = @pubcode",
+                    new DbParameter[] { GVar.Db.CreateDbParameter("@pubcode", _sPubcode) });
+
+                foreach (DataRow dr in dtTax.Rows)
+                {
+                    int iMidx = GMod.ConvertToInt(dr["midx"]);
+                    int iAcnt = GMod.ConvertToInt(dr["accountbook_code"]);
+
+                    if (iAcnt > 0) DeleteAccountbook(iAcnt);
+                    GVar.Db.ExecuteNonQuery("update sale_d set taxno = null where taxno = " + iMidx.ToString());
+                    DeleteInnerTax(iMidx);
+                }
+            }
+
+            m_bRemoveQuesion = true;
+            m_bRemove = false;
+        }
+
+        #endregion
     }
 }

@@ -1,4 +1,4 @@
-// ItemsControlObject: one captioned row of an edit form, as stockdailymultieditwindow.xaml lists them in an
+// ItemsControlObject: one captioned row of an edit form, as StockDailyMultiEditWindow.xaml lists them in an
 // ItemsControl — a label showing Caption, then the control given as ContentControl; Editable false shows that
 // control disabled. Written from that view (no file of the class came with the sources).
 using System.Windows;

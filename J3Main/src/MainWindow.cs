@@ -1,1642 +1,1068 @@
+using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
-using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Resources;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Media;
-using DevExpress.Xpf.Docking;
-
-using Microsoft.Win32;
-using MjLib;
-using J3Main.DbObject;
-using MjWpfForms;
-using J3Main.Modules;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Imaging;
+using System.Windows.Threading;
+using System.Diagnostics;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Printing;
+using DevExpress.XtraPrinting;
+using System.Drawing.Printing;
+using DevExpress.Utils;
+using DevExpress.XtraReports.UI;
 using MjLib.DB;
+using MjLib;
+using MjLib.Email;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using DevExpress.Xpf.Editors;
+using System.Threading;
+using MjWpfForms;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using System.ComponentModel;
 
 namespace J3Main
 {
-  /// <summary>
-  /// MainWindow.xaml에 대한 상호 작용 논리
-  /// </summary>
-  public partial class MainWindow : Window
-  {
-    #region DockPanel_MouseLeftButtonDown : 도크 왼쪽 상단 로고 선택시
-    private void DockPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-    {
-      // The user confirms before the file dialog opens. No leaves the current logo unchanged.
-      if (MsgBox.ShowYesNo(Properties.Resources.Str06538 + "\n\n" +
-                            Properties.Resources.Str06539 + "\n" +
-                            Properties.Resources.Str06542) == MessageBoxResult.No)
-        return;
-      //
-      OpenFileDialog openFileDialog = new OpenFileDialog();
-      openFileDialog.DefaultExt = ".png"; // Default file extension 
-      // The first filter entry limits the list to the four image types. "All files" lets any file
-      // through, and loading it is left to LoadUserLogoImage.
-      openFileDialog.Filter = "Images |*.jpg; *.gif; *.bmp; *.png;|JPEG |*.jpg|GIF |*.gif|BMP |*.bmp|PNG |*.png|All files|*.*";
-
-      // Show open file dialog box 
-      bool? result = openFileDialog.ShowDialog(this);
-
-      // Process open file dialog box results 
-      if (result == true)
-      {
-        // The chosen path is saved to the form config before reloading, so the new logo is read
-        // from that stored value and persists.
-        m_cfgForm.SetValue("메인창_아이콘경로", openFileDialog.FileName);
-        LoadUserLogoImage();
-      }
-    }
-    #endregion DockPanel_MouseLeftButtonDown : 도크 왼쪽 상단 로고 선택시
-
-    #region SaveWindowHandler : UI_WindowSAVE, SaveMode _saveMode
     /// <summary>
-    /// 윈도우 저장시
+    /// MainWindow.xaml에 대한 상호 작용 논리
     /// </summary>
-    /// <param name="_code">업무코드</param>
-    /// <param name="_saveMode">저장모드(저장,삭제,개별입력저장)</param>
-    private void SaveWindowHandler(string _code, SaveMode _saveMode)
+    public partial class MainWindow : Window
     {
-      // Both arguments are ignored. Any save rebuilds the toolbar and then refreshes its items so
-      // the new list is drawn.
-      LoadToolbarMenu();
+        private string m_MyIP_Local = string.Empty;
 
-      mainToolBar.Items.Refresh();
-    }
-    #endregion SaveWindowHandler : UI_WindowSAVE, SaveMode _saveMode
+        /// <summary>
+        /// Read once when the window object is built; a settings change takes effect only for a
+        /// window created afterwards.
+        /// </summary>
+        public bool g_bOrder_Alert = J3Main.Properties.Settings.Default.Order_Alert;
 
-    #region MainToolBarItem_Click : 메인폼 툴바아이템 버튼 클릭이벤트
-    /// <summary>
-    /// 메인폼 툴바아이템 버튼 클릭이벤트
-    /// </summary>
-    private void MainToolBarItem_Click(object sender, RoutedEventArgs e)
-    {
-      //early exit
-      if (!(sender is Button))
-        return;
+        public int g_iOrder_Alert_Minutes = Properties.Settings.Default.Order_Alert_Minutes;
 
-      //
-      Button barButton = sender as Button;
+        /// <summary>
+        /// Starts at construction time, so idle time counts from window creation until the first
+        /// input event updates it.
+        /// </summary>
+        private DateTime m_lastInputTime = System.DateTime.Now;
 
-      //
-      MenuItem findItem = this.FindName(barButton.Name.Remove(0, 3)) as MenuItem;
-      // The toolbar button's name is the menu item's name with three leading characters added, so
-      // dropping them finds the matching MenuItem. A button whose name has no such match is
-      // ignored. Remove(0, 3) throws on a name shorter than three characters.
-      if (findItem == null)
-        return;
-
-      // Raising ClickEvent on the menu item runs the same handler as the menu, so toolbar and menu
-      // always behave the same. A new toolbar button needs only a correctly named menu item, with
-      // no handler of its own.
-      findItem.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
-    }
-    #endregion MainToolBarItem_Click : 메인폼 툴바아이템 버튼 클릭이벤트
-
-    #region 매매마스터 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 매매마스터 메뉴
-    #region mnuOfficeManage_Click : 사업자 관리
-    /// <summary>
-    /// 사업자 관리
-    /// </summary>
-    private void mnuOfficeManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new OfficesManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuOfficeManage_Click : 사업자 관리
-
-    #region mnuOfficeManageUC_Click : 사업자 관리
-    /// <summary>
-    /// 사업자 관리
-    /// </summary>
-    private void mnuOfficeXOfficeManageUC_Click(object sender, RoutedEventArgs e)
-    {
-
-    }
-    #endregion mnuOfficeManageUC_Click : 사업자 관리
-
-    #region mnuEmployeeManage_Click : 자사직원 관리
-    /// <summary>
-    /// 자사직원 관리
-    /// </summary>
-    private void mnuEmployeeManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new EmployeesManageUC(this.dockManager);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuEmployeeManage_Click : 자사직원 관리
-
-    #region mnuOfficeXProdct_Click : 사업자별 품목 관리
-    /// <summary>
-    /// 사업자별 품목 관리
-    /// </summary>
-    private void mnuOfficeXProdct_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new OfficeXProductUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuOfficeXProdct_Click : 사업자별 품목 관리
-
-    #region mnuOfficeXProdctCategory_Click : 사업자별 품목 카테고리 관리
-    /// <summary>
-    /// 사업자별 품목 카테고리 관리
-    /// </summary>
-    private void mnuOfficeXProdctCategory_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new OfficeXProductCategoryUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuOfficeXProdctCategory_Click : 사업자별 품목 카테고리 관리
-
-    #region mnuStoreHouseManage_Click : 창고 관리
-    /// <summary>
-    /// 창고 관리
-    /// </summary>
-    private void mnuStoreHouseManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StoreHouseManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStoreHouseManage_Click : 창고 관리
-
-    #region mnuCustomerManage_Click : 거래처 관리
-    /// <summary>
-    /// 거래처 관리
-    /// </summary>
-    private void mnuCustomerManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomersManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCustomerManage_Click : 거래처 관리
-
-    #region CustomersManage2UC_Click : 거래처 관리(통합형)
-    /// <summary>
-    /// 거래처 관리(통합형)
-    /// </summary>
-    private void CustomersManage2UC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomersManageUC(); // the integrated customer screen (매입/매출/통합 chosen in the screen)
-      MdiChildShow(openControl);
-    }
-    #endregion CustomersManage2UC_Click : 거래처 관리(통합형)
-
-    #region mnuCustomerXProdct_Click : 거래처별 품목 관리
-    /// <summary>
-    /// 거래처별 품목 관리
-    /// </summary>
-    private void mnuCustomerXProdct_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerXProductUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCustomerXProdct_Click : 거래처별 품목 관리
-
-    #region mnuCustomerXProdctPname_Click : 거래처별 품목관리(제품단위)
-    /// <summary>
-    /// 거래처별 품목관리(제품단위)
-    /// </summary>
-    private void mnuCustomerXProdctPname_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerXProductPnameUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCustomerXProdctPname_Click : 거래처별 품목관리(제품단위)
-
-    #region mnuCustomerXProdctCategory_Click : 거래처별 품목 카테고리 관리
-    /// <summary>
-    /// 거래처별 품목 카테고리 관리
-    /// </summary>
-    private void mnuCustomerXProdctCategory_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerXProductCategoryUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCustomerXProductCategory_Click : 거래처별 품목 카테고리 관리
-
-    #region mnuProdManage_Click : 품목 관리
-    /// <summary>
-    /// 품목 관리
-    /// </summary>
-    private void mnuProdManage_Click(object sender, RoutedEventArgs e)
-    {
-      ProductManageUC openControl = new ProductManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuProdManage_Click : 품목 관리
-
-    #region mnuProdQuick_Click : 품목 관리(퀵)
-    /// <summary>
-    /// 품목 관리(퀵)
-    /// </summary>
-    private void mnuProdQuick_Click(object sender, RoutedEventArgs e)
-    {
-      ProductQuickWindow win = new ProductQuickWindow(null);
-      MdiChildShow(win);
-    }
-    #endregion mnuProdQuick_Click : 품목 관리(퀵)
-
-    #region mnuMultiPriceManage_Click : 가격 관리
-    /// <summary>
-    /// 가격 관리
-    /// </summary>
-    private void mnuMultiPriceManage_Click(object sender, RoutedEventArgs e)
-    {
-      MultiPriceManageUC openControl = new MultiPriceManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuMultiPriceManage_Click : 가격 관리
-
-    #region mnuEventPriceManage_Click : 이벤트 가격 관리
-    /// <summary>
-    /// 이벤트 가격 관리
-    /// </summary>
-    private void mnuEventPriceManage_Click(object sender, RoutedEventArgs e)
-    {
-      EventPriceManageUC openControl = new EventPriceManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuEventPriceManage_Click : 이벤트 가격 관리
-
-    #region mnuProductCategoryDcManage_Click : 품목분류 DC 관리
-    /// <summary>
-    /// 품목분류 DC 관리
-    /// </summary>
-    private void mnuProductCategoryDcManage_Click(object sender, RoutedEventArgs e)
-    {
-      ProductCategoryDcManageUC openControl = new ProductCategoryDcManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuProductCategoryDcManage_Click : 품목분류 DC 관리
-
-    #region mnuChangeCateDCWindow_Click : 품목분류 DC 일괄변경
-    /// <summary>
-    /// 품목분류 DC 일괄변경
-    /// </summary>
-    private void mnuChangeCateDCWindow_Click(object sender, RoutedEventArgs e)
-    {
-      // The user must confirm before anything is closed. Answering No leaves every open window as
-      // it is.
-      if (MsgBox.ShowYesNo(Properties.Resources.Str11081 + "\n\n" +
-                            Properties.Resources.Str06547) == MessageBoxResult.No)
-        return;
-
-      // 모든 UC를 닫은 후 실행
-      if (!CloseAllWindows())
-        return;
-
-      ChangeCateDCWindow win = new ChangeCateDCWindow();
-      win.Owner = this;
-      win.ShowDialog();
-    }
-    #endregion mnuChangeCateDCWindow_Click : 품목분류 DC 일괄변경
-
-    #region mnuSpecialpriceBuyingManage_Click : 매입 특판 관리
-    /// <summary>
-    /// 매입 특판 관리
-    /// </summary>
-    private void mnuSpecialpriceBuyingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialpriceManageUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialpriceBuyingManage_Click : 매입 특판 관리
-
-    #region mnuSpecialpriceSellingManage_Click : 매출 특판 관리
-    /// <summary>
-    /// 매출 특판 관리
-    /// </summary>
-    private void mnuSpecialpriceSellingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialpriceManageUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialpriceSellingManage_Click : 매출 특판 관리
-
-    #region mnuPriceFluctuation_Click : 매출 단가 비교 관리
-    /// <summary>
-    /// 매출 단가 비교 관리
-    /// </summary>
-    private void mnuPriceFluctuation_Click(object sender, RoutedEventArgs e)
-    {
-      Window win = new PriceFluctuationWindow(BizMode.SALE, 0, 0, 2);
-      // The owner is the main window's own owner, not the main window.
-      win.Owner = this.Owner;
-      // Clamping waits for Loaded because the window's final Left, Top, Width and Height are only
-      // settled then.
-      win.Loaded += (s, args) =>
-      {
-        AdjustWindowPosition(win); // 창 위치를 조정하는 함수 호출
-      };
-      win.ShowDialog();
-    }
-    #endregion mnuPriceFluctuation_Click : 매출 단가_비교 관리
-
-    /// <summary>
-    /// Clamps a window into the primary work area. It checks left and top first, then right and
-    /// bottom. Both right-side and bottom checks use the far edges measured before any move.
-    /// Example: a work area of 0..1920 and a window at Left 1700 with Width 400 gives a right edge
-    /// of 2100 &gt; 1920, so Left becomes 1520. A window wider than the work area ends with its
-    /// left edge off screen, because the right clamp runs last.
-    /// </summary>
-    private void AdjustWindowPosition(Window win)
-    {
-      // 현재 모니터 작업 영역을 가져옵니다.
-      System.Windows.Rect workingArea = SystemParameters.WorkArea;
-
-      // 창의 왼쪽과 위쪽 좌표를 작업 영역 내로 조정합니다.
-      double width = win.Left + win.Width;
-      // The far edges are measured once, before Left or Top change. Later checks compare these
-      // saved values, not the moved position.
-      double height = win.Top + win.Height;
-
-      if (win.Left < workingArea.Left) 
-            win.Left = workingArea.Left; // 좌측
-      
-      if (win.Top < workingArea.Top)
-          win.Top = workingArea.Top; // 상단
-      
-      if (width > workingArea.Right)
-          win.Left = workingArea.Right - win.Width; // 우측
-      
-      if (height > workingArea.Bottom)
-          win.Top = workingArea.Bottom - win.Height; // 하단
-    }
-
-    #region mnuSpecialpriceProdBuyingManage_Click : 매입 특판 품목 관리
-    /// <summary>
-    /// 매입 특판 품목 관리
-    /// </summary>
-    private void mnuSpecialpriceProductBuyingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialpriceProductManageUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialpriceProdBuyingManage_Click : 매입 특판 품목 관리
-
-    #region mnuSpecialpriceProdSellingManage_Click : 매출 특판 품목 관리
-    /// <summary>
-    /// 매출 특판 품목 관리
-    /// </summary>
-    private void mnuSpecialpriceProductSellingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialpriceProductManageUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialpriceProdSellingManage_Click : 매출 특판 품목 관리
-
-    #region mnuSpecialPriceReportBuyingManage_Click : 매입 특판 리포트
-    /// <summary>
-    /// 매입 특판 리포트
-    /// </summary>
-    private void mnuSpecialPriceReportBuyingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialPriceReportUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialPriceReportBuyingManage_Click : 매입 특판 리포트
-
-    #region mnuSpecialPriceReportSellingManage_Click : 매출 특판 리포트
-    /// <summary>
-    /// 매출 특판 리포트
-    /// </summary>
-    private void mnuSpecialPriceReportSellingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialPriceReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialPriceReportBuyingManage_Click : 매출 특판 리포트
-
-    #region mnuSpecialDcBuyingManage_Click : 매입 특판 DC 관리
-    /// <summary>
-    /// 매입 특판 DC 관리
-    /// </summary>
-    private void mnuSpecialDcBuyingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialDcManageUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialDcBuyingManage_Click : 매입 특판 DC 관리
-
-    #region mnuSpecialDcSellingManage_Click : 매출 특판 DC 관리
-    /// <summary>
-    /// 매출 특판 DC 관리
-    /// </summary>
-    private void mnuSpecialDcSellingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialDcManageUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialDcSellingManage_Click : 매출 특판 DC 관리
-
-    #region mnuSpecialDcProductBuyingManage_Click : 매입 특판 DC 품목 관리
-    /// <summary>
-    /// 매입 특판 DC 품목 관리
-    /// </summary>
-    private void mnuSpecialDcProductBuyingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialDcProductManageUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialDcProductBuyingManage_Click : 매입 특판 DC 품목 관리
-
-    #region mnuSpecialDcProductSellingManage_Click : 매출 특판 DC 품목 관리
-    /// <summary>
-    /// 매출 특판 DC 품목 관리
-    /// </summary>
-    private void mnuSpecialDcProductSellingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialDcProductManageUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialDcProductSellingManage_Click : 매출 특판 DC 품목 관리
-
-    #region mnuSpecialDcReportoBuyingManage_Click : 매입 특판 DC 리포트
-    /// <summary>
-    /// 매입 특판 DC 리포트
-    /// </summary>
-    private void mnuSpecialDcReportBuyingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialDcReportUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialDcReportoBuyingManage_Click : 매입 특판 DC 리포트
-
-    #region mnuSpecialDcReportSellingManage_Click : 매출 특판 DC 리포트
-    /// <summary>
-    /// 매출 특판 DC 리포트
-    /// </summary>
-    private void mnuSpecialDcReportSellingManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SpecialDcReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSpecialDcReportSellingManage_Click : 매출 특판 DC 리포트
-
-    #region mnuCustPriceCondition_Click : 거래처 가격 조건 관리
-    /// <summary>
-    /// 거래처 가격 조건 관리
-    /// </summary>
-    private void mnuCustPriceCondition_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustPriceConditionUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCustPriceCondition_Click : 거래처 가격 조건 관리
-
-    #region mnuAuthoritySetManage_Click : 로그인 권한설정 관리
-    /// <summary>
-    /// 로그인 권한설정 관리
-    /// </summary>
-    private void mnuAuthoritySetManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new AuthoritySetManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuAuthoritySetManage_Click : 로그인 권한설정 관리
-
-    #region mnuLoginPasswdChangeWindow_Click : 로그인 암호 변경
-    /// <summary>
-    /// 로그인 암호 변경
-    /// </summary>
-    private void mnuLoginPasswdChangeWindow_Click(object sender, RoutedEventArgs e)
-    {
-      LoginPasswdChangeWindow win = new LoginPasswdChangeWindow();
-      win.Owner = this;
-      win.ShowDialog();
-    }
-    #endregion mnuLoginPasswdChangeWindow_Click : 로그인 암호 변경
-
-    #region mnuBankbookManage_Click : 통장 관리
-    /// <summary>
-    /// 통장 관리
-    /// </summary>
-    private void mnuBankbookManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new BankbookManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBankbookManage_Click : 통장 관리
-
-    #region mnuCreditCardManage_Click : 신용카드 관리
-    /// <summary>
-    /// 신용카드 관리
-    /// </summary>
-    private void mnuCreditCardManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CreditCardManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCreditCardManage_Click : 신용카드 관리
-
-    #region mnuSerialManage_Click : 시리얼 관리
-    /// <summary>
-    /// 시리얼 관리
-    /// </summary>
-    private void mnuSerialManage_Click(object sender, RoutedEventArgs e)
-    {
-      J3Main.SerialAndDate.SerialManageUC openControl = new J3Main.SerialAndDate.SerialManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSerialManage_Click : 시리얼 관리
-
-    #region mnuSearchSerial_Click : 시리얼 검색(제조사별)
-    /// <summary>
-    /// 시리얼 검색(제조사별)
-    /// </summary>
-    private void mnuSearchSerial_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new J3Main.SerialAndDate.SerialHistoryUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSearchSerial_Click : 시리얼 검색(제조사별)
-
-    #region mnuBillnoteManage_Click : 어음 관리
-    /// <summary>
-    /// 어음 관리
-    /// </summary>
-    private void mnuBillnoteManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new BillnoteManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBillnoteManage_Click : 어음 관리
-
-    #region mnuOptions_Click : 거래처원장 환경설정
-    /// <summary>
-    /// 거래처원장 환경설정
-    /// </summary>
-    private void mnuOptions_Click(object sender, RoutedEventArgs e)
-    {
-      // The flag is cleared first so only this options session can request a restart. The app
-      // closes only when the dialog returns true and the flag was set during it.
-      m_isForceExit = false;
-      OptionsWindow win = new OptionsWindow();
-      win.Owner = this;
-
-      // 어플 재시작시 처리
-      if (win.ShowDialog() == true)
-      {
-        if (m_isForceExit)
+        public MainWindow()
         {
-          // The user is told before the windows close and the app exits.
-          MsgBox.ShowInformation(Properties.Resources.Str04592);
-          // If any child window refuses to close, the restart is abandoned and the main window
-          // stays open.
-          if (!CloseAllWindows()) return;
-          this.Close();
+            InitializeComponent();
+
+            m_configDB = GVar.ConfigDB;
+
+            //온라인주문 알림창 생성
+            if (GVar.ConfigDB.AddonOnlineOrderAlert && g_bOrder_Alert)
+            {
+                // The notification service, shortcut, icon and SMS settings are only set up when
+                // both the online-order add-on and the per-PC alert setting are on; code using
+                // them must check the same condition.
+                service = new DevExpress.Mvvm.UI.NotificationService();
+                service.ApplicationId = "천년경영3CS 온라인주문 알림";
+                service.UseWin8NotificationsIfAvailable = true;
+                service.PredefinedNotificationDuration = DevExpress.Mvvm.UI.PredefinedNotificationDuration.Long;
+                service.PredefinedNotificationTemplate = DevExpress.Mvvm.UI.NotificationTemplate.ShortHeaderAndTwoTextFields;
+
+                // The shortcut is registered under the same ApplicationId given to the service
+                // just above, so the two strings must stay identical.
+                DevExpress.Data.ShellHelper.TryCreateShortcut(service.ApplicationId, "천년경영3CS 온라인주문 알림", null);
+
+                Uri iconUri = new System.Uri("pack://application:,,,/Images/alert_cs.png");
+                bitmapImage = new BitmapImage(iconUri);
+
+                g_bOrder_Alert_SMSYn = m_configDB.GetValue("ON주문시SMS알림", "0") == "1";
+                g_bOrder_Alert_SMSID = m_configDB.GetValue("ONSMSID", "");
+                // The SMS password is stored encrypted in the config DB and decrypted with the
+                // shared application key before use.
+                g_bOrder_Alert_SMSPW = Crypto.DecryptAES128(m_configDB.GetValue("ONSMSPWD", ""), GVar.CRYPT_KEY);
+                g_bOrder_Alert_SMSFROMHP = m_configDB.GetValue("ONSMS보내는휴대폰", "");
+
+                //쓰레드로 시작
+                Alert_Order_DoThread();
+            }
+
+            // Ignore all press on accesskey scope
+            EventManager.RegisterClassHandler(typeof(UIElement), AccessKeyManager.AccessKeyPressedEvent, new AccessKeyPressedEventHandler(OnAccessKeyPressed));
+
+            m_cfgForm = GMod.GetUserConfig(GetType().Name, 1);
+
+            // Both flags are set before any menu or window logic runs in the Loaded and
+            // ContentRendered handlers.
+            this.isMaximized = true;
+            this.isStarted = true;
+
+            if (GVar.Auth.CheckAuth("Other_ID_Login", AuthorityType.VIEW_OR_USE, false) == true)
+            {
+                this.mnuLoginOtherID.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                this.mnuLoginOtherID.Visibility = Visibility.Collapsed;
+            }
+
+            if (GVar.Db.DbUser == "user_a01" || GVar.Db.DbUser == "user_a02")
+            {
+                modAmaranth10.Instance.Amaranth10AppInfo(GVar.Db, GVar.LoginUser.OfficeCode);
+            }
+
+            // Runs every 2 minutes on the UI thread; Window_Closing stops it and detaches the
+            // handler, so any new timer added here needs the same cleanup there.
+            m_gcTimer = new DispatcherTimer();
+            m_gcTimer.Interval = TimeSpan.FromMinutes(2);
+            m_gcTimer.Tick += gcTimer_Tick;
+            m_gcTimer.Start();
         }
-      }
-
-      // This runs whatever the dialog result, so the menu always follows the stored setting. "0"
-      // (also the default) shows the 2.0 menu set and hides the other; any other value does the
-      // reverse. Each branch sets all six items so the two sets are never shown together.
-      if (GVar.ConfigDB.AddonPlayAuto)
-      {
-        if (GVar.ConfigDB.GetValue("플레이오토연동솔루션", "0") == "0")
+        #region ////--- event
+        private static void OnAccessKeyPressed(object sender, AccessKeyPressedEventArgs e)
         {
-          this.mnuPlayAuto20ManageRoot.Visibility     = Visibility.Visible;
-          this.mnuPlayAuto20OrderManageUC.Visibility  = Visibility.Visible;
-          this.mnuPlayAuto20ProductManageUC.Visibility = Visibility.Visible;
-          this.mnuPlayAutoManageRoot.Visibility       = Visibility.Collapsed;
-          this.mnuPlayAutoProductManageUC.Visibility = Visibility.Collapsed;
-          this.mnuPlayAutoOrderManageUC.Visibility = Visibility.Collapsed;
+            // Only unscoped, untargeted access-key presses without Alt are swallowed; pressing Alt
+            // with the key, or a press already handled or scoped, passes through unchanged.
+            if (!e.Handled && e.Scope == null && e.Target == null && ((Keyboard.Modifiers & ModifierKeys.Alt) != ModifierKeys.Alt))
+            {
+                e.Target = null;
+                e.Handled = true;
+            }
         }
-        else
+        private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-          mnuPlayAutoManageRoot.Visibility = Visibility.Visible;
-          mnuPlayAutoProductManageUC.Visibility = Visibility.Visible;
-          mnuPlayAutoOrderManageUC.Visibility = Visibility.Visible;
-          mnuPlayAuto20ManageRoot.Visibility = Visibility.Collapsed;
-          mnuPlayAuto20OrderManageUC.Visibility = Visibility.Collapsed;
-          mnuPlayAuto20ProductManageUC.Visibility = Visibility.Collapsed;
-        }
-      }
-    }
-    #endregion mnuOptions_Click : 거래처원장 환경설정
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 매매마스터 메뉴
+            // The splash screen is closed first so it does not cover dialogs or windows opened
+            // during loading.
+            if (DXSplashScreen.IsActive == true)
+            {
+                DXSplashScreen.Close();
+            }
 
-    #region 거래관리 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 거래관리 메뉴
-    #region mnuBuyManage_Click : 매입전표 관리
-    /// <summary>
-    /// 매입전표 관리
-    /// </summary>
-    private void mnuBuyManage_Click(object sender, RoutedEventArgs e)
-    {
-      // 전표등록방식 체크
-      if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0")
-      {
-        var openControl = new SaleManageUC(BizMode.BUY);
-        MdiChildShow(openControl);
-      }
-      else {
-        var openControl = new SaleSaveUC2(BizMode.BUY);
-        MdiChildShow(openControl);
-      }
-    }
-    #endregion mnuBuyManage_Click : 매입전표 관리
+            if (GVar.ConfigDB.AddonAllalor)
+            {
+                this.mnuStockSafe.Header = "적정 재고 보유 현황";
+                this.mnuSaleOrderSave.Header = "수주(반품) 등록";
+            }
 
-    #region mnuBuySave_Click : 매입전표 등록
-    /// <summary>
-    /// 매입전표 등록
-    /// </summary>
-    private void mnuBuySave_Click(object sender, RoutedEventArgs e)
-    {
-      // 전표등록방식 체크
-      if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0")
-      {
-        var openControl = new SaleSaveUC(BizMode.BUY);
-        MdiChildShow(openControl);
-      }
-      else {
-        // This registration mode always closes the existing instance before showing a new one. The
-        // sales entry below decides this from a user setting instead.
-        var openControl = new SaleSaveUC2(BizMode.BUY);
-        MdiChildClose(openControl);
-        MdiChildShow(openControl);
-      }
-    }
-    #endregion mnuBuySave_Click : 매입전표 등록
+            // Runs after the Allalor block, so when both add-ons are on, the Belnenor header for
+            // mnuSaleOrderSave wins.
+            if (GVar.ConfigDB.AddonBelnenor)
+            {
+                this.mnuSaleOrderSave.Header = "수주 등록 [일반]";
+                this.mnuSaleOrderSave_Door.Header = "수주 등록 [문짝]";
+                this.mnuSaleOrderSave_Frame.Header = "수주 등록 [문틀]";
+            }
 
-    #region mnuSaleManage_Click : 매출전표 관리
-    /// <summary>
-    /// 매출전표 관리
-    /// </summary>
-    private void mnuSaleManage_Click(object sender, RoutedEventArgs e)
-    {
-      // 매출전표등록방식 체크
-      if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0")
-      {
-        var openControl = new SaleManageUC(BizMode.SALE);
-        MdiChildShow(openControl);
-      }
-      else {
-        var openControl = new SaleSaveUC2(BizMode.SALE);
-        MdiChildShow(openControl);
-      }
-    }
-    #endregion mnuSaleManage_Click : 매출전표 관리
+            // These menus are hidden by default and shown only for the JHService add-on, which
+            // also hides the daily stock menu. Before DoWindowLoaded, whose tree menu copies the visible items.
+            this.SeparatorJego.Visibility = System.Windows.Visibility.Collapsed;
+            this.mnuStockTypeList.Visibility = System.Windows.Visibility.Collapsed;
+            this.mnuWmsEnBloc.Visibility = Visibility.Collapsed;
 
-    #region mnuSaleSave_Click : 매출전표 등록
-    /// <summary>
-    /// 매출전표 등록
-    /// </summary>
-    private void mnuSaleSave_Click(object sender, RoutedEventArgs e)
-    {
-      // 매출전표등록방식 체크
-      if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0")
-      {
-        var openControl = new SaleSaveUC(BizMode.SALE);
-        MdiChildShow(openControl);
-      }
-      else {
-        var openControl = new SaleSaveUC2(BizMode.SALE);
-        // 저장시 이전창 닫기
-        if (GMod.GetUserConfig(typeof(SaleSaveUC).Name + "_" + BizMode.SALE, 1).GetValue("새창열때이전창닫기", "False") == "True")
-        {
-          MdiChildClose(openControl);
-        }
-        MdiChildShow(openControl);
-      }
-    }
-    #endregion mnuSaleSave_Click : 매출전표 등록
 
-    #region mnuBatchSaleDelWebLinkWindow_Click : 웹연동전표 일괄주문상태 변경
-    /// <summary>
-    /// 웹연동전표 일괄주문상태 변경
-    /// </summary>
-    private void mnuBatchSaleDelWebLinkWindow_Click(object sender, RoutedEventArgs e)
-    {
-      // Without the web-link add-on or admin rights, the menu does nothing and shows no message.
-      if (GVar.ConfigDB.AddonWeblink && GVar.LoginUser.IsAdmin)
-      {
-        // 모든 UC를 닫은 후 실행
-        if (!CloseAllWindows())
-          return;
+            if (GVar.ConfigDB.AddonJHService)
+            {
+                this.SeparatorJego.Visibility = System.Windows.Visibility.Visible;
+                this.mnuStockTypeList.Visibility = System.Windows.Visibility.Visible;
+                this.mnuWmsEnBloc.Visibility = Visibility.Visible;
+                this.mnuStockDaily.Visibility = Visibility.Collapsed;
+            }
 
-        BatchSaleDelWebLinkWindow win = new BatchSaleDelWebLinkWindow(BizMode.SALE);
-        win.Owner = this;
-        win.ShowDialog();
-      }
-    }
-    #endregion mnuBatchSaleDelWebLinkWindow_Click : 웹연동전표 일괄주문상태 변경
+            mnuOCRReport.Visibility = Visibility.Collapsed;
+            mnuOCRLine.Visibility = Visibility.Collapsed;
+            if (GVar.ConfigDB.AddonOCR)
+            {
+                mnuOCRReport.Visibility = Visibility.Visible;
+                mnuOCRLine.Visibility = Visibility.Visible;
+            }
 
-    #region mnuIxradexDeliveryListManageUC_Click : 부착 출력
-    /// <summary>
-    /// 부착 출력
-    /// </summary>
-    private void mnuIxradexDeliveryListManageUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new IxradexDeliveryListManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuIxradexDeliveryListManageUC_Click : 부착 출력
+            // Must come before DoWindowLoaded so that code resolving
+            // Application.Current.MainWindow (for example the WaitDialog owner) gets this window.
+            Application.Current.MainWindow = this;
+            this.DoWindowLoaded();
 
-    #region mnuMelsaviaDeliveryListManageUC_Click : 운송장 양식 출력
-    /// <summary>
-    /// 운송장 양식 출력
-    /// </summary>
-    private void mnuMelsaviaDeliveryListManageUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new MelsaviaDeliveryListManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuMelsaviaDeliveryListManageUC_Click : 운송장 양식 출력
+            // Set only after DoWindowLoaded, so tree items expanded or collapsed during loading
+            // are not saved back to the user config.
+            this.m_isFinishLoadedEvent = true;
 
-    #region mnuPaySave_Click : 지출전표(현금매입) - 실매입
-    /// <summary>
-    /// 지출전표(현금매입) - 실매입
-    /// </summary>
-    private void mnuPaySave_Click(object sender, RoutedEventArgs e)
-    {
-      // A null sender means the call came from code, not a menu click. In that case an open buy
-      // panel is reused and given an automatic entry instead of opening a second one.
-      if (sender == null)
-      {
-        // Panels are found by a tag of the form type name + "_" + mode, e.g.
-        // "RecvPayManageUC_BUY". The tag must stay in step with how MdiChildShow tags the panel.
-        RecvPayManageUC win = ((MainWindow)Application.Current.MainWindow).GetPanelByTagName(typeof(RecvPayManageUC).Name+"_"+BizMode.BUY, true) as RecvPayManageUC;
-        if (win == null)
-        {
-          // A newly created panel gets the auto flag in its constructor. The return skips AddAuto
-          // so the entry is not added twice.
-          win = new RecvPayManageUC(BizMode.BUY, -1, true);
-          ((MainWindow)Application.Current.MainWindow).MdiChildShow(win, false, true);
-          return;
+
+            // 프로그램 Log
+            GMod.WriteUserLog("◈로그인(PC:" + GVar.MyPC.MyComputerName + ")");
+
         }
 
-        win.AddAuto();
-      }
-      else
-      {
-        MdiChildCommon openControl = new RecvPayManageUC(BizMode.BUY);
-        MdiChildShow(openControl);
-      }
-    }
-    #endregion mnuPaySave_Click : 지출전표(현금매입) - 실매입
-
-    #region mnuRecvSave_Click : 수금전표(현금매출) - 실매출
-    /// <summary>
-    /// 수금전표(현금매출) - 실매출
-    /// </summary>
-    private void mnuRecvSave_Click(object sender, RoutedEventArgs e)
-    {
-      // Same as the buy side: a null sender means a call from code, which reuses the open sale
-      // panel and adds an automatic entry.
-      if (sender == null)
-      {
-        RecvPayManageUC win = ((MainWindow)Application.Current.MainWindow).GetPanelByTagName(typeof(RecvPayManageUC).Name + "_" + BizMode.SALE, true) as RecvPayManageUC;
-        if (win == null)
+        private void Window_ContentRendered(object sender, EventArgs e)
         {
-          // The new panel handles the automatic entry through its constructor flag. The return
-          // keeps AddAuto from running a second time.
-          win = new RecvPayManageUC(BizMode.SALE, -1, true);
-          ((MainWindow)Application.Current.MainWindow).MdiChildShow(win, false, true);
-          return;
+            if (GVar.License.bHillsAgencyYn)
+            {
+                HillsConsentStatus();
+            }
+
+            if (GVar.ConfigDB.AddonMesLink)
+            {
+                OpenMainDb_Mes();
+            }
+
+            this.DoWindowContentRendered();
+
+            // Device 0 is the serial/TCP caller-ID path, device 1 Centrex and device 2 DCS; only
+            // the branch matching the saved device runs.
+            if (Properties.Settings.Default.OpenSeeID_Device == 0)
+            {
+                // The CID manager is opened if the feature is on or either port is non-zero, but a
+                // server or client is started only when OpenSeeIDUse is true.
+                if (Properties.Settings.Default.OpenSeeIDUse == true
+                    || Properties.Settings.Default.OpenSeeIDPort1 != 0
+                    || Properties.Settings.Default.OpenSeeIDPort2 != 0)
+                {
+                    if (Properties.Settings.Default.OpenSeeIDLink == true)
+                    {
+                        // The ledger window is reused if one for SALE mode is already open, so
+                        // only one instance is shown.
+                        Window ledgerWindow = ControlsUtil.GetExistWindow(typeof(CustomerLedgerInformalityWindow), BizMode.SALE.ToString());
+                        if (ledgerWindow == null)
+                        {
+                            ledgerWindow = new CustomerLedgerInformalityWindow(BizMode.SALE, this);
+                            ledgerWindow.Show();
+                        }
+                        else
+                        {
+                            ledgerWindow.Show();
+                            ledgerWindow.Focus();
+                        }
+                    }
+
+                    CIDManager.Open();
+
+                    if (Properties.Settings.Default.OpenSeeIDUse == true)
+                    {
+                        if (Properties.Settings.Default.OpenSeeIDType == 1) // Tcp
+                        {
+                            // The null check keeps a second server or client from starting if this
+                            // handler runs again.
+                            if (CIDManager.CID_Server == null)
+                            {
+                                CIDManager.CID_Server = new CIDServer();
+                                CIDManager.CID_Server.Start();
+                            }
+                        }
+                        else
+                        {
+                            if (CIDManager.CID_Client == null)
+                            {
+                                CIDManager.CID_Client = new CIDClient();
+                                CIDManager.CID_Client.Start(false);
+                            }
+                        }
+                    }
+                }
+            }
+
+            if (GVar.ConfigDB.AddonCID_Centrex
+                && Properties.Settings.Default.OpenSeeID_Device == 1
+                )
+            {
+                // For the listed DB users the ledger window is not opened automatically, but
+                // Centrex login and UDP receiving still happen.
+                if (GVar.Db.DbUser != "user_b01" && GVar.Db.DbUser != "user_b02" && Properties.Settings.Default.OpenSeeIDLink == true)
+                {
+                    Window ledgerWindow = ControlsUtil.GetExistWindow(typeof(CustomerLedgerInformalityWindow), BizMode.SALE.ToString());
+                    if (ledgerWindow == null)
+                    {
+                        ledgerWindow = new CustomerLedgerInformalityWindow(BizMode.SALE, this);
+                        ledgerWindow.Show();
+                    }
+                    else
+                    {
+                        ledgerWindow.Show();
+                        ledgerWindow.Focus();
+                    }
+                }
+
+                CentrexLogin();
+                ReceiverUDP();
+            }
+
+            if (GVar.ConfigDB.AddonCID_DCS && Properties.Settings.Default.OpenSeeID_Device == 2)
+            {
+                DCSLogin();
+
+                // In the DCS path, only the listed DB users get the UDP receiver; everyone else
+                // gets the ledger window instead.
+                if (GVar.Db.DbUser == "user_b01" || GVar.Db.DbUser == "user_b03" || GVar.Db.DbUser == "user_b02")
+                {
+                    ReceiverUDP_DCS();
+                }
+                else
+                {
+                    Window ledgerWindow = ControlsUtil.GetExistWindow(typeof(CustomerLedgerInformalityWindow), BizMode.SALE.ToString());
+                    if (ledgerWindow == null)
+                    {
+                        ledgerWindow = new CustomerLedgerInformalityWindow(BizMode.SALE, this);
+                        ledgerWindow.Show();
+                    }
+                    else
+                    {
+                        ledgerWindow.Show();
+                        ledgerWindow.Focus();
+                    }
+                }
+            }
+
+            if (GVar.License.bWelrarioAgencyYn && !GVar.License.IsDemoUser)
+            {
+                WelrarioNoticeBoardWindow sgWin = (WelrarioNoticeBoardWindow)ControlsUtil.GetExistWindow(typeof(WelrarioNoticeBoardWindow));
+                if (sgWin != null)
+                {
+                    sgWin.WindowState = WindowState.Normal;
+                    sgWin.Activate();
+                }
+                else
+                {
+                    WelrarioNoticeBoardWindow newSgWindow = new WelrarioNoticeBoardWindow();
+                    newSgWindow.Owner = this.Owner;
+                    newSgWindow.Show();
+                    newSgWindow.Activate();
+                }
+            }
+            if (GVar.ConfigDB.AddonBritetiaCST)
+            {
+                MdiChildCommon uc = new MakeDashboardReportUC();
+
+                MdiChildShow(uc);
+            }
+
+            // The sync window starts in auto-sync mode and the status text begins polling the sync
+            // log right after.
+            if(Properties.Settings.Default.OffLineUse  && Properties.Settings.Default.OffLineAutoSync)
+            {
+                OffLineSyncWindow offLineWindow = new OffLineSyncWindow();
+                offLineWindow.m_bAutoSync = true;
+                offLineWindow.Owner = this.Owner;
+                offLineWindow.Show();
+                OffLineStatusShow();
+            }
+
+            if(Properties.Settings.Default.SerialUse == true)
+            {
+                InitSerialPort();
+            }
+
+            // bool.Parse throws on any stored value other than "True" or "False"
+            // (case-insensitive), which would abort the rest of this handler.
+            if (bool.Parse(GVar.ConfigPC.GetValue("(구)상품검색창사용", "False")) == false)
+            {
+                // The quick search windows are created up front with call type "First", so they
+                // exist before the user first searches.
+                ProductFindWindow_Quick.Params ps1 = new ProductFindWindow_Quick.Params("");
+                ps1.sCallType = "First";
+                ProductInformalFindWindow_Quick.Params ps2 = new ProductInformalFindWindow_Quick.Params("");
+                ps2.sCallType = "First";
+
+                if (GVar.ConfigDB.AddonAllalor)
+                {
+                    ps1.IsAllalorProdSerch = true;
+                    ps2.IsAllalorProdSerch = true;
+                }
+                ps1.BizMode = BizMode.SALE;
+                ps1.Ocode = GVar.LoginUser.OfficeCode;
+                ProductFindWindow_Quick ProductW = new ProductFindWindow_Quick(ps1);
+                ProductW.Owner = this.Owner;
+                ProductW.Show();
+
+                ps2.BizMode = BizMode.SALE;
+                ps2.Ocode = GVar.LoginUser.OfficeCode;
+                Window w = new ProductInformalFindWindow_Quick(ps2);
+                w.Owner = this.Owner;
+                w.Show();
+            }
+
+            // Auto-logout is armed only when enabled and the minute value parses above zero; with
+            // the default, 10 minutes is used.
+            if (bool.Parse(GVar.ConfigPC.GetValue("미사용시자동로그아웃", "False")) == true)
+            {
+                if (GMod.ConvertToInt(GVar.ConfigPC.GetValue("미사용시자동로그아웃_시간", "10")) > 0)
+                {
+                    UserInputEvents(); 
+                    AutoLogOut();
+                }
+            }
+        }
+        /// <summary>
+        /// Polls the sync log: first after 2 seconds, then every 5 seconds, because the handler
+        /// raises the interval and the timer keeps running.
+        /// </summary>
+        public void OffLineStatusShow()
+        {
+            this.txtOffLineStatus.Visibility = Visibility.Visible;
+            this.txtOffLineStatus.Text = string.Empty;
+
+            System.Timers.Timer t = new System.Timers.Timer();
+            // With AutoReset false the timer fires once; changing Interval in the handler restarts
+            // it, giving the repeat.
+            t.AutoReset = false;
+            t.Elapsed += new System.Timers.ElapsedEventHandler(timer_Elapsed);
+            t.Interval = 2000;
+            t.Start();
+
+        }
+        /// <summary>
+        /// Runs on a thread-pool thread, so all UI and window access below is sent through the
+        /// Dispatcher.
+        /// </summary>
+        void timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            (sender as System.Timers.Timer).Interval = 5000;
+            OffLineStatusFileRead();
+        }
+        private void OffLineStatusFileRead()
+        {            
+            string sDetFilePath = string.Empty;
+            string sFilePath = string.Empty;
+            string sText = string.Empty;
+
+            try
+            {
+                sText = string.Empty;
+                // The log file name depends on today's date, so after midnight a new file is read,
+                // such as 2024_05_01_Status.log.
+                sFilePath = AppDomain.CurrentDomain.BaseDirectory + @"\OffLineSync\LOG\" + DateTime.Now.ToString("yyyy_MM_dd") + "_Status.log";
+                sDetFilePath = AppDomain.CurrentDomain.BaseDirectory + @"\OffLineSync\LOG\" + DateTime.Now.ToString("yyyy_MM_dd") + "_Status_Copy.log";
+
+                bool bFind = false;
+                // A running OffLineSync process means the separate auto-sync program is working;
+                // otherwise the status shows real-time sync.
+                Process[] processes = Process.GetProcessesByName("OffLineSync");
+                if (processes.Length != 0)
+                {
+                    bFind = true;
+                }
+
+                if (bFind == true)
+                {
+                    sText = Properties.Resources.Str06544; //"자동 동기화 중 입니다.\r\n";
+                }
+                else
+                {
+                    sText = Properties.Resources.Str06540; //"실시간 동기화 중 입니다.\r\n";
+                }
+
+                this.Dispatcher.BeginInvoke((Action)(() =>
+                {
+                    OffLineSyncWindow w = (OffLineSyncWindow)ControlsUtil.GetExistWindow(typeof(OffLineSyncWindow));
+                    if (w != null)
+                    {
+                        w.LogTimeRead("DOWNFINISH");
+                    }
+                    w = null;
+
+                }));
+
+                if (File.Exists(sFilePath))
+                {
+                    // The log is copied and the copy read, not the file itself, probably so the
+                    // file the sync process is writing to is not held open; the copy is
+                    // overwritten on each tick.
+                    this.Dispatcher.BeginInvoke((Action)(() =>
+                    {
+                        try
+                        {
+                            if (File.Exists(sDetFilePath))
+                            {
+                                File.Delete(sDetFilePath);
+                            }
+
+                            File.Copy(sFilePath, sDetFilePath);
+                            // This runs later on the UI thread, after the prefix in sText has already
+                            // been chosen on the timer thread.
+                            sText += File.ReadAllText(sDetFilePath);
+                            this.txtOffLineStatus.Text = sText;
+                        }
+                        catch
+                        {
+
+                        }
+
+                    }));
+                }
+                else
+                {
+                    this.Dispatcher.BeginInvoke((Action)(() =>
+                    {
+                        this.txtOffLineStatus.Text = sText;
+
+                    }));
+                }
+            }
+            catch
+            {
+
+            }
+        }
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            // If DoWindowClosing refuses, closing is cancelled before any device, port or timer is
+            // released.
+            if (this.DoWindowClosing() == false)
+            {
+                e.Cancel = true;  //창 닫기를 취소함.  
+                return;
+            }
+            // Always called, whatever caller-ID device setting is in use.
+            CIDManager.Close();
+            if (GVar.ConfigDB.AddonCID_Centrex)
+            {
+                CentrexClose();
+            }
+            if (GVar.ConfigDB.AddonCID_DCS)
+            {
+                DCSClose();
+            }
+            if (Properties.Settings.Default.SerialUse == true)
+            {
+                CloseComPort();
+            }
+            if (m_gcTimer != null)
+            {
+                m_gcTimer.Stop();
+                m_gcTimer.Tick -= gcTimer_Tick;
+                m_gcTimer = null;
+            }
+
+        }
+        private void Window_Activated(object sender, EventArgs e)
+        {
+          // When the POS window has owned windows open, it is brought forward whenever the main
+          // window is activated.
+          var control = ControlsUtil.GetExistWindow(typeof(PosWindow));
+          if (control != null && control.OwnedWindows.Count > 0)
+          {
+            control.Activate();
+          }
+        }
+        #endregion
+
+        /// <summary>
+        /// 메뉴의 표시상태 여부를 설정 
+        /// </summary>
+        private void CheckGlobalizationMenuVisibility()
+        {
+            //+--------------------------------------------------------------------------+
+            //|  메뉴정보 search
+            //|    
+            //|  - WHERE
+            //|    (1) 설치 국가코드
+            //|    
+            //+--------------------------------------------------------------------------+
+            if (Properties.Settings.Default.Language == "ko-KR" && GVar.ConfigDB.OptCountry == "KR")
+            {
+                // Korean language with country KR keeps every menu; any other combination hides
+                // the domestic-only menus below.
+                return;
+            }
+
+            this.mnuPdaDataSendReceive.Visibility = Visibility.Collapsed;
+            this.mnuOffLine.Visibility = Visibility.Collapsed;
+            this.sep_Off.Visibility = Visibility.Collapsed;
+            this.mnuOffLineStart.Visibility = Visibility.Collapsed;
+
+            this.mnuBuyTaxManage.Visibility = Visibility.Collapsed;
+            this.mnuBuyImmdTaxManage.Visibility = Visibility.Collapsed;
+            this.mnuBuyTaxReport.Visibility = Visibility.Collapsed;
+            this.mnuTaxReportTotal_Buy.Visibility = Visibility.Collapsed;
+            
+            this.mnuSaleTaxManage.Visibility = Visibility.Collapsed;
+            this.mnuReceiveTaxManage.Visibility = Visibility.Collapsed;
+            this.mnuSaleImmdTaxManage.Visibility = Visibility.Collapsed;
+            this.mnuSaleTaxReport.Visibility = Visibility.Collapsed;
+            this.mnuTaxReportTotal_Sale.Visibility = Visibility.Collapsed;
+            this.mnuETaxV3Manage.Visibility = Visibility.Collapsed;
+
+            this.mnuMallManageRoot.Visibility = Visibility.Collapsed;
+            this.mnuBankAccountLink.Visibility = Visibility.Collapsed;
+            this.mnuCardBuyReportLink.Visibility = Visibility.Collapsed;
+            this.mnuCardSaleReportLink.Visibility = Visibility.Collapsed;
+            this.mnuSendMessage.Visibility = Visibility.Collapsed;
         }
 
-        win.AddAuto();
-      }
-      else
-      {
-        MdiChildCommon openControl = new RecvPayManageUC(BizMode.SALE);
-        MdiChildShow(openControl);
-      }
-    }
-    #endregion mnuRecvSave_Click : 수금전표(현금매출) - 실매출
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 거래관리 메뉴
-
-    #region 재고관리 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 재고관리 메뉴
-    #region mnuStockBeginManage_Click : 재고 기초 관리
-    /// <summary>
-    /// 재고 기초 관리
-    /// </summary>
-    private void mnuStockBeginManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockBeginManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockBeginManage_Click : 재고 기초 관리
-
-    #region RenlevikStockBeginManageUC_Click : 재고 기초 관리
-    /// <summary>
-    /// 재고 기초 관리
-    /// </summary>
-    private void mnuRenlevikStockBeginManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new RenlevikStockBeginManage2UC();
-      MdiChildShow(openControl);
-    }
-    #endregion RenlevikStockBeginManageUC_Click : 재고 기초 관리
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 재고관리 메뉴
-
-    #region 재고조사 메뉴
-
-    #region mnuClose_Click : 종료
-    /// <summary>
-    /// 종료
-    /// </summary>
-    private void mnuClose_Click(object sender, RoutedEventArgs e)
-    {
-      Close();
-    }
-    #endregion mnuClose_Click : 종료
-
-    #region mnuStockCheck_Click : 재고조사 관리
-    /// <summary>
-    /// 재고조사 관리
-    /// </summary>
-    private void mnuStockCheck_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockCheckManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockCheck_Click : 재고조사 관리
-
-    #region mnuStockCheckImport_Click : 재고조사 엑셀가져오기
-    /// <summary>
-    /// 재고조사 엑셀가져오기
-    /// </summary>
-    private void mnuStockCheckImport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockCheckImportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockCheckImport_Click : 재고조사 엑셀가져오기
-
-    #region mnuStockMove_Click : 재고이동 관리
-    /// <summary>
-    /// 재고이동 관리
-    /// </summary>
-    private void mnuStockMove_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockMoveManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockMove_Click : 재고이동 관리
-
-    #region mnuBarCodePrintManage_Click : 바코드 출력
-    /// <summary>
-    /// 바코드 출력
-    /// </summary>
-    private void mnuBarCodePrintManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new BarCodePrintManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBarCodePrintManage_Click : 바코드 출력
-
-    #region mnuPdaDataSendReceiveWindow_Click : PDA 파일 보내기(PC->PDA)
-    /// <summary>
-    /// PDA 파일 보내기(PC->PDA)
-    /// </summary>
-    private void mnuPdaDataSendReceiveWindow_Click(object sender, RoutedEventArgs e)
-    {
-      PdaDataSendReceiveWindow win = new PdaDataSendReceiveWindow();
-      win.Owner = this;
-      win.ShowDialog();
-    }
-    #endregion mnuPdaDataSendReceiveWindow_Click : PDA 파일 보내기(PC->PDA)
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 재고조사 메뉴
-
-    #region 보안관리 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 보안관리 메뉴
-    #region mnuSecurityManage_Click : 보안설정 관리
-    /// <summary>
-    /// 보안설정 관리
-    /// </summary>
-    private void mnuSecurityManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SecuritySetManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSecurityManage_Click : 보안설정 관리
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 보안관리 메뉴
-
-    #region 재고 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 재고 메뉴
-    #region mnuStockDaily_Click : 일계표
-    /// <summary>
-    /// 일계표
-    /// </summary>
-    private void mnuStockDaily_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockDailyReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockDaily_Click : 일계표
-
-    #region mnuStockFinal_Click : 일계월계재고표
-    /// <summary>
-    /// 일계월계재고표
-    /// </summary>
-    private void mnuStockFinal_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockFinalReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockFinal_Click : 일계월계재고표
-
-    #region mnuStockMovePlan_Click : 재고이동 출고/입고현황
-    /// <summary>
-    /// 재고이동 출고/입고현황
-    /// </summary>
-    private void mnuStockMovePlan_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockMovePlanManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockMovePlan_Click : 재고이동 출고/입고현황
-
-    #region mnuStockMoveImport_Click : 재고이동 엑셀가져오기
-    /// <summary>
-    /// 재고이동 엑셀가져오기
-    /// </summary>
-    private void mnuStockMoveImport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockMoveImportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockMoveImport_Click : 재고이동 엑셀가져오기
-
-    #region mnuStockSafe_Click : 재고 안전재고현황
-    /// <summary>
-    /// 재고 안전재고현황
-    /// </summary>
-    private void mnuStockSafe_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockSafeManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockSafe_Click : 재고 안전재고현황
-
-    #region mnuAllalorCostChangeReportUC_Click : 무토변동현황
-    /// <summary>
-    /// 무토변동현황
-    /// </summary>
-    private void mnuAllalorCostChangeReportUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new AllalorCostChangeReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuAllalorCostChangeReportUC_Click : 무토변동현황
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 재고 메뉴
-
-    #region 현황 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 통계 분석 메뉴
-    #region mnuBuyAnalysisGraph_Click : 매입 현황 분석(그래프)
-    /// <summary>
-    /// 매입 현황 분석(그래프)
-    /// </summary>
-    private void mnuBuyAnalysisGraph_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new DealAnalysisGraphUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyAnalysisGraph_Click : 매입 현황 분석(그래프)
-
-    #region mnuSaleAnalysisGraph_Click : 매출 현황 분석(그래프)
-    /// <summary>
-    /// 매출 현황 분석(그래프)
-    /// </summary>
-    private void mnuSaleAnalysisGraph_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new DealAnalysisGraphUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleAnalysisGraph_Click : 매출 현황 분석(그래프)
-
-    #region mnuMonthTermBuyReport_Click : 월별현황(매입)
-    /// <summary>
-    /// 월별현황(매입)
-    /// </summary>
-    private void mnuMonthTermBuyReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new MonthTermReportUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuMonthTermBuyReport_Click : 월별현황(매입)
-
-    #region mnuMonthTermSaleReport_Click : 월별현황(매출)
-    /// <summary>
-    /// 월별현황(매출)
-    /// </summary>
-    private void mnuMonthTermSaleReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new MonthTermReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuMonthTermSaleReport_Click : 월별현황(매출)
-
-    #region mnuRecvReport_Click : 수금내역(매출)
-    /// <summary>
-    /// 수금내역(매출)
-    /// </summary>
-    private void mnuRecvReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new RecvPayReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuRecvReport_Click : 수금내역(매출)
-
-    #region mnuPayReport_Click : 지급내역(매입)
-    /// <summary>
-    /// 지급내역(매입)
-    /// </summary>
-    private void mnuPayReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new RecvPayReportUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuPayReport_Click : 지급내역(매입)
-
-    #region mnuProductReleaseReport_Click : 품목출고리스트
-    /// <summary>
-    /// 품목출고리스트
-    /// </summary>
-    private void mnuProductReleaseReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new ProductReleaseReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuProductReleaseReport_Click : 품목출고리스트
-
-    #region mnuProductCustomerReport_Click : 품목거래거래처
-    /// <summary>
-    /// 품목거래거래처
-    /// </summary>
-    private void mnuProductCustomerReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new ProductCustomerReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuProductCustomerReport_Click : 품목거래거래처
-    #region mnuNonDealCustomerReport_Click : 거래처 미출고리스트
-    /// <summary>
-    /// 거래처 미출고리스트
-    /// </summary>
-    private void mnuNonDealCustomerReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new NonDealCustomerReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuNonDealCustomerReport_Click : 거래처 미출고리스트
-
-    #region mnuNonDealProductReport_Click : 품목 미출고리스트
-    /// <summary>
-    /// 품목 미출고리스트
-    /// </summary>
-    private void mnuNonDealProductReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new NonDealProductReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuNonDealProductReport_Click : 품목 미출고리스트
-
-    #region mnuStockToday_Click : 재고현황
-    /// <summary>
-    /// 재고현황
-    /// </summary>
-    private void mnuStockToday_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new StockTodayReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuStockToday_Click : 재고현황
-
-    #region mnuProductIO_Click : 입출고현황
-    /// <summary>
-    /// 입출고현황
-    /// </summary>
-    private void mnuProductIO_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new ProductIOReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuProductIO_Click : 입출고현황
-
-    #region mnuBuyTypeReport_Click : 매입유형별분석
-    /// <summary>
-    /// 매입유형별분석
-    /// </summary>
-    private void mnuBuyTypeReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new BuySaleTypeReportUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyTypeReport_Click : 매입유형별분석
-
-    #region mnuSaleTypeReport_Click : 매출유형별분석
-    /// <summary>
-    /// 매출유형별분석
-    /// </summary>
-    private void mnuSaleTypeReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new BuySaleTypeReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleTypeReport_Click : 매출유형별분석
-
-    #region mnuCustom14596Report_Click : 매입매출 12분석(고객사양식)
-    /// <summary>
-    /// 매입매출 12분석(고객사양식)
-    /// </summary>
-    private void mnuCustom14596Report_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new Custom14596ReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCustom14596Report_Click : 매입매출 12분석(고객사양식)
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 현황 메뉴
-
-    #region 주문 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 주문 메뉴
-    #region mnuSaleOrderSave_Click : 판매주문 등록
-    /// <summary>
-    /// 판매주문 등록
-    /// </summary>
-    private void mnuSaleOrderSave_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleOrderSaveUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleOrderSave_Click : 판매주문 등록
-
-    #region mnuSaleOrderSave_Door_Click : 판매주문 등록(문)
-    private void mnuSaleOrderSave_Door_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleOrderSaveUC(BizMode.SALE, -1, 0, 1);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleOrderSave_Door_Click : 판매주문 등록(문)
-
-    #region mnuSaleOrderSave_Frame_Click : 판매주문 등록(프레임)
-    private void mnuSaleOrderSave_Frame_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleOrderSaveUC(BizMode.SALE, -1, 0, 2);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleOrderSave_Frame_Click : 판매주문 등록(프레임)
-
-    #region mnuOrderInvoiceOutputManageUC_Click : 판매주문 거래명세표 출력
-    /// <summary>
-    /// 판매주문 거래명세표 출력
-    /// </summary>
-    private void mnuOrderInvoiceOutputManageUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new OrderInvoiceOutputManageUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuOrderInvoiceOutputManageUC_Click : 판매주문 거래명세표 출력
-
-    #region mnuSaleInvoiceOutputManageUC_Click : 매출거래명세서 출력(거래품목 정렬)
-    /// <summary>
-    /// 매출거래명세서 출력(거래품목 정렬)
-    /// </summary>
-    private void mnuSaleInvoiceOutputManageUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleInvoiceOutputManageUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleInvoiceOutputManageUC_Click : 매출거래명세서 출력(거래품목 정렬)
-
-    #region mnuZalletraSaleDeilCalManageUC_Click : 매출일마감
-    /// <summary>
-    /// 매출일마감
-    /// </summary>
-    private void mnuZalletraSaleDeilCalManageUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new ZalletraSaleDeilCalManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuZalletraSaleDeilCalManageUC_Click : 매출일마감
-
-    #region mnuZalletraSaleInvoiceOutPutManageUC_Click : 매출거래명세서 출력
-    /// <summary>
-    /// 매출거래명세서 출력
-    /// </summary>
-    private void mnuZalletraSaleInvoiceOutPutManageUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new ZalletraSaleInvoiceOutPutManageUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuZalletraSaleInvoiceOutputManageUC_Click : 매출거래명세서 출력
-
-    #region mnuZalletraSaleDeliveryListManageUC_Click : 매출운송장
-    /// <summary>
-    /// 매출 운송장
-    /// </summary>
-    private void mnuZalletraSaleDeliveryListManageUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new ZalletraSaleDeliveryListManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuZalletraSaleDeliveryListManageUC_Click : 매출운송장
-
-    #region mnuSaleOrdCopyManageUC_Click : 사입처리현황
-    /// <summary>
-    /// 사입처리현황
-    /// </summary>
-    private void mnuSaleOrdCopyManageUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleOrdCopyManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleOrdCopyManageUC_Click : 사입처리현황
-
-    #region mnuBuyOrderSave_Click : 구매주문 등록
-    /// <summary>
-    /// 구매주문 등록
-    /// </summary>
-    private void mnuBuyOrderSave_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleOrderSaveUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyOrderSave_Click : 구매주문 등록
-
-
-    #region mnuBuyOrderSave_Foreign : 사입 수주 전표 등록
-    private void mnuBuyOrderSave_Foreign_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleOrderSaveUC(BizMode.BUY, -1, 1, 0);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyOrderSave_Foreign : 사입 수주 전표 등록
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 주문 메뉴
-
-    #region 거래처원장 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 거래처원장 메뉴
-    #region mnuSaleCustomerLedgerReport_Click : 매출 거래처원장 정식
-    /// <summary>
-    /// 매출 거래처원장 정식
-    /// </summary>
-    private void mnuSaleCustomerLedgerReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerLedgerReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleCustomerLedgerReport_Click : 매출 거래처원장 정식
-
-    #region mnuBuyCustomerLedgerReport_Click : 매입 거래처원장 정식
-    /// <summary>
-    /// 매입 거래처원장 정식
-    /// </summary>
-    private void mnuBuyCustomerLedgerReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerLedgerReportUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyCustomerLedgerReport_Click : 매입 거래처원장 정식
-
-    #region mnuEstimateSave_Click : 거래 견적서
-    /// <summary>
-    /// 거래 견적서 
-    /// </summary>
-    private void mnuEstimateSave_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new EstimateSaveUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuEstimateSave_Click : 거래 견적서 
-
-    #region mnuBuyCustomerBalanceReport_Click : 매입 거래처별 잔액집계
-    /// <summary>
-    /// 매입 거래처별 잔액집계
-    /// </summary>
-    private void mnuBuyCustomerBalanceReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerBalanceReportUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyCustomerBalanceReport_Click : 매입 거래처별 잔액집계
-
-    #region mnuBuyCustomerFinalBalanceReport_Click : 매입 거래처별 전월잔액집계
-    /// <summary>
-    /// 매입 거래처별 전월잔액집계
-    /// </summary>
-    private void mnuBuyCustomerFinalBalanceReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerFinalBalanceReportUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyCustomerFinalBalanceReport_Click : 매입 거래처별 전월잔액집계
-
-    #region mnuSaleCustomerBalanceReport_Click : 매출 거래처별 잔액집계
-    /// <summary>
-    /// 매출 거래처별 잔액집계
-    /// </summary>
-    private void mnuSaleCustomerBalanceReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerBalanceReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleCustomerBalanceReport_Click : 매출 거래처별 잔액집계
-
-    #region mnuSaleCustomerFinalBalanceReport_Click : 매출 거래처별 전월잔액집계
-    /// <summary>
-    /// 매출 거래처별 전월잔액집계
-    /// </summary>
-    private void mnuSaleCustomerFinalBalanceReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CustomerFinalBalanceReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleCustomerFinalBalanceReport_Click : 매출 거래처별 전월잔액집계
-
-    #region mnuReceivableTrackingUC_Click : 매출채권추적
-    /// <summary>
-    /// 매출채권추적
-    /// </summary>
-    private void mnuReceivableTrackingUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new ReceivableTrackingUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuReceivableTrackingUC_Click : 매출채권추적
-
-    #region mnuWeeklyPlanUC_Click : 주간영업일정
-    /// <summary>
-    /// 주간영업일정
-    /// </summary>
-    private void mnuWeeklyPlanUC_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new WeeklyPlanUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuWeeklyPlanUC_Click : 주간영업일정
-
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 거래처원장 메뉴
-
-    #region 거래관리(세금계산서) 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 거래관리(세금계산서) 메뉴
-    #region mnuSaleTaxManage_Click : 매출전표 세금관리
-    /// <summary>
-    /// 매출전표 세금관리
-    /// </summary>
-    private void mnuSaleTaxManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleTaxManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleTaxManage_Click : 매출전표 세금관리
-
-    #region mnuSaleTaxBatchManage_Click : 매출전표 세금일괄 처리
-    /// <summary>
-    /// 매출전표 세금일괄 처리
-    /// </summary>
-    private void mnuSaleTaxBatchManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleTaxBatchManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleTaxBatchManage_Click : 매출전표 세금일괄 처리
-
-    #region mnuReceiveTaxManage_Click : 수금전표 세금관리
-    /// <summary>
-    /// 수금전표 세금관리
-    /// </summary>
-    private void mnuReceiveTaxManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new ReceiveTaxManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuReceiveTaxManage_Click : 수금전표 세금관리
-
-    #region mnuBuyTaxManage_Click : 매입전표 세금관리
-    /// <summary>
-    /// 매입전표 세금관리
-    /// </summary>
-    private void mnuBuyTaxManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new BuyTaxManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyTaxManage_Click : 매입전표 세금관리
-
-    #region mnuSaleImmdTaxManage_Click : 매출전표 현금영수증관리
-    /// <summary>
-    /// 매출전표 현금영수증관리
-    /// </summary>
-    private void mnuSaleImmdTaxManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleImmdTaxManageUC(BizMode.SALE);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuSaleImmdTaxManage_Click : 매출전표 현금영수증관리
-
-    #region mnuBuyImmdTaxManage_Click : 매입전표 현금영수증관리
-    /// <summary>
-    /// 매입전표 현금영수증관리
-    /// </summary>
-    private void mnuBuyImmdTaxManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new SaleImmdTaxManageUC(BizMode.BUY);
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBuyImmdTaxManage_Click : 매입전표 현금영수증관리
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 거래관리(세금계산서) 메뉴
-
-    #region 전표, 자금 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 전표, 자금 메뉴
-    #region mnuRecvPaySlipManage_Click : 수금/지불 전표관리
-    /// <summary>
-    /// 수금/지불 전표관리
-    /// </summary>
-    private void mnuRecvPaySlipManage_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new RecvPaySlipManageUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuRecvPaySlipManage_Click : 수금/지불 전표관리
-
-    #region mnuDailyWeeklyReport_Click : 일계표/주간계획
-    /// <summary>
-    /// 일계표/주간계획 
-    /// </summary>
-    private void mnuDailyWeeklyReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new DailyWeeklyReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuDailyWeeklyReport_Click : 일계표/주간계획 
-
-    #region mnuCashTellerReport_Click : 출납장
-    /// <summary>
-    /// 출납장
-    /// </summary>
-    private void mnuCashTellerReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CashTellerReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCashTellerReport_Click : 출납장
-
-    #region mnuBankStatementReport_Click : 은행별 거래내역서
-    /// <summary>
-    /// 은행별 거래내역서
-    /// </summary>
-    private void mnuBankStatementReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new BankStatementReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuBankStatementReport_Click : 은행별 거래내역서
-
-    #region mnuFundAccountsReport_Click : 전체 자금현황
-    /// <summary>
-    /// 전체 자금현황
-    /// </summary>
-    private void mnuFundAccountsReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new FundAccountsReportUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuFundAccountsReport_Click : 전체 자금현황
-
-    #region mnuCompReceAmt_Click : 수금/부과현황
-    /// <summary>
-    /// 수금/부과현황
-    /// </summary>
-    private void mnuCompReceAmt_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new CompReceAmtUC();
-      MdiChildShow(openControl);
-    }
-    #endregion mnuCompReceAmt_Click : 수금/부과현황
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 전표, 자금 메뉴
-
-    #region 계산서관리 메뉴
-    ////////////////////////////////////////////////////////////////////////////////////
-    // 계산서관리 메뉴
-    #region mnuBuyCustomerLedgerInformality_Click : 매입 거래처원장 간이
-    /// <summary>
-    /// 매입 거래처원장 간이
-    /// </summary>
-    private void mnuBuyCustomerLedgerInformality_Click(object sender, RoutedEventArgs e)
-    {
-      // One modeless ledger window is kept per mode, keyed by the mode's name. A second click
-      // brings back the existing one instead of opening another.
-      Window w = ControlsUtil.GetExistWindow(typeof(CustomerLedgerInformalityWindow), BizMode.BUY.ToString());
-      if (w == null)
-      {
-        w = new CustomerLedgerInformalityWindow(BizMode.BUY, this);
-        w.Show();
-      }
-      else
-      {
-        // Show is called before Focus so a hidden window is made visible again before it takes
-        // focus.
-        w.Show();
-        w.Focus();
-      }
-    }
-    #endregion mnuBuyCustomerLedgerInformality_Click : 매입 거래처원장 간이
-    
-    #region mnuSaleCustomerLedgerInformality_Click : 매출 거래처원장 간이
-    /// <summary>
-    /// 매출 거래처원장 간이
-    /// </summary>
-    private void mnuSaleCustomerLedgerInformality_Click(object sender, RoutedEventArgs e)
-    {
-      // Same reuse rule as the buy ledger, keyed by the SALE mode name.
-      Window w = ControlsUtil.GetExistWindow(typeof(CustomerLedgerInformalityWindow), BizMode.SALE.ToString());
-      if (w == null)
-      {
-        w = new CustomerLedgerInformalityWindow(BizMode.SALE, this);
-        w.Show();
-      }
-      else
-      {
-        w.Show();
-        w.Focus();
-      }
-    }
-    #endregion mnuSaleCustomerLedgerInformality_Click : 매출 거래처원장 간이
-    ////////////////////////////////////////////////////////////////////////////////////
-    #endregion 계산서관리 메뉴
-
-    #region mnuLoginOtherID_Click : 다른아이디 접속
-    /// <summary>
-    /// 다른아이디 접속
-    /// </summary>
-    private void mnuLoginOtherID_Click(object sender, RoutedEventArgs e)
-    {
-      // Without the "Other_ID_Login" permission the click does nothing and shows no message.
-      if (GVar.Auth.CheckAuth("Other_ID_Login", AuthorityType.VIEW_OR_USE))
-      {
-        // All child windows must close before switching users. If one refuses, nothing changes.
-        if (!CloseAllWindows()) return;
-
-        // The main window is disabled while the login dialog is up. It is re-enabled only on
-        // cancel, because on success this window is replaced.
-        this.IsEnabled = false;
-        LoginOtherIdWindow win = new LoginOtherIdWindow();
-        win.Owner = this;
-        if (win.ShowDialog() != true)
+        private void CheckOptionMenuVisibility()
         {
-          this.IsEnabled = true;
-          return;
+            // 프로젝트 관리 Visibility 상태 	
+            if (GVar.ConfigDB.AddonProjectManage)
+            {
+                this.mnuProjectManage.Visibility = Visibility.Visible;
+                this.ProjectManageSeperator.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                this.mnuProjectManage.Visibility = Visibility.Collapsed;
+                this.ProjectManageSeperator.Visibility = Visibility.Collapsed;
+            }
+            //+--------------------------------------------------------------------------+
+            // 회계 Lic 상태 	    
+            //+--------------------------------------------------------------------------+
+            if (GVar.License.IsAcntLicensed)
+            {
+                this.mnuAcntRoot.Visibility = Visibility.Visible;  
+
+                // The register menu item is disabled once the accounting licence is held.
+                this.mnuRegAcntWindow.IsEnabled = false;
+            }
+            else
+            {
+                this.mnuAcntRoot.Visibility = Visibility.Collapsed;                
+            }
+
+            // 자동로그인 무료 메뉴 visibility
+
+
+            if ((this.mnuLoginFree.Tag != null && this.mnuLoginFree.Tag.ToString() == "ForceVisible") || (GVar.LoginUser.IsAdmin && GVar.ConfigDB.GetValue("기능제한_간편로그인", "0") == "1"))
+            {
+                this.mnuLoginFree.Visibility = Visibility.Visible; 
+            }
+            else
+            {
+                this.mnuLoginFree.Visibility = Visibility.Collapsed;                 
+            }
+
+            //+--------------------------------------------------------------------------+
+            //| POS
+            //|  
+            //|  - WHERE
+            //|    (01) POS Lic Authority
+            //|    (02) User 권한(POS화면 권한, POS리포트 권한)
+            //|    (03) Admin 권한
+            //+--------------------------------------------------------------------------+
+            if (GVar.License.IsPosLicensed)
+            {
+                this.sep_Pos.Visibility = Visibility.Visible;
+                this.mnuPOSWindow.Visibility = Visibility.Visible;
+                this.mnuPOSReportWindow.Visibility = Visibility.Visible;
+
+                if (GVar.LoginUser.IsAdmin)
+                {
+                    this.mnuPOSMoneyReportUC.Visibility = Visibility.Visible;
+                }
+                else if (GVar.Auth.CheckAuth("PosMoneyReportUC", AuthorityType.VIEW_OR_USE, false) == true)
+                {
+                    this.mnuPOSMoneyReportUC.Visibility = Visibility.Visible;
+                }
+
+                //+--------------------------------------------------------------------------+
+                //|  Lic 정화한 내용을 보여주기 위한 데모버전 인지 확인
+                //|  
+                //+--------------------------------------------------------------------------+
+                if (GVar.License.IsDemoUser == false)
+                {
+                    // Outside demo mode the POS register item is disabled once the licence is
+                    // held.
+                    this.mnuRegPosWindow.IsEnabled = false;
+                }
+            }
+                //POS LIC 라이센스가 없지만 매장번호 및 코어스번호가 있는 경우 사용권한 부여 조건임
+            else if (GVar.License.IsPosUsedYn)
+            {
+                this.sep_Pos.Visibility = Visibility.Visible;
+                // POS is in use without a POS licence: the POS screen stays hidden, but reports
+                // remain available.
+                this.mnuPOSWindow.Visibility = Visibility.Collapsed;  // POS대체 프로그램을 사용하므로 개발사에서 화면권한은 비활성하고
+                this.mnuPOSReportWindow.Visibility = Visibility.Visible; // POS 리포트는 사용권한 부여
+
+                if (GVar.LoginUser.IsAdmin)
+                { 
+                    this.mnuPOSMoneyReportUC.Visibility = Visibility.Visible;
+                }
+                else if (GVar.Auth.CheckAuth("PosMoneyReportUC", AuthorityType.VIEW_OR_USE, false) == true)
+                {
+                    this.mnuPOSMoneyReportUC.Visibility = Visibility.Visible;
+                }
+            }
+            else
+            {
+                // Without any POS licence only non-admin users holding the report right see the
+                // POS report menu; admins do not.
+                if (GVar.Auth.CheckAuth("PosReportUC", AuthorityType.VIEW_OR_USE, false) == true && GVar.LoginUser.IsAdmin == false)
+                {
+                    this.sep_Pos.Visibility = Visibility.Collapsed;
+                    this.mnuPOSWindow.Visibility = Visibility.Collapsed;
+                    this.mnuPOSReportWindow.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    this.sep_Pos.Visibility = Visibility.Collapsed;
+                    this.mnuPOSWindow.Visibility = Visibility.Collapsed;
+                    this.mnuPOSReportWindow.Visibility = Visibility.Collapsed;
+                }
+
+                if (GVar.Auth.CheckAuth("PosMoneyReportUC", AuthorityType.VIEW_OR_USE, false) == true && GVar.LoginUser.IsAdmin == false)
+                { 
+                    this.mnuPOSMoneyReportUC.Visibility = Visibility.Visible;
+                }
+            }
+
+
+            // PDA
+            // LIC이 1개 이상인 경우에만 PDA송수신 처리 권한
+            if (GVar.License.PdaLicenseNum < 1)
+            {
+                this.mnuPdaDataSendReceive.Visibility = Visibility.Collapsed;
+            }
+
+            //+--------------------------------------------------------------------------+
+            //|  OffLine 처리 사용 여부 
+            //|    전체 규칙 --> 1. 오프라인처리옵션 사용 and 2.POS 라이센스 보유           
+            //+--------------------------------------------------------------------------+
+            if (Properties.Settings.Default.OffLineUse && GVar.License.IsPosLicensed)
+            {
+                this.mnuOffLine.Visibility = Visibility.Visible;
+                this.sep_Off.Visibility = Visibility.Visible;
+                this.mnuOffLineStart.Visibility = Visibility.Visible;
+            }
+
+
+
+            //+--------------------------------------------------------------------------+
+            //|  포스고객관리 [포스고객입력, 포스고객관리(차아의 고객이미지 photo 관리) UC
+            //+--------------------------------------------------------------------------+
+            if (GVar.ConfigDB.AddonPosCustomerChange)
+            {
+                mnuPOSCustomerChangeUC.Visibility = Visibility.Visible;
+            }
+            //+--------------------------------------------------------------------------+
+            //|  전자업무지시 게시판 admin 기능 
+            //|  
+            //+--------------------------------------------------------------------------+
+            if (GVar.License.bWelrarioAgencyYn && !GVar.License.IsDemoUser)
+            {
+                this.mnuWelrarioNoticeBoardManage.Visibility = Visibility.Visible;
+
+                #region [거래처분류 및 제품 업데이트]
+                if (GVar.License.RegisterID_Image == "reg_user01" || GVar.License.RegisterID_Image == "reg_user02")
+                {
+                    // Both update calls run synchronously on the UI thread while the wait dialog
+                    // is shown, so menu setup waits for them to finish.
+                    MjWpfForms.WaitDialog waitDialog = new MjWpfForms.WaitDialog(Application.Current.MainWindow, Properties.Resources.Str06545); //"잠시 기다려 주십시오.");
+                    ModValsaLin_Function.CustCategoryUpdateEdream();
+                    ModValsaLin_Function.ProdDataUpdateEdream();
+                    waitDialog.Close();
+                }
+                #endregion
+            }
+
+            //+--------------------------------------------------------------------------+
+            //| CST 프린트 메뉴 
+            //+--------------------------------------------------------------------------+
+            if (GVar.ConfigDB.AddonBritetiaCST)
+            {
+                this.mnuProdBritetia.Visibility = Visibility.Visible;
+                this.mnuSaleOrdMakeReport.Visibility = Visibility.Visible;
+            }
+
+            #region [소비자이력관리 활성화]
+            if (GVar.ConfigDB.AddonAnimalTrace)
+            {
+                this.mnuBuyAnimalTrace.Visibility = Visibility.Visible;
+                this.mnuAnimalStockEditManageUC.Visibility = Visibility.Visible;
+                this.mnuAnimalStockReportUC.Visibility = Visibility.Visible;
+            }
+            #endregion
+
+            if(GVar.ConfigDB.AddonUserLog)
+            {
+                mnuUserLog.Visibility = Visibility.Visible;
+            }
+
+            #region WMS
+            // AddonWMS and AddonWms are separate flags controlling different root menus; the
+            // second never hides its menu when off.
+            if (GVar.ConfigDB.AddonWMS)
+            {
+                this.mnuWMSRoot.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                this.mnuWMSRoot.Visibility = Visibility.Collapsed;
+            }
+
+            if (GVar.ConfigDB.AddonWms)
+            {
+                this.mnuWMSRootNew.Visibility = Visibility.Visible;
+
+                if(GVar.ConfigDB.AddonMarsaYn)
+                    mnuWmsAutoOrdListReport.Visibility = Visibility.Visible;
+            }
+            #endregion
+
+            #region [20210305 플레이오토 v2.0 추가]
+            if (GVar.ConfigDB.AddonPlayAuto)
+            {
+                // Option "0" selects the v2.0 menus; any other value shows the older PlayAuto
+                // menus.
+                if (GVar.ConfigDB.GetValue("플레이오토연동솔루션", "0") == "0")
+                {
+                    this.mnuPlayAuto20ManageRoot.Visibility = Visibility.Visible;
+                    this.mnuPlayAuto20OrderManageUC.Visibility = Visibility.Visible;
+                    this.mnuPlayAuto20ProductManageUC.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    this.mnuPlayAutoManageRoot.Visibility = Visibility.Visible;
+                    this.mnuPlayAutoProductManageUC.Visibility = Visibility.Visible;
+                    this.mnuPlayAutoOrderManageUC.Visibility = Visibility.Visible;
+                }
+            }
+
+            if (GVar.Db.DbUser == "user_c01")
+            {
+                this.mnuBankStatementReport.Visibility = Visibility.Collapsed;
+            }
+
+            #endregion
+
+            #region [프로젝트별 수금 리포트]
+            if (GVar.Db.DbUser == "user_d01" || GVar.Db.DbUser == "user_d02" || GVar.Db.DbUser == "user_d03")
+            {
+                this.spProjectCustomerBalanceReportUC.Visibility = Visibility.Visible;
+                this.mnuProjectCustomerBalanceReportUC.Visibility = Visibility.Visible;
+
+            }
+            #endregion
+
+            #region [제품/거래처관심 복사]
+            // The copy and order menus need at least one quirk-order or smart-order licence; with
+            // either licence, visibility then depends on user rights.
+            if (GVar.License.QuirkOrderLicenseNum < 1 && GVar.License.SmartOrderLicenseNum < 1)
+            {
+                this.mnuCustProdInterestCopyUC.Visibility = Visibility.Collapsed;
+                this.mnuBatchCustProdInterestUC.Visibility = Visibility.Collapsed;
+                this.mnuUsedOrdersManageUC.Visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                //+--------------------------------------------------------------------------+
+                //|  하나의 거래처에 제품관심설정하여 여러 거래처에 제품/거래처관심여부 복사하는 기능
+                //+--------------------------------------------------------------------------+
+                if (GVar.Auth.CheckAuth("CustProdInterestCopyUC", AuthorityType.VIEW_OR_USE, false) == false)
+                {
+                    this.mnuCustProdInterestCopyUC.Visibility = Visibility.Collapsed;
+                }
+
+                //+--------------------------------------------------------------------------+
+                //|  여러거래처에 제품관심설정하여 여러 거래처에 제품/거래처관심여부 복사하는 기능
+                //+--------------------------------------------------------------------------+
+                if (GVar.Auth.CheckAuth("BatchCustProdInterestUC", AuthorityType.VIEW_OR_USE, false) == false)
+                {
+                    this.mnuBatchCustProdInterestUC.Visibility = Visibility.Collapsed;
+                }
+            }
+            #endregion
+
+            //+--------------------------------------------------------------------------+
+            //|  원가계산서 및 월별차이분석 
+            //+--------------------------------------------------------------------------+
+            if (GVar.Db.DbUser.Contains("user_e01") || GVar.Db.DbUser == "user_e02" || GVar.Db.DbUser  == "user_e03" || GVar.Db.DbUser == "user_e04" || GVar.Db.DbUser == "user_e05")
+            {
+                this.mnuAcntManufacturingCostSheet.Visibility = Visibility.Visible;
+                this.mnuAcntYearlyMc.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                this.mnuAcntManufacturingCostSheet.Visibility = Visibility.Collapsed;
+                this.mnuAcntYearlyMc.Visibility = Visibility.Collapsed;
+            }
+
+            //+--------------------------------------------------------------------------+
+            //|  POS 셀프주문 메뉴
+            //+--------------------------------------------------------------------------+
+            if (GVar.ConfigDB.AddonZalletra563Yn || GVar.Db.DbUser.Equals("user_f01") || GVar.Db.DbUser.Equals("user_f02") || GVar.Db.DbUser.Equals("user_f03"))
+            {
+                this.mnuPOSSelfWindow.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                this.mnuPOSSelfWindow.Visibility = Visibility.Collapsed;
+            }
+
+            //+--------------------------------------------------------------------------+
+            //|  에어컨 HP 수선제품, FC부품, A/S 부품 관련 메뉴
+            //+--------------------------------------------------------------------------+
+            if (GVar.Db.DbUser == "user_g01" || GVar.Db.DbUser == "user_g02")
+            {
+                this.mnuBaseBomSymbolNoUC.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                this.mnuBaseBomSymbolNoUC.Visibility = Visibility.Collapsed;
+            }
+
+            //+--------------------------------------------------------------------------+
+            //|  국민은행연계 배치작업메뉴 기능 관련 메뉴처리 
+            //|    관련 설정 테이블(1) 옵션설정 : 국민연계ERP사용
+            //+--------------------------------------------------------------------------+
+            if (GVar.ConfigDB.AddonKookminBaroErp)
+            {
+                this.mnuKbTransferWindow.Visibility = (GVar.Auth.CheckAuth("KbTransferWindow", AuthorityType.VIEW_OR_USE, false)) ? Visibility.Visible : Visibility.Collapsed;
+                this.mnuKbTransResultReportUC.Visibility = (GVar.Auth.CheckAuth("KbTransResultReportUC", AuthorityType.VIEW_OR_USE, false)) ? Visibility.Visible : Visibility.Collapsed;
+            }
+            else
+            {
+                this.mnuKbTransferWindow.Visibility = Visibility.Collapsed;
+                this.mnuKbTransResultReportUC.Visibility = Visibility.Collapsed;
+            }
+
+            #region [HR 인사관리]
+            // HR appears only when the add-on is on and the user is an admin or has HR rights.
+            if (GVar.ConfigDB.AddonHRPay && (GVar.LoginUser.IsAdmin || GVar.Auth.IsUseHR))
+            {
+                this.mnuHR.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                this.mnuHR.Visibility = Visibility.Collapsed;
+            }
+            #endregion
         }
 
-        // 재접속 : 현재창, 새로운 창
-        MainWindow mainWindow = new MainWindow();
-        // Position and size are copied only in Normal state. A maximized or minimized window would
-        // carry restore values that don't match what the user sees, so the new window keeps its
-        // own defaults then.
-        if (this.WindowState == System.Windows.WindowState.Normal)
+        private void treeViewItem_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-          mainWindow.WindowState = this.WindowState;
-          mainWindow.Left = this.Left;
-          mainWindow.Top = this.Top;
-          mainWindow.Width = this.Width;
-          mainWindow.Height = this.Height;
+            TreeViewItem treeViewItem = sender as TreeViewItem;
+            if (treeViewItem == null)
+            {
+                return;
+            }
+            if (treeViewItem.HasItems == true)
+            {
+                return;
+            }
+            // The Tag must hold the name of a MenuItem in this window; a leaf item with a null Tag
+            // throws here, since ToString is called on it.
+            MenuItem menuItem = this.FindName(treeViewItem.Tag.ToString()) as MenuItem;
+            if (menuItem == null)
+            {
+                return;
+            }
+            // Raises the menu's Click event so tree and menu use the same handler.
+            menuItem.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
         }
-        mainWindow.Show();
-        // The flag is set before Close so the closing path can tell a user switch from a normal
-        // exit.
-        m_isForceExit = true;
-        Close();
-      }
-    }
-    #endregion mnuLoginOtherID_Click : 다른아이디 접속
 
-    #region mnuSaleTaxReport_Click : 매출전표참조 세금계산서
-    /// <summary>
-    /// 매출전표참조 세금계산서
-    /// </summary>
-    private void mnuSaleTaxReport_Click(object sender, RoutedEventArgs e)
-    {
-      MdiChildCommon openControl = new TaxReportUC(BizMode.SALE);
-      MdiChildShow(openControl);
+        private void treeViewItem_Expanded(object sender, RoutedEventArgs e)
+        {
+            this.SaveTreeViewItemExpanded(sender as TreeViewItem);
+        }
+
+        private void treeViewItem_Collapsed(object sender, RoutedEventArgs e)
+        {
+            this.SaveTreeViewItemExpanded(sender as TreeViewItem);
+        }
+
+        private void SaveTreeViewItemExpanded(TreeViewItem item)
+        {
+            if (item == null)
+            {
+                return;
+            }
+            // Ignores Expanded/Collapsed events raised while the saved tree state is being
+            // restored during loading.
+            if (m_isFinishLoadedEvent == false)
+            {
+                return;
+            }
+
+            // Saved per item name, for example key "trvSale_IsExpanded_" with value "True".
+            m_cfgForm.SetValue(item.Name + "_IsExpanded_", item.IsExpanded.ToString());
+        }
+
+        private void btnMenuOption_Click(object sender, RoutedEventArgs e)
+        {
+            MainTreeViewOptionWindow optionWindow = new MainTreeViewOptionWindow(m_cfgForm, this.trvMenu)
+            {
+                Owner = this
+            };
+
+            bool? result = optionWindow.ShowDialog();
+            // Hidden items are reapplied only when the option dialog returns true; cancelling
+            // changes nothing.
+            if (result != true)
+            {
+                return;
+            }
+
+            this.SetTreeViewItemsCustomHidden();
+        }
+
+        private void chkHiddenMenuView_Click(object sender, RoutedEventArgs e)
+        {
+            this.SetTreeViewItemsCustomHidden();
+        }
+
+        private void mainToolBar_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            MainToolbarCustomWindow w = new MainToolbarCustomWindow(m_cfgForm, this.mainMenu.Items, this.mainToolBar.Items, this.menuItemsALias)
+            {
+                Owner = this,
+                CallerHandler = new SaveWindowDelegate(SaveWindowHandler)
+            };
+
+            bool? result = w.ShowDialog();
+            // The toolbar is rebuilt only when the customisation dialog is confirmed.
+            if (result == true)
+            {
+                LoadToolbarMenu();
+                this.mainToolBar.Items.Refresh();
+            }
+        }
+
+        private SolidColorBrush nomalDockPanelColor = new System.Windows.Media.SolidColorBrush(Color.FromRgb(238, 238, 238));
+
+        #region 기본 툴바 메뉴 처리
+
+        private double dImgBrushWidth = 341;
+        private double dImgBrushHeight = 208;
+
+        private Dictionary<string, string> menuItemsALias = new Dictionary<string, string>();
+
+        private long m_lWelrarioCnt = -1;
+
+        private void DockPanel_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            // A right-click without modifiers resets the logo to the default after confirmation;
+            // with Ctrl it opens add-on registration; other modifier combinations do nothing.
+            if (Keyboard.Modifiers == 0) // no modifiers
+            {
+                if (MsgBox.ShowYesNo(Properties.Resources.Str06546, "", false) == MessageBoxResult.No) //"로고이미지를 기본으로 설정하시겠습니까?"
+                {
+                    return;
+                }
+
+                // An empty stored path means the default logo is already in use, so there is
+                // nothing to reset.
+                if (m_cfgForm.GetValue("메인창_아이콘경로", string.Empty) == string.Empty)
+                {
+                    MsgBox.ShowInformation(Properties.Resources.Str06541, ""); //"로고 이미지 사용 중이 아닙니다."
+                    return;
+                }
+
+                m_cfgForm.SetValue("메인창_아이콘경로", string.Empty);
+
+                this.LoadUserLogoImage();
+
+                return;
+            }
+
+            if (Keyboard.Modifiers == ModifierKeys.Control) // Add key
+            {
+                var result = new AddonRegisterWindow 
+                {
+                    Owner = this 
+                }.ShowDialog();
+
+                return;
+            }
+        }
+        #endregion
+
     }
-    #endregion mnuSaleTaxReport_Click : 매출전표참조 세금계산서
-  }
 }

@@ -1,4 +1,4 @@
-// Placement of PosWindow's code-built view: PosWindow.13.xaml.cs creates the elements and wires them, but puts none on
+// Placement of PosWindow's code-built view: PosWindow.ViewElements.cs creates the elements and wires them, but puts none on
 // the screen nor sets Content, so the first size change (ChangeSize's LayoutTransform on Content) threw on opening POS.
 // Each is placed plainly, the way the code uses it: the drag strip on top holds the slip, date, store and customer line;
 // the lines grid in the middle with its row buttons; the sums, VAT type and remarks under it; the input box, keypad,

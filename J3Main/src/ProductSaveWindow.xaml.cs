@@ -1,352 +1,275 @@
 using System;
-using System.Data;
+using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Controls;
-using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Editors.Settings;
-using J3Main.BaseClasses;
 using J3Main.DbObject;
-using J3Main.UserControls;
-using MjLib;
-using MjWpfControls;
-using MjWpfForms;
 
 namespace J3Main
 {
-
     /// <summary>
     /// ProductSaveWindow.xaml에 대한 상호 작용 논리
     /// </summary>
+
     public partial class ProductSaveWindow : Window
     {
+        #region Fields
+        public string Code { get; set; }
+        public string window_name { get; set; }
         /// <summary>
-        /// Maximum length for the product code. It is a compile-time constant, so changing it
-        /// changes every place that uses it. Keep it in line with what the product table column can
-        /// hold.
+        /// Only this window reads the value. Callers can set it but cannot read it back.
         /// </summary>
-        private const int CODE_MAX_LENGTH = 6;
-        /// <summary>
-        /// Limit for the secondary code. It is declared separately from CODE_MAX_LENGTH even though
-        /// both are 6, so either can change without affecting the other.
-        /// </summary>
-        private const int CODE1_MAX_LENGTH = 6;
-        /// <summary>
-        /// Upper bound for a barcode. It is ten times the code limit, so the barcode fields use
-        /// their own limit rather than the code constants.
-        /// </summary>
-        private const int BARCODE_MAX_LENGTH = 60;
+        public bool IsShowContinue 
+        {
+            private get;
+            set;
+        }
 
-        // DB Object
-        private ProductTable m_dbObject;
-        /// <summary>
-        /// Each product-related table below follows the same pattern: a table object paired with a
-        /// DataTable that holds its rows in memory, so the two should be kept in step when one is
-        /// added or removed.
-        /// </summary>
-        private ProductSetTable m_dbObject_ProductSet;
-        private MultpriceTable m_dbObject_Multprice;
-        /// <summary>
-        /// Main in-memory table for the product row itself, separate from the detail tables that
-        /// follow.
-        /// </summary>
-        private DataTable m_dtTable;
+        public SaveWindowDelegate CallerHandler
+        {
+            private get;
+            set;
+        }
+        public string FirstFocusFieldName
+        {
+            private get;
+            set;
+        }
 
+        public string CopyCode { get; set; }
         /// <summary>
-        /// Two separate configuration managers, one for the form and one for the grids, so form
-        /// settings and grid layouts are stored apart.
+        /// Images are kept in a folder under the application's base directory.
         /// </summary>
-        private IConfigManager m_cfgForm;
-        private IConfigManager m_cfgGrid;
+        private string m_sLocalFilePath = System.AppDomain.CurrentDomain.BaseDirectory + @"\이미지파일"; //210506 이미지 로컬에다가 저장할꺼
+        /// <summary>
+        /// One entry per picture slot; the six slots match btnPic1 to btnPic6.
+        /// </summary>
+        private string[] m_DownFileName = new string[6];
+        private string[] m_DownFileBrinelixName = new string[6];
+        private bool m_bStoreHouseChange = true;
+        
+        #endregion
+        //이미지 파일 위치 연결
+        private int[] i_Site = new int[3] { 1, 3, 6 };
 
-        /// <summary>
-        /// The save mode of the product record. The unit and box records below keep their own
-        /// modes, so a product can be in one mode while its unit or box record is in another.
-        /// </summary>
-        private SaveMode m_saveMode;
 
-        /// <summary>
-        /// Unit and box rows are kept in separate tables from their storage-place rows, so each
-        /// pair has to be filled and read together.
-        /// </summary>
-        private DataTable m_dtTable_Boru;
-        private DataTable m_dtTable_Box;
-        private DataTable m_dtTable_Boru_LoadPlace;
-        private DataTable m_dtTable_Box_LoadPlace;
-        private DataTable m_dtTable_Box_tmp; // 박스 이력 저장용
-        /// <summary>
-        /// Box rows to be written are held apart from the box rows that were loaded and from the
-        /// history copy.
-        /// </summary>
-        private DataTable m_dtTable_SaveBox;
-        private DataTable m_dtTable_ProductSet;
+
+        //오픈마켓
+        DevExpress.Xpf.Editors.Settings.ComboBoxEditSettings[] cmbOpenmarket = new DevExpress.Xpf.Editors.Settings.ComboBoxEditSettings[3];
+
+        #region 창고 사용 시 창고별 정보 관련
 
         /// <summary>
-        /// Public so the caller can read or set the unit code; it starts empty, not null.
+        /// Holds a list of stores for each integer key, used when storehouses are in use.
         /// </summary>
-        public string Code_Boru = "";
-        public SaveMode m_saveMode_Boru;
+        Dictionary<int, List<StoreItem>> storeListMap = new Dictionary<int, List<StoreItem>>();
 
+        #endregion
+
+        #region Constructor
         /// <summary>
-        /// Public box code, paired with m_saveMode_Box. It starts empty, not null.
+        /// Editable mode. Creates a table object for every data section and resets all state, so
+        /// each window starts with no product loaded and nothing marked as edited.
         /// </summary>
-        public string Code_Box = "";
-        public SaveMode m_saveMode_Box;
+        public ProductSaveWindow(SaveMode _saveMode)
+        {
+            InitializeComponent();
+            m_saveMode = _saveMode;
+            m_dbObject = new DbObject.ProductTable(GVar.Db);
+            m_dbObject_ProductSet = new DbObject.ProductSetTable(GVar.Db);
+            m_dbObject_Multprice = new DbObject.MultpriceTable(GVar.Db);
+            m_dbObject_Product_Buy = new DbObject.ProductBuyTable(GVar.Db);
+            m_dbObject_Product_Load = new DbObject.ProductLoadTable(GVar.Db);
+            if (GVar.ConfigDB.AddonBeng9292)
+            {
+                // The exception table is created only when AddonBeng9292 is on. Otherwise this
+                // field is not set here, so code using it must check that addon first.
+                m_dbObject_Product_Except = new ProductExceptTable(GVar.Db);
+            }
+            m_dbObject_Product_Shop = new DbObject.ProductShopTable(GVar.Db);
+            m_dbObject_Product_Op = new DbObject.ProductShopOpTable(GVar.Db);
+            m_dbObject_Product_Add = new DbObject.ProductShopAddTable(GVar.Db);
+            m_dbObject_ShopPordRel = new DbObject.ShopProdRelTable(GVar.Db);
+            m_dbObject_Product_Equip = new DbObject.ProductEquipTable(GVar.Db);
+            m_dbObject_Product_PriceCom = new DbObject.ProductPriceComTable(GVar.Db);
+            m_bPriceComTouch = false;
+            m_dbObject_Product_Om = new DbObject.OmProductTable(GVar.Db);
+            m_bOmTouch = false;
+            m_dbObject_ProdLink = new DbObject.MarsaProdLinkTable(GVar.Db);
+            m_IsProdLinkChanged = false;
+            m_dbObject_Product_Pt = new CallaVel.DbObject.PlayAuto20ProductLinkTable(GVar.Db);
+            m_bPtTouch = false;
+            m_dbObject_Product_Cafe24 = new CallaVel.DbObject.Cafe24ProductLinkTable(GVar.Db);
+            m_bCafe24Touch = false;
+            // The user grid config is looked up by the form config's ID, so this line must run
+            // before the next one.
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
+            m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
+            // Codes start as "-1" and category codes as -1, meaning no product, sub product or
+            // category is selected yet.
+            Code = "-1";
+            Cate_code = -1;
+            Code_Boru = "-1";
+            Code_Box = "-1";
+            m_saveMode_Boru = SaveMode.NONE;
+            m_saveMode_Box = SaveMode.NONE;
+            // The touch flags start false so that no section counts as edited when the window
+            // opens.
+            m_bBuyTouch = false;
+            m_bLoadTouch = false;
+            Cate_code_temp = -1;
+            m_bOpTouch = false;
+            m_bAddTouch = false;
+            m_bShopProdRelTouch = false;
+            m_bImageFtp = false;
+            m_bProdViewLoacl = false;
+            m_bExcept = false;
+            // "-1" means the window is not copying from another product.
+            CopyCode = "-1";
+            Soltelio_Pname = "";
+            Soltelio_Pnorm = "";
+
+            // With the Allalor addon, the stock checkbox is shown and all four buy price labels are
+            // renamed to cost, on both the normal and hidden layouts.
+            if (GVar.ConfigDB.AddonAllalor)
+            {//원가, 사용창고 추가
+                chkUseStock.Visibility = Visibility.Visible;
+                lblBuyprice.Content = "상품원가:";
+                lblBuyprice_Hide.Content = "상품원가:";
+                lblBuyprice_Box.Content = "상품원가:";
+                lblBuyprice_Box_Hide.Content = "상품원가:";
+            }
+            // The save mode is compared by its enum name. For a new product, produce and cutting
+            // start checked and one-shot starts unchecked.
+            if (m_bBritetiaCstYn || _saveMode.ToString() == "ADDNEW")
+            {
+                chkPcst_produce_yn.IsChecked = true;
+                chkPcst_cutting_yn.IsChecked = true;
+                chkPoneshot_yn.IsChecked = false;
+            }
+            m_bEquipTouch = false;
+            m_modmdeq = BaseClasses.ModRenlevik.Instance;
+            btnProductEditLog.Visibility = Visibility.Visible;
+            if (GVar.ConfigDB.AddonMjOpenMarket)
+            {
+                m_bOmTouch = false;
+            }
+        }
+        #endregion
+
+        #region Constructor
         /// <summary>
-        /// Starts false, so the box options are off until something turns them on.
+        /// Read-only mode. Only the product and equipment tables are created here, so the other
+        /// table fields are not set by this constructor. Every input is locked, and the production
+        /// detail tab is shown.
         /// </summary>
-        private bool m_bBoxUseYn = false;
+        public ProductSaveWindow(SaveMode _saveMode, string _britetia)
+        {
+            InitializeComponent();
+            m_dbObject_Product_Equip = new DbObject.ProductEquipTable(GVar.Db);
+            m_saveMode = _saveMode;
+            m_dbObject = new DbObject.ProductTable(GVar.Db);
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
+            m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
+            Code = "-1";
+            Cate_code = -1;
+            Code_Boru = "-1";
+            Code_Box = "-1";
+            m_saveMode_Boru = SaveMode.NONE;
+            m_saveMode_Box = SaveMode.NONE;
+            m_bBuyTouch = false;
+            m_bLoadTouch = false;
+            Cate_code_temp = -1;
+            m_bOpTouch = false;
+            m_bAddTouch = false;
+            m_bShopProdRelTouch = false;
+            m_bImageFtp = false;
+            m_bProdViewLoacl = false;
+            CopyCode = "-1";
+            Soltelio_Pname = "";
+            Soltelio_Pnorm = "";
+            m_bEquipTouch = false;
+            m_bExcept = false;
+            m_bOmTouch = false;
 
-        /// <summary>
-        /// Multi-price rows are split into buy and sale tables. Both belong to the
-        /// m_dbObject_Multprice table object.
-        /// </summary>
-        private DataTable m_dtTable_Multprice_Buy;
-        private DataTable m_dtTable_Multprice_Sale;
+            txtCode1.IsReadOnly = true;
+            txtCode2.IsReadOnly = true;
+            txtName.IsReadOnly = true;
+            txtNorm.IsReadOnly = true;
+            txtProdWt.IsReadOnly = true;
+            txtBowlpackqty.IsReadOnly = true;
+            txtPackqty.IsReadOnly = true;
+            txtPce_bcode1.IsReadOnly = true;
+            txtRemarks1.IsReadOnly = true;
+            txtColor_name.IsReadOnly = true;
+            txtMaker_name.IsReadOnly = true;
+            txtStockuseup.IsReadOnly = true;
+            txtAttachedfile.IsReadOnly = true;
+            txtEord_stop_reason.IsReadOnly = true;
 
-        private ProductBuyTable m_dbObject_Product_Buy;
-        private DataTable m_dtTable_Product_Buy;
+            cmbProd_cate_code.IsEnabled = false;
+            cmbProdCateGroup1.IsEnabled = false;
+            cmbProdCateGroup2.IsEnabled = false;
+            pceColer_code.IsEnabled = false;
+            cmbMaker.IsEnabled = false;
+            cmbTaxYn.IsEnabled = false;
+            cmbUnit.IsEnabled = false;
 
-        /// <summary>
-        /// The touch flags below start false; each one belongs to the detail table declared just
-        /// before it.
-        /// </summary>
-        bool m_bBuyTouch = false;
+            chkPosMain.IsEnabled = false;
+            chkDistribute.IsEnabled = false;
+            chkBcodeAuto.IsEnabled = false;
+            chkBCodeChkDGT.IsEnabled = false;
+            chkHidePrice.IsEnabled = false;
+            chkAllOffice.IsEnabled = false;
+            chkBCodeSkip.IsEnabled = false;
+            // The barcode skip option is both disabled and hidden in this mode.
+            chkBCodeSkip.Visibility = Visibility.Hidden;
 
-        private ProductLoadTable m_dbObject_Product_Load;
-        private DataTable m_dtTable_Product_Loadplace;
+            btnProdCateGroup1.IsEnabled = false;
+            btnProdCateGroup2.IsEnabled = false;
+            btnPath.IsEnabled = false;
+            btnFileOpen.IsEnabled = false;
+            btnPathClear.IsEnabled = false;
+            pceColer_code.IsEnabled = false;
+            btnProd.IsEnabled = false;
+            btnMaker.IsEnabled = false;
+            btnUnit.IsEnabled = false;
+            radStock_mng_n.IsEnabled = false;
+            radStock_mng_y.IsEnabled = false;
 
-        bool m_bLoadTouch = false;
+            dpImage.Visibility = Visibility.Hidden;
+            btnBcode.IsEnabled = false;
+            chkEord_hidden.IsEnabled = false;
+            chkEord_Stop_yn.IsEnabled = false;
+            chkEord_infinite_Stock.IsEnabled = false;
+            chkEord_IsBoxOnlyOrd.IsEnabled = false;
 
-        private ProductShopTable m_dbObject_Product_Shop;
-        private DataTable m_dtTable_Product_Shop;
-        /// <summary>
-        /// The shop detail keeps its own save mode, separate from the product's m_saveMode.
-        /// </summary>
-        private SaveMode m_ShopSaveMode;
+            // Opens on the production detail tab, because the editable tabs below are disabled.
+            tabBritetia.IsSelected = true;
+            btnBCodePrn.Visibility = Visibility.Hidden;
+            chkBUseSerial.IsEnabled = false;
+            chkContinueSave.IsEnabled = false;
+            chkHideData.IsEnabled = false;
 
-        private ProductShopOpTable m_dbObject_Product_Op;
-        private DataTable m_dtTable_Product_Op;
-        bool m_bOpTouch = false;
+            btnPackqty.IsEnabled = false;
 
-        private ProductShopAddTable m_dbObject_Product_Add;
-        private DataTable m_dtTable_Product_Add;
-        bool m_bAddTouch = false;
+            // The six picture buttons and six delete buttons match the six slots in m_DownFileName
+            // and m_DownFileBrinelixName.
+            btnPic1.IsEnabled = false;
+            btnPic2.IsEnabled = false;
+            btnPic3.IsEnabled = false;
+            btnPic4.IsEnabled = false;
+            btnPic5.IsEnabled = false;
+            btnPic6.IsEnabled = false;
+            btnDelete1.IsEnabled = false;
+            btnDelete2.IsEnabled = false;
+            btnDelete3.IsEnabled = false;
+            btnDelete4.IsEnabled = false;
+            btnDelete5.IsEnabled = false;
+            btnDelete6.IsEnabled = false;
 
-        private ShopProdRelTable m_dbObject_ShopPordRel;
-        private DataTable m_dtTable_ShopProdRel;
-        bool m_bShopProdRelTouch = false;
-
-        private ProductPriceComTable m_dbObject_Product_PriceCom;
-        private DataTable m_dtTable_Product_PriceCom;
-        bool m_bPriceComTouch = false;
-
-        private ProductEquipTable m_dbObject_Product_Equip;
-        private DataTable m_dtTable_Product_Equip;
-        bool m_bEquipTouch = false;
-        bool m_bAddMultiPrice = false;
-
-        private ProductExceptTable m_dbObject_Product_Except;
-        private DataTable m_dtTable_Product_Except;
-        bool m_bExcept = false;
-
-        private OmProductTable m_dbObject_Product_Om;
-        private DataTable m_dtTable_Product_Om;
-        bool m_bOmTouch = false;
-        /// <summary>
-        /// Text boxes grouped into an array so the open-market fields can be handled in a loop.
-        /// Their order has to match OpenDtArray.
-        /// </summary>
-        private MjTextBox[] txtOpenArray;
-        private DataTable m_dtTable_Product_Naver;
-        private DataTable m_dtTable_Product_11st;
-        private DataTable m_dtTable_Product_Coupang;
-        /// <summary>
-        /// Holds the per-market link tables declared above. Its index order has to match
-        /// txtOpenArray.
-        /// </summary>
-        private DataTable[] OpenDtArray;
-
-        private DataTable m_dtTable_ProdLink;
-
-        /// <summary>
-        /// Starts false. It is kept apart from the other touch flags, which follow a different
-        /// naming pattern.
-        /// </summary>
-        private bool m_IsProdLinkChanged = false;
-
-        private CallaVel.DbObject.PlayAuto20ProductLinkTable m_dbObject_Product_Pt;
-        private DataTable m_dtTable_Product_Pt;
-        /// <summary>
-        /// Besides the product link rows, the full key list and the shop list are loaded into
-        /// separate tables.
-        /// </summary>
-        private DataTable m_dtTable_PlayAuto;
-        private DataTable m_dtTable_PlayAutoShop;
-        private bool m_bPtTouch;
-        /// <summary>
-        /// Array of the PlayAuto text boxes, so they can be handled together.
-        /// </summary>
-        private MjTextBox[] txtPlayAutoArray;
-        /// <summary>
-        /// Whether a PlayAuto key exists. It is a plain field, so it is false until set.
-        /// </summary>
-        private bool m_bExistsPlayAutoKey;
-
-        private CallaVel.DbObject.Cafe24ProductLinkTable m_dbObject_Product_Cafe24;
-        private DataTable m_dtTable_Product_Cafe24;
-        /// <summary>
-        /// Same layout as the PlayAuto group: link rows, key list, shop list, text-box array and
-        /// key-exists flag.
-        /// </summary>
-        private DataTable m_dtTable_Cafe24;
-        private DataTable m_dtTable_Cafe24Shop;
-        private bool m_bCafe24Touch;
-        private MjTextBox[] txtCafe24Array;
-        private bool m_bExistsCafe24Key;
-
-        /// <summary>
-        /// Public category code. It starts at 0, so 0 means no category has been chosen.
-        /// Cate_code_temp holds a second value beside it.
-        /// </summary>
-        public int Cate_code = 0;
-
-        /// <summary>
-        /// Public name and spec strings, both starting empty, that a caller can set before the
-        /// window is used.
-        /// </summary>
-        public string Soltelio_Pname = "";
-        public string Soltelio_Pnorm = "";
-
-        /// <summary>
-        /// Public flag the caller sets. As a plain bool field it defaults to false.
-        /// </summary>
-        public bool isHideProduct;
-
-        /// <summary>
-        /// Public copies of the unit and box tables as they were before editing, so a caller can
-        /// compare them against the edited rows.
-        /// </summary>
-        public DataTable dtBeforeBoru;
-        public DataTable dtBeforeBox;
-        /// <summary>
-        /// Configuration tables for before and after editing, so the two states can be compared.
-        /// </summary>
-        private DataTable dtConfigBefore;
-        private DataTable dtConfigAfter;
-
-        /// <summary>
-        /// The order time window starts unchecked, with empty start and end strings rather than
-        /// null.
-        /// </summary>
-        private bool _bOrderTimeChecked = false;
-        private string _sOrderStart = string.Empty;
-        private string _sOrderEnd = string.Empty;
-
-        private BoxMode m_BoxMode;  // 가격보기 박스
-        private bool m_bPointUseYn;
-        private bool m_bImageFtp;
-
-
-        /// <summary>
-        /// Wait dialog kept as a field, so whatever opens it can also close it.
-        /// </summary>
-        private WaitDialog m_Wait;
-        /// <summary>
-        /// Option flags for features and industry-specific tabs. Each is false until set.
-        /// </summary>
-        private bool m_bJejoOptionYn;
-        private bool m_bProdViewLoacl;
-        private bool m_bAllalorOptionYn;
-        private bool m_bBoxAutoCalYn;
-        private bool m_bBritetiaCstYn;
-        private bool m_bAnimalOptionYn;
-
-        /// <summary>
-        /// m_IsRenlevikChk sits beside the object used for the medical-device data.
-        /// </summary>
-        private ModRenlevik m_modmdeq;
-        private bool m_IsRenlevikChk;
-
-        /// <summary>
-        /// One more option flag. Like the others it is false until set.
-        /// </summary>
-        bool m_bNongga2020;
-
-        public int Cate_code_temp;
-
-
-        /// <summary>
-        /// Barcodes 4 to 20 for the piece, box and bowl units are kept in fields instead of text
-        /// boxes. Only barcodes 1 to 3 have controls, so these must be carried through a save or
-        /// they would be lost. All start empty, not null.
-        /// </summary>
-        private string m_sPce_bcode4 = "";
-        private string m_sPce_bcode5 = "";
-        private string m_sPce_bcode6 = "";
-        private string m_sPce_bcode7 = "";
-        private string m_sPce_bcode8 = "";
-        private string m_sPce_bcode9 = "";
-        private string m_sPce_bcode10 = "";
-        private string m_sPce_bcode11 = "";
-        private string m_sPce_bcode12 = "";
-        private string m_sPce_bcode13 = "";
-        private string m_sPce_bcode14 = "";
-        private string m_sPce_bcode15 = "";
-        private string m_sPce_bcode16 = "";
-        private string m_sPce_bcode17 = "";
-        private string m_sPce_bcode18 = "";
-        private string m_sPce_bcode19 = "";
-        private string m_sPce_bcode20 = "";
-        private string m_sBox_bcode4 = "";
-        private string m_sBox_bcode5 = "";
-        private string m_sBox_bcode6 = "";
-        private string m_sBox_bcode7 = "";
-        private string m_sBox_bcode8 = "";
-        private string m_sBox_bcode9 = "";
-        private string m_sBox_bcode10 = "";
-        private string m_sBox_bcode11 = "";
-        private string m_sBox_bcode12 = "";
-        private string m_sBox_bcode13 = "";
-        private string m_sBox_bcode14 = "";
-        private string m_sBox_bcode15 = "";
-        private string m_sBox_bcode16 = "";
-        private string m_sBox_bcode17 = "";
-        private string m_sBox_bcode18 = "";
-        private string m_sBox_bcode19 = "";
-        private string m_sBox_bcode20 = "";
-        private string m_sBowl_bcode4 = "";
-        private string m_sBowl_bcode5 = "";
-        private string m_sBowl_bcode6 = "";
-        private string m_sBowl_bcode7 = "";
-        private string m_sBowl_bcode8 = "";
-        private string m_sBowl_bcode9 = "";
-        private string m_sBowl_bcode10 = "";
-        private string m_sBowl_bcode11 = "";
-        private string m_sBowl_bcode12 = "";
-        private string m_sBowl_bcode13 = "";
-        private string m_sBowl_bcode14 = "";
-        private string m_sBowl_bcode15 = "";
-        private string m_sBowl_bcode16 = "";
-        private string m_sBowl_bcode17 = "";
-        private string m_sBowl_bcode18 = "";
-        private string m_sBowl_bcode19 = "";
-        private string m_sBowl_bcode20 = "";
-
-        /// <summary>
-        /// State for adding a group of products by spec: the current index, the total count, the
-        /// list being worked through, and a progress dialog. The index should stay below the count.
-        /// </summary>
-        private int m_normGroupProductIndex;
-        private int m_normGroupProductCnt;
-        private DataTable m_normGroupProductListTable;
-        private ProgressDialog m_normGroupProgWin;
-
-        /// <summary>
-        /// Product search results for the option, add-on and related-product grids, each kept in
-        /// its own table.
-        /// </summary>
-        private System.Data.DataTable m_prodFindedTable_Op;
-        private System.Data.DataTable m_prodFindedTable_OpAdd;
-        private System.Data.DataTable m_prodFindedTable_Rel;
+            Tab_detail2.IsEnabled = false;
+            Tab_detail.IsEnabled = false;
+            m_bPriceComTouch = false;
+            }
+        #endregion
     }
 }

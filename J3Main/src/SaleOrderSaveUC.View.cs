@@ -1,4 +1,4 @@
-// Placement of SaleOrderSaveUC's code-built view: SaleOrderSaveUC.20.xaml.cs creates the named elements (in document
+// Placement of SaleOrderSaveUC's code-built view: SaleOrderSaveUC.ViewElements.cs creates the named elements (in document
 // order) and wires them, but puts none on the screen. Each is placed plainly, the way its region and the code say:
 // containers hold the elements that follow them, grid1's rows are the ones the code indexes (0 master, 1 splitter,
 // 2 lines, 3 splitter, 4 detail panel), and what the code only ever shows starts hidden.

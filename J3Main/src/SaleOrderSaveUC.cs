@@ -1,719 +1,854 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq.Expressions;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Imaging;
+using System.Windows.Threading;
+using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Grid;
+using DevExpress.XtraPrinting;
+using ICSharpCode.SharpZipLib.Zip;
+using J3Main.BaseClasses;
+using J3Main.DbObject;
+using J3Main.Modules;
+using MjLib;
+using MjLib.DB;
+using MjWpfControls;
+using MjWpfForms;
+using MjWpfForms.ZipCode;
+using Newtonsoft.Json;
+using File = System.IO.File;
+
 namespace J3Main
 {
-	using System;
-	using System.Data;
-	using System.Data.OleDb;
-	using System.Linq;
-	using System.Windows;
-	using System.Windows.Controls;
-	using DevExpress.Xpf.Grid;
-	using DevExpress.Xpf.Editors;
+    public partial class SaleOrderSaveUC : MdiChildCommon
+    {
+        private double[] m_total = new double[ 6 ];
+        private double[] m_boxqty = new double[ 3 ];
 
-	using J3Main.DbObject;
-	using J3Main.Modules;
-	using MjLib;
-	
+        private double[] columnWidth = new double[ 11 ];        
 
-	/// <summary>
-	/// OrderSaveUC.xaml에 대한 상호 작용 논리
-	/// </summary>
-	public partial class SaleOrderSaveUC : MdiChildCommon
-	{
-		#region ======== 컨트롤 이벤트 ========
-		/// <summary>
-		/// Loads the current master row into the header controls and returns false if any step
-		/// throws. m_isRefreshMaster stays true for the whole load and is reset in finally, even
-		/// after an exception.
-		/// </summary>
-		private bool RefreshMaster( bool _isInserted = false )
-		{
-			m_isRefreshMaster = true;
-			try {
-				// After an insert, only the index box is filled and the method returns at once.
-				// Whatever is already on screen is kept, because the rest of this method would
-				// overwrite it from the row.
-				if( _isInserted || this.MasterIndex > 0 ) {
-                    txtMidx.Text = m_dtRowMst["midx"].ToString(); ;
-                    this.RefreshMaster_DataUpdated();
+        System.Collections.Generic.Dictionary<string,object> m_Items = new System.Collections.Generic.Dictionary<string,object>();
 
-					// 입력모드이면 데이터를 읽지 않는다.
-					if( _isInserted ) return true;
-				}
-				if( (bool)m_dtRowMst["print_yn"] ) {
-					lblPrintYn.Content = Properties.Resources.Str04188;
-					lblPrintYn.Foreground = System.Windows.Media.Brushes.Blue;
-				}
+        private int m_detailPanelTabIndex = -1; // "주문 내역" 탭 인덱스
 
-				// A new order keeps the on-screen order and delivery dates when the "납품예정일유지"
-				// option is set. Any other case takes both dates from the row.
-				if ( !m_isNewMaster || !isDlivDate ) { 
-                    dtpOrdDate.DateTime = (DateTime)m_dtRowMst["orddate"];
-				}
-				if ( !m_isNewMaster || !isDlivDate ) {
-                    dtpDlivDate.DateTime = (DateTime)m_dtRowMst["deliverydate"];
-				}
-				int ccode = (int)m_dtRowMst["ccode"];
-				// The customer info is reloaded only when the row's code is positive and differs
-				// from the code already in the box. This avoids a second lookup for the same
-				// customer.
-				if( ccode > 0 && ccode != fbCustomer.GetCodeToInt(0) ) {
-					this.RefreshCustomerInfo( ccode );
-					fbCustomer.SetTextCode( m_dtRowCust["code"], m_dtRowCust[CustomersTable.GetNameField()] );
-				}
-				if( this.MasterIndex > 0 ) {
-					fbProject.SetTextCode( m_dtRowMst["gcode"], m_dtRowMst["const_name"] );
-				}
-				if( GVar.ConfigDB.AddonProjectManage ) {
-					((ProjectFindWindow.Params)fbProject.Parms).CCode = fbCustomer.GetCodeToInt(0);
-				}
-				if( this.MasterIndex > 0 ) {
-					fbEmployee.SetTextCode( m_dtRowMst["charge_code"], m_dtRowMst["charge_name"] );
-				}
-				if( GVar.ConfigDB.AddonWeblink && this.MasterIndex > 0 ) {
-					fbEmployee_Delivery.SetTextCode( m_dtRowMst["charge_code_delivery"], m_dtRowMst["charge_name_delivery"] );
-					if( m_bizMode == BizMode.SALE ) {
-						fbVehicle.SetTextCode( m_dtRowMst["vehicle_code"], m_dtRowMst["number"] );
-					}
-				}
-				if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
-					chkReturnd.IsChecked = (bool)m_dtRowMst["tools_returned"];
-					if( (int)m_dtRowMst["tools_return_user"] > 0 ) { 
-						lblReturnUser.Content = string.Format( "[{0}] {1}", m_dtRowMst["tools_return_user"], EmployeesTable.GetName(m_dtRowMst["tools_return_user"].ToString(), GVar.Db) );
-					}
-					lblReturnUser.Tag = (int)m_dtRowMst["tools_return_user"];
-				}
-				// A route of 0, or an empty route_online, keeps the plain route combo. Otherwise
-				// the online combo replaces it, and both indexes are set from the row.
-				if (Convert.ToInt32(m_dtRowMst["route"]) == 0)
-				{
-					cmbOrdRoute.SelectedIndex = Convert.ToInt32(m_dtRowMst["route"]);
-				} else if (string.IsNullOrEmpty(m_dtRowMst["route_online"].ToString()))
-				{
-					cmbOrdRoute.SelectedIndex = Convert.ToInt32(m_dtRowMst["route"]);
-				} else
-				{
-					cmbOrdRoute.Visibility = Visibility.Hidden;
-					cmbOrdRoute_Online.Visibility = Visibility.Visible;
-					cmbOrdRoute.SelectedIndex = Convert.ToInt32(m_dtRowMst["route"]);
-					cmbOrdRoute_Online.SelectedIndex = Convert.ToInt32(m_dtRowMst["route_online"]);
-				}
+        private GridLength m_oldGridLen = new GridLength( 1, GridUnitType.Star );
 
-				int ordstate = Convert.ToInt32(m_dtRowMst["ordstate"]);
-				// Radio index is ordstate + 1. For example, ordstate 2 checks button 3.
-				ControlsUtil.SetRadioButtonCheckedIndex(m_rdoOrdStates, ordstate + 1);
-				
-				// 주문상태 수정권한   [발주입력 화면]
-				if (GVar.ConfigDB.AddonAllalor == true)
-				{
-					if ((int)m_bizMode == 0)
-					{
-                        for (int i = 0; i < m_rdoOrdStates.Length; i++)
-                        {
-                            // Buttons before the current state are disabled, so the state can only
-                            // move forward. For example, ordstate 1 leaves buttons 0 and 1
-                            // disabled and buttons 2 and up enabled.
-                            m_rdoOrdStates[i].IsEnabled = (i >= ordstate + 1);
-                        }
+        private string m_sLocalFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\첨부파일";
+        private string[] m_DownFileName = new string[ 1 ];
 
-                        // State 0 has no earlier button, so button 0 is enabled again to let it
-                        // stay selectable.
-                        if (ordstate == 0)
-                            m_rdoOrdStates[0].IsEnabled = true;
+        private string m_getSerialNo = "";  // 사용자 컴퓨터 serial number
+
+        private int[] m_iTmpPcode = new int[] { -1 };
+
+        private List<int> intermediate_list = new List<int>();
+        private GridLengthConverter m_glc = new GridLengthConverter();
+
+        /// <summary>
+        /// Sets the title, unique Name, auth name, table names, lock table and stored settings from
+        /// the biz mode and the type arguments. _iAllalorType only matters for BUY with its addon
+        /// on. _m_iBelnenorType only matters for SALE with its addon on.
+        /// </summary>
+        public SaleOrderSaveUC( BizMode _bizMode, int _masterIndex, int _iAllalorType = 0, int _m_iBelnenorType = 0 )
+        {
+            InitializeComponent();
+
+            ( cmbOrdRoute_Online as ComboBox ).Items.Add( new ComboBoxItem() { Content = J3Main.Properties.Resources.Str01687 } ); // 온라인몰
+            ( cmbOrdRoute_Online as ComboBox ).Items.Add( new ComboBoxItem() { Content = J3Main.Properties.Resources.DB_CD_0760 } ); // 쇼핑몰
+            ( cmbOrdRoute_Online as ComboBox ).Items.Add( new ComboBoxItem() { Content = J3Main.Properties.Resources.Str09317 } ); // 일반
+            ( cmbOrdRoute_Online as ComboBox ).Items.Add( new ComboBoxItem() { Content = J3Main.Properties.Resources.Str09318 } ); // 홈페이지
+
+            if( GVar.ConfigDB.AddonChatAccount )
+            {
+                ( cmbOrdRoute_Online as ComboBox ).Items.Add( new ComboBoxItem() { Content = "톡채널주문" } );
+            }
+
+            this.MasterIndex = _masterIndex;
+            this.m_isClosedData     = false;
+            this.m_isReadOnlyAuth   = false;
+            // The array order matches the order-state index: element 0 is rdoOrdState0, and so on
+            // up to 4.
+            this.m_rdoOrdStates     = new RadioButton[] { rdoOrdState0, rdoOrdState1, rdoOrdState2, rdoOrdState3, rdoOrdState4 };
+
+            this.m_bizMode = _bizMode;
+            this.m_iAllalorType = _iAllalorType;
+            this.m_iBelnenorType = _m_iBelnenorType;
+
+            // 0 is kept unless the BUY addon branch sets 1 (domestic) or 2 (foreign). InitControls
+            // passes this value to the customer finder.
+            this.m_iCustType = 0;
+
+            if( this.m_bizMode == BizMode.BUY )
+            {
+                if( GVar.ConfigDB.AddonAllalor )
+                {
+                    if( this.m_iAllalorType != 0 ) // 해외인 경우
+                    {
+                        this.m_iCustType = 2;
+
+                        this.Title      = J3Main.Properties.Resources.Str04293 + "[해외]";
+                        this.Name       = BizMode.BUY.ToString() + "_Foreign"; // 화면마다 고유해야함
+                        this.m_cfgForm  = GMod.GetUserConfig( this.GetType().Name + "_" + _bizMode.ToString() + "_Foreign" , 1 );
+
+                        this.dck_PurchaseType_Allalor.Visibility = System.Windows.Visibility.Visible;
+                        this.m_sCheckAuthName = this.m_bizMode.ToString() + "_Foreign";
                     }
                     else
-					{
-                        // For this mode, states 0 and 1 leave every button as it was. Locking
-                        // starts only from state 2.
-                        if (ordstate > 1)
+                    {
+                        this.m_iCustType = 1;
+
+                        this.Title      = J3Main.Properties.Resources.Str04293;
+                        this.Name       = BizMode.BUY.ToString(); // 화면마다 고유해야함
+                        this.m_sCheckAuthName = this.m_bizMode.ToString();
+                    }
+
+                    this.dck_AllalorPriceChange.Visibility = System.Windows.Visibility.Visible;
+
+                    if( this.m_iCustType == 2 ) // 해외인 경우
+                    {
+                        // Foreign purchase prices take two decimal places. Domestic ones keep the
+                        // control's default.
+                        this.txtChangeBuyPrice.DecimalPlaces = 2;
+                    }
+
+                    this.btnDeadlineOrder.Visibility = System.Windows.Visibility.Visible;
+
+                    //기본값 : 국내매출
+                    m_iPurchasetype = 0;
+                }
+                else
+                {
+                    this.Title      = J3Main.Properties.Resources.Str04293;
+                    this.Name       = BizMode.BUY.ToString(); // 화면마다 고유해야함
+                    this.m_sCheckAuthName = this.m_bizMode.ToString();
+                }
+
+                if(GVar.ConfigDB.AddonAllalor)
+                {
+                    txtAllalorOrderDraft.Text = "발주서출력(가로)";
+                }
+
+
+                this.MST_TABLE_NAME = "buy_ord_m";
+                this.DET_TABLE_NAME = "buy_ord_d";
+                this.SUB_TABLE_NAME = "buy_ord_sd";
+                // DELIV_TABLE_NAME is set only when the delivery addon is on. Otherwise it keeps
+                // whatever value it already had.
+                if( GVar.ConfigDB.AddonOrdProdDelivery )
+                {
+                    this.DELIV_TABLE_NAME = "buy_ord_p";
+                }
+                this.DET_SALE_TABLE_NAME = "buy_d";
+
+                // Each mode locks against its own lock kind, so purchase and sale orders for one
+                // customer do not block each other.
+                this.m_dbLock = new CustomerLockTable( GVar.Db, LockMode.BUY_ORD );
+                this.m_bOptLock = GVar.ConfigDB.OptCustLock_BuyOrd;
+            }
+            else
+            {
+                if( GVar.ConfigDB.AddonBelnenor )
+                {
+                    if( this.m_iBelnenorType == 0 ) // 일반인 경우
+                    {
+                        this.Title      = "수주 등록 [일반]";
+                        this.Name       = BizMode.SALE.ToString(); // 화면마다 고유해야함
+                        this.m_sCheckAuthName = this.m_bizMode.ToString();
+                    }
+                    else
+                    {
+                        this.sepMakeOrdBelnenor.Visibility = System.Windows.Visibility.Visible;
+                        this.btnExportToMakeOrdBelnenorAll.Visibility = System.Windows.Visibility.Visible;
+
+                        this.dck_Belnenor_Status.Visibility = System.Windows.Visibility.Visible;
+                        this.dck_Belnenor_Memo.Visibility = System.Windows.Visibility.Visible;
+
+                        if( this.m_iBelnenorType == 1 ) // 문짝인 경우
                         {
-                            for (int i = 0; i < m_rdoOrdStates.Length; i++)
-                            {
-                                m_rdoOrdStates[i].IsEnabled = (i >= ordstate + 1);
-                            }
+                            this.Title = "수주 등록 [문짝]";
+                            this.Name = BizMode.SALE.ToString() + "_Door"; // 화면마다 고유해야함
+                            this.m_sCheckAuthName = this.m_bizMode.ToString() + "_Door";
+
+                            dpDoorType.Visibility = System.Windows.Visibility.Visible;
+                        }
+                        else if( this.m_iBelnenorType == 2 ) // 문틀인 경우
+                        {
+                            this.Title = "수주 등록 [문틀]";
+                            this.Name = BizMode.SALE.ToString() + "_Frame"; // 화면마다 고유해야함
+                            this.m_sCheckAuthName = this.m_bizMode.ToString() + "_Frame";
                         }
                     }
-				}
-				else {
-					// The forward-only lock is skipped only for an existing order with user code 1
-					// on route 0. Every other case is locked.
-					if( MasterIndex == -1 || GVar.LoginUser.UserCode != 1 || cmbOrdRoute.SelectedIndex != 0 ) {
-                        for (int i = 0; i < m_rdoOrdStates.Length; i++)
-                        {
-                            m_rdoOrdStates[i].IsEnabled = (i >= ordstate + 1);
-							if (ordstate == 0) m_rdoOrdStates[0].IsEnabled = true;
-						}
-                    }
-				}
-				// A new order always lets the user pick the first two states, whatever the lock
-				// above set.
-				if( MasterIndex == -1 ) { 
-					m_rdoOrdStates[0].IsEnabled = true;
-                    m_rdoOrdStates[1].IsEnabled = true;
                 }
-                // 온라인 주문 이면 온라인 주문인 값만 활성화
-                if (cmbOrdRoute.SelectedIndex == 1)
-				{
-					// An online route (index 1) narrows the choice after the rules above: mode 0
-					// disables states 2 and 3, and other modes disable 0, 1 and 4 unless Allalor is
-					// on.
-					if ((int)m_bizMode == 0)
-					{
-						rdoOrdState2.IsEnabled = false;
-						rdoOrdState3.IsEnabled = false;
-					}
-					else
-					{
-						if (!GVar.ConfigDB.AddonAllalor)
-						{
-							rdoOrdState0.IsEnabled = false;
-							rdoOrdState1.IsEnabled = false;
-							rdoOrdState4.IsEnabled = false;
-						}
-					}
-				}
-
-                txtRemarks.Text = m_dtRowMst["remarks"].ToString();
-				if( GVar.ConfigDB.AddonBelnenor ) {
-                    txtBelnenor_Memo.Text = m_dtRowMst["belnenor_memo"].ToString();
-                    if (m_iBelnenorType == 1)
-					{
-						txtBelnenor_DocNo.Text = m_dtRowMst["belnenor_docno"].ToString();
-                        txtBelnenor_CustNm.Text = m_dtRowMst["belnenor_custnm"].ToString();
-                        txtBelnenor_Addr.Text = m_dtRowMst["belnenor_addr"].ToString();
-                        cmbDoorType.SelectedIndex = GMod.ConvertToInt(m_dtRowMst["belnenor_doortype"]);
-					}
-                }
-
-				fbCustomer2.Text = m_dtRowMst["consignee_name"].ToString();
-                txtTrackingNumber.Text = m_dtRowMst["tracking_number"].ToString();
-                txtConsigneeTelno.Text = m_dtRowMst["consignee_telno"].ToString();
-                txtConsigneeHpno.Text = m_dtRowMst["consignee_hpno"].ToString();
-                txtConsigneeZipcode.Text = m_dtRowMst["consignee_zipcode"].ToString();
-                txtConsigneeAddrM.Text = m_dtRowMst["consignee_addr_m"].ToString();
-                txtConsigneeAddrD.Text = m_dtRowMst["consignee_addr_d"].ToString();
-                txtTransportMsg.Text = m_dtRowMst["transport_msg"].ToString();
-
-				// 지난 마감일이면
-				if (DateTime.Compare(dtpOrdDate.DateTime, GVar.ConfigDB.LastClosingDate) <= 0 &&
-					DateTime.Compare(dtpDlivDate.DateTime, GVar.ConfigDB.LastClosingDate) <= 0)
-				{
-					// An order is locked only when both the order date and the delivery date are
-					// on or before the last closing date. One later date keeps it editable.
-					m_isClosedData = true;
-					lblClosingCaption.Visibility = Visibility.Visible;
-					// The header is locked but the grid stays editable. SetInputEnabled also
-					// disables btnExportToSaleAll, so the next line must run after it to turn that
-					// button back on.
-					SetInputEnabled(false, true);
-
-					btnExportToSaleAll.IsEnabled = true;
-				}
-
-				if(GVar.ConfigDB.AddonAllalor == true )
-				{
-					if(this.FileDownYn(m_dtRowMst))
-					{
-						this.FileDownload(m_dtRowMst);
-					}
-
-                    txtAttachment_moto.Text = m_dtRowMst["attachment_moto"].ToString();
-					txtInvoiceno_moto.Text = m_dtRowMst["invoiceno_moto"].ToString();
-					txtAddfield1_moto.Content = m_dtRowMst["addfield1_moto"].ToString();
-					String Text1 = m_dtRowMst["addfield1_moto"].ToString();
-					txtAddfield1_moto2.Visibility = Visibility.Hidden;
-					// "<br/>" is turned into ';' so either separator splits the text. Exactly two
-					// parts fill both labels, for example "A<br/>B" gives "A" and "B". Any other
-					// count shows the whole text in the first label only.
-					if(Text1 != "")
-					{
-						Text1 = Text1.Replace("<br/>", ";");
-						string[] TextTemp = Text1.Split(';');
-						if (TextTemp.Length == 2)
-                        {
-							txtAddfield1_moto2.Visibility = Visibility.Visible;
-							txtAddfield1_moto1.Content = TextTemp[0].ToString();
-							txtAddfield1_moto2.Content = TextTemp[1].ToString();
-                        } else
-                        {
-							txtAddfield1_moto1.Content = m_dtRowMst["addfield1_moto"].ToString();
-						}
-					} else
-					{
-						txtAddfield1_moto1.Content = m_dtRowMst["addfield1_moto"].ToString();
-					}
-
-					txtAddfield2_moto.Content = m_dtRowMst["addfield2_moto"].ToString();
-					String Text2 = m_dtRowMst["addfield2_moto"].ToString();
-					txtAddfield2_moto2.Visibility = Visibility.Hidden;
-					if (Text2 != "")
-					{
-						Text2 = Text2.Replace("<br/>", ";");
-						string[] TextTemp = Text2.Split(';');
-						if (TextTemp.Length == 2)
-						{
-							txtAddfield2_moto2.Visibility = Visibility.Visible;
-							txtAddfield2_moto1.Content = TextTemp[0].ToString();
-							txtAddfield2_moto2.Content = TextTemp[1].ToString();
-						}
-						else
-						{
-							txtAddfield2_moto1.Content = m_dtRowMst["addfield2_moto"].ToString();
-						}
-					}
-					else
-					{
-						txtAddfield2_moto1.Content = m_dtRowMst["addfield2_moto"].ToString();
-					}
-					cmbPurchasetype_allalor.SelectedIndex = Convert.ToInt32(m_dtRowMst["purchasetype_allalor"]);
-					m_iPurchasetype = cmbPurchasetype_allalor.SelectedIndex;
-
-					cmbReturnyn_allalor.SelectedIndex = Convert.ToInt32(m_dtRowMst["returnyn_allalor"]);
-				}
-
-				if( GVar.ConfigDB.AddonCp2201Yn == true ) {
-
-					// With no stored time, the default comes from the cp_combobigo selection still
-					// on screen, because the stored index is applied only further down. That index
-					// must be 0 to 7 to fit the table.
-					if( m_dtRowMst["dealtime"].ToString() == "" ) {
-						string[] DealTime = new string[] { "09:00", "14:00", "15:00", "16:00", "17:00", "19:00", "16:30", "17:30" };
-						txtDealtime.EditValue = DealTime[cmbCp_combobigo.SelectedIndex];
-					} else
+                else
+                {
+                    if( GVar.ConfigDB.AddonAllalor )
                     {
-						txtDealtime.Text = m_dtRowMst["dealtime"].ToString();
-					}
-					// These indexes are copied into the fields so later change checks can compare
-					// against the loaded values.
-					cmbCp_combobigo.SelectedIndex = Convert.ToInt32(m_dtRowMst["cp_combobigo"]);
-					m_iCombobigotype = cmbCp_combobigo.SelectedIndex;
+                        this.Title = "수주(반품) 등록";
+                    }
+                    else
+                    {
+                        this.Title      = J3Main.Properties.Resources.Str04294;
+                    }
 
-					cmbCp_del_status.SelectedIndex = Convert.ToInt32(m_dtRowMst["cp_del_status"]);
-					m_iDelstatustype = cmbCp_del_status.SelectedIndex;
-				}
+                    this.Name       = BizMode.SALE.ToString(); // 화면마다 고유해야함
+                    this.m_sCheckAuthName = this.m_bizMode.ToString();
+                }
 
-				if( GVar.ConfigDB.AddonBelnenor && m_bizMode == BizMode.SALE ) {
-					// A non-null dealdate is what marks the work order as processed.
-					if( m_dtRowMst["dealdate"] != DBNull.Value ) {
-						lab_Belnenor_Status.Content = "[작업지시] 처리";
-						lab_Belnenor_Status.Foreground = System.Windows.Media.Brushes.Blue;
-					}
-					else
-					{
-						lab_Belnenor_Status.Content = "[작업지시] 미처리";
-						lab_Belnenor_Status.Foreground = System.Windows.Media.Brushes.Red;
-					}
-				}
+                this.MST_TABLE_NAME = "sale_ord_m";
+                this.DET_TABLE_NAME = "sale_ord_d";
+                this.SUB_TABLE_NAME = "sale_ord_sd";
+                if( GVar.ConfigDB.AddonOrdProdDelivery )
+                {
+                    this.DELIV_TABLE_NAME = "sale_ord_p";
+                }
+                this.DET_SALE_TABLE_NAME = "sale_d";
 
-				if( GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE ) {
-					cmbAck_del_type.SelectedIndex = Convert.ToInt32( m_dtRowMst["ask_delivery_type"] );
-					cmbAck_ship_type.SelectedIndex = Convert.ToInt32( m_dtRowMst["ask_shipping_type"] );
-					txtAsk_packing.Text = m_dtRowMst["ask_packing"].ToString();
-					txtAsk_memo.Text = m_dtRowMst["ask_memo"].ToString();
-					txtAsk_price.Text = m_dtRowMst["ask_price"].ToString();
-					txtAsk_ship_charge.Text = m_dtRowMst["ask_ship_charge"].ToString();
-					txtAsk_special_charge.Text = m_dtRowMst["ask_special_charge"].ToString();
-					txtAsk_etc_charge.Text = m_dtRowMst["ask_etc_charge"].ToString();
-				}
+                if( GVar.ConfigDB.AddonAllalor )
+                {
+                    this.dck_Return.Visibility = System.Windows.Visibility.Visible;
 
-				fbCreator.SetTextCode( m_dtRowMst["data_creator"], m_dtRowMst["data_creator_name"] );
+                    this.dck_AllalorDcChange.Visibility = System.Windows.Visibility.Visible;
+                    // The row is given a star height so the panel made visible above takes up
+                    // space. It would stay invisible otherwise.
+                    this.rdf_AllalorDcChange.Height = (GridLength)m_glc.ConvertFromString( "1*" );
+                }
 
-				return true;
-			}
-			catch( Exception ex ) {
-				GMod.ExceptionCommon( ex, true );
-				return false;
-			}
-			finally {
-				m_isRefreshMaster = false;
-			}
-		}
+                if( GVar.ConfigDB.AddonAskjay )
+                {
+                    var gridLengthConverter = new GridLengthConverter();
 
-		/// <summary>
-		/// Locks or unlocks the header panel and bulk buttons. The grid is controlled separately,
-		/// so a closed order can still allow grid editing.
-		/// </summary>
-		private void SetInputEnabled(bool _isEnabled, bool _isGridEnable = true)
-		{
-			panelMaster.IsEnabled = _isEnabled;
-			tableView1.AllowEditing = _isGridEnable;
+                    // Both rows get a star height so the two panels shown below have room.
+                    this.rdf_ask1.Height = (GridLength)m_glc.ConvertFromString( "1*" );
+                    this.rdf_ask2.Height = (GridLength)m_glc.ConvertFromString( "1*" );
 
-			btnDelAll.IsEnabled = _isEnabled;
-			btnExportToSaleAll.IsEnabled = _isEnabled;
-			btnExportToSaleSel.IsEnabled = _isEnabled;
-		}
+                    this.dck_ask1.Visibility = System.Windows.Visibility.Visible;
+                    this.dck_ask2.Visibility = System.Windows.Visibility.Visible;
 
-		private void RefreshMaster_DataUpdated()
-		{
-		}
+                    this.txtAsk_price      .DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
+                    this.txtAsk_ship_charge.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
+                    this.txtAsk_special_charge.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
+                    this.txtAsk_etc_charge.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
+                }
 
-		/// <summary>
-		/// Resets the form for a new order. If the current order has at most one detail row, its
-		/// master is deleted first so no empty header is left behind.
-		/// </summary>
-		private void ClearScreen() {
-			if( this.MasterIndex != -1 ) {
-				// 신규 생성된 전표에서 Detail이 없으면 Master도 삭제
-				if (m_dtTableDet.Rows.Count <= 1)
-				{
-					m_dbMst.DeleteEmptyMaster(MasterIndex);
-				}
-				MasterIndex = -1;
-			}
-			m_isRefreshEmptyChecker = false;
+                if( GVar.ConfigDB.AddonChltmdans )
+                {
+                    this.btnInvnMoveWork_Ch.Visibility = System.Windows.Visibility.Visible;
+                }
 
-			// The option is read on every clear, so a change takes effect on the next new order.
-			// Only the exact text "True" enables it.
-			isDlivDate = m_cfgForm.GetValue("납품예정일유지", "False") == "True" ? true : false;
+                this.btnBizMoashot_log.Visibility = System.Windows.Visibility.Collapsed;
+                this.btnShare.Visibility = System.Windows.Visibility.Collapsed;
+                this.btnhelp.Visibility = System.Windows.Visibility.Collapsed;
+                
+                this.m_dbLock = new CustomerLockTable( GVar.Db, LockMode.SALE_ORD );
+                this.m_bOptLock = GVar.ConfigDB.OptCustLock_SaleOrd;
 
-			txtMidx.Text = string.Empty;
-			if( !m_isNewMaster || !isDlivDate )
-			{
-				dtpOrdDate.ToDay();
-			}
-
-            if( !m_isNewMaster || !isDlivDate )
-			{
-                dtpDlivDate.ToDay();
-			}
-			lblPrintYn.Content = Properties.Resources.Str00022;
-			lblPrintYn.Foreground = System.Windows.Media.Brushes.Red;
-
-			if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
-				chkReturnd.IsChecked = false;
-				lblReturnUser.Content = string.Empty;
-				lblReturnUser.Tag = 0;
-			}
-
-			fbCustomer.Text = string.Empty;
-			this.ClearCustomerInfo();
-			
-			if( GVar.ConfigDB.AddonWeblink ) {
-				fbVehicle.ClearTextAndCode();
-			}
-			fbProject.ClearTextAndCode();
-			if( GVar.ConfigDB.AddonProjectManage ) {
-				((ProjectFindWindow.Params)fbProject.Parms).CCode = 0;
-			}
-			cmbOrdRoute.SelectedIndex = 0;
-			cmbOrdRoute.Visibility = Visibility.Visible;
-			cmbOrdRoute_Online.Visibility = Visibility.Hidden;
-			cmbOrdRoute_Online.SelectedIndex = -1;
-			rdoOrdState0.IsChecked = false;
-
-			// 라디오버튼 활성화
-            if (cmbOrdRoute.SelectedIndex == 1)
-			{
-				rdoOrdState0.IsEnabled = true;
-				rdoOrdState1.IsEnabled = true;
-				rdoOrdState2.IsEnabled = false;
-				rdoOrdState3.IsEnabled = false;
-				rdoOrdState4.IsEnabled = false;
-            } else
-            {
-				for (int i = 0; i < m_rdoOrdStates.Length; i++)
-				{
-					m_rdoOrdStates[i].IsEnabled = true;
-				}
-			}
-
-			if( GVar.ConfigDB.AddonBelnenor ) {
-				lab_Belnenor_Status.Content = "[작업지시] 미처리";
-				lab_Belnenor_Status.Foreground = System.Windows.Media.Brushes.Red;
-			}
-
-			txtRemarks.Text = string.Empty;
-			if( GVar.ConfigDB.AddonBelnenor ) {
-                txtRemarks.Text = string.Empty;
-
-                txtBelnenor_DocNo.Text = string.Empty;
-                txtBelnenor_CustNm.Text = string.Empty;
-                txtBelnenor_Addr.Text = string.Empty;
-                cmbDoorType.SelectedIndex = -1;
-                txtBelnenor_Memo.Text = string.Empty;
+                // DEV-3953
+                this.m_dbSubDet = new SaleOrderSubDetTable( GVar.Db, this.m_bizMode );
             }
-			fbCustomer2.Text = string.Empty;
-            txtTrackingNumber.Text = string.Empty;
-            txtConsigneeTelno.Text = string.Empty;
-            txtConsigneeHpno.Text = string.Empty;
-            txtConsigneeZipcode.Text = string.Empty;
-            txtConsigneeAddrM.Text = string.Empty;
-            txtConsigneeAddrD.Text = string.Empty;
-            txtTransportMsg.Text = string.Empty;
 
-			// [수주 > 추가설정 데이터 초기화]
-			if (GVar.ConfigDB.AddonAllalor == true)
-			{
-				txtAttachment_moto.Text = string.Empty;
-				txtInvoiceno_moto.Text = string.Empty;
-				txtAddfield1_moto.Content = string.Empty;
-				txtAddfield2_moto.Content = string.Empty;
-				txtAddfield1_moto1.Content = string.Empty;
-				txtAddfield1_moto2.Content = string.Empty;
-				txtAddfield1_moto2.Visibility = Visibility.Hidden;
-				txtAddfield2_moto1.Content = string.Empty;
-				txtAddfield2_moto2.Content = string.Empty;
-				txtAddfield2_moto2.Visibility = Visibility.Hidden;
-			}
-			if (GVar.ConfigDB.AddonCp2201Yn == true)
+            if( GVar.ConfigDB.AddonCp2201Yn )
             {
-				// The default time uses the cp_combobigo selection from before the reset below. A
-				// negative index (nothing selected) falls back to "00:00".
-				if(cmbCp_combobigo.SelectedIndex >= 0)
+                this.m_iCombobigotype   = 0;
+                this.m_iDelstatustype   = 0;
+            }
+
+            this.m_dbMst = new SaleOrderMstTable( GVar.Db, this.m_bizMode );
+            // BASIC is the default. It is replaced below only for door (1) or frame (2) when the
+            // addon is on.
+            this.m_dbDet = new SaleOrderDetTable( GVar.Db, this.m_bizMode, BelnenorMakeType.BASIC );
+
+            // This block picks the detail table and the form config key from the type. Door and
+            // frame get their own suffix, so each keeps separate saved settings. Without the
+            // addon, the BASIC table created above stays.
+            if( GVar.ConfigDB.AddonBelnenor )
+            {
+                if( this.m_iBelnenorType == 0 ) // 일반인 경우
                 {
-					string[] DealTime = new string[] { "09:00", "14:00", "15:00", "16:00", "17:00", "19:00", "16:30", "17:30" };
-					txtDealtime.EditValue = DealTime[cmbCp_combobigo.SelectedIndex];
-				} else
+                    this.m_dbDet = new SaleOrderDetTable( GVar.Db, this.m_bizMode, BelnenorMakeType.BASIC );
+                    this.m_cfgForm = GMod.GetUserConfig( this.GetType().Name + "_" + _bizMode.ToString(), 1 );
+                }
+                else
                 {
-					txtDealtime.Text = "00:00";
-				}
-				
-				cmbCp_combobigo.SelectedIndex = 0;
-				m_iCombobigotype = 0;
-				cmbCp_del_status.SelectedIndex = 0;
-				m_iDelstatustype = 0;
-			}
+                    if( this.m_iBelnenorType == 1 ) // 문짝인 경우
+                    {
+                        this.m_dbDet = new SaleOrderDetTable( GVar.Db, this.m_bizMode, BelnenorMakeType.DOOR );
+                        this.m_cfgForm = GMod.GetUserConfig( this.GetType().Name + "_" + _bizMode.ToString() + "_Door" , 1 );
+                    }
+                    else if( this.m_iBelnenorType == 2 ) // 문틀인 경우
+                    {
+                        this.m_dbDet = new SaleOrderDetTable( GVar.Db, this.m_bizMode, BelnenorMakeType.FRAME );
+                        this.m_cfgForm = GMod.GetUserConfig( this.GetType().Name + "_" + _bizMode.ToString() + "_Frame" , 1 );
+                    }
+                }
+            }
+            else
+            {
+                // Foreign purchase screens (type not 0) store their settings under a "_Foreign"
+                // key, apart from the domestic screen.
+                if( GVar.ConfigDB.AddonAllalor )
+                {
+                    if( this.m_iAllalorType != 0 )
+                    {
+                        this.m_cfgForm  = GMod.GetUserConfig( this.GetType().Name + "_" + _bizMode.ToString() + "_Foreign" , 1 );
+                    }
+                    else
+                    {
+                        this.m_cfgForm  = GMod.GetUserConfig( this.GetType().Name + "_" + _bizMode.ToString(), 1 );
+                    }
+                }
+                else
+                {
+                    this.m_cfgForm = GMod.GetUserConfig( this.GetType().Name + "_" + _bizMode.ToString(), 1 );
+                }
+            }
 
-			if (GVar.ConfigDB.AddonAllalor == true)
-			{
-				cmbPurchasetype_allalor.SelectedIndex = 0;
-				m_iPurchasetype = 0;
-				cmbReturnyn_allalor.SelectedIndex = 0;
-				btn_Return_Find.IsEnabled = false;
-				dck_Return.IsEnabled = true;
-			}
+            // The grid config is keyed by the form config's ID. It must be read after m_cfgForm
+            // has been chosen for the biz mode and type below, or door, frame and foreign screens
+            // would share one grid layout.
+            this.m_cfgGrid = GMod.GetUserGridConfig( this.m_cfgForm.GetID() );
 
-			if( GVar.ConfigDB.AddonAskjay && m_bizMode == BizMode.SALE ) {
-				cmbAck_del_type.SelectedIndex = 0;
-				cmbAck_ship_type.SelectedIndex = 0;
-				txtAsk_packing.Text = string.Empty;
-				txtAsk_memo.Text = string.Empty;
-				txtAsk_price.Text = "0";
-				txtAsk_ship_charge.Text = "0";
-				txtAsk_special_charge.Text = "0";
-				txtAsk_etc_charge.Text = "0";
-			}
+            //DEV-2417 웹발주 적용
+            if( GVar.ConfigDB.AddonWeblink && this.m_bizMode == BizMode.SALE )
+            {
+                this.ucSaleCustomerInfoPanel = new CallaVel.SaleCustomerInfoPanel( this.m_bizMode );
+                this.rightPanel.Children.Add( this.ucSaleCustomerInfoPanel );
+                this.rightPanel.Visibility = System.Windows.Visibility.Visible;
+            }
 
-			// Only a form that was locked by the closing date is unlocked here, so a normal clear
-			// doesn't touch input state.
-			if( m_isClosedData )
-			{
-				m_isClosedData = false;
-				lblClosingCaption.Visibility = Visibility.Hidden;
-				SetInputEnabled(true, true);
-			}
+            // The mail grid settings get their own key, built from the form ID plus the biz mode,
+            // so they never overwrite the main grid layout.
+            this.m_cfgGridMail = GMod.GetUserGridConfig( this.m_cfgForm.GetID() + "_" + _bizMode.ToString() + "_mail_cust_user_grid" );
 
-			if( m_dtTableDet != null ) m_dtTableDet.Clear();
-			m_bMoveLastRow = false;
-			m_bFirstGridFocus = true;
+            // The helper reads and writes through m_cfgForm. It has to be created after the final
+            // config is chosen.
+            this.m_helper = new J3Main.OptionWindowHelper( this.m_cfgForm );
 
-		}
+            this.m_dtTable_Err = null;
 
-		/// <summary>
-		/// 판매UC를 새로 갱신한다
-		/// </summary>
-		private void RefreshSale() {
-			// The tag includes the biz mode, so sales and purchase screens are found separately.
-			string findTag = "SaleSaveUC_" + m_bizMode.ToString();
-
-			SaleSaveUC saleUC = null;
-			// 이미 판매UC가 열려 있는지 확인
-			saleUC = ((MainWindow)Application.Current.MainWindow).GetPanelByTagName( findTag, true ) as SaleSaveUC;
-			// A newly opened sale panel is shown without a call to RefreshSheet_Order. Only a
-			// panel that is already open is refreshed here.
-			if( saleUC == null ) {
-				saleUC = new SaleSaveUC( m_bizMode );
-				((MainWindow)Application.Current.MainWindow).MdiChildShow( saleUC, false, true );
-				return;
-			}
-			saleUC.RefreshSheet_Order();
-		}
-		#endregion
-
-		#region ======== FBox 이벤트 ========
-		private void fbProject_AfterFind(object sender, bool succ) {
-			dataGrid1.Focus();
-			// A failed project search clears only the consignee fields that a successful search
-			// would fill.
-			if( !succ ) {
-				if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
-					txtConsigneeTelno.Text = string.Empty;
-					txtConsigneeHpno.Text = string.Empty;
-					txtConsigneeAddrM.Text = string.Empty;
-				}
-			}
-			else if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
-				DataRow drSelected = fbProject.ResultDataRow;
-				// The project row's hpno goes to the phone box and faxno to the mobile box. Only
-				// the first line of remarks is used as the address.
-				txtConsigneeTelno.Text = drSelected["hpno"].ToString();
-				txtConsigneeHpno.Text = drSelected["faxno"].ToString();
-				string[] address = drSelected["remarks"].ToString().Split( new string[] { Environment.NewLine }, StringSplitOptions.None );
-				// Split always returns at least one element, so an empty remarks string leaves an
-				// empty address.
-				if( address.Length >= 1 ) {
-					txtConsigneeAddrM.Text = address[0];
-				}
-			}
-
-			if( MasterIndex != -1 ) {
-				// When the project code is unchanged, nothing else is written and no update is
-				// sent.
-				if( !m_dtRowMst.ChangedAssign( "gcode", fbProject.GetCodeToInt(0) ) ) return;
-
-				if( GVar.ConfigDB.AddonToolSmart && m_bizMode == BizMode.SALE ) {
-					m_dtRowMst.ChangedAssign( "consignee_telno", txtConsigneeTelno.Text );
-					m_dtRowMst.ChangedAssign( "consignee_hpno", txtConsigneeHpno.Text );
-					m_dtRowMst.ChangedAssign( "consignee_addr_m", txtConsigneeAddrM.Text );
-				}
-
-				UpdateMaster( "gcode" );
-			}
+           
         }
 
-		private void fbCustomer_AfterFind(object sender, bool succ) {
-			dataGrid1.Focus();
-			if( !succ ) return;
+        public void SetArgs( Dictionary<string, object> args )
+        {
+            this.m_args = args;
+        }
 
-			// When the "거래처배송정보연동" option is set, the customer's own contact fields replace the
-			// consignee fields.
-			if( m_cfgForm.GetValue( "거래처배송정보연동", "False" ) == "True" ) {
-				DataRow drCust = fbCustomer.ResultDataRow;
-				fbCustomer2.Text = drCust["comp_name"].ToString();
-				txtConsigneeTelno.Text = drCust["telno"].ToString();
-				txtConsigneeHpno.Text = drCust["hpno"].ToString();
-				txtConsigneeZipcode.Text = drCust["zipcode"].ToString();
-				txtConsigneeAddrM.Text = drCust["addr_m"].ToString();
-				txtConsigneeAddrD.Text = drCust["addr_d"].ToString();
-				if( MasterIndex != -1 ) {
-					m_dtRowMst.ChangedAssign( "consignee_name", fbCustomer2.Text );
-					m_dtRowMst.ChangedAssign( "consignee_telno", txtConsigneeTelno.Text );
-					m_dtRowMst.ChangedAssign( "consignee_hpno", txtConsigneeHpno.Text );
-					m_dtRowMst.ChangedAssign( "consignee_zipcode", txtConsigneeZipcode.Text );
-					m_dtRowMst.ChangedAssign( "consignee_addr_m", txtConsigneeAddrM.Text );
-					m_dtRowMst.ChangedAssign( "consignee_addr_d", txtConsigneeAddrD.Text );
-					// If the save fails, the boxes are refilled from the customer row's original
-					// values and the handler stops before the customer-change logic.
-					if( UpdateMaster( "[FBCUST2]" ) == false ) {
-						fbCustomer2.Text = drCust["comp_name", DataRowVersion.Original].ToString();
-						txtConsigneeTelno.Text = drCust["telno", DataRowVersion.Original].ToString();
-						txtConsigneeHpno.Text = drCust["hpno", DataRowVersion.Original].ToString();
-						txtConsigneeZipcode.Text = drCust["zipcode", DataRowVersion.Original].ToString();
-						txtConsigneeAddrM.Text = drCust["addr_m", DataRowVersion.Original].ToString();
-						txtConsigneeAddrD.Text = drCust["addr_d", DataRowVersion.Original].ToString();
-						return;
-					}
-					// After a successful save, the fields are marked unmodified because their
-					// values are now stored.
-					txtConsigneeTelno.IsModified = false;
-					txtConsigneeHpno.IsModified = false;
-					txtConsigneeZipcode.IsModified = false;
-					txtConsigneeAddrM.IsModified = false;
-					txtConsigneeAddrD.IsModified = false;
-				}
-			}
-			bool newCust = false;
-			// A different customer (or none loaded yet) invalidates the project, so the project is
-			// cleared and gcode is set to the empty code.
-			if( m_dtRowCust == null || (int)m_dtRowCust["code"] != fbCustomer.GetCodeToInt(0) ) {
-				newCust = true;
-				fbProject.ClearTextAndCode();
-				m_dtRowMst.ChangedAssign( "gcode", fbProject.GetCodeToInt(0) );
-				if( GVar.ConfigDB.AddonProjectManage ) {
-					((ProjectFindWindow.Params)fbProject.Parms).CCode = fbCustomer.GetCodeToInt(0);
-				}
-			}
-			if( MasterIndex != -1 ) {
-				// With this option on (the default), the same customer only reloads the order. A
-				// different customer starts a new order, and the chosen customer is put back into
-				// it because clicking New clears the box.
-				if( m_cfgForm.GetValue("거래처변경시_새전표", "True") == "True" ) {
-					if( newCust == false ) {
-						RefreshDataTable( MasterIndex, false );
-						return;
-					}
+        private void Window_Loaded( object sender, RoutedEventArgs e )
+        {
+            // LoadedCommon gets the per-screen form config picked in the constructor. A false
+            // result closes the screen before any control is touched.
+            if( !LoadedCommon( this.m_cfgForm ) )
+            {
+                this.Close();
+                return;
+            }
 
-					int ccode = fbCustomer.GetCodeToInt(0);
-					string ctext = fbCustomer.Text;
-					
-					ControlsUtil.PerformClick( btnNew );
-					fbCustomer.SetTextCode( ccode, ctext );
-				}
-				else {
-					// When the option is off, the existing order keeps its index and only its
-					// ccode is updated. An unchanged code sends nothing.
-					if( !m_dtRowMst.ChangedAssign( "ccode", fbCustomer.GetCodeToInt(0) ) ) return;
-					UpdateMaster( "ccode" );
-					return;
-				}
-			}
+            if(GVar.ConfigDB.AddonJejoPro)
+            {
+                if( this.m_bizMode == BizMode.SALE)
+                {
+                    if (GVar.ConfigDB.AddonBelnenor)    //외주 발주버튼 미표시
+                    {
+                        this.btnExportToMakeRequestAll.Visibility = Visibility.Collapsed;
+                        this.btnExportToMakePlanAll.Visibility = Visibility.Collapsed;
+                        this.btnExportToMakeOrdAll.Visibility = Visibility.Collapsed;
+                    }
+                    else
+                    {
+                        this.btnExportToMakeRequestAll.Visibility = Visibility.Visible;
+                        this.btnExportToMakePlanAll.Visibility = Visibility.Visible;
+                        this.btnExportToMakeOrdAll.Visibility = Visibility.Visible;
+                    }                    
+                }
+                else
+                {
+                    this.btnExportToMakeRequestAll.Visibility = Visibility.Collapsed;
+                    this.btnExportToMakePlanAll.Visibility = Visibility.Collapsed;
+                    this.btnExportToMakeOrdAll.Visibility = Visibility.Collapsed;
+                }                
+            }
+            else
+            {
+                this.btnExportToMakeRequestAll.Visibility = Visibility.Collapsed;
+                this.btnExportToMakePlanAll.Visibility = Visibility.Collapsed;
+                this.btnExportToMakeOrdAll.Visibility = Visibility.Collapsed;
+            }
 
-			if( MasterIndex == -1 ) {
-				bool isFind = true;
-				m_dtRowMst.ChangedAssign( "ccode", fbCustomer.GetCodeToInt(0) );
-				if (GVar.ConfigDB.AddonAllalor == true)
-				{
-					// In mode 0 with Allalor type 1, customer follow-up runs only after a purchase
-					// type above 0 is chosen. Otherwise the trade-stop and signing checks below
-					// are skipped.
-					if ((int)m_bizMode == 0 && m_iAllalorType == 1)
-					{
-						if (cmbPurchasetype_allalor.SelectedIndex > 0)
-						{
-							CustomerAfter();
-						}
-						else
-						{
-							isFind = false;
-						}
-					}
-					else
-					{
-						CustomerAfter();
-					}
-				}
-				else
-				{
-					CustomerAfter();
-				}
+            //해상물류 묶기 미리 설정해 둠
+            m_bAllalorOptionYn
 
-				if (isFind == true)
-				{
-					//거래처 중지 점검
-					if ((bool)m_dtRowCust["tradestop_yn"] && CustomersTable.IsSaleStopYn(fbCustomer.Text, true))
-					{
-						ControlsUtil.PerformClick(btnNew);
-						fbCustomer.Focus();
-						return;
-					}
+                = GVar.ConfigDB.AddonAllalor;
+            // When the addon is off, the office, storehouse, attachment and invoice panels are
+            // collapsed explicitly rather than left at their XAML state.
+            if( m_bAllalorOptionYn ) // 해상물류인 경우
+            {
+                this.dckOfficeOut.Visibility = System.Windows.Visibility.Visible;
+                this.dckOfficeIn.Visibility = System.Windows.Visibility.Visible;
 
-					//모두싸인
-					if (GVar.ConfigDB.AddonModuSign == true && GVar.ConfigDB.AddonBrinelix1937Yn == true && m_bizMode == BizMode.SALE)
-					{
-						// When both add-ons are on for sales, a customer without a valid signed
-						// document is rejected the same way.
-						if (!CustomersTable.CheckModuSignDoc(m_dtRowCust, false))
-						{
-							ControlsUtil.PerformClick(btnNew);
-							fbCustomer.Focus();
-							return;
-						}
-					}
-				}
+                this.btnInvnMoveWork.Visibility = System.Windows.Visibility.Visible;
 
-				// The notice dialog is modal, so the handler waits until the user closes it.
-				if (GVar.ConfigDB.AddonWeblink == true)
-				{
-					if (GVar.LoginUser.WeblinkNotiYn == true)
-					{
-						CustomerNoticeWindow win = new CustomerNoticeWindow(fbCustomer.Code)
-						{
-							Owner = this.Owner
-						};
-						win.ShowDialog();
-					}
-				}
-			}
-		}
-		#endregion
-	}
+                dck_Attachment_moto.Visibility = System.Windows.Visibility.Visible;
+
+                dpAllalor_Invoiceno.Visibility = System.Windows.Visibility.Visible;
+
+                dck_Addfield1_moto.Visibility = System.Windows.Visibility.Visible;
+                dck_Addfield2_moto.Visibility = System.Windows.Visibility.Visible;
+
+                J3Main.Modules.FillComboBoxUtil.Fill( this.cmbOffice_in, J3Main.DbObject.OfficesTable.GetFillComboBoxData( false, 0, "" ), J3Main.Modules.FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode );
+                // int.Parse reads the office combo filled on the line above. The office must be
+                // filled and selected first, or there is no office value to list storehouses for.
+                J3Main.Modules.FillComboBoxUtil.Fill( this.cmbStoreHouses_in , J3Main.DbObject.StoreHousesTable.GetFillComboBoxData( int.Parse( this.cmbOffice_in.SelectedValue.ToString() ), "" ), J3Main.Modules.FillComboBoxUtil.TopItemType.NONE, null );
+
+                J3Main.Modules.FillComboBoxUtil.Fill( this.cmbOffice_out , J3Main.DbObject.OfficesTable.GetFillComboBoxData( false, 0, "" ), J3Main.Modules.FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode );
+                // The same order applies to the outgoing pair: office first, then its storehouses.
+                J3Main.Modules.FillComboBoxUtil.Fill( this.cmbStoreHouses_out, J3Main.DbObject.StoreHousesTable.GetFillComboBoxData( int.Parse( this.cmbOffice_out.SelectedValue.ToString() ), "" ), J3Main.Modules.FillComboBoxUtil.TopItemType.NONE, null );
+
+                //DEV-3986 환율 숨김, 이메일 항목 표출
+                this.dckRate.Visibility = Visibility.Collapsed;
+                this.dckEmail.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                this.dckOfficeOut.Visibility = System.Windows.Visibility.Collapsed;
+                this.dckOfficeIn.Visibility = System.Windows.Visibility.Collapsed;
+
+                this.btnInvnMoveWork.Visibility = System.Windows.Visibility.Collapsed;
+
+                dck_Attachment_moto.Visibility = System.Windows.Visibility.Collapsed;
+
+                dpAllalor_Invoiceno.Visibility = System.Windows.Visibility.Collapsed;
+            }
+
+            if( GVar.ConfigDB.AddonCp2201Yn )
+            {
+                this.dck_Dealtime       .Visibility = System.Windows.Visibility.Visible;
+                this.cmbCp_combobigo    .Visibility = System.Windows.Visibility.Visible;
+                this.dpCp_del_status    .Visibility = System.Windows.Visibility.Visible;
+            }
+
+            // 사용자 코드내역컬럼 설정
+            if( GVar.Db.DbUser == "custuser01" || GVar.Db.DbUser == "custuser02" || GVar.Db.DbUser == "custuser03" )
+            {
+                ( this.dataGrid1.Columns[ "jqty_qty"     ] as GridColumn ).ShowInColumnChooser = true;
+                ( this.dataGrid1.Columns[ "jqty_pce_qty" ] as GridColumn ).ShowInColumnChooser = true;
+                ( this.dataGrid1.Columns[ "jqty_box_qty" ] as GridColumn ).ShowInColumnChooser = true;
+            }
+
+            // 사용자 코드내역컬럼 설정
+            if( GVar.Db.DbUser == "custuser04" || GVar.Db.DbUser == "custuser05" || GVar.Db.DbUser == "custuser06" )
+            {
+                // Only turns the storehouse place option on. Nothing in this screen turns it off.
+                this.m_bUseStoreHousePlace = true;
+            }
+
+
+            // InitControls returns false only for a biz mode other than BUY or SALE. Without this
+            // check the screen would go on to load data with half-built controls.
+            if( !InitControls() )
+            {
+                this.Close();
+                return;
+            }
+
+            // The saved index is handed to RefreshDataTable, and MasterIndex stays -1 until that
+            // call runs, so the field never claims a loaded order before the load.
+            int iMasterIndex = this.MasterIndex;
+            this.MasterIndex = -1;
+
+            // The screen closes if the order cannot be loaded, the same way as when the common
+            // load or control setup fails.
+            if( !RefreshDataTable( iMasterIndex, false ) )
+            {
+                this.Close();
+                return;
+            }
+
+            if( GVar.Db.DbUser == "custuser07" || GVar.Db.DbUser == "custuser08" )
+            {
+                if( m_bizMode == BizMode.SALE
+                    && GVar.Auth.GetValue( "QuickOrderReturnAcceptWindow" , AuthorityType.VIEW_OR_USE, false, true ) )
+                {
+                    btnReturnAccept.Visibility = Visibility.Visible;
+
+                    // The option is stored as the string of a bool, so it is compared with
+                    // true.ToString().
+                    if( GMod.GetUserConfig( "QuickOrderReturnAcceptWindow" , 1 ).GetValue( "발주퀵반품_미승인내역자동화면띄우기" , false.ToString() ) == true.ToString() )
+                        LoadQuickOrderReturn();
+                }
+            }
+        }
+
+        #region 컨트롤 초기화
+
+        
+        private bool InitControls()
+        {
+
+            //--- 최대길이(MaxLength) 
+            this.txtRemarks           .MaxLength =500;
+            this.txtConsigneeAddrM    .MaxLength =150;
+            this.txtConsigneeAddrD    .MaxLength =100;
+            // The UI limit of 20 is kept in line with the database column check.
+            this.txtConsigneeTelno.MaxLength = 20; //UI최대길이,DB검사가 20 맞지 않아 변경
+            this.txtConsigneeHpno.MaxLength = 20; //UI최대길이,DB검사가 20 맞지 않아 변경
+            this.txtTrackingNumber.MaxLength = 50; //송장번호최대길이
+            
+            this.txtTransportMsg.MaxLength =  100;
+            // These database users get a longer transport message limit: 500 instead of 100.
+            if( GVar.Db.DbUser == "custuser09" || GVar.Db.DbUser == "custuser10" )
+            {
+                this.txtTransportMsg      .MaxLength =  500;
+            }
+            
+            if( GVar.ConfigDB.AddonAllalor )
+            {
+                this.txtAttachment_moto .MaxLength = 100;
+                this.txtInvoiceno_moto  .MaxLength = 100;
+            }
+
+            if( GVar.ConfigDB.AddonCp2201Yn )
+            {
+                this.txtDealtime        .MaxLength = 5;
+            }
+
+            if( this.m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonWeblink )
+            {
+                this.pnlPrintYn.Visibility = System.Windows.Visibility.Visible;
+            }
+
+            if( GVar.ConfigDB.AddonToolSmart )
+            {
+                this.btnCopy.Visibility = Visibility.Collapsed; //복사버튼 숨기기
+
+                if( m_bizMode == BizMode.SALE )
+                {
+                    this.pnlToolSmart.Visibility = Visibility.Visible;
+                    btnReciptPrint.Visibility = Visibility.Visible;
+                }
+            }
+
+            if( GVar.ConfigDB.AddonWeblink )
+            {
+                if ( m_bizMode == BizMode.SALE )
+                {
+                    this.ImgSaleLink.Source = new BitmapImage( new Uri( "/Images/매출등록_32.png", UriKind.Relative ) );
+                    this.txtSaleLink.Text = J3Main.Properties.Resources.Str00542; //매출등록
+                }
+                else
+                {
+                    this.ImgSaleLink.Source = new BitmapImage( new Uri( "/Images/매입등록_32.png", UriKind.Relative ) );
+                    this.txtSaleLink.Text = J3Main.Properties.Resources.Str00771; //매입등록
+                }
+
+                this.dpEmployee_Delivery.Visibility = Visibility.Visible;
+                this.dpEmployee_Vehicle.Visibility = Visibility.Visible;
+
+                if( GVar.LoginUser.IsWeblinkLimitYn )
+                {
+                    this.dpEmployee_Delivery.IsEnabled = false;
+                }
+            }
+            else
+            {
+                this.btnSaleLink.Visibility = Visibility.Collapsed;
+            }
+
+            // The stored value is the string "True" or "False". A missing key gives "False", so
+            // the expander starts collapsed.
+            this.expander1.IsExpanded = m_cfgForm.GetValue( "expander1.IsExpanded", "False" ) == "True";
+            J3Main.Modules.ControlsUtil.SetExpanderTabStopFalse( this.expander1 );
+
+            switch( this.m_bizMode )
+            {
+                case BizMode.BUY:
+                    if( GVar.ConfigDB.AddonAllalor )
+                    {
+                        if( this.m_iAllalorType == 0 ) // 국내인 경우
+                        {
+                            // The background colour marks the screen type. Domestic purchase uses
+                            // the BUY colour, and foreign purchase borrows the BOTH colour.
+                            J3Main.Modules.ControlsUtil.SetDocumentPanelBackground( backPanel, BizMode.BUY, true );
+                        }
+                        else
+                        {
+                            J3Main.Modules.ControlsUtil.SetDocumentPanelBackground( backPanel, BizMode.BOTH, true );
+                        }
+                    }
+                    else
+                    {
+                        J3Main.Modules.ControlsUtil.SetDocumentPanelBackground( backPanel, BizMode.BUY, true );
+                    }
+
+                    lblBalanceCaption.Content = J3Main.Properties.Resources.Str03209;   // 발주잉여금
+                    this.txtPayCaption.Text = J3Main.Properties.Resources.Str00804;   // 발주금액
+
+                    this.btnExportToBuyOrder.Visibility = System.Windows.Visibility.Collapsed;
+                    break;
+                case BizMode.SALE:
+
+                    if( GVar.ConfigDB.AddonBelnenor && m_iBelnenorType > 0 )
+                    {
+                        if( m_iBelnenorType == 1 ) // 문짝인 경우
+                        {
+                            // Door and frame sale screens borrow the BUY and BOTH colours so they
+                            // look different from a plain sale screen.
+                            J3Main.Modules.ControlsUtil.SetDocumentPanelBackground( backPanel, BizMode.BUY, true );
+
+                            dpBelnenor_DocNo  .Visibility = Visibility.Visible;
+                            dpBelnenor_CustNm .Visibility = Visibility.Visible;
+                            dpBelnenor_Addr   .Visibility = Visibility.Visible;
+                        }
+                        else if( m_iBelnenorType == 2 ) // 문틀인 경우
+                        {
+                            J3Main.Modules.ControlsUtil.SetDocumentPanelBackground( backPanel, BizMode.BOTH , true);
+
+                            dpBelnenor_DocNo  .Visibility = Visibility.Visible;
+                            dpBelnenor_CustNm .Visibility = Visibility.Visible;
+                            dpBelnenor_Addr   .Visibility = Visibility.Visible;
+                        }
+                    }
+                    else
+                    {
+                        J3Main.Modules.ControlsUtil.SetDocumentPanelBackground( backPanel, BizMode.SALE, true );
+                    }
+
+                    if ( GVar.ConfigDB.AddonAllalor )
+                    {
+                        this.btnTransInvoice.Visibility = Visibility.Visible;
+                    }
+                    this.btnSendEmail.Visibility = System.Windows.Visibility.Collapsed;
+
+                    // 발주 전환 설정 시 버튼 없앰
+                    if( GVar.ConfigDB.AddonAutoBuyOrder == false )
+                        this.btnExportToBuyOrder.Visibility = System.Windows.Visibility.Collapsed;
+
+                    break;
+                default:
+                    // An unknown mode shows the message, and the false return makes Window_Loaded
+                    // close the screen.
+                    MessageBox.Show( J3Main.Properties.Resources.Str04210 + this.m_bizMode.ToString() + ")" );
+                    return false;
+            }
+
+            CustomersFindWindow.Params custParms = new CustomersFindWindow.Params("");
+            custParms.BizMode = this.m_bizMode;
+            custParms.IsAllowAddNew = true;
+            if( GVar.ConfigDB.AddonAllalor )
+            {
+                // The customer search is narrowed to the same customer type as this screen only
+                // when the addon is on. Otherwise the finder keeps its default.
+                custParms.iCustType = m_iCustType;
+            }
+            this.fbCustomer .Parms = custParms;
+
+            CustomersFindWindow.Params custBothParms = new CustomersFindWindow.Params("");
+            // The second finder always searches both sale and purchase customers, whatever the
+            // screen's mode.
+            custBothParms.BizMode = BizMode.BOTH;
+            if( GVar.ConfigDB.AddonAllalor )
+            {
+                custBothParms.iCustType = m_iCustType;
+            }
+            this.fbCustomer2.Parms = custBothParms;
+
+            if( GVar.ConfigDB.AddonProjectManage == false )
+            {
+                pnlProject.Visibility = System.Windows.Visibility.Collapsed;
+                // With the project panel hidden, the customer panel spans its 3 columns so no gap
+                // is left.
+                pnlCustomer.SetValue( Grid.ColumnSpanProperty, 3 );
+            }
+            else
+            {
+                ProjectFindWindow.Params projectParms = new ProjectFindWindow.Params("");
+                projectParms.IsAllowAddNew = true;
+                projectParms.IsMustCustomerSearch = true;
+                this.fbProject.Parms = projectParms;
+            }
+
+            // The grid is set up and the saved form config applied before the permission checks
+            // below. That way the columns hidden for lack of permission stay hidden over any saved
+            // layout.
+            InitSpread( this.dataGrid1 );
+            InitFormConfig(true);
+
+            //--- 원가 보기 권한 제한
+            if (! GVar.Auth.IsShowBuyPrice)
+            {
+                // Without cost permission, a purchase screen hides every price and amount column
+                // and its totals. A sale screen only loses the cost column and the profit rate.
+                if(this.m_bizMode == BizMode.BUY)
+                {
+                    dataGrid1.SetColumnHidden("price", true);
+                    dataGrid1.SetColumnHidden("sup_amt", true);
+                    dataGrid1.SetColumnHidden("vat", true);
+                    dataGrid1.SetColumnHidden("dc", true);
+                    dataGrid1.SetColumnHidden("tot_amt", true);
+                    if( GVar.ConfigDB.AddonBoxPrice ) // 박스단가를 가지고 있는 업체인 경우에만
+                    {
+                        dataGrid1.SetColumnHidden( "box_price", true );
+                    }
+
+                    this.txtTotSupl.Visibility = Visibility.Hidden;
+                    this.txtTotVat.Visibility = Visibility.Hidden;
+                    this.txtTotDc.Visibility = Visibility.Hidden;
+                    this.txtTotAmt.Visibility = Visibility.Hidden;
+                    // Hidden is used instead of Collapsed, so the totals row keeps its layout.
+                    this.txtBalance.Visibility = Visibility.Hidden;
+
+                    //DEV-4472 원가보기 문구 수정
+                    MjWpfForms.FloatMsg.Show( J3Main.Properties.Resources.Str04213 , this ); //원가정보 보기 권한이 없으므로 SKIP!
+                }
+
+                // The cost column is hidden in both modes when the user lacks cost permission.
+                dataGrid1.SetColumnHidden( "buyprice", true );
+            }
+
+            if(this.m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonWeblink)
+            {
+                this.btnMultiPrint.Visibility = System.Windows.Visibility.Visible;
+                this.btnWeblinkRegPrint.Visibility = System.Windows.Visibility.Visible;     // DEV-4038 추가
+            }
+
+            if( GVar.ConfigDB.AddonAllalor )
+            {
+                if( this.m_bizMode == BizMode.BUY ) // 구매인 경우
+                {
+                    this.btnPrint.Visibility = System.Windows.Visibility.Collapsed;
+                    this.btnAllalorOrderDraft.Visibility = System.Windows.Visibility.Visible;
+                    this.btnAllalorOrderDraft_New.Visibility = System.Windows.Visibility.Visible;
+                    this.btnAllalorProforma.Visibility = System.Windows.Visibility.Collapsed;
+                    this.btnAllalorCommercial.Visibility = System.Windows.Visibility.Collapsed;
+                }
+                else // 판매인 경우
+                {
+                    this.btnPrint.Visibility = System.Windows.Visibility.Visible;
+                    this.btnAllalorOrderDraft.Visibility = System.Windows.Visibility.Collapsed;
+                    this.btnAllalorOrderDraft_New.Visibility = System.Windows.Visibility.Collapsed;
+                    this.btnAllalorProforma.Visibility = System.Windows.Visibility.Visible;
+                    this.btnAllalorCommercial.Visibility = System.Windows.Visibility.Visible;
+                }
+            }
+            else
+            {
+                this.btnAllalorOrderDraft.Visibility = System.Windows.Visibility.Collapsed;
+                this.btnAllalorOrderDraft_New.Visibility = System.Windows.Visibility.Collapsed;
+                this.btnAllalorProforma.Visibility = System.Windows.Visibility.Collapsed;
+                this.btnAllalorCommercial.Visibility = System.Windows.Visibility.Collapsed;
+            }
+
+            if( GVar.ConfigDB.AddonDeliveryilogen)
+            {
+                btnPrint_ilogen.Visibility = Visibility.Collapsed;
+                btnEdi_ilogen.Visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                btnPrint_ilogen.Visibility = Visibility.Collapsed;
+                btnEdi_ilogen.Visibility = Visibility.Collapsed;
+            }
+
+
+            if ( GVar.ConfigDB.AddonMarsaYn )
+            {
+                btnCopyData.Visibility = Visibility.Visible;
+
+                switch ( this.m_bizMode )
+                {
+                    case BizMode.BUY:
+                        this.txtCopyData.Text = "수주로 복사";
+                        break;
+                    case BizMode.SALE:
+                        this.txtCopyData.Text = "발주로 복사";
+                        break;
+                    // Only BUY and SALE reach this point. Any other mode fails here, as it does
+                    // above.
+                    default:
+                        MessageBox.Show( J3Main.Properties.Resources.Str04210 + this.m_bizMode.ToString() + ")" );
+                        return false;
+                }
+            }
+
+            if ( GVar.ConfigDB.AddonCp2201Yn && m_bizMode == BizMode.SALE ) // 청구버튼 생김(매출)
+            {
+                this.btnEstimateSave.Visibility = Visibility.Visible;
+            }
+
+            if( GVar.License.RegisterID == "custuser11" || GVar.License.RegisterID == "custuser12"
+            )
+            {
+                if( m_bizMode == BizMode.SALE )
+                {
+                    // m_bTalderio815Yn is set only here, for the listed register IDs on sale screens,
+                    // and it controls whether cbmCode2 is shown.
+                    m_bTalderio815Yn = true;
+                }
+            }
+
+            if ( m_bTalderio815Yn )
+            {
+                cbmCode2.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                cbmCode2.Visibility = Visibility.Collapsed;
+            }
+
+            // DEV-4272 인쇄순서 불러오기
+            m_helper.LoadSettingComboBoxIndex( cmbSort, "수주인쇄순서", "0", null );
+
+            // DEV-2387 업체별 buy_code 표시 유무
+            if ( !GVar.Auth.IsVisibleCustBuyInfo )
+            {
+                dataGrid1.SetColumnHidden( "cust_buy_name", true );
+            }
+
+            // DEV-3843 수익율 보기 권한이 없으면 숨김처리
+            switch ( m_bizMode )
+            {
+                case BizMode.BUY:
+                    // Purchase screens never show the profit rate. Sale screens hide it only
+                    // without cost permission.
+                    dataGrid1.SetColumnHidden( "buy_profit_rate", true );
+                    break;
+                case BizMode.SALE:
+                    if ( !GVar.Auth.IsShowBuyPrice )
+                    {
+                        dataGrid1.SetColumnHidden( "buy_profit_rate", true ); 
+                    }
+                    break;
+            }
+
+            if ( GVar.ConfigDB.AddonGoldentr )
+            {
+                lblTotWtLabel.Content = "전체무게:";
+            }
+
+            if (GVar.ConfigDB.AddonAllalor)
+            {
+                // The error table starts as an empty copy of the template's structure, so rows
+                // added here never change the shared template.
+                m_dtTable_Err = ModShopLinker.GetSLErrEmptyTable().Copy();
+            }
+
+            //DEV-3974
+            if (GVar.ConfigDB.AddonChltmdans)
+            {
+                btnTransOrder.Visibility = Visibility.Visible;
+                btnSaleReq_Manual.Visibility = Visibility.Visible;
+                // This addon also needs the empty error table. If both addons are on, it is built
+                // again.
+                m_dtTable_Err = ModShopLinker.GetSLErrEmptyTable().Copy();
+                m_dbSaleReq     = new SaleRequestTable( GVar.Db );
+            }
+
+            return true;
+        }
+
+        #endregion
+
+    }
 }

@@ -1,4 +1,4 @@
-// View of SaleSaveUC built in code: its XAML is missing, and SaleSaveUC.18.xaml.cs declares the named elements
+// View of SaleSaveUC built in code: its XAML is missing, and SaleSaveUC.ViewElements.cs declares the named elements
 // (in document order) and wires their handlers in ConnectLayoutEvents. Each element is created, placed plainly
 // (containers hold the elements that follow them, grids their columns) and then wired.
 using System.Windows.Controls;
@@ -495,7 +495,7 @@ namespace J3Main
             brd_WebLinkPanel.Children.Add(txt_Sup);
             brd_WebLinkPanel.Children.Add(txt_Vat);
             brd_WebLinkPanel.Children.Add(txt_Total);
-            // Each detail toggle's Tag is the tab ShowDetailPanel switches on (SaleSaveUC.cs: 0 price, 1 return, 2 online claim)
+            // Each detail toggle's Tag is the tab ShowDetailPanel switches on (SaleSaveUC.DetailPanelAndLoad.cs: 0 price, 1 return, 2 online claim)
             btnPriceInfo.Tag = 0;
             btnReturnInfo.Tag = 1;
             btnRenlevikInfo.Tag = 2;

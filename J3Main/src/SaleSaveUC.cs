@@ -1,643 +1,630 @@
-#pragma warning disable CS0108
-
-using DevExpress.Xpf.Printing;
+using DevExpress.Xpf.Grid;
+using MjLib;
+using MjWpfForms;
+using Newtonsoft.Json;
+using J3Main.BaseClasses;
 using J3Main.DbObject;
 using J3Main.Modules;
 using J3Main.UserControls;
-using MjLib;
-using MjLib.DB;
-using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
-using System.Linq;
-using System.Runtime.Caching;
-using System.Text;
+using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using ZXing;
+using System.Windows.Interop;
 
 namespace J3Main
 {
+    /// <summary>
+    /// SaleSaveUC.xaml에 대한 상호 작용 논리
+    /// </summary>
     public partial class SaleSaveUC : MdiChildCommon
     {
-        private void btnPriceList_Click(object sender, RoutedEventArgs e)
-        {
-            var _pcode = GetRowProductCode(tableView1.FocusedRowHandle);
-            if (_pcode <= 0) return;
-            var wnd = new PriceFluctuationWindow(m_bizMode, _pcode, fbCustomer.GetCodeToInt()) { Owner = Owner };
-            wnd.ShowDialog();
-            if (wnd.DialogResult == true)
-            {
-                var rowView = dataGrid1.GetRow(tableView1.FocusedRowHandle) as DataRowView;
-                rowView["price"] = wnd.price;
+        #region Constructor; MST, CACHE KEY DEFINE
+        double[] m_total = new double[10];
+        double[] m_boxqty = new double[3];
+        bool m_bHandleCmbVattype = true;
+        int m_detailPanelTabIndex = -1;
+        GridLength m_oldGridLen = new GridLength(1, GridUnitType.Star);
+        bool[] m_isAsked = new bool[2];
+        int[] m_iTmpPcode = new int[] { -1 };
+        List<int> intermediate_list = new List<int>();
+        string m_iPercentPrice = string.Empty;
+        public string Udi = string.Empty;
+        bool UdiUpdateMode = true;
+        string m_getSerialNo = "";
+        int _lastFoundRowIndex = -1;
+        List<string> m_ListLimitQtyCheckResult = new List<string>();
+        string[] m_checkSumViewUpdateFields = new string[] { "pname", "qty", "box_qty", "bowl_qty", "pce_qty", "price", "sup_amt", "vat", "dc", "tot_amt", "tax_type" };
+        bool m_bIsAllowProdAddNew = true;
 
-                // NORDAZO-643 구매가 기준 단가표 사용시 입력시점의 입수량을 반영해야함
-                ProductTable.inputPriceType(rowView.Row, (int)ProductTable.PriceType.Multi ,"", wnd.m_iReturnNo, m_bizMode);
-                UpdateDetail(rowView.Row, "price", tableView1.FocusedRowHandle);
+        public int SelectedOcodeToMstOcode { get; set; } = -1; // 거래처 본점 아이디
+        public SaleSaveUC(BizMode _bizMode, int _masterIndex, int _activeDetailSeq)
+        {
+            InitializeComponent();
+
+            this.MasterIndex = _masterIndex;
+            m_firstActiveSeq = _activeDetailSeq;
+
+            m_isClosedData = false;
+            m_isClosedPastDay = false;
+            m_isClosedPastDay_MarsaYn = false;
+            m_isReadOnlyAuth = false;
+            m_taxIssuedType = TaxIssuedType.NONE;
+
+            // The quantity and add-on column arrays hold the grid columns created by
+            // InitializeComponent, so they must be assigned after it.
+            m_qtyColumns = new GridColumn[] { col_box_qty, col_bowl_qty, col_pce_qty, col_qty };
+            m_AddonColumns = new GridColumn[] { col_serial, col_expiration_date };
+            m_bizMode = _bizMode;
+
+            // Every mode that is not BUY is set up with the SALE tables and lock. InitControls
+            // later rejects modes other than BUY and SALE.
+            if (BizMode.BUY == m_bizMode)
+            {
+                Title = J3Main.Properties.Resources.Str03537;
+                this.Name = BizMode.BUY.ToString();
+                MST_TABLE_NAME = "buy_m";
+                DET_TABLE_NAME = "buy_d";
+                PAY_TABLE_NAME = "payment";
+                // The SALE key has no mode suffix, while the BUY key adds "_BUY". Both sets of
+                // saved values depend on these exact strings.
+                m_ConfigKey1 = "전거래수량입력_" + BizMode.BUY.ToString();
+
+                ORD_MST_TABLE_NAME = "buy_ord_m";
+                ORD_DET_TABLE_NAME = "buy_ord_d";
+                m_dbLock = new CustomerLockTable(GVar.Db, LockMode.BUY);
+                m_bOptLock = GVar.ConfigDB.OptCustLock_Buy;
             }
-        }
-
-        /// <summary>
-        /// MJ10-1304 : 판매화면 - 상품정보 버튼 추가
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void btnProdInfo_Click(object sender, RoutedEventArgs e)
-        {
-            var pcode = GetRowProductCode(tableView1.FocusedRowHandle);
-            if (pcode <= 0) return;
-            // 설치(해지)상품 체크
-            var setYn = ProductTable.GetSetYn(pcode, GVar.Db);
-            // Only plain products (setYn 0) open the product window; set types 1 and 2 are refused
-            // with a notice.
-            if (setYn == 1)
+            else
             {
-                MessageBox.Show(Properties.Resources.Str07036, Properties.Resources.Str01055); // "설치상품(%1,%2) 등록화면에서는 상품정보 기능을 사용이 제한되어 있습니다.", "유의사항");
-                return;
-            }
-            if (setYn == 2)
-            {
-                MessageBox.Show(Properties.Resources.Str07037, Properties.Resources.Str01055); // "해지상품(%1,%2) 등록화면에서는 상품정보 기능을 사용이 제한되어 있습니다.", "유의사항");
-                return;
-            }
+                Title = J3Main.Properties.Resources.Str03554;
+                this.Name = BizMode.SALE.ToString();
+                MST_TABLE_NAME = "sale_m";
+                DET_TABLE_NAME = "sale_d";
+                PAY_TABLE_NAME = "receive";
+                m_ConfigKey1 = "전거래수량입력";
 
-            if (setYn == 0)
-            {
-                new ProductSaveWindow(SaveMode.EDIT) { Owner = Owner, Code = pcode.ToString() }.ShowDialog();
-            }
-        }
-
-        private void btnCustInfo_Click(object sender, RoutedEventArgs e)
-        {
-            if (fbCustomer.Code == "") { MessageBox.Show(Properties.Resources.Str05026); return; }
-            ShowCustomerInfoWindow(fbCustomer.GetCodeToInt());
-        }
-
-        private void btnFindCustom1_Click(object sender, RoutedEventArgs e)
-        {
-            ShowSaleFindCustom1Window();
-        }
-
-        void ShowSaleFindCustom1Window(int _ccode = 0)
-        {
-            var wnd = new SaleFindCustom1Window(_ccode)
-            {
-                Owner = Owner
-            };
-            var result = wnd.ShowDialog();
-            if (result == true && wnd.ResultMasterIdx > 0)
-            {
-                RefreshDataTable(wnd.ResultMasterIdx, wnd.ResultSeq);
-                dataGrid1.Focus();
-            }
-        }
-
-        private void cmbSort_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            // The initial binding removes no items, so it neither saves the setting nor re-sorts.
-            if (e.RemovedItems.Count == 0) return;
-            m_cfgForm.SetValue("cmbSort", cmbSort.SelectedIndex.ToString());
-            if (m_dtTableDet != null && m_dtTableDet.Rows.Count > 1) RefreshSheet(-1);
-        }
-
-        #region [상품상세정보 Detail Panel]
-        private void btnDetInfo_Click(object sender, RoutedEventArgs e)
-        {
-            var btn = (ToggleButton)sender;
-            ClearCheckOtherButtons(btn);
-            // The button Tag holds the tab index that ShowDetailPanel uses: 0 price, 1 return, 2
-            // online claim.
-            var tag = int.Parse(btn.Tag.ToString());
-            ShowDetailPanel(tag, btn.IsChecked == true);
-        }
-
-        void ClearCheckOtherButtons(ToggleButton btn)
-        {
-            if (btn != btnPriceInfo) btnPriceInfo.IsChecked = false;
-            if (btn != btnReturnInfo) btnReturnInfo.IsChecked = false;
-            if (GVar.ConfigDB.AddonRenlevik && btn != btnRenlevikInfo) btnRenlevikInfo.IsChecked = false;
-        }
-
-        void CreateDetailPanelChildren()
-        {
-            ucPriceFluctuation = new PriceFluctuation(m_bizMode, this.GetType().Name) { Visibility = Visibility.Hidden };
-            pnlProdDetail.Children.Add(ucPriceFluctuation);
-            ucReturnSlip = new ReturnSlip { Visibility = Visibility.Hidden };
-            pnlProdDetail.Children.Add(ucReturnSlip);
-            ucRenlevikListInfo = new RenlevikListInfo(m_bizMode) { Visibility = Visibility.Hidden };
-            pnlProdDetail.Children.Add(ucRenlevikListInfo);
-        }
-
-        void ShowDetailPanel(int tabIndex, bool _isShow)
-        {
-            if (!_isShow)
-            {
-                // The current splitter height is saved before it collapses to zero, so reopening
-                // restores the size the user chose.
-                m_oldGridLen = rowDef1.Height;
-                rowDef1.Height = new GridLength(0d);
-                gdSplit1.Visibility = Visibility.Hidden;
-                pnlProdDetail.Visibility = Visibility.Hidden;
-                return;
+                ORD_MST_TABLE_NAME = "sale_ord_m";
+                ORD_DET_TABLE_NAME = "sale_ord_d";
+                m_dbLock = new CustomerLockTable(GVar.Db, LockMode.SALE);
+                m_bOptLock = GVar.ConfigDB.OptCustLock_Sale;
             }
 
-            // The child controls are created lazily on first show and then kept hidden or visible,
-            // never rebuilt.
-            if (ucPriceFluctuation == null) CreateDetailPanelChildren();
+            // The cache keys include the mode, so BUY and SALE keep separate empty-table caches.
+            m_mstCacheKey = string.Format("{0}.{1}.{2}", this.GetType().Name, _bizMode, "EmptyTblMst");
+            m_detCacheKey = string.Format("{0}.{1}.{2}", this.GetType().Name, _bizMode, "EmptyTblDet");
 
-            // 전에 보이던 내용
-            if (m_detailPanelTabIndex != tabIndex)
+            m_dbMst = new SaleMstTable(GVar.Db, m_bizMode);
+            m_dbDet = new SaleDetTable(GVar.Db, m_bizMode);
+            // The user config is stored per class and mode. The grid config is keyed by the form
+            // config's ID, so it has to be read after the form config.
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name + "_" + _bizMode.ToString());
+            m_cfgGrid = GMod.GetUserGridConfig(m_cfgForm.GetID());
+            NeedRefreshState = 0;
+
+            // The Weblink add-on adds the customer info panel and shows the web buttons. The
+            // inspection buttons appear only in SALE mode.
+            if (GVar.ConfigDB.AddonWeblink)
             {
-                switch (m_detailPanelTabIndex)
+                ucSaleCustomerInfoPanel = new CallaVel.SaleCustomerInfoPanel(this.m_bizMode);
+                this.rightPanel.Children.Add(ucSaleCustomerInfoPanel);
+                this.rightPanel.Visibility = Visibility.Visible;
+                this.btnFindCustom1.Visibility = Visibility.Visible;//웹거래처검색버튼
+                this.btnChangePriceType.Visibility = Visibility.Visible;//출고가변경
+                if (m_bizMode == BizMode.SALE)
                 {
-                    case 0: ucPriceFluctuation.Visibility = Visibility.Hidden; break;
-                    case 1: ucReturnSlip.Visibility = Visibility.Hidden; break;
-                    case 2: ucRenlevikListInfo.Visibility = Visibility.Hidden; break;
+                    this.btnWebLinkInspectionQtyCopy.Visibility = Visibility.Visible;
+                    this.btnWebLinkInspectionQty.Visibility = Visibility.Visible;
+                    this.btnWebLinkInspectionPrice.Visibility = Visibility.Visible;
+                    this.brd_WebLink.Visibility = Visibility.Visible;
                 }
-
-                switch (tabIndex)
-                {
-                    case 0: ucPriceFluctuation.Visibility = Visibility.Visible; break;
-                    case 1: ucReturnSlip.Visibility = Visibility.Visible; break;
-                    case 2: ucRenlevikListInfo.Visibility = Visibility.Visible; break;
-                }
-
-                m_detailPanelTabIndex = tabIndex;
             }
-
-            rowDef1.Height = m_oldGridLen;
-            gdSplit1.Visibility = Visibility.Visible;
-            pnlProdDetail.Visibility = Visibility.Visible;
-            RefreshDetailPanel(tableView1.FocusedRowHandle);
-        }
-
-        void RefreshDetailPanel(int _rowHandle)
-        {
-            // A negative handle, an unsaved slip (-1), a hidden panel or no chosen tab (-1) all
-            // leave the panel as it is.
-            if (_rowHandle < 0) return;
-            if (MasterIndex == -1) return;
-            if (pnlProdDetail.Visibility != Visibility.Visible) return;
-            if (m_detailPanelTabIndex == -1) return;
-
-            var rowView = dataGrid1.GetRow(_rowHandle) as DataRowView;
-            var pcode = (int)rowView["pcode"];
             if (GVar.ConfigDB.AddonRenlevik)
             {
-                if (ucPriceFluctuation == null) CreateDetailPanelChildren();
-                if (m_detailPanelTabIndex == 3)
-                {   // 탭 일련번호가 변경 되었을때는 온라인청구상품 문제가 생김을 1.2.700 버전부터 확인이 된 상태임
-                    string _copyKey = string.Empty;
-                    if (m_bizMode.Equals(BizMode.SALE))
-                    {     // 온라인청구 상품 추가로인해 상품코드+요양기호 로 바코드 검색함
-                        // For sales the key is the text of mdeqsuply before the first '외'; for
-                        // example "A외2" gives "A".
-                        _copyKey = rowView["mdeqsuply"].ToString().Split('외')[0];
-                    }
-                    else
-                    {
-                        _copyKey = rowView["udi"].ToString();
-                    }
-                    var ndPcode = (int)rowView["pcode"];
-                    ucRenlevikListInfo.Refresh(m_bizMode, ndPcode, rowView["udi"].ToString());
-                }
+                m_modmdeq = ModRenlevik.Instance; 
             }
-            else
+
+            //#4357) [시스템보완] 애드온 - 판매화면에서 버튼 추가 
+            if (GVar.ConfigDB.AddonSaleOutResult && m_bizMode == BizMode.SALE)
             {
-                // Without the addon, tab 3 has no content, so it falls back to the price tab.
-                if (m_detailPanelTabIndex == 3)
-                {
-                    m_detailPanelTabIndex = 0;
-                }
+                pnlSaleOut.Visibility = Visibility.Visible;
             }
 
-            if (pcode == 0) return; // 상품상세란은 자유입력이므로 무시함
-            if (pcode == 1) return; // 일반코멘트는 무시함
-
-            if (ucPriceFluctuation == null) CreateDetailPanelChildren();
-            switch (m_detailPanelTabIndex)
+            //창고장 위치
+            m_dbProdXStore = new OfficeXProductXStorehouse(GVar.Db);
+            // The storehouse-place feature is turned on only for these fixed database user names.
+            if (GVar.Db.DbUser == "demo_user1" || GVar.Db.DbUser == "demo_user2")
             {
-                case 0:
-                    ucPriceFluctuation.Refresh(m_bizMode, pcode, fbCustomer.GetCodeToInt());
-                    break;
-                case 1:
-                    SaleType slipType = (SaleType)Convert.ToSByte(rowView["slip_type"]);
-                    SaleTypesCategory sType = GMod.GetSaleTypesCategory(slipType);
-                    int refer_midx = 0, refer_seq = 0;
-                    int return_midx = 0, return_seq = 0;
-                    // For returns the referenced slip is the origin and the return slip is the row
-                    // itself; otherwise the row is the referenced slip and the return ids stay 0.
-                    if (sType == SaleTypesCategory.ReturnCategory)    // 상품상세정보에서 출고참조일 경우 반품일지 출고일지 구분
-                    {
-                        refer_midx = (int)rowView["origin_midx"];
-                        refer_seq = (int)rowView["origin_seq"];
-                        return_midx = (int)rowView["midx"];
-                        return_seq = (int)rowView["seq"];
-                    }
-                    else
-                    {
-                        refer_midx = (int)rowView["midx"];
-                        refer_seq = (int)rowView["seq"];
-                    }
-
-                    ucReturnSlip.Refresh
-                        (m_bizMode, slipType,
-                        refer_midx, refer_seq, return_midx, return_seq);
-                    break;
-                case 2:
-                    if (GVar.ConfigDB.AddonRenlevik)
-                    {
-                        // 온라인 청구 정보는 ucRenlevikListInfo Control 을 사용
-                        // 탭 일련번호가 변경 되었을때는 온라인청구상품 문제가 생김을 1.2.700 버전부터 확인이 된 상태임
-                        string _copyKey = string.Empty;
-                        if (m_bizMode.Equals(BizMode.SALE))
-                        {     // 온라인청구 상품 추가로인해 상품코드+요양기호 로 바코드 검색함
-                            _copyKey = rowView["mdeqsuply"].ToString().Split('외')[0];
-                        }
-                        else
-                        {
-                            _copyKey = rowView["udi"].ToString();
-                        }
-                        var ndPcode = (int)rowView["pcode"];
-                        ucRenlevikListInfo.Refresh(m_bizMode, ndPcode, _copyKey);
-                    }
-                    break;
+                m_bUseStoreHousePlace = true;
             }
-        }
 
-        void ClearDetailPanel()
-        {
-            if (pnlProdDetail.Visibility != Visibility.Visible) return;
-            if (m_detailPanelTabIndex == -1) return;
-            if (ucPriceFluctuation == null) CreateDetailPanelChildren();
-            switch (m_detailPanelTabIndex)
+            // This permission decides whether the product search windows may create new products.
+            // It is passed to each of them in InitControls.
+            m_bIsAllowProdAddNew = GVar.Auth.CheckAuth("SaleSaveUC_AllowProdAddNew", 
+                m_bizMode.ToString(), AuthorityType.VIEW_OR_USE, true, true);
+
+            if (GVar.ConfigDB.AddonOneFood)
             {
-                case 0:
-                    ucPriceFluctuation.Refresh_Clear();
-                    break;
-                case 1:
-                    ucReturnSlip.Refresh_Clear();
-                    break;
-                case 2:
-                    ucRenlevikListInfo.Refresh_Clear();
-                    break;
+                m_dbFee = new OfficeXProductFeeTable(GVar.Db);
             }
-        }
-        #endregion
-
-        #region GridView Or UC단 기타 로직
-        #region 수정에 따른 재고상황 자료 전송
-
-        private string GetRowKey(int _rowHandle)
-        {
-            if (_rowHandle < 0) return null;
-
-            var rowView = dataGrid1.GetRow(_rowHandle) as DataRowView;
-            return rowView.Row[m_dbDet.KeyField2].ToString();
-        }
-        #endregion
-
-        bool IsClosedPastDay(DateTime _dealdate)
-        {
-            // Without the past-day right, any date before today's network date counts as closed;
-            // with the right it never does.
-            if (!GVar.Auth.CheckAuth("SaleSaveUC_PastDay", m_bizMode.ToString(), AuthorityType.VIEW_OR_USE, false)) // 수정일 경우 허업여부를 묻지 않음
-            {
-                DateTime nowTime = DateTimeUtil.GetNetworkTimeSafe().Date;
-                if (DateTime.Compare(_dealdate, nowTime) < 0) return true;
-            }
-            return false;
-        }
-
-        int GetRowProductCode(int _rowhandle)
-        {
-            // A count of one or less is treated as having no product rows; both cases show the
-            // same notice and return -1.
-            if (m_dtTableDet.Rows.Count <= 1 || _rowhandle < 0)
-            {
-                MsgBox.ShowInformation(Properties.Resources.Str04327, "");
-                return -1;
-            }
-            int iPcode = (int)(dataGrid1.GetRow(_rowhandle) as DataRowView).Row["pcode"];
-            // Code 0 is a free-text row; the notice is shown but 0 is still returned, so callers
-            // must reject <= 0.
-            if (iPcode == 0)
-            {
-                MsgBox.ShowInformation(Properties.Resources.Str04327, "");
-            }
-            return iPcode;
-        }
-        #endregion
-
-        #region 기본 로직
-        /// <summary>
-        /// 새 전표 입력모드로 전환한다
-        /// </summary>
-        /// <param name="_isKeepCustomer">현재 거래처를 유지할 것인가</param>
-        bool DoNewSlip(bool _isKeepCustomer)
-        {
-            // Read-only is set from the INPUT right before the screen is cleared, while
-            // RefreshDataTable uses the EDIT right for existing slips.
-            SetReadOnlyAuth(!GVar.Auth.GetValue(this.GetType().Name, m_bizMode.ToString(), AuthorityType.INPUT, false));
-            int _prevCode = 0;
-            string _prevName = string.Empty;
-
-            // The customer is captured before ClearScreen, because clearing blanks the finder.
-            if (_isKeepCustomer)
-            {
-                _prevCode = fbCustomer.GetCodeToInt();
-                _prevName = fbCustomer.Text;
-            }
-            ClearScreen();
-            NewMaster(_prevCode);
-
-            if (!RefreshMaster()) return false;
-
-            // 이전 거래처 또는 주문업체로 표시
-            if (_isKeepCustomer && _prevCode != 0)
-            {
-                fbCustomer.SetTextCode(_prevCode, _prevName);
-                CustomerAfter();     // OBLEREX-4213 NORDAZO-158 새전표 입력시 거래처 참조 입력시 거래처 정보가 참조됨
-            }
-
-            DoFirstFocus();
-            return true;
-        }
-
-        public bool DoNewSlip(DateTime _dealdate, int _customerCode, string _customerName)
-        {
-            if (!DoNewSlip(false)) return false;
-            return NewSlipArgs(_dealdate, _customerCode, _customerName);
-        }
-
-        bool NewSlipArgs(DateTime _dealdate, int _customerCode, string _customerName)
-        {
-            dtpTradeDate.DateTime = _dealdate;
-            if (_customerCode > 0)
-            {
-                fbCustomer.SetTextCode(_customerCode, _customerName);
-                if (   GVar.ConfigDB.AddonCID_DCS
-                    || (GVar.ConfigDB.AddonCID_Centrex && (GVar.Db.DbUser == "dbuser_a2020" || GVar.Db.DbUser == "dbuser_b2030"))
-                   )
-                {   // 청구번호 원복 사항은 거래명세서 발행인때 만 데이터 끊어가야한다
-                    // For these setups the slip reloads as a new one instead of assigning the
-                    // customer in place.
-                    RefreshDataTable(-1);
-                }
-                else
-                {
-                    TableBase.ChangedAssign(m_dtRowMst, "ccode", _customerCode);
-                    CustomerAfter();     // Y21-000521-005
-                    dataGrid1.Focus();
-                }
-            }
-            return true;
-        }
-        /// <summary>
-        /// 선택한 전표로 UI를 갱신한다
-        /// </summary>
-        /// <param name="_masterIndex">전표번호(-1=신규전표처리)</param>
-        public bool RefreshDataTable(int _masterIndex, int _activeDetailSeq = -1)
-        {
-            // Index -1 keeps the read-only state already set by DoNewSlip; only loaded slips are
-            // checked against the EDIT right.
-            if (_masterIndex != -1)
-            {
-                SetReadOnlyAuth(!GVar.Auth.GetValue(this.GetType().Name, m_bizMode.ToString(), AuthorityType.EDIT, false));
-            }
-
-            ClearScreen();
-
-            MasterIndex = _masterIndex;
-            if (!LoadMaster()) return false;
-
-            if (!RefreshMaster()) return false;
-            if (!RefreshSheet(_activeDetailSeq)) return false;
-            // The office lock is applied after the sheet loads, because it reads the customer row
-            // that loading fills.
-            if (!GVar.ConfigDB.AddonMarsaYn)
-            {
-                if (m_dtRowCust != null)
-                {
-                    // 일반정상거래중 타사업장 조회가 뚫리는것은 보류사항으로 남겨둠(권한 처리는 보류사항에 영향이 없음)
-                    if (GVar.LoginUser.UserID.ToLower() != "admin" && m_dtRowCust != null && GVar.LoginUser.OfficeCode != (int)m_dtRowCust["ocode"] && !(bool)m_dtRowCust["custshare"])
-                    {
-                        SetReadOnlyAuth(true);
-                    }
-
-                    if (GVar.Db.DbUser == "dbuser_c0801" || GVar.Db.DbUser == "dbuser_e7379" || GVar.Db.DbUser == "dbuser_d1003")     // 24.06.21 : 다시 풀어줌
-                    {
-                        if (GVar.LoginUser.OfficeCode != (int)m_dtRowCust["ocode"] && GVar.LoginUser.UserID.ToLower() == "admin" && !(bool)m_dtRowCust["custshare"])
-                        {
-                            SetReadOnlyAuth(true);
-                        }
-                    }
-                }
-            }
-
-            if (GVar.Db.DbUser == "dbuser_f"
-                || GVar.Db.DbUser == "dbuser_g"
-                || GVar.Db.DbUser.Contains("dbuser_d100")
-            )
-            {
-                if (fbCustomer.Code != string.Empty)
-                {   // 거래명세서 발행, 거래처가 있는 상태라면 발행여부 체크
-                    RefreshSheet_Order();
-                }
-            }
-            // 전체 합계 표시
-            SetInspectSum();
-            return true;
         }
 
         /// <summary>
-        /// 전표번호에 맞는 마스터 데이터를 로딩, DataRow 생성
+        /// UserControl 초기화 부분
         /// </summary>
-        bool LoadMaster()
+        /// <param name="args">
+        /// 매입관리/판매관리 -> args["Action"]: ActionType.바로가기, args["Idx"] :index
+        /// 매입등록/판매등록     -> args["Action"]: ActionType.판매등록/매입등록, args["Bcode"] :거래처코드
+        /// 매입(입고)대기    -> args["Action"]: ActionType.입고대기, args["BMaster"]: 입고대기 table
+        /// 판매등록           -> args["Action"]: ActionType.판매등록, args["dsMain"] :dataset args["dsSub"] :dataset
+        /// </param>
+        public void SetArgs(Dictionary<string, object> args)
         {
-            // The previous master table is disposed and nulled so that a cached or reloaded table
-            // fully replaces it.
-            if (m_dtTableMst != null)
-            {
-                m_dtRowMst = null;
-                m_dtTableMst.Dispose();
-                m_dtTableMst = null;
-            }
-            
-            // 조회 되는 전표가 타사 전표일 경우
-            if (GVar.ConfigDB.AddonMarsaYn && IsSelectedOcodeToMstOcodeChanged)
-            {
-                DataTable srcMstTable = null;
-                if (MasterIndex > 0)
-                {
-                    // 전표조회에서 처리되었을 경우
-                    string sqlQuery = "SELECT *";
-                    sqlQuery += " FROM " + MST_TABLE_NAME + " m";
-                    sqlQuery += string.Format(" WHERE m.midx = {0}", MasterIndex);
-
-                    srcMstTable = GVar.Db.GetDataTable(sqlQuery);
-
-                    if (srcMstTable != null && srcMstTable.Rows.Count > 0)
-                    {
-                        // Without the cross-office right, a slip from an office other than the one
-                        // selected is refused before the combo changes.
-                        if (!GVar.Auth.IsEnabledOfficeSlipSaleBuyYn && (int)srcMstTable.Rows[0]["ocode"] != (int)cmbOffice.SelectedValue)
-                        {
-                            MsgBox.ShowInformation("타사업장 매입/매출처리 권한이 없습니다.");
-                            return false;
-                        }
-                        // m_DoNewSlipNo is held true only while the office combo is set from code,
-                        // and reset straight after.
-                        m_DoNewSlipNo = true;
-                        cmbOffice.SelectedValue = (int)srcMstTable.Rows[0]["ocode"];
-                        m_DoNewSlipNo = false;
-                        SetOfficeSel();
-                    }
-                }
-                else if (SelectedOcodeToMstOcode > 0)
-                {
-                    if (!GVar.Auth.IsEnabledOfficeSlipSaleBuyYn && SelectedOcodeToMstOcode != (int)cmbOffice.SelectedValue)
-                    {
-                        MsgBox.ShowInformation("타사업장 매입/매출처리 권한이 없습니다.");
-                        return false;
-                    }
-                    m_DoNewSlipNo = true;
-                    cmbOffice.SelectedValue = SelectedOcodeToMstOcode;
-                    m_DoNewSlipNo = false;
-                    SetOfficeSel();
-                }
-
-                // These markers are reset on every pass through this branch, so an office switch
-                // applies to a single load only.
-                SelectedOcodeToMstOcode = -1;
-                IsSelectedOcodeToMstOcodeChanged = false;
-            }
-
-            // With index -1 the master table comes from MemoryCache under m_mstCacheKey, so every
-            // blank slip reuses one cached DataTable and its schema instead of querying again.
-            ObjectCache _cache = MemoryCache.Default;
-            if (MasterIndex == -1)
-            {
-                m_dtTableMst = _cache[m_mstCacheKey] as DataTable;
-            }
-
-            // Reached on a cache miss or for an existing slip; with index -1 the query returns no
-            // rows but still yields the column layout that NewMaster needs.
-            if (m_dtTableMst == null)
-            {
-                StringBuilder sb = new StringBuilder();
-                sb.Append("select s.*");
-                sb.Append(", e1.name AS data_updater_name, e2.name AS data_creator_name");
-                sb.Append(", s.remarks AS m_remarks");
-                sb.AppendFormat(" from {0} s", MST_TABLE_NAME);
-                sb.Append(" inner join employees e1 on s.data_updater=e1.code");
-                sb.Append(" inner join employees e2 on s.data_creator=e2.code");
-                sb.AppendFormat(" where s.midx={0}", MasterIndex);
-                string sqlSelectMst = sb.ToString();
-
-                m_dtTableMst = GVar.Db.GetDataTable(sqlSelectMst);
-                // A null table means the query failed, so the whole load stops and the caller gets
-                // false.
-                if (m_dtTableMst == null) return false;
-
-                if (GVar.Db.DbUser.Equals("dbuser_h4112")        //pk테이블 구분
-                || GVar.Db.DbUser.Equals("dbuser_i2890")
-                || GVar.Db.DbUser.Equals("dbuser_i2890_2")
-                || GVar.Db.DbUser.Equals("dbuser_i2890_3")
-                )
-                {
-                    GVar.Db.CreateTablePrimaryKey(m_dtTableMst, new string[] { m_dbMst.KeyField });     //엔드로우새로산입 -> 신규로우 습득 처리에 중요함
-                    m_dtTableMst.Columns[m_dbMst.KeyField].AllowDBNull = true;  // 예외 처리 : NORDAZO-1558
-                }
-
-                // 신규 전표일 때만 캐시에 보관
-                if (MasterIndex == -1)
-                {
-                    var policy = new CacheItemPolicy();
-                    // The policy is left at its defaults, so the entry has no expiration of its
-                    // own and the same DataTable instance stays cached.
-                    _cache.Add(m_mstCacheKey, m_dtTableMst, policy);
-                }
-            }
-            else
-            {
-                // A cached table is emptied before use, so rows from an earlier new slip never
-                // carry over.
-                m_dtTableMst.Clear();
-            }
-
-            if (MasterIndex == -1)
-            {
-                NewMaster();
-            }
-            else
-            {
-                m_isNewMaster = false;
-                m_dbDet.IsSkipLog = false; // 기존 마스터 선택하면 로그작성 활성화
-
-                // No row for a positive index means the slip does not exist; the message shows the
-                // index and the load fails.
-                if (m_dtTableMst.Rows.Count == 0)
-                {
-                    MessageBox.Show(string.Format(Properties.Resources.Str04066, MasterIndex));
-                    return false;
-                }
-                m_dtRowMst = m_dtTableMst.Rows[0];
-            }
-            return true;
+            m_args = args;
         }
 
-        void NewMaster(int _ccode = 0)
+        /// <summary>
+        /// Sets the refresh state on the open screen for this mode, if there is one. The panel is
+        /// found by the tag "SaleSaveUC_" plus the mode. If no such panel is open, nothing happens.
+        /// </summary>
+        public static void SendDataChangedMsg(BizMode _bizMode, int _state)
         {
-            // A new master skips detail logging until an existing master is loaded, which turns
-            // logging back on.
-            m_isNewMaster = true;
-            m_dbDet.IsSkipLog = true;
+            string tag = string.Format("{0}_{1}", typeof(SaleSaveUC).Name, _bizMode.ToString());
+            SaleSaveUC ctrlMain = ((MainWindow)Application.Current.MainWindow).GetPanelByTagName(tag) as SaleSaveUC;
+            if (ctrlMain == null)
+                return;
 
-            if (MasterIndex != -1) MasterIndex = -1;
-            // Clearing first keeps the single-row rule: m_dtRowMst is the only row in
-            // m_dtTableMst.
-            m_dtTableMst.Clear();
-            m_dtRowMst = m_dbMst.GetNewRow(m_dtTableMst);
-            // 세팅 초기값 주입
-            m_dtRowMst["dealdate"] = dtpTradeDate.DateTime;
+            ctrlMain.NeedRefreshState = _state;
+        }
 
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Every failure during loading closes the control, so the rest of this handler can
+            // assume the form config and controls were set up.
+            if (!this.LoadedCommon(m_cfgForm))
+            {
+                this.Close();
+                return;
+            }
+
+            // InitControls returns false only for a BizMode other than BUY or SALE, after it has
+            // shown a message.
+            if (!InitControls())
+            {
+                this.Close();
+                return;
+            }
+
+            this.InitCategory();
+
+            // MasterIndex and m_firstActiveSeq are copied out and reset to -1 before
+            // RefreshDataTable runs, so the refresh starts from an empty state and receives the
+            // requested slip and detail row only as arguments.
+            int nMasterIdx = MasterIndex;
+            int nFirstActiveSqe = m_firstActiveSeq;
+
+            MasterIndex = -1;
+            m_firstActiveSeq = -1;
+
+            // If the first load fails the screen closes, so no half-filled entry screen is left
+            // open.
+            if (!RefreshDataTable(nMasterIdx, nFirstActiveSqe))
+            {
+                this.Close();
+                return;
+            }
+
+            // The stored value is the text of a bool, and "False" is the default when no value has
+            // been saved; any other text would make bool.Parse throw.
+            expander1.IsExpanded = bool.Parse(m_cfgForm.GetValue("expander1", false.ToString()));
+            ExpanderPannel();
+        }
+        private bool InitControls()
+        {
+            if (GVar.ConfigDB.AddonAllalor)
+            {
+                if(m_bizMode == BizMode.BUY)
+                {
+                    bAllalor2023 = true;
+                }
+            }
+
+            //지점선택 UI 추가
             if (GVar.ConfigDB.AddonMarsaYn)
             {
-                m_dtRowMst["ocode"] = (int)cmbOffice.SelectedValue;
+                this.dck_SelOffice.Visibility = Visibility.Visible;
+                FillComboBoxUtil.Fill(cmbOffice, J3Main.DbObject.OfficesTable.GetFillComboBoxData(false), FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
+                if (GVar.Auth.IsEnabledOfficeSlipSaleBuyYn == false)
+                {
+                    cmbOffice.IsEnabled = false;
+                }
+            }
+
+            // These length limits are set in code rather than in XAML.
+            txtTradeNum.MaxLength = 30;
+            txtRemarks.MaxLength = 100;
+            switch (m_bizMode)
+            {
+                case BizMode.BUY:
+                    ControlsUtil.SetDocumentPanelBackground(this.backPanel, BizMode.BUY, true);
+                    this.lblRecvAmtCaption.Content = J3Main.Properties.Resources.Str01501;
+                    this.lblRecvDcCaption.Content = J3Main.Properties.Resources.Str04223;
+                    this.lblRecvTotCaption.Content = J3Main.Properties.Resources.Str02153;
+                    this.lblBalanceCaption.Content = J3Main.Properties.Resources.Str04208;
+                    this.lblPreBalaCaption.Content = J3Main.Properties.Resources.Str04317;
+                    this.txtManageWin.Text = J3Main.Properties.Resources.Str03907;
+                    this.imgManageWin.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("/Images/매입관리_32.png", UriKind.Relative));
+                    this.txtPayCaption.Text = J3Main.Properties.Resources.Str00804;
+                    this.pnlReceiptYn.Visibility = Visibility.Collapsed;
+                    this.dockTradeNum.Visibility = Visibility.Collapsed;
+                    this.btnCalcProfit.Visibility = Visibility.Collapsed;
+                    this.mnuLinkWin3.Header = J3Main.Properties.Resources.Str04320;//원장 경유 내역
+                    this.mnuLinkWin4.Header = J3Main.Properties.Resources.Str04319;//판매등록 경유 내역
+                    this.mnuLinkWin5.Visibility = Visibility.Collapsed;//매입예정(입고대기) 경유 내역
+                    this.btnReturnInfo.Visibility = Visibility.Collapsed;
+                    this.txtCopyToOfficeCaption.Text = J3Main.Properties.Resources.Str04242;//지점 발주 선택
+                    this.txtPrintDeal.Text = J3Main.Properties.Resources.Str04318;//매입거래명세서인쇄
+                    //지점 발주
+                    this.col_office_copy_count_display.Header = J3Main.Properties.Resources.Str04242;//발주횟수
+                    break;
+                case BizMode.SALE:
+                    if (GVar.ConfigDB.AddonSoltelio)
+                    {
+                        this.btnAutoBuy.Visibility = Visibility.Visible;
+                        this.btnFactoryReferral.Visibility = Visibility.Visible;
+                        this.btncargoinvoice.Visibility = Visibility.Visible;
+                        this.btnFactoryReferral_del.Visibility = Visibility.Visible;
+                        this.btncargoinvoice_del.Visibility = Visibility.Visible;
+                    }
+                    break;
+                default:
+                    // This branch can be reached only with a BizMode other than BUY or SALE.
+                    // Returning false makes Window_Loaded close the screen.
+                    System.Windows.MessageBox.Show(J3Main.Properties.Resources.Str04210 + m_bizMode.ToString() + ")");
+                    return false;
+            }
+
+            if (!GVar.ConfigDB.AddonProjectManage)
+            {
+                this.pnlProject.Visibility = Visibility.Collapsed;
             }
             else
             {
-                // Without a customer row, or with a shared customer, the slip takes the login
-                // office; otherwise it takes the customer's office.
-                if (m_dtRowCust == null || (bool)m_dtRowCust["custshare"])
+                // A project search must be limited by customer, and new projects may be added from
+                // it.
+                var fbProjectParms = new ProjectFindWindow.Params("");
+                fbProjectParms.IsAllowAddNew = true;
+                fbProjectParms.IsMustCustomerSearch = true;
+                fbProject.Parms = fbProjectParms;
+            }
+
+            if (!GVar.License.IsAcntDbLicensed)
+            {
+                this.pnlAcnt.Visibility = Visibility.Collapsed;
+            }
+
+            if (GVar.ConfigDB.AddonToolSmart)
+            {
+                this.btnCopy.Visibility = Visibility.Collapsed;//거래복사
+                this.btnMultiEdit.Visibility = Visibility.Collapsed;//여러건수정
+                this.btnCustChange.Visibility = Visibility.Collapsed;//거래처변경
+                this.btnProdFilter.Visibility = Visibility.Collapsed;////상품필터
+                this.btnPriceList.Visibility = Visibility.Collapsed;////지방대/단가표
+                this.btnPriceInfo.Visibility = Visibility.Collapsed;////단가정보
+            }
+            if (GVar.ConfigDB.AddonRenlevik && m_bizMode == BizMode.SALE)
+            {
+                this.btnRenlevikInfo.Visibility = Visibility.Visible;////의뢰조회(실시간-의료기기)
+            }
+
+            if (GVar.ConfigDB.AddonRowMove)//1319
+            {
+                this.pnlRowMove.Visibility = Visibility.Visible;
+            }
+
+            //[#3352] CP2201 (3칸정사이즈, 5칸 병합) 다 못입력했을 경우 Line수 조정
+            //여러칸으로 병합되므로 화면에서 isVisibleChanged 이벤트발생 않음 코드에서 수동조정
+            if (GVar.ConfigDB.AddonCp2201Yn)
+            {
+                // The CP2201 layout merges several cells, so the size has to be set here in code:
+                // column width 450 and row height 170.
+                GridLengthConverter gl = new GridLengthConverter();
+                this.cdf_Cp2201.Width = (GridLength)gl.ConvertFromString("450");
+                this.cdH_Cp2201.Height = (GridLength)gl.ConvertFromString("170");
+
+                this.dck_Memo.Visibility = Visibility.Visible;
+            }
+
+            var fbCustomerParms = new CustomersFindWindow.Params("");
+            fbCustomerParms.BizMode = m_bizMode;
+
+            //지사별 고객 리스트 필터 원기본설정
+            if (GVar.ConfigDB.AddonMarsaYn)
+            {
+                // The office combo box is filled with the login user's office code just above, so
+                // SelectedValue is set when this cast runs. If no item is selected the cast to int
+                // throws.
+                fbCustomerParms.Ocode = (int)cmbOffice.SelectedValue;
+            }
+
+            // New customers can be created directly from the customer search.
+            fbCustomerParms.IsAllowAddNew = true; //4418)[판매] 새로운 거래처를 생성할 필요가 있을 경우를 대비해에...++-
+            fbCustomer.Parms = fbCustomerParms;
+
+            // Only one product search window is chosen. The Dalvazo search has priority over the
+            // informal one, and the normal ProductFindWindow is the fallback. All three get the
+            // same permission, Allalor flag, office and BizMode settings.
+            if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
+            {
+                var fbParms = new ProductDalvazoFindWindow.Params("");
+                fbParms.IsAllowProdAddNew = m_bIsAllowProdAddNew;
+                if (GVar.ConfigDB.AddonAllalor)
                 {
-                    m_dtRowMst["ocode"] = GVar.LoginUser.OfficeCode;
+                    fbParms.IsAllalorProdSerch = true;
+                }
+                if (GVar.ConfigDB.AddonMarsaYn)
+                {
+                    fbParms.Ocode = (int)cmbOffice.SelectedValue;
+                }
+                else
+                    fbParms.Ocode = (m_dtRowCust == null || (bool)m_dtRowCust["custshare"]) ? GVar.LoginUser.OfficeCode : (int)m_dtRowCust["ocode"];
+                fbParms.BizMode = m_bizMode;
+                fbProduct.Parms = fbParms;
+            }
+            else if (bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")))
+            {
+                var fbParms = new ProductInformalFindWindow.Params("");
+                fbParms.IsAllowProdAddNew = m_bIsAllowProdAddNew;
+                if (GVar.ConfigDB.AddonAllalor)
+                {
+                    fbParms.IsAllalorProdSerch = true;
+                }
+                if (GVar.ConfigDB.AddonMarsaYn)
+                {
+                    fbParms.Ocode = (int)cmbOffice.SelectedValue;
+                }
+                else
+                    fbParms.Ocode = (m_dtRowCust == null || (bool)m_dtRowCust["custshare"]) ? GVar.LoginUser.OfficeCode : (int)m_dtRowCust["ocode"];
+                fbParms.BizMode = m_bizMode;
+                fbProduct.Parms = fbParms;
+            }
+            else
+            {
+                var fbParms = new ProductFindWindow.Params("");
+                fbParms.IsAllowProdAddNew = m_bIsAllowProdAddNew;
+                if (GVar.ConfigDB.AddonAllalor)
+                {
+                    fbParms.IsAllalorProdSerch = true;
+                }
+                if (GVar.ConfigDB.AddonMarsaYn)
+                {
+                    fbParms.Ocode = (int)cmbOffice.SelectedValue;
+                }
+                else
+                    fbParms.Ocode = (m_dtRowCust == null || (bool)m_dtRowCust["custshare"]) ? GVar.LoginUser.OfficeCode : (int)m_dtRowCust["ocode"];
+                fbParms.BizMode = m_bizMode;
+                fbProduct.Parms = fbParms;
+            }
+
+            MultpriceTable.GetFillComboBoxMultiPrice(cmbMultiPrice, m_bizMode);
+
+            //과거 매입,판매 찾기 권한체크
+            if (GVar.Auth.CheckAuth("BuySaleSearchSlip", AuthorityType.VIEW_OR_USE, false, true) == false)
+            {
+                btnFind.IsEnabled = false;
+            }
+            else
+            {
+                btnFind.IsEnabled = true;
+            }
+
+            //[상품타입순 사용을 위해 기본값 추가]
+            if (GVar.ConfigDB.AddonMelsavia == true)
+            {
+                cmbSort.Items.Add("상품타입순");
+            }
+
+            // The saved sort index refers to the items in cmbSort, so the Melsavia item has to be
+            // added before this line. Otherwise a saved index that points at that item could be
+            // out of range.
+            cmbSort.SelectedIndex = Int32.Parse(m_cfgForm.GetValue("cmbSort", "0"));
+            InitSpread();
+            // Column hiding below runs after the grid and the saved form config are set up. That
+            // way the price restrictions win over any column layout the user saved.
+            InitFormConfig(true);
+
+            // A user who may not see purchase prices in BUY mode loses every price and amount
+            // column and all totals. With the TalraVio add-on this applies only in read-only mode.
+            // In SALE mode only the cost and profit columns are hidden, because sale prices stay
+            // visible.
+            if (GVar.Auth.IsShowBuyPrice == false)
+            {
+                if (BizMode.BUY == m_bizMode)
+                {
+                    // m_isReadOnlyAuth is set to false in the constructor, and nothing shown here
+                    // changes it before this check.
+                    if (GVar.ConfigDB.AddonToolSmart == false || m_isReadOnlyAuth)
+                    {
+                        this.dataGrid1.SetColumnHidden("price", true);
+                        this.dataGrid1.SetColumnHidden("sup_amt", true);
+                        this.dataGrid1.SetColumnHidden("vat", true);
+                        this.dataGrid1.SetColumnHidden("dc", true);
+                        this.dataGrid1.SetColumnHidden("tot_amt", true);
+                        this.dataGrid1.SetColumnHidden("buyprice", true);
+                        this.dataGrid1.SetColumnHidden("cost_self", true);
+                        // The box_price column is hidden only when the BoxPrice add-on is on,
+                        // presumably because that column exists only in that case.
+                        if (GVar.ConfigDB.AddonBoxPrice) { this.dataGrid1.SetColumnHidden("box_price", true); }
+                        this.dataGrid1.SetColumnHidden("buy_profit_rate", true);
+
+                        this.txtTotSupl.Visibility = Visibility.Hidden;
+                        this.txtTotVat.Visibility = Visibility.Hidden;
+                        this.txtTotDc.Visibility = Visibility.Hidden;
+                        this.txtTotAmt.Visibility = Visibility.Hidden;
+                        this.txtTotAmtTaxation.Visibility = Visibility.Hidden;
+                        this.txtTotAmtTaxFree.Visibility = Visibility.Hidden;
+                        this.txtRecvAmt.Visibility = Visibility.Hidden;
+                        this.txtRecvDc.Visibility = Visibility.Hidden;
+                        this.txtRecvTot.Visibility = Visibility.Hidden;
+                        this.lblBalanceCaption.Visibility = Visibility.Hidden;
+                        this.txtBalance.Visibility = Visibility.Hidden;
+                        this.lblPreBalaCaption.Visibility = Visibility.Hidden;
+                        this.txtPreBala.Visibility = Visibility.Hidden;
+                        FloatMsg.Show(J3Main.Properties.Resources.Str04213, this);
+                    }
+                }
+                else if (m_bizMode == BizMode.SALE)
+                {
+                    this.dataGrid1.SetColumnHidden("buyprice", true);
+                    this.dataGrid1.SetColumnHidden("cost_self", true);
+                    this.dataGrid1.SetColumnHidden("buy_profit_rate", true);
+                    this.dataGrid1.SetColumnHidden("cost_amt", true);
+                    this.dataGrid1.SetColumnHidden("profit_rate", true);
+                }
+            }
+
+            // The tooltips describe the quantity breakdown: the bowl wording takes priority over
+            // the box wording when both are in use.
+            if (GVar.IsBoxUse || GVar.IsBowlUse)//1012
+            {
+                if (GVar.IsBowlUse)
+                {
+                    this.txtTotQty.ToolTip = J3Main.Properties.Resources.Str04324;
+                    this.txtStock.ToolTip = J3Main.Properties.Resources.Str04322;
                 }
                 else
                 {
-                    m_dtRowMst["ocode"] = (int)m_dtRowCust["ocode"];
+                    this.txtTotQty.ToolTip = J3Main.Properties.Resources.Str04323;
+                    this.txtStock.ToolTip = J3Main.Properties.Resources.Str04321;
                 }
             }
-            // 사무소변경 요청내역 적용함
-            m_dtRowMst["input_type"] = DataInputPath.BASIC;// PDA여부 검사
-            m_dtRowMst["data_creator"] = GVar.LoginUser.UserCode;
-            m_dtRowMst["data_creator_name"] = GVar.LoginUser.UserName;
-            m_dtRowMst["data_updater"] = GVar.LoginUser.UserCode;
-            m_dtRowMst["data_updater_name"] = GVar.LoginUser.UserName;
-
-            //취합 거래처가 있다면
-            if (_ccode > 0)
+            if (!GVar.ConfigDB.AddonSerialManager)
             {
-                m_dtRowMst["ccode"] = _ccode;
+                this.dataGrid1.SetColumnHidden("serialno", true);
+            }
+            else
+            {
+                // When the serial add-on is on, the column is not forced visible. It is only made
+                // available in the column chooser, so the user's saved layout decides.
+                this.dataGrid1.Columns.GetColumnByFieldName("serialno").ShowInColumnChooser = true;
+            }
+            if (!GVar.ConfigDB.AddonExpirationDate)
+            {
+                this.dataGrid1.SetColumnHidden("expiration_date", true);
+            }
+            else
+            {
+                this.dataGrid1.Columns.GetColumnByFieldName("expiration_date").ShowInColumnChooser = true;
             }
 
-            // AcceptChanges turns the defaults into the baseline, so only later edits count as
-            // changes.
-            m_dtRowMst.AcceptChanges();
-        }
+            //커서포커스처리 
+            if (GVar.ConfigDB.AddonMarsaYn)
+            {
+                ChkCursorP.Visibility = Visibility.Visible;
+                // The flag is stored as the text of a bool. Any value other than "False" counts as
+                // checked.
+                if (m_cfgForm.GetValue("ChkCursorP", false.ToString()) == false.ToString())
+                    ChkCursorP.IsChecked = false;
+                else
+                    ChkCursorP.IsChecked = true;
 
+                dckGrid_Sum.Visibility = Visibility.Visible;
+                // The extra sum panel needs a fixed 75-pixel sub row.
+                rowSub.Height = new GridLength(75);
+            }
+            if (GVar.ConfigDB.AddonExpirationDate2)
+            {
+                btnExpriyDate.Visibility = Visibility.Visible;
+            }
+            // When the setting "부가세구분고정" is "1", the VAT type combo box is locked at whatever
+            // value it gets from loading.
+            if (GVar.ConfigDB.GetValue("부가세구분고정", "0").ToString() == "1")
+            {
+                cmbVattype.IsEnabled = false;
+            }
+
+            if (!GVar.Auth.IsVisibleCustBuyInfo)
+            {
+                this.dataGrid1.SetColumnHidden("cust_buy_name", true);
+            }
+            //현황 상태 IF
+            if (GVar.ConfigDB.AddonHanForYu)
+            {
+                if (m_bizMode == BizMode.SALE)
+                {
+                    // The decide-state panel is shown only to users of office 1.
+                    if (GVar.LoginUser.OfficeCode == 1)
+                    {
+                        stp_DecideState.Visibility = Visibility.Visible;//이름을 보고 확정 됐는지 미확정 됐는지 구별가능하게해준다
+                    }
+                }
+            }
+            // 주문 조회 패널
+            if (GVar.Db.DbUser == "demo_user3" || GVar.Db.DbUser == "demo_user4" || GVar.Db.DbUser.Contains("demo_user5"))
+            {
+                dck_Order.Visibility = Visibility.Visible;//output.cs에서 L2705 관련
+                // When the order panel is shown, the sum panel moves to column 3 with a span of 1
+                // so that the two do not overlap.
+                Grid.SetColumn(dck_sum, 3);
+                Grid.SetColumnSpan(dck_sum, 1);
+
+                cmbDateType.SelectedIndex = Int32.Parse(m_cfgForm.GetValue("cmbSelOrderFindDateType", "0"));
+
+                string key1 = "기본검색기간1";
+                TermSettingType defaultType = TermSettingType.ONE_MONTH;
+                TermSettingType old1;
+                // The default search period is stored as a numeric enum string (format "D"). If
+                // the stored text does not parse, one month is used.
+                if (!Enum.TryParse<TermSettingType>(m_cfgForm.GetValue(key1, defaultType.ToString("D")), out old1))
+                {
+                    old1 = defaultType;
+                }
+
+                GMod.ApplyTermSetting(old1, termDate);
+
+            }
+            // 내일날짜 버튼 보이기
+            if (GVar.Db.DbUser == "demo_user6" || GVar.Db.DbUser == "demo_user7" || GVar.Db.DbUser == "demo_user8" || GVar.Db.DbUser.Contains("demo_user9"))
+            {
+                btnTomorrow.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                btnTomorrow.Visibility = Visibility.Collapsed;
+            }
+
+            //거래처별 원가 계산 ODATA 관련
+            if(GVar.ConfigDB.AddonDravelor && m_bizMode == BizMode.SALE)
+            {
+                // If no setting is stored, the default comes from GVar.IsDefaultCostSelfValue. The
+                // stored text must parse as a bool.
+                if(bool.Parse(GVar.ConfigDB.GetValue("수동원가변경", GVar.IsDefaultCostSelfValue.ToString())))
+                {
+                    btnCalcMargin.Visibility = Visibility.Visible;
+                }
+            }
+
+            if (GVar.ConfigDB.AddonPpipipe4112)
+            {
+                this.txtRemarks.Height = 48;
+                this.txtRemarks.AcceptsReturn = true;
+                this.txtRemarks.VerticalScrollBarVisibility = ScrollBarVisibility.Visible;
+                this.txtRemarks.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
+                // A multi-line remarks box (48 pixels high) needs more room, so the visible
+                // project panel is docked to the top with no margin.
+                if (this.pnlProject.Visibility == Visibility.Visible)
+                {
+                    DockPanel.SetDock(pnlProject, Dock.Top);
+                    this.pnlProject.Margin = new Thickness(0, 0, 0, 0);
+                }
+            }
+
+            return true;
+        }
         #endregion
     }
 }

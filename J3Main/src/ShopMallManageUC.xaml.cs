@@ -1,589 +1,307 @@
 using System;
+using System.Data;
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.ComponentModel;
 using System.Collections.Generic;
+
+using MjLib;       //nUtil, nVariable, nUtil_VisualBasic, nMessages
+using MjLib.DB;    //nAccess, nSqlClient, nMySql
+using MjWpfForms;  //nWpfMessageBox, nWpfFileDialog
+
+using J3Main.Modules;
+using J3Main.DbObject;
+using J3Main.BaseClasses;
 
 namespace J3Main
 {
-    public partial class ShopMallManageUC : MdiChildCommon, System.Windows.Markup.IComponentConnector
+    [DesignTimeVisible(false)]
+    public partial class ShopMallManageUC : J3Main.MdiChildCommon
     {
-        private void btnBrowserUp_Click(object sender, System.Windows.RoutedEventArgs e)
+        #region 모듈 변수 선언...
+        private ProductTable m_dbObject_Prod;
+        private CustomersTable m_dbObject_Cust;
+        private SaleOrderMstTable m_dbObject_Ord;
+        private SaleOrderShopTable m_dbObject_SaveOrd;
+        private DataTable m_dtTable_Cust;
+        private DataTable m_dtTable_Prod;
+        private DataTable m_dtTable_Ord;
+        private DataTable m_dtTable_Invoice;
+
+        private DataTable m_dtTable_InvoiceExcel;
+        private DataTable m_dtTable_InvoiceExcel_Import;
+        private DataTable m_dtTable_OrdPrint;
+        private DataTable m_dtTable_ProdOrdPrint;
+        private DataTable m_dtTableOrdMst;
+        private DataTable m_dtTableOrdDet;
+        private DataRow   m_dtRowOrdMst;
+        private DataTable m_dtTableOrdSub;
+        private DataTable m_dtTable_Err;
+        private DataTable m_dtTableRecTemp;
+
+        private String    m_sShopCardCode;
+        private String    m_sShopCardText;
+        private Double    m_dShopCardFee;
+        private String    m_sShopVirtualCode;
+        private String    m_sShopVirtualText;
+        private Double    m_dShopVirtualFee;
+        private String    m_sShopTransCode;
+        private String    m_sShopTransText;
+        private Double    m_dShopTransFee;
+
+        private String m_CustH = String.Empty;
+        private String m_ProdH = String.Empty;
+
+        private bool m_bWebOpenYn;
+        /// <summary>
+        /// When set, orders whose payment is not yet confirmed must not be moved into delivery.
+        /// </summary>
+        private bool m_bNoPayExportYn; //입금확인 되지 않으면 배송처리 방지
+
+        private DataTable m_dtTable_OCustLink;
+        private MjWpfForms.FindSetupWindow m_FindSetupWindow_Cust;
+        private MjWpfForms.FindSetupWindow m_FindSetupWindow_Prod;
+        private MjWpfForms.FindSetupWindow m_FindSetupWindow_Ord;
+
+        /// <summary>
+        /// One slot per grid, in the order customers, products, orders, invoices; the constructor
+        /// fills all four indexes.
+        /// </summary>
+        private IConfigManager[] m_cfgGrids = new IConfigManager[4];
+        private IConfigManager   m_cfgForm;
+
+        //송장쌓기에서 송장번호,이름,택배사코드를 바꿀 컬럼번호
+        private int m_fromIndex;
+        private int m_toIndex;
+
+        /// <summary>
+        /// Keep this value in step with the invoice import and export code: raise it whenever that
+        /// code changes.
+        /// </summary>
+        private const int m_Last_Invoice_Ver = 14; //소스수정하면 반드시 버전 올릴것
+
+        private bool m_bDeliveryUpdateYn;
+        private bool m_bOpenNetYn;
+
+        // 주문서 관리자 시작
+        private bool m_bPointExprie;
+        // 주문서 관리자 끝
+
+        #endregion
+
+        #region 폼 콘트롤 이벤트...
+        public ShopMallManageUC()
         {
-            if (System.IO.File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + "MJBrowserUp.exe"))
+            InitializeComponent();
+
+            m_dbObject_Cust = new CustomersTable(GVar.Db);
+            m_dbObject_Prod = new ProductTable(GVar.Db);
+            m_dbObject_Ord = new SaleOrderMstTable(GVar.Db, BizMode.SALE);
+            m_dbObject_SaveOrd = new SaleOrderShopTable(GVar.Db);
+
+            // Each grid and find window stores its layout under this form config's ID plus a
+            // suffix, so the suffixes ("_Cust", "_Prod", "_Ord", "_Invoice1", "_FindSetup...")
+            // must stay unchanged or saved user layouts stop loading.
+            m_cfgForm = GMod.GetUserConfig(this.GetType().Name, 1);
+            m_cfgGrids[0] = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Cust");
+            m_cfgGrids[1] = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Prod");
+            m_cfgGrids[2] = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Ord");
+            m_cfgGrids[3] = GMod.GetUserGridConfig(m_cfgForm.GetID() + "_Invoice1");
+
+            m_FindSetupWindow_Cust = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetupCust", 1));
+            m_FindSetupWindow_Prod = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetupProd", 1));
+            m_FindSetupWindow_Ord = new MjWpfForms.FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetupOrd", 1));
+
+            m_dtTable_Err = null;
+        }
+
+        private void MdiChildCommon_ContentRendered(object sender, EventArgs e)
+        {
+            // The view/use permission is checked only after the content has rendered; if it fails,
+            // the screen closes at once.
+            if (!GVar.Auth.CheckAuth(this.GetType().Name, J3Main.DbObject.AuthorityType.VIEW_OR_USE, false, true, true))
             {
-                try
-                {
-                    if (MjLib.MsgBox.ShowYesNo(Properties.Resources.Str05821, Properties.Resources.Str05839, true) == System.Windows.MessageBoxResult.Yes)
+                Close(); return;
+            }
+        }
+
+        private void MdiChildCommon_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A false result from InitControls, such as when LoadedCommon fails, closes the screen
+            // before any grid is filled.
+            if (!InitControls())
+                Close();
+        }
+
+        private void MdiChildCommon_Closing(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
+        {
+            // Dock settings are closed and the common form settings are saved before the grid
+            // layouts and the find windows are closed.
+            CloseDockSetting();
+
+            ClosingCommon(m_cfgForm);
+
+            dataGrid_Cust.MjSaveLayout();
+            dataGrid_Prod.MjSaveLayout();
+            dataGrid_Ord.MjSaveLayout();
+            dataGrid_Invoice1.MjSaveLayout();
+
+            m_FindSetupWindow_Cust.Close();
+            m_FindSetupWindow_Prod.Close();
+            m_FindSetupWindow_Ord.Close();
+            // The height of the invoice row is saved as text, so it can be restored the next time
+            // the screen opens.
+            m_cfgForm.SetValue("rdf_Invoice1", rdf_Invoice1.Height.ToString());
+        }
+
+        private void MdiChildCommon_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            switch (e.Key)
+            {
+                case System.Windows.Input.Key.F3:
+                    // Each function key acts only with no modifier pressed, so Shift, Ctrl or Alt
+                    // combinations pass through unchanged.
+                    if (e.KeyboardDevice.Modifiers == ModifierKeys.None) ControlsUtil.PerformClick(btnEdit);
+                    break;
+                case System.Windows.Input.Key.F4:
+                    if (e.KeyboardDevice.Modifiers == ModifierKeys.None) ControlsUtil.PerformClick(btnDel);
+                    break;
+                case System.Windows.Input.Key.F5:
+                    if (e.KeyboardDevice.Modifiers == ModifierKeys.None) ControlsUtil.PerformClick(btnQuery);
+                    break;
+                case System.Windows.Input.Key.F7:
+                    if (e.KeyboardDevice.Modifiers == ModifierKeys.None) ControlsUtil.PerformClick(btnPrint);
+                    break;
+                case System.Windows.Input.Key.F8:
+                    if (e.KeyboardDevice.Modifiers == ModifierKeys.None) ControlsUtil.PerformClick(btnExcel);
+                    break;
+                case System.Windows.Input.Key.F9:
+                    // F9 and F10 work only when the order-management add-on is on, the same
+                    // condition that shows their buttons in InitControls.
+                    if (GVar.ConfigDB.AddonShopOrderManageYn && e.KeyboardDevice.Modifiers == ModifierKeys.None) ControlsUtil.PerformClick(btnOrderPrint);
+                    break;
+                case System.Windows.Input.Key.F10:
+                    if (GVar.ConfigDB.AddonShopOrderManageYn && e.KeyboardDevice.Modifiers == ModifierKeys.None) ControlsUtil.PerformClick(btnProdOrderPrint);
+                    break;
+                case System.Windows.Input.Key.F2:
+                    // F2 is limited to these two database users, and runs only while the second
+                    // order-state entry (index 1) is selected.
+                    if (GVar.Db.DbUser == "shopuser01" || GVar.Db.DbUser == "shopuser02") //특정 쇼핑몰 계정만 F2 사용 가능
                     {
-                        var procInfo = new System.Diagnostics.ProcessStartInfo();
-                        procInfo.UseShellExecute = true;
-                        procInfo.FileName = System.AppDomain.CurrentDomain.BaseDirectory + "MJBrowserUp.exe";
-                        procInfo.WorkingDirectory = System.Environment.CurrentDirectory;
-                        procInfo.Verb = "runas";
-                        procInfo.Arguments = "Jego3CS";
-                        System.Diagnostics.Process.Start(procInfo);
-
-                        MainWindow mainWindow = (MainWindow)Owner;
-                        mainWindow.m_isForceExit = true;
-                        mainWindow.DoWindowClosing();
-                        mainWindow.Close();
+                        if (cmbOrdState.SelectedIndex == 1 && e.KeyboardDevice.Modifiers == ModifierKeys.None) { ControlsUtil.PerformClick(btnOrdFunction); }
                     }
-                }
-                catch (System.Exception ex)
-                {
-                    System.Windows.MessageBox.Show(ex.Message.ToString(), Properties.Resources.Str01055);
-                }
+                    break;
             }
-            else
-            {
-                System.Windows.MessageBox.Show(Properties.Resources.Str05865, Properties.Resources.Str01055);
-            }
-        }
-
-        private void btnClose_Click(object sender, System.Windows.RoutedEventArgs e)
-        {
-            this.Close();
-        }
-
-        private void OpenShopOpen()
-        {
-            string sCustomUrl = string.Empty;
-
-            if (!m_bWebOpenYn)
-            {
-                sCustomUrl = string.Format("http://ord.shopmall.example/otms/cs_login.php?mid={0}&pw={1}",
-                                                                                                GVar.Db.DbUser, GVar.License.sLoginPass);
-                webOpen.Navigate(new System.Uri(sCustomUrl));
-                m_bWebOpenYn = true;
-            }
-        }
-
-        private void btnOption_Click(object sender, System.Windows.RoutedEventArgs e)
-        {
-            ShopMallOptionWindow optionWindow = new ShopMallOptionWindow();
-            optionWindow.Owner = Owner;
-
-            if (optionWindow.ShowDialog() != true)
-            {
-                return;
-            }
-
-            if (GVar.Db.DbUser == "welvebex" || GVar.Db.DbUser == "selrilix")
-            {
-                if (GVar.ConfigDB.GetValue("쇼핑몰_주문검색시상품명검색", "0") == "1")
-                {
-                    spFindPname.IsEnabled = true;
-                    txtPname.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
-                }
-                else
-                {
-                    spFindPname.IsEnabled = false;
-                    txtPname.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGray);
-                }
-            }
-        }
-
-        #region [＞ 도킹 컨트롤 설정]
-        private void dockFindSetting()
-        {
-            dockFindSetting_Cust();
-            dockFindSetting_Prod();
-            dockFindSetting_Order();
-
-            if (m_cfgForm.GetValue("lap_Cust_Hidden", "1") == "1")
-            {
-                lap_Cust.AutoHidden = true;
-            }
-            else
-            {
-                lap_Cust.AutoHidden = false;
-            }
-
-            if (m_cfgForm.GetValue("lap_Prod_Hidden", "1") == "1")
-            {
-                lap_Prod.AutoHidden = true;
-            }
-            else
-            {
-                lap_Prod.AutoHidden = false;
-            }
-
-            if (m_cfgForm.GetValue("lap_Order_Hidden", "1") == "1")
-            {
-                lap_Order.AutoHidden = true;
-            }
-            else
-            {
-                lap_Order.AutoHidden = false;
-            }
-        }
-
-        private void CloseDockSetting()
-        {
-            m_cfgForm.SetValue("lap_Cust", ((int)lap_Cust.ItemHeight.Value).ToString());
-            m_cfgForm.SetValue("lap_Prod", ((int)lap_Prod.ItemHeight.Value).ToString());
-
-            if (lap_Cust.AutoHidden == true)
-            {
-                m_cfgForm.SetValue("lap_Cust_Hidden", "1");
-            }
-            else
-            {
-                m_cfgForm.SetValue("lap_Cust_Hidden", "0");
-            }
-
-            if (lap_Prod.AutoHidden == true)
-            {
-                m_cfgForm.SetValue("lap_Prod_Hidden", "1");
-            }
-            else
-            {
-                m_cfgForm.SetValue("lap_Prod_Hidden", "0");
-            }
-
-            if (lap_Order.AutoHidden == true)
-            {
-                m_cfgForm.SetValue("lap_Order_Hidden", "1");
-            }
-            else
-            {
-                m_cfgForm.SetValue("lap_Order_Hidden", "0");
-            }
-
-
-            if (wpOrder.Visibility == System.Windows.Visibility.Visible)
-            {
-                m_cfgForm.SetValue("wpOrder_Visibility", "1");
-            }
-        }
-
-        private void dockFindSetting_Cust()
-        {
-            string sSettingValue = string.Empty;
-
-            sSettingValue = m_cfgForm.GetValue("lap_Cust", "80");
-            lap_Cust.ItemHeight = new System.Windows.GridLength(int.Parse(sSettingValue), System.Windows.GridUnitType.Pixel);
-            m_CustH = sSettingValue;
-        }
-        private void lap_Cust_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
-        {
-            if (e.HeightChanged && lap_Cust.IsHidden == false)
-            {
-                m_CustH = ((int)e.NewSize.Height).ToString();
-            }
-        }
-        private void dockManager_Cust_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
-        {
-            if (m_CustH != "")
-            {
-                lap_Cust.ItemHeight = new System.Windows.GridLength(int.Parse(m_CustH), System.Windows.GridUnitType.Pixel);
-            }
-        }
-        private void dockManager_Cust_DockItemHidden(object sender, DevExpress.Xpf.Docking.Base.ItemEventArgs e)
-        {
-            if (m_CustH != "")
-            {
-                lap_Cust.ItemHeight = new System.Windows.GridLength(int.Parse(m_CustH), System.Windows.GridUnitType.Pixel);
-            }
-        }
-
-        private void dockFindSetting_Prod()
-        {
-            string sSettingValue = string.Empty;
-
-            sSettingValue = m_cfgForm.GetValue("lap_Prod", "80");
-            lap_Prod.ItemHeight = new System.Windows.GridLength(int.Parse(sSettingValue), System.Windows.GridUnitType.Pixel);
-            m_ProdH = sSettingValue;
-        }
-        private void lap_Prod_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
-        {
-            if (e.HeightChanged && lap_Prod.IsHidden == false)
-            {
-                m_ProdH = ((int)e.NewSize.Height).ToString();
-            }
-        }
-        private void dockManager_Prod_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
-        {
-            if (m_ProdH != "")
-            {
-                lap_Prod.ItemHeight = new System.Windows.GridLength(int.Parse(m_ProdH), System.Windows.GridUnitType.Pixel);
-            }
-        }
-        private void dockManager_Prod_DockItemHidden(object sender, DevExpress.Xpf.Docking.Base.ItemEventArgs e)
-        {
-            if (m_ProdH != "")
-            {
-                lap_Prod.ItemHeight = new System.Windows.GridLength(int.Parse(m_ProdH), System.Windows.GridUnitType.Pixel);
-            }
-        }
-
-        private void dockFindSetting_Order()
-        {
-            lap_Order.ItemHeight = System.Windows.GridLength.Auto;
-        }
-        private void spOrderSearchArea_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
-        {
-            if (e.HeightChanged && lap_Order.IsHidden == false)
-            {
-                lap_Order.ItemHeight = System.Windows.GridLength.Auto;
-            }
-        }
-        private void dockManager_Order_DockItemStartDocking(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
-        {
-            lap_Order.ItemHeight = System.Windows.GridLength.Auto;
-        }
-        private void dockManager_Order_DockItemHiding(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
-        {
-            lap_Order.ItemHeight = System.Windows.GridLength.Auto;
         }
         #endregion
 
-        #region [＞ 컨트롤 Init]
-        private void InitControls_Main()
+        #region 폼 이벤트들 처리...
+        private bool InitControls()
         {
-            InitControls_Cust();
-            InitControls_Prod();
-            InitControls_Ord();
-            InitControls_Invoice();
-            InitControls_Invoice_ImPort();
-        }
+            //하위 사용컨트롤 초기화 (콤보 박스 마스터 초기화 포함)
+            if (!LoadedCommon(m_cfgForm))
+                return false;
 
-        private void InitControls_Cust()
-        {
-            //-- [거래처구분]
-            System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, string>> dtsBizType = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, string>>();
-            dtsBizType.Add(new System.Collections.Generic.KeyValuePair<int, string>(0, Properties.Resources.Str00428));    //--전체
-            dtsBizType.Add(new System.Collections.Generic.KeyValuePair<int, string>(1, Properties.Resources.Str01819));   //--일반
-            dtsBizType.Add(new System.Collections.Generic.KeyValuePair<int, string>(2, Properties.Resources.Str01813));   //--특수
-            cmbPerBizType.ItemsSource = dtsBizType;
-            cmbPerBizType.SelectedIndex = 0;
-            //-- [거래처분류 1,2,3]
-            //--거래처 분류 1
-            Modules.FillComboBoxUtil.Fill(cmbCustCateCode, DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661
-                                                        , m_cfgForm.GetValue("거래처관리_분류변경", "-1"));
-            //--거래처 분류 2
-            Modules.FillComboBoxUtil.Fill(cmbCustCate2Code, DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Properties.Resources.Str01663
-                                                        , m_cfgForm.GetValue("거래처관리_분류2변경", "-1"));
-            //--거래처 분류 3
-            Modules.FillComboBoxUtil.Fill(cmbCustCate3Code, DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Properties.Resources.Str01664
-                                                        , m_cfgForm.GetValue("거래처관리_분류3변경", "-1"));
+            // 송장 (+)
+            InvoiceUpdate();
 
-            //-- [검색 설정 창 거래처 초기화]
-            m_FindSetupWindow_Cust.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
-            m_FindSetupWindow_Cust.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
-            m_FindSetupWindow_Cust.AddA("a.comp_name", Properties.Resources.Str03200, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Cust.AddA("a.comp_alias", Properties.Resources.Str01636, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Cust.AddA("a.ceo_name", Properties.Resources.Str01156, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("e.name", Properties.Resources.Str01665, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("f.name", Properties.Resources.Str01666, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("a.telno", Properties.Resources.Str00185, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("a.hpno", Properties.Resources.Str00294, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("a.comp_sn", Properties.Resources.Str00295, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("a.addr_m", Properties.Resources.Str00770, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("a.addr_d", Properties.Resources.Str00762, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("a.remarks", Properties.Resources.Str00126, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.AddA("a.memo", Properties.Resources.Str00034, MjWpfForms.FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow_Cust.LoadRecentSetting();
-            m_FindSetupWindow_Cust.Owner = Owner;
-
-            //-- [데이터 표시 수]
-            searchLimitBox_Cust.Setting(m_cfgForm);
-        }
-
-        private void InitControls_Prod()
-        {
-            //--제품 카테고리
-            Modules.FillComboBoxUtil.Fill(cmbProduct, DbObject.ProductCategoryTable.GetFillComboBoxData(true, -1),
-                                            Modules.FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("cmbProduct", DbObject.ProductCategoryTable.GetCateGoryMinValue()));
-
-            //-- [검색 설정 창 제품 초기화]
-            m_FindSetupWindow_Prod.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
-            m_FindSetupWindow_Prod.AddA("a.code2", Properties.Resources.Str00085, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
-            m_FindSetupWindow_Prod.AddA("a.name", Properties.Resources.Str00086, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
-            m_FindSetupWindow_Prod.AddA("a.norm", Properties.Resources.Str00083, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Prod.AddA("a.unit", Properties.Resources.Str00070, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
-            m_FindSetupWindow_Prod.AddA("a.pce_bcode1", Properties.Resources.Str00082, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
-            m_FindSetupWindow_Prod.LoadRecentSetting();
-            m_FindSetupWindow_Prod.Owner = Owner;
-
-            //-- [데이터 표시 수]
-            searchLimitBox_Prod.Setting(m_cfgForm);
-
-            cmbHideData.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbHideData", "1"));
-        }
-
-        private void InitControls_Ord()
-        {
-            //-- 주문 상태
-            int iOrderCbx = 0;
-            if (int.TryParse(m_cfgForm.GetValue("쇼핑몰관리_주문상태", "0"), out iOrderCbx) == false)
+            // 사무소 선택
+            if (GVar.ConfigDB.AddonShopOrderManageYn == true)
             {
-                iOrderCbx = 0;
-            }
-            cmbOrdState.SelectedIndex = iOrderCbx;
-            SetOrdButton();
+                // With the order-management add-on, the office list gets an ALL entry at the top.
+                // Without it there is no top entry, and an offices director sees the list built
+                // with argument 1 instead of 0.
+                FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""), FillComboBoxUtil.TopItemType.ALL,
+                                      GVar.LoginUser.OfficeCode);
+                // 공장선택버튼, 공장선택 보이기
+                this.btnFactoryOption.Visibility = Visibility.Visible;
+                this.spFactory.Visibility = Visibility.Visible;
 
-            //-- 결제 구분
-            iOrderCbx = 0;
-            if (int.TryParse(m_cfgForm.GetValue("쇼핑몰관리_결제구분", "0"), out iOrderCbx) == false)
-            {
-                iOrderCbx = 0;
-            }
-            cmbPayType.SelectedIndex = iOrderCbx;
-
-            //-- 회원 권한
-            cmbMb_Lv.SelectedIndex = Convert.ToInt32(m_cfgForm.GetValue("쇼핑몰관리_회원권한", "0"));
-
-            //-- 완납여부
-            cmbSaleState.SelectedIndex = Convert.ToInt32(m_cfgForm.GetValue("쇼핑몰관리_완납여부", "0"));
-
-            //-- 배송 구분
-            List<KeyValuePair<int, string>> dtsVisitTake = new List<KeyValuePair<int, string>>();
-            dtsVisitTake.Add(new KeyValuePair<int, String>(-1, Properties.Resources.Str00428));
-            dtsVisitTake.Add(new KeyValuePair<int, String>(0, "택배"));
-            dtsVisitTake.Add(new KeyValuePair<int, string>(1, "방문"));
-            dtsVisitTake.Add(new KeyValuePair<int, string>(2, "직배송"));
-            if (GVar.ConfigDB.AddonZalletra563Yn)
-            {
-                dtsVisitTake.Add(new KeyValuePair<int, string>(3, "퀵"));
-                dtsVisitTake.Add(new KeyValuePair<int, string>(4, "배달"));
+                // 주문출력 버튼 보이기
+                this.btnOrderPrint.Visibility = Visibility.Visible;
+                this.spOrderPrint.Visibility = Visibility.Visible;
+                this.btnProdOrderPrint.Visibility = Visibility.Visible;
             }
             else
-                dtsVisitTake.Add(new KeyValuePair<int, string>(3, "용달"));
-
-            cmbVisitTake_Ord.ItemsSource = dtsVisitTake;
-            cmbVisitTake_Ord.SelectedIndex = int.Parse(m_cfgForm.GetValue("쇼핑몰관리_배송구분", "0"));
-
-            cmbDateType_Ord.SelectedIndex = (int.Parse(m_cfgForm.GetValue("쇼핑몰주문조회_날짜검색Type", "0")));
-            dtpOrdDate.SelectedDate1 = dtpOrdDate.SelectedDate1.AddDays((1 - dtpOrdDate.SelectedDate1.Day));
-            dtpOrdDate.SelectedDate2 = dtpOrdDate.SelectedDate2.AddMonths(1).AddDays(-dtpOrdDate.SelectedDate2.AddMonths(1).Day);
-
-            //-- [검색 설정 창 주문 초기화]
-            m_FindSetupWindow_Ord.AddA("s.s_name", Properties.Resources.Str03294, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Ord.AddA("s.od_id", Properties.Resources.Str00486, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Ord.AddA("c.login_id", Properties.Resources.Str03293, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Ord.AddA("s.s_hpno", "주문자휴대전화", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Ord.AddA("s.income_name", Properties.Resources.Str09262, MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Ord.AddA("m.consignee_name", "배송자명", MjWpfForms.FindSetupWindow.OperatorType.LIKE);
-            m_FindSetupWindow_Ord.LoadRecentSetting();
-            m_FindSetupWindow_Ord.Owner = Owner;
-
-            // [담당구분]
-            List<KeyValuePair<int, string>> dtsChType = new List<KeyValuePair<int, string>>();
-            dtsChType.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str05645));
-            dtsChType.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str05646));
-            dtsChType.Add(new KeyValuePair<int, string>(2, Properties.Resources.Str04983));
-            cmbChType.ItemsSource = dtsChType;
-            cmbChType.SelectedIndex = int.Parse(m_cfgForm.GetValue("쇼핑몰주문조회_담당구분", "0").ToString());
-
-            //-- [FindBox EmployeesFindBox Filter 지정]
-            EmployeesFindWindow.Params empFindParam = new EmployeesFindWindow.Params("");
-            empFindParam.IsAllowMultiSelect = true;
-            fbEmployees.Parms = empFindParam;
-
-            if (GVar.Db.DbUser == "welvebex" || GVar.Db.DbUser == "selrilix")
             {
-                wpOrder.Visibility = System.Windows.Visibility.Visible;
-
-                List<KeyValuePair<int, string>> dtsAmtType = new List<KeyValuePair<int, string>>();
-                dtsAmtType.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str03308));    //--품목
-                dtsAmtType.Add(new KeyValuePair<int, string>(1, Properties.Resources.Str03312));    //--배송비
-                cmbAmtType.ItemsSource = dtsAmtType;
-                cmbAmtType.SelectedIndex = int.Parse(m_cfgForm.GetValue("쇼핑몰주문조회_금액구분", "0").ToString());
-                spFindAmt.Visibility = System.Windows.Visibility.Visible;
-
-                List<KeyValuePair<int, string>> dtsPnameType = new List<KeyValuePair<int, string>>();
-                dtsPnameType.Add(new KeyValuePair<int, string>(0, "장바구니내역 기준"));    
-                dtsPnameType.Add(new KeyValuePair<int, string>(1, "주문내역 기준"));    
-                cmbPnameType.ItemsSource = dtsPnameType;
-                cmbPnameType.SelectedIndex = int.Parse(m_cfgForm.GetValue("쇼핑몰주문조회_상품명검색구분", "0").ToString());
-                spFindPname.Visibility = System.Windows.Visibility.Visible;
-
-                if (GVar.ConfigDB.GetValue("쇼핑몰_주문검색시상품명검색") == "1")
-                {
-                    spFindPname.IsEnabled = true;
-                    txtPname.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
-                }
+                if (GVar.ConfigDB.AddonOfficesDirector == true)
+                    FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""),
+                                          FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
                 else
-                {
-                    spFindPname.IsEnabled = false;
-                    txtPname.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGray);
-                }
+                    FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""),
+                                     FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
             }
-        }
 
-        private void InitControls_Invoice()
-        {
-            Modules.FillComboBoxUtil.Fill(cmbDelivery_type, GMod.GetCodeDictionary_Dt(26), Properties.Resources.Str00581, m_cfgForm.GetValue("쇼핑몰관리_택배사선택1", "-1"));
-            cmbDateType_Invoice.SelectedIndex = int.Parse(m_cfgForm.GetValue("쇼핑몰송장조회_날짜검색Type", "0"));
+            // The key is the member level that is stored. Index 0 is the all-levels entry, so a
+            // saved SelectedIndex maps to a level only while this list keeps this order.
+            List<KeyValuePair<int, string>> cmb_MbLv = new List<KeyValuePair<int, string>>();
+            cmb_MbLv.Add(new KeyValuePair<int, string>(0, Properties.Resources.Str00428));
+            cmb_MbLv.Add(new KeyValuePair<int, string>(1, "(비회원)"));
+            cmb_MbLv.Add(new KeyValuePair<int, string>(2, "(회원)"));
+            cmb_MbLv.Add(new KeyValuePair<int, string>(3, "(회원)"));
+            cmb_MbLv.Add(new KeyValuePair<int, string>(4, "(회원)"));
+            cmb_MbLv.Add(new KeyValuePair<int, string>(5, "(회원)"));
 
-            dtpDate_Invoice.SelectedDate1 = dtpDate_Invoice.SelectedDate1.AddDays((1 - dtpDate_Invoice.SelectedDate1.Day));
-            dtpDate_Invoice.SelectedDate2 = dtpDate_Invoice.SelectedDate2.AddMonths(1).AddDays(-dtpDate_Invoice.SelectedDate2.AddMonths(1).Day);
-
-            int hcbx = 0;
-            if (int.TryParse(m_cfgForm.GetValue("쇼핑몰송장조회_주문상태", "0"), out hcbx) == false)
+            // Only these three database users get member levels 6 to 10.
+            if (GVar.Db.DbUser == "shopuser03" || GVar.Db.DbUser == "shopuser04" || GVar.Db.DbUser == "shopuser05") //특정 쇼핑몰 아이디일 경우, 회원등급 6~10까지 추가
             {
-                hcbx = 0;
+                cmb_MbLv.Add(new KeyValuePair<int, string>(6, "(회원)"));
+                cmb_MbLv.Add(new KeyValuePair<int, string>(7, "(회원)"));
+                cmb_MbLv.Add(new KeyValuePair<int, string>(8, "(회원)"));
+                cmb_MbLv.Add(new KeyValuePair<int, string>(9, "(회원)"));
+                cmb_MbLv.Add(new KeyValuePair<int, string>(10, "(회원)"));
             }
 
-            cmbOrdState_Invoice.SelectedIndex = hcbx;
+            cmbMb_Lv.ItemsSource = cmb_MbLv;
+            // Restores the saved member-level selection, which defaults to 0. int.Parse throws on
+            // a stored value that is not a number, and an index past the list for this user cannot
+            // be shown.
+            cmbMb_Lv.SelectedIndex = int.Parse(m_cfgForm.GetValue("쇼핑몰관리_회원권한", "0").ToString());
 
-            System.Windows.GridLengthConverter gridLengthConverter = new System.Windows.GridLengthConverter();
-            rdf_Invoice1.Height = (System.Windows.GridLength)gridLengthConverter.ConvertFromString(m_cfgForm.GetValue("rdf_Invoice1", "200"));
-
-            chkExMakeProdFull.IsChecked = bool.Parse(m_cfgForm.GetValue("chkExMakeProdFull", "False"));
-
-            if (GVar.Db.DbUser != "drarenex" && GVar.Db.DbUser != "welvebex")
-            {
-                dpDeliveryType.Visibility = System.Windows.Visibility.Collapsed;
-            }
-
-            if (GVar.Db.DbUser == "drarenex" || GVar.Db.DbUser == "welvebex")
-            {
-                cmbDeliveryType.SelectedIndex = System.Convert.ToInt32(m_cfgForm.GetValue("쇼핑몰송장조회_배송구분", "0"));
-            }
-
-            //-- 수출양식 리스트 로드
-            FillExport();
-        }
-
-        private void InitControls_Invoice_ImPort()
-        {
-            //-- 택배사 선택
-            Modules.FillComboBoxUtil.Fill(cmbDelivery_type_ImPort, GMod.GetCodeDictionary_Dt(26), Properties.Resources.Str00581, m_cfgForm.GetValue("쇼핑몰관리_택배사선택2", "-1"));
-
-            //-- 양식 변경.
-            FillImport();
+            // Users who are not admins stay on the office they logged in with.
+            if (!GVar.LoginUser.IsAdmin)
+                cmbOffice.IsEnabled = false;
             
-            //-- 중복 처리 방식
-            cmbOverwrite.SelectedIndex = int.Parse(m_cfgForm.GetValue("cmbOverwrite", "0"));
-
-            if (cmbOverwrite.SelectedIndex == 0)
-            {
-                ChangeBold(false);
-            }
-            else
-            {
-                ChangeBold(true);
-            }
-
-            //-- 변경가능한 항목.
-            InitComboBox();
-
-            if (GVar.Db.DbUser == "drarenex" || GVar.Db.DbUser == "welvebex")
-            {
-                dpMultiUpdate.Visibility = System.Windows.Visibility.Visible;
-            }
-
+            InitControls_Main();
+            InitSpread_Main();
+            dockFindSetting();
+            // The error table starts as a copy of the empty ShopLinker error table, so entries
+            // added here do not change the shared template.
+            m_dtTable_Err = ModShopLinker.GetSLErrEmptyTable().Copy();
+            return true;
         }
 
-        private void SetOrdButton()
+        private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-            int iSelectedIndex = 0;
-            iSelectedIndex = cmbOrdState.SelectedIndex;
+            PrintMain();
+        }
 
-            switch (iSelectedIndex)
-            {
-                case 0:     //전체
-                    bor_OrdProc.Visibility = System.Windows.Visibility.Visible;
-                    btnOrdFunction.Visibility = System.Windows.Visibility.Collapsed;
-                    dckExportToSale.Visibility = System.Windows.Visibility.Visible;
+        private void btnExcel_Click(object sender, RoutedEventArgs e)
+        {
+            ExcelMain();
+        }
 
-                    if (GVar.ConfigDB.AddonShopOrderManageYn && GVar.LoginUser.OfficeCode == 1)
-                    {
-                        btnShopOrderManage.Visibility = System.Windows.Visibility.Visible;
-                    }
-                    //--else처리는 안한다. 항상 보여야된다.
-                    txt_OrdProd.Text = "";
-                    break;
-                case 1:     //미입금
-                    bor_OrdProc.Visibility = System.Windows.Visibility.Visible;
-                    btnOrdFunction.Visibility = System.Windows.Visibility.Visible;
-                    if (GVar.ConfigDB.GetValue("쇼핑몰_미입금주문완납처리") == "1")
-                    {
-                        dckExportToSale.Visibility = System.Windows.Visibility.Visible;
-                    }
-                    else
-                    {
-                        dckExportToSale.Visibility = System.Windows.Visibility.Collapsed;
-                    }
-                    if (GVar.ConfigDB.AddonShopOrderManageYn && GVar.LoginUser.OfficeCode == 1)
-                    {
-                        btnShopOrderManage.Visibility = System.Windows.Visibility.Visible;
-                    }
-                    //--else처리는 안한다. 항상 보여야된다.
-                    txt_OrdProd.Text = "입금처리";
-                    imgOrdProd.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"/Images/쇼핑몰_입금처리_32.png", System.UriKind.Relative));
-                    break;
-                case 2:     //접수
-                    bor_OrdProc.Visibility = System.Windows.Visibility.Visible;
-                    btnOrdFunction.Visibility = System.Windows.Visibility.Visible;
-                    dckExportToSale.Visibility = System.Windows.Visibility.Visible;
+        private void btnQuery_Click(System.Object sender, System.Windows.RoutedEventArgs e)
+        {
+            // The cursor is set back to the arrow only if RefreshSheetMain returns; an exception
+            // leaves the wait cursor on.
+            this.Cursor = System.Windows.Input.Cursors.Wait;
+            RefreshSheetMain();
+            this.Cursor = System.Windows.Input.Cursors.Arrow;
+        }
 
-                    if (GVar.ConfigDB.AddonShopOrderManageYn && GVar.LoginUser.OfficeCode == 1)
-                    {
-                        btnShopOrderManage.Visibility = System.Windows.Visibility.Visible;
-                    }
-                    //--else처리는 안한다. 항상 보여야된다.
-                    txt_OrdProd.Text = "배송준비처리";
-                    imgOrdProd.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"/Images/쇼핑몰_배송준비_32.png", System.UriKind.Relative));
-                    break;
-                case 3:     //배송시작
-                    bor_OrdProc.Visibility = System.Windows.Visibility.Visible;
-                    btnOrdFunction.Visibility = System.Windows.Visibility.Visible;
-                    dckExportToSale.Visibility = System.Windows.Visibility.Visible;
+        private void btnEdit_Click(System.Object sender, System.Windows.RoutedEventArgs e)
+        {
+            DataEditMain();
+        }
 
-                    if (GVar.ConfigDB.AddonShopOrderManageYn && GVar.LoginUser.OfficeCode == 1)
-                    {
-                        btnShopOrderManage.Visibility = System.Windows.Visibility.Visible;
-                    }
-                    //--else처리는 안한다. 항상 보여야된다.
-                    txt_OrdProd.Text = "배송처리";
-                    imgOrdProd.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"/Images/쇼핑몰_배송처리_32.png", System.UriKind.Relative));
-                    break;
-                case 4:     //배송완료
-                    bor_OrdProc.Visibility = System.Windows.Visibility.Visible;
-                    btnOrdFunction.Visibility = System.Windows.Visibility.Visible;
-                    dckExportToSale.Visibility = System.Windows.Visibility.Visible;
-
-                    if (GVar.ConfigDB.AddonShopOrderManageYn && GVar.LoginUser.OfficeCode == 1)
-                    {
-                        btnShopOrderManage.Visibility = System.Windows.Visibility.Visible;
-                    }
-                    //--else처리는 안한다. 항상 보여야된다.
-                    txt_OrdProd.Text = "배송완료처리";
-                    imgOrdProd.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"/Images/쇼핑몰_배송완료_32.png", System.UriKind.Relative));
-                    break;
-                case 5:     //판매완료
-                    bor_OrdProc.Visibility = System.Windows.Visibility.Visible;
-                    btnOrdFunction.Visibility = System.Windows.Visibility.Collapsed;
-                    dckExportToSale.Visibility = System.Windows.Visibility.Visible;
-
-                    if (GVar.ConfigDB.AddonShopOrderManageYn && GVar.LoginUser.OfficeCode == 1)
-                    {
-                        btnShopOrderManage.Visibility = System.Windows.Visibility.Visible;
-                    }
-                    //--else처리는 안한다. 항상 보여야된다.
-                    txt_OrdProd.Text = "";
-                    break;
-                case 6:     //취소
-                    bor_OrdProc.Visibility = System.Windows.Visibility.Collapsed;
-                    txt_OrdProd.Text = "";
-                    break;
-                default:
-                    break;
-            }
+        private void btnDel_Click(System.Object sender, System.Windows.RoutedEventArgs e)
+        {
+            DataDelMain();
         }
         #endregion
 
-        #region [＞ Spread]
-        private void InitSpread_Main()
-        {
-            InitSpread_Cust();
-            InitSpread_Prod();
-            InitSpread_Ord();
-            InitSpread_OrdPrint();
-            InitSpread_ProdOrdPrint();
-            InitSpread_Invoice1();
-        }
-        #endregion
     }
 }

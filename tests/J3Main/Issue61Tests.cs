@@ -76,7 +76,7 @@ namespace Tests.J3MainTests
 			row["jobCustCd"] = "J61"; row["invNo"] = "6141"; row["snperNm"] = "보내는이";
 			Assert.True(table.InsertRow(row));
 
-			// printed again: the invoice number is saved, so the row is updated (SaleInvoiceOutputManageUC.3.xaml.cs:443-450)
+			// printed again: the invoice number is saved, so the row is updated (SaleInvoiceOutputManageUC.ObroraEdi.cs:443-450)
 			row["snperNm"] = "김발송";
 			Assert.True(table.UpdateRow(row));
 			Assert.Equal("김발송", TestDb.Scalar("SELECT snperNm FROM obrora_invoice WHERE invNo = '6141'"));
@@ -106,7 +106,7 @@ namespace Tests.J3MainTests
 					Assert.True(db.ExecuteNonQuery(sql) >= 0);
 				Options.LastBeginMonth = "000000";   // 최종기초년월: no opening month yet
 
-				// 데이터 이월 reads the balances at the first of the next month (databoltupwindow.xaml.cs:747)
+				// 데이터 이월 reads the balances at the first of the next month (DataBoltUpWindow.xaml.cs:747)
 				DataTable dt = CustomersTable.GetOfficeCustAllPrev(db, "2031-03-01", "");
 
 				Assert.Equal("1:1:100,2:1:50", string.Join(",", dt.Rows.Cast<DataRow>().Select(r => r["ccode"] + ":" + r["ocode"] + ":" + r["pt"])));

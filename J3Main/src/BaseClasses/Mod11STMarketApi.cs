@@ -1,900 +1,991 @@
-using System;
-using System.Linq;
-using System.Net;
-using System.Windows;
-using MjLib.DB;
-using MjWpfControls;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using System.Xml;
-using System.Data;
-
-using J3Main.Modules;
-
 namespace J3Main.BaseClasses
 {
-    /// <summary>
-    /// 11번가 API 관련 함수
-    /// </summary>
-    public partial class Mod11STMarketApi
-    {
-        /// <summary>
-        /// Looks up one or more completed orders and folds their item lines into one row per order
-        /// number, then fills ordState from the claim lookup. Returns null when the call fails, the
-        /// server reports an error, or anything throws. An empty response returns null without a
-        /// message.
-        /// </summary>
-        public static DataTable SearchOrder_Complete_Grid(string _sKey, string _sOrdno)
-        {
-            try
-            {     
-                DataTable dtReturn           = null;
-                string    sJson              = string.Empty;
-                string    sOrdNo             = string.Empty;
-                string    sOrgOrdNo          = string.Empty;
-                string    sOrdPrdSeq         = string.Empty;
-                string    sTempOrdPrdStatCd  = string.Empty;
-                int       iCnt               = 0;                
-                
-
-                sOrdNo = _sOrdno;
-
-                // Type 7 targets the complete order detail service through the relay. An empty
-                // string means the request failed and the user has already been told.
-                sJson = Get11STOrdReturnXml(7, _sKey, sOrdNo);      //주문 내역 조회(xml형태)
-                if (sJson != "")
-                {
-                    var xd = new XmlDocument();
-                    xd.LoadXml(sJson);
-                    var  o  = JObject.Parse(JsonConvert.SerializeXmlNode(xd));
-                    
-                    // Only error responses carry result_code. Its result_text is shown and null is
-                    // returned, so callers cannot tell this case from a failed call.
-                    if (o["ns2:orders"]["ns2:result_code"] != null)
-                    {
-                        MessageBox.Show(o["ns2:orders"]["ns2:result_text"].ToString(), "확인");
-                        return dtReturn;
-                    }
-
-
-                    var _tk = o["ns2:orders"]["ns2:order"];
-                    var _ar = _tk is JObject ? new JToken[] { _tk } : _tk.ToArray<JToken>();
-                    if (_ar != null)
-                    {
-                        // Copy gives each call its own table, so rows never carry over between
-                        // searches.
-                        dtReturn = Get11StOrderMainEmptyTable().Copy();
-                        foreach (var _jt in _ar)
-                        {
-                            // When an item has no ordNo, sOrdPrdSeq keeps the previous item's
-                            // value, so that item is merged into the order before it.
-                            if (_jt["ordNo"] != null)
-                                sOrdPrdSeq = _jt["ordNo"].ToString();
-
-                            // Grouping only merges consecutive items with the same ordNo. The
-                            // response must list an order's lines together, or one order splits
-                            // into several rows.
-                            if (sOrdPrdSeq != sOrgOrdNo)
-                            {
-                                iCnt         = 0;
-                                // Keeps the first item's name, which later lines of the same order
-                                // build on.
-                                sTempOrdPrdStatCd = string.Empty;
-
-                                DataRow dr = dtReturn.NewRow();
-                                dr["ordNo"] = sOrdPrdSeq;
-
-                                if (_jt["prdNm"] != null)
-                                {
-                                    sTempOrdPrdStatCd = _jt["prdNm"].ToString();
-                                    dr["prdNm"] = sTempOrdPrdStatCd;
-                                }
-
-
-                                if (_jt["ordQty"] != null)
-                                    dr["ordQty"] = GMod.ConvertToDouble(_jt["ordQty"].ToString());
-
-                                if (_jt["ordAmt"] != null)
-                                    dr["ordAmt"] = GMod.ConvertToDouble(_jt["ordAmt"].ToString());
-
-                                if (_jt["memID"] != null)
-                                    dr["memID"] = _jt["memID"].ToString();
-
-                                if (_jt["memNo"] != null)
-                                    dr["memNo"] = _jt["memNo"].ToString();
-
-                                if (_jt["ordDt"] != null)
-                                    dr["ordDt"] = _jt["ordDt"].ToString();
-
-                                dtReturn.Rows.Add(dr);
-                                sOrgOrdNo = sOrdPrdSeq;
-                            }
-                            else
-                            {
-                                // Worked example: an order with lines "Shirt" qty 1 amt 1000, then
-                                // qty 2 amt 500, then qty 3 amt 700 gives prdNm "Shirt 외2건",
-                                // ordQty 6 and ordAmt 2200.
-                                iCnt++;
-                                dtReturn.Rows[dtReturn.Rows.Count - 1]["prdNm"] = sTempOrdPrdStatCd + " 외" + iCnt.ToString() + "건";
-
-                                // The (double) cast expects the first line of the order to have
-                                // set ordQty. If it did not, the cell is DBNull, the cast throws,
-                                // and the whole search returns null.
-                                if (_jt["ordQty"]  != null)
-                                    dtReturn.Rows[dtReturn.Rows.Count - 1]["ordQty"] = (double)dtReturn.Rows[dtReturn.Rows.Count - 1]["ordQty"] + GMod.ConvertToDouble(_jt["ordQty"].ToString());
-
-                                // The same rule applies to ordAmt: the first line of the order
-                                // must have set it.
-                                if (_jt["ordAmt"] != null)
-                                    dtReturn.Rows[dtReturn.Rows.Count - 1]["ordAmt"] = (double)dtReturn.Rows[dtReturn.Rows.Count - 1]["ordAmt"] + GMod.ConvertToDouble(_jt["ordAmt"].ToString());
-                            }
-                        }
-                    }
-                }
-
-                // Claim statuses are only looked up when at least one order row exists, which
-                // saves a second relay call on an empty result.
-                if (dtReturn != null && dtReturn.Rows.Count > 0)
-                {
-                    SetOrdStateUpdate(_sKey, dtReturn);
-                }
-
-                return dtReturn;
-            }
-            catch 
-            {
-                return null;
-            }
-        }
-
-        /// <summary>
-        /// Reads the full claim order list for a comma-separated list of order numbers. It returns
-        /// one row per order line with its claim status name. Any error, including an error
-        /// response, gives null with no message.
-        /// </summary>
-        public static DataTable SearchOrder_Orderlistall(string _sKey, string _sOrdnoS)
-        {
-            try
-            {     
-                DataTable dtReturn           = null;
-                string    sJson              = string.Empty;
-                string    sOrdNo             = string.Empty;
-
-
-                sOrdNo = _sOrdnoS;
-                sJson = Get11STOrdReturnXml(8, _sKey, sOrdNo);      //클레임 주문내역 전체조회 (xml형태)
-                if (sJson != "")
-                {
-                    var xd = new XmlDocument();
-                    xd.LoadXml(sJson);
-                    var o = JObject.Parse(JsonConvert.SerializeXmlNode(xd));
-
-                    // An error response returns null here, and SetOrdStateUpdate then leaves
-                    // ordState empty.
-                    if (o["ns2:orders"]["ns2:result_code"] != null)
-                    {
-                        return null;
-                    }
-
-
-                    var _tk = o["ns2:orders"]["ns2:order"];
-                    var _ar = _tk is JObject ? new JToken[] { _tk } : _tk.ToArray<JToken>();
-                    if (_ar != null)
-                    {
-                        dtReturn = Get11StOrderStateEmptyTable().Copy();
-                        foreach (var _jt in _ar)
-                        { 
-                            DataRow dr = dtReturn.NewRow();
-
-                            if (_jt["ordNo"] != null)
-                                dr["ordNo"] = _jt["ordNo"].ToString();
-
-                            if (_jt["ordPrdSeq"] != null)
-                                dr["ordPrdSeq"] = _jt["ordPrdSeq"].ToString();
-
-                            if (_jt["ordPrdStatNm"] != null)
-                                dr["ordPrdStatNm"] = _jt["ordPrdStatNm"].ToString();
-
-                            dtReturn.Rows.Add(dr);
-
-                        }
-                    }
-                }
-
-
-                 
-                return dtReturn;
-            }
-            catch 
-            {
-                return null;
-            }
-        }
-
-
-        /// <summary>
-        /// 11번가 orderlistall 결과 가져와서 ordstate로 보낸다
-        /// </summary>
-        /// <param name="_sKey"></param>
-        /// <param name="_dtReturn"></param>
-        private static void SetOrdStateUpdate(string _sKey, DataTable _dtReturn)
-        {            
-            DataTable dt = null;
-            string sOrdNo  = string.Empty;
-            string sResult = string.Empty;
-            // Distinct order numbers are joined with commas into a single request. Example: rows
-            // for orders A, A, B send "A,B". Empty order numbers are skipped.
-            foreach (var item in from row in _dtReturn.AsEnumerable() //AsEnumerable는 System.Data.DataSetExtensions.dll 어셈블리를 레퍼런스로 추가해야하고, using System.Data; using System.Linq;        
-                                 group row by row.Field<string>("ordNo") into g
-                                 select g)
-            {
-                if (item.Key.ToString() != "")
-                {
-                    if (sOrdNo == "")
-                        sOrdNo = item.Key.ToString();
-                    else
-                        sOrdNo = sOrdNo + "," + item.Key.ToString();
-                }
-            }
-
-
-
-            // A null or empty claim result leaves ordState untouched on every row.
-            dt = SearchOrder_Orderlistall(_sKey, sOrdNo);
-            if (dt == null)
-                return;
-
-            if (dt.Rows.Count == 0)
-                return;
-
-            foreach (DataRow dr in _dtReturn.Rows)
-            {
-                sResult = string.Empty;
-
-                // Single quotes are doubled so an order number containing ' does not break the
-                // DataTable filter expression.
-                DataRow[] rows = dt.Select(" ordNo = '" + dr["ordNo"].ToString().Replace("'", "''") + "'");
-                if (rows.Length > 0)
-                {
-                    for (int i = 0; i < rows.Length; i++)
-                    {
-                        // Statuses are joined with commas. A status is skipped when its text
-                        // already appears anywhere in the joined string. Example: line statuses X,
-                        // X, Y give "X,Y".
-                        if (sResult == "")
-                            sResult = rows[i]["ordPrdStatNm"].ToString();
-                        else
-                        {
-                            if (!sResult.Contains(rows[i]["ordPrdStatNm"].ToString()))
-                                sResult = sResult + "," + rows[i]["ordPrdStatNm"].ToString();
-                        }
-                    }
-                    // Orders with no claim rows keep ordState empty.
-                    if (sResult != "")
-                        dr["ordState"] = sResult;
-                }
-
-            }
-            // Marks all rows Unchanged so later change tracking on the grid table does not treat
-            // these values as user edits.
-            _dtReturn.AcceptChanges();
-        }
-
-
-        /// <summary>
-        /// 11번가 서비스 시작(GET으로 주문 내역 조회(xml형태)
-        /// </summary>
-        /// <returns></returns>
-        public static string Get11STOrdReturnXml(int isType, string _sKey, string _sParam)
-        {
-            string sResult = string.Empty;
-            string sJsonData = string.Empty;
-            // An isType outside 1 to 24 leaves the target address empty. It is still sent to the
-            // relay as an empty url.
-            switch (isType)
-            {
-                case  1:
-                    //01 발주확인처리 - 미처리/처리중/처리완료 건수 조회(standby)
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/standby/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 2:
-                    //02 발주확인처리 - 미처리/처리중/처리완료 건수 조회(complete)
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/complete/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 3:
-                    //03 발송지연안내 - 미처리/처리중/처리완료 건수 조회(packaging)
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/packaging/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 4:
-                    //04 구매확정 - 미처리/처리중/처리완료 건수 조회(completed)
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/completed/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 5:
-                    //05 구매자불만처리 - 미처리/처리중/처리완료 건수 조회(dlvcompleted)
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/dlvcompleted/";
-                    sJsonData += _sParam;
-                    break;
-                case 6:
-                    //06 송장번호 등록 및 발송처리 - 미처리/처리중/처리완료 건수 조회(shipping)
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/shipping/";
-                    sJsonData += _sParam;
-                    break;
-                // Types 2 and 7 build the same address. Callers use 7 for the order detail grid.
-                case 7:
-                    //18 주문상세내역 조회(complete)
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/complete/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 8:
-                    //클레임 주문내역 전체조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/orderlistall/";
-                    sJsonData += _sParam;
-                    break;
-                case 9:
-                    //상품코드로 상품조회
-                    sJsonData = "http://api.11st.co.kr/rest/prodmarketservice/sellerprodcode/";
-                    sJsonData += _sParam;
-                    break;
-                case 10:
-                    //상품코드로 상품조회
-                    sJsonData = "http://api.11st.co.kr/rest/prodmarketservice/prodmarket/";
-                    sJsonData += _sParam;
-                    break;
-                case 11:
-                    //상품코드로 상품재고 조회
-                    sJsonData = "http://api.11st.co.kr/rest/prodmarketservice/prodmarket/stck/";
-                    sJsonData += _sParam;
-                    break;
-
-
-
-                case 12:
-                    //재포장발송안내 
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/reqpackaging/";
-                    sJsonData += _sParam;
-                    break;
-
-
-                case 13:
-                    //배송지변경알림
-                    sJsonData = "https://api.11st.co.kr/rest/ordservices/reqdelivery/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 14:
-                    //상품 Q&A 리스트 조회
-                    sJsonData = "http://api.11st.co.kr/rest/prodqnaservices/prodqnalist/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 15:
-                    //13 클레임 주문내역 전체조회 - 조회기간 1년으로 무제한 조회
-                    sJsonData = "https://api.11st.co.kr/rest/claimservice/orderlistalladdr/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 16:
-                    //클레임: 취소신청 건수, 목록조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/cancelorders/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 17:
-                    //클레임: 취소완료 건수, 목록 조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/canceledorders/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 18:
-                    //클레임: 판매자 취소철회 건수, 목록조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/withdrawcanceledorders/";
-                    sJsonData += _sParam;
-                    break;
-                case 19:
-                    //교환신청 건수, 목록 조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/exchangeorders/";
-                    sJsonData += _sParam;
-                    break;
-                case 20:
-                    //교환완료 건수,목록조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/exchangedorders/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 21:
-                    //판매자 교환철회 건수, 목록 조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/retractexcorders/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 22:
-                    //반품신청 건수,목록조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/returnorders/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 23:
-                    //반품완료 건수,목록 조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/returnedorders/";
-                    sJsonData += _sParam;
-                    break;
-
-                case 24:
-                    //판매자 반품철회 건수, 목록 조회
-                    sJsonData = "http://api.11st.co.kr/rest/claimservice/retractretorders/";
-                    sJsonData += _sParam;
-                    break;
-            }
-
-            try
-            {
-                string sAPIKey       = string.Empty;
-                // The target address and key are escaped as query values, so characters such as &
-                // or / in _sParam stay inside the url parameter.
-                string sCompUrl      = MJ_URL + "Get11st-api.php" + string.Format("?url={0}&openapikey={1}", Uri.EscapeDataString(sJsonData ?? string.Empty), Uri.EscapeDataString(_sKey ?? string.Empty)); //호출할 url  
-
-                string sJson = string.Empty;
-                var request = (HttpWebRequest)WebRequest.Create(sCompUrl);
-                request.Method = "GET";
-
-                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-                {
-                    using (System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8))
-                    {
-                        // A non-OK status that does not throw leaves sJson empty, so the caller
-                        // sees "" just as it would for an error.
-                        if (response.StatusCode == HttpStatusCode.OK)
-                        {                            
-                            sJson = sr.ReadToEnd();
-                        }
-                    }
-                }
-
-
-                sResult = sJson;
-            }
-            catch (WebException exc)
-            {
-                string sMsg = string.Empty;
-                string sResultMsg = exc.Message.ToString();
-
-                // The relay's error body is read with the system default encoding, not UTF-8,
-                // unlike the success path.
-                if (exc.Response != null)
-                {
-                    using (System.IO.StreamReader streamReader = new System.IO.StreamReader(exc.Response.GetResponseStream(), System.Text.Encoding.Default))
-                    {
-                        sMsg = streamReader.ReadToEnd();
-                    }
-                }
-
-                // The error body is parsed as XML with an AuthMessage/resultMessage element. Its
-                // text is appended to the exception message before it is shown.
-                if (sMsg != "")
-                {
-                    var xd = new XmlDocument();
-                    xd.LoadXml(sMsg);
-                    var o = JObject.Parse(JsonConvert.SerializeXmlNode(xd));
-                    sResultMsg = sResultMsg + "\n" + o["AuthMessage"]["resultMessage"].ToString(); 
-                }
-                MessageBox.Show(sResultMsg, "확인");
-                // Returns "" after the message box. Every caller treats "" as no data and does not
-                // show a second message.
-                return "";
-            }
-
-            return sResult;
-        }
-
-
-
-        /// <summary>
-        /// 11번가 주문처리 결과 datatable 
-        /// </summary>
-        /// <returns></returns>
-        private static DataTable Get11StOrderMainEmptyTable()
-        {
-            DataTable dt = new DataTable()
-            {
-                Columns =
-                {
-                    new DataColumn("ordNo"       , typeof(String)),
-                    new DataColumn("ordState"    , typeof(String)),
-                    new DataColumn("prdNm"       , typeof(String)),
-                    new DataColumn("ordQty"      , typeof(Double)),
-                    new DataColumn("ordAmt"      , typeof(Double)),
-                    new DataColumn("memID"       , typeof(String)),
-                    new DataColumn("memNo"       , typeof(String)),
-                    new DataColumn("ordDt"       , typeof(String)),
-                    new DataColumn("sale_midx"   , typeof(String)),
-                    new DataColumn("sale_seq"    , typeof(String)),
-                    new DataColumn("ord_midx"    , typeof(String)),
-                    new DataColumn("ord_seq"     , typeof(String)),
-                    new DataColumn("sale_trans"  , typeof(String)),
-                    new DataColumn("order_trans" , typeof(String))
-                }
-            };
-            return dt;
-        }
-
-
-
-        /// <summary>
-        /// 11번가 주문처리 결과 datatable 
-        /// </summary>
-        /// <returns></returns>
-        private static DataTable Get11StOrderStateEmptyTable()
-        {
-            DataTable dt = new DataTable()
-            {
-                Columns =
-                {
-                    new DataColumn("ordNo"       , typeof(String)),
-                    new DataColumn("ordPrdSeq"   , typeof(String)),
-                    new DataColumn("ordPrdStatNm", typeof(String))
-                }
-            };
-            return dt;
-        }
-
-        
-        /// <summary>
-        /// 11번가 상품 통합 검색
-        /// </summary>
-        /// <returns></returns>
-        public DataTable TotalProdSearch_11st(Database _db, int iDateType, string _sStartDate, string _sEndDate, int iProdType, string _sPCode, string _sStatus, bool _bMsgYn = false, bool _bOauthYn = false, int _iSiteKey = -1)
-        {
-            DataTable dtRowData  = null;
-            DataTable dtTable    = null;
-            string    sResult    = string.Empty;
-            string    sMsg       = string.Empty;
-            int       iPageSize  = 500;
-
-            try
-            {
-                // With _bOauthYn set, a failed OAuth lookup returns null before any request. Cases
-                // 2 and 3 read the key from Market11stOauthInfo, so it must already be filled.
-                if(_bOauthYn && !OAuth11stInfo(_db, _iSiteKey)) return null;
-                
-                sResult = "";
-                switch (iProdType)
-                {
-                    case 1:
-                        sResult = TotalProdSearch_Det_11st(_db, iDateType, _sStartDate, _sEndDate, iProdType, _sPCode, _sStatus, iPageSize, _bMsgYn);
-                        break;
-                    case 2:
-                        sResult = Get11STOrdReturnXml(10, Market11stOauthInfo.api_key, _sPCode);
-                        break;
-                    case 3:
-                        sResult = Get11STOrdReturnXml(9, Market11stOauthInfo.api_key, _sPCode);
-                        break;
-                }
-
-                if (sResult != "")
-                {                    
-                    // The result is imported into a fresh copy so the returned table always has
-                    // the full search column set.
-                    dtTable    = MarketProdSearchEmptyTable_11st().Copy();                    
-                                        
-
-                    dtRowData = null;
-                    // The parser may return a partly filled table if a later product fails to
-                    // parse. Rows added before the failure are still imported.
-                    TotalProdSearch_Passing_11st(sResult, iProdType, out dtRowData);
-                    if (dtRowData != null && dtRowData.Rows.Count > 0)
-                    {
-                        foreach (DataRow row in dtRowData.Rows)
-                        {
-                            dtTable.ImportRow(row);
-                        }
-                    }
-                    
-                }
-            }
-            catch (Exception ex) 
-            {
-                // When _bMsgYn is false, exceptions are swallowed and dtTable is returned as it
-                // stood: null if it was never created, otherwise partly filled.
-                if (_bMsgYn)
-                {
-                    MessageBox.Show(ex.Message);
-                    return null;
-                }
-            }
-
-            return dtTable;
-        }
-
-        /// <summary>
-        /// 11번가 product.xml로 조건 검색
-        /// </summary>
-        /// <param name="iDateType">검색조건</param>
-        /// <param name="_sStartDate">검색시작일</param>
-        /// <param name="_sEndDate">검색종료일</param>
-        /// <param name="iProdType">최초조회/상품코드로조회</param>
-        /// <param name="_sPCode">상품조회값</param>
-        /// <param name="_sStatus">판매여부</param>
-        /// <param name="_iSize">페이지크기</param>
-        /// <returns></returns>
-        private string TotalProdSearch_Det_11st(Database _db, int iDateType, string _sStartDate, string _sEndDate, int iProdType, string _sPCode, string _sStatus, int _iSize = 50, bool _bMsgYn = false)
-        {
-            string sResult = "";
-
-            try
-            {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | (SecurityProtocolType)768 | (SecurityProtocolType)3072 | (SecurityProtocolType)12288;  // Tls11 | Tls12 | Tls13
-
-                string sUrl       = "http://api.11st.co.kr/rest/prodmarketservice/prodmarket";                
-                string www        = string.Empty;
-
-
-
-                string sXml = MultiProdViewXml(iProdType, _sPCode, _sStatus, iDateType, _sStartDate, _sEndDate, _iSize);
-                byte[] paramBytes = System.Text.Encoding.UTF8.GetBytes(sXml);
-                var    myReq      = (HttpWebRequest)WebRequest.Create(sUrl);
-
-                string sCompanyUrl      = MJ_URL + "Put11st-api.php";
-                // The key and target address travel as form values to the relay, and the search
-                // XML is appended as the param value.
-                string sParam           = string.Format("&url={0}&openapikey={1}", sUrl, Market11stOauthInfo.api_key);
-                sParam                 += "&param=" + sXml;
-                sResult = NetUtil.GetWebPostResult(sCompanyUrl, sParam, System.Text.Encoding.UTF8, System.Text.Encoding.UTF8, false, "");
-
-                return  sResult;
-            }
-            catch (Exception ex) 
-            {
-                if (_bMsgYn)
-                {
-                    MessageBox.Show(ex.Message);
-                    return sResult;
-                }
-            }
-
-            return sResult;
-        }
-
-
-        /// <summary>
-        /// 모두보기 데이타 정리
-        /// </summary>
-        /// <param name="_sJson"></param>
-        /// <param name="_iProdType"></param>
-        /// <param name="_dtTable"></param>
-        private void TotalProdSearch_Passing_11st(string _sJson, int _iProdType, out DataTable _dtTable)
-        {
-            _dtTable = null;
-            try
-            {
-                _dtTable = MarketProdSearchEmptyTable_11st().Copy();
-                
-                var xd = new XmlDocument();
-                xd.LoadXml(_sJson);
-                var o  = JObject.Parse(JsonConvert.SerializeXmlNode(xd));
-
-                switch (_iProdType)
-                {
-                    // Case 1 falls through to case 3 because both answer with the same list
-                    // layout.
-                    case 1:
-                        //복수결과 : ns2:products, 단일결과 : Product
-                    case 3:
-                        #region 복수결과
-                        //복수결과 : ns2:products
-                        if (o["ns2:products"]["ns2:product"] == null)
-                        {
-                            MessageBox.Show("검색 결과값이 없습니다.", "확인");
-                            return;
-                        }
-
-                        var _tk = o["ns2:products"]["ns2:product"];
-                        var _ar = _tk is JObject ? new JToken[] { _tk } : _tk.ToArray<JToken>();
-                        if (_ar == null) return;
-
-                        foreach (var _jt in _ar)
-                        {
-                            DataRow dr         = _dtTable.NewRow();
-
-                            if (_jt["cuponcheck"] != null)
-                                dr["cuponcheck"] = (string)_jt["cuponcheck"];
-                            if (_jt["dispCtgrNo"] != null)
-                                dr["dispCtgrNo"] = (string)_jt["dispCtgrNo"];
-                            if (_jt["exchDlvCst"] != null)
-                                dr["exchDlvCst"] = (string)_jt["exchDlvCst"];
-                            if (_jt["prdNm"] != null)
-                                dr["prdNm"] = (string)_jt["prdNm"];
-                            if (_jt["prdNo"] != null)
-                                dr["prdNo"] = (string)_jt["prdNo"];
-                            if (_jt["proxyYn"] != null)
-                                dr["proxyYn"] = (string)_jt["proxyYn"];
-                            // An empty numeric value is stored as 0. A non-numeric value throws
-                            // and stops the rest of the parse.
-                            if (_jt["rtngdDlvCst"] != null)
-                                dr["rtngdDlvCst"] = (string.IsNullOrEmpty((string)_jt["rtngdDlvCst"]) ? 0 : (double)_jt["rtngdDlvCst"]);
-                            if (_jt["selPrc"] != null)
-                                dr["selPrc"] = (string.IsNullOrEmpty((string)_jt["selPrc"]) ? 0 : (double)_jt["selPrc"]);
-                            // selStatCd must be an integer string. Anything else throws and ends
-                            // the parse for all remaining products.
-                            if (_jt["selStatCd"] != null)
-                                dr["selStatCd"] = (int)_jt["selStatCd"];
-                            if (_jt["selStatNm"] != null)
-                                dr["selStatNm"] = (string)_jt["selStatNm"];
-                            if (_jt["sellerPrdCd"] != null)
-                                dr["sellerPrdCd"] = (string)_jt["sellerPrdCd"];
-                            if (_jt["prdWght"] != null)
-                                dr["prdWght"] = (string.IsNullOrEmpty((string)_jt["prdWght"]) ? 0 : (double)_jt["prdWght"]);
-                            if (_jt["gblDlvYn"] != null)
-                                dr["gblDlvYn"] = (string)_jt["gblDlvYn"];
-                            if (_jt["gblHsCode"] != null)
-                                dr["gblHsCode"] = (string)_jt["gblHsCode"];
-                            // Dates come as yyyyMMdd and are stored as yyyy-MM-dd text. Any other
-                            // format throws.
-                            if (_jt["aplBgnDy"] != null)
-                                dr["aplBgnDy"] = DateTime.ParseExact(_jt["aplBgnDy"].ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
-                            if (_jt["aplEndDy"] != null)
-                                dr["aplEndDy"] = DateTime.ParseExact(_jt["aplEndDy"].ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
-                            if (_jt["stdPrdYn"] != null)
-                                dr["stdPrdYn"] = (string)_jt["stdPrdYn"];
-                            if (_jt["ProductTag"] != null)
-                                dr["ProductTag"] = (string)_jt["ProductTag"];
-                            if (_jt["tagName"] != null)
-                                dr["tagName"] = (string)_jt["tagName"];
-
-                            _dtTable.Rows.Add(dr);
-                        }
-                        #endregion
-                        break;
-                    case 2:
-                        #region 단일결과
-                        //단일결과 : Product
-                        if (o["Product"]["prdNo"] == null)
-                        {
-                            MessageBox.Show("검색 결과값이 없습니다.", "확인");
-                            return;
-                        }
-
-                        var _jt1 = o["Product"];
-                        if (_jt1 == null) return;
-
-                        DataRow dr1 = _dtTable.NewRow();
-
-                        if (_jt1["cuponcheck"] != null)
-                            dr1["cuponcheck"] = (string)_jt1["cuponcheck"];
-                        if (_jt1["dispCtgrNo"] != null)
-                            dr1["dispCtgrNo"] = (string)_jt1["dispCtgrNo"];
-                        if (_jt1["exchDlvCst"] != null)
-                            dr1["exchDlvCst"] = (string)_jt1["exchDlvCst"];
-                        if (_jt1["prdNm"] != null)
-                            dr1["prdNm"] = (string)_jt1["prdNm"];
-                        if (_jt1["prdNo"] != null)
-                            dr1["prdNo"] = (string)_jt1["prdNo"];
-                        if (_jt1["proxyYn"] != null)
-                            dr1["proxyYn"] = (string)_jt1["proxyYn"];
-                        if (_jt1["rtngdDlvCst"] != null)
-                            dr1["rtngdDlvCst"] = (string.IsNullOrEmpty((string)_jt1["rtngdDlvCst"]) ? 0 : (double)_jt1["rtngdDlvCst"]);
-                        if (_jt1["selPrc"] != null)
-                            dr1["selPrc"] = (string.IsNullOrEmpty((string)_jt1["selPrc"]) ? 0 : (double)_jt1["selPrc"]);
-                        if (_jt1["selStatCd"] != null)
-                            dr1["selStatCd"] = (int)_jt1["selStatCd"];
-                        if (_jt1["selStatNm"] != null)
-                            dr1["selStatNm"] = (string)_jt1["selStatNm"];
-                        if (_jt1["sellerPrdCd"] != null)
-                            dr1["sellerPrdCd"] = (string)_jt1["sellerPrdCd"];
-                        if (_jt1["prdWght"] != null)
-                            dr1["prdWght"] = (string.IsNullOrEmpty((string)_jt1["prdWght"]) ? 0 : (double)_jt1["prdWght"]);
-                        if (_jt1["gblDlvYn"] != null)
-                            dr1["gblDlvYn"] = (string)_jt1["gblDlvYn"];
-                        if (_jt1["gblHsCode"] != null)
-                            dr1["gblHsCode"] = (string)_jt1["gblHsCode"];
-                        if (_jt1["aplBgnDy"] != null)
-                            dr1["aplBgnDy"] = DateTime.ParseExact(_jt1["aplBgnDy"].ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
-                        if (_jt1["aplEndDy"] != null)
-                            dr1["aplEndDy"] = DateTime.ParseExact(_jt1["aplEndDy"].ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
-                        if (_jt1["stdPrdYn"] != null)
-                            dr1["stdPrdYn"] = (string)_jt1["stdPrdYn"];
-                        if (_jt1["ProductTag"] != null)
-                            dr1["ProductTag"] = (string)_jt1["ProductTag"];
-                        if (_jt1["tagName"] != null)
-                            dr1["tagName"] = (string)_jt1["tagName"];
-
-                        _dtTable.Rows.Add(dr1);
-                        #endregion
-                        break;
-                }
-
-            }
-            catch{ }
-        }
-
-
-        /// <summary>
-        /// 1개의 상품 데이타 정리
-        /// </summary>
-        /// <param name="_sJson"></param>
-        /// <param name="_dtTable"></param>
-        private void OneProdSearch_Passing_11st(string _sJson, string _sPcode, out DataTable _dtTable)
-        {
-            _dtTable = null;
-            try
-            {
-                _dtTable = MarketProdSearchOneEmptyTable_11st().Copy();
-
-                var xd = new XmlDocument();
-                xd.LoadXml(_sJson);
-                var o  = JObject.Parse(JsonConvert.SerializeXmlNode(xd));
-
-                //단일결과 : Product
-                if (o["Product"]["prdNo"] == null)
-                {
-                    // Assumes the no-match response carries a message element. Without it, the
-                    // exception is shown by the catch below.
-                    MessageBox.Show(o["Product"]["message"].ToString(), "확인");
-                    return;
-                }
-
-                var _jt1 = o["Product"];
-                if (_jt1 == null) return;
-
-                DataRow dr1 = _dtTable.NewRow();
-
-                if (_jt1["cuponcheck"] != null)
-                    dr1["cuponcheck"] = (string)_jt1["cuponcheck"];
-                if (_jt1["dispCtgrNo"] != null)
-                    dr1["dispCtgrNo"] = (string)_jt1["dispCtgrNo"];
-                if (_jt1["exchDlvCst"] != null)
-                    dr1["exchDlvCst"] = (string)_jt1["exchDlvCst"];
-                if (_jt1["prdNm"] != null)
-                    dr1["o_pname"] = (string)_jt1["prdNm"];
-                if (_jt1["prdNo"] != null)
-                    dr1["o_pcode"] = (string)_jt1["prdNo"];
-                if (_jt1["proxyYn"] != null)
-                    dr1["proxyYn"] = (string)_jt1["proxyYn"];
-                if (_jt1["rtngdDlvCst"] != null)
-                    dr1["rtngdDlvCst"] = (string.IsNullOrEmpty((string)_jt1["rtngdDlvCst"]) ? 0 : (double)_jt1["rtngdDlvCst"]);
-                if (_jt1["selPrc"] != null)
-                    dr1["selPrc"] = (string.IsNullOrEmpty((string)_jt1["selPrc"]) ? 0 : (double)_jt1["selPrc"]);
-                if (_jt1["selStatCd"] != null)
-                    dr1["selStatCd"] = (int)_jt1["selStatCd"];
-                if (_jt1["selStatNm"] != null)
-                    dr1["selStatNm"] = (string)_jt1["selStatNm"];
-                if (_jt1["sellerPrdCd"] != null)
-                    dr1["sellerPrdCd"] = (string)_jt1["sellerPrdCd"];
-                if (_jt1["prdWght"] != null)
-                    dr1["prdWght"] = (string.IsNullOrEmpty((string)_jt1["prdWght"]) ? 0 : (double)_jt1["prdWght"]);
-                if (_jt1["gblDlvYn"] != null)
-                    dr1["gblDlvYn"] = (string)_jt1["gblDlvYn"];
-                if (_jt1["gblHsCode"] != null)
-                    dr1["gblHsCode"] = (string)_jt1["gblHsCode"];
-                if (_jt1["aplBgnDy"] != null)
-                    dr1["aplBgnDy"] = DateTime.ParseExact(_jt1["aplBgnDy"].ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
-                if (_jt1["aplEndDy"] != null)
-                    dr1["aplEndDy"] = DateTime.ParseExact(_jt1["aplEndDy"].ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
-                if (_jt1["stdPrdYn"] != null)
-                    dr1["stdPrdYn"] = (string)_jt1["stdPrdYn"];
-                if (_jt1["ProductTag"] != null)
-                    dr1["ProductTag"] = (string)_jt1["ProductTag"];
-                if (_jt1["tagName"] != null)
-                    dr1["tagName"] = (string)_jt1["tagName"];
-
-                _dtTable.Rows.Add(dr1);
-
-            }
-            catch (Exception ex) 
-            { 
-                // Unlike the search parser, errors here are always shown to the user. The table
-                // keeps no row.
-                MessageBox.Show(ex.Message);
-            }
-        }
-
-    }
+	using MjLib;
+	using MjLib.DB;
+	using Newtonsoft.Json;
+	using Newtonsoft.Json.Linq;
+	using System;
+	using System.Collections.Generic;
+	using System.Data;
+	using System.Linq;
+	using System.Xml;
+
+	public partial class Mod11STMarketApi
+	{
+		#region Constructor/Destructor
+
+		public Mod11STMarketApi()
+		{
+			// The image base URL is built from the configured server name at construction time. A
+			// later change to GVar is not picked up.
+			MJ_URL = "http://" + GVar.OPENMARKET_VELMETOR_URL + "/image/OpenMarket/11st/";
+		}
+
+		public static Mod11STMarketApi Instance
+		{
+			// All callers share this one instance, so Market11stOauthInfo set by one lookup is
+			// what later calls on it see.
+			get { return instance.Value; }
+
+
+		}
+		#endregion
+
+		#region Properties
+
+		public Market11stInfo Market11stOauthInfo { get; private set; }
+
+		#endregion
+
+		#region Method
+
+		/// <summary>
+		/// 사이트키 정보 조회
+		/// </summary>
+		/// <returns></returns>
+		private bool OAuth11stInfo(Database _db, int _iSiteKey)
+		{
+			string sqlQuery = string.Empty;
+
+			// Only key2 is read from the result. It becomes the API key for the shop whose code
+			// matches the site key.
+			sqlQuery = "SELECT a.code, a.key1, a.key2, a.accesstoken, a.expires_at FROM om_sitekey AS a";
+			sqlQuery += " WHERE";
+			sqlQuery += " a.code = " + _iSiteKey.ToString();
+			DataTable dtReturn = _db.GetDataTable(sqlQuery, true, false);
+
+			// A null table and an empty table both mean no key, and the previous
+			// Market11stOauthInfo is left as it was.
+			if (dtReturn == null)
+				return false;
+			else if (dtReturn.Rows.Count == 0)
+				return false;
+
+			// A new info object replaces the previous one on every successful lookup, so only
+			// api_key is set on it.
+			Market11stOauthInfo = new Market11stInfo();
+			Market11stOauthInfo.api_key = dtReturn.Rows[0]["key2"].ToString();
+
+			return true;
+		}
+
+		/// <summary>
+		/// 상품주문별 전체 주문 조회
+		/// <seealso cref="SearchOrderDetail_All"/>
+		/// </summary>
+		public DataTable SearchOrder_All(string _sKey, string _sStartDate, string _sEndDate, int[] i_KeyArray, bool _bMsgYn = false)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				DataTable dtTemp = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				// The date range is sent to the API as one key in the form start/end, for example
+				// 202401010000/202401312359.
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				for (int i = 0; i < i_KeyArray.Length; i++)
+				{
+					strResponseValue = Get11STOrdReturnXml(i_KeyArray[i], _sKey, strInputKeyValue);
+					// An empty response means no data for this state, and the loop moves on to the
+					// next state instead of failing.
+					if (strResponseValue != "")
+					{
+						XmlDocument doc = new XmlDocument();
+						doc.LoadXml(strResponseValue);
+
+						JToken dynData;
+						var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+						dynData = JObject.Parse(jSonText);
+						if (dynData["ns2:orders"]["ns2:result_code"] != null)
+						{
+							// A result code that is not an integer throws here, and the catch
+							// below turns that into a null return for the whole search.
+							int iResult = int.Parse(dynData["ns2:orders"]["ns2:result_code"].ToString());
+							// Codes 0 and -1 skip this state entirely. Only a response that has no
+							// result_code goes on to be parsed, and any other code ends the whole
+							// search with null.
+							if (iResult == 0 || iResult == -1)
+							{
+								continue;
+							}
+							else
+							{
+								// The API's error text is shown only when the caller asks for
+								// messages. Either way the caller gets null, so a failed call and
+								// an exception look the same.
+								if (_bMsgYn == true)
+								{
+									System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+								}
+								return null;
+							}
+						}
+
+						var dynorders = dynData["ns2:orders"].ToArray();
+
+						dtTemp = TotalOrderSearch_Passing_11st(strResponseValue, _bMsgYn);
+
+						if (dtTemp != null && dtTemp.Rows.Count > 0)
+						{
+							// The first non-empty state fixes the column schema. Clone copies the
+							// columns without the rows, and the rows are then imported one by one.
+							if (dtReturn == null || dtReturn.Rows.Count == 0)
+							{
+								dtReturn = dtTemp.Clone();
+							}
+							//22 - 발송준비중지, 23 - 입금계좌변경, 24 - 상품불량, 16 - 배송지변경
+							if ((i_KeyArray[i] > 15 && i_KeyArray[i] < 25) ||
+								i_KeyArray[i] == 6
+								)
+							{
+
+								for (int j = 0; j < dtTemp.Rows.Count; j++)
+								{
+									// Request type 7 is called with a single order number as its
+									// key instead of a date range.
+									strResponseValue = Get11STOrdReturnXml(7, _sKey, dtTemp.Rows[j]["ordNo"].ToString());
+									if (strResponseValue != "")
+									{
+										XmlDocument doc2 = new XmlDocument();
+										doc.LoadXml(strResponseValue);
+
+										JToken dynData2;
+										var jSonText2 = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+										dynData2 = JObject.Parse(jSonText2);
+										if (dynData2["ns2:orders"]["ns2:result_code"] != null && dynData2["ns2:orders"]["ns2:result_code"].ToString() != "0")
+										{
+											if (_bMsgYn == true)
+											{
+												System.Windows.MessageBox.Show(dynData2["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+											}
+											return null;
+										}
+
+										var dynorders2 = dynData["ns2:orders"].ToArray();
+
+										foreach (DataRow dr in TotalOrderSearch_Passing_11st(strResponseValue, false).Rows)
+										{
+											int iVal;
+											// A status whose first character is not a digit gets
+											// its quantity summed from the type 8 detail rows into
+											// ordQtySum. Rows whose status starts with a digit
+											// keep the quantity the list returned.
+											if (!int.TryParse(dr["ordPrdStat"].ToString().Substring(0, 1), out iVal))
+											{
+												int iQty = 0;
+												// Request type 8 is called with the order number to
+												// get the product lines whose ordQty values are
+												// summed.
+												string strDetailValue = Get11STOrdReturnXml(8, _sKey, dr["ordNo"].ToString());
+												if (strDetailValue != "")
+												{
+													XmlDocument doc3 = new XmlDocument();
+													doc3.LoadXml(strResponseValue);
+
+													JToken dynData3;
+													var jSonText3 = JsonConvert.SerializeXmlNode(doc3, Newtonsoft.Json.Formatting.None);
+													dynData3 = JObject.Parse(jSonText3);
+													if (dynData3["ns2:orders"]["ns2:result_code"] != null && dynData3["ns2:orders"]["ns2:result_code"].ToString() != "0")
+													{
+														System.Windows.MessageBox.Show(dynData3["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+														return null;
+													}
+
+													var dynorders3 = dynData["ns2:orders"].ToArray();
+
+													DataTable dtDetail = OrderDetailSearch_Passing_11st(strDetailValue, false);
+													if (dtDetail != null && dtDetail.Rows.Count > 0)
+													{
+														foreach (DataRow drDetail in dtDetail.Rows)
+														{
+															iQty += GMod.ConvertToInt(drDetail["ordQty"].ToString());
+														}
+														// ordQtySum is written only when the detail table
+														// has at least one row, so an empty detail response
+														// leaves the column as the list filled it.
+														dr["ordQtySum"] = iQty;
+													}
+												}
+											}
+
+											// Every merged row takes these three dates from the
+											// first row of the state list, not from its own order.
+											// With orders A and B in the list, B's rows carry A's
+											// dates.
+											dr["dlvEndDt"] = dtTemp.Rows[0]["dlvEndDt"].ToString();
+											dr["pocnfrmDt"] = dtTemp.Rows[0]["pocnfrmDt"].ToString();
+											dr["cnTrtEndDt"] = dtTemp.Rows[0]["cnTrtEndDt"].ToString();
+
+											// The order number goes into the filter without
+											// quotes, so it must read as a numeric literal or
+											// Select throws and the search returns null. A row is
+											// imported only when no row with the same ordNo has
+											// been collected yet, so the first state to return an
+											// order wins.
+											DataRow[] drSearch = dtReturn.Select(string.Format("ordNo = {0}", dr["ordNo"].ToString()));
+											if (drSearch != null && drSearch.Length == 0)
+												dtReturn.ImportRow(dr);
+										}
+									}
+
+								}
+							}
+							else
+							{
+								// Outside the special states, a list is taken whole only while
+								// nothing has been collected yet. When an earlier state already
+								// filled dtReturn, this state's rows are not merged.
+								if (dtReturn == null || dtReturn.Rows.Count == 0)
+								{
+									dtReturn = dtTemp;
+								}
+							}
+						}
+					}
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				// Any exception, whether from XML parsing, a missing JSON node or a DataTable
+				// filter, ends the whole search with null and drops the rows already collected.
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 상품주문별 전체 주문 조회
+		/// <seealso cref="SearchOrder_All"/>
+		/// </summary>
+		public static DataTable SearchOrderDetail_All(string _sKey, string _sStartDate, string _sEndDate, int[] i_KeyArray, bool _bMsgYn = false)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				DataTable dtTemp = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				for (int i = 0; i < i_KeyArray.Length; i++)
+				{
+					strResponseValue = Get11STOrdReturnXml(i_KeyArray[i], _sKey, strInputKeyValue);
+					if (strResponseValue != "")
+					{
+						XmlDocument doc = new XmlDocument();
+						doc.LoadXml(strResponseValue);
+
+						JToken dynData;
+						var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+						dynData = JObject.Parse(jSonText);
+						// Here codes 0 and -1 both count as success and the response is parsed.
+						// SearchOrder_All instead skips the state on those codes.
+						if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0" && dynData["ns2:orders"]["ns2:result_code"].ToString() != "-1")
+						{
+							if (_bMsgYn == true)
+							{
+								System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+							}
+							return null;
+						}
+
+						var dynorders = dynData["ns2:orders"].ToArray();
+
+						dtTemp = OrderDetailSearch_Passing_11st(strResponseValue, _bMsgYn);
+
+						if (dtTemp != null && dtTemp.Rows.Count > 0)
+						{
+							if (dtReturn == null || dtReturn.Rows.Count == 0)
+							{
+								dtReturn = dtTemp.Clone();
+							}
+							//22 - 발송준비중지, 23 - 입금계좌변경, 24 - 상품불량
+							if (i_KeyArray[i] > 15 && i_KeyArray[i] < 25)
+							{
+								for (int j = 0; j < dtTemp.Rows.Count; j++)
+								{
+									strResponseValue = Get11STOrdReturnXml(7, _sKey, dtTemp.Rows[j]["ordNo"].ToString());
+									if (strResponseValue != "")
+									{
+										XmlDocument doc2 = new XmlDocument();
+										doc.LoadXml(strResponseValue);
+
+										JToken dynData2;
+										var jSonText2 = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+										dynData2 = JObject.Parse(jSonText2);
+										if (dynData2["ns2:orders"]["ns2:result_code"] != null && dynData2["ns2:orders"]["ns2:result_code"].ToString() != "0")
+										{
+											if (_bMsgYn == true)
+											{
+												System.Windows.MessageBox.Show(dynData2["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+											}
+											return null;
+										}
+
+										var dynorders2 = dynData["ns2:orders"].ToArray();
+										foreach (DataRow dr in OrderDetailSearch_Passing_11st(strResponseValue, false).Rows)
+										{
+											// Duplicates are detected on ordNoKey, quoted as a
+											// string, so the same order can appear once per
+											// product line. It is not limited to one row per order
+											// as in SearchOrder_All.
+											DataRow[] drSearch = dtReturn.Select("ordNoKey = '" + dr["ordNoKey"].ToString() + "' ");
+											if (drSearch == null || drSearch.Length == 0)
+												dtReturn.ImportRow(dr);
+										}
+									}
+
+								}
+							}
+							else
+							{
+								if (dtReturn == null || dtReturn.Rows.Count == 0)
+								{
+									dtReturn = dtTemp;
+								}
+								else
+								{
+									foreach (DataRow dr in dtTemp.Rows)
+									{
+										dtReturn.Rows.Add(dr);
+									}
+								}
+							}
+						}
+					}
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 발송요청조회
+		/// <seealso cref="SearchOrder_Complete"/>
+		/// <seealso cref="SearchOrder_Packaging"/>
+		/// <seealso cref="SearchOrder_Shipping"/>
+		/// <seealso cref="SearchOrder_Divcompleted"/>
+		/// <seealso cref="SearchOrder_Completed"/>
+		/// </summary>
+		public static DataTable SearchOrder_StandBy(string _sKey, string _sStartDate, string _sEndDate)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// Type 1 is the dispatch request list. These single-state searches always show the
+				// API error text, since they take no message flag.
+				strResponseValue = Get11STOrdReturnXml(1, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+
+					dtReturn = TotalOrderSearch_Passing_11st(strResponseValue, false);
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 구매확정조회
+		/// <seealso cref="SearchOrder_StandBy"/>
+		/// <seealso cref="SearchOrder_Packaging"/>
+		/// <seealso cref="SearchOrder_Shipping"/>
+		/// <seealso cref="SearchOrder_Divcompleted"/>
+		/// <seealso cref="SearchOrder_Completed"/>
+		/// </summary>
+		public static DataTable SearchOrder_Complete(string _sKey, string _sStartDate, string _sEndDate)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// Type 2 is the purchase confirmation list.
+				strResponseValue = Get11STOrdReturnXml(2, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+
+					dtReturn = TotalOrderSearch_Passing_11st(strResponseValue, false);
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 출고지시조회
+		/// <seealso cref="SearchOrder_StandBy"/>
+		/// <seealso cref="SearchOrder_Complete"/>
+		/// <seealso cref="SearchOrder_Shipping"/>
+		/// <seealso cref="SearchOrder_Divcompleted"/>
+		/// <seealso cref="SearchOrder_Completed"/>
+		/// </summary>
+		public static DataTable SearchOrder_Packaging(string _sKey, string _sStartDate, string _sEndDate)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// Type 3 is the shipping instruction list.
+				strResponseValue = Get11STOrdReturnXml(3, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+
+					dtReturn = TotalOrderSearch_Passing_11st(strResponseValue, false);
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 배송진행조회
+		/// <seealso cref="SearchOrder_StandBy"/>
+		/// <seealso cref="SearchOrder_Complete"/>
+		/// <seealso cref="SearchOrder_Packaging"/>
+		/// <seealso cref="SearchOrder_Divcompleted"/>
+		/// <seealso cref="SearchOrder_Completed"/>
+		/// </summary>
+		public static DataTable SearchOrder_Shipping(string _sKey, string _sStartDate, string _sEndDate)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// Type 6 is the list of shipments in progress.
+				strResponseValue = Get11STOrdReturnXml(6, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+					dtReturn = TotalOrderSearch_Passing_11st(strResponseValue, false);
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 배송완료조회
+		/// <seealso cref="SearchOrder_StandBy"/>
+		/// <seealso cref="SearchOrder_Complete"/>
+		/// <seealso cref="SearchOrder_Packaging"/>
+		/// <seealso cref="SearchOrder_Shipping"/>
+		/// <seealso cref="SearchOrder_Completed"/>
+		/// </summary>
+		public static DataTable SearchOrder_Divcompleted(string _sKey, string _sStartDate, string _sEndDate)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// Type 5 is the list of completed deliveries.
+				strResponseValue = Get11STOrdReturnXml(5, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+
+					dtReturn = TotalOrderSearch_Passing_11st(strResponseValue, false);
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 구매완료조회
+		/// <seealso cref="SearchOrder_StandBy"/>
+		/// <seealso cref="SearchOrder_Complete"/>
+		/// <seealso cref="SearchOrder_Packaging"/>
+		/// <seealso cref="SearchOrder_Shipping"/>
+		/// <seealso cref="SearchOrder_Divcompleted"/>
+		/// </summary>
+		public static DataTable SearchOrder_Completed(string _sKey, string _sStartDate, string _sEndDate)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// Type 4 is the list of completed purchases.
+				strResponseValue = Get11STOrdReturnXml(4, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+
+					dtReturn = TotalOrderSearch_Passing_11st(strResponseValue, false);
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 주문목록 조회 : 상품주문별 (Ex. 상품주문기준)
+		/// 수량확인 및 주소정보 확인시 사용
+		/// <seealso cref="SearchOrder_All"/>
+		/// </summary>
+		public DataTable SearchOrder(string _sKey, string _sStartDate, string _sEndDate, int _isType, bool _bMsgYn = false)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				DataTable dtTemp = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// The caller picks the request type. Types 16 to 24 are resolved per order through
+				// type 7, and every other type is returned as the list itself.
+				strResponseValue = Get11STOrdReturnXml(_isType, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						if (_bMsgYn == true)
+						{
+							System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						}
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+
+					dtTemp = TotalOrderSearch_Passing_11st(strResponseValue, _bMsgYn);
+					if (dtTemp != null && dtTemp.Rows.Count > 0)
+					{
+						if (dtReturn == null || dtReturn.Rows.Count == 0)
+						{
+							dtReturn = dtTemp.Clone();
+						}
+						//22 - 발송준비중지, 23 - 입금계좌변경, 24 - 상품불량, 16 - 배송지변경
+						if (_isType > 15 && _isType < 25)
+						{
+							for (int i = 0; i < dtTemp.Rows.Count; i++)
+							{
+								strResponseValue = Get11STOrdReturnXml(7, _sKey, dtTemp.Rows[i]["ordNo"].ToString());
+								if (strResponseValue != "")
+								{
+									XmlDocument doc2 = new XmlDocument();
+									doc.LoadXml(strResponseValue);
+
+									JToken dynData2;
+									var jSonText2 = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+									dynData2 = JObject.Parse(jSonText2);
+									if (dynData2["ns2:orders"]["ns2:result_code"] != null && dynData2["ns2:orders"]["ns2:result_code"].ToString() != "0")
+									{
+										if (_bMsgYn == true)
+										{
+											System.Windows.MessageBox.Show(dynData2["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+										}
+										return null;
+									}
+
+									var dynorders2 = dynData["ns2:orders"].ToArray();
+									foreach (DataRow dr in TotalOrderSearch_Passing_11st(strResponseValue, false).Rows)
+									{
+										// No duplicate check is done here, so an order that
+										// returns several rows under type 7 adds all of them.
+										dtReturn.ImportRow(dr);
+									}
+
+								}
+							}
+						}
+						else
+						{
+							if (dtReturn == null || dtReturn.Rows.Count == 0)
+							{
+								dtReturn = dtTemp;
+							}
+							else
+							{
+								foreach (DataRow dr in dtTemp.Rows)
+								{
+									dtReturn.Rows.Add(dr);
+								}
+							}
+						}
+					}
+				}
+				return dtReturn;
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 주문목록 조회 : 상품별 (Ex. 상품기준)
+		/// <seealso cref="SearchOrder_All"/>
+		/// </summary>
+		public static DataTable SearchOrderDetail(string _sKey, string _sStartDate, string _sEndDate, int _isType, bool _bMsgYn = false)
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				DataTable dtTemp = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// This method parses with the same list parser as SearchOrder, so its columns
+				// match the per-order search.
+				strResponseValue = Get11STOrdReturnXml(_isType, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						if (_bMsgYn == true)
+						{
+							System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						}
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+					dtTemp = TotalOrderSearch_Passing_11st(strResponseValue, _bMsgYn);
+
+					if (dtTemp != null && dtTemp.Rows.Count > 0)
+					{
+						if (dtReturn == null || dtReturn.Rows.Count == 0)
+						{
+							dtReturn = dtTemp.Clone();
+						}
+						//22 - 발송준비중지, 23 - 입금계좌변경, 24 - 상품불량, 16 - 배송지변경
+						if (_isType > 15 && _isType < 25)
+						{
+							for (int i = 0; i < dtTemp.Rows.Count; i++)
+							{
+								strResponseValue = Get11STOrdReturnXml(7, _sKey, dtTemp.Rows[i]["ordNo"].ToString());
+								if (strResponseValue != "")
+								{
+									XmlDocument doc2 = new XmlDocument();
+									doc.LoadXml(strResponseValue);
+
+									JToken dynData2;
+									var jSonText2 = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+									dynData2 = JObject.Parse(jSonText2);
+									if (dynData2["ns2:orders"]["ns2:result_code"] != null && dynData2["ns2:orders"]["ns2:result_code"].ToString() != "0")
+									{
+										if (_bMsgYn == true)
+										{
+											System.Windows.MessageBox.Show(dynData2["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+										}
+										return null;
+									}
+
+									var dynorders2 = dynData["ns2:orders"].ToArray();
+									foreach (DataRow dr in TotalOrderSearch_Passing_11st(strResponseValue, false).Rows)
+									{
+										dtReturn.ImportRow(dr);
+									}
+								}
+
+							}
+						}
+						else
+						{
+							if (dtReturn == null || dtReturn.Rows.Count == 0)
+							{
+								dtReturn = dtTemp;
+							}
+							else
+							{
+								foreach (DataRow dr in dtTemp.Rows)
+								{
+									dtReturn.Rows.Add(dr);
+								}
+							}
+						}
+					}
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// 구매확정조회
+		/// 주문 하나에 대한 검색 시 사용
+		/// 단, 속도상 문제가 심할 경우, OrderDetailSearch_Passing에 각 변수 파라미터까지 작성해서 검색해야할 것
+		/// <seealso cref="SearchOrder_Complete"/>
+		/// <seealso cref="SearchOrder_Complete"/>
+		/// </summary>
+		public DataTable SearchOrder_Complete_Each(string _sKey, string _sOrdno = "", string _sStartDate = "", string _sEndDate = "")
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				// An order number takes precedence over the date range. With neither given, the
+				// request goes out with an empty key.
+				if (!string.IsNullOrEmpty(_sOrdno))
+					strInputKeyValue = _sOrdno;
+				else if (!string.IsNullOrEmpty(_sStartDate) && !string.IsNullOrEmpty(_sEndDate))
+					strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				// Type 7 is used both for a single order and for a date range, depending on which
+				// key was built above.
+				strResponseValue = Get11STOrdReturnXml(7, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+					dtReturn = TotalOrderSearch_Passing_11st(strResponseValue, false);
+				}
+				return dtReturn;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		// 주문 하나에 대한 검색 시 사용
+		public DataTable SearchOrderDetail_Complete_Each(string _sKey, string _sOrdno = "", string _sStartDate = "", string _sEndDate = "")
+		{
+			try
+			{
+				DataTable dtReturn = null;
+				DataTable dtSelect = null;
+				string strResponseValue = string.Empty;
+				string strInputKeyValue = string.Empty;
+				string premiumInputKeyValue = string.Empty;
+				List<int> intArray = new List<int>();
+				// An order number takes precedence over the date range. With neither given, the
+				// request goes out with an empty key.
+				if (!string.IsNullOrEmpty(_sOrdno))
+					strInputKeyValue = _sOrdno;
+				else if (!string.IsNullOrEmpty(_sStartDate) && !string.IsNullOrEmpty(_sEndDate))
+					strInputKeyValue = _sStartDate + "/" + _sEndDate;
+
+				strResponseValue = Get11STOrdReturnXml(7, _sKey, strInputKeyValue);
+				if (strResponseValue != "")
+				{
+					XmlDocument doc = new XmlDocument();
+					doc.LoadXml(strResponseValue);
+
+					JToken dynData;
+					var jSonText = JsonConvert.SerializeXmlNode(doc, Newtonsoft.Json.Formatting.None);
+					dynData = JObject.Parse(jSonText);
+					if (dynData["ns2:orders"]["ns2:result_code"] != null && dynData["ns2:orders"]["ns2:result_code"].ToString() != "0")
+					{
+						System.Windows.MessageBox.Show(dynData["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+						return null;
+					}
+
+					var dynorders = dynData["ns2:orders"].ToArray();
+
+					// Here the detail parser is used, so rows carry ordPrdSeq and ordQty per
+					// product line. The premium quantities are matched against these.
+					dtReturn = OrderDetailSearch_Passing_11st(strResponseValue, false);
+
+					if (dtReturn != null && dtReturn.Rows.Count > 0)
+					{
+						int tmpReturn = 0;
+						foreach (DataRow drRow in dtReturn.Rows)
+						{
+							int iState;
+
+							if (int.TryParse(drRow["ordPrdStat"].ToString().Substring(0, 1), out iState) == false)
+								tmpReturn++;
+
+							// The premium lookup, type 15, runs once, on the first row, with the
+							// same order number or date key. Every later row reuses its table.
+							if (dtSelect == null)
+							{
+								premiumInputKeyValue = Get11STOrdReturnXml(15, _sKey, strInputKeyValue);
+								XmlDocument premiumDoc = new XmlDocument();
+								premiumDoc.LoadXml(premiumInputKeyValue);
+
+								JToken dynDataPremium;
+								var jSonTextPremium = JsonConvert.SerializeXmlNode(premiumDoc, Newtonsoft.Json.Formatting.None);
+								dynDataPremium = JObject.Parse(jSonTextPremium);
+								if (dynDataPremium["ns2:orders"]["ns2:result_code"] != null && dynDataPremium["ns2:orders"]["ns2:result_code"].ToString() != "0")
+								{
+									System.Windows.MessageBox.Show(dynDataPremium["ns2:orders"]["ns2:result_text"].ToString(), "확인");
+									return null;
+								}
+
+								var dynordersPremium = dynData["ns2:orders"].ToArray();
+
+								dtSelect = OrderDetailSearch_Passing_11st(premiumInputKeyValue, false);
+							}
+							// tmpReturn only grows. Once any row has a status whose first
+							// character is not a digit, every later row is also checked against
+							// the premium quantities.
+							if (tmpReturn > 0 && dtSelect != null && dtSelect.Rows.Count > 0)
+							{
+								// A repeated ordPrdSeq in the premium table makes ToDictionary
+								// throw, and the method then returns null instead of a partial
+								// table.
+								Dictionary<string, int> dicOrder = dtSelect.AsEnumerable().ToDictionary(row => row.Field<string>("ordPrdSeq"), row => row.Field<int>("ordQty"));
+
+								if (dicOrder != null && dicOrder.Count > 0)
+								{
+									string str = drRow.Field<string>("ordPrdSeq");
+									if (dicOrder.ContainsKey(str))
+									{
+										// The quantity is replaced only when the premium table has
+										// a row with the same ordPrdSeq. Other rows keep their own
+										// ordQty.
+										drRow["ordQty"] = dicOrder[str];
+									}
+								}
+							}
+						}
+					}
+				}
+				return dtReturn;
+			}
+			catch (Exception ex)
+			{
+				return null;
+			}
+		}
+		#endregion
+	}
 }

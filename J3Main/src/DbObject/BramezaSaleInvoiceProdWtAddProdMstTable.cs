@@ -1,221 +1,144 @@
-using System.Windows;
+using static J3Main.Modules.FillComboBoxUtil;
 using MjLib;
-using J3Main.Properties;
+using MjLib.DB;
+using System;
+using System.Data;
+using System.Linq;
+using System.Text;
+using System.Windows;
 
 namespace J3Main.DbObject
 {
-// Field: midx	int(11)	NO	PRI	NULL	auto_increment	select,insert,update,references
-// Field: rowkey	int(11)	NO		NULL		select,insert,update,references
-// Field: ccode	int(11)	NO	MUL	0		select,insert,update,references
-// Field: min_wt	double	NO		NULL		select,insert,update,references
-// Field: max_wt	double	NO		NULL		select,insert,update,references
-// Field: last_modified_at	datetime	NO		NULL	on update CURRENT_TIMESTAMP	select,insert,update,references
-
-public class BramezaSaleInvoiceProdWtAddProdMstTable : TableBase
-{
-    /// <summary>
-    /// Exposes the base class's row under edit so callers outside the table class can read it.
-    /// </summary>
-    public System.Data.DataRow RowEditing
+    class BramezaSaleInvoiceProdWtAddProdMstTable : TableBase
     {
-        get
+        public const string TABLE_NAME = "brameza_sale_invoice_prod_wt_add_prod_m";
+        public const string TABLE_DET_NAME = "brameza_sale_invoice_prod_wt_add_prod_d";
+        public const string CODE_FIELD = "midx";
+
+        public BramezaSaleInvoiceProdWtAddProdMstTable(Database _db) : base(_db, TABLE_NAME, CODE_FIELD, true)
         {
-            return this.RowBaseEdit;
-        }
-    }
-
-    public BramezaSaleInvoiceProdWtAddProdMstTable() : base()
-    {
-    }
-
-    public BramezaSaleInvoiceProdWtAddProdMstTable(Database _dB) : base(_dB)
-    {
-    }
-
-    public BramezaSaleInvoiceProdWtAddProdMstTable(Database _dB, bool _isSaveChangedUserInfoOnTable, bool _isSaveChangedUserInfoOnDb) : base(_dB)
-    {
-        SetInitParam(_isSaveChangedUserInfoOnTable,_isSaveChangedUserInfoOnDb);
-    }
-
-    /// <summary>
-    /// Physical table for weight-range masters; each range belongs to one customer through ccode.
-    /// </summary>
-    override public string TableName
-    {
-        get
-        {
-            return "brameza_sale_invoice_prod_wt_add_prod_m";
-        }
-    }
-
-    override public string KeyField
-    {
-        get
-        {
-            return "midx";
-        }
-    }
-
-    /// <summary>
-    /// Builds a blank master row; midx 0 stands for "not yet saved" until the database assigns the
-    /// auto-increment value.
-    /// </summary>
-    override public System.Data.DataRow NewRow()
-    {
-        var row = DataTable.NewRow();
-
-        //PUBLIC
-        //INIT
-        base.SetNewRowBaseFields(ref row);
-
-        row["midx"]           = 0 ;
-        // rowkey is only a display key numbered by the screen query; it is stored, but the screen
-        // renumbers it on every refresh.
-        row["rowkey"]         = 0 ;
-        row["ccode"]          = 0 ;
-        row["min_wt"]         = 0.0 ;
-        row["max_wt"]         = 0.0 ;
-
-        //PUBLIC
-        row["writer_code"]    = GVar.LoginUser.Code ;
-        row["write_time"]     = GVar.Inst.ServerDateTime ;
-
-        return row;
-    }
-
-    /// <summary>
-    /// Inserts without an authority check, unlike update and delete, so a first detail entry can
-    /// create its master row.
-    /// </summary>
-    override public bool InsertRow(System.Data.DataRow _row, bool _bRefresh = true)
-    {
-        var dbID = "brameza_sale_invoice_prod_wt_add_prod_m.InsertRow : " + _row["midx"];
-        var insertCmd = GetInsertCommandText(_row);
-
-        string errMessage = "";
-        int insertCount = DB.ExecuteRecord_(insertCmd, ref errMessage, dbID);
-
-        if (insertCount <= 0)
-        {
-            MsgBox.ShowWarning(errMessage);
-            return false;
         }
 
-        // Accepting changes only after a successful insert keeps the row marked Added when the
-        // insert fails, so a later edit retries it.
-        _row.AcceptChanges();
-
-        return true;
-    }
-
-    /// <summary>
-    /// Updates one master by its key after the CHANGE permission check; returns false when the
-    /// check, command building or execution fails.
-    /// </summary>
-    override public bool UpdateRow(System.Data.DataRow _row, bool _bRefresh = true)
-    {
-        var auth = AuthorityType.CHANGE;
-        var forceDenyAlertOrGetFalse = true;
-        var displayAlert = true;
-        if (GVar.Auth.CheckAuth(this.GetType().Name, auth, forceDenyAlertOrGetFalse, displayAlert) == false)
-            return false;
-
-        var dbID = "brameza_sale_invoice_prod_wt_add_prod_m.UpdateRow : " + _row[this.KeyField];
-        var updateCmd = GetUpdateCommandText(_row);
-        if (updateCmd == null)
-            return false;
-
-        string errMessage = "";
-        int updateCount = DB.ExecuteRecord_(updateCmd, ref errMessage, dbID);
-        if (updateCount <= 0)
+        public override DataRow GetNewRow(DataTable _dtTable)
         {
-            MsgBox.ShowWarning(errMessage);
-            return false;
+            DataRow dtRow = base.GetNewRow(_dtTable);
+
+            return dtRow;
         }
 
-        return true;
-    }
-
-    /// <summary>
-    /// Variant that takes a separate condition row for the WHERE clause, for the case where the key
-    /// values in _row were themselves edited.
-    /// </summary>
-    public bool UpdateRow(System.Data.DataRow _row, System.Data.DataRow _rowCond, bool _bRefresh = true)
-    {
-        var auth = AuthorityType.CHANGE;
-        var forceDenyAlertOrGetFalse = true;
-        var displayAlert = true;
-        if (GVar.Auth.CheckAuth(this.GetType().Name, auth, forceDenyAlertOrGetFalse, displayAlert) == false)
-            return false;
-
-        var dbID = "brameza_sale_invoice_prod_wt_add_prod_m.UpdateRow : ";
-        var updateCmd = GetUpdateCommandText(_row, _rowCond);
-        if (updateCmd == null)
-            return false;
-
-        string errMessage = "";
-        int updateCount = DB.ExecuteRecord_(updateCmd, ref errMessage, dbID);
-        if (updateCount <= 0)
+        public override bool IsValidInput(SaveMode _saveMode, DataRow _dtRow)
         {
-            MsgBox.ShowWarning(errMessage);
-            return false;
+            if (!base.IsValidInput(_saveMode, _dtRow)) { return false; }
+
+            if (!IsValidCaseRequired(string.Format("거래처"), "ccode", _dtRow)) return false;
+            if (!IsValidCaseRequired(string.Format("최소무게"), "min_wt", _dtRow)) return false;
+            if (!IsValidCaseRequired(string.Format("최대무게"), "max_wt", _dtRow)) return false;
+
+            if (GMod.ConvertToDouble(_dtRow["min_wt"]) >= GMod.ConvertToDouble(_dtRow["max_wt"]))
+            {
+                LastInvalidErrCode = InvalidErrorType.OVER_RANGE;
+                LastInvalidErrMessage = string.Format("최대무게는 최소무게보다 큰값이여야 합니다.");
+                LastInvalidErrField = "max_wt";
+                return false;
+            }
+
+            return true;
         }
 
-        return true;
-    }
-
-    /// <summary>
-    /// Deletes one master by midx after the DELETE permission check. The value is parsed to int
-    /// first, so only a number reaches the SQL text.
-    /// </summary>
-    override public bool DeleteRow(string _value, bool _refresh= false)
-    {
-        var auth = AuthorityType.DELETE;
-        var forceDenyAlertOrGetFalse = true;
-        var displayAlert = true;
-        if (GVar.Auth.CheckAuth(this.GetType().Name, auth, forceDenyAlertOrGetFalse, displayAlert) == false)
-            return false;
-
-        var dbID = "brameza_sale_invoice_prod_wt_add_prod_m.DeleteRow : " + _value;
-
-        int midx;
-        if (int.TryParse(_value, out midx) == false)
-            return false;
-
-        var deleteCommand =  @"
-    DELETE FROM brameza_sale_invoice_prod_wt_add_prod_m WHERE midx=" + midx + @"
-    ";
-
-        string errMessage = "";
-        int deleteCount = DB.ExecuteRecord_(deleteCommand, ref errMessage, dbID);
-        if (deleteCount <= 0)
+        public override bool InsertRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
-            MsgBox.ShowWarning(errMessage);
-            return false;
+            if (!_isCheckedValidity && !IsValidInput(SaveMode.ADDNEW, _dtRow)) { return false; }
+
+
+            _dtRow["data_creator"] = GVar.LoginUser.UserCode;
+            _dtRow["data_updater"] = GVar.LoginUser.UserCode;
+
+            {
+                string query;
+                StringBuilder sb = new StringBuilder();
+
+                query = "INSERT INTO brameza_sale_invoice_prod_wt_add_prod_m (";
+                query += "ccode, min_wt, max_wt";
+                query += ", data_created, data_creator,data_updater";
+                query += ") VALUES (";
+                m_db.InsertAppendN(sb, _dtRow["ccode"]);
+                m_db.InsertAppendN(sb, _dtRow["min_wt"]);
+                m_db.InsertAppendN(sb, _dtRow["max_wt"]);
+                m_db.InsertAppendN(sb, "NOW()");
+                m_db.InsertAppendN(sb, _dtRow["data_creator"]);
+                m_db.InsertAppendN(sb, _dtRow["data_updater"]);
+                sb.Append(")");
+                query += sb.ToString();
+
+                if (m_db.ExecuteNonQuery(query) <= 0) { return false; }
+            }
+
+            int newKey = m_db.GetLastInsertID();
+            _dtRow[this.KeyField] = newKey;
+
+            DateTime dt = System.DateTime.Now;
+            _dtRow["data_created"] = dt;
+            _dtRow["data_updated"] = dt;
+
+            _dtRow.AcceptChanges();
+
+            return true;
         }
-        else
+
+        public override bool UpdateRow(DataRow _dtRow, bool _isCheckedValidity = false)
         {
+            if (!_isCheckedValidity && !IsValidInput(SaveMode.EDIT, _dtRow)) { return false; }
+
+            _dtRow["data_updater"] = GVar.LoginUser.UserCode;
+
+            {
+                string query;
+                StringBuilder sb = new StringBuilder();
+
+                query = string.Format("UPDATE {0} SET ", TABLE_NAME);
+                m_db.UpdateAppendN(sb, _dtRow, "ccode");
+                m_db.UpdateAppendN(sb, _dtRow, "min_wt");
+                m_db.UpdateAppendN(sb, _dtRow, "max_wt");
+                m_db.UpdateAppendN(sb, _dtRow, "data_updater");
+
+                sb.AppendFormat(" WHERE {0}={1}", KeyField, _dtRow[KeyField]);
+                query += sb.ToString();
+
+                if (m_db.ExecuteNonQuery(query) <= 0) { return false; }
+            }
+
+            _dtRow["data_updated"] = DateTime.Now;
+            _dtRow.AcceptChanges();
+
+            return true;
+        }
+
+        public override bool IsValidDelete(string _code)
+        {
+            if (!base.IsValidDelete(_code)) { return false; }
+            return true;
+        }
+
+        public override bool DeleteRow(string _code, bool _isCheckedValidity = false)
+        {
+            if (!_isCheckedValidity && !IsValidDelete(_code)) { return false; }
+
+            if (m_db.ExecuteDeleteN(TableName, KeyField, _code) <= 0)
+            {
+                MessageBox.Show(J3Main.Properties.Resources.MSG_DEL_FAIL);
+                return false;
+            }
+
+            return true;
+        }
+
+        public bool DeleteEmptyMaster(int _midx)
+        {
+            string query = string.Format("DELETE a FROM {0} AS a WHERE a.midx = {1} AND NOT EXISTS (SELECT 1 FROM {2} AS b WHERE a.midx = b.midx)", TABLE_NAME, _midx, TABLE_DET_NAME);
+
+            if (m_db.ExecuteNonQuery(query) <= 0) { return false; }
+
             return true;
         }
     }
-
-    /// <summary>
-    /// Deletes the master only while it has no detail rows; the NOT EXISTS guard makes a call on a
-    /// master that still has products a no-op returning false.
-    /// </summary>
-    public bool DeleteEmptyMaster(int _midx)
-    {
-        var deleteCommand = string.Empty;
-        deleteCommand += "DELETE FROM brameza_sale_invoice_prod_wt_add_prod_m";
-        deleteCommand += " WHERE midx = " + _midx;
-        deleteCommand += " AND NOT EXISTS";
-        deleteCommand += " (SELECT midx FROM brameza_sale_invoice_prod_wt_add_prod_d WHERE midx = " + _midx + ")";
-
-        int updateCount = DB.ExecuteRecord_(deleteCommand);
-        if (updateCount <= 0)
-            return false;
-
-        return true;
-    }
-}
 }

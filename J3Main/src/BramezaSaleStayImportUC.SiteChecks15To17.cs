@@ -20,7 +20,7 @@ using System.Web.UI.WebControls;
 namespace J3Main
 {
     /// <summary>
-    /// Interaction logic for MarsaSaleStayImportUC.xaml
+    /// Interaction logic for BramezaSaleStayImportUC.xaml
     /// </summary>
     public partial class BramezaSaleStayImportUC : MdiChildCommon
     {

@@ -23,7 +23,7 @@ namespace J3Main {
 	using Microsoft.Win32;
 
 	// PROJECT : J3
-	// FILE : MarsaSaleStayImportUC.xaml.cs
+	// FILE : BramezaSaleStayImportUC.Fields.cs
 	// PATH : MarsaImportUC
 	// DESC : welravex 판매대장(계약차수) 탭 구현 소스
 

@@ -364,10 +364,10 @@ namespace J3Main
             Items(cmbProjectNamePoint, null, null);
             Items(cmbPrevSalePrice, null, null);                                 // not 0: the change is marked
             Items(cmbReturnColorType, null, null, null);
-            // 바코드종류 0-3 (ReceiptManageUC.cs:187-231) before the view's own item, 4 (규격 바코드 용량포함형)
+            // 바코드종류 0-3 (ReceiptManageUC.ProductLines.cs:187-231) before the view's own item, 4 (규격 바코드 용량포함형)
             InsertItems(cmbPrintBarcodeType, 0, "규격바코드", "제조사 바코드", "단품 바코드", "제조사+공급사바코드");
             cmbBacodeLabel.Content = "규격 바코드 용량포함형";
-            // 비고유형1 0-7 (ReceiptManageUC.cs:304-337) around the view's 3, 4, 6 and 7: the field the print reads
+            // 비고유형1 0-7 (ReceiptManageUC.ProductLines.cs:304-337) around the view's 3, 4, 6 and 7: the field the print reads
             InsertItems(cmbPrintRemarksType1, 0, "remarks", "prod_remarks", "prod_loadplace");
             InsertItems(cmbPrintRemarksType1, 5, "maker_name");
         }

@@ -430,7 +430,7 @@ namespace J3Main
                         else if (int.Parse(animal_trace_tb.Rows[0]["parent_code1"].ToString()) >= 333 && int.Parse(animal_trace_tb.Rows[0]["parent_code1"].ToString()) < 358)
                         {
                             // In this branch (non-sale slips) m_bizMode is BUY, so the trade is recorded
-                            // as 매매, as SaleSaveUC2.4.cs does for the same range.
+                            // as 매매, as SaleSaveUC2.AnimalTraceInput.cs does for the same range.
                             if (m_bizMode == BizMode.BUY)
                             {
                                 animal_trace_tb.Rows[0]["dealtype"] = "261001";  // 매매
