@@ -1,4 +1,4 @@
-// 회계전표 가져오기: 메뉴 "회계전표 가져오기"(MainWindow.4 mnuAcntBookImport)가 연다. 형제 RecvPayImportUC(수금/지급 가져오기)처럼
+// 회계전표 가져오기: 메뉴 "회계전표 가져오기"(MainWindow.AccountingToolMenus mnuAcntBookImport)가 연다. 형제 RecvPayImportUC(수금/지급 가져오기)처럼
 // 엑셀 파일의 시트를 읽어 그리드로 보여 주고, 같은 일자·전표번호의 행을 회계전표 한 장으로 만든다 — 자동 생성 화면들
 // (AcntClosingUC, SaleTaxBatchManageUC)처럼 AccountBookCreate.CreateMaster(입력경로 엑셀) → 행마다 AddDetail.
 // 시트의 열 (첫 줄이 제목): 일자, 전표번호, 구분(출금·입금·차변·대변 — 전표구분 코드의 이름 또는 번호 1~4), 계정코드, 금액,

@@ -1,4 +1,4 @@
-// 청구서(거래명세표 통합출력): 메뉴(MainWindow.4 mnuBillPrintReport)와 매출전표의 연결 메뉴(SaleSaveUC/SaleSaveUC2 mnuLinkWin5 —
+// 청구서(거래명세표 통합출력): 메뉴(MainWindow.AccountingToolMenus mnuBillPrintReport)와 매출전표의 연결 메뉴(SaleSaveUC/SaleSaveUC2 mnuLinkWin5 —
 // 거래처를 넣고 조회를 누른다)가 연다. 기간 안의 매출처별 전잔액·매출·입금·잔액을 보여 주고, 고른 거래처마다 청구서
 // (BaseClasses.Report.BillPrintReport)를 만들어 한 미리보기로 낸다. 조회 옵션(잔액 0 포함, 수동조회)은 BillOptionWindow,
 // 인쇄 옵션(칸 너비, 글꼴, 도장, 계좌, 집계 방식…)은 BillPrintOptionWindow가 이 화면의 설정("BillPrintReportUC")에 저장한다.

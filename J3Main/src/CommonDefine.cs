@@ -148,7 +148,7 @@ namespace J3Main
     }
 
     /// <summary>
-    /// Open-market keys: CODE = om_category.code, numbered in the order AddonRegisterWindow.15 inserts the
+    /// Open-market keys: CODE = om_category.code, numbered in the order AddonRegisterWindow.OpenMarketNaver inserts the
     /// categories (1 스마트스토어, 2 G마켓/옥션, 3 11번가, 4 인터파크, 5 위메프, 6 쿠팡); the same numbers as
     /// om_sitekey.omcode (MCode_OpenMarket).
     /// </summary>

@@ -1,6 +1,6 @@
 // Codes OMOrderManageUC names and no file declared for it, with the values its tables hold:
 // freight_term as the sale tables' column comment gives it (운임조건 {0:미정, 1:선불, 2:착불}),
-// om_sitekey.sync_type 0 (the marketplace's own amounts, as OMOrderManageUC.4/.6 read it) and the
+// om_sitekey.sync_type 0 (the marketplace's own amounts, as OMOrderManageUC.SaleTransfer/.6 read it) and the
 // point rate kinds GetSavePoint tells apart (0 the cash rate, any other the card rate).
 namespace J3Main
 {

@@ -1,4 +1,4 @@
-// PosReceiveProcFindWindow: shows the POS payment steps left in pos_receive_proc (AppDbPatch.6 Patch_v55), which the
+// PosReceiveProcFindWindow: shows the POS payment steps left in pos_receive_proc (AppDbPatch.Patches41To59 Patch_v55), which the
 // POS window opens when such rows exist and the POS setup window on request (no file of the first commit defines it).
 using System.Windows;
 using System.Windows.Input;

@@ -342,7 +342,7 @@ namespace J3Main
         /// <summary>
         /// 공유 (웹팩스): 발송 서비스에 로그인하고 받는 번호를 물은 뒤, 문서마다 (m_sBizmoashot_Midx, _Pages, _gubun; 없으면
         /// 한 문서 m_iMidx, 구분 1) PDF 를 만들어 BizMoa 로 보내고, bizmoashot 행을 적어 m_sTableName 의 그 문서
-        /// (m_sColName)에 bizmoa_code 로 잇는다 (SaleOrderSaveUC.19 의 팩스 전송처럼).
+        /// (m_sColName)에 bizmoa_code 로 잇는다 (SaleOrderSaveUC.InvoiceAndShare 의 팩스 전송처럼).
         /// </summary>
         private void btnShare_Click(object sender, RoutedEventArgs e)
         {

@@ -1,5 +1,5 @@
-// ProdResultEditUC: 생산실적관리 (menu "생산계획 실적조회 수정", MainWindow.6 mnuProdResultEditUC_Click; authority item
-// ProdResultEditUC of AddonRegisterWindow.8). Written after its siblings ProdResultReportUC (the same result rows of a
+// ProdResultEditUC: 생산실적관리 (menu "생산계획 실적조회 수정", MainWindow.DcsAndAddonMenus mnuProdResultEditUC_Click; authority item
+// ProdResultEditUC of AddonRegisterWindow.ProductionPlan). Written after its siblings ProdResultReportUC (the same result rows of a
 // plan period) and the windows it opens: ProdResultPoorWindow (defects; it writes bad_qty itself) and
 // ProdResultOutWindow (outsourcing split; the vendors and quantities it returns become out_ccode/out_qty).
 using System;

@@ -326,7 +326,7 @@ namespace J3Main
             }
             sSql += @" where ";
             sSql += @" a.lv = 2) AS a ";
-            // ProductManageUC.4처럼 GROUP BY로 묶어야 MariaDB가 파생 테이블의 정렬을 버리지 않는다.
+            // ProductManageUC.CategoryTree처럼 GROUP BY로 묶어야 MariaDB가 파생 테이블의 정렬을 버리지 않는다.
             sSql += @" GROUP BY a.code, a.code2 ";
             sSql += @" order by a.code2 ASC ";
             sSql += @" ) AS PC, (SELECT @RN:=0) AS R ) a  ";

@@ -805,7 +805,7 @@ namespace J3Main
             chkPType4 = new CheckBox();
             chkPNaver = new CheckBox();
             cmbP_deli_type = new MjComboBox();
-            // The index is stored as p_deli_type: the delivery-fee types of ProductImportUC.8 (0-10, no
+            // The index is stored as p_deli_type: the delivery-fee types of ProductImportUC.CombosAndUpload (0-10, no
             // type 8); 7 and 10 are the extras Window_Loaded shows for some users only.
             cmbiQtySetOver = new ComboBoxItem();
             cmbiOnlyVisitAndErrand = new ComboBoxItem();

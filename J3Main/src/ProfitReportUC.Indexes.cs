@@ -1,5 +1,5 @@
-// ProfitReportUC's index names, which ProfitReportUC.7 reads (written from its callers): the slots of
-// the saved per-slip column arrays (as ProfitReportUC.2 fills them) and the cmbType groupings it tests.
+// ProfitReportUC's index names, which ProfitReportUC.ControlEvents reads (written from its callers): the slots of
+// the saved per-slip column arrays (as ProfitReportUC.ControlSetup fills them) and the cmbType groupings it tests.
 namespace J3Main
 {
     public partial class ProfitReportUC

@@ -1,4 +1,4 @@
-// 빠른 메뉴: 로그인 뒤 왼쪽 메뉴 옆에 뜨는 자주 쓰는 화면 바로가기 (MainWindow.9: 한국어 화면이고
+// 빠른 메뉴: 로그인 뒤 왼쪽 메뉴 옆에 뜨는 자주 쓰는 화면 바로가기 (MainWindow.MdiChildren: 한국어 화면이고
 // 설정 "빠른메뉴 생략"(Settings.QuickMenuSkip)이 꺼져 있을 때 new QuickMenuWindow(왼쪽메뉴폭 - 10, 창높이 - 255).Show()).
 // 단추는 시작 화면 설정(PrefPanel_06_PC)이 고르는 화면들이고, MainWindow.MenuClickByName으로 그 메뉴를 누른다
 // (권한으로 숨은 메뉴는 아무 일도 하지 않는다).

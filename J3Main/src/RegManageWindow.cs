@@ -1,4 +1,4 @@
-// 등록 정보: 도움말 메뉴의 "기본 등록"(RegMode.BASIC), "네트워크 등록"(NETWORK), "PDA 등록"(PDA)이 연다 (MainWindow.4).
+// 등록 정보: 도움말 메뉴의 "기본 등록"(RegMode.BASIC), "네트워크 등록"(NETWORK), "PDA 등록"(PDA)이 연다 (MainWindow.AccountingToolMenus).
 // 등록 내용(등록 ID, 상호, 만료일, 네트워크 사용자 수, PDA 수)은 로그인 때 등록 서버에서 받아 GVar.License와
 // 회사 옵션(ulimit: 네트워크 허용 접속 수)에 들어 있다. 이 창은 그 내용을 보여 준다; 새 등록·추가 구매는 등록 서버(구매처)의
 // 일이라 이 프로그램에서 하지 않는다. 확인으로 닫으면 true — 네트워크 등록 뒤 허용 접속 수가 2 이상이면 부른 쪽이

@@ -1,9 +1,9 @@
-// Members of SaleInvoiceOutputManageUC that its EDI print paths (SaleInvoiceOutputManageUC.3/.4) and its setup call and
+// Members of SaleInvoiceOutputManageUC that its EDI print paths (SaleInvoiceOutputManageUC.ObroraEdi/.4) and its setup call and
 // no file of the class defines: the error list of a batch, the EDI state colour, and the bookkeeping after one Hanjin
 // waybill (the batch form of OrderInvoiceOutputManageUC's Edi_Hanjin_After). Written after the sibling invoice screens
 // (goldenordinvoiceoutputmanageuc, ZalletraSaleInvoiceOutPutManageUC) that keep the same error table. The buttons
 // 송장출력[EDI연동] and 송장인쇄 and the invoice-number cell button join this screen's Lotte (Obrora) and Hanjin paths as
-// OrderInvoiceOutputManageUC.3:108-399 joins its own; the edit_shipping cell button opens SaleInvoiceShippingEditWindow.
+// OrderInvoiceOutputManageUC.IlogenEdi:108-399 joins its own; the edit_shipping cell button opens SaleInvoiceShippingEditWindow.
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,4 @@
-// Members of SaleOrderSaveUC that its other files call (its view in SaleOrderSaveUC.20 wires the handlers) and no file
+// Members of SaleOrderSaveUC that its other files call (its view in SaleOrderSaveUC.ViewElements wires the handlers) and no file
 // of the class defines: the line edit path (cell change, detail update, row roll-back, row stock) written after
 // EstimateSaveUC, the same one-slip screen over the same line columns.
 using System;

@@ -77,7 +77,7 @@ namespace J3Main
             Row(Grid_Sum, new RowDefinition { Height = new GridLength(0) }, Fill(new StackPanel { Orientation = Orientation.Horizontal }, lblTotWtLabel, txtTotWt));
 
             // 배송 / 요청 정보: the consignee fields, then the request rows rdf_ask1 and rdf_ask2
-            // ask_delivery_type / ask_shipping_type by their column comments (AuthorityPatch.2)
+            // ask_delivery_type / ask_shipping_type by their column comments (AuthorityPatch.Cafe24Schema)
             Fill(cmbAck_del_type, "미정", "경동", "대신", "쿽서비스", "방문수령", "기타");
             Fill(cmbAck_ship_type, "미정", "현불화물", "현불택배", "착불화물", "착불택배", "직접수령");
             Fill(dck_ask1, cmbAck_del_type, cmbAck_ship_type, txtAsk_price, txtAsk_ship_charge, txtAsk_special_charge,

@@ -230,7 +230,7 @@ namespace J3Main
         private bool m_bQuickProdYn = false;
         /// <summary>
         /// Set by SaveSpecialPrice when it has just saved a new special price, and reset to false
-        /// before each save (SaleSaveUC.16).
+        /// before each save (SaleSaveUC.ProductRowChange).
         /// </summary>
         private bool bNewSpecialPriceYN = false;
 

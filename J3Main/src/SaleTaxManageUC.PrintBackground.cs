@@ -1,5 +1,5 @@
 // Print_Background of SaleTaxManageUC: the tax invoice form frame (boxes, lines, headings) that its print
-// path (SaleTaxManageUC.12/.13) draws before Print_Header_Data and Print_Product_Data. SaleTaxManageUC has
+// path (SaleTaxManageUC.CancelAndVat/.13) draws before Print_Header_Data and Print_Product_Data. SaleTaxManageUC has
 // no copy of its own; this is the one its sibling SaleTaxBatchManageUC draws for the same form.
 using System;
 using System.Data;

@@ -1,4 +1,4 @@
-// StockSafeManageUC: the named elements its InitializeComponent (StockSafeManageUC.7) creates, which no file
+// StockSafeManageUC: the named elements its InitializeComponent (StockSafeManageUC.ViewSetup) creates, which no file
 // declared, and the plain layout that puts them on the screen (the view has no XAML).
 using System.Windows.Controls;
 

@@ -1,4 +1,4 @@
-// 랙 칸(wms_rack_case) 관리: WMS 메뉴 "랙 칸 관리"(MainWindow.6 mnuWmsRackCaseManage, AddonWms)가 연다.
+// 랙 칸(wms_rack_case) 관리: WMS 메뉴 "랙 칸 관리"(MainWindow.DcsAndAddonMenus mnuWmsRackCaseManage, AddonWms)가 연다.
 // 형제 화면 WmsRackManageUC(랙 관리)와 같은 틀 — 창고/랙으로 거른 목록, 찾기, 인쇄·엑셀 — 이고, 칸에는 따로 저장 창이
 // 없으므로 목록 아래 입력란(랙, 칸 이름, 바코드, 비고, 숨김)에서 추가·수정·삭제한다. 저장과 검사는 WmsRackCaseTable이 한다.
 using System;

@@ -924,7 +924,7 @@ namespace J3Main.DbObject
         /// </summary>
         public enum OfficeKindType { Offices = 0, OfficesDirector = 1 }
 
-        /// <summary>offices.officestype (AddonRegisterWindow.2's column comment, officessavewindow's combo order): 0 본사, 1 총판, 2 지점.</summary>
+        /// <summary>offices.officestype (AddonRegisterWindow.ShopLinkerAndPoints's column comment, officessavewindow's combo order): 0 본사, 1 총판, 2 지점.</summary>
         public enum OfficesType { HEAD = 0, AGENCY = 1, OFFICE = 2 }
 
         /// <summary>Column names of offices as the office save window indexes its row (data_creator_name / data_updater_name come from its join).</summary>

@@ -7,7 +7,7 @@ namespace J3Main.DbObject
 {
     /// <summary>
     /// prodplan_mmdd: production plans (생산계획). midx is numbered by the database; code1 is the
-    /// product, equip_code the machine, day_qty the quantity (schema: AddonRegisterWindow.8's
+    /// product, equip_code the machine, day_qty the quantity (schema: AddonRegisterWindow.ProductionPlan's
     /// CREATE TABLE). The work orders of a plan are prod_order rows (plan_midx = midx).
     /// </summary>
     internal class ProdPlanTable : TableBase

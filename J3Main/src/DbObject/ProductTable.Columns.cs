@@ -13,7 +13,7 @@ namespace J3Main.DbObject
         /// typed price as "PDA단가" when it equals the customer's special price (FnPrice.GetSpecialPrice).
         /// </summary>
         /// <summary>
-        /// product_m.ptype (제조상품구분, AddonRegisterWindow.3's column comment): 0 완제품, 1 반제품, 2 원재료.
+        /// product_m.ptype (제조상품구분, AddonRegisterWindow.Manufacturing's column comment): 0 완제품, 1 반제품, 2 원재료.
         /// </summary>
         public enum PType
         {

@@ -589,7 +589,7 @@ namespace J3Main.DbObject
 
             // The account book is rebuilt only when the slip was already posted with a selection
             // and the accounting database is licensed.
-            if (GVar.License.IsAcntDbLicensed && acnt_stat == 2) // acnt_stat 2: posted automatically (as SaleDetTable.3/.5 test it)
+            if (GVar.License.IsAcntDbLicensed && acnt_stat == 2) // acnt_stat 2: posted automatically (as SaleDetTable.UpdateRow/.5 test it)
             {
                 SaleMstTable mst = new SaleMstTable(m_db, m_bizMode);
                 mst.UpdateAccountbook(int.Parse(_mastCode));
@@ -831,7 +831,7 @@ namespace J3Main.DbObject
                     StockCurrentTable.UpdateQty(m_db, pcode, qty, scode, ocode, false, false, rcode, rccode, -1);
             }
 
-            if (GVar.License.IsAcntDbLicensed && acnt_stat == 2) // acnt_stat 2: posted automatically (as SaleDetTable.3/.5 test it)
+            if (GVar.License.IsAcntDbLicensed && acnt_stat == 2) // acnt_stat 2: posted automatically (as SaleDetTable.UpdateRow/.5 test it)
             {
                 SaleMstTable mst = new SaleMstTable(m_db, m_bizMode);
                 mst.UpdateAccountbook(int.Parse(_mastCode));

@@ -1,4 +1,4 @@
-// MES 작업일지 인쇄 (절단, 배합, 압출, 조립). Written from their caller (MakeSlipManageUC.7), which queries the rows of
+// MES 작업일지 인쇄 (절단, 배합, 압출, 조립). Written from their caller (MakeSlipManageUC.MesPrinting), which queries the rows of
 // the chosen slips and hands each report its table.
 using System.Data;
 using DevExpress.XtraReports.UI;
