@@ -9,7 +9,7 @@ namespace J3Main
     /// the tax-invoice screens open for the supplier's business number when EtaxDB says it has not passed
     /// membership: Params(사업자번호, 상호) then ShowDialog; the callers check EtaxDB.IsPassMember afterwards.
     /// ModETax_OpenNet.OPNET_LogIn opens the login without Params. The dialog returns true once the request
-    /// passes; joining is a request to the outside service, not rebuilt here (PLAN.md): it answers that the
+    /// passes; joining is a request to the outside service, not rebuilt here: it answers that the
     /// service cannot be reached.
     /// </summary>
     public abstract class ETaxServiceWindow : Window

@@ -8,7 +8,7 @@ namespace J3Main
     /// 웹팩스 / 메일 발송 서비스 로그인 (the outside sending service whose points pay for faxes and mails).
     /// The callers set the title, the notice (dpNoticeCS, lbNotice1), the auto-login box and m_bFax, and
     /// on true read the account: m_sPtUserID, m_sPtUserName, m_nCurPoint, m_bFixedPoint, m_sExprieDate.
-    /// The service itself is an outside web service, not rebuilt here (PLAN.md): the window keeps the ID
+    /// The service itself is an outside web service, not rebuilt here: the window keeps the ID
     /// and the auto-login choice in the user config, and a login answers that the service cannot be
     /// reached (the dialog then returns false and nothing is sent).
     /// </summary>

@@ -1,4 +1,4 @@
-// Issue 69: a BOM exported to Excel (BomListManageUC.6 btnExcel_Click through TreeViewDataConverter) whose tree is
+// A BOM exported to Excel (BomListManageUC.SetBoxTrees btnExcel_Click through TreeViewDataConverter) whose tree is
 // more than ten levels deep.
 using System.Data;
 using J3Main;
@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue69Tests
+	public class BomExcelExportTests
 	{
 		[Fact]
 		public void ABomDeeperThanTenLevelsIsExportedWithTheFirstTenLevelsOfEachPath()

@@ -1,4 +1,4 @@
-// Issue 63: a line discount rounded up or down (FnPrice.GetAllDiscount's MathUtil.RoundUp/RoundDown) that is already at
+// A line discount rounded up or down (FnPrice.GetAllDiscount's MathUtil.RoundUp/RoundDown) that is already at
 // the amount decimals, and a lot typed in by hand for a production issue (MjLotOutWindow, MjLotStockTable.InsertSaleOrMoveManual).
 using System;
 using System.Data;
@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue63Tests
+	public class DiscountRoundingAndLotTests
 	{
 		// FnPrice.GetAllDiscount rounds a discount by 할인소수점처리 (FnPrice.cs:1648-1649) through MathUtil; the call itself
 		// can't run under Mono (GetSpecialDcAmount names a WPF window), so the rounding is called as it calls it:

@@ -1,4 +1,4 @@
-// Issue 33: FindBox.LoadInterfaceFindBox (UserControls/FindBox.xaml.cs) picks the table to search only
+// FindBox.LoadInterfaceFindBox (UserControls/FindBox.xaml.cs) picks the table to search only
 // from FindTypes, which starts at None, and Finding then opens no find window. This reads J3Main's
 // sources and fails on any find box, in a view (<prefix:FindBox> for the prefix that maps to
 // J3Main.UserControls) or built in code (new FindBox), that is given no FindTypes, or None.

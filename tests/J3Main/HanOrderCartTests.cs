@@ -1,4 +1,4 @@
-// Issue 42, item 3: 발주함 (HanHeadOrderManageUC) 담기 writes the store's cart through HanSaleImsiMstTable/HanSaleImsiDetTable
+// 발주함 (HanHeadOrderManageUC) 담기 writes the store's cart through HanSaleImsiMstTable/HanSaleImsiDetTable
 // into han_sale_imsi_m/_d, the tables the Han add-on creates and the screen's own queries read. The tables are made with the
 // columns AddonRegisterWindow.DbUpdate_HanForYu creates (.19.xaml.cs:168-254); that method is a Window's and can't run here.
 using System;
@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue42CartTests
+	public class HanOrderCartTests
 	{
 		[Fact]
 		public void TwoProductsAddedToTheCartAreOneHanCartWithTwoLines()

@@ -1,4 +1,4 @@
-// Issue 46, items 1-2: 반품 요청 (HanSaleRtnUC) and 반품 심사 (HanSaleRtnManageUC) write han_sale_rtn through HanSaleRtnTable;
+// 반품 요청 (HanSaleRtnUC) and 반품 심사 (HanSaleRtnManageUC) write han_sale_rtn through HanSaleRtnTable;
 // 발주정책 (HanOrderPolicyManageUC) and its copy window write han_customer_x_product through HanCustomerXProductTable. The tables
 // have the columns AddonRegisterWindow.DbUpdate_HanForYu creates (.19.xaml.cs:79-101, 358-405); that method is a Window's and
 // can't run here, nor can the screens' handlers, so the table calls are made as the handlers make them.
@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue46Tests
+	public class HanReturnAndPolicyTests
 	{
 		[Fact]
 		public void TwoReturnRequestsOneApprovedWithAChangedQuantityOneRejected()

@@ -13,9 +13,9 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class ScreenJobTests1
+	public class LedgerPriceAndBalanceJobTests
 	{
-		public ScreenJobTests1()
+		public LedgerPriceAndBalanceJobTests()
 		{
 			J3App.Open(
 				"CREATE TABLE IF NOT EXISTS offices (code INT PRIMARY KEY)",

@@ -1,6 +1,6 @@
-// Issue 47, item 5: 생산계획 (ProdPlanUC → ProdPlanSaveWindow) saves a new plan through ProdPlanTable.InsertRow, which
+// 생산계획 (ProdPlanUC → ProdPlanSaveWindow) saves a new plan through ProdPlanTable.InsertRow, which
 // makes the plan its own complex and writes its work order (prod_order) through ProdOrderTable, on the tables as the
-// production add-on creates them (AddonRegisterWindow.8).
+// production add-on creates them (AddonRegisterWindow.ProductionPlan).
 using System;
 using System.Data;
 using J3Main;
@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue47bTests
+	public class ProdPlanSaveTests
 	{
 		[Fact]
 		public void ASavedPlanHasItsWorkOrder()

@@ -1,4 +1,4 @@
-// Issue 45, item 5: 행삽입 in 생산의뢰 (MakeRequestManageUC) and 생산계획 (MakePlanManageUC). The screens key
+// 행삽입 in 생산의뢰 (MakeRequestManageUC) and 생산계획 (MakePlanManageUC). The screens key
 // their lines by seq (RefreshSheet's primary key) and keep a trailing entry line; a line inserted above it
 // (AddNewRow(pos) -> TableBase.GetNewRow) takes a key below 0, which DeleteDetail drops locally and the
 // detail table's insert numbers anew. makerequest_d as AddonRegisterWindow creates it (without its keys).
@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue45bTests
+	public class ProductionLineInsertTests
 	{
 		[Fact]
 		public void ARowInsertedAboveTheEntryLineTakesAKeyBelowZeroAndSavesAsTheNextSeq()

@@ -1,7 +1,7 @@
-// Issue 61: jobs whose table calls the mends put right, made as the screens make them: one line of an animal stock
-// move deleted (animaloutwindow), a shop customer link saved (ShopMallOptionWindow), a saved stock-check UDI line
-// changed (RenlevikStockCheckManageUC), an invoice printed again (SaleInvoiceOutputManageUC.3), and the month's
-// carry-over of each customer's points per office (databoltupwindow through CustomersTable.GetOfficeCustAllPrev).
+// Jobs that run through table calls, made as the screens make them: one line of an animal stock
+// move deleted (AnimalOutWindow), a shop customer link saved (ShopMallOptionWindow), a saved stock-check UDI line
+// changed (RenlevikStockCheckManageUC), an invoice printed again (SaleInvoiceOutputManageUC.ObroraEdi), and the month's
+// carry-over of each customer's points per office (DataBoltUpWindow through CustomersTable.GetOfficeCustAllPrev).
 using System;
 using System.Data;
 using System.Linq;
@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue61Tests
+	public class ScreenTableCallTests
 	{
 		[Fact]
 		public void DeletingOneAnimalLineOfAStockMoveTakesBackOnlyThatLinesAnimals()
@@ -26,7 +26,7 @@ namespace Tests.J3MainTests
 				head.Columns.Add(c);
 			DataRow move = head.Rows.Add(6110, "2031-04-01", 611, 2, 2);
 
-			// move 2 of A1 and 3 of A2, as animaloutwindow does (.xaml.cs:1071-1075)
+			// move 2 of A1 and 3 of A2, as AnimalOutWindow does (AnimalOutWindow.xaml.cs:1071-1075)
 			foreach (string lot in new[] { "6111", "6112" })
 			{
 				double qty = lot == "6111" ? 2 : 3;

@@ -1,6 +1,6 @@
-// Issue 51, item 1: 행삽입 in 매출/매입전표 등록 (SaleSaveUC2). Its detail lines are keyed by midx and seq
-// (SaleSaveUC2.8:1211, midx may be NULL) and end in an entry line of seq 0; AddNewRow(pos) takes a row from
-// SaleDetTable.GetNewRow and then copies the neighbour's midx into it (SaleSaveUC2.3:174).
+// 행삽입 in 매출/매입전표 등록 (SaleSaveUC2). Its detail lines are keyed by midx and seq
+// (SaleSaveUC2.LoadDetail:1211, midx may be NULL) and end in an entry line of seq 0; AddNewRow(pos) takes a row from
+// SaleDetTable.GetNewRow and then copies the neighbour's midx into it (SaleSaveUC2.AddNewRow:174).
 using System;
 using System.Data;
 using J3Main;
@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue51Tests
+	public class SlipLineInsertTests
 	{
 		[Fact]
 		public void ALineInsertedInASaleSlipTakesASeqBelowZeroBeforeItGetsTheSlipsMidx()

@@ -1,7 +1,7 @@
-// Issue 35: 이월 (databoltupwindow.Transfer_Stock_Each) carries each product's stock of an office into the next
+// 이월 (DataBoltUpWindow.Transfer_Stock_Each) carries each product's stock of an office into the next
 // month through ModProdCalc.GetProdCalc_FiFo: the opening stock and the month's receipts, first-in-first-out
 // against the month's issues, one stock_begin row per layer left, on the screen's connection (GVar.Db).
-// Issue 57: moves in (stock_move) after the month stay out of the carry-over, as buys and adjustments do.
+// Moves in (stock_move) after the month stay out of the carry-over, as buys and adjustments do.
 using System;
 using System.Data;
 using System.Linq;
@@ -12,9 +12,9 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue35Tests
+	public class StockCarryOverTests
 	{
-		public Issue35Tests()
+		public StockCarryOverTests()
 		{
 			// other tests make some of these tables with fewer columns: add what the calculation reads (sale_m and
 			// stock_move as SlipTests makes them, for the tests that run after this one)

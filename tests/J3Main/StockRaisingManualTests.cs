@@ -1,4 +1,4 @@
-// Issue 42, item 6: 재고번호 관리 (StockRaisingManageUC.AddManual) records a manual 입고/출고 through StockRasingUtill.Insert
+// 재고번호 관리 (StockRaisingManageUC.AddManual) records a manual 입고/출고 through StockRasingUtill.Insert
 // under the 사업장 its list shows; a slip's call without an office still writes the login's office.
 using J3Main;
 using J3Main.Stockrasing;
@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue42Tests
+	public class StockRaisingManualTests
 	{
 		[Fact]
 		public void AManualInAndOutUnderAnotherOfficeStayInThatOfficesList()

@@ -1,4 +1,4 @@
-// Issue 37, item 10: the input checks of the table classes that call TableBase's format and uniqueness rules
+// The input checks of the table classes that call TableBase's format and uniqueness rules
 // without their optional arguments: an empty email passes the format check (CustomerContactTable, ProjectTable),
 // and a saved row is not its own duplicate (ProjectTable, ProdPackCategoryTable).
 using System.Data;
@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class Issue37Tests
+	public class TableInputCheckTests
 	{
 		[Fact]
 		public void AContactTypedInWithoutEmailIsSaved()

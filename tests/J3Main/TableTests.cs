@@ -82,7 +82,7 @@ namespace Tests.J3MainTests
 		public void ClearingUnsavedRowsKeepsTheTrailingEntryRow()
 		{
 			// The slip screens copy or convert after DeleteAllEmptyRows and treat the last row as the
-			// entry row (EstimateSaveUC.6:327 refuses a table of one row, loops to Rows.Count - 1).
+			// entry row (EstimateSaveUC.FieldsAndExport:327 refuses a table of one row, loops to Rows.Count - 1).
 			CustomerXProductBigoTable table = new CustomerXProductBigoTable(db);
 			DataTable dt = db.GetEmptyDataTable("customer_x_product_bigo");
 			table.GetNewRow(dt);

@@ -1,4 +1,4 @@
-// Jobs of the slice P and S screens and the BaseClasses/ExpiryDate folders that run without a window: the
+// Jobs of the P and S screens and the BaseClasses/ExpiryDate folders that run without a window: the
 // batch tax invoice issue and cancel (SaleTaxManageUC's CallaVel ModTaxMutilThread), a buy line's expiry lot
 // and the sales taken from it, a stock move's expiry lines (ExpriationStockTable), the POS payment's shift key
 // and prior balance (RecvPayTable, SaleMstTable), the KIS card terminal frames, and production serials (ModSerial).
@@ -18,9 +18,9 @@ using Xunit;
 
 namespace Tests.J3MainTests
 {
-	public class ScreenJobTests2 : IClassFixture<ScreenJobTests2.TaxWorkerLogin>
+	public class TaxPosAndSerialJobTests : IClassFixture<TaxPosAndSerialJobTests.TaxWorkerLogin>
 	{
-		public ScreenJobTests2()
+		public TaxPosAndSerialJobTests()
 		{
 			J3App.Open(
 				"CREATE TABLE IF NOT EXISTS sale_m (midx INT AUTO_INCREMENT PRIMARY KEY, dealdate DATE NOT NULL, dealseq INT NOT NULL DEFAULT 0, dealnum VARCHAR(30) NOT NULL DEFAULT '', ccode INT NOT NULL, ocode INT NOT NULL, input_type TINYINT NOT NULL DEFAULT 0, receipt_yn TINYINT(1) NOT NULL DEFAULT 0, receipt_date DATETIME NULL, receipt_publisher INT NOT NULL DEFAULT 0, remarks VARCHAR(500) NOT NULL DEFAULT '', data_created DATETIME NULL, data_creator INT NOT NULL DEFAULT 0, data_updated TIMESTAMP NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP, data_updater INT NOT NULL DEFAULT 0)",
