@@ -4,7 +4,7 @@
 //   TaxRefund: taxrefunddata, receive/payment.taxRefund_Key (PosCashPayWindow, PosSaleFindWindow, 보고서의 LEFT JOIN)
 //   모두싸인: modusign_key, modusign_list_m/_d, customers.ms_doc_* (ModuSign*Table, ModModuSign, CustomersTable)
 //   벨벳쇼핑몰연동: sollazosync_cust/_prod/_sale_m (SollazoOrderManageUC, SollazoOrderOptionWindow)
-//   국민바로erp연동: kb_baroerp_office_key, kb_transfer_m/_d (KbBaroErpOfficeKeyTable, kbTransferMstTable, KbTransferDetTable)
+//   국민바로erp연동: kb_baroerp_office_key, kb_transfer_m/_d (KbBaroErpOfficeKeyTable, KbTransferMstTable, KbTransferDetTable)
 namespace J3Main
 {
     public partial class AddonRegisterWindow

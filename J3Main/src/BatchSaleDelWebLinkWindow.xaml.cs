@@ -9,7 +9,7 @@ using J3Main.Modules;
 namespace J3Main
 {
     /// <summary>
-    /// batchsaledelweblinkwindow.xaml에 대한 상호 작용 논리
+    /// BatchSaleDelWebLinkWindow.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class BatchSaleDelWebLinkWindow : Window
     {

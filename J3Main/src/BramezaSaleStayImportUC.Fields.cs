@@ -53,7 +53,7 @@ using Window = System.Windows.Window;
 namespace J3Main
 {
     /// <summary>
-    /// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
+    /// BramezaSaleStayImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class BramezaSaleStayImportUC : MdiChildCommon
     {

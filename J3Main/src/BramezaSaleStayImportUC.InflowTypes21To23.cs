@@ -14,7 +14,7 @@ using DevExpress.Xpf.Grid;
 namespace J3Main
 {
 	/// <summary>
-	/// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
+	/// BramezaSaleStayImportUC.xaml에 대한 상호 작용 논리
 	/// </summary>
 	public partial class BramezaSaleStayImportUC : MdiChildCommon
 	{

@@ -10,7 +10,7 @@ using MjWpfForms;
 namespace J3Main
 {
     /// <summary>
-    /// MarsaSaleStayImportUC.xaml에 대한 상호 작용 논리
+    /// BramezaSaleStayImportUC.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class BramezaSaleStayImportUC : MdiChildCommon
     {

@@ -9,7 +9,7 @@ using MjWpfForms;
 namespace J3Main
 {
     /// <summary>
-    /// loginwebwindow.xaml에 대한 상호 작용 논리
+    /// LoginWebWindow.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class LoginWebWindow : Window
     {

@@ -16,7 +16,7 @@ using MjWpfForms.ZipCode;
 namespace J3Main
 {
     /// <summary>
-    /// openmarketlitewindow.xaml에 대한 상호 작용 논리
+    /// OpenMarketLiteWindow.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class OpenMarketLiteWindow : Window
     {

@@ -8,7 +8,7 @@ using System.Data;
 namespace J3Main
 {
     /// <summary>
-    /// PlayAutoOrderMappingWindow.xaml에 대한 상호 작용 논리
+    /// PlayAutoOrderMapping.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class PlayAutoMappingWindow : Window
     {

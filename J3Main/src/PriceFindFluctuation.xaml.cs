@@ -13,7 +13,7 @@ using J3Main.Properties;
 namespace J3Main
 {
     /// <summary>
-    /// pricefindfluctuation.xaml에 대한 상호 작용 논리
+    /// PriceFindFluctuation.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class PriceFindFluctuation : UserControl
     {

@@ -19,7 +19,7 @@ using J3Main.DbObject;
 namespace J3Main
 {
     /// <summary>
-    /// ProductDalvazoFindWindow.xaml에 대한 상호 작용 논리
+    /// ProductDalvazoFindWindow.ViewRepeat.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class ProductDalvazoFindWindow : Window, IFindWindow
     {

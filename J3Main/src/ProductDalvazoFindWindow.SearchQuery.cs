@@ -1,4 +1,4 @@
-// ProductDalvazoFindWindow: the query, selection and window handlers its code view (J3_Win_Product_Dalvazo_Find)
+// ProductDalvazoFindWindow: the query, selection and window handlers its code view (ProductDalvazoFindWindow.ParamsAndLayout)
 // wires and its other files call, written after the sibling product find windows (ProductFindWindow,
 // ProductInformalFindWindow_Quick). The window is master/detail: the main grid lists product names
 // (RefreshSheet_Main), the detail grid the products of the focused name (RefreshSheet).

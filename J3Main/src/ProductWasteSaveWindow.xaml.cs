@@ -25,7 +25,7 @@ using System.Net.Http;
 namespace J3Main
 {
     /// <summary>
-    /// ProductWasteSave.xaml에 대한 상호 작용 논리
+    /// ProductWasteSaveWindow.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class ProductWasteSaveWindow : Window
     {

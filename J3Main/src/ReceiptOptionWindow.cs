@@ -337,7 +337,7 @@ namespace J3Main
         /// <summary>
         /// The combos whose options are loaded and saved by index get the items their readers switch on (the code-built
         /// view leaves them empty, so loading selected nothing and saving wrote -1). Texts are those the code's comments
-        /// give (ReceiptPrint_RCPT_A: 전화/휴대전화/팩스/담당자, 거래처 담당자/입력자; ReceiptPrint: 위만/아래만/모두;
+        /// give (ReceiptPrint.RcptA: 전화/휴대전화/팩스/담당자, 거래처 담당자/입력자; ReceiptPrint: 위만/아래만/모두;
         /// ReceiptManageUC.ReceivableData: 미수금/전일미수금/전일잔고), the field the print reads, or the size (index + 10);
         /// items whose texts are not in the sources have none.
         /// </summary>

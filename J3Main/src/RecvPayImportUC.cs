@@ -1,6 +1,6 @@
 // 수금/지급 가져오기: 메뉴 "수금 가져오기"(mnuRecvPayImport → BizMode.SALE, 표 receive)와 "지급 가져오기"(mnuRecvPayImport2 →
 // BizMode.BUY, 표 payment)가 연다. 형제 가져오기 화면들(CustomersImportUC 등)처럼 엑셀 파일의 시트를 읽어 그리드로 보여 주고,
-// 행마다 현금 입금(지급) 전표를 만든다. 전표 한 장을 만드는 일은 다른 연동 화면(PlayAuto20_Order_UC, PDA 가져오기)과 같다:
+// 행마다 현금 입금(지급) 전표를 만든다. 전표 한 장을 만드는 일은 다른 연동 화면(PlayAuto20OrderManageUC, PDA 가져오기)과 같다:
 // RecvPayTable.GetNewRow → 값 → InsertRow_Biz(거래처 잔액·포인트 갱신) → SetAccount(회계 자동생성 설정을 따른다).
 // 시트의 열 (첫 줄이 제목): 일자, 거래처코드(거래처의 코드1; 없으면 거래처명으로 찾는다), 금액, 할인(없어도 된다), 비고(없어도 된다).
 // 결과 열에 행마다 결과를 적는다; 마감일 이전·미래 일자, 없는 거래처, 0 이하 금액은 건너뛴다.

@@ -1,5 +1,5 @@
 // 세금계산서 합계표: 메뉴 "세금계산서 합계표"(매입 mnuTaxReportTotal_Buy / 매출 mnuTaxReportTotal_Sale)가
-// new TaxReportTotalUC(BizMode)로 연다. 형제 화면 TaxReportUC(세금계산서 현황, S_TaxReportUC.xaml.cs)가 같은 표
+// new TaxReportTotalUC(BizMode)로 연다. 형제 화면 TaxReportUC(세금계산서 현황, TaxReportUC.xaml.cs)가 같은 표
 // (매출 sale_tax_m/d, 매입 buy_tax_m/d)의 행을 하나씩 보여 준다면, 이 화면은 작성일 기간의 계산서를 거래처별·과세유형별로
 // 모아 매수, 공급가액, 세액, 합계를 보여 준다 (신고용 합계표의 거래처별 명세).
 using System;

@@ -648,7 +648,7 @@ namespace DevExpress.Xpf.Grid
 		public void SetCellValue(int rowHandle, string fieldName, object value) => SetCellValue(rowHandle, FindColumn(fieldName), fieldName, value);
 		public void SetCellValue(int rowHandle, ColumnBase column, object value) => SetCellValue(rowHandle, column, column?.FieldName, value);
 		// A value set in code is reported through CellValueChanged as a typed one is (StockCheckManageUC's paste saves each value so,
-		// SaleSaveWindow forces its name handler through it), but not again for a cell whose own CellValueChanged is running.
+		// SaleSaveUC2.CopyAndStock forces its name handler through it), but not again for a cell whose own CellValueChanged is running.
 		void SetCellValue(int rowHandle, ColumnBase column, string fieldName, object value)
 		{
 			object old = column != null ? GetCellValue(rowHandle, column) : null;

@@ -5,7 +5,7 @@ namespace J3Main.BaseClasses
 {
     /// <summary>
     /// 분류 트리의 노드 (상품분류, 시리얼 분류 화면의 TreeView). Written from its callers (Dalvazo_ProductManageUC,
-    /// ProductDalvazoFindWindow, SerialManageUC, PS_005002, productcategorymanagewindow); the first commit has no file of it. Children holds the
+    /// ProductDalvazoFindWindow, SerialManageUC, ProductQuickWindow, ProductCategoryManageWindow); the first commit has no file of it. Children holds the
     /// sub-nodes, which the HierarchicalDataTemplate binds; name is the shown text, checkyn the node's check box,
     /// IsExpanded/IsSelected the TreeViewItem's state (bound two-way).
     /// </summary>

@@ -11,7 +11,7 @@ using MjLib;
 namespace J3Main
 {
 	/// <summary>
-	/// PlayAutoCustMappingWindow.xaml에 대한 상호 작용 논리
+	/// PlayAuto20CustMappingWindow.xaml에 대한 상호 작용 논리
 	/// </summary>
 	public partial class PlayAuto20CustMappingWindow : Window
 	{

@@ -16,7 +16,7 @@ using J3Main.Modules;
 namespace J3Main
 {
     /// <summary>
-    /// AnimalStockReport.xaml에 대한 상호 작용 논리
+    /// AnimalStockReportUC.xaml에 대한 상호 작용 논리
     /// </summary>
     [DesignTimeVisible(false)] 
     public partial class AnimalStockReportUC : MdiChildCommon

@@ -20,7 +20,7 @@ using J3Main.Properties;
 namespace J3Main
 {
     /// <summary>
-    /// HanShipDistributionMangeUC.xaml에 대한 상호 작용 논리
+    /// HanShipDistributionManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
     [System.ComponentModel.DesignTimeVisible(false)]
     public partial class HanShipDistributionManageUC : MdiChildCommon

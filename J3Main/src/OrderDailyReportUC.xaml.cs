@@ -14,7 +14,7 @@ using System.Data.SqlClient;
 namespace J3Main
 {
     /// <summary>
-    /// Interaction logic for OrderDailyReport2UC.xaml
+    /// Interaction logic for OrderDailyReportUC.xaml
     /// </summary>
     public partial class OrderDailyReportUC : MdiChildCommon
     {
