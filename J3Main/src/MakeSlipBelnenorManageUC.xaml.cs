@@ -73,8 +73,7 @@ namespace J3Main
 			{
 				base.Close();
 			}
-			bool flag = bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False"));
-			if (flag)
+			if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
 			{
 				ProductDalvazoFindWindow.Params parms = new ProductDalvazoFindWindow.Params("");
 				parms.IsShowBoxData = false;
@@ -82,8 +81,7 @@ namespace J3Main
 				this.fbProduct.Parms = parms;
 				return;
 			}
-			bool flag2 = bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"));
-			if (!flag2)
+			if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")))
 			{
 				ProductFindWindow.Params parms2 = new ProductFindWindow.Params("");
 				parms2.IsShowBoxData = false;
@@ -103,14 +101,12 @@ namespace J3Main
 		/// </summary>
 		private void MdiChildCommon_ContentRendered(object sender, EventArgs e)
 		{
-			bool flag = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.VIEW_OR_USE, false, true, true);
-			if (flag)
+			if (!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.VIEW_OR_USE, false, true, true))
 			{
 				base.Close();
 				return;
 			}
-			bool flag2 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, false);
-			if (flag2)
+			if (!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, false))
 			{
 				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["dealdate"]).AllowEditing = DefaultBoolean.False;
 				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["oname"]).AllowEditing = DefaultBoolean.False;
@@ -138,32 +134,28 @@ namespace J3Main
 			Key key = e.Key;
 			if (key == Key.F4)
 			{
-				bool flag = e.KeyboardDevice.Modifiers == ModifierKeys.None;
-				if (flag)
+				if (e.KeyboardDevice.Modifiers == ModifierKeys.None)
 				{
 					ControlsUtil.PerformClick(this.btnDel);
 				}
 			}
 			else if (key == Key.F5)
 			{
-				bool flag2 = e.KeyboardDevice.Modifiers == ModifierKeys.None;
-				if (flag2)
+				if (e.KeyboardDevice.Modifiers == ModifierKeys.None)
 				{
 					ControlsUtil.PerformClick(this.btnQuery);
 				}
 			}
 			else if (key == Key.F7)
 			{
-				bool flag3 = e.KeyboardDevice.Modifiers == ModifierKeys.None;
-				if (flag3)
+				if (e.KeyboardDevice.Modifiers == ModifierKeys.None)
 				{
 					ControlsUtil.PerformClick(this.btnPrint);
 				}
 			}
 			else if (key == Key.F8)
 			{
-				bool flag4 = e.KeyboardDevice.Modifiers == ModifierKeys.None;
-				if (flag4)
+				if (e.KeyboardDevice.Modifiers == ModifierKeys.None)
 				{
 					ControlsUtil.PerformClick(this.btnExcel);
 				}
@@ -175,8 +167,7 @@ namespace J3Main
 			// The blank entry row is removed before printing so it does not appear on paper, then
 			// added back. When only the blank row exists (Count == 1), it is left in place.
 			bool flag = false;
-			bool flag2 = this.m_dtTableMst.Rows.Count > 1;
-			if (flag2)
+			if (this.m_dtTableMst.Rows.Count > 1)
 			{
 				flag = true;
 				this.m_dtTableMst.Rows.RemoveAt(this.m_dtTableMst.Rows.Count - 1);
@@ -187,8 +178,7 @@ namespace J3Main
 			mjDataGridPrintContent.Header.CenterText = Properties.Resources.Str04545 + " " + this.dtpDate.SelectedDate1.ToShortDateString() + " ~ " + this.dtpDate.SelectedDate2.ToShortDateString() + ")";
 			mjDataGridPrintContent.IsLandscape = true;
 			this.dataGrid1.PrintDialog(mjDataGridPrintContent, false, null, true);
-			bool flag3 = flag;
-			if (flag3)
+			if (flag)
 			{
 				this.AddEmptyRow();
 			}
@@ -236,11 +226,9 @@ namespace J3Main
 				this.InitSpread();
 				this.chkSetBuyPrice.IsChecked = new bool?(bool.Parse(this.m_cfgForm.GetValue("원가계산시 매입가적용", true.ToString())));
 				string text = "oname;sname;" + this.m_cfgForm.GetValue("StockMove_MainGrid_TabStop", "pname;qty");
-				bool flag2 = text.Length > 0;
-				if (flag2)
+				if (text.Length > 0)
 				{
-					bool flag3 = text.Contains("box_qty;") || text.Contains("bowl_qty;") || text.Contains("pce_qty;");
-					if (flag3)
+					if (text.Contains("box_qty;") || text.Contains("bowl_qty;") || text.Contains("pce_qty;"))
 					{
 						text = text.Replace("box_qty;", "qty_box;").Replace("bowl_qty;", "qty_bowl;").Replace("pce_qty;", "qty_ea;");
 						this.m_cfgForm.SetValue("StockMove_MainGrid_TabStop", text);
@@ -373,8 +361,7 @@ namespace J3Main
 			text += " m.bomtype, m.bomtype_seq,";
 			text += " l.code as line_code, l.name as line_name, ";
 			text += " IFNULL(c.code1,'') AS ord_ccode1, IFNULL(c.comp_name,'') AS ord_cname";
-			bool addonBelnenor = GVar.ConfigDB.AddonBelnenor;
-			if (addonBelnenor)
+			if (GVar.ConfigDB.AddonBelnenor)
 			{
 				text += ", m.makeord_midx, m.makeord_seq, m.belnenor_type";
 			}
@@ -388,38 +375,32 @@ namespace J3Main
 			text += " WHERE";
 			text += " m.makemode = 0";
 			text += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", this.dtpDate.Text1, this.dtpDate.Text2);
-			bool flag = this.cmbOffice.SelectedIndex > 0;
-			if (flag)
+			if (this.cmbOffice.SelectedIndex > 0)
 			{
 				text = text + " AND m.ocode = " + this.cmbOffice.SelectedValue?.ToString();
 			}
-			bool flag2 = this.cmbStoreHouses.SelectedIndex > 0;
-			if (flag2)
+			if (this.cmbStoreHouses.SelectedIndex > 0)
 			{
 				text = text + " AND m.scode = " + this.cmbStoreHouses.SelectedValue?.ToString();
 			}
-			bool flag3 = this.fbProduct.Code != string.Empty && int.Parse(this.fbProduct.Code) > 0;
-			if (flag3)
+			if (this.fbProduct.Code != string.Empty && int.Parse(this.fbProduct.Code) > 0)
 			{
 				text = text + " AND m.pcode = " + this.fbProduct.Code;
 			}
 			else
 			{
-				bool flag4 = this.fbProduct.Text != string.Empty;
-				if (flag4)
+				if (this.fbProduct.Text != string.Empty)
 				{
 					// Backslashes and single quotes are doubled so the name is read as a literal
 					// string.
 					text = text + " AND p.name LIKE '" + this.fbProduct.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";
 				}
-				bool flag5 = this.cmbProductCategory.SelectedIndex > 0;
-				if (flag5)
+				if (this.cmbProductCategory.SelectedIndex > 0)
 				{
 					text = text + " AND pc.code2 LIKE '" + this.cmbProductCategory.SelectedValue?.ToString() + "%'";
 				}
 			}
-			bool flag6 = this.cmbLine.SelectedIndex > 0;
-			if (flag6)
+			if (this.cmbLine.SelectedIndex > 0)
 			{
 				text += string.Format(" AND m.line_code = {0}", this.cmbLine.SelectedValue);
 			}
@@ -433,8 +414,7 @@ namespace J3Main
 				GMod.ExceptionCommon(ex, true, "");
 				return;
 			}
-			bool flag7 = this.m_dtTableMst.Rows.Count == 0;
-			if (flag7)
+			if (this.m_dtTableMst.Rows.Count == 0)
 			{
 				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false, 1000);
 			}
@@ -443,8 +423,7 @@ namespace J3Main
 				"midx"
 			});
 			this.AddEmptyRow();
-			bool flag8 = this.m_dtTableMst.Rows.Count > 1;
-			if (flag8)
+			if (this.m_dtTableMst.Rows.Count > 1)
 			{
 				this.dataGrid1.View.FocusedRowHandle = this.m_dtTableMst.Rows.Count - 1;
 				this.dataGrid1.CurrentColumn = ((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pname"];
@@ -459,8 +438,7 @@ namespace J3Main
 				timer.Tick += delegate(object sender2, EventArgs args)
 				{
 					timer.Stop();
-					bool flag9 = this.dataview.ActiveEditor == null;
-					if (flag9)
+					if (this.dataview.ActiveEditor == null)
 					{
 						this.dataview.ShowEditor();
 					}
@@ -479,14 +457,12 @@ namespace J3Main
 		private void AddEmptyRow()
 		{
 			this.dataGrid1.BeginDataUpdate();
-			bool flag = this.dataGrid1.ItemsSource != null;
-			if (flag)
+			if (this.dataGrid1.ItemsSource != null)
 			{
 				this.dataGrid1.ItemsSource = null;
 			}
 			DataRow newRow_Each = this.m_dbMst.GetNewRow_Each(this.m_dtTableMst);
-			bool flag2 = this.m_dtTableMst.Rows.Count > 1;
-			if (flag2)
+			if (this.m_dtTableMst.Rows.Count > 1)
 			{
 				newRow_Each["sname"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["sname"];
 				newRow_Each["scode"] = this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 2]["scode"];
@@ -518,8 +494,7 @@ namespace J3Main
 			newRow_Each["makeord_midx"] = DBNull.Value;
 			newRow_Each["makeord_seq"] = DBNull.Value;
 			this.dataGrid1.ItemsSource = this.m_dtTableMst;
-			bool flag3 = this.m_dtTableMst.Rows.Count > 1;
-			if (flag3)
+			if (this.m_dtTableMst.Rows.Count > 1)
 			{
 				this.dataGrid1.View.FocusedRowHandle = this.m_dtTableMst.Rows.Count - 2;
 			}
@@ -537,8 +512,7 @@ namespace J3Main
 			ProductCategoryPopUpWindow productCategoryPopUpWindow = new ProductCategoryPopUpWindow(ProductCategoryPopUpWindow.ProductType.SEARCH);
 			productCategoryPopUpWindow.Owner = base.Owner;
 			bool? flag = productCategoryPopUpWindow.ShowDialog();
-			bool flag2 = flag == true;
-			if (flag2)
+			if (flag == true)
 			{
 				this.cmbProductCategory.SelectedValue = productCategoryPopUpWindow.Code2_Sub_Result;
 				this.dataGrid1.ItemsSource = null;
@@ -552,8 +526,7 @@ namespace J3Main
 		/// </summary>
 		private void dataview_PreviewKeyDown(object sender, KeyEventArgs e)
 		{
-			bool flag = e.Key != Key.Return;
-			if (!flag)
+			if (!(e.Key != Key.Return))
 			{
 				string[] source = new string[]
 				{
@@ -562,23 +535,19 @@ namespace J3Main
 					"sname",
 					"ord_cname"
 				};
-				bool flag2 = !source.Contains(this.dataGrid1.CurrentColumn.FieldName);
-				if (!flag2)
+				if (!(!source.Contains(this.dataGrid1.CurrentColumn.FieldName)))
 				{
 					string text = string.Empty;
 					string text2 = string.Empty;
-					bool flag3 = this.dataGrid1.GetFocusedValue() != null;
-					if (flag3)
+					if (this.dataGrid1.GetFocusedValue() != null)
 					{
 						text = this.dataGrid1.GetFocusedValue().ToString();
 					}
-					bool flag4 = this.dataGrid1.View.ActiveEditor != null && this.dataGrid1.View.ActiveEditor.EditValue != null;
-					if (flag4)
+					if (this.dataGrid1.View.ActiveEditor != null && this.dataGrid1.View.ActiveEditor.EditValue != null)
 					{
 						text2 = this.dataGrid1.View.ActiveEditor.EditValue.ToString();
 					}
-					bool flag5 = text == string.Empty && text2 == string.Empty && this.dataGrid1.View.ActiveEditor != null;
-					if (flag5)
+					if (text == string.Empty && text2 == string.Empty && this.dataGrid1.View.ActiveEditor != null)
 					{
 						this.dataGrid1.View.ActiveEditor.EditValue = 1;
 						this.dataGrid1.View.ActiveEditor.EditValue = string.Empty;
@@ -598,12 +567,10 @@ namespace J3Main
 		/// </summary>
 		private void fbProduct_GotFocus(object sender, RoutedEventArgs e)
 		{
-			bool flag = !bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"));
-			if (flag)
+			if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")))
 			{
 				string fullName = this.fbProduct.Parms.ToString();
-				bool flag2 = fullName == "J3Main.ProductInformalFindWindow+Params";
-				if (flag2)
+				if (fullName == "J3Main.ProductInformalFindWindow+Params")
 				{
 					ProductFindWindow.Params parms = new ProductFindWindow.Params("");
 					parms.IsShowBoxData = false;
@@ -613,8 +580,7 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag3 = this.fbProduct.Parms.ToString() == "J3Main.ProductFindWindow+Params";
-				if (flag3)
+				if (this.fbProduct.Parms.ToString() == "J3Main.ProductFindWindow+Params")
 				{
 					ProductInformalFindWindow.Params parms2 = new ProductInformalFindWindow.Params("");
 					parms2.IsShowBoxData = false;
@@ -630,8 +596,7 @@ namespace J3Main
 		/// </summary>
 		private void cmbOffice_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			bool flag = e.RemovedItems.Count == 0;
-			if (!flag)
+			if (!(e.RemovedItems.Count == 0))
 			{
 				FillComboBoxUtil.Fill(this.cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(int.Parse(this.cmbOffice.SelectedValue.ToString()), ""), FillComboBoxUtil.TopItemType.ALL, null);
 			}
@@ -655,26 +620,22 @@ namespace J3Main
 		private void btnDel_Click(object sender, RoutedEventArgs e)
 		{
 			int num = 0;
-			bool flag = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.DEL, false, true, true);
-			if (!flag)
+			if (!(!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.DEL, false, true, true)))
 			{
-				bool flag2 = this.dataGrid1.SelectedItems.Count == 0;
-				if (flag2)
+				if (this.dataGrid1.SelectedItems.Count == 0)
 				{
 					MessageBox.Show(Properties.Resources.MSG_DEL_SELECT, GMod.GetApplicationProductName());
 				}
 				else
 				{
-					bool no = MsgBox.ShowYesNo(Properties.Resources.Str04967, Properties.Resources.Str04968, false) == MessageBoxResult.No;
-					if (no)
+					if (MsgBox.ShowYesNo(Properties.Resources.Str04967, Properties.Resources.Str04968, false) == MessageBoxResult.No)
 					{
 						this.dataGrid1.Focus();
 					}
 					else
 					{
 						ProgressDialog progressDialog = null;
-						bool flag3 = this.dataGrid1.SelectedItems.Count > 1;
-						if (flag3)
+						if (this.dataGrid1.SelectedItems.Count > 1)
 						{
 							progressDialog = new ProgressDialog();
 							progressDialog.Show(base.Owner, Properties.Resources.Str04026, (double)this.dataGrid1.SelectedItems.Count);
@@ -682,35 +643,29 @@ namespace J3Main
 						foreach (object obj in this.dataGrid1.SelectedItems)
 						{
 							DataRowView dataRowView = (DataRowView)obj;
-							bool flag4 = DateTime.Compare((DateTime)dataRowView["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0;
-							if (flag4)
+							if (DateTime.Compare((DateTime)dataRowView["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0)
 							{
 								MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
-								bool flag5 = progressDialog != null;
-								if (flag5)
+								if (progressDialog != null)
 								{
 									progressDialog.Close();
 								}
 								return;
 							}
-							bool flag6 = this.RecDelete(dataRowView);
-							if (flag6)
+							if (this.RecDelete(dataRowView))
 							{
 								num++;
 							}
-							bool flag7 = progressDialog != null;
-							if (flag7)
+							if (progressDialog != null)
 							{
 								progressDialog.Increase();
 							}
 						}
-						bool flag8 = progressDialog != null;
-						if (flag8)
+						if (progressDialog != null)
 						{
 							progressDialog.Close();
 						}
-						bool flag9 = num > 0;
-						if (flag9)
+						if (num > 0)
 						{
 							FloatMsg.Show("총 " + this.dataGrid1.SelectedItems.Count + "건 중 " + num + "건 삭제성공", false, 1000);
 							this.RefreshSheet(true);
@@ -743,15 +698,13 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag2 = _CurrentRow["pcode"].ToString() == string.Empty;
-				if (flag2)
+				if (_CurrentRow["pcode"].ToString() == string.Empty)
 				{
 					result = false;
 				}
 				else
 				{
-					bool flag3 = int.Parse(_CurrentRow["scode"].ToString()) == 0;
-					if (flag3)
+					if (int.Parse(_CurrentRow["scode"].ToString()) == 0)
 					{
 						result = false;
 					}
@@ -759,17 +712,14 @@ namespace J3Main
 					{
 						string text = (_CurrentRow["midx"] == null || !(_CurrentRow["midx"].ToString() != string.Empty)) ? "0" : _CurrentRow["midx"].ToString();
 						string filterExpression = string.Format("midx = {0}", text);
-						bool flag4 = GVar.Db.GetRowCount("makelist_m", filterExpression, false) > 0;
-						if (flag4)
+						if (GVar.Db.GetRowCount("makelist_m", filterExpression, false) > 0)
 						{
 							_CurrentRow["data_updater"] = GVar.LoginUser.UserCode;
-							bool flag5 = this.m_dbMst.UpdateRow(_CurrentRow, false);
-							if (flag5)
+							if (this.m_dbMst.UpdateRow(_CurrentRow, false))
 							{
 								// Quantity edits rescale every saved detail line, because material
 								// use is proportional to output.
-								bool flag6 = _sField == "qty_box" || _sField == "qty_ea" || _sField == "qty" || _sField == "qty_bowl" || _sField == "badqty" || _sField == "recyleqty";
-								if (flag6)
+								if (_sField == "qty_box" || _sField == "qty_ea" || _sField == "qty" || _sField == "qty_bowl" || _sField == "badqty" || _sField == "recyleqty")
 								{
 									this.ChangeRawQty((double)_CurrentRow["qty"], (double)_CurrentRow["badqty"], (double)_CurrentRow["recyleqty"]);
 								}
@@ -778,11 +728,9 @@ namespace J3Main
 									// A product change invalidates the bill of materials. The old
 									// detail rows are deleted, the new product's BOM is inserted,
 									// and the detail grid is reloaded.
-									bool flag7 = _sField == "pname";
-									if (flag7)
+									if (_sField == "pname")
 									{
-										bool flag8 = this.m_dtTableDet != null;
-										if (flag8)
+										if (this.m_dtTableDet != null)
 										{
 											this.m_dtTableDet.Clear();
 										}
@@ -792,13 +740,11 @@ namespace J3Main
 										this.RefreshSheet_Det(false);
 									}
 								}
-								bool addonSerialManager = GVar.ConfigDB.AddonSerialManager;
-								if (addonSerialManager)
+								if (GVar.ConfigDB.AddonSerialManager)
 								{
 									// Serial records are updated only when the serial dialog
 									// returned a positive return type for this edit.
-									bool flag9 = _bSerialUpdateYn && _iReturnType > 0;
-									if (flag9)
+									if (_bSerialUpdateYn && _iReturnType > 0)
 									{
 										BaseClasses.ModSerial.UpdateSerial(SerialType.MAKEIN, _iReturnType, _sDelKeys, dPlusReturnQty, int.Parse(text), 0);
 									}
@@ -810,8 +756,7 @@ namespace J3Main
 							// A new row gets its material lines from the BOM right after insert.
 							// It then becomes a saved row, and a fresh blank row is appended,
 							// whether or not the insert succeeded.
-							bool flag10 = this.m_dbMst.InsertRow(_CurrentRow, false);
-							if (flag10)
+							if (this.m_dbMst.InsertRow(_CurrentRow, false))
 							{
 								this.m_dtRowMst = _CurrentRow;
 								this.InsertMakeDetail(true);
@@ -841,16 +786,14 @@ namespace J3Main
 			{
 				DataRow row = _rowView.Row;
 				int num = (int)row["midx"];
-				bool flag2 = num == 0;
-				if (flag2)
+				if (num == 0)
 				{
 					this.dataGrid1.Focus();
 					result = false;
 				}
 				else
 				{
-					bool flag3 = GVar.ConfigDB.AddonSerialManager && !BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, num, 0);
-					if (flag3)
+					if (GVar.ConfigDB.AddonSerialManager && !BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, num, 0))
 					{
 						this.dataGrid1.Focus();
 						result = false;
@@ -885,8 +828,7 @@ namespace J3Main
 			{
 				return;
 			}
-			bool flag = e.Column.FieldName == "oname" || e.Column.FieldName == "sname";
-			if (!flag)
+			if (!(e.Column.FieldName == "oname" || e.Column.FieldName == "sname"))
 			{
 				bool flag2 = false;
 				int num = 0;
@@ -909,20 +851,16 @@ namespace J3Main
 				DataRowView dataRowView = (DataRowView)this.dataGrid1.GetRow(e.RowHandle);
 				DataRow row = ((DataRowView)e.Row).Row;
 				int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
-				bool flag3 = e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty" || e.Column.FieldName == "pcucost" || e.Column.FieldName == "pccost";
-				if (flag3)
+				if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty" || e.Column.FieldName == "pcucost" || e.Column.FieldName == "pccost")
 				{
-					bool flag4 = value.ToString() != string.Empty;
-					if (flag4)
+					if (value.ToString() != string.Empty)
 					{
 						// For an unsaved row, quantities may only be typed after office, warehouse
 						// and product are set, in that order. Each missing field reverts the edit
 						// and sends focus to the first tab-stop column.
-						bool flag5 = dataRowView.Row["midx"] == null || dataRowView.Row["midx"].ToString() == "0" || dataRowView.Row["midx"].ToString() == "";
-						if (flag5)
+						if (dataRowView.Row["midx"] == null || dataRowView.Row["midx"].ToString() == "0" || dataRowView.Row["midx"].ToString() == "")
 						{
-							bool flag6 = dataRowView.Row["oname"] == null || dataRowView.Row["oname"].ToString() == "";
-							if (flag6)
+							if (dataRowView.Row["oname"] == null || dataRowView.Row["oname"].ToString() == "")
 							{
 								MessageBox.Show(Properties.Resources.Str08337, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -930,8 +868,7 @@ namespace J3Main
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
 								return;
 							}
-							bool flag7 = dataRowView.Row["sname"] == null || dataRowView.Row["sname"].ToString() == "";
-							if (flag7)
+							if (dataRowView.Row["sname"] == null || dataRowView.Row["sname"].ToString() == "")
 							{
 								MessageBox.Show(Properties.Resources.Str08338, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -939,8 +876,7 @@ namespace J3Main
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
 								return;
 							}
-							bool flag8 = dataRowView.Row["pname"] == null || dataRowView.Row["pname"].ToString() == "";
-							if (flag8)
+							if (dataRowView.Row["pname"] == null || dataRowView.Row["pname"].ToString() == "")
 							{
 								MessageBox.Show(Properties.Resources.Str08339, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -954,8 +890,7 @@ namespace J3Main
 							// Rules for saved rows: badqty must not exceed qty, and recyleqty must
 							// not exceed badqty. Example: qty 100 allows badqty up to 100; with
 							// badqty 5, recyleqty can be at most 5.
-							bool flag9 = (double)dataRowView.Row["qty"] < double.Parse(value.ToString());
-							if (flag9)
+							if ((double)dataRowView.Row["qty"] < double.Parse(value.ToString()))
 							{
 								MessageBox.Show(Properties.Resources.Str08340, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -963,8 +898,7 @@ namespace J3Main
 								this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
 								return;
 							}
-							bool flag10 = double.Parse(value.ToString()) < (double)dataRowView.Row["recyleqty"];
-							if (flag10)
+							if (double.Parse(value.ToString()) < (double)dataRowView.Row["recyleqty"])
 							{
 								MessageBox.Show(Properties.Resources.Str08304, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -975,11 +909,9 @@ namespace J3Main
 						}
 						else
 						{
-							bool flag11 = e.Column.FieldName == "recyleqty";
-							if (flag11)
+							if (e.Column.FieldName == "recyleqty")
 							{
-								bool flag12 = (double)dataRowView.Row["badqty"] < double.Parse(value.ToString());
-								if (flag12)
+								if ((double)dataRowView.Row["badqty"] < double.Parse(value.ToString()))
 								{
 									MessageBox.Show(Properties.Resources.Str08304, Properties.Resources.Str01055);
 									dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -993,26 +925,21 @@ namespace J3Main
 				}
 				// Processing cost = qty * unit processing cost, for example 100 * 3 = 300. It is
 				// recomputed whenever either factor changes.
-				bool flag13 = e.Column.FieldName == "qty" || e.Column.FieldName == "pcucost";
-				if (flag13)
+				if (e.Column.FieldName == "qty" || e.Column.FieldName == "pcucost")
 				{
 					double num14 = GMod.ConvertToDouble(dataRowView.Row["qty"]);
 					double num15 = GMod.ConvertToDouble(dataRowView.Row["pcucost"]);
 					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["pccost"] = num14 * num15;
 				}
-				bool flag14 = e.Column.FieldName == "ocode";
-				if (flag14)
+				if (e.Column.FieldName == "ocode")
 				{
 					num = StoreHousesTable.GetFirstData(GVar.Db, int.Parse(this.dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out text, false);
 				}
-				bool flag15 = e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl";
-				if (flag15)
+				if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl")
 				{
-					bool flag16 = value.ToString() != string.Empty;
-					if (flag16)
+					if (value.ToString() != string.Empty)
 					{
-						bool flag17 = this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString() != string.Empty;
-						if (flag17)
+						if (this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString() != string.Empty)
 						{
 							double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
 						}
@@ -1021,17 +948,13 @@ namespace J3Main
 						// A box, bowl or piece edit recomputes total qty from the three parts.
 						// When the product has no pack sizes (packqty and bowlpackqty both <= 0),
 						// the piece count alone is the qty. Empty parts count as 0.
-						bool flag18 = e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty_bowl";
-						if (flag18)
+						if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty_bowl")
 						{
-							bool flag19 = value.ToString() != string.Empty;
-							if (flag19)
+							if (value.ToString() != string.Empty)
 							{
-								bool isBowlUse = GVar.IsBowlUse;
-								if (isBowlUse)
+								if (GVar.IsBowlUse)
 								{
-									bool flag20 = num6 <= 0 && num7 <= 0;
-									if (flag20)
+									if (num6 <= 0 && num7 <= 0)
 									{
 										num2 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
 									}
@@ -1048,8 +971,7 @@ namespace J3Main
 								}
 								else
 								{
-									bool flag21 = num6 <= 0;
-									if (flag21)
+									if (num6 <= 0)
 									{
 										num2 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
 									}
@@ -1069,8 +991,7 @@ namespace J3Main
 							// A direct qty edit goes the other way and splits the qty into box,
 							// bowl and piece parts using the product's pack sizes.
 							num2 = double.Parse(value.ToString());
-							bool isBowlUse2 = GVar.IsBowlUse;
-							if (isBowlUse2)
+							if (GVar.IsBowlUse)
 							{
 								GMod.CalculateQtyToBox(num2, num6, num7, out num3, out num5, out num4);
 							}
@@ -1081,8 +1002,7 @@ namespace J3Main
 						}
 						// The badqty rule applies to the computed qty as well, so shrinking boxes
 						// cannot push qty below the reject count.
-						bool flag22 = num2 < (double)dataRowView.Row["badqty"];
-						if (flag22)
+						if (num2 < (double)dataRowView.Row["badqty"])
 						{
 							MessageBox.Show(Properties.Resources.Str08340, Properties.Resources.Str01055);
 							dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -1094,28 +1014,22 @@ namespace J3Main
 				}
 				// Serial checks apply only to rows already saved (midx not 0 or empty) and only
 				// when the serial add-on is enabled.
-				bool flag23 = row["midx"] != null && row["midx"].ToString() != "0" && row["midx"].ToString() != "";
-				if (flag23)
+				if (row["midx"] != null && row["midx"].ToString() != "0" && row["midx"].ToString() != "")
 				{
-					bool flag24 = e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname" || e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_bowl" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty";
-					if (flag24)
+					if (e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname" || e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_bowl" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty")
 					{
-						bool flag25 = value.ToString() != string.Empty;
-						if (flag25)
+						if (value.ToString() != string.Empty)
 						{
-							bool flag26 = GVar.ConfigDB.AddonSerialManager && BaseClasses.ModSerial.IsSerialYn(SerialType.MAKEIN, int.Parse(row["midx"].ToString()), 0);
-							if (flag26)
+							if (GVar.ConfigDB.AddonSerialManager && BaseClasses.ModSerial.IsSerialYn(SerialType.MAKEIN, int.Parse(row["midx"].ToString()), 0))
 							{
-								bool flag27 = e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname";
-								if (flag27)
+								if (e.Column.FieldName == "ocode" || e.Column.FieldName == "scode" || e.Column.FieldName == "pname")
 								{
 									// Office, warehouse or product may change only while none of
 									// this production's serials has been shipped. When one has,
 									// the edit is reverted and the serial report is shown.
 									// Otherwise num8 carries a change code (3 office, 4 warehouse,
 									// 5 product) into RecSave.
-									bool flag29 = BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, int.Parse(row["midx"].ToString()), 0);
-									if (!flag29)
+									if (!BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, int.Parse(row["midx"].ToString()), 0))
 									{
 										MessageBox.Show("이미 출고된 시리얼번호가 있어서 수정이 불가합니다.", Properties.Resources.Str01055);
 										dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -1125,15 +1039,13 @@ namespace J3Main
 										return;
 									}
 									flag2 = true;
-									bool flag30 = e.Column.FieldName == "ocode";
-									if (flag30)
+									if (e.Column.FieldName == "ocode")
 									{
 										num8 = 3;
 									}
 									else
 									{
-										bool flag31 = e.Column.FieldName == "scode";
-										if (flag31)
+										if (e.Column.FieldName == "scode")
 										{
 											num8 = 4;
 										}
@@ -1145,8 +1057,7 @@ namespace J3Main
 								}
 								else
 								{
-									bool flag33 = e.Column.FieldName == "badqty";
-									if (flag33)
+									if (e.Column.FieldName == "badqty")
 									{
 										num11 = double.Parse(value.ToString());
 										num12 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "recyleqty").ToString());
@@ -1154,8 +1065,7 @@ namespace J3Main
 									}
 									else
 									{
-										bool flag34 = e.Column.FieldName == "recyleqty";
-										if (flag34)
+										if (e.Column.FieldName == "recyleqty")
 										{
 											num11 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "badqty").ToString());
 											num12 = double.Parse(value.ToString());
@@ -1172,8 +1082,7 @@ namespace J3Main
 									// recyleqty, rounded half away from zero. Example: 100 - 5 + 2
 									// = 97. Cancelling the dialog reverts the edit.
 									num10 = Math.Round(num13 - num11 + num12, MidpointRounding.AwayFromZero);
-									bool flag35 = !this.ShowSerialReport(SerialType.MAKEIN, out num8, out text2, out num9, int.Parse(row["midx"].ToString()), 0, 1, num10);
-									if (flag35)
+									if (!this.ShowSerialReport(SerialType.MAKEIN, out num8, out text2, out num9, int.Parse(row["midx"].ToString()), 0, 1, num10))
 									{
 										dataRowView.Row[e.Column.FieldName] = e.OldValue;
 										this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
@@ -1186,23 +1095,19 @@ namespace J3Main
 						}
 					}
 				}
-				bool flag36 = e.Column.FieldName == "ocode";
-				if (flag36)
+				if (e.Column.FieldName == "ocode")
 				{
 					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][fieldName] = num;
 					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][fieldName2] = text;
 				}
-				bool flag37 = e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl";
-				if (flag37)
+				if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl")
 				{
-					bool flag38 = value.ToString() != string.Empty;
-					if (flag38)
+					if (value.ToString() != string.Empty)
 					{
 						// The split parts are written while the grid is paused. qty is written
 						// only after EndDataUpdate.
 						this.dataGrid1.BeginDataUpdate();
-						bool isBowlUse3 = GVar.IsBowlUse;
-						if (isBowlUse3)
+						if (GVar.IsBowlUse)
 						{
 							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = num3;
 							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_bowl"] = num5;
@@ -1219,25 +1124,21 @@ namespace J3Main
 				}
 				// Unsaved row. Without input rights the edit is rolled back. Only a product
 				// (pname) choice saves; edits to other columns wait until a product is picked.
-				bool flag40 = row["midx"] == null || row["midx"].ToString() == "0" || row["midx"].ToString() == "";
-				if (flag40)
+				if (row["midx"] == null || row["midx"].ToString() == "0" || row["midx"].ToString() == "")
 				{
-					bool flag41 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, true);
-					if (flag41)
+					if (!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, true))
 					{
 						row.RejectChanges();
 						this.AddNewRow_Det(-1, null);
 						return;
 					}
-					bool flag42 = e.Column.FieldName != "pname";
-					if (flag42)
+					if (e.Column.FieldName != "pname")
 					{
 						return;
 					}
 					int num16 = 0;
 					ProgressDialog progressDialog = null;
-					bool flag43 = this.m_prodFindedTable.Rows.Count > 1;
-					if (flag43)
+					if (this.m_prodFindedTable.Rows.Count > 1)
 					{
 						progressDialog = new ProgressDialog();
 						progressDialog.Show(base.Owner, Properties.Resources.Str08341, (double)this.m_prodFindedTable.Rows.Count);
@@ -1250,21 +1151,18 @@ namespace J3Main
 					{
 						this.RecSave(this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 1], e.Column.FieldName, false, 0, "", 0.0);
 						num16++;
-						bool flag44 = num16 >= this.m_prodFindedTable.Rows.Count;
-						if (flag44)
+						if (num16 >= this.m_prodFindedTable.Rows.Count)
 						{
 							break;
 						}
 						listIndexByRowHandle = this.m_dtTableMst.Rows.Count - 1;
 						this.InputProduct(listIndexByRowHandle, this.m_prodFindedTable.Rows[num16], false);
-						bool flag45 = progressDialog != null;
-						if (flag45)
+						if (progressDialog != null)
 						{
 							progressDialog.Increase();
 						}
 					}
-					bool flag46 = progressDialog != null;
-					if (flag46)
+					if (progressDialog != null)
 					{
 						progressDialog.Close();
 					}
@@ -1274,19 +1172,16 @@ namespace J3Main
 				{
 					// A pending proposed value is committed first, so UpdateRow sees the new value
 					// rather than the original one.
-					bool flag47 = row.RowState == DataRowState.Unchanged && row.HasVersion(DataRowVersion.Proposed);
-					if (flag47)
+					if (row.RowState == DataRowState.Unchanged && row.HasVersion(DataRowVersion.Proposed))
 					{
 						row.EndEdit();
 					}
-					bool flag48 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.EDIT, false, true, true);
-					if (flag48)
+					if (!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.EDIT, false, true, true))
 					{
 						row.RejectChanges();
 						return;
 					}
-					bool flag49 = this.RecSave(row, e.Column.FieldName, flag2, num8, text2, num9);
-					if (flag49)
+					if (this.RecSave(row, e.Column.FieldName, flag2, num8, text2, num9))
 					{
 						FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
 					}
@@ -1309,25 +1204,21 @@ namespace J3Main
 		/// </summary>
 		private void GridColumnPname_Validate(object sender, GridCellValidationEventArgs e)
 		{
-			bool flag = this.dataGrid1.GetFocusedRowCellValue("sname").ToString() == string.Empty;
-			if (flag)
+			if (this.dataGrid1.GetFocusedRowCellValue("sname").ToString() == string.Empty)
 			{
 				MessageBox.Show(Properties.Resources.Str04986, GMod.GetApplicationProductName());
 				this.dataGrid1.View.HideEditor();
-				bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
-				if (isEnterKeyPressed)
+				if (this.dataGrid1.IsEnterKeyPressed)
 				{
 					this.dataGrid1.StayCurrentCell(e);
 				}
 				return;
 			}
-			bool flag2 = this.dataGrid1.GetFocusedRowCellValue("ocode").ToString() != GVar.LoginUser.OfficeCodeStr;
-			if (flag2)
+			if (this.dataGrid1.GetFocusedRowCellValue("ocode").ToString() != GVar.LoginUser.OfficeCodeStr)
 			{
 				MessageBox.Show(Properties.Resources.Str04985, GMod.GetApplicationProductName());
 				this.dataGrid1.View.HideEditor();
-				bool isEnterKeyPressed2 = this.dataGrid1.IsEnterKeyPressed;
-				if (isEnterKeyPressed2)
+				if (this.dataGrid1.IsEnterKeyPressed)
 				{
 					this.dataGrid1.StayCurrentCell(e);
 				}
@@ -1335,24 +1226,21 @@ namespace J3Main
 			}
 			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
 			bool flag3 = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
-			bool flag4 = flag3 && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
-			if (flag4)
+			if (flag3 && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
 			{
 				MessageBox.Show(Properties.Resources.Str08342, Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
 				return;
 			}
 			this.RefreshBomList();
-			bool flag5 = bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False"));
-			if (flag5)
+			if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
 			{
 				ProductDalvazoFindWindow.Params parms = new ProductDalvazoFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 				parms.IsShowBoxData = false;
 				parms.IsGetByBarCode = true;
 				parms.Ocode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["ocode"]);
 				parms.Scode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["scode"]);
-				bool addonProductSet = GVar.ConfigDB.AddonProductSet;
-				if (addonProductSet)
+				if (GVar.ConfigDB.AddonProductSet)
 				{
 					// With product sets at type 0, an existing row may not take a set product.
 					parms.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
@@ -1364,16 +1252,14 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag6 = !bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"));
-				if (flag6)
+				if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")))
 				{
 					ProductFindWindow.Params parms2 = new ProductFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 					parms2.IsShowBoxData = false;
 					parms2.IsGetByBarCode = true;
 					parms2.Ocode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["ocode"]);
 					parms2.Scode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["scode"]);
-					bool addonProductSet2 = GVar.ConfigDB.AddonProductSet;
-					if (addonProductSet2)
+					if (GVar.ConfigDB.AddonProductSet)
 					{
 						parms2.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
 						parms2.IsProdSetMulti = true;
@@ -1389,8 +1275,7 @@ namespace J3Main
 					parms3.IsGetByBarCode = true;
 					parms3.Ocode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["ocode"]);
 					parms3.Scode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["scode"]);
-					bool addonProductSet3 = GVar.ConfigDB.AddonProductSet;
-					if (addonProductSet3)
+					if (GVar.ConfigDB.AddonProductSet)
 					{
 						parms3.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
 						parms3.IsProdSetMulti = true;
@@ -1408,8 +1293,7 @@ namespace J3Main
 				return;
 			}
 			this.dataGrid1.View.HideEditor();
-			bool isEnterKeyPressed5 = this.dataGrid1.IsEnterKeyPressed;
-			if (isEnterKeyPressed5)
+			if (this.dataGrid1.IsEnterKeyPressed)
 			{
 				this.dataGrid1.StayCurrentCell(e);
 			}
@@ -1432,15 +1316,13 @@ namespace J3Main
 			dataRow["pcode2"] = _prodFindedRow["code2"];
 			dataRow["pce_bcode1"] = _prodFindedRow["pce_bcode1"];
 			double num = 1.0;
-			bool flag2 = flag;
-			if (flag2)
+			if (flag)
 			{
 				num = (double)dataRow["qty"];
 			}
 			else
 			{
-				bool flag3 = dataRow["qty"] != DBNull.Value && GMod.ConvertDbToDouble(dataRow["qty"]) != 0.0;
-				if (flag3)
+				if (dataRow["qty"] != DBNull.Value && GMod.ConvertDbToDouble(dataRow["qty"]) != 0.0)
 				{
 					num = (double)dataRow["qty"];
 				}
@@ -1490,11 +1372,9 @@ namespace J3Main
 			this.m_bigo = string.Empty;
 			text = " SELECT buyprice FROM product_d WHERE pcode = " + _pcode + " AND ocode = " + GVar.LoginUser.OfficeCode.ToString();
 			DataRow dataRow = GVar.Db.GetDataRow(text);
-			bool flag = dataRow != null;
-			if (flag)
+			if (dataRow != null)
 			{
-				bool flag2 = this.chkSetBuyPrice.IsChecked == true;
-				if (flag2)
+				if (this.chkSetBuyPrice.IsChecked == true)
 				{
 					num = (double)dataRow[0];
 				}
@@ -1504,15 +1384,13 @@ namespace J3Main
 					// Only lots in warehouse _scode_o with a positive qty are used, taken in midx,
 					// seq order.
 					DataTable prodCalc_FiFo = BaseClasses.ModProdCalc.GetProdCalc_FiFo(_dealdate.AddDays(1.0), GVar.LoginUser.OfficeCode, _pcode, _nidx, false);
-					bool flag3 = prodCalc_FiFo.Rows.Count > 0;
-					if (flag3)
+					if (prodCalc_FiFo.Rows.Count > 0)
 					{
 						DataRow[] array = prodCalc_FiFo.Select(" scode = " + _scode_o + " AND qty > 0 ", " midx, seq ");
 						// When the first lot alone holds the whole quantity, its price is returned
 						// as it is, with no averaging or rounding. For example, 10 needed from a
 						// lot of 12 at 100 gives 100, and m_bigo reads " (10 * 100)".
-						bool flag4 = array.Length != 0 && double.Parse(array[0]["qty"].ToString()) >= _qnt;
-						if (flag4)
+						if (array.Length != 0 && double.Parse(array[0]["qty"].ToString()) >= _qnt)
 						{
 							num = double.Parse(array[0]["price"].ToString());
 							this.m_bigo = string.Concat(new string[]
@@ -1536,11 +1414,9 @@ namespace J3Main
 						foreach (DataRow dataRow2 in array)
 						{
 							double num3 = double.Parse(dataRow2["qty"].ToString());
-							bool flag5 = num2 < num3;
-							if (flag5)
+							if (num2 < num3)
 							{
-								bool flag6 = num2 - num3 >= 0.0;
-								if (flag6)
+								if (num2 - num3 >= 0.0)
 								{
 									num2 -= num3;
 									double[] item = new double[]
@@ -1563,8 +1439,7 @@ namespace J3Main
 							}
 							else
 							{
-								bool flag7 = num2 - num3 >= 0.0;
-								if (flag7)
+								if (num2 - num3 >= 0.0)
 								{
 									num2 -= num3;
 									double[] item3 = new double[]
@@ -1578,8 +1453,7 @@ namespace J3Main
 						}
 						// Stock in the lots ran out before the quantity was covered. The rest is
 						// priced at the product_d buyprice.
-						bool flag8 = num2 > 0.0;
-						if (flag8)
+						if (num2 > 0.0)
 						{
 							double[] item4 = new double[]
 							{
@@ -1606,14 +1480,12 @@ namespace J3Main
 							// 1130.
 							num4 += num5 * num6;
 						}
-						bool flag9 = this.m_bigo.Length > 0;
-						if (flag9)
+						if (this.m_bigo.Length > 0)
 						{
 							// Removes the trailing " + " (3 characters) left by the last pair.
 							this.m_bigo = this.m_bigo.Substring(0, this.m_bigo.Length - 3);
 						}
-						bool flag10 = num4 > 0.0;
-						if (flag10)
+						if (num4 > 0.0)
 						{
 							// Average unit cost, rounded to the price decimal setting. In the
 							// example, 1130 / 10 = 113. If _qnt is 0 the first-lot branch has
@@ -1623,8 +1495,7 @@ namespace J3Main
 					}
 					// No usable lot price was found, or the total was 0. Fall back to buyprice so
 					// the cost is never left at 0 while a product_d row exists.
-					bool flag11 = num == 0.0;
-					if (flag11)
+					if (num == 0.0)
 					{
 						num = (double)dataRow[0];
 					}
@@ -1640,8 +1511,7 @@ namespace J3Main
 		{
 			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
 			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
-			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
-			if (flag2)
+			if (flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
 			{
 				MessageBox.Show("작업지시에서 넘어온 자료는 창고를 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
@@ -1651,8 +1521,7 @@ namespace J3Main
 				StoreHousesFindWindow.Params parms = new StoreHousesFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 				parms.Ocode = (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["ocode"];
 				DataRow dataRow = TableBase.ShowFindWindow(new StoreHousesTable.DataFind(), parms, Window.GetWindow(this));
-				bool flag3 = dataRow != null;
-				if (flag3)
+				if (dataRow != null)
 				{
 					this.dataGrid1.View.ActiveEditor.EditValue = dataRow["name"];
 					this.dataGrid1.SetFocusedRowCellValue("scode", dataRow["code"]);
@@ -1660,8 +1529,7 @@ namespace J3Main
 				else
 				{
 					this.dataGrid1.View.HideEditor();
-					bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
-					if (isEnterKeyPressed)
+					if (this.dataGrid1.IsEnterKeyPressed)
 					{
 						this.dataGrid1.StayCurrentCell(e);
 					}
@@ -1677,8 +1545,7 @@ namespace J3Main
 		{
 			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
 			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
-			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
-			if (flag2)
+			if (flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
 			{
 				MessageBox.Show("작업지시에서 넘어온 자료는 사업장을 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
@@ -1687,8 +1554,7 @@ namespace J3Main
 			{
 				OfficesFindWindow.Params parms = new OfficesFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 				DataRow dataRow = TableBase.ShowFindWindow(new OfficesTable.DataFind(), parms, Window.GetWindow(this));
-				bool flag3 = dataRow != null;
-				if (flag3)
+				if (dataRow != null)
 				{
 					this.dataGrid1.View.ActiveEditor.EditValue = dataRow["comp_name"];
 					this.dataGrid1.SetFocusedRowCellValue("ocode", dataRow["code"]);
@@ -1696,8 +1562,7 @@ namespace J3Main
 				else
 				{
 					this.dataGrid1.View.HideEditor();
-					bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
-					if (isEnterKeyPressed)
+					if (this.dataGrid1.IsEnterKeyPressed)
 					{
 						this.dataGrid1.StayCurrentCell(e);
 					}
@@ -1714,15 +1579,13 @@ namespace J3Main
 		{
 			int num = this.m_dtTableMst.Rows.Count - 1;
 			e.Handled = true;
-			bool flag = e.ListSourceRowIndex1 == num;
-			if (flag)
+			if (e.ListSourceRowIndex1 == num)
 			{
 				e.Result = ((e.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending) ? 1 : (-1));
 			}
 			else
 			{
-				bool flag2 = e.ListSourceRowIndex2 == num;
-				if (flag2)
+				if (e.ListSourceRowIndex2 == num)
 				{
 					e.Result = ((e.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending) ? (-1) : 1);
 				}
@@ -1738,8 +1601,7 @@ namespace J3Main
 		/// </summary>
 		private void col_dealdate_Validate(object sender, GridCellValidationEventArgs e)
 		{
-			bool flag = e.Value == null || e.Value.ToString() == string.Empty;
-			if (flag)
+			if (e.Value == null || e.Value.ToString() == string.Empty)
 			{
 				MessageBox.Show(Properties.Resources.Str04973, GMod.GetApplicationProductName());
 				this.dataGrid1.View.ActiveEditor.EditValue = DateTime.Today;
@@ -1754,20 +1616,15 @@ namespace J3Main
 		/// </summary>
 		private void dataGrid1_CurrentColumnChanged(object sender, CurrentColumnChangedEventArgs e)
 		{
-			bool isInitialized = base.IsInitialized;
-			if (isInitialized)
+			if (base.IsInitialized)
 			{
-				bool flag = e.NewColumn == null || e.OldColumn == null;
-				if (!flag)
+				if (!(e.NewColumn == null || e.OldColumn == null))
 				{
-					bool flag2 = !Keyboard.IsKeyDown(Key.Return) && !this.dataGrid1.IsEnterKeyPressed;
-					if (!flag2)
+					if (!(!Keyboard.IsKeyDown(Key.Return) && !this.dataGrid1.IsEnterKeyPressed))
 					{
-						bool flag3 = !this.IsTabStopColumn(e.NewColumn.FieldName);
-						if (flag3)
+						if (!this.IsTabStopColumn(e.NewColumn.FieldName))
 						{
-							bool flag4 = e.OldColumn.FieldName == this.m_gridTabStops[this.m_gridTabStops.Length - 1];
-							if (flag4)
+							if (e.OldColumn.FieldName == this.m_gridTabStops[this.m_gridTabStops.Length - 1])
 							{
 								this.dataGrid1.View.FocusedRowHandle += 1;
 								this.dataGrid1.CurrentColumn = ((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pname"];
@@ -1781,8 +1638,7 @@ namespace J3Main
 								timer.Tick += delegate(object sender2, EventArgs args)
 								{
 									timer.Stop();
-									bool flag5 = this.dataview.ActiveEditor == null;
-									if (flag5)
+									if (this.dataview.ActiveEditor == null)
 									{
 										this.dataview.ShowEditor();
 									}
@@ -1805,12 +1661,10 @@ namespace J3Main
 		/// </summary>
 		private void dataGrid1_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
 		{
-			bool flag = e.RoutedEvent == null;
-			if (!flag)
+			if (!(e.RoutedEvent == null))
 			{
 				DataRowView dataRowView = e.NewItem as DataRowView;
-				bool flag2 = dataRowView == null;
-				if (flag2)
+				if (dataRowView == null)
 				{
 					this.m_dtRowMst = null;
 				}
@@ -1834,11 +1688,9 @@ namespace J3Main
 		/// </summary>
 		private void CellButtonClick()
 		{
-			bool flag = this.dataGrid1.View.ActiveEditor == null;
-			if (!flag)
+			if (!(this.dataGrid1.View.ActiveEditor == null))
 			{
-				bool flag2 = this.dataGrid1.View.ActiveEditor.EditValue == null || this.dataGrid1.View.ActiveEditor.EditValue.ToString() == string.Empty;
-				if (flag2)
+				if (this.dataGrid1.View.ActiveEditor.EditValue == null || this.dataGrid1.View.ActiveEditor.EditValue.ToString() == string.Empty)
 				{
 					this.dataGrid1.View.ActiveEditor.EditValue = 1;
 				}
@@ -1859,8 +1711,7 @@ namespace J3Main
 		/// </summary>
 		private void dataview_GotFocus(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.m_dtTableMst != null && this.m_dtTableMst.Rows.Count >= 1 && this.dataview.ActiveEditor == null;
-			if (flag)
+			if (this.m_dtTableMst != null && this.m_dtTableMst.Rows.Count >= 1 && this.dataview.ActiveEditor == null)
 			{
 				this.m_bShowEditorNo = true;
 				this.dataview.ShowEditor();
@@ -1886,37 +1737,30 @@ namespace J3Main
 		private void dataview_ShowingEditor(object sender, ShowingEditorEventArgs e)
 		{
 			DataRowView dataRowView = (DataRowView)e.Row;
-			bool flag = e.Column == this.col_box_qty;
-			if (flag)
+			if (e.Column == this.col_box_qty)
 			{
-				bool flag2 = dataRowView["packqty"] == DBNull.Value || (int)dataRowView["packqty"] == 0;
-				if (flag2)
+				if (dataRowView["packqty"] == DBNull.Value || (int)dataRowView["packqty"] == 0)
 				{
 					e.Cancel = true;
 				}
 			}
 			else
 			{
-				bool flag3 = e.Column == this.col_bowl_qty;
-				if (flag3)
+				if (e.Column == this.col_bowl_qty)
 				{
-					bool flag4 = dataRowView["bowlpackqty"] == DBNull.Value || (int)dataRowView["bowlpackqty"] == 0;
-					if (flag4)
+					if (dataRowView["bowlpackqty"] == DBNull.Value || (int)dataRowView["bowlpackqty"] == 0)
 					{
 						e.Cancel = true;
 					}
 				}
 				else
 				{
-					bool flag5 = e.Column == this.col_bomtype;
-					if (flag5)
+					if (e.Column == this.col_bomtype)
 					{
-						bool flag6 = dataRowView["midx"] == DBNull.Value || (int)dataRowView["midx"] != 0;
-						if (flag6)
+						if (dataRowView["midx"] == DBNull.Value || (int)dataRowView["midx"] != 0)
 						{
 							e.Cancel = true;
-							bool flag7 = !this.m_bShowEditorNo;
-							if (flag7)
+							if (!this.m_bShowEditorNo)
 							{
 								FloatMsg.Show(Properties.Resources.Str08245, false, 1000);
 							}
@@ -1924,15 +1768,12 @@ namespace J3Main
 					}
 					else
 					{
-						bool flag8 = e.Column == this.col_bomtype_seq;
-						if (flag8)
+						if (e.Column == this.col_bomtype_seq)
 						{
-							bool flag9 = dataRowView["midx"] == DBNull.Value || (int)dataRowView["midx"] != 0;
-							if (flag9)
+							if (dataRowView["midx"] == DBNull.Value || (int)dataRowView["midx"] != 0)
 							{
 								e.Cancel = true;
-								bool flag10 = !this.m_bShowEditorNo;
-								if (flag10)
+								if (!this.m_bShowEditorNo)
 								{
 									FloatMsg.Show(Properties.Resources.Str08245, false, 1000);
 								}
@@ -1950,8 +1791,7 @@ namespace J3Main
 		private bool IsTabStopColumn(string _fieldName)
 		{
 			bool result;
-			bool flag = this.m_gridTabStops == null;
-			if (flag)
+			if (this.m_gridTabStops == null)
 			{
 				result = true;
 			}
@@ -1960,24 +1800,20 @@ namespace J3Main
 				bool flag2 = this.m_gridTabStops.Contains(_fieldName);
 				if (flag2)
 				{
-					bool flag3 = _fieldName == "qty_box";
-					if (flag3)
+					if (_fieldName == "qty_box")
 					{
 						DataRowView dataRowView = (DataRowView)this.dataGrid1.GetFocusedRow();
-						bool flag4 = dataRowView["packqty"] == DBNull.Value || (int)dataRowView["packqty"] == 0;
-						if (flag4)
+						if (dataRowView["packqty"] == DBNull.Value || (int)dataRowView["packqty"] == 0)
 						{
 							flag2 = false;
 						}
 					}
 					else
 					{
-						bool flag5 = _fieldName == "qty_bowl";
-						if (flag5)
+						if (_fieldName == "qty_bowl")
 						{
 							DataRowView dataRowView2 = (DataRowView)this.dataGrid1.GetFocusedRow();
-							bool flag6 = dataRowView2["bowlpackqty"] == DBNull.Value || (int)dataRowView2["bowlpackqty"] == 0;
-							if (flag6)
+							if (dataRowView2["bowlpackqty"] == DBNull.Value || (int)dataRowView2["bowlpackqty"] == 0)
 							{
 								flag2 = false;
 							}
@@ -2002,15 +1838,12 @@ namespace J3Main
 		/// </summary>
 		private void dataGrid1_CustomUnboundColumnData(object sender, GridColumnDataEventArgs e)
 		{
-			bool isSetData = e.IsSetData;
-			if (!isSetData)
+			if (!e.IsSetData)
 			{
-				bool flag = e.Column == this.col_belnenor_type_name;
-				if (flag)
+				if (e.Column == this.col_belnenor_type_name)
 				{
 					string text = string.Empty;
-					bool flag2 = e.GetListSourceFieldValue("belnenor_type") != DBNull.Value;
-					if (flag2)
+					if (e.GetListSourceFieldValue("belnenor_type") != DBNull.Value)
 					{
 						int num = Convert.ToInt32(e.GetListSourceFieldValue("belnenor_type"));
 						int num2 = num;
@@ -2041,11 +1874,9 @@ namespace J3Main
 				}
 				else
 				{
-					bool flag3 = (int)e.GetListSourceFieldValue(this.m_dbMst.KeyField) <= 0;
-					if (!flag3)
+					if (!((int)e.GetListSourceFieldValue(this.m_dbMst.KeyField) <= 0))
 					{
-						bool flag4 = e.Column == this.col_realmqty;
-						if (flag4)
+						if (e.Column == this.col_realmqty)
 						{
 							double num3 = 0.0;
 							double num4 = 0.0;
@@ -2055,8 +1886,7 @@ namespace J3Main
 							num5 = (double)e.GetListSourceFieldValue("recyleqty");
 							e.Value = num3 - num4 + num5;
 						}
-						bool flag5 = e.Column == this.col_price_tot;
-						if (flag5)
+						if (e.Column == this.col_price_tot)
 						{
 							double num6 = 0.0;
 							double num7 = 0.0;
@@ -2066,8 +1896,7 @@ namespace J3Main
 							num8 = (double)e.GetListSourceFieldValue("price");
 							e.Value = (num6 - num7) * num8;
 						}
-						bool flag6 = e.Column == this.col_totprodamt;
-						if (flag6)
+						if (e.Column == this.col_totprodamt)
 						{
 							double num9 = 0.0;
 							double num10 = 0.0;
@@ -2086,19 +1915,15 @@ namespace J3Main
 
 		private void dataGrid2_CustomUnboundColumnData(object sender, GridColumnDataEventArgs e)
 		{
-			bool isSetData = e.IsSetData;
-			if (!isSetData)
+			if (!e.IsSetData)
 			{
 				// Rows with key <= 0 show no process name.
-				bool flag = (int)e.GetListSourceFieldValue(this.m_dbDet.KeyField2) <= 0;
-				if (!flag)
+				if (!((int)e.GetListSourceFieldValue(this.m_dbDet.KeyField2) <= 0))
 				{
-					bool flag2 = e.Column == this.col2_make_type_name;
-					if (flag2)
+					if (e.Column == this.col2_make_type_name)
 					{
 						string text = string.Empty;
-						bool flag3 = e.GetListSourceFieldValue("make_type") != DBNull.Value;
-						if (flag3)
+						if (e.GetListSourceFieldValue("make_type") != DBNull.Value)
 						{
 							int num = Convert.ToInt32(e.GetListSourceFieldValue("make_type"));
 							int num2 = num;
@@ -2140,14 +1965,11 @@ namespace J3Main
 
 		private void dataGrid2_CurrentColumnChanged(object sender, CurrentColumnChangedEventArgs e)
 		{
-			bool isInitialized = base.IsInitialized;
-			if (isInitialized)
+			if (base.IsInitialized)
 			{
-				bool flag = !Keyboard.IsKeyDown(Key.Return) && !this.dataGrid2.IsEnterKeyPressed;
-				if (!flag)
+				if (!(!Keyboard.IsKeyDown(Key.Return) && !this.dataGrid2.IsEnterKeyPressed))
 				{
-					bool flag2 = !this.IsTabStopColumn(e.NewColumn.FieldName);
-					if (flag2)
+					if (!this.IsTabStopColumn(e.NewColumn.FieldName))
 					{
 						this.tableView2.MoveNextCell();
 					}
@@ -2159,8 +1981,7 @@ namespace J3Main
 		{
 			OfficesFindWindow.Params parms = new OfficesFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 			DataRow dataRow = TableBase.ShowFindWindow(new OfficesTable.DataFind(), parms, Window.GetWindow(this));
-			bool flag = dataRow != null;
-			if (flag)
+			if (dataRow != null)
 			{
 				int listIndexByRowHandle = this.dataGrid2.GetListIndexByRowHandle(e.RowHandle);
 				this.m_dtTableDet.Rows[listIndexByRowHandle]["ocode"] = dataRow["code"];
@@ -2169,8 +1990,7 @@ namespace J3Main
 			else
 			{
 				this.dataGrid2.View.HideEditor();
-				bool isEnterKeyPressed = this.dataGrid2.IsEnterKeyPressed;
-				if (isEnterKeyPressed)
+				if (this.dataGrid2.IsEnterKeyPressed)
 				{
 					this.dataGrid2.StayCurrentCell(e);
 				}
@@ -2184,11 +2004,9 @@ namespace J3Main
 
 		private void CellButtonClick2()
 		{
-			bool flag = this.dataGrid2.View.ActiveEditor == null;
-			if (!flag)
+			if (!(this.dataGrid2.View.ActiveEditor == null))
 			{
-				bool flag2 = this.dataGrid2.View.ActiveEditor.EditValue == null || this.dataGrid2.View.ActiveEditor.EditValue.ToString() == string.Empty;
-				if (flag2)
+				if (this.dataGrid2.View.ActiveEditor.EditValue == null || this.dataGrid2.View.ActiveEditor.EditValue.ToString() == string.Empty)
 				{
 					this.dataGrid2.View.ActiveEditor.EditValue = 1;
 				}
@@ -2207,8 +2025,7 @@ namespace J3Main
 			DataRowView dataRowView = (DataRowView)e.Row;
 			int listIndexByRowHandle = this.dataGrid2.GetListIndexByRowHandle(e.RowHandle);
 			int count = this.m_dtTableDet.Rows.Count;
-			bool flag = bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False"));
-			if (flag)
+			if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
 			{
 				ProductDalvazoFindWindow.Params parms = new ProductDalvazoFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 				parms.IsAllowProdAddNew = false;
@@ -2220,8 +2037,7 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag2 = !bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False"));
-				if (flag2)
+				if (!bool.Parse(GVar.ConfigPC.GetValue("상품검색창약식호출", "False")))
 				{
 					ProductFindWindow.Params parms2 = new ProductFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 					parms2.IsAllowProdAddNew = false;
@@ -2242,29 +2058,24 @@ namespace J3Main
 					this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find3, parms3, Window.GetWindow(this));
 				}
 			}
-			bool flag3 = this.m_prodFindedTable != null && this.m_prodFindedTable.Rows.Count > 0;
-			if (flag3)
+			if (this.m_prodFindedTable != null && this.m_prodFindedTable.Rows.Count > 0)
 			{
-				bool flag4 = this.m_prodFindedTable.Rows[0]["code"].ToString() == this.m_dtRowMst["pcode"].ToString();
-				if (flag4)
+				if (this.m_prodFindedTable.Rows[0]["code"].ToString() == this.m_dtRowMst["pcode"].ToString())
 				{
 					MessageBox.Show(Properties.Resources.Str08234, Properties.Resources.Str01055);
 					this.dataGrid2.View.HideEditor();
-					bool isEnterKeyPressed = this.dataGrid2.IsEnterKeyPressed;
-					if (isEnterKeyPressed)
+					if (this.dataGrid2.IsEnterKeyPressed)
 					{
 						this.dataGrid2.StayCurrentCell(e);
 					}
 				}
 				else
 				{
-					bool flag5 = GVar.Db.GetRowCount("makelist_d", "midx = " + this.m_dtRowMst["midx"].ToString() + " AND pcode = " + this.m_prodFindedTable.Rows[0]["code"].ToString(), true) > 0;
-					if (flag5)
+					if (GVar.Db.GetRowCount("makelist_d", "midx = " + this.m_dtRowMst["midx"].ToString() + " AND pcode = " + this.m_prodFindedTable.Rows[0]["code"].ToString(), true) > 0)
 					{
 						MessageBox.Show(Properties.Resources.Str08343, Properties.Resources.Str01055);
 						this.dataGrid2.View.HideEditor();
-						bool isEnterKeyPressed2 = this.dataGrid2.IsEnterKeyPressed;
-						if (isEnterKeyPressed2)
+						if (this.dataGrid2.IsEnterKeyPressed)
 						{
 							this.dataGrid2.StayCurrentCell(e);
 						}
@@ -2278,8 +2089,7 @@ namespace J3Main
 			else
 			{
 				this.dataGrid2.View.HideEditor();
-				bool isEnterKeyPressed3 = this.dataGrid2.IsEnterKeyPressed;
-				if (isEnterKeyPressed3)
+				if (this.dataGrid2.IsEnterKeyPressed)
 				{
 					this.dataGrid2.StayCurrentCell(e);
 				}
@@ -2318,8 +2128,7 @@ namespace J3Main
 				dataRow["pname"] = _prodFindedRow["name"];
 			}
 			num = BomListTable.GetCost(_prodFindedRow["code"].ToString(), int.Parse(_prodFindedRow["ptype"].ToString()), 1, 0);
-			bool flag2 = num == 0.0;
-			if (flag2)
+			if (num == 0.0)
 			{
 				num = (double)_prodFindedRow["buyprice"];
 			}
@@ -2327,8 +2136,7 @@ namespace J3Main
 			dataRow["pnorm"] = _prodFindedRow["norm"];
 			dataRow["unit"] = _prodFindedRow["unit"];
 			dataRow["pcode"] = _prodFindedRow["code"];
-			bool flag3 = !flag;
-			if (flag3)
+			if (!flag)
 			{
 				dataRow["qty"] = num5;
 			}
@@ -2339,8 +2147,7 @@ namespace J3Main
 		{
 			StoreHousesFindWindow.Params parms = new StoreHousesFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 			DataRow dataRow = TableBase.ShowFindWindow(new StoreHousesTable.DataFind(), parms, Window.GetWindow(this));
-			bool flag = dataRow != null;
-			if (flag)
+			if (dataRow != null)
 			{
 				int listIndexByRowHandle = this.dataGrid2.GetListIndexByRowHandle(e.RowHandle);
 				this.m_dtTableDet.Rows[listIndexByRowHandle]["scode"] = dataRow["code"];
@@ -2350,8 +2157,7 @@ namespace J3Main
 			else
 			{
 				this.dataGrid2.View.HideEditor();
-				bool isEnterKeyPressed = this.dataGrid2.IsEnterKeyPressed;
-				if (isEnterKeyPressed)
+				if (this.dataGrid2.IsEnterKeyPressed)
 				{
 					this.dataGrid2.StayCurrentCell(e);
 				}
@@ -2360,11 +2166,9 @@ namespace J3Main
 
 		private void tableView2_PreviewKeyDown(object sender, KeyEventArgs e)
 		{
-			bool flag = e.Key != Key.Return;
-			if (!flag)
+			if (!(e.Key != Key.Return))
 			{
-				bool flag2 = this.dataGrid2.View.ActiveEditor == null;
-				if (!flag2)
+				if (!(this.dataGrid2.View.ActiveEditor == null))
 				{
 					string[] source = new string[]
 					{
@@ -2372,23 +2176,19 @@ namespace J3Main
 						"oname",
 						"sname"
 					};
-					bool flag3 = !source.Contains(this.dataGrid2.CurrentColumn.FieldName);
-					if (!flag3)
+					if (!(!source.Contains(this.dataGrid2.CurrentColumn.FieldName)))
 					{
 						string text = string.Empty;
 						string text2 = string.Empty;
-						bool flag4 = this.dataGrid2.GetFocusedValue() != null;
-						if (flag4)
+						if (this.dataGrid2.GetFocusedValue() != null)
 						{
 							text = this.dataGrid2.GetFocusedValue().ToString();
 						}
-						bool flag5 = this.dataGrid2.View.ActiveEditor != null && this.dataGrid2.View.ActiveEditor.EditValue != null;
-						if (flag5)
+						if (this.dataGrid2.View.ActiveEditor != null && this.dataGrid2.View.ActiveEditor.EditValue != null)
 						{
 							text2 = this.dataGrid2.View.ActiveEditor.EditValue.ToString();
 						}
-						bool flag6 = text == string.Empty && text2 == string.Empty;
-						if (flag6)
+						if (text == string.Empty && text2 == string.Empty)
 						{
 							this.dataGrid2.View.ActiveEditor.EditValue = 1;
 							this.dataGrid2.View.ActiveEditor.EditValue = string.Empty;
@@ -2414,17 +2214,13 @@ namespace J3Main
 			DataRowView dataRowView = (DataRowView)this.dataGrid2.GetRow(e.RowHandle);
 			int listIndexByRowHandle = this.dataGrid2.GetListIndexByRowHandle(e.RowHandle);
 			DataRow dataRow = this.m_dtTableDet.Rows[listIndexByRowHandle];
-			bool flag = e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty" || e.Column.FieldName == "price";
-			if (flag)
+			if (e.Column.FieldName == "qty" || e.Column.FieldName == "badqty" || e.Column.FieldName == "recyleqty" || e.Column.FieldName == "price")
 			{
-				bool flag2 = value.ToString() != string.Empty;
-				if (flag2)
+				if (value.ToString() != string.Empty)
 				{
-					bool flag3 = e.Column.FieldName == "badqty";
-					if (flag3)
+					if (e.Column.FieldName == "badqty")
 					{
-						bool flag4 = (double)dataRowView.Row["qty"] < double.Parse(value.ToString());
-						if (flag4)
+						if ((double)dataRowView.Row["qty"] < double.Parse(value.ToString()))
 						{
 							MessageBox.Show(Properties.Resources.Str08344, Properties.Resources.Str01055);
 							dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -2432,8 +2228,7 @@ namespace J3Main
 							this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
 							return;
 						}
-						bool flag5 = double.Parse(value.ToString()) < (double)dataRowView.Row["recyleqty"];
-						if (flag5)
+						if (double.Parse(value.ToString()) < (double)dataRowView.Row["recyleqty"])
 						{
 							MessageBox.Show(Properties.Resources.Str08345, Properties.Resources.Str01055);
 							dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -2444,11 +2239,9 @@ namespace J3Main
 					}
 					else
 					{
-						bool flag6 = e.Column.FieldName == "recyleqty";
-						if (flag6)
+						if (e.Column.FieldName == "recyleqty")
 						{
-							bool flag7 = (double)dataRowView.Row["badqty"] < double.Parse(value.ToString());
-							if (flag7)
+							if ((double)dataRowView.Row["badqty"] < double.Parse(value.ToString()))
 							{
 								MessageBox.Show(Properties.Resources.Str08345, Properties.Resources.Str01055);
 								dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -2459,11 +2252,9 @@ namespace J3Main
 						}
 						else
 						{
-							bool flag8 = e.Column.FieldName == "qty";
-							if (flag8)
+							if (e.Column.FieldName == "qty")
 							{
-								bool flag9 = double.Parse(value.ToString()) < (double)dataRowView.Row["badqty"];
-								if (flag9)
+								if (double.Parse(value.ToString()) < (double)dataRowView.Row["badqty"])
 								{
 									MessageBox.Show(Properties.Resources.Str08344, Properties.Resources.Str01055);
 									dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -2475,8 +2266,7 @@ namespace J3Main
 							}
 							else
 							{
-								bool flag10 = e.Column.FieldName == "price";
-								if (flag10)
+								if (e.Column.FieldName == "price")
 								{
 									dataRow["total"] = GMod.ConvertToDouble(dataRow["qty"]) * GMod.ConvertToDouble(dataRow["price"]);
 								}
@@ -2485,11 +2275,9 @@ namespace J3Main
 					}
 				}
 			}
-			bool flag11 = dataRow.RowState == DataRowState.Added;
-			if (flag11)
+			if (dataRow.RowState == DataRowState.Added)
 			{
-				bool flag12 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, true);
-				if (flag12)
+				if (!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, true))
 				{
 					dataRow.RejectChanges();
 					this.AddNewRow_Det(-1, null);
@@ -2498,8 +2286,7 @@ namespace J3Main
 				{
 					// On a new detail line, any column other than the product is put back to its
 					// old value. The line must get a product first.
-					bool flag13 = e.Column.FieldName != "pname";
-					if (flag13)
+					if (e.Column.FieldName != "pname")
 					{
 						dataRow[e.Column.FieldName] = e.OldValue;
 					}
@@ -2515,22 +2302,19 @@ namespace J3Main
 						{
 							this.MstPriceRenew();
 							num++;
-							bool flag14 = listIndexByRowHandle == this.m_dtTableDet.Rows.Count - 1;
-							if (flag14)
+							if (listIndexByRowHandle == this.m_dtTableDet.Rows.Count - 1)
 							{
 								this.AddNewRow_Det(-1, null);
 							}
 							else
 							{
-								bool flag15 = num2 < this.m_prodFindedTable.Rows.Count - 1;
-								if (flag15)
+								if (num2 < this.m_prodFindedTable.Rows.Count - 1)
 								{
 									this.AddNewRow_Det(listIndexByRowHandle + 1, null);
 								}
 							}
 							num2++;
-							bool flag16 = num2 >= this.m_prodFindedTable.Rows.Count;
-							if (flag16)
+							if (num2 >= this.m_prodFindedTable.Rows.Count)
 							{
 								break;
 							}
@@ -2543,15 +2327,13 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag18 = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.EDIT, false, true, true);
-				if (flag18)
+				if (!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.EDIT, false, true, true))
 				{
 					dataRow.RejectChanges();
 				}
 				else
 				{
-					bool flag19 = e.Column.FieldName == "oname";
-					if (flag19)
+					if (e.Column.FieldName == "oname")
 					{
 						int num3 = 0;
 						string text = string.Empty;
@@ -2564,8 +2346,7 @@ namespace J3Main
 					// m_dOldQty_2 holds the quantity before this edit. It is the old cell value
 					// for qty edits and the current qty otherwise.
 					this.m_dOldQty_2 = 0.0;
-					bool flag20 = e.Column.Name == "qty";
-					if (flag20)
+					if (e.Column.Name == "qty")
 					{
 						this.m_dOldQty_2 = double.Parse(e.OldValue.ToString());
 					}
@@ -2573,13 +2354,11 @@ namespace J3Main
 					{
 						this.m_dOldQty_2 = (double)dataRow["qty"];
 					}
-					bool flag21 = dataRow.RowState == DataRowState.Unchanged && dataRow.HasVersion(DataRowVersion.Proposed);
-					if (flag21)
+					if (dataRow.RowState == DataRowState.Unchanged && dataRow.HasVersion(DataRowVersion.Proposed))
 					{
 						dataRow.EndEdit();
 					}
-					bool flag22 = !this.UpdateDetail_Det(dataRow, e.Column.FieldName, listIndexByRowHandle);
-					if (flag22)
+					if (!this.UpdateDetail_Det(dataRow, e.Column.FieldName, listIndexByRowHandle))
 					{
 						dataRow.RejectChanges();
 					}
@@ -2595,8 +2374,7 @@ namespace J3Main
 		private bool UpdateDetail_Det(DataRow _dtRow, string _fieldName, int _listindex)
 		{
 			_dtRow["data_updater"] = GVar.LoginUser.UserCode;
-			bool flag = GVar.ConfigDB.AddonBelnenor && GMod.ConvertToInt(_dtRow["makeord_wseq"]) > 0;
-			if (flag)
+			if (GVar.ConfigDB.AddonBelnenor && GMod.ConvertToInt(_dtRow["makeord_wseq"]) > 0)
 			{
 				this.m_dbDet.m_bStockChange = false;
 			}
@@ -2622,8 +2400,7 @@ namespace J3Main
 		/// </summary>
 		private bool RefreshSheet_Det(bool _bAddBomDataYn = true)
 		{
-			bool flag = this.m_dtTableDet != null;
-			if (flag)
+			if (this.m_dtTableDet != null)
 			{
 				this.m_dtTableDet.Clear();
 			}
@@ -2635,8 +2412,7 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag3 = GMod.ConvertToInt(this.m_dtRowMst["midx"].ToString()) == 0;
-				if (flag3)
+				if (GMod.ConvertToInt(this.m_dtRowMst["midx"].ToString()) == 0)
 				{
 					result = false;
 				}
@@ -2661,14 +2437,12 @@ namespace J3Main
 					stringBuilder.AppendFormat(" WHERE a.midx = {0}", GMod.ConvertToInt(this.m_dtRowMst["midx"].ToString()));
 					stringBuilder.Append(" ORDER BY w.make_type, a.pcode");
 					string commandText = stringBuilder.ToString();
-					bool flag4 = this.m_dtTableDet != null;
-					if (flag4)
+					if (this.m_dtTableDet != null)
 					{
 						this.m_dtTableDet.Dispose();
 					}
 					this.m_dtTableDet = GVar.Db.GetDataTable(commandText, true, false);
-					bool flag5 = this.m_dtTableDet == null;
-					if (flag5)
+					if (this.m_dtTableDet == null)
 					{
 						result = false;
 					}
@@ -2679,17 +2453,14 @@ namespace J3Main
 							"seq"
 						});
 						this.dataGrid2.ItemsSource = this.m_dtTableDet;
-						bool flag6 = this.m_dtTableDet.Rows.Count == 0;
-						if (flag6)
+						if (this.m_dtTableDet.Rows.Count == 0)
 						{
-							bool flag7 = _bAddBomDataYn;
-							if (flag7)
+							if (_bAddBomDataYn)
 							{
 								this.InsertMakeDetail(true);
 							}
 						}
-						bool flag8 = this.m_dtRowMst["midx"].ToString() != "0";
-						if (flag8)
+						if (this.m_dtRowMst["midx"].ToString() != "0")
 						{
 							this.AddNewRow_Det(-1, null);
 							this.tableView2.MoveLastRow();
@@ -2711,12 +2482,10 @@ namespace J3Main
 		private DataRow AddNewRow_Det(int _insertPos = -1, DataRow _nRow = null)
 		{
 			DataRow dataRow = null;
-			bool flag = _nRow == null;
-			if (flag)
+			if (_nRow == null)
 			{
 				int focusedRowHandle = this.dataGrid1.View.FocusedRowHandle;
-				bool flag2 = focusedRowHandle < 0;
-				if (flag2)
+				if (focusedRowHandle < 0)
 				{
 					return null;
 				}
@@ -2741,8 +2510,7 @@ namespace J3Main
 			newRow["sname"] = dataRow["sname"];
 			newRow["data_creator"] = GVar.LoginUser.UserCode;
 			newRow["data_updater"] = GVar.LoginUser.UserCode;
-			bool flag3 = this.m_dtTableDet.Rows.Count <= 1;
-			if (flag3)
+			if (this.m_dtTableDet.Rows.Count <= 1)
 			{
 				newRow["ocode"] = num;
 				newRow["oname"] = officeName;
@@ -2764,20 +2532,16 @@ namespace J3Main
 
 		private void btnRowInserdt_Det_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.m_dtTableDet == null;
-			if (!flag)
+			if (!(this.m_dtTableDet == null))
 			{
-				bool flag2 = this.m_dtTableDet.Rows.Count == 0;
-				if (!flag2)
+				if (!(this.m_dtTableDet.Rows.Count == 0))
 				{
 					int listIndexValidInsertRow = this.m_dbDet.GetListIndexValidInsertRow(this.m_dtTableDet, this.dataGrid2, this.tableView2.FocusedRowHandle);
-					bool flag3 = listIndexValidInsertRow >= 0;
-					if (flag3)
+					if (listIndexValidInsertRow >= 0)
 					{
 						this.AddNewRow_Det(listIndexValidInsertRow, null);
 						this.tableView2.FocusedRowHandle = this.dataGrid2.GetRowHandleByListIndex(listIndexValidInsertRow);
-						bool flag4 = this.tableView2.ActiveEditor == null;
-						if (flag4)
+						if (this.tableView2.ActiveEditor == null)
 						{
 							this.tableView2.ShowEditor();
 						}
@@ -2792,17 +2556,13 @@ namespace J3Main
 		/// </summary>
 		private void btnDel_Det_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = !GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.DEL, false, true, true);
-			if (!flag)
+			if (!(!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.DEL, false, true, true)))
 			{
-				bool flag2 = this.m_dtTableDet == null;
-				if (!flag2)
+				if (!(this.m_dtTableDet == null))
 				{
-					bool flag3 = this.m_dtTableDet.Rows.Count == 0;
-					if (!flag3)
+					if (!(this.m_dtTableDet.Rows.Count == 0))
 					{
-						bool flag4 = this.DeleteDetail_Det(false) > 0;
-						if (flag4)
+						if (this.DeleteDetail_Det(false) > 0)
 						{
 							this.MstPriceRenew();
 							FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false, 1000);
@@ -2829,11 +2589,9 @@ namespace J3Main
 			else
 			{
 				bool flag2 = false;
-				bool flag3 = !_isAllDelete;
-				if (flag3)
+				if (!_isAllDelete)
 				{
-					bool flag4 = this.dataGrid2.SelectedItems.Count == 0;
-					if (flag4)
+					if (this.dataGrid2.SelectedItems.Count == 0)
 					{
 						this.dataGrid2.SelectItem(this.tableView2.FocusedRowHandle);
 						flag2 = true;
@@ -2845,15 +2603,12 @@ namespace J3Main
 					flag2 = true;
 				}
 				int rowHandleByListIndex = this.dataGrid2.GetRowHandleByListIndex(this.m_dtTableDet.Rows.Count - 1);
-				bool flag5 = this.dataGrid2.SelectedItems.Count == 1;
-				if (flag5)
+				if (this.dataGrid2.SelectedItems.Count == 1)
 				{
-					bool flag6 = this.dataGrid2.GetSelectedRowHandles()[0] == rowHandleByListIndex;
-					if (flag6)
+					if (this.dataGrid2.GetSelectedRowHandles()[0] == rowHandleByListIndex)
 					{
 						MsgBox.ShowInformation(Properties.Resources.MSG_DEL_LAST_ROW, "");
-						bool flag7 = flag2;
-						if (flag7)
+						if (flag2)
 						{
 							this.dataGrid2.UnselectAll();
 						}
@@ -2861,8 +2616,7 @@ namespace J3Main
 						return result;
 					}
 					int num = (int)((DataRowView)this.dataGrid2.SelectedItems[0])[this.m_dbDet.KeyField2];
-					bool flag8 = num < 0;
-					if (flag8)
+					if (num < 0)
 					{
 						GVar.Db.DataRowDelete(this.m_dtTableDet, num);
 						result = 0;
@@ -2872,8 +2626,7 @@ namespace J3Main
 				this.dataGrid2.UnselectItem(rowHandleByListIndex);
 				string caption;
 				string text;
-				bool flag9 = !_isAllDelete;
-				if (flag9)
+				if (!_isAllDelete)
 				{
 					caption = Properties.Resources.Str02600;
 					text = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, this.dataGrid2.SelectedItems.Count);
@@ -2883,11 +2636,9 @@ namespace J3Main
 					caption = Properties.Resources.Str00003;
 					text = string.Format("{0}", Properties.Resources.MSG_DEL_ALL_YN);
 				}
-				bool flag10 = MsgBox.ShowYesNo(text, caption, false) == MessageBoxResult.No;
-				if (flag10)
+				if (MsgBox.ShowYesNo(text, caption, false) == MessageBoxResult.No)
 				{
-					bool flag11 = flag2;
-					if (flag11)
+					if (flag2)
 					{
 						this.dataGrid2.UnselectAll();
 					}
@@ -2912,8 +2663,7 @@ namespace J3Main
 					{
 						// Stock is not returned for lines created from a work order (makeord_wseq
 						// > 0). For all other lines it is.
-						bool flag12 = array3[i] > 0;
-						if (flag12)
+						if (array3[i] > 0)
 						{
 							this.m_dbDet.m_bStockChange = false;
 						}
@@ -2921,8 +2671,7 @@ namespace J3Main
 						{
 							this.m_dbDet.m_bStockChange = true;
 						}
-						bool flag13 = !this.m_dbDet.DeleteRow(array[i], array2[i], false);
-						if (flag13)
+						if (!this.m_dbDet.DeleteRow(array[i], array2[i], false))
 						{
 							result = num3;
 							return result;
@@ -2952,8 +2701,7 @@ namespace J3Main
 			double num3 = 0.0;
 			int midx = -1;
 			WaitDialog waitDialog = null;
-			bool flag = this.m_dtRowMst != null;
-			if (flag)
+			if (this.m_dtRowMst != null)
 			{
 				text2 = this.m_dtRowMst["pcode"].ToString();
 				num3 = double.Parse(this.m_dtRowMst["qty"].ToString());
@@ -2974,8 +2722,7 @@ namespace J3Main
 			// With shared stock, one component may match several stock rows, so the query groups
 			// and keeps a single stock_pcode per component. A stock_pcode of 0 means no stock row
 			// exists yet in this office and warehouse.
-			bool optUseStockShare = GVar.ConfigDB.OptUseStockShare;
-			if (optUseStockShare)
+			if (GVar.ConfigDB.OptUseStockShare)
 			{
 				text += " , ifnull(max(s.pcode), 0) AS stock_pcode ";
 			}
@@ -3009,21 +2756,17 @@ namespace J3Main
 			text = text + " AND a.seq = " + num2.ToString();
 			text = text + " AND a.pcode = " + text2;
 			text += " AND p.hidden = 0";
-			bool optUseStockShare2 = GVar.ConfigDB.OptUseStockShare;
-			if (optUseStockShare2)
+			if (GVar.ConfigDB.OptUseStockShare)
 			{
 				text += " GROUP BY a.pscode, a.qty, p.code1, p.code2, p.pce_bcode1, p.box_bcode1, p.packqty, p.bowlpackqty, p.unit, p.name, p.norm, d.buyprice, p.ptype , p.set_yn ";
 			}
 			text += " ORDER BY a.pscode ASC";
 			DataTable dataTable = GVar.Db.GetDataTable(text, true, false);
-			bool flag3 = dataTable == null;
-			if (!flag3)
+			if (!(dataTable == null))
 			{
-				bool flag4 = dataTable.Rows.Count == 0;
-				if (!flag4)
+				if (!(dataTable.Rows.Count == 0))
 				{
-					bool flag5 = bWaitView;
-					if (flag5)
+					if (bWaitView)
 					{
 						waitDialog = new WaitDialog(base.Owner, Properties.Resources.Str08346);
 					}
@@ -3063,8 +2806,7 @@ namespace J3Main
 						if (waitDialog != null) waitDialog.Close();
 						return;
 					}
-					bool flag6 = array2[1].Length > 0;
-					if (flag6)
+					if (array2[1].Length > 0)
 					{
 						StringBuilder stringBuilder2 = new StringBuilder();
 						stringBuilder2.Append(string.Format("UPDATE {0} SET qty = CASE", "stock_current"));
@@ -3076,8 +2818,7 @@ namespace J3Main
 						}) + ")");
 						GVar.Db.ExecuteNonQuerySilent(stringBuilder2.ToString());
 					}
-					bool flag7 = array2[2].Length > 0;
-					if (flag7)
+					if (array2[2].Length > 0)
 					{
 						StringBuilder stringBuilder3 = new StringBuilder();
 						stringBuilder3.Append("INSERT INTO ").Append("stock_current").Append("(pcode, ocode, scode, qty) VALUES ");
@@ -3086,8 +2827,7 @@ namespace J3Main
 						GVar.Db.ExecuteNonQuerySilent(stringBuilder3.ToString());
 					}
 					this.MstPriceRenew();
-					bool flag8 = text3 != string.Empty;
-					if (flag8)
+					if (text3 != string.Empty)
 					{
 						string[] array3 = text3.Split(new char[]
 						{
@@ -3097,15 +2837,13 @@ namespace J3Main
 						{
 							// text3 ends with a comma, so the split leaves an empty last entry.
 							// The > 0 check skips it.
-							bool flag9 = GMod.ConvertToInt(array3[j]) > 0;
-							if (flag9)
+							if (GMod.ConvertToInt(array3[j]) > 0)
 							{
 								RepairListTable.InsertList(GVar.Db, 4, GMod.ConvertToInt(array3[j]), ((DateTime)this.m_dtRowMst["dealdate"]).ToString("yyyy-MM-dd"), false);
 							}
 						}
 					}
-					bool flag10 = waitDialog != null;
-					if (flag10)
+					if (waitDialog != null)
 					{
 						waitDialog.Close();
 					}
@@ -3129,8 +2867,7 @@ namespace J3Main
 			};
 			double num = _qty * double.Parse(_nRow["qty"].ToString());
 			double num2 = BomListTable.GetCost_NEW(this.m_dtTableBom, _nRow["pcode"].ToString(), int.Parse(_nRow["ptype"].ToString()), 1, 0);
-			bool flag = num2 == 0.0;
-			if (flag)
+			if (num2 == 0.0)
 			{
 				num2 = (double)_nRow["buyprice"];
 			}
@@ -3157,23 +2894,20 @@ namespace J3Main
 				bool isMidInsertedRow = makeListDetTable._IsMidInsertedRow(newRow);
 				// Detail sequence numbers start at 1 in BOM order (pscode ascending).
 				int num3 = 1 + _i;
-				bool flag3 = num3 <= 0;
-				if (flag3)
+				if (num3 <= 0)
 				{
 					result = array;
 				}
 				else
 				{
-					bool flag4 = isMidInsertedRow;
-					if (flag4)
+					if (isMidInsertedRow)
 					{
 						makeListDetTable._InsertMidRow(num3, newRow);
 					}
 					StringBuilder stringBuilder = new StringBuilder();
 					stringBuilder.Append("(").Append(newRow["midx"]).Append(", ").Append(num3).Append(", ").Append(newRow["pcode"]).Append(", ").Append(newRow["ocode"]).Append(", ").Append(newRow["scode"]).Append(", ").Append(newRow["unitqty"]).Append(", ").Append(newRow["qty"]).Append(", ").Append(newRow["badqty"]).Append(", ").Append(newRow["recyleqty"]).Append(", ").Append(newRow["price"]).Append(", ").Append("NOW(), ").Append(newRow["data_creator"]).Append(", ").Append(newRow["data_updater"]).Append("),");
 					array[0] = stringBuilder.ToString();
-					bool flag5 = GMod.ConvertToInt(_nRow["stock_pcode"]) > 0;
-					if (flag5)
+					if (GMod.ConvertToInt(_nRow["stock_pcode"]) > 0)
 					{
 						array[1] = makeListDetTable._Stock_Update(newRow, true, GMod.ConvertToInt(_nRow["set_yn"]) == 1, "price", true);
 					}
@@ -3195,24 +2929,20 @@ namespace J3Main
 		/// </summary>
 		private void ChangeRawQty(double _dQty, double _dBadqty, double _dRecyleqty)
 		{
-			bool flag = this.m_dtTableDet == null;
-			if (!flag)
+			if (!(this.m_dtTableDet == null))
 			{
-				bool flag2 = this.m_dtTableDet.Rows.Count == 0;
-				if (!flag2)
+				if (!(this.m_dtTableDet.Rows.Count == 0))
 				{
 					WaitDialog waitDialog = new WaitDialog(base.Owner, Properties.Resources.Str08347);
 					for (int i = 0; i < this.m_dtTableDet.Rows.Count; i++)
 					{
 						DataRow dataRow = this.m_dtTableDet.Rows[i];
-						bool flag3 = dataRow.RowState == DataRowState.Added;
-						if (!flag3)
+						if (!(dataRow.RowState == DataRowState.Added))
 						{
 							dataRow["qty"] = _dQty * (double)dataRow["unitqty"];
 							dataRow["badqty"] = _dBadqty * (double)dataRow["unitqty"];
 							dataRow["recyleqty"] = _dRecyleqty * (double)dataRow["unitqty"];
-							bool flag4 = !this.UpdateDetail_Det(dataRow, "qty", i);
-							if (flag4)
+							if (!this.UpdateDetail_Det(dataRow, "qty", i))
 							{
 								MessageBox.Show(Properties.Resources.Str08242, Properties.Resources.Str01055);
 								break;
@@ -3253,8 +2983,7 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag2 = dataTable.Rows.Count == 0;
-				if (flag2)
+				if (dataTable.Rows.Count == 0)
 				{
 					result = false;
 				}
@@ -3266,16 +2995,14 @@ namespace J3Main
 					DataTable emptyDataTable = GVar.Db.GetEmptyDataTable(saleMstTable.TableName);
 					DataRow nRow = saleMstTable.GetNewRow(emptyDataTable);
 					num = this.MakeBill_Det_Mst(saleMstTable, nRow, dataTable.Rows[0]);
-					bool flag3 = num == -1;
-					if (flag3)
+					if (num == -1)
 					{
 						result = false;
 					}
 					else
 					{
 						int num2 = 1;
-						bool flag4 = !this.MakeBill_Det_Dst(num2, num, nRow, saleDetTable, dataTable.Rows[0]);
-						if (flag4)
+						if (!this.MakeBill_Det_Dst(num2, num, nRow, saleDetTable, dataTable.Rows[0]))
 						{
 							saleMstTable.DeleteRow(num.ToString(), true);
 							result = false;
@@ -3307,8 +3034,7 @@ namespace J3Main
 			int result;
 			if (flag)
 			{
-				bool flag2 = _dbMst.LastInvalidErrMessage != string.Empty;
-				if (flag2)
+				if (_dbMst.LastInvalidErrMessage != string.Empty)
 				{
 					MessageBox.Show(_dbMst.LastInvalidErrMessage);
 				}
@@ -3320,8 +3046,7 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag3 = !_dbMst.InsertRow(_ToRow, true);
-				if (flag3)
+				if (!_dbMst.InsertRow(_ToRow, true))
 				{
 					result = -1;
 				}
@@ -3353,29 +3078,25 @@ namespace J3Main
 			// normal tax, and zero-rated gives zero tax. Non-taxed and any other value give
 			// tax-free.
 			TaxType taxType = TaxType.FREE_TAX;
-			bool flag = taxCalculateType == TaxCalculateType.ADD_TAX;
-			if (flag)
+			if (taxCalculateType == TaxCalculateType.ADD_TAX)
 			{
 				taxType = TaxType.NORMAL_TAX;
 			}
 			else
 			{
-				bool flag2 = taxCalculateType == TaxCalculateType.INCLUDE;
-				if (flag2)
+				if (taxCalculateType == TaxCalculateType.INCLUDE)
 				{
 					taxType = TaxType.NORMAL_TAX;
 				}
 				else
 				{
-					bool flag3 = taxCalculateType == TaxCalculateType.NO_TAX;
-					if (flag3)
+					if (taxCalculateType == TaxCalculateType.NO_TAX)
 					{
 						taxType = TaxType.FREE_TAX;
 					}
 					else
 					{
-						bool flag4 = taxCalculateType == TaxCalculateType.ZERO_TAX;
-						if (flag4)
+						if (taxCalculateType == TaxCalculateType.ZERO_TAX)
 						{
 							taxType = TaxType.ZERO_TAX;
 						}
@@ -3414,8 +3135,7 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag6 = !_dbDet.InsertRow(newRow, _dtRowMst, true, false);
-				if (flag6)
+				if (!_dbDet.InsertRow(newRow, _dtRowMst, true, false))
 				{
 					result = false;
 				}
@@ -3443,16 +3163,14 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag2 = this.m_dtTableMst.Rows.Count == 0;
-				if (flag2)
+				if (this.m_dtTableMst.Rows.Count == 0)
 				{
 					MessageBox.Show(Properties.Resources.Str08350, Properties.Resources.Str01055);
 					result = false;
 				}
 				else
 				{
-					bool flag3 = this.dataGrid1.SelectedItems.Count == 0;
-					if (flag3)
+					if (this.dataGrid1.SelectedItems.Count == 0)
 					{
 						MessageBox.Show(Properties.Resources.Str08351, Properties.Resources.Str01055);
 						result = false;
@@ -3462,14 +3180,12 @@ namespace J3Main
 						foreach (object obj in this.dataGrid1.SelectedItems)
 						{
 							DataRowView dataRowView = (DataRowView)obj;
-							bool flag4 = int.Parse(dataRowView.Row["maketype"].ToString()) == 1 && int.Parse(dataRowView.Row["buy_midx"].ToString()) == 0 && int.Parse(dataRowView.Row["buy_seq"].ToString()) == 0;
-							if (flag4)
+							if (int.Parse(dataRowView.Row["maketype"].ToString()) == 1 && int.Parse(dataRowView.Row["buy_midx"].ToString()) == 0 && int.Parse(dataRowView.Row["buy_seq"].ToString()) == 0)
 							{
 								num++;
 							}
 						}
-						bool flag5 = num == 0;
-						if (flag5)
+						if (num == 0)
 						{
 							MessageBox.Show(Properties.Resources.Str08352, Properties.Resources.Str01055);
 							result = false;
@@ -3496,8 +3212,7 @@ namespace J3Main
 			text = text + " ,buy_seq = " + _ibuy_seq.ToString();
 			text += " WHERE";
 			text = text + " midx = " + _nRow["midx"].ToString();
-			bool flag = GVar.Db.ExecuteNonQuerySilent(text) > 0;
-			if (flag)
+			if (GVar.Db.ExecuteNonQuerySilent(text) > 0)
 			{
 				_nRow["buy_midx"] = _ibuy_midx;
 				_nRow["buy_seq"] = _ibuy_seq;
@@ -3518,8 +3233,7 @@ namespace J3Main
 			SerialConfirmDialog serialConfirmDialog = new SerialConfirmDialog(serialType, _iSlipMidx, _ISlipSeq, _iVewType, _dQnt);
 			serialConfirmDialog.Owner = base.Owner;
 			bool? flag = serialConfirmDialog.ShowDialog();
-			bool flag2 = flag == true;
-			if (!flag2)
+			if (!(flag == true))
 			{
 				result = false;
 				return result;
@@ -3533,8 +3247,7 @@ namespace J3Main
 
 		private void ViewSerialClick(object sender, RoutedEventArgs e)
 		{
-			bool addonSerialManager = GVar.ConfigDB.AddonSerialManager;
-			if (addonSerialManager)
+			if (GVar.ConfigDB.AddonSerialManager)
 			{
 				base.Dispatcher.BeginInvoke(new Action(this.ViewButtonClick), new object[0]);
 			}
@@ -3547,12 +3260,10 @@ namespace J3Main
 		private void ViewButtonClick()
 		{
 			string text = string.Empty;
-			bool flag = this.dataGrid1.View.FocusedRowHandle < 0;
-			if (!flag)
+			if (!(this.dataGrid1.View.FocusedRowHandle < 0))
 			{
 				text = (this.dataGrid1.GetRow(this.dataGrid1.View.FocusedRowHandle) as DataRowView).Row["midx"].ToString();
-				bool flag2 = !(text == "") && !(text == "0");
-				if (flag2)
+				if (!(text == "") && !(text == "0"))
 				{
 					SerialConfirmDialog serialConfirmDialog = new SerialConfirmDialog(SerialType.MAKEIN, int.Parse(text), 0, 0, 0.0);
 					serialConfirmDialog.Owner = base.Owner;
@@ -3568,8 +3279,7 @@ namespace J3Main
 		/// </summary>
 		private void GridColumn1_Ord_Cname_Validate(object sender, GridCellValidationEventArgs e)
 		{
-			bool flag = e.Value == null && e.CellValue != null && MsgBox.ShowYesNo(Properties.Resources.Str06853, "", false) == MessageBoxResult.Yes;
-			if (flag)
+			if (e.Value == null && e.CellValue != null && MsgBox.ShowYesNo(Properties.Resources.Str06853, "", false) == MessageBoxResult.Yes)
 			{
 				DataRow dataRow = ((DataRowView)e.Row).Row;
 				dataRow["ord_ccode"] = DBNull.Value;
@@ -3584,8 +3294,7 @@ namespace J3Main
 				parms.BizMode = BizMode.BUY;
 				parms.IsMakeTypeOnlyYn = true;
 				DataRow dataRow2 = TableBase.ShowFindWindow(new CustomersTable.DataFind(), parms, Window.GetWindow(this));
-				bool flag2 = dataRow2 != null;
-				if (flag2)
+				if (dataRow2 != null)
 				{
 					DataRow dataRow3 = ((DataRowView)e.Row).Row;
 					dataRow3["ord_ccode"] = dataRow2["code"];
@@ -3595,8 +3304,7 @@ namespace J3Main
 				else
 				{
 					this.dataGrid1.View.HideEditor();
-					bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
-					if (isEnterKeyPressed)
+					if (this.dataGrid1.IsEnterKeyPressed)
 					{
 						this.dataGrid1.StayCurrentCell(e);
 					}
@@ -3612,13 +3320,11 @@ namespace J3Main
 		{
 			string text = string.Empty;
 			string text2 = string.Empty;
-			bool flag = this.m_dtRowMst != null && this.m_dtRowMst["midx"].ToString() != "0";
-			if (flag)
+			if (this.m_dtRowMst != null && this.m_dtRowMst["midx"].ToString() != "0")
 			{
 				text = "SELECT a.price FROM makelist_m AS a WHERE a.midx = " + this.m_dtRowMst["midx"].ToString();
 				text2 = GVar.Db.ExecuteScalar(text, true);
-				bool flag2 = text2 != "";
-				if (flag2)
+				if (text2 != "")
 				{
 					this.m_dtRowMst["price"] = double.Parse(text2);
 					this.m_dtRowMst.AcceptChanges();
@@ -3634,8 +3340,7 @@ namespace J3Main
 		private void GetMakePriceOrdCCode(int iRow, string _maketype)
 		{
 			DataRow dataRow = this.m_dtTableMst.Rows[iRow];
-			bool flag = dataRow["pcode"].ToString() == "";
-			if (!flag)
+			if (!(dataRow["pcode"].ToString() == ""))
 			{
 				string text = "";
 				text += " SELECT d.makeprice, b.ord_ccode, c.code1 as ord_ccode1, c.comp_name";
@@ -3646,11 +3351,9 @@ namespace J3Main
 				text = text + " WHERE p.code=" + dataRow["pcode"].ToString();
 				text = text + " AND d.ocode=" + GVar.LoginUser.OfficeCode.ToString();
 				DataRow dataRow2 = GVar.Db.GetDataRow(text);
-				bool flag2 = _maketype == "1";
-				if (flag2)
+				if (_maketype == "1")
 				{
-					bool flag3 = dataRow2 != null;
-					if (flag3)
+					if (dataRow2 != null)
 					{
 						dataRow["pcucost"] = dataRow2["makeprice"].ToString();
 						dataRow["ord_ccode"] = dataRow2["ord_ccode"].ToString();
@@ -3677,8 +3380,7 @@ namespace J3Main
 		{
 			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
 			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
-			bool flag2 = flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0;
-			if (flag2)
+			if (flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
 			{
 				MessageBox.Show("작업지시에서 넘어온 자료는 생산라인을 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
@@ -3687,8 +3389,7 @@ namespace J3Main
 			{
 				MakeLineInfoFindWindow.Params parms = new MakeLineInfoFindWindow.Params((e.Value == null) ? string.Empty : e.Value.ToString());
 				DataRow dataRow = TableBase.ShowFindWindow(new MakeLineTable.DataFind(), parms, Window.GetWindow(this));
-				bool flag3 = dataRow != null;
-				if (flag3)
+				if (dataRow != null)
 				{
 					this.dataGrid1.View.ActiveEditor.EditValue = dataRow["name"];
 					this.dataGrid1.SetFocusedRowCellValue("line_code", dataRow["code"]);
@@ -3696,8 +3397,7 @@ namespace J3Main
 				else
 				{
 					this.dataGrid1.View.HideEditor();
-					bool isEnterKeyPressed = this.dataGrid1.IsEnterKeyPressed;
-					if (isEnterKeyPressed)
+					if (this.dataGrid1.IsEnterKeyPressed)
 					{
 						this.dataGrid1.StayCurrentCell(e);
 					}
@@ -3711,11 +3411,9 @@ namespace J3Main
 		/// </summary>
 		private void cmbLine_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			bool flag = e.RemovedItems.Count == 0 || this.cmbLine.Items.Count == 0;
-			if (!flag)
+			if (!(e.RemovedItems.Count == 0 || this.cmbLine.Items.Count == 0))
 			{
-				bool flag2 = this.cmbLine.SelectedValue != null;
-				if (flag2)
+				if (this.cmbLine.SelectedValue != null)
 				{
 					this.m_cfgForm.SetValue("cmbLine", this.cmbLine.SelectedValue.ToString());
 				}

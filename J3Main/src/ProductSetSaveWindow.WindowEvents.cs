@@ -36,8 +36,7 @@ namespace J3Main
 				// The main-table check runs only when AssignData returns true. If it returns
 				// false, this prompt is skipped and the close continues to the shop and
 				// open-market checks.
-				bool flag2 = this.AssignData();
-				if (flag2)
+				if (this.AssignData())
 				{
 					// Row 0 exists, as a close with no loaded row returned at the top of this
 					// handler. The touch flags cover edits that do not mark the DataRow itself as
@@ -54,11 +53,9 @@ namespace J3Main
 			// it cancels, so the value here still reflects how the window is being closed.
 			dialogResult = base.DialogResult;
 			flag = true;
-			bool flag4 = !(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue);
-			if (flag4)
+			if (!(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue))
 			{
-				bool addonShopManage = GVar.ConfigDB.AddonShopManage;
-				if (addonShopManage)
+				if (GVar.ConfigDB.AddonShopManage)
 				{
 					// Unlike the open-market check below, this indexes Rows[0] with no null or
 					// count guard. It requires the shop table to hold a row whenever
@@ -73,13 +70,11 @@ namespace J3Main
 			}
 			dialogResult = base.DialogResult;
 			flag = true;
-			bool flag6 = !(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue);
-			if (flag6)
+			if (!(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue))
 			{
 				// The open-market prompt applies only while its tab is visible. A hidden tab is
 				// never checked, even if its data changed.
-				bool flag7 = GVar.ConfigDB.AddonMjOpenMarket && this.tbOpenMarket.Visibility == Visibility.Visible;
-				if (flag7)
+				if (GVar.ConfigDB.AddonMjOpenMarket && this.tbOpenMarket.Visibility == Visibility.Visible)
 				{
 					// Because && binds tighter than ||, m_bOmTouch alone triggers the prompt, even
 					// when the table is null or empty.
@@ -94,15 +89,13 @@ namespace J3Main
 			// Config changes are logged only in edit mode. This happens on every close that was
 			// not cancelled, including a close without saving. The product code is parsed from row
 			// 0, so a non-numeric code would throw here.
-			bool flag9 = this.m_saveMode == SaveMode.EDIT;
-			if (flag9)
+			if (this.m_saveMode == SaveMode.EDIT)
 			{
 				this.dtConfigAfter = this.GetConfigValueResult();
 				// The compare result decides whether anything is written. A null or empty table
 				// means no differences and no log entry.
 				DataTable dataTable = ProductTable.CompareBeforeAfter(this.dtConfigBefore, this.dtConfigAfter, int.Parse(this.m_dtTable.Rows[0]["code"].ToString()), GVar.LoginUser.OfficeCode, true, "", 0);
-				bool flag10 = dataTable != null && dataTable.Rows.Count > 0;
-				if (flag10)
+				if (dataTable != null && dataTable.Rows.Count > 0)
 				{
 					ProductTable.WriteUpdatedConfigLog(dataTable, int.Parse(this.m_dtTable.Rows[0]["code"].ToString()));
 				}
@@ -139,8 +132,7 @@ namespace J3Main
 							// While Left Ctrl is held, "(H)" is appended as a shortcut hint. The
 							// Contains check stops auto-repeat key-down events from appending it
 							// more than once.
-							bool flag = !this.chkHideData.Content.ToString().Contains("(H)");
-							if (flag)
+							if (!this.chkHideData.Content.ToString().Contains("(H)"))
 							{
 								this.chkHideData.Content += "(H)";
 							}
@@ -181,8 +173,7 @@ namespace J3Main
 		{
 			// Releasing Left Ctrl restores the resource caption rather than stripping the suffix,
 			// so any other change to the caption is lost too.
-			bool flag = e.Key == System.Windows.Input.Key.LeftCtrl && this.chkHideData.Content.ToString().Contains("(H)");
-			if (flag)
+			if (e.Key == System.Windows.Input.Key.LeftCtrl && this.chkHideData.Content.ToString().Contains("(H)"))
 			{
 				this.chkHideData.Content = J3Main.Properties.Resources.Str00395;
 			}
@@ -194,13 +185,11 @@ namespace J3Main
 		/// </summary>
 		private void Window_ContentRendered(object sender, EventArgs e)
 		{
-			bool flag = this.m_saveMode == SaveMode.EDIT;
-			if (flag)
+			if (this.m_saveMode == SaveMode.EDIT)
 			{
 				// Edit mode requires EDIT rights on ProductManageUC, and new entry requires INPUT
 				// rights.
-				bool flag2 = !GVar.Auth.CheckAuth("ProductManageUC", AuthorityType.EDIT, false, true, true);
-				if (flag2)
+				if (!GVar.Auth.CheckAuth("ProductManageUC", AuthorityType.EDIT, false, true, true))
 				{
 					base.Close();
 					return;
@@ -208,8 +197,7 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag3 = !GVar.Auth.CheckAuth("ProductManageUC", AuthorityType.INPUT, false, true, true);
-				if (flag3)
+				if (!GVar.Auth.CheckAuth("ProductManageUC", AuthorityType.INPUT, false, true, true))
 				{
 					base.Close();
 					return;
@@ -217,21 +205,18 @@ namespace J3Main
 			}
 			// With this add-on, only office code 1 may register or edit products. Every other
 			// office sees the message and the window closes.
-			bool flag4 = GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1;
-			if (flag4)
+			if (GVar.ConfigDB.AddonHanForYu && GVar.LoginUser.OfficeCode != 1)
 			{
 				MessageBox.Show("상품등록/수정은 본사에서만 가능합니다.", "확인");
 				base.Close();
 				return;
 			}
 			this.SetShowBuyPrice();
-			bool addonShopLinker = GVar.ConfigDB.AddonShopLinker;
-			if (addonShopLinker)
+			if (GVar.ConfigDB.AddonShopLinker)
 			{
 				// Shop link certification is checked once per open. The wait cursor covers the
 				// call that runs when the check reports false.
-				bool flag5 = !ModShopLinker.GetShopLinkerCertYn();
-				if (flag5)
+				if (!ModShopLinker.GetShopLinkerCertYn())
 				{
 					this.Cursor = System.Windows.Input.Cursors.Wait;
 					ModShopLinker.ShopLinkerCertYn(GVar.ConfigDB.GetValue("샵링커연동코드", ""), false);
@@ -240,8 +225,7 @@ namespace J3Main
 			}
 			// The wait window is closed last, so it stays up through the permission and
 			// certification steps.
-			bool flag6 = this.m_Wait != null;
-			if (flag6)
+			if (this.m_Wait != null)
 			{
 				this.m_Wait.Close();
 				this.m_Wait = null;
@@ -290,13 +274,11 @@ namespace J3Main
                 text += " , a.shop_hidden";
                 // Some columns depend on instance option flags or license and database-user
                 // checks, not only on ConfigDB add-ons.
-                bool flag = this.m_bsf5408;
-                if (flag)
+                if (this.m_bsf5408)
                 {
                     text += " , b.salepriceauto, b.buypriceauto";
                 }
-                bool addonShopLinker = GVar.ConfigDB.AddonShopLinker;
-                if (addonShopLinker)
+                if (GVar.ConfigDB.AddonShopLinker)
                 {
                     text += " , a.slinkercode, a.code1 as code1_back, a.slinkercode as slinkercode_back";
                 }
@@ -324,18 +306,15 @@ namespace J3Main
                     text += " , a.ccc_except";
                     text += " , a.goods_ratio";
                 }
-                bool addonSollazo = GVar.ConfigDB.AddonSollazo;
-                if (addonSollazo)
+                if (GVar.ConfigDB.AddonSollazo)
                 {
                     text += " , a.extranum1, a.extranum2";
                 }
-                bool addonMelsavia = GVar.ConfigDB.AddonMelsavia;
-                if (addonMelsavia)
+                if (GVar.ConfigDB.AddonMelsavia)
                 {
                     text += " , a.nopicking, a.pce_bcode3_qty, a.package_code";
                 }
-                bool addonWeblink = GVar.ConfigDB.AddonWeblink;
-                if (addonWeblink)
+                if (GVar.ConfigDB.AddonWeblink)
                 {
                     text += " , a.fish_use_yn";
                 }
@@ -356,8 +335,7 @@ namespace J3Main
                     text += " , a.godo5_code, a.godo5_code as godo5_code_back";
                 }
                 text += " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
-                bool flag4 = GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn;
-                if (flag4)
+                if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
                 {
                     text += " , a.set_saleauto, a.set_buyauto";
                 }
@@ -366,8 +344,7 @@ namespace J3Main
                 {
                     text += " , b.makeprice";
                 }
-                bool flag5 = GVar.ConfigDB.AddonCp2201Yn;
-                if (flag5)
+                if (GVar.ConfigDB.AddonCp2201Yn)
                 {
                     text += " , a.cp2201_lot";
                 }
@@ -376,8 +353,7 @@ namespace J3Main
                 {
                     text += " , a.cafe24_code";
                 }
-                bool addonBritetiaCST = GVar.ConfigDB.AddonBritetiaCST;
-                if (addonBritetiaCST)
+                if (GVar.ConfigDB.AddonBritetiaCST)
                 {
                     text += " , a.cst_mix, a.cst_mix_color, a.cst_min_safe_qty, a.cst_max_safe_qty";
                     text += " , a.cst_angle_norm, a.cst_angle_qty, a.cst_angle_per_qty, a.cst_produce_yn, a.cst_cutting_yn, a.cst_oneshot_yn";
@@ -390,13 +366,11 @@ namespace J3Main
                     text += " , a.cst_division_qty";
                     text += " , a.cst_safe_update";
                 }
-                bool addonAllalor = GVar.ConfigDB.AddonAllalor;
-                if (addonAllalor)
+                if (GVar.ConfigDB.AddonAllalor)
                 {
                     text += " , a.usestock_exc";
                 }
-                bool addonAnimalTrace = GVar.ConfigDB.AddonAnimalTrace;
-                if (addonAnimalTrace)
+                if (GVar.ConfigDB.AddonAnimalTrace)
                 {
                     text += " , a.animal_code";
                     text += " , a.animal_type";
@@ -408,31 +382,26 @@ namespace J3Main
                 {
                     text += " , a.expriation_yn, a.expriation_type, a.expriation_day";
                 }
-                bool addonLotManage = GVar.ConfigDB.AddonLotManage;
-                if (addonLotManage)
+                if (GVar.ConfigDB.AddonLotManage)
                 {
                     text += " , a.mj_lot_yn";
                 }
-                bool addonRenlevik = GVar.ConfigDB.AddonRenlevik;
-                if (addonRenlevik)
+                if (GVar.ConfigDB.AddonRenlevik)
                 {
                     text += ", a.udi_di, a.meddevitemseq, a.seq, a.udidiseq, a.entpname, a.cobtypename, a.itemname, a.typename, a.brandname, a.permitno, a.meaclassno, a.grade, a.uselotno, a.useitemseq, a.usemanufym, a.usetimelimit, a.packquantity, a.usersterilizationyn, a.kityn";
                     text += ", rcpersalarycode";
                     text += ", a.beforeadtstadd, a.beforemxcprc, a.adtstadd, a.mxcprc";
                 }
-                bool addonGarmelin = GVar.ConfigDB.AddonGarmelin;
-                if (addonGarmelin)
+                if (GVar.ConfigDB.AddonGarmelin)
                 {
                     text += ", a.custpricerate";
                 }
-                bool flag6 = GVar.ConfigDB.AddonPlayAuto;
-                if (flag6)
+                if (GVar.ConfigDB.AddonPlayAuto)
                 {
                     text += " , a.pt_pmcode, a.pt_pmcode as pt_pmcode_back";
                     text += " , a.pt_pdcode, a.pt_pdcode as pt_pdcode_back";
                 }
-                bool flag7 = GVar.ConfigDB.AddonAllalor;
-                if (flag7)
+                if (GVar.ConfigDB.AddonAllalor)
                 {
                     // Adds pce/box/bowl barcode columns 4 through 20; columns 1 to 3 are always
                     // selected above. For example, the first pass adds a.pce_bcode4, a.box_bcode4
@@ -446,13 +415,11 @@ namespace J3Main
                         num++;
                     }
                 }
-                bool flag8 = GVar.Db.DbUser.Equals("zendatro") || GVar.Db.DbUser.Equals("talbeto") || GVar.Db.DbUser.Equals("telvidor") || GVar.Db.DbUser.Equals("zalberel");
-                if (flag8)
+                if (GVar.Db.DbUser.Equals("zendatro") || GVar.Db.DbUser.Equals("talbeto") || GVar.Db.DbUser.Equals("telvidor") || GVar.Db.DbUser.Equals("zalberel"))
                 {
                     text += " , a.franchise";
                 }
-                bool addonBelnenor = GVar.ConfigDB.AddonBelnenor;
-                if (addonBelnenor)
+                if (GVar.ConfigDB.AddonBelnenor)
                 {
                     text += ", a.lot_yn, a.accept_code, certificate_yn";
                     text += ", a.belnenor_exclusion";
@@ -462,8 +429,7 @@ namespace J3Main
                 {
                     text += ", a.mainCategory, a.subCategory";
                 }
-                bool addonZalletra563Yn = GVar.ConfigDB.AddonZalletra563Yn;
-                if (addonZalletra563Yn)
+                if (GVar.ConfigDB.AddonZalletra563Yn)
                 {
                     text += " , a.nosearch_pos";
                     text += " , a.zalletra_del_type, a.zalletra_prod_volume, a.zalletra_freeze_type, a.zalletra_freeze_price, a.zalletra_pack_price";
@@ -476,8 +442,7 @@ namespace J3Main
                 }
                 text += ", b.ordmaxqty";
                 text += ", b.ordminqty";
-                bool flag9 = GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "talbeto";
-                if (flag9)
+                if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "talbeto")
                 {
                     text += ", a.online_prod_ordertime_yn, a.online_prod_ordertime";
                 }
@@ -494,8 +459,7 @@ namespace J3Main
                 text += " left join employees as d on a.data_creator=d.code";
                 text += " left join employees as e on b.sale_charge_code = e.code";
                 text += " left join customers as f on b.cust_buy_code_d = f.code";
-                bool addonAnimalTrace1 = GVar.ConfigDB.AddonAnimalTrace;
-                if (addonAnimalTrace1)
+                if (GVar.ConfigDB.AddonAnimalTrace)
                 {
                     text += " left join animal_category as h on a.animal_code = h.code ";
                 }
@@ -506,8 +470,7 @@ namespace J3Main
                 text = text + " where a.code=" + codeValue.ToString();
                 text = text + " and b.ocode=" + GVar.LoginUser.OfficeCode.ToString();
                 this.m_dtTable = GVar.Db.GetDataTable(text, true, false);
-                bool flag10 = this.m_dtTable == null;
-                if (flag10)
+                if (this.m_dtTable == null)
                 {
                     return false;
                 }
