@@ -36,7 +36,7 @@ namespace J3Main
         {
             DataRow row = ((DataRowView)e.Row).Row;
             string input = ((e.Value != null) ? e.Value.ToString() : string.Empty);
-            string result = string.Empty;
+            string sql = string.Empty;
             if (string.IsNullOrEmpty(row["pname"].ToString()))
             {
                 return;
@@ -57,14 +57,14 @@ namespace J3Main
             {
                 // pcode is put into the query as it stands, without quotes or escaping, so it has
                 // to be numeric for this lookup to run.
-                result = "SELECT a.udi_di, a.uselotno, a.useitemseq, a.usemanufym, a.usetimelimit FROM product_m AS a WHERE a.code = " + row["pcode"].ToString();
-                DataRow dataRow = GVar.Db.GetDataRow(result);
-                if (dataRow != null && !dataRow["udi_di"].ToString().Equals(""))
+                sql = "SELECT a.udi_di, a.uselotno, a.useitemseq, a.usemanufym, a.usetimelimit FROM product_m AS a WHERE a.code = " + row["pcode"].ToString();
+                DataRow productRow = GVar.Db.GetDataRow(sql);
+                if (productRow != null && !productRow["udi_di"].ToString().Equals(""))
                 {
                     // The short code is completed as "(01)" + stored DI + the typed text, so the
                     // parser sees a full code. For example, DI "08801234567890" and typed
                     // "(17)251231" give "(01)08801234567890(17)251231".
-                    input = "(01)" + dataRow["udi_di"] + input;
+                    input = "(01)" + productRow["udi_di"] + input;
                     // This first parse uses BizMode.SALE with a fixed DI length of 14. A failed
                     // parse closes the editor and drops the edit.
                     if (m_modmdeq.ReadUDI(input, BizMode.SALE, 14))
@@ -89,10 +89,10 @@ namespace J3Main
             // The second parse takes the DI length from the product's stored DI. It runs on the
             // completed code or on the full code as typed. If the product has no row, the value
             // returned here may not be a usable string.
-            string text = GVar.Db.ExecuteScalar($"SELECT udi_di FROM product_m WHERE code = {row["pcode"]}");
+            string storedDi = GVar.Db.ExecuteScalar($"SELECT udi_di FROM product_m WHERE code = {row["pcode"]}");
             // When this parse fails, the editor keeps its text. The UDI check below still runs on
             // whatever m_UDI the parser left behind.
-            if (m_modmdeq.ReadUDI(input, BizMode.BUY, text.Length))
+            if (m_modmdeq.ReadUDI(input, BizMode.BUY, storedDi.Length))
             {
                 dataGrid1.View.ActiveEditor.EditValue = m_modmdeq.m_result;
             }
@@ -122,24 +122,24 @@ namespace J3Main
                 // udi_count is the link count minus one, so it reads as "how many more besides the
                 // first". For example, 3 links give 2 and show "udi 외 2 건", and 1 link gives 0 and
                 // shows only the UDI.
-                string text = string.Format("SELECT us.udi, COUNT(smu.udi_seq) - 1 AS udi_count FROM stock_move_udi AS smu INNER JOIN udi_stock AS us ON (smu.midx = us.link_key_mast AND smu.udi_seq = us.link_key_det) WHERE smu.midx = {0}", _dtRow["nidx"]);
-                text += " GROUP BY us.udi ";
+                string sql = string.Format("SELECT us.udi, COUNT(smu.udi_seq) - 1 AS udi_count FROM stock_move_udi AS smu INNER JOIN udi_stock AS us ON (smu.midx = us.link_key_mast AND smu.udi_seq = us.link_key_det) WHERE smu.midx = {0}", _dtRow["nidx"]);
+                sql += " GROUP BY us.udi ";
                 // GetDataRow takes a single row. With GROUP BY us.udi, a line linked to several
                 // different UDIs reports only one group.
-                DataRow dataRow = GVar.Db.GetDataRow(text);
-                if (dataRow != null)
+                DataRow udiSummary = GVar.Db.GetDataRow(sql);
+                if (udiSummary != null)
                 {
-                    if (dataRow["udi_count"].ToString().Equals("0"))
+                    if (udiSummary["udi_count"].ToString().Equals("0"))
                     {
-                        _dtRow["mdeqsuply"] = dataRow["udi"];
+                        _dtRow["mdeqsuply"] = udiSummary["udi"];
                     }
-                    else if (dataRow["udi_count"].ToString().Equals("-1"))
+                    else if (udiSummary["udi_count"].ToString().Equals("-1"))
                     {
                         _dtRow["mdeqsuply"] = "";
                     }
                     else
                     {
-                        _dtRow["mdeqsuply"] = dataRow["udi"]?.ToString() + " 외 " + dataRow["udi_count"]?.ToString() + " 건";
+                        _dtRow["mdeqsuply"] = udiSummary["udi"]?.ToString() + " 외 " + udiSummary["udi_count"]?.ToString() + " 건";
                     }
                     // AcceptChanges keeps this display-only value from marking the row as
                     // modified.
@@ -155,13 +155,13 @@ namespace J3Main
         /// </summary>
         private bool checkInputUDI(DataRow dtRow)
         {
-            string text = string.Empty;
+            string sql = string.Empty;
             if (!string.IsNullOrEmpty(dtRow["nidx"].ToString()))
             {
-                text = string.Empty;
-                text = $"SELECT u.cur_qty_created, f_qty, c_qty FROM udi_stock AS u WHERE u.in_type = 2 AND u.link_key_mast = {dtRow["nidx"]}";
-                DataTable dataTable = GVar.Db.GetDataTable(text);
-                if (dataTable.Rows.Count > 0 && (dataTable.Rows[0]["cur_qty_created"].ToString().Equals("1") || !dataTable.Rows[0]["f_qty"].ToString().Equals(dataTable.Rows[0]["c_qty"].ToString())))
+                sql = string.Empty;
+                sql = $"SELECT u.cur_qty_created, f_qty, c_qty FROM udi_stock AS u WHERE u.in_type = 2 AND u.link_key_mast = {dtRow["nidx"]}";
+                DataTable udiStock = GVar.Db.GetDataTable(sql);
+                if (udiStock.Rows.Count > 0 && (udiStock.Rows[0]["cur_qty_created"].ToString().Equals("1") || !udiStock.Rows[0]["f_qty"].ToString().Equals(udiStock.Rows[0]["c_qty"].ToString())))
                 {
                     MessageBox.Show("해당 매입 내역의 의료기기가 출고되어 수정할 수 없습니다.");
                     dataGrid1.View.HideEditor();
@@ -215,63 +215,63 @@ namespace J3Main
             {
                 return;
             }
-            int num = 0;
-            string text = string.Empty;
-            string text2 = string.Empty;
-            string arg = string.Empty;
-            string text3 = string.Empty;
+            int i = 0;
+            string sql = string.Empty;
+            string nidxList = string.Empty;
+            string summary = string.Empty;
+            string entry = string.Empty;
             foreach (DataRow row in m_dtTable.Rows)
             {
-                if (text2 == "")
+                if (nidxList == "")
                 {
-                    text2 = row["nidx"].ToString();
+                    nidxList = row["nidx"].ToString();
                 }
-                else if (!("," + text2 + ",").Contains("," + row["nidx"].ToString() + ","))
+                else if (!("," + nidxList + ",").Contains("," + row["nidx"].ToString() + ","))
                 {
-                    text2 = text2 + "," + row["nidx"].ToString();
+                    nidxList = nidxList + "," + row["nidx"].ToString();
                 }
             }
-            if (!(text2 == ""))
+            if (!(nidxList == ""))
             {
-                text = "SELECT * FROM stock_move_expriation AS a";
-                text += " WHERE";
-                text = text + " a.midx in (" + text2 + ")";
-                text += " ORDER BY a.midx, a.expriation_date, a.expriation_seq";
-                DataTable dataTable = GVar.Db.GetDataTable(text);
+                sql = "SELECT * FROM stock_move_expriation AS a";
+                sql += " WHERE";
+                sql = sql + " a.midx in (" + nidxList + ")";
+                sql += " ORDER BY a.midx, a.expriation_date, a.expriation_seq";
+                DataTable expiryRows = GVar.Db.GetDataTable(sql);
                 // When no allocation rows come back at all, the lines keep their current text and
                 // are not reset to "...".
-                if (dataTable != null && dataTable.Rows.Count != 0)
+                if (expiryRows != null && expiryRows.Rows.Count != 0)
                 {
                     {
-                        foreach (DataRow row2 in m_dtTable.Rows)
+                        foreach (DataRow row in m_dtTable.Rows)
                         {
                             // Every line's nidx has to parse as an integer here, so a line with an
                             // empty nidx throws.
-                            DataRow[] array = dataTable.Select(" midx = " + int.Parse(row2["nidx"].ToString()), "expriation_date, expriation_seq");
-                            arg = string.Empty;
-                            if (array.Length != 0)
+                            DataRow[] lineExpiries = expiryRows.Select(" midx = " + int.Parse(row["nidx"].ToString()), "expriation_date, expriation_seq");
+                            summary = string.Empty;
+                            if (lineExpiries.Length != 0)
                             {
-                                for (num = 0; num < array.Length; num++)
+                                for (i = 0; i < lineExpiries.Length; i++)
                                 {
-                                    text3 = string.Empty;
+                                    entry = string.Empty;
                                     // Each allocation shows as date[qty] and allocations are
                                     // joined by commas, for example
                                     // "2025-03-01[10],2025-06-30[2.5]". Qty keeps up to four
                                     // decimals and uses group separators.
-                                    text3 = Convert.ToDateTime(array[num]["expriation_date"].ToString()).ToString("yyyy-MM-dd") + "[" + string.Format("{0:#,##0.####}", array[num]["qty"]) + "]";
-                                    arg = ((!(arg == "")) ? (arg + "," + text3) : text3);
+                                    entry = Convert.ToDateTime(lineExpiries[i]["expriation_date"].ToString()).ToString("yyyy-MM-dd") + "[" + string.Format("{0:#,##0.####}", lineExpiries[i]["qty"]) + "]";
+                                    summary = ((!(summary == "")) ? (summary + "," + entry) : entry);
                                 }
                             }
-                            if (arg != "")
+                            if (summary != "")
                             {
-                                row2["expriation_date_sale"] = arg;
-                                row2.AcceptChanges();
+                                row["expriation_date_sale"] = summary;
+                                row.AcceptChanges();
                             }
                             else
                             {
                                 // "..." marks a line with no expiry allocation.
-                                row2["expriation_date_sale"] = "...";
-                                row2.AcceptChanges();
+                                row["expriation_date_sale"] = "...";
+                                row.AcceptChanges();
                             }
                         }
                         return;
@@ -290,29 +290,28 @@ namespace J3Main
             {
                 return;
             }
-            int num = 0;
-            string text = string.Empty;
-            string arg = string.Empty;
-            string text2 = string.Empty;
-            string text3 = string.Empty;
-            text = "SELECT * FROM stock_move_expriation AS a";
-            text += " WHERE";
-            text = text + " a.midx = " + _nRow["nidx"];
-            text += " ORDER BY a.midx, a.expriation_date, a.expriation_seq";
-            DataTable dataTable = GVar.Db.GetDataTable(text);
-            if (dataTable != null)
+            int i = 0;
+            string sql = string.Empty;
+            string summary = string.Empty;
+            string entry = string.Empty;
+            sql = "SELECT * FROM stock_move_expriation AS a";
+            sql += " WHERE";
+            sql = sql + " a.midx = " + _nRow["nidx"];
+            sql += " ORDER BY a.midx, a.expriation_date, a.expriation_seq";
+            DataTable expiryRows = GVar.Db.GetDataTable(sql);
+            if (expiryRows != null)
              {
-                if (dataTable.Rows.Count != 0)
+                if (expiryRows.Rows.Count != 0)
                  {
-                    for (num = 0; num < dataTable.Rows.Count; num++)
+                    for (i = 0; i < expiryRows.Rows.Count; i++)
                      {
-                        text3 = string.Empty;
-                        text3 = Convert.ToDateTime(dataTable.Rows[num]["expriation_date"].ToString()).ToString("yyyy-MM-dd") + "[" + string.Format("{0:#,##0.####}", dataTable.Rows[num]["qty"]) + "]";
-                        arg = ((!(arg == "")) ? (arg + "," + text3) : text3);
+                        entry = string.Empty;
+                        entry = Convert.ToDateTime(expiryRows.Rows[i]["expriation_date"].ToString()).ToString("yyyy-MM-dd") + "[" + string.Format("{0:#,##0.####}", expiryRows.Rows[i]["qty"]) + "]";
+                        summary = ((!(summary == "")) ? (summary + "," + entry) : entry);
                         }
-                    if (arg != "")
+                    if (summary != "")
                      {
-                        _nRow["expriation_date_sale"] = arg;
+                        _nRow["expriation_date_sale"] = summary;
                         _nRow.AcceptChanges();
                     }
                     else
@@ -337,23 +336,23 @@ namespace J3Main
         private void ButtonEditSettings_ExpriationButtonClick(object sender, RoutedEventArgs e)
         {
             int focusedRowHandle = dataview.FocusedRowHandle;
-            DataRow dataRow = (dataGrid1.GetRow(focusedRowHandle) as DataRowView).Row;
-            int _iInoutNidx = 0;
-            if (dataRow["nidx"].ToString() == "")
+            DataRow row = (dataGrid1.GetRow(focusedRowHandle) as DataRowView).Row;
+            int nidx = 0;
+            if (row["nidx"].ToString() == "")
             {
                 MessageBox.Show("상품을 먼저 입력하여 주십시오.", "확인");
                 return;
             }
-            _iInoutNidx = int.Parse(dataRow["nidx"].ToString());
+            nidx = int.Parse(row["nidx"].ToString());
             // Type 2 opens the expiry allocation window for a stock-transfer line. The row display
             // is refreshed only after a confirmed close.
-            bool? flag = new ExpriationOutWindow(2, _iInoutNidx, -1, false)
+            bool? confirmed = new ExpriationOutWindow(2, nidx, -1, false)
             {
                 Owner = base.Owner
             }.ShowDialog();
-            if (flag == true)
+            if (confirmed == true)
             {
-                RefreshSheetExpMoveRow(dataRow);
+                RefreshSheetExpMoveRow(row);
             }
         }
 
@@ -368,27 +367,27 @@ namespace J3Main
             {
                 return true;
             }
-            bool flag = false;
+            bool anyIssued = false;
             string strRemark = string.Empty;
-            string text = string.Empty;
+            string issuedHandles = string.Empty;
             IList selectedRowHandles = dataGrid1.GetSelectedRowHandles();
-            foreach (int item in selectedRowHandles)
+            foreach (int rowHandle in selectedRowHandles)
             {
-                DataRowView dataRowView = (DataRowView)dataGrid1.GetRow(item);
+                DataRowView dataRowView = (DataRowView)dataGrid1.GetRow(rowHandle);
                 if (dataRowView["nidx"] != null && !(dataRowView["nidx"].ToString() == string.Empty) && !ExpriationStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, 2, out strRemark, dataRowView.Row["nidx"].ToString()))
                 {
-                    flag = true;
-                    if (text == "")
+                    anyIssued = true;
+                    if (issuedHandles == "")
                     {
-                        text = item.ToString();
+                        issuedHandles = rowHandle.ToString();
                     }
                     else
                     {
-                        text = text + "," + item;
+                        issuedHandles = issuedHandles + "," + rowHandle;
                     }
                 }
             }
-            if (flag)
+            if (anyIssued)
             {
                 if (_iType == 0)
                 {
@@ -398,14 +397,14 @@ namespace J3Main
                 {
                     MessageBox.Show("소비기한 출고내역이 있는상품은 [일괄수정]에서 제외됩니다.", "확인");
                 }
-                if (text != "")
+                if (issuedHandles != "")
                 {
-                    string[] array = text.Split(',');
-                    for (int i = 0; i < array.Length; i++)
+                    string[] handles = issuedHandles.Split(',');
+                    for (int i = 0; i < handles.Length; i++)
                     {
                         // Handles are gathered into a list first and unselected after the loop, so
                         // the selection isn't changed while the loop is reading it.
-                        dataGrid1.UnselectItem(int.Parse(array[i]));
+                        dataGrid1.UnselectItem(int.Parse(handles[i]));
                     }
                 }
                 if (dataGrid1.SelectedItems.Count == 0)
@@ -428,11 +427,11 @@ namespace J3Main
             load_form_params.Ocode = GVar.LoginUser.OfficeCode; 
             load_form_params.FindText = udi;
             load_form_params.IsAllowAddNew = _IsAllowAddNew;
-            DataRow dataRow = TableBase.ShowFindWindow(load_form_find, load_form_params, Window.GetWindow(this));
-            if (dataRow != null)
+            DataRow pickedRow = TableBase.ShowFindWindow(load_form_find, load_form_params, Window.GetWindow(this));
+            if (pickedRow != null)
             {
-                Udi = dataRow["udi"].ToString();
-                sel_dataRow = dataRow;
+                Udi = pickedRow["udi"].ToString();
+                sel_dataRow = pickedRow;
                 return true;
             }
             return false;
@@ -541,23 +540,23 @@ namespace J3Main
         private void ButtonEditSettings_LotCodeButtonClick(object sender, RoutedEventArgs e)
         {
             int focusedRowHandle = dataview.FocusedRowHandle;
-            DataRow dataRow = (dataGrid1.GetRow(focusedRowHandle) as DataRowView).Row;
-            int _iInoutNidx = 0;
-            if (dataRow["nidx"].ToString() == "")
+            DataRow row = (dataGrid1.GetRow(focusedRowHandle) as DataRowView).Row;
+            int nidx = 0;
+            if (row["nidx"].ToString() == "")
             {
                 MessageBox.Show("상품을 먼저 입력하여 주십시오.", "확인");
                 return;
             }
-            _iInoutNidx = int.Parse(dataRow["nidx"].ToString());
+            nidx = int.Parse(row["nidx"].ToString());
             // Type 2 opens the lot allocation window for this transfer line. The lot summary is
             // refreshed only after a confirmed close.
-            bool? flag = new MjLotOutWindow(2, _iInoutNidx, -1, false)
+            bool? confirmed = new MjLotOutWindow(2, nidx, -1, false)
             {
                 Owner = base.Owner
             }.ShowDialog();
-            if (flag == true)
+            if (confirmed == true)
             {
-                RefreshSheetLotCodeMoveRow(dataRow);
+                RefreshSheetLotCodeMoveRow(row);
             }
         }
 
@@ -571,32 +570,31 @@ namespace J3Main
             {
                 return;
             }
-            int num = 0;
-            string text = string.Empty;
-            string arg = string.Empty;
-            string text2 = string.Empty;
-            string text3 = string.Empty;
-            text = "SELECT * FROM stock_move_mj_lot AS a";
-            text += " WHERE";
-            text = text + " a.midx = " + _nRow["nidx"];
-            text += " ORDER BY a.midx, a.lot_code, a.lot_code_seq";
-            DataTable dataTable = GVar.Db.GetDataTable(text);
-            if (dataTable == null)
+            int i = 0;
+            string sql = string.Empty;
+            string summary = string.Empty;
+            string entry = string.Empty;
+            sql = "SELECT * FROM stock_move_mj_lot AS a";
+            sql += " WHERE";
+            sql = sql + " a.midx = " + _nRow["nidx"];
+            sql += " ORDER BY a.midx, a.lot_code, a.lot_code_seq";
+            DataTable lotRows = GVar.Db.GetDataTable(sql);
+            if (lotRows == null)
             {
                 _nRow["lot_code_sale"] = "...";
                 _nRow.AcceptChanges();
             }
-            else if (dataTable.Rows.Count != 0)
+            else if (lotRows.Rows.Count != 0)
             {
-                for (num = 0; num < dataTable.Rows.Count; num++)
+                for (i = 0; i < lotRows.Rows.Count; i++)
                 {
-                    text3 = string.Empty;
-                    text3 = dataTable.Rows[num]["lot_code"] + "[" + string.Format("{0:#,##0.####}", dataTable.Rows[num]["qty"]) + "]";
-                    arg = ((!(arg == "")) ? (arg + "," + text3) : text3);
+                    entry = string.Empty;
+                    entry = lotRows.Rows[i]["lot_code"] + "[" + string.Format("{0:#,##0.####}", lotRows.Rows[i]["qty"]) + "]";
+                    summary = ((!(summary == "")) ? (summary + "," + entry) : entry);
                 }
-                if (arg != "")
+                if (summary != "")
                 {
-                    _nRow["lot_code_sale"] = arg;
+                    _nRow["lot_code_sale"] = summary;
                     _nRow.AcceptChanges();
                 }
                 else
@@ -622,54 +620,54 @@ namespace J3Main
             {
                 return;
             }
-            int num = 0;
-            string text = string.Empty;
-            string text2 = string.Empty;
-            string arg = string.Empty;
-            string text3 = string.Empty;
+            int i = 0;
+            string sql = string.Empty;
+            string nidxList = string.Empty;
+            string summary = string.Empty;
+            string entry = string.Empty;
             foreach (DataRow row in m_dtTable.Rows)
             {
-                if (text2 == "")
+                if (nidxList == "")
                 {
-                    text2 = row["nidx"].ToString();
+                    nidxList = row["nidx"].ToString();
                 }
-                else if (!("," + text2 + ",").Contains("," + row["nidx"].ToString() + ","))
+                else if (!("," + nidxList + ",").Contains("," + row["nidx"].ToString() + ","))
                 {
-                    text2 = text2 + "," + row["nidx"].ToString();
+                    nidxList = nidxList + "," + row["nidx"].ToString();
                 }
             }
-            if (!(text2 == ""))
+            if (!(nidxList == ""))
             {
-                text = "SELECT * FROM stock_move_mj_lot AS a";
-                text += " WHERE";
-                text = text + " a.midx in (" + text2 + ")";
-                text += " ORDER BY a.midx, a.lot_code, a.lot_code_seq";
-                DataTable dataTable = GVar.Db.GetDataTable(text);
-                if (dataTable != null && dataTable.Rows.Count != 0)
+                sql = "SELECT * FROM stock_move_mj_lot AS a";
+                sql += " WHERE";
+                sql = sql + " a.midx in (" + nidxList + ")";
+                sql += " ORDER BY a.midx, a.lot_code, a.lot_code_seq";
+                DataTable lotRows = GVar.Db.GetDataTable(sql);
+                if (lotRows != null && lotRows.Rows.Count != 0)
                 {
                     {
-                        foreach (DataRow row2 in m_dtTable.Rows)
+                        foreach (DataRow row in m_dtTable.Rows)
                         {
-                            DataRow[] array = dataTable.Select(" midx = " + int.Parse(row2["nidx"].ToString()), "lot_code, lot_code_seq");
-                            arg = string.Empty;
-                            if (array.Length != 0)
+                            DataRow[] lineLots = lotRows.Select(" midx = " + int.Parse(row["nidx"].ToString()), "lot_code, lot_code_seq");
+                            summary = string.Empty;
+                            if (lineLots.Length != 0)
                             {
-                                for (num = 0; num < array.Length; num++)
+                                for (i = 0; i < lineLots.Length; i++)
                                 {
-                                    text3 = string.Empty;
-                                    text3 = array[num]["lot_code"].ToString() + "[" + string.Format("{0:#,##0.####}", array[num]["qty"]) + "]";
-                                    arg = ((!(arg == "")) ? (arg + "," + text3) : text3);
+                                    entry = string.Empty;
+                                    entry = lineLots[i]["lot_code"].ToString() + "[" + string.Format("{0:#,##0.####}", lineLots[i]["qty"]) + "]";
+                                    summary = ((!(summary == "")) ? (summary + "," + entry) : entry);
                                 }
                             }
-                            if (arg != "")
+                            if (summary != "")
                             {
-                                row2["lot_code_sale"] = arg;
-                                row2.AcceptChanges();
+                                row["lot_code_sale"] = summary;
+                                row.AcceptChanges();
                             }
                             else
                             {
-                                row2["lot_code_sale"] = "...";
-                                row2.AcceptChanges();
+                                row["lot_code_sale"] = "...";
+                                row.AcceptChanges();
                             }
                         }
                         return;
@@ -687,27 +685,27 @@ namespace J3Main
             {
                 return true;
             }
-            bool flag = false;
+            bool anyIssued = false;
             string strRemark = string.Empty;
-            string text = string.Empty;
+            string issuedHandles = string.Empty;
             IList selectedRowHandles = dataGrid1.GetSelectedRowHandles();
-            foreach (int item in selectedRowHandles)
+            foreach (int rowHandle in selectedRowHandles)
             {
-                DataRowView dataRowView = (DataRowView)dataGrid1.GetRow(item);
+                DataRowView dataRowView = (DataRowView)dataGrid1.GetRow(rowHandle);
                 if (dataRowView["nidx"] != null && !(dataRowView["nidx"].ToString() == string.Empty) && !MjLotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, 2, out strRemark, dataRowView.Row["nidx"].ToString()))
                 {
-                    flag = true;
-                    if (text == "")
+                    anyIssued = true;
+                    if (issuedHandles == "")
                     {
-                        text = item.ToString();
+                        issuedHandles = rowHandle.ToString();
                     }
                     else
                     {
-                        text = text + "," + item;
+                        issuedHandles = issuedHandles + "," + rowHandle;
                     }
                 }
             }
-            if (flag)
+            if (anyIssued)
             {
                 if (_iType == 0)
                 {
@@ -717,12 +715,12 @@ namespace J3Main
                 {
                     MessageBox.Show("로트번호 출고내역이 있는상품은 [일괄수정]에서 제외됩니다.", "확인");
                 }
-                if (text != "")
+                if (issuedHandles != "")
                 {
-                    string[] array = text.Split(',');
-                    for (int i = 0; i < array.Length; i++)
+                    string[] handles = issuedHandles.Split(',');
+                    for (int i = 0; i < handles.Length; i++)
                     {
-                        dataGrid1.UnselectItem(int.Parse(array[i]));
+                        dataGrid1.UnselectItem(int.Parse(handles[i]));
                     }
                 }
                 if (dataGrid1.SelectedItems.Count == 0)
