@@ -26,16 +26,15 @@ namespace J3Main
 		/// </summary>
 		private void SetSavePoint()
 		{
-			double num = 0.0;
-			double num2 = 0.0;
+			double cashRate = 0.0;
+			double cardRate = 0.0;
 			this.m_bVisit_Take = false;
 			if (this.m_iPointIndex == 1)
 			{
 				if (this.fbCustomers.Code.ToString() != "")
 				{
-					// num receives the first rate and num2 the second. Below, num2 is used when
-					// deal type "1" is selected and num otherwise.
-					PointEditTable.GetCustomerPointRate(GVar.Db, int.Parse(this.fbCustomers.Code.ToString()), out num, out num2);
+					// cardRate is used below when deal type "1" is selected and cashRate otherwise.
+					PointEditTable.GetCustomerPointRate(GVar.Db, int.Parse(this.fbCustomers.Code.ToString()), out cashRate, out cardRate);
 					// The visit_take lookup runs only for a linked sale and only under these two
 					// database users; for everyone else m_bVisit_Take stays false from the reset
 					// above.
@@ -64,57 +63,57 @@ namespace J3Main
 				}
 				else
 				{
-					num = 0.0;
-					num2 = 0.0;
+					cashRate = 0.0;
+					cardRate = 0.0;
 				}
 			}
 			else
 			{
-				num = 0.0;
-				num2 = 0.0;
+				cashRate = 0.0;
+				cardRate = 0.0;
 			}
 			if (this.m_BizMode == BizMode.SALE && this.m_bPointUseYn)
 			{
-				double num3;
+				double amount;
 				// An empty amount or a lone "-" counts as 0, because double.Parse would throw on
 				// either while the user is still typing a negative number.
 				if (this.txtAmount.Text == "")
 				{
-					num3 = 0.0;
+					amount = 0.0;
 				}
 				else if (this.txtAmount.Text.ToString() != "-")
 				{
-					num3 = double.Parse(this.txtAmount.Text.ToString());
+					amount = double.Parse(this.txtAmount.Text.ToString());
 				}
 				else
 				{
-					num3 = 0.0;
+					amount = 0.0;
 				}
 				// Extra earning for a visit pickup applies only to shopuser01, even though the
 				// flag is also read for shopuser02. Example: amount 10000, deal rate 2%, extra 1%
 				// gives 200 + 100 = 300.
 				if (this.txtSaleNum.Text != "" && this.m_bVisit_Take && GVar.Db.DbUser.Equals("shopuser01"))
 				{
-					double num4 = GMod.ConvertToDouble(GVar.ConfigDB.GetValue("쇼핑몰_방문수령시포인트추가적립", "1"));
-					double num5 = 0.0;
+					double visitExtraRate = GMod.ConvertToDouble(GVar.ConfigDB.GetValue("쇼핑몰_방문수령시포인트추가적립", "1"));
+					double dealPoints = 0.0;
 					if (this.cmbDealType.SelectedValue.ToString() == "1")
 					{
-						num5 = num3 * (num2 / 100.0);
+						dealPoints = amount * (cardRate / 100.0);
 					}
 					else
 					{
-						num5 = num3 * (num / 100.0);
+						dealPoints = amount * (cashRate / 100.0);
 					}
 					// Math.Round uses banker's rounding by default, so 12.5 points becomes 12.
-					this.txtSavepoint.Text = Math.Round(num5 + num3 * (num4 / 100.0)).ToString();
+					this.txtSavepoint.Text = Math.Round(dealPoints + amount * (visitExtraRate / 100.0)).ToString();
 				}
 				else if (this.cmbDealType.SelectedValue.ToString() == "1")
 				{
-					this.txtSavepoint.Text = Math.Round(num3 * (num2 / 100.0)).ToString();
+					this.txtSavepoint.Text = Math.Round(amount * (cardRate / 100.0)).ToString();
 				}
 				else
 				{
-					this.txtSavepoint.Text = Math.Round(num3 * (num / 100.0)).ToString();
+					this.txtSavepoint.Text = Math.Round(amount * (cashRate / 100.0)).ToString();
 				}
 			}
 		}
@@ -130,30 +129,30 @@ namespace J3Main
 		/// </summary>
 		private void DispTotal_Sub()
 		{
-			double num = 0.0;
+			double total = 0.0;
 			// The TextChanged handlers can fire during XAML load before these fields are assigned,
 			// so the total is skipped until all of them exist.
 			if (this.txtAmount != null && this.txtDc != null && this.txtPresent != null && this.txtUsepoint != null)
 			{
 				// Total = amount + discount + used points. Example: 9000 + 500 + 500 = 10000.
-				num = double.Parse(this.txtAmount.Value.ToString()) + double.Parse(this.txtDc.Value.ToString()) + double.Parse(this.txtUsepoint.Value.ToString());
+				total = double.Parse(this.txtAmount.Value.ToString()) + double.Parse(this.txtDc.Value.ToString()) + double.Parse(this.txtUsepoint.Value.ToString());
 				if (GVar.ConfigDB.AddonTaxRefund)
 				{
-					num += double.Parse(this.txtTaxRefund.Value.ToString());
+					total += double.Parse(this.txtTaxRefund.Value.ToString());
 				}
-				this.txtTotal.Text = num.ToString();
-				this.DispPresent(num);
+				this.txtTotal.Text = total.ToString();
+				this.DispPresent(total);
 			}
 		}
 
 		private void DispTotal()
 		{
-			double num = 0.0;
+			double total = 0.0;
 			if (this.txtAmount != null && this.txtDc != null && this.txtPresent != null && this.txtUsepoint != null)
 			{
-				num = double.Parse(this.txtAmount.Value.ToString()) + double.Parse(this.txtDc.Value.ToString()) + double.Parse(this.txtUsepoint.Value.ToString());
-				this.txtTotal.Text = num.ToString();
-				this.DispPresent(num);
+				total = double.Parse(this.txtAmount.Value.ToString()) + double.Parse(this.txtDc.Value.ToString()) + double.Parse(this.txtUsepoint.Value.ToString());
+				this.txtTotal.Text = total.ToString();
+				this.DispPresent(total);
 				// When editing and the customer has been changed away from the one the slip was
 				// loaded with, the old totals are reloaded from the stored row.
 				if (this.m_saveMode == SaveMode.EDIT && this.m_ccode != this.fbCustomers.Code)
@@ -215,7 +214,7 @@ namespace J3Main
 
 		private void CRCard_Validate(string _code)
 		{
-			double num = double.Parse(this.txtAmount.Value.ToString());
+			double amount = double.Parse(this.txtAmount.Value.ToString());
 			if (_code == "")
 			{
 				// An empty code becomes -1 so int.Parse does not throw; no card is expected to
@@ -229,14 +228,14 @@ namespace J3Main
 			if (dataTable.Rows.Count > 0)
 			{
 				DataRow dataRow = dataTable.Rows[0];
-				double num2 = double.Parse(dataRow["fee"].ToString());
+				double feeRate = double.Parse(dataRow["fee"].ToString());
 				int.Parse(dataRow["setday"].ToString());
 				this.labCharge.Content = dataRow["fee_name"].ToString();
 				this.labPaydate.Content = dataRow["setday_name"].ToString();
 				// The card fee is a percentage of the amount only. Example: 10000 at 2.5% gives
 				// 250.
-				double num3 = num * (num2 / 100.0);
-				this.txtChargeCard.Text = num3.ToString();
+				double fee = amount * (feeRate / 100.0);
+				this.txtChargeCard.Text = fee.ToString();
 				this.dtpPaydate.EditValue = GMod.ConvertToDateTime(dataRow["paydate"]);
 			}
 			else
@@ -321,7 +320,7 @@ namespace J3Main
 			string commandText = " SELECT cur_arrear, cur_recvbl FROM customers ";
 			commandText = commandText + " WHERE code = " + int.Parse(_ccode).ToString();
 			DataTable dataTable = GVar.Db.GetDataTable(commandText, true, false);
-			double num = 0.0;
+			double balance = 0.0;
 			if (dataTable.Rows.Count > 0)
 			{
 				DataRow dataRow = dataTable.Rows[0];
@@ -331,10 +330,10 @@ namespace J3Main
 					switch (this.m_BizMode)
 					{
 					case BizMode.BUY:
-						num = double.Parse(dataRow["cur_arrear"].ToString()) - double.Parse(this.txtTotal.Value.ToString());
+						balance = double.Parse(dataRow["cur_arrear"].ToString()) - double.Parse(this.txtTotal.Value.ToString());
 						break;
 					case BizMode.SALE:
-						num = double.Parse(dataRow["cur_recvbl"].ToString()) - double.Parse(this.txtTotal.Value.ToString());
+						balance = double.Parse(dataRow["cur_recvbl"].ToString()) - double.Parse(this.txtTotal.Value.ToString());
 						break;
 					}
 					break;
@@ -342,44 +341,44 @@ namespace J3Main
 					switch (this.m_BizMode)
 					{
 					case BizMode.BUY:
-						num = double.Parse(dataRow["cur_arrear"].ToString()) + this.m_fOldTot - double.Parse(this.txtTotal.Value.ToString());
+						balance = double.Parse(dataRow["cur_arrear"].ToString()) + this.m_fOldTot - double.Parse(this.txtTotal.Value.ToString());
 						break;
 					case BizMode.SALE:
-						num = double.Parse(dataRow["cur_recvbl"].ToString()) + this.m_fOldTot - double.Parse(this.txtTotal.Value.ToString());
+						balance = double.Parse(dataRow["cur_recvbl"].ToString()) + this.m_fOldTot - double.Parse(this.txtTotal.Value.ToString());
 						break;
 					}
 					break;
 				}
 			}
-			return num.ToString();
+			return balance.ToString();
 		}
 
 		private bool Before_Customers_Update()
 		{
-			string text = string.Empty;
+			string sql = string.Empty;
 			if (this.m_BizMode == BizMode.BUY)
 			{
 				// Adds m_Total back to the customer balance. data_updated = data_updated keeps
 				// that column at its stored value, so an auto-update timestamp is not refreshed.
-				text = "UPDATE customers SET  cur_arrear = cur_arrear + " + this.m_Total.ToString() + " , data_updated = data_updated where code = " + this.m_ccode;
+				sql = "UPDATE customers SET  cur_arrear = cur_arrear + " + this.m_Total.ToString() + " , data_updated = data_updated where code = " + this.m_ccode;
 			}
 			else if (this.m_BizMode == BizMode.SALE)
 			{
-				text = "UPDATE customers SET  cur_recvbl = cur_recvbl + " + this.m_Total.ToString() + " , data_updated = data_updated where code = " + this.m_ccode;
+				sql = "UPDATE customers SET  cur_recvbl = cur_recvbl + " + this.m_Total.ToString() + " , data_updated = data_updated where code = " + this.m_ccode;
 			}
 			// With neither BUY nor SALE there is no statement, and the result counts as success.
-			return !(text != string.Empty) || GVar.Db.ExecuteNonQuery(text) > 0;
+			return !(sql != string.Empty) || GVar.Db.ExecuteNonQuery(sql) > 0;
 		}
 
 		private bool Before_Customers_Update_Point()
 		{
-			string text = string.Empty;
+			string sql = string.Empty;
 			// Restores the points reversed by the old slip (used minus saved) before the new
 			// figures are applied. Zero affected rows counts as failure.
-			text = "UPDATE customers SET  cur_pt = cur_pt + " + this.m_fOldPoint.ToString() + " , data_updated = data_updated where code = " + this.m_ccode;
-			if (text != string.Empty)
+			sql = "UPDATE customers SET  cur_pt = cur_pt + " + this.m_fOldPoint.ToString() + " , data_updated = data_updated where code = " + this.m_ccode;
+			if (sql != string.Empty)
 			{
-				if (GVar.Db.ExecuteNonQuery(text) <= 0)
+				if (GVar.Db.ExecuteNonQuery(sql) <= 0)
 				{
 					return false;
 				}
@@ -456,39 +455,39 @@ namespace J3Main
 
 		private void txtDc_rate_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			double num = 0.0;
-			double num2 = 0.0;
-			double num3 = 0.0;
-			double num4 = 0.0;
-			num = double.Parse(this.txtAmount.Value.ToString());
-			num2 = double.Parse(this.txtDc_rate.Value.ToString());
-			num4 = double.Parse(this.txtTotal.Value.ToString());
+			double amount = 0.0;
+			double dcRate = 0.0;
+			double dc = 0.0;
+			double total = 0.0;
+			amount = double.Parse(this.txtAmount.Value.ToString());
+			dcRate = double.Parse(this.txtDc_rate.Value.ToString());
+			total = double.Parse(this.txtTotal.Value.ToString());
 			// Type 0 derives the discount from the amount. Any other type splits the current total
 			// into amount plus discount. Example: total 10000 at 10% gives discount 1000 and
 			// amount 9000.
 			if (GVar.ConfigDB.OptDcRateType == 0)
 			{
-				if (num != 0.0 && num2 != 0.0)
+				if (amount != 0.0 && dcRate != 0.0)
 				{
-					num3 = num * (num2 / 100.0);
+					dc = amount * (dcRate / 100.0);
 				}
-				this.txtDc.Text = num3.ToString();
+				this.txtDc.Text = dc.ToString();
 				return;
 			}
-			if (num4 != 0.0)
+			if (total != 0.0)
 			{
-				if (num2 == 0.0)
+				if (dcRate == 0.0)
 				{
-					num3 = 0.0;
+					dc = 0.0;
 				}
 				else
 				{
-					num3 = num4 * (num2 / 100.0);
+					dc = total * (dcRate / 100.0);
 				}
-				num = num4 - num3;
+				amount = total - dc;
 			}
-			this.txtAmount.Text = num.ToString();
-			this.txtDc.Text = num3.ToString();
+			this.txtAmount.Text = amount.ToString();
+			this.txtDc.Text = dc.ToString();
 		}
 
 		private void btnPoint_Click(object sender, RoutedEventArgs e)
@@ -516,15 +515,15 @@ namespace J3Main
 			{
 				recvPayPointWindow.m_bCashSaveYn = true;
 			}
-			string value = CustomersTable.GetCurnPoint(int.Parse(this.fbCustomers.Code)).ToString();
-			double num = 0.0;
+			string currentPoint = CustomersTable.GetCurnPoint(int.Parse(this.fbCustomers.Code)).ToString();
+			double prevPoint = 0.0;
 			// The previous balance excludes this slip's own effect, so editing a slip does not
 			// count its used or saved points twice.
-			num = double.Parse(value) + this.dBfUsePoint - this.dBFSavePoint;
-			recvPayPointWindow.txtPrev_Point.Text = num.ToString();
+			prevPoint = double.Parse(currentPoint) + this.dBfUsePoint - this.dBFSavePoint;
+			recvPayPointWindow.txtPrev_Point.Text = prevPoint.ToString();
 			recvPayPointWindow.Owner = base.Owner;
-			bool? flag = recvPayPointWindow.ShowDialog();
-			if (flag.GetValueOrDefault() && flag != null)
+			bool? dialogResult = recvPayPointWindow.ShowDialog();
+			if (dialogResult.GetValueOrDefault() && dialogResult != null)
 			{
 				this.txtSavepoint.Text = recvPayPointWindow.txtSave_Point.Text;
 				this.txtUsepoint.Text = recvPayPointWindow.txtUse_Point.Text;
@@ -542,8 +541,8 @@ namespace J3Main
 				saleFindWindow.fbCustomer.IsEnabled = false;
 			}
 			saleFindWindow.Owner = base.Owner;
-			bool? flag = saleFindWindow.ShowDialog();
-			if (flag.GetValueOrDefault() && flag != null && saleFindWindow.ResultMasterIdx > 0)
+			bool? dialogResult = saleFindWindow.ShowDialog();
+			if (dialogResult.GetValueOrDefault() && dialogResult != null && saleFindWindow.ResultMasterIdx > 0)
 			{
 				// A non-empty result from CheckDataTable means the chosen sale or purchase cannot
 				// be linked, and the user is warned instead.
