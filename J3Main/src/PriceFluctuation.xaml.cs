@@ -655,7 +655,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 
 	private void Refresh_Prod()
 	{
-		string text = string.Empty;
+		string sql = string.Empty;
 		string baseType = string.Empty;
 		if (m_BizMode == BizMode.BUY)
 		{
@@ -680,16 +680,16 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			m_sPriceCal = "BasePrice";
 			break;
 		}
-		text = " SELECT m.code,  m.name, m.norm, m.unit, m.prod_cate_code, d.buyprice, d.saleprice, d.baseprice";
-		text += " FROM product_m AS m";
-		text += " INNER JOIN product_d AS d ON m.code = d.pcode";
-		text = text + " WHERE m.code = " + pcode;
-		text = text + " AND d.ocode = " + GVar.LoginUser.OfficeCode;
+		sql = " SELECT m.code,  m.name, m.norm, m.unit, m.prod_cate_code, d.buyprice, d.saleprice, d.baseprice";
+		sql += " FROM product_m AS m";
+		sql += " INNER JOIN product_d AS d ON m.code = d.pcode";
+		sql = sql + " WHERE m.code = " + pcode;
+		sql = sql + " AND d.ocode = " + GVar.LoginUser.OfficeCode;
 		if (searchLimitBox.IsChecked)
 		{
-			text = GVar.Db.MakeSqlLimit(text, searchLimitBox.GetIntValue());
+			sql = GVar.Db.MakeSqlLimit(sql, searchLimitBox.GetIntValue());
 		}
-		m_dtTableProd = GVar.Db.GetDataTable(text);
+		m_dtTableProd = GVar.Db.GetDataTable(sql);
 		// Only the first row is read; if the product has no detail row for the login office, the
 		// price labels keep their previous text.
 		if (m_dtTableProd.Rows.Count > 0)
@@ -734,13 +734,13 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	private void Refresh_Buy()
 	{
 		dataGrid1.ItemsSource = null;
-		string text = select_SQL("buy_m", "buy_d", "buy_d_set");
+		string sql = select_SQL("buy_m", "buy_d", "buy_d_set");
 		if (m_dtTableBuy1 != null)
 		{
 			m_dtTableBuy1.Dispose();
 		}
 		base.Cursor = Cursors.Wait;
-		m_dtTableBuy1 = GVar.Db.GetDataTable(text);
+		m_dtTableBuy1 = GVar.Db.GetDataTable(sql);
 		if (m_dtTableBuy1 == null || m_dtTableBuy1.Rows.Count == 0)
 		{
 			base.Cursor = Cursors.Arrow;
@@ -791,13 +791,13 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	private void Refresh_Sale()
 	{
 		dataGrid3.ItemsSource = null;
-		string text = select_SQL("sale_m", "sale_d", "sale_d_set");
+		string sql = select_SQL("sale_m", "sale_d", "sale_d_set");
 		if (m_dtTableBuy1 != null)
 		{
 			m_dtTableBuy1.Dispose();
 		}
 		base.Cursor = Cursors.Wait;
-		m_dtTableSale1 = GVar.Db.GetDataTable(text);
+		m_dtTableSale1 = GVar.Db.GetDataTable(sql);
 		if (m_dtTableSale1 == null || m_dtTableSale1.Rows.Count == 0)
 		{
 			base.Cursor = Cursors.Arrow;
@@ -860,53 +860,53 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	private string select_SQL(string mstTb, string detTb, string setTb)
 	{
 		cmbinnertradesort = int.Parse(m_cfgForm.GetValue("동일내거래정렬순서" + m_BizType, "1"));
-		string text = string.Empty;
-		text = " SELECT m.dealdate, d.price , d.qty, c.comp_name, c.comp_alias, m.ccode, p.name, p.norm, p.code2, p.code, p.code1, p.pce_bcode1";
-		text += ", m.midx";
-		text += ", d.seq";
+		string sql = string.Empty;
+		sql = " SELECT m.dealdate, d.price , d.qty, c.comp_name, c.comp_alias, m.ccode, p.name, p.norm, p.code2, p.code, p.code1, p.pce_bcode1";
+		sql += ", m.midx";
+		sql += ", d.seq";
 		// The details column is added only when set-sale history is on and the sale tables are
 		// queried. The UNION ALL branch below also has a details column, so both branches keep the
 		// same column count and order. A column added to one branch must be added to the other.
 		if (bIncludeSetProdSaleHistory && setTb == "sale_d_set")
 		{
-			text += ", '' AS details";
+			sql += ", '' AS details";
 		}
 		if (GVar.ConfigDB.AddonBoxPrice)
 		{
-			text += ", d.box_price, d.box_qty, d.pce_qty";
+			sql += ", d.box_price, d.box_qty, d.pce_qty";
 		}
-		text += ", ct.const_name";
+		sql += ", ct.const_name";
 		// The CASE maps the customer's VAT type code to a label; codes not listed come out as
 		// NULL.
-		text += ", CASE WHEN c.vattype = 0 THEN '안함' WHEN c.vattype = 1 THEN '포함' WHEN c.vattype = 2 THEN '별도' WHEN c.vattype = 1 THEN '영세' END AS vattype";
-		text += ", d.sup_amt, d.vat";
-		text += ", d.percentprice";
+		sql += ", CASE WHEN c.vattype = 0 THEN '안함' WHEN c.vattype = 1 THEN '포함' WHEN c.vattype = 2 THEN '별도' WHEN c.vattype = 1 THEN '영세' END AS vattype";
+		sql += ", d.sup_amt, d.vat";
+		sql += ", d.percentprice";
 		if (GVar.ConfigDB.AddonExpriation)
 		{
-			text += ", d.expriation_date";
+			sql += ", d.expriation_date";
 		}
 		else
 		{
-			text += ", '' as expriation_date";
+			sql += ", '' as expriation_date";
 		}
 		if (GVar.ConfigDB.AddonLotManage)
 		{
-			text += ", d.lot_code";
+			sql += ", d.lot_code";
 		}
 		else
 		{
-			text += ", '' as lot_code";
+			sql += ", '' as lot_code";
 		}
-		text += " , c.telno, c.hpno ";
-		text += " , d.charge_code";
-		text += ", d.remarks";
+		sql += " , c.telno, c.hpno ";
+		sql += " , d.charge_code";
+		sql += ", d.remarks";
 		// The opening parentheses must match the number of joins (four here, seven in the set
 		// branch), because each join closes one.
-		text = text + " FROM ((((" + mstTb + " AS m";
-		text = text + " INNER JOIN " + detTb + " AS d ON m.midx = d.midx)";
-		text += " INNER JOIN customers AS c ON m.ccode = c.code)";
-		text += " INNER JOIN product_m AS p ON d.pcode = p.code)";
-		text += " INNER JOIN constrt AS ct ON ct.code = d.gcode)";
+		sql = sql + " FROM ((((" + mstTb + " AS m";
+		sql = sql + " INNER JOIN " + detTb + " AS d ON m.midx = d.midx)";
+		sql += " INNER JOIN customers AS c ON m.ccode = c.code)";
+		sql += " INNER JOIN product_m AS p ON d.pcode = p.code)";
+		sql += " INNER JOIN constrt AS ct ON ct.code = d.gcode)";
 		// Name lookup applies only to the history table that matches the current mode (sale table
 		// in SALE, buy table in BUY). It then gathers every product code sharing this product's
 		// name, so same-named products are listed together.
@@ -917,66 +917,66 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			DataTable codeTable = GVar.Db.GetDataTable(query);
 			string codes = string.Join(",", (from row in codeTable.AsEnumerable()
 				select row.Field<object>("code")?.ToString()).Where((string s) => !string.IsNullOrEmpty(s)));
-			text = text + " WHERE (d.pcode IN (" + codes + ")";
+			sql = sql + " WHERE (d.pcode IN (" + codes + ")";
 			// Rows stored with product code 1 are matched by their line name instead of by code.
-			text = text + " OR (d.pcode = 1 AND d.pname = '" + GMod.CnvSQLData(prodName) + "')";
-			text += ")";
+			sql = sql + " OR (d.pcode = 1 AND d.pname = '" + GMod.CnvSQLData(prodName) + "')";
+			sql += ")";
 		}
 		else
 		{
-			text = text + " WHERE d.pcode = " + pcode;
+			sql = sql + " WHERE d.pcode = " + pcode;
 		}
 		if (!bAllOfficeView)
 		{
-			text = text + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
+			sql = sql + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
 		}
 		// Both ends of the date range are inclusive and compared as yyyy-MM-dd text.
-		text += $" AND m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
+		sql += $" AND m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
 		// Set-sale branch: adds a row for each set line that contains this product, priced at the
 		// product's own sale price from product_d in the slip's office, with the quantity taken
 		// from the set table.
 		if (bIncludeSetProdSaleHistory && setTb == "sale_d_set")
 		{
-			text += " UNION ALL";
-			text += " SELECT m.dealdate, pd.saleprice  AS price, s.qty, c.comp_name, c.comp_alias, m.ccode, p.name, p.norm, p.code2, p.code, p.code1, p.pce_bcode1";
-			text += ", m.midx";
-			text += ", d.seq";
-			text = text + ", CONCAT(p.name, ' " + Properties.Resources.Str14140 + "') AS details";
+			sql += " UNION ALL";
+			sql += " SELECT m.dealdate, pd.saleprice  AS price, s.qty, c.comp_name, c.comp_alias, m.ccode, p.name, p.norm, p.code2, p.code, p.code1, p.pce_bcode1";
+			sql += ", m.midx";
+			sql += ", d.seq";
+			sql = sql + ", CONCAT(p.name, ' " + Properties.Resources.Str14140 + "') AS details";
 			if (GVar.ConfigDB.AddonBoxPrice)
 			{
-				text += ", d.box_price, d.box_qty, d.pce_qty";
+				sql += ", d.box_price, d.box_qty, d.pce_qty";
 			}
-			text += ", ct.const_name";
-			text += ", CASE WHEN c.vattype = 0 THEN '안함' WHEN c.vattype = 1 THEN '포함' WHEN c.vattype = 2 THEN '별도' WHEN c.vattype = 1 THEN '영세' END AS vattype";
-			text += ", d.sup_amt, d.vat";
-			text += ", d.percentprice";
+			sql += ", ct.const_name";
+			sql += ", CASE WHEN c.vattype = 0 THEN '안함' WHEN c.vattype = 1 THEN '포함' WHEN c.vattype = 2 THEN '별도' WHEN c.vattype = 1 THEN '영세' END AS vattype";
+			sql += ", d.sup_amt, d.vat";
+			sql += ", d.percentprice";
 			if (GVar.ConfigDB.AddonExpriation)
 			{
-				text += ", d.expriation_date";
+				sql += ", d.expriation_date";
 			}
 			else
 			{
-				text += ", '' as expriation_date";
+				sql += ", '' as expriation_date";
 			}
 			if (GVar.ConfigDB.AddonLotManage)
 			{
-				text += ", d.lot_code";
+				sql += ", d.lot_code";
 			}
 			else
 			{
-				text += ", '' as lot_code";
+				sql += ", '' as lot_code";
 			}
-			text += " , c.telno, c.hpno ";
-			text += " , d.charge_code";
-			text += ", d.remarks";
-			text = text + " FROM (((((((" + mstTb + " AS m";
-			text = text + " INNER JOIN " + detTb + " AS d ON m.midx = d.midx)";
-			text = text + " INNER JOIN " + setTb + " AS s ON m.midx = s.midx)";
-			text += " INNER JOIN product_d AS pd ON pd.pcode = s.pcode)";
-			text += " INNER JOIN product_m AS p2 ON pd.pcode = p2.code)";
-			text += " INNER JOIN customers AS c ON m.ccode = c.code)";
-			text += " INNER JOIN product_m AS p ON d.pcode = p.code)";
-			text += " INNER JOIN constrt AS ct ON ct.code = d.gcode)";
+			sql += " , c.telno, c.hpno ";
+			sql += " , d.charge_code";
+			sql += ", d.remarks";
+			sql = sql + " FROM (((((((" + mstTb + " AS m";
+			sql = sql + " INNER JOIN " + detTb + " AS d ON m.midx = d.midx)";
+			sql = sql + " INNER JOIN " + setTb + " AS s ON m.midx = s.midx)";
+			sql += " INNER JOIN product_d AS pd ON pd.pcode = s.pcode)";
+			sql += " INNER JOIN product_m AS p2 ON pd.pcode = p2.code)";
+			sql += " INNER JOIN customers AS c ON m.ccode = c.code)";
+			sql += " INNER JOIN product_m AS p ON d.pcode = p.code)";
+			sql += " INNER JOIN constrt AS ct ON ct.code = d.gcode)";
 			if (mstTb == "sale_m" && bPNameRef && pcode > 0)
 			{
 				string setProdName = GVar.Db.ExecuteScalar(" SELECT name FROM product_m WHERE code = " + pcode);
@@ -984,60 +984,60 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 				DataTable setCodeTable = GVar.Db.GetDataTable(setQuery);
 				string setCodes = string.Join(",", (from row in setCodeTable.AsEnumerable()
 					select row.Field<object>("code")?.ToString()).Where((string s) => !string.IsNullOrEmpty(s)));
-				text = text + " WHERE s.pcode IN (" + setCodes + ")";
+				sql = sql + " WHERE s.pcode IN (" + setCodes + ")";
 			}
 			else
 			{
-				text = text + " WHERE s.pcode = " + pcode;
+				sql = sql + " WHERE s.pcode = " + pcode;
 			}
 			if (!bAllOfficeView)
 			{
-				text = text + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
+				sql = sql + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
 			}
-			text += $" AND m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
+			sql += $" AND m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
 			// d.seq = s.seq ties each component row to the set line it belongs to on the same
 			// slip.
-			text += " AND d.seq = s.seq";
-			text += " AND pd.ocode = m.ocode";
+			sql += " AND d.seq = s.seq";
+			sql += " AND pd.ocode = m.ocode";
 			// After a UNION the ORDER BY has to use the output column names, so it has no table
 			// prefixes.
-			text += " ORDER BY dealdate desc ";
+			sql += " ORDER BY dealdate desc ";
 			// The sort setting 0 lists lines of one date oldest slip and line first; any other
 			// value, including the default 1, lists them newest first.
 			if (cmbinnertradesort == 0)
 			{
-				text += ", midx asc ,  seq asc ";
+				sql += ", midx asc ,  seq asc ";
 			}
 			else
 			{
-				text += ", midx desc , seq desc ";
+				sql += ", midx desc , seq desc ";
 			}
 		}
 		else
 		{
-			text += " ORDER BY m.dealdate desc ";
+			sql += " ORDER BY m.dealdate desc ";
 			if (cmbinnertradesort == 0)
 			{
-				text += ", d.midx asc ,  d.seq asc ";
+				sql += ", d.midx asc ,  d.seq asc ";
 			}
 			else
 			{
-				text += ", d.midx desc , d.seq desc ";
+				sql += ", d.midx desc , d.seq desc ";
 			}
 		}
 		// The row limit wraps the finished query, so it is applied after ORDER BY and keeps the
 		// newest rows.
 		if (searchLimitBox.IsChecked)
 		{
-			text = GVar.Db.MakeSqlLimit(text, searchLimitBox.GetIntValue());
+			sql = GVar.Db.MakeSqlLimit(sql, searchLimitBox.GetIntValue());
 		}
-		return text;
+		return sql;
 	}
 
 	private void Referesh_MulPriceList()
 	{
 		dataGrid4.ItemsSource = null;
-		string text = GetSqlMutilPriceName();
+		string sql = GetSqlMutilPriceName();
 		string where = string.Empty;
 		where += $" and a.pcode = {pcode}";
 		where += $" and a.biztype = {(int)m_BizMode}";
@@ -1046,15 +1046,15 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		{
 			// Substring(4) drops the leading " and" of the first condition so the clause starts
 			// right after WHERE.
-			text = text + " WHERE" + where.Substring(4);
+			sql = sql + " WHERE" + where.Substring(4);
 		}
-		text += " order by a.seq";
+		sql += " order by a.seq";
 		if (m_dtTableMultiPrice != null)
 		{
 			m_dtTableMultiPrice.Dispose();
 		}
 		base.Cursor = Cursors.Wait;
-		m_dtTableMultiPrice = GVar.Db.GetDataTable(text);
+		m_dtTableMultiPrice = GVar.Db.GetDataTable(sql);
 		if (m_dtTableMultiPrice == null || m_dtTableMultiPrice.Rows.Count == 0)
 		{
 			base.Cursor = Cursors.Arrow;
@@ -1122,20 +1122,20 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 				calcPrice = Math.Round(basePrice * (price / 100.0), GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero);
 				break;
 			}
-			int result = 0;
+			int parsed = 0;
 			int roundType = 0;
 			int roundDigits = 0;
 			int optProfitFormulaType = 2;
 			optProfitFormulaType = GVar.ConfigDB.OptProfitFormulaType;
 			// The rounding settings are read again for every row. Unparsable values leave the
 			// defaults of 0, and a roundType of 0 means no rounding.
-			if (int.TryParse(GVar.ConfigDB.GetValue("원단위처리", "0"), out result))
+			if (int.TryParse(GVar.ConfigDB.GetValue("원단위처리", "0"), out parsed))
 			{
-				roundType = result;
+				roundType = parsed;
 			}
-			if (int.TryParse(GVar.ConfigDB.GetValue("원단위자리수", "0"), out result))
+			if (int.TryParse(GVar.ConfigDB.GetValue("원단위자리수", "0"), out parsed))
 			{
-				roundDigits = result;
+				roundDigits = parsed;
 			}
 			// Rounding applies only to derived prices (types 1 and 2). A fixed price (type 0) is
 			// shown exactly as stored, and roundType 0 turns rounding off.
@@ -1145,17 +1145,17 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 				// 100, so 12,345 becomes 12,300 with rounding (type 1), 12,400 with ceiling (type
 				// 2) and 12,300 with floor (type 3). With digits 0 the unit is 10, and a negative
 				// setting acts like its absolute value.
-				double value = Math.Pow(10.0, Math.Abs(roundDigits) + 1);
+				double unit = Math.Pow(10.0, Math.Abs(roundDigits) + 1);
 				switch (roundType)
 				{
 				case 1:
-					calcPrice = Math.Round(calcPrice / value, MidpointRounding.AwayFromZero) * value;
+					calcPrice = Math.Round(calcPrice / unit, MidpointRounding.AwayFromZero) * unit;
 					break;
 				case 2:
-					calcPrice = Math.Ceiling(calcPrice / value) * value;
+					calcPrice = Math.Ceiling(calcPrice / unit) * unit;
 					break;
 				case 3:
-					calcPrice = Math.Floor(calcPrice / value) * value;
+					calcPrice = Math.Floor(calcPrice / unit) * unit;
 					break;
 				}
 			}
@@ -1236,55 +1236,55 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 
 	private void GetSqlStoreHouse()
 	{
-		string text = string.Empty;
+		string sql = string.Empty;
 		// Stock is split into whole packs and the remainder. For example, qty 25 with packqty 12
 		// gives box_qty 2 and pce_qty 1.
-		text = " SELECT sh.name AS storehousename, p.packqty, IFNULL(i.qty, 0) as qty, i.qty DIV p.packqty as box_qty, MOD(i.qty, p.packqty) as pce_qty";
-		text += " FROM product_m AS p";
-		text += " INNER JOIN product_d AS d ON (p.code = d.pcode";
+		sql = " SELECT sh.name AS storehousename, p.packqty, IFNULL(i.qty, 0) as qty, i.qty DIV p.packqty as box_qty, MOD(i.qty, p.packqty) as pce_qty";
+		sql += " FROM product_m AS p";
+		sql += " INNER JOIN product_d AS d ON (p.code = d.pcode";
 		// Index 0 is the "all" item added by FillComboBoxUtil, so only a real office narrows the
 		// join.
 		if (cmbOffice.SelectedIndex > 0)
 		{
-			text = text + " AND d.ocode = " + cmbOffice.SelectedValue;
+			sql = sql + " AND d.ocode = " + cmbOffice.SelectedValue;
 		}
-		text += ")";
+		sql += ")";
 		if (cmbOffice.SelectedIndex > 0)
 		{
-			text = text + " CROSS JOIN office_x_storehouse os ON (os.ocode = " + cmbOffice.SelectedValue;
-			text += ")";
+			sql = sql + " CROSS JOIN office_x_storehouse os ON (os.ocode = " + cmbOffice.SelectedValue;
+			sql += ")";
 		}
 		else
 		{
-			text += " CROSS JOIN office_x_storehouse os";
+			sql += " CROSS JOIN office_x_storehouse os";
 		}
-		text += " LEFT JOIN offices AS o ON ( os.ocode = o.code AND o.code = d.ocode) ";
-		text += " INNER JOIN storehouses sh ON (os.scode = sh.code)";
-		text += " LEFT JOIN stock_current AS i ON (p.code = i.pcode AND os.scode = i.scode";
+		sql += " LEFT JOIN offices AS o ON ( os.ocode = o.code AND o.code = d.ocode) ";
+		sql += " INNER JOIN storehouses sh ON (os.scode = sh.code)";
+		sql += " LEFT JOIN stock_current AS i ON (p.code = i.pcode AND os.scode = i.scode";
 		if (cmbOffice.SelectedIndex > 0)
 		{
-			text = text + " AND i.ocode = " + cmbOffice.SelectedValue;
+			sql = sql + " AND i.ocode = " + cmbOffice.SelectedValue;
 		}
 		else
 		{
-			text += " AND i.ocode = o.code";
+			sql += " AND i.ocode = o.code";
 		}
-		text += ") ";
-		text += " WHERE 1=1";
-		text += " AND p.stock_mng_yn = true";
+		sql += ") ";
+		sql += " WHERE 1=1";
+		sql += " AND p.stock_mng_yn = true";
 		// Warehouses with zero stock are left out, so the grid lists only warehouses holding the
 		// product.
-		text += " AND i.qty <> 0";
-		text += " AND p.hidden = 0";
-		text += " AND p.set_yn = 0 ";
-		text += " AND sh.hidden = 0";
-		text = text + " AND d.pcode = " + pcode;
-		text += " ORDER BY p.code";
+		sql += " AND i.qty <> 0";
+		sql += " AND p.hidden = 0";
+		sql += " AND p.set_yn = 0 ";
+		sql += " AND sh.hidden = 0";
+		sql = sql + " AND d.pcode = " + pcode;
+		sql += " ORDER BY p.code";
 		if (m_dtTableStoreHouses != null)
 		{
 			m_dtTableStoreHouses.Dispose();
 		}
-		m_dtTableStoreHouses = GVar.Db.GetDataTable(text);
+		m_dtTableStoreHouses = GVar.Db.GetDataTable(sql);
 	}
 
 	private void Border_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -1391,17 +1391,17 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		}
 		// Column 0 is dealdate, the first column in the history query; the report opens for that
 		// single day.
-		DateTime dateTime = (DateTime)dataRowView[0];
+		DateTime dealDate = (DateTime)dataRowView[0];
 		// With the jump setting off (the default), a double click opens the customer report for
 		// that date; any open report of that type is closed first so it starts fresh. With it on,
 		// the slip itself opens.
 		if (m_cfgForm.GetValue("더블클릭_화면이동" + m_BizType, "False") == "False")
 		{
 			// Purchase history always opens the BUY report, whatever the current mode.
-			MdiChildCommon panelByTagName = GVar.MainWindow.GetPanelByTagName("BuySaleTypeReportUC_BUY", true);
-			panelByTagName?.Close();
+			MdiChildCommon openReport = GVar.MainWindow.GetPanelByTagName("BuySaleTypeReportUC_BUY", true);
+			openReport?.Close();
 			BuySaleTypeReportUC buySaleTypeReportUC = new BuySaleTypeReportUC(BizMode.BUY);
-			buySaleTypeReportUC.RefreshSheetFromCustomerBalance(dataRowView["ccode"].ToString(), dataRowView["comp_name"].ToString(), false, GVar.LoginUser.OfficeCode.ToString(), dateTime, dateTime);
+			buySaleTypeReportUC.RefreshSheetFromCustomerBalance(dataRowView["ccode"].ToString(), dataRowView["comp_name"].ToString(), false, GVar.LoginUser.OfficeCode.ToString(), dealDate, dealDate);
 			GVar.MainWindow.MdiChildShow(buySaleTypeReportUC);
 			return;
 		}
@@ -1444,22 +1444,22 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		{
 			return;
 		}
-		DateTime dateTime = (DateTime)dataRowView[0];
+		DateTime dealDate = (DateTime)dataRowView[0];
 		// The customer grid holds buy or sale rows depending on the mode, so the screens it opens
 		// follow the mode.
-		string text = ((m_BizMode == BizMode.BUY) ? "BUY" : "SALE");
+		string modeName = ((m_BizMode == BizMode.BUY) ? "BUY" : "SALE");
 		if (m_cfgForm.GetValue("더블클릭_화면이동" + m_BizType, "False") == "False")
 		{
-			MdiChildCommon panelByTagName = GVar.MainWindow.GetPanelByTagName("BuySaleTypeReportUC_" + text, true);
-			panelByTagName?.Close();
+			MdiChildCommon openReport = GVar.MainWindow.GetPanelByTagName("BuySaleTypeReportUC_" + modeName, true);
+			openReport?.Close();
 			BuySaleTypeReportUC buySaleTypeReportUC = new BuySaleTypeReportUC(m_BizMode);
-			buySaleTypeReportUC.RefreshSheetFromCustomerBalance(dataRowView["ccode"].ToString(), dataRowView["comp_name"].ToString(), false, GVar.LoginUser.OfficeCode.ToString(), dateTime, dateTime);
+			buySaleTypeReportUC.RefreshSheetFromCustomerBalance(dataRowView["ccode"].ToString(), dataRowView["comp_name"].ToString(), false, GVar.LoginUser.OfficeCode.ToString(), dealDate, dealDate);
 			GVar.MainWindow.MdiChildShow(buySaleTypeReportUC);
 			return;
 		}
 		if (GVar.ConfigPC.GetValue("매출전표등록방식", "0") == "0")
 		{
-			SaleSaveUC saleSaveUC = GVar.MainWindow.GetPanelByTagName("SaleSaveUC_" + text, true) as SaleSaveUC;
+			SaleSaveUC saleSaveUC = GVar.MainWindow.GetPanelByTagName("SaleSaveUC_" + modeName, true) as SaleSaveUC;
 			if (dataRowView["midx"].ToString() == string.Empty)
 			{
 				return;
@@ -1475,7 +1475,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			}
 			return;
 		}
-		SaleSaveUC2 saleSaveUC2 = GVar.MainWindow.GetPanelByTagName("SaleSaveUC2_" + text, false) as SaleSaveUC2;
+		SaleSaveUC2 saleSaveUC2 = GVar.MainWindow.GetPanelByTagName("SaleSaveUC2_" + modeName, false) as SaleSaveUC2;
 		if (saleSaveUC2 == null)
 		{
 			saleSaveUC2 = new SaleSaveUC2(m_BizMode, int.Parse(dataRowView["midx"].ToString()));
@@ -1494,13 +1494,13 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		{
 			return;
 		}
-		DateTime dateTime = (DateTime)dataRowView[0];
+		DateTime dealDate = (DateTime)dataRowView[0];
 		if (m_cfgForm.GetValue("더블클릭_화면이동" + m_BizType, "False") == "False")
 		{
-			MdiChildCommon panelByTagName = GVar.MainWindow.GetPanelByTagName("BuySaleTypeReportUC_SALE", true);
-			panelByTagName?.Close();
+			MdiChildCommon openReport = GVar.MainWindow.GetPanelByTagName("BuySaleTypeReportUC_SALE", true);
+			openReport?.Close();
 			BuySaleTypeReportUC buySaleTypeReportUC = new BuySaleTypeReportUC(BizMode.SALE);
-			buySaleTypeReportUC.RefreshSheetFromCustomerBalance(dataRowView["ccode"].ToString(), dataRowView["comp_name"].ToString(), false, GVar.LoginUser.OfficeCode.ToString(), dateTime, dateTime);
+			buySaleTypeReportUC.RefreshSheetFromCustomerBalance(dataRowView["ccode"].ToString(), dataRowView["comp_name"].ToString(), false, GVar.LoginUser.OfficeCode.ToString(), dealDate, dealDate);
 			GVar.MainWindow.MdiChildShow(buySaleTypeReportUC);
 			return;
 		}
@@ -1551,7 +1551,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	/// </summary>
 	private void InitDisPlay_Brameza_FinalPrice(int _iPcode, int _iScode, BizMode _bizmode)
 	{
-		string text = string.Empty;
+		string sql = string.Empty;
 		string mstTable = string.Empty;
 		string detTable = string.Empty;
 		string maxMidx = string.Empty;
@@ -1568,32 +1568,32 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			mstTable = "buy_m";
 			detTable = "buy_d";
 		}
-		text = "SELECT IFNULL(MAX(m.midx), 0) AS maxmidx";
-		text = text + " FROM " + mstTable + " AS m";
-		text = text + " INNER JOIN " + detTable + " AS d ON m.midx = d.midx";
-		text += " WHERE";
-		text = text + " d.pcode = " + _iPcode;
-		text = text + " AND m.ccode = " + _iScode;
-		text += " AND d.price <> 0";
-		maxMidx = GVar.Db.ExecuteScalar(text);
+		sql = "SELECT IFNULL(MAX(m.midx), 0) AS maxmidx";
+		sql = sql + " FROM " + mstTable + " AS m";
+		sql = sql + " INNER JOIN " + detTable + " AS d ON m.midx = d.midx";
+		sql += " WHERE";
+		sql = sql + " d.pcode = " + _iPcode;
+		sql = sql + " AND m.ccode = " + _iScode;
+		sql += " AND d.price <> 0";
+		maxMidx = GVar.Db.ExecuteScalar(sql);
 		// ExecuteScalar returns text here, and IFNULL(...,0) makes "0" mean no matching slip.
 		if (maxMidx != "0")
 		{
-			text = "SELECT IFNULL(MAX(d.seq),0) AS maxseq";
-			text = text + " FROM " + detTable + " AS d";
-			text += " WHERE";
-			text = text + " d.midx = " + maxMidx;
-			text = text + " AND d.pcode = " + _iPcode;
-			text += " AND d.price <> 0";
-			maxSeq = GVar.Db.ExecuteScalar(text);
+			sql = "SELECT IFNULL(MAX(d.seq),0) AS maxseq";
+			sql = sql + " FROM " + detTable + " AS d";
+			sql += " WHERE";
+			sql = sql + " d.midx = " + maxMidx;
+			sql = sql + " AND d.pcode = " + _iPcode;
+			sql += " AND d.price <> 0";
+			maxSeq = GVar.Db.ExecuteScalar(sql);
 			if (maxSeq != "0")
 			{
-				text = "SELECT d.price";
-				text = text + " FROM " + detTable + " AS d";
-				text += " WHERE";
-				text = text + " d.midx = " + maxMidx;
-				text = text + " AND d.seq = " + maxSeq;
-				lastPrice = GVar.Db.ExecuteScalar(text);
+				sql = "SELECT d.price";
+				sql = sql + " FROM " + detTable + " AS d";
+				sql += " WHERE";
+				sql = sql + " d.midx = " + maxMidx;
+				sql = sql + " AND d.seq = " + maxSeq;
+				lastPrice = GVar.Db.ExecuteScalar(sql);
 				if (lastPrice != "")
 				{
 					price = double.Parse(lastPrice);
@@ -1617,7 +1617,7 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	{
 		dataGrid6.ItemsSource = null;
 		m_dtTableMaxMinPirice = null;
-		string text = string.Empty;
+		string sql = string.Empty;
 		string priceColumn = string.Empty;
 		DataTable dataTable = null;
 		int i = 0;
@@ -1642,28 +1642,28 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 			priceColumn = "pd.baseprice";
 			break;
 		}
-		text = "SELECT";
-		text += " '' AS typename,";
-		text += " 0 AS percent,";
-		text += " m.midx, d.seq, d.qty, d.price, d.box_price,";
-		text += " d.box_qty, d.bowl_qty, d.pce_qty, m.dealdate, ";
-		text += " c.comp_name, c.comp_alias,";
+		sql = "SELECT";
+		sql += " '' AS typename,";
+		sql += " 0 AS percent,";
+		sql += " m.midx, d.seq, d.qty, d.price, d.box_price,";
+		sql += " d.box_qty, d.bowl_qty, d.pce_qty, m.dealdate, ";
+		sql += " c.comp_name, c.comp_alias,";
 		// The base column follows the same multi-price base setting as Refresh_Prod, read from
 		// product_d for the login office.
-		text = text + priceColumn + " as basep";
-		text += " FROM sale_m AS m";
-		text += " INNER JOIN sale_d AS d ON m.midx = d.midx";
-		text += " INNER JOIN customers AS c ON m.ccode = c.code";
-		text = text + " INNER JOIN product_d AS pd ON d.pcode = pd.pcode AND pd.ocode = " + GVar.LoginUser.OfficeCode;
-		text += " WHERE";
-		text += $" m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
-		text = text + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
+		sql = sql + priceColumn + " as basep";
+		sql += " FROM sale_m AS m";
+		sql += " INNER JOIN sale_d AS d ON m.midx = d.midx";
+		sql += " INNER JOIN customers AS c ON m.ccode = c.code";
+		sql = sql + " INNER JOIN product_d AS pd ON d.pcode = pd.pcode AND pd.ocode = " + GVar.LoginUser.OfficeCode;
+		sql += " WHERE";
+		sql += $" m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
+		sql = sql + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
 		// Only sale rows with a positive quantity count, so returns do not set the minimum.
-		text += " AND d.qty > 0";
-		text = text + " AND d.pcode = " + pcode;
-		text += " ORDER BY d.price DESC, m.ccode ASC";
+		sql += " AND d.qty > 0";
+		sql = sql + " AND d.pcode = " + pcode;
+		sql += " ORDER BY d.price DESC, m.ccode ASC";
 		base.Cursor = Cursors.Wait;
-		dataTable = GVar.Db.GetDataTable(text);
+		dataTable = GVar.Db.GetDataTable(sql);
 		if (dataTable == null)
 		{
 			base.Cursor = Cursors.Arrow;
@@ -1766,8 +1766,8 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	{
 		// Clone copies only the schema; rows are added by value through ItemArray, so the source
 		// table is left as it was.
-		DataTable dataTable = dt.Clone();
-		dataTable.Clear();
+		DataTable changes = dt.Clone();
+		changes.Clear();
 		if (dt.Rows.Count > 0)
 		{
 			double lastPrice = 0.0;
@@ -1776,11 +1776,11 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 				if (lastPrice != double.Parse(row["price"].ToString()))
 				{
 					lastPrice = double.Parse(row["price"].ToString());
-					dataTable.Rows.Add(row.ItemArray);
+					changes.Rows.Add(row.ItemArray);
 				}
 			}
 		}
-		return dataTable;
+		return changes;
 	}
 
 	private void dataGrid1_CustomUnboundColumnData(object sender, GridColumnDataEventArgs e)
@@ -1813,24 +1813,24 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	{
 		dataGrid7.ItemsSource = null;
 		m_dtTableMakeList = null;
-		string text = string.Empty;
+		string sql = string.Empty;
 		DataTable dataTable = null;
-		text = "SELECT";
+		sql = "SELECT";
 		// Production lines for this product in the login office, positive quantities only, newest
 		// first.
-		text += " m.dealdate, sh.name AS sname, l.name as line_name, m.qty_box, m.qty_bowl, m.qty_ea, m.qty, m.pcucost, m.pccost, m.badqty, m.recyleqty, m.price ";
-		text += " FROM makelist_m AS m";
-		text += " INNER JOIN makeline_m AS l ON m.line_code = l.code";
-		text = text + " INNER JOIN product_d AS pd ON m.pcode = pd.pcode AND pd.ocode = " + GVar.LoginUser.OfficeCode;
-		text += " INNER JOIN storehouses AS sh ON m.scode=sh.code ";
-		text += " WHERE";
-		text += $" m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
-		text = text + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
-		text += " AND m.qty > 0";
-		text = text + " AND m.pcode = " + pcode;
-		text += " ORDER BY m.dealdate DESC";
+		sql += " m.dealdate, sh.name AS sname, l.name as line_name, m.qty_box, m.qty_bowl, m.qty_ea, m.qty, m.pcucost, m.pccost, m.badqty, m.recyleqty, m.price ";
+		sql += " FROM makelist_m AS m";
+		sql += " INNER JOIN makeline_m AS l ON m.line_code = l.code";
+		sql = sql + " INNER JOIN product_d AS pd ON m.pcode = pd.pcode AND pd.ocode = " + GVar.LoginUser.OfficeCode;
+		sql += " INNER JOIN storehouses AS sh ON m.scode=sh.code ";
+		sql += " WHERE";
+		sql += $" m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
+		sql = sql + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
+		sql += " AND m.qty > 0";
+		sql = sql + " AND m.pcode = " + pcode;
+		sql += " ORDER BY m.dealdate DESC";
 		base.Cursor = Cursors.Wait;
-		dataTable = GVar.Db.GetDataTable(text);
+		dataTable = GVar.Db.GetDataTable(sql);
 		if (dataTable == null)
 		{
 			base.Cursor = Cursors.Arrow;
@@ -1902,23 +1902,23 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	{
 		dataGrid8.ItemsSource = null;
 		m_dtTableSaleRequest = null;
-		string text = string.Empty;
+		string sql = string.Empty;
 		DataTable dataTable = null;
-		text = "SELECT";
-		text += " a.dealdate, c.comp_name, c.comp_alias, a.status, a.qty ";
-		text += " , order_name, receiver_name ";
-		text += " FROM sale_request AS a";
-		text += " INNER JOIN customers AS c ON a.ccode=c.code ";
-		text += " WHERE";
-		text += $" a.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
+		sql = "SELECT";
+		sql += " a.dealdate, c.comp_name, c.comp_alias, a.status, a.qty ";
+		sql += " , order_name, receiver_name ";
+		sql += " FROM sale_request AS a";
+		sql += " INNER JOIN customers AS c ON a.ccode=c.code ";
+		sql += " WHERE";
+		sql += $" a.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
 		// Request lines are matched against the product itself and any set it belongs to or
 		// contains.
-		text = text + " AND a.pcode IN (" + GetRelatedProductSetPcodes(pcode) + ")";
+		sql = sql + " AND a.pcode IN (" + GetRelatedProductSetPcodes(pcode) + ")";
 		// Requests with status 4 or 5 are left out.
-		text += $" AND a.status NOT IN ({4}, {5})";
-		text += " ORDER BY a.dealdate DESC";
+		sql += $" AND a.status NOT IN ({4}, {5})";
+		sql += " ORDER BY a.dealdate DESC";
 		base.Cursor = Cursors.Wait;
-		dataTable = GVar.Db.GetDataTable(text);
+		dataTable = GVar.Db.GetDataTable(sql);
 		if (dataTable == null)
 		{
 			base.Cursor = Cursors.Arrow;
@@ -1938,24 +1938,24 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	/// </summary>
 	private string GetRelatedProductSetPcodes(int _pcode)
 	{
-		string text = string.Empty;
-		text = text + " SELECT " + _pcode + " AS pcode";
-		text = text + " UNION SELECT parent_pcode FROM product_set WHERE child_pcode = " + _pcode;
-		text = text + " UNION SELECT child_pcode FROM product_set WHERE parent_pcode = " + _pcode;
-		DataTable dataTable = GVar.Db.GetDataTable(text);
-		List<string> list = new List<string>();
+		string sql = string.Empty;
+		sql = sql + " SELECT " + _pcode + " AS pcode";
+		sql = sql + " UNION SELECT parent_pcode FROM product_set WHERE child_pcode = " + _pcode;
+		sql = sql + " UNION SELECT child_pcode FROM product_set WHERE parent_pcode = " + _pcode;
+		DataTable dataTable = GVar.Db.GetDataTable(sql);
+		List<string> pcodes = new List<string>();
 		if (dataTable != null)
 		{
 			foreach (DataRow row in dataTable.Rows)
 			{
-				list.Add(row["pcode"].ToString());
+				pcodes.Add(row["pcode"].ToString());
 			}
 		}
-		if (list.Count == 0)
+		if (pcodes.Count == 0)
 		{
-			list.Add(_pcode.ToString());
+			pcodes.Add(_pcode.ToString());
 		}
-		return string.Join(",", list);
+		return string.Join(",", pcodes);
 	}
 
 	private void dataGrid8_CurrentColumnChanged(object sender, CurrentColumnChangedEventArgs e)
@@ -2080,9 +2080,9 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 		{
 			return;
 		}
-		string text = GetSaleCategorySQL("sale_m", "sale_d", "sale_d_set");
+		string sql = GetSaleCategorySQL("sale_m", "sale_d", "sale_d_set");
 		base.Cursor = Cursors.Wait;
-		m_dtTableCategory = GVar.Db.GetDataTable(text);
+		m_dtTableCategory = GVar.Db.GetDataTable(sql);
 		if (m_dtTableCategory == null || m_dtTableCategory.Rows.Count == 0)
 		{
 			base.Cursor = Cursors.Arrow;
@@ -2101,147 +2101,147 @@ public partial class PriceFluctuation : UserControl, IComponentConnector
 	private string GetSaleCategorySQL(string mstTb, string detTb, string setTb)
 	{
 		cmbinnertradesort = int.Parse(m_cfgForm.GetValue("동일내거래정렬순서" + m_BizType, "1"));
-		string text = string.Empty;
-		text = " SELECT m.dealdate, d.price , d.qty, c.comp_name, c.comp_alias, m.ccode, p.name, p.norm, p.code2, p.code, p.code1, p.pce_bcode1";
-		text += ", m.midx";
-		text += ", d.seq";
+		string sql = string.Empty;
+		sql = " SELECT m.dealdate, d.price , d.qty, c.comp_name, c.comp_alias, m.ccode, p.name, p.norm, p.code2, p.code, p.code1, p.pce_bcode1";
+		sql += ", m.midx";
+		sql += ", d.seq";
 		// details is added whenever set history is on, since this query is always called with the
 		// sale tables and the UNION branch below also has the column.
 		if (bIncludeSetProdSaleHistory)
 		{
-			text += ", '' AS details";
+			sql += ", '' AS details";
 		}
 		if (GVar.ConfigDB.AddonBoxPrice)
 		{
-			text += ", d.box_price, d.box_qty, d.pce_qty";
+			sql += ", d.box_price, d.box_qty, d.pce_qty";
 		}
-		text += ", ct.const_name";
-		text += ", CASE WHEN c.vattype = 0 THEN '안함' WHEN c.vattype = 1 THEN '포함' WHEN c.vattype = 2 THEN '별도' WHEN c.vattype = 1 THEN '영세' END AS vattype";
-		text += ", d.sup_amt, d.vat";
-		text += ", d.percentprice";
+		sql += ", ct.const_name";
+		sql += ", CASE WHEN c.vattype = 0 THEN '안함' WHEN c.vattype = 1 THEN '포함' WHEN c.vattype = 2 THEN '별도' WHEN c.vattype = 1 THEN '영세' END AS vattype";
+		sql += ", d.sup_amt, d.vat";
+		sql += ", d.percentprice";
 		if (GVar.ConfigDB.AddonExpriation)
 		{
-			text += ", d.expriation_date";
+			sql += ", d.expriation_date";
 		}
 		else
 		{
-			text += ", '' as expriation_date";
+			sql += ", '' as expriation_date";
 		}
 		if (GVar.ConfigDB.AddonLotManage)
 		{
-			text += ", d.lot_code";
+			sql += ", d.lot_code";
 		}
 		else
 		{
-			text += ", '' as lot_code";
+			sql += ", '' as lot_code";
 		}
-		text += " , c.telno, c.hpno ";
-		text += " , d.charge_code";
-		text += ", d.remarks";
-		text = text + " FROM ((((" + mstTb + " AS m";
-		text = text + " INNER JOIN " + detTb + " AS d ON m.midx = d.midx)";
-		text += " INNER JOIN customers AS c ON m.ccode = c.code)";
+		sql += " , c.telno, c.hpno ";
+		sql += " , d.charge_code";
+		sql += ", d.remarks";
+		sql = sql + " FROM ((((" + mstTb + " AS m";
+		sql = sql + " INNER JOIN " + detTb + " AS d ON m.midx = d.midx)";
+		sql += " INNER JOIN customers AS c ON m.ccode = c.code)";
 		// The derived table p holds all products whose category equals that of the current
 		// product, so the join keeps only lines of that category.
-		text += " INNER JOIN (SELECT a.* FROM product_m AS a";
-		text += " INNER JOIN(";
-		text += " SELECT a.code, a.prod_cate_code from product_m AS a";
-		text += " WHERE";
-		text = text + " a.code = " + pcode;
-		text += " ) AS b ON a.prod_cate_code = b.prod_cate_code) AS p ON d.pcode = p.code";
-		text += " )";
-		text += " INNER JOIN constrt AS ct ON ct.code = d.gcode)";
-		text += " WHERE 1 = 1";
-		text = text + " AND m.ccode = " + ccode;
+		sql += " INNER JOIN (SELECT a.* FROM product_m AS a";
+		sql += " INNER JOIN(";
+		sql += " SELECT a.code, a.prod_cate_code from product_m AS a";
+		sql += " WHERE";
+		sql = sql + " a.code = " + pcode;
+		sql += " ) AS b ON a.prod_cate_code = b.prod_cate_code) AS p ON d.pcode = p.code";
+		sql += " )";
+		sql += " INNER JOIN constrt AS ct ON ct.code = d.gcode)";
+		sql += " WHERE 1 = 1";
+		sql = sql + " AND m.ccode = " + ccode;
 		if (!bAllOfficeView)
 		{
-			text = text + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
+			sql = sql + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
 		}
-		text += $" AND m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
+		sql += $" AND m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
 		if (bIncludeSetProdSaleHistory && setTb == "sale_d_set")
 		{
-			text += " UNION ALL";
-			text += " SELECT m.dealdate, pd.saleprice  AS price, s.qty, c.comp_name, c.comp_alias, m.ccode, p.name, p.norm, p.code2, p.code, p.code1, p.pce_bcode1";
-			text += ", m.midx";
-			text += ", d.seq";
-			text = text + ", CONCAT(p.name, ' " + Properties.Resources.Str14140 + "') AS details";
+			sql += " UNION ALL";
+			sql += " SELECT m.dealdate, pd.saleprice  AS price, s.qty, c.comp_name, c.comp_alias, m.ccode, p.name, p.norm, p.code2, p.code, p.code1, p.pce_bcode1";
+			sql += ", m.midx";
+			sql += ", d.seq";
+			sql = sql + ", CONCAT(p.name, ' " + Properties.Resources.Str14140 + "') AS details";
 			if (GVar.ConfigDB.AddonBoxPrice)
 			{
-				text += ", d.box_price, d.box_qty, d.pce_qty";
+				sql += ", d.box_price, d.box_qty, d.pce_qty";
 			}
-			text += ", ct.const_name";
-			text += ", CASE WHEN c.vattype = 0 THEN '안함' WHEN c.vattype = 1 THEN '포함' WHEN c.vattype = 2 THEN '별도' WHEN c.vattype = 1 THEN '영세' END AS vattype";
-			text += ", d.sup_amt, d.vat";
-			text += ", d.percentprice";
+			sql += ", ct.const_name";
+			sql += ", CASE WHEN c.vattype = 0 THEN '안함' WHEN c.vattype = 1 THEN '포함' WHEN c.vattype = 2 THEN '별도' WHEN c.vattype = 1 THEN '영세' END AS vattype";
+			sql += ", d.sup_amt, d.vat";
+			sql += ", d.percentprice";
 			if (GVar.ConfigDB.AddonExpriation)
 			{
-				text += ", d.expriation_date";
+				sql += ", d.expriation_date";
 			}
 			else
 			{
-				text += ", '' as expriation_date";
+				sql += ", '' as expriation_date";
 			}
 			if (GVar.ConfigDB.AddonLotManage)
 			{
-				text += ", d.lot_code";
+				sql += ", d.lot_code";
 			}
 			else
 			{
-				text += ", '' as lot_code";
+				sql += ", '' as lot_code";
 			}
-			text += " , c.telno, c.hpno ";
-			text += " , d.charge_code";
-			text += ", d.remarks";
-			text = text + " FROM (((((((" + mstTb + " AS m";
-			text = text + " INNER JOIN " + detTb + " AS d ON m.midx = d.midx)";
-			text = text + " INNER JOIN " + setTb + " AS s ON m.midx = s.midx)";
-			text += " INNER JOIN product_d AS pd ON pd.pcode = s.pcode)";
-			text += " INNER JOIN (SELECT a.* FROM product_m AS a";
-			text += " INNER JOIN(";
-			text += " SELECT a.code, a.prod_cate_code from product_m AS a";
-			text += " WHERE";
-			text = text + " a.code = " + pcode;
-			text += " ) AS b ON a.prod_cate_code = b.prod_cate_code) AS p2 ON pd.pcode = p2.code";
-			text += " )";
-			text += " INNER JOIN customers AS c ON m.ccode = c.code)";
-			text += " INNER JOIN product_m AS p ON d.pcode = p.code)";
-			text += " INNER JOIN constrt AS ct ON ct.code = d.gcode)";
-			text += " WHERE 1 = 1";
-			text = text + " AND m.ccode = " + ccode;
+			sql += " , c.telno, c.hpno ";
+			sql += " , d.charge_code";
+			sql += ", d.remarks";
+			sql = sql + " FROM (((((((" + mstTb + " AS m";
+			sql = sql + " INNER JOIN " + detTb + " AS d ON m.midx = d.midx)";
+			sql = sql + " INNER JOIN " + setTb + " AS s ON m.midx = s.midx)";
+			sql += " INNER JOIN product_d AS pd ON pd.pcode = s.pcode)";
+			sql += " INNER JOIN (SELECT a.* FROM product_m AS a";
+			sql += " INNER JOIN(";
+			sql += " SELECT a.code, a.prod_cate_code from product_m AS a";
+			sql += " WHERE";
+			sql = sql + " a.code = " + pcode;
+			sql += " ) AS b ON a.prod_cate_code = b.prod_cate_code) AS p2 ON pd.pcode = p2.code";
+			sql += " )";
+			sql += " INNER JOIN customers AS c ON m.ccode = c.code)";
+			sql += " INNER JOIN product_m AS p ON d.pcode = p.code)";
+			sql += " INNER JOIN constrt AS ct ON ct.code = d.gcode)";
+			sql += " WHERE 1 = 1";
+			sql = sql + " AND m.ccode = " + ccode;
 			if (!bAllOfficeView)
 			{
-				text = text + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
+				sql = sql + " AND m.ocode = " + GVar.LoginUser.OfficeCode;
 			}
-			text += $" AND m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
-			text += " AND d.seq = s.seq";
-			text += " AND pd.ocode = m.ocode";
-			text += " ORDER BY dealdate desc ";
+			sql += $" AND m.dealdate BETWEEN '{dtpDate.SelectedDate1:yyyy-MM-dd}' AND '{dtpDate.SelectedDate2:yyyy-MM-dd}'";
+			sql += " AND d.seq = s.seq";
+			sql += " AND pd.ocode = m.ocode";
+			sql += " ORDER BY dealdate desc ";
 			if (cmbinnertradesort == 0)
 			{
-				text += ", midx asc ,  seq asc ";
+				sql += ", midx asc ,  seq asc ";
 			}
 			else
 			{
-				text += ", midx desc , seq desc ";
+				sql += ", midx desc , seq desc ";
 			}
 		}
 		else
 		{
-			text += " ORDER BY m.dealdate desc ";
+			sql += " ORDER BY m.dealdate desc ";
 			if (cmbinnertradesort == 0)
 			{
-				text += ", d.midx asc ,  d.seq asc ";
+				sql += ", d.midx asc ,  d.seq asc ";
 			}
 			else
 			{
-				text += ", d.midx desc , d.seq desc ";
+				sql += ", d.midx desc , d.seq desc ";
 			}
 		}
 		if (searchLimitBox.IsChecked)
 		{
-			text = GVar.Db.MakeSqlLimit(text, searchLimitBox.GetIntValue());
+			sql = GVar.Db.MakeSqlLimit(sql, searchLimitBox.GetIntValue());
 		}
-		return text;
+		return sql;
 	}
 
 	/// <summary>
