@@ -41,146 +41,126 @@ namespace J3Main.DbObject
         {
             if ((GVar.ConfigDB.GetValue("신용카드자동정산사용_" + GVar.LoginUser.OfficeCodeStr, "False") != "False") && GVar.ConfigDB.AddonAutoCRCardRecv)
             {
-                string text3;
-                string text4;
+                string sql;
+                string profitYn;
                 if ((((GVar.ConfigDB.GetValue("자동정산_은행", "") == "") || (GVar.ConfigDB.GetValue("자동정산_입금계정과목", "") == "")) || (GVar.ConfigDB.GetValue("자동정산_수수료계정과목", "") == "")))
                 {
                     MjLib.MsgBox.ShowError("경비등록화면의 환경설정에서 계정과목을 선택하세요.", "");
                     return;
                 }
-                string strSql = "0";
+                string cashbookCode = "0";
                 if (sCardname == "")
                 {
-                    text3 = "SELECT name FROM credit_card WHERE nidx = ";
-                    text3 = text3 + "'" + SqlText(sCardCode) + "'";
-                    sCardname = this.m_db.ExecuteScalar(text3);
+                    sql = "SELECT name FROM credit_card WHERE nidx = ";
+                    sql = sql + "'" + SqlText(sCardCode) + "'";
+                    sCardname = this.m_db.ExecuteScalar(sql);
                 }
-                text3 = "SELECT code FROM cashbook";
-                object obj2 = text3;
-                text3 = string.Concat(new object[] { obj2, " WHERE sdate = '", sInDate.ToString("yyyy-MM-dd"), "'" });
-                text3 = text3 + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
-                text3 = text3 + " AND detail = '" + SqlText(sCardname) + "'";
-                text3 = text3 + " AND input1_type = 1";
-                if (this.m_db.ExecuteScalar(text3) != "")
+                sql = "SELECT code FROM cashbook";
+                sql = string.Concat(new object[] { sql, " WHERE sdate = '", sInDate.ToString("yyyy-MM-dd"), "'" });
+                sql = sql + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
+                sql = sql + " AND detail = '" + SqlText(sCardname) + "'";
+                sql = sql + " AND input1_type = 1";
+                if (this.m_db.ExecuteScalar(sql) != "")
                 {
-                    strSql = this.m_db.ExecuteScalar(text3);
+                    cashbookCode = this.m_db.ExecuteScalar(sql);
                 }
-                if (int.Parse(strSql) > 0)
+                if (int.Parse(cashbookCode) > 0)
                 {
-                    text3 = "UPDATE cashbook SET";
-                    object obj3 = text3;
-                    text3 = string.Concat(new object[] { obj3, " income = income + ", fTotmoney - fFee });
-                    text3 = text3 + " WHERE code = " + strSql;
-                    this.m_db.ExecuteNonQuery(text3);
+                    sql = "UPDATE cashbook SET";
+                    sql = string.Concat(new object[] { sql, " income = income + ", fTotmoney - fFee });
+                    sql = sql + " WHERE code = " + cashbookCode;
+                    this.m_db.ExecuteNonQuery(sql);
                 }
                 else
                 {
-                    text3 = "SELECT profits_yn FROM cashbook_accounts";
-                    object obj4 = text3;
-                    text3 = string.Concat(new object[] { obj4, " WHERE code = ", GVar.ConfigDB.GetValue("자동정산_입금계정과목", "") });
-                    if (this.m_db.ExecuteScalar(text3) == "true")
+                    sql = "SELECT profits_yn FROM cashbook_accounts";
+                    sql = string.Concat(new object[] { sql, " WHERE code = ", GVar.ConfigDB.GetValue("자동정산_입금계정과목", "") });
+                    if (this.m_db.ExecuteScalar(sql) == "true")
                     {
-                        text4 = "1";
+                        profitYn = "1";
                     }
                     else
                     {
-                        text4 = "0";
+                        profitYn = "0";
                     }
-                    text3 = "INSERT INTO cashbook";
-                    object obj5 = text3;
-                    text3 = string.Concat(new object[] { obj5, " (ocode, sdate, ctype, subcode, acntcode, detail, income, profit_yn, input1_type, data_created, data_creator", ")", " VALUES", " (", GVar.LoginUser.OfficeCodeStr });
-                    object obj6 = text3;
-                    text3 = string.Concat(new object[] { obj6, ", '", sInDate.ToString("yyyy-MM-dd"), "'", ", ", 2, ", ", GVar.ConfigDB.GetValue("자동정산_은행", "") });
-                    text3 = text3 + ", '" + GVar.ConfigDB.GetValue("자동정산_입금계정과목", "") + "'";
-                    text3 = text3 + ", '" + SqlText(sCardname) + "'";
-                    object obj7 = text3;
-                    text3 = string.Concat(new object[] { obj7, ", ", fTotmoney - fFee, ", ", text4, ", ", 1 });
-                    object obj8 = text3;
-                    text3 = string.Concat(new object[] { obj8, ", NOW()", ", ", GVar.LoginUser.UserCode.ToString(), ")" });
-                    if (this.m_db.ExecuteNonQuery(text3) > 0)
+                    sql = "INSERT INTO cashbook";
+                    sql = string.Concat(new object[] { sql, " (ocode, sdate, ctype, subcode, acntcode, detail, income, profit_yn, input1_type, data_created, data_creator", ")", " VALUES", " (", GVar.LoginUser.OfficeCodeStr });
+                    sql = string.Concat(new object[] { sql, ", '", sInDate.ToString("yyyy-MM-dd"), "'", ", ", 2, ", ", GVar.ConfigDB.GetValue("자동정산_은행", "") });
+                    sql = sql + ", '" + GVar.ConfigDB.GetValue("자동정산_입금계정과목", "") + "'";
+                    sql = sql + ", '" + SqlText(sCardname) + "'";
+                    sql = string.Concat(new object[] { sql, ", ", fTotmoney - fFee, ", ", profitYn, ", ", 1 });
+                    sql = string.Concat(new object[] { sql, ", NOW()", ", ", GVar.LoginUser.UserCode.ToString(), ")" });
+                    if (this.m_db.ExecuteNonQuery(sql) > 0)
                     {
-                        text3 = "SELECT code FROM cashbook";
-                        obj2 = text3;
-                        text3 = string.Concat(new object[] { obj2, " WHERE sdate = '", sInDate.ToString("yyyy-MM-dd"), "'" });
-                        text3 = text3 + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
-                        text3 = text3 + " AND detail = '" + SqlText(sCardname) + "'";
-                        text3 = text3 + " AND input1_type = 1";
-                        strSql = this.m_db.ExecuteScalar(text3);
+                        sql = "SELECT code FROM cashbook";
+                        sql = string.Concat(new object[] { sql, " WHERE sdate = '", sInDate.ToString("yyyy-MM-dd"), "'" });
+                        sql = sql + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
+                        sql = sql + " AND detail = '" + SqlText(sCardname) + "'";
+                        sql = sql + " AND input1_type = 1";
+                        cashbookCode = this.m_db.ExecuteScalar(sql);
                     }
                 }
-                if (int.Parse(strSql) > 0)
+                if (int.Parse(cashbookCode) > 0)
                 {
-                    text3 = "INSERT INTO recv_cashbook";
-                    object obj9 = text3;
-                    text3 = string.Concat(new object[] { obj9, " (rcode, rpart, cbcode, input2_type, data_created, data_creator)", " VALUES (", nRecvCode.ToString() });
-                    object obj10 = text3;
-                    text3 = string.Concat(new object[] { obj10, ", 1", ", ", strSql, ", 1", ", NOW()" });
-                    text3 = text3 + ", " + GVar.LoginUser.UserCode.ToString();
-                    text3 = text3 + ")";
-                    this.m_db.ExecuteNonQuery(text3);
+                    sql = "INSERT INTO recv_cashbook";
+                    sql = string.Concat(new object[] { sql, " (rcode, rpart, cbcode, input2_type, data_created, data_creator)", " VALUES (", nRecvCode.ToString() });
+                    sql = string.Concat(new object[] { sql, ", 1", ", ", cashbookCode, ", 1", ", NOW()" });
+                    sql = sql + ", " + GVar.LoginUser.UserCode.ToString();
+                    sql = sql + ")";
+                    this.m_db.ExecuteNonQuery(sql);
                 }
-                strSql = "0";
-                text3 = "SELECT code FROM cashbook";
-                object obj11 = text3;
-                text3 = string.Concat(new object[] { obj11, " WHERE sdate = '", sInDate.ToString("yyyy-MM-dd"), "'" });
-                text3 = text3 + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
-                text3 = text3 + " AND subcode = '" + SqlText(sCardCode) + "'";
-                text3 = text3 + " AND input1_type = 2";
-                if (this.m_db.ExecuteScalar(text3) != "")
+                cashbookCode = "0";
+                sql = "SELECT code FROM cashbook";
+                sql = string.Concat(new object[] { sql, " WHERE sdate = '", sInDate.ToString("yyyy-MM-dd"), "'" });
+                sql = sql + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
+                sql = sql + " AND subcode = '" + SqlText(sCardCode) + "'";
+                sql = sql + " AND input1_type = 2";
+                if (this.m_db.ExecuteScalar(sql) != "")
                 {
-                    strSql = this.m_db.ExecuteScalar(text3);
+                    cashbookCode = this.m_db.ExecuteScalar(sql);
                 }
-                if (int.Parse(strSql) > 0)
+                if (int.Parse(cashbookCode) > 0)
                 {
-                    text3 = "UPDATE cashbook SET";
-                    object obj12 = text3;
-                    text3 = string.Concat(new object[] { obj12, " outlay = outlay + ", fFee });
-                    text3 = text3 + " WHERE code = " + strSql;
-                    this.m_db.ExecuteNonQuery(text3);
+                    sql = "UPDATE cashbook SET";
+                    sql = string.Concat(new object[] { sql, " outlay = outlay + ", fFee });
+                    sql = sql + " WHERE code = " + cashbookCode;
+                    this.m_db.ExecuteNonQuery(sql);
                 }
                 else
                 {
-                    text3 = "SELECT profits_yn FROM cashbook_accounts";
-                    object obj13 = text3;
-                    text3 = string.Concat(new object[] { obj13, " WHERE code = ", GVar.ConfigDB.GetValue("자동정산_수수료계정과목", "") });
-                    if (this.m_db.ExecuteScalar(text3) == "true")
+                    sql = "SELECT profits_yn FROM cashbook_accounts";
+                    sql = string.Concat(new object[] { sql, " WHERE code = ", GVar.ConfigDB.GetValue("자동정산_수수료계정과목", "") });
+                    if (this.m_db.ExecuteScalar(sql) == "true")
                     {
-                        text4 = "1";
+                        profitYn = "1";
                     }
                     else
                     {
-                        text4 = "0";
+                        profitYn = "0";
                     }
-                    text3 = "INSERT INTO cashbook";
-                    object obj14 = text3;
-                    text3 = string.Concat(new object[] { obj14, " (ocode, sdate, ctype, subcode, acntcode, detail, outlay, profit_yn, input1_type, data_created, data_creator", ")", " VALUES", " (", GVar.LoginUser.OfficeCodeStr });
-                    object obj15 = text3;
-                    text3 = string.Concat(new object[] { obj15, ", '", sInDate.ToString("yyyy-MM-dd"), "'", ", ", 1, ", '", SqlText(sCardCode), "', '", GVar.ConfigDB.GetValue("자동정산_수수료계정과목", ""), "'" });
-                    object obj16 = text3;
-                    text3 = string.Concat(new object[] { obj16, ", ''", ", ", fFee, ", ", text4, ", ", 2 });
-                    object obj17 = text3;
-                    text3 = string.Concat(new object[] { obj17, ", NOW()", ", ", GVar.LoginUser.UserCode.ToString(), ")" });
-                    if (this.m_db.ExecuteNonQuery(text3) > 0)
+                    sql = "INSERT INTO cashbook";
+                    sql = string.Concat(new object[] { sql, " (ocode, sdate, ctype, subcode, acntcode, detail, outlay, profit_yn, input1_type, data_created, data_creator", ")", " VALUES", " (", GVar.LoginUser.OfficeCodeStr });
+                    sql = string.Concat(new object[] { sql, ", '", sInDate.ToString("yyyy-MM-dd"), "'", ", ", 1, ", '", SqlText(sCardCode), "', '", GVar.ConfigDB.GetValue("자동정산_수수료계정과목", ""), "'" });
+                    sql = string.Concat(new object[] { sql, ", ''", ", ", fFee, ", ", profitYn, ", ", 2 });
+                    sql = string.Concat(new object[] { sql, ", NOW()", ", ", GVar.LoginUser.UserCode.ToString(), ")" });
+                    if (this.m_db.ExecuteNonQuery(sql) > 0)
                     {
-                        text3 = "SELECT code FROM cashbook";
-                        obj2 = text3;
-                        text3 = string.Concat(new object[] { obj2, " WHERE sdate = '", sInDate.ToString("yyyy-MM-dd"), "'" });
-                        text3 = text3 + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
-                        text3 = text3 + " AND subcode = '" + SqlText(sCardCode) + "'";
-                        text3 = text3 + " AND input1_type = 2";
-                        strSql = this.m_db.ExecuteScalar(text3);
+                        sql = "SELECT code FROM cashbook";
+                        sql = string.Concat(new object[] { sql, " WHERE sdate = '", sInDate.ToString("yyyy-MM-dd"), "'" });
+                        sql = sql + " AND ocode = " + GVar.LoginUser.OfficeCodeStr;
+                        sql = sql + " AND subcode = '" + SqlText(sCardCode) + "'";
+                        sql = sql + " AND input1_type = 2";
+                        cashbookCode = this.m_db.ExecuteScalar(sql);
                     }
                 }
-                if (int.Parse(strSql) > 0)
+                if (int.Parse(cashbookCode) > 0)
                 {
-                    text3 = "INSERT INTO recv_cashbook";
-                    object obj18 = text3;
-                    text3 = string.Concat(new object[] { obj18, " (rcode, rpart, cbcode, input2_type, data_created, data_creator)", " VALUES (", nRecvCode.ToString() });
-                    object obj19 = text3;
-                    text3 = string.Concat(new object[] { obj19, ", 1", ", ", strSql, ", 2", ", NOW()" });
-                    text3 = text3 + ", " + GVar.LoginUser.UserCode.ToString();
-                    text3 = text3 + ")";
-                    this.m_db.ExecuteNonQuery(text3);
+                    sql = "INSERT INTO recv_cashbook";
+                    sql = string.Concat(new object[] { sql, " (rcode, rpart, cbcode, input2_type, data_created, data_creator)", " VALUES (", nRecvCode.ToString() });
+                    sql = string.Concat(new object[] { sql, ", 1", ", ", cashbookCode, ", 2", ", NOW()" });
+                    sql = sql + ", " + GVar.LoginUser.UserCode.ToString();
+                    sql = sql + ")";
+                    this.m_db.ExecuteNonQuery(sql);
                 }
             }
         }
@@ -192,10 +172,10 @@ namespace J3Main.DbObject
                 string strSql = "SELECT cbcode, input2_type FROM recv_cashbook";
                 strSql = strSql + " WHERE rcode = " + nRecvCode.ToString();
                 strSql = strSql + " AND rpart = 1";
-                DataTable dataTable = this.m_db.GetDataTable(strSql, true, false);
-                if (dataTable != null)
+                DataTable linkTable = this.m_db.GetDataTable(strSql, true, false);
+                if (linkTable != null)
                 {
-                    foreach (DataRow row in dataTable.Rows)
+                    foreach (DataRow row in linkTable.Rows)
                     {
                         if (row["input2_type"].ToString() == "1")
                         {
@@ -624,20 +604,20 @@ namespace J3Main.DbObject
         public static J3Main.Modules.FillComboBoxUtil.FillComboBoxData GetFillComboBoxDataUsersType(BizMode _bizMode)
         {
             J3Main.Modules.FillComboBoxUtil.FillComboBoxData data = new J3Main.Modules.FillComboBoxUtil.FillComboBoxData();
-            string text = string.Empty;
-            string text2 = string.Empty;
+            string sql = string.Empty;
+            string tableName = string.Empty;
             if (_bizMode == BizMode.SALE)
             {
-                text2 = "receive";
+                tableName = "receive";
             }
             else
             {
-                text2 = "payment";
+                tableName = "payment";
             }
-            text = "SELECT userstype AS uservalue, userstype AS userdisplay";
-            text = text + " FROM " + text2;
-            text = text + " GROUP BY userstype";
-            data.FullSql = text;
+            sql = "SELECT userstype AS uservalue, userstype AS userdisplay";
+            sql = sql + " FROM " + tableName;
+            sql = sql + " GROUP BY userstype";
+            data.FullSql = sql;
             data.ValueField = "uservalue";
             data.DisplayField = "userdisplay";
             return data;
@@ -646,9 +626,9 @@ namespace J3Main.DbObject
         public string GetDealNum(Database _db, DataRow _dtRow, BizMode _bizMode)
         {
             string sql = string.Empty;
-            int num = 0;
+            int seq = 0;
             DateTime time = (DateTime)_dtRow["dealdate"];
-            int num2 = (int)_dtRow["ocode"];
+            int ocode = (int)_dtRow["ocode"];
             sql = "";
             sql = sql + " select ifnull(max(a.complexnum) + 1,1) as maxseq from ";
             sql = sql + " (select substring(a.complexnum,7,4) as complexnum from ";
@@ -662,18 +642,18 @@ namespace J3Main.DbObject
             }
             sql = sql + " where ";
             sql = sql + " a.complexnum like '" + time.ToString("yyMMdd") + "%'";
-            sql = sql + " and a.ocode = " + num2.ToString();
+            sql = sql + " and a.ocode = " + ocode.ToString();
             sql = sql + " ) as a";
             DataTable table = _db.GetDataTable(sql, true, false);
             if (table == null)
             {
-                num = 1;
+                seq = 1;
             }
             else
             {
-                num = int.Parse(table.Rows[0]["maxseq"].ToString());
+                seq = int.Parse(table.Rows[0]["maxseq"].ToString());
             }
-            return (time.ToString("yyMMdd") + num.ToString("D4") + string.Format("{0:D2}", _dtRow["data_creator"]));
+            return (time.ToString("yyMMdd") + seq.ToString("D4") + string.Format("{0:D2}", _dtRow["data_creator"]));
         }
 
         public static string GetName(string _code, Database _db)
@@ -732,7 +712,7 @@ namespace J3Main.DbObject
 
         public static double GetPosBfRecvbl(int _Key, bool _bMisuYn = false)
         {
-            double num = -1.0;
+            double balance = -1.0;
             string strSql = string.Empty;
             string s = string.Empty;
             strSql = "SELECT a.bf_recvbl_back";
@@ -743,9 +723,9 @@ namespace J3Main.DbObject
             s = GVar.Db.ExecuteScalar(strSql);
             if (s != "")
             {
-                num = double.Parse(s);
+                balance = double.Parse(s);
             }
-            return num;
+            return balance;
         }
 
         public static double GetPosBfRecvbl_Office(int _Key, bool _bMisuYn = false)
@@ -754,7 +734,7 @@ namespace J3Main.DbObject
             {
                 return -1.0;
             }
-            double num = -1.0;
+            double balance = -1.0;
             string strSql = string.Empty;
             string s = string.Empty;
             strSql = "SELECT a.bf_recvbl_back_office";
@@ -765,9 +745,9 @@ namespace J3Main.DbObject
             s = GVar.Db.ExecuteScalar(strSql);
             if (s != "")
             {
-                num = double.Parse(s);
+                balance = double.Parse(s);
             }
-            return num;
+            return balance;
         }
 
         public static double GetPosSiJeTotal(int _iPosKey)
@@ -870,35 +850,35 @@ namespace J3Main.DbObject
         {
             string strSql = string.Empty;
             StringBuilder builder = new StringBuilder();
-            string str4 = string.Empty;
-            string str5 = string.Empty;
-            string str6 = string.Empty;
+            string dealDate = string.Empty;
+            string expireDate = string.Empty;
+            string logcodeColumn = string.Empty;
             if (bB_logcode)
             {
-                str6 = ", b_logcode";
+                logcodeColumn = ", b_logcode";
             }
-            string str7 = string.Empty;
+            string predepositColumn = string.Empty;
             if ((((GVar.Db.DbUser == "tenant03") || (GVar.Db.DbUser == "tenant04")) || (GVar.Db.DbUser == "tenant05")) && _dtRow.Table.Columns.Contains("use_predeposit"))
             {
-                str7 = ", use_predeposit";
+                predepositColumn = ", use_predeposit";
             }
-            string str8 = string.Empty;
+            string savepointBackColumn = string.Empty;
             if (((GVar.Db.DbUser == "tenant06") || (GVar.Db.DbUser == "tenant03")) && _dtRow.Table.Columns.Contains("savepoint_back"))
             {
-                str8 = ", savepoint_back";
+                savepointBackColumn = ", savepoint_back";
             }
-            string str9 = string.Empty;
+            string taxRefundColumn = string.Empty;
             if (GVar.ConfigDB.AddonTaxRefund)
             {
-                str9 = ", taxRefund";
+                taxRefundColumn = ", taxRefund";
             }
             if (_bizMode == BizMode.SALE)
             {
-                strSql = string.Format("INSERT INTO {0} (ocode, dealdate, ccode, dealtype, amount,dc, total, fee, savepoint, usepoint, subcode, submemo, billnote_code, card_code, bankbook_code, expiredate, charge_code, remarks, dealidx, dealidx2, gcode, input_type, userstype, ret_pair_nidx, approvaltype, changemoney,data_created, data_creator, data_updater {1} {2} {3}, depositor_name {4}) VALUES (", new object[] { "receive", str6, str7, str8, str9 });
+                strSql = string.Format("INSERT INTO {0} (ocode, dealdate, ccode, dealtype, amount,dc, total, fee, savepoint, usepoint, subcode, submemo, billnote_code, card_code, bankbook_code, expiredate, charge_code, remarks, dealidx, dealidx2, gcode, input_type, userstype, ret_pair_nidx, approvaltype, changemoney,data_created, data_creator, data_updater {1} {2} {3}, depositor_name {4}) VALUES (", new object[] { "receive", logcodeColumn, predepositColumn, savepointBackColumn, taxRefundColumn });
             }
             else if (_bizMode == BizMode.BUY)
             {
-                strSql = string.Format("INSERT INTO {0} (ocode, dealdate, ccode, dealtype, amount,dc, total, fee, savepoint, usepoint, subcode, submemo, billnote_code, card_code, bankbook_code, expiredate, charge_code, remarks, dealidx, dealidx2, gcode, input_type, userstype, data_created, data_creator, data_updater {1} {2}) VALUES (", "payment", str6, str7);
+                strSql = string.Format("INSERT INTO {0} (ocode, dealdate, ccode, dealtype, amount,dc, total, fee, savepoint, usepoint, subcode, submemo, billnote_code, card_code, bankbook_code, expiredate, charge_code, remarks, dealidx, dealidx2, gcode, input_type, userstype, data_created, data_creator, data_updater {1} {2}) VALUES (", "payment", logcodeColumn, predepositColumn);
             }
             this.m_db.InsertAppendN(builder, _dtRow["ocode"]);
             if (_dtRow["dealdate"].ToString() != string.Empty)
@@ -906,9 +886,9 @@ namespace J3Main.DbObject
                 DateTime time = GMod.ConvertToDateTimeAfterFilter(_dtRow["dealdate"]);
                 if (time != DateTime.MinValue)
                 {
-                    str4 = time.ToString("yyyy-MM-dd");
+                    dealDate = time.ToString("yyyy-MM-dd");
                 }
-                this.m_db.InsertAppendA(builder, str4);
+                this.m_db.InsertAppendA(builder, dealDate);
             }
             else
             {
@@ -950,13 +930,13 @@ namespace J3Main.DbObject
             }
             if (_dtRow["expiredate"].ToString() != string.Empty)
             {
-                str5 = _dtRow["expiredate"].ToString();
-                DateTime time2 = GMod.ConvertToDateTimeAfterFilter(str5);
+                expireDate = _dtRow["expiredate"].ToString();
+                DateTime time2 = GMod.ConvertToDateTimeAfterFilter(expireDate);
                 if (time2 != DateTime.MinValue)
                 {
-                    str5 = time2.ToString("yyyy-MM-dd");
+                    expireDate = time2.ToString("yyyy-MM-dd");
                 }
-                this.m_db.InsertAppendD(builder, str5);
+                this.m_db.InsertAppendD(builder, expireDate);
             }
             else
             {
@@ -1019,8 +999,7 @@ namespace J3Main.DbObject
             {
                 return false;
             }
-            int num = this.m_db.GetLastInsertID();
-            _dtRow["nidx"] = num;
+            _dtRow["nidx"] = this.m_db.GetLastInsertID();
             if ((GVar.ConfigDB.AddonShopManage && GVar.ConfigDB.AddonSionsa8904) && (_bizMode == BizMode.SALE))
             {
                 int pointedit_key = -1;
