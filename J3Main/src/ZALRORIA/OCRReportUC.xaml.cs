@@ -496,11 +496,11 @@ namespace J3Main.ZALRORIA
             if (rowView == null || rowView.Row == null || !rowView.Row.Table.Columns.Contains(columnName))
                 return false;
 
-            object obj = rowView[columnName];
-            if (obj == null || obj == DBNull.Value)
+            object cellValue = rowView[columnName];
+            if (cellValue == null || cellValue == DBNull.Value)
                 return false;
 
-            return int.TryParse(Convert.ToString(obj), out value);
+            return int.TryParse(Convert.ToString(cellValue), out value);
         }
 
         #region 사용자 splitter 비율 저장/복원
@@ -665,8 +665,8 @@ namespace J3Main.ZALRORIA
                     args[1] = value;
                 else if (pt == typeof(double))
                 {
-                    double d;
-                    args[1] = TryParseDouble(value, out d) ? d : 0D;
+                    double number;
+                    args[1] = TryParseDouble(value, out number) ? number : 0D;
                 }
                 else
                     args[1] = Convert.ChangeType(value, pt, System.Globalization.CultureInfo.InvariantCulture);
@@ -1308,30 +1308,30 @@ namespace J3Main.ZALRORIA
             if (rowView == null || rowView.Row == null || rowView.Row.Table == null || !rowView.Row.Table.Columns.Contains(columnName))
                 return false;
 
-            object obj = rowView[columnName];
-            if (obj == null || obj == DBNull.Value)
+            object cellValue = rowView[columnName];
+            if (cellValue == null || cellValue == DBNull.Value)
                 return false;
 
-            if (obj is bool)
-                return (bool)obj;
+            if (cellValue is bool)
+                return (bool)cellValue;
 
-            string text = Convert.ToString(obj);
-            if (string.IsNullOrWhiteSpace(text))
+            string cellText = Convert.ToString(cellValue);
+            if (string.IsNullOrWhiteSpace(cellText))
                 return false;
 
-            text = text.Trim();
+            cellText = cellText.Trim();
 
             bool parsedBool;
-            if (bool.TryParse(text, out parsedBool))
+            if (bool.TryParse(cellText, out parsedBool))
                 return parsedBool;
 
             int parsedInt;
-            if (int.TryParse(text, out parsedInt))
+            if (int.TryParse(cellText, out parsedInt))
                 return parsedInt != 0;
 
-            return string.Equals(text, "Y", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(text, "YES", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(text, "1", StringComparison.OrdinalIgnoreCase);
+            return string.Equals(cellText, "Y", StringComparison.OrdinalIgnoreCase)
+                || string.Equals(cellText, "YES", StringComparison.OrdinalIgnoreCase)
+                || string.Equals(cellText, "1", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
@@ -2821,8 +2821,8 @@ namespace J3Main.ZALRORIA
             if (pcode <= 0)
                 return false;
 
-            string ret = GVar.Db.ExecuteScalar(string.Format("SELECT COUNT(*) FROM product_m WHERE code = {0}", pcode), false);
-            return (ToInt(ret) > 0);
+            string count = GVar.Db.ExecuteScalar(string.Format("SELECT COUNT(*) FROM product_m WHERE code = {0}", pcode), false);
+            return (ToInt(count) > 0);
         }
 
         private int RegisterOcrReadingToSlip(int ocrMidx, BizMode bizMode, int ccode, string compName, string dealdateText)
@@ -3276,8 +3276,8 @@ namespace J3Main.ZALRORIA
         private int GetLastSlipSeq(string detTableName, int midx)
         {
             string sql = string.Format("SELECT IFNULL(MAX(seq), 0) FROM {0} WHERE midx = {1}", detTableName, midx);
-            string ret = GVar.Db.ExecuteScalar(sql, false);
-            return ToInt(ret);
+            string lastSeq = GVar.Db.ExecuteScalar(sql, false);
+            return ToInt(lastSeq);
         }
 
         /// <summary>
@@ -3330,12 +3330,12 @@ namespace J3Main.ZALRORIA
             {
                 if (row.Table.Columns.Contains(colName))
                 {
-                    object obj = row[colName];
-                    if (obj != null && obj != DBNull.Value)
+                    object cellValue = row[colName];
+                    if (cellValue != null && cellValue != DBNull.Value)
                     {
-                        string ret = Convert.ToString(obj);
-                        if (!string.IsNullOrWhiteSpace(ret))
-                            return ret;
+                        string cellText = Convert.ToString(cellValue);
+                        if (!string.IsNullOrWhiteSpace(cellText))
+                            return cellText;
                     }
                 }
             }
@@ -3366,9 +3366,9 @@ namespace J3Main.ZALRORIA
             if (value == null || value == DBNull.Value)
                 return 0;
 
-            int ret;
-            if (int.TryParse(Convert.ToString(value), out ret))
-                return ret;
+            int parsed;
+            if (int.TryParse(Convert.ToString(value), out parsed))
+                return parsed;
             return 0;
         }
 
@@ -3382,11 +3382,11 @@ namespace J3Main.ZALRORIA
             if (value == null || value == DBNull.Value)
                 return 0;
 
-            double ret;
-            if (double.TryParse(Convert.ToString(value), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out ret))
-                return ret;
-            if (double.TryParse(Convert.ToString(value), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out ret))
-                return ret;
+            double parsed;
+            if (double.TryParse(Convert.ToString(value), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out parsed))
+                return parsed;
+            if (double.TryParse(Convert.ToString(value), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out parsed))
+                return parsed;
             return 0;
         }
 
@@ -3435,11 +3435,11 @@ namespace J3Main.ZALRORIA
             if (rowView == null || rowView.Row == null || !rowView.Row.Table.Columns.Contains(columnName))
                 return string.Empty;
 
-            object obj = rowView[columnName];
-            if (obj == null || obj == DBNull.Value)
+            object cellValue = rowView[columnName];
+            if (cellValue == null || cellValue == DBNull.Value)
                 return string.Empty;
 
-            return Convert.ToString(obj);
+            return Convert.ToString(cellValue);
         }
         #endregion
 
