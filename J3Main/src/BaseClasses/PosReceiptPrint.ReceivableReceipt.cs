@@ -27,8 +27,8 @@ namespace J3Main.BaseClasses
             DataTable rd2 = null;                   //수납합계
             DataTable rd3 = null;                   //영수증 형식
             DataTable rd4 = null;                   //차량정보
-            string text = string.Empty;             //콘솔로 보낼 문자열
-            string text2 = string.Empty;            //금액
+            string line = string.Empty;             //콘솔로 보낼 문자열
+            string amount = string.Empty;           //금액
             string strLine1 = string.Empty;
             string strLine2 = string.Empty;
             string strLine3 = string.Empty;
@@ -156,10 +156,10 @@ namespace J3Main.BaseClasses
             // data is used instead.
             strTitle = GMod.GetUserConfig("PosSetUpWindow").GetValue("POS_영수증제목", "");
             // Row 0 is read without a row-count check, so empty sum data throws here.
-            DataRow row2 = rd2.Rows[0];
+            DataRow sumRow = rd2.Rows[0];
             if (strTitle == "")
             {
-                strTitle = row2["o_comp_name"].ToString();
+                strTitle = sumRow["o_comp_name"].ToString();
             }
             // The output target is prepared once, before the copy loop. A failed serial open ends
             // the method silently, with no message shown.
@@ -183,7 +183,7 @@ namespace J3Main.BaseClasses
 
             if (GVar.Db.GetRowCount("receipt_d", "nidx = " + m_iReceipt.ToString() + " AND rcode IN ( 14, 24 ) ", false) > 0)
             {
-                GetBaln(row2, true, iKey, out dBaln, out dCarry);
+                GetBaln(sumRow, true, iKey, out dBaln, out dCarry);
             }
 
             #region Print
@@ -227,26 +227,26 @@ namespace J3Main.BaseClasses
                     DataRow row = rd3.Rows[ir];
                     // For the row labelled with resource Str09068, the amount is split into
                     // taxable supply and VAT, or booked entirely as non-taxable, depending on
-                    // pos_misu_taxtype ("0" means taxable). The split is written back into row2 so
+                    // pos_misu_taxtype ("0" means taxable). The split is written back into sumRow so
                     // that later layout rows showing sup_tax, vat or sup_notax print these values.
                     if (row["rep_alias"].ToString().Equals(J3Main.Properties.Resources.Str09068))       // "실수납금액제외"
                     {
-                        // rep_col names the column of row2 to read. A non-numeric or empty value
+                        // rep_col names the column of sumRow to read. A non-numeric or empty value
                         // makes double.Parse throw.
-                        double dTmp = double.Parse(row2[row["rep_col"].ToString()].ToString());
+                        double dTmp = double.Parse(sumRow[row["rep_col"].ToString()].ToString());
                         double dSup = 0;
                         double dVat = 0;
                         if (GMod.GetUserConfig("PosSetUpWindow").GetValue("pos_misu_taxtype", "1").Equals("0"))
                         {
                             dSup = FnPrice.CalcSupply(dTmp);
                             dVat = dTmp - dSup;
-                            row2["sup_tax"] = dSup;
-                            row2["vat"] = dVat;
+                            sumRow["sup_tax"] = dSup;
+                            sumRow["vat"] = dVat;
                         }
                         else
                         {
                             dSup = dTmp;
-                            row2["sup_notax"] = dSup;
+                            sumRow["sup_notax"] = dSup;
                         }
                     }
                     // A layout row with rcode 0 is only a separator line.
@@ -266,13 +266,13 @@ namespace J3Main.BaseClasses
                                 // data_type 0 prints label and value side by side. Any other
                                 // data_type right-aligns the value formatted with thousand
                                 // separators, so the line fills m_iTotalLength.
-                                text = row["rep_alias"].ToString() + " " + row2[row["rep_col"].ToString()].ToString();
+                                line = row["rep_alias"].ToString() + " " + sumRow[row["rep_col"].ToString()].ToString();
                             }
                             else
                             {
-                                text = row["rep_alias"].ToString();
-                                text2 = string.Format("{0:#,##0}", double.Parse(row2[row["rep_col"].ToString()].ToString()));
-                                int iLen = MjLib.StringUtil.GetKoreanLength(text);
+                                line = row["rep_alias"].ToString();
+                                amount = string.Format("{0:#,##0}", double.Parse(sumRow[row["rep_col"].ToString()].ToString()));
+                                int iLen = MjLib.StringUtil.GetKoreanLength(line);
                                 // The padding width is the line width minus the label's display
                                 // length. For example, 48 - 10 = 38 gives a line 48 wide. If the
                                 // label is already wider, PadLeft with a negative width throws.
@@ -283,7 +283,7 @@ namespace J3Main.BaseClasses
                                 {
                                     iLen--;
                                 }
-                                text += text2.PadLeft(iLen, ' ');
+                                line += amount.PadLeft(iLen, ' ');
                             }
                             if (m_bPrintDriveTypeYn == true)
                             {
@@ -293,17 +293,17 @@ namespace J3Main.BaseClasses
                                     // either split by SetJuso into up to three rows when
                                     // doublelineyn is "1", or drawn in one double-height box, and
                                     // m_ih then advances by two.
-                                    if (MjLib.StringUtil.GetKoreanLength(text) <= m_iTotalLength)
+                                    if (MjLib.StringUtil.GetKoreanLength(line) <= m_iTotalLength)
                                     {
-                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                         m_ih++;
                                     }
                                     else if (row["doublelineyn"].ToString() == "1")
                                     {
-                                        // SetJuso splits text by m_iTotalLength into at most three
+                                        // SetJuso splits line by m_iTotalLength into at most three
                                         // lines. Empty parts are skipped, so only the lines used
                                         // advance m_ih.
-                                        SetJuso(text, m_iTotalLength, out strLine1, out strLine2, out strLine3);
+                                        SetJuso(line, m_iTotalLength, out strLine1, out strLine2, out strLine3);
                                         if (strLine1 != "")
                                         {
                                             m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, strLine1, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
@@ -322,23 +322,23 @@ namespace J3Main.BaseClasses
                                     }
                                     else
                                     {
-                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h * 2d, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h * 2d, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                         m_ih++;
                                         m_ih++;
                                     }
                                 }
                                 else
                                 {
-                                    if (MjLib.StringUtil.GetKoreanLength(text) <= m_iTotalLength)
+                                    if (MjLib.StringUtil.GetKoreanLength(line) <= m_iTotalLength)
                                     {
                                         // The bold branch mirrors the branch above; the only
                                         // difference is the first style flag passed to Border.
-                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, true, false, false, true, true, ""));
+                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, true, false, false, true, true, ""));
                                         m_ih++;
                                     }
                                     else if (row["doublelineyn"].ToString() == "1")
                                     {
-                                        SetJuso(text, m_iTotalLength, out strLine1, out strLine2, out strLine3);
+                                        SetJuso(line, m_iTotalLength, out strLine1, out strLine2, out strLine3);
                                         if (strLine1 != "")
                                         {
                                             m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, strLine1, m_CMainColor, 12d, TextAlignment.Left, true, false, false, true, true, ""));
@@ -357,7 +357,7 @@ namespace J3Main.BaseClasses
                                     }
                                     else
                                     {
-                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h * 2d, text, m_CMainColor, 12d, TextAlignment.Left, true, false, false, true, true, ""));
+                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h * 2d, line, m_CMainColor, 12d, TextAlignment.Left, true, false, false, true, true, ""));
                                         m_ih++;
                                         m_ih++;
                                     }
@@ -372,7 +372,7 @@ namespace J3Main.BaseClasses
                                     if (row["doublelineyn"].ToString() == "1")  //2줄 표시
                                     {
                                         //주소체크하면서 행을 추가한다.
-                                        SetJuso(text, m_iTotalLength, out strLine1, out strLine2, out strLine3);
+                                        SetJuso(line, m_iTotalLength, out strLine1, out strLine2, out strLine3);
                                         if (strLine1 != "")
                                         {
                                             ModSerialPrint.PrintDrawText(strLine1, false, false);
@@ -388,7 +388,7 @@ namespace J3Main.BaseClasses
                                     }
                                     else
                                     {
-                                        ModSerialPrint.PrintDrawText(text, false, false);
+                                        ModSerialPrint.PrintDrawText(line, false, false);
                                     }
                                 }
                                 else //큰폰트 사용함(너비만 2배)
@@ -396,7 +396,7 @@ namespace J3Main.BaseClasses
                                     if (row["doublelineyn"].ToString() == "1")  //2줄 표시
                                     {
                                         //주소체크하면서 행을 추가한다.
-                                        SetJuso(text, m_iTotalLength, out strLine1, out strLine2, out strLine3);
+                                        SetJuso(line, m_iTotalLength, out strLine1, out strLine2, out strLine3);
                                         if (strLine1 != "")
                                         {
                                             ModSerialPrint.PrintDrawText(strLine1, false, true);
@@ -412,7 +412,7 @@ namespace J3Main.BaseClasses
                                     }
                                     else
                                     {
-                                        ModSerialPrint.PrintDrawText(text, false, true);
+                                        ModSerialPrint.PrintDrawText(line, false, true);
                                     }
                                 }
                             }
@@ -459,23 +459,23 @@ namespace J3Main.BaseClasses
                         #endregion
                         // The (int) casts assume the width columns hold Int32 values. Another
                         // column type throws InvalidCastException.
-                        text = KorPad(J3Main.Properties.Resources.Str02455, (int)row["prod_length"], false, false);       //"상품명"
-                        text = text + KorPad(J3Main.Properties.Resources.Str00092, (int)row["qty_length"], true, false);  //"수량"
+                        line = KorPad(J3Main.Properties.Resources.Str02455, (int)row["prod_length"], false, false);       //"상품명"
+                        line = line + KorPad(J3Main.Properties.Resources.Str00092, (int)row["qty_length"], true, false);  //"수량"
 
                         // The unit-price and VAT headers are printed blank, matching the empty
                         // price and VAT columns in the item lines below.
-                        text = text + KorPad("    ", (int)row["price_lenght"], true, false);                            //"단가"
+                        line = line + KorPad("    ", (int)row["price_lenght"], true, false);                            //"단가"
 
                         if (row["vat_printyn"].ToString() == "1")
                         {
-                            text = text + KorPad("    ", (int)row["vat_lenght"], true, false);                           //"부가세"
+                            line = line + KorPad("    ", (int)row["vat_lenght"], true, false);                           //"부가세"
                         }
 
-                        text = text + KorPad(J3Main.Properties.Resources.Str00442, (int)row["total_lenght"], true, false); //"총금액"
+                        line = line + KorPad(J3Main.Properties.Resources.Str00442, (int)row["total_lenght"], true, false); //"총금액"
 
                         if (m_bPrintDriveTypeYn == true)
                         {
-                            m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                            m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                             m_ih++;
 
                             m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, "-".PadLeft(m_iTotalLength, '-'), m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
@@ -483,7 +483,7 @@ namespace J3Main.BaseClasses
                         }
                         else
                         {
-                            ModSerialPrint.PrintDrawText(text, false, false);
+                            ModSerialPrint.PrintDrawText(line, false, false);
                             ModSerialPrint.PrintDrawText("-".PadLeft(m_iTotalLength, '-'), false, false);
                         }
                         // row is reused for the item rows of rd, so any later read of row inside
@@ -506,45 +506,45 @@ namespace J3Main.BaseClasses
                             double dQty = Convert.ToDouble(row["qty"].ToString());
                             double dTotal = Convert.ToDouble(row["real_amt"].ToString());
 
-                            text = KorPad(strTempMisu, (int)rd3.Rows[ir]["prod_length"], false, false);
+                            line = KorPad(strTempMisu, (int)rd3.Rows[ir]["prod_length"], false, false);
                             // The quantity format comes from configuration, so decimal quantities
                             // print as the shop has configured them.
-                            text = text + string.Format(GVar.ConfigDB.GetQtyStringFormat(), dQty).PadLeft((int)rd3.Rows[ir]["qty_length"], ' ');
-                            text = text + "".PadLeft((int)rd3.Rows[ir]["price_lenght"], ' ');
+                            line = line + string.Format(GVar.ConfigDB.GetQtyStringFormat(), dQty).PadLeft((int)rd3.Rows[ir]["qty_length"], ' ');
+                            line = line + "".PadLeft((int)rd3.Rows[ir]["price_lenght"], ' ');
                             if (rd3.Rows[ir]["vat_printyn"].ToString() == "1")
                             {
-                                text = text + "".PadLeft((int)rd3.Rows[ir]["vat_lenght"], ' ');
+                                line = line + "".PadLeft((int)rd3.Rows[ir]["vat_lenght"], ' ');
                             }
-                            text = text + string.Format("{0:#,##0}", dTotal).PadLeft((int)rd3.Rows[ir]["total_lenght"], ' ');
+                            line = line + string.Format("{0:#,##0}", dTotal).PadLeft((int)rd3.Rows[ir]["total_lenght"], ' ');
                             if (m_bPrintDriveTypeYn == true)
                             {
-                                m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                 m_ih++;
                             }
                             else
                             {
-                                ModSerialPrint.PrintDrawText(text, false, false);
+                                ModSerialPrint.PrintDrawText(line, false, false);
                             }
                             //바로위체서 출력한 자료의 할인금액을 출력(설정에서 할인표시 : true인경우에만)
                             if ((GMod.GetUserConfig("PosSetUpWindow").GetValue("POS_할인표시", false.ToString()) == true.ToString()) && (double)row["dc"] != 0)
                             {
-                                text = "";
-                                text = KorPad(J3Main.Properties.Resources.Str02179, (int)rd3.Rows[ir]["prod_length"], false, false);
-                                text = text + "".PadLeft((int)rd3.Rows[ir]["qty_length"], ' ');
-                                text = text + "".PadLeft((int)rd3.Rows[ir]["price_lenght"], ' ');
+                                line = "";
+                                line = KorPad(J3Main.Properties.Resources.Str02179, (int)rd3.Rows[ir]["prod_length"], false, false);
+                                line = line + "".PadLeft((int)rd3.Rows[ir]["qty_length"], ' ');
+                                line = line + "".PadLeft((int)rd3.Rows[ir]["price_lenght"], ' ');
                                 if (rd3.Rows[ir]["vat_printyn"].ToString() == "1")
                                 {
-                                    text = text + "".PadLeft((int)rd3.Rows[ir]["vat_lenght"], ' ');
+                                    line = line + "".PadLeft((int)rd3.Rows[ir]["vat_lenght"], ' ');
                                 }
-                                text = text + string.Format("{0:#,##0}", (double)row["dc"]).PadLeft((int)rd3.Rows[ir]["total_lenght"], ' ');
+                                line = line + string.Format("{0:#,##0}", (double)row["dc"]).PadLeft((int)rd3.Rows[ir]["total_lenght"], ' ');
                                 if (m_bPrintDriveTypeYn == true)
                                 {
-                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                     m_ih++;
                                 }
                                 else
                                 {
-                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                    ModSerialPrint.PrintDrawText(line, false, false);
                                 }
                             }
                         }
@@ -554,45 +554,45 @@ namespace J3Main.BaseClasses
                     {
                         // rep_type 2 rows print user and session data: 6 is the logged-in user, 10
                         // the print time with the POS name, 14 the carried balance, and 24 the
-                        // remaining balance. Any other rcode leaves text as it was, so the
+                        // remaining balance. Any other rcode leaves line as it was, so the
                         // previous line is printed again.
                         switch (int.Parse(rd3.Rows[ir]["rcode"].ToString()))
                         {
                             case 6:
-                                text = rd3.Rows[ir]["rep_alias"].ToString() + " " + GVar.LoginUser.UserName;
+                                line = rd3.Rows[ir]["rep_alias"].ToString() + " " + GVar.LoginUser.UserName;
                                 break;
 
                             case 10:
-                                text = J3Main.Properties.Settings.Default.POS_Name;
+                                line = J3Main.Properties.Settings.Default.POS_Name;
 
-                                if(text != "")
+                                if(line != "")
                                 {
                                     // With a POS name, the time line is padded to the full width.
                                     // Without one, it is left unpadded.
-                                    text = KorPad(rd3.Rows[ir]["rep_alias"].ToString() + " " + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " (" + text + ")", m_iTotalLength, false, false);
+                                    line = KorPad(rd3.Rows[ir]["rep_alias"].ToString() + " " + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " (" + line + ")", m_iTotalLength, false, false);
                                 }
                                 else
                                 {
-                                    text = rd3.Rows[ir]["rep_alias"].ToString() + " " + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    line = rd3.Rows[ir]["rep_alias"].ToString() + " " + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                                 }
                                 break;
                             case 14:
-                                text = rd3.Rows[ir]["rep_alias"].ToString();
+                                line = rd3.Rows[ir]["rep_alias"].ToString();
                                 // dCarry and dBaln are 0 when GetBaln was not called, so these
                                 // lines then print 0.
-                                text2 = string.Format("{0:#,##0}", dCarry);
+                                amount = string.Format("{0:#,##0}", dCarry);
 
-                                int iLen = MjLib.StringUtil.GetKoreanLength(text);
+                                int iLen = MjLib.StringUtil.GetKoreanLength(line);
                                 iLen = m_iTotalLength - iLen;
-                                text = text + text2.PadLeft(iLen, ' ');
+                                line = line + amount.PadLeft(iLen, ' ');
                                 break;
                             case 24:
-                                text = rd3.Rows[ir]["rep_alias"].ToString();
-                                text2 = string.Format("{0:#,##0}", dBaln);
+                                line = rd3.Rows[ir]["rep_alias"].ToString();
+                                amount = string.Format("{0:#,##0}", dBaln);
 
-                                iLen = MjLib.StringUtil.GetKoreanLength(text);
+                                iLen = MjLib.StringUtil.GetKoreanLength(line);
                                 iLen = m_iTotalLength - iLen;
-                                text = text + text2.PadLeft(iLen, ' ');
+                                line = line + amount.PadLeft(iLen, ' ');
                                 break;
                         }
 
@@ -600,12 +600,12 @@ namespace J3Main.BaseClasses
                         {
                             if (int.Parse(rd3.Rows[ir]["bigfontyn"].ToString()) == 0)
                             {
-                                m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                 m_ih++;
                             }
                             else
                             {
-                                m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, true, false, false, true, true, ""));
+                                m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, true, false, false, true, true, ""));
                                 m_ih++;
                             }
                         }
@@ -617,11 +617,11 @@ namespace J3Main.BaseClasses
                             // item row.
                             if (int.Parse(row["bigfontyn"].ToString()) == 0)
                             {
-                                ModSerialPrint.PrintDrawText(text, false, false);
+                                ModSerialPrint.PrintDrawText(line, false, false);
                             }
                             else
                             {
-                                ModSerialPrint.PrintDrawText(text, false, true);
+                                ModSerialPrint.PrintDrawText(line, false, true);
                             }
                         }
 
@@ -658,82 +658,82 @@ namespace J3Main.BaseClasses
                                                     ModSerialPrint.PrintDrawText(string.Format("<{0}>", J3Main.Properties.Resources.Str02498), false, false);
                                                 }
                                                 PrintSplitLisnes();
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str02506 + " " + rd4.Rows[0]["sno"].ToString(); // 신용승인번호
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str02506 + " " + rd4.Rows[0]["sno"].ToString(); // 신용승인번호
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str09072 + " " + rd4.Rows[0]["memcom"].ToString();// 가맹점명
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str09072 + " " + rd4.Rows[0]["memcom"].ToString();// 가맹점명
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str09073 + " " + rd4.Rows[0]["memno"].ToString();
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str09073 + " " + rd4.Rows[0]["memno"].ToString();
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str02658 + " " + string.Format("{0:#,##0}", double.Parse(rd4.Rows[0]["price"].ToString()));
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str02658 + " " + string.Format("{0:#,##0}", double.Parse(rd4.Rows[0]["price"].ToString()));
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
-                                                text = "";
+                                                line = "";
                                                 // allot "00" or empty prints a lump-sum payment.
                                                 // Otherwise the instalment count is parsed, so "03"
                                                 // prints as 3 months. Non-numeric text throws.
                                                 if (rd4.Rows[0]["allot"].ToString() == "00" || rd4.Rows[0]["allot"].ToString() == "")
                                                 {
-                                                    text = J3Main.Properties.Resources.Str09074;//"일시불";
+                                                    line = J3Main.Properties.Resources.Str09074;//"일시불";
                                                 }
                                                 else
                                                 {
-                                                    text = int.Parse(rd4.Rows[0]["allot"].ToString()).ToString() + J3Main.Properties.Resources.Str09075;     // "개월";
+                                                    line = int.Parse(rd4.Rows[0]["allot"].ToString()).ToString() + J3Main.Properties.Resources.Str09075;     // "개월";
                                                 }
-                                                text = J3Main.Properties.Resources.Str02671 + " " + text; // 할부구분
+                                                line = J3Main.Properties.Resources.Str02671 + " " + line; // 할부구분
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str02529 + " " + rd4.Rows[0]["agreeno"].ToString();
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str02529 + " " + rd4.Rows[0]["agreeno"].ToString();
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
                                                 #region ((미수)현금영수증재출력) => 카드영수증구분
                                                 // The card receipt-type label follows the copy
@@ -743,32 +743,32 @@ namespace J3Main.BaseClasses
                                                 // carry successive labels.
                                                 if (GMod.GetUserConfig("PosSetUpWindow").GetValue("POS_카드영수증구분", System.Boolean.FalseString).Equals(System.Boolean.TrueString))
                                                 {
-                                                    text = "";
+                                                    line = "";
                                                     if (m_iCopies_CardType01 > 0)
                                                     {
-                                                        text = J3Main.Properties.Resources.Str09084;   
+                                                        line = J3Main.Properties.Resources.Str09084;   
                                                     }
                                                     else if (m_iCopies_CardType02 > 0)
                                                     {
-                                                        text = J3Main.Properties.Resources.Str09085;
+                                                        line = J3Main.Properties.Resources.Str09085;
                                                     }
                                                     else if (m_iCopies_CardType03 > 0)
                                                     {
-                                                        text = J3Main.Properties.Resources.Str09086;
+                                                        line = J3Main.Properties.Resources.Str09086;
                                                     }
-                                                    if (text != "")
+                                                    if (line != "")
                                                     {
                                                         if (m_bPrintDriveTypeYn == true)
                                                         {
-                                                            m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Center, false, false, false, true, true, ""));
+                                                            m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Center, false, false, false, true, true, ""));
                                                             m_ih++;
                                                         }
                                                         else
                                                         {
                                                             // On the serial printer the label is padded right to
                                                             // 15 characters.
-                                                            text = text.PadRight(15, ' ');
-                                                            ModSerialPrint.PrintDrawText(text, false, false);
+                                                            line = line.PadRight(15, ' ');
+                                                            ModSerialPrint.PrintDrawText(line, false, false);
                                                         }
                                                     }
                                                 }
@@ -780,80 +780,80 @@ namespace J3Main.BaseClasses
                                                 //구분(현금,카드..등등)
                                                 if (int.Parse(rd4.Rows[0]["cashtype"].ToString()) == 1)                          //현금
                                                 {
-                                                    text = J3Main.Properties.Resources.Str09087;                                // "<현금영수증>";
+                                                    line = J3Main.Properties.Resources.Str09087;                                // "<현금영수증>";
                                                 }
                                                 else if (int.Parse(rd4.Rows[0]["cashtype"].ToString()) == 2)                     //포인트
                                                 {
-                                                    text = J3Main.Properties.Resources.Str09088;                                //"<포인트사용>";
+                                                    line = J3Main.Properties.Resources.Str09088;                                //"<포인트사용>";
                                                 }
                                                 else if (int.Parse(rd4.Rows[0]["cashtype"].ToString()) == 3)                     //상품권
                                                 {
-                                                    text = J3Main.Properties.Resources.Str09089;                                //"<상품권사용>";
+                                                    line = J3Main.Properties.Resources.Str09089;                                //"<상품권사용>";
                                                 }
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
                                                 PrintSplitLisnes();
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str09080 + " " + rd4.Rows[0]["sno"].ToString();   //"거래일련번호";
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str09080 + " " + rd4.Rows[0]["sno"].ToString();   //"거래일련번호";
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str02529 + " " + rd4.Rows[0]["agreeno"].ToString();//"승인번호";
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str02529 + " " + rd4.Rows[0]["agreeno"].ToString();//"승인번호";
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
                                                     // Only this approval-number line uses the 11-point
                                                     // font on screen.
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 11d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 11d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str02625 + " " + string.Format("{0:#,##0}", double.Parse(rd4.Rows[0]["price"].ToString()));
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str02625 + " " + string.Format("{0:#,##0}", double.Parse(rd4.Rows[0]["price"].ToString()));
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                     m_ih++;
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
-                                                text = "";
-                                                text = J3Main.Properties.Resources.Str09076 + " " + rd4.Rows[0]["memcom"].ToString(); //"가맹점명 ";
+                                                line = "";
+                                                line = J3Main.Properties.Resources.Str09076 + " " + rd4.Rows[0]["memcom"].ToString(); //"가맹점명 ";
                                                 if (m_bPrintDriveTypeYn == true)
                                                 {
-                                                    if (MjLib.StringUtil.GetKoreanLength(text) <= m_iTotalLength)
+                                                    if (MjLib.StringUtil.GetKoreanLength(line) <= m_iTotalLength)
                                                     {
-                                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                         m_ih++;
                                                     }
                                                     else
                                                     {
-                                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h * 2d, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                                        m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h * 2d, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                                         m_ih++;
                                                         m_ih++;
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                                    ModSerialPrint.PrintDrawText(line, false, false);
                                                 }
                                             }
                                         }
@@ -861,26 +861,26 @@ namespace J3Main.BaseClasses
                                 }
                                 break;
                             case 29: //가산세 영수증 ,현금영수증에만 찍히도록 
-                                text = "";
+                                line = "";
                                 // The message depends only on whether card_amount is above 50000.
                                 // An amount of exactly 50000 takes the second message.
-                                if (double.Parse(row2["card_amount"].ToString()) > 50000)
+                                if (double.Parse(sumRow["card_amount"].ToString()) > 50000)
                                 {
-                                    text = J3Main.Properties.Resources.Str09090;    //"단기카드사용 단순경비율대상 가산세 2.0% 적용";
+                                    line = J3Main.Properties.Resources.Str09090;    //"단기카드사용 단순경비율대상 가산세 2.0% 적용";
                                 }
                                 else
                                 {
-                                    text = J3Main.Properties.Resources.Str09091;    //"단기카드사용 단순경비율대상 가산세 0.2% 적용";
+                                    line = J3Main.Properties.Resources.Str09091;    //"단기카드사용 단순경비율대상 가산세 0.2% 적용";
                                 }
 
                                 if (m_bPrintDriveTypeYn == true)
                                 {
-                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                    m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                     m_ih++;
                                 }
                                 else
                                 {
-                                    ModSerialPrint.PrintDrawText(text, false, false);
+                                    ModSerialPrint.PrintDrawText(line, false, false);
                                 }
                                 break;
 
@@ -892,10 +892,10 @@ namespace J3Main.BaseClasses
                                 }
                                 else
                                 {
-                                    text = row2["dealnum"].ToString();
+                                    line = sumRow["dealnum"].ToString();
                                     // The deal number is encoded as the barcode. The numeric
                                     // arguments are passed through to PrintBarCode as they stand.
-                                    ModSerialPrint.PrintBarCode(text, -1, 0x02, 0x3C, 0x02);
+                                    ModSerialPrint.PrintBarCode(line, -1, 0x02, 0x3C, 0x02);
                                 }
                                 break;
                         }
@@ -905,40 +905,40 @@ namespace J3Main.BaseClasses
                     {
                         // Memo text is trimmed, and an empty memo prints neither the separator nor
                         // any lines.
-                        text = row["memo"].ToString().Trim();
-                        if (text != "")
+                        line = row["memo"].ToString().Trim();
+                        if (line != "")
                         {
                             PrintSplitLisnes();
                             // CRLF line breaks are turned into '|' so both become line breaks, and
                             // a literal '|' in the memo also starts a new line. A bare LF is not
                             // split.
-                            text = text.Replace("\r\n", "|");
+                            line = line.Replace("\r\n", "|");
 
-                            string[] arrText = text.Split('|');
+                            string[] arrText = line.Split('|');
                             if (arrText.Length > 0)
                             {
                                 for (int jk = 0; jk < arrText.Length; jk++)
                                 {
-                                    text = arrText[jk];
+                                    line = arrText[jk];
                                     if (m_bPrintDriveTypeYn == true)
                                     {
-                                        if (MjLib.StringUtil.GetKoreanLength(text) <= m_iTotalLength)
+                                        if (MjLib.StringUtil.GetKoreanLength(line) <= m_iTotalLength)
                                         {
-                                            m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                            m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                             m_ih++;
                                         }
                                         else
                                         {
-                                            m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h * 2d, text, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
+                                            m_wnd.Document.AddBorder(m_wnd.Border(m_x, m_y + m_ih_base * m_ih, m_w, m_h * 2d, line, m_CMainColor, 12d, TextAlignment.Left, false, false, false, true, true, ""));
                                             m_ih++;
                                             m_ih++;
                                         }
                                     }
                                     else
                                     {
-                                        if (MjLib.StringUtil.GetKoreanLength(text) <= m_iTotalLength)
+                                        if (MjLib.StringUtil.GetKoreanLength(line) <= m_iTotalLength)
                                         {
-                                            ModSerialPrint.PrintDrawText(text, false, false);
+                                            ModSerialPrint.PrintDrawText(line, false, false);
                                         }
                                         else
                                         {
@@ -946,9 +946,9 @@ namespace J3Main.BaseClasses
                                             // part that fits, then the remainder. The remainder is
                                             // found by removing the first part with Replace, which
                                             // also removes any later repeat of that part.
-                                            string sTmp = KorPad(text, m_iTotalLength, false, false);
+                                            string sTmp = KorPad(line, m_iTotalLength, false, false);
                                             ModSerialPrint.PrintDrawText(sTmp, false, false);
-                                            ModSerialPrint.PrintDrawText(text.Replace(sTmp, ""), false, false);
+                                            ModSerialPrint.PrintDrawText(line.Replace(sTmp, ""), false, false);
                                         }
                                     }
                                 }
