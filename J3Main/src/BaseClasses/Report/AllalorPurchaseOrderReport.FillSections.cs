@@ -20,7 +20,7 @@ namespace J3Main.BaseClasses.Report
         {
             for (int i = 0; i < sourceTable.Rows.Count; i++)
             {
-                double num2 = 0.0;
+                double rowQty = 0.0;
                 // A row whose first column is empty is kept without checking its quantities.
                 // Otherwise each of the first 18 columns, taken by position, must hold numeric
                 // text, or double.Parse throws.
@@ -28,9 +28,9 @@ namespace J3Main.BaseClasses.Report
                 {
                     for (int j = 0; j < 0x12; j++)
                     {
-                        num2 += double.Parse(sourceTable.Rows[i][j].ToString());
+                        rowQty += double.Parse(sourceTable.Rows[i][j].ToString());
                     }
-                    if (num2 == 0.0)
+                    if (rowQty == 0.0)
                     {
                         sourceTable.Rows.RemoveAt(i);
                         // Step back so the row that moved up into slot i is checked on the next
@@ -43,12 +43,12 @@ namespace J3Main.BaseClasses.Report
             // The position in this list is the print order of the group, so 어패럴/도복 gets 0 and the
             // empty group gets 5. A row whose pgroup matches none of these keeps DBNull in sort,
             // and is ordered after all of them below.
-            string[] strArray = new string[] { "어패럴/도복", "ACC", "벨트", "보호대", "수련용품", "" };
-            for (int k = 0; k < strArray.Length; k++)
+            string[] groupOrder = new string[] { "어패럴/도복", "ACC", "벨트", "보호대", "수련용품", "" };
+            for (int k = 0; k < groupOrder.Length; k++)
             {
                 for (int m = 0; m < sourceTable.Rows.Count; m++)
                 {
-                    if (sourceTable.Rows[m]["pgroup"].ToString() == strArray[k])
+                    if (sourceTable.Rows[m]["pgroup"].ToString() == groupOrder[k])
                     {
                         sourceTable.Rows[m]["sort"] = k;
                     }
@@ -56,30 +56,30 @@ namespace J3Main.BaseClasses.Report
             }
             // OrderBy is stable, so lines within one group keep their incoming order.
             var source = from row in sourceTable.AsEnumerable()
-                         orderby row.Field<int?>("sort") ?? strArray.Length
+                         orderby row.Field<int?>("sort") ?? groupOrder.Length
                          select row;
             // Clone copies the columns, including sort, but no rows.
-            DataTable table = sourceTable.Clone();
-            foreach (DataRow row2 in source)
+            DataTable sortedTable = sourceTable.Clone();
+            foreach (DataRow sortedRow in source)
             {
-                table.ImportRow(row2);
+                sortedTable.ImportRow(sortedRow);
             }
-            DataTable table2 = sourceTable.Clone();
+            DataTable resultTable = sourceTable.Clone();
             for (int i = 0; (i < rowCount) && (i < sourceTable.Rows.Count); i++)
             {
-                table2.ImportRow(table.Rows[i]);
+                resultTable.ImportRow(sortedTable.Rows[i]);
             }
             // Example: 3 remaining lines and rowCount 5 add 2 padding rows. Only price is set on
             // them; every other column stays DBNull, which ToString turns into an empty string.
-            if (table2.Rows.Count < rowCount)
+            if (resultTable.Rows.Count < rowCount)
             {
-                for (int n = table2.Rows.Count; n < rowCount; n++)
+                for (int n = resultTable.Rows.Count; n < rowCount; n++)
                 {
-                    table2.Rows.Add(table2.NewRow());
-                    table2.Rows[n]["price"] = 0;
+                    resultTable.Rows.Add(resultTable.NewRow());
+                    resultTable.Rows[n]["price"] = 0;
                 }
             }
-            return table2;
+            return resultTable;
         }
 
         /// <summary>
@@ -94,8 +94,7 @@ namespace J3Main.BaseClasses.Report
             int index = 0;
             foreach (DataRow row in dt.Rows)
             {
-                string type1 = row["pgroup"].ToString();
-                switch (type1)
+                switch (row["pgroup"].ToString())
                 {
                     case "어패럴/도복":
                         this.SetSize_2(row, this.Apparel);
@@ -158,11 +157,11 @@ namespace J3Main.BaseClasses.Report
         /// </summary>
         private bool GetSize()
         {
-            string str = string.Empty;
-            str = " SELECT * FROM ";
-            str = str + " (SELECT a.pnorm, a.pname, a.price, COUNT(pname)AS size FROM buy_ord_d AS a  WHERE a.midx = " + this.m_iMidx.ToString();
-            str = str + " GROUP BY pname ,price)AS t order by size desc ";
-            this.m_sizeTable = GVar.Db.GetDataTable(str, true, false);
+            string sql = string.Empty;
+            sql = " SELECT * FROM ";
+            sql = sql + " (SELECT a.pnorm, a.pname, a.price, COUNT(pname)AS size FROM buy_ord_d AS a  WHERE a.midx = " + this.m_iMidx.ToString();
+            sql = sql + " GROUP BY pname ,price)AS t order by size desc ";
+            this.m_sizeTable = GVar.Db.GetDataTable(sql, true, false);
             if (this.m_sizeTable == null)
             {
                 return false;
@@ -182,21 +181,21 @@ namespace J3Main.BaseClasses.Report
 
         private void SetNorm()
         {
-            string str = string.Empty;
-            str = " SELECT a.pnorm, a.pname ";
+            string sql = string.Empty;
+            sql = " SELECT a.pnorm, a.pname ";
             // The WHEN branches are tried in order and the first match wins. Parent codes 200,
             // 205, 207 and 215 are kept out of 어패럴/도복 even under the Apparel top category. Code
             // 134 is 어패럴/도복 under any category, and anything unmatched becomes 기타.
-            str = (((str + " , CASE WHEN((pc.cate1_name = '[1]Apparel' AND pc.parent_code != 215 AND pc.parent_code != 207 AND pc.parent_code != 200 AND pc.parent_code != 205)||( pc.parent_code = 134)) THEN '어패럴/도복' WHEN pc.parent_code = 133 OR pc.parent_code = 207 THEN 'ACC' WHEN pc.parent_code = 135 OR pc.parent_code = 215 THEN '벨트' WHEN pc.parent_code = 136 OR pc.parent_code = 200 THEN '보호대' WHEN pc.parent_code = 127 OR pc.parent_code = 137 THEN '수련용품' ELSE '기타' END AS 'group' " + " FROM buy_ord_d AS a " + " INNER JOIN product_m p ON a.pcode = p.code " + " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code " + " INNER JOIN product_category2 AS pc2 ON p.prod_cate_code2 = pc2.code " + " INNER JOIN product_category3 AS pc3 ON p.prod_cate_code3 = pc3.code ")) + " WHERE a.midx = " + this.m_iMidx.ToString()) + " group by a.pname, pc.cate1_name " + " order by a.pnorm desc ";
-            DataTable table = GVar.Db.GetDataTable(str, true, false);
-            this.m_d_pgroup = new string[table.Rows.Count];
-            this.m_d_pname = new string[table.Rows.Count];
+            sql = (((sql + " , CASE WHEN((pc.cate1_name = '[1]Apparel' AND pc.parent_code != 215 AND pc.parent_code != 207 AND pc.parent_code != 200 AND pc.parent_code != 205)||( pc.parent_code = 134)) THEN '어패럴/도복' WHEN pc.parent_code = 133 OR pc.parent_code = 207 THEN 'ACC' WHEN pc.parent_code = 135 OR pc.parent_code = 215 THEN '벨트' WHEN pc.parent_code = 136 OR pc.parent_code = 200 THEN '보호대' WHEN pc.parent_code = 127 OR pc.parent_code = 137 THEN '수련용품' ELSE '기타' END AS 'group' " + " FROM buy_ord_d AS a " + " INNER JOIN product_m p ON a.pcode = p.code " + " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code " + " INNER JOIN product_category2 AS pc2 ON p.prod_cate_code2 = pc2.code " + " INNER JOIN product_category3 AS pc3 ON p.prod_cate_code3 = pc3.code ")) + " WHERE a.midx = " + this.m_iMidx.ToString()) + " group by a.pname, pc.cate1_name " + " order by a.pnorm desc ";
+            DataTable groupTable = GVar.Db.GetDataTable(sql, true, false);
+            this.m_d_pgroup = new string[groupTable.Rows.Count];
+            this.m_d_pname = new string[groupTable.Rows.Count];
             // m_d_pgroup and m_d_pname are parallel: index i of each describes the same result
             // row.
-            for (int i = 0; i < table.Rows.Count; i++)
+            for (int i = 0; i < groupTable.Rows.Count; i++)
             {
-                this.m_d_pgroup[i] = table.Rows[i]["group"].ToString();
-                this.m_d_pname[i] = table.Rows[i]["pname"].ToString();
+                this.m_d_pgroup[i] = groupTable.Rows[i]["group"].ToString();
+                this.m_d_pname[i] = groupTable.Rows[i]["pname"].ToString();
             }
         }
 
@@ -209,169 +208,169 @@ namespace J3Main.BaseClasses.Report
         /// </summary>
         private void SetSummary()
         {
-            double num = 0.0;
-            double num2 = 0.0;
-            double num3 = 0.0;
-            double num4 = 0.0;
-            double num5 = 0.0;
-            double num6 = 0.0;
-            double num7 = 0.0;
-            double num8 = 0.0;
-            double num9 = 0.0;
-            double num10 = 0.0;
-            double num11 = 0.0;
-            double num12 = 0.0;
-            double num13 = 0.0;
-            double num14 = 0.0;
-            double num15 = 0.0;
-            double num16 = 0.0;
-            double num17 = 0.0;
-            double num18 = 0.0;
-            double num20 = 0.0;
-            double num21 = 0.0;
+            double freeQty = 0.0;
+            double qty100 = 0.0;
+            double qty110 = 0.0;
+            double qty120 = 0.0;
+            double qty130 = 0.0;
+            double qty140 = 0.0;
+            double qty150 = 0.0;
+            double qty160 = 0.0;
+            double qty170 = 0.0;
+            double qty180 = 0.0;
+            double qty190 = 0.0;
+            double qty200 = 0.0;
+            double qty210 = 0.0;
+            double qty220 = 0.0;
+            double qty230 = 0.0;
+            double qty240 = 0.0;
+            double qty250 = 0.0;
+            double qty260 = 0.0;
+            double rowQty = 0.0;
+            double rowSupAmt = 0.0;
             for (int i = 0; i < this.m_dtTable_qty.Rows.Count; i++)
             {
-                num20 = 0.0;
-                num21 = 0.0;
+                rowQty = 0.0;
+                rowSupAmt = 0.0;
                 // Empty text (DBNull) is skipped and counts as zero; any other non-numeric text
                 // makes double.Parse throw.
                 if (this.m_dtTable_qty.Rows[i]["free"].ToString() != "")
                 {
-                    num = double.Parse(this.m_dtTable_qty.Rows[i]["free"].ToString());
-                    this.m_d_free_Total += num;
-                    num20 += num;
+                    freeQty = double.Parse(this.m_dtTable_qty.Rows[i]["free"].ToString());
+                    this.m_d_free_Total += freeQty;
+                    rowQty += freeQty;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d100"].ToString() != "")
                 {
-                    num2 = double.Parse(this.m_dtTable_qty.Rows[i]["d100"].ToString());
-                    this.m_d_100_Total += num2;
-                    num20 += num2;
+                    qty100 = double.Parse(this.m_dtTable_qty.Rows[i]["d100"].ToString());
+                    this.m_d_100_Total += qty100;
+                    rowQty += qty100;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d110"].ToString() != "")
                 {
-                    num3 = double.Parse(this.m_dtTable_qty.Rows[i]["d110"].ToString());
-                    this.m_d_110_Total += num3;
-                    num20 += num3;
+                    qty110 = double.Parse(this.m_dtTable_qty.Rows[i]["d110"].ToString());
+                    this.m_d_110_Total += qty110;
+                    rowQty += qty110;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d120"].ToString() != "")
                 {
-                    num4 = double.Parse(this.m_dtTable_qty.Rows[i]["d120"].ToString());
-                    this.m_d_120_Total += num4;
-                    num20 += num4;
+                    qty120 = double.Parse(this.m_dtTable_qty.Rows[i]["d120"].ToString());
+                    this.m_d_120_Total += qty120;
+                    rowQty += qty120;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d130"].ToString() != "")
                 {
-                    num5 = double.Parse(this.m_dtTable_qty.Rows[i]["d130"].ToString());
-                    this.m_d_130_Total += num5;
-                    num20 += num5;
+                    qty130 = double.Parse(this.m_dtTable_qty.Rows[i]["d130"].ToString());
+                    this.m_d_130_Total += qty130;
+                    rowQty += qty130;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d140"].ToString() != "")
                 {
-                    num6 = double.Parse(this.m_dtTable_qty.Rows[i]["d140"].ToString());
-                    this.m_d_140_Total += num6;
-                    num20 += num6;
+                    qty140 = double.Parse(this.m_dtTable_qty.Rows[i]["d140"].ToString());
+                    this.m_d_140_Total += qty140;
+                    rowQty += qty140;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d150"].ToString() != "")
                 {
-                    num7 = double.Parse(this.m_dtTable_qty.Rows[i]["d150"].ToString());
-                    this.m_d_150_Total += num7;
-                    num20 += num7;
+                    qty150 = double.Parse(this.m_dtTable_qty.Rows[i]["d150"].ToString());
+                    this.m_d_150_Total += qty150;
+                    rowQty += qty150;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d160"].ToString() != "")
                 {
-                    num8 = double.Parse(this.m_dtTable_qty.Rows[i]["d160"].ToString());
-                    this.m_d_160_Total += num8;
-                    num20 += num8;
+                    qty160 = double.Parse(this.m_dtTable_qty.Rows[i]["d160"].ToString());
+                    this.m_d_160_Total += qty160;
+                    rowQty += qty160;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d170"].ToString() != "")
                 {
-                    num9 = double.Parse(this.m_dtTable_qty.Rows[i]["d170"].ToString());
-                    this.m_d_170_Total += num9;
-                    num20 += num9;
+                    qty170 = double.Parse(this.m_dtTable_qty.Rows[i]["d170"].ToString());
+                    this.m_d_170_Total += qty170;
+                    rowQty += qty170;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d180"].ToString() != "")
                 {
-                    num10 = double.Parse(this.m_dtTable_qty.Rows[i]["d180"].ToString());
-                    this.m_d_180_Total += num10;
-                    num20 += num10;
+                    qty180 = double.Parse(this.m_dtTable_qty.Rows[i]["d180"].ToString());
+                    this.m_d_180_Total += qty180;
+                    rowQty += qty180;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d190"].ToString() != "")
                 {
-                    num11 = double.Parse(this.m_dtTable_qty.Rows[i]["d190"].ToString());
-                    this.m_d_190_Total += num11;
-                    num20 += num11;
+                    qty190 = double.Parse(this.m_dtTable_qty.Rows[i]["d190"].ToString());
+                    this.m_d_190_Total += qty190;
+                    rowQty += qty190;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d200"].ToString() != "")
                 {
-                    num12 = double.Parse(this.m_dtTable_qty.Rows[i]["d200"].ToString());
-                    this.m_d_200_Total += num12;
-                    num20 += num12;
+                    qty200 = double.Parse(this.m_dtTable_qty.Rows[i]["d200"].ToString());
+                    this.m_d_200_Total += qty200;
+                    rowQty += qty200;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d210"].ToString() != "")
                 {
-                    num13 = double.Parse(this.m_dtTable_qty.Rows[i]["d210"].ToString());
-                    this.m_d_210_Total += num13;
-                    num20 += num13;
+                    qty210 = double.Parse(this.m_dtTable_qty.Rows[i]["d210"].ToString());
+                    this.m_d_210_Total += qty210;
+                    rowQty += qty210;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d220"].ToString() != "")
                 {
-                    num14 = double.Parse(this.m_dtTable_qty.Rows[i]["d220"].ToString());
-                    this.m_d_220_Total += num14;
-                    num20 += num14;
+                    qty220 = double.Parse(this.m_dtTable_qty.Rows[i]["d220"].ToString());
+                    this.m_d_220_Total += qty220;
+                    rowQty += qty220;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d230"].ToString() != "")
                 {
-                    num15 = double.Parse(this.m_dtTable_qty.Rows[i]["d230"].ToString());
-                    this.m_d_230_Total += num15;
-                    num20 += num15;
+                    qty230 = double.Parse(this.m_dtTable_qty.Rows[i]["d230"].ToString());
+                    this.m_d_230_Total += qty230;
+                    rowQty += qty230;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d240"].ToString() != "")
                 {
-                    num16 = double.Parse(this.m_dtTable_qty.Rows[i]["d240"].ToString());
-                    this.m_d_240_Total += num16;
-                    num20 += num16;
+                    qty240 = double.Parse(this.m_dtTable_qty.Rows[i]["d240"].ToString());
+                    this.m_d_240_Total += qty240;
+                    rowQty += qty240;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d250"].ToString() != "")
                 {
-                    num17 = double.Parse(this.m_dtTable_qty.Rows[i]["d250"].ToString());
-                    this.m_d_250_Total += num17;
-                    num20 += num17;
+                    qty250 = double.Parse(this.m_dtTable_qty.Rows[i]["d250"].ToString());
+                    this.m_d_250_Total += qty250;
+                    rowQty += qty250;
                 }
                 if (this.m_dtTable_qty.Rows[i]["d260"].ToString() != "")
                 {
-                    num18 = double.Parse(this.m_dtTable_qty.Rows[i]["d260"].ToString());
-                    this.m_d_260_Total += num18;
-                    num20 += num18;
+                    qty260 = double.Parse(this.m_dtTable_qty.Rows[i]["d260"].ToString());
+                    this.m_d_260_Total += qty260;
+                    rowQty += qty260;
                 }
-                this.m_dtTable_qty.Rows[i]["dSum"] = num20;
+                this.m_dtTable_qty.Rows[i]["dSum"] = rowQty;
                 // price has no empty check, so a row with an empty price throws here.
-                num21 = num20 * double.Parse(this.m_dtTable_qty.Rows[i]["price"].ToString());
-                this.m_dtTable_qty.Rows[i]["supamt"] = num21;
+                rowSupAmt = rowQty * double.Parse(this.m_dtTable_qty.Rows[i]["price"].ToString());
+                this.m_dtTable_qty.Rows[i]["supamt"] = rowSupAmt;
                 switch (i)
                 {
                     case 0:
-                        this.m_d1_Qty_Sum = num20;
-                        this.m_d1Sup_Amt_Sum = num21;
+                        this.m_d1_Qty_Sum = rowQty;
+                        this.m_d1Sup_Amt_Sum = rowSupAmt;
                         break;
 
                     case 1:
-                        this.m_d2_Qty_Sum = num20;
-                        this.m_d2Sup_Amt_Sum = num21;
+                        this.m_d2_Qty_Sum = rowQty;
+                        this.m_d2Sup_Amt_Sum = rowSupAmt;
                         break;
 
                     case 2:
-                        this.m_d3_Qty_Sum = num20;
-                        this.m_d3Sup_Amt_Sum = num21;
+                        this.m_d3_Qty_Sum = rowQty;
+                        this.m_d3Sup_Amt_Sum = rowSupAmt;
                         break;
 
                     case 3:
-                        this.m_d4_Qty_Sum = num20;
-                        this.m_d4Sup_Amt_Sum = num21;
+                        this.m_d4_Qty_Sum = rowQty;
+                        this.m_d4Sup_Amt_Sum = rowSupAmt;
                         break;
 
                     case 4:
-                        this.m_d5_Qty_Sum = num20;
-                        this.m_d5Sup_Amt_Sum = num21;
+                        this.m_d5_Qty_Sum = rowQty;
+                        this.m_d5Sup_Amt_Sum = rowSupAmt;
                         break;
                 }
             }
