@@ -28,10 +28,10 @@ namespace J3Main
 		{
 			if (this.m_dtTable == null || this.m_dtTable.Rows.Count == 0) return;
 			bool? dialogResult = base.DialogResult;
-			bool flag = true;
+			bool saveResult = true;
 			// Lifted-nullable comparison: this holds for both null and false, so closing with the
 			// window's close box is treated the same as an explicit cancel.
-			if (!(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue))
+			if (!(dialogResult.GetValueOrDefault() == saveResult & dialogResult.HasValue))
 			{
 				// The main-table check runs only when AssignData returns true. If it returns
 				// false, this prompt is skipped and the close continues to the shop and
@@ -41,8 +41,8 @@ namespace J3Main
 					// Row 0 exists, as a close with no loaded row returned at the top of this
 					// handler. The touch flags cover edits that do not mark the DataRow itself as
 					// Modified.
-					bool flag3 = this.m_dtTable.Rows[0].RowState == DataRowState.Modified || this.m_bTouch || this.m_bLoadTouch || this.m_bBuyTouch || this.m_bExcept;
-					if (flag3 && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
+					bool mainChanged = this.m_dtTable.Rows[0].RowState == DataRowState.Modified || this.m_bTouch || this.m_bLoadTouch || this.m_bBuyTouch || this.m_bExcept;
+					if (mainChanged && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
 					{
 						e.Cancel = true;
 						return;
@@ -52,16 +52,16 @@ namespace J3Main
 			// DialogResult is read again before each block. The previous block only returns when
 			// it cancels, so the value here still reflects how the window is being closed.
 			dialogResult = base.DialogResult;
-			flag = true;
-			if (!(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue))
+			saveResult = true;
+			if (!(dialogResult.GetValueOrDefault() == saveResult & dialogResult.HasValue))
 			{
 				if (GVar.ConfigDB.AddonShopManage)
 				{
 					// Unlike the open-market check below, this indexes Rows[0] with no null or
 					// count guard. It requires the shop table to hold a row whenever
 					// AddonShopManage is on.
-					bool flag5 = this.m_dtTable_Product_Shop.Rows[0].RowState == DataRowState.Modified || this.m_bOpTouch || this.m_bAddTouch || this.m_bShopProdRelTouch;
-					if (flag5 && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
+					bool shopChanged = this.m_dtTable_Product_Shop.Rows[0].RowState == DataRowState.Modified || this.m_bOpTouch || this.m_bAddTouch || this.m_bShopProdRelTouch;
+					if (shopChanged && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
 					{
 						e.Cancel = true;
 						return;
@@ -69,8 +69,8 @@ namespace J3Main
 				}
 			}
 			dialogResult = base.DialogResult;
-			flag = true;
-			if (!(dialogResult.GetValueOrDefault() == flag & dialogResult.HasValue))
+			saveResult = true;
+			if (!(dialogResult.GetValueOrDefault() == saveResult & dialogResult.HasValue))
 			{
 				// The open-market prompt applies only while its tab is visible. A hidden tab is
 				// never checked, even if its data changed.
@@ -78,8 +78,8 @@ namespace J3Main
 				{
 					// Because && binds tighter than ||, m_bOmTouch alone triggers the prompt, even
 					// when the table is null or empty.
-					bool flag8 = this.m_dtTable_Product_Om != null && this.m_dtTable_Product_Om.Rows.Count > 0 && this.m_dtTable_Product_Om.Rows[0].RowState == DataRowState.Modified || this.m_bOmTouch;
-					if (flag8 && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
+					bool openMarketChanged = this.m_dtTable_Product_Om != null && this.m_dtTable_Product_Om.Rows.Count > 0 && this.m_dtTable_Product_Om.Rows[0].RowState == DataRowState.Modified || this.m_bOmTouch;
+					if (openMarketChanged && MsgBox.ShowYesNo(this, J3Main.Properties.Resources.MSG_NOT_SAVED_CLOSE, J3Main.Properties.Resources.Str04011, false) == MessageBoxResult.No)
 					{
 						e.Cancel = true;
 						return;
@@ -94,10 +94,10 @@ namespace J3Main
 				this.dtConfigAfter = this.GetConfigValueResult();
 				// The compare result decides whether anything is written. A null or empty table
 				// means no differences and no log entry.
-				DataTable dataTable = ProductTable.CompareBeforeAfter(this.dtConfigBefore, this.dtConfigAfter, int.Parse(this.m_dtTable.Rows[0]["code"].ToString()), GVar.LoginUser.OfficeCode, true, "", 0);
-				if (dataTable != null && dataTable.Rows.Count > 0)
+				DataTable configChanges = ProductTable.CompareBeforeAfter(this.dtConfigBefore, this.dtConfigAfter, int.Parse(this.m_dtTable.Rows[0]["code"].ToString()), GVar.LoginUser.OfficeCode, true, "", 0);
+				if (configChanges != null && configChanges.Rows.Count > 0)
 				{
-					ProductTable.WriteUpdatedConfigLog(dataTable, int.Parse(this.m_dtTable.Rows[0]["code"].ToString()));
+					ProductTable.WriteUpdatedConfigLog(configChanges, int.Parse(this.m_dtTable.Rows[0]["code"].ToString()));
 				}
 			}
 		}
@@ -118,8 +118,7 @@ namespace J3Main
 					{
 						if (key == System.Windows.Input.Key.H)
 						{
-							bool isKeyDown = System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftCtrl);
-							if (isKeyDown)
+							if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftCtrl))
 							{
 								// A null (indeterminate) state stays null. Only true and false are
 								// flipped.
@@ -140,8 +139,7 @@ namespace J3Main
 					}
 					else
 					{
-						bool isExtendedKeyPoint = e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None;
-						if (isExtendedKeyPoint)
+						if (e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None)
 						{
 							ControlsUtil.PerformClick(this.btnExcel);
 							e.Handled = true;
@@ -150,8 +148,7 @@ namespace J3Main
 				}
 				else
 				{
-					bool isExtendedKeyPoint2 = e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None;
-					if (isExtendedKeyPoint2)
+					if (e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None)
 					{
 						ControlsUtil.PerformClick(this.btnDel);
 						e.Handled = true;
@@ -160,8 +157,7 @@ namespace J3Main
 			}
 			else
 			{
-				bool isExtendedKeyPoint3 = e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None;
-				if (isExtendedKeyPoint3)
+				if (e.KeyboardDevice.Modifiers == System.Windows.Input.ModifierKeys.None)
 				{
 					ControlsUtil.PerformClick(this.btnSave);
 					e.Handled = true;
@@ -244,79 +240,77 @@ namespace J3Main
 		/// </summary>
 		private bool LoadDataTable(string _code)
 		{
-			int num;
+			int barcodeNo;
             checked
             {
-                num = 0;
-                string text = "select";
-                text += " a.code, a.code1, a.code2, a.prod_cate_code, a.prod_cate_code2,";
-                text += " a.prod_cate_code3, a.name, a.norm, a.pce_bcode1, a.pce_bcode2,";
-                text += " a.pce_bcode3, a.box_bcode1, a.box_bcode2, a.box_bcode3, a.tax_yn,";
-                text += " a.packqty, a.unit, a.stock_mng_yn, a.set_yn, a.hidden, a.remarks,";
-                text += " a.cust_buy_code, a.pic1, a.pic2, a.pic3, a.pic4, a.pic5, a.pic6,";
-                text += " a.pic1_add, a.pic2_add, a.pic3_add, a.pic4_add, a.pic5_add, a.pic6_add,";
+                barcodeNo = 0;
+                string sql = "select";
+                sql += " a.code, a.code1, a.code2, a.prod_cate_code, a.prod_cate_code2,";
+                sql += " a.prod_cate_code3, a.name, a.norm, a.pce_bcode1, a.pce_bcode2,";
+                sql += " a.pce_bcode3, a.box_bcode1, a.box_bcode2, a.box_bcode3, a.tax_yn,";
+                sql += " a.packqty, a.unit, a.stock_mng_yn, a.set_yn, a.hidden, a.remarks,";
+                sql += " a.cust_buy_code, a.pic1, a.pic2, a.pic3, a.pic4, a.pic5, a.pic6,";
+                sql += " a.pic1_add, a.pic2_add, a.pic3_add, a.pic4_add, a.pic5_add, a.pic6_add,";
                 // The *_back columns duplicate the originals so later code can compare old and new
                 // values. The *_change columns start at 0 for each picture slot.
-                text += " a.pic1 as pic1_back, a.pic2 as pic2_back, a.pic3 as  pic3_back, a.pic4 as pic4_back, a.pic5 as pic5_back, a.pic6 as pic6_back,";
-                text += " 0 as pic1_change, 0 as pic2_change, 0 as pic3_change, 0 as pic4_change, 0 as pic5_change, 0 as pic6_change,";
-                text += " a.color_code, a.color_name, a.maker_code, a.maker_name, a.prod_wt,";
-                text += " a.eord_hidden, a.eord_stop_yn, a.eord_stop_reason, a.user_define1,";
-                text += " a.user_define2, a.user_define3, a.user_define4, a.user_define5, a.user_define6, a.user_define7,";
-                text += " a.user_define8, a.user_define9, a.user_define10, a.boru_code, a.boru_qty, a.box_code, a.box_qty, a.boru_x_box_yn, a.pos_main_yn,";
-                text += " b.pcode, b.ocode, b.buyprice, b.saleprice, b.baseprice,  ";
-                text += " b.sale_charge_code, ";
-                text += " b.pointrate, b.cust_buy_code_d, b.data_updated, b.data_updater,  ";
-                text += " c.name AS data_updater_name, d.name AS data_creator_name,";
-                text += " f.comp_name as cust_buy_name, e.name as sale_charge_name, ";
-                text += " a.data_creator, a.data_created";
-                text += " ,a.bowlpackqty, a.bowl_bcode1, a.bowl_bcode2, a.bowl_bcode3, b.acnt_code_sale, b.acnt_code_buy, b.acnt_tax_non, acsale.name as acnt_name_sale, acbuy.name as acnt_name_buy";
-                text += " ,a.stockuseup";
-                text += " , a.shop_hidden";
+                sql += " a.pic1 as pic1_back, a.pic2 as pic2_back, a.pic3 as  pic3_back, a.pic4 as pic4_back, a.pic5 as pic5_back, a.pic6 as pic6_back,";
+                sql += " 0 as pic1_change, 0 as pic2_change, 0 as pic3_change, 0 as pic4_change, 0 as pic5_change, 0 as pic6_change,";
+                sql += " a.color_code, a.color_name, a.maker_code, a.maker_name, a.prod_wt,";
+                sql += " a.eord_hidden, a.eord_stop_yn, a.eord_stop_reason, a.user_define1,";
+                sql += " a.user_define2, a.user_define3, a.user_define4, a.user_define5, a.user_define6, a.user_define7,";
+                sql += " a.user_define8, a.user_define9, a.user_define10, a.boru_code, a.boru_qty, a.box_code, a.box_qty, a.boru_x_box_yn, a.pos_main_yn,";
+                sql += " b.pcode, b.ocode, b.buyprice, b.saleprice, b.baseprice,  ";
+                sql += " b.sale_charge_code, ";
+                sql += " b.pointrate, b.cust_buy_code_d, b.data_updated, b.data_updater,  ";
+                sql += " c.name AS data_updater_name, d.name AS data_creator_name,";
+                sql += " f.comp_name as cust_buy_name, e.name as sale_charge_name, ";
+                sql += " a.data_creator, a.data_created";
+                sql += " ,a.bowlpackqty, a.bowl_bcode1, a.bowl_bcode2, a.bowl_bcode3, b.acnt_code_sale, b.acnt_code_buy, b.acnt_tax_non, acsale.name as acnt_name_sale, acbuy.name as acnt_name_buy";
+                sql += " ,a.stockuseup";
+                sql += " , a.shop_hidden";
                 // Some columns depend on instance option flags or license and database-user
                 // checks, not only on ConfigDB add-ons.
                 if (this.m_bsf5408)
                 {
-                    text += " , b.salepriceauto, b.buypriceauto";
+                    sql += " , b.salepriceauto, b.buypriceauto";
                 }
                 if (GVar.ConfigDB.AddonShopLinker)
                 {
-                    text += " , a.slinkercode, a.code1 as code1_back, a.slinkercode as slinkercode_back";
+                    sql += " , a.slinkercode, a.code1 as code1_back, a.slinkercode as slinkercode_back";
                 }
-                bool bJejoOptionYn = this.m_bJejoOptionYn;
-                if (bJejoOptionYn)
+                if (this.m_bJejoOptionYn)
                 {
-                    text += " , a.prod_type";
+                    sql += " , a.prod_type";
                 }
                 bool flag2 = GVar.License.bWelrarioAgencyYn && ModValsaLin_Function.GetValsaLinProdBuyYn();
                 if (flag2)
                 {
-                    text += " , b.buyprice_sg";
+                    sql += " , b.buyprice_sg";
                 }
-                text += " , a.attachedfile";
-                bool bAllalorOptionYn = this.m_bAllalorOptionYn;
-                if (bAllalorOptionYn)
+                sql += " , a.attachedfile";
+                if (this.m_bAllalorOptionYn)
                 {
-                    text += " , a.goods_kr, a.goods_eng, a.goods_color, a.goods_size, a.goods_origin, a.goods_cbm";
-                    text += " , b.goods_buyprice, a.goods_zerostock, a.goods_volume, a.goods_cbm_s, a.goods_hscode, a.goods_stype";
-                    text += " , a.goods_saletype";
-                    text += " , a.ver_name, a.growth_rate, a.moqqty, a.product_period_mt";
-                    text += " , a.pinking_except";
-                    text += " , a.ordersum_except";
-                    text += " , a.cafe24_code2_allalor";
-                    text += " , a.ccc_except";
-                    text += " , a.goods_ratio";
+                    sql += " , a.goods_kr, a.goods_eng, a.goods_color, a.goods_size, a.goods_origin, a.goods_cbm";
+                    sql += " , b.goods_buyprice, a.goods_zerostock, a.goods_volume, a.goods_cbm_s, a.goods_hscode, a.goods_stype";
+                    sql += " , a.goods_saletype";
+                    sql += " , a.ver_name, a.growth_rate, a.moqqty, a.product_period_mt";
+                    sql += " , a.pinking_except";
+                    sql += " , a.ordersum_except";
+                    sql += " , a.cafe24_code2_allalor";
+                    sql += " , a.ccc_except";
+                    sql += " , a.goods_ratio";
                 }
                 if (GVar.ConfigDB.AddonSollazo)
                 {
-                    text += " , a.extranum1, a.extranum2";
+                    sql += " , a.extranum1, a.extranum2";
                 }
                 if (GVar.ConfigDB.AddonMelsavia)
                 {
-                    text += " , a.nopicking, a.pce_bcode3_qty, a.package_code";
+                    sql += " , a.nopicking, a.pce_bcode3_qty, a.package_code";
                 }
                 if (GVar.ConfigDB.AddonWeblink)
                 {
-                    text += " , a.fish_use_yn";
+                    sql += " , a.fish_use_yn";
                 }
                 bool addonLebj = GVar.ConfigDB.AddonLebj6307;
                 if (addonLebj)
@@ -326,150 +320,144 @@ namespace J3Main
                     bool flag3 = GVar.License.RegisterID == "alrovex" || GVar.License.RegisterID == "zalbereltest";
                     if (flag3)
                     {
-                        text += " , a.lebj_autoexclyn";
+                        sql += " , a.lebj_autoexclyn";
                     }
                 }
-                bool addonGodo = GVar.ConfigDB.AddonGodo5;
-                if (addonGodo)
+                if (GVar.ConfigDB.AddonGodo5)
                 {
-                    text += " , a.godo5_code, a.godo5_code as godo5_code_back";
+                    sql += " , a.godo5_code, a.godo5_code as godo5_code_back";
                 }
-                text += " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
+                sql += " , a.boru_saleauto, a.boru_buyauto, a.box_saleauto, a.box_buyauto";
                 if (GVar.ConfigDB.AddonProductSet || GVar.ConfigDB.AddonMarsaYn)
                 {
-                    text += " , a.set_saleauto, a.set_buyauto";
+                    sql += " , a.set_saleauto, a.set_buyauto";
                 }
-                bool addonProPro = GVar.ConfigDB.AddonJejoPro;
-                if (addonProPro)
+                if (GVar.ConfigDB.AddonJejoPro)
                 {
-                    text += " , b.makeprice";
+                    sql += " , b.makeprice";
                 }
                 if (GVar.ConfigDB.AddonCp2201Yn)
                 {
-                    text += " , a.cp2201_lot";
+                    sql += " , a.cp2201_lot";
                 }
-                bool addonCafe24 = GVar.ConfigDB.AddonCafe24;
-                if (addonCafe24)
+                if (GVar.ConfigDB.AddonCafe24)
                 {
-                    text += " , a.cafe24_code";
+                    sql += " , a.cafe24_code";
                 }
                 if (GVar.ConfigDB.AddonBritetiaCST)
                 {
-                    text += " , a.cst_mix, a.cst_mix_color, a.cst_min_safe_qty, a.cst_max_safe_qty";
-                    text += " , a.cst_angle_norm, a.cst_angle_qty, a.cst_angle_per_qty, a.cst_produce_yn, a.cst_cutting_yn, a.cst_oneshot_yn";
-                    text += " , a.cst_pack_qty, a.cst_pack_box_qty";
-                    text += " , a.cst_cycle_time, a.cst_cycle_rate";
-                    text += " , a.cst_dipping_length, a.cst_thickness, a.cst_cutting_length, a.cst_standard_weight";
-                    text += " , a.cst_qpp, a.cst_preheat_t, a.cst_preheat_c, a.cst_dipping_t";
-                    text += " , a.cst_dipping_c, a.cst_dipping_s, a.cst_dry_t, a.cst_dry_c";
-                    text += " , a.cst_cool_t, a.cst_cool_c, a.cst_release_t, a.cst_release_c, a.cst_release_r";
-                    text += " , a.cst_division_qty";
-                    text += " , a.cst_safe_update";
+                    sql += " , a.cst_mix, a.cst_mix_color, a.cst_min_safe_qty, a.cst_max_safe_qty";
+                    sql += " , a.cst_angle_norm, a.cst_angle_qty, a.cst_angle_per_qty, a.cst_produce_yn, a.cst_cutting_yn, a.cst_oneshot_yn";
+                    sql += " , a.cst_pack_qty, a.cst_pack_box_qty";
+                    sql += " , a.cst_cycle_time, a.cst_cycle_rate";
+                    sql += " , a.cst_dipping_length, a.cst_thickness, a.cst_cutting_length, a.cst_standard_weight";
+                    sql += " , a.cst_qpp, a.cst_preheat_t, a.cst_preheat_c, a.cst_dipping_t";
+                    sql += " , a.cst_dipping_c, a.cst_dipping_s, a.cst_dry_t, a.cst_dry_c";
+                    sql += " , a.cst_cool_t, a.cst_cool_c, a.cst_release_t, a.cst_release_c, a.cst_release_r";
+                    sql += " , a.cst_division_qty";
+                    sql += " , a.cst_safe_update";
                 }
                 if (GVar.ConfigDB.AddonAllalor)
                 {
-                    text += " , a.usestock_exc";
+                    sql += " , a.usestock_exc";
                 }
                 if (GVar.ConfigDB.AddonAnimalTrace)
                 {
-                    text += " , a.animal_code";
-                    text += " , a.animal_type";
-                    text += " , a.origin_type";
-                    text += " , a.part_type";
+                    sql += " , a.animal_code";
+                    sql += " , a.animal_type";
+                    sql += " , a.origin_type";
+                    sql += " , a.part_type";
                 }
-                bool addonExpratiion = GVar.ConfigDB.AddonExpriation;
-                if (addonExpratiion)
+                if (GVar.ConfigDB.AddonExpriation)
                 {
-                    text += " , a.expriation_yn, a.expriation_type, a.expriation_day";
+                    sql += " , a.expriation_yn, a.expriation_type, a.expriation_day";
                 }
                 if (GVar.ConfigDB.AddonLotManage)
                 {
-                    text += " , a.mj_lot_yn";
+                    sql += " , a.mj_lot_yn";
                 }
                 if (GVar.ConfigDB.AddonRenlevik)
                 {
-                    text += ", a.udi_di, a.meddevitemseq, a.seq, a.udidiseq, a.entpname, a.cobtypename, a.itemname, a.typename, a.brandname, a.permitno, a.meaclassno, a.grade, a.uselotno, a.useitemseq, a.usemanufym, a.usetimelimit, a.packquantity, a.usersterilizationyn, a.kityn";
-                    text += ", rcpersalarycode";
-                    text += ", a.beforeadtstadd, a.beforemxcprc, a.adtstadd, a.mxcprc";
+                    sql += ", a.udi_di, a.meddevitemseq, a.seq, a.udidiseq, a.entpname, a.cobtypename, a.itemname, a.typename, a.brandname, a.permitno, a.meaclassno, a.grade, a.uselotno, a.useitemseq, a.usemanufym, a.usetimelimit, a.packquantity, a.usersterilizationyn, a.kityn";
+                    sql += ", rcpersalarycode";
+                    sql += ", a.beforeadtstadd, a.beforemxcprc, a.adtstadd, a.mxcprc";
                 }
                 if (GVar.ConfigDB.AddonGarmelin)
                 {
-                    text += ", a.custpricerate";
+                    sql += ", a.custpricerate";
                 }
                 if (GVar.ConfigDB.AddonPlayAuto)
                 {
-                    text += " , a.pt_pmcode, a.pt_pmcode as pt_pmcode_back";
-                    text += " , a.pt_pdcode, a.pt_pdcode as pt_pdcode_back";
+                    sql += " , a.pt_pmcode, a.pt_pmcode as pt_pmcode_back";
+                    sql += " , a.pt_pdcode, a.pt_pdcode as pt_pdcode_back";
                 }
                 if (GVar.ConfigDB.AddonAllalor)
                 {
                     // Adds pce/box/bowl barcode columns 4 through 20; columns 1 to 3 are always
                     // selected above. For example, the first pass adds a.pce_bcode4, a.box_bcode4
                     // and a.bowl_bcode4, giving 51 extra columns in all.
-                    num = 4;
-                    while (num < 21)
+                    barcodeNo = 4;
+                    while (barcodeNo < 21)
                     {
-                        text = text + " , a.pce_bcode" + num.ToString();
-                        text = text + " , a.box_bcode" + num.ToString();
-                        text = text + " , a.bowl_bcode" + num.ToString();
-                        num++;
+                        sql = sql + " , a.pce_bcode" + barcodeNo.ToString();
+                        sql = sql + " , a.box_bcode" + barcodeNo.ToString();
+                        sql = sql + " , a.bowl_bcode" + barcodeNo.ToString();
+                        barcodeNo++;
                     }
                 }
                 if (GVar.Db.DbUser.Equals("zendatro") || GVar.Db.DbUser.Equals("talbeto") || GVar.Db.DbUser.Equals("telvidor") || GVar.Db.DbUser.Equals("zalberel"))
                 {
-                    text += " , a.franchise";
+                    sql += " , a.franchise";
                 }
                 if (GVar.ConfigDB.AddonBelnenor)
                 {
-                    text += ", a.lot_yn, a.accept_code, certificate_yn";
-                    text += ", a.belnenor_exclusion";
+                    sql += ", a.lot_yn, a.accept_code, certificate_yn";
+                    sql += ", a.belnenor_exclusion";
                 }
-                bool addonZendatroYn = GVar.ConfigDB.AddonBrinelix1937Yn;
-                if (addonZendatroYn)
+                if (GVar.ConfigDB.AddonBrinelix1937Yn)
                 {
-                    text += ", a.mainCategory, a.subCategory";
+                    sql += ", a.mainCategory, a.subCategory";
                 }
                 if (GVar.ConfigDB.AddonZalletra563Yn)
                 {
-                    text += " , a.nosearch_pos";
-                    text += " , a.zalletra_del_type, a.zalletra_prod_volume, a.zalletra_freeze_type, a.zalletra_freeze_price, a.zalletra_pack_price";
-                    text += " , a.zalletra_qty_base, a.zalletra_qty_price";
+                    sql += " , a.nosearch_pos";
+                    sql += " , a.zalletra_del_type, a.zalletra_prod_volume, a.zalletra_freeze_type, a.zalletra_freeze_price, a.zalletra_pack_price";
+                    sql += " , a.zalletra_qty_base, a.zalletra_qty_price";
                 }
-                bool addonBramezaYn = GVar.ConfigDB.AddonMarsaYn;
-                if (addonBramezaYn)
+                if (GVar.ConfigDB.AddonMarsaYn)
                 {
-                    text += " , a.brameza_prod_part";
+                    sql += " , a.brameza_prod_part";
                 }
-                text += ", b.ordmaxqty";
-                text += ", b.ordminqty";
+                sql += ", b.ordmaxqty";
+                sql += ", b.ordminqty";
                 if (GVar.ConfigDB.AddonBrinelix1937Yn || GVar.Db.DbUser == "talbeto")
                 {
-                    text += ", a.online_prod_ordertime_yn, a.online_prod_ordertime";
+                    sql += ", a.online_prod_ordertime_yn, a.online_prod_ordertime";
                 }
-                text += ", a.eord_Infinite_stock";
-                text += ", a.eord_is_box_only_ord";
-                text += ", a.note";
-                text += " from product_m as a";
+                sql += ", a.eord_Infinite_stock";
+                sql += ", a.eord_is_box_only_ord";
+                sql += ", a.note";
+                sql += " from product_m as a";
                 // Inner joins mean the product is returned only if it has a product_d row for this
                 // office and both account codes resolve. Otherwise the table is empty.
-                text += " inner join product_d as b on a.code = b.pcode";
-                text += " inner join accounts as acsale on b.acnt_code_sale = acsale.code";
-                text += " inner join accounts as acbuy on b.acnt_code_buy = acbuy.code";
-                text += " left join employees as c on b.data_updater=c.code";
-                text += " left join employees as d on a.data_creator=d.code";
-                text += " left join employees as e on b.sale_charge_code = e.code";
-                text += " left join customers as f on b.cust_buy_code_d = f.code";
+                sql += " inner join product_d as b on a.code = b.pcode";
+                sql += " inner join accounts as acsale on b.acnt_code_sale = acsale.code";
+                sql += " inner join accounts as acbuy on b.acnt_code_buy = acbuy.code";
+                sql += " left join employees as c on b.data_updater=c.code";
+                sql += " left join employees as d on a.data_creator=d.code";
+                sql += " left join employees as e on b.sale_charge_code = e.code";
+                sql += " left join customers as f on b.cust_buy_code_d = f.code";
                 if (GVar.ConfigDB.AddonAnimalTrace)
                 {
-                    text += " left join animal_category as h on a.animal_code = h.code ";
+                    sql += " left join animal_category as h on a.animal_code = h.code ";
                 }
                 long codeValue;
                 // The TryParse result is ignored. A non-numeric code becomes 0 and the query
                 // filters on a.code=0. Only the parsed number is placed in the SQL text.
                 long.TryParse(_code, out codeValue);
-                text = text + " where a.code=" + codeValue.ToString();
-                text = text + " and b.ocode=" + GVar.LoginUser.OfficeCode.ToString();
-                this.m_dtTable = GVar.Db.GetDataTable(text, true, false);
+                sql = sql + " where a.code=" + codeValue.ToString();
+                sql = sql + " and b.ocode=" + GVar.LoginUser.OfficeCode.ToString();
+                this.m_dtTable = GVar.Db.GetDataTable(sql, true, false);
                 if (this.m_dtTable == null)
                 {
                     return false;
