@@ -20,29 +20,29 @@ namespace J3Main
 	{
 		private bool DataAddSet()
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string sql = string.Empty;
+			string categoryCode = string.Empty;
 			ProductSetSaveWindow productSetSaveWindow = new ProductSetSaveWindow(SaveMode.ADDNEW, 1, "");
 			productSetSaveWindow.Owner = this;
 			// Index 0 is treated as the "all" entry, so no category is preset in that case.
 			if (this.cmbProduct.SelectedIndex > 0)
 			{
-				text = "SELECT a.code FROM product_category AS a";
-				text = text + " WHERE a.code2 = '" + this.cmbProduct.SelectedValue?.ToString().Replace("'", "''") + "'";
-				text += " AND a.lv = 2";
-				text2 = GVar.Db.ExecuteScalar(text, false);
+				sql = "SELECT a.code FROM product_category AS a";
+				sql = sql + " WHERE a.code2 = '" + this.cmbProduct.SelectedValue?.ToString().Replace("'", "''") + "'";
+				sql += " AND a.lv = 2";
+				categoryCode = GVar.Db.ExecuteScalar(sql, false);
 				// The lookup returns an empty string when no level 2 category matches; int.Parse
 				// would throw on it.
-				if (text2 != "")
+				if (categoryCode != "")
 				{
-					productSetSaveWindow.Cate_code = int.Parse(text2);
+					productSetSaveWindow.Cate_code = int.Parse(categoryCode);
 				}
 			}
-			bool? flag = productSetSaveWindow.ShowDialog();
-			bool flag2 = false;
+			bool? dialogResult = productSetSaveWindow.ShowDialog();
+			bool cancelResult = false;
 			// Only an explicit true from ShowDialog counts; a false or null result leaves the grid
 			// untouched.
-			if (flag != null && flag.GetValueOrDefault() != flag2)
+			if (dialogResult != null && dialogResult.GetValueOrDefault() != cancelResult)
 			{
 				this.RefreshSheetRow(productSetSaveWindow.Code, SaveMode.ADDNEW);
 				return true;
@@ -65,9 +65,9 @@ namespace J3Main
 			int oCodeBase = GVar.ConfigDB.OptUseStockShare ? 0 : ((int)this.m_helper.m_dtTable.Rows[0]["ocode"]);
 			// With stock sharing on, BL quantity is read against office 0; otherwise the office of
 			// the first row is used for every row.
-			foreach (DataRow dataRow in this.m_helper.m_dtTable.Rows)
+			foreach (DataRow productRow in this.m_helper.m_dtTable.Rows)
 			{
-				dataRow["blqty"] = StockCurrentTable.GetCp2201BLQty((int)dataRow["pcode"], oCodeBase);
+				productRow["blqty"] = StockCurrentTable.GetCp2201BLQty((int)productRow["pcode"], oCodeBase);
 			}
 			this.m_helper.m_dtTable.AcceptChanges();
 		}
@@ -78,77 +78,77 @@ namespace J3Main
 			{
 				return;
 			}
-			string text = string.Empty;
+			string sql = string.Empty;
 			if (GVar.ConfigDB.OptUseStockShare)
 			{
 				if (!this.m_bAllScodeUse)
 				{
-					text = "SELECT a.pcode, 1 AS ocode, a.scode, SUM(qty) AS qty";
-					text += " FROM stock_current AS a";
-					text += " WHERE";
-					text = text + " a.scode = " + this.m_parms.Scode.ToString();
+					sql = "SELECT a.pcode, 1 AS ocode, a.scode, SUM(qty) AS qty";
+					sql += " FROM stock_current AS a";
+					sql += " WHERE";
+					sql = sql + " a.scode = " + this.m_parms.Scode.ToString();
 					if (_code != "")
 					{
-						text = text + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
+						sql = sql + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
 					}
-					text += " GROUP BY a.pcode, a.scode";
+					sql += " GROUP BY a.pcode, a.scode";
 				}
 				else
 				{
-					text = "SELECT a.pcode, 1 AS ocode, 1 AS scode, SUM(qty) AS qty";
-					text += " FROM stock_current AS a";
+					sql = "SELECT a.pcode, 1 AS ocode, 1 AS scode, SUM(qty) AS qty";
+					sql += " FROM stock_current AS a";
 					if (_code != "")
 					{
-						text = text + " WHERE a.pcode = " + GMod.ConvertToInt(_code).ToString();
+						sql = sql + " WHERE a.pcode = " + GMod.ConvertToInt(_code).ToString();
 					}
-					text += " GROUP BY a.pcode ";
+					sql += " GROUP BY a.pcode ";
 				}
 			}
 			else if (GVar.ConfigDB.AddonWms)
 			{
-				text = "SELECT a.pcode, a.ocode, a.scode, SUM(a.qty) AS qty FROM stock_current AS a";
-				text += " WHERE";
-				text = text + " a.scode = " + this.m_parms.Scode.ToString();
-				text = text + " AND a.ocode = " + this.m_iOcode.ToString();
+				sql = "SELECT a.pcode, a.ocode, a.scode, SUM(a.qty) AS qty FROM stock_current AS a";
+				sql += " WHERE";
+				sql = sql + " a.scode = " + this.m_parms.Scode.ToString();
+				sql = sql + " AND a.ocode = " + this.m_iOcode.ToString();
 				if (_code != "")
 				{
-					text = text + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
+					sql = sql + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
 				}
-				text += " GROUP BY a.pcode, a.ocode, a.scode";
+				sql += " GROUP BY a.pcode, a.ocode, a.scode";
 			}
 			else if (!this.m_bAllScodeUse)
 			{
-				text = "SELECT a.pcode, a.ocode, a.scode, a.qty";
-				text += " FROM stock_current AS a";
-				text += " WHERE";
-				text = text + " a.scode = " + this.m_parms.Scode.ToString();
-				text = text + " AND a.ocode = " + this.m_iOcode.ToString();
+				sql = "SELECT a.pcode, a.ocode, a.scode, a.qty";
+				sql += " FROM stock_current AS a";
+				sql += " WHERE";
+				sql = sql + " a.scode = " + this.m_parms.Scode.ToString();
+				sql = sql + " AND a.ocode = " + this.m_iOcode.ToString();
 				if (_code != "")
 				{
-					text = text + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
+					sql = sql + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
 				}
 			}
 			else
 			{
-				text = "SELECT a.pcode, " + this.m_iOcode.ToString() + " AS ocode, " + this.m_parms.Scode.ToString() + " AS scode, SUM(qty) AS qty";
-				text += " FROM stock_current AS a";
-				text += " WHERE";
-				text = text + " a.ocode = " + this.m_iOcode.ToString();
+				sql = "SELECT a.pcode, " + this.m_iOcode.ToString() + " AS ocode, " + this.m_parms.Scode.ToString() + " AS scode, SUM(qty) AS qty";
+				sql += " FROM stock_current AS a";
+				sql += " WHERE";
+				sql = sql + " a.ocode = " + this.m_iOcode.ToString();
 				if (_code != "")
 				{
-					text = text + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
+					sql = sql + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
 				}
-				text += " GROUP BY a.pcode ";
+				sql += " GROUP BY a.pcode ";
 			}
 			if (GVar.ConfigDB.AddonChltmdans)
 			{
 				// Wraps the chosen stock query as a subquery and adds keepqty. Only warehouse 1
 				// subtracts pending sale requests (status 0 to 3) from its stock; other warehouses
 				// keep their raw quantity.
-				text = " SELECT z.*" + ", CASE WHEN z.scode = 1 THEN IFNULL(z.qty, 0) - (IFNULL(sr.request_qty, 0) + IFNULL(sr.confirm_qty, 0) + IFNULL(sr.packstart_qty, 0) + IFNULL(sr.packdone_qty, 0)) ELSE IFNULL(z.qty, 0) END AS keepqty" + " FROM (" + text + ") AS z" + " LEFT JOIN (" + " SELECT pcode, 1 AS ocode, 1 AS scode" + " , SUM(request_qty) AS request_qty, SUM(confirm_qty) AS confirm_qty" + " , SUM(packstart_qty) AS packstart_qty, SUM(packdone_qty) AS packdone_qty" + " , SUM(non_qty_s) AS non_qty_s" + " FROM (" + " SELECT a.pcode" + string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty ELSE 0 END) AS request_qty", 0) + string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty ELSE 0 END) AS confirm_qty", 1) + string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packstart_qty", 2) + string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packdone_qty", 3) + " , 0 AS non_qty_s" + " FROM sale_request AS a" + " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=0)" + " WHERE a.dealdate >= CURDATE() - INTERVAL " + GMod.GetKeepQtyBaseDays().ToString() + " DAY" + " GROUP BY a.pcode" + " UNION ALL" + " SELECT ps.child_pcode AS pcode" + string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty * ps.child_qty ELSE 0 END) AS request_qty", 0) + string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty * ps.child_qty ELSE 0 END) AS confirm_qty", 1) + string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty * ps.child_qty ELSE 0 END) AS packstart_qty", 2) + string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty * ps.child_qty ELSE 0 END) AS packdone_qty", 3) + " , 0 AS non_qty_s" + " FROM sale_request AS a" + " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=1)" + " INNER JOIN product_set AS ps ON a.pcode=ps.parent_pcode" + " WHERE a.dealdate >= CURDATE() - INTERVAL " + GMod.GetKeepQtyBaseDays().ToString() + " DAY" + " GROUP BY ps.child_pcode" + ") AS z" + " GROUP BY pcode" + " ) AS sr ON z.pcode=sr.pcode AND z.ocode=sr.ocode AND z.scode=sr.scode";
+				sql = " SELECT z.*" + ", CASE WHEN z.scode = 1 THEN IFNULL(z.qty, 0) - (IFNULL(sr.request_qty, 0) + IFNULL(sr.confirm_qty, 0) + IFNULL(sr.packstart_qty, 0) + IFNULL(sr.packdone_qty, 0)) ELSE IFNULL(z.qty, 0) END AS keepqty" + " FROM (" + sql + ") AS z" + " LEFT JOIN (" + " SELECT pcode, 1 AS ocode, 1 AS scode" + " , SUM(request_qty) AS request_qty, SUM(confirm_qty) AS confirm_qty" + " , SUM(packstart_qty) AS packstart_qty, SUM(packdone_qty) AS packdone_qty" + " , SUM(non_qty_s) AS non_qty_s" + " FROM (" + " SELECT a.pcode" + string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty ELSE 0 END) AS request_qty", 0) + string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty ELSE 0 END) AS confirm_qty", 1) + string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packstart_qty", 2) + string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty ELSE 0 END) AS packdone_qty", 3) + " , 0 AS non_qty_s" + " FROM sale_request AS a" + " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=0)" + " WHERE a.dealdate >= CURDATE() - INTERVAL " + GMod.GetKeepQtyBaseDays().ToString() + " DAY" + " GROUP BY a.pcode" + " UNION ALL" + " SELECT ps.child_pcode AS pcode" + string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty * ps.child_qty ELSE 0 END) AS request_qty", 0) + string.Format(" , SUM(CASE WHEN a.status = {0}  THEN a.qty * ps.child_qty ELSE 0 END) AS confirm_qty", 1) + string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty * ps.child_qty ELSE 0 END) AS packstart_qty", 2) + string.Format(" , SUM(CASE WHEN a.status = {0} THEN a.qty * ps.child_qty ELSE 0 END) AS packdone_qty", 3) + " , 0 AS non_qty_s" + " FROM sale_request AS a" + " INNER JOIN product_m AS p ON (a.pcode=p.code AND p.set_yn=1)" + " INNER JOIN product_set AS ps ON a.pcode=ps.parent_pcode" + " WHERE a.dealdate >= CURDATE() - INTERVAL " + GMod.GetKeepQtyBaseDays().ToString() + " DAY" + " GROUP BY ps.child_pcode" + ") AS z" + " GROUP BY pcode" + " ) AS sr ON z.pcode=sr.pcode AND z.ocode=sr.ocode AND z.scode=sr.scode";
 			}
-			DataTable dataTable = GVar.Db.GetDataTable(text, true, false);
-			if (dataTable == null)
+			DataTable stockTable = GVar.Db.GetDataTable(sql, true, false);
+			if (stockTable == null)
 			{
 				return;
 			}
@@ -157,35 +157,35 @@ namespace J3Main
 				// Find below needs a primary key on pcode. Queries grouped by more than pcode
 				// could yield duplicate pcodes, which would make key creation throw and skip the
 				// whole update through the catch.
-				GVar.Db.CreateTablePrimaryKey(dataTable, new string[]
+				GVar.Db.CreateTablePrimaryKey(stockTable, new string[]
 				{
 					"pcode"
 				});
-				foreach (DataRow dataRow in this.m_helper.m_dtTable.Rows)
+				foreach (DataRow productRow in this.m_helper.m_dtTable.Rows)
 				{
 					// Rows whose products are not stock-managed keep their existing jqty and are
 					// never overwritten.
-					if ((bool)dataRow["stock_mng_yn"])
+					if ((bool)productRow["stock_mng_yn"])
 					{
-						DataRow dataRow2 = dataTable.Rows.Find(dataRow["code"]);
-						if (dataRow2 != null)
+						DataRow stockRow = stockTable.Rows.Find(productRow["code"]);
+						if (stockRow != null)
 						{
-							dataRow["jqty"] = dataRow2["qty"];
+							productRow["jqty"] = stockRow["qty"];
 							if (GVar.ConfigDB.AddonChltmdans)
 							{
-								dataRow["keepqty"] = dataRow2["keepqty"];
+								productRow["keepqty"] = stockRow["keepqty"];
 							}
 							// AcceptChanges keeps the copied stock values from showing as pending
 							// edits in the grid table.
-							dataRow.AcceptChanges();
+							productRow.AcceptChanges();
 						}
 					}
 				}
-				dataTable.Dispose();
+				stockTable.Dispose();
 			}
 			catch
 			{
-				dataTable.Dispose();
+				stockTable.Dispose();
 			}
 		}
 
@@ -223,11 +223,11 @@ namespace J3Main
 		{
 			ProductMakerManageWindow productMakerManageWindow = new ProductMakerManageWindow(ProductMakerOrUnit.MAKER_MANGE, true);
 			productMakerManageWindow.Owner = this.Owner;
-			bool? flag = productMakerManageWindow.ShowDialog();
-			bool flag2 = true;
+			bool? dialogResult = productMakerManageWindow.ShowDialog();
+			bool saveResult = true;
 			// Only an explicit true result refreshes. The flag stays false until the refill and
 			// reselection finish.
-			if (flag.GetValueOrDefault() == flag2 & flag != null)
+			if (dialogResult.GetValueOrDefault() == saveResult & dialogResult != null)
 			{
 				this.m_SearchMakerYn = false;
 				FillComboBoxUtil.Fill(this.cmbMaker_pos, ProductMakerTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, this.cmbMaker_pos.SelectedValue);
@@ -268,19 +268,19 @@ namespace J3Main
 				{
 					"pcode"
 				});
-				foreach (DataRow dataRow in this.m_helper.m_dtTable.Rows)
+				foreach (DataRow productRow in this.m_helper.m_dtTable.Rows)
 				{
 					// Rows hidden from the shop keep the column defaults, so they count as not
 					// representative.
-					if (!(bool)dataRow["shop_hidden"])
+					if (!(bool)productRow["shop_hidden"])
 					{
-						DataRow dataRow2 = this.m_dtProduct_Shop.Rows.Find(dataRow["pcode"]);
-						if (dataRow2 != null)
+						DataRow shopRow = this.m_dtProduct_Shop.Rows.Find(productRow["pcode"]);
+						if (shopRow != null)
 						{
-							dataRow["p_use"] = dataRow2["p_use"];
-							dataRow["opt_yn"] = dataRow2["opt_yn"];
-							dataRow["rep_yn"] = dataRow2["rep_yn"];
-							dataRow.AcceptChanges();
+							productRow["p_use"] = shopRow["p_use"];
+							productRow["opt_yn"] = shopRow["opt_yn"];
+							productRow["rep_yn"] = shopRow["rep_yn"];
+							productRow.AcceptChanges();
 						}
 					}
 				}
@@ -309,11 +309,10 @@ namespace J3Main
 					{
 						sort = " data_updated DESC, code1, name, norm ";
 					}
-					DataRow[] array = this.m_helper.m_dtTable.Select("rep_yn = False OR opt_yn = False", sort);
-					if (array.Length != 0)
+					DataRow[] keptRows = this.m_helper.m_dtTable.Select("rep_yn = False OR opt_yn = False", sort);
+					if (keptRows.Length != 0)
 					{
-						DataTable dtTable = array.CopyToDataTable<DataRow>();
-						this.m_helper.m_dtTable = dtTable;
+						this.m_helper.m_dtTable = keptRows.CopyToDataTable<DataRow>();
 						GVar.Db.CreateTablePrimaryKey(this.m_helper.m_dtTable, new string[]
 						{
 							this.m_dbObject.KeyField
@@ -332,11 +331,11 @@ namespace J3Main
 
 		private void InitProduct_Shop()
 		{
-			string text = string.Empty;
-			text = "";
-			text = " SELECT ps.pcode, ps.p_use, ps.opt_yn, ps.rep_yn FROM product_s AS ps ";
-			text += " ORDER BY ps.pcode ";
-			this.m_dtProduct_Shop = GVar.Db.GetDataTable(text, true, false);
+			string sql = string.Empty;
+			sql = "";
+			sql = " SELECT ps.pcode, ps.p_use, ps.opt_yn, ps.rep_yn FROM product_s AS ps ";
+			sql += " ORDER BY ps.pcode ";
+			this.m_dtProduct_Shop = GVar.Db.GetDataTable(sql, true, false);
 		}
 
 		private void btnExcel_Click(object sender, RoutedEventArgs e)
@@ -376,45 +375,45 @@ namespace J3Main
 			{
 				return;
 			}
-			string text = "SELECT a.pcode, SUM(a.qty) AS qty";
-			text += " FROM stock_current AS a";
+			string sql = "SELECT a.pcode, SUM(a.qty) AS qty";
+			sql += " FROM stock_current AS a";
 			// The office total covers every warehouse of m_iOcode, unlike jqty, which may be
 			// limited to one warehouse.
-			text += " WHERE 1 = 1";
-			text = text + " AND a.ocode = " + this.m_iOcode.ToString();
+			sql += " WHERE 1 = 1";
+			sql = sql + " AND a.ocode = " + this.m_iOcode.ToString();
 			if (_code != "")
 			{
-				text = text + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
+				sql = sql + " AND a.pcode = " + GMod.ConvertToInt(_code).ToString();
 			}
-			text += " GROUP BY a.pcode";
-			DataTable dataTable = GVar.Db.GetDataTable(text, true, false);
-			if (dataTable == null)
+			sql += " GROUP BY a.pcode";
+			DataTable stockTable = GVar.Db.GetDataTable(sql, true, false);
+			if (stockTable == null)
 			{
 				return;
 			}
 			try
 			{
-				GVar.Db.CreateTablePrimaryKey(dataTable, new string[]
+				GVar.Db.CreateTablePrimaryKey(stockTable, new string[]
 				{
 					"pcode"
 				});
-				foreach (DataRow dataRow in this.m_helper.m_dtTable.Rows)
+				foreach (DataRow productRow in this.m_helper.m_dtTable.Rows)
 				{
-					if ((bool)dataRow["stock_mng_yn"])
+					if ((bool)productRow["stock_mng_yn"])
 					{
-						DataRow dataRow2 = dataTable.Rows.Find(dataRow["code"]);
-						if (dataRow2 != null)
+						DataRow stockRow = stockTable.Rows.Find(productRow["code"]);
+						if (stockRow != null)
 						{
-							dataRow["jqty_total"] = dataRow2["qty"];
-							dataRow.AcceptChanges();
+							productRow["jqty_total"] = stockRow["qty"];
+							productRow.AcceptChanges();
 						}
 					}
 				}
-				dataTable.Dispose();
+				stockTable.Dispose();
 			}
 			catch
 			{
-				dataTable.Dispose();
+				stockTable.Dispose();
 			}
 		}
 
@@ -425,7 +424,7 @@ namespace J3Main
 			{
 				return;
 			}
-			string value = ",";
+			string separator = ",";
 			IEnumerable<string> values = null;
 			if (this.cmbProdType.SelectedItems != null)
 			{
@@ -439,8 +438,8 @@ namespace J3Main
 			{
 				values = Enumerable.Empty<string>();
 			}
-			string value2 = string.Join(value, values);
-			this.m_cfgForm.SetValue("제조관리_상품구분", value2);
+			string prodTypes = string.Join(separator, values);
+			this.m_cfgForm.SetValue("제조관리_상품구분", prodTypes);
 			this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
 		}
 
@@ -481,15 +480,15 @@ namespace J3Main
 			// Mode 0 takes the lowest warehouse of the login office; mode 1 takes the user's own
 			// warehouse; mode 2 uses the caller's warehouse, or the login user's warehouse when
 			// none is given.
-			int num = int.Parse(GMod.GetUserConfig("ProductManageUC", 1).GetValue("기본창고기준", "0"));
-			string text = string.Empty;
-			switch (num)
+			int warehouseMode = int.Parse(GMod.GetUserConfig("ProductManageUC", 1).GetValue("기본창고기준", "0"));
+			string sql = string.Empty;
+			switch (warehouseMode)
 			{
 			case 0:
-				text = "select ifnull(min(scode),'') as scode from office_x_storehouse where ocode = " + GVar.LoginUser.OfficeCode.ToString();
+				sql = "select ifnull(min(scode),'') as scode from office_x_storehouse where ocode = " + GVar.LoginUser.OfficeCode.ToString();
 				break;
 			case 1:
-				text = "select scode from employees where code = " + GVar.LoginUser.UserCode.ToString();
+				sql = "select scode from employees where code = " + GVar.LoginUser.UserCode.ToString();
 				break;
 			case 2:
 				if (this.m_parms.Scode > 0)
@@ -511,9 +510,9 @@ namespace J3Main
 			}
 			// Modes 0 and 1 only fill the warehouse when the caller did not supply one. An empty
 			// result converts through GMod.ConvertToInt.
-			if (num < 2 && this.m_parms.Scode == 0)
+			if (warehouseMode < 2 && this.m_parms.Scode == 0)
 			{
-				this.m_parms.Scode = GMod.ConvertToInt(GVar.Db.ExecuteScalar(text, false));
+				this.m_parms.Scode = GMod.ConvertToInt(GVar.Db.ExecuteScalar(sql, false));
 			}
 		}
 
