@@ -204,7 +204,7 @@ namespace J3Main.BaseClasses
             }
 
 
-            string item = "https://emedi.mfds.go.kr/api/v1/company-info/bcnc";
+            string url = "https://emedi.mfds.go.kr/api/v1/company-info/bcnc";
             //============== parameter pair 생성
             //=================================
             Text.StringBuilder builder = new Text.StringBuilder();
@@ -221,7 +221,7 @@ namespace J3Main.BaseClasses
                 builder.Append("&companyName=" + _c_comp_name);
             }
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(item + builder?.ToString());
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url + builder?.ToString());
             request.Method = "GET";
             request.ContentType = "application/json";
             request.Headers.Add("Authorization", "Bearer " + MdeqauthInfo.access_token);
@@ -272,12 +272,12 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             // On 401 the cached token is dropped, so the next ObtainAccessToken
                             // call fetches a new one instead of reusing it.
@@ -290,7 +290,7 @@ namespace J3Main.BaseClasses
                             // first 11 characters dropped. This assumes a body that starts with an
                             // 11-character prefix such as {"message": and it throws on shorter
                             // text.
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                         return false;
                     }
@@ -319,7 +319,7 @@ namespace J3Main.BaseClasses
             }
 
 
-            string item = "https://emedi.mfds.go.kr/api/v1/company-info/bcnc";
+            string url = "https://emedi.mfds.go.kr/api/v1/company-info/bcnc";
             // Cleared first, so a result left over from an earlier lookup cannot be mistaken for a
             // match on this page.
             Mdeqcustinfo = null;
@@ -329,7 +329,7 @@ namespace J3Main.BaseClasses
             builder.Append(string.Format("?offset={0}", _offset));
             builder.Append("&limit=100");
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(item + builder?.ToString());
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url + builder?.ToString());
             request.Method = "GET";
             request.ContentType = "application/json";
             request.Headers.Add("Authorization", "Bearer " + MdeqauthInfo.access_token);
@@ -414,19 +414,19 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                         return false;
                     }
@@ -453,14 +453,14 @@ namespace J3Main.BaseClasses
             }
 
 
-            string item = "https://emedi.mfds.go.kr/api/v1/company-info/bcnc";
+            string url = "https://emedi.mfds.go.kr/api/v1/company-info/bcnc";
             //============== parameter pair 생성
             //=================================
             Text.StringBuilder builder = new Text.StringBuilder();
             builder.Append("?offset=1");
             builder.Append("&limit=100");
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(item + builder?.ToString());
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url + builder?.ToString());
             request.Method = "GET";
             request.ContentType = "application/json";
             request.Headers.Add("Authorization", "Bearer " + MdeqauthInfo.access_token);
@@ -495,19 +495,19 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                         return false;
                     }
@@ -529,7 +529,7 @@ namespace J3Main.BaseClasses
                 }
             }
 
-            string item = "https://emedi.mfds.go.kr/api/v1/supply-info/udidi-product";
+            string url = "https://emedi.mfds.go.kr/api/v1/supply-info/udidi-product";
             string udiString = _UDI;
             // '+' and '&' are percent-encoded by hand so that HIBCC codes starting with '+', or
             // containing '&', reach the server unchanged in the query string. No other characters
@@ -541,7 +541,7 @@ namespace J3Main.BaseClasses
 
             builder.Append("?udiDiCode=" + udiString);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(item + builder?.ToString());
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url + builder?.ToString());
             request.Method = "GET";
             request.Headers.Add("Authorization", "Bearer " + MdeqauthInfo.access_token);
             request.Accept = "application/json;charset=UTF-8";
@@ -611,19 +611,19 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                         return false;
                     }
@@ -656,7 +656,7 @@ namespace J3Main.BaseClasses
             }
 
 
-            string item = "https://emedi.mfds.go.kr/api/v1/int-info/udidi-unity";
+            string url = "https://emedi.mfds.go.kr/api/v1/int-info/udidi-unity";
             string mebTypeName = _mebTypeName;
             mebTypeName = mebTypeName.Replace("+", "%2B").Replace("&", "%26");
             //============== parameter pair 생성
@@ -667,7 +667,7 @@ namespace J3Main.BaseClasses
             // bool formats as "True"/"False" here, with a capital first letter.
             builder.Append(string.Format("&isForExport={0}", _isForExport));
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(item + builder?.ToString());
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url + builder?.ToString());
             request.Method = "GET";
             request.Headers.Add("Authorization", "Bearer " + MdeqauthInfo.access_token);
             request.Accept = "application/json;charset=UTF-8";
@@ -694,12 +694,12 @@ namespace J3Main.BaseClasses
                                 return string.Empty;
                             }
                             Item itemJO = JsonConvert.DeserializeObject<Item>(jsonObject.First.ToString());
-                            string temp = "";
+                            string salaryCode = "";
                             if (itemJO.RcperSalarys.Count != 0)
                             {
-                                temp = itemJO.RcperSalarys[0].Code;
+                                salaryCode = itemJO.RcperSalarys[0].Code;
                             }
-                            return temp;
+                            return salaryCode;
                         }
                     }
                 }
@@ -718,23 +718,23 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
-                        else if (text.Contains("403"))
+                        else if (errResponse.Contains("403"))
                         {
                             return string.Empty;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                         return string.Empty;
                     }
@@ -760,7 +760,7 @@ namespace J3Main.BaseClasses
                 }
             }
 
-            string item = "https://emedi.mfds.go.kr/api/v1/supply-info/report-summary";
+            string url = "https://emedi.mfds.go.kr/api/v1/supply-info/report-summary";
             //============== parameter pair 생성
             //=================================
             Text.StringBuilder builder = new Text.StringBuilder();
@@ -768,7 +768,7 @@ namespace J3Main.BaseClasses
             builder.Append("?startSuplyContStdmt=" + _startSuplyContStdmt);
             builder.Append("&endSuplyContStdmt=" + _endSuplyContStdmt);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(item + builder?.ToString());
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url + builder?.ToString());
             request.Method = "GET";
             request.Headers.Add("Authorization", "Bearer " + MdeqauthInfo.access_token);
             request.Accept = "application/json;charset=UTF-8";
@@ -802,19 +802,19 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                     }
                 }
@@ -829,7 +829,7 @@ namespace J3Main.BaseClasses
         /// </summary>
         public bool ReportRegister(DataRowView datarow, string suplyContStdmt, string suplyDate, string bcncCode)
         {
-            string item = string.Empty;
+            string body = string.Empty;
             string stdcode = string.Empty;
             if (Boolean.Parse(GVar.ConfigPC.GetValue("UDI보안프로토콜사용", "True")))
             {
@@ -860,14 +860,14 @@ namespace J3Main.BaseClasses
 
             try
             {
-                item = "{";
-                item = item + "\"suplyFlagCode\":\"" + datarow["suplyFlagCode"].ToString() + "\",";
-                item = item + "\"suplyTypeCode\":\"" + datarow["suplyTypeCode"].ToString() + "\",";
+                body = "{";
+                body = body + "\"suplyFlagCode\":\"" + datarow["suplyFlagCode"].ToString() + "\",";
+                body = body + "\"suplyTypeCode\":\"" + datarow["suplyTypeCode"].ToString() + "\",";
                 // int.Parse throws when a sequence column is empty. The catch below turns that
                 // into Errmsg and stops before anything is sent.
-                item = item + "\"meddevItemSeq\":" + int.Parse(datarow["meddevItemSeq"].ToString()) + ",";
-                item = item + "\"seq\":" + int.Parse(datarow["mdeqseq"].ToString()) + ",";
-                item = item + "\"udiDiSeq\":" + int.Parse(datarow["udiDiSeq"].ToString()) + ",";
+                body = body + "\"meddevItemSeq\":" + int.Parse(datarow["meddevItemSeq"].ToString()) + ",";
+                body = body + "\"seq\":" + int.Parse(datarow["mdeqseq"].ToString()) + ",";
+                body = body + "\"udiDiSeq\":" + int.Parse(datarow["udiDiSeq"].ToString()) + ",";
                 // With no PI the operator chooses the barcode form. For EAN-13, "(01)" is removed
                 // and a 14-digit code loses its first character. Example: "(01)08801234567890"
                 // becomes "8801234567890".
@@ -880,41 +880,41 @@ namespace J3Main.BaseClasses
                         {
                             stdcode = stdcode.Substring(1);
                         }
-                        item = item + "\"stdCode\":\"" + stdcode + "\",";
+                        body = body + "\"stdCode\":\"" + stdcode + "\",";
                     }
                     else
                     {
-                        item = item + "\"stdCode\":\"" + "(01)" + datarow["udi"].ToString() + "\",";
+                        body = body + "\"stdCode\":\"" + "(01)" + datarow["udi"].ToString() + "\",";
                     }
                 }
                 else
                 {
-                    item = item + "\"stdCode\":\"" + datarow["udi"].ToString() + "\",";
+                    body = body + "\"stdCode\":\"" + datarow["udi"].ToString() + "\",";
                 }
-                item = item + "\"udiDiCode\":\"" + m_UDI_Di + "\",";
-                item = item + "\"udiPiCode\":\"" + m_UDI_Pi + "\",";
-                item = item + "\"lotNo\":\"" + m_lotno + "\",";
-                item = item + "\"itemSeq\":\"" + m_itemseq + "\",";
-                item = item + "\"manufYm\":\"" + m_manufym + "\",";
-                item = item + "\"useTmlmt\":\"" + m_timelimit + "\",";
-                item = item + "\"bcncCode\":\"" + bcncCode + "\",";
+                body = body + "\"udiDiCode\":\"" + m_UDI_Di + "\",";
+                body = body + "\"udiPiCode\":\"" + m_UDI_Pi + "\",";
+                body = body + "\"lotNo\":\"" + m_lotno + "\",";
+                body = body + "\"itemSeq\":\"" + m_itemseq + "\",";
+                body = body + "\"manufYm\":\"" + m_manufym + "\",";
+                body = body + "\"useTmlmt\":\"" + m_timelimit + "\",";
+                body = body + "\"bcncCode\":\"" + bcncCode + "\",";
                 // The bool is written as the lower-case JSON literal because DataRow renders it as
                 // "True"/"False".
-                item = item + "\"isDiffDvyfg\":" + datarow["isdiffdvyfg"].ToString().ToLower() + ",";
-                item = item + "\"dvyfgPlaceBcncCode\":\"" + datarow["dvyfgPlaceBcncCode"].ToString() + "\",";
-                item = item + "\"suplyDate\":\"" + suplyDate + "\",";
+                body = body + "\"isDiffDvyfg\":" + datarow["isdiffdvyfg"].ToString().ToLower() + ",";
+                body = body + "\"dvyfgPlaceBcncCode\":\"" + datarow["dvyfgPlaceBcncCode"].ToString() + "\",";
+                body = body + "\"suplyDate\":\"" + suplyDate + "\",";
                 // The quantity and amount are sent as absolute values, so negative (return) rows
                 // are reported as positive. The cast requires the columns to be double.
-                item = item + "\"suplyQty\":\"" + Math.Abs((double)datarow["qty"]) + "\",";
-                item = item + "\"indvdlzSuplyQty\":\"" + datarow["indvdlzSuplyQty"].ToString() + "\",";
+                body = body + "\"suplyQty\":\"" + Math.Abs((double)datarow["qty"]) + "\",";
+                body = body + "\"indvdlzSuplyQty\":\"" + datarow["indvdlzSuplyQty"].ToString() + "\",";
                 // Unit price and amount are sent only for supply type "2".
                 if (datarow["suplyTypeCode"].ToString().Equals("2"))
                 {
-                    item = item + "\"suplyUntpc\":\"" + datarow["price"].ToString() + "\",";
-                    item = item + "\"suplyAmt\":\"" + Math.Abs((double)datarow["tot_amt"]) + "\",";
+                    body = body + "\"suplyUntpc\":\"" + datarow["price"].ToString() + "\",";
+                    body = body + "\"suplyAmt\":\"" + Math.Abs((double)datarow["tot_amt"]) + "\",";
                 }
-                item = item + "\"remark\":\"\"";
-                item = item + "}";
+                body = body + "\"remark\":\"\"";
+                body = body + "}";
             }
             catch (Exception ex)
             {
@@ -922,7 +922,7 @@ namespace J3Main.BaseClasses
                 return false;
             }
 
-            byte[] sendData = UTF8Encoding.UTF8.GetBytes(item);
+            byte[] sendData = UTF8Encoding.UTF8.GetBytes(body);
             request.ContentLength = sendData.Length;
             try
             {
@@ -1065,19 +1065,19 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                         return false;
                     }
@@ -1109,7 +1109,7 @@ namespace J3Main.BaseClasses
                 m_result = string.Empty;
                 m_UDI = string.Empty;
                 m_UDI = _UDI;
-                string temp = string.Empty;
+                string missingFields = string.Empty;
 
                 if (_UDI.Length == 0)
                 {
@@ -1121,12 +1121,12 @@ namespace J3Main.BaseClasses
                 {
                     m_UDI_Di = _UDI;
                     m_result = _UDI;
-                    temp = CheckUDI(m_UDI_Di);
-                    if (!temp.Equals("해당없음") && !temp.Equals("") && !m_UDI_Di.Equals(""))
+                    missingFields = CheckUDI(m_UDI_Di);
+                    if (!missingFields.Equals("해당없음") && !missingFields.Equals("") && !m_UDI_Di.Equals(""))
                     {
                         if (_bizMode == BizMode.SALE && !GVar.ConfigDB.OptUdiNoStock)
                         {
-                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + temp + "를 확인해주세요.");
+                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + missingFields + "를 확인해주세요.");
                             return false;
                         }
 
@@ -1156,12 +1156,12 @@ namespace J3Main.BaseClasses
                     // At this point m_UDI_Di is still empty (it was reset above), so CheckUDI
                     // looks up an empty DI. The block only opens the entry window when that lookup
                     // reports missing fields.
-                    temp = CheckUDI(m_UDI_Di);
-                    if (!temp.Equals("해당없음") && !temp.Equals(""))
+                    missingFields = CheckUDI(m_UDI_Di);
+                    if (!missingFields.Equals("해당없음") && !missingFields.Equals(""))
                     {
                         if (_bizMode == BizMode.SALE && !GVar.ConfigDB.OptUdiNoStock)
                         {
-                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + temp + "를 확인해주세요.");
+                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + missingFields + "를 확인해주세요.");
                             return false;
                         }
 
@@ -1266,18 +1266,18 @@ namespace J3Main.BaseClasses
                     }
 
                     m_result = _UDI;
-                    temp = CheckUDI(m_UDI_Di);
+                    missingFields = CheckUDI(m_UDI_Di);
                     // When the product needs no PI fields ("해당없음"), the stored result is reduced
                     // to "(01)"+DI, which drops any PI that was scanned.
-                    if (temp.Equals("해당없음"))
+                    if (missingFields.Equals("해당없음"))
                     {
                         m_result = "(01)" + m_UDI_Di;
                     }
-                    else if (!temp.Equals(""))
+                    else if (!missingFields.Equals(""))
                     {
                         if (_bizMode == BizMode.SALE && !GVar.ConfigDB.OptUdiNoStock)
                         {
-                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + temp + "를 확인해주세요.");
+                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + missingFields + "를 확인해주세요.");
                             return false;
                         }
 
@@ -1311,12 +1311,12 @@ namespace J3Main.BaseClasses
                         m_result = m_UDI_Di;
                     }
 
-                    temp = CheckUDI(m_UDI_Di);
-                    if (!temp.Equals(""))
+                    missingFields = CheckUDI(m_UDI_Di);
+                    if (!missingFields.Equals(""))
                     {
                         if (_bizMode == BizMode.SALE && !GVar.ConfigDB.OptUdiNoStock)
                         {
-                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + temp + "를 확인해주세요.");
+                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + missingFields + "를 확인해주세요.");
                             return false;
                         }
                         RenlevikUdiDirectSaveWindow msb = new RenlevikUdiDirectSaveWindow(m_UDI_Di, m_manufym, m_timelimit, m_lotno, m_itemseq);
@@ -1353,12 +1353,12 @@ namespace J3Main.BaseClasses
                 //정보 유효성 체크해서 결과값 배정
                 if (m_UDI_Pi.Length < 9)
                 {
-                    temp = CheckUDI(m_UDI_Di);
-                    if (!temp.Equals(""))
+                    missingFields = CheckUDI(m_UDI_Di);
+                    if (!missingFields.Equals(""))
                     {
                         if (_bizMode == BizMode.SALE && !GVar.ConfigDB.OptUdiNoStock)
                         {
-                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + temp + "를 확인해주세요.");
+                            MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + missingFields + "를 확인해주세요.");
                             return false;
                         }
 
@@ -1765,23 +1765,23 @@ namespace J3Main.BaseClasses
                 // If fields are still missing after positional parsing, BackReadUDI tries reading
                 // the dates from the end of the PI, and the check is then repeated. Only what is
                 // still missing afterwards reaches manual entry.
-                temp = CheckUDI(m_UDI_Di);
-                if (!temp.Equals(""))
+                missingFields = CheckUDI(m_UDI_Di);
+                if (!missingFields.Equals(""))
                 {
                     if (!BackReadUDI(dr, _bizMode))
                     {
                         return false;
                     }
-                    temp = CheckUDI(m_UDI_Di);
+                    missingFields = CheckUDI(m_UDI_Di);
                 }
 
-                if (!temp.Equals(""))
+                if (!missingFields.Equals(""))
                 {
                     // In SALE mode without the no-stock option, an incomplete UDI is rejected.
                     // Every other mode lets the operator fill in the fields.
                     if (_bizMode == BizMode.SALE && !GVar.ConfigDB.OptUdiNoStock)
                     {
-                        MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + temp + "를 확인해주세요.");
+                        MsgBox.ShowExclamation("유효하지 않는 UDI입니다. " + missingFields + "를 확인해주세요.");
                         return false;
                     }
 
@@ -1896,19 +1896,19 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                     }
                 }
@@ -2003,7 +2003,7 @@ namespace J3Main.BaseClasses
             // PI shorter than 8 characters (or 16 when both dates are used) makes Substring throw;
             // ReadUDI then catches it.
             int length = m_UDI_Pi.Length;
-            string[] arrString = new string[1];
+            string[] splitParts = new string[1];
             if (dr["usetimelimit"].ToString().Equals("1"))
             {
                 if (m_UDI_Pi.Substring(length - 8, 2).Equals("17"))
@@ -2060,28 +2060,28 @@ namespace J3Main.BaseClasses
                     // "10AB21S9" the first "21" sits at index 4, so the lot candidate is "AB" and
                     // the serial candidate is "S9". A "21" that appears inside a value adds
                     // another candidate.
-                    int jj = 0;
-                    arrString = m_UDI_1021.Split(new string[] { "21" }, StringSplitOptions.None);
-                    m_alotno = new string[arrString.Length - 1];
-                    m_aitemseq = new string[arrString.Length - 1];
-                    for (int i = 0; i < arrString.Length - 1; i++)
+                    int cutIndex = 0;
+                    splitParts = m_UDI_1021.Split(new string[] { "21" }, StringSplitOptions.None);
+                    m_alotno = new string[splitParts.Length - 1];
+                    m_aitemseq = new string[splitParts.Length - 1];
+                    for (int i = 0; i < splitParts.Length - 1; i++)
                     {
-                        jj = m_UDI_1021.IndexOf("21", jj + 1);
-                        m_alotno[i] = m_UDI_1021.Substring(0, jj).Substring(2);
-                        m_aitemseq[i] = m_UDI_1021.Substring(jj).Substring(2);
+                        cutIndex = m_UDI_1021.IndexOf("21", cutIndex + 1);
+                        m_alotno[i] = m_UDI_1021.Substring(0, cutIndex).Substring(2);
+                        m_aitemseq[i] = m_UDI_1021.Substring(cutIndex).Substring(2);
                     }
                 }
                 else
                 {
-                    int jj = 0;
-                    arrString = m_UDI_1021.Split(new string[] { "21" }, StringSplitOptions.None);
-                    m_alotno = new string[arrString.Length - 1];
-                    m_aitemseq = new string[arrString.Length - 1];
-                    for (int i = 0; i < arrString.Length - 1; i++)
+                    int cutIndex = 0;
+                    splitParts = m_UDI_1021.Split(new string[] { "21" }, StringSplitOptions.None);
+                    m_alotno = new string[splitParts.Length - 1];
+                    m_aitemseq = new string[splitParts.Length - 1];
+                    for (int i = 0; i < splitParts.Length - 1; i++)
                     {
-                        jj = m_UDI_1021.IndexOf("21", jj + 1);
-                        m_aitemseq[i] = m_UDI_1021.Substring(0, jj).Substring(2);
-                        m_alotno[i] = m_UDI_1021.Substring(jj).Substring(2);
+                        cutIndex = m_UDI_1021.IndexOf("21", cutIndex + 1);
+                        m_aitemseq[i] = m_UDI_1021.Substring(0, cutIndex).Substring(2);
+                        m_alotno[i] = m_UDI_1021.Substring(cutIndex).Substring(2);
                     }
                 }
             }
@@ -2089,12 +2089,12 @@ namespace J3Main.BaseClasses
             // Exactly one "21" in the lot/serial part gives two split pieces. That case is taken
             // directly. More than one "21" means the split is ambiguous, so the operator chooses
             // from the candidate arrays in the window.
-            if (dr["uselotno"].ToString().Equals("1") && dr["useitemseq"].ToString().Equals("1") && arrString.Length == 2)
+            if (dr["uselotno"].ToString().Equals("1") && dr["useitemseq"].ToString().Equals("1") && splitParts.Length == 2)
             {
                 m_lotno = m_alotno[0];
                 m_itemseq = m_aitemseq[0];
             }
-            else if (dr["uselotno"].ToString().Equals("1") && dr["useitemseq"].ToString().Equals("1") && arrString.Length > 2)
+            else if (dr["uselotno"].ToString().Equals("1") && dr["useitemseq"].ToString().Equals("1") && splitParts.Length > 2)
             {
                 RenlevikUdiDirectSaveWindow msb = new RenlevikUdiDirectSaveWindow(m_UDI_Di, m_manufym, m_timelimit, m_lotno, m_itemseq);
                 msb.m_alotno = m_alotno;
@@ -2168,7 +2168,7 @@ namespace J3Main.BaseClasses
             url = url + "&pageNo=" + "1"; //현재 페이지 번호
             url = url + "&mcatCd=" + "C7703120"; // 의료관계정보코드
             //=================================
-            string CkfindType = string.Empty;
+            string maxUnitPrice = string.Empty;
 
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = "GET"; //get방식으로 진행
@@ -2188,13 +2188,13 @@ namespace J3Main.BaseClasses
                         XmlDocument doc = new XmlDocument();
                         doc.LoadXml(strResult);
 
-                        var text = JsonConvert.SerializeObject(doc, Newtonsoft.Json.Formatting.Indented);
-                        var xml = JObject.Parse(text);
+                        var json = JsonConvert.SerializeObject(doc, Newtonsoft.Json.Formatting.Indented);
+                        var jsonReply = JObject.Parse(json);
                         // The XML reply is converted to JSON and this path is read from it. If
                         // "item" is an array or any node is missing, the access throws, and it is
                         // not a WebException.
-                        var x = xml["response"]["body"]["items"]["item"]["mxUnprc"];
-                        CkfindType = x.ToString();
+                        var maxUnitPriceToken = jsonReply["response"]["body"]["items"]["item"]["mxUnprc"];
+                        maxUnitPrice = maxUnitPriceToken.ToString();
                     }
                 }
             }
@@ -2205,30 +2205,30 @@ namespace J3Main.BaseClasses
                     HttpWebResponse httpResponse = (HttpWebResponse)response;
                     if (httpResponse == null)
                     {
-                        return CkfindType;
+                        return maxUnitPrice;
                     }
                     Console.WriteLine("Error code: {0}", httpResponse.StatusCode);
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                     }
                 }
             }
-            return CkfindType;
+            return maxUnitPrice;
         }
 
 
@@ -2294,19 +2294,19 @@ namespace J3Main.BaseClasses
                     using (Stream data = response.GetResponseStream())
                     using (var reader = new StreamReader(data))
                     {
-                        string text = reader.ReadToEnd();
-                        if (text.Contains("500"))
+                        string errResponse = reader.ReadToEnd();
+                        if (errResponse.Contains("500"))
                         {
                             MessageBox.Show("일시적인 오류일 수 있습니다. 다시 시도해주세요.");
                         }
-                        else if (text.Contains("401"))
+                        else if (errResponse.Contains("401"))
                         {
                             MessageBox.Show("보안 토큰이 만료되었습니다. 다시 시도해주세요.");
                             MdeqauthInfo = null;
                         }
                         else
                         {
-                            MessageBox.Show(text.Split(',')[0].Substring(11));
+                            MessageBox.Show(errResponse.Split(',')[0].Substring(11));
                         }
                     }
                 }
