@@ -40,7 +40,7 @@ namespace J3Main
 		/// </summary>
 		private int GetPrintData(List<PrintData> _printDataList, int _productLineNumber = -1)
 		{
-			int num = 0;
+			int totalPages = 0;
 			if (m_bOnlyPrintForm)
 			{
 				PrintData printData = new PrintData(m_receiptOptions, "", 1, null, null, null, null, "", "", "", "", "", "", -1, 0, "0", "", 0, default(Color), "", 0.0, isWebCustomer: true, 0);
@@ -50,64 +50,64 @@ namespace J3Main
 			// Slips are keyed by customer code when customer search is checked, otherwise by sale
 			// header midx. The same column also drives the grouping, the Select filters and the
 			// lookups below.
-			string text = ((!bool.Equals(chkCustomerSearch.IsChecked, true)) ? "midx" : "ccode");
-			bool flag = false;
+			string keyColumn = ((!bool.Equals(chkCustomerSearch.IsChecked, true)) ? "midx" : "ccode");
+			bool byProject = false;
 			if (GVar.ConfigDB.AddonProjectManage && (bool)chkShowProject.IsChecked)
 			{
-				flag = true;
+				byProject = true;
 			}
-			DataTable dataTable = m_dtTable.Clone();
+			DataTable saleLineTable = m_dtTable.Clone();
 			// On Korean installs with slip-type sort, returns (negative qty) get qtysort 1 and
 			// sort after sales within the same ordering.
 			if (m_receiptOptions.IsSlipTypeSort && Settings.Default.Language == "ko-KR")
 			{
 				DataColumn column = new DataColumn("qtysort", typeof(int));
-				dataTable.Columns.Add(column);
+				saleLineTable.Columns.Add(column);
 			}
-			DataTable dataTable2 = m_dtTable.Clone();
+			DataTable depositTable = m_dtTable.Clone();
 			foreach (DataRowView selectedItem in dataGrid1.SelectedItems)
 			{
 				if (selectedItem.Row["midx"].ToString() != string.Empty)
 				{
-					dataTable.ImportRow(selectedItem.Row);
+					saleLineTable.ImportRow(selectedItem.Row);
 					if (m_receiptOptions.IsSlipTypeSort && Settings.Default.Language == "ko-KR")
 					{
-						DataRow dataRow = dataTable.Rows[dataTable.Rows.Count - 1];
-						int num2 = Convert.ToInt32(dataRow["qty"]);
-						dataRow["qtysort"] = ((num2 >= 0) ? 0 : 1);
+						DataRow importedRow = saleLineTable.Rows[saleLineTable.Rows.Count - 1];
+						int qty = Convert.ToInt32(importedRow["qty"]);
+						importedRow["qtysort"] = ((qty >= 0) ? 0 : 1);
 					}
 				}
 				else
 				{
-					dataTable2.ImportRow(selectedItem.Row);
+					depositTable.ImportRow(selectedItem.Row);
 				}
 			}
-			string text2 = string.Empty;
+			string sortPrefix = string.Empty;
 			if (m_receiptOptions.IsSlipTypeSort && Settings.Default.Language == "ko-KR")
 			{
-				text2 = "qtysort,";
+				sortPrefix = "qtysort,";
 			}
-			dataTable.DefaultView.Sort = text2 + "mKey ASC";
-			dataTable = dataTable.DefaultView.ToTable();
-			dataTable2.DefaultView.Sort = "mKey ASC";
-			dataTable2 = dataTable2.DefaultView.ToTable();
-			List<string> list = new List<string>();
-			foreach (DataRow row in dataTable.Rows)
+			saleLineTable.DefaultView.Sort = sortPrefix + "mKey ASC";
+			saleLineTable = saleLineTable.DefaultView.ToTable();
+			depositTable.DefaultView.Sort = "mKey ASC";
+			depositTable = depositTable.DefaultView.ToTable();
+			List<string> groupKeys = new List<string>();
+			foreach (DataRow row in saleLineTable.Rows)
 			{
-				string text3 = row[text].ToString();
-				if (flag)
+				string groupKey = row[keyColumn].ToString();
+				if (byProject)
 				{
 					// With projects shown, the group key is "key|gcode", so one customer splits
 					// into one slip per project. The '|' split below depends on this format.
-					string text4 = row[text].ToString() + "|" + row["gcode"].ToString();
-					if (!list.Contains(text4))
+					string projectGroupKey = row[keyColumn].ToString() + "|" + row["gcode"].ToString();
+					if (!groupKeys.Contains(projectGroupKey))
 					{
-						list.Add(text4);
+						groupKeys.Add(projectGroupKey);
 					}
 				}
-				else if (!list.Contains(text3))
+				else if (!groupKeys.Contains(groupKey))
 				{
-					list.Add(text3);
+					groupKeys.Add(groupKey);
 				}
 			}
 			// Paper types 16, and 10 with the Soltelio addon, also keep a raw row table and an
@@ -116,165 +116,165 @@ namespace J3Main
 			// empty.
 			if ((GVar.ConfigDB.AddonSoltelio && m_receiptOptions.PrintPapaerType == 10) || m_receiptOptions.PrintPapaerType == 16)
 			{
-				m_DT_Report = new DataTable[list.Count];
-				m_officeRow = new DataRow[list.Count];
+				m_DT_Report = new DataTable[groupKeys.Count];
+				m_officeRow = new DataRow[groupKeys.Count];
 			}
 			ProgressDialog progressDialog = new ProgressDialog();
-			progressDialog.Show(base.Owner, J3Main.Properties.Resources.Str05356, list.Count);
-			List<int> list2 = new List<int>();
-			DateTime dateTime = dtpDate.SelectedDate1;
-			DateTime dateTime2 = dtpDate.SelectedDate2;
+			progressDialog.Show(base.Owner, J3Main.Properties.Resources.Str05356, groupKeys.Count);
+			List<int> prevNidxKeys = new List<int>();
+			DateTime dateFrom = dtpDate.SelectedDate1;
+			DateTime dateTo = dtpDate.SelectedDate2;
 			DataTable receive_recvbl_Other_dt;
 			DataTable saleData_dt;
-			List<int> list3;
-			List<int> list4;
+			List<int> ccodes;
+			List<int> saleMidxs;
 			// The receive and sale lookups cover the full date span of the loaded table, not only
 			// the picker range, so every selected row falls inside the query.
 			if (m_dtTable != null && m_dtTable.Rows.Count > 0)
 			{
-				list3 = (from r in m_dtTable.AsEnumerable()
+				ccodes = (from r in m_dtTable.AsEnumerable()
 					select r.Field<int>("ccode")).Distinct().ToList();
-				EnumerableRowCollection<DateTime> source = from r in m_dtTable.AsEnumerable()
+				EnumerableRowCollection<DateTime> loadedDates = from r in m_dtTable.AsEnumerable()
 					where !r.IsNull("dealdate")
 					select r.Field<DateTime>("dealdate");
-				if (source.Any())
+				if (loadedDates.Any())
 				{
-					dateTime = source.Min();
-					dateTime2 = source.Max();
+					dateFrom = loadedDates.Min();
+					dateTo = loadedDates.Max();
 				}
 			}
 			else
 			{
-				list3 = new List<int>();
+				ccodes = new List<int>();
 			}
-			if (dataTable != null && dataTable.Rows.Count > 0)
+			if (saleLineTable != null && saleLineTable.Rows.Count > 0)
 			{
-				list4 = (from r in dataTable.AsEnumerable()
+				saleMidxs = (from r in saleLineTable.AsEnumerable()
 					select r.Field<int>("midx")).Distinct().ToList();
 			}
 			else
 			{
-				list4 = new List<int>();
+				saleMidxs = new List<int>();
 			}
-			receive_recvbl_Other_dt = GetReceiveDataTable(dateTime.ToString("yyyy-MM-dd"), dateTime2.ToString("yyyy-MM-dd"), list3, list4);
-			saleData_dt = GetSaleDataTable(dateTime.ToString("yyyy-MM-dd"), dateTime2.ToString("yyyy-MM-dd"), list3);
+			receive_recvbl_Other_dt = GetReceiveDataTable(dateFrom.ToString("yyyy-MM-dd"), dateTo.ToString("yyyy-MM-dd"), ccodes, saleMidxs);
+			saleData_dt = GetSaleDataTable(dateFrom.ToString("yyyy-MM-dd"), dateTo.ToString("yyyy-MM-dd"), ccodes);
 			// Keys with no matching row in the sale data are dropped, so no slip is built for a
 			// group the database no longer returns.
-			if (dataTable != null && dataTable.Rows.Count > 0)
+			if (saleLineTable != null && saleLineTable.Rows.Count > 0)
 			{
-				HashSet<string> hashSet = new HashSet<string>();
+				HashSet<string> saleKeys = new HashSet<string>();
 				if (saleData_dt != null && saleData_dt.Rows.Count > 0)
 				{
-					foreach (DataRow row2 in saleData_dt.Rows)
+					foreach (DataRow saleRow in saleData_dt.Rows)
 					{
-						string text5 = ((!flag) ? row2[text].ToString() : (row2[text].ToString() + "|" + row2["gcode"].ToString()));
-						if (!string.IsNullOrEmpty(text5))
+						string saleKey = ((!byProject) ? saleRow[keyColumn].ToString() : (saleRow[keyColumn].ToString() + "|" + saleRow["gcode"].ToString()));
+						if (!string.IsNullOrEmpty(saleKey))
 						{
-							hashSet.Add(text5);
+							saleKeys.Add(saleKey);
 						}
 					}
 				}
-				List<string> list5 = new List<string>();
-				foreach (string item in list)
+				List<string> keptKeys = new List<string>();
+				foreach (string key in groupKeys)
 				{
-					if (hashSet.Contains(item))
+					if (saleKeys.Contains(key))
 					{
-						list5.Add(item);
+						keptKeys.Add(key);
 					}
 				}
-				list = list5;
+				groupKeys = keptKeys;
 			}
 			// For web-linked customer search, deposit rows are collapsed to one row per customer
-			// with summed amounts. The walk runs backwards so removals and inserts at num3 do not
+			// with summed amounts. The walk runs backwards so removals and inserts at rowIndex do not
 			// shift rows still to be visited.
 			if (GVar.ConfigDB.AddonWeblink && bool.Equals(chkCustomerSearch.IsChecked, true))
 			{
-				DataTable dataTable3 = dataTable2.Copy();
-				dataTable3.Clear();
-				foreach (IGrouping<int, DataRow> item2 in from r in dataTable2.AsEnumerable()
+				DataTable summedDeposits = depositTable.Copy();
+				summedDeposits.Clear();
+				foreach (IGrouping<int, DataRow> customerRows in from r in depositTable.AsEnumerable()
 					group r by GMod.ConvertToInt(r["ccode"]))
 				{
-					DataRow dataRow2 = item2.First();
-					DataRow dataRow3 = dataTable3.NewRow();
-					foreach (DataColumn column2 in dataTable2.Columns)
+					DataRow firstRow = customerRows.First();
+					DataRow summedRow = summedDeposits.NewRow();
+					foreach (DataColumn depositColumn in depositTable.Columns)
 					{
-						dataRow3[column2.ColumnName] = dataRow2[column2.ColumnName];
+						summedRow[depositColumn.ColumnName] = firstRow[depositColumn.ColumnName];
 					}
-					dataRow3["sup_amt"] = item2.Sum((DataRow r) => GMod.ConvertToDouble(r["sup_amt"]));
-					dataRow3["tot_amt"] = item2.Sum((DataRow r) => GMod.ConvertToDouble(r["tot_amt"]));
-					dataTable3.Rows.Add(dataRow3);
+					summedRow["sup_amt"] = customerRows.Sum((DataRow r) => GMod.ConvertToDouble(r["sup_amt"]));
+					summedRow["tot_amt"] = customerRows.Sum((DataRow r) => GMod.ConvertToDouble(r["tot_amt"]));
+					summedDeposits.Rows.Add(summedRow);
 				}
-				bool flag2 = false;
-				string text6 = string.Empty;
-				for (int num3 = dataTable2.Rows.Count - 1; num3 >= 0; num3--)
+				bool removingRest = false;
+				string replacedCcode = string.Empty;
+				for (int rowIndex = depositTable.Rows.Count - 1; rowIndex >= 0; rowIndex--)
 				{
-					DataRow dataRow4 = dataTable2.Rows[num3];
-					// While flag2 is set, the remaining rows of the same ccode that was just
+					DataRow depositRow = depositTable.Rows[rowIndex];
+					// While removingRest is set, the remaining rows of the same ccode that was just
 					// replaced are removed. The first row seen keeps its position and takes the
 					// summed copy.
-					if (flag2)
+					if (removingRest)
 					{
-						if (text6 != dataRow4["ccode"].ToString())
+						if (replacedCcode != depositRow["ccode"].ToString())
 						{
-							flag2 = false;
+							removingRest = false;
 						}
 						else
 						{
-							dataTable2.Rows.Remove(dataRow4);
+							depositTable.Rows.Remove(depositRow);
 							continue;
 						}
 					}
-					if (!list.Contains(dataRow4["ccode"].ToString()))
+					if (!groupKeys.Contains(depositRow["ccode"].ToString()))
 					{
-						DataRow dataRow5 = dataTable2.NewRow();
-						flag2 = true;
-						text6 = dataRow4["ccode"].ToString();
-						DataRow[] array = dataTable3.Select("ccode = " + dataRow4["ccode"]);
-						if (array.Length != 0)
+						DataRow summedCopy = depositTable.NewRow();
+						removingRest = true;
+						replacedCcode = depositRow["ccode"].ToString();
+						DataRow[] summedMatches = summedDeposits.Select("ccode = " + depositRow["ccode"]);
+						if (summedMatches.Length != 0)
 						{
-							dataRow5.ItemArray = (array[0].ItemArray.Clone() as object[]);
-							dataTable2.Rows.Remove(dataRow4);
-							dataTable2.Rows.InsertAt(dataRow5, num3);
+							summedCopy.ItemArray = (summedMatches[0].ItemArray.Clone() as object[]);
+							depositTable.Rows.Remove(depositRow);
+							depositTable.Rows.InsertAt(summedCopy, rowIndex);
 						}
 					}
 				}
 			}
-			for (int num4 = 0; num4 < list.Count; num4++)
+			for (int groupIndex = 0; groupIndex < groupKeys.Count; groupIndex++)
 			{
 				if ((GVar.ConfigDB.AddonSoltelio && m_receiptOptions.PrintPapaerType == 10) || m_receiptOptions.PrintPapaerType == 16)
 				{
-					m_DT_Report[num4] = m_dtTable.Clone();
+					m_DT_Report[groupIndex] = m_dtTable.Clone();
 				}
-				string text7 = list[num4];
+				string groupKey = groupKeys[groupIndex];
 				FromInfo fromInfo = new FromInfo();
 				// With unique office mode, m_iOcode is set per group before SetFromInfo, so the
 				// sender block follows that sale's or customer's office.
 				if (m_bUniqueYn)
 				{
-					string obj = string.Empty;
-					DataRow dataRow6;
-					if (text == "midx")
+					string sql = string.Empty;
+					DataRow ocodeRow;
+					if (keyColumn == "midx")
 					{
-						obj += "SELECT a.ocode";
-						obj += " FROM sale_m AS a ";
-						obj = obj + " WHERE midx = " + text7.Split('|')[0];
-						dataRow6 = GVar.Db.GetDataRow(obj);
+						sql += "SELECT a.ocode";
+						sql += " FROM sale_m AS a ";
+						sql = sql + " WHERE midx = " + groupKey.Split('|')[0];
+						ocodeRow = GVar.Db.GetDataRow(sql);
 					}
 					else
 					{
-						obj += "SELECT a.ocode";
-						obj += " FROM customers AS a ";
-						obj = obj + " WHERE code = " + text7.Split('|')[0];
-						dataRow6 = GVar.Db.GetDataRow(obj);
+						sql += "SELECT a.ocode";
+						sql += " FROM customers AS a ";
+						sql = sql + " WHERE code = " + groupKey.Split('|')[0];
+						ocodeRow = GVar.Db.GetDataRow(sql);
 					}
-					if (dataRow6 != null)
+					if (ocodeRow != null)
 					{
-						m_iOcode = GMod.ConvertToInt(dataRow6["ocode"]);
+						m_iOcode = GMod.ConvertToInt(ocodeRow["ocode"]);
 					}
 				}
 				if ((GVar.ConfigDB.AddonSoltelio && m_receiptOptions.PrintPapaerType == 10) || m_receiptOptions.PrintPapaerType == 16)
 				{
-					m_officeRow[num4] = SetFromInfo();
+					m_officeRow[groupIndex] = SetFromInfo();
 				}
 				else
 				{
@@ -284,14 +284,14 @@ namespace J3Main
 						{
 							// For these users on paper type 7, a nonzero project part of the key
 							// selects project-specific sender info.
-							string[] array2 = text7.Split('|');
-							if (array2.Length < 2)
+							string[] keyParts = groupKey.Split('|');
+							if (keyParts.Length < 2)
 							{
 								fromInfo = SetFromInfo(fromInfo);
 							}
-							else if (text7.Split('|')[1] != "0")
+							else if (groupKey.Split('|')[1] != "0")
 							{
-								fromInfo = SetFromInfo(fromInfo, text7.Split('|')[1]);
+								fromInfo = SetFromInfo(fromInfo, groupKey.Split('|')[1]);
 							}
 							else
 							{
@@ -309,148 +309,147 @@ namespace J3Main
 					}
 				}
 				ToInfo toInfo = null;
-				List<ProductInfo> list6 = new List<ProductInfo>();
+				List<ProductInfo> productList = new List<ProductInfo>();
 				TotalInfo totalInfo = new TotalInfo();
-				string empty = string.Empty;
-				string empty2 = string.Empty;
-				string empty3 = string.Empty;
-				string empty4 = string.Empty;
-				string empty5 = string.Empty;
-				DateTime dateTime3 = default(DateTime);
-				string empty6 = string.Empty;
-				int num5 = 0;
-				int num6 = 0;
-				string text8 = string.Empty;
-				int num7 = 0;
-				string text9 = string.Empty;
-				int num8 = 0;
-				string text10 = string.Empty;
-				string text11 = string.Empty;
+				string dealdateFrom = string.Empty;
+				string dealdateTo = string.Empty;
+				string dealdate = string.Empty;
+				string dealnumFrom = string.Empty;
+				string dealnumTo = string.Empty;
+				DateTime dataCreated = default(DateTime);
+				string chargeName = string.Empty;
+				int firstMidx = 0;
+				int midx = 0;
+				string slipBigo = string.Empty;
+				int gcode = 0;
+				string midxs = string.Empty;
+				int lastMidx = 0;
+				string dealdates = string.Empty;
+				string lastDealdate = string.Empty;
 				BizMode bizMode = BizMode.SALE;
-				DataRow[] array3 = null;
-				bool flag3 = true;
-				int num9 = -1;
-				int num10 = -1;
-				int num11 = 0;
-				int num12 = 0;
-				if (dataTable.Rows.Count > 0)
+				DataRow[] groupRows = null;
+				bool sameVatType = true;
+				int taxType = -1;
+				int vatType = -1;
+				int printRecvbl = 0;
+				int printCnt = 0;
+				if (saleLineTable.Rows.Count > 0)
 				{
-					if (flag)
+					if (byProject)
 					{
-						string[] array4 = text7.Split('|');
+						string[] keyParts = groupKey.Split('|');
 						// When m_bAldarixYn is set, lines follow seq_line descending then seq.
-						// Otherwise they keep the midx-sorted order of dataTable.
-						array3 = ((!m_bAldarixYn) ? dataTable.Select(text + " = " + array4[0] + " and gcode = " + array4[1]) : dataTable.Select(text + " = " + array4[0] + " and gcode = " + array4[1], "seq_line DESC, seq"));
+						// Otherwise they keep the midx-sorted order of saleLineTable.
+						groupRows = ((!m_bAldarixYn) ? saleLineTable.Select(keyColumn + " = " + keyParts[0] + " and gcode = " + keyParts[1]) : saleLineTable.Select(keyColumn + " = " + keyParts[0] + " and gcode = " + keyParts[1], "seq_line DESC, seq"));
 					}
 					else
 					{
-						array3 = ((!m_bAldarixYn) ? dataTable.Select(text + " = " + text7) : dataTable.Select(text + " = " + text7, "seq_line DESC, seq"));
+						groupRows = ((!m_bAldarixYn) ? saleLineTable.Select(keyColumn + " = " + groupKey) : saleLineTable.Select(keyColumn + " = " + groupKey, "seq_line DESC, seq"));
 					}
 				}
 				// m_ListToInfo is cleared for every group, so it only holds the recipient of the
 				// current slip.
 				m_ListToInfo.Clear();
-				DataRow[] array5 = array3;
-				foreach (DataRow dataRow7 in array5)
+				foreach (DataRow lineRow in groupRows)
 				{
 					// Zero-amount lines are skipped before the recipient is set. A group made only
 					// of such lines leaves toInfo null and is skipped further down.
-					if (!m_receiptOptions.IsPrintZeroAmount && (double)dataRow7["tot_amt"] == 0.0)
+					if (!m_receiptOptions.IsPrintZeroAmount && (double)lineRow["tot_amt"] == 0.0)
 					{
 						continue;
 					}
 					// Header fields come from the first printed line. The loop then widens the
-					// date range (empty..empty2) and collects distinct midx values and dates as
+					// date range (dealdateFrom..dealdateTo) and collects distinct midx values and dates as
 					// SQL list text.
 					if (toInfo == null)
 					{
 						toInfo = new ToInfo();
-						toInfo = SetToInfo(dataRow7, toInfo);
-						LoadCustProdNameCache(GMod.ConvertToInt(dataRow7["ccode"]));
+						toInfo = SetToInfo(lineRow, toInfo);
+						LoadCustProdNameCache(GMod.ConvertToInt(lineRow["ccode"]));
 						fromInfo = SetFromInfo_NameAndHp(fromInfo, toInfo);
 						if (GVar.Db.DbUser == "custuser4" || GVar.Db.DbUser == "custuser5" || GVar.Db.DbUser == "custuser6")
 						{
 							m_ListToInfo.Add(toInfo);
 						}
-						num5 = Convert.ToInt32(dataRow7["midx"]);
-						empty = $"{dataRow7["dealdate"]:yyyy-MM-dd}";
-						empty4 = Convert.ToString(dataRow7["dealnum"]);
-						text8 = dataRow7["slip_bigo"].ToString();
+						firstMidx = Convert.ToInt32(lineRow["midx"]);
+						dealdateFrom = $"{lineRow["dealdate"]:yyyy-MM-dd}";
+						dealnumFrom = Convert.ToString(lineRow["dealnum"]);
+						slipBigo = lineRow["slip_bigo"].ToString();
 						if (m_receiptOptions.PrintSlipBigo == 1)
 						{
-							text8 = dataRow7["memo"].ToString();
+							slipBigo = lineRow["memo"].ToString();
 						}
 						else if (m_receiptOptions.PrintSlipBigo == 2)
 						{
-							text8 = dataRow7["cust_remarks"].ToString();
+							slipBigo = lineRow["cust_remarks"].ToString();
 						}
-						empty2 = $"{dataRow7["dealdate"]:yyyy-MM-dd}";
-						dateTime3 = Convert.ToDateTime(dataRow7["data_created"]);
-						bizMode = (BizMode)Convert.ToInt32(dataRow7["cust_biztype"]);
+						dealdateTo = $"{lineRow["dealdate"]:yyyy-MM-dd}";
+						dataCreated = Convert.ToDateTime(lineRow["data_created"]);
+						bizMode = (BizMode)Convert.ToInt32(lineRow["cust_biztype"]);
 						if (m_receiptOptions.IsVatTypeView)
 						{
-							num9 = GMod.ConvertToInt(dataRow7["tax_type"]);
-							switch (num9)
+							taxType = GMod.ConvertToInt(lineRow["tax_type"]);
+							switch (taxType)
 							{
 							case 0:
-								num10 = 0;
+								vatType = 0;
 								break;
 							case 1:
 								// Tax type 1 is split by whether price*qty-dc equals tot_amt,
 								// which tells VAT-exclusive lines from VAT-inclusive ones. The
 								// comparison is exact floating-point equality.
-								if (GMod.ConvertToDouble(dataRow7["price"]) * GMod.ConvertToDouble(dataRow7["qty"]) - GMod.ConvertToDouble(dataRow7["dc"]) == GMod.ConvertToDouble(dataRow7["tot_amt"]))
+								if (GMod.ConvertToDouble(lineRow["price"]) * GMod.ConvertToDouble(lineRow["qty"]) - GMod.ConvertToDouble(lineRow["dc"]) == GMod.ConvertToDouble(lineRow["tot_amt"]))
 								{
-									num10 = 1;
+									vatType = 1;
 								}
 								else
 								{
-									num10 = 2;
+									vatType = 2;
 								}
 								break;
 							case 2:
-								num10 = 3;
+								vatType = 3;
 								break;
 							}
 						}
-						num11 = GMod.ConvertToInt(dataRow7["print_recvbl"]);
+						printRecvbl = GMod.ConvertToInt(lineRow["print_recvbl"]);
 					}
-					num6 = Convert.ToInt32(dataRow7["midx"]);
-					if (num8 != num6)
+					midx = Convert.ToInt32(lineRow["midx"]);
+					if (lastMidx != midx)
 					{
-						text9 += num6.ToString();
-						text9 += ",";
-						num8 = num6;
+						midxs += midx.ToString();
+						midxs += ",";
+						lastMidx = midx;
 					}
 					switch (m_receiptOptions.PrintCharge)
 					{
 					case 0:
-						empty6 = Convert.ToString(dataRow7["charge_name"]);
+						chargeName = Convert.ToString(lineRow["charge_name"]);
 						break;
 					case 1:
-						empty6 = Convert.ToString(dataRow7["creator_name"]);
+						chargeName = Convert.ToString(lineRow["creator_name"]);
 						break;
 					}
-					empty3 = $"{dataRow7["dealdate"]:yyyy-MM-dd}";
-					if (empty3 != text11)
+					dealdate = $"{lineRow["dealdate"]:yyyy-MM-dd}";
+					if (dealdate != lastDealdate)
 					{
-						text10 = text10 + "'" + empty3 + "',";
-						text11 = empty3;
+						dealdates = dealdates + "'" + dealdate + "',";
+						lastDealdate = dealdate;
 					}
-					empty5 = Convert.ToString(dataRow7["dealnum"]);
-					if (Convert.ToDateTime(empty) > Convert.ToDateTime(empty3))
+					dealnumTo = Convert.ToString(lineRow["dealnum"]);
+					if (Convert.ToDateTime(dealdateFrom) > Convert.ToDateTime(dealdate))
 					{
-						empty = empty3;
+						dealdateFrom = dealdate;
 					}
-					if (Convert.ToDateTime(empty2) < Convert.ToDateTime(empty3))
+					if (Convert.ToDateTime(dealdateTo) < Convert.ToDateTime(dealdate))
 					{
-						empty2 = empty3;
+						dealdateTo = dealdate;
 					}
-					if (flag)
+					if (byProject)
 					{
-						num7 = Convert.ToInt32(dataRow7["gcode"]);
+						gcode = Convert.ToInt32(lineRow["gcode"]);
 					}
-					ProductInfo productInfo = GetProductInfo(dataRow7);
+					ProductInfo productInfo = GetProductInfo(lineRow);
 					totalInfo.Dc += productInfo.Dc;
 					totalInfo.Qty += productInfo.Qty;
 					totalInfo.Amount += productInfo.Amount;
@@ -458,108 +457,108 @@ namespace J3Main
 					totalInfo.BoxQty += productInfo.BoxQty;
 					totalInfo.PceQty += productInfo.PceQty;
 					totalInfo.BowlQty += productInfo.BowlQty;
-					if (Convert.ToInt32(dataRow7["tax_type"]) == 0)
+					if (Convert.ToInt32(lineRow["tax_type"]) == 0)
 					{
-						totalInfo.Tot_TaxN += GMod.ConvertToDouble(dataRow7["tot_amt"].ToString());
-						totalInfo.Tot_TaxN_SupAmt += GMod.ConvertToDouble(dataRow7["sup_amt"].ToString());
+						totalInfo.Tot_TaxN += GMod.ConvertToDouble(lineRow["tot_amt"].ToString());
+						totalInfo.Tot_TaxN_SupAmt += GMod.ConvertToDouble(lineRow["sup_amt"].ToString());
 					}
 					else
 					{
-						totalInfo.Tot_TaxY += GMod.ConvertToDouble(dataRow7["tot_amt"].ToString());
-						totalInfo.Tot_TaxY_SupAmt += GMod.ConvertToDouble(dataRow7["sup_amt"].ToString());
-						totalInfo.Tot_TaxY_Vat += GMod.ConvertToDouble(dataRow7["vat"].ToString());
+						totalInfo.Tot_TaxY += GMod.ConvertToDouble(lineRow["tot_amt"].ToString());
+						totalInfo.Tot_TaxY_SupAmt += GMod.ConvertToDouble(lineRow["sup_amt"].ToString());
+						totalInfo.Tot_TaxY_Vat += GMod.ConvertToDouble(lineRow["vat"].ToString());
 					}
 					if (m_receiptOptions.IsVatTypeView)
 					{
-						// Any mix of tax types or VAT modes within the slip clears flag3, and
-						// num10 is then printed as -1, meaning no single VAT label.
-						if (num9 != GMod.ConvertToInt(dataRow7["tax_type"]))
+						// Any mix of tax types or VAT modes within the slip clears sameVatType, and
+						// vatType is then printed as -1, meaning no single VAT label.
+						if (taxType != GMod.ConvertToInt(lineRow["tax_type"]))
 						{
-							flag3 = false;
+							sameVatType = false;
 						}
 						else
 						{
-							switch (num9)
+							switch (taxType)
 							{
 							case 0:
-								num10 = 0;
+								vatType = 0;
 								break;
 							case 1:
-								if (GMod.ConvertToDouble(dataRow7["price"]) * GMod.ConvertToDouble(dataRow7["qty"]) - GMod.ConvertToDouble(dataRow7["dc"]) == GMod.ConvertToDouble(dataRow7["tot_amt"]))
+								if (GMod.ConvertToDouble(lineRow["price"]) * GMod.ConvertToDouble(lineRow["qty"]) - GMod.ConvertToDouble(lineRow["dc"]) == GMod.ConvertToDouble(lineRow["tot_amt"]))
 								{
-									if (num10 != 1)
+									if (vatType != 1)
 									{
-										flag3 = false;
+										sameVatType = false;
 									}
-									num10 = 1;
+									vatType = 1;
 								}
 								else
 								{
-									if (num10 != 2)
+									if (vatType != 2)
 									{
-										flag3 = false;
+										sameVatType = false;
 									}
-									num10 = 2;
+									vatType = 2;
 								}
 								break;
 							case 2:
-								num10 = 3;
+								vatType = 3;
 								break;
 							}
 						}
 					}
-					list6.Add(productInfo);
+					productList.Add(productInfo);
 					if (GVar.Db.DbUser == "custuser4" || GVar.Db.DbUser == "custuser5" || GVar.Db.DbUser == "custuser6")
 					{
 						m_ProductList.Add(productInfo);
 					}
 					if ((GVar.ConfigDB.AddonSoltelio && m_receiptOptions.PrintPapaerType == 10) || m_receiptOptions.PrintPapaerType == 16)
 					{
-						m_DT_Report[num4].Rows.Add(dataRow7.ItemArray);
+						m_DT_Report[groupIndex].Rows.Add(lineRow.ItemArray);
 					}
 				}
 				if (!m_receiptOptions.IsPrintZeroAmount && toInfo == null)
 				{
 					continue;
 				}
-				if (text9 != string.Empty)
+				if (midxs != string.Empty)
 				{
 					// Drops the trailing comma that was added after each collected midx and date.
-					text9 = text9.Substring(0, text9.Length - 1);
+					midxs = midxs.Substring(0, midxs.Length - 1);
 				}
-				if (text10 != string.Empty)
+				if (dealdates != string.Empty)
 				{
-					text10 = text10.Substring(0, text10.Length - 1);
+					dealdates = dealdates.Substring(0, dealdates.Length - 1);
 				}
 				if (m_bizMode == BizMode.SALE && m_receiptOptions.PrintPapaerType != 16)
 				{
 					// Receive data is gathered twice, first with mode 4 and then with -1, and both
-					// runs add into list2 and totalInfo. Changing the order may change which
+					// runs add into prevNidxKeys and totalInfo. Changing the order may change which
 					// receipts get claimed first.
-					GetReceiveNidxList(receive_recvbl_Other_dt, saleData_dt, Convert.ToInt32(toInfo.Code), empty, num6, ref list2, dateTime3, flag, num7, text9, text10, totalInfo, 4);
-					GetReceiveNidxList(receive_recvbl_Other_dt, saleData_dt, Convert.ToInt32(toInfo.Code), empty, num6, ref list2, dateTime3, flag, num7, text9, text10, totalInfo, -1);
+					GetReceiveNidxList(receive_recvbl_Other_dt, saleData_dt, Convert.ToInt32(toInfo.Code), dealdateFrom, midx, ref prevNidxKeys, dataCreated, byProject, gcode, midxs, dealdates, totalInfo, 4);
+					GetReceiveNidxList(receive_recvbl_Other_dt, saleData_dt, Convert.ToInt32(toInfo.Code), dealdateFrom, midx, ref prevNidxKeys, dataCreated, byProject, gcode, midxs, dealdates, totalInfo, -1);
 					if (m_receiptOptions.IsPrintPoint && GVar.ConfigDB.AddonPointManage)
 					{
-						GetPointData(receive_recvbl_Other_dt, saleData_dt, totalInfo, Convert.ToInt32(toInfo.Code), empty, num6, ref list2, dateTime3, flag, num7, text9, empty2);
+						GetPointData(receive_recvbl_Other_dt, saleData_dt, totalInfo, Convert.ToInt32(toInfo.Code), dealdateFrom, midx, ref prevNidxKeys, dataCreated, byProject, gcode, midxs, dealdateTo);
 					}
-					bool flag4;
+					bool printReceivable;
 					// print_recvbl on the sale row overrides the option: 1 forces the receivable
 					// block on, 2 forces it off, and anything else uses the default.
-					if (num11 == 1)
+					if (printRecvbl == 1)
 					{
-						flag4 = true;
+						printReceivable = true;
 					}
-					else if (num11 == 2)
+					else if (printRecvbl == 2)
 					{
-						flag4 = false;
+						printReceivable = false;
 					}
 					else
 					{
-						flag4 = m_receiptOptions.IsPrintReceivable;
+						printReceivable = m_receiptOptions.IsPrintReceivable;
 					}
-					if (flag4)
+					if (printReceivable)
 					{
-						GetReceivableData(totalInfo, Convert.ToInt32(toInfo.Code), num5, empty, empty2, dateTime3, empty4, flag, num7, bizMode);
+						GetReceivableData(totalInfo, Convert.ToInt32(toInfo.Code), firstMidx, dealdateFrom, dealdateTo, dataCreated, dealnumFrom, byProject, gcode, bizMode);
 					}
 				}
 				// Merging lines with the same spec happens after the totals are summed, so totals
@@ -568,47 +567,47 @@ namespace J3Main
 				{
 					if ((GVar.ConfigDB.AddonSoltelio && m_receiptOptions.PrintPapaerType == 10) || m_receiptOptions.PrintPapaerType == 16)
 					{
-						if (m_DT_Report[num4] != null)
+						if (m_DT_Report[groupIndex] != null)
 						{
-							m_DT_Report[num4] = GetMergeProductList_Ixtatix(m_DT_Report[num4]);
+							m_DT_Report[groupIndex] = GetMergeProductList_Ixtatix(m_DT_Report[groupIndex]);
 						}
 					}
 					else
 					{
-						list6 = GetMergeProductList(list6);
+						productList = GetMergeProductList(productList);
 					}
 				}
-				// The count comes from CalPrintProductCount rather than list6.Count, so extra
+				// The count comes from CalPrintProductCount rather than productList.Count, so extra
 				// lines it adds for totals or the recipient raise the page count.
-				int num13 = CalPrintProductCount(list6.Count, _productLineNumber, totalInfo, toInfo);
-				int num14 = 0;
+				int lineCount = CalPrintProductCount(productList.Count, _productLineNumber, totalInfo, toInfo);
+				int pageCount = 0;
 				// Pages are the ceiling of line count over lines per page: 23 lines at 10 per page
 				// gives 2, plus 1 for the remainder, so 3. With -1 every slip counts as one page.
-				num14 = ((_productLineNumber == -1) ? 1 : (num13 / _productLineNumber));
-				if (_productLineNumber != -1 && num13 % _productLineNumber != 0)
+				pageCount = ((_productLineNumber == -1) ? 1 : (lineCount / _productLineNumber));
+				if (_productLineNumber != -1 && lineCount % _productLineNumber != 0)
 				{
-					num14++;
+					pageCount++;
 				}
 				if (m_receiptOptions.IsVatTypeView)
 				{
-					if (!flag3)
+					if (!sameVatType)
 					{
-						num10 = -1;
+						vatType = -1;
 					}
 				}
 				else
 				{
-					num10 = -1;
+					vatType = -1;
 				}
-				string text12 = "0";
+				string signNidx = "0";
 				// This loop runs over the rows of the current group, so the group's last row
 				// gives this slip its sign_nidx and print count.
-				foreach (DataRow row3 in array3)
+				foreach (DataRow groupRow in groupRows)
 				{
-					text12 = Convert.ToString(row3["sign_nidx"]);
+					signNidx = Convert.ToString(groupRow["sign_nidx"]);
 					if (m_bizMode == BizMode.SALE && (GVar.Db.DbUser == "custuser7" || GVar.Db.DbUser == "custuser8"))
 					{
-						num12 = int.Parse(row3["receipt_print_cnt"].ToString());
+						printCnt = int.Parse(groupRow["receipt_print_cnt"].ToString());
 					}
 				}
 				IConfigManager userConfig = GMod.GetUserConfig("ReceiptOptionWindow", 1);
@@ -621,13 +620,13 @@ namespace J3Main
 				{
 					FloatMsg.Show(J3Main.Properties.Resources.Str06915, this, false, 1000);
 					m_receiptOptions.Notice = userConfig.GetValue("알림판", string.Empty);
-					string value = userConfig.GetValue("알림판색상", string.Empty);
+					string noticeColorText = userConfig.GetValue("알림판색상", string.Empty);
 					Color noticeColor = default(Color);
-					if (value != string.Empty)
+					if (noticeColorText != string.Empty)
 					{
 						// The stored colour is an Int32 whose BitConverter bytes are taken in
 						// order as A, R, G, B. On little-endian hardware A is the lowest byte.
-						byte[] bytes = BitConverter.GetBytes(Convert.ToInt32(value));
+						byte[] bytes = BitConverter.GetBytes(Convert.ToInt32(noticeColorText));
 						noticeColor.A = bytes[0];
 						noticeColor.R = bytes[1];
 						noticeColor.G = bytes[2];
@@ -639,13 +638,13 @@ namespace J3Main
 				// zeroed, after all sums are computed, so only quantities print.
 				if (GVar.ConfigDB.AddonBrinelix1937Yn && toInfo.NoPrintAmt == 1)
 				{
-					foreach (ProductInfo item3 in list6)
+					foreach (ProductInfo product in productList)
 					{
-						item3.Price = 0.0;
-						item3.Amount = 0.0;
-						item3.Vat = 0.0;
-						item3.Dc = 0.0;
-						item3.Box_Price = 0.0;
+						product.Price = 0.0;
+						product.Amount = 0.0;
+						product.Vat = 0.0;
+						product.Dc = 0.0;
+						product.Box_Price = 0.0;
 					}
 					totalInfo.Amount = 0.0;
 					totalInfo.Vat = 0.0;
@@ -663,164 +662,164 @@ namespace J3Main
 					totalInfo.Tot_TaxY_Vat = 0.0;
 					totalInfo.Tot_TaxN_SupAmt = 0.0;
 				}
-				PrintData printData2 = new PrintData(m_receiptOptions, text7, num14, fromInfo, toInfo, list6, totalInfo, empty, empty2, empty4, empty5, empty6, text8, num10, num11, text12, "", num12, m_receiptOptions.NoticeColor, m_receiptOptions.Notice, 0.0, isWebCustomer: false, num6);
-				num += num14;
-				_printDataList.Add(printData2);
+				PrintData slipData = new PrintData(m_receiptOptions, groupKey, pageCount, fromInfo, toInfo, productList, totalInfo, dealdateFrom, dealdateTo, dealnumFrom, dealnumTo, chargeName, slipBigo, vatType, printRecvbl, signNidx, "", printCnt, m_receiptOptions.NoticeColor, m_receiptOptions.Notice, 0.0, isWebCustomer: false, midx);
+				totalPages += pageCount;
+				_printDataList.Add(slipData);
 				progressDialog.Increase();
 			}
-			if (bool.Equals(chkPrnDeposit.IsChecked, true) && dataTable2 != null)
+			if (bool.Equals(chkPrnDeposit.IsChecked, true) && depositTable != null)
 			{
 				// Deposit rows are matched by the receive nidx, or by the combined nidx when
 				// summing per company. Only ids that still exist in the receive table print.
 				string nidxKey = ((!bool.Equals(chkSumCom.IsChecked, true)) ? "nidx_recv" : "nidx_com");
-				List<int> list7 = (from r in dataTable2.AsEnumerable()
+				List<int> depositNidxs = (from r in depositTable.AsEnumerable()
 					where !r.IsNull(nidxKey)
 					select GMod.ConvertToInt(r[nidxKey]) into n
 					where n > 0
 					select n).Distinct().ToList();
-				HashSet<int> hashSet2 = new HashSet<int>();
-				if (list7.Count > 0)
+				HashSet<int> existingNidxs = new HashSet<int>();
+				if (depositNidxs.Count > 0)
 				{
-					string text13 = string.Join(",", list7);
-					string sql = "SELECT nidx FROM receive WHERE nidx IN (" + text13 + ")";
-					DataTable dataTable4 = GVar.Db.GetDataTable(sql);
-					if (dataTable4 != null)
+					string nidxList = string.Join(",", depositNidxs);
+					string sql = "SELECT nidx FROM receive WHERE nidx IN (" + nidxList + ")";
+					DataTable receiveTable = GVar.Db.GetDataTable(sql);
+					if (receiveTable != null)
 					{
-						foreach (DataRow row4 in dataTable4.Rows)
+						foreach (DataRow receiveRow in receiveTable.Rows)
 						{
-							hashSet2.Add(GMod.ConvertToInt(row4["nidx"]));
+							existingNidxs.Add(GMod.ConvertToInt(receiveRow["nidx"]));
 						}
 					}
 				}
-				foreach (DataRow row5 in dataTable2.Rows)
+				foreach (DataRow depositRow in depositTable.Rows)
 				{
-					int value2 = (row5.IsNull(nidxKey) ? 0 : GMod.ConvertToInt(row5[nidxKey]));
-					if (value2 <= 0 || hashSet2.Count <= 0 || !hashSet2.Contains(value2))
+					int keyNidx = (depositRow.IsNull(nidxKey) ? 0 : GMod.ConvertToInt(depositRow[nidxKey]));
+					if (keyNidx <= 0 || existingNidxs.Count <= 0 || !existingNidxs.Contains(keyNidx))
 					{
 						continue;
 					}
 					// In customer search, a deposit is printed on its own only when that customer
 					// has no sale slip in this batch.
-					if (!bool.Equals(chkCustomerSearch.IsChecked, true) || dataTable.Rows.Count <= 0 || dataTable.Select($"ccode={row5["ccode"]}").Length == 0)
+					if (!bool.Equals(chkCustomerSearch.IsChecked, true) || saleLineTable.Rows.Count <= 0 || saleLineTable.Select($"ccode={depositRow["ccode"]}").Length == 0)
 					{
-						ToInfo toInfo2 = null;
-						List<ProductInfo> list8 = new List<ProductInfo>();
-						TotalInfo totalInfo2 = new TotalInfo();
-						string empty7 = string.Empty;
-						string empty8 = string.Empty;
-						string empty9 = string.Empty;
-						string empty10 = string.Empty;
-						string empty11 = string.Empty;
-						string empty12 = string.Empty;
-						int num15 = 0;
+						ToInfo toInfo = null;
+						List<ProductInfo> productList = new List<ProductInfo>();
+						TotalInfo totalInfo = new TotalInfo();
+						string dealdateFrom = string.Empty;
+						string dealdateTo = string.Empty;
+						string dealnumFrom = string.Empty;
+						string dealnumTo = string.Empty;
+						string chargeName = string.Empty;
+						string slipBigo = string.Empty;
+						int gcode = 0;
 						FromInfo form = new FromInfo();
 						form = SetFromInfo(form);
-						toInfo2 = new ToInfo();
-						toInfo2 = SetToInfo(row5, toInfo2);
-						form = SetFromInfo_NameAndHp(form, toInfo2);
-						empty7 = $"{row5["dealdate"]:yyyy-MM-dd}";
-						empty8 = $"{row5["dealdate"]:yyyy-MM-dd}";
+						toInfo = new ToInfo();
+						toInfo = SetToInfo(depositRow, toInfo);
+						form = SetFromInfo_NameAndHp(form, toInfo);
+						dealdateFrom = $"{depositRow["dealdate"]:yyyy-MM-dd}";
+						dealdateTo = $"{depositRow["dealdate"]:yyyy-MM-dd}";
 						switch (m_receiptOptions.PrintCharge)
 						{
 						case 0:
-							empty11 = Convert.ToString(row5["charge_name"]);
+							chargeName = Convert.ToString(depositRow["charge_name"]);
 							break;
 						case 1:
-							empty11 = Convert.ToString(row5["creator_name"]);
+							chargeName = Convert.ToString(depositRow["creator_name"]);
 							break;
 						}
-						if (flag && row5["gcode"] != DBNull.Value)
+						if (byProject && depositRow["gcode"] != DBNull.Value)
 						{
-							num15 = Convert.ToInt32(row5["gcode"]);
+							gcode = Convert.ToInt32(depositRow["gcode"]);
 						}
-						CalPrintProductCount(list8.Count, _productLineNumber, totalInfo2, toInfo2);
-						int num16 = 0;
-						bool flag5 = true;
-						double num17 = 0.0;
+						CalPrintProductCount(productList.Count, _productLineNumber, totalInfo, toInfo);
+						int pageCount = 0;
+						bool sameNidx = true;
+						double nidx = 0.0;
 						if (bool.Equals(chkSumCom.IsChecked, true))
 						{
-							if (GMod.ConvertToInt(row5["nidx_recv"]) != GMod.ConvertToInt(row5["nidx_com"]))
+							if (GMod.ConvertToInt(depositRow["nidx_recv"]) != GMod.ConvertToInt(depositRow["nidx_com"]))
 							{
-								flag5 = false;
+								sameNidx = false;
 							}
 						}
 						else
 						{
-							// num17 starts at 0 for each row, so this check always takes the row's
-							// own nidx_recv and flag5 stays true in this branch.
-							if (num17 == 0.0)
+							// nidx starts at 0 for each row, so this check always takes the row's
+							// own nidx_recv and sameNidx stays true in this branch.
+							if (nidx == 0.0)
 							{
-								num17 = Convert.ToDouble(row5["nidx_recv"]);
+								nidx = Convert.ToDouble(depositRow["nidx_recv"]);
 							}
-							if (num17 != Convert.ToDouble(row5["nidx_recv"]))
+							if (nidx != Convert.ToDouble(depositRow["nidx_recv"]))
 							{
-								flag5 = false;
+								sameNidx = false;
 							}
 						}
 						// A deposit slip has no product lines and always counts as one page.
-						num16 = 1;
-						totalInfo2.ReceiveTotal = GMod.ConvertToDouble(row5["tot_amt"].ToString());
-						totalInfo2.ReceiveDC = GMod.ConvertToDouble(row5["dc"].ToString());
-						totalInfo2.ReceiveAmount = GMod.ConvertToDouble(row5["sup_amt"].ToString());
-						totalInfo2.Compnidx = flag5;
-						totalInfo2.Nidx = num17;
+						pageCount = 1;
+						totalInfo.ReceiveTotal = GMod.ConvertToDouble(depositRow["tot_amt"].ToString());
+						totalInfo.ReceiveDC = GMod.ConvertToDouble(depositRow["dc"].ToString());
+						totalInfo.ReceiveAmount = GMod.ConvertToDouble(depositRow["sup_amt"].ToString());
+						totalInfo.Compnidx = sameNidx;
+						totalInfo.Nidx = nidx;
 						if (GVar.ConfigDB.AddonPointManage && m_receiptOptions.IsPrintPoint)
 						{
-							totalInfo2.UsePoint = GMod.ConvertToDouble(row5["usepoint"].ToString());
-							totalInfo2.SavePoint = GMod.ConvertToDouble(row5["savepoint"].ToString());
-							totalInfo2.CurPont = J3Main.DbObject.CustomersTable.GetCurnPoint(GMod.ConvertToInt(row5["ccode"].ToString()));
+							totalInfo.UsePoint = GMod.ConvertToDouble(depositRow["usepoint"].ToString());
+							totalInfo.SavePoint = GMod.ConvertToDouble(depositRow["savepoint"].ToString());
+							totalInfo.CurPont = J3Main.DbObject.CustomersTable.GetCurnPoint(GMod.ConvertToInt(depositRow["ccode"].ToString()));
 						}
-						bool flag6;
-						if (GMod.ConvertToInt(row5["print_recvbl"]) == 1)
+						bool printReceivable;
+						if (GMod.ConvertToInt(depositRow["print_recvbl"]) == 1)
 						{
-							flag6 = true;
+							printReceivable = true;
 						}
-						else if (GMod.ConvertToInt(row5["print_recvbl"]) == 2)
+						else if (GMod.ConvertToInt(depositRow["print_recvbl"]) == 2)
 						{
-							flag6 = false;
+							printReceivable = false;
 						}
 						else
 						{
-							flag6 = m_receiptOptions.IsPrintReceivable;
+							printReceivable = m_receiptOptions.IsPrintReceivable;
 						}
-						if (flag6)
+						if (printReceivable)
 						{
-							GetReceivableData(totalInfo2, Convert.ToInt32(toInfo2.Code), 0, empty7, empty8, Convert.ToDateTime(row5["data_created"]), empty9, flag, num15, (BizMode)Convert.ToInt32(row5["cust_biztype"]), true);
+							GetReceivableData(totalInfo, Convert.ToInt32(toInfo.Code), 0, dealdateFrom, dealdateTo, Convert.ToDateTime(depositRow["data_created"]), dealnumFrom, byProject, gcode, (BizMode)Convert.ToInt32(depositRow["cust_biztype"]), true);
 						}
-						if (GVar.ConfigDB.AddonBrinelix1937Yn && toInfo2.NoPrintAmt == 1)
+						if (GVar.ConfigDB.AddonBrinelix1937Yn && toInfo.NoPrintAmt == 1)
 						{
-							foreach (ProductInfo item4 in list8)
+							foreach (ProductInfo product in productList)
 							{
-								item4.Price = 0.0;
-								item4.Amount = 0.0;
-								item4.Vat = 0.0;
-								item4.Dc = 0.0;
-								item4.Box_Price = 0.0;
+								product.Price = 0.0;
+								product.Amount = 0.0;
+								product.Vat = 0.0;
+								product.Dc = 0.0;
+								product.Box_Price = 0.0;
 							}
-							totalInfo2.Amount = 0.0;
-							totalInfo2.Vat = 0.0;
-							totalInfo2.BeforeRecvbl = 0.0;
-							totalInfo2.Recvbl = 0.0;
-							totalInfo2.SavePoint = 0.0;
-							totalInfo2.UsePoint = 0.0;
-							totalInfo2.CurPont = 0.0;
-							totalInfo2.ReceiveAmount = 0.0;
-							totalInfo2.ReceiveDC = 0.0;
-							totalInfo2.ReceiveTotal_OffSet = 0.0;
-							totalInfo2.Tot_TaxY = 0.0;
-							totalInfo2.Tot_TaxN = 0.0;
-							totalInfo2.Tot_TaxY_SupAmt = 0.0;
-							totalInfo2.Tot_TaxY_Vat = 0.0;
-							totalInfo2.Tot_TaxN_SupAmt = 0.0;
+							totalInfo.Amount = 0.0;
+							totalInfo.Vat = 0.0;
+							totalInfo.BeforeRecvbl = 0.0;
+							totalInfo.Recvbl = 0.0;
+							totalInfo.SavePoint = 0.0;
+							totalInfo.UsePoint = 0.0;
+							totalInfo.CurPont = 0.0;
+							totalInfo.ReceiveAmount = 0.0;
+							totalInfo.ReceiveDC = 0.0;
+							totalInfo.ReceiveTotal_OffSet = 0.0;
+							totalInfo.Tot_TaxY = 0.0;
+							totalInfo.Tot_TaxN = 0.0;
+							totalInfo.Tot_TaxY_SupAmt = 0.0;
+							totalInfo.Tot_TaxY_Vat = 0.0;
+							totalInfo.Tot_TaxN_SupAmt = 0.0;
 						}
-						PrintData printData3 = new PrintData(m_receiptOptions, "", num16, form, toInfo2, list8, totalInfo2, empty7, empty8, empty9, empty10, empty11, empty12, GMod.ConvertToInt(row5["print_recvbl"]), 0, "0", "", 0, default(Color), "", 0.0, isWebCustomer: false, 0);
-						num += num16;
-						_printDataList.Add(printData3);
+						PrintData depositSlipData = new PrintData(m_receiptOptions, "", pageCount, form, toInfo, productList, totalInfo, dealdateFrom, dealdateTo, dealnumFrom, dealnumTo, chargeName, slipBigo, GMod.ConvertToInt(depositRow["print_recvbl"]), 0, "0", "", 0, default(Color), "", 0.0, isWebCustomer: false, 0);
+						totalPages += pageCount;
+						_printDataList.Add(depositSlipData);
 					}
 				}
 			}
 			progressDialog.Close();
-			return num;
+			return totalPages;
 		}
 	}
 }
