@@ -31,16 +31,15 @@ namespace J3Main
 		/// </summary>
 		private void UpdateProduct(DataRow dtRow, int pcode, int i, double price)
 		{
-			double num = double.Parse(dtRow["buyprice"].ToString());
-			double num2 = double.Parse(dtRow["saleprice"].ToString());
-			double num3 = 0.0;
+			double buyPrice = double.Parse(dtRow["buyprice"].ToString());
+			double salePrice = double.Parse(dtRow["saleprice"].ToString());
+			double appliedPrice = 0.0;
 			if (cmbSalePrice.SelectedIndex > 0)
 			{
-				num3 = price;
+				appliedPrice = price;
 			}
 			bool? isChecked = chkApplyBase2.IsChecked;
-			bool flag = false;
-			if (!(isChecked.GetValueOrDefault() == flag && isChecked.HasValue) && num3 != 0.0)
+			if (!(isChecked.GetValueOrDefault() == false && isChecked.HasValue) && appliedPrice != 0.0)
 			{
 				ProductTable productTable = new ProductTable(GVar.Db);
 				// Loads the product by its code and edits row 0, so the code must match an
@@ -49,15 +48,15 @@ namespace J3Main
 				dtTable.Rows[0]["ocode"] = GVar.LoginUser.OfficeCode;
 				// Base prices come from the import row's buyprice and saleprice columns, not from
 				// the price argument. That argument only decides whether the update runs.
-				dtTable.Rows[0]["buyprice"] = num;
-				dtTable.Rows[0]["saleprice"] = num2;
+				dtTable.Rows[0]["buyprice"] = buyPrice;
+				dtTable.Rows[0]["saleprice"] = salePrice;
 				// AcceptChanges runs before UpdateRow, so UpdateRow must write the row's current
 				// values whatever its row state.
 				dtTable.Rows[0].AcceptChanges();
 				productTable.UpdateRow(dtTable.Rows[0]);
 				// The config value is compared with bool.ToString(), so only the stored text
 				// "True" copies the change to every office.
-				if (GVar.ConfigDB.GetValue("상품모든사업장적용(일반)", flag.ToString()) == true.ToString())
+				if (GVar.ConfigDB.GetValue("상품모든사업장적용(일반)", false.ToString()) == true.ToString())
 				{
 					productTable.UpdateProductDetTable_TotalOffice(dtTable.Rows[0]);
 				}
@@ -103,14 +102,14 @@ namespace J3Main
 			{
 				this.MasterIndex = 1;
 			}
-			DataRow[] source;
+			DataRow[] masters;
 			if (GVar.ConfigDB.AddonZalletra563Yn || GVar.Db.DbUser == "demo0001")
 			{
 				if (!string.IsNullOrEmpty(_sConsignee_addr_m))
 				{
 					// Matches on the detail rows' consignee address, so a master is only found
 					// here after at least one of its details has been added.
-					IEnumerable<DataRow> enumerable = from mst in m_dtTableMst.AsEnumerable()
+					IEnumerable<DataRow> addressMatches = from mst in m_dtTableMst.AsEnumerable()
 							join det in m_dtTableDet.AsEnumerable() on Convert.ToInt64(mst["tempmidx"]) equals Convert.ToInt64(det["tempmidx"])
 							select new
 							{
@@ -119,20 +118,20 @@ namespace J3Main
 							} into a
 							where a.mst.Field<int?>("ccode") == _ccode && a.mst.Field<DateTime>("dealdate") == DateTime.Parse(_dealdate) && a.det.Field<string>("consignee_addr_m") == _sConsignee_addr_m && a.det.Field<string>("consignee_addr_d") == _sConsignee_addr_d
 							select a.mst;
-					source = enumerable.ToArray();
+					masters = addressMatches.ToArray();
 				}
 				else
 				{
 					// The date is put inside quotes in the filter string, so _dealdate must be
 					// text that DataTable.Select can read as a date.
-					source = m_dtTableMst.Select(" ccode = " + _ccode + " AND dealdate = '" + _dealdate + "'");
+					masters = m_dtTableMst.Select(" ccode = " + _ccode + " AND dealdate = '" + _dealdate + "'");
 				}
 			}
 			else
 			{
-				source = m_dtTableMst.Select(" ccode = " + _ccode + " AND dealdate = '" + _dealdate + "'");
+				masters = m_dtTableMst.Select(" ccode = " + _ccode + " AND dealdate = '" + _dealdate + "'");
 			}
-			if (source.Length == 0)
+			if (masters.Length == 0)
 			{
 				m_dbMst = new SaleMstTable(GVar.Db, m_bizMode);
 				m_dbDet = new SaleDetTable(GVar.Db, m_bizMode);
@@ -157,14 +156,14 @@ namespace J3Main
 			}
 			else
 			{
-				masterIndex = GMod.ConvertToInt(source[0]["tempmidx"].ToString());
-				DataRow[] array = m_dtTableDet.Select(" tempmidx = " + masterIndex);
-				if (array.Length != 0)
+				masterIndex = GMod.ConvertToInt(masters[0]["tempmidx"].ToString());
+				DataRow[] masterDetails = m_dtTableDet.Select(" tempmidx = " + masterIndex);
+				if (masterDetails.Length != 0)
 				{
 					// Continues numbering after the existing details. For example, with 3 details
 					// under a master the next seq is 4. If the master has no details yet, seq
 					// keeps the caller's value.
-					seq = array.Length + 1;
+					seq = masterDetails.Length + 1;
 				}
 			}
 			// When an existing master is reused, this accepts changes on whichever row m_dtRowMst
@@ -194,28 +193,28 @@ namespace J3Main
 			{
 				if (m_bizMode == BizMode.BUY)
 				{
-					DataColumn column = new DataColumn("dealdate", typeof(DateTime));
-					m_dtTableDet.Columns.Add(column);
-					DataColumn column2 = new DataColumn("ocode", typeof(int));
-					m_dtTableDet.Columns.Add(column2);
+					DataColumn dealdateColumn = new DataColumn("dealdate", typeof(DateTime));
+					m_dtTableDet.Columns.Add(dealdateColumn);
+					DataColumn ocodeColumn = new DataColumn("ocode", typeof(int));
+					m_dtTableDet.Columns.Add(ocodeColumn);
 				}
 				else if (m_bizMode == BizMode.SALE)
 				{
-					DataColumn column3 = new DataColumn("expriation_excel", typeof(string));
-					m_dtTableDet.Columns.Add(column3);
+					DataColumn expriationColumn = new DataColumn("expriation_excel", typeof(string));
+					m_dtTableDet.Columns.Add(expriationColumn);
 				}
 			}
 			if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.BUY)
 			{
 				if (!m_dtTableDet.Columns.Contains("dealdate"))
 				{
-					DataColumn column4 = new DataColumn("dealdate", typeof(DateTime));
-					m_dtTableDet.Columns.Add(column4);
+					DataColumn dealdateColumn = new DataColumn("dealdate", typeof(DateTime));
+					m_dtTableDet.Columns.Add(dealdateColumn);
 				}
 				if (!m_dtTableDet.Columns.Contains("ocode"))
 				{
-					DataColumn column5 = new DataColumn("ocode", typeof(int));
-					m_dtTableDet.Columns.Add(column5);
+					DataColumn ocodeColumn = new DataColumn("ocode", typeof(int));
+					m_dtTableDet.Columns.Add(ocodeColumn);
 				}
 			}
 			return true;
@@ -223,30 +222,30 @@ namespace J3Main
 
 		/// <summary>
 		/// Saves each grouped master and then its details. Any failed validation or insert stops
-		/// the import with false, and rows saved before that point stay saved. num4 counts saved
+		/// the import with false, and rows saved before that point stay saved. gridRow counts saved
 		/// details and is also used as the grid row index when reading per-row expiry or lot cells.
 		/// </summary>
 		private bool DataImport()
 		{
 			string cmdText = string.Empty;
-			DataTable dataTable = null;
-			double num = 0.0;
-			double num2 = 0.0;
-			int num3 = 1;
-			int num4 = 0;
+			DataTable customerTable = null;
+			double detailTotal = 0.0;
+			double commission = 0.0;
+			int scode = 1;
+			int gridRow = 0;
 			double maximum = m_dtTableDet.Rows.Count;
 			ProgressDialog progressDialog = new ProgressDialog();
 			string title = string.Empty;
 			title = ((m_bizMode != BizMode.BUY) ? Properties.Resources.Str01036 : Properties.Resources.Str01035);
 			progressDialog.Show(Owner, title + Properties.Resources.Str04414, maximum);
-			int num5 = 0;
+			int tempMidx = 0;
 			if (m_dtTableMst.Rows.Count > 0)
 			{
-				foreach (DataRow row in m_dtTableMst.Rows)
+				foreach (DataRow masterRow in m_dtTableMst.Rows)
 				{
-					num3 = 1;
-					num5 = GMod.ConvertToInt(row["tempmidx"].ToString());
-					if (!m_dbMst.IsValidInput(SaveMode.ADDNEW, row))
+					scode = 1;
+					tempMidx = GMod.ConvertToInt(masterRow["tempmidx"].ToString());
+					if (!m_dbMst.IsValidInput(SaveMode.ADDNEW, masterRow))
 					{
 						if (m_dbMst.LastInvalidErrMessage != string.Empty)
 						{
@@ -259,19 +258,19 @@ namespace J3Main
 						progressDialog.Close();
 						return false;
 					}
-					if (!m_dbMst.InsertRow(row))
+					if (!m_dbMst.InsertRow(masterRow))
 					{
 						progressDialog.Close();
 						return false;
 					}
 					// Details are bound to the real midx that the insert just assigned, found
 					// through their shared tempmidx.
-					this.MasterIndex = (int)row["midx"];
-					DataRow[] array = m_dtTableDet.Select(" tempmidx = " + num5);
-					foreach (DataRow dataRow in array)
+					this.MasterIndex = (int)masterRow["midx"];
+					DataRow[] details = m_dtTableDet.Select(" tempmidx = " + tempMidx);
+					foreach (DataRow detailRow in details)
 					{
 						progressDialog.Increase();
-						if (!m_dbDet.IsValidInput(SaveMode.ADDNEW, dataRow))
+						if (!m_dbDet.IsValidInput(SaveMode.ADDNEW, detailRow))
 						{
 							if (m_dbDet.LastInvalidErrMessage != string.Empty)
 							{
@@ -284,24 +283,24 @@ namespace J3Main
 							progressDialog.Close();
 							return false;
 						}
-						dataRow["midx"] = this.MasterIndex;
+						detailRow["midx"] = this.MasterIndex;
 						// -1 appears to mark the cost amount as not yet calculated.
-						dataRow["cost_amt"] = -1;
+						detailRow["cost_amt"] = -1;
 						if (GVar.ConfigDB.AddonExpriation && m_bizMode == BizMode.BUY)
 						{
-							dataRow["dealdate"] = row["dealdate"];
-							dataRow["ocode"] = row["ocode"];
+							detailRow["dealdate"] = masterRow["dealdate"];
+							detailRow["ocode"] = masterRow["ocode"];
 						}
 						if (GVar.ConfigDB.AddonLotManage && m_bizMode == BizMode.BUY)
 						{
-							dataRow["dealdate"] = row["dealdate"];
-							dataRow["ocode"] = row["ocode"];
+							detailRow["dealdate"] = masterRow["dealdate"];
+							detailRow["ocode"] = masterRow["ocode"];
 						}
 						if (m_bizMode == BizMode.SALE)
 						{
-							dataRow["cost_self"] = m_dbDet.selectBuyprice(int.Parse(dataRow["pcode"].ToString()), int.Parse(row["ocode"].ToString()));
+							detailRow["cost_self"] = m_dbDet.selectBuyprice(int.Parse(detailRow["pcode"].ToString()), int.Parse(masterRow["ocode"].ToString()));
 						}
-						if (!((TableBase)m_dbDet).InsertRow(dataRow, row, true, false))
+						if (!((TableBase)m_dbDet).InsertRow(detailRow, masterRow, true, false))
 						{
 							progressDialog.Close();
 							return false;
@@ -310,79 +309,79 @@ namespace J3Main
 						{
 							// For the commission line, the warehouse of the last detail saved
 							// under this master is used.
-							num3 = (int)dataRow["scode"];
+							scode = (int)detailRow["scode"];
 						}
 						// Special prices are saved only when the restriction is off or the user is
 						// admin, the option is on, and the row was flagged. The Marsa add-on skips
 						// zero prices.
-						if ((GVar.ConfigDB.GetValue("기능제한_특별단가지정", "0") == "0" || GVar.LoginUser.UserID.ToLower() == "admin") && GVar.ConfigDB.OptUseSpecialPrice && int.Parse(dataRow["special_price_yn"].ToString()) == 1)
+						if ((GVar.ConfigDB.GetValue("기능제한_특별단가지정", "0") == "0" || GVar.LoginUser.UserID.ToLower() == "admin") && GVar.ConfigDB.OptUseSpecialPrice && int.Parse(detailRow["special_price_yn"].ToString()) == 1)
 						{
 							if (GVar.ConfigDB.AddonMarsaYn)
 							{
-								if (double.Parse(dataRow["price"].ToString()) != 0.0)
+								if (double.Parse(detailRow["price"].ToString()) != 0.0)
 								{
-									SpecialpriceTable.SaveSpecialPrice(GVar.Db, double.Parse(dataRow["price"].ToString()), int.Parse(dataRow["pcode"].ToString()), int.Parse(row["ccode"].ToString()), m_bizMode);
+									SpecialpriceTable.SaveSpecialPrice(GVar.Db, double.Parse(detailRow["price"].ToString()), int.Parse(detailRow["pcode"].ToString()), int.Parse(masterRow["ccode"].ToString()), m_bizMode);
 								}
 							}
 							else
 							{
-								SpecialpriceTable.SaveSpecialPrice(GVar.Db, double.Parse(dataRow["price"].ToString()), int.Parse(dataRow["pcode"].ToString()), int.Parse(row["ccode"].ToString()), m_bizMode);
+								SpecialpriceTable.SaveSpecialPrice(GVar.Db, double.Parse(detailRow["price"].ToString()), int.Parse(detailRow["pcode"].ToString()), int.Parse(masterRow["ccode"].ToString()), m_bizMode);
 							}
 						}
 						if (GVar.ConfigDB.AddonExpriation)
 						{
-							cmdText = " SELECT expriation_yn, set_yn FROM product_m WHERE code=" + dataRow["pcode"];
-							string text = GVar.Db.ExecuteScalar(cmdText);
-							if (!string.IsNullOrWhiteSpace(text) && Convert.ToBoolean(text))
+							cmdText = " SELECT expriation_yn, set_yn FROM product_m WHERE code=" + detailRow["pcode"];
+							string expriationYn = GVar.Db.ExecuteScalar(cmdText);
+							if (!string.IsNullOrWhiteSpace(expriationYn) && Convert.ToBoolean(expriationYn))
 							{
 								// Without a date column, the quantity is taken from expiry stock
 								// with the earliest date first. For example, needing 10 from lots
 								// of 4 and 8 takes 4, then 6, leaving 2 in the second lot.
-								double num6 = (double)dataRow["qty"];
-								double num7 = 0.0;
+								double needQty = (double)detailRow["qty"];
+								double takeQty = 0.0;
 								if (cmb_expriation_date.SelectedIndex == 0)
 								{
-									cmdText = " SELECT SUM(c_qty) as total_qty FROM expriation_stock as a WHERE a.c_qty > 0 AND a.pcode =" + dataRow["pcode"];
+									cmdText = " SELECT SUM(c_qty) as total_qty FROM expriation_stock as a WHERE a.c_qty > 0 AND a.pcode =" + detailRow["pcode"];
 									GMod.ConvertToDouble(GVar.Db.ExecuteScalar(cmdText));
 									cmdText = "SELECT a.midx, a.dealdate, a.pcode, a.ocode, a.scode, a.expriation_date,";
 									cmdText += " a.f_qty, a.c_qty, a.in_type, a.link_key_mast, a.link_key_det, a.data_updated,";
 									cmdText += " b.set_yn ";
 									cmdText += " FROM expriation_stock AS a";
 									cmdText += " INNER JOIN product_m AS b ON a.pcode = b.code ";
-									cmdText = cmdText + " WHERE a.pcode =" + dataRow["pcode"];
+									cmdText = cmdText + " WHERE a.pcode =" + detailRow["pcode"];
 									cmdText += " AND a.c_qty > 0";
 									cmdText += " ORDER BY a.expriation_date, a.c_qty ";
-									DataTable dataTable2 = GVar.Db.GetDataTable(cmdText);
-									if (dataTable2 != null)
+									DataTable expStockTable = GVar.Db.GetDataTable(cmdText);
+									if (expStockTable != null)
 									{
 										string filterExpression = string.Empty;
 										filterExpression = " c_qty > 0";
-										DataRow[] array2 = dataTable2.Select(filterExpression, "");
-										if (array2.Length != 0)
+										DataRow[] expStockRows = expStockTable.Select(filterExpression, "");
+										if (expStockRows.Length != 0)
 										{
-											num7 = 0.0;
-											for (int num8 = 0; num8 < array2.Length; num8++)
+											takeQty = 0.0;
+											for (int stockIndex = 0; stockIndex < expStockRows.Length; stockIndex++)
 											{
-												num7 = (double)array2[num8]["c_qty"];
-												if (num6 <= num7)
+												takeQty = (double)expStockRows[stockIndex]["c_qty"];
+												if (needQty <= takeQty)
 												{
-													num7 = num6;
+													takeQty = needQty;
 												}
 												// If the stock decrement succeeds but the sale link
 												// insert fails, the decrement is reversed by
 												// applying the negative quantity.
-												if (ExpriationStockTable.DBUpdateJego(GVar.Db, array2[num8]["midx"].ToString(), num7) && !ExpriationStockTable.InsertSaleProduct(GVar.Db, dataRow, array2[num8], num7, "sale_d_expriation"))
+												if (ExpriationStockTable.DBUpdateJego(GVar.Db, expStockRows[stockIndex]["midx"].ToString(), takeQty) && !ExpriationStockTable.InsertSaleProduct(GVar.Db, detailRow, expStockRows[stockIndex], takeQty, "sale_d_expriation"))
 												{
-													ExpriationStockTable.DBUpdateJego(GVar.Db, array2[num8]["midx"].ToString(), -1.0 * num7);
+													ExpriationStockTable.DBUpdateJego(GVar.Db, expStockRows[stockIndex]["midx"].ToString(), -1.0 * takeQty);
 												}
 												// The local copy is reduced whether or not the
 												// database calls succeeded, and the loop stops once
 												// the need reaches 0. Any need left when stock runs
 												// out is not allocated.
-												array2[num8]["c_qty"] = (double)array2[num8]["c_qty"] - num7;
-												dataTable2.AcceptChanges();
-												num6 -= num7;
-												if (num6 == 0.0)
+												expStockRows[stockIndex]["c_qty"] = (double)expStockRows[stockIndex]["c_qty"] - takeQty;
+												expStockTable.AcceptChanges();
+												needQty -= takeQty;
+												if (needQty == 0.0)
 												{
 													break;
 												}
@@ -394,75 +393,75 @@ namespace J3Main
 								{
 									// An unparsable expiry cell skips the rest of this detail,
 									// including the lot step and the log entry.
-									if (!DateTime.TryParse(dataGridExcel.GetCellValue(num4, dataGridExcel.Columns[cmb_expriation_date.SelectedIndex]).ToString(), out var result))
+									if (!DateTime.TryParse(dataGridExcel.GetCellValue(gridRow, dataGridExcel.Columns[cmb_expriation_date.SelectedIndex]).ToString(), out var expriationDate))
 									{
-										num4++;
+										gridRow++;
 										continue;
 									}
 									cmdText = "SELECT a.* FROM sale_d_expriation AS a WHERE a.midx = -1";
 									// Clone gives the sale_d_expriation schema with no rows,
 									// because the query matches midx -1.
-									DataTable dataTable3 = GVar.Db.GetDataTable(cmdText).Clone();
-									DataRow dataRow2 = dataTable3.NewRow();
-									dataRow2["midx"] = dataRow["midx"];
-									dataRow2["pcode"] = dataRow["pcode"];
-									dataRow2["seq"] = dataRow["seq"];
-									dataRow2["expriation_date"] = result.ToString("yyyy-MM-dd");
-									dataRow2["qty"] = num6;
-									dataTable3.Rows.Add(dataRow2);
-									if (ExpriationStockTable.InsertSaleOrMoveManual(GVar.Db, dataRow2, 1))
+									DataTable saleExpTable = GVar.Db.GetDataTable(cmdText).Clone();
+									DataRow saleExpRow = saleExpTable.NewRow();
+									saleExpRow["midx"] = detailRow["midx"];
+									saleExpRow["pcode"] = detailRow["pcode"];
+									saleExpRow["seq"] = detailRow["seq"];
+									saleExpRow["expriation_date"] = expriationDate.ToString("yyyy-MM-dd");
+									saleExpRow["qty"] = needQty;
+									saleExpTable.Rows.Add(saleExpRow);
+									if (ExpriationStockTable.InsertSaleOrMoveManual(GVar.Db, saleExpRow, 1))
 									{
-										num6 = 0.0;
+										needQty = 0.0;
 									}
 								}
 							}
 						}
 						if (GVar.ConfigDB.AddonLotManage)
 						{
-							cmdText = " SELECT mj_lot_yn, set_yn FROM product_m WHERE code=" + dataRow["pcode"];
-							string text2 = GVar.Db.ExecuteScalar(cmdText);
-							if (!string.IsNullOrWhiteSpace(text2) && Convert.ToBoolean(text2))
+							cmdText = " SELECT mj_lot_yn, set_yn FROM product_m WHERE code=" + detailRow["pcode"];
+							string mjLotYn = GVar.Db.ExecuteScalar(cmdText);
+							if (!string.IsNullOrWhiteSpace(mjLotYn) && Convert.ToBoolean(mjLotYn))
 							{
-								double num9 = (double)dataRow["qty"];
-								double num10 = 0.0;
+								double needQty = (double)detailRow["qty"];
+								double takeQty = 0.0;
 								if (cmb_lot_code.SelectedIndex == 0)
 								{
-									cmdText = " SELECT SUM(c_qty) as total_qty FROM mj_lot_stock as a WHERE a.c_qty > 0 AND a.pcode =" + dataRow["pcode"];
+									cmdText = " SELECT SUM(c_qty) as total_qty FROM mj_lot_stock as a WHERE a.c_qty > 0 AND a.pcode =" + detailRow["pcode"];
 									GMod.ConvertToDouble(GVar.Db.ExecuteScalar(cmdText));
 									cmdText = "SELECT a.midx, a.dealdate, a.pcode, a.ocode, a.scode, a.lot_code,";
 									cmdText += " a.f_qty, a.c_qty, a.in_type, a.link_key_mast, a.link_key_det, a.data_updated,";
 									cmdText += " b.set_yn ";
 									cmdText += " FROM mj_lot_stock AS a";
 									cmdText += " INNER JOIN product_m AS b ON a.pcode = b.code ";
-									cmdText = cmdText + " WHERE a.pcode =" + dataRow["pcode"];
+									cmdText = cmdText + " WHERE a.pcode =" + detailRow["pcode"];
 									cmdText += " AND a.c_qty > 0";
 									// Lots are used in lot_code order, using the same allocation
 									// and reversal as expiry stock.
 									cmdText += " ORDER BY a.lot_code, a.c_qty ";
-									DataTable dataTable4 = GVar.Db.GetDataTable(cmdText);
-									if (dataTable4 != null)
+									DataTable lotStockTable = GVar.Db.GetDataTable(cmdText);
+									if (lotStockTable != null)
 									{
-										string filterExpression2 = string.Empty;
-										filterExpression2 = " c_qty > 0";
-										DataRow[] array3 = dataTable4.Select(filterExpression2, "");
-										if (array3.Length != 0)
+										string filterExpression = string.Empty;
+										filterExpression = " c_qty > 0";
+										DataRow[] lotStockRows = lotStockTable.Select(filterExpression, "");
+										if (lotStockRows.Length != 0)
 										{
-											num10 = 0.0;
-											for (int num11 = 0; num11 < array3.Length; num11++)
+											takeQty = 0.0;
+											for (int stockIndex = 0; stockIndex < lotStockRows.Length; stockIndex++)
 											{
-												num10 = (double)array3[num11]["c_qty"];
-												if (num9 <= num10)
+												takeQty = (double)lotStockRows[stockIndex]["c_qty"];
+												if (needQty <= takeQty)
 												{
-													num10 = num9;
+													takeQty = needQty;
 												}
-												if (MjLotStockTable.DBUpdateJego(GVar.Db, array3[num11]["midx"].ToString(), num10) && !MjLotStockTable.InsertSaleProduct(GVar.Db, dataRow, array3[num11], num10, "sale_d_mj_lot"))
+												if (MjLotStockTable.DBUpdateJego(GVar.Db, lotStockRows[stockIndex]["midx"].ToString(), takeQty) && !MjLotStockTable.InsertSaleProduct(GVar.Db, detailRow, lotStockRows[stockIndex], takeQty, "sale_d_mj_lot"))
 												{
-													MjLotStockTable.DBUpdateJego(GVar.Db, array3[num11]["midx"].ToString(), -1.0 * num10);
+													MjLotStockTable.DBUpdateJego(GVar.Db, lotStockRows[stockIndex]["midx"].ToString(), -1.0 * takeQty);
 												}
-												array3[num11]["c_qty"] = (double)array3[num11]["c_qty"] - num10;
-												dataTable4.AcceptChanges();
-												num9 -= num10;
-												if (num9 == 0.0)
+												lotStockRows[stockIndex]["c_qty"] = (double)lotStockRows[stockIndex]["c_qty"] - takeQty;
+												lotStockTable.AcceptChanges();
+												needQty -= takeQty;
+												if (needQty == 0.0)
 												{
 													break;
 												}
@@ -472,70 +471,70 @@ namespace J3Main
 								}
 								else
 								{
-									string text3 = dataGridExcel.GetCellValue(num4, dataGridExcel.Columns[cmb_lot_code.SelectedIndex]).ToString();
+									string lotCode = dataGridExcel.GetCellValue(gridRow, dataGridExcel.Columns[cmb_lot_code.SelectedIndex]).ToString();
 									// An empty lot cell skips the rest of this detail.
-									if (string.IsNullOrEmpty(text3))
+									if (string.IsNullOrEmpty(lotCode))
 									{
-										num4++;
+										gridRow++;
 										continue;
 									}
 									cmdText = "SELECT a.* FROM sale_d_mj_lot AS a WHERE a.midx = -1";
-									DataTable dataTable5 = GVar.Db.GetDataTable(cmdText).Clone();
-									DataRow dataRow3 = dataTable5.NewRow();
-									dataRow3["midx"] = dataRow["midx"];
-									dataRow3["pcode"] = dataRow["pcode"];
-									dataRow3["seq"] = dataRow["seq"];
-									dataRow3["lot_code"] = text3;
-									dataRow3["qty"] = num9;
-									dataTable5.Rows.Add(dataRow3);
-									if (MjLotStockTable.InsertSaleOrMoveManual(GVar.Db, dataRow3, 1))
+									DataTable saleLotTable = GVar.Db.GetDataTable(cmdText).Clone();
+									DataRow saleLotRow = saleLotTable.NewRow();
+									saleLotRow["midx"] = detailRow["midx"];
+									saleLotRow["pcode"] = detailRow["pcode"];
+									saleLotRow["seq"] = detailRow["seq"];
+									saleLotRow["lot_code"] = lotCode;
+									saleLotRow["qty"] = needQty;
+									saleLotTable.Rows.Add(saleLotRow);
+									if (MjLotStockTable.InsertSaleOrMoveManual(GVar.Db, saleLotRow, 1))
 									{
-										num9 = 0.0;
+										needQty = 0.0;
 									}
 								}
 							}
 						}
-						AddTextLog(this.MasterIndex.ToString(), dataRow["seq"].ToString(), dataRow["data_created"].ToString());
-						num4++;
+						AddTextLog(this.MasterIndex.ToString(), detailRow["seq"].ToString(), detailRow["data_created"].ToString());
+						gridRow++;
 					}
 					// The commission is a percentage of the master's saved detail total. For
 					// example, a total of 50000 at sl_commission 3 gives 1500, added as a -1500
 					// line rounded to OptPriceDecNum places.
 					if (GVar.ConfigDB.AddonCp2201Yn && m_bizMode == BizMode.SALE)
 					{
-						num = 0.0;
-						num2 = 0.0;
+						detailTotal = 0.0;
+						commission = 0.0;
 						cmdText = "SELECT a.code, a.code1, a.comp_name, a.comp_alias, a.vattype, a.sale_price_no AS price_no, a.sale_dcrate AS dcrate ";
 						cmdText += " , a.sl_commission";
 						cmdText += " FROM customers AS a";
 						cmdText += " WHERE ";
-						cmdText = cmdText + " a.code = " + row["ccode"];
-						dataTable = GVar.Db.GetDataTable(cmdText);
+						cmdText = cmdText + " a.code = " + masterRow["ccode"];
+						customerTable = GVar.Db.GetDataTable(cmdText);
 						// Exactly one customer row is required. Otherwise no commission line is
 						// added.
-						if (dataTable != null && dataTable.Rows.Count == 1)
+						if (customerTable != null && customerTable.Rows.Count == 1)
 						{
 							cmdText = "SELECT IFNULL(SUM(a.tot_amt),0) AS tot_amt FROM sale_d AS a WHERE a.midx = " + this.MasterIndex;
-							num = double.Parse(GVar.Db.ExecuteScalar(cmdText));
-							if ((double)dataTable.Rows[0]["sl_commission"] != 0.0)
+							detailTotal = double.Parse(GVar.Db.ExecuteScalar(cmdText));
+							if ((double)customerTable.Rows[0]["sl_commission"] != 0.0)
 							{
-								num2 = Math.Round(num * ((double)dataTable.Rows[0]["sl_commission"] / 100.0), GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero);
+								commission = Math.Round(detailTotal * ((double)customerTable.Rows[0]["sl_commission"] / 100.0), GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero);
 							}
-							if (num2 != 0.0)
+							if (commission != 0.0)
 							{
 								TableBase dbDet = null;
-								DataTable dataTable6 = null;
+								DataTable detTable = null;
 								dbDet = new SaleDetTable(GVar.Db, m_bizMode);
-								dataTable6 = GVar.Db.GetEmptyDataTable(dbDet.TableName);
-								DataRow newRow = dbDet.GetNewRow(dataTable6);
-								ExportToSaleDetail_Commission(this.MasterIndex, newRow, row, dbDet, num3, dataTable.Rows[0], num2 * -1.0);
+								detTable = GVar.Db.GetEmptyDataTable(dbDet.TableName);
+								DataRow newRow = dbDet.GetNewRow(detTable);
+								ExportToSaleDetail_Commission(this.MasterIndex, newRow, masterRow, dbDet, scode, customerTable.Rows[0], commission * -1.0);
 							}
 						}
 					}
 				}
 			}
 			progressDialog.Close();
-			AddLog(num4 + Properties.Resources.Str04422);
+			AddLog(gridRow + Properties.Resources.Str04422);
 			return true;
 		}
 
@@ -593,8 +592,7 @@ namespace J3Main
 		private void Setting_ShowCName()
 		{
 			bool? isChecked = chkShowCName.IsChecked;
-			bool flag = true;
-			if (isChecked.GetValueOrDefault() == flag && isChecked.HasValue)
+			if (isChecked.GetValueOrDefault() == true && isChecked.HasValue)
 			{
 				pnlCcode.Visibility = Visibility.Visible;
 				fbCustomer.IsEnabled = false;
@@ -618,8 +616,7 @@ namespace J3Main
 		private void Setting_ShowSName()
 		{
 			bool? isChecked = chkShowSName.IsChecked;
-			bool flag = true;
-			if (isChecked.GetValueOrDefault() == flag && isChecked.HasValue)
+			if (isChecked.GetValueOrDefault() == true && isChecked.HasValue)
 			{
 				pnlScode.Visibility = Visibility.Visible;
 				cmbStoreHouses.IsEnabled = false;
@@ -642,8 +639,7 @@ namespace J3Main
 		private void Setting_ShowSaleCharge()
 		{
 			bool? isChecked = chkShowSaleChargeField.IsChecked;
-			bool flag = true;
-			if (isChecked.GetValueOrDefault() == flag && isChecked.HasValue)
+			if (isChecked.GetValueOrDefault() == true && isChecked.HasValue)
 			{
 				dck_SaleChargeName.Visibility = Visibility.Visible;
 				cmbSaleCharge.IsEnabled = false;
