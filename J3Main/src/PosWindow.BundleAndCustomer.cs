@@ -43,19 +43,19 @@ namespace J3Main
 
             // A null result or no rows means no active promotion, and the lines are left
             // unchanged.
-            DataTable dataTable = GVar.Db.GetDataTable(strSQL, true, false);
-            if (dataTable is null)
+            DataTable promotionRows = GVar.Db.GetDataTable(strSQL, true, false);
+            if (promotionRows is null)
             {
                 return;
             }
-            if(dataTable.Rows.Count <= 0)
+            if(promotionRows.Rows.Count <= 0)
             {
                 return;
             }
 
             {
                 string strFilter = "";
-                for (int i = 0; i < dataTable.Rows.Count; i++)
+                for (int i = 0; i < promotionRows.Rows.Count; i++)
                 {
                     if (strFilter != "")
                     {
@@ -65,30 +65,30 @@ namespace J3Main
                     {
                         strFilter = "(";
                     }
-                    strFilter += string.Format("pcode = {0}", dataTable.Rows[i]["pcode"]);
+                    strFilter += string.Format("pcode = {0}", promotionRows.Rows[i]["pcode"]);
                 }
 
                 // Only rows that are not yet in a bundle (bundle = '') are taken, so lines that
                 // are already discounted are never counted twice.
                 strFilter += ") and bundle = ''";
 
-                var dataRows = m_dtTableDet.Select(strFilter).ToList();
+                var eligibleRows = m_dtTableDet.Select(strFilter).ToList();
 
-                if(dataRows is null)
+                if(eligibleRows is null)
                 {
                     return;
                 }
 
                 // Total, qty and discount_qty are read from the first result row only. If several
                 // promotions match, the first one decides.
-                int iTotal = Convert.ToInt32(dataTable.Rows[0]["total"].ToString());
-                double dQty = double.Parse(dataTable.Rows[0]["qty"].ToString());
-                double dDiscount_qty = double.Parse(dataTable.Rows[0]["discount_qty"].ToString());
+                int iTotal = Convert.ToInt32(promotionRows.Rows[0]["total"].ToString());
+                double dQty = double.Parse(promotionRows.Rows[0]["qty"].ToString());
+                double dDiscount_qty = double.Parse(promotionRows.Rows[0]["discount_qty"].ToString());
 
                 double dSumQty = 0;
-                for (int i = 0; i < dataRows.Count; i++)
+                for (int i = 0; i < eligibleRows.Count; i++)
                 {
-                    dSumQty += double.Parse(dataRows[i]["qty"].ToString());
+                    dSumQty += double.Parse(eligibleRows[i]["qty"].ToString());
                 }
 
                 // Nothing changes until the combined quantity of all eligible rows reaches the
@@ -108,17 +108,17 @@ namespace J3Main
                 // group reaches iTotal. Once the first group is closed (isadd), every later
                 // matching row is only moved to the end with a new seq and written again as a
                 // fresh sale_d line.
-                for (int i = 0; i < dataRows.Count; i++)
+                for (int i = 0; i < eligibleRows.Count; i++)
                 {
-                    double _qty = double.Parse(dataRows[i]["qty"].ToString());
+                    double _qty = double.Parse(eligibleRows[i]["qty"].ToString());
 
                     if (isadd == true)
                     {
                         // The old seq is captured before the row is removed, so the stored sale_d
                         // line can still be found by it.
-                        string _seq = dataRows[i]["seq"].ToString();
+                        string _seq = eligibleRows[i]["seq"].ToString();
                         DataRow newDataRow = m_dtTableDet.NewRow();
-                        newDataRow.ItemArray = dataRows[i].ItemArray.Clone() as object[];
+                        newDataRow.ItemArray = eligibleRows[i].ItemArray.Clone() as object[];
                         // The new seq is the last table row's seq + 1. This assumes the last row
                         // always holds the highest seq, which holds because every moved or created
                         // row is appended at the end.
@@ -126,7 +126,7 @@ namespace J3Main
                         // The row is moved by cloning it, removing the original and appending the
                         // clone, so bundled rows end up grouped at the end of the grid in bundle
                         // order.
-                        m_dtTableDet.Rows.Remove(dataRows[i]);
+                        m_dtTableDet.Rows.Remove(eligibleRows[i]);
                         m_dtTableDet.Rows.Add(newDataRow);
 
                         if (MasterIndex != -1)
@@ -148,24 +148,24 @@ namespace J3Main
                         // updated to match.
                         if (dSum < iTotal)
                         {
-                            dataRows[i]["tot_amt"] =0;
-                            dataRows[i]["bigo"] = "묶음할인 적용";
-                            dataRows[i]["bundle"] = "B";
-                            dataRows[i]["bundle_midx"] = dataTable.Rows[0]["midx"];
-                            dataRows[i]["bundle_total"] = iTotal;
+                            eligibleRows[i]["tot_amt"] =0;
+                            eligibleRows[i]["bigo"] = "묶음할인 적용";
+                            eligibleRows[i]["bundle"] = "B";
+                            eligibleRows[i]["bundle_midx"] = promotionRows.Rows[0]["midx"];
+                            eligibleRows[i]["bundle_total"] = iTotal;
 
                             if (MasterIndex != -1)
                             {
                                 string strSQLS = "";
-                                strSQLS = string.Format("UPDATE sale_d AS s SET s.tot_amt = 0 WHERE s.midx = {0} AND s.seq = {1}", MasterIndex, dataRows[i]["seq"].ToString());
+                                strSQLS = string.Format("UPDATE sale_d AS s SET s.tot_amt = 0 WHERE s.midx = {0} AND s.seq = {1}", MasterIndex, eligibleRows[i]["seq"].ToString());
                                 GVar.Db.ExecuteNonQuery(strSQLS);
                             }
-                            string _seq = dataRows[i]["seq"].ToString();
+                            string _seq = eligibleRows[i]["seq"].ToString();
 
                             DataRow newDataRow = m_dtTableDet.NewRow();
-                            newDataRow.ItemArray = dataRows[i].ItemArray.Clone() as object[];
+                            newDataRow.ItemArray = eligibleRows[i].ItemArray.Clone() as object[];
                             newDataRow["seq"] = Convert.ToInt32(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
-                            m_dtTableDet.Rows.Remove(dataRows[i]);
+                            m_dtTableDet.Rows.Remove(eligibleRows[i]);
                             m_dtTableDet.Rows.Add(newDataRow);
 
                             if (MasterIndex != -1)
@@ -178,25 +178,25 @@ namespace J3Main
                         }
                         else if (dSum == iTotal)
                         {
-                            dataRows[i]["tot_amt"] = 0;
-                            dataRows[i]["bigo"] = "묶음할인 적용";
-                            dataRows[i]["bundle"] = "B";
-                            dataRows[i]["bundle_midx"] = dataTable.Rows[0]["midx"];
-                            dataRows[i]["bundle_total"] = iTotal;
+                            eligibleRows[i]["tot_amt"] = 0;
+                            eligibleRows[i]["bigo"] = "묶음할인 적용";
+                            eligibleRows[i]["bundle"] = "B";
+                            eligibleRows[i]["bundle_midx"] = promotionRows.Rows[0]["midx"];
+                            eligibleRows[i]["bundle_total"] = iTotal;
 
                             if (MasterIndex != -1)
                             {
                                 string strSQLS = "";
-                                strSQLS = string.Format("UPDATE sale_d AS s SET s.tot_amt = 0 WHERE s.midx = {0} AND s.seq = {1}", MasterIndex, dataRows[i]["seq"].ToString());
+                                strSQLS = string.Format("UPDATE sale_d AS s SET s.tot_amt = 0 WHERE s.midx = {0} AND s.seq = {1}", MasterIndex, eligibleRows[i]["seq"].ToString());
                                 GVar.Db.ExecuteNonQuery(strSQLS);
                             }
 
-                            string _seq = dataRows[i]["seq"].ToString();
+                            string _seq = eligibleRows[i]["seq"].ToString();
 
                             DataRow newDataRow = m_dtTableDet.NewRow();
-                            newDataRow.ItemArray = dataRows[i].ItemArray.Clone() as object[];
+                            newDataRow.ItemArray = eligibleRows[i].ItemArray.Clone() as object[];
                             newDataRow["seq"] = Convert.ToInt32(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
-                            m_dtTableDet.Rows.Remove(dataRows[i]);
+                            m_dtTableDet.Rows.Remove(eligibleRows[i]);
                             m_dtTableDet.Rows.Add(newDataRow);
 
                             if (MasterIndex != -1)
@@ -207,29 +207,29 @@ namespace J3Main
                             }
 
                             bundle_seq.Add(newDataRow["seq"].ToString());
-                            DataRow dataRow2 = m_dtTableDet.NewRow();
-                            dataRow2.ItemArray = newDataRow.ItemArray.Clone() as object[];
+                            DataRow bundlePriceRow = m_dtTableDet.NewRow();
+                            bundlePriceRow.ItemArray = newDataRow.ItemArray.Clone() as object[];
                             // The bundle price line uses pcode "1" with qty 1 and takes its price
                             // and tot_amt from the promotion. Its bundle_seq lists the seqs of the
                             // member rows it pays for.
-                            dataRow2["pcode"] = "1";
-                            dataRow2["qty"] = 1;
-                            dataRow2["seq"] = GMod.ConvertToInt(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
-                            dataRow2["midx"] = newDataRow["midx"];
-                            dataRow2["pname"] = string.Format("묶음할인[{0}]", dataTable.Rows[0]["name"]);
-                            dataRow2["tot_amt"] = dataTable.Rows[0]["price"];
-                            dataRow2["price"] = dataTable.Rows[0]["price"];
-                            dataRow2["slip_type"] = newDataRow["slip_type"];
-                            dataRow2["pcode1"] = "000000";
-                            dataRow2["pce_bcode1"] = "";
-                            dataRow2["bigo"] = "";
-                            dataRow2["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
-                            m_dtTableDet.Rows.Add(dataRow2);
+                            bundlePriceRow["pcode"] = "1";
+                            bundlePriceRow["qty"] = 1;
+                            bundlePriceRow["seq"] = GMod.ConvertToInt(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
+                            bundlePriceRow["midx"] = newDataRow["midx"];
+                            bundlePriceRow["pname"] = string.Format("묶음할인[{0}]", promotionRows.Rows[0]["name"]);
+                            bundlePriceRow["tot_amt"] = promotionRows.Rows[0]["price"];
+                            bundlePriceRow["price"] = promotionRows.Rows[0]["price"];
+                            bundlePriceRow["slip_type"] = newDataRow["slip_type"];
+                            bundlePriceRow["pcode1"] = "000000";
+                            bundlePriceRow["pce_bcode1"] = "";
+                            bundlePriceRow["bigo"] = "";
+                            bundlePriceRow["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
+                            m_dtTableDet.Rows.Add(bundlePriceRow);
                             isadd = true;
 
                             if (MasterIndex != -1)
                             {
-                                InsertDetail(dataRow2);
+                                InsertDetail(bundlePriceRow);
                             }
 
                             // Every member row gets the same comma-joined seq list, which ties the
@@ -267,7 +267,7 @@ namespace J3Main
                                     if (dTemp != 0)
                                     {
                                         DataRow newDataRow = m_dtTableDet.NewRow();
-                                        newDataRow.ItemArray = dataRows[i].ItemArray.Clone() as object[];
+                                        newDataRow.ItemArray = eligibleRows[i].ItemArray.Clone() as object[];
                                         // When dTemp is 0 this takes a full iTotal out of the row.
                                         // Otherwise it takes only what the open group still needs.
                                         newDataRow["qty"] = iTotal - dTemp;
@@ -275,7 +275,7 @@ namespace J3Main
                                         newDataRow["tot_amt"] = 0;
                                         newDataRow["bigo"] = "묶음할인 적용";
                                         newDataRow["bundle"] = "B";
-                                        newDataRow["bundle_midx"] = dataTable.Rows[0]["midx"];
+                                        newDataRow["bundle_midx"] = promotionRows.Rows[0]["midx"];
                                         newDataRow["bundle_total"] = iTotal;
                                         bundle_seq.Add(newDataRow["seq"].ToString());
                                         m_dtTableDet.Rows.Add(newDataRow);
@@ -288,13 +288,13 @@ namespace J3Main
                                         // The original row keeps the leftover quantity.
                                         // UpdateNewDetail recalculates its amount, and the saved
                                         // line is then given the new tot_amt.
-                                        dataRows[i]["qty"] = _qty - (iTotal - dTemp);
-                                        UpdateNewDetail(dataRows[i], false);
+                                        eligibleRows[i]["qty"] = _qty - (iTotal - dTemp);
+                                        UpdateNewDetail(eligibleRows[i], false);
 
                                         if (MasterIndex != -1)
                                         {
                                             string strSQLS = "";
-                                            strSQLS = string.Format("UPDATE sale_d AS s SET s.tot_amt = {0} WHERE s.midx = {1} AND s.seq = {2}", dataRows[i]["tot_amt"], MasterIndex, dataRows[i]["seq"].ToString());
+                                            strSQLS = string.Format("UPDATE sale_d AS s SET s.tot_amt = {0} WHERE s.midx = {1} AND s.seq = {2}", eligibleRows[i]["tot_amt"], MasterIndex, eligibleRows[i]["seq"].ToString());
                                             GVar.Db.ExecuteNonQuery(strSQLS);
                                         }
 
@@ -304,26 +304,26 @@ namespace J3Main
                                         dSum = _qty - (iTotal - dTemp);
                                         dTemp = 0;
 
-                                        DataRow dataRow2 = m_dtTableDet.NewRow();
-                                        dataRow2.ItemArray = newDataRow.ItemArray.Clone() as object[];
-                                        dataRow2["pcode"] = "1";
-                                        dataRow2["qty"] = 1;
-                                        dataRow2["seq"] = GMod.ConvertToInt(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
-                                        dataRow2["midx"] = dataRows[i]["midx"];
-                                        dataRow2["pname"] = string.Format("묶음할인[{0}]", dataTable.Rows[0]["name"]);
-                                        dataRow2["tot_amt"] = dataTable.Rows[0]["price"];
-                                        dataRow2["price"] = dataTable.Rows[0]["price"];
-                                        dataRow2["slip_type"] = dataRows[i]["slip_type"];
-                                        dataRow2["pcode1"] = "000000";
-                                        dataRow2["pce_bcode1"] = "";
-                                        dataRow2["bigo"] = "";
-                                        dataRow2["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
-                                        m_dtTableDet.Rows.Add(dataRow2);
+                                        DataRow bundlePriceRow = m_dtTableDet.NewRow();
+                                        bundlePriceRow.ItemArray = newDataRow.ItemArray.Clone() as object[];
+                                        bundlePriceRow["pcode"] = "1";
+                                        bundlePriceRow["qty"] = 1;
+                                        bundlePriceRow["seq"] = GMod.ConvertToInt(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
+                                        bundlePriceRow["midx"] = eligibleRows[i]["midx"];
+                                        bundlePriceRow["pname"] = string.Format("묶음할인[{0}]", promotionRows.Rows[0]["name"]);
+                                        bundlePriceRow["tot_amt"] = promotionRows.Rows[0]["price"];
+                                        bundlePriceRow["price"] = promotionRows.Rows[0]["price"];
+                                        bundlePriceRow["slip_type"] = eligibleRows[i]["slip_type"];
+                                        bundlePriceRow["pcode1"] = "000000";
+                                        bundlePriceRow["pce_bcode1"] = "";
+                                        bundlePriceRow["bigo"] = "";
+                                        bundlePriceRow["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
+                                        m_dtTableDet.Rows.Add(bundlePriceRow);
                                         isadd = true;
 
                                         if (MasterIndex != -1)
                                         {
-                                            InsertDetail(dataRow2);
+                                            InsertDetail(bundlePriceRow);
                                         }
 
                                         for (int iBundle = 0; iBundle < bundle_seq.Count; iBundle++)
@@ -343,13 +343,13 @@ namespace J3Main
                                     else if(dSum > iTotal)
                                     {
                                         DataRow newDataRow = m_dtTableDet.NewRow();
-                                        newDataRow.ItemArray = dataRows[i].ItemArray.Clone() as object[];
+                                        newDataRow.ItemArray = eligibleRows[i].ItemArray.Clone() as object[];
                                         newDataRow["qty"] = iTotal - dTemp;
                                         newDataRow["seq"] = Convert.ToInt32(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
                                         newDataRow["tot_amt"] = 0;
                                         newDataRow["bigo"] = "묶음할인 적용";
                                         newDataRow["bundle"] = "B";
-                                        newDataRow["bundle_midx"] = dataTable.Rows[0]["midx"];
+                                        newDataRow["bundle_midx"] = promotionRows.Rows[0]["midx"];
                                         newDataRow["bundle_total"] = iTotal;
                                         bundle_seq.Add(newDataRow["seq"].ToString());
                                         m_dtTableDet.Rows.Add(newDataRow);
@@ -360,32 +360,32 @@ namespace J3Main
                                             InsertDetail(newDataRow);
                                         }
 
-                                        dataRows[i]["qty"] = _qty - (iTotal - dTemp);
-                                        UpdateNewDetail(dataRows[i], false);
+                                        eligibleRows[i]["qty"] = _qty - (iTotal - dTemp);
+                                        UpdateNewDetail(eligibleRows[i], false);
 
                                         dSum = _qty - (iTotal - dTemp);
                                         dTemp = 0;
 
-                                        DataRow dataRow2 = m_dtTableDet.NewRow();
-                                        dataRow2.ItemArray = newDataRow.ItemArray.Clone() as object[];
-                                        dataRow2["pcode"] = "1";
-                                        dataRow2["qty"] = 1;
-                                        dataRow2["seq"] = GMod.ConvertToInt(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
-                                        dataRow2["midx"] = dataRows[i]["midx"];
-                                        dataRow2["pname"] = string.Format("묶음할인[{0}]", dataTable.Rows[0]["name"]);
-                                        dataRow2["tot_amt"] = dataTable.Rows[0]["price"];
-                                        dataRow2["price"] = dataTable.Rows[0]["price"];
-                                        dataRow2["slip_type"] = dataRows[i]["slip_type"];
-                                        dataRow2["pcode1"] = "000000";
-                                        dataRow2["pce_bcode1"] = "";
-                                        dataRow2["bigo"] = "";
-                                        dataRow2["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
-                                        m_dtTableDet.Rows.Add(dataRow2);
+                                        DataRow bundlePriceRow = m_dtTableDet.NewRow();
+                                        bundlePriceRow.ItemArray = newDataRow.ItemArray.Clone() as object[];
+                                        bundlePriceRow["pcode"] = "1";
+                                        bundlePriceRow["qty"] = 1;
+                                        bundlePriceRow["seq"] = GMod.ConvertToInt(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
+                                        bundlePriceRow["midx"] = eligibleRows[i]["midx"];
+                                        bundlePriceRow["pname"] = string.Format("묶음할인[{0}]", promotionRows.Rows[0]["name"]);
+                                        bundlePriceRow["tot_amt"] = promotionRows.Rows[0]["price"];
+                                        bundlePriceRow["price"] = promotionRows.Rows[0]["price"];
+                                        bundlePriceRow["slip_type"] = eligibleRows[i]["slip_type"];
+                                        bundlePriceRow["pcode1"] = "000000";
+                                        bundlePriceRow["pce_bcode1"] = "";
+                                        bundlePriceRow["bigo"] = "";
+                                        bundlePriceRow["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
+                                        m_dtTableDet.Rows.Add(bundlePriceRow);
                                         isadd = true;
 
                                         if (MasterIndex != -1)
                                         {
-                                            InsertDetail(dataRow2);
+                                            InsertDetail(bundlePriceRow);
                                         }
 
                                         for (int iBundle = 0; iBundle < bundle_seq.Count; iBundle++)
@@ -401,13 +401,13 @@ namespace J3Main
                                             bundleRow[0]["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
                                         }
 
-                                       string _seq = dataRows[i]["seq"].ToString();
+                                       string _seq = eligibleRows[i]["seq"].ToString();
 
-                                        DataRow newRow2 = m_dtTableDet.NewRow();
-                                        newRow2.ItemArray = dataRows[i].ItemArray.Clone() as object[];
-                                        newRow2["seq"] = Convert.ToInt32(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
-                                        m_dtTableDet.Rows.Remove(dataRows[i]);
-                                        m_dtTableDet.Rows.Add(newRow2);
+                                        DataRow movedRow = m_dtTableDet.NewRow();
+                                        movedRow.ItemArray = eligibleRows[i].ItemArray.Clone() as object[];
+                                        movedRow["seq"] = Convert.ToInt32(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
+                                        m_dtTableDet.Rows.Remove(eligibleRows[i]);
+                                        m_dtTableDet.Rows.Add(movedRow);
 
                                         if (MasterIndex != -1)
                                         {
@@ -415,25 +415,25 @@ namespace J3Main
                                             delSQL = string.Format("DELETE FROM sale_d WHERE midx = {0} AND seq = {1}", MasterIndex, _seq);
                                             GVar.Db.ExecuteNonQuery(delSQL);
                                         }
-                                        InsertDetail(newRow2);
+                                        InsertDetail(movedRow);
 
-                                        bundle_seq.Add(newRow2["seq"].ToString());
+                                        bundle_seq.Add(movedRow["seq"].ToString());
                                         bundle_seq.Clear();
                                     }
                                     else if (dSum == iTotal)
                                     {
-                                        dataRows[i]["tot_amt"] = 0;
-                                        dataRows[i]["bigo"] = "묶음할인 적용";
-                                        dataRows[i]["bundle"] = "B";
-                                        dataRows[i]["bundle_midx"] = dataTable.Rows[0]["midx"];
-                                        dataRows[i]["bundle_total"] = iTotal;
+                                        eligibleRows[i]["tot_amt"] = 0;
+                                        eligibleRows[i]["bigo"] = "묶음할인 적용";
+                                        eligibleRows[i]["bundle"] = "B";
+                                        eligibleRows[i]["bundle_midx"] = promotionRows.Rows[0]["midx"];
+                                        eligibleRows[i]["bundle_total"] = iTotal;
 
-                                        string _seq = dataRows[i]["seq"].ToString();
+                                        string _seq = eligibleRows[i]["seq"].ToString();
 
                                         DataRow newDataRow = m_dtTableDet.NewRow();
-                                        newDataRow.ItemArray = dataRows[i].ItemArray.Clone() as object[];
+                                        newDataRow.ItemArray = eligibleRows[i].ItemArray.Clone() as object[];
                                         newDataRow["seq"] = Convert.ToInt32(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
-                                        m_dtTableDet.Rows.Remove(dataRows[i]);
+                                        m_dtTableDet.Rows.Remove(eligibleRows[i]);
                                         m_dtTableDet.Rows.Add(newDataRow);
 
                                         if (MasterIndex != -1)
@@ -444,32 +444,32 @@ namespace J3Main
                                         }
 
                                         bundle_seq.Add(newDataRow["seq"].ToString());
-                                        DataRow dataRow2 = m_dtTableDet.NewRow();
-                                        dataRow2.ItemArray = newDataRow.ItemArray.Clone() as object[];
-                                        dataRow2["pcode"] = "1";
-                                        dataRow2["qty"] = 1;
-                                        dataRow2["seq"] = GMod.ConvertToInt(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
-                                        dataRow2["midx"] = newDataRow["midx"];
-                                        dataRow2["pname"] = string.Format("묶음할인[{0}]", dataTable.Rows[0]["name"]);
-                                        dataRow2["tot_amt"] = dataTable.Rows[0]["price"];
-                                        dataRow2["price"] = dataTable.Rows[0]["price"];
-                                        dataRow2["slip_type"] = newDataRow["slip_type"];
-                                        dataRow2["pcode1"] = "000000";
-                                        dataRow2["pce_bcode1"] = "";
-                                        dataRow2["bigo"] = "";
-                                        dataRow2["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
+                                        DataRow bundlePriceRow = m_dtTableDet.NewRow();
+                                        bundlePriceRow.ItemArray = newDataRow.ItemArray.Clone() as object[];
+                                        bundlePriceRow["pcode"] = "1";
+                                        bundlePriceRow["qty"] = 1;
+                                        bundlePriceRow["seq"] = GMod.ConvertToInt(m_dtTableDet.Rows[m_dtTableDet.Rows.Count - 1]["seq"]) + 1;
+                                        bundlePriceRow["midx"] = newDataRow["midx"];
+                                        bundlePriceRow["pname"] = string.Format("묶음할인[{0}]", promotionRows.Rows[0]["name"]);
+                                        bundlePriceRow["tot_amt"] = promotionRows.Rows[0]["price"];
+                                        bundlePriceRow["price"] = promotionRows.Rows[0]["price"];
+                                        bundlePriceRow["slip_type"] = newDataRow["slip_type"];
+                                        bundlePriceRow["pcode1"] = "000000";
+                                        bundlePriceRow["pce_bcode1"] = "";
+                                        bundlePriceRow["bigo"] = "";
+                                        bundlePriceRow["bundle_seq"] = string.Join(", ", bundle_seq.ToArray());
 
                                         // The full quantity of this row was used, so the completed
                                         // bundle is taken off the running sum. This ends the loop
                                         // when dSum reaches 0.
                                         dSum -= iTotal;
 
-                                        m_dtTableDet.Rows.Add(dataRow2);
+                                        m_dtTableDet.Rows.Add(bundlePriceRow);
                                         isadd = true;
 
                                         if (MasterIndex != -1)
                                         {
-                                            InsertDetail(dataRow2);
+                                            InsertDetail(bundlePriceRow);
                                         }
 
                                         for (int iBundle = 0; iBundle < bundle_seq.Count; iBundle++)
