@@ -23,17 +23,17 @@ namespace J3Main
             {
                 return false;
             }
-            int num = -1;
+            int firstValue = -1;
             foreach (DataRowView view in this.dataGrid1.SelectedItems)
             {
                 // Null keys are skipped, so a selection mixing unsaved lines with lines of one
                 // slip still counts as one value. A selection of only null keys also returns true.
-                if ((view[_fieldName] != DBNull.Value) && (num == -1))
+                if ((view[_fieldName] != DBNull.Value) && (firstValue == -1))
                 {
-                    num = (int) view[_fieldName];
+                    firstValue = (int) view[_fieldName];
                     continue;
                 }
-                if ((view[_fieldName] != DBNull.Value) && (num != ((int) view[_fieldName])))
+                if ((view[_fieldName] != DBNull.Value) && (firstValue != ((int) view[_fieldName])))
                 {
                     return false;
                 }
@@ -55,47 +55,47 @@ namespace J3Main
             // With _changeLastRowMidx the last row is left out of the comparison, so a trailing
             // entry row does not count against the single-slip check; that row is then pulled onto
             // the common slip below.
-            int num2 = _changeLastRowMidx ? (this.m_dtTableDet.Rows.Count - 1) : this.m_dtTableDet.Rows.Count;
-            int num3 = -1;
-            for (int i = 0; i < num2; i++)
+            int rowCount = _changeLastRowMidx ? (this.m_dtTableDet.Rows.Count - 1) : this.m_dtTableDet.Rows.Count;
+            int commonMidx = -1;
+            for (int i = 0; i < rowCount; i++)
             {
-                int num4;
+                int rowMidx;
                 DataRow row = this.m_dtTableDet.Rows[i];
                 // A missing key counts as 0, so new lines without a slip compare equal to each
                 // other but differ from any saved slip.
                 if (row[this.m_dbDet.KeyField] == DBNull.Value)
                 {
-                    num4 = 0;
+                    rowMidx = 0;
                 }
                 else
                 {
-                    num4 = (int) row[this.m_dbDet.KeyField];
+                    rowMidx = (int) row[this.m_dbDet.KeyField];
                 }
-                if (num3 == -1)
+                if (commonMidx == -1)
                 {
-                    num3 = num4;
+                    commonMidx = rowMidx;
                     continue;
                 }
-                if (num3 != num4)
+                if (commonMidx != rowMidx)
                 {
                     return false;
                 }
             }
-            // num3 stays -1 only when no rows were compared, so an empty table, or one holding
+            // commonMidx stays -1 only when no rows were compared, so an empty table, or one holding
             // only the entry row, never rewrites the last row.
-            if (_changeLastRowMidx && (num3 != -1))
+            if (_changeLastRowMidx && (commonMidx != -1))
             {
-                DataRow row2 = this.m_dtTableDet.Rows[0];
-                DataRow row3 = this.m_dtTableDet.Rows[this.m_dtTableDet.Rows.Count - 1];
+                DataRow firstRow = this.m_dtTableDet.Rows[0];
+                DataRow lastRow = this.m_dtTableDet.Rows[this.m_dtTableDet.Rows.Count - 1];
                 // The last row is rewritten only when its midx differs, so m_iLastRefreshMidx and
                 // the master columns change just once per switch of slip. The deal date is copied
                 // from the first row, which the loop has shown shares that slip.
-                if ((row3["midx"] == DBNull.Value) || (((int) row3["midx"]) != num3))
+                if ((lastRow["midx"] == DBNull.Value) || (((int) lastRow["midx"]) != commonMidx))
                 {
-                    row3["midx"] = num3;
-                    row3["dealdate"] = row2["dealdate"];
-                    this.RefreshMastColumnsInDetRow(row3, num3, false);
-                    this.m_iLastRefreshMidx = num3;
+                    lastRow["midx"] = commonMidx;
+                    lastRow["dealdate"] = firstRow["dealdate"];
+                    this.RefreshMastColumnsInDetRow(lastRow, commonMidx, false);
+                    this.m_iLastRefreshMidx = commonMidx;
                 }
             }
             return true;
@@ -109,22 +109,22 @@ namespace J3Main
             }
             // Slots are filled only for non-null keys, so unused slots stay 0 and Distinct keeps a
             // single 0 in the result. For example, keys 5, null and 5 give [5, 0].
-            int[] input = new int[this.dataGrid1.SelectedItems.Count];
+            int[] midxs = new int[this.dataGrid1.SelectedItems.Count];
             int index = -1;
             foreach (DataRowView view in this.dataGrid1.SelectedItems)
             {
                 if (view[this.m_dbDet.KeyField] != DBNull.Value)
                 {
                     index++;
-                    input[index] = (int) view[this.m_dbDet.KeyField];
+                    midxs[index] = (int) view[this.m_dbDet.KeyField];
                 }
             }
-            return input.Distinct<int>().ToArray<int>();
+            return midxs.Distinct<int>().ToArray<int>();
         }
 
         private int GetSelectedItemsCount(int _midx)
         {
-            int num = 0;
+            int count = 0;
             if (this.dataGrid1.SelectedItems.Count == 0)
             {
                 return 0;
@@ -133,10 +133,10 @@ namespace J3Main
             {
                 if ((view[this.m_dbDet.KeyField] != DBNull.Value) && (((int) view[this.m_dbDet.KeyField]) == _midx))
                 {
-                    num++;
+                    count++;
                 }
             }
-            return num;
+            return count;
         }
 
         private int[] GetMidxs()
@@ -147,17 +147,17 @@ namespace J3Main
             }
             // As with the selection, rows without a key leave 0 entries, so the result can hold a
             // 0 beside the real slip numbers.
-            int[] input = new int[this.m_dtTableDet.Rows.Count];
+            int[] midxs = new int[this.m_dtTableDet.Rows.Count];
             int index = -1;
             foreach (DataRow row in this.m_dtTableDet.Rows)
             {
                 if (row[this.m_dbDet.KeyField] != DBNull.Value)
                 {
                     index++;
-                    input[index] = (int) row[this.m_dbDet.KeyField];
+                    midxs[index] = (int) row[this.m_dbDet.KeyField];
                 }
             }
-            return input.Distinct<int>().ToArray<int>();
+            return midxs.Distinct<int>().ToArray<int>();
         }
 
         /// <summary>
@@ -166,25 +166,24 @@ namespace J3Main
         /// </summary>
         private object FindEmptyMidx(DateTime _dealdate, int _ocode, int curMidx)
         {
-            object obj2 = DBNull.Value;
             string filterExpression = string.Format("dealdate = '{0}' AND ocode = {1} AND midx <> {2}", _dealdate, _ocode, curMidx);
-            DataRow[] rowArray = this.m_dtTableMst.Select(filterExpression, "midx desc");
-            if (rowArray.Length == 0)
+            DataRow[] otherSlips = this.m_dtTableMst.Select(filterExpression, "midx desc");
+            if (otherSlips.Length == 0)
             {
-                return obj2;
+                return DBNull.Value;
             }
             // The same filter is run on the detail table, so this needs dealdate, ocode and midx
             // columns there too. The date is formatted with the current culture, so it must match
             // how the DataTable parses date literals.
-            int[] array = (from r in this.m_dtTableDet.Select(filterExpression) select GMod.ConvertToInt(r["midx"].ToString())).Distinct<int>().ToArray<int>();
-            foreach (DataRow row in rowArray)
+            int[] usedMidxs = (from r in this.m_dtTableDet.Select(filterExpression) select GMod.ConvertToInt(r["midx"].ToString())).Distinct<int>().ToArray<int>();
+            foreach (DataRow row in otherSlips)
             {
-                if ((array.Length == 0) || !array.Contains<int>((int) row["midx"]))
+                if ((usedMidxs.Length == 0) || !usedMidxs.Contains<int>((int) row["midx"]))
                 {
                     return (int) row["midx"];
                 }
             }
-            return obj2;
+            return DBNull.Value;
         }
 
         private int[,] GetSelectedSeqs()
@@ -195,18 +194,18 @@ namespace J3Main
             }
             // Rows whose seq is not above 0 leave trailing 0,0 pairs, and the array length always
             // equals the selection count. Callers must stop at the first pair with seq 0.
-            int[,] numArray = new int[this.dataGrid1.SelectedItems.Count, 2];
+            int[,] seqs = new int[this.dataGrid1.SelectedItems.Count, 2];
             int index = -1;
             foreach (DataRowView view in this.dataGrid1.SelectedItems)
             {
                 if (((int) view[this.m_dbDet.KeyField2]) > 0)
                 {
                     index++;
-                    numArray[index, 0] = (int) view[this.m_dbDet.KeyField];
-                    numArray[index, 1] = (int) view[this.m_dbDet.KeyField2];
+                    seqs[index, 0] = (int) view[this.m_dbDet.KeyField];
+                    seqs[index, 1] = (int) view[this.m_dbDet.KeyField2];
                 }
             }
-            return numArray;
+            return seqs;
         }
 
         /// <summary>
@@ -250,11 +249,11 @@ namespace J3Main
             {
                 return false;
             }
-            foreach (int num in midxsSelectedRows)
+            foreach (int midx in midxsSelectedRows)
             {
                 // Any selected slip that is missing or already saved makes the whole selection not
                 // new.
-                DataRow row = this.m_dtTableMst.Rows.Find(num);
+                DataRow row = this.m_dtTableMst.Rows.Find(midx);
                 if (row == null)
                 {
                     return false;
@@ -297,12 +296,12 @@ namespace J3Main
                 MsgBox.ShowInformation(Properties.Resources.Str04327, "");
                 return -1;
             }
-            int num = (int) ((DataRowView) this.dataGrid1.GetRow(_rowhandle)).Row["pcode"];
-            if (num == 0)
+            int pcode = (int) ((DataRowView) this.dataGrid1.GetRow(_rowhandle)).Row["pcode"];
+            if (pcode == 0)
             {
                 MsgBox.ShowInformation(Properties.Resources.Str04327, "");
             }
-            return num;
+            return pcode;
         }
 
         private TaxIssuedType GetTaxIssuedType(int _midx)
@@ -316,14 +315,14 @@ namespace J3Main
             {
                 return TaxIssuedType.NONE;
             }
-            int num2 = (int) this.m_dtTableDet.Compute("COUNT(taxno)", "midx = " + _midx.ToString() + " AND seq > 0");
+            int taxNoCount = (int) this.m_dtTableDet.Compute("COUNT(taxno)", "midx = " + _midx.ToString() + " AND seq > 0");
             // For example, 3 saved lines with 3 tax numbers give ALL_ISSUED, with 1 give
             // PART_ISSUED, and with 0 give NONE.
-            if (num2 == seqCount)
+            if (taxNoCount == seqCount)
             {
                 return TaxIssuedType.ALL_ISSUED;
             }
-            if (num2 > 0)
+            if (taxNoCount > 0)
             {
                 return TaxIssuedType.PART_ISSUED;
             }
@@ -407,15 +406,15 @@ namespace J3Main
             // filter below uses the slip's own office.
             if (GVar.ConfigDB.AddonMarsaYn && this.IsSelectedOcodeToMstOcodeChanged)
             {
-                DataTable table2 = null;
+                DataTable slipTable = null;
                 if (_midx > 0)
                 {
                     string sSubSQL = "SELECT *";
                     sSubSQL = sSubSQL + " FROM " + this.MST_TABLE_NAME + " m";
                     sSubSQL = sSubSQL + string.Format(" WHERE m.midx = {0}", _midx);
-                    if (((table2 = GVar.Db.GetDataTable(sSubSQL, true, false)) != null) && (table2.Rows.Count > 0))
+                    if (((slipTable = GVar.Db.GetDataTable(sSubSQL, true, false)) != null) && (slipTable.Rows.Count > 0))
                     {
-                        if (!GVar.Auth.IsEnabledOfficeSlipSaleBuyYn && (((int) table2.Rows[0]["ocode"]) != ((int) this.cmbOffice.SelectedValue)))
+                        if (!GVar.Auth.IsEnabledOfficeSlipSaleBuyYn && (((int) slipTable.Rows[0]["ocode"]) != ((int) this.cmbOffice.SelectedValue)))
                         {
                             MsgBox.ShowInformation("타사업장 매입/매출처리 권한이 없습니다.", "");
                             return false;
@@ -423,7 +422,7 @@ namespace J3Main
                         // m_DoNewSlipNo is held true only while the office combo is set, which
                         // marks this as a programmatic change and not a user choice.
                         this.m_DoNewSlipNo = true;
-                        this.cmbOffice.SelectedValue = (int) table2.Rows[0]["ocode"];
+                        this.cmbOffice.SelectedValue = (int) slipTable.Rows[0]["ocode"];
                         this.m_DoNewSlipNo = false;
                         this.SetOfficeSel();
                     }
