@@ -409,8 +409,8 @@ namespace J3Main
 
         private string GetSelectSql()
         {
-            string str = string.Empty;
-            str = (str + "SELECT @RNUM:=@RNUM + 1 AS mkey, a.* FROM (") +
+            string sql = string.Empty;
+            sql = (sql + "SELECT @RNUM:=@RNUM + 1 AS mkey, a.* FROM (") +
                 "SELECT a.dealdate, a.ocode_i, a.scode_i, d_i.name AS sname_i, e_i.comp_name AS oname_i" +
                 " ,a.ocode_o, a.scode_o, d_o.name AS sname_o, e_o.comp_name AS oname_o, a.dealnum" +
                 " ,a.qty, a.nidx, a.remarks, g.name AS uname" +
@@ -426,7 +426,7 @@ namespace J3Main
                 ", a.pcode, a.price, a.data_created, a.data_creator" +
                 ", pl.loadplace" +
                 " FROM ";
-            str = str + "(((((((((" + this.m_table1M + " AS a" +
+            sql = sql + "(((((((((" + this.m_table1M + " AS a" +
                          " INNER JOIN storehouses AS d_o ON a.scode_o = d_o.code)" +
                          " INNER JOIN storehouses AS d_i ON a.scode_i = d_i.code)" +
                          " INNER JOIN offices AS e_o ON a.ocode_o = e_o.code)" +
@@ -445,11 +445,11 @@ namespace J3Main
             }
             else
             {
-                string text1 = this.dtpDate.Text1.Replace("-", "");
-                string text2 = this.dtpDate.Text2.Replace("-", "");
-                text1 = text1.Substring(2, 6);
-                text2 = text2.Substring(2, 6);
-                condition = condition + string.Format(" AND ( LEFT(a.dealnum,6) BETWEEN '{0}' AND '{1}' )", text1, text2);
+                string fromDate = this.dtpDate.Text1.Replace("-", "");
+                string toDate = this.dtpDate.Text2.Replace("-", "");
+                fromDate = fromDate.Substring(2, 6);
+                toDate = toDate.Substring(2, 6);
+                condition = condition + string.Format(" AND ( LEFT(a.dealnum,6) BETWEEN '{0}' AND '{1}' )", fromDate, toDate);
             }
             if (!this.cmbOffice_out.IsEnabled && (this.cmbOffice_in.SelectedIndex == 0))
             {
@@ -491,10 +491,10 @@ namespace J3Main
             }
             if (condition != string.Empty)
             {
-                str = str + " WHERE " + condition.Substring(4);
+                sql = sql + " WHERE " + condition.Substring(4);
             }
-            str = str + " ) AS a, (select @RNUM:=0) AS b";
-            return str;
+            sql = sql + " ) AS a, (select @RNUM:=0) AS b";
+            return sql;
         }
 
         private void ReceiptOptionResult(ReceiptOptionWindow.Result _result)
@@ -533,8 +533,8 @@ namespace J3Main
                                                , "scode_i"};  // 입고센터코드
             // 납품서 발행 관련 리스트
             List<KeyList> _dealnumKeyList = new List<KeyList>();
-            string before = string.Empty;
-            string after = string.Empty;
+            string groupDealNum = string.Empty;
+            string prevGroupDealNum = string.Empty;
 
             foreach (DataRowView row in this.dataGrid1.SelectedItems)
             {
@@ -543,66 +543,66 @@ namespace J3Main
                     this.Cursor = Cursors.Arrow;
                     return;
                 }
-                string _val1 = row.Row[keyColumns[0]].ToString();
-                string _val2 = row.Row[keyColumns[1]].ToString();
-                int _val3 = Convert.ToInt32(row.Row[keyColumns[2]].ToString());
-                int _val4 = Convert.ToInt32(row.Row[keyColumns[3]].ToString());
-                int _val5 = Convert.ToInt32(row.Row[keyColumns[4]].ToString());
-                int _val6 = Convert.ToInt32(row.Row[keyColumns[5]].ToString());
+                string dealnum = row.Row[keyColumns[0]].ToString();
+                string dealdate = row.Row[keyColumns[1]].ToString();
+                int ocodeOut = Convert.ToInt32(row.Row[keyColumns[2]].ToString());
+                int ocodeIn = Convert.ToInt32(row.Row[keyColumns[3]].ToString());
+                int scodeOut = Convert.ToInt32(row.Row[keyColumns[4]].ToString());
+                int scodeIn = Convert.ToInt32(row.Row[keyColumns[5]].ToString());
 
-                if (!_dealnumKeyList.Exists(x => x.sKeyList1 == _val1
-                                              && x.sKeyList2 == _val2
-                                              && x.iKeyList1 == _val3
-                                              && x.iKeyList2 == _val4
-                                              && x.iKeyList3 == _val5
-                                              && x.iKeyList4 == _val6))
+                if (!_dealnumKeyList.Exists(x => x.sKeyList1 == dealnum
+                                              && x.sKeyList2 == dealdate
+                                              && x.iKeyList1 == ocodeOut
+                                              && x.iKeyList2 == ocodeIn
+                                              && x.iKeyList3 == scodeOut
+                                              && x.iKeyList4 == scodeIn))
                 {
                     _dealnumKeyList.Add(new KeyList
                                        {
-                                           sKeyList1 = _val1,
-                                           sKeyList2 = _val2,
-                                           iKeyList1 = _val3,
-                                           iKeyList2 = _val4,
-                                           iKeyList3 = _val5,
-                                           iKeyList4 = _val6
+                                           sKeyList1 = dealnum,
+                                           sKeyList2 = dealdate,
+                                           iKeyList1 = ocodeOut,
+                                           iKeyList2 = ocodeIn,
+                                           iKeyList3 = scodeOut,
+                                           iKeyList4 = scodeIn
                                        });
                 }
             }
 
             for (int i = 0; i < _dealnumKeyList.Count; i++)
             {
-                var _val_1 = _dealnumKeyList[i].sKeyList1;
-                var _val_2 = _dealnumKeyList[i].sKeyList2;
-                var _val_3 = _dealnumKeyList[i].iKeyList1;
-                var _val_4 = _dealnumKeyList[i].iKeyList2;
-                var _val_5 = _dealnumKeyList[i].iKeyList3;
-                var _val_6 = _dealnumKeyList[i].iKeyList4;
+                var keyDealNum = _dealnumKeyList[i].sKeyList1;
+                var keyDealDate = _dealnumKeyList[i].sKeyList2;
+                var keyOcodeOut = _dealnumKeyList[i].iKeyList1;
+                var keyOcodeIn = _dealnumKeyList[i].iKeyList2;
+                var keyScodeOut = _dealnumKeyList[i].iKeyList3;
+                var keyScodeIn = _dealnumKeyList[i].iKeyList4;
 
                 foreach (DataRowView row in this.dataGrid1.SelectedItems)
                 {
                     DataRow r = row.Row;
 
-                    var colRowValue1 = r[keyColumns[0]].ToString();
-                    var colRowValue2 = r[keyColumns[1]].ToString();
-                    var colRowValue3 = Convert.ToInt32(r[keyColumns[2]]);
-                    var colRowValue4 = Convert.ToInt32(r[keyColumns[3]]);
-                    var colRowValue5 = Convert.ToInt32(r[keyColumns[4]]);
-                    var colRowValue6 = Convert.ToInt32(r[keyColumns[5]]);
+                    var rowDealNum = r[keyColumns[0]].ToString();
+                    var rowDealDate = r[keyColumns[1]].ToString();
+                    var rowOcodeOut = Convert.ToInt32(r[keyColumns[2]]);
+                    var rowOcodeIn = Convert.ToInt32(r[keyColumns[3]]);
+                    var rowScodeOut = Convert.ToInt32(r[keyColumns[4]]);
+                    var rowScodeIn = Convert.ToInt32(r[keyColumns[5]]);
 
-                    if (_val_1 == colRowValue1 &&
-                        _val_2 == colRowValue2 &&
-                        _val_3 == colRowValue3 &&
-                        _val_4 == colRowValue4 &&
-                        _val_5 == colRowValue5 &&
-                        _val_6 == colRowValue6)
+                    if (keyDealNum == rowDealNum &&
+                        keyDealDate == rowDealDate &&
+                        keyOcodeOut == rowOcodeOut &&
+                        keyOcodeIn == rowOcodeIn &&
+                        keyScodeOut == rowScodeOut &&
+                        keyScodeIn == rowScodeIn)
                     {
-                        if (before == after)
+                        if (groupDealNum == prevGroupDealNum)
                         {
-                            before = AssignDealNum(r);
+                            groupDealNum = AssignDealNum(r);
                         }
-                        r["dealnum"] = before;
+                        r["dealnum"] = groupDealNum;
                         this.m_dtMst.WriteLog(r, 0, GMod.ConvertToInt(r["nidx"]), false);
-                        string updateSql = string.Format("UPDATE {0} SET dealnum = {1}  WHERE nidx = {2}", this.m_table1M, before, r["nidx"]);
+                        string updateSql = string.Format("UPDATE {0} SET dealnum = {1}  WHERE nidx = {2}", this.m_table1M, groupDealNum, r["nidx"]);
                         if (GVar.Db.ExecuteNonQuery(updateSql) <= 0)
                         {
                             this.Cursor = Cursors.Arrow;
@@ -611,7 +611,7 @@ namespace J3Main
                         }
                     }
                 }
-                after = before;
+                prevGroupDealNum = groupDealNum;
             }
 
             this.Cursor = Cursors.Arrow;
@@ -627,26 +627,26 @@ namespace J3Main
         /// <returns></returns>
         private string AssignDealNum(DataRow _dtRow)
         {
-            string str1 = string.Empty;
+            string dealnum = string.Empty;
 
             // MAX 값 구하는 로직
-            DateTime time1 = (DateTime)_dtRow["dealdate"];
-            str1 = GVar.Db.GetMaxData(this.m_table1M, "dealnum", " LEFT(dealnum,6) = " + time1.ToString("yyMMdd"), false);
-            if ((str1 == null) || (str1 == ""))
+            DateTime dealDate = (DateTime)_dtRow["dealdate"];
+            dealnum = GVar.Db.GetMaxData(this.m_table1M, "dealnum", " LEFT(dealnum,6) = " + dealDate.ToString("yyMMdd"), false);
+            if ((dealnum == null) || (dealnum == ""))
             {
-                str1 = time1.ToString("yyMMdd");
-                str1 = str1 + "0001";
-                str1 = str1 + GVar.LoginUser.UserCode.ToString("D2");
+                dealnum = dealDate.ToString("yyMMdd");
+                dealnum = dealnum + "0001";
+                dealnum = dealnum + GVar.LoginUser.UserCode.ToString("D2");
             }
             else
             {
-                string str2 = str1.Substring(6, 4);
-                str2 = (int.Parse(str2) + 1).ToString("D4");
-                str1 = time1.ToString("yyMMdd");
-                str1 = str1 + str2;
-                str1 = str1 + GVar.LoginUser.UserCode.ToString("D2");
+                string serial = dealnum.Substring(6, 4);
+                serial = (int.Parse(serial) + 1).ToString("D4");
+                dealnum = dealDate.ToString("yyMMdd");
+                dealnum = dealnum + serial;
+                dealnum = dealnum + GVar.LoginUser.UserCode.ToString("D2");
             }
-            return str1;
+            return dealnum;
         }
 
         /// <summary>
@@ -657,20 +657,20 @@ namespace J3Main
             if (MessageBox.Show(Properties.Resources.Str05348, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
                 this.Cursor = Cursors.Wait;
-                List<string> list = new List<string>();
+                List<string> nidxs = new List<string>();
                 foreach (DataRowView row in this.dataGrid1.SelectedItems)
                 {
-                    string item = row.Row["nidx"].ToString();
-                    if (!list.Contains(item))
+                    string nidx = row.Row["nidx"].ToString();
+                    if (!nidxs.Contains(nidx))
                     {
-                        list.Add(item);
+                        nidxs.Add(nidx);
                     }
                     row.Row["dealnum"] = "";
-                    this.m_dtMst.WriteLog(row.Row, 0, GMod.ConvertToInt(item), false);
+                    this.m_dtMst.WriteLog(row.Row, 0, GMod.ConvertToInt(nidx), false);
                 }
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < nidxs.Count; i++)
                 {
-                    string sql = string.Format("UPDATE {0} SET dealnum = '' WHERE nidx = {1}", this.m_table1M, list[i].ToString());
+                    string sql = string.Format("UPDATE {0} SET dealnum = '' WHERE nidx = {1}", this.m_table1M, nidxs[i].ToString());
                     if (GVar.Db.ExecuteNonQuery(sql) <= 0)
                     {
                         this.Cursor = Cursors.Arrow;
@@ -730,9 +730,9 @@ namespace J3Main
                 _printControl.m_PrintName = this.m_receiptOptions.PrinterName;
                 _printControl.m_sendMail = true;
                 List<PrintData> printDataList = new List<PrintData>();
-                int dataLineCount = 0;
-                dataLineCount = this.GetPrintData(printDataList, 42);
-                bool IsUseNotice = this.m_receiptOptions.IsUseNotice;
+                int pageTotal = 0;
+                pageTotal = this.GetPrintData(printDataList, 42);
+                bool isUseNotice = this.m_receiptOptions.IsUseNotice;
                 bool isPrintBankbook = this.m_receiptOptions.IsPrintBankbook;
                 bool isPrintPrice = this.m_receiptOptions.IsPrintPrice;
                 bool isPrintAmount = this.m_receiptOptions.IsPrintAmount;
@@ -743,9 +743,9 @@ namespace J3Main
                 this.m_receiptOptions.IsPrintAmount = false;
                 this.m_receiptOptions.IsPrintSupplyPriceVat = false;
 
-                ReceiptPrint receiptPrint = new ReceiptPrint(this.m_receiptOptions, dataLineCount, printDataList, true, null);
+                ReceiptPrint receiptPrint = new ReceiptPrint(this.m_receiptOptions, pageTotal, printDataList, true, null);
                 receiptPrint.PrintRcpt(_printControl, this.m_receiptOptions.EmailPapaerType, 0, false);
-                this.m_receiptOptions.IsUseNotice = IsUseNotice;
+                this.m_receiptOptions.IsUseNotice = isUseNotice;
                 this.m_receiptOptions.IsPrintBankbook = isPrintBankbook;
                 this.m_receiptOptions.IsPrintPrice = isPrintPrice;
                 this.m_receiptOptions.IsPrintAmount = isPrintAmount;
@@ -757,15 +757,15 @@ namespace J3Main
                 if (_printControl.ShowDialog() == true)
                 {
                     int mailIndex = 0;
-                    string[] strArray = _printControl.CaptureCanvas(PrintPreviewWindow.PrintType.Receipt, new int[] { _printControl.m_PageCount }, new string[] { printDataList[0].From.CompSn.ToString() });
-                    if (strArray[0] != string.Empty)
+                    string[] filePaths = _printControl.CaptureCanvas(PrintPreviewWindow.PrintType.Receipt, new int[] { _printControl.m_PageCount }, new string[] { printDataList[0].From.CompSn.ToString() });
+                    if (filePaths[0] != string.Empty)
                     {
                         bool isVisibleBackSend = true;
                         if (GVar.ConfigDB.AddonToolSmart)
                         {
                             isVisibleBackSend = false;
                         }
-                        SendEmailWindow emailWindow = new SendEmailWindow(GVar.ConfigEmail, GVar.LoginUser.OfficeName, "", "", strArray[0], GVar.CRYPT_KEY, mailIndex, $"[{GVar.LoginUser.OfficeName}]출고명세표", isVisibleBackSend, "", null, null, GVar.ConfigDB.OptMailCap)
+                        SendEmailWindow emailWindow = new SendEmailWindow(GVar.ConfigEmail, GVar.LoginUser.OfficeName, "", "", filePaths[0], GVar.CRYPT_KEY, mailIndex, $"[{GVar.LoginUser.OfficeName}]출고명세표", isVisibleBackSend, "", null, null, GVar.ConfigDB.OptMailCap)
                         {
                             Owner = Window.GetWindow(this)
                         };
@@ -802,58 +802,58 @@ namespace J3Main
             printWindow.m_iPrintSheetCount = this.m_receiptOptions.PrintSheetCount;
             printWindow.btnShare.Visibility = Visibility.Visible;
             List<PrintData> printDataList = new List<PrintData>();
-            int dataLineCount = 0;
+            int pageTotal = 0;
             int printPapaerType = this.m_receiptOptions.PrintPapaerType;
             switch (printPapaerType)
             {
                 case 0:
-                    dataLineCount = this.GetPrintData(printDataList, 15);
+                    pageTotal = this.GetPrintData(printDataList, 15);
                     break;
 
                 case 1:
-                    dataLineCount = this.GetPrintData(printDataList, 15);
+                    pageTotal = this.GetPrintData(printDataList, 15);
                     break;
 
                 case 12:
-                    dataLineCount = this.GetPrintData(printDataList, 7);
+                    pageTotal = this.GetPrintData(printDataList, 7);
                     break;
 
                 case 13:
-                    dataLineCount = this.GetPrintData(printDataList, 7);
+                    pageTotal = this.GetPrintData(printDataList, 7);
                     break;
 
                 case 2:
-                    dataLineCount = this.GetPrintData(printDataList, 15);
+                    pageTotal = this.GetPrintData(printDataList, 15);
                     break;
 
                 case 3:
-                    dataLineCount = this.GetPrintData(printDataList, 15);
+                    pageTotal = this.GetPrintData(printDataList, 15);
                     break;
 
                 case 4:
-                    dataLineCount = this.GetPrintData(printDataList, 42);
+                    pageTotal = this.GetPrintData(printDataList, 42);
                     break;
 
                 case 5:
-                    dataLineCount = this.GetPrintData(printDataList, 42);
+                    pageTotal = this.GetPrintData(printDataList, 42);
                     break;
 
                 case 6:
-                    dataLineCount = this.GetPrintData(printDataList, 21);
+                    pageTotal = this.GetPrintData(printDataList, 21);
                     break;
 
                 case 7:
-                    dataLineCount = this.GetPrintData(printDataList, 21);
+                    pageTotal = this.GetPrintData(printDataList, 21);
                     break;
 
                 case 8:
                     printWindow.m_bRcptPrint = true;
-                    dataLineCount = this.GetPrintData(printDataList, 21);
+                    pageTotal = this.GetPrintData(printDataList, 21);
                     break;
 
                 case 9:
                     printWindow.m_bRcptPrint = true;
-                    dataLineCount = this.GetPrintData(printDataList, 21);
+                    pageTotal = this.GetPrintData(printDataList, 21);
                     break;
 
                 default:
@@ -866,22 +866,22 @@ namespace J3Main
                             {
                                 if ((GMod.ConvertToInt(dr["r_type"]) % 100) == 0)
                                 {
-                                    dataLineCount = this.GetPrintData(printDataList, 15);
+                                    pageTotal = this.GetPrintData(printDataList, 15);
                                     break;
                                 }
                                 if ((GMod.ConvertToInt(dr["r_type"]) % 100) == 1)
                                 {
-                                    dataLineCount = this.GetPrintData(printDataList, 21);
+                                    pageTotal = this.GetPrintData(printDataList, 21);
                                     break;
                                 }
                                 if ((GMod.ConvertToInt(dr["r_type"]) % 100) == 2)
                                 {
-                                    dataLineCount = this.GetPrintData(printDataList, 42);
+                                    pageTotal = this.GetPrintData(printDataList, 42);
                                     break;
                                 }
                                 if ((GMod.ConvertToInt(dr["r_type"]) % 100) == 3)
                                 {
-                                    dataLineCount = this.GetPrintData(printDataList, 7);
+                                    pageTotal = this.GetPrintData(printDataList, 7);
                                 }
                                 break;
                             }
@@ -920,7 +920,7 @@ namespace J3Main
             this.m_receiptOptions.IsPrintPrice = false;
             this.m_receiptOptions.IsPrintAmount = false;
             this.m_receiptOptions.IsPrintSupplyPriceVat = false;
-            new ReceiptPrint(this.m_receiptOptions, dataLineCount, printDataList, true, null).PrintRcpt(printWindow, -1, 0, false);
+            new ReceiptPrint(this.m_receiptOptions, pageTotal, printDataList, true, null).PrintRcpt(printWindow, -1, 0, false);
             this.m_receiptOptions.IsUseNotice = isUseNotice;
             this.m_receiptOptions.IsPrintBankbook = isPrintBankbook;
             this.m_receiptOptions.IsPrintPrice = isPrintPrice;
@@ -1051,8 +1051,8 @@ namespace J3Main
         private ProductInfo GetProductInfo(DataRow _row)
         {
             int code = Convert.ToInt32(_row["prod_code"]);
-            string dt = Convert.ToString(_row["dealdate"]);
-            string hangul = Convert.ToString(_row["pname"]);
+            string dealdate = Convert.ToString(_row["dealdate"]);
+            string pname = Convert.ToString(_row["pname"]);
             string norm = Convert.ToString(_row["pnorm"]);
             string unit = Convert.ToString(_row["prod_unit"]);
             double qty = Convert.ToDouble(_row["qty"]);
@@ -1086,7 +1086,7 @@ namespace J3Main
                 norm = norm.Substring(0, normLen2);
             }
             //적요
-            string loadplace = string.Empty;
+            string remarks = string.Empty;
             if (this.m_receiptOptions.IsBigoYN)
             {
                 if (this.m_receiptOptions.IsPrintVatRemarks)
@@ -1094,15 +1094,15 @@ namespace J3Main
                     switch (this.m_receiptOptions.PrintVatRemarksType1)
                     {
                         case 0:
-                            loadplace = Convert.ToString(_row["remarks"]);
+                            remarks = Convert.ToString(_row["remarks"]);
                             break;
 
                         case 1:
-                            loadplace = Convert.ToString(_row["prod_remarks"]);
+                            remarks = Convert.ToString(_row["prod_remarks"]);
                             break;
 
                         case 2:
-                            loadplace = Convert.ToString(_row["loadplace"]);
+                            remarks = Convert.ToString(_row["loadplace"]);
                             break;
                     }
                 }
@@ -1112,36 +1112,36 @@ namespace J3Main
                 switch (this.m_receiptOptions.PrintVatRemarksType)
                 {
                     case 1:
-                        loadplace = Convert.ToString(_row["remarks"]);
+                        remarks = Convert.ToString(_row["remarks"]);
                         break;
 
                     case 2:
-                        loadplace = Convert.ToString(_row["prod_remarks"]);
+                        remarks = Convert.ToString(_row["prod_remarks"]);
                         break;
 
                     case 3:
-                        loadplace = Convert.ToString(_row["prod_loadplace"]);
+                        remarks = Convert.ToString(_row["prod_loadplace"]);
                         break;
                 }
             }
 
             //비고
-            string remarks = string.Empty;
-            remarks = Convert.ToString(_row["prod_remarks"]);
+            string pRemarks = string.Empty;
+            pRemarks = Convert.ToString(_row["prod_remarks"]);
 
-            return new ProductInfo(code, dt, barcode, hangul, norm, unit, qty, qty_box, qty_ea, qty_bowl, loadplace, remarks, "", _row["user_define1"].ToString(), _row["user_define2"].ToString(), _row["user_define3"].ToString(), _row["user_define4"].ToString(), _row["user_define5"].ToString(), _row["user_define6"].ToString(), _row["user_define7"].ToString(), _row["user_define8"].ToString(), _row["user_define9"].ToString(), _row["user_define10"].ToString(), _row["loadplace"].ToString());
+            return new ProductInfo(code, dealdate, barcode, pname, norm, unit, qty, qty_box, qty_ea, qty_bowl, remarks, pRemarks, "", _row["user_define1"].ToString(), _row["user_define2"].ToString(), _row["user_define3"].ToString(), _row["user_define4"].ToString(), _row["user_define5"].ToString(), _row["user_define6"].ToString(), _row["user_define7"].ToString(), _row["user_define8"].ToString(), _row["user_define9"].ToString(), _row["user_define10"].ToString(), _row["loadplace"].ToString());
         }
 
         private List<ProductInfo> GetMergeProductList(List<ProductInfo> _productList)
         {
-            List<ProductInfo> list = new List<ProductInfo>();
+            List<ProductInfo> mergedList = new List<ProductInfo>();
             for (int i = 0; i < _productList.Count; i++)
             {
                 ProductInfo item = _productList[i];
                 bool merged = false;
-                for (int j = 0; j < list.Count; j++)
+                for (int j = 0; j < mergedList.Count; j++)
                 {
-                    ProductInfo existing = list[j];
+                    ProductInfo existing = mergedList[j];
                     if (existing.Name.Equals(item.Name) && (existing.Unit.Equals(item.Unit) && (existing.Price == item.Price)))
                     {
                         if (this.m_receiptOptions.IsReturnProduct)
@@ -1179,45 +1179,45 @@ namespace J3Main
                 }
                 if (!merged)
                 {
-                    list.Add(item);
+                    mergedList.Add(item);
                 }
             }
-            return list;
+            return mergedList;
         }
 
         private int CalPrintProductCount(int _productCount, int _productLineNumber, TotalInfo _totalInfo, ToInfo _toInfo)
         {
-            int num = _productCount;
+            int lineCount = _productCount;
             if (this.m_receiptOptions.IsUseNotice && (this.m_receiptOptions.Notice.Length != 0))
             {
                 switch (_productLineNumber)
                 {
                     case 15:
-                        num += 3;
+                        lineCount += 3;
                         break;
 
                     case 42:
-                        num += 4;
+                        lineCount += 4;
                         break;
 
                     case 21:
-                        num += 2;
+                        lineCount += 2;
                         break;
                 }
             }
             if (this.m_receiptOptions.IsDcChangeTotal && (_totalInfo.Dc != 0.0))
             {
-                num++;
+                lineCount++;
             }
             if (this.m_receiptOptions.IsPrintQntSum)
             {
-                num++;
+                lineCount++;
             }
             if (this.m_receiptOptions.IsPrintReceive && (_totalInfo.ReceiveTotal != 0.0))
             {
-                num++;
+                lineCount++;
             }
-            return num;
+            return lineCount;
         }
                
         private void cmbOffice_out_SelectionChanged(object sender, SelectionChangedEventArgs e)
