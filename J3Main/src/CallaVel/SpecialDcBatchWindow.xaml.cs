@@ -161,8 +161,8 @@ namespace CallaVel
             }
             if (txtDc.Value == 0)
             {
-                MessageBoxResult a = MessageBox.Show(Properties.Resources.Str05385, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No);
-                if (a == MessageBoxResult.No)
+                MessageBoxResult zeroDcAnswer = MessageBox.Show(Properties.Resources.Str05385, Properties.Resources.Str01055, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No);
+                if (zeroDcAnswer == MessageBoxResult.No)
                 {
                     return;
                 }
@@ -181,28 +181,28 @@ namespace CallaVel
         private void SaveData()
         {
             DataTable dtCustomers;
-            string str = " SELECT code ";
-            str = str + " FROM customers ";
-            str = str + " WHERE  ";
-            str = str + " (biztype = " + ((int)BizMode.BOTH).ToString() + " OR biztype = " + ((int)m_BizType).ToString() + ") ";
+            string customerSql = " SELECT code ";
+            customerSql = customerSql + " FROM customers ";
+            customerSql = customerSql + " WHERE  ";
+            customerSql = customerSql + " (biztype = " + ((int)BizMode.BOTH).ToString() + " OR biztype = " + ((int)m_BizType).ToString() + ") ";
             if (fbCustomers.Code != "")
             {
-                str = str + " and code = " + fbCustomers.Code;
+                customerSql = customerSql + " and code = " + fbCustomers.Code;
             }
-            str = str + " and ocode = " + m_OfficeCode.ToString();
+            customerSql = customerSql + " and ocode = " + m_OfficeCode.ToString();
             if (int.Parse(cmbCustCateCode.SelectedValue.ToString()) != 0)
             {
-                str = str + " and cust_cate_code = " + cmbCustCateCode.SelectedValue.ToString();
+                customerSql = customerSql + " and cust_cate_code = " + cmbCustCateCode.SelectedValue.ToString();
             }
             if (int.Parse(cmbCustCate2Code.SelectedValue.ToString()) != 0)
             {
-                str = str + " and cust_cate2_code = " + cmbCustCate2Code.SelectedValue.ToString();
+                customerSql = customerSql + " and cust_cate2_code = " + cmbCustCate2Code.SelectedValue.ToString();
             }
             if (int.Parse(cmbCustCate3Code.SelectedValue.ToString()) != 0)
             {
-                str = str + " and cust_cate3_code = " + cmbCustCate3Code.SelectedValue.ToString();
+                customerSql = customerSql + " and cust_cate3_code = " + cmbCustCate3Code.SelectedValue.ToString();
             }
-            dtCustomers = GVar.Db.GetDataTable(str);
+            dtCustomers = GVar.Db.GetDataTable(customerSql);
             if (dtCustomers.Rows.Count == 0)
             {
                 MessageBox.Show(Properties.Resources.Str05386, Properties.Resources.Str01055);
@@ -210,55 +210,55 @@ namespace CallaVel
             }
 
             DataTable dtProduct;
-            string str2 = " SELECT a.code FROM product_m as a";
-            str2 += " INNER JOIN product_d as b on a.code = b.pcode ";
-            str2 += " INNER JOIN product_category as c on a.prod_cate_code = c.code ";
+            string productSql = " SELECT a.code FROM product_m as a";
+            productSql += " INNER JOIN product_d as b on a.code = b.pcode ";
+            productSql += " INNER JOIN product_category as c on a.prod_cate_code = c.code ";
             if (m_bOfficePCategoryView && ProductCategoryTable.GetOfficeXProudctCateogry(this.m_OfficeCode))
-                str2 += " INNER JOIN office_x_product_category i on i.prod_cate_code = a.prod_cate_code and i.ocode = " + m_OfficeCode;
-            str2 += " where ";
-            str2 = str2 + " b.ocode = " + m_OfficeCode.ToString();
-            str2 += " AND a.code <> 1";
+                productSql += " INNER JOIN office_x_product_category i on i.prod_cate_code = a.prod_cate_code and i.ocode = " + m_OfficeCode;
+            productSql += " where ";
+            productSql = productSql + " b.ocode = " + m_OfficeCode.ToString();
+            productSql += " AND a.code <> 1";
             if (m_bOfficeProdView == true)
             {
-                str2 += "  AND b.hidden = 0";
+                productSql += "  AND b.hidden = 0";
             }
             if (string.IsNullOrEmpty(fbProduct.ResultMutiCode) == true)
             {
                 if (fbProduct.Code != "")
                 {
-                    str2 = str2 + " and a.code = " + fbProduct.Code;
+                    productSql = productSql + " and a.code = " + fbProduct.Code;
                 }
             }
             else
             {
-                str2 = str2 + " and a.code " + fbProduct.ResultMutiCode;
+                productSql = productSql + " and a.code " + fbProduct.ResultMutiCode;
             }
            
             if (cmbProduct.SelectedIndex > 0)
             {
                 //상품분류
-                str2 = str2 + " AND c.code2 LIKE '" + cmbProduct.SelectedValue.ToString() + "%'";
+                productSql = productSql + " AND c.code2 LIKE '" + cmbProduct.SelectedValue.ToString() + "%'";
             }
-            dtProduct = GVar.Db.GetDataTable(str2);
+            dtProduct = GVar.Db.GetDataTable(productSql);
             if (dtProduct.Rows.Count == 0)
             {
                 MessageBox.Show(Properties.Resources.Str05390, Properties.Resources.Str01055);
                 return;
             }
 
-            int CustomerRow = dtCustomers.Rows.Count;
-            int ProductRow = dtProduct.Rows.Count;
+            int customerCount = dtCustomers.Rows.Count;
+            int productCount = dtProduct.Rows.Count;
             bool transactionOk = false;
-            int cnt = 0;
+            int savedCount = 0;
 
             //진행상태바 세팅
             progressBar1.Minimum = 0;
             progressBar1.Value = 0;
-            Double j = 0;
+            Double progress = 0;
 
             UpdateProgressBarDelegate updatePbDelegate = new UpdateProgressBarDelegate(progressBar1.SetValue);
 
-            progressBar1.Maximum = CustomerRow * ProductRow;
+            progressBar1.Maximum = customerCount * productCount;
 
             for (int i = 0; i < dtCustomers.Rows.Count; i++)
             {
@@ -268,11 +268,11 @@ namespace CallaVel
                 {
                     DataRow drProduct = dtProduct.Rows[k];
 
-                    j = j + 1;
+                    progress = progress + 1;
 
                     Dispatcher.Invoke(updatePbDelegate,
                         DispatcherPriority.Background,
-                        new object[] { ProgressBar.ValueProperty, j }
+                        new object[] { ProgressBar.ValueProperty, progress }
                     );
 
                     if (Save_type(int.Parse(drProduct["code"].ToString()), int.Parse(drCustomers["code"].ToString())) == false)
@@ -309,7 +309,7 @@ namespace CallaVel
                             transactionOk = true;
                         }
                     }
-                    cnt = cnt + 1;
+                    savedCount = savedCount + 1;
                 }
                 if (transactionOk == false)
                 {
@@ -323,7 +323,7 @@ namespace CallaVel
             }
             else
             {
-                FloatMsg.Show(string.Format(Properties.Resources.Str05389, cnt.ToString()), this, false);
+                FloatMsg.Show(string.Format(Properties.Resources.Str05389, savedCount.ToString()), this, false);
             }
             progressBar1.Value = 0;
         }
@@ -372,14 +372,14 @@ namespace CallaVel
 
             DataTable dt;
 
-            string str1 = " SELECT nidx ";
-            str1 = str1 + " FROM special_dc ";
-            str1 = str1 + " WHERE  ";
-            str1 = str1 + " pcode = " + _pcode.ToString();
-            str1 = str1 + " and biztype = " + ((int)m_BizType).ToString();
-            str1 = str1 + " and ccode = " + _ccode.ToString();
+            string sql = " SELECT nidx ";
+            sql = sql + " FROM special_dc ";
+            sql = sql + " WHERE  ";
+            sql = sql + " pcode = " + _pcode.ToString();
+            sql = sql + " and biztype = " + ((int)m_BizType).ToString();
+            sql = sql + " and ccode = " + _ccode.ToString();
 
-            dt = GVar.Db.GetDataTable(str1);
+            dt = GVar.Db.GetDataTable(sql);
 
             if (dt.Rows.Count > 0)
             {
