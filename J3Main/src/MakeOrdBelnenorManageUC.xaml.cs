@@ -493,11 +493,11 @@ namespace J3Main
                 MsgBox.ShowInformation(Properties.Resources.Str11068);
                 return;
             }
-            MjDataGridPrintContent PrintContent = new MjDataGridPrintContent();
-            PrintContent.Header.Title = this.Title;
-            PrintContent.IsLandscape = false;
+            MjDataGridPrintContent printContent = new MjDataGridPrintContent();
+            printContent.Header.Title = this.Title;
+            printContent.IsLandscape = false;
 
-            dataGrid1.PrintDialog(PrintContent);
+            dataGrid1.PrintDialog(printContent);
 
         }
 
@@ -562,23 +562,23 @@ namespace J3Main
                 _printSystem.SetCommandVisibility(PrintingSystemCommand.MultipleSinglePage, CommandVisibility.All);
             }
 
-            DocumentPreviewWindow pv = new DocumentPreviewWindow();
-            pv.Owner = Window.GetWindow(this);
-            pv.WindowState = WindowState.Maximized;
+            DocumentPreviewWindow previewWindow = new DocumentPreviewWindow();
+            previewWindow.Owner = Window.GetWindow(this);
+            previewWindow.WindowState = WindowState.Maximized;
 
-            MjXtraReportPreviewModel mm = new MjXtraReportPreviewModel(report, pv);
-            mm.IsOpenButtonVisible = false;
-            mm.IsSaveButtonVisible = false;
-            mm.IsDocumentMapVisible = false;
-            mm.IsSendVisible = false;  
+            MjXtraReportPreviewModel previewModel = new MjXtraReportPreviewModel(report, previewWindow);
+            previewModel.IsOpenButtonVisible = false;
+            previewModel.IsSaveButtonVisible = false;
+            previewModel.IsDocumentMapVisible = false;
+            previewModel.IsSendVisible = false;  
 
-            pv.Model = mm;
+            previewWindow.Model = previewModel;
 
             // The paper size is set before CreateDocument so the pages are laid out for A4.
             report.PaperKind = PaperKind.A4;
             report.CreateDocument(false);
 
-            pv.ShowDialog();
+            previewWindow.ShowDialog();
 
         }
 
@@ -1513,8 +1513,8 @@ namespace J3Main
                     prodFindParam.IsProdSetMulti = GVar.ConfigDB.ProductSetType == 0;
                 }
 
-                IFindBox pd = new ProductTable.DataFind();
-                m_prodFindedTable = TableBase.ShowMuitiFindWindow(pd, prodFindParam, Window.GetWindow(this));
+                IFindBox productFinder = new ProductTable.DataFind();
+                m_prodFindedTable = TableBase.ShowMuitiFindWindow(productFinder, prodFindParam, Window.GetWindow(this));
             }
             else
             {
@@ -1554,8 +1554,8 @@ namespace J3Main
                     prodFindParam.IsProdSetMulti = GVar.ConfigDB.ProductSetType == 0;
                 }
 
-                IFindBox pd = new ProductTable.DataFind();
-                m_prodFindedTable = TableBase.ShowMuitiFindWindow(pd, prodFindParam, Window.GetWindow(this));
+                IFindBox productFinder = new ProductTable.DataFind();
+                m_prodFindedTable = TableBase.ShowMuitiFindWindow(productFinder, prodFindParam, Window.GetWindow(this));
             }
 
             #endregion
@@ -1581,7 +1581,7 @@ namespace J3Main
 
         private void tableView1_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
-            var v = e.Value;
+            var newValue = e.Value;
 
             DataRow _dtRow = ((DataRowView)e.Row).Row;
 
@@ -1592,14 +1592,14 @@ namespace J3Main
             // A cleared cell comes back as DBNull. It is swapped for the column type's non-null
             // default and written back, because the later arithmetic casts these fields straight
             // to double.
-            if (v == DBNull.Value)
+            if (newValue == DBNull.Value)
             {
-                v = GVar.Db.GetDbNotNullValue(m_dtTableDet.Columns[e.Column.FieldName].DataType);
-                _dtRow[e.Column.FieldName] = v;
+                newValue = GVar.Db.GetDbNotNullValue(m_dtTableDet.Columns[e.Column.FieldName].DataType);
+                _dtRow[e.Column.FieldName] = newValue;
             }
             // This comparison is repeated after the DBNull swap, so a cell cleared when it already
             // held the default is not saved again.
-            if (e.OldValue == v || e.OldValue.Equals(v)) return;
+            if (e.OldValue == newValue || e.OldValue.Equals(newValue)) return;
 
             // On refused permission or closed data the edit is rolled back in memory, so the grid
             // never shows a value the database did not receive.
@@ -1894,8 +1894,8 @@ namespace J3Main
                 prodFindParam.Ocode = (int)m_dtRowMst["ocode"];
                 prodFindParam.Scode = GVar.LoginUser.StoreHouseCode; //기본값은 로그인 창고로.
 
-                IFindBox pd = new ProductTable.DataFind();
-                m_prodFindedTable = TableBase.ShowMuitiFindWindow(pd, prodFindParam, Window.GetWindow(this));
+                IFindBox productFinder = new ProductTable.DataFind();
+                m_prodFindedTable = TableBase.ShowMuitiFindWindow(productFinder, prodFindParam, Window.GetWindow(this));
             }
             else
             {
@@ -1908,8 +1908,8 @@ namespace J3Main
                 prodFindParam.Ocode = (int)m_dtRowMst["ocode"];
                 prodFindParam.Scode = GVar.LoginUser.StoreHouseCode; //기본값은 로그인 창고로.
 
-                IFindBox pd = new ProductTable.DataFind();
-                m_prodFindedTable = TableBase.ShowMuitiFindWindow(pd, prodFindParam, Window.GetWindow(this));
+                IFindBox productFinder = new ProductTable.DataFind();
+                m_prodFindedTable = TableBase.ShowMuitiFindWindow(productFinder, prodFindParam, Window.GetWindow(this));
             }
 
             #endregion
@@ -2763,11 +2763,11 @@ namespace J3Main
 
                 if (iCurRow == m_dtTableRaw.Rows.Count - 1)
                 {
-                    DataRow dt = m_dtTableRaw.Rows[m_dtTableRaw.Rows.Count - 2];
+                    DataRow adjacentRow = m_dtTableRaw.Rows[m_dtTableRaw.Rows.Count - 2];
                 }
                 else
                 {
-                    DataRow dt = m_dtTableRaw.Rows[iCurRow + 1];
+                    DataRow adjacentRow = m_dtTableRaw.Rows[iCurRow + 1];
                 }
             }
 
@@ -2776,12 +2776,12 @@ namespace J3Main
 
         private string GetOfficeName(int _iOcode)
         {
-            string _result = String.Empty;
+            string sql = String.Empty;
             string _priorCodes = string.Empty;
 
-            _result = "SELECT a.comp_name FROM offices AS a WHERE a.code = " + _iOcode.ToString();
+            sql = "SELECT a.comp_name FROM offices AS a WHERE a.code = " + _iOcode.ToString();
 
-            return GVar.Db.ExecuteScalar(_result);
+            return GVar.Db.ExecuteScalar(sql);
         }
 
         #endregion
@@ -2814,7 +2814,7 @@ namespace J3Main
 
         private void dataGrid1_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
         {
-            string sText = string.Empty;
+            string headerText = string.Empty;
             
             #region 체크
             // Focus changes raised without a routed event are ignored.
@@ -2833,29 +2833,29 @@ namespace J3Main
 
             #endregion
             // The header shows the line as "[name(spec) x qty unit]", with empty parts left out.
-            sText = "[";
+            headerText = "[";
             if (m_dtRowDet["pname"].ToString() != string.Empty)
             {
-                sText += m_dtRowDet["pname"].ToString();
+                headerText += m_dtRowDet["pname"].ToString();
             }
             if (m_dtRowDet["pnorm"].ToString() != string.Empty)
             {
-                sText = sText + "(" + m_dtRowDet["pnorm"].ToString() + ")";
+                headerText = headerText + "(" + m_dtRowDet["pnorm"].ToString() + ")";
             }
 
             if (m_dtRowDet["pnorm"].ToString() != "0")
             {
-                sText = sText + " x " + m_dtRowDet["qty"].ToString();
+                headerText = headerText + " x " + m_dtRowDet["qty"].ToString();
             }
 
             if (m_dtRowDet["unit_det"].ToString() != string.Empty)
             {
-                sText = sText + " " + m_dtRowDet["unit_det"].ToString();
+                headerText = headerText + " " + m_dtRowDet["unit_det"].ToString();
             }
 
-            sText += "]";
+            headerText += "]";
 
-            grb_sub.Header = sText;
+            grb_sub.Header = headerText;
             
             // Moving between detail lines reloads the raw-material grid for the newly focused
             // line.
@@ -2967,26 +2967,26 @@ namespace J3Main
         private void LotButtonClick()
         {
             int selectedRowHandle = tableView2.FocusedRowHandle;
-            DataRow _dtRow1 = (dataGrid2.GetRow(selectedRowHandle) as DataRowView).Row;
+            DataRow rawRow = (dataGrid2.GetRow(selectedRowHandle) as DataRowView).Row;
 
             int _seqValue = 0;
             int _wseqValue = 0;
-            _seqValue = int.Parse(_dtRow1["seq"].ToString());
-            _wseqValue = int.Parse(_dtRow1["wseq"].ToString());
+            _seqValue = int.Parse(rawRow["seq"].ToString());
+            _wseqValue = int.Parse(rawRow["wseq"].ToString());
             // A wseq of 0 means the raw row is not saved, so there is nothing to attach lots to.
             if (_wseqValue == 0)
             {
                 MessageBox.Show("상품을 먼저 입력하여 주십시오.", "확인");
                 return;
             }
-            LotNumBelnenorOutWindow win = new LotNumBelnenorOutWindow(int.Parse(_dtRow1["midx"].ToString()), _seqValue, _wseqValue);
+            LotNumBelnenorOutWindow win = new LotNumBelnenorOutWindow(int.Parse(rawRow["midx"].ToString()), _seqValue, _wseqValue);
             win.Owner = this.Owner;
 
             bool? result = win.ShowDialog();
 
             if (result == true)
             {
-                RefreshSheetLotRow(_dtRow1);
+                RefreshSheetLotRow(rawRow);
             }
             // '등록/보기'를 클릭하면 e.Value에 값이 강제로 들어가면서 RowMode.Appended라는 결과가 나옴.
             // 그래서 LotNumSveWindow에서 입력된 내용이 없으면 RowMode.Existing이라는 값이 나오도록 강제처리.
@@ -3001,11 +3001,11 @@ namespace J3Main
         {
             #region 체크
             int i = 0;
-            string sText = string.Empty;
+            string sql = string.Empty;
             string sSeqlist = string.Empty;
             string sResult = string.Empty;
             string sLotnum = string.Empty;
-            string sLotqty = string.Empty;
+            string lotEntry = string.Empty;
 
             foreach (DataRow _dtRow in m_dtTableRaw.Rows)
             {
@@ -3016,34 +3016,34 @@ namespace J3Main
             }
             if (sSeqlist == "") return;
 
-            sText = "SELECT * FROM makeord_belnenor_lot AS a";
-            sText += " WHERE";
-            sText = sText + " a.midx  = " + MasterIndex.ToString();
-            sText = sText + " AND a.seq in (" + sSeqlist + ")";
-            sText += " ORDER BY a.midx, a.seq, a.wseq, a.lot_num, a.lot_num_real";
+            sql = "SELECT * FROM makeord_belnenor_lot AS a";
+            sql += " WHERE";
+            sql = sql + " a.midx  = " + MasterIndex.ToString();
+            sql = sql + " AND a.seq in (" + sSeqlist + ")";
+            sql += " ORDER BY a.midx, a.seq, a.wseq, a.lot_num, a.lot_num_real";
 
 
-            DataTable _dt = GVar.Db.GetDataTable(sText);
-            if (_dt == null) return;
-            if (_dt.Rows.Count == 0) return;
+            DataTable lotTable = GVar.Db.GetDataTable(sql);
+            if (lotTable == null) return;
+            if (lotTable.Rows.Count == 0) return;
             #endregion
 
             foreach (DataRow _dtRowRaw in m_dtTableRaw.Rows)
             {
-                DataRow[] _rowFinded = _dt.Select(" midx = " + int.Parse(_dtRowRaw["midx"].ToString()).ToString() + " AND seq = " + int.Parse(_dtRowRaw["seq"].ToString()).ToString() + " AND wseq = " + int.Parse(_dtRowRaw["wseq"].ToString()).ToString(), "lot_num, lot_num_real");
+                DataRow[] _rowFinded = lotTable.Select(" midx = " + int.Parse(_dtRowRaw["midx"].ToString()).ToString() + " AND seq = " + int.Parse(_dtRowRaw["seq"].ToString()).ToString() + " AND wseq = " + int.Parse(_dtRowRaw["wseq"].ToString()).ToString(), "lot_num, lot_num_real");
 
                 sLotnum = string.Empty;
                 if (_rowFinded.Length != 0)
                 {
                     for (i = 0; i < _rowFinded.Length; i++)
                     {
-                        sLotqty = string.Empty;
+                        lotEntry = string.Empty;
                         // Each lot shows as its real lot number followed by its quantity in
                         // brackets. For example, two lots give "L1[1,250.5],L2[3]", with up to
                         // four decimals and no trailing zeros.
-                        sLotqty = _rowFinded[i]["lot_num_real"].ToString() + "[" + string.Format("{0:#,##0.####}", _rowFinded[i]["qty"]) + "]";
-                        if (sLotnum == "") sLotnum = sLotqty;
-                        else sLotnum = sLotnum + "," + sLotqty;
+                        lotEntry = _rowFinded[i]["lot_num_real"].ToString() + "[" + string.Format("{0:#,##0.####}", _rowFinded[i]["qty"]) + "]";
+                        if (sLotnum == "") sLotnum = lotEntry;
+                        else sLotnum = sLotnum + "," + lotEntry;
                     }
                 }
                 if (sLotnum != "")
@@ -3059,40 +3059,40 @@ namespace J3Main
         private void RefreshSheetLotRow(DataRow _nRow)
         {
             int i = 0;
-            string sText = string.Empty;
+            string sql = string.Empty;
             string sSeqlist = string.Empty;
             string sResult = string.Empty;
             string sLotnum = string.Empty;
-            string sLotqty = string.Empty;
-            sText = "SELECT * FROM makeord_belnenor_lot AS a";
-            sText += " WHERE";
-            sText = sText + " a.midx = " + _nRow["midx"].ToString();
-            sText = sText + " AND a.seq = " + _nRow["seq"].ToString();
-            sText = sText + " AND a.wseq = " + _nRow["wseq"].ToString();
-            sText += " ORDER BY a.midx, a.seq, a.wseq, a.lot_num, a.lot_num_real";
+            string lotEntry = string.Empty;
+            sql = "SELECT * FROM makeord_belnenor_lot AS a";
+            sql += " WHERE";
+            sql = sql + " a.midx = " + _nRow["midx"].ToString();
+            sql = sql + " AND a.seq = " + _nRow["seq"].ToString();
+            sql = sql + " AND a.wseq = " + _nRow["wseq"].ToString();
+            sql += " ORDER BY a.midx, a.seq, a.wseq, a.lot_num, a.lot_num_real";
 
 
-            DataTable _dt = GVar.Db.GetDataTable(sText);
-            if (_dt == null)
+            DataTable lotTable = GVar.Db.GetDataTable(sql);
+            if (lotTable == null)
             {
                 // No lot data, or a failed query, puts the button text back.
                 _nRow["lot_num"] = "등록/보기";
                 _nRow.AcceptChanges();
                 return;
             }
-            if (_dt.Rows.Count == 0)
+            if (lotTable.Rows.Count == 0)
             {
                 _nRow["lot_num"] = "등록/보기";
                 _nRow.AcceptChanges();
                 return;
             }
 
-            for (i = 0; i < _dt.Rows.Count; i++)
+            for (i = 0; i < lotTable.Rows.Count; i++)
             {
-                sLotqty = string.Empty;
-                sLotqty = _dt.Rows[i]["lot_num_real"].ToString() + "[" + string.Format("{0:#,##0.####}", _dt.Rows[i]["qty"]) + "]";
-                if (sLotnum == "") sLotnum = sLotqty;
-                else sLotnum = sLotnum + "," + sLotqty;
+                lotEntry = string.Empty;
+                lotEntry = lotTable.Rows[i]["lot_num_real"].ToString() + "[" + string.Format("{0:#,##0.####}", lotTable.Rows[i]["qty"]) + "]";
+                if (sLotnum == "") sLotnum = lotEntry;
+                else sLotnum = sLotnum + "," + lotEntry;
             }
 
             if (sLotnum != "")
@@ -3134,16 +3134,16 @@ namespace J3Main
             }
             #endregion
 
-            String sValue = string.Empty;
+            String releaseNum = string.Empty;
 
             // The release number is tomorrow's date in yyMMdd form, six digits. It goes through
             // both the editor and the cell so that CellValueChanged saves it.
-            DateTime this_day = DateTime.Now;
-            this_day = this_day.AddDays(1);
-            sValue = this_day.ToString("yyMMdd");
-            dataGrid1.View.ActiveEditor.EditValue = sValue;
+            DateTime releaseDate = DateTime.Now;
+            releaseDate = releaseDate.AddDays(1);
+            releaseNum = releaseDate.ToString("yyMMdd");
+            dataGrid1.View.ActiveEditor.EditValue = releaseNum;
 
-            dataGrid1.SetFocusedRowCellValue("release_num", sValue);
+            dataGrid1.SetFocusedRowCellValue("release_num", releaseNum);
         }
         #endregion 그리드 CellButtonClick
 
