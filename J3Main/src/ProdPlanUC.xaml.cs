@@ -99,10 +99,10 @@ namespace J3Main
                     this.fbProduct.Parms = parms;
                 }
 
-                FillComboBoxUtil.FillComboBoxData fillComboBoxData = ProductCategoryTable.GetFillComboBoxData();
-                FillComboBoxUtil.Fill(this.cmbProductCategory, fillComboBoxData, FillComboBoxUtil.TopItemType.ALL, null);
-                FillComboBoxUtil.FillComboBoxData fillComboBoxData1 = EquipTable.GetFillComboBoxData();
-                FillComboBoxUtil.Fill(this.cmbEquip, fillComboBoxData1, FillComboBoxUtil.TopItemType.ALL, this.m_cfgForm.GetValue("cmbEquip", "0"));
+                FillComboBoxUtil.FillComboBoxData categoryComboData = ProductCategoryTable.GetFillComboBoxData();
+                FillComboBoxUtil.Fill(this.cmbProductCategory, categoryComboData, FillComboBoxUtil.TopItemType.ALL, null);
+                FillComboBoxUtil.FillComboBoxData equipComboData = EquipTable.GetFillComboBoxData();
+                FillComboBoxUtil.Fill(this.cmbEquip, equipComboData, FillComboBoxUtil.TopItemType.ALL, this.m_cfgForm.GetValue("cmbEquip", "0"));
 
                 this.dtpDate.DateTime = DateTime.Now;
                 this.InitSpread();
@@ -149,8 +149,8 @@ namespace J3Main
             int dayIndex = 0;
             do
             {
-                DateTime dateTime = this.dtpDate.DateTime.AddDays(dayIndex);
-                dataGrid1.Columns["day" + ((dayIndex + 1)).ToString()].Header = dateTime.ToString("M");
+                DateTime headerDate = this.dtpDate.DateTime.AddDays(dayIndex);
+                dataGrid1.Columns["day" + ((dayIndex + 1)).ToString()].Header = headerDate.ToString("M");
                 ++dayIndex;
             }
             while (dayIndex <= 11);
@@ -160,8 +160,8 @@ namespace J3Main
             int monthOffset = -3;
             while (monthOffset <= 0)
             {
-                DateTime dateTime = this.dtpDate.DateTime.AddDays(monthOffset);
-                dataGrid1.Columns["month" + ((monthOffset + 4)).ToString()].Header = dateTime.AddMonths(monthOffset - 1).ToString("Y");
+                DateTime headerDate = this.dtpDate.DateTime.AddDays(monthOffset);
+                dataGrid1.Columns["month" + ((monthOffset + 4)).ToString()].Header = headerDate.AddMonths(monthOffset - 1).ToString("Y");
                 // month1 is computed first like the others, then its header is overwritten with
                 // the fixed current-month label.
                 if (monthOffset == -3)
@@ -186,12 +186,12 @@ namespace J3Main
             string fieldKey = string.Empty;
             // Throws a FormatException if day is not numeric. Callers pass a two-digit day string
             // such as "05".
-            int index = int.Parse(day);
-            for (; index < this.last_day; index++)
+            int dayOfMonth = int.Parse(day);
+            for (; dayOfMonth < this.last_day; dayOfMonth++)
             {
                 GridControlBand gridControlBand = new GridControlBand();
                 dataGrid2.Bands.Add(gridControlBand);
-                gridControlBand.Header = month + "월  " + index.ToString() + "일";
+                gridControlBand.Header = month + "월  " + dayOfMonth.ToString() + "일";
                 gridControlBand.HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
                 for (hourIndex = 0; hourIndex < 24; hourIndex++)
                 {
@@ -201,7 +201,7 @@ namespace J3Main
                     // The field key is yyyyMMddHH built from the arguments, e.g. year "2024",
                     // month "03", day 5, hour 9 gives "2024030509". The bound data source must
                     // expose matching "T"-prefixed columns, or the cells stay empty.
-                    fieldKey = year + month + index.ToString("00") + hourIndex.ToString("00");
+                    fieldKey = year + month + dayOfMonth.ToString("00") + hourIndex.ToString("00");
                     gridColumn.Name = "T" + fieldKey;
                     gridColumn.Width = 60.0;
                     gridColumn.FieldName = "T" + fieldKey;
@@ -327,8 +327,7 @@ namespace J3Main
             this.DtpDate();
             this.view_Item();
             this.Cursor = Cursors.Wait;
-            string str = string.Empty;
-            this.select_item(str);
+            this.select_item(string.Empty);
             this.RefreshSheet();
             this.RefreshProdPlanBoard();
             this.Cursor = Cursors.Arrow;
@@ -416,13 +415,13 @@ namespace J3Main
                 this.RefreshSheetSale(sWHR);
             }
             // With a code, that product row is re-read and written back over the matching grid
-            // row. dataRowArray[0] throws if the product is not in the current result.
+            // row. gridRows[0] throws if the product is not in the current result.
             if (_code != string.Empty)
             {
-                string Sql1 = string.Format("{0} AND p.code = {1}", this.GetSelectSql(), _code);
-                DataRow dataRow = GVar.Db.GetDataRow(Sql1);
-                DataRow[] dataRowArray = this.m_dtTable.Select("code = " + "'" + dataRow["code"].ToString() + "' ");
-                GVar.Db.DataRowOverwrite(dataRowArray[0], this.m_dtTable);
+                string productSql = string.Format("{0} AND p.code = {1}", this.GetSelectSql(), _code);
+                DataRow productRow = GVar.Db.GetDataRow(productSql);
+                DataRow[] gridRows = this.m_dtTable.Select("code = " + "'" + productRow["code"].ToString() + "' ");
+                GVar.Db.DataRowOverwrite(gridRows[0], this.m_dtTable);
             }
             this.dataGrid1.ItemsSource = this.m_dtTable;
             this.dataGrid1.View.Focus();
@@ -522,22 +521,22 @@ namespace J3Main
             Sql += " INNER JOIN product_category AS pc ON(p.prod_cate_code = pc.code)";
             Sql += " WHERE m.orddate BETWEEN @date1 AND @date2" + _sWHR;
             Sql += " GROUP BY d.pcode, m.orddate";
-            DataTable dataTable = GVar.Db.GetDataTable(Sql, new DbParameter[] {
+            DataTable ordTable = GVar.Db.GetDataTable(Sql, new DbParameter[] {
                 GVar.Db.CreateDbParameter("@date1", dtStart), GVar.Db.CreateDbParameter("@date2", dtStart.AddDays(11)) });
-            if (dataTable == null)
+            if (ordTable == null)
                 return;
-            foreach (DataRow dataRow1 in dataTable.Rows)
+            foreach (DataRow ordRow in ordTable.Rows)
             {
-                DataRow dataRow2 = this.m_dtTable.Rows.Find(dataRow1["pcode"]);
-                if (dataRow2 == null)
+                DataRow productRow = this.m_dtTable.Rows.Find(ordRow["pcode"]);
+                if (productRow == null)
                     continue;
-                int dayNo = (Convert.ToDateTime(dataRow1["orddate"]).Date - dtStart).Days + 1;
-                double qty = GMod.ConvertToDouble(dataRow1["qty"]);
-                dataRow2["day" + dayNo.ToString()] = qty;
-                dataRow2["day_sum"] = GMod.ConvertToDouble(dataRow2["day_sum"]) + qty;
+                int dayNo = (Convert.ToDateTime(ordRow["orddate"]).Date - dtStart).Days + 1;
+                double qty = GMod.ConvertToDouble(ordRow["qty"]);
+                productRow["day" + dayNo.ToString()] = qty;
+                productRow["day_sum"] = GMod.ConvertToDouble(productRow["day_sum"]) + qty;
             }
             this.m_dtTable.AcceptChanges();
-            dataTable.Dispose();
+            ordTable.Dispose();
         }
 
         /// <summary>
@@ -553,20 +552,20 @@ namespace J3Main
             Sql += " INNER JOIN product_category AS pc ON(p.prod_cate_code = pc.code)";
             Sql += " WHERE m.dealdate >= @date1 AND m.dealdate < @date2" + _sWHR;
             Sql += " GROUP BY d.pcode, YEAR(m.dealdate), MONTH(m.dealdate)";
-            DataTable dataTable = GVar.Db.GetDataTable(Sql, new DbParameter[] {
+            DataTable saleTable = GVar.Db.GetDataTable(Sql, new DbParameter[] {
                 GVar.Db.CreateDbParameter("@date1", dtMonth.AddMonths(-3)), GVar.Db.CreateDbParameter("@date2", dtMonth.AddMonths(1)) });
-            if (dataTable == null)
+            if (saleTable == null)
                 return;
-            foreach (DataRow dataRow1 in dataTable.Rows)
+            foreach (DataRow saleRow in saleTable.Rows)
             {
-                DataRow dataRow2 = this.m_dtTable.Rows.Find(dataRow1["pcode"]);
-                if (dataRow2 == null)
+                DataRow productRow = this.m_dtTable.Rows.Find(saleRow["pcode"]);
+                if (productRow == null)
                     continue;
-                int monthsBack = (dtMonth.Year - GMod.ConvertToInt(dataRow1["deal_year"])) * 12 + dtMonth.Month - GMod.ConvertToInt(dataRow1["deal_month"]);
-                dataRow2[monthsBack == 0 ? "month1" : "month" + (5 - monthsBack).ToString()] = GMod.ConvertToDouble(dataRow1["qty"]);
+                int monthsBack = (dtMonth.Year - GMod.ConvertToInt(saleRow["deal_year"])) * 12 + dtMonth.Month - GMod.ConvertToInt(saleRow["deal_month"]);
+                productRow[monthsBack == 0 ? "month1" : "month" + (5 - monthsBack).ToString()] = GMod.ConvertToDouble(saleRow["qty"]);
             }
             this.m_dtTable.AcceptChanges();
-            dataTable.Dispose();
+            saleTable.Dispose();
         }
 
         /// <summary>
@@ -785,27 +784,27 @@ namespace J3Main
                 }
                 Sql += " GROUP BY s.pcode";
             }
-            DataTable dataTable = GVar.Db.GetDataTable(Sql);
-            if (dataTable == null)
+            DataTable stockTable = GVar.Db.GetDataTable(Sql);
+            if (stockTable == null)
                 return;
-            foreach (DataRow dataRow1 in dataTable.Rows)
+            foreach (DataRow stockRow in stockTable.Rows)
             {
                 // Stock rows whose product is not in the current list are skipped.
-                DataRow dataRow2 = this.m_dtTable.Rows.Find(dataRow1["pcode"]);
-                if (dataRow2 != null)
+                DataRow productRow = this.m_dtTable.Rows.Find(stockRow["pcode"]);
+                if (productRow != null)
                 {
-                    dataRow2["jego"] = dataRow1["qty"];
-                    dataRow2["rjego"] = dataRow1["rqty"];
+                    productRow["jego"] = stockRow["qty"];
+                    productRow["rjego"] = stockRow["rqty"];
                     // cst_safe_qty is stock minus the minimum safe quantity, e.g. 120 on hand with
                     // a minimum of 50 gives 70. The direct casts throw if either value is DBNull
                     // or not a double.
-                    dataRow2["cst_safe_qty"] = (double)dataRow1["qty"] - (double)dataRow2["cst_min_safe_qty"];
+                    productRow["cst_safe_qty"] = (double)stockRow["qty"] - (double)productRow["cst_min_safe_qty"];
                 }
             }
             // Accepting changes marks the filled values as unchanged, so they are not treated as
             // user edits.
             this.m_dtTable.AcceptChanges();
-            dataTable.Dispose();
+            stockTable.Dispose();
         }
     }
 }
