@@ -28,7 +28,7 @@ namespace J3Main
         /// </summary>
         private bool IsValidDataType()
         {
-            bool bResult = true;
+            bool valid = true;
 
             // The master and detail tables must be loaded before any row can be appended to them.
             if (!LoadMaster())
@@ -39,7 +39,7 @@ namespace J3Main
 
             // The progress maximum is set to m_toIndex instead of the number of rows, so the bar
             // may not reach the end when m_fromIndex is above 1.
-            double dFrom = Double.Parse(m_toIndex.ToString());
+            double progressMax = Double.Parse(m_toIndex.ToString());
             ProgressDialog dlgProgress = new ProgressDialog();
             string strOutboundPrice = string.Empty;
             if (m_bizMode == BizMode.BUY)
@@ -47,7 +47,7 @@ namespace J3Main
             else
                 strOutboundPrice = Properties.Resources.Str01036;
 
-            dlgProgress.Show(Owner, strOutboundPrice + Properties.Resources.Str04407, dFrom);
+            dlgProgress.Show(Owner, strOutboundPrice + Properties.Resources.Str04407, progressMax);
 
             // m_fromIndex is 1-based, so subtracting 1 makes it a grid row index.
             for (int i = m_fromIndex - 1; i < m_toIndex; i++)
@@ -113,30 +113,30 @@ namespace J3Main
                     if (cmbCustType.SelectedIndex == 0)
                     {
                         filter = filter + " AND comp_name ='" + GVar.Db.AddSlashes(cname) + "'";
-                        var c = GVar.Db.GetMaxData("customers", "code", filter);
-                        if (c != "")
-                            nCcode = int.Parse(c);
+                        var customerCode = GVar.Db.GetMaxData("customers", "code", filter);
+                        if (customerCode != "")
+                            nCcode = int.Parse(customerCode);
                     }
                     else if (cmbCustType.SelectedIndex == 1)
                     {
                         filter = filter + " AND comp_alias ='" + GVar.Db.AddSlashes(cname) + "'";
-                        var c = GVar.Db.GetMaxData("customers", "code", filter);
-                        if (c != "")
-                            nCcode = int.Parse(c);
+                        var customerCode = GVar.Db.GetMaxData("customers", "code", filter);
+                        if (customerCode != "")
+                            nCcode = int.Parse(customerCode);
                     }
                     else if (cmbCustType.SelectedIndex == 2)
                     {
                         filter = filter + " AND code1 ='" + GVar.Db.AddSlashes(cname) + "'";
-                        var c = GVar.Db.GetMaxData("customers", "code", filter);
-                        if (c != "")
-                            nCcode = int.Parse(c);
+                        var customerCode = GVar.Db.GetMaxData("customers", "code", filter);
+                        if (customerCode != "")
+                            nCcode = int.Parse(customerCode);
                     }
                     else
                     {
                         filter = filter + " AND code2 ='" + GVar.Db.AddSlashes(cname) + "'";
-                        var c = GVar.Db.GetMaxData("customers", "code", filter);
-                        if (c != "")
-                            nCcode = int.Parse(c);
+                        var customerCode = GVar.Db.GetMaxData("customers", "code", filter);
+                        if (customerCode != "")
+                            nCcode = int.Parse(customerCode);
                     }
                 }
 
@@ -199,29 +199,29 @@ namespace J3Main
                 // starting line sequence.
                 NewMaster(nCcode, strDealdate, consignee_addr_m, consignee_addr_d, ref nMidx, ref nSeq);
 
-                StringBuilder text = new StringBuilder();
+                StringBuilder customerSql = new StringBuilder();
                 // The customer's price number, discount rate and balance are read as purchase or
                 // sale values depending on the mode, under the same aliases.
-                text.Append("select c.code, c.comp_alias, c.charge_code, c.charge_code2, c.ceo_name, c.comp_sn, c.telno, c.hpno, c.faxno, c.tradestop_yn, c.vattype, c.limit_amt, limit_amt_off_yn");
+                customerSql.Append("select c.code, c.comp_alias, c.charge_code, c.charge_code2, c.ceo_name, c.comp_sn, c.telno, c.hpno, c.faxno, c.tradestop_yn, c.vattype, c.limit_amt, limit_amt_off_yn");
 
                 if (m_bizMode == BizMode.BUY)
-                    text.Append(", c.buy_price_no AS price_no, c.buy_dcrate AS dcrate, c.cur_arrear AS cur_baln");
+                    customerSql.Append(", c.buy_price_no AS price_no, c.buy_dcrate AS dcrate, c.cur_arrear AS cur_baln");
                 else
-                    text.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
+                    customerSql.Append(", c.sale_price_no AS price_no, c.sale_dcrate AS dcrate, c.cur_recvbl AS cur_baln");
 
-                text.Append(", e1.name AS charge_name");
+                customerSql.Append(", e1.name AS charge_name");
 
                 if (GVar.ConfigDB.AddonHanForYu)
                 {
-                    text.Append(", c.han_deposit_amt");
+                    customerSql.Append(", c.han_deposit_amt");
                 }
 
-                text.Append(" from customers AS c");
+                customerSql.Append(" from customers AS c");
                 // The left join keeps a customer whose charge code has no matching employee.
-                text.Append(" left join employees AS e1 on c.charge_code = e1.code");
-                text.AppendFormat(" where c.code = {0}", nCcode);
+                customerSql.Append(" left join employees AS e1 on c.charge_code = e1.code");
+                customerSql.AppendFormat(" where c.code = {0}", nCcode);
 
-                string strQuery = text.ToString();
+                string strQuery = customerSql.ToString();
                 DataTable dtCustomers = GVar.Db.GetDataTable(strQuery, true, false);
 
                 // A null table means the query failed. An empty table is not caught here, and
@@ -249,24 +249,24 @@ namespace J3Main
                 }
                 else
                 {
-                    string ctext = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbSale_Charge_name.SelectedIndex]).ToString();
+                    string chargeCellText = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbSale_Charge_name.SelectedIndex]).ToString();
                     // Staff are matched only among visible employees of the logged-in office, by
                     // code (0) or by name (1). Any other type leaves the code at -1, which leads
                     // to registration.
                     string filter = "hidden = 0 AND ocode = " + GVar.LoginUser.OfficeCode.ToString();
                     if (cmbSaleChargeStoreType.SelectedIndex == 0)
                     {
-                        filter = filter + " AND code ='" + GVar.Db.AddSlashes(ctext) + "'";
-                        string c = GVar.Db.GetMaxData("employees", "code", filter);
-                        if (c != "")
-                            nFindChargeCode = int.Parse(c);
+                        filter = filter + " AND code ='" + GVar.Db.AddSlashes(chargeCellText) + "'";
+                        string employeeCode = GVar.Db.GetMaxData("employees", "code", filter);
+                        if (employeeCode != "")
+                            nFindChargeCode = int.Parse(employeeCode);
                     }
                     else if (cmbSaleChargeStoreType.SelectedIndex == 1)
                     {
-                        filter = filter + " AND name ='" + GVar.Db.AddSlashes(ctext) + "'";
-                        string c = GVar.Db.GetMaxData("employees", "code", filter);
-                        if (c != "")
-                            nFindChargeCode = int.Parse(c);
+                        filter = filter + " AND name ='" + GVar.Db.AddSlashes(chargeCellText) + "'";
+                        string employeeCode = GVar.Db.GetMaxData("employees", "code", filter);
+                        if (employeeCode != "")
+                            nFindChargeCode = int.Parse(employeeCode);
                     }
 
                     // Unknown staff open the employee registration window prefilled with the cell
@@ -279,11 +279,11 @@ namespace J3Main
                         };
                         if (cmbSaleChargeStoreType.SelectedIndex == 0)
                         {
-                            saveWindow.UserCode = ctext;
+                            saveWindow.UserCode = chargeCellText;
                         }
                         else if (cmbSaleChargeStoreType.SelectedIndex == 1)
                         {
-                            saveWindow.UserName = ctext;
+                            saveWindow.UserName = chargeCellText;
                         }
                         saveWindow.UserOffice = GVar.LoginUser.OfficeCode;
                         if (saveWindow.ShowDialog() == true && saveWindow.Code != "")
@@ -438,26 +438,26 @@ namespace J3Main
                             strPname, Properties.Resources.Str10059, Properties.Resources.Str02256,
                             Properties.Resources.Str10062, Properties.Resources.Str10063, Properties.Resources.Str10064);
 
-                        var result = MsgBox.ShowYesNoCancel(log, message);
-                        if (result == System.Windows.MessageBoxResult.Cancel)
+                        var answer = MsgBox.ShowYesNoCancel(log, message);
+                        if (answer == System.Windows.MessageBoxResult.Cancel)
                         {
                             AddLog((i + 1).ToString() + Properties.Resources.Str04743 + strPname);
                             dlgProgress.Close();
                             return false;
                         }
-                        if (result == System.Windows.MessageBoxResult.No)
+                        if (answer == System.Windows.MessageBoxResult.No)
                         {
                             newOne = true;
                         }
                     }
 
                     // A product with any product_set rows where it is the parent counts as a set
-                    // product. The set checks below all key off nResult being greater than 0.
-                    int nResult = GVar.Db.GetRowCount("product_set", string.Format("parent_pcode = {0}", nPcode));
+                    // product. The set checks below all key off setRowCount being greater than 0.
+                    int setRowCount = GVar.Db.GetRowCount("product_set", string.Format("parent_pcode = {0}", nPcode));
                     strQuery = string.Empty;
 
                     // 매입에서는 세트 제품 불가
-                    if (nResult > 0 && m_bizMode == BizMode.BUY)
+                    if (setRowCount > 0 && m_bizMode == BizMode.BUY)
                     {
                         AddLog((i + 1).ToString() + string.Format(Properties.Resources.Str03669));
                         dlgProgress.Close();
@@ -466,7 +466,7 @@ namespace J3Main
 
                     // Only ProductSetType 0 expands a set into its child products through
                     // product_set. Other set types are looked up like a single product.
-                    if (nResult > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE)
+                    if (setRowCount > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE)
                     {
                         strQuery += "select a.code1, a.name, a.norm, a.packqty, b.buyprice, b.saleprice, b.baseprice, a.tax_yn, b.ocode, b.pcode, a.remarks, a.hidden, ps.child_qty, a.bowlpackqty from ";
                         strQuery += "product_m AS a ";
@@ -659,11 +659,11 @@ namespace J3Main
                             {
                                 column = "code";
 
-                                int result = -1;
+                                int parsedCode = -1;
                                 // In code mode, a cell that is not an integer leaves nScode at -1.
                                 // That stops the import below, and it also keeps non-numeric text
                                 // out of the unquoted SQL.
-                                if (int.TryParse(sname, out result))
+                                if (int.TryParse(sname, out parsedCode))
                                 {
                                     strQuery += column + " = " + sname + " AND x.ocode = " + GVar.LoginUser.OfficeCode.ToString();
 
@@ -684,18 +684,18 @@ namespace J3Main
 
                         if (cmbQty.SelectedIndex > 0)
                         {
-                            var columtxt = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbQty.SelectedIndex]).ToString();
-                            if (columtxt != "")
+                            var qtyCell = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbQty.SelectedIndex]).ToString();
+                            if (qtyCell != "")
                             {
                                 // The row quantity is multiplied by the quantity given for this
                                 // code inside the bracketed bundle text. For example, a row
                                 // quantity of 2 with [A]3 gives 6.
-                                dblmultiqty = GMod.ConvertToDouble(columtxt)*product_Qty;
+                                dblmultiqty = GMod.ConvertToDouble(qtyCell)*product_Qty;
                             }
                         }
 
                         // 제품세트구성의 경우
-                        if (nResult > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE)
+                        if (setRowCount > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE)
                         {
                             // In a set product, each child's quantity is the ordered quantity
                             // times the child's quantity per set (child_qty). dblQty is only set
@@ -718,7 +718,7 @@ namespace J3Main
                         if (cmbSalePrice.SelectedIndex > 0)
                         {
                             // 세트품목이 아니라면 
-                            if (!(nResult > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE))
+                            if (!(setRowCount > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE))
                             {
                                 salePrice = GMod.ConvertToDouble(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbSalePrice.SelectedIndex]).ToString());
 
@@ -854,18 +854,18 @@ namespace J3Main
                             // This covers the customer rate, special prices and similar rules. The
                             // result is either a replacement unit price (when isApplyDirectPrice
                             // is set) or a discount amount that is subtracted from the total.
-                            double result = FnPrice.GetAllDiscount(GVar.Db, m_bizMode, DateTime.Parse(strDealdate), nCcode, nPcode, dblDc, dblmultiqty, price, isSpecialPrice, totalAmt, out bool isApplyDirectPrice, false);
+                            double priceOrDiscount = FnPrice.GetAllDiscount(GVar.Db, m_bizMode, DateTime.Parse(strDealdate), nCcode, nPcode, dblDc, dblmultiqty, price, isSpecialPrice, totalAmt, out bool isApplyDirectPrice, false);
 
                             if (isApplyDirectPrice)
                             {
-                                price = result;
+                                price = priceOrDiscount;
                                 FnPrice.GetAmtVatTot(Math.Round(dblmultiqty * price, GVar.ConfigDB.OptAmtDecNum, System.MidpointRounding.AwayFromZero), typeTax, typeTaxCalc, out amtSupply, out amtVat, out totalAmt, 0, m_bizMode);
                             }
                             else
                             {
                                 // Only the total is reduced. The supply and VAT amounts keep their
                                 // pre-discount values from the earlier call.
-                                dcAmt = result;
+                                dcAmt = priceOrDiscount;
                                 totalAmt = totalAmt - dcAmt;
                             }
                         }
@@ -1101,7 +1101,7 @@ namespace J3Main
                             // For set products the line is written for the child product, so the
                             // code, name, norm and quantity per set are all replaced with the
                             // child's values.
-                            if (nResult > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE)
+                            if (setRowCount > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE)
                             {
                                 nPcode = (int)dtRowCode["pcode"];
                                 strPname = dtRowCode["name"].ToString();
@@ -1254,8 +1254,8 @@ namespace J3Main
                             {
                                 column = "code";
 
-                                int result = -1;
-                                if (int.TryParse(sname, out result))
+                                int parsedCode = -1;
+                                if (int.TryParse(sname, out parsedCode))
                                 {
                                     strQuery += column + " = " + sname + " AND x.ocode = " + GVar.LoginUser.OfficeCode.ToString();
 
@@ -1279,13 +1279,13 @@ namespace J3Main
 
                         if (cmbQty.SelectedIndex > 0)
                         {
-                            var columtxt = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbQty.SelectedIndex]).ToString();
-                            if (columtxt != "")
+                            var qtyCell = dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbQty.SelectedIndex]).ToString();
+                            if (qtyCell != "")
                             {
                                 // Row quantity times the per-code quantity from the bundle text. A
                                 // blank quantity cell leaves dblmultiqty at its previous value,
                                 // which is 0 for the first code of the row.
-                                dblmultiqty = GMod.ConvertToDouble(columtxt)*product_Qty;
+                                dblmultiqty = GMod.ConvertToDouble(qtyCell)*product_Qty;
                             }
                         }
 
@@ -1329,7 +1329,7 @@ namespace J3Main
                         }
 
                         // 제품세트구성의 경우
-                        if (nResult > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE)
+                        if (setRowCount > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE)
                         {
                             // For set products, multiplies the ordered quantity by the child's
                             // quantity per set. For example, 2 sets with a child_qty of 3 give 6
@@ -1349,7 +1349,7 @@ namespace J3Main
                         if (cmbSalePrice.SelectedIndex > 0)
                         {
                             // 세트품목이 아니라면 
-                            if (!(nResult > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE))
+                            if (!(setRowCount > 0 && GVar.ConfigDB.ProductSetType == 0 && m_bizMode == BizMode.SALE))
                             {
                                 salePrice = GMod.ConvertToDouble(dataGridExcel.GetCellValue(i, dataGridExcel.Columns[cmbSalePrice.SelectedIndex]).ToString());
 
@@ -1447,11 +1447,11 @@ namespace J3Main
                         }
                         else
                         {
-                            double result = FnPrice.GetAllDiscount(GVar.Db, m_bizMode, DateTime.Parse(strDealdate), nCcode, nPcode, dblDc, dblmultiqty, price, isSpecialPrice, totalAmt, out bool isApplyDirectPrice, false);
+                            double priceOrDiscount = FnPrice.GetAllDiscount(GVar.Db, m_bizMode, DateTime.Parse(strDealdate), nCcode, nPcode, dblDc, dblmultiqty, price, isSpecialPrice, totalAmt, out bool isApplyDirectPrice, false);
 
                             if (isApplyDirectPrice)
                             {
-                                price = result;
+                                price = priceOrDiscount;
                                 FnPrice.GetAmtVatTot(Math.Round(dblmultiqty * price, GVar.ConfigDB.OptAmtDecNum, System.MidpointRounding.AwayFromZero), typeTax, typeTaxCalc, out amtSupply, out amtVat, out totalAmt, 0, m_bizMode);
                                 pricetype = ProductTable.inputPriceType((int)ProductTable.PriceType.Discount, "", 0, BizMode.BOTH);
                             }
@@ -1459,7 +1459,7 @@ namespace J3Main
                             {
                                 // The discount amount is taken off the total only. Supply and VAT
                                 // stay as they were computed before the discount.
-                                dcAmt = result;
+                                dcAmt = priceOrDiscount;
                                 totalAmt = totalAmt - dcAmt;
                             }
                         }
@@ -1621,8 +1621,8 @@ namespace J3Main
             }
 
             dlgProgress.Close();
-            // bResult is never changed, so reaching this point means every row passed.
-            return bResult;
+            // valid is never changed, so reaching this point means every row passed.
+            return valid;
         }
     }
 }
