@@ -472,46 +472,46 @@ namespace J3Main
 
             FillComboBoxUtil.Fill(cmbGrade_Cd, AnimalTraceBuyTable.GetFillComboBoxData("grade_cd", -1, 0, ""), FillComboBoxUtil.TopItemType.NONE);
 
-            string SelectValue4;
+            string animalFilter;
             // The row's animal_type is stored 1-based; the filter value passed to the lot and
             // place lists is one less, e.g. 2 gives "1".
-            SelectValue4 = (int.Parse(m_dtTable.Rows[0]["animal_type"].ToString()) - 1).ToString();
+            animalFilter = (int.Parse(m_dtTable.Rows[0]["animal_type"].ToString()) - 1).ToString();
 
             if (animal_type.ToString() == m_A) // 소 quantity
             {
                 radOptCattle.IsChecked = true;
                 cmbintype_nm.SelectedIndex = 0;
                 dck_Intype_nm.Visibility = Visibility.Collapsed;
-                FillComboBoxUtil.Fill(cmbAnimalLotType, AnimalTraceBuyTable.GetFillComboBoxData("lot_type", 0, itemnum_all, SelectValue4), FillComboBoxUtil.TopItemType.NONE);
+                FillComboBoxUtil.Fill(cmbAnimalLotType, AnimalTraceBuyTable.GetFillComboBoxData("lot_type", 0, itemnum_all, animalFilter), FillComboBoxUtil.TopItemType.NONE);
                 if (BizType == BizMode.BUY)
                 {
                     OutPlace_nm.Visibility = Visibility.Collapsed;
                     InPlace_nm.Visibility = Visibility.Visible;
-                    FillComboBoxUtil.Fill(cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", int_value1_No_Exists, itemnum_all, SelectValue4), FillComboBoxUtil.TopItemType.NONE);
+                    FillComboBoxUtil.Fill(cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", int_value1_No_Exists, itemnum_all, animalFilter), FillComboBoxUtil.TopItemType.NONE);
                 }
                 else if (BizType == BizMode.SALE)
                 {
                     InPlace_nm.Visibility = Visibility.Collapsed;
                     OutPlace_nm.Visibility = Visibility.Visible;
-                    FillComboBoxUtil.Fill(cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", int_value1_No_Exists, itemnum_all, SelectValue4), FillComboBoxUtil.TopItemType.NONE);
+                    FillComboBoxUtil.Fill(cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", int_value1_No_Exists, itemnum_all, animalFilter), FillComboBoxUtil.TopItemType.NONE);
                 }
             }
             else if (animal_type.ToString() == m_B) // 돼지 quantity
             {
                 radOptPig.IsChecked = true;
-                FillComboBoxUtil.Fill(cmbAnimalLotType, AnimalTraceBuyTable.GetFillComboBoxData("lot_type", 0, itemnum_all, SelectValue4), FillComboBoxUtil.TopItemType.NONE);
+                FillComboBoxUtil.Fill(cmbAnimalLotType, AnimalTraceBuyTable.GetFillComboBoxData("lot_type", 0, itemnum_all, animalFilter), FillComboBoxUtil.TopItemType.NONE);
                 if (BizType == BizMode.BUY)
                 {
                     dck_Intype_nm.Visibility = Visibility.Visible;
                     OutPlace_nm.Visibility = Visibility.Collapsed;
                     FillComboBoxUtil.Fill(cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", int_value1_No_Exists, 0, ""), FillComboBoxUtil.TopItemType.NONE);
-                    FillComboBoxUtil.Fill(cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", int_value1_No_Exists, itemnum_all, SelectValue4), FillComboBoxUtil.TopItemType.NONE);
+                    FillComboBoxUtil.Fill(cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", int_value1_No_Exists, itemnum_all, animalFilter), FillComboBoxUtil.TopItemType.NONE);
                 }
                 else if (BizType == BizMode.SALE)
                 {
                     dck_Intype_nm.Visibility = Visibility.Collapsed;
                     InPlace_nm.Visibility = Visibility.Collapsed;
-                    FillComboBoxUtil.Fill(cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", int_value1_No_Exists, itemnum_all, SelectValue4), FillComboBoxUtil.TopItemType.NONE);
+                    FillComboBoxUtil.Fill(cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", int_value1_No_Exists, itemnum_all, animalFilter), FillComboBoxUtil.TopItemType.NONE);
                 }
             }
             else
@@ -1073,8 +1073,8 @@ namespace J3Main
 
             // part_type codes: empty or "0" is none, "T" meat, "P" butchery; any other value, such
             // as "N", leaves the radio buttons as they are.
-            var value = String.IsNullOrEmpty(dr["part_type"].ToString()) ? "0" : dr["part_type"].ToString();
-            switch (value)
+            var partType = String.IsNullOrEmpty(dr["part_type"].ToString()) ? "0" : dr["part_type"].ToString();
+            switch (partType)
             {
                 case "0":
                     radOptNull.IsChecked = true;
@@ -1122,7 +1122,7 @@ namespace J3Main
             }
 
 
-            int SetComboIndex = 0;
+            int lotTypeIndex = 0;
 
             if (animal_type == int_value1_COW)
             {
@@ -1166,11 +1166,11 @@ namespace J3Main
 
                 // The lot-type index found is shifted down by one and kept at 0 or above; index 0
                 // shows the trace-number box and other indexes show the lot-number box.
-                SetComboIndex =
+                lotTypeIndex =
                     J3Main.DbObject.AnimalTraceBuyTable.GetIndexComboBoxData("lot_type", dr["lot_type"].ToString(), 0) -
                     1;
 
-                cmbAnimalLotType.SelectedIndex = ((SetComboIndex < 0) ? 0 : SetComboIndex);
+                cmbAnimalLotType.SelectedIndex = ((lotTypeIndex < 0) ? 0 : lotTypeIndex);
 
                 if (cmbAnimalLotType.SelectedIndex == 0)
                 {
@@ -1217,11 +1217,11 @@ namespace J3Main
                         J3Main.DbObject.AnimalTraceBuyTable.GetIndexComboBoxData("type_nm", dr["type_nm"].ToString(), 0);
                 }
 
-                SetComboIndex =
+                lotTypeIndex =
                     J3Main.DbObject.AnimalTraceBuyTable.GetIndexComboBoxData("lot_type", dr["lot_type"].ToString(), 0) -
                     1;
 
-                cmbAnimalLotType.SelectedIndex = ((SetComboIndex < 0) ? 0 : SetComboIndex);
+                cmbAnimalLotType.SelectedIndex = ((lotTypeIndex < 0) ? 0 : lotTypeIndex);
 
                 if (cmbAnimalLotType.SelectedIndex == 0)
                 {
@@ -2205,10 +2205,10 @@ namespace J3Main
             if (txtQty == null || txtQty.Text == "") { return; }
             if (txtWeight == null || txtWeight.Text == "") { return; }
 
-            double a = double.Parse(txtQty.Text);
-            double b = double.Parse(txtWeight.Text);
-            double c = a * b;
-            txtTotWeight.Text = c.ToString();
+            double qty = double.Parse(txtQty.Text);
+            double weight = double.Parse(txtWeight.Text);
+            double totWeight = qty * weight;
+            txtTotWeight.Text = totWeight.ToString();
         }
 
         /// <summary>
@@ -2415,8 +2415,8 @@ namespace J3Main
 
             InitComboBox();
 
-            var value = String.IsNullOrEmpty(dt.Rows[0]["part_type"].ToString()) ? "0" : dt.Rows[0]["part_type"].ToString();
-            switch (value)
+            var partType = String.IsNullOrEmpty(dt.Rows[0]["part_type"].ToString()) ? "0" : dt.Rows[0]["part_type"].ToString();
+            switch (partType)
             {
                 case "0":
                     radOptNull.IsChecked = true;
@@ -2490,21 +2490,21 @@ namespace J3Main
             int Int_No_Exist = 0;
             int Int_No_Exist_1 = -1;
             string animal_type_form = string.Empty;
-            string sql1 = string.Empty;
+            string customerSql = string.Empty;
 
-            sql1 = @" SELECT C.code, C.comp_name, C.ceo_name, C.telno , C.addr_m, C.comp_sn , C.type_nm, C.place_nm, C.animal_type 
+            customerSql = @" SELECT C.code, C.comp_name, C.ceo_name, C.telno , C.addr_m, C.comp_sn , C.type_nm, C.place_nm, C.animal_type 
                     , C.place_nm2, C.farm_check, C.farm_no, C.auth_no 
                     FROM customers AS C ";
 
-            sql1 += string.Format(" WHERE C.CODE = {0} ", ToSqlNumber(Ccode));
+            customerSql += string.Format(" WHERE C.CODE = {0} ", ToSqlNumber(Ccode));
 
-            DataTable dt1 = GVar.Db.GetDataTable(sql1, true);
+            DataTable customerTable = GVar.Db.GetDataTable(customerSql, true);
 
-            m_dtTable.Rows[0]["corp_nm"] = dt1.Rows[0]["comp_name"].ToString();
-            m_dtTable.Rows[0]["corp_no"] = dt1.Rows[0]["comp_sn"].ToString();
-            m_dtTable.Rows[0]["corp_owner_nm"] = dt1.Rows[0]["ceo_name"].ToString();
-            m_dtTable.Rows[0]["corp_tel"] = dt1.Rows[0]["telno"].ToString();
-            m_dtTable.Rows[0]["corp_Addr"] = dt1.Rows[0]["addr_m"].ToString();
+            m_dtTable.Rows[0]["corp_nm"] = customerTable.Rows[0]["comp_name"].ToString();
+            m_dtTable.Rows[0]["corp_no"] = customerTable.Rows[0]["comp_sn"].ToString();
+            m_dtTable.Rows[0]["corp_owner_nm"] = customerTable.Rows[0]["ceo_name"].ToString();
+            m_dtTable.Rows[0]["corp_tel"] = customerTable.Rows[0]["telno"].ToString();
+            m_dtTable.Rows[0]["corp_Addr"] = customerTable.Rows[0]["addr_m"].ToString();
 
             if (m_dtTable.Rows[0]["midx"].ToString() != string.Empty)
             {
@@ -2514,9 +2514,9 @@ namespace J3Main
             }
             else
             {
-                if (dt1.Rows[0]["animal_type"].ToString() != "0")
+                if (customerTable.Rows[0]["animal_type"].ToString() != "0")
                 {
-                    animal_type_form = (Int32.Parse(dt1.Rows[0]["animal_type"].ToString()) - 1).ToString();
+                    animal_type_form = (Int32.Parse(customerTable.Rows[0]["animal_type"].ToString()) - 1).ToString();
                 }
                 else
                 {
@@ -2528,8 +2528,8 @@ namespace J3Main
             {
                 case 1:
                     {
-                        m_dtTable.Rows[0]["type_nm"] = dt1.Rows[0]["type_nm"].ToString();
-                        m_dtTable.Rows[0]["place_nm"] = dt1.Rows[0]["place_nm"].ToString();
+                        m_dtTable.Rows[0]["type_nm"] = customerTable.Rows[0]["type_nm"].ToString();
+                        m_dtTable.Rows[0]["place_nm"] = customerTable.Rows[0]["place_nm"].ToString();
 
                         radOptCattle.IsChecked = true;
                         cmbintype_nm.SelectedIndex = 0;
@@ -2608,10 +2608,10 @@ namespace J3Main
                         FillComboBoxUtil.Fill(cmbFarm_Yn, AnimalTraceBuyTable.GetFillComboBoxData("farm_yn", Int_No_Exist_1, Int_No_Exist, ""), FillComboBoxUtil.TopItemType.NONE);
 
 
-                        m_dtTable.Rows[0]["place_nm2"] = dt1.Rows[0]["place_nm2"].ToString();
-                        m_dtTable.Rows[0]["farm_check"] = dt1.Rows[0]["farm_check"].ToString();
-                        m_dtTable.Rows[0]["farm_no"] = dt1.Rows[0]["farm_no"].ToString();
-                        m_dtTable.Rows[0]["auth_no"] = dt1.Rows[0]["auth_no"].ToString();
+                        m_dtTable.Rows[0]["place_nm2"] = customerTable.Rows[0]["place_nm2"].ToString();
+                        m_dtTable.Rows[0]["farm_check"] = customerTable.Rows[0]["farm_check"].ToString();
+                        m_dtTable.Rows[0]["farm_no"] = customerTable.Rows[0]["farm_no"].ToString();
+                        m_dtTable.Rows[0]["auth_no"] = customerTable.Rows[0]["auth_no"].ToString();
                         break;
                     }
             }
@@ -2762,7 +2762,7 @@ namespace J3Main
         /// </summary>
         private int GetAnimalType()
         {
-            int ndata = 0;
+            int animalType = 0;
 
             string sql = string.Empty;
             // GetDataRow's result is used without a null check, so a product code with no row
@@ -2770,17 +2770,17 @@ namespace J3Main
             sql = @"SELECT animal_type FROM product_m WHERE CODE =" + ToSqlNumber(pcode);
 
 
-            DataRow dr1 = GVar.Db.GetDataRow(sql);
+            DataRow productRow = GVar.Db.GetDataRow(sql);
 
-            if (dr1["animal_type"].ToString() == string.Empty || dr1["animal_type"].ToString() == "0")
+            if (productRow["animal_type"].ToString() == string.Empty || productRow["animal_type"].ToString() == "0")
             {
                 MessageBox.Show("등록되지 않은 축산물입니다.");
-                ndata = 0;
-                return ndata;
+                animalType = 0;
+                return animalType;
             }
-            else if (dr1["animal_type"].ToString() == "1")
+            else if (productRow["animal_type"].ToString() == "1")
             {
-                ndata = 1;
+                animalType = 1;
                 radOptEgg.IsChecked = false;
                 radOptChickenDuck.IsChecked = false;
                 radOptCow.IsChecked = true;
@@ -2790,9 +2790,9 @@ namespace J3Main
 
                 radOptCattle_Checked(this, null);
             }
-            else if (dr1["animal_type"].ToString() == "2")
+            else if (productRow["animal_type"].ToString() == "2")
             {
-                ndata = 2;
+                animalType = 2;
                 radOptEgg.IsChecked = false;
                 radOptChickenDuck.IsChecked = false;
                 radOptCow.IsChecked = false;
@@ -2802,9 +2802,9 @@ namespace J3Main
 
                 radOptPig_Checked(this, null);
             }
-            else if (dr1["animal_type"].ToString() == "3")
+            else if (productRow["animal_type"].ToString() == "3")
             {
-                ndata = 3;
+                animalType = 3;
                 radOptCow.IsChecked = false;
                 radOptEgg.IsChecked = false;
                 radOptChickenDuck.IsChecked = true;
@@ -2814,9 +2814,9 @@ namespace J3Main
 
                 radOptChickenDuck_Checked(this, null);
             }
-            else if (dr1["animal_type"].ToString() == "4")
+            else if (productRow["animal_type"].ToString() == "4")
             {
-                ndata = 4;
+                animalType = 4;
                 radOptChickenDuck.IsChecked = false;
                 radOptCow.IsChecked = false;
                 radOptEgg.IsChecked = true;
@@ -2826,9 +2826,9 @@ namespace J3Main
 
                 radOptEgg_Checked(this, null);
             }
-            else if (dr1["animal_type"].ToString() == "5") // 소수입축산물
+            else if (productRow["animal_type"].ToString() == "5") // 소수입축산물
             {
-                ndata = 5;
+                animalType = 5;
                 radOptChickenDuck.IsChecked = false;
                 radOptCow.IsChecked = false;
                 radOptEgg.IsChecked = false;
@@ -2840,7 +2840,7 @@ namespace J3Main
             }
             else // 돼지수입축산물
             {
-                ndata = 6;
+                animalType = 6;
                 radOptChickenDuck.IsChecked = false;
                 radOptCow.IsChecked = false;
                 radOptEgg.IsChecked = false;
@@ -2851,7 +2851,7 @@ namespace J3Main
                 radOpt_Income_Pig_Checked(this, null);
             }
 
-            return ndata;
+            return animalType;
         }
 
         private void cmbdel_way_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -2947,9 +2947,9 @@ namespace J3Main
                 txtEtc.Text = "0";
             }
 
-            double i = double.Parse(txtQty.Text);
-            i = double.Parse(txtKing_Egg.Text) + double.Parse(txtSpecial_Egg.Text) + double.Parse(txtBig_Egg.Text) + double.Parse(txtMiddle_Egg.Text) + double.Parse(txtSmall_Egg.Text) + double.Parse(txtEtc.Text);
-            txtQty.Text = i.ToString();
+            double eggQty = double.Parse(txtQty.Text);
+            eggQty = double.Parse(txtKing_Egg.Text) + double.Parse(txtSpecial_Egg.Text) + double.Parse(txtBig_Egg.Text) + double.Parse(txtMiddle_Egg.Text) + double.Parse(txtSmall_Egg.Text) + double.Parse(txtEtc.Text);
+            txtQty.Text = eggQty.ToString();
         }
 
         /// <summary>
@@ -2959,10 +2959,9 @@ namespace J3Main
         /// </summary>
         private void txtKing_Egg_TextChanged_1(object sender, TextChangedEventArgs e)
         {
-            int result = 0;
+            int gradeCount = 0;
 
-            bool result_data = Int32.TryParse(txtKing_Egg.Text, out result);
-            if (result_data)
+            if (Int32.TryParse(txtKing_Egg.Text, out gradeCount))
             {
                 txtSpecial_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
@@ -2976,10 +2975,9 @@ namespace J3Main
 
         private void txtSpecial_Egg_TextChanged(object sender, TextChangedEventArgs e)
         {
-            int result = 0;
+            int gradeCount = 0;
 
-            bool result_data = Int32.TryParse(txtSpecial_Egg.Text, out result);
-            if (result_data)
+            if (Int32.TryParse(txtSpecial_Egg.Text, out gradeCount))
             {
                 txtKing_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
@@ -2993,10 +2991,9 @@ namespace J3Main
 
         private void txtBig_Egg_TextChanged(object sender, TextChangedEventArgs e)
         {
-            int result = 0;
+            int gradeCount = 0;
 
-            bool result_data = Int32.TryParse(txtBig_Egg.Text, out result);
-            if (result_data)
+            if (Int32.TryParse(txtBig_Egg.Text, out gradeCount))
             {
                 txtKing_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
@@ -3010,10 +3007,9 @@ namespace J3Main
 
         private void txtMiddle_Egg_TextChanged(object sender, TextChangedEventArgs e)
         {
-            int result = 0;
+            int gradeCount = 0;
 
-            bool result_data = Int32.TryParse(txtMiddle_Egg.Text, out result);
-            if (result_data)
+            if (Int32.TryParse(txtMiddle_Egg.Text, out gradeCount))
             {
                 txtKing_Egg.Text = "0";
                 txtSpecial_Egg.Text = "0";
@@ -3027,10 +3023,9 @@ namespace J3Main
 
         private void txtSmall_Egg_TextChanged(object sender, TextChangedEventArgs e)
         {
-            int result = 0;
+            int gradeCount = 0;
 
-            bool result_data = Int32.TryParse(txtSmall_Egg.Text, out result);
-            if (result_data)
+            if (Int32.TryParse(txtSmall_Egg.Text, out gradeCount))
             {
                 txtKing_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
@@ -3044,10 +3039,9 @@ namespace J3Main
 
         private void txtEtc_TextChanged(object sender, TextChangedEventArgs e)
         {
-            int result = 0;
+            int gradeCount = 0;
 
-            bool result_data = Int32.TryParse(txtEtc.Text, out result);
-            if (result_data)
+            if (Int32.TryParse(txtEtc.Text, out gradeCount))
             {
                 txtKing_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
@@ -3065,9 +3059,9 @@ namespace J3Main
         /// </summary>
         public void SetEggQty()
         {
-            double i = double.Parse(txtQty.Text);
-            i = double.Parse(txtKing_Egg.Text) + double.Parse(txtSpecial_Egg.Text) + double.Parse(txtBig_Egg.Text) + double.Parse(txtMiddle_Egg.Text) + double.Parse(txtSmall_Egg.Text) + double.Parse(txtEtc.Text);
-            txtQty.Text = i.ToString();
+            double eggQty = double.Parse(txtQty.Text);
+            eggQty = double.Parse(txtKing_Egg.Text) + double.Parse(txtSpecial_Egg.Text) + double.Parse(txtBig_Egg.Text) + double.Parse(txtMiddle_Egg.Text) + double.Parse(txtSmall_Egg.Text) + double.Parse(txtEtc.Text);
+            txtQty.Text = eggQty.ToString();
         }
     }
 }
