@@ -257,9 +257,7 @@ namespace J3Main.BaseClasses
         {
             // Decodes the bytes with Encoding.Default in their given order; no bytes are
             // exchanged.
-            string data = string.Empty;
-            data = System.Text.Encoding.Default.GetString(word);
-            return data;
+            return System.Text.Encoding.Default.GetString(word);
         }
         #endregion ---------------------------------------------------------------------
 
@@ -2287,51 +2285,51 @@ namespace J3Main.BaseClasses
             // Handles byte replies only. VK_KICC_IC_READER, VK_THE_BEST_PAY, VK_THE_BEST_PAY_TOSS,
             // VK_THE_KIS_READER and VK_FDK_READER fall to default and return true without touching
             // any row.
-            bool bResult = true;
+            bool succeeded = true;
 
             switch (m_VanKind)
             {
                 case VanKind.VK_KS_KCP:
                     if (!KS_KCP_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_KS_IC_READER:
                     if (!KS_IC_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_KICC_KCP:
                     if (!KICC_KCP_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_NICE_KCP:
                     if (!NICE_KCP_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_NICE_READER:
                     if (!NICE_IC_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_TPAY_KCP:
                     if (!TPAY_KCP_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_KOCES_KCP:
                     if (!KOCES_KCP_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_KOCES_READER:
                     if (!KOCES_IC_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_THE_KIS:
                     if (!KIS_RECVTEXT(_sRecvText))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 default:
                     break;
             }
 
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -2343,28 +2341,28 @@ namespace J3Main.BaseClasses
         {
             // Handles JSON replies only; any other kind returns true without touching any row.
             // _type is passed on only to the BEST_PAY and KIS reader parsers.
-            bool bResult = true;
+            bool succeeded = true;
 
             switch (m_VanKind)
             {
                 case VanKind.VK_KICC_IC_READER:
                     if (!KICC_IC_RECVTEXT(_jVObj))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_THE_BEST_PAY:
                 case VanKind.VK_THE_BEST_PAY_TOSS:
                     if (!BEST_PAY_RECVTEXT(_jVObj, _type))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 case VanKind.VK_THE_KIS_READER:
                     if (!KIS_READER_RECVTEXT(_jVObj, _type))
-                        bResult = false;
+                        succeeded = false;
                     break;
                 default:
                     break;
             }
 
-            return bResult;
+            return succeeded;
         }
 
         private static bool KIS_READER_RECVTEXT(JObject _jVObj_R, string _type)
@@ -2373,89 +2371,89 @@ namespace J3Main.BaseClasses
             // the key order (0 TranCode, 1 AgentCode, and so on up to 19 PayType) only when every
             // earlier key is present. An absent key shifts every later index down by one. A list
             // that ends too early throws ArgumentOutOfRangeException.
-            List<string> mlist = new List<string>();
+            List<string> replyFields = new List<string>();
 
             if (_jVObj_R["TranCode"] != null)
-                mlist.Add(_jVObj_R["TranCode"].ToString().TrimEnd());       // Manual  : 25 Byte 0200-매출승인 , 0420-매출취소,매입취소
+                replyFields.Add(_jVObj_R["TranCode"].ToString().TrimEnd());       // Manual  : 25 Byte 0200-매출승인 , 0420-매출취소,매입취소
             if (_jVObj_R["AgentCode"] != null)
-                mlist.Add(_jVObj_R["AgentCode"].ToString().TrimEnd());      // Manual  : 2  Byte "DD" - 데이터를 포함하는 응답메시지
+                replyFields.Add(_jVObj_R["AgentCode"].ToString().TrimEnd());      // Manual  : 2  Byte "DD" - 데이터를 포함하는 응답메시지
             if (_jVObj_R["AgentData"] != null)
-                mlist.Add(_jVObj_R["AgentData"].ToString().TrimEnd());      // Manual  : 4  Byte 0000 정상
+                replyFields.Add(_jVObj_R["AgentData"].ToString().TrimEnd());      // Manual  : 4  Byte 0000 정상
             if (_jVObj_R["ReplyCode"] != null)
-                mlist.Add(_jVObj_R["ReplyCode"].ToString().TrimEnd());      // Manual  : 16 Byte 
+                replyFields.Add(_jVObj_R["ReplyCode"].ToString().TrimEnd());      // Manual  : 16 Byte 
             if (_jVObj_R["Msg1"] != null)
-                mlist.Add(_jVObj_R["Msg1"].ToString().TrimEnd());           // Manual  : LP ?
+                replyFields.Add(_jVObj_R["Msg1"].ToString().TrimEnd());           // Manual  : LP ?
             if (_jVObj_R["Msg2"] != null)
-                mlist.Add(_jVObj_R["Msg2"].ToString().TrimEnd());           // Manual  : 2  Byte "00" or "02"(지원안함 으로 들어옴)
+                replyFields.Add(_jVObj_R["Msg2"].ToString().TrimEnd());           // Manual  : 2  Byte "00" or "02"(지원안함 으로 들어옴)
             if (_jVObj_R["AuthNo"] != null)
-                mlist.Add(_jVObj_R["AuthNo"].ToString().TrimEnd());         // Manual  : 4  Byte 0000
+                replyFields.Add(_jVObj_R["AuthNo"].ToString().TrimEnd());         // Manual  : 4  Byte 0000
             if (_jVObj_R["ReplyDate"] != null)
-                mlist.Add(_jVObj_R["ReplyDate"].ToString().TrimEnd());      // Manual  : 16 Byte
+                replyFields.Add(_jVObj_R["ReplyDate"].ToString().TrimEnd());      // Manual  : 16 Byte
             if (_jVObj_R["CatId"] != null)
-                mlist.Add(_jVObj_R["CatId"].ToString().TrimEnd());          // Manual  : 12  AZ string, 16 Byte (문자열)
+                replyFields.Add(_jVObj_R["CatId"].ToString().TrimEnd());          // Manual  : 12  AZ string, 16 Byte (문자열)
             if (_jVObj_R["IssuerCode"] != null)
-                mlist.Add(_jVObj_R["IssuerCode"].ToString().TrimEnd());     // Manual  : 1  Byte
+                replyFields.Add(_jVObj_R["IssuerCode"].ToString().TrimEnd());     // Manual  : 1  Byte
             if (_jVObj_R["IssuerName"] != null)
-                mlist.Add(_jVObj_R["IssuerName"].ToString().TrimEnd());     // Manual  : 2  Byte
+                replyFields.Add(_jVObj_R["IssuerName"].ToString().TrimEnd());     // Manual  : 2  Byte
             if (_jVObj_R["AcquirerCode"] != null)
-                mlist.Add(_jVObj_R["AcquirerCode"].ToString().TrimEnd());   // Manual  : 2  Byte ?
+                replyFields.Add(_jVObj_R["AcquirerCode"].ToString().TrimEnd());   // Manual  : 2  Byte ?
             if (_jVObj_R["AcquirerName"] != null)
-                mlist.Add(_jVObj_R["AcquirerName"].ToString().TrimEnd());   // Manual  : 16 Byte
+                replyFields.Add(_jVObj_R["AcquirerName"].ToString().TrimEnd());   // Manual  : 16 Byte
             if (_jVObj_R["CardNoMasked"] != null)
-                mlist.Add(_jVObj_R["CardNoMasked"].ToString().TrimEnd());   // Manual  :   Byte
+                replyFields.Add(_jVObj_R["CardNoMasked"].ToString().TrimEnd());   // Manual  :   Byte
             if (_jVObj_R["CardType"] != null)
-                mlist.Add(_jVObj_R["CardType"].ToString().TrimEnd());       // Manual  : NH값이 안넘어옴? 
+                replyFields.Add(_jVObj_R["CardType"].ToString().TrimEnd());       // Manual  : NH값이 안넘어옴? 
             if(_jVObj_R["CardBrand"] != null)
-                mlist.Add(_jVObj_R["CardBrand"].ToString().TrimEnd());      // Manual  :   Byte
+                replyFields.Add(_jVObj_R["CardBrand"].ToString().TrimEnd());      // Manual  :   Byte
             if (_jVObj_R["Installment"] != null)
-                mlist.Add(_jVObj_R["Installment"].ToString().TrimEnd());    // Manual  : 4  Byte (할부개월수)
+                replyFields.Add(_jVObj_R["Installment"].ToString().TrimEnd());    // Manual  : 4  Byte (할부개월수)
             if (_jVObj_R["MerchantNo"] != null)
-                mlist.Add(_jVObj_R["MerchantNo"].ToString().TrimEnd());     // Manual  : 
+                replyFields.Add(_jVObj_R["MerchantNo"].ToString().TrimEnd());     // Manual  : 
             if (_jVObj_R["TerminalId"] != null)
-                mlist.Add(_jVObj_R["TerminalId"].ToString().TrimEnd());     // Manual  : CATID?
+                replyFields.Add(_jVObj_R["TerminalId"].ToString().TrimEnd());     // Manual  : CATID?
             if (_jVObj_R["PayType"] != null)
-                mlist.Add(_jVObj_R["PayType"].ToString().TrimEnd());        // Manual  : 
+                replyFields.Add(_jVObj_R["PayType"].ToString().TrimEnd());        // Manual  : 
 
-            if (!mlist[1].Equals("0000"))
+            if (!replyFields[1].Equals("0000"))
             {
-                MessageBox.Show("Agent에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + mlist[4].ToString() + mlist[5].ToString(), Properties.Resources.Str01055);//카드결제실패
+                MessageBox.Show("Agent에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + replyFields[4].ToString() + replyFields[5].ToString(), Properties.Resources.Str01055);//카드결제실패
                 return false;
             }
-            if (!mlist[3].Equals("0000"))
+            if (!replyFields[3].Equals("0000"))
             {
-                MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + mlist[4].ToString() + mlist[5].ToString(), Properties.Resources.Str01055);//카드결제실패
+                MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + replyFields[4].ToString() + replyFields[5].ToString(), Properties.Resources.Str01055);//카드결제실패
                 return false;
             }
 
             // VAN결과영수증 저장 -> VanSlip
             // Select DD(0000)" 저장 단말기응답코드
-            m_dbRowVanOut["response"] = mlist[3].ToString().Trim();
+            m_dbRowVanOut["response"] = replyFields[3].ToString().Trim();
             // 1  ,Select LP-----16 발급사카드코드                             
-            m_dbRowVanOut["buycom"] = mlist[11].Trim();                         
+            m_dbRowVanOut["buycom"] = replyFields[11].Trim();                         
             // 2  ,                                                            
             m_dbRowVanOut["buyiino"] = "";                                      
             // 3 (auth_date)                                                    
-            m_dbRowVanOut["agreedate"] = mlist[7].Trim();   
+            m_dbRowVanOut["agreedate"] = replyFields[7].Trim();   
             // 4  ,                                                            
             m_dbRowVanOut["agreeweek"] = "";                                    
             // Select SM값만?(승인번호또는 매입코드)                           
             m_dbRowVanOut["unino"] = "";                                        
             // 7 (auth_no)                                                      
-            m_dbRowVanOut["agreeno"] = mlist[6].Trim();                         
+            m_dbRowVanOut["agreeno"] = replyFields[6].Trim();                         
             // 8 (3Byte)매입(매출사)사무국 NH농협은행                           
-            m_dbRowVanOut["outcom"] = mlist[10].Trim();                         
+            m_dbRowVanOut["outcom"] = replyFields[10].Trim();                         
             // 9 (catid)                                                        
-            m_dbRowVanOut["memno"] = mlist[8].ToString().Trim();                
+            m_dbRowVanOut["memno"] = replyFields[8].ToString().Trim();                
             // Simple pay takes memcom from index 10 (IssuerName when all keys are present). Card
             // and cash take index 12 (AcquirerName).
             if (m_VanRequestType == PosVanCommonWindow.VanRequestType.SIMPLEPAY ||   // 10 (3Byte)  매출(발급사)사무국 발급사 카드명값 COMPANY 정보가 있는 데이터에서 가져옴(카드사)                               
                 m_VanRequestType == PosVanCommonWindow.VanRequestType.SIMPLEPAY_CANCEL) // ???                                                                      
             {                                                                   
-                m_dbRowVanOut["memcom"] = mlist[10].Trim();                     
+                m_dbRowVanOut["memcom"] = replyFields[10].Trim();                     
             }                                                                   
             else                                                                
             {                                                                   
-                m_dbRowVanOut["memcom"] = mlist[12].Trim();                     
+                m_dbRowVanOut["memcom"] = replyFields[12].Trim();                     
             }                                                                   
             m_dbRowVanOut["account"] = "";
             m_dbRowVanOut["tradeno"] = "";
@@ -2481,18 +2479,18 @@ namespace J3Main.BaseClasses
             {                                                                       
                 // For simple pay, cardno and yearmon both take index 19, the PayType entry when
                 // all keys are present.
-                m_dbRowVanIn["cardno"] = mlist[19].Trim();                          
+                m_dbRowVanIn["cardno"] = replyFields[19].Trim();                          
             }                                                                       
             else                                                                    
             {                                                                       
-                m_dbRowVanIn["cardno"] = mlist[13].Trim().Replace("'", "");
+                m_dbRowVanIn["cardno"] = replyFields[13].Trim().Replace("'", "");
             }                                                                       
-            m_dbRowVanIn["agreeno"] = mlist[6].Trim();                              // Select SM======= 카드승인번호(대리점에서발행한.최대6byte)
-            m_dbRowVanIn["agreedate"] = mlist[7].Trim();                            // Select TM======= 카드승인일자                            
+            m_dbRowVanIn["agreeno"] = replyFields[6].Trim();                              // Select SM======= 카드승인번호(대리점에서발행한.최대6byte)
+            m_dbRowVanIn["agreedate"] = replyFields[7].Trim();                            // Select TM======= 카드승인일자                            
             if (m_VanRequestType == PosVanCommonWindow.VanRequestType.SIMPLEPAY ||   // 년월                                                                 
                 m_VanRequestType == PosVanCommonWindow.VanRequestType.SIMPLEPAY_CANCEL)
             {                                                                       
-                m_dbRowVanIn["yearmon"] = mlist[19].Trim();                         
+                m_dbRowVanIn["yearmon"] = replyFields[19].Trim();                         
             }                                                                       
             m_dbRowVanIn.AcceptChanges();
 
@@ -2506,7 +2504,7 @@ namespace J3Main.BaseClasses
             // Card and simple-pay replies go to the first branch and cash replies to the second.
             // Any other request type, SIMPLEPAY_KAKAO_CHECK included, returns false without
             // touching the rows or showing a message.
-            bool bResult = false;
+            bool succeeded = false;
             string m_RecvVal = "";
 
             if(m_VanRequestType == PosVanCommonWindow.VanRequestType.CARD_APP ||
@@ -2516,7 +2514,7 @@ namespace J3Main.BaseClasses
             {
                 string[] recvStringBuffer = new string[16];
                 #region RecvMsgSetting
-                bResult = false;
+                succeeded = false;
 
                 string m_Msg_length = "";
                 string m_Msg_type = "";
@@ -2733,20 +2731,20 @@ namespace J3Main.BaseClasses
                         m_dbRowVanIn["yearmon"] = m_Msg_type;
                         m_dbRowVanIn.AcceptChanges();
 
-                        bResult = true;
+                        succeeded = true;
                     }
                     else
                     {
                         m_RecvVal = "X";
                         MessageBox.Show(string.Format("{0} {1}", m_Msg1, m_Msg2), Properties.Resources.Str01055);//카드결제실패
-                        bResult = false;
+                        succeeded = false;
                     }
                 }
                 else
                 {
                     m_RecvVal = "X";
                     MessageBox.Show(string.Format("카드결제에 실패하였습니다.\r\n{0}{1}", m_Msg1, m_Msg2), Properties.Resources.Str01055);//카드결제실패
-                    bResult = false;
+                    succeeded = false;
                 }
             }
             else if (m_VanRequestType == PosVanCommonWindow.VanRequestType.CASH_APP ||
@@ -2872,16 +2870,16 @@ namespace J3Main.BaseClasses
                     m_dbRowVanIn["yearmon"] = m_Msg_type;
                     m_dbRowVanIn.AcceptChanges();
 
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
                     m_RecvVal = "X";
                     MessageBox.Show(string.Format("{0} {1}", m_Msg1, m_Msg2), Properties.Resources.Str01055);//현금영수증 발행실패
-                    bResult = false;
+                    succeeded = false;
                 }
             }
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -2896,7 +2894,7 @@ namespace J3Main.BaseClasses
             // and 25.
             string[] recvStringBuffer = new string[26];
 
-            string sResult;
+            string responseMark;
             int iCount = _sText.Length;
             m_iLen = 0;
             recvStringBuffer[0] = CutString(_sText, 1);
@@ -2935,16 +2933,16 @@ namespace J3Main.BaseClasses
 
             if (recvStringBuffer[2].ToString() != "NE" && recvStringBuffer[11] != "" && recvStringBuffer[12] != "")
             {
-                sResult = "O";
+                responseMark = "O";
             }
             else
             {
-                sResult = "X";
+                responseMark = "X";
             }
 
             //----------------------------------------------------------------------------------------
             // VAN결과영수증 저장 -> VanSlip
-            m_dbRowVanOut["response"] = sResult;                                            // 승인결과(O/X)
+            m_dbRowVanOut["response"] = responseMark;                                            // 승인결과(O/X)
             m_dbRowVanOut["buycom"] = recvStringBuffer[15].ToString().Trim();      // 1 (발급사카드코드)                                                          
             m_dbRowVanOut["buyiino"] = "";                                                  // 2                                 
             // agreedate is updated only when the trimmed field has at least 10 characters, and
@@ -2991,7 +2989,7 @@ namespace J3Main.BaseClasses
             // IndexOutOfRangeException in CutString before any row is written.
             string[] recvStringBuffer = new string[37];
 
-            string sResult;
+            string responseMark;
             int iCount = _sText.Length;
             m_iLen = 0;
 
@@ -3042,11 +3040,11 @@ namespace J3Main.BaseClasses
             // outcome is only in the response column.
             if (recvStringBuffer[9].ToString() == "O" && recvStringBuffer[16].ToString().Trim() != "")
             {
-                sResult = "O";
+                responseMark = "O";
             }
             else
             {
-                sResult = "X";
+                responseMark = "X";
                 if (recvStringBuffer[2].ToString() == "IC" || recvStringBuffer[2].ToString() == "MS")
                 {
                     MessageBox.Show("다음과 같은 이유로 승인 거절되었습니다.\n\n" + recvStringBuffer[14].ToString().Trim()
@@ -3064,7 +3062,7 @@ namespace J3Main.BaseClasses
 
             //----------------------------------------------------------------------------------------
             // VAN결과영수증 저장 -> VanSlip
-            m_dbRowVanOut["response"] = sResult;                                            // 승인결과(O/X)
+            m_dbRowVanOut["response"] = responseMark;                                            // 승인결과(O/X)
             m_dbRowVanOut["buycom"] = recvStringBuffer[21].ToString().Trim();       // 1 (발급사카드코드)                                       
             m_dbRowVanOut["buyiino"] = "";                                                  // 2                                  
             m_dbRowVanOut["agreedate"] = recvStringBuffer[12].ToString().Trim();            // 3 (auth_date)                               
@@ -3099,12 +3097,12 @@ namespace J3Main.BaseClasses
             // The reply starts with a 2-byte field and a 4-byte status. Status "0000" is followed
             // by 179 more bytes, 185 in total. Any other status is followed by a 64-byte message,
             // so at least 70 bytes are needed there.
-            bool bResult = false;
+            bool succeeded = false;
             string[] recvStringBuffer = new string[19];
 
-            string sResult;
+            string responseMark;
             int iCount = _sText.Length;
-            bResult = false;
+            succeeded = false;
             m_iLen = 0;
 
             recvStringBuffer[0] = CutString(_sText, 2);
@@ -3136,15 +3134,15 @@ namespace J3Main.BaseClasses
                 if (recvStringBuffer[9].ToString() != "" && recvStringBuffer[10].ToString() != "" &&
                     recvStringBuffer[13].ToString() != "")
                 {
-                    sResult = "O";
+                    responseMark = "O";
                 }
                 else
                 {
-                    sResult = "X";
+                    responseMark = "X";
                 }
 
                 // VAN결과영수증 저장 -> VanSlip
-                m_dbRowVanOut["response"] = sResult;                                            // 승인결과(O/X)
+                m_dbRowVanOut["response"] = responseMark;                                            // 승인결과(O/X)
                 m_dbRowVanOut["buycom"] = recvStringBuffer[14].ToString().Trim();       // 1 (발급사카드코드)                                       
                 m_dbRowVanOut["buyiino"] = "";                                                  // 2                                  
                 m_dbRowVanOut["agreedate"] = recvStringBuffer[10].ToString().Trim();            // 3 (auth_date)                               
@@ -3167,17 +3165,17 @@ namespace J3Main.BaseClasses
 
                 // The method returns true whenever the status is "0000", even if the response
                 // column was set to "X" above.
-                bResult = true;
+                succeeded = true;
             }
             else
             {
                 recvStringBuffer[2] = CutString(_sText, 64).Trim();
                 MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + recvStringBuffer[2].ToString(),
                     Properties.Resources.Str01055);  //카드결제실패
-                bResult = false;
+                succeeded = false;
             }
 
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -3190,10 +3188,10 @@ namespace J3Main.BaseClasses
             // JObject's indexer returns null for a key that is not present, so ToString on it
             // throws NullReferenceException. RQ01 and RS04 are read before the status check; the
             // other keys are read only on "0000".
-            bool bResult = false;
+            bool succeeded = false;
             string[] recvStringBuffer = new string[16];
 
-            bResult = false;
+            succeeded = false;
             recvStringBuffer[0] = _jVObj_R["RQ01"].ToString();
             recvStringBuffer[1] = _jVObj_R["RS04"].ToString();
 
@@ -3216,21 +3214,21 @@ namespace J3Main.BaseClasses
                 recvStringBuffer[14] = _jVObj_R["RS05"].ToString();
                 recvStringBuffer[15] = _jVObj_R["RS14"].ToString();
 
-                string sResult;
+                string responseMark;
 
                 // "O" needs RS09 and RS07 to be non-empty. On "0000" the method still returns true
                 // when the response is "X".
                 if (recvStringBuffer[9].ToString() != "" && recvStringBuffer[10].ToString() != "")
                 {
-                    sResult = "O";
+                    responseMark = "O";
                 }
                 else
                 {
-                    sResult = "X";
+                    responseMark = "X";
                 }
 
                 // VAN결과영수증 저장 -> VanSlip   
-                m_dbRowVanOut["response"] = sResult;                                            // 승인결과(O/X)
+                m_dbRowVanOut["response"] = responseMark;                                            // 승인결과(O/X)
                 m_dbRowVanOut["buycom"] = recvStringBuffer[14].ToString().Trim();       // 1 (발급사카드코드)                                       
                 m_dbRowVanOut["buyiino"] = "";                                                  // 2                                  
                 m_dbRowVanOut["agreedate"] = recvStringBuffer[10].ToString().Trim();            // 3 (auth_date)                               
@@ -3250,15 +3248,15 @@ namespace J3Main.BaseClasses
                 m_dbRowVanIn["agreeno"] = recvStringBuffer[9].ToString().Trim();       // Select SM===카드승인번호(대리점에서발행한.최대6byte) 
                 m_dbRowVanIn["agreedate"] = recvStringBuffer[10].ToString().Trim();     // Select TM===카드승인일자                 
                 m_dbRowVanIn.AcceptChanges();
-                bResult = true;
+                succeeded = true;
             }
             else
             {
                 MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.", Properties.Resources.Str01055);  //카드결제실패
-                bResult = false;
+                succeeded = false;
             }
 
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -3275,7 +3273,7 @@ namespace J3Main.BaseClasses
             string m_Recv_ETX = Convert.ToChar(0x03).ToString();
             char m_Recv_US = (char)0x1C;
             string[] recvStringBuffer = new string[2048];
-            bool bResult = false;
+            bool succeeded = false;
 
             string sRecvOrg = System.Text.Encoding.Default.GetString(_sText);
             m_sBalance = string.Empty;
@@ -3296,12 +3294,12 @@ namespace J3Main.BaseClasses
                 if (recvStringBuffer[1] == "A" && recvStringBuffer[4] != "" && recvStringBuffer[7] != "")
                 {
                     m_dbRowVanOut["response"] = "O";
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
                     m_dbRowVanOut["response"] = "X";
-                    bResult = false;
+                    succeeded = false;
                 }
                 m_dbRowVanOut["buycom"] = recvStringBuffer[9].ToString().Trim();        // Select DD(0000) 발송건수
                 m_dbRowVanOut["buyiino"] = "";                                                  // 1(발급사카드코드)=매입금번호 
@@ -3331,12 +3329,12 @@ namespace J3Main.BaseClasses
                 if (recvStringBuffer[1] == "A" && recvStringBuffer[4] != "" && recvStringBuffer[7] != "")
                 {
                     m_dbRowVanOut["response"] = "O";
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
                     m_dbRowVanOut["response"] = "X";
-                    bResult = false;
+                    succeeded = false;
                 }
                 m_dbRowVanOut["buycom"] = recvStringBuffer[9].ToString().Trim();        // Select DD(0000) 발송건수
                 m_dbRowVanOut["buyiino"] = "";                                                  // 1(발급사카드코드)=매입금번호 
@@ -3354,12 +3352,12 @@ namespace J3Main.BaseClasses
             m_dbRowVanOut.AcceptChanges();
             m_dbRowVanIn.AcceptChanges();
 
-            if (!bResult)
+            if (!succeeded)
             {
                 MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + recvStringBuffer[2].Trim() + "\n\n" + recvStringBuffer[3].Trim(), Properties.Resources.Str01055);
             }
 
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -3374,7 +3372,7 @@ namespace J3Main.BaseClasses
             // 21 fields.
             char m_Recv_US = (char)0x1C;
             string[] recvStringBuffer = new string[2048];
-            bool bResult = false;
+            bool succeeded = false;
 
             string sRecv = System.Text.Encoding.Default.GetString(_sText);
             string sLog = string.Empty;
@@ -3391,12 +3389,12 @@ namespace J3Main.BaseClasses
                 if (recvStringBuffer[2] == "0000")
                 {
                     m_dbRowVanOut["response"] = "O";
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
                     m_dbRowVanOut["response"] = "X";
-                    bResult = false;
+                    succeeded = false;
                 }
                 m_dbRowVanOut["buycom"] = recvStringBuffer[11].ToString().Trim();        // Select DD(0000) 발송건수
                 m_dbRowVanOut["buyiino"] = "";                                                  // 1(발급사카드코드)=매입금번호 
@@ -3421,12 +3419,12 @@ namespace J3Main.BaseClasses
                 if (recvStringBuffer[1] == "10" && recvStringBuffer[2] == "0000")
                 {
                     m_dbRowVanOut["response"] = "O";
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
                     m_dbRowVanOut["response"] = "X";
-                    bResult = false;
+                    succeeded = false;
                 }
                 m_dbRowVanOut["buycom"] = recvStringBuffer[11].ToString().Trim();        // Select DD(0000) 발송건수
                 m_dbRowVanOut["buyiino"] = "";                                                  // 1(발급사카드코드)=매입금번호
@@ -3443,13 +3441,13 @@ namespace J3Main.BaseClasses
             m_dbRowVanOut.AcceptChanges();
             m_dbRowVanIn.AcceptChanges();
 
-            if (!bResult)
+            if (!succeeded)
             {
                 MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n"
                     + recvStringBuffer[16].Trim() + "\n\n" + recvStringBuffer[17].Trim(), Properties.Resources.Str01055);
             }
 
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -3462,7 +3460,7 @@ namespace J3Main.BaseClasses
             // The first five bytes are dropped first, and every offset below counts from after
             // them. Codes 1010/1012 and 1050/1052 are card approvals and cancels; 5010 and 5050
             // are cash.
-            bool bResult = false;
+            bool succeeded = false;
 
             _sText = SplitArray<byte>(_sText, 5, _sText.Length - 5);
 
@@ -3472,11 +3470,11 @@ namespace J3Main.BaseClasses
                 m_dbRowVanOut["response"] = SwapWord(SplitArray<byte>(_sText, 26, 4));
                 if (SwapWord(SplitArray<byte>(_sText, 26, 4)) == "0000")
                 {
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
-                    bResult = false;
+                    succeeded = false;
                 }
                 m_dbRowVanOut["agreeno"] = SwapWord(SplitArray<byte>(_sText, 94, 12));
                 // The out row keeps the first 10 characters of the date field as text. The in row
@@ -3505,11 +3503,11 @@ namespace J3Main.BaseClasses
                 m_dbRowVanOut["response"] = SwapWord(SplitArray<byte>(_sText, 26, 4));
                 if (SwapWord(SplitArray<byte>(_sText, 26, 4)) == "0000")
                 {
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
-                    bResult = false;
+                    succeeded = false;
                 }
                 m_dbRowVanOut["agreeno"] = SwapWord(SplitArray<byte>(_sText, 94, 12));
                 m_dbRowVanOut["agreedate"] = SwapWord(SplitArray<byte>(_sText, 106, 10));
@@ -3532,11 +3530,11 @@ namespace J3Main.BaseClasses
                 m_dbRowVanOut["response"] = SwapWord(SplitArray<byte>(_sText, 26, 4));
                 if (SwapWord(SplitArray<byte>(_sText, 26, 4)) == "0000")
                 {
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
-                    bResult = false;
+                    succeeded = false;
                 }
                 m_dbRowVanOut["agreeno"] = SwapWord(SplitArray<byte>(_sText, 94, 12));
                 m_dbRowVanOut["agreedate"] = SwapWord(SplitArray<byte>(_sText, 106, 10));
@@ -3559,11 +3557,11 @@ namespace J3Main.BaseClasses
                 m_dbRowVanOut["response"] = SwapWord(SplitArray<byte>(_sText, 26, 4));
                 if (SwapWord(SplitArray<byte>(_sText, 26, 4)) == "0000")
                 {
-                    bResult = true;
+                    succeeded = true;
                 }
                 else
                 {
-                    bResult = false;
+                    succeeded = false;
                 }
                 m_dbRowVanOut["agreeno"] = SwapWord(SplitArray<byte>(_sText, 94, 12));
                 m_dbRowVanOut["agreedate"] = SwapWord(SplitArray<byte>(_sText, 106, 10));
@@ -3580,19 +3578,19 @@ namespace J3Main.BaseClasses
                 m_dbRowVanIn["sno"] = SwapWord(SplitArray<byte>(_sText, 246, 20));
                 m_dbRowVanIn["agreeno"] = SwapWord(SplitArray<byte>(_sText, 94, 12));
             }
-            // An unknown message code leaves bResult false and writes no fields. The error text
+            // An unknown message code leaves succeeded false and writes no fields. The error text
             // then shows whatever response value the row held before.
             m_dbRowVanOut.AcceptChanges();
             m_dbRowVanIn.AcceptChanges();
 
-            if (!bResult)
+            if (!succeeded)
             {
                 // This reads 64 bytes at offset 30, so a reply shorter than 94 bytes after the
                 // skip throws here as well.
                 MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n응답코드 : "
                     + m_dbRowVanOut["response"] + "\n\n응답메시지 : " + SwapWord(SplitArray<byte>(_sText, 30, 64)), Properties.Resources.Str01055);
             }
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -3605,11 +3603,11 @@ namespace J3Main.BaseClasses
             // A 4-byte message code comes first. Codes G120, G130, G140 and G160 continue with 487
             // fixed-width bytes, 491 in total. Any other code is followed by a 64-byte message.
             string _sTextStr = System.Text.Encoding.GetEncoding(949).GetString(_sText);
-            bool bResult = false;
+            bool succeeded = false;
             string[] recvStringBuffer = new string[51];
 
             int iCount = _sText.Length;
-            bResult = false;
+            succeeded = false;
             m_iLen = 0;
             recvStringBuffer[0] = CutString_Koces(_sText, 4);
             if (recvStringBuffer[0] == "G120" ||
@@ -3708,16 +3706,16 @@ namespace J3Main.BaseClasses
                 m_dbRowVanIn["agreedate"] = recvStringBuffer[11].ToString().Trim();     // Select TM===카드승인일자                 
                 m_dbRowVanIn.AcceptChanges();
 
-                bResult = true;
+                succeeded = true;
             }
             else
             {
                 recvStringBuffer[2] = CutString_Koces(_sText, 64).Trim();
                 MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + recvStringBuffer[2].ToString(), Properties.Resources.Str01055);  //카드결제실패
-                bResult = false;
+                succeeded = false;
             }
 
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -3825,38 +3823,38 @@ namespace J3Main.BaseClasses
             // The positions come from KISResult.DumpResponse_List. Index 30 holds the response
             // code and index 31 its message, so the list needs at least 32 entries for this check.
             string sReturn = System.Text.Encoding.GetEncoding(949).GetString(_sText);
-            List<string> listResult = new List<string>();
-            listResult = J3Main.BaseClasses.KIS.KISDevice.KISResult.DumpResponse_List(_sText);
+            List<string> replyFields = new List<string>();
+            replyFields = J3Main.BaseClasses.KIS.KISDevice.KISResult.DumpResponse_List(_sText);
 
             int iCount = _sText.Length;
             m_iLen = 0;
 
-            if (listResult[30] != "0000")
+            if (replyFields[30] != "0000")
             {
-                MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + listResult[31].ToString(), Properties.Resources.Str01055);
+                MessageBox.Show("단말기에서 취소를 하였거나\n\n기타 사유로 승인이 취소되었습니다.\n\n" + replyFields[31].ToString(), Properties.Resources.Str01055);
                 return false;
             }
 
             //----------------------------------------------------------------------------------------                               
-            m_dbRowVanOut["response"] = listResult[30].ToString().Trim();     // 지불수단종류코드   
-            m_dbRowVanOut["buycom"] = listResult[12].Trim();       // = "" - 발급사카드코드  
+            m_dbRowVanOut["response"] = replyFields[30].ToString().Trim();     // 지불수단종류코드   
+            m_dbRowVanOut["buycom"] = replyFields[12].Trim();       // = "" - 발급사카드코드  
             m_dbRowVanOut["buyiino"] = "";                                                  // 2                                  
-            m_dbRowVanOut["agreedate"] = listResult[9].Trim();            // 거래일시                               
+            m_dbRowVanOut["agreedate"] = replyFields[9].Trim();            // 거래일시                               
             m_dbRowVanOut["agreeweek"] = "";                                                // 4                                 
             m_dbRowVanOut["unino"] = "";                                        //  ?? - 자료없음(승인번호또는 매입코드) 
-            m_dbRowVanOut["agreeno"] = listResult[8].Trim();      // 7(auth_no)                                             
-            m_dbRowVanOut["outcom"] = listResult[15].Trim();       // 8(3Byte)매입(매출사)사무국                             
-            m_dbRowVanOut["memno"] = listResult[1].ToString().Trim();        // 9(catid)                                               
+            m_dbRowVanOut["agreeno"] = replyFields[8].Trim();      // 7(auth_no)                                             
+            m_dbRowVanOut["outcom"] = replyFields[15].Trim();       // 8(3Byte)매입(매출사)사무국                             
+            m_dbRowVanOut["memno"] = replyFields[1].ToString().Trim();        // 9(catid)                                               
             // Simple pay stores entry 15 as both outcom and memcom; other types take memcom from
             // entry 13.
             if (m_VanRequestType == PosVanCommonWindow.VanRequestType.SIMPLEPAY ||      // 10(3Byte)매출(발급사)사무국 발급사 카드명값 COMPANY 정보가 있는 데이터에서 가져옴(카드사)                           
                 m_VanRequestType == PosVanCommonWindow.VanRequestType.SIMPLEPAY_CANCEL)     
             {                                                                           
-                m_dbRowVanOut["memcom"] = listResult[15].Trim();                        
+                m_dbRowVanOut["memcom"] = replyFields[15].Trim();                        
             }  
             else
             {                                                                           
-                m_dbRowVanOut["memcom"] = listResult[13].Trim();                        
+                m_dbRowVanOut["memcom"] = replyFields[13].Trim();                        
             }                                                                           
             m_dbRowVanOut["account"] = "";
             m_dbRowVanOut["tradeno"] = "";
@@ -3865,14 +3863,14 @@ namespace J3Main.BaseClasses
                                                                                         
             // VAN 결과 - obj_vanindata                                                 
             m_dbRowVanIn["sno"] = "";                                            // 고유거래번호             
-            m_dbRowVanIn["cardno"] = listResult[3].Trim().Replace("'", "");
-            m_dbRowVanIn["agreeno"] = listResult[8].Trim();                              // Select SM===카드승인번호(대리점에서발행한.최대6byte) 
-            m_dbRowVanIn["agreedate"] = listResult[9].Trim();                            // Select TM===카드승인일자  
+            m_dbRowVanIn["cardno"] = replyFields[3].Trim().Replace("'", "");
+            m_dbRowVanIn["agreeno"] = replyFields[8].Trim();                              // Select SM===카드승인번호(대리점에서발행한.최대6byte) 
+            m_dbRowVanIn["agreedate"] = replyFields[9].Trim();                            // Select TM===카드승인일자  
             if (m_VanRequestType == PosVanCommonWindow.VanRequestType.SIMPLEPAY ||      // 년월  단말기 응답전문 부 Byte                                                                   
                 m_VanRequestType == PosVanCommonWindow.VanRequestType.SIMPLEPAY_CANCEL)
             {                                                                           
                 // For simple pay, yearmon gets entry 3, the same value that is stored as cardno.
-                m_dbRowVanIn["yearmon"] = listResult[3].Trim();                         
+                m_dbRowVanIn["yearmon"] = replyFields[3].Trim();                         
             }                                                                           
             m_dbRowVanIn.AcceptChanges();
 
@@ -3889,7 +3887,7 @@ namespace J3Main.BaseClasses
             // The request runs through a ModFDK_Dongle process handle: named inputs, one Execute,
             // then named outputs. iRet 0 means success; any other code makes sError hold the
             // device's text for that code.
-            bool bResult = false;
+            bool succeeded = false;
             sError = string.Empty;
             int iRet = 0;
             int iProcID = ModFDK_Dongle.FDK_Creat();
@@ -4002,16 +4000,16 @@ namespace J3Main.BaseClasses
             {
                 FDK_KCP_RECVTEXT(iProcID);
                 ModFDK_Dongle.FDK_Destroy(iProcID);
-                bResult = true;
+                succeeded = true;
             }
             else
             {
-                bResult = false;
+                succeeded = false;
                 sError = ModFDK_Dongle.FDK_OutContent(iProcID, iRet);
             }
 
             ModFDK_Dongle.FDK_Destroy(iProcID);
-            return bResult;
+            return succeeded;
         }
 
         /// <summary>
@@ -4069,8 +4067,8 @@ namespace J3Main.BaseClasses
 
             //-------------------------------------------------------------
             string sSend = string.Empty;
-            byte[] b_Data = new byte[4096];
-            string sText = string.Empty;
+            byte[] replyBytes = new byte[4096];
+            string replyText = string.Empty;
             string sRemoteIP = string.Empty;
             int iRemotePort = 0;
 
@@ -4112,34 +4110,34 @@ namespace J3Main.BaseClasses
 
                 sSend = (sSend.Length).ToString().PadLeft(4, '0') + sSend;
 
-                ModksNet_Dongle.Request(b_Data, sRemoteIP, iRemotePort, 0, sSend, sSend.Length, 1000, 0);
+                ModksNet_Dongle.Request(replyBytes, sRemoteIP, iRemotePort, 0, sSend, sSend.Length, 1000, 0);
 
                 // The whole 4096-byte buffer is decoded, so unused trailing bytes become '\0'
                 // characters after the reply. The cuts below only read the front of it.
-                sText = enc.GetString(b_Data, 0, b_Data.Length);
+                replyText = enc.GetString(replyBytes, 0, replyBytes.Length);
 
                 string[] recvBuffer = new string[37];
-                int iCount = b_Data.Length;
+                int iCount = replyBytes.Length;
                 // The string overload of CutString shares the same static cursor, so it must be
                 // reset here as well.
                 m_iLen = 0;
-                recvBuffer[0] = CutString(sText, 4);
-                recvBuffer[1] = CutString(sText, 1);
-                recvBuffer[2] = CutString(sText, 2);
-                recvBuffer[3] = CutString(sText, 10);
-                recvBuffer[4] = CutString(sText, 4);
-                recvBuffer[5] = CutString(sText, 12);
-                recvBuffer[6] = CutString(sText, 1);
-                recvBuffer[7] = CutString(sText, 12);
-                recvBuffer[8] = CutString(sText, 16);
-                recvBuffer[9] = CutString(sText, 16);
-                recvBuffer[10] = CutString(sText, 10);
-                recvBuffer[11] = CutString(sText, 50);
-                recvBuffer[12] = CutString(sText, 50);
-                recvBuffer[13] = CutString(sText, 15);
-                recvBuffer[14] = CutString(sText, 15);
-                recvBuffer[15] = CutString(sText, 1);
-                recvBuffer[16] = CutString(sText, 1);
+                recvBuffer[0] = CutString(replyText, 4);
+                recvBuffer[1] = CutString(replyText, 1);
+                recvBuffer[2] = CutString(replyText, 2);
+                recvBuffer[3] = CutString(replyText, 10);
+                recvBuffer[4] = CutString(replyText, 4);
+                recvBuffer[5] = CutString(replyText, 12);
+                recvBuffer[6] = CutString(replyText, 1);
+                recvBuffer[7] = CutString(replyText, 12);
+                recvBuffer[8] = CutString(replyText, 16);
+                recvBuffer[9] = CutString(replyText, 16);
+                recvBuffer[10] = CutString(replyText, 10);
+                recvBuffer[11] = CutString(replyText, 50);
+                recvBuffer[12] = CutString(replyText, 50);
+                recvBuffer[13] = CutString(replyText, 15);
+                recvBuffer[14] = CutString(replyText, 15);
+                recvBuffer[15] = CutString(replyText, 1);
+                recvBuffer[16] = CutString(replyText, 1);
 
                 // Field 6 "O" means the registration succeeded. The cache is then written and
                 // saved so later calls skip the request. bChanged only decides whether the details
