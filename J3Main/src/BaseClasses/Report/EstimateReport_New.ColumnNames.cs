@@ -100,90 +100,90 @@ namespace J3Main.BaseClasses.Report {
 					case "user_define1":
 						// An empty setting falls back to the resource label plus the column
 						// number, so slot 3 becomes that label followed by "3".
-						string str01 = GVar.ConfigDB.GetValue("상품추가항목명칭_1", "");
-						if (str01 != string.Empty) {
-							Report_Col_Name[i] = str01;
+						string customLabel1 = GVar.ConfigDB.GetValue("상품추가항목명칭_1", "");
+						if (customLabel1 != string.Empty) {
+							Report_Col_Name[i] = customLabel1;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "1";
 						break;
 
 					case "user_define2":
-						string str02 = GVar.ConfigDB.GetValue("상품추가항목명칭_2", "");
-						if (str02 != string.Empty) {
-							Report_Col_Name[i] = str02;
+						string customLabel2 = GVar.ConfigDB.GetValue("상품추가항목명칭_2", "");
+						if (customLabel2 != string.Empty) {
+							Report_Col_Name[i] = customLabel2;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "2";
 						break;
 
 					case "user_define3":
-						string str03 = GVar.ConfigDB.GetValue("상품추가항목명칭_3", "");
-						if (str03 != string.Empty) {
-							Report_Col_Name[i] = str03;
+						string customLabel3 = GVar.ConfigDB.GetValue("상품추가항목명칭_3", "");
+						if (customLabel3 != string.Empty) {
+							Report_Col_Name[i] = customLabel3;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "3";
 						break;
 
 					case "user_define4":
-						string str04 = GVar.ConfigDB.GetValue("상품추가항목명칭_4", "");
-						if (str04 != string.Empty) {
-							Report_Col_Name[i] = str04;
+						string customLabel4 = GVar.ConfigDB.GetValue("상품추가항목명칭_4", "");
+						if (customLabel4 != string.Empty) {
+							Report_Col_Name[i] = customLabel4;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "4";
 						break;
 
 					case "user_define5":
-						string str05 = GVar.ConfigDB.GetValue("상품추가항목명칭_5", "");
-						if (str05 != string.Empty) {
-							Report_Col_Name[i] = str05;
+						string customLabel5 = GVar.ConfigDB.GetValue("상품추가항목명칭_5", "");
+						if (customLabel5 != string.Empty) {
+							Report_Col_Name[i] = customLabel5;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "5";
 						break;
 
 					case "user_define6":
-						string str06 = GVar.ConfigDB.GetValue("상품추가항목명칭_6", "");
-						if (str06 != string.Empty) {
-							Report_Col_Name[i] = str06;
+						string customLabel6 = GVar.ConfigDB.GetValue("상품추가항목명칭_6", "");
+						if (customLabel6 != string.Empty) {
+							Report_Col_Name[i] = customLabel6;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "6";
 						break;
 
 					case "user_define7":
-						string str07 = GVar.ConfigDB.GetValue("상품추가항목명칭_7", "");
-						if (str07 != string.Empty) {
-							Report_Col_Name[i] = str07;
+						string customLabel7 = GVar.ConfigDB.GetValue("상품추가항목명칭_7", "");
+						if (customLabel7 != string.Empty) {
+							Report_Col_Name[i] = customLabel7;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "7";
 						break;
 
 					case "user_define8":
-						string str08 = GVar.ConfigDB.GetValue("상품추가항목명칭_8", "");
-						if (str08 != string.Empty) {
-							Report_Col_Name[i] = str08;
+						string customLabel8 = GVar.ConfigDB.GetValue("상품추가항목명칭_8", "");
+						if (customLabel8 != string.Empty) {
+							Report_Col_Name[i] = customLabel8;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "8";
 						break;
 
 					case "user_define9":
-						string str09 = GVar.ConfigDB.GetValue("상품추가항목명칭_9", "");
-						if (str09 != string.Empty) {
-							Report_Col_Name[i] = str09;
+						string customLabel9 = GVar.ConfigDB.GetValue("상품추가항목명칭_9", "");
+						if (customLabel9 != string.Empty) {
+							Report_Col_Name[i] = customLabel9;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "9";
 						break;
 
 					case "user_define10":
-						string str10 = GVar.ConfigDB.GetValue("상품추가항목명칭_10", "");
-						if (str10 != string.Empty) {
-							Report_Col_Name[i] = str10;
+						string customLabel10 = GVar.ConfigDB.GetValue("상품추가항목명칭_10", "");
+						if (customLabel10 != string.Empty) {
+							Report_Col_Name[i] = customLabel10;
 						}
 						else
 							Report_Col_Name[i] = J3Main.Properties.Resources.Str01794 + "10";
