@@ -79,56 +79,56 @@ namespace J3Main
             builder.AppendFormat(" WHERE e.code = {0}", _userCode);
             string sql = builder.ToString();
 
-            DataTable dataTable = GVar.Db.GetDataTable(sql, true, false);
-            if (dataTable == null || dataTable.Rows.Count == 0)
+            DataTable userTable = GVar.Db.GetDataTable(sql, true, false);
+            if (userTable == null || userTable.Rows.Count == 0)
                 return false;
 
             //로그인정보 획득.
             GVar.LoginUser = new DbObject.LoginUserInfo();
             GVar.LoginUser.UserCode = _userCode;
-            GVar.LoginUser.UserName = dataTable.Rows[0]["name"].ToString();
-            GVar.LoginUser.UserID = dataTable.Rows[0]["login_id"].ToString();
-            GVar.LoginUser.OfficeCode = (int)dataTable.Rows[0]["ocode"];
-            GVar.LoginUser.OfficeName = dataTable.Rows[0]["comp_name"].ToString();
+            GVar.LoginUser.UserName = userTable.Rows[0]["name"].ToString();
+            GVar.LoginUser.UserID = userTable.Rows[0]["login_id"].ToString();
+            GVar.LoginUser.OfficeCode = (int)userTable.Rows[0]["ocode"];
+            GVar.LoginUser.OfficeName = userTable.Rows[0]["comp_name"].ToString();
 
             int iStoreHouseCode;
             string sStoreHouseName;
             // A NULL storehouse is marked -1. It is then replaced by the first storehouse of the
             // office, and if the office has none, the login fails.
-            if (dataTable.Rows[0]["scode"] == DBNull.Value)
+            if (userTable.Rows[0]["scode"] == DBNull.Value)
             {
                 iStoreHouseCode = -1;
                 sStoreHouseName = string.Empty;
             }
             else
             {
-                iStoreHouseCode = (int)dataTable.Rows[0]["scode"];
-                sStoreHouseName = dataTable.Rows[0]["sname"].ToString();
+                iStoreHouseCode = (int)userTable.Rows[0]["scode"];
+                sStoreHouseName = userTable.Rows[0]["sname"].ToString();
             }
 
             // Authority is loaded before the flags below copy its admin status. LoadAllAuthority
             // runs only after the storehouse has been resolved.
-            GVar.Auth = new DbObject.Authority(GVar.Db, (int)dataTable.Rows[0]["auth_group_code"]);
+            GVar.Auth = new DbObject.Authority(GVar.Db, (int)userTable.Rows[0]["auth_group_code"]);
             GVar.LoginUser.IsAdmin = GVar.Auth.IsAdmin;
             GVar.LoginUser.IsOfficeAdmin = GVar.Auth.IsOfficeAdmin;
             GVar.LoginUser.IsAdminOrOfficeAdmin = GVar.Auth.IsAdminOrOfficeAdmin;
             GVar.LoginUser.IsWeblinkLimitYn = false;
             if (GVar.ConfigDB.AddonWeblink)
             {
-                if ((bool)dataTable.Rows[0]["authority_limit_yn"] == true)
+                if ((bool)userTable.Rows[0]["authority_limit_yn"] == true)
                 {
                     GVar.LoginUser.IsWeblinkLimitYn = true; //웹링크 사용자는 권한설정에 따라 상단dock메뉴 sms,quick 노출변경
                 }
             }
             GVar.LoginUser.WeblinkNotiYn = false;
             if (GVar.ConfigDB.AddonWeblink)
-                GVar.LoginUser.WeblinkNotiYn = (bool)dataTable.Rows[0]["weblinknotiyn"]; //웹링크 사용자 채팅상담 알림유무, 이메일알림 여부 체크박스에 대한 초기 value 값.
+                GVar.LoginUser.WeblinkNotiYn = (bool)userTable.Rows[0]["weblinknotiyn"]; //웹링크 사용자 채팅상담 알림유무, 이메일알림 여부 체크박스에 대한 초기 value 값.
             if (GVar.ConfigDB.AddonSionsa8904)
-                GVar.LoginUser.IsPriceInfoLimit = (bool)dataTable.Rows[0]["price_info_limit"];
+                GVar.LoginUser.IsPriceInfoLimit = (bool)userTable.Rows[0]["price_info_limit"];
             else
                 GVar.LoginUser.IsPriceInfoLimit = false;
 
-            dataTable.Dispose();
+            userTable.Dispose();
 
             if (iStoreHouseCode == -1)
             {
@@ -180,8 +180,8 @@ namespace J3Main
         {
             // This reads a private WPF field through reflection. If the field is missing it
             // returns false, so the window is treated as not modal.
-            FieldInfo fi = typeof(Window).GetField("_showingAsDialog", BindingFlags.NonPublic | BindingFlags.Instance);
-            return fi != null ? (bool)(fi.GetValue(window)) : false;
+            FieldInfo showingAsDialog = typeof(Window).GetField("_showingAsDialog", BindingFlags.NonPublic | BindingFlags.Instance);
+            return showingAsDialog != null ? (bool)(showingAsDialog.GetValue(window)) : false;
         }
 
         /// <summary>
@@ -501,29 +501,29 @@ namespace J3Main
         /// <returns></returns>
         public static double ConvertToDouble(this string _value)
         {
-            double dblVal = 0;
+            double parsed = 0;
             if (_value == null || _value == string.Empty)
-                dblVal = 0;
+                parsed = 0;
             else
             {
-                if (double.TryParse(_value, out dblVal) == false)
-                    dblVal = 0;
+                if (double.TryParse(_value, out parsed) == false)
+                    parsed = 0;
             }
-            return dblVal;
+            return parsed;
 
         }
 
         public static double ConvertToDouble(object _value)
         {
-            double dblVal = 0;
+            double parsed = 0;
             if (_value == null || _value.ToString() == string.Empty)
-                dblVal = 0;
+                parsed = 0;
             else
             {
-                if (double.TryParse(_value.ToString(), out dblVal) == false)
-                    dblVal = 0;
+                if (double.TryParse(_value.ToString(), out parsed) == false)
+                    parsed = 0;
             }
-            return dblVal;
+            return parsed;
         }
 
         /// <summary>
@@ -548,40 +548,40 @@ namespace J3Main
         /// <returns></returns>
         public static int ConvertToInt(this string _value)
         {
-            int iVal = 0;
+            int parsed = 0;
             if (_value == null || _value == string.Empty)
-                iVal = 0;
+                parsed = 0;
             else
             {
                 // When the number does not parse, "True" gives 1. Any other text, and numbers
                 // outside the int range, give 0, because TryParse sets the value to 0 on failure.
-                if (int.TryParse(_value, out iVal) == false)
+                if (int.TryParse(_value, out parsed) == false)
                 {
                     if (_value == bool.TrueString)
-                        iVal = 1;
+                        parsed = 1;
                     else if (_value == bool.FalseString)
-                        iVal = 0;
+                        parsed = 0;
                 }
             }
-            return iVal;
+            return parsed;
         }
 
         public static int ConvertToInt(object _value)
         {
-            int iVal = 0;
+            int parsed = 0;
             if (_value == null || _value.ToString() == string.Empty)
-                iVal = 0;
+                parsed = 0;
             else
             {
-                if (int.TryParse(_value.ToString(), out iVal) == false)
+                if (int.TryParse(_value.ToString(), out parsed) == false)
                 {
                     if (_value.ToString() == bool.TrueString)
-                        iVal = 1;
+                        parsed = 1;
                     else if (_value.ToString() == bool.FalseString)
-                        iVal = 0;
+                        parsed = 0;
                 }
             }
-            return iVal;
+            return parsed;
         }
 
         /// <summary>
@@ -614,68 +614,68 @@ namespace J3Main
         /// <returns></returns>
         public static long ConvertToLong(object _value)
         {
-            long lVal = 0;
+            long parsed = 0;
             if (_value == null || _value.ToString() == string.Empty)
-                lVal = 0;
+                parsed = 0;
             else
             {
-                if (long.TryParse(_value.ToString(), out lVal) == false)
+                if (long.TryParse(_value.ToString(), out parsed) == false)
                 {
                     if (_value.ToString() == bool.TrueString)
-                        lVal = 1;
+                        parsed = 1;
                     else if (_value.ToString() == bool.FalseString)
-                        lVal = 0;
+                        parsed = 0;
                 }
             }
-            return lVal;
+            return parsed;
         }
 
         public static long ConvertToLong(string _value)
         {
-            long lVal = 0;
+            long parsed = 0;
             if (_value == null || _value.ToString() == string.Empty)
-                lVal = 0;
+                parsed = 0;
             else
             {
-                if (long.TryParse(_value.ToString(), out lVal) == false)
+                if (long.TryParse(_value.ToString(), out parsed) == false)
                 {
                     if (_value == bool.TrueString)
-                        lVal = 1;
+                        parsed = 1;
                     else if (_value == bool.FalseString)
-                        lVal = 0;
+                        parsed = 0;
                 }
             }
-            return lVal;
+            return parsed;
         }
 
         public static string ConvertToDateTimeString(string _value)
         {
-            DateTime buffer;
-            string strResult = string.Empty;
+            DateTime parsed;
+            string formatted = string.Empty;
             if (_value == null || _value.Length == 0)
                 return string.Empty;
 
-            if (DateTime.TryParse(_value, out buffer))
-                strResult = buffer.ToString("yyyy-MM-dd HH:mm:ss");
+            if (DateTime.TryParse(_value, out parsed))
+                formatted = parsed.ToString("yyyy-MM-dd HH:mm:ss");
             else
-                strResult = string.Empty;
+                formatted = string.Empty;
 
-            return strResult;
+            return formatted;
         }
 
         public static string ConvertToDateTimeString(string _value, string format)
         {
-            DateTime buffer;
-            string strResult = string.Empty;
+            DateTime parsed;
+            string formatted = string.Empty;
             if (_value == null || _value.Length == 0)
                 return string.Empty;
 
-            if (DateTime.TryParse(_value, out buffer))
-                strResult = buffer.ToString(format);
+            if (DateTime.TryParse(_value, out parsed))
+                formatted = parsed.ToString(format);
             else
-                strResult = string.Empty;
+                formatted = string.Empty;
 
-            return strResult;
+            return formatted;
         }
 
         /// <summary>
@@ -685,15 +685,15 @@ namespace J3Main
         /// <returns></returns>
         public static decimal ConvertToDecimal(string _value)
         {
-            decimal dblVal = 0;
+            decimal parsed = 0;
             if (_value == null || _value == string.Empty)
-                dblVal = 0;
+                parsed = 0;
             else
             {
-                if (decimal.TryParse(_value, out dblVal) == false)
-                    dblVal = 0;
+                if (decimal.TryParse(_value, out parsed) == false)
+                    parsed = 0;
             }
-            return dblVal;
+            return parsed;
 
         }
 
@@ -710,20 +710,20 @@ namespace J3Main
                 if (packqty == 0)
                     return 0;
 
-                double astrRet = 0.0;
+                double boxes = 0.0;
                 try
                 {
                     // Double division never throws, so the catch never runs. Truncate drops the
                     // partial box. Example: 25 / 12 gives 2.
-                    astrRet = qty / packqty;
-                    astrRet = Math.Truncate(astrRet);
+                    boxes = qty / packqty;
+                    boxes = Math.Truncate(boxes);
                 }
                 catch
                 {
                     return 0;
                 }
 
-                return astrRet;
+                return boxes;
             }
             //낱개.
             else if (returnType == 1)
@@ -734,49 +734,49 @@ namespace J3Main
                     if (packqty == 0)
                         return 0;
 
-                    double astrRet = 0;
+                    double pieces = 0;
                     try
                     {
                         // Pieces are the remainder after whole boxes. Example: 25 % 12 gives 1.
-                        astrRet = qty % packqty;
-                        astrRet = Math.Truncate(astrRet);
+                        pieces = qty % packqty;
+                        pieces = Math.Truncate(pieces);
                     }
                     catch
                     {
                         return 0;
                     }
 
-                    return astrRet;
+                    return pieces;
                 }
 
 
                 //볼 p옵션이 ON인 경우
                 if (GVar.IsBowlUse == true)
                 {
-                    double astrRet = 0;
+                    double pieces = 0;
                     try
                     {
                         // With bowls on, pieces are what is left after both boxes and bowls.
                         // Example: 27 with box 12 and bowl 5 gives 27 % 12 = 3, then 3 % 5 = 3.
                         if (packqty != 0 && bowlpackqty != 0)
                         {
-                            astrRet = qty % packqty;
-                            astrRet = astrRet % bowlpackqty;                                // 볼 값 다시 계산
+                            pieces = qty % packqty;
+                            pieces = pieces % bowlpackqty;                                // 볼 값 다시 계산
                         }
                         else if (packqty != 0)
-                            astrRet = qty % packqty;
+                            pieces = qty % packqty;
 
                         else if (bowlpackqty != 0)
-                            astrRet = qty % bowlpackqty;
+                            pieces = qty % bowlpackqty;
 
-                        astrRet = Math.Truncate(astrRet);
+                        pieces = Math.Truncate(pieces);
                     }
                     catch
                     {
                         return 0;
                     }
 
-                    return astrRet;
+                    return pieces;
                 }
             }
             //볼.
@@ -785,25 +785,25 @@ namespace J3Main
                 if (bowlpackqty == 0)
                     return 0;
 
-                double astrRet = 0;
+                double bowls = 0;
                 try
                 {
                     if(packqty == 0)
-                        astrRet = qty / bowlpackqty;
+                        bowls = qty / bowlpackqty;
                     else
                     {
                         // Bowls are counted from the part left after whole boxes. Example: 27 with
                         // box 12 and bowl 5 gives (27 % 12) / 5 = 0.6, which truncates to 0.
-                        astrRet = (qty % packqty) / bowlpackqty;
+                        bowls = (qty % packqty) / bowlpackqty;
                     }
-                    astrRet = Math.Truncate(astrRet);
+                    bowls = Math.Truncate(bowls);
                 }
                 catch
                 {
                     return 0;
                 }
 
-                return astrRet;
+                return bowls;
             }
 
             // A returnType outside 0 to 2 gives 0.
@@ -900,23 +900,23 @@ namespace J3Main
             }
             catch { }
 
-            string _sExciFileName = "Exp" + DateTime.Now.ToString("yyMMdd_HHmmss");
+            string excelFileName = "Exp" + DateTime.Now.ToString("yyMMdd_HHmmss");
             if (sFormName != string.Empty)
-                _sExciFileName += string.Format("({0})", sFormName);
+                excelFileName += string.Format("({0})", sFormName);
 
             // With this add-on and a stock report, the file name puts the form name first instead
             // of the "Exp" prefix.
             bool isAddMasterSlipNoExcel = false;
             if (GVar.ConfigDB.AddonJHService && _isJegoReport)
             {
-                _sExciFileName = string.Format("{0}_{1}", sFormName, DateTime.Now.ToString("yyMMdd_HHmmss"));
+                excelFileName = string.Format("{0}_{1}", sFormName, DateTime.Now.ToString("yyMMdd_HHmmss"));
                 isAddMasterSlipNoExcel = true;
             }
 
-            GVar.ExcelFileName = _sExciFileName;
+            GVar.ExcelFileName = excelFileName;
 
             bool isExcelExt97;
-            bool _chkPoint;
+            bool keepShownDecimals;
 
             if (Properties.Settings.Default.ExcelExtension == 0)
                 isExcelExt97 = true;
@@ -925,28 +925,28 @@ namespace J3Main
 
             if (GVar.ConfigDB.GetValue("엑셀출력_소수점보이는대로", "0") == "1")
             {
-                _chkPoint = true;
+                keepShownDecimals = true;
             }
             else
             {
-                _chkPoint = false;
+                keepShownDecimals = false;
             }
 
             //엑셀 이미지사용 옵션 처리.
             if (Properties.Settings.Default.ExcelImg == true)
             {
-                string _filePath = AppDomain.CurrentDomain.BaseDirectory + @"\이미지파일";
-                bool _bPic1URLChk = bool.Parse(GVar.ConfigDB.GetValue("상품이미지웹공유", false.ToString()));
+                string imageFolder = AppDomain.CurrentDomain.BaseDirectory + @"\이미지파일";
+                bool isImageWebShared = bool.Parse(GVar.ConfigDB.GetValue("상품이미지웹공유", false.ToString()));
                 string sql = string.Empty;
                 sql = "SELECT a.code as pcode, a.pic1 as imgpath ";
                 sql += " FROM product_m as a ";
                 sql += " WHERE a.pic1 <> '' ";
                 sql += " ORDER BY a.code";
-                DataTable newdt = GVar.Db.GetDataTable(sql, true, false);
+                DataTable imageTable = GVar.Db.GetDataTable(sql, true, false);
 
-                if (_bPic1URLChk)
+                if (isImageWebShared)
                 {
-                    foreach (DataRow dr in newdt.Rows)
+                    foreach (DataRow dr in imageTable.Rows)
                     {
                         string srcURL = dr["imgpath"].ToString();
 
@@ -956,14 +956,14 @@ namespace J3Main
                             // The file name after the last '/' is used to find a local copy under
                             // the product's own image folder. A download is tried only when
                             // neither the URL path nor the local copy exists.
-                            string filenamepcode = srcURL.Substring(srcURL.LastIndexOf('/') + 1, srcURL.Length - srcURL.LastIndexOf('/') - 1);
-                            string pcodewithfilenamepcode = _filePath + @"\" + pcode + @"\" + filenamepcode;
+                            string imageFileName = srcURL.Substring(srcURL.LastIndexOf('/') + 1, srcURL.Length - srcURL.LastIndexOf('/') - 1);
+                            string localImagePath = imageFolder + @"\" + pcode + @"\" + imageFileName;
 
                             if (File.Exists(srcURL) == false)
                             {
-                                if (File.Exists(pcodewithfilenamepcode))
+                                if (File.Exists(localImagePath))
                                 {
-                                    dr["imgpath"] = pcodewithfilenamepcode;
+                                    dr["imgpath"] = localImagePath;
                                 }
                                 else
                                 {
@@ -971,8 +971,8 @@ namespace J3Main
                                     {
                                         if (File.Exists(new Uri(DbObject.ProductTable.GetImageUri(dr["imgpath"].ToString())).LocalPath.ToString()) == false)
                                         {
-                                            if ((File.Exists(pcodewithfilenamepcode) == false) && BaseClasses.ModProdImage.Download(dr["imgpath"].ToString(), pcode))
-                                                dr["imgpath"] = pcodewithfilenamepcode;
+                                            if ((File.Exists(localImagePath) == false) && BaseClasses.ModProdImage.Download(dr["imgpath"].ToString(), pcode))
+                                                dr["imgpath"] = localImagePath;
                                         }
                                     }
                                 }
@@ -981,11 +981,11 @@ namespace J3Main
                     }
                 }
 
-                return _dataGrid.ExportToExcel(_isSkipMsgBox, _isOpenExcel, isExcelExt97, _sExciFileName, _isAllowPrinting, _isAllowSubTotalColor, _bMargeMustYn, _isShowBandsHeader, newdt, _chkPoint, _bTitleYn, _sTitleMsg, _sSubTitleMsg, isAddMasterSlipNoExcel, _exportOptionsEx, _isOnlySelection);
+                return _dataGrid.ExportToExcel(_isSkipMsgBox, _isOpenExcel, isExcelExt97, excelFileName, _isAllowPrinting, _isAllowSubTotalColor, _bMargeMustYn, _isShowBandsHeader, imageTable, keepShownDecimals, _bTitleYn, _sTitleMsg, _sSubTitleMsg, isAddMasterSlipNoExcel, _exportOptionsEx, _isOnlySelection);
             }
             else
             {
-                return _dataGrid.ExportToExcel(_isSkipMsgBox, _isOpenExcel, isExcelExt97, _sExciFileName, _isAllowPrinting, _isAllowSubTotalColor, _bMargeMustYn, _isShowBandsHeader, null, _chkPoint, _bTitleYn, _sTitleMsg, _sSubTitleMsg, isAddMasterSlipNoExcel, _exportOptionsEx, _isOnlySelection);
+                return _dataGrid.ExportToExcel(_isSkipMsgBox, _isOpenExcel, isExcelExt97, excelFileName, _isAllowPrinting, _isAllowSubTotalColor, _bMargeMustYn, _isShowBandsHeader, null, keepShownDecimals, _bTitleYn, _sTitleMsg, _sSubTitleMsg, isAddMasterSlipNoExcel, _exportOptionsEx, _isOnlySelection);
             }
         }
 
@@ -1006,13 +1006,13 @@ namespace J3Main
             // the database expires after 60 minutes.
             string cacheKey = string.Format("GMod.CodeDict.{0}.{1}", _categoryCode, Properties.Settings.Default.Language);
             ObjectCache cache = MemoryCache.Default;
-            DataTable _dt = cache[cacheKey] as DataTable;
+            DataTable codeTable = cache[cacheKey] as DataTable;
 
-            if (_dt == null)
+            if (codeTable == null)
             {
-                string _cacheDataKey = string.Format("GMod.CodeDict.{0}", Properties.Settings.Default.Language);
-                DataTable _data = cache[_cacheDataKey] as DataTable;
-                if (_data == null)
+                string fullCacheKey = string.Format("GMod.CodeDict.{0}", Properties.Settings.Default.Language);
+                DataTable fullTable = cache[fullCacheKey] as DataTable;
+                if (fullTable == null)
                 {
                     string _sql = "SELECT cate_code, code, name FROM " + GetTransTable("code_dictionary");
                     // Korean reads the base table, which has no lang_code column. Every other
@@ -1021,25 +1021,25 @@ namespace J3Main
                         _sql += $" WHERE lang_code = '{GVar.Db.AddSlashes(Properties.Settings.Default.Language)}'";
 
                     _sql += " ORDER BY cate_code, code";
-                    _data = GVar.Db.GetDataTable(_sql, true, false);
+                    fullTable = GVar.Db.GetDataTable(_sql, true, false);
 
                     CacheItemPolicy policy = new CacheItemPolicy();
                     policy.AbsoluteExpiration = DateTimeOffset.UtcNow.AddMinutes(60);
 
-                    cache.Add(_cacheDataKey, _data, policy);
+                    cache.Add(fullCacheKey, fullTable, policy);
                 }
 
-                string tempFilter = string.Format("cate_code = {0}", _categoryCode);
+                string categoryFilter = string.Format("cate_code = {0}", _categoryCode);
                 // Each category is cut from the shared full table, so only one query is made per
                 // language per hour.
-                DataView _dv = new DataView(_data, tempFilter, "code", DataViewRowState.CurrentRows);
-                _dt = _dv.ToTable(false, "code", "name");
+                DataView categoryView = new DataView(fullTable, categoryFilter, "code", DataViewRowState.CurrentRows);
+                codeTable = categoryView.ToTable(false, "code", "name");
 
 
-                CacheItemPolicy policy2 = new CacheItemPolicy();
-                cache.Add(cacheKey, _dt, policy2);
+                CacheItemPolicy categoryPolicy = new CacheItemPolicy();
+                cache.Add(cacheKey, codeTable, categoryPolicy);
             }
-            return _dt;
+            return codeTable;
         }
 
         /// <summary>
@@ -1050,9 +1050,9 @@ namespace J3Main
         {
             string cacheKey = string.Format("GMod.CodeDict.{0}.{1}.{2}", _categoryCode, _bizMode, Properties.Settings.Default.Language);
             ObjectCache cache = MemoryCache.Default;
-            DataTable _dt = cache[cacheKey] as DataTable;
+            DataTable codeTable = cache[cacheKey] as DataTable;
 
-            if (_dt == null)
+            if (codeTable == null)
             {
                 string modeName = GVar.BizModeTitle[(int)_bizMode];
                 // Code 0 shows the business mode title in place of its stored name. The cache key
@@ -1060,11 +1060,11 @@ namespace J3Main
                 string _sql = $"SELECT code, if(code = 0, '{modeName}', name) AS name FROM {GetTransTable("code_dictionary")} WHERE cate_code = {_categoryCode}";
                 _sql += GetTransWhr(string.Empty);
                 _sql += " ORDER BY code";
-                _dt = GVar.Db.GetDataTable(_sql, true, false);
+                codeTable = GVar.Db.GetDataTable(_sql, true, false);
                 CacheItemPolicy policy = new CacheItemPolicy();
-                cache.Add(cacheKey, _dt, policy);
+                cache.Add(cacheKey, codeTable, policy);
             }
-            return _dt;
+            return codeTable;
         }
 
         /// <summary>
@@ -1082,21 +1082,21 @@ namespace J3Main
 
             string cacheKey = string.Format("GMod.CodeDictAcnt7.{0}", Properties.Settings.Default.Language);
             ObjectCache cache = MemoryCache.Default;
-            DataTable _dt = cache[cacheKey] as DataTable;
+            DataTable codeTable = cache[cacheKey] as DataTable;
 
-            if (_dt == null)
+            if (codeTable == null)
             {
                 DataTable srcTable = GetCodeDictionary(7);
-                _dt = srcTable.Clone();
+                codeTable = srcTable.Clone();
                 // The placeholder row with code -1 is added first, so it sits at the top ahead of
                 // the copied codes.
-                AddNewRowWhole(_dt, -1, Properties.Resources.Str06308);
+                AddNewRowWhole(codeTable, -1, Properties.Resources.Str06308);
                 foreach (DataRow row in srcTable.Rows)
                 {
                     // Convert.ToSByte throws when a code is above 127. The codes here are kept in
                     // the signed byte range.
-                    sbyte i = Convert.ToSByte(row["code"]);
-                    switch (i)
+                    sbyte code = Convert.ToSByte(row["code"]);
+                    switch (code)
                     {
                         case 1:
                         case 30:
@@ -1105,25 +1105,25 @@ namespace J3Main
                             break;
                         default:
                             //51~59의 손익-기타 계정이면서 58번의 특수 코드만 빼고 등록한다.
-                            if ((i >= 51 && i <= 59) && i != 58)
+                            if ((code >= 51 && code <= 59) && code != 58)
                                 break;
                             else
                                 continue;
                     }
-                    _dt.ImportRow(row);
+                    codeTable.ImportRow(row);
                 }
                 CacheItemPolicy policy = new CacheItemPolicy();
-                cache.Add(cacheKey, _dt, policy);
+                cache.Add(cacheKey, codeTable, policy);
             }
-            return _dt;
+            return codeTable;
         }
 
         private static void AddNewRowWhole(DataTable _table, sbyte _code, string _name)
         {
-            DataRow nRow = _table.NewRow();
-            nRow["code"] = _code;
-            nRow["name"] = _name;
-            _table.Rows.Add(nRow);
+            DataRow newRow = _table.NewRow();
+            newRow["code"] = _code;
+            newRow["name"] = _name;
+            _table.Rows.Add(newRow);
         }
 
         /// <summary>
@@ -1175,9 +1175,9 @@ namespace J3Main
             if (_table == null || _table.Rows.Count < 0 || _rowHandle < 0) return;
             if (!GVar.IsBoxUse) return;
 
-            DataRow _drTmp = _table.Rows[_rowHandle];
-            double _packQty = double.Parse(_drTmp["packqty"].ToString());
-            double _qty = double.Parse(_drTmp[_qtyFieldName].ToString());
+            DataRow row = _table.Rows[_rowHandle];
+            double _packQty = double.Parse(row["packqty"].ToString());
+            double _qty = double.Parse(row[_qtyFieldName].ToString());
 
             // A quantity of 0 clears both boxes and pieces before the pack size is looked at.
             if (_qty == 0)
@@ -1248,7 +1248,7 @@ namespace J3Main
         /// <param name="_pieceQty">결과:낱개수량</param>
         public static void CalculateQtyToBox(double _totQty, int _boxPackQty, int _bowlPackQty, out double _boxQty, out double _bowlQty, out double _pieceQty)
         {
-            long _remainder, _remainder2;
+            long _remainder, remainderAfterBowls;
             if (_boxPackQty == 0)
             {
                 _boxQty = 0;
@@ -1280,8 +1280,8 @@ namespace J3Main
                 {
                     // The bowls are taken from what is left after the boxes. Example: total 27,
                     // box 12, bowl 5 gives 2 boxes, remainder 3, so 0 bowls and 3 pieces.
-                    _bowlQty = Math.DivRem(_remainder, _bowlPackQty, out _remainder2);
-                    _pieceQty = _remainder2;
+                    _bowlQty = Math.DivRem(_remainder, _bowlPackQty, out remainderAfterBowls);
+                    _pieceQty = remainderAfterBowls;
                 }
             }
             // Carries the fractional part of the total over to the pieces, because DivRem works
@@ -1305,8 +1305,7 @@ namespace J3Main
 
             sql += " WHERE b.set_yn = 2";
             sql += " GROUP BY a.child_pcode";
-            var dt = GVar.Db.GetDataTable(sql, true, false);
-            return dt;
+            return GVar.Db.GetDataTable(sql, true, false);
         }
 
         public static void ApplyNewBoxPackQty(DataTable _dt, string _keyColumn)
@@ -1319,8 +1318,8 @@ namespace J3Main
             var _boxMap = new Dictionary<string, DataRow>();
             if (_boxTable != null)
             {
-                foreach (DataRow _r in _boxTable.Rows)
-                    _boxMap[_r["pcode"].ToString()] = _r;
+                foreach (DataRow setRow in _boxTable.Rows)
+                    _boxMap[setRow["pcode"].ToString()] = setRow;
             }
 
             var _packCol = _dt.Columns["packqty"];
@@ -1333,17 +1332,17 @@ namespace J3Main
             {
                 // Rows with no entry in the set table get pack sizes of 0 rather than keeping
                 // their old values.
-                var _pValue = 0;
-                var _bValue = 0;
+                var packQty = 0;
+                var bowlPackQty = 0;
 
                 DataRow _boxRow;
                 if (_boxMap.TryGetValue(dr[_keyColumn].ToString(), out _boxRow))
                 {
-                    _pValue = (int)GMod.ConvertToDouble(_boxRow["packqty"]);
-                    _bValue = (int)GMod.ConvertToDouble(_boxRow["bowlpackqty"]);
+                    packQty = (int)GMod.ConvertToDouble(_boxRow["packqty"]);
+                    bowlPackQty = (int)GMod.ConvertToDouble(_boxRow["bowlpackqty"]);
                 }
-                dr[_packCol] = Convert.ChangeType(_pValue, _packCol.DataType);
-                dr[_bowlPackCol] = Convert.ChangeType(_bValue, _bowlPackCol.DataType);
+                dr[_packCol] = Convert.ChangeType(packQty, _packCol.DataType);
+                dr[_bowlPackCol] = Convert.ChangeType(bowlPackQty, _bowlPackCol.DataType);
             }
         }
 
@@ -1421,24 +1420,24 @@ namespace J3Main
 
         public static bool IsValidateNumber(string _sText)
         {
-            bool _bResult;
-            double _dResult;
-            _bResult = double.TryParse(_sText, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out _dResult);
+            bool isValid;
+            double parsed;
+            isValid = double.TryParse(_sText, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out parsed);
 
-            if (_bResult == true)
+            if (isValid == true)
             {
                 // The number is printed back and removed from the input, so a leftover "+" or a
                 // trailing "-" marks the input as invalid. Example: "5-" parses as -5 under
                 // NumberStyles.Any but is rejected here.
-                string _sTmp = _sText.Replace(_dResult.ToString(), "");
+                string leftover = _sText.Replace(parsed.ToString(), "");
 
-                if (_sTmp == "+")
-                    _bResult = false;
-                if (_sTmp.EndsWith("-"))
-                    _bResult = false;
+                if (leftover == "+")
+                    isValid = false;
+                if (leftover.EndsWith("-"))
+                    isValid = false;
             }
 
-            return _bResult;
+            return isValid;
         }
 
         /// <summary>
@@ -1505,7 +1504,7 @@ namespace J3Main
             {
 
                 _sSql = " SELECT isapproval, user_code FROM securitymac_x_employees WHERE mac =  '" + _sMacSql + "'";
-                DataTable _dtSub = GVar.Db.GetDataTable(_sSql, true, false);
+                DataTable macUsers = GVar.Db.GetDataTable(_sSql, true, false);
 
 
                 // When the MAC itself is approved, access is granted whatever the user link says.
@@ -1513,9 +1512,9 @@ namespace J3Main
                 if (ConvertToInt(_dtIsApproval.Rows[0]["isapproval"].ToString()) == 1)
                 {
                     _bResult = true;
-                    if (_dtSub.Rows.Count == 0)            //디비에 저장된 사용회원이 없을 경우
+                    if (macUsers.Rows.Count == 0)            //디비에 저장된 사용회원이 없을 경우
                         _bMacInsert = true;
-                    else if (_dtSub.Select("user_code = " + _usercode.ToString()).Length == 0)            //디비에 저장된 사용회원이 설정된 회원이 아닐 때
+                    else if (macUsers.Select("user_code = " + _usercode.ToString()).Length == 0)            //디비에 저장된 사용회원이 설정된 회원이 아닐 때
                         _bMacInsert = true;
                     else
                         _bEmpUpdate = true;
@@ -1524,18 +1523,18 @@ namespace J3Main
                 {
                     // When the MAC is not approved, the user's own approval on this MAC decides. A
                     // new link is always stored as unapproved, so a first login from here fails.
-                    if (_dtSub.Rows.Count == 0)     //디비에 저장된 사용회원 없을 경우
+                    if (macUsers.Rows.Count == 0)     //디비에 저장된 사용회원 없을 경우
                         _bMacInsert = true;
                     else
                     {
-                        DataRow[] _draTmp = _dtSub.Select("user_code = " + _usercode.ToString());
+                        DataRow[] userRows = macUsers.Select("user_code = " + _usercode.ToString());
 
-                        if (_draTmp.Length == 0)           //디비에 저장된 사용회원이 설정된 회원이 아닐 때
+                        if (userRows.Length == 0)           //디비에 저장된 사용회원이 설정된 회원이 아닐 때
                             _bMacInsert = true;
                         else
                         {
                             _bEmpUpdate = true;
-                            if (ConvertToInt(_draTmp[0]["isapproval"].ToString()) == 1)
+                            if (ConvertToInt(userRows[0]["isapproval"].ToString()) == 1)
                                 _bResult = true;
                             else
                                 _bResult = false;
@@ -1591,8 +1590,8 @@ namespace J3Main
             string _sStime2 = string.Empty;
             string _sEtime2 = string.Empty;
 
-            bool _isTime1 = false;
-            bool _isTime2 = false;
+            bool outsideTime1 = false;
+            bool outsideTime2 = false;
 
             {
                 // CURTIME is cut to hours and minutes with seconds set to 00, so it compares
@@ -1625,11 +1624,11 @@ namespace J3Main
                         // Being inside sets the flag to false.
                         if (_sCurTime.CompareTo(_sStime1) >= 0 || _sCurTime.CompareTo(_sEtime1) <= 0)
                         {
-                            _isTime1 = false;
+                            outsideTime1 = false;
                         }
                         else
                         {
-                            _isTime1 = true;
+                            outsideTime1 = true;
                         }
 
                     }
@@ -1639,27 +1638,27 @@ namespace J3Main
                         // ends included.
                         if (_sCurTime.CompareTo(_sStime1) >= 0 && _sCurTime.CompareTo(_sEtime1) <= 0)
                         {
-                            _isTime1 = false;
+                            outsideTime1 = false;
                         }
                         else
                         {
-                            _isTime1 = true;
+                            outsideTime1 = true;
                         }
                     }
                     else
                     {
-                        _isTime1 = true;
+                        outsideTime1 = true;
                     }
 
                     if (_sStime2.CompareTo(_sEtime2) > 0)
                     {
                         if (_sCurTime.CompareTo(_sStime2) >= 0 || _sCurTime.CompareTo(_sEtime2) <= 0)
                         {
-                            _isTime2 = false;
+                            outsideTime2 = false;
                         }
                         else
                         {
-                            _isTime2 = true;
+                            outsideTime2 = true;
                         }
 
                     }
@@ -1667,23 +1666,23 @@ namespace J3Main
                     {
                         if (_sCurTime.CompareTo(_sStime2) >= 0 && _sCurTime.CompareTo(_sEtime2) <= 0)
                         {
-                            _isTime2 = false;
+                            outsideTime2 = false;
                         }
                         else
                         {
-                            _isTime2 = true;
+                            outsideTime2 = true;
                         }
                     }
                     else
                     {
-                        _isTime2 = true;
+                        outsideTime2 = true;
                     }
 
                     // Access is granted only when the current time lies outside both windows. In
                     // other words, the two time ranges act as blocked periods.
-                    if (_isTime1 == true)
+                    if (outsideTime1 == true)
                     {
-                        if (_isTime2 == true)
+                        if (outsideTime2 == true)
                         {
                             _bResult = true;
                         }
@@ -1747,29 +1746,29 @@ namespace J3Main
         //파일 사이즈구하기
         public static double GetFileSizeTrans(double _dByte, int _iType = 0)  //iType 0 = KByte, 1 = MByte, 2= Gbyte
         {
-            double Size = 0;
+            double size = 0;
 
             if (_dByte == 0)
-                return Size;
+                return size;
 
             switch (_iType)
             {
                 case 0:     // KByte
                     // The result is rounded to two decimals through a string format. A value below
                     // 1 formats with a leading zero, such as "0.5", and still parses.
-                    Size = double.Parse(string.Format("{0:0.##}", (_dByte / (1024))));
+                    size = double.Parse(string.Format("{0:0.##}", (_dByte / (1024))));
                     break;
                 case 1:     // MByte
-                    Size = double.Parse(string.Format("{0:##.##}", (_dByte / (1024 * 1024))));
+                    size = double.Parse(string.Format("{0:##.##}", (_dByte / (1024 * 1024))));
                     break;
                 case 2:     //Gbyte
                     // 1024 cubed is 1,073,741,824, which still fits in an int, so it does not
                     // overflow.
-                    Size = double.Parse(string.Format("{0:##.##}", (_dByte / (1024 * 1024 * 1024))));
+                    size = double.Parse(string.Format("{0:##.##}", (_dByte / (1024 * 1024 * 1024))));
                     break;
             }
 
-            return Size;
+            return size;
         }
 
         /// <summary>
@@ -1868,20 +1867,20 @@ namespace J3Main
         /// </summary>
         public static string CnvSQLData(string _sData, bool _bComputeYn = false)
         {
-            string _sTemp = _sData;
+            string escaped = _sData;
 
             //java에서 db에 스트링형 넘어올때 '\0'이 붙어서 오는 경우 검색 오류 방지.
-            if (_sTemp.IndexOf('\0') > 0)
-                _sTemp = _sTemp.Substring(0, _sTemp.IndexOf('\0'));
+            if (escaped.IndexOf('\0') > 0)
+                escaped = escaped.Substring(0, escaped.IndexOf('\0'));
 
-            _sTemp = _sTemp.Replace("'", "''");
+            escaped = escaped.Replace("'", "''");
 
             // Backslashes are doubled for SQL string literals. They are left alone when the text
             // is used in a DataTable Compute expression.
             if (!_bComputeYn)
-                _sTemp = _sTemp.Replace("\\", "\\\\");
+                escaped = escaped.Replace("\\", "\\\\");
 
-            return _sTemp;
+            return escaped;
         }
 
         /// <summary>
@@ -1942,7 +1941,7 @@ namespace J3Main
         /// </summary>
         public static bool GetPastDayYN(DateTime _dt)
         {
-            DateTime _dt1 = DateTime.Now;
+            DateTime today = DateTime.Now;
             string _sSql = string.Empty;
 
             DataTable _dtTime = null;
@@ -1951,14 +1950,14 @@ namespace J3Main
             _dtTime = GVar.Db.GetDataTable(_sSql, true, false);
 
             if (_dtTime != null)
-                _dt1 = (DateTime)_dtTime.Rows[0]["today"];
+                today = (DateTime)_dtTime.Rows[0]["today"];
 
             // The server date is used instead of the PC date. Days is negative only when the
             // chosen date is at least one full day before today.
-            TimeSpan _tSpan = _dt - _dt1;
+            TimeSpan difference = _dt - today;
             //선택한 날짜가 현재 날짜 이전
             //2013.11.28 디비날짜 체크 기준 -> 중국권 디비날짜와 시스템 날짜가 다를때에 대한 처리.
-            if (_tSpan.Days < 0)
+            if (difference.Days < 0)
                 return true;
             else
                 return false;
@@ -2056,10 +2055,10 @@ namespace J3Main
         /// <returns>boolean</returns>
         public static bool IsDate(object obj, ref DateTime datevalue)
         {
-            DateTime _dt;
-            if (DateTime.TryParse(obj.ToString(), out _dt))
+            DateTime parsed;
+            if (DateTime.TryParse(obj.ToString(), out parsed))
             {
-                datevalue = _dt;
+                datevalue = parsed;
                 return true;
             }
             return false;
@@ -2072,7 +2071,7 @@ namespace J3Main
         /// <returns></returns>
         public static DateTime GetSeverTime()
         {
-            DateTime retValue = DateTime.Today;
+            DateTime serverDate = DateTime.Today;
             string _sSql = string.Empty;
             DataTable _dtTime = null;
 
@@ -2084,13 +2083,13 @@ namespace J3Main
                 // This indexes row 0 without checking the row count, so an empty result throws and
                 // the catch falls back to the local date.
                 if (_dtTime != null)
-                    retValue = (DateTime)_dtTime.Rows[0]["today"];
+                    serverDate = (DateTime)_dtTime.Rows[0]["today"];
             }
             catch
             {
-                retValue = DateTime.Today;
+                serverDate = DateTime.Today;
             }
-            return retValue;
+            return serverDate;
         }
 
         /// <summary>
@@ -2100,15 +2099,15 @@ namespace J3Main
         public static FillComboBoxUtil.FillComboBoxData GetCodeDictionary_Dt(int _categoryCode)
         {
             string _sql = string.Empty;
-            FillComboBoxUtil.FillComboBoxData _data = new FillComboBoxUtil.FillComboBoxData();
-            _data.ValueField = "code";
-            _data.DisplayField = "name";
+            FillComboBoxUtil.FillComboBoxData comboData = new FillComboBoxUtil.FillComboBoxData();
+            comboData.ValueField = "code";
+            comboData.DisplayField = "name";
 
             _sql = "SELECT s.code, s.name FROM code_dictionary s";
             _sql += " WHERE s.cate_code = " + _categoryCode.ToString();
             _sql += " ORDER BY s.code";
-            _data.FullSql = _sql;
-            return _data;
+            comboData.FullSql = _sql;
+            return comboData;
         }
 
         /// <summary>GetCodeDictionary_Dt / GetCodeDictionary / GetCodeDictionaryBizMode by code category name.</summary>
@@ -2158,20 +2157,20 @@ namespace J3Main
             {
                 if (txtPassword.ToolTip == null)
                 {
-                    ToolTip tTip = new ToolTip();
-                    tTip.Content = "<Caps Lock>이 켜져 있습니다.";
-                    tTip.PlacementTarget = txtPassword;
-                    tTip.Placement = System.Windows.Controls.Primitives.PlacementMode.Bottom;
-                    txtPassword.ToolTip = tTip;
-                    tTip.IsOpen = true;
+                    ToolTip toolTip = new ToolTip();
+                    toolTip.Content = "<Caps Lock>이 켜져 있습니다.";
+                    toolTip.PlacementTarget = txtPassword;
+                    toolTip.Placement = System.Windows.Controls.Primitives.PlacementMode.Bottom;
+                    txtPassword.ToolTip = toolTip;
+                    toolTip.IsOpen = true;
                 }
             }
             else
             {
-                ToolTip tTip = txtPassword.ToolTip as ToolTip;
-                if (tTip != null)
+                ToolTip toolTip = txtPassword.ToolTip as ToolTip;
+                if (toolTip != null)
                 {
-                    tTip.IsOpen = false;
+                    toolTip.IsOpen = false;
                     txtPassword.ToolTip = null;
                 }
             }
@@ -2226,46 +2225,46 @@ namespace J3Main
         {
             if (length == 0)
                 return "";
-            byte[] data;
-            byte[] d = new byte[length];
-            for (int i = 0; i < d.Length; i++)
-                d[i] = System.Text.Encoding.Default.GetBytes(" ")[0];
+            byte[] textBytes;
+            byte[] padded = new byte[length];
+            for (int i = 0; i < padded.Length; i++)
+                padded[i] = System.Text.Encoding.Default.GetBytes(" ")[0];
             if (text == null)
-                return System.Text.Encoding.Default.GetString(d, 0, d.Length);
+                return System.Text.Encoding.Default.GetString(padded, 0, padded.Length);
 
             try
             {
-                data = Encoding.Default.GetBytes(text);
+                textBytes = Encoding.Default.GetBytes(text);
             }
             catch (Exception)
             {
                 return "";
             }
 
-            if (data.Length <= length)
+            if (textBytes.Length <= length)
                 if (isLeftPad)
-                    Array.Copy(data, 0, d, length - data.Length, data.Length);
+                    Array.Copy(textBytes, 0, padded, length - textBytes.Length, textBytes.Length);
                 else
-                    Array.Copy(data, 0, d, 0, data.Length);
+                    Array.Copy(textBytes, 0, padded, 0, textBytes.Length);
             else
             {
-                int cnt = 0;
+                int highBytes = 0;
                 // When text is cut to length, this counts the run of high-bit bytes that end at
                 // the cut. An odd count means the cut falls inside a two-byte character, so that
                 // last byte is replaced by a space.
                 for (int i = length - 1; i >= 0; i--)
                 {
-                    if ((data[i] & 0x80) == 0)
+                    if ((textBytes[i] & 0x80) == 0)
                         break;
-                    cnt++;
+                    highBytes++;
                 }
-                if (cnt % 2 == 1)
-                    data[length - 1] = System.Text.Encoding.Default.GetBytes(" ")[0];
-                Array.Copy(data, 0, d, 0, length);
+                if (highBytes % 2 == 1)
+                    textBytes[length - 1] = System.Text.Encoding.Default.GetBytes(" ")[0];
+                Array.Copy(textBytes, 0, padded, 0, length);
             }
             try
             {
-                return Encoding.Default.GetString(d, 0, d.Length);
+                return Encoding.Default.GetString(padded, 0, padded.Length);
             }
             catch (Exception)
             {
@@ -2301,12 +2300,12 @@ namespace J3Main
             if (!_bMsgYn && MessageBox.Show(Properties.Resources.Str04138, Properties.Resources.Str04134, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) == MessageBoxResult.No)
                 return;
 
-            int strNum = 0;
-            int row = 0;
-            int col;
-            int _viDate = 0;
+            int maxColumn = 0;
+            int sheetColumn = 0;
+            int gridRow;
+            int gridIndex = 0;
 
-            String sExel = String.Empty;
+            String excelPath = String.Empty;
             string sFormName = string.Empty;
             try
             {
@@ -2343,11 +2342,11 @@ namespace J3Main
 
             if (Properties.Settings.Default.ExcelExtension == 1)
             {
-                sExel = System.AppDomain.CurrentDomain.BaseDirectory + @"ExpExcel\Exp" + DateTime.Now.ToString("yyMMdd_HHmmss") + sFormName + ".xlsx";
+                excelPath = System.AppDomain.CurrentDomain.BaseDirectory + @"ExpExcel\Exp" + DateTime.Now.ToString("yyMMdd_HHmmss") + sFormName + ".xlsx";
             }
             else
             {
-                sExel = System.AppDomain.CurrentDomain.BaseDirectory + @"ExpExcel\Exp" + DateTime.Now.ToString("yyMMdd_HHmmss") + sFormName + ".xls";
+                excelPath = System.AppDomain.CurrentDomain.BaseDirectory + @"ExpExcel\Exp" + DateTime.Now.ToString("yyMMdd_HHmmss") + sFormName + ".xls";
             }
 
             Excel.Application excelApp = new Excel.Application();
@@ -2355,72 +2354,72 @@ namespace J3Main
             workBook = excelApp.Workbooks.Add(Type.Missing);
 
             // Adds sheets so there is one per grid, on top of the workbook's default sheets. Each
-            // sheet in turn reads _viDate as the grid index, so a workbook with more default
+            // sheet in turn takes the grid at gridIndex, so a workbook with more default
             // sheets than grids would index past the array.
             excelApp.Sheets.Add(Type.Missing, Type.Missing, _dataGrids.Length - 1, Type.Missing);
             try
             {
                 foreach (Excel.Worksheet sheet in workBook.Worksheets)
                 {
-                    if (_dataGrids[_viDate] == null || _dataGrids[_viDate].Columns.Count == 0)
+                    if (_dataGrids[gridIndex] == null || _dataGrids[gridIndex].Columns.Count == 0)
                     {
                         throw new Exception("그리드 유효성 오류");
                     }
                     if (_sheetNames != null)
-                        sheet.Name = _sheetNames[_viDate];
+                        sheet.Name = _sheetNames[gridIndex];
 
-                    strNum = 0;
-                    row = 0;
-                    int iwk_Cnt = -1;
-                    for (int columnIndex = 0; columnIndex < _dataGrids[_viDate].Columns.Count; columnIndex++)
+                    maxColumn = 0;
+                    sheetColumn = 0;
+                    int lastWrittenColumn = -1;
+                    for (int columnIndex = 0; columnIndex < _dataGrids[gridIndex].Columns.Count; columnIndex++)
                     {
                         // Only visible columns with a non-negative VisibleIndex are written. They
-                        // are packed left in field order, not in display order. strNum keeps the
+                        // are packed left in field order, not in display order. maxColumn keeps the
                         // last index so the AutoFilter range can be sized.
-                        row = _dataGrids[_viDate].Columns[columnIndex].VisibleIndex;
-                        if (row > -1 && _dataGrids[_viDate].Columns[columnIndex].Visible == true)
+                        sheetColumn = _dataGrids[gridIndex].Columns[columnIndex].VisibleIndex;
+                        if (sheetColumn > -1 && _dataGrids[gridIndex].Columns[columnIndex].Visible == true)
                         {
-                            row = ++iwk_Cnt;
+                            sheetColumn = ++lastWrittenColumn;
 
-                            if (row > strNum)
-                                strNum = row;
+                            if (sheetColumn > maxColumn)
+                                maxColumn = sheetColumn;
 
                             //2018.01.25 컬럼이 많아질경우 엑셀 파일 셀에 다 넣지 못해 넷이 터지기 때문에 Cells로 사이즈 조절
-                            sheet.Cells[1, row + 1] = _dataGrids[_viDate].Columns[columnIndex].Header;
+                            sheet.Cells[1, sheetColumn + 1] = _dataGrids[gridIndex].Columns[columnIndex].Header;
                             // The pixel width divided by 8 roughly gives Excel character units.
-                            sheet.Columns[row + 1, Type.Missing].ColumnWidth = _dataGrids[_viDate].Columns[columnIndex].ActualWidth / 8;
-                            for (col = 0; col < _dataGrids[_viDate].VisibleRowCount; col++)
+                            sheet.Columns[sheetColumn + 1, Type.Missing].ColumnWidth = _dataGrids[gridIndex].Columns[columnIndex].ActualWidth / 8;
+                            for (gridRow = 0; gridRow < _dataGrids[gridIndex].VisibleRowCount; gridRow++)
                             {
-                                var _dData = _dataGrids[_viDate].GetCellDisplayTextByListIndex(col, _dataGrids[_viDate].Columns[columnIndex].FieldName);
-                                if (_dData != null)
+                                var cellText = _dataGrids[gridIndex].GetCellDisplayTextByListIndex(gridRow, _dataGrids[gridIndex].Columns[columnIndex].FieldName);
+                                if (cellText != null)
                                 {
-                                    sheet.Cells[col + 2, row + 1] = _dData;
+                                    sheet.Cells[gridRow + 2, sheetColumn + 1] = cellText;
                                     //전자계산서 미전송수 엑셀 출력 시 숫자타입으로 변환하는 문제로 인해 아래 처리 추가함.
-                                    double _checkNum = 0;
-                                    if (double.TryParse(_dData.ToString(), out _checkNum))
+                                    double number = 0;
+                                    if (double.TryParse(cellText.ToString(), out number))
                                     {
                                         //숫자가 첫문자이거나 소숫점이 있는 경우는 텍스트로 출력하도록 변경
-                                        if (_dData.ToString().StartsWith("0"))         //문자열이 짤리지 않도록
-                                            sheet.Cells[col + 2, row + 1].NumberFormat = "@";
+                                        if (cellText.ToString().StartsWith("0"))         //문자열이 짤리지 않도록
+                                            sheet.Cells[gridRow + 2, sheetColumn + 1].NumberFormat = "@";
                                         else
                                         {
-                                            int CheckDecimal = GMod.CountDecimalPlaces(_dData.ToString());
-                                            switch (CheckDecimal)
+                                            int decimalPlaces = GMod.CountDecimalPlaces(cellText.ToString());
+                                            switch (decimalPlaces)
                                             {
                                                 case 0:  //자리수 없을때 ,+00표시되는것 수정 
-                                                    sheet.Cells[col + 2, row + 1].NumberFormat = "###,###,###,##0";
+                                                    sheet.Cells[gridRow + 2, sheetColumn + 1].NumberFormat = "###,###,###,##0";
                                                     break;
                                                 case 1:   //1자리
-                                                    sheet.Cells[col + 2, row + 1].NumberFormat = "###,###,###,##0.0";
+                                                    sheet.Cells[gridRow + 2, sheetColumn + 1].NumberFormat = "###,###,###,##0.0";
                                                     break;
                                                 case 2:   //2자리
-                                                    sheet.Cells[col + 2, row + 1].NumberFormat = "###,###,###,##0.00";
+                                                    sheet.Cells[gridRow + 2, sheetColumn + 1].NumberFormat = "###,###,###,##0.00";
                                                     break;
                                                 case 3:
-                                                    sheet.Cells[col + 2, row + 1].NumberFormat = "###,###,###,##0.000";
+                                                    sheet.Cells[gridRow + 2, sheetColumn + 1].NumberFormat = "###,###,###,##0.000";
                                                     break;
                                                 case 4:
-                                                    sheet.Cells[col + 2, row + 1].NumberFormat = "###,###,###,##0.0000";
+                                                    sheet.Cells[gridRow + 2, sheetColumn + 1].NumberFormat = "###,###,###,##0.0000";
                                                     break;
                                             }
                                         }
@@ -2428,32 +2427,32 @@ namespace J3Main
                                         // The value is written a second time as a string after the
                                         // format is set, so Excel applies the cell format when it
                                         // parses it.
-                                        sheet.Cells[col + 2, row + 1] = _dData.ToString();
+                                        sheet.Cells[gridRow + 2, sheetColumn + 1] = cellText.ToString();
                                     }
                                 }
                             }
                         }
                     }
 
-                    string sEndRow = GetExcelLastColumn(strNum + 1);
+                    string lastColumnLetter = GetExcelLastColumn(maxColumn + 1);
                     // The filter covers the header row plus every data row. Example: 3 visible
                     // columns and 10 rows give the range A1:C11.
-                    sheet.get_Range("A1", sEndRow + _dataGrids[_viDate].VisibleRowCount + 1).AutoFilter(1, Type.Missing, Excel.XlAutoFilterOperator.xlAnd, Type.Missing, true);
-                    _viDate++;
+                    sheet.get_Range("A1", lastColumnLetter + _dataGrids[gridIndex].VisibleRowCount + 1).AutoFilter(1, Type.Missing, Excel.XlAutoFilterOperator.xlAnd, Type.Missing, true);
+                    gridIndex++;
 
                     ReleaseObject(sheet);
                 }
 
-                if (!string.IsNullOrEmpty(sExel))
+                if (!string.IsNullOrEmpty(excelPath))
                 {
-                    //sExel 저장할 경로
+                    //excelPath 저장할 경로
 
                     try
                     {
                         if (Properties.Settings.Default.ExcelExtension == 1)
-                            workBook.SaveAs(sExel, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                            workBook.SaveAs(excelPath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                         else
-                            workBook.SaveAs(sExel, Excel.XlFileFormat.xlExcel8, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                            workBook.SaveAs(excelPath, Excel.XlFileFormat.xlExcel8, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 
                         excelApp.Quit();
 
@@ -2476,31 +2475,31 @@ namespace J3Main
             }
 
             // This runs even after a failure, so it may try to open a file that was never saved.
-            ExcelPrint(true, sExel, "");
+            ExcelPrint(true, excelPath, "");
         }
 
         private static string GetExcelLastColumn(int _colCnt)
         {
-            StringBuilder hkey = new StringBuilder();
+            StringBuilder letters = new StringBuilder();
 
             if (_colCnt <= 26)
             {
                 // Example: 1 gives 'A' and 26 gives 'Z'. The value 0 would give '@'.
-                hkey.Append(Convert.ToChar(64 + _colCnt));
+                letters.Append(Convert.ToChar(64 + _colCnt));
             }
             else
             {
                 // This builds the column letters for 27 columns and above. Example: 28 gives (27 /
                 // 26) = 1, so 'A', and 27 % 26 + 1 = 2, so 'B', giving "AB". Past 702 columns the
                 // first letter is capped at 'Z'.
-                int cint = (_colCnt - 1) / 26;
-                int loocnt = (_colCnt - 1) % 26 + 1;
+                int firstLetter = (_colCnt - 1) / 26;
+                int secondLetter = (_colCnt - 1) % 26 + 1;
 
-                hkey.Append(Convert.ToChar(64 + Math.Min(cint, 26)));
-                hkey.Append(Convert.ToChar(64 + loocnt));
+                letters.Append(Convert.ToChar(64 + Math.Min(firstLetter, 26)));
+                letters.Append(Convert.ToChar(64 + secondLetter));
             }
 
-            return hkey.ToString();
+            return letters.ToString();
         }
 
         private static void ReleaseObject(object obj)
@@ -2634,31 +2633,31 @@ namespace J3Main
 
         public static double AutoFontSize(double _OldFontSize, double _Width, string _Text)
         {
-            float iValue = (float)_OldFontSize;
-            var font = new System.Drawing.Font("굴림체", (float)(iValue));
+            float fontSize = (float)_OldFontSize;
+            var font = new System.Drawing.Font("굴림체", (float)(fontSize));
 
 
             double _dMaxWidth = _Width; // 변경전 하드코딩의 값: 70;   
 
             using (System.Drawing.Graphics _g = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
             {
-                System.Drawing.SizeF fon = _g.MeasureString(_Text, font);
+                System.Drawing.SizeF textSize = _g.MeasureString(_Text, font);
 
                 // The text width divided by 5 is compared with the target width. The font shrinks
                 // one point at a time and stops once it is under 9 points.
-                while ((fon.Width / 5) > _dMaxWidth)
+                while ((textSize.Width / 5) > _dMaxWidth)
                 {
-                    iValue--;
-                    font = new System.Drawing.Font("굴림체", (float)(iValue));
-                    fon = _g.MeasureString(_Text, font);
+                    fontSize--;
+                    font = new System.Drawing.Font("굴림체", (float)(fontSize));
+                    textSize = _g.MeasureString(_Text, font);
 
                     //무한루프 방지
-                    if (iValue < 9)
+                    if (fontSize < 9)
                         break;
                     
                 }
             }
-            return iValue;
+            return fontSize;
         }
 
         public static string TrimToMaxBytes(string _input, int _maxBytes)
@@ -2671,13 +2670,11 @@ namespace J3Main
             int currentBytes = 0;
             int lastValidIndex = 0;
 
-            string _input2 = _input;
-
             // The text is cut by characters and never splits a UTF-8 sequence. A surrogate pair is
             // measured one half at a time, so each half counts as a replacement character.
-            for (int i = 0; i < _input2.Length; i++)
+            for (int i = 0; i < _input.Length; i++)
             {
-                char currentChar = _input2[i];
+                char currentChar = _input[i];
                 int charBytes = Encoding.UTF8.GetByteCount(currentChar.ToString());
 
                 if (currentBytes + charBytes > _maxBytes)
@@ -2695,8 +2692,6 @@ namespace J3Main
         //엠펙키생성
         public static string Get_Mpck_Key_Uuid()
         {
-            string _sKey = string.Empty;
-
             string uuid = Guid.NewGuid().ToString("N");
 
             return uuid.Substring(0, 4);
@@ -2705,26 +2700,26 @@ namespace J3Main
 
         public static double CalcMultiPriceRound(double _price)
         {
-            double _calc_price = 0;
-            int _rTerm = ConvertToInt(GVar.ConfigDB.GetValue("원단위처리", "0"));
-            int _rSize = ConvertToInt(GVar.ConfigDB.GetValue("원단위자리수", "0"));
+            double rounded = 0;
+            int roundMode = ConvertToInt(GVar.ConfigDB.GetValue("원단위처리", "0"));
+            int roundDigits = ConvertToInt(GVar.ConfigDB.GetValue("원단위자리수", "0"));
 
-            if (_rTerm != 0)
+            if (roundMode != 0)
             {
                 // The divisor is 10 to the power of (|size| + 1). Example: size 0 gives 10, so
                 // price 1234 rounds to 1230, rounds up to 1240, and rounds down to 1230.
-                double _divValue = Math.Pow(10, (Math.Abs(_rSize) + 1));
+                double divisor = Math.Pow(10, (Math.Abs(roundDigits) + 1));
 
-                switch (_rTerm)
+                switch (roundMode)
                 {
                     case 1://반올림
-                        _calc_price = Math.Round(_price / _divValue, MidpointRounding.AwayFromZero) * _divValue;
+                        rounded = Math.Round(_price / divisor, MidpointRounding.AwayFromZero) * divisor;
                         break;
                     case 2://절상
-                        _calc_price = Math.Ceiling(_price / _divValue) * _divValue;
+                        rounded = Math.Ceiling(_price / divisor) * divisor;
                         break;
                     case 3://절하
-                        _calc_price = Math.Floor(_price / _divValue) * _divValue;
+                        rounded = Math.Floor(_price / divisor) * divisor;
                         break;
                     // A rounding mode outside 1 to 3 gives 0, not the original price.
                     default:
@@ -2733,9 +2728,9 @@ namespace J3Main
             }
             else
             {
-                _calc_price = _price;
+                rounded = _price;
             }
-            return _calc_price;
+            return rounded;
         }
 
         /// <summary>
@@ -2797,48 +2792,48 @@ namespace J3Main
 
         public static string ModuSignChangeCodeName(string _sCodeName)
         {
-            string bname = string.Empty;
+            string displayName = string.Empty;
             switch (_sCodeName)
             {
                 case "DRAFT":
-                    bname = "작성중";
+                    displayName = "작성중";
                     break;
                 case "SCHEDULED":
-                    bname = "전송예약중";
+                    displayName = "전송예약중";
                     break;
                 case "ON_GOING":
-                    bname = "서명/열람진행중";
+                    displayName = "서명/열람진행중";
                     break;
                 case "ON_PROCESSING":
-                    bname = "문서처리중";
+                    displayName = "문서처리중";
                     break;
                 case "PROCESSING_FAILED":
-                    bname = "문서처리실패";
+                    displayName = "문서처리실패";
                     break;
                 case "ABORTED":
-                    bname = "서명/열람중단";
+                    displayName = "서명/열람중단";
                     break;
                 case "COMPLETED":
-                    bname = "모든 서명/열람 완료";
+                    displayName = "모든 서명/열람 완료";
                     break;
                 case "SIGNER":
-                    bname = "서명자";
+                    displayName = "서명자";
                     break;
                 case "VIEWER":
-                    bname = "열람자";
+                    displayName = "열람자";
                     break;
                 case "REJECTION ":
-                    bname = "거절됨";
+                    displayName = "거절됨";
                     break;
                 case "SIGNING_CANCELLATION":
-                    bname = "참여취소됨";
+                    displayName = "참여취소됨";
                     break;
                 case "REQUEST_CANCELLATION":
-                    bname = "요청취소됨";
+                    displayName = "요청취소됨";
                     break;
             }
 
-            return bname;
+            return displayName;
         }
 
         /// <summary>
@@ -2853,9 +2848,7 @@ namespace J3Main
                 return string.Empty;
             }
 
-            string _input = input;
-
-            string digits = Regex.Replace(_input, @"\D", "");
+            string digits = Regex.Replace(input, @"\D", "");
 
             // Only digits are kept before matching. An input that fits no pattern is returned
             // unchanged, including its original separators.
@@ -2889,32 +2882,32 @@ namespace J3Main
         public static List<string> IsCheckQtyInputLimit(double inputQty)
         {
             //등록시 수량에 대한 제한. 설정값이 0 이하이면 제한 없음.
-            double _valueX = double.Parse(GVar.ConfigDB.GetValue("수량입력제한", "0"));
+            double qtyLimit = double.Parse(GVar.ConfigDB.GetValue("수량입력제한", "0"));
 
-            List<string> _RestrictCheck = new List<string>();
+            List<string> result = new List<string>();
 
-            if (_valueX <= 0)
+            if (qtyLimit <= 0)
             {
-                _RestrictCheck.Add("true");
-                _RestrictCheck.Add("");
+                result.Add("true");
+                result.Add("");
             }
             else
             {
                 // A limit of 0 or less means no limit. Otherwise a quantity above the limit fails.
                 // The list holds "true" or "false" first, then the message.
-                if (_valueX < inputQty)
+                if (qtyLimit < inputQty)
                 {
-                    _RestrictCheck.Add("false");
-                    _RestrictCheck.Add($"입력한 수량이 너무 큽니다.\n입력수량 : {inputQty}\n한계수량 : {_valueX}\n※환경설정 1-6. 상품설정에 있는 [수량 입력제한]에서 설정가능합니다.");
+                    result.Add("false");
+                    result.Add($"입력한 수량이 너무 큽니다.\n입력수량 : {inputQty}\n한계수량 : {qtyLimit}\n※환경설정 1-6. 상품설정에 있는 [수량 입력제한]에서 설정가능합니다.");
                 }
                 else
                 {
-                    _RestrictCheck.Add("true");
-                    _RestrictCheck.Add("");
+                    result.Add("true");
+                    result.Add("");
                 }
             }
 
-            return _RestrictCheck;
+            return result;
         }
 
         public static void bcodeSetting(MjDataGrid _datagrid, bool _bowlYn = false)
