@@ -72,15 +72,15 @@ namespace J3Main.BaseClasses.BestPos
                 if (responseData.Length == 0 || responseData[0] != '{')
                     throw new System.IO.InvalidDataException("토스프론트 통합결제 API가 JSON 대신 다른 응답을 반환했습니다. HTTP=" + ((int)response.StatusCode).ToString() + ", Content-Type=" + response.ContentType + ". VtrRestServer와 통합결제 모듈 버전 및 API 등록 상태를 확인해 주세요.");
 
-                JObject obj = JObject.Parse(responseData);
+                JObject json = JObject.Parse(responseData);
 
                 // Type is never set here, so callers get null for it; missing data, message or
                 // result keys become empty strings.
                 return new Api_Response()
                 {
-                    Data = (obj["data"] == null ? "" : obj["data"].ToString()),
-                    Message = (obj["message"] == null ? "" : obj["message"].ToString()),
-                    Result = (obj["result"] == null ? "" : obj["result"].ToString()),
+                    Data = (json["data"] == null ? "" : json["data"].ToString()),
+                    Message = (json["message"] == null ? "" : json["message"].ToString()),
+                    Result = (json["result"] == null ? "" : json["result"].ToString()),
                 };
             }
         }
@@ -113,13 +113,13 @@ namespace J3Main.BaseClasses.BestPos
                 string responseData = (streamReader.ReadToEnd() ?? "").TrimStart();
                 if (responseData.Length == 0 || responseData[0] != '{')
                     throw new System.IO.InvalidDataException("베스트페이 결제수단 선택 API가 JSON 응답을 반환하지 않았습니다. HTTP=" + ((int)response.StatusCode).ToString() + ", Content-Type=" + response.ContentType + ". VtrRestServer 버전과 API 지원 여부를 확인해 주세요.");
-                JObject obj = JObject.Parse(responseData);
+                JObject json = JObject.Parse(responseData);
 
                 return new Api_Response()
                 {
-                    Result = (obj["result"] == null ? "" : obj["result"].ToString()),
-                    Data = (obj["data"] == null ? "" : obj["data"].ToString()),
-                    Message = (obj["message"] != null ? obj["message"].ToString() : (obj["Message"] == null ? "" : obj["Message"].ToString())),
+                    Result = (json["result"] == null ? "" : json["result"].ToString()),
+                    Data = (json["data"] == null ? "" : json["data"].ToString()),
+                    Message = (json["message"] != null ? json["message"].ToString() : (json["Message"] == null ? "" : json["Message"].ToString())),
                 };
             }
         }
@@ -158,22 +158,22 @@ namespace J3Main.BaseClasses.BestPos
 
                 if (!responseData.Equals(string.Empty))
                 {
-                    JObject obj = JObject.Parse(responseData);
+                    JObject json = JObject.Parse(responseData);
 
-                    if (obj["data"] != null)
-                        api_Response.Data = obj["data"].ToString();
+                    if (json["data"] != null)
+                        api_Response.Data = json["data"].ToString();
                     else
                         api_Response.Data = "";
 
                     // Only the capitalised "Message" key is read here, unlike
                     // Send_BestPayChoiceButton2, which tries "message" first.
-                    if (obj["Message"] != null)
-                        api_Response.Message = obj["Message"].ToString();
+                    if (json["Message"] != null)
+                        api_Response.Message = json["Message"].ToString();
                     else
                         api_Response.Message = "";
 
-                    if (obj["result"] != null)
-                        api_Response.Result = obj["result"].ToString();
+                    if (json["result"] != null)
+                        api_Response.Result = json["result"].ToString();
                     else
                         api_Response.Result = "";
                 }
