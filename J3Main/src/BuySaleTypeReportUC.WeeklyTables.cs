@@ -120,61 +120,61 @@ namespace J3Main
         /// </summary>
         private DataTable MakeNewTableWithBinding1_Week(DataTable _table, int _firstWeek, int _lastWeek, int _firstWeekLastDay)
         {
-            DataTable tempTable = new DataTable();
+            DataTable weekTable = new DataTable();
 
-            double weektot = 0;
+            double grandTotal = 0;
 
             DateTime datefirst = dtpDate.SelectedDate1.Date;
             // Text1 and Text2 are parsed again here only to compare their years. Parse follows the
             // current culture and throws FormatException if the picker text is not a date.
-            DateTime datefirsttype = System.DateTime.Parse(dtpDate.Text1);
-            DateTime datesecondtype = System.DateTime.Parse(dtpDate.Text2);
+            DateTime fromDate = System.DateTime.Parse(dtpDate.Text1);
+            DateTime toDate = System.DateTime.Parse(dtpDate.Text2);
 
             
 
-            int weekcolmux = 0;
-            // Across a year boundary, weekcolmux is the last loop index, counted from the first
+            int lastWeekIndex = 0;
+            // Across a year boundary, lastWeekIndex is the last loop index, counted from the first
             // week. For example, _firstWeek 50, _firstWeekLastDay 52 and _lastWeek 3 give 52 - 50
             // + 3 = 5. Within one year it is the last week number itself.
-            if(datefirsttype.Year != datesecondtype.Year)
+            if(fromDate.Year != toDate.Year)
             {
-                weekcolmux = _firstWeekLastDay - _firstWeek + _lastWeek;
+                lastWeekIndex = _firstWeekLastDay - _firstWeek + _lastWeek;
             }
             else
             { 
-                weekcolmux = _lastWeek;
+                lastWeekIndex = _lastWeek;
             }
             
 
             // The single row is added before any columns exist. Columns added afterwards still
             // appear on it with null values until they are filled in below.
-            tempTable.Rows.Add(tempTable.NewRow());
+            weekTable.Rows.Add(weekTable.NewRow());
 
-            tempTable.Columns.Add("code", typeof(int));
-            tempTable.Columns.Add("cate_remarks", typeof(string));
-            tempTable.Columns.Add("tot_amt", typeof(double));
-            tempTable.Columns.Add("avg_amt", typeof(double));
+            weekTable.Columns.Add("code", typeof(int));
+            weekTable.Columns.Add("cate_remarks", typeof(string));
+            weekTable.Columns.Add("tot_amt", typeof(double));
+            weekTable.Columns.Add("avg_amt", typeof(double));
             
-            tempTable.Columns.Add("dPart5", typeof(string));
+            weekTable.Columns.Add("dPart5", typeof(string));
 
             
-            int tempcount = 0;
+            int firstWeekIndex = 0;
             // Across a year boundary, k runs from 0 as an offset from _firstWeek. Within one year,
             // k is the week number itself, running from _firstWeek to _lastWeek.
-            if (datefirsttype.Year != datesecondtype.Year)
+            if (fromDate.Year != toDate.Year)
             {
-                tempcount = 0;
+                firstWeekIndex = 0;
             }
             else
             {
-                tempcount = _firstWeek;
+                firstWeekIndex = _firstWeek;
             }
             
-            for (int k = tempcount; k <= weekcolmux; k++)
+            for (int k = firstWeekIndex; k <= lastWeekIndex; k++)
             {
                 GridColumn Column = new GridColumn();
                 int weeknum = 0;
-                if (datefirsttype.Year != datesecondtype.Year)
+                if (fromDate.Year != toDate.Year)
                 {
                     // Wraps past the year's last week. With the numbers above, k 0 to 5 gives
                     // weeks 50, 51, 52, then 53 - 52 = 1, then 2 and 3.
@@ -200,40 +200,40 @@ namespace J3Main
                 // duplicate name.
                 Column.FieldName = "Date_" + strweek;
                 Column.HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Center;
-                tempTable.Columns.Add(Column.FieldName, typeof(double));
+                weekTable.Columns.Add(Column.FieldName, typeof(double));
                 dataGrid12.Columns.Add(Column);
                 // A price view and an amount view use different configured decimal counts for the
                 // new column.
-                int tempDec = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
-                dataGrid12.SetColumnTypeNumber(Column.FieldName, tempDec, false, false, true, false);
+                int decimals = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
+                dataGrid12.SetColumnTypeNumber(Column.FieldName, decimals, false, false, true, false);
 
-                foreach (DataRow row in tempTable.Rows)
+                foreach (DataRow row in weekTable.Rows)
                 {
-                    string str1 = "SUM(sumval)";
+                    string sumExpr = "SUM(sumval)";
                     // The week is quoted, so the filter compares the source "week" column as text,
                     // for example week = '7'.
-                    string str2 = string.Format("week = '{0}'", strweek);
+                    string filter = string.Format("week = '{0}'", strweek);
 
                     // Compute returns DBNull when no row matches the filter, and ConvertToDouble
                     // turns that result into a number for the cell.
-                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
-                    weektot = weektot + GMod.ConvertToDouble(row[Column.FieldName]);
+                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(sumExpr, filter));
+                    grandTotal = grandTotal + GMod.ConvertToDouble(row[Column.FieldName]);
                 }
                     
 
             }
-            tempTable.Rows[0]["cate_remarks"] = _table.Rows[0]["cate_remarks"];
-            tempTable.Rows[0]["tot_amt"] = weektot;
+            weekTable.Rows[0]["cate_remarks"] = _table.Rows[0]["cate_remarks"];
+            weekTable.Rows[0]["tot_amt"] = grandTotal;
 
-            double avgtot = 0;
+            double weeklyAverage = 0;
 
             // The division is guarded so that an empty week range leaves the average equal to the
             // total. For example, a total of 500 over five week columns gives an average of 100.
-            avgtot = (weekcolmux - tempcount + 1) > 0 ? weektot / (weekcolmux - tempcount + 1) : weektot;
+            weeklyAverage = (lastWeekIndex - firstWeekIndex + 1) > 0 ? grandTotal / (lastWeekIndex - firstWeekIndex + 1) : grandTotal;
 
-            tempTable.Rows[0]["avg_amt"] = avgtot;
+            weekTable.Rows[0]["avg_amt"] = weeklyAverage;
             
-            return tempTable;
+            return weekTable;
         }
 
         /// <summary>
@@ -243,69 +243,69 @@ namespace J3Main
         /// </summary>
         private DataTable MakeNewTableWithBinding2_Week(DataTable _table, int _firstWeek, int _lastWeek, int _firstWeekLastDay)
         {
-            string strFieldName = string.Empty;
-            DataTable tempTable = new DataTable();
+            string groupField = string.Empty;
+            DataTable weekTable = new DataTable();
 
             DateTime datefirst = dtpDate.SelectedDate1.Date;
-            DateTime datesecondtype2 = System.DateTime.Parse(dtpDate.Text1);
-            DateTime datesecondtype3 = System.DateTime.Parse(dtpDate.Text2);
+            DateTime fromDate = System.DateTime.Parse(dtpDate.Text1);
+            DateTime toDate = System.DateTime.Parse(dtpDate.Text2);
 
-            int weekcolmux = 0;
-            if (datesecondtype2.Year != datesecondtype3.Year)
+            int lastWeekIndex = 0;
+            if (fromDate.Year != toDate.Year)
             {
-                weekcolmux = _firstWeekLastDay - _firstWeek + _lastWeek;
+                lastWeekIndex = _firstWeekLastDay - _firstWeek + _lastWeek;
             }
             else
             {
-                weekcolmux = _lastWeek;
+                lastWeekIndex = _lastWeek;
             }
 
-            tempTable.Columns.Add("code", typeof(int));
-            tempTable.Columns.Add("cate_remarks", typeof(string));
-            tempTable.Columns.Add("tot_amt", typeof(double));
-            tempTable.Columns.Add("avg_amt", typeof(double));
-            tempTable.Columns.Add("code1", typeof(int));
+            weekTable.Columns.Add("code", typeof(int));
+            weekTable.Columns.Add("cate_remarks", typeof(string));
+            weekTable.Columns.Add("tot_amt", typeof(double));
+            weekTable.Columns.Add("avg_amt", typeof(double));
+            weekTable.Columns.Add("code1", typeof(int));
 
-            int tempCode = -1;
+            int lastCode = -1;
 
             // The grouping field name depends on the combo selection. The same name is used to
             // read the code and inside the Compute filter, and its values must be boxed ints or
             // the cast throws.
-            strFieldName = GetCmbUserTypeCode();
+            groupField = GetCmbUserTypeCode();
 
             for (int i = 0; i < _table.Rows.Count; i++)
             {
-                if (tempCode != (int)_table.Rows[i][strFieldName])
+                if (lastCode != (int)_table.Rows[i][groupField])
                 {
-                    tempCode = (int)_table.Rows[i][strFieldName];
+                    lastCode = (int)_table.Rows[i][groupField];
 
-                    DataRow row = tempTable.NewRow();
+                    DataRow row = weekTable.NewRow();
 
-                    row["code"] = _table.Rows[i][strFieldName];
+                    row["code"] = _table.Rows[i][groupField];
                     row["cate_remarks"] = _table.Rows[i]["charge_name"];
                     // tot_amt starts from the first source row's tot_amt. Each week's sum is then
                     // added on top of it in the loop below.
                     row["tot_amt"] = _table.Rows[i]["tot_amt"];
-                    row["code1"] = _table.Rows[i][strFieldName];
+                    row["code1"] = _table.Rows[i][groupField];
 
-                    tempTable.Rows.Add(row);
+                    weekTable.Rows.Add(row);
                 }
             }
-            int tempcount = 0;
-            if (datesecondtype2.Year != datesecondtype3.Year)
+            int firstWeekIndex = 0;
+            if (fromDate.Year != toDate.Year)
             {
-                tempcount = 0;
+                firstWeekIndex = 0;
             }
             else
             {
-                tempcount = _firstWeek;
+                firstWeekIndex = _firstWeek;
             }
 
-            for (int k = tempcount; k <= weekcolmux; k++)
+            for (int k = firstWeekIndex; k <= lastWeekIndex; k++)
             {
                 GridColumn Column = new GridColumn();
                 int weeknum = 0;
-                if (datesecondtype2.Year != datesecondtype3.Year)
+                if (fromDate.Year != toDate.Year)
                 {
                     weeknum = _firstWeek + k;
                     if (weeknum > _firstWeekLastDay)
@@ -323,33 +323,33 @@ namespace J3Main
                 Column.Name = "Date_" + k.ToString();
                 Column.FieldName = "Date_" + strweek;
                 Column.HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Center;
-                tempTable.Columns.Add(Column.FieldName, typeof(double));
+                weekTable.Columns.Add(Column.FieldName, typeof(double));
                 dataGrid12.Columns.Add(Column);
 
-                int tempDec = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
-                dataGrid12.SetColumnTypeNumber(Column.FieldName, tempDec, false, false, true, false);
+                int decimals = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
+                dataGrid12.SetColumnTypeNumber(Column.FieldName, decimals, false, false, true, false);
                 // Unlike the single-row table, this grid gets a group summary for every week
                 // column.
-                dataGrid12.AddGroupSummary(Column.FieldName, tempDec);
+                dataGrid12.AddGroupSummary(Column.FieldName, decimals);
 
 
-                foreach (DataRow row in tempTable.Rows)
+                foreach (DataRow row in weekTable.Rows)
                 {
-                    string str1 = "SUM(sumval)";
+                    string sumExpr = "SUM(sumval)";
                     // The code is written into the filter unquoted, so it is compared as a number,
                     // for example "usertype = 12 AND week = '7'".
-                    string str2 = string.Format("{2} = {0} AND week = '{1}'", row["code"], strweek, strFieldName);
+                    string filter = string.Format("{2} = {0} AND week = '{1}'", row["code"], strweek, groupField);
 
-                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
+                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(sumExpr, filter));
                     row["tot_amt"] = GMod.ConvertToDouble(row["tot_amt"]) + GMod.ConvertToDouble(row[Column.FieldName]);
                     // The average is recomputed after every week, so only the value written for
                     // the last week remains. For example, a tot_amt of 600 over six week columns
                     // gives 100.
-                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (weekcolmux - tempcount + 1);
+                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (lastWeekIndex - firstWeekIndex + 1);
                 }
             }
 
-            return tempTable;
+            return weekTable;
         }
 
         /// <summary>
@@ -358,47 +358,47 @@ namespace J3Main
         /// </summary>
         private DataTable MakeNewTableWithBinding3_Week(DataTable _table, int _firstWeek, int _lastWeek, int _firstWeekLastDay)
         {
-            DataTable tempTable = new DataTable();
+            DataTable weekTable = new DataTable();
 
             DateTime datefirst = dtpDate.SelectedDate1.Date;
-            DateTime datesecondtype3 = System.DateTime.Parse(dtpDate.Text1);
-            DateTime datesecondtype4 = System.DateTime.Parse(dtpDate.Text2);
+            DateTime fromDate = System.DateTime.Parse(dtpDate.Text1);
+            DateTime toDate = System.DateTime.Parse(dtpDate.Text2);
 
-            int weekcolmux = 0;
-            if (datesecondtype3.Year != datesecondtype4.Year)
+            int lastWeekIndex = 0;
+            if (fromDate.Year != toDate.Year)
             {
-                weekcolmux = _firstWeekLastDay - _firstWeek + _lastWeek;
+                lastWeekIndex = _firstWeekLastDay - _firstWeek + _lastWeek;
             }
             else
             {
-                weekcolmux = _lastWeek;
+                lastWeekIndex = _lastWeek;
             }
 
-            tempTable.Columns.Add("charge_name", typeof(string));
+            weekTable.Columns.Add("charge_name", typeof(string));
 
             // charge_name2 exists only when the third sum type is selected. It is filled under the
             // same condition below, so both checks must stay in step.
             if (cmbSumType12.SelectedIndex == 2)
             {
-                tempTable.Columns.Add("charge_name2", typeof(string));   // 2021-04-21 두번째 카테고리
+                weekTable.Columns.Add("charge_name2", typeof(string));   // 2021-04-21 두번째 카테고리
             }
 
-            tempTable.Columns.Add("code", typeof(int));
-            tempTable.Columns.Add("cate_remarks", typeof(string));
-            tempTable.Columns.Add("tot_amt", typeof(double));
-            tempTable.Columns.Add("avg_amt", typeof(double));
-            tempTable.Columns.Add("code1", typeof(string));
-            tempTable.Columns.Add("code2", typeof(string));
-            tempTable.Columns.Add("comp_name", typeof(string));
-            tempTable.Columns.Add("zipcode", typeof(string));
-            tempTable.Columns.Add("email", typeof(string));
-            tempTable.Columns.Add("faxno", typeof(string));
-            tempTable.Columns.Add("hpno", typeof(string));
-            tempTable.Columns.Add("telno", typeof(string));
-            tempTable.Columns.Add("address", typeof(string));
-            tempTable.Columns.Add("userdefine1", typeof(string));
-            tempTable.Columns.Add("userdefine2", typeof(string));
-            tempTable.Columns.Add("userdefine3", typeof(string));
+            weekTable.Columns.Add("code", typeof(int));
+            weekTable.Columns.Add("cate_remarks", typeof(string));
+            weekTable.Columns.Add("tot_amt", typeof(double));
+            weekTable.Columns.Add("avg_amt", typeof(double));
+            weekTable.Columns.Add("code1", typeof(string));
+            weekTable.Columns.Add("code2", typeof(string));
+            weekTable.Columns.Add("comp_name", typeof(string));
+            weekTable.Columns.Add("zipcode", typeof(string));
+            weekTable.Columns.Add("email", typeof(string));
+            weekTable.Columns.Add("faxno", typeof(string));
+            weekTable.Columns.Add("hpno", typeof(string));
+            weekTable.Columns.Add("telno", typeof(string));
+            weekTable.Columns.Add("address", typeof(string));
+            weekTable.Columns.Add("userdefine1", typeof(string));
+            weekTable.Columns.Add("userdefine2", typeof(string));
+            weekTable.Columns.Add("userdefine3", typeof(string));
 
             // With the Weblink add-on, userdefine4 to userdefine16 and wlcharge_name1 to
             // wlcharge_name8 are added. The source table must then contain every one of these
@@ -407,28 +407,28 @@ namespace J3Main
             {
                 for (int l = 4; l <= 16; l++)
                 {
-                    tempTable.Columns.Add(string.Format("userdefine{0}", l), typeof(string));
+                    weekTable.Columns.Add(string.Format("userdefine{0}", l), typeof(string));
                 }
 
                 for (int n = 1; n <= 8; n++)
                 {
-                    tempTable.Columns.Add(string.Format("wlcharge_name{0}", n), typeof(int));
+                    weekTable.Columns.Add(string.Format("wlcharge_name{0}", n), typeof(int));
                 }
             }
             //1114 OLED 
-            tempTable.Columns.Add("customercategory1", typeof(string));
-            tempTable.Columns.Add("customercategory2", typeof(string));
-            tempTable.Columns.Add("customercategory3", typeof(string));
+            weekTable.Columns.Add("customercategory1", typeof(string));
+            weekTable.Columns.Add("customercategory2", typeof(string));
+            weekTable.Columns.Add("customercategory3", typeof(string));
 
-            int tempCode = -1;
+            int lastCode = -1;
 
             for (int i = 0; i < _table.Rows.Count; i++)
             {
-                if (tempCode != (int)_table.Rows[i]["ccode"])
+                if (lastCode != (int)_table.Rows[i]["ccode"])
                 {
-                    tempCode = (int)_table.Rows[i]["ccode"];
+                    lastCode = (int)_table.Rows[i]["ccode"];
 
-                    DataRow row = tempTable.NewRow();
+                    DataRow row = weekTable.NewRow();
 
                     row["charge_name"] = _table.Rows[i]["name"];
                     row["code"] = _table.Rows[i]["ccode"];
@@ -470,27 +470,27 @@ namespace J3Main
                         row["charge_name2"] = _table.Rows[i]["charge2"];   // 2021-04-21 두번째 카테고리
                     }
 
-                    tempTable.Rows.Add(row);
+                    weekTable.Rows.Add(row);
                 }
             }
 
-            int tempcount = 0;
-            if(datesecondtype3.Year != datesecondtype4.Year)
+            int firstWeekIndex = 0;
+            if(fromDate.Year != toDate.Year)
             {
-                tempcount = 0;
+                firstWeekIndex = 0;
             }
             else
             {
-                tempcount = _firstWeek;
+                firstWeekIndex = _firstWeek;
             }
             
 
-            for (int k = tempcount; k <= weekcolmux; k++)
+            for (int k = firstWeekIndex; k <= lastWeekIndex; k++)
             {
                 GridColumn Column = new GridColumn();
 
                 int weeknum = 0;
-                if(datesecondtype3.Year != datesecondtype4.Year)
+                if(fromDate.Year != toDate.Year)
                 {
                     weeknum = _firstWeek + k;
                     if (weeknum > _firstWeekLastDay)
@@ -507,26 +507,26 @@ namespace J3Main
                 Column.Name = "Date_" + (k + 1).ToString();
                 Column.FieldName = "Date_" + strweek;
                 Column.HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Center;
-                tempTable.Columns.Add(Column.FieldName, typeof(double));
+                weekTable.Columns.Add(Column.FieldName, typeof(double));
                 dataGrid12.Columns.Add(Column);
 
-                int tempDec = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
-                dataGrid12.SetColumnTypeNumber(Column.FieldName, tempDec, false, false, true, false);
-                dataGrid12.AddGroupSummary(Column.FieldName, tempDec);
+                int decimals = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
+                dataGrid12.SetColumnTypeNumber(Column.FieldName, decimals, false, false, true, false);
+                dataGrid12.AddGroupSummary(Column.FieldName, decimals);
 
-                foreach (DataRow row in tempTable.Rows)
+                foreach (DataRow row in weekTable.Rows)
                 {
-                    string str1 = "SUM(sumval)";
+                    string sumExpr = "SUM(sumval)";
                     // The filter matches on ccode, the source key that was stored into "code"
                     // above.
-                    string str2 = string.Format("ccode = {0} AND week = '{1}'", row["code"], strweek);
-                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
+                    string filter = string.Format("ccode = {0} AND week = '{1}'", row["code"], strweek);
+                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(sumExpr, filter));
                     row["tot_amt"] = GMod.ConvertToDouble(row["tot_amt"]) + GMod.ConvertToDouble(row[Column.FieldName]);
-                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (weekcolmux - tempcount + 1);
+                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (lastWeekIndex - firstWeekIndex + 1);
                 }
             }
 
-            return tempTable;
+            return weekTable;
         }
 
         /// <summary>
@@ -536,48 +536,48 @@ namespace J3Main
         /// </summary>
         private DataTable MakeNewTableWithBinding4_Week(DataTable _table, int _firstWeek, int _lastWeek, int _firstWeekLastDay)
         {
-            DataTable tempTable = new DataTable();
+            DataTable weekTable = new DataTable();
 
             DateTime datefirst = dtpDate.SelectedDate1.Date;
-            DateTime datesecondtype4 = System.DateTime.Parse(dtpDate.Text1);
-            DateTime datesecondtype5 = System.DateTime.Parse(dtpDate.Text2);
+            DateTime fromDate = System.DateTime.Parse(dtpDate.Text1);
+            DateTime toDate = System.DateTime.Parse(dtpDate.Text2);
 
-            int weekcolmux = 0;
-            if(datesecondtype4.Year != datesecondtype5.Year)
+            int lastWeekIndex = 0;
+            if(fromDate.Year != toDate.Year)
             {
-                weekcolmux = _firstWeekLastDay - _firstWeek + _lastWeek;
+                lastWeekIndex = _firstWeekLastDay - _firstWeek + _lastWeek;
             }
             else
             {
-                weekcolmux = _lastWeek;
+                lastWeekIndex = _lastWeek;
             }
 
-            tempTable.Columns.Add("code", typeof(int));
-            tempTable.Columns.Add("code1", typeof(string));
-            tempTable.Columns.Add("cate_remarks", typeof(string));
-            tempTable.Columns.Add("norm", typeof(string));
-            tempTable.Columns.Add("tot_amt", typeof(double));
-            tempTable.Columns.Add("maker_name", typeof(string));
-            tempTable.Columns.Add("prod_wt", typeof(double));
-            tempTable.Columns.Add("unit", typeof(string));
-            tempTable.Columns.Add("pcode2", typeof(string));
-            tempTable.Columns.Add("stock_fqty", typeof(double));
-            tempTable.Columns.Add("set_yn", typeof(int));
-            tempTable.Columns.Add("color", typeof(double));
-            tempTable.Columns.Add("color_name", typeof(string));
-            tempTable.Columns.Add("avg_amt", typeof(double));
+            weekTable.Columns.Add("code", typeof(int));
+            weekTable.Columns.Add("code1", typeof(string));
+            weekTable.Columns.Add("cate_remarks", typeof(string));
+            weekTable.Columns.Add("norm", typeof(string));
+            weekTable.Columns.Add("tot_amt", typeof(double));
+            weekTable.Columns.Add("maker_name", typeof(string));
+            weekTable.Columns.Add("prod_wt", typeof(double));
+            weekTable.Columns.Add("unit", typeof(string));
+            weekTable.Columns.Add("pcode2", typeof(string));
+            weekTable.Columns.Add("stock_fqty", typeof(double));
+            weekTable.Columns.Add("set_yn", typeof(int));
+            weekTable.Columns.Add("color", typeof(double));
+            weekTable.Columns.Add("color_name", typeof(string));
+            weekTable.Columns.Add("avg_amt", typeof(double));
 
-            string tempName = string.Empty;
+            string lastKey = string.Empty;
 
             for (int i = 0; i < _table.Rows.Count; i++)
             {
                 // The key is plain concatenation with no separator between the parts, so different
                 // splits of the same characters yield the same key.
-                if (tempName != _table.Rows[i]["code"].ToString() + _table.Rows[i]["prod_name"].ToString().ToUpper().Trim() + _table.Rows[i]["norm"].ToString().ToUpper().Trim())
+                if (lastKey != _table.Rows[i]["code"].ToString() + _table.Rows[i]["prod_name"].ToString().ToUpper().Trim() + _table.Rows[i]["norm"].ToString().ToUpper().Trim())
                 {
-                    tempName = _table.Rows[i]["code"].ToString() + _table.Rows[i]["prod_name"].ToString().ToUpper().Trim() + _table.Rows[i]["norm"].ToString().ToUpper().Trim();
+                    lastKey = _table.Rows[i]["code"].ToString() + _table.Rows[i]["prod_name"].ToString().ToUpper().Trim() + _table.Rows[i]["norm"].ToString().ToUpper().Trim();
 
-                    DataRow row = tempTable.NewRow();
+                    DataRow row = weekTable.NewRow();
 
                     row["code"] = _table.Rows[i]["code"];
                     row["cate_remarks"] = _table.Rows[i]["prod_name"];
@@ -594,28 +594,28 @@ namespace J3Main
                     row["color"] = _table.Rows[i]["color"];
                     row["color_name"] = _table.Rows[i]["color_name"];
                                        
-                    tempTable.Rows.Add(row);
+                    weekTable.Rows.Add(row);
                 }
                 
             }
 
-            int tempcount = 0;
-            if(datesecondtype4.Year != datesecondtype5.Year)
+            int firstWeekIndex = 0;
+            if(fromDate.Year != toDate.Year)
             {
-                tempcount = 0;
+                firstWeekIndex = 0;
             }
             else
             {
-                tempcount = _firstWeek;
+                firstWeekIndex = _firstWeek;
             }
             
 
-            for (int k = tempcount; k <= weekcolmux; k++)
+            for (int k = firstWeekIndex; k <= lastWeekIndex; k++)
             {
                 GridColumn Column = new GridColumn();
 
                 int weeknum = 0;
-                if (datesecondtype4.Year != datesecondtype5.Year)
+                if (fromDate.Year != toDate.Year)
                 {
                     weeknum = _firstWeek + k;
                     if (weeknum > _firstWeekLastDay)
@@ -633,28 +633,28 @@ namespace J3Main
                 Column.Name = "Date_" + (k + 1).ToString();
                 Column.FieldName = "Date_" + strweek;
                 Column.HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Center;
-                tempTable.Columns.Add(Column.FieldName, typeof(double));
+                weekTable.Columns.Add(Column.FieldName, typeof(double));
                 dataGrid12.Columns.Add(Column);
 
-                int tempDec = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
-                dataGrid12.SetColumnTypeNumber(Column.FieldName, tempDec, false, false, true, false);
-                dataGrid12.AddGroupSummary(Column.FieldName, tempDec);
+                int decimals = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
+                dataGrid12.SetColumnTypeNumber(Column.FieldName, decimals, false, false, true, false);
+                dataGrid12.AddGroupSummary(Column.FieldName, decimals);
 
-                foreach (DataRow row in tempTable.Rows)
+                foreach (DataRow row in weekTable.Rows)
                 {
-                    string str1 = "SUM(sumval)";
+                    string sumExpr = "SUM(sumval)";
                     // Name and norm are passed through CnvSQLData before going into the quoted
                     // filter. The filter uses the stored name rather than the upper-cased key,
                     // which relies on DataTable string comparison being case-insensitive by
                     // default (CaseSensitive is false).
-                    string str2 = string.Format("code = {0} AND prod_name = '{1}' AND norm = '{2}' AND week = '{3}'", row["code"], GMod.CnvSQLData(row["cate_remarks"].ToString(), true), GMod.CnvSQLData(row["norm"].ToString(), true), strweek);
-                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
+                    string filter = string.Format("code = {0} AND prod_name = '{1}' AND norm = '{2}' AND week = '{3}'", row["code"], GMod.CnvSQLData(row["cate_remarks"].ToString(), true), GMod.CnvSQLData(row["norm"].ToString(), true), strweek);
+                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(sumExpr, filter));
                     row["tot_amt"] = GMod.ConvertToDouble(row["tot_amt"]) + GMod.ConvertToDouble(row[Column.FieldName]);
-                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (weekcolmux - tempcount + 1);
+                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (lastWeekIndex - firstWeekIndex + 1);
                 }
             }
 
-            return tempTable;
+            return weekTable;
         }
 
         /// <summary>
@@ -663,38 +663,38 @@ namespace J3Main
         /// </summary>
         private DataTable MakeNewTableWithBinding5_Week(DataTable _table, int _firstWeek, int _lastWeek, int _firstWeekLastDay)
         {
-            DataTable tempTable = new DataTable();
+            DataTable weekTable = new DataTable();
 
             DateTime datefirst = dtpDate.SelectedDate1.Date;
-            DateTime datesecondtype5 = System.DateTime.Parse(dtpDate.Text1);
-            DateTime datesecondtype6 = System.DateTime.Parse(dtpDate.Text2);
+            DateTime fromDate = System.DateTime.Parse(dtpDate.Text1);
+            DateTime toDate = System.DateTime.Parse(dtpDate.Text2);
 
-            int weekcolmux = 0;
-            if(datesecondtype5.Year != datesecondtype6.Year)
+            int lastWeekIndex = 0;
+            if(fromDate.Year != toDate.Year)
             {
-                weekcolmux = _firstWeekLastDay - _firstWeek + _lastWeek;
+                lastWeekIndex = _firstWeekLastDay - _firstWeek + _lastWeek;
             }
             else
             {
-                weekcolmux = _lastWeek;
+                lastWeekIndex = _lastWeek;
             }
 
-            tempTable.Columns.Add("code", typeof(int));
-            tempTable.Columns.Add("cate_remarks", typeof(string));
-            tempTable.Columns.Add("tot_amt", typeof(double));
-            tempTable.Columns.Add("code1", typeof(int));
-            tempTable.Columns.Add("oname", typeof(string));
-            tempTable.Columns.Add("avg_amt", typeof(double));
+            weekTable.Columns.Add("code", typeof(int));
+            weekTable.Columns.Add("cate_remarks", typeof(string));
+            weekTable.Columns.Add("tot_amt", typeof(double));
+            weekTable.Columns.Add("code1", typeof(int));
+            weekTable.Columns.Add("oname", typeof(string));
+            weekTable.Columns.Add("avg_amt", typeof(double));
 
-            int tempCode = -1;
+            int lastCode = -1;
 
             for (int i = 0; i < _table.Rows.Count; i++)
             {
-                if (tempCode != (int)_table.Rows[i]["code1"])
+                if (lastCode != (int)_table.Rows[i]["code1"])
                 {
-                    tempCode = (int)_table.Rows[i]["code1"];
+                    lastCode = (int)_table.Rows[i]["code1"];
 
-                    DataRow row = tempTable.NewRow();
+                    DataRow row = weekTable.NewRow();
 
                     row["code"] = _table.Rows[i]["code1"];
                     row["cate_remarks"] = _table.Rows[i]["cate_remarks"];
@@ -702,26 +702,26 @@ namespace J3Main
                     row["code1"] = _table.Rows[i]["code1"];
                     row["oname"] = _table.Rows[i]["oname"];
 
-                    tempTable.Rows.Add(row);
+                    weekTable.Rows.Add(row);
                 }
             }
-            int tempcount = 0;
-            if(datesecondtype5.Year != datesecondtype6.Year)
+            int firstWeekIndex = 0;
+            if(fromDate.Year != toDate.Year)
             {
-                tempcount = 0;
+                firstWeekIndex = 0;
             }
             else
             {
-                tempcount = _firstWeek;
+                firstWeekIndex = _firstWeek;
             }
             
 
-            for (int k = tempcount; k <= weekcolmux; k++)
+            for (int k = firstWeekIndex; k <= lastWeekIndex; k++)
             {
                 GridColumn Column = new GridColumn();
 
                 int weeknum = 0;
-                if (datesecondtype5.Year != datesecondtype6.Year)
+                if (fromDate.Year != toDate.Year)
                 {
                     weeknum = _firstWeek + k;
                     if (weeknum > _firstWeekLastDay)
@@ -739,27 +739,27 @@ namespace J3Main
                 Column.Name = "Date_" + (k + 1).ToString();
                 Column.FieldName = "Date_" + strweek;
                 Column.HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Center;
-                tempTable.Columns.Add(Column.FieldName, typeof(double));
+                weekTable.Columns.Add(Column.FieldName, typeof(double));
                 dataGrid12.Columns.Add(Column);
 
-                int tempDec = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
-                dataGrid12.SetColumnTypeNumber(Column.FieldName, tempDec, false, false, true, false);
-                dataGrid12.AddGroupSummary(Column.FieldName, tempDec);
+                int decimals = radioPrice12.IsChecked == true ? GVar.ConfigDB.OptPriceDecNum : GVar.ConfigDB.OptAmtDecNum;
+                dataGrid12.SetColumnTypeNumber(Column.FieldName, decimals, false, false, true, false);
+                dataGrid12.AddGroupSummary(Column.FieldName, decimals);
 
-                foreach (DataRow row in tempTable.Rows)
+                foreach (DataRow row in weekTable.Rows)
                 {
-                    string str1 = "SUM(sumval)";
+                    string sumExpr = "SUM(sumval)";
                     // The filter matches on code1, which is compared as a number because it is
                     // written in unquoted.
-                    string str2 = string.Format("code1 = {0} AND week = '{1}'", row["code1"], strweek);
+                    string filter = string.Format("code1 = {0} AND week = '{1}'", row["code1"], strweek);
 
-                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(str1, str2));
+                    row[Column.FieldName] = GMod.ConvertToDouble(_table.Compute(sumExpr, filter));
                     row["tot_amt"] = GMod.ConvertToDouble(row["tot_amt"]) + GMod.ConvertToDouble(row[Column.FieldName]);
-                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (weekcolmux - tempcount + 1);
+                    row["avg_amt"] = GMod.ConvertToDouble(row["tot_amt"]) / (lastWeekIndex - firstWeekIndex + 1);
                 }
             }
 
-            return tempTable;
+            return weekTable;
         }
 
         #endregion
