@@ -316,25 +316,25 @@ namespace J3Main
         /// <returns></returns>
         private DataTable OrderProdMapingCheck()
         {
-            DataTable dataTable = new DataTable();
-            dataTable.Columns.Add(new DataColumn("pt_prod_no", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("pt_prod_name", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("pt_sku_name", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("pt_sku_cd", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("pcode", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("pname", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("pnorm", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("pt_pmcode", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("pt_pdcode", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("set_no", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("set_cd", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("set_name", typeof(string)));
+            DataTable unmappedProds = new DataTable();
+            unmappedProds.Columns.Add(new DataColumn("pt_prod_no", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("pt_prod_name", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("pt_sku_name", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("pt_sku_cd", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("pcode", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("pname", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("pnorm", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("pt_pmcode", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("pt_pdcode", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("set_no", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("set_cd", typeof(string)));
+            unmappedProds.Columns.Add(new DataColumn("set_name", typeof(string)));
 
             // Each selected grid row that matches no mapped product gets one row in the returned
             // table. An empty result means every selection is mapped.
             foreach (DataRowView dataRowView in this.dataGrid1.SelectedItems)
             {
-                DataRow dataRow = dataRowView.Row;
+                DataRow orderRow = dataRowView.Row;
                 string   sSql = string.Empty;
                 DataTable dt;
                 sSql = "SELECT pcode ";
@@ -345,35 +345,35 @@ namespace J3Main
                 sSql += " WHERE pt_prod_name <> '배송비매핑'";
 
                 // 세트상품 매핑일경우
-                if (dataRow["set_cd"].ToString() != "")
+                if (orderRow["set_cd"].ToString() != "")
                 {
-                    sSql = sSql + " AND pt_prod_no = '" + SqlEscape(dataRow["set_cd"].ToString()) + "'";
-                    sSql = sSql + " AND pt_prod_name = '" + SqlEscape(dataRow["set_name"].ToString()) + "'";
+                    sSql = sSql + " AND pt_prod_no = '" + SqlEscape(orderRow["set_cd"].ToString()) + "'";
+                    sSql = sSql + " AND pt_prod_name = '" + SqlEscape(orderRow["set_name"].ToString()) + "'";
                     sSql += " AND pt_sku_cd = '세트상품'";
                 }
-                else if(dataRow["c_sale_cd"].ToString() != "")
+                else if(orderRow["c_sale_cd"].ToString() != "")
                 {
-                    sSql = sSql + " AND pt_prod_no = '" + SqlEscape(dataRow["c_sale_cd"].ToString()) + "'";                    
+                    sSql = sSql + " AND pt_prod_no = '" + SqlEscape(orderRow["c_sale_cd"].ToString()) + "'";                    
                     // sku_sku_cd is read here without the Contains check used in the next branch,
                     // so this path needs that column.
-                    if (dataRow["sku_sku_cd"].ToString() != "")
+                    if (orderRow["sku_sku_cd"].ToString() != "")
                    {
-                       sSql = sSql + " AND pt_sku_cd = '" + SqlEscape(dataRow["sku_sku_cd"].ToString()) + "'";
+                       sSql = sSql + " AND pt_sku_cd = '" + SqlEscape(orderRow["sku_sku_cd"].ToString()) + "'";
                    }
                    else
                    {
-                       sSql = sSql + " AND pt_sku_name = '" + SqlEscape(dataRow["shop_opt_name"].ToString()) + "'";
+                       sSql = sSql + " AND pt_sku_name = '" + SqlEscape(orderRow["shop_opt_name"].ToString()) + "'";
                    }
                 } 
-                else if (dataRow.Table.Columns.Contains("sku_sku_cd") && dataRow["sku_sku_cd"].ToString() != "")
+                else if (orderRow.Table.Columns.Contains("sku_sku_cd") && orderRow["sku_sku_cd"].ToString() != "")
                 {
-                    sSql = sSql + " AND pt_sku_cd = '" + SqlEscape(dataRow["sku_sku_cd"].ToString()) + "'";
+                    sSql = sSql + " AND pt_sku_cd = '" + SqlEscape(orderRow["sku_sku_cd"].ToString()) + "'";
                     sSql += " GROUP BY pcode";
                 }
                 else
                 {
-                    sSql = sSql + " AND pt_prod_name = '" + SqlEscape(dataRow["shop_sale_name"].ToString()) + "'";
-                    sSql = sSql + " AND pt_sku_name = '" + SqlEscape(dataRow["shop_opt_name"].ToString()) + "'";
+                    sSql = sSql + " AND pt_prod_name = '" + SqlEscape(orderRow["shop_sale_name"].ToString()) + "'";
+                    sSql = sSql + " AND pt_sku_name = '" + SqlEscape(orderRow["shop_opt_name"].ToString()) + "'";
                 }
 
                 dt = GVar.Db.GetDataTable(sSql);
@@ -381,61 +381,61 @@ namespace J3Main
                 // unmapped.
                 if (dt == null)
                 {
-                    DataRow dataRow2 = dataTable.NewRow();
-                    dataRow2["pt_prod_no"] = dataRow["c_sale_cd"].ToString();
-                    dataRow2["pt_prod_name"] = dataRow["shop_sale_name"].ToString();
-                    dataRow2["pt_sku_name"] = dataRow["shop_opt_name"].ToString();
-                    if( dataRow["set_cd"].ToString() !="" )
+                    DataRow unmappedRow = unmappedProds.NewRow();
+                    unmappedRow["pt_prod_no"] = orderRow["c_sale_cd"].ToString();
+                    unmappedRow["pt_prod_name"] = orderRow["shop_sale_name"].ToString();
+                    unmappedRow["pt_sku_name"] = orderRow["shop_opt_name"].ToString();
+                    if( orderRow["set_cd"].ToString() !="" )
                     {
-                        dataRow2["pt_sku_cd"] = "세트상품";
-                        dataRow2["set_cd"] = dataRow["set_cd"].ToString();
-                        dataRow2["set_name"] = dataRow["set_name"].ToString();
+                        unmappedRow["pt_sku_cd"] = "세트상품";
+                        unmappedRow["set_cd"] = orderRow["set_cd"].ToString();
+                        unmappedRow["set_name"] = orderRow["set_name"].ToString();
                     }
                     else
                     {
-                        dataRow2["pt_sku_cd"] = dataRow["sku_sku_cd"].ToString();
+                        unmappedRow["pt_sku_cd"] = orderRow["sku_sku_cd"].ToString();
                     }
-                    dataTable.Rows.Add(dataRow2);
+                    unmappedProds.Rows.Add(unmappedRow);
                 }
                 else
                 {
                     if (dt.Rows.Count == 0)
                     {
-                        DataRow dataRow2 = dataTable.NewRow();
-                        dataRow2["pt_prod_no"] = dataRow["c_sale_cd"].ToString();
-                        dataRow2["pt_prod_name"] = dataRow["shop_sale_name"].ToString();
-                        dataRow2["pt_sku_name"] = dataRow["shop_opt_name"].ToString();
-                        if( dataRow["set_cd"].ToString() !="" )
+                        DataRow unmappedRow = unmappedProds.NewRow();
+                        unmappedRow["pt_prod_no"] = orderRow["c_sale_cd"].ToString();
+                        unmappedRow["pt_prod_name"] = orderRow["shop_sale_name"].ToString();
+                        unmappedRow["pt_sku_name"] = orderRow["shop_opt_name"].ToString();
+                        if( orderRow["set_cd"].ToString() !="" )
                         {
-                            dataRow2["pt_sku_cd"] = "세트상품";
-                            dataRow2["set_cd"] = dataRow["set_cd"].ToString();
-                            dataRow2["set_name"] = dataRow["set_name"].ToString();
+                            unmappedRow["pt_sku_cd"] = "세트상품";
+                            unmappedRow["set_cd"] = orderRow["set_cd"].ToString();
+                            unmappedRow["set_name"] = orderRow["set_name"].ToString();
                         }
                         else
                         {
-                            dataRow2["pt_sku_cd"] = dataRow["sku_sku_cd"].ToString();
+                            unmappedRow["pt_sku_cd"] = orderRow["sku_sku_cd"].ToString();
                         }
-                        dataTable.Rows.Add(dataRow2);
+                        unmappedProds.Rows.Add(unmappedRow);
                     }
                 }
             }
-            return dataTable;
+            return unmappedProds;
         }
         private DataTable OrderCustMapingCheck()
         {
-            DataTable dataTable = new DataTable();
-            dataTable.Columns.Add(new DataColumn("site_code", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("site_id", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("order_name", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("order_tel", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("order_htel", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("ccode", typeof(int)));
-            dataTable.Columns.Add(new DataColumn("code1", typeof(string)));
-            dataTable.Columns.Add(new DataColumn("comp_name", typeof(string)));
+            DataTable unmappedCusts = new DataTable();
+            unmappedCusts.Columns.Add(new DataColumn("site_code", typeof(string)));
+            unmappedCusts.Columns.Add(new DataColumn("site_id", typeof(string)));
+            unmappedCusts.Columns.Add(new DataColumn("order_name", typeof(string)));
+            unmappedCusts.Columns.Add(new DataColumn("order_tel", typeof(string)));
+            unmappedCusts.Columns.Add(new DataColumn("order_htel", typeof(string)));
+            unmappedCusts.Columns.Add(new DataColumn("ccode", typeof(int)));
+            unmappedCusts.Columns.Add(new DataColumn("code1", typeof(string)));
+            unmappedCusts.Columns.Add(new DataColumn("comp_name", typeof(string)));
 
             foreach (DataRowView dataRowView in this.dataGrid1.SelectedItems)
             {
-                DataRow dataRow = dataRowView.Row;
+                DataRow orderRow = dataRowView.Row;
                 string  sSql = string.Empty;
                 DataTable dt;
 
@@ -443,36 +443,36 @@ namespace J3Main
                 sSql += " FROM playauto20_custmap ";
                 // The check matches recipient name, phone and mobile exactly. Any difference in
                 // formatting reports the order as unmapped.
-                sSql = sSql + " WHERE order_name = '" + SqlEscape(dataRow["to_name"].ToString()) + "' ";
-                sSql = sSql + " AND order_tel = '" + SqlEscape(dataRow["to_tel"].ToString()) + "' ";
-                sSql = sSql + " AND order_htel = '" + SqlEscape(dataRow["to_htel"].ToString()) + "' ";
+                sSql = sSql + " WHERE order_name = '" + SqlEscape(orderRow["to_name"].ToString()) + "' ";
+                sSql = sSql + " AND order_tel = '" + SqlEscape(orderRow["to_tel"].ToString()) + "' ";
+                sSql = sSql + " AND order_htel = '" + SqlEscape(orderRow["to_htel"].ToString()) + "' ";
 
                 dt = GVar.Db.GetDataTable(sSql);
                 if (dt == null)
                 {
-                    DataRow dataRow2 = dataTable.NewRow();
-                    dataRow2["site_code"] = dataRow["shop_cd"].ToString();
-                    dataRow2["site_id"] = dataRow["shop_id"].ToString();
-                    dataRow2["order_name"] = dataRow["to_name"].ToString();
-                    dataRow2["order_tel"] = dataRow["to_tel"].ToString();
-                    dataRow2["order_htel"] = dataRow["to_htel"].ToString();
-                    dataTable.Rows.Add(dataRow2);
+                    DataRow unmappedRow = unmappedCusts.NewRow();
+                    unmappedRow["site_code"] = orderRow["shop_cd"].ToString();
+                    unmappedRow["site_id"] = orderRow["shop_id"].ToString();
+                    unmappedRow["order_name"] = orderRow["to_name"].ToString();
+                    unmappedRow["order_tel"] = orderRow["to_tel"].ToString();
+                    unmappedRow["order_htel"] = orderRow["to_htel"].ToString();
+                    unmappedCusts.Rows.Add(unmappedRow);
                 }
                 else
                 {
                     if (dt.Rows.Count == 0)
                     {
-                        DataRow dataRow2 = dataTable.NewRow();
-                        dataRow2["site_code"] = dataRow["shop_cd"].ToString();
-                        dataRow2["site_id"] = dataRow["shop_id"].ToString();
-                        dataRow2["order_name"] = dataRow["to_name"].ToString();
-                        dataRow2["order_tel"] = dataRow["to_tel"].ToString();
-                        dataRow2["order_htel"] = dataRow["to_htel"].ToString();
-                        dataTable.Rows.Add(dataRow2);
+                        DataRow unmappedRow = unmappedCusts.NewRow();
+                        unmappedRow["site_code"] = orderRow["shop_cd"].ToString();
+                        unmappedRow["site_id"] = orderRow["shop_id"].ToString();
+                        unmappedRow["order_name"] = orderRow["to_name"].ToString();
+                        unmappedRow["order_tel"] = orderRow["to_tel"].ToString();
+                        unmappedRow["order_htel"] = orderRow["to_htel"].ToString();
+                        unmappedCusts.Rows.Add(unmappedRow);
                     }
                 }
             }
-            return dataTable;
+            return unmappedCusts;
         }
 
         /// <summary>
