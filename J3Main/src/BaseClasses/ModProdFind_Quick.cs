@@ -1129,36 +1129,36 @@ namespace J3Main.BaseClasses
             // When it is True, the one-row table is returned as a list like any other result.
             if (_table.Rows.Count == 1 && !bool.Parse(GVar.ConfigPC.GetValue("상품검색시1건활성화", "False")))
             {
-                DataRow dataRow = _table.Rows[0];
+                DataRow pickedRow = _table.Rows[0];
 
                 // The qty column was just added with default 0, so this branch runs for every
                 // auto-picked row.
-                if (int.Parse(dataRow["qty"].ToString()) == 0)
+                if (int.Parse(pickedRow["qty"].ToString()) == 0)
                 {
                     // The quantity goes by the box only when packqty is non-zero and the PC
                     // setting says the default quantity is not per piece. With packqty 10 and box
                     // use on, qty becomes 10.
-                    if (double.Parse(dataRow["packqty"].ToString()) != 0 && GVar.ConfigPC.GetValue("기본수량낱개에적용", true.ToString()) == false.ToString())
+                    if (double.Parse(pickedRow["packqty"].ToString()) != 0 && GVar.ConfigPC.GetValue("기본수량낱개에적용", true.ToString()) == false.ToString())
                     {
                         if (GVar.IsBoxUse)
                         {
-                            dataRow["qty"] = 1 * double.Parse(dataRow["packqty"].ToString());
+                            pickedRow["qty"] = 1 * double.Parse(pickedRow["packqty"].ToString());
                         }
                         else
                         {
-                            dataRow["qty"] = 1;
+                            pickedRow["qty"] = 1;
                         }
                     }
                     else
                     {
-                        dataRow["qty"] = 1;
+                        pickedRow["qty"] = 1;
                     }
                 }
 
                 // A zero-quantity search overrides the quantity worked out above.
                 if (m_parms.IsQtyDefaultZero)
                 {
-                    dataRow["qty"] = 0;
+                    pickedRow["qty"] = 0;
                 }
 
                 _table.AcceptChanges();
@@ -1543,10 +1543,10 @@ namespace J3Main.BaseClasses
             for (int i = 0; i < _table.Rows.Count; i++)
             {
                 string _sValue = string.Empty;
-                DataRow dataRow = _table.Rows[i];
+                DataRow partRow = _table.Rows[i];
 
                 // '17.01.13 그리드의 수량가져오기
-                _SQL = "select ps.child_qty, ps.child_seq, 0 AS set_cnt from product_set as ps where ps.parent_pcode = " + _sCode + " and child_pcode = " + int.Parse(dataRow["code"].ToString()).ToString();
+                _SQL = "select ps.child_qty, ps.child_seq, 0 AS set_cnt from product_set as ps where ps.parent_pcode = " + _sCode + " and child_pcode = " + int.Parse(partRow["code"].ToString()).ToString();
                 DataRow dr = GVar.Db.GetDataRow(_SQL); // 검색
                 if (dr != null)
                 {
@@ -1554,15 +1554,15 @@ namespace J3Main.BaseClasses
 
                     // A part's quantity is the set quantity times its child_qty. For example, 2
                     // sets with child_qty 3 give 6.
-                    dataRow["qty"] = _iqty * GMod.ConvertToDouble(_sValue);
-                    dataRow["child_seq"] = dr["child_seq"].ToString();
+                    partRow["qty"] = _iqty * GMod.ConvertToDouble(_sValue);
+                    partRow["child_seq"] = dr["child_seq"].ToString();
 
                     // '20.07.08 세트구성품정보 조회창에서 일치조건 정보가 이중묶음인 형태일 경우 엑셀에 출력할 때 설계서대로 출력안되는 문제 수정
-                    dataRow["set_cnt"] = m_iSet_Cnt;
+                    partRow["set_cnt"] = m_iSet_Cnt;
                 }
                 dr.Table.Dispose();
 
-                m_ReturnTable.ImportRow(dataRow);
+                m_ReturnTable.ImportRow(partRow);
             }
 
             // 정렬
@@ -1621,10 +1621,10 @@ namespace J3Main.BaseClasses
             for (int i = 0; i < _table.Rows.Count; i++)
             {
                 string _sValue = string.Empty;
-                DataRow dataRow = _table.Rows[i];
+                DataRow partRow = _table.Rows[i];
 
                 // '17.01.13 그리드의 수량가져오기
-                _SQL = "select ps.child_qty from product_set as ps where ps.parent_pcode = " + _sCode + " and child_pcode = " + int.Parse(dataRow["code"].ToString()).ToString();
+                _SQL = "select ps.child_qty from product_set as ps where ps.parent_pcode = " + _sCode + " and child_pcode = " + int.Parse(partRow["code"].ToString()).ToString();
                 // A part with an empty child_qty counts as 1. For example, with _iqty 3 the part's
                 // qty is 3.
                 _sValue = GVar.Db.ExecuteScalar(_SQL, false).ToString();
@@ -1633,8 +1633,8 @@ namespace J3Main.BaseClasses
                     _sValue = "1";
                 }
 
-                dataRow["qty"] = _iqty * double.Parse(_sValue);
-                m_ReturnTable.ImportRow(dataRow);
+                partRow["qty"] = _iqty * double.Parse(_sValue);
+                m_ReturnTable.ImportRow(partRow);
             }
 
             return true;
