@@ -460,14 +460,14 @@ namespace J3Main
 
             // remarks is padded to the 12-byte original approval field and agreedate to the 6-byte
             // date field. Longer values would overwrite the following fields.
-            string str1 = m_dtTable.Rows[0]["remarks"].ToString();
-            string str2 = _tableAgree.Rows[0]["agreedate"].ToString();
+            string origAgreeNo = m_dtTable.Rows[0]["remarks"].ToString();
+            string origAgreeDate = _tableAgree.Rows[0]["agreedate"].ToString();
 
-            Array.Copy(Encoding.Default.GetBytes(str1), 0, requestTelegram, nLen, str1.Length);
+            Array.Copy(Encoding.Default.GetBytes(origAgreeNo), 0, requestTelegram, nLen, origAgreeNo.Length);
 
-            if (12 - str1.Length > 0)
+            if (12 - origAgreeNo.Length > 0)
             {
-                for (int i = nLen + str1.Length; i < nLen + 12; i++)
+                for (int i = nLen + origAgreeNo.Length; i < nLen + 12; i++)
                 {
                     requestTelegram[i] = 0x20;
                 }
@@ -475,11 +475,11 @@ namespace J3Main
 
             nLen += 12;
 
-            Array.Copy(Encoding.Default.GetBytes(str2), 0, requestTelegram, nLen, str2.Length);
+            Array.Copy(Encoding.Default.GetBytes(origAgreeDate), 0, requestTelegram, nLen, origAgreeDate.Length);
 
-            if (6 - str2.Length > 0)
+            if (6 - origAgreeDate.Length > 0)
             {
-                for (int i = nLen + str2.Length; i < nLen + 6; i++)
+                for (int i = nLen + origAgreeDate.Length; i < nLen + 6; i++)
                 {
                     requestTelegram[i] = 0x20;
                 }
@@ -521,14 +521,14 @@ namespace J3Main
         /// </summary>
         private String Space(int lenght, string data = " ")
         {
-            String temp = "";
+            String repeated = "";
 
             for (int i = 0; i < lenght; i++)
             {
-                temp += data;
+                repeated += data;
             }
 
-            return temp;
+            return repeated;
         }
         /// <summary>
         /// Cuts fixed-offset fields out of a reply. The reply must be at least 336 bytes (296 + 40)
