@@ -649,7 +649,7 @@ namespace J3Main
                 btnEdit.Focus();
 
             string strVal = string.Empty;
-            string sVaule;
+            string strQuery;
             string strMsg = "변경할 영수증 명을 입력하여 주십시오!";
 
             // Template 1 is the default receipt and cannot be renamed, deleted, or edited through
@@ -675,14 +675,14 @@ namespace J3Main
                 return;
             }
 
-            sVaule = " update receipt_m set";
+            strQuery = " update receipt_m set";
             // Backslashes and quotes are doubled so the name stays one SQL string literal.
-            sVaule = sVaule + " name  = '" + strVal.Replace("\\", "\\\\").Replace("'", "''") + "'";
-            sVaule = sVaule + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
-            sVaule += " where ";
-            sVaule = sVaule + " nidx = " + MasterIndex.ToString();
+            strQuery = strQuery + " name  = '" + strVal.Replace("\\", "\\\\").Replace("'", "''") + "'";
+            strQuery = strQuery + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
+            strQuery += " where ";
+            strQuery = strQuery + " nidx = " + MasterIndex.ToString();
 
-            if (GVar.Db.ExecuteNonQuery(sVaule) <= 0)
+            if (GVar.Db.ExecuteNonQuery(strQuery) <= 0)
                 return;
 
             //콤보박스를 갱신해준다.
@@ -858,7 +858,7 @@ namespace J3Main
 
             int iSel_Cnt = 0;
             if (dataGrid_Base.VisibleRowCount == 0) return;
-            bool bFlag = false;
+            bool anySelected = false;
 
             // Counts the selected rows so the progress dialog knows its maximum. A count of 0
             // stops the method.
@@ -867,12 +867,12 @@ namespace J3Main
                 DataRowView selectedRow = item as DataRowView;
 
                 iSel_Cnt++;
-                bFlag = true;
+                anySelected = true;
             }
 
             //아무것도 선택되지 않았을 경우..
 
-            if (bFlag == false)
+            if (anySelected == false)
             {
                 MessageBox.Show("추가할 항목이 선택되지 않았습니다.", J3Main.Properties.Resources.Str01055);
                 return;
@@ -1038,19 +1038,19 @@ namespace J3Main
 
             int iSel_Cnt = 0;
             if (dataGrid_Main.VisibleRowCount == 0) return;
-            bool bFlag = false;
+            bool anySelected = false;
 
             foreach (var item in dataGrid_Main.SelectedItems)
             {
                 DataRowView selectedRow = item as DataRowView;
 
                 iSel_Cnt++;
-                bFlag = true;
+                anySelected = true;
             }
 
             //아무것도 선택되지 않았을 경우..
 
-            if (bFlag == false)
+            if (anySelected == false)
             {
                 MessageBox.Show("삭제할 항목이 선택되지 않았습니다.", J3Main.Properties.Resources.Str01055);
                 return;
@@ -1379,8 +1379,8 @@ namespace J3Main
             // step fails, the method returns false straight away. A failure after the first step
             // leaves a row parked at seq 0. The caller then reloads the grid and the preview from
             // the database.
-            DataRow dr = m_dtTable_Main.Rows[_iPre];
-            DataRow dr2 = m_dtTable_Main.Rows[_iMove];
+            DataRow currentRow = m_dtTable_Main.Rows[_iPre];
+            DataRow neighbourRow = m_dtTable_Main.Rows[_iMove];
 
             // Step 1: the neighbouring row moves to 0, which frees its seq.
             if (ChangeRowSave(_iRow_Move, 0) == false)
@@ -1403,18 +1403,18 @@ namespace J3Main
         //라인 위치 변경후 저장
         private bool ChangeRowSave(int _iKey, int _iTarget)
         {
-            string sVaule;
+            string strQuery;
 
-            sVaule = " update receipt_d set";
-            sVaule = sVaule + " seq  = " + _iTarget.ToString();
-            sVaule = sVaule + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
-            sVaule += " where ";
-            sVaule = sVaule + " nidx = " + MasterIndex.ToString();
-            sVaule = sVaule + " and seq = " + _iKey.ToString();
+            strQuery = " update receipt_d set";
+            strQuery = strQuery + " seq  = " + _iTarget.ToString();
+            strQuery = strQuery + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
+            strQuery += " where ";
+            strQuery = strQuery + " nidx = " + MasterIndex.ToString();
+            strQuery = strQuery + " and seq = " + _iKey.ToString();
 
             // Success requires at least one row to be affected. A missing (nidx, seq) pair counts
             // as failure, which stops the swap.
-            if (GVar.Db.ExecuteNonQuery(sVaule) <= 0)
+            if (GVar.Db.ExecuteNonQuery(strQuery) <= 0)
                 return false;
 
             return true;
@@ -1474,23 +1474,23 @@ namespace J3Main
         /// </summary>
         private bool SaveBigFontYn(int _iKey, int _iBigfontyn, int _iType = 0)
         {
-            string sVaule;
-            sVaule = " update receipt_d set";
+            string strQuery;
+            strQuery = " update receipt_d set";
             if (_iType == 0)
             {
-                sVaule = sVaule + " bigfontyn  = " + _iBigfontyn.ToString();
+                strQuery = strQuery + " bigfontyn  = " + _iBigfontyn.ToString();
             }
             else
             {
-                sVaule = sVaule + " doublelineyn  = " + _iBigfontyn.ToString();
+                strQuery = strQuery + " doublelineyn  = " + _iBigfontyn.ToString();
             }
             
-            sVaule = sVaule + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
-            sVaule += " where ";
-            sVaule = sVaule + " nidx = " + MasterIndex.ToString();
-            sVaule = sVaule + " and seq = " + _iKey.ToString();
+            strQuery = strQuery + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
+            strQuery += " where ";
+            strQuery = strQuery + " nidx = " + MasterIndex.ToString();
+            strQuery = strQuery + " and seq = " + _iKey.ToString();
 
-            if (GVar.Db.ExecuteNonQuery(sVaule) < 0)
+            if (GVar.Db.ExecuteNonQuery(strQuery) < 0)
                 return false;
 
             return true;
@@ -1668,7 +1668,7 @@ namespace J3Main
             DataRowView view = dataGrid_Main.GetRow(dataGrid_Main.View.FocusedRowHandle) as DataRowView;
             int seq, iRowHandle;
 
-            string sVaule;
+            string strQuery;
             double d_Prod = 0.0;
             double d_Qty = 0.0;
             double d_Price = 0.0;
@@ -1693,30 +1693,30 @@ namespace J3Main
             this.Cursor = Cursors.Wait;
 
 
-            sVaule = " update receipt_d set";
-            sVaule = sVaule + " prod_length  = " + d_Prod.ToString();
-            sVaule = sVaule + " ,qty_length  = " + d_Qty.ToString();
-            sVaule = sVaule + " ,price_lenght  = " + d_Price.ToString();
-            sVaule = sVaule + " ,vat_lenght  = " + d_Vat.ToString();
+            strQuery = " update receipt_d set";
+            strQuery = strQuery + " prod_length  = " + d_Prod.ToString();
+            strQuery = strQuery + " ,qty_length  = " + d_Qty.ToString();
+            strQuery = strQuery + " ,price_lenght  = " + d_Price.ToString();
+            strQuery = strQuery + " ,vat_lenght  = " + d_Vat.ToString();
 
             if (chkPrintVat.IsChecked == true)
             {
-                sVaule += " ,vat_printyn = 1";
+                strQuery += " ,vat_printyn = 1";
             }
             else
             {
-                sVaule += " ,vat_printyn = 0";
+                strQuery += " ,vat_printyn = 0";
             }
 
-            sVaule = sVaule + " ,total_lenght  = " + d_Tot_amt.ToString();
+            strQuery = strQuery + " ,total_lenght  = " + d_Tot_amt.ToString();
             // The one-line or two-line index is stored in bigfontyn for product rows.
-            sVaule = sVaule + " ,bigfontyn  = " + i_2Line.ToString();
-            sVaule = sVaule + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
-            sVaule += " where ";
-            sVaule = sVaule + " nidx = " + MasterIndex.ToString();
-            sVaule = sVaule + " and seq = " + seq.ToString();
+            strQuery = strQuery + " ,bigfontyn  = " + i_2Line.ToString();
+            strQuery = strQuery + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
+            strQuery += " where ";
+            strQuery = strQuery + " nidx = " + MasterIndex.ToString();
+            strQuery = strQuery + " and seq = " + seq.ToString();
 
-            if (GVar.Db.ExecuteNonQuery(sVaule) < 0)
+            if (GVar.Db.ExecuteNonQuery(strQuery) < 0)
             {
                 MessageBox.Show("항목 변경 중 오류가 발행하였습니다.", J3Main.Properties.Resources.Str01055);
             }
@@ -1748,7 +1748,7 @@ namespace J3Main
             DataRowView view = dataGrid_Main.GetRow(dataGrid_Main.View.FocusedRowHandle) as DataRowView;
             int seq, iRowHandle;
 
-            string sVaule;
+            string strQuery;
 
             if (view == null) return;
 
@@ -1757,16 +1757,16 @@ namespace J3Main
 
             this.Cursor = Cursors.Wait;
 
-            sVaule = " update receipt_d set";
+            strQuery = " update receipt_d set";
             // The memo is trimmed, with backslashes and quotes doubled, so it stays one SQL string
             // literal.
-            sVaule = sVaule + " `memo`  = '" + txtMemo.Text.Trim().Replace("\\", "\\\\").Replace("'", "''") + "'";
-            sVaule = sVaule + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
-            sVaule += " where ";
-            sVaule = sVaule + " nidx = " + MasterIndex.ToString();
-            sVaule = sVaule + " and seq = " + seq.ToString();
+            strQuery = strQuery + " `memo`  = '" + txtMemo.Text.Trim().Replace("\\", "\\\\").Replace("'", "''") + "'";
+            strQuery = strQuery + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
+            strQuery += " where ";
+            strQuery = strQuery + " nidx = " + MasterIndex.ToString();
+            strQuery = strQuery + " and seq = " + seq.ToString();
 
-            if (GVar.Db.ExecuteNonQuery(sVaule) < 0)
+            if (GVar.Db.ExecuteNonQuery(strQuery) < 0)
             {
                 MessageBox.Show("항목 변경 중 오류가 발행하였습니다.", J3Main.Properties.Resources.Str01055);
             }
@@ -1809,19 +1809,19 @@ namespace J3Main
         {
             this.Cursor = Cursors.Wait;
 
-            string sVaule;
+            string strQuery;
 
             // SelectedValue is the ComboBoxItem itself, because the items are declared inline and
             // no SelectedValuePath is set. Content therefore holds the number text.
             ComboBoxItem item = (ComboBoxItem)cmbTotalLength.SelectedValue;
 
-            sVaule = " update receipt_m set";
-            sVaule = sVaule + " `total_length`  = " + item.Content?.ToString();
-            sVaule = sVaule + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
-            sVaule += " where ";
-            sVaule = sVaule + " nidx = " + MasterIndex.ToString();
+            strQuery = " update receipt_m set";
+            strQuery = strQuery + " `total_length`  = " + item.Content?.ToString();
+            strQuery = strQuery + " ,data_updater  = " + GVar.LoginUser.UserCode.ToString();
+            strQuery += " where ";
+            strQuery = strQuery + " nidx = " + MasterIndex.ToString();
 
-            if (GVar.Db.ExecuteNonQuery(sVaule) < 0)
+            if (GVar.Db.ExecuteNonQuery(strQuery) < 0)
             {
                 MessageBox.Show("항목 변경 중 오류가 발행하였습니다.", J3Main.Properties.Resources.Str01055);
             }
