@@ -28,22 +28,22 @@ namespace J3Main.BaseClasses
             m_sBranchCode = string.Empty;
 
             //url을 가지고 Request하여 Response로 값을 받자.
-            var jPostParam = new JObject();
+            var response = new JObject();
 
-            jPostParam = GetJsonCom_GET(GetBaseUrl(0), _sKdexpKey);
+            response = GetJsonCom_GET(GetBaseUrl(0), _sKdexpKey);
 
             //JSON을 객체로 돌려준다
-            Newtonsoft.Json.Linq.JObject jResult = jPostParam;
+            Newtonsoft.Json.Linq.JObject jResult = response;
 
             if (jResult == null) { return bReturn; }
             if (jResult["Items"] == null) { return bReturn; }
 
             // Takes the first item that has a BranchCode and ignores the rest.
-            foreach (var rows in jResult["Items"].ToArray())
+            foreach (var item in jResult["Items"].ToArray())
             {
-                if (rows["BranchCode"] != null)
+                if (item["BranchCode"] != null)
                 {
-                    m_sBranchCode = rows["BranchCode"].ToString();
+                    m_sBranchCode = item["BranchCode"].ToString();
                     bReturn = true;
                     break;
                 }
@@ -62,54 +62,54 @@ namespace J3Main.BaseClasses
             //URL 호출
             JObject json = new JObject();
             JArray jsonArray = new JArray();
-            JObject idk = new JObject();
+            JObject booking = new JObject();
 
-            idk.Add("SendBranch", _nRow["SendBranch"].ToString());
-            idk.Add("RecvBranch", null);
-            idk.Add("SEND_ZIPCODE", _nRow["SEND_ZIPCODE"].ToString());
-            idk.Add("SEND_ADDR1", _nRow["SEND_ADDR1"].ToString());
-            idk.Add("SEND_ADDR2", _nRow["SEND_ADDR2"].ToString());
-            idk.Add("RECV_ZIPCODE", _nRow["RECV_ZIPCODE"].ToString());
-            idk.Add("RECV_ADDR1", _nRow["RECV_ADDR1"].ToString());
-            idk.Add("RECV_ADDR2", _nRow["RECV_ADDR2"].ToString());
+            booking.Add("SendBranch", _nRow["SendBranch"].ToString());
+            booking.Add("RecvBranch", null);
+            booking.Add("SEND_ZIPCODE", _nRow["SEND_ZIPCODE"].ToString());
+            booking.Add("SEND_ADDR1", _nRow["SEND_ADDR1"].ToString());
+            booking.Add("SEND_ADDR2", _nRow["SEND_ADDR2"].ToString());
+            booking.Add("RECV_ZIPCODE", _nRow["RECV_ZIPCODE"].ToString());
+            booking.Add("RECV_ADDR1", _nRow["RECV_ADDR1"].ToString());
+            booking.Add("RECV_ADDR2", _nRow["RECV_ADDR2"].ToString());
 
-            idk.Add("CompanyIndex", null);
-            idk.Add("DeliveryPayType", _nRow["DeliveryPayType"].ToString());
-            idk.Add("PD_DELI_PAY", int.Parse(_nRow["PD_DELI_PAY"].ToString()));
-            idk.Add("PD_INSURANCE_PAY", int.Parse(_nRow["PD_INSURANCE_PAY"].ToString()));
-            idk.Add("PD_SPECIAL_PAY", int.Parse(_nRow["PD_SPECIAL_PAY"].ToString()));
+            booking.Add("CompanyIndex", null);
+            booking.Add("DeliveryPayType", _nRow["DeliveryPayType"].ToString());
+            booking.Add("PD_DELI_PAY", int.Parse(_nRow["PD_DELI_PAY"].ToString()));
+            booking.Add("PD_INSURANCE_PAY", int.Parse(_nRow["PD_INSURANCE_PAY"].ToString()));
+            booking.Add("PD_SPECIAL_PAY", int.Parse(_nRow["PD_SPECIAL_PAY"].ToString()));
 
-            idk.Add("PD_NM", _nRow["PD_NM"].ToString());
-            idk.Add("PD_PACK", _nRow["PD_PACK"].ToString());
+            booking.Add("PD_NM", _nRow["PD_NM"].ToString());
+            booking.Add("PD_PACK", _nRow["PD_PACK"].ToString());
             // PD_CNT must parse as an integer. It also bounds the price array built below.
             iCnt = int.Parse(_nRow["PD_CNT"].ToString());
-            idk.Add("PD_CNT", iCnt);
+            booking.Add("PD_CNT", iCnt);
 
-            JArray jsonArray1 = new JArray();
+            JArray prices = new JArray();
             // Puts one price entry per piece, so the array length always equals PD_CNT. The (int)
             // cast needs prod_price to hold a non-null int. DBNull or any other boxed type throws.
             for (int i = 0; i < iCnt; i++)
             {
-                jsonArray1.Add((int)_nRow["prod_price"]);
+                prices.Add((int)_nRow["prod_price"]);
             }
-            idk.Add("PD_PRICE", jsonArray1);
+            booking.Add("PD_PRICE", prices);
 
-            idk.Add("PD_WEIGHT", null);
-            idk.Add("PD_VOLUME", null);
-            JArray jarr = new JArray();
-            jarr.Add(_nRow["PD_MEMO"].ToString());
-            idk.Add("PD_MEMO", jarr);
+            booking.Add("PD_WEIGHT", null);
+            booking.Add("PD_VOLUME", null);
+            JArray memos = new JArray();
+            memos.Add(_nRow["PD_MEMO"].ToString());
+            booking.Add("PD_MEMO", memos);
 
-            idk.Add("SEND_NM", _nRow["SEND_NM"].ToString());
-            idk.Add("SEND_TEL1", _nRow["SEND_TEL1"].ToString());
-            idk.Add("SEND_TEL2", _nRow["SEND_TEL2"].ToString());
+            booking.Add("SEND_NM", _nRow["SEND_NM"].ToString());
+            booking.Add("SEND_TEL1", _nRow["SEND_TEL1"].ToString());
+            booking.Add("SEND_TEL2", _nRow["SEND_TEL2"].ToString());
 
-            idk.Add("RECV_NM", _nRow["RECV_NM"].ToString());
-            idk.Add("RECV_TEL1", _nRow["RECV_TEL1"].ToString());
-            idk.Add("RECV_TEL2", _nRow["RECV_TEL2"].ToString());
-            idk.Add("CustomerIndexKey", _nRow["CustomerIndexKey"].ToString());
+            booking.Add("RECV_NM", _nRow["RECV_NM"].ToString());
+            booking.Add("RECV_TEL1", _nRow["RECV_TEL1"].ToString());
+            booking.Add("RECV_TEL2", _nRow["RECV_TEL2"].ToString());
+            booking.Add("CustomerIndexKey", _nRow["CustomerIndexKey"].ToString());
             // The service takes a list, but each call sends exactly one booking.
-            jsonArray.Add(idk);
+            jsonArray.Add(booking);
 
             json.Add("Items", jsonArray);
             jResult = GetJsonCom(GetBaseUrl(1), json, _sKdexpKey, out _sErrMsg);
@@ -118,51 +118,51 @@ namespace J3Main.BaseClasses
 
             // Every item is examined. When there are several items, the last error message seen is
             // the one returned.
-            foreach (var rows in jResult["Items"].ToArray())
+            foreach (var item in jResult["Items"].ToArray())
             {
-                if (rows["Result"] != null)
+                if (item["Result"] != null)
                 {
-                    if (rows["Result"].ToString() == "True")
+                    if (item["Result"].ToString() == "True")
                     {
                         // A success needs both Result equal to "True" and a ResultCode of "200". A
                         // boolean JSON token's ToString gives "True".
-                        if (rows["ResultCode"].ToString() == "200")
+                        if (item["ResultCode"].ToString() == "200")
                         {
                             bReturn = true;
                             // Missing response fields throw a NullReferenceException at this
                             // point, because each one is indexed without a null check.
-                            _nRow["INVC_NO"] = rows["ReservationNumber"].ToString();
-                            _nRow["takeDt"] = rows["ReservationDate"].ToString();
-                            _nRow["br_str_code"] = rows["BR_STR_CODE"].ToString();
-                            _nRow["br_str_nm"] = rows["BR_STR_NM"].ToString();
-                            _nRow["br_str_tel"] = rows["BR_STR_TEL"].ToString();
-                            _nRow["br_end_code"] = rows["BR_END_CODE"].ToString();
-                            _nRow["br_end_nm"] = rows["BR_END_NM"].ToString();
-                            _nRow["br_end_tel"] = rows["BR_END_TEL"].ToString();
+                            _nRow["INVC_NO"] = item["ReservationNumber"].ToString();
+                            _nRow["takeDt"] = item["ReservationDate"].ToString();
+                            _nRow["br_str_code"] = item["BR_STR_CODE"].ToString();
+                            _nRow["br_str_nm"] = item["BR_STR_NM"].ToString();
+                            _nRow["br_str_tel"] = item["BR_STR_TEL"].ToString();
+                            _nRow["br_end_code"] = item["BR_END_CODE"].ToString();
+                            _nRow["br_end_nm"] = item["BR_END_NM"].ToString();
+                            _nRow["br_end_tel"] = item["BR_END_TEL"].ToString();
                             // The pd_dosun_pay and pd_bohum_pay columns are typed double. The
                             // response strings are converted on assignment, and non-numeric text
                             // throws.
-                            _nRow["pd_dosun_pay"] = rows["PD_DOSUN_PAY"].ToString();
-                            _nRow["pd_bohum_pay"] = rows["PD_BOHUM_PAY"].ToString();
-                            _nRow["pd_dock1"] = rows["PD_DOCK1"].ToString();
-                            _nRow["pd_dock2"] = rows["PD_DOCK2"].ToString();
-                            _nRow["pd_terminal1"] = rows["PD_TERMINAL1"].ToString();
-                            _nRow["pd_terminal2"] = rows["PD_TERMINAL2"].ToString();
-                            _nRow["pd_temp"] = rows["PD_TEMP"].ToString();
+                            _nRow["pd_dosun_pay"] = item["PD_DOSUN_PAY"].ToString();
+                            _nRow["pd_bohum_pay"] = item["PD_BOHUM_PAY"].ToString();
+                            _nRow["pd_dock1"] = item["PD_DOCK1"].ToString();
+                            _nRow["pd_dock2"] = item["PD_DOCK2"].ToString();
+                            _nRow["pd_terminal1"] = item["PD_TERMINAL1"].ToString();
+                            _nRow["pd_terminal2"] = item["PD_TERMINAL2"].ToString();
+                            _nRow["pd_temp"] = item["PD_TEMP"].ToString();
                         }
                         else
                         {
-                            if (rows["ResultMessage"] != null)
+                            if (item["ResultMessage"] != null)
                             {
-                                _sErrMsg = rows["ResultMessage"].ToString();
+                                _sErrMsg = item["ResultMessage"].ToString();
                             }
                         }
                     }
                     else
                     {
-                        if (rows["ResultMessage"] != null)
+                        if (item["ResultMessage"] != null)
                         {
-                            _sErrMsg = rows["ResultMessage"].ToString();
+                            _sErrMsg = item["ResultMessage"].ToString();
                         }
                     }
                 }
@@ -191,29 +191,29 @@ namespace J3Main.BaseClasses
             if (jResult == null) { return bReturn; }
             if (jResult["Items"] == null) { return bReturn; }
 
-            foreach (var rows in jResult["Items"].ToArray())
+            foreach (var item in jResult["Items"].ToArray())
             {
-                if (rows["Result"] != null)
+                if (item["Result"] != null)
                 {
-                    if (rows["Result"].ToString() == "True")
+                    if (item["Result"].ToString() == "True")
                     {
-                        if (rows["ResultCode"].ToString() == "200")
+                        if (item["ResultCode"].ToString() == "200")
                         {
                             bReturn = true;
                         }
                         else
                         {
-                            if (rows["ResultMessage"] != null)
+                            if (item["ResultMessage"] != null)
                             {
-                                _sErrMsg = rows["ResultMessage"].ToString();
+                                _sErrMsg = item["ResultMessage"].ToString();
                             }
                         }
                     }
                     else
                     {
-                        if (rows["ResultMessage"] != null)
+                        if (item["ResultMessage"] != null)
                         {
-                            _sErrMsg = rows["ResultMessage"].ToString();
+                            _sErrMsg = item["ResultMessage"].ToString();
                         }
                     }
                 }
@@ -1811,7 +1811,7 @@ namespace J3Main.BaseClasses
             xRpt = new BaseClasses.Report.BarCodePrint_Receipt(dtInvNoTable, 5);
 
             double dLine = 0;
-            System.Data.DataRow[] drArray1 = null;
+            System.Data.DataRow[] prodRows = null;
 
             using (var ms = new System.IO.MemoryStream())
             {
@@ -1839,26 +1839,26 @@ namespace J3Main.BaseClasses
             // value is placed inside a DataTable filter literal.
             strWrk = "invoiceno_det_moto= '" + _nRow["invc_no"].ToString() + "'";
 
-            drArray1 = _dtProdTable.Select(strWrk);
+            prodRows = _dtProdTable.Select(strWrk);
 
 
-            if (drArray1.Length != 0)
+            if (prodRows.Length != 0)
             {
-                for (int iIndex = 0; iIndex < drArray1.Length; iIndex++)
+                for (int iIndex = 0; iIndex < prodRows.Length; iIndex++)
                 {
                     // The configuration flag switches the bracketed prefix between the load place
                     // and the second product code.
                     if (GVar.ConfigDB.AddonZalletra563Yn)
                     {
                         _wnd.Document.AddBorder(_wnd.Border
-                            (left: dLeftP + 3, up: dLine, width: 170 + marginPoint, height: 5, text: "[" + drArray1[iIndex]["loadplace"].ToString() + "]" + drArray1[iIndex]["pname"].ToString() + " (" + drArray1[iIndex]["pnorm"].ToString() + ") : " + drArray1[iIndex]["qty"].ToString() + "개", foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
+                            (left: dLeftP + 3, up: dLine, width: 170 + marginPoint, height: 5, text: "[" + prodRows[iIndex]["loadplace"].ToString() + "]" + prodRows[iIndex]["pname"].ToString() + " (" + prodRows[iIndex]["pnorm"].ToString() + ") : " + prodRows[iIndex]["qty"].ToString() + "개", foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
                                 bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                            ));
                     }
                     else
                     {
                         _wnd.Document.AddBorder(_wnd.Border
-                            (left: dLeftP + 3, up: dLine, width: 170 + marginPoint, height: 5, text: "[" + drArray1[iIndex]["pcode2"].ToString() + "]" + drArray1[iIndex]["pname"].ToString() + " (" + drArray1[iIndex]["pnorm"].ToString() + ") : " + drArray1[iIndex]["qty"].ToString() + "개", foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
+                            (left: dLeftP + 3, up: dLine, width: 170 + marginPoint, height: 5, text: "[" + prodRows[iIndex]["pcode2"].ToString() + "]" + prodRows[iIndex]["pname"].ToString() + " (" + prodRows[iIndex]["pnorm"].ToString() + ") : " + prodRows[iIndex]["qty"].ToString() + "개", foreColor: setFColor, fontSize: 16, textAlignment: System.Windows.TextAlignment.Left,
                                 bold: false, isImage: false, fill: false, wrap: false, borderVisible: true, fontFamily: sFontFamily
                            ));
                     }
