@@ -62,32 +62,32 @@ public partial class SaleSaveUC2 : MdiChildCommon
 
     private void btnOption_Click(object sender, RoutedEventArgs e)
     {
-        Window window = new SaleSaveOptionWindow2(m_cfgForm, m_bizMode);
-        window.Owner = Owner;
+        Window optionWindow = new SaleSaveOptionWindow2(m_cfgForm, m_bizMode);
+        optionWindow.Owner = Owner;
         // Extra cursor-move columns are offered only when manual cost editing is on (config,
         // defaulting to GVar.IsDefaultCostSelfValue), and only for columns currently visible.
         if (bool.Parse(GVar.ConfigDB.GetValue("수동원가변경", GVar.IsDefaultCostSelfValue.ToString())))
         {
-            List<string> list = new List<string>();
+            List<string> cursorColumns = new List<string>();
             if (col_buyprice.Visible)
             {
-                list.Add("buyprice");
+                cursorColumns.Add("buyprice");
             }
 
             if (col_cost_self.Visible)
             {
-                list.Add("cost_self");
+                cursorColumns.Add("cost_self");
             }
 
             // The call is skipped on an empty list, so the window keeps its own defaults when
             // neither column is shown.
-            if (list.Count > 0)
+            if (cursorColumns.Count > 0)
             {
-                ((SaleSaveOptionWindow2)window).SetAddCursorMoveSettingColumn(list.ToArray());
+                ((SaleSaveOptionWindow2)optionWindow).SetAddCursorMoveSettingColumn(cursorColumns.ToArray());
             }
         }
 
-        if (!window.ShowDialog().GetValueOrDefault())
+        if (!optionWindow.ShowDialog().GetValueOrDefault())
         {
             return;
         }
@@ -179,23 +179,23 @@ public partial class SaleSaveUC2 : MdiChildCommon
 
     private void btnDate_Click(object sender, RoutedEventArgs e)
     {
-        DateTime dt = GetDate1();
-        DateTime? dateTime = InputBox.ShowDate(Owner, Properties.Resources.Str04219, dt, Properties.Resources.Str00448);
-        if (!dateTime.HasValue)
+        DateTime shownDate = GetDate1();
+        DateTime? pickedDate = InputBox.ShowDate(Owner, Properties.Resources.Str04219, shownDate, Properties.Resources.Str00448);
+        if (!pickedDate.HasValue)
         {
             return;
         }
 
         // Picking another day in the same year and month is a no-op, because the sheet is loaded
         // per month.
-        if (dt.Year == dateTime.Value.Year && dt.Month == dateTime.Value.Month)
+        if (shownDate.Year == pickedDate.Value.Year && shownDate.Month == pickedDate.Value.Month)
         {
             return;
         }
 
-        btnDate.Content = dateTime.Value.ToString("yyyy-MM");
-        dtpDate.DateTime = dateTime.Value;
-        m_sPrevDate = dateTime.Value;
+        btnDate.Content = pickedDate.Value.ToString("yyyy-MM");
+        dtpDate.DateTime = pickedDate.Value;
+        m_sPrevDate = pickedDate.Value;
         RefreshSheet(-1, -1, -1, false);
         // The summary grid is refreshed only when no customer is chosen.
         if (fbCustomer.Text == string.Empty)
@@ -326,9 +326,9 @@ public partial class SaleSaveUC2 : MdiChildCommon
             }
         }
 
-        DataRow eMst = m_dtTableMst.Rows.Find(midx);
+        DataRow masterRow = m_dtTableMst.Rows.Find(midx);
         // Looked up after the possible reload, so the edit check uses the current master row.
-        if (!CheckEditable(eMst))
+        if (!CheckEditable(masterRow))
         {
             return;
         }
@@ -566,18 +566,18 @@ public partial class SaleSaveUC2 : MdiChildCommon
             return;
         }
 
-        string text = InputBox.Show(Owner, Properties.Resources.Str04221, m_cfgForm.GetValue("상품필터_TEXT", string.Empty), Properties.Resources.Str00058);
-        if (!string.IsNullOrWhiteSpace(text))
+        string filterText = InputBox.Show(Owner, Properties.Resources.Str04221, m_cfgForm.GetValue("상품필터_TEXT", string.Empty), Properties.Resources.Str00058);
+        if (!string.IsNullOrWhiteSpace(filterText))
         {
-            m_cfgForm.SetValue("상품필터_TEXT", text);
+            m_cfgForm.SetValue("상품필터_TEXT", filterText);
             // Single quotes are doubled so the text stays one literal. For example, O'Neil becomes
             // '%O''Neil%'.
-            dataGrid1.FilterString = "[pname] LIKE '%" + text.Replace("'", "''") + "%'";
+            dataGrid1.FilterString = "[pname] LIKE '%" + filterText.Replace("'", "''") + "%'";
             // A filter that hides every row is reported and then removed, so the grid is never
             // left empty by the filter. The text stays saved in config.
             if (dataGrid1.VisibleRowCount == 0)
             {
-                MsgBox.ShowInformation(Properties.Resources.Str04220 + " " + text);
+                MsgBox.ShowInformation(Properties.Resources.Str04220 + " " + filterText);
                 dataGrid1.FilterString = string.Empty;
             }
         }
@@ -815,8 +815,8 @@ public partial class SaleSaveUC2 : MdiChildCommon
             return;
         }
 
-        DataRowView obj = dataGrid1.GetRow(_rowHandle) as DataRowView;
-        int pcode = (int)obj["pcode"];
+        DataRowView rowView = dataGrid1.GetRow(_rowHandle) as DataRowView;
+        int pcode = (int)rowView["pcode"];
         if (GVar.ConfigDB.AddonRenlevik)
         {
             if (ucPriceFluctuation == null)
@@ -826,8 +826,8 @@ public partial class SaleSaveUC2 : MdiChildCommon
 
             if (m_detailPanelTabIndex == 3)
             {
-                _ = ((m_bizMode != BizMode.SALE) ? obj["udi"].ToString() : obj["mdeqsuply"].ToString().Split(new char[1] { '외' })[0]);
-                int pCode = (int)obj["pcode"];
+                _ = ((m_bizMode != BizMode.SALE) ? rowView["udi"].ToString() : rowView["mdeqsuply"].ToString().Split(new char[1] { '외' })[0]);
+                int pCode = (int)rowView["pcode"];
                 ucRenlevikListInfo.Refresh(m_bizMode, pCode, Udi);
             }
         }
@@ -855,7 +855,7 @@ public partial class SaleSaveUC2 : MdiChildCommon
                 break;
             case 1:
                 {
-                    SaleType saleTypes = (SaleType)Convert.ToSByte(obj["slip_type"]);
+                    SaleType saleTypes = (SaleType)Convert.ToSByte(rowView["slip_type"]);
                     SaleTypesCategory saleTypesCategory = GMod.GetSaleTypesCategory(saleTypes);
                     int originMidx;
                     int originSeq = 0;
@@ -865,15 +865,15 @@ public partial class SaleSaveUC2 : MdiChildCommon
                     // own origin, and the return keys stay 0.
                     if (saleTypesCategory == SaleTypesCategory.ReturnCategory)
                     {
-                        originMidx = (int)obj["origin_midx"];
-                        originSeq = (int)obj["origin_seq"];
-                        returnMidx = (int)obj["midx"];
-                        returnSeq = (int)obj["seq"];
+                        originMidx = (int)rowView["origin_midx"];
+                        originSeq = (int)rowView["origin_seq"];
+                        returnMidx = (int)rowView["midx"];
+                        returnSeq = (int)rowView["seq"];
                     }
                     else
                     {
-                        originMidx = (int)obj["midx"];
-                        originSeq = (int)obj["seq"];
+                        originMidx = (int)rowView["midx"];
+                        originSeq = (int)rowView["seq"];
                     }
 
                     ucReturnSlip.Refresh(m_bizMode, saleTypes, originMidx, originSeq, returnMidx, returnSeq);
@@ -881,9 +881,9 @@ public partial class SaleSaveUC2 : MdiChildCommon
                 }
             case 2:
                 {
-                    int midx = (int)obj["midx"];
-                    int seq = (int)obj["seq"];
-                    string return_yn = obj["return_yn"].ToString();
+                    int midx = (int)rowView["midx"];
+                    int seq = (int)rowView["seq"];
+                    string return_yn = rowView["return_yn"].ToString();
                     ucAnimalTraceInfo.Refresh(m_bizMode, midx, seq, return_yn, pcode);
                     break;
                 }
@@ -896,15 +896,15 @@ public partial class SaleSaveUC2 : MdiChildCommon
 
                     // For sales, only the text before the first '외' is used. For example, "A외 2"
                     // gives "A".
-                    string udi2 = ((m_bizMode != BizMode.SALE) ? obj["udi"].ToString() : obj["mdeqsuply"].ToString().Split(new char[1] { '외' })[0]);
-                    int pCode2 = (int)obj["pcode"];
-                    ucRenlevikListInfo.Refresh(m_bizMode, pCode2, udi2);
+                    string udi = ((m_bizMode != BizMode.SALE) ? rowView["udi"].ToString() : rowView["mdeqsuply"].ToString().Split(new char[1] { '외' })[0]);
+                    int pCode = (int)rowView["pcode"];
+                    ucRenlevikListInfo.Refresh(m_bizMode, pCode, udi);
                     break;
                 }
             case 4:
                 {
-                    int midx = (int)obj["midx"];
-                    int seq = (int)obj["seq"];
+                    int midx = (int)rowView["midx"];
+                    int seq = (int)rowView["seq"];
                     ucSerialInfo.Refresh(pcode, fbCustomer.GetCodeToInt(), midx, seq);
                     break;
                 }
