@@ -270,33 +270,32 @@ namespace J3Main
 
         private void FirstRowsSet(BizMode _bizMode)
         {
-            int buyCount = 0;
-            int saleCount = 0;
+            int maxSeq = 0;
+            int nameCount = 0;
             int count = 0;            // 추가할 Row 갯수
 
-            // buyCount is the highest seq stored for this business type, and saleCount is the
-            // number of level names stored for it. The larger of the two decides how many empty
-            // rows are added.
-            buyCount = int.Parse(GVar.Db.ExecuteScalar($@"select ifnull(max(seq),0) from multi_price where biztype = " + ((int)_bizMode).ToString()));
-            saleCount = int.Parse(GVar.Db.ExecuteScalar($@"select count(*) from multi_price_name where biztype = " + ((int)_bizMode).ToString()));
+            // Both counts are for this business type only. The larger of the two decides how many
+            // empty rows are added.
+            maxSeq = int.Parse(GVar.Db.ExecuteScalar($@"select ifnull(max(seq),0) from multi_price where biztype = " + ((int)_bizMode).ToString()));
+            nameCount = int.Parse(GVar.Db.ExecuteScalar($@"select count(*) from multi_price_name where biztype = " + ((int)_bizMode).ToString()));
 
             //둘다 0이면 Row 1개만 출력
-            if (buyCount + saleCount == 0)
+            if (maxSeq + nameCount == 0)
             {
                 AddEmptyRow(_bizMode);
             }
 
-            if (buyCount > saleCount)
+            if (maxSeq > nameCount)
             {
-                count = buyCount;
+                count = maxSeq;
             }
-            else if (saleCount > buyCount)
+            else if (nameCount > maxSeq)
             {
-                count = saleCount;
+                count = nameCount;
             }
-            else if (saleCount == buyCount)
+            else if (nameCount == maxSeq)
             {
-                count = buyCount;
+                count = maxSeq;
             }
 
 
@@ -387,15 +386,15 @@ namespace J3Main
                 return;
             }
 
-            DataRow insertRow2 = m_dbObject_Sale.GetNewRow(m_dtTable_Sale);
-            insertRow2["nidx"] = -1;
-            insertRow2["ocode"] = GVar.LoginUser.OfficeCode;
-            insertRow2["biztype"] = (int)BizMode.SALE;
-            insertRow2["pcode"] = -1;
-            insertRow2["seq"] = m_dtTable_Sale.Rows.Count;
-            insertRow2["price_type"] = int.Parse(GMod.GetUserConfig("MultiPriceManageUC", 1).GetValue("cmbDefMType", "0"));
-            insertRow2["data_creator"] = GVar.LoginUser.UserCode;
-            insertRow2["data_updater"] = GVar.LoginUser.UserCode;
+            DataRow saleInsertRow = m_dbObject_Sale.GetNewRow(m_dtTable_Sale);
+            saleInsertRow["nidx"] = -1;
+            saleInsertRow["ocode"] = GVar.LoginUser.OfficeCode;
+            saleInsertRow["biztype"] = (int)BizMode.SALE;
+            saleInsertRow["pcode"] = -1;
+            saleInsertRow["seq"] = m_dtTable_Sale.Rows.Count;
+            saleInsertRow["price_type"] = int.Parse(GMod.GetUserConfig("MultiPriceManageUC", 1).GetValue("cmbDefMType", "0"));
+            saleInsertRow["data_creator"] = GVar.LoginUser.UserCode;
+            saleInsertRow["data_updater"] = GVar.LoginUser.UserCode;
             m_dtTable_Sale.AcceptChanges();
         }
 
@@ -453,17 +452,17 @@ namespace J3Main
 
         private void dataGrid1_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            int i = -1;
+            int typeIndex = -1;
             if (dataGrid1.CurrentColumn == col_price_type)
             {
                 // When the price type column is current, digit keys 1 to 4 on the main row or the
                 // numeric pad pick combo items 0 to 3. Any other key is left to the grid.
                 if (e.Key >= Key.D1 && e.Key <= Key.D4)
-                    i = Convert.ToInt32(e.Key - Key.D1);
+                    typeIndex = Convert.ToInt32(e.Key - Key.D1);
                 else if (e.Key >= Key.NumPad1 && e.Key <= Key.NumPad4)
-                    i = Convert.ToInt32(e.Key - Key.NumPad1);
+                    typeIndex = Convert.ToInt32(e.Key - Key.NumPad1);
 
-                if(i == -1)
+                if(typeIndex == -1)
                 {
                     return;
                 }
@@ -481,7 +480,7 @@ namespace J3Main
                 }
                 // Setting the index and then closing the editor commits the choice, which raises
                 // CellValueChanged and triggers validation.
-                cboPriceType.SelectedIndex = (int)i;
+                cboPriceType.SelectedIndex = (int)typeIndex;
 
                 dataview.CloseEditor();
             }
@@ -496,8 +495,8 @@ namespace J3Main
 
         private void dataGrid1_CustomUnboundColumnData(object sender, DevExpress.Xpf.Grid.GridColumnDataEventArgs e)
         {
-            string str = string.Empty;
-            string str2 = Properties.Resources.Str00944;
+            string sql = string.Empty;
+            string levelName = Properties.Resources.Str00944;
             // Rows without a seq cannot be looked up or numbered, so the grid keeps its default
             // value for every unbound column on them.
             if (e.GetListSourceFieldValue("seq") == null || e.GetListSourceFieldValue("seq").ToString() == string.Empty)
@@ -511,46 +510,46 @@ namespace J3Main
                 {
                     // Purchase levels are named from multi_price_name rows with biztype 0, matched
                     // on seq. This query runs once for each row the grid requests.
-                    str = $@" select pricename from multi_price_name as a where a.biztype = 0 and a.seq = {e.GetListSourceFieldValue("seq").ToString()}";
-                    DataTable dataTable = GVar.Db.GetDataTable(str);
+                    sql = $@" select pricename from multi_price_name as a where a.biztype = 0 and a.seq = {e.GetListSourceFieldValue("seq").ToString()}";
+                    DataTable dataTable = GVar.Db.GetDataTable(sql);
                     if (dataTable == null)
                     {
                         // If there is no stored name, or the stored name is empty, the label is a
                         // resource prefix followed by the seq, for example the prefix plus "3".
-                        str2 += e.GetListSourceFieldValue("seq").ToString();
+                        levelName += e.GetListSourceFieldValue("seq").ToString();
                     }
                     else if (dataTable.Rows.Count == 0)
                     {
-                        str2 += e.GetListSourceFieldValue("seq").ToString();
+                        levelName += e.GetListSourceFieldValue("seq").ToString();
                     }
                     else if (!dataTable.Rows[0]["pricename"].ToString().Equals(""))
                     {
-                        str2 = dataTable.Rows[0]["pricename"].ToString();
+                        levelName = dataTable.Rows[0]["pricename"].ToString();
                     }
                     else
                     {
-                        str2 += e.GetListSourceFieldValue("seq").ToString();
+                        levelName += e.GetListSourceFieldValue("seq").ToString();
                     }
-                    e.Value = str2;
+                    e.Value = levelName;
                     return;
                 }
             }
             else if(e.Column.FieldName == "price_cal")
             {
-                int callBibzType = -1;
+                int nidx = -1;
                 if (e.GetListSourceFieldValue("nidx") == null || e.GetListSourceFieldValue("nidx").ToString() == string.Empty)
                 {
-                    callBibzType = -1;
+                    nidx = -1;
                 }
                 else
                 {
-                    callBibzType = int.Parse(e.GetListSourceFieldValue("nidx").ToString());
+                    nidx = int.Parse(e.GetListSourceFieldValue("nidx").ToString());
                 }
 
                 // Rows still marked -1 in nidx have never passed validation, so they show 0
                 // instead of a computed price. After lsValid succeeds, nidx becomes 0 and the
                 // computation runs.
-                if (callBibzType == -1)
+                if (nidx == -1)
                 {
                     e.Value = 0;
                     return;
@@ -579,22 +578,22 @@ namespace J3Main
 
                 calValue = double.Parse(e.GetListSourceFieldValue("price").ToString());
 
-                int calBibzType = int.Parse(e.GetListSourceFieldValue("price_type").ToString());
+                int priceType = int.Parse(e.GetListSourceFieldValue("price_type").ToString());
 
 
                 // Type 0 is a fixed price, 1 adds to the base and 2 is a percentage of the base.
                 // Any other type leaves the result at 0.
-                if (calBibzType == 0)
+                if (priceType == 0)
                 {
                     returnPrice = calValue;
                 }
-                else if (calBibzType == 1)
+                else if (priceType == 1)
                 {
                     // An added-amount price is the base plus the entered value, so a negative
                     // value lowers the price.
                     returnPrice = basePrice + calValue;
                 }
-                else if (calBibzType == 2)
+                else if (priceType == 2)
                 {
                     // A percentage price is the base times value/100, rounded half away from zero
                     // to the configured price decimals. For example, base 10000 and value 15 give
@@ -611,24 +610,24 @@ namespace J3Main
                 // Unit rounding is skipped for fixed prices (type 0), so a fixed value is shown
                 // exactly as entered. A rounding method of 0, or an unparsable setting (which
                 // TryParse turns into 0), also leaves the price unrounded.
-                if (calBibzType != 0 && unitRoundMethod != 0)
+                if (priceType != 0 && unitRoundMethod != 0)
                 {
                     // The divisor is ten raised to one more than the absolute configured digit
                     // count, so a digit setting of 0 rounds to tens and 1 rounds to hundreds. For
                     // example, 12345 with digit 1 uses 100 and gives 12300 when rounding half away
                     // from zero, 12400 with ceiling and 12300 with floor. A negative setting acts
                     // like its positive value.
-                    double _unitRoundDigit1 = Math.Pow(10.0F, Math.Abs(unitRoundDigit) + 1);
+                    double roundUnit = Math.Pow(10.0F, Math.Abs(unitRoundDigit) + 1);
                     switch (unitRoundMethod)
                     {
                         case 1: //사사오입
-                            returnPrice = Math.Round(returnPrice / _unitRoundDigit1, MidpointRounding.AwayFromZero) * _unitRoundDigit1;
+                            returnPrice = Math.Round(returnPrice / roundUnit, MidpointRounding.AwayFromZero) * roundUnit;
                             break;
                         case 2: //올림
-                            returnPrice = (Math.Ceiling(returnPrice / _unitRoundDigit1)) * _unitRoundDigit1;
+                            returnPrice = (Math.Ceiling(returnPrice / roundUnit)) * roundUnit;
                             break;
                         case 3: //버림
-                            returnPrice = Math.Floor(returnPrice / _unitRoundDigit1) * _unitRoundDigit1;
+                            returnPrice = Math.Floor(returnPrice / roundUnit) * roundUnit;
                             break;
                         default:
                             break;
@@ -734,17 +733,17 @@ namespace J3Main
 
         private void dataGrid2_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            int i = -1;
+            int typeIndex = -1;
             if (dataGrid2.CurrentColumn == col2_price_type)
             {
                 // The key mapping is the same as in the purchase grid: keys 1 to 4 select combo
                 // indexes 0 to 3.
                 if (e.Key >= Key.D1 && e.Key <= Key.D4)
-                    i = Convert.ToInt32(e.Key - Key.D1);
+                    typeIndex = Convert.ToInt32(e.Key - Key.D1);
                 else if (e.Key >= Key.NumPad1 && e.Key <= Key.NumPad4)
-                    i = Convert.ToInt32(e.Key - Key.NumPad1);
+                    typeIndex = Convert.ToInt32(e.Key - Key.NumPad1);
 
-                if (i == -1)
+                if (typeIndex == -1)
                 {
                     return;
                 }
@@ -760,7 +759,7 @@ namespace J3Main
                 {
                     return;
                 }
-                cboPriceType.SelectedIndex = (int)i;
+                cboPriceType.SelectedIndex = (int)typeIndex;
 
                 dataview2.CloseEditor();
             }
@@ -786,8 +785,8 @@ namespace J3Main
 
         private void dataGrid2_CustomUnboundColumnData(object sender, DevExpress.Xpf.Grid.GridColumnDataEventArgs e)
         {
-            string str = string.Empty;
-            string str2 = Properties.Resources.Str00944;
+            string sql = string.Empty;
+            string levelName = Properties.Resources.Str00944;
             if (e.GetListSourceFieldValue("seq") == null || e.GetListSourceFieldValue("seq").ToString() == string.Empty)
             {
                 return;
@@ -799,41 +798,41 @@ namespace J3Main
                 {
                     // Sales levels use biztype 1 in multi_price_name. Apart from that, the lookup
                     // and fallback label match the purchase grid.
-                    str = $@" select pricename from multi_price_name as a where a.biztype = 1 and a.seq = {e.GetListSourceFieldValue("seq").ToString()}";
-                    DataTable dataTable = GVar.Db.GetDataTable(str);
+                    sql = $@" select pricename from multi_price_name as a where a.biztype = 1 and a.seq = {e.GetListSourceFieldValue("seq").ToString()}";
+                    DataTable dataTable = GVar.Db.GetDataTable(sql);
                     if (dataTable == null)
                     {
-                        str2 += e.GetListSourceFieldValue("seq").ToString();
+                        levelName += e.GetListSourceFieldValue("seq").ToString();
                     }
                     else if (dataTable.Rows.Count == 0)
                     {
-                        str2 += e.GetListSourceFieldValue("seq").ToString();
+                        levelName += e.GetListSourceFieldValue("seq").ToString();
                     }
                     else if (!dataTable.Rows[0]["pricename"].ToString().Equals(""))
                     {
-                        str2 = dataTable.Rows[0]["pricename"].ToString();
+                        levelName = dataTable.Rows[0]["pricename"].ToString();
                     }
                     else
                     {
-                        str2 += e.GetListSourceFieldValue("seq").ToString();
+                        levelName += e.GetListSourceFieldValue("seq").ToString();
                     }
-                    e.Value = str2;
+                    e.Value = levelName;
                     return;
                 }
             }
             else if (e.Column.FieldName == "price_cal")
             {
-                int callBibzType = -1;
+                int nidx = -1;
                 if (e.GetListSourceFieldValue("nidx") == null || e.GetListSourceFieldValue("nidx").ToString() == string.Empty)
                 {
-                    callBibzType = -1;
+                    nidx = -1;
                 }
                 else
                 {
-                    callBibzType = int.Parse(e.GetListSourceFieldValue("nidx").ToString());
+                    nidx = int.Parse(e.GetListSourceFieldValue("nidx").ToString());
                 }
 
-                if (callBibzType == -1)
+                if (nidx == -1)
                 {
                     e.Value = 0;
                     return;
@@ -858,17 +857,17 @@ namespace J3Main
                 // The sales grid converts price and type through GMod helpers, while the purchase
                 // grid uses Parse, which throws on empty text.
                 calValue = GMod.ConvertToDouble(e.GetListSourceFieldValue("price").ToString());
-                int calBibzType = GMod.ConvertToInt(e.GetListSourceFieldValue("price_type").ToString());
+                int priceType = GMod.ConvertToInt(e.GetListSourceFieldValue("price_type").ToString());
 
-                if (calBibzType == 0)
+                if (priceType == 0)
                 {
                     returnPrice = calValue;
                 }
-                else if (calBibzType == 1)
+                else if (priceType == 1)
                 {
                     returnPrice = basePrice + calValue;
                 }
-                else if (calBibzType == 2)
+                else if (priceType == 2)
                 {
                     returnPrice = Math.Round((basePrice * (calValue / 100)), GVar.ConfigDB.OptPriceDecNum, MidpointRounding.AwayFromZero);
                 }
@@ -877,19 +876,19 @@ namespace J3Main
                 int unitRoundDigit = 0;
                 if (Int32.TryParse(GVar.ConfigDB.GetValue("원단위처리", "0"), out unitRoundMethod)) { }
                 if (Int32.TryParse(GVar.ConfigDB.GetValue("원단위자리수", "0"), out unitRoundDigit)) { }
-                if (calBibzType != 0 && unitRoundMethod != 0)
+                if (priceType != 0 && unitRoundMethod != 0)
                 {
-                    double _unitRoundDigit1 = Math.Pow(10.0F, Math.Abs(unitRoundDigit) + 1);
+                    double roundUnit = Math.Pow(10.0F, Math.Abs(unitRoundDigit) + 1);
                     switch (unitRoundMethod)
                     {
                         case 1: //사사오입
-                            returnPrice = Math.Round(returnPrice / _unitRoundDigit1, MidpointRounding.AwayFromZero) * _unitRoundDigit1;
+                            returnPrice = Math.Round(returnPrice / roundUnit, MidpointRounding.AwayFromZero) * roundUnit;
                             break;
                         case 2: //올림
-                            returnPrice = (Math.Ceiling(returnPrice / _unitRoundDigit1)) * _unitRoundDigit1;
+                            returnPrice = (Math.Ceiling(returnPrice / roundUnit)) * roundUnit;
                             break;
                         case 3: //버림
-                            returnPrice = Math.Floor(returnPrice / _unitRoundDigit1) * _unitRoundDigit1;
+                            returnPrice = Math.Floor(returnPrice / roundUnit) * roundUnit;
                             break;
                         default:
                             break;
