@@ -465,7 +465,7 @@ namespace J3Main {
             // When "수정 확인" is checked, answering No puts back the old value and nothing is saved.
             if (this.chkLock.IsChecked == true) {
                 // OldValue is null when the cell was empty, so calling ToString on it throws.
-                var result = MessageBox.Show(Properties.Resources.Str05258 + "\n" + Properties.Resources.Str05259 + ((object)e.OldValue).ToString(),
+                var result = MessageBox.Show(Properties.Resources.Str05258 + "\n" + Properties.Resources.Str05259 + e.OldValue.ToString(),
                 Properties.Resources.Str01055,
                 MessageBoxButton.YesNo,
                 MessageBoxImage.Question);

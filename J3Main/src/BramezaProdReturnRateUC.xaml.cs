@@ -482,11 +482,11 @@ namespace J3Main {
                 }
                 if (dataGrid1.GetFocusedValue() != null)
                 {
-                    val = ((object)dataGrid1.GetFocusedValue()).ToString();
+                    val = dataGrid1.GetFocusedValue().ToString();
                 }
                 if (dataGrid1.View.ActiveEditor != null && dataGrid1.View.ActiveEditor.EditValue != null)
                 {
-                    eval = ((object)dataGrid1.View.ActiveEditor.EditValue).ToString();
+                    eval = dataGrid1.View.ActiveEditor.EditValue.ToString();
                 }
                 // When both the cell and the editor are empty, the editor value is set to 1 and
                 // then back to empty, so the editor registers a change before Enter commits.

@@ -151,7 +151,7 @@ namespace J3Main
             }
             // An edit that leaves the value unchanged (including a DBNull replaced by the same
             // not-null default) stops here, so no database write is made for it.
-            if (newValue == e.OldValue || ((object)e.OldValue).Equals(newValue) == true)
+            if (newValue == e.OldValue || e.OldValue.Equals(newValue) == true)
                 return;
 
             if (drChg.RowState == System.Data.DataRowState.Added)

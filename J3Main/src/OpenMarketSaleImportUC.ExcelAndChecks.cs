@@ -840,7 +840,7 @@ namespace J3Main
             {
                 if (GVar.Db.DbUser == "tenant05" || GVar.Db.DbUser == "tenant06" || GVar.Db.DbUser == "tenant07")
                 {
-                    x = ((object)this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbDealdate.SelectedIndex])).ToString();
+                    x = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbDealdate.SelectedIndex]).ToString();
 
                     DateTime tt;
                     // A bare eight-digit value such as 20240105 is rewritten in the grid as
@@ -858,7 +858,7 @@ namespace J3Main
 
                 // The cell is read again after the rewrite above, so the parse sees the normalized
                 // text. For tenants outside the listed ones the raw value is parsed as it stands.
-                string _value = ((object)this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbDealdate.SelectedIndex])).ToString();
+                string _value = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmbDealdate.SelectedIndex]).ToString();
                 DateTime _datevalue = DateTime.MinValue;
 
                 //일자 타입이 아닐 때
@@ -894,7 +894,7 @@ namespace J3Main
             //유통기한 날짜 에러시 체크 함.
             for (var i = m_fromIndex - 1; i < m_toIndex; i++)
             {
-                x = ((object)this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmb_expriation_date.SelectedIndex])).ToString();
+                x = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmb_expriation_date.SelectedIndex]).ToString();
 
                 DateTime tt;
                 // This is the same eight-digit normalization used for deal dates, but here it runs
@@ -907,7 +907,7 @@ namespace J3Main
                 }
                 // The value is read back after the possible rewrite, so IsDate parses the dashed
                 // form.
-                string _value = ((object)this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmb_expriation_date.SelectedIndex])).ToString();
+                string _value = this.dataGridExcel.GetCellValue(i, this.dataGridExcel.Columns[this.cmb_expriation_date.SelectedIndex]).ToString();
                 DateTime _datevalue = DateTime.MinValue;
                 //일자 타입이 아닐 때
                 if (!this.IsDate(_value, ref _datevalue))

@@ -442,7 +442,7 @@ namespace J3Main
 
                     // Casting to object before ToString serialises the whole JObject as JSON text,
                     // which becomes the request body.
-                    Api_Response tkData_Response = VtrRestApi.Send_RestApi(new Api_Request("VTR_APP_GetCreditCancelToken", ((object)requestData).ToString()));
+                    Api_Response tkData_Response = VtrRestApi.Send_RestApi(new Api_Request("VTR_APP_GetCreditCancelToken", requestData.ToString()));
 
                     res_value = tkData_Response.Result.ToString().Trim();
 
@@ -1065,13 +1065,13 @@ namespace J3Main
                     // path is treated as a cancel and asks for a cancel token.
                     if (m_VanType == VanRequestType.CASH_APP)
                     {
-                        request = new Api_Request("VTR_APP_GetCashToken", ((object)requestData).ToString());
+                        request = new Api_Request("VTR_APP_GetCashToken", requestData.ToString());
 
                         showMessage("현금영수증 승인토큰 요청", 1);
                     }
                     else
                     {
-                        request = new Api_Request("VTR_APP_GetCashCancelToken", ((object)requestData).ToString());
+                        request = new Api_Request("VTR_APP_GetCashCancelToken", requestData.ToString());
 
                         showMessage("현금영수증 취소토큰 요청", 1);
                     }

@@ -617,7 +617,7 @@ namespace J3Main
                 MessageBox.Show(Properties.Resources.MSG_EDIT_SELECT);
                 return false;
             }
-            else if (((object)this.dataGrid1.GetCellValue(_rowHandle, "set_yn")).ToString() != "0")
+            else if (this.dataGrid1.GetCellValue(_rowHandle, "set_yn").ToString() != "0")
             {
                 MessageBox.Show($"{Properties.Resources.Str05866}\n\n{Properties.Resources.Str05867}", Properties.Resources.Str01055);
                 return false;

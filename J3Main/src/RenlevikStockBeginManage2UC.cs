@@ -467,7 +467,7 @@ namespace J3Main
                     return;
                 }
 
-                a = ((object)dataGrid2.GetCellValue(e.RowHandle, "f_qty")).ToString() == string.Empty ? 0 : GMod.ConvertToDouble(((object)dataGrid2.GetCellValue(e.RowHandle, "f_qty")).ToString());
+                a = dataGrid2.GetCellValue(e.RowHandle, "f_qty").ToString() == string.Empty ? 0 : GMod.ConvertToDouble(dataGrid2.GetCellValue(e.RowHandle, "f_qty").ToString());
                 b = 0;
 
                 if (e.OldValue.ToString() == string.Empty) { a = 0; }

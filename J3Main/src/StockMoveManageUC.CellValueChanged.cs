@@ -121,7 +121,7 @@ namespace J3Main
             }
             // Clearing mdeqsuply to an empty string ends handling at once, so no save happens for
             // that change.
-            if (((CellValueEventArgs)e).Column.FieldName == "mdeqsuply" && e.OldValue != ((CellValueEventArgs)e).Value && ((object)((CellValueEventArgs)e).Value).ToString().Equals(""))
+            if (((CellValueEventArgs)e).Column.FieldName == "mdeqsuply" && e.OldValue != ((CellValueEventArgs)e).Value && ((CellValueEventArgs)e).Value.ToString().Equals(""))
             {
                 return;
             }
@@ -519,7 +519,7 @@ namespace J3Main
             // skips all of this, and the row is still saved below.
             if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
             {
-                if (((object)((CellValueEventArgs)e).Value).ToString() != string.Empty)
+                if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
                 {
                     if (((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString() != string.Empty)
                     {
@@ -539,7 +539,7 @@ namespace J3Main
                     num6 = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["bowlpackqty"].ToString());
                     if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
                     {
-                        if (((object)((CellValueEventArgs)e).Value).ToString() != string.Empty)
+                        if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
                         {
                             double result5;
                             double result6;
@@ -600,7 +600,7 @@ namespace J3Main
                     m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"] = num4;
                     if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
                     {
-                        if (((object)((CellValueEventArgs)e).Value).ToString() != string.Empty)
+                        if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
                         {
                             // The unit buy price depends on the product, the outbound warehouse,
                             // the deal date, the quantity and the row's nidx. dealdate must parse

@@ -439,7 +439,7 @@ namespace J3Main
 			DataRow dtRow = ((DataRowView)e.Row).Row;
 
 			if (value == System.DBNull.Value) { value = GVar.Db.GetDbNotNullValue(m_dtTable.Columns[e.Column.FieldName].DataType); dtRow[e.Column.FieldName] = value; }
-			if (e.OldValue == value || ((object)e.OldValue).Equals(value))
+			if (e.OldValue == value || e.OldValue.Equals(value))
 			{
 				if (!m_bForceCellValueChanged) { return; }
 			}

@@ -1025,7 +1025,7 @@ namespace J3Main
                     {
                         // check_code 0 means unlinked (see the IFNULL in RefreshSheet_Ord). Any
                         // other value means an entry exists.
-                        if (int.Parse(((object)e.GetListSourceFieldValue("check_code")).ToString()) == 0)
+                        if (int.Parse(e.GetListSourceFieldValue("check_code").ToString()) == 0)
                             str_CheckDesc = Properties.Resources.Str08391;
                         else
                             str_CheckDesc = Properties.Resources.Str08392;
