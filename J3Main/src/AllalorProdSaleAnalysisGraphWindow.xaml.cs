@@ -103,11 +103,11 @@ namespace J3Main
             Chart1axisY.ActualLabel.TextPattern = "{V:n" + GVar.ConfigDB.OptQtyDecNum.ToString() + "}";
             Chart1axisY2.ActualLabel.TextPattern = "{V:n" + GVar.ConfigDB.OptQtyDecNum.ToString() + "}";
 
-            Chart1axisY.WholeRange.SetMinMaxValues((object)m_dMinY, (object)m_dMaxY);
-            Chart1axisY.VisualRange.SetMinMaxValues((object)m_dMinY, (object)m_dMaxY);
+            Chart1axisY.WholeRange.SetMinMaxValues(m_dMinY, m_dMaxY);
+            Chart1axisY.VisualRange.SetMinMaxValues(m_dMinY, m_dMaxY);
 
-            Chart1axisY2.WholeRange.SetMinMaxValues((object)m_dMinY2, (object)m_dMaxY2);
-            Chart1axisY2.VisualRange.SetMinMaxValues((object)m_dMinY2, (object)m_dMaxY2);
+            Chart1axisY2.WholeRange.SetMinMaxValues(m_dMinY2, m_dMaxY2);
+            Chart1axisY2.VisualRange.SetMinMaxValues(m_dMinY2, m_dMaxY2);
 
             dataChart1.DataSource = m_dtTable;
         }

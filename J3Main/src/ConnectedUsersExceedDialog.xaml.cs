@@ -203,7 +203,7 @@ namespace J3Main
 
             //내 연결 확인하여 포커스
             int myConn = GVar.Db.GetConnectionID();
-            lblMyConn.Content = (object)myConn;
+            lblMyConn.Content = myConn;
             DataRow foundRow = dtConn.Rows.Find(myConn);         //같은 conn_id 찾기
             if(foundRow != null)
             {

@@ -31,30 +31,30 @@ namespace J3Main
             try
             {
                 DataRow dataRow = this.m_dtTable_Shop.Rows[0];
-                TableBase.ChangedAssign(dataRow, "sms_ok", (object)this.ChkSms_OkYn.IsChecked);
-                TableBase.ChangedAssign(dataRow, "mail_ok", (object)this.ChkMail_OkYn.IsChecked);
-                TableBase.ChangedAssign(dataRow, "deli_free", (object)this.ChkDeli_FreeYn.IsChecked);
+                TableBase.ChangedAssign(dataRow, "sms_ok", this.ChkSms_OkYn.IsChecked);
+                TableBase.ChangedAssign(dataRow, "mail_ok", this.ChkMail_OkYn.IsChecked);
+                TableBase.ChangedAssign(dataRow, "deli_free", this.ChkDeli_FreeYn.IsChecked);
                 // The stored level is one-based while the combo index is zero-based. Index 0 saves
                 // level 1 and index 2 saves level 3. An index of -1 (nothing selected) saves 0.
                 int num = this.cmbMb_lv.SelectedIndex;
                 ++num;
-                TableBase.ChangedAssign(dataRow, "mb_lv", (object)num);
+                TableBase.ChangedAssign(dataRow, "mb_lv", num);
                 // per_biz_type is a flag: only the first combo entry saves false, and any other
                 // index saves true. An index of -1 (no selection) also saves true.
                 if (this.cmbPer_biz_type.SelectedIndex == 0)
                 {
-                    TableBase.ChangedAssign(dataRow, "per_biz_type", (object)false);
+                    TableBase.ChangedAssign(dataRow, "per_biz_type", false);
                 }
                 else
                 {
-                    TableBase.ChangedAssign(dataRow, "per_biz_type", (object)true);
+                    TableBase.ChangedAssign(dataRow, "per_biz_type", true);
                 }
                 // The paybox columns are written only when this option is on. With it off they
                 // keep whatever value the row already had.
                 if (GVar.ConfigDB.AddYummy5987)
                 {
-                    TableBase.ChangedAssign(dataRow, "paybox_yn", (object)this.ChkPaybox_yn.IsChecked);
-                    TableBase.ChangedAssign(dataRow, "paybox_domain", (object)this.txtPaybox_domain.Text);
+                    TableBase.ChangedAssign(dataRow, "paybox_yn", this.ChkPaybox_yn.IsChecked);
+                    TableBase.ChangedAssign(dataRow, "paybox_domain", this.txtPaybox_domain.Text);
                 }
             }
             catch (Exception ex)
@@ -182,7 +182,7 @@ namespace J3Main
                     }
                 }
                 ((System.Windows.Controls.Image)_img).Source = (ImageSource)bitmapImage;
-                ((System.Windows.Controls.Image)_img).Tag = (object)((ImageSource)bitmapImage).ToString();
+                ((System.Windows.Controls.Image)_img).Tag = ((ImageSource)bitmapImage).ToString();
                 // Only pictures whose Name matches img1 or img2 set a change flag. Any other name
                 // returns after the picture is shown, so no flag is set.
                 DataRow row = this.m_dtTable.Rows[0];
@@ -195,10 +195,10 @@ namespace J3Main
                             return;
                         // The change flag marks the picture to be saved. The image source alone is
                         // not persisted.
-                        row["pic2_change"] = (object)1;
+                        row["pic2_change"] = 1;
                     }
                     else
-                        row["pic1_change"] = (object)1;
+                        row["pic1_change"] = 1;
                 }
             }
         }
@@ -213,9 +213,9 @@ namespace J3Main
             if (((System.Windows.Controls.Image)this.img1).Source == null)
                 flag = false;
             if (flag)
-                this.m_dtTable.Rows[0]["pic1_change"] = (object)1;
+                this.m_dtTable.Rows[0]["pic1_change"] = 1;
             ((System.Windows.Controls.Image)this.img1).Source = (ImageSource)null;
-            ((System.Windows.Controls.Image)this.img1).Tag = (object)string.Empty;
+            ((System.Windows.Controls.Image)this.img1).Tag = string.Empty;
         }
 
         private void btnDelete2_Click(object sender, RoutedEventArgs e)
@@ -224,9 +224,9 @@ namespace J3Main
             if (((System.Windows.Controls.Image)this.img2).Source == null)
                 flag = false;
             if (flag)
-                this.m_dtTable.Rows[0]["pic2_change"] = (object)1;
+                this.m_dtTable.Rows[0]["pic2_change"] = 1;
             ((System.Windows.Controls.Image)this.img2).Source = (ImageSource)null;
-            ((System.Windows.Controls.Image)this.img2).Tag = (object)string.Empty;
+            ((System.Windows.Controls.Image)this.img2).Tag = string.Empty;
         }
 
         private void cmbintype_nm_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -273,16 +273,16 @@ namespace J3Main
                     if (this.m_modmdeq.Mdeqcustinfo.companyName.ToString() != this.txtCompName.Text)
                         MsgBox.ShowInformation((Window)this, "입력된 거래처[" + this.txtCompName.Text + "]가 통합정보시스템에 조회된 거래처[" + this.m_modmdeq.Mdeqcustinfo.companyName.ToString() + "]와 다릅니다.", "");
                     this.txtbcncCode.Text = this.m_modmdeq.Mdeqcustinfo.bcncCode;
-                    this.labMdeqcompanyName.Content = (object)this.m_modmdeq.Mdeqcustinfo.companyName;
-                    this.labMdeqentpAddr.Content = (object)this.m_modmdeq.Mdeqcustinfo.entpAddr;
-                    this.labMdeqbcncCobDetailName.Content = (object)this.m_modmdeq.Mdeqcustinfo.bcncCobDetailName;
-                    this.labMdeqbcncCobFlagCodeNm.Content = (object)this.m_modmdeq.Mdeqcustinfo.bcncCobFlagCodeNm;
+                    this.labMdeqcompanyName.Content = this.m_modmdeq.Mdeqcustinfo.companyName;
+                    this.labMdeqentpAddr.Content = this.m_modmdeq.Mdeqcustinfo.entpAddr;
+                    this.labMdeqbcncCobDetailName.Content = this.m_modmdeq.Mdeqcustinfo.bcncCobDetailName;
+                    this.labMdeqbcncCobFlagCodeNm.Content = this.m_modmdeq.Mdeqcustinfo.bcncCobFlagCodeNm;
                     // The lookup results are written to the row as well as the labels, so they are
                     // saved with the customer.
                     DataRow row = this.m_dtTable.Rows[0];
-                    row["bcnccode"] = (object)this.m_modmdeq.Mdeqcustinfo.bcncCode;
-                    row["bcnccobdetailname"] = (object)this.m_modmdeq.Mdeqcustinfo.bcncCobDetailName;
-                    row["bcnccobflagcodenm"] = (object)this.m_modmdeq.Mdeqcustinfo.bcncCobFlagCodeNm;
+                    row["bcnccode"] = this.m_modmdeq.Mdeqcustinfo.bcncCode;
+                    row["bcnccobdetailname"] = this.m_modmdeq.Mdeqcustinfo.bcncCobDetailName;
+                    row["bcnccobflagcodenm"] = this.m_modmdeq.Mdeqcustinfo.bcncCobFlagCodeNm;
                     // This marks that the registry lookup succeeded. It is set only when a record
                     // was applied.
                     this.m_IsRenlevikChk = true;
@@ -297,14 +297,14 @@ namespace J3Main
                 if (this.m_modmdeq.Mdeqcustinfo.companyName.ToString() != this.txtCompName.Text)
                     MsgBox.ShowInformation((Window)this, "입력된 거래처[" + this.txtCompName.Text + "]가 통합정보시스템에 조회된 거래처[" + this.m_modmdeq.Mdeqcustinfo.companyName.ToString() + "]와 다릅니다.", "");
                 this.txtbcncCode.Text = this.m_modmdeq.Mdeqcustinfo.bcncCode;
-                this.labMdeqcompanyName.Content = (object)this.m_modmdeq.Mdeqcustinfo.companyName;
-                this.labMdeqentpAddr.Content = (object)this.m_modmdeq.Mdeqcustinfo.entpAddr;
-                this.labMdeqbcncCobDetailName.Content = (object)this.m_modmdeq.Mdeqcustinfo.bcncCobDetailName;
-                this.labMdeqbcncCobFlagCodeNm.Content = (object)this.m_modmdeq.Mdeqcustinfo.bcncCobFlagCodeNm;
+                this.labMdeqcompanyName.Content = this.m_modmdeq.Mdeqcustinfo.companyName;
+                this.labMdeqentpAddr.Content = this.m_modmdeq.Mdeqcustinfo.entpAddr;
+                this.labMdeqbcncCobDetailName.Content = this.m_modmdeq.Mdeqcustinfo.bcncCobDetailName;
+                this.labMdeqbcncCobFlagCodeNm.Content = this.m_modmdeq.Mdeqcustinfo.bcncCobFlagCodeNm;
                 DataRow row = this.m_dtTable.Rows[0];
-                row["bcnccode"] = (object)this.m_modmdeq.Mdeqcustinfo.bcncCode;
-                row["bcnccobdetailname"] = (object)this.m_modmdeq.Mdeqcustinfo.bcncCobDetailName;
-                row["bcnccobflagcodenm"] = (object)this.m_modmdeq.Mdeqcustinfo.bcncCobFlagCodeNm;
+                row["bcnccode"] = this.m_modmdeq.Mdeqcustinfo.bcncCode;
+                row["bcnccobdetailname"] = this.m_modmdeq.Mdeqcustinfo.bcncCobDetailName;
+                row["bcnccobflagcodenm"] = this.m_modmdeq.Mdeqcustinfo.bcncCobFlagCodeNm;
                 this.m_IsRenlevikChk = true;
             }
             else
@@ -374,8 +374,8 @@ namespace J3Main
                         ((UIElement)this.cmboutplace_nm).IsEnabled = true;
                         // The last argument selects the place list for this animal type: "0" here
                         // and "1" in the next case. Both place combos share the stored place_nm.
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "0"), FillComboBoxUtil.TopItemType.NONE, (object)null);
-                        FillComboBoxUtil.Fill((ComboBox)this.cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "0"), FillComboBoxUtil.TopItemType.NONE, (object)null);
+                        FillComboBoxUtil.Fill((ComboBox)this.cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "0"), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill((ComboBox)this.cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "0"), FillComboBoxUtil.TopItemType.NONE, null);
                         this.cmbinplace_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm", this.m_dtTable.Rows[0]["place_nm"].ToString(), 0);
                         this.cmboutplace_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm", this.m_dtTable.Rows[0]["place_nm"].ToString(), 0);
                         this.Cust_type.Visibility = Visibility.Hidden;
@@ -396,7 +396,7 @@ namespace J3Main
                                 this.Intype_nm.Visibility = Visibility.Visible;
                                 // The purchase-type label text differs by animal type; the egg
                                 // case sets it to a different caption.
-                                this.lblIntype_nm.Content = (object)"매입 구분:";
+                                this.lblIntype_nm.Content = "매입 구분:";
                                 break;
                             default:
                                 this.Intype_nm.Visibility = Visibility.Hidden;
@@ -407,9 +407,9 @@ namespace J3Main
                         ((UIElement)this.cmbintype_nm).IsEnabled = true;
                         ((UIElement)this.cmbinplace_nm).IsEnabled = true;
                         ((UIElement)this.cmboutplace_nm).IsEnabled = true;
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", -1, 0, ""), FillComboBoxUtil.TopItemType.NONE, (object)null);
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "1"), FillComboBoxUtil.TopItemType.NONE, (object)null);
-                        FillComboBoxUtil.Fill((ComboBox)this.cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "1"), FillComboBoxUtil.TopItemType.NONE, (object)null);
+                        FillComboBoxUtil.Fill((ComboBox)this.cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", -1, 0, ""), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill((ComboBox)this.cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "1"), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill((ComboBox)this.cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "1"), FillComboBoxUtil.TopItemType.NONE, null);
                         this.cmbintype_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("type_nm", this.m_dtTable.Rows[0]["type_nm"].ToString(), 0);
                         this.cmbinplace_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm", this.m_dtTable.Rows[0]["place_nm"].ToString(), 0);
                         this.cmboutplace_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm", this.m_dtTable.Rows[0]["place_nm"].ToString(), 0);
@@ -428,7 +428,7 @@ namespace J3Main
                             case 0:
                                 this.Intype_nm.Visibility = Visibility.Visible;
                                 ((UIElement)this.cmbintype_nm).IsEnabled = true;
-                                this.lblIntype_nm.Content = (object)"처리 구분:";
+                                this.lblIntype_nm.Content = "처리 구분:";
                                 break;
                             default:
                                 this.Intype_nm.Visibility = Visibility.Hidden;
@@ -438,17 +438,17 @@ namespace J3Main
                         this.OutPlace_nm.Visibility = Visibility.Hidden;
                         // The egg case uses category 1 for every lookup, both for the lists and
                         // for the saved index positions.
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, (object)null);
+                        FillComboBoxUtil.Fill((ComboBox)this.cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
                         this.Cust_type.Visibility = Visibility.Visible;
                         this.cmbcust_type.SelectedIndex = 0;
                         // The combo and column names cross over here. cmbcust_type is filled from
                         // "place_nm(chicken)" and read from place_nm, while cmbplace_nm_egg uses
                         // "cust_type" and place_nm2. The fill and the index lookups must use the
                         // same pairing.
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbcust_type, AnimalTraceBuyTable.GetFillComboBoxData("place_nm(chicken)", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, (object)null);
+                        FillComboBoxUtil.Fill((ComboBox)this.cmbcust_type, AnimalTraceBuyTable.GetFillComboBoxData("place_nm(chicken)", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
                         this.Place_nm_egg.Visibility = Visibility.Visible;
                         this.cmbplace_nm_egg.SelectedIndex = 0;
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbplace_nm_egg, AnimalTraceBuyTable.GetFillComboBoxData("cust_type", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, (object)null);
+                        FillComboBoxUtil.Fill((ComboBox)this.cmbplace_nm_egg, AnimalTraceBuyTable.GetFillComboBoxData("cust_type", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
                         // Selection is restored only after each combo is filled. Setting the index
                         // before filling would point into the old list.
                         this.cmbcust_type.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm(chicken)", this.m_dtTable.Rows[0]["place_nm"].ToString(), 1);

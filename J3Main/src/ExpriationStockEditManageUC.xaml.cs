@@ -64,8 +64,8 @@ namespace J3Main
 			FillComboBoxUtil.Fill(cmbStoreHouses, StoreHousesTable.GetFillComboBoxData(int.Parse(cmbOffice.SelectedValue.ToString())), FillComboBoxUtil.TopItemType.ALL);
 
 
-			FillComboBoxUtil.Fill(cmbProductCategory2, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), FillComboBoxUtil.TopItemType.ALL, (object)m_cfgForm.GetValue("소비기한재고조정_상품그룹1", "-1"));
-			FillComboBoxUtil.Fill(cmbProductCategory3, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), FillComboBoxUtil.TopItemType.ALL, (object)m_cfgForm.GetValue("소비기한재고조정_상품그룹2", "-1"));
+			FillComboBoxUtil.Fill(cmbProductCategory2, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("소비기한재고조정_상품그룹1", "-1"));
+			FillComboBoxUtil.Fill(cmbProductCategory3, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), FillComboBoxUtil.TopItemType.ALL, m_cfgForm.GetValue("소비기한재고조정_상품그룹2", "-1"));
 
 			if (GVar.ConfigDB.AddonWms)
 			{

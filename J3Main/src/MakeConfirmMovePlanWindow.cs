@@ -486,7 +486,7 @@ namespace J3Main
             s = s + " AND a.confirm_yn = 1";
             s = s + " AND a.makefrim_yn = 0";
             s = s + string.Format(" AND a.ocode = {0}", this.m_ocode);
-            s = s + string.Format(" and a.reqdate between '{0}' and '{1}'", (object)this.termDealdate.Text1, this.termDealdate.Text2);
+            s = s + string.Format(" and a.reqdate between '{0}' and '{1}'", this.termDealdate.Text1, this.termDealdate.Text2);
             if ((this.fbCustomer.Code != "") && (this.fbCustomer.Code != null) && long.TryParse(this.fbCustomer.Code, out custCode))
             {
                 s = s + string.Format(" AND c.code = {0}", custCode);
@@ -499,7 +499,7 @@ namespace J3Main
             s = s + " AND a.confirm_yn = 1";
             s = s + " AND a.makefrim_yn = 0";
             s = s + string.Format(" AND a.ocode = {0}", this.m_ocode);
-            s = s + string.Format(" and a.reqdate between '{0}' and '{1}'", (object)this.termDealdate.Text1, this.termDealdate.Text2);
+            s = s + string.Format(" and a.reqdate between '{0}' and '{1}'", this.termDealdate.Text1, this.termDealdate.Text2);
             if ((this.fbCustomer.Code != "") && (this.fbCustomer.Code != null) && long.TryParse(this.fbCustomer.Code, out custCode))
             {
                 s = s + string.Format(" AND c.code = {0}", custCode);

@@ -2333,7 +2333,7 @@ namespace J3Main
             prodUcost = (double)_prodFindedRow["buyprice"];
             nRow["price"] = prodUcost;
             if (!bExistRawData)
-                nRow["qty"] = (object)dBaseQty;
+                nRow["qty"] = dBaseQty;
 
 
             return true;

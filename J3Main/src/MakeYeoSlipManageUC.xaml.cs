@@ -1950,7 +1950,7 @@ namespace J3Main
                 // added, the product is filled in, and it is inserted on the next pass.
                 while (true)
                 {
-                    if (!m_dbDet.InsertRow(r, (object)m_dtRowMst, true, false)) break;
+                    if (!m_dbDet.InsertRow(r, m_dtRowMst, true, false)) break;
 
                     // When the saved row was the last one, a new empty row goes at the end;
                     // otherwise the next row is added directly after it.
@@ -1988,7 +1988,7 @@ namespace J3Main
             bool _bSerialUpdateYn = false, int _iReturnType = 0, string _sDelKeys = "", double dPlusReturnQty = 0)
         {
             _dtRow["data_updater"] = GVar.LoginUser.UserCode;
-            if (m_dbDet.UpdateRow(_dtRow, (object)m_dtRowMst, false, DataInputPath.NONE) == false) return false;
+            if (m_dbDet.UpdateRow(_dtRow, m_dtRowMst, false, DataInputPath.NONE) == false) return false;
 
             return true;
         }
@@ -2314,7 +2314,7 @@ namespace J3Main
             newRow["data_updater"] = GVar.LoginUser.UserCode;
 
             if (!_dbDet.IsValidInput(SaveMode.ADDNEW, newRow)) return;
-            _dbDet.InsertRow(newRow, (object)null, true, false);
+            _dbDet.InsertRow(newRow, null, true, false);
         }
 
         // 사입 재고 변경
@@ -2507,7 +2507,7 @@ namespace J3Main
 
             newRow.AcceptChanges();
             if (!_dbDet.IsValidInput(SaveMode.ADDNEW, newRow)) return false;
-            if (!_dbDet.InsertRow(newRow, (object)_dtRowMst, true, false)) return false;
+            if (!_dbDet.InsertRow(newRow, _dtRowMst, true, false)) return false;
 
             return true;
         }

@@ -362,7 +362,7 @@ namespace J3Main
 			if (!m_dbObject.DeleteRow(sCode, false)) return;
 
 			FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this.Owner, false, 1000);
-			GVar.Db.DataRowDelete(m_dtTable, (object)sCode);
+			GVar.Db.DataRowDelete(m_dtTable, sCode);
 			dataGrid1.View.Focus();
 			m_countAll--;
 			RefreshDataCount();

@@ -660,7 +660,7 @@ namespace J3Main
                     // excluded without querying again.
                     if (!bCheckYn)
                     {
-                        if (GVar.Db.GetDataRow(string.Format("SELECT midx, seq FROM {0} WHERE origin_midx = {1} AND origin_seq = {2}", (object)"sale_d", (object)nRow["midx"].ToString(), (object)nRow["seq"].ToString())) != null)
+                        if (GVar.Db.GetDataRow(string.Format("SELECT midx, seq FROM {0} WHERE origin_midx = {1} AND origin_seq = {2}", "sale_d", nRow["midx"].ToString(), nRow["seq"].ToString())) != null)
                         {
                             bCheckYn2 = true;
                             if (sMidxSeq == "")

@@ -769,8 +769,8 @@ namespace J3Main
             TableBase.ChangedAssign(row, "qty100", this.txtOne_B.Text);
             TableBase.ChangedAssign(row, "qty50", this.txtFive_T.Text);
             TableBase.ChangedAssign(row, "qty10", this.txtOne_T.Text);
-            TableBase.ChangedAssign(row, "regucode", (object)GVar.LoginUser.UserCode);
-            TableBase.ChangedAssign(row, "ocode", (object)GVar.LoginUser.OfficeCode);
+            TableBase.ChangedAssign(row, "regucode", GVar.LoginUser.UserCode);
+            TableBase.ChangedAssign(row, "ocode", GVar.LoginUser.OfficeCode);
             // Row 0 is the single row NewDataTableWork created.
             row.AcceptChanges();
             return true;

@@ -590,8 +590,8 @@ namespace J3Main
                 nRow["ocode"] = row["ocode"];
                 nRow["input_type"] = row["input_type"];
                 nRow["acnt_stat"] = row["acnt_stat"];
-                nRow["data_creator"] = (object)GVar.LoginUser.UserCode;
-                nRow["data_updater"] = (object)GVar.LoginUser.UserCode;
+                nRow["data_creator"] = GVar.LoginUser.UserCode;
+                nRow["data_updater"] = GVar.LoginUser.UserCode;
 
                 // AcceptChanges leaves the built row Unchanged instead of Added.
                 nRow.AcceptChanges();
@@ -659,8 +659,8 @@ namespace J3Main
                 nRow["origin_midx"] = row["midx"];
                 nRow["origin_seq"] = row["seq"];
                 nRow["input_type"] = row["input_type"];
-                nRow["data_creator"] = (object)GVar.LoginUser.UserCode;
-                nRow["data_updater"] = (object)GVar.LoginUser.UserCode;
+                nRow["data_creator"] = GVar.LoginUser.UserCode;
+                nRow["data_updater"] = GVar.LoginUser.UserCode;
 
                 if (nRow.Table.Columns.Contains("cost_self"))
                 {

@@ -615,7 +615,7 @@ namespace J3Main
                 }
             }
 
-            if (!((TableBase)_dbDet).InsertRow(_dRow, (object)_dRMst, true, false)) return false;
+            if (!((TableBase)_dbDet).InsertRow(_dRow, _dRMst, true, false)) return false;
 
             return true;
         }

@@ -57,7 +57,7 @@ namespace J3Main
                 return;
             // The same quantity is written to every selected row at once.
             foreach (DataRowView dataRowView in array)
-                dataRowView.Row["qty"] = (object)nullable1;
+                dataRowView.Row["qty"] = nullable1;
         }
         
         private void btnAddSet_Click(object sender, RoutedEventArgs e)
@@ -116,7 +116,7 @@ namespace J3Main
             // early above.
             int num = !GVar.ConfigDB.OptUseStockShare ? (int)this.m_helper.m_dtTable.Rows[0]["ocode"] : 0;
             foreach (DataRow row in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
-                row["blqty"] = (object)StockCurrentTable.GetCp2201BLQty((int)row["pcode"], num);
+                row["blqty"] = StockCurrentTable.GetCp2201BLQty((int)row["pcode"], num);
             // AcceptChanges keeps the BL quantities from marking the rows as modified.
             this.m_helper.m_dtTable.AcceptChanges();
         }
@@ -309,7 +309,7 @@ namespace J3Main
                     // and the flag is restored afterwards.
                     this.m_SearchMakerYn = false;
                     Modules.FillComboBoxUtil.Fill(this.cmbMaker_pos, ProductMakerTable.GetFillComboBoxData(), Modules.FillComboBoxUtil.TopItemType.ALL, ((Selector)this.cmbMaker_pos).SelectedValue);
-                    ((Selector)this.cmbMaker_pos).SelectedValue = (object)makerWindow.Code_Result;
+                    ((Selector)this.cmbMaker_pos).SelectedValue = makerWindow.Code_Result;
                     this.m_cfgForm.SetValue("cmbMaker_pos", makerWindow.Code_Result.ToString());
                     this.RefreshSheet(false);
                     this.m_SearchMakerYn = true;
@@ -325,13 +325,13 @@ namespace J3Main
             // Adding these columns a second time to the same table would throw a duplicate column
             // error, so this runs once per freshly loaded table.
             DataColumn column1 = new DataColumn("p_use", typeof(int));
-            column1.DefaultValue = (object)0;
+            column1.DefaultValue = 0;
             this.m_helper.m_dtTable.Columns.Add(column1);
             DataColumn column2 = new DataColumn("opt_yn", typeof(bool));
-            column2.DefaultValue = (object)0;
+            column2.DefaultValue = 0;
             this.m_helper.m_dtTable.Columns.Add(column2);
             DataColumn column3 = new DataColumn("rep_yn", typeof(bool));
-            column3.DefaultValue = (object)false;
+            column3.DefaultValue = false;
             this.m_helper.m_dtTable.Columns.Add(column3);
             try
             {
@@ -379,7 +379,7 @@ namespace J3Main
                         DataTable table = dataRowArray.CopyToDataTable<DataRow>();
                         this.m_helper.m_dtTable = table;
                         GVar.Db.CreateTablePrimaryKey(this.m_helper.m_dtTable, new string[1] { this.m_dbObject.KeyField });
-                        ((DataControlBase)this.dataGrid1).ItemsSource = (object)this.m_helper.m_dtTable;
+                        ((DataControlBase)this.dataGrid1).ItemsSource = this.m_helper.m_dtTable;
                     }
                 }
             }
@@ -470,7 +470,7 @@ namespace J3Main
             TableViewHitInfo tableViewHitInfo = this.dataview.CalcHitInfo(e.GetPosition((IInputElement)this.dataview));
             // The context menu opens only on data rows whose set_yn is 1. A negative row handle
             // means the click landed outside any data row.
-            if (tableViewHitInfo != null && tableViewHitInfo.RowHandle >= 0 && (this.dataGrid1.GetRow(tableViewHitInfo.RowHandle) as DataRowView).Row["set_yn"].ToString() == "1" && this.FindResource((object)"gridContextMenu") is ContextMenu resource)
+            if (tableViewHitInfo != null && tableViewHitInfo.RowHandle >= 0 && (this.dataGrid1.GetRow(tableViewHitInfo.RowHandle) as DataRowView).Row["set_yn"].ToString() == "1" && this.FindResource("gridContextMenu") is ContextMenu resource)
             {
                 resource.PlacementTarget = (UIElement)this.dataGrid1;
                 resource.IsOpen = true;

@@ -292,49 +292,49 @@ namespace J3Main
                 DataColumn nc = new DataColumn("qty", typeof(double));      //값을 넣기 전에 DataColumn의 DataType 모양 설정해 줘야함
                 // A default of 0 gives existing rows 0 instead of DBNull, so later double.Parse
                 // calls on these columns succeed.
-                nc.DefaultValue = (object)0;                                //qty의 기본값을 0으로 추가
+                nc.DefaultValue = 0;                                //qty의 기본값을 0으로 추가
                 m_helper.m_dtTable.Columns.Add(nc);
 
 
                 nc = new DataColumn("bowl", typeof(double));
-                nc.DefaultValue = (object)0;
+                nc.DefaultValue = 0;
                 m_helper.m_dtTable.Columns.Add(nc);
 
                 nc = new DataColumn("box", typeof(double)); 
-                nc.DefaultValue = (object)0;
+                nc.DefaultValue = 0;
                 m_helper.m_dtTable.Columns.Add(nc);
 
                 nc = new DataColumn("piece", typeof(double));
-                nc.DefaultValue = (object)0;
+                nc.DefaultValue = 0;
                 m_helper.m_dtTable.Columns.Add(nc);
 
                 nc = new DataColumn("box_jqty", typeof(double));    //지침
-                nc.DefaultValue = (object)0;
+                nc.DefaultValue = 0;
                 m_helper.m_dtTable.Columns.Add(nc);
 
                 nc = new DataColumn("bowl_jqty", typeof(double));    //지침
-                nc.DefaultValue = (object)0;
+                nc.DefaultValue = 0;
                 m_helper.m_dtTable.Columns.Add(nc);
 
                 nc = new DataColumn("piece_jqty", typeof(double));    //지침
-                nc.DefaultValue = (object)0;
+                nc.DefaultValue = 0;
                 m_helper.m_dtTable.Columns.Add(nc);
 
                 nc = new DataColumn("jqty", typeof(double));    //지침
-                nc.DefaultValue = (object)0;
+                nc.DefaultValue = 0;
                 m_helper.m_dtTable.Columns.Add(nc);
 
                 if (GVar.ConfigDB.AddonZalletra563Yn == true)
                 {
                     nc = new DataColumn("jqty_total", typeof(double));    //총지침
-                    nc.DefaultValue = (object)0;
+                    nc.DefaultValue = 0;
                     m_helper.m_dtTable.Columns.Add(nc);
                 }
 
                 if (GVar.ConfigDB.AddonChltmdans == true)
                 {
                     nc = new DataColumn("keepqty", typeof(double));    //보관수량
-                    nc.DefaultValue = (object)0;
+                    nc.DefaultValue = 0;
                     m_helper.m_dtTable.Columns.Add(nc);
                 }
 
@@ -713,7 +713,7 @@ namespace J3Main
 
                 if (foundRow["set_yn"].ToString() == "0")
                 {
-                    m_helper.SelectedDataTable.ImportRow(m_helper.m_dtTable.Rows.Find((object)code));
+                    m_helper.SelectedDataTable.ImportRow(m_helper.m_dtTable.Rows.Find(code));
                 }
                 else if (foundRow["set_yn"].ToString() == "1")
                 {
@@ -730,7 +730,7 @@ namespace J3Main
                     }
                     else   //세트처리가 단건이면
                     {
-                        m_helper.SelectedDataTable.ImportRow(m_helper.m_dtTable.Rows.Find((object)code));
+                        m_helper.SelectedDataTable.ImportRow(m_helper.m_dtTable.Rows.Find(code));
                     }
                 }
                 else if (GVar.ConfigDB.AddonIsProdSetMulti_BoxManage2)
@@ -746,12 +746,12 @@ namespace J3Main
                     }
                     else
                     {
-                        m_helper.SelectedDataTable.ImportRow(m_helper.m_dtTable.Rows.Find((object)code));
+                        m_helper.SelectedDataTable.ImportRow(m_helper.m_dtTable.Rows.Find(code));
                     }
                 }
                 else
                 {
-                    m_helper.SelectedDataTable.ImportRow(m_helper.m_dtTable.Rows.Find((object)code));
+                    m_helper.SelectedDataTable.ImportRow(m_helper.m_dtTable.Rows.Find(code));
                 }
             }
             else  //다중 선택

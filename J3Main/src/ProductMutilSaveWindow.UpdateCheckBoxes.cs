@@ -45,7 +45,7 @@ namespace J3Main
         // kept.
         if (productMakerManageWindow.Code_Result == 0)
           return;
-        cmbMaker.SelectedValue = (object) productMakerManageWindow.Code_Result;
+        cmbMaker.SelectedValue = productMakerManageWindow.Code_Result;
       }
     }
 
@@ -553,7 +553,7 @@ namespace J3Main
         FillComboBoxUtil.Fill((ComboBox) cmbPackageType, ProductPackageTypeTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbPackageType.SelectedValue);
         if (typeManageWindow.Code_Result == 0)
           return;
-        cmbPackageType.SelectedValue = (object) typeManageWindow.Code_Result;
+        cmbPackageType.SelectedValue = typeManageWindow.Code_Result;
       }
     }
 
@@ -683,11 +683,11 @@ namespace J3Main
           if ((int) row1["ccode"] != -1)
           {
             DataRow newRow = m_dbObject_Product_Buy.GetNewRow(_dt);
-            newRow["ocode"] = (object) GVar.LoginUser.OfficeCode;
-            newRow["pcode"] = (object) _iPcode;
+            newRow["ocode"] = GVar.LoginUser.OfficeCode;
+            newRow["pcode"] = _iPcode;
             newRow["ccode"] = row1["ccode"];
             newRow["main_yn"] = row1["main_yn"];
-            newRow["data_creator"] = (object) GVar.LoginUser.UserCode;
+            newRow["data_creator"] = GVar.LoginUser.UserCode;
             // AcceptChanges is called right after the row is built. Mutil_Update is then given the
             // table with every row in the Unchanged state.
             newRow.AcceptChanges();
@@ -722,14 +722,14 @@ namespace J3Main
       string str4 = str3 + " inner join customers as b on a.ccode = b.code ";
       string str5 = str4 + " where ";
       string str6 = str5 + " a.pcode = -1";
-      string str7 = str6 + " and a.ocode = " + (object) GVar.LoginUser.OfficeCode;
+      string str7 = str6 + " and a.ocode = " + GVar.LoginUser.OfficeCode;
       string str8 = str7 + " order by a.main_yn desc";
       if (m_dtTable_Product_Buy != null)
         m_dtTable_Product_Buy.Dispose();
       m_dtTable_Product_Buy = GVar.Db.GetDataTable(str8, true, false);
       // The key on ccode lets Rows.Find catch a supplier picked twice.
       GVar.Db.CreateTablePrimaryKey(m_dtTable_Product_Buy, new string[] { "ccode" });
-      dataGrid_Cust.ItemsSource = (object) m_dtTable_Product_Buy;
+      dataGrid_Cust.ItemsSource = m_dtTable_Product_Buy;
       // There is always one blank row at the end for typing a new supplier name.
       AddEmptyCustBuyRow();
     }
@@ -737,13 +737,13 @@ namespace J3Main
     private void AddEmptyCustBuyRow()
     {
       DataRow row = m_dtTable_Product_Buy.NewRow();
-      row["cname"] = (object) "";
-      row["ocode"] = (object) GVar.LoginUser.OfficeCode;
+      row["cname"] = "";
+      row["ocode"] = GVar.LoginUser.OfficeCode;
       // Both codes are -1, which marks this row as the blank entry row for the save and for the
       // editor rules.
-      row["pcode"] = (object) -1;
-      row["ccode"] = (object) -1;
-      row["main_yn"] = (object) 0;
+      row["pcode"] = -1;
+      row["ccode"] = -1;
+      row["main_yn"] = 0;
       m_dtTable_Product_Buy.Rows.Add(row);
     }
 
@@ -766,8 +766,8 @@ namespace J3Main
         return;
       // Setting a value and then clearing it marks the editor value as changed. That way, Enter on
       // an empty cell still goes through validation and opens the customer search.
-      dataGrid_Cust.View.ActiveEditor.EditValue = (object) 1;
-      dataGrid_Cust.View.ActiveEditor.EditValue = (object) string.Empty;
+      dataGrid_Cust.View.ActiveEditor.EditValue = 1;
+      dataGrid_Cust.View.ActiveEditor.EditValue = string.Empty;
     }
 
     private void tableView_Cust_CellValueChanged(object sender, CellValueChangedEventArgs e)
@@ -830,7 +830,7 @@ namespace J3Main
         if (m_dtTable_Product_Buy.Rows.Find(dataRow["code"]) != null)
         {
           e.IsValid = false;
-          e.ErrorContent = (object) J3Main.Properties.Resources.Str05959;
+          e.ErrorContent = J3Main.Properties.Resources.Str05959;
           MsgBox.ShowInformation(e.ErrorContent.ToString(), "");
         }
         else
@@ -840,7 +840,7 @@ namespace J3Main
           // Rows.Count is 1 only when the table has a single row. In that case this supplier
           // becomes the main one.
           if (m_dtTable_Product_Buy.Rows.Count == 1)
-            row["main_yn"] = (object) 1;
+            row["main_yn"] = 1;
           dataGrid_Cust.View.ActiveEditor.EditValue = dataRow["comp_name"];
           m_bBuyTouch = true;
         }

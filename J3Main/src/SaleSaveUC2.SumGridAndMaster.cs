@@ -124,10 +124,10 @@ namespace J3Main
             {
                 for (int i = 0; i < itemNameArr.Length; i++)
                 {
-                    dtRowSum[itemNameArr[i]] = (object)0;
+                    dtRowSum[itemNameArr[i]] = 0;
                 }
-                dtRowSum["sum_tot2"] = (object)0;
-                dtRowSum["sum_tot3"] = (object)0;
+                dtRowSum["sum_tot2"] = 0;
+                dtRowSum["sum_tot3"] = 0;
             }
             #endregion
             // 계산 해야함 (이전 자료들과 비교 해서 변화값 계산)

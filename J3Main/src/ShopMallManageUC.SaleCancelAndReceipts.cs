@@ -1029,7 +1029,7 @@ namespace J3Main
             strQuery = strQuery + ", ";
 
             // data_updated is set to itself here as well, so the timestamp does not change.
-            GVar.Db.UpdateAppendN(query, "data_updated", (object)"data_updated");
+            GVar.Db.UpdateAppendN(query, "data_updated", "data_updated");
             query.AppendFormat(" WHERE {0} = {1}", "code", row["ccode"]);
             strQuery = strQuery + query.ToString();
 

@@ -768,7 +768,7 @@ namespace J3Main
 
             // The header row is passed along with the detail, tying the detail to that order's
             // midx.
-            if (!_dbDet.InsertRow(_dtRowDet, (object)_dtRowMst, true, false))
+            if (!_dbDet.InsertRow(_dtRowDet, _dtRowMst, true, false))
             {
                 return false;
             }

@@ -179,12 +179,12 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonOfficesDirector)
                 {
                     FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""),
-                        FillComboBoxUtil.TopItemType.NONE, (object)(int)drSe["ocode"]);
+                        FillComboBoxUtil.TopItemType.NONE, (int)drSe["ocode"]);
                 }
                 else
                 {
                     FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""),
-                        FillComboBoxUtil.TopItemType.NONE, (object)(int)drSe["ocode"]);
+                        FillComboBoxUtil.TopItemType.NONE, (int)drSe["ocode"]);
                 }
                 // Office, storehouse and rack are filled in this order because each list is keyed
                 // by the value just selected in the one before.
@@ -196,12 +196,12 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonOfficesDirector)
                 {
                     FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""),
-                        FillComboBoxUtil.TopItemType.NONE, (object)GVar.LoginUser.OfficeCode);
+                        FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
                 }
                 else
                 {
                     FillComboBoxUtil.Fill(cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""),
-                        FillComboBoxUtil.TopItemType.NONE, (object)GVar.LoginUser.OfficeCode);
+                        FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.OfficeCode);
                 }
 
                 // With no order rows, the login user's office is the default.

@@ -348,7 +348,7 @@ namespace J3Main.DbObject
 
             string _strQuery = "INSERT INTO animal_trace_buy_m (midx, pcode, scode, ocode, ccode, refno, part_type, ymd, return_yn, corp_no, corp_nm, corp_owner_nm, corp_tel, corp_Addr, place_nm, type_nm, totWeight, animal_type) VALUES (";
             StringBuilder _strBuilder = new StringBuilder();
-            m_db.InsertAppendN(_strBuilder, (object)midx);
+            m_db.InsertAppendN(_strBuilder, midx);
             m_db.InsertAppendN(_strBuilder, _dtRow["pcode"]);
             m_db.InsertAppendN(_strBuilder, _dtRow["scode"]);
             m_db.InsertAppendN(_strBuilder, _dtRow["ocode"]);
@@ -383,7 +383,7 @@ namespace J3Main.DbObject
 
             string _strQuery = "INSERT INTO animal_trace_sale_m (midx, pcode, scode, ocode, ccode, refno, part_type, ymd, return_yn, corp_no, corp_nm, corp_owner_nm, corp_tel, corp_Addr, place_nm, totWeight, animal_type) VALUES (";
             StringBuilder _strBuilder = new StringBuilder();
-            m_db.InsertAppendN(_strBuilder, (object)midx);
+            m_db.InsertAppendN(_strBuilder, midx);
             m_db.InsertAppendN(_strBuilder, _dtRow["pcode"]);
             m_db.InsertAppendN(_strBuilder, _dtRow["scode"]);
             m_db.InsertAppendN(_strBuilder, _dtRow["ocode"]);
@@ -416,7 +416,7 @@ namespace J3Main.DbObject
 
             string _strQuery = "INSERT INTO animal_trace_buy_d (midx, seq, scode, ocode, lot_type, lot_no, animal_no, but_chery_no, part_cd, part_nm, weight, grade_cd, data_created, data_creator, slip_type, slip_midx, slip_seq ,  delng_chitno, bcnc_manageno, rtngudse, sn, productse, delng_boxqy ) VALUES (";
             StringBuilder _strBuilder = new StringBuilder();
-            m_db.InsertAppendN(_strBuilder, (object)midx);
+            m_db.InsertAppendN(_strBuilder, midx);
             m_db.InsertAppendN(_strBuilder, _seq);
             m_db.InsertAppendN(_strBuilder, _dtRow["scode"]);
             m_db.InsertAppendN(_strBuilder, _dtRow["ocode"]);
@@ -456,7 +456,7 @@ namespace J3Main.DbObject
             if (_seq <= 0) return false;
 
             _strQuery = "INSERT INTO animal_trace_sale_d (midx, seq, scode, ocode, lot_type, lot_no, animal_no, but_chery_no, part_cd, part_nm, weight, grade_cd, data_created, data_creator , slip_type, slip_midx, slip_seq) VALUES (";
-            m_db.InsertAppendN(_strBuilder, (object)midx);
+            m_db.InsertAppendN(_strBuilder, midx);
             m_db.InsertAppendN(_strBuilder, _seq);
             m_db.InsertAppendN(_strBuilder, _dtRow["scode"]);
             m_db.InsertAppendN(_strBuilder, _dtRow["ocode"]);

@@ -49,7 +49,7 @@ namespace J3Main.DbObject
             }
             else
             {
-                m_db.InsertAppendN(sbValues, (object)null);
+                m_db.InsertAppendN(sbValues, null);
             }
             m_db.InsertAppendN(sbValues, _dtRow["mft_code"]);
             m_db.InsertAppendN(sbValues, "NOW()");
@@ -80,7 +80,7 @@ namespace J3Main.DbObject
             }
             else
             {
-                m_db.UpdateAppendN(sbValues, "ord_ccode", (object)null);
+                m_db.UpdateAppendN(sbValues, "ord_ccode", null);
             }            
             m_db.UpdateAppendN(sbValues, _dtRow, "mft_code");
             m_db.UpdateAppendN(sbValues, "data_updater", GVar.LoginUser.UserCode);

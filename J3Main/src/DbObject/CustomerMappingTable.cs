@@ -68,10 +68,10 @@ namespace J3Main.DbObject
 
             string sqlInsert = string.Format("INSERT INTO {0} (channel_id, person_id, customer_code, created_by, data_created) VALUES (", TABLE_NAME);
             StringBuilder sbInsert = new StringBuilder();
-            m_db.InsertAppendA(sbInsert, (object)channelId);
-            m_db.InsertAppendA(sbInsert, (object)personId);
-            m_db.InsertAppendN(sbInsert, (object)customerCode);
-            m_db.InsertAppendA(sbInsert, (object)(createdBy ?? ""));
+            m_db.InsertAppendA(sbInsert, channelId);
+            m_db.InsertAppendA(sbInsert, personId);
+            m_db.InsertAppendN(sbInsert, customerCode);
+            m_db.InsertAppendA(sbInsert, createdBy ?? "");
             sbInsert.Append(",NOW()");
             sbInsert.Append(")");
 

@@ -72,11 +72,11 @@ namespace J3Main.DbObject
             dt = GMod.ConvertToDateTimeAfterFilter(sTime);
             if(dt != DateTime.MinValue)
                 sTime = dt.ToString("yyyy-MM-dd HH:mm:ss");
-            m_db.UpdateAppendA(sb, "deposit_time", (object)sTime); 
+            m_db.UpdateAppendA(sb, "deposit_time", sTime); 
         }
         else
         {
-            m_db.UpdateAppendA(sb, "deposit_time", (object)null);
+            m_db.UpdateAppendA(sb, "deposit_time", null);
         }
 
         m_db.UpdateAppendN(sb, _dtRow, "ord_cancel");
@@ -90,11 +90,11 @@ namespace J3Main.DbObject
             cancel_dt = GMod.ConvertToDateTimeAfterFilter(sOrdCancelTime);
             if(cancel_dt != DateTime.MinValue)
                 sOrdCancelTime = cancel_dt.ToString("yyyy-MM-dd HH:mm:ss");
-            m_db.UpdateAppendA(sb, "ord_cancel_time", (object)sOrdCancelTime); 
+            m_db.UpdateAppendA(sb, "ord_cancel_time", sOrdCancelTime); 
         }
         else
         {
-            m_db.UpdateAppendA(sb, "ord_cancel_time", (object)null);
+            m_db.UpdateAppendA(sb, "ord_cancel_time", null);
         }
 
         m_db.UpdateAppendA(sb, _dtRow, "deli_company");
@@ -108,11 +108,11 @@ namespace J3Main.DbObject
             deli_dt = GMod.ConvertToDateTimeAfterFilter(sDeliTime);
             if(deli_dt != DateTime.MinValue)
                 sDeliTime = deli_dt.ToString("yyyy-MM-dd HH:mm:ss");
-            m_db.UpdateAppendA(sb, "deli_time", (object)sDeliTime);
+            m_db.UpdateAppendA(sb, "deli_time", sDeliTime);
         }
         else
         {
-            m_db.UpdateAppendA(sb, "deli_time", (object)null);
+            m_db.UpdateAppendA(sb, "deli_time", null);
         }
 
         m_db.UpdateAppendA(sb, _dtRow, "s_order_his");
