@@ -143,7 +143,7 @@ namespace J3Main
                 model.IsSendVisible = false;
 
                 DocumentPreviewWindow window = new DocumentPreviewWindow();
-                window.Owner = Window.GetWindow((DependencyObject)this);
+                window.Owner = Window.GetWindow(this);
                 window.Model = model;
                 window.WindowState = System.Windows.WindowState.Maximized;
 

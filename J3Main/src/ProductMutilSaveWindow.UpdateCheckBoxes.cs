@@ -65,7 +65,7 @@ namespace J3Main
     private void chkAllCheck_Click(object sender, RoutedEventArgs e)
     {
       bool flag1 = true;
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>((DependencyObject) field))
+      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field))
       {
         flag1 = true;
         // Flags, percent options, delete options and the "all" boxes themselves are left out, so
@@ -125,7 +125,7 @@ namespace J3Main
           SetIsEnabled(visualChildren);
         }
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>((DependencyObject) tab1))
+      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(tab1))
       {
         bool? isChecked = chkAllCheck.IsChecked;
         bool flag2 = true;
@@ -139,7 +139,7 @@ namespace J3Main
         }
         SetIsEnabled(visualChildren);
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>((DependencyObject) field_tab2))
+      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab2))
       {
         bool flag2 = true;
         if (visualChildren.Name == "chk_Cust_Delete")
@@ -169,7 +169,7 @@ namespace J3Main
           }
         }
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>((DependencyObject) field_tab3))
+      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab3))
       {
         bool flag2 = true;
         if (visualChildren.Name == "chk_Load_Delete")
@@ -197,7 +197,7 @@ namespace J3Main
           }
         }
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>((DependencyObject) field_tab4))
+      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab4))
       {
         bool flag2 = true;
         if (visualChildren.Name == "chk_Optimum_Delete")
@@ -225,7 +225,7 @@ namespace J3Main
           }
         }
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>((DependencyObject) field_tab5))
+      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab5))
       {
         if (chkAllCheck.IsChecked.GetValueOrDefault() == true && chkAllCheck.IsChecked.HasValue)
         {
@@ -575,7 +575,7 @@ namespace J3Main
       string name2 = oldValue.Replace("chk_", newValue);
       // Only panels under "field" are searched. A panel with the matching name placed elsewhere is
       // not touched.
-      foreach (FrameworkElement visualChildren in ControlsUtil.FindVisualChildren_Ver2<DockPanel>((DependencyObject) field))
+      foreach (FrameworkElement visualChildren in ControlsUtil.FindVisualChildren_Ver2<DockPanel>(field))
       {
         if (visualChildren.Name == name2)
         {
@@ -821,7 +821,7 @@ namespace J3Main
       findParams.Ocode = GVar.LoginUser.OfficeCode;
       findParams.BizMode = BizMode.BUY;
       findParams.IsAllowAddNew = true;
-      DataRow dataRow = TableBase.ShowFindWindow(new CustomersTable.DataFind(), findParams, Window.GetWindow((DependencyObject) this));
+      DataRow dataRow = TableBase.ShowFindWindow(new CustomersTable.DataFind(), findParams, Window.GetWindow(this));
       if (dataRow != null)
       {
         DataRow row = ((DataRowView) e.Row).Row;
