@@ -1004,7 +1004,7 @@ namespace J3Main
             }
             else
             {
-                this.fbProduct.SetTextCode((string)null, (string)null);
+                this.fbProduct.SetTextCode(null, null);
             }
 
             if (bool.Parse(GVar.ConfigPC.GetValue("(구)상품검색창사용", "False")) == false)

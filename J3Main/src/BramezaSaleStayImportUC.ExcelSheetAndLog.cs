@@ -79,7 +79,7 @@ namespace J3Main {
 			try {
 				OpenFileDialog	_openFileDialog = new OpenFileDialog();
 
-				sPath = (string) J3Main.Properties.Settings.Default.ImportExcelPath_SaleStay;
+				sPath = J3Main.Properties.Settings.Default.ImportExcelPath_SaleStay;
 
 				// An empty stored path opens the dialog on the desktop. A path whose folder no
 				// longer exists is cleared from settings, and the dialog then uses its own default

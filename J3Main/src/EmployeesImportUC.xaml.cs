@@ -1062,7 +1062,7 @@ namespace J3Main
             // Loads every parent code once and then compares each mapped cell's string form
             // against it. Blank cells also fail unless a parent has an empty code.
             bool _flag = true;
-            string strQuery = string.Format("SELECT {0} FROM {1}", (string)_selectField, (string)_table);
+            string strQuery = string.Format("SELECT {0} FROM {1}", _selectField, _table);
             var dt = GVar.Db.GetDataTable(strQuery);
 
             List<string> list = new List<string>();
@@ -1227,8 +1227,8 @@ namespace J3Main
                 // escaped with AddSlashes, so a value such as O'Neil stays inside the string.
                 string strQuery = string.Empty;
                 //str dataType에 string 형식도 존재하기 때문에 ''로 묶어줌
-                if (flag) strQuery = string.Format("SELECT * FROM employees WHERE {0} = {1}", (string)str, dt[str]);
-                else strQuery = string.Format("SELECT * FROM employees WHERE {0} = '{1}'", (string)str, GVar.Db.AddSlashes(dt[str]));
+                if (flag) strQuery = string.Format("SELECT * FROM employees WHERE {0} = {1}", str, dt[str]);
+                else strQuery = string.Format("SELECT * FROM employees WHERE {0} = '{1}'", str, GVar.Db.AddSlashes(dt[str]));
                 var d = GVar.Db.GetDataRow(strQuery);
 
                 isExist[count] = true;

@@ -1488,7 +1488,7 @@ namespace J3Main {
                     if (iListIndex == m_dtTableDet.Rows.Count - 1) {
                         RefreshSheet_Raw();
                         // 현재 포커스 위치가 마지막일 경우 새로운 행 추가
-                        if ((string) m_dtTableDet.Rows[m_dtTableDet.Rows.Count-1]["seq"].ToString() != "0") {
+                        if (m_dtTableDet.Rows[m_dtTableDet.Rows.Count-1]["seq"].ToString() != "0") {
                             AddNewRow();
                         }
                     }

@@ -772,7 +772,7 @@ namespace J3Main
                         TreeViewItem currentContainer = _Trv.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
                         if (currentContainer != null)
                         {
-                            this.FindAll(currentContainer, (string)foundRow[i]["name"].ToString(), (string)foundRow[i]["code"].ToString(), _Trv);
+                            this.FindAll(currentContainer, foundRow[i]["name"].ToString(), foundRow[i]["code"].ToString(), _Trv);
                         }
                     }
 

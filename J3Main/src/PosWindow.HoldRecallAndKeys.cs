@@ -940,9 +940,9 @@ namespace J3Main
                     {
                         if (m_dbDet.IsFirstSalesProduct(cust_code, GMod.ConvertToInt(m_prodFindedTable.Rows[i]["pcode"].ToString())))
                         {
-                            MsgBox.ShowInformation((string)string.Format(Properties.Resources.Str06776
+                            MsgBox.ShowInformation(string.Format(Properties.Resources.Str06776
                                             , m_prodFindedTable.Rows[i]["name"])
-                                            + (string)string.Format(Properties.Resources.Str06777
+                                            + string.Format(Properties.Resources.Str06777
                                             , Properties.Resources.Str00352
                                             , Properties.Resources.Str06775)
                                             , "");

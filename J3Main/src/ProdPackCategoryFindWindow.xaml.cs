@@ -292,7 +292,7 @@ namespace J3Main
 
             ProdPackCategorySaveWindow editWindow = new ProdPackCategorySaveWindow(SaveMode.EDIT, this.m_dbObject.TableName);
             editWindow.Owner = this;
-            editWindow.Code = (string)code;
+            editWindow.Code = code;
             if (editWindow.ShowDialog() != true) return false;
 
             // The row is reloaded under the code it had before the edit.

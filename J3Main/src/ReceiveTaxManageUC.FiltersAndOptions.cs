@@ -140,16 +140,16 @@ namespace J3Main
                 // 0 uses charge_code and index 1 uses charge_code2.
                 if (CmbUserType.SelectedIndex == 0)
                 {
-                    if ((string)fbEmployees.Code != "" &&
-                        (string)fbEmployees.Code != null)
+                    if (fbEmployees.Code != "" &&
+                        fbEmployees.Code != null)
                     {
                         sql += string.Format(" and c.charge_code = {0}", ToSqlText(fbEmployees.Code));
                     }
                 }
                 else if (CmbUserType.SelectedIndex == 1)
                 {
-                    if ((string)fbEmployees.Code != "" &&
-                        (string)fbEmployees.Code != null)
+                    if (fbEmployees.Code != "" &&
+                        fbEmployees.Code != null)
                     {
                         sql += string.Format(" and c.charge_code2 = {0}", ToSqlText(fbEmployees.Code));
 
@@ -174,8 +174,8 @@ namespace J3Main
                     }
                 }
 
-                if ((string)fbCustomers.Code != "" &&
-                  (string)fbCustomers.Code != null)
+                if (fbCustomers.Code != "" &&
+                  fbCustomers.Code != null)
                 {
                     sql += string.Format(" and c.code = {0}", ToSqlText(fbCustomers.Code));
                 }
@@ -411,7 +411,7 @@ namespace J3Main
             m_cfgForm.SetValue("CmbUserType", CmbUserType.SelectedIndex.ToString());
 
             // The query runs whenever the employee code is anything but the empty string.
-            if ((string)fbEmployees.Code != string.Empty)
+            if (fbEmployees.Code != string.Empty)
             {
                 btnQuery.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
             }

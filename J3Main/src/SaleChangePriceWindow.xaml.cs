@@ -722,22 +722,22 @@ namespace J3Main
                 {
                     case 0: // 단가
                         dDestPrice = (double)txtPrice.Value;
-                        ProductTable.inputPriceType(dtRowSaleD, 0, (string)"일괄변경");
+                        ProductTable.inputPriceType(dtRowSaleD, 0, "일괄변경");
                         break;
                     case 1: // 증감률
                         dDestPrice = dSrcPrice * (100 + (double)txtPercent.Value) / 100;
                         dDestPrice = FnPrice.GetRoundedPrice(GVar.Db, dDestPrice, m_bizMode, "");
                         if (txtPercent.Value > 0)
                         {
-                            ProductTable.inputPriceType(dtRowSaleD, 0, (string)txtPercent.Value.ToString() + "% 인상(일괄변경)");
+                            ProductTable.inputPriceType(dtRowSaleD, 0, txtPercent.Value.ToString() + "% 인상(일괄변경)");
                         }
                         else if (txtPercent.Value < 0)
                         {
-                            ProductTable.inputPriceType(dtRowSaleD, 0, (string)(txtPercent.Value * -1).ToString() + "% 인하(일괄변경)");
+                            ProductTable.inputPriceType(dtRowSaleD, 0, (txtPercent.Value * -1).ToString() + "% 인하(일괄변경)");
                         }
                         else
                         {
-                            ProductTable.inputPriceType(dtRowSaleD, 0, (string)"일괄변경");
+                            ProductTable.inputPriceType(dtRowSaleD, 0, "일괄변경");
                         }
                         break;
                     case 2: // 거래처 멀티단가
@@ -761,31 +761,31 @@ namespace J3Main
                         }
                         if (GVar.ConfigDB.g_iMPriceSelection == 1) //사업장별
                         {
-                            ProductTable.inputPriceType(dtRowSaleD, 3, (string)"일괄변경", GVar.ConfigDB.g_iMultiPriceNo, m_bizMode);
+                            ProductTable.inputPriceType(dtRowSaleD, 3, "일괄변경", GVar.ConfigDB.g_iMultiPriceNo, m_bizMode);
                         }
                         else //거래처별
                         {
-                            ProductTable.inputPriceType(dtRowSaleD, 3, (string)"일괄변경", iPriceNo, m_bizMode);
+                            ProductTable.inputPriceType(dtRowSaleD, 3, "일괄변경", iPriceNo, m_bizMode);
                         }
                         break;
                     case 3: // 기초단가
                         dDestPrice = (double)dtRowSaleD["basic_price"];
-                        ProductTable.inputPriceType(dtRowSaleD, 1, (string)"일괄변경");
+                        ProductTable.inputPriceType(dtRowSaleD, 1, "일괄변경");
                         break;
                     case 4:
                         dDestPrice = dSrcPrice + (double)txtPlusMinus.Value;
                         dDestPrice = FnPrice.GetRoundedPrice(GVar.Db, dDestPrice, m_bizMode, "");
                         if (txtPlusMinus.Value > 0)
                         {
-                            ProductTable.inputPriceType(dtRowSaleD, 0, (string)txtPlusMinus.Value.ToString() + "원 인상(일괄변경)");
+                            ProductTable.inputPriceType(dtRowSaleD, 0, txtPlusMinus.Value.ToString() + "원 인상(일괄변경)");
                         }
                         else if (txtPlusMinus.Value < 0)
                         {
-                            ProductTable.inputPriceType(dtRowSaleD, 0, (string)(txtPlusMinus.Value * -1).ToString() + "원 인하(일괄변경)");
+                            ProductTable.inputPriceType(dtRowSaleD, 0, (txtPlusMinus.Value * -1).ToString() + "원 인하(일괄변경)");
                         }
                         else
                         {
-                            ProductTable.inputPriceType(dtRowSaleD, 0, (string)"일괄변경");
+                            ProductTable.inputPriceType(dtRowSaleD, 0, "일괄변경");
                         }
                         break;
                     case 5: // 특별단가
@@ -797,7 +797,7 @@ namespace J3Main
                                 dDestPrice = FnPrice.GetSpecialPrice(GVar.Db, (int)dtRowSaleD["pcode"], (int)dtRowSaleMPrev["ccode"], m_bizMode, (DateTime)dtRowSaleMPrev["dealdate"]);
                             }
                         }
-                        ProductTable.inputPriceType(dtRowSaleD, 2, (string)"일괄변경");
+                        ProductTable.inputPriceType(dtRowSaleD, 2, "일괄변경");
                         break;
                     case 6: // 단가정책
                         int iCustPriceNo = (int)dtRowSaleMPrev["price_no"];
@@ -982,15 +982,15 @@ namespace J3Main
                 if (GVar.ConfigDB.AddonMarsaYn)
                 {
                     if ((double)_rowSaleD["price"] != 0)  //단가가 0이 아닌경우
-                        ProductTable.inputPriceType(_rowSaleD, 2, (string)"일괄변경");
+                        ProductTable.inputPriceType(_rowSaleD, 2, "일괄변경");
                 }
                 else
-                    ProductTable.inputPriceType(_rowSaleD, 2, (string)"일괄변경");
+                    ProductTable.inputPriceType(_rowSaleD, 2, "일괄변경");
             }
 
             if (chkSaveBasicPrice.IsChecked == true)
             {
-                ProductTable.inputPriceType(_rowSaleD, 1, (string)"일괄변경");
+                ProductTable.inputPriceType(_rowSaleD, 1, "일괄변경");
             }
 
             // 거래명세 상세 UPDATE

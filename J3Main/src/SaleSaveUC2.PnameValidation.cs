@@ -119,7 +119,7 @@ namespace J3Main
 
             // The stock-raising and animal-trace locks both show the same message. Either trace
             // number present on the line blocks the product change.
-            if (GVar.ConfigDB.AddonStockraising && !string.IsNullOrEmpty((string)prodRow2["stockno"].ToString()))
+            if (GVar.ConfigDB.AddonStockraising && !string.IsNullOrEmpty(prodRow2["stockno"].ToString()))
             {
                 MjLib.MsgBox.ShowError("축산물 이력이 등록되어 있어 수정이 불가능 합니다.", "");
                 dataGrid1.View.HideEditor();
@@ -129,7 +129,7 @@ namespace J3Main
                 }
                 return;
             }
-            if (GVar.ConfigDB.AddonAnimalTrace && !string.IsNullOrEmpty((string)prodRow2["animal_no"].ToString()))
+            if (GVar.ConfigDB.AddonAnimalTrace && !string.IsNullOrEmpty(prodRow2["animal_no"].ToString()))
             {
                 MjLib.MsgBox.ShowError("축산물 이력이 등록되어 있어 수정이 불가능 합니다.", "");
                 dataGrid1.View.HideEditor();

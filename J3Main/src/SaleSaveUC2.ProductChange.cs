@@ -268,8 +268,8 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
 
             if (m_dbDet.IsValidInput(SaveMode.ADDNEW, tmpRow) == false)
             {
-                if ((string)m_dbDet.LastInvalidErrMessage != string.Empty)
-                    MessageBox.Show((string)m_dbDet.LastInvalidErrMessage);
+                if (m_dbDet.LastInvalidErrMessage != string.Empty)
+                    MessageBox.Show(m_dbDet.LastInvalidErrMessage);
                 else
                     MessageBox.Show(Properties.Resources.Str03985);
 

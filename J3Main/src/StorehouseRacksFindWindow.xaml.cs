@@ -65,7 +65,7 @@ namespace J3Main
             m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup", 1));
             // The "a" alias matches the table alias used in GetSqlSelect and in the extra where
             // clauses and search fields.
-            m_helper = new FindWindowHelper(this, this.dataGrid1, (string)Properties.Resources.Str01333, m_dbObject, m_FindSetupWindow, m_cfgForm, "a");
+            m_helper = new FindWindowHelper(this, this.dataGrid1, Properties.Resources.Str01333, m_dbObject, m_FindSetupWindow, m_cfgForm, "a");
             
         }
 

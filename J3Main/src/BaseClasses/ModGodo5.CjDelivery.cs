@@ -224,7 +224,7 @@ namespace J3Main.BaseClasses
                 DataRow newDr = dt.NewRow();
                 newDr["orderNo"] = dr["midx"].ToString(); //고도몰 주문번호
                 newDr["detail_sno"] = dr["seq"].ToString(); //단품일련번호
-                newDr["CUST_ID"] = (string)GVar.ConfigDB.GetValue("CJ택배고객ID", ""); //고객ID
+                newDr["CUST_ID"] = GVar.ConfigDB.GetValue("CJ택배고객ID", ""); //고객ID
                 newDr["RCPT_YMD"] = System.DateTime.Today.ToString("yyyyMMdd"); //접수일자(송장등록일자)
                 // The customer-use number is "order;serial" when a serial exists, and the order
                 // number alone when it does not.
@@ -391,9 +391,9 @@ namespace J3Main.BaseClasses
 
                 // The account ID is stored in upper case for both the registering and the
                 // modifying user.
-                newDr["REG_EMP_ID"] = ((string)GVar.ConfigDB.GetValue("CJ택배계정ID", "")).ToUpper(); //등록자ID
+                newDr["REG_EMP_ID"] = GVar.ConfigDB.GetValue("CJ택배계정ID", "").ToUpper(); //등록자ID
                 newDr["REG_DTIME"] = DateTime.Now; //등록일시
-                newDr["MODI_EMP_ID"] = ((string)GVar.ConfigDB.GetValue("CJ택배계정ID", "")).ToUpper(); //변경자ID
+                newDr["MODI_EMP_ID"] = GVar.ConfigDB.GetValue("CJ택배계정ID", "").ToUpper(); //변경자ID
                 newDr["MODI_DTIME"] = DateTime.Now; //변경일시
 
                 // The joined serials of all items merged into this waybill are carried on to the
@@ -527,7 +527,7 @@ namespace J3Main.BaseClasses
             strExpStr += " WHERE";
             // The customer ID is placed directly into the SQL text, so backslashes and single
             // quotes are doubled first.
-            strExpStr += " a.cust_id = '" + ((string)GVar.ConfigDB.GetValue("CJ택배고객ID", "")).Replace("\\", "\\\\").Replace("'", "''") + "'";
+            strExpStr += " a.cust_id = '" + GVar.ConfigDB.GetValue("CJ택배고객ID", "").Replace("\\", "\\\\").Replace("'", "''") + "'";
 
             strInvcNo = GVar.Db.ExecuteScalar(strExpStr, false); //최대송장번호
             if (strInvcNo == "")

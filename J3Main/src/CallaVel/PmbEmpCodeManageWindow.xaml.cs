@@ -493,7 +493,7 @@ namespace CallaVel
             if (drv == null) return false;
             // Codes are parsed as int here, while RefreshSheetRow accepts long; a code beyond int
             // range throws at this point.
-            Code_Result = int.Parse((string)drv.Row["code"].ToString());
+            Code_Result = int.Parse(drv.Row["code"].ToString());
             // Setting DialogResult closes a dialog on its own; Close() then triggers
             // Window_Closing, which saves layout and settings.
             DialogResult = true;

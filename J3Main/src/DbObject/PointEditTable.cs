@@ -89,7 +89,7 @@ namespace J3Main.DbObject
             }
             // The key read back here is the one later edits use in their WHERE clause on nidx.
             int AutoCode = m_db.GetLastInsertID();                          // AutoCode 값을 Parameter에 할당
-            _dtRow[(string)KeyField] = AutoCode;
+            _dtRow[KeyField] = AutoCode;
             return true;
         }
 

@@ -351,7 +351,7 @@ namespace J3Main.BaseClasses.Report
             m_Row = _nRow;
             // Any value that does not convert to a positive int becomes "-1", which RefreshData
             // treats as "no inspection yet". In that case only the header fields are filled.
-            m_sAcc_Midx = (GMod.ConvertToInt(m_Row["accept_ins_midx"]) > 0 ? (string)m_Row["accept_ins_midx"].ToString() : "-1");
+            m_sAcc_Midx = (GMod.ConvertToInt(m_Row["accept_ins_midx"]) > 0 ? m_Row["accept_ins_midx"].ToString() : "-1");
             m_iBuy_Midx = GMod.ConvertToInt(m_Row["midx"]);
             m_iBuy_Seq = GMod.ConvertToInt(m_Row["seq"]);
 

@@ -113,7 +113,7 @@ namespace J3Main.BaseClasses.Report
                 double qty = 0;
                 // A row is dropped only when its first cell holds text and all 18 quantities add
                 // up to zero. A row whose first cell is empty is kept as it is.
-                if ((string)sourceTable.Rows[n][0].ToString() != "")
+                if (sourceTable.Rows[n][0].ToString() != "")
                 {
                     // The first 18 columns of the query are the size quantities, free and then
                     // d100 to d260. This loop sums them by position, so a column placed ahead of
