@@ -107,7 +107,7 @@ namespace J3Main
 
         private bool InitControls()
         {
-            ((TextBox)txtRemarks).MaxLength = 100;
+            txtRemarks.MaxLength = 100;
 
             CustomersFindWindow.Params parms = new CustomersFindWindow.Params("");
             parms.BizMode = BizMode.SALE;
@@ -147,7 +147,7 @@ namespace J3Main
             ControlsUtil.SetTabStop(dtpDealDate, m_cfgForm.GetValue("TabStop_주문일자", "False") == "True");
             ControlsUtil.SetTabStop(dtpPlandate, m_cfgForm.GetValue("TabStop_납품예정일", "False") == "True");
             fbEmployee.IsTabStop = m_cfgForm.GetValue("TabStop_담당자", "False") == "True"; 
-            ((Control)txtRemarks).IsTabStop = m_cfgForm.GetValue("TabStop_주문비고", "False") == "True";
+            txtRemarks.IsTabStop = m_cfgForm.GetValue("TabStop_주문비고", "False") == "True";
 
             // The configured grid columns that Enter stops on, separated by semicolons.
             m_gridTabStops = m_cfgForm.GetValue("MainGrid_TabStop", "pname;cname;ctel;asmemo;cost").Split(';');

@@ -60,37 +60,37 @@ namespace J3Main
             txtCh_cover1.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtCh_cover2.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtCh_cover3.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
-            ((TextBox)txtCh_cover1).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtCh_cover2).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtCh_cover3).TextAlignment = TextAlignment.Center;
+            txtCh_cover1.TextAlignment = TextAlignment.Center;
+            txtCh_cover2.TextAlignment = TextAlignment.Center;
+            txtCh_cover3.TextAlignment = TextAlignment.Center;
 
             txtCh_handle1.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtCh_handle2.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtCh_handle3.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
-            ((TextBox)txtCh_handle1).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtCh_handle2).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtCh_handle3).TextAlignment = TextAlignment.Center;
+            txtCh_handle1.TextAlignment = TextAlignment.Center;
+            txtCh_handle2.TextAlignment = TextAlignment.Center;
+            txtCh_handle3.TextAlignment = TextAlignment.Center;
 
             txtMortis_width1.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtMortis_width2.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtMortis_width3.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
-            ((TextBox)txtMortis_width1).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtMortis_width2).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtMortis_width3).TextAlignment = TextAlignment.Center;
+            txtMortis_width1.TextAlignment = TextAlignment.Center;
+            txtMortis_width2.TextAlignment = TextAlignment.Center;
+            txtMortis_width3.TextAlignment = TextAlignment.Center;
 
             txtMortis_range1.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtMortis_range2.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtMortis_range3.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
-            ((TextBox)txtMortis_range1).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtMortis_range2).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtMortis_range3).TextAlignment = TextAlignment.Center;
+            txtMortis_range1.TextAlignment = TextAlignment.Center;
+            txtMortis_range2.TextAlignment = TextAlignment.Center;
+            txtMortis_range3.TextAlignment = TextAlignment.Center;
 
             txtMortis_height1.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtMortis_height2.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
             txtMortis_height3.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
-            ((TextBox)txtMortis_height1).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtMortis_height2).TextAlignment = TextAlignment.Center;
-            ((TextBox)txtMortis_height3).TextAlignment = TextAlignment.Center;
+            txtMortis_height1.TextAlignment = TextAlignment.Center;
+            txtMortis_height2.TextAlignment = TextAlignment.Center;
+            txtMortis_height3.TextAlignment = TextAlignment.Center;
         }
 
         private void InitLoaded()
@@ -196,9 +196,9 @@ namespace J3Main
                     SetCheckBox("chkMortis_range",               (bool)dr["judg_mortis_range"]);
                     SetCheckBox("chkMortis_height",              (bool)dr["judg_mortis_height"]);
                     SetCheckBox("chkResult",                     (bool)dr["result"]);
-                    ((TextBox)txtPubDate).Text = dr["PubDate"].ToString();
-                    ((TextBox)txtPublisher).Text = dr["Publisher"].ToString();
-                    ((TextBox)txtPubNum).Text = dr["PubNum"].ToString();
+                    txtPubDate.Text = dr["PubDate"].ToString();
+                    txtPublisher.Text = dr["Publisher"].ToString();
+                    txtPubNum.Text = dr["PubNum"].ToString();
                 }
 
                 i++;
@@ -246,13 +246,13 @@ namespace J3Main
         private void SetTextBox(string sTextBox, string sValue)
         {
             MjNumericBox mjNbox = (MjNumericBox)this.FindName(sTextBox);
-            ((TextBox)mjNbox).Text = string.Format("{0:#,###" + (mjNbox.DecimalPlaces > 0 ? "." + new string('#', mjNbox.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
+            mjNbox.Text = string.Format("{0:#,###" + (mjNbox.DecimalPlaces > 0 ? "." + new string('#', mjNbox.DecimalPlaces) : "") + "}", GMod.ConvertToDouble(sValue));
         }
 
         private double GetTextBoxValue(string sTextBox)
         {
             MjNumericBox mjNbox = (MjNumericBox)this.FindName(sTextBox);
-            return GMod.ConvertToDouble(((TextBox)mjNbox).Text);
+            return GMod.ConvertToDouble(mjNbox.Text);
         }
 
         /// <summary>
@@ -364,11 +364,11 @@ namespace J3Main
             row["judg_mortis_width"]         = chkMortis_widthY.IsChecked.Value ? 1 : 0;
             row["judg_mortis_range"]         = chkMortis_rangeY.IsChecked.Value ? 1 : 0;
             row["judg_mortis_height"]        = chkMortis_heightY.IsChecked.Value ? 1 : 0;
-            row["publisher"]                 = ((TextBox)txtPublisher).Text;
+            row["publisher"]                 = txtPublisher.Text;
             // The issue date comes from txtPubDate, or the current time when that text is not a date.
             DateTime dtPub;
             row["pubdate"]                  = DateTime.TryParse(txtPubDate.Text, out dtPub) ? dtPub : DateTime.Now;
-            row["pubnum"]                    = ((TextBox)txtPubNum).Text;
+            row["pubnum"]                    = txtPubNum.Text;
             row["result"]                    = chkResultY.IsChecked.Value ? 1 : 0;
 
             // Sample-specific values come from the controls whose names end in the sample number.
@@ -413,7 +413,7 @@ namespace J3Main
 
                     if ((bool)dr["judg_mortis_height"] != chkMortis_heightY.IsChecked.Value)
                         return true;
-                    if (dr["publisher"].ToString() != ((TextBox)txtPublisher).Text)
+                    if (dr["publisher"].ToString() != txtPublisher.Text)
                         return true;
                     
                     if ((bool)dr["result"] != chkResultY.IsChecked.Value)

@@ -159,7 +159,7 @@ namespace J3Main {
         }
         void SetTextBox(String sTextBox, string sValue) {
             MjWpfControls.MjNumericBox box = (MjWpfControls.MjNumericBox)this.FindName(sTextBox);
-            ((TextBox)box).Text = GMod.ConvertToDouble(sValue).ToString("N" + box.DecimalPlaces);
+            box.Text = GMod.ConvertToDouble(sValue).ToString("N" + box.DecimalPlaces);
         }
         Double GetTextBoxValue(String sTextBox) {
             return GMod.ConvertToDouble(((TextBox)(MjWpfControls.MjNumericBox)this.FindName(sTextBox)).Text);

@@ -278,7 +278,7 @@ namespace J3Main
             if (win != null)
             {
                 win.Close();
-                win = (Window)Modules.ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
+                win = Modules.ControlsUtil.GetExistWindow(typeof(CallaVel.RecvPaySaveWindow_modeless));
             }
             if (win != null)
                 return;

@@ -454,13 +454,13 @@ namespace J3Main
             string sBefYear = string.Empty;
             // The same day one year back, used for the last-year ranges. AddMonths clamps to the
             // last valid day, so a leap-day date maps to the 28th of February.
-            DateTime N = ((DateEdit)dtpDate).DateTime.AddMonths(-12);
+            DateTime N = dtpDate.DateTime.AddMonths(-12);
 
-            sYear = ((DateEdit)dtpDate).DateTime.ToString("yyyy");
-            sMonth = ((DateEdit)dtpDate).DateTime.ToString("MM");
+            sYear = dtpDate.DateTime.ToString("yyyy");
+            sMonth = dtpDate.DateTime.ToString("MM");
             sBefYear = N.ToString("yyyy");
 
-            lab_date.Content = "[" + ((DateEdit)dtpDate).DateTime.ToString("yyyy-MM-dd") + "] 매출현황";
+            lab_date.Content = "[" + dtpDate.DateTime.ToString("yyyy-MM-dd") + "] 매출현황";
 
             // strWhere ends with WHERE, so every query built from it must add the date condition
             // next. strWhere_Cat begins with AND and has to follow that condition.
@@ -513,7 +513,7 @@ namespace J3Main
             strSql = strSelectSum;
             // The first day of the selected month through the selected day. For the 15th, that is
             // days 1 to 15 of the same month.
-            strSql = strSql + string.Format(" s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", ((DateEdit)dtpDate).DateTime.ToString("yyyy-MM-01"), dtpDate.DateText); // 매출일자검색
+            strSql = strSql + string.Format(" s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.DateTime.ToString("yyyy-MM-01"), dtpDate.DateText); // 매출일자검색
             strSql = strSql + strWhere_Cat;
 
             txt_PreMonthSum_Name.Content = sYear + "년도 " + sMonth + "월 당일기준 누계 매출액:";
@@ -660,7 +660,7 @@ namespace J3Main
             strSql = string.Empty;
             strSql = "SELECT CONCAT('[',p.code1,'] ', d.pname) AS name, IFNULL(SUM(d.sup_amt), 0) AS sumval";
             strSql = strSql + strWhere;
-            strSql = strSql + string.Format(" s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", ((DateEdit)dtpDate).DateTime.ToString("yyyy-MM-01"), dtpDate.DateText);
+            strSql = strSql + string.Format(" s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.DateTime.ToString("yyyy-MM-01"), dtpDate.DateText);
             strSql = strSql + strWhere_Cat;
             strSql = strSql + " GROUP BY CONCAT('[',p.code1,'] ', d.pname)";
             strSql = strSql + " HAVING SUM(d.sup_amt) > 0";
@@ -690,7 +690,7 @@ namespace J3Main
             strSql = string.Empty;
             strSql = "SELECT CONCAT('[',c.code1,'] ', c.comp_name) AS name, IFNULL(SUM(d.sup_amt), 0) AS sumval, c.code";
             strSql = strSql + strWhere;
-            strSql = strSql + string.Format(" s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", ((DateEdit)dtpDate).DateTime.ToString("yyyy-MM-01"), dtpDate.DateText);
+            strSql = strSql + string.Format(" s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDate.DateTime.ToString("yyyy-MM-01"), dtpDate.DateText);
             strSql = strSql + strWhere_Cat;
             strSql = strSql + " GROUP BY CONCAT('[',c.code1,'] ', c.comp_name), c.code";
             strSql = strSql + " HAVING SUM(d.sup_amt) > 0";

@@ -67,11 +67,11 @@ namespace J3Main
 
             if (GVar.ConfigDB.AddonOfficesDirector)
             {
-                J3Main.Modules.FillComboBoxUtil.Fill((ComboBox)this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                J3Main.Modules.FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 1, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             }
             else
             {
-                J3Main.Modules.FillComboBoxUtil.Fill((ComboBox)this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
+                J3Main.Modules.FillComboBoxUtil.Fill(this.cmbOffice, OfficesTable.GetFillComboBoxData(false, 0, ""), FillComboBoxUtil.TopItemType.ALL, GVar.LoginUser.OfficeCode);
             }
 
             if (GVar.LoginUser.IsAdmin == false) cmbOffice.IsEnabled = false;

@@ -52,18 +52,18 @@ namespace J3Main
             // If the shared load step fails, the window closes before any fields are filled.
             if (!GMod.WindowLoadedCommon(this, m_cfgForm)) { this.Close(); return; }
 
-            ((TextBox)txtBelnenor_key_p).MaxLength = 30;
-            ((TextBox)txtBelnenor_front).MaxLength = 20;
-            ((TextBox)txtBelnenor_back).MaxLength = 20;
-            ((TextBox)txtBelnenor_door_norm).MaxLength = 40;
-            ((TextBox)txtBelnenor_hingebar).MaxLength = 30;
-            ((TextBox)txtBelnenor_habu).MaxLength = 30;
-            ((TextBox)txtBelnenor_gap).MaxLength = 30;
-            ((TextBox)txtBelnenor_pin_p).MaxLength = 30;
-            ((TextBox)txtBelnenor_key_k).MaxLength = 30;
-            ((TextBox)txtBelnenor_anka_k).MaxLength = 30;
-            ((TextBox)txtBelnenor_paint_text).MaxLength = 30;
-            ((TextBox)txtSiteaddr).MaxLength = 100;
+            txtBelnenor_key_p.MaxLength = 30;
+            txtBelnenor_front.MaxLength = 20;
+            txtBelnenor_back.MaxLength = 20;
+            txtBelnenor_door_norm.MaxLength = 40;
+            txtBelnenor_hingebar.MaxLength = 30;
+            txtBelnenor_habu.MaxLength = 30;
+            txtBelnenor_gap.MaxLength = 30;
+            txtBelnenor_pin_p.MaxLength = 30;
+            txtBelnenor_key_k.MaxLength = 30;
+            txtBelnenor_anka_k.MaxLength = 30;
+            txtBelnenor_paint_text.MaxLength = 30;
+            txtSiteaddr.MaxLength = 100;
 
             //소수점 길이 지정
             this.txtBelnenor_width.DecimalPlaces = 0;

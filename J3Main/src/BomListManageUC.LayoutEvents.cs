@@ -51,27 +51,27 @@ namespace J3Main
             btnExcel.Click += btnExcel_Click;
 
             cmbHideData.SelectionChanged += cmbHideData_SelectionChanged;
-            ((System.Windows.Controls.Primitives.Selector)cmbProductCategory).SelectionChanged += cmbProductCategory_SelectionChanged;
+            cmbProductCategory.SelectionChanged += cmbProductCategory_SelectionChanged;
             btnProduct.Click += btnProduct_Click;
-            ((System.Windows.Controls.Primitives.Selector)cmbProdCateGroup1).SelectionChanged += cmbProdCateGroup1_SelectionChanged;
-            ((System.Windows.Controls.Primitives.Selector)cmbProdCateGroup2).SelectionChanged += cmbProdCateGroup2_SelectionChanged;
-            ((UIElement)txtNameSearch).PreviewKeyDown += txtNameSearch_PreviewKeyDown;
+            cmbProdCateGroup1.SelectionChanged += cmbProdCateGroup1_SelectionChanged;
+            cmbProdCateGroup2.SelectionChanged += cmbProdCateGroup2_SelectionChanged;
+            txtNameSearch.PreviewKeyDown += txtNameSearch_PreviewKeyDown;
             chkPlus.Click += chkPlus_Click;
 
             // Left product list
             expLeft.Expanded += expLeft_Expanded;
             expLeft.Collapsed += expLeft_Collapsed;
             cmbHideData_Prod_Left.SelectionChanged += cmbHideData_Prod_Left_SelectionChanged;
-            ((System.Windows.Controls.Primitives.Selector)cmbProductCategory_Prod_Left).SelectionChanged += cmbProductCategory_Prod_Left_SelectionChanged;
+            cmbProductCategory_Prod_Left.SelectionChanged += cmbProductCategory_Prod_Left_SelectionChanged;
             btnProduct_Prod_Left.Click += btnProduct_Prod_Left_Click;
             txtFind_Left.KeyDown += txtFind_Left_KeyDown;
             btnFindSetup_Left.Click += btnFindSetup_Left_Click;
             ((DataViewBase)tableView_Prod_Left).FocusedRowChanged += tableView_Prod_Left_FocusedRowChanged;
 
             // Trees
-            ((UIElement)txtTreeSearch).PreviewKeyDown += txtTreeSearch_PreviewKeyDown;
+            txtTreeSearch.PreviewKeyDown += txtTreeSearch_PreviewKeyDown;
             btnBomListSeq.Click += btnBomListSeq_Click;
-            ((System.Windows.Controls.Primitives.Selector)cmbBomListSeq).SelectionChanged += cmbBomListSeq_SelectionChanged;
+            cmbBomListSeq.SelectionChanged += cmbBomListSeq_SelectionChanged;
             myTabMain.SelectionChanged += myTabMain_SelectionChanged;
 
             // MouseDown and MouseMove together start a drag, while DragOver and Drop accept one.
@@ -104,14 +104,14 @@ namespace J3Main
             expRight.Expanded += expRight_Expanded;
             expRight.Collapsed += expRight_Collapsed;
             cmbHideData_Prod_Right.SelectionChanged += cmbHideData_Prod_Right_SelectionChanged;
-            ((System.Windows.Controls.Primitives.Selector)cmbTypeName_Prod_Right).SelectionChanged += cmbTypeName_Prod_Right_SelectionChanged;
-            ((System.Windows.Controls.Primitives.Selector)cmbProductCategory_Prod_Right).SelectionChanged += cmbProductCategory_Prod_Right_SelectionChanged;
+            cmbTypeName_Prod_Right.SelectionChanged += cmbTypeName_Prod_Right_SelectionChanged;
+            cmbProductCategory_Prod_Right.SelectionChanged += cmbProductCategory_Prod_Right_SelectionChanged;
             btnProduct_Prod_Right.Click += btnProduct_Prod_Right_Click;
             txtFind_Right.KeyDown += txtFind_Right_KeyDown;
             btnFindSetup_Right.Click += btnFindSetup_Right_Click;
-            ((UIElement)tableView_Prod_Right).DragOver += tableView_Prod_Right_DragOver;
-            ((UIElement)tableView_Prod_Right).MouseMove += tableView_Prod_Right_MouseMove;
-            ((UIElement)tableView_Prod_Right).MouseDown += tableView_Prod_Right_MouseDown;
+            tableView_Prod_Right.DragOver += tableView_Prod_Right_DragOver;
+            tableView_Prod_Right.MouseMove += tableView_Prod_Right_MouseMove;
+            tableView_Prod_Right.MouseDown += tableView_Prod_Right_MouseDown;
         }
 
         /// <summary>

@@ -266,7 +266,7 @@ namespace J3Main
 
             Query = Query + " a.invc_no IN (" + _printinvoice + ")";
 
-            if (((Selector)cmbOrderBy).SelectedIndex == 1)   //order by : 제품순
+            if (cmbOrderBy.SelectedIndex == 1)   //order by : 제품순
             {
                 Query += " ORDER BY a.goodsNm, a.p_clsfcd";
 
@@ -353,9 +353,9 @@ namespace J3Main
 
 
                 //송장 인쇄시 발송인 정보 select 박스 데이터가 있으면 발송인정보 바꿔서 매핑
-                if (((Selector)cmbSaleInvoiceSender).SelectedIndex > 0 )
+                if (cmbSaleInvoiceSender.SelectedIndex > 0 )
                 {
-                    DataRow dr = ((System.Data.DataRowView)(((Selector)cmbSaleInvoiceSender).SelectedItem)).Row; //현재 발송인 선택값 받기
+                    DataRow dr = ((System.Data.DataRowView)(cmbSaleInvoiceSender.SelectedItem)).Row; //현재 발송인 선택값 받기
 
                     for (int row = 0; row < dt.Rows.Count; ++row)
                     {
@@ -373,7 +373,7 @@ namespace J3Main
             }
 
 
-            if (((Selector)cmbOrderBy).SelectedIndex == 1)   //order by : 제품순
+            if (cmbOrderBy.SelectedIndex == 1)   //order by : 제품순
             {
                 dt = GetPnameOrderMst(_printinvoice, dt);
             }
@@ -486,7 +486,7 @@ namespace J3Main
             prevWin.m_bAllalorInvoicePrintYn = true;  //기출력의 경우, 송장번호 초기화/송장출력여부 등이 초기화 되지 않도록
 
             //당일출고는 위에 1행 더 보여야하기 때문에 가로 세로 방향 다르게
-            if (((Selector)cmbInvoiceType).SelectedIndex == 0)
+            if (cmbInvoiceType.SelectedIndex == 0)
             {
                 if (Properties.Settings.Default.Printer_Invoice_PageOrientation != 0)
                     prevWin.m_PageOrientation = (PageOrientation)Properties.Settings.Default.Printer_Invoice_PageOrientation;

@@ -453,7 +453,7 @@ namespace J3Main
 
             m_cfgForm.SetValue("출고요청처리여부", cmbSaleRequest.SelectedIndex.ToString());
 
-            ((Button)btnQuery).RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+            btnQuery.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
 
         private DataRow GetRequestInfo(DataRow _nRow, DataTable _dtCafe24Table)

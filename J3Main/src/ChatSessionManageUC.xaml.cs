@@ -190,7 +190,7 @@ namespace J3Main
             try
             {
                 int ocode = GetCurrentOcode();
-                string findStr = ((TextBox)txtFind).Text.Trim();
+                string findStr = txtFind.Text.Trim();
 
                 // 여기서는 결과를 Dictionary로 그룹핑
                 string sSQL = " SELECT cs.midx, cs.channel_id, cs.chat_id";

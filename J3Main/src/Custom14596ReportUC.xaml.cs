@@ -42,7 +42,7 @@ namespace J3Main
 		{
 			// If the shared load step fails, false is returned and the caller closes the form
 			// before the grids are set up.
-			if (!((MdiChildCommon)this).LoadedCommon(m_cfgForm))
+			if (!this.LoadedCommon(m_cfgForm))
 			{
 				return false;
 			}
@@ -55,7 +55,7 @@ namespace J3Main
 
 		private void InitSpread1()
 		{
-			dataGrid1.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
+			dataGrid1.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 			dataGrid1.SetColumnTypeNumber("sumqty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			dataGrid1.SetColumnTypeNumber("sumsup", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -65,7 +65,7 @@ namespace J3Main
 
 		private void InitSpread2()
 		{
-			dataGrid2.SetMjStyle(m_cfgGrid, (Control)this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
+			dataGrid2.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW, MjDataGrid.CustomSummaryType.None);
 			dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, false, false, true, false);
 			dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, false, false, true, false);
 			dataGrid2.SetColumnTypeNumber("sup_amt", GVar.ConfigDB.OptAmtDecNum, false, false, true, false);
@@ -107,7 +107,7 @@ namespace J3Main
 
 		private void Window_Closing(object sender, ItemCancelEventArgs e)
 		{
-			((MdiChildCommon)this).ClosingCommon(m_cfgForm);
+			this.ClosingCommon(m_cfgForm);
 			dataGrid1.MjSaveLayout();
 			dataGrid2.MjSaveLayout();
 		}
@@ -220,14 +220,14 @@ namespace J3Main
 			// rows.
 			if (dataTable.Rows.Count == 0)
 			{
-				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, (Control)this, false, 1000);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
 				return;
 			}
 			string[] totalColumns = new string[4] { "sumqty", "sumsup", "sumvat", "sumtot" };
 			// Subtotal rows are grouped on comp_name. The ORDER BY sorts by comp_name first so
 			// that each customer's rows are next to each other before subtotals are added.
 			dataGrid1.AddSubTotalRowSingleIndicate(dataTable, "comp_name", totalColumns, Properties.Resources.Str04549, "", false);
-			((UIElement)((GridControl)dataGrid1).View).Focus();
+			((GridControl)dataGrid1).View.Focus();
 		}
 
 		private void RefreshSheet2()
@@ -261,14 +261,14 @@ namespace J3Main
 			((DataControlBase)dataGrid2).ItemsSource = dataTable;
 			if (dataTable.Rows.Count == 0)
 			{
-				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, (Control)this, false, 1000);
+				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
 				return;
 			}
 			string[] totalColumns = new string[4] { "qty", "sup_amt", "vat", "tot_amt" };
 			// Detail rows get a subtotal per sale (midx) and show comp_name as the label. This
 			// relies on the ORDER BY keeping each midx's lines together.
 			dataGrid2.AddSubTotalRowSingleIndicate(dataTable, "midx", totalColumns, Properties.Resources.Str04549, "comp_name", false);
-			((UIElement)((GridControl)dataGrid2).View).Focus();
+			((GridControl)dataGrid2).View.Focus();
 		}
 
 		private void btnPrint_Click(object sender, RoutedEventArgs e)
@@ -288,7 +288,7 @@ namespace J3Main
 			val2.Header.Title = $"{Title}({tabItem.Header.ToString()})";
 			val2.Header.LeftText = GVar.LoginUser.OfficeName;
 			val2.Header.CenterText = string.Format(Properties.Resources.Str04019, termDate.Text1, termDate.Text2);
-			val.PrintDialog(val2, false, (Window)null, true);
+			val.PrintDialog(val2, false, null, true);
 		}
 
 		private void btnExcel_Click(object sender, RoutedEventArgs e)

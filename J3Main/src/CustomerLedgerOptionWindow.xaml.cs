@@ -274,20 +274,20 @@ namespace J3Main
             m_helper.SaveSettingCheckBox(this.chk14, "매입_매출처원장_계산서발행분조회");
             m_helper.SaveSettingCheckBox(this.chk15, "매입_매출처원장_인쇄시거래처명포함");
             // The TextBox casts assume these controls derive from TextBox.
-            m_cfgForm.SetValue("매입_매출처원장_인쇄제목", ((TextBox)this.txtPrintTitle).Text);
-            m_cfgForm.SetValue("매입_매출처원장_계좌번호", ((TextBox)this.txtBankBook_direct).Text);
-            m_cfgForm.SetValue("매입_매출처원장_전화번호", ((TextBox)this.txtTelNo_direct).Text);
+            m_cfgForm.SetValue("매입_매출처원장_인쇄제목", this.txtPrintTitle.Text);
+            m_cfgForm.SetValue("매입_매출처원장_계좌번호", this.txtBankBook_direct.Text);
+            m_cfgForm.SetValue("매입_매출처원장_전화번호", this.txtTelNo_direct.Text);
 
             // The printed phone number is resolved now, from whichever textbox matches the
             // selected source, and stored apart from the typed number. Index 1 stores the office
             // number as read when the combo was set.
             if (this.cmbTelType.SelectedIndex == 0)
             {
-                m_cfgForm.SetValue("매입_매출처원장_인쇄전화번호", ((TextBox)this.txtTelNo_direct).Text);
+                m_cfgForm.SetValue("매입_매출처원장_인쇄전화번호", this.txtTelNo_direct.Text);
             }
             else
             {
-                m_cfgForm.SetValue("매입_매출처원장_인쇄전화번호", ((TextBox)this.txtTelNo_Office).Text);
+                m_cfgForm.SetValue("매입_매출처원장_인쇄전화번호", this.txtTelNo_Office.Text);
             }
 
             m_helper.SaveSettingCheckBox(this.chk16, "매입_매출처원장_거래처약칭표시");
@@ -412,7 +412,7 @@ namespace J3Main
 
         public string GetPrintTitle()
         {
-            return ((TextBox)this.txtPrintTitle).Text;
+            return this.txtPrintTitle.Text;
         }
 
         /// <summary>
@@ -428,7 +428,7 @@ namespace J3Main
         /// </summary>
         public string GetBankBookText()
         {
-            return ((TextBox)this.txtBankBook_direct).Text;
+            return this.txtBankBook_direct.Text;
         }
         #endregion
 

@@ -95,15 +95,15 @@ namespace J3Main
                     int logIdx = m_fromIndex + iSuccessCount - 1;
 
                     //구분1~3
-                    if (!((ComboBox)cmbCustCateName).Text.Equals("*"))
+                    if (!cmbCustCateName.Text.Equals("*"))
                     {
                         row["cust_cate_code"] = GetCustomerCateCode("customer_category", row["cust_cate_name"].ToString(), logIdx, cmbCustCateName);
                     }
-                    if (!((ComboBox)cmbCustCate2Name).Text.Equals("*"))
+                    if (!cmbCustCate2Name.Text.Equals("*"))
                     {
                         row["cust_cate2_code"] = GetCustomerCateCode("customer_category2", row["cust_cate2_name"].ToString(), logIdx, cmbCustCate2Name);
                     }
-                    if (!((ComboBox)cmbCustCate3Name).Text.Equals("*"))
+                    if (!cmbCustCate3Name.Text.Equals("*"))
                     {
                         row["cust_cate3_code"] = GetCustomerCateCode("customer_category3", row["cust_cate3_name"].ToString(), logIdx, cmbCustCate3Name);
                     }

@@ -134,11 +134,11 @@ namespace J3Main
         /// </summary>
         private void Image_Serch(Image _img)
         {
-            if (((System.Windows.Controls.Image)_img).Source != null)
+            if (_img.Source != null)
             {
                 string fileName = string.Empty;
                 string str = "";
-                BitmapImage source = (BitmapImage)((System.Windows.Controls.Image)_img).Source;
+                BitmapImage source = (BitmapImage)_img.Source;
                 // Images loaded from application resources have a "pack" URI with no local file to
                 // open, so they are skipped. This assumes ToString has at least 4 characters; a
                 // shorter one would throw.
@@ -168,7 +168,7 @@ namespace J3Main
                 bitmapImage.BeginInit();
                 bitmapImage.UriSource = new Uri(fileName);
                 bitmapImage.EndInit();
-                ((Freezable)bitmapImage).Freeze();
+                bitmapImage.Freeze();
                 if (this.m_bImageFtp)
                 {
                     long fileSize = GMod.GetFileSize(bitmapImage.UriSource.LocalPath);
@@ -181,12 +181,12 @@ namespace J3Main
                         return;
                     }
                 }
-                ((System.Windows.Controls.Image)_img).Source = (ImageSource)bitmapImage;
-                ((System.Windows.Controls.Image)_img).Tag = ((ImageSource)bitmapImage).ToString();
+                _img.Source = (ImageSource)bitmapImage;
+                _img.Tag = ((ImageSource)bitmapImage).ToString();
                 // Only pictures whose Name matches img1 or img2 set a change flag. Any other name
                 // returns after the picture is shown, so no flag is set.
                 DataRow row = this.m_dtTable.Rows[0];
-                string index = ((FrameworkElement)_img).Name.ToString();
+                string index = _img.Name.ToString();
                 if (index != null)
                 {
                     if (!(index == "img1"))
@@ -210,23 +210,23 @@ namespace J3Main
         private void btnDelete1_Click(object sender, RoutedEventArgs e)
         {
             bool flag = true;
-            if (((System.Windows.Controls.Image)this.img1).Source == null)
+            if (this.img1.Source == null)
                 flag = false;
             if (flag)
                 this.m_dtTable.Rows[0]["pic1_change"] = 1;
-            ((System.Windows.Controls.Image)this.img1).Source = (ImageSource)null;
-            ((System.Windows.Controls.Image)this.img1).Tag = string.Empty;
+            this.img1.Source = (ImageSource)null;
+            this.img1.Tag = string.Empty;
         }
 
         private void btnDelete2_Click(object sender, RoutedEventArgs e)
         {
             bool flag = true;
-            if (((System.Windows.Controls.Image)this.img2).Source == null)
+            if (this.img2.Source == null)
                 flag = false;
             if (flag)
                 this.m_dtTable.Rows[0]["pic2_change"] = 1;
-            ((System.Windows.Controls.Image)this.img2).Source = (ImageSource)null;
-            ((System.Windows.Controls.Image)this.img2).Tag = string.Empty;
+            this.img2.Source = (ImageSource)null;
+            this.img2.Tag = string.Empty;
         }
 
         private void cmbintype_nm_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -271,7 +271,7 @@ namespace J3Main
                 {
                     // A name mismatch only warns the user. The found record is still applied.
                     if (this.m_modmdeq.Mdeqcustinfo.companyName.ToString() != this.txtCompName.Text)
-                        MsgBox.ShowInformation((Window)this, "입력된 거래처[" + this.txtCompName.Text + "]가 통합정보시스템에 조회된 거래처[" + this.m_modmdeq.Mdeqcustinfo.companyName.ToString() + "]와 다릅니다.", "");
+                        MsgBox.ShowInformation(this, "입력된 거래처[" + this.txtCompName.Text + "]가 통합정보시스템에 조회된 거래처[" + this.m_modmdeq.Mdeqcustinfo.companyName.ToString() + "]와 다릅니다.", "");
                     this.txtbcncCode.Text = this.m_modmdeq.Mdeqcustinfo.bcncCode;
                     this.labMdeqcompanyName.Content = this.m_modmdeq.Mdeqcustinfo.companyName;
                     this.labMdeqentpAddr.Content = this.m_modmdeq.Mdeqcustinfo.entpAddr;
@@ -289,13 +289,13 @@ namespace J3Main
                 }
                 else
                 {
-                    MsgBox.ShowInformation((Window)this, "통합정보시스템의 데이터베이스에 입력된 거래처와 사업자등록번호로 등록된 거래처를 찾지 못했습니다. \r\n통합정보시스템에서 거래처코드를 찾아서 직접입력해주세요.", "");
+                    MsgBox.ShowInformation(this, "통합정보시스템의 데이터베이스에 입력된 거래처와 사업자등록번호로 등록된 거래처를 찾지 못했습니다. \r\n통합정보시스템에서 거래처코드를 찾아서 직접입력해주세요.", "");
                 }
             }
             else if (this.m_modmdeq.Obtainbcnc(this.txtbcncCode.Text, 1))
             {
                 if (this.m_modmdeq.Mdeqcustinfo.companyName.ToString() != this.txtCompName.Text)
-                    MsgBox.ShowInformation((Window)this, "입력된 거래처[" + this.txtCompName.Text + "]가 통합정보시스템에 조회된 거래처[" + this.m_modmdeq.Mdeqcustinfo.companyName.ToString() + "]와 다릅니다.", "");
+                    MsgBox.ShowInformation(this, "입력된 거래처[" + this.txtCompName.Text + "]가 통합정보시스템에 조회된 거래처[" + this.m_modmdeq.Mdeqcustinfo.companyName.ToString() + "]와 다릅니다.", "");
                 this.txtbcncCode.Text = this.m_modmdeq.Mdeqcustinfo.bcncCode;
                 this.labMdeqcompanyName.Content = this.m_modmdeq.Mdeqcustinfo.companyName;
                 this.labMdeqentpAddr.Content = this.m_modmdeq.Mdeqcustinfo.entpAddr;
@@ -333,11 +333,11 @@ namespace J3Main
                 {
                     case "0":
                         this.cmbintype_nm.SelectedIndex = 0;
-                        ((UIElement)this.cmbintype_nm).IsEnabled = false;
+                        this.cmbintype_nm.IsEnabled = false;
                         this.cmbinplace_nm.SelectedIndex = 0;
-                        ((UIElement)this.cmbinplace_nm).IsEnabled = false;
+                        this.cmbinplace_nm.IsEnabled = false;
                         this.cmboutplace_nm.SelectedIndex = 0;
-                        ((UIElement)this.cmboutplace_nm).IsEnabled = false;
+                        this.cmboutplace_nm.IsEnabled = false;
                         this.Intype_nm.Visibility = Visibility.Hidden;
                         this.InPlace_nm.Visibility = Visibility.Hidden;
                         this.OutPlace_nm.Visibility = Visibility.Hidden;
@@ -368,14 +368,14 @@ namespace J3Main
                                 break;
                         }
                         this.cmbintype_nm.SelectedIndex = 0;
-                        ((UIElement)this.cmbintype_nm).IsEnabled = false;
-                        ((UIElement)this.cmbinplace_nm).IsEnabled = true;
-                        ((ItemsControl)this.cmbinplace_nm).ItemsSource = (IEnumerable)null;
-                        ((UIElement)this.cmboutplace_nm).IsEnabled = true;
+                        this.cmbintype_nm.IsEnabled = false;
+                        this.cmbinplace_nm.IsEnabled = true;
+                        this.cmbinplace_nm.ItemsSource = (IEnumerable)null;
+                        this.cmboutplace_nm.IsEnabled = true;
                         // The last argument selects the place list for this animal type: "0" here
                         // and "1" in the next case. Both place combos share the stored place_nm.
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "0"), FillComboBoxUtil.TopItemType.NONE, null);
-                        FillComboBoxUtil.Fill((ComboBox)this.cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "0"), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill(this.cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "0"), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill(this.cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "0"), FillComboBoxUtil.TopItemType.NONE, null);
                         this.cmbinplace_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm", this.m_dtTable.Rows[0]["place_nm"].ToString(), 0);
                         this.cmboutplace_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm", this.m_dtTable.Rows[0]["place_nm"].ToString(), 0);
                         this.Cust_type.Visibility = Visibility.Hidden;
@@ -404,12 +404,12 @@ namespace J3Main
                                 this.OutPlace_nm.Visibility = Visibility.Visible;
                                 break;
                         }
-                        ((UIElement)this.cmbintype_nm).IsEnabled = true;
-                        ((UIElement)this.cmbinplace_nm).IsEnabled = true;
-                        ((UIElement)this.cmboutplace_nm).IsEnabled = true;
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", -1, 0, ""), FillComboBoxUtil.TopItemType.NONE, null);
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "1"), FillComboBoxUtil.TopItemType.NONE, null);
-                        FillComboBoxUtil.Fill((ComboBox)this.cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "1"), FillComboBoxUtil.TopItemType.NONE, null);
+                        this.cmbintype_nm.IsEnabled = true;
+                        this.cmbinplace_nm.IsEnabled = true;
+                        this.cmboutplace_nm.IsEnabled = true;
+                        FillComboBoxUtil.Fill(this.cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", -1, 0, ""), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill(this.cmbinplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "1"), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill(this.cmboutplace_nm, AnimalTraceBuyTable.GetFillComboBoxData("place_nm", -1, 0, "1"), FillComboBoxUtil.TopItemType.NONE, null);
                         this.cmbintype_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("type_nm", this.m_dtTable.Rows[0]["type_nm"].ToString(), 0);
                         this.cmbinplace_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm", this.m_dtTable.Rows[0]["place_nm"].ToString(), 0);
                         this.cmboutplace_nm.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm", this.m_dtTable.Rows[0]["place_nm"].ToString(), 0);
@@ -427,7 +427,7 @@ namespace J3Main
                         {
                             case 0:
                                 this.Intype_nm.Visibility = Visibility.Visible;
-                                ((UIElement)this.cmbintype_nm).IsEnabled = true;
+                                this.cmbintype_nm.IsEnabled = true;
                                 this.lblIntype_nm.Content = "처리 구분:";
                                 break;
                             default:
@@ -438,17 +438,17 @@ namespace J3Main
                         this.OutPlace_nm.Visibility = Visibility.Hidden;
                         // The egg case uses category 1 for every lookup, both for the lists and
                         // for the saved index positions.
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill(this.cmbintype_nm, AnimalTraceBuyTable.GetFillComboBoxData("type_nm", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
                         this.Cust_type.Visibility = Visibility.Visible;
                         this.cmbcust_type.SelectedIndex = 0;
                         // The combo and column names cross over here. cmbcust_type is filled from
                         // "place_nm(chicken)" and read from place_nm, while cmbplace_nm_egg uses
                         // "cust_type" and place_nm2. The fill and the index lookups must use the
                         // same pairing.
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbcust_type, AnimalTraceBuyTable.GetFillComboBoxData("place_nm(chicken)", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill(this.cmbcust_type, AnimalTraceBuyTable.GetFillComboBoxData("place_nm(chicken)", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
                         this.Place_nm_egg.Visibility = Visibility.Visible;
                         this.cmbplace_nm_egg.SelectedIndex = 0;
-                        FillComboBoxUtil.Fill((ComboBox)this.cmbplace_nm_egg, AnimalTraceBuyTable.GetFillComboBoxData("cust_type", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
+                        FillComboBoxUtil.Fill(this.cmbplace_nm_egg, AnimalTraceBuyTable.GetFillComboBoxData("cust_type", -1, 1, ""), FillComboBoxUtil.TopItemType.NONE, null);
                         // Selection is restored only after each combo is filled. Setting the index
                         // before filling would point into the old list.
                         this.cmbcust_type.SelectedIndex = AnimalTraceBuyTable.GetIndexComboBoxData("place_nm(chicken)", this.m_dtTable.Rows[0]["place_nm"].ToString(), 1);
@@ -512,12 +512,12 @@ namespace J3Main
             if (((RadioButton)sender).Name.Equals("radFarm"))
             {
                 this.Farm_no.Visibility = Visibility.Visible;
-                ((UIElement)this.txtFarm_no).IsEnabled = true;
+                this.txtFarm_no.IsEnabled = true;
             }
             else
             {
                 this.Farm_no.Visibility = Visibility.Hidden;
-                ((UIElement)this.txtFarm_no).IsEnabled = false;
+                this.txtFarm_no.IsEnabled = false;
             }
         }
 
@@ -528,7 +528,7 @@ namespace J3Main
         /// </summary>
         private void btnCustEditLog_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon mdiChildCommon = ((MainWindow)Application.Current.MainWindow).MdiChildShow((MdiChildCommon)new CustEditLogWindow(this.Code));
+            MdiChildCommon mdiChildCommon = ((MainWindow)Application.Current.MainWindow).MdiChildShow(new CustEditLogWindow(this.Code));
             if (this.m_dtTable.Rows.Count > 0 && !(this.m_dtTable.Rows[0]["code"].ToString() == ""))
                 ((CustEditLogWindow)(object)mdiChildCommon).SetResult(int.Parse(this.m_dtTable.Rows[0]["code"].ToString()), this.m_dtTable.Rows[0]["comp_name"].ToString());
             this.Close();

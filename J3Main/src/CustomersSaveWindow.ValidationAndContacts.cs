@@ -708,7 +708,7 @@ namespace J3Main
                 int lAddCount = GVar.License.SmartOrderLicenseNum > 0 ? 0 : 1;
                 if (GVar.License.SmartOrderLicenseNum + lAddCount <= lFoundRows)
                 {
-					MsgBox.ShowExclamation((Window)this, Properties.Resources.Str05230, "");
+					MsgBox.ShowExclamation(this, Properties.Resources.Str05230, "");
                     chkUseSmartPhone.IsChecked = false;
                     return;
                 }

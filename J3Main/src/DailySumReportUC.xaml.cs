@@ -2224,7 +2224,7 @@ namespace J3Main
                     _prm.CustomerName = view["comp_alias"].ToString();
                 }
 
-                uc = (MdiChildCommon)new SaleManageUC(BizMode.BUY, _prm);
+                uc = new SaleManageUC(BizMode.BUY, _prm);
             }
             else {
                 SaleSaveUC2.Params _prm = new SaleSaveUC2.Params();
@@ -2264,7 +2264,7 @@ namespace J3Main
                     _prm.CustomerName = view["comp_alias"].ToString();
                 }
 
-                uc = (MdiChildCommon)new SaleSaveUC2(BizMode.BUY, _prm);
+                uc = new SaleSaveUC2(BizMode.BUY, _prm);
                 if (GVar.ConfigDB.AddonMarsaYn) {
                     ((SaleSaveUC2)uc).IsSelectedOcodeToMstOcodeChanged = true;
                     if (this.m_dtTable_Buy != null && this.m_dtTable_Buy.Rows.Count > 0) {
@@ -2364,7 +2364,7 @@ namespace J3Main
                     _prm.CustomerName = view["comp_alias"].ToString();
                 }
 
-                uc = (MdiChildCommon)new SaleManageUC(BizMode.SALE, _prm);
+                uc = new SaleManageUC(BizMode.SALE, _prm);
             }
             else {
                 SaleSaveUC2.Params _prm = new SaleSaveUC2.Params();
@@ -2404,7 +2404,7 @@ namespace J3Main
                     _prm.CustomerName = view["comp_alias"].ToString();
                 }
 
-                uc = (MdiChildCommon)new SaleSaveUC2(BizMode.SALE, _prm);
+                uc = new SaleSaveUC2(BizMode.SALE, _prm);
                 if (GVar.ConfigDB.AddonMarsaYn) {
                     ((SaleSaveUC2)uc).IsSelectedOcodeToMstOcodeChanged = true;
                     if (this.m_dtTable_Sale != null && this.m_dtTable_Sale.Rows.Count > 0) {

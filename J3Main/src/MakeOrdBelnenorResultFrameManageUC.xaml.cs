@@ -144,12 +144,12 @@ namespace J3Main
 
         private void InitSpread_MakeOrdMain()
         {
-            dataGrid1.SetMjStyle(m_cfgGrid1, (Control)this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid1.SetMjStyle(m_cfgGrid1, this, MjDataGrid.MjDataGridStyle.VIEW);
         }
 
         private void InitSpread_MakeOrdDet()
         {
-            dataGrid2.SetMjStyle(m_cfgGrid2, (Control)this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid2.SetMjStyle(m_cfgGrid2, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             dataGrid2.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);
             dataGrid2.SetColumnTypeNumber("belnenor_width", 0);
@@ -162,7 +162,7 @@ namespace J3Main
 
         private void InitSpread_MakeOrdRaw()
         {
-            dataGrid3.SetMjStyle(m_cfgGrid3, (Control)this, MjDataGrid.MjDataGridStyle.VIEW);
+            dataGrid3.SetMjStyle(m_cfgGrid3, this, MjDataGrid.MjDataGridStyle.VIEW);
 
             cmbColMaketype.ItemsSource = GMod.GetCodeDictionary(30);
             dataGrid3.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum);

@@ -101,7 +101,7 @@ namespace J3Main
 
 		private void Window_Loaded(object sender, RoutedEventArgs e)
 		{
-			((TextBox)this.txtRemarks).MaxLength = 100;
+			this.txtRemarks.MaxLength = 100;
 			if (!this.LoadedCommon(m_cfgForm))
 			{
 				this.Close();

@@ -107,7 +107,7 @@ namespace J3Main
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // Max Length
-            ((System.Windows.Controls.TextBox)this.txtRemarks).MaxLength = 100;
+            this.txtRemarks.MaxLength = 100;
 
             // 공통 폼 설정(설정값 읽고 필요한 설정)
             if (!this.LoadedCommon(m_cfgForm))

@@ -1571,7 +1571,7 @@ namespace J3Main
 
         private void btnMakeListOut_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon _frm = (MdiChildCommon)new MakeSlip2ManageUC(BomMode.YEO);
+            MdiChildCommon _frm = new MakeSlip2ManageUC(BomMode.YEO);
             ((MainWindow)Application.Current.MainWindow).MdiChildShow(_frm);
         }
 

@@ -207,7 +207,7 @@ namespace J3Main
 
             if (m_dtTable.Rows.Count == 0)
             {
-                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, (Control)this, false, 1000);
+                FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
 
                 m_iMinCode = 0;
                 m_iMaxCode = 0;

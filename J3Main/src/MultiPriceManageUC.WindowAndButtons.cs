@@ -147,7 +147,7 @@ namespace J3Main
         printContent.Header.Title = this.Title;
         printContent.Header.LeftText = GVar.LoginUser.OfficeName;
         printContent.IsLandscape = true;
-        this.dataGrid1.PrintDialog(printContent, false, (Window) null, true);
+        this.dataGrid1.PrintDialog(printContent, false, null, true);
       }
     }
 
@@ -245,7 +245,7 @@ namespace J3Main
 
     private void btnClose_Click(object sender, RoutedEventArgs e) => this.Close();
 
-    private void btnFindSetup_Click(object sender, RoutedEventArgs e) => this.m_FindSetupWindow.ShowDialog((System.Windows.Controls.Control) this.btnFindSetup, HorizontalAlignment.Center);
+    private void btnFindSetup_Click(object sender, RoutedEventArgs e) => this.m_FindSetupWindow.ShowDialog(this.btnFindSetup, HorizontalAlignment.Center);
 
     private void txtFind_KeyDown(object sender, KeyEventArgs e)
     {

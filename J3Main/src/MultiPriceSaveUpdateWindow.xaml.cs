@@ -189,7 +189,7 @@ namespace J3Main
                 dataGrid1.Columns["price"].CellStyle = dataGrid1.Columns["nidx"].CellStyle;
                 dataGrid1.Columns["price_type"].CellStyle = dataGrid1.Columns["nidx"].CellStyle;
                 dataGrid1.Columns["remarks"].CellStyle = dataGrid1.Columns["nidx"].CellStyle;
-                ((Control)cmbBasePrice).IsEnabled = false;
+                cmbBasePrice.IsEnabled = false;
             }
 
             if (this.fbProduct.Code != "")

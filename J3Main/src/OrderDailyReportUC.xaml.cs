@@ -150,7 +150,7 @@ namespace J3Main
 
         private void MdiChildCommon_Closing(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
         {
-            ((System.Windows.Window)this.m_FindSetupWindow).Close();
+            this.m_FindSetupWindow.Close();
             ClosingCommon(m_cfgForm);
 
 

@@ -87,7 +87,7 @@ namespace J3Main
 
         private void InitSpread()
         {
-            dataGrid.SetMjStyle(m_cfgGrid, (System.Windows.Controls.Control)this);
+            dataGrid.SetMjStyle(m_cfgGrid, this);
             dataGrid.SetColumnTypeNumber("pallet_qty", GVar.ConfigDB.OptQtyDecNum);
         }
 

@@ -72,7 +72,7 @@ namespace J3Main
             rdoOnLine.Click += rdoOnLine_Click;
             rdoOffLine.Click += rdoOffLine_Click;
 
-            ((System.Windows.Controls.Primitives.Selector)CmbUserType).SelectionChanged += CmbUserType_SelectionChanged;
+            CmbUserType.SelectionChanged += CmbUserType_SelectionChanged;
             cmbReceiptYn.SelectionChanged += cmbReceiptYn_SelectionChanged;
 
             // Both limit radios share one handler, so it has to tell them apart by sender or by
@@ -80,14 +80,14 @@ namespace J3Main
             rdoLimit0.Click += RadioButton_Click;
             rdoLimit1.Click += RadioButton_Click;
 
-            ((System.Windows.Controls.Primitives.Selector)CmbSearchType).SelectionChanged += CmbSearchType_SelectionChanged;
+            CmbSearchType.SelectionChanged += CmbSearchType_SelectionChanged;
 
-            ((UIElement)txtDealListNum).KeyDown += txtDealListNum_KeyDown;
-            ((System.Windows.Controls.Primitives.TextBoxBase)txtDealListNum).TextChanged += txtDealListNum_TextChanged;
+            txtDealListNum.KeyDown += txtDealListNum_KeyDown;
+            txtDealListNum.TextChanged += txtDealListNum_TextChanged;
 
-            ((System.Windows.Controls.Primitives.Selector)CmbInClusion3S).SelectionChanged += CmbInClusion3S_SelectionChanged;
+            CmbInClusion3S.SelectionChanged += CmbInClusion3S_SelectionChanged;
 
-            ((UIElement)dataGrid1).PreviewKeyDown += dataGrid1_PreviewKeyDown;
+            dataGrid1.PreviewKeyDown += dataGrid1_PreviewKeyDown;
             ((DevExpress.Xpf.Grid.DataControlBase)dataGrid1).CurrentItemChanged += dataGrid1_CurrentItemChanged;
 
             // Row double-clicks come from the grid's view, not from dataGrid1 itself. The casts

@@ -105,7 +105,7 @@ namespace J3Main
 
 			// txtLv is filled from the row only in EDIT mode. In ADDNEW the caller must set the
 			// level before the window loads for these add-on controls to appear.
-			var lv = ((TextBox)txtLv).Text;
+			var lv = txtLv.Text;
 			
 			if (GVar.ConfigDB.AddonGarmelin && lv == "0")
 			{

@@ -525,7 +525,7 @@ namespace J3Main
                     {
                         MsgBox.ShowInformation(this, Properties.Resources.Str05868, "");
                         dtRow[e.Column.Name] = e.OldValue;
-                        ((System.Windows.FrameworkElement)this.dataGrid1).Focus();
+                        this.dataGrid1.Focus();
 
                         return;
                     }
@@ -537,7 +537,7 @@ namespace J3Main
                     {
                         MsgBox.ShowInformation(this, Properties.Resources.Str05869, "");
                         dtRow[e.Column.Name] = e.OldValue;
-                        ((System.Windows.FrameworkElement)this.dataGrid1).Focus();
+                        this.dataGrid1.Focus();
 
                         return;
                     }

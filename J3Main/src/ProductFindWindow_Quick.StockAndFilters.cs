@@ -43,7 +43,7 @@ namespace J3Main
                 MessageBox.Show(Properties.Resources.Str09210);
                 return;
             }
-            double? inputValue = MjWpfForms.InputBox.ShowNumeric((Window)this, "수량을 입력하세요", 1d, "수량입력", 0, true);
+            double? inputValue = MjWpfForms.InputBox.ShowNumeric(this, "수량을 입력하세요", 1d, "수량입력", 0, true);
             // The numeric input is truncated toward zero, so 2.7 becomes 2. A cancelled input
             // returns null and changes nothing.
             int? nullable1 = inputValue.HasValue ? (int?)(int)inputValue.GetValueOrDefault() : null;
@@ -72,14 +72,14 @@ namespace J3Main
             string empty = string.Empty;
             string code;
             ProductSetSaveWindow productSetSaveWindow1 = new ProductSetSaveWindow(SaveMode.ADDNEW, 1, "");
-            productSetSaveWindow1.Owner = (Window)this;
+            productSetSaveWindow1.Owner = this;
             // Index 0 is taken as the top "all" entry, so a category is preset only when a real
             // one is chosen. The quoting escapes backslashes and single quotes before the value
             // goes into the SQL text.
             if (this.cmbProduct.SelectedIndex > 0)
             {
                 string sql = "SELECT a.code FROM product_category AS a";
-                string code2 = ((ComboBox)this.cmbProduct).SelectedValue?.ToString() ?? "";
+                string code2 = this.cmbProduct.SelectedValue?.ToString() ?? "";
                 string str = sql + " WHERE a.code2 = '" + code2.Replace("\\", "\\\\").Replace("'", "''") + "'";
                 string sql2 = str + " AND a.lv = 2";
                 string cmd = GVar.Db.ExecuteScalar(sql2, false);
@@ -277,7 +277,7 @@ namespace J3Main
             if (GVar.ConfigDB.AddonAskjay && this.m_bIsTxtFindChanging)
                 return;
             if (this.cmbMaker_pos.SelectedValue != null)
-                this.m_cfgForm.SetValue("cmbMaker_pos", ((Selector)this.cmbMaker_pos).SelectedValue.ToString());
+                this.m_cfgForm.SetValue("cmbMaker_pos", this.cmbMaker_pos.SelectedValue.ToString());
             else
                 this.m_cfgForm.SetValue("cmbMaker_pos", this.m_cfgForm.GetValue("cmbMaker_pos", "-1"));
             // m_bProductSYn suppresses exactly one automatic query and is then cleared.
@@ -308,8 +308,8 @@ namespace J3Main
                     // query through the SelectionChanged handler; RefreshSheet runs once instead,
                     // and the flag is restored afterwards.
                     this.m_SearchMakerYn = false;
-                    Modules.FillComboBoxUtil.Fill(this.cmbMaker_pos, ProductMakerTable.GetFillComboBoxData(), Modules.FillComboBoxUtil.TopItemType.ALL, ((Selector)this.cmbMaker_pos).SelectedValue);
-                    ((Selector)this.cmbMaker_pos).SelectedValue = makerWindow.Code_Result;
+                    Modules.FillComboBoxUtil.Fill(this.cmbMaker_pos, ProductMakerTable.GetFillComboBoxData(), Modules.FillComboBoxUtil.TopItemType.ALL, this.cmbMaker_pos.SelectedValue);
+                    this.cmbMaker_pos.SelectedValue = makerWindow.Code_Result;
                     this.m_cfgForm.SetValue("cmbMaker_pos", makerWindow.Code_Result.ToString());
                     this.RefreshSheet(false);
                     this.m_SearchMakerYn = true;
@@ -359,15 +359,15 @@ namespace J3Main
                 if (bool.Parse(this.m_cfgForm.GetValue("대표상품제외", false.ToString())))
                 {
                     string sort = string.Empty;
-                    if (((Selector)this.cmbOrderBy).SelectedIndex == 0)
+                    if (this.cmbOrderBy.SelectedIndex == 0)
                         sort = " code1, name, norm ";
-                    else if (((Selector)this.cmbOrderBy).SelectedIndex == 1)
+                    else if (this.cmbOrderBy.SelectedIndex == 1)
                         sort = " name, norm, code1 ";
-                    else if (((Selector)this.cmbOrderBy).SelectedIndex == 2)
+                    else if (this.cmbOrderBy.SelectedIndex == 2)
                         sort = " code2, name, norm ";
-                    else if (((Selector)this.cmbOrderBy).SelectedIndex == 3)
+                    else if (this.cmbOrderBy.SelectedIndex == 3)
                         sort = " data_updated DESC, code1, name, norm ";
-                    else if (((Selector)this.cmbOrderBy).SelectedIndex == 4)
+                    else if (this.cmbOrderBy.SelectedIndex == 4)
                         sort = " norm, code, name ";
                     DataRow[] dataRowArray = this.m_helper.m_dtTable.Select("rep_yn = False OR opt_yn = False", sort);
                     // If every row would be filtered out, the unfiltered table is kept, because
@@ -472,7 +472,7 @@ namespace J3Main
             // means the click landed outside any data row.
             if (tableViewHitInfo != null && tableViewHitInfo.RowHandle >= 0 && (this.dataGrid1.GetRow(tableViewHitInfo.RowHandle) as DataRowView).Row["set_yn"].ToString() == "1" && this.FindResource("gridContextMenu") is ContextMenu resource)
             {
-                resource.PlacementTarget = (UIElement)this.dataGrid1;
+                resource.PlacementTarget = this.dataGrid1;
                 resource.IsOpen = true;
             }
         }
@@ -481,7 +481,7 @@ namespace J3Main
         {
             if (!(this.dataGrid1.GetFocusedRow() is DataRowView dataRow1) || new ProductSetStockViewDialog(GMod.ConvertToInt(dataRow1.Row["code"]), -1, -1)
             {
-                Owner = (Window)this
+                Owner = this
             }.ShowDialog() != true)
                 return;
         }
@@ -549,7 +549,7 @@ namespace J3Main
             // tell the change came from this combo.
             this.m_NoSelComboYn = true;
             if (this.cmbProdCateGroup1.SelectedValue != null)
-                this.m_cfgForm.SetValue("cmbProdCateGroup1", ((Selector)this.cmbProdCateGroup1).SelectedValue.ToString());
+                this.m_cfgForm.SetValue("cmbProdCateGroup1", this.cmbProdCateGroup1.SelectedValue.ToString());
             else
                 this.m_cfgForm.SetValue("cmbProdCateGroup1", this.m_cfgForm.GetValue("cmbProdCateGroup1", "-1"));
             this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
@@ -566,7 +566,7 @@ namespace J3Main
                 return;
             this.m_NoSelComboYn = true;
             if (this.cmbProdCateGroup2.SelectedValue != null)
-                this.m_cfgForm.SetValue("cmbProdCateGroup2", ((Selector)this.cmbProdCateGroup2).SelectedValue.ToString());
+                this.m_cfgForm.SetValue("cmbProdCateGroup2", this.cmbProdCateGroup2.SelectedValue.ToString());
             else
                 this.m_cfgForm.SetValue("cmbProdCateGroup2", this.m_cfgForm.GetValue("cmbProdCateGroup2", "-1"));
             this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
@@ -577,7 +577,7 @@ namespace J3Main
         
         private void MainWindow_SourceInitialized(object sender, EventArgs e)
         {
-            if (PresentationSource.FromVisual((System.Windows.Media.Visual)this) is System.Windows.Interop.HwndSource hwndSource)
+            if (PresentationSource.FromVisual(this) is System.Windows.Interop.HwndSource hwndSource)
                 hwndSource.AddHook(new System.Windows.Interop.HwndSourceHook(this.WndProc));
         }
 
@@ -588,7 +588,7 @@ namespace J3Main
             if (msg == WM_SYSCOMMAND && wParam.ToInt32() == SC_CLOSE)
             {
                 handled = true;
-                ControlsUtil.PerformClick((Button)this.btnClose);
+                ControlsUtil.PerformClick(this.btnClose);
             }
             return IntPtr.Zero;
         }

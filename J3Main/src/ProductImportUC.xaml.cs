@@ -193,7 +193,7 @@ namespace J3Main
 
             // A path kept from an earlier session reloads the preview at once. An empty path means
             // no file has been chosen yet, so there is nothing to load.
-            if (((TextBox)txtPath).Text != "")
+            if (txtPath.Text != "")
             {
                 ControlsUtil.PerformClick(btnRefresh);
             }

@@ -192,8 +192,8 @@ namespace J3Main
 			if(txtRemarks.Text != string.Empty)
 				where += " AND a.remarks LIKE '%" + GVar.Db.AddSlashes(txtRemarks.Text) + "%'";
 
-			if(((TextBox)txtLoadplace).Text != string.Empty)
-				where += " AND b.loadplace LIKE '%" + GVar.Db.AddSlashes(((TextBox)txtLoadplace).Text) + "%'";
+			if(txtLoadplace.Text != string.Empty)
+				where += " AND b.loadplace LIKE '%" + GVar.Db.AddSlashes(txtLoadplace.Text) + "%'";
 
 			if(m_bFilterCCode)
 			{

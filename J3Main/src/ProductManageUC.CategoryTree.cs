@@ -311,9 +311,9 @@ namespace J3Main
                 strSql += " FROM office_x_product_category ";
                 strSql += " WHERE ocode = " + GVar.LoginUser.OfficeCode + ")) ";
 
-                if (((TextBox)(txtNameSearch)).Text != string.Empty)
+                if (txtNameSearch.Text != string.Empty)
                 {
-                    strSql += " AND x1.NAME LIKE '%" + GVar.Db.AddSlashes(((TextBox)(txtNameSearch)).Text) + "%'";
+                    strSql += " AND x1.NAME LIKE '%" + GVar.Db.AddSlashes(txtNameSearch.Text) + "%'";
                 }
 
                 strSql += " union all  ";
@@ -335,9 +335,9 @@ namespace J3Main
                 strSql += " FROM office_x_product_category ";
                 strSql += " WHERE ocode = " + GVar.LoginUser.OfficeCode + ")) ";
 
-                if (((TextBox)(txtNameSearch)).Text != string.Empty)
+                if (txtNameSearch.Text != string.Empty)
                 {
-                    strSql += " AND y2.NAME LIKE '%" + GVar.Db.AddSlashes(((TextBox)(txtNameSearch)).Text) + "%'";
+                    strSql += " AND y2.NAME LIKE '%" + GVar.Db.AddSlashes(txtNameSearch.Text) + "%'";
                 }
 
             }
@@ -347,9 +347,9 @@ namespace J3Main
                 // parent.
                 strSql += " WHERE x1.lv <> 2 ";
 
-                if (((TextBox)(txtNameSearch)).Text != string.Empty)
+                if (txtNameSearch.Text != string.Empty)
                 {
-                    strSql += " AND x1.NAME LIKE '%" + GVar.Db.AddSlashes(((TextBox)(txtNameSearch)).Text) + "%'";
+                    strSql += " AND x1.NAME LIKE '%" + GVar.Db.AddSlashes(txtNameSearch.Text) + "%'";
                 }
             }
 
@@ -364,9 +364,9 @@ namespace J3Main
             strSql += " where ";
             strSql += " z3.lv = 2";
 
-            if (((TextBox)(txtNameSearch)).Text != string.Empty)
+            if (txtNameSearch.Text != string.Empty)
             {
-                strSql += " AND z3.NAME LIKE '%" + GVar.Db.AddSlashes(((TextBox)(txtNameSearch)).Text) + "%'";
+                strSql += " AND z3.NAME LIKE '%" + GVar.Db.AddSlashes(txtNameSearch.Text) + "%'";
             }
 
             strSql += ") AS a ";
@@ -398,9 +398,9 @@ namespace J3Main
                 strSql += " FROM office_x_product_category ";
                 strSql += " WHERE ocode = " + GVar.LoginUser.OfficeCode + ")) ";
 
-                if (((TextBox)(txtNameSearch)).Text != string.Empty)
+                if (txtNameSearch.Text != string.Empty)
                 {
-                    strSql += " AND x4.NAME LIKE '%" + GVar.Db.AddSlashes(((TextBox)(txtNameSearch)).Text) + "%'";
+                    strSql += " AND x4.NAME LIKE '%" + GVar.Db.AddSlashes(txtNameSearch.Text) + "%'";
                 }
 
                 strSql += " union all  ";
@@ -422,9 +422,9 @@ namespace J3Main
                 strSql += " FROM office_x_product_category ";
                 strSql += " WHERE ocode = " + GVar.LoginUser.OfficeCode + ")) ";
 
-                if (((TextBox)(txtNameSearch)).Text != string.Empty)
+                if (txtNameSearch.Text != string.Empty)
                 {
-                    strSql += " AND y5.NAME LIKE '%" + GVar.Db.AddSlashes(((TextBox)(txtNameSearch)).Text) + "%'";
+                    strSql += " AND y5.NAME LIKE '%" + GVar.Db.AddSlashes(txtNameSearch.Text) + "%'";
                 }
 
             }
@@ -432,9 +432,9 @@ namespace J3Main
             {
                 strSql += "WHERE x4.lv <> 2 ";
 
-                if (((TextBox)(txtNameSearch)).Text != string.Empty)
+                if (txtNameSearch.Text != string.Empty)
                 {
-                    strSql += " AND x4.NAME LIKE '%" + GVar.Db.AddSlashes(((TextBox)(txtNameSearch)).Text) + "%'";
+                    strSql += " AND x4.NAME LIKE '%" + GVar.Db.AddSlashes(txtNameSearch.Text) + "%'";
                 }
 
             }
@@ -450,9 +450,9 @@ namespace J3Main
             }
             strSql += " where z6.lv = 2";
 
-            if (((TextBox)(txtNameSearch)).Text != string.Empty)
+            if (txtNameSearch.Text != string.Empty)
             {
-                strSql += " AND z6.NAME LIKE '%" + GVar.Db.AddSlashes(((TextBox)(txtNameSearch)).Text) + "%'";
+                strSql += " AND z6.NAME LIKE '%" + GVar.Db.AddSlashes(txtNameSearch.Text) + "%'";
             }
 
             strSql += " ) as b on a.code = b.parent_code ";

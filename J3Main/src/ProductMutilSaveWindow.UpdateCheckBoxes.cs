@@ -20,27 +20,27 @@ namespace J3Main
     {
       bool? nullable = new ProductCategoryGroupManageWindow(1)
       {
-        Owner = (Window) this
+        Owner = this
       }.ShowDialog();
       bool flag = true;
       // The combo boxes are refilled only on a true dialog result, and each keeps its current
       // selection.
       if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
       {
-        FillComboBoxUtil.Fill((ComboBox) cmbProdCateGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), FillComboBoxUtil.TopItemType.NONE, cmbProdCateGroup1.SelectedValue);
-        FillComboBoxUtil.Fill((ComboBox) cmbProdCateGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), FillComboBoxUtil.TopItemType.NONE, cmbProdCateGroup2.SelectedValue);
+        FillComboBoxUtil.Fill(cmbProdCateGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), FillComboBoxUtil.TopItemType.NONE, cmbProdCateGroup1.SelectedValue);
+        FillComboBoxUtil.Fill(cmbProdCateGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), FillComboBoxUtil.TopItemType.NONE, cmbProdCateGroup2.SelectedValue);
       }
     }
 
     private void btnMaker_Click(object sender, RoutedEventArgs e)
     {
       ProductMakerManageWindow productMakerManageWindow = new ProductMakerManageWindow(ProductMakerOrUnit.MAKER_MANGE, false);
-      productMakerManageWindow.Owner = (Window) this;
+      productMakerManageWindow.Owner = this;
       bool? nullable = productMakerManageWindow.ShowDialog();
       bool flag = true;
       if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
       {
-        FillComboBoxUtil.Fill((ComboBox) cmbMaker, ProductMakerTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbMaker.SelectedValue);
+        FillComboBoxUtil.Fill(cmbMaker, ProductMakerTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbMaker.SelectedValue);
         // A Code_Result of 0 means nothing was chosen in the dialog, so the current selection is
         // kept.
         if (productMakerManageWindow.Code_Result == 0)
@@ -545,12 +545,12 @@ namespace J3Main
     private void btnPackageType_Click(object sender, RoutedEventArgs e)
     {
       ProductPackageTypeManageWindow typeManageWindow = new ProductPackageTypeManageWindow(false);
-      typeManageWindow.Owner = (Window) this;
+      typeManageWindow.Owner = this;
       bool? nullable = typeManageWindow.ShowDialog();
       bool flag = true;
       if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
       {
-        FillComboBoxUtil.Fill((ComboBox) cmbPackageType, ProductPackageTypeTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbPackageType.SelectedValue);
+        FillComboBoxUtil.Fill(cmbPackageType, ProductPackageTypeTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbPackageType.SelectedValue);
         if (typeManageWindow.Code_Result == 0)
           return;
         cmbPackageType.SelectedValue = typeManageWindow.Code_Result;

@@ -363,9 +363,9 @@ namespace J3Main
 
             // Index 0 groups by the customer's charge_code and index 1 by charge_code2. Any other
             // index, including -1 when nothing is selected, uses the charge code on the sales row.
-            if (((Selector)cmbChType).SelectedIndex == 0)
+            if (cmbChType.SelectedIndex == 0)
                 sChTypeFidName = "c.charge_code";
-            else if (((Selector)cmbChType).SelectedIndex == 1)
+            else if (cmbChType.SelectedIndex == 1)
                 sChTypeFidName = "c.charge_code2";
             else
                 sChTypeFidName = "sd.charge_code";

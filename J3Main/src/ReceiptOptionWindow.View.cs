@@ -407,7 +407,7 @@ namespace J3Main
 
             StackPanel formRow = Row(header);
             cmbForm = Add(formRow, new MjComboBox());
-            ((Selector)cmbForm).SelectionChanged += cmbForm_SelectionChanged;
+            cmbForm.SelectionChanged += cmbForm_SelectionChanged;
             btnMargin = Add(formRow, new Button());
             btnMargin.Click += btnMargin_Click;
             btnFormOption = Add(formRow, new Button());
@@ -417,7 +417,7 @@ namespace J3Main
             chkPrintSeal = Add(sealRow, new CheckBox());
             chkPrintSeal.Click += chkPrintSeal_SelectionChanged;
             cmbSealKind = Add(sealRow, new MjComboBox());
-            ((Selector)cmbSealKind).SelectionChanged += cmbSealKind_SelectionChanged;
+            cmbSealKind.SelectionChanged += cmbSealKind_SelectionChanged;
             btnSeal = Add(sealRow, new Button());
             btnSeal.Click += btnSeal_Click;
             btnSealView = Add(sealRow, new Button());
@@ -433,7 +433,7 @@ namespace J3Main
             btnOutPutSetUp = Add(printerRow, new Button());
             btnOutPutSetUp.Click += btnOutPutSetUp_Click;
             cmbForm_email = Add(printerRow, new MjComboBox());
-            ((Selector)cmbForm_email).SelectionChanged += cmbForm_email_SelectionChanged;
+            cmbForm_email.SelectionChanged += cmbForm_email_SelectionChanged;
 
             myTabCtrl = new TabControl();
             root.Children.Add(myTabCtrl);
@@ -484,7 +484,7 @@ namespace J3Main
 
             row = Row(options);
             txtPrintSheetCount = Add(row, new MjNumericBox());
-            ((TextBoxBase)txtPrintSheetCount).TextChanged += txtPrintSheetCount_TextChanged;
+            txtPrintSheetCount.TextChanged += txtPrintSheetCount_TextChanged;
             chkContinuePrint = Add(row, new CheckBox());
             btnContinuePrintHelp = Add(row, new Button());
             btnContinuePrintHelp.Click += btnContinuePrintHelp_Click;
@@ -629,7 +629,7 @@ namespace J3Main
             // the four positions the option rules switch on, 0-2 named as the print names them, 3 (no phone) without a text
             foreach (string loc in new[] { "ToTelLeft", "ToTelRight", "ToTelLeftFromTelRight", null })
                 cmbPrintToTelLoc.Items.Add(new ComboBoxItem { Content = loc });
-            ((Selector)cmbPrintToTelLoc).SelectionChanged += cmbPrintToTelLoc_SelectionChanged;
+            cmbPrintToTelLoc.SelectionChanged += cmbPrintToTelLoc_SelectionChanged;
 
             chkPrintFromInfo = Add(options, new CheckBox());
             chkPrintCustMemoTo = Add(options, new CheckBox());
@@ -641,7 +641,7 @@ namespace J3Main
             cmbPrintFromTelLoc = Add(row, new MjComboBox());
             foreach (string loc in new[] { "FromTelLeft", "FromTelRight", "ToTelLeftFromTelRight", null })
                 cmbPrintFromTelLoc.Items.Add(new ComboBoxItem { Content = loc });
-            ((Selector)cmbPrintFromTelLoc).SelectionChanged += cmbPrintFromTelLoc_SelectionChanged;
+            cmbPrintFromTelLoc.SelectionChanged += cmbPrintFromTelLoc_SelectionChanged;
             btnPrintTelHelp = Add(row, new Button());
             btnPrintTelHelp.Click += btnPrintTelHelp_Click;
 
@@ -724,7 +724,7 @@ namespace J3Main
             chkPrintBarcode = Add(row, new CheckBox());
             chkPrintBarcode.Click += chkPrintBarcode_Click;
             cmbPrintBarcodeType = Add(row, new MjComboBox());
-            ((Selector)cmbPrintBarcodeType).SelectionChanged += cmbPrintBarcodeType_SelectionChanged;
+            cmbPrintBarcodeType.SelectionChanged += cmbPrintBarcodeType_SelectionChanged;
             cmbBacodeLabel = new ComboBoxItem();
             cmbPrintBarcodeType.Items.Add(cmbBacodeLabel);
             cmbPrintBarcodeNo = Add(row, new MjComboBox());
@@ -733,9 +733,9 @@ namespace J3Main
             chkProdSplitNorm.Click += chkProdSplitNorm_Click;
 
             txtNormLen = Add(options, new MjTextBox());
-            ((UIElement)txtNormLen).LostFocus += txtNormLen_LostFocus;
+            txtNormLen.LostFocus += txtNormLen_LostFocus;
             txtNormLen2 = Add(options, new MjTextBox());
-            ((UIElement)txtNormLen2).LostFocus += txtNormLen2_LostFocus;
+            txtNormLen2.LostFocus += txtNormLen2_LostFocus;
 
             row = Row(options);
             chkNormContainStock = Add(row, new CheckBox());
@@ -756,7 +756,7 @@ namespace J3Main
             chkReturnColor = Add(row, new CheckBox());
             chkReturnColor.Click += chkReturnColor_Click;
             cmbReturnColorType = Add(row, new MjComboBox());
-            ((UIElement)cmbReturnColorType).MouseMove += cmbReturnColorType_MouseMove;
+            cmbReturnColorType.MouseMove += cmbReturnColorType_MouseMove;
 
             chkPrintPrice = Add(options, new CheckBox());
             chkPrintAmount = Add(options, new CheckBox());
@@ -766,7 +766,7 @@ namespace J3Main
             chkPrintVat = Add(row, new CheckBox());
             chkPrintVat.Click += chkPrintVat_Click;
             cmbPrintRemarksType = Add(row, new MjComboBox());
-            ((Selector)cmbPrintRemarksType).SelectionChanged += cmbPrintRemarksType_SelectionChanged;
+            cmbPrintRemarksType.SelectionChanged += cmbPrintRemarksType_SelectionChanged;
             cmbiSaleRemarks = new ComboBoxItem();
             cmbPrintRemarksType.Items.Add(cmbiSaleRemarks);
             cmbiProdRemarks = new ComboBoxItem();
@@ -789,7 +789,7 @@ namespace J3Main
             chkPrintVatRemarks = Add(dpPrintVatRemarks, new CheckBox());
             chkPrintVatRemarks.Click += chkPrintVatRemarks_Click;
             cmbPrintRemarksType1 = Add(dpPrintVatRemarks, new MjComboBox());
-            ((Selector)cmbPrintRemarksType1).SelectionChanged += cmbPrintRemarksType1_SelectionChanged;
+            cmbPrintRemarksType1.SelectionChanged += cmbPrintRemarksType1_SelectionChanged;
             cmbUpDown = new ComboBoxItem();
             cmbPrintRemarksType1.Items.Add(cmbUpDown);
             cmbRemarkProjectName = new ComboBoxItem();
@@ -913,21 +913,21 @@ namespace J3Main
             chkRcptBold = Add(options, new CheckBox());
 
             cmbFromFontSize = Add(options, new MjComboBox());
-            ((Selector)cmbFromFontSize).SelectionChanged += cmbFontSize_SelectionChanged;
+            cmbFromFontSize.SelectionChanged += cmbFontSize_SelectionChanged;
             cmbToFontSize = Add(options, new MjComboBox());
-            ((Selector)cmbToFontSize).SelectionChanged += cmbFontSize_SelectionChanged;
+            cmbToFontSize.SelectionChanged += cmbFontSize_SelectionChanged;
             cmbCompSnFontSize = Add(options, new MjComboBox());
-            ((Selector)cmbCompSnFontSize).SelectionChanged += cmbCompSnFontSize_SelectionChanged;
+            cmbCompSnFontSize.SelectionChanged += cmbCompSnFontSize_SelectionChanged;
 
             row = Row(options);
             cmbProdNameFont = Add(row, new MjComboBox());
-            ((Selector)cmbProdNameFont).SelectionChanged += cmbProdNameFont_SelectionChanged;
+            cmbProdNameFont.SelectionChanged += cmbProdNameFont_SelectionChanged;
             btnPriceRef1 = Add(row, new Button());
             btnPriceRef1.Click += btnPriceRef_Click;
 
             row = Row(options);
             cmbPriceAmtFont = Add(row, new MjComboBox());
-            ((Selector)cmbPriceAmtFont).SelectionChanged += cmbPriceAmtFont_SelectionChanged;
+            cmbPriceAmtFont.SelectionChanged += cmbPriceAmtFont_SelectionChanged;
             btnPriceRef2 = Add(row, new Button());
             btnPriceRef2.Click += btnPriceRef_Click;
 
@@ -936,16 +936,16 @@ namespace J3Main
 
             dpBottomFont = Add(options, new DockPanel());
             cmbBottomFont = Add(dpBottomFont, new MjComboBox());
-            ((Selector)cmbBottomFont).SelectionChanged += cmbBottomFont_SelectionChanged;
+            cmbBottomFont.SelectionChanged += cmbBottomFont_SelectionChanged;
 
             cmbCustMemoFont = Add(options, new MjComboBox());
-            ((UIElement)cmbCustMemoFont).MouseMove += cmbCustMemoFont_MouseMove;
+            cmbCustMemoFont.MouseMove += cmbCustMemoFont_MouseMove;
 
             row = Row(options);
             chkSlipBigoFont = Add(row, new CheckBox());
             chkSlipBigoFont.Click += chkSlipBigoFont_Click;
             cmbSlipBigoFont = Add(row, new MjComboBox());
-            ((UIElement)cmbSlipBigoFont).MouseMove += cmbSlipBigoFontt_MouseMove;
+            cmbSlipBigoFont.MouseMove += cmbSlipBigoFontt_MouseMove;
 
             grdPriceSet = Add(options, new Grid());
             grdPriceSet.ColumnDefinitions.Add(new ColumnDefinition());

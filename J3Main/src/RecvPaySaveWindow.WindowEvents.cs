@@ -37,7 +37,7 @@ namespace J3Main {
 			dBfUsePoint = 0;  //22.01.24 ADD
 
 			dBFSavePoint = 0;
-			((TextBox)txtRemarks).MaxLength = 100;
+			txtRemarks.MaxLength = 100;
 
 			m_bPointUseYn = GVar.ConfigDB.AddonPointManage;
 			m_bProjectUseYn = GVar.ConfigDB.AddonProjectManage;
@@ -511,14 +511,14 @@ namespace J3Main {
 			// Remarks longer than the box limit are cut to the limit (100, set on load); a
 			// MaxLength of 0 means no limit, so nothing is cut. An empty result leaves any
 			// existing text as it is.
-			if (sRemarks.Length > ((TextBox)txtRemarks).MaxLength && ((TextBox)txtRemarks).MaxLength > 0)
+			if (sRemarks.Length > txtRemarks.MaxLength && txtRemarks.MaxLength > 0)
 			{
-				sRemarks = sRemarks.Substring(0, ((TextBox)txtRemarks).MaxLength);
+				sRemarks = sRemarks.Substring(0, txtRemarks.MaxLength);
 			}
 
 			if (sRemarks != string.Empty)
 			{
-				((TextBox)txtRemarks).Text = sRemarks;
+				txtRemarks.Text = sRemarks;
 			}
 		}
 

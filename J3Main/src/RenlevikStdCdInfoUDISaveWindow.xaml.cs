@@ -55,7 +55,7 @@ namespace J3Main
             }
 
 
-            ((TextBox)txtCode).MaxLength = CODE_MAX_LENGTH;
+            txtCode.MaxLength = CODE_MAX_LENGTH;
             if (!LoadDataTable(Code))
             {
                 Close();
@@ -113,7 +113,7 @@ namespace J3Main
             }
             // If no named field took focus, input starts at the UDI box.
             if (!isFocused)
-                ((UIElement)txtUDI).Focus();
+                txtUDI.Focus();
 
             // Three search styles come from PC settings, checked in this order: the first flag
             // selects the Dalvazo search window, otherwise the second flag selects the informal
@@ -208,8 +208,8 @@ namespace J3Main
         private bool RefreshData()
         {
             var row = m_dtTable.Rows[0];
-            ((TextBox)txtCode).Text = row["code"].ToString();
-            ((TextBox)txtUDI).Text = row["udi"].ToString();
+            txtCode.Text = row["code"].ToString();
+            txtUDI.Text = row["udi"].ToString();
             fbProduct.SetTextCode(row["code"], row["pname"]);
 
             if (m_saveMode != SaveMode.ADDNEW)
@@ -235,15 +235,15 @@ namespace J3Main
                 #region ADDNEW일 경우 AssignData
                 // An empty field is stored as DBNull rather than as an empty string or 0, which
                 // lets the database supply the code, product and UDI when they are left blank.
-                if (((TextBox)txtCode).Text == string.Empty)
+                if (txtCode.Text == string.Empty)
                     TableBase.ChangedAssign(row, "code", DBNull.Value);
                 else
                 {
                     int nCode;
-                    if (!int.TryParse(((TextBox)txtCode).Text, out nCode))
+                    if (!int.TryParse(txtCode.Text, out nCode))
                     {
                         MessageBox.Show(J3Main.Properties.Resources.Str00270);
-                        ((TextBox)txtCode).Focus();
+                        txtCode.Focus();
                         return false;
                     }
                     TableBase.ChangedAssign(row, "code", nCode);
@@ -252,10 +252,10 @@ namespace J3Main
                     TableBase.ChangedAssign(row, "pcode", DBNull.Value);
                 else
                     TableBase.ChangedAssign(row, "pcode", fbProduct.Code);
-                if (((TextBox)txtUDI).Text == string.Empty)
+                if (txtUDI.Text == string.Empty)
                     TableBase.ChangedAssign(row, "udi", DBNull.Value);
                 else
-                    TableBase.ChangedAssign(row, "udi", ((TextBox)txtUDI).Text);
+                    TableBase.ChangedAssign(row, "udi", txtUDI.Text);
                 #endregion
             }
 
@@ -343,7 +343,7 @@ namespace J3Main
             {
                 // The code field is required only when it is editable, that is, when automatic
                 // coding is not checked.
-                if (!((TextBox)txtCode).IsReadOnly)
+                if (!txtCode.IsReadOnly)
                 {
                     if (ControlsUtil.IsEmptyControl(txtCode, J3Main.Properties.Resources.Str00270))
                         return false;
@@ -408,9 +408,9 @@ namespace J3Main
         {
             if (m_saveMode != SaveMode.ADDNEW)
                 return;
-            ((TextBox)txtCode).IsReadOnly = chkCodeAuto.IsChecked.GetValueOrDefault();
-            if (((TextBox)txtCode).IsReadOnly)
-                ((TextBox)txtCode).Text = string.Empty;
+            txtCode.IsReadOnly = chkCodeAuto.IsChecked.GetValueOrDefault();
+            if (txtCode.IsReadOnly)
+                txtCode.Text = string.Empty;
         }
 
         private void chkContinueSave_Click(object sender, RoutedEventArgs e)

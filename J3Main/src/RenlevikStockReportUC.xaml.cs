@@ -309,7 +309,7 @@ namespace J3Main
 
                 if (m_dtTable.Rows.Count > 0)
                 {
-                    ((Control)dataGrid1.View).Focus();
+                    dataGrid1.View.Focus();
                 }
 
             }

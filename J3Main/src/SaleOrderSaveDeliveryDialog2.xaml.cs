@@ -63,13 +63,13 @@ namespace J3Main
 			if (!RefreshSheet()) return false;
 			dtpDate.ToDay();
 			FillComboBoxUtil.Fill(
-				(System.Windows.Controls.ComboBox)cmbStoreHouses,
+				cmbStoreHouses,
 				J3Main.DbObject.StoreHousesTable.GetFillComboBoxData((int)m_dtRowMst["ocode"], ""),
 				FillComboBoxUtil.TopItemType.NONE, GVar.LoginUser.StoreHouseCode);
 			if (GVar.ConfigDB.AddonWms)
 			{
 				pnlRack.Visibility = System.Windows.Visibility.Visible;
-				FillComboBoxUtil.Fill((System.Windows.Controls.ComboBox)cmbRack,
+				FillComboBoxUtil.Fill(cmbRack,
 				J3Main.DbObject.WmsRackTable.GetFillComboBoxData((int)cmbStoreHouses.SelectedValue, ""),
 				FillComboBoxUtil.TopItemType.NONE, null);
 			}
@@ -576,7 +576,7 @@ namespace J3Main
 		{
 			if (cmbStoreHouses.SelectedValue != null)
 			{
-				FillComboBoxUtil.Fill((System.Windows.Controls.ComboBox)cmbRack,
+				FillComboBoxUtil.Fill(cmbRack,
 				J3Main.DbObject.WmsRackTable.GetFillComboBoxData((int)cmbStoreHouses.SelectedValue, ""),
 				FillComboBoxUtil.TopItemType.NONE, null);
 			}

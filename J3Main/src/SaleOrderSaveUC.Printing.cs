@@ -51,7 +51,7 @@ namespace J3Main
                     return;
                 }
 
-                if (m_dtTableDet.Rows.Count < 1 || ((TextBox)txtMidx).Text.Trim().Equals(string.Empty))
+                if (m_dtTableDet.Rows.Count < 1 || txtMidx.Text.Trim().Equals(string.Empty))
                 {
                     MjLib.MsgBox.ShowError(Properties.Resources.Str04054);
                     return;
@@ -93,20 +93,20 @@ namespace J3Main
                 _MstRow["deliverydate"] = string.Format("{0:yyyy-MM-dd}", m_dtRowMst["deliverydate"]);
                 _MstRow["orddate"] = string.Format("{0:yyyy-MM-dd}", m_dtRowMst["orddate"]);
                 _MstRow["comp_name"] = fbCustomer.Text;
-                _MstRow["telno"] = ((TextBox)txtTelNo1).Text;
-                _MstRow["faxno"] = ((TextBox)txtFaxNo).Text;
+                _MstRow["telno"] = txtTelNo1.Text;
+                _MstRow["faxno"] = txtFaxNo.Text;
                 // int.Parse throws on non-numeric text. Only an empty or blank value was ruled out
                 // above.
-                _MstRow["midx"] = int.Parse(((TextBox)txtMidx).Text.ToString());
+                _MstRow["midx"] = int.Parse(txtMidx.Text.ToString());
 
                 _MstRow["consignee_name"] = fbCustomer2.Text;
-                _MstRow["tracking_number"] = ((TextBox)txtTrackingNumber).Text;
-                _MstRow["consignee_telno"] = ((TextBox)txtConsigneeTelno).Text;
-                _MstRow["consignee_hpno"] = ((TextBox)txtConsigneeHpno).Text;
-                _MstRow["consignee_zipcode"] = ((TextBox)txtConsigneeZipcode).Text;
-                _MstRow["consignee_addr_m"] = ((TextBox)txtConsigneeAddrM).Text;
-                _MstRow["consignee_addr_d"] = ((TextBox)txtConsigneeAddrD).Text;
-                _MstRow["transport_msg"] = ((TextBox)txtTransportMsg).Text;
+                _MstRow["tracking_number"] = txtTrackingNumber.Text;
+                _MstRow["consignee_telno"] = txtConsigneeTelno.Text;
+                _MstRow["consignee_hpno"] = txtConsigneeHpno.Text;
+                _MstRow["consignee_zipcode"] = txtConsigneeZipcode.Text;
+                _MstRow["consignee_addr_m"] = txtConsigneeAddrM.Text;
+                _MstRow["consignee_addr_d"] = txtConsigneeAddrD.Text;
+                _MstRow["transport_msg"] = txtTransportMsg.Text;
                 _MstRow["charge_name"] = m_dtRowMst["charge_name"];
                 _MstRow["charge_hp_no"] = m_dtRowMst["charge_hp_no"];
 
@@ -290,12 +290,12 @@ namespace J3Main
                     _MstRow["deliverydate"] = string.Format("{0:yyyy-MM-dd}", m_dtRowMst["deliverydate"]);
                     _MstRow["orddate"] = string.Format("{0:yyyy-MM-dd}", m_dtRowMst["orddate"]);
                     _MstRow["comp_name"] = fbCustomer.Text;
-                    _MstRow["telno"] = ((TextBox)txtTelNo1).Text;
-                    _MstRow["faxno"] = ((TextBox)txtFaxNo).Text;
+                    _MstRow["telno"] = txtTelNo1.Text;
+                    _MstRow["faxno"] = txtFaxNo.Text;
                     // An empty order number is stored as -1 instead of failing in int.Parse as in
                     // SALE mode.
-                    if(!string.IsNullOrEmpty(((TextBox)txtMidx).Text))
-                        _MstRow["midx"] = int.Parse(((TextBox)txtMidx).Text.ToString());
+                    if(!string.IsNullOrEmpty(txtMidx.Text))
+                        _MstRow["midx"] = int.Parse(txtMidx.Text.ToString());
                     else
                         _MstRow["midx"] = -1;
 
@@ -305,20 +305,20 @@ namespace J3Main
                     }
 
                     _MstRow["consignee_name"] = fbCustomer2.Text;
-                    _MstRow["tracking_number"] = ((TextBox)txtTrackingNumber).Text;
-                    _MstRow["consignee_telno"] = ((TextBox)txtConsigneeTelno).Text;
-                    _MstRow["consignee_hpno"] = ((TextBox)txtConsigneeHpno).Text;
-                    _MstRow["consignee_zipcode"] = ((TextBox)txtConsigneeZipcode).Text;
-                    _MstRow["consignee_addr_m"] = ((TextBox)txtConsigneeAddrM).Text;
-                    _MstRow["consignee_addr_d"] = ((TextBox)txtConsigneeAddrD).Text;
-                    _MstRow["transport_msg"] = ((TextBox)txtTransportMsg).Text;
+                    _MstRow["tracking_number"] = txtTrackingNumber.Text;
+                    _MstRow["consignee_telno"] = txtConsigneeTelno.Text;
+                    _MstRow["consignee_hpno"] = txtConsigneeHpno.Text;
+                    _MstRow["consignee_zipcode"] = txtConsigneeZipcode.Text;
+                    _MstRow["consignee_addr_m"] = txtConsigneeAddrM.Text;
+                    _MstRow["consignee_addr_d"] = txtConsigneeAddrD.Text;
+                    _MstRow["transport_msg"] = txtTransportMsg.Text;
 
                     DataTable _DetTable = new DataTable();
                     _DetTable = m_dtTableDet.Copy();
                     UpdateDataGridIndex(_DetTable);
 
                     string _sDeliveryPhoneNo = "";
-                    string _sAddrCombine = string.Format("({0}){1} {2}", ((TextBox)txtConsigneeZipcode).Text, ((TextBox)txtConsigneeAddrM).Text, ((TextBox)txtConsigneeAddrD).Text);
+                    string _sAddrCombine = string.Format("({0}){1} {2}", txtConsigneeZipcode.Text, txtConsigneeAddrM.Text, txtConsigneeAddrD.Text);
                     // With all three address boxes empty the format gives "() ", which trims to
                     // "()" and is treated as having no address.
                     if (_sAddrCombine.Trim().Equals("()"))
@@ -326,21 +326,21 @@ namespace J3Main
 
                     // With both phones present they are joined as "tel,hp". With one missing, the
                     // other is used alone, and with both empty the result is an empty string.
-                    if (!string.IsNullOrEmpty(((TextBox)txtConsigneeTelno).Text) && !string.IsNullOrEmpty(((TextBox)txtConsigneeHpno).Text))
+                    if (!string.IsNullOrEmpty(txtConsigneeTelno.Text) && !string.IsNullOrEmpty(txtConsigneeHpno.Text))
                     {
                         _sDeliveryPhoneNo = string.Format("{0},{1}",
-                            ((TextBox)txtConsigneeTelno).Text,
-                            ((TextBox)txtConsigneeHpno).Text);
+                            txtConsigneeTelno.Text,
+                            txtConsigneeHpno.Text);
                     }
-                    else if(string.IsNullOrEmpty(((TextBox)txtConsigneeTelno).Text))
+                    else if(string.IsNullOrEmpty(txtConsigneeTelno.Text))
                     {
                         _sDeliveryPhoneNo = string.Format("{0}",
-                            ((TextBox)txtConsigneeHpno).Text);
+                            txtConsigneeHpno.Text);
                     }
-                    else if (string.IsNullOrEmpty(((TextBox)txtConsigneeHpno).Text))
+                    else if (string.IsNullOrEmpty(txtConsigneeHpno.Text))
                     {
                         _sDeliveryPhoneNo = string.Format("{0}",
-                            ((TextBox)txtConsigneeTelno).Text);
+                            txtConsigneeTelno.Text);
                     }
 
 
@@ -362,7 +362,7 @@ namespace J3Main
                             _sBankbook = bankRow["name"].ToString();
                     }
 
-                    var _report = new BaseClasses.Report.PrineLorSaleOrdReport(_MstRow, _DetTable, m_dtRowOffice, m_dtRowCust, fbCustomer2.Text, _sDeliveryPhoneNo, _sAddrCombine, ((TextBox)txtTransportMsg).Text, _sBankbook);
+                    var _report = new BaseClasses.Report.PrineLorSaleOrdReport(_MstRow, _DetTable, m_dtRowOffice, m_dtRowCust, fbCustomer2.Text, _sDeliveryPhoneNo, _sAddrCombine, txtTransportMsg.Text, _sBankbook);
 
                     DevExpress.Xpf.Printing.DocumentPreviewWindow _preview = new DevExpress.Xpf.Printing.DocumentPreviewWindow()
                     {
@@ -399,73 +399,73 @@ namespace J3Main
                         // When no consignee name or address is entered, the customer's own phone
                         // and address are used in the header; otherwise the consignee's details
                         // are used.
-                        if (fbCustomer2.Text == string.Empty && ((TextBox)txtConsigneeAddrM).Text == string.Empty && ((TextBox)txtConsigneeAddrD).Text == string.Empty)
+                        if (fbCustomer2.Text == string.Empty && txtConsigneeAddrM.Text == string.Empty && txtConsigneeAddrD.Text == string.Empty)
                         {
 
                             report.Header_Top.LeftText += "\n" + Properties.Resources.Str04274 + fbCustomer.Text;
                             report.Header.LeftText += "\n" + Properties.Resources.Str04272 + string.Format("{0:yyyy-MM-dd HH:mm}", m_dtRowMst["data_created"]) + "\n";
-                            report.Header.LeftText += Properties.Resources.Str04273 + ((TextBox)txtTelNo1).Text + "\n";
-                            report.Header.LeftText += Properties.Resources.Str04277 + ((TextBox)txtHpNo).Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04273 + txtTelNo1.Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04277 + txtHpNo.Text + "\n";
                             report.Header.LeftText += Properties.Resources.Str04278 + m_sAddrD + "\n";
                             if (!GVar.ConfigDB.AddonAllalor)
                             {
-                                if (((TextBox)txtRemarks).Text.ToString().Trim().Equals(string.Empty))
+                                if (txtRemarks.Text.ToString().Trim().Equals(string.Empty))
                                 {
                                     report.Header.LeftText += Properties.Resources.Str04276 + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += Properties.Resources.Str04276 + "\n " + ((TextBox)txtRemarks).Text + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04276 + "\n " + txtRemarks.Text + "\n";
                                 }
                             }
-                            if (((TextBox)txtTransportMsg).Text.ToString().Trim().Equals(string.Empty))
+                            if (txtTransportMsg.Text.ToString().Trim().Equals(string.Empty))
                             {
                                 report.Header.LeftText += Properties.Resources.Str04279 + "\n";
                             }
                             else
                             {
-                                report.Header.LeftText += Properties.Resources.Str04279 + "\n " + ((TextBox)txtTransportMsg).Text;
+                                report.Header.LeftText += Properties.Resources.Str04279 + "\n " + txtTransportMsg.Text;
                             }
                         }
                         else
                         {
                             report.Header_Top.LeftText += "\n" + Properties.Resources.Str04274 + fbCustomer.Text;
                             report.Header.LeftText += "\n" + Properties.Resources.Str04272 + string.Format("{0:yyyy-MM-dd HH:mm}", m_dtRowMst["data_created"]) + "\n";
-                            report.Header.LeftText += Properties.Resources.Str04273 + ((TextBox)txtConsigneeTelno).Text + "\n";
-                            report.Header.LeftText += Properties.Resources.Str04277 + ((TextBox)txtConsigneeHpno).Text + "\n";
-                            report.Header.LeftText += Properties.Resources.Str04278 + ((TextBox)txtConsigneeAddrM).Text + " " + ((TextBox)txtConsigneeAddrD).Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04273 + txtConsigneeTelno.Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04277 + txtConsigneeHpno.Text + "\n";
+                            report.Header.LeftText += Properties.Resources.Str04278 + txtConsigneeAddrM.Text + " " + txtConsigneeAddrD.Text + "\n";
                             if (!GVar.ConfigDB.AddonAllalor)
                             {
                                 if (GVar.ConfigDB.AddonWeblink == true)
                                 {
                                     report.Header.LeftText += "---------------------------------------" + "\n";
                                 }
-                                if (((TextBox)txtRemarks).Text.ToString().Trim().Equals(string.Empty))
+                                if (txtRemarks.Text.ToString().Trim().Equals(string.Empty))
                                 {
                                     report.Header.LeftText += Properties.Resources.Str04276 + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += Properties.Resources.Str04276 + "\n " + ((TextBox)txtRemarks).Text + "\n";
+                                    report.Header.LeftText += Properties.Resources.Str04276 + "\n " + txtRemarks.Text + "\n";
                                 }
                             }
                             if (GVar.ConfigDB.AddonWeblink == true)
                             {
                                 report.Header.LeftText += "---------------------------------------" + "\n";
                             }
-                            if (((TextBox)txtTransportMsg).Text.ToString().Trim().Equals(string.Empty))
+                            if (txtTransportMsg.Text.ToString().Trim().Equals(string.Empty))
                             {
                                 report.Header.LeftText += Properties.Resources.Str04279 + "\n";
                             }
                             else
                             {
-                                report.Header.LeftText += Properties.Resources.Str04279 + "\n " + ((TextBox)txtTransportMsg).Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04279 + "\n " + txtTransportMsg.Text + "\n";
                             }
                         }
                         if (GVar.ConfigDB.AddonWeblink == true && m_bizMode == BizMode.SALE)
                         {
                             report.Header.LeftText += "---------------------------------------" + "\n";
-                            if (string.IsNullOrEmpty(((TextBox)ucSaleCustomerInfoPanel.txtMemo).Text))
+                            if (string.IsNullOrEmpty(ucSaleCustomerInfoPanel.txtMemo.Text))
                             {
                                 report.Header.LeftText += (Properties.Resources.Str10061 + "\n");
                             }
@@ -473,7 +473,7 @@ namespace J3Main
                             {
                                 // Only the first five lines of the memo are read. Blank lines
                                 // still count toward the five but are not printed.
-                                List<string> Lines = Regex.Split(((TextBox)ucSaleCustomerInfoPanel.txtMemo).Text, "\r\n").ToList();
+                                List<string> Lines = Regex.Split(ucSaleCustomerInfoPanel.txtMemo.Text, "\r\n").ToList();
                                 string _txt = "";
                                 int _index = 0;
                                 foreach (var item in Lines)
@@ -506,16 +506,16 @@ namespace J3Main
                         if (bool.Parse(m_cfgForm.GetValue("수주서인쇄_수주정보출력안함", false.ToString())) == false)
                         {
                             bool _bPrint = bool.Parse(m_cfgForm.GetValue("수주서인쇄_주문비고배송메모_모두_인쇄", false.ToString()));
-                            if (fbCustomer2.Text == string.Empty && ((TextBox)txtConsigneeAddrM).Text == string.Empty && ((TextBox)txtConsigneeAddrD).Text == string.Empty)
+                            if (fbCustomer2.Text == string.Empty && txtConsigneeAddrM.Text == string.Empty && txtConsigneeAddrD.Text == string.Empty)
                             {
                                 if (GVar.ConfigDB.AddonGoldentr)
                                 {
-                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
+                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + txtMidx.Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
                                     report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + " / [" + Properties.Resources.Str00085 + "] " + m_sCust_Code2 + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + "\n";
+                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + txtMidx.Text + "\n";
 
                                     report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + "\n";
                                 }
@@ -532,21 +532,21 @@ namespace J3Main
                                 report.Header.LeftText += Properties.Resources.Str04282 + dtpOrdDate.Text + "\n";
 
                                 report.Header.LeftText += Properties.Resources.Str04283 + dtpDlivDate.Text + "\n";
-                                report.Header.LeftText += Properties.Resources.Str04284 + ((TextBox)txtTelNo1).Text + " " + ((TextBox)txtFaxNo).Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04284 + txtTelNo1.Text + " " + txtFaxNo.Text + "\n";
                                 report.Header.LeftText += Properties.Resources.Str04278 + m_sAddrD + "\n";
                                 if (!GVar.ConfigDB.AddonAllalor)
                                 {
                                     if (_bPrint)
                                     {
-                                        report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
-                                        if (!string.IsNullOrEmpty(((TextBox)txtTransportMsg).Text))
+                                        report.Header.LeftText += Properties.Resources.Str04285 + txtRemarks.Text + "\n";
+                                        if (!string.IsNullOrEmpty(txtTransportMsg.Text))
                                         {
-                                            report.Header.LeftText += Properties.Resources.Str04279 + " " + ((TextBox)txtTransportMsg).Text + "\n";
+                                            report.Header.LeftText += Properties.Resources.Str04279 + " " + txtTransportMsg.Text + "\n";
                                         }
                                     }
                                     else
                                     {
-                                        report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
+                                        report.Header.LeftText += Properties.Resources.Str04285 + txtRemarks.Text + "\n";
                                     }
                                 }
                                 if (GVar.ConfigDB.AddonGoldentr)
@@ -558,12 +558,12 @@ namespace J3Main
                             {
                                 if (GVar.ConfigDB.AddonGoldentr)
                                 {
-                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
+                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + txtMidx.Text + " / [전체 총 무게] " + txtTotWt.Content + "\n";
                                     report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + " / [" + Properties.Resources.Str00085 + "] " + m_sCust_Code2 + "\n";
                                 }
                                 else
                                 {
-                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + ((TextBox)txtMidx).Text + "\n";
+                                    report.Header.LeftText += "[" + Properties.Resources.Str00486 + "] " + txtMidx.Text + "\n";
 
                                     report.Header.LeftText += Properties.Resources.Str04274 + fbCustomer.Text + "\n";
                                 }
@@ -578,16 +578,16 @@ namespace J3Main
                                 report.Header.LeftText += Properties.Resources.Str04282 + dtpOrdDate.Text + "\n";
 
                                 report.Header.LeftText += Properties.Resources.Str04283 + dtpDlivDate.Text + "\n";
-                                report.Header.LeftText += Properties.Resources.Str04284 + ((TextBox)txtConsigneeTelno).Text + " " + ((TextBox)txtConsigneeHpno).Text + "\n";
-                                report.Header.LeftText += Properties.Resources.Str04278 + ((TextBox)txtConsigneeAddrM).Text + " " + ((TextBox)txtConsigneeAddrD).Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04284 + txtConsigneeTelno.Text + " " + txtConsigneeHpno.Text + "\n";
+                                report.Header.LeftText += Properties.Resources.Str04278 + txtConsigneeAddrM.Text + " " + txtConsigneeAddrD.Text + "\n";
                                 if (!GVar.ConfigDB.AddonAllalor)
                                 {
                                     if (_bPrint)
                                     {
-                                        report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtRemarks).Text + "\n";
-                                        if (!string.IsNullOrEmpty(((TextBox)txtTransportMsg).Text))
+                                        report.Header.LeftText += Properties.Resources.Str04285 + txtRemarks.Text + "\n";
+                                        if (!string.IsNullOrEmpty(txtTransportMsg.Text))
                                         {
-                                            report.Header.LeftText += Properties.Resources.Str04279 + " " + ((TextBox)txtTransportMsg).Text + "\n";
+                                            report.Header.LeftText += Properties.Resources.Str04279 + " " + txtTransportMsg.Text + "\n";
                                         }
                                     }
                                     else
@@ -595,7 +595,7 @@ namespace J3Main
                                         // When both are not printed, the consignee branch prints
                                         // the transport message under the remarks label, while the
                                         // other branch prints the remarks.
-                                        report.Header.LeftText += Properties.Resources.Str04285 + ((TextBox)txtTransportMsg).Text + "\n";
+                                        report.Header.LeftText += Properties.Resources.Str04285 + txtTransportMsg.Text + "\n";
                                     }
                                 }
                                 if (GVar.ConfigDB.AddonGoldentr)
@@ -653,7 +653,7 @@ namespace J3Main
                             report.LeftHeaderOnly = false;
                             string _sOrdernum = string.Empty;
                             string _sBuynum = string.Empty;
-                            if (((TextBox)txtMidx).Text != "")
+                            if (txtMidx.Text != "")
                             {
                                 string brCode = string.Empty;
                                 _sOrdernum = GetGodoXCafe24Num(0);
@@ -697,7 +697,7 @@ namespace J3Main
                             if (m_bizMode == BizMode.SALE && GVar.ConfigDB.AddonGoldentr)
                             {
                                 report.LeftHeaderOnly = false;
-                                if (((TextBox)txtMidx).Text != "")
+                                if (txtMidx.Text != "")
                                 {
                                     string brCode = string.Empty;
                                     CreateBrcodeAllalor(out brCode);

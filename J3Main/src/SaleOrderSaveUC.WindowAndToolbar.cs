@@ -98,7 +98,7 @@ namespace J3Main
             ControlsUtil.SetTabStop(dtpDlivDate, m_cfgForm.GetValue("TabStop_납품예정일", bool.FalseString) == bool.TrueString);
             fbProject.IsTabStop = m_cfgForm.GetValue("TabStop_프로젝트", bool.FalseString) == bool.TrueString;
             fbEmployee.IsTabStop = m_cfgForm.GetValue("TabStop_담당자", bool.FalseString) == bool.TrueString;
-            ((Control)txtRemarks).IsTabStop = m_cfgForm.GetValue("TabStop_주문비고", bool.FalseString) == bool.TrueString;
+            txtRemarks.IsTabStop = m_cfgForm.GetValue("TabStop_주문비고", bool.FalseString) == bool.TrueString;
             if (GVar.ConfigDB.AddonBelnenor)
             {
                 txtBelnenor_Memo.IsTabStop = m_cfgForm.GetValue("TabStop_우리메모", bool.FalseString) == bool.TrueString;
@@ -107,13 +107,13 @@ namespace J3Main
                 txtBelnenor_Addr.IsTabStop = m_cfgForm.GetValue("TabStop_우리현장주소", bool.FalseString) == bool.TrueString;
             }
             fbCustomer2.IsTabStop = m_cfgForm.GetValue("TabStop_받는사람", bool.FalseString) == bool.TrueString;
-            ((Control)txtTrackingNumber).IsTabStop = m_cfgForm.GetValue("TabStop_운송장번호", bool.FalseString) == bool.TrueString;
-            ((Control)txtConsigneeTelno).IsTabStop = m_cfgForm.GetValue("TabStop_전화번호", bool.FalseString) == bool.TrueString;
-            ((Control)txtConsigneeHpno).IsTabStop = m_cfgForm.GetValue("TabStop_휴대전화", bool.FalseString) == bool.TrueString;
-            ((Control)txtConsigneeZipcode).IsTabStop = m_cfgForm.GetValue("TabStop_우편번호", bool.FalseString) == bool.TrueString;
-            ((Control)txtConsigneeAddrD).IsTabStop = m_cfgForm.GetValue("TabStop_배송지주소", bool.FalseString) == bool.TrueString;
-            ((Control)txtConsigneeAddrM).IsTabStop = ((Control)txtConsigneeAddrD).IsTabStop;
-            ((Control)txtTransportMsg).IsTabStop = m_cfgForm.GetValue("TabStop_배송메모", bool.FalseString) == bool.TrueString;
+            txtTrackingNumber.IsTabStop = m_cfgForm.GetValue("TabStop_운송장번호", bool.FalseString) == bool.TrueString;
+            txtConsigneeTelno.IsTabStop = m_cfgForm.GetValue("TabStop_전화번호", bool.FalseString) == bool.TrueString;
+            txtConsigneeHpno.IsTabStop = m_cfgForm.GetValue("TabStop_휴대전화", bool.FalseString) == bool.TrueString;
+            txtConsigneeZipcode.IsTabStop = m_cfgForm.GetValue("TabStop_우편번호", bool.FalseString) == bool.TrueString;
+            txtConsigneeAddrD.IsTabStop = m_cfgForm.GetValue("TabStop_배송지주소", bool.FalseString) == bool.TrueString;
+            txtConsigneeAddrM.IsTabStop = txtConsigneeAddrD.IsTabStop;
+            txtTransportMsg.IsTabStop = m_cfgForm.GetValue("TabStop_배송메모", bool.FalseString) == bool.TrueString;
             // Semicolon list of grid column names that take Tab focus; defaults to product name,
             // quantity and price when nothing is saved.
             m_gridTabStops = m_cfgForm.GetValue("MainGrid_TabStop", "pname;qty;price").Split(';');

@@ -857,7 +857,7 @@ namespace J3Main
                         CustomerLedgerReportUC newCluc = new CustomerLedgerReportUC(this.m_bizMode, -1);
                         // A null result means the user cancelled. The method then returns before
                         // RefreshSheet, so the sheet stays cleared of the new customer's data.
-                        CustomerLedgerReportUC cluc = mainWindow.MdiChildShow((MdiChildCommon)newCluc, false, true) as CustomerLedgerReportUC;
+                        CustomerLedgerReportUC cluc = mainWindow.MdiChildShow(newCluc, false, true) as CustomerLedgerReportUC;
                         if (cluc == null) // 취소했을 때
                             return;
                         // A newly created ledger is not loaded yet, so the customer is set and

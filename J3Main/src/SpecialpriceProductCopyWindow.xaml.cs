@@ -233,7 +233,7 @@ namespace J3Main
 
             if (txtName.Text != string.Empty)
             {
-                strWhere += string.Format(" AND a.name like '%{0}%' ", EscapeSql(((TextBox)txtName).Text));
+                strWhere += string.Format(" AND a.name like '%{0}%' ", EscapeSql(txtName.Text));
             }
             //추가단가 사용시 조회제외 기본단가(자기자신) 코드
             strWhere += string.Format(" AND a.code <> {0}", this.m_strPreCode);

@@ -55,9 +55,9 @@ namespace J3Main
 
             sWhere = string.Format(" WHERE p.stock_mng_yn = true AND p.code > 1 AND p.hidden = 0");
 
-            if (((ComboBox)cmbOffice).SelectedIndex > 0)
+            if (cmbOffice.SelectedIndex > 0)
             {
-                sWhere += " AND m.ocode = " + ((Selector)cmbOffice).SelectedValue?.ToString();
+                sWhere += " AND m.ocode = " + cmbOffice.SelectedValue?.ToString();
             }
             ocode_where = sWhere;
 
@@ -65,9 +65,9 @@ namespace J3Main
             {
                 sWhere += " AND pb.ccode = " + fbCustomersBuy.Code;
             }
-            if (((ComboBox)cmbMaker).SelectedIndex > 1)
+            if (cmbMaker.SelectedIndex > 1)
             {
-                sWhere += " AND p.maker_code = " + ((Selector)cmbMaker).SelectedValue?.ToString();
+                sWhere += " AND p.maker_code = " + cmbMaker.SelectedValue?.ToString();
             }
             // ResultMutiCode의 경우 where code in(1, 2, 3, 4) 이런 형식으로 만들어지므로
             // null이거나 없을 때 다른 코드 값 들어옴
@@ -83,9 +83,9 @@ namespace J3Main
                     {
                         sWhere += string.Format(" AND p.name LIKE '{0}'", fbProduct.Text?.Replace("'", "''"));
                     }
-                    if (((ComboBox)cmbProductCategory).SelectedIndex > 0)
+                    if (cmbProductCategory.SelectedIndex > 0)
                     {
-                        sWhere += " AND pc.code2 LIKE '" + ((Selector)cmbProductCategory).SelectedValue?.ToString() + "%'";
+                        sWhere += " AND pc.code2 LIKE '" + cmbProductCategory.SelectedValue?.ToString() + "%'";
                     }
                 }
             }
@@ -98,13 +98,13 @@ namespace J3Main
             {
                 sWhere = sWhere + " AND (" + m_FindSetupWindow.GetSQL(txtFind.Text) + ")";
             }
-            if (((ComboBox)cmbProductCategory2).SelectedIndex > 0)
+            if (cmbProductCategory2.SelectedIndex > 0)
             {
-                sWhere += " AND p.prod_cate_code2 = " + ((Selector)cmbProductCategory2).SelectedValue?.ToString();
+                sWhere += " AND p.prod_cate_code2 = " + cmbProductCategory2.SelectedValue?.ToString();
             }
-            if (((ComboBox)cmbProductCategory3).SelectedIndex > 0)
+            if (cmbProductCategory3.SelectedIndex > 0)
             {
-                sWhere += " AND p.prod_cate_code3 = " + ((Selector)cmbProductCategory3).SelectedValue?.ToString();
+                sWhere += " AND p.prod_cate_code3 = " + cmbProductCategory3.SelectedValue?.ToString();
             }
 
             sSQL = "SELECT";
@@ -135,9 +135,9 @@ namespace J3Main
             if (fbCustomersBuy.Code != string.Empty)
             {
                 sSQL += " INNER JOIN product_d AS pd ON (p.code = pd.pcode ";
-                if (((ComboBox)cmbOffice).SelectedIndex > 0)
+                if (cmbOffice.SelectedIndex > 0)
                 {
-                    sSQL = sSQL + " AND pd.ocode = " + ((Selector)cmbOffice).SelectedValue?.ToString() + ")";
+                    sSQL = sSQL + " AND pd.ocode = " + cmbOffice.SelectedValue?.ToString() + ")";
                 }
                 else
                 {
@@ -147,9 +147,9 @@ namespace J3Main
                 sSQL += " LEFT JOIN product_buy AS pb ON (pd.pcode = pb.pcode AND pd.ocode = pb.ocode) ";
             }
             sSQL += sWhere;
-            if (((ComboBox)cmbStoreHouses).SelectedIndex > 0)
+            if (cmbStoreHouses.SelectedIndex > 0)
             {
-                sSQL = sSQL + " AND d.scode = " + ((Selector)cmbStoreHouses).SelectedValue?.ToString();
+                sSQL = sSQL + " AND d.scode = " + cmbStoreHouses.SelectedValue?.ToString();
             }
             sSQL += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", dtpDuDate.Text1, dtpDuDate.Text2);
             sSQL += " GROUP BY SUBSTR(m.dealdate, 1, 7), d.pcode) AS a";
@@ -172,9 +172,9 @@ namespace J3Main
             if (fbCustomersBuy.Code != string.Empty)
             {
                 sSQL += " INNER JOIN product_d AS pd ON (p.code = pd.pcode ";
-                if (((ComboBox)cmbOffice).SelectedIndex > 0)
+                if (cmbOffice.SelectedIndex > 0)
                 {
-                    sSQL = sSQL + " AND pd.ocode = " + ((Selector)cmbOffice).SelectedValue?.ToString() + ")";
+                    sSQL = sSQL + " AND pd.ocode = " + cmbOffice.SelectedValue?.ToString() + ")";
                 }
                 else
                 {
@@ -204,9 +204,9 @@ namespace J3Main
             if (fbCustomersBuy.Code != string.Empty)
             {
                 sSQL += " INNER JOIN product_d AS pd ON (p.code = pd.pcode ";
-                if (((ComboBox)cmbOffice).SelectedIndex > 0)
+                if (cmbOffice.SelectedIndex > 0)
                 {
-                    sSQL = sSQL + " AND pd.ocode = " + ((Selector)cmbOffice).SelectedValue?.ToString() + ")";
+                    sSQL = sSQL + " AND pd.ocode = " + cmbOffice.SelectedValue?.ToString() + ")";
                 }
                 else
                 {
@@ -216,9 +216,9 @@ namespace J3Main
                 sSQL += " LEFT JOIN product_buy AS pb ON (pd.pcode = pb.pcode AND pd.ocode = pb.ocode) ";
             }
             sSQL += sWhere;
-            if (((ComboBox)cmbStoreHouses).SelectedIndex > 0)
+            if (cmbStoreHouses.SelectedIndex > 0)
             {
-                sSQL = sSQL + " AND d.scode = " + ((Selector)cmbStoreHouses).SelectedValue?.ToString();
+                sSQL = sSQL + " AND d.scode = " + cmbStoreHouses.SelectedValue?.ToString();
             }
             sSQL += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sY0From, sY0To);
             sSQL += " GROUP BY d.pcode";
@@ -238,9 +238,9 @@ namespace J3Main
             if (fbCustomersBuy.Code != string.Empty)
             {
                 sSQL += " INNER JOIN product_d AS pd ON (p.code = pd.pcode ";
-                if (((ComboBox)cmbOffice).SelectedIndex > 0)
+                if (cmbOffice.SelectedIndex > 0)
                 {
-                    sSQL = sSQL + " AND pd.ocode = " + ((Selector)cmbOffice).SelectedValue?.ToString() + ")";
+                    sSQL = sSQL + " AND pd.ocode = " + cmbOffice.SelectedValue?.ToString() + ")";
                 }
                 else
                 {
@@ -250,9 +250,9 @@ namespace J3Main
                 sSQL += " LEFT JOIN product_buy AS pb ON (pd.pcode = pb.pcode AND pd.ocode = pb.ocode) ";
             }
             sSQL += sWhere;
-            if (((ComboBox)cmbStoreHouses).SelectedIndex > 0)
+            if (cmbStoreHouses.SelectedIndex > 0)
             {
-                sSQL = sSQL + " AND d.scode = " + ((Selector)cmbStoreHouses).SelectedValue?.ToString();
+                sSQL = sSQL + " AND d.scode = " + cmbStoreHouses.SelectedValue?.ToString();
             }
             sSQL += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sY1From, sY1To);
             sSQL += " GROUP BY d.pcode";
@@ -272,9 +272,9 @@ namespace J3Main
             if (fbCustomersBuy.Code != string.Empty)
             {
                 sSQL += " INNER JOIN product_d AS pd ON (p.code = pd.pcode ";
-                if (((ComboBox)cmbOffice).SelectedIndex > 0)
+                if (cmbOffice.SelectedIndex > 0)
                 {
-                    sSQL = sSQL + " AND pd.ocode = " + ((Selector)cmbOffice).SelectedValue?.ToString() + ")";
+                    sSQL = sSQL + " AND pd.ocode = " + cmbOffice.SelectedValue?.ToString() + ")";
                 }
                 else
                 {
@@ -284,9 +284,9 @@ namespace J3Main
                 sSQL += " LEFT JOIN product_buy AS pb ON (pd.pcode = pb.pcode AND pd.ocode = pb.ocode) ";
             }
             sSQL += sWhere;
-            if (((ComboBox)cmbStoreHouses).SelectedIndex > 0)
+            if (cmbStoreHouses.SelectedIndex > 0)
             {
-                sSQL = sSQL + " AND d.scode = " + ((Selector)cmbStoreHouses).SelectedValue?.ToString();
+                sSQL = sSQL + " AND d.scode = " + cmbStoreHouses.SelectedValue?.ToString();
             }
             sSQL += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sY2From, sY2To);
             sSQL += " GROUP BY d.pcode";
@@ -309,9 +309,9 @@ namespace J3Main
             sSQL += " INNER JOIN product_m AS p ON d.pcode = p.code";
             sSQL += " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code";
             sSQL += ocode_where;
-            if (((ComboBox)cmbStoreHouses).SelectedIndex > 0)
+            if (cmbStoreHouses.SelectedIndex > 0)
             {
-                sSQL = sSQL + " AND d.scode = " + ((Selector)cmbStoreHouses).SelectedValue?.ToString();
+                sSQL = sSQL + " AND d.scode = " + cmbStoreHouses.SelectedValue?.ToString();
             }
             sSQL += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sY0From, sY0To);
             sSQL += " UNION ALL";
@@ -321,9 +321,9 @@ namespace J3Main
             sSQL += " INNER JOIN product_m AS p ON d.pcode = p.code";
             sSQL += " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code";
             sSQL += ocode_where;
-            if (((ComboBox)cmbStoreHouses).SelectedIndex > 0)
+            if (cmbStoreHouses.SelectedIndex > 0)
             {
-                sSQL = sSQL + " AND d.scode = " + ((Selector)cmbStoreHouses).SelectedValue?.ToString();
+                sSQL = sSQL + " AND d.scode = " + cmbStoreHouses.SelectedValue?.ToString();
             }
             sSQL += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sY1From, sY1To);
             sSQL += " UNION ALL";
@@ -333,9 +333,9 @@ namespace J3Main
             sSQL += " INNER JOIN product_m AS p ON d.pcode = p.code";
             sSQL += " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code";
             sSQL += ocode_where;
-            if (((ComboBox)cmbStoreHouses).SelectedIndex > 0)
+            if (cmbStoreHouses.SelectedIndex > 0)
             {
-                sSQL = sSQL + " AND d.scode = " + ((Selector)cmbStoreHouses).SelectedValue?.ToString();
+                sSQL = sSQL + " AND d.scode = " + cmbStoreHouses.SelectedValue?.ToString();
             }
             sSQL += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sY2From, sY2To);
             sSQL += " ) AS a";

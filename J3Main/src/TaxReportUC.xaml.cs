@@ -814,7 +814,7 @@ namespace J3Main
                 // nothing here.
                 if (immd_yn == 0)         // 일반 계산서라면
                 {
-                    _parent = (MdiChildCommon)(((MainWindow)Application.Current.MainWindow).GetPanelByTagName("SaleTaxManageUC_"));
+                    _parent = (((MainWindow)Application.Current.MainWindow).GetPanelByTagName("SaleTaxManageUC_"));
                     if (_parent != null)
                     {
                         // When midx is 0, either because the column was null or because it really

@@ -96,7 +96,7 @@ namespace J3Main
 		{
 			// Column layout saved in the grid config is applied here and written back by
 			// MjSaveLayout on closing.
-			dataGrid1.SetMjStyle( m_cfgGrid, (System.Windows.Controls.Control)this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
+			dataGrid1.SetMjStyle( m_cfgGrid, this, MjWpfControls.MjDataGrid.MjDataGridStyle.NORMAL, MjWpfControls.MjDataGrid.CustomSummaryType.None);
 
 			// 콤보박스 에디터 아이템 소스 설정
 			this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems( GVar.Db );

@@ -24,19 +24,19 @@ namespace J3Main
             btnPrint.Click += new RoutedEventHandler(btnPrint_Click);
             btnExcel.Click += new RoutedEventHandler(btnExcel_Click);
 
-            ((Selector)cmbDeliveryType).SelectionChanged += new SelectionChangedEventHandler(cmbDeliveryType_SelectionChanged);
+            cmbDeliveryType.SelectionChanged += new SelectionChangedEventHandler(cmbDeliveryType_SelectionChanged);
             cmbEdiType.SelectionChanged += new SelectionChangedEventHandler(cmbEdiType_SelectionChanged);
-            ((Selector)cmbStoreHouses).SelectionChanged += new SelectionChangedEventHandler(cmbStoreHouses_SelectionChanged);
+            cmbStoreHouses.SelectionChanged += new SelectionChangedEventHandler(cmbStoreHouses_SelectionChanged);
             chkShowRectangle.Click += new RoutedEventHandler(chkShowRectangle_Click);
             chkShowExpand.Click += new RoutedEventHandler(chkShowExpand_Click);
-            ((Selector)cmbOrderByLoadPlace).SelectionChanged += new SelectionChangedEventHandler(cmbOrderByLoadPlace_SelectionChanged);
+            cmbOrderByLoadPlace.SelectionChanged += new SelectionChangedEventHandler(cmbOrderByLoadPlace_SelectionChanged);
 
-            ((Control)dataGrid1).MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(dataGrid1_MouseDoubleClick);
+            dataGrid1.MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(dataGrid1_MouseDoubleClick);
             ((DevExpress.Xpf.Grid.DataControlBase)dataGrid1).CurrentColumnChanged += new DevExpress.Xpf.Grid.CurrentColumnChangedEventHandler(dataGrid1_CurrentColumnChanged);
             ((DevExpress.Xpf.Grid.GridControl)dataGrid1).CustomUnboundColumnData += new DevExpress.Xpf.Grid.GridColumnDataEventHandler(dataGrid1_CustomUnboundColumnData);
 
             ((DevExpress.Xpf.Grid.GridViewBase)dataview).CellValueChanged += new DevExpress.Xpf.Grid.CellValueChangedEventHandler(dataview_CellValueChanged);
-            ((UIElement)dataview).GotFocus += new RoutedEventHandler(dataview_GotFocus);
+            dataview.GotFocus += new RoutedEventHandler(dataview_GotFocus);
         }
         #endregion
     }

@@ -442,7 +442,7 @@ namespace J3Main.UserControls.Preferences
                 #region 반영날짜
                 // The cast exposes the DevExpress DateTime property. The date is then reduced to
                 // "yyyy-MM-dd", which is the format passed to InsertList.
-                DateTime dbValue = ((DevExpress.Xpf.Editors.DateEdit)dtpOutdate).DateTime;
+                DateTime dbValue = dtpOutdate.DateTime;
                 sDate = dbValue.ToString("yyyy-MM-dd");
 
                 try
