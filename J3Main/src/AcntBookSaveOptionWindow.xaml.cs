@@ -59,7 +59,7 @@ namespace J3Main
 				if (this.dataGrid_print.m_bGridInited)
 				{
 					this.dataGrid_print.MjSaveLayout();
-					for (int i = 0; i < ((GridControl)this.dataGrid_print).Columns.Count; i++)
+					for (int i = 0; i < this.dataGrid_print.Columns.Count; i++)
 					{
 						this.m_cfgForm.DeleteKey("회계전표_칼럼길이" + (i + 1).ToString());
 					}
@@ -122,12 +122,12 @@ namespace J3Main
 			// Column widths are set only after SetMjStyle, so these stored values win over the
 			// style's layout. A stored value that is not a number makes double.Parse throw.
 			this.dataGrid_print.SetMjStyle(this.m_cfgGrid, this, MjDataGrid.MjDataGridStyle.VIEW);
-			((BaseColumn)((GridControl)this.dataGrid_print).Columns[0]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이1", "140"));
-			((BaseColumn)((GridControl)this.dataGrid_print).Columns[1]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이2", "155"));
-			((BaseColumn)((GridControl)this.dataGrid_print).Columns[2]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이3", "182"));
-			((BaseColumn)((GridControl)this.dataGrid_print).Columns[3]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이4", "119"));
-			((BaseColumn)((GridControl)this.dataGrid_print).Columns[4]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이5", "119"));
-			((BaseColumn)((GridControl)this.dataGrid_print).Columns[5]).Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이6", "0"));
+			this.dataGrid_print.Columns[0].Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이1", "140"));
+			this.dataGrid_print.Columns[1].Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이2", "155"));
+			this.dataGrid_print.Columns[2].Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이3", "182"));
+			this.dataGrid_print.Columns[3].Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이4", "119"));
+			this.dataGrid_print.Columns[4].Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이5", "119"));
+			this.dataGrid_print.Columns[5].Width = double.Parse(this.m_cfgForm.GetValue("회계전표_칼럼길이6", "0"));
 		}
 
 		private bool IsChanged()
@@ -166,27 +166,27 @@ namespace J3Main
 			{
 				return true;
 			}
-			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이1", "140") != ((BaseColumn)((GridControl)this.dataGrid_print).Columns[0]).ActualWidth.ToString())
+			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이1", "140") != this.dataGrid_print.Columns[0].ActualWidth.ToString())
 			{
 				return true;
 			}
-			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이2", "155") != ((BaseColumn)((GridControl)this.dataGrid_print).Columns[1]).ActualWidth.ToString())
+			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이2", "155") != this.dataGrid_print.Columns[1].ActualWidth.ToString())
 			{
 				return true;
 			}
-			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이3", "182") != ((BaseColumn)((GridControl)this.dataGrid_print).Columns[2]).ActualWidth.ToString())
+			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이3", "182") != this.dataGrid_print.Columns[2].ActualWidth.ToString())
 			{
 				return true;
 			}
-			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이4", "119") != ((BaseColumn)((GridControl)this.dataGrid_print).Columns[3]).ActualWidth.ToString())
+			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이4", "119") != this.dataGrid_print.Columns[3].ActualWidth.ToString())
 			{
 				return true;
 			}
-			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이5", "119") != ((BaseColumn)((GridControl)this.dataGrid_print).Columns[4]).ActualWidth.ToString())
+			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이5", "119") != this.dataGrid_print.Columns[4].ActualWidth.ToString())
 			{
 				return true;
 			}
-			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이6", "0") != ((BaseColumn)((GridControl)this.dataGrid_print).Columns[5]).ActualWidth.ToString())
+			else if (this.m_cfgForm.GetValue("회계전표_칼럼길이6", "0") != this.dataGrid_print.Columns[5].ActualWidth.ToString())
 			{
 				return true;
 			}
@@ -216,9 +216,9 @@ namespace J3Main
 			// the keys are removed, and widths are restored from the layout saved just above.
 			if (!this.dataGrid_print.m_bGridInited)
 			{
-				for (int i = 0; i < ((GridControl)this.dataGrid_print).Columns.Count; i++)
+				for (int i = 0; i < this.dataGrid_print.Columns.Count; i++)
 				{
-					double actualWidth = ((BaseColumn)((GridControl)this.dataGrid_print).Columns[i]).ActualWidth;
+					double actualWidth = this.dataGrid_print.Columns[i].ActualWidth;
 					// Widths of 5 or less are saved as 0, treating a nearly collapsed column as
 					// hidden; e.g. 3.2 is saved as "0".
 					if (actualWidth <= 5.0)
@@ -230,7 +230,7 @@ namespace J3Main
 			}
 			else
 			{
-				for (int j = 0; j < ((GridControl)this.dataGrid_print).Columns.Count; j++)
+				for (int j = 0; j < this.dataGrid_print.Columns.Count; j++)
 				{
 					this.m_cfgForm.DeleteKey("회계전표_칼럼길이" + (j + 1).ToString());
 				}

@@ -695,8 +695,8 @@ namespace J3Main
 
         private void Set_Form()
         {
-            Style temp_style = ((ColumnBase)dataGrid1.Columns["code"]).CellStyle;
-            Style cell_Style = ((ColumnBase)dataGrid1.Columns["billpart"]).CellStyle;
+            Style temp_style = dataGrid1.Columns["code"].CellStyle;
+            Style cell_Style = dataGrid1.Columns["billpart"].CellStyle;
 
             GridColumn outdate_Col = dataGrid1.Columns["outbigo"];
 

@@ -234,7 +234,7 @@ namespace J3Main
                 string name = GVar.ConfigDB.GetValue(string.Format("상품추가항목명칭_{0}", i), string.Empty);
                 if (name != string.Empty)
                 {
-                    ((GridColumn)this.dataGrid1.Columns[string.Format("user_define{0}", i)]).Header = name;
+                    this.dataGrid1.Columns[string.Format("user_define{0}", i)].Header = name;
                 }
             }
         }

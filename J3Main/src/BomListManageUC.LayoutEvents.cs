@@ -66,7 +66,7 @@ namespace J3Main
             btnProduct_Prod_Left.Click += btnProduct_Prod_Left_Click;
             txtFind_Left.KeyDown += txtFind_Left_KeyDown;
             btnFindSetup_Left.Click += btnFindSetup_Left_Click;
-            ((DataViewBase)tableView_Prod_Left).FocusedRowChanged += tableView_Prod_Left_FocusedRowChanged;
+            tableView_Prod_Left.FocusedRowChanged += tableView_Prod_Left_FocusedRowChanged;
 
             // Trees
             txtTreeSearch.PreviewKeyDown += txtTreeSearch_PreviewKeyDown;

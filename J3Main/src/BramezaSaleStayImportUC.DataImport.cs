@@ -89,11 +89,11 @@ namespace J3Main
 
                 // Every row from this format is tagged with the same fixed site name.
                 mk_site = "꿈꾸는이웃"; // 사이트  
-                mk_siteordno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_siteordno_3.SelectedIndex]).ToString(); // 마켓-주문서번호 
+                mk_siteordno = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_siteordno_3.SelectedIndex]).ToString(); // 마켓-주문서번호 
                 // The order time column gives both the date-only dealdate and the full timestamp.
                 // A blank or unparsable cell closes the progress dialog and ends validation.
                 DateTime ordDate = DateTime.MinValue;
-                if (!IsDate(Convert.ToString(((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_ordtime_3.SelectedIndex])), ref ordDate))
+                if (!IsDate(Convert.ToString(dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_ordtime_3.SelectedIndex])), ref ordDate))
                 {
                     progress.Close();
                     MessageBox.Show(Properties.Resources.Str03985);
@@ -102,35 +102,35 @@ namespace J3Main
                 mk_dealdate = ordDate.ToString("yyyy-MM-dd"); // 일자
                 mk_ordtime = ordDate.ToString("yyyy-MM-dd HH:mm:ss"); // 주문일시
 
-                mk_buyname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buyname_3.SelectedIndex]).ToString(); // 보내는 분 성명
+                mk_buyname = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_buyname_3.SelectedIndex]).ToString(); // 보내는 분 성명
                 if (cmbMk_buytelno_3.SelectedIndex > 0)
                 {
-                    mk_buytelno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buytelno_3.SelectedIndex]).ToString(); // 보내는 분 유선
+                    mk_buytelno = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_buytelno_3.SelectedIndex]).ToString(); // 보내는 분 유선
                 }
-                mk_buyhpno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_buyhpno_3.SelectedIndex]).ToString(); // 보내는 분 무선
-                mk_receivname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_receivname_3.SelectedIndex]).ToString(); // 받는 분 성명
-                mk_receivtelno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_receivtelno_3.SelectedIndex]).ToString(); // 받는 분 유선
-                mk_receivhpno = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_receivhpno_3.SelectedIndex]).ToString(); // 받는 분 무선
-                mk_delzip = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_delzip_3.SelectedIndex]).ToString(); // 받는 분 우편번호
-                mk_deladdr = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_deladdr_3.SelectedIndex]).ToString(); // 받는 분 주소
-                var temp_pname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_pname_3.SelectedIndex]).ToString(); // 품명*옵션*수량*판매가 로우
+                mk_buyhpno = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_buyhpno_3.SelectedIndex]).ToString(); // 보내는 분 무선
+                mk_receivname = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_receivname_3.SelectedIndex]).ToString(); // 받는 분 성명
+                mk_receivtelno = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_receivtelno_3.SelectedIndex]).ToString(); // 받는 분 유선
+                mk_receivhpno = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_receivhpno_3.SelectedIndex]).ToString(); // 받는 분 무선
+                mk_delzip = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_delzip_3.SelectedIndex]).ToString(); // 받는 분 우편번호
+                mk_deladdr = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_deladdr_3.SelectedIndex]).ToString(); // 받는 분 주소
+                var temp_pname = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_pname_3.SelectedIndex]).ToString(); // 품명*옵션*수량*판매가 로우
                 string temp_add_name;
                 // Mode 3 splits the combined product cell into name and option; the add name and
                 // price it returns are not stored.
                 OpnameSeparation(temp_pname, 3, out temp_add_name, out mk_pname, out mk_opname, out double temp_add_price);
-                mk_sitepcode = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_sitepcode_3.SelectedIndex]).ToString(); // 마켓-단품배송코드
+                mk_sitepcode = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_sitepcode_3.SelectedIndex]).ToString(); // 마켓-단품배송코드
                 // For optional columns, SelectedIndex 0 counts as "not mapped", so the first grid
                 // column can never feed quantity, amount, delivery fee, total or invoice. Required
                 // columns use SelectedIndex directly with no such check.
                 if (cmbMk_qnt_3.SelectedIndex > 0) { 
-                    string productNum = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_qnt_3.SelectedIndex]).ToString(); // 품수 
+                    string productNum = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_qnt_3.SelectedIndex]).ToString(); // 품수 
                     if(productNum != "")
                     {
                         mk_qnt = GMod.ConvertToDouble(productNum);
                     } 
                 }
                 if (cmbMk_amount_3.SelectedIndex > 0) {
-                    string strProcudtTotal = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_amount_3.SelectedIndex]).ToString();  // 금액 
+                    string strProcudtTotal = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_amount_3.SelectedIndex]).ToString();  // 금액 
                     if (strProcudtTotal != "")
                     {
                         mk_price = GMod.ConvertToDouble(strProcudtTotal);
@@ -148,7 +148,7 @@ namespace J3Main
                 }
                 if (cmbMk_delprice_3.SelectedIndex > 0)
                 {
-                    string strDelPrice = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_delprice_3.SelectedIndex]).ToString();  // 택배비(구매처부담) 
+                    string strDelPrice = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_delprice_3.SelectedIndex]).ToString();  // 택배비(구매처부담) 
                     if (strDelPrice != "")
                     {
                         mk_delprice = GMod.ConvertToDouble(strDelPrice);
@@ -156,7 +156,7 @@ namespace J3Main
                 }
                 if (cmbMk_total_3.SelectedIndex > 0)
                 {
-                    string strCashTotal = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_total_3.SelectedIndex]).ToString();  // 합계 
+                    string strCashTotal = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_total_3.SelectedIndex]).ToString();  // 합계 
                     if (strCashTotal != "")
                     {
                         mk_total = GMod.ConvertToDouble(strCashTotal);
@@ -165,17 +165,17 @@ namespace J3Main
                    
                 if (cmbMk_delname_3.SelectedIndex > 0)
                 {
-                    mk_delname = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_delname_3.SelectedIndex]).ToString(); // 택배사                 
+                    mk_delname = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_delname_3.SelectedIndex]).ToString(); // 택배사                 
                 }
                 if(cmbMk_invoice_3.SelectedIndex > 0)
                 {
-                    mk_invoice = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_invoice_3.SelectedIndex]).ToString(); // 운장번호
+                    mk_invoice = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_invoice_3.SelectedIndex]).ToString(); // 운장번호
                 }
                 if (cmbMk_delmsg_3.SelectedIndex > 0)
                 {
-                    mk_delmsg = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_delmsg_3.SelectedIndex]).ToString(); // 주문자메모 
+                    mk_delmsg = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_delmsg_3.SelectedIndex]).ToString(); // 주문자메모 
                 }
-                mk_sitepcode = ((GridControl)dataGridExcel).GetCellValue(idx, dataGridExcel.Columns[cmbMk_sitepcode_3.SelectedIndex]).ToString(); // 마켓-단품배송코드 
+                mk_sitepcode = dataGridExcel.GetCellValue(idx, dataGridExcel.Columns[cmbMk_sitepcode_3.SelectedIndex]).ToString(); // 마켓-단품배송코드 
 
                 // New rows are added to m_dtTableDet, which LoadBase just reloaded, so DataImport
                 // later inserts exactly the rows built in this pass.

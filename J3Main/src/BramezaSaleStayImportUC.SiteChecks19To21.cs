@@ -181,7 +181,7 @@ namespace J3Main {
 				// The site name is fixed for this import type rather than read from the
 				// spreadsheet.
 				mk_site = "이음몰HC";
-				mk_siteordno = ((GridControl)dataGridExcel)
+				mk_siteordno = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_siteordno_19.SelectedIndex]).ToString();
 
 				string[] orderDateFormats = new string[] { "yyMMdd", "yyyy-MM-dd", "yyyyMMddHHmmss" };
@@ -197,14 +197,14 @@ namespace J3Main {
 				mk_dealdate = orderDate.ToString("yyyy-MM-dd");
 				mk_ordtime = orderDate.ToString("yyyy-MM-dd HH:mm:ss");
 
-				mk_pname = ((GridControl)dataGridExcel)
+				mk_pname = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_pname_19.SelectedIndex]).ToString();
 
-				mk_sitepcode = ((GridControl)dataGridExcel)
+				mk_sitepcode = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_sitepcode_19.SelectedIndex]).ToString();
 
 				if (cmbMk_qnt_19.SelectedIndex > 0) {
-					var excelData = ((GridControl)dataGridExcel).GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_qnt_19.SelectedIndex]).ToString();
+					var excelData = dataGridExcel.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_qnt_19.SelectedIndex]).ToString();
 					// An empty cell leaves the quantity at 0 instead of reaching ConvertToDouble;
 					// the total below follows the same rule.
 					if (excelData != "") {
@@ -213,36 +213,36 @@ namespace J3Main {
 				}
 
 				if (cmbMk_total_19.SelectedIndex > 0) {
-					var excelData = ((GridControl)dataGridExcel).GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_total_19.SelectedIndex]).ToString();
+					var excelData = dataGridExcel.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_total_19.SelectedIndex]).ToString();
 					if (excelData != "") {
 						mk_total = GMod.ConvertToDouble(excelData);
 					}
 				}
 
-				mk_receivname = ((GridControl)dataGridExcel)
+				mk_receivname = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_receivname_19.SelectedIndex]).ToString();
 
-				mk_receivtelno = ((GridControl)dataGridExcel)
+				mk_receivtelno = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_receivtelno_19.SelectedIndex]).ToString();
 
-				mk_receivhpno = ((GridControl)dataGridExcel)
+				mk_receivhpno = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_receivhpno_19.SelectedIndex]).ToString();
 
-				mk_delzip = ((GridControl)dataGridExcel)
+				mk_delzip = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delzip_19.SelectedIndex]).ToString().Replace("-", "");
 
-				mk_deladdr = ((GridControl)dataGridExcel)
+				mk_deladdr = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_deladdr_19.SelectedIndex]).ToString();
 
 				// Delivery message and name are not checked as required, so they stay empty while
 				// their combo boxes show the placeholder.
 				if (cmbMk_delmsg_19.SelectedIndex > 0) {
-					mk_delmsg = ((GridControl)dataGridExcel)
+					mk_delmsg = dataGridExcel
 						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delmsg_19.SelectedIndex]).ToString();
 				}
 
 				if (cmbMk_delname_19.SelectedIndex > 0) {
-					mk_delname = ((GridControl)dataGridExcel)
+					mk_delname = dataGridExcel
 						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delname_19.SelectedIndex]).ToString();
 				}
 
@@ -473,49 +473,49 @@ namespace J3Main {
 
 				mk_ordtime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
-				mk_pname = ((GridControl)dataGridExcel)
+				mk_pname = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_pname_20.SelectedIndex]).ToString();
 
 				if (cmbMk_qnt_20.SelectedIndex > 0)
 				{
-					var excelData = ((GridControl)dataGridExcel).GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_qnt_20.SelectedIndex]).ToString();
+					var excelData = dataGridExcel.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_qnt_20.SelectedIndex]).ToString();
 					if (excelData != "")
 					{
 						mk_qnt = GMod.ConvertToDouble(excelData);
 					}
 				}
 
-				mk_receivname = ((GridControl)dataGridExcel)
+				mk_receivname = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_receivname_20.SelectedIndex]).ToString();
 
-				mk_receivtelno = ((GridControl)dataGridExcel)
+				mk_receivtelno = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_receivtelno_20.SelectedIndex]).ToString();
 
-				mk_receivhpno = ((GridControl)dataGridExcel)
+				mk_receivhpno = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_receivhpno_20.SelectedIndex]).ToString();
 
 				if (cmbMk_delzip_20.SelectedIndex > 0)
 				{
-					mk_delzip = ((GridControl)dataGridExcel)
+					mk_delzip = dataGridExcel
 						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delzip_20.SelectedIndex]).ToString().Replace("-", "");
 				}
 
-				mk_deladdr = ((GridControl)dataGridExcel)
+				mk_deladdr = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_deladdr_20.SelectedIndex]).ToString();
 
 				if (cmbMk_delmsg_20.SelectedIndex > 0)
 				{
-					mk_delmsg = ((GridControl)dataGridExcel)
+					mk_delmsg = dataGridExcel
 						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delmsg_20.SelectedIndex]).ToString();
 				}
 
 				if (cmbMk_delname_20.SelectedIndex > 0)
 				{
-					mk_delname = ((GridControl)dataGridExcel)
+					mk_delname = dataGridExcel
 						.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_delname_20.SelectedIndex]).ToString();
 				}
 
-				mk_invoice = ((GridControl)dataGridExcel)
+				mk_invoice = dataGridExcel
 					.GetCellValue(rowIndex, dataGridExcel.Columns[cmbMk_invoice_20.SelectedIndex]).ToString();
 
 				#endregion

@@ -257,11 +257,11 @@ namespace J3Main
                     // on whether the cost-of-sales option is on.
                     if (bool.Parse(strChkStatus))
                     {
-                        ((GridColumn)dataGridTab5.Columns["buy_price"]).Header = J3Main.Properties.Resources.Str02168;
+                        dataGridTab5.Columns["buy_price"].Header = J3Main.Properties.Resources.Str02168;
                     }
                     else
                     {
-                        ((GridColumn)dataGridTab5.Columns["buy_price"]).Header = J3Main.Properties.Resources.Str00623;
+                        dataGridTab5.Columns["buy_price"].Header = J3Main.Properties.Resources.Str00623;
                     }
                     break;
 

@@ -1181,23 +1181,23 @@ namespace J3Main {
 
                 if (chkStockHide.IsChecked == true && cmbSumType2.SelectedIndex == 0)
                 {
-                    ((GridControl)dataGrid2).Columns["jqty"].Visible = true;
-                    ((GridControl)dataGrid2).Columns["storehouse"].Visible = true;
+                    dataGrid2.Columns["jqty"].Visible = true;
+                    dataGrid2.Columns["storehouse"].Visible = true;
                 }
                 else
                 {
-                    ((GridControl)dataGrid2).Columns["jqty"].Visible = false;
-                    ((GridControl)dataGrid2).Columns["storehouse"].Visible = false;
+                    dataGrid2.Columns["jqty"].Visible = false;
+                    dataGrid2.Columns["storehouse"].Visible = false;
                 }
 
                 //20171009 창고별 요청. #3284
                 if(cmbSumType2.SelectedIndex == 6)
                 {
-                    ((GridControl)dataGrid2).Columns["sname"].Visible = true;
+                    dataGrid2.Columns["sname"].Visible = true;
                 }
                 else
                 {
-                    ((GridControl)dataGrid2).Columns["sname"].Visible = false;
+                    dataGrid2.Columns["sname"].Visible = false;
                 }
                 
             }
@@ -1216,7 +1216,7 @@ namespace J3Main {
                 FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, false);
             }
 
-            ((GridControl)dataGrid2).ItemsSource = m_dtTable;
+            dataGrid2.ItemsSource = m_dtTable;
             // Subtotals and the success message are added only when there are rows. That path
             // closes the wait dialog itself.
             if (m_dtTable.Rows.Count > 0)

@@ -27,10 +27,10 @@ namespace J3Main
             if (int.Parse(m_cfgForm.GetValue("유형별매출현황_월별집계구분", "0")) == 2)
             {
                 num = 0;
-                while (num < ((GridControl)this.dataGrid5).Columns.Count)
+                while (num < this.dataGrid5.Columns.Count)
                 {
-                    m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Name, ((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Visible.ToString());
-                    m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).Name + "_idx", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num]).VisibleIndex.ToString());
+                    m_cfgForm.SetValue(this.dataGrid5.Columns[num].Name, this.dataGrid5.Columns[num].Visible.ToString());
+                    m_cfgForm.SetValue(this.dataGrid5.Columns[num].Name + "_idx", this.dataGrid5.Columns[num].VisibleIndex.ToString());
                     num++;
                 }
             }
@@ -48,10 +48,10 @@ namespace J3Main
             if ((e.RemovedItems.Count > 0) && (e.RemovedItems[0].ToString() == "[3, 상품별]"))
             {
                 int num2;
-                for (num2 = 0; num2 < ((GridControl)this.dataGrid5).Columns.Count; num2++)
+                for (num2 = 0; num2 < this.dataGrid5.Columns.Count; num2++)
                 {
-                    m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name + "_prodvis", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible.ToString());
-                    m_cfgForm.SetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name + "_prodidx", ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible ? ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).VisibleIndex.ToString() : "-1");
+                    m_cfgForm.SetValue(this.dataGrid5.Columns[num2].Name + "_prodvis", this.dataGrid5.Columns[num2].Visible.ToString());
+                    m_cfgForm.SetValue(this.dataGrid5.Columns[num2].Name + "_prodidx", this.dataGrid5.Columns[num2].Visible ? this.dataGrid5.Columns[num2].VisibleIndex.ToString() : "-1");
                 }
                 this.col_prod_remarks_5.ShowInColumnChooser = false;
                 this.col_prod_remarks_5.Visible = false;
@@ -81,21 +81,21 @@ namespace J3Main
             else if ((e.RemovedItems.Count > 0) && (e.AddedItems[0].ToString() == "[3, 상품별]"))
             {
                 int num3;
-                for (num3 = 0; num3 < ((GridControl)this.dataGrid5).Columns.Count; num3++)
+                for (num3 = 0; num3 < this.dataGrid5.Columns.Count; num3++)
                 {
                     // IndexOf > 0 requires the fragment to appear after the first character. A
                     // name that starts with "prod_remarks" would not match. Only product and buyer
                     // columns get their visibility restored here; every other column keeps the
                     // visibility it has now.
-                    if ((((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name.ToString().IndexOf("_product5") > 0) || ((((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name.ToString().IndexOf("prod_remarks") > 0) || (((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name.ToString().IndexOf("_cust_buy_name5") > 0)))
+                    if ((this.dataGrid5.Columns[num3].Name.ToString().IndexOf("_product5") > 0) || ((this.dataGrid5.Columns[num3].Name.ToString().IndexOf("prod_remarks") > 0) || (this.dataGrid5.Columns[num3].Name.ToString().IndexOf("_cust_buy_name5") > 0)))
                     {
-                        ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Visible = bool.Parse(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_prodvis", false.ToString()));
+                        this.dataGrid5.Columns[num3].Visible = bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[num3].Name + "_prodvis", false.ToString()));
                     }
                     // The saved index is applied to every column that is visible at this point,
                     // including ones whose visibility was not restored above.
-                    if (((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Visible)
+                    if (this.dataGrid5.Columns[num3].Visible)
                     {
-                        ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_prodidx", "-1"));
+                        this.dataGrid5.Columns[num3].VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(this.dataGrid5.Columns[num3].Name + "_prodidx", "-1"));
                     }
                 }
                 this.col_prod_remarks_5.ShowInColumnChooser = true;
@@ -292,7 +292,7 @@ namespace J3Main
             switch (num)
             {
                 case 0:
-                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str00074;
+                    this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str00074;
                     break;
 
                 case 1:
@@ -301,32 +301,32 @@ namespace J3Main
                     // Str02257 text has its ":" removed so it reads as a heading.
                     if (this.CmbUserType.SelectedIndex == 0)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str01665;
+                        this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str01665;
                     }
                     else if (this.CmbUserType.SelectedIndex == 1)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str02257.Replace(":", "");
+                        this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str02257.Replace(":", "");
                     }
                     else if (this.CmbUserType.SelectedIndex == 2)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str10014;
+                        this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str10014;
                     }
                     else if (this.CmbUserType.SelectedIndex == 3)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str09132;
+                        this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str09132;
                     }
                     else if (this.CmbUserType.SelectedIndex == 4)
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str01666;
+                        this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str01666;
                     }
                     else
                     {
-                        ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str10014;
+                        this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str10014;
                     }
                     break;
 
                 case 2:
-                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str01617;
+                    this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str01617;
                     this.comp_name.ShowInColumnChooser = true;
                     this.col_ccode2_5.ShowInColumnChooser = true;
                     // The grouping-2 layout is restored only when the previous grouping was not
@@ -337,18 +337,18 @@ namespace J3Main
                     // shuffled by columns that are shown later.
                     if ((e.RemovedItems.Count > 0) && (e.RemovedItems[0].ToString() != "[3, 상품별]"))
                     {
-                        for (int num2 = 0; num2 < ((GridControl)this.dataGrid5).Columns.Count; num2++)
+                        for (int num2 = 0; num2 < this.dataGrid5.Columns.Count; num2++)
                         {
-                            ((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Visible = bool.Parse(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num2]).Name, false.ToString()));
+                            this.dataGrid5.Columns[num2].Visible = bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[num2].Name, false.ToString()));
                         }
                         int num3 = 0;
-                        while (num3 < ((GridControl)this.dataGrid5).Columns.Count)
+                        while (num3 < this.dataGrid5.Columns.Count)
                         {
                             // This re-reads the stored flag instead of the Visible property, so a
                             // column with no saved value (false) does not get an index.
-                            if (bool.Parse(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name, false.ToString())))
+                            if (bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[num3].Name, false.ToString())))
                             {
-                                ((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(((BaseColumn)((GridControl)this.dataGrid5).Columns[num3]).Name + "_idx", "-1"));
+                                this.dataGrid5.Columns[num3].VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(this.dataGrid5.Columns[num3].Name + "_idx", "-1"));
                             }
                             num3++;
                         }
@@ -356,7 +356,7 @@ namespace J3Main
                     break;
 
                 case 3:
-                    ((GridControl)this.dataGrid5).Columns["cate_remarks"].Header = Properties.Resources.Str00086;
+                    this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str00086;
                     break;
             }
             // The remain-amount option is shown only for grouping 2 and is updated even on the

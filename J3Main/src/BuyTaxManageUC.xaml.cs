@@ -1130,7 +1130,7 @@ namespace J3Main
 
                         for (i = 0; i < iRows; i++)
                         {
-                            DataRow _ldRow = m_dtTable.Rows[((DevExpress.Xpf.Grid.GridControl)this.dataGrid1).GetListIndexByRowHandle(i)];
+                            DataRow _ldRow = m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(i)];
 
                             if (_ldRow["prnsn"].ToString() == arrMstSplit[x].ToString())
                             {

@@ -99,14 +99,14 @@ namespace J3Main
 
             if (GVar.Auth.IsShowBuyPrice == false)
             {
-                ((GridControl)this.dataGrid_SP).Columns.GetColumnByFieldName("buyprice").Visible = false;
-                ((GridControl)this.dataGrid_SP).Columns.GetColumnByFieldName("buyprice").ShowInColumnChooser = false;
+                this.dataGrid_SP.Columns.GetColumnByFieldName("buyprice").Visible = false;
+                this.dataGrid_SP.Columns.GetColumnByFieldName("buyprice").ShowInColumnChooser = false;
 
-                ((GridControl)this.dataGrid_SD).Columns.GetColumnByFieldName("buyprice").Visible = false;
-                ((GridControl)this.dataGrid_SD).Columns.GetColumnByFieldName("buyprice").ShowInColumnChooser = false;
+                this.dataGrid_SD.Columns.GetColumnByFieldName("buyprice").Visible = false;
+                this.dataGrid_SD.Columns.GetColumnByFieldName("buyprice").ShowInColumnChooser = false;
 
-                ((GridControl)this.dataGrid_MP).Columns.GetColumnByFieldName("buyprice").Visible = false;
-                ((GridControl)this.dataGrid_MP).Columns.GetColumnByFieldName("buyprice").ShowInColumnChooser = false;
+                this.dataGrid_MP.Columns.GetColumnByFieldName("buyprice").Visible = false;
+                this.dataGrid_MP.Columns.GetColumnByFieldName("buyprice").ShowInColumnChooser = false;
             }
         }
 

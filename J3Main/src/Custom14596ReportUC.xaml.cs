@@ -215,7 +215,7 @@ namespace J3Main
 			stringBuilder.Append(" ORDER BY c.comp_name, c.comp_sn, d.pname, d.pnorm, d.price");
 			string sqlQry = stringBuilder.ToString();
 			DataTable dataTable = GVar.Db.GetDataTable(sqlQry, true, false);
-			((DataControlBase)dataGrid1).ItemsSource = dataTable;
+			dataGrid1.ItemsSource = dataTable;
 			// The grid is bound before the empty check, so an empty result still clears the old
 			// rows.
 			if (dataTable.Rows.Count == 0)
@@ -258,7 +258,7 @@ namespace J3Main
 			stringBuilder.Append(" ORDER BY m.dealdate, m.midx, d.seq");
 			string sqlQry = stringBuilder.ToString();
 			DataTable dataTable = GVar.Db.GetDataTable(sqlQry, true, false);
-			((DataControlBase)dataGrid2).ItemsSource = dataTable;
+			dataGrid2.ItemsSource = dataTable;
 			if (dataTable.Rows.Count == 0)
 			{
 				FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
@@ -299,39 +299,39 @@ namespace J3Main
 			// user name from the front.
 			if (tabMain.SelectedIndex == 0)
 			{
-				((BaseColumn)col_comp_classification).Visible = true;
-				((BaseColumn)col_comp_shape).Visible = true;
-				((BaseColumn)col_user_comp_name).Visible = true;
-				((BaseColumn)col_item_classification).Visible = true;
-				((BaseColumn)col_user_comp_name).VisibleIndex = 0;
-				((BaseColumn)col_comp_shape).VisibleIndex = 0;
-				((BaseColumn)col_comp_classification).VisibleIndex = 0;
-				((BaseColumn)col_item_classification).VisibleIndex = 5;
+				col_comp_classification.Visible = true;
+				col_comp_shape.Visible = true;
+				col_user_comp_name.Visible = true;
+				col_item_classification.Visible = true;
+				col_user_comp_name.VisibleIndex = 0;
+				col_comp_shape.VisibleIndex = 0;
+				col_comp_classification.VisibleIndex = 0;
+				col_item_classification.VisibleIndex = 5;
 				// Export runs while the extra columns are visible; the columns are hidden again
 				// right after it returns.
 				GMod.ExportToExcel(dataGrid1, false, "", false, false, false, true, false, false, "", "", false, null, false);
-				((BaseColumn)col_comp_classification).Visible = false;
-				((BaseColumn)col_comp_shape).Visible = false;
-				((BaseColumn)col_user_comp_name).Visible = false;
-				((BaseColumn)col_item_classification).Visible = false;
+				col_comp_classification.Visible = false;
+				col_comp_shape.Visible = false;
+				col_user_comp_name.Visible = false;
+				col_item_classification.Visible = false;
 			}
 			else
 			{
-				((BaseColumn)col2_comp_classification).Visible = true;
-				((BaseColumn)col2_comp_shape).Visible = true;
-				((BaseColumn)col2_user_comp_name).Visible = true;
-				((BaseColumn)col2_item_classification).Visible = true;
-				((BaseColumn)col2_user_comp_name).VisibleIndex = 1;
-				((BaseColumn)col2_comp_shape).VisibleIndex = 1;
-				((BaseColumn)col2_comp_classification).VisibleIndex = 1;
-				((BaseColumn)col2_item_classification).VisibleIndex = 6;
+				col2_comp_classification.Visible = true;
+				col2_comp_shape.Visible = true;
+				col2_user_comp_name.Visible = true;
+				col2_item_classification.Visible = true;
+				col2_user_comp_name.VisibleIndex = 1;
+				col2_comp_shape.VisibleIndex = 1;
+				col2_comp_classification.VisibleIndex = 1;
+				col2_item_classification.VisibleIndex = 6;
 				// Index 1 places the extra columns after the deal date, which stays first in the
 				// detail grid.
 				GMod.ExportToExcel(dataGrid2, false, "", false, false, false, true, false, false, "", "", false, null, false);
-				((BaseColumn)col2_comp_classification).Visible = false;
-				((BaseColumn)col2_comp_shape).Visible = false;
-				((BaseColumn)col2_user_comp_name).Visible = false;
-				((BaseColumn)col2_item_classification).Visible = false;
+				col2_comp_classification.Visible = false;
+				col2_comp_shape.Visible = false;
+				col2_user_comp_name.Visible = false;
+				col2_item_classification.Visible = false;
 			}
 		}
 
@@ -353,7 +353,7 @@ namespace J3Main
 		{
 			// Switching to the detail tab queries it once, when it has never been loaded.
 			// RemovedItems is empty at initial selection, so no query runs during load.
-			if (e.RemovedItems.Count != 0 && tabMain.SelectedIndex == 1 && ((DataControlBase)dataGrid2).ItemsSource == null)
+			if (e.RemovedItems.Count != 0 && tabMain.SelectedIndex == 1 && dataGrid2.ItemsSource == null)
 			{
 				ControlsUtil.PerformClick(btnQuery);
 			}

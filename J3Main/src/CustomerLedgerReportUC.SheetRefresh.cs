@@ -1015,7 +1015,7 @@ namespace J3Main
                     // 코드별
                     if (cmbGroupBy.SelectedIndex == 0 && isChecked[5] == false)
                     {
-                        ((((GridControl)dataGrid1).Columns.GetColumnByFieldName("remarks_m"))).ShowInColumnChooser = true;
+                        ((dataGrid1.Columns.GetColumnByFieldName("remarks_m"))).ShowInColumnChooser = true;
                     }
                     else
                         dataGrid1.SetColumnHidden("remarks_m", true);

@@ -58,9 +58,9 @@ namespace J3Main
 			{
 				string header = GVar.ConfigDB.GetValue("거래처추가항목명칭_" + i, "");
 				if (header != string.Empty)
-					((GridColumn)dataGrid1.Columns["user_define" + i]).Header = header;
+					dataGrid1.Columns["user_define" + i].Header = header;
 				else
-					((GridColumn)dataGrid1.Columns["user_define" + i]).Header = i + Properties.Resources.Str05177;
+					dataGrid1.Columns["user_define" + i].Header = i + Properties.Resources.Str05177;
 			}
 
 			// 스마트 서버 추가 기능일때는 보이지 않도록
@@ -79,15 +79,15 @@ namespace J3Main
 				// option are on; otherwise it keeps its designer visibility.
 				if (ModValsaLin_Function.GetValsaLinCustCategoryYn())
 				{
-					((GridColumn)dataGrid1.Columns["cust_cate_code_sgdream_name"]).Visible = true;
-					((GridColumn)dataGrid1.Columns["cust_cate_code_sgdream_name"]).ShowInColumnChooser = true;
+					dataGrid1.Columns["cust_cate_code_sgdream_name"].Visible = true;
+					dataGrid1.Columns["cust_cate_code_sgdream_name"].ShowInColumnChooser = true;
 				}
 			}
 			// #12944
 			if (!GVar.ConfigDB.AddonZalletra563Yn && !(GVar.Db.DbUser.Equals("demotest")) || (GVar.Db.DbUser.Equals("clientdb1") || GVar.Db.DbUser.Equals("clientdb2")))
 			{
-				((GridColumn)dataGrid1.Columns["ship_base_type_nm"]).Visible = false;
-				((GridColumn)dataGrid1.Columns["ship_base_type_nm"]).ShowInColumnChooser = false;
+				dataGrid1.Columns["ship_base_type_nm"].Visible = false;
+				dataGrid1.Columns["ship_base_type_nm"].ShowInColumnChooser = false;
 			}
 			// #13356
 			cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
@@ -101,29 +101,29 @@ namespace J3Main
 			// #16730 거래처관리 목록 컬럼 추가.
 			if (!GVar.License.bHillsAgencyYn)
 			{
-				((GridColumn)dataGrid1.Columns["headofferyn"]).Visible = false;
-				((GridColumn)dataGrid1.Columns["headofferyn"]).ShowInColumnChooser = false;
-				((GridColumn)dataGrid1.Columns["hills_channel_nm"]).Visible = false;
-				((GridColumn)dataGrid1.Columns["hills_channel_nm"]).ShowInColumnChooser = false;
+				dataGrid1.Columns["headofferyn"].Visible = false;
+				dataGrid1.Columns["headofferyn"].ShowInColumnChooser = false;
+				dataGrid1.Columns["hills_channel_nm"].Visible = false;
+				dataGrid1.Columns["hills_channel_nm"].ShowInColumnChooser = false;
 			}
 
 			// #16727 1차 단가 연동
 			if (!GVar.ConfigDB.AddonBrinelix1937Yn)
 			{
-				((GridColumn)dataGrid1.Columns["shopsyncyn_name"]).Visible = false;
-				((GridColumn)dataGrid1.Columns["shopsyncyn_name"]).ShowInColumnChooser = false;
+				dataGrid1.Columns["shopsyncyn_name"].Visible = false;
+				dataGrid1.Columns["shopsyncyn_name"].ShowInColumnChooser = false;
 			}
 
 			// #22454 체인점관리
 			if (!(GVar.ConfigDB.AddonLebj6307))
 			{
-				((GridColumn)dataGrid1.Columns["stockgroupname"]).Visible = false;
-				((GridColumn)dataGrid1.Columns["stockgroupname"]).ShowInColumnChooser = false;
+				dataGrid1.Columns["stockgroupname"].Visible = false;
+				dataGrid1.Columns["stockgroupname"].ShowInColumnChooser = false;
 			}
 			
 			// #25121 거래처 목록 그리드 "거래개시일" 컬럼("첫거래일") 숨김처리.
-			((GridColumn)dataGrid1.Columns["first_trading_date"]).Visible = false;
-			((GridColumn)dataGrid1.Columns["first_trading_date"]).ShowInColumnChooser = false;
+			dataGrid1.Columns["first_trading_date"].Visible = false;
+			dataGrid1.Columns["first_trading_date"].ShowInColumnChooser = false;
             
             //140584 여신거래처 외상매출액 출력 방법 콤보 박스 추가
 			var print_recvbl_source = new List<KeyValuePair<sbyte, string>>();
@@ -137,12 +137,12 @@ namespace J3Main
 			// #18460 추가항목
 			if (!GVar.ConfigDB.AddonHanForYu)
 			{
-				((GridColumn)dataGrid1.Columns["han_delivery_name"]).Visible = false;
-				((GridColumn)dataGrid1.Columns["han_delivery_name"]).ShowInColumnChooser = false;
-				((GridColumn)dataGrid1.Columns["han_delivery_seq"]).Visible = false;
-				((GridColumn)dataGrid1.Columns["han_delivery_seq"]).ShowInColumnChooser = false;
-				((GridColumn)dataGrid1.Columns["han_deposit_amt"]).Visible = false;
-				((GridColumn)dataGrid1.Columns["han_deposit_amt"]).ShowInColumnChooser = false;
+				dataGrid1.Columns["han_delivery_name"].Visible = false;
+				dataGrid1.Columns["han_delivery_name"].ShowInColumnChooser = false;
+				dataGrid1.Columns["han_delivery_seq"].Visible = false;
+				dataGrid1.Columns["han_delivery_seq"].ShowInColumnChooser = false;
+				dataGrid1.Columns["han_deposit_amt"].Visible = false;
+				dataGrid1.Columns["han_deposit_amt"].ShowInColumnChooser = false;
 			}
 			else
 			{
@@ -154,69 +154,69 @@ namespace J3Main
 			// #21194 거래처 추가항목 9~16, 거래처 담당자명칭
 			if (!GVar.ConfigDB.AddonWeblink)
 			{
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define9")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("user_define9").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define9")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("user_define9").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define10")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("user_define10").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define10")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("user_define10").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define11")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("user_define11").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define11")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("user_define11").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define12")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("user_define12").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define12")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("user_define12").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define13")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("user_define13").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define13")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("user_define13").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define14")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("user_define14").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define14")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("user_define14").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define15")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("user_define15").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define15")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("user_define15").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define16")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("user_define16").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("user_define16")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("user_define16").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name1")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name1").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name1")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name1").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name2")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name2").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name2")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name2").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name3")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name3").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name3")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name3").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name4")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name4").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name4")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name4").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name5")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name5").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name5")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name5").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name6")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name6").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name6")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name6").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name7")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name7").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name7")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name7").ShowInColumnChooser
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name8")).Visible
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name8").Visible
 					= false;
-				((GridColumn)dataGrid1.Columns.GetColumnByFieldName("wlcharge_name8")).ShowInColumnChooser
+				dataGrid1.Columns.GetColumnByFieldName("wlcharge_name8").ShowInColumnChooser
 					= false;
 			}
 			else
@@ -227,7 +227,7 @@ namespace J3Main
 				for (int i = 9; i <= 16; ++i)
 				{
 					string header = GVar.ConfigDB.GetValue("거래처추가항목명칭_" + i, "");
-					((GridColumn)dataGrid1.Columns["user_define" + i]).Header = (header != string.Empty) ? header : i + Properties.Resources.Str05177;
+					dataGrid1.Columns["user_define" + i].Header = (header != string.Empty) ? header : i + Properties.Resources.Str05177;
 				}
 				for (int i = 1; i <= 8; ++i)
 				{
@@ -235,7 +235,7 @@ namespace J3Main
 					// plus the index, not the shared suffix; an explicitly stored empty value
 					// yields an empty header.
 					var colName = GVar.ConfigDB.GetValue("거래처담당자명칭_" + i, "담당자" + i);
-					((GridColumn)dataGrid1.Columns["wlcharge_name" + i]).Header = colName;
+					dataGrid1.Columns["wlcharge_name" + i].Header = colName;
 				}
 			}
 		}

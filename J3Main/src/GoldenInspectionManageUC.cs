@@ -276,7 +276,7 @@ namespace J3Main
         private void InitSpread()
         {
             this.dataGrid1.SetMjStyle(m_cfgGrid, this);
-            ((DevExpress.Xpf.Editors.Settings.LookUpEditSettingsBase)this.cmbColTaxType).ItemsSource = GMod.GetCodeDictionary(CodeType.TaxType);
+            this.cmbColTaxType.ItemsSource = GMod.GetCodeDictionary(CodeType.TaxType);
 
             if (!GVar.ConfigDB.AddonBoxPrice)
             {

@@ -1590,7 +1590,7 @@ namespace J3Main {
 					{
 						rdt["calc_price"] = Math.Max(0, baseprice - rate);
 					}
-					((DevExpress.Xpf.Grid.GridControl)this.dataGrid_prod).RefreshData();
+					this.dataGrid_prod.RefreshData();
 				}
 
 				// 적용가(calc_price) 변경 시 → price(할인액) 갱신
@@ -1598,7 +1598,7 @@ namespace J3Main {
 				{
 					double newCalc = e.Value != null ? GMod.ConvertToDouble(e.Value) : 0.0;
 					rdt["price"] = newCalc <= 0 ? 0 : Math.Max(0, baseprice - newCalc);
-					((DevExpress.Xpf.Grid.GridControl)this.dataGrid_prod).RefreshData();
+					this.dataGrid_prod.RefreshData();
 				}
 
 				int originPcode = (int)rdt["pcode"];

@@ -503,7 +503,7 @@ namespace J3Main
         {
             txtPath.Text = string.Empty;
             cmbSheet.Items.Clear();
-            ((DataControlBase)dataGridExcel).ItemsSource = null;
+            dataGridExcel.ItemsSource = null;
 
             // 콤보박스 아이템 초기화
             foreach (MjComboBox box in ControlsUtil.FindVisualChildren<MjComboBox>(fieldComboBoxes))
@@ -632,7 +632,7 @@ namespace J3Main
                 var iInsertYn = new DataColumn("insertyn", typeof(int));
                 iInsertYn.DefaultValue = 0; // 디폴트는 0으로
                 m_dtTable.Columns.Add(iInsertYn);
-                ((DataControlBase)dataGridExcel).ItemsSource = m_dtTable;
+                dataGridExcel.ItemsSource = m_dtTable;
                 RefreshDataCount();
                 FillComboBoxItems();
 
@@ -698,7 +698,7 @@ namespace J3Main
             {
                 return;
             }
-            txtDataCnt.Text = ((DataControlBase)dataGridExcel).VisibleRowCount.ToString("#,##0");
+            txtDataCnt.Text = dataGridExcel.VisibleRowCount.ToString("#,##0");
         }
 
         /// <summary>

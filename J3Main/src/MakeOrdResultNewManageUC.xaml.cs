@@ -679,7 +679,7 @@ namespace J3Main {
             DataRowView nRow = (DataRowView)e.Row;
 
             if(m_isReadOnly_MakeDetYn) {
-                ((GridControl)dataGrid_Pd).View.HideEditor();
+                dataGrid_Pd.View.HideEditor();
                 if(dataGrid_Pd.IsEnterKeyPressed) {
                     dataGrid_Pd.StayCurrentCell(e);
                 }
@@ -688,14 +688,14 @@ namespace J3Main {
 
             if(!GetMakeordListDataYn((int)nRow["midx"], (int)nRow["seq"])) {
                 MessageBox.Show(Properties.Resources.Str08288, Properties.Resources.Str01055);
-                ((GridControl)dataGrid_Pd).View.HideEditor();
+                dataGrid_Pd.View.HideEditor();
                 if(dataGrid_Pd.IsEnterKeyPressed) {
                     dataGrid_Pd.StayCurrentCell(e);
                 }
                 return;
             }
 
-            int listIndex = ((GridControl)dataGrid_Pd).GetListIndexByRowHandle(e.RowHandle);
+            int listIndex = dataGrid_Pd.GetListIndexByRowHandle(e.RowHandle);
             // 새로 입력되는 Row 여부
             bool isNewRow = ((System.Int32)nRow["pcode"] > 0);
 
@@ -734,13 +734,13 @@ namespace J3Main {
                     m_bForceCellValueChanged = true;
                 }
                 if (!InputProduct(listIndex, m_prodFindedTable.Rows[0], true)) {
-                    ((GridControl)dataGrid_Pd).View.HideEditor();
+                    dataGrid_Pd.View.HideEditor();
                     if (dataGrid_Pd.IsEnterKeyPressed) {
                         dataGrid_Pd.StayCurrentCell(e);
                     }
                 }
             } else {
-                ((GridControl)dataGrid_Pd).View.HideEditor();
+                dataGrid_Pd.View.HideEditor();
                 if (dataGrid_Pd.IsEnterKeyPressed) {
                     dataGrid_Pd.StayCurrentCell(e);
                 }
@@ -757,7 +757,7 @@ namespace J3Main {
             System.Int32 newPcode = (System.Int32)_prodFindedRow["code"];
             nRow["pcode"] = newPcode;
             if (_isActiveEditor) {
-                ((GridControl)dataGrid_Pd).View.ActiveEditor.EditValue = _prodFindedRow["name"];
+                dataGrid_Pd.View.ActiveEditor.EditValue = _prodFindedRow["name"];
             } else {
                 nRow["name"] = _prodFindedRow["name"];
             }
@@ -769,7 +769,7 @@ namespace J3Main {
 
         private void dataview_Pd_PreviewKeyDown(object sender, KeyEventArgs e) {
             if (e.Key != Key.Return) { return; }
-            if (((GridControl)dataGrid_Pd).View.ActiveEditor == null) { return; }
+            if (dataGrid_Pd.View.ActiveEditor == null) { return; }
 
             if (new string[] { "name" }.Contains<string>(dataGrid_Pd.CurrentColumn.FieldName) == false) { return; }
 
@@ -779,14 +779,14 @@ namespace J3Main {
             if (((GridControl)dataGrid_Pd).GetFocusedValue() != null) {
                 strValue = ((GridControl)dataGrid_Pd).GetFocusedValue().ToString();
             }
-            if (((GridControl)dataGrid_Pd).View.ActiveEditor != null && ((GridControl)dataGrid_Pd).View.ActiveEditor.EditValue != null) {
-                strValue2 = ((GridControl)dataGrid_Pd).View.ActiveEditor.EditValue.ToString();
+            if (dataGrid_Pd.View.ActiveEditor != null && dataGrid_Pd.View.ActiveEditor.EditValue != null) {
+                strValue2 = dataGrid_Pd.View.ActiveEditor.EditValue.ToString();
             }
             // When Enter is pressed on an empty name cell, the value is set to 1 and then cleared.
             // This toggle forces a value change so validation runs and the search window opens.
             if (strValue == string.Empty && strValue2 == string.Empty) {
-                ((GridControl)dataGrid_Pd).View.ActiveEditor.EditValue = 1;
-                ((GridControl)dataGrid_Pd).View.ActiveEditor.EditValue = string.Empty;
+                dataGrid_Pd.View.ActiveEditor.EditValue = 1;
+                dataGrid_Pd.View.ActiveEditor.EditValue = string.Empty;
             }
         }
 
@@ -820,7 +820,7 @@ namespace J3Main {
             }
             // 강제로 이벤트가 발생한 경우 플래그를 끔
             m_bForceCellValueChanged = false;
-            int listIndex = ((GridControl)dataGrid_Pd).GetListIndexByRowHandle(e.RowHandle);
+            int listIndex = dataGrid_Pd.GetListIndexByRowHandle(e.RowHandle);
             // Without input rights the pending row is dropped and a fresh blank row is added, so
             // the grid always keeps one entry row.
             if (nRow.RowState == DataRowState.Added) {
@@ -872,7 +872,7 @@ namespace J3Main {
                     // index is passed on to InputProduct.
                     insertRow = m_MakeOrdList_D_Table.Rows[listIndex];
 
-                    int nextfocusHandle = ((GridControl)dataGrid_Pd).GetRowHandleByListIndex(listIndex);
+                    int nextfocusHandle = dataGrid_Pd.GetRowHandleByListIndex(listIndex);
                     if (!InputProduct(listIndex, m_prodFindedTable.Rows[loopCount], false)) { break; }
                     if (dialog != null) {
                         dialog.Increase();
@@ -1228,7 +1228,7 @@ namespace J3Main {
             if (DeleteDetail_Pd(false) > 0) {
                 FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false);
             }
-            ((GridControl)dataGrid_Pd).View.Focus();
+            dataGrid_Pd.View.Focus();
             Cursor = System.Windows.Input.Cursors.Arrow;
         }
 
@@ -1255,7 +1255,7 @@ namespace J3Main {
             }
 
             // 삭제를 위한 상품코드 모음
-            int iLastHandleIndex = ((GridControl)dataGrid_Pd).GetRowHandleByListIndex(m_MakeOrdList_D_Table.Rows.Count - 1);
+            int iLastHandleIndex = dataGrid_Pd.GetRowHandleByListIndex(m_MakeOrdList_D_Table.Rows.Count - 1);
             if (dataGrid_Pd.SelectedItems.Count == 1 && dataGrid_Pd.GetSelectedRowHandles()[0] == iLastHandleIndex) {
                 MjLib.MsgBox.ShowInformation(Properties.Resources.MSG_DEL_LAST_ROW, "");
                 if (isTmpSelect) {
@@ -1263,7 +1263,7 @@ namespace J3Main {
                 }
                 return 0;
             }
-            ((GridControl)dataGrid_Pd).UnselectItem(iLastHandleIndex);
+            dataGrid_Pd.UnselectItem(iLastHandleIndex);
 
             string strCaption;
             string strMsg;
@@ -2271,7 +2271,7 @@ namespace J3Main {
         private void dataview_Pm_PreviewKeyDown(object sender, KeyEventArgs e) {
             if(e.Key != Key.Return) { return; }
 
-            DevExpress.Xpf.Editors.BaseEdit eb = ((GridControl)dataGrid_Pm).View.ActiveEditor;
+            DevExpress.Xpf.Editors.BaseEdit eb = dataGrid_Pm.View.ActiveEditor;
             if(eb == null) { return; }
         }
         /// <summary>
@@ -2282,7 +2282,7 @@ namespace J3Main {
         private void dataview_Pm_CellValueChanged(object sender, CellValueChangedEventArgs e) {
             DataRowView nRow2 = (DataRowView)dataGrid_Pm.GetRow(e.RowHandle);
             DataRow nRow = ((DataRowView)e.Row).Row;
-            int listIndex = ((GridControl)dataGrid_Pm).GetListIndexByRowHandle(e.RowHandle);
+            int listIndex = dataGrid_Pm.GetListIndexByRowHandle(e.RowHandle);
 
             // A cleared cell takes the column's default (0), and that value is checked.
             object applyValue = e.Value;
@@ -2295,13 +2295,13 @@ namespace J3Main {
                 if ((double)nRow2.Row["qty"] < double.Parse(applyValue.ToString())) {
                     MessageBox.Show(Properties.Resources.Str08303, Properties.Resources.Str01055);
                     nRow2.Row[e.Column.FieldName] = e.OldValue;
-                    dataGrid_Pm.SelectItem(((GridControl)dataGrid_Pm).View.FocusedRowHandle);
+                    dataGrid_Pm.SelectItem(dataGrid_Pm.View.FocusedRowHandle);
                     return;
                 } else {
                     if (double.Parse(applyValue.ToString()) < (double)nRow2.Row["recyleqty"]) {
                         MessageBox.Show(Properties.Resources.Str08304, Properties.Resources.Str01055);
                         nRow2.Row[e.Column.FieldName] = e.OldValue;
-                        dataGrid_Pm.SelectItem(((GridControl)dataGrid_Pm).View.FocusedRowHandle);
+                        dataGrid_Pm.SelectItem(dataGrid_Pm.View.FocusedRowHandle);
                         return;
                     }
                 }
@@ -2309,7 +2309,7 @@ namespace J3Main {
                 if ((double)nRow2.Row["badqty"] < double.Parse(applyValue.ToString())) {
                     MessageBox.Show(Properties.Resources.Str08304, Properties.Resources.Str01055);
                     nRow2.Row[e.Column.FieldName] = e.OldValue;
-                    dataGrid_Pm.SelectItem(((GridControl)dataGrid_Pm).View.FocusedRowHandle);
+                    dataGrid_Pm.SelectItem(dataGrid_Pm.View.FocusedRowHandle);
                     return;
                 }
             }
@@ -2683,14 +2683,14 @@ namespace J3Main {
             DataRowView nRow = (DataRowView)e.Row;
 
             if(m_isReadOnly_MakeDetYn) {
-                ((GridControl)dataGrid_Out).View.HideEditor();
+                dataGrid_Out.View.HideEditor();
                 if(dataGrid_Out.IsEnterKeyPressed) {
                     dataGrid_Out.StayCurrentCell(e);
                 }
                 return;
             }
 
-            int listIndex = ((GridControl)dataGrid_Out).GetListIndexByRowHandle(e.RowHandle);
+            int listIndex = dataGrid_Out.GetListIndexByRowHandle(e.RowHandle);
             // 새로 입력되는 Row 여부
             bool isNewRow = ((System.Int32)nRow["pcode"] > 0);
 
@@ -2728,13 +2728,13 @@ namespace J3Main {
                     m_bForceCellValueChanged_Out = true;
                 }
                 if (!InputProduct_Out(listIndex, m_prodFindedTable_Out.Rows[0], true)) {
-                    ((GridControl)dataGrid_Out).View.HideEditor();
+                    dataGrid_Out.View.HideEditor();
                     if (dataGrid_Out.IsEnterKeyPressed) {
                         dataGrid_Out.StayCurrentCell(e);
                     }
                 }
             } else {
-                ((GridControl)dataGrid_Out).View.HideEditor();
+                dataGrid_Out.View.HideEditor();
                 if (dataGrid_Out.IsEnterKeyPressed) {
                     dataGrid_Out.StayCurrentCell(e);
                 }
@@ -2747,7 +2747,7 @@ namespace J3Main {
             System.Int32 newPcode = (System.Int32)_prodFindedRow["code"];
             nRow["pcode"] = newPcode;
             if (_isActiveEditor) {
-                ((GridControl)dataGrid_Out).View.ActiveEditor.EditValue = _prodFindedRow["name"];
+                dataGrid_Out.View.ActiveEditor.EditValue = _prodFindedRow["name"];
             } else {
                 nRow["name"] = _prodFindedRow["name"];
             }
@@ -2773,9 +2773,9 @@ namespace J3Main {
                 nRow["ord_ccode"] = strFind["code"];
                 nRow["ord_ccode1"] = strFind["code1"];
 
-                ((GridControl)dataGrid_Out).View.ActiveEditor.EditValue = strFind["comp_name"];
+                dataGrid_Out.View.ActiveEditor.EditValue = strFind["comp_name"];
             } else {
-                ((GridControl)dataGrid_Out).View.HideEditor();
+                dataGrid_Out.View.HideEditor();
                 if (dataGrid_Out.IsEnterKeyPressed) {
                     dataGrid_Out.StayCurrentCell(e);
                 }
@@ -2784,7 +2784,7 @@ namespace J3Main {
 
         private void dataview_Out_PreviewKeyDown(object sender, KeyEventArgs e) {
             if (e.Key != Key.Return) { return; }
-            if (((GridControl)dataGrid_Out).View.ActiveEditor == null) { return; }
+            if (dataGrid_Out.View.ActiveEditor == null) { return; }
             if (new string[] { "name", "ord_cname" }.Contains<string>(dataGrid_Out.CurrentColumn.FieldName) == false) { return; }
 
             string strValue = string.Empty;
@@ -2793,12 +2793,12 @@ namespace J3Main {
             if (((GridControl)dataGrid_Out).GetFocusedValue() != null) {
                 strValue = ((GridControl)dataGrid_Out).GetFocusedValue().ToString();
             }
-            if (((GridControl)dataGrid_Out).View.ActiveEditor != null && ((GridControl)dataGrid_Out).View.ActiveEditor.EditValue != null) {
-                strValue2 = ((GridControl)dataGrid_Out).View.ActiveEditor.EditValue.ToString();
+            if (dataGrid_Out.View.ActiveEditor != null && dataGrid_Out.View.ActiveEditor.EditValue != null) {
+                strValue2 = dataGrid_Out.View.ActiveEditor.EditValue.ToString();
             }
             if (strValue == string.Empty && strValue2 == string.Empty) {
-                ((GridControl)dataGrid_Out).View.ActiveEditor.EditValue = 1;
-                ((GridControl)dataGrid_Out).View.ActiveEditor.EditValue = string.Empty;
+                dataGrid_Out.View.ActiveEditor.EditValue = 1;
+                dataGrid_Out.View.ActiveEditor.EditValue = string.Empty;
             }
         }
 
@@ -2828,7 +2828,7 @@ namespace J3Main {
             }
             // 강제로 이벤트가 발생한 경우 플래그를 끔
             m_bForceCellValueChanged_Out = false;
-            int listIndex = ((GridControl)dataGrid_Out).GetListIndexByRowHandle(e.RowHandle);
+            int listIndex = dataGrid_Out.GetListIndexByRowHandle(e.RowHandle);
             if (nRow.RowState == DataRowState.Added) {
                 //  추가 권한 확인
                 if (!GVar.Auth.CheckAuth("MakeOrdResultManageUC_JEONG", AuthorityType.INPUT, false, true)) {
@@ -2870,7 +2870,7 @@ namespace J3Main {
                     listIndex++;
                     insertRow = m_MakeOrdList_W_Table.Rows[listIndex];
 
-                    int nextfocusHandle = ((GridControl)dataGrid_Out).GetRowHandleByListIndex(listIndex);
+                    int nextfocusHandle = dataGrid_Out.GetRowHandleByListIndex(listIndex);
                     if (!InputProduct_W(listIndex, m_prodFindedTable_Out.Rows[loopCount], false)) { break; }
                     if (dialog != null) {
                         dialog.Increase();
@@ -2918,7 +2918,7 @@ namespace J3Main {
             System.Int32 newPcode = (System.Int32)_prodFindedRow["code"];
             nRow["pcode"] = newPcode;
             if (_isActiveEditor) {
-                ((GridControl)dataGrid_Pd).View.ActiveEditor.EditValue = _prodFindedRow["name"];
+                dataGrid_Pd.View.ActiveEditor.EditValue = _prodFindedRow["name"];
             } else {
                 nRow["name"] = _prodFindedRow["name"];
             }
@@ -2950,7 +2950,7 @@ namespace J3Main {
             if (DeleteDetail_Out(false) > 0) {
                 FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this, false);
             }
-            ((GridControl)dataGrid_Out).View.Focus();
+            dataGrid_Out.View.Focus();
             Cursor = System.Windows.Input.Cursors.Arrow;
         }
 

@@ -1456,7 +1456,7 @@ namespace J3Main
             }
             // A column counts as a tab stop unless AllowEditing is explicitly False. A column name
             // that is not found counts as not a tab stop.
-            if ((DevExpress.Utils.DefaultBoolean)((GridColumn)dataGrid1.Columns[_fieldName]).GetValue(ColumnBase.AllowEditingProperty) == DevExpress.Utils.DefaultBoolean.False)
+            if ((DevExpress.Utils.DefaultBoolean)dataGrid1.Columns[_fieldName].GetValue(ColumnBase.AllowEditingProperty) == DevExpress.Utils.DefaultBoolean.False)
             {
                 isTabStop = false;
             }

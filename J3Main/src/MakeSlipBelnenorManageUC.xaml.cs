@@ -108,16 +108,16 @@ namespace J3Main
 			}
 			if (!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.INPUT, false, true, false))
 			{
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["dealdate"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["oname"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["sname"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pname"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pnorm"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["price"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pcucost"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pccost"]).AllowEditing = DefaultBoolean.False;
-				((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["remarks"]).AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["dealdate"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["oname"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["sname"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pname"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pnorm"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["price"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pcucost"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["pccost"].AllowEditing = DefaultBoolean.False;
+				((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["remarks"].AllowEditing = DefaultBoolean.False;
 			}
 			this.RefreshSheet(false);
 		}
@@ -252,9 +252,9 @@ namespace J3Main
 		private void InitSpread_Mst()
 		{
 			this.dataGrid1.SetMjStyle(this.m_cfgGrid1, this, (MjDataGrid.MjDataGridStyle)4, (MjDataGrid.CustomSummaryType)0);
-			((LookUpEditSettingsBase)this.cmbColMakeType).ItemsSource = GMod.GetCodeDictionary(29);
-			((LookUpEditSettingsBase)this.cmbColBomType).ItemsSource = GMod.GetCodeDictionary(28);
-			((LookUpEditSettingsBase)this.cmbColBomType_seq).ItemsSource = BomListSeqTable.GetGridComboBoxItems(GVar.Db, BomMode.JEONG);
+			this.cmbColMakeType.ItemsSource = GMod.GetCodeDictionary(29);
+			this.cmbColBomType.ItemsSource = GMod.GetCodeDictionary(28);
+			this.cmbColBomType_seq.ItemsSource = BomListSeqTable.GetGridComboBoxItems(GVar.Db, BomMode.JEONG);
 			this.dataGrid1.SetColumnTypeNumber("qty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
 			this.dataGrid1.SetColumnTypeNumber("badqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
 			this.dataGrid1.SetColumnTypeNumber("recyleqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
@@ -272,20 +272,20 @@ namespace J3Main
 			this.dataGrid1.AddTotalSummary("realsqty", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
 			this.dataGrid1.SetColumnTypeNumber("totprodamt", 0, false, false, true, false);
 			this.dataGrid1.AddTotalSummary("totprodamt", GVar.ConfigDB.OptQtyDecNum, DevExpress.Data.SummaryItemType.Sum);
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).Visible = GVar.IsBoxUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).AllowPrinting = GVar.IsBoxUse;
-			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"]).ShowInColumnChooser = GVar.IsBoxUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"]).Visible = GVar.IsBoxUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"]).AllowPrinting = GVar.IsBoxUse;
-			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"]).ShowInColumnChooser = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"].Visible = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"].AllowPrinting = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_box"].ShowInColumnChooser = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"].Visible = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"].AllowPrinting = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_ea"].ShowInColumnChooser = GVar.IsBoxUse;
 			this.dataGrid1.SetColumnTypeNumber("qty_box", 0, false, false, true, false);
 			this.dataGrid1.SetColumnTypeNumber("qty_ea", 0, false, false, true, false);
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"]).Visible = GVar.IsBowlUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"]).AllowPrinting = GVar.IsBowlUse;
-			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"]).ShowInColumnChooser = GVar.IsBowlUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"].Visible = GVar.IsBowlUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"].AllowPrinting = GVar.IsBowlUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["qty_bowl"].ShowInColumnChooser = GVar.IsBowlUse;
 			this.dataGrid1.SetColumnTypeNumber("qty_bowl", 0, false, false, true, false);
-			((LookUpEditSettingsBase)this.cmbColDataCreator).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
-			((LookUpEditSettingsBase)this.cmbColDataUpdater).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+			this.cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+			this.cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 		}
 
 		private void InitSpread_Det()
@@ -296,20 +296,20 @@ namespace J3Main
 			this.dataGrid2.SetColumnTypeNumber("recyleqty", GVar.ConfigDB.OptQtyDecNum, true, false, true, false);
 			this.dataGrid2.SetColumnTypeNumber("price", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
 			this.dataGrid2.SetColumnTypeNumber("total", GVar.ConfigDB.OptPriceDecNum, true, false, true, false);
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"]).Visible = GVar.IsBoxUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"]).AllowPrinting = GVar.IsBoxUse;
-			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"]).ShowInColumnChooser = GVar.IsBoxUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"]).Visible = GVar.IsBowlUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"]).AllowPrinting = GVar.IsBowlUse;
-			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"]).ShowInColumnChooser = GVar.IsBowlUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"]).Visible = GVar.IsBoxUse;
-			((BaseColumn)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"]).AllowPrinting = GVar.IsBoxUse;
-			((ColumnBase)((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"]).ShowInColumnChooser = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"].Visible = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"].AllowPrinting = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["box_qty"].ShowInColumnChooser = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"].Visible = GVar.IsBowlUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"].AllowPrinting = GVar.IsBowlUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["bowl_qty"].ShowInColumnChooser = GVar.IsBowlUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"].Visible = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"].AllowPrinting = GVar.IsBoxUse;
+			((ColumnCollectionBase<GridColumn>)this.dataGrid2.Columns)["pce_qty"].ShowInColumnChooser = GVar.IsBoxUse;
 			this.dataGrid2.SetColumnTypeNumber("box_qty", 0, false, false, true, false);
 			this.dataGrid2.SetColumnTypeNumber("bowl_qty", 0, false, false, true, false);
 			this.dataGrid2.SetColumnTypeNumber("pce_qty", 0, false, false, true, false);
-			((LookUpEditSettingsBase)this.cmbColDataCreator2).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
-			((LookUpEditSettingsBase)this.cmbColDataUpdater2).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+			this.cmbColDataCreator2.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+			this.cmbColDataUpdater2.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
 		}
 
 		private void DoRefreshSheet(bool _isForceSum, int _midx = -1)

@@ -439,7 +439,7 @@ namespace J3Main
                         {
                             MessageBox.Show(J3Main.Properties.Resources.Str08344, Properties.Resources.Str01055);
                             dtRowView.Row[e.Column.FieldName] = e.OldValue;
-                            dataGrid1.CurrentColumn = (ColumnBase)dataGrid1.GetFirstTabColumn(this.IsTabStopColumn);
+                            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(this.IsTabStopColumn);
                             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                             return;
                         }
@@ -447,7 +447,7 @@ namespace J3Main
                         {
                             MessageBox.Show(J3Main.Properties.Resources.Str08345, Properties.Resources.Str01055);
                             dtRowView.Row[e.Column.FieldName] = e.OldValue;
-                            dataGrid1.CurrentColumn = (ColumnBase)dataGrid1.GetFirstTabColumn(this.IsTabStopColumn);
+                            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(this.IsTabStopColumn);
                             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                             return;
                         }
@@ -459,7 +459,7 @@ namespace J3Main
                         {
                             MessageBox.Show(J3Main.Properties.Resources.Str08345, Properties.Resources.Str01055);
                             dtRowView.Row[e.Column.FieldName] = e.OldValue;
-                            dataGrid1.CurrentColumn = (ColumnBase)dataGrid1.GetFirstTabColumn(this.IsTabStopColumn);
+                            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(this.IsTabStopColumn);
                             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                             return;
                         }
@@ -471,7 +471,7 @@ namespace J3Main
                         {
                             MessageBox.Show(J3Main.Properties.Resources.Str08344, Properties.Resources.Str01055);
                             dtRowView.Row[e.Column.FieldName] = e.OldValue;
-                            dataGrid1.CurrentColumn = (ColumnBase)dataGrid1.GetFirstTabColumn(this.IsTabStopColumn);
+                            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(this.IsTabStopColumn);
                             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                             return;
                         }

@@ -273,7 +273,7 @@ namespace J3Main
       // After the dialog, the cursor moves on only when the add-on is on, the column is a tab
       // stop, and the line has a product name.
       if (GVar.ConfigDB.AddonExpriation && IsTabStopColumn("expriation_date") &&
-          ((DataControlBase)(this.dataGrid2)).GetCellValue(iRow, "pname").ToString() != "")
+          this.dataGrid2.GetCellValue(iRow, "pname").ToString() != "")
       {
         this.dataGrid2.IsEnterKeyPressed = true;
         this.tableView2.MoveNextCell();
@@ -790,7 +790,7 @@ namespace J3Main
         RefreshSheetLotCodeMakeRow(nWorkRow);
       }
       if (GVar.ConfigDB.AddonLotManage && IsTabStopColumn("lot_code") &&
-          ((DataControlBase)(this.dataGrid2)).GetCellValue(iRow, "pname").ToString() != "")
+          this.dataGrid2.GetCellValue(iRow, "pname").ToString() != "")
       {
         this.dataGrid2.IsEnterKeyPressed = true;
         this.tableView2.MoveNextCell();

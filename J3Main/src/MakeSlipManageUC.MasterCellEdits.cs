@@ -75,7 +75,7 @@ namespace J3Main
                         {
                             MessageBox.Show(J3Main.Properties.Resources.Str08337, J3Main.Properties.Resources.Str01055);
                             drv.Row[e.Column.FieldName] = e.OldValue;
-                            dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                             return;
                         }
@@ -84,7 +84,7 @@ namespace J3Main
                         {
                             MessageBox.Show(J3Main.Properties.Resources.Str08338, J3Main.Properties.Resources.Str01055);
                             drv.Row[e.Column.FieldName] = e.OldValue;
-                            dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                             return;
                         }
@@ -93,7 +93,7 @@ namespace J3Main
                         {
                             MessageBox.Show(J3Main.Properties.Resources.Str08339, J3Main.Properties.Resources.Str01055);
                             drv.Row[e.Column.FieldName] = e.OldValue;
-                            dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                             return;
                         }
@@ -107,7 +107,7 @@ namespace J3Main
                             {
                                 MessageBox.Show(J3Main.Properties.Resources.Str08340, J3Main.Properties.Resources.Str01055);
                                 drv.Row[e.Column.FieldName] = e.OldValue;
-                                dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                                dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                                 dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                                 return;
                             }
@@ -115,7 +115,7 @@ namespace J3Main
                             {
                                 MessageBox.Show(J3Main.Properties.Resources.Str08304, J3Main.Properties.Resources.Str01055);
                                 drv.Row[e.Column.FieldName] = e.OldValue;
-                                dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                                dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                                 dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                                 return;
                             }
@@ -126,7 +126,7 @@ namespace J3Main
                             {
                                 MessageBox.Show(J3Main.Properties.Resources.Str08304, J3Main.Properties.Resources.Str01055);
                                 drv.Row[e.Column.FieldName] = e.OldValue;
-                                dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                                dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                                 dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                                 return;
                             }
@@ -240,7 +240,7 @@ namespace J3Main
                     {
                         MessageBox.Show(J3Main.Properties.Resources.Str08340, J3Main.Properties.Resources.Str01055);
                         drv.Row[e.Column.FieldName] = e.OldValue;
-                        dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                        dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                         dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                         return;
                     }
@@ -295,7 +295,7 @@ namespace J3Main
                                             // the serial report is shown for reference.
                                             MessageBox.Show("이미 출고된 시리얼번호가 있어서 수정이 불가합니다.", J3Main.Properties.Resources.Str01055);
                                             drv.Row[e.Column.FieldName] = e.OldValue;
-                                            dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                                            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                                             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                                             ShowSerialReport(SerialType.MAKEIN, out serialType, out serialKey, out slipSerial_Idx, int.Parse(dr["midx"].ToString()), 0, 0, 0);
                                             return;
@@ -316,7 +316,7 @@ namespace J3Main
                                     if (ShowSerialReport(SerialType.MAKEIN, out serialType, out serialKey, out slipSerial_Idx, int.Parse(dr["midx"].ToString()), 0, 1, chkQty_Math) == false)
                                     {
                                         drv.Row[e.Column.FieldName] = e.OldValue;
-                                        dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                                        dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                                         dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                                         return;
                                     }
@@ -331,7 +331,7 @@ namespace J3Main
                                     if (ShowSerialReport(SerialType.MAKEIN, out serialType, out serialKey, out slipSerial_Idx, int.Parse(dr["midx"].ToString()), 0, 1, chkQty_Math) == false)
                                     {
                                         drv.Row[e.Column.FieldName] = e.OldValue;
-                                        dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                                        dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                                         dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                                         return;
                                     }
@@ -350,7 +350,7 @@ namespace J3Main
                                     if (ShowSerialReport(SerialType.MAKEIN, out serialType, out serialKey, out slipSerial_Idx, int.Parse(dr["midx"].ToString()), 0, 1, chkQty_Math) == false)
                                     {
                                         drv.Row[e.Column.FieldName] = e.OldValue;
-                                        dataGrid1.CurrentColumn = (DevExpress.Xpf.Grid.ColumnBase)dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
+                                        dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(IsTabStopColumn));
                                         dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
                                         return;
                                     }

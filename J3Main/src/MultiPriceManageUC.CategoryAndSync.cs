@@ -47,12 +47,12 @@ namespace J3Main
             pce_bcode1.AllowEditing = DefaultBoolean.False;
             maker_code_name.AllowEditing = DefaultBoolean.False;
 
-            ((GridControl)dataGrid1).Columns["code2"].CellStyle = ((GridControl)dataGrid1).Columns["code1"].CellStyle;
-            ((GridControl)dataGrid1).Columns["buyprice"].CellStyle = ((GridControl)dataGrid1).Columns["code1"].CellStyle;
-            ((GridControl)dataGrid1).Columns["saleprice"].CellStyle = ((GridControl)dataGrid1).Columns["code1"].CellStyle;
-            ((GridControl)dataGrid1).Columns["baseprice"].CellStyle = ((GridControl)dataGrid1).Columns["code1"].CellStyle;
-            ((GridControl)dataGrid1).Columns["pce_bcode1"].CellStyle = ((GridControl)dataGrid1).Columns["code1"].CellStyle;
-            ((GridControl)dataGrid1).Columns["maker_code_name"].CellStyle = ((GridControl)dataGrid1).Columns["code1"].CellStyle;
+            dataGrid1.Columns["code2"].CellStyle = dataGrid1.Columns["code1"].CellStyle;
+            dataGrid1.Columns["buyprice"].CellStyle = dataGrid1.Columns["code1"].CellStyle;
+            dataGrid1.Columns["saleprice"].CellStyle = dataGrid1.Columns["code1"].CellStyle;
+            dataGrid1.Columns["baseprice"].CellStyle = dataGrid1.Columns["code1"].CellStyle;
+            dataGrid1.Columns["pce_bcode1"].CellStyle = dataGrid1.Columns["code1"].CellStyle;
+            dataGrid1.Columns["maker_code_name"].CellStyle = dataGrid1.Columns["code1"].CellStyle;
         }
 
         private void cmbProdCateGroup1_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -235,7 +235,7 @@ namespace J3Main
             // Update columns exist only when the grid was built with them. Checking the first one
             // is taken to mean that columns 1 through the chosen multi-price count all exist.
             // GetColumnByFieldName returns null otherwise and the loop would throw.
-            if ((((GridControl)dataGrid1).Columns.GetColumnByFieldName("data_updated1") == null)) { return; }
+            if ((dataGrid1.Columns.GetColumnByFieldName("data_updated1") == null)) { return; }
 
             // The loop runs from 1 to this count inclusive. For example, a value of 3 toggles
             // data_updated1..3 and data_updater1..3.
@@ -245,13 +245,13 @@ namespace J3Main
             {
                 if (chkHidedataupdater.IsChecked == true)
                 {
-                    ((GridControl)dataGrid1).Columns.GetColumnByFieldName("data_updated" + i).Visible = false;
-                    ((GridControl)dataGrid1).Columns.GetColumnByFieldName("data_updater" + i).Visible = false;
+                    dataGrid1.Columns.GetColumnByFieldName("data_updated" + i).Visible = false;
+                    dataGrid1.Columns.GetColumnByFieldName("data_updater" + i).Visible = false;
                 }
                 else
                 {
-                    ((GridControl)dataGrid1).Columns.GetColumnByFieldName("data_updated" + i).Visible = true;
-                    ((GridControl)dataGrid1).Columns.GetColumnByFieldName("data_updater" + i).Visible = true;
+                    dataGrid1.Columns.GetColumnByFieldName("data_updated" + i).Visible = true;
+                    dataGrid1.Columns.GetColumnByFieldName("data_updater" + i).Visible = true;
                 }
             }
         }

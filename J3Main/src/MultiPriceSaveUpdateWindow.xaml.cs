@@ -114,7 +114,7 @@ namespace J3Main
 
             this.txtBasePrice.DecimalPlaces = GVar.ConfigDB.OptPriceDecNum;
 
-            ((DevExpress.Xpf.Editors.Settings.LookUpEditSettingsBase)this.cmbPriceType).ItemsSource = GMod.GetCodeDictionary(22);
+            this.cmbPriceType.ItemsSource = GMod.GetCodeDictionary(22);
 
             if (cmbBasePrice.SelectedIndex == (int)0)
             {
@@ -122,30 +122,30 @@ namespace J3Main
                 {
                     txtBasePrice.Visibility = Visibility.Hidden;
                     labBasePrice.Visibility = Visibility.Hidden;
-                    ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).Visible = false;
-                    ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).ShowInColumnChooser = false;
+                    dataGrid1.Columns.GetColumnByFieldName("price_cal").Visible = false;
+                    dataGrid1.Columns.GetColumnByFieldName("price_cal").ShowInColumnChooser = false;
                 }
                 else
                 {
                     txtBasePrice.Visibility = Visibility.Visible;
                     labBasePrice.Visibility = Visibility.Visible;
-                    ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).Visible = true;
-                    ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).ShowInColumnChooser = true;
+                    dataGrid1.Columns.GetColumnByFieldName("price_cal").Visible = true;
+                    dataGrid1.Columns.GetColumnByFieldName("price_cal").ShowInColumnChooser = true;
                 }
             }
             else if (cmbBasePrice.SelectedIndex == (int)1)
             {
                 txtBasePrice.Visibility = Visibility.Visible;
                 labBasePrice.Visibility = Visibility.Visible;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).Visible = true;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).ShowInColumnChooser = true;
+                dataGrid1.Columns.GetColumnByFieldName("price_cal").Visible = true;
+                dataGrid1.Columns.GetColumnByFieldName("price_cal").ShowInColumnChooser = true;
             }
             else if (cmbBasePrice.SelectedIndex == (int)2)
             {
                 txtBasePrice.Visibility = Visibility.Visible;
                 labBasePrice.Visibility = Visibility.Visible;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).Visible = true;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).ShowInColumnChooser = true;
+                dataGrid1.Columns.GetColumnByFieldName("price_cal").Visible = true;
+                dataGrid1.Columns.GetColumnByFieldName("price_cal").ShowInColumnChooser = true;
             }
 
             if (GVar.ConfigDB.AddonToolSmart && !GVar.LoginUser.IsAdmin)
@@ -764,15 +764,15 @@ namespace J3Main
                 {
                     txtBasePrice.Visibility = Visibility.Hidden;
                     labBasePrice.Visibility = Visibility.Hidden;
-                    ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).Visible = false;
-                    ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).ShowInColumnChooser = false;
+                    dataGrid1.Columns.GetColumnByFieldName("price_cal").Visible = false;
+                    dataGrid1.Columns.GetColumnByFieldName("price_cal").ShowInColumnChooser = false;
                 }
                 else
                 {
                     txtBasePrice.Visibility = Visibility.Visible;
                     labBasePrice.Visibility = Visibility.Visible;
-                    ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).Visible = true;
-                    ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).ShowInColumnChooser = true;
+                    dataGrid1.Columns.GetColumnByFieldName("price_cal").Visible = true;
+                    dataGrid1.Columns.GetColumnByFieldName("price_cal").ShowInColumnChooser = true;
                 }
             }
             else if (cmbBasePrice.SelectedIndex == (int)1) //매출단가
@@ -780,16 +780,16 @@ namespace J3Main
                 txtBasePrice.Text = m_bSalePrice.ToString();
                 txtBasePrice.Visibility = Visibility.Visible;
                 labBasePrice.Visibility = Visibility.Visible;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).Visible = true;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).ShowInColumnChooser = true;
+                dataGrid1.Columns.GetColumnByFieldName("price_cal").Visible = true;
+                dataGrid1.Columns.GetColumnByFieldName("price_cal").ShowInColumnChooser = true;
             }
             else if (cmbBasePrice.SelectedIndex == (int)2) //기본단가
             {
                 txtBasePrice.Text = m_bBasePrice.ToString();
                 txtBasePrice.Visibility = Visibility.Visible;
                 labBasePrice.Visibility = Visibility.Visible;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).Visible = true;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("price_cal")).ShowInColumnChooser = true;
+                dataGrid1.Columns.GetColumnByFieldName("price_cal").Visible = true;
+                dataGrid1.Columns.GetColumnByFieldName("price_cal").ShowInColumnChooser = true;
             }
         }
 

@@ -271,7 +271,7 @@ namespace J3Main
 
             DataView.MoveLastRow();
 
-            dataGrid.CurrentColumn = (GridColumn)dataGrid.GetFirstTabColumn(IsTabStopColumn);
+            dataGrid.CurrentColumn = dataGrid.GetFirstTabColumn(IsTabStopColumn);
         }
 
         void AddEmptyRow()
@@ -458,7 +458,7 @@ namespace J3Main
                 {
                     AddEmptyRow();
                     DataView.MoveNextRow();
-                    dataGrid.CurrentColumn = (GridColumn)dataGrid.GetFirstTabColumn(IsTabStopColumn);
+                    dataGrid.CurrentColumn = dataGrid.GetFirstTabColumn(IsTabStopColumn);
                     dataGrid.SelectItem(dataGrid.View.FocusedRowHandle);
                 }
                 else
@@ -485,7 +485,7 @@ namespace J3Main
                 FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this);
                 
                 DataView.MoveNextRow();
-                dataGrid.CurrentColumn = (GridColumn)dataGrid.GetFirstTabColumn(IsTabStopColumn);
+                dataGrid.CurrentColumn = dataGrid.GetFirstTabColumn(IsTabStopColumn);
                 dataGrid.SelectItem(dataGrid.View.FocusedRowHandle);
             }
             else

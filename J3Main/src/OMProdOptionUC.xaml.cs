@@ -1254,7 +1254,7 @@ namespace J3Main
             if (e.Column.FieldName != "pname")
                 return;
 
-            var videw = ((GridControl)this.dataGrid_site).GetRow(e.RowHandle) as DataRowView;
+            var videw = this.dataGrid_site.GetRow(e.RowHandle) as DataRowView;
 
             //신규 Item이면서 값이 변경된 경우에는 변경된 자료를 넣어 줌..)
             if (videw.Row.RowState == DataRowState.Added || videw.Row.RowState == DataRowState.Modified)

@@ -246,7 +246,7 @@ namespace J3Main
             DataRow dataRow = TableBase.ShowFindWindow(new OfficesTable.DataFind(), param, Window.GetWindow(this));
             if (dataRow == null)
             {
-                ((GridControl)this.dataGrid).View.HideEditor();
+                this.dataGrid.View.HideEditor();
                 if (dataGrid.IsEnterKeyPressed)
                     dataGrid.StayCurrentCell(e);
                 e.Handled = true;
@@ -270,7 +270,7 @@ namespace J3Main
             DataRow dataRow = TableBase.ShowFindWindow(new CustomersTable.DataFind(), param, Window.GetWindow(this));
             if (dataRow == null)
             {
-                ((GridControl)this.dataGrid).View.HideEditor();
+                this.dataGrid.View.HideEditor();
                 if (dataGrid.IsEnterKeyPressed)
                     dataGrid.StayCurrentCell(e);
                 e.Handled = true;
@@ -286,7 +286,7 @@ namespace J3Main
         {
             if (e.Value == null || e.Value.ToString() == string.Empty || e.Value.ToString() == "0")
             {
-                ((GridControl)this.dataGrid).View.HideEditor();
+                this.dataGrid.View.HideEditor();
                 if (dataGrid.IsEnterKeyPressed)
                     dataGrid.StayCurrentCell(e);
                 e.Handled = true;

@@ -456,7 +456,7 @@ namespace J3Main {
 
 			// 자료가 있으면 포커스를 그리드로 보낸다.
 			if (m_dtTable.Rows.Count > 0) {
-				((DevExpress.Xpf.Grid.GridControl)dataGrid1).View.Focus();
+				dataGrid1.View.Focus();
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace J3Main
 
             dt = m_dtTable.Clone();
 
-            foreach (DataRowView selRow in ((DataControlBase)dataGrid1_Allalor).SelectedItems)
+            foreach (DataRowView selRow in dataGrid1_Allalor.SelectedItems)
             {
                 if (
                         (GMod.ConvertToInt(selRow.Row["midx"]) != 0) &&
@@ -169,13 +169,13 @@ namespace J3Main
                 return false;
             }
 
-            if (((DataControlBase)dataGrid1_Allalor).SelectedItems.Count == 0)
+            if (dataGrid1_Allalor.SelectedItems.Count == 0)
             {
                 MessageBox.Show("[입고준비수정] 대상 자료를 선택하여 주십시오.", "확인");
                 return false;
             }
 
-            foreach (DataRowView selRow in ((DataControlBase)dataGrid1_Allalor).SelectedItems)
+            foreach (DataRowView selRow in dataGrid1_Allalor.SelectedItems)
             {
                 if (GMod.ConvertToInt(selRow.Row["midx"]) != 0)
                 {
@@ -286,7 +286,7 @@ namespace J3Main
 
             dt = m_dtTable.Clone();
 
-            foreach (DataRowView selRow in ((DataControlBase)dataGrid1_Allalor).SelectedItems)
+            foreach (DataRowView selRow in dataGrid1_Allalor.SelectedItems)
             {
                 // Same flow as the prepared-receipt edit, but only status 2 rows are collected and
                 // the reload below filters on status 2.
@@ -405,13 +405,13 @@ namespace J3Main
                 return false;
             }
 
-            if (((DataControlBase)dataGrid1_Allalor).SelectedItems.Count == 0)
+            if (dataGrid1_Allalor.SelectedItems.Count == 0)
             {
                 MessageBox.Show("[입고완료수정] 대상 자료를 선택하여 주십시오.", "확인");
                 return false;
             }
 
-            foreach (DataRowView selRow in ((DataControlBase)dataGrid1_Allalor).SelectedItems)
+            foreach (DataRowView selRow in dataGrid1_Allalor.SelectedItems)
             {
                 if (GMod.ConvertToInt(selRow.Row["midx"]) != 0)
                 {
@@ -496,7 +496,7 @@ namespace J3Main
             // Receiving_Allalor_Valid.
             _dt = m_dtTable.Clone();
 
-            foreach (DataRowView selRow in ((DataControlBase)dataGrid1_Allalor).SelectedItems)
+            foreach (DataRowView selRow in dataGrid1_Allalor.SelectedItems)
             {
                 if (GMod.ConvertToInt(selRow.Row["midx"]) != 0)
                 {

@@ -527,7 +527,7 @@ namespace J3Main
             // On the placeholder row only the name cell can be edited, so the other cells are
             // never changed before an insert.
             if (((DataRowView)e.Row)["code"].ToString() == "-1"
-                && ((GridColumn)e.Column).FieldName != "name")
+                && e.Column.FieldName != "name")
             {
                 e.Cancel = true;
                 return;

@@ -88,7 +88,7 @@ namespace J3Main
             CmbInClusion3S.SelectionChanged += CmbInClusion3S_SelectionChanged;
 
             dataGrid1.PreviewKeyDown += dataGrid1_PreviewKeyDown;
-            ((DevExpress.Xpf.Grid.DataControlBase)dataGrid1).CurrentItemChanged += dataGrid1_CurrentItemChanged;
+            dataGrid1.CurrentItemChanged += dataGrid1_CurrentItemChanged;
 
             // Row double-clicks come from the grid's view, not from dataGrid1 itself. The casts
             // above bind to the events declared on the named base classes (Selector, TextBoxBase,

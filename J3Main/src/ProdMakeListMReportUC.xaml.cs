@@ -268,7 +268,7 @@ namespace J3Main {
       if(m_dtTable != null) {
         if(m_dtTable.Rows.Count == 0) FloatMsg.Show(Properties.Resources.MSG_ROWS_ZERO, this, false, 1000);
         if(m_dtTable.Rows.Count > 0) {
-          ((GridControl)dataGrid1).View.Focus(); // 컨트롤에 포커스가 가면 엔터키로 수정윈도가 바로 열려버린다
+          dataGrid1.View.Focus(); // 컨트롤에 포커스가 가면 엔터키로 수정윈도가 바로 열려버린다
         }
       }
       else {

@@ -736,11 +736,11 @@ namespace J3Main
 
       // Band "line" holds the fixed equipment columns. Any other band is a day band, whose header
       // carries the date.
-      if (((BaseColumn)((BaseColumn)((GridColumn)e.HitInfo.Column).ParentBand)).Name.ToString() != "line")
+      if (((BaseColumn)((GridColumn)e.HitInfo.Column).ParentBand).Name.ToString() != "line")
       {
         sColName = dataGrid2.CurrentColumn.FieldName;
         string
-          sDayInfo = ((BaseColumn)(((BaseColumn)((GridColumn)e.HitInfo.Column).ParentBand))).Header.ToString();
+          sDayInfo = (((BaseColumn)((GridColumn)e.HitInfo.Column).ParentBand)).Header.ToString();
         // Parses the "yyyy년 MM월 dd일" header set in SetGrid2HeaderName. Characters 0–3 are the
         // year, 6–7 the month and 10–11 the day, so the two formats must stay in step.
         dt = Convert.ToDateTime(sDayInfo.Substring(0, 4) + "-" + sDayInfo.Substring(6, 2) + "-" + sDayInfo.Substring(10, 2));
@@ -809,7 +809,7 @@ namespace J3Main
       }
 
       // Right clicks on the fixed equipment columns are ignored.
-      if (((BaseColumn)((BaseColumn)((GridColumn)hitInfo.Column).ParentBand)).Name.ToString() == "line")
+      if (((BaseColumn)((GridColumn)hitInfo.Column).ParentBand).Name.ToString() == "line")
       {
         return;
       }

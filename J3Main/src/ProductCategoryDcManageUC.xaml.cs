@@ -133,11 +133,11 @@ namespace J3Main
 
             if (isDisabled)
             {
-                ((GridColumn)dataGrid1.Columns["dc"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((GridColumn)dataGrid1.Columns["dc"]).CellStyle = ((GridColumn)dataGrid1.Columns["ccode"]).CellStyle;
+                dataGrid1.Columns["dc"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                dataGrid1.Columns["dc"].CellStyle = dataGrid1.Columns["ccode"].CellStyle;
 
-                ((GridColumn)dataGrid1.Columns["remarks"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((GridColumn)dataGrid1.Columns["remarks"]).CellStyle = ((GridColumn)dataGrid1.Columns["ccode"]).CellStyle;
+                dataGrid1.Columns["remarks"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                dataGrid1.Columns["remarks"].CellStyle = dataGrid1.Columns["ccode"].CellStyle;
             }
 
             // The Click is raised by hand to set the product-category mode and run the first

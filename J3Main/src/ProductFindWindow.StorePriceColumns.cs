@@ -17,8 +17,8 @@ namespace J3Main
 		private void RefreshStoreHouses()
 		{
 			int iFixedCnt = 0;
-			int iVisibleCnt = ((GridControl)this.dataGrid1).Columns.Count - 1;
-			int iInsertCnt = ((GridControl)this.dataGrid1).Columns.Count;
+			int iVisibleCnt = this.dataGrid1.Columns.Count - 1;
+			int iInsertCnt = this.dataGrid1.Columns.Count;
 
 			int iSeqNo = 0;
 
@@ -40,14 +40,14 @@ namespace J3Main
 			{
 				DataRow drow = m_dtStoreHouses.Rows[iSeqNo];
 				GridColumn gridColumn = new GridColumn();
-				((BaseColumn)gridColumn).Header = ((object)drow["name"].ToString()) + " 재고";
-				((BaseColumn)gridColumn).HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
-				((ColumnBase)gridColumn).FieldName = "addstore_" + drow["code"].ToString();
-				((BaseColumn)gridColumn).Name = "addstore_" + drow["code"].ToString();
-				((BaseColumn)gridColumn).VisibleIndex = iVisibleCnt++;
-				((BaseColumn)gridColumn).Visible = true;
-				((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Add(gridColumn);
-				this.dataGrid1.SetColumnTypeNumber(((BaseColumn)gridColumn).Name, GVar.ConfigDB.OptQtyDecNum, true, false, true, false); // 2015.04.08
+				gridColumn.Header = ((object)drow["name"].ToString()) + " 재고";
+				gridColumn.HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
+				gridColumn.FieldName = "addstore_" + drow["code"].ToString();
+				gridColumn.Name = "addstore_" + drow["code"].ToString();
+				gridColumn.VisibleIndex = iVisibleCnt++;
+				gridColumn.Visible = true;
+				((Collection<GridColumn>)this.dataGrid1.Columns).Add(gridColumn);
+				this.dataGrid1.SetColumnTypeNumber(gridColumn.Name, GVar.ConfigDB.OptQtyDecNum, true, false, true, false); // 2015.04.08
 				iSeqNo++;
 			}
 		}
@@ -56,22 +56,22 @@ namespace J3Main
 		{
 			// Names are collected first and removed in a second pass, because removing while
 			// indexing the live collection would skip columns.
-			string[] srColName = new string[((GridControl)this.dataGrid1).Columns.Count];
-			for (int i = 0; i <= ((GridControl)this.dataGrid1).Columns.Count - 1; i++)
+			string[] srColName = new string[this.dataGrid1.Columns.Count];
+			for (int i = 0; i <= this.dataGrid1.Columns.Count - 1; i++)
 			{
 				srColName[i] = string.Empty;
 				// Columns are matched by the 9-character prefix; the name must be longer than the
 				// prefix, so a field named just "addstore_" is kept.
-				if (((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString().Length > 9 && ((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString().Substring(0, 9) == "addstore_")
+				if (((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString().Length > 9 && ((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString().Substring(0, 9) == "addstore_")
 				{
-					srColName[i] = ((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString();
+					srColName[i] = ((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString();
 				}
 			}
 			for (int i = 0; i < srColName.Length; i++)
 			{
 				if (srColName[i] != string.Empty)
 				{
-					((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Remove(((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns).GetColumnByFieldName(srColName[i]));
+					((Collection<GridColumn>)this.dataGrid1.Columns).Remove(((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns).GetColumnByFieldName(srColName[i]));
 				}
 			}
 		}
@@ -246,8 +246,8 @@ namespace J3Main
 		private void RefreshMutilPrice()
 		{
 			int iFixedCnt = 0;
-			int iVisibleCnt = ((GridControl)this.dataGrid1).Columns.Count;
-			int iInsertCnt = ((GridControl)this.dataGrid1).Columns.Count;
+			int iVisibleCnt = this.dataGrid1.Columns.Count;
+			int iInsertCnt = this.dataGrid1.Columns.Count;
 
 			int iSeqNo = 0;
 
@@ -266,27 +266,27 @@ namespace J3Main
 			{
 				DataRow drow = m_dtMutilPrice.Rows[iSeqNo];
 				GridColumn gridColumn = new GridColumn();
-				((BaseColumn)gridColumn).Header = drow["pricename"].ToString();
-				((BaseColumn)gridColumn).HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
-				((ColumnBase)gridColumn).FieldName = "addMutil_" + drow["seq"].ToString();
-				((BaseColumn)gridColumn).Name = "addMutil_" + drow["seq"].ToString();
-				((BaseColumn)gridColumn).Visible = true;
-				((ColumnBase)gridColumn).ShowInColumnChooser = true;
-				((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Add(gridColumn);
-				this.dataGrid1.SetColumnTypeNumber(((BaseColumn)gridColumn).Name, GVar.ConfigDB.OptAmtDecNum, true, false, true, false);
+				gridColumn.Header = drow["pricename"].ToString();
+				gridColumn.HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
+				gridColumn.FieldName = "addMutil_" + drow["seq"].ToString();
+				gridColumn.Name = "addMutil_" + drow["seq"].ToString();
+				gridColumn.Visible = true;
+				gridColumn.ShowInColumnChooser = true;
+				((Collection<GridColumn>)this.dataGrid1.Columns).Add(gridColumn);
+				this.dataGrid1.SetColumnTypeNumber(gridColumn.Name, GVar.ConfigDB.OptAmtDecNum, true, false, true, false);
 				iSeqNo++;
 			}
 		}
 
 		private void DeleteMutilPrice()
 		{
-			string[] srColName = new string[((GridControl)this.dataGrid1).Columns.Count];
-			for (int i = 0; i <= ((GridControl)this.dataGrid1).Columns.Count - 1; i++)
+			string[] srColName = new string[this.dataGrid1.Columns.Count];
+			for (int i = 0; i <= this.dataGrid1.Columns.Count - 1; i++)
 			{
 				srColName[i] = string.Empty;
-				if (((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString().Length > 9 && ((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString().Substring(0, 9) == "addMutil_")
+				if (((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString().Length > 9 && ((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString().Substring(0, 9) == "addMutil_")
 				{
-					srColName[i] = ((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString();
+					srColName[i] = ((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString();
 				}
 
 			}
@@ -294,7 +294,7 @@ namespace J3Main
 			{
 				if (srColName[i] != string.Empty)
 				{
-					((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Remove(((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns).GetColumnByFieldName(srColName[i]));
+					((Collection<GridColumn>)this.dataGrid1.Columns).Remove(((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns).GetColumnByFieldName(srColName[i]));
 				}
 			}
 		}
@@ -365,14 +365,14 @@ namespace J3Main
 						{
 							DataRow drow = m_dtStoreHouses.Rows[iSeqNo];
 							GridColumn gridColumn = new GridColumn();
-							((BaseColumn)gridColumn).Header = ((object)drow["name"].ToString()) + " 재고";
-							((BaseColumn)gridColumn).HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
-							((ColumnBase)gridColumn).FieldName = "addstore_" + drow["code"].ToString();
-							((BaseColumn)gridColumn).Name = "addstore_" + drow["code"].ToString();
-							((BaseColumn)gridColumn).Visible = true;
-							((ColumnBase)gridColumn).ShowInColumnChooser = true;
-							((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Add(gridColumn);
-							this.dataGrid1.SetColumnTypeNumber(((BaseColumn)gridColumn).Name, GVar.ConfigDB.OptQtyDecNum, true, false, true, false); // 2015.04.08
+							gridColumn.Header = ((object)drow["name"].ToString()) + " 재고";
+							gridColumn.HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
+							gridColumn.FieldName = "addstore_" + drow["code"].ToString();
+							gridColumn.Name = "addstore_" + drow["code"].ToString();
+							gridColumn.Visible = true;
+							gridColumn.ShowInColumnChooser = true;
+							((Collection<GridColumn>)this.dataGrid1.Columns).Add(gridColumn);
+							this.dataGrid1.SetColumnTypeNumber(gridColumn.Name, GVar.ConfigDB.OptQtyDecNum, true, false, true, false); // 2015.04.08
 							iSeqNo++;
 						}
 					}
@@ -392,14 +392,14 @@ namespace J3Main
 							DataRow drow = m_dtMutilPrice.Rows[iSeqNo];
 
 							GridColumn gridColumn = new GridColumn();
-							((BaseColumn)gridColumn).Header = drow["pricename"].ToString();
-							((BaseColumn)gridColumn).HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
-							((ColumnBase)gridColumn).FieldName = "addMutil_" + drow["seq"].ToString();
-							((BaseColumn)gridColumn).Name = "addMutil_" + drow["seq"].ToString();
-							((BaseColumn)gridColumn).Visible = true;
-							((ColumnBase)gridColumn).ShowInColumnChooser = true;
-							((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Add(gridColumn);
-							this.dataGrid1.SetColumnTypeNumber(((BaseColumn)gridColumn).Name, GVar.ConfigDB.OptAmtDecNum, true, false, true, false); // 2015.04.08
+							gridColumn.Header = drow["pricename"].ToString();
+							gridColumn.HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
+							gridColumn.FieldName = "addMutil_" + drow["seq"].ToString();
+							gridColumn.Name = "addMutil_" + drow["seq"].ToString();
+							gridColumn.Visible = true;
+							gridColumn.ShowInColumnChooser = true;
+							((Collection<GridColumn>)this.dataGrid1.Columns).Add(gridColumn);
+							this.dataGrid1.SetColumnTypeNumber(gridColumn.Name, GVar.ConfigDB.OptAmtDecNum, true, false, true, false); // 2015.04.08
 							iSeqNo++;
 						}
 					}
@@ -412,24 +412,24 @@ namespace J3Main
 					if (m_dtCustPriceNo != null)
 					{
 						GridColumn gridColumn = new GridColumn();
-						((BaseColumn)gridColumn).Header = "거래처매입단가";
-						((BaseColumn)gridColumn).HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
-						((ColumnBase)gridColumn).FieldName = "addCustP_1";
-						((BaseColumn)gridColumn).Name = "addCustP_1";
-						((BaseColumn)gridColumn).Visible = true;
-						((ColumnBase)gridColumn).ShowInColumnChooser = false;
-						((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Add(gridColumn);
-						this.dataGrid1.SetColumnTypeNumber(((BaseColumn)gridColumn).Name, GVar.ConfigDB.OptAmtDecNum, true, false, true, false); // 2015.04.08
+						gridColumn.Header = "거래처매입단가";
+						gridColumn.HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
+						gridColumn.FieldName = "addCustP_1";
+						gridColumn.Name = "addCustP_1";
+						gridColumn.Visible = true;
+						gridColumn.ShowInColumnChooser = false;
+						((Collection<GridColumn>)this.dataGrid1.Columns).Add(gridColumn);
+						this.dataGrid1.SetColumnTypeNumber(gridColumn.Name, GVar.ConfigDB.OptAmtDecNum, true, false, true, false); // 2015.04.08
 
 						gridColumn = new GridColumn();
-						((BaseColumn)gridColumn).Header = "거래처매출단가";
-						((BaseColumn)gridColumn).HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
-						((ColumnBase)gridColumn).FieldName = "addCustP_2";
-						((BaseColumn)gridColumn).Name = "addCustP_2";
-						((BaseColumn)gridColumn).Visible = true;
-						((ColumnBase)gridColumn).ShowInColumnChooser = false;
-						((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Add(gridColumn);
-						this.dataGrid1.SetColumnTypeNumber(((BaseColumn)gridColumn).Name, GVar.ConfigDB.OptAmtDecNum, true, false, true, false); // 2015.04.08
+						gridColumn.Header = "거래처매출단가";
+						gridColumn.HorizontalHeaderContentAlignment = HorizontalAlignment.Center;
+						gridColumn.FieldName = "addCustP_2";
+						gridColumn.Name = "addCustP_2";
+						gridColumn.Visible = true;
+						gridColumn.ShowInColumnChooser = false;
+						((Collection<GridColumn>)this.dataGrid1.Columns).Add(gridColumn);
+						this.dataGrid1.SetColumnTypeNumber(gridColumn.Name, GVar.ConfigDB.OptAmtDecNum, true, false, true, false); // 2015.04.08
 					}
 				}
 			}
@@ -623,13 +623,13 @@ namespace J3Main
 
 		private void DeleteCustPrice()
 		{
-			string[] srColName = new string[((GridControl)this.dataGrid1).Columns.Count];
-			for (int i = 0; i <= ((GridControl)this.dataGrid1).Columns.Count - 1; i++)
+			string[] srColName = new string[this.dataGrid1.Columns.Count];
+			for (int i = 0; i <= this.dataGrid1.Columns.Count - 1; i++)
 			{
 				srColName[i] = string.Empty;
-				if (((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString().Length > 9 && ((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString().Substring(0, 9) == "addCustP_")
+				if (((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString().Length > 9 && ((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString().Substring(0, 9) == "addCustP_")
 				{
-					srColName[i] = ((ColumnBase)((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns)[i]).FieldName.ToString();
+					srColName[i] = ((Collection<GridColumn>)this.dataGrid1.Columns)[i].FieldName.ToString();
 				}
 
 			}
@@ -637,7 +637,7 @@ namespace J3Main
 			{
 				if (srColName[i] != string.Empty)
 				{
-					((Collection<GridColumn>)((GridControl)this.dataGrid1).Columns).Remove(((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns).GetColumnByFieldName(srColName[i]));
+					((Collection<GridColumn>)this.dataGrid1.Columns).Remove(((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns).GetColumnByFieldName(srColName[i]));
 				}
 			}
 		}
@@ -662,18 +662,18 @@ namespace J3Main
 				// or the indexer lookup fails.
 				if (int.Parse(drow["biztype"].ToString()) == 0) // 매입
 				{
-					((BaseColumn)((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns)["addCustP_1"]).Visible = true;
-					((BaseColumn)((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns)["addCustP_2"]).Visible = false;
+					((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["addCustP_1"].Visible = true;
+					((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["addCustP_2"].Visible = false;
 				}
 				else if (int.Parse(drow["biztype"].ToString()) == 1) // 매출
 				{
-					((BaseColumn)((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns)["addCustP_1"]).Visible = false;
-					((BaseColumn)((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns)["addCustP_2"]).Visible = true;
+					((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["addCustP_1"].Visible = false;
+					((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["addCustP_2"].Visible = true;
 				}
 				else if (int.Parse(drow["biztype"].ToString()) == 2) // 매출&매입
 				{
-					((BaseColumn)((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns)["addCustP_1"]).Visible = true;
-					((BaseColumn)((ColumnCollectionBase<GridColumn>)((GridControl)this.dataGrid1).Columns)["addCustP_2"]).Visible = true;
+					((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["addCustP_1"].Visible = true;
+					((ColumnCollectionBase<GridColumn>)this.dataGrid1.Columns)["addCustP_2"].Visible = true;
 				}
 
 				// The grid columns and the data columns both use the addCustP_ field names; that
@@ -755,7 +755,7 @@ namespace J3Main
 
 		private void btnMultyQtyChane_Click(object sender, RoutedEventArgs e)
 		{
-			if (((DataControlBase)this.dataGrid1).SelectedItems.Count < 1)
+			if (this.dataGrid1.SelectedItems.Count < 1)
 			{
 				MessageBox.Show(J3Main.Properties.Resources.Str09210);
 				return;
@@ -772,10 +772,10 @@ namespace J3Main
 			
 			DataRowView[] r = null;
 
-			if (((DataControlBase)dataGrid1).SelectedItems != null)
+			if (dataGrid1.SelectedItems != null)
 			{ 
 				// The cast requires every selected item to be a DataRowView.
-				r = ((DataControlBase)dataGrid1).SelectedItems.Cast<DataRowView>().ToArray();
+				r = dataGrid1.SelectedItems.Cast<DataRowView>().ToArray();
 			}
 
 			if (r != null)

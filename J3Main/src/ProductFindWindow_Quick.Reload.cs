@@ -228,7 +228,7 @@ namespace J3Main
                     if (m_parms.IsMultiQtyView) // 다중선택 수량입력 보여주기
                     {
                         col_qty.Visible = true;
-                        ((ColumnBase)col_qty).ShowInColumnChooser = true;
+                        col_qty.ShowInColumnChooser = true;
 
                         dataGrid1.SetColumnHidden("packqty", !GVar.IsBoxUse);
                         dataGrid1.SetColumnHidden("box", !GVar.IsBoxUse);
@@ -262,7 +262,7 @@ namespace J3Main
                             dataGrid1.SetMjStyle(m_cfgGrid_Back, this, MjDataGridStyle.NORMAL, CustomSummaryType.SUM, true);
 
                         col_qty.Visible = false;
-                        ((ColumnBase)col_qty).ShowInColumnChooser = false;
+                        col_qty.ShowInColumnChooser = false;
                         col_bowl.Visible = false;
                         col_box.Visible = false;
                         col_piece.Visible = false;
@@ -293,7 +293,7 @@ namespace J3Main
 
 
                     col_qty.Visible = false;
-                    ((ColumnBase)col_qty).ShowInColumnChooser = false;
+                    col_qty.ShowInColumnChooser = false;
                     col_bowl.Visible = false;
                     col_box.Visible = false;
                     col_piece.Visible = false;
@@ -459,8 +459,8 @@ namespace J3Main
             {
                 col_lastDate.Visible = false;
                 col_lastQty.Visible = false;
-                ((ColumnBase)col_lastDate).ShowInColumnChooser = false;
-                ((ColumnBase)col_lastQty).ShowInColumnChooser = false;
+                col_lastDate.ShowInColumnChooser = false;
+                col_lastQty.ShowInColumnChooser = false;
             }
 
 

@@ -379,7 +379,7 @@ namespace J3Main
                         DataTable table = dataRowArray.CopyToDataTable<DataRow>();
                         this.m_helper.m_dtTable = table;
                         GVar.Db.CreateTablePrimaryKey(this.m_helper.m_dtTable, new string[1] { this.m_dbObject.KeyField });
-                        ((DataControlBase)this.dataGrid1).ItemsSource = this.m_helper.m_dtTable;
+                        this.dataGrid1.ItemsSource = this.m_helper.m_dtTable;
                     }
                 }
             }

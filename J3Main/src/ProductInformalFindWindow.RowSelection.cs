@@ -490,11 +490,11 @@ namespace J3Main
             if (GVar.ConfigDB.AddonMarsaYn)
             {
 
-                if (((GridControl)dataGrid1).GetCellValue(_rowHandle, "set_yn").ToString() == "1")
+                if (dataGrid1.GetCellValue(_rowHandle, "set_yn").ToString() == "1")
                 {
                     if (GVar.ConfigDB.AddonProductSet)
                     {
-                        if (new ProductSetSaveWindow(SaveMode.EDIT, 1, "") { Owner = this, Code = code, FirstFocusFieldName = ((GridControl)dataGrid1).CurrentColumn.FieldName }.ShowDialog() != true) { return false; }
+                        if (new ProductSetSaveWindow(SaveMode.EDIT, 1, "") { Owner = this, Code = code, FirstFocusFieldName = dataGrid1.CurrentColumn.FieldName }.ShowDialog() != true) { return false; }
                         RefreshSheetRow(code, SaveMode.EDIT);
                     }
                     else
@@ -503,7 +503,7 @@ namespace J3Main
                         return false;
                     }
                 }
-                else if (((GridControl)dataGrid1).GetCellValue(_rowHandle, "set_yn").ToString() == "2")
+                else if (dataGrid1.GetCellValue(_rowHandle, "set_yn").ToString() == "2")
                 {
                     if (GVar.ConfigDB.AddonBoxManage2)
                     {
@@ -526,11 +526,11 @@ namespace J3Main
             }
             else
             {
-                if (((GridControl)dataGrid1).GetCellValue(_rowHandle, "set_yn").ToString() == "1")
+                if (dataGrid1.GetCellValue(_rowHandle, "set_yn").ToString() == "1")
                 {
                     if (GVar.ConfigDB.AddonProductSet)
                     {
-                        if (new ProductSetSaveWindow(SaveMode.VIEW, 1, "") { Owner = this, Code = code, FirstFocusFieldName = ((GridControl)dataGrid1).CurrentColumn.FieldName }.ShowDialog() != true) { return false; }
+                        if (new ProductSetSaveWindow(SaveMode.VIEW, 1, "") { Owner = this, Code = code, FirstFocusFieldName = dataGrid1.CurrentColumn.FieldName }.ShowDialog() != true) { return false; }
                     }
                     else
                     {
@@ -540,7 +540,7 @@ namespace J3Main
                 }
                 else
                 {
-                    if (((GridControl)dataGrid1).GetCellValue(_rowHandle, "set_yn").ToString() == "2")
+                    if (dataGrid1.GetCellValue(_rowHandle, "set_yn").ToString() == "2")
                     {
                         MessageBox.Show(Properties.Resources.Str05866 + "\n\n" + Properties.Resources.Str05867, Properties.Resources.Str01055);
                         return false;

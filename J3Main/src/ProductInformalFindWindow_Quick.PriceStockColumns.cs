@@ -678,18 +678,18 @@ namespace J3Main
                 DataRow dtrow_custprice = m_dtCustPriceNo.Rows[0];
                 if (int.Parse(dtrow_custprice["biztype"].ToString()) == 0)
                 {
-                    ((GridColumn)dataGrid1.Columns["addCustP_1"]).Visible = true;
-                    ((GridColumn)dataGrid1.Columns["addCustP_2"]).Visible = false;
+                    dataGrid1.Columns["addCustP_1"].Visible = true;
+                    dataGrid1.Columns["addCustP_2"].Visible = false;
                 }
                 else if (int.Parse(dtrow_custprice["biztype"].ToString()) == 1)
                 {
-                    ((GridColumn)dataGrid1.Columns["addCustP_1"]).Visible = false;
-                    ((GridColumn)dataGrid1.Columns["addCustP_2"]).Visible = true;
+                    dataGrid1.Columns["addCustP_1"].Visible = false;
+                    dataGrid1.Columns["addCustP_2"].Visible = true;
                 }
                 else if (int.Parse(dtrow_custprice["biztype"].ToString()) == 2)
                 {
-                    ((GridColumn)dataGrid1.Columns["addCustP_1"]).Visible = true;
-                    ((GridColumn)dataGrid1.Columns["addCustP_2"]).Visible = true;
+                    dataGrid1.Columns["addCustP_1"].Visible = true;
+                    dataGrid1.Columns["addCustP_2"].Visible = true;
                 }
                 if (m_helper.m_dtTable != null)
                 {

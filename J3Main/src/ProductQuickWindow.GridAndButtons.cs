@@ -52,7 +52,7 @@ namespace J3Main
             // The qty column is hidden and kept out of the column chooser, yet it still gets a
             // number format further down.
             dataGrid1.Columns["qty"].Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("qty")).ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("qty").ShowInColumnChooser = false;
             dataGrid1.Columns["bowl"].Visible = false;
             dataGrid1.Columns["box"].Visible = false;
             dataGrid1.Columns["piece"].Visible = false;
@@ -119,8 +119,8 @@ namespace J3Main
             {
                 dataGrid1.Columns["lastdate"].Visible = false;
                 dataGrid1.Columns["lastqnt"].Visible = false;
-                ((GridColumn)dataGrid1.Columns["lastdate"]).ShowInColumnChooser = false;
-                ((GridColumn)dataGrid1.Columns["lastqnt"]).ShowInColumnChooser = false;
+                dataGrid1.Columns["lastdate"].ShowInColumnChooser = false;
+                dataGrid1.Columns["lastqnt"].ShowInColumnChooser = false;
             }
 
             //기타항목
@@ -130,51 +130,51 @@ namespace J3Main
                 // used as the header; when it is empty, a default text plus the index is used, for
                 // example the default text followed by 3.
                 if (GVar.ConfigDB.GetValue("상품추가항목명칭_" + a.ToString(), "") != string.Empty)
-                    ((GridColumn)dataGrid1.Columns["user_define" + a.ToString()]).Header = GVar.ConfigDB.GetValue("상품추가항목명칭_" + a.ToString(), "");
+                    dataGrid1.Columns["user_define" + a.ToString()].Header = GVar.ConfigDB.GetValue("상품추가항목명칭_" + a.ToString(), "");
                 else
-                    ((GridColumn)dataGrid1.Columns["user_define" + a.ToString()]).Header = Properties.Resources.Str01794 + a.ToString();
+                    dataGrid1.Columns["user_define" + a.ToString()].Header = Properties.Resources.Str01794 + a.ToString();
             }
 
-            ((GridColumn)dataGrid1.Columns["data_updated"]).FieldName = "data_updated_d";
+            dataGrid1.Columns["data_updated"].FieldName = "data_updated_d";
 
             //#RM4121
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_kr")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_eng")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_color")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_size")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_origin")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_buyprice")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_zerostock")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_cbm")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_hscode")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_stype_nm")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_saletype_nm")).Visible = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_kr")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_eng")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_color")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_size")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_origin")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_buyprice")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_zerostock")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_cbm")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_hscode")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_stype_nm")).ShowInColumnChooser = false;
-            ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("goods_saletype_nm")).ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_kr").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_eng").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_color").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_size").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_origin").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_buyprice").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_zerostock").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_cbm").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_hscode").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_stype_nm").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_saletype_nm").Visible = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_kr").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_eng").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_color").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_size").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_origin").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_buyprice").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_zerostock").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_cbm").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_hscode").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_stype_nm").ShowInColumnChooser = false;
+            dataGrid1.Columns.GetColumnByFieldName("goods_saletype_nm").ShowInColumnChooser = false;
 
             // The USD price columns are always hidden here.
             dataGrid1.Columns["saleprice_usd"].Visible = false;
-            ((GridColumn)dataGrid1.Columns["saleprice_usd"]).ShowInColumnChooser = false;
+            dataGrid1.Columns["saleprice_usd"].ShowInColumnChooser = false;
             dataGrid1.Columns["buyprice_usd"].Visible = false;
-            ((GridColumn)dataGrid1.Columns["buyprice_usd"]).ShowInColumnChooser = false;
+            dataGrid1.Columns["buyprice_usd"].ShowInColumnChooser = false;
 
             // The lot and BL quantity columns exist only with this add-on; the BL quantity is
             // formatted only when they are shown.
             if (!GVar.ConfigDB.AddonCp2201Yn)
             {
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("cp2201_lot")).Visible = false;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("cp2201_lot")).ShowInColumnChooser = false;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("blqty")).Visible = false;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("blqty")).ShowInColumnChooser = false;
+                dataGrid1.Columns.GetColumnByFieldName("cp2201_lot").Visible = false;
+                dataGrid1.Columns.GetColumnByFieldName("cp2201_lot").ShowInColumnChooser = false;
+                dataGrid1.Columns.GetColumnByFieldName("blqty").Visible = false;
+                dataGrid1.Columns.GetColumnByFieldName("blqty").ShowInColumnChooser = false;
             }
             else
             {
@@ -183,8 +183,8 @@ namespace J3Main
 
             if (!GVar.ConfigDB.AddonShopManage)
             {
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("shop_hidden")).Visible = false;
-                ((GridColumn)dataGrid1.Columns.GetColumnByFieldName("shop_hidden")).ShowInColumnChooser = false;
+                dataGrid1.Columns.GetColumnByFieldName("shop_hidden").Visible = false;
+                dataGrid1.Columns.GetColumnByFieldName("shop_hidden").ShowInColumnChooser = false;
             }
 
 

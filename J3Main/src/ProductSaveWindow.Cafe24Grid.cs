@@ -163,9 +163,9 @@ namespace J3Main
                 string sFocused = string.Empty;
                 string sActiveEditor = string.Empty;
 
-                if (((MjDataGrid)dataGrid).GetFocusedValue() != null)
+                if (dataGrid.GetFocusedValue() != null)
                 {
-                    sFocused = ((MjDataGrid)dataGrid).GetFocusedValue().ToString();
+                    sFocused = dataGrid.GetFocusedValue().ToString();
                 }
 
                 if (((TableView)sender).ActiveEditor != null && ((TableView)sender).ActiveEditor.EditValue != null)

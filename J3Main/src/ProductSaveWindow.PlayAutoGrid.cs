@@ -850,7 +850,7 @@ namespace J3Main
          string sql = " SELECT code, name FROM cafe24_key WHERE ocode = " + GVar.LoginUser.OfficeCode.ToString();
          m_dtTable_Cafe24Shop = GVar.Db.GetDataTable(sql);
 
-         ((ComboBoxEditSettings)((GridColumn)dataGrid_Cafe24.Columns["c24_kcode"]).EditSettings).ItemsSource = m_dtTable_Cafe24Shop;
+         ((ComboBoxEditSettings)dataGrid_Cafe24.Columns["c24_kcode"].EditSettings).ItemsSource = m_dtTable_Cafe24Shop;
 
          #endregion :::::::
 

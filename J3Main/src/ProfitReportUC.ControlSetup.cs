@@ -179,7 +179,7 @@ namespace J3Main
                 {
                     col_const_name.Visible = m_bColVisibleArray[2];
                     col_const_name.VisibleIndex = m_iColVisibleIndexArray[2];
-                    ((DevExpress.Xpf.Grid.ColumnBase)this.col_const_name).ShowInColumnChooser = true;
+                    this.col_const_name.ShowInColumnChooser = true;
                 }
 
                 this.cmbOrderType.Visibility = System.Windows.Visibility.Visible;

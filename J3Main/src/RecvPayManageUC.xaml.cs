@@ -273,8 +273,8 @@ namespace J3Main
 			if (this.m_BizMode == BizMode.BUY)
 			{
 				// 매입전표의 경우에만, 세금계산서 발행여부가 없기 때문에 숨김
-				((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("taxno").Visible = false;
-				((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("taxno").ShowInColumnChooser = false;
+				this.dataGrid1.Columns.GetColumnByFieldName("taxno").Visible = false;
+				this.dataGrid1.Columns.GetColumnByFieldName("taxno").ShowInColumnChooser = false;
 			}
 
 			//스프레드의 해더에 토틀 SUMMARY를 사용한다.
@@ -285,8 +285,8 @@ namespace J3Main
 			//회계 라이센스가 없으면 회계전표 반영유무 숨김
 			if (!GVar.License.IsAcntLicensed)
 			{
-				((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("accountbook_name").Visible = false;
-				((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("accountbook_name").ShowInColumnChooser = false;
+				this.dataGrid1.Columns.GetColumnByFieldName("accountbook_name").Visible = false;
+				this.dataGrid1.Columns.GetColumnByFieldName("accountbook_name").ShowInColumnChooser = false;
 			}
 
             // 포인트사용에 대해서 마이너스인 항목은 사라지도록 처리
@@ -294,26 +294,26 @@ namespace J3Main
             {
                 if (this.m_BizMode == BizMode.BUY)
                 {
-                    ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("usepoint").Visible = false;
-                    ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("usepoint").ShowInColumnChooser = false;
+                    this.dataGrid1.Columns.GetColumnByFieldName("usepoint").Visible = false;
+                    this.dataGrid1.Columns.GetColumnByFieldName("usepoint").ShowInColumnChooser = false;
 
-                    ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("savepoint").Visible = false;
-                    ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("savepoint").ShowInColumnChooser = false;
+                    this.dataGrid1.Columns.GetColumnByFieldName("savepoint").Visible = false;
+                    this.dataGrid1.Columns.GetColumnByFieldName("savepoint").ShowInColumnChooser = false;
 
-                    ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("cur_pt").Visible = false;
-                    ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("cur_pt").ShowInColumnChooser = false;
+                    this.dataGrid1.Columns.GetColumnByFieldName("cur_pt").Visible = false;
+                    this.dataGrid1.Columns.GetColumnByFieldName("cur_pt").ShowInColumnChooser = false;
                 }
             }
             else
             {
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("usepoint").Visible = false;
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("usepoint").ShowInColumnChooser = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("usepoint").Visible = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("usepoint").ShowInColumnChooser = false;
 
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("savepoint").Visible = false;
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("savepoint").ShowInColumnChooser = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("savepoint").Visible = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("savepoint").ShowInColumnChooser = false;
 
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("cur_pt").Visible = false;
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("cur_pt").ShowInColumnChooser = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("cur_pt").Visible = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("cur_pt").ShowInColumnChooser = false;
             }
 
 
@@ -329,26 +329,26 @@ namespace J3Main
 			// 쇼핑몰 주문번호 컬럼은 옵션 사용시에만 표시한다.
             if (GVar.ConfigDB.AddonChltmdans == false)
             {
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("cafe24_ordno").Visible = false;
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("cafe24_ordno").ShowInColumnChooser = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("cafe24_ordno").Visible = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("cafe24_ordno").ShowInColumnChooser = false;
             }
             if (m_bUniqueYn == true)
             {
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("officename").Visible = true;
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("officename").ShowInColumnChooser = true;
+                this.dataGrid1.Columns.GetColumnByFieldName("officename").Visible = true;
+                this.dataGrid1.Columns.GetColumnByFieldName("officename").ShowInColumnChooser = true;
             }
             //입금보이게
             if (m_BizMode == BizMode.BUY)
             {
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("depositor_name").Visible = false;
+                this.dataGrid1.Columns.GetColumnByFieldName("depositor_name").Visible = false;
             }
 
-            ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("taxRefund").Visible = false;
-            ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("taxRefund").ShowInColumnChooser = false;
+            this.dataGrid1.Columns.GetColumnByFieldName("taxRefund").Visible = false;
+            this.dataGrid1.Columns.GetColumnByFieldName("taxRefund").ShowInColumnChooser = false;
             if (GVar.ConfigDB.AddonTaxRefund == true)
             {
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("taxRefund").Visible = true;
-                ((GridControl)this.dataGrid1).Columns.GetColumnByFieldName("taxRefund").ShowInColumnChooser = true;
+                this.dataGrid1.Columns.GetColumnByFieldName("taxRefund").Visible = true;
+                this.dataGrid1.Columns.GetColumnByFieldName("taxRefund").ShowInColumnChooser = true;
                 dataGrid1.SetColumnTypeNumber("taxRefund", GVar.ConfigDB.OptPriceDecNum);
             }
         }
@@ -594,7 +594,7 @@ namespace J3Main
 		/// </summary>
 		private void btnQuery_Click(object sender, RoutedEventArgs e)
 		{
-			((DataControlBase)this.dataGrid1).SelectedItems.Clear();
+			this.dataGrid1.SelectedItems.Clear();
 			string sql = this.GetSqlSelect();
 			string swhere = string.Empty;
             if (m_bUniqueYn == false)
@@ -740,7 +740,7 @@ namespace J3Main
                 }
             }
 
-            ((DataControlBase)this.dataGrid1).ItemsSource = this.m_dtTable;
+            this.dataGrid1.ItemsSource = this.m_dtTable;
 
 
 			this.RefreshDataCount();
@@ -1019,7 +1019,7 @@ namespace J3Main
 					//데이터가 입력되어서 라인이 추가되면.
 					//CurrentRow를 보고 있는 행의 위치로 이동시키는게 아니라.
 					//마지막방으로 Row의 값을 이동시킨다. 그러고 선택한다.
-					((DataControlBase)this.dataGrid1).SelectedItem = ((GridControl)this.dataGrid1).GetRowByListIndex(this.m_dtTable.Rows.Count - 1);
+					this.dataGrid1.SelectedItem = this.dataGrid1.GetRowByListIndex(this.m_dtTable.Rows.Count - 1);
 					this.m_countAll++;
 					this.RefreshDataCount();
 					break;
@@ -1154,14 +1154,14 @@ namespace J3Main
 
 			if (!GVar.Auth.CheckAuth(this.m_Title_Name, AuthorityType.DEL, false, true, true))
 				return;
-			if (((DataControlBase)this.dataGrid1).SelectedItems.Count == 0)
+			if (this.dataGrid1.SelectedItems.Count == 0)
 			{
 				MessageBox.Show(Properties.Resources.Str06157, Properties.Resources.Str01055);
 				return;
 			}
 
 
-			foreach (DataRowView drv in ((DataControlBase)this.dataGrid1).SelectedItems)
+			foreach (DataRowView drv in this.dataGrid1.SelectedItems)
 			{
 				if (DateTime.Compare(DateTime.Parse(drv.Row["dealdate"].ToString()), GVar.ConfigDB.LastClosingDate) <= 0)
 				{
@@ -1172,7 +1172,7 @@ namespace J3Main
 
 			if (m_BizMode == BizMode.SALE)
 			{
-				foreach (DataRowView _dr in ((DataControlBase)this.dataGrid1).SelectedItems)
+				foreach (DataRowView _dr in this.dataGrid1.SelectedItems)
 				{
 					if (_dr.Row["taxno"].ToString() == "1")
 					{
@@ -1184,7 +1184,7 @@ namespace J3Main
 
             if(GVar.ConfigDB.AddonTaxRefund == true)
             {
-                foreach (DataRowView dr in ((DataControlBase)this.dataGrid1).SelectedItems)
+                foreach (DataRowView dr in this.dataGrid1.SelectedItems)
                 {
                     if (!string.IsNullOrEmpty(dr.Row["taxRefund_Key"].ToString()))
                     {
@@ -1203,7 +1203,7 @@ namespace J3Main
 
 
 			int itmpcnt = 0;
-			foreach (DataRowView dr in ((DataControlBase)this.dataGrid1).SelectedItems)
+			foreach (DataRowView dr in this.dataGrid1.SelectedItems)
 			{
 				itmpcnt = itmpcnt + 1;
 				// Dealtype이 상계입력(=4)인 경우에는 삭제하는 경우에는 상계입력 삭제 권한을 체크하여 삭제
@@ -1213,7 +1213,7 @@ namespace J3Main
 					continue;
 				}
 
-				if (itmpcnt == ((DataControlBase)this.dataGrid1).SelectedItems.Count)
+				if (itmpcnt == this.dataGrid1.SelectedItems.Count)
 				{
 					sNidxs += string.Format("{0}", dr.Row["nidx"].ToString());
 					sCcodes += string.Format("{0}", dr.Row["ccode"].ToString());
@@ -1319,9 +1319,9 @@ namespace J3Main
                 }
 
 				FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
-				((DataControlBase)this.dataGrid1).SelectedItems.Clear();
+				this.dataGrid1.SelectedItems.Clear();
                 this.RefreshSaleSaveUC();
-                ((GridControl)this.dataGrid1).View.Focus();
+                this.dataGrid1.View.Focus();
 			}
 			else
 			{
@@ -1411,7 +1411,7 @@ namespace J3Main
 			}
 
 			string strMsg;
-			DataRow dr = this.m_dtTable.Rows[((GridControl)this.dataGrid1).GetListIndexByRowHandle(_rowHandle)];
+			DataRow dr = this.m_dtTable.Rows[this.dataGrid1.GetListIndexByRowHandle(_rowHandle)];
 			int _ccode = int.Parse(dr["ccode"].ToString());
 			double _total = double.Parse(dr["total"].ToString());
 			int _b_logcode = int.Parse(dr["b_logcode"].ToString());
@@ -1459,7 +1459,7 @@ namespace J3Main
 			FloatMsg.Show(Properties.Resources.MSG_DEL_SUCC, this);
 
 			GVar.Db.DataRowDelete(this.m_dtTable, nidx);
-			((GridControl)this.dataGrid1).View.Focus();
+			this.dataGrid1.View.Focus();
 
 			this.m_countAll--;
 			this.RefreshDataCount();
@@ -1572,7 +1572,7 @@ namespace J3Main
 			//삭제된 행 데이터 테이블에서 바로 지워버림.
 			//여기서는 btnQuery를 수행하지 않고 Refresh만 한다. 이유는 기존 데이터가 대부분 그대로 유지되면서 쿼리하는 시간을 줄이기 위한 목적이다.
 			GVar.Db.DataRowDelete(this.m_dtTable, nidx);
-			((GridControl)this.dataGrid1).View.Focus();
+			this.dataGrid1.View.Focus();
 
 			this.m_countAll--;
 			this.RefreshDataCount();
@@ -1640,7 +1640,7 @@ namespace J3Main
 				return null;
 			}
 
-			DataRowView drv = ((DataControlBase)this.dataGrid1).GetRow(_rowHandle) as DataRowView;
+			DataRowView drv = this.dataGrid1.GetRow(_rowHandle) as DataRowView;
 
 			if (drv == null)
 			{
@@ -1672,7 +1672,7 @@ namespace J3Main
 			
 			if (this.m_BizMode == BizMode.SALE)
 			{
-				if (((DataControlBase)this.dataGrid1).CurrentColumn == this.col_taxno)
+				if (this.dataGrid1.CurrentColumn == this.col_taxno)
 				{
 					this.PrintTax();
 					return;
@@ -1824,7 +1824,7 @@ namespace J3Main
 
         public void RefreshBridgeSheetRow(int _iNidx, bool _bOneRowYn = true)
         {
-            ((DataControlBase)this.dataGrid1).SelectedItems.Clear();
+            this.dataGrid1.SelectedItems.Clear();
             string sql = this.GetSqlSelect();
             string swhere = string.Empty;
 
@@ -1866,7 +1866,7 @@ namespace J3Main
             this.m_dtTable = GVar.Db.GetDataTable(sql);
 
             GVar.Db.CreateTablePrimaryKey(this.m_dtTable, new string[] { "nidx" });
-            ((DataControlBase) this.dataGrid1).ItemsSource = this.m_dtTable;
+            this.dataGrid1.ItemsSource = this.m_dtTable;
 
             this.RefreshDataCount();
         }
@@ -1961,23 +1961,23 @@ namespace J3Main
 		{
 			DataRowView drv;
 
-			if (((DataControlBase)this.dataGrid1).SelectedItems.Count == 0)
+			if (this.dataGrid1.SelectedItems.Count == 0)
 			{
 				MessageBox.Show("회계전표를 생성할 데이터를 선택하여 주십시오.", Properties.Resources.Str01055);
 				return;
 			}
 
-			List<int> dataHandles = new List<int>(((DataControlBase)this.dataGrid1).GetSelectedRowHandles());
+			List<int> dataHandles = new List<int>(this.dataGrid1.GetSelectedRowHandles());
 
 			foreach (int drv_ in dataHandles)
 			{
-				if (((DataControlBase)this.dataGrid1).GetCellValue(drv_, "accountbook_code").ToString() != "")
+				if (this.dataGrid1.GetCellValue(drv_, "accountbook_code").ToString() != "")
 				{
-					((DataControlBase)this.dataGrid1).UnselectItem(drv_);
+					this.dataGrid1.UnselectItem(drv_);
 				}
 			}
 
-            if (((DataControlBase)this.dataGrid1).SelectedItems.Count == 0)
+            if (this.dataGrid1.SelectedItems.Count == 0)
             {
                 MessageBox.Show("회계전표를 생성할 데이터를 선택하여 주십시오.\n이미 회계전표가 생성되어 있는경우는 선택이 자동해제됩니다.", Properties.Resources.Str01055);
                 return;
@@ -1990,9 +1990,9 @@ namespace J3Main
 
 			ProgressDialog progress_dlg = new ProgressDialog();
 
-			progress_dlg.Show(this.Owner, Properties.Resources.Str06150, ((DataControlBase)this.dataGrid1).SelectedItems.Count);
+			progress_dlg.Show(this.Owner, Properties.Resources.Str06150, this.dataGrid1.SelectedItems.Count);
 
-			foreach (object cdr in ((DataControlBase)this.dataGrid1).SelectedItems)
+			foreach (object cdr in this.dataGrid1.SelectedItems)
 			{
 				drv = cdr as DataRowView;
 
@@ -2310,7 +2310,7 @@ namespace J3Main
 
             GVar.Db.CreateTablePrimaryKey(this.m_dtTable, new string[] { "nidx" });
 
-            ((DataControlBase)this.dataGrid1).ItemsSource = this.m_dtTable;
+            this.dataGrid1.ItemsSource = this.m_dtTable;
 
             RefreshDataCount();
 
@@ -2321,7 +2321,7 @@ namespace J3Main
         {
             if (e.CloseMode == DevExpress.Xpf.Editors.PopupCloseMode.Normal)
             {
-                ((DataControlBase)this.dataGrid1).ItemsSource = null;
+                this.dataGrid1.ItemsSource = null;
             }
         }
 
@@ -2329,7 +2329,7 @@ namespace J3Main
         {
             if (e.CloseMode == DevExpress.Xpf.Editors.PopupCloseMode.Normal)
             {
-                ((DataControlBase)this.dataGrid1).ItemsSource = null;
+                this.dataGrid1.ItemsSource = null;
             }
         }
 
@@ -2337,7 +2337,7 @@ namespace J3Main
         {
             if (e.CloseMode == DevExpress.Xpf.Editors.PopupCloseMode.Normal)
             {
-                ((DataControlBase)this.dataGrid1).ItemsSource = null;
+                this.dataGrid1.ItemsSource = null;
             }
         }
     }

@@ -541,7 +541,7 @@ namespace J3Main
             if (!Keyboard.IsKeyDown(Key.Return) && false == dataGrid1.IsEnterKeyPressed)
                 return;
 
-            ColumnBase currentCol = (ColumnBase)e.OldColumn;
+            ColumnBase currentCol = e.OldColumn;
 
             //송장출력나 송장번호바코드에서 커서가 이동하면은 
             //이전 화면으로 이동한다.
@@ -563,7 +563,7 @@ namespace J3Main
                 return;
             }
 
-            currentCol = (ColumnBase)e.NewColumn;
+            currentCol = e.NewColumn;
             //탭키에서 이동하지 않는 곳은 다음 칼럼으로 포커스를 이동시킨다.
             if (IsTabStopColumn(currentCol.FieldName) == false)
                 dataview.MoveNextCell();

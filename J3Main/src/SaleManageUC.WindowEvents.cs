@@ -45,11 +45,11 @@ namespace J3Main
                 }
             }
 
-            ((LookUpEditSettingsBase)(cmbColDataCreator)).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
-            ((LookUpEditSettingsBase)(cmbColDataUpdater)).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
-            ((LookUpEditSettingsBase)(cmbColTaxType)).ItemsSource = GMod.GetCodeDictionary(4);
-            ((LookUpEditSettingsBase)(cmbColInputType)).ItemsSource = GMod.GetCodeDictionary(7);
-            ((LookUpEditSettingsBase)(cmbColAcntStat)).ItemsSource = GMod.GetCodeDictionary(24);
+            cmbColDataCreator.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColDataUpdater.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColTaxType.ItemsSource = GMod.GetCodeDictionary(4);
+            cmbColInputType.ItemsSource = GMod.GetCodeDictionary(7);
+            cmbColAcntStat.ItemsSource = GMod.GetCodeDictionary(24);
 
             // Sales users never see purchase cost, profit rate or the manual cost column, whatever
             // the other options say.
@@ -181,7 +181,7 @@ namespace J3Main
             
             if (GVar.ConfigDB.AddonWeblink && m_bizMode == BizMode.SALE)
             {
-                ((LookUpEditSettingsBase)(cmbColChecker)).ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
+                cmbColChecker.ItemsSource = EmployeesTable.GetGridComboBoxItems(GVar.Db);
                 dataGrid1.SetColumnTypeNumber("check_qnt", GVar.ConfigDB.OptQtyDecNum);
                 col_check_qnt.ShowInColumnChooser = true;
                 col_check_bigo.ShowInColumnChooser = true;

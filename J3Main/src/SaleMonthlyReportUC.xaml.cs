@@ -419,7 +419,7 @@ namespace J3Main
 
             // Only a double-click on the code or name column opens the ledger. Clicks on day cells
             // do nothing.
-            if (((BaseColumn)this.dataGrid1.CurrentColumn).Header.ToString() == Properties.Resources.Str00516 || ((BaseColumn)this.dataGrid1.CurrentColumn).Header.ToString() == Properties.Resources.Str00170)
+            if (this.dataGrid1.CurrentColumn.Header.ToString() == Properties.Resources.Str00516 || this.dataGrid1.CurrentColumn.Header.ToString() == Properties.Resources.Str00170)
             {
                 MdiChildCommon child = null;
                 MainWindow parent = Application.Current.MainWindow as MainWindow;

@@ -556,7 +556,7 @@ namespace J3Main
             // 수량에서 다음셀로 이동 시 개수 옮겨감으로인해 다시 Enter
             // 셀이동을 하게 될 경우 그리드수량 변경 현상
             // 수량이 Edit상태가 되면 그리드에 수량셀에서 탭키로 셀을 이동해 줌.
-            if (((DevExpress.Xpf.Grid.ColumnBase)e.OldColumn).FieldName == "out_qty" && ((DevExpress.Xpf.Grid.ColumnBase)e.NewColumn).FieldName != "out_qty")
+            if (e.OldColumn.FieldName == "out_qty" && e.NewColumn.FieldName != "out_qty")
             {
                 dataGrid1.View.MovePrevCell();
                 dataGrid1.View.MoveNextRow();

@@ -44,7 +44,7 @@ namespace J3Main {
             if (this.m_dtTableDet.Rows.Count == 0) {
                 this.AddNewRow(-1);
                 this.tableView1.MoveLastRow();
-                this.dataGrid1.CurrentColumn = (ColumnBase)this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
+                this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
                 this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
             }
         }

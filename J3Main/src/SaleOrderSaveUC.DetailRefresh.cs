@@ -129,7 +129,7 @@ namespace J3Main
             tableView1.MoveLastRow();
 
             //** Focus 처리
-            dataGrid1.CurrentColumn = (ColumnBase)dataGrid1.GetFirstTabColumn(IsTabStopColumn);
+            dataGrid1.CurrentColumn = dataGrid1.GetFirstTabColumn(IsTabStopColumn);
             dataGrid1.SelectItem(dataGrid1.View.FocusedRowHandle);
             return true;
         }

@@ -34,15 +34,15 @@ namespace J3Main
             {
                 _grid.SetMjStyle(m_cfgGrid, this, MjDataGrid.MjDataGridStyle.DETAIL, MjDataGrid.CustomSummaryType.SUM);
             }
-            ((LookUpEditSettingsBase)cmbColDataCreator).ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
-            ((LookUpEditSettingsBase)cmbColDataUpdater).ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
-            ((LookUpEditSettingsBase)cmbColTaxType).ItemsSource = GMod.GetCodeDictionary(4);
-            ((LookUpEditSettingsBase)cmbColInputType).ItemsSource = GMod.GetCodeDictionary(7);
+            cmbColDataCreator.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColDataUpdater.ItemsSource = J3Main.DbObject.EmployeesTable.GetGridComboBoxItems(GVar.Db);
+            cmbColTaxType.ItemsSource = GMod.GetCodeDictionary(4);
+            cmbColInputType.ItemsSource = GMod.GetCodeDictionary(7);
             // The freight term lookup is filled only when the order delivery add-on is on. When it
             // is off, the freight_term column is hidden further down.
             if (GVar.ConfigDB.AddonOrdProdDelivery)
             {
-                ((LookUpEditSettingsBase)cmbColfreight_term).ItemsSource = GMod.GetCodeDictionary(16);
+                cmbColfreight_term.ItemsSource = GMod.GetCodeDictionary(16);
             }
             // Under TalraVio, dealdate is hidden only in buy mode. The creator and updater stamp
             // columns are hidden from everyone except admins.
@@ -301,7 +301,7 @@ namespace J3Main
             else
             {
                 _grid.SetColumnTypeNumber("blqty", GVar.ConfigDB.OptQtyDecNum);
-                ((LookUpEditSettingsBase)cmbColProgress).ItemsSource = GetProgress();
+                cmbColProgress.ItemsSource = GetProgress();
             }
             if (!GVar.ConfigDB.AddonWeblink)
             {
@@ -483,7 +483,7 @@ namespace J3Main
                             List<KeyValuePair<sbyte, string>> list = new List<KeyValuePair<sbyte, string>>();
                             list.Add(new KeyValuePair<sbyte, string>(0, "미검수"));
                             list.Add(new KeyValuePair<sbyte, string>(1, "검수완료"));
-                            ((LookUpEditSettingsBase)cmbInsp_Det_Yn).ItemsSource = list;
+                            cmbInsp_Det_Yn.ItemsSource = list;
                             Style baseOn2 = new Style(typeof(LightweightCellEditor), baseOn);
                             DataTrigger dataTrigger2 = new DataTrigger();
                             dataTrigger2.Binding = new Binding("Value")

@@ -175,13 +175,13 @@ namespace J3Main
         {
             // Every trace column takes the same cell style as animal_no, so they are colored
             // alike.
-            Style cellstyle = ((GridColumn)dataGrid1.Columns["animal_no"]).CellStyle;
-            ((GridColumn)dataGrid1.Columns["grade_cd"]).CellStyle = cellstyle;
-            ((GridColumn)dataGrid1.Columns["return_yn"]).CellStyle = cellstyle;
-            ((GridColumn)dataGrid1.Columns["place_nm"]).CellStyle = cellstyle;
-            ((GridColumn)dataGrid1.Columns["type_nm"]).CellStyle = cellstyle;
-            ((GridColumn)dataGrid1.Columns["lot_type"]).CellStyle = cellstyle;
-            ((GridColumn)dataGrid1.Columns["part_type"]).CellStyle = cellstyle;
+            Style cellstyle = dataGrid1.Columns["animal_no"].CellStyle;
+            dataGrid1.Columns["grade_cd"].CellStyle = cellstyle;
+            dataGrid1.Columns["return_yn"].CellStyle = cellstyle;
+            dataGrid1.Columns["place_nm"].CellStyle = cellstyle;
+            dataGrid1.Columns["type_nm"].CellStyle = cellstyle;
+            dataGrid1.Columns["lot_type"].CellStyle = cellstyle;
+            dataGrid1.Columns["part_type"].CellStyle = cellstyle;
         }
         #endregion
 

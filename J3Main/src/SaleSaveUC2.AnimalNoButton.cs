@@ -140,13 +140,13 @@ namespace J3Main
         {
             // Every traceability column reuses the cell style defined on animal_no, so its style
             // sets the look for all of them.
-            var style = ((GridColumn)dataGrid1.Columns["animal_no"]).CellStyle;
-            ((GridColumn)dataGrid1.Columns["grade_cd"]).CellStyle = style;
-            ((GridColumn)dataGrid1.Columns["return_yn"]).CellStyle = style;
-            ((GridColumn)dataGrid1.Columns["place_nm"]).CellStyle = style;
-            ((GridColumn)dataGrid1.Columns["type_nm"]).CellStyle = style;
-            ((GridColumn)dataGrid1.Columns["lot_type"]).CellStyle = style;
-            ((GridColumn)dataGrid1.Columns["part_type"]).CellStyle = style;
+            var style = dataGrid1.Columns["animal_no"].CellStyle;
+            dataGrid1.Columns["grade_cd"].CellStyle = style;
+            dataGrid1.Columns["return_yn"].CellStyle = style;
+            dataGrid1.Columns["place_nm"].CellStyle = style;
+            dataGrid1.Columns["type_nm"].CellStyle = style;
+            dataGrid1.Columns["lot_type"].CellStyle = style;
+            dataGrid1.Columns["part_type"].CellStyle = style;
         }
 
         private void col_animal_no_KeyDown(object sender, KeyEventArgs e)

@@ -529,7 +529,7 @@ namespace J3Main {
                         {
                             m_bForceCellValueChanged = false;
                             dataGrid1.View.HideEditor();
-                            dataGrid1.CurrentColumn = (ColumnBase)dataGrid1.Columns["pname"];
+                            dataGrid1.CurrentColumn = dataGrid1.Columns["pname"];
                             tableView1.FocusedRowHandle = cRow;
 
                             if (tableView1.ActiveEditor == null)

@@ -101,7 +101,7 @@ namespace J3Main
                 dataGrid1.View.ScrollIntoView(dataGrid1.View.FocusedRowHandle);
 
                 // 컬럼 포커스도 설정 (optional)
-                ((DataControlBase)dataGrid1).CurrentColumn = ((GridControl)dataGrid1).Columns[columnName];
+                dataGrid1.CurrentColumn = dataGrid1.Columns[columnName];
 
                 return true;
             }
@@ -359,7 +359,7 @@ namespace J3Main
                 // row.
                 if (IsTabStopColumn("lot_code_sale"))
                 {
-                    if (((DataControlBase)dataGrid1).GetCellValue(dataGrid1.View.FocusedRowHandle, "pname").ToString() != "")
+                    if (dataGrid1.GetCellValue(dataGrid1.View.FocusedRowHandle, "pname").ToString() != "")
                     {
                         dataGrid1.IsEnterKeyPressed = true;
                         tableView1.MoveNextCell();
@@ -388,7 +388,7 @@ namespace J3Main
                 int[] rowhandles = dataGrid1.GetSelectedRowHandles();
                 foreach (int row in rowhandles)
                 {
-                    var view = ((DataControlBase)dataGrid1).GetRow(row) as DataRowView;
+                    var view = dataGrid1.GetRow(row) as DataRowView;
                     SaleType nSaleType = (SaleType)Convert.ToSByte(view["slip_type"]);
 
                     if (int.Parse(view["set_yn"].ToString()) == 0)//개별상품
@@ -429,7 +429,7 @@ namespace J3Main
                 int[] rowhandles = dataGrid1.GetSelectedRowHandles();
                 foreach (int row in rowhandles)
                 {
-                    var view = ((DataControlBase)dataGrid1).GetRow(row) as DataRowView;
+                    var view = dataGrid1.GetRow(row) as DataRowView;
 
                     if (Convert.ToSByte(view.Row["mj_lot_yn"]) == 1 && view.Row["mj_lot_midx"].ToString() != "")
                     {
@@ -460,7 +460,7 @@ namespace J3Main
                 {
                     string[] selectRows = strRows.Split(',');
                     for (int i = 0; i < selectRows.Length; i++)
-                        ((DataControlBase)dataGrid1).UnselectItem(int.Parse(selectRows[i]));
+                        dataGrid1.UnselectItem(int.Parse(selectRows[i]));
                 }
             }
         }
@@ -728,11 +728,11 @@ namespace J3Main
 			{
                 // The last list row is the sum row, so it is unselected before the margin is
                 // applied.
-                var nSumRowIndex = ((GridControl)dataGrid1).GetRowHandleByListIndex(m_dtTableDet.Rows.Count - 1);
-                ((DataControlBase)dataGrid1).UnselectItem(nSumRowIndex);
+                var nSumRowIndex = dataGrid1.GetRowHandleByListIndex(m_dtTableDet.Rows.Count - 1);
+                dataGrid1.UnselectItem(nSumRowIndex);
             }
             
-            if (((DataControlBase)dataGrid1).SelectedItems.Count == 0)
+            if (dataGrid1.SelectedItems.Count == 0)
             {
                 return;
             }
@@ -759,7 +759,7 @@ namespace J3Main
             dataGrid1.isCellValueChangedNotEvent = true;
             foreach (int row in dataGrid1.GetSelectedRowHandles())
             {
-                var nRow = ((DataControlBase)dataGrid1).GetRow(row) as DataRowView;
+                var nRow = dataGrid1.GetRow(row) as DataRowView;
                 var nDrow = nRow.Row;
                 var nCostSelf = GMod.ConvertToDouble(nDrow["cost_self"]);
 
@@ -789,7 +789,7 @@ namespace J3Main
                 return;
             }
 
-            var nRowFocus = (DataRowView)((GridControl)dataGrid1).GetFocusedRow();
+            var nRowFocus = (DataRowView)dataGrid1.GetFocusedRow();
             if (nRowFocus == null)
                 return;
 

@@ -103,7 +103,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
     int iRowIndex = 0;
     // 새로 입력한 상품을 기존 자료의 midx에 강제 설정하면 안된다. 최초 한번만 입력되게 수정함.
     if (this.dataGrid1.IsValidRowHandle(_iIndex))
-        iRowIndex = ((DevExpress.Xpf.Grid.GridControl)this.dataGrid1).GetListIndexByRowHandle(_iIndex);
+        iRowIndex = this.dataGrid1.GetListIndexByRowHandle(_iIndex);
 
     if (n_dtRow.RowState == DataRowState.Added)    //	상품코드의 처음 입력
     {
@@ -340,7 +340,7 @@ private void ProdCellValueChanged(int _iIndex, DataRow _nRow, DataTable _dtTable
             {
                 iRowIndex++;
                 tmpRow = m_dtTableDet.Rows[iRowIndex];
-                int n_i_Rhandle = ((DevExpress.Xpf.Grid.GridControl)this.dataGrid1).GetRowHandleByListIndex(iRowIndex);
+                int n_i_Rhandle = this.dataGrid1.GetRowHandleByListIndex(iRowIndex);
                 if (InputProduct(n_i_Rhandle, m_prodFindedTable.Rows[iApplyRow2], false) == false)
                 {
                     break;

@@ -167,20 +167,20 @@ namespace J3Main {
             }
 
             if(authInput) {
-                ((GridColumn)this.dataGridProduct.Columns["name"]).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.dataGridProduct.Columns["norm"]).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.dataGridProduct.Columns["buyprice"]).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.dataGridProduct.Columns["saleprice"]).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.dataGridSpecial.Columns["comp_name"]).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.dataGridSpecial.Columns["start_date"]).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.dataGridSpecial.Columns["end_date"]).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.dataGridSpecial.Columns["dc"]).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridProduct.Columns["name"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridProduct.Columns["norm"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridProduct.Columns["buyprice"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridProduct.Columns["saleprice"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridSpecial.Columns["comp_name"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridSpecial.Columns["start_date"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridSpecial.Columns["end_date"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridSpecial.Columns["dc"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
 
-                ((GridColumn)this.dataGridProduct.Columns["code"]).CellStyle = ((GridColumn)this.dataGridProduct.Columns["buyprice"]).CellStyle;
-                ((GridColumn)this.dataGridProduct.Columns["pPercentage"]).CellStyle = ((GridColumn)this.dataGridProduct.Columns["buyprice"]).CellStyle;
+                this.dataGridProduct.Columns["code"].CellStyle = this.dataGridProduct.Columns["buyprice"].CellStyle;
+                this.dataGridProduct.Columns["pPercentage"].CellStyle = this.dataGridProduct.Columns["buyprice"].CellStyle;
 
-                ((GridColumn)this.dataGridSpecial.Columns["ccode"]).CellStyle = ((GridColumn)this.dataGridSpecial.Columns["start_date"]).CellStyle;
-                ((GridColumn)this.dataGridSpecial.Columns["spPercentage"]).CellStyle = ((GridColumn)this.dataGridSpecial.Columns["start_date"]).CellStyle;
+                this.dataGridSpecial.Columns["ccode"].CellStyle = this.dataGridSpecial.Columns["start_date"].CellStyle;
+                this.dataGridSpecial.Columns["spPercentage"].CellStyle = this.dataGridSpecial.Columns["start_date"].CellStyle;
             }
 
             // The first query runs only after rendering, once the authority checks have passed.
@@ -297,12 +297,12 @@ namespace J3Main {
             // With the WELRARIO agency license, norm and both prices become editable and take pcode1's
             // cell style.
             if(GVar.License.bWelrarioAgencyYn) {
-                ((GridColumn)this.norm).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.buyprice).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)this.saleprice).AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                ((GridColumn)dataGridProduct.Columns["norm"]).CellStyle = ((GridColumn)dataGridProduct.Columns["pcode1"]).CellStyle;
-                ((GridColumn)dataGridProduct.Columns["buyprice"]).CellStyle = ((GridColumn)dataGridProduct.Columns["pcode1"]).CellStyle;
-                ((GridColumn)dataGridProduct.Columns["saleprice"]).CellStyle = ((GridColumn)dataGridProduct.Columns["pcode1"]).CellStyle;
+                this.norm.AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.buyprice.AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.saleprice.AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                dataGridProduct.Columns["norm"].CellStyle = dataGridProduct.Columns["pcode1"].CellStyle;
+                dataGridProduct.Columns["buyprice"].CellStyle = dataGridProduct.Columns["pcode1"].CellStyle;
+                dataGridProduct.Columns["saleprice"].CellStyle = dataGridProduct.Columns["pcode1"].CellStyle;
             }
         }
         #endregion

@@ -276,16 +276,16 @@ namespace J3Main
 
             if (bWrite)
             {
-                ((ColumnBase)this.dataGrid1.Columns["start_date"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((ColumnBase)this.dataGrid1.Columns["end_date"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((ColumnBase)this.dataGrid1.Columns["name"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((ColumnBase)this.dataGrid1.Columns["norm"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((ColumnBase)this.dataGrid1.Columns["buyprice"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((ColumnBase)this.dataGrid1.Columns["saleprice"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((ColumnBase)this.dataGrid1.Columns["price"]).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-                ((ColumnBase)this.dataGrid1.Columns["pPercentage"]).CellStyle = ((ColumnBase)this.dataGrid1.Columns["start_date"]).CellStyle;
-                ((ColumnBase)this.dataGrid1.Columns["spPercentage"]).CellStyle = ((ColumnBase)this.dataGrid1.Columns["start_date"]).CellStyle;
-                ((ColumnBase)this.dataGrid1.Columns["mpPercentage"]).CellStyle = ((ColumnBase)this.dataGrid1.Columns["start_date"]).CellStyle; 
+                this.dataGrid1.Columns["start_date"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGrid1.Columns["end_date"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGrid1.Columns["name"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGrid1.Columns["norm"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGrid1.Columns["buyprice"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGrid1.Columns["saleprice"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGrid1.Columns["price"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGrid1.Columns["pPercentage"].CellStyle = this.dataGrid1.Columns["start_date"].CellStyle;
+                this.dataGrid1.Columns["spPercentage"].CellStyle = this.dataGrid1.Columns["start_date"].CellStyle;
+                this.dataGrid1.Columns["mpPercentage"].CellStyle = this.dataGrid1.Columns["start_date"].CellStyle; 
             }
         }
 
@@ -1595,12 +1595,12 @@ namespace J3Main
         private void WelrarioModeChange()
         {
             if (GVar.License.bWelrarioAgencyYn == false) return;
-            ((ColumnBase)this.norm).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-            ((ColumnBase)this.buyprice).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-            ((ColumnBase)this.saleprice).AllowEditing = DevExpress.Utils.DefaultBoolean.False;
-            ((ColumnBase)this.dataGrid1.Columns["norm"]).CellStyle = ((ColumnBase)this.dataGrid1.Columns["code1"]).CellStyle;
-            ((ColumnBase)this.dataGrid1.Columns["buyprice"]).CellStyle = ((ColumnBase)this.dataGrid1.Columns["code1"]).CellStyle;
-            ((ColumnBase)this.dataGrid1.Columns["saleprice"]).CellStyle = ((ColumnBase)this.dataGrid1.Columns["code1"]).CellStyle;
+            this.norm.AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+            this.buyprice.AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+            this.saleprice.AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+            this.dataGrid1.Columns["norm"].CellStyle = this.dataGrid1.Columns["code1"].CellStyle;
+            this.dataGrid1.Columns["buyprice"].CellStyle = this.dataGrid1.Columns["code1"].CellStyle;
+            this.dataGrid1.Columns["saleprice"].CellStyle = this.dataGrid1.Columns["code1"].CellStyle;
         }
 
         /// <summary>

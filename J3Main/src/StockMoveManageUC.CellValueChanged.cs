@@ -28,7 +28,7 @@ namespace J3Main
             }
             // GetRow returns the view item for the handle. The row cast assumes the grid is bound
             // to a DataView, so every row here is a DataRowView.
-            DataRowView dataRowView = (DataRowView)((DataControlBase)dataGrid1).GetRow(((RowEventArgs)e).RowHandle);
+            DataRowView dataRowView = (DataRowView)dataGrid1.GetRow(((RowEventArgs)e).RowHandle);
             // m_isChangedRow marks an event raised by this class's own row writes or rollbacks.
             // Such an event is swallowed once, and the flag is cleared so the next user edit is
             // handled normally.
@@ -59,7 +59,7 @@ namespace J3Main
             if (!CheckEditable(dataRowView.Row, 0))
             {
                 RowRejectChanges(dataRowView.Row, ((RowEventArgs)e).RowHandle);
-                ((GridControl)dataGrid1).View.HideEditor();
+                dataGrid1.View.HideEditor();
                 return;
             }
             // m_isChangeCell is a permission flag set elsewhere. When it is false, an office-admin
@@ -68,9 +68,9 @@ namespace J3Main
             if (!m_isChangeCell && GVar.LoginUser.IsOfficeAdmin)
             {
                 MessageBox.Show(Properties.Resources.Str09142);
-                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                if (dataGrid1.View.ActiveEditor != null)
                 {
-                    ((GridControl)dataGrid1).View.HideEditor();
+                    dataGrid1.View.HideEditor();
                 }
                 return;
             }
@@ -102,7 +102,7 @@ namespace J3Main
             // The norm column is refused only when it is also the grid's current column. Editing
             // it directly restores the old value, and because that restore writes to the row, this
             // handler fires again for the write.
-            if (((CellValueEventArgs)e).Column.FieldName == "norm" && ((DataControlBase)dataGrid1).CurrentColumn.FieldName == "norm")
+            if (((CellValueEventArgs)e).Column.FieldName == "norm" && dataGrid1.CurrentColumn.FieldName == "norm")
             {
                 MessageBox.Show(Properties.Resources.Str04969, GMod.GetApplicationProductName());
                 dataRowView.Row[((CellValueEventArgs)e).Column.FieldName] =  e.OldValue;
@@ -110,12 +110,12 @@ namespace J3Main
             }
             // A direct edit of stockprice is refused, but the new value is not rolled back here.
             // Only the editor is closed.
-            if (((CellValueEventArgs)e).Column.FieldName == "stockprice" && ((DataControlBase)dataGrid1).CurrentColumn.FieldName == "stockprice")
+            if (((CellValueEventArgs)e).Column.FieldName == "stockprice" && dataGrid1.CurrentColumn.FieldName == "stockprice")
             {
                 MessageBox.Show(Properties.Resources.Str04960, GMod.GetApplicationProductName());
-                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                if (dataGrid1.View.ActiveEditor != null)
                 {
-                    ((GridControl)dataGrid1).View.HideEditor();
+                    dataGrid1.View.HideEditor();
                 }
                 return;
             }
@@ -157,7 +157,7 @@ namespace J3Main
                         }
                         // The new cell value is parsed with int.Parse, so a non-numeric or empty
                         // value throws here.
-                        firstData = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out strRes, false);
+                        firstData = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out strRes, false);
                         int rcode = 0;
                         string rackName = string.Empty;
                         string columnName3 = "rname_i";
@@ -165,7 +165,7 @@ namespace J3Main
                         // GetRcode and GetRCcode return -1 when no rack or rack case can be
                         // resolved. In that case nothing is written back and the user is asked to
                         // pick one.
-                        rcode = GetRcode(int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), firstData, out rackName);
+                        rcode = GetRcode(int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), firstData, out rackName);
                         if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
                         {
                             columnName3 = "rname_o";
@@ -174,9 +174,9 @@ namespace J3Main
                         if (rcode == -1)
                         {
                             MessageBox.Show("[랙]을 선택하여 주십시오.", GMod.GetApplicationProductName());
-                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            if (dataGrid1.View.ActiveEditor != null)
                             {
-                                ((GridControl)dataGrid1).View.HideEditor();
+                                dataGrid1.View.HideEditor();
                             }
                             // This flag forces the next change event on the row to be validated
                             // instead of swallowed.
@@ -196,9 +196,9 @@ namespace J3Main
                         if (rccode == -1)
                         {
                             MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
-                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            if (dataGrid1.View.ActiveEditor != null)
                             {
-                                ((GridControl)dataGrid1).View.HideEditor();
+                                dataGrid1.View.HideEditor();
                             }
                             m_isWmsChangedRow = true;
                             return;
@@ -212,9 +212,9 @@ namespace J3Main
                             if (firstData.ToString() == dataRowView.Row["scode_i"].ToString() && rcode.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
                                 MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
-                                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                                if (dataGrid1.View.ActiveEditor != null)
                                 {
-                                    ((GridControl)dataGrid1).View.HideEditor();
+                                    dataGrid1.View.HideEditor();
                                 }
                                 m_isWmsChangedRow = true;
                                 return;
@@ -223,9 +223,9 @@ namespace J3Main
                         else if (dataRowView.Row["scode_o"].ToString() == firstData.ToString() && dataRowView.Row["rcode_o"].ToString() == rcode.ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode.ToString())
                         {
                             MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
-                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            if (dataGrid1.View.ActiveEditor != null)
                             {
-                                ((GridControl)dataGrid1).View.HideEditor();
+                                dataGrid1.View.HideEditor();
                             }
                             m_isWmsChangedRow = true;
                             return;
@@ -233,12 +233,12 @@ namespace J3Main
                         // Every write goes through the list index of the row handle. Row handles
                         // follow the grid's sort and filter, while m_dtTable.Rows follows source
                         // order.
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName2] = firstData;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName] = strRes;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName4] = rcode;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName3] = rackName;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName6] = rccode;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName5] = rcname;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName2] = firstData;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName] = strRes;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName4] = rcode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName3] = rackName;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName6] = rccode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName5] = rcname;
                     }
                     // Changing the warehouse (scode_i or scode_o) keeps the outer code and
                     // re-derives rack and rack case from it. The same -1 and same-location rules
@@ -258,13 +258,13 @@ namespace J3Main
                         }
                         // The outer code is read from the same side as the edited warehouse. Both
                         // values must parse as int.
-                        rcode2 = GetRcode(int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, columnName9).ToString()), int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out rackName2);
+                        rcode2 = GetRcode(int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, columnName9).ToString()), int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out rackName2);
                         if (rcode2 == -1)
                         {
                             MessageBox.Show("[랙]을 선택하여 주십시오.", GMod.GetApplicationProductName());
-                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            if (dataGrid1.View.ActiveEditor != null)
                             {
-                                ((GridControl)dataGrid1).View.HideEditor();
+                                dataGrid1.View.HideEditor();
                             }
                             m_isWmsChangedRow = true;
                             return;
@@ -282,9 +282,9 @@ namespace J3Main
                         if (rccode2 == -1)
                         {
                             MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
-                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            if (dataGrid1.View.ActiveEditor != null)
                             {
-                                ((GridControl)dataGrid1).View.HideEditor();
+                                dataGrid1.View.HideEditor();
                             }
                             m_isWmsChangedRow = true;
                             return;
@@ -294,9 +294,9 @@ namespace J3Main
                             if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && rcode2.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode2.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
                                 MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
-                                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                                if (dataGrid1.View.ActiveEditor != null)
                                 {
-                                    ((GridControl)dataGrid1).View.HideEditor();
+                                    dataGrid1.View.HideEditor();
                                 }
                                 m_isWmsChangedRow = true;
                                 return;
@@ -305,17 +305,17 @@ namespace J3Main
                         else if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == rcode2.ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode2.ToString())
                         {
                             MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
-                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            if (dataGrid1.View.ActiveEditor != null)
                             {
-                                ((GridControl)dataGrid1).View.HideEditor();
+                                dataGrid1.View.HideEditor();
                             }
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName8] = rcode2;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName7] = rackName2;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName11] = rccode2;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName10] = rcname2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName8] = rcode2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName7] = rackName2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName11] = rccode2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName10] = rcname2;
                     }
                     // Changing the rack re-derives only the rack case for that side.
                     if (((CellValueEventArgs)e).Column.FieldName == "rcode_i" || ((CellValueEventArgs)e).Column.FieldName == "rcode_o")
@@ -329,13 +329,13 @@ namespace J3Main
                             columnName12 = "rcname_o";
                             columnName13 = "rccode_o";
                         }
-                        rccode3 = GetRCcode(int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out rcname3);
+                        rccode3 = GetRCcode(int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out rcname3);
                         if (rccode3 == -1)
                         {
                             MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
-                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            if (dataGrid1.View.ActiveEditor != null)
                             {
-                                ((GridControl)dataGrid1).View.HideEditor();
+                                dataGrid1.View.HideEditor();
                             }
                             m_isWmsChangedRow = true;
                             return;
@@ -345,9 +345,9 @@ namespace J3Main
                             if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode3.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
                                 MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
-                                if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                                if (dataGrid1.View.ActiveEditor != null)
                                 {
-                                    ((GridControl)dataGrid1).View.HideEditor();
+                                    dataGrid1.View.HideEditor();
                                 }
                                 m_isWmsChangedRow = true;
                                 return;
@@ -356,15 +356,15 @@ namespace J3Main
                         else if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode3.ToString())
                         {
                             MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
-                            if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                            if (dataGrid1.View.ActiveEditor != null)
                             {
-                                ((GridControl)dataGrid1).View.HideEditor();
+                                dataGrid1.View.HideEditor();
                             }
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName13] = rccode3;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName12] = rcname3;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName13] = rccode3;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName12] = rcname3;
                     }
                     // This final guard covers every edited column, including ones not handled
                     // above. If the row ends up with identical inbound and outbound locations, it
@@ -372,9 +372,9 @@ namespace J3Main
                     if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == dataRowView.Row["rccode_i"].ToString())
                     {
                         MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
-                        if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                        if (dataGrid1.View.ActiveEditor != null)
                         {
-                            ((GridControl)dataGrid1).View.HideEditor();
+                            dataGrid1.View.HideEditor();
                         }
                         m_isWmsChangedRow = true;
                         return;
@@ -395,9 +395,9 @@ namespace J3Main
                             columnName14 = "sname_o";
                             columnName15 = "scode_o";
                         }
-                        num = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty, false);
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName15] = num;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName14] = empty;
+                        num = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty, false);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName15] = num;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName14] = empty;
                         // This test is always true on this path, because the whole branch sits
                         // inside the AddonWms check.
                         if (GVar.ConfigDB.AddonWms)
@@ -412,8 +412,8 @@ namespace J3Main
                                 columnName17 = "rcode_o";
                             }
                             rcode = DbObject.WmsRackTable.GetFirstData(GVar.Db, num, out rackName);
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName17] = rcode;
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName16] = rackName;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName17] = rcode;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName16] = rackName;
                             int rccode = 0;
                             string rcname = string.Empty;
                             string columnName18 = "rcname_i";
@@ -424,8 +424,8 @@ namespace J3Main
                                 columnName19 = "rccode_o";
                             }
                             rccode = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, rcode, out rcname);
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName19] = rccode;
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName18] = rcname;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName19] = rccode;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName18] = rcname;
                         }
                     }
                     if (((CellValueEventArgs)e).Column.FieldName == "scode_i" || ((CellValueEventArgs)e).Column.FieldName == "scode_o")
@@ -439,9 +439,9 @@ namespace J3Main
                             columnName20 = "rname_o";
                             columnName21 = "rcode_o";
                         }
-                        num2 = DbObject.WmsRackTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty2);
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName21] = num2;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName20] = empty2;
+                        num2 = DbObject.WmsRackTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty2);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName21] = num2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName20] = empty2;
                         int rccode2 = 0;
                         string rcname2 = string.Empty;
                         string columnName22 = "rcname_i";
@@ -452,8 +452,8 @@ namespace J3Main
                             columnName23 = "rccode_o";
                         }
                         rccode2 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, num2, out rcname2);
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName23] = rccode2;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName22] = rcname2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName23] = rccode2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName22] = rcname2;
                     }
                     if (((CellValueEventArgs)e).Column.FieldName == "rcode_i" || ((CellValueEventArgs)e).Column.FieldName == "rcode_o")
                     {
@@ -466,9 +466,9 @@ namespace J3Main
                             columnName24 = "rcname_o";
                             columnName25 = "rccode_o";
                         }
-                        num3 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty3);
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName25] = num3;
-                        m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName24] = empty3;
+                        num3 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty3);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName25] = num3;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName24] = empty3;
                     }
                 }
                 // A change to serialno is always undone and never saved.
@@ -485,9 +485,9 @@ namespace J3Main
                 // closes the editor without rolling back the row.
                 if (dataRowView.Row["sname_o"].ToString() == dataRowView.Row["sname_i"].ToString() && dataRowView.Row["sname_o"].ToString() != string.Empty && dataRowView.Row["sname_i"].ToString() != string.Empty && MsgBox.ShowYesNo(Properties.Resources.Str04961, GMod.GetApplicationProductName(), false) == MessageBoxResult.No)
                 {
-                    if (((GridControl)dataGrid1).View.ActiveEditor != null)
+                    if (dataGrid1.View.ActiveEditor != null)
                     {
-                        ((GridControl)dataGrid1).View.HideEditor();
+                        dataGrid1.View.HideEditor();
                     }
                     return;
                 }
@@ -509,9 +509,9 @@ namespace J3Main
                         columnName26 = "sname_o";
                         columnName27 = "scode_o";
                     }
-                    firstData2 = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out strRes2, false);
-                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName27] = firstData2;
-                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName26] = strRes2;
+                    firstData2 = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out strRes2, false);
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName27] = firstData2;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName26] = strRes2;
                 }
             }
             // A quantity edit turns the box, bowl and piece entries into a total quantity. It then
@@ -521,11 +521,11 @@ namespace J3Main
             {
                 if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
                 {
-                    if (((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString() != string.Empty)
+                    if (dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString() != string.Empty)
                     {
                         // This parse result is discarded. It only matters in that a non-numeric
                         // qty value throws here.
-                        double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString());
+                        double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString());
                     }
                     double num4 = 0.0;
                     double result2 = 0.0;
@@ -535,8 +535,8 @@ namespace J3Main
                     int num6 = 0;
                     // packqty holds pieces per box and bowlpackqty pieces per bowl. ConvertToInt
                     // is used so that empty values become numbers instead of throwing.
-                    num5 = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["packqty"].ToString());
-                    num6 = GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["bowlpackqty"].ToString());
+                    num5 = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["packqty"].ToString());
+                    num6 = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["bowlpackqty"].ToString());
                     if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
                     {
                         if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
@@ -550,29 +550,29 @@ namespace J3Main
                             {
                                 if (num5 <= 0 && num6 <= 0)
                                 {
-                                    num4 = double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString());
+                                    num4 = double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString());
                                 }
                                 else
                                 {
-                                    string text = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString();
-                                    string text2 = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString();
-                                    string text3 = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_bowl").ToString();
-                                    result2 = ((!(text == string.Empty)) ? double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString()) : 0.0);
-                                    result3 = ((!(text2 == string.Empty)) ? double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString()) : 0.0);
-                                    result4 = ((!(text3 == string.Empty)) ? double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_bowl").ToString()) : 0.0);
+                                    string text = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString();
+                                    string text2 = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString();
+                                    string text3 = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_bowl").ToString();
+                                    result2 = ((!(text == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString()) : 0.0);
+                                    result3 = ((!(text2 == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString()) : 0.0);
+                                    result4 = ((!(text3 == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_bowl").ToString()) : 0.0);
                                     GMod.CalculateBoxToQty(num5, num6, result2, result4, result3, out num4);
                                 }
                             }
                             else if (num5 <= 0)
                             {
-                                num4 = double.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString());
+                                num4 = double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString());
                             }
                             else
                             {
-                                string text4 = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString();
-                                string text5 = ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString();
-                                result5 = ((!(text4 == string.Empty)) ? GMod.ConvertToDouble(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString()) : 0.0);
-                                result6 = ((!(text5 == string.Empty)) ? GMod.ConvertToDouble(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString()) : 0.0);
+                                string text4 = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString();
+                                string text5 = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString();
+                                result5 = ((!(text4 == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString()) : 0.0);
+                                result6 = ((!(text5 == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString()) : 0.0);
                                 GMod.CalculateBoxToQty(num5, result5, result6, out num4);
                             }
                         }
@@ -597,7 +597,7 @@ namespace J3Main
                         dataRowView.Row.RejectChanges();
                         return;
                     }
-                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"] = num4;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"] = num4;
                     if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
                     {
                         if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
@@ -605,31 +605,31 @@ namespace J3Main
                             // The unit buy price depends on the product, the outbound warehouse,
                             // the deal date, the quantity and the row's nidx. dealdate must parse
                             // as a date.
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"] = GetBuyPrice(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "pcode").ToString(), ((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "scode_o").ToString(), DateTime.Parse(((DataControlBase)dataGrid1).GetCellValue(((RowEventArgs)e).RowHandle, "dealdate").ToString()), num4, GMod.ConvertToInt(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["nidx"].ToString()));
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"] = GetBuyPrice(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "pcode").ToString(), dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "scode_o").ToString(), DateTime.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "dealdate").ToString()), num4, GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["nidx"].ToString()));
                             // Both amounts keep a fractional qty. For example, a qty of 2.5 at a
                             // price of 100 gives 250.
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
-                            m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
                             // When the total qty is edited directly, the box, bowl and piece
                             // breakdown is recomputed. BeginDataUpdate and EndDataUpdate batch
                             // those writes so the grid refreshes once.
                             if (((CellValueEventArgs)e).Column.FieldName == "qty")
                             {
-                                ((DataControlBase)dataGrid1).BeginDataUpdate();
+                                dataGrid1.BeginDataUpdate();
                                 if (GVar.IsBowlUse)
                                 {
                                     GMod.CalculateQtyToBox(num4, num5, num6, out result2, out result4, out result3);
-                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_box"] = result2;
-                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_bowl"] = result4;
-                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_ea"] = result3;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_box"] = result2;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_bowl"] = result4;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_ea"] = result3;
                                 }
                                 else
                                 {
                                     GMod.CalculateQtyToBox(num4, num5, out result2, out result3);
-                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_box"] = result2;
-                                    m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_ea"] = result3;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_box"] = result2;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_ea"] = result3;
                                 }
-                                ((DataControlBase)dataGrid1).EndDataUpdate();
+                                dataGrid1.EndDataUpdate();
                             }
                         }
                     }
@@ -637,12 +637,12 @@ namespace J3Main
                     // saving.
                     if (GVar.ConfigDB.AddonRenlevik && GVar.ConfigDB.OptUdiEasy)
                     {
-                        RefreshRowRenlevikSuply(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]);
+                        RefreshRowRenlevikSuply(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]);
                     }
                 }
             }
             DataRow dataRow = ((DataRowView)((RowEventArgs)e).Row).Row;
-            int listIndexByRowHandle = ((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle);
+            int listIndexByRowHandle = dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle);
             // A row without an nidx is saved only when the product name (pname) was edited. Other
             // edits to an unsaved row end here without saving.
             if (dataRow["nidx"] == null || dataRow["nidx"].ToString() == "0" || dataRow["nidx"].ToString() == "")
@@ -675,7 +675,7 @@ namespace J3Main
                         break;
                     }
                     listIndexByRowHandle = m_dtTable.Rows.Count - 1;
-                    int row = ((GridControl)dataGrid1).GetRowHandleByListIndex(listIndexByRowHandle);
+                    int row = dataGrid1.GetRowHandleByListIndex(listIndexByRowHandle);
                     InputProduct(row, m_findedTable.Rows[num7], false);
                     if (progressDialog != null)
                     {
@@ -687,14 +687,14 @@ namespace J3Main
             }
             else if (RecSave(dataRow))
             {
-                m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
-                m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
+                m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
+                m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
                 FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
             }
             // This refresh runs whenever the Renlevik add-on is on, even when the row was not saved.
             if (GVar.ConfigDB.AddonRenlevik)
             {
-                RefreshRowRenlevikSuply(m_dtTable.Rows[((GridControl)dataGrid1).GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]);
+                RefreshRowRenlevikSuply(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]);
             }
             // AcceptChanges commits the whole table, so any pending change on other rows can no
             // longer be rolled back with RejectChanges.

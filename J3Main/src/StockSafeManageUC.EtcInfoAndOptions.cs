@@ -422,13 +422,13 @@ namespace J3Main
                 MsgBox.ShowInformation("목표성장율을 변경할 상품이 조회되지 않았습니다.\n자료 조회 후 다시 시도해주십시오.", "확인");
                 return;
             }
-            if (((DataControlBase)dataGrid1).SelectedItems.Count == 0)
+            if (dataGrid1.SelectedItems.Count == 0)
             {
                 MessageBox.Show("목표성장율을 변경할 데이터를 선택하여 주십시오.", Properties.Resources.Str01055);
                 return;
             }
 
-            foreach (DataRowView dr in ((DataControlBase)dataGrid1).SelectedItems)
+            foreach (DataRowView dr in dataGrid1.SelectedItems)
             {
                 iCount++;
             }
@@ -445,7 +445,7 @@ namespace J3Main
             ProductTable dbProd = new ProductTable(GVar.Db);
             ProgressDialog dlgProcess = new ProgressDialog();
             dlgProcess.Show(this.Owner, "목표성장율 변경중...", iCount);
-            foreach (DataRowView dr in ((DataControlBase)dataGrid1).SelectedItems)
+            foreach (DataRowView dr in dataGrid1.SelectedItems)
             {
                 DataRow drTemp = dr.Row;
                 if (double.Parse(drTemp["growth_rate"].ToString()) != GrowthRate)

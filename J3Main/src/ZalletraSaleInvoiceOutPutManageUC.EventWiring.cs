@@ -32,10 +32,10 @@ namespace J3Main
             cmbOrderByLoadPlace.SelectionChanged += new SelectionChangedEventHandler(cmbOrderByLoadPlace_SelectionChanged);
 
             dataGrid1.MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(dataGrid1_MouseDoubleClick);
-            ((DevExpress.Xpf.Grid.DataControlBase)dataGrid1).CurrentColumnChanged += new DevExpress.Xpf.Grid.CurrentColumnChangedEventHandler(dataGrid1_CurrentColumnChanged);
-            ((DevExpress.Xpf.Grid.GridControl)dataGrid1).CustomUnboundColumnData += new DevExpress.Xpf.Grid.GridColumnDataEventHandler(dataGrid1_CustomUnboundColumnData);
+            dataGrid1.CurrentColumnChanged += new DevExpress.Xpf.Grid.CurrentColumnChangedEventHandler(dataGrid1_CurrentColumnChanged);
+            dataGrid1.CustomUnboundColumnData += new DevExpress.Xpf.Grid.GridColumnDataEventHandler(dataGrid1_CustomUnboundColumnData);
 
-            ((DevExpress.Xpf.Grid.GridViewBase)dataview).CellValueChanged += new DevExpress.Xpf.Grid.CellValueChangedEventHandler(dataview_CellValueChanged);
+            dataview.CellValueChanged += new DevExpress.Xpf.Grid.CellValueChangedEventHandler(dataview_CellValueChanged);
             dataview.GotFocus += new RoutedEventHandler(dataview_GotFocus);
         }
         #endregion

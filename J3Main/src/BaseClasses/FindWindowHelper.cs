@@ -147,7 +147,7 @@ namespace J3Main.BaseClasses
         {
             if (!m_parms.IsAllowMultiSelect)
             {
-                int rowHandle = ((MjDataGrid)m_dataGrid).View.FocusedRowHandle;
+                int rowHandle = m_dataGrid.View.FocusedRowHandle;
                 if (rowHandle < 0)
                 {
                     MessageBox.Show(Properties.Resources.MSG_NOT_SELECT);
@@ -167,13 +167,13 @@ namespace J3Main.BaseClasses
             {
                 if (m_dataGrid.SelectedItems.Count == 0)
                 {
-                    if (((MjDataGrid)m_dataGrid).View.FocusedRowHandle < 0)
+                    if (m_dataGrid.View.FocusedRowHandle < 0)
                     {
                         MessageBox.Show(Properties.Resources.MSG_NOT_SELECT);
                         return false;
                     }
 
-                    m_dataGrid.SelectItem(((MjDataGrid)m_dataGrid).View.FocusedRowHandle);
+                    m_dataGrid.SelectItem(m_dataGrid.View.FocusedRowHandle);
                 }
 
                 SelectedDataTable = m_dtTable.Clone();
@@ -408,7 +408,7 @@ namespace J3Main.BaseClasses
             }
             else if (_bFocustYn)
             {
-                ((MjDataGrid)m_dataGrid).View.Focus();
+                m_dataGrid.View.Focus();
             }
         }
 
@@ -431,7 +431,7 @@ namespace J3Main.BaseClasses
             }
             else
             {
-                ((MjDataGrid)m_dataGrid).View.Focus();
+                m_dataGrid.View.Focus();
             }
         }
 
@@ -453,7 +453,7 @@ namespace J3Main.BaseClasses
             }
             else
             {
-                ((MjDataGrid)m_dataGrid).View.Focus();
+                m_dataGrid.View.Focus();
             }
         }
 

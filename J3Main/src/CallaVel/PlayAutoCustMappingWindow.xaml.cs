@@ -124,7 +124,7 @@ namespace CallaVel
                     // until one accepts an editor, which in this layout is comp_name.
                     foreach (var focusColumn in dataview.VisibleColumns)
                     {
-                        dataview.FocusedColumn = (GridColumn)focusColumn;
+                        dataview.FocusedColumn = focusColumn;
                         dataview.ShowEditor();
 
                         if (dataview.ActiveEditor != null)

@@ -66,17 +66,17 @@ namespace CallaVel
                 case EmpTotalCode.EMP_MANGE:
                     m_MainTable = "p_emp_manage";
                     this.Title = "사원구분 관리";
-                    ((DevExpress.Xpf.Grid.GridColumn)this.dataGrid1.Columns.GetColumnByFieldName("name")).Header = "사원구분명";
+                    this.dataGrid1.Columns.GetColumnByFieldName("name").Header = "사원구분명";
                     break;
                 case EmpTotalCode.POSITION_MANAGE:
                     m_MainTable = "p_position_manage";
                     this.Title = "직위구분 관리";
-                    ((DevExpress.Xpf.Grid.GridColumn)this.dataGrid1.Columns.GetColumnByFieldName("name")).Header = "직위명";
+                    this.dataGrid1.Columns.GetColumnByFieldName("name").Header = "직위명";
                     break;
                 case EmpTotalCode.HIRE_MANAGE:
                     m_MainTable = "p_hire_manage";
                     this.Title = "고용형태 관리";
-                    ((DevExpress.Xpf.Grid.GridColumn)this.dataGrid1.Columns.GetColumnByFieldName("name")).Header = "고용형태명";
+                    this.dataGrid1.Columns.GetColumnByFieldName("name").Header = "고용형태명";
                     break;
                 default:
                     break;

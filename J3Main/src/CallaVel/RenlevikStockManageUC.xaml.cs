@@ -438,30 +438,30 @@ FROM udi_stock AS a";
 
             // Delete zeroes the focused f_qty or price cell of dataGrid2 only when no editor is
             // open in the product grid.
-            if (e.Key == Key.Delete && ((TableView)dataview).ActiveEditor == null)
+            if (e.Key == Key.Delete && dataview.ActiveEditor == null)
             {
-                if (((GridControl)dataGrid2).CurrentColumn.FieldName.Equals("f_qty") || ((GridControl)dataGrid2).CurrentColumn.FieldName.Equals("price"))
+                if (dataGrid2.CurrentColumn.FieldName.Equals("f_qty") || dataGrid2.CurrentColumn.FieldName.Equals("price"))
                 {
-                    dataGrid2.SetCellValue(((GridControl)dataGrid2).View.FocusedRowHandle, ((GridControl)dataGrid2).CurrentColumn.FieldName, 0.00);
-                    dataGrid2.RefreshRow(((GridControl)dataGrid2).View.FocusedRowHandle);
+                    dataGrid2.SetCellValue(dataGrid2.View.FocusedRowHandle, dataGrid2.CurrentColumn.FieldName, 0.00);
+                    dataGrid2.RefreshRow(dataGrid2.View.FocusedRowHandle);
                 }
             }
             // Enter in a price cell moves to the next row's quantity column, except on the last
             // row. It marks the key handled so the grid does not also move.
             if (e.Key == Key.Return)
             {
-                if (((GridControl)dataGrid2).CurrentColumn == dataGrid2.Columns["price"])
+                if (dataGrid2.CurrentColumn == dataGrid2.Columns["price"])
                 {
-                    if (((GridControl)dataGrid2).View.FocusedRowHandle != ((GridControl)dataGrid2).VisibleRowCount - 1)
+                    if (dataGrid2.View.FocusedRowHandle != dataGrid2.VisibleRowCount - 1)
                     {
-                        ((GridControl)dataGrid2).View.MoveNextRow();
-                        if (((GridControl)dataGrid2).Columns["cur_qty_udi"].Visible)
+                        dataGrid2.View.MoveNextRow();
+                        if (dataGrid2.Columns["cur_qty_udi"].Visible)
                         {
-                            ((GridControl)dataGrid2).CurrentColumn = ((GridControl)dataGrid2).Columns["cur_qty_udi"];
+                            dataGrid2.CurrentColumn = dataGrid2.Columns["cur_qty_udi"];
                         }
                         else
                         {
-                            ((GridControl)dataGrid2).CurrentColumn = ((GridControl)dataGrid2).Columns["f_qty"];
+                            dataGrid2.CurrentColumn = dataGrid2.Columns["f_qty"];
                         }
 
                         e.Handled = true;

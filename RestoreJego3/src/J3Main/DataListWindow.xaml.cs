@@ -47,10 +47,10 @@ namespace J3Main
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            int num = ((DevExpress.Xpf.Grid.GridControl)dataGrid1).View.FocusedRowHandle;                  // DevExpress DataGrid 선택한 행번호 얻기
+            int num = dataGrid1.View.FocusedRowHandle;                  // DevExpress DataGrid 선택한 행번호 얻기
             // GetRow returns null when no row is focused (for example an empty table), leaving
             // selectedfileName unchanged.
-            DataRowView dv = ((DevExpress.Xpf.Grid.GridControl)dataGrid1).GetRow(num) as DataRowView;
+            DataRowView dv = dataGrid1.GetRow(num) as DataRowView;
             if (dv != null)
                 selectedfileName = dv.Row["fullpath"].ToString();
 
@@ -60,7 +60,7 @@ namespace J3Main
         private void dataview_RowDoubleClick(object sender, DevExpress.Xpf.Grid.RowDoubleClickEventArgs e)
         {
             // Unlike btnOK_Click, drv is not checked for null here.
-            DataRowView drv = ((DevExpress.Xpf.Grid.GridControl)dataGrid1).GetRow(((DevExpress.Xpf.Grid.GridControl)dataGrid1).View.FocusedRowHandle) as DataRowView;
+            DataRowView drv = dataGrid1.GetRow(dataGrid1.View.FocusedRowHandle) as DataRowView;
             selectedfileName = drv.Row["fullpath"].ToString();
             Close();
         }

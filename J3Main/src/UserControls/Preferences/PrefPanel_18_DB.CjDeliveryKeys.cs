@@ -42,7 +42,7 @@ namespace J3Main.UserControls.Preferences
             {
                 MessageBox.Show("[사이트명]부터 입력하여 주십시오.", "확인");
 
-                ((GridControl)dataGrid_Cafe24).View.HideEditor();
+                dataGrid_Cafe24.View.HideEditor();
 
                 if (dataGrid_Cafe24.IsEnterKeyPressed) dataGrid_Cafe24.StayCurrentCell(e);
 
@@ -55,7 +55,7 @@ namespace J3Main.UserControls.Preferences
             {
                 MessageBox.Show("[사업장]부터 입력하여 주십시오.", "확인");
 
-                ((GridControl)dataGrid_Cafe24).View.HideEditor();
+                dataGrid_Cafe24.View.HideEditor();
 
                 if (dataGrid_Cafe24.IsEnterKeyPressed) dataGrid_Cafe24.StayCurrentCell(e);
 
@@ -78,14 +78,14 @@ namespace J3Main.UserControls.Preferences
             // and an Enter press leaves focus on the cell.
             if (row != null)
             {
-                ((GridControl)dataGrid_Cafe24).View.ActiveEditor.EditValue = row["comp_name"];
+                dataGrid_Cafe24.View.ActiveEditor.EditValue = row["comp_name"];
 
-                ((GridControl)dataGrid_Cafe24).SetFocusedRowCellValue("ccode", row["code"]);
-                ((GridControl)dataGrid_Cafe24).SetFocusedRowCellValue("code1", row["code1"]);
+                dataGrid_Cafe24.SetFocusedRowCellValue("ccode", row["code"]);
+                dataGrid_Cafe24.SetFocusedRowCellValue("code1", row["code1"]);
             }
             else
             {
-                ((GridControl)dataGrid_Cafe24).View.HideEditor();
+                dataGrid_Cafe24.View.HideEditor();
 
                 if (dataGrid_Cafe24.IsEnterKeyPressed) dataGrid_Cafe24.StayCurrentCell(e);
             }
@@ -100,7 +100,7 @@ namespace J3Main.UserControls.Preferences
         {
             if (e.Key != Key.Return) return;
 
-            if (!new string[] { "comp_name", "oname" }.Contains(((DataControlBase)dataGrid_Cafe24).CurrentColumn.FieldName))
+            if (!new string[] { "comp_name", "oname" }.Contains(dataGrid_Cafe24.CurrentColumn.FieldName))
                 return;
 
             string beforeValue = string.Empty;
@@ -109,17 +109,17 @@ namespace J3Main.UserControls.Preferences
             if (((GridControl)dataGrid_Cafe24).GetFocusedValue() != null)
                 beforeValue = ((GridControl)dataGrid_Cafe24).GetFocusedValue().ToString();
 
-            if (((GridControl)dataGrid_Cafe24).View.ActiveEditor != null && ((GridControl)dataGrid_Cafe24).View.ActiveEditor.EditValue != null)
-                afterValue = ((GridControl)dataGrid_Cafe24).View.ActiveEditor.EditValue.ToString();
+            if (dataGrid_Cafe24.View.ActiveEditor != null && dataGrid_Cafe24.View.ActiveEditor.EditValue != null)
+                afterValue = dataGrid_Cafe24.View.ActiveEditor.EditValue.ToString();
 
             // When both the stored value and the editor value are empty, Enter would otherwise
             // count as "no change" and skip validation. Setting a dummy value and then blanking it
             // marks the editor as edited, so validation runs and the search window opens even on
             // an empty cell.
-            if (beforeValue == string.Empty && afterValue == string.Empty && (((GridControl)dataGrid_Cafe24).View.ActiveEditor != null))
+            if (beforeValue == string.Empty && afterValue == string.Empty && (dataGrid_Cafe24.View.ActiveEditor != null))
             {
-                ((GridControl)dataGrid_Cafe24).View.ActiveEditor.EditValue = 1;
-                ((GridControl)dataGrid_Cafe24).View.ActiveEditor.EditValue = string.Empty;
+                dataGrid_Cafe24.View.ActiveEditor.EditValue = 1;
+                dataGrid_Cafe24.View.ActiveEditor.EditValue = string.Empty;
             }
         }
         #endregion
@@ -134,11 +134,11 @@ namespace J3Main.UserControls.Preferences
 
         private void CellButtonClick_o_Cafe24()
         {
-            if (((GridControl)dataGrid_Cafe24).View.FocusedRowHandle < 0) return;
+            if (dataGrid_Cafe24.View.FocusedRowHandle < 0) return;
 
-            int focusedRow = ((GridControl)dataGrid_Cafe24).View.FocusedRowHandle;
+            int focusedRow = dataGrid_Cafe24.View.FocusedRowHandle;
             // The focused row handle is resolved to its data row through the grid.
-            DataRow row = ((DataRowView)((GridControl)dataGrid_Cafe24).GetRow(focusedRow)).Row;
+            DataRow row = ((DataRowView)dataGrid_Cafe24.GetRow(focusedRow)).Row;
 
             if (row["code"].ToString() == "-1") return;
             if (row["ocode"].ToString() == "") return;
@@ -162,8 +162,8 @@ namespace J3Main.UserControls.Preferences
             m_CustNoFindYn = true;
             m_OfficeNoFindYn = true;
 
-            ((GridControl)dataGrid_Cafe24).View.ActiveEditor.EditValue = "";
-            ((GridControl)dataGrid_Cafe24).SetFocusedRowCellValue("comp_name", "");
+            dataGrid_Cafe24.View.ActiveEditor.EditValue = "";
+            dataGrid_Cafe24.SetFocusedRowCellValue("comp_name", "");
         }
         #endregion
 
@@ -174,10 +174,10 @@ namespace J3Main.UserControls.Preferences
         }
         private void Cafe24CellButtonClick()
         {
-            if (((GridControl)dataGrid_Cafe24).View.FocusedRowHandle < 0) return;
+            if (dataGrid_Cafe24.View.FocusedRowHandle < 0) return;
 
-            int focusedRow = ((GridControl)dataGrid_Cafe24).View.FocusedRowHandle;
-            DataRow row = ((DataRowView)((GridControl)dataGrid_Cafe24).GetRow(focusedRow)).Row;
+            int focusedRow = dataGrid_Cafe24.View.FocusedRowHandle;
+            DataRow row = ((DataRowView)dataGrid_Cafe24.GetRow(focusedRow)).Row;
 
             if (row["code"].ToString() == "-1") return;
             // Nothing happens unless the row is a saved site row that already has a customer
@@ -194,7 +194,7 @@ namespace J3Main.UserControls.Preferences
 
             m_CustNoFindYn = true;
 
-            ((GridControl)dataGrid_Cafe24).View.ActiveEditor.EditValue = "";
+            dataGrid_Cafe24.View.ActiveEditor.EditValue = "";
         }
         #endregion
 
@@ -360,7 +360,7 @@ namespace J3Main.UserControls.Preferences
 
             this.Cursor = Cursors.Arrow;
 
-            ((GridControl)dataGrid_CjDelivery).View.Focus();
+            dataGrid_CjDelivery.View.Focus();
         }
         #endregion
         #region *** DelCjDeliveryKeyValidity : DelCjDeliveryKeyValidity ***
@@ -468,7 +468,7 @@ namespace J3Main.UserControls.Preferences
             {
                 MessageBox.Show("[CJ택배고객ID]부터 입력하여 주십시오.", "확인");
 
-                ((GridControl)dataGrid_CjDelivery).View.HideEditor();
+                dataGrid_CjDelivery.View.HideEditor();
 
                 if (dataGrid_CjDelivery.IsEnterKeyPressed) dataGrid_CjDelivery.StayCurrentCell(e);
 
@@ -494,22 +494,22 @@ namespace J3Main.UserControls.Preferences
                 // it.
                 if (GVar.Db.GetRowCount("cj_invoice_key", "ocode = " + row["code"]?.ToString() + invoice_type) == 0)
                 {
-                    ((GridControl)dataGrid_CjDelivery).View.ActiveEditor.EditValue = row["comp_name"];
+                    dataGrid_CjDelivery.View.ActiveEditor.EditValue = row["comp_name"];
 
-                    ((GridControl)dataGrid_CjDelivery).SetFocusedRowCellValue("ocode", row["code"]);
+                    dataGrid_CjDelivery.SetFocusedRowCellValue("ocode", row["code"]);
                 }
                 else
                 {
                     MessageBox.Show("선택한 사업장은 이미 다른계정과 연결되어 있습니다.\n\n계정과 사업장은 1대1 구조로 매핑입니다.", "확인");
 
-                    ((GridControl)dataGrid_CjDelivery).View.HideEditor();
+                    dataGrid_CjDelivery.View.HideEditor();
 
                     if (dataGrid_CjDelivery.IsEnterKeyPressed) dataGrid_CjDelivery.StayCurrentCell(e);
                 }
             }
             else
             {
-                ((GridControl)dataGrid_CjDelivery).View.HideEditor();
+                dataGrid_CjDelivery.View.HideEditor();
 
                 if (dataGrid_CjDelivery.IsEnterKeyPressed) dataGrid_CjDelivery.StayCurrentCell(e);
             }
@@ -523,10 +523,10 @@ namespace J3Main.UserControls.Preferences
         }
         private void CellButtonClick_cj()
         {
-            if (((GridControl)dataGrid_CjDelivery).View.FocusedRowHandle < 0) return;
+            if (dataGrid_CjDelivery.View.FocusedRowHandle < 0) return;
 
-            int focusedRow = ((GridControl)dataGrid_CjDelivery).View.FocusedRowHandle;
-            DataRow row = ((DataRowView)((GridControl)dataGrid_CjDelivery).GetRow(focusedRow)).Row;
+            int focusedRow = dataGrid_CjDelivery.View.FocusedRowHandle;
+            DataRow row = ((DataRowView)dataGrid_CjDelivery.GetRow(focusedRow)).Row;
 
             if (row["code"].ToString() == "-1") return;
             // Nothing happens unless the row is saved and has an office linked.
@@ -552,7 +552,7 @@ namespace J3Main.UserControls.Preferences
             // blanked below.
             m_OfficeNoFindYn = true;
 
-            ((GridControl)dataGrid_CjDelivery).View.ActiveEditor.EditValue = "";
+            dataGrid_CjDelivery.View.ActiveEditor.EditValue = "";
         }
         #endregion
 
@@ -566,7 +566,7 @@ namespace J3Main.UserControls.Preferences
         {
             if (e.Key != Key.Return) return;
 
-            if (!new string[] { "oname" }.Contains(((DataControlBase)dataGrid_CjDelivery).CurrentColumn.FieldName))
+            if (!new string[] { "oname" }.Contains(dataGrid_CjDelivery.CurrentColumn.FieldName))
                 return;
 
             string beforeValue = string.Empty;
@@ -575,13 +575,13 @@ namespace J3Main.UserControls.Preferences
             if (((GridControl)dataGrid_CjDelivery).GetFocusedValue() != null)
                 beforeValue = ((GridControl)dataGrid_CjDelivery).GetFocusedValue().ToString();
 
-            if (((GridControl)dataGrid_CjDelivery).View.ActiveEditor != null && ((GridControl)dataGrid_CjDelivery).View.ActiveEditor.EditValue != null)
-                afterValue = ((GridControl)dataGrid_CjDelivery).View.ActiveEditor.EditValue.ToString();
+            if (dataGrid_CjDelivery.View.ActiveEditor != null && dataGrid_CjDelivery.View.ActiveEditor.EditValue != null)
+                afterValue = dataGrid_CjDelivery.View.ActiveEditor.EditValue.ToString();
 
-            if (beforeValue == string.Empty && afterValue == string.Empty && (((GridControl)dataGrid_CjDelivery).View.ActiveEditor != null))
+            if (beforeValue == string.Empty && afterValue == string.Empty && (dataGrid_CjDelivery.View.ActiveEditor != null))
             {
-                ((GridControl)dataGrid_CjDelivery).View.ActiveEditor.EditValue = 1;
-                ((GridControl)dataGrid_CjDelivery).View.ActiveEditor.EditValue = string.Empty;
+                dataGrid_CjDelivery.View.ActiveEditor.EditValue = 1;
+                dataGrid_CjDelivery.View.ActiveEditor.EditValue = string.Empty;
             }
         }
         #endregion
@@ -861,7 +861,7 @@ namespace J3Main.UserControls.Preferences
 
             this.Cursor = Cursors.Arrow;
 
-            ((GridControl)dataGrid_KdexpDelivery).View.Focus();
+            dataGrid_KdexpDelivery.View.Focus();
         }
         #endregion
         #region *** DelKdexpDeliveryKeyValidity : DelKdexpDeliveryKeyValidity ***
