@@ -88,12 +88,12 @@ namespace J3Main
                 // only B.
                 foreach (var r in rowsToAdd)
                 {
-                    DataRow noDeletedRow = m_dtTable_Product_Cafe24.NewRow();
-                    noDeletedRow["c24_kcode"] = r.C24Kcode;
-                    noDeletedRow["pcode"] = r.Pcode;
-                    noDeletedRow["cafe24_code"] = r.Cafe24Code;
-                    noDeletedRow["code2"] = r.Code2;
-                    m_dtTable_Product_Cafe24.Rows.Add(noDeletedRow);
+                    DataRow newRow = m_dtTable_Product_Cafe24.NewRow();
+                    newRow["c24_kcode"] = r.C24Kcode;
+                    newRow["pcode"] = r.Pcode;
+                    newRow["cafe24_code"] = r.Cafe24Code;
+                    newRow["code2"] = r.Code2;
+                    m_dtTable_Product_Cafe24.Rows.Add(newRow);
                     isValueTouch = true;
                 }
 
@@ -142,18 +142,18 @@ namespace J3Main
 
             if (sender is TableView)
             {
-                DependencyObject obj = sender as TableView;
+                DependencyObject parent = sender as TableView;
 
-                while (obj != null)
+                while (parent != null)
                 {
-                    if (obj is MjDataGrid) { break; }
-                    obj = VisualTreeHelper.GetParent(obj);
+                    if (parent is MjDataGrid) { break; }
+                    parent = VisualTreeHelper.GetParent(parent);
                 }
 
                 MjDataGrid dataGrid = null;
 
-                MjDataGrid data = obj as MjDataGrid;
-                if (data != null) { dataGrid = data; }
+                MjDataGrid parentGrid = parent as MjDataGrid;
+                if (parentGrid != null) { dataGrid = parentGrid; }
 
                 if (!new string[] { "pcode", "cafe24_code", "code2" }.Contains(dataGrid.CurrentColumn.FieldName))
                 {
@@ -211,7 +211,7 @@ namespace J3Main
         /// </summary>
         private void tableView_Cafe24_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
-            object vl = e.Value;
+            object value = e.Value;
             var dtRow = ((DataRowView)e.Row).Row;
 
             // Duplicate checks start only after cafe24_code is filled.
@@ -233,34 +233,34 @@ namespace J3Main
 
             if (sender is TableView)
             {
-                DependencyObject obj = sender as TableView;
+                DependencyObject parent = sender as TableView;
 
-                while (obj != null)
+                while (parent != null)
                 {
-                    if (obj is MjDataGrid) { break; }
-                    obj = VisualTreeHelper.GetParent(obj);
+                    if (parent is MjDataGrid) { break; }
+                    parent = VisualTreeHelper.GetParent(parent);
                 }
 
                 MjDataGrid dataGrid = null;
 
-                MjDataGrid data = obj as MjDataGrid;
-                if (data != null) { dataGrid = data; }
+                MjDataGrid parentGrid = parent as MjDataGrid;
+                if (parentGrid != null) { dataGrid = parentGrid; }
 
                 if (dataGrid == null) { return; };
 
 
                 // 그리드 NULL 값을 기본 끝값으로 변경
-                if (vl == DBNull.Value)
+                if (value == DBNull.Value)
                 {
                     // DBNull is replaced with the database's non-null default for the column type,
                     // so later ToString comparisons never see DBNull.
-                    vl = GVar.Db.GetDbNotNullValue(m_dtTable_Cafe24.Columns[e.Column.FieldName].DataType);
+                    value = GVar.Db.GetDbNotNullValue(m_dtTable_Cafe24.Columns[e.Column.FieldName].DataType);
 
-                    dtRow[e.Column.FieldName] = vl;
+                    dtRow[e.Column.FieldName] = value;
                 }
 
                 // A value that did not change skips the new-row and commit handling.
-                if (e.OldValue == vl || e.OldValue.Equals(vl)) { return; }
+                if (e.OldValue == value || e.OldValue.Equals(value)) { return; }
 
                 int iIndex = dataGrid.GetListIndexByRowHandle(e.RowHandle);
 
@@ -342,15 +342,15 @@ namespace J3Main
                 Button btn = sender as Button;
                 if (btn == null) { return; }
 
-                DependencyObject obj = btn;
+                DependencyObject parent = btn;
 
-                while (obj != null)
+                while (parent != null)
                 {
-                    if (obj is MjDataGrid) { break; }
-                    obj = VisualTreeHelper.GetParent(obj);
+                    if (parent is MjDataGrid) { break; }
+                    parent = VisualTreeHelper.GetParent(parent);
                 }
 
-                MjDataGrid dataGrid = obj as MjDataGrid;
+                MjDataGrid dataGrid = parent as MjDataGrid;
                 if (dataGrid != null)
                 {
                     CellButtonClick_Cafe24(dataGrid);
@@ -527,7 +527,7 @@ namespace J3Main
         private Boolean Cafe24IsValid_New() 
         {
             string sMessage = string.Empty;
-            string where = string.Empty;
+            string sql = string.Empty;
 
             for (int i = 0; i < m_dtTable_Product_Cafe24.Rows.Count; i++)
             {
@@ -537,7 +537,7 @@ namespace J3Main
                 // Rows without an option code are not checked.
                 if (dr_Interface["code2"].ToString() == "") { continue; }
 
-                where = string.Format(" SELECT * FROM {0} WHERE c24_kcode = {1} AND pcode <> {2} AND cafe24_code = '{3}' AND code2 = '{4}' ",
+                sql = string.Format(" SELECT * FROM {0} WHERE c24_kcode = {1} AND pcode <> {2} AND cafe24_code = '{3}' AND code2 = '{4}' ",
                     new object[] {
                         "cafe24_prod_link",
                         GMod.ConvertToInt(dr_Interface["c24_kcode"]),
@@ -547,7 +547,7 @@ namespace J3Main
                     });
 
                 //DB 조회
-                var dt_Cafe24_Prod = GVar.Db.GetDataTable(where);
+                var dt_Cafe24_Prod = GVar.Db.GetDataTable(sql);
                 if (dt_Cafe24_Prod != null && dt_Cafe24_Prod.Rows.Count > 0)
                 {
                     sMessage = " 상품정보에 등록하신 카페24 상품코드/옵션코드 조합은 이미 다른 상품에 등록되어 있습니다. 확인 후 다시 등록해주십시오 ";
