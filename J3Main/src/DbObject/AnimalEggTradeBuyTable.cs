@@ -65,18 +65,18 @@ namespace J3Main.DbObject
                 TableName = "animal_egg_trade_sale";
                 bizMode = BizMode.SALE;
                 double _qty = double.Parse(_dtRow["qty"].ToString());
-                DataRow db = GetAnimalEggTradeSale(_dtRow);
-                if (db == null)
+                DataRow tradeRow = GetAnimalEggTradeSale(_dtRow);
+                if (tradeRow == null)
                 {
                     return false;
                 }
-                db["slip_midx"] = _dtRow[CODE_FIELD].ToString();
-                db["slip_seq"] = _dtRow["seq"].ToString();
-                db["ccode"] = _dtRow["ccode"].ToString();
-                db[CODE_FIELD] = DBNull.Value;
-                db["dealtype"] = "309002";
+                tradeRow["slip_midx"] = _dtRow[CODE_FIELD].ToString();
+                tradeRow["slip_seq"] = _dtRow["seq"].ToString();
+                tradeRow["ccode"] = _dtRow["ccode"].ToString();
+                tradeRow[CODE_FIELD] = DBNull.Value;
+                tradeRow["dealtype"] = "309002";
       
-                if (!GetInsertAnimalEggTradeSale(db))
+                if (!GetInsertAnimalEggTradeSale(tradeRow))
                 {
                     return false;
                 }
@@ -191,12 +191,12 @@ namespace J3Main.DbObject
 
             _qty = 1 * double.Parse(_dtRow["qty"].ToString());
          
-            DataRow dtRow = GetAnimalEggTradeSale(_dtRow);
+            DataRow tradeRow = GetAnimalEggTradeSale(_dtRow);
 
-            if (dtRow != null)
+            if (tradeRow != null)
             {
-                dtRow["slip_midx"] = _dtRow["slip_midx"];
-                dtRow["slip_seq"] = _dtRow["slip_seq"];
+                tradeRow["slip_midx"] = _dtRow["slip_midx"];
+                tradeRow["slip_seq"] = _dtRow["slip_seq"];
             }
           
 
@@ -481,17 +481,17 @@ namespace J3Main.DbObject
             sql = string.Format(" select send_yn from {0}", masterTable);
             sql += string.Format(" WHERE slip_midx = '{0}' AND slip_seq ='{1}'", slip_midx, slip_seq);
 
-            DataRow SendYn = GVar.Db.GetDataRow(sql);
+            DataRow sendYnRow = GVar.Db.GetDataRow(sql);
 
-            if (SendYn == null)
+            if (sendYnRow == null)
                 return true;
 
-            if (SendYn["send_yn"].ToString() == "Y")
+            if (sendYnRow["send_yn"].ToString() == "Y")
             {
                 MessageBox.Show("이미 신고한 이력입니다.");
                 return false;
             }
-            else if (SendYn["send_yn"].ToString() == "N")
+            else if (sendYnRow["send_yn"].ToString() == "N")
             {
                 return true;
             }
@@ -611,8 +611,7 @@ namespace J3Main.DbObject
 
         public override DataRow GetNewRow(DataTable _dtTable)
         {
-            DataRow dtRow = base.GetNewRow(_dtTable);
-            return dtRow;
+            return base.GetNewRow(_dtTable);
         }
 
         #region Static Method
@@ -620,7 +619,7 @@ namespace J3Main.DbObject
         public static string GetName(string _code, Database _db)
         {
             string sql;
-            string text = string.Empty;
+            string name = string.Empty;
 
             ObjectCache cache = MemoryCache.Default;
             //캐시에 없으면 DB에서 가져와서 Dictionary
@@ -629,10 +628,10 @@ namespace J3Main.DbObject
             {
                 sql = string.Format("SELECT code, name FROM {0}", TABLE_NAME);
 
-                DataTable DataTable = GVar.Db.GetDataTable(sql, true, false);
+                DataTable dtTable = GVar.Db.GetDataTable(sql, true, false);
                 dictName = new Dictionary<int, string>();
 
-                foreach (DataRow dtrow in DataTable.Rows)
+                foreach (DataRow dtrow in dtTable.Rows)
                 {
                     dictName.Add((int)dtrow["code"], dtrow["name"].ToString());
                 }
@@ -640,13 +639,13 @@ namespace J3Main.DbObject
                 policy.AbsoluteExpiration = DateTimeOffset.UtcNow.AddMinutes(10);
 
                 cache.Add("AnimalEggTradeBuyTable.Names", dictName, policy);
-                dictName.TryGetValue(int.Parse(_code), out text);
+                dictName.TryGetValue(int.Parse(_code), out name);
             }
             else
             {
-                if (dictName.TryGetValue(int.Parse(_code), out text))
+                if (dictName.TryGetValue(int.Parse(_code), out name))
                 {
-                    return text;
+                    return name;
                 }
                 else
                 {
@@ -654,9 +653,9 @@ namespace J3Main.DbObject
                     object objValue = _db.ExecuteScalarObject(sql);
                     if (objValue != null)
                     {
-                        text = objValue.ToString();
+                        name = objValue.ToString();
 
-                        dictName.Add(int.Parse(_code), text);
+                        dictName.Add(int.Parse(_code), name);
 
                         CacheItemPolicy policy = new CacheItemPolicy();
                         policy.AbsoluteExpiration = DateTimeOffset.UtcNow.AddMinutes(10);
@@ -664,7 +663,7 @@ namespace J3Main.DbObject
                     }
                 }
             }
-            return text;
+            return name;
         }
 
 
@@ -811,22 +810,22 @@ namespace J3Main.DbObject
             int retVal;
             string key = string.Format("AnimalEggTradeBuyTable.GetFirstDataInCache.{0}", _officeCode);
             ObjectCache cache = MemoryCache.Default;
-            object objRet = cache[key];
-            if (objRet == null)
+            object cachedValue = cache[key];
+            if (cachedValue == null)
             {
                 retVal = GetFirstData(_db, _officeCode, out _storehouseName);
-                KeyValuePair<int, string> nameObj = new KeyValuePair<int, string>(retVal, _storehouseName);
+                KeyValuePair<int, string> codeAndName = new KeyValuePair<int, string>(retVal, _storehouseName);
 
                 CacheItemPolicy policy = new CacheItemPolicy();
                 policy.AbsoluteExpiration = DateTimeOffset.UtcNow.AddSeconds(30);
 
-                cache.Add(key, nameObj, policy);
+                cache.Add(key, codeAndName, policy);
             }
             else
             {
-                KeyValuePair<int, string> nameObj = (KeyValuePair<int, string>)objRet;
-                retVal = nameObj.Key;
-                _storehouseName = nameObj.Value;
+                KeyValuePair<int, string> codeAndName = (KeyValuePair<int, string>)cachedValue;
+                retVal = codeAndName.Key;
+                _storehouseName = codeAndName.Value;
             }
             return retVal;
         }
@@ -973,26 +972,26 @@ namespace J3Main.DbObject
 
         private int GetNewMidx(DataRow _dtRow, int _max, string _sqlWhere = "")
         {
-            int _code = m_db.GetNextSeq(TableName, KeyField, _sqlWhere, _max);
-            _dtRow[KeyField] = _code;
+            int _newMidx = m_db.GetNextSeq(TableName, KeyField, _sqlWhere, _max);
+            _dtRow[KeyField] = _newMidx;
 
-            return _code;
+            return _newMidx;
         }
 
         private int GetNewSeq(DataRow _dtRow, int _max, string _sqlWhere = "")
         {
-            int _code;
+            int _newSeq;
             if (_dtRow["seq"] == DBNull.Value || _dtRow["seq"].ToString() == "0")
             {
-                _code = m_db.GetNextSeq(TableName, "seq", _sqlWhere, _max);
-                _dtRow["seq"] = _code;
+                _newSeq = m_db.GetNextSeq(TableName, "seq", _sqlWhere, _max);
+                _dtRow["seq"] = _newSeq;
             }
             else
             {
-                _code = (int)_dtRow["seq"];
+                _newSeq = (int)_dtRow["seq"];
             }
 
-            return _code;
+            return _newSeq;
         }
 
         public bool IsValidRequire(DataRowView _dataRowView, BizMode _bizMode)
@@ -1097,32 +1096,32 @@ namespace J3Main.DbObject
         {
             string sql = string.Empty;
             string ReturnBizMode = string.Empty;
-            string Table = string.Empty;
+            string detailTable = string.Empty;
             if (bizMode == BizMode.BUY)
             {
                 if (returnYn == "N")
                 {
-                    Table = "animal_trace_buy_d";
+                    detailTable = "animal_trace_buy_d";
                 }
                 else
                 {
-                    Table = "animal_trace_sale_d";
+                    detailTable = "animal_trace_sale_d";
                 }
             }
             else
             {
                 if (returnYn == "N")
                 {
-                    Table = "animal_trace_sale_d";
+                    detailTable = "animal_trace_sale_d";
                 }
                 else
                 {
-                    Table = "animal_trace_buy_d";
+                    detailTable = "animal_trace_buy_d";
                 }
             }
 
             sql = " SELECT * ";
-            sql += string.Format(" FROM {0} ", Table);
+            sql += string.Format(" FROM {0} ", detailTable);
             sql += string.Format(" WHERE slip_midx = {0} AND slip_seq = {1}", midx, seq);
 
             if (GVar.Db.GetDataRow(sql) == null)
