@@ -380,13 +380,13 @@ namespace J3Main {
                 }
             }
 
-            string sDateFrom3 = string.Empty;
+            string sPreBalDateTo = string.Empty;
 
             if (cmbDivide.SelectedIndex > 0) {
-                sDateFrom3 = GMod.AddDay(Convert.ToDateTime(m_sPrevFromDate), -1, "yyyy-MM-dd");
+                sPreBalDateTo = GMod.AddDay(Convert.ToDateTime(m_sPrevFromDate), -1, "yyyy-MM-dd");
             }
             else {
-                sDateFrom3 = sDateTo;
+                sPreBalDateTo = sDateTo;
             }
 
             sTableName = " SELECT s.ccode, SUM(sd.tot_amt) AS tot_amt";
@@ -411,7 +411,7 @@ namespace J3Main {
                 sTableName += " INNER JOIN customer_category3 AS cc3 ON (c.cust_cate3_code = cc3.code))";
             }
 
-            sTableName += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sDateFrom, sDateFrom3);
+            sTableName += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sDateFrom, sPreBalDateTo);
 
             sTableName += CreateWhere(false, "sd");
 
@@ -1043,7 +1043,7 @@ namespace J3Main {
                     sTableName += " INNER JOIN customer_category3 AS cc3 ON (c.cust_cate3_code = cc3.code))";
                 }
 
-                sTableName += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sDateFrom, sDateFrom3);
+                sTableName += string.Format(" WHERE s.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", sDateFrom, sPreBalDateTo);
 
                 sTableName += CreateWhere(false, "sd");
 
@@ -1744,44 +1744,44 @@ namespace J3Main {
                         }
                     }
                 }
-                decimal dec1 = GetDec(dr1, m_sFieldName);
-                decimal dec2 = GetDec(dr1, "begin_recvbl");
-                decimal dec3 = GetDec(arr_dtTable_b, sMergeKey, "tot_amt");
-                decimal dec4 = GetDec(arr_dtTable_c, sMergeKey, "tot_amt");
-                decimal dec5 = GetDec(arr_dtTable_c1, sMergeKey, "tot_amt");
-                decimal dec6 = GetDec(arr_dtTable_c2, sMergeKey, "tot_amt");
-                decimal dec7 = GetDec(arr_dtTable_d, sMergeKey, "sumamt");
-                decimal dec8 = GetDec(arr_dtTable_d, sMergeKey, "sumvat");
-                decimal dec9 = GetDec(arr_dtTable_d, sMergeKey, "sumdc");
-                decimal dec10 = GetDec(arr_dtTable_d, sMergeKey, "sumtot");
-                decimal dec11 = GetDec(arr_dtTable_e, sMergeKey, "sumdc");
-                decimal dec12 = GetDec(arr_dtTable_e, sMergeKey, "tot_amt");
-                decimal dec13 = GetDec(arr_dtTable_e, sMergeKey, "taxRefund1");
-                decimal dec14 = GetDec(arr_dtTable_e, sMergeKey, "taxRefund2");
-                decimal dec15 = GetDec(arr_dtTable_recv_c, sMergeKey, "tot_amt");
-                decimal dec16 = GetDec(arr_dtTable_recv_e, sMergeKey, "sumdc");
-                decimal dec17 = GetDec(arr_dtTable_recv_e, sMergeKey, "tot_amt");
-                decimal dec18 = GetDec(arr_dtTable_recv_g, sMergeKey, "tot_amt");
-                decimal dec19 = GetDec(arr_dtTable_recv_f, sMergeKey, "tot_amt");
-                decimal dec20 = GetDec(arr_dtTable_recv_h, sMergeKey, "sumdc");
-                decimal dec21 = GetDec(arr_dtTable_recv_h, sMergeKey, "tot_amt");
-                decimal dec22 = GetDec(arr_dtTable_b_s, sMergeKey, "tot_amt");
-                decimal dec23 = GetDec(arr_dtTable_c_s, sMergeKey, "tot_amt");
-                decimal dec24 = GetDec(arr_dtTable_c1_s, sMergeKey, "tot_amt");
-                decimal dec25 = GetDec(arr_dtTable_c2_s, sMergeKey, "tot_amt");
-                decimal dec26 = GetDec(arr_dtTable_d_s, sMergeKey, "sumamt");
-                decimal dec27 = GetDec(arr_dtTable_d_s, sMergeKey, "sumvat");
-                decimal dec28 = GetDec(arr_dtTable_d_s, sMergeKey, "sumdc");
-                decimal dec29 = GetDec(arr_dtTable_d_s, sMergeKey, "sumtot");
-                decimal dec30 = GetDec(arr_dtTable_e_s, sMergeKey, "sumdc");
-                decimal dec31 = GetDec(arr_dtTable_e_s, sMergeKey, "tot_amt");
-                decimal dec32 = GetDec(arr_dtTable_recv_c_s, sMergeKey, "tot_amt");
-                decimal dec33 = GetDec(arr_dtTable_recv_e_s, sMergeKey, "sumdc");
-                decimal dec34 = GetDec(arr_dtTable_recv_e_s, sMergeKey, "tot_amt");
-                decimal dec35 = GetDec(arr_dtTable_recv_g_s, sMergeKey, "tot_amt");
-                decimal dec36 = GetDec(arr_dtTable_recv_f_s, sMergeKey, "tot_amt");
-                decimal dec37 = GetDec(arr_dtTable_recv_h_s, sMergeKey, "sumdc");
-                decimal dec38 = GetDec(arr_dtTable_recv_h_s, sMergeKey, "tot_amt");
+                decimal beginBal = GetDec(dr1, m_sFieldName);
+                decimal saleBeginBal = GetDec(dr1, "begin_recvbl");
+                decimal priorDealTotal = GetDec(arr_dtTable_b, sMergeKey, "tot_amt");
+                decimal priorRecv = GetDec(arr_dtTable_c, sMergeKey, "tot_amt");
+                decimal divideRecv = GetDec(arr_dtTable_c1, sMergeKey, "tot_amt");
+                decimal divideRecvToEnd = GetDec(arr_dtTable_c2, sMergeKey, "tot_amt");
+                decimal supAmt = GetDec(arr_dtTable_d, sMergeKey, "sumamt");
+                decimal vat = GetDec(arr_dtTable_d, sMergeKey, "sumvat");
+                decimal dealDc = GetDec(arr_dtTable_d, sMergeKey, "sumdc");
+                decimal dealTotal = GetDec(arr_dtTable_d, sMergeKey, "sumtot");
+                decimal recvDc = GetDec(arr_dtTable_e, sMergeKey, "sumdc");
+                decimal recvAmt = GetDec(arr_dtTable_e, sMergeKey, "tot_amt");
+                decimal taxRefund1 = GetDec(arr_dtTable_e, sMergeKey, "taxRefund1");
+                decimal taxRefund2 = GetDec(arr_dtTable_e, sMergeKey, "taxRefund2");
+                decimal priorLinkedRecv = GetDec(arr_dtTable_recv_c, sMergeKey, "tot_amt");
+                decimal linkedRecvDc = GetDec(arr_dtTable_recv_e, sMergeKey, "sumdc");
+                decimal linkedRecv = GetDec(arr_dtTable_recv_e, sMergeKey, "tot_amt");
+                decimal divideOrphanRecv = GetDec(arr_dtTable_recv_g, sMergeKey, "tot_amt");
+                decimal priorOrphanRecv = GetDec(arr_dtTable_recv_f, sMergeKey, "tot_amt");
+                decimal orphanRecvDc = GetDec(arr_dtTable_recv_h, sMergeKey, "sumdc");
+                decimal orphanRecv = GetDec(arr_dtTable_recv_h, sMergeKey, "tot_amt");
+                decimal salePriorDealTotal = GetDec(arr_dtTable_b_s, sMergeKey, "tot_amt");
+                decimal salePriorRecv = GetDec(arr_dtTable_c_s, sMergeKey, "tot_amt");
+                decimal saleDivideRecv = GetDec(arr_dtTable_c1_s, sMergeKey, "tot_amt");
+                decimal saleDivideRecvToEnd = GetDec(arr_dtTable_c2_s, sMergeKey, "tot_amt");
+                decimal saleSupAmt = GetDec(arr_dtTable_d_s, sMergeKey, "sumamt");
+                decimal saleVat = GetDec(arr_dtTable_d_s, sMergeKey, "sumvat");
+                decimal saleDealDc = GetDec(arr_dtTable_d_s, sMergeKey, "sumdc");
+                decimal saleDealTotal = GetDec(arr_dtTable_d_s, sMergeKey, "sumtot");
+                decimal saleRecvDc = GetDec(arr_dtTable_e_s, sMergeKey, "sumdc");
+                decimal saleRecvAmt = GetDec(arr_dtTable_e_s, sMergeKey, "tot_amt");
+                decimal salePriorLinkedRecv = GetDec(arr_dtTable_recv_c_s, sMergeKey, "tot_amt");
+                decimal saleLinkedRecvDc = GetDec(arr_dtTable_recv_e_s, sMergeKey, "sumdc");
+                decimal saleLinkedRecv = GetDec(arr_dtTable_recv_e_s, sMergeKey, "tot_amt");
+                decimal saleDivideOrphanRecv = GetDec(arr_dtTable_recv_g_s, sMergeKey, "tot_amt");
+                decimal salePriorOrphanRecv = GetDec(arr_dtTable_recv_f_s, sMergeKey, "tot_amt");
+                decimal saleOrphanRecvDc = GetDec(arr_dtTable_recv_h_s, sMergeKey, "sumdc");
+                decimal saleOrphanRecv = GetDec(arr_dtTable_recv_h_s, sMergeKey, "tot_amt");
 
                 if (m_dtTable.Columns.Contains("pre_bal")) {
                     dr2["pre_bal"] = (decimal)0;
@@ -1824,11 +1824,11 @@ namespace J3Main {
                 }
 
                 if (m_dtTable.Columns.Contains("taxRefund1")) {
-                    dr2["taxRefund1"] = dec13;
+                    dr2["taxRefund1"] = taxRefund1;
                 }
 
                 if (m_dtTable.Columns.Contains("taxRefund2")) {
-                    dr2["taxRefund2"] = dec14;
+                    dr2["taxRefund2"] = taxRefund2;
                 }
 
                 for (int index = 1; index <= cmbDivide.SelectedIndex; index++) {
@@ -1838,118 +1838,118 @@ namespace J3Main {
                     }
                 }
 
-                decimal num1 = new decimal(0);
+                decimal preBal = new decimal(0);
                 if (isOption[0] == 1) {
                     // 매출/수금 일계
                     // 매입/지급 일계
                     // 미수총잔액
                     // 미불총잔액
                     // 미입금 현재잔액
-                    num1 = dec1 + dec3 + dec4 + dec15 + dec19;
+                    preBal = beginBal + priorDealTotal + priorRecv + priorLinkedRecv + priorOrphanRecv;
                 }
                 else {
                     // 매출/수금 일계
                     // 미수총잔액
                     // 미입금 현재잔액
-                    num1 = dec1 + dec3 + dec4;
+                    preBal = beginBal + priorDealTotal + priorRecv;
                 }
                 if (m_dtTable.Columns.Contains("pre_bal")) {
-                    dr2["pre_bal"] = RoundAmt(num1);
+                    dr2["pre_bal"] = RoundAmt(preBal);
                 }
                 if (m_dtTable.Columns.Contains("sup_amt")) {
                     // 당일 매출/수금 일계
-                    dr2["sup_amt"] = dec7;
+                    dr2["sup_amt"] = supAmt;
                 }
                 if (m_dtTable.Columns.Contains("vat")) {
-                    dr2["vat"] = dec8;
+                    dr2["vat"] = vat;
                 }
                 if (m_dtTable.Columns.Contains("dc")) {
-                    dr2["dc"] = dec9;
+                    dr2["dc"] = dealDc;
                 }
                 if (m_dtTable.Columns.Contains("tot_amt")) {
-                    dr2["tot_amt"] = dec10;
+                    dr2["tot_amt"] = dealTotal;
                 }
                 if (m_dtTable.Columns.Contains("recv_dc")) {
                     if (isOption[0] == 1) {
-                        dr2["recv_dc"] = RoundAmt(dec11 + dec16 + dec20);
+                        dr2["recv_dc"] = RoundAmt(recvDc + linkedRecvDc + orphanRecvDc);
                     }
                     else {
-                        dr2["recv_dc"] = dec11;
+                        dr2["recv_dc"] = recvDc;
                     }
                 }
                 if (m_dtTable.Columns.Contains("recv")) {
                     if (isOption[0] == 1) {
-                        dr2["recv"] = RoundAmt(dec12 + dec17 + dec21);
+                        dr2["recv"] = RoundAmt(recvAmt + linkedRecv + orphanRecv);
                     }
                     else {
-                        dr2["recv"] = dec12;
+                        dr2["recv"] = recvAmt;
                     }
                 }
                 if (cmbDivide.SelectedIndex > 0 && m_dtTable.Columns.Contains("pre_recv")) {
-                    dr2["pre_recv"] = dec5;
+                    dr2["pre_recv"] = divideRecv;
                 }
                 if (m_dtTable.Columns.Contains("remainamount")) {
-                    decimal num2 = new decimal(0);
+                    decimal remainAmt = new decimal(0);
                     if (isOption[0] == 1) {
-                        num2 = dec1 + dec3;
-                        num2 += dec4 + dec15;
+                        remainAmt = beginBal + priorDealTotal;
+                        remainAmt += priorRecv + priorLinkedRecv;
 
                         if (cmbDivide.SelectedIndex > 0) {
-                            num2 += dec5;
-                            num2 += dec18;
+                            remainAmt += divideRecv;
+                            remainAmt += divideOrphanRecv;
                         }
-                        num2 += dec10 - dec11 - dec16;
-                        num2 += -dec12 - dec17;
-                        num2 += dec19 - dec20 - dec21;
-                        dr2["remainamount"] = RoundAmt(num2);
+                        remainAmt += dealTotal - recvDc - linkedRecvDc;
+                        remainAmt += -recvAmt - linkedRecv;
+                        remainAmt += priorOrphanRecv - orphanRecvDc - orphanRecv;
+                        dr2["remainamount"] = RoundAmt(remainAmt);
                     }
                     else {
-                        decimal num3 = dec1 + dec3 + dec4;
+                        decimal carriedBal = beginBal + priorDealTotal + priorRecv;
                         if (cmbDivide.SelectedIndex > 0) {
-                            num3 += dec5;
+                            carriedBal += divideRecv;
                         }
                         if (isChecked[8]) {
-                            decimal num4 = RoundAmt(num3 + dec10);
+                            decimal remain = RoundAmt(carriedBal + dealTotal);
                             if (GVar.ConfigDB.AddonTaxRefund) {
-                                num4 += dec14;
+                                remain += taxRefund2;
                             }
-                            dr2["remainamount"] = num4;
+                            dr2["remainamount"] = remain;
                         }
                         else {
-                            decimal num4 = num3 + dec10 - dec11 - dec12;
+                            decimal remain = carriedBal + dealTotal - recvDc - recvAmt;
                             if (GVar.ConfigDB.AddonTaxRefund) {
-                                num4 -= dec14;
+                                remain -= taxRefund2;
                             }
-                            dr2["remainamount"] = RoundAmt(num4);
+                            dr2["remainamount"] = RoundAmt(remain);
                         }
                     }
                 }
                 if (m_BizMode == EBiz.BizClient) {
                     if (m_dtTable.Columns.Contains("remainamount_sale")) {
-                        decimal num2 = new decimal(0);
+                        decimal saleRemainAmt = new decimal(0);
                         if (isOption[0] == 1) {
                             // 전체미수총잔액
-                            num2 = dec2 + dec22;
-                            num2 += dec23 + dec32;
+                            saleRemainAmt = saleBeginBal + salePriorDealTotal;
+                            saleRemainAmt += salePriorRecv + salePriorLinkedRecv;
                             if (cmbDivide.SelectedIndex > 0) {
-                                num2 += dec24;
-                                num2 += dec35;
+                                saleRemainAmt += saleDivideRecv;
+                                saleRemainAmt += saleDivideOrphanRecv;
                             }
-                            num2 += dec29 - dec30 - dec33;
-                            num2 += -dec31 - dec34;
-                            num2 += dec36 - dec37 - dec38;
-                            dr2["remainamount_sale"] = RoundAmt(num2);
+                            saleRemainAmt += saleDealTotal - saleRecvDc - saleLinkedRecvDc;
+                            saleRemainAmt += -saleRecvAmt - saleLinkedRecv;
+                            saleRemainAmt += salePriorOrphanRecv - saleOrphanRecvDc - saleOrphanRecv;
+                            dr2["remainamount_sale"] = RoundAmt(saleRemainAmt);
                         }
                         else {
-                            decimal num3 = dec2 + dec22 + dec23;
+                            decimal saleCarriedBal = saleBeginBal + salePriorDealTotal + salePriorRecv;
                             if (cmbDivide.SelectedIndex > 0) {
-                                num3 += dec24;
+                                saleCarriedBal += saleDivideRecv;
                             }
                             if (isChecked[8]) {
-                                dr2["remainamount_sale"] = RoundAmt(num3 + dec29);
+                                dr2["remainamount_sale"] = RoundAmt(saleCarriedBal + saleDealTotal);
                             }
                             else {
-                                dr2["remainamount_sale"] = RoundAmt(num3 + dec29 - dec30 - dec31);
+                                dr2["remainamount_sale"] = RoundAmt(saleCarriedBal + saleDealTotal - saleRecvDc - saleRecvAmt);
                             }
                         }
                     }
@@ -2248,63 +2248,63 @@ namespace J3Main {
                         }
                         recvTable = GVar.Db.GetDataTable(sTableName, true, false);
                     }
-                    bool blnSale = false;
-                    bool blnRecv = false;
+                    bool hasSales = false;
+                    bool hasRecvs = false;
 
                     if (m_PreTable != null && m_PreTable.Rows.Count > 0) {
-                        blnSale = true;
+                        hasSales = true;
                     }
                     if (isOption[0] == 1) {
                         // 매출/수금 미포함이 아니면
                         if ((m_PreTable != null && m_PreTable.Rows.Count > 0) || (recvTable != null && recvTable.Rows.Count > 0)) {
-                            blnRecv = true;
+                            hasRecvs = true;
                         }
                     }
 
                     if (isOption[0] != 2) {
-                        if (blnSale || blnRecv) {
-                            string sKey = string.Empty;
-                            double dsum = 0;
-                            foreach (DataRow dr1 in m_dtTable.Rows) {
-                                dsum = 0;
-                                if (blnSale) {
-                                    DataRow[] dr = { };
+                        if (hasSales || hasRecvs) {
+                            string sColumnName = string.Empty;
+                            double monthsTotal = 0;
+                            foreach (DataRow customerRow in m_dtTable.Rows) {
+                                monthsTotal = 0;
+                                if (hasSales) {
+                                    DataRow[] monthSales = { };
                                     if (isChecked[7])
-                                        dr = m_PreTable.Select("ccode=" + dr1["code"] + " AND gcode=" + dr1["gcode"]);
+                                        monthSales = m_PreTable.Select("ccode=" + customerRow["code"] + " AND gcode=" + customerRow["gcode"]);
                                     else
-                                        dr = m_PreTable.Select("ccode=" + dr1["code"]);
-                                    for (int i = 0; i < dr.Length; i++) {
-                                        DateTime dealmon = Convert.ToDateTime(m_sPrevFromDate);
-                                        DateTime curmon = Convert.ToDateTime(dr[i]["mon"] + "-01");
-                                        int jj = 12 * (curmon.Year - dealmon.Year) + (curmon.Month - dealmon.Month);
+                                        monthSales = m_PreTable.Select("ccode=" + customerRow["code"]);
+                                    for (int i = 0; i < monthSales.Length; i++) {
+                                        DateTime startMonth = Convert.ToDateTime(m_sPrevFromDate);
+                                        DateTime curmon = Convert.ToDateTime(monthSales[i]["mon"] + "-01");
+                                        int monthOffset = 12 * (curmon.Year - startMonth.Year) + (curmon.Month - startMonth.Month);
 
-                                        sKey = "pre_bal_" + (jj + 1);
-                                        dr1[sKey] = double.Parse(dr[i]["tot_amt"].ToString());
-                                        dsum += double.Parse(dr[i]["tot_amt"].ToString());
+                                        sColumnName = "pre_bal_" + (monthOffset + 1);
+                                        customerRow[sColumnName] = double.Parse(monthSales[i]["tot_amt"].ToString());
+                                        monthsTotal += double.Parse(monthSales[i]["tot_amt"].ToString());
                                     }
                                 }
-                                if (blnRecv) {
-                                    DataRow[] dr2 = { };
+                                if (hasRecvs) {
+                                    DataRow[] monthRecvs = { };
                                     if (isChecked[7])
-                                        dr2 = recvTable.Select("ccode=" + dr1["code"] + " AND gcode=" + dr1["gcode"]);
+                                        monthRecvs = recvTable.Select("ccode=" + customerRow["code"] + " AND gcode=" + customerRow["gcode"]);
                                     else
-                                        dr2 = recvTable.Select("ccode=" + dr1["code"]);
-                                    for (int i = 0; i < dr2.Length; i++) {
-                                        DateTime dealmon = Convert.ToDateTime(m_sPrevFromDate);
-                                        DateTime curmon = Convert.ToDateTime(dr2[i]["mon"] + "-01");
-                                        int jj = 12 * (curmon.Year - dealmon.Year) + (curmon.Month - dealmon.Month);
+                                        monthRecvs = recvTable.Select("ccode=" + customerRow["code"]);
+                                    for (int i = 0; i < monthRecvs.Length; i++) {
+                                        DateTime startMonth = Convert.ToDateTime(m_sPrevFromDate);
+                                        DateTime curmon = Convert.ToDateTime(monthRecvs[i]["mon"] + "-01");
+                                        int monthOffset = 12 * (curmon.Year - startMonth.Year) + (curmon.Month - startMonth.Month);
 
-                                        sKey = "pre_bal_" + (jj + 1);
-                                        dr1[sKey] = GMod.ConvertToDouble(dr1[sKey].ToString()) + double.Parse(dr2[i]["tot_amt"].ToString());
-                                        dsum += double.Parse(dr2[i]["tot_amt"].ToString());
+                                        sColumnName = "pre_bal_" + (monthOffset + 1);
+                                        customerRow[sColumnName] = GMod.ConvertToDouble(customerRow[sColumnName].ToString()) + double.Parse(monthRecvs[i]["tot_amt"].ToString());
+                                        monthsTotal += double.Parse(monthRecvs[i]["tot_amt"].ToString());
                                     }
                                 }
-                                dr1["remainamount"] = double.Parse(dr1["remainamount"].ToString()) + dsum;
+                                customerRow["remainamount"] = double.Parse(customerRow["remainamount"].ToString()) + monthsTotal;
                             }
                         }
                     }
                     else {
-                        this.CalculateBalance(blnSale, this.GetMonRecv(sDateTo));
+                        this.CalculateBalance(hasSales, this.GetMonRecv(sDateTo));
                     }
                 }
                 catch (Exception ex) {
@@ -2318,68 +2318,68 @@ namespace J3Main {
             if (cmbDivide.SelectedIndex > 0) {
                 if (isOption[0] != 2) { 
                     // PreRecv 삭감
-                    foreach (DataRow dr1 in m_dtTable.Rows) {
-                        double datNum1 = double.Parse(dr1["pre_recv"].ToString());
+                    foreach (DataRow customerRow in m_dtTable.Rows) {
+                        double preRecv = double.Parse(customerRow["pre_recv"].ToString());
 
                         // 금액이 마이너스면 오래된것부터 없앰
-                        if (datNum1 < 0) {
-                            double datNum2 = datNum1 * -1;
+                        if (preRecv < 0) {
+                            double deduct = preRecv * -1;
                             for (int i = 0; i < cmbDivide.SelectedIndex; i++) {
                                 // 당월부터 씀
-                                string sName = "pre_bal";
+                                string sColumnName = "pre_bal";
                                 if (i > 0) {
-                                    sName = "pre_bal_" + i;
+                                    sColumnName = "pre_bal_" + i;
                                 }
 
-                                double datNum3 = double.Parse(dr1[sName].ToString());
-                                if (datNum3 >= datNum2) {
-                                    dr1[sName] = datNum3 - datNum2;
-                                    datNum2 = 0;
+                                double bucketBal = double.Parse(customerRow[sColumnName].ToString());
+                                if (bucketBal >= deduct) {
+                                    customerRow[sColumnName] = bucketBal - deduct;
+                                    deduct = 0;
                                     break;
                                 }
-                                else if (datNum3 > 0) {
+                                else if (bucketBal > 0) {
                                     // 차이나만큼 제거하고 다음 작업
-                                    datNum2 = datNum2 - datNum3;
-                                    dr1[sName] = 0;
+                                    deduct = deduct - bucketBal;
+                                    customerRow[sColumnName] = 0;
                                 }
                             }
-                            if (datNum2 > 0) {
-                                dr1["pre_bal_" + cmbDivide.SelectedIndex] = double.Parse(dr1["pre_bal_" + cmbDivide.SelectedIndex].ToString()) - datNum2;
+                            if (deduct > 0) {
+                                customerRow["pre_bal_" + cmbDivide.SelectedIndex] = double.Parse(customerRow["pre_bal_" + cmbDivide.SelectedIndex].ToString()) - deduct;
                             }
                         }
                         else {
-                            dr1["pre_bal_" + cmbDivide.SelectedIndex] = double.Parse(dr1["pre_bal_" + cmbDivide.SelectedIndex].ToString()) + datNum1;
+                            customerRow["pre_bal_" + cmbDivide.SelectedIndex] = double.Parse(customerRow["pre_bal_" + cmbDivide.SelectedIndex].ToString()) + preRecv;
                         }
 
                         // 전월이관이 마이너스면 금액을 옯김
                         for (int i = 0; i < cmbDivide.SelectedIndex; i++) {
-                            string sName = "pre_bal";
+                            string sColumnName = "pre_bal";
                             if (i > 0) {
-                                sName = "pre_bal_" + i;
+                                sColumnName = "pre_bal_" + i;
                             }
-                            double datNum2 = double.Parse(dr1[sName].ToString());
-                            if (datNum2 < 0) {
-                                double datNum3 = datNum2 * -1;
+                            double bucketBal = double.Parse(customerRow[sColumnName].ToString());
+                            if (bucketBal < 0) {
+                                double carry = bucketBal * -1;
                                 for (int j = (i + 1); j <= cmbDivide.SelectedIndex; j++) {
-                                    datNum2 = double.Parse(dr1["pre_bal_" + j].ToString());
-                                    if (datNum2 >= datNum3) {
-                                        dr1["pre_bal_" + j] = datNum2 - datNum3;
-                                        datNum3 = 0;
+                                    bucketBal = double.Parse(customerRow["pre_bal_" + j].ToString());
+                                    if (bucketBal >= carry) {
+                                        customerRow["pre_bal_" + j] = bucketBal - carry;
+                                        carry = 0;
                                         break;
                                     }
-                                    else if (datNum2 > 0) {
+                                    else if (bucketBal > 0) {
                                         // 차이나만큼 제거하고 다음 작업
-                                        datNum3 = datNum3 - datNum2;
-                                        dr1["pre_bal_" + j] = 0;
+                                        carry = carry - bucketBal;
+                                        customerRow["pre_bal_" + j] = 0;
                                     }
-                                    else if (datNum2 < 0) {
+                                    else if (bucketBal < 0) {
                                         // 넘어온놈은 끝냄
-                                        dr1["pre_bal_" + j] = datNum2 - datNum3;
-                                        datNum3 = 0;
+                                        customerRow["pre_bal_" + j] = bucketBal - carry;
+                                        carry = 0;
                                         break;
                                     }
                                 }
-                                dr1[sName] = (datNum3 * -1);
+                                customerRow[sColumnName] = (carry * -1);
                             }
                         }
                     }
@@ -2388,15 +2388,15 @@ namespace J3Main {
 
             // 미수금이 0인 경우 삭제합니다
             if (isChecked[4]) {
-                double datNum;
+                double balanceSum;
                 for (int i = 0; i < m_dtTable.Rows.Count; i++) {
-                    datNum = 0;
-                    datNum = double.Parse(m_dtTable.Rows[i]["remainamount"].ToString()) + double.Parse(m_dtTable.Rows[i]["tot_amt"].ToString()) + double.Parse(m_dtTable.Rows[i]["recv"].ToString()) + double.Parse(m_dtTable.Rows[i]["pre_bal"].ToString());
+                    balanceSum = 0;
+                    balanceSum = double.Parse(m_dtTable.Rows[i]["remainamount"].ToString()) + double.Parse(m_dtTable.Rows[i]["tot_amt"].ToString()) + double.Parse(m_dtTable.Rows[i]["recv"].ToString()) + double.Parse(m_dtTable.Rows[i]["pre_bal"].ToString());
                     for (int j = 1; j <= cmbDivide.SelectedIndex; j++) {
-                        datNum = datNum + double.Parse(m_dtTable.Rows[i]["pre_bal_" + j].ToString());
+                        balanceSum = balanceSum + double.Parse(m_dtTable.Rows[i]["pre_bal_" + j].ToString());
                     }
 
-                    if (Math.Round(datNum, 5) == 0 &&
+                    if (Math.Round(balanceSum, 5) == 0 &&
                         m_dtTable.Rows[i]["sale_count"].ToString().Equals("0") &&
                         m_dtTable.Rows[i]["recv"].ToString().Equals("0")) {
                         m_dtTable.Rows[i].Delete();
@@ -2416,18 +2416,18 @@ namespace J3Main {
             }
 
             if (GVar.ConfigDB.AddonWeblink == true) {
-                string strSaleTable = string.Empty;
-                string strRecvTable = string.Empty;
+                string strDateTable1 = string.Empty;
+                string strDateTable2 = string.Empty;
                 string strWhere = string.Empty;
 
-                strSaleTable = m_TableName2;
-                strRecvTable = m_TableName_M;
+                strDateTable1 = m_TableName2;
+                strDateTable2 = m_TableName_M;
 
-                DataColumn adddealcol = new DataColumn("last_dealdate", typeof(System.String));
-                m_dtTable.Columns.Add(adddealcol);
+                DataColumn lastDealdateColumn = new DataColumn("last_dealdate", typeof(System.String));
+                m_dtTable.Columns.Add(lastDealdateColumn);
 
-                DataColumn adddealcol2 = new DataColumn("last_dealdate2", typeof(System.String));
-                m_dtTable.Columns.Add(adddealcol2);
+                DataColumn lastDealdate2Column = new DataColumn("last_dealdate2", typeof(System.String));
+                m_dtTable.Columns.Add(lastDealdate2Column);
 
                 string strIN = "";
 
@@ -2448,7 +2448,7 @@ namespace J3Main {
                     if (isChecked[7]) {
                         strSql += ",  s.gcode AS gcode";
                     }
-                    strSql += string.Format(" FROM {0} AS s", strSaleTable);
+                    strSql += string.Format(" FROM {0} AS s", strDateTable1);
                     strSql += " WHERE";
                     strSql += strIN;
                     strSql += " AND s.total <> 0 ";
@@ -2457,28 +2457,28 @@ namespace J3Main {
                         strSql += ", s.gcode";
                     }
 
-                    DataTable datSale = GVar.Db.GetDataTable(strSql, true, false);
+                    DataTable datLastDate1 = GVar.Db.GetDataTable(strSql, true, false);
 
-                    if (datSale != null) {
+                    if (datLastDate1 != null) {
                         if (isChecked[7]) {
-                            GVar.Db.CreateTablePrimaryKey(datSale, new System.String[] { "ccode", "gcode" });
+                            GVar.Db.CreateTablePrimaryKey(datLastDate1, new System.String[] { "ccode", "gcode" });
                             GVar.Db.CreateTablePrimaryKey(m_dtTable, new System.String[] { "code", "gcode" });
                         }
                         else {
-                            GVar.Db.CreateTablePrimaryKey(datSale, new System.String[] { "ccode" });
+                            GVar.Db.CreateTablePrimaryKey(datLastDate1, new System.String[] { "ccode" });
                             GVar.Db.CreateTablePrimaryKey(m_dtTable, new System.String[] { "code" });
                         }
 
-                        for (int i = 0; i < datSale.Rows.Count; i++) {
-                            DataRow dr1 = null;
+                        for (int i = 0; i < datLastDate1.Rows.Count; i++) {
+                            DataRow customerRow = null;
                             if (isChecked[7])
-                                dr1 = m_dtTable.Rows.Find(new string[] { datSale.Rows[i]["ccode"].ToString(), datSale.Rows[i]["gcode"].ToString() });
+                                customerRow = m_dtTable.Rows.Find(new string[] { datLastDate1.Rows[i]["ccode"].ToString(), datLastDate1.Rows[i]["gcode"].ToString() });
                             else
-                                dr1 = m_dtTable.Rows.Find(datSale.Rows[i]["ccode"].ToString());
-                            if (dr1 != null) {
-                                TimeSpan ts = DateTime.Now - Convert.ToDateTime(datSale.Rows[i]["dealdate"].ToString());
-                                dr1["delay_day"] = ts.Days;
-                                dr1["last_dealdate"] = String.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(datSale.Rows[i]["dealdate"].ToString()));
+                                customerRow = m_dtTable.Rows.Find(datLastDate1.Rows[i]["ccode"].ToString());
+                            if (customerRow != null) {
+                                TimeSpan sinceLastDeal = DateTime.Now - Convert.ToDateTime(datLastDate1.Rows[i]["dealdate"].ToString());
+                                customerRow["delay_day"] = sinceLastDeal.Days;
+                                customerRow["last_dealdate"] = String.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(datLastDate1.Rows[i]["dealdate"].ToString()));
                             }
                         }
                     }
@@ -2488,7 +2488,7 @@ namespace J3Main {
                     if (isChecked[7]) {
                         strSql += ", sd.gcode AS gcode";
                     }
-                    strSql += string.Format(" FROM {0} AS s", strRecvTable);
+                    strSql += string.Format(" FROM {0} AS s", strDateTable2);
                     strSql += string.Format(" INNER JOIN {0} AS sd ON s.midx = sd.midx", m_TableName_D);
                     strSql += " WHERE";
                     strSql += strIN;
@@ -2497,60 +2497,60 @@ namespace J3Main {
                         strSql += ", sd.gcode";
                     }
 
-                    DataTable datSale2 = GVar.Db.GetDataTable(strSql, true, false);
+                    DataTable datLastDate2 = GVar.Db.GetDataTable(strSql, true, false);
 
-                    if (datSale2 != null) {
+                    if (datLastDate2 != null) {
                         if (isChecked[7]) {
-                            GVar.Db.CreateTablePrimaryKey(datSale2, new System.String[] { "ccode", "gcode" });
+                            GVar.Db.CreateTablePrimaryKey(datLastDate2, new System.String[] { "ccode", "gcode" });
                             GVar.Db.CreateTablePrimaryKey(m_dtTable, new System.String[] { "code", "gcode" });
                         }
                         else {
-                            GVar.Db.CreateTablePrimaryKey(datSale2, new System.String[] { "ccode" });
+                            GVar.Db.CreateTablePrimaryKey(datLastDate2, new System.String[] { "ccode" });
                             GVar.Db.CreateTablePrimaryKey(m_dtTable, new System.String[] { "code" });
                         }
 
-                        for (int i = 0; i < datSale2.Rows.Count; i++) {
-                            DataRow dr1 = null;
+                        for (int i = 0; i < datLastDate2.Rows.Count; i++) {
+                            DataRow customerRow = null;
                             if (isChecked[7])
-                                dr1 = m_dtTable.Rows.Find(new string[] { datSale2.Rows[i]["ccode"].ToString(), datSale2.Rows[i]["gcode"].ToString() });
+                                customerRow = m_dtTable.Rows.Find(new string[] { datLastDate2.Rows[i]["ccode"].ToString(), datLastDate2.Rows[i]["gcode"].ToString() });
                             else
-                                dr1 = m_dtTable.Rows.Find(datSale2.Rows[i]["ccode"].ToString());
-                            if (dr1 != null) {
-                                TimeSpan ts = DateTime.Now - Convert.ToDateTime(datSale2.Rows[i]["dealdate"].ToString());
-                                dr1["delay_day2"] = ts.Days;
-                                dr1["last_dealdate2"] = String.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(datSale2.Rows[i]["dealdate"].ToString()));
+                                customerRow = m_dtTable.Rows.Find(datLastDate2.Rows[i]["ccode"].ToString());
+                            if (customerRow != null) {
+                                TimeSpan sinceLastDeal = DateTime.Now - Convert.ToDateTime(datLastDate2.Rows[i]["dealdate"].ToString());
+                                customerRow["delay_day2"] = sinceLastDeal.Days;
+                                customerRow["last_dealdate2"] = String.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(datLastDate2.Rows[i]["dealdate"].ToString()));
                             }
                         }
                     }
                 }
             }
             else if (isChecked[0]) {
-                int index = int.Parse(m_cfgForm.GetValue("미수_미불금현황_지연일계산기준", "0"));
-                string strSaleTable = string.Empty;
-                string strRecvTable = string.Empty;
+                int delayBasis = int.Parse(m_cfgForm.GetValue("미수_미불금현황_지연일계산기준", "0"));
+                string strDateTable1 = string.Empty;
+                string strDateTable2 = string.Empty;
                 string strDateColumn1 = string.Empty;
                 string strDateColumn2 = string.Empty;
 
-                if (index == 0) {
-                    strSaleTable = m_TableName2;
-                    strRecvTable = m_TableName_M;
+                if (delayBasis == 0) {
+                    strDateTable1 = m_TableName2;
+                    strDateTable2 = m_TableName_M;
                     strDateColumn1 = "last_dealdate";
                     strDateColumn2 = "last_dealdate2";
                 }
                 else {
-                    strSaleTable = m_TableName_M;
-                    strRecvTable = m_TableName2;
+                    strDateTable1 = m_TableName_M;
+                    strDateTable2 = m_TableName2;
                     strDateColumn1 = "last_dealdate2";
                     strDateColumn2 = "last_dealdate";
                 }
 
                 string strWhere = string.Empty;
 
-                DataColumn adddealcol = new DataColumn("last_dealdate", typeof(System.String));
-                m_dtTable.Columns.Add(adddealcol);
+                DataColumn lastDealdateColumn = new DataColumn("last_dealdate", typeof(System.String));
+                m_dtTable.Columns.Add(lastDealdateColumn);
 
-                DataColumn adddealcol2 = new DataColumn("last_dealdate2", typeof(System.String));
-                m_dtTable.Columns.Add(adddealcol2);
+                DataColumn lastDealdate2Column = new DataColumn("last_dealdate2", typeof(System.String));
+                m_dtTable.Columns.Add(lastDealdate2Column);
 
                 string strIN = "";
 
@@ -2570,49 +2570,49 @@ namespace J3Main {
                     if (dataGrid1.Columns["last_dealdate"].Visible || dataGrid1.Columns["delay_day"].Visible) {
                         strSql += "SELECT s.ccode AS ccode, MAX(s.dealdate) AS dealdate";
                         if (isChecked[7]) {
-                            if (index == 0)
+                            if (delayBasis == 0)
                                 strSql += ",  s.gcode AS gcode";
                             else
                                 strSql += ", sd.gcode AS gcode";
                         }
-                        strSql += string.Format(" FROM {0} AS s", strSaleTable);
-                        if (index == 1) {
+                        strSql += string.Format(" FROM {0} AS s", strDateTable1);
+                        if (delayBasis == 1) {
                             strSql += string.Format(" INNER JOIN {0} AS sd ON s.midx = sd.midx", m_TableName_D);
                         }
                         strSql += " WHERE";
                         strSql += strIN;
-                        if (index == 0) 
+                        if (delayBasis == 0) 
                             strSql += " AND s.total <> 0 ";
                         strSql += "GROUP BY s.ccode";
                         if (isChecked[7]) {
-                            if (index == 0)
+                            if (delayBasis == 0)
                                 strSql += ", s.gcode";
                             else
                                 strSql += ", sd.gcode";
                         }
 
-                        DataTable datSale = GVar.Db.GetDataTable(strSql, true, false);
+                        DataTable datLastDate1 = GVar.Db.GetDataTable(strSql, true, false);
 
-                        if (datSale != null) {
+                        if (datLastDate1 != null) {
                             if (isChecked[7]) {
-                                GVar.Db.CreateTablePrimaryKey(datSale, new System.String[] { "ccode", "gcode" });
+                                GVar.Db.CreateTablePrimaryKey(datLastDate1, new System.String[] { "ccode", "gcode" });
                                 GVar.Db.CreateTablePrimaryKey(m_dtTable, new System.String[] { "code", "gcode" });
                             }
                             else {
-                                GVar.Db.CreateTablePrimaryKey(datSale, new System.String[] { "ccode" });
+                                GVar.Db.CreateTablePrimaryKey(datLastDate1, new System.String[] { "ccode" });
                                 GVar.Db.CreateTablePrimaryKey(m_dtTable, new System.String[] { "code" });
                             }
 
-                            for (int i = 0; i < datSale.Rows.Count; i++) {
-                                DataRow dr1 = null;
+                            for (int i = 0; i < datLastDate1.Rows.Count; i++) {
+                                DataRow customerRow = null;
                                 if (isChecked[7])
-                                    dr1 = m_dtTable.Rows.Find(new string[] { datSale.Rows[i]["ccode"].ToString(), datSale.Rows[i]["gcode"].ToString() });
+                                    customerRow = m_dtTable.Rows.Find(new string[] { datLastDate1.Rows[i]["ccode"].ToString(), datLastDate1.Rows[i]["gcode"].ToString() });
                                 else
-                                    dr1 = m_dtTable.Rows.Find(datSale.Rows[i]["ccode"].ToString());
-                                if (dr1 != null) {
-                                    TimeSpan ts = DateTime.Now - Convert.ToDateTime(datSale.Rows[i]["dealdate"].ToString());
-                                    dr1["delay_day"] = ts.Days;
-                                    dr1[strDateColumn1] = String.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(datSale.Rows[i]["dealdate"].ToString()));
+                                    customerRow = m_dtTable.Rows.Find(datLastDate1.Rows[i]["ccode"].ToString());
+                                if (customerRow != null) {
+                                    TimeSpan sinceLastDeal = DateTime.Now - Convert.ToDateTime(datLastDate1.Rows[i]["dealdate"].ToString());
+                                    customerRow["delay_day"] = sinceLastDeal.Days;
+                                    customerRow[strDateColumn1] = String.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(datLastDate1.Rows[i]["dealdate"].ToString()));
                                 }
                             }
                         }
@@ -2622,46 +2622,46 @@ namespace J3Main {
                         strSql = "";
                         strSql += "SELECT s.ccode AS ccode, MAX(s.dealdate) AS dealdate";
                         if (isChecked[7]) {
-                            if (index == 1) 
+                            if (delayBasis == 1) 
                                 strSql += ",  s.gcode AS gcode";
                             else
                                 strSql += ", sd.gcode AS gcode";
                         }
-                        strSql += string.Format(" FROM {0} AS s", strRecvTable);
-                        if (index == 0)
+                        strSql += string.Format(" FROM {0} AS s", strDateTable2);
+                        if (delayBasis == 0)
                             strSql += string.Format(" INNER JOIN {0} AS sd ON s.midx = sd.midx", m_TableName_D);
                         strSql += " WHERE";
                         strSql += strIN;
-                        if (index == 1) 
+                        if (delayBasis == 1) 
                             strSql += " AND s.total <> 0 ";
                         strSql += "GROUP BY s.ccode";
                         if (isChecked[7]) {
-                            if (index == 1)
+                            if (delayBasis == 1)
                                 strSql += ", s.gcode";
                             else
                                 strSql += ", sd.gcode";
                         }
 
-                        DataTable datSale2 = GVar.Db.GetDataTable(strSql, true, false);
+                        DataTable datLastDate2 = GVar.Db.GetDataTable(strSql, true, false);
 
-                        if (datSale2 != null) {
+                        if (datLastDate2 != null) {
                             if (isChecked[7]) {
-                                GVar.Db.CreateTablePrimaryKey(datSale2, new System.String[] { "ccode", "gcode" });
+                                GVar.Db.CreateTablePrimaryKey(datLastDate2, new System.String[] { "ccode", "gcode" });
                                 GVar.Db.CreateTablePrimaryKey(m_dtTable, new System.String[] { "code", "gcode" });
                             }
                             else {
-                                GVar.Db.CreateTablePrimaryKey(datSale2, new System.String[] { "ccode" });
+                                GVar.Db.CreateTablePrimaryKey(datLastDate2, new System.String[] { "ccode" });
                                 GVar.Db.CreateTablePrimaryKey(m_dtTable, new System.String[] { "code" });
                             }
 
-                            for (int i = 0; i < datSale2.Rows.Count; i++) {
-                                DataRow dr1 = null;
+                            for (int i = 0; i < datLastDate2.Rows.Count; i++) {
+                                DataRow customerRow = null;
                                 if (isChecked[7])
-                                    dr1 = m_dtTable.Rows.Find(new string[] { datSale2.Rows[i]["ccode"].ToString(), datSale2.Rows[i]["gcode"].ToString() });
+                                    customerRow = m_dtTable.Rows.Find(new string[] { datLastDate2.Rows[i]["ccode"].ToString(), datLastDate2.Rows[i]["gcode"].ToString() });
                                 else
-                                    dr1 = m_dtTable.Rows.Find(datSale2.Rows[i]["ccode"].ToString());
-                                if (dr1 != null) {
-                                    dr1[strDateColumn2] = String.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(datSale2.Rows[i]["dealdate"].ToString()));
+                                    customerRow = m_dtTable.Rows.Find(datLastDate2.Rows[i]["ccode"].ToString());
+                                if (customerRow != null) {
+                                    customerRow[strDateColumn2] = String.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(datLastDate2.Rows[i]["dealdate"].ToString()));
                                 }
                             }
                         }
