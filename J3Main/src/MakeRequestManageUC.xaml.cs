@@ -1090,7 +1090,7 @@ namespace J3Main
 
             if (IsErpStyle)
             {
-                ProductDalvazoFindWindow.Params param = new ProductDalvazoFindWindow.Params(((ValidationEventArgs)(e)).Value == null ? string.Empty : ((ValidationEventArgs)(e)).Value.ToString());
+                ProductDalvazoFindWindow.Params param = new ProductDalvazoFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
                 param.IsAllowProdAddNew = false;
                 param.Ccode = this.fbCustomer.GetCodeToInt(0);
                 param.BizMode = BizMode.SALE;
@@ -1102,7 +1102,7 @@ namespace J3Main
             }
             else if (!IsDeleteProduct)
             {
-                ProductFindWindow.Params param = new ProductFindWindow.Params(((ValidationEventArgs)(e)).Value == null ? string.Empty : ((ValidationEventArgs)(e)).Value.ToString());
+                ProductFindWindow.Params param = new ProductFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
                 param.IsAllowProdAddNew = false;
                 param.Ccode = this.fbCustomer.GetCodeToInt(0);
                 param.BizMode = BizMode.SALE;
@@ -1114,7 +1114,7 @@ namespace J3Main
             }
             else
             {
-                ProductInformalFindWindow.Params param = new ProductInformalFindWindow.Params(((ValidationEventArgs)(e)).Value == null ? string.Empty : ((ValidationEventArgs)(e)).Value.ToString());
+                ProductInformalFindWindow.Params param = new ProductInformalFindWindow.Params(e.Value == null ? string.Empty : e.Value.ToString());
                 param.IsAllowProdAddNew = false;
                 param.Ccode = this.fbCustomer.GetCodeToInt(0);
                 param.BizMode = BizMode.SALE;

@@ -827,34 +827,34 @@ namespace J3Main
         #region 도킹 메뉴설정...
         private void dockManager_Naver_ShowingMenu(object sender, DevExpress.Xpf.Docking.Base.ShowingMenuEventArgs e)
         {
-            DevExpress.Xpf.Docking.ItemContextMenu iMenu = ((DevExpress.Xpf.Docking.Base.ShowMenuEventArgs<DevExpress.Xpf.Docking.BaseLayoutElementMenu>)e).Menu as DevExpress.Xpf.Docking.ItemContextMenu;
+            DevExpress.Xpf.Docking.ItemContextMenu iMenu = e.Menu as DevExpress.Xpf.Docking.ItemContextMenu;
             SetMenuState(iMenu);
 
         }
         private void dockManager_Esm_ShowingMenu(object sender, DevExpress.Xpf.Docking.Base.ShowingMenuEventArgs e)
         {
-            DevExpress.Xpf.Docking.ItemContextMenu iMenu = ((DevExpress.Xpf.Docking.Base.ShowMenuEventArgs<DevExpress.Xpf.Docking.BaseLayoutElementMenu>)e).Menu as DevExpress.Xpf.Docking.ItemContextMenu;
+            DevExpress.Xpf.Docking.ItemContextMenu iMenu = e.Menu as DevExpress.Xpf.Docking.ItemContextMenu;
             SetMenuState(iMenu);
         }
         private void dockManager_11st_ShowingMenu(object sender, DevExpress.Xpf.Docking.Base.ShowingMenuEventArgs e)
         {
-            DevExpress.Xpf.Docking.ItemContextMenu iMenu = ((DevExpress.Xpf.Docking.Base.ShowMenuEventArgs<DevExpress.Xpf.Docking.BaseLayoutElementMenu>)e).Menu as DevExpress.Xpf.Docking.ItemContextMenu;
+            DevExpress.Xpf.Docking.ItemContextMenu iMenu = e.Menu as DevExpress.Xpf.Docking.ItemContextMenu;
             SetMenuState(iMenu);
         }
         private void dockManager_Interpark_ShowingMenu(object sender, DevExpress.Xpf.Docking.Base.ShowingMenuEventArgs e)
         {
-            DevExpress.Xpf.Docking.ItemContextMenu iMenu = ((DevExpress.Xpf.Docking.Base.ShowMenuEventArgs<DevExpress.Xpf.Docking.BaseLayoutElementMenu>)e).Menu as DevExpress.Xpf.Docking.ItemContextMenu;
+            DevExpress.Xpf.Docking.ItemContextMenu iMenu = e.Menu as DevExpress.Xpf.Docking.ItemContextMenu;
             SetMenuState(iMenu);
         }
         private void dockManager_Coupang_ShowingMenu(object sender, DevExpress.Xpf.Docking.Base.ShowingMenuEventArgs e)
         {
-            DevExpress.Xpf.Docking.ItemContextMenu iMenu = ((DevExpress.Xpf.Docking.Base.ShowMenuEventArgs<DevExpress.Xpf.Docking.BaseLayoutElementMenu>)e).Menu as DevExpress.Xpf.Docking.ItemContextMenu;
+            DevExpress.Xpf.Docking.ItemContextMenu iMenu = e.Menu as DevExpress.Xpf.Docking.ItemContextMenu;
             SetMenuState(iMenu);
 
         }
         private void dockManager_Obrora_ShowingMenu(object sender, DevExpress.Xpf.Docking.Base.ShowingMenuEventArgs e)
         {
-            DevExpress.Xpf.Docking.ItemContextMenu iMenu = ((DevExpress.Xpf.Docking.Base.ShowMenuEventArgs<DevExpress.Xpf.Docking.BaseLayoutElementMenu>)e).Menu as DevExpress.Xpf.Docking.ItemContextMenu;
+            DevExpress.Xpf.Docking.ItemContextMenu iMenu = e.Menu as DevExpress.Xpf.Docking.ItemContextMenu;
             SetMenuState(iMenu);
         }
         #endregion

@@ -744,9 +744,9 @@ namespace J3Main
                 // A nonzero quantity ticks the row in the checkbox selector, and zero unticks it.
                 // This keeps the selection in step with the entered quantities.
                 if (dblQty != 0)
-                { dataGrid1.SelectItem(((RowEventArgs)e).RowHandle); }
+                { dataGrid1.SelectItem(e.RowHandle); }
                 else
-                { dataGrid1.UnselectItem(((RowEventArgs)e).RowHandle); }
+                { dataGrid1.UnselectItem(e.RowHandle); }
 
             }
             else if ((e.Column.Name == "bowl" || e.Column.Name == "box" || e.Column.Name == "piece"))
@@ -818,9 +818,9 @@ namespace J3Main
                 // Same rule as for qty: the recalculated total decides whether the row stays
                 // selected.
                 if (dblQty != 0)
-                { dataGrid1.SelectItem(((RowEventArgs)e).RowHandle); }
+                { dataGrid1.SelectItem(e.RowHandle); }
                 else
-                { dataGrid1.UnselectItem(((RowEventArgs)e).RowHandle); }
+                { dataGrid1.UnselectItem(e.RowHandle); }
             }
         }
     }

@@ -291,7 +291,7 @@ namespace J3Main
             if (m_prodFindedTable_OpAdd != null && m_prodFindedTable_OpAdd.Rows.Count > 0)
             {
                 DataRow data = null;
-                var row = ((GridRowValidationEventArgs)e).Row as DataRowView;
+                var row = e.Row as DataRowView;
                 var dataRow = row.Row;
                 bool flagValidOk = false;
                 int i = 0;

@@ -23,7 +23,7 @@ namespace J3Main
     {
         private void GridColumn_telno_Validate(object sender, GridCellValidationEventArgs e)
         {
-            string sValue = ((ValidationEventArgs)e).Value == null ? string.Empty : ((ValidationEventArgs)e).Value.ToString();
+            string sValue = e.Value == null ? string.Empty : e.Value.ToString();
 
             // An empty cell is accepted as is; only non-blank input is checked.
             if (string.IsNullOrWhiteSpace(sValue))
@@ -45,8 +45,8 @@ namespace J3Main
 
             if (bHasInvalidChar || !bPhoneFormat)
             {
-                ((ValidationEventArgs)e).IsValid = false;
-                ((ValidationEventArgs)e).ErrorContent =
+                e.IsValid = false;
+                e.ErrorContent =
                     "전화번호 형식이 올바르지 않습니다.\n번호를 확인한 후 다시 입력해 주세요.\n\n휴대전화: 010-1234-5678\n일반전화: 02-1234-5678 / 031-123-4567";
 
                 // The flag keeps repeated validation failures from stacking message boxes; it is

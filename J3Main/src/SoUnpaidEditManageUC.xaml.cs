@@ -556,7 +556,7 @@ namespace J3Main
 						bool bIsSave = false;
 
 						object objValue = e.Value;
-						DataRow dtRow = (((RowEventArgs)e).Row as DataRowView).Row;
+						DataRow dtRow = (e.Row as DataRowView).Row;
 
 						#region Null Check
 						if (objValue == DBNull.Value)

@@ -22,13 +22,13 @@ namespace J3Main
             // This compares object references, not values. Two boxed values that are equal but are
             // separate objects count as a change, so this exit only catches the case where the
             // same instance came back.
-            if (e.OldValue == ((CellValueEventArgs)e).Value)
+            if (e.OldValue == e.Value)
             {
                 return;
             }
             // GetRow returns the view item for the handle. The row cast assumes the grid is bound
             // to a DataView, so every row here is a DataRowView.
-            DataRowView dataRowView = (DataRowView)dataGrid1.GetRow(((RowEventArgs)e).RowHandle);
+            DataRowView dataRowView = (DataRowView)dataGrid1.GetRow(e.RowHandle);
             // m_isChangedRow marks an event raised by this class's own row writes or rollbacks.
             // Such an event is swallowed once, and the flag is cleared so the next user edit is
             // handled normally.
@@ -58,7 +58,7 @@ namespace J3Main
             // row that fails the check has its changes rolled back through RowRejectChanges.
             if (!CheckEditable(dataRowView.Row, 0))
             {
-                RowRejectChanges(dataRowView.Row, ((RowEventArgs)e).RowHandle);
+                RowRejectChanges(dataRowView.Row, e.RowHandle);
                 dataGrid1.View.HideEditor();
                 return;
             }
@@ -83,7 +83,7 @@ namespace J3Main
                 if (!DbObject.ExpriationStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, 2, out msgText, dataRowView.Row["nidx"].ToString(), false))
                 {
                     MessageBox.Show(msgText, "소비기한상품");
-                    RowRejectChanges(dataRowView.Row, ((RowEventArgs)e).RowHandle);
+                    RowRejectChanges(dataRowView.Row, e.RowHandle);
                     return;
                 }
             }
@@ -95,22 +95,22 @@ namespace J3Main
                 if (!DbObject.MjLotStockTable.DBCheckUpdateOrDeleteYn(GVar.Db, 2, out msgText, dataRowView.Row["nidx"].ToString(), false))
                 {
                     MessageBox.Show(msgText, "로트번호상품");
-                    RowRejectChanges(dataRowView.Row, ((RowEventArgs)e).RowHandle);
+                    RowRejectChanges(dataRowView.Row, e.RowHandle);
                     return;
                 }
             }
             // The norm column is refused only when it is also the grid's current column. Editing
             // it directly restores the old value, and because that restore writes to the row, this
             // handler fires again for the write.
-            if (((CellValueEventArgs)e).Column.FieldName == "norm" && dataGrid1.CurrentColumn.FieldName == "norm")
+            if (e.Column.FieldName == "norm" && dataGrid1.CurrentColumn.FieldName == "norm")
             {
                 MessageBox.Show(Properties.Resources.Str04969, GMod.GetApplicationProductName());
-                dataRowView.Row[((CellValueEventArgs)e).Column.FieldName] =  e.OldValue;
+                dataRowView.Row[e.Column.FieldName] =  e.OldValue;
                 return;
             }
             // A direct edit of stockprice is refused, but the new value is not rolled back here.
             // Only the editor is closed.
-            if (((CellValueEventArgs)e).Column.FieldName == "stockprice" && dataGrid1.CurrentColumn.FieldName == "stockprice")
+            if (e.Column.FieldName == "stockprice" && dataGrid1.CurrentColumn.FieldName == "stockprice")
             {
                 MessageBox.Show(Properties.Resources.Str04960, GMod.GetApplicationProductName());
                 if (dataGrid1.View.ActiveEditor != null)
@@ -121,7 +121,7 @@ namespace J3Main
             }
             // Clearing mdeqsuply to an empty string ends handling at once, so no save happens for
             // that change.
-            if (((CellValueEventArgs)e).Column.FieldName == "mdeqsuply" && e.OldValue != ((CellValueEventArgs)e).Value && ((CellValueEventArgs)e).Value.ToString().Equals(""))
+            if (e.Column.FieldName == "mdeqsuply" && e.OldValue != e.Value && e.Value.ToString().Equals(""))
             {
                 return;
             }
@@ -144,20 +144,20 @@ namespace J3Main
                     // Changing the outer code (ocode_i or ocode_o) picks the first warehouse under
                     // it, then that warehouse's rack, then the rack's case. The _i and _o suffixes
                     // choose which side of the row, inbound or outbound, is filled.
-                    if (((CellValueEventArgs)e).Column.FieldName == "ocode_i" || ((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                    if (e.Column.FieldName == "ocode_i" || e.Column.FieldName == "ocode_o")
                     {
                         int firstData = 0;
                         string strRes = string.Empty;
                         string columnName = "sname_i";
                         string columnName2 = "scode_i";
-                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        if (e.Column.FieldName == "ocode_o")
                         {
                             columnName = "sname_o";
                             columnName2 = "scode_o";
                         }
                         // The new cell value is parsed with int.Parse, so a non-numeric or empty
                         // value throws here.
-                        firstData = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out strRes, false);
+                        firstData = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out strRes, false);
                         int rcode = 0;
                         string rackName = string.Empty;
                         string columnName3 = "rname_i";
@@ -165,8 +165,8 @@ namespace J3Main
                         // GetRcode and GetRCcode return -1 when no rack or rack case can be
                         // resolved. In that case nothing is written back and the user is asked to
                         // pick one.
-                        rcode = GetRcode(int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), firstData, out rackName);
-                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        rcode = GetRcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), firstData, out rackName);
+                        if (e.Column.FieldName == "ocode_o")
                         {
                             columnName3 = "rname_o";
                             columnName4 = "rcode_o";
@@ -188,7 +188,7 @@ namespace J3Main
                         string columnName5 = "rcname_i";
                         string columnName6 = "rccode_i";
                         rccode = GetRCcode(rcode, out rcname);
-                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        if (e.Column.FieldName == "ocode_o")
                         {
                             columnName5 = "rcname_o";
                             columnName6 = "rccode_o";
@@ -207,7 +207,7 @@ namespace J3Main
                         // codes are compared with the opposite side's stored values. When
                         // warehouse, rack, outer code and rack case all match, the move would have
                         // the same source and target and is refused.
-                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        if (e.Column.FieldName == "ocode_o")
                         {
                             if (firstData.ToString() == dataRowView.Row["scode_i"].ToString() && rcode.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
@@ -233,24 +233,24 @@ namespace J3Main
                         // Every write goes through the list index of the row handle. Row handles
                         // follow the grid's sort and filter, while m_dtTable.Rows follows source
                         // order.
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName2] = firstData;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName] = strRes;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName4] = rcode;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName3] = rackName;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName6] = rccode;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName5] = rcname;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName2] = firstData;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName] = strRes;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName4] = rcode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName3] = rackName;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName6] = rccode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName5] = rcname;
                     }
                     // Changing the warehouse (scode_i or scode_o) keeps the outer code and
                     // re-derives rack and rack case from it. The same -1 and same-location rules
                     // apply.
-                    if (((CellValueEventArgs)e).Column.FieldName == "scode_i" || ((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                    if (e.Column.FieldName == "scode_i" || e.Column.FieldName == "scode_o")
                     {
                         int rcode2 = 0;
                         string rackName2 = string.Empty;
                         string columnName7 = "rname_i";
                         string columnName8 = "rcode_i";
                         string columnName9 = "ocode_i";
-                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        if (e.Column.FieldName == "scode_o")
                         {
                             columnName7 = "rname_o";
                             columnName8 = "rcode_o";
@@ -258,7 +258,7 @@ namespace J3Main
                         }
                         // The outer code is read from the same side as the edited warehouse. Both
                         // values must parse as int.
-                        rcode2 = GetRcode(int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, columnName9).ToString()), int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out rackName2);
+                        rcode2 = GetRcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, columnName9).ToString()), int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out rackName2);
                         if (rcode2 == -1)
                         {
                             MessageBox.Show("[랙]을 선택하여 주십시오.", GMod.GetApplicationProductName());
@@ -273,7 +273,7 @@ namespace J3Main
                         string rcname2 = string.Empty;
                         string columnName10 = "rcname_i";
                         string columnName11 = "rccode_i";
-                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        if (e.Column.FieldName == "scode_o")
                         {
                             columnName10 = "rcname_o";
                             columnName11 = "rccode_o";
@@ -289,7 +289,7 @@ namespace J3Main
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        if (e.Column.FieldName == "scode_o")
                         {
                             if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && rcode2.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode2.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
@@ -312,24 +312,24 @@ namespace J3Main
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName8] = rcode2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName7] = rackName2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName11] = rccode2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName10] = rcname2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName8] = rcode2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName7] = rackName2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName11] = rccode2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName10] = rcname2;
                     }
                     // Changing the rack re-derives only the rack case for that side.
-                    if (((CellValueEventArgs)e).Column.FieldName == "rcode_i" || ((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                    if (e.Column.FieldName == "rcode_i" || e.Column.FieldName == "rcode_o")
                     {
                         int rccode3 = 0;
                         string rcname3 = string.Empty;
                         string columnName12 = "rcname_i";
                         string columnName13 = "rccode_i";
-                        if (((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                        if (e.Column.FieldName == "rcode_o")
                         {
                             columnName12 = "rcname_o";
                             columnName13 = "rccode_o";
                         }
-                        rccode3 = GetRCcode(int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out rcname3);
+                        rccode3 = GetRCcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out rcname3);
                         if (rccode3 == -1)
                         {
                             MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
@@ -340,7 +340,7 @@ namespace J3Main
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        if (((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                        if (e.Column.FieldName == "rcode_o")
                         {
                             if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode3.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
@@ -363,8 +363,8 @@ namespace J3Main
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName13] = rccode3;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName12] = rcname3;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName13] = rccode3;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName12] = rcname3;
                     }
                     // This final guard covers every edited column, including ones not handled
                     // above. If the row ends up with identical inbound and outbound locations, it
@@ -384,20 +384,20 @@ namespace J3Main
                 {
                     // On a new row nothing is validated. The first matching warehouse, rack and
                     // rack case are written straight in, whatever the lookup returns.
-                    if (((CellValueEventArgs)e).Column.FieldName == "ocode_i" || ((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                    if (e.Column.FieldName == "ocode_i" || e.Column.FieldName == "ocode_o")
                     {
                         int num = default(int);
                         string empty = string.Empty;
                         string columnName14 = "sname_i";
                         string columnName15 = "scode_i";
-                        if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                        if (e.Column.FieldName == "ocode_o")
                         {
                             columnName14 = "sname_o";
                             columnName15 = "scode_o";
                         }
-                        num = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty, false);
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName15] = num;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName14] = empty;
+                        num = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out empty, false);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName15] = num;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName14] = empty;
                         // This test is always true on this path, because the whole branch sits
                         // inside the AddonWms check.
                         if (GVar.ConfigDB.AddonWms)
@@ -406,73 +406,73 @@ namespace J3Main
                             string rackName = string.Empty;
                             string columnName16 = "rname_i";
                             string columnName17 = "rcode_i";
-                            if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                            if (e.Column.FieldName == "ocode_o")
                             {
                                 columnName16 = "rname_o";
                                 columnName17 = "rcode_o";
                             }
                             rcode = DbObject.WmsRackTable.GetFirstData(GVar.Db, num, out rackName);
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName17] = rcode;
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName16] = rackName;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName17] = rcode;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName16] = rackName;
                             int rccode = 0;
                             string rcname = string.Empty;
                             string columnName18 = "rcname_i";
                             string columnName19 = "rccode_i";
-                            if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                            if (e.Column.FieldName == "ocode_o")
                             {
                                 columnName18 = "rcname_o";
                                 columnName19 = "rccode_o";
                             }
                             rccode = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, rcode, out rcname);
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName19] = rccode;
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName18] = rcname;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName19] = rccode;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName18] = rcname;
                         }
                     }
-                    if (((CellValueEventArgs)e).Column.FieldName == "scode_i" || ((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                    if (e.Column.FieldName == "scode_i" || e.Column.FieldName == "scode_o")
                     {
                         int num2 = 0;
                         string empty2 = string.Empty;
                         string columnName20 = "rname_i";
                         string columnName21 = "rcode_i";
-                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        if (e.Column.FieldName == "scode_o")
                         {
                             columnName20 = "rname_o";
                             columnName21 = "rcode_o";
                         }
-                        num2 = DbObject.WmsRackTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty2);
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName21] = num2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName20] = empty2;
+                        num2 = DbObject.WmsRackTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out empty2);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName21] = num2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName20] = empty2;
                         int rccode2 = 0;
                         string rcname2 = string.Empty;
                         string columnName22 = "rcname_i";
                         string columnName23 = "rccode_i";
-                        if (((CellValueEventArgs)e).Column.FieldName == "scode_o")
+                        if (e.Column.FieldName == "scode_o")
                         {
                             columnName22 = "rcname_o";
                             columnName23 = "rccode_o";
                         }
                         rccode2 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, num2, out rcname2);
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName23] = rccode2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName22] = rcname2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName23] = rccode2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName22] = rcname2;
                     }
-                    if (((CellValueEventArgs)e).Column.FieldName == "rcode_i" || ((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                    if (e.Column.FieldName == "rcode_i" || e.Column.FieldName == "rcode_o")
                     {
                         int num3 = 0;
                         string empty3 = string.Empty;
                         string columnName24 = "rcname_i";
                         string columnName25 = "rccode_i";
-                        if (((CellValueEventArgs)e).Column.FieldName == "rcode_o")
+                        if (e.Column.FieldName == "rcode_o")
                         {
                             columnName24 = "rcname_o";
                             columnName25 = "rccode_o";
                         }
-                        num3 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out empty3);
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName25] = num3;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName24] = empty3;
+                        num3 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out empty3);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName25] = num3;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName24] = empty3;
                     }
                 }
                 // A change to serialno is always undone and never saved.
-                if (((CellValueEventArgs)e).Column.FieldName == "serialno")
+                if (e.Column.FieldName == "serialno")
                 {
                     dataRowView.Row.RejectChanges();
                     return;
@@ -491,41 +491,41 @@ namespace J3Main
                     }
                     return;
                 }
-                if (((CellValueEventArgs)e).Column.FieldName == "serialno")
+                if (e.Column.FieldName == "serialno")
                 {
                     dataRowView.Row.RejectChanges();
                     return;
                 }
                 // Without WMS only the warehouse is derived from the outer code. Rack columns are
                 // left untouched.
-                if (((CellValueEventArgs)e).Column.FieldName == "ocode_i" || ((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                if (e.Column.FieldName == "ocode_i" || e.Column.FieldName == "ocode_o")
                 {
                     int firstData2 = 0;
                     string strRes2 = string.Empty;
                     string columnName26 = "sname_i";
                     string columnName27 = "scode_i";
-                    if (((CellValueEventArgs)e).Column.FieldName == "ocode_o")
+                    if (e.Column.FieldName == "ocode_o")
                     {
                         columnName26 = "sname_o";
                         columnName27 = "scode_o";
                     }
-                    firstData2 = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, ((CellValueEventArgs)e).Column.FieldName).ToString()), out strRes2, false);
-                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName27] = firstData2;
-                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)][columnName26] = strRes2;
+                    firstData2 = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out strRes2, false);
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName27] = firstData2;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName26] = strRes2;
                 }
             }
             // A quantity edit turns the box, bowl and piece entries into a total quantity. It then
             // checks the input limit and refreshes the price and amounts. An empty entered value
             // skips all of this, and the row is still saved below.
-            if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
+            if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl")
             {
-                if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
+                if (e.Value.ToString() != string.Empty)
                 {
-                    if (dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString() != string.Empty)
+                    if (dataGrid1.GetCellValue(e.RowHandle, "qty").ToString() != string.Empty)
                     {
                         // This parse result is discarded. It only matters in that a non-numeric
                         // qty value throws here.
-                        double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty").ToString());
+                        double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
                     }
                     double num4 = 0.0;
                     double result2 = 0.0;
@@ -535,11 +535,11 @@ namespace J3Main
                     int num6 = 0;
                     // packqty holds pieces per box and bowlpackqty pieces per bowl. ConvertToInt
                     // is used so that empty values become numbers instead of throwing.
-                    num5 = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["packqty"].ToString());
-                    num6 = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["bowlpackqty"].ToString());
-                    if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
+                    num5 = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["packqty"].ToString());
+                    num6 = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["bowlpackqty"].ToString());
+                    if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty_bowl")
                     {
-                        if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
+                        if (e.Value.ToString() != string.Empty)
                         {
                             double result5;
                             double result6;
@@ -550,29 +550,29 @@ namespace J3Main
                             {
                                 if (num5 <= 0 && num6 <= 0)
                                 {
-                                    num4 = double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString());
+                                    num4 = double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
                                 }
                                 else
                                 {
-                                    string text = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString();
-                                    string text2 = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString();
-                                    string text3 = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_bowl").ToString();
-                                    result2 = ((!(text == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString()) : 0.0);
-                                    result3 = ((!(text2 == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString()) : 0.0);
-                                    result4 = ((!(text3 == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_bowl").ToString()) : 0.0);
+                                    string text = dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
+                                    string text2 = dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
+                                    string text3 = dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString();
+                                    result2 = ((!(text == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()) : 0.0);
+                                    result3 = ((!(text2 == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()) : 0.0);
+                                    result4 = ((!(text3 == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString()) : 0.0);
                                     GMod.CalculateBoxToQty(num5, num6, result2, result4, result3, out num4);
                                 }
                             }
                             else if (num5 <= 0)
                             {
-                                num4 = double.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString());
+                                num4 = double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
                             }
                             else
                             {
-                                string text4 = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString();
-                                string text5 = dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString();
-                                result5 = ((!(text4 == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_box").ToString()) : 0.0);
-                                result6 = ((!(text5 == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "qty_ea").ToString()) : 0.0);
+                                string text4 = dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
+                                string text5 = dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
+                                result5 = ((!(text4 == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()) : 0.0);
+                                result6 = ((!(text5 == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()) : 0.0);
                                 GMod.CalculateBoxToQty(num5, result5, result6, out num4);
                             }
                         }
@@ -580,12 +580,12 @@ namespace J3Main
                         {
                             // This branch cannot be reached, because the enclosing test already
                             // requires a non-empty value.
-                            num4 = double.Parse(((CellValueEventArgs)e).Value.ToString());
+                            num4 = double.Parse(e.Value.ToString());
                         }
                     }
                     else
                     {
-                        num4 = double.Parse(((CellValueEventArgs)e).Value.ToString());
+                        num4 = double.Parse(e.Value.ToString());
                     }
                     // IsCheckQtyInputLimit returns a list: item 0 is a bool as text, item 1 is the
                     // message. A quantity outside the limit is rolled back and not saved.
@@ -597,37 +597,37 @@ namespace J3Main
                         dataRowView.Row.RejectChanges();
                         return;
                     }
-                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"] = num4;
-                    if (((CellValueEventArgs)e).Column.FieldName == "qty_box" || ((CellValueEventArgs)e).Column.FieldName == "qty_ea" || ((CellValueEventArgs)e).Column.FieldName == "qty" || ((CellValueEventArgs)e).Column.FieldName == "qty_bowl")
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"] = num4;
+                    if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl")
                     {
-                        if (((CellValueEventArgs)e).Value.ToString() != string.Empty)
+                        if (e.Value.ToString() != string.Empty)
                         {
                             // The unit buy price depends on the product, the outbound warehouse,
                             // the deal date, the quantity and the row's nidx. dealdate must parse
                             // as a date.
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"] = GetBuyPrice(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "pcode").ToString(), dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "scode_o").ToString(), DateTime.Parse(dataGrid1.GetCellValue(((RowEventArgs)e).RowHandle, "dealdate").ToString()), num4, GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["nidx"].ToString()));
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"] = GetBuyPrice(dataGrid1.GetCellValue(e.RowHandle, "pcode").ToString(), dataGrid1.GetCellValue(e.RowHandle, "scode_o").ToString(), DateTime.Parse(dataGrid1.GetCellValue(e.RowHandle, "dealdate").ToString()), num4, GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["nidx"].ToString()));
                             // Both amounts keep a fractional qty. For example, a qty of 2.5 at a
                             // price of 100 gives 250.
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"].ToString());
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleprice"].ToString());
                             // When the total qty is edited directly, the box, bowl and piece
                             // breakdown is recomputed. BeginDataUpdate and EndDataUpdate batch
                             // those writes so the grid refreshes once.
-                            if (((CellValueEventArgs)e).Column.FieldName == "qty")
+                            if (e.Column.FieldName == "qty")
                             {
                                 dataGrid1.BeginDataUpdate();
                                 if (GVar.IsBowlUse)
                                 {
                                     GMod.CalculateQtyToBox(num4, num5, num6, out result2, out result4, out result3);
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_box"] = result2;
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_bowl"] = result4;
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_ea"] = result3;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = result2;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_bowl"] = result4;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = result3;
                                 }
                                 else
                                 {
                                     GMod.CalculateQtyToBox(num4, num5, out result2, out result3);
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_box"] = result2;
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty_ea"] = result3;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = result2;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = result3;
                                 }
                                 dataGrid1.EndDataUpdate();
                             }
@@ -637,17 +637,17 @@ namespace J3Main
                     // saving.
                     if (GVar.ConfigDB.AddonRenlevik && GVar.ConfigDB.OptUdiEasy)
                     {
-                        RefreshRowRenlevikSuply(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]);
+                        RefreshRowRenlevikSuply(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]);
                     }
                 }
             }
-            DataRow dataRow = ((DataRowView)((RowEventArgs)e).Row).Row;
-            int listIndexByRowHandle = dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle);
+            DataRow dataRow = ((DataRowView)e.Row).Row;
+            int listIndexByRowHandle = dataGrid1.GetListIndexByRowHandle(e.RowHandle);
             // A row without an nidx is saved only when the product name (pname) was edited. Other
             // edits to an unsaved row end here without saving.
             if (dataRow["nidx"] == null || dataRow["nidx"].ToString() == "0" || dataRow["nidx"].ToString() == "")
             {
-                if (((CellValueEventArgs)e).Column.FieldName != "pname")
+                if (e.Column.FieldName != "pname")
                 {
                     return;
                 }
@@ -687,14 +687,14 @@ namespace J3Main
             }
             else if (RecSave(dataRow))
             {
-                m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["price"].ToString());
-                m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]["saleprice"].ToString());
+                m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"].ToString());
+                m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleamount"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["saleprice"].ToString());
                 FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
             }
             // This refresh runs whenever the Renlevik add-on is on, even when the row was not saved.
             if (GVar.ConfigDB.AddonRenlevik)
             {
-                RefreshRowRenlevikSuply(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(((RowEventArgs)e).RowHandle)]);
+                RefreshRowRenlevikSuply(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]);
             }
             // AcceptChanges commits the whole table, so any pending change on other rows can no
             // longer be rolled back with RejectChanges.

@@ -530,8 +530,8 @@ namespace J3Main
 		private void GridColumn_Business_dist_Validate(object sender, GridCellValidationEventArgs e)
 		{
 			if (dataGrid1.IsEnterKeyPressed == false) { return; }
-			string _str = ((ValidationEventArgs)e).Value == null ? string.Empty : ((ValidationEventArgs)e).Value.ToString();
-			DataRow _dr = ((DataRowView)((GridRowValidationEventArgs)e).Row).Row;
+			string _str = e.Value == null ? string.Empty : e.Value.ToString();
+			DataRow _dr = ((DataRowView)e.Row).Row;
 			DistanceTypeWindow _w = new DistanceTypeWindow(new DistanceTypeWindow.Params("") { FindText = _str });
 			_w.Owner = this.Owner;
 			if (_w.ShowDialog() == true)
@@ -575,10 +575,10 @@ namespace J3Main
 		private void GridColumn_Commute_dist_Validate(object sender, GridCellValidationEventArgs e)
 		{
 			if (dataGrid1.IsEnterKeyPressed == false) { return; }
-			string _str = ((ValidationEventArgs)e).Value == null ? string.Empty : ((ValidationEventArgs)e).Value.ToString();
+			string _str = e.Value == null ? string.Empty : e.Value.ToString();
 			if (_str != string.Empty)
 			{
-				DataRow _dr = ((DataRowView)((GridRowValidationEventArgs)e).Row).Row;
+				DataRow _dr = ((DataRowView)e.Row).Row;
 				var _beforeDistance = _dr["commute_dist"].ToString();
 				string _sql;
 
@@ -738,10 +738,10 @@ namespace J3Main
 		private void GridColumn_Distance_Validate(object sender, GridCellValidationEventArgs e)
 		{
 			if (dataGrid1.IsEnterKeyPressed == false) { return; }
-			string _str = ((ValidationEventArgs)e).Value == null ? string.Empty : ((ValidationEventArgs)e).Value.ToString();
+			string _str = e.Value == null ? string.Empty : e.Value.ToString();
 			if (_str != string.Empty)
 			{
-				DataRow _dr = ((DataRowView)((GridRowValidationEventArgs)e).Row).Row;
+				DataRow _dr = ((DataRowView)e.Row).Row;
 				var _beforeDistance = _dr["distance"].ToString();
 				string _sql;
 
