@@ -162,7 +162,7 @@ namespace J3Main {
             box.Text = GMod.ConvertToDouble(sValue).ToString("N" + box.DecimalPlaces);
         }
         Double GetTextBoxValue(String sTextBox) {
-            return GMod.ConvertToDouble(((TextBox)(MjWpfControls.MjNumericBox)this.FindName(sTextBox)).Text);
+            return GMod.ConvertToDouble(((MjWpfControls.MjNumericBox)this.FindName(sTextBox)).Text);
         }
 
         public void SaveData() {

@@ -227,7 +227,7 @@ namespace J3Main
 			// Subtotal rows are grouped on comp_name. The ORDER BY sorts by comp_name first so
 			// that each customer's rows are next to each other before subtotals are added.
 			dataGrid1.AddSubTotalRowSingleIndicate(dataTable, "comp_name", totalColumns, Properties.Resources.Str04549, "", false);
-			((GridControl)dataGrid1).View.Focus();
+			dataGrid1.View.Focus();
 		}
 
 		private void RefreshSheet2()
@@ -268,7 +268,7 @@ namespace J3Main
 			// Detail rows get a subtotal per sale (midx) and show comp_name as the label. This
 			// relies on the ORDER BY keeping each midx's lines together.
 			dataGrid2.AddSubTotalRowSingleIndicate(dataTable, "midx", totalColumns, Properties.Resources.Str04549, "comp_name", false);
-			((GridControl)dataGrid2).View.Focus();
+			dataGrid2.View.Focus();
 		}
 
 		private void btnPrint_Click(object sender, RoutedEventArgs e)
