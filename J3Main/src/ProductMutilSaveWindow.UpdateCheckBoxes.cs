@@ -18,14 +18,13 @@ namespace J3Main
   {
     private void btnProdCateGroup2_Click(object sender, RoutedEventArgs e)
     {
-      bool? nullable = new ProductCategoryGroupManageWindow(1)
+      bool? dialogResult = new ProductCategoryGroupManageWindow(1)
       {
         Owner = this
       }.ShowDialog();
-      bool flag = true;
       // The combo boxes are refilled only on a true dialog result, and each keeps its current
       // selection.
-      if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
+      if (dialogResult.GetValueOrDefault() == true & dialogResult.HasValue)
       {
         FillComboBoxUtil.Fill(cmbProdCateGroup1, ProductCategoryGroupTable.GetFillComboBoxData("product_category2"), FillComboBoxUtil.TopItemType.NONE, cmbProdCateGroup1.SelectedValue);
         FillComboBoxUtil.Fill(cmbProdCateGroup2, ProductCategoryGroupTable.GetFillComboBoxData("product_category3"), FillComboBoxUtil.TopItemType.NONE, cmbProdCateGroup2.SelectedValue);
@@ -36,9 +35,8 @@ namespace J3Main
     {
       ProductMakerManageWindow productMakerManageWindow = new ProductMakerManageWindow(ProductMakerOrUnit.MAKER_MANGE, false);
       productMakerManageWindow.Owner = this;
-      bool? nullable = productMakerManageWindow.ShowDialog();
-      bool flag = true;
-      if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
+      bool? dialogResult = productMakerManageWindow.ShowDialog();
+      if (dialogResult.GetValueOrDefault() == true & dialogResult.HasValue)
       {
         FillComboBoxUtil.Fill(cmbMaker, ProductMakerTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbMaker.SelectedValue);
         // A Code_Result of 0 means nothing was chosen in the dialog, so the current selection is
@@ -64,178 +62,165 @@ namespace J3Main
     /// </summary>
     private void chkAllCheck_Click(object sender, RoutedEventArgs e)
     {
-      bool flag1 = true;
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field))
+      bool followsAll = true;
+      foreach (CheckBox checkBox in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field))
       {
-        flag1 = true;
+        followsAll = true;
         // Flags, percent options, delete options and the "all" boxes themselves are left out, so
         // "all" never starts a delete or a percent change.
-        switch (visualChildren.Name)
+        switch (checkBox.Name)
         {
           case "chkEord_hidden":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chkEord_Stop_yn":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chkHideData":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chkAllCheck":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chkAllOffice":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chk_SalePrice_Pct":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chk_BuyPrice_Pct":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chk_BasePrice_Pct":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chk_Cust_Delete":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chk_Load_Delete":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chk_Optimum_Delete":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chkEord_infinite_Stock":
-            flag1 = false;
+            followsAll = false;
             break;
           case "chkEord_IsBoxOnlyOrd":
-            flag1 = false;
+            followsAll = false;
             break;
         }
-        if (flag1)
+        if (followsAll)
         {
           if (chkAllCheck.IsChecked.GetValueOrDefault() == true && chkAllCheck.IsChecked.HasValue)
           {
-            visualChildren.IsChecked = new bool?(true);
+            checkBox.IsChecked = new bool?(true);
           }
           else
           {
-            visualChildren.IsChecked = new bool?(false);
+            checkBox.IsChecked = new bool?(false);
           }
-          SetIsEnabled(visualChildren);
+          SetIsEnabled(checkBox);
         }
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(tab1))
+      foreach (CheckBox checkBox in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(tab1))
       {
-        bool? isChecked = chkAllCheck.IsChecked;
-        bool flag2 = true;
-        if (isChecked.GetValueOrDefault() == flag2 & isChecked.HasValue)
+        bool? allChecked = chkAllCheck.IsChecked;
+        if (allChecked.GetValueOrDefault() == true & allChecked.HasValue)
         {
-          visualChildren.IsChecked = new bool?(true);
+          checkBox.IsChecked = new bool?(true);
         }
         else
         {
-          visualChildren.IsChecked = new bool?(false);
+          checkBox.IsChecked = new bool?(false);
         }
-        SetIsEnabled(visualChildren);
+        SetIsEnabled(checkBox);
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab2))
+      foreach (CheckBox checkBox in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab2))
       {
-        bool flag2 = true;
-        if (visualChildren.Name == "chk_Cust_Delete")
+        bool follows = true;
+        if (checkBox.Name == "chk_Cust_Delete")
         {
-          flag2 = false;
+          follows = false;
         }
-        if (flag2)
+        if (follows)
         {
-          bool? isChecked;
           if (chkAllCheck.IsChecked.GetValueOrDefault() == true && chkAllCheck.IsChecked.HasValue)
           {
-            visualChildren.IsChecked = new bool?(true);
+            checkBox.IsChecked = new bool?(true);
           }
           else
           {
-            visualChildren.IsChecked = new bool?(false);
+            checkBox.IsChecked = new bool?(false);
           }
-          SetIsEnabled(visualChildren);
-          if (visualChildren.Name == "chk_Cust")
+          SetIsEnabled(checkBox);
+          if (checkBox.Name == "chk_Cust")
           {
-            CheckBox checkBox = chk_Cust_Delete;
-            isChecked = chk_Cust.IsChecked;
             // Uses .Value directly. The delete option can only be used while its own list box is
             // ticked.
-            int num = isChecked.Value ? 1 : 0;
-            checkBox.IsEnabled = num != 0;
+            chk_Cust_Delete.IsEnabled = chk_Cust.IsChecked.Value;
           }
         }
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab3))
+      foreach (CheckBox checkBox in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab3))
       {
-        bool flag2 = true;
-        if (visualChildren.Name == "chk_Load_Delete")
+        bool follows = true;
+        if (checkBox.Name == "chk_Load_Delete")
         {
-          flag2 = false;
+          follows = false;
         }
-        if (flag2)
+        if (follows)
         {
-          bool? isChecked;
           if (chkAllCheck.IsChecked.GetValueOrDefault() == true && chkAllCheck.IsChecked.HasValue)
           {
-            visualChildren.IsChecked = new bool?(true);
+            checkBox.IsChecked = new bool?(true);
           }
           else
           {
-            visualChildren.IsChecked = new bool?(false);
+            checkBox.IsChecked = new bool?(false);
           }
-          SetIsEnabled(visualChildren);
-          if (visualChildren.Name == "chk_Load")
+          SetIsEnabled(checkBox);
+          if (checkBox.Name == "chk_Load")
           {
-            CheckBox checkBox = chk_Load_Delete;
-            isChecked = chk_Load.IsChecked;
-            int num = isChecked.Value ? 1 : 0;
-            checkBox.IsEnabled = num != 0;
+            chk_Load_Delete.IsEnabled = chk_Load.IsChecked.Value;
           }
         }
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab4))
+      foreach (CheckBox checkBox in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab4))
       {
-        bool flag2 = true;
-        if (visualChildren.Name == "chk_Optimum_Delete")
+        bool follows = true;
+        if (checkBox.Name == "chk_Optimum_Delete")
         {
-          flag2 = false;
+          follows = false;
         }
-        if (flag2)
+        if (follows)
         {
-          bool? isChecked;
           if (chkAllCheck.IsChecked.GetValueOrDefault() == true && chkAllCheck.IsChecked.HasValue)
           {
-            visualChildren.IsChecked = new bool?(true);
+            checkBox.IsChecked = new bool?(true);
           }
           else
           {
-            visualChildren.IsChecked = new bool?(false);
+            checkBox.IsChecked = new bool?(false);
           }
-          SetIsEnabled(visualChildren);
-          if (visualChildren.Name == "chk_Optimum")
+          SetIsEnabled(checkBox);
+          if (checkBox.Name == "chk_Optimum")
           {
-            CheckBox checkBox = chk_Optimum_Delete;
-            isChecked = chk_Optimum.IsChecked;
-            int num = isChecked.Value ? 1 : 0;
-            checkBox.IsEnabled = num != 0;
+            chk_Optimum_Delete.IsEnabled = chk_Optimum.IsChecked.Value;
           }
         }
       }
-      foreach (CheckBox visualChildren in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab5))
+      foreach (CheckBox checkBox in ControlsUtil.FindVisualChildren_Ver2<CheckBox>(field_tab5))
       {
         if (chkAllCheck.IsChecked.GetValueOrDefault() == true && chkAllCheck.IsChecked.HasValue)
         {
-          visualChildren.IsChecked = new bool?(true);
+          checkBox.IsChecked = new bool?(true);
         }
         else
         {
-          visualChildren.IsChecked = new bool?(false);
+          checkBox.IsChecked = new bool?(false);
         }
-        SetIsEnabled(visualChildren);
+        SetIsEnabled(checkBox);
       }
       // The percent options were skipped above, so their enabled state is worked out again from
       // the new price ticks.
@@ -546,9 +531,8 @@ namespace J3Main
     {
       ProductPackageTypeManageWindow typeManageWindow = new ProductPackageTypeManageWindow(false);
       typeManageWindow.Owner = this;
-      bool? nullable = typeManageWindow.ShowDialog();
-      bool flag = true;
-      if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
+      bool? dialogResult = typeManageWindow.ShowDialog();
+      if (dialogResult.GetValueOrDefault() == true & dialogResult.HasValue)
       {
         FillComboBoxUtil.Fill(cmbPackageType, ProductPackageTypeTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.NONE, cmbPackageType.SelectedValue);
         if (typeManageWindow.Code_Result == 0)
@@ -569,17 +553,14 @@ namespace J3Main
     /// </summary>
     private void SetIsEnabled(CheckBox _chk)
     {
-      string name = _chk.Name;
-      string oldValue = name;
-      string newValue = "dcp_";
-      string name2 = oldValue.Replace("chk_", newValue);
+      string panelName = _chk.Name.Replace("chk_", "dcp_");
       // Only panels under "field" are searched. A panel with the matching name placed elsewhere is
       // not touched.
-      foreach (FrameworkElement visualChildren in ControlsUtil.FindVisualChildren_Ver2<DockPanel>(field))
+      foreach (FrameworkElement panel in ControlsUtil.FindVisualChildren_Ver2<DockPanel>(field))
       {
-        if (visualChildren.Name == name2)
+        if (panel.Name == panelName)
         {
-          visualChildren.IsEnabled = _chk.IsChecked.Value;
+          panel.IsEnabled = _chk.IsChecked.Value;
         }
       }
     }
@@ -626,33 +607,33 @@ namespace J3Main
     /// </summary>
     private double CalcPrcie(double _dPrice, double _dRate)
     {
-      double num1 = _dPrice;
-      int result1 = 0;
-      int result2 = 0;
-      int result3;
+      double price = _dPrice;
+      int roundMode = 0;
+      int decimals = 0;
+      int parsed;
       // A missing or non-numeric rounding mode falls back to 0. Any mode outside 0 to 2 leaves the
       // price unscaled and returns it as given.
-      if (int.TryParse(GVar.ConfigDB.GetValue("단가계산_소수점처리", "0"), out result3))
-        result1 = result3;
-      if (int.TryParse(GVar.ConfigDB.GetValue("단가소수점수", "0"), out result3))
-        result2 = result3;
+      if (int.TryParse(GVar.ConfigDB.GetValue("단가계산_소수점처리", "0"), out parsed))
+        roundMode = parsed;
+      if (int.TryParse(GVar.ConfigDB.GetValue("단가소수점수", "0"), out parsed))
+        decimals = parsed;
       // The scale factor is 10 to the decimals count, so 2 decimals gives 100. Multiplying before
       // rounding and dividing after keeps that many places.
-      double num3 = Math.Pow(10.0, (double) result2);
-      switch (result1)
+      double scale = Math.Pow(10.0, (double) decimals);
+      switch (roundMode)
       {
         case 0:
           // The rate is a percentage, so 100 keeps the price and 90 takes off ten percent.
-          num1 = Math.Round(_dPrice * (_dRate / 100.0) * num3) / num3;
+          price = Math.Round(_dPrice * (_dRate / 100.0) * scale) / scale;
           break;
         case 1:
-          num1 = Math.Ceiling(_dPrice * (_dRate / 100.0) * num3) / num3;
+          price = Math.Ceiling(_dPrice * (_dRate / 100.0) * scale) / scale;
           break;
         case 2:
-          num1 = Math.Floor(_dPrice * (_dRate / 100.0) * num3) / num3;
+          price = Math.Floor(_dPrice * (_dRate / 100.0) * scale) / scale;
           break;
       }
-      return num1;
+      return price;
     }
 
     /// <summary>
@@ -662,31 +643,30 @@ namespace J3Main
     /// </summary>
     private void DbSaveBuy(int _iPcode)
     {
-      string memberVer = string.Empty;
-      DataTable _dt = null;
-      bool? isChecked = chk_Cust_Delete.IsChecked;
-      bool flag = false;
-      if (isChecked.GetValueOrDefault() == flag & isChecked.HasValue)
+      string sql = string.Empty;
+      DataTable buyTable = null;
+      bool? deleteChecked = chk_Cust_Delete.IsChecked;
+      if (deleteChecked.GetValueOrDefault() == false & deleteChecked.HasValue)
       {
         if (m_dtTable_Product_Buy == null)
           return;
         // A pcode of -1 is only used here to get an empty table with the product_buy schema.
-        memberVer = "select * from product_buy where pcode = -1";
-        _dt = GVar.Db.GetDataTable(memberVer, true, false);
-        if (_dt == null)
+        sql = "select * from product_buy where pcode = -1";
+        buyTable = GVar.Db.GetDataTable(sql, true, false);
+        if (buyTable == null)
           return;
         for (int index = 0; index < m_dtTable_Product_Buy.Rows.Count; ++index)
         {
-          DataRow row1 = m_dtTable_Product_Buy.Rows[index];
+          DataRow gridRow = m_dtTable_Product_Buy.Rows[index];
           // Rows with ccode -1 are the blank entry row kept at the bottom of the grid, so they are
           // skipped.
-          if ((int) row1["ccode"] != -1)
+          if ((int) gridRow["ccode"] != -1)
           {
-            DataRow newRow = m_dbObject_Product_Buy.GetNewRow(_dt);
+            DataRow newRow = m_dbObject_Product_Buy.GetNewRow(buyTable);
             newRow["ocode"] = GVar.LoginUser.OfficeCode;
             newRow["pcode"] = _iPcode;
-            newRow["ccode"] = row1["ccode"];
-            newRow["main_yn"] = row1["main_yn"];
+            newRow["ccode"] = gridRow["ccode"];
+            newRow["main_yn"] = gridRow["main_yn"];
             newRow["data_creator"] = GVar.LoginUser.UserCode;
             // AcceptChanges is called right after the row is built. Mutil_Update is then given the
             // table with every row in the Unchanged state.
@@ -695,9 +675,9 @@ namespace J3Main
         }
         // If nothing was picked, no write is made and the product keeps its existing supplier
         // rows.
-        if (_dt.Rows.Count <= 0)
+        if (buyTable.Rows.Count <= 0)
           return;
-        m_dbObject_Product_Buy.Mutil_Update(_dt);
+        m_dbObject_Product_Buy.Mutil_Update(buyTable);
       }
       else
       {
@@ -715,18 +695,18 @@ namespace J3Main
     /// </summary>
     private void LoadCustBuyTable()
     {
-      string memberVer = " select ";
-      string str1 = memberVer + " b.comp_alias as cname, a.ocode, a.pcode, a.ccode, b.code1,";
-      string str2 = str1 + " a.main_yn ";
-      string str3 = str2 + " from product_buy as a ";
-      string str4 = str3 + " inner join customers as b on a.ccode = b.code ";
-      string str5 = str4 + " where ";
-      string str6 = str5 + " a.pcode = -1";
-      string str7 = str6 + " and a.ocode = " + GVar.LoginUser.OfficeCode;
-      string str8 = str7 + " order by a.main_yn desc";
+      string sql = " select ";
+      sql += " b.comp_alias as cname, a.ocode, a.pcode, a.ccode, b.code1,";
+      sql += " a.main_yn ";
+      sql += " from product_buy as a ";
+      sql += " inner join customers as b on a.ccode = b.code ";
+      sql += " where ";
+      sql += " a.pcode = -1";
+      sql += " and a.ocode = " + GVar.LoginUser.OfficeCode;
+      sql += " order by a.main_yn desc";
       if (m_dtTable_Product_Buy != null)
         m_dtTable_Product_Buy.Dispose();
-      m_dtTable_Product_Buy = GVar.Db.GetDataTable(str8, true, false);
+      m_dtTable_Product_Buy = GVar.Db.GetDataTable(sql, true, false);
       // The key on ccode lets Rows.Find catch a supplier picked twice.
       GVar.Db.CreateTablePrimaryKey(m_dtTable_Product_Buy, new string[] { "ccode" });
       dataGrid_Cust.ItemsSource = m_dtTable_Product_Buy;
@@ -755,14 +735,14 @@ namespace J3Main
         "cname"
       }.Contains(dataGrid_Cust.CurrentColumn.FieldName))
         return;
-      string memberVer1 = string.Empty;
-      string memberVer2 = string.Empty;
+      string storedText = string.Empty;
+      string typedText = string.Empty;
       if (dataGrid_Cust.GetFocusedValue() != null)
-        memberVer1 = dataGrid_Cust.GetFocusedValue().ToString();
+        storedText = dataGrid_Cust.GetFocusedValue().ToString();
       if (dataGrid_Cust.View.ActiveEditor != null && dataGrid_Cust.View.ActiveEditor.EditValue != null)
-        memberVer2 = dataGrid_Cust.View.ActiveEditor.EditValue.ToString();
+        typedText = dataGrid_Cust.View.ActiveEditor.EditValue.ToString();
       // The rest runs only when both the stored value and the typed text are empty.
-      if (!(memberVer1 == string.Empty) || !(memberVer2 == string.Empty))
+      if (!(storedText == string.Empty) || !(typedText == string.Empty))
         return;
       // Setting a value and then clearing it marks the editor value as changed. That way, Enter on
       // an empty cell still goes through validation and opens the customer search.
@@ -775,16 +755,16 @@ namespace J3Main
       // The main flag column is left alone here and takes no extra handling.
       if (e.Column.FieldName == "main_yn")
         return;
-      object obj = e.Value;
+      object newValue = e.Value;
       DataRow row = ((DataRowView) e.Row).Row;
       // A cleared cell gets the type's non-null default, so the DataRow never holds DBNull.
-      if (obj == DBNull.Value)
+      if (newValue == DBNull.Value)
       {
-        obj = GVar.Db.GetDbNotNullValue(m_dtTable_Product_Buy.Columns[e.Column.FieldName].DataType);
-        row[e.Column.FieldName] = obj;
+        newValue = GVar.Db.GetDbNotNullValue(m_dtTable_Product_Buy.Columns[e.Column.FieldName].DataType);
+        row[e.Column.FieldName] = newValue;
       }
       // Nothing more is done when the value did not actually change.
-      if (e.OldValue == obj || e.OldValue.Equals(obj))
+      if (e.OldValue == newValue || e.OldValue.Equals(newValue))
         return;
       dataGrid_Cust.GetListIndexByRowHandle(e.RowHandle);
       if (row.RowState == DataRowState.Added)
@@ -821,13 +801,13 @@ namespace J3Main
       findParams.Ocode = GVar.LoginUser.OfficeCode;
       findParams.BizMode = BizMode.BUY;
       findParams.IsAllowAddNew = true;
-      DataRow dataRow = TableBase.ShowFindWindow(new CustomersTable.DataFind(), findParams, Window.GetWindow(this));
-      if (dataRow != null)
+      DataRow customerRow = TableBase.ShowFindWindow(new CustomersTable.DataFind(), findParams, Window.GetWindow(this));
+      if (customerRow != null)
       {
         DataRow row = ((DataRowView) e.Row).Row;
         // The same supplier cannot be listed twice for a product. This check depends on the
         // primary key set on ccode.
-        if (m_dtTable_Product_Buy.Rows.Find(dataRow["code"]) != null)
+        if (m_dtTable_Product_Buy.Rows.Find(customerRow["code"]) != null)
         {
           e.IsValid = false;
           e.ErrorContent = J3Main.Properties.Resources.Str05959;
@@ -835,13 +815,13 @@ namespace J3Main
         }
         else
         {
-          row["ccode"] = dataRow["code"];
-          row["code1"] = dataRow["code1"];
+          row["ccode"] = customerRow["code"];
+          row["code1"] = customerRow["code1"];
           // Rows.Count is 1 only when the table has a single row. In that case this supplier
           // becomes the main one.
           if (m_dtTable_Product_Buy.Rows.Count == 1)
             row["main_yn"] = 1;
-          dataGrid_Cust.View.ActiveEditor.EditValue = dataRow["comp_name"];
+          dataGrid_Cust.View.ActiveEditor.EditValue = customerRow["comp_name"];
           m_bBuyTouch = true;
         }
       }
@@ -861,9 +841,8 @@ namespace J3Main
       // Column changes made while the window builds its grid are ignored.
       if (!this.IsLoaded)
         return;
-      bool flag = Keyboard.IsKeyDown(Key.Return);
       // Moving on is only done for Enter, so Tab and mouse moves behave as usual.
-      if (!flag && !dataGrid_Cust.IsEnterKeyPressed)
+      if (!Keyboard.IsKeyDown(Key.Return) && !dataGrid_Cust.IsEnterKeyPressed)
         return;
       if (IsTabStopColumn(e.NewColumn.FieldName))
         return;
