@@ -21,19 +21,18 @@ namespace J3Main
     {
         private bool MutilCompare()
         {
-            bool flag = true;
+            bool same = true;
             if (this.m_dtMutilPrice != null && this.m_dtMutilPrice_Back != null)
             {
                 if (this.m_dtMutilPrice.Rows.Count != this.m_dtMutilPrice_Back.Rows.Count)
                     return false;
-                IEnumerable<DataRow> second1 = this.m_dtMutilPrice_Back.AsEnumerable().Except<DataRow>((IEnumerable<DataRow>)this.m_dtMutilPrice.AsEnumerable(), (IEqualityComparer<DataRow>)DataRowComparer.Default);
-                IEnumerable<DataRow> second2 = this.m_dtMutilPrice.AsEnumerable().Except<DataRow>((IEnumerable<DataRow>)this.m_dtMutilPrice_Back.AsEnumerable(), (IEqualityComparer<DataRow>)DataRowComparer.Default);
-                int num = second2.Count<DataRow>() + second1.Count<DataRow>();
-                flag = num == 0;
+                IEnumerable<DataRow> onlyInBack = this.m_dtMutilPrice_Back.AsEnumerable().Except<DataRow>((IEnumerable<DataRow>)this.m_dtMutilPrice.AsEnumerable(), (IEqualityComparer<DataRow>)DataRowComparer.Default);
+                IEnumerable<DataRow> onlyInCurrent = this.m_dtMutilPrice.AsEnumerable().Except<DataRow>((IEnumerable<DataRow>)this.m_dtMutilPrice_Back.AsEnumerable(), (IEqualityComparer<DataRow>)DataRowComparer.Default);
+                same = onlyInCurrent.Count<DataRow>() + onlyInBack.Count<DataRow>() == 0;
             }
             else if (this.m_dtMutilPrice == null && this.m_dtMutilPrice_Back == null)
-                flag = true;
-            return flag;
+                same = true;
+            return same;
         }
 
         private void btnMultyQtyChane_Click(object sender, RoutedEventArgs e)
@@ -46,18 +45,18 @@ namespace J3Main
             double? inputValue = MjWpfForms.InputBox.ShowNumeric(this, "수량을 입력하세요", 1d, "수량입력", 0, true);
             // The numeric input is truncated toward zero, so 2.7 becomes 2. A cancelled input
             // returns null and changes nothing.
-            int? nullable1 = inputValue.HasValue ? (int?)(int)inputValue.GetValueOrDefault() : null;
-            if (!nullable1.HasValue)
+            int? qty = inputValue.HasValue ? (int?)(int)inputValue.GetValueOrDefault() : null;
+            if (!qty.HasValue)
                 return;
-            DataRowView[] array = (DataRowView[])null;
+            DataRowView[] selectedRows = (DataRowView[])null;
             if (this.dataGrid1.SelectedItems != null)
-                array = System.Linq.Enumerable.ToArray<DataRowView>(
+                selectedRows = System.Linq.Enumerable.ToArray<DataRowView>(
                     Enumerable.Cast<DataRowView>((IEnumerable)this.dataGrid1.SelectedItems));
-            if (array == null)
+            if (selectedRows == null)
                 return;
             // The same quantity is written to every selected row at once.
-            foreach (DataRowView dataRowView in array)
-                dataRowView.Row["qty"] = nullable1;
+            foreach (DataRowView dataRowView in selectedRows)
+                dataRowView.Row["qty"] = qty;
         }
         
         private void btnAddSet_Click(object sender, RoutedEventArgs e)
@@ -69,10 +68,9 @@ namespace J3Main
         
         private bool DataAddSet()
         {
-            string empty = string.Empty;
             string code;
-            ProductSetSaveWindow productSetSaveWindow1 = new ProductSetSaveWindow(SaveMode.ADDNEW, 1, "");
-            productSetSaveWindow1.Owner = this;
+            ProductSetSaveWindow saveWindow = new ProductSetSaveWindow(SaveMode.ADDNEW, 1, "");
+            saveWindow.Owner = this;
             // Index 0 is taken as the top "all" entry, so a category is preset only when a real
             // one is chosen. The quoting escapes backslashes and single quotes before the value
             // goes into the SQL text.
@@ -80,18 +78,17 @@ namespace J3Main
             {
                 string sql = "SELECT a.code FROM product_category AS a";
                 string code2 = this.cmbProduct.SelectedValue?.ToString() ?? "";
-                string str = sql + " WHERE a.code2 = '" + code2.Replace("\\", "\\\\").Replace("'", "''") + "'";
-                string sql2 = str + " AND a.lv = 2";
-                string cmd = GVar.Db.ExecuteScalar(sql2, false);
+                string filteredSql = sql + " WHERE a.code2 = '" + code2.Replace("\\", "\\\\").Replace("'", "''") + "'";
+                string level2Sql = filteredSql + " AND a.lv = 2";
+                string cateCode = GVar.Db.ExecuteScalar(level2Sql, false);
                 // An empty result means no level-2 category matched, and the new set keeps its
                 // default category.
-                if (cmd != "")
-                    productSetSaveWindow1.Cate_code = int.Parse(cmd);
+                if (cateCode != "")
+                    saveWindow.Cate_code = int.Parse(cateCode);
             }
-            bool? nullable1 = productSetSaveWindow1.ShowDialog();
-            if (nullable1 != true)
+            if (saveWindow.ShowDialog() != true)
                 return false;
-            code = productSetSaveWindow1.Code;
+            code = saveWindow.Code;
             // Only a confirmed dialog refreshes the grid with the newly saved set code.
             this.RefreshSheetRow(code, SaveMode.ADDNEW);
             return true;
@@ -114,9 +111,9 @@ namespace J3Main
             // With shared stock the office code is 0. Otherwise it is taken from the first row's
             // ocode, so every row is assumed to belong to that office, and an empty table returns
             // early above.
-            int num = !GVar.ConfigDB.OptUseStockShare ? (int)this.m_helper.m_dtTable.Rows[0]["ocode"] : 0;
+            int ocode = !GVar.ConfigDB.OptUseStockShare ? (int)this.m_helper.m_dtTable.Rows[0]["ocode"] : 0;
             foreach (DataRow row in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
-                row["blqty"] = StockCurrentTable.GetCp2201BLQty((int)row["pcode"], num);
+                row["blqty"] = StockCurrentTable.GetCp2201BLQty((int)row["pcode"], ocode);
             // AcceptChanges keeps the BL quantities from marking the rows as modified.
             this.m_helper.m_dtTable.AcceptChanges();
         }
@@ -129,7 +126,7 @@ namespace J3Main
         {
             if (this.m_helper.m_dtTable == null)
                 return;
-            string str1 = string.Empty;
+            string sql = string.Empty;
 
             // The storehouse and office filter follows the configuration. With shared stock,
             // quantities are summed across offices, either for one storehouse or, when all
@@ -141,62 +138,62 @@ namespace J3Main
             {
                 if (!this.m_bAllScodeUse)
                 {
-                    str1 = "SELECT a.pcode, 1 AS ocode, a.scode, SUM(qty) AS qty";
-                    string str2 = str1 + " FROM stock_current AS a";
-                    str1 = str2 + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
+                    sql = "SELECT a.pcode, 1 AS ocode, a.scode, SUM(qty) AS qty";
+                    string sqlPart = sql + " FROM stock_current AS a";
+                    sql = sqlPart + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
                     if (_code != "")
-                        str1 = str1 + " AND a.pcode = " + _code;
-                    str1 += " GROUP BY a.pcode, a.scode";
+                        sql = sql + " AND a.pcode = " + _code;
+                    sql += " GROUP BY a.pcode, a.scode";
                 }
                 else
                 {
-                    str1 = "SELECT a.pcode, 1 AS ocode, 1 AS scode, SUM(qty) AS qty";
-                    string str2 = str1 + " FROM stock_current AS a";
+                    sql = "SELECT a.pcode, 1 AS ocode, 1 AS scode, SUM(qty) AS qty";
+                    string sqlPart = sql + " FROM stock_current AS a";
                     if (_code != "")
-                        str2 = str2 + " WHERE a.pcode = " + _code;
-                    str1 = str2 + " GROUP BY a.pcode ";
+                        sqlPart = sqlPart + " WHERE a.pcode = " + _code;
+                    sql = sqlPart + " GROUP BY a.pcode ";
                 }
             }
             else if (GVar.ConfigDB.AddonWms)
             {
-                str1 = "SELECT a.pcode, a.ocode, a.scode, SUM(a.qty) AS qty FROM stock_current AS a";
-                string str2 = str1 + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
-                str1 = str2 + " AND a.ocode = " + this.m_iOcode.ToString();
+                sql = "SELECT a.pcode, a.ocode, a.scode, SUM(a.qty) AS qty FROM stock_current AS a";
+                string sqlPart = sql + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
+                sql = sqlPart + " AND a.ocode = " + this.m_iOcode.ToString();
                 if (_code != "")
-                    str1 = str1 + " AND a.pcode = " + _code;
-                str1 += " GROUP BY a.pcode, a.ocode, a.scode";
+                    sql = sql + " AND a.pcode = " + _code;
+                sql += " GROUP BY a.pcode, a.ocode, a.scode";
             }
             else if (!this.m_bAllScodeUse)
             {
-                str1 = "SELECT a.pcode, a.ocode, a.scode, a.qty";
-                string str2 = str1 + " FROM stock_current AS a";
-                str1 = str2 + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
-                str1 = str1 + " AND a.ocode = " + this.m_iOcode.ToString();
+                sql = "SELECT a.pcode, a.ocode, a.scode, a.qty";
+                string sqlPart = sql + " FROM stock_current AS a";
+                sql = sqlPart + " WHERE" + " a.scode = " + this.m_parms.Scode.ToString();
+                sql = sql + " AND a.ocode = " + this.m_iOcode.ToString();
                 if (_code != "")
-                    str1 = str1 + " AND a.pcode = " + _code;
+                    sql = sql + " AND a.pcode = " + _code;
             }
             else
             {
-                str1 = "SELECT a.pcode, " + this.m_iOcode.ToString() + " AS ocode, " + this.m_parms.Scode.ToString() + " AS scode, SUM(qty) AS qty";
-                string str2 = str1 + " FROM stock_current AS a";
-                str1 = str2 + " WHERE" + " a.ocode = " + this.m_iOcode.ToString();
+                sql = "SELECT a.pcode, " + this.m_iOcode.ToString() + " AS ocode, " + this.m_parms.Scode.ToString() + " AS scode, SUM(qty) AS qty";
+                string sqlPart = sql + " FROM stock_current AS a";
+                sql = sqlPart + " WHERE" + " a.ocode = " + this.m_iOcode.ToString();
                 if (_code != "")
-                    str1 = str1 + " AND a.pcode = " + _code;
-                str1 += " GROUP BY a.pcode ";
+                    sql = sql + " AND a.pcode = " + _code;
+                sql += " GROUP BY a.pcode ";
             }
             if (GVar.ConfigDB.AddonChltmdans)
             {
                 // When the Torrovik addon is on, the stock query built above is wrapped as
                 // subquery z and joined to open sale requests, so every branch above must return
                 // pcode, ocode, scode and qty for the join on z.ocode and z.scode.
-                str1 = 
+                sql = 
                     " SELECT z.*"
                 + ", CASE"
                 + " WHEN z.scode = 1 THEN IFNULL(z.qty, 0) - (IFNULL(sr.request_qty, 0) + IFNULL(sr.confirm_qty, 0) + IFNULL(sr.packstart_qty, 0) + IFNULL(sr.packdone_qty, 0))"
                 + " ELSE IFNULL(z.qty, 0)"
                 + " END AS keepqty"
                 + " FROM (" 
-                + str1
+                + sql
                 + ") AS z"
                 + " LEFT JOIN ("
                 + " SELECT pcode, 1 AS ocode, 1 AS scode"
@@ -231,38 +228,38 @@ namespace J3Main
                 + " ) AS sr ON z.pcode=sr.pcode AND z.ocode=sr.ocode AND z.scode=sr.scode";
             }
 
-            DataTable dataTable = GVar.Db.GetDataTable(str1, true, false);
-            if (dataTable == null)
+            DataTable stockTable = GVar.Db.GetDataTable(sql, true, false);
+            if (stockTable == null)
                 return;
             try
             {
                 // The primary key on pcode lets Rows.Find match each grid row by its code. If the
                 // query returns the same pcode twice, as the per-storehouse branch without SUM
                 // can, creating the key throws, and the catch leaves the grid stock unchanged.
-                GVar.Db.CreateTablePrimaryKey(dataTable, new string[1] { "pcode" });
-                foreach (DataRow row1 in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
+                GVar.Db.CreateTablePrimaryKey(stockTable, new string[1] { "pcode" });
+                foreach (DataRow gridRow in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
                 {
                     // Only stock-managed products receive jqty and keepqty; the other rows keep
                     // whatever values they were loaded with.
-                    if ((bool)row1["stock_mng_yn"])
+                    if ((bool)gridRow["stock_mng_yn"])
                     {
-                        DataRow row2 = dataTable.Rows.Find(row1["code"]);
-                        if (row2 != null)
+                        DataRow stockRow = stockTable.Rows.Find(gridRow["code"]);
+                        if (stockRow != null)
                         {
-                            row1["jqty"] = row2["qty"];
+                            gridRow["jqty"] = stockRow["qty"];
                             if (GVar.ConfigDB.AddonChltmdans)
-                                row1["keepqty"] = row2["keepqty"];
+                                gridRow["keepqty"] = stockRow["keepqty"];
                             // AcceptChanges keeps these refreshed stock values from counting as
                             // user edits in the row state.
-                            row1.AcceptChanges();
+                            gridRow.AcceptChanges();
                         }
                     }
                 }
-                dataTable.Dispose();
+                stockTable.Dispose();
             }
             catch
             {
-                dataTable.Dispose();
+                stockTable.Dispose();
             }
         }
         
@@ -324,31 +321,31 @@ namespace J3Main
                 return;
             // Adding these columns a second time to the same table would throw a duplicate column
             // error, so this runs once per freshly loaded table.
-            DataColumn column1 = new DataColumn("p_use", typeof(int));
-            column1.DefaultValue = 0;
-            this.m_helper.m_dtTable.Columns.Add(column1);
-            DataColumn column2 = new DataColumn("opt_yn", typeof(bool));
-            column2.DefaultValue = 0;
-            this.m_helper.m_dtTable.Columns.Add(column2);
-            DataColumn column3 = new DataColumn("rep_yn", typeof(bool));
-            column3.DefaultValue = false;
-            this.m_helper.m_dtTable.Columns.Add(column3);
+            DataColumn pUseColumn = new DataColumn("p_use", typeof(int));
+            pUseColumn.DefaultValue = 0;
+            this.m_helper.m_dtTable.Columns.Add(pUseColumn);
+            DataColumn optYnColumn = new DataColumn("opt_yn", typeof(bool));
+            optYnColumn.DefaultValue = 0;
+            this.m_helper.m_dtTable.Columns.Add(optYnColumn);
+            DataColumn repYnColumn = new DataColumn("rep_yn", typeof(bool));
+            repYnColumn.DefaultValue = false;
+            this.m_helper.m_dtTable.Columns.Add(repYnColumn);
             try
             {
                 GVar.Db.CreateTablePrimaryKey(this.m_dtProduct_Shop, new string[1] { "pcode" });
-                foreach (DataRow row1 in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
+                foreach (DataRow gridRow in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
                 {
                     // Shop values are copied only for rows not hidden from the shop. Other rows
                     // keep the defaults: p_use 0, opt_yn false and rep_yn false.
-                    if (!(bool)row1["shop_hidden"])
+                    if (!(bool)gridRow["shop_hidden"])
                     {
-                        DataRow row2 = this.m_dtProduct_Shop.Rows.Find(row1["pcode"]);
-                        if (row2 != null)
+                        DataRow shopRow = this.m_dtProduct_Shop.Rows.Find(gridRow["pcode"]);
+                        if (shopRow != null)
                         {
-                            row1["p_use"] = row2["p_use"];
-                            row1["opt_yn"] = row2["opt_yn"];
-                            row1["rep_yn"] = row2["rep_yn"];
-                            row1.AcceptChanges();
+                            gridRow["p_use"] = shopRow["p_use"];
+                            gridRow["opt_yn"] = shopRow["opt_yn"];
+                            gridRow["rep_yn"] = shopRow["rep_yn"];
+                            gridRow.AcceptChanges();
                         }
                     }
                 }
@@ -369,15 +366,14 @@ namespace J3Main
                         sort = " data_updated DESC, code1, name, norm ";
                     else if (this.cmbOrderBy.SelectedIndex == 4)
                         sort = " norm, code, name ";
-                    DataRow[] dataRowArray = this.m_helper.m_dtTable.Select("rep_yn = False OR opt_yn = False", sort);
+                    DataRow[] keptRows = this.m_helper.m_dtTable.Select("rep_yn = False OR opt_yn = False", sort);
                     // If every row would be filtered out, the unfiltered table is kept, because
                     // CopyToDataTable throws on an empty sequence.
-                    if (dataRowArray.Length != 0)
+                    if (keptRows.Length != 0)
                     {
                         // Replacing the table loses its primary key, so the key is rebuilt before
                         // the grid is rebound to it.
-                        DataTable table = dataRowArray.CopyToDataTable<DataRow>();
-                        this.m_helper.m_dtTable = table;
+                        this.m_helper.m_dtTable = keptRows.CopyToDataTable<DataRow>();
                         GVar.Db.CreateTablePrimaryKey(this.m_helper.m_dtTable, new string[1] { this.m_dbObject.KeyField });
                         this.dataGrid1.ItemsSource = this.m_helper.m_dtTable;
                     }
@@ -391,11 +387,11 @@ namespace J3Main
 
         private void InitProduct_Shop()
         {
-            string str = string.Empty;
-            str = "";
-            str = str + " SELECT ps.pcode, ps.p_use, ps.opt_yn, ps.rep_yn FROM product_s AS ps ";
-            str += " ORDER BY ps.pcode ";
-            this.m_dtProduct_Shop = GVar.Db.GetDataTable(str, true, false);
+            string sql = string.Empty;
+            sql = "";
+            sql = sql + " SELECT ps.pcode, ps.p_use, ps.opt_yn, ps.rep_yn FROM product_s AS ps ";
+            sql += " ORDER BY ps.pcode ";
+            this.m_dtProduct_Shop = GVar.Db.GetDataTable(sql, true, false);
         }
         
         private void CalculateStockQtyStSum(string _code = "")
@@ -411,40 +407,40 @@ namespace J3Main
         {
             if (this.m_helper.m_dtTable == null)
                 return;
-            string str1 = string.Empty;
-            str1 = "SELECT a.pcode, SUM(a.qty) AS qty";
-            string str2 = str1 + " FROM stock_current AS a";
+            string sql = string.Empty;
+            sql = "SELECT a.pcode, SUM(a.qty) AS qty";
+            string sqlPart = sql + " FROM stock_current AS a";
             // WHERE 1 = 1 lets each following condition be appended with AND.
-            str1 = str2 + " WHERE 1 = 1";
-            str1 = str1 + " AND a.ocode = " + this.m_iOcode.ToString();
+            sql = sqlPart + " WHERE 1 = 1";
+            sql = sql + " AND a.ocode = " + this.m_iOcode.ToString();
             if (_code != "")
-                str1 = str1 + " AND a.pcode = " + _code;
-            str1 += " GROUP BY a.pcode";
-            DataTable dataTable = GVar.Db.GetDataTable(str1, true, false);
-            if (dataTable == null)
+                sql = sql + " AND a.pcode = " + _code;
+            sql += " GROUP BY a.pcode";
+            DataTable stockTable = GVar.Db.GetDataTable(sql, true, false);
+            if (stockTable == null)
                 return;
             try
             {
-                GVar.Db.CreateTablePrimaryKey(dataTable, new string[1] { "pcode" });
-                foreach (DataRow row1 in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
+                GVar.Db.CreateTablePrimaryKey(stockTable, new string[1] { "pcode" });
+                foreach (DataRow gridRow in (InternalDataCollectionBase)this.m_helper.m_dtTable.Rows)
                 {
                     // As with the stock refresh, only stock-managed products receive jqty_total. A
                     // duplicate pcode is not possible here because results are grouped by pcode.
-                    if ((bool)row1["stock_mng_yn"])
+                    if ((bool)gridRow["stock_mng_yn"])
                     {
-                        DataRow row2 = dataTable.Rows.Find(row1["code"]);
-                        if (row2 != null)
+                        DataRow stockRow = stockTable.Rows.Find(gridRow["code"]);
+                        if (stockRow != null)
                         {
-                            row1["jqty_total"] = row2["qty"];
-                            row1.AcceptChanges();
+                            gridRow["jqty_total"] = stockRow["qty"];
+                            gridRow.AcceptChanges();
                         }
                     }
                 }
-                dataTable.Dispose();
+                stockTable.Dispose();
             }
             catch
             {
-                dataTable.Dispose();
+                stockTable.Dispose();
             }
         }
         
@@ -456,12 +452,12 @@ namespace J3Main
             
             // Only the first column of each selected row is stored, as a comma-separated list;
             // empty values are skipped. A null selection stores an empty string.
-            string a = string.Join(",", this.cmbProdType.SelectedItems?
+            string prodTypes = string.Join(",", this.cmbProdType.SelectedItems?
                 .OfType<System.Data.DataRowView>()
                 .Select(drv => drv.Row[0]?.ToString())
                 .Where(s => !string.IsNullOrEmpty(s))
             ?? Enumerable.Empty<string>());
-            this.m_cfgForm.SetValue("제조관리_상품구분", a);
+            this.m_cfgForm.SetValue("제조관리_상품구분", prodTypes);
             this.btnQuery.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
         }
         
@@ -470,16 +466,16 @@ namespace J3Main
             TableViewHitInfo tableViewHitInfo = this.dataview.CalcHitInfo(e.GetPosition((IInputElement)this.dataview));
             // The context menu opens only on data rows whose set_yn is 1. A negative row handle
             // means the click landed outside any data row.
-            if (tableViewHitInfo != null && tableViewHitInfo.RowHandle >= 0 && (this.dataGrid1.GetRow(tableViewHitInfo.RowHandle) as DataRowView).Row["set_yn"].ToString() == "1" && this.FindResource("gridContextMenu") is ContextMenu resource)
+            if (tableViewHitInfo != null && tableViewHitInfo.RowHandle >= 0 && (this.dataGrid1.GetRow(tableViewHitInfo.RowHandle) as DataRowView).Row["set_yn"].ToString() == "1" && this.FindResource("gridContextMenu") is ContextMenu menu)
             {
-                resource.PlacementTarget = this.dataGrid1;
-                resource.IsOpen = true;
+                menu.PlacementTarget = this.dataGrid1;
+                menu.IsOpen = true;
             }
         }
         
         private void MenuProductSetStockShow_Click(object sender, RoutedEventArgs e)
         {
-            if (!(this.dataGrid1.GetFocusedRow() is DataRowView dataRow1) || new ProductSetStockViewDialog(GMod.ConvertToInt(dataRow1.Row["code"]), -1, -1)
+            if (!(this.dataGrid1.GetFocusedRow() is DataRowView focusedRow) || new ProductSetStockViewDialog(GMod.ConvertToInt(focusedRow.Row["code"]), -1, -1)
             {
                 Owner = this
             }.ShowDialog() != true)
@@ -492,9 +488,9 @@ namespace J3Main
             // The default-storehouse setting decides where the storehouse comes from: 0 takes the
             // lowest storehouse linked to the login office, 1 takes the employee's own storehouse,
             // and 2 keeps the passed storehouse or falls back to the login user's storehouse.
-            int num1 = int.Parse(GMod.GetUserConfig("ProductManageUC", 1).GetValue("기본창고기준", "0"));
+            int storehouseBasis = int.Parse(GMod.GetUserConfig("ProductManageUC", 1).GetValue("기본창고기준", "0"));
             string sql = string.Empty;
-            switch (num1)
+            switch (storehouseBasis)
             {
                 case 0:
                     sql = "select ifnull(min(scode),'') as scode from office_x_storehouse where ocode = " + GVar.LoginUser.OfficeCode.ToString();
@@ -521,7 +517,7 @@ namespace J3Main
             }
             // The lookup runs only for settings 0 and 1, and only when no storehouse was passed
             // in. An empty scalar result converts through ConvertToInt.
-            if (num1 >= 2 || this.m_parms.Scode != 0)
+            if (storehouseBasis >= 2 || this.m_parms.Scode != 0)
                 return;
             this.m_parms.Scode = GMod.ConvertToInt(GVar.Db.ExecuteScalar(sql, false));
         }
