@@ -166,10 +166,10 @@ namespace J3Main
 		{
 			// The blank entry row is removed before printing so it does not appear on paper, then
 			// added back. When only the blank row exists (Count == 1), it is left in place.
-			bool flag = false;
+			bool blankRowRemoved = false;
 			if (this.m_dtTableMst.Rows.Count > 1)
 			{
-				flag = true;
+				blankRowRemoved = true;
 				this.m_dtTableMst.Rows.RemoveAt(this.m_dtTableMst.Rows.Count - 1);
 			}
 			MjDataGridPrintContent mjDataGridPrintContent = new MjDataGridPrintContent();
@@ -178,7 +178,7 @@ namespace J3Main
 			mjDataGridPrintContent.Header.CenterText = Properties.Resources.Str04545 + " " + this.dtpDate.SelectedDate1.ToShortDateString() + " ~ " + this.dtpDate.SelectedDate2.ToShortDateString() + ")";
 			mjDataGridPrintContent.IsLandscape = true;
 			this.dataGrid1.PrintDialog(mjDataGridPrintContent, false, null, true);
-			if (flag)
+			if (blankRowRemoved)
 			{
 				this.AddEmptyRow();
 			}
@@ -211,9 +211,8 @@ namespace J3Main
 		/// </summary>
 		private bool InitControls()
 		{
-			bool flag = !base.LoadedCommon(this.m_cfgForm);
 			bool result;
-			if (flag)
+			if (!base.LoadedCommon(this.m_cfgForm))
 			{
 				result = false;
 			}
@@ -225,16 +224,16 @@ namespace J3Main
 				FillComboBoxUtil.Fill(this.cmbLine, MakeLineTable.GetFillComboBoxData(), FillComboBoxUtil.TopItemType.ALL, this.m_cfgForm.GetValue("cmbLine", "-1"));
 				this.InitSpread();
 				this.chkSetBuyPrice.IsChecked = new bool?(bool.Parse(this.m_cfgForm.GetValue("원가계산시 매입가적용", true.ToString())));
-				string text = "oname;sname;" + this.m_cfgForm.GetValue("StockMove_MainGrid_TabStop", "pname;qty");
-				if (text.Length > 0)
+				string tabStopText = "oname;sname;" + this.m_cfgForm.GetValue("StockMove_MainGrid_TabStop", "pname;qty");
+				if (tabStopText.Length > 0)
 				{
-					if (text.Contains("box_qty;") || text.Contains("bowl_qty;") || text.Contains("pce_qty;"))
+					if (tabStopText.Contains("box_qty;") || tabStopText.Contains("bowl_qty;") || tabStopText.Contains("pce_qty;"))
 					{
-						text = text.Replace("box_qty;", "qty_box;").Replace("bowl_qty;", "qty_bowl;").Replace("pce_qty;", "qty_ea;");
-						this.m_cfgForm.SetValue("StockMove_MainGrid_TabStop", text);
+						tabStopText = tabStopText.Replace("box_qty;", "qty_box;").Replace("bowl_qty;", "qty_bowl;").Replace("pce_qty;", "qty_ea;");
+						this.m_cfgForm.SetValue("StockMove_MainGrid_TabStop", tabStopText);
 					}
 				}
-				this.m_gridTabStops = text.Split(new char[]
+				this.m_gridTabStops = tabStopText.Split(new char[]
 				{
 					';'
 				});
@@ -329,14 +328,14 @@ namespace J3Main
 		/// </summary>
 		private void RefreshBomList()
 		{
-			string text = string.Empty;
-			text = "SELECT a.bomtype, a.pcode, a.pscode, a.qty, a.seq, d.buyprice ";
-			text += " FROM bomlist AS a ";
-			text += " INNER JOIN product_m AS m ON a.pcode = m.code";
-			text = text + " INNER JOIN product_d AS d on m.code=d.pcode and d.ocode=" + GVar.LoginUser.OfficeCode.ToString();
-			text += " WHERE a.bomtype = 0 AND a.seq = 0";
-			text += " AND m.hidden = 0";
-			this.m_dtTableBom = GVar.Db.GetDataTable(text, true, false);
+			string sql = string.Empty;
+			sql = "SELECT a.bomtype, a.pcode, a.pscode, a.qty, a.seq, d.buyprice ";
+			sql += " FROM bomlist AS a ";
+			sql += " INNER JOIN product_m AS m ON a.pcode = m.code";
+			sql = sql + " INNER JOIN product_d AS d on m.code=d.pcode and d.ocode=" + GVar.LoginUser.OfficeCode.ToString();
+			sql += " WHERE a.bomtype = 0 AND a.seq = 0";
+			sql += " AND m.hidden = 0";
+			this.m_dtTableBom = GVar.Db.GetDataTable(sql, true, false);
 		}
 
 		/// <summary>
@@ -349,43 +348,43 @@ namespace J3Main
 		{
 			this.dataGrid1.ItemsSource = null;
 			this.Cursor = Cursors.Wait;
-			string text = string.Empty;
-			text = "SELECT";
-			text += " m.dealdate, m.pcode, p.code1 AS pcode1, p.code2 AS pcode2, p.pce_bcode1, p.name AS pname, p.norm AS pnorm,";
-			text += " m.scode, s.name AS sname, m.ocode, o.comp_name AS oname,";
-			text += " m.qty_box, m.qty_bowl, m.qty_ea, m.qty, m.remarks, m.price, m.badqty, m.recyleqty, m.pcucost, m.pccost,";
-			text += " p.packqty, p.bowlpackqty, m.data_created, m.data_creator, m.data_updated, m.data_updater, m.midx, m.ocode, m.scode, m.ccode, m.ord_ccode,";
-			text += " m.maketype, m.makeno, m.makeord_midx, m.makeord_seq, m.makemode,";
-			text += " case when m.maketype = 0 then '일반' ELSE '외주' END AS maketypenm, m.buy_midx, m.buy_seq,";
-			text += " case when m.buy_midx = 0 then '미처리' ELSE '처리' END AS buyyn,";
-			text += " m.bomtype, m.bomtype_seq,";
-			text += " l.code as line_code, l.name as line_name, ";
-			text += " IFNULL(c.code1,'') AS ord_ccode1, IFNULL(c.comp_name,'') AS ord_cname";
+			string sql = string.Empty;
+			sql = "SELECT";
+			sql += " m.dealdate, m.pcode, p.code1 AS pcode1, p.code2 AS pcode2, p.pce_bcode1, p.name AS pname, p.norm AS pnorm,";
+			sql += " m.scode, s.name AS sname, m.ocode, o.comp_name AS oname,";
+			sql += " m.qty_box, m.qty_bowl, m.qty_ea, m.qty, m.remarks, m.price, m.badqty, m.recyleqty, m.pcucost, m.pccost,";
+			sql += " p.packqty, p.bowlpackqty, m.data_created, m.data_creator, m.data_updated, m.data_updater, m.midx, m.ocode, m.scode, m.ccode, m.ord_ccode,";
+			sql += " m.maketype, m.makeno, m.makeord_midx, m.makeord_seq, m.makemode,";
+			sql += " case when m.maketype = 0 then '일반' ELSE '외주' END AS maketypenm, m.buy_midx, m.buy_seq,";
+			sql += " case when m.buy_midx = 0 then '미처리' ELSE '처리' END AS buyyn,";
+			sql += " m.bomtype, m.bomtype_seq,";
+			sql += " l.code as line_code, l.name as line_name, ";
+			sql += " IFNULL(c.code1,'') AS ord_ccode1, IFNULL(c.comp_name,'') AS ord_cname";
 			if (GVar.ConfigDB.AddonBelnenor)
 			{
-				text += ", m.makeord_midx, m.makeord_seq, m.belnenor_type";
+				sql += ", m.makeord_midx, m.makeord_seq, m.belnenor_type";
 			}
-			text += " FROM (((((makelist_m AS m";
-			text += " INNER JOIN product_m AS p ON m.pcode = p.code)";
-			text += " INNER JOIN storehouses AS s ON m.scode = s.code)";
-			text += " INNER JOIN offices AS o ON m.ocode = o.code)";
-			text += " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code)";
-			text += " LEFT JOIN customers AS c ON m.ord_ccode = c.code)";
-			text += " INNER JOIN makeline_m AS l ON m.line_code=l.code";
-			text += " WHERE";
-			text += " m.makemode = 0";
-			text += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", this.dtpDate.Text1, this.dtpDate.Text2);
+			sql += " FROM (((((makelist_m AS m";
+			sql += " INNER JOIN product_m AS p ON m.pcode = p.code)";
+			sql += " INNER JOIN storehouses AS s ON m.scode = s.code)";
+			sql += " INNER JOIN offices AS o ON m.ocode = o.code)";
+			sql += " INNER JOIN product_category AS pc ON p.prod_cate_code = pc.code)";
+			sql += " LEFT JOIN customers AS c ON m.ord_ccode = c.code)";
+			sql += " INNER JOIN makeline_m AS l ON m.line_code=l.code";
+			sql += " WHERE";
+			sql += " m.makemode = 0";
+			sql += string.Format(" AND m.dealdate BETWEEN '{0:yyyy-MM-dd}' AND '{1:yyyy-MM-dd}'", this.dtpDate.Text1, this.dtpDate.Text2);
 			if (this.cmbOffice.SelectedIndex > 0)
 			{
-				text = text + " AND m.ocode = " + this.cmbOffice.SelectedValue?.ToString();
+				sql = sql + " AND m.ocode = " + this.cmbOffice.SelectedValue?.ToString();
 			}
 			if (this.cmbStoreHouses.SelectedIndex > 0)
 			{
-				text = text + " AND m.scode = " + this.cmbStoreHouses.SelectedValue?.ToString();
+				sql = sql + " AND m.scode = " + this.cmbStoreHouses.SelectedValue?.ToString();
 			}
 			if (this.fbProduct.Code != string.Empty && int.Parse(this.fbProduct.Code) > 0)
 			{
-				text = text + " AND m.pcode = " + this.fbProduct.Code;
+				sql = sql + " AND m.pcode = " + this.fbProduct.Code;
 			}
 			else
 			{
@@ -393,21 +392,21 @@ namespace J3Main
 				{
 					// Backslashes and single quotes are doubled so the name is read as a literal
 					// string.
-					text = text + " AND p.name LIKE '" + this.fbProduct.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";
+					sql = sql + " AND p.name LIKE '" + this.fbProduct.Text.Replace("\\", "\\\\").Replace("'", "''") + "'";
 				}
 				if (this.cmbProductCategory.SelectedIndex > 0)
 				{
-					text = text + " AND pc.code2 LIKE '" + this.cmbProductCategory.SelectedValue?.ToString() + "%'";
+					sql = sql + " AND pc.code2 LIKE '" + this.cmbProductCategory.SelectedValue?.ToString() + "%'";
 				}
 			}
 			if (this.cmbLine.SelectedIndex > 0)
 			{
-				text += string.Format(" AND m.line_code = {0}", this.cmbLine.SelectedValue);
+				sql += string.Format(" AND m.line_code = {0}", this.cmbLine.SelectedValue);
 			}
-			text += " ORDER BY m.dealdate, m.scode, p.name, p.norm, m.pcode, m.midx";
+			sql += " ORDER BY m.dealdate, m.scode, p.name, p.norm, m.pcode, m.midx";
 			try
 			{
-				this.m_dtTableMst = GVar.Db.GetDataTable(text, true, false);
+				this.m_dtTableMst = GVar.Db.GetDataTable(sql, true, false);
 			}
 			catch (Exception ex)
 			{
@@ -511,8 +510,7 @@ namespace J3Main
 		{
 			ProductCategoryPopUpWindow productCategoryPopUpWindow = new ProductCategoryPopUpWindow(ProductCategoryPopUpWindow.ProductType.SEARCH);
 			productCategoryPopUpWindow.Owner = base.Owner;
-			bool? flag = productCategoryPopUpWindow.ShowDialog();
-			if (flag == true)
+			if (productCategoryPopUpWindow.ShowDialog() == true)
 			{
 				this.cmbProductCategory.SelectedValue = productCategoryPopUpWindow.Code2_Sub_Result;
 				this.dataGrid1.ItemsSource = null;
@@ -528,26 +526,26 @@ namespace J3Main
 		{
 			if (!(e.Key != Key.Return))
 			{
-				string[] source = new string[]
+				string[] lookupColumns = new string[]
 				{
 					"pname",
 					"oname",
 					"sname",
 					"ord_cname"
 				};
-				if (!(!source.Contains(this.dataGrid1.CurrentColumn.FieldName)))
+				if (!(!lookupColumns.Contains(this.dataGrid1.CurrentColumn.FieldName)))
 				{
-					string text = string.Empty;
-					string text2 = string.Empty;
+					string focusedValue = string.Empty;
+					string editorValue = string.Empty;
 					if (this.dataGrid1.GetFocusedValue() != null)
 					{
-						text = this.dataGrid1.GetFocusedValue().ToString();
+						focusedValue = this.dataGrid1.GetFocusedValue().ToString();
 					}
 					if (this.dataGrid1.View.ActiveEditor != null && this.dataGrid1.View.ActiveEditor.EditValue != null)
 					{
-						text2 = this.dataGrid1.View.ActiveEditor.EditValue.ToString();
+						editorValue = this.dataGrid1.View.ActiveEditor.EditValue.ToString();
 					}
-					if (text == string.Empty && text2 == string.Empty && this.dataGrid1.View.ActiveEditor != null)
+					if (focusedValue == string.Empty && editorValue == string.Empty && this.dataGrid1.View.ActiveEditor != null)
 					{
 						this.dataGrid1.View.ActiveEditor.EditValue = 1;
 						this.dataGrid1.View.ActiveEditor.EditValue = string.Empty;
@@ -619,7 +617,7 @@ namespace J3Main
 		/// </summary>
 		private void btnDel_Click(object sender, RoutedEventArgs e)
 		{
-			int num = 0;
+			int deletedCount = 0;
 			if (!(!GVar.Auth.CheckAuth(this.m_cfgForm.GetID(), AuthorityType.DEL, false, true, true)))
 			{
 				if (this.dataGrid1.SelectedItems.Count == 0)
@@ -640,9 +638,9 @@ namespace J3Main
 							progressDialog = new ProgressDialog();
 							progressDialog.Show(base.Owner, Properties.Resources.Str04026, (double)this.dataGrid1.SelectedItems.Count);
 						}
-						foreach (object obj in this.dataGrid1.SelectedItems)
+						foreach (object item in this.dataGrid1.SelectedItems)
 						{
-							DataRowView dataRowView = (DataRowView)obj;
+							DataRowView dataRowView = (DataRowView)item;
 							if (DateTime.Compare((DateTime)dataRowView["dealdate"], GVar.ConfigDB.LastClosingDate) <= 0)
 							{
 								MessageBox.Show(Properties.Resources.Str06698 + "\n" + Properties.Resources.Str06699, GMod.GetApplicationProductName());
@@ -654,7 +652,7 @@ namespace J3Main
 							}
 							if (this.RecDelete(dataRowView))
 							{
-								num++;
+								deletedCount++;
 							}
 							if (progressDialog != null)
 							{
@@ -665,9 +663,9 @@ namespace J3Main
 						{
 							progressDialog.Close();
 						}
-						if (num > 0)
+						if (deletedCount > 0)
 						{
-							FloatMsg.Show("총 " + this.dataGrid1.SelectedItems.Count + "건 중 " + num + "건 삭제성공", false, 1000);
+							FloatMsg.Show("총 " + this.dataGrid1.SelectedItems.Count + "건 중 " + deletedCount + "건 삭제성공", false, 1000);
 							this.RefreshSheet(true);
 						}
 						else
@@ -689,9 +687,8 @@ namespace J3Main
 		private bool RecSave(DataRow _CurrentRow, string _sField, bool _bSerialUpdateYn = false, int _iReturnType = 0, string _sDelKeys = "", double dPlusReturnQty = 0.0)
 		{
 			DateTime dateTime = (DateTime)_CurrentRow["dealdate"];
-			bool flag = !this.IsDate(dateTime.ToString("yyyy-MM-dd"));
 			bool result;
-			if (flag)
+			if (!this.IsDate(dateTime.ToString("yyyy-MM-dd")))
 			{
 				MessageBox.Show(Properties.Resources.Str04719, GMod.GetApplicationProductName());
 				result = false;
@@ -710,8 +707,8 @@ namespace J3Main
 					}
 					else
 					{
-						string text = (_CurrentRow["midx"] == null || !(_CurrentRow["midx"].ToString() != string.Empty)) ? "0" : _CurrentRow["midx"].ToString();
-						string filterExpression = string.Format("midx = {0}", text);
+						string midxText = (_CurrentRow["midx"] == null || !(_CurrentRow["midx"].ToString() != string.Empty)) ? "0" : _CurrentRow["midx"].ToString();
+						string filterExpression = string.Format("midx = {0}", midxText);
 						if (GVar.Db.GetRowCount("makelist_m", filterExpression, false) > 0)
 						{
 							_CurrentRow["data_updater"] = GVar.LoginUser.UserCode;
@@ -746,7 +743,7 @@ namespace J3Main
 									// returned a positive return type for this edit.
 									if (_bSerialUpdateYn && _iReturnType > 0)
 									{
-										BaseClasses.ModSerial.UpdateSerial(SerialType.MAKEIN, _iReturnType, _sDelKeys, dPlusReturnQty, int.Parse(text), 0);
+										BaseClasses.ModSerial.UpdateSerial(SerialType.MAKEIN, _iReturnType, _sDelKeys, dPlusReturnQty, int.Parse(midxText), 0);
 									}
 								}
 							}
@@ -776,32 +773,30 @@ namespace J3Main
 		/// </summary>
 		private bool RecDelete(DataRowView _rowView)
 		{
-			bool flag = _rowView["midx"] == null || !(_rowView["midx"].ToString() != string.Empty);
 			bool result;
-			if (flag)
+			if (_rowView["midx"] == null || !(_rowView["midx"].ToString() != string.Empty))
 			{
 				result = false;
 			}
 			else
 			{
 				DataRow row = _rowView.Row;
-				int num = (int)row["midx"];
-				if (num == 0)
+				int midx = (int)row["midx"];
+				if (midx == 0)
 				{
 					this.dataGrid1.Focus();
 					result = false;
 				}
 				else
 				{
-					if (GVar.ConfigDB.AddonSerialManager && !BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, num, 0))
+					if (GVar.ConfigDB.AddonSerialManager && !BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, midx, 0))
 					{
 						this.dataGrid1.Focus();
 						result = false;
 					}
 					else
 					{
-						bool flag4 = this.m_dbMst.DeleteRow_New(row, false);
-						result = flag4;
+						result = this.m_dbMst.DeleteRow_New(row, false);
 					}
 				}
 			}
@@ -830,24 +825,24 @@ namespace J3Main
 			}
 			if (!(e.Column.FieldName == "oname" || e.Column.FieldName == "sname"))
 			{
-				bool flag2 = false;
-				int num = 0;
-				string text = string.Empty;
+				bool serialUpdate = false;
+				int storeCode = 0;
+				string storeName = string.Empty;
 				string fieldName = "scode";
 				string fieldName2 = "sname";
-				double num2 = 0.0;
-				double num3 = 0.0;
-				double num4 = 0.0;
-				double num5 = 0.0;
-				int num6 = 0;
-				int num7 = 0;
-				int num8 = 0;
-				string text2 = string.Empty;
-				double num9 = 0.0;
-				double num10 = 0.0;
-				double num11 = 0.0;
-				double num12 = 0.0;
-				double num13 = 0.0;
+				double newQty = 0.0;
+				double boxQty = 0.0;
+				double eaQty = 0.0;
+				double bowlQty = 0.0;
+				int packQty = 0;
+				int bowlPackQty = 0;
+				int returnType = 0;
+				string delKeys = string.Empty;
+				double plusReturnQty = 0.0;
+				double serialQty = 0.0;
+				double badQty = 0.0;
+				double recyleQty = 0.0;
+				double prodQty = 0.0;
 				DataRowView dataRowView = (DataRowView)this.dataGrid1.GetRow(e.RowHandle);
 				DataRow row = ((DataRowView)e.Row).Row;
 				int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
@@ -927,13 +922,13 @@ namespace J3Main
 				// recomputed whenever either factor changes.
 				if (e.Column.FieldName == "qty" || e.Column.FieldName == "pcucost")
 				{
-					double num14 = GMod.ConvertToDouble(dataRowView.Row["qty"]);
-					double num15 = GMod.ConvertToDouble(dataRowView.Row["pcucost"]);
-					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["pccost"] = num14 * num15;
+					double qty = GMod.ConvertToDouble(dataRowView.Row["qty"]);
+					double unitCost = GMod.ConvertToDouble(dataRowView.Row["pcucost"]);
+					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["pccost"] = qty * unitCost;
 				}
 				if (e.Column.FieldName == "ocode")
 				{
-					num = StoreHousesTable.GetFirstData(GVar.Db, int.Parse(this.dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out text, false);
+					storeCode = StoreHousesTable.GetFirstData(GVar.Db, int.Parse(this.dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out storeName, false);
 				}
 				if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl")
 				{
@@ -943,8 +938,8 @@ namespace J3Main
 						{
 							double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
 						}
-						num6 = GMod.ConvertToInt(this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["packqty"].ToString());
-						num7 = GMod.ConvertToInt(this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["bowlpackqty"].ToString());
+						packQty = GMod.ConvertToInt(this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["packqty"].ToString());
+						bowlPackQty = GMod.ConvertToInt(this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["bowlpackqty"].ToString());
 						// A box, bowl or piece edit recomputes total qty from the three parts.
 						// When the product has no pack sizes (packqty and bowlpackqty both <= 0),
 						// the piece count alone is the qty. Empty parts count as 0.
@@ -954,34 +949,34 @@ namespace J3Main
 							{
 								if (GVar.IsBowlUse)
 								{
-									if (num6 <= 0 && num7 <= 0)
+									if (packQty <= 0 && bowlPackQty <= 0)
 									{
-										num2 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
+										newQty = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
 									}
 									else
 									{
-										string text3 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
-										string text4 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
-										string text5 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString();
-										num3 = ((text3 == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()));
-										num4 = ((text4 == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()));
-										num5 = ((text5 == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString()));
-										GMod.CalculateBoxToQty(num6, num7, num3, num5, num4, out num2);
+										string boxText = this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
+										string eaText = this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
+										string bowlText = this.dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString();
+										boxQty = ((boxText == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()));
+										eaQty = ((eaText == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()));
+										bowlQty = ((bowlText == string.Empty) ? 0.0 : double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString()));
+										GMod.CalculateBoxToQty(packQty, bowlPackQty, boxQty, bowlQty, eaQty, out newQty);
 									}
 								}
 								else
 								{
-									if (num6 <= 0)
+									if (packQty <= 0)
 									{
-										num2 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
+										newQty = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
 									}
 									else
 									{
-										string text6 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
-										string text7 = this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
-										num3 = ((text6 == string.Empty) ? 0.0 : GMod.ConvertToDouble(this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()));
-										num4 = ((text7 == string.Empty) ? 0.0 : GMod.ConvertToDouble(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()));
-										GMod.CalculateBoxToQty(num6, num3, num4, out num2);
+										string boxText = this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
+										string eaText = this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
+										boxQty = ((boxText == string.Empty) ? 0.0 : GMod.ConvertToDouble(this.dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()));
+										eaQty = ((eaText == string.Empty) ? 0.0 : GMod.ConvertToDouble(this.dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()));
+										GMod.CalculateBoxToQty(packQty, boxQty, eaQty, out newQty);
 									}
 								}
 							}
@@ -990,19 +985,19 @@ namespace J3Main
 						{
 							// A direct qty edit goes the other way and splits the qty into box,
 							// bowl and piece parts using the product's pack sizes.
-							num2 = double.Parse(value.ToString());
+							newQty = double.Parse(value.ToString());
 							if (GVar.IsBowlUse)
 							{
-								GMod.CalculateQtyToBox(num2, num6, num7, out num3, out num5, out num4);
+								GMod.CalculateQtyToBox(newQty, packQty, bowlPackQty, out boxQty, out bowlQty, out eaQty);
 							}
 							else
 							{
-								GMod.CalculateQtyToBox(num2, num6, out num3, out num4);
+								GMod.CalculateQtyToBox(newQty, packQty, out boxQty, out eaQty);
 							}
 						}
 						// The badqty rule applies to the computed qty as well, so shrinking boxes
 						// cannot push qty below the reject count.
-						if (num2 < (double)dataRowView.Row["badqty"])
+						if (newQty < (double)dataRowView.Row["badqty"])
 						{
 							MessageBox.Show(Properties.Resources.Str08340, Properties.Resources.Str01055);
 							dataRowView.Row[e.Column.FieldName] = e.OldValue;
@@ -1027,7 +1022,7 @@ namespace J3Main
 									// Office, warehouse or product may change only while none of
 									// this production's serials has been shipped. When one has,
 									// the edit is reverted and the serial report is shown.
-									// Otherwise num8 carries a change code (3 office, 4 warehouse,
+									// Otherwise returnType carries a change code (3 office, 4 warehouse,
 									// 5 product) into RecSave.
 									if (!BaseClasses.ModSerial.ChkDel_Validation(SerialType.MAKEIN, int.Parse(row["midx"].ToString()), 0))
 									{
@@ -1035,23 +1030,23 @@ namespace J3Main
 										dataRowView.Row[e.Column.FieldName] = e.OldValue;
 										this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 										this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
-										this.ShowSerialReport(SerialType.MAKEIN, out num8, out text2, out num9, int.Parse(row["midx"].ToString()), 0, 0, 0.0);
+										this.ShowSerialReport(SerialType.MAKEIN, out returnType, out delKeys, out plusReturnQty, int.Parse(row["midx"].ToString()), 0, 0, 0.0);
 										return;
 									}
-									flag2 = true;
+									serialUpdate = true;
 									if (e.Column.FieldName == "ocode")
 									{
-										num8 = 3;
+										returnType = 3;
 									}
 									else
 									{
 										if (e.Column.FieldName == "scode")
 										{
-											num8 = 4;
+											returnType = 4;
 										}
 										else if (e.Column.FieldName == "pname")
 										{
-											num8 = 5;
+											returnType = 5;
 										}
 									}
 								}
@@ -1059,37 +1054,37 @@ namespace J3Main
 								{
 									if (e.Column.FieldName == "badqty")
 									{
-										num11 = double.Parse(value.ToString());
-										num12 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "recyleqty").ToString());
-										num13 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
+										badQty = double.Parse(value.ToString());
+										recyleQty = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "recyleqty").ToString());
+										prodQty = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
 									}
 									else
 									{
 										if (e.Column.FieldName == "recyleqty")
 										{
-											num11 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "badqty").ToString());
-											num12 = double.Parse(value.ToString());
-											num13 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
+											badQty = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "badqty").ToString());
+											recyleQty = double.Parse(value.ToString());
+											prodQty = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
 										}
 										else
 										{
-											num11 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "badqty").ToString());
-											num12 = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "recyleqty").ToString());
-											num13 = num2;
+											badQty = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "badqty").ToString());
+											recyleQty = double.Parse(this.dataGrid1.GetCellValue(e.RowHandle, "recyleqty").ToString());
+											prodQty = newQty;
 										}
 									}
 									// Quantity the serial dialog must match: qty - badqty +
 									// recyleqty, rounded half away from zero. Example: 100 - 5 + 2
 									// = 97. Cancelling the dialog reverts the edit.
-									num10 = Math.Round(num13 - num11 + num12, MidpointRounding.AwayFromZero);
-									if (!this.ShowSerialReport(SerialType.MAKEIN, out num8, out text2, out num9, int.Parse(row["midx"].ToString()), 0, 1, num10))
+									serialQty = Math.Round(prodQty - badQty + recyleQty, MidpointRounding.AwayFromZero);
+									if (!this.ShowSerialReport(SerialType.MAKEIN, out returnType, out delKeys, out plusReturnQty, int.Parse(row["midx"].ToString()), 0, 1, serialQty))
 									{
 										dataRowView.Row[e.Column.FieldName] = e.OldValue;
 										this.dataGrid1.CurrentColumn = this.dataGrid1.GetFirstTabColumn(new MjDataGrid.IsTabStopColumnDelegate(this.IsTabStopColumn));
 										this.dataGrid1.SelectItem(this.dataGrid1.View.FocusedRowHandle);
 										return;
 									}
-									flag2 = true;
+									serialUpdate = true;
 								}
 							}
 						}
@@ -1097,8 +1092,8 @@ namespace J3Main
 				}
 				if (e.Column.FieldName == "ocode")
 				{
-					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][fieldName] = num;
-					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][fieldName2] = text;
+					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][fieldName] = storeCode;
+					this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)][fieldName2] = storeName;
 				}
 				if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl")
 				{
@@ -1109,17 +1104,17 @@ namespace J3Main
 						this.dataGrid1.BeginDataUpdate();
 						if (GVar.IsBowlUse)
 						{
-							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = num3;
-							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_bowl"] = num5;
-							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = num4;
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = boxQty;
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_bowl"] = bowlQty;
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = eaQty;
 						}
 						else
 						{
-							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = num3;
-							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = num4;
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = boxQty;
+							this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = eaQty;
 						}
 						this.dataGrid1.EndDataUpdate();
-						this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"] = num2;
+						this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"] = newQty;
 					}
 				}
 				// Unsaved row. Without input rights the edit is rolled back. Only a product
@@ -1136,7 +1131,7 @@ namespace J3Main
 					{
 						return;
 					}
-					int num16 = 0;
+					int savedCount = 0;
 					ProgressDialog progressDialog = null;
 					if (this.m_prodFindedTable.Rows.Count > 1)
 					{
@@ -1150,13 +1145,13 @@ namespace J3Main
 					for (;;)
 					{
 						this.RecSave(this.m_dtTableMst.Rows[this.m_dtTableMst.Rows.Count - 1], e.Column.FieldName, false, 0, "", 0.0);
-						num16++;
-						if (num16 >= this.m_prodFindedTable.Rows.Count)
+						savedCount++;
+						if (savedCount >= this.m_prodFindedTable.Rows.Count)
 						{
 							break;
 						}
 						listIndexByRowHandle = this.m_dtTableMst.Rows.Count - 1;
-						this.InputProduct(listIndexByRowHandle, this.m_prodFindedTable.Rows[num16], false);
+						this.InputProduct(listIndexByRowHandle, this.m_prodFindedTable.Rows[savedCount], false);
 						if (progressDialog != null)
 						{
 							progressDialog.Increase();
@@ -1181,7 +1176,7 @@ namespace J3Main
 						row.RejectChanges();
 						return;
 					}
-					if (this.RecSave(row, e.Column.FieldName, flag2, num8, text2, num9))
+					if (this.RecSave(row, e.Column.FieldName, serialUpdate, returnType, delKeys, plusReturnQty))
 					{
 						FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, false, 1000);
 					}
@@ -1225,8 +1220,8 @@ namespace J3Main
 				return;
 			}
 			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
-			bool flag3 = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
-			if (flag3 && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
+			bool isExistingRow = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
+			if (isExistingRow && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
 			{
 				MessageBox.Show(Properties.Resources.Str08342, Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
@@ -1243,10 +1238,10 @@ namespace J3Main
 				if (GVar.ConfigDB.AddonProductSet)
 				{
 					// With product sets at type 0, an existing row may not take a set product.
-					parms.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
+					parms.IsProdSetNoSelect = (isExistingRow && GVar.ConfigDB.ProductSetType == 0);
 					parms.IsProdSetMulti = true;
 				}
-				parms.IsAllowMultiSelect = !flag3;
+				parms.IsAllowMultiSelect = !isExistingRow;
 				IFindBox find = new ProductTable.DataFind();
 				this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find, parms, Window.GetWindow(this));
 			}
@@ -1261,10 +1256,10 @@ namespace J3Main
 					parms2.Scode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["scode"]);
 					if (GVar.ConfigDB.AddonProductSet)
 					{
-						parms2.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
+						parms2.IsProdSetNoSelect = (isExistingRow && GVar.ConfigDB.ProductSetType == 0);
 						parms2.IsProdSetMulti = true;
 					}
-					parms2.IsAllowMultiSelect = !flag3;
+					parms2.IsAllowMultiSelect = !isExistingRow;
 					IFindBox find2 = new ProductTable.DataFind();
 					this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find2, parms2, Window.GetWindow(this));
 				}
@@ -1277,10 +1272,10 @@ namespace J3Main
 					parms3.Scode = (int)this.dataGrid1.GetCellValue(this.dataGrid1.View.FocusedRowHandle, this.dataGrid1.Columns["scode"]);
 					if (GVar.ConfigDB.AddonProductSet)
 					{
-						parms3.IsProdSetNoSelect = (flag3 && GVar.ConfigDB.ProductSetType == 0);
+						parms3.IsProdSetNoSelect = (isExistingRow && GVar.ConfigDB.ProductSetType == 0);
 						parms3.IsProdSetMulti = true;
 					}
-					parms3.IsAllowMultiSelect = !flag3;
+					parms3.IsAllowMultiSelect = !isExistingRow;
 					IFindBox find3 = new ProductTable.DataFind();
 					this.m_prodFindedTable = TableBase.ShowMuitiFindWindow(find3, parms3, Window.GetWindow(this));
 				}
@@ -1308,43 +1303,42 @@ namespace J3Main
 		private bool InputProduct(int _listindex, DataRow _prodFindedRow, bool _isActiveEditor)
 		{
 			DataRow dataRow = this.m_dtTableMst.Rows[_listindex];
-			bool flag = _listindex != this.m_dtTableMst.Rows.Count - 1;
+			bool isExistingRow = _listindex != this.m_dtTableMst.Rows.Count - 1;
 			this.dataGrid1.BeginDataUpdate();
 			dataRow["pcode"] = _prodFindedRow["code"];
 			dataRow["pcode1"] = _prodFindedRow["code1"];
 			dataRow["pnorm"] = _prodFindedRow["norm"];
 			dataRow["pcode2"] = _prodFindedRow["code2"];
 			dataRow["pce_bcode1"] = _prodFindedRow["pce_bcode1"];
-			double num = 1.0;
-			if (flag)
+			double qty = 1.0;
+			if (isExistingRow)
 			{
-				num = (double)dataRow["qty"];
+				qty = (double)dataRow["qty"];
 			}
 			else
 			{
 				if (dataRow["qty"] != DBNull.Value && GMod.ConvertDbToDouble(dataRow["qty"]) != 0.0)
 				{
-					num = (double)dataRow["qty"];
+					qty = (double)dataRow["qty"];
 				}
 				else
 				{
-					num = Convert.ToDouble(_prodFindedRow["qty"]);
+					qty = Convert.ToDouble(_prodFindedRow["qty"]);
 				}
 			}
-			int num2 = (int)_prodFindedRow["packqty"];
+			int packQty = (int)_prodFindedRow["packqty"];
 			int iBowlPackQty = (int)_prodFindedRow["bowlpackqty"];
-			double num3;
-			double num4;
-			double num5;
-			GMod.CalculateQtyToBox(num, num2, iBowlPackQty, out num3, out num4, out num5);
-			dataRow["qty_box"] = num3;
-			dataRow["qty_bowl"] = num4;
-			dataRow["qty_ea"] = num5;
-			dataRow["qty"] = num;
-			bool isActiveEditor = _isActiveEditor;
+			double boxQty;
+			double bowlQty;
+			double eaQty;
+			GMod.CalculateQtyToBox(qty, packQty, iBowlPackQty, out boxQty, out bowlQty, out eaQty);
+			dataRow["qty_box"] = boxQty;
+			dataRow["qty_bowl"] = bowlQty;
+			dataRow["qty_ea"] = eaQty;
+			dataRow["qty"] = qty;
 			// While the editor is open, the name goes through the editor so the cell commit writes
 			// it. Otherwise it is written to the row directly.
-			if (isActiveEditor)
+			if (_isActiveEditor)
 			{
 				this.dataGrid1.View.ActiveEditor.EditValue = _prodFindedRow["name"];
 			}
@@ -1367,16 +1361,16 @@ namespace J3Main
 		/// </summary>
 		public double GetBuyPrice(string _pcode, string _scode_o, DateTime _dealdate, double _qnt = 0.0, int _nidx = 0)
 		{
-			double num = 0.0;
-			string text = string.Empty;
+			double price = 0.0;
+			string sql = string.Empty;
 			this.m_bigo = string.Empty;
-			text = " SELECT buyprice FROM product_d WHERE pcode = " + _pcode + " AND ocode = " + GVar.LoginUser.OfficeCode.ToString();
-			DataRow dataRow = GVar.Db.GetDataRow(text);
+			sql = " SELECT buyprice FROM product_d WHERE pcode = " + _pcode + " AND ocode = " + GVar.LoginUser.OfficeCode.ToString();
+			DataRow dataRow = GVar.Db.GetDataRow(sql);
 			if (dataRow != null)
 			{
 				if (this.chkSetBuyPrice.IsChecked == true)
 				{
-					num = (double)dataRow[0];
+					price = (double)dataRow[0];
 				}
 				else
 				{
@@ -1386,122 +1380,122 @@ namespace J3Main
 					DataTable prodCalc_FiFo = BaseClasses.ModProdCalc.GetProdCalc_FiFo(_dealdate.AddDays(1.0), GVar.LoginUser.OfficeCode, _pcode, _nidx, false);
 					if (prodCalc_FiFo.Rows.Count > 0)
 					{
-						DataRow[] array = prodCalc_FiFo.Select(" scode = " + _scode_o + " AND qty > 0 ", " midx, seq ");
+						DataRow[] lots = prodCalc_FiFo.Select(" scode = " + _scode_o + " AND qty > 0 ", " midx, seq ");
 						// When the first lot alone holds the whole quantity, its price is returned
 						// as it is, with no averaging or rounding. For example, 10 needed from a
 						// lot of 12 at 100 gives 100, and m_bigo reads " (10 * 100)".
-						if (array.Length != 0 && double.Parse(array[0]["qty"].ToString()) >= _qnt)
+						if (lots.Length != 0 && double.Parse(lots[0]["qty"].ToString()) >= _qnt)
 						{
-							num = double.Parse(array[0]["price"].ToString());
+							price = double.Parse(lots[0]["price"].ToString());
 							this.m_bigo = string.Concat(new string[]
 							{
 								this.m_bigo,
 								" (",
 								_qnt.ToString(),
 								" * ",
-								array[0]["price"].ToString(),
+								lots[0]["price"].ToString(),
 								")"
 							});
-							return num;
+							return price;
 						}
-						// num2 is the quantity still to cover. Each lot adds a (quantity taken,
+						// remaining is the quantity still to cover. Each lot adds a (quantity taken,
 						// price) pair. A lot is taken whole while it fits; the lot that crosses
 						// the remaining amount adds only the remainder. Example for 10 needed:
 						// lots 4@100 and 5@120 are taken whole, then 1 is taken from a 3@130 lot.
 						// Later lots add pairs with quantity 0, which add nothing to the total.
-						double num2 = _qnt;
-						List<double[]> list = new List<double[]>();
-						foreach (DataRow dataRow2 in array)
+						double remaining = _qnt;
+						List<double[]> pairs = new List<double[]>();
+						foreach (DataRow lot in lots)
 						{
-							double num3 = double.Parse(dataRow2["qty"].ToString());
-							if (num2 < num3)
+							double lotQty = double.Parse(lot["qty"].ToString());
+							if (remaining < lotQty)
 							{
-								if (num2 - num3 >= 0.0)
+								if (remaining - lotQty >= 0.0)
 								{
-									num2 -= num3;
-									double[] item = new double[]
+									remaining -= lotQty;
+									double[] pair = new double[]
 									{
-										num3,
-										double.Parse(dataRow2["price"].ToString())
+										lotQty,
+										double.Parse(lot["price"].ToString())
 									};
-									list.Add(item);
+									pairs.Add(pair);
 								}
 								else
 								{
-									double[] item2 = new double[]
+									double[] pair = new double[]
 									{
-										num2,
-										double.Parse(dataRow2["price"].ToString())
+										remaining,
+										double.Parse(lot["price"].ToString())
 									};
-									list.Add(item2);
-									num2 = 0.0;
+									pairs.Add(pair);
+									remaining = 0.0;
 								}
 							}
 							else
 							{
-								if (num2 - num3 >= 0.0)
+								if (remaining - lotQty >= 0.0)
 								{
-									num2 -= num3;
-									double[] item3 = new double[]
+									remaining -= lotQty;
+									double[] pair = new double[]
 									{
-										num3,
-										double.Parse(dataRow2["price"].ToString())
+										lotQty,
+										double.Parse(lot["price"].ToString())
 									};
-									list.Add(item3);
+									pairs.Add(pair);
 								}
 							}
 						}
 						// Stock in the lots ran out before the quantity was covered. The rest is
 						// priced at the product_d buyprice.
-						if (num2 > 0.0)
+						if (remaining > 0.0)
 						{
-							double[] item4 = new double[]
+							double[] pair = new double[]
 							{
-								num2,
+								remaining,
 								(double)dataRow[0]
 							};
-							list.Add(item4);
+							pairs.Add(pair);
 						}
-						double num4 = 0.0;
-						foreach (double[] array3 in list)
+						double weightedTotal = 0.0;
+						foreach (double[] taken in pairs)
 						{
-							double num5 = double.Parse(array3[0].ToString());
-							double num6 = double.Parse(array3[1].ToString());
+							double takenQty = double.Parse(taken[0].ToString());
+							double takenPrice = double.Parse(taken[1].ToString());
 							this.m_bigo = string.Concat(new string[]
 							{
 								this.m_bigo,
 								" (",
-								num5.ToString(),
+								takenQty.ToString(),
 								" * ",
-								num6.ToString(),
+								takenPrice.ToString(),
 								") + "
 							});
 							// Weighted total. In the example above it is 4*100 + 5*120 + 1*130 =
 							// 1130.
-							num4 += num5 * num6;
+							weightedTotal += takenQty * takenPrice;
 						}
 						if (this.m_bigo.Length > 0)
 						{
 							// Removes the trailing " + " (3 characters) left by the last pair.
 							this.m_bigo = this.m_bigo.Substring(0, this.m_bigo.Length - 3);
 						}
-						if (num4 > 0.0)
+						if (weightedTotal > 0.0)
 						{
 							// Average unit cost, rounded to the price decimal setting. In the
 							// example, 1130 / 10 = 113. If _qnt is 0 the first-lot branch has
 							// already returned, because any positive lot qty is >= 0.
-							num = Math.Round(num4 / _qnt, GVar.ConfigDB.OptPriceDecNum);
+							price = Math.Round(weightedTotal / _qnt, GVar.ConfigDB.OptPriceDecNum);
 						}
 					}
 					// No usable lot price was found, or the total was 0. Fall back to buyprice so
 					// the cost is never left at 0 while a product_d row exists.
-					if (num == 0.0)
+					if (price == 0.0)
 					{
-						num = (double)dataRow[0];
+						price = (double)dataRow[0];
 					}
 				}
 			}
-			return num;
+			return price;
 		}
 
 		/// <summary>
@@ -1510,8 +1504,8 @@ namespace J3Main
 		private void GridColumnSname_Validate(object sender, GridCellValidationEventArgs e)
 		{
 			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
-			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
-			if (flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
+			bool isExistingRow = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
+			if (isExistingRow && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
 			{
 				MessageBox.Show("작업지시에서 넘어온 자료는 창고를 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
@@ -1544,8 +1538,8 @@ namespace J3Main
 		private void GridColumnOname_Validate(object sender, GridCellValidationEventArgs e)
 		{
 			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
-			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
-			if (flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
+			bool isExistingRow = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
+			if (isExistingRow && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
 			{
 				MessageBox.Show("작업지시에서 넘어온 자료는 사업장을 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
@@ -1577,15 +1571,15 @@ namespace J3Main
 		/// </summary>
 		private void dataGrid1_CustomColumnSort(object sender, CustomColumnSortEventArgs e)
 		{
-			int num = this.m_dtTableMst.Rows.Count - 1;
+			int blankRowIndex = this.m_dtTableMst.Rows.Count - 1;
 			e.Handled = true;
-			if (e.ListSourceRowIndex1 == num)
+			if (e.ListSourceRowIndex1 == blankRowIndex)
 			{
 				e.Result = ((e.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending) ? 1 : (-1));
 			}
 			else
 			{
-				if (e.ListSourceRowIndex2 == num)
+				if (e.ListSourceRowIndex2 == blankRowIndex)
 				{
 					e.Result = ((e.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending) ? (-1) : 1);
 				}
@@ -1797,30 +1791,30 @@ namespace J3Main
 			}
 			else
 			{
-				bool flag2 = this.m_gridTabStops.Contains(_fieldName);
-				if (flag2)
+				bool isTabStop = this.m_gridTabStops.Contains(_fieldName);
+				if (isTabStop)
 				{
 					if (_fieldName == "qty_box")
 					{
-						DataRowView dataRowView = (DataRowView)this.dataGrid1.GetFocusedRow();
-						if (dataRowView["packqty"] == DBNull.Value || (int)dataRowView["packqty"] == 0)
+						DataRowView focusedRow = (DataRowView)this.dataGrid1.GetFocusedRow();
+						if (focusedRow["packqty"] == DBNull.Value || (int)focusedRow["packqty"] == 0)
 						{
-							flag2 = false;
+							isTabStop = false;
 						}
 					}
 					else
 					{
 						if (_fieldName == "qty_bowl")
 						{
-							DataRowView dataRowView2 = (DataRowView)this.dataGrid1.GetFocusedRow();
-							if (dataRowView2["bowlpackqty"] == DBNull.Value || (int)dataRowView2["bowlpackqty"] == 0)
+							DataRowView focusedRow = (DataRowView)this.dataGrid1.GetFocusedRow();
+							if (focusedRow["bowlpackqty"] == DBNull.Value || (int)focusedRow["bowlpackqty"] == 0)
 							{
-								flag2 = false;
+								isTabStop = false;
 							}
 						}
 					}
 				}
-				result = flag2;
+				result = isTabStop;
 			}
 			return result;
 		}
@@ -1842,35 +1836,34 @@ namespace J3Main
 			{
 				if (e.Column == this.col_belnenor_type_name)
 				{
-					string text = string.Empty;
+					string typeName = string.Empty;
 					if (e.GetListSourceFieldValue("belnenor_type") != DBNull.Value)
 					{
-						int num = Convert.ToInt32(e.GetListSourceFieldValue("belnenor_type"));
-						int num2 = num;
-						if (num2 != 0)
+						int belnenorType = Convert.ToInt32(e.GetListSourceFieldValue("belnenor_type"));
+						if (belnenorType != 0)
 						{
-							if (num2 != 1)
+							if (belnenorType != 1)
 							{
-								if (num2 == 2)
+								if (belnenorType == 2)
 								{
-									text = "문틀";
+									typeName = "문틀";
 								}
 								else
 								{
-									text = "";
+									typeName = "";
 								}
 							}
 							else
 							{
-								text = "문짝";
+								typeName = "문짝";
 							}
 						}
 						else
 						{
-							text = "일반";
+							typeName = "일반";
 						}
 					}
-					e.Value = text;
+					e.Value = typeName;
 				}
 				else
 				{
@@ -1878,35 +1871,35 @@ namespace J3Main
 					{
 						if (e.Column == this.col_realmqty)
 						{
-							double num3 = 0.0;
-							double num4 = 0.0;
-							double num5 = 0.0;
-							num3 = (double)e.GetListSourceFieldValue("qty");
-							num4 = (double)e.GetListSourceFieldValue("badqty");
-							num5 = (double)e.GetListSourceFieldValue("recyleqty");
-							e.Value = num3 - num4 + num5;
+							double qty = 0.0;
+							double badQty = 0.0;
+							double recyleQty = 0.0;
+							qty = (double)e.GetListSourceFieldValue("qty");
+							badQty = (double)e.GetListSourceFieldValue("badqty");
+							recyleQty = (double)e.GetListSourceFieldValue("recyleqty");
+							e.Value = qty - badQty + recyleQty;
 						}
 						if (e.Column == this.col_price_tot)
 						{
-							double num6 = 0.0;
-							double num7 = 0.0;
-							double num8 = 0.0;
-							num6 = (double)e.GetListSourceFieldValue("qty");
-							num7 = (double)e.GetListSourceFieldValue("badqty");
-							num8 = (double)e.GetListSourceFieldValue("price");
-							e.Value = (num6 - num7) * num8;
+							double qty = 0.0;
+							double badQty = 0.0;
+							double price = 0.0;
+							qty = (double)e.GetListSourceFieldValue("qty");
+							badQty = (double)e.GetListSourceFieldValue("badqty");
+							price = (double)e.GetListSourceFieldValue("price");
+							e.Value = (qty - badQty) * price;
 						}
 						if (e.Column == this.col_totprodamt)
 						{
-							double num9 = 0.0;
-							double num10 = 0.0;
-							double num11 = 0.0;
-							double num12 = 0.0;
-							num9 = (double)e.GetListSourceFieldValue("qty");
-							num10 = (double)e.GetListSourceFieldValue("badqty");
-							num11 = (double)e.GetListSourceFieldValue("price");
-							num12 = (double)e.GetListSourceFieldValue("pcucost");
-							e.Value = (num9 - num10) * (num11 + num12);
+							double qty = 0.0;
+							double badQty = 0.0;
+							double price = 0.0;
+							double unitCost = 0.0;
+							qty = (double)e.GetListSourceFieldValue("qty");
+							badQty = (double)e.GetListSourceFieldValue("badqty");
+							price = (double)e.GetListSourceFieldValue("price");
+							unitCost = (double)e.GetListSourceFieldValue("pcucost");
+							e.Value = (qty - badQty) * (price + unitCost);
 						}
 					}
 				}
@@ -1922,42 +1915,41 @@ namespace J3Main
 				{
 					if (e.Column == this.col2_make_type_name)
 					{
-						string text = string.Empty;
+						string processName = string.Empty;
 						if (e.GetListSourceFieldValue("make_type") != DBNull.Value)
 						{
-							int num = Convert.ToInt32(e.GetListSourceFieldValue("make_type"));
-							int num2 = num;
-							if (num2 != 0)
+							int makeType = Convert.ToInt32(e.GetListSourceFieldValue("make_type"));
+							if (makeType != 0)
 							{
-								if (num2 != 1)
+								if (makeType != 1)
 								{
-									if (num2 != 2)
+									if (makeType != 2)
 									{
-										if (num2 == 3)
+										if (makeType == 3)
 										{
-											text = "열처리";
+											processName = "열처리";
 										}
 										else
 										{
-											text = "";
+											processName = "";
 										}
 									}
 									else
 									{
-										text = "조립";
+										processName = "조립";
 									}
 								}
 								else
 								{
-									text = "절곡";
+									processName = "절곡";
 								}
 							}
 							else
 							{
-								text = "절단";
+								processName = "절단";
 							}
 						}
-						e.Value = text;
+						e.Value = processName;
 					}
 				}
 			}
@@ -2103,23 +2095,22 @@ namespace J3Main
 		/// </summary>
 		private bool InputProduct_Det(int _listindex, DataRow _prodFindedRow, bool _isActiveEditor)
 		{
-			double num = 0.0;
+			double price = 0.0;
 			DataRow dataRow = this.m_dtTableDet.Rows[_listindex];
-			double num2 = (double)dataRow["qty"];
-			bool flag = (int)dataRow[this.m_dbDet.KeyField2] > 0;
-			int num3 = (int)this.m_dtRowMst["ocode"];
-			int num4 = (int)_prodFindedRow["code"];
-			double num5;
-			if (flag)
+			double currentQty = (double)dataRow["qty"];
+			bool isSavedLine = (int)dataRow[this.m_dbDet.KeyField2] > 0;
+			int officeCode = (int)this.m_dtRowMst["ocode"];
+			int productCode = (int)_prodFindedRow["code"];
+			double qty;
+			if (isSavedLine)
 			{
-				num5 = (double)dataRow["qty"];
+				qty = (double)dataRow["qty"];
 			}
 			else
 			{
-				num5 = Convert.ToDouble(_prodFindedRow["qty"]);
+				qty = Convert.ToDouble(_prodFindedRow["qty"]);
 			}
-			bool isActiveEditor = _isActiveEditor;
-			if (isActiveEditor)
+			if (_isActiveEditor)
 			{
 				this.dataGrid2.View.ActiveEditor.EditValue = _prodFindedRow["name"];
 			}
@@ -2127,18 +2118,18 @@ namespace J3Main
 			{
 				dataRow["pname"] = _prodFindedRow["name"];
 			}
-			num = BomListTable.GetCost(_prodFindedRow["code"].ToString(), int.Parse(_prodFindedRow["ptype"].ToString()), 1, 0);
-			if (num == 0.0)
+			price = BomListTable.GetCost(_prodFindedRow["code"].ToString(), int.Parse(_prodFindedRow["ptype"].ToString()), 1, 0);
+			if (price == 0.0)
 			{
-				num = (double)_prodFindedRow["buyprice"];
+				price = (double)_prodFindedRow["buyprice"];
 			}
-			dataRow["price"] = num;
+			dataRow["price"] = price;
 			dataRow["pnorm"] = _prodFindedRow["norm"];
 			dataRow["unit"] = _prodFindedRow["unit"];
 			dataRow["pcode"] = _prodFindedRow["code"];
-			if (!flag)
+			if (!isSavedLine)
 			{
-				dataRow["qty"] = num5;
+				dataRow["qty"] = qty;
 			}
 			return true;
 		}
@@ -2170,25 +2161,25 @@ namespace J3Main
 			{
 				if (!(this.dataGrid2.View.ActiveEditor == null))
 				{
-					string[] source = new string[]
+					string[] lookupColumns = new string[]
 					{
 						"pname",
 						"oname",
 						"sname"
 					};
-					if (!(!source.Contains(this.dataGrid2.CurrentColumn.FieldName)))
+					if (!(!lookupColumns.Contains(this.dataGrid2.CurrentColumn.FieldName)))
 					{
-						string text = string.Empty;
-						string text2 = string.Empty;
+						string focusedValue = string.Empty;
+						string editorValue = string.Empty;
 						if (this.dataGrid2.GetFocusedValue() != null)
 						{
-							text = this.dataGrid2.GetFocusedValue().ToString();
+							focusedValue = this.dataGrid2.GetFocusedValue().ToString();
 						}
 						if (this.dataGrid2.View.ActiveEditor != null && this.dataGrid2.View.ActiveEditor.EditValue != null)
 						{
-							text2 = this.dataGrid2.View.ActiveEditor.EditValue.ToString();
+							editorValue = this.dataGrid2.View.ActiveEditor.EditValue.ToString();
 						}
-						if (text == string.Empty && text2 == string.Empty)
+						if (focusedValue == string.Empty && editorValue == string.Empty)
 						{
 							this.dataGrid2.View.ActiveEditor.EditValue = 1;
 							this.dataGrid2.View.ActiveEditor.EditValue = string.Empty;
@@ -2292,8 +2283,8 @@ namespace J3Main
 					}
 					else
 					{
-						int num = 0;
-						int num2 = 0;
+						int insertedCount = 0;
+						int productIndex = 0;
 						DataRow nRow = dataRow;
 						// Inserts one line per picked product. A blank line is appended at the
 						// end, or inserted below when the edit was mid-list, so the next product
@@ -2301,26 +2292,26 @@ namespace J3Main
 						while (this.m_dbDet.InsertRow(nRow, this.m_dtRowMst, true, false))
 						{
 							this.MstPriceRenew();
-							num++;
+							insertedCount++;
 							if (listIndexByRowHandle == this.m_dtTableDet.Rows.Count - 1)
 							{
 								this.AddNewRow_Det(-1, null);
 							}
 							else
 							{
-								if (num2 < this.m_prodFindedTable.Rows.Count - 1)
+								if (productIndex < this.m_prodFindedTable.Rows.Count - 1)
 								{
 									this.AddNewRow_Det(listIndexByRowHandle + 1, null);
 								}
 							}
-							num2++;
-							if (num2 >= this.m_prodFindedTable.Rows.Count)
+							productIndex++;
+							if (productIndex >= this.m_prodFindedTable.Rows.Count)
 							{
 								break;
 							}
 							listIndexByRowHandle = this.m_dtTableDet.Rows.Count - 1;
 							nRow = this.m_dtTableDet.Rows[listIndexByRowHandle];
-							this.InputProduct_Det(listIndexByRowHandle, this.m_prodFindedTable.Rows[num2], false);
+							this.InputProduct_Det(listIndexByRowHandle, this.m_prodFindedTable.Rows[productIndex], false);
 						}
 					}
 				}
@@ -2335,13 +2326,13 @@ namespace J3Main
 				{
 					if (e.Column.FieldName == "oname")
 					{
-						int num3 = 0;
-						string text = string.Empty;
+						int storeCode = 0;
+						string storeName = string.Empty;
 						string fieldName = "sname";
 						string fieldName2 = "scode";
-						num3 = StoreHousesTable.GetFirstData(GVar.Db, int.Parse(this.dataGrid2.GetCellValue(e.RowHandle, "ocode").ToString()), out text, false);
-						this.m_dtTableDet.Rows[this.dataGrid2.GetListIndexByRowHandle(e.RowHandle)][fieldName2] = num3;
-						this.m_dtTableDet.Rows[this.dataGrid2.GetListIndexByRowHandle(e.RowHandle)][fieldName] = text;
+						storeCode = StoreHousesTable.GetFirstData(GVar.Db, int.Parse(this.dataGrid2.GetCellValue(e.RowHandle, "ocode").ToString()), out storeName, false);
+						this.m_dtTableDet.Rows[this.dataGrid2.GetListIndexByRowHandle(e.RowHandle)][fieldName2] = storeCode;
+						this.m_dtTableDet.Rows[this.dataGrid2.GetListIndexByRowHandle(e.RowHandle)][fieldName] = storeName;
 					}
 					// m_dOldQty_2 holds the quantity before this edit. It is the old cell value
 					// for qty edits and the current qty otherwise.
@@ -2378,9 +2369,8 @@ namespace J3Main
 			{
 				this.m_dbDet.m_bStockChange = false;
 			}
-			bool flag2 = !this.m_dbDet.UpdateRow(_dtRow, this.m_dtRowMst, false, DataInputPath.NONE);
 			bool result;
-			if (flag2)
+			if (!this.m_dbDet.UpdateRow(_dtRow, this.m_dtRowMst, false, DataInputPath.NONE))
 			{
 				result = false;
 			}
@@ -2404,9 +2394,8 @@ namespace J3Main
 			{
 				this.m_dtTableDet.Clear();
 			}
-			bool flag2 = this.m_dtRowMst == null;
 			bool result;
-			if (flag2)
+			if (this.m_dtRowMst == null)
 			{
 				result = false;
 			}
@@ -2481,7 +2470,7 @@ namespace J3Main
 		/// </summary>
 		private DataRow AddNewRow_Det(int _insertPos = -1, DataRow _nRow = null)
 		{
-			DataRow dataRow = null;
+			DataRow mstRow = null;
 			if (_nRow == null)
 			{
 				int focusedRowHandle = this.dataGrid1.View.FocusedRowHandle;
@@ -2489,33 +2478,33 @@ namespace J3Main
 				{
 					return null;
 				}
-				dataRow = (this.dataGrid1.GetRow(focusedRowHandle) as DataRowView).Row;
+				mstRow = (this.dataGrid1.GetRow(focusedRowHandle) as DataRowView).Row;
 			}
 			else
 			{
-				dataRow = _nRow;
+				mstRow = _nRow;
 			}
-			int num = GMod.ConvertToInt(dataRow["ocode"].ToString());
-			string officeName = this.GetOfficeName(num);
+			int officeCode = GMod.ConvertToInt(mstRow["ocode"].ToString());
+			string officeName = this.GetOfficeName(officeCode);
 			DataRow newRow = this.m_dbDet.GetNewRow(this.m_dtTableDet, _insertPos);
-			newRow["midx"] = GMod.ConvertToInt(dataRow["midx"].ToString());
+			newRow["midx"] = GMod.ConvertToInt(mstRow["midx"].ToString());
 			newRow["unit"] = DBNull.Value;
 			newRow["packqty"] = DBNull.Value;
 			newRow["bowlpackqty"] = DBNull.Value;
 			newRow["qty"] = 0;
 			newRow["unitqty"] = 1;
-			newRow["ocode"] = num;
+			newRow["ocode"] = officeCode;
 			newRow["oname"] = officeName;
-			newRow["scode"] = dataRow["scode"];
-			newRow["sname"] = dataRow["sname"];
+			newRow["scode"] = mstRow["scode"];
+			newRow["sname"] = mstRow["sname"];
 			newRow["data_creator"] = GVar.LoginUser.UserCode;
 			newRow["data_updater"] = GVar.LoginUser.UserCode;
 			if (this.m_dtTableDet.Rows.Count <= 1)
 			{
-				newRow["ocode"] = num;
+				newRow["ocode"] = officeCode;
 				newRow["oname"] = officeName;
-				newRow["scode"] = dataRow["scode"];
-				newRow["sname"] = dataRow["sname"];
+				newRow["scode"] = mstRow["scode"];
+				newRow["sname"] = mstRow["sname"];
 			}
 			return newRow;
 		}
@@ -2525,9 +2514,9 @@ namespace J3Main
 		/// </summary>
 		private string GetOfficeName(int _iOcode)
 		{
-			string text = string.Empty;
-			text = "SELECT a.comp_name FROM offices AS a WHERE a.code = " + _iOcode.ToString();
-			return GVar.Db.ExecuteScalar(text, false);
+			string sql = string.Empty;
+			sql = "SELECT a.comp_name FROM offices AS a WHERE a.code = " + _iOcode.ToString();
+			return GVar.Db.ExecuteScalar(sql, false);
 		}
 
 		private void btnRowInserdt_Det_Click(object sender, RoutedEventArgs e)
@@ -2580,65 +2569,64 @@ namespace J3Main
 		/// </summary>
 		private int DeleteDetail_Det(bool _isAllDelete)
 		{
-			bool flag = this.m_dtTableDet.Rows.Count <= 1;
 			int result;
-			if (flag)
+			if (this.m_dtTableDet.Rows.Count <= 1)
 			{
 				result = 0;
 			}
 			else
 			{
-				bool flag2 = false;
+				bool selectedHere = false;
 				if (!_isAllDelete)
 				{
 					if (this.dataGrid2.SelectedItems.Count == 0)
 					{
 						this.dataGrid2.SelectItem(this.tableView2.FocusedRowHandle);
-						flag2 = true;
+						selectedHere = true;
 					}
 				}
 				else
 				{
 					this.dataGrid2.SelectAll();
-					flag2 = true;
+					selectedHere = true;
 				}
-				int rowHandleByListIndex = this.dataGrid2.GetRowHandleByListIndex(this.m_dtTableDet.Rows.Count - 1);
+				int blankRowHandle = this.dataGrid2.GetRowHandleByListIndex(this.m_dtTableDet.Rows.Count - 1);
 				if (this.dataGrid2.SelectedItems.Count == 1)
 				{
-					if (this.dataGrid2.GetSelectedRowHandles()[0] == rowHandleByListIndex)
+					if (this.dataGrid2.GetSelectedRowHandles()[0] == blankRowHandle)
 					{
 						MsgBox.ShowInformation(Properties.Resources.MSG_DEL_LAST_ROW, "");
-						if (flag2)
+						if (selectedHere)
 						{
 							this.dataGrid2.UnselectAll();
 						}
 						result = 0;
 						return result;
 					}
-					int num = (int)((DataRowView)this.dataGrid2.SelectedItems[0])[this.m_dbDet.KeyField2];
-					if (num < 0)
+					int lineKey = (int)((DataRowView)this.dataGrid2.SelectedItems[0])[this.m_dbDet.KeyField2];
+					if (lineKey < 0)
 					{
-						GVar.Db.DataRowDelete(this.m_dtTableDet, num);
+						GVar.Db.DataRowDelete(this.m_dtTableDet, lineKey);
 						result = 0;
 						return result;
 					}
 				}
-				this.dataGrid2.UnselectItem(rowHandleByListIndex);
+				this.dataGrid2.UnselectItem(blankRowHandle);
 				string caption;
-				string text;
+				string message;
 				if (!_isAllDelete)
 				{
 					caption = Properties.Resources.Str02600;
-					text = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, this.dataGrid2.SelectedItems.Count);
+					message = string.Format(Properties.Resources.Str04025, Properties.Resources.MSG_DEL_YN, this.dataGrid2.SelectedItems.Count);
 				}
 				else
 				{
 					caption = Properties.Resources.Str00003;
-					text = string.Format("{0}", Properties.Resources.MSG_DEL_ALL_YN);
+					message = string.Format("{0}", Properties.Resources.MSG_DEL_ALL_YN);
 				}
-				if (MsgBox.ShowYesNo(text, caption, false) == MessageBoxResult.No)
+				if (MsgBox.ShowYesNo(message, caption, false) == MessageBoxResult.No)
 				{
-					if (flag2)
+					if (selectedHere)
 					{
 						this.dataGrid2.UnselectAll();
 					}
@@ -2646,24 +2634,24 @@ namespace J3Main
 				}
 				else
 				{
-					string[] array = new string[this.dataGrid2.SelectedItems.Count];
-					string[] array2 = new string[this.dataGrid2.SelectedItems.Count];
-					int[] array3 = new int[this.dataGrid2.SelectedItems.Count];
-					int num2 = 0;
-					foreach (object obj in this.dataGrid2.SelectedItems)
+					string[] masterKeys = new string[this.dataGrid2.SelectedItems.Count];
+					string[] lineKeys = new string[this.dataGrid2.SelectedItems.Count];
+					int[] workSeqs = new int[this.dataGrid2.SelectedItems.Count];
+					int selIndex = 0;
+					foreach (object item in this.dataGrid2.SelectedItems)
 					{
-						DataRowView dataRowView = (DataRowView)obj;
-						array[num2] = dataRowView[this.m_dbDet.KeyField].ToString();
-						array2[num2] = dataRowView[this.m_dbDet.KeyField2].ToString();
-						array3[num2] = GMod.ConvertToInt(dataRowView["makeord_wseq"]);
-						num2++;
+						DataRowView dataRowView = (DataRowView)item;
+						masterKeys[selIndex] = dataRowView[this.m_dbDet.KeyField].ToString();
+						lineKeys[selIndex] = dataRowView[this.m_dbDet.KeyField2].ToString();
+						workSeqs[selIndex] = GMod.ConvertToInt(dataRowView["makeord_wseq"]);
+						selIndex++;
 					}
-					int num3 = 0;
-					for (int i = 0; i < array.Length; i++)
+					int deletedCount = 0;
+					for (int i = 0; i < masterKeys.Length; i++)
 					{
 						// Stock is not returned for lines created from a work order (makeord_wseq
 						// > 0). For all other lines it is.
-						if (array3[i] > 0)
+						if (workSeqs[i] > 0)
 						{
 							this.m_dbDet.m_bStockChange = false;
 						}
@@ -2671,15 +2659,15 @@ namespace J3Main
 						{
 							this.m_dbDet.m_bStockChange = true;
 						}
-						if (!this.m_dbDet.DeleteRow(array[i], array2[i], false))
+						if (!this.m_dbDet.DeleteRow(masterKeys[i], lineKeys[i], false))
 						{
-							result = num3;
+							result = deletedCount;
 							return result;
 						}
-						num3++;
-						GVar.Db.DataRowDelete(this.m_dtTableDet, array2[i]);
+						deletedCount++;
+						GVar.Db.DataRowDelete(this.m_dtTableDet, lineKeys[i]);
 					}
-					result = num3;
+					result = deletedCount;
 				}
 			}
 			return result;
@@ -2694,90 +2682,90 @@ namespace J3Main
 		/// </summary>
 		private void InsertMakeDetail(bool bWaitView = true)
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
-			int num = 0;
-			int num2 = 0;
-			double num3 = 0.0;
+			string sql = string.Empty;
+			string pcode = string.Empty;
+			int bomType = 0;
+			int bomSeq = 0;
+			double makeQty = 0.0;
 			int midx = -1;
 			WaitDialog waitDialog = null;
 			if (this.m_dtRowMst != null)
 			{
-				text2 = this.m_dtRowMst["pcode"].ToString();
-				num3 = double.Parse(this.m_dtRowMst["qty"].ToString());
+				pcode = this.m_dtRowMst["pcode"].ToString();
+				makeQty = double.Parse(this.m_dtRowMst["qty"].ToString());
 				midx = int.Parse(this.m_dtRowMst["midx"].ToString());
-				num = int.Parse(this.m_dtRowMst["bomtype"].ToString());
-				num2 = int.Parse(this.m_dtRowMst["bomtype_seq"].ToString());
+				bomType = int.Parse(this.m_dtRowMst["bomtype"].ToString());
+				bomSeq = int.Parse(this.m_dtRowMst["bomtype_seq"].ToString());
 			}
 			else
 			{
 				return;
 			}
-			text = "SELECT";
-			text += " a.pscode AS pcode, a.qty,";
-			text += " p.code1 AS pcode1,";
-			text += " p.code2 AS pcode2, p.pce_bcode1, p.box_bcode1, p.packqty, p.bowlpackqty,";
-			text += " p.unit, p.name AS pname, p.norm AS pnorm, '' as remarks, p.ptype";
-			text += " , p.set_yn ";
+			sql = "SELECT";
+			sql += " a.pscode AS pcode, a.qty,";
+			sql += " p.code1 AS pcode1,";
+			sql += " p.code2 AS pcode2, p.pce_bcode1, p.box_bcode1, p.packqty, p.bowlpackqty,";
+			sql += " p.unit, p.name AS pname, p.norm AS pnorm, '' as remarks, p.ptype";
+			sql += " , p.set_yn ";
 			// With shared stock, one component may match several stock rows, so the query groups
 			// and keeps a single stock_pcode per component. A stock_pcode of 0 means no stock row
 			// exists yet in this office and warehouse.
 			if (GVar.ConfigDB.OptUseStockShare)
 			{
-				text += " , ifnull(max(s.pcode), 0) AS stock_pcode ";
+				sql += " , ifnull(max(s.pcode), 0) AS stock_pcode ";
 			}
 			else
 			{
-				text += " , ifnull(s.pcode, 0) AS stock_pcode ";
+				sql += " , ifnull(s.pcode, 0) AS stock_pcode ";
 			}
 			// Components whose product type is a half-product are costed by the sum of their own
 			// BOM (buyprice * qty of their sub-components). Other components use their own
 			// buyprice.
-			text += " , case when ifnull(t.halfprod_yn, 0) = 1 then ifnull(z.buyprice, 0) else ifnull(d.buyprice, 0) end as buyprice";
-			text += " FROM bomlist AS a";
-			text += " INNER JOIN product_m AS p ON a.pscode = p.code";
-			text = text + " INNER JOIN product_d AS d ON p.code = d.pcode AND d.ocode = " + int.Parse(this.m_dtRowMst["ocode"].ToString()).ToString();
-			text += string.Format(" LEFT JOIN stock_current AS s ON a.pscode = s.pcode AND s.ocode = {0} AND s.scode = {1} ", this.m_dtRowMst["ocode"], this.m_dtRowMst["scode"]);
-			text += " LEFT JOIN(SELECT b.pcode, sum(d.buyprice * b.qty) AS buyprice";
-			text += " FROM bomlist AS a";
-			text += " INNER JOIN bomlist AS b ON a.pscode = b.pcode";
-			text += " INNER JOIN product_m AS m ON b.pscode = m.code";
-			text += " INNER JOIN product_d AS d ON b.pscode = d.pcode";
-			text = text + " WHERE a.pcode =" + text2;
-			text = text + " AND d.ocode =" + int.Parse(this.m_dtRowMst["ocode"].ToString()).ToString();
-			text = text + " AND a.bomtype = " + num.ToString() + " AND a.seq = " + num2.ToString();
-			text += " AND b.bomtype = (SELECT MIN(x.bomtype) FROM bomlist AS x WHERE x.pcode = b.pcode)";
-			text += " AND b.seq = (SELECT MIN(y.seq) FROM bomlist AS y WHERE y.pcode = b.pcode AND y.bomtype = b.bomtype)";
-			text += " GROUP BY a.pcode";
-			text += " ) AS z ON a.pscode = z.pcode";
-			text += " INNER JOIN product_type AS t ON p.prod_type = t.code ";
-			text += " WHERE";
-			text = text + " a.bomtype = " + num.ToString();
-			text = text + " AND a.seq = " + num2.ToString();
-			text = text + " AND a.pcode = " + text2;
-			text += " AND p.hidden = 0";
+			sql += " , case when ifnull(t.halfprod_yn, 0) = 1 then ifnull(z.buyprice, 0) else ifnull(d.buyprice, 0) end as buyprice";
+			sql += " FROM bomlist AS a";
+			sql += " INNER JOIN product_m AS p ON a.pscode = p.code";
+			sql = sql + " INNER JOIN product_d AS d ON p.code = d.pcode AND d.ocode = " + int.Parse(this.m_dtRowMst["ocode"].ToString()).ToString();
+			sql += string.Format(" LEFT JOIN stock_current AS s ON a.pscode = s.pcode AND s.ocode = {0} AND s.scode = {1} ", this.m_dtRowMst["ocode"], this.m_dtRowMst["scode"]);
+			sql += " LEFT JOIN(SELECT b.pcode, sum(d.buyprice * b.qty) AS buyprice";
+			sql += " FROM bomlist AS a";
+			sql += " INNER JOIN bomlist AS b ON a.pscode = b.pcode";
+			sql += " INNER JOIN product_m AS m ON b.pscode = m.code";
+			sql += " INNER JOIN product_d AS d ON b.pscode = d.pcode";
+			sql = sql + " WHERE a.pcode =" + pcode;
+			sql = sql + " AND d.ocode =" + int.Parse(this.m_dtRowMst["ocode"].ToString()).ToString();
+			sql = sql + " AND a.bomtype = " + bomType.ToString() + " AND a.seq = " + bomSeq.ToString();
+			sql += " AND b.bomtype = (SELECT MIN(x.bomtype) FROM bomlist AS x WHERE x.pcode = b.pcode)";
+			sql += " AND b.seq = (SELECT MIN(y.seq) FROM bomlist AS y WHERE y.pcode = b.pcode AND y.bomtype = b.bomtype)";
+			sql += " GROUP BY a.pcode";
+			sql += " ) AS z ON a.pscode = z.pcode";
+			sql += " INNER JOIN product_type AS t ON p.prod_type = t.code ";
+			sql += " WHERE";
+			sql = sql + " a.bomtype = " + bomType.ToString();
+			sql = sql + " AND a.seq = " + bomSeq.ToString();
+			sql = sql + " AND a.pcode = " + pcode;
+			sql += " AND p.hidden = 0";
 			if (GVar.ConfigDB.OptUseStockShare)
 			{
-				text += " GROUP BY a.pscode, a.qty, p.code1, p.code2, p.pce_bcode1, p.box_bcode1, p.packqty, p.bowlpackqty, p.unit, p.name, p.norm, d.buyprice, p.ptype , p.set_yn ";
+				sql += " GROUP BY a.pscode, a.qty, p.code1, p.code2, p.pce_bcode1, p.box_bcode1, p.packqty, p.bowlpackqty, p.unit, p.name, p.norm, d.buyprice, p.ptype , p.set_yn ";
 			}
-			text += " ORDER BY a.pscode ASC";
-			DataTable dataTable = GVar.Db.GetDataTable(text, true, false);
-			if (!(dataTable == null))
+			sql += " ORDER BY a.pscode ASC";
+			DataTable components = GVar.Db.GetDataTable(sql, true, false);
+			if (!(components == null))
 			{
-				if (!(dataTable.Rows.Count == 0))
+				if (!(components.Rows.Count == 0))
 				{
 					if (bWaitView)
 					{
 						waitDialog = new WaitDialog(base.Owner, Properties.Resources.Str08346);
 					}
-					string text3 = string.Empty;
-					string[] array = new string[]
+					string componentCodes = string.Empty;
+					string[] fragments = new string[]
 					{
 						"",
 						"",
 						""
 					};
-					string[] array2 = new string[]
+					string[] joined = new string[]
 					{
 						"",
 						"",
@@ -2785,20 +2773,20 @@ namespace J3Main
 					};
 					// Each component returns three SQL fragments: a VALUES tuple, a CASE branch
 					// for an existing stock row, and a VALUES tuple for a new stock row. They are
-					// joined per kind. text3 collects the component codes for the WHERE clause and
+					// joined per kind. componentCodes collects the component codes for the WHERE clause and
 					// for the history entries.
-					for (int i = 0; i < dataTable.Rows.Count; i++)
+					for (int i = 0; i < components.Rows.Count; i++)
 					{
-						DataRow dataRow = dataTable.Rows[i];
-						array = this.InsertMakeDetail_Det(midx, num3, dataRow, i);
-						array2[0] += array[0];
-						array2[1] += array[1];
-						array2[2] += array[2];
-						text3 = text3 + dataRow["pcode"].ToString() + ",";
+						DataRow component = components.Rows[i];
+						fragments = this.InsertMakeDetail_Det(midx, makeQty, component, i);
+						joined[0] += fragments[0];
+						joined[1] += fragments[1];
+						joined[2] += fragments[2];
+						componentCodes = componentCodes + component["pcode"].ToString() + ",";
 					}
 					StringBuilder stringBuilder = new StringBuilder();
 					stringBuilder.Append("INSERT INTO ").Append("makelist_d").Append("(midx, seq, pcode, ocode, scode, unitqty, qty, badqty, recyleqty, price, data_created, data_creator, data_updater) VALUES ");
-					stringBuilder.Append(array2[0]);
+					stringBuilder.Append(joined[0]);
 					// Removes the trailing comma left by the last VALUES tuple.
 					stringBuilder.Length -= 1;
 					if (GVar.Db.ExecuteNonQuerySilent(stringBuilder.ToString()) <= 0)
@@ -2806,40 +2794,40 @@ namespace J3Main
 						if (waitDialog != null) waitDialog.Close();
 						return;
 					}
-					if (array2[1].Length > 0)
+					if (joined[1].Length > 0)
 					{
 						StringBuilder stringBuilder2 = new StringBuilder();
 						stringBuilder2.Append(string.Format("UPDATE {0} SET qty = CASE", "stock_current"));
-						stringBuilder2.Append(array2[1]);
+						stringBuilder2.Append(joined[1]);
 						stringBuilder2.Append(" ELSE qty END");
-						stringBuilder2.Append(" WHERE pcode IN (" + text3.TrimEnd(new char[]
+						stringBuilder2.Append(" WHERE pcode IN (" + componentCodes.TrimEnd(new char[]
 						{
 							','
 						}) + ")");
 						GVar.Db.ExecuteNonQuerySilent(stringBuilder2.ToString());
 					}
-					if (array2[2].Length > 0)
+					if (joined[2].Length > 0)
 					{
 						StringBuilder stringBuilder3 = new StringBuilder();
 						stringBuilder3.Append("INSERT INTO ").Append("stock_current").Append("(pcode, ocode, scode, qty) VALUES ");
-						stringBuilder3.Append(array2[2]);
+						stringBuilder3.Append(joined[2]);
 						stringBuilder3.Length -= 1;
 						GVar.Db.ExecuteNonQuerySilent(stringBuilder3.ToString());
 					}
 					this.MstPriceRenew();
-					if (text3 != string.Empty)
+					if (componentCodes != string.Empty)
 					{
-						string[] array3 = text3.Split(new char[]
+						string[] codes = componentCodes.Split(new char[]
 						{
 							','
 						});
-						for (int j = 0; j < array3.Length; j++)
+						for (int j = 0; j < codes.Length; j++)
 						{
-							// text3 ends with a comma, so the split leaves an empty last entry.
+							// componentCodes ends with a comma, so the split leaves an empty last entry.
 							// The > 0 check skips it.
-							if (GMod.ConvertToInt(array3[j]) > 0)
+							if (GMod.ConvertToInt(codes[j]) > 0)
 							{
-								RepairListTable.InsertList(GVar.Db, 4, GMod.ConvertToInt(array3[j]), ((DateTime)this.m_dtRowMst["dealdate"]).ToString("yyyy-MM-dd"), false);
+								RepairListTable.InsertList(GVar.Db, 4, GMod.ConvertToInt(codes[j]), ((DateTime)this.m_dtRowMst["dealdate"]).ToString("yyyy-MM-dd"), false);
 							}
 						}
 					}
@@ -2859,17 +2847,17 @@ namespace J3Main
 		/// </summary>
 		private string[] InsertMakeDetail_Det(int _iMidx, double _qty, DataRow _nRow, int _i)
 		{
-			string[] array = new string[]
+			string[] fragments = new string[]
 			{
 				"",
 				"",
 				""
 			};
-			double num = _qty * double.Parse(_nRow["qty"].ToString());
-			double num2 = BomListTable.GetCost_NEW(this.m_dtTableBom, _nRow["pcode"].ToString(), int.Parse(_nRow["ptype"].ToString()), 1, 0);
-			if (num2 == 0.0)
+			double qty = _qty * double.Parse(_nRow["qty"].ToString());
+			double price = BomListTable.GetCost_NEW(this.m_dtTableBom, _nRow["pcode"].ToString(), int.Parse(_nRow["ptype"].ToString()), 1, 0);
+			if (price == 0.0)
 			{
-				num2 = (double)_nRow["buyprice"];
+				price = (double)_nRow["buyprice"];
 			}
 			MakeListDetTable makeListDetTable = new MakeListDetTable(GVar.Db, BomMode.JEONG);
 			DataTable emptyDataTable = makeListDetTable.GetEmptyDataTable();
@@ -2879,43 +2867,42 @@ namespace J3Main
 			newRow["ocode"] = this.m_dtRowMst["ocode"];
 			newRow["scode"] = this.m_dtRowMst["scode"];
 			newRow["unitqty"] = _nRow["qty"];
-			newRow["qty"] = num;
-			newRow["price"] = num2;
+			newRow["qty"] = qty;
+			newRow["price"] = price;
 			newRow["data_creator"] = GVar.LoginUser.UserCode;
 			newRow["data_updater"] = GVar.LoginUser.UserCode;
-			bool flag2 = !makeListDetTable.IsValidInput(SaveMode.ADDNEW, newRow);
 			string[] result;
-			if (flag2)
+			if (!makeListDetTable.IsValidInput(SaveMode.ADDNEW, newRow))
 			{
-				result = array;
+				result = fragments;
 			}
 			else
 			{
 				bool isMidInsertedRow = makeListDetTable._IsMidInsertedRow(newRow);
 				// Detail sequence numbers start at 1 in BOM order (pscode ascending).
-				int num3 = 1 + _i;
-				if (num3 <= 0)
+				int seq = 1 + _i;
+				if (seq <= 0)
 				{
-					result = array;
+					result = fragments;
 				}
 				else
 				{
 					if (isMidInsertedRow)
 					{
-						makeListDetTable._InsertMidRow(num3, newRow);
+						makeListDetTable._InsertMidRow(seq, newRow);
 					}
 					StringBuilder stringBuilder = new StringBuilder();
-					stringBuilder.Append("(").Append(newRow["midx"]).Append(", ").Append(num3).Append(", ").Append(newRow["pcode"]).Append(", ").Append(newRow["ocode"]).Append(", ").Append(newRow["scode"]).Append(", ").Append(newRow["unitqty"]).Append(", ").Append(newRow["qty"]).Append(", ").Append(newRow["badqty"]).Append(", ").Append(newRow["recyleqty"]).Append(", ").Append(newRow["price"]).Append(", ").Append("NOW(), ").Append(newRow["data_creator"]).Append(", ").Append(newRow["data_updater"]).Append("),");
-					array[0] = stringBuilder.ToString();
+					stringBuilder.Append("(").Append(newRow["midx"]).Append(", ").Append(seq).Append(", ").Append(newRow["pcode"]).Append(", ").Append(newRow["ocode"]).Append(", ").Append(newRow["scode"]).Append(", ").Append(newRow["unitqty"]).Append(", ").Append(newRow["qty"]).Append(", ").Append(newRow["badqty"]).Append(", ").Append(newRow["recyleqty"]).Append(", ").Append(newRow["price"]).Append(", ").Append("NOW(), ").Append(newRow["data_creator"]).Append(", ").Append(newRow["data_updater"]).Append("),");
+					fragments[0] = stringBuilder.ToString();
 					if (GMod.ConvertToInt(_nRow["stock_pcode"]) > 0)
 					{
-						array[1] = makeListDetTable._Stock_Update(newRow, true, GMod.ConvertToInt(_nRow["set_yn"]) == 1, "price", true);
+						fragments[1] = makeListDetTable._Stock_Update(newRow, true, GMod.ConvertToInt(_nRow["set_yn"]) == 1, "price", true);
 					}
 					else
 					{
-						array[2] = makeListDetTable._Stock_Update(newRow, false, GMod.ConvertToInt(_nRow["set_yn"]) == 1, "price", true);
+						fragments[2] = makeListDetTable._Stock_Update(newRow, false, GMod.ConvertToInt(_nRow["set_yn"]) == 1, "price", true);
 					}
-					result = array;
+					result = fragments;
 				}
 			}
 			return result;
@@ -2962,54 +2949,53 @@ namespace J3Main
 		/// </summary>
 		private bool MakeBill_Mast(DataRow _nRow)
 		{
-			string text = string.Empty;
-			DataTable dataTable = null;
-			text = "SELECT";
-			text += " a.dealdate, a.ocode, a.scode,";
-			text += " a.ord_ccode, a.pcode, a.qty_box, a.qty_bowl, a.qty_ea, a.qty,";
-			text += " a.price, a.pcucost, a.pccost,";
-			text += " m.name AS pname, m.norm AS pnorm, m.tax_yn, c.vattype, c.buy_price_no AS price_no";
-			text += " FROM makelist_m AS a";
-			text += " INNER JOIN product_m AS m ON a.pcode = m.code";
-			text += " INNER JOIN customers AS c ON a.ord_ccode = c.code";
-			text += " WHERE";
-			text = text + " a.midx = " + _nRow["midx"].ToString();
-			dataTable = GVar.Db.GetDataTable(text, true, false);
-			bool flag = dataTable == null;
+			string sql = string.Empty;
+			DataTable makeTable = null;
+			sql = "SELECT";
+			sql += " a.dealdate, a.ocode, a.scode,";
+			sql += " a.ord_ccode, a.pcode, a.qty_box, a.qty_bowl, a.qty_ea, a.qty,";
+			sql += " a.price, a.pcucost, a.pccost,";
+			sql += " m.name AS pname, m.norm AS pnorm, m.tax_yn, c.vattype, c.buy_price_no AS price_no";
+			sql += " FROM makelist_m AS a";
+			sql += " INNER JOIN product_m AS m ON a.pcode = m.code";
+			sql += " INNER JOIN customers AS c ON a.ord_ccode = c.code";
+			sql += " WHERE";
+			sql = sql + " a.midx = " + _nRow["midx"].ToString();
+			makeTable = GVar.Db.GetDataTable(sql, true, false);
 			bool result;
-			if (flag)
+			if (makeTable == null)
 			{
 				result = false;
 			}
 			else
 			{
-				if (dataTable.Rows.Count == 0)
+				if (makeTable.Rows.Count == 0)
 				{
 					result = false;
 				}
 				else
 				{
-					int num = -1;
+					int slipMidx = -1;
 					SaleMstTable saleMstTable = new SaleMstTable(GVar.Db, BizMode.BUY);
 					SaleDetTable saleDetTable = new SaleDetTable(GVar.Db, BizMode.BUY);
 					DataTable emptyDataTable = GVar.Db.GetEmptyDataTable(saleMstTable.TableName);
 					DataRow nRow = saleMstTable.GetNewRow(emptyDataTable);
-					num = this.MakeBill_Det_Mst(saleMstTable, nRow, dataTable.Rows[0]);
-					if (num == -1)
+					slipMidx = this.MakeBill_Det_Mst(saleMstTable, nRow, makeTable.Rows[0]);
+					if (slipMidx == -1)
 					{
 						result = false;
 					}
 					else
 					{
-						int num2 = 1;
-						if (!this.MakeBill_Det_Dst(num2, num, nRow, saleDetTable, dataTable.Rows[0]))
+						int saleSeq = 1;
+						if (!this.MakeBill_Det_Dst(saleSeq, slipMidx, nRow, saleDetTable, makeTable.Rows[0]))
 						{
-							saleMstTable.DeleteRow(num.ToString(), true);
+							saleMstTable.DeleteRow(slipMidx.ToString(), true);
 							result = false;
 						}
 						else
 						{
-							this.UpdateMakeBuyKey(_nRow, num, num2);
+							this.UpdateMakeBuyKey(_nRow, slipMidx, saleSeq);
 							_nRow["buyyn"] = "처리";
 							_nRow.AcceptChanges();
 							result = true;
@@ -3030,9 +3016,8 @@ namespace J3Main
 			_ToRow["data_creator"] = GVar.LoginUser.UserCode;
 			_ToRow["data_updater"] = GVar.LoginUser.UserCode;
 			_ToRow.AcceptChanges();
-			bool flag = !_dbMst.IsValidInput(SaveMode.ADDNEW, _ToRow);
 			int result;
-			if (flag)
+			if (!_dbMst.IsValidInput(SaveMode.ADDNEW, _ToRow))
 			{
 				if (_dbMst.LastInvalidErrMessage != string.Empty)
 				{
@@ -3060,19 +3045,19 @@ namespace J3Main
 
 		/// <summary>
 		/// The slip line amount is qty * unit processing cost, for example 100 * 3 = 300. FnPrice
-		/// splits that total into unit price, supply amount and VAT. The output overwrites num5
+		/// splits that total into unit price, supply amount and VAT. The output overwrites price
 		/// with the unit price.
 		/// </summary>
 		private bool MakeBill_Det_Dst(int _saleSeq, int _mastIndex, DataRow _dtRowMst, SaleDetTable _dbDet, DataRow _FromRow)
 		{
 			DataTable emptyDataTable = GVar.Db.GetEmptyDataTable(_dbDet.TableName);
 			DataRow newRow = _dbDet.GetNewRow(emptyDataTable);
-			double num = (double)_FromRow["qty"];
-			double num2 = (double)_FromRow["qty_box"];
-			double num3 = (double)_FromRow["qty_bowl"];
-			double num4 = (double)_FromRow["qty_ea"];
-			double num5 = (double)_FromRow["pcucost"];
-			double num6 = num * num5;
+			double qty = (double)_FromRow["qty"];
+			double boxQty = (double)_FromRow["qty_box"];
+			double bowlQty = (double)_FromRow["qty_bowl"];
+			double eaQty = (double)_FromRow["qty_ea"];
+			double price = (double)_FromRow["pcucost"];
+			double totalAmt = qty * price;
 			TaxCalculateType taxCalculateType = (TaxCalculateType)Convert.ToInt32(_FromRow["vattype"]);
 			// The tax type comes from the customer's VAT setting. Added and included VAT give
 			// normal tax, and zero-rated gives zero tax. Non-taxed and any other value give
@@ -3103,33 +3088,32 @@ namespace J3Main
 					}
 				}
 			}
-			double num8;
-			double num9;
-			FnPrice.GetPriceAmtVatByTotal(num6, num, taxType, taxCalculateType, out num5, out num8, out num9);
+			double supplyAmt;
+			double vat;
+			FnPrice.GetPriceAmtVatByTotal(totalAmt, qty, taxType, taxCalculateType, out price, out supplyAmt, out vat);
 			newRow["midx"] = _dtRowMst["midx"];
 			newRow["seq"] = _saleSeq;
 			newRow["pcode"] = 1;
 			newRow["pname"] = "가공비";
 			newRow["pnorm"] = "";
-			newRow["qty"] = num;
-			newRow["price"] = num5;
-			newRow["sup_amt"] = num8;
-			newRow["vat"] = num9;
+			newRow["qty"] = qty;
+			newRow["price"] = price;
+			newRow["sup_amt"] = supplyAmt;
+			newRow["vat"] = vat;
 			newRow["dc"] = 0;
-			newRow["tot_amt"] = num6;
+			newRow["tot_amt"] = totalAmt;
 			newRow["tax_type"] = (int)taxType;
 			newRow["box_qty"] = 0;
 			newRow["bowl_qty"] = 0;
-			newRow["pce_qty"] = num;
+			newRow["pce_qty"] = qty;
 			newRow["remarks"] = "외주가공비";
 			newRow["scode"] = _FromRow["scode"];
 			newRow["input_type"] = DataInputPath.ORDER_EXPORT;
 			newRow["data_creator"] = GVar.LoginUser.UserCode;
 			newRow["data_updater"] = GVar.LoginUser.UserCode;
 			newRow.AcceptChanges();
-			bool flag5 = !_dbDet.IsValidInput(SaveMode.ADDNEW, newRow);
 			bool result;
-			if (flag5)
+			if (!_dbDet.IsValidInput(SaveMode.ADDNEW, newRow))
 			{
 				result = false;
 			}
@@ -3153,10 +3137,9 @@ namespace J3Main
 		/// </summary>
 		private bool MakeBillIsValid()
 		{
-			int num = 0;
-			bool flag = this.m_dtTableMst == null;
+			int billableCount = 0;
 			bool result;
-			if (flag)
+			if (this.m_dtTableMst == null)
 			{
 				MessageBox.Show(Properties.Resources.Str08350, Properties.Resources.Str01055);
 				result = false;
@@ -3177,15 +3160,15 @@ namespace J3Main
 					}
 					else
 					{
-						foreach (object obj in this.dataGrid1.SelectedItems)
+						foreach (object item in this.dataGrid1.SelectedItems)
 						{
-							DataRowView dataRowView = (DataRowView)obj;
+							DataRowView dataRowView = (DataRowView)item;
 							if (int.Parse(dataRowView.Row["maketype"].ToString()) == 1 && int.Parse(dataRowView.Row["buy_midx"].ToString()) == 0 && int.Parse(dataRowView.Row["buy_seq"].ToString()) == 0)
 							{
-								num++;
+								billableCount++;
 							}
 						}
-						if (num == 0)
+						if (billableCount == 0)
 						{
 							MessageBox.Show(Properties.Resources.Str08352, Properties.Resources.Str01055);
 							result = false;
@@ -3206,13 +3189,13 @@ namespace J3Main
 		/// </summary>
 		private void UpdateMakeBuyKey(DataRow _nRow, int _ibuy_midx, int _ibuy_seq)
 		{
-			string text = string.Empty;
-			text = "UPDATE makelist_m SET";
-			text = text + " buy_midx = " + _ibuy_midx.ToString();
-			text = text + " ,buy_seq = " + _ibuy_seq.ToString();
-			text += " WHERE";
-			text = text + " midx = " + _nRow["midx"].ToString();
-			if (GVar.Db.ExecuteNonQuerySilent(text) > 0)
+			string sql = string.Empty;
+			sql = "UPDATE makelist_m SET";
+			sql = sql + " buy_midx = " + _ibuy_midx.ToString();
+			sql = sql + " ,buy_seq = " + _ibuy_seq.ToString();
+			sql += " WHERE";
+			sql = sql + " midx = " + _nRow["midx"].ToString();
+			if (GVar.Db.ExecuteNonQuerySilent(sql) > 0)
 			{
 				_nRow["buy_midx"] = _ibuy_midx;
 				_nRow["buy_seq"] = _ibuy_seq;
@@ -3232,8 +3215,7 @@ namespace J3Main
 			bool result = false;
 			SerialConfirmDialog serialConfirmDialog = new SerialConfirmDialog(serialType, _iSlipMidx, _ISlipSeq, _iVewType, _dQnt);
 			serialConfirmDialog.Owner = base.Owner;
-			bool? flag = serialConfirmDialog.ShowDialog();
-			if (!(flag == true))
+			if (!(serialConfirmDialog.ShowDialog() == true))
 			{
 				result = false;
 				return result;
@@ -3259,13 +3241,13 @@ namespace J3Main
 
 		private void ViewButtonClick()
 		{
-			string text = string.Empty;
+			string midxText = string.Empty;
 			if (!(this.dataGrid1.View.FocusedRowHandle < 0))
 			{
-				text = (this.dataGrid1.GetRow(this.dataGrid1.View.FocusedRowHandle) as DataRowView).Row["midx"].ToString();
-				if (!(text == "") && !(text == "0"))
+				midxText = (this.dataGrid1.GetRow(this.dataGrid1.View.FocusedRowHandle) as DataRowView).Row["midx"].ToString();
+				if (!(midxText == "") && !(midxText == "0"))
 				{
-					SerialConfirmDialog serialConfirmDialog = new SerialConfirmDialog(SerialType.MAKEIN, int.Parse(text), 0, 0, 0.0);
+					SerialConfirmDialog serialConfirmDialog = new SerialConfirmDialog(SerialType.MAKEIN, int.Parse(midxText), 0, 0, 0.0);
 					serialConfirmDialog.Owner = base.Owner;
 					serialConfirmDialog.ShowDialog();
 				}
@@ -3293,13 +3275,13 @@ namespace J3Main
 				parms.Ocode = (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["ocode"];
 				parms.BizMode = BizMode.BUY;
 				parms.IsMakeTypeOnlyYn = true;
-				DataRow dataRow2 = TableBase.ShowFindWindow(new CustomersTable.DataFind(), parms, Window.GetWindow(this));
-				if (dataRow2 != null)
+				DataRow customerRow = TableBase.ShowFindWindow(new CustomersTable.DataFind(), parms, Window.GetWindow(this));
+				if (customerRow != null)
 				{
-					DataRow dataRow3 = ((DataRowView)e.Row).Row;
-					dataRow3["ord_ccode"] = dataRow2["code"];
-					dataRow3["ord_ccode1"] = dataRow2["code1"];
-					this.dataGrid1.View.ActiveEditor.EditValue = dataRow2["comp_name"];
+					DataRow row = ((DataRowView)e.Row).Row;
+					row["ord_ccode"] = customerRow["code"];
+					row["ord_ccode1"] = customerRow["code1"];
+					this.dataGrid1.View.ActiveEditor.EditValue = customerRow["comp_name"];
 				}
 				else
 				{
@@ -3318,15 +3300,15 @@ namespace J3Main
 		/// </summary>
 		private void MstPriceRenew()
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string sql = string.Empty;
+			string priceText = string.Empty;
 			if (this.m_dtRowMst != null && this.m_dtRowMst["midx"].ToString() != "0")
 			{
-				text = "SELECT a.price FROM makelist_m AS a WHERE a.midx = " + this.m_dtRowMst["midx"].ToString();
-				text2 = GVar.Db.ExecuteScalar(text, true);
-				if (text2 != "")
+				sql = "SELECT a.price FROM makelist_m AS a WHERE a.midx = " + this.m_dtRowMst["midx"].ToString();
+				priceText = GVar.Db.ExecuteScalar(sql, true);
+				if (priceText != "")
 				{
-					this.m_dtRowMst["price"] = double.Parse(text2);
+					this.m_dtRowMst["price"] = double.Parse(priceText);
 					this.m_dtRowMst.AcceptChanges();
 				}
 			}
@@ -3342,23 +3324,23 @@ namespace J3Main
 			DataRow dataRow = this.m_dtTableMst.Rows[iRow];
 			if (!(dataRow["pcode"].ToString() == ""))
 			{
-				string text = "";
-				text += " SELECT d.makeprice, b.ord_ccode, c.code1 as ord_ccode1, c.comp_name";
-				text += " FROM product_m AS p";
-				text += " INNER JOIN product_d AS d ON p.code=d.pcode";
-				text += " LEFT JOIN bomlist_link AS b ON p.code=b.pcode";
-				text += " LEFT JOIN customers AS c ON b.ord_ccode=c.code";
-				text = text + " WHERE p.code=" + dataRow["pcode"].ToString();
-				text = text + " AND d.ocode=" + GVar.LoginUser.OfficeCode.ToString();
-				DataRow dataRow2 = GVar.Db.GetDataRow(text);
+				string sql = "";
+				sql += " SELECT d.makeprice, b.ord_ccode, c.code1 as ord_ccode1, c.comp_name";
+				sql += " FROM product_m AS p";
+				sql += " INNER JOIN product_d AS d ON p.code=d.pcode";
+				sql += " LEFT JOIN bomlist_link AS b ON p.code=b.pcode";
+				sql += " LEFT JOIN customers AS c ON b.ord_ccode=c.code";
+				sql = sql + " WHERE p.code=" + dataRow["pcode"].ToString();
+				sql = sql + " AND d.ocode=" + GVar.LoginUser.OfficeCode.ToString();
+				DataRow linkRow = GVar.Db.GetDataRow(sql);
 				if (_maketype == "1")
 				{
-					if (dataRow2 != null)
+					if (linkRow != null)
 					{
-						dataRow["pcucost"] = dataRow2["makeprice"].ToString();
-						dataRow["ord_ccode"] = dataRow2["ord_ccode"].ToString();
-						dataRow["ord_ccode1"] = dataRow2["ord_ccode1"].ToString();
-						dataRow["ord_cname"] = dataRow2["comp_name"].ToString();
+						dataRow["pcucost"] = linkRow["makeprice"].ToString();
+						dataRow["ord_ccode"] = linkRow["ord_ccode"].ToString();
+						dataRow["ord_ccode1"] = linkRow["ord_ccode1"].ToString();
+						dataRow["ord_cname"] = linkRow["comp_name"].ToString();
 						dataRow.AcceptChanges();
 					}
 				}
@@ -3379,8 +3361,8 @@ namespace J3Main
 		private void GridColumnline_name_Validate(object sender, GridCellValidationEventArgs e)
 		{
 			int listIndexByRowHandle = this.dataGrid1.GetListIndexByRowHandle(e.RowHandle);
-			bool flag = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
-			if (flag && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
+			bool isExistingRow = listIndexByRowHandle != this.m_dtTableMst.Rows.Count - 1;
+			if (isExistingRow && (int)this.m_dtTableMst.Rows[this.dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["makeord_midx"] != 0)
 			{
 				MessageBox.Show("작업지시에서 넘어온 자료는 생산라인을 수정할 수 없습니다.", Properties.Resources.Str01055);
 				this.dataGrid1.View.HideEditor();
