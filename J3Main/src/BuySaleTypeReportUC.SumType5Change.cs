@@ -18,7 +18,7 @@ namespace J3Main
     {
         private void cmbSumType5_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            int num;
+            int colIndex;
             // This reads the grouping saved by the previous change, not the new one, because line
             // 338 overwrites the setting only at the end. If the grid was last in grouping 2, each
             // column's Visible flag is stored under its Name and its VisibleIndex under Name +
@@ -26,12 +26,12 @@ namespace J3Main
             // columns already hidden.
             if (int.Parse(m_cfgForm.GetValue("유형별매출현황_월별집계구분", "0")) == 2)
             {
-                num = 0;
-                while (num < this.dataGrid5.Columns.Count)
+                colIndex = 0;
+                while (colIndex < this.dataGrid5.Columns.Count)
                 {
-                    m_cfgForm.SetValue(this.dataGrid5.Columns[num].Name, this.dataGrid5.Columns[num].Visible.ToString());
-                    m_cfgForm.SetValue(this.dataGrid5.Columns[num].Name + "_idx", this.dataGrid5.Columns[num].VisibleIndex.ToString());
-                    num++;
+                    m_cfgForm.SetValue(this.dataGrid5.Columns[colIndex].Name, this.dataGrid5.Columns[colIndex].Visible.ToString());
+                    m_cfgForm.SetValue(this.dataGrid5.Columns[colIndex].Name + "_idx", this.dataGrid5.Columns[colIndex].VisibleIndex.ToString());
+                    colIndex++;
                 }
             }
             // The company name and ccode2 columns start hidden and out of the chooser on every
@@ -47,11 +47,11 @@ namespace J3Main
             // their visible state is what gets saved.
             if ((e.RemovedItems.Count > 0) && (e.RemovedItems[0].ToString() == "[3, 상품별]"))
             {
-                int num2;
-                for (num2 = 0; num2 < this.dataGrid5.Columns.Count; num2++)
+                int i;
+                for (i = 0; i < this.dataGrid5.Columns.Count; i++)
                 {
-                    m_cfgForm.SetValue(this.dataGrid5.Columns[num2].Name + "_prodvis", this.dataGrid5.Columns[num2].Visible.ToString());
-                    m_cfgForm.SetValue(this.dataGrid5.Columns[num2].Name + "_prodidx", this.dataGrid5.Columns[num2].Visible ? this.dataGrid5.Columns[num2].VisibleIndex.ToString() : "-1");
+                    m_cfgForm.SetValue(this.dataGrid5.Columns[i].Name + "_prodvis", this.dataGrid5.Columns[i].Visible.ToString());
+                    m_cfgForm.SetValue(this.dataGrid5.Columns[i].Name + "_prodidx", this.dataGrid5.Columns[i].Visible ? this.dataGrid5.Columns[i].VisibleIndex.ToString() : "-1");
                 }
                 this.col_prod_remarks_5.ShowInColumnChooser = false;
                 this.col_prod_remarks_5.Visible = false;
@@ -80,22 +80,22 @@ namespace J3Main
             }
             else if ((e.RemovedItems.Count > 0) && (e.AddedItems[0].ToString() == "[3, 상품별]"))
             {
-                int num3;
-                for (num3 = 0; num3 < this.dataGrid5.Columns.Count; num3++)
+                int i;
+                for (i = 0; i < this.dataGrid5.Columns.Count; i++)
                 {
                     // IndexOf > 0 requires the fragment to appear after the first character. A
                     // name that starts with "prod_remarks" would not match. Only product and buyer
                     // columns get their visibility restored here; every other column keeps the
                     // visibility it has now.
-                    if ((this.dataGrid5.Columns[num3].Name.ToString().IndexOf("_product5") > 0) || ((this.dataGrid5.Columns[num3].Name.ToString().IndexOf("prod_remarks") > 0) || (this.dataGrid5.Columns[num3].Name.ToString().IndexOf("_cust_buy_name5") > 0)))
+                    if ((this.dataGrid5.Columns[i].Name.ToString().IndexOf("_product5") > 0) || ((this.dataGrid5.Columns[i].Name.ToString().IndexOf("prod_remarks") > 0) || (this.dataGrid5.Columns[i].Name.ToString().IndexOf("_cust_buy_name5") > 0)))
                     {
-                        this.dataGrid5.Columns[num3].Visible = bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[num3].Name + "_prodvis", false.ToString()));
+                        this.dataGrid5.Columns[i].Visible = bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[i].Name + "_prodvis", false.ToString()));
                     }
                     // The saved index is applied to every column that is visible at this point,
                     // including ones whose visibility was not restored above.
-                    if (this.dataGrid5.Columns[num3].Visible)
+                    if (this.dataGrid5.Columns[i].Visible)
                     {
-                        this.dataGrid5.Columns[num3].VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(this.dataGrid5.Columns[num3].Name + "_prodidx", "-1"));
+                        this.dataGrid5.Columns[i].VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(this.dataGrid5.Columns[i].Name + "_prodidx", "-1"));
                     }
                 }
                 this.col_prod_remarks_5.ShowInColumnChooser = true;
@@ -288,8 +288,7 @@ namespace J3Main
             }
             // The "cate_remarks" column heading follows the grouping. Indexes outside 0–3 leave
             // the heading as it was. Case 2 also does the layout restore below.
-            num = this.cmbSumType5.SelectedIndex;
-            switch (num)
+            switch (this.cmbSumType5.SelectedIndex)
             {
                 case 0:
                     this.dataGrid5.Columns["cate_remarks"].Header = Properties.Resources.Str00074;
@@ -337,20 +336,20 @@ namespace J3Main
                     // shuffled by columns that are shown later.
                     if ((e.RemovedItems.Count > 0) && (e.RemovedItems[0].ToString() != "[3, 상품별]"))
                     {
-                        for (int num2 = 0; num2 < this.dataGrid5.Columns.Count; num2++)
+                        for (int visCol = 0; visCol < this.dataGrid5.Columns.Count; visCol++)
                         {
-                            this.dataGrid5.Columns[num2].Visible = bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[num2].Name, false.ToString()));
+                            this.dataGrid5.Columns[visCol].Visible = bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[visCol].Name, false.ToString()));
                         }
-                        int num3 = 0;
-                        while (num3 < this.dataGrid5.Columns.Count)
+                        int idxCol = 0;
+                        while (idxCol < this.dataGrid5.Columns.Count)
                         {
                             // This re-reads the stored flag instead of the Visible property, so a
                             // column with no saved value (false) does not get an index.
-                            if (bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[num3].Name, false.ToString())))
+                            if (bool.Parse(m_cfgForm.GetValue(this.dataGrid5.Columns[idxCol].Name, false.ToString())))
                             {
-                                this.dataGrid5.Columns[num3].VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(this.dataGrid5.Columns[num3].Name + "_idx", "-1"));
+                                this.dataGrid5.Columns[idxCol].VisibleIndex = Convert.ToInt32(m_cfgForm.GetValue(this.dataGrid5.Columns[idxCol].Name + "_idx", "-1"));
                             }
-                            num3++;
+                            idxCol++;
                         }
                     }
                     break;
