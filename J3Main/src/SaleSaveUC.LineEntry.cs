@@ -151,10 +151,10 @@ namespace J3Main
 						// amounts stay undiscounted.
 						if (bNewSePriceYN == true)
 						{
-							string str = "할인금액이 존재합니다. 할인 적용하시겠습니까?";
+							string confirmMsg = "할인금액이 존재합니다. 할인 적용하시겠습니까?";
 							if (_columnName == "price" && dbTmp > 0)
 							{
-								if (MsgBox.ShowYesNo(str, "할인적용") == MessageBoxResult.Yes)
+								if (MsgBox.ShowYesNo(confirmMsg, "할인적용") == MessageBoxResult.Yes)
 								{
 									dbPrice = dbTmp;
 									dbStampPrice = Math.Round(dbQty * dbPrice, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
@@ -669,8 +669,8 @@ namespace J3Main
 				{
 					// color_code is stored as an int. Its four bytes, taken in BitConverter order,
 					// are passed to FromArgb as A, R, G and B.
-					byte[] array = BitConverter.GetBytes((int)e.GetListSourceFieldValue("color_code"));
-					e.Value = Color.FromArgb(array[0], array[1], array[2], array[3]);
+					byte[] colorBytes = BitConverter.GetBytes((int)e.GetListSourceFieldValue("color_code"));
+					e.Value = Color.FromArgb(colorBytes[0], colorBytes[1], colorBytes[2], colorBytes[3]);
 				}
 			}
 			else if (e.Column == col_allalor_difference_qty)
@@ -728,7 +728,7 @@ namespace J3Main
 			if (bUpdateProfitRate)
 			{
 				// 마진율
-				object var = null;
+				object profitRate = null;
 				// Formula types: 0 is margin on sale, 1 is markup on cost, 2 is sale divided by
 				// cost, and 3 is cost divided by sale. Example with a cost of 800 and a sale of
 				// 1000: 20, 25, 125 and 80, each times 100. A zero divisor leaves the cell unset
@@ -737,34 +737,34 @@ namespace J3Main
 				{
 					if (dbAmount2 != 0)
 					{
-						var = (dbAmount2 - dbCost) / dbAmount2;
+						profitRate = (dbAmount2 - dbCost) / dbAmount2;
 					}
 				}
 				else if (GVar.ConfigDB.OptProfitFormulaType == 1)
 				{
 					if (dbCost != 0)
 					{
-						var = (dbAmount2 - dbCost) / dbCost;
+						profitRate = (dbAmount2 - dbCost) / dbCost;
 					}
 				}
 				else if (GVar.ConfigDB.OptProfitFormulaType == 2)
 				{
 					if (dbCost != 0)
 					{
-						var = dbAmount2 / dbCost;
+						profitRate = dbAmount2 / dbCost;
 					}
 				}
 				else if (GVar.ConfigDB.OptProfitFormulaType == 3)
 				{
 					if (dbAmount2 != 0)
 					{
-						var = dbCost / dbAmount2;
+						profitRate = dbCost / dbAmount2;
 					}
 				}
 
-				if (var != null)
+				if (profitRate != null)
 				{
-					e.Value = ((double)var * 100);
+					e.Value = ((double)profitRate * 100);
 				}
 			}
 
@@ -783,64 +783,64 @@ namespace J3Main
 			{
 				return false;
 			}
-			DataRow dataRow = this.m_dtTableDet.Rows[_listindex];
+			DataRow detRow = this.m_dtTableDet.Rows[_listindex];
 			// A positive KeyField2 means the line is already saved, so it is being edited rather
 			// than newly entered.
-			bool flag = (int)dataRow[this.m_dbDet.KeyField2] > 0;
-			bool flag2 = false;
-			if (GVar.ConfigDB.AddonMarsaYn && flag)
+			bool isEdit = (int)detRow[this.m_dbDet.KeyField2] > 0;
+			bool specialEdit = false;
+			if (GVar.ConfigDB.AddonMarsaYn && isEdit)
 			{
 				// The special edit mode needs both the add-on and an existing line. In that mode
 				// the stored price and amounts are kept instead of being recalculated.
-				flag2 = (this.m_cfgForm.GetValue("수정특수기능사용", "False") == "True");
+				specialEdit = (this.m_cfgForm.GetValue("수정특수기능사용", "False") == "True");
 			}
-			DateTime dateTime = (DateTime)dataRow["dealdate"];
-			int num = (int)dataRow["ocode"];
-			int codeToInt = this.fbCustomer.GetCodeToInt(0);
-			int selectedIndex = this.cmbMultiPrice.SelectedIndex;
+			DateTime dealDate = (DateTime)detRow["dealdate"];
+			int ocode = (int)detRow["ocode"];
+			int ccode = this.fbCustomer.GetCodeToInt(0);
+			int multiPriceNo = this.cmbMultiPrice.SelectedIndex;
 			int pcode = (int)_prodFindedRow["code"];
-			double num2;
-			if (flag)
+			double qty;
+			if (isEdit)
 			{
 				// On edit, this PC option resets the quantity to 0. Otherwise the line keeps its
 				// current quantity.
 				if (GVar.ConfigPC.GetValue("기본수량0_수정", "False") == "True")
 				{
-					num2 = 0.0;
+					qty = 0.0;
 				}
 				else
 				{
-					num2 = (double)dataRow["qty"];
+					qty = (double)detRow["qty"];
 				}
 			}
 			else
 			{
-				num2 = Convert.ToDouble(_prodFindedRow["qty"]);
+				qty = Convert.ToDouble(_prodFindedRow["qty"]);
 				// A new line with no quantity from the lookup takes this customer's last quantity
 				// for the product, when the form's option is on.
-				if (num2 == 0.0 && GVar.ConfigPC.GetValue(this.m_ConfigKey1, "False") == "True")
+				if (qty == 0.0 && GVar.ConfigPC.GetValue(this.m_ConfigKey1, "False") == "True")
 				{
-					num2 = this.m_dbDet.GetLastQty(codeToInt, pcode);
+					qty = this.m_dbDet.GetLastQty(ccode, pcode);
 				}
 				this.IsMdiActiveYn = false;
 			}
-			int num3 = (int)_prodFindedRow["packqty"];
-			int num4 = (int)_prodFindedRow["bowlpackqty"];
+			int packQty = (int)_prodFindedRow["packqty"];
+			int bowlPackQty = (int)_prodFindedRow["bowlpackqty"];
 			double boxQty;
-			double num5;
-			double num6;
-			GMod.CalculateQtyToBox(num2, num3, num4, out boxQty, out num5, out num6);
+			double bowlQty;
+			double pceQty;
+			GMod.CalculateQtyToBox(qty, packQty, bowlPackQty, out boxQty, out bowlQty, out pceQty);
 			double setCount = 0.0;
 			// Worked numbers, assuming a quantity of 25 splits into 2 boxes, 1 bowl and 3 pieces
 			// with bowlpackqty 4. The stock check then uses 25 * 4 = 100, not the 3 loose pieces.
 			// The loose count is used only when there are no boxes or bowls.
-			if (boxQty > 0.0 || num5 > 0.0)
+			if (boxQty > 0.0 || bowlQty > 0.0)
 			{
-				setCount = num2 * (double)num4;
+				setCount = qty * (double)bowlPackQty;
 			}
 			else
 			{
-				setCount = num6;
+				setCount = pceQty;
 			}
 			// Users without the no-stock authority, and who are not admins, cannot add a line that
 			// the stock check rejects.
@@ -853,56 +853,56 @@ namespace J3Main
 				strSql += " WHERE";
 				strSql = strSql + " p.parent_pcode =" + pcode.ToString();
 				strSql += " ) AS pp ON pm.code = pp.child_pcode";
-				DataTable dataTable = GVar.Db.GetDataTable(strSql, true, false);
+				DataTable setChildren = GVar.Db.GetDataTable(strSql, true, false);
 				// For a set product each child product is checked and the first short child is
 				// named. A product with no children is checked by itself.
-				if (dataTable.Rows.Count > 0)
+				if (setChildren.Rows.Count > 0)
 				{
-					for (int i = 0; i < dataTable.Rows.Count; i++)
+					for (int i = 0; i < setChildren.Rows.Count; i++)
 					{
-						if (!this.ChecKCurrentQty(GMod.ConvertToInt(dataTable.Rows[i]["code"].ToString()), GMod.ConvertToInt(dataRow["scode"].ToString()), GMod.ConvertToInt(dataRow["ocode"].ToString())))
+						if (!this.ChecKCurrentQty(GMod.ConvertToInt(setChildren.Rows[i]["code"].ToString()), GMod.ConvertToInt(detRow["scode"].ToString()), GMod.ConvertToInt(detRow["ocode"].ToString())))
 						{
-							MsgBox.ShowInformation(dataTable.Rows[i]["name"].ToString() + "\n" + Properties.Resources.Str10122, "");
+							MsgBox.ShowInformation(setChildren.Rows[i]["name"].ToString() + "\n" + Properties.Resources.Str10122, "");
 							return false;
 						}
 					}
 				}
-				else if (!this.ChecKCurrentQty(pcode, GMod.ConvertToInt(dataRow["scode"].ToString()), GMod.ConvertToInt(dataRow["ocode"].ToString())))
+				else if (!this.ChecKCurrentQty(pcode, GMod.ConvertToInt(detRow["scode"].ToString()), GMod.ConvertToInt(detRow["ocode"].ToString())))
 				{
 					MsgBox.ShowInformation(Properties.Resources.Str10122, "");
 					return false;
 				}
 			}
-			double num7 = 0.0;
-			bool flag3 = false;
-			bool flag4 = false;
-			bool flag5 = false;
-			int b = Convert.ToSByte(dataRow["slip_type"]);
+			double price = 0.0;
+			bool isSpecialPrice = false;
+			bool isMultiPrice = false;
+			bool autoPriceChanged = false;
+			int slipType = Convert.ToSByte(detRow["slip_type"]);
 			// Slip types 0, 10 and 11 are priced. Types 20 to 22 get price 0 and price type 9. Any
 			// other type keeps price 0 and adds no price type.
-			if (b == 0 || b == 10 || b == 11)
+			if (slipType == 0 || slipType == 10 || slipType == 11)
 			{
 				// In the special edit mode the stored price is kept and marked as price type 2.
-				if (flag2)
+				if (specialEdit)
 				{
-					num7 = (double)dataRow["price"];
-					flag3 = false;
-					ProductTable.inputPriceType(dataRow, 2, "", 0, BizMode.BOTH);
+					price = (double)detRow["price"];
+					isSpecialPrice = false;
+					ProductTable.inputPriceType(detRow, 2, "", 0, BizMode.BOTH);
 				}
 				else
 				{
-					num7 = FnPrice.GetCustPrice(GVar.Db, pcode, codeToInt, this.m_bizMode, num, dateTime, selectedIndex, (double)_prodFindedRow["buyprice"], (double)_prodFindedRow["saleprice"], (double)_prodFindedRow["baseprice"], false, false, true);
+					price = FnPrice.GetCustPrice(GVar.Db, pcode, ccode, this.m_bizMode, ocode, dealDate, multiPriceNo, (double)_prodFindedRow["buyprice"], (double)_prodFindedRow["saleprice"], (double)_prodFindedRow["baseprice"], false, false, true);
 					// FnPrice.LastPriceKind is read after GetCustPrice, and the flags below depend
 					// on that call having set it.
 					if (GVar.ConfigDB.AddonLebj6307 && FnPrice.LastPriceKind == FnPrice.PriceKind.AUTO)
 					{
-						flag5 = true;
+						autoPriceChanged = true;
 					}
 					if (bool.Parse(GVar.ConfigDB.GetValue("단가변동표무조건띄움", false.ToString(), true)))
 					{
 						if (FnPrice.LastPriceKind == FnPrice.PriceKind.MULTI)
 						{
-							ProductTable.inputPriceType(dataRow, 3, "", FnPrice.iMultiPriceNo, this.m_bizMode);
+							ProductTable.inputPriceType(detRow, 3, "", FnPrice.iMultiPriceNo, this.m_bizMode);
 							// Under selection mode 1, the multi-price number found is stored in
 							// the shared config. Otherwise it replaces the local combo index used
 							// further down.
@@ -912,205 +912,205 @@ namespace J3Main
 							}
 							else
 							{
-								selectedIndex = FnPrice.iMultiPriceNo;
+								multiPriceNo = FnPrice.iMultiPriceNo;
 							}
 						}
 						else
 						{
-							ProductTable.inputPriceType(dataRow, 1, "", 0, BizMode.BOTH);
+							ProductTable.inputPriceType(detRow, 1, "", 0, BizMode.BOTH);
 						}
 					}
 					else
 					{
-						flag3 = (FnPrice.LastPriceKind == FnPrice.PriceKind.SPECIAL);
-						if (flag3)
+						isSpecialPrice = (FnPrice.LastPriceKind == FnPrice.PriceKind.SPECIAL);
+						if (isSpecialPrice)
 						{
-							ProductTable.inputPriceType(dataRow, 2, "", 0, BizMode.BOTH);
+							ProductTable.inputPriceType(detRow, 2, "", 0, BizMode.BOTH);
 						}
 						else
 						{
-							ProductTable.inputPriceType(dataRow, 1, "", 0, BizMode.BOTH);
+							ProductTable.inputPriceType(detRow, 1, "", 0, BizMode.BOTH);
 						}
 					}
 				}
 				// Set after both price branches, so the multi-price type is written whenever the
 				// last price kind is MULTI, even when a type was already written above.
-				flag4 = (FnPrice.LastPriceKind == FnPrice.PriceKind.MULTI);
-				if (flag4)
+				isMultiPrice = (FnPrice.LastPriceKind == FnPrice.PriceKind.MULTI);
+				if (isMultiPrice)
 				{
 					if (GVar.ConfigDB.g_iMPriceSelection == 1)
 					{
-						ProductTable.inputPriceType(dataRow, 3, "", GVar.ConfigDB.g_iMultiPriceNo, this.m_bizMode);
+						ProductTable.inputPriceType(detRow, 3, "", GVar.ConfigDB.g_iMultiPriceNo, this.m_bizMode);
 					}
 					else
 					{
-						ProductTable.inputPriceType(dataRow, 3, "", selectedIndex, this.m_bizMode);
+						ProductTable.inputPriceType(detRow, 3, "", multiPriceNo, this.m_bizMode);
 					}
 				}
 				if (FnPrice.LastPriceKind == FnPrice.PriceKind.EVENT)
 				{
-					ProductTable.inputPriceType(dataRow, 4, "", 0, BizMode.BOTH);
+					ProductTable.inputPriceType(detRow, 4, "", 0, BizMode.BOTH);
 				}
-				if (GVar.ConfigDB.AddonLebj6307 & flag5)
+				if (GVar.ConfigDB.AddonLebj6307 & autoPriceChanged)
 				{
-					ProductTable.inputPriceType(dataRow, 6, "", 0, BizMode.BOTH);
+					ProductTable.inputPriceType(detRow, 6, "", 0, BizMode.BOTH);
 				}
 				if (FnPrice.ApplyPriceType != null && FnPrice.ApplyPriceType != string.Empty)
 				{
-					dataRow["pricetype"] = FnPrice.ApplyPriceType;
+					detRow["pricetype"] = FnPrice.ApplyPriceType;
 				}
 				// Records each priced product code and refreshes the array copy. A product entered
 				// twice appears twice.
 				this.intermediate_list.Add(pcode);
 				this.m_iTmpPcode = this.intermediate_list.ToArray();
 			}
-			else if (b >= 20 && b <= 22)
+			else if (slipType >= 20 && slipType <= 22)
 			{
-				num7 = 0.0;
-				ProductTable.inputPriceType(dataRow, 9, "", 0, BizMode.BOTH);
-				flag3 = false;
+				price = 0.0;
+				ProductTable.inputPriceType(detRow, 9, "", 0, BizMode.BOTH);
+				isSpecialPrice = false;
 			}
-			double num8 = 0.0;
-			double num9 = 0.0;
-			double num10 = 0.0;
-			double num11 = 0.0;
+			double supAmt = 0.0;
+			double vat = 0.0;
+			double totAmt = 0.0;
+			double dc = 0.0;
 			string eventDcName = string.Empty;
-			double num12 = 0.0;
+			double cost = 0.0;
 			// Cost read with price kind 0. It is stored as buyprice and, for sales, as cost_self.
-			num12 = ProductTable.GetPrice(GVar.Db, pcode, num, 0);
+			cost = ProductTable.GetPrice(GVar.Db, pcode, ocode, 0);
 			TaxType taxType = (TaxType)Convert.ToSByte(_prodFindedRow["tax_yn"]);
 			TaxCalculateType taxCalculateType = (TaxCalculateType)this.cmbVattype.SelectedIndex;
 			// Amounts are recalculated only outside the special edit mode. In that mode the stored
 			// amounts are copied back into the locals below.
-			if (!flag2)
+			if (!specialEdit)
 			{
 				if (GVar.ConfigDB.AddonBoxPrice)
 				{
 					// Box price is unit price times packqty, rounded away from zero. A packqty of
 					// 0 makes the box price equal the unit price.
-					if (num3 != 0)
+					if (packQty != 0)
 					{
-						dataRow["box_price"] = Math.Round(num7 * num3, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
+						detRow["box_price"] = Math.Round(price * packQty, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
 					}
 					else
 					{
-						dataRow["box_price"] = num7;
+						detRow["box_price"] = price;
 					}
 				}
 				// A zero price leaves supply, VAT, discount and total at 0.
-				if (num7 != 0.0)
+				if (price != 0.0)
 				{
-					double num13 = 0.0;
+					double amount = 0.0;
 					if (GVar.ConfigDB.AddonBoxPrice)
 					{
-						double num14 = 0.0;
-						double num15 = 0.0;
+						double bowlAmt = 0.0;
+						double pceAmt = 0.0;
 						// With box pricing, the total is boxes * box_price + bowls * bowlpackqty *
 						// price + pieces * price. Example: 2 * 1200 + 1 * 4 * 100 + 3 * 100 =
 						// 3100.
-						double num16 = boxQty * (double)dataRow["box_price"];
-						num14 = num4 * num5 * num7;
-						num15 = num6 * num7;
-						num13 = Math.Round(num16 + num14 + num15, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
+						double boxAmt = boxQty * (double)detRow["box_price"];
+						bowlAmt = bowlPackQty * bowlQty * price;
+						pceAmt = pceQty * price;
+						amount = Math.Round(boxAmt + bowlAmt + pceAmt, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
 					}
 					else
 					{
-						num13 = Math.Round(num2 * num7, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
+						amount = Math.Round(qty * price, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
 					}
-					FnPrice.GetAmtVatTot(num13, taxType, taxCalculateType, out num8, out num9, out num10, 0.0, this.m_bizMode);
+					FnPrice.GetAmtVatTot(amount, taxType, taxCalculateType, out supAmt, out vat, out totAmt, 0.0, this.m_bizMode);
 					if (GVar.ConfigDB.AddonHanForYu && this.m_bizMode == BizMode.SALE)
 					{
-						num11 = FnPrice.HanGetEventDc(GVar.Db, pcode, num, num2, dateTime, num7, out eventDcName);
+						dc = FnPrice.HanGetEventDc(GVar.Db, pcode, ocode, qty, dealDate, price, out eventDcName);
 						// A nonzero event discount recomputes the amount as qty * price, which
 						// drops the box-price split, and passes the discount in.
-						if (num11 != 0.0)
+						if (dc != 0.0)
 						{
-							num13 = Math.Round(num2 * num7, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
-							FnPrice.GetAmtVatTot(num13, taxType, taxCalculateType, out num8, out num9, out num10, num11, BizMode.BOTH);
+							amount = Math.Round(qty * price, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
+							FnPrice.GetAmtVatTot(amount, taxType, taxCalculateType, out supAmt, out vat, out totAmt, dc, BizMode.BOTH);
 						}
 					}
 					else
 					{
-						bool flag6;
-						// GetAllDiscount returns either a replacement unit price (flag6 true) or a
-						// discount amount (flag6 false).
-						double allDiscount = FnPrice.GetAllDiscount(GVar.Db, this.m_bizMode, dateTime, codeToInt, pcode, Convert.ToDouble(this.txtDcRate.Text), num2, num7, flag3, num10, out flag6, flag4);
-						if (flag6)
+						bool applyDcToPrice;
+						// GetAllDiscount returns either a replacement unit price (applyDcToPrice true) or a
+						// discount amount (applyDcToPrice false).
+						double allDiscount = FnPrice.GetAllDiscount(GVar.Db, this.m_bizMode, dealDate, ccode, pcode, Convert.ToDouble(this.txtDcRate.Text), qty, price, isSpecialPrice, totAmt, out applyDcToPrice, isMultiPrice);
+						if (applyDcToPrice)
 						{
 							// A replacement price is written back as the line price and marked as
 							// price type 5. The discount stays as it was.
-							num7 = allDiscount;
-							num13 = Math.Round(num2 * num7, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
-							FnPrice.GetAmtVatTot(num13, taxType, taxCalculateType, out num8, out num9, out num10, num11, this.m_bizMode);
-							ProductTable.inputPriceType(dataRow, 5, "", 0, BizMode.BOTH);
+							price = allDiscount;
+							amount = Math.Round(qty * price, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
+							FnPrice.GetAmtVatTot(amount, taxType, taxCalculateType, out supAmt, out vat, out totAmt, dc, this.m_bizMode);
+							ProductTable.inputPriceType(detRow, 5, "", 0, BizMode.BOTH);
 						}
 						else
 						{
-							num11 = allDiscount;
-							if (num11 != 0.0)
+							dc = allDiscount;
+							if (dc != 0.0)
 							{
-								num13 = Math.Round(num2 * num7, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
-								FnPrice.GetAmtVatTot(num13, taxType, taxCalculateType, out num8, out num9, out num10, num11, this.m_bizMode);
+								amount = Math.Round(qty * price, GVar.ConfigDB.OptAmtDecNum, MidpointRounding.AwayFromZero);
+								FnPrice.GetAmtVatTot(amount, taxType, taxCalculateType, out supAmt, out vat, out totAmt, dc, this.m_bizMode);
 							}
 						}
 					}
 				}
-				double val = (dataRow["tot_amt"] == DBNull.Value) ? 0.0 : ((double)dataRow["tot_amt"]);
+				double oldTotAmt = (detRow["tot_amt"] == DBNull.Value) ? 0.0 : ((double)detRow["tot_amt"]);
 				// When editing, only the increase over the old total counts toward the credit
 				// limit. Example: old total 5000 and new total 7000 check 2000.
-				double num17 = flag ? (num10 - val) : num10;
-				if (this.m_bizMode == BizMode.SALE && CustomersTable.IsOverCreditLimit(this.m_dtRowCust, (double)this.m_dtRowCust["cur_baln"], num17, false))
+				double addedAmt = isEdit ? (totAmt - oldTotAmt) : totAmt;
+				if (this.m_bizMode == BizMode.SALE && CustomersTable.IsOverCreditLimit(this.m_dtRowCust, (double)this.m_dtRowCust["cur_baln"], addedAmt, false))
 				{
 					return false;
 				}
 			}
 			else
 			{
-				num8 = (double)dataRow["sup_amt"];
-				num9 = (double)dataRow["vat"];
-				num11 = (double)dataRow["dc"];
-				num10 = (double)dataRow["tot_amt"];
+				supAmt = (double)detRow["sup_amt"];
+				vat = (double)detRow["vat"];
+				dc = (double)detRow["dc"];
+				totAmt = (double)detRow["tot_amt"];
 			}
 			// These alerts only inform the user. The line is still entered below the sale, buy or
 			// base price.
-			if (GVar.ConfigDB.OptLowPriceAlarm && this.m_bizMode == BizMode.SALE && num7 < (double)_prodFindedRow["saleprice"])
+			if (GVar.ConfigDB.OptLowPriceAlarm && this.m_bizMode == BizMode.SALE && price < (double)_prodFindedRow["saleprice"])
 			{
 				MsgBox.ShowInformation(string.Format(Properties.Resources.Str07023, Properties.Resources.Str01399), "");
 			}
-			if (GVar.ConfigDB.OptLowPriceAlarmBuy && GVar.Auth.IsShowBuyPrice && this.m_bizMode == BizMode.SALE && num7 < (double)_prodFindedRow["buyprice"])
+			if (GVar.ConfigDB.OptLowPriceAlarmBuy && GVar.Auth.IsShowBuyPrice && this.m_bizMode == BizMode.SALE && price < (double)_prodFindedRow["buyprice"])
 			{
 				MsgBox.ShowInformation(string.Format(Properties.Resources.Str07023, Properties.Resources.Str01397), "");
 			}
-			if (GVar.ConfigDB.OptLowPriceAlarmBase && this.m_bizMode == BizMode.SALE && num7 < (double)_prodFindedRow["baseprice"])
+			if (GVar.ConfigDB.OptLowPriceAlarmBase && this.m_bizMode == BizMode.SALE && price < (double)_prodFindedRow["baseprice"])
 			{
 				MsgBox.ShowInformation(string.Format(Properties.Resources.Str07023, Properties.Resources.Str01374), "");
 			}
 			// Negative sale quantities on any slip type other than 10 must pass the return check
 			// against past sales, or the line is rejected before any product field is written.
-			if (GVar.ConfigDB.AddonMarsaYn && this.m_bizMode == BizMode.SALE && num2 < 0.0 && int.Parse(dataRow["slip_type"].ToString()) != 10 && !CustomersTable.ProdReturnCheck(this.m_dtRowCust["code"].ToString(), pcode.ToString(), _prodFindedRow["name"].ToString(), num2, int.Parse(dataRow["midx"].ToString()), int.Parse(dataRow["seq"].ToString()), true))
+			if (GVar.ConfigDB.AddonMarsaYn && this.m_bizMode == BizMode.SALE && qty < 0.0 && int.Parse(detRow["slip_type"].ToString()) != 10 && !CustomersTable.ProdReturnCheck(this.m_dtRowCust["code"].ToString(), pcode.ToString(), _prodFindedRow["name"].ToString(), qty, int.Parse(detRow["midx"].ToString()), int.Parse(detRow["seq"].ToString()), true))
 			{
 				return false;
 			}
-			dataRow["pcode"] = pcode;
-			dataRow["pcode1"] = _prodFindedRow["code1"];
-			dataRow["pcode2"] = _prodFindedRow["code2"];
-			dataRow["pce_bcode1"] = _prodFindedRow["pce_bcode1"];
-			dataRow["box_bcode1"] = _prodFindedRow["box_bcode1"];
-			dataRow["pce_bcode2"] = _prodFindedRow["pce_bcode2"];
-			dataRow["box_bcode2"] = _prodFindedRow["box_bcode2"];
-			dataRow["pce_bcode3"] = _prodFindedRow["pce_bcode3"];
-			dataRow["box_bcode3"] = _prodFindedRow["box_bcode3"];
-			dataRow["prod_cate_code"] = _prodFindedRow["prod_cate_code"];
-			dataRow["set_yn"] = _prodFindedRow["set_yn"];
+			detRow["pcode"] = pcode;
+			detRow["pcode1"] = _prodFindedRow["code1"];
+			detRow["pcode2"] = _prodFindedRow["code2"];
+			detRow["pce_bcode1"] = _prodFindedRow["pce_bcode1"];
+			detRow["box_bcode1"] = _prodFindedRow["box_bcode1"];
+			detRow["pce_bcode2"] = _prodFindedRow["pce_bcode2"];
+			detRow["box_bcode2"] = _prodFindedRow["box_bcode2"];
+			detRow["pce_bcode3"] = _prodFindedRow["pce_bcode3"];
+			detRow["box_bcode3"] = _prodFindedRow["box_bcode3"];
+			detRow["prod_cate_code"] = _prodFindedRow["prod_cate_code"];
+			detRow["set_yn"] = _prodFindedRow["set_yn"];
 			if (GVar.Db.DbUser.Equals("dbuser_a") || GVar.Db.DbUser.Equals("dbuser_b") || GVar.Db.DbUser.Equals("dbuser_c"))
 			{
-				dataRow["stock_qty"] = _prodFindedRow["stock_qty"];
+				detRow["stock_qty"] = _prodFindedRow["stock_qty"];
 			}
 			if (GVar.IsBowlUse)
 			{
-				dataRow["bowl_bcode1"] = _prodFindedRow["bowl_bcode1"];
-				dataRow["bowl_bcode2"] = _prodFindedRow["bowl_bcode2"];
-				dataRow["bowl_bcode3"] = _prodFindedRow["bowl_bcode3"];
+				detRow["bowl_bcode1"] = _prodFindedRow["bowl_bcode1"];
+				detRow["bowl_bcode2"] = _prodFindedRow["bowl_bcode2"];
+				detRow["bowl_bcode3"] = _prodFindedRow["bowl_bcode3"];
 			}
 			// When the grid editor is active, the name goes through the editor, so the editor
 			// commit writes pname instead of the row.
@@ -1120,84 +1120,84 @@ namespace J3Main
 			}
 			else
 			{
-				dataRow["pname"] = _prodFindedRow["name"];
+				detRow["pname"] = _prodFindedRow["name"];
 			}
-			dataRow["pnorm"] = _prodFindedRow["norm"];
-			dataRow["tax_yn"] = _prodFindedRow["tax_yn"];
+			detRow["pnorm"] = _prodFindedRow["norm"];
+			detRow["tax_yn"] = _prodFindedRow["tax_yn"];
 			// A normal-tax product on a zero-tax slip is stored as zero tax. tax_yn still keeps
 			// the product's own type.
 			if (taxCalculateType == TaxCalculateType.ZERO_TAX && taxType == TaxType.NORMAL_TAX)
 			{
-				dataRow["tax_type"] = TaxType.ZERO_TAX;
+				detRow["tax_type"] = TaxType.ZERO_TAX;
 			}
 			else
 			{
-				dataRow["tax_type"] = _prodFindedRow["tax_yn"];
+				detRow["tax_type"] = _prodFindedRow["tax_yn"];
 			}
 			if (GVar.ConfigDB.AddonCp2201Yn)
 			{
-				dataRow["cp2201_lot"] = _prodFindedRow["cp2201_lot"];
+				detRow["cp2201_lot"] = _prodFindedRow["cp2201_lot"];
 			}
 			if (GVar.ConfigDB.AddonAllalor)
 			{
-				dataRow["dc_bigo"] = string.Empty;
+				detRow["dc_bigo"] = string.Empty;
 			}
-			dataRow["unit_det"] = _prodFindedRow["unit"];
-			dataRow["maker_name"] = _prodFindedRow["maker_code_name"];
-			dataRow["packqty"] = num3;
-			dataRow["bowlpackqty"] = num4;
-			dataRow["box_qty"] = boxQty;
-			dataRow["bowl_qty"] = num5;
-			dataRow["pce_qty"] = num6;
+			detRow["unit_det"] = _prodFindedRow["unit"];
+			detRow["maker_name"] = _prodFindedRow["maker_code_name"];
+			detRow["packqty"] = packQty;
+			detRow["bowlpackqty"] = bowlPackQty;
+			detRow["box_qty"] = boxQty;
+			detRow["bowl_qty"] = bowlQty;
+			detRow["pce_qty"] = pceQty;
 			// When an edited line keeps its quantity, qty is left alone, but the box, bowl and
 			// piece split above is still rewritten from it.
-			if (!flag || GVar.ConfigPC.GetValue("기본수량0_수정", "False") == "True")
+			if (!isEdit || GVar.ConfigPC.GetValue("기본수량0_수정", "False") == "True")
 			{
-				dataRow["qty"] = num2;
+				detRow["qty"] = qty;
 			}
-			dataRow["stock_mng_yn"] = _prodFindedRow["stock_mng_yn"];
-			dataRow["price"] = num7;
-			dataRow["sup_amt"] = num8;
-			dataRow["vat"] = num9;
-			dataRow["dc"] = num11;
-			dataRow["tot_amt"] = num10;
-			dataRow["buyprice"] = num12;
-			dataRow["prod_remarks"] = _prodFindedRow["remarks"];
-			dataRow["prod_wt"] = _prodFindedRow["prod_wt"];
-			dataRow["color_name"] = _prodFindedRow["color_name"];
-			dataRow["color_code"] = _prodFindedRow["color_code"];
-			dataRow["user_define1"] = _prodFindedRow["user_define1"];
-			dataRow["user_define2"] = _prodFindedRow["user_define2"];
-			dataRow["user_define3"] = _prodFindedRow["user_define3"];
-			dataRow["user_define4"] = _prodFindedRow["user_define4"];
-			dataRow["user_define5"] = _prodFindedRow["user_define5"];
-			dataRow["user_define6"] = _prodFindedRow["user_define6"];
-			dataRow["user_define7"] = _prodFindedRow["user_define7"];
-			dataRow["user_define8"] = _prodFindedRow["user_define8"];
-			dataRow["user_define9"] = _prodFindedRow["user_define9"];
-			dataRow["user_define10"] = _prodFindedRow["user_define10"];
+			detRow["stock_mng_yn"] = _prodFindedRow["stock_mng_yn"];
+			detRow["price"] = price;
+			detRow["sup_amt"] = supAmt;
+			detRow["vat"] = vat;
+			detRow["dc"] = dc;
+			detRow["tot_amt"] = totAmt;
+			detRow["buyprice"] = cost;
+			detRow["prod_remarks"] = _prodFindedRow["remarks"];
+			detRow["prod_wt"] = _prodFindedRow["prod_wt"];
+			detRow["color_name"] = _prodFindedRow["color_name"];
+			detRow["color_code"] = _prodFindedRow["color_code"];
+			detRow["user_define1"] = _prodFindedRow["user_define1"];
+			detRow["user_define2"] = _prodFindedRow["user_define2"];
+			detRow["user_define3"] = _prodFindedRow["user_define3"];
+			detRow["user_define4"] = _prodFindedRow["user_define4"];
+			detRow["user_define5"] = _prodFindedRow["user_define5"];
+			detRow["user_define6"] = _prodFindedRow["user_define6"];
+			detRow["user_define7"] = _prodFindedRow["user_define7"];
+			detRow["user_define8"] = _prodFindedRow["user_define8"];
+			detRow["user_define9"] = _prodFindedRow["user_define9"];
+			detRow["user_define10"] = _prodFindedRow["user_define10"];
 			if (GVar.ConfigDB.AddonMelsavia)
 			{
-				dataRow["package_code"] = _prodFindedRow["package_code"];
-				dataRow["package_name"] = _prodFindedRow["package_name"];
-				dataRow["sortorder"] = _prodFindedRow["sortorder"];
+				detRow["package_code"] = _prodFindedRow["package_code"];
+				detRow["package_name"] = _prodFindedRow["package_name"];
+				detRow["sortorder"] = _prodFindedRow["sortorder"];
 			}
 			// Returns go to the configured return warehouse unless the line already uses it. The
 			// confirmation prompt is skipped only when OptReturnStoreHouseUseNoMsg is set.
-			if (num2 < 0.0 && GVar.ConfigDB.OptReturnStoreHouseUse && GVar.ConfigDB.OptReturnStoreHouseCode != (int)dataRow["scode"])
+			if (qty < 0.0 && GVar.ConfigDB.OptReturnStoreHouseUse && GVar.ConfigDB.OptReturnStoreHouseCode != (int)detRow["scode"])
 			{
 				if (GVar.ConfigDB.OptReturnStoreHouseUseNoMsg || MsgBox.ShowYesNo(Properties.Resources.Str06783, Properties.Resources.Str06784, true) == MessageBoxResult.Yes)
 				{
-					dataRow["scode"] = GVar.ConfigDB.OptReturnStoreHouseCode;
-					dataRow["sname"] = StoreHousesTable.GetName(GVar.ConfigDB.OptReturnStoreHouseCode.ToString(), GVar.Db);
+					detRow["scode"] = GVar.ConfigDB.OptReturnStoreHouseCode;
+					detRow["sname"] = StoreHousesTable.GetName(GVar.ConfigDB.OptReturnStoreHouseCode.ToString(), GVar.Db);
 					// Under WMS, the old location codes no longer fit the new warehouse, so they
 					// are cleared to 0.
 					if (GVar.ConfigDB.AddonWms)
 					{
-						dataRow["rcode"] = 0;
-						dataRow["rname"] = "(미지정)";
-						dataRow["rccode"] = 0;
-						dataRow["rcname"] = "(미지정)";
+						detRow["rcode"] = 0;
+						detRow["rname"] = "(미지정)";
+						detRow["rccode"] = 0;
+						detRow["rcname"] = "(미지정)";
 					}
 				}
 			}
@@ -1205,11 +1205,11 @@ namespace J3Main
 			// instead of taken from the lookup row.
 			if (this.m_bizMode == BizMode.BUY && this.m_cfgForm.GetValue("매출가바로적용", "False") == "True")
 			{
-				dataRow["saleprice"] = ProductTable.GetPrice(GVar.Db, pcode, num, 1);
+				detRow["saleprice"] = ProductTable.GetPrice(GVar.Db, pcode, ocode, 1);
 			}
 			else
 			{
-				dataRow["saleprice"] = _prodFindedRow["saleprice"];
+				detRow["saleprice"] = _prodFindedRow["saleprice"];
 			}
 			if (GVar.License.IsAcntDbLicensed && this.col_acntname.Visible)
 			{
@@ -1218,122 +1218,121 @@ namespace J3Main
 				// The account column is taken from the buy or sale account depending on the mode.
 				// The query returns a single value.
 				stringBuilder.AppendFormat(" inner join accounts ac on pd.{0}=ac.code", (this.m_bizMode == BizMode.BUY) ? "acnt_code_buy" : "acnt_code_sale");
-				stringBuilder.AppendFormat(" WHERE pd.pcode = {0} AND pd.ocode = {1}", pcode, num);
-				dataRow["acntname"] = GVar.Db.ExecuteScalarObject(stringBuilder.ToString());
+				stringBuilder.AppendFormat(" WHERE pd.pcode = {0} AND pd.ocode = {1}", pcode, ocode);
+				detRow["acntname"] = GVar.Db.ExecuteScalarObject(stringBuilder.ToString());
 			}
-			dataRow["loadplace"] = _prodFindedRow["loadplace"];
-			dataRow["baseprice"] = _prodFindedRow["baseprice"];
+			detRow["loadplace"] = _prodFindedRow["loadplace"];
+			detRow["baseprice"] = _prodFindedRow["baseprice"];
 			if (this.m_bizMode == BizMode.SALE)
 			{
-				dataRow["cost_self"] = num12;
+				detRow["cost_self"] = cost;
 			}
-			if (this.m_bizMode == BizMode.SALE && pcode != 0 && GVar.ConfigPC.GetValue("매출시첫거래상품알림", "False") == "True" && this.m_dbDet.IsFirstSalesProduct(codeToInt, pcode))
+			if (this.m_bizMode == BizMode.SALE && pcode != 0 && GVar.ConfigPC.GetValue("매출시첫거래상품알림", "False") == "True" && this.m_dbDet.IsFirstSalesProduct(ccode, pcode))
 			{
 				MsgBox.ShowInformation(string.Format(Properties.Resources.Str06776, _prodFindedRow["name"]) + string.Format(Properties.Resources.Str06777, Properties.Resources.Str00352, Properties.Resources.Str06775), "");
 			}
 			// pcode > 1 keeps codes 0 and 1 out of the duplicate check. The check ignores this
 			// line's own seq within the same master.
-			if (this.m_cfgForm.GetValue("상품중복알림", "False") == "True" && this.m_dtTableDet.Rows.Count >= 2 && pcode > 1 && dataRow["midx"] != DBNull.Value)
+			if (this.m_cfgForm.GetValue("상품중복알림", "False") == "True" && this.m_dtTableDet.Rows.Count >= 2 && pcode > 1 && detRow["midx"] != DBNull.Value)
 			{
-				int num18 = (int)dataRow["midx"];
-				if (this.m_dtTableDet.Select(string.Format("pcode = {0} AND midx = {1} and seq <> {2}", pcode, num18, dataRow["seq"])).Length >= 1)
+				int midx = (int)detRow["midx"];
+				if (this.m_dtTableDet.Select(string.Format("pcode = {0} AND midx = {1} and seq <> {2}", pcode, midx, detRow["seq"])).Length >= 1)
 				{
 					MsgBox.ShowInformation(string.Format("중복된 상품이 있습니다.\n중복상품: [{0}] {1} {2}", _prodFindedRow["code1"], _prodFindedRow["name"], _prodFindedRow["norm"]), "");
 				}
 			}
-			dataRow["cust_buy_name"] = _prodFindedRow["cust_buy_name"];
+			detRow["cust_buy_name"] = _prodFindedRow["cust_buy_name"];
 			if (GVar.ConfigDB.AddonRenlevik)
 			{
-				dataRow["meddevItemSeq"] = _prodFindedRow["meddevItemSeq"];
-				dataRow["mdeqseq"] = _prodFindedRow["seq"];
-				dataRow["udiDiSeq"] = _prodFindedRow["udiDiSeq"];
-				dataRow["udi_di"] = _prodFindedRow["udi_di"];
-				dataRow["suplyFlagCode"] = 1;
-				dataRow["suplyTypeCode"] = this.m_dtRowCust["suplytypecode"];
-				dataRow["transfer_yn"] = "0";
-				dataRow["indvdlzsuplyqty"] = "0";
+				detRow["meddevItemSeq"] = _prodFindedRow["meddevItemSeq"];
+				detRow["mdeqseq"] = _prodFindedRow["seq"];
+				detRow["udiDiSeq"] = _prodFindedRow["udiDiSeq"];
+				detRow["udi_di"] = _prodFindedRow["udi_di"];
+				detRow["suplyFlagCode"] = 1;
+				detRow["suplyTypeCode"] = this.m_dtRowCust["suplytypecode"];
+				detRow["transfer_yn"] = "0";
+				detRow["indvdlzsuplyqty"] = "0";
 				if (this.m_bizMode == BizMode.BUY)
 				{
 					// When the lookup carries no UDI column, a UDI stored on the line is cleared
 					// and its saved UDI rows are deleted. Sales handle mdeqsuply the same way.
 					if (_prodFindedRow.Table.Columns.Contains("udi"))
 					{
-						dataRow["udi"] = _prodFindedRow["udi"];
+						detRow["udi"] = _prodFindedRow["udi"];
 					}
-					else if (dataRow["udi"].ToString() != string.Empty)
+					else if (detRow["udi"].ToString() != string.Empty)
 					{
-						dataRow["udi"] = string.Empty;
-						this.m_dbDet.DeleteProduct_Udi(GVar.Db, dataRow["midx"].ToString(), dataRow["seq"].ToString(), false);
+						detRow["udi"] = string.Empty;
+						this.m_dbDet.DeleteProduct_Udi(GVar.Db, detRow["midx"].ToString(), detRow["seq"].ToString(), false);
 					}
 				}
 				if (this.m_bizMode == BizMode.SALE)
 				{
 					if (_prodFindedRow.Table.Columns.Contains("mdeqsuply"))
 					{
-						dataRow["mdeqsuply"] = _prodFindedRow["mdeqsuply"];
+						detRow["mdeqsuply"] = _prodFindedRow["mdeqsuply"];
 					}
-					else if (dataRow["mdeqsuply"].ToString() != string.Empty)
+					else if (detRow["mdeqsuply"].ToString() != string.Empty)
 					{
-						dataRow["mdeqsuply"] = string.Empty;
-						this.m_dbDet.DeleteProduct_Udi(GVar.Db, dataRow["midx"].ToString(), dataRow["seq"].ToString(), false);
+						detRow["mdeqsuply"] = string.Empty;
+						this.m_dbDet.DeleteProduct_Udi(GVar.Db, detRow["midx"].ToString(), detRow["seq"].ToString(), false);
 					}
 				}
 			}
 			if (GVar.ConfigDB.AddonExpriation)
 			{
-				dataRow["expriation_yn"] = _prodFindedRow["expriation_yn"];
-				dataRow["expriation_type"] = _prodFindedRow["expriation_type"];
-				dataRow["expriation_day"] = _prodFindedRow["expriation_day"];
+				detRow["expriation_yn"] = _prodFindedRow["expriation_yn"];
+				detRow["expriation_type"] = _prodFindedRow["expriation_type"];
+				detRow["expriation_day"] = _prodFindedRow["expriation_day"];
 				// An expiry of type 1 is the deal date plus expriation_day days. Example: deal
 				// date plus 30 gives 30 days later.
 				if (GMod.ConvertToInt(_prodFindedRow["expriation_yn"]) == 1 && GMod.ConvertToInt(_prodFindedRow["expriation_type"]) == 1)
 				{
-					DateTime dateTime2 = dateTime.AddDays((double)GMod.ConvertToInt(_prodFindedRow["expriation_day"]));
-					dataRow["expriation_date"] = dateTime2;
+					detRow["expriation_date"] = dealDate.AddDays((double)GMod.ConvertToInt(_prodFindedRow["expriation_day"]));
 				}
 			}
 			if (GVar.ConfigDB.AddonLotManage)
 			{
-				dataRow["mj_lot_yn"] = _prodFindedRow["mj_lot_yn"];
+				detRow["mj_lot_yn"] = _prodFindedRow["mj_lot_yn"];
 			}
 			if (GVar.ConfigDB.AddonLotManage)
 			{
-				dataRow["mj_lot_yn"] = _prodFindedRow["mj_lot_yn"];
+				detRow["mj_lot_yn"] = _prodFindedRow["mj_lot_yn"];
 			}
 			if (GVar.ConfigDB.AddonAnimalTrace)
 			{
-				dataRow["animal_type"] = _prodFindedRow["animal_type"];
+				detRow["animal_type"] = _prodFindedRow["animal_type"];
 			}
 			if (GVar.ConfigDB.AddonBelnenor)
 			{
-				dataRow["lot_yn"] = _prodFindedRow["lot_yn"];
+				detRow["lot_yn"] = _prodFindedRow["lot_yn"];
 			}
 			if (GVar.ConfigDB.AddonBoxManage2)
 			{
-				dataRow["n_boru_qty"] = _prodFindedRow["boru_qty"];
-				dataRow["n_box_qty"] = _prodFindedRow["box_qty"];
+				detRow["n_boru_qty"] = _prodFindedRow["boru_qty"];
+				detRow["n_box_qty"] = _prodFindedRow["box_qty"];
 			}
 			if (GVar.ConfigDB.AddonHanForYu && this.m_bizMode == BizMode.SALE)
 			{
-				dataRow["han_eventdc_name"] = eventDcName;
+				detRow["han_eventdc_name"] = eventDcName;
 			}
-			if (GVar.ConfigDB.AddonCustomerProductBigo && dataRow.Table.Columns.Contains("cust_product_bigo") && codeToInt > 0 && pcode > 0)
+			if (GVar.ConfigDB.AddonCustomerProductBigo && detRow.Table.Columns.Contains("cust_product_bigo") && ccode > 0 && pcode > 0)
 			{
-				string text = GVar.Db.ExecuteScalar(string.Format("SELECT remarks FROM customer_x_product_bigo WHERE pcode = {0} AND ccode = {1} LIMIT 1", pcode, codeToInt), false);
-				dataRow["cust_product_bigo"] = (text ?? string.Empty);
+				string custRemarks = GVar.Db.ExecuteScalar(string.Format("SELECT remarks FROM customer_x_product_bigo WHERE pcode = {0} AND ccode = {1} LIMIT 1", pcode, ccode), false);
+				detRow["cust_product_bigo"] = (custRemarks ?? string.Empty);
 			}
 			if (this.m_cfgForm.GetValue("전표분류명표기", "True") == "True")
 			{
-				this.LoadCategory(dataRow);
+				this.LoadCategory(detRow);
 			}
 			if (this.m_bUseStoreHousePlace && this.m_bizMode == BizMode.SALE)
 			{
-				this.UpdateLoadPlace(dataRow);
+				this.UpdateLoadPlace(detRow);
 			}
 			// Done last so the remarks reflect the automatic price change found during pricing.
-			if (GVar.ConfigDB.AddonLebj6307 & flag5)
+			if (GVar.ConfigDB.AddonLebj6307 & autoPriceChanged)
 			{
-				this.LebAutoPriceChangeBigo(dataRow, FnPrice.LabAutoBigo);
+				this.LebAutoPriceChangeBigo(detRow, FnPrice.LabAutoBigo);
 			}
 			return true;
 		}
@@ -1357,18 +1356,18 @@ namespace J3Main
 		/// </summary>
 		private bool InputReturnSlip(int _listindex, DataRow _returnFindedRow, bool _isActiveEditor)
 		{
-			DataRow dataRow = this.m_dtTableDet.Rows[_listindex];
+			DataRow detRow = this.m_dtTableDet.Rows[_listindex];
 			if (_isActiveEditor)
 			{
 				this.dataGrid1.View.ActiveEditor.EditValue = _returnFindedRow["pname"];
 			}
 			else
 			{
-				dataRow["pname"] = _returnFindedRow["pname"];
+				detRow["pname"] = _returnFindedRow["pname"];
 			}
-			dataRow["origin_midx"] = _returnFindedRow["midx"];
-			dataRow["origin_seq"] = _returnFindedRow["seq"];
-			string[] array = new string[]
+			detRow["origin_midx"] = _returnFindedRow["midx"];
+			detRow["origin_seq"] = _returnFindedRow["seq"];
+			string[] copyColumns = new string[]
 			{
 				"pcode",
 				"pcode1",
@@ -1408,52 +1407,52 @@ namespace J3Main
 			// is extended just for it.
 			if (GVar.ConfigDB.AddonSerialManager)
 			{
-				Array.Resize<string>(ref array, array.Length + 1);
-				array[array.Length - 1] = "serialno";
+				Array.Resize<string>(ref copyColumns, copyColumns.Length + 1);
+				copyColumns[copyColumns.Length - 1] = "serialno";
 			}
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < copyColumns.Length; i++)
 			{
-				dataRow[array[i]] = _returnFindedRow[array[i]];
+				detRow[copyColumns[i]] = _returnFindedRow[copyColumns[i]];
 			}
 			if (GVar.ConfigDB.AddonExpriation && this.m_bizMode == BizMode.BUY)
 			{
-				DataRow productExpriationRow = ExpriationStockTable.GetProductExpriationRow(GVar.Db, dataRow["pcode"].ToString());
+				DataRow productExpriationRow = ExpriationStockTable.GetProductExpriationRow(GVar.Db, detRow["pcode"].ToString());
 				if (productExpriationRow != null)
 				{
-					dataRow["expriation_yn"] = productExpriationRow["expriation_yn"];
-					dataRow["expriation_type"] = productExpriationRow["expriation_type"];
-					dataRow["expriation_day"] = productExpriationRow["expriation_day"];
+					detRow["expriation_yn"] = productExpriationRow["expriation_yn"];
+					detRow["expriation_type"] = productExpriationRow["expriation_type"];
+					detRow["expriation_day"] = productExpriationRow["expriation_day"];
 				}
 			}
 			if (this.m_bizMode == BizMode.SALE)
 			{
-				dataRow["cost_self"] = _returnFindedRow["cost_self"];
+				detRow["cost_self"] = _returnFindedRow["cost_self"];
 			}
 			if (GVar.ConfigDB.AddonBoxPrice)
 			{
-				dataRow["box_price"] = _returnFindedRow["box_price"];
+				detRow["box_price"] = _returnFindedRow["box_price"];
 			}
 			// Written after the copy loop, so tax_yn mirrors the tax_type copied from the origin
 			// line.
-			dataRow["tax_yn"] = dataRow["tax_type"];
-			dataRow["set_yn"] = _returnFindedRow["set_yn"];
+			detRow["tax_yn"] = detRow["tax_type"];
+			detRow["set_yn"] = _returnFindedRow["set_yn"];
 			if (GVar.ConfigDB.AddonCp2201Yn)
 			{
-				dataRow["cp2201_lot"] = _returnFindedRow["cp2201_lot"];
+				detRow["cp2201_lot"] = _returnFindedRow["cp2201_lot"];
 			}
 			if (GVar.ConfigDB.AddonWeblink)
 			{
-				dataRow["fish_qty"] = (double)_returnFindedRow["fish_qty"] * -1.0;
+				detRow["fish_qty"] = (double)_returnFindedRow["fish_qty"] * -1.0;
 			}
 			if (GVar.ConfigDB.AddonAllalor)
 			{
-				dataRow["dc_bigo"] = _returnFindedRow["dc_bigo"];
+				detRow["dc_bigo"] = _returnFindedRow["dc_bigo"];
 			}
 			// Full return: when the whole input quantity is returned, all stored quantities and
 			// amounts are negated unchanged, so rounding matches the origin.
 			if ((double)_returnFindedRow["qty"] == (double)_returnFindedRow["input_qty"])
 			{
-				string[] array2 = new string[]
+				string[] negatedColumns = new string[]
 				{
 					"box_qty",
 					"bowl_qty",
@@ -1464,46 +1463,46 @@ namespace J3Main
 					"dc",
 					"tot_amt"
 				};
-				for (int j = 0; j < array2.Length; j++)
+				for (int j = 0; j < negatedColumns.Length; j++)
 				{
-					dataRow[array2[j]] = (double)_returnFindedRow[array2[j]] * -1.0;
+					detRow[negatedColumns[j]] = (double)_returnFindedRow[negatedColumns[j]] * -1.0;
 				}
 			}
 			else
 			{
 				// Partial return: only input_qty is negated, the box split is rebuilt, and the
 				// amounts are recalculated through the quantity-change handler.
-				dataRow["qty"] = (double)_returnFindedRow["input_qty"] * -1.0;
-				int num = (int)dataRow["packqty"];
-				int num2 = (int)dataRow["bowlpackqty"];
-				double value;
-				double value2;
-				double value3;
-				GMod.CalculateQtyToBox((double)dataRow["qty"], num, num2, out value, out value2, out value3);
-				dataRow["box_qty"] = value;
-				dataRow["bowl_qty"] = value2;
-				dataRow["pce_qty"] = value3;
-				this.CellValueChanged_QtyOrPrice(dataRow, "qty");
+				detRow["qty"] = (double)_returnFindedRow["input_qty"] * -1.0;
+				int packQty = (int)detRow["packqty"];
+				int bowlPackQty = (int)detRow["bowlpackqty"];
+				double boxQty;
+				double bowlQty;
+				double pceQty;
+				GMod.CalculateQtyToBox((double)detRow["qty"], packQty, bowlPackQty, out boxQty, out bowlQty, out pceQty);
+				detRow["box_qty"] = boxQty;
+				detRow["bowl_qty"] = bowlQty;
+				detRow["pce_qty"] = pceQty;
+				this.CellValueChanged_QtyOrPrice(detRow, "qty");
 			}
 			if (GVar.ConfigDB.AddonRenlevik)
 			{
 				// Slip type 10 maps to supply flag 2 and type 11 to flag 3. Any other type keeps
 				// the existing flag.
-				if (int.Parse(dataRow["slip_type"].ToString()) == 10)
+				if (int.Parse(detRow["slip_type"].ToString()) == 10)
 				{
-					dataRow["suplyFlagCode"] = 2;
+					detRow["suplyFlagCode"] = 2;
 				}
-				else if (int.Parse(dataRow["slip_type"].ToString()) == 11)
+				else if (int.Parse(detRow["slip_type"].ToString()) == 11)
 				{
-					dataRow["suplyFlagCode"] = 3;
+					detRow["suplyFlagCode"] = 3;
 				}
-				dataRow["udi_di"] = _returnFindedRow["udi_di"];
-				dataRow["udi"] = _returnFindedRow["udi"];
-				dataRow["transfer_yn"] = "0";
-				dataRow["suplyTypeCode"] = this.m_dtRowCust["suplyTypeCode"];
+				detRow["udi_di"] = _returnFindedRow["udi_di"];
+				detRow["udi"] = _returnFindedRow["udi"];
+				detRow["transfer_yn"] = "0";
+				detRow["suplyTypeCode"] = this.m_dtRowCust["suplyTypeCode"];
 			}
 			// The suffix marks the price type as coming from a return or discard.
-			dataRow["pricetype"] = _returnFindedRow["pricetype"] + "-반품/폐기";
+			detRow["pricetype"] = _returnFindedRow["pricetype"] + "-반품/폐기";
 			return true;
 		}
 		/// <summary>
@@ -1513,7 +1512,7 @@ namespace J3Main
 		/// </summary>
 		private bool GetProductFindWindowResult(DataRow _dtRow, int _pcode)
 		{
-			DateTime dateTime = (DateTime)_dtRow["dealdate"];
+			DateTime dealDate = (DateTime)_dtRow["dealdate"];
 			if (bool.Parse(GVar.ConfigPC.GetValue("코파스상품검색창호출", "False")))
 			{
 				ProductDalvazoFindWindow productDalvazoFindWindow = new ProductDalvazoFindWindow(new ProductDalvazoFindWindow.Params(string.Empty)
@@ -1523,7 +1522,7 @@ namespace J3Main
 					Ocode = (int)_dtRow["ocode"],
 					Scode = (int)_dtRow["scode"],
 					IsGetByBarCode = true,
-					DealDate = dateTime
+					DealDate = dealDate
 				});
 				string sqlSelect = productDalvazoFindWindow.GetSqlSelect();
 				productDalvazoFindWindow.Close();
@@ -1539,7 +1538,7 @@ namespace J3Main
 					Ocode = (int)_dtRow["ocode"],
 					Scode = (int)_dtRow["scode"],
 					IsGetByBarCode = true,
-					DealDate = dateTime
+					DealDate = dealDate
 				});
 				string sqlSelect = productFindWindow.GetSqlSelect();
 				productFindWindow.Close();
@@ -1555,7 +1554,7 @@ namespace J3Main
 					Ocode = (int)_dtRow["ocode"],
 					Scode = (int)_dtRow["scode"],
 					IsGetByBarCode = true,
-					DealDate = dateTime
+					DealDate = dealDate
 				});
 				string sqlSelect = productInformalFindWindow.GetSqlSelect();
 				productInformalFindWindow.Close();
@@ -1566,9 +1565,9 @@ namespace J3Main
 			{
 				// Adds a qty column defaulting to 0, so InputProduct sees a quantity of 0 and can
 				// fall back to the last quantity.
-				DataColumn dataColumn = new DataColumn("qty", typeof(double));
-				dataColumn.DefaultValue = 0;
-				this.m_prodFindedTable.Columns.Add(dataColumn);
+				DataColumn qtyColumn = new DataColumn("qty", typeof(double));
+				qtyColumn.DefaultValue = 0;
+				this.m_prodFindedTable.Columns.Add(qtyColumn);
 				return true;
 			}
 			MsgBox.ShowInformation(string.Format(Properties.Resources.Str04299, _pcode), "");
@@ -1581,7 +1580,7 @@ namespace J3Main
             {
                 _SearchLineFindWindow = new SearchLineFindWindow(this);
                 _SearchLineFindWindow.SetCaller();
-                _SearchLineFindWindow.SearchRequested += (text) => FindAndFocusRow(text, "pname");
+                _SearchLineFindWindow.SearchRequested += (searchText) => FindAndFocusRow(searchText, "pname");
                 _SearchLineFindWindow.Show();  // 처음에 호출될 때 창을 띄움
             }
             else
@@ -2213,16 +2212,16 @@ namespace J3Main
 
             foreach (DataRowView drv in dataGrid1.SelectedItems)
             {
-                DataRow dataRow = drv.Row;
+                DataRow detRow = drv.Row;
                 // The index in the table is what UpdateDetail needs, since the grid handle can
                 // differ after sorting.
                 rowIndx = m_dtTableDet.Rows.IndexOf(drv.Row);
 
-                dataRow["brinelix_print_type"] = Int32.Parse(cmbChangeBrinelixPrintType.SelectedValue.ToString());
+                detRow["brinelix_print_type"] = Int32.Parse(cmbChangeBrinelixPrintType.SelectedValue.ToString());
 
                 // Stops at the first failed update; rows already saved stay changed and only the
                 // failing row is rolled back.
-                if (UpdateDetail(dataRow, "brinelix_print_type", rowIndx) == false)
+                if (UpdateDetail(detRow, "brinelix_print_type", rowIndx) == false)
                 {
                     drv.Row.RejectChanges();
                     break;
