@@ -18,7 +18,7 @@ namespace J3Main
         /// </summary>
         private void Grid_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
-            bool result = false;
+            bool hasRecord = false;
             // This compares object references, not values. Two boxed values that are equal but are
             // separate objects count as a change, so this exit only catches the case where the
             // same instance came back.
@@ -133,43 +133,43 @@ namespace J3Main
                 // An empty nidx means the row has no stored record yet.
                 if (dataRowView.Row["nidx"].ToString() == "")
                 {
-                    result = false;
+                    hasRecord = false;
                 }
                 else
                 {
-                    result = true;
+                    hasRecord = true;
                 }
-                if (result)
+                if (hasRecord)
                 {
                     // Changing the outer code (ocode_i or ocode_o) picks the first warehouse under
                     // it, then that warehouse's rack, then the rack's case. The _i and _o suffixes
                     // choose which side of the row, inbound or outbound, is filled.
                     if (e.Column.FieldName == "ocode_i" || e.Column.FieldName == "ocode_o")
                     {
-                        int firstData = 0;
-                        string strRes = string.Empty;
-                        string columnName = "sname_i";
-                        string columnName2 = "scode_i";
+                        int storeCode = 0;
+                        string storeName = string.Empty;
+                        string storeNameColumn = "sname_i";
+                        string storeCodeColumn = "scode_i";
                         if (e.Column.FieldName == "ocode_o")
                         {
-                            columnName = "sname_o";
-                            columnName2 = "scode_o";
+                            storeNameColumn = "sname_o";
+                            storeCodeColumn = "scode_o";
                         }
                         // The new cell value is parsed with int.Parse, so a non-numeric or empty
                         // value throws here.
-                        firstData = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out strRes, false);
+                        storeCode = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out storeName, false);
                         int rcode = 0;
                         string rackName = string.Empty;
-                        string columnName3 = "rname_i";
-                        string columnName4 = "rcode_i";
+                        string rackNameColumn = "rname_i";
+                        string rackCodeColumn = "rcode_i";
                         // GetRcode and GetRCcode return -1 when no rack or rack case can be
                         // resolved. In that case nothing is written back and the user is asked to
                         // pick one.
-                        rcode = GetRcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), firstData, out rackName);
+                        rcode = GetRcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), storeCode, out rackName);
                         if (e.Column.FieldName == "ocode_o")
                         {
-                            columnName3 = "rname_o";
-                            columnName4 = "rcode_o";
+                            rackNameColumn = "rname_o";
+                            rackCodeColumn = "rcode_o";
                         }
                         if (rcode == -1)
                         {
@@ -185,13 +185,13 @@ namespace J3Main
                         }
                         int rccode = 0;
                         string rcname = string.Empty;
-                        string columnName5 = "rcname_i";
-                        string columnName6 = "rccode_i";
+                        string rackCaseNameColumn = "rcname_i";
+                        string rackCaseCodeColumn = "rccode_i";
                         rccode = GetRCcode(rcode, out rcname);
                         if (e.Column.FieldName == "ocode_o")
                         {
-                            columnName5 = "rcname_o";
-                            columnName6 = "rccode_o";
+                            rackCaseNameColumn = "rcname_o";
+                            rackCaseCodeColumn = "rccode_o";
                         }
                         if (rccode == -1)
                         {
@@ -209,7 +209,7 @@ namespace J3Main
                         // the same source and target and is refused.
                         if (e.Column.FieldName == "ocode_o")
                         {
-                            if (firstData.ToString() == dataRowView.Row["scode_i"].ToString() && rcode.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode.ToString() == dataRowView.Row["rccode_i"].ToString())
+                            if (storeCode.ToString() == dataRowView.Row["scode_i"].ToString() && rcode.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
                                 MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
                                 if (dataGrid1.View.ActiveEditor != null)
@@ -220,7 +220,7 @@ namespace J3Main
                                 return;
                             }
                         }
-                        else if (dataRowView.Row["scode_o"].ToString() == firstData.ToString() && dataRowView.Row["rcode_o"].ToString() == rcode.ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode.ToString())
+                        else if (dataRowView.Row["scode_o"].ToString() == storeCode.ToString() && dataRowView.Row["rcode_o"].ToString() == rcode.ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode.ToString())
                         {
                             MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
                             if (dataGrid1.View.ActiveEditor != null)
@@ -233,33 +233,33 @@ namespace J3Main
                         // Every write goes through the list index of the row handle. Row handles
                         // follow the grid's sort and filter, while m_dtTable.Rows follows source
                         // order.
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName2] = firstData;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName] = strRes;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName4] = rcode;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName3] = rackName;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName6] = rccode;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName5] = rcname;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][storeCodeColumn] = storeCode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][storeNameColumn] = storeName;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCodeColumn] = rcode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackNameColumn] = rackName;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseCodeColumn] = rccode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseNameColumn] = rcname;
                     }
                     // Changing the warehouse (scode_i or scode_o) keeps the outer code and
                     // re-derives rack and rack case from it. The same -1 and same-location rules
                     // apply.
                     if (e.Column.FieldName == "scode_i" || e.Column.FieldName == "scode_o")
                     {
-                        int rcode2 = 0;
-                        string rackName2 = string.Empty;
-                        string columnName7 = "rname_i";
-                        string columnName8 = "rcode_i";
-                        string columnName9 = "ocode_i";
+                        int rcode = 0;
+                        string rackName = string.Empty;
+                        string rackNameColumn = "rname_i";
+                        string rackCodeColumn = "rcode_i";
+                        string outerCodeColumn = "ocode_i";
                         if (e.Column.FieldName == "scode_o")
                         {
-                            columnName7 = "rname_o";
-                            columnName8 = "rcode_o";
-                            columnName9 = "ocode_o";
+                            rackNameColumn = "rname_o";
+                            rackCodeColumn = "rcode_o";
+                            outerCodeColumn = "ocode_o";
                         }
                         // The outer code is read from the same side as the edited warehouse. Both
                         // values must parse as int.
-                        rcode2 = GetRcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, columnName9).ToString()), int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out rackName2);
-                        if (rcode2 == -1)
+                        rcode = GetRcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, outerCodeColumn).ToString()), int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out rackName);
+                        if (rcode == -1)
                         {
                             MessageBox.Show("[랙]을 선택하여 주십시오.", GMod.GetApplicationProductName());
                             if (dataGrid1.View.ActiveEditor != null)
@@ -269,17 +269,17 @@ namespace J3Main
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        int rccode2 = 0;
-                        string rcname2 = string.Empty;
-                        string columnName10 = "rcname_i";
-                        string columnName11 = "rccode_i";
+                        int rccode = 0;
+                        string rcname = string.Empty;
+                        string rackCaseNameColumn = "rcname_i";
+                        string rackCaseCodeColumn = "rccode_i";
                         if (e.Column.FieldName == "scode_o")
                         {
-                            columnName10 = "rcname_o";
-                            columnName11 = "rccode_o";
+                            rackCaseNameColumn = "rcname_o";
+                            rackCaseCodeColumn = "rccode_o";
                         }
-                        rccode2 = GetRCcode(rcode2, out rcname2);
-                        if (rccode2 == -1)
+                        rccode = GetRCcode(rcode, out rcname);
+                        if (rccode == -1)
                         {
                             MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
                             if (dataGrid1.View.ActiveEditor != null)
@@ -291,7 +291,7 @@ namespace J3Main
                         }
                         if (e.Column.FieldName == "scode_o")
                         {
-                            if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && rcode2.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode2.ToString() == dataRowView.Row["rccode_i"].ToString())
+                            if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && rcode.ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
                                 MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
                                 if (dataGrid1.View.ActiveEditor != null)
@@ -302,7 +302,7 @@ namespace J3Main
                                 return;
                             }
                         }
-                        else if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == rcode2.ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode2.ToString())
+                        else if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == rcode.ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode.ToString())
                         {
                             MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
                             if (dataGrid1.View.ActiveEditor != null)
@@ -312,25 +312,25 @@ namespace J3Main
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName8] = rcode2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName7] = rackName2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName11] = rccode2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName10] = rcname2;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCodeColumn] = rcode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackNameColumn] = rackName;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseCodeColumn] = rccode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseNameColumn] = rcname;
                     }
                     // Changing the rack re-derives only the rack case for that side.
                     if (e.Column.FieldName == "rcode_i" || e.Column.FieldName == "rcode_o")
                     {
-                        int rccode3 = 0;
-                        string rcname3 = string.Empty;
-                        string columnName12 = "rcname_i";
-                        string columnName13 = "rccode_i";
+                        int rccode = 0;
+                        string rcname = string.Empty;
+                        string rackCaseNameColumn = "rcname_i";
+                        string rackCaseCodeColumn = "rccode_i";
                         if (e.Column.FieldName == "rcode_o")
                         {
-                            columnName12 = "rcname_o";
-                            columnName13 = "rccode_o";
+                            rackCaseNameColumn = "rcname_o";
+                            rackCaseCodeColumn = "rccode_o";
                         }
-                        rccode3 = GetRCcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out rcname3);
-                        if (rccode3 == -1)
+                        rccode = GetRCcode(int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out rcname);
+                        if (rccode == -1)
                         {
                             MessageBox.Show("[랙케이스]를 선택하여 주십시오.", GMod.GetApplicationProductName());
                             if (dataGrid1.View.ActiveEditor != null)
@@ -342,7 +342,7 @@ namespace J3Main
                         }
                         if (e.Column.FieldName == "rcode_o")
                         {
-                            if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode3.ToString() == dataRowView.Row["rccode_i"].ToString())
+                            if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && rccode.ToString() == dataRowView.Row["rccode_i"].ToString())
                             {
                                 MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
                                 if (dataGrid1.View.ActiveEditor != null)
@@ -353,7 +353,7 @@ namespace J3Main
                                 return;
                             }
                         }
-                        else if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode3.ToString())
+                        else if (dataRowView.Row["scode_o"].ToString() == dataRowView.Row["scode_i"].ToString() && dataRowView.Row["rcode_o"].ToString() == dataRowView.Row["rcode_i"].ToString() && dataRowView.Row["ocode_o"].ToString() == dataRowView.Row["ocode_i"].ToString() && dataRowView.Row["rccode_o"].ToString() == rccode.ToString())
                         {
                             MessageBox.Show("입고 [랙케이스]와 출고 [랙케이스]가 동일하여 처리할 수 없습니다.", GMod.GetApplicationProductName());
                             if (dataGrid1.View.ActiveEditor != null)
@@ -363,8 +363,8 @@ namespace J3Main
                             m_isWmsChangedRow = true;
                             return;
                         }
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName13] = rccode3;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName12] = rcname3;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseCodeColumn] = rccode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseNameColumn] = rcname;
                     }
                     // This final guard covers every edited column, including ones not handled
                     // above. If the row ends up with identical inbound and outbound locations, it
@@ -386,89 +386,89 @@ namespace J3Main
                     // rack case are written straight in, whatever the lookup returns.
                     if (e.Column.FieldName == "ocode_i" || e.Column.FieldName == "ocode_o")
                     {
-                        int num = default(int);
-                        string empty = string.Empty;
-                        string columnName14 = "sname_i";
-                        string columnName15 = "scode_i";
+                        int storeCode = default(int);
+                        string storeName = string.Empty;
+                        string storeNameColumn = "sname_i";
+                        string storeCodeColumn = "scode_i";
                         if (e.Column.FieldName == "ocode_o")
                         {
-                            columnName14 = "sname_o";
-                            columnName15 = "scode_o";
+                            storeNameColumn = "sname_o";
+                            storeCodeColumn = "scode_o";
                         }
-                        num = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out empty, false);
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName15] = num;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName14] = empty;
+                        storeCode = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out storeName, false);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][storeCodeColumn] = storeCode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][storeNameColumn] = storeName;
                         // This test is always true on this path, because the whole branch sits
                         // inside the AddonWms check.
                         if (GVar.ConfigDB.AddonWms)
                         {
                             int rcode = 0;
                             string rackName = string.Empty;
-                            string columnName16 = "rname_i";
-                            string columnName17 = "rcode_i";
+                            string rackNameColumn = "rname_i";
+                            string rackCodeColumn = "rcode_i";
                             if (e.Column.FieldName == "ocode_o")
                             {
-                                columnName16 = "rname_o";
-                                columnName17 = "rcode_o";
+                                rackNameColumn = "rname_o";
+                                rackCodeColumn = "rcode_o";
                             }
-                            rcode = DbObject.WmsRackTable.GetFirstData(GVar.Db, num, out rackName);
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName17] = rcode;
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName16] = rackName;
+                            rcode = DbObject.WmsRackTable.GetFirstData(GVar.Db, storeCode, out rackName);
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCodeColumn] = rcode;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackNameColumn] = rackName;
                             int rccode = 0;
                             string rcname = string.Empty;
-                            string columnName18 = "rcname_i";
-                            string columnName19 = "rccode_i";
+                            string rackCaseNameColumn = "rcname_i";
+                            string rackCaseCodeColumn = "rccode_i";
                             if (e.Column.FieldName == "ocode_o")
                             {
-                                columnName18 = "rcname_o";
-                                columnName19 = "rccode_o";
+                                rackCaseNameColumn = "rcname_o";
+                                rackCaseCodeColumn = "rccode_o";
                             }
                             rccode = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, rcode, out rcname);
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName19] = rccode;
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName18] = rcname;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseCodeColumn] = rccode;
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseNameColumn] = rcname;
                         }
                     }
                     if (e.Column.FieldName == "scode_i" || e.Column.FieldName == "scode_o")
                     {
-                        int num2 = 0;
-                        string empty2 = string.Empty;
-                        string columnName20 = "rname_i";
-                        string columnName21 = "rcode_i";
+                        int rcode = 0;
+                        string rackName = string.Empty;
+                        string rackNameColumn = "rname_i";
+                        string rackCodeColumn = "rcode_i";
                         if (e.Column.FieldName == "scode_o")
                         {
-                            columnName20 = "rname_o";
-                            columnName21 = "rcode_o";
+                            rackNameColumn = "rname_o";
+                            rackCodeColumn = "rcode_o";
                         }
-                        num2 = DbObject.WmsRackTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out empty2);
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName21] = num2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName20] = empty2;
-                        int rccode2 = 0;
-                        string rcname2 = string.Empty;
-                        string columnName22 = "rcname_i";
-                        string columnName23 = "rccode_i";
+                        rcode = DbObject.WmsRackTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out rackName);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCodeColumn] = rcode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackNameColumn] = rackName;
+                        int rccode = 0;
+                        string rcname = string.Empty;
+                        string rackCaseNameColumn = "rcname_i";
+                        string rackCaseCodeColumn = "rccode_i";
                         if (e.Column.FieldName == "scode_o")
                         {
-                            columnName22 = "rcname_o";
-                            columnName23 = "rccode_o";
+                            rackCaseNameColumn = "rcname_o";
+                            rackCaseCodeColumn = "rccode_o";
                         }
-                        rccode2 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, num2, out rcname2);
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName23] = rccode2;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName22] = rcname2;
+                        rccode = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, rcode, out rcname);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseCodeColumn] = rccode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseNameColumn] = rcname;
                     }
                     if (e.Column.FieldName == "rcode_i" || e.Column.FieldName == "rcode_o")
                     {
-                        int num3 = 0;
-                        string empty3 = string.Empty;
-                        string columnName24 = "rcname_i";
-                        string columnName25 = "rccode_i";
+                        int rccode = 0;
+                        string rcname = string.Empty;
+                        string rackCaseNameColumn = "rcname_i";
+                        string rackCaseCodeColumn = "rccode_i";
                         if (e.Column.FieldName == "rcode_o")
                         {
-                            columnName24 = "rcname_o";
-                            columnName25 = "rccode_o";
+                            rackCaseNameColumn = "rcname_o";
+                            rackCaseCodeColumn = "rccode_o";
                         }
-                        num3 = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out empty3);
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName25] = num3;
-                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName24] = empty3;
+                        rccode = DbObject.WmsRackCaseTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out rcname);
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseCodeColumn] = rccode;
+                        m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][rackCaseNameColumn] = rcname;
                     }
                 }
                 // A change to serialno is always undone and never saved.
@@ -500,18 +500,18 @@ namespace J3Main
                 // left untouched.
                 if (e.Column.FieldName == "ocode_i" || e.Column.FieldName == "ocode_o")
                 {
-                    int firstData2 = 0;
-                    string strRes2 = string.Empty;
-                    string columnName26 = "sname_i";
-                    string columnName27 = "scode_i";
+                    int storeCode = 0;
+                    string storeName = string.Empty;
+                    string storeNameColumn = "sname_i";
+                    string storeCodeColumn = "scode_i";
                     if (e.Column.FieldName == "ocode_o")
                     {
-                        columnName26 = "sname_o";
-                        columnName27 = "scode_o";
+                        storeNameColumn = "sname_o";
+                        storeCodeColumn = "scode_o";
                     }
-                    firstData2 = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out strRes2, false);
-                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName27] = firstData2;
-                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][columnName26] = strRes2;
+                    storeCode = DbObject.StoreHousesTable.GetFirstData(GVar.Db, int.Parse(dataGrid1.GetCellValue(e.RowHandle, e.Column.FieldName).ToString()), out storeName, false);
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][storeCodeColumn] = storeCode;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)][storeNameColumn] = storeName;
                 }
             }
             // A quantity edit turns the box, bowl and piece entries into a total quantity. It then
@@ -527,77 +527,77 @@ namespace J3Main
                         // qty value throws here.
                         double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty").ToString());
                     }
-                    double num4 = 0.0;
-                    double result2 = 0.0;
-                    double result3 = 0.0;
-                    double result4 = 0.0;
-                    int num5 = 0;
-                    int num6 = 0;
+                    double totalQty = 0.0;
+                    double qtyBox = 0.0;
+                    double qtyEa = 0.0;
+                    double qtyBowl = 0.0;
+                    int packQty = 0;
+                    int bowlPackQty = 0;
                     // packqty holds pieces per box and bowlpackqty pieces per bowl. ConvertToInt
                     // is used so that empty values become numbers instead of throwing.
-                    num5 = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["packqty"].ToString());
-                    num6 = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["bowlpackqty"].ToString());
+                    packQty = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["packqty"].ToString());
+                    bowlPackQty = GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["bowlpackqty"].ToString());
                     if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty_bowl")
                     {
                         if (e.Value.ToString() != string.Empty)
                         {
-                            double result5;
-                            double result6;
+                            double enteredBox;
+                            double enteredEa;
                             // When bowls are in use, a product with neither pack size set is
                             // counted in pieces only. Otherwise box, bowl and piece values go to
                             // CalculateBoxToQty, with empty cells counted as 0.
                             if (GVar.IsBowlUse)
                             {
-                                if (num5 <= 0 && num6 <= 0)
+                                if (packQty <= 0 && bowlPackQty <= 0)
                                 {
-                                    num4 = double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
+                                    totalQty = double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
                                 }
                                 else
                                 {
-                                    string text = dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
-                                    string text2 = dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
-                                    string text3 = dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString();
-                                    result2 = ((!(text == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()) : 0.0);
-                                    result3 = ((!(text2 == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()) : 0.0);
-                                    result4 = ((!(text3 == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString()) : 0.0);
-                                    GMod.CalculateBoxToQty(num5, num6, result2, result4, result3, out num4);
+                                    string boxText = dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
+                                    string eaText = dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
+                                    string bowlText = dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString();
+                                    qtyBox = ((!(boxText == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()) : 0.0);
+                                    qtyEa = ((!(eaText == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()) : 0.0);
+                                    qtyBowl = ((!(bowlText == string.Empty)) ? double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_bowl").ToString()) : 0.0);
+                                    GMod.CalculateBoxToQty(packQty, bowlPackQty, qtyBox, qtyBowl, qtyEa, out totalQty);
                                 }
                             }
-                            else if (num5 <= 0)
+                            else if (packQty <= 0)
                             {
-                                num4 = double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
+                                totalQty = double.Parse(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString());
                             }
                             else
                             {
-                                string text4 = dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
-                                string text5 = dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
-                                result5 = ((!(text4 == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()) : 0.0);
-                                result6 = ((!(text5 == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()) : 0.0);
-                                GMod.CalculateBoxToQty(num5, result5, result6, out num4);
+                                string boxText = dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString();
+                                string eaText = dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString();
+                                enteredBox = ((!(boxText == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(e.RowHandle, "qty_box").ToString()) : 0.0);
+                                enteredEa = ((!(eaText == string.Empty)) ? GMod.ConvertToDouble(dataGrid1.GetCellValue(e.RowHandle, "qty_ea").ToString()) : 0.0);
+                                GMod.CalculateBoxToQty(packQty, enteredBox, enteredEa, out totalQty);
                             }
                         }
                         else
                         {
                             // This branch cannot be reached, because the enclosing test already
                             // requires a non-empty value.
-                            num4 = double.Parse(e.Value.ToString());
+                            totalQty = double.Parse(e.Value.ToString());
                         }
                     }
                     else
                     {
-                        num4 = double.Parse(e.Value.ToString());
+                        totalQty = double.Parse(e.Value.ToString());
                     }
                     // IsCheckQtyInputLimit returns a list: item 0 is a bool as text, item 1 is the
                     // message. A quantity outside the limit is rolled back and not saved.
                     m_ListLimitQtyCheckResult.Clear();
-                    m_ListLimitQtyCheckResult = GMod.IsCheckQtyInputLimit(num4);
+                    m_ListLimitQtyCheckResult = GMod.IsCheckQtyInputLimit(totalQty);
                     if (!bool.Parse(m_ListLimitQtyCheckResult[0]))
                     {
                         MsgBox.ShowError(m_ListLimitQtyCheckResult[1], "");
                         dataRowView.Row.RejectChanges();
                         return;
                     }
-                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"] = num4;
+                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"] = totalQty;
                     if (e.Column.FieldName == "qty_box" || e.Column.FieldName == "qty_ea" || e.Column.FieldName == "qty" || e.Column.FieldName == "qty_bowl")
                     {
                         if (e.Value.ToString() != string.Empty)
@@ -605,7 +605,7 @@ namespace J3Main
                             // The unit buy price depends on the product, the outbound warehouse,
                             // the deal date, the quantity and the row's nidx. dealdate must parse
                             // as a date.
-                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"] = GetBuyPrice(dataGrid1.GetCellValue(e.RowHandle, "pcode").ToString(), dataGrid1.GetCellValue(e.RowHandle, "scode_o").ToString(), DateTime.Parse(dataGrid1.GetCellValue(e.RowHandle, "dealdate").ToString()), num4, GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["nidx"].ToString()));
+                            m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"] = GetBuyPrice(dataGrid1.GetCellValue(e.RowHandle, "pcode").ToString(), dataGrid1.GetCellValue(e.RowHandle, "scode_o").ToString(), DateTime.Parse(dataGrid1.GetCellValue(e.RowHandle, "dealdate").ToString()), totalQty, GMod.ConvertToInt(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["nidx"].ToString()));
                             // Both amounts keep a fractional qty. For example, a qty of 2.5 at a
                             // price of 100 gives 250.
                             m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["stockprice"] = GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty"].ToString()) * GMod.ConvertToDouble(m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["price"].ToString());
@@ -618,16 +618,16 @@ namespace J3Main
                                 dataGrid1.BeginDataUpdate();
                                 if (GVar.IsBowlUse)
                                 {
-                                    GMod.CalculateQtyToBox(num4, num5, num6, out result2, out result4, out result3);
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = result2;
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_bowl"] = result4;
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = result3;
+                                    GMod.CalculateQtyToBox(totalQty, packQty, bowlPackQty, out qtyBox, out qtyBowl, out qtyEa);
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = qtyBox;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_bowl"] = qtyBowl;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = qtyEa;
                                 }
                                 else
                                 {
-                                    GMod.CalculateQtyToBox(num4, num5, out result2, out result3);
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = result2;
-                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = result3;
+                                    GMod.CalculateQtyToBox(totalQty, packQty, out qtyBox, out qtyEa);
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_box"] = qtyBox;
+                                    m_dtTable.Rows[dataGrid1.GetListIndexByRowHandle(e.RowHandle)]["qty_ea"] = qtyEa;
                                 }
                                 dataGrid1.EndDataUpdate();
                             }
@@ -642,7 +642,7 @@ namespace J3Main
                 }
             }
             DataRow dataRow = ((DataRowView)e.Row).Row;
-            int listIndexByRowHandle = dataGrid1.GetListIndexByRowHandle(e.RowHandle);
+            int listIndex = dataGrid1.GetListIndexByRowHandle(e.RowHandle);
             // A row without an nidx is saved only when the product name (pname) was edited. Other
             // edits to an unsaved row end here without saving.
             if (dataRow["nidx"] == null || dataRow["nidx"].ToString() == "0" || dataRow["nidx"].ToString() == "")
@@ -651,7 +651,7 @@ namespace J3Main
                 {
                     return;
                 }
-                int num7 = 0;
+                int savedCount = 0;
                 ProgressDialog progressDialog = null;
                 // m_findedTable holds the products matched by the name search. The first one is
                 // already in the last grid row; each later one is put into the last row through
@@ -667,16 +667,16 @@ namespace J3Main
                     // This always saves the last row of m_dtTable, not the edited row, so it
                     // assumes the name edit happened on the trailing row.
                     RecSave(m_dtTable.Rows[m_dtTable.Rows.Count - 1]);
-                    num7++;
+                    savedCount++;
                     // The loop runs once per matched product. If m_findedTable is empty, the last
                     // row is still saved once.
-                    if (num7 >= m_findedTable.Rows.Count)
+                    if (savedCount >= m_findedTable.Rows.Count)
                     {
                         break;
                     }
-                    listIndexByRowHandle = m_dtTable.Rows.Count - 1;
-                    int row = dataGrid1.GetRowHandleByListIndex(listIndexByRowHandle);
-                    InputProduct(row, m_findedTable.Rows[num7], false);
+                    listIndex = m_dtTable.Rows.Count - 1;
+                    int rowHandle = dataGrid1.GetRowHandleByListIndex(listIndex);
+                    InputProduct(rowHandle, m_findedTable.Rows[savedCount], false);
                     if (progressDialog != null)
                     {
                         progressDialog.Increase();
