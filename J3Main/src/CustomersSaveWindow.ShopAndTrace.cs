@@ -36,9 +36,9 @@ namespace J3Main
                 TableBase.ChangedAssign(dataRow, "deli_free", this.ChkDeli_FreeYn.IsChecked);
                 // The stored level is one-based while the combo index is zero-based. Index 0 saves
                 // level 1 and index 2 saves level 3. An index of -1 (nothing selected) saves 0.
-                int num = this.cmbMb_lv.SelectedIndex;
-                ++num;
-                TableBase.ChangedAssign(dataRow, "mb_lv", num);
+                int level = this.cmbMb_lv.SelectedIndex;
+                ++level;
+                TableBase.ChangedAssign(dataRow, "mb_lv", level);
                 // per_biz_type is a flag: only the first combo entry saves false, and any other
                 // index saves true. An index of -1 (no selection) also saves true.
                 if (this.cmbPer_biz_type.SelectedIndex == 0)
@@ -86,34 +86,34 @@ namespace J3Main
         /// </summary>
         private void btnCompSn_Click(object sender, RoutedEventArgs e)
         {
-            string responseData1 = string.Empty;
-            string responseData2 = string.Empty;
-            responseData1 = this.txtCompSn.Text.ToString();
-            if (responseData1 != "")
+            string compSn = string.Empty;
+            string resultMessage = string.Empty;
+            compSn = this.txtCompSn.Text.ToString();
+            if (compSn != "")
             {
                 // The length is measured without dashes, so "123-45-67890" counts as 10 and is
                 // sent as typed, dashes included.
-                if (responseData1.Replace("-", "").Length <= 10)
+                if (compSn.Replace("-", "").Length <= 10)
                 {
                     // This static flag is set before every call. The check in CheckCrnYn_API may
                     // depend on it.
                     GetCrnRequest.m_bCheckCrnYn = true;
-                    // responseData2 carries the service's message on success and the error text on
+                    // resultMessage carries the service's message on success and the error text on
                     // failure, so it is shown in both branches.
-                    int num = GetCrnRequest.CheckCrnYn_API(responseData1, out responseData2) ? 1 : 0;
-                    if (num == 0)
+                    int checkResult = GetCrnRequest.CheckCrnYn_API(compSn, out resultMessage) ? 1 : 0;
+                    if (checkResult == 0)
                     {
-                        int num1 = (int)MessageBox.Show("폐업유무 확인이 실패하였습니다." + Environment.NewLine + responseData2, Properties.Resources.Str01055);
+                        MessageBox.Show("폐업유무 확인이 실패하였습니다." + Environment.NewLine + resultMessage, Properties.Resources.Str01055);
                     }
                     else
                     {
-                        int num1 = (int)MessageBox.Show(responseData2, Properties.Resources.Str01055);
+                        MessageBox.Show(resultMessage, Properties.Resources.Str01055);
                     }
                 }
             }
             else
             {
-                int num2 = (int)MessageBox.Show("사업자등록번호를 입력하세요.", Properties.Resources.Str01055);
+                MessageBox.Show("사업자등록번호를 입력하세요.", Properties.Resources.Str01055);
             }
         }
 
@@ -137,7 +137,7 @@ namespace J3Main
             if (_img.Source != null)
             {
                 string fileName = string.Empty;
-                string str = "";
+                string prefix = "";
                 BitmapImage source = (BitmapImage)_img.Source;
                 // Images loaded from application resources have a "pack" URI with no local file to
                 // open, so they are skipped. This assumes ToString has at least 4 characters; a
@@ -148,7 +148,7 @@ namespace J3Main
                     // associates with the file type.
                     fileName = source.UriSource.LocalPath;
                     if (File.Exists(fileName))
-                        Process.Start(str + fileName);
+                        Process.Start(prefix + fileName);
                 }
             }
             else
@@ -157,11 +157,10 @@ namespace J3Main
                 openFileDialog.FileName = "Images";
                 openFileDialog.DefaultExt = ".jpg";
                 openFileDialog.Filter = "JPEG |*.jpg|GIF |*.gif|BMP |*.bmp|PNG |*.png|All files|*.*";
-                bool? nullable = openFileDialog.ShowDialog();
-                bool flag = true;
+                bool? dialogResult = openFileDialog.ShowDialog();
                 // Only a true result (OK) goes on. Cancel returns false and a closed dialog can
                 // return null; both leave the image unchanged.
-                if (!(nullable.GetValueOrDefault() == flag & nullable.HasValue))
+                if (!(dialogResult.GetValueOrDefault() == true & dialogResult.HasValue))
                     return;
                 string fileName = openFileDialog.FileName;
                 BitmapImage bitmapImage = new BitmapImage();
@@ -177,7 +176,7 @@ namespace J3Main
                     // whose unit is set by that helper.
                     if ((double)GMod.GetFileSizeTrans((double)fileSize, 0) > 20480.0)
                     {
-                        int num = (int)MessageBox.Show(Properties.Resources.Str05940 + "\n" + Properties.Resources.Str05941, Properties.Resources.Str01055);
+                        MessageBox.Show(Properties.Resources.Str05940 + "\n" + Properties.Resources.Str05941, Properties.Resources.Str01055);
                         return;
                     }
                 }
@@ -186,12 +185,12 @@ namespace J3Main
                 // Only pictures whose Name matches img1 or img2 set a change flag. Any other name
                 // returns after the picture is shown, so no flag is set.
                 DataRow row = this.m_dtTable.Rows[0];
-                string index = _img.Name.ToString();
-                if (index != null)
+                string imageName = _img.Name.ToString();
+                if (imageName != null)
                 {
-                    if (!(index == "img1"))
+                    if (!(imageName == "img1"))
                     {
-                        if (!(index == "img2"))
+                        if (!(imageName == "img2"))
                             return;
                         // The change flag marks the picture to be saved. The image source alone is
                         // not persisted.
@@ -209,10 +208,10 @@ namespace J3Main
         /// </summary>
         private void btnDelete1_Click(object sender, RoutedEventArgs e)
         {
-            bool flag = true;
+            bool hadPicture = true;
             if (this.img1.Source == null)
-                flag = false;
-            if (flag)
+                hadPicture = false;
+            if (hadPicture)
                 this.m_dtTable.Rows[0]["pic1_change"] = 1;
             this.img1.Source = (ImageSource)null;
             this.img1.Tag = string.Empty;
@@ -220,10 +219,10 @@ namespace J3Main
 
         private void btnDelete2_Click(object sender, RoutedEventArgs e)
         {
-            bool flag = true;
+            bool hadPicture = true;
             if (this.img2.Source == null)
-                flag = false;
-            if (flag)
+                hadPicture = false;
+            if (hadPicture)
                 this.m_dtTable.Rows[0]["pic2_change"] = 1;
             this.img2.Source = (ImageSource)null;
             this.img2.Tag = string.Empty;
@@ -260,8 +259,8 @@ namespace J3Main
         /// </summary>
         private void btnbcncCode_Click(object sender, RoutedEventArgs e)
         {
-            DataRow dataRow = this.m_modmdeq.ObtainIdandPw();
-            if (dataRow == null || !this.m_modmdeq.ObtainAccessToken(dataRow[0].ToString(), dataRow[1].ToString(), false))
+            DataRow credentials = this.m_modmdeq.ObtainIdandPw();
+            if (credentials == null || !this.m_modmdeq.ObtainAccessToken(credentials[0].ToString(), credentials[1].ToString(), false))
                 return;
             // With no code entered, the lookup uses the business number and company name. With a
             // code entered, it looks up that code directly.
@@ -457,8 +456,8 @@ namespace J3Main
                         this.Auth_no.Visibility = Visibility.Visible;
                         this.txtAuth_no.Text = this.m_dtTable.Rows[0]["auth_no"].ToString();
                         this.Corp_type.Visibility = Visibility.Visible;
-                        string index1 = this.m_dtTable.Rows[0]["corp_type"].ToString();
-                        switch (index1)
+                        string corpType = this.m_dtTable.Rows[0]["corp_type"].ToString();
+                        switch (corpType)
                         {
                             // Stored corporation codes map to radio buttons. Any unknown or empty
                             // code checks "None".
@@ -476,8 +475,8 @@ namespace J3Main
                                 break;
                         }
                         this.Farm_check.Visibility = Visibility.Visible;
-                        string index2 = this.m_dtTable.Rows[0]["farm_check"].ToString();
-                        switch (index2)
+                        string farmCheck = this.m_dtTable.Rows[0]["farm_check"].ToString();
+                        switch (farmCheck)
                         {
                             case "001":
                                 this.radFarm.IsChecked = new bool?(true);
@@ -528,9 +527,9 @@ namespace J3Main
         /// </summary>
         private void btnCustEditLog_Click(object sender, RoutedEventArgs e)
         {
-            MdiChildCommon mdiChildCommon = ((MainWindow)Application.Current.MainWindow).MdiChildShow(new CustEditLogWindow(this.Code));
+            MdiChildCommon logWindow = ((MainWindow)Application.Current.MainWindow).MdiChildShow(new CustEditLogWindow(this.Code));
             if (this.m_dtTable.Rows.Count > 0 && !(this.m_dtTable.Rows[0]["code"].ToString() == ""))
-                ((CustEditLogWindow)(object)mdiChildCommon).SetResult(int.Parse(this.m_dtTable.Rows[0]["code"].ToString()), this.m_dtTable.Rows[0]["comp_name"].ToString());
+                ((CustEditLogWindow)(object)logWindow).SetResult(int.Parse(this.m_dtTable.Rows[0]["code"].ToString()), this.m_dtTable.Rows[0]["comp_name"].ToString());
             this.Close();
         }
     }
