@@ -157,8 +157,8 @@ namespace J3Main {
                 this.Close(); return;
             }
             // authInput becomes true when CheckAuth returns false, and likewise for non-head
-            // offices under the ValriNor add-on. In those cases the edit columns are opened up and
-            // given the input cell style.
+            // offices under the ValriNor add-on. In those cases the edit columns are closed and
+            // the read-only columns take their cell style.
             if(GVar.Auth.CheckAuth(m_Title_Name, AuthorityType.INPUT, false, true, true) == false) {
                 authInput = true;
             }
@@ -167,14 +167,14 @@ namespace J3Main {
             }
 
             if(authInput) {
-                this.dataGridProduct.Columns["name"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                this.dataGridProduct.Columns["norm"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                this.dataGridProduct.Columns["buyprice"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                this.dataGridProduct.Columns["saleprice"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                this.dataGridSpecial.Columns["comp_name"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                this.dataGridSpecial.Columns["start_date"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                this.dataGridSpecial.Columns["end_date"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
-                this.dataGridSpecial.Columns["dc"].AllowEditing = DevExpress.Utils.DefaultBoolean.True;
+                this.dataGridProduct.Columns["name"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGridProduct.Columns["norm"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGridProduct.Columns["buyprice"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGridProduct.Columns["saleprice"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGridSpecial.Columns["comp_name"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGridSpecial.Columns["start_date"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGridSpecial.Columns["end_date"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
+                this.dataGridSpecial.Columns["dc"].AllowEditing = DevExpress.Utils.DefaultBoolean.False;
 
                 this.dataGridProduct.Columns["code"].CellStyle = this.dataGridProduct.Columns["buyprice"].CellStyle;
                 this.dataGridProduct.Columns["pPercentage"].CellStyle = this.dataGridProduct.Columns["buyprice"].CellStyle;
