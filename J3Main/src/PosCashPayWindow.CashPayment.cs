@@ -722,9 +722,9 @@ namespace J3Main
 					UpdateTaxRefund_KICC(int.Parse(m_dtTable.Rows[0]["nidx"].ToString()));
 
 					List<string> infoList = new List<string>();
-					infoList.Add(Crypto.EncryptDES(m_sTaxRefund_PassPort, "DES_KEY!"));
-					infoList.Add(Crypto.EncryptDES(m_sTaxRefund_Name, "DES_KEY!"));
-					infoList.Add(Crypto.EncryptDES(m_sTaxRefund_Country, "DES_KEY!"));
+					infoList.Add(Crypto.EncryptDES(m_sTaxRefund_PassPort, "<DESKEY>"));
+					infoList.Add(Crypto.EncryptDES(m_sTaxRefund_Name, "<DESKEY>"));
+					infoList.Add(Crypto.EncryptDES(m_sTaxRefund_Country, "<DESKEY>"));
 
 					//외화 영수증
 					PosReceiptPrint.PrintRcpt(Convert.ToInt32(m_dtTable.Rows[0]["dealidx"].ToString()), 5, this.Owner, listPassPort: infoList);

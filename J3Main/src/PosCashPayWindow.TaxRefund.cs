@@ -323,9 +323,9 @@ namespace J3Main
 						sql += "0, ";
 					sql += $"'{EscapeSqlValue(GetTagValue(tags, "RS30"))}', ";
 					sql += $"'{EscapeSqlValue(GetTagValue(tags, "RQ02"))}', ";
-					sql += $"'{EscapeSqlValue(MjLib.Crypto.EncryptDES(m_sTaxRefund_PassPort, "CHANGEME"))}', ";
-					sql += $"'{EscapeSqlValue(MjLib.Crypto.EncryptDES(m_sTaxRefund_Name, "CHANGEME"))}', ";
-					sql += $"'{EscapeSqlValue(MjLib.Crypto.EncryptDES(m_sTaxRefund_Country, "CHANGEME"))}', ";
+					sql += $"'{EscapeSqlValue(MjLib.Crypto.EncryptDES(m_sTaxRefund_PassPort, "<DESKEY>"))}', ";
+					sql += $"'{EscapeSqlValue(MjLib.Crypto.EncryptDES(m_sTaxRefund_Name, "<DESKEY>"))}', ";
+					sql += $"'{EscapeSqlValue(MjLib.Crypto.EncryptDES(m_sTaxRefund_Country, "<DESKEY>"))}', ";
 					sql += "NOW(), ";
 					sql += $"{GVar.LoginUser.UserCode}, ";
 					sql += $"{GVar.LoginUser.UserCode} ";

@@ -157,9 +157,9 @@ namespace J3Main
                     }
                     sql += $"'{SqlEscape(GetTagValue(map, "RS30"))}', ";                        //Serial Number
                     sql += $"'{SqlEscape(GetTagValue(map, "RQ02"))}', ";                        //단말기번호
-                    sql += $"'{MjLib.Crypto.EncryptDES(m_sTaxRefund_PassPort, "DES_KEY_")}', ";           //여권번호
-                    sql += $"'{MjLib.Crypto.EncryptDES(m_sTaxRefund_Name, "DES_KEY_")}', ";                //이름
-                    sql += $"'{MjLib.Crypto.EncryptDES(m_sTaxRefund_Country, "DES_KEY_")}', ";           //국적
+                    sql += $"'{MjLib.Crypto.EncryptDES(m_sTaxRefund_PassPort, "<DESKEY>")}', ";           //여권번호
+                    sql += $"'{MjLib.Crypto.EncryptDES(m_sTaxRefund_Name, "<DESKEY>")}', ";                //이름
+                    sql += $"'{MjLib.Crypto.EncryptDES(m_sTaxRefund_Country, "<DESKEY>")}', ";           //국적
                     sql += $"{"NOW()"}, ";                                  //생성일시
                     sql += $"{GVar.LoginUser.UserCode}, ";                  //생성자
                     sql += $"{GVar.LoginUser.UserCode} ";                  //수정자

@@ -227,9 +227,9 @@ namespace J3Main
             sSql += string.Format("'{0}', ", EscapeSqlValue(m_ListTaxRefundReturnData[8]));
             sSql += string.Format("'{0}', ", EscapeSqlValue(m_ListTaxRefundReturnData[9]));
             sSql += string.Format("'{0}', ", EscapeSqlValue(m_ListTaxRefundReturnData[10]));
-            sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortNumber, "YOUR_KEY"));
-            sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortName, "YOUR_KEY"));
-            sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortCountry, "YOUR_KEY"));
+            sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortNumber, "<DESKEY>"));
+            sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortName, "<DESKEY>"));
+            sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortCountry, "<DESKEY>"));
             sSql += string.Format("{0}, ", "NOW()");
             sSql += string.Format("{0}, ", GVar.LoginUser.UserCode);
             sSql += string.Format("{0} ", GVar.LoginUser.UserCode);

@@ -356,12 +356,12 @@ namespace J3Main
                     query += string.Format("'{0}', ", EscapeSqlValue(GetTagValue(tags, "RS30")));           //광고문구
                     query += string.Format("'{0}', ", EscapeSqlValue(GetTagValue(tags, "RQ02")));           //전표발행 구분
                     query += string.Format("'{0}', ", EscapeSqlValue(Crypto.EncryptDES(m_sPassPortNumber,
-                                                                            "YOUR_KEY")));           //여권번호
+                                                                            "<DESKEY>")));           //여권번호
                     query += string.Format("'{0}', ", EscapeSqlValue(Crypto.EncryptDES(m_sPassPortName,
-                                                                            "YOUR_KEY")));           //이름
+                                                                            "<DESKEY>")));           //이름
 
                     query += string.Format("'{0}', ", EscapeSqlValue(Crypto.EncryptDES(m_sPassPortCountry,
-                                                                            "YOUR_KEY")));           //국적
+                                                                            "<DESKEY>")));           //국적
 
 
                     query += string.Format("{0}, ", "NOW()");

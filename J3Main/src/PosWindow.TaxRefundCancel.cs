@@ -122,9 +122,9 @@ namespace J3Main
                     }
                     sSql += string.Format("'{0}', ", SqlLiteral(GetTagValue(dic, "RS30")));
                     sSql += string.Format("'{0}', ", SqlLiteral(GetTagValue(dic, "RQ02")));
-                    sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortNumber, "CHANGEME"));
-                    sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortName, "CHANGEME"));
-                    sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortCountry, "CHANGEME"));
+                    sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortNumber, "<DESKEY>"));
+                    sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortName, "<DESKEY>"));
+                    sSql += string.Format("'{0}', ", MjLib.Crypto.EncryptDES(m_sPassPortCountry, "<DESKEY>"));
                     sSql += string.Format("{0}, ", "NOW()");
                     sSql += string.Format("{0}, ", GVar.LoginUser.UserCode);
                     sSql += string.Format("{0} ", GVar.LoginUser.UserCode);
