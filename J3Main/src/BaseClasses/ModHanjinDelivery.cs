@@ -19,7 +19,7 @@ namespace J3Main.BaseClasses
 {
   static public class ModHanjinDelivery
   {
-    private static string PROXY_URL = "http://image2.example/image/HanjinUrl/hanjin_proxy.php";
+    private static string PROXY_URL = "https://image2.example/image/HanjinUrl/hanjin_proxy.php";
 
     /// <summary>
     /// 한진택배 프록시 경유 API 호출용 HttpClient (PHP 중계 서버)
