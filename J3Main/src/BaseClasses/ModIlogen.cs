@@ -13,17 +13,17 @@ namespace J3Main.BaseClasses
     public static class ModIlogen
     {
         static String ENDPOINT_URL = "http://ediweb.ilogen.com/iLOGEN.EDI.WebService/";	 // 다운로드 접속 절대경로
-        static String SERVER_URL = "http://ediweb.ilogen.com/iLOGEN.EDI.WebService/W_CSharpServer.asmx";	 // 다운로드 웹서비스 절대경로
+        static String SERVER_URL = "https://ediweb.ilogen.com/iLOGEN.EDI.WebService/W_CSharpServer.asmx";	 // 다운로드 웹서비스 절대경로
         static String ENDPOINT_URL_PHP = "http://ilogen.ilogen.com/iLOGEN.EDI.WebService/";	 // 다운로드 접속 절대경로
-        static String SERVER_URL_PHP = "http://ediweb.ilogen.com/ilogen.edi.webservice/w_phpserver.asmx"; // 다운로드 웹서비스 절대경로
-        static String MJ_URL = "http://image2.vendor.example/image/LogenUrl/"; // 다운로드 웹서비스 절대경로
+        static String SERVER_URL_PHP = "https://ediweb.ilogen.com/ilogen.edi.webservice/w_phpserver.asmx"; // 다운로드 웹서비스 절대경로
+        static String MJ_URL = "https://image2.vendor.example/image/LogenUrl/"; // 다운로드 웹서비스 절대경로
         static string m_XmlFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\로젠택배_XML";
         static string m_sId = string.Empty;
         static string m_sPwd = string.Empty;
 
         static ModIlogen()
         {
-            MJ_URL = "http://" + GVar.IMAGE2_VELMETOR_URL + "/image/LogenUrl/";
+            MJ_URL = "https://" + GVar.IMAGE2_VELMETOR_URL + "/image/LogenUrl/";
         }
 
         private static bool InitModilogen()
