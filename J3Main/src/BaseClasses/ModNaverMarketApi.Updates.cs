@@ -65,7 +65,7 @@ namespace J3Main.BaseClasses
       public string message { get; set; }
     }
 
-    private static string MJ_URL = "http://image2.velmetor.example/image/OpenMarket/Naver/";
+    private static string MJ_URL = "https://image2.velmetor.example/image/OpenMarket/Naver/";
 
     private static readonly Lazy<ModNaverMarketApi> instance = new Lazy<ModNaverMarketApi>(() => new ModNaverMarketApi());
 

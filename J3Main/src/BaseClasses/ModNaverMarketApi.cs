@@ -26,7 +26,7 @@ namespace J3Main.BaseClasses
         }
         private ModNaverMarketApi()
         {
-            MJ_URL = "http://" + GVar.OPENMARKET_VELMETOR_URL + "/image/OpenMarket/Naver/";
+            MJ_URL = "https://" + GVar.OPENMARKET_VELMETOR_URL + "/image/OpenMarket/Naver/";
         }
         #endregion [ 싱글톤 ]
 
