@@ -98,7 +98,7 @@ namespace J3Main.BaseClasses
             {
                 Thread.Sleep(300);
 
-                var request = (HttpWebRequest)HttpWebRequest.Create("http://playauto-api.playauto.co.kr/emp/v1/" + _sParam);
+                var request = (HttpWebRequest)HttpWebRequest.Create("https://playauto-api.playauto.co.kr/emp/v1/" + _sParam);
                 request.Method = "GET";
                 request.ContentType = "application/json";
                 request.Headers.Add("X-API-KEY", PlayAutoOauthInfo.Api_key ?? "");
@@ -133,7 +133,7 @@ namespace J3Main.BaseClasses
         {
             Thread.Sleep(300);
 
-            var request = (HttpWebRequest)HttpWebRequest.Create("http://playauto-api.playauto.co.kr/emp/v1/" + _sParam);
+            var request = (HttpWebRequest)HttpWebRequest.Create("https://playauto-api.playauto.co.kr/emp/v1/" + _sParam);
             request.Method = "GET";
             request.ContentType = "application/json";
             request.Headers.Add("X-API-KEY", PlayAutoOauthInfo.Api_key ?? "");
@@ -194,7 +194,7 @@ namespace J3Main.BaseClasses
         //플레이오토 상품 업데이트
         public JObject UpdatePlayAutoMallJson(string _sData)
         {
-            var request = (HttpWebRequest)HttpWebRequest.Create("http://playauto-api.playauto.co.kr/emp/v1/prods");
+            var request = (HttpWebRequest)HttpWebRequest.Create("https://playauto-api.playauto.co.kr/emp/v1/prods");
             request.Method = "PATCH";
             request.ContentType = "application/json; charset=UTF-8;";
             request.Headers.Add("X-API-KEY", PlayAutoOauthInfo.Api_key ?? "");

@@ -660,7 +660,7 @@ namespace J3Main.BaseClasses {
 		/// no Authorization token. Exceptions reach the caller.
 		/// </summary>
 		public JObject UpdatePlayAutoMallJson(string _sData) {
-			var request = (HttpWebRequest)WebRequest.Create("http://playauto-api.playauto.co.kr/emp/v1/prods");
+			var request = (HttpWebRequest)WebRequest.Create("https://playauto-api.playauto.co.kr/emp/v1/prods");
 			request.Method = "PATCH";
 			request.ContentType = "application/json; charset=UTF-8;";
 			request.Headers.Add("X-API-KEY", PlayAuto20authInfo.Api_key ?? "");
