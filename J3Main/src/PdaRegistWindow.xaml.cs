@@ -563,7 +563,7 @@ namespace J3Main
             try
             {
                 WebClient wc = new WebClient();
-                wc.DownloadFile("http://downloads.example/download/pda/CreateDeviceID.exe", "CreateDeviceID.exe");
+                wc.DownloadFile("https://downloads.example/download/pda/CreateDeviceID.exe", "CreateDeviceID.exe");
 
                 m_rapi.CopyFileToDevice(Environment.CurrentDirectory + "\\CreateDeviceID.exe", mDeviePath + "\\CreateDeviceID.exe");
 

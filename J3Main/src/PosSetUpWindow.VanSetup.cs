@@ -618,7 +618,7 @@ namespace J3Main
         private void SetUpKISAgent()
         {
             string strPath = AppDomain.CurrentDomain.BaseDirectory + "\\DownLoadFile";
-            string strURL = "http://downloads.example/download/module_update/kis/kisagent.exe";
+            string strURL = "https://downloads.example/download/module_update/kis/kisagent.exe";
 
             MjLib.FileDir.CreateDirectoryIfNotExist(strPath);
 
@@ -674,7 +674,7 @@ namespace J3Main
         private void SetUpTheBestPayPos()
         {
             string strPath = AppDomain.CurrentDomain.BaseDirectory + "\\DownLoadFile";
-            string strURL = "http://downloads.example/download/module_update/bestpay/BestPaySetup.exe";
+            string strURL = "https://downloads.example/download/module_update/bestpay/BestPaySetup.exe";
 
             MjLib.FileDir.CreateDirectoryIfNotExist(strPath);
 
