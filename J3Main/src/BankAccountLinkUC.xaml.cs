@@ -290,7 +290,7 @@ namespace J3Main
 
                 WebClient client = new WebClient();
 
-                client.DownloadFile("http://www.ralnetia.example/download/module_update/csa/csa.zip",
+                client.DownloadFile("https://www.ralnetia.example/download/module_update/csa/csa.zip",
                     sPath);
 
                 ExtractZipFile(AppDomain.CurrentDomain.BaseDirectory + @"\CSA\csa.zip", 

@@ -155,7 +155,7 @@ namespace J3Main
             {               
                 FileDir.CreateDirectoryIfNotExist(sPath);
                 System.Net.WebClient Client = new System.Net.WebClient();
-                Client.DownloadFile(new Uri("http://www.ralnetia.example/download/module_update/csa/csa.zip"), sPath + "\\CSA2.zip");
+                Client.DownloadFile(new Uri("https://www.ralnetia.example/download/module_update/csa/csa.zip"), sPath + "\\CSA2.zip");
                 ExtractZipFile(sPath + "\\csa2.zip", string.Empty, sPath);
                 m_sModulVer = m_sServerModulVer;
 
