@@ -193,8 +193,8 @@ namespace J3Main
             result = string.Empty;
             errno = 0;
 
-            string postUri = @"http://" + GVar.RALNETIA_URL + "/html/loginProcessCS.php";
-            string postData = string.Format("&id={0}&pwd={1}",uid, upwd);
+            string postUri = @"https://" + GVar.RALNETIA_URL + "/html/loginProcessCS.php";
+            string postData = string.Format("&id={0}&pwd={1}", Uri.EscapeDataString(uid), Uri.EscapeDataString(upwd));
             this.Cursor = Cursors.Wait;
             WaitDialog splashWindow = new WaitDialog(this, Properties.Resources.Str06239);
             result = J3Main.Modules.NetUtil.GetWebPostResult(postUri, postData, System.Text.UTF8Encoding.UTF8, System.Text.UTF8Encoding.UTF8, true, "");
