@@ -185,7 +185,7 @@ namespace J3Main
         {
             string sUrl = string.Empty;
 
-            sUrl = "http://ord.vendor.example/otms/cs_login.php?mid=" + GVar.Db.DbUser + "&pw=" + GVar.License.sLoginPass;
+            sUrl = "https://ord.vendor.example/otms/cs_login.php?mid=" + Uri.EscapeDataString(GVar.Db.DbUser ?? string.Empty) + "&pw=" + Uri.EscapeDataString(GVar.License.sLoginPass ?? string.Empty);
             System.Diagnostics.Process.Start("IEXPLORE.EXE", sUrl);
         }
 

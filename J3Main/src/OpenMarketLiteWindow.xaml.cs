@@ -47,7 +47,7 @@ namespace J3Main
         private void Refresh()
         {
             string target = string.Empty;
-            target = "http://ord.example/otms/cs_login.php?mid=" + Uri.EscapeDataString(GVar.Db.DbUser ?? string.Empty) + "&pw=" + Uri.EscapeDataString(GVar.License.sLoginPass ?? string.Empty);
+            target = "https://ord.example/otms/cs_login.php?mid=" + Uri.EscapeDataString(GVar.Db.DbUser ?? string.Empty) + "&pw=" + Uri.EscapeDataString(GVar.License.sLoginPass ?? string.Empty);
 
             webOpen.Navigate(new Uri(target));
         }

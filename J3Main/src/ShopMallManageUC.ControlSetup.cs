@@ -49,8 +49,8 @@ namespace J3Main
 
             if (!m_bWebOpenYn)
             {
-                sCustomUrl = string.Format("http://ord.shopmall.example/otms/cs_login.php?mid={0}&pw={1}",
-                                                                                                GVar.Db.DbUser, GVar.License.sLoginPass);
+                sCustomUrl = string.Format("https://ord.shopmall.example/otms/cs_login.php?mid={0}&pw={1}",
+                                                                                                Uri.EscapeDataString(GVar.Db.DbUser ?? string.Empty), Uri.EscapeDataString(GVar.License.sLoginPass ?? string.Empty));
                 webOpen.Navigate(new System.Uri(sCustomUrl));
                 m_bWebOpenYn = true;
             }
