@@ -1,5 +1,6 @@
-// Tests of the DbObject table classes on MariaDB: a table class's insert, update and delete, and the
-// TableBase rules its input check runs (required key on edit, length, uniqueness).
+// Tests of the DbObject table classes on MariaDB: a table class's insert, update and delete, a PMB
+// employee's edit, and the TableBase rules its input check runs (required key on edit, length,
+// uniqueness).
 using System;
 using System.Data;
 using J3Main;
@@ -94,6 +95,20 @@ namespace Tests.J3MainTests
 			Assert.Equal(2, dt.Rows.Count);
 			Assert.Equal(DataRowState.Unchanged, dt.Rows[0].RowState);
 			Assert.Equal(DataRowState.Added, dt.Rows[1].RowState);
+		}
+
+		[Fact]
+		public void APmbEmployeeOpenedForEditSavesAndKeepsItsPassword()
+		{
+			// PmbEmployeesSaveWindow loads the row with LoadDataTable and saves it with UpdateRow.
+			J3App.Open("CREATE TABLE IF NOT EXISTS employees_pmb (code INT PRIMARY KEY, name VARCHAR(50), empl_no VARCHAR(20), ocode INT, scode INT, deptcode INT, ssn VARCHAR(20), joindate DATE NULL, leavedate DATE NULL, zipcode VARCHAR(10), addr_m VARCHAR(100), addr_d VARCHAR(100), telno VARCHAR(20), hpno VARCHAR(20), hidden TINYINT, remarks VARCHAR(100), email VARCHAR(100), login_id VARCHAR(30) NULL, login_passwd VARCHAR(100) NULL, auth_group_code INT, data_created DATETIME NULL, data_creator INT NULL, data_updated DATETIME NULL, data_updater INT NULL)");
+			TestDb.Exec("INSERT INTO employees_pmb (code, name, ocode, scode, deptcode, hidden, email, login_id, login_passwd, auth_group_code, data_creator, data_updater) VALUES (5, '김사원', 1, 1, 1, 0, '', 'kim', 'stored-hash', 3, 1, 1)");
+			EmployeesPmbTable table = new EmployeesPmbTable(GVar.Db);
+
+			Assert.True(table.LoadDataTable(out DataTable dt, "5"));
+			dt.Rows[0]["name"] = "김과장";
+			Assert.True(table.UpdateRow(dt.Rows[0]), table.LastInvalidErrField);
+			Assert.Equal("김과장|3|stored-hash", TestDb.Scalar("SELECT CONCAT_WS('|', name, auth_group_code, login_passwd) FROM employees_pmb WHERE code = 5"));
 		}
 	}
 }

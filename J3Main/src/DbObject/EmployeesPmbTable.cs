@@ -505,7 +505,7 @@ namespace J3Main.DbObject
             strSql += " SELECT ";
             strSql += " a.code, a.name, a.empl_no, a.ocode, a.scode, a.deptcode, a.ssn, a.joindate, a.leavedate, a.zipcode, a.addr_m, a.addr_d, a.telno, ";
             strSql += " a.hpno, a.hidden, a.remarks, a.email, a.data_created, a.data_creator, a.data_updated, a.data_updater ";
-            strSql += ", a.login_id";
+            strSql += ", a.login_id, a.auth_group_code";
             strSql += ", '' AS login_passwd ";
             strSql += ", a.login_passwd AS chkpasswd";
             strSql += ", b.name AS data_creator_name ";
