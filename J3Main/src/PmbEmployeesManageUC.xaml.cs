@@ -3,7 +3,7 @@ namespace J3Main {
     /// PmbEmployeesManageUC.xaml에 대한 상호 작용 논리
     /// </summary>
     public partial class PmbEmployeesManageUC : MdiChildCommon {
-        private J3Main.DbObject.EmployeesTable m_dbObject;
+        private J3Main.DbObject.EmployeesPmbTable m_dbObject;
 
         /// <summary>
         /// Null until the first query; RefreshDataCount and RefreshSheetRow need it set.
@@ -23,7 +23,7 @@ namespace J3Main {
 
         public PmbEmployeesManageUC() {
             this.InitializeComponent();
-            this.m_dbObject = new J3Main.DbObject.EmployeesTable(J3Main.GVar.Db);
+            this.m_dbObject = new J3Main.DbObject.EmployeesPmbTable(J3Main.GVar.Db);
             this.m_cfgForm = J3Main.GMod.GetUserConfig(this.GetType().Name, 1);
             this.m_cfgGrid = J3Main.GMod.GetUserGridConfig(this.m_cfgForm.GetID());
             // The find setup keeps its own settings under the form's ID plus "_FindSetup".
