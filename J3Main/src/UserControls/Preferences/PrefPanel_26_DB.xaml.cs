@@ -156,11 +156,13 @@ namespace J3Main.UserControls.Preferences
 			}
 
 			// Only edited employee rows, such as a toggled newordsmsalert, are sent to the
-			// database.
+			// database. The row holds the stored password hash, which UpdateRow would take for a new
+			// password, so it is cleared and the stored password kept.
 			foreach (System.Data.DataRow row0 in m_dtTable.Rows)
 			{
 				if (row0.RowState != System.Data.DataRowState.Unchanged)
 				{
+					row0["login_passwd"] = string.Empty;
 					m_dbObject.UpdateRow(row0, true);
 				}
 			}
