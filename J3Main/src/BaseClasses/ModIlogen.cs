@@ -338,7 +338,7 @@ namespace J3Main.BaseClasses
                     sParam += string.Format("&f_rname={0}", "W_PHP_NTx_Get_RcvDivCdResult");
                     sParam += string.Format("&userID={0}", Uri.EscapeDataString(m_sId));
                     sParam += string.Format("&passWord={0}", Uri.EscapeDataString(m_sPwd));
-                    sParam += string.Format("&strAddr={0}", _sAddr);
+                    sParam += string.Format("&strAddr={0}", Uri.EscapeDataString(_sAddr));
 
                     strReturn2 = J3Main.Modules.NetUtil.GetWebPostResult(url, sParam, Encoding.UTF8, Encoding.UTF8, false, "");
 
@@ -548,7 +548,7 @@ namespace J3Main.BaseClasses
 					sParam += string.Format("&printYn={0}",		_nRow["printYn"].ToString());
 					sParam += string.Format("&slipNo={0}",		_nRow["invoice"].ToString());
 					sParam += string.Format("&fixCustCd={0}",	Uri.EscapeDataString(m_sId));
-					sParam += string.Format("&sndCustNm={0}",	_nRow["sndCustNm"].ToString());
+					sParam += string.Format("&sndCustNm={0}",	Uri.EscapeDataString(_nRow["sndCustNm"].ToString()));
 
 					if(sEncryptValue == "0"){
 						sParam += string.Format("&sndTelNo={0}",	_nRow["sndTelNo"].ToString());
@@ -560,9 +560,9 @@ namespace J3Main.BaseClasses
 
 					sParam += string.Format("&sndZipCd={0}",     _nRow["sndZipCd"].ToString());
 					sParam += string.Format("&sndZipSeq={0}",    _nRow["sndZipSeq"].ToString());
-					sParam += string.Format("&sndCustAddr1={0}", _nRow["sndCustAddr1"].ToString());
-					sParam += string.Format("&sndCustAddr2={0}", _nRow["sndCustAddr2"].ToString());
-					sParam += string.Format("&rcvCustNm={0}",	_nRow["rcvCustNm"].ToString());
+					sParam += string.Format("&sndCustAddr1={0}", Uri.EscapeDataString(_nRow["sndCustAddr1"].ToString()));
+					sParam += string.Format("&sndCustAddr2={0}", Uri.EscapeDataString(_nRow["sndCustAddr2"].ToString()));
+					sParam += string.Format("&rcvCustNm={0}",	Uri.EscapeDataString(_nRow["rcvCustNm"].ToString()));
 
 					if(sEncryptValue == "0"){
 						sParam += string.Format("&rcvTelNo={0}",	_nRow["rcvTelNo_Real"].ToString());
@@ -574,19 +574,19 @@ namespace J3Main.BaseClasses
 
 					sParam += string.Format("&rcvZipCd={0}",		_nRow["rcvZipCd"].ToString());
 					sParam += string.Format("&rcvZipSeq={0}",	    _nRow["rcvZipSeq"].ToString());
-					sParam += string.Format("&rcvCustAddr1={0}",	_nRow["rcvCustAddr1"].ToString());
-					sParam += string.Format("&rcvCustAddr2={0}",	_nRow["rcvCustAddr2"].ToString());
+					sParam += string.Format("&rcvCustAddr1={0}",	Uri.EscapeDataString(_nRow["rcvCustAddr1"].ToString()));
+					sParam += string.Format("&rcvCustAddr2={0}",	Uri.EscapeDataString(_nRow["rcvCustAddr2"].ToString()));
 					sParam += string.Format("&freightType={0}",		_nRow["freightType"].ToString());
 					sParam += string.Format("&qty={0}",				_nRow["qty"].ToString());
 					sParam += string.Format("&rcvBranCd={0}",	    _nRow["rcvBranCd"].ToString());
-					sParam += string.Format("&goodsNm={0}",			_nRow["goodsNm"].ToString());
+					sParam += string.Format("&goodsNm={0}",			Uri.EscapeDataString(_nRow["goodsNm"].ToString()));
 					sParam += string.Format("&priceAmt={0}",	    _nRow["priceAmt"].ToString());
 					sParam += string.Format("&extraAmt={0}",		_nRow["extraAmt"].ToString());
 					sParam += string.Format("&goodsAmt={0}",		_nRow["goodsAmt"].ToString());
 					sParam += string.Format("&airAmtType={0}",		_nRow["airAmtType"].ToString());
 					sParam += string.Format("&shipAmtYn={0}",	    _nRow["shipAmtYn"].ToString());
 					sParam += string.Format("&takeDt={0}",			_nRow["takeDt"].ToString());
-					sParam += string.Format("&remarks={0}",			_nRow["remarks"].ToString());
+					sParam += string.Format("&remarks={0}",			Uri.EscapeDataString(_nRow["remarks"].ToString()));
 					sParam += string.Format("&fixTakeNo={0}",		_nRow["fixTakeNo"].ToString());
 
 					strReturn2 = J3Main.Modules.NetUtil.GetWebPostResult(url, sParam, Encoding.UTF8, Encoding.UTF8, false, "");
@@ -838,7 +838,7 @@ namespace J3Main.BaseClasses
                     sParam = string.Format("&url={0}", SERVER_URL_PHP);
                     sParam += string.Format("&f_name={0}", "W_PHP_NTx_DlvSalesNm_Get_Select");
                     sParam += string.Format("&f_rname={0}", "W_PHP_NTx_DlvSalesNm_Get_SelectResult");
-                    sParam += string.Format("&strAddr={0}", _sAddr);
+                    sParam += string.Format("&strAddr={0}", Uri.EscapeDataString(_sAddr));
 
                     strReturn2 = J3Main.Modules.NetUtil.GetWebPostResult(url, sParam, Encoding.UTF8, Encoding.UTF8, false, "");
 
