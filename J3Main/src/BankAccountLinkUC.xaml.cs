@@ -3243,7 +3243,7 @@ namespace J3Main
             string sSql = string.Empty;
 
             // 연결코드 초기화
-            sSql = "UPDATE bank_log SET linkcode = 0,  linktype = 0 ";
+            sSql = "UPDATE bank_log SET linkcode = 0,  linktype = null ";
             sSql += ", data_updater = " + GVar.LoginUser.UserCode.ToString();
             sSql += " WHERE code = " + _midx;
 
@@ -3521,6 +3521,7 @@ namespace J3Main
                     // 주문상태 변경이 되든 안되든 은행연동계좌 처리 연결 끊김 처리
                     if (updateBankLog_Cafe24(dr["code"].ToString()) == true)
                     {
+                        iCount++;
                         dr["cafe24_ordno"] = string.Empty;
                         dr["cafe24_shop_no"] = DBNull.Value;
                         dr["linktype"] = DBNull.Value;
