@@ -506,7 +506,8 @@ namespace J3Main
             if (type == 0)
             {
                 string portName = cmbPort_Kcp.Text;
-                int baud = int.Parse(cmbRate_Kcp.Text);
+                int baud;
+                if (!int.TryParse(cmbRate_Kcp.Text, out baud)) return;
 
                 // 단말기 응답 대기시간 1.5 sec
                 int respTimeout = 1500;
@@ -622,11 +623,11 @@ namespace J3Main
 
             MjLib.FileDir.CreateDirectoryIfNotExist(strPath);
 
-            System.Net.WebClient wc = new System.Net.WebClient();
-            wc.DownloadFile(strURL, strPath + "\\kisagent.exe");
-
             try
             {
+                System.Net.WebClient wc = new System.Net.WebClient();
+                wc.DownloadFile(strURL, strPath + "\\kisagent.exe");
+
                 var start = new System.Diagnostics.ProcessStartInfo
                 {
                     UseShellExecute = true,
@@ -678,11 +679,11 @@ namespace J3Main
 
             MjLib.FileDir.CreateDirectoryIfNotExist(strPath);
 
-            System.Net.WebClient wc = new System.Net.WebClient();
-            wc.DownloadFile(strURL, strPath + "\\BestPaySetup.exe");
-
             try
             {
+                System.Net.WebClient wc = new System.Net.WebClient();
+                wc.DownloadFile(strURL, strPath + "\\BestPaySetup.exe");
+
                 var start = new System.Diagnostics.ProcessStartInfo
                 {
                     UseShellExecute = true,
