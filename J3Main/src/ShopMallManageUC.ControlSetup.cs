@@ -258,13 +258,13 @@ namespace J3Main
             //-- [거래처분류 1,2,3]
             //--거래처 분류 1
             Modules.FillComboBoxUtil.Fill(cmbCustCateCode, DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category"), Properties.Resources.Str01661
-                                                        , m_cfgForm.GetValue("거래처관리_분류변경", "-1"));
+                                                        , m_cfgForm.GetValue("쇼핑몰관리_회원분류변경", "-1"));
             //--거래처 분류 2
             Modules.FillComboBoxUtil.Fill(cmbCustCate2Code, DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category2"), Properties.Resources.Str01663
-                                                        , m_cfgForm.GetValue("거래처관리_분류2변경", "-1"));
+                                                        , m_cfgForm.GetValue("쇼핑몰관리_회원분류2변경", "-1"));
             //--거래처 분류 3
             Modules.FillComboBoxUtil.Fill(cmbCustCate3Code, DbObject.CustomerCategoryTable.GetFillComboBoxData("customer_category3"), Properties.Resources.Str01664
-                                                        , m_cfgForm.GetValue("거래처관리_분류3변경", "-1"));
+                                                        , m_cfgForm.GetValue("쇼핑몰관리_회원분류3변경", "-1"));
 
             //-- [검색 설정 창 거래처 초기화]
             m_FindSetupWindow_Cust.AddA("a.code1", Properties.Resources.Str00270, MjWpfForms.FindSetupWindow.OperatorType.EQUAL);
