@@ -97,7 +97,7 @@ namespace J3Main
     | (SecurityProtocolType)(0x300 | 0xc00 | 0x3000);
 
                 WebRequest request = WebRequest.Create(
-                    "http://api.mtrace.go.kr/rest/dfts/trace/transParam");
+                    "https://api.mtrace.go.kr/rest/dfts/trace/transParam");
 
                 request.Method = "POST";
                 request.ContentType = "application/json";
@@ -386,7 +386,7 @@ namespace J3Main
             try
             {
                 WebRequest request = WebRequest.Create(
-                    "http://www.meatwatch.go.kr/apitest/rest/insertSaleDelngDtlsWrsv.do");
+                    "https://www.meatwatch.go.kr/apitest/rest/insertSaleDelngDtlsWrsv.do");
 
                 request.Method = "POST";
                 request.ContentType = "application/json";

@@ -950,11 +950,11 @@ namespace J3Main
 
                     if (officeRow["animal_sale_category_cattle"].ToString() == "0")
                     {
-                        itmApi.URL = "http://api.mtrace.go.kr/rest/cattle/process/uploadProcessDist";
+                        itmApi.URL = "https://api.mtrace.go.kr/rest/cattle/process/uploadProcessDist";
                     }
                     else
                     {
-                        itmApi.URL = "http://api.mtrace.go.kr/rest/cattle/market/uploadMarketDist";
+                        itmApi.URL = "https://api.mtrace.go.kr/rest/cattle/market/uploadMarketDist";
                     }
 
                     itmApi.userID = officeRow["animal_trace_id_cattle"].ToString();
@@ -966,11 +966,11 @@ namespace J3Main
 
                     if (officeRow["animal_sale_category_pig"].ToString() == "0")
                     {
-                        itmApi.URL = "http://api.mtrace.go.kr/rest/pig/process/uploadProcessDist";
+                        itmApi.URL = "https://api.mtrace.go.kr/rest/pig/process/uploadProcessDist";
                     }
                     else
                     {
-                        itmApi.URL = "http://api.mtrace.go.kr/rest/pig/market/uploadMarketDist";
+                        itmApi.URL = "https://api.mtrace.go.kr/rest/pig/market/uploadMarketDist";
                     }
 
                     itmApi.userID = officeRow["animal_trace_id_pig"].ToString();

@@ -168,11 +168,11 @@ namespace J3Main
                                 // previous line in place.
                                 if(iRow["animal_sale_category_cattle"].ToString() == "0")
                                 { // 도축장
-                                    travData.URL = "http://api.mtrace.go.kr/rest/cattle/process/uploadProcessDist";
+                                    travData.URL = "https://api.mtrace.go.kr/rest/cattle/process/uploadProcessDist";
                                 }
                                 else if(iRow["animal_sale_category_cattle"].ToString() == "1")
                                 { // 공판장
-                                    travData.URL = "http://api.mtrace.go.kr/rest/cattle/market/uploadMarketDist";
+                                    travData.URL = "https://api.mtrace.go.kr/rest/cattle/market/uploadMarketDist";
                                 }
                             }
                             else
@@ -180,11 +180,11 @@ namespace J3Main
                                 m_bizMode = BizMode.SALE;
                                 if(iRow["animal_sale_category_cattle"].ToString() == "0")
                                 { // 도축장
-                                    travData.URL = "http://api.mtrace.go.kr/rest/cattle/process/uploadProcessDist";
+                                    travData.URL = "https://api.mtrace.go.kr/rest/cattle/process/uploadProcessDist";
                                 }
                                 else if(iRow["animal_sale_category_cattle"].ToString() == "1")
                                 { // 공판장
-                                    travData.URL = "http://api.mtrace.go.kr/rest/cattle/market/uploadMarketDist";
+                                    travData.URL = "https://api.mtrace.go.kr/rest/cattle/market/uploadMarketDist";
                                 }
                             }
                         }
@@ -198,11 +198,11 @@ namespace J3Main
                                 m_bizMode = BizMode.BUY;
                                 if(iRow["animal_sale_category_pig"].ToString() == "0")
                                 { // 도축장
-                                    travData.URL = "http://api.mtrace.go.kr/rest/pig/process/uploadProcessDist";
+                                    travData.URL = "https://api.mtrace.go.kr/rest/pig/process/uploadProcessDist";
                                 }
                                 else if(iRow["animal_sale_category_pig"].ToString() == "1")
                                 { // 공판장
-                                    travData.URL = "http://api.mtrace.go.kr/rest/pig/market/uploadMarketDist";
+                                    travData.URL = "https://api.mtrace.go.kr/rest/pig/market/uploadMarketDist";
                                 }
                             }
                             else
@@ -210,11 +210,11 @@ namespace J3Main
                                 m_bizMode = BizMode.SALE;
                                 if(iRow["animal_sale_category_pig"].ToString() == "0")
                                 { // 도축장
-                                    travData.URL = "http://api.mtrace.go.kr/rest/pig/process/uploadProcessDist";
+                                    travData.URL = "https://api.mtrace.go.kr/rest/pig/process/uploadProcessDist";
                                 }
                                 else if(iRow["animal_sale_category_pig"].ToString() == "1")
                                 { // 공판장
-                                    travData.URL = "http://api.mtrace.go.kr/rest/pig/market/uploadMarketDist";
+                                    travData.URL = "https://api.mtrace.go.kr/rest/pig/market/uploadMarketDist";
                                 }
                             }
                         }
