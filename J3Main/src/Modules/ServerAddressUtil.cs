@@ -36,7 +36,7 @@ namespace J3Main.Modules
 
     public static class ServerAddressUtil
     {
-        private const string phpUrl = "http://203.0.113.10/serverinfo/server-address-checker.php";
+        private const string phpUrl = "https://203.0.113.10/serverinfo/server-address-checker.php";
         private const string jsonFileName = "server_address_setting.json";
         private static JsonSerializerSettings jsonSerializerSetting;
 
@@ -83,8 +83,8 @@ namespace J3Main.Modules
             try
             {
                 UriBuilder uriBuilder = new UriBuilder(url);
-                uriBuilder.Scheme = "http";
-                uriBuilder.Port = 80;
+                uriBuilder.Scheme = "https";
+                uriBuilder.Port = 443;
                 var request = (HttpWebRequest)WebRequest.Create(uriBuilder.Uri.ToString());
                 request.Timeout = 3000;
                 request.Method = "GET";
