@@ -152,7 +152,7 @@ namespace J3Main
                 FileDir.CreateDirectoryIfNotExist(_sModul);
 
                 WebClient _webClient = new WebClient();
-                _webClient.DownloadFile(new Uri("http://www.ralnetia.example/download/module_update/csa/csa.zip"), _sModul + "\\CSA2.zip");
+                _webClient.DownloadFile(new Uri("https://www.ralnetia.example/download/module_update/csa/csa.zip"), _sModul + "\\CSA2.zip");
                 this.ExtractZipFile(_sModul + "\\csa2.zip", String.Empty, _sModul);
                 m_sModulVer = m_sServerModulVer;
 
