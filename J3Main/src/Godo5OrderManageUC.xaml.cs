@@ -2687,9 +2687,9 @@ namespace J3Main
             query += " FROM godo5_cust AS a ";
             query += " INNER JOIN customers AS b ON a.ccode=b.code";
             query += " WHERE";
-            query += " a.ordername = '" + _nSLRow["orderName"].ToString().Replace("'", "''") + "'";
-            query += " AND a.memno = '" + _nSLRow["memNo"].ToString().Replace("'", "''") + "'";
-            query += " AND a.memid = '" + _nSLRow["memId"].ToString().Replace("'", "''") + "'";
+            query += " a.ordername = @ordername";
+            query += " AND a.memno = @memno";
+            query += " AND a.memid = @memid";
             if (this.cmbGodo5_Key.SelectedValue == null)
             {
                 query += " AND a.g5_kcode = -1";
@@ -2698,7 +2698,7 @@ namespace J3Main
             {
                 query += " AND a.g5_kcode = " + this.cmbGodo5_Key.SelectedValue?.ToString() + "";
             }
-            dt = GVar.Db.GetDataTable(query);
+            dt = GVar.Db.GetDataTable(query, new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@ordername", _nSLRow["orderName"].ToString()), GVar.Db.CreateDbParameter("@memno", _nSLRow["memNo"].ToString()), GVar.Db.CreateDbParameter("@memid", _nSLRow["memId"].ToString()) });
             if (dt != null)
             {
                 if (dt.Rows.Count == 1)
@@ -2789,9 +2789,9 @@ namespace J3Main
             int Ccode = -1;
             System.Data.DataTable dt = null;
             query = "SELECT a.ccode FROM godo5_cust AS a WHERE";
-            query += " a.ordername = '" + _nSLRow["orderName"].ToString().Replace("'", "''") + "'";
-            query += " AND a.memno = '" + _nSLRow["memNo"].ToString().Replace("'", "''") + "'";
-            query += " AND a.memid = '" + _nSLRow["memId"].ToString().Replace("'", "''") + "'";
+            query += " a.ordername = @ordername";
+            query += " AND a.memno = @memno";
+            query += " AND a.memid = @memid";
             if (this.cmbGodo5_Key.SelectedValue == null)
             {
                 query += " AND a.g5_kcode = -1";
@@ -2801,7 +2801,7 @@ namespace J3Main
                 query += " AND a.g5_kcode = " + this.cmbGodo5_Key.SelectedValue?.ToString() + "";
             }
 
-            dt = GVar.Db.GetDataTable(query);
+            dt = GVar.Db.GetDataTable(query, new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@ordername", _nSLRow["orderName"].ToString()), GVar.Db.CreateDbParameter("@memno", _nSLRow["memNo"].ToString()), GVar.Db.CreateDbParameter("@memid", _nSLRow["memId"].ToString()) });
             if (dt != null)
             {
                 if (dt.Rows.Count == 1)
@@ -2837,9 +2837,9 @@ namespace J3Main
             string sQuery = string.Empty;
 
             sQuery = "INSERT INTO `godo5_cust` (`g5_kcode`, `ccode`, `ordername`, `memno`, `memid`) VALUES (";
-            sQuery += string.Format("{0}, {1}, '{2}', '{3}', '{4}')", this.cmbGodo5_Key.SelectedValue, _iCcode, _nSLRow["ordername"].ToString().Replace("'", "''"), _nSLRow["memno"].ToString().Replace("'", "''"), _nSLRow["memid"].ToString().Replace("'", "''"));
+            sQuery += string.Format("{0}, {1}, @ordername, @memno, @memid)", this.cmbGodo5_Key.SelectedValue, _iCcode);
 
-            GVar.Db.ExecuteNonQuerySilent(sQuery);
+            GVar.Db.ExecuteNonQuerySilent(sQuery, new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@ordername", _nSLRow["ordername"].ToString()), GVar.Db.CreateDbParameter("@memno", _nSLRow["memno"].ToString()), GVar.Db.CreateDbParameter("@memid", _nSLRow["memid"].ToString()) });
         }
         #endregion
 
@@ -4331,9 +4331,9 @@ namespace J3Main
                 return null;
 
             query = "SELECT a.code FROM customers AS a WHERE";
-            query += " a.user_define1 = '" + _nSLRow["memId"].ToString().Replace("'", "''") + "'";
+            query += " a.user_define1 = @memid";
 
-            dt = GVar.Db.GetDataTable(query);
+            dt = GVar.Db.GetDataTable(query, new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@memid", _nSLRow["memId"].ToString()) });
             if (dt != null)
             {
                 if (dt.Rows.Count == 1)

@@ -522,6 +522,11 @@ namespace MjLib.DB
 			return Run(_sql, null, null, false, -1, cmd => cmd.ExecuteNonQuery());
 		}
 
+		public int ExecuteNonQuerySilent(string _sql, DbParameter[] _params)
+		{
+			return Run(_sql, _params, null, false, -1, cmd => cmd.ExecuteNonQuery());
+		}
+
 		public DbParameter CreateDbParameter(string _name, object _value)
 		{
 			DbParameter p = Factory.CreateParameter();
