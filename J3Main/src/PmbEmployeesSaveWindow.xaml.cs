@@ -499,7 +499,7 @@ namespace J3Main
             {
                 int code;
                 int.TryParse(Code, out code);
-                string cmdSQl = "UPDATE employees SET ";
+                string cmdSQl = "UPDATE employees_pmb SET ";
                 cmdSQl += string.Format(" login_passwd = SHA2('', 256) WHERE code = {0}", code);
                 if (GVar.Db.ExecuteNonQuery(cmdSQl) <= 0)
                 {
@@ -656,7 +656,7 @@ namespace J3Main
                 int code;
                 int.TryParse(Code, out code);
                 string condition = string.Format("code = {0} AND login_passwd = SHA2('{1}',256)", code, GVar.Db.AddSlashes(txtLoginPasswdOld.Password));
-                bool b = GVar.Db.IsExistRow("employees", condition);
+                bool b = GVar.Db.IsExistRow("employees_pmb", condition);
                 if (!b)
                 {
                     MsgBox.ShowInformation(Properties.Resources.Str04541, GMod.GetApplicationProductName());
