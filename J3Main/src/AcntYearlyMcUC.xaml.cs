@@ -399,23 +399,27 @@ namespace J3Main
             }
             txt2.Content = result.ToString("N0");
 
-            // When a code has no row, its box keeps the text from the previous year's query,
-            // because nothing clears it here.
+            // When a code has no row, its box is reset to 0 so no amount from the previous year's
+            // query is left in it.
+            txt6.Text = "0";
             _rows = this.m_dtTable2.Select("account_code = '-507'");
             if (_rows.Length > 0)
             {
                 txt6.Text = _rows[0]["amt"].ToString();
             }
+            txt7.Text = "0";
             _rows = this.m_dtTable2.Select("account_code = '-508'");
             if (_rows.Length > 0)
             {
                 txt7.Text = _rows[0]["amt"].ToString();
             }
+            txt9.Text = "0";
             _rows = this.m_dtTable2.Select("account_code = '-509'");
             if (_rows.Length > 0)
             {
                 txt9.Text = _rows[0]["amt"].ToString();
             }
+            txt10.Text = "0";
             _rows = this.m_dtTable2.Select("account_code = '-510'");
             if (_rows.Length > 0)
             {
