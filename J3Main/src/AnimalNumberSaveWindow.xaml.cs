@@ -60,6 +60,7 @@ namespace J3Main
         public double m_OldQty = 0;
         public double m_NewQty = 0;
         public int m_ocode = 0;
+        private bool m_bIsEggChanging = false;
 
 
         /* ==============================================
@@ -2954,20 +2955,22 @@ namespace J3Main
 
         /// <summary>
         /// Each grade box keeps at most one grade: a valid integer zeroes the other five, and the
-        /// quantity becomes their sum, e.g. 30 large eggs gives a quantity of 30. The zeroing fires
-        /// the other handlers again, but they only rewrite zeros.
+        /// quantity becomes their sum, e.g. 30 large eggs gives a quantity of 30. While zeroing,
+        /// m_bIsEggChanging keeps the other handlers from zeroing this box in turn.
         /// </summary>
         private void txtKing_Egg_TextChanged_1(object sender, TextChangedEventArgs e)
         {
             int gradeCount = 0;
 
-            if (Int32.TryParse(txtKing_Egg.Text, out gradeCount))
+            if (!m_bIsEggChanging && Int32.TryParse(txtKing_Egg.Text, out gradeCount))
             {
+                m_bIsEggChanging = true;
                 txtSpecial_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
                 txtBig_Egg.Text = "0";
                 txtSmall_Egg.Text = "0";
                 txtEtc.Text = "0";
+                m_bIsEggChanging = false;
 
                 SetEggQty();
             }
@@ -2977,13 +2980,15 @@ namespace J3Main
         {
             int gradeCount = 0;
 
-            if (Int32.TryParse(txtSpecial_Egg.Text, out gradeCount))
+            if (!m_bIsEggChanging && Int32.TryParse(txtSpecial_Egg.Text, out gradeCount))
             {
+                m_bIsEggChanging = true;
                 txtKing_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
                 txtBig_Egg.Text = "0";
                 txtSmall_Egg.Text = "0";
                 txtEtc.Text = "0";
+                m_bIsEggChanging = false;
 
                 SetEggQty();
             }
@@ -2993,13 +2998,15 @@ namespace J3Main
         {
             int gradeCount = 0;
 
-            if (Int32.TryParse(txtBig_Egg.Text, out gradeCount))
+            if (!m_bIsEggChanging && Int32.TryParse(txtBig_Egg.Text, out gradeCount))
             {
+                m_bIsEggChanging = true;
                 txtKing_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
                 txtSpecial_Egg.Text = "0";
                 txtSmall_Egg.Text = "0";
                 txtEtc.Text = "0";
+                m_bIsEggChanging = false;
 
                 SetEggQty();
             }
@@ -3009,13 +3016,15 @@ namespace J3Main
         {
             int gradeCount = 0;
 
-            if (Int32.TryParse(txtMiddle_Egg.Text, out gradeCount))
+            if (!m_bIsEggChanging && Int32.TryParse(txtMiddle_Egg.Text, out gradeCount))
             {
+                m_bIsEggChanging = true;
                 txtKing_Egg.Text = "0";
                 txtSpecial_Egg.Text = "0";
                 txtBig_Egg.Text = "0";
                 txtSmall_Egg.Text = "0";
                 txtEtc.Text = "0";
+                m_bIsEggChanging = false;
 
                 SetEggQty();
             }
@@ -3025,13 +3034,15 @@ namespace J3Main
         {
             int gradeCount = 0;
 
-            if (Int32.TryParse(txtSmall_Egg.Text, out gradeCount))
+            if (!m_bIsEggChanging && Int32.TryParse(txtSmall_Egg.Text, out gradeCount))
             {
+                m_bIsEggChanging = true;
                 txtKing_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
                 txtBig_Egg.Text = "0";
                 txtSpecial_Egg.Text = "0";
                 txtEtc.Text = "0";
+                m_bIsEggChanging = false;
 
                 SetEggQty();
             }
@@ -3041,13 +3052,15 @@ namespace J3Main
         {
             int gradeCount = 0;
 
-            if (Int32.TryParse(txtEtc.Text, out gradeCount))
+            if (!m_bIsEggChanging && Int32.TryParse(txtEtc.Text, out gradeCount))
             {
+                m_bIsEggChanging = true;
                 txtKing_Egg.Text = "0";
                 txtMiddle_Egg.Text = "0";
                 txtBig_Egg.Text = "0";
                 txtSmall_Egg.Text = "0";
                 txtSpecial_Egg.Text = "0";
+                m_bIsEggChanging = false;
 
                 SetEggQty();
             }
