@@ -242,7 +242,7 @@ namespace J3Main
             //직원이 속한 지점이 변경이고, 직원이 속한 지점값이 있으면 경우
             if ( UserOffice != -1)
             {
-                cmbOname.SelectedIndex = UserOffice - 1;
+                cmbOname.SelectedValue = UserOffice;
             }
             return true;
         }
@@ -414,6 +414,7 @@ namespace J3Main
 
                 txtRemarks.Text = dr["remarks"].ToString();
                 txtLoginId.Text = dr["login_id"].ToString();
+                cmbAuthGroupCode.SelectedValue = dr["auth_group_code"].ToString();
                 chkHidden.IsChecked = (Boolean)dr["hidden"];
 
                 // 데이터 생성 및 수정 관련
@@ -480,7 +481,7 @@ namespace J3Main
             {
                 // 운영자 그룹의 일반 관리자는 운영자 그룹을 선택할 수 없습니다. \n DB아이디로 로그인 해주십시요. 데이터가 이전 상태로 저장됩니다.
                 MsgBox.ShowInformation(Properties.Resources.Str04501 + "\n" + Properties.Resources.Str04530 + "\n\n" + Properties.Resources.Str04498, GMod.GetApplicationProductName());
-                cmbAuthGroupCode.SelectedIndex = 0;
+                cmbAuthGroupCode.SelectedValue = m_dtTable.Rows[0]["auth_group_code", DataRowVersion.Original].ToString();
             }
             else if (GVar.LoginUser.IsOfficeAdmin)
             {
@@ -488,7 +489,7 @@ namespace J3Main
                 if (selectedcode.Equals("1") || selectedcode.Equals("2"))
                 {
                     MsgBox.ShowInformation(Properties.Resources.Str04501 + "\n" + Properties.Resources.Str04529 + "\n\n" + Properties.Resources.Str04498, GMod.GetApplicationProductName());
-                    cmbAuthGroupCode.SelectedIndex = 0;
+                    cmbAuthGroupCode.SelectedValue = m_dtTable.Rows[0]["auth_group_code", DataRowVersion.Original].ToString();
                 }
             }
         }
@@ -578,6 +579,7 @@ namespace J3Main
                 TableBase.ChangedAssign(dr, "remarks", txtRemarks.Text);
                 TableBase.ChangedAssign(dr, "login_id", txtLoginId.Text);
                 TableBase.ChangedAssign(dr, "login_passwd", txtLoginPasswd.Password);
+                TableBase.ChangedAssign(dr, "auth_group_code", cmbAuthGroupCode.SelectedValue);
                
                 TableBase.ChangedAssign(dr, "hidden", chkHidden.IsChecked);
             }
