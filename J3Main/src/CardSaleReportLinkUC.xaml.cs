@@ -979,7 +979,7 @@ namespace J3Main
                             {
                                 string _text1 = dtpDate.Text1;
                                 string _text2 = dtpDate.Text2;
-                                DataTable _dtSaved = GVar.Db.GetDataTable(SelectCardLog(String.Empty));
+                                DataTable _dtSaved = GVar.Db.GetDataTable("SELECT a.authno, a.authamt FROM card_log AS a WHERE a.trnsdate BETWEEN @text1 AND @text2", new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@text1", _text1), GVar.Db.CreateDbParameter("@text2", _text2) });
 
 
                                 bool isinsert = true;
@@ -1099,7 +1099,7 @@ namespace J3Main
                             {
                                 string _text1 = dtpDate.Text1;
                                 string _text2 = dtpDate.Text2;
-                                DataTable _dt2 = GVar.Db.GetDataTable(SelectCardSaleLog(String.Empty));
+                                DataTable _dt2 = GVar.Db.GetDataTable("SELECT a.pymdate, a.cardco, a.stlacctno, a.pcacnt, a.rcpscdamt FROM card_sale_log AS a WHERE a.pymdate BETWEEN @text1 AND @text2", new System.Data.Common.DbParameter[] { GVar.Db.CreateDbParameter("@text1", _text1), GVar.Db.CreateDbParameter("@text2", _text2) });
 
                                 bool isinsert = true;
                                 foreach (DataRow _nrow in _dt.Rows)
