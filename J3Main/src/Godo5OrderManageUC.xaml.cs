@@ -3416,7 +3416,7 @@ namespace J3Main
                 dlg.m_bOrdYn = true;
             }
 
-            dlg.m_iOcode = int.Parse(GVar.ConfigDB.GetValue("샵링커관할사업장", "1"));
+            dlg.m_iOcode = m_iOcode;
 
             System.DateTime destDate;
             int iDestDateType;
