@@ -50,6 +50,14 @@ namespace J3Main
             GVar.LoginUser.OfficeCode = (int)dt.Rows[0]["ocode"];
             GVar.LoginUser.OfficeName = dt.Rows[0]["comp_name"].ToString();
 
+            // A NULL storehouse or auth group reads as 0. Group 1 is the admin, 2 the office admin.
+            GVar.LoginUser.StoreHouseCode = ConvertToInt(dt.Rows[0]["scode"].ToString());
+            GVar.LoginUser.StoreHouseName = dt.Rows[0]["sname"].ToString();
+            int authGroupCode = ConvertToInt(dt.Rows[0]["auth_group_code"].ToString());
+            GVar.LoginUser.IsAdmin = authGroupCode == 1;
+            GVar.LoginUser.IsOfficeAdmin = authGroupCode == 2;
+            GVar.LoginUser.IsAdminOrOfficeAdmin = GVar.LoginUser.IsAdmin || GVar.LoginUser.IsOfficeAdmin;
+
             dt.Dispose();
 
             return true;

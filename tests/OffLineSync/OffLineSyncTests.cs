@@ -30,7 +30,8 @@ namespace Tests.OffLineSync
 			Exec("CREATE TABLE employees (code INT PRIMARY KEY, name VARCHAR(50), login_id VARCHAR(50), ocode INT, scode INT, auth_group_code INT, hidden TINYINT(1) NOT NULL DEFAULT 0)", db);
 			Exec("CREATE TABLE options (optname VARCHAR(50) PRIMARY KEY, optvalue VARCHAR(200))", db);
 			Exec("INSERT INTO offices VALUES (1, '본사')", db);
-			Exec("INSERT INTO employees VALUES (1, '홍길동', 'hong', 1, 0, 1, 0), (2, '김철수', 'kim', 7, 0, 1, 0)", db);
+			Exec("INSERT INTO storehouses VALUES (5, '창고A')", db);
+			Exec("INSERT INTO employees VALUES (1, '홍길동', 'hong', 1, 0, 1, 0), (2, '김철수', 'kim', 7, 0, 1, 0), (3, '이영희', 'lee', 1, 5, 2, 0)", db);
 			var d = new MjLib.DB.DbMySQL();
 			Assert.True(d.OpenDB(TestDb.Host, DbName, TestDb.User, TestDb.Password, ";allow user variables=true;CharSet=utf8;default command timeout=0;"));
 			return d;
@@ -64,6 +65,23 @@ namespace Tests.OffLineSync
 			Assert.Equal(found, Off.GMod.LoadLoginUserInfo(code));
 			Assert.Equal(loginId, Off.GVar.LoginUser?.UserID);
 			Assert.Equal(office, Off.GVar.LoginUser?.OfficeName);
+		}
+
+		// GMod.LoadLoginUserInfo also keeps the user's storehouse and admin flags (group 1 admin, 2 office admin).
+		[Theory]
+		[InlineData(1, 0, "", true, false)]
+		[InlineData(3, 5, "창고A", false, true)]
+		public void LoadsLoginUserStorehouseAndAdminFlags(int code, int scode, string sname, bool admin, bool officeAdmin)
+		{
+			Off.GVar.Db = server.Value;
+
+			Assert.True(Off.GMod.LoadLoginUserInfo(code));
+			var u = Off.GVar.LoginUser;
+			Assert.Equal(scode, u.StoreHouseCode);
+			Assert.Equal(sname, u.StoreHouseName);
+			Assert.Equal(admin, u.IsAdmin);
+			Assert.Equal(officeAdmin, u.IsOfficeAdmin);
+			Assert.True(u.IsAdminOrOfficeAdmin);
 		}
 
 		// The download list: 32 tables, stock_current left out when the sixth argument (excludeStock) is true.
