@@ -8,10 +8,10 @@ namespace J3Main.BaseClasses
     public static class ModKoces_Dongle
     {
         /// <summary>
-        /// ExactSpelling is true, so the suffixed export names such as InitializeComB must match
+        /// ExactSpelling is true, so the suffixed export names such as InitializeComA must match
         /// the DLL's exports exactly, or the first call throws EntryPointNotFoundException.
         /// </summary>
-        [DllImport("Term.dll", EntryPoint = "InitializeComB", ExactSpelling = true, CallingConvention = CallingConvention.StdCall, CharSet = System.Runtime.InteropServices.CharSet.Ansi, SetLastError = true)]
+        [DllImport("Term.dll", EntryPoint = "InitializeComA", ExactSpelling = true, CallingConvention = CallingConvention.StdCall, CharSet = System.Runtime.InteropServices.CharSet.Ansi, SetLastError = true)]
         public static extern int InitializeCom(int nPort, int nBand);
 
         [DllImport("Term.dll", EntryPoint = "CloseComA", ExactSpelling = true, CallingConvention = CallingConvention.StdCall, CharSet = System.Runtime.InteropServices.CharSet.Ansi, SetLastError = true)]
