@@ -2082,10 +2082,10 @@ namespace J3Main.BaseClasses
                 string sRetCode = xmlDoc.GetElementsByTagName("kec:ReturnCode")[0].InnerText.ToString();
                 string sRetMsg = xmlDoc.GetElementsByTagName("kec:ResponseMsg")[0].InnerText.ToString();
 
-                Result = sRetMsg;
-
                 if (sRetCode == "01")
                 {
+                    Result = sRetMsg;
+
                     switch (sCmd)
                     {
                         case "01"://발행(유상)
