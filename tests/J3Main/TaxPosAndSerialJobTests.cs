@@ -285,6 +285,19 @@ namespace Tests.J3MainTests
 		}
 
 		[Fact]
+		public void APosPaymentJobThatFailsStillSignalsThatItIsDone()
+		{
+			J3Main.Properties.Settings.Default["DB_PASSWD"] = MjLib.Crypto.EncryptAES128(TestDb.Password, GVar.CRYPT_KEY);
+			ManualResetEvent done = new ManualResetEvent(false);
+			ModPosCashPayMutilThread job = new ModPosCashPayMutilThread(0, new DataTable(), done);   // no payment row to close
+
+			Assert.ThrowsAny<Exception>(() => job.ThreadPoolCallback(0));
+
+			Assert.False(job.m_bSuccYn);
+			Assert.True(done.WaitOne(0));
+		}
+
+		[Fact]
 		public void AKisCardRequestIsFramedAndTheTerminalsReplySplitsIntoItsFields()
 		{
 			byte[] frame = KisFrame.BuildFrame(Encoding.ASCII.GetBytes("A0D1"));

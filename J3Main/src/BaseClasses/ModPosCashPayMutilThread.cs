@@ -61,22 +61,27 @@ namespace J3Main.BaseClasses
 
             // Only types 0, 1 and 2 do work. Any other value leaves m_bSuccYn false and still
             // signals the event.
-            if (m_iType == 0)
+            try
             {
-                _bSuccYn = PosAtferUpdate_Mast();
+                if (m_iType == 0)
+                {
+                    _bSuccYn = PosAtferUpdate_Mast();
+                }
+                else if (m_iType == 1)
+                {
+                    _bSuccYn = PosInsertProd_Mast();
+                }
+                else if (m_iType == 2)
+                {
+                    _bSuccYn = PosDelProd_Mast();
+                }
             }
-            else if (m_iType == 1)
+            finally
             {
-                _bSuccYn = PosInsertProd_Mast();
+                // Set also when the chosen job throws, so a thread waiting on this event is
+                // released and reads m_bSuccYn as false.
+                this._doneEvent.Set();
             }
-            else if (m_iType == 2)
-            {
-                _bSuccYn = PosDelProd_Mast();
-            }
-
-            // Set is reached only if the chosen job returns. An exception thrown above skips it,
-            // and a thread waiting on this event waits on.
-            this._doneEvent.Set();
 
         }
 
