@@ -502,6 +502,9 @@ namespace J3Main
                     case 4: //실출고창고별
                         dt = this.MakeNewTableWithBinding5_Week(this.m_dtTable, SStartWeek, SEndWeek, iLastWeek);
                         break;
+                    case 5: //거래처-현장
+                        dt = this.MakeNewTableWithBinding6_Week(this.m_dtTable, SStartWeek, SEndWeek, iLastWeek);
+                        break;
                 }
 
                 this.dataGrid12.ItemsSource = dt;
