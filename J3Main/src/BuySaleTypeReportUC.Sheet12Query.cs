@@ -285,7 +285,7 @@ namespace J3Main
                 case 5: //거래처-현장
                     // Customer and customer-site groupings share this query. The site grouping
                     // only adds the gcode and const_name columns to both the select and the group
-                    // lists.
+                    // lists, and gcode to the sort order.
                     sSELECT = " SELECT s.ccode, c.code1, c.comp_alias, c.comp_name, 0 as tot_amt, DATE_FORMAT(s.dealdate, '%Y-%m') AS dealdate, u.name";
                     sSELECT += ", CONCAT(c.addr_m, ' ', c.addr_d) as address";
                     sSELECT = sSELECT + ", SUM(" + sVALUE + ") AS sumval";
@@ -334,11 +334,11 @@ namespace J3Main
                     }
                     if (this.cmbOrderBy12.SelectedIndex == 0)
                     {
-                        sSELECT += " ORDER BY c.comp_alias, s.ccode, s.dealdate, week";
+                        sSELECT += " ORDER BY c.comp_alias, s.ccode" + (this.cmbSumType12.SelectedIndex == 5 ? ", sd.gcode" : "") + ", s.dealdate, week";
                     }
                     else
                     {
-                        sSELECT += " ORDER BY s.ccode, s.dealdate, week";
+                        sSELECT += " ORDER BY s.ccode" + (this.cmbSumType12.SelectedIndex == 5 ? ", sd.gcode" : "") + ", s.dealdate, week";
                     }
                     break;
                 case 3: //제품
