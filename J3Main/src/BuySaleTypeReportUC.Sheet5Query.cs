@@ -314,11 +314,11 @@ namespace J3Main
                     }
                     if (this.cmbOrderBy5.SelectedIndex == 0)
                     {
-                        sql = sql + " ORDER BY c.comp_alias, s.ccode, DATE_FORMAT(s.dealdate, '%Y-%m')";
+                        sql = sql + " ORDER BY c.comp_alias, s.ccode" + (this.cmbSumType5.SelectedIndex == 5 ? ", sd.gcode" : "") + ", DATE_FORMAT(s.dealdate, '%Y-%m')";
                     }
                     else
                     {
-                        sql = sql + " ORDER BY s.ccode, DATE_FORMAT(s.dealdate, '%Y-%m')";
+                        sql = sql + " ORDER BY s.ccode" + (this.cmbSumType5.SelectedIndex == 5 ? ", sd.gcode" : "") + ", DATE_FORMAT(s.dealdate, '%Y-%m')";
                     }
                     break;
 
