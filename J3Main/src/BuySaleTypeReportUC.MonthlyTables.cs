@@ -31,11 +31,11 @@ namespace J3Main
             {
                 // When the period spans two years, week numbers wrap at _firstWeekLastDay.
                 // Example: first week 50, last week 3, last week of the first year 52 gives 52 -
-                // 50 + 3 = 5 columns.
-                tmpWeekCnt = _firstWeekLastDay - _firstWeek + _lastWeek;
+                // 50 + 3 + 1 = 6 columns.
+                tmpWeekCnt = _firstWeekLastDay - _firstWeek + _lastWeek + 1;
             }
             else
-                tmpWeekCnt = _lastWeek - _firstWeek;
+                tmpWeekCnt = _lastWeek - _firstWeek + 1;
 
             new_table.Columns.Add("charge_name", typeof(string));
             new_table.Columns.Add("code", typeof(int));
