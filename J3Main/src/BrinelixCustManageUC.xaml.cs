@@ -644,11 +644,12 @@ namespace J3Main
 
             if (BrinelixTable.InsertRow(dr, true) == false) { return false; }
 
-            // The customer code is read back from the row after InsertRow. It is written to mjCode
-            // only in the in-memory table, and that marks the member row as linked so it is
-            // skipped if approval runs again before the refresh.
+            // The customer code is read back from the row after InsertRow. It is written to the
+            // member's mjCode with the ACTIVE status in the shop's User table, and to the in-memory
+            // row so it is skipped if approval runs again before the refresh.
             _nCode = (int)dr["code"];
             _nRow["mjCode"] = _nCode.ToString();
+            BaseClasses.ModBrinelixProc.UpdateApproval(int.Parse(_nRow["id"].ToString()), _nCode.ToString());
 
 
 
