@@ -722,7 +722,7 @@ namespace J3Main {
 				m_db.ExecuteNonQuerySilent(strSql);
 
 				// 하나로마트 -> 거래처구분 설정 (사업자번호 앞자리 8001~8999)
-				strSql = "UPDATE customers AS a SET a.jhtype = 1 WHERE a.comp_name BETWEEN '8001' AND '8999'";
+				strSql = "UPDATE customers AS a SET a.jhtype = 1 WHERE LEFT(REPLACE(a.comp_sn, '-', ''), 4) BETWEEN '8001' AND '8999'";
 				m_db.ExecuteNonQuerySilent(strSql);
 			}
 

@@ -188,4 +188,30 @@ namespace Tests.J3MainTests
 			finally { GVar.ConfigDB.AddonSionsa8904 = false; }
 		}
 	}
+
+	public class AuthorityPatchTests
+	{
+		[Fact]
+		public void TheJhStepMarksTheCustomersByTheirBusinessNumber()
+		{
+			string name = TestDb.Name + "_jh";
+			TestDb.Exec("CREATE DATABASE " + name);
+			DbMySQL db = new DbMySQL();
+			try
+			{
+				Assert.True(db.OpenDB(TestDb.Host, name, TestDb.User, TestDb.Password, ";CharSet=utf8;"));
+				db.ExecuteNonQuery("CREATE TABLE customers (code INT PRIMARY KEY, comp_name VARCHAR(70) NOT NULL, comp_sn VARCHAR(14) NOT NULL)");
+				db.ExecuteNonQuery("INSERT INTO customers VALUES (1, '하나로마트', '800-12-34567'), (2, '8500상사', '123-45-67890'), (3, '농협마트', '899-98-76543')");
+
+				typeof(AuthorityPatch).GetMethod("JhServiceAuthority_Det", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new AuthorityPatch(db), new object[] { 1 });
+
+				Assert.Equal("1,3", db.ExecuteScalar("SELECT GROUP_CONCAT(code ORDER BY code) FROM customers WHERE jhtype = 1"));
+			}
+			finally
+			{
+				db.CloseDB(true);
+				TestDb.Exec("DROP DATABASE " + name);
+			}
+		}
+	}
 }
