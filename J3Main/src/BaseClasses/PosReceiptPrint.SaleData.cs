@@ -257,16 +257,16 @@ namespace J3Main.BaseClasses
             strQry += " GROUP BY a.dealdate, a.dealnum, a.midx, a.ccode, a.ocode, a.remarks, a.data_created) AS a ";
             strQry += " LEFT JOIN receive AS b ON a.midx = b.dealidx";
 
-            if (GVar.ConfigDB.AddonTaxRefund)
-            {
-                strQry += " LEFT JOIN taxrefunddata AS t ON b.taxRefund_Key = t.midx";
-            }
-
             // For cancellations only receive rows with cancel_flag 2 are matched; being part of
             // the LEFT JOIN condition, a sale without them still returns a row with zero payments.
             if (_RecvCancelYn == true)
             {
                 strQry += " AND b.cancel_flag = 2 ";
+            }
+
+            if (GVar.ConfigDB.AddonTaxRefund)
+            {
+                strQry += " LEFT JOIN taxrefunddata AS t ON b.taxRefund_Key = t.midx";
             }
             strQry += " ) AS a ";
 
