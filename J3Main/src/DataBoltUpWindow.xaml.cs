@@ -203,7 +203,7 @@ namespace J3Main
             }
 
             if (GVar.Db.GetRowCount("employees",
-                "login_id = 'ADMIN' AND login_passwd = SHA2('" + GVar.Db.AddSlashes(txtPassword.Password) + "', 256)", false) <= 0)
+                "login_id = 'ADMIN' AND login_passwd = '" + MjLib.Crypto.GetSHA256Hash(txtPassword.Password) + "'", false) <= 0)
             {
                 MjLib.MsgBox.ShowInformation(J3Main.Properties.Resources.Str04037, "");
                 txtPassword.Focus();             
@@ -572,7 +572,7 @@ namespace J3Main
 
 
             if (GVar.Db.GetRowCount("employees",
-                    "login_id = 'ADMIN' AND login_passwd = SHA2('" + GVar.Db.AddSlashes(txtPassword.Password) + "', 256)", false) <= 0)
+                    "login_id = 'ADMIN' AND login_passwd = '" + MjLib.Crypto.GetSHA256Hash(txtPassword.Password) + "'", false) <= 0)
             {
                 MjLib.MsgBox.ShowInformation(J3Main.Properties.Resources.Str04037, "");
                 txtPassword.Focus();

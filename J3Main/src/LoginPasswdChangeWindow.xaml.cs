@@ -157,8 +157,8 @@ namespace J3Main
 
             if (pnlLoginPasswdOld.Visibility == Visibility.Visible)
             {
-                string szWhere = string.Format("code = {0} AND login_passwd = SHA2('{1}',256)",
-                    GVar.LoginUser.UserCode, GVar.Db.AddSlashes(txtLoginPasswdOld.Password));
+                string szWhere = string.Format("code = {0} AND login_passwd = '{1}'",
+                    GVar.LoginUser.UserCode, Crypto.GetSHA256Hash(txtLoginPasswdOld.Password));
 
                 if (GVar.Db.IsExistRow("employees", szWhere) == false)
                 {

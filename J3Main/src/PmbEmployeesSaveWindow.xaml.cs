@@ -657,7 +657,7 @@ namespace J3Main
             {
                 int code;
                 int.TryParse(Code, out code);
-                string condition = string.Format("code = {0} AND login_passwd = SHA2('{1}',256)", code, GVar.Db.AddSlashes(txtLoginPasswdOld.Password));
+                string condition = string.Format("code = {0} AND login_passwd = '{1}'", code, Crypto.GetSHA256Hash(txtLoginPasswdOld.Password));
                 bool b = GVar.Db.IsExistRow("employees_pmb", condition);
                 if (!b)
                 {
