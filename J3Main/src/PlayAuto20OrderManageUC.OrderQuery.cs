@@ -84,12 +84,12 @@ namespace J3Main
             // first so Split yields no empty last entry.
             string[] statusArray = sStatus.TrimEnd(',').Split(',');
 
+            // Cleared before querying so that, if RequestPlayAuto fails, the grid is bound to
+            // null below and old rows are not shown with new criteria.
+            m_dtTable = null;
+
             if (m_ModPlayAuto20.RequestPlayAuto(GVar.Db, GVar.LoginUser.OfficeCode))
             {
-                // Cleared before querying so that, if RequestPlayAuto fails, the grid is bound to
-                // null below and old rows are not shown with new criteria.
-                m_dtTable = null;
-
                 int nListCnt = 100000;
                 string sKey = m_ModPlayAuto20.GetComboBoxEditString(cmbPlayAuto_Key).TrimEnd('\n');
 
