@@ -76,9 +76,16 @@ namespace J3Main
             
             m_saveMode = _saveMode;
             m_EmpTotalCode = _EmpTotalCode;
+            // The same table per kind of code as PmbEmpCodeManageWindow reads.
+            switch (m_EmpTotalCode)
+            {
+                case EmpTotalCode.EMP_MANGE: m_TableName = "p_emp_manage"; break;
+                case EmpTotalCode.POSITION_MANAGE: m_TableName = "p_position_manage"; break;
+                case EmpTotalCode.HIRE_MANAGE: m_TableName = "p_hire_manage"; break;
+            }
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
-            // "-1" marks a new record; LoadDataTable then queries code -1, and that row becomes
-            // the blank template for new input.
+            // "-1" marks a new record; LoadDataTable then queries code -1, which has no row, and
+            // InitControls adds the blank row for new input.
             Code = "-1";
         }
         
@@ -216,6 +223,7 @@ namespace J3Main
                 case SaveMode.ADDNEW:
                     this.Title += Properties.Resources.Str04012; //" - 신규 입력";
                     //초기값을 신규작성 값으로 인식시킴
+                    new TableBase(GVar.Db, m_TableName, "code").GetNewRow(m_dtTable);
                     m_dtTable.Rows[0].AcceptChanges();
                     break;
                 case SaveMode.EDIT:
@@ -347,6 +355,7 @@ namespace J3Main
         {
             Code = "-1";
             m_dtTable.Rows.Clear();
+            new TableBase(GVar.Db, m_TableName, "code").GetNewRow(m_dtTable);
             m_dtTable.Rows[0].AcceptChanges();
 
             //화면 초기화
