@@ -428,8 +428,8 @@ namespace J3Main
                     bool newOne = false;
                     // The product was not found by its code2, either because the lookup gave 0 or
                     // because the code stayed -1. With product matching on, the user chooses:
-                    // Cancel stops the whole import, No forces a new product to be registered, and
-                    // Yes keeps the row going through the normal lookup.
+                    // Cancel stops the whole import, No skips this product (nothing is registered
+                    // and no line is built), and Yes registers it as a new product below.
                     if ((nPcode == 0 && chkMatchProduct.IsChecked == true) || (nPcode == -1 && chkMatchProduct.IsChecked == true))
                     {
                         string message = Properties.Resources.Str01259;
@@ -520,7 +520,7 @@ namespace J3Main
                     string strprod_cate2_name = string.Empty;
 
                     DataTable dtCode = GVar.Db.GetDataTable(strQuery, true, false);
-                    // No product row was found and the user did not ask for a new one, so a
+                    // No product row was found and the user did not choose to skip it, so a
                     // product is registered here and the slip line is built directly from the new
                     // data row. When dtCode does have rows, lines are built in the loop below
                     // instead.
