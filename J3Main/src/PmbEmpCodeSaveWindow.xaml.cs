@@ -8,6 +8,7 @@ using J3Main.DbObject;
 using J3Main.Modules;
 using MjLib;
 using MjWpfControls;
+using MjWpfForms;
 
 namespace J3Main
 {
@@ -27,9 +28,9 @@ namespace J3Main
         public string Code { get; set; }
 
         /// <summary>
-        /// 제품 제조처 DB객체
+        /// 코드 구분별 DB객체
         /// </summary>
-        private ProductMakerTable m_dbObject;
+        private TableBase m_dbObject;
         /// <summary>
         /// 단위기관 DB객체
         /// </summary>
@@ -79,9 +80,9 @@ namespace J3Main
             // The same table per kind of code as PmbEmpCodeManageWindow reads.
             switch (m_EmpTotalCode)
             {
-                case EmpTotalCode.EMP_MANGE: m_TableName = "p_emp_manage"; break;
-                case EmpTotalCode.POSITION_MANAGE: m_TableName = "p_position_manage"; break;
-                case EmpTotalCode.HIRE_MANAGE: m_TableName = "p_hire_manage"; break;
+                case EmpTotalCode.EMP_MANGE: m_TableName = "p_emp_manage"; m_dbObject = new PmbEmpCodeTable(GVar.Db); break;
+                case EmpTotalCode.POSITION_MANAGE: m_TableName = "p_position_manage"; m_dbObject = new PmbPositionCodeTable(GVar.Db); break;
+                case EmpTotalCode.HIRE_MANAGE: m_TableName = "p_hire_manage"; m_dbObject = new PmbHireCodeTable(GVar.Db); break;
             }
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             // "-1" marks a new record; LoadDataTable then queries code -1, which has no row, and
@@ -345,7 +346,27 @@ namespace J3Main
                 return;
             }
 
-            MessageBox.Show(Properties.Resources.MSG_SAVE_FAIL);
+            bool result = m_saveMode == SaveMode.ADDNEW ? DbInsert() : DbUpdate();
+            if (!result)
+            {
+                MessageBox.Show(Properties.Resources.MSG_SAVE_FAIL);
+                return;
+            }
+
+            FloatMsg.Show(Properties.Resources.MSG_SAVE_SUCC, this.Owner);
+            if (CallerHandler != null)
+            {
+                CallerHandler(Code, m_saveMode);
+            }
+
+            if (chkContinueSave.IsChecked == true && m_saveMode == SaveMode.ADDNEW)
+            {
+                ContinueAddNew();
+            }
+            else
+            {
+                DialogResult = true;
+            }
         }
 
         /// <summary>
@@ -427,6 +448,10 @@ namespace J3Main
         {
             TableBase.ChangedAssign(m_dtTable.Rows[0], "data_creator", GVar.LoginUser.UserCode);
             TableBase.ChangedAssign(m_dtTable.Rows[0], "data_updater", GVar.LoginUser.UserCode);
+            if (!m_dbObject.InsertRow(m_dtTable.Rows[0]))
+            {
+                return false;
+            }
             // The inserted row's code is copied to Code so the caller can read which record was
             // added.
             Code = m_dtTable.Rows[0]["code"].ToString();
@@ -439,7 +464,7 @@ namespace J3Main
         private bool DbUpdate()
         {
             TableBase.ChangedAssign(m_dtTable.Rows[0], "data_updater", GVar.LoginUser.UserCode);
-            return true;
+            return m_dbObject.UpdateRow(m_dtTable.Rows[0]);
         }
 
         /// <summary>
