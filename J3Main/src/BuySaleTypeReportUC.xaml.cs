@@ -495,8 +495,8 @@ namespace J3Main
                     // column held.
                     if (isprofit == true) {
                         dataGrid_copy.Columns["profitrate"].Visible = false;
-                        col_profitrate_string_1.Visible = false;
                         col_profitrate_1.VisibleIndex = col_profitrate_string_1.VisibleIndex;
+                        col_profitrate_string_1.Visible = false;
                         isprofit = false;
                     }                    
                     // Subtotal export follows the screen setting for every tab.
