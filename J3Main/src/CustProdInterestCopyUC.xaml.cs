@@ -471,13 +471,10 @@ namespace J3Main
 
             if (!bAll)
             {
-                if (bValue)
-                {
-                    // Only a tick is written here; clearing a single box leaves that row's stored
-                    // value unchanged. The column comes from "0 AS copyyn", an integer, so true is
-                    // stored as 1, which is what copyProdInterest compares against as "1".
-                    mDataTable.Rows[datagrid.GetListIndexByRowHandle(iCurFocusRowHandle)]["copyyn"] = bValue;
-                }
+                // A tick or an untick is written to the focused row. The column comes from
+                // "0 AS copyyn", an integer, so true is stored as 1 and false as 0, and
+                // copyProdInterest copies only rows holding "1".
+                mDataTable.Rows[datagrid.GetListIndexByRowHandle(iCurFocusRowHandle)]["copyyn"] = bValue;
             }
             else
             {
