@@ -420,6 +420,11 @@ namespace J3Main
                 return;
             }
 
+            if (IsValidCloseYn() == false)
+            {
+                return;
+            }
+
             bool bSaveSucc = false;
             switch (m_saveMode)
             {
