@@ -2,6 +2,7 @@ using J3Main.DbObject;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -393,21 +394,38 @@ namespace J3Main
             DataTable dtTableMst = GVar.Db.GetEmptyDataTable(dbMst.TableName);
             DataRow dtRowMst = dbMst.GetNewRow(dtTableMst);
 
-            // The master row is inserted first, because its new midx becomes the key of every
-            // detail row.
-            int newMastIndex = DataExportMasterCommon(_exportDest, dbMst, dtRowMst, title, dialog);
-            if (newMastIndex == -1) return newMastIndex;
-
-            TableBase dbDet;
-            if (_exportDest == ExportDests.Sale)
-                dbDet = new SaleDetTable(GVar.Db, BizMode.SALE);
-            else
-                dbDet = new SaleOrderDetTable(GVar.Db, BizMode.SALE, BelnenorMakeType.BASIC);
-            // A failed detail export returns the no-selection value. The master row inserted above
-            // is not rolled back here.
-            if (!DataExportDetailCommon(_exportDest, title, newMastIndex, dtRowMst, dbDet, dialog))
+            // The master and detail rows are written in one transaction, so a failed line rolls
+            // back the master row and the lines inserted before it.
+            DbTransaction trans = GVar.Db.BeginTransaction();
+            int newMastIndex;
+            try
             {
-                return -1;
+                // The master row is inserted first, because its new midx becomes the key of every
+                // detail row.
+                newMastIndex = DataExportMasterCommon(_exportDest, dbMst, dtRowMst, title, dialog);
+                if (newMastIndex == -1)
+                {
+                    trans.Rollback();
+                    return newMastIndex;
+                }
+
+                TableBase dbDet;
+                if (_exportDest == ExportDests.Sale)
+                    dbDet = new SaleDetTable(GVar.Db, BizMode.SALE);
+                else
+                    dbDet = new SaleOrderDetTable(GVar.Db, BizMode.SALE, BelnenorMakeType.BASIC);
+                // A failed detail export returns the no-selection value.
+                if (!DataExportDetailCommon(_exportDest, title, newMastIndex, dtRowMst, dbDet, dialog))
+                {
+                    trans.Rollback();
+                    return -1;
+                }
+                trans.Commit();
+            }
+            catch
+            {
+                trans.Rollback();
+                throw;
             }
 
             if (jumpToGo)
@@ -561,8 +579,8 @@ namespace J3Main
                     DataExportDetailAssignOrder(_mastIndex, row, dtRowDet);
                 }
 
-                // The first invalid or failed line stops the loop. Lines already inserted stay in
-                // place.
+                // The first invalid or failed line stops the loop. The caller rolls back the lines
+                // already inserted.
                 if (!_dbDet.IsValidInput(SaveMode.ADDNEW, dtRowDet))
                 {
                     progressDialog.Close();
