@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -203,8 +204,7 @@ namespace J3Main
             if (!this.AgainProcYn()) { return; }
             Cursor = Cursors.Wait;
             AddLog(Properties.Resources.Str04395);
-            // The delete runs before any insert and is not rolled back; a failure after it leaves
-            // products partly or fully missing.
+            // The delete runs before any insert; a failure after it rolls the delete back.
             if (!DataImport())
             {
                 Cursor = Cursors.Arrow;
@@ -1636,27 +1636,41 @@ namespace J3Main
 
         private bool DataImport()
         {
-            m_Wait = new WaitDialog(Owner, "기존 상품/실사 자료 삭제중...");
-            DeleteProdTotal();
-            m_Wait.Dispose(); ;
-
-            m_Wait = new WaitDialog(Owner, "상품 마스터 자료 등록중...");
-            if (!DataImport_Mast())
+            // The delete and the inserts run in one transaction, so a failed insert brings back
+            // the deleted rows.
+            DbTransaction trans = GVar.Db.BeginTransaction();
+            try
             {
-                m_Wait.Dispose();
-                return false;
-            }
-            m_Wait.Dispose();
+                m_Wait = new WaitDialog(Owner, "기존 상품/실사 자료 삭제중...");
+                DeleteProdTotal();
+                m_Wait.Dispose(); ;
 
-            m_Wait = new WaitDialog(Owner, "상품 디테일 자료 등록중...");
-            if (!DataImport_Det())
+                m_Wait = new WaitDialog(Owner, "상품 마스터 자료 등록중...");
+                if (!DataImport_Mast())
+                {
+                    m_Wait.Dispose();
+                    trans.Rollback();
+                    return false;
+                }
+                m_Wait.Dispose();
+
+                m_Wait = new WaitDialog(Owner, "상품 디테일 자료 등록중...");
+                if (!DataImport_Det())
+                {
+                    m_Wait.Dispose();
+                    trans.Rollback();
+                    return false;
+                }
+                m_Wait.Dispose();
+
+                trans.Commit();
+                return true;
+            }
+            catch
             {
-                m_Wait.Dispose();
-                return false;
+                trans.Rollback();
+                throw;
             }
-            m_Wait.Dispose();
-
-            return true;
         }
 
         private bool DataImport_Mast()
@@ -1711,8 +1725,8 @@ namespace J3Main
                     // statement is never sent.
                     if (fullSql.ToString() != sSql)
                     {
-                        // Each batch is sent on its own. A failure here returns with earlier
-                        // batches already stored and the old products already deleted.
+                        // Each batch is sent on its own. A failure here returns, and DataImport
+                        // rolls back the earlier batches and the delete.
                         if (GVar.Db.ExecuteNonQuery(fullSql.ToString()) <= 0)
                         {
                             return false;
@@ -1813,8 +1827,9 @@ namespace J3Main
 
         private void DeleteProdTotal()
         {
-            // Foreign key checks are turned off so TRUNCATE and DELETE can run in any order across
-            // linked tables. The silent calls do not report failure, so a failed step does not
+            // Foreign key checks are turned off so the deletes can run in any order across linked
+            // tables. DELETE is used, not TRUNCATE, as TRUNCATE would commit DataImport's
+            // transaction. The silent calls do not report failure, so a failed step does not
             // stop the rest, and checks are switched back on at the end only if this method runs
             // through.
             GVar.Db.ExecuteNonQuerySilent("SET FOREIGN_KEY_CHECKS = 0");
@@ -1822,19 +1837,19 @@ namespace J3Main
             // buy
             if (GVar.Db.IsExistRow("buy_d_set"))
             {
-                GVar.Db.ExecuteNonQuerySilent("TRUNCATE buy_d_set");
+                GVar.Db.ExecuteNonQuerySilent("DELETE FROM buy_d_set");
             }
             if (GVar.Db.IsExistRow("buy_m"))
             {
-                GVar.Db.ExecuteNonQuerySilent("TRUNCATE buy_m");
+                GVar.Db.ExecuteNonQuerySilent("DELETE FROM buy_m");
             }
             if (GVar.Db.IsExistRow("buy_d"))
             {
-                GVar.Db.ExecuteNonQuerySilent("TRUNCATE buy_d");
+                GVar.Db.ExecuteNonQuerySilent("DELETE FROM buy_d");
             }
             if (GVar.Db.IsExistRow("buy_log"))
             {
-                GVar.Db.ExecuteNonQuerySilent("TRUNCATE buy_log");
+                GVar.Db.ExecuteNonQuerySilent("DELETE FROM buy_log");
             }
 
             // jeojopro 부가장부의 경우는 활용하지 않으면, 데이터를 없애지 않는다.
