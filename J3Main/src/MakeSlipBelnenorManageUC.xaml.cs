@@ -2736,7 +2736,7 @@ namespace J3Main
 			sql = sql + " AND a.bomtype = " + bomType.ToString() + " AND a.seq = " + bomSeq.ToString();
 			sql += " AND b.bomtype = (SELECT MIN(x.bomtype) FROM bomlist AS x WHERE x.pcode = b.pcode)";
 			sql += " AND b.seq = (SELECT MIN(y.seq) FROM bomlist AS y WHERE y.pcode = b.pcode AND y.bomtype = b.bomtype)";
-			sql += " GROUP BY a.pcode";
+			sql += " GROUP BY a.pcode, b.pcode";
 			sql += " ) AS z ON a.pscode = z.pcode";
 			sql += " INNER JOIN product_type AS t ON p.prod_type = t.code ";
 			sql += " WHERE";
