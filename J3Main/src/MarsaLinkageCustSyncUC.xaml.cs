@@ -681,11 +681,9 @@ namespace J3Main
                 return false;
             }
 
-            // The cached code is written only for a new link.
-            if (!bState)
-            {
-                _nRow[_sColCodeName] = iCCODE;
-            }
+            // The cached code is written for a new link and a changed one alike, so the next
+            // change removes this link.
+            _nRow[_sColCodeName] = iCCODE;
             return true;
         }
 
