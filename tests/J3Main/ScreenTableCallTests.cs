@@ -1,7 +1,8 @@
 // Jobs that run through table calls, made as the screens make them: one line of an animal stock
 // move deleted (AnimalOutWindow), a shop customer link saved (ShopMallOptionWindow), a saved stock-check UDI line
 // changed (RenlevikStockCheckManageUC), an invoice printed again (SaleInvoiceOutputManageUC.ObroraEdi), and the month's
-// carry-over of each customer's points per office (DataBoltUpWindow through CustomersTable.GetOfficeCustAllPrev).
+// carry-over of each customer's points per office (DataBoltUpWindow through CustomersTable.GetOfficeCustAllPrev), and an office's
+// Amaranth10 key saved (PrefPanel_24_DB).
 using System;
 using System.Data;
 using System.Linq;
@@ -117,6 +118,18 @@ namespace Tests.J3MainTests
 				db.CloseDB(true);
 				TestDb.Exec("DROP DATABASE " + name);
 			}
+		}
+
+		[Fact]
+		public void AnOfficesAmaranthKeyKeepsItsOfficeCodeOnceSaved()
+		{
+			J3App.Open("CREATE TABLE IF NOT EXISTS amaranth10_key (ocode INT PRIMARY KEY, cocd VARCHAR(20), auth_type INT, domain VARCHAR(100), callername VARCHAR(50), groupseq VARCHAR(50), token VARCHAR(100), hash VARCHAR(100), login_id VARCHAR(50), login_pw VARCHAR(50))");
+			Amaranth10KeyTable table = new Amaranth10KeyTable(GVar.Db);
+			DataRow row = table.GetNewRow(GVar.Db.GetEmptyDataTable("amaranth10_key"));
+			row["ocode"] = 6161;   // PrefPanel_24_DB.SaveApiKey: the logged-in office
+
+			Assert.True(table.InsertRow(row, true));
+			Assert.Equal(6161, Convert.ToInt32(row["ocode"]));   // what KEY삭제 and the next save read
 		}
 	}
 }

@@ -57,10 +57,6 @@ namespace J3Main.DbObject
             if (m_db.ExecuteNonQuery(sql) <= 0)
                 return false;
 
-            int lastID = m_db.GetLastInsertID();
-            // ocode is replaced with the last insert ID, which may not be the office code written
-            // above.
-            _dtRow[KeyField] = lastID;
             _dtRow.AcceptChanges();
 
             return true;
