@@ -488,7 +488,7 @@ namespace J3Main.DbObject
             if (Send_YN(_bizMode, slip_midx, slip_seq, _returnYn))
             {
                 if (!Delete_Detail(_bizMode, slip_midx, slip_seq, _returnYn)) return false;
-                Delete_Master(_bizMode, slip_midx, _returnYn);
+                Delete_Master(_bizMode, delete_midx, _returnYn);
                 return true;
             }
             return false;
