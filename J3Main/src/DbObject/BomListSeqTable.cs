@@ -140,8 +140,6 @@ namespace J3Main.DbObject
 
             if (m_BomMode == BomMode.JEONG)
             {
-                m_db.ExecuteDeleteN("bomlist", "seq", _code);
-
                 string[,] STATIC_FOREIGN_KEYS =
                 {
                     {"bomlist", "seq", "정BOM"}
