@@ -114,16 +114,27 @@ namespace J3Main.DbObject
             System.Data.DataTable tempBeforeTable = ProductTable.GetUpdateQueryResult(TableName, nPcode, nOcode, 0);
 
 			// An update is a delete of every supplier row for this product and office followed by
-			// a fresh insert. If an insert fails, the rows already deleted stay gone and no log is
-			// written.
-			Mutil_Delete(nPcode, nOcode);
-			for (int i = 0; i < _dtTable.Rows.Count; i++)
+			// a fresh insert, in one transaction. If an insert fails, the delete is rolled back and
+			// no log is written.
+			System.Data.Common.DbTransaction trans = m_db.BeginTransaction();
+			try
 			{
-                DataRow _dtRow = _dtTable.Rows[i];
-				if (!InsertCustBuys(_dtRow))
+				Mutil_Delete(nPcode, nOcode);
+				for (int i = 0; i < _dtTable.Rows.Count; i++)
 				{
-					return false;
+					DataRow _dtRow = _dtTable.Rows[i];
+					if (!InsertCustBuys(_dtRow))
+					{
+						trans.Rollback();
+						return false;
+					}
 				}
+				trans.Commit();
+			}
+			catch
+			{
+				trans.Rollback();
+				throw;
 			}
 
 
