@@ -110,5 +110,17 @@ namespace Tests.J3MainTests
 			Assert.True(table.UpdateRow(dt.Rows[0]), table.LastInvalidErrField);
 			Assert.Equal("김과장|3|stored-hash", TestDb.Scalar("SELECT CONCAT_WS('|', name, auth_group_code, login_passwd) FROM employees_pmb WHERE code = 5"));
 		}
+
+		[Fact]
+		public void AnEggTraceValueIsWrittenToTheSlipLinesRow()
+		{
+			// UpdateValueRow finds the trace row by its slip line's midx and seq, which the egg tables hold on the row itself.
+			J3App.Open("CREATE TABLE IF NOT EXISTS animal_egg_trade_sale (midx INT PRIMARY KEY, dealdate VARCHAR(8) NOT NULL DEFAULT '', animal_no VARCHAR(15) NOT NULL DEFAULT '', slip_midx INT NOT NULL, slip_seq INT NOT NULL)",
+				"REPLACE INTO animal_egg_trade_sale (midx, slip_midx, slip_seq) VALUES (1, 40, 1), (2, 40, 2)");
+			AnimalEggTradeBuyTable table = new AnimalEggTradeBuyTable(GVar.Db);
+			Assert.True(table.UpdateValueRow("animal_no", "40", "2", "L0123", BizMode.SALE, "D"));
+			Assert.True(table.UpdateValueRow("dealdate", "40", "1", "20250310", BizMode.SALE, "M"));
+			Assert.Equal("20250310,|,L0123", TestDb.Scalar("SELECT GROUP_CONCAT(CONCAT(dealdate, ',', animal_no) ORDER BY midx SEPARATOR '|') FROM animal_egg_trade_sale"));
+		}
 	}
 }

@@ -155,13 +155,15 @@ namespace J3Main.DbObject
             }
             else
             {
-                masterTable = "animal_trace_sale_m";
+                masterTable = "animal_egg_trade_sale";
             }
+            // The egg tables have no detail table: each row holds its own slip_midx and slip_seq.
+            detailTable = masterTable;
             if (isMaster == "M")
             {
                 sql = " update " + masterTable + " AS am INNER JOIN " + detailTable + " AS ad ON am.midx = ad.midx SET  ";
                 sql += string.Format(" am.{0} = '{1}'", Column, Value);
-                sql += string.Format(" where ad.slip_midx = {0} and slip_seq = {1}", Midx, Seq);
+                sql += string.Format(" where ad.slip_midx = {0} and ad.slip_seq = {1}", Midx, Seq);
             }
             else
             {
