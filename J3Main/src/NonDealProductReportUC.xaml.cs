@@ -495,9 +495,8 @@ namespace J3Main
                     double Bowl_Qty = 0;
                     double Pcs_Qty = 0;
 
-                    // packqty is passed for both the box and the bowl pack sizes. A NULL or
-                    // non-integer packqty throws, which is caught below.
-                    GMod.CalculateQtyToBox(double.Parse(row["cur_qty"].ToString()), int.Parse(row["packqty"].ToString()), int.Parse(row["packqty"].ToString()), out Box_Qty, out Pcs_Qty, out Bowl_Qty);
+                    // A NULL or non-integer packqty or bowlpackqty throws, which is caught below.
+                    GMod.CalculateQtyToBox(double.Parse(row["cur_qty"].ToString()), int.Parse(row["packqty"].ToString()), int.Parse(row["bowlpackqty"].ToString()), out Box_Qty, out Bowl_Qty, out Pcs_Qty);
                     row["box_qty"] = Box_Qty;
                     row["bowl_qty"] = Bowl_Qty;
                     row["pce_qty"] = Pcs_Qty;
