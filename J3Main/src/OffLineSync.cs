@@ -465,7 +465,11 @@ namespace J3Main
                         detVRow["midx"] = iNewMidx;
                         detVRow["remarks"] = sDealnum;
 
-                        this.m_dbDet.InsertRow(detVRow, m_dtRowMst, false); //각각의 디테일 데이타 저장....
+                        // A line whose server insert failed is kept in the local table.
+                        if (this.m_dbDet.InsertRow(detVRow, m_dtRowMst, false) == false) //각각의 디테일 데이타 저장....
+                        {
+                            continue;
+                        }
 
                         //오프라인 상세테이블의 저장된 데이타 제거.
                         m_dbOff.ExecuteNonQuery(" DELETE FROM " + DET_TABLE_NAME + " WHERE midx = " + iMidx + " AND seq = " + _iSeq);
