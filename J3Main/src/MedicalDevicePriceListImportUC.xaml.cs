@@ -899,12 +899,11 @@ namespace J3Main
         private void FillComboBoxItems()
         {
             List<string> lstItem = new List<string>();
-            // Index 0 is the placeholder "*", meaning "not mapped". For that reason the loop
-            // starts at grid column 1, so combo index i lines up with grid column i. Grid column 0
-            // can never be chosen as a source.
+            // Index 0 is the placeholder "*", meaning "not mapped". Every grid column follows it,
+            // so combo index i refers to grid column i - 1.
             lstItem.Add("*");
 
-            for (int i = 1; i < dataGridExcel.Columns.Count; i++)
+            for (int i = 0; i < dataGridExcel.Columns.Count; i++)
             {
                 lstItem.Add(dataGridExcel.Columns[i].HeaderCaption.ToString());
             }
@@ -1045,10 +1044,10 @@ namespace J3Main
                 // The log stores a 1-based row number, so grid handle 4 is shown as row 5.
                 // ExcelCellSelection subtracts 1 again.
                 log.logExcelRow = (_rowIndex + 1).ToString();
-                log.logExcelColumn = _cmb == null ? string.Empty : _cmb.SelectedIndex.ToString();
-                // The combo index is used directly as the grid column index, which relies on the
-                // alignment set up in FillComboBoxItems.
-                log.logHeaderCaption = _cmb == null ? string.Empty : dataGridExcel.Columns[_cmb.SelectedIndex].HeaderCaption.ToString();
+                log.logExcelColumn = _cmb == null ? string.Empty : (_cmb.SelectedIndex - 1).ToString();
+                // Combo index i is grid column i - 1, after the "*" placeholder set up in
+                // FillComboBoxItems.
+                log.logHeaderCaption = _cmb == null ? string.Empty : dataGridExcel.Columns[_cmb.SelectedIndex - 1].HeaderCaption.ToString();
                 log.logComboBoxLabel = _cmb == null ? string.Empty : (_cmb.Tag as ComboBoxTag).label;
 
                 listViewLog.Items.Add(log);
@@ -1336,7 +1335,7 @@ namespace J3Main
             for (int index = m_fromIndex - 1; index < m_toIndex; index++)
             {
                 // 체크 하나라도 실패하면 실패처리
-                if(dataGridExcel.GetCellValue(index, dataGridExcel.Columns[cmbRcpersalarycode.SelectedIndex]).ToString().TrimEnd().Equals(string.Empty))
+                if(dataGridExcel.GetCellValue(index, dataGridExcel.Columns[cmbRcpersalarycode.SelectedIndex - 1]).ToString().TrimEnd().Equals(string.Empty))
                 {
                     isValidBaseData = false;
                     AddLog(ImportErrorType.DUPLICATION, index, cmbRcpersalarycode);
@@ -1373,7 +1372,7 @@ namespace J3Main
                         // index1 is the zero-based grid row, while index2 is the position in
                         // m_dtImport. The two advance together, so row m_fromIndex of the sheet
                         // maps to m_dtImport row 0.
-                        object var = dataGridExcel.GetCellValue(index1, dataGridExcel.Columns[cmb.SelectedIndex]);
+                        object var = dataGridExcel.GetCellValue(index1, dataGridExcel.Columns[cmb.SelectedIndex - 1]);
 
                     // Only "adtstadd" values are reshaped: dashes are removed and anything longer
                     // than 8 characters is cut to its first 8 after the dash removal. For example
