@@ -80,10 +80,11 @@ namespace J3Main
             // The same table per kind of code as PmbEmpCodeManageWindow reads.
             switch (m_EmpTotalCode)
             {
-                case EmpTotalCode.EMP_MANGE: m_TableName = "p_emp_manage"; m_dbObject = new PmbEmpCodeTable(GVar.Db); break;
-                case EmpTotalCode.POSITION_MANAGE: m_TableName = "p_position_manage"; m_dbObject = new PmbPositionCodeTable(GVar.Db); break;
-                case EmpTotalCode.HIRE_MANAGE: m_TableName = "p_hire_manage"; m_dbObject = new PmbHireCodeTable(GVar.Db); break;
+                case EmpTotalCode.EMP_MANGE: m_dbObject = new PmbEmpCodeTable(GVar.Db); break;
+                case EmpTotalCode.POSITION_MANAGE: m_dbObject = new PmbPositionCodeTable(GVar.Db); break;
+                case EmpTotalCode.HIRE_MANAGE: m_dbObject = new PmbHireCodeTable(GVar.Db); break;
             }
+            m_TableName = m_dbObject.TableName;
             m_cfgForm = GMod.GetUserConfig(this.GetType().Name);
             // "-1" marks a new record; LoadDataTable then queries code -1, which has no row, and
             // InitControls adds the blank row for new input.
@@ -224,7 +225,7 @@ namespace J3Main
                 case SaveMode.ADDNEW:
                     this.Title += Properties.Resources.Str04012; //" - 신규 입력";
                     //초기값을 신규작성 값으로 인식시킴
-                    new TableBase(GVar.Db, m_TableName, "code").GetNewRow(m_dtTable);
+                    m_dbObject.GetNewRow(m_dtTable);
                     m_dtTable.Rows[0].AcceptChanges();
                     break;
                 case SaveMode.EDIT:
@@ -376,7 +377,7 @@ namespace J3Main
         {
             Code = "-1";
             m_dtTable.Rows.Clear();
-            new TableBase(GVar.Db, m_TableName, "code").GetNewRow(m_dtTable);
+            m_dbObject.GetNewRow(m_dtTable);
             m_dtTable.Rows[0].AcceptChanges();
 
             //화면 초기화
