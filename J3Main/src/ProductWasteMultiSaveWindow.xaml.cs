@@ -1195,9 +1195,21 @@ namespace J3Main
 			if (IsValid() == false)
 				return;
 
-			if (insertMaster() == false)
+			// 선택한 상품 전체를 한 트랜잭션으로 저장 (중간에 실패하면 앞서 저장된 상품도 취소)
+			System.Data.Common.DbTransaction trans = GVar.Db.BeginTransaction();
+			try
 			{
-				MessageBox.Show(J3Main.Properties.Resources.MSG_SAVE_FAIL); return;
+				if (insertMaster() == false)
+				{
+					trans.Rollback();
+					MessageBox.Show(J3Main.Properties.Resources.MSG_SAVE_FAIL); return;
+				}
+				trans.Commit();
+			}
+			catch
+			{
+				trans.Rollback();
+				throw;
 			}
 
 			MessageBox.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC);
