@@ -266,14 +266,26 @@ namespace J3Main
                 return;
             }
 
-            if (!insertMaster())
+            // 폐기 등록, 매출 수정, 잔액, 재고를 한 트랜잭션으로 저장 (중간에 실패하면 모두 취소)
+            System.Data.Common.DbTransaction trans = GVar.Db.BeginTransaction();
+            try
             {
-                MessageBox.Show(J3Main.Properties.Resources.MSG_SAVE_FAIL);
-                if (chkContinueSave.IsChecked == false)
+                if (!insertMaster())
                 {
-                    this.Close();
+                    trans.Rollback();
+                    MessageBox.Show(J3Main.Properties.Resources.MSG_SAVE_FAIL);
+                    if (chkContinueSave.IsChecked == false)
+                    {
+                        this.Close();
+                    }
+                    return;
                 }
-                return;
+                trans.Commit();
+            }
+            catch
+            {
+                trans.Rollback();
+                throw;
             }
             MessageBox.Show(J3Main.Properties.Resources.MSG_SAVE_SUCC);
 
