@@ -838,13 +838,6 @@ namespace J3Main
             int pcode = int.Parse(_rowView["pcode"].ToString());
             int scode = int.Parse(_rowView["scode"].ToString());
 
-            // 데이터 Delete
-            if(GVar.Db.ExecuteDeleteN("stock_edit", "nidx", nidx) == 0)
-            {
-                System.Windows.MessageBox.Show(Properties.Resources.MSG_DEL_FAIL, GMod.GetApplicationProductName());
-
-                return false;
-            }
             #region 시리얼 unuse
             if(GVar.ConfigDB.AddonSerialManager)
             {
@@ -885,6 +878,13 @@ namespace J3Main
                 }
             }
             #endregion
+            // 데이터 Delete (시리얼 검사를 통과한 뒤에 삭제해야 재고 복원이 빠지지 않음)
+            if(GVar.Db.ExecuteDeleteN("stock_edit", "nidx", nidx) == 0)
+            {
+                System.Windows.MessageBox.Show(Properties.Resources.MSG_DEL_FAIL, GMod.GetApplicationProductName());
+
+                return false;
+            }
             int ocode = int.Parse(_rowView["ocode"].ToString());
             // -1 is passed for the rack and rack case when WMS is off.
             int rcode = -1;
