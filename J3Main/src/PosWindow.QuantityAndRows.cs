@@ -621,22 +621,6 @@ namespace J3Main
 
 
             DataRow dtRow = m_dtTableDet.Rows[dataGrid.GetListIndexByRowHandle(dataGrid.View.FocusedRowHandle)];
-            //묶음 할인 문서 체크
-            if (GVar.ConfigDB.AddonBundleDisCount == true)
-            {
-                // Unlike AddQty, bundle and gift handling runs before the quantity is written, so
-                // it sees the old quantity.
-                string _strBundle = CheckBonusBundle((int)dtRow["pcode"]);
-                if (_strBundle == "B")
-                {
-                    DcEvent_Bundle((int)dtRow["pcode"]);
-                }
-                else if (_strBundle == "G")
-                {
-                    DcEvent_Gift(dtRow, _qty);
-                }
-            }
-
 
             Setm_total();
 
@@ -680,6 +664,22 @@ namespace J3Main
 
                 //마스터db합계 수정
                 AddSumGridSale();
+            }
+
+            //묶음 할인 문서 체크
+            if (GVar.ConfigDB.AddonBundleDisCount == true)
+            {
+                // As in AddQty, bundle and gift handling runs after the quantity is written, so
+                // it sees the new quantity.
+                string _strBundle = CheckBonusBundle((int)dtRow["pcode"]);
+                if (_strBundle == "B")
+                {
+                    DcEvent_Bundle((int)dtRow["pcode"]);
+                }
+                else if (_strBundle == "G")
+                {
+                    DcEvent_Gift(dtRow, _qty);
+                }
             }
 
             txtInput.Text = "";
