@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -774,109 +775,121 @@ namespace J3Main
                     return false;
                 }
 
-                // 기본마스터데이터 변경
-                query = "";
-                query = query + " update sale_m set ";
-                query = query + " ccode = " + fbCustomer.Code;
-                query = query + " , data_updater = " + GVar.LoginUser.UserCode.ToString();
-                query = query + " where  ";
-                query = query + " midx = " + MasterIndex.ToString();
-
-                GVar.Db.ExecuteNonQuery(query);
-                m_dtRowMst["ccode"] = fbCustomer.Code;
-                m_dtRowMst["compname"] = fbCustomer.Text;
-
-                // 세일 디테일 적립금사용 0으로 변경
-                query = "";
-                query = query + " update sale_d set  ";
-                query = query + " `savepoint` = 0  ";
-                query = query + " where  ";
-                query = query + " midx = " + MasterIndex.ToString();
-                GVar.Db.ExecuteNonQuery(query);
-
-                int nOcode = -1;
-                if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
+                // 마스터, 디테일, 잔액, 수납 변경은 한 트랜잭션으로 처리해, 디테일 변경이 실패하면 앞선 변경도 되돌린다.
+                DbTransaction trans = GVar.Db.BeginTransaction();
+                try
                 {
-                    nOcode = SaleMstTable.GetOcode(GVar.Db, m_bizMode, MasterIndex);
-                }
-                CustomersTable.UpdateCurrentBalance(GVar.Db, int.Parse(m_sCurrentCcode), Dsumtotal * -1, m_bizMode, 0, nOcode);
-
-                if (DsumSavepoint != 0)
-                {
-                    CustomersTable.UpdateCurnPoint(GVar.Db, int.Parse(m_sCurrentCcode), DsumSavepoint * -1, nOcode);
-                }
-
-                Dsumtotal = 0;
-                for (int i = 0; i < m_dtTable_det.Rows.Count; i++)
-                {
-                    Dsumtotal += (double)m_dtTable_det.Rows[i]["tot_amt"];
-                    if (!m_dbSaleDet.UpdateRow(m_dtTable_det.Rows[i], m_dtRowMst, true, DataInputPath.POS))
-                    {
-                        return false;
-                    }
-                }
-
-                CustomersTable.UpdateCurrentBalance(GVar.Db, int.Parse(fbCustomer.Code.ToString()), Dsumtotal, m_bizMode, 0, nOcode);
-
-                //////////////////////////////////////////////////////////미수금이 있을경우
-
-                if (m_bRecved)
-                {
-                    query = "select code from account_cust where ccode = " + int.Parse(fbCustomer.Code.ToString()).ToString();
-                    String ac_ccode = GVar.Db.ExecuteScalar(query, false);
-
-                    // 수납 디테일정보 변경
+                    // 기본마스터데이터 변경
                     query = "";
-                    query = query + " select a.*, a.amount + a.dc + a.usepoint as total  ";
-                    query = query + " from receive as a ";
-                    query = query + " where ";
-                    query = query + " a.dealidx = " + MasterIndex.ToString();
-                    tmpDt = GVar.Db.GetDataTable(query, true, debugMode: false);
+                    query = query + " update sale_m set ";
+                    query = query + " ccode = " + fbCustomer.Code;
+                    query = query + " , data_updater = " + GVar.LoginUser.UserCode.ToString();
+                    query = query + " where  ";
+                    query = query + " midx = " + MasterIndex.ToString();
 
-                    if (tmpDt != null && tmpDt.Rows.Count > 0)
+                    GVar.Db.ExecuteNonQuery(query);
+                    m_dtRowMst["ccode"] = fbCustomer.Code;
+                    m_dtRowMst["compname"] = fbCustomer.Text;
+
+                    // 세일 디테일 적립금사용 0으로 변경
+                    query = "";
+                    query = query + " update sale_d set  ";
+                    query = query + " `savepoint` = 0  ";
+                    query = query + " where  ";
+                    query = query + " midx = " + MasterIndex.ToString();
+                    GVar.Db.ExecuteNonQuery(query);
+
+                    int nOcode = -1;
+                    if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
                     {
-                        for (int recnt = 0; recnt < tmpDt.Rows.Count; recnt++)
+                        nOcode = SaleMstTable.GetOcode(GVar.Db, m_bizMode, MasterIndex);
+                    }
+                    CustomersTable.UpdateCurrentBalance(GVar.Db, int.Parse(m_sCurrentCcode), Dsumtotal * -1, m_bizMode, 0, nOcode);
+
+                    if (DsumSavepoint != 0)
+                    {
+                        CustomersTable.UpdateCurnPoint(GVar.Db, int.Parse(m_sCurrentCcode), DsumSavepoint * -1, nOcode);
+                    }
+
+                    Dsumtotal = 0;
+                    for (int i = 0; i < m_dtTable_det.Rows.Count; i++)
+                    {
+                        Dsumtotal += (double)m_dtTable_det.Rows[i]["tot_amt"];
+                        if (!m_dbSaleDet.UpdateRow(m_dtTable_det.Rows[i], m_dtRowMst, true, DataInputPath.POS))
                         {
-                            DataRow tmpRow = tmpDt.Rows[recnt];
-                            m_sCurrentCcode = tmpRow["ccode"].ToString();
-                            tmpRow["ccode"] = fbCustomer.Code; // 새로 변경한 거래처
-                            m_dbReceipt.WriteLog(tmpDt, BizMode.SALE, 0, GMod.ConvertToInt(tmpRow["nidx"].ToString()), recnt, DataInputPath.POS);
-
-                            query = "";
-                            query = query + " update receive set ";
-                            query = query + " ccode = " + fbCustomer.Code;
-                            query = query + " ,`savepoint` = 0  ";
-                            query = query + " , data_updater = " + GVar.LoginUser.UserCode.ToString();
-                            query = query + " where  ";
-                            query = query + " nidx = " + int.Parse(tmpRow["nidx"].ToString()).ToString();
-                            GVar.Db.ExecuteNonQuery(query);
-
-                            int ntOcode = -1;
-                            if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
-                            {
-                                ntOcode = GMod.ConvertToInt(tmpRow["ocode"]);
-                            }
-                            // 변경전 거래처 미수금 잔액변경
-                            CustomersTable.UpdateCurrentBalance(GVar.Db, int.Parse(m_sCurrentCcode),
-                                                                double.Parse(tmpRow["total"].ToString()), m_bizMode, 0, ntOcode);
-
-                            // 변경후 거래처 미수금 잔액변경
-                            CustomersTable.UpdateCurrentBalance(GVar.Db, int.Parse(fbCustomer.Code.ToString()),
-                                                                double.Parse(tmpRow["total"].ToString()) * -1, m_bizMode, 0, ntOcode);
-
-                            if (double.Parse(tmpRow["savepoint"].ToString()) != 0)
-                            {
-                                CustomersTable.UpdateCurnPoint(GVar.Db, int.Parse(m_sCurrentCcode), double.Parse(tmpRow["savepoint"].ToString()) * -1, ntOcode);
-                            }
-                            query = "";
-                            query = query + " update accountbook_d set ";
-                            query = query + " ac_ccode = '" + ac_ccode + "'";
-                            query = query + " , data_updater = " + GVar.LoginUser.UserCode.ToString();
-                            query = query + " where  ";
-                            query = query + " midx = " + int.Parse(tmpRow["accountbook_code"].ToString()).ToString();
-                            GVar.Db.ExecuteNonQuery(query);
+                            trans.Rollback();
+                            return false;
                         }
                     }
+
+                    CustomersTable.UpdateCurrentBalance(GVar.Db, int.Parse(fbCustomer.Code.ToString()), Dsumtotal, m_bizMode, 0, nOcode);
+
+                    //////////////////////////////////////////////////////////미수금이 있을경우
+
+                    if (m_bRecved)
+                    {
+                        query = "select code from account_cust where ccode = " + int.Parse(fbCustomer.Code.ToString()).ToString();
+                        String ac_ccode = GVar.Db.ExecuteScalar(query, false);
+
+                        // 수납 디테일정보 변경
+                        query = "";
+                        query = query + " select a.*, a.amount + a.dc + a.usepoint as total  ";
+                        query = query + " from receive as a ";
+                        query = query + " where ";
+                        query = query + " a.dealidx = " + MasterIndex.ToString();
+                        tmpDt = GVar.Db.GetDataTable(query, true, debugMode: false);
+
+                        if (tmpDt != null && tmpDt.Rows.Count > 0)
+                        {
+                            for (int recnt = 0; recnt < tmpDt.Rows.Count; recnt++)
+                            {
+                                DataRow tmpRow = tmpDt.Rows[recnt];
+                                m_sCurrentCcode = tmpRow["ccode"].ToString();
+                                tmpRow["ccode"] = fbCustomer.Code; // 새로 변경한 거래처
+                                m_dbReceipt.WriteLog(tmpDt, BizMode.SALE, 0, GMod.ConvertToInt(tmpRow["nidx"].ToString()), recnt, DataInputPath.POS);
+
+                                query = "";
+                                query = query + " update receive set ";
+                                query = query + " ccode = " + fbCustomer.Code;
+                                query = query + " ,`savepoint` = 0  ";
+                                query = query + " , data_updater = " + GVar.LoginUser.UserCode.ToString();
+                                query = query + " where  ";
+                                query = query + " nidx = " + int.Parse(tmpRow["nidx"].ToString()).ToString();
+                                GVar.Db.ExecuteNonQuery(query);
+
+                                int ntOcode = -1;
+                                if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
+                                {
+                                    ntOcode = GMod.ConvertToInt(tmpRow["ocode"]);
+                                }
+                                // 변경전 거래처 미수금 잔액변경
+                                CustomersTable.UpdateCurrentBalance(GVar.Db, int.Parse(m_sCurrentCcode),
+                                                                    double.Parse(tmpRow["total"].ToString()), m_bizMode, 0, ntOcode);
+
+                                // 변경후 거래처 미수금 잔액변경
+                                CustomersTable.UpdateCurrentBalance(GVar.Db, int.Parse(fbCustomer.Code.ToString()),
+                                                                    double.Parse(tmpRow["total"].ToString()) * -1, m_bizMode, 0, ntOcode);
+
+                                if (double.Parse(tmpRow["savepoint"].ToString()) != 0)
+                                {
+                                    CustomersTable.UpdateCurnPoint(GVar.Db, int.Parse(m_sCurrentCcode), double.Parse(tmpRow["savepoint"].ToString()) * -1, ntOcode);
+                                }
+                                query = "";
+                                query = query + " update accountbook_d set ";
+                                query = query + " ac_ccode = '" + ac_ccode + "'";
+                                query = query + " , data_updater = " + GVar.LoginUser.UserCode.ToString();
+                                query = query + " where  ";
+                                query = query + " midx = " + int.Parse(tmpRow["accountbook_code"].ToString()).ToString();
+                                GVar.Db.ExecuteNonQuery(query);
+                            }
+                        }
+                    }
+                    trans.Commit();
+                }
+                catch
+                {
+                    trans.Rollback();
+                    throw;
                 }
             }
 
