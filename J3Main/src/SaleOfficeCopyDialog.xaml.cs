@@ -76,9 +76,8 @@ namespace J3Main
         {
             if (!DoCopy())
             {
-                // Any failure in the copy undoes the in-memory changes to the source detail rows,
-                // such as the bumped copy count and the appended remarks. Rows already written to
-                // the database are not rolled back here.
+                // DataCopyMain rolls a failed copy back in the database and changes only a copy of
+                // the source detail rows, so these rows hold no copy count or remarks from it.
                 m_detTable.RejectChanges();
                 return;
             }
@@ -255,14 +254,34 @@ namespace J3Main
             DataTable dtTableMst    = GVar.Db.GetEmptyDataTable(dbMst.TableName);
             DataRow dtRowMst        = dbMst.GetNewRow(dtTableMst);
 
-            int mastIndex = DataCopyMasterMain(dbMst, dtRowMst, dtRowCust);
-            if (mastIndex == -1)
-                return -1;
+            // The master, the detail lines and the source lines' copy counts are written in one
+            // transaction, so a failed line rolls back everything written before it. The source
+            // lines are changed in a copy of the table, so a retry starts from them as they were.
+            System.Data.Common.DbTransaction trans = GVar.Db.BeginTransaction();
+            int mastIndex;
+            try
+            {
+                mastIndex = DataCopyMasterMain(dbMst, dtRowMst, dtRowCust);
+                if (mastIndex == -1)
+                {
+                    trans.Rollback();
+                    return -1;
+                }
 
-            TableBase dbDet = new SaleDetTable(GVar.Db, m_bizModeTo);
+                TableBase dbDet = new SaleDetTable(GVar.Db, m_bizModeTo);
             
-            if (!DataCopyDetailMain(mastIndex, dtRowMst, dbDet, m_detTable, dtRowCust))
-                return -1;
+                if (!DataCopyDetailMain(mastIndex, dtRowMst, dbDet, m_detTable.Copy(), dtRowCust))
+                {
+                    trans.Rollback();
+                    return -1;
+                }
+                trans.Commit();
+            }
+            catch
+            {
+                trans.Rollback();
+                throw;
+            }
 
             return mastIndex;
         }
@@ -360,9 +379,8 @@ namespace J3Main
                         MessageBox.Show(_dbDet.LastInvalidErrMessage);
                     else
                         MessageBox.Show(Properties.Resources.Str03985);
-                    // Returning here on a validation or insert failure leaves earlier lines and
-                    // the master already inserted. The progress dialog is not closed on these
-                    // paths either.
+                    // On a validation or insert failure the caller rolls back the master and the
+                    // earlier lines. The progress dialog is not closed on these paths.
                     return false;
                 }
 
