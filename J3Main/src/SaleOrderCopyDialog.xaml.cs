@@ -929,7 +929,9 @@ namespace J3Main
                     DataRow newRowDeliv = dbDeliv.GetNewRow(dtRowDeliv);
 
                     newRowDeliv["midx"] = _mastIndex;
-                    newRowDeliv["seq"] = i + 1;
+                    // The consignee belongs to the line just inserted: InsertRow has set its seq,
+                    // which follows the lines already in the slip when copying within it.
+                    newRowDeliv["seq"] = newRowDet["seq"];
 
                     newRowDeliv["consignee_name"] = m_detTable.Rows[i]["consignee_name"].ToString();
                     newRowDeliv["consignee_zipcode"] = m_detTable.Rows[i]["consignee_zipcode"].ToString();
