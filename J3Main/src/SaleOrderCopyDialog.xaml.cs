@@ -228,8 +228,8 @@ namespace J3Main
                 if (DoCopy() == false)
                 {
                     // The price block writes recalculated amounts straight into m_detTable rows.
-                    // RejectChanges puts those in-memory rows back to their last accepted state.
-                    // It touches only the DataTable, not rows already inserted into the database.
+                    // RejectChanges puts those in-memory rows back to their last accepted state;
+                    // DoCopy has already rolled back the rows it inserted into the database.
                     m_detTable.RejectChanges();
                     return;
                 }
@@ -397,41 +397,59 @@ namespace J3Main
             if (IsValid() == false)
                 return false;
 
-            if (tabsTop1.SelectedIndex == 0)
+            // The master, its lines and their consignees are written in one transaction, so a
+            // line that fails rolls back everything the copy wrote before it.
+            System.Data.Common.DbTransaction trans = GVar.Db.BeginTransaction();
+            try
             {
-                if (m_bEstimate_Cp2201)
+                if (tabsTop1.SelectedIndex == 0)
                 {
-                    this.NewMasterIndex = this.DataCopyMain_Estimate(); 
+                    if (m_bEstimate_Cp2201)
+                    {
+                        this.NewMasterIndex = this.DataCopyMain_Estimate(); 
+                    }
+                    else if (cmbOrderType.SelectedIndex < 2)
+                    {
+                        this.NewMasterIndex = this.DataCopyMain();
+                    }
+                    // 수주->견적서
+                    else
+                    {
+                        this.NewMasterIndex = this.DataCopyMain_Estimate();
+                        this.IsNotJump = chkNotJump.IsChecked.Value;
+                    }
+
+                    // Any routine returns -1 on failure, so OK leaves the dialog open.
+                    if (this.NewMasterIndex == -1)
+                    {
+                        trans.Rollback();
+                        return false;
+                    }
+
+                    if (m_bOpposite_Brameza || m_bEstimate_Cp2201)
+                    {
+                        this.IsNotJump = chkNotJump.IsChecked.Value;
+                    }
                 }
-                else if (cmbOrderType.SelectedIndex < 2)
-                {
-                    this.NewMasterIndex = this.DataCopyMain();
-                }
-                // 수주->견적서
                 else
                 {
-                    this.NewMasterIndex = this.DataCopyMain_Estimate();
-                    this.IsNotJump = chkNotJump.IsChecked.Value;
-                }
+                    // An in-slip copy always keeps the source customer, ignoring the find box.
+                    m_custCodeTo = m_custCodeFrom;
+                    m_custNameTo = m_custNameFrom;
 
-                // Any routine returns -1 on failure, so OK leaves the dialog open.
-                if (this.NewMasterIndex == -1)
-                    return false;
-
-                if (m_bOpposite_Brameza || m_bEstimate_Cp2201)
-                {
-                    this.IsNotJump = chkNotJump.IsChecked.Value;
+                    this.NewMasterIndex = this.DataCopyMain2();
+                    if (this.NewMasterIndex == -1)
+                    {
+                        trans.Rollback();
+                        return false;
+                    }
                 }
+                trans.Commit();
             }
-            else
+            catch
             {
-                // An in-slip copy always keeps the source customer, ignoring the find box.
-                m_custCodeTo = m_custCodeFrom;
-                m_custNameTo = m_custNameFrom;
-
-                this.NewMasterIndex = this.DataCopyMain2();
-                if (this.NewMasterIndex == -1)
-                    return false;
+                trans.Rollback();
+                throw;
             }
 
             return true;
