@@ -180,17 +180,32 @@ namespace J3Main
             System.Data.DataTable t = GVar.Db.GetEmptyDataTable(dbMst.TableName);
             System.Data.DataRow row = dbMst.GetNewRow(t);
 
-            int mastIndex = this.DataCopyMaster(dbMst, row, custRow);
-            if (mastIndex == -1)
+            // The master and its lines are written in one transaction, so a line that fails
+            // rolls back the master and the lines inserted before it.
+            System.Data.Common.DbTransaction trans = GVar.Db.BeginTransaction();
+            int mastIndex;
+            try
             {
-                return -1;
-            }
+                mastIndex = this.DataCopyMaster(dbMst, row, custRow);
+                if (mastIndex == -1)
+                {
+                    trans.Rollback();
+                    return -1;
+                }
 
-            // 본문
-            TableBase dbDet = new SaleTaxDetTable(GVar.Db, m_bizMode);
-            if (this.DataCopyDetail(mastIndex, row, dbDet) == false)
+                // 본문
+                TableBase dbDet = new SaleTaxDetTable(GVar.Db, m_bizMode);
+                if (this.DataCopyDetail(mastIndex, row, dbDet) == false)
+                {
+                    trans.Rollback();
+                    return -1;
+                }
+                trans.Commit();
+            }
+            catch
             {
-                return -1;
+                trans.Rollback();
+                throw;
             }
 
             return mastIndex;
