@@ -250,15 +250,15 @@ namespace J3Main
             for (int index = m_fromIndex - 1; index < m_toIndex; index++)
             {
 
-                // For these three database users only, a cell with no '-' is taken as yyyyMMdd and
-                // rewritten in place as yyyy-MM-dd, so 20240105 becomes 2024-01-05. ParseExact
-                // throws on any other shape, so the rewrite comes before the general date check.
+                // For these three database users only, a cell with no '-' that reads as yyyyMMdd
+                // is rewritten in place as yyyy-MM-dd, so 20240105 becomes 2024-01-05. Any other
+                // shape is left to the general date check below.
                 if ((GVar.Db.DbUser == "customer01") || (GVar.Db.DbUser == "customer02") || (GVar.Db.DbUser == "customer03"))
                 {
                     date = dataGridExcel.GetCellValue(index, dataGridExcel.Columns[this.cmbDealdate.SelectedIndex]).ToString();
-                    if (date.Split('-').Length < 2)
+                    if (date.Split('-').Length < 2
+                        && System.DateTime.TryParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime d))
                     {
-                        DateTime d = System.DateTime.ParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
                         string ds = d.ToString("yyyy-MM-dd");
 
                         dataGridExcel.SetCellValue(index, dataGridExcel.Columns[this.cmbDealdate.SelectedIndex], ds); //데이터 입력
@@ -304,10 +304,10 @@ namespace J3Main
 
                 date = dataGridExcel.GetCellValue(index, dataGridExcel.Columns[this.cmb_expriation_date.SelectedIndex]).ToString();
                 // Here the yyyyMMdd rewrite applies to every user. A value with no '-' that is not
-                // exactly eight digits makes ParseExact throw instead of logging a data error.
-                if (date.Split('-').Length < 2)
+                // yyyyMMdd is left to IsDate, which logs a data error when it is no date.
+                if (date.Split('-').Length < 2
+                    && System.DateTime.TryParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime d))
                 {
-                    DateTime d = System.DateTime.ParseExact(date, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
                     string ds = d.ToString("yyyy-MM-dd");
 
                     dataGridExcel.SetCellValue(index, dataGridExcel.Columns[this.cmb_expriation_date.SelectedIndex], ds); //데이터 입력
