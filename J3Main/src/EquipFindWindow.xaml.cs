@@ -262,7 +262,7 @@ namespace J3Main
             m_FindSetupWindow.AddA("a.disuse_dt", "폐기일자", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.AddA("a.equip_no", "제조번호", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.AddA("a.equip_man_name", "설비관리자", FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow.AddA("a.remarks", "비고", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("a.remark", "비고", FindSetupWindow.OperatorType.LIKE, false);
 
             // Saved conditions are loaded only after every column is registered, so they can be
             // matched to them.
