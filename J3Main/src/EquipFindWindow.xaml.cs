@@ -256,12 +256,12 @@ namespace J3Main
             // text is the column used in the WHERE clause.
             m_FindSetupWindow.AddA("a.equip_code2", "설비코드", FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.equip_name", "설비명", FindSetupWindow.OperatorType.LIKE, true);
-            m_FindSetupWindow.AddA("ec.equip_cate_name", "설비그룹", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("ec.name", "설비그룹", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.AddA("a.equip_type", "설비타입", FindSetupWindow.OperatorType.LIKE, true);
             m_FindSetupWindow.AddA("a.buy_dt", "구입일자", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.AddA("a.disuse_dt", "폐기일자", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.AddA("a.equip_no", "제조번호", FindSetupWindow.OperatorType.LIKE, false);
-            m_FindSetupWindow.AddA("a.equip_man_name", "설비관리자", FindSetupWindow.OperatorType.LIKE, false);
+            m_FindSetupWindow.AddA("e.name", "설비관리자", FindSetupWindow.OperatorType.LIKE, false);
             m_FindSetupWindow.AddA("a.remark", "비고", FindSetupWindow.OperatorType.LIKE, false);
 
             // Saved conditions are loaded only after every column is registered, so they can be
