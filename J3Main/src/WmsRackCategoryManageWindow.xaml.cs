@@ -38,8 +38,9 @@ namespace J3Main
             m_FindSetupWindow = new FindSetupWindow(GVar.Db.DataBaseKind, GMod.GetUserConfig(m_cfgForm.GetID() + "_FindSetup"));
 
             // This selection goes through cmbCate_SelectionChanged with no removed items, so it
-            // does not set TableName or run a query.
+            // does not set TableName or run a query; TableName is set for the group here.
             cmbCate.SelectedIndex = _cateIndex;
+            m_dbObject.TableName = "wms_rack_category" + (_cateIndex + 1).ToString();
         }
 
 
@@ -192,8 +193,8 @@ namespace J3Main
         private void cmbCate_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The first selection, including the one set in the constructor, has no removed items
-            // and is skipped here. TableName is only switched when the user moves from one group
-            // to another.
+            // and is skipped here; the constructor sets TableName for its group. Here TableName is
+            // switched when the user moves from one group to another.
             if (e.RemovedItems.Count == 0)
             {
                 return;
