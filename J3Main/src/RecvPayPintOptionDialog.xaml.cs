@@ -35,11 +35,11 @@ namespace J3Main
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // Loading continues even after Close is called here, so InitControls and LoadSettings
-            // still run.
+            // If the common load step fails, the window closes before the controls are filled.
             if (GMod.WindowLoadedCommon(this, m_cfgForm) == false)
             {
                 this.Close();
+                return;
             }
 
             this.InitControls();
