@@ -81,6 +81,9 @@ namespace J3Main
             if (cbi != null)
                 return Convert.ToString(cbi.Tag ?? cbi.Content);
 
+            if (_item != null && !string.IsNullOrEmpty(_cmb.SelectedValuePath) && _item.GetType().GetProperty(_cmb.SelectedValuePath) != null)
+                return Convert.ToString(_item.GetType().GetProperty(_cmb.SelectedValuePath).GetValue(_item));
+
             return Convert.ToString(_item);
         }
 
