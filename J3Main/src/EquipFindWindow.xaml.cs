@@ -298,7 +298,7 @@ namespace J3Main
             sql += ",a.equip_code2                  ";
             sql += ",a.equip_name                  ";
             sql += ",a.equip_cate_code             ";
-            // The aliases here must match the grid FieldName values and the search setup columns;
+            // The aliases here must match the grid FieldName values (the search setup names columns);
             // renaming one leaves its grid column empty.
             sql += ",ec.name AS equip_cate_name   ";
             sql += ",a.rout_code                   ";
