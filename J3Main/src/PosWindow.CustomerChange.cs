@@ -204,8 +204,21 @@ namespace J3Main
 
             #region 고객변경
             // The master row is updated only after CustChangeSave succeeds. A failed save restores
-            // the previous customer and leaves m_dtTableMst unchanged.
-            if( CustChangeSave() == false )
+            // the previous customer and leaves m_dtTableMst unchanged. Its writes run in one
+            // transaction, which a failed save rolls back.
+            System.Data.Common.DbTransaction trans = GVar.Db.BeginTransaction();
+            bool isSaved;
+            try
+            {
+                isSaved = CustChangeSave();
+                if( isSaved ) trans.Commit(); else trans.Rollback();
+            }
+            catch
+            {
+                trans.Rollback();
+                throw;
+            }
+            if( isSaved == false )
             {
                 if( m_sCurrentCcode != "" )
                 {
@@ -263,8 +276,7 @@ namespace J3Main
         /// Moves the slip and its money to the new customer. It returns false to make the caller
         /// restore the old customer. m_sCurrentCcode must still hold the old code on entry, because
         /// balances are moved off it, and it is set to the new code only when the change succeeds.
-        /// The statements are run one by one with no enclosing transaction, so a failure partway
-        /// leaves the earlier writes in place.
+        /// The caller runs it in one transaction and rolls its writes back when it returns false.
         /// </summary>
         private bool CustChangeSave()
         {
