@@ -348,41 +348,64 @@ namespace J3Main
             if (MsgBox.ShowYesNo(Properties.Resources.MSG_DEL_YN, Properties.Resources.Str06202, false) == MessageBoxResult.No) return false;
 
             // Deletion runs in a fixed order: receivable adjustment, sale ledger delete, payable
-            // adjustment, payment lookup and delete, then office balances. Each step returns early
-            // on failure, but earlier steps are not rolled back. A failure partway through leaves
-            // the customer balances already changed.
-            if (!Before_Customers_Update(ccode, total, BizMode.SALE))
-                return false;
-            // 매출원장 삭제 업데이트 
-            if (!m_dbObject.DeleteRow_Biz(nidxKeyValue.ToString(), false, BizMode.SALE, true, 0, false))
-                return false;
-
-            // The payable side is adjusted before the matching payment row has been located. If
-            // the lookup below fails, cur_arrear has already been increased.
-            if (!Before_Customers_Update(ccode, total, BizMode.BUY))
-                return false;
-
-
-            // The matching payment row is found by customer, deal date and dealtype 4 only. It has
-            // to be the single match, so zero or several candidates on the same day give -1.
-            int nRecvIdx = SearchKey(ccode, dealdate.ToString("yyyy-MM-dd"), "payment");
-            if (nRecvIdx == -1)
+            // adjustment, payment lookup and delete, then office balances. All steps run in one
+            // transaction on GVar.Db, so a failure partway through rolls back the balances and rows
+            // already changed.
+            System.Data.Common.DbTransaction trans = GVar.Db.BeginTransaction();
+            try
             {
-                MessageBox.Show(Properties.Resources.Str06201, Properties.Resources.Str01055);
-                return false;
+                if (!Before_Customers_Update(ccode, total, BizMode.SALE))
+                {
+                    trans.Rollback();
+                    return false;
+                }
+                // 매출원장 삭제 업데이트 
+                if (!m_dbObject.DeleteRow_Biz(nidxKeyValue.ToString(), false, BizMode.SALE, true, 0, false))
+                {
+                    trans.Rollback();
+                    return false;
+                }
+
+                // The payable side is adjusted before the matching payment row has been located. If
+                // the lookup below fails, the increase of cur_arrear is rolled back with the rest.
+                if (!Before_Customers_Update(ccode, total, BizMode.BUY))
+                {
+                    trans.Rollback();
+                    return false;
+                }
+
+
+                // The matching payment row is found by customer, deal date and dealtype 4 only. It has
+                // to be the single match, so zero or several candidates on the same day give -1.
+                int nRecvIdx = SearchKey(ccode, dealdate.ToString("yyyy-MM-dd"), "payment");
+                if (nRecvIdx == -1)
+                {
+                    trans.Rollback();
+                    MessageBox.Show(Properties.Resources.Str06201, Properties.Resources.Str01055);
+                    return false;
+                }
+                //입출금 원장 삭제 업데이트 
+                if (!m_dbObject.DeleteRow_Biz(nRecvIdx.ToString(), false, BizMode.BUY, false, 0, false))
+                {
+                    trans.Rollback();
+                    return false;
+                }
+
+                //오피스별 키별 잔액 업데이트 처리
+                if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
+                {
+                    // The balance is keyed by the office stored on the slip row, not by the login
+                    // office, so the adjustment lands on the office that owns the slip.
+                    int orgOcode = GMod.ConvertToInt(row["ocode"]);
+                    OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, ccode, orgOcode, "arrear", total);
+                    OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, ccode, orgOcode, "recvbl", total);
+                }
+                trans.Commit();
             }
-            //입출금 원장 삭제 업데이트 
-            if (!m_dbObject.DeleteRow_Biz(nRecvIdx.ToString(), false, BizMode.BUY, false, 0, false))
-                return false;
-
-            //오피스별 키별 잔액 업데이트 처리
-            if (GVar.ConfigDB.AddonOfficeCustomerBalanceManage)
+            catch
             {
-                // The balance is keyed by the office stored on the slip row, not by the login
-                // office, so the adjustment lands on the office that owns the slip.
-                int orgOcode = GMod.ConvertToInt(row["ocode"]);
-                OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, ccode, orgOcode, "arrear", total);
-                OfficeXCustomerBalanceTable.UpdateOfficeXCustomerCurrentBalance(GVar.Db, ccode, orgOcode, "recvbl", total);
+                trans.Rollback();
+                throw;
             }
 
             // ----------------------------------------------------------------------------------------------------
