@@ -414,7 +414,7 @@ namespace J3Main
                         cmd += " INNER JOIN sale_d AS d ON d.midx = r.dealidx";
                         cmd += " INNER JOIN product_d AS pd ON pd.pcode = d.pcode";
                         cmd += " INNER JOIN customers AS c ON c.code = r.ccode";
-                        cmd += " WHERE d.seq = 1 AND pd.ocode = " + cmbOffice.SelectedIndex.ToString();
+                        cmd += " WHERE d.seq = 1 AND pd.ocode = " + (cmbOffice.SelectedIndex > 0 ? cmbOffice.SelectedValue.ToString() : "m.ocode");
 
                         if (cmbSearchType.SelectedIndex == 0)       // 전표 건별
                             cmd += " AND r.dealidx = " + row["midx2"].ToString();
@@ -441,7 +441,7 @@ namespace J3Main
                         cmd += " INNER JOIN buy_d AS d ON d.midx = p.dealidx";
                         cmd += " INNER JOIN product_d AS pd ON pd.pcode = d.pcode";
                         cmd += " INNER JOIN customers AS c ON c.code = p.ccode";
-                        cmd += " WHERE d.seq = 1 AND pd.ocode = " + cmbOffice.SelectedIndex.ToString();
+                        cmd += " WHERE d.seq = 1 AND pd.ocode = " + (cmbOffice.SelectedIndex > 0 ? cmbOffice.SelectedValue.ToString() : "m.ocode");
 
                         if (cmbSearchType.SelectedIndex == 0)       // 전표 건별
                             cmd += " AND p.dealidx = " + row["midx2"].ToString();
@@ -522,7 +522,7 @@ namespace J3Main
             }
 
             if (this.cmbOffice.SelectedIndex != 0)
-                strRtnCmd += " AND c.ocode = " + this.cmbOffice.SelectedIndex.ToString();
+                strRtnCmd += " AND c.ocode = " + this.cmbOffice.SelectedValue.ToString();
 
             if (this.fbCustomer.GetCodeToInt() != 0)
                 strRtnCmd += " AND c.code = " + this.fbCustomer.GetCodeToInt().ToString();
@@ -552,7 +552,7 @@ namespace J3Main
             strRtnCmd += " INNER JOIN product_d AS pd ON pd.pcode = d.pcode)";
             strRtnCmd += " INNER JOIN employees AS e ON e.code = " + GetCmbUserTypeCode();
             strRtnCmd += " WHERE m.dealdate BETWEEN '" + this.dtpDate.Text1 + "' AND '" + this.dtpDate.Text2 + "'";
-            strRtnCmd += " AND pd.ocode = " + this.cmbOffice.SelectedIndex.ToString();
+            strRtnCmd += " AND pd.ocode = " + (cmbOffice.SelectedIndex > 0 ? cmbOffice.SelectedValue.ToString() : "m.ocode");
 
             switch (this.cmbBiztype.SelectedIndex)
             {
@@ -596,7 +596,7 @@ namespace J3Main
                 strRtnCmd += " INNER JOIN employees AS e ON e.code = " + GetCmbUserTypeCode();
 
                 strRtnCmd += " WHERE m.dealdate BETWEEN '" + this.dtpDate.Text1 + "' AND '" + this.dtpDate.Text2 + "'";
-                strRtnCmd += " AND pd.ocode = " + this.cmbOffice.SelectedIndex.ToString();
+                strRtnCmd += " AND pd.ocode = " + (cmbOffice.SelectedIndex > 0 ? cmbOffice.SelectedValue.ToString() : "m.ocode");
 
                 switch (this.cmbBiztype.SelectedIndex)
                 {
@@ -672,7 +672,7 @@ namespace J3Main
                 strRtnCmd += " INNER JOIN customers AS c ON (c.code = m.ccode))";
                 strRtnCmd += " INNER JOIN product_m as pm ON (d.pcode = pm.code))";
                 strRtnCmd += " INNER JOIN product_d as pd ON (pm.code = pd.pcode)";
-                strRtnCmd += " WHERE pd.ocode = " + cmbOffice.SelectedIndex.ToString();
+                strRtnCmd += " WHERE pd.ocode = " + (cmbOffice.SelectedIndex > 0 ? cmbOffice.SelectedValue.ToString() : "m.ocode");
 
                 if (fbEmployees.GetCodeToInt() != 0)
                     strRtnCmd += " AND " + this.GetCmbUserTypeCode() + " = " + fbEmployees.GetCodeToInt().ToString();
@@ -687,7 +687,8 @@ namespace J3Main
 
                 if (cmbSearchType.SelectedIndex == 2)       // 담당자 건별
                     strRtnCmd += " AND " + this.GetCmbUserTypeCode() + " = " + rowview["charge_code2"].ToString();
-                strRtnCmd += " AND m.ocode = " + cmbOffice.SelectedIndex.ToString();
+                if (cmbOffice.SelectedIndex > 0)
+                    strRtnCmd += " AND m.ocode = " + cmbOffice.SelectedValue.ToString();
 
                 if (sCcode != string.Empty)
                     strRtnCmd += " AND m.ccode IN (" + sCcode + ")";
@@ -735,7 +736,7 @@ namespace J3Main
                 strRtnCmd += " INNER JOIN customers AS c ON (c.code = m.ccode))";
                 strRtnCmd += " INNER JOIN product_m as pm ON (d.pcode = pm.code))";
                 strRtnCmd += " INNER JOIN product_d as pd ON (pm.code = pd.pcode)";
-                strRtnCmd += " WHERE pd.ocode = " + cmbOffice.SelectedIndex.ToString();
+                strRtnCmd += " WHERE pd.ocode = " + (cmbOffice.SelectedIndex > 0 ? cmbOffice.SelectedValue.ToString() : "m.ocode");
 
                 if (fbEmployees.GetCodeToInt() != 0)
                     strRtnCmd += " AND " + this.GetCmbUserTypeCode() + " = " + fbEmployees.GetCodeToInt().ToString();
@@ -750,7 +751,8 @@ namespace J3Main
 
                 if (cmbSearchType.SelectedIndex == 2)       // 담당자 건별
                     strRtnCmd += " AND " + this.GetCmbUserTypeCode() + " = " + rowview["charge_code2"].ToString();
-                strRtnCmd += " AND m.ocode = " + cmbOffice.SelectedIndex.ToString();
+                if (cmbOffice.SelectedIndex > 0)
+                    strRtnCmd += " AND m.ocode = " + cmbOffice.SelectedValue.ToString();
 
                 if (sCcode != string.Empty)
                     strRtnCmd += " AND m.ccode IN (" + sCcode + ")";
