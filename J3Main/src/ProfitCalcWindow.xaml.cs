@@ -806,11 +806,13 @@ namespace J3Main
                             }
                         }
 
-                        // The matching return row in the inbound table (part 5) gets the price
-                        // just found, so later sales that consume the returned stock use it.
+                        // The return row of the same line and product in the inbound table (part 5)
+                        // gets the price just found, so later sales that consume the returned stock
+                        // use it.
                         strQuery = string.Empty;
                         strQuery = "midx = " + dRow["midx"]?.ToString();
                         strQuery += " and seq = " + dRow["seq"]?.ToString();
+                        strQuery += " and pcode = " + dRow["pcode"].ToString();
                         strQuery += " and part = 5";
 
                         DataRow[] sRowC = dTInTable.Select(strQuery, "pcode, scode, dealdate, part, midx, seq");
