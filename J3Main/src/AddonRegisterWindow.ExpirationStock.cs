@@ -187,7 +187,20 @@ namespace J3Main
                 GVar.Db.ExecuteNonQuerySilent(sql);
             }
 
-            // This always returns true, whether or not any of the statements above succeeded.
+            // A statement that fails because an earlier run already applied it is harmless, so the
+            // result is judged by what exists now. Each ALTER above applies all its columns or none.
+            if (!GVar.Db.IsExistColumn("product_m", "expriation_day")
+                || !GVar.Db.IsExistTable("expriation_stock")
+                || !GVar.Db.IsExistColumn("buy_d", "expriation_midx")
+                || !GVar.Db.IsExistColumn("sale_d", "expriation_date")
+                || !GVar.Db.IsExistTable("sale_d_expriation")
+                || !GVar.Db.IsExistTable("stock_move_expriation")
+                || (GVar.ConfigDB.AddonJejoPro && (!GVar.Db.IsExistColumn("makelist_m", "expriation_midx") || !GVar.Db.IsExistTable("makelist_d_expriation"))))
+            {
+                MessageBox.Show("소비기한관리 DB 생성에 실패했습니다.\n\n추가기능 등록번호는 저장하지 않습니다.", J3Main.Properties.Resources.Str01055);
+                return false;
+            }
+
             return true;
         }
     }
