@@ -279,6 +279,25 @@ namespace Tests.J3MainTests
 
 			Assert.Equal("T 1 160012345678|P 1 160012345679", string.Join("|", records.Select(r => r.typeCode + " " + r.item.Count + " " + JObject.FromObject(r.item[0]).SelectToken(r.typeCode + "1.pigNo"))));
 		}
+
+		// Naver: an order lookup answer that cannot be read in full (here the second line's quantity is not
+		// a number) is passed on as a fault to NaverDetOrderSearch, which then gives no table, rather than
+		// handing back the lines read before the fault as the whole order. (NaverDetOrderSearch itself uses
+		// WPF message boxes, so the answer goes to its parser directly.)
+		[Fact]
+		public void ANaverOrderAnswerThatCannotBeReadIsAFaultNotPartOfTheOrder()
+		{
+			string line = "{{\"order\":{{\"orderId\":\"O1\"}},\"productOrder\":{{\"productOrderId\":\"{0}\",\"totalPaymentAmount\":1000,\"quantity\":{1}}}}}";
+			MethodInfo parse = typeof(ModNaverMarketApi).GetMethod("NaverDetOrderSearch_Passing", BindingFlags.NonPublic | BindingFlags.Instance);
+			object[] args = { "{\"data\":[" + string.Format(line, "P1", "2") + "]}", null };
+
+			parse.Invoke(ModNaverMarketApi.Instance, args);
+			Assert.Equal("P1 2", string.Join(" ", ((DataTable)args[1]).Rows[0]["p_productOrderId"], ((DataTable)args[1]).Rows[0]["p_quantity"]));
+
+			args[0] = "{\"data\":[" + string.Format(line, "P1", "2") + "," + string.Format(line, "P2", "\"x\"") + "]}";
+			var fault = Assert.Throws<TargetInvocationException>(() => parse.Invoke(ModNaverMarketApi.Instance, args));
+			Assert.IsType<FormatException>(fault.InnerException);
+		}
 	}
 
 	/// <summary>

@@ -12,8 +12,8 @@ namespace J3Main.BaseClasses
         /// Turns one detailed order-search response into rows of a table. _dtTable is null until
         /// the empty schema is copied, and then always points at that copy. Any exception,
         /// including a malformed JSON string, a missing column name or a failed cast, ends the
-        /// whole method silently. The table then keeps the rows added before the failure, so
-        /// callers can get a partial result and no error.
+        /// whole method and is passed on to the caller, so a partial table is never taken as the
+        /// result.
         /// </summary>
         private void NaverDetOrderSearch_Passing(string _sJson, out DataTable _dtTable)
         {
@@ -27,8 +27,7 @@ namespace J3Main.BaseClasses
                 // throws and ends parsing through the catch.
                 _dtTable = NaverMarketOrderSearchDetEmptyTable().Copy();
 
-                // Parse failures throw here, before any row exists. The caller then gets the empty
-                // schema copy rather than null.
+                // Parse failures throw here, before any row exists.
                 var data = JObject.Parse(_sJson);
 
                 // A response without a "data" token produces an empty table and no error.
@@ -1255,7 +1254,7 @@ namespace J3Main.BaseClasses
             }
             catch
             {
-
+                throw;
             }
         }
     }
